@@ -1,0 +1,15 @@
+public class AutoHuntChageStatusResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public AutoHuntChageStatusResponse()
+	{
+	}
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		// The body is only the 32-bit server result code.
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

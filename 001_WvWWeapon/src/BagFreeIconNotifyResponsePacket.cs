@@ -1,0 +1,14 @@
+public class BagFreeIconNotifyResponsePacket : ResponsePacket
+{
+	public BagFreeIconNotifyResponsePacket()
+	{
+	}
+
+	/// <summary>
+	/// There is no body; the packet's arrival is itself the notice.
+	/// </summary>
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		return true;
+	}
+}

@@ -1,0 +1,15 @@
+public class BankWithdrawResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public BankWithdrawResponse()
+	{
+	}
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		// The body is only the 32-bit server result code.
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

@@ -1,0 +1,47 @@
+using System. Collections. Generic;
+
+/// <summary>
+/// Server addresses from two groups, merged into one array.
+/// </summary>
+public class GetProcessMappingResponse : ResponsePacket
+{
+	public ServerMappingInfo[] infoS = new ServerMappingInfo[0];
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		List<ServerMappingInfo> list = new List<ServerMappingInfo>();
+		// Each group starts with a four-byte group number and a one-byte entry count, and every
+		// entry is tagged with that number. For example, 2 entries in group A and 3 in group B
+		// give 5 entries, with the first two tagged A.
+		int num = response.ReadInt();
+		int num2 = response.ReadByteAsInt();
+		for (int i = 0; i < num2; i++)
+		{
+			ServerMappingInfo item;
+			item.serverGroupNo = num;
+			// The URL string is followed by a two-byte port and a title-server flag.
+			item.connect_url = response.ReadStdString(false);
+			item.connection_port = response.ReadShortAsInt();
+			item.is_title_server = response.ReadBool();
+			list.Add(item);
+		}
+		int num3 = response.ReadInt();
+		int num4 = response.ReadByteAsInt();
+		for (int j = 0; j < num4; j++)
+		{
+			ServerMappingInfo item2;
+			item2.serverGroupNo = num3;
+			item2.connect_url = response.ReadStdString(false);
+			item2.connection_port = response.ReadShortAsInt();
+			item2.is_title_server = response.ReadBool();
+			list.Add(item2);
+		}
+		// The first group comes first, then the second, keeping wire order.
+		infoS = new ServerMappingInfo[list.Count];
+		for (int k = 0; k < list.Count; k++)
+		{
+			infoS[k] = list[k];
+		}
+		return true;
+	}
+}

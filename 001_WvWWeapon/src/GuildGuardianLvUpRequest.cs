@@ -1,0 +1,22 @@
+public class GuildGuardianLvUpRequest : RequestPacket
+{
+    private long uid;
+    public GuildGuardianLvUpRequest(long uid)
+    {
+        this.uid = uid;
+    }
+    public PacketType packetType
+    {
+        get
+        {
+            return PacketType.PACKET_TYPE_GUILD_GUARDIAN_LV_UP;
+        }
+    }
+    /// <summary>
+    /// The guardian uid is the whole body, written as a long long.
+    /// </summary>
+    public void WriteRequestBody(BinaryOutputStream request)
+    {
+        request.WriteLongLong(uid);
+    }
+}

@@ -1,0 +1,17 @@
+public class GuildRoomHouseGarageGetRequestPacket : RequestPacket
+{
+	public PacketType packetType
+	{
+		get
+		{
+			return PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_GARAGE_GET;
+		}
+	}
+
+	/// <summary>
+	/// Empty body.
+	/// </summary>
+	public void WriteRequestBody(BinaryOutputStream request)
+	{
+	}
+}

@@ -1,0 +1,17 @@
+public class GuildRoomHouseLevelGetRequestPacket : RequestPacket
+{
+	public PacketType packetType
+	{
+		get
+		{
+			return PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LEVEL_GET;
+		}
+	}
+
+	/// <summary>
+	/// Empty body.
+	/// </summary>
+	public void WriteRequestBody(BinaryOutputStream request)
+	{
+	}
+}

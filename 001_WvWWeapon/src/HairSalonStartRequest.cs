@@ -1,0 +1,19 @@
+public class HairSalonStartRequest : RequestPacket  {
+
+    public HairSalonStartRequest() 
+    {
+        
+    }
+
+    public PacketType packetType {
+        get {
+            return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO;
+        }
+    }
+
+    /// <summary>
+    /// Empty body: the packet type alone carries this request.
+    /// </summary>
+    public void WriteRequestBody(BinaryOutputStream request) {
+    }
+}

@@ -1,0 +1,282 @@
+using System;
+
+public class InventoryListResponsePacket : ResponsePacket {
+	/* public Member Functions */
+	public InventoryListResponsePacket(){
+	}
+
+	/* public Member Variables */
+	public int inBagFrameCount;
+
+	public int inBagItemCount;
+
+	public InventoryListResponsePacket.Bag[] inBag = new InventoryListResponsePacket.Bag[0];
+
+	public static bool Read(out int inBagFrameCount, out InventoryListResponsePacket.Bag[] inBag, BinaryInputStream response){
+		inBag = null;
+		inBagFrameCount = response.ReadInt();
+		int num = Math.Max(0, response.ReadInt());
+		inBag = new InventoryListResponsePacket.Bag[num];
+		for (int i = 0; i < num; i++)
+		{
+			inBag[i].itemUniqueNo = response.ReadLongLong();
+			inBag[i].itemNo = response.ReadInt();
+			inBag[i].itemCount = response.ReadInt();
+		}
+		if (!response.EndOfStream())
+		{
+			int num2 = response.ReadShortAsInt();
+			for (int j = 0; j < num2; j++)
+			{
+				int num3 = response.ReadShortAsInt();
+				inBag[num3].locked = true;
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num4 = response.ReadShortAsInt();
+			for (int k = 0; k < num4; k++)
+			{
+				int num5 = response.ReadShortAsInt();
+				inBag[num5].released_character_no = response.ReadInt();
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num6 = response.ReadShortAsInt();
+			for (int l = 0; l < num6; l++)
+			{
+				int num7 = response.ReadShortAsInt();
+				inBag[num7].uneven_reduce = (int)response.ReadByte();
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num8 = response.ReadShortAsInt();
+			for (int m = 0; m < num8; m++)
+			{
+				int num9 = response.ReadShortAsInt();
+				inBag[num9].arousal_count = new byte?(response.ReadByte());
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num10 = response.ReadShortAsInt();
+			for (int n = 0; n < num10; n++)
+			{
+				int num11 = response.ReadShortAsInt();
+				inBag[num11].monster_type = response.ReadInt();
+				inBag[num11].type_release_character_no = response.ReadInt();
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num12 = response.ReadShortAsInt();
+			for (int num13 = 0; num13 < num12; num13++)
+			{
+				int num14 = response.ReadShortAsInt();
+				int num15 = response.ReadShortAsInt();
+				inBag[num14].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[num15];
+				for (int num16 = 0; num16 < num15; num16++)
+				{
+					inBag[num14].additional_status_array[num16].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
+					inBag[num14].additional_status_array[num16].status_value = response.ReadInt();
+				}
+			}
+		}
+		if (!response.EndOfStream())
+		{
+			int num17 = response.ReadShortAsInt();
+			for (int num18 = 0; num18 < num17; num18++)
+			{
+				int num19 = response.ReadShortAsInt();
+				inBag[num19].tradeState = response.ReadInt();
+			}
+		}
+		return true;
+	}
+
+	public static bool ReadV2(out int inBagFrameCount, out InventoryListResponsePacket.Bag[] inBag, out int inMaxSplit, out int splitIdx, BinaryInputStream response)
+	{
+		inBag = null;
+		int num = response.ReadShortAsInt();
+		inBagFrameCount = response.ReadInt();
+		int num2 = Math.Max(0, response.ReadInt());
+		splitIdx = Math.Max(0, response.ReadInt());
+		inMaxSplit = Math.Max(0, response.ReadInt());
+		int num3 = Math.Max(0, response.ReadInt());
+		inBag = new InventoryListResponsePacket.Bag[num3];
+		for (int i = 0; i < num3; i++)
+		{
+			inBag[i].itemUniqueNo = response.ReadLongLong();
+			inBag[i].itemNo = response.ReadInt();
+			inBag[i].itemCount = response.ReadInt();
+			inBag[i].locked = (response.ReadShortAsInt() == 1);
+			inBag[i].released_character_no = response.ReadInt();
+			inBag[i].uneven_reduce = (int)response.ReadByte();
+			inBag[i].arousal_count = new byte?(response.ReadByte());
+			inBag[i].monster_type = response.ReadInt();
+			inBag[i].type_release_character_no = response.ReadInt();
+			int num4 = response.ReadShortAsInt();
+			inBag[i].additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[num4];
+			for (int j = 0; j < num4; j++)
+			{
+				inBag[i].additional_status_array[j].status_type = (InventoryListResponsePacket.RandomStatusType)response.ReadInt();
+				inBag[i].additional_status_array[j].status_value = response.ReadInt();
+			}
+			inBag[i].tradeState = response.ReadInt();
+			if (3 <= num)
+			{
+				inBag[i].upgrade_count = response.ReadInt();
+				inBag[i].min_atk = response.ReadInt();
+				inBag[i].max_atk = response.ReadInt();
+				inBag[i].min_magatk = response.ReadInt();
+				inBag[i].max_magatk = response.ReadInt();
+				inBag[i].def = response.ReadInt();
+				inBag[i].magdef = response.ReadInt();
+				inBag[i].adjusted_exp = response.ReadInt();
+				inBag[i].element = response.ReadInt();
+				inBag[i].weapon_type = response.ReadByte();
+				inBag[i].exp = response.ReadInt();
+				inBag[i].slot_cap = response.ReadInt();
+				inBag[i].slot_cnt = response.ReadInt();
+				inBag[i].slot_item_no = new int[inBag[i].slot_cap];
+				for (int k = 0; k < inBag[i].slot_cap; k++)
+				{
+					inBag[i].slot_item_no[k] = response.ReadInt();
+				}
+			}
+			if (4 <= num)
+			{
+				inBag[i].enable_mail_attach = response.ReadBool();
+				inBag[i].enable_trade = response.ReadBool();
+			}
+			if (5 <= num)
+			{
+				inBag[i].sellHistoryData.historyIndex = response.ReadInt();
+				inBag[i].sellHistoryData.sellTotalPrice = response.ReadInt();
+				inBag[i].sellHistoryData.sellDate = CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong());
+			}
+			if (6 <= num) {
+				inBag[i].enable_syvodex = response.ReadBool();
+				inBag[i].cash_type = response.ReadByte();
+			}
+		}
+		return true;
+	}
+
+	public override bool ReadResponse(BinaryInputStream response) {
+		bool result = InventoryListResponsePacket.Read(out this.inBagFrameCount, out this.inBag, response);
+		this.inBagItemCount = this.inBag.Length;
+		return result;
+	}
+
+	/* public Embedded Classes */
+	public enum RandomStatusType {
+		STATUS_TYPE_MIN_ATK = 0,
+		STATUS_TYPE_MAX_ATK = 1,
+		STATUS_TYPE_MIN_MATK = 2,
+		STATUS_TYPE_MAX_MATK = 3,
+		STATUS_TYPE_DEF = 4,
+		STATUS_TYPE_MDEF = 5,
+		STATUS_TYPE_STR = 6,
+		STATUS_TYPE_VIT = 7,
+		STATUS_TYPE_INT = 8,
+		STATUS_TYPE_MEN = 9,
+		STATUS_TYPE_DEX = 10,
+		STATUS_TYPE_HP = 11,
+		STATUS_TYPE_SP = 12,
+	}
+
+	public enum TRADE_STATE {
+		NONE = 0,
+		NOMAL = 1,
+		LIMIT = 2,
+		FORBIT = 3,
+	}
+
+	public struct AdditionalStatus_New {
+		/* public Member Variables */
+		public InventoryListResponsePacket.RandomStatusType status_type;
+
+		public int status_value;
+
+	}
+
+	public struct Bag {
+		/* public Member Variables */
+		public long itemUniqueNo;
+
+		public int itemNo;
+
+		public int itemCount;
+
+		public bool locked;
+
+		public int released_character_no;
+
+		public int uneven_reduce;
+
+		public Nullable<byte> arousal_count;
+
+		public int monster_type;
+
+		public int type_release_character_no;
+
+		public InventoryListResponsePacket.AdditionalStatus_New[] additional_status_array;
+
+		public int tradeState;
+
+		public int index;
+
+		public ItemElement itemElement;
+
+		public int upgrade_count;
+
+		public int min_atk;
+
+		public int max_atk;
+
+		public int min_magatk;
+
+		public int max_magatk;
+
+		public int def;
+
+		public int magdef;
+
+		public int adjusted_exp;
+
+		public int exp;
+
+		public int element;
+
+		public byte weapon_type;
+
+		public int slot_cap;
+
+		public int slot_cnt;
+
+		public int[] slot_item_no;
+
+		public bool enable_mail_attach;
+
+		public bool enable_trade;
+
+		public bool enable_syvodex;
+
+		public byte cash_type;
+
+		public InventoryListResponsePacket.SellHistoryData sellHistoryData;
+
+	}
+
+	public struct SellHistoryData {
+		/* public Member Variables */
+		public int historyIndex;
+
+		public int sellTotalPrice;
+
+		public DateTime sellDate;
+	}
+}

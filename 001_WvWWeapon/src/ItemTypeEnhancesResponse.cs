@@ -1,0 +1,13 @@
+/// <summary>
+/// The reply body is a single four-byte result code.
+/// </summary>
+public class ItemTypeEnhancesResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

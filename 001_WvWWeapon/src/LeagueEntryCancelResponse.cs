@@ -1,0 +1,15 @@
+public class LeagueEntryCancelResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public LeagueEntryCancelResponse()
+	{
+	}
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		// The result is read as a four-byte int.
+		this.result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

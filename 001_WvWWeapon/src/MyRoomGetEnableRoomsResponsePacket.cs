@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class MyRoomGetEnableRoomsResponsePacket : ResponsePacket
+{
+	private ServerApiResult result;
+
+	private MyRoomFriendInfo[] infos;
+
+	public ServerApiResult Result
+	{
+		get
+		{
+			return this.result;
+		}
+	}
+
+	public MyRoomFriendInfo[] Infos
+	{
+		get
+		{
+			return this.infos;
+		}
+	}
+
+	/// <summary>
+	/// The friend list is read whatever the result code. Each record holds id, name, level, job,
+	/// enable, login flag and channel.
+	/// </summary>
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		this.result = (ServerApiResult)response.ReadInt();
+		int num = response.ReadInt();
+		this.infos = new MyRoomFriendInfo[num];
+		for (int i = 0; i < num; i++)
+		{
+			int characterNo = response.ReadInt();
+			string name = response.ReadStdString(false);
+			int level = response.ReadInt();
+			int job_no = response.ReadInt();
+			bool enable = response.ReadBool();
+			bool login_flg = response.ReadBool();
+			int login_channel = response.ReadInt();
+			this.infos[i] = new MyRoomFriendInfo(characterNo, name, level, job_no, enable, login_flg, login_channel);
+		}
+		return true;
+	}
+}

@@ -1,0 +1,22 @@
+public class MyRoomGetLayoutInfoRequestPacket : RequestPacket
+{
+	private int character_no;
+
+	public MyRoomGetLayoutInfoRequestPacket(int character_no)
+	{
+		this.character_no = character_no;
+	}
+
+	public PacketType packetType
+	{
+		get { return PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO; }
+	}
+
+	/// <summary>
+	/// The body is one int holding the character number.
+	/// </summary>
+	public void WriteRequestBody(BinaryOutputStream request)
+	{
+		request.WriteInt(character_no);
+	}
+}

@@ -1,0 +1,25 @@
+public class MyRoomRemoveFriendRequestPacket : RequestPacket
+{
+	private int friend_character_no;
+
+	public MyRoomRemoveFriendRequestPacket(int friend_character_no)
+	{
+		this.friend_character_no = friend_character_no;
+	}
+
+	public PacketType packetType
+	{
+		get
+		{
+			return PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIEND;
+		}
+	}
+
+	/// <summary>
+	/// The body is one int holding the friend's character number.
+	/// </summary>
+	public void WriteRequestBody(BinaryOutputStream request)
+	{
+		request.WriteInt(friend_character_no);
+	}
+}

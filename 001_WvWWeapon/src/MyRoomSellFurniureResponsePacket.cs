@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class MyRoomSellFurniureResponsePacket : ResponsePacket
+{
+	private ServerApiResult result;
+
+	public ServerApiResult Result
+	{
+		get
+		{
+			return this.result;
+		}
+	}
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		// The reply carries just the result code; nothing else is parsed.
+		this.result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

@@ -1,0 +1,12 @@
+using System.Net.Sockets;
+using Cute;
+using UnityEngine;
+/// <summary>
+/// Values start at 1, so zero is no hit status.
+/// </summary>
+internal enum PcketHitStatus
+{
+    HITSTATUS_DEAD = 1,
+    HITSTATUS_KNOCKBACK,
+    HITSTATUS_KNOCKDOWN
+}

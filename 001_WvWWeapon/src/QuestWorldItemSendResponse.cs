@@ -1,0 +1,13 @@
+public class QuestWorldItemSendResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	/// <inheritdoc cref="ResponsePacket.ReadResponse(BinaryInputStream)"/>
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		// Result code only, sent as an int.
+		result = (ServerApiResult)response.ReadInt();
+
+		return true;
+	}
+}

@@ -1,0 +1,11 @@
+using System.Net.Sockets;
+using Cute;
+using UnityEngine;
+/// <summary>
+/// Implementers write only the body; packetType tells the packet apart.
+/// </summary>
+public interface RequestPacket
+{
+    PacketType packetType { get; }
+    void WriteRequestBody(BinaryOutputStream request);
+}

@@ -1,0 +1,10 @@
+using System.Net.Sockets;
+using Cute;
+using UnityEngine;
+/// <summary>
+/// Only an element number.
+/// </summary>
+public struct WeaponElementData
+{
+    public int element;
+}

@@ -1,0 +1,9 @@
+using System.Net.Sockets;
+using Cute;
+/// <summary>
+/// Only a slot number.
+/// </summary>
+public struct WeaponSlotData
+{
+    public int slot_no;
+}

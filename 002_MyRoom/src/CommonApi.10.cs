@@ -1,0 +1,538 @@
+using System.Collections;
+using UnityEngine;
+
+public partial class CommonApi : CommonUtil
+{
+	/// <summary>
+	/// Hands dst and parent straight to the pack seed manager and ends at once. Any result reaches
+	/// dst through that call, not through this enumerator.
+	/// </summary>
+	public static IEnumerator GetShortcutPageMax(System.Action<int> dst, MonoBehaviour parent)
+	{
+		ServerDataDefine.PackSeedManager.GetQuestListInServer(dst, parent);
+		yield break;
+	}
+
+	/// <summary>
+	/// Reads the saved page count from one key but writes the fallback to a different key, so a
+	/// missing value is filled in again on every call. A saved 0 counts as "not set", because
+	/// PlayerPrefs.GetInt returns 0 for a missing key.
+	/// </summary>
+	public static int LoadShortcutPage()
+	{
+		ConstElement constElement;
+		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_01");
+		if (num == 0)
+		{
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementShortcutPage");
+			// Falls back to 3 when the const entry is missing. int.Parse throws if the entry's
+			// first value is not a plain integer.
+			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_02", num);
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// Same pattern as LoadShortcutPage: reads one key, stores the fallback under another, and
+	/// treats 0 as unset.
+	/// </summary>
+	public static int LoadEmotionShortcutPage()
+	{
+		ConstElement constElement;
+		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_03");
+		if (num == 0)
+		{
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementEmotionShortcutPage");
+			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_04", num);
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// The callback is handed on through a local wrapper, so dst gets whatever page maximum
+	/// GetShortcutPageMax reports, on the coroutine that parent owns. Stopping or destroying parent
+	/// stops the coroutine.
+	/// </summary>
+	public static Coroutine UpdateShortcutPageMax(System.Action<int> dst, MonoBehaviour parent)
+	{
+		return parent.StartCoroutine(GetShortcutPageMax(GetOnIntObjFunc(), parent));
+		System.Action<int> GetOnIntObjFunc()
+		{
+			return OnPageMax;
+			void OnPageMax(int _i)
+			{
+				dst(_i);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Toggle getters below share one pattern: a missing key is created with its default, and the
+	/// toggle is on only when the stored value is exactly 1. For example, a stored 2 reads as off.
+	/// </summary>
+	public static bool LoadEmotionShortcutIconEnable()
+	{
+		string key = "EXPORT_SHORTCUT_05";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadQuestAcceptIconEnable()
+	{
+		string key = "EXPORT_SHORTCUT_06";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadHomeReturnIconEnable()
+	{
+		string key = "EXPORT_SHORTCUT_07";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadPortraitChatIconEnable()
+	{
+		string key = "EXPORT_SHORTCUT_08";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// No request or stored value is involved. Once the returned enumerator is first advanced, dst
+	/// always receives true.
+	/// </summary>
+	public static IEnumerator LoadProfileInspectionReleaseEnable(System.Action<bool> dst)
+	{
+		return SkipWrapper();
+		IEnumerator SkipWrapper()
+		{
+			dst(obj: true);
+			yield return true;
+		}
+	}
+
+	public static bool LoadMyLifeBarEnable()
+	{
+		string key = "EXPORT_SHORTCUT_09";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadLifeBarIconEnable()
+	{
+		string key = "EXPORT_SHORTCUT_10";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadPartyBarEnable()
+	{
+		string key = "EXPORT_SHORTCUT_11";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// Defaults to off (0), unlike most toggles here, which default to on.
+	/// </summary>
+	public static bool LoadShowDropEnable()
+	{
+		string key = "EXPORT_SHORTCUT_12";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 0);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadUserRaidNotifyEnable()
+	{
+		string key = "EXPORT_SHORTCUT_13";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadGuerrillaQuestNotifyEnable()
+	{
+		string key = "EXPORT_SHORTCUT_14";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadSiegeNotifyEnable()
+	{
+		string key = "EXPORT_SHORTCUT_15";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// Returns the raw stored int rather than a bool, defaulting to 3. Callers must read it as a
+	/// type value, not a flag.
+	/// </summary>
+	public static int LoadUserPushNotifyReceiveType()
+	{
+		string key = "EXPORT_SHORTCUT_16";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 3);
+		}
+		return PlayerPrefs.GetInt(key);
+	}
+
+	public static bool LoadInspectionDispEnable()
+	{
+		string key = "EXPORT_SHORTCUT_17";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// Defaults to off.
+	/// </summary>
+	public static bool LoadScreenshotNPCMonsterNameEnable()
+	{
+		string key = "EXPORT_SHORTCUT_18";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 0);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadScreenshotLogEnable()
+	{
+		string key = "EXPORT_SHORTCUT_19";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadScreenshotShutterSoundEnable()
+	{
+		string key = "EXPORT_SHORTCUT_20";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// Defaults to off.
+	/// </summary>
+	public static bool LoadBlackListDispSettingEnable()
+	{
+		string key = "EXPORT_SHORTCUT_21";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 0);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	public static bool LoadGuideLineDipsEnable()
+	{
+		string key = "EXPORT_SHORTCUT_22";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key) == 1;
+	}
+
+	/// <summary>
+	/// Defaults to 0 on first read. The value is returned as is, so callers decide what counts as
+	/// "first".
+	/// </summary>
+	public static int LoadSalonIsFirst()
+	{
+		string key = "EXPORT_SHORTCUT_23";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 0);
+		}
+		return PlayerPrefs.GetInt(key);
+	}
+
+	/// <summary>
+	/// Shares key EXPORT_SHORTCUT_24 with SetSkillBoostSetting. Both must change together if the
+	/// key is renamed. Defaults to 1.
+	/// </summary>
+	public static int LoadSkillBoostSetting()
+	{
+		string key = "EXPORT_SHORTCUT_24";
+		if (!PlayerPrefs.HasKey(key))
+		{
+			PlayerPrefs.SetInt(key, 1);
+		}
+		return PlayerPrefs.GetInt(key);
+	}
+
+	/// <summary>
+	/// Stores any int as given, with no range check.
+	/// </summary>
+	public static void SetSkillBoostSetting(int settingID)
+	{
+		PlayerPrefs.SetInt("EXPORT_SHORTCUT_24", settingID);
+	}
+
+	public static Coroutine EventCharacterReset(System.Action<ServerApiResult> dst)
+	{
+		return NetManager.inst.ExchangePacket(coEventCharacterReset(), CreateEventCharacterResetRequest());
+		System.Action<EventCharacterResetResponse> coEventCharacterReset()
+		{
+			return OnEventCharacterReset;
+			void OnEventCharacterReset(EventCharacterResetResponse _r)
+			{
+				// The local flag is saved only when the transport succeeded and the server's
+				// result text is exactly SUCCESS_EVENT_EXECUTE. dst is called in every case,
+				// including failure.
+				if (_r.result == RequestPacketState.RESULT_SUCC && _r.parameters.result.ToString() == "SUCCESS_EVENT_EXECUTE")
+				{
+					SaveUtil.SaveEventCharacterResetAlreadExecuteFlag(_alreadyReceipt: true);
+				}
+				dst(ServerApiResult.FromPacket(_r));
+			}
+		}
+	}
+
+	public static ICommonWindow CreateCommonWindow(ICommonWindowBuilder builder)
+	{
+		// A new director is made per call, so no window state is shared between calls.
+		CommonWindowDirector commonWindowDirector = new CommonWindowDirector();
+		return commonWindowDirector.Create(builder);
+	}
+
+	/// <summary>
+	/// Only the transport result goes back. The caller must refresh inventory itself if it needs
+	/// updated item data.
+	/// </summary>
+	public static Coroutine CrystalCaseCrystallizeStart(System.Action<ServerApiResult> dst, long item_uid, int amount, InventoryType src_inventory, long cost_item_uid)
+	{
+		return NetManager.inst.ExchangePacket(coCrystallizeStart(), CreateCrystalCaseCrystallizeRequest(item_uid, amount, src_inventory, cost_item_uid));
+		System.Action<CrystalCaseCrystallizeResponse> coCrystallizeStart()
+		{
+			return OnCrystallize;
+			void OnCrystallize(CrystalCaseCrystallizeResponse _r)
+			{
+				dst(ServerApiResult.FromPacket(_r));
+			}
+		}
+	}
+
+	public static Coroutine CrystalCaseRestoreStart(System.Action<ServerApiResult> dst, long item_uid, int amount, InventoryType dst_inventory, long cost_item_uid)
+	{
+		return NetManager.inst.ExchangePacket(coRestoreStart(), CreateCrystalCaseRestoreRequest(item_uid, amount, dst_inventory, cost_item_uid));
+		System.Action<CrystalCaseRestoreResponse> coRestoreStart()
+		{
+			return OnRestore;
+			void OnRestore(CrystalCaseRestoreResponse _r)
+			{
+				dst(ServerApiResult.FromPacket(_r));
+			}
+		}
+	}
+
+	/// <summary>
+	/// Passes bag_list and size through unchanged. Neither is checked for null or matched against
+	/// the other.
+	/// </summary>
+	public static Coroutine ListupCrystalCaseStart(System.Action<InventoryListResponsePacket.Bag[], int> dst)
+	{
+		return NetManager.inst.ExchangePacket(coListupCrystalCaseStart(), CreateCrystalCaseListRequest());
+		System.Action<CrystalCaseListResponse> coListupCrystalCaseStart()
+		{
+			return OnCrystalCaseList;
+			void OnCrystalCaseList(CrystalCaseListResponse _r)
+			{
+				dst(_r.parameters.bag_list, _r.parameters.size);
+			}
+		}
+	}
+
+	public static Coroutine CrystalCaseGetAddStatusStart(System.Action<CrystalCaseGetAddStatusResponse> dst)
+	{
+		return NetManager.inst.ExchangePacket(coGetAddStatus(), CreateCrystalCaseGetAddStatusRequest());
+		System.Action<CrystalCaseGetAddStatusResponse> coGetAddStatus()
+		{
+			return OnGetAddStatus;
+			void OnGetAddStatus(CrystalCaseGetAddStatusResponse _r)
+			{
+				dst(_r);
+			}
+		}
+	}
+
+	public static Coroutine GetNicoTeamDetailList(System.Action<NicoTeamGetTeamDetailResponse> dst)
+	{
+		return NetManager.inst.ExchangePacket(coGetTeamDetailList(), CreateNicoTeamGetTeamDetailRequest());
+		System.Action<NicoTeamGetTeamDetailResponse> coGetTeamDetailList()
+		{
+			return OnGetTeamDetailList;
+			void OnGetTeamDetailList(NicoTeamGetTeamDetailResponse _r)
+			{
+				dst(_r);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Hands back only parameters.info, so the caller cannot see the packet result state. If the
+	/// response has no parameters, this throws before dst is called.
+	/// </summary>
+	public static Coroutine IsAuthenticationCookie(System.Action<AuthenticationCookieResponse.AuthenticationCookieInfo> dst, string cookie)
+	{
+		return NetManager.inst.ExchangePacket(coIsAuthenticationCookie(), CreateAuthenticationCookieRequest(cookie));
+		System.Action<AuthenticationCookieResponse> coIsAuthenticationCookie()
+		{
+			return OnAuthenticationCookie;
+			void OnAuthenticationCookie(AuthenticationCookieResponse _r)
+			{
+				dst(_r.parameters.info);
+			}
+		}
+	}
+
+	public static Coroutine AuthenticationSeed(System.Action<AuthenticationSeedResponse.AuthenticationSeedInfo> dst)
+	{
+		return NetManager.inst.ExchangePacket(coAuthenticationSeed(), CreateAuthenticationSeedRequest());
+		System.Action<AuthenticationSeedResponse> coAuthenticationSeed()
+		{
+			return OnAuthenticationSeed;
+			void OnAuthenticationSeed(AuthenticationSeedResponse _r)
+			{
+				dst(_r.parameters.info);
+			}
+		}
+	}
+
+	public static Coroutine GuildListRecruitRecommended(System.Action<GuildRecruitListRespons.GuildRecruitInfo[]> dst)
+	{
+		return NetManager.inst.ExchangePacket(coGuildListRecruitRecommended(), CreateGuildRecruitListRecommendedRequest());
+		System.Action<GuildRecruitListRecommendedRespons> coGuildListRecruitRecommended()
+		{
+			return OnGuildListRecruitRecommended;
+			void OnGuildListRecruitRecommended(GuildRecruitListRecommendedRespons _r)
+			{
+				dst(_r.parameters.guild_list);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Builds the result from the packet fields by hand rather than with
+	/// ServerApiResult.FromPacket, copying only state, result and message.
+	/// </summary>
+	public static Coroutine GuildAllMail(System.Action<ServerApiResult> dst, string title, string message)
+	{
+		return NetManager.inst.ExchangePacket(coGuildAllMail(), CreateGuildAllMailRequest(title, message));
+		System.Action<GuilAllMailResponsePacket> coGuildAllMail()
+		{
+			return OnGuildAllMail;
+			void OnGuildAllMail(GuilAllMailResponsePacket _r)
+			{
+				dst(new ServerApiResult
+				{
+					state = _r.state,
+					result = _r.result,
+					message = _r.message
+				});
+			}
+		}
+	}
+
+	/// <summary>
+	/// send_list is forwarded as given. Duplicate or empty lists are left for the server to handle.
+	/// </summary>
+	public static Coroutine FriendMailMultiPost(System.Action<ServerApiResult> dst, int[] send_list, string title, string message)
+	{
+		return NetManager.inst.ExchangePacket(coFriendMailMultiPost(), CreateFriendMailMultiPostRequest(send_list, title, message));
+		System.Action<FriendMailMultiPostResponsePacket> coFriendMailMultiPost()
+		{
+			return OnFriendMailMultiPost;
+			void OnFriendMailMultiPost(FriendMailMultiPostResponsePacket _r)
+			{
+				dst(new ServerApiResult
+				{
+					state = _r.state,
+					result = _r.result,
+					message = _r.message
+				});
+			}
+		}
+	}
+
+	public static Coroutine AccountVoiceList(System.Action<int[]> dst)
+	{
+		return NetManager.inst.ExchangePacket(coAccountVoiceList(), CreateAccountVoiceListRequest());
+		System.Action<AccountVoiceListResponsePacket> coAccountVoiceList()
+		{
+			return OnAccountVoiceList;
+			void OnAccountVoiceList(AccountVoiceListResponsePacket _r)
+			{
+				dst(_r.parameters.voice_list);
+			}
+		}
+	}
+
+	public static Coroutine AccountEmotionListRequestPacket(System.Action<int[]> dst)
+	{
+		return NetManager.inst.ExchangePacket(coAccountEmotionListRequestPacket(), CreateAccountEmotionListRequest());
+		System.Action<AccountEmotionListResponsePacket> coAccountEmotionListRequestPacket()
+		{
+			return OnAccountEmotionList;
+			void OnAccountEmotionList(AccountEmotionListResponsePacket _r)
+			{
+				dst(_r.parameters.emotion_list);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sends the voice id as the only command argument. Nothing comes back, and no result is
+	/// reported.
+	/// </summary>
+	public static void SendPlayVoice(int voice_id)
+	{
+		GameCommandApi.RequestCommand("SECTION_GAME_COMMAND_SysPresenceGetVoice", new object[] { voice_id });
+	}
+}

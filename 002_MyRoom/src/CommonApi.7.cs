@@ -1,0 +1,699 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public partial class CommonApi : CommonUtil
+{
+	/// <summary>
+	/// Each helper below follows one pattern: build the request, exchange it through NetManager,
+	/// and pass a single field of the reply to the callback. The returned Coroutine lets callers
+	/// yield until the reply is handled.
+	/// </summary>
+	public static Coroutine OPvPGetAffTable(Action<OPvPGetAffTableData> dst, int tounNo)
+	{
+		OPvPGetAffTableRequest req = new OPvPGetAffTableRequest();
+		req.tour_no = tounNo;
+
+		// Only the aff field reaches the callback; every other part of the reply is dropped.
+		return NetManager.inst.ExchangePacket<OPvPGetAffTableResponse>(res =>
+		{
+			dst(res.aff);
+		}, req);
+	}
+
+	public static Coroutine OPvPFinalFirst(Action<ServerApiResult> dst, int tounNo)
+	{
+		OPvPFinalFirstRequest req = new OPvPFinalFirstRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OPvPFinalFirstResponse>(res =>
+		{
+			// Callers receive only the result code and must inspect it for success themselves.
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine OPvPOvservStart(Action<bool> dst, long room_uid, int team_no)
+	{
+		return StartCoroutine(OPvPTask(dst, room_uid, team_no));
+	}
+
+	/// <summary>
+	/// Runs as a coroutine through StartCoroutine; the callback fires only once CoChara.Load
+	/// reports back, never synchronously from this method.
+	/// </summary>
+	public static IEnumerator OPvPTask(Action<bool> dst, long room_uid, int team_no)
+	{
+		LookInfo res = new LookInfo();
+		// The callback receives false when the loaded result is null and true otherwise, so
+		// callers learn only whether the load produced something, not what it was.
+		yield return CoChara.Load(res.ClassId, false, res.HairId, false, false, res.HairColor, res.SkinId, false, false, res.ClothId, false, res.SeqCommonIdx, res.GetCutinIdList(), false, false, false, false, open =>
+		{
+			if (open == null)
+				dst(false);
+			else
+				dst(true);
+		}, null, null, null, null);
+	}
+
+	public static Coroutine OPvPFriendTeaminfo(Action<OfficialPvpTeamdata[]> dst, int tounNo)
+	{
+		OPvPFriendTeamInfoRequest req = new OPvPFriendTeamInfoRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OPvPFriendTeamInfoResponse>(res =>
+		{
+			dst(res.infos);
+		}, req);
+	}
+
+	public static Coroutine OGvGMake(Action<ServerApiResult> dst, int tounNo)
+	{
+		OGvGMakeRequest req = new OGvGMakeRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OGvGMakeResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine OGvGGetAffTable(Action<OGvGGetAffTableData> dst, int tounNo)
+	{
+		OGvGGetAffTableRequest req = new OGvGGetAffTableRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OGvGGetAffTableResponse>(res =>
+		{
+			dst(res.aff);
+		}, req);
+	}
+
+	public static Coroutine OGvGGetGuild(Action<OfficialPvpTeamdata> dst, int tounNo)
+	{
+		OGvGGetGuildRequest req = new OGvGGetGuildRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OGvGGetGuildResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine OTPvPGetNextBattleInfo(Action<TournamentData> dst, int tounNo, int team_no)
+	{
+		OTPvPGetNextBattleInfoRequest req = new OTPvPGetNextBattleInfoRequest();
+		req.tour_no = tounNo;
+		// The team number is sent in the guild_no field of the request.
+		req.guild_no = team_no;
+
+		return NetManager.inst.ExchangePacket<OTPvPGetNextBattleInfoResponse>(res =>
+		{
+			dst(res.tourInfo);
+		}, req);
+	}
+
+	/// <summary>
+	/// Despite the name, this sends the battle-info-list request and hands back the whole array of
+	/// entries for the tournament, not a single next battle.
+	/// </summary>
+	public static Coroutine OTPvPGetNextBattleInfoOutSide(Action<OTPvPGetBattleInfoListResponse.BattleInfo[]> dst, int tounNo)
+	{
+		OTPvPGetBattleInfoListRequest req = new OTPvPGetBattleInfoListRequest();
+		req.tour_no = tounNo;
+
+		return NetManager.inst.ExchangePacket<OTPvPGetBattleInfoListResponse>(res =>
+		{
+			dst(res.infos);
+		}, req);
+	}
+
+	/// <summary>
+	/// The insert, remove and slot-remove item numbers all go in one request, so the server applies
+	/// the install and any removal as one exchange.
+	/// </summary>
+	public static Coroutine WeaponSlotInstalling(Action<ServerApiResult> dst, long weapon_uid, int insitem_no, int removeitem_no, int remove_slotitem_no)
+	{
+		WeaponSlotInstallingRequest req = new WeaponSlotInstallingRequest();
+		req.weapon_uid = weapon_uid;
+		req.insert_item_no = insitem_no;
+		req.remove_item_no = removeitem_no;
+		req.remove_slot_item_no = remove_slotitem_no;
+
+		return NetManager.inst.ExchangePacket<WeaponSlotInstallingResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine WeaponSlotLockRelease(Action<ServerApiResult> dst, long weapon_uid, int slot_unlock_item_no)
+	{
+		WeaponSlotLockReleaseRequest req = new WeaponSlotLockReleaseRequest();
+		req.weapon_uid = weapon_uid;
+		req.slot_unlock_item_no = slot_unlock_item_no;
+
+		return NetManager.inst.ExchangePacket<WeaponSlotLockReleaseResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine WeaponElementAdd(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
+	{
+		WeaponElementAddRequest req = new WeaponElementAddRequest();
+		req.weapon_uid = weapon_uid;
+		req.item_no = insitem_no;
+
+		return NetManager.inst.ExchangePacket<WeaponElementAddResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine WeaponElementStr(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
+	{
+		WeaponElementStrRequest req = new WeaponElementStrRequest();
+		req.weapon_uid = weapon_uid;
+		req.item_no = insitem_no;
+
+		return NetManager.inst.ExchangePacket<WeaponElementStrResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// This overload and the next share one name but send different command strings, so the
+	/// presence of cost_item_no decides which server command runs.
+	/// </summary>
+	public static Coroutine ReleaseEquipingLevelStart(Action<ServerApiResult> dst, long item_uid)
+	{
+		string cmd = "DismantlePowerUpItemStart";
+		return GameCommandApi.CallCommand(res =>
+		{
+			// The raw command reply is parsed into a ServerApiResult before the callback sees it;
+			// ParseRespons is the only translation step for this command path.
+			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+		}, cmd, new object[]
+		{
+			item_uid
+		});
+	}
+
+	public static Coroutine ReleaseEquipingLevelStart(Action<ServerApiResult> dst, long item_uid, int cost_item_no)
+	{
+		string cmd = "DismantlePowerUpItemStartByItem";
+		return GameCommandApi.CallCommand(res =>
+		{
+			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+		}, cmd, new object[] { item_uid, cost_item_no});
+	}
+
+	public static Coroutine ChangeUnevenTypeStart(Action<ServerApiResult> dst, long item_uid, UnevenType new_type)
+	{
+		string cmd = "ChangeUnevenTypeStart";
+		return GameCommandApi.CallCommand(res =>
+		{
+			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+		}, cmd, new object[] { item_uid, (int)new_type});
+	}
+
+	/// <summary>
+	/// This request carries no fields; the server works out the guild from the session.
+	/// </summary>
+	public static Coroutine SiegeMakeAlliance(Action<ServerApiResult> dst)
+	{
+		SiegeMakeAllianceRequest req = new SiegeMakeAllianceRequest();
+
+		return NetManager.inst.ExchangePacket<SiegeMakeAllianceResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine SiegeRecuitFlgOnOff(Action<ServerApiResult> dst)
+	{
+		SiegeRecuitFlgOnOffRequest req = new SiegeRecuitFlgOnOffRequest();
+
+		return NetManager.inst.ExchangePacket<SiegeRecuitFlgOnOffResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine SiegeGetCallForJobList(Action<AllianceData[]> dst)
+	{
+		SiegeGetCallForJobListRequest req = new SiegeGetCallForJobListRequest();
+
+		return NetManager.inst.ExchangePacket<SiegeGetCallForJobListResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	/// <summary>
+	/// The name is sent as given, with no trimming or length check on the client.
+	/// </summary>
+	public static Coroutine SiegeGetCallForJobListFromName(Action<AllianceData[]> dst, string guild_name)
+	{
+		SiegeGetCallForJobListFromNameRequest req = new SiegeGetCallForJobListFromNameRequest();
+		req.guild_name = guild_name;
+
+		return NetManager.inst.ExchangePacket<SiegeGetCallForJobListFromNameResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine SiegeGetAllianceInfo(Action<AllianceData> dst, int alli_no)
+	{
+		SiegeGetAllianceInfoRequest req = new SiegeGetAllianceInfoRequest();
+		req.alliance_no = alli_no;
+
+		return NetManager.inst.ExchangePacket<SiegeGetAllianceInfoResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine SiegeSendApp(Action<ServerApiResult> dst, int alliance_no)
+	{
+		SiegeSendAppRequest req = new SiegeSendAppRequest();
+		req.alliance_no = alliance_no;
+
+		return NetManager.inst.ExchangePacket<SiegeSendAppResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine SiegeGetAppList(Action<AllianceData[]> dst)
+	{
+		SiegeGetAppListRequest req = new SiegeGetAppListRequest();
+
+		return NetManager.inst.ExchangePacket<SiegeGetAppListResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	/// <summary>
+	/// ans is forwarded unchanged; its meaning is decided by the server.
+	/// </summary>
+	public static Coroutine SiegeAnsAppRes(Action<ServerApiResult> dst, int ans, int to_guild_no)
+	{
+		SiegeAnsAppResRequest req = new SiegeAnsAppResRequest();
+		req.ans = ans;
+		req.to_guild_no = to_guild_no;
+
+		return NetManager.inst.ExchangePacket<SiegeAnsAppResResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine SiegeRecAppAns(Action<AllianceApp> dst)
+	{
+		SiegeRecAppAnsRequest req = new SiegeRecAppAnsRequest();
+
+		return NetManager.inst.ExchangePacket<SiegeRecAppAnsResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine SiegeGetAllianceGuild(Action<AllianceData[]> dst, int alli_no)
+	{
+		SiegeGetAllianceGuildRequest req = new SiegeGetAllianceGuildRequest();
+		req.alliance_no = alli_no;
+
+		return NetManager.inst.ExchangePacket<SiegeGetAllianceGuildResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	/// <summary>
+	/// Both the guild number and the alliance number are sent, so the server knows which member is
+	/// leaving which alliance.
+	/// </summary>
+	public static Coroutine SiegeAllianceRelease(Action<ServerApiResult> dst, int guild_no, int alli_no)
+	{
+		SiegeAllianceReleaseRequest req = new SiegeAllianceReleaseRequest();
+		req.guild_no = guild_no;
+		req.alliance_no = alli_no;
+
+		return NetManager.inst.ExchangePacket<SiegeAllianceReleaseResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// item_no, amout and guardian_no go out together, so the server treats them as one delivery of
+	/// that amount of the item to that guardian.
+	/// </summary>
+	public static Coroutine GuildGuardianDelive(Action<ServerApiResult> dst, int item_no, int amout, int guardian_no)
+	{
+		GuildGuardianDeliveRequest req = new GuildGuardianDeliveRequest();
+		req.item_no = item_no;
+		req.amout = amout;
+		req.guardian_no = guardian_no;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianDeliveResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGetDelive(Action<GuardianDeliveData[]> dst)
+	{
+		GuildGuardianGetDeliveRequest req = new GuildGuardianGetDeliveRequest();
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetDeliveResponse>(res =>
+		{
+			dst(res.deliveData);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGet(Action<GuardianGetData> dst, int guardian_no)
+	{
+		GuildGuardianGetRequest req = new GuildGuardianGetRequest();
+		req.guardian_no = guardian_no;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGetInfo(Action<GuardianData[]> dst)
+	{
+		GuildGuardianGetInfoRequest req = new GuildGuardianGetInfoRequest();
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetInfoResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianLvUp(Action<ServerApiResult> dst, long uid)
+	{
+		GuildGuardianLvUpRequest req = new GuildGuardianLvUpRequest();
+		req.uid = uid;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianLvUpResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// The six stat values travel as given; nothing here sums, clamps or checks them, so any limit
+	/// on the total is left to the server's result.
+	/// </summary>
+	public static Coroutine GuildGuardianStUp(Action<ServerApiResult> dst, long uid, int mhp, int atk, int matk, int def, int mdef, int cri)
+	{
+		GuildGuardianStUpRequest req = new GuildGuardianStUpRequest();
+		req.uid = uid;
+		req.mhp = mhp;
+		req.atk = atk;
+		req.matk = matk;
+		req.def = def;
+		req.mdef = mdef;
+		req.cri = cri;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianStUpResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// The callback gets both the server result and the reqData string echoed in the reply, so the
+	/// confirm step can hand the server's view of the requested stat split back to the caller.
+	/// </summary>
+	public static Coroutine GuildGuardianStUpConfirm(Action<ServerApiResult, string> dst, long uid, int mhp, int atk, int matk, int def, int mdef, int cri)
+	{
+		GuildGuardianStUpConfirmRequest req = new GuildGuardianStUpConfirmRequest();
+		req.uid = uid;
+		req.mhp = mhp;
+		req.atk = atk;
+		req.matk = matk;
+		req.def = def;
+		req.mdef = mdef;
+		req.cri = cri;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianStUpConfirmResponse>(res =>
+		{
+			dst(res.result, res.reqData);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianFacilityUp(Action<ServerApiResult> dst, int[] item_no, int[] amout)
+	{
+		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest();
+		// count is taken from item_no only, so the server reads amout (and type, in the overload
+		// below) as parallel arrays indexed alongside item_no. A null item_no throws here, before
+		// any request is sent.
+		req.count = item_no.Length;
+		req.item_no = item_no;
+		req.amout = amout;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianFacilityUp(Action<ServerApiResult> dst, int[] item_no, int[] amout, int[] type)
+	{
+		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest();
+		// Same rule as the two-array overload: count follows item_no, and amout and type are
+		// expected to line up with it index by index.
+		req.count = item_no.Length;
+		req.item_no = item_no;
+		req.amout = amout;
+		req.type = type;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGetFacilityInfo(Action<FacilityData[]> dst)
+	{
+		GuildGuardianGetFacilityInfoRequest req = new GuildGuardianGetFacilityInfoRequest();
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetFacilityInfoResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianChange(Action<ServerApiResult> dst, long uid)
+	{
+		GuildGuardianChangeRequest req = new GuildGuardianChangeRequest();
+		req.uid = uid;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianChangeResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianRelease(Action<ServerApiResult> dst, long uid)
+	{
+		GuildGuardianReleaseRequest req = new GuildGuardianReleaseRequest();
+		req.uid = uid;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianReleaseResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// obj_id is sent along with the guardian uid for the rebirth.
+	/// </summary>
+	public static Coroutine GuildGuardianRebirth(Action<ServerApiResult> dst, long uid, int obj_id)
+	{
+		GuildGuardianRebirthRequest req = new GuildGuardianRebirthRequest();
+		req.uid = uid;
+		req.obj_id = obj_id;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianRebirthResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGetInfoLAlli(Action<GuardianData[]> dst, int alliance_no)
+	{
+		GuildGuardianGetInfoLAlliRequest req = new GuildGuardianGetInfoLAlliRequest();
+		req.alliance_no = alliance_no;
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetInfoLAlliResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine GuildGuardianGetInfoLAllAlli(Action<GuardianData[]> dst)
+	{
+		GuildGuardianGetInfoLAllAllianceRequest req = new GuildGuardianGetInfoLAllAllianceRequest();
+
+		return NetManager.inst.ExchangePacket<GuildGuardianGetInfoLAllAllianceResponse>(res =>
+		{
+			dst(res.data);
+		}, req);
+	}
+
+	public static Coroutine HairSalonStart(Action<HairSalonStartResponse.Lineup> dst)
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// hairType, hairColor, skinColor and faceType use the narrow types of the request fields, so
+	/// callers must convert and keep values inside ushort, byte and short ranges.
+	/// </summary>
+	public static Coroutine HairSalonModify(Action<ServerApiResult> dst, ushort hairType, byte hairColor, byte skinColor, short faceType)
+	{
+		HairSalonModifyRequest req = new HairSalonModifyRequest();
+		req.hairType = hairType;
+		req.hairColor = hairColor;
+		req.skinColor = skinColor;
+		req.faceType = faceType;
+
+		return NetManager.inst.ExchangePacket<HairSalonModifyResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// Identical to the overload above except that useMakeupStone is also set; the overload without
+	/// it leaves that field at its default.
+	/// </summary>
+	public static Coroutine HairSalonModify(Action<ServerApiResult> dst, ushort hairType, byte hairColor, byte skinColor, short faceType, bool useMakeupStone)
+	{
+		HairSalonModifyRequest req = new HairSalonModifyRequest();
+		req.hairType = hairType;
+		req.hairColor = hairColor;
+		req.skinColor = skinColor;
+		req.faceType = faceType;
+		req.useMakeupStone = useMakeupStone;
+
+		return NetManager.inst.ExchangePacket<HairSalonModifyResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// Only the info part of the reply is passed on.
+	/// </summary>
+	public static Coroutine CollectBookAnalyze(Action<CollectBookAnalyzeResponse.Info> dst, long target_item_uid)
+	{
+		CollectBookAnalyzeRequest req = new CollectBookAnalyzeRequest();
+		req.target_item_uid = target_item_uid;
+
+		return NetManager.inst.ExchangePacket<CollectBookAnalyzeResponse>(res =>
+		{
+			dst(res.info);
+		}, req);
+	}
+
+	/// <summary>
+	/// list_start and limit page through the list; limit is a byte, so one call asks for at most
+	/// 255 entries.
+	/// </summary>
+	public static Coroutine CollectBookGetDisplayList(Action<CollectBookDisplayListResponse.CollectBookItemInfo[]> dst, int target_character_id, int list_start, byte limit)
+	{
+		CollectBookDisplayListRequest req = new CollectBookDisplayListRequest();
+		req.target_character_id = target_character_id;
+		req.list_start = list_start;
+		req.limit = limit;
+
+		return NetManager.inst.ExchangePacket<CollectBookDisplayListResponse>(res =>
+		{
+			dst(res.item_list);
+		}, req);
+	}
+
+	public static Coroutine CollectBookGetDisplayListShort(Action<CollectBookDisplayListShortResponse.CollectBookItemInfo[]> dst, int target_character_id, int list_start, byte limit)
+	{
+		// The request is built by a shared helper, so this call and the dialog variant below send
+		// identical requests for the same arguments.
+		var req = GetCollectBookDisplayListShortRequest(target_character_id, list_start, limit);
+		return NetManager.inst.ExchangePacket<CollectBookDisplayListShortResponse>(res =>
+		{
+			dst(res.item_list);
+		}, req);
+	}
+
+	public static Coroutine CollectBookGetDisplayListShort_WaitDialog(Action<CollectBookDisplayListShortResponse.CollectBookItemInfo[]> dst, Action cancel, int target_character_id, int list_start, byte limit)
+	{
+		// Same request as CollectBookGetDisplayListShort, but exchanged with a wait dialog; cancel
+		// is handed to the dialog so the caller hears about a user abort instead of a reply.
+		return NetManager.inst.ExchangePacketWithDialog<CollectBookDisplayListShortResponse>(res =>
+		{
+			dst(res.item_list);
+		}, cancel, GetCollectBookDisplayListShortRequest(target_character_id, list_start, limit));
+	}
+
+	public static Coroutine CollectBookPermissionSet(Action<ServerApiResult> dst, CollectBookPermissionGetResponse.AccessPermission permission)
+	{
+		CollectBookPermissionSetRequest req = new CollectBookPermissionSetRequest();
+		req.access_permission = permission;
+
+		return NetManager.inst.ExchangePacket<CollectBookPermissionSetResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// The callback receives the result together with the permission, so callers should read the
+	/// permission only when the result reports success.
+	/// </summary>
+	public static Coroutine CollectBookPermissionGet(Action<ServerApiResult, CollectBookPermissionGetResponse.AccessPermission> dst, int target_character_id)
+	{
+		CollectBookPermissionGetRequest req = new CollectBookPermissionGetRequest();
+		req.target_character_id = target_character_id;
+
+		return NetManager.inst.ExchangePacket<CollectBookPermissionGetResponse>(res =>
+		{
+			dst(res.result, res.permission);
+		}, req);
+	}
+
+	public static Coroutine CollectBookRegisterPaper(Action<ServerApiResult> dst, long paper_uid, int target_item_id)
+	{
+		CollectBookRegisterPaperRequest req = new CollectBookRegisterPaperRequest();
+		req.paper_uid = paper_uid;
+		req.target_item_id = target_item_id;
+
+		return NetManager.inst.ExchangePacket<CollectBookRegisterPaperResponse>(res =>
+		{
+			dst(res.result);
+		}, req);
+	}
+
+	/// <summary>
+	/// The returned id is paired with the result in one callback; check the result before trusting
+	/// the id.
+	/// </summary>
+	public static Coroutine CollectBookGetPaperRegisteredId(Action<ServerApiResult, int> dst, long registered_paper_uid)
+	{
+		CollectBookGetPaperResisteredIdRequest req = new CollectBookGetPaperResisteredIdRequest();
+		req.register_paper_uid = registered_paper_uid;
+
+		return NetManager.inst.ExchangePacket<CollectBookGetPaperResisteredIdResponse>(res =>
+		{
+			dst(res.result, res.id);
+		}, req);
+	}
+}

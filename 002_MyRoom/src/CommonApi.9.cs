@@ -1,0 +1,391 @@
+using UsedNet;
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+#if UNITY_EDITOR
+using UnityEditor;
+
+#endif
+
+public partial class CommonApi : CommonUtil
+{
+
+	public static Coroutine WvWObjectHealStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int use_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), WvWObjectHealRequestPacket(wvw_ctrl_object_id, use_crystal));
+	}
+
+	public static Coroutine WvWObjectAddMhpStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), WvWObjectAddStatusRequestPacket(wvw_ctrl_object_id, add_crystal, false));
+	}
+
+	public static Coroutine WvWPassFieldStart(System.Action<ServerApiResult> dst)
+	{
+		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), WvWPassFieldRequestPacket());
+	}
+
+	public static Coroutine WvWTransportFieldStart(System.Action<ServerApiResult> dst, int trans_field_no)
+	{
+		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), WvWTransportFieldRequestPacket(trans_field_no));
+	}
+
+	/// <summary>
+	/// Returnがあるバージョンと無いバージョン1　Start()とExcuteするバージョン
+	/// </summary>
+	/// <param name="dst">戻り関数</param>
+	/// <returns></returns>
+	public static Coroutine WvWChargeStart(System.Action<WvWChargeResponsePacket> dst, int wvw_ctrl_object_id)
+	{
+		return NetManager.inst.ExchangePacket<WvWChargeResponsePacket>((WvWChargeResponsePacket p) => dst(p), WvWChargeRequestPacket(wvw_ctrl_object_id));
+	}
+
+	public static Coroutine WvWSpecialSummonLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 1));
+	}
+
+	public static Coroutine WvWSpecialSummonLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 2));
+	}
+
+	public static Coroutine WvWSpecialSummonLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 3));
+	}
+
+	public static Coroutine WvWObjectMenuInfoGetStart(System.Action<WvWObjectMenuInfoGetResponsePacket> dst)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectMenuInfoGetResponsePacket>((WvWObjectMenuInfoGetResponsePacket p) => dst(p), WvWObjectMenuInfoGetRequestPacket());
+	}
+
+	public static Coroutine WvWReturnLobbyStart(System.Action<ServerApiResult> dst)
+	{
+		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), WvWReturnLobbyRequestPacket());
+	}
+
+	public static Coroutine WvWObjectAddDefMdefLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 1, true));
+	}
+
+	public static Coroutine WvWObjectAddDefMdefLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 2, true));
+	}
+
+	public static Coroutine WvWObjectAddDefMdefLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
+	{
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 3, true));
+	}
+
+	public static Coroutine MobBookListGet(System.Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset = 0, bool ascending = true, int limit = 300)
+	{
+		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), MobBookListGetRequestPacket(offset, ascending, limit));
+	}
+
+	public static IEnumerator MobBookListGetAll(System.Action<ServerApiResult, MobBookListGetResponse.MobInfo[]> dst)
+	{
+		List<MobBookListGetResponse.MobInfo> infoList = new List<MobBookListGetResponse.MobInfo>();
+		int offset = 0;
+		int total = int.MaxValue;
+
+		while (offset < total)
+		{
+			int res = (int)ServerApiResult.RESULT_NET_ERROR;
+			bool is_fin = false;
+
+			var co = MobBookListGet((apiResult, data) =>
+			{
+				res = (int)apiResult;
+				is_fin = true;
+
+				if (res > (int)ServerApiResult.RESULT_SERVER_ERROR)
+				{
+					infoList.AddRange(data.values);
+					total = data.total;
+				}
+			}, offset: offset);
+
+			while (!is_fin)
+				yield return null;
+
+			if (res <= (int)ServerApiResult.RESULT_SERVER_ERROR)
+				break;
+
+			offset += StaticDef.MAX_MOB_LIST_COUNT;
+		}
+
+		int RES_LASTVALID = (int)ServerApiResult.RESULT_SERVER_ERROR + 1;
+		dst(RES_LASTVALID, infoList.ToArray());
+	}
+
+	/// <summary>
+	/// サーバーからホストの再取得をするタスク。
+	/// ポートは固定 Yieldのある物ではない為、コルーチンハンドルなりでの起動が必要。
+	/// </summary>
+	/// <returns></returns>
+	public static IEnumerator UpdateServerMappingTask()
+	{
+		ErrorCode ecode = ErrorCode.kNoError;
+
+		for (int retry_count = 0; retry_count < 3; retry_count++)
+		{
+			if (retry_count == 0)
+				ecode = AdjustApiHostCandidateFromServer();
+			else
+			{
+				yield return MonoStrategy.instance.destroyCoroutineManager.WaitForSeconds(0.65f);
+				ecode = AdjustApiHostCandidateFromServer();
+			}
+			if (ecode == ErrorCode.kNoError) break;
+		}
+		yield break;
+	}
+
+
+	public static IEnumerator NopTask() { yield break;}
+
+	public static bool isLastAuthGm { get; set; }
+
+	/// <summary>
+	/// 認証だけを扱う 認証先を選択するタスク
+	/// </summary>
+	/// <returns></returns>
+	public static IEnumerator AuthLoginTask(System.Action<AuthResponse, TcpSocketWrapper> dst, AccountInfo accinfo, HostAndPort[] trying_hostS, float eachTimeout, MonoBehaviour corutineHolder)
+	{
+		isLastAuthGm = accinfo.remote_host.host.Contains("gm.game-server.example");
+		yield return NetManager.CreateIdentSessionPoolingTask((ecode, conn) =>
+		{
+			if (ecode != ErrorCode.kNoError)
+			{
+				dst(new AuthResponse { result = (int)ServerApiResult.RESULT_NET_ERROR }, null);
+				return;
+			}
+			stSessionReadData dummyRead;
+			var sendBuf = AuthRequestPacket(accinfo, false, out dummyRead);
+
+			//送受をこれでやる 
+			conn.ExchangeStream<AuthResponse>(sendBuf, (AuthResponse c) => { dst(c, conn); }, BinCsvData.OpenWrite(corutineHolder), accinfo);
+		}, trying_hostS, eachTimeout);
+	}
+
+	public static YieldInstruction AchieveGainAllStart(Action<AchieveGainAllResponsePacket> dst, bool to_garage)
+	{
+		return NetManager.inst.ExchangePacket<AchieveGainAllResponsePacket>((AchieveGainAllResponsePacket p) => dst(p), AchieveGainAllRequestPacket(to_garage));
+	}
+
+
+	public static void ConfirmNewSale()
+	{
+		GameCommandApi.RequestCommand("SALE_CONFIRM");
+	}
+
+	public static YieldInstruction PetSellStart(Action<ServerApiResult> dst, long pet_uid)
+	{
+		return PetSellStart((result, _) => dst(result), new[] { pet_uid });
+	}
+	public static YieldInstruction PetSellStart(Action<ServerApiResult, int> dst, long[] pet_uidS)
+	{
+		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), PetSellRequestPacket(pet_uidS));
+	}
+
+	public static YieldInstruction PetChangeTakingStart(Action<ServerApiResult> dst, long pet_uid, bool state)
+	{
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequestPacket(pet_uid, null, state ? 1 : 0));
+	}
+
+	public static YieldInstruction PetChangeLockStart(Action<ServerApiResult> dst, long pet_uid, bool state)
+	{
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequestPacket(pet_uid, state, null));
+	}
+
+	public static YieldInstruction PetListingStart(System.Action<PetData[]> dst)
+	{
+		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), PetListingRequestPacket());
+	}
+
+	public static YieldInstruction PetDrawAllFromShopStart(System.Action<ServerApiResult> dst)
+	{
+		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), PetDrawAllFromShopRequestPacket());
+	}
+
+	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, long pet_uid)
+	{
+		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), PetGetStatusEffect(pet_uid, 0, 0));
+	}
+
+	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, int pet_no, int pet_lv)
+	{
+		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), PetGetStatusEffect(0L, pet_no, pet_lv));
+	}
+
+	public static YieldInstruction PetFeedStart(Action<ServerApiResult> dst, long pet_uid, MinimumItemInfo[] cost_itemS)
+	{
+		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), PetFeedRequestPacket(pet_uid, cost_itemS));
+	}
+
+	public static YieldInstruction PetMixStart(Action<ServerApiResult, bool> dst, long pet_uid, long[] cost_pet_uidS)
+	{
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), PetMixRequestPacket(pet_uid, cost_pet_uidS, false));
+	}
+
+	public static YieldInstruction PetMixCalcStart(Action<ServerApiResult, int, int, int> dst, long pet_uid, long[] cost_pet_uidS)
+	{
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), PetMixRequestPacket(pet_uid, cost_pet_uidS, true));
+	}
+
+	public static YieldInstruction PetEvolveStart(Action<ServerApiResult> dst, long pet_uid)
+	{
+		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), PetEvolveRequestPacket(pet_uid));
+	}
+
+	public static YieldInstruction PetCollectionListingStart(Action<PetCollectionData[]> dst)
+	{
+		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), PetCollectionListingRequestPacket());
+	}
+
+	public static YieldInstruction PetDrawFromSpecialEventStart(Action<ServerApiResult> dst, int pet_no)
+	{
+		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), PetDrawSpecialEventRequestPacket(pet_no));
+	}
+
+	public static YieldInstruction PetGetBoxLimitStart(Action<int> dst)
+	{
+		return GameCommandApi.CallCommand((string[] resData) =>
+		{
+			Array.Resize(ref resData, 4);
+			dst(int.Parse(resData[3]));
+		}, "getPetBoxAmount");
+	}
+
+	public static YieldInstruction PetGetBoxAmountStart(Action<int, int> dst)
+	{
+		return GameCommandApi.CallCommand((string[] resData) =>
+		{
+			Array.Resize(ref resData, 4);
+			int amount = int.Parse(resData[2]);
+			int inCount = int.Parse(resData[3]);
+			dst(amount, inCount);
+		}, "getPetBoxAmount");
+	}
+
+	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS)
+	{
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequestPacket(take_itemS, 0));
+	}
+
+	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS, int send_money)
+	{
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequestPacket(take_itemS, send_money));
+	}
+
+	public static YieldInstruction WorldOverCharacterCopy2Start(Action<ServerApiResult> dst)
+	{
+		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), WorldOverCopy2RequestPacket());
+	}
+
+	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
+	{
+		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), WorldOverInfoGetRequestPacket());
+	}
+
+	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
+	{
+		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), WorldOverInfoSetRequestPacket(team_no, field_no));
+	}
+
+
+	/// <summary>
+	/// 演習場室パケット
+	/// 開始状態か進行状態か等 さらに参加内容も取れるので、まずこれを取る。
+	/// </summary>
+	/// <param name="dst"></param>
+	/// <returns></returns>
+	public static Coroutine UserRaidGetStartUID(Action<UserRaidStartUIDResponsePacket> dst)
+	{
+		return NetManager.inst.ExchangePacket<UserRaidStartUIDResponsePacket>((UserRaidStartUIDResponsePacket p) => dst(p), UserRaidStartUIDRequestPacket());
+	}
+
+	public static Coroutine UserRaidMakeRoomStart(Action<ServerApiResult, MapApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int mission_no, int limit_lv_min, int limit_lv_max)
+	{
+		bool free_join = false;
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((PvpMakeRoomResponsePacket p) => dst(p, p.info.com_api_result), PvpMakeRoomPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.USER_RAID_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.LOCAL, false, 0, -1, string.Empty, free_join, 0, 0, 0));
+	}
+
+	public static Coroutine UserRaidListRoomStart(System.Action<long, PvpRoomInfo[]> dst, int serch_organize_type)
+	{
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.info), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.USER_RAID_BATTLE));
+	}
+
+	public static Coroutine UserRaidRewardStart(System.Action<UserRaidRewardResponsePacket> dst, int raid_uid)
+	{
+		return NetManager.inst.ExchangePacket<UserRaidRewardResponsePacket>((UserRaidRewardResponsePacket p) => dst(p), UserRaidRewardRequestPacket(raid_uid));
+	}
+
+	public static Coroutine UserRaidAcceptStart(System.Action<UserRaidAcceptResponsePacket> dst, int raid_uid)
+	{
+		return NetManager.inst.ExchangePacket<UserRaidAcceptResponsePacket>((UserRaidAcceptResponsePacket p) => dst(p), UserRaidAcceptRequestPacket(raid_uid));
+	}
+
+	public static Coroutine UserRaidGetInfoStart(System.Action<UserRaidInfoResponsePacket> dst, int raid_uid)
+	{
+		return NetManager.inst.ExchangePacket<UserRaidInfoResponsePacket>((UserRaidInfoResponsePacket p) => dst(p), UserRaidInfoRequestPacket(raid_uid));
+	}
+
+	/// <summary> アイテムの状態取得を何時でもとる事が可能。が、一応からめでも再取得を繰り返さない様に、ステータスがある場合は再取得を定時実行処理では止めて置く。
+	///  </summary>
+	/// <returns></returns>
+
+	public static Coroutine GetItemStatusStart(System.Action<GetItemStatusResponse> dst, long item_uid)
+	{
+		long item_uid2 = item_uid;
+
+		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), GetItemStatusRequestPacket(item_uid2), (GetItemStatusResponse p) =>
+		{
+			return p.result == (int)(ServerApiResult.RESULT_SERVER_ERROR) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
+		});
+
+	}
+
+	public static Coroutine BuildArosalStart(System.Action<ServerApiResult, bool> dst, long tgt_item_uid, long cost_item_uid, AmountStackInfo[] oab_itemS, AmountStackInfo[] stone_itemS, AmountStackInfo[] spc_itemS)
+	{
+		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.RESULT_ARGUMENT_IS_ILLEGAL), BuildArosalRequestPacket(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
+	}
+
+	/// <summary>
+	/// ガチャパケット
+	/// </summary>
+	/// <param name="dst"></param>
+	/// <param name="gacha_no"></param>
+	/// <param name="do_set"></param>
+	/// <returns></returns>
+	public static Coroutine GameGachaDoStart(Action<GameGachaDoResponse> dst, int gacha_no, bool do_set)
+	{
+		return NetManager.inst.ExchangePacket<GameGachaDoResponse>((GameGachaDoResponse p) => dst(p), GameGachaDoRequestPacket(gacha_no, do_set));
+	}
+
+	[System.Obsolete]
+	public static Coroutine GameGachaListLineupStart(System.Action<int[]> dst, int gacha_no)
+	{
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), GameGachaListLineupRequestPacket(gacha_no));
+	}
+
+	public static Coroutine GameGachaListLineupStart_New(System.Action<GameGachaListLineupResponse.LineupData[]> dst, int gacha_no)
+	{
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), GameGachaListLineupRequestPacket(gacha_no));
+	}
+
+	public static Coroutine GetRecentChatLog(Action<ServerApiResult> dst, long last_history_no)
+	{
+		return GameCommandApi.CallCommand((string[] resData) => dst(new ServerApiResult(1)), "GET_MESSAGE", last_history_no);
+	}
+
+	public static Coroutine ItemTypeEnhances(Action<ServerApiResult> dst, long targetItemUniqueID, int enhanceTypeID)
+	{
+		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), ItemTypeEnhancesRequestPacket(targetItemUniqueID, enhanceTypeID));
+	}
+}

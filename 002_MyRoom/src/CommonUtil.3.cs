@@ -1,0 +1,489 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class CommonUtil : CommonApiBase {
+
+	/// <summary>
+	/// Element types encode level and base element as tens and units, so the units digit gives the
+	/// level-1 element of the same base (e.g. 23 -&gt; 3).
+	/// </summary>
+	public static ElementType GetElementLevel1( ElementType eleType ) {
+
+		int temp = (int)eleType % 10;
+		return ( ElementType )( byte )temp;
+	}
+	
+	/// <summary>
+	/// Tens digit plus one is the level, so values 0-9 are level 1 and 23 is level 3.
+	/// </summary>
+	public static int GetElementLevel( ElementType eleType ) {	return (int)eleType / 10 + 1; }
+	
+	public static void WepTypeParamCalc( InventoryListResponsePacket.Bag item, ItemInfoWeaponResponsePacket packet, System.Action<string> dst ) {
+
+		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[item.itemNo];
+		WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[item.uneven_reduce];
+		string param_text = string.Empty;
+		param_text += GetWeaponParamText( packet, item_element, wep_type_element );
+		dst(param_text);
+	}
+
+
+
+	public static IEnumerator ItemEquip( System.Action<EquipPutOnResponsePacket> ret,InventoryListResponsePacket.Bag equip_bag, InventoryListResponsePacket.Bag[] bag_items,  EquipPutOnRequestPacket.EquipPoint? point, EquipListResponsePacket EqListPacket )
+	{
+		// The point argument is overwritten by GetEquipPoint before use, so the value passed in by
+		// the caller is never sent.
+		yield return GetEquipPoint((p_point) => point = p_point, equip_bag.itemNo, bag_items);
+        Debug.Log("p==>" + point);
+		EquipPutOnRequestPacket put_on_request_packet = new EquipPutOnRequestPacket();
+		put_on_request_packet.catalog = (EquipPutOnRequestPacket.CatalogCategory)Common.GetCategory((ElementType)GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[equip_bag.itemNo].kind);
+        Debug.Log("CAT=" + put_on_request_packet.catalog);
+		put_on_request_packet.equipItemNo = equip_bag.itemNo;
+		put_on_request_packet.equipItemUniqueNo = equip_bag.itemUniqueNo;
+		put_on_request_packet.equipPoint = (EquipPutOnRequestPacket.EquipPoint)point;
+        // Point value 10 is sent as slot 1 instead; every other point is passed through unchanged.
+        if(point == (EquipPutOnRequestPacket.EquipPoint)10 ) put_on_request_packet.equipPoint = (EquipPutOnRequestPacket.EquipPoint)1;
+        // The expected list is never null: it is empty when no equip list is given, otherwise the
+        // server-side list the caller last saw.
+        put_on_request_packet.expectedEEquipItemList = new long[0];
+		if(EqListPacket != null)
+			put_on_request_packet.expectedEEquipItemList = EqListPacket.eEquipItemList;
+		yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(ret, put_on_request_packet);
+	}
+
+	/// <summary>
+	/// Defaults to the right slot. A weapon goes left only if a bag entry with the same item number
+	/// already has uneven_reduce equal to the right slot; any other kind goes left whenever any bag
+	/// entry has the same item number. Completes synchronously in one step.
+	/// </summary>
+	public static IEnumerator GetEquipPoint(System.Action< EquipPutOnRequestPacket.EquipPoint> ret, int equipItemNo, InventoryListResponsePacket.Bag[] bag_items )
+	{
+		EquipPutOnRequestPacket.EquipPoint point = EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_RIGHT;
+		if( GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[equipItemNo].kind == (int) CATEGORY.WEAPON )
+		{
+			InventoryListResponsePacket.Bag bag = System.Array.Find(bag_items,val => val.itemNo == equipItemNo && val.uneven_reduce == (int)EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_RIGHT );
+			if(bag != null)
+				point =  EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_LEFT;
+		}
+		else
+		{
+			InventoryListResponsePacket.Bag bag = System.Array.Find(bag_items,val => val.itemNo == equipItemNo);
+			if(bag != null)
+				point = EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_LEFT;
+		}
+		ret.Invoke(point);
+		yield break;
+	}
+
+	/// <summary>
+	/// Runs the bag request to completion before the garage request. Null entries are always
+	/// dropped; locked items are kept only when isLockItem is true. Both response packets are
+	/// dereferenced without a null check, so a failed listing throws here.
+	/// </summary>
+	public static IEnumerator GetBagAndGarageItemList(System.Action<List<InventoryListResponsePacket.Bag>, List<InventoryListResponsePacket.Bag>> dst, bool isLockItem)
+	{
+		InventoryListResponsePacket bag_response_packet = null;
+		InventoryListResponsePacket garage_response_packet = null;
+
+		yield return CommonApi.ListupInventoryStart((res) => bag_response_packet = res, InventoryType.BAG);
+		yield return CommonApi.ListupInventoryStart((res) => garage_response_packet = res, InventoryType.GARAGE);
+
+		List<InventoryListResponsePacket.Bag> bag_list = new List<InventoryListResponsePacket.Bag>();
+		List<InventoryListResponsePacket.Bag> garage_list = new List<InventoryListResponsePacket.Bag>();
+
+		foreach(var item in bag_response_packet.bags){
+			if(item != null)
+				if(isLockItem)
+					bag_list.Add(item);
+				else
+					if(!item.locked)
+						bag_list.Add(item);
+		}
+
+		foreach(var item in garage_response_packet.bags){
+			if(item != null)
+				if(isLockItem)
+					garage_list.Add(item);
+				else
+					if(!item.locked)
+						garage_list.Add(item);
+		}
+
+		dst.Invoke(bag_list, garage_list);
+		yield break;
+	}
+
+	/// <summary>
+	/// The callback is skipped entirely when the response is null, so callers waiting on ret must
+	/// not rely on it always firing. An achievement qualifies once its count reaches
+	/// achieveComplete and its bonusList holds no 0.
+	/// </summary>
+	public static Coroutine GetCollectBookBonusItems(System.Action<List<AchievementElement>> ret)
+	{
+		List<AchievementElement> ahEleList = new List<AchievementElement>();
+		return CommonApi.AchieveGetClearInfoListStart((res) => {
+			if (res == null) return;
+			foreach (var achieveInfo in res)
+			{	
+				AchievementElement achieveEle = (AchievementElement)GlobalResources.GLOBAL_RESOURCES.achievementData.AchievementElementArray[achieveInfo.no];
+				if (achieveInfo.count >= achieveEle.achieveComplete && !achieveInfo.bonusList.Contains(0))
+					ahEleList.Add( achieveEle );
+			}
+			ret(ahEleList);
+		});
+	}
+
+	/// <summary>
+	/// Same filtering as the overload above, but uses the waiting-dialog request and forwards
+	/// cancel to it.
+	/// </summary>
+	public static Coroutine GetCollectBookBonusItems(System.Action<List<AchievementElement>> ret, System.Action cancel)
+	{
+		List<AchievementElement> ahEleList = new List<AchievementElement>();
+		return CommonApi.AchieveGetClearInfoListStart_WaitDialog((res) => {
+			if (res == null) return;
+			foreach (var achieveInfo in res)
+			{	
+				AchievementElement achieveEle = (AchievementElement)GlobalResources.GLOBAL_RESOURCES.achievementData.AchievementElementArray[achieveInfo.no];
+				if (achieveInfo.count >= achieveEle.achieveComplete && !achieveInfo.bonusList.Contains(0))
+					ahEleList.Add( achieveEle );
+			}
+			ret(ahEleList);
+		}, cancel );
+	}
+
+	public static Coroutine GetEquipList(System.Action<EquipListResponsePacket> ret )
+	{
+		return NetManager.inst.ExchangePacket<EquipListResponsePacket>((ListPrs) => {
+			ret(ListPrs);
+		}, new RequestPacket());
+	}
+
+	/// <summary>
+	/// Exits without touching the bar if the item or either dictionary is null.
+	/// </summary>
+	public static IEnumerator GetUniqueInfoAndSetBar(InventoryListResponsePacket.Bag item, ItemBarBase bar, CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)
+	{
+		if( item == null ) yield break;
+		if(wepDic == null) yield break;
+		if(clothDic == null) yield break;
+		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[item.itemNo];
+		if(item_element != null)
+		{
+			if( CommonUtil.IsWeaponKind( item_element ) )
+			{	
+				ItemInfoWeaponResponsePacket packet = null;
+				if(wepDic.ContainsKey(item.itemUniqueNo))
+					packet = wepDic[item.itemUniqueNo];
+
+				// If the unique number is not in wepDic, packet stays null and this line throws;
+				// callers are expected to have filled wepDic for every weapon shown.
+				WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[packet.itemInfoList[0].reduceType];
+				bar.SetWeaponParam( packet, item_element, wep_type_element );
+			}
+			else if( CommonUtil.IsClothKindWithLayer(item_element) )
+			{
+				ItemInfoClothingResponsePacket packet = null;
+				if(clothDic.ContainsKey(item.itemUniqueNo))
+					packet = clothDic[item.itemUniqueNo];
+				// Unlike the weapon branch, a missing entry passes a null packet on to the bar.
+				bar.SetClothParam( packet );
+			}
+		}
+	}
+
+	/// <summary>
+	/// Checks the in-equip list before the avatar item list; an id in either counts as equipped.
+	/// </summary>
+	public static bool CheckEquip(EquipListResponsePacket equipList, long uid){
+		long[] avatar_item_list = equipList.avatarItemList;
+		foreach(long no in equipList.inEquipItemList){
+			if( no == uid )
+				return true;
+		}
+		for(int i = 0; i < avatar_item_list.Length; i++){
+			if( avatar_item_list[i] == uid )
+				return true;
+		}
+		return false;
+	}
+
+	public static string GetTextOfMoneyAmount( long money, bool color_on ) {
+
+		string text = string.Empty;
+		string color = string.Empty;
+
+		// Thresholds are inclusive lower bounds: 100,000,000 and up, 10,000,000, 1,000,000,
+		// 100,000, then everything below including zero and negatives.
+		if( money >= 100000000 )
+			color = GetMoneyColor( MONEY_TYPE.HIGH_7_DIGIT_AND_OVER );
+		else if( 10000000L <= money )
+			color = GetMoneyColor( MONEY_TYPE.HIGH_7_DIGIT );
+		else if( 1000000L <= money )
+			color = GetMoneyColor( MONEY_TYPE.MIDDLE_7_DIGIT );
+		else if( 100000L <= money )
+			color = GetMoneyColor( MONEY_TYPE.HIGH_6_DIGIT );
+		else
+			color = GetMoneyColor( MONEY_TYPE._LOW );
+
+		// The colour string is only a prefix; the formatted amount is the same whether colour is
+		// on or off.
+		text = ( color_on == true ? color : string.Empty ) + string.Format( StringTable.GetCommonText( StringTable.CommonText.MONEY_AMOUNT_VALUE ), money );
+
+		return text;
+	}
+	
+	/// <summary>
+	/// Spins one frame at a time until the two dictionaries together hold exactly cnt entries; if
+	/// they overshoot or never reach cnt it never ends.
+	/// </summary>
+	public static IEnumerator WaitGetEquipUniqueInfo(int cnt, CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)
+	{
+		while(cnt != wepDic.Count + clothDic.Count )
+			yield return null;
+		yield break;
+	}
+
+    public static void SetPreviewCameraSetting( Camera prevCamera, Vector3 backSpritePos, Vector3 backSpriteScale )
+    {
+        //スプライトサイズのカメラ座標系を使ってプレビュー画面用のカメラを設定
+        Vector4 cameraRectPos = new Vector4();
+
+        // Converts sprite world coordinates into a normalized viewport rect: the orthographic
+        // half-height maps to 0.5 of the screen, so the left edge is offset by 0.5 from the
+        // centre. Horizontal values also divide by CHARA_ASPECT.
+        cameraRectPos.x = (backSpritePos.x - backSpriteScale.x / 2) / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * GameConstants.CHARA_ASPECT) + 0.5f;
+        cameraRectPos.y = (backSpritePos.y - backSpriteScale.y / 2) / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE) + 0.5f;
+        cameraRectPos.z = backSpriteScale.x / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * GameConstants.CHARA_ASPECT);
+        cameraRectPos.w = backSpriteScale.y / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE);
+
+        //カメラサイズ反映
+        prevCamera.rect = new Rect(cameraRectPos.x, cameraRectPos.y, cameraRectPos.z, cameraRectPos.w);
+        //カメラ位置反映
+        prevCamera.transform.SetLocalPosY(0.5f);
+        // Size and height are set after the rect so the preview framing is fixed regardless of the
+        // sprite size.
+        prevCamera.orthographicSize = 1.1f;
+    }
+	/// <summary>
+	/// Builds placeholder unique info locally with no server request and finishes in one step;
+	/// cancel and coroutineObj are unused. Add throws if itemList holds the same unique number
+	/// twice.
+	/// </summary>
+	public static IEnumerator GetEquipItemUniqueInfo(System.Action<CompactDictionary<long, ItemInfoWeaponResponsePacket>, CompactDictionary<long, ItemInfoClothingResponsePacket>> dst, System.Action cancel, List<InventoryListResponsePacket.Bag> itemList, MonoBehaviour coroutineObj)
+	{
+		CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic = new CompactDictionary<long, ItemInfoWeaponResponsePacket>();
+		CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic = new CompactDictionary<long, ItemInfoClothingResponsePacket>();
+
+		for(int i = 0; i < itemList.Count; i++)
+		{
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+
+			if(IsWeaponKind(item_element))
+			{
+				ItemInfoWeaponResponsePacket packet = GetDisguiseWeaponUniquePacket(itemList[i]);
+				wepDic.Add(itemList[i].itemUniqueNo, packet);
+			}
+			else if(IsClothKindWithLayer(item_element))
+			{
+				ItemInfoClothingResponsePacket packet = GetDisguiseClothUniquePacket(itemList[i]);
+				clothDic.Add(itemList[i].itemUniqueNo, packet);
+			}
+		}
+		dst.Invoke(wepDic, clothDic);
+		yield break;
+	}
+	/// <summary>
+	/// Synchronous variant that skips duplicate unique numbers instead of throwing.
+	/// </summary>
+	public static void GetEquipItemUniqueInfo(System.Action<CompactDictionary<long, ItemInfoWeaponResponsePacket>, CompactDictionary<long, ItemInfoClothingResponsePacket>> dst, List<InventoryListResponsePacket.Bag> itemList)
+	{
+		CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic = new CompactDictionary<long, ItemInfoWeaponResponsePacket>();
+		CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic = new CompactDictionary<long, ItemInfoClothingResponsePacket>();
+		
+		for(int i = 0; i < itemList.Count; i++)
+		{
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+
+			if(IsWeaponKind(item_element))
+			{
+				ItemInfoWeaponResponsePacket packet = GetDisguiseWeaponUniquePacket(itemList[i]);
+				if(!wepDic.ContainsKey(itemList[i].itemUniqueNo))
+					wepDic.Add(itemList[i].itemUniqueNo, packet);
+			}
+			else if(IsClothKindWithLayer(item_element))
+			{
+				ItemInfoClothingResponsePacket packet = GetDisguiseClothUniquePacket(itemList[i]);
+				if(!clothDic.ContainsKey(itemList[i].itemUniqueNo))
+					clothDic.Add(itemList[i].itemUniqueNo, packet);
+			}
+		}
+		dst.Invoke(wepDic, clothDic);
+	}
+
+	/// <summary>
+	/// Requests each item's info from the server one at a time while a loading dialog is shown. The
+	/// dialog's animation loop must finish before drop, and cancel runs only after the dialog is
+	/// gone and the display check fails.
+	/// </summary>
+	public static IEnumerator GetEquipItemUniqueInfo(System.Action<CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>, CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>> dst, System.Action cancel, List<InventoryListResponsePacket.Bag> itemList, MonoBehaviour coroutineObj)
+	{
+		yield return dlg.rise( DIALOG_RISE_TYPE.DLG_NEWUI, DIALOG_NEWUI_NAME_BASIC.DLG_NWUI_WAIT_TXT_S, new DIALOG_PARAM( StringTable.GetCommonText( StringTable.CommonText.LOADING ) ) );
+		CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos> wepDic = new CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>();
+		CompactDictionary<long, CommonUtilBase.ClothUniqueInfos> clothDic = new CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>();
+		Coroutine waitDialogLoop = coroutineObj.StartCoroutine(dlg.WaitAnimatingCoroutine());
+
+		for(int i = 0; i < itemList.Count; i++)
+		{
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+
+			if(IsWeaponKind(item_element))
+			{
+				ItemInfoWeaponResponsePacket packet = null;
+				yield return CommonApi.GetItemInfoWeaponStart((res) => packet = res, new long[]{itemList[i].itemUniqueNo});	
+				CommonUtilBase.WeaponUniqueInfos wepInfo = new CommonUtilBase.WeaponUniqueInfos();
+				// Param text is only filled for ItemElementBase data; normalFlag is set for every
+				// weapon either way.
+				if( item_element is ItemElementBase )
+				{
+					WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[packet.itemInfoList[0].reduceType];
+					wepInfo.param = GetWeaponParamText( packet, (ItemElementBase)item_element, wep_type_element );
+				}
+				wepInfo.normalFlag = (int)packet.itemInfoList[0].normalFlag;
+				wepDic.Add(itemList[i].itemUniqueNo, wepInfo);
+			}
+			else if(IsClothKindWithLayer(item_element))
+			{
+				ItemInfoClothingResponsePacket packet = null;
+				yield return CommonApi.GetItemInfoClothingStart((res) => packet = res, new long[]{itemList[i].itemUniqueNo});
+				CommonUtilBase.ClothUniqueInfos clothInfo = new CommonUtilBase.ClothUniqueInfos();
+				clothInfo.normalFlag = (int)packet.itemInfoList[0].normalFlag;
+				if( item_element is ItemElementBase )
+					clothInfo.param = GetClothParamText( (ItemElementBase)item_element, packet );
+					
+				clothDic.Add(itemList[i].itemUniqueNo, clothInfo);
+			}
+		}
+
+		dst.Invoke(wepDic, clothDic);
+
+		yield return waitDialogLoop;
+		yield return dlg.drop( DIALOG_DROP_TYPE.EXIST );
+		if( IsRightDisplay() == false ) { if( cancel != null ) cancel(); yield break; }
+
+	}
+	/// <summary>
+	/// Items whose locked flag equals isLockItem are skipped, so passing true counts only unlocked
+	/// items. The inner loop stops early once the sum exceeds the needed count. Only short items go
+	/// into leftList and cdBag, with the count actually found. cdBag.Add throws if searchItemList
+	/// repeats an item number that is short.
+	/// </summary>
+	public static void IsItemsFromTargetItemList( System.Action<bool, List<InventoryListResponsePacket.Bag>, CompactDictionary<int, InventoryListResponsePacket.Bag>> callBack, List<InventoryListResponsePacket.Bag> targetItemList, List<InventoryListResponsePacket.Bag> searchItemList, bool isLockItem )
+	{
+		List<InventoryListResponsePacket.Bag> leftList = new List<InventoryListResponsePacket.Bag>();
+		bool isSubmit = true;
+		CompactDictionary<int, InventoryListResponsePacket.Bag> cdBag = new CompactDictionary<int, InventoryListResponsePacket.Bag>();
+		foreach(var checkItem in searchItemList)
+		{
+			int summaryCount = 0;
+			foreach(var item in targetItemList)
+			{
+				// Skip items whose lock state matches isLockItem.
+				if(item.locked == isLockItem) continue;
+				if(item.itemNo == checkItem.itemNo)
+				{
+					summaryCount += item.itemCount;
+				}
+				if(summaryCount > checkItem.itemCount) break;
+			}
+			if(summaryCount < checkItem.itemCount)
+			{
+				isSubmit = false;
+				InventoryListResponsePacket.Bag bag = new InventoryListResponsePacket.Bag();
+				bag.itemNo = checkItem.itemNo;
+				bag.itemCount = summaryCount;
+				leftList.Add(bag);
+				cdBag.Add(checkItem.itemNo, bag);
+			}
+		}
+		callBack.Invoke(isSubmit, leftList, cdBag);
+	}
+
+    public static List<InventoryListResponsePacket.Bag> FindItemsByKind(List<InventoryListResponsePacket.Bag> targetItemList, ItemElementBase.NewItemKind mainKind, ItemElementBase.NewItemSubKind subKind)
+	{
+		List<InventoryListResponsePacket.Bag> leftList = new List<InventoryListResponsePacket.Bag>();
+
+		foreach(var checkItem in targetItemList)
+		{
+			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[checkItem.itemNo];
+			if(itemElement.itemKind != (int)mainKind) continue;
+			// NONE as subKind matches every sub kind of the main kind.
+			if(subKind != ItemElementBase.NewItemSubKind.NONE)
+				if(itemElement.itemsubKind != (int)subKind) continue;
+			leftList.Add(checkItem);
+		}
+		return leftList;
+	}
+
+
+	/// <summary>
+	/// The full bag listing is passed to dst, not just the entries matching item_unique_ids.
+	/// </summary>
+	public static Coroutine ConvertUniqueIdsToFullItemInfos( long[] item_unique_ids, InventoryType inventory_type, System.Action<FullItemInfo[]> dst ) {
+		return CommonApi.ListupInventoryFullStart((res) => {
+			List<InventoryItemInfo> temp_item_list = new List<InventoryItemInfo>();
+			for( int i = 0; i < item_unique_ids.Length; ++i ){
+				var inventory_item_info = System.Array.Find(res.bagsFull, x => x.itemUniqueNo == item_unique_ids[i]) as InventoryItemInfo;
+				temp_item_list.Add( inventory_item_info );
+			}
+			dst?.Invoke(res.bagsFull);
+		}, inventory_type );
+	}
+
+
+	public static IValuableItemConfirmationWindow CreateValuableItemConfirmationWindow(
+		System.Action<ValuableItemConfirmationResult> dst,
+		string title_text,
+		string white_message_text, string red_message_text,
+		string ok_button_text,
+		FullItemInfo[] items,
+		GameObject game_object ) {
+		// Hides the parent window by default.
+		return CreateValuableItemConfirmationWindow( dst, title_text, white_message_text, red_message_text, ok_button_text, items, game_object, true );
+	}
+
+	public static IValuableItemConfirmationWindow CreateValuableItemConfirmationWindow(
+		System.Action<ValuableItemConfirmationResult> dst,
+		string title_text,
+		string white_message_text, string red_message_text,
+		string ok_button_text,
+		FullItemInfo[] items,
+		GameObject game_object,
+		bool is_hide_parent_window ) {
+
+		var confirm_window = UIUtility.CreateSimpleWindow<IValuableItemConfirmationWindow, NGUIValuableItemConfirmationWindow>( GameConstants.UI_ROOT_PATH, UIPrefabPass.NGUIValuableItemConfirmationWindow );
+		confirm_window.header_text = StringTable.GetData( StringTable.TableData.TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL );
+		confirm_window.title_text = title_text;
+		confirm_window.white_message_text = white_message_text;
+		confirm_window.red_message_text = red_message_text;
+		confirm_window.cancel_button_text = StringTable.GetData( StringTable.TableData.BACK_COMMON_CMD );
+		confirm_window.ok_button_text = ok_button_text;
+		confirm_window.SetItemNameText( items );
+
+		// The parent is hidden now and reactivated in the callback before dst runs, so dst sees it
+		// active again.
+		if (is_hide_parent_window) {
+			game_object.SetActive( false );
+		}
+		confirm_window.call_back = (x) => {
+			if (is_hide_parent_window) {
+				game_object.SetActive( true );
+			}
+			dst?.Invoke(x);
+		};
+
+		return confirm_window;
+	}
+}

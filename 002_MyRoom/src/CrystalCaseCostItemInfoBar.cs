@@ -1,0 +1,14 @@
+using UnityEngine;
+using privania;
+
+public class CrystalCaseCostItemInfoBar : MonoBehaviour
+{
+    /// <summary>
+    /// Cost item data carried by this bar, set by whichever code fills it in.
+    /// </summary>
+    public CrystalCaseManager.CostItemInfo CostItemInfo
+    {
+        get;
+        set;
+    }
+}

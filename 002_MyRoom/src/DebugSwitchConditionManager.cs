@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to SwitchConditionManager, so it behaves exactly like its base.
+/// </summary>
+public class DebugSwitchConditionManager : SwitchConditionManager
+{
+
+}

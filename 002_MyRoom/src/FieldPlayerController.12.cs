@@ -1,0 +1,235 @@
+using UnityEngine;
+using System;
+
+public partial class FieldPlayerController : MonoBehaviour
+{
+	protected virtual bool AdjustVelocity_PC(ref Vector3 vel)
+	{
+		// Returns true as soon as one character blocks the move; HitCheck may change vel through
+		// the ref parameter.
+		bool flag = IsCollisionFreeServer(GetServerType(ServerInfo.currentServerInfo));
+		Vector3 vector = base.transform.position + vel;
+		// Raises the probe point to the view model's height so the hit check is made at body
+		// height, not at the feet.
+		vector.y += this.viewModelTrans.position.y - base.transform.position.y;
+		float hitHeight = this.colisionHeight * 3f;
+		// Rolling, or attacking with a skill marked ignore_user_collision, lets the character pass
+		// through other players, and through monsters unless that monster sets
+		// not_slip_through_by_skill.
+		bool slipThrough = this.isStepping || (this.skillContoroler.isAttacking() && this.skillContoroler.UsingSkillElement.ignore_user_collision);
+		if (!flag && SceneManager.opcManager != null && TowerAttackController.m_inst == null && !slipThrough)
+		{
+			foreach (FieldPlayerController fieldPlayerController in SceneManager.opcManager)
+			{
+				if (!fieldPlayerController.isRendering)
+				{
+					continue;
+				}
+				if (fieldPlayerController.fieldPlayer.teamType == this.fieldPlayer.teamType)
+				{
+					continue;
+				}
+				if (fieldPlayerController.fieldPlayer.teamType == GameConstants.TeamType.None)
+				{
+					continue;
+				}
+				if (fieldPlayerController.IsDead)
+				{
+					continue;
+				}
+				if (this.HitCheck(fieldPlayerController, vector, hitHeight, ref vel))
+				{
+					return true;
+				}
+			}
+		}
+		if (SceneManager.mobManager != null)
+		{
+			foreach (FieldPlayerController mobController in SceneManager.mobManager)
+			{
+				if (slipThrough && (mobController.monster == null || !mobController.monster.not_slip_through_by_skill))
+				{
+					continue;
+				}
+				if (!mobController.isRendering)
+				{
+					continue;
+				}
+				if (mobController.fieldPlayer.teamType == this.fieldPlayer.teamType)
+				{
+					continue;
+				}
+				if (mobController.fieldPlayer.teamType == GameConstants.TeamType.None)
+				{
+					continue;
+				}
+				if (mobController.IsDead)
+				{
+					continue;
+				}
+				if (this.HitCheck(mobController, vector, hitHeight, ref vel))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	public virtual void StartJump(Vector3 inputDirection)
+	{
+		bool flag = inputDirection.magnitude > 0.5f;
+		float num2 = flag ? this.runSpeed : this.walkSpeed;
+		// A new jump starts the count at 1; a jump while airborne adds one for multi-jumps.
+		this.jumpCount = ((!this.isJumping) ? 1 : (this.jumpCount + 1));
+		// Adds the moving floor's per-frame displacement, converted to velocity, so a jump from a
+		// moving platform keeps the platform's motion.
+		this.moveDirection = inputDirection * num2 + this.moveFloor.moveDelta / Time.deltaTime;
+		this.isJumpRise = true;
+		this.InitWeaponTrans();
+		this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.JumpBegin));
+		this.jumpStartHeight = base.transform.position.y;
+		// Backdated by one frame so the first jump update already counts one frame of elapsed
+		// time.
+		this.jumpStartTime = Time.time - Time.deltaTime;
+		this.waterSplashNeedShowOnFrame = this.GetWaterHeight(ref this.waterSplashPrePos);
+		this.jumpRevisionFlag = false;
+	}
+
+	public virtual void DoIdling()
+	{
+		this.moveDirection = Vector3.zero;
+		if (this.blowedEnable)
+		{
+			this.InitWeaponTrans();
+			this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Blowed));
+		}
+		else if (this.hitMotionRestTime <= 0f)
+		{
+			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Standby), 0.2f);
+		}
+	}
+
+	public virtual void DoMobIdling()
+	{
+		bool flag = this.blowedEnable;
+		if (flag)
+		{
+			this.InitWeaponTrans();
+			this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Blowed));
+		}
+		else if (this.hitMotionRestTime <= 0f)
+		{
+			base.transform.rotation = Quaternion.Euler(this.moveEndRot);
+			this.InitWeaponTrans();
+			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Standby), 0.2f);
+		}
+		this.moveDirection = Vector3.zero;
+	}
+
+	public virtual void DoWalking(Vector3 inputDirection)
+	{
+		float num;
+		bool flag = inputDirection.magnitude > 0.5f;
+		if (flag)
+		{
+			num = this.runSpeed;
+			this.InitWeaponTrans();
+			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Run), 0.2f);
+		}
+		else
+		{
+			num = this.walkSpeed;
+			this.InitWeaponTrans();
+			this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Walk), 0.2f);
+		}
+		this.moveDirection = inputDirection * num;
+		base.transform.LookAt(base.transform.position + this.moveDirection);
+	}
+
+	public virtual void DoMobWalking()
+	{
+		float num;
+		Vector3 vector = this.moveToPos - base.transform.position;
+		// 0.0625 is 0.25 squared: the mob counts as arrived within 0.25 units on the horizontal
+		// plane, and height difference is ignored.
+		if (new Vector2(vector.x, vector.z).sqrMagnitude >= 0.0625f)
+		{
+			this.moveDirection = this.moveToPos - base.transform.position;
+			// Dividing by 0.5 doubles the distance before the speed check, so the mob runs
+			// whenever it is more than half of walkSpeed away and walks when closer.
+			this.moveDirection /= 0.5f;
+			num = ((this.moveDirection.magnitude <= this.walkSpeed) ? this.walkSpeed : this.runSpeed);
+			this.moveDirection.Normalize();
+			this.moveDirection *= num;
+			Vector3 vector3 = base.transform.position + this.moveDirection;
+			// Keeps the look target level so the mob turns only around the vertical axis.
+			vector3.y = base.transform.position.y;
+			base.transform.LookAt(vector3);
+			if (num != this.walkSpeed)
+			{
+				this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Run), 0.2f);
+			}
+			else
+			{
+				this.AnimCrossFadeWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Walk), 0.2f);
+			}
+			this.InitWeaponTrans();
+		}
+		else
+		{
+			this.moveToPosFinished = true;
+			if (this.moveFloor.onMoveFloor)
+			{
+				// On a moving floor the target is reset to the current position, since the old
+				// point no longer matches the floor.
+				this.moveToPos = base.transform.position;
+			}
+			else
+			{
+				// Covers the leftover gap in one move so the mob ends on the target instead of
+				// stopping up to 0.25 units short.
+				this.charCtrl.Move(vector);
+			}
+			this.moveDirection = Vector3.zero;
+		}
+		if (this.fieldPlayer.playerType == GameConstants.PlayerType.Npc)
+		{
+			this.TransformWarp(this.moveToPos);
+		}
+	}
+
+	public void StartRolling(Vector3 inputDirection)
+	{
+		// Weak input keeps the current facing, and LookRotation is never given a near-zero vector.
+		bool flag = inputDirection.magnitude > 0.1f;
+		if (flag)
+		{
+			this.StartRolling(Quaternion.LookRotation(inputDirection));
+		}
+		else
+		{
+			this.StartRolling(base.transform.rotation);
+		}
+	}
+
+	public virtual void StartRolling(Quaternion rotation)
+	{
+		float num;
+		base.transform.rotation = rotation;
+		this.moveDirection = base.transform.rotation * Vector3.forward;
+		num = this.stepSpeed;
+		// The upward push is added before scaling, so stepSpeed also scales the vertical part of
+		// the roll.
+		this.moveDirection.y = this.moveDirection.y + this.stepJumpSpeed;
+		this.moveDirection *= num;
+		// Invincibility lasts 0.1 seconds longer than the roll plus any status bonus; with
+		// stepTime 0.5 and no bonus that is 0.6 seconds.
+		this.invincible_resttime = this.stepTime + 0.1f + this.finalStatus.rolling_invincibleTimeAdd;
+		this.currentStepTime = this.stepTime;
+		this.isStepping = true;
+		this.stepStartTime = Time.time;
+		this.InitWeaponTrans();
+		this.AnimPlayWrapper(this.GetSysMotion(FieldPlayerController.ActionAnimationType.Step));
+	}
+}

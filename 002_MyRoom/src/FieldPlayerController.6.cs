@@ -1,0 +1,7 @@
+using Connect;
+using UnityEngine;
+
+
+public partial class FieldPlayerController : MonoBehaviour
+{
+}

@@ -1,0 +1,3 @@
+public class GarnorexAuthBinding_iOS
+{
+}

@@ -1,0 +1,807 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using AIStructure.Common;
+using ICSharpCode.SharpZipLib.Zip;
+
+public partial class GlobalResourceLoader {
+
+	#region
+	/// <summary>
+	/// リソースを読み込む、パスは各ローダーにて記述されている
+	/// このメソッドに行われるパスは絶対に修正しない
+	/// </summary>
+	/// <param name="zip">Zip.</param>
+	/// <param name="datBundle">dat bundle.</param>
+	/// <param name="path">Path.</param>
+	public static byte[] BundleResourceLoadBin(ZipFile zip, AssetBundle datBundle, string path)
+	{
+		// Every data table below is read through this single entry point, which looks in both the
+		// zip archive and the dat bundle.
+		return SUtil.BundleResourceLoadBin(zip, datBundle, path);
+	}
+
+	/// <summary>
+	/// Unlike the other table loaders, a successful parse here is also installed as static state of
+	/// AvatarDisplay; on a failed parse AvatarDisplay keeps whatever it had before.
+	/// </summary>
+	public static bool LoadAvatarSymbolData(byte[] avatar_state_data) {
+		AvatarSymbolData data = new AvatarSymbolData();
+		// Each loader returns false when parsing fails. A null array throws on .Length before
+		// parsing starts.
+		if (!data.create(avatar_state_data, avatar_state_data.Length)) {
+			return false;
+		}
+		AvatarDisplay.CreateStaticMember(data);
+		return true;
+	}
+
+	public static bool LoadEffectData(byte[] data) {
+		EffectData effect_data = new EffectData();
+		if (!effect_data.create(data, data.Length)) {
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadNPCData(byte[] data) {
+		NPCData npc_data = new NPCData();
+		if (!npc_data.create(data, data.Length)) {
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadWeaponCategoryData(byte[] data) {
+		WeaponCategoryData weaponCategoryData = new WeaponCategoryData();
+		if (!weaponCategoryData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	//モーションデータのロード
+	public static bool LoadMotionData(byte[] data) {
+		MotionData data_motion = new MotionData();
+
+		MotionMoveData moveData = new MotionMoveData();
+		if (!data_motion.create(data, data.Length, moveData))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadSkillMotionData(byte[] data, MotionData motionList) {
+		SkillMotionData skillMotionData = new SkillMotionData();
+		if (!skillMotionData.Create(data,motionList))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadSysmotionData(byte[] data) {
+		SysmotionData sysMotion = new SysmotionData();
+		// Animation clips referenced by system motions are fetched through loadAnimationClip while
+		// this table is parsed.
+		if (!sysMotion.create(data, data.Length, new SysmotionElement.LoadAnimationClip(GlobalResourceLoader.loadAnimationClip)))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadFieldPortalData(byte[] data) {
+		FieldPortalData portalData = new FieldPortalData();
+		if (!portalData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadWordNGChatData(byte[] data) {
+		WordNGChatData chatData = new WordNGChatData();
+		if (!chatData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadWordOKData(byte[] data) {
+		WordOKData chatData = new WordOKData();
+		if (!chatData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadMainTowerTransportData(byte[] data) {
+		MainTowerTransportData transportData = new MainTowerTransportData();
+		// The field data instance is passed in, so field data must be loaded before this table.
+		if (!transportData.create(data, data.Length, FieldData.Instance()))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadTipsData(byte[] data) {
+		TipsData tipsData = new TipsData();
+		if (!tipsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadVoiceData(byte[] data) {
+		VoiceData voiceData = new VoiceData();
+		if (!voiceData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadHelpBookData(byte[] data) {
+		HelpBookData helpBookData = new HelpBookData();
+		if (!helpBookData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadAchievementData(byte[] data) {
+		AchievementData achievementData = new AchievementData();
+		if (!achievementData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadSkillTreeNodeListData(byte[] data) {
+		SkillTreeNodeList skillTreeNodeListData = new SkillTreeNodeList();
+		// The skill item data instance is passed in, so skill items must be loaded before this
+		// table.
+		if (!skillTreeNodeListData.create(data ,data.Length, SkillItemData.Instance()))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadConstData(byte[] data) {
+		ConstData constData = new ConstData();
+		if (!constData.create(data ,data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadEmotionData(byte[] data) {
+		EmotionData emotionData = new EmotionData();
+		if (!emotionData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadWeaponTypeData(byte[] data) {
+		WeaponTypeData weaponTypeData = new WeaponTypeData();
+		// The byte array is not passed on; this table is built without reading data.
+		if (!weaponTypeData.create())
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadFixedCameraSettingsData(byte[] data) {
+		FixedCameraSettingsData fixedCameraSettingsData = new FixedCameraSettingsData();
+		if (!fixedCameraSettingsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadVoiceSettingsData(byte[] data) {
+		VoiceSettingsData voiceSettingsData = new VoiceSettingsData();
+
+		if (!voiceSettingsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadFieldSpecialInfoList(byte[] data) {
+		// Replaces the static list outright and always reports success, so a malformed file does
+		// not surface as a false return here.
+		FieldSpecials.datLists = FieldSpecials.Create (data);
+		return true;
+	}
+
+	public static bool LoadAISkillSetData(byte[] data) {
+		AISkillSetData aiSkillSetData = new AISkillSetData();
+		if (!aiSkillSetData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadNpcTextData(byte[] data) {
+		NpcTextData npcTextData = new NpcTextData();
+		if (!npcTextData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+
+	public static bool LoadBuffExData(byte[] data) {
+		BuffExData buffExData = new BuffExData();
+		if (!buffExData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadItemAvatarSetsData(byte[] data) {
+		ItemAvatarSetsData itemAvatarSetsData = new ItemAvatarSetsData();
+		if (!itemAvatarSetsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadLoginBonussData(byte[] data) {
+		LoginBonussData loginBonussData = new LoginBonussData();
+		if (!loginBonussData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadRandomFieldMonsterList(byte[] data) {
+		// The stream starts at offset 0 and is closed after the list is built; like the field
+		// specials loader, this one always returns true.
+		ByteArrayInputStream stream = new ByteArrayInputStream (data, 0);
+		RandomFieldMonster.datLists = RandomFieldMonster.CreateList (stream);
+		stream.close ();
+		return true;
+	}
+
+	public static bool LoadSiegeTimeTableData(byte[] data) {
+		SiegeTimeTableData siegeTimeTableData = new SiegeTimeTableData();
+		if (!siegeTimeTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadWebViewUrlData(byte[] data) {
+		WebViewUrlData webViewUrlData = new WebViewUrlData();
+		if (!webViewUrlData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadSheatheSettingsData(byte[] data) {
+		SheatheSettingsData sheatheSettingsData = new SheatheSettingsData();
+		if (!sheatheSettingsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadTechnicalBattleRewardData(byte[] data) {
+		TechnicalBattleRewardData technicalBattleRewardData = new TechnicalBattleRewardData();
+		if (!technicalBattleRewardData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadAddSpecialTextToName(byte[] data) {
+		AddSpecialTextToName addSpecialTextToName = new AddSpecialTextToName();
+		if (!addSpecialTextToName.create(data, data.Length)) {
+			return false;
+		}
+		return true;
+	}
+	/// <summary>
+	/// Links every drop entry to the monster table, so both MonsterData and MonsterDropData must
+	/// already be loaded before this is called.
+	/// </summary>
+	public static void AddMonsterTypeDataForDrop() {
+		MonsterData monsterData = MonsterData.Instance();
+		foreach (MonsterDropData monsterDropData in MonsterDropData.Instance().m_data_list) {
+			monsterDropData.monster_data = monsterData;
+		}
+	}
+
+	public static bool LoadWvWTimeTableData(byte[] data) {
+		WvWTimeTableData wvwTimeTableData = new WvWTimeTableData();
+		if (!wvwTimeTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadPvRuleData(byte[] data) {
+		PvRuleData pvRuleData = new PvRuleData();
+		if (!pvRuleData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadSiegeFortsData(byte[] data) {
+		SiegeFortsData siegeFortsData = new SiegeFortsData();
+		if (!siegeFortsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadStatusUpDefsData(byte[] data) {
+		StatusUpDefsData statusUpDefsData = new StatusUpDefsData();
+		if (!statusUpDefsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+		
+	public static bool LoadMonsterRaceData(byte[] data) {
+		MonsterRaceData monsterRaceData = new MonsterRaceData();
+		if (!monsterRaceData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadItemTypeEnhanceData(byte[] data) {
+		ItemTypeEnhanceData itemTypeEnhanceData = new ItemTypeEnhanceData();
+		if (!itemTypeEnhanceData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public static bool LoadGuildRoomFacilityData(byte[] data) {
+		GuildRoomFacilityData guildRoomFacilityData = new GuildRoomFacilityData();
+		if (!guildRoomFacilityData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
+		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
+		if (!guildRoomFarmLevelUpData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomRentalSectionData(byte[] data) {
+		GuildRoomRentalSectionData guildRoomRentalSectionData = new GuildRoomRentalSectionData();
+		if (!guildRoomRentalSectionData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomFacilityLevelUpData(byte[] data) {
+		GuildRoomFacilityLevelUpData guildRoomFacilityLevelUpData = new GuildRoomFacilityLevelUpData();
+		if (!guildRoomFacilityLevelUpData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomSeedItemData(byte[] data) {
+		GuildRoomSeedItemData guildRoomSeedItemData = new GuildRoomSeedItemData();
+		if (!guildRoomSeedItemData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomSeedLotteryData(byte[] data) {
+		GuildRoomSeedLotteryData guildRoomSeedLotteryData = new GuildRoomSeedLotteryData();
+		if (!guildRoomSeedLotteryData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadFurnitureData(byte[] data) {
+		FurnitureData furnitureData = new FurnitureData();
+		if (!furnitureData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadPickupEventData(byte[] data) {
+		PickupEventData pickupEventData = new PickupEventData();
+		if (!pickupEventData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadPresetPvPData(byte[] data) {
+		PresetPvPData presetPvPData = new PresetPvPData();
+		if (!presetPvPData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadCrystalCaseStatusAddData(byte[] data) {
+		CrystalCaseStatusAddData crystalCaseStatusAddData = new CrystalCaseStatusAddData();
+		// The crystal case tables take only the array, with no length argument.
+		if (!crystalCaseStatusAddData.create(data))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadCrystalCaseSoulGemBuildLvStatusAddData(byte[] data) {
+		CrystalCaseSoulGemBuildLvStatusAddData crystalCaseSoulGemBuildLvStatusAddData = new CrystalCaseSoulGemBuildLvStatusAddData();
+		if (!crystalCaseSoulGemBuildLvStatusAddData.create(data))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadCrystalCaseSoulGemStatusAddData(byte[] data) {
+		CrystalCaseSoulGemStatusAddData crystalCaseSoulGemStatusAddData = new CrystalCaseSoulGemStatusAddData();
+		if (!crystalCaseSoulGemStatusAddData.create(data))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadCrystalCaseSoulGemEqLvStatusAddData(byte[] data) {
+		CrystalCaseSoulGemEqLvStatusAddData crystalCaseSoulGemEqLvStatusAddData = new CrystalCaseSoulGemEqLvStatusAddData();
+		if (!crystalCaseSoulGemEqLvStatusAddData.create(data))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadFurniturePlacementData(byte[] data) {
+		FurniturePlacementData furniturePlacementData = new FurniturePlacementData();
+		if (!furniturePlacementData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadPreviewSettingData(byte[] data) {
+		PreviewSettingData previewSettingData = new PreviewSettingData();
+		if (!previewSettingData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomHouseCategoryData(byte[] data) {
+		GuildRoomHouseCategoryData guildRoomHouseCategoryData = new GuildRoomHouseCategoryData();
+		if (!guildRoomHouseCategoryData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomHouseLevelUpData(byte[] data) {
+		GuildRoomHouseLevelUpData guildRoomHouseLevelUpData = new GuildRoomHouseLevelUpData();
+		if (!guildRoomHouseLevelUpData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomHouseRecipeData(byte[] data) {
+		GuildRoomHouseRecipeData guildRoomHouseRecipeData = new GuildRoomHouseRecipeData();
+		if (!guildRoomHouseRecipeData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadGuildRoomHouseSlotData(byte[] data) {
+		GuildRoomHouseSlotData guildRoomHouseSlotData = new GuildRoomHouseSlotData();
+		if (!guildRoomHouseSlotData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadSwitchActionData(byte[] data) {
+		SwitchActionData switchActionData = new SwitchActionData();
+		if (!switchActionData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadEmotionEffectData(byte[] data) {
+		EmotionEffectData emotionEffectData = new EmotionEffectData();
+		if (!emotionEffectData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadTutorialMovieData(byte[] data) {
+		TutorialMovieData tutorialMovieData = new TutorialMovieData();
+		if (!tutorialMovieData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadDefaultShortcutData(byte[] data) {
+		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
+		if (!defaultShortcutData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadAppTutorialMovieData(byte[] data) {
+		AppTutorialMovieData appTutorialMovieData = new AppTutorialMovieData();
+		if (!appTutorialMovieData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadFixedShortcutSettingsData(byte[] data) {
+		FixedShortcutSettingsData fixedShortcutSettingsData = new FixedShortcutSettingsData();
+		if (!fixedShortcutSettingsData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadFieldStatusData(byte[] data) {
+		FieldStatusData fieldStatusData = new FieldStatusData();
+		if (!fieldStatusData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static TorrelixSetting.Data GetTorrelixSettingData(TorrelixSetting original) {
+		// Picks the setting values for the running platform out of the full setting object.
+		TorrelixSetting.Data data = original.GetDataOnPlatform();
+		return data;
+	}
+	/// <summary>
+	/// Loading画面にて表示する画像のダウンロードコルーチンを作る
+	/// </summary>
+	/// <param name="paths">画像パスの配列</param>
+	public static IEnumerator CreateLoaderLoadingImageDat(ImageUrlData[] paths) {
+		LoadingImageData data = new LoadingImageData();
+		// Only creates the download coroutine; nothing runs until a caller starts it.
+		return data.Create(paths);
+	}
+	/// <summary>
+	/// Loading画面にて表示する画像のダウンロードを行う
+	/// </summary>
+	/// <param name="paths">画像の格納URLのリスト</param>
+	public static void LoadingImageDatLoad(ImageUrlData[] paths) {
+		GameSystem system = GameSystem.Instance();
+		// The download runs on the GameSystem object, so it keeps going after the caller returns
+		// and ends if that object is destroyed.
+		system.StartCoroutine(CreateLoaderLoadingImageDat(paths));
+	}
+
+	public static bool LoadFieldObjectData(byte[] data) {
+		FieldObjectData fieldObjectData = new FieldObjectData();
+		if (!fieldObjectData.Create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+		
+	public static bool LoadCustomNPCData(byte[] data) {
+		CustomNPCData customNPCData = new CustomNPCData();
+		if (!customNPCData.Create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadNPCUrlData(byte[] data) {
+		NPCUrlData npcUrlData = new NPCUrlData();
+		if (!npcUrlData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadSkillCoolTimeReduceExcludeData(byte[] data) {
+		SkillCoolTimeReduceExcludeData skillCoolTimeReduceExcludeData = new SkillCoolTimeReduceExcludeData();
+		if (!skillCoolTimeReduceExcludeData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	public static bool LoadContentInviteData(byte[] data) {
+		ContentInviteData contentInviteData = new ContentInviteData();
+		if (!contentInviteData.create(data, data.Length))
+		{
+			return false;
+		}
+		return true;
+	}
+	#endregion
+
+	public static void LoadJobAvatarBin(byte[] data) {
+		// The avatar data bytes are handed to the job table as they are, without parsing here.
+		JobData.Instance().SetJobAvatarDatBin(data);
+	}
+
+	public static void setCharacterCreateSelectionShapeData(int[] headID, int[] tailID, int[] horiID, int[] vertID) {
+		CharacterCreateSelectionData.Instance().SetDatas(headID, tailID, horiID, vertID);
+	}
+
+	#region リソース読み込み
+	/// <summary>
+	/// Loads one animation clip from a downloadable asset bundle and hands it to dst. On a missing
+	/// asset or a non-clip object the coroutine ends without calling dst, so callers must not wait
+	/// on the callback to continue.
+	/// </summary>
+	public static IEnumerator LoadMasterData(string file_path, bool isOptional, Action<AnimationClip> dst) 
+	{
+		string path_wo_ext = CommonUtilBase.GetMotionAssetBundlePath(file_path);
+		
+		string err = null;
+		UnityEngine.Object loadObj = null;
+
+		// The callback stores the error text and the loaded object in locals; only loadObj is
+		// checked afterwards, so a non-null err with a null object is handled as "not found".
+		yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask
+			(
+				(string arg1, UnityEngine.Object arg2) => { err = arg1; loadObj = arg2; },
+				path_wo_ext, 
+				AssetBundleManager.UnloadTiming.FewSecondsLater, 
+				false,
+				AssetBundleManager.LOAD_PRIORITY.NORMAL
+			));
+
+		AnimationClip clip = null;
+
+		if (loadObj == null)
+		{
+			if (GameSystemBase.EnableDebugLog)
+			{
+				Logger.ErrorWithTrace("loadResources()[" + file_path + "] is not found");
+			}
+			yield break;
+		}
+
+		if (loadObj is AnimationClip) {
+			clip = loadObj as AnimationClip;
+		}
+		else if (loadObj is GameObject) {
+			// A GameObject is expected to carry an Animation component holding a clip named after
+			// the asset path; without that component this line throws instead of taking the
+			// warning branch.
+			clip = (loadObj as GameObject).GetComponent<Animation>().GetClip(CommonUtilBase.GetAnimationClipNameByAssetPath(file_path));
+		}
+		else {
+			if (GameSystemBase.EnableDebugLog)
+			{
+				Logger.WarnWithTrace("loadResources()[" + file_path + "] is not loaded clip");
+			}
+			yield break;
+		}
+
+		// The bundle reference is released only after a clip was obtained; both early exits skip
+		// this call and leave the resource to the FewSecondsLater unload timing requested above.
+		AssetBundleManager.inst.removeResource(path_wo_ext, false);
+
+		dst(clip);
+	}
+
+	/// <summary>
+	/// 言語ごとのデータをパックから読み込む
+	/// </summary>
+	public static IEnumerator LoadLanguagePack(ZipFile zip, AssetBundle datBundle, MonoBehaviour parent, Action<float> dst)
+	{
+		string localizeFileName = string.Empty;
+		string resourceFileName = string.Empty;
+		// Turkish only sets a resource file name and leaves localizeFileName empty, so it serves
+		// as the default language that the other languages fall back to. A language with no branch
+		// below keeps both names empty.
+		LanguageType ltype = GetLanguageType();
+
+		if (ltype == LanguageType.Turkish) {
+			resourceFileName = Module.gxn<string>(3287533976u);
+		} else if (ltype == LanguageType.Indonesian) {
+			localizeFileName = Module.gxl<string>(1953128008u);
+			resourceFileName = Module.gxn<string>(3643296708u);
+		} else if (ltype == LanguageType.English) {
+			localizeFileName = Module.gxm<string>(1897689952u);
+			resourceFileName = Module.gxn<string>(2538074944u);
+		} else if (ltype == LanguageType.Spanish) {
+			localizeFileName = Module.gxn<string>(4158928513u);
+			resourceFileName = Module.gxm<string>(545100935u);
+		} else if (ltype == LanguageType.Italian) {
+			localizeFileName = Module.gxn<string>(171746598u);
+			resourceFileName = Module.gxm<string>(3084406866u);
+		} else if (ltype == LanguageType.Portuguese) {
+			localizeFileName = Module.gxo<string>(2605337657u);
+			resourceFileName = Module.gxp<string>(556905829u);
+		} else if (ltype == LanguageType.Thai) {
+			localizeFileName = Module.gxn<string>(505512782u);
+			resourceFileName = Module.gxm<string>(1530281675u);
+		} else if (ltype == LanguageType.French) {
+			localizeFileName = Module.gxo<string>(1874467435u);
+			resourceFileName = Module.gxo<string>(406984698u);
+		} else if (ltype == LanguageType.German) {
+			localizeFileName = Module.gxl<string>(3941899387u);
+			resourceFileName = Module.gxo<string>(1981948350u);
+		} else if (ltype == LanguageType.Russian) {
+			localizeFileName = Module.gxp<string>(1954640028u);
+			resourceFileName = Module.gxo<string>(2003444533u);
+		} else if (ltype == LanguageType.TChinese) {
+			localizeFileName = Module.gxo<string>(643442711u);
+			resourceFileName = Module.gxn<string>(4106966907u);
+		}
+
+		byte[] data;
+		// The language is read again here rather than reusing ltype; for Turkish the text file
+		// step is skipped entirely.
+		if (GetLanguageType() != LanguageType.Turkish) {
+			data = GlobalResourceLoader.BundleResourceLoadBin(zip, datBundle, localizeFileName);
+			// A missing localized text file switches the stored language to Turkish, but
+			// resourceFileName keeps the value chosen for the original language, so the resource
+			// file below is still the localized one.
+			if (data == null) {
+				SetLanguageType(LanguageType.Turkish);
+			} else {
+				LoadLanguageTextData(data, data.Length);
+			}
+		}
+
+		// This load has no null check; if the resource file is absent, data.Length throws before
+		// the coroutine is started.
+		data = GlobalResourceLoader.BundleResourceLoadBin(zip, datBundle, resourceFileName);
+		// Yielding on the child coroutine makes this method finish only after the resource data
+		// has been fully loaded.
+		yield return parent.StartCoroutine(LoadLanguageResourceData(data, data.Length, dst));
+	}
+    #endregion
+}

@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using System.Collections;
+using CharacterCustom;
+/// <summary>
+/// Static helpers that turn item stats into rich-text tooltip lines; every line is appended to a
+/// caller-held string.
+/// </summary>
+public static class ItemDescription
+{
+    /// <summary>
+    /// Returns an empty string when the array is null or empty, or when every status_value is zero.
+    /// </summary>
+    public static string SetRandomStatusDesc(InventoryListResponsePacket.AdditionalStatus_New[] status_array)
+    {
+        string paramName = string.Empty;
+        string strParam = string.Empty;
+
+        if (status_array != null && status_array != null)
+        {
+            foreach (InventoryListResponsePacket.AdditionalStatus_New status in status_array)
+            {
+                // Reset per stat so one entry's "+" never carries into the next.
+                paramName = string.Empty;
+
+                // The "+" is appended after the localized name, giving "name+" ahead of the value;
+                // negative values get no "+" here because their own minus sign prints with the
+                // number.
+                if (status.status_value > 0)
+                    paramName += "+";
+
+                switch (status.status_type)
+                {
+                    case InventoryListResponsePacket.RandomStatusType.SPD:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_SPEED) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.HP:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_HP) + paramName;
+                        break;
+
+
+                    case InventoryListResponsePacket.RandomStatusType.HIT:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_HIT) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.AVOID:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_AVOID) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.BLOCK:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_BLOCK) + paramName;
+                        break;
+
+
+                    case InventoryListResponsePacket.RandomStatusType.MEL_POWER:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DMG_MELEE) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.MEL_DEF:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DEF_MELEE) + paramName;
+                        break;
+
+
+                    case InventoryListResponsePacket.RandomStatusType.REN_POWER:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DMG_RANGE) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.REN_DEF:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DEF_RANGE) + paramName;
+                        break;
+
+
+                    case InventoryListResponsePacket.RandomStatusType.MEL_CRITICAL:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_MELEE) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.REN_CRITICAL:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_RANGE) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.MEL_CRITICAL_DMG:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_DMG_MELEE) + paramName;
+                        break;
+                    case InventoryListResponsePacket.RandomStatusType.REN_CRITICAL_DMG:
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_DMG_RANGE) + paramName;
+                        break;
+                    // An unlisted type keeps only the possible "+" with no name, and its value is
+                    // still written.
+                    default:
+                        break;
+                }
+
+                SetRandomParam(status.status_value, paramName, ref strParam);
+            }
+        }
+        return strParam;
+    }
+    static IEnumerator GetCompareEquip(System.Action<int> result, long select_uid, long compare_uid, bool isAuctionItem = false)
+    {
+        yield break;
+    }
+
+    /// <summary>
+    /// Writes "name", colour tag, value, then a line break; a zero stat is skipped, so it never
+    /// shows even if the compared item has it.
+    /// </summary>
+    static void SetNormalParam(int selectParam, int compairParam, string ParamName, ref string str)
+    {
+        string clr = string.Empty;
+
+        if (selectParam != 0)
+        {
+            clr = GetCompareParamColor(selectParam, compairParam);
+            str += ParamName + clr + selectParam + "</color>\n";
+        }
+    }
+
+    /// <summary>
+    /// Every nonzero value gets a leading "+", so a positive stat prints as "+name+5%" and a
+    /// negative one as "+name-5%"; each entry ends with two breaks.
+    /// </summary>
+    static void SetRandomParam(int selectParam, string ParamName, ref string str)
+    {
+        string sign = string.Empty;
+
+        if (selectParam != 0)
+        {
+            sign = "+";
+
+            str += sign + ParamName + selectParam + "%<br><br>";
+        }
+    }
+
+    /// <summary>
+    /// Colour compares selectParam against compareParam: green when higher, grey when equal, red
+    /// when lower. For 12 against 10 the result is green.
+    /// </summary>
+    private static string GetCompareParamColor(int selectParam, int compareParam)
+    {
+        string clr = string.Empty;
+
+        if (compareParam < selectParam)
+            clr = "<color=#72ff5f>";
+        else if (compareParam == selectParam)
+            clr = "<color=#bfbfbf>";
+        else if (compareParam > selectParam)
+            clr = "<color=#ff4c4c>";
+
+        return clr;
+    }
+}

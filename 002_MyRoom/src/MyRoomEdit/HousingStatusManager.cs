@@ -1,0 +1,35 @@
+using System;
+using Network;
+using GuildRoom;
+
+namespace MyRoomEdit {
+/// <summary>
+/// ハウジングステータスマネージャクラス.
+/// </summary>
+public class HousingStatusManager : IHousingStatusManager {
+    private GuildRoomHouseLevelUpElement m_status = new GuildRoomHouseLevelUpElement();
+    
+    public HousingStatusManager() {
+    }
+    
+    public GuildRoomHouseLevelUpElement status {
+        get {
+            return this.m_status;
+        }
+    }
+    
+    /// <summary>
+    /// Fields are written into the same element object, so callers holding status see the new
+    /// values.
+    /// </summary>
+    public UnityEngine.Coroutine UpdateHousingStatus(Action dst) {
+    // The dst callback is never invoked here, so callers must wait on the returned coroutine
+    // instead.
+    return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => {
+            this.m_status.exp = my_room_base_info.HousingExp;
+            this.m_status.level = my_room_base_info.HousingLevel;
+            this.m_status.floor_obj_max = my_room_base_info.MaxObjCount;
+        }, PlayerController.inst.fieldPlayer.playerNo);
+    }
+}
+}

@@ -1,0 +1,53 @@
+using CustomLitJson;
+using System;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public partial class NetManager : MonoBehaviour {
+    /// <summary>認証(シーン開始時のみ実行)
+    private sealed partial class gos : IEnumerator<object>, IDisposable, IEnumerator {
+        private sealed partial class got {
+            /// <summary>認証レスポンスを受けてゲーム初期設定
+            internal void cpuq(AuthResponse authResult, TcpSocketWrapper socket) {
+                DateTime dateTime;
+                // Cleared before the null check, so every reply, including a missing one, ends the
+                // pending attempt.
+                cpup.cpuf.lastAuthTryTime = null;
+                // A missing reply is reported as code 4097 without the GM flag, and nothing from
+                // the account is stored.
+                if (authResult == null) {
+                    this.dest(4097, false);
+                    return;
+                }
+                cpup.cpuf.dispBanLv = authResult.banLevel;
+                cpup.cpuf.banLv = authResult.inBanLevelNo;
+                cpup.cpuf.banStartTime = authResult.banStartTime;
+                cpup.cpuf.banLostHour = authResult.banLostHour;
+                cpup.cpuf.banTradeLostHour = authResult.banTradeLostHour;
+                cpup.cpuf.isInspection = authResult.isInspection;
+                cpup.cpuf.isBanAccountMove = authResult.isBanAccountMove;
+                cpup.cpuf.termAgreeTime = authResult.tosAgreeTime;
+                // An unparsable creation time leaves firstBootDateTime at its previous value.
+                if (DateTime.TryParse(authResult.accountCreateTime, out dateTime)) {
+                    cpup.cpuf.firstBootDateTime = dateTime;
+                }
+                // Without a socket, the previous socket and host are kept.
+                if (socket != null) {
+                    cpup.cpuf.socketWapper = socket;
+                    cpup.cpuf.hostAndPort = GetConnectToHost(socket);
+                }
+                // Both branches pass the result code and GM flag to dest unchanged.
+                if (authResult.inResult != 3) {
+                    this.dest(authResult.inResult, authResult.gmFlag);
+                    return;
+                }
+                this.dest(3, authResult.gmFlag);
+            }
+
+            internal static HostAndPort GetConnectToHost(TcpSocketWrapper socket) {
+                return socket.ConnectToHost;
+            }
+        }
+    }
+}

@@ -1,0 +1,553 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class QuestDetailMenu : UiPanelControl
+{
+    /// <summary>
+    /// The panel and the quest list are hidden before the map lookup, so if the transfer map is not
+    /// in the field data, both stay hidden and no dialog opens.
+    /// </summary>
+    private void OnClickTransfer()
+    {
+        WindowOFF();
+        QuestListMenu.instance.WindowOFF();
+        int destinationMapId = m_questElement.transferMap;
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
+        if (fieldElement == null)
+        {
+            return;
+        }
+
+        // The destination is the field the player is already on, so only a notice is shown and no
+        // move is requested.
+        if (destinationMapId == NetManager.inst.channelFieldNo)
+        {
+            string okTitle = StringValueAssetLoader.Instance["quest.transfer"];
+            string okMessage = StringValueAssetLoader.Instance["quest.transfer_board"];
+            string okButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
+            // Closing the notice only hides this panel again; the quest list is not reopened on
+            // this path.
+            OpenOkDialog(okTitle, okMessage, okButton, delegate 
+            {
+                WindowOFF();
+            });
+        }
+        else
+        {
+            string yesNoTitle = StringValueAssetLoader.Instance["quest.transfer"];
+            string yesNoMessage = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
+            string yesButton = StringValueAssetLoader.Instance["button.next"];
+            string noButton = StringValueAssetLoader.Instance["button.return"];
+            // Yes hides both menus and moves to the destination; No reopens this panel and the
+            // quest list.
+            OpenYesNoDialog(yesNoTitle, yesNoMessage, yesButton, noButton, delegate (bool isYes)
+            {
+                if (isYes)
+                {
+                    WindowOFF();
+                    QuestListMenu.instance.WindowOFF();
+                    NetManager.inst.MoveField(destinationMapId);
+                }
+                else
+                {
+                    WindowON();
+                    QuestListMenu.instance.WindowON();
+                }
+            });
+        }
+    }
+
+    private void OnClickReturn()
+    {
+        WindowOFF();
+        QuestListMenu.instance.WindowOFF();
+        int destinationMapId = m_questElement.returnMap;
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
+        string title = StringValueAssetLoader.Instance["quest.transfer"];
+        if (fieldElement == null)
+        {
+            return;
+        }
+        string message = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
+        string yesButton = StringValueAssetLoader.Instance["button.next"];
+        string noButton = StringValueAssetLoader.Instance["button.return"];
+        // Return takes two confirmations: after Yes, a second OK dialog opens, and the move is
+        // sent only when that dialog closes.
+        OpenYesNoDialog(title, message, yesButton, noButton, (bool isYes) =>
+        {
+            if (isYes)
+            {
+                var okTitle = StringValueAssetLoader.Instance["quest.transfer"];
+                var okMessage = StringValueAssetLoader.Instance["quest.go_back_board"];
+                var okButton = StringValueAssetLoader.Instance["name.okmessage17"];
+                OpenOkDialog(okTitle, okMessage, okButton, () =>
+                {
+                    NetManager.inst.MoveField(destinationMapId);                    
+                });
+            }
+            else
+            {
+                WindowON();
+                QuestListMenu.instance.WindowON();
+            }
+        });
+    }
+
+    private void OnClickJoin()
+    {
+        // A map join quest needs no confirmation here; the panel just closes.
+        if (m_category == QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN)
+        {
+            WindowOFF();
+            return;
+        }
+
+        QuestListMenu.instance.WindowOFF();
+        string okTitle = StringValueAssetLoader.Instance["quest.participate"];
+        string okMessage = StringValueAssetLoader.Instance["quest.participate_board"];
+        OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
+        {
+            if (isYes)
+            {
+                // The participant check runs as a coroutine because it waits on a room detail
+                // request; it then goes on to the quest opening flow.
+                StartCoroutine(CheckParticipants());
+            }
+            else
+            { 
+                WindowON();
+                QuestListMenu.instance.WindowON();
+            }
+        });
+    }
+    
+    private void OnClickReportTransferButton()
+    {
+        // Both lookups happen before anything is hidden, so a missing NPC or field leaves the
+        // panels as they were.
+        var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.Find(m_questElement.accept_npc);
+        if (acceptNPCInfo == null)
+        {
+            return;
+        }
+        var fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
+        if (fieldElement == null)
+        {
+            return;
+        }
+        // The panels are deactivated directly here rather than through WindowOFF.
+        gameObject.SetActive(false);
+        QuestListMenu.instance.gameObject.SetActive(false);
+
+        var okTitle = StringValueAssetLoader.Instance["quest.report_transfer"];
+        var okMessage = StringValueAssetLoader.Instance["quest.report_transfer_board"];
+        var yesText = StringValueAssetLoader.Instance["button.next"];
+        var noText = StringValueAssetLoader.Instance["button.return"];
+
+        OpenYesNoDialog(okTitle, okMessage, yesText, noText, (bool isYes) =>
+        {
+            if (isYes)
+            {
+                QuestUtil.ReportTransfer(delegate()
+                {
+                    // The field is looked up again inside the report callback, and nothing further
+                    // happens if it is not found.
+                    var reportedField = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
+                    if (reportedField != null)
+                    {
+                        // The used flag is recorded and the list's report button refreshed before
+                        // the move, so the list already reflects the report.
+                        QuestUtil.AddTransferReturnUsedFlags(reportedField.fieldno);
+                        QuestListMenu.instance.UpdateReportTransferEnableButton();
+                        var reportedTitle = StringValueAssetLoader.Instance["quest.stump_reported"];
+                        // This text uses a "{fieldname}" placeholder filled by Replace, not a
+                        // string.Format index like the other transfer messages.
+                        var reportedMessage = StringValueAssetLoader.Instance["quest.stump_report_reserved"].Replace("{fieldname}", reportedField.field_jname);
+                        var reportedButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
+                        OpenOkDialog(reportedTitle, reportedMessage, reportedButton, () =>
+                        {
+                            NetManager.inst.MoveField(reportedField.fieldno);
+                        });
+                    }
+                });
+            }
+        });
+    }
+
+    private void OnClickDpRecover()
+    {
+        if (!QuestUtil.isHaveDPRecoverItem(Bag))
+        {
+            WindowOFF();
+            QuestListMenu.instance.WindowOFF();
+            var okTitle = StringValueAssetLoader.Instance["quest.long_purchase"];
+            var okMessage = StringValueAssetLoader.Instance["quest.long_purchase_long"];
+            OpenOkDialog(okTitle, okMessage, () => 
+            {
+                // If either shop ignore setting is on, closing the dialog does nothing more, and
+                // both menus stay hidden.
+                if (!TorrelixSetting.Instance.IgnoreACShop && !AcShopManager.ignore_ac_shop)
+                {
+                    AcShopItemBuyMenu.Create((bool success, InventoryListResponsePacket.Bag bag) =>
+                    {
+                        if (success)
+                        {
+                            // A successful purchase passes the returned bag on, so the recover
+                            // window uses the updated inventory.
+                            ChangeDpRecoverWindow_UseItem(bag);
+                        }
+                        else
+                        {
+                            ReturnRecoverWindow();
+                        }
+                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringValueAssetLoader.Instance["quest.long_purchase"]);
+                }
+            });
+        }
+        else
+        {
+            // The player already holds a recover item, so the recover window opens directly, not
+            // as a shortage case.
+            ChangeDpRecoverWindow(is_from_shortage: false);
+        }
+    }
+
+    private void OnClickMapEnter()
+    {
+        // Map entry only acts for NPC accepted orders; any other category makes this click do
+        // nothing.
+        if (m_category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER)
+        {
+            WindowOFF();
+            QuestListMenu.instance.WindowOFF();
+
+            // Mission quests use the limit map entry dialog and always enter through the world
+            // boss path.
+            if (QuestUtil.IsQuestCategoryMission(m_questElement))
+            {
+                this.OpenQuestGraidLimitMapEnterDialog((isYes) =>
+                {
+                    if (isYes)
+                    {
+                        StartCoroutine(MakeEnterInstanceWorldBossMap());
+                    }
+                    else
+                    {
+                        WindowON();
+                        QuestListMenu.instance.WindowON();
+                    }
+                });
+                // Without this return, the standard entry dialog would open as well.
+                return;
+            }
+
+            string okTitle = StringValueAssetLoader.Instance["quest.valliant"];
+            string okMessage = StringValueAssetLoader.Instance["quest.valliant_board"];
+            OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
+            {
+                if (isYes)
+                {
+                    // Quests that pass the access pass check enter a normal instance map; all
+                    // others use the world boss map flow.
+                    if (QuestUtil.CheckAccessPassQuest(m_questElement))
+                    {
+                        StartCoroutine(MakeEnterInstanceMap());
+                    }
+                    else
+                    {
+                        StartCoroutine(MakeEnterInstanceWorldBossMap());    
+                    }
+                    
+                }
+                else
+                {
+                    WindowON();
+                    QuestListMenu.instance.WindowON();
+                }
+            });
+        }
+    }
+
+    private void OnClickOpenQuest()
+    {
+        // Opening only proceeds when the quest's open item is in stock; otherwise the click does
+        // nothing.
+        if (!QuestUtil.IsStockOpenQuestItem(m_questElement))
+        {
+            return;
+        }
+
+        WindowOFF();
+        QuestListMenu.instance.WindowOFF();
+
+        AcShopItemBuyMenu.Create((bool success, InventoryListResponsePacket.Bag bag) =>
+        {
+            if (success)
+            {
+                QuestFinishMenu finishMenu = OpenQuestFinishDialog();
+                // The purchased item's unique number from the returned bag is passed on, not one
+                // looked up from the panel's own Bag.
+                finishMenu.InitUseOpenItemStart(m_questElement, campaignElement, m_category, Bag, EqInfo, m_titleLabel.text, bag.itemUniqueNo);
+                // Clearing the transfer and return flags lets a reopened quest use those buttons
+                // again.
+                DeleteTransferReturnUsedFlags();
+            }
+            else
+            {
+                WindowON();
+                QuestListMenu.instance.WindowON();
+            }
+        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringValueAssetLoader.Instance["QuestDetailMenu.open_play"] );
+    }
+
+    private IEnumerator OnClickViewProgress()
+    {
+        yield return null;
+    }
+
+    public override void OnBackKey()
+    {
+        // Back closes the panel only when back handling is not suppressed and no yes/no selection
+        // is in progress.
+        if (m_backEventSkip == false && false == isYesNoSelect)
+        {
+            WindowClose();
+        }
+    }
+
+    // 選択項目設定
+    private void SetFocus()
+    {
+        // The list order sets the column navigation order for controller focus.
+        m_FocusCom = Array(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.COL, gameObject);
+    }
+
+    /// <summary>
+    /// Returns the button focus targets in a fixed order: detail frame, accepted-order buttons,
+    /// guerrilla, map quest, no-order, then world quest buttons. Each button is taken as its
+    /// label's parent object.
+    /// </summary>
+    public List<GameObject> GetFocusObjList()
+    {
+        // 選択項目Obj取得
+        var focusTarget = new List<GameObject>(23);
+
+        focusTarget.Add(m_questDetailFrame);
+        focusTarget.Add(m_accOdrOpenQuestLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrViewProgressLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrDeliverLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrEnterLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrQuestTransferLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrQuestReturnLabel.transform.parent.gameObject);
+        focusTarget.Add(m_ReportTransferButtonLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrFinishLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrSuspendLabel.transform.parent.gameObject);
+        focusTarget.Add(m_accOdrCancelLabel.transform.parent.gameObject);
+        focusTarget.Add(m_clrOdrCancelLabel.transform.parent.gameObject);
+
+        focusTarget.Add(m_guerrillaQuestDpEnterLabel.transform.parent.gameObject);
+        focusTarget.Add(m_guerrillaQuestFinishLabel.transform.parent.gameObject);
+        focusTarget.Add(m_guerrillaQuestDpRecoverLabel.transform.parent.gameObject);
+        focusTarget.Add(m_guerrillaQuestCancelLabel.transform.parent.gameObject);
+
+        focusTarget.Add(m_mapQuestJoinLabel.transform.parent.gameObject);
+        focusTarget.Add(m_mapQuestCancelLabel.transform.parent.gameObject);
+
+        focusTarget.Add(m_noOrderOKLabel.transform.parent.gameObject);
+        focusTarget.Add(m_noOrderCancelLabel.transform.parent.gameObject);
+        
+        focusTarget.Add(m_worldQuestDeliverLabel.transform.parent.gameObject);
+        focusTarget.Add(m_worldQuestFinishLabel.transform.parent.gameObject);
+        focusTarget.Add(m_worldQuestCancelLabel.transform.parent.gameObject);
+
+        return focusTarget;
+    }
+
+    private IEnumerator CheckParticipants()
+    {
+        yield return CheckParticipantsNum((bool isEnd) =>
+        {
+            if (isEnd)
+            {
+                OnClickOpenQuest();
+            }
+        });
+    }
+    
+    private Coroutine CheckParticipantsNum(Action<bool> res)
+    {
+        // The room info is held as a nullable struct, and the callback reads it through Value.
+        PvpRoomDetailInfo? info = null;
+        return CommonApi.PvpGetRoomDetailStart(roomInfo =>
+        {
+            info = roomInfo;
+            // A room below its desired headcount shows a recruitment notice first; in both
+            // branches the result passed on is true.
+            if (info.Value.users.Count < info.Value.desired_number_of_participants)
+            {
+                OpenOkDialog(
+                    StringValueAssetLoader.Instance["pvp.recruitment"],
+                    StringValueAssetLoader.Instance["pvp.recruit_board"],
+                    () =>
+                    {
+                        res(true);
+
+                        WindowOFF();
+                        // This panel is reactivated after WindowOFF.
+                        Util.SetActive(this, true);
+                    });
+            }
+            else
+            {
+                res(true);
+            }
+        }, m_roomInfo.Value.room_uid);
+    }
+
+    OkWindowExec OpenOkDialog(string titleText, string messageText, System.Action onCloseCallback)
+    {
+        // The OK result is ignored; the callback runs however the dialog is closed.
+        OkWindowExec exec = OkWindowExec.Create((bool is_ok) =>
+        {
+            onCloseCallback();
+        }, titleText, messageText);
+        return exec;
+    }
+
+    OkWindowExec OpenOkDialog(string titleText, string messageText, string okButtonText, System.Action onCloseCallback)
+    {
+        // The dialog is created with default labels, and the button text is replaced afterwards.
+        OkWindowExec exec = OpenOkDialog(titleText, messageText, onCloseCallback);
+        exec.SetButtonLabelText(okButtonText);
+        return exec;
+    }
+
+    YesNoExec OpenYesNoDialog(string titleText, string messageText, System.Action<bool> onCloseCallback)
+    {
+        YesNoExec exec = YesNoExec.Create(onCloseCallback, titleText, messageText);
+        return exec;
+    }
+
+    YesNoExec OpenYesNoDialog(string titleText, string messageText, string yesButtonText, string noButtonText, System.Action<bool> onCloseCallback)
+    {
+        YesNoExec exec = OpenYesNoDialog(titleText, messageText, onCloseCallback);
+        exec.SetButtonText(yesButtonText, noButtonText);
+        return exec;
+    }
+
+    QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
+    {
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
+        QuestConfirmMenu questConfirmMenu = gameObject.GetComponent<QuestConfirmMenu>();
+        questConfirmMenu.InitInfo(confirmType, m_questElement, campaignElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_titleLabel.text, achieve, m_questClearInfo);
+        return questConfirmMenu;
+    }
+
+    QuestFinishMenu OpenQuestFinishDialog()
+    {
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
+        QuestFinishMenu questFinishMenu = gameObject.GetComponent<QuestFinishMenu>();
+        return questFinishMenu;
+    }
+
+    QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
+    {
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
+        QuestTargetItemSelectMenu questTargetItemSelectMenu = gameObject.GetComponent<QuestTargetItemSelectMenu>();
+        questTargetItemSelectMenu.InitStart(m_questElement, Bag, Garage, EqInfo, m_acceptQuestInfo);
+        return questTargetItemSelectMenu;
+    }
+
+    QuestGraidLimitMapMatchDialog OpenQuestGraidLimitMapMatchDialog()
+    {
+        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant_reach_count"];
+        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_reach_count_board"];
+        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_reach_count"];
+        string matchDialogConfirmButton = StringValueAssetLoader.Instance["quest.valliant_reach_count_result"];
+
+        // The callback delegate is created once and cached, so every match dialog gets the same
+        // instance.
+        if (this.matchDialogCallback == null) {
+            this.matchDialogCallback = this.OnCloseMatchDialog;
+        }
+
+        return QuestGraidLimitMapMatchDialog.Create(this.matchDialogCallback, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
+    }
+
+    QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
+    {
+        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant"];
+        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_board"];
+        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_enter"];
+        return QuestGraidLimitMapEnterDialog.Create(onCloseCallback, matchDialogTitle, matchDialogText, matchDialogButton);
+    }
+
+    /// <summary>
+    /// Key for the per-quest "return used" flag. On normal maps the player part is empty, so the
+    /// flag is shared by every character on the device. On other maps it is per player, giving
+    /// RETURN_P + "__1234" or RETURN_P + "_56_1234" for player 56 and quest 1234.
+    /// </summary>
+    private string ReturnPrefsKey
+    {
+        get
+        {
+            string playerId = "";
+            if (m_questElement == null)
+            {
+                // With no quest set, the key is empty.
+                return string.Empty;
+            }
+            if(!QuestUtil.IsNormalMap(m_questElement))
+            {
+                playerId = NetManager.inst.mainPlayer.playerNo.ToString();
+            }
+            return string.Format(PrefabPath.RETURN_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+        }
+    }
+
+    bool LoadReturnUsedFlag()
+    {
+        // A missing key reads as 0, so a flag that was never saved counts as unused.
+        return PlayerPrefs.GetInt(ReturnPrefsKey) != 0;
+    }
+
+    void SaveReturnUsedFlag()
+    {
+        // Only 1 is written; any nonzero value is read back as used.
+        PlayerPrefs.SetInt(ReturnPrefsKey, 1);
+    }
+
+    /// <summary>
+    /// Built the same way as ReturnPrefsKey, but with the TRANSFER_P prefix so the two flags never
+    /// collide.
+    /// </summary>
+    private string TransferPrefsKey
+    {
+        get
+        {
+            string playerId = "";
+            if (m_questElement == null)
+            {
+                return string.Empty;
+            }
+            if (!QuestUtil.IsNormalMap(m_questElement)) 
+            {
+                playerId = NetManager.inst.mainPlayer.playerNo.ToString();
+            }
+            return string.Format(PrefabPath.TRANSFER_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+        }
+    }
+
+    bool LoadTransferUsedFlag()
+    {
+        return PlayerPrefs.GetInt(TransferPrefsKey) != 0;
+    }
+
+    void SaveTransferUsedFlag()
+    {
+        PlayerPrefs.SetInt(TransferPrefsKey, 1);
+    }
+}

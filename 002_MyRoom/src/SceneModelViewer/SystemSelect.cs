@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SceneModelViewer
+{
+	/// <summary>
+	/// Empty component; it adds no behaviour.
+	/// </summary>
+	public class SystemSelect : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace SerifTester
+{
+	/** 敬称タグ */
+	public class HonorificsTags : SerifTesterBase
+	{
+	}
+
+}

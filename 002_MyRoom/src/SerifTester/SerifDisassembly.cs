@@ -1,0 +1,8 @@
+namespace SerifTester
+{
+	/** 特殊タグの分解 */
+	public class SerifDisassembly : SerifTesterBase
+	{
+	}
+
+}

@@ -1,0 +1,8 @@
+namespace SerifTester
+{
+	/** セリフマスタデータ作成ファイル */
+	public class SerifGenerator : SerifTesterBase
+	{
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace SerifTester
+{
+	/** セリフ解析テスター */
+	public class SerifTesterManager : MonoBehaviour
+	{
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+namespace SerifTester
+{
+	/** セリフビューア */
+	public class SerifViewer : SerifTesterBase
+	{
+	}
+
+}

@@ -1,0 +1,8 @@
+namespace SerifTester
+{
+	/** タグポップアップ */
+	public class TagPopup : SerifTesterBase
+	{
+	}
+
+}

@@ -1,0 +1,1070 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+//==========================================================================================
+//購入時個数選択コンポーネント用クラス
+//==========================================================================================
+public class ShopSellItemCountWindow : UiPanelControl
+{
+    //==========================================================
+    //enum定義
+    //==========================================================
+
+	public enum TEXT_KEY
+	{
+		SELECT_TITLE,
+		SEL_WEAPON,
+		SEL_HEAD,
+		SEL_TOPS,
+		SEL_BOTTOMS,
+		SEL_EQ_NONE,
+		SEL_CHK_NON_DET,
+		SEL_CHK_CNT,
+		SEL_CHK_EQ_ITEM,
+		SEL_CHK_EQ_ITEM_DESC,
+
+		SEL_UP_CONF_TITLE,
+
+		SEL_UP_ERR_MSG_MAX,
+		SEL_UP_ERR_MSG_CANNOT,
+
+
+		CLOSE, // 閉じる
+		OK, // 決定
+		BACK, // 戻る
+		CANCEL, // キャンセル
+
+		MAT_RIGHT_TITLE_BAG, // バッグ内
+		MAT_RIGHT_TITLE_WAREHOUSE, // 倉庫
+		MAT_LEFT_TITLE, // option
+		MAT_MSG, // 合成するともとに戻せません
+		MAT_COST_NAME, // 所持ゴールド
+		MAT_OK, // 取得するアイテム
+		MAT_CAT_USE, // 使用アイテミ
+		MAT_CAT_WEAPON, // 武器
+		MAT_CAT_ARMOR, // 防具
+		MAT_CAT_COLLECT, // コレクション
+		MAT_CAT_ALL, // すべて
+		MAT_CAT_AVA_WEAPON, // アバター武器
+		MAT_CAT_AVA_ARMOR, // アバター防具
+		MAT_ITEM_NONE, // 所持しているアイテムがありません
+		MAT_SELECT, // 選択
+		MAT_USE, // 使用
+		MAT_EQUIP_MSG, // 装備中
+		MAT_NOT_USE, // 使用不可
+		MATD_TITLE, // アイテム詳細
+		MAT_MAT_MAX, // これ以上素材を選択できません
+		MAT_BAR_MSG_1, // 選択した素材にシンクロする数値を表示
+		MAT_BAR_MSG_2, // もとの武器のレアにあわせて色がつく
+		MAT_EXP_NAME, // 取得経験値
+		MAT_CAT_NAME, // カテゴリ
+		MAT_MSG2,
+		MAT_BAG_NAME_1, // バッグ内の所持数
+		MAT_BAG_NAME_2, // 倉庫内の所持数
+		MAT_BAG, // 所持数
+		MAT_HAVE_MONEY, // 所持金
+
+		CNT_TITLE, // 取得するアイテム
+		CNT_COUNT, // 取得数
+		CNT_SELECT, // 選択
+		CNT_CANCEL, // 取得しない
+		CNT_DELETE, // 削除
+
+		CONF_TITLE, // 合成の確認
+		CONF_UPG_EQ, // 合成する素材
+		CONF_UPG_ITEM, // 進化する素材
+		CONF_UPG_COST, // 消費ゴールド
+		CONF_UPG_PROB, // 合成成功確率
+		CONF_MSG,
+		CONF_UPGRADE, // 合成する
+		CONF_CANCEL, // 合成しない
+
+		SUCCESS_TITLE, // 合成の確認
+		SUCCESS_MSG, // 合成に成功しました。
+		FAIL_TITLE, // 合成に失敗しました。
+		FAIL_MSG, // 合成するアイテムがありません。
+		FAIL_ITEM_NONE, // 合成は失敗しました
+		FAIL_MONEY_LOW, // ゴールドが足りません。
+
+		BS_TITLE, // 売却
+		BS_ITEM_BACK, // 売却する
+		BS_WAREHOUSE, // 倉庫
+
+		ITD_EQ_CAN_SEX, // 装備可能性別
+		ITD_EQ_CAN_LV, // 装備可能レベル
+		ITD_EQ_CAN_JOB, // 装備可能職業
+		ITD_KIND, // アイテムカテゴリ
+		ITD_WEAPON, // 武器
+		ITD_ARMOR, // 防具
+		ITD_HEAD, // 頭部
+		ITD_TOPS, // 上半身
+		ITD_BOTTOMS, // 下半身
+		ITD_ACCESSARY, // アクセサリー
+		ITD_USE, // 使用
+		ITD_COLLECT, // コレクション
+		ITD_QUEST, // クエスト
+		ITD_AVATAR_WEAPON, // アバター武器
+		ITD_AVATAR_ARMOR, // アバター防具
+		ITD_MAN, // 男
+		ITD_WOMAN, // 女
+		ITD_MAX_STACK, // スタックMax
+		ITD_WEIGHT, // 重量
+		ITD_EXP, // 獲得経験値
+		ITD_MAX_LV // 強化レベル上限
+	}
+
+	//選択状態
+	public enum eSelect
+	{
+		Invalid, // 選択不正
+		Ok, // 決定
+		Cancel // キャンセル
+	}
+
+    //==========================================================
+    //定数定義
+    //==========================================================
+    const int TYPE_WEAK = 1;
+
+    readonly string WAKU_WHITE = "Icon_Com_79";
+    readonly string WAKU_BLUE = "Icon_Com_78";
+    const string BLUE_COLOR = "[4CCCFF]";
+
+    //==========================================================
+    //Inspecter設定項目
+    //==========================================================
+    [SerializeField] GameObject m_UpButton;
+    [SerializeField] GameObject m_DownButton;
+    [SerializeField] GameObject m_OkButton;
+    [SerializeField] GameObject m_CancelButton;
+    [SerializeField] UILabel m_TitleLabel;
+    [SerializeField] UILabel m_OkButtonLabel;
+    [SerializeField] UILabel m_CancelButtonLabel;
+    [SerializeField] UILabel m_ItemCountNameLabel;
+    [SerializeField] UILabel m_ItemCountLabel;
+    [SerializeField] BoxCollider m_IgnoreButtonCollision;                   //無効化ボタンの当たり判定
+    //説明文表示フラグ
+    [SerializeField] bool m_IsDetail;
+    //アイテム詳細 説明
+    [SerializeField] UILabel m_DescLabel;
+    //アイテム詳細 スクロールバー 
+    [SerializeField] UIScrollBar m_ScrollBar;
+    [SerializeField] BoxCollider m_ScrollCol;
+    [SerializeField] DispItemBarBase m_DispItemBar;
+
+    //==========================================================
+    //メンバ変数
+    //==========================================================
+    ShopWindowManager m_Manager;                                      //画面マネージャ
+    eSelect m_Select;                                           //選択結果
+    int m_ItemNo;
+    long m_ItemUniqueNo;
+    int m_Count;                                                //選択個数
+    int m_CountMax;
+    int m_ReleaseCharaNo;
+    int m_ItemType;
+
+    bool m_IsButtonOk;                                          //OKボタン押された状態
+    bool m_IsButtonCancel;                                      //キャンセルボタン押された状態
+    bool m_IsButtonUp;                                          //UPボタン押された状態
+    bool m_IsButtonDown;                                        //DOWNボタン押された状態
+    bool m_IsPressUp;                                           //UPボタン長押し状態
+    bool m_IsPressDown;                                         //DOWNボタン長押し状態
+
+
+    const float COUNT_INTERVAL_TIME_NORMAL = 0.25f;             //ノーマル時のカウント処理が行われるまでの間隔
+    const float COUNT_INTERVAL_TIME_FAST = 0.05f;               //高速時のカウント処理が行われるまでの間隔
+    const float COUNT_CHANGE_SPEED_UP_TIME = 5.0f;              //カウントアップの速度変更までにかかる時間
+    float m_ChangeSpeedUpTime = 0.0f;
+    float m_PressTime = 0.0f;                                    //カウント値加算間隔用変数
+
+    InventoryListResponsePacket.Bag? m_ItemStack;
+    //武器画面テキスト
+    public CompactDictionary <int, string> m_TextDict;
+
+    public EquipListResponsePacket m_EquipPacket = null;
+    public InventoryListResponsePacket m_BagPacket = null;
+    public GarageListResponsePacket m_WarehousePacket = null;
+    public List<InventoryListResponsePacket.Bag> m_EquipUpgradeItemInfo;//装備中のアイテム
+    public List<InventoryListResponsePacket.Bag> m_EquipAllItemList;
+
+    public ItemInfoWeaponResponsePacket m_EQWeaponInfo;                //装備している武器の情報
+    public List<ItemInfoClothingResponsePacket> m_EQClothInfoList;     //装備している衣装の情報
+
+    public CompactDictionary<long, ItemInfoWeaponResponsePacket> m_WeaponUniqueDict = new CompactDictionary<long, ItemInfoWeaponResponsePacket>();
+    public CompactDictionary<long, ItemInfoClothingResponsePacket> m_ClothUniqueDict = new CompactDictionary<long, ItemInfoClothingResponsePacket>();
+
+    UIFocusableComponent m_FocusCom;
+    //==========================================================
+    //プロパティ
+    //==========================================================
+    public bool IsEnd { get { return m_Select != eSelect.Invalid; } }
+    public eSelect SelectKind { get { return m_Select; } }
+    public int ItemCount { get { return m_Count; } }
+
+    //==========================================================
+    //関数
+    //==========================================================
+
+    protected override void Awake()
+    {
+        base.Awake();
+        LoadText();
+
+        m_EquipPacket = null;
+        m_BagPacket = null;
+        m_EquipUpgradeItemInfo = new List<InventoryListResponsePacket.Bag>();
+       
+        m_EQWeaponInfo = null;
+        m_EQClothInfoList = new List<ItemInfoClothingResponsePacket>();
+        // Three null placeholders, one per cloth slot, so ArmorInfoGet can assign indexes 0 to 2
+        // without growing the list.
+        for (int i = 2; i < 5; i++)
+        {
+            m_EQClothInfoList.Add(null);
+        }
+
+        m_WeaponUniqueDict = new CompactDictionary<long, ItemInfoWeaponResponsePacket>();
+        m_ClothUniqueDict = new CompactDictionary<long, ItemInfoClothingResponsePacket>();
+
+        m_EquipAllItemList = new List<InventoryListResponsePacket.Bag>();
+        SetFocus();
+    }
+
+    void Start()
+    {
+       // The labels read the manager's text table by raw index, so SetManager must be called
+       // before Start.
+       m_TitleLabel.text = m_Manager.m_TextDict[4];
+       m_OkButtonLabel.text = m_Manager.m_TextDict[15];
+       m_CancelButtonLabel.text = m_Manager.m_TextDict[14];
+       m_ItemCountNameLabel.text = m_Manager.m_TextDict[72];
+       if (m_Manager.IsGuildPointGet)
+       {
+           m_TitleLabel.text = m_Manager.m_TextDict[88];
+       }
+    }
+
+    /// <summary>
+    /// 更新処理
+    /// </summary>
+    void Update()
+    {
+        // The count is worked on in a copy and clamped to 1..m_CountMax before it is written back
+        // each frame.
+        int tempItemCount = m_Count;
+
+        //決定・キャンセル
+        if (m_IsButtonOk)
+        {
+            m_Select = eSelect.Ok;
+        }
+        else if (m_IsButtonCancel)
+        {
+            m_Select = eSelect.Cancel;
+        }
+
+        // Once a choice is made, long press no longer changes the count.
+        if (IsEnd == false)
+        {
+            //カウントアップ、カウントダウンの長押し
+            if (m_IsPressUp || m_IsPressDown)
+            {
+                float intervalTime = COUNT_INTERVAL_TIME_NORMAL;
+                m_ChangeSpeedUpTime += Time.deltaTime;  //カウントアップの速度を変更するまでの時間計測
+
+                //一定時間押し続けたら高速な長押し
+                if (m_ChangeSpeedUpTime >= COUNT_CHANGE_SPEED_UP_TIME)
+                {
+                    intervalTime = COUNT_INTERVAL_TIME_FAST;
+                }
+
+                m_PressTime += Time.deltaTime;
+                if (m_PressTime >= intervalTime)
+                {
+                    // Resetting to 0 rather than subtracting the interval drops leftover time, so
+                    // at most one step happens per frame.
+                    m_PressTime = 0;    //長押しの時間リセット
+                    if (m_IsPressUp)
+                    {
+                        tempItemCount++;
+                    }
+                    else if (m_IsPressDown)
+                    {
+                        tempItemCount--;
+                    }
+                }
+            }
+        }
+
+        //最小数チェック
+        if (tempItemCount < 1)
+        {
+            tempItemCount = 1;
+        }
+
+        //上限チェック
+        if (tempItemCount > m_CountMax)
+        {
+            tempItemCount = m_CountMax;
+        }
+
+        //本値を反映
+        m_Count = tempItemCount;
+
+        // With a maximum of 1 there is nothing to change, so both buttons are hidden.
+        if (m_CountMax != 1)
+        {
+            if (m_Count <= 1)
+            {
+                CommonUtilBase.SetActiveRecursively(m_DownButton, false);
+            }
+            else
+            {
+                CommonUtilBase.SetActiveRecursively(m_DownButton, true);
+            }
+
+
+            if (m_Count < m_CountMax)
+            {
+                CommonUtilBase.SetActiveRecursively(m_UpButton, true);
+            }
+            else
+            {
+                CommonUtilBase.SetActiveRecursively(m_UpButton, false);
+            }
+        }
+        else
+        {
+            CommonUtilBase.SetActiveRecursively(m_UpButton, false);
+            CommonUtilBase.SetActiveRecursively(m_DownButton, false);
+        }
+
+        //非表示になったボタンの長押しを解除
+        if (!m_UpButton.activeSelf)
+        {
+            m_IsPressUp = false;
+        }
+        if (!m_DownButton.activeSelf)
+        {
+            m_IsPressDown = false;
+        }
+
+        //表示を反映
+        m_ItemCountLabel.text = m_Count.ToString();
+
+        //ボタンイベントの無効化
+        m_IsButtonOk = false;
+        m_IsButtonCancel = false;
+        m_IsButtonUp = false;
+        m_IsButtonDown = false;
+    }
+
+    /// <summary>
+    /// ボタンイベント
+    /// </summary>
+    /// <param name="_component">イベントを起こしたUIパーツ</param>
+    public override void OnChildClick(GameObject _component)
+    {
+        if (IsEnd == true)
+        {
+            return;
+        }
+
+        //名前でイベントコントロールを制御する（見づらい）
+        string name = _component.name;
+
+        if (name == null)
+        {
+            return;
+        }
+
+        switch (name)
+        {
+            case "UpButton":    //UPボタンを操作した
+                // The click step only runs once focus has been set up in Awake.
+                if (m_FocusCom != null)
+                {
+                    int upCount = m_Count;
+                    upCount++;
+                    if (upCount > m_CountMax)
+                    {
+                        upCount = m_CountMax;
+                    }
+                    m_Count = upCount;
+                }
+                break;
+            case "DownButton":  //DOWNボタンを操作した
+                if (m_FocusCom != null)
+                {
+                    int downCount = m_Count;
+                    downCount--;
+                    if (downCount < 1)
+                    {
+                        downCount = 1;
+                    }
+                    m_Count = downCount;
+                }
+                break;
+            case "OkButton":
+                m_IsButtonOk = true;
+                m_IsPressUp = false;
+                m_IsPressDown = false;
+                break;
+            case "CancelButton":
+                m_IsButtonCancel = true;
+                m_IsPressUp = false;
+                m_IsPressDown = false;
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 長押しイベント
+    /// </summary>
+    public override void OnChildPress(GameObject _component, bool _isPressed)
+    {
+        if (IsEnd == true)
+        {
+            return;
+        }
+
+        String name = _component.name;
+        if (name == null)
+        {
+            return;
+        }
+
+        switch (name)
+        {
+            case "UpButton":    //UPボタンを操作した
+                // Only one direction can be held at a time; a press on the other button is ignored
+                // while one is held.
+                if (m_IsPressDown == false)
+                {
+                    m_IsPressUp = _isPressed;
+                    if (_isPressed)
+                    {
+                        m_IsButtonUp = true;
+                        // Timers restart on each new press so the first step waits the normal
+                        // interval and the fast mode starts over.
+                        m_PressTime = 0;
+                        m_ChangeSpeedUpTime = 0;
+                    }
+                }
+                break;
+            case "DownButton":  //DOWNボタンを操作した
+                if (m_IsPressUp == false)
+                {
+                    m_IsPressDown = _isPressed;
+                    if (_isPressed)
+                    {
+                        m_IsButtonDown = true;
+                        m_PressTime = 0;
+                        m_ChangeSpeedUpTime = 0;
+                    }
+                }
+                break;
+        }
+
+    }
+
+    /// <summary>
+    /// バックキー選択時の処理
+    /// </summary>
+
+    public override void OnBackKey()
+    {
+        // The back key is handled as Cancel, and held presses are dropped.
+        m_IsButtonCancel = true;
+        m_IsPressUp = false;
+        m_IsPressDown = false;
+    }
+
+    /// <summary>
+    /// マネージャ格納
+    /// </summary>
+    /// <param name="_manager"></param>
+    public void SetManager(ShopWindowManager _manager)
+    {
+        m_Manager = _manager;
+    }
+
+    /// <summary>
+    /// 起動
+    /// </summary>
+    /// <param name="_itemNo">アイテム番号</param>
+    /// <param name="_itemCount">アイテム個数</param>
+    /// <param name="_releaseCharaNo">解放キャラ</param>
+    public void Boot(int _itemNo,long _itemUniqueNo, int _itemCount,int _releaseCharaNo,int ItemType,InventoryListResponsePacket.Bag? itemStack)
+    {
+        CommonUtilBase.SetActiveRecursively(this.gameObject,true);
+
+        m_Select = eSelect.Invalid;
+
+        m_ItemStack = itemStack;
+        // The count starts at the maximum, so the window opens with all items selected.
+        m_Count = m_CountMax = _itemCount;
+        m_ItemNo = _itemNo;
+        m_ItemUniqueNo = _itemUniqueNo;
+        m_ReleaseCharaNo = _releaseCharaNo;
+
+        m_ItemType = ItemType;
+
+        if (m_DispItemBar.NameLabel != null)
+        {
+            m_DispItemBar.NameLabel.text = ""; 
+        }
+        if (m_DescLabel != null)
+        {
+            m_DescLabel.text = ""; 
+        }
+        if (m_DispItemBar.ParamLabel != null) 
+        {
+            m_DispItemBar.ParamLabel.text = "";
+        }
+        //サイズ変更
+        m_IgnoreButtonCollision.size = new Vector3(GameSystemBase.UIRootWidth * 1.5f, GameSystemBase.UIRootHeight * 1.5f,1);
+        m_IgnoreButtonCollision.enabled = true;
+
+        m_DispItemBar.IconWaku.spriteName = WAKU_WHITE;
+
+        // Text fields are cleared first so stale text from a previous item does not show while the
+        // request is running.
+        StartCoroutine(GetItemInfo());
+
+        UIFocusManager.RequestFocus(m_FocusCom);
+    }
+
+    /// <summary>
+    /// 終了
+    /// </summary>
+    public void End()
+    {
+        CommonUtilBase.SetActiveRecursively(this.gameObject, false);
+
+        m_IsPressUp = false;
+        m_IsPressDown = false;
+    }
+
+    /// <summary>
+    /// キーボードイベント
+    /// </summary>
+    void OnInputItemCount(string _message)
+    {
+        char[] _message_c = _message.ToCharArray();
+        if (_message_c.Length == 0)
+        {
+            return;
+        }
+
+        //数字以外が含まれていたら置き換える
+        for (int i = 0; i < _message_c.Length; i++)
+        {
+            // Any non-digit makes the whole input "9", which is then clamped to the maximum below.
+            if (_message_c[i] < '0' || '9' < _message_c[i])
+            {
+                _message = "9";
+                break;
+            }
+        }
+
+        //文字列を数値に変換
+        int _inputItemCount = int.Parse(_message);
+
+        // Zero typed in is raised to 1; the count never drops below 1.
+        if (_inputItemCount <= 0)
+        {
+            _inputItemCount = 1;
+        }
+        if (_inputItemCount > m_CountMax)
+        {
+            _inputItemCount = m_CountMax;
+        }
+        m_Count = _inputItemCount;
+        m_ItemCountLabel.text = m_Count.ToString();
+
+        //押されて無いときは初期化
+        m_IsPressUp = false;
+        m_IsPressDown = false;
+    }
+
+
+    public IEnumerator GetItemInfo()
+    {
+        m_EQWeaponInfo = null;
+        m_EquipUpgradeItemInfo.Clear();
+        m_WeaponUniqueDict.Clear();
+        m_ClothUniqueDict.Clear();
+
+        CommonUtilBase.CreateConnectDialog();
+
+        //装備・バッグ・倉庫の情報を取得
+        m_EquipPacket = m_Manager.EquipListPacket;
+        // Both lists must arrive before the loops below, which read m_BagPacket and
+        // m_WarehousePacket without null checks.
+        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket obj)
+        {
+            m_BagPacket = obj;
+        });
+        yield return CommonApi.ListupGarageStart(delegate (GarageListResponsePacket res)
+        {
+            m_WarehousePacket = res;
+        });
+
+        //装備枠ごとの装備中アイテム
+        for (int slot = 0; slot < 5; slot++)
+        {
+            InventoryListResponsePacket.Bag equipItem = new InventoryListResponsePacket.Bag();
+            for (int a = 0; a < m_BagPacket.inBagItemCount; a++)
+            {
+                if (m_BagPacket.inBag[a].itemUniqueNo == m_EquipPacket.inEquipItemList[slot])
+                {
+                    equipItem = m_BagPacket.inBag[a];
+                    break;
+                }
+            }
+            m_EquipUpgradeItemInfo.Add(equipItem);
+        }
+
+        //装備中・アバター装備中のアイテム一覧
+        m_EquipAllItemList.Clear();
+        // An item equipped in both lists, or listed twice, is added once per match, so duplicates
+        // can appear in m_EquipAllItemList.
+        foreach (InventoryListResponsePacket.Bag tempItem in m_BagPacket.inBag)
+        {
+            for (int d = 0; d < m_EquipPacket.inEquipItemList.Length; d++)
+            {
+                if (tempItem.itemUniqueNo == m_EquipPacket.inEquipItemList[d])
+                {
+                    m_EquipAllItemList.Add(tempItem);
+                }
+            }
+            for (int d = 0; d < m_EquipPacket.avatarItemList.Length; d++)
+            {
+                if (tempItem.itemUniqueNo == m_EquipPacket.avatarItemList[d])
+                {
+                    m_EquipAllItemList.Add(tempItem);
+                }
+            }
+        }
+
+        //武器・防具の詳細情報を要求
+        int requestCount = 0;
+        foreach (InventoryListResponsePacket.Bag bagInfo in m_BagPacket.inBag)
+        {
+            ItemElement bagItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bagInfo.itemNo);
+            // Kind 2 is treated as a weapon and kind 3 as armor; other kinds need no detail
+            // request and are not counted.
+            if (bagItemElement.itemKind == 2)
+            {
+                StartCoroutine(WepoanInfoGet(bagInfo.itemUniqueNo));
+                requestCount++;
+            }
+            else if (bagItemElement.itemKind == 3)
+            {
+                StartCoroutine(ArmorInfoGet(bagInfo.itemUniqueNo));
+                requestCount++;
+            }
+        }
+
+        foreach (InventoryListResponsePacket.Bag warehouseInfo in m_WarehousePacket.dataS)
+        {
+            ItemElement warehouseItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(warehouseInfo.itemNo);
+            if (warehouseItemElement.itemKind == 2)
+            {
+                StartCoroutine(WepoanInfoGet(warehouseInfo.itemUniqueNo));
+                requestCount++;
+            }
+            else if (warehouseItemElement.itemKind == 3)
+            {
+                StartCoroutine(ArmorInfoGet(warehouseInfo.itemUniqueNo));
+                requestCount++;
+            }
+        }
+
+        //全ての情報が揃うまで待つ
+        while (requestCount != m_WeaponUniqueDict.Count + m_ClothUniqueDict.Count)
+        {
+            yield return null;
+        }
+
+        if (m_IsDetail)
+        {
+            yield return DescriptionSet();
+        }
+        else
+        {
+            yield return BarParamSet();
+        }
+
+        CommonUtilBase.DeleteConnectDialog();
+    }
+
+    /// <summary>
+    /// 装備チェック(武器)
+    /// </summary>
+    /// <param name="UniqueNo"></param>
+    /// <returns></returns>
+    private IEnumerator WepoanInfoGet(long UniqueNo)
+    {
+        ItemInfoWeaponResponsePacket weaponRes = null;
+        // The request is sent before the handler is added, so a response delivered synchronously
+        // inside SendPacket would be missed and the wait below would never end.
+        NetManager.inst.SendPacket(new ItemInfoRequestPacket(UniqueNo), true);
+
+        PacketRecieveHandler packetRecieveHandler = new PacketRecieveHandler(delegate (PacketType packetType, ResponsePacket packet)
+        {
+            if (packet is ItemInfoWeaponResponsePacket)
+            {
+                // Responses are matched by unique number, because several weapon requests may be
+                // in flight at once and each coroutine must only take its own.
+                if (((ItemInfoWeaponResponsePacket)packet).inUniqueNo == UniqueNo)
+                {
+                    weaponRes = (ItemInfoWeaponResponsePacket)packet;
+                }
+            }
+
+        });
+        NetManager.inst.packetRecieveEvent += packetRecieveHandler;
+
+        //レスポンスが届くまで待つ
+        while (weaponRes == null)
+        {
+            yield return null;
+        }
+
+        NetManager.inst.packetRecieveEvent -= packetRecieveHandler;
+        // Dictionary.Add throws if the same unique number was already stored, so each unique
+        // number must be requested only once per GetItemInfo run.
+        m_WeaponUniqueDict.Add(UniqueNo, weaponRes);
+
+        // Only a weapon found among the five equip slots becomes m_EQWeaponInfo; if several match,
+        // the last one wins.
+        foreach (InventoryListResponsePacket.Bag equipItem in m_EquipUpgradeItemInfo)
+        {
+            if (equipItem.itemUniqueNo == UniqueNo)
+            {
+                m_EQWeaponInfo = weaponRes;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 装備チェック(防具)
+    /// </summary>
+    /// <param name="UniqueNo"></param>
+    /// <returns></returns>
+    private IEnumerator ArmorInfoGet(long UniqueNo)
+    {
+        ItemInfoClothingResponsePacket clothRes = null;
+        NetManager.inst.SendPacket(new ItemInfoRequestPacket(UniqueNo), true);
+
+        PacketRecieveHandler packetRecieveHandler = new PacketRecieveHandler(delegate (PacketType packetType, ResponsePacket packet)
+        {
+            if (packet is ItemInfoClothingResponsePacket)
+            {
+                if (((ItemInfoClothingResponsePacket)packet).inUniqueNo == UniqueNo)
+                {
+                    clothRes = (ItemInfoClothingResponsePacket)packet;
+                }
+            }
+
+        });
+        NetManager.inst.packetRecieveEvent += packetRecieveHandler;
+
+        //レスポンスが届くまで待つ
+        while (clothRes == null)
+        {
+            yield return null;
+        }
+
+        NetManager.inst.packetRecieveEvent -= packetRecieveHandler;
+        m_ClothUniqueDict.Add(UniqueNo, clothRes);
+
+        foreach (InventoryListResponsePacket.Bag equipItem in m_EquipUpgradeItemInfo)
+        {
+            if (equipItem.itemUniqueNo == UniqueNo)
+            {
+                ItemElement info = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipItem.itemNo);
+                int subKind = info.itemsubKind;
+                // Armor sub kinds 1 to 3 map to the three cloth slots; any other sub kind is not
+                // recorded here.
+                if (subKind == 1)
+                {
+                    m_EQClothInfoList[0] = clothRes;
+                }
+                else if (subKind == 2)
+                {
+                    m_EQClothInfoList[1] = clothRes;
+                }
+                else if (subKind == 3)
+                {
+                    m_EQClothInfoList[2] = clothRes;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// アイテムのステータス情報をセットする
+    /// </summary>
+    /// <returns></returns>
+    IEnumerator BarParamSet()
+    {
+        ItemElement info = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_ItemNo);
+        m_DispItemBar.NameLabel.text = info.jpName;
+        m_DispItemBar.ParamLabel.text = string.Empty;
+
+        if (info.itemKind == 2)
+        {
+            // The indexer throws if this unique number was not among the bag or warehouse items
+            // fetched in GetItemInfo.
+            ItemInfoWeaponResponsePacket weaponRes = m_WeaponUniqueDict[m_ItemUniqueNo];
+
+            // Type 1 adds no weapon type name; any other value is looked up and appended to the
+            // name.
+            if (m_ItemType != TYPE_WEAK)
+            {
+                WeaponTypeElement weaponTypeInfo = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(m_ItemType);
+                m_DispItemBar.NameLabel.text += weaponTypeInfo.name;
+            }
+
+            // The upgrade suffix is only shown once upgraded, for example 3 of max 10 shows "
+            // +3/10".
+            if (weaponRes.inUpgradeCount != 0)
+            {
+                m_DispItemBar.NameLabel.text += string.Format(" +{0}/{1}", weaponRes.inUpgradeCount, info.upgMaxLv);
+            }
+
+            string IgnoreLabel_1 = CommonUtil.GetUnlockEquipLvItemCharaNameFromCharaNo(m_ReleaseCharaNo);
+            // The name is wrapped in the NGUI color tag and closed with "[-]", so later appends
+            // would fall outside the color.
+            if (IgnoreLabel_1 != string.Empty || (m_ItemStack.HasValue && CommonUtil.GetItemTypeEnhanced(m_ItemStack.Value)))
+            {
+                m_DispItemBar.NameLabel.text = BLUE_COLOR + m_DispItemBar.NameLabel.text + "[-]";
+            }
+
+            m_DispItemBar.ParamLabel.text += CommonUtil.GetWeaponParamText(weaponRes, null, null);
+        }
+        else if (info.itemKind == 3)
+        {
+            // Armor sub kind 4 has no stats line and no cloth lookup; only the name and icon are
+            // set.
+            if (info.itemsubKind != 4)
+            {
+                ItemInfoClothingResponsePacket clothRes = m_ClothUniqueDict[m_ItemUniqueNo];
+
+                if (clothRes.inUpgradeCount != 0)
+                {
+                    m_DispItemBar.NameLabel.text += string.Format(" +{0}/{1}", clothRes.inUpgradeCount, info.upgMaxLv);
+                }
+
+                string IgnoreLabel_1 = CommonUtil.GetUnlockEquipLvItemCharaNameFromCharaNo(m_ReleaseCharaNo);
+                if (IgnoreLabel_1 != string.Empty || (m_ItemStack.HasValue && CommonUtil.GetItemTypeEnhanced(m_ItemStack.Value)))
+                {
+                    m_DispItemBar.NameLabel.text = BLUE_COLOR + m_DispItemBar.NameLabel.text + "[-]";
+                }
+
+                m_DispItemBar.ParamLabel.text += CommonUtil.GetClothParamText(clothRes, null);
+            }
+        }
+
+        m_DispItemBar.SetItemIcon(info);
+        yield break;
+    }
+
+    //アイテムの詳細説明をセットする
+    IEnumerator DescriptionSet()
+    {
+        m_DescLabel.text = string.Empty;
+        m_DispItemBar.NameLabel.text = string.Empty;
+        m_DispItemBar.ParamLabel.text = string.Empty;
+        InventoryListResponsePacket.Bag itemInfo = new InventoryListResponsePacket.Bag();
+
+        if (m_ItemStack.HasValue)
+        {
+            itemInfo = m_ItemStack.Value;
+        }
+
+        // The stack, if given, is copied first and then its identity, count and type are
+        // overwritten with this window's values.
+        itemInfo.itemUniqueNo = m_ItemUniqueNo;
+        itemInfo.itemNo = m_ItemNo;
+        // The description uses the count at the time of loading, which on open is the maximum.
+        itemInfo.itemCount = m_Count;
+        itemInfo.uneven_reduce = m_ItemType;
+        
+        StartCoroutine(ItemDescription.SetDescription(itemInfo, 0, delegate (ItemDescription.ItemDescInfo arg1)
+        {
+            m_DescLabel.text = arg1.desc;
+            ItemElement info = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
+            m_DispItemBar.SetItemDescInfo(arg1, info);
+        }, false, false, false));
+        // The scroll bar is reset at once, while the description text is filled in later by the
+        // callback.
+        m_ScrollBar.scrollValue = 0;
+        yield break;
+    }
+
+    //テキストをロードする
+    void LoadText()
+    {
+        //テキストをロード
+        m_TextDict = new CompactDictionary<int, string>();
+        int count = -1;
+        foreach (string text in Enum.GetNames(typeof(TEXT_KEY)))
+        {
+            count++;
+            // This bound stops the loop at the number of names, since on iOS Enum.GetNames could
+            // return fewer items than expected.
+            if (count >= Enum.GetNames(typeof(TEXT_KEY)).Length) //iosでType.GetNames()が4件しか取れないことの対策
+            {
+                break;
+            }
+
+            // Each key first maps to its own enum name, so any key not set below still has text.
+            m_TextDict.Add(count, text);
+        }
+
+        m_TextDict[(int)TEXT_KEY.SELECT_TITLE] = StringTable.GetStringTable(StringTable.TableData.SELECT_TITLE);
+        m_TextDict[(int)TEXT_KEY.SEL_WEAPON] = StringTable.GetStringTable(StringTable.TableData.SEL_WEAPON);
+        m_TextDict[(int)TEXT_KEY.SEL_HEAD] = StringTable.GetStringTable(StringTable.TableData.SEL_HEAD);
+        m_TextDict[(int)TEXT_KEY.SEL_TOPS] = StringTable.GetStringTable(StringTable.TableData.SEL_TOPS);
+        m_TextDict[(int)TEXT_KEY.SEL_BOTTOMS] = StringTable.GetStringTable(StringTable.TableData.SEL_BOTTOMS);
+        m_TextDict[(int)TEXT_KEY.SEL_EQ_NONE] = StringTable.GetStringTable(StringTable.TableData.SEL_EQ_NONE);
+        m_TextDict[(int)TEXT_KEY.SEL_CHK_NON_DET] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_NON_DET);
+        m_TextDict[(int)TEXT_KEY.SEL_CHK_CNT] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_CNT);
+        m_TextDict[(int)TEXT_KEY.SEL_CHK_EQ_ITEM] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_EQ_ITEM);
+        m_TextDict[(int)TEXT_KEY.SEL_CHK_EQ_ITEM_DESC] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_EQ_ITEM_DESC);
+
+        m_TextDict[(int)TEXT_KEY.SEL_UP_CONF_TITLE] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_CONF_TITLE);
+
+        m_TextDict[(int)TEXT_KEY.SEL_UP_ERR_MSG_MAX] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_ERR_MSG_MAX);
+        m_TextDict[(int)TEXT_KEY.SEL_UP_ERR_MSG_CANNOT] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_ERR_MSG_CANNOT);
+
+        m_TextDict[(int) TEXT_KEY.CLOSE] = StringTable.GetStringTable(StringTable.TableData.CLOSE);
+        m_TextDict[(int) TEXT_KEY.OK] = StringTable.GetStringTable(StringTable.TableData.OK);
+        m_TextDict[(int) TEXT_KEY.BACK] = StringTable.GetStringTable(StringTable.TableData.BACK);
+        m_TextDict[(int) TEXT_KEY.CANCEL] = StringTable.GetStringTable(StringTable.TableData.CANCEL);
+
+	    m_TextDict[(int) TEXT_KEY.MAT_RIGHT_TITLE_BAG] = StringTable.GetStringTable(StringTable.TableData.MAT_RIGHT_TITLE_BAG);
+	    // The warehouse title uses the bag string entry.
+	    m_TextDict[(int) TEXT_KEY.MAT_RIGHT_TITLE_WAREHOUSE] = StringTable.GetStringTable(StringTable.TableData.MAT_RIGHT_TITLE_BAG);
+	    m_TextDict[(int) TEXT_KEY.MAT_LEFT_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
+	    m_TextDict[(int) TEXT_KEY.MAT_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG);
+
+	    m_TextDict[(int) TEXT_KEY.MAT_COST_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_COST_NAME);
+	    m_TextDict[(int) TEXT_KEY.MAT_OK] = StringTable.GetStringTable(StringTable.TableData.MAT_OK);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_USE);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_WEAPON] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_WEAPON);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_ARMOR] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_ARMOR);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_COLLECT] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_COLLECT);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_ALL] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_ALL);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_AVA_WEAPON] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_AVA_WEAPON);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_AVA_ARMOR] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_AVA_ARMOR);
+	    m_TextDict[(int) TEXT_KEY.MAT_ITEM_NONE] = StringTable.GetStringTable(StringTable.TableData.MAT_ITEM_NONE);
+	    m_TextDict[(int) TEXT_KEY.MAT_SELECT] = StringTable.GetStringTable(StringTable.TableData.MAT_SELECT);
+	    m_TextDict[(int) TEXT_KEY.MAT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_USE);
+	    m_TextDict[(int) TEXT_KEY.MAT_EQUIP_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_EQUIP_MSG);
+	    m_TextDict[(int) TEXT_KEY.MAT_NOT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_NOT_USE);
+	    m_TextDict[(int) TEXT_KEY.MATD_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
+
+	    m_TextDict[(int) TEXT_KEY.MAT_MAT_MAX] = StringTable.GetStringTable(StringTable.TableData.MAT_MAT_MAX);
+
+	    m_TextDict[(int) TEXT_KEY.MAT_BAR_MSG_1] = StringTable.GetStringTable(StringTable.TableData.MAT_BAR_MSG_1);
+	    m_TextDict[(int) TEXT_KEY.MAT_BAR_MSG_2] = StringTable.GetStringTable(StringTable.TableData.MAT_BAR_MSG_2);
+	    m_TextDict[(int) TEXT_KEY.MAT_EXP_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_EXP_NAME);
+	    m_TextDict[(int) TEXT_KEY.MAT_CAT_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_NAME);
+	    m_TextDict[(int) TEXT_KEY.MAT_MSG2] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG2);
+
+        m_TextDict[(int) TEXT_KEY.MAT_BAG] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG);
+        m_TextDict[(int) TEXT_KEY.MAT_BAG_NAME_1] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG_NAME_1);
+	    m_TextDict[(int) TEXT_KEY.MAT_BAG_NAME_2] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG_NAME_2);
+	    m_TextDict[(int) TEXT_KEY.MAT_HAVE_MONEY] = StringTable.GetStringTable(StringTable.TableData.MAT_HAVE_MONEY);
+
+	    m_TextDict[(int) TEXT_KEY.CNT_TITLE] = StringTable.GetStringTable(StringTable.TableData.CNT_TITLE);
+	    m_TextDict[(int) TEXT_KEY.CNT_COUNT] = StringTable.GetStringTable(StringTable.TableData.CNT_COUNT);
+	    m_TextDict[(int) TEXT_KEY.CNT_SELECT] = StringTable.GetStringTable(StringTable.TableData.MAT_SELECT);
+	    m_TextDict[(int) TEXT_KEY.CNT_CANCEL] = StringTable.GetStringTable(StringTable.TableData.CNT_CANCEL);
+	    m_TextDict[(int) TEXT_KEY.CNT_DELETE] = StringTable.GetStringTable(StringTable.TableData.CNT_DELETE);
+
+	    m_TextDict[(int) TEXT_KEY.CONF_TITLE] = StringTable.GetStringTable(StringTable.TableData.CONF_TITLE);
+	    m_TextDict[(int) TEXT_KEY.CONF_UPG_EQ] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_EQ);
+	    m_TextDict[(int) TEXT_KEY.CONF_UPG_ITEM] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_ITEM);
+	    m_TextDict[(int) TEXT_KEY.CONF_UPG_COST] = StringTable.GetStringTable(StringTable.TableData.MAT_COST_NAME);
+	    m_TextDict[(int) TEXT_KEY.CONF_UPG_PROB] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_PROB);
+	    m_TextDict[(int) TEXT_KEY.CONF_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG);
+	    m_TextDict[(int) TEXT_KEY.CONF_UPGRADE] = StringTable.GetStringTable(StringTable.TableData.CONF_UPGRADE);
+	    m_TextDict[(int) TEXT_KEY.CONF_CANCEL] = StringTable.GetStringTable(StringTable.TableData.CONF_CANCEL);
+
+	    m_TextDict[(int) TEXT_KEY.SUCCESS_TITLE] = StringTable.GetStringTable(StringTable.TableData.SUCCESS_TITLE);
+	    m_TextDict[(int) TEXT_KEY.SUCCESS_MSG] = StringTable.GetStringTable(StringTable.TableData.SUCCESS_MSG);
+
+	    m_TextDict[(int) TEXT_KEY.FAIL_TITLE] = StringTable.GetStringTable(StringTable.TableData.FAIL_TITLE);
+	    m_TextDict[(int) TEXT_KEY.FAIL_MSG] = StringTable.GetStringTable(StringTable.TableData.FAIL_MSG);
+	    m_TextDict[(int) TEXT_KEY.FAIL_ITEM_NONE] = StringTable.GetStringTable(StringTable.TableData.FAIL_ITEM_NONE);
+	    m_TextDict[(int) TEXT_KEY.FAIL_MONEY_LOW] = StringTable.GetStringTable(StringTable.TableData.FAIL_MONEY_LOW);
+
+        m_TextDict[(int) TEXT_KEY.BS_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
+        m_TextDict[(int) TEXT_KEY.BS_ITEM_BACK] = StringTable.GetStringTable(StringTable.TableData.BS_ITEM_BACK);
+        m_TextDict[(int) TEXT_KEY.BS_WAREHOUSE] = StringTable.GetStringTable(StringTable.TableData.BS_WAREHOUSE);
+
+        m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_SEX] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_SEX);
+	    m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_LV] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_LV);
+	    m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_JOB] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_JOB);
+	    m_TextDict[(int) TEXT_KEY.ITD_KIND] = StringTable.GetStringTable(StringTable.TableData.ITD_KIND);
+	    m_TextDict[(int) TEXT_KEY.ITD_WEAPON] = StringTable.GetStringTable(StringTable.TableData.ITD_WEAPON);
+	    m_TextDict[(int) TEXT_KEY.ITD_ARMOR] = StringTable.GetStringTable(StringTable.TableData.ITD_ARMOR);
+	    m_TextDict[(int) TEXT_KEY.ITD_HEAD] = StringTable.GetStringTable(StringTable.TableData.ITD_HEAD);
+	    m_TextDict[(int) TEXT_KEY.ITD_TOPS] = StringTable.GetStringTable(StringTable.TableData.ITD_TOPS);
+	    m_TextDict[(int) TEXT_KEY.ITD_BOTTOMS] = StringTable.GetStringTable(StringTable.TableData.ITD_BOTTOMS);
+	    m_TextDict[(int) TEXT_KEY.ITD_ACCESSARY] = StringTable.GetStringTable(StringTable.TableData.ITD_ACCESSARY);
+	    m_TextDict[(int) TEXT_KEY.ITD_USE] = StringTable.GetStringTable(StringTable.TableData.ITD_USE);
+	    m_TextDict[(int) TEXT_KEY.ITD_COLLECT] = StringTable.GetStringTable(StringTable.TableData.ITD_COLLECT);
+        m_TextDict[(int) TEXT_KEY.ITD_QUEST] = StringTable.GetStringTable(StringTable.TableData.ITD_QUEST);
+
+        m_TextDict[(int) TEXT_KEY.ITD_AVATAR_WEAPON] = StringTable.GetStringTable(StringTable.TableData.ITD_AVATAR_WEAPON);
+        m_TextDict[(int) TEXT_KEY.ITD_AVATAR_ARMOR] = StringTable.GetStringTable(StringTable.TableData.ITD_AVATAR_ARMOR);
+
+	    m_TextDict[(int) TEXT_KEY.ITD_MAN] = StringTable.GetStringTable(StringTable.TableData.ITD_MAN);
+	    m_TextDict[(int) TEXT_KEY.ITD_WOMAN] = StringTable.GetStringTable(StringTable.TableData.ITD_WOMAN);
+	    m_TextDict[(int) TEXT_KEY.ITD_MAX_STACK] = StringTable.GetStringTable(StringTable.TableData.ITD_MAX_STACK);
+	    m_TextDict[(int) TEXT_KEY.ITD_WEIGHT] = StringTable.GetStringTable(StringTable.TableData.ITD_WEIGHT);
+	    m_TextDict[(int) TEXT_KEY.ITD_EXP] = StringTable.GetStringTable(StringTable.TableData.ITD_EXP);
+        m_TextDict[(int) TEXT_KEY.ITD_MAX_LV] = StringTable.GetStringTable(StringTable.TableData.ITD_MAX_LV);
+    }
+
+    /// <summary>
+    /// テキスト取得
+    /// </summary>
+    public string GetText(TEXT_KEY key)
+    {
+        return m_TextDict[(int)key];
+    }
+
+    void SetFocus()
+    {
+        // Focus order follows the list below: down, up, optional scroll area, OK, Cancel.
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.IndependentStickMove, this.gameObject);
+    }
+
+    private List<GameObject> GetFocusObjList()
+    {
+        List<GameObject> FocusObjList = new List<GameObject>();
+        FocusObjList.Add(m_DownButton);
+        FocusObjList.Add(m_UpButton);
+
+        // The scroll collider is only present in the detail layout, so it is added only when set.
+        if (m_ScrollCol != null)
+        {
+            FocusObjList.Add(m_ScrollCol.gameObject);
+        }
+
+        FocusObjList.Add(m_OkButton);
+        FocusObjList.Add(m_CancelButton);
+        return FocusObjList;
+    }
+}

@@ -1,0 +1,421 @@
+using Photon;
+using UGUI;
+using UnityEngine;
+using static LocalSave;
+
+public partial class ShortCutManager : MonoBehaviour
+{
+	//アイテムショートカットの設定
+	public void ItemInfoCreate(InventoryListResponsePacket in_resPacket, long in_itemUniqueID, ref ItemShortcutData itemShortcutData)
+	{
+		ItemInfo itemInfo;
+		ItemElement itemData;
+
+		for (int i = 0; i < in_resPacket.inBagItemCount; i++)
+		{
+			if (in_resPacket.inBag[i].itemUniqueNo != in_itemUniqueID)
+				continue;
+			itemInfo = new ItemInfo(
+					in_resPacket.inBag[i].itemUniqueNo,
+					in_resPacket.inBag[i].itemNo,
+					in_resPacket.inBag[i].itemCount
+				   );
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+
+			// Dismissal items leave the passed shortcut unchanged. If no bag entry matches the ID,
+			// nothing is assigned either.
+			if (itemData.isDismissal)
+				return;
+			itemInfo.m_itemTexture = itemData.iconPath;
+			itemInfo.m_itemName = itemData.jpName;
+
+			itemShortcutData.itemInfo = itemInfo;
+
+			return;
+		}
+	}
+
+	public void ItemInfoCreate(InventoryListResponsePacket in_resPacket, long in_itemUniqueID, int in_shortcutIndex)
+	{
+		ItemInfo itemInfo;
+		ItemElement itemData;
+		ItemShortcutData itemShortcutData;
+		for (int i = 0; i < in_resPacket.inBagItemCount; i++)
+		{
+			if (in_resPacket.inBag[i].itemUniqueNo != in_itemUniqueID)
+				continue;
+			itemInfo = new ItemInfo(
+					in_resPacket.inBag[i].itemUniqueNo,
+					in_resPacket.inBag[i].itemNo,
+					in_resPacket.inBag[i].itemCount
+				   );
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+			itemInfo.m_itemTexture = itemData.iconPath;
+			itemInfo.m_itemName = itemData.jpName;
+			itemShortcutData = new ItemShortcutData(in_itemUniqueID);
+			itemShortcutData.itemInfo = itemInfo;
+
+			// Unlike the ref overload, this one neither checks isDismissal nor returns data; it
+			// persists the new shortcut to the given index.
+			ShortcutSave(itemShortcutData, ShortcutKind.Item, in_shortcutIndex, in_itemUniqueID.ToString());
+			return;
+		}
+	}
+
+	void SkillInfoCreate(int in_skillItemNo, ref SkillShortcutData skillShortcutData)
+	{
+		var skillItemData = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetSkillItemData(in_skillItemNo);
+		//スキルリストより基礎No(SkillNo=重複するアイテム中で基礎のスキル)取得
+		var baseSkillData = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillData(skillItemData.charge0_normal_skill_id);
+
+		var skillInfo = new SkillInfo(
+				skillItemData.japanese_name,
+				skillItemData.skill_level,
+				baseSkillData.consume_skill_point,//スキルポイント
+				baseSkillData.consume_jobexp,  //スキル経験値
+				skillItemData.icon_texture_name);
+		skillInfo.skillNo = baseSkillData.skill_no;
+		skillInfo.skillItemNo = skillItemData.skill_item_no;
+		skillShortcutData.skillInfo = skillInfo;
+	}
+
+	/// <summary>
+	/// ショートカットの更新(アイテム)
+	/// </summary>
+	public System.Collections.IEnumerator ItemShortCutUpdate(int in_itemNo)
+	{
+		//アイテム所持の取得
+		var itemListTask = ItemData.instance.GetItemListTaskAsync();
+		yield return new WaitUntil(() => itemListTask.IsCompleted);
+
+		var resPacket = itemListTask.Result;
+
+		// Cleared between the two requests; the equipment fetch runs only after the inventory
+		// result is available.
+		SystemMessageManager.errorGo = false;
+
+		//装備品の取得
+		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
+		yield return new WaitUntil(() => equipListTask.IsCompleted);
+
+		// The item number argument is not used; every slot is rebuilt from the whole bag.
+		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+	}
+
+	public Coroutine itemShortCutUpdate(int[] in_itemNo)
+	{
+		return StartCoroutine( ItemShortCutUpdate(in_itemNo));
+	}
+
+	/// <summary>
+	/// ショートカットの更新(アイテム)
+	/// </summary>
+	public System.Collections.IEnumerator ItemShortCutUpdate(int[] in_itemNo)
+	{
+		//アイテム所持の取得
+		var itemListTask = ItemData.instance.GetItemListTaskAsync();
+		yield return new WaitUntil(() => itemListTask.IsCompleted);
+
+		var resPacket = itemListTask.Result;
+
+		SystemMessageManager.errorGo = false;
+
+		//装備品の取得
+		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
+		yield return new WaitUntil(() => equipListTask.IsCompleted);
+
+		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+	}
+
+	/// <summary>
+	/// ショートカットの更新(ユニークなアイテム)
+	/// </summary>
+	public System.Collections.IEnumerator ItemShortCutUpdate(long in_uniqueID)
+	{
+		//アイテム所持の取得
+		var itemListTask = ItemData.instance.GetItemListTaskAsync();
+		yield return new WaitUntil(() => itemListTask.IsCompleted);
+
+		var resPacket = itemListTask.Result;
+
+		SystemMessageManager.errorGo = false;
+
+		//装備品の取得
+		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
+		yield return new WaitUntil(() => equipListTask.IsCompleted);
+
+		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+	}
+
+	public System.Collections.IEnumerator ItemShortCutUpdate(long[] in_uniqueID)
+	{
+		//アイテム所持の取得
+		var itemListTask = ItemData.instance.GetItemListTaskAsync();
+		yield return new WaitUntil(() => itemListTask.IsCompleted);
+
+		var resPacket = itemListTask.Result;
+
+		SystemMessageManager.errorGo = false;
+
+		//装備品の取得
+		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
+		yield return new WaitUntil(() => equipListTask.IsCompleted);
+
+		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+	}
+
+	//全体更新
+	public System.Collections.IEnumerator AllItemShortCutUpdate()
+	{
+		//アイテム所持の取得
+		var itemListTask = ItemData.instance.GetItemListTaskAsync();
+		yield return new WaitUntil(() => itemListTask.IsCompleted);
+
+		var resPacket = itemListTask.Result;
+
+		SystemMessageManager.errorGo = false;
+
+		//装備品の取得
+		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
+		yield return new WaitUntil(() => equipListTask.IsCompleted);
+
+		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+	}
+
+	public void AllItemUpdate(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipInfo)
+	{
+		// Walks every slot, not just the visible page. Non-item slots and items no longer in the
+		// bag are reset, so skill slots do not survive this pass.
+		for (int i = 0; i < myCharaShortcut.shortcutData.Length; i++)
+		{
+			var itemShortcutData = myCharaShortcut.shortcutData[i] as ItemShortcutData;
+			if (itemShortcutData == null)
+			{
+				ShortcutReset(i);
+				continue;
+			}
+
+			// Matches by unique ID, so a stack whose count changed keeps its slot and just gets
+			// fresh count, icon and name.
+			int idx = System.Array.FindIndex(bags, p => p.itemUniqueNo == itemShortcutData.itemUniqueID);
+
+			if (idx < 0)
+			{
+				ShortcutReset(i);
+				continue;
+			}
+
+			ItemInfo itemInfo = new ItemInfo(
+				bags[idx].itemUniqueNo,
+				bags[idx].itemNo,
+				bags[idx].itemCount);
+
+			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+
+			itemInfo.m_itemName = itemData.jpName;
+			itemInfo.m_itemTexture = itemData.iconPath;
+
+			itemShortcutData.itemInfo = itemInfo;
+			myCharaShortcut.ShortcutSet(i, itemShortcutData);
+		}
+
+
+		// The buttons are redrawn only after all slots are rebuilt, so the display reflects the
+		// final state.
+		ShortCutButtonUpdate(equipInfo, bags);
+	}
+
+	//全体更新
+	public void AllItemUpdate(System.Collections.Generic.List<InventoryListResponsePacket.Bag> bagList, EquipListResponsePacket equipInfo)
+	{
+		for (int i = 0; i < myCharaShortcut.shortcutData.Length; i++)
+		{
+			var itemShortcutData = myCharaShortcut.shortcutData[i] as ItemShortcutData;
+			if (itemShortcutData == null)
+			{
+				ShortcutReset(i);
+				continue;
+			}
+
+			var idx = bagList.FindIndex(p => p.itemUniqueNo == itemShortcutData.itemUniqueID);
+
+			if (idx < 0)
+			{
+				ShortcutReset(i);
+				continue;
+			}
+
+			var bag = bagList[idx];
+			ItemInfo itemInfo = new ItemInfo(bag.itemUniqueNo, bagList[idx].itemNo, bagList[idx].itemCount);
+
+			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+
+			itemInfo.m_itemTexture = itemData.iconPath;
+			itemInfo.m_itemName = itemData.jpName;
+
+			itemShortcutData.itemInfo = itemInfo;
+			myCharaShortcut.ShortcutSet(i, itemShortcutData);
+		}
+
+		// The list is converted to an array because the button update and its cache take arrays.
+		ShortCutButtonUpdate(equipInfo, bagList.ToArray());
+	}
+
+
+	//**************************************************
+	// ボタンの更新(ショートカットボタンを切り替えたら発火)
+	//**************************************************
+	public void ShortCutChange()
+	{
+		ShortCutIndex++;
+		// Wraps to page 0 after the last page; with ShortcutPageMax 3, the sequence goes 0,1,2,0.
+		while (ShortCutIndex >= ShortcutPageMax) { ShortCutIndex = 0; }
+
+		ShortCutButtonUpdate(m_EqListPacket, m_ItemList);
+	}
+
+	//**************************************************
+	// ボタンの更新(インデックスを指定)
+	//**************************************************
+	public void ShortCutChange(int index)
+	{
+		ShortCutIndex = index;
+		// Out-of-range indexes are reset to page 0 rather than clamped to the last page.
+		while (ShortCutIndex >= ShortcutPageMax) { ShortCutIndex = 0; }
+		while (ShortCutIndex < 0) { ShortCutIndex = 0; }
+
+		ShortCutButtonUpdate(m_EqListPacket, m_ItemList);
+	}
+
+	//**************************************************
+	// ショートカットボタンの更新
+	//**************************************************
+	public void ShortCutButtonUpdate()
+	{
+		StartCoroutine(ShortCutButtonUpdateTask(null, null));
+	}
+
+	public void ShortCutButtonUpdate(EquipListResponsePacket EqListPacket,
+		InventoryListResponsePacket.Bag[] ItemList)
+	{
+		StartCoroutine(ShortCutButtonUpdateTask(EqListPacket, ItemList));
+	}
+
+	//**************************************************
+	// ショートカットボタンの更新(引数でアイテム情報渡す)
+	//**************************************************
+	private System.Collections.IEnumerator ShortCutButtonUpdateTask(
+		EquipListResponsePacket EqListPacket,
+		InventoryListResponsePacket.Bag[] ItemList)
+	{
+		// Cached so that later page changes can redraw with the same equipment and bag data; a
+		// null argument clears the cache.
+		m_EqListPacket = EqListPacket;
+		m_ItemList = ItemList;
+		yield return ShortCutButtonUpdateTask();
+	}
+
+	public void ResetShortcutButton()
+	{
+		for (int i = 0; i < shortcutControllers.Length; i++)
+		{
+			shortcutControllers[i].ButtonReset();
+		}
+	}
+
+	private int ShortCutGetIndex()
+	{
+		return ShortCutIndex * shortcutControllers.Length;
+	}
+
+	/// <summary>
+	/// 复数的道具控件的冷却时间是不相关的式共通化
+	/// </summary>
+	/// <param name="sTime">発動開始時刻</param>
+	/// <param name="isPvRule">对战规则是否有无的判定</param>
+	/// <param name="isEquip">是否装备的判定</param>
+	private void ItemAllSetCoolTime(float sTime, bool isPvRule, bool isEquip, ItemElement equipItem)
+	{
+		ItemShortcutData itemShortcutData;
+		ItemElement itemData;
+		float coolTime;
+		bool isEquipTarget;
+		// Index of the first slot on the visible page, e.g. page 2 with 4 buttons gives 8.
+		int myCharaShortcutBaseIndex = ShortCutGetIndex();
+		for (int i = 0; i < SHORTCUT_MAX_COUNT; i++)
+		{
+			if (myCharaShortcut.shortcutData[i] == null) continue;
+			if (!(myCharaShortcut.shortcutData[i] is ItemShortcutData)) continue;
+			itemShortcutData = (ItemShortcutData)myCharaShortcut.shortcutData[i];
+			if (itemShortcutData.itemInfo == null)
+				continue;
+			//クールタイム中のものは更新しない
+			if (itemShortcutData.coolEndTime > sTime)
+				continue;
+			//アイテムマスターデータから情報取得
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemShortcutData.itemInfo.m_itemNo);
+			//クールタイム計算(道具クールタイム=道具クールタイム×定数：SkillEffecete.txt参照)
+			coolTime = 0;
+			// PvP scales the item's own cool time by a multiplier, whereas siege uses one flat
+			// value regardless of the item.
+			if (isPvRule)//pvp
+			{
+				coolTime = itemData.cooltime * m_PvItemUsedCoolTime;
+			}
+			else if (TowerAttackController.m_inst != null)//siege
+			{
+				coolTime = m_SiegeItemUsedCoolTime;
+			}
+			else
+			{
+				// An item whose master cool time is zero or negative falls back to the shared
+				// default, so normal mode never yields a zero cooldown.
+				coolTime = itemData.cooltime <= 0 ? m_ItemUsedCoolTime : itemData.cooltime;
+			}
+
+			isEquipTarget = false;
+			// Equipping overrides any mode-specific cool time, but only when this slot's item and
+			// the item just used are both equipment.
+			if (isEquip && itemData.isEquip && equipItem.isEquip) //装備
+			{
+				coolTime = m_ShortCutEquipCoolTime;
+				isEquipTarget = true;
+			}
+
+			itemShortcutData.coolStartTime = sTime;
+			itemShortcutData.coolEndTime = sTime + coolTime;
+
+			// Maps the absolute slot index to a button on the visible page, assuming each page
+			// holds POKET_ITEM_COUNT slots; it is only used inside the range check below, where
+			// the result falls in 0..POKET_ITEM_COUNT-1.
+			int shortcutControllerIndex = i - POKET_ITEM_COUNT * ShortCutIndex;
+			myCharaShortcut.ShortcutSet(i, itemShortcutData);
+
+			// Only slots on the page currently shown drive a button's cooldown display; slots on
+			// other pages still get their cool times stored above.
+			if (myCharaShortcutBaseIndex <= i &&
+				i < myCharaShortcutBaseIndex + POKET_ITEM_COUNT
+				)
+			{
+				//コントローラーがアイテム以外だったら通らない
+				if (shortcutControllers[shortcutControllerIndex].kind == ShortcutKind.Item)
+				{
+					shortcutControllers[shortcutControllerIndex].SetCoolTime(
+					sTime,
+					itemShortcutData.coolEndTime,
+					false);
+				}
+			}
+
+			// Only equipment-triggered cooldowns are written to local save, so they persist;
+			// ordinary item cooldowns stay in memory only.
+			if (!isEquipTarget)
+				continue;
+
+			ShortcutSave(itemShortcutData, itemShortcutData.kind,
+				i, itemShortcutData.itemUniqueID.ToString(),
+				itemShortcutData.coolStartTime, itemShortcutData.coolEndTime);
+		}
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SmartBeat
+{
+  public class SmartBeatIOSBinding
+  {
+  }
+}

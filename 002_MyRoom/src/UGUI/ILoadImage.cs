@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TKUIListView.NonInventry;
+
+namespace UGUI
+{
+    /// <summary>
+    /// Exposes an image name and an AtlasImage, and both are read-only.
+    /// </summary>
+    public interface ILoadImage
+    {
+        string imageName{get;}
+        AtlasImage atlasImage{get;}
+    }
+}

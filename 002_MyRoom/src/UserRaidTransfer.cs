@@ -1,0 +1,110 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using StringTable = MasterDataTable.CommonStringTable;
+
+/// <summary>
+/// Screen step for a player-hosted raid: fetch the raid id, confirm, create a room, look it up,
+/// enter the match; every failure path ends in WindowClose.
+/// </summary>
+public class UserRaidTransfer : MonoBehaviour {
+
+    void Start() {
+		StartCoroutine(InitInfo());
+	}
+
+	private System.Collections.IEnumerator InitInfo() {
+
+		// Communication screen display.
+		CommonUtilBase.CreateConnectDialog();
+		// Starts as an error so a callback that never runs still reads as failure.
+		ServerApiResult result = ServerApiResult.ServerAccessError;
+		int raid_uid = 0;
+
+		// Wait for communication completion.
+		yield return CommonApi.UserRaidGetStartUID(res => {
+			result = res.result;
+			raid_uid = res.raid_uid;
+		});
+		CommonUtilBase.DeleteConnectDialog();
+
+		// Error screen (Server).
+		if( result != ServerApiResult.Ok ) {
+			string title = StringTable.GetStringTable(StringTable.TableData.ST4330);
+			string message = string.Empty;
+			if( result == ServerApiResult.ParameterMismatch ) {
+				message = StringTable.GetStringTable(StringTable.TableData.ST4331);
+			}
+			else {
+				message = StringTable.SystemUI1;
+			}
+			OkWindowExec.Create(_ret => {
+				WindowClose();
+			}, title, message);
+			yield break;
+		}
+
+		bool yes = false;
+		YesNoExec yes_no = YesNoExec.Create(new System.Action<bool>(_res => yes = _res), StringTable.GetStringTable(StringTable.TableData.ST4330),
+		                                    StringTable.GetStringTable(StringTable.TableData.ST4332));
+		// Help book.
+		yes_no.SetHelpBookElement(UiWindowNameEnum.userRaidRoomList);
+
+		// Wait for input end.
+		while( yes_no ) {
+			// The dialog object compares false once destroyed, so this loops until the player
+			// answers.
+			yield return null;
+		}
+		if( !yes ) {
+			WindowClose();
+			yield break;
+		}
+
+		// Filled by the room call but never checked; only the server result decides the error
+		// path.
+		MapApiResult result_as_mapapi = MapApiResult.OK;
+
+		// Communication screen display.
+		CommonUtilBase.CreateConnectDialog();
+		// Wait for communication completion.
+		yield return CommonApi.UserRaidMakeRoomStart((arg1, arg2) => {
+				result = arg1;
+				result_as_mapapi = arg2;
+			}, 0, 200, 86400, 30, string.Empty, string.Empty,
+				FieldVsRule.FieldTypeSG, 1, raid_uid,
+				1, 999);
+		CommonUtilBase.DeleteConnectDialog();
+
+		// Error screen (Server).
+		if( result != ServerApiResult.Ok ) {
+			// Unlike the first error dialog, this one closes the window after the wait loop, not
+			// in its callback.
+			OkWindowExec okwin = OkWindowExec.Create(new System.Action<bool>(_ret => {}), StringTable.GetStringTable(StringTable.TableData.ST4330), StringTable.SystemUI1);
+			// Wait for input end.
+			while( okwin ) {
+				yield return null;
+			}
+			WindowClose();
+			yield break;
+		}
+
+		// Wait for complete.
+		CommonUtilBase.CreateConnectDialog();
+		// Stays 0 if the callback never runs, and the room lookup result is not checked before
+		// entering.
+		long room_uid = 0L;
+		yield return CommonApi.UserRaidListRoomStart((arg1, arg2) => room_uid = arg1, 0);
+		CommonUtilBase.DeleteConnectDialog();
+
+		// Transmit to game.
+		CommonApi.PvpEnterMap(room_uid);
+	}
+
+	void WindowClose() {
+		SceneManager.invalidGamePlay = false;
+		// Back the UI.
+		UIManager.MainUIVisible = true;
+		Destroy(gameObject);
+	}
+}
