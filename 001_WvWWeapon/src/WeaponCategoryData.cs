@@ -1,5 +1,4 @@
 using Torrelix;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

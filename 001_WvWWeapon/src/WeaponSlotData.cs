@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 /// <summary>
 /// Only a slot number.
 /// </summary>

@@ -1,6 +1,5 @@
 using Torrelix;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Runtime.CompilerServices;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Torrelix;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// 禁止名称テーブル.

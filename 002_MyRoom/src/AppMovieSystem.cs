@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
-using RTLTMPro;
 /// <summary>
 /// Singleton component that queues tutorial movies or web pages per event type and records for each
 /// player which movies were met and which were played.

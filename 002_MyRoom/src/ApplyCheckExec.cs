@@ -1,4 +1,3 @@
-using GameBrowserExec;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Tnn;
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Core;

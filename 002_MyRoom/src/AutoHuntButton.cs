@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using uTools;
 using UGUI;
-using StringTable;
+using static StringTable;
 using Torrelix.AutoGuide;
 
 public class AutoHuntButton : MonoBehaviour, IAutoGuideFocusable

@@ -1,4 +1,3 @@
-using Torrelix.Dialogue;
 using Torrelix.AutoGuide;
 using Torrelix.AutoGuide.ActionNode;
 using UnityEngine;

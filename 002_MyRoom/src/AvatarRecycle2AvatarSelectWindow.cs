@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using LornerenLib.Dictionary;
-using CatMeow.UI;
 
 /// <summary>
 /// Selection window for choosing an owned avatar to recycle; button callbacks are keyed by the

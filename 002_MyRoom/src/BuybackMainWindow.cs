@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using dfAbType;
 
 /// <summary>
 /// 재매입 메인팝업

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using dfAbType;
 
 /// <summary>
 /// 재매입 아이템선택 팝업

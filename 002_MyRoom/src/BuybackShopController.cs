@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UI.CommonWindow;
 
 public class BuybackShopController : MonoBehaviour
 {

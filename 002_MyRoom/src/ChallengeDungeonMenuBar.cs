@@ -1,5 +1,4 @@
 using UnityEngine;
-using Config;
 
 public class ChallengeDungeonMenuBar : ScrollBarBase
 {

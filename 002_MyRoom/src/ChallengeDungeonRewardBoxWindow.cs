@@ -1,5 +1,4 @@
 using UnityEngine;
-using StringTable = GameConstants.StringTable;
 using System.Collections;
 using System.Collections.Generic;
 

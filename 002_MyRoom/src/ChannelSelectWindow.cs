@@ -1,4 +1,3 @@
-using CommonConnectDialogDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using ClientDataTables;
 
 //-----------------------------------
 // キャラクター選択画面のウィンドウ管理

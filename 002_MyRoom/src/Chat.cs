@@ -1,10 +1,5 @@
-using CommonUtil;
 using System.Collections.Generic;
 using UnityEngine;
-using Master;
-using AssetDataUtil;
-using Mix;
-using WorldMenuUtil;
 
 public class Chat
 {

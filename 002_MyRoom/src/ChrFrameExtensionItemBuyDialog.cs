@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using CallBackClass;
 
 public partial class ChrFrameExtensionItemBuyDialog : IndividualWebItemBuyDialog
 {

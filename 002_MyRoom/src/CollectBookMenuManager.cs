@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using StateLogicExtension;
-using AkibaFailedServerApiProcess;
 
 public class CollectBookMenuManager : MonoBehaviour
 {

@@ -1,13 +1,8 @@
-using Firebase;
-using Firebase.Auth;
-using Firebase.DynamicLinks;
-using Firebase.Messaging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net.Security;
 using System.Net.Sockets;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Events;

@@ -7,7 +7,7 @@ using UnityEngine;
 using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
 using System.Xml.Serialization;
-using ItemKind = CommonAPIManager.ItemKind;
+using ItemKind = ItemElementBase.NewItemKind;
 
 public partial class CommonUtil : CommonApiBase
 {

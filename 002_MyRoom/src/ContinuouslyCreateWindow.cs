@@ -1,6 +1,5 @@
  using UnityEngine;
 using System.Collections.Generic;
-using Module;
 
 /// <summary>
 /// Overlay that asks how many items to create in a row, from 1 up to the given maximum, and reports

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DataController;
 
 public class CopyWrite : MonoBehaviour {
 

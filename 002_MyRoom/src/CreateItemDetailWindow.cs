@@ -1,9 +1,7 @@
-using Cute;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using QuestSystem;
 using UnityEngine;
 
 public class CreateItemDetailWindow : UiPanelControl

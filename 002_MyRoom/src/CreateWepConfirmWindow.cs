@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Network;
-using Unit;
 using System.Linq;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using privania;
 
 public class CrystalCaseCostItemInfoBar : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UGUI;
-using Network;
 /// <summary>
 /// クリスタルケースマネージャー
 /// </summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WebAPIRequest;
 
 public class DPRepairItemMenu : UiPanelControl
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.U2D;
 
 /// <summary>
 /// Empty panel; all behaviour comes from UiPanelControl.

@@ -1,4 +1,3 @@
-using Battle;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Networking.BodyMeasurement;
 
 /// <summary>
 /// イベントダンジョン（冒険スピリット）

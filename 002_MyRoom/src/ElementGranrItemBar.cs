@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cute;
 
 /// <summary>
 /// One row in the item list: shows an owned item, or a "not owned" placeholder when the bag is

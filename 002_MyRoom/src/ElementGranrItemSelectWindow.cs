@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Cute;
 
 public partial class ElementGranrItemSelectWindow : UiPanelControl
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using MasterDataManagerParameter;
 
 // 属性強化ウィンドウ
 public class ElementGranrWindow : UiPanelControl

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Module = ModuleNameBase;
 
 /// <summary>
 /// Window where one owned weapon or armor piece is picked to receive an element from a consumed

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using Gs;
 
-using static Module;
 using static CommonApiBase;
 
 /// <summary>

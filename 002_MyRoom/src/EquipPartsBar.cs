@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Utility;
 using System.Collections;
 
 public class EquipPartsBar : MonoBehaviour

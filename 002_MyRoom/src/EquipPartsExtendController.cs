@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using NetworkLib;
 
 /// <summary>
 /// 装備パーツを強化するコントローラー

@@ -1,7 +1,4 @@
 using UnityEngine;
-using UI;
-using SimpleJSON;
-using Item.UniqueData.Domain;
 
 /// <summary>
 /// 武器を強化するためのアイテム選択バー.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Network;
 
 public class EquipTypeEnhanceTypeSelectBar : MonoBehaviour
 {

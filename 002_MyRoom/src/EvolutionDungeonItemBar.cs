@@ -1,8 +1,4 @@
 using UnityEngine;
-using Photon;
-using Gsc.App;
-using Gsc.Core;
-using Gsc.Network;
 
 public class EvolutionDungeonItemBar : ScrollBarBase
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;

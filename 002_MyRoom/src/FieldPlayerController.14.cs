@@ -1,9 +1,4 @@
 using UnityEngine;
-using CommonUtil;
-using CommonAvatar;
-using NS_EXTERNAL_LINK;
-using NS_DEFINED_MULTI_LOGIN;
-using FmodAttack = FMODAudioManager.FmodAttack;
 
 /// <summary>
 /// フィールドプレイヤーの操作クラス

@@ -1,4 +1,3 @@
-using Connect;
 using UnityEngine;
 
 

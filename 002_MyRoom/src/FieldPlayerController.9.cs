@@ -1,4 +1,3 @@
-using Mabinogi;
 using System;
 using UnityEngine;
 using UnityEngine.AI;

@@ -2,11 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FriendMessages;
 using UnityEngine;
-using RoomMessages;
-using MapParts;
-using EventParts;
 
 public class FriendProfileExec
 	: UiPanelControl

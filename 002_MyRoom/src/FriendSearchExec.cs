@@ -3,9 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameSystem;
-using UserInfo;
-using XLSX;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UGUI;
 using GachaDirection;
-using CapsuleHandlingData;
 
 /// <summary>
 /// Holds the item bar and description panel for the prize-draw detail view, set in the inspector or

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GartarelWeb;
-using GartarelCommon;
-using GartarelCommon.Play;
 
 public class GachaHowToBuyDialog : UiPanelControl
 {

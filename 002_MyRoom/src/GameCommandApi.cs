@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 
 /// <summary>
 /// Every command is sent as its name plus one space-joined argument string, and replies are split

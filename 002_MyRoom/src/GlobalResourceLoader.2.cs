@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using AIStructure.Common;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class GlobalResourceLoader {

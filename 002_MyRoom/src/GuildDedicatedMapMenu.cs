@@ -1,4 +1,3 @@
-using AsObject;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

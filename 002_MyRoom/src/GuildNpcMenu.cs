@@ -2,7 +2,6 @@ using System; // System.Array.Find
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Monster;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ItemDescription;
-using GuildPointSystem;
+using static ItemDescription;
 
 public class GuildPointGetDetail : UiPanelControl
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using miniJSON;
 
 /// <summary>
 /// Confirm window that finds the bought stone in the item-product mailbox and receives it before

@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using UnityEngine;
 
-using Module = RalmeZo;
 
 /// <summary>
 /// 映像にモザイクをかける

@@ -1,5 +1,4 @@
 using Torrelix;
-using Torrelix.Cache;
 using Torrelix.Context;
 using com.garnorex.auth;
 using ExitGames.Client.Photon;

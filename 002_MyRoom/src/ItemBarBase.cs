@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Photon;
 
 public class ItemBarBase : ScrollBarBase
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Collections;
-using CharacterCustom;
 /// <summary>
 /// Static helpers that turn item stats into rich-text tooltip lines; every line is appended to a
 /// caller-held string.

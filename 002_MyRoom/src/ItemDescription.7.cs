@@ -4,12 +4,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameDefine;
-using GameDefine.EventMsg;
 
-using PacketStruct;
 
-using GlobalEnums;
 
 // ReSharper disable InconsistentNaming
 public static partial class ItemDescription {

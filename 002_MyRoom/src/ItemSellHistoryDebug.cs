@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using ClientCommon;
 using System.Collections.Generic;
-using CommonLogic;
-using Shared.LocalData;
 
 public class ItemSellHistoryDebug : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Galvitia;
 
 /// <summary>
 /// 職メニューウィンドウ

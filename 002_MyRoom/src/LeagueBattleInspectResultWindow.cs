@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Module.UI;
-using Module;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Globalization;
 using System.Text;
 
-using PacketIssuedData;
 
 /// <summary>
 /// メール作成画面.

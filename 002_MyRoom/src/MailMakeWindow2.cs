@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using TextChecker;
 using System.Collections.Generic;
 
 public class MailMakeWindow2 : UiPanelControl

@@ -1,9 +1,5 @@
 using System;
-using UI;
 using UnityEngine;
-using Wizard;
-using Wizard.MyRoom;
-using Wizard.WvW;
 
 public static class MenuIconExec
 {

@@ -2,18 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using MessageInfo = UGUI.PagedMessageWindow.MessageInfo;
 using UGUI;
-using FieldGimmick;
-using Setting;
-using Garnorex;
 using Torrelix;
-using Torrelix.Common;
 using Torrelix.Context;
-using ConstData;
-using RequestData;
-using ResultData;
-using UI;
 
 /// <summary>
 /// NPCController.

@@ -1,4 +1,3 @@
-using SubBagBalloonDatas = SubBagBalloonHelper.SubBagBalloonDatas;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using OxGFrame.AssetLoader.AssetBundle;
 using Torrelix.AutoGuide;
-using ICSharpCode.SharpZipLib.Tar;
 using System.Net.NetworkInformation;
 using System;
 using UnityEngine;

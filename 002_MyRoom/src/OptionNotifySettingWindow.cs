@@ -1,5 +1,3 @@
-using GlobalStruct;
-using StructUI;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using FinalHelpBookDataSerializer;
 using System.Collections.Generic;
 using UnityEngine;
 

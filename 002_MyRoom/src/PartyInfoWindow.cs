@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SMNetwork;
-using StringTable = GameConstants.StringTable;
 
 public class PartyInfoWindow : UiPanelControl
 {

@@ -1,4 +1,3 @@
-using Network;
 using System.Text;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Combat;
 
 public class PetCollectionMenu : UiPanelControl {
     //バーの最大ページ表示数

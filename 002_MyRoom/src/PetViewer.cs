@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using System.Collections;
 
 public class PetViewer : UiPanelControl

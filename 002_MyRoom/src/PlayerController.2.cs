@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 using ExitGames.Client.Photon;
 
 public partial class PlayerController : FieldPlayerController

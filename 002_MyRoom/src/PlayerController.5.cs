@@ -2,8 +2,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using System.Collections;
-using Boomlagoon.JSON;
-using RalvelinJson;
 
 public partial class PlayerController : FieldPlayerController
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MatchCommon.Enums;
-using WebCommon;
-using PathologicalGames;
 
 public partial class PlayerController : FieldPlayerController
 {

@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Torrelix;
-using Torrelix.Datalink;
-using Torrelix.ClientLib.IO;
 using Torrelix.AutoGuide;
+using SimpleJSON;
 
 public partial class PlayerController : FieldPlayerController
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using WebCommon;
-using MasterData;
 
 /// <summary>
 /// プレイヤーの初期化時・戦闘前後で差分のあるParamを保持するクラス.

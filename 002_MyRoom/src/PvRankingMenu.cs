@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PartyQ;
-using I2.Loc;
 
 public class PvRankingMenu : UiPanelControl
 {

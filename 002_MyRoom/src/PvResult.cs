@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using I2.Loc;
-using PartyQ;
 using UnityEngine;
 
 public class PvResult : UiPanelControl

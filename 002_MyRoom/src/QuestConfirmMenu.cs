@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using System.Linq;
-using UI.FocusManager.Extensions;
 
 /// <summary>
 /// Confirmation dialog for accepting or aborting a quest; a FINISH state is set only after a

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using MaterialUI;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using Network;
-using StageBattle;
 
-using BattleMovie;
 
 public partial class QuestDetailMenu : UiPanelControl
 {

@@ -2,15 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Photon;
-using Quest;
-using GameDataDefine;
-using Protocol;
-using Protocol.Model;
-using PresentLIstApi;
-using GameDatas;
-using LobbyApi;
-using Protocol.GameAPIResponse;
 using UGUI;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using XUI.Window.Quest;
 
 /// <summary>
 /// 目標アイテム詳細画面

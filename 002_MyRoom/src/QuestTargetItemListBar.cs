@@ -1,5 +1,4 @@
 using UnityEngine;
-using XUI.Window.Quest;
 
 /// <summary>
 /// 目標アイテム一覧のバー

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Utility;
-using NUF;
 
 /// <summary>
 /// Menu for choosing which owned items, carried or stored, to hand in for a quest. World and event

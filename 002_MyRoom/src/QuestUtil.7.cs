@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MapRecord;
 using UnityEngine;
 
 public sealed partial class QuestUtil : QuestUtilBase

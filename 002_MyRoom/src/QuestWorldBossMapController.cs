@@ -1,4 +1,3 @@
-using Quest;
 using System.Collections;
 using UGUI;
 using UnityEngine;

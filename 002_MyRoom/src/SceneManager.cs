@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Effect;
 using System;
-using Field;
-using Constant;
 
 
 //public static変数を多く持つ

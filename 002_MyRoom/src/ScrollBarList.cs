@@ -1,5 +1,3 @@
-using Oxide;
-using com.ootii.Messages;
 
 using System;
 using System.Collections.Generic;

@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameError;
-using PacketHeader;
-using Item;
 
 public class ShopBoxWindow : UiPanelControl
 {

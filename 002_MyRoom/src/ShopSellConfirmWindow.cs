@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Torvorio.Item;
-using Torvorio.Item.Generated;
-using Torvorio.Structure;
 using UnityEngine;
 
 public class ShopSellConfirmWindow : UiPanelControl

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Network.Api;
-using Network;
 
 
 public class ShopSellSelectWindow : UiPanelControl

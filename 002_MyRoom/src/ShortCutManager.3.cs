@@ -1,7 +1,5 @@
-using Photon;
 using UGUI;
 using UnityEngine;
-using static LocalSave;
 
 public partial class ShortCutManager : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Function.txt;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

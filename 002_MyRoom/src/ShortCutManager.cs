@@ -1,4 +1,3 @@
-using gs;
 using System.Collections;
 using System.Collections.Generic;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Module;
 
 public class SiegeAllianceGuildBar : MonoBehaviour {
 

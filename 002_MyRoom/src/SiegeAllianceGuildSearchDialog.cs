@@ -1,4 +1,3 @@
-using GameDataEnum;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

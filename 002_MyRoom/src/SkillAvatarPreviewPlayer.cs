@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameConstants;
 
 public class SkillAvatarPreviewPlayer : AvatarPreviewPlayer
 {

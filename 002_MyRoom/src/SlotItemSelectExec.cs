@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameConstants;
 
 /// <summary>
 /// Panel listing the items fitted in a piece's slots; the caller's result callback receives the

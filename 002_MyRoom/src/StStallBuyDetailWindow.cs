@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.U2D;
 
 /// <summary>
 /// バイヤーが落札する画面

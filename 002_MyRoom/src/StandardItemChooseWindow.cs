@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module = gin.Module;
 
 /// <summary>
 /// 標準的なアイテム選択ウィンドウ.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using gin;
 
 public class StatusPreviewUI : UiPanelControl
 {

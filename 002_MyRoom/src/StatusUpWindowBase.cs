@@ -1,4 +1,3 @@
-using Network;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

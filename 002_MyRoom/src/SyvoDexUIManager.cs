@@ -1,9 +1,7 @@
-using TNetSdk;
 using UnityEngine;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using SgLib;
 
 public class SyvoDexUIManager : MonoBehaviour
 {

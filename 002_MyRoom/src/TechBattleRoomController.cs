@@ -3,9 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using ReleaseDefine;
 using UnityEngine.Events;
-using Photon;
 using UGUI.DungeonController;
 
 public class TechBattleRoomController : DungeonControllerSuperClass

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Message;
 
 /// <summary>
 /// Panel for unlocking a third job. It shows four condition rows: index 0 is level, 1 and 2 are the

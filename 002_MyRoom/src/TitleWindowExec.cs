@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Torrelix;
 using PaidShop;
-using UI;
 using UnityEngine;
 
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEnum;
 using System.Collections;
 
 

@@ -1,4 +1,4 @@
-using GameConstants;
+using static GameConstants;
 using System;
 using System.Collections;
 using System.Collections.Generic;

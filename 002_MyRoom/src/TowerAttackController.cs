@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UGUI;
 using UGUI.DungeonController;
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// 砦攻略のバトルコントローラー

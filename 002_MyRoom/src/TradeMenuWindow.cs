@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using UnityEngine;
-using MsgPack.Serialization;
-using GameMessage;
-using GameMessage.Server;
-using Http;
 using SendWindowController = TradeSendStateWindow;
 using ReceiveWindowController = TradeReceiveStateWindow;
-using Modules.Sales.ACShop;
-using Galvitia;
 
 public class TradeMenuWindow : UiPanelControl
 {

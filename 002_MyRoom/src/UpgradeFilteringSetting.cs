@@ -1,4 +1,3 @@
-using INCViewer.ViewTypes;
 
 public class UpgradeFilteringSetting
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using INCViewer.ViewTypes;
 
 /// <summary>
 /// 강화 아이템 컨테이너

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using USERRAIND_DEFINE;
 
 /// <summary>
 /// 玩家突袭地图用的控制器

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using StringTable = MasterDataTable.CommonStringTable;
 
 /// <summary>
 /// Screen step for a player-hosted raid: fetch the raid id, confirm, create a room, look it up,

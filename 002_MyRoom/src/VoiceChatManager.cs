@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Photon;
-using PhotonEngine;
 
 /// <summary>
 /// Singleton that owns the voice connection, one PhotonView per room member keyed by view id, and

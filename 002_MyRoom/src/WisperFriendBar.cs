@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerInfo;
 
 /// <summary>
 /// ウィスパーの個人操作クラス

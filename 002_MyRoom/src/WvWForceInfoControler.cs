@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CompactThreadSafeCollection;
 
 //各軍の情報を管理
 public class WvWForceInfoControler

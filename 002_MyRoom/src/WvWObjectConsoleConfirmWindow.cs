@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Models.Json.Game;
 
 /// <summary>
 /// コンソールのスキル選択して確認ウィンドウ

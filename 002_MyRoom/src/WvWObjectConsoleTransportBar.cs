@@ -1,4 +1,3 @@
-using Models.Json.Game;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
  using System;
 using UnityEngine;
-using Module;
 
 /// <summary>
 /// Modal yes/no dialog with a title and several message lines; the callback gets true for Yes and

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameSettings.Common;
-using GameSettings.Event;
 using UGUI;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameSettings.Event;
 
 namespace AsfGuildBattle
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using GameSettings.Common;
-using GameSettings.Event;
 
 namespace AsfGuildBattle
 {

@@ -1,5 +1,3 @@
-using GameDataEnum;
-using StateManage;
 using System;
 using System.Collections;
 using System.Collections.Generic;

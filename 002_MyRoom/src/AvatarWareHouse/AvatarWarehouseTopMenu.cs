@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using UnityEngine;
-using Message;
 
 namespace AvatarWareHouse{
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UGUI;
-using Dialog;
 
 namespace Event201509
 {

@@ -1,5 +1,4 @@
 using System;
-using Dialog;
 
 namespace Event201509
 {

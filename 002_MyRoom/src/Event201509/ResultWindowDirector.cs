@@ -1,4 +1,3 @@
-using Dialog;
 
 namespace Event201509
 {

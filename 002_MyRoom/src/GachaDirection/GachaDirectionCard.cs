@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UGUI;
 using uTools;
 using PaidShop;
-using EventSceneDuel;
 
 namespace GachaDirection
 {

@@ -1,4 +1,3 @@
-using Belmeren;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

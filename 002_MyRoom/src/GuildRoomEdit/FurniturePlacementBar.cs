@@ -1,4 +1,3 @@
-using Fairlight.DEZ;
 using UnityEngine;
 
 namespace GuildRoomEdit

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ButtonCommandComponent = UiControlComponent.ButtonCommandComponent;
 
 namespace GuildRoomEdit {
 /// <summary>

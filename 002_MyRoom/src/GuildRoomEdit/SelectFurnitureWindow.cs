@@ -1,6 +1,5 @@
 using UnityEngine;
 using GuildRoom;
-using UIManager = GuildRoom.UIManager;
 
 namespace GuildRoomEdit
 {

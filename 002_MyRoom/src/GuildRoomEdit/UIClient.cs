@@ -2,7 +2,6 @@ using UnityEngine;
 using GuildRoom;
 using System.Collections;
 
-using UIManager = GuildRoom.UIManager;
 
 namespace GuildRoomEdit
 {

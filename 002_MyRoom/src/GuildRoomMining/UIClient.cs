@@ -1,7 +1,6 @@
 using UnityEngine;
 using GuildRoomField;
 using GuildRoom;
-using GuildRoomTool;
 
 namespace GuildRoomMining {
     public class MiningWindow : UiPanelControl {

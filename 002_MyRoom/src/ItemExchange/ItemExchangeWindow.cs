@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MiniJSON;
-using select;
 
 //----------------------------------
 // アイテム交換用ウィンドウ

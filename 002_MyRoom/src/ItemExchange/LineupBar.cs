@@ -1,5 +1,4 @@
 using UnityEngine;
-using StringTable = Message.StringTable;
 
 namespace ItemExchange
 {

@@ -1,7 +1,5 @@
 using System;
-using MainMenu;
 using MyRoomEnter;
-using Server;
 using UnityEngine;
 
 namespace ModelRoom

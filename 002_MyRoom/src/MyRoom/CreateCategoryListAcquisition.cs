@@ -1,9 +1,7 @@
-using ServerDataDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using WebAPI.Response;
 
 namespace MyRoom
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using WebAPI.Response;
 
 namespace MyRoom
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using MyRoom;
-using DeliverBar;
+using static MyRoom.DeliverBar;
 
 namespace MyRoom
 {

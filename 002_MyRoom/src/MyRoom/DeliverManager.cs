@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using GameSystem;
 using MyRoom;
-using StoryMode;
 
 
 namespace MyRoom

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SceneController;
-using ServerDataDefine;
-using WWWTypes;
 
 namespace MyRoom
 {

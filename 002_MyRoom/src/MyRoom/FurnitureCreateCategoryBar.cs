@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerDataDefine;
 
 namespace MyRoom
 {

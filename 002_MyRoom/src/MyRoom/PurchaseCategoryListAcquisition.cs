@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MyRoom.Edit;
 
 namespace MyRoom
 {

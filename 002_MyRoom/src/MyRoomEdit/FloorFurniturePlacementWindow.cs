@@ -1,4 +1,3 @@
-using Network;
 using GuildRoom;
 using GuildRoomEdit;
 

@@ -1,7 +1,6 @@
 using GuildRoom;
 using GuildRoomEdit;
 using FurnitureControl;
-using PartsEditModel;
 
 namespace MyRoomEdit {
 	/// <summary>

@@ -2,9 +2,7 @@ using GuildRoom;
 using GuildRoomEdit;
 using UnityEngine;
 using System;
-using Net;
 using System.Collections.Generic;
-using MinigameModuleV2;
 
 namespace MyRoomEdit
 {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using MyRoom.PermissionBar;
+using static MyRoom.PermissionBar;
 
 namespace MyRoomEnter
 {

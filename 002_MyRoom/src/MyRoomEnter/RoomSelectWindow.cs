@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MyRoom.PermissionBar;
+using static MyRoom.PermissionBar;
 using UnityEngine;
 
 namespace MyRoomEnter

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UGUI;
 using UnityEngine.UI;
-using WWWUtil = AssetBundleUtil.WWWUtil;
 
 namespace PaidShop
 {

@@ -10,7 +10,6 @@ namespace PaidShop
     using UnityEngine.UI;
 
     using UGUI;
-    using Talk;
     /// <summary>
     /// ゲーム内課金ウィンドウの制御を行います
     /// </summary>

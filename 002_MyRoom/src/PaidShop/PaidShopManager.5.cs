@@ -1,5 +1,3 @@
-using Gacha;
-using PaidShopContents;
 using System.Collections;
 using System.Linq;
 using System.Text;

@@ -2,15 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Debug = QuestDebuger;
-using NetModule;
-using NetResult;
 using System;
 using GachaDirection;
-using Game.Battle.Data;
-using Game.Battle;
 using UGUI;
-using Photon.Pun;
 
 namespace PaidShop
 {

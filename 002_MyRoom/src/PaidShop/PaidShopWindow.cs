@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UGUI;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JalvoLix;
 
 namespace PvPRanking {
  /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Message;
 using UnityEngine;
 
 namespace PvPRanking

@@ -1,5 +1,4 @@
 using System.Linq;
-using CommonDialog;
 using Recycle;
 using System.Collections.Generic;
 using System.Collections;

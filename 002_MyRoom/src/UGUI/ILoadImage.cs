@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TKUIListView.NonInventry;
 
 namespace UGUI
 {

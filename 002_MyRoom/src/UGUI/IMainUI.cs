@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Gui;
-using TKUIListView.NonInventry;
 
 namespace UGUI
 {

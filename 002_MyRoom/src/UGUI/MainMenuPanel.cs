@@ -1,5 +1,5 @@
 using System;
-using MainMenuExec;
+using static MainMenuExec;
 using UnityEngine;
 
 namespace UGUI

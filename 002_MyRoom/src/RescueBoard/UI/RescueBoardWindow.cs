@@ -1,4 +1,3 @@
-using Building;
 using SystemDescription;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using MultiLanguage;
 using UGUI;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using AudioUtil;
 using System;
 
 namespace ExitGames.Client.Photon.Voice
