@@ -3,9 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeReference : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class NonReorderableAttribute : Attribute { }
 	public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
 	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }

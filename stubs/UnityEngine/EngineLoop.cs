@@ -55,6 +55,7 @@ namespace UnityEngine
 			Call(s_Behaviours.ToArray(), "LateUpdate");
 			RunPosted();
 			ProcessDestroys();
+			InputState.EndFrame();
 		}
 
 		/// <summary>Steps the given number of frames.</summary>

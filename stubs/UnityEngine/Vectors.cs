@@ -415,6 +415,30 @@ namespace UnityEngine
 			r.m03 = p.x; r.m13 = p.y; r.m23 = p.z;
 			return r;
 		}
+		public Matrix4x4 transpose { get { var r = new Matrix4x4(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i]; return r; } }
+		public Matrix4x4 inverse
+		{
+			get
+			{
+				var a = new float[4, 8];
+				for (int i = 0; i < 4; i++) { for (int j = 0; j < 4; j++) a[i, j] = this[i, j]; a[i, 4 + i] = 1; }
+				for (int c = 0; c < 4; c++)
+				{
+					int p = c;
+					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+					if (Math.Abs(a[p, c]) < 1e-12f) return zero;
+					for (int j = 0; j < 8; j++) (a[c, j], a[p, j]) = (a[p, j], a[c, j]);
+					float d = a[c, c];
+					for (int j = 0; j < 8; j++) a[c, j] /= d;
+					for (int r = 0; r < 4; r++)
+						if (r != c) { float f = a[r, c]; for (int j = 0; j < 8; j++) a[r, j] -= f * a[c, j]; }
+				}
+				var m = new Matrix4x4();
+				for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) m[i, j] = a[i, 4 + j];
+				return m;
+			}
+		}
+		public static Matrix4x4 Inverse(Matrix4x4 m) => m.inverse;
 		public static Matrix4x4 Scale(Vector3 s) => TRS(Vector3.zero, Quaternion.identity, s);
 		public static Matrix4x4 Translate(Vector3 p) => TRS(p, Quaternion.identity, Vector3.one);
 		public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
