@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class PhotonRPCDelegator : Photon.MonoBehaviour
 {
-    [PhotonEngine.PunRPC]
+    [PunRPC]
     public void AddBlockUser(int userNo)
     {
         // Acts on the shared VoiceChatManager instance, so it must exist when the RPC arrives.
         VoiceChatManager.Instance.AddBlockUser(userNo);
     }
 
-    [PhotonEngine.PunRPC]
+    [PunRPC]
     public void RemoveBlockUser(int userNo)
     {
         VoiceChatManager.Instance.RemoveBlockUser(userNo);

@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UGUI;
-using uTools;
 using PaidShop;
 
 namespace GachaDirection
 {
+using uTools;
 /// ガチャ演出用のカードクラス.
 public class GachaDirectionCard : ButtonControlBase<GachaDirectionCard>
 {

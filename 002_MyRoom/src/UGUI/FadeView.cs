@@ -1,10 +1,10 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using uTools;
 
 namespace UGUI
 {
+    using uTools;
     /// <summary>
     /// Full-screen image overlay that fades the view to black and back. States run OUT, then WAIT
     /// (fully covered), then IN, then IDLE.

@@ -4,9 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using uTools;
-
 namespace UGUI {
+using uTools;
 
 public class InformTextWindow : UIPanel {
 	//============================================================================

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using uTools;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Linq;
 
 namespace UGUI
 {
+	using uTools;
 	/// <summary>
 	/// メニューアイコンパネル.
 	/// </summary>

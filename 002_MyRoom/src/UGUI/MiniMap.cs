@@ -1,12 +1,12 @@
 using global::System;
 using global::System.Collections;
 using global::System.Collections.Generic;
-using uTools;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace UGUI
 {
+    using uTools;
     /// <summary>
     /// Minimap drawer: while closed it follows the player at baseMapScale, and when opened it
     /// tweens to a full map at bigMapScale. Icons come from pooled AtlasImage instances that are
