@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UGUI;
 
-public class HelpContentExec : UIPanel
+public class HelpContentExec : UGUI.UIPanel
 {
 	[SerializeField]
 	private WebViewWindow _webViewWindow;

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Popup of pending mail notices anchored at the mail menu icon; at most one instance exists,
 /// tracked in inst.
 /// </summary>
-public class MailNotifyWindow : UIPanel
+public class MailNotifyWindow : UGUI.UIPanel
 {
 	/// <summary>
 	/// 通知の種類

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using UGUI;
 
-public class TermViewWindow : UIPanel    
+public class TermViewWindow : UGUI.UIPanel    
 {
     [SerializeField]
     private Text m_TitleLabel;    

@@ -8,7 +8,7 @@ namespace GachaDirection
     /// <summary>
     ///     ガチャ演出スキップパネル
     /// </summary>
-    public class DirectionSkipPanel : UIPanel
+    public class DirectionSkipPanel : UGUI.UIPanel
     {
         #region Field
 

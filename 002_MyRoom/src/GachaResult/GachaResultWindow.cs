@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UGUI;
 
 namespace GachaResult {
-	public  class GachaResultWindow : UIPanel {
+	public  class GachaResultWindow : UGUI.UIPanel {
 		static private readonly string RESOURCES_PATH		= "GachaResult/GachaResultWindow";
 		static private readonly string BUTTON_CANVAS_PATH	= "GachaResult/ButtonCanvas";
 

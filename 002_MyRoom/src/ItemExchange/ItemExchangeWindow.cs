@@ -69,7 +69,7 @@ namespace ItemExchange
 
 			m_shop_button.label_text = StringTable.GetStringTable (StringTable.TableData.COMMON_SHOP);
 			m_close_button.label_text = StringTable.GetStringTable (StringTable.TableData.COMMON_CLOSE);
-			m_lineup_label.SetText (StringTable.GetStringTable (StringTable.TableData.ITEM_EXCHANGE_LINEUP_LABEL));
+			m_lineup_label.text = StringTable.GetStringTable (StringTable.TableData.ITEM_EXCHANGE_LINEUP_LABEL);
 			//ショップオブジェクト非表示設定
 			m_shop_button.gameObject.SetActive (TorrelixSetting.Instance.GetDataOnPlatform ().IgnoreACShop == false);
 		}

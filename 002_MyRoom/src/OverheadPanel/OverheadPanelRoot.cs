@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace OverheadPanel
 {
-    public class OverheadPanelRoot : UIPanel
+    public class OverheadPanelRoot : UGUI.UIPanel
     {
         [SerializeField]
         private RectTransform _npcPanelRoot;

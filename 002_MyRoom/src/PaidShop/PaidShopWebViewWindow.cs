@@ -7,7 +7,7 @@ using UGUI;
 
 namespace PaidShop
 {
-    public class PaidShopWebViewWindow : UIPanel
+    public class PaidShopWebViewWindow : UGUI.UIPanel
     {
         private class FlagURL
         {

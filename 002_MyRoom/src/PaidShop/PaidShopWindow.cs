@@ -12,7 +12,7 @@ namespace PaidShop
     /// <summary>
     /// 有料ショップウィンドウ.
     /// </summary>
-    public class PaidShopWindow : UIPanel
+    public class PaidShopWindow : UGUI.UIPanel
     {
         /// <summary>
         /// アイコン選択イベント.

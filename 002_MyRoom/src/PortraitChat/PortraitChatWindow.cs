@@ -9,7 +9,7 @@ using PortraitChat;
 
 namespace PortraitChat
 {
-	public class PortraitChatWindow : UIPanel
+	public class PortraitChatWindow : UGUI.UIPanel
 	{
 #region SerializeField
 	[SerializeField]

@@ -15,7 +15,7 @@ namespace ShopPreview
     /// Preview window for a prize draw's outfit sets. It owns a separate list canvas, the avatar
     /// viewer and an optional lineup window, and destroys all three in OnDestroy.
     /// </summary>
-    public class ShopPreviewWindow : UIPanel
+    public class ShopPreviewWindow : UGUI.UIPanel
     {
         /// <summary>
         /// Tracks which members of one outfit set have turned up among the draw's prizes. A slot of

@@ -1,0 +1,75 @@
+// Stands in for NGUI's UIInput: an input field that holds its text, shows it (or the default text)
+// on its label and reports a submit.
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	public enum KeyboardType
+	{
+		Default,
+		ASCIICapable,
+		NumbersAndPunctuation,
+		URL,
+		NumberPad,
+		PhonePad,
+		NamePhonePad,
+		EmailAddress,
+	}
+
+	public delegate void OnSubmit(string inputString);
+
+	public static UIInput current;
+
+	public UILabel label;
+	public int maxChars = 0;
+	public KeyboardType type = KeyboardType.Default;
+	public Color activeColor = Color.white;
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+	public OnSubmit onSubmit;
+
+	string mText = string.Empty;
+	string mDefaultText = string.Empty;
+
+	/// The typed text; the label shows the default text while it is empty.
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			mText = value ?? string.Empty;
+			UpdateLabel();
+		}
+	}
+
+	public string defaultText
+	{
+		get { return mDefaultText; }
+		set
+		{
+			mDefaultText = value ?? string.Empty;
+			UpdateLabel();
+		}
+	}
+
+	void UpdateLabel()
+	{
+		if (label == null) return;
+		bool empty = string.IsNullOrEmpty(mText);
+		label.supportEncoding = false;
+		label.text = empty ? mDefaultText : mText;
+		if (!empty) label.color = activeColor;
+	}
+
+	/// Hands the text to onSubmit and to the receiver's function, as pressing return does.
+	public void Submit()
+	{
+		current = this;
+		if (onSubmit != null) onSubmit(mText);
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+		{
+			eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+		}
+		current = null;
+	}
+}
