@@ -40,7 +40,7 @@ public class RewardBoxIcon : MonoBehaviour
 		// クエスト関連アイテム宝箱アイコンを生成する
 		var iconOrg = Resources.Load("UI/Common/IconFramework/ItemIcon");
 		var icon = GameObject.Instantiate(iconOrg) as GameObject;
-		icon.transform.SetParent(UIManager.AnchorCenter, false);
+		icon.transform.SetParent(UIManager.AnchorCenter.transform, false);
 		// クエスト受付条件アイコンのスケール調整
 		var scale = icon.GetComponent<RewardBoxIcon>().iconSprite.transform.localScale;
 		// Places the icon's centre 20 units in from the left edge and 310 below the top, offset by

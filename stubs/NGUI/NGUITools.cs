@@ -22,6 +22,12 @@ public static class NGUITools
 		return go;
 	}
 
+	/// As AddChild(parent, prefab); undo only records the step in the editor, which a player has not.
+	public static GameObject AddChild(GameObject parent, GameObject prefab, bool undo)
+	{
+		return AddChild(parent, prefab);
+	}
+
 	static void Attach(GameObject parent, GameObject go)
 	{
 		if (parent == null) return;
