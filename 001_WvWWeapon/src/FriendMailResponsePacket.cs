@@ -48,7 +48,7 @@ public class FriendMailResponsePacket : ResponsePacket
 				bool isSend = response.ReadBool();
 				// The timestamp in milliseconds is read inside the call. It stays last on the wire
 				// because C# evaluates arguments left to right.
-				MailInfo mailInfo = new MailInfo(MailGroup.Friend, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, receive_check, open_check, isSend, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), receive_check, false, false, false, false);
+				MailInfo mailInfo = new MailInfo(MailGroup.FriendReceive, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, receive_check, open_check, isSend, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), receive_check, false, false, false, false);
 				this.mailInfos.Add(mailInfo);
 			}
 		}

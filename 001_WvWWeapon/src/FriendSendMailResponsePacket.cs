@@ -47,7 +47,7 @@ public class FriendSendMailResponsePacket : ResponsePacket
 				// friend mail uses for isSend.
 				bool isSentDice = response.ReadBool();
 				bool isSend = response.ReadBool();
-				MailInfo mailInfo = new MailInfo(MailGroup.SelfSend, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, receive_check, open_check, isSentDice, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), receive_check, isSend, false, false, false);
+				MailInfo mailInfo = new MailInfo(MailGroup.FriendSend, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, receive_check, open_check, isSentDice, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), receive_check, isSend, false, false, false);
 				this.mailInfos.Add(mailInfo);
 			}
 		}

@@ -2,7 +2,7 @@ public class GetCharacterProfileRequest : RequestPacket
 {
 	private int character_no;
 
-	public PacketType packetType => PacketType.PARTY_CHARACTER_PROFILE_GET;
+	public PacketType packetType => PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET;
 
 	public GetCharacterProfileRequest(int character_no)
 	{

@@ -46,7 +46,7 @@ public class GuildMailResponsePacket : ResponsePacket
 				int open_check = (int)response.ReadShort();
 				string text_title = response.ReadStdString(false);
 				bool isSend = response.ReadBool();
-				MailInfo mailInfo = new MailInfo(MailGroup.Guild, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, 0, 0, isSend, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), 0, false, false, false, false);
+				MailInfo mailInfo = new MailInfo(MailGroup.GuildReceive, mail_info_no, text_title, text_mail, category_no, json_param, is_receive, 0, 0, isSend, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), 0, false, false, false, false);
 				this.mailInfos.Add(mailInfo);
 			}
 		}

@@ -20,7 +20,7 @@ public class GuildMessageListResponse : ResponsePacket
             infoS[i].name = response.ReadStdString();
             // The message is read as unicode and the name is not, so these two reads must not be
             // swapped.
-            infoS[i].message = response.ReadStdString(unicode: true);
+            infoS[i].message = response.ReadStdString(withZipped: true);
         }
 
         if (response.EndOfStream() == false)

@@ -42,7 +42,7 @@ public class GuildSendMailResponsePacket : ResponsePacket
 				// The title follows the JSON parameter directly. This reply has no receive, check
 				// or open fields.
 				string text_title = response.ReadStdString(false);
-				MailInfo mailInfo = new MailInfo(MailGroup.SelfSendGuild, mail_info_no, text_title, text_mail, category_no, json_param, false, 0, 0, false, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), 0, true, false, false, false);
+				MailInfo mailInfo = new MailInfo(MailGroup.GuildSend, mail_info_no, text_title, text_mail, category_no, json_param, false, 0, 0, false, CommonUtilBase.UnixTimeStampToDateTime_msec(response.ReadLongLong()), 0, true, false, false, false);
 				this.mailInfos.Add(mailInfo);
 			}
 		}

@@ -12,7 +12,7 @@ public class LerningSkillUseRequest : RequestPacket
     {
         get
         {
-            return PacketType.PACKET_SKILL_USE;
+            return PacketType.PACKET_TYPE_SKILL_USE;
         }
     }
     /// <summary>

@@ -23,7 +23,7 @@ public class MailLoadResponse : ResponsePacket
             infoS[i].mail_no = response.ReadLongLong();
             infoS[i].player_no = response.ReadInt();
             infoS[i].player_name = response.ReadStdString();
-            infoS[i].messsage = response.ReadStdString(unicode: true);
+            infoS[i].messsage = response.ReadStdString(withZipped: true);
             infoS[i].protected_flg = response.ReadBool();
 
             // A flag byte says whether an item is attached. Without it no bytes are read and the

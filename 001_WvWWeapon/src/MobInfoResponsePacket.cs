@@ -82,7 +82,7 @@ public class MobInfoResponsePacket : ResponsePacket
 		}
 		else
 		{
-			this.playerSummonerSeatNo = SeatNo.ZERO;
+			this.playerSummonerSeatNo = SeatNo.None;
 		}
 		return true;
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Plain value struct, so copies are independent and a default instance has a null name and zero

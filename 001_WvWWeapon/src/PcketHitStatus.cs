@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Values start at 1, so zero is no hit status.

@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Plain value struct; assigning it copies every field.

@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Value 11 is skipped, so casting 11 gives no named mode.

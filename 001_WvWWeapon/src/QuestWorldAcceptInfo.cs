@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Accept count for a single world quest.

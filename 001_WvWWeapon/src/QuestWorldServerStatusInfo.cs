@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Server state for one world quest.

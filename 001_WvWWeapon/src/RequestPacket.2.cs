@@ -1,6 +1,4 @@
 using System.Net.Sockets;
-using Cute;
-using UnityEngine;
 /// <summary>
 /// Implementers write only the body; packetType tells the packet apart.
 /// </summary>

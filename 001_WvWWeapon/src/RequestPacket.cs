@@ -807,7 +807,7 @@ public class PartyTakeupRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_TAKEUP; }
+		get{ return PacketType.PACKET_TYPE_PARTY_TAKEUP; }
 	}
 
 	public void WriteRequestBody( BinaryOutputStream request )
@@ -870,7 +870,7 @@ public class PartyChangeAcceptRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_CHANGE_ACCEPT; }
+		get{ return PacketType.PACKET_TYPE_PARTY_CHANGE_ACCEPT; }
 	}
 
 	public void WriteRequestBody( BinaryOutputStream request )
@@ -933,7 +933,7 @@ public class PartyExpelRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_EXPEL; }
+		get{ return PacketType.PACKET_TYPE_PARTY_EXPEL; }
 	}
 
 	public void WriteRequestBody( BinaryOutputStream request )
@@ -973,7 +973,7 @@ public class PartyOrganizeRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_ORGANIZE; }
+		get{ return PacketType.PACKET_TYPE_PARTY_ORGANIZE; }
 	}
 	//リクエストボディの書き込み
 	public void WriteRequestBody( BinaryOutputStream request )
@@ -993,7 +993,7 @@ public class PartyInfoRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_INFO; }
+		get{ return PacketType.PACKET_TYPE_PARTY_INFO; }
 	}
 	//リクエストボディの書き込み
 	public void WriteRequestBody( BinaryOutputStream request)
@@ -1023,7 +1023,7 @@ public class PartyListAcceptRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_LIST_ACCEPT; }
+		get{ return PacketType.PACKET_TYPE_PARTY_LIST_ACCEPT; }
 	}
 	//リクエストボディの書き込み
 	public void WriteRequestBody( BinaryOutputStream request )
@@ -1049,7 +1049,7 @@ public class PartyLeaveRequest : RequestPacket
 	//パケットタイプ
 	public PacketType packetType
 	{
-		get{ return PacketType.PARTY_LEAVE; }
+		get{ return PacketType.PACKET_TYPE_PARTY_LEAVE; }
 	}
 	//リクエストボディの書き込み
 	public void WriteRequestBody( BinaryOutputStream request )

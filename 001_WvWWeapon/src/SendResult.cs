@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 #region enum
 /// <summary>
 /// Each enum ends with a COUNT entry equal to its number of results; keep it last and update it

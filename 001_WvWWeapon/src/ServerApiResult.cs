@@ -1,6 +1,4 @@
 using System.Net.Sockets;
-using Cute;
-using UnityEngine;
 /// <summary>
 /// Success is 0x10 and not zero, so a zeroed or default value reads as no named result; compare
 /// with GAMEAPIRESULT_OK and not with zero.

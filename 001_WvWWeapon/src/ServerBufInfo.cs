@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Each effect is a pair of remaining time and value; a zeroed value holds no time and no effect.

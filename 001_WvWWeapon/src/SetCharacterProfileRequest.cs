@@ -4,7 +4,7 @@ public class SetCharacterProfileRequest : RequestPacket
 
 	private string message;
 
-	public PacketType packetType => PacketType.PARTY_CHARACTER_PROFILE_SET;
+	public PacketType packetType => PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_SET;
 
 	public SetCharacterProfileRequest(int? character_no, string message)
 	{

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using Cute;
 using UnityEngine;
 /// <summary>
 /// Brief fort row; owner_change_time appears only here.

@@ -8,7 +8,7 @@ public class SkillAdjustStatusRequest : RequestPacket
     {
         get
         {
-            return PacketType.PACKET_SKILL_STATUS_INFO;
+            return PacketType.PACKET_TYPE_SKILL_STATUS_INFO;
         }
     }
     /// <summary>

@@ -11,7 +11,7 @@ public class SkillBoostListRequestPacket : RequestPacket
 	{
 		get
 		{
-			return PacketType.PACKET_SKILLBOOST_LIST;
+			return PacketType.PACKET_TYPE_SKILLBOOST_LIST;
 		}
 	}
 

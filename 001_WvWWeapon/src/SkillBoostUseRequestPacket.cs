@@ -12,7 +12,7 @@ public class SkillBoostUseRequestPacket : RequestPacket
 	{
 		get
 		{
-			return PacketType.PACKET_SKILLBOOST_USE;
+			return PacketType.PACKET_TYPE_SKILLBOOST_USE;
 		}
 	}
 

@@ -105,14 +105,14 @@ public class AcShopItemBuyMenu : MonoBehaviour {
 					break;
 				}
 			}
-		}, MailGroup.ITEM);
+		}, MailGroup.SYSTEM);
 
 		if (mailInfo.HasValue)
 		{
 			// Claims a count of one, and the result of the claim is ignored. The inventory check
 			// below decides ownership.
 			yield return CommonApi.MailGainItemStart((ServerApiResult res) => {
-			}, MailGroup.ITEM, mailInfo.Value.mail_no, 1);
+			}, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 		}
 
 		bool inBag = false;

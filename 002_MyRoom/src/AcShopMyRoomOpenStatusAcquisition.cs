@@ -62,7 +62,7 @@ public class AcShopMyRoomOpenStatusAcquisition : MyRoomEnter.IRoomOpenStatusAcqu
         yield return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) =>
         {
             // マイルーム開示状態を保存
-            this.m_is_opened = result == ServerApiResult.SUCCESS;
+            this.m_is_opened = result == ServerApiResult.GAMEAPIRESULT_OK;
         }, PlayerController.inst.fieldPlayer.playerNo);
 
         // 認証終了

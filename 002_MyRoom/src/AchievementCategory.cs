@@ -312,10 +312,10 @@ public class AchievementCategory : UiPanelControl
         
         // res is only assigned inside the callback, so this assumes AchieveGainStart always
         // invokes it before the yield completes; a null res would throw here.
-        if (res.result == ServerApiResult.ServerApiResult_OK)
+        if (res.result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
             //アイテム取得ウィンドウ
-            message = StringTable.GetStringTable(res.GainInventoryType == InventoryType.ITEM_BOX ? (StringTable.TableData.SCENE_MENU_ACHIEVEMENT_04) : (StringTable.TableData.SCENE_MENU_ACHIEVEMENT_01)) +
+            message = StringTable.GetStringTable(res.GainInventoryType == InventoryType.PRESENT ? (StringTable.TableData.SCENE_MENU_ACHIEVEMENT_04) : (StringTable.TableData.SCENE_MENU_ACHIEVEMENT_01)) +
                 "\n" + m_RewardLabel.text;
 
 			// On success the shortcut/quest update and the isGetItrem flag run only after the
@@ -342,12 +342,12 @@ public class AchievementCategory : UiPanelControl
 				title = StringTable.GetStringTable(StringTable.TableData.COMMON_OK);
 				message = StringTable.GetStringTable(StringTable.TableData.SCENE_MENU_ACHIEVEMENT_11) + "\n" + GetRewardItemName();
 				break;
-			case ServerApiResult.ServerApiResult_INVENTORY_FULL:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				isScroll = true;
 				title = StringTable.GetStringTable(StringTable.TableData.COMMON_OK);
 				message = StringTable.GetStringTable(StringTable.TableData.SCENE_MENU_ACHIEVEMENT_09) + "\n" + GetRewardItemName();
 				break;
-			case ServerApiResult.ServerApiResult_WEIGHT_OVER:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 				//Weight溢れ
 				title = StringTable.GetStringTable(StringTable.TableData.COMMON_OK);
 				// The weight message appends the summed reward weight from CalcRewardItemWeight,

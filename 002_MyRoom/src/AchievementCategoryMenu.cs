@@ -364,7 +364,7 @@ public class AchievementCategoryMenu : UiPanelControl
 
             string message = "";
 
-            if (resPacket.result == ServerApiResult.SUCCEEDED)
+            if (resPacket.result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // Items missing from itemData are left out of the summary without notice, and each
                 // reward part is added only when its amount is above zero. An empty success leaves
@@ -408,7 +408,7 @@ public class AchievementCategoryMenu : UiPanelControl
                 AchievementManager.m_inst.newCategoryList.Clear();
 
                 string note;
-                if (resPacket.GainInventoryType == InventoryType.Present)
+                if (resPacket.GainInventoryType == InventoryType.PRESENT)
                 {
                     note = StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_GAIN_ALL_PRESENT_NOTE);
                 }
@@ -429,7 +429,7 @@ public class AchievementCategoryMenu : UiPanelControl
             }
             else
             {
-                if (resPacket.result == ServerApiResult.REWARD_LIMIT_COUNT || resPacket.result == ServerApiResult.ALREADY_GAINED)
+                if (resPacket.result == ServerApiResult.REWARD_LIMIT_COUNT || resPacket.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
                 {
                     OkWindowExec.Create((bool okRes) =>
                     {

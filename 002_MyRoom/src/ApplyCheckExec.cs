@@ -667,7 +667,7 @@ public class ApplyCheckExec : UiPanelControl
 			{
 				yield return StartCoroutine(CommonApi.RefuseGuildApplicationStart((obj) =>
 				{
-					if(obj == ServerApiResult.Success)
+					if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						text = StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD04 );
 					}
@@ -681,7 +681,7 @@ public class ApplyCheckExec : UiPanelControl
 			{
 				yield return StartCoroutine(CommonApi.AddGuildMemberStart((obj) =>
 				{
-					if(obj == ServerApiResult.Success)
+					if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						text = string.Format( StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD02 ),info.name);
 
@@ -697,7 +697,7 @@ public class ApplyCheckExec : UiPanelControl
 		{
 			yield return StartCoroutine(CommonApi.RefuseGuildApplicationStart((obj) =>
 			{
-				if(obj == ServerApiResult.Success)
+				if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					text = StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD01 );
 				}
@@ -723,7 +723,7 @@ public class ApplyCheckExec : UiPanelControl
 	private IEnumerator GuildMasterTrustAnswerExec( GuildApplicationListRespons.GuildApplicationInfo info)
 	{
 		bool YesNoflag = false;
-		ServerApiResult _result = ServerApiResult.Failure;
+		ServerApiResult _result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		string text = string.Format(StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD09 ), info.name)+StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD08 );
 		yield return GuildManager.CreateYesNoWindowTask(
@@ -736,14 +736,14 @@ public class ApplyCheckExec : UiPanelControl
 
 		// The reply sends 1 to accept the handover and 0 to refuse it; _result starts as Failure
 		// so a missing callback shows the error dialog.
-		_result = ServerApiResult.Failure;
+		_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		yield return StartCoroutine(CommonApi.GuildChangeMasterAns((res) =>
 		{
 			_result = res;
 		},YesNoflag ? 1 : 0));
 
-		if(_result == ServerApiResult.Success)
+		if(_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			// On success the handover entries are dropped locally before the list is reloaded.
 			FriendManager.m_inst.ApplyListRemoveGuildMaster();

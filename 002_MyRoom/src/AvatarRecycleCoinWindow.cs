@@ -216,7 +216,7 @@ public class AvatarRecycleCoinWindow :UiPanelControl
 		// already run by then.
 		CommonUtilBase.DeleteConnectDialog();
 		var pakRes = resPacket.result;
-		if (pakRes == ServerApiResult.Success)
+		if (pakRes == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(get_item_id);
 			CreateSuccessWindow success = CreateSuccessWindow.Create(

@@ -103,7 +103,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 		ServerApiResult result = resPacket.result;
 		// Every branch leaves this window to be closed by the follow-up window, always reporting
 		// Ok to the caller even on failure.
-		if (result == ServerApiResult.OK)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			CreateSuccessWindow createSuccessWindow = CreateSuccessWindow.Create(delegate
 			{

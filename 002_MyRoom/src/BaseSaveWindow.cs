@@ -107,7 +107,7 @@ public class BaseSaveWindow : UiPanelControl
             // The server result is captured by the callback; res stays NONE if it never fires,
             // which is treated like any other failure.
             yield return CommonApi.ChangeHomeStart( delegate( ServerApiResult obj ) { res = obj; }, fieldNo, 1);
-            if (res == ServerApiResult.OK)
+            if (res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // The local home field is updated only after the server confirms OK, so a failed
                 // request leaves the cached home unchanged.

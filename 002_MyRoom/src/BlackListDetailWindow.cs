@@ -132,7 +132,7 @@ public class BlackListDetailWindow : UiPanelControl
         // Starts as the "already registered" code, so if the confirmation is accepted but no
         // callback ever assigns a result, the already-registered dialog is shown rather than the
         // success dialog.
-        var result = ServerApiResult.ERROR_BLACKLIST_ALREADY_REGISTERD;
+        var result = ServerApiResult.GAMEAPIRESULT_ALREADY_REGISTED_BLACK_LIST;
 
         // ブラックリスト登録の問いかけ
         var dialog = CommonApi.CreateUi("YesNoWindow() as YesNoWindow", "Prefab/Ui/Window/YesNoWindow");
@@ -168,14 +168,14 @@ public class BlackListDetailWindow : UiPanelControl
             // the server returned.
             OPCManager.inst.BlackListRegist(m_Player.playerNo, true);
 
-            if (result == ServerApiResult.ERROR_NONE)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // Each follow-up step runs only while result is still ERROR_NONE, and each
                 // overwrites result, so the first failing call decides which dialog is shown at
                 // the end.
                 yield return CommonApi.DelFriend((ServerApiResult apiResult) => { result = apiResult; }, m_Player.playerNo);
 
-                if (result == ServerApiResult.ERROR_NONE)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     // Only the friend-kind apply list is searched. A pending request from this
                     // player is refused (false) and removed locally only once the server accepts
@@ -196,7 +196,7 @@ public class BlackListDetailWindow : UiPanelControl
                     if (0 <= index)
                     {
                         yield return CommonApi.AnswerApplicationFriend((ServerApiResult apiResult) => { result = apiResult; }, m_Player.playerNo, false);
-                        if (result == ServerApiResult.ERROR_NONE)
+                        if (result == ServerApiResult.GAMEAPIRESULT_OK)
                         {
                             friendList.RemoveAt(index);
                         }
@@ -204,7 +204,7 @@ public class BlackListDetailWindow : UiPanelControl
                 }
             }
 
-            if (result == ServerApiResult.ERROR_NONE)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 bool isExist = false;
                 // The whole application list is scanned and the refusal is sent once, even if the
@@ -236,7 +236,7 @@ public class BlackListDetailWindow : UiPanelControl
             switch (result)
             {
                 // 登録に成功した場合
-                case ServerApiResult.ERROR_NONE:
+                case ServerApiResult.GAMEAPIRESULT_OK:
                     {
                         var completeDialog = CommonApi.CreateUi("OKWindow() as OKWindow", "Prefab/Ui/Window/OKWindow");
                         var completeWindow = completeDialog.AddComponent<OKWindow>();
@@ -251,7 +251,7 @@ public class BlackListDetailWindow : UiPanelControl
                     }
                     break;
 
-                case ServerApiResult.ERROR_BLACKLIST_ALREADY_REGISTERD:
+                case ServerApiResult.GAMEAPIRESULT_ALREADY_REGISTED_BLACK_LIST:
                     // 同じプレーヤーのブラックリスト案件が来た場合
                     {
                         var dia = CommonApi.CreateUi("OKWindow() as OKWindow", "Prefab/Ui/Window/OKWindow");

@@ -324,7 +324,7 @@ public class BlackListMainWindow : UiPanelControl
 
 		if (isYes) {
 			// サーバ送信.
-			ServerApiResult result = ServerApiResult.ERROR;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 			// 通信中ダイアログを出現.
 			CommonUtilBase.CreateConnectDialog ();
@@ -362,7 +362,7 @@ public class BlackListMainWindow : UiPanelControl
 
 				// リストを取得し直す.
 				StartCoroutine (Init (true));
-			} else if (result == ServerApiResult.ERROR) {
+			} else if (result == ServerApiResult.GAMEAPIRESULT_FAIL) {
 				GameObject rootObjectOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxp<string>(2312996504u));
 				OKWindow dialogOk = rootObjectOk.AddComponent<OKWindow>();
 				dialogOk.SetModal ();

@@ -182,7 +182,7 @@ public class BlackListReportWindow : UiPanelControl
                 // modal dialogs never overlap.
                 CommonUtilBase.DeleteConnectDialog();
 
-                if (apiResult == ServerApiResult.SUCCESSED)
+                if (apiResult == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                         // 成功なら成功ダイアログを表示.
                         GameObject okDialog = CommonApiBase.CreateUi("ModalDialog", "OKWindowPrefab");

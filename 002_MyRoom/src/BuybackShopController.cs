@@ -625,7 +625,7 @@ public class BuybackShopController : MonoBehaviour
 		CommonUtil.CreateConnectDialog();
 
 		// Starts as ERROR so that a request that never calls back reports no success.
-		var result = ServerApiResult.ERROR;
+		var result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return StartCoroutine(CommonApi.ItemSellHistoryBuyback(res =>
 		{
 			result = res.result;
@@ -648,10 +648,10 @@ public class BuybackShopController : MonoBehaviour
 			case ServerApiResult.ITEM_COUNT_OVER:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_ITEM_COUNT_OVER);
 				break;
-			case ServerApiResult.WEIGHT_OVER:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_WEIGHT_OVER);
 				break;
-			case ServerApiResult.OK:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 				isBuyback = true;
 				buybackMessage = string.Format(StringTable.GetStringTable(StringTable.TableData.BUYBACK_COMPLETE), item.jpName, baginfo.itemCount);
 				// Quest progress and the shortcut for a usable item are updated only on success,

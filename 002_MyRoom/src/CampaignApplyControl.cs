@@ -233,7 +233,7 @@ public class CampaignApplyControl : MonoBehaviour {
 
       title = GetStringTable(TableData._5752_AppSys00100_Title);
       switch (result) {
-        case ServerApiResult.SUCCESS:
+        case ServerApiResult.GAMEAPIRESULT_OK:
           message = string.Format(GetStringTable(TableData._5756_WEB_CAMPAIGNAPPLY_COMPLETE), element.name);
           break;
 

@@ -104,7 +104,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 						}
 					}
 				},
-				MailGroup.PRESENT);
+				MailGroup.SYSTEM);
 
 			// No matching mail ends the task with a failure message and Cancel, and the connect
 			// dialog is closed first so it does not stay on screen.
@@ -129,7 +129,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		yield return CommonApi.MailGainItemStart(res =>
 			{
 				// 結果受け取る必要なし
-			}, MailGroup.PRESENT, mailInfo.Value.mail_no, 1);
+			}, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 
 		// アイテム情報取得チェック
 		{
@@ -180,7 +180,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		this.gameObject.SetActive(false);
 
 		// Any result other than SUCCESS is reported as Cancel.
-		if (result == ServerApiResult.SUCCESS)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec.Create(res =>
 			{

@@ -176,7 +176,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 			if ( this.m_IsJudgeItemPossession )
 			{
 				// Starts as OK so that if the callback never runs, the else branch is taken.
-				ServerApiResult result = ServerApiResult.OK;
+				ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 				// エキスパート判定を開始.
 				yield return CommonApi.ChallengeItemExpertStart(
 					(arg1) => { result = arg1; },

@@ -398,7 +398,7 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
         switch (result)
         {
             // 正常終了
-            case ServerApiResult.Success:
+            case ServerApiResult.GAMEAPIRESULT_OK:
                 {
                     // The pet message replaces this one and takes only the name, because a pet is
                     // granted whole and the count has no meaning for it.

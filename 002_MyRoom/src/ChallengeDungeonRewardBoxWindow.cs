@@ -216,7 +216,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
                 continue;
             }
             request_count++;
-            ServerApiResult s_res = ServerApiResult.FAILED;
+            ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
             yield return CommonApi.ChallengeItemGainStart((arg1) => { s_res = arg1; },
                 m_ToFloorNo, false, m_BoxItems[item_count], (short)m_BoxItems[item_count].item_amount);
             ItemElement element;
@@ -233,7 +233,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
             {
                 msg = "「" + element.jpName + "」を" + m_BoxItems[item_count].item_amount + "個\n";
             }
-            if (s_res != ServerApiResult.OK)
+            if (s_res != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 error_text += msg;
                 continue;

@@ -188,7 +188,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		// 本ウィンドウを非表示
 		gameObject.SetActive( false );
 
-		if ( result == ServerApiResult.kSucceeded )
+		if ( result == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			OkWindowExec ok_window = OkWindowExec.Create
 			(

@@ -351,7 +351,7 @@ public class CharacterCreateMainWindow : UiPanelControl
 		
 		bool bAvatarLoad = false;
 		PacketRecieveHandler avatarHandler = delegate( PacketType paketType, ResponsePacket packet ) {
-			if( paketType == PacketType.ChrAvatar2 )
+			if( paketType == PacketType.PACKET_TYPE_CHRAVATAR2 )
 			{
 				ChrAvatar2ResponsePacket avatarRes = (ChrAvatar2ResponsePacket) packet;
 				playerInfo.SetInfo( avatarRes );

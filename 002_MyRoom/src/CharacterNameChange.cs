@@ -55,11 +55,11 @@ public class CharacterNameChange : MonoBehaviour
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5568), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
-        else if (result == ServerApiResult.SERVER_ERROR)
+        else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5571), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
-        else if (result != ServerApiResult.OK)
+        else if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.CMN_ERROR), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
@@ -90,7 +90,7 @@ public class CharacterNameChange : MonoBehaviour
 
         // The server is asked before any input window opens, so a cooldown or maintenance refusal
         // ends the flow without prompting for a name.
-        if (canChangeNameResponse.result != ServerApiResult.OK)
+        if (canChangeNameResponse.result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return this.ShowErrorDialog(bagItem.itemElement.jpName, canChangeNameResponse.result, canChangeNameResponse.rest_sec);
 
@@ -197,7 +197,7 @@ public class CharacterNameChange : MonoBehaviour
                             changeNameResponse = res;
                         }, new ChangeNameByItemRequest(bagItem.itemUniqueNo, changeName));
 
-                    if (changeNameResponse.result != ServerApiResult.OK)
+                    if (changeNameResponse.result != ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         // After a server rejection such as a duplicate name, the prompt reopens
                         // with changeName still holding the rejected value.

@@ -24,7 +24,7 @@ public class CharacterResetWindow : UiPanelControl
 
             CommonApi.EventCharacterReset((server_api_result) =>
             {
-                if (server_api_result == ServerApiResult.Success)
+                if (server_api_result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     // The shortcut manager may not exist in every scene; when it is absent, only
                     // the shortcut reset is skipped.

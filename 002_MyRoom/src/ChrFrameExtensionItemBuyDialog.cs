@@ -89,7 +89,7 @@ public partial class ChrFrameExtensionItemBuyDialog : IndividualWebItemBuyDialog
 		CommonApi.ShopProductConsumeAtTitleStartByGameProductId( (dst) => 
 			{
 				// 購入成功
-				if (dst == ServerApiResult.Success)
+				if (dst == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					
 					// ネットワーク解除

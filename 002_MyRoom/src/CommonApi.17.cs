@@ -346,7 +346,7 @@ public partial class CommonApi : CommonUtil
 
         // The first page (split index 0) is requested alone because its maxSplit decides how many
         // more pages exist; the remaining pages are only started after it arrives.
-        yield return NetManager.inst.ExchangePacket<InventoryListByPageResponsePacket>((obj) => { response = obj; }, new InventoryListByPageRequest(InventoryType.Normal, 0));
+        yield return NetManager.inst.ExchangePacket<InventoryListByPageResponsePacket>((obj) => { response = obj; }, new InventoryListByPageRequest(InventoryType.BAG, 0));
         // A null response means the callback never assigned it; the caller still receives an empty
         // packet so it is never left waiting.
         if (response == null)

@@ -185,7 +185,7 @@ public partial class CommonApi : CommonUtil
        // guild_info reaches the caller only when the result is Ok, otherwise null. The member
        // array is null unless the reply says it carries member info, so callers must check both
        // for null.
-       dst((res.result == ServerApiResult.Ok) ? res.guild_info : null
+       dst((res.result == ServerApiResult.GAMEAPIRESULT_OK) ? res.guild_info : null
        , res.has_memberinfo ? res.guild_memberinfo : null);
      }, CreateGuildInfoGetRequest(guild_no, include_member, request_login, request_ability));
   }
@@ -587,7 +587,7 @@ public partial class CommonApi : CommonUtil
 
       dst(res.result);
 
-    }, CreateGarageMoveRequest(InventoryType.Garage, item_uid, amount, InventoryType.NormalBag));
+    }, CreateGarageMoveRequest(InventoryType.GARAGE, item_uid, amount, InventoryType.BAG));
 
   }
 
@@ -605,7 +605,7 @@ public partial class CommonApi : CommonUtil
 
       dst(res.result);
 
-    }, CreateGarageMoveRequest(InventoryType.Garage, item_uid, -amount, InventoryType.NormalBag));
+    }, CreateGarageMoveRequest(InventoryType.GARAGE, item_uid, -amount, InventoryType.BAG));
 
   }
 
@@ -644,7 +644,7 @@ public partial class CommonApi : CommonUtil
     var capacity = 0;
 
     var result0 = false;
-    ServerApiResult result1 = ServerApiResult.RequestErr;
+    ServerApiResult result1 = ServerApiResult.GAMEAPIRESULT_FAIL;
 
     // This loop runs at most once. It sends a request only when no InventoryListResponsePacket
     // task is pending. If one is already in flight, nothing new is sent, and the loop below waits
@@ -677,7 +677,7 @@ public partial class CommonApi : CommonUtil
     // dst is called only when this call's own request got a reply and that reply's result is Ok.
     // On failure, or when an earlier pending request was reused, result0 stays false and dst is
     // never called.
-    if (result0 && result1 == ServerApiResult.Ok)
+    if (result0 && result1 == ServerApiResult.GAMEAPIRESULT_OK)
     {
       // The packet passed to dst is a new instance that holds only bag and capacity. Other reply
       // fields, such as result, are not copied.
@@ -812,7 +812,7 @@ public partial class CommonApi : CommonUtil
       Debug.Log("listup: error retry-" + idx);
       // This resets the slot to a placeholder with a null bag. The wait below then holds until the
       // retried page replaces it.
-      list[idx] = new InventoryListByPageResponsePacket { capacity = 50, result = ServerApiResult.RequestErr };
+      list[idx] = new InventoryListByPageResponsePacket { capacity = 50, result = ServerApiResult.GAMEAPIRESULT_FAIL };
       ListupBagStartTask(idx, list);
       while (list[idx].bag == null)
         yield return null;
@@ -848,10 +848,10 @@ public partial class CommonApi : CommonUtil
             Debug.LogError("dst error res.bag = " + (res.bag == null ? "null" : "notnull") + "result = " + res.result);
             // An empty or null bag is turned into a placeholder with capacity 50 and RequestErr.
             // Its bag stays null, so the retry loop above picks this page up again.
-            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.GAMEAPIRESULT_FAIL };  // 再試行
           }
         }
-      }, CreateInventoryListByPageRequest(InventoryType.NormalBag, idx), (x) =>
+      }, CreateInventoryListByPageRequest(InventoryType.BAG, idx), (x) =>
       {
         // 受信タイムアウト
         if (list.Count <= idx)
@@ -862,7 +862,7 @@ public partial class CommonApi : CommonUtil
         {
           // On a receive timeout the slot gets the same retry placeholder, so a timed-out page is
           // treated like an empty reply.
-          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.GAMEAPIRESULT_FAIL };  // 再試行
         }
         return false;
       }
@@ -1021,7 +1021,7 @@ public partial class CommonApi : CommonUtil
         // Pages are appended in arrival order, not by index.
         itemList.AddRange(res.bag);
         Debug.Log("receive => " + typeof(GarageListByPageResponsePacket) + idx + "/" + GetBagCount(itemList));
-      }, CreateGarageListByPageRequest(InventoryType.Garage, idx, 3), (x) =>
+      }, CreateGarageListByPageRequest(InventoryType.GARAGE, idx, 3), (x) =>
       {
         // 受信タイムアウト
         Debug.LogError("ListupGarageTask timeout");
@@ -1055,7 +1055,7 @@ public partial class CommonApi : CommonUtil
   /// <param name="amount"></param>
   /// <returns></returns>
   public static UnityEngine.Coroutine MoveToGarageStart(Action<ServerApiResult> dst, InventoryType type, long item_uid
-    , int amount, InventoryType to_type = InventoryType.NormalBag)
+    , int amount, InventoryType to_type = InventoryType.BAG)
   {
     return NetManager.inst.ExchangePacket((GarageMovetoBagRespons res) =>
     {

@@ -175,7 +175,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -190,7 +190,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -208,7 +208,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -223,7 +223,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -245,7 +245,7 @@ public partial class CommonApi : CommonUtil
             }
             else
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT, null);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT, null);
             }
         }, ShopRandomStatusProductGainPacket.RequestPacket(shop_product_id, unique_id)));
     }

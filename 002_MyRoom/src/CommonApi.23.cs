@@ -211,7 +211,7 @@ public partial class CommonApi : CommonUtil
         // list entry at the same index, so the server must send them in slot order.
         PacketRecieveHandler handler = new PacketRecieveHandler((paketType, packet) =>
         {
-            if (paketType == PacketType.CHR_AVATAR2)
+            if (paketType == PacketType.PACKET_TYPE_CHRAVATAR2)
             {
                 chrAvatar2Packets.Add(packet as ChrAvatar2ResponsePacket);
             }
@@ -471,7 +471,7 @@ public partial class CommonApi : CommonUtil
         int offset = 0;
         // Stays SYSTEM_ERROR only if no response ever sets it. After the loop it holds the result
         // of the last page requested.
-        ServerApiResult result = ServerApiResult.SYSTEM_ERROR;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         // Pages are requested one after another, each starting at the offset the previous page
         // returned, until the server reports no next page or a request fails.
@@ -481,7 +481,7 @@ public partial class CommonApi : CommonUtil
             {
                 result = arg1;
 
-                if (result == ServerApiResult.SUCCESS)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     // Each page grows the array by copying. For example, pages of 300 and 120
                     // entries give 300 then 420 entries, with the newer page appended after the

@@ -95,7 +95,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				// The reply content is not inspected here; any reply that arrives is reported as
 				// Success.
-				dst(ServerApiResult.Success);
+				dst(ServerApiResult.GAMEAPIRESULT_OK);
 			}
 		}, new SetCharacterProfileRequest(null, message));
 	}

@@ -397,7 +397,7 @@ public partial class CommonApi : CommonUtil
         {
             // The stone-change log is sent only on OK. dst still receives the result and
             // additional_status on every outcome.
-            if (response.result == ServerApiResult.OK)
+            if (response.result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 SendLogApi.SendChangeStoneTransaction(RoCommonDefine.SENDLOGAPI_CHANGESTONETRANSACTION_REASON_SHOPRANDOMSTATUSPRODUCTGAIN, null);
             }

@@ -103,7 +103,7 @@ public partial class CommonApi : CommonUtil
 				res = (int)apiResult;
 				is_fin = true;
 
-				if (res > (int)ServerApiResult.RESULT_SERVER_ERROR)
+				if (res > (int)ServerApiResult.GAMEAPIRESULT_FAIL)
 				{
 					infoList.AddRange(data.values);
 					total = data.total;
@@ -113,13 +113,13 @@ public partial class CommonApi : CommonUtil
 			while (!is_fin)
 				yield return null;
 
-			if (res <= (int)ServerApiResult.RESULT_SERVER_ERROR)
+			if (res <= (int)ServerApiResult.GAMEAPIRESULT_FAIL)
 				break;
 
 			offset += StaticDef.MAX_MOB_LIST_COUNT;
 		}
 
-		int RES_LASTVALID = (int)ServerApiResult.RESULT_SERVER_ERROR + 1;
+		int RES_LASTVALID = (int)ServerApiResult.GAMEAPIRESULT_FAIL + 1;
 		dst(RES_LASTVALID, infoList.ToArray());
 	}
 
@@ -346,14 +346,14 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), GetItemStatusRequestPacket(item_uid2), (GetItemStatusResponse p) =>
 		{
-			return p.result == (int)(ServerApiResult.RESULT_SERVER_ERROR) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
+			return p.result == (int)(ServerApiResult.GAMEAPIRESULT_FAIL) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
 		});
 
 	}
 
 	public static Coroutine BuildArosalStart(System.Action<ServerApiResult, bool> dst, long tgt_item_uid, long cost_item_uid, AmountStackInfo[] oab_itemS, AmountStackInfo[] stone_itemS, AmountStackInfo[] spc_itemS)
 	{
-		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.RESULT_ARGUMENT_IS_ILLEGAL), BuildArosalRequestPacket(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
+		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), BuildArosalRequestPacket(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
 	}
 
 	/// <summary>

@@ -184,14 +184,14 @@ public partial class CommonApi : CommonUtil
 				}
 
 			// Sent guild mail goes to gmail_send_load.
-			case MailGroup.GuildSended:
+			case MailGroup.GuildSend:
 				{
 					//	送信ギルドメールを取得
 					return CommonUtil.PacketEmitStandby<GuildSendMailResponsePacket>("gmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
 				}
 
 			// Sent friend mail goes to fmail_send_load.
-			case MailGroup.FriendSended:
+			case MailGroup.FriendSend:
 				{
 					//	送信フレンドメールを取得
 					return CommonUtil.PacketEmitStandby<FriendSendMailResponsePacket>("fmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });

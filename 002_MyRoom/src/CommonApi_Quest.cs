@@ -43,7 +43,7 @@ public partial class CommonApi : CommonUtil
 			_response => 
 			{
 				// 依頼終了
-				if (_response.result == ServerApiResult.ServerApi_OK)
+				if (_response.result == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					// AppsFlyer 送信
 					if (_quest_id == 1120002)

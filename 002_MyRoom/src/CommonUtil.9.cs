@@ -63,7 +63,7 @@ public partial class CommonUtil : CommonApiBase
 			{
 				// Success_Not_Change also sets the flag, so a bonus already granted on the server
 				// stops further requests without showing the dialog as a new grant.
-				if (obj.result == ServerApiResult.Success ||
+				if (obj.result == ServerApiResult.GAMEAPIRESULT_OK ||
 					obj.result == ServerApiResult.Success_Not_Change)
 				{
 					NetManager.inst.isFacebookGain = true;

@@ -1170,12 +1170,12 @@ public class CreateItemDetailWindow : UiPanelControl
             UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, true);
             yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.INSTANCE2254), StringTable.GetStringTable(StringTable.TableData.INSTANCE2271));
         }
-        else if (result == ServerApiResult.MONEY_SHORTAGE)
+        else if (result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
         {
             UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, false);
             yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.INSTANCE2254), StringTable.GetStringTable(StringTable.TableData.INSTANCE1164));
         }
-        else if (result == ServerApiResult.CREATION_FAILED)
+        else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             //作成に失敗したよ
             UGUI.InformTextWindow.ShowText(StringTable.GetStringTable(StringTable.TableData.INSTANCE1166), false);

@@ -605,7 +605,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 		}
 
-		if (result != ServerApiResult.OK) {
+		if (result != ServerApiResult.GAMEAPIRESULT_OK) {
 			// On any other failure the window stays open, and isBackKey stays true so the back key
 			// cannot close it a second time. It is set back to false only after a successful
 			// craft.

@@ -563,7 +563,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
         
         // Inventory-full and Number23 results show a message and stop before the chat notice and
         // shortcut update.
-        if( resPacket.result == ServerApiResult.InventoryFull ) {
+        if( resPacket.result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW ) {
         	yield return this.StartCoroutine ( GuildManager.CreateOkWindowTask (
 					StringTable.GetStringTable ( StringTable.TableData.kId_2254 ),
 					StringTable.GetStringTable ( StringTable.TableData.kId_2271 ) ));

@@ -254,7 +254,7 @@ public class CreateWepConfirmWindow : UiPanelControl
             yield break;
         }
 
-        ServerApiResult res = ServerApiResult.ERROR;
+        ServerApiResult res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         CommonUtil.CreateConnectDialog();
 
@@ -268,7 +268,7 @@ public class CreateWepConfirmWindow : UiPanelControl
 
         // After any failure the back key is allowed again and this window stays open, so the
         // player can retry or cancel.
-        if (res != ServerApiResult.SUCCESS)
+        if (res != ServerApiResult.GAMEAPIRESULT_OK)
         {
             //お金か個数が足りてない
             if (res == ServerApiResult.MONEY)

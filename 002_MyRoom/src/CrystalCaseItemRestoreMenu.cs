@@ -431,19 +431,19 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		CommonUtilBase.SetChildActiveRecursively(gameObject, false);
 		CommonUtilBase.CreateConnectDialog();
 
-		ServerApiResult result = ServerApiResult.Failed;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		InventoryListResponsePacket.Bag bag = m_selectItemInfo.Bag.Value;
 		yield return CommonApi.CrystalCaseRestoreStart(delegate (ServerApiResult arg1)
 		{
 			result = arg1;
-		}, bag.itemUniqueNo, 1, InventoryType.CRYSTAL_CASE, 0);
+		}, bag.itemUniqueNo, 1, InventoryType.BAG, 0);
 
 		CommonUtilBase.DeleteConnectDialog();
 
 		string title = StringTable.GetStringTable((StringTable.TableData)4441);
 		string descText = StringTable.GetStringTable((StringTable.TableData)4443);
 
-		if (result == ServerApiResult.Success)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			UGUI.InformTextWindow.ShowText(descText, true);
 			CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());

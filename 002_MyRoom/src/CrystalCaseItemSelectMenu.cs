@@ -782,7 +782,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
     {
         // Starts as Error, so if the callback never sets a result the error path runs rather than
         // the success path.
-        ServerApiResult result = ServerApiResult.Error;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         InventoryListResponsePacket.Bag selectItem = default(InventoryListResponsePacket.Bag);
         if (m_selectItemInfo != null)
@@ -807,7 +807,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
                          },
 			                selectItem.itemUniqueNo,
 			                1,//全部クリスタル化する
-			                isBag ? InventoryType.Inventory : InventoryType.Deposit,
+			                isBag ? InventoryType.BAG : InventoryType.GARAGE,
 			                0);
 
 		//通信完了
@@ -817,7 +817,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
         string okMessage = StringTable.GetStringTable(StringTable.TableData.CRYSTALCASEITEMSELECTMENU_SUCCESS_UI);
 
 		//正常完了
-        if (result == ServerApiResult.Success)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
 			UGUI.InformTextWindow.ShowText(okMessage, true);
 
@@ -849,7 +849,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			okMessage = StringTable.GetStringTable(StringTable.TableData.CRYSTAL_FULLCAPACITY);
         }
         //素材不足
-        else if (result == ServerApiResult.NotEnoughItem)
+        else if (result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT)
         {
           //素材が不足しています
 			okMessage = StringTable.GetStringTable(StringTable.TableData.CRYTALLIZE_4RDMENU_TEXT11);

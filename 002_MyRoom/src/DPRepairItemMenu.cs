@@ -391,7 +391,7 @@ public class DPRepairItemMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		// パワー回復アイテム
-		ServerApiResult result = ServerApiResult.OK;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 		// result starts as OK, so it stays OK if the callback never runs, and any result other
 		// than NOT_EXIST_USE_ITEM is reported as success below.
 		yield return CommonApi.HealAdventurePoint((arg1) => { result = arg1; }, m_ItemNo, 1, true);

@@ -50,7 +50,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		// はじめに必要な情報を収集
 		//================================
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult dataInitResult = ServerApiResult.Error;
+		ServerApiResult dataInitResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.DefenseDataInitStart((DefenseDataInitResponse res) =>
 		{
 			dataInitResult = res.result;
@@ -109,7 +109,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 		// The init result is checked only after the other requests complete and the connect dialog
 		// is removed, so the error dialog is not covered by it.
-		if (dataInitResult != ServerApiResult.Success)
+		if (dataInitResult != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec okWin = OkWindowExec.Create(null, StringTable.GetStringTable((StringTable.TableData)5653), StringTable.SystemUI1);
 			yield return new WaitWhile(() => { return okWin; });
@@ -271,7 +271,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 	private IEnumerator JoinRoomTask(long room_uid)
 	{
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result = ServerApiResult.Error;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		DefenseStatusGetResponse defenseStatus = null;
 		yield return CommonApi.DefenseStatusGetStart((DefenseStatusGetResponse defStatus) =>
 		{
@@ -324,7 +324,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 				}
 			}));
 		}
-		else if (result == ServerApiResult.Success)
+		else if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			CommonApi.PvpEnterMap(room_uid);
 		}

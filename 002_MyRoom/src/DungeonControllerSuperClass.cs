@@ -744,10 +744,10 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 
         // Stays ResultOk if the callback never runs, so only an explicit ResultParamError moves to
         // Stundby.
-        ServerApiResult result = ServerApiResult.ResultOk;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
         yield return CommonApi.PvpForceStart((dst) => result = dst);
 
-        if (result == ServerApiResult.ResultParamError)
+        if (result == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER)
         {
             // カウントと開始ボタンを削除
             CountUIDelete();

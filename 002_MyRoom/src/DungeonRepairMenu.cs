@@ -122,13 +122,13 @@ public class DungeonRepairMenu : MonoBehaviour {
 					}
 				}
 			}
-		}, MailGroup.VICTORY);
+		}, MailGroup.SYSTEM);
 		if( mailInfo.HasValue )
 		{
 			//持っているなら受け取る
 			yield return CommonApi.MailGainItemStart((res)=>
 			{
-			} , MailGroup.VICTORY, mailInfo.Value.mail_no, 1);
+			} , MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 		}
 
 		// The bag is checked even when no mail matched, so an item already held still counts as

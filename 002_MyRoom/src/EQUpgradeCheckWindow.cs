@@ -288,7 +288,7 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 		{
 			//神装が混ざっている場合は確認させる
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(matID.ToArray(), InventoryType.PLAYER, (result) =>
+			yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(matID.ToArray(), InventoryType.BAG, (result) =>
 			 {
 				 ItemFinderDirector director;
 				 ItemFinder finder;

@@ -426,14 +426,14 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 		// 拠点エレメント回収
 		yield return CommonApi.ElementCaseOutStart((arg1) => {
 			result = arg1;
-		}, selectBagData.itemUniqueNo, 1, InventoryType.core_inventory);
+		}, selectBagData.itemUniqueNo, 1, InventoryType.BAG);
 		CommonUtilBase.DeleteConnectDialog();
 
 		okStr = StringTable.GetStringTable( 4441 );
 		cancelStr = StringTable.GetStringTable( 4443 );
-		if (result != ServerApiResult.SUCCESS) {
+		if (result != ServerApiResult.GAMEAPIRESULT_OK) {
 			// 上限数なら回収 出来ないメッセージを出す
-			if (result == ServerApiResult.ITEM_MAX || result == ServerApiResult.INVENTORY_MAX) {
+			if (result == ServerApiResult.ITEM_MAX || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
 				cancelStr = StringTable.GetStringTable( 2576 );
 			} else {
 				cancelStr = StringTable.SystemUI1;

@@ -747,12 +747,12 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         InventoryListResponsePacket.Bag data = m_selectItemInfo.Bag.Value;
 
         //サーバーに選択した素材の情報を送信する
-        yield return CommonApi.ElementCaseInStart((ServerApiResult arg1) => { result = arg1; }, data.itemUniqueNo, 1, isBag ? InventoryType.IS_IN_SMITHY : InventoryType.IS_IN_GARAGE);
+        yield return CommonApi.ElementCaseInStart((ServerApiResult arg1) => { result = arg1; }, data.itemUniqueNo, 1, isBag ? InventoryType.BAG : InventoryType.GARAGE);
 
         CommonUtilBase.DeleteConnectDialog();
         string title = StringTable.GetStringTable(StringTable.TableData.SUI_5461);
         string message = StringTable.GetStringTable(StringTable.TableData.SUI_5462);
-        if (result == ServerApiResult.Success)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             UGUI.InformTextWindow.ShowText(message, true);
             CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());
@@ -767,7 +767,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         }
 
         //エラーになりました、という表示
-        if (result == ServerApiResult.Failed)
+        if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             message = StringTable.GetStringTable(StringTable.TableData.SUI_5481);
         }

@@ -209,7 +209,7 @@ public class ElementGranrDialogWindow : UiPanelControl
 
                 // Success and failure both report OK to the caller and close the dialog; only the
                 // message text differs.
-                if (results == ServerApiResult.OK)
+                if (results == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     OkWindowExec.Create(res =>
                         {

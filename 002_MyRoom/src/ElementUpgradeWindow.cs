@@ -246,7 +246,7 @@ public class ElementUpgradeWindow : UiPanelControl {
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if (s_res == ServerApiResult.RESULT_OK) {
+        if (s_res == ServerApiResult.GAMEAPIRESULT_OK) {
             OkWindowExec.Create(r =>
             {
                 // Both outcomes report OPERATED, because the used item may have been consumed

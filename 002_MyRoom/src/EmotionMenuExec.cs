@@ -216,7 +216,7 @@ public class EmotionMenuExec : UiPanelControl
         // クリア済みクエストを取得
         yield return CommonApi.QuestClearListStart(arg1 =>
         {
-            if (arg1.result == ServerApiResult.OK)
+            if (arg1.result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 var infoS = arg1.infoS;
                 for (int count = 0; count < infoS.Length; ++count)

@@ -404,7 +404,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		}
 		CommonUtil.DeleteConnectDialog();
 
-		if( resPacket.result == ServerApiResult.SUCCESS )
+		if( resPacket.result == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			// A SUCCESS result with item_no 0 is treated as a failed evolution, not as an error.
 			if( resPacket.item_no == 0 )

@@ -379,7 +379,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
                            StringTable.GetStringTable(StringTable.TableData.MSG_CHANGED_PLAYER_INFO_BY_OTHER_PROCESS));
         }
         //成功
-        else if (result == ServerApiResult.SUCCESS)
+        else if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             ok_win.SetText(StringTable.GetStringTable(StringTable.TableData.WORD_NOTICE),
                            StringTable.GetStringTable(StringTable.TableData.MSG_EquipMaxLv_Expansion_Release_Execution));
@@ -401,7 +401,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         Destroy(ok_win.gameObject);
 
         //失敗時はこの画面に留まる
-        if (result != ServerApiResult.SUCCESS)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             // On any failure the screen stays open with the back key restored. The bar list is not
             // rebuilt, so the displayed counts are left as they were before the request.

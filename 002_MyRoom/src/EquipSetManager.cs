@@ -509,7 +509,7 @@ public class EquipSetManager : MonoBehaviour
 			, true
 			, false
 		);
-		if (res.result == ServerApiResult.OK) {
+		if (res.result == ServerApiResult.GAMEAPIRESULT_OK) {
 			//	保存してから再装備
 			yield return CommonApi.EquipSetSaveStart (
 				(dst) => {
@@ -562,7 +562,7 @@ public class EquipSetManager : MonoBehaviour
 			, false
 			, true
 		);
-		if (res.result == ServerApiResult.OK) {
+		if (res.result == ServerApiResult.GAMEAPIRESULT_OK) {
 			//	保存してから再装備
 			yield return CommonApi.EquipSetSaveStart (
 				(dst) => {

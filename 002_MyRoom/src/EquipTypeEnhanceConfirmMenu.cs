@@ -162,7 +162,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 		string title = string.Empty;
 		// Stays ERROR unless the request callback reports a result, so a request that never
 		// reports counts as a failure.
-		ServerApiResult result = ServerApiResult.ERROR;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		// 通信中
 		CommonUtilBase.SetChildActiveRecursively(this.gameObject, false);
@@ -179,7 +179,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 
 		title = StringTable.GetStringTable(StringTable.TableData.TITLE_SYSTEM_UI);
 
-		if (result == ServerApiResult.SUCCESS_200)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.MSG_ENHANCE_OK_FORMAT),
 				itemElement.jpName, m_selectTypeLabel.text);
@@ -196,7 +196,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 			// 決定ボタンと戻るキーを押せるように戻す
 			m_backEventSkip = false;
 
-			if (result != ServerApiResult.SUCCESS_200)
+			if (result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				CommonUtilBase.SetChildActiveRecursively(this.gameObject, true);
 			}

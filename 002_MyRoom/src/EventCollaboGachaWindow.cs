@@ -926,7 +926,7 @@ public class EventCollaboGachaWindow : UiPanelControl {
 			// ーーーーーーーーー
 			// 成功時は結果表示
 			// ーーーーーーーーー
-			if( res.result == ServerApiResult.Success ) {
+			if( res.result == ServerApiResult.GAMEAPIRESULT_OK ) {
 				CommonUtilBase.StartCoroutine(m_Manager.CreateResultWindow( res, () => {
 					// 自ウインドウを表示
 					gameObject.SetActive( true );

@@ -358,11 +358,11 @@ public class EvolutionItemCountWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		// Starts as Error so a missing callback falls through the switch without opening a dialog.
-		ServerApiResult s_res = ServerApiResult.Error;
+		ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		yield return CommonApi.MoveFromGarageStart(
 			obj => s_res = obj,
-			InventoryType.SHINKA_BOX, m_Bag.itemUniqueNo, m_NowCount);
+			InventoryType.SubBag, m_Bag.itemUniqueNo, m_NowCount);
 
 		// コネクト終了
 		CommonUtilBase.DeleteConnectDialog();
@@ -373,7 +373,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 		switch (s_res)
 		{
 			// 成功
-			case ServerApiResult.SUCCESS:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 				string message = string.Format(StringTable.GetStringTable(StringTable.TableData.WITHDRAW_ITEM_MESSAGE), element.jpName, m_NowCount);
 				// Pets replace the count message with a pet-specific message that only takes the
 				// name.
@@ -392,7 +392,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 
 			// ペット図鑑不足
 			case ServerApiResult.ShinkaboxFull:
-			case ServerApiResult.BagFull:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
 						{

@@ -257,7 +257,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		yield return CommonApi.MoveToGarageStart(delegate(ServerApiResult res)
 		{
 			result = res;
-		}, InventoryType.IT_TOPPAGE, this.m_Bag.itemUniqueNo, this.m_NowCount, InventoryType.IT_SUB_GARAGE);
+		}, InventoryType.SubBag, this.m_Bag.itemUniqueNo, this.m_NowCount, InventoryType.GARAGE);
 		CommonUtilBase.DeleteConnectDialog();
 		message = string.Empty;
 		// For outcomes other than the two listed below, the message stays empty and the dialog
@@ -273,7 +273,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		}
 		else
 		{
-			if (result == ServerApiResult.NOT_ENOUGH_AMOUNT || result == ServerApiResult.OVERFLOW_INVENTORY)
+			if (result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 			{
 				message = StringTable.GetStringTable(StringTable.TableData.ST_POP_ERROR_INVALID_AMOUNT);
 			}
@@ -297,7 +297,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		yield return CommonApi.MoveFromGarageStart(delegate(ServerApiResult obj)
 		{
 			s_res = obj;
-		}, InventoryType.IT_TOPPAGE, this.m_Bag.itemUniqueNo, this.m_NowCount);
+		}, InventoryType.SubBag, this.m_Bag.itemUniqueNo, this.m_NowCount);
 		CommonUtilBase.DeleteConnectDialog();
 		// The item definition is looked up again after the request, so the result text uses the
 		// current definition.
@@ -312,8 +312,8 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 				UnityEngine.Object.Destroy(this.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ST_POP_TITLE_GARAGE_INFO), StringTable.GetStringTable(StringTable.TableData.ST_POP_INVENTORY_OVER)).gameObject;
 			break;
-		case ServerApiResult.OVERFLOW_INVENTORY:
-		case ServerApiResult.NOT_ENOUGH_AMOUNT:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
+		case ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT:
 			dialog = OkWindowExec.Create(delegate
 			{
 				this.m_Result(GameConstants.WindowResult.EXECUTION);

@@ -116,7 +116,7 @@ public class EvolutionRewardWindow : UiPanelControl
 		yield return StartCoroutine(CommonApi.ListupSubBagStart((InventoryListResponsePacket.Bag[] in_bags, int cap) =>
 		{
 			m_Bags = in_bags;
-		}, InventoryType.GIFT_BOX));
+		}, InventoryType.SubBag));
 
 		// Page count is the ceiling of bag count over ten: 23 bags give 2 full pages plus a
 		// remainder, so 3 pages; 20 bags give exactly 2.
@@ -418,7 +418,7 @@ public class EvolutionRewardWindow : UiPanelControl
 				yield return StartCoroutine(CommonApi.MoveFromGarageStart((ServerApiResult obj) =>
 				{
 					s_res = obj;
-				}, InventoryType.GIFT_BOX, bag.itemUniqueNo, bag.itemCount));
+				}, InventoryType.SubBag, bag.itemUniqueNo, bag.itemCount));
 
 				//通信ダイアログ削除
 				CommonUtilBase.DeleteConnectDialog();

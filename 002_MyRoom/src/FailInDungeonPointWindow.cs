@@ -342,7 +342,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         // Starts as ERROR so that if the callback never runs, the failure message is shown rather
         // than the success one.
-        ServerApiResult result = ServerApiResult.ERROR;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return CommonApi.HealAdventurePoint((ServerApiResult res) => { result = res; }, this.m_ItemNo, 1, true);
 
         // Attempt state is refreshed even when the heal failed, so the displayed counts match the
@@ -355,7 +355,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         string title    = StringTable.GetStringTable(StringTable.TableData.FAIL_IN_DP_WINDOW_REPLAIR_SUCCESS_TITLE);
         string msg      = StringTable.GetStringTable(StringTable.TableData.FAIL_IN_DP_WINDOW_REPLAIR_SUCCESS_MSG);
-        if (result != ServerApiResult.SUCCESS)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             title   = StringTable.GetStringTable(StringTable.TableData.COMMON_ERROR_TITLE);
             msg     = StringTable.GetStringTable(StringTable.TableData.COMMON_ERROR_MSG);

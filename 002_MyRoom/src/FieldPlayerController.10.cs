@@ -260,7 +260,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
     public void InitPC()
     {
-        seatId = SeatNo.INDEX_0;
+        seatId = SeatNo.None;
 
         m_condition_manager.StartNormal(overheadPanel);
 

@@ -104,14 +104,14 @@ public class FriendAttachMailWindow : FriendMailWindow
 	{
 		CommonUtilBase.CreateConnectDialog();
 		// Starts as Error so that if the callback never runs the generic error message is shown.
-		ServerApiResult s_res = ServerApiResult.Error;
+		ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.MailGainItemStart(delegate(ServerApiResult res)
 		{
 			s_res = res;
 		}, m_MailInfo.group, m_MailInfo.mail_no, to_garage);
 		// The shortcut refresh runs only after a successful claim and while the connect dialog is
 		// still up, so it finishes before the result window opens.
-		if (s_res == ServerApiResult.Success && m_Element.itemKind == 1 && m_Element.isShortCut == 1)
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_Element.itemKind == 1 && m_Element.isShortCut == 1)
 		{
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_Element.itemNo);
 		}
@@ -119,7 +119,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		// The window is hidden before the result dialog and destroyed only when that dialog is
 		// dismissed, so m_Result and the destroy run after the player has read the outcome.
 		CommonUtilBase.SetActiveRecursively(gameObject, false);
-		if (s_res == ServerApiResult.Success)
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			// Quest item tracking is updated only when the item went to the inventory, not to
 			// storage.
@@ -133,7 +133,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 				Object.Destroy(gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.MAIL_RECEIPT_SUCCESS_TITLE), StringTable.GetStringTable(StringTable.TableData.MAIL_RECEIPT_SUCCESS));
 		}
-		else if (s_res == ServerApiResult.MailNotFound || s_res == ServerApiResult.MailExpired || s_res == ServerApiResult.MailAlreadyReceived || s_res == ServerApiResult.ItemOverLimit)
+		else if (s_res == ServerApiResult.MailNotFound || s_res == ServerApiResult.MailExpired || s_res == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED || s_res == ServerApiResult.ItemOverLimit)
 		{
 			// Every listed failure code shows a "full" message, chosen by destination, not one per
 			// code.

@@ -176,7 +176,7 @@ public class FriendMailWindow : UiPanelControl
         string desc = string.Empty;
 
         // 添付アイテム
-        if (m_MailInfo.group == MailGroup.GUILD &&
+        if (m_MailInfo.group == MailGroup.GuildReceive &&
             info.src_append_item_no > 0 &&
             info.appended_item_count > 0)
         {
@@ -460,7 +460,7 @@ public class FriendMailWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
         // The result starts as failed, so a callback that never fires is reported as a failure.
-        s_res = ServerApiResult.E_FAILED;
+        s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         // 保護ボタン押下
         if (protect == true)
@@ -494,7 +494,7 @@ public class FriendMailWindow : UiPanelControl
             true,
             null);
 
-            if (s_res == ServerApiResult.E_SUCCESS)
+            if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.PROTECT_COMPLETE);
                 body = StringTable.GetStringTable(StringTable.TableData.PROTECT_7);
@@ -517,7 +517,7 @@ public class FriendMailWindow : UiPanelControl
             false,
             null);
 
-            if (s_res == ServerApiResult.E_SUCCESS)
+            if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.PROTECT_CANCEL);
                 body = StringTable.GetStringTable(StringTable.TableData.PROTECT_CANCEL_2);
@@ -612,7 +612,7 @@ public class FriendMailWindow : UiPanelControl
         else
         {
             // The result starts as failed, so no callback means the error branch is taken.
-            ServerApiResult s_res = ServerApiResult.E_FAILED;
+            ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
             yield return CommonApi.MailDeleteStart
             (
@@ -628,7 +628,7 @@ public class FriendMailWindow : UiPanelControl
             CommonUtilBase.SetActiveRecursively(gameObject, false);
 
             // エラー
-            if (s_res != ServerApiResult.E_SUCCESS)
+            if (s_res != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 OkWindowExec.Create(
                     delegate (bool res)

@@ -710,7 +710,7 @@ public class FriendProfileExec
 
 		// Error is the starting value, so if the callback never sets a result this counts as a
 		// failure.
-		ServerApiResult a_res = ServerApiResult.Error;
+		ServerApiResult a_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		yield return CommonApi.DelFriend ((ServerApiResult obj) => {
 			a_res = obj;				
@@ -720,7 +720,7 @@ public class FriendProfileExec
 		string title = string.Empty;
 		string message = string.Empty;
 
-		if (a_res == ServerApiResult.Success)
+		if (a_res == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			title = StringTable.GetStringTable(StringTable.TableData.ST_CONFIRM);
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_FRD_REMOVE_MESSAGE), m_name);

@@ -350,7 +350,7 @@ public class FriendPromptExec : UiPanelControl
 
                         // A successful decline shows no dialog, because title and message stay
                         // empty and the window closes at once.
-                        if (result == ServerApiResult.SUCCESS)
+                        if (result == ServerApiResult.GAMEAPIRESULT_OK)
                         {
                             if (YesOrNo)
                             {
@@ -397,7 +397,7 @@ public class FriendPromptExec : UiPanelControl
                         title = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_CONNECT_ERROR_TITLE);
                         message = StringTable.GetStringTable(StringTable.TableData.ST_MSG_CONNECT_ERROR);
                     }
-                    else if (result == ServerApiResult.SUCCESS)
+                    else if (result == ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         title = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_PARTY_TITLE);
 

@@ -37,7 +37,7 @@ public partial class GachaWindow : UiPanelControl
             var reqPacket1 = new ChrAvatar2RequestPacket();
             reqPacket1.SetSubPacketHandler((paketType, packet) =>
             {
-                if (paketType == PacketType.ChrAvatar2)
+                if (paketType == PacketType.PACKET_TYPE_CHRAVATAR2)
                 {
                     chrAvatar2Packets.Add(((ChrAvatar2ResponsePacket)packet));
                 }

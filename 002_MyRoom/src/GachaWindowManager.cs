@@ -821,7 +821,7 @@ public class GachaWindowManager : MonoBehaviour
 		// different call without it is used.
 		if(NetManager.inst.isLogin) {
 			yield return CommonApi.ShopRandomStatusProductGain((result, statuses) => {
-				if(result == ServerApiResult.Success) {
+				if(result == ServerApiResult.GAMEAPIRESULT_OK) {
 					addStatusInfos = statuses;
 					isReceivedAddStatus = true;
 				}
@@ -829,7 +829,7 @@ public class GachaWindowManager : MonoBehaviour
 		}
 		else {
 			yield return CommonApi.ShopRandomStatusProductGainAtTitle((result, statuses) => {
-				if(result == ServerApiResult.Success) {
+				if(result == ServerApiResult.GAMEAPIRESULT_OK) {
 					addStatusInfos = statuses;
 					isReceivedAddStatus = true;
 				}

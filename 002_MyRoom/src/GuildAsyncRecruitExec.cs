@@ -326,7 +326,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 				yield break;
 			}
 
-			ServerApiResult s_result = ServerApiResult.Result_Error;
+			ServerApiResult s_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 			message = GetAdjustedMessageText(this.messageInput);
 
 			CommonUtilBase.CreateConnectDialog();
@@ -336,7 +336,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 				},(byte)(this.MemberMaxCount - memberNum), minLv, maxLv, message, this.policy, this.minInspectionValue, this.maxInspectionValue);
 			CommonUtilBase.DeleteConnectDialog();
 
-			if(s_result == ServerApiResult.Result_Success)
+			if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				messageRule = StringTable.GetStringTable(StringTable.TableData.ST_GUILD_895);
 				messageValue = StringTable.GetStringTable(StringTable.TableData.ST_GUILD_896) + "\n" + StringTable.GetStringTable(StringTable.TableData.ST_GUILD_897);
@@ -350,7 +350,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 		else
 		{
 			// 募集終了
-			ServerApiResult s_result = ServerApiResult.Result_Error;
+			ServerApiResult s_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 			CommonUtilBase.CreateConnectDialog();
 			yield return CommonApi.SetGuildRecruitStart (
@@ -359,7 +359,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 				},0, minLv, maxLv, message, this.policy, this.minInspectionValue, this.maxInspectionValue);
 			CommonUtilBase.DeleteConnectDialog();
 
-			if(s_result == ServerApiResult.Result_Success)
+			if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				messageRule = StringTable.GetStringTable(StringTable.TableData.ST_GUILD_891);
 				messageValue = StringTable.GetStringTable(StringTable.TableData.ST_GUILD_892);

@@ -91,7 +91,7 @@ public class GuildBreakupExec : UiPanelControl
 		CommonUtilBase.DeleteConnectDialog();
 		string header = string.Empty;
 		string message = string.Empty;
-		if (s_result != ServerApiResult.Successful)
+		if (s_result != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			header = StringTable.GetStringTable((StringTable.TableData)785);
 			message = StringTable.GetStringTable((StringTable.TableData)786);

@@ -246,7 +246,7 @@ public class GuildBulletinBoardWindow : UiPanelControl
 		this.m_text = CommonUtilBase.ReplaceInvalidChars(GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(this.m_text));
 
 		// Stays ERROR if the callback never runs, which shows the failure message.
-		ServerApiResult result = ServerApiResult.ERROR;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		yield return CommonApi.GuildMessagePostStart
 		(
@@ -259,7 +259,7 @@ public class GuildBulletinBoardWindow : UiPanelControl
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		if (result == ServerApiResult.SUCCESS)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.GUILD_WINDOWS_BULLETIN_BOARD),
 														 StringTable.GetStringTable(StringTable.TableData.GUILD_MSG_COMMENT_POST_SUCCESS));

@@ -184,7 +184,7 @@ public class GuildCreateExec :UiPanelControl
         
         // Only OK closes the screen; NG_MONEY, NG_WORDING and every other result show an error
         // with a shared title.
-        if (s_result == ServerApiResult.OK)
+        if (s_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             title = StringTable.GetStringTable(StringTable.TableData.M38_1075);
             wording = string.Format(StringTable.GetStringTable(StringTable.TableData.M38_1076), GuildName.text) + StringTable.GetStringTable(StringTable.TableData.M38_1078);
@@ -205,7 +205,7 @@ public class GuildCreateExec :UiPanelControl
         }
         else
         {
-            if (s_result == ServerApiResult.NG_MONEY)
+            if (s_result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.M38_1088);
                 wording = StringTable.GetStringTable(StringTable.TableData.M38_1077);

@@ -450,7 +450,7 @@ public class GuildDedicatedMapMenu : UiPanelControl
 		//  輸送開始
 		CommonApi.MainTowerTransportStart( (arg1) => {
 			//  成功以外
-			if (arg1 != ServerApiResult.SUCCESS) {
+			if (arg1 != ServerApiResult.GAMEAPIRESULT_OK) {
 				//  「本部と連絡が取れません」
 				OkWindowExec.Create( ( bool res ) => {
 					//  閉じる

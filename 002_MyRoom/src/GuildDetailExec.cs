@@ -325,7 +325,7 @@ public class GuildDetailExec : UiPanelControl
 
 		string title = string.Empty;
 		string message = string.Empty;
-		if(s_result == ServerApiResult.Success)
+		if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			title = StringTable.GetStringTable(StringTable.TableData.Guild_CancelApplyComplete_Title);
 			message = StringTable.GetStringTable(StringTable.TableData.Guild_CancelApplyComplete);
@@ -357,7 +357,7 @@ public class GuildDetailExec : UiPanelControl
 		string text1 = string.Empty;
 			
 		// 成功時の処理
-		if(s_result == ServerApiResult.Success)
+		if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			text0 = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete_Title);
 			text1 = StringTable.GetStringTable(StringTable.TableData.Guild_ApplyComplete);

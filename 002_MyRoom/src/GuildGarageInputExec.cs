@@ -287,7 +287,7 @@ public class GuildGarageInputExec : MonoBehaviour
             // 持てない上限エラー
             okExec.SetLabel(LanguageManager.Instance.GetTextValue("GuildManager.OkResultTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.CanNotGet"));
         }
-        else if (result == ServerApiResult.GUILD_RESULT_OK)
+        else if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // This marks that the garage contents changed.
             GuildGarageManager.m_inst.isGarageTouch = true;
@@ -361,7 +361,7 @@ public class GuildGarageInputExec : MonoBehaviour
             default:
                 // The success message is built from depositText plus drawerText, which together
                 // make the withdraw wording.
-                if (result == ServerApiResult.GUILD_RESULT_OK)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     GuildGarageManager.m_inst.isGarageTouch = true;
                     yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildGarageInput.transferTitle"), m_itemInfo.m_itemName + LanguageManager.Instance.GetTextValue("GuildGarageInput.depositText") + itemNum + LanguageManager.Instance.GetTextValue("GuildGarageInput.drawerText")));

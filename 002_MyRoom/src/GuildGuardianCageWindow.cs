@@ -543,7 +543,7 @@ public class GuildGuardianCageWindow : UiPanelControl
             yield break;
         }
 
-        ServerApiResult result = ServerApiResult.FAILURE;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return CommonApi.GuildGuardianRelease(res => { result = res; }, m_SelectBar.GuardianData.Value.uid);
 
         string message = string.Empty;
@@ -555,7 +555,7 @@ public class GuildGuardianCageWindow : UiPanelControl
             m_PetViewer.EnableModel = enableModel;
             yield break;
         }
-        else if (result == ServerApiResult.FAILURE)
+        else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             // On FAILURE a generic system message is shown, and the list is still reloaded
             // afterwards.
@@ -609,7 +609,7 @@ public class GuildGuardianCageWindow : UiPanelControl
             yield break;
         }
 
-        ServerApiResult result = ServerApiResult.FAILURE;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return CommonApi.GuildGuardianChange(res => { result = res; }, m_SelectBar.GuardianData.Value.uid);
 
         string message = string.Empty;
@@ -621,7 +621,7 @@ public class GuildGuardianCageWindow : UiPanelControl
             m_PetViewer.EnableModel = enableModel;
             yield break;
         }
-        else if (result == ServerApiResult.FAILURE)
+        else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             message = StringTable.SystemUI1;
         }

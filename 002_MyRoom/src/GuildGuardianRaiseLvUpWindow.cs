@@ -212,7 +212,7 @@ public class GuildGuardianRaiseLvUpWindow : UiPanelControl
 
 		// The success message uses m_Level captured at load time, so it reports level N to N+1,
 		// for example 4 to 5, without rereading the guardian.
-		if (result == ServerApiResult.Success)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			yield return CommonApiBase.MessageBoxStart(() => { },
 			                                             string.Concat(new string[]

@@ -65,7 +65,7 @@ public class GuildLevelUpExec : UiPanelControl
             _result = (ServerApiResult)_arg0;
         });
 
-        if (_result == ServerApiResult.OK)
+        if (_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // 文言を設定する
             m_GuildLvUpLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.StringTable_950), lv + 1);
@@ -85,7 +85,7 @@ public class GuildLevelUpExec : UiPanelControl
         CommonUtilBase.DeleteConnectDialog();
         yield return null;
 
-        if (_result == ServerApiResult.OK)
+        if (_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // 表示OK
             this.AllWindowOnOff(true);
@@ -94,7 +94,7 @@ public class GuildLevelUpExec : UiPanelControl
         {
             string _title = StringTable.GetStringTable(StringTable.TableData.StringTable_949);
             string _message = string.Empty;
-            if (_result == ServerApiResult.FAILED)
+            if (_result == ServerApiResult.GAMEAPIRESULT_FAIL)
             {
                 _message = StringTable.GetStringTable(StringTable.TableData.StringTable_952);
             }

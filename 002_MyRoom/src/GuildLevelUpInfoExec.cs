@@ -56,7 +56,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		m_guildLv = guildStatusParent.GuildLv;
 		m_isLvUp = false;
 		
-		ServerApiResult _result = ServerApiResult.failure;
+		ServerApiResult _result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		GuildLevelUpCheckInfo[] _infoS = null;
 		yield return CommonApi.GuildLevelUpCheckStart(delegate(ServerApiResult _ret_result, GuildLevelUpCheckInfo[] _ret_infoS)
 		{
@@ -71,7 +71,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 			
 			// Only a plain success enables the level-up button; NotExists and other non-failure
 			// results still show the panel with the button off.
-			m_isLvUp = _result == ServerApiResult.success;
+			m_isLvUp = _result == ServerApiResult.GAMEAPIRESULT_OK;
 		});
 		
 		m_GuildLvLabel.text = StringTable.GetStringTable((StringTable.TableData)932) + m_guildLv;
@@ -81,7 +81,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		
 		// Only an outright failure aborts here; every other result falls through to the display
 		// branch below.
-		if (_result == ServerApiResult.failure)
+		if (_result == ServerApiResult.GAMEAPIRESULT_FAIL)
 		{
 			string title = StringTable.GetStringTable((StringTable.TableData)930);
 			string message = StringTable.GetStringTable((StringTable.TableData)953);

@@ -263,7 +263,7 @@ public class GuildPointGetDetail : UiPanelControl
 
         // Starting from ERROR means that if the callback never sets a result, the donation is
         // treated as failed.
-        result = ServerApiResult.ERROR;
+        result = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return CommonApi.PaymentGuildStart(
             in_result =>
             {
@@ -271,7 +271,7 @@ public class GuildPointGetDetail : UiPanelControl
             },
             m_Bag.itemUniqueNo, m_SupplyItemNum, m_PointGetBag.isGarageInventory);
 
-        if (result != ServerApiResult.OK)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.GUILD_POINT_GET_NG_TITLE),
                 StringTable.GetStringTable(StringTable.TableData.GUILD_POINT_GET_NG_CONTENT));

@@ -396,7 +396,7 @@ public class GuildProfileExec : UiPanelControl
 
         // Both the success and the failure paths close the whole flow with Close. Only success
         // posts the chat message and clears the guild-room flag.
-        if(s_result != ServerApiResult.Success)
+        if(s_result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             OkWindowExec.Create((bool res) =>
             {
@@ -510,7 +510,7 @@ public class GuildProfileExec : UiPanelControl
 
         bk_title = StringTable.GetStringTable(StringTable.TableData.UIIngame175);
 
-        if(s_result == ServerApiResult.Success)
+        if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             bk_msg = string.Format(StringTable.GetStringTable(StringTable.TableData.UIIngame709),m_memberInfo.name);
         }
@@ -552,7 +552,7 @@ public class GuildProfileExec : UiPanelControl
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if(s_result == ServerApiResult.Success)
+        if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             bk_title = StringTable.GetStringTable(StringTable.TableData.UIIngame692);
 
@@ -614,7 +614,7 @@ public class GuildProfileExec : UiPanelControl
 
         // A failed permission write ends the flow here, before the sub-leader flag is touched, so
         // there is nothing to roll back.
-        if(s_result != ServerApiResult.Success)
+        if(s_result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             CommonUtilBase.DeleteConnectDialog();
 
@@ -641,7 +641,7 @@ public class GuildProfileExec : UiPanelControl
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if(s_result == ServerApiResult.Success)
+        if(s_result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             result(GuildManager.Result.Close);
 

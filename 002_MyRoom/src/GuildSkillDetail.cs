@@ -261,7 +261,7 @@ public class GuildSkillDetail : UiPanelControl {
 			}), GetStringTable (TableData.GUILD_SKILL_CONFIRMATION), string.Format (GetStringTable (TableData.GUILD_SKILL_LEARN_TEXT), element.skill_name) + "\n" + GetStringTable (TableData.GUILD_SKILL_LEARN_TEXT2));
 
 			if (yes_no_flag) {
-				var result = ServerApiResult.Failed;
+				var result = ServerApiResult.GAMEAPIRESULT_FAIL;
 				CommonUtilBase.CreateConnectDialog ();
 				yield return CommonApi.LerningGuildSkillStart (new Action<ServerApiResult> (res => {
 					result = res;
@@ -274,7 +274,7 @@ public class GuildSkillDetail : UiPanelControl {
 
 				string title_msg = GetStringTable (TableData.GUILD_SKILL_LEARN_TITLE);
 				string result_msg;
-				if (result == ServerApiResult.Success) {
+				if (result == ServerApiResult.GAMEAPIRESULT_OK) {
 					result_msg = GetStringTable (TableData.GUILD_SKILL_LEARN_SUCCESS);
 				} else {
 					result_msg = GetStringTable (TableData.GUILD_SKILL_ERROR);
@@ -314,7 +314,7 @@ public class GuildSkillDetail : UiPanelControl {
 			yield break;
 		}
 
-		ServerApiResult s_result = ServerApiResult.Failed;
+		ServerApiResult s_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		CommonUtilBase.CreateConnectDialog ();
 		yield return CommonApi.GuildSkillUseStart (new Action<ServerApiResult> (s_res => {
 			s_result = s_res;
@@ -324,7 +324,7 @@ public class GuildSkillDetail : UiPanelControl {
 		menu.Exec(false);
 		Disp (false);
 			
-		if (s_result == ServerApiResult.Success) {
+		if (s_result == ServerApiResult.GAMEAPIRESULT_OK) {
 			string title_msg = string.Format (GetStringTable (TableData.GUILD_SKILL_USE_TEXT), element.skill_name);
 			string t_msg = string.Format (GetStringTable (TableData.GUILD_SKILL_USE_TEXT2), element.skill_name);
 			OkWindowExec.Create(new System.Action<bool>(res => {

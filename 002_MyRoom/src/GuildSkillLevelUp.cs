@@ -86,7 +86,7 @@ public class GuildSkillLevelUp : UiPanelControl
 
 		CommonUtilBase.CreateConnectDialog();
 		// If the callback never sets a result, it stays ERROR and the failure text is shown.
-		ServerApiResult s_result = ServerApiResult.ERROR;
+		ServerApiResult s_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.LerningGuildSkillStart((res) => s_result = res, this.element.skill_no);
 
 		// The connecting dialog stays up for at least 0.55 seconds even when the server answers at
@@ -95,7 +95,7 @@ public class GuildSkillLevelUp : UiPanelControl
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		comment = (s_result == ServerApiResult.OK) ? StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_Success) : StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_Faild);
+		comment = (s_result == ServerApiResult.GAMEAPIRESULT_OK) ? StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_Success) : StringTable.GetStringTable(StringTable.TableData.STRID_GuildSkillLevelUp_Faild);
 
 		CommonUtilBase.SetActiveRecursively(this.gameObject, false);
 

@@ -579,13 +579,13 @@ public class GuildStyleDetailExec : UiPanelControl
 						string title_1 = string.Empty;
                         string desc_1 = string.Empty;
                         CommonUtilBase.CreateConnectDialog();
-                        ServerApiResult result = ServerApiResult.ERROR;
+                        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
                         // The result starts as ERROR, so only SERVER_ERROR shows the error text;
                         // any other result, including a plain ERROR, shows the success message.
                         yield return CommonApi.GuildStyleUseStart((GuildStyleUseResponse _obj)=> { result = _obj.result; }, m_selectBar.StyleElement.style_no, m_day);
                         CommonUtilBase.DeleteConnectDialog();
 
-                        if(ServerApiResult.SERVER_ERROR == result)
+                        if(ServerApiResult.GAMEAPIRESULT_FAIL == result)
                         {
                             title_1 = StringTable.GetStringTable(StringTable.TableData.GuildStyle_UseErrorTitle);
                             desc_1 = StringTable.GetStringTable(StringTable.TableData.GuildStyle_UseErrorDescription);
@@ -621,13 +621,13 @@ public class GuildStyleDetailExec : UiPanelControl
                     string title_1 = string.Empty;
                     string desc_1 = string.Empty;
                     CommonUtilBase.CreateConnectDialog();
-                    ServerApiResult result = ServerApiResult.ERROR;
+                    ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
                     // Here the callback gives a raw code that is cast to the result enum, unlike
                     // the use request, which receives a response object.
                     yield return CommonApi.GuildStyleCancelStart((int _code) => { result = (ServerApiResult)_code; }, m_selectBar.StyleElement.style_no);
                     CommonUtilBase.DeleteConnectDialog();
 
-                    if(result == ServerApiResult.SERVER_ERROR)
+                    if(result == ServerApiResult.GAMEAPIRESULT_FAIL)
                     {
                         title_1 = StringTable.GetStringTable(StringTable.TableData.GuildStyle_UseStopButtonYesNoTitle);
                         desc_1 = StringTable.SystemUI1;

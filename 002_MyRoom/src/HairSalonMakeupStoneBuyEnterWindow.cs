@@ -149,7 +149,7 @@ public class HairSalonMakeupStoneBuyEnterWindow : UiPanelControl
                     break;
                 }
             }
-        }, MailGroup.ITEM_PRODUCT);
+        }, MailGroup.SYSTEM);
         yield return mailLoad;
 
         // MailLoadListStart fills mailInfo through its callback, so the check comes after the
@@ -161,7 +161,7 @@ public class HairSalonMakeupStoneBuyEnterWindow : UiPanelControl
             var mailGain = CommonApi.MailGainItemStart((ServerApiResult res) =>
             {
 
-            }, MailGroup.ITEM_PRODUCT, mailInfo.Value.mail_no, 1);
+            }, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 
             yield return mailGain;
 

@@ -257,7 +257,7 @@ public class HairSalonMenu : UiPanelControl
 		isBackKey = false;
 		Action<QuestClearListResponse> func = delegate(QuestClearListResponse arg1)
 		{
-			if (arg1.result == ServerApiResult.SUCCESS)
+			if (arg1.result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				QuestClearInfo[] infoS = arg1.infoS;
 				foreach (QuestClearInfo questClearInfo in infoS)
@@ -613,14 +613,14 @@ public class HairSalonMenu : UiPanelControl
 			byte hairColorId = (byte)m_SalonCategoryDataArray[1].SendChangeID;
 			short faceTypeId = (short)m_SalonCategoryDataArray[2].SendChangeID;
 			byte skinColorId = (byte)m_SalonCategoryDataArray[3].SendChangeID;
-			ServerApiResult result = ServerApiResult.FAILED;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 			yield return CommonApi.HairSalonModify(delegate(ServerApiResult arg1)
 			{
 				result = arg1;
 			}, hairTypeId, hairColorId, skinColorId, faceTypeId, useMakeupStone);
 			// Any result other than SUCCESS, including FAILED when the callback never sets it,
 			// shows the error window and leaves the selections as they are.
-			if (result == ServerApiResult.SUCCESS)
+			if (result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				HairSalonCategory[] array = m_SalonCategoryDataArray;
 				foreach (HairSalonCategory hairSalonCategory in array)
@@ -806,12 +806,12 @@ public class HairSalonMenu : UiPanelControl
 					break;
 				}
 			}
-		}, MailGroup.ITEM);
+		}, MailGroup.SYSTEM);
 		if (mailInfo.HasValue)
 		{
 			yield return CommonApi.MailGainItemStart(delegate
 			{
-			}, MailGroup.ITEM, mailInfo.Value.mail_no, 1);
+			}, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 			CommonUtilBase.DeleteConnectDialog();
 			result(true);
 		}

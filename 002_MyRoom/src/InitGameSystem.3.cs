@@ -53,12 +53,12 @@ public partial class InitGameSystem : MonoBehaviour
 			yield return NetManager.inst.StartAuth();
 		}
 		// Stays Error unless the callback runs, so a missing response counts as failure.
-		ServerApiResult result = ServerApiResult.Error;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.TermsAgreeReportStart(delegate(TosAgreeResponsePacket dest)
 		{
 			result = dest.result;
 		});
-		if (result != ServerApiResult.Success)
+		if (result != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			yield return CommonApiBase.MessageBoxTask(null, string.Empty, StringTable.SystemUI1 + "" + StringTable.SystemUI5, null, true, GameSystemBase.UIRoot.gameObject, null, true);
 			Application.Quit();

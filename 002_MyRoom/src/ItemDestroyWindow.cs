@@ -265,7 +265,7 @@ public class ItemDestroyWindow : UiPanelControl
             FullItemInfo[] items = new FullItemInfo[] { };
 
             CommonUtilBase.CreateConnectDialog();
-            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqueIds, InventoryType.ITEM, (result) =>
+            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqueIds, InventoryType.BAG, (result) =>
             {
                 ItemFinderDirector itemFinderDirector = new ItemFinderDirector();
                 ItemFinder itemFinder = itemFinderDirector.Create(new ValuableItemFinderBuilder());

@@ -534,7 +534,7 @@ public class ItemDetailWindow : UiPanelControl
 		if (bagInfo.locked)
 		{
 			//ロック解除
-			text = (result == ServerApiResult.SUCCESS)
+			text = (result == ServerApiResult.GAMEAPIRESULT_OK)
 				? string.Format(StringTable.GetStringTable(StringTable.TableData.ID_COMMON_MENU_ITEM_UNLOCK_RESULT), itemElement.jpName)
 				: StringTable.GetStringTable(StringTable.TableData.ID_COMMON_MENU_ITEM_LOCK_FAILED);
 		}
@@ -542,7 +542,7 @@ public class ItemDetailWindow : UiPanelControl
 		{
 			// An item that has just been locked is removed from every shortcut slot that refers to
 			// it.
-			if (result == ServerApiResult.SUCCESS)
+			if (result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				//ロックしたアイテムはショートカットから外す
 				var shortCutIndexList = ShortCutManager.m_inst.myCharaShortcut
@@ -554,7 +554,7 @@ public class ItemDetailWindow : UiPanelControl
 			}
 			ShortCutManager.m_inst.ShortCutButtonUpdate();
 
-			text = (result == ServerApiResult.SUCCESS)
+			text = (result == ServerApiResult.GAMEAPIRESULT_OK)
 				? string.Format(StringTable.GetStringTable(StringTable.TableData.ID_COMMON_MENU_ITEM_LOCK_RESULT), itemElement.jpName)
 				: StringTable.GetStringTable(StringTable.TableData.ID_COMMON_MENU_ITEM_LOCK_FAILED);
 		}

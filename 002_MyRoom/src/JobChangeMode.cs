@@ -349,7 +349,7 @@ public class JobChangeMode : MonoBehaviour
         //選択実行
 
         bool equipStripped = false;
-        ServerApiResult changeResult = ServerApiResult.Error;
+        ServerApiResult changeResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         yield return CommonApi.JobChangeStart((apiResult, _takeOff) =>
         {
@@ -360,7 +360,7 @@ public class JobChangeMode : MonoBehaviour
         }, selectedJobNo);
 
         //結果で展開
-        if (changeResult != ServerApiResult.OK)
+        if (changeResult != ServerApiResult.GAMEAPIRESULT_OK)
         {
             // On failure the player's equipment and avatar are still reloaded so the client
             // matches the server again.
@@ -478,7 +478,7 @@ public class JobChangeMode : MonoBehaviour
         }
 
         bool equipStripped = false;
-        ServerApiResult changeResult = ServerApiResult.Error;
+        ServerApiResult changeResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         CommonUtilBase.CreateConnectDialog();
 
@@ -490,7 +490,7 @@ public class JobChangeMode : MonoBehaviour
         }, selectedJobNo);
 
         //結果で展開
-        if (changeResult != ServerApiResult.OK)
+        if (changeResult != ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return CommonUtilBase.StartCoroutine(JobChangeFailureTask(selectedJobNo));
 

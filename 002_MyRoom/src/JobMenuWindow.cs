@@ -123,7 +123,7 @@ public class JobMenuWindow : UiPanelControl
 			OKWindow loadErrorMessageWindow = okDialog.AddComponent<OKWindow>();
 			loadErrorMessageWindow.SetModal();
 
-			if(apiResult == ServerApiResult.Success)
+			if(apiResult == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[26], JobWindowManager.instance.textDictionary[27]);
 			}
@@ -180,7 +180,7 @@ public class JobMenuWindow : UiPanelControl
 			OKWindow loadErrorMessageWindow = okDialog.AddComponent<OKWindow>();
 			loadErrorMessageWindow.SetModal();
 
-			if( resetResult == ServerApiResult.Success )
+			if( resetResult == ServerApiResult.GAMEAPIRESULT_OK )
 			{
 				// Shortcuts are cleared only after the server confirms the reset, so a failed
 				// reset leaves them untouched.

@@ -252,7 +252,7 @@ public class LeagueBattleResultDetail : UiPanelControl {
 			
 			// The win, lose or draw sprite applies only to team rules other than BATTLEROYAL and
 			// GVGTEAM.
-			if( myRoomDetailInfo.rule != FieldVsRule.BATTLEROYAL &&
+			if( myRoomDetailInfo.rule != FieldVsRule.BattleRoyal &&
 				myRoomDetailInfo.rule != FieldVsRule.GVGTEAM )
 			{
 				int myTeamIndex;
@@ -295,7 +295,7 @@ public class LeagueBattleResultDetail : UiPanelControl {
 		// included, uses the team-ranking layout.
 		switch ( myRoomDetailInfo.rule )
 		{
-			case FieldVsRule.BATTLEROYAL:
+			case FieldVsRule.BattleRoyal:
 				yield return this.FreeResultCreateExec();
 				break;
 				

@@ -184,7 +184,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
             m_entryStartMinNum = res.entryStartMinNum;
         });
 
-        if (comm_result == ServerApiResult.Success) {
+        if (comm_result == ServerApiResult.GAMEAPIRESULT_OK) {
             // Other results, apart from the one below, leave the screen unchanged, and polling
             // simply continues.
             yield return UpdateInfo();
@@ -195,7 +195,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
                 waitDuration_sec = res.waitDuration_sec;
             });
 
-            if (comm_result == ServerApiResult.Success) {
+            if (comm_result == ServerApiResult.GAMEAPIRESULT_OK) {
                 yield return GvLeagueEntryStart((int)m_entryRule, waitDuration_sec);
             } else {
                 // If matching info cannot be fetched, the dialog closes as a failure rather than
@@ -217,7 +217,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
 
         // Whether or not the cancel succeeds on the server, the caller is told "not entered" and
         // the dialog closes. A failure only delays this by 1 s.
-        if (comm_result != ServerApiResult.Success) {
+        if (comm_result != ServerApiResult.GAMEAPIRESULT_OK) {
             yield return new WaitForSeconds(1);
         }
 
@@ -235,7 +235,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
             resPacket = r;
         }, (int)entryRule);
 
-        if(comm_result == ServerApiResult.Success) {
+        if(comm_result == ServerApiResult.GAMEAPIRESULT_OK) {
             // Entry always uses the GuildDeathMatch rule here, whatever m_entryRule holds.
             if(result != null) result(true, resPacket, entryRule);
             Destroy(this.gameObject);
@@ -288,7 +288,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
             LeagueEntryResponse resPacket = new LeagueEntryResponse();
             // A success packet is built locally, since this client never called LeagueEntryStart
             // itself.
-            resPacket.result = ServerApiResult.Success;
+            resPacket.result = ServerApiResult.GAMEAPIRESULT_OK;
             resPacket.waitDuration_sec = waitDuration_sec;
             result(true, resPacket, (LeagueUtil.EntryRule)entryRule);
         }

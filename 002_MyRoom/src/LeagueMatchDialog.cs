@@ -175,7 +175,7 @@ public class LeagueMatchDialog : UiPanelControl
 			yield return EntryForceCancel(false);
 			yield break;
 		}
-		else if(result != ServerApiResult.Success)
+		else if(result != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			if(m_ignoreLeagueMatchError == false)
 			{
@@ -244,7 +244,7 @@ public class LeagueMatchDialog : UiPanelControl
 					comm_result = res.result;
 				});
 
-			if(comm_result == ServerApiResult.Success)
+			if(comm_result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				break;
 			}

@@ -339,7 +339,7 @@ public class LeagueMenuWindow : UiPanelControl {
 
         yield return CommonApi.LeagueDataInitStart(leagueDataInitResponseAction);
 
-        if (result != ServerApiResult.SUCCESS)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             CommonUtilBase.DeleteConnectDialog();
 
@@ -697,7 +697,7 @@ public class LeagueMenuWindow : UiPanelControl {
         // The selected rule is sent to the server as its integer value.
         yield return CommonApi.LeagueEntryStart(leagueEntryResponseAction, (int)entryRule);
 
-        if (result == ServerApiResult.SUCCESS) {
+        if (result == ServerApiResult.GAMEAPIRESULT_OK) {
             // マッチング中ダイアログ
             LeagueMatchDialog dialog = LeagueMatchDialog.Create(
                 //! リトライフラグ書き換え
@@ -757,7 +757,7 @@ public class LeagueMenuWindow : UiPanelControl {
         yield return CommonApi.LeagueGvEntryReadyStart(leagueGvEntryReadyResponseAction);
 
         // Any failure not listed below keeps the generic system message.
-        if (result != ServerApiResult.SUCCESS) {
+        if (result != ServerApiResult.GAMEAPIRESULT_OK) {
 
             string errorMessage = StringTable.SystemUI1;
 

@@ -33,9 +33,9 @@ public class MailListBar : MonoBehaviour
 
 			// Guild and system mail show only the failed or saved icon; the attachment icon is
 			// always hidden for them.
-			if(m_MailInfo.group == MailGroup.GUILD || m_MailInfo.group == MailGroup.SYSTEM)
+			if(m_MailInfo.group == MailGroup.GuildReceive || m_MailInfo.group == MailGroup.SYSTEM)
 			{
-				if(m_MailInfo.group == MailGroup.GUILD)
+				if(m_MailInfo.group == MailGroup.GuildReceive)
 				{
 					m_NameLabel.text = StringTable.GetStringTable((StringTable.TableData)2495)+m_MailInfo.player_name;
 				}

@@ -301,7 +301,7 @@ public class MailMakeWindow : UiPanelControl
 			// Non-manage mail is a reply to a player: the recipient is fixed and the body is
 			// quoted. Manage-group mail, such as a saved failed send, is restored verbatim with no
 			// recipient change.
-			if( info.group != MailGroup.MailGroupManage )
+			if( info.group != MailGroup.SYSTEM )
 			{
 				m_QuoteText = info.messsage;
 
@@ -394,7 +394,7 @@ public class MailMakeWindow : UiPanelControl
 	{
 		CommonUtilBase.CreateConnectDialog();
 
-		ServerApiResult s_res = ServerApiResult.ERROR;
+		ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		// 0 stands for "no attachment"; the count is also forced to 0 when nothing is selected, so
 		// a stale count never reaches the server.
@@ -415,11 +415,11 @@ public class MailMakeWindow : UiPanelControl
 		// posting.
 		yield return CommonApi.MailPostStart( dst => {		//送信
 							s_res = dst;
-						}, MailGroup.MailGroupUser, m_SendPlayerNo, ((m_SubjectInput.text == string.Empty) ?
+						}, MailGroup.FriendReceive, m_SendPlayerNo, ((m_SubjectInput.text == string.Empty) ?
 								StringTable.GetStringTable( StringTable.TableData.mail_subject ) : m_SubjectInput.text),
 								m_MessageInput.text, id, attach_count );
 
-		if( s_res == ServerApiResult.OK )
+		if( s_res == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			// 送ったアイテムがショートカットに設定されているか確認
 			if( id > 0 && ShortCutManager.m_inst.myCharaShortcut.IsShortCut( id ) )
@@ -434,7 +434,7 @@ public class MailMakeWindow : UiPanelControl
 		switch (s_res)
 		{
 			//送信成功
-			case ServerApiResult.OK:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 				{
 					if (m_MailInfo.HasValue)
 					{
@@ -442,7 +442,7 @@ public class MailMakeWindow : UiPanelControl
 
 						// A send that succeeded from a saved failed mail removes that saved copy,
 						// so it is not offered for sending again.
-						if (mail_info.group == MailGroup.MailGroupManage)
+						if (mail_info.group == MailGroup.SYSTEM)
 						{
 							//送信できたので下げる
 							if (mail_info.is_failed)
@@ -470,7 +470,7 @@ public class MailMakeWindow : UiPanelControl
 					MailMenuWindow.SetConserveMail( MailMenuWindow.ConserveType.Failed,
 													m_SubjectInput.text, 
 													m_MessageInput.text, 
-													MailGroup.MailGroupManage, 
+													MailGroup.SYSTEM, 
 													true );
 
 					OkWindowExec.Create(res => {
@@ -485,7 +485,7 @@ public class MailMakeWindow : UiPanelControl
 					MailMenuWindow.SetConserveMail( MailMenuWindow.ConserveType.Failed,
 													m_SubjectInput.text, 
 													m_MessageInput.text, 
-													MailGroup.MailGroupManage, 
+													MailGroup.SYSTEM, 
 													false );
 
 					OkWindowExec.Create(res => {
@@ -509,7 +509,7 @@ public class MailMakeWindow : UiPanelControl
 	{
 		YesNoExec.Create(res =>
 		{
-			ToReceptionDesk.SetConserveMail( MailGroup.MailGroupUser, 
+			ToReceptionDesk.SetConserveMail( MailGroup.FriendReceive, 
 											m_MessageInput.text, 
 											m_SubjectInput.text, 
 											ToReceptionDesk.GameModeStatus.Mail );

@@ -76,7 +76,7 @@ public class MailMakeWindow2 : UiPanelControl
         m_subject_label.text = StringTable.GetStringTable(StringTable.TableData.bb_erai_tuusin_ittyoumei);
 
         m_message_input.defaultText = StringTable.GetStringTable(StringTable.TableData.bb_erai_tuusin_honnbunn);
-        m_selectGroup = MailGroup.FriendPlayers;
+        m_selectGroup = MailGroup.FriendReceive;
     }
 
     void Start()
@@ -309,7 +309,7 @@ public class MailMakeWindow2 : UiPanelControl
             // フレンド内一覧選択画面へ
             MailMultiAddressSelectWindow.CreateInFriends((MailMultiAddressSelectBar.BarMetaData[] result) =>
             {
-                m_selectGroup = MailGroup.FriendPlayers;
+                m_selectGroup = MailGroup.FriendReceive;
                 SelectFriendsCallBack(result, m_pull_down.ButtonLabel);
             });
             // ウィンドウを休止状態にする
@@ -320,7 +320,7 @@ public class MailMakeWindow2 : UiPanelControl
         {
             // 宛先一覧を空にする
             m_select_friends = new MailMultiAddressSelectBar.BarMetaData[0];
-            m_selectGroup = MailGroup.Guild;
+            m_selectGroup = MailGroup.GuildReceive;
         }
     }
 

@@ -141,7 +141,7 @@ public class MailMenuWindow : UiPanelControl
 					}
 					else if (m_SelectBox == MailBox.Transmission)
 					{
-						result = MailGroup.GuildTransmission;
+						result = MailGroup.GuildSend;
 					}
 				}
 			}
@@ -151,7 +151,7 @@ public class MailMenuWindow : UiPanelControl
 			}
 			else if (m_SelectBox == MailBox.Transmission)
 			{
-				result = MailGroup.FriendTransmission;
+				result = MailGroup.FriendSend;
 			}
 			return result;
 		}
@@ -335,7 +335,7 @@ public class MailMenuWindow : UiPanelControl
 			m_TransmissionButtonBack.color = Color.white;
 			m_TransmissionButtonBack.spriteName = NON_SELECT_SPRITE;
 		}
-		else if (selectGroup == MailGroup.FriendTransmission || selectGroup == MailGroup.GuildTransmission)
+		else if (selectGroup == MailGroup.FriendSend || selectGroup == MailGroup.GuildSend)
 		{
 			// Local drafts and failed sends are put before the server mails, drafts first, then
 			// failed ones.
@@ -392,14 +392,14 @@ public class MailMenuWindow : UiPanelControl
 				ResultExec(res);
 			}, mailInfo, FriendMailWindow.MailMode.Guild, m_ProtectingCount);
 		}
-		else if (mailGroup == MailGroup.GuildTransmission)
+		else if (mailGroup == MailGroup.GuildSend)
 		{
 			FriendMailWindow.Create(delegate(Result res)
 			{
 				ResultExec(res);
 			}, mailInfo, FriendMailWindow.MailMode.GuildTransmission, m_ProtectingCount);
 		}
-		else if (mailGroup == MailGroup.FriendTransmission)
+		else if (mailGroup == MailGroup.FriendSend)
 		{
 			FriendMailWindow.Create(delegate(Result res)
 			{
@@ -670,7 +670,7 @@ public class MailMenuWindow : UiPanelControl
 	/// </summary>
 	public int GetFailedMailNum()
 	{
-		MailGroup group = ((m_SelectType == MailType.Friend) ? MailGroup.FriendTransmission : MailGroup.GuildTransmission);
+		MailGroup group = ((m_SelectType == MailType.Friend) ? MailGroup.FriendSend : MailGroup.GuildSend);
 		int num = PlayerPrefs.GetInt(string.Concat(PlayerController.inst.fieldPlayer.playerNo, "_failedMail_num"));
 		int num2 = 0;
 		for (int i = 0; i < num; i++)
@@ -833,9 +833,9 @@ public class MailMenuWindow : UiPanelControl
 		switch (group)
 		{
 		case MailGroup.FriendReceive:
-		case MailGroup.FriendTransmission:
+		case MailGroup.FriendSend:
 		case MailGroup.GuildReceive:
-		case MailGroup.GuildTransmission:
+		case MailGroup.GuildSend:
 			return CommonUtilBase.StartCoroutine(CommonApi.MailLoadListStart_Division(delegate(List<MailInfo> obj)
 			{
 				dst(obj.ToArray(), group);

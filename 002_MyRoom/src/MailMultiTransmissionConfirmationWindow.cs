@@ -78,7 +78,7 @@ public class MailMultiTransmissionConfirmationWindow : UiPanelControl
 		});
 
 		//最後にセットする
-		window.GroupInfo = MailGroup.Friends;
+		window.GroupInfo = MailGroup.FriendReceive;
 		// Set after GroupInfo as the last step; Transmission must not be reachable before a
 		// manager is assigned, since the send button dereferences it without a null check.
 		window.mail_manager = mail_manager;
@@ -107,7 +107,7 @@ public class MailMultiTransmissionConfirmationWindow : UiPanelControl
 		window.call_back = dst;
 
 		//最後にセットする
-		window.GroupInfo = MailGroup.Guild;
+		window.GroupInfo = MailGroup.GuildReceive;
 		return window;
 	}
 
@@ -186,7 +186,7 @@ public class MailMultiTransmissionConfirmationWindow : UiPanelControl
 					string ok_title         = StringTable.GetStringTable( StringTable.TableData.STRING_TABLE_2503);
 					string ok_message       = StringTable.GetStringTable( StringTable.TableData.STRING_TABLE_2504);
 
-					if (result != ServerApiResult.Success)
+					if (result != ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Failed, 
 						                               m_subject_input_label.text, 

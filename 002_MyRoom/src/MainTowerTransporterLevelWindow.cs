@@ -189,7 +189,7 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 					StringTable.GetStringTable(StringTable.TableData.王国へ輸送できないアイテム)
 					);
 				}
-				else if (apiResult == ServerApiResult.ERROR_ZENNY_IS_SHORT)
+				else if (apiResult == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
 				{
 
 					OkWindowExec.Create(

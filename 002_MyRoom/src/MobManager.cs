@@ -139,7 +139,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 		ctrl.seatId					= seatId;
 		ctrl.PlayerSummonerSeatNo	= summonerSeatNo;
 
-		if ( summonerSeatNo != SeatNo._0 )
+		if ( summonerSeatNo != SeatNo.None )
 		{
 			// For player summons, the summoner's blacklist status arrives in a callback. Until it
 			// arrives, IsBlackList keeps its default, and CreateDrawMobList hides the mob only
@@ -206,7 +206,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 		}
 		else
 		{
-			controller = CreateMob( seatId, SeatNo._0, pos );
+			controller = CreateMob( seatId, SeatNo.None, pos );
 		}
 		controller.WvWObjectInfo = wvwObj; 
 		AddMob( controller );

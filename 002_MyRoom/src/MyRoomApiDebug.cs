@@ -341,7 +341,7 @@ public class MyRoomApiDebug : MonoBehaviour
         yield return GetMyRoomBaseInfo((result, baseInfo) =>
         {
             // Only an OK result is kept; any other result leaves info null and nothing is opened.
-            if (result == ServerApiResult.OK)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 info = baseInfo;
             }
@@ -371,7 +371,7 @@ public class MyRoomApiDebug : MonoBehaviour
     {
         yield return GetMyRoomBaseInfo((result, baseInfo) =>
         {
-            if (result == ServerApiResult.OK)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // Started as a separate coroutine from inside the callback, so this method returns
                 // without waiting for the room to open.
@@ -396,7 +396,7 @@ public class MyRoomApiDebug : MonoBehaviour
             typeIds = _typeIds;
         });
 
-        if (result == ServerApiResult.OK)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             if (typeIds != null)
             {
@@ -428,14 +428,14 @@ public class MyRoomApiDebug : MonoBehaviour
         yield return GetMyRoomBaseInfo((res, baseInfo) =>
         {
             result = res;
-            if (res == ServerApiResult.OK)
+            if (res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 currentType = baseInfo.MyRoomType;
             }
         });
 
         // Stops here because currentType is only valid after an OK response.
-        if (result != ServerApiResult.OK)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield break;
         }
@@ -483,7 +483,7 @@ public class MyRoomApiDebug : MonoBehaviour
 
         // The flag is read from the fresh base info and sent inverted, so each call toggles friend
         // access.
-        if (result == ServerApiResult.OK)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return ChangeMyRoomFriendOpen((res) =>
             {
@@ -502,7 +502,7 @@ public class MyRoomApiDebug : MonoBehaviour
         });
         // On failure the callback is not called at all, so callers relying on it keep their
         // initial values.
-        if (result == ServerApiResult.OK)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             callback(friendInfos);
         }
@@ -531,7 +531,7 @@ public class MyRoomApiDebug : MonoBehaviour
             result = _result;
             infos = _infos;
         });
-        if (result == ServerApiResult.OK)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             dst(infos);
         }
@@ -586,7 +586,7 @@ public class MyRoomApiDebug : MonoBehaviour
         // holding at least one entry.
         yield return AddMyRoomFriend((result) =>
         {
-            if (result == ServerApiResult.OK)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
             }
         },info.CharacterNo);
@@ -612,7 +612,7 @@ public class MyRoomApiDebug : MonoBehaviour
         // null check.
         yield return RemoveMyRoomFriend((result) =>
         {
-            if (result == ServerApiResult.OK)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
 
             }
@@ -629,7 +629,7 @@ public class MyRoomApiDebug : MonoBehaviour
         {
             result = res;
             // Layouts are kept only on OK, and the callback is skipped when none were kept.
-            if (res == ServerApiResult.OK)
+            if (res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 layoutInfos = infos;
             }
@@ -720,7 +720,7 @@ public class MyRoomApiDebug : MonoBehaviour
         {
             result = _result;
 
-            if (_result == ServerApiResult.OK)
+            if (_result == ServerApiResult.GAMEAPIRESULT_OK)
             {
 
             }
@@ -766,7 +766,7 @@ public class MyRoomApiDebug : MonoBehaviour
         yield return MyRoomApiDebug.PurchaseMyRoomItem((res) => { resPacket = res; }, 1, 1);
         if (resPacket != null)
         {
-            if (resPacket.Result == ServerApiResult.OK)
+            if (resPacket.Result == ServerApiResult.GAMEAPIRESULT_OK)
             {
 
             }
@@ -794,7 +794,7 @@ public class MyRoomApiDebug : MonoBehaviour
 
                 if (resPacket != null)
                 {
-                    if (resPacket.Result == ServerApiResult.OK)
+                    if (resPacket.Result == ServerApiResult.GAMEAPIRESULT_OK)
                     {
                     }
                     else

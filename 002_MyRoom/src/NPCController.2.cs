@@ -522,13 +522,13 @@ public partial class NPCController : FieldPlayerController
 			{
 				// The result starts as failed, so the NPC is removed only when the server reported
 				// success and this NPC is marked for auto-delete.
-				ServerApiResult rewardResult = ServerApiResult.SERVER_API_RESULT_FAILED;
+				ServerApiResult rewardResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 				UserRaidRewardWindow rewardWindow = UserRaidRewardWindow.Create( delegate( ServerApiResult result ) { rewardResult = result; }, fieldPlayerController.userRaidUID );
 				while( rewardWindow )
 				{
 					yield return null;
 				}
-				if( rewardResult == ServerApiResult.SERVER_API_RESULT_SUCCESS && fieldPlayerController.userRaidRewardAutoDelete )
+				if( rewardResult == ServerApiResult.GAMEAPIRESULT_OK && fieldPlayerController.userRaidRewardAutoDelete )
 				{
 					SceneManager.npcManager.DestroyNPC( fieldPlayerController );
 				}
@@ -705,7 +705,7 @@ public partial class NPCController : FieldPlayerController
 					yield return NetManager.inst.ExchangePacket<SelealKeyResponsePacket>( delegate( SelealKeyResponsePacket packet ) { resPacket = packet; }, new SelealKeyRequestPacket( npcElement.eventNo ) );
 					// The serial key is appended only when the request succeeds. Otherwise the
 					// base URL opens without it. An empty URL skips both the request and the open.
-					if( resPacket != null && resPacket.result == ServerApiResult.SERVER_API_RESULT_SUCCESS )
+					if( resPacket != null && resPacket.result == ServerApiResult.GAMEAPIRESULT_OK )
 					{
 						url = url + resPacket.serialKey;
 					}

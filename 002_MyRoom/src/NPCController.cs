@@ -173,7 +173,7 @@ public partial class NPCController : FieldPlayerController
 	/// <param name="npcEle"></param>
 	public void Init(NPCElement npcEle)
 	{
-		seatId = SeatNo.Start;
+		seatId = SeatNo.None;
 		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.None);
 		fieldPlayer.playerType = GameConstants.PlayerType.Npc;
 		NpcElement = npcEle;

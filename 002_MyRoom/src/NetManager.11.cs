@@ -312,7 +312,7 @@ public partial class NetManager : MonoBehaviour
 			ClientRecipesElement clientRecipesElement = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.Get(creationResponsePacket.recipe_no);
 			// On CREATION_SUCCESS with an unknown item number, the failure effect is played.
 			// itemElement stays null and is passed to the gain window as it is.
-			if (creationResponsePacket.result == ServerApiResult.CREATION_SUCCESS)
+			if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.Get(creationResponsePacket.item_no);
 				if (itemElement != null)
@@ -337,11 +337,11 @@ public partial class NetManager : MonoBehaviour
 					}
 				}
 			}
-			else if (creationResponsePacket.result == ServerApiResult.CREATION_LACK_MONEY || creationResponsePacket.result == ServerApiResult.CREATION_LACK_MATERIAL)
+			else if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY || creationResponsePacket.result == ServerApiResult.CREATION_LACK_MATERIAL)
 			{
 				UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, true);
 			}
-			else if (creationResponsePacket.result == ServerApiResult.CREATION_FAILURE)
+			else if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_FAIL)
 			{
 				UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, false);
 			}

@@ -25,7 +25,7 @@ public partial class NetManager : MonoBehaviour
 		PacketRecieveHandler recieveHandler =
 			(paketType, packet) =>
 			{
-				if (paketType == PacketType.CHR_AVATAR2_RES)
+				if (paketType == PacketType.PACKET_TYPE_CHRAVATAR2)
 					chrAvatar2PacketList.Add((ChrAvatar2ResponsePacket)packet);
 			};
 		socket.packetRecieveEvent += recieveHandler;

@@ -87,7 +87,7 @@ public partial class NetManager: MonoBehaviour
 		{
 			switch (paketType)
 			{
-			case PacketType.ChrAvatar2_RES:
+			case PacketType.PACKET_TYPE_CHRAVATAR2:
 				chrAvatar2PacketList.Add((ChrAvatar2ResponsePacket)packet);
 				break;
 			}

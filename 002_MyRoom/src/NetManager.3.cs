@@ -76,7 +76,7 @@ public partial class NetManager : MonoBehaviour{
 		//プレイヤー種が違う
 		if (fieldPlayer.playerType != GameConstants.PlayerType.PLAYER)	return true;
 		//PVE ステージ
-		if (fieldData.field_rule == FieldVsRule.PVE)	return true;
+		if (fieldData.field_rule == FieldVsRule.PvE)	return true;
 		//同じチーム
 		if (fieldPlayer.teamType == PlayerController.inst.fieldPlayer.teamType)	return true;
 		//PV ステージ

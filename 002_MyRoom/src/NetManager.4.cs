@@ -167,7 +167,7 @@ public partial class NetManager : MonoBehaviour {
 		}
 		case 6:{
 			ServerApiResult result=(ServerApiResult)int.Parse(argS[0]);
-			if(result==ServerApiResult.Success){
+			if(result==ServerApiResult.GAMEAPIRESULT_OK){
 				ItemElement item=GlobalResources.GLOBAL_RESOURCES.itemData.find(int.Parse(argS[1]));
 				CommonApiBase.MessageBoxStart(gxl<string>(3496217083)+(item==null? gxl<string>(2946630828) : ((ItemElementBase)item).jpName)+gxm<string>(1875310201)+argS[2]);
 			}else{
@@ -559,7 +559,7 @@ public partial class NetManager : MonoBehaviour {
 			// Maintenance and duplicate login show the same dialog.
 			if(result==ServerApiResult.ServerMaintenance||result==ServerApiResult.ServerMaintenanceEnd){
 				UGUI.OkDialog.Create(null,StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_806),StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_807),UGUI.DialogBase.BackgroundType.Translucent);
-			}else if(result==ServerApiResult.Success){
+			}else if(result==ServerApiResult.GAMEAPIRESULT_OK){
 				// The main UI is hidden before the guild-removed window opens. Closing that window
 				// is handled by OnGuildRemovedWindowClosed.
 				UIManager.MainUIVisible=false;

@@ -141,7 +141,7 @@ public partial class NetManager : MonoBehaviour
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_TRAP_KBN] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_TRAP_KBN));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_JUMP] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_JUMP));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_CHRCOND] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_CHRCOND));
-		this.systemPacketMetaDictionary[PacketType.PACKET_SKILL_STATUS_INFO] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_SKILL_STATUS_INFO));
+		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_SKILL_STATUS_INFO] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_SKILL_STATUS_INFO));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_INVENTORYNOTIFYFULL] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_INVENTORYNOTIFYFULL));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_INVENTORYNOTIFY_REDUCE] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_INVENTORYNOTIFY_REDUCE));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_ACHIEVE_NOTIFY] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_ACHIEVE_NOTIFY));

@@ -120,7 +120,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
 
         // Only ordinary items that came back as a success get a shortcut refresh, and it is
         // awaited so the shortcut is up to date before the connect dialog closes.
-        if (s_res == ServerApiResult.SUCCESS && (element as ItemElementBase).itemKind == ItemKind.IC_ITEM)
+        if (s_res == ServerApiResult.GAMEAPIRESULT_OK && (element as ItemElementBase).itemKind == ItemKind.IC_ITEM)
         {
             if ((element as ItemElementBase).isShortCut == 1)
             {
@@ -133,7 +133,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
         // is dismissed, so m_MailInfo and element stay readable until then.
         CommonUtilBase.SetActiveRecursively(gameObject, false);
 
-        if (s_res == ServerApiResult.SUCCESS)
+        if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
         {
             if ((element as ItemElementBase).isPet)
             {

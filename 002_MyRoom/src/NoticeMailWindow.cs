@@ -181,7 +181,7 @@ public class NoticeMailWindow : UiPanelControl
 
 		// Anything but success, including a result still left as processing, counts as a failure
 		// and restores the window.
-		if( s_res == ServerApiResult.APIRESULT_SUCCESS )
+		if( s_res == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			OkWindowExec.Create( (res)=>
 			{

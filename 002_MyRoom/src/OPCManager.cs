@@ -648,7 +648,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         if (ele != null)
         {
             // PvPフィールドチェック.
-            if (ele.field_rule == FieldVsRule.PvP)
+            if (ele.field_rule == FieldVsRule.PVP)
             {
                 m_isPvpField = true;
             }

@@ -140,7 +140,7 @@ public class OccupiedTowerItemBox : UiPanelControl
             yield break;
         }
 
-        ServerApiResult result = ServerApiResult.SUCCESS;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
         int[] item_amounts = null;
 
         // The flag passed is !isBag, so the first call (isBag false) sends true and the retry
@@ -162,7 +162,7 @@ public class OccupiedTowerItemBox : UiPanelControl
             !isBag
         );
 
-        if (result == ServerApiResult.SUCCESS)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // The state names are shifted by one step: success on the first call yields BagOver,
             // which makes Start run the retry; only success on the retry yields ItemGet.

@@ -376,7 +376,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
                     // enter this room with the OK button.
                     waitRoomUID = RoomInfo.Value.room_uid;
 
-                    if (res == ServerApiResult.Success)
+                    if (res == ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         SetStateWindow(MatchingState.Complete);
                     }
@@ -406,7 +406,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
 
                 // Starts as Error so that, if the callback never runs, the code takes the retry
                 // path.
-                makeResult = ServerApiResult.Error;
+                makeResult = ServerApiResult.GAMEAPIRESULT_FAIL;
 
                 yield return CommonApi.OfficialPvpMakeRoomStart((ServerApiResult res) => { makeResult = res; },
                     PvInSessionRule.mapNo,
@@ -423,7 +423,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
 
                 CommonUtilBase.DeleteConnectDialog();
 
-                if (makeResult == ServerApiResult.Success)
+                if (makeResult == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     bool mach = false;
 

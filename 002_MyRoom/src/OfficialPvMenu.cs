@@ -158,7 +158,7 @@ public class OfficialPvMenu : UiPanelControl {
                 this.gameObject.SetActive(false);
                 switch (res)
                 {
-                    case ServerApiResult.SUCCEED:
+                    case ServerApiResult.GAMEAPIRESULT_OK:
                         OkWindowExec.Create(o_res =>
                         {
                             this.result(GameConstants.WindowResult.Pop);
@@ -202,7 +202,7 @@ public class OfficialPvMenu : UiPanelControl {
                 this.gameObject.SetActive(false);
                 switch (res)
                 {
-                    case ServerApiResult.SUCCEED:
+                    case ServerApiResult.GAMEAPIRESULT_OK:
                         OkWindowExec.Create(o_res =>
                         {
                             this.result(GameConstants.WindowResult.Pop);

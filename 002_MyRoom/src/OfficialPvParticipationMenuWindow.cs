@@ -545,7 +545,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         yield return StartCoroutine(CommonApi.PvpReserveStart((res) =>
         {
             CommonUtilBase.DeleteConnectDialog();
-            if (ServerApiResult.OK == res)
+            if (ServerApiResult.GAMEAPIRESULT_OK == res)
             {
                 // The map is entered and this window destroyed only after the player closes the OK
                 // dialog. On failure, the window stays open.

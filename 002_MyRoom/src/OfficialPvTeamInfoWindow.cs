@@ -414,7 +414,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 		yield return CommonApi.OPvPAppResSend(delegate(ServerApiResult s_res)
 		{
 			CommonUtilBase.DeleteConnectDialog();
-			if (s_res == ServerApiResult.OK)
+			if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				OkWindowExec.Create(delegate
 				{
@@ -467,7 +467,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 		yield return CommonApi.OPvPSecession(delegate(ServerApiResult res)
 		{
 			CommonUtilBase.DeleteConnectDialog();
-			if (res == ServerApiResult.OK)
+			if (res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				OkWindowExec.Create(delegate
 				{
@@ -564,7 +564,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			case SearchButtonMode.Recruit:
 				yield return CommonApi.OPvPRecruitFlgOnOff(delegate(ServerApiResult res)
 				{
-					if (res == ServerApiResult.OK)
+					if (res == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						OkWindowExec.Create(delegate
 						{
@@ -582,7 +582,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			case SearchButtonMode.WantedStop:
 				yield return CommonApi.OPvPRecruitFlgOnOff(delegate(ServerApiResult res)
 				{
-					if (res == ServerApiResult.OK)
+					if (res == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						OkWindowExec.Create(delegate
 						{

@@ -416,7 +416,7 @@ public class PetBoxWindow : UiPanelControl
 		#region status_update
 		yield return CommonApi.PetChangeTakingStart((res) =>
 		{
-			if (res == ServerApiResult.Ok)
+			if (res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				is_ok = true;
 			}
@@ -557,7 +557,7 @@ public class PetBoxWindow : UiPanelControl
 		#region status_update
 		yield return CommonApi.PetChangeTakingStart((res) =>
 		{
-			if (res == ServerApiResult.Ok)
+			if (res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				title = StringTable.GetStringTable(StringTable.TableData.NUM_3938);
 				text  = String.Format(StringTable.GetStringTable(StringTable.TableData.NUM_3939), this.m_SelectPetEle.pet_name);
@@ -646,7 +646,7 @@ public class PetBoxWindow : UiPanelControl
 
 		yield return CommonApi.PetChangeLockStart((res) =>
 		{
-			if (res == ServerApiResult.Ok)
+			if (res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// The result text depends on both the target state and whether the server call
 				// succeeded.

@@ -288,7 +288,7 @@ public class PetEvolutionWindow : UiPanelControl
 			yield return CommonApi.PetEvolveStart((ServerApiResult res) => {
 
 				CommonUtilBase.DeleteConnectDialog();
-				if (res == ServerApiResult.PET_EVOLVE_SUCCESS)    // 成功
+				if (res == ServerApiResult.GAMEAPIRESULT_OK)    // 成功
 				{
 					// ステータスウィンドウに切り替え
 					PetStatusWindow state = null;
@@ -338,7 +338,7 @@ public class PetEvolutionWindow : UiPanelControl
 				{
 					// A generic server error shows the common error text; every other failure
 					// result shows the evolve-specific message.
-					if (res == ServerApiResult.PET_EVOLVE_ANY_ERROR)
+					if (res == ServerApiResult.GAMEAPIRESULT_FAIL)
 					{
 						OkWindowExec.Create(
 							(isOk) => { }, StringTable.GetStringTable(StringTable.TableData.PET_EVO_07),

@@ -168,7 +168,7 @@ public class PetFoodUseConfirmMenu : UiPanelControl
             feedItemList.Add(info);
         }
 
-        ServerApiResult result = ServerApiResult.eAPIRES_ERROR;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         CommonUtilBase.CreateConnectDialog();
         var api = CommonApi.PetFeedStart((res) => result = res,
@@ -180,7 +180,7 @@ public class PetFoodUseConfirmMenu : UiPanelControl
         // Any result other than success, including the initial eAPIRES_ERROR left if the callback
         // never runs, takes the error path and still reports eRes_Yes to the caller once the
         // player closes the error window.
-        if (result != ServerApiResult.eAPIRES_SUCCESS)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             gameObject.SetActive(false);
             var okWindow = OkWindowExec.Create((res) =>

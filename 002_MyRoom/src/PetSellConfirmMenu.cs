@@ -244,12 +244,12 @@ public class PetSellConfirmMenu : UiPanelControl
 		title = StringTable.GetStringTable(StringTable.TableData.IDMSG_SUCCESS_TITLE);
 		// Success text is set first so any result reaches the dialog with a title and text.
 		text = StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS);
-		if(result == ServerApiResult.SERVER_API_RESULT_SUCCESS)
+		if(result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			//成功
 			text = StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS);
 		}
-		else if(result == ServerApiResult.SERVER_API_RESULT_ERR_LOCKED)
+		else if(result == ServerApiResult.GAMEAPIRESULT_ITEM_LOCKED)
 		{
 			//失敗
 			title = StringTable.GetStringTable(StringTable.TableData.IDMSG_ERR);

@@ -146,10 +146,10 @@ public class PetSynthesisConfirmWindow : UiPanelControl
                 m_BasePetData.pet_uid,
                 m_MatPetUidList.ToArray());
 
-            if (apiRes != ServerApiResult.APIREQUEST_SUCCESS)
+            if (apiRes != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // エラー表示
-                if (apiRes == ServerApiResult.APIREQUEST_ERROR)
+                if (apiRes == ServerApiResult.GAMEAPIRESULT_FAIL)
                 {
                     OkWindowExec.Create(
                         (res) => { },

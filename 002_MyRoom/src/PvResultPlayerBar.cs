@@ -63,7 +63,7 @@ public class PvResultPlayerBar : MonoBehaviour
             recordLabel.text = info.all_kill_count + StringTable.GetString(StringTable.ID.PVP_ROOM_MEMBER_KILL) + info.all_dead_count;
         }
         bool isKil = false;
-        if (in_rule == FieldVsRule.HUNTING)
+        if (in_rule == FieldVsRule.Hunt)
         {
             // The kill mark appears only in HUNTING, and only with a positive score.
             isKil = info.score > 0;

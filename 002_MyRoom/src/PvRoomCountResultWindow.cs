@@ -117,7 +117,7 @@ public class PvRoomCountResultWindow : UiPanelControl
         m_GuildLabel.text = string.Format("{0} {1}", pvuiinst.m_TextDict[90], pvuiinst.GuildName);
 
         //リザルトが成功していなかったらお知らせを出して検索ウィンドウに戻る
-        if (_result != ServerApiResult.HTTP_SUCCESS)
+        if (_result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             // OKボタンで検索ウィンドウに戻る
             OkWindowExec.Create(

@@ -709,7 +709,7 @@ public class PvRoomCreateWindow : UiPanelControl
 
 		// Stays Failed unless the callback sets it, so a missing response goes to the error
 		// branch.
-		ServerApiResult result = ServerApiResult.Failed;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.PvpMakeRoomStart(
 			(arg1) => result = arg1,
 			m_Settings.mapNo, m_Settings.maxPerson, m_Settings.limitTime, m_Settings.startTime, string.Empty,

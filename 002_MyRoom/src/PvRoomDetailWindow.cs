@@ -522,12 +522,12 @@ public class PvRoomDetailWindow : UiPanelControl
 				yield break;
 			}
 		}
-		ServerApiResult result = ServerApiResult.SendFailed;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_SEND_FAIL;
 		yield return CommonApi.PvpReserveStart(delegate(ServerApiResult obj)
 		{
 			result = obj;
 		}, m_RoomID);
-		if (result == ServerApiResult.OK)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			PvRoomWindowManager.inst.TimeManagerCreate(m_DetailInfo.waitTime_sec, m_DetailInfo.room_uid);
 			GameObject yesObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YesNoWindow_Middle");
@@ -769,12 +769,12 @@ public class PvRoomDetailWindow : UiPanelControl
 			m_isBackKey = true;
 			yield break;
 		}
-		ServerApiResult result2 = ServerApiResult.OK;
+		ServerApiResult result2 = ServerApiResult.GAMEAPIRESULT_OK;
 		yield return CommonApi.PvpCancelStart(delegate(ServerApiResult obj)
 		{
 			result2 = obj;
 		}, m_RoomID);
-		if (result2 == ServerApiResult.OK)
+		if (result2 == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			GameObject okObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			OKWindow okComp = okObj.AddComponent<OKWindow>();
@@ -813,12 +813,12 @@ public class PvRoomDetailWindow : UiPanelControl
 		m_isBackKey = true;
 		if (m_WindowMode == Mode.QuickIn)
 		{
-			ServerApiResult result = ServerApiResult.OK;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 			yield return CommonApi.PvpReserveStart(delegate(ServerApiResult obj)
 			{
 				result = obj;
 			}, m_RoomID);
-			if (result != ServerApiResult.OK)
+			if (result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				GameObject okObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 				OKWindow comp = okObj.AddComponent<OKWindow>();

@@ -939,7 +939,7 @@ public class PvRoomSearchWindow : UiPanelControl
                 tmp = manager.m_TextDict[9];
                 break;
 
-            case FieldVsRule.GuildVsGuild:
+            case FieldVsRule.GvG:
                 tmp = manager.m_TextDict[10];
                 break;
 

@@ -46,7 +46,7 @@ public class QuestAutoAcceptMng : MonoBehaviour
         yield return new WaitForSeconds(Time.deltaTime);
 
         // 失敗してたら閉じる
-        if (_result != ServerApiResult.OK)
+        if (_result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             CloseWindow();
             yield break;
@@ -220,7 +220,7 @@ public class QuestAutoAcceptMng : MonoBehaviour
         bool result = false;
         // A result other than OK closes the window. On success this object is left in place for
         // the scene transition.
-        yield return QuestUtil.MakeInstanceMap((_result) => { result = (_result == ServerApiResult.OK); }, ele);
+        yield return QuestUtil.MakeInstanceMap((_result) => { result = (_result == ServerApiResult.GAMEAPIRESULT_OK); }, ele);
         if (!result) CloseWindow();
     }
 

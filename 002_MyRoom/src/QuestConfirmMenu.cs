@@ -485,7 +485,7 @@ public class QuestConfirmMenu : UiPanelControl
 		}
 		this.WindowOFF();
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult transmissionResult = ServerApiResult.NO_ERROR;
+		ServerApiResult transmissionResult = ServerApiResult.GAMEAPIRESULT_OK;
 		//	受注または中止
 		yield return this.QuestTransmission((_result) => { transmissionResult = _result; });
 		// On failure the error dialog's OK handler closes the window, so this path returns without
@@ -633,10 +633,10 @@ public class QuestConfirmMenu : UiPanelControl
 			}
 			switch (_result)
 			{
-				case ServerApiResult.QUEST_ALREADY_ACCEPTED:
+				case ServerApiResult.GAMEAPIRESULT_ALREADY_ACCEPT_QUEST:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ALREADY_ACCEPTED);
 					break;
-				case ServerApiResult.QUEST_ACCEPT_LIMIT:
+				case ServerApiResult.GAMEAPIRESULT_MAXNUM_ACCEPT_QUEST:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ACCEPT_LIMIT);
 					break;
 				case ServerApiResult.QUEST_NOT_FOUND:
@@ -648,7 +648,7 @@ public class QuestConfirmMenu : UiPanelControl
 				case ServerApiResult.QUEST_OUT_OF_PERIOD:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_OUT_OF_PERIOD);
 					break;
-				case ServerApiResult.QUEST_ALREADY_CLEARED:
+				case ServerApiResult.GAMEAPIRESULT_ALREADY_CLEAR_QUEST:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ALREADY_CLEARED);
 					break;
 				case ServerApiResult.QUEST_CONDITION_NOT_MET:
@@ -834,7 +834,7 @@ public class QuestConfirmMenu : UiPanelControl
 	/// <param name="res">結果</param>
 	IEnumerator QuestTransmission(System.Action<ServerApiResult> res)
 	{
-		ServerApiResult _result = ServerApiResult.NO_ERROR;
+		ServerApiResult _result = ServerApiResult.GAMEAPIRESULT_OK;
 		if (m_confirmType == ConfirmType.ACCEPT)
 		{
 			//	受注開始

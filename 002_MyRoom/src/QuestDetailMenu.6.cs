@@ -28,7 +28,7 @@ public partial class QuestDetailMenu : UiPanelControl
         bool success = false;
         yield return QuestUtil.MakeInstanceMap((_location) =>
         {
-            success = _location == ServerApiResult.Success;
+            success = _location == ServerApiResult.GAMEAPIRESULT_OK;
         }, m_questElement);
 
         if(success)
@@ -52,7 +52,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
         yield return CommonApi.PvpReserveStart((serverAPiResult) =>
         {
-            success = serverAPiResult == ServerApiResult.Success;
+            success = serverAPiResult == ServerApiResult.GAMEAPIRESULT_OK;
         }, m_roomInfo.Value.room_uid);
 
         if (success)
@@ -106,7 +106,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 MapApiResult result = MapApiResult.SUCCESS;
                 yield return QuestUtil.MakeInstanceWorldBossMap((_result, _map) =>
                 {
-                    success = _result == ServerApiResult.Success;
+                    success = _result == ServerApiResult.GAMEAPIRESULT_OK;
                     result = _map;
                 }, m_questElement);
 

@@ -85,7 +85,7 @@ public class QuestGraidLimitMapMatchDialog : OkWindowExec
     {
         yield return QuestUtil.MakeInstanceWorldBossMap((_res, _result_as_mapapi) =>
         {
-            this.m_success = _res == ServerApiResult.Success;
+            this.m_success = _res == ServerApiResult.GAMEAPIRESULT_OK;
         }, m_questElement);
 
         // The timer resets only on success; otherwise it stays past WAIT_TIME, so the next request

@@ -153,7 +153,7 @@ public class QuestOpenMenu : MonoBehaviour
                 }
             }
         }
-            , MailGroup.IMPORTANT);
+            , MailGroup.SYSTEM);
         // 見つかった
         if (mailInfo.HasValue)
         {
@@ -164,7 +164,7 @@ public class QuestOpenMenu : MonoBehaviour
                     // whether the item is held.
                     yield return CommonApi.MailGainItemStart(res =>
                     {
-                    }, MailGroup.IMPORTANT, mailInfo.Value.mail_no, 1);
+                    }, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
                 }
             }
         }

@@ -679,13 +679,13 @@ public class QuestTargetItemSelectMenu
 				}
 
 				// クエスト完了.
-				ServerApiResult	_result				= ServerApiResult.ServerApiResult_Success;
+				ServerApiResult	_result				= ServerApiResult.GAMEAPIRESULT_OK;
 				yield return CommonApi.QuestWorldItemSendStart( _response => _result = _response.result, m_questElement.quest_id, _send );
 
 				// 通信中ダイアログ削除.
 				CommonUtilBase.DeleteConnectDialog();
 
-				if ( _result != ServerApiResult.ServerApiResult_Success ) {
+				if ( _result != ServerApiResult.GAMEAPIRESULT_OK ) {
 					OkWindowExec.Create( ( _ret ) => {
 						WindowAllClose();
 					}, StringTable.GetStringTable( StringTable.TableData.CM0001 ),

@@ -19,7 +19,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		yield return CommonApi.QuestAcceptStart(delegate(int _res)
 		{
 			ServerApiResult serverApiResult = (ServerApiResult)_res;
-			_ret = (serverApiResult == ServerApiResult.API_OK || serverApiResult == ServerApiResult.API_ERROR_RELIEVE);
+			_ret = (serverApiResult == ServerApiResult.GAMEAPIRESULT_OK || serverApiResult == ServerApiResult.API_ERROR_RELIEVE);
 		}, quest_id, true);
 		if (!_ret)
 		{
@@ -29,7 +29,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		bool _success = false;
 		yield return CommonUtilBase.StartCoroutine(QuestUtil.MakeInstanceWorldBossMap(delegate(ServerApiResult _res, MapApiResult _result_as_mapapi)
 		{
-			_success = (_res == ServerApiResult.API_OK);
+			_success = (_res == ServerApiResult.GAMEAPIRESULT_OK);
 		}, data));
 		if (!_success)
 		{

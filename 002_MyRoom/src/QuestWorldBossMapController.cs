@@ -40,7 +40,7 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
             // begins from Create.
             if (roomDetailInfo.waitTime_sec > 0)
             {
-                ServerApiResult result = ServerApiResult.SUCCESS;
+                ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
                 yield return CommonApi.PvpForceStart((ServerApiResult dst) =>
                 {
                     result = dst;

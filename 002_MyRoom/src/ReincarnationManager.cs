@@ -211,13 +211,13 @@ public class ReincarnationManager : MonoBehaviour
 
         // Starts as Error so that a request whose callback never runs is treated as a failure and
         // skips the reload steps below.
-        ServerApiResult packetResult = ServerApiResult.Error;
+        ServerApiResult packetResult = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return CommonApi.ReincarnationExecStart((ReinCarnationExecResponsePacket obj) =>
         {
             packetResult = obj.result;
         }, (short)Mathf.Min(useCostItemNum, 32767));
 
-        if (packetResult == ServerApiResult.Success)
+        if (packetResult == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // Starts as an empty array rather than null so the avatar step receives a usable list
             // even if the inventory callback does not assign one.
@@ -254,7 +254,7 @@ public class ReincarnationManager : MonoBehaviour
 
         var win = OKWindow.Create();
 
-        if (packetResult != ServerApiResult.Success)
+        if (packetResult != ServerApiResult.GAMEAPIRESULT_OK)
         {
             //装備情報取得前、アイテム情報取得前処理を行うと処理でエラーが発生するため、画面の表示を書き換えるだけにする
             win.SetText(StringTable.GetStringTable((StringTable.TableData)5287), StringTable.GetStringTable((StringTable.TableData)5309));

@@ -91,7 +91,7 @@ public static class ReviewReminder
                 // ERROR_ALREADY_REACH also sets the flag, so a reward the server already granted
                 // stops the prompt on later checks; any other result leaves the flag false and the
                 // prompt can appear again.
-                if (obj.result == ServerApiResult.SUCCESS || obj.result == ServerApiResult.ERROR_ALREADY_REACH)
+                if (obj.result == ServerApiResult.GAMEAPIRESULT_OK || obj.result == ServerApiResult.ERROR_ALREADY_REACH)
                 {
                     //成功
                     ReviewReminder.isReceivedReward = true;

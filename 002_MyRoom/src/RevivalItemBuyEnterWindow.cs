@@ -139,7 +139,7 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 					}
 				}
 			},
-			MailGroup.PRODUCT
+			MailGroup.SYSTEM
 		);
 
 		// No mail in the product group carries this item, so nothing is collected or used; report
@@ -168,7 +168,7 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 		// and the inventory lookup below is what confirms the item arrived.
 		yield return CommonApi.MailGainItemStart(
 			(res) => { },
-			MailGroup.PRODUCT,
+			MailGroup.SYSTEM,
 			mailInfo.Value.mail_no,
 			1
 		);

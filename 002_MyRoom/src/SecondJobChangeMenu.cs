@@ -333,7 +333,7 @@ public class SecondJobChangeMenu : UiPanelControl {
       UGUI.InformTextWindow.ShowText(StringTable.GetStringTable ( StringTable.TableData.ST_STRING_ID_2187 ), false);
     }
 
-    if (res == ServerApiResult.Success) {
+    if (res == ServerApiResult.GAMEAPIRESULT_OK) {
       okWindow.SetText(StringTable.GetStringTable ( StringTable.TableData.ST_STRING_ID_2161 ),
           string.Format(StringTable.GetStringTable ( StringTable.TableData.ST_STRING_ID_2162 ), m_NowSelectBar.JobInfo.name ));
     } else {
@@ -352,7 +352,7 @@ public class SecondJobChangeMenu : UiPanelControl {
     // On a failed change nothing is reloaded and the panel keeps its old contents. On success,
     // stats and job storage are refetched first so the equipment and skill checks that follow, and
     // the final SetJobInfo, see the new job.
-    if (res == ServerApiResult.Success) {
+    if (res == ServerApiResult.GAMEAPIRESULT_OK) {
       CommonUtilBase.CreateConnectDialog();
 
       yield return SecondJobChangeMenuManager.Inst.StartCoroutine(SecondJobChangeMenuManager.Inst.GetCharStat());

@@ -566,7 +566,7 @@ public class SecondJobChangeMenuManager : MonoBehaviour {
             yield break;
 
         //　通信結果
-        ServerApiResult res = ServerApiResult.Error;
+        ServerApiResult res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         // ジョブ解放パケット送信
         yield return CommonApi.LiberationJobStart((arg1) => {
@@ -575,7 +575,7 @@ public class SecondJobChangeMenuManager : MonoBehaviour {
         }, m_NowJobNo);
 
         // ロック解除できなかったらエラー文返して閉じる
-        if (res != ServerApiResult.Success) {
+        if (res != ServerApiResult.GAMEAPIRESULT_OK) {
             //　不正終了メッセージ作成
             GameObject windowObj = CommonApiBase.CreateUi(Module.gxo<string>(3310789000u), Module.gxo<string>(928981991u));
             OKWindow window = windowObj.AddComponent<OKWindow>();
@@ -626,7 +626,7 @@ public class SecondJobChangeMenuManager : MonoBehaviour {
         });
 
         // 失敗したら終了
-        if (response.result != ServerApiResult.Success)
+        if (response.result != ServerApiResult.GAMEAPIRESULT_OK)
             yield break;
 
         // スキルの習得表示

@@ -155,7 +155,7 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
     /// </summary>
     IEnumerator ClickOKButton()
     {
-        ServerApiResult result = ServerApiResult.FAILED;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         // Block the back key until the request and its dialog are finished. It is turned back on
         // at the end of this coroutine on both the success and failure paths.
         m_isBackKey = false;
@@ -164,7 +164,7 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
         yield return CommonApi.ModifyJobStrageInfo((res) => { result = res; }, m_JobInfo.id, newSkillNo);
         CommonUtil.DeleteConnectDialog();
 
-        if (result == ServerApiResult.SUCCESS)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // This must run before GetJobStrageInfo below. It reads the previous master skill
             // number from the cached JobStrageList, and a refreshed list would already hold

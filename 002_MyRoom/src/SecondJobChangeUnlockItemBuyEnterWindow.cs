@@ -139,7 +139,7 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 		};
 
 		//メール一覧の取得
-		var response = CommonApi.MailLoadListStart(onClickMailList, MailGroup.CHRISTMAS_2017);
+		var response = CommonApi.MailLoadListStart(onClickMailList, MailGroup.SYSTEM);
 
 		// mailInfo is only read after the list load finishes, because the callback fills it in.
 		yield return response;
@@ -166,7 +166,7 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 		else
 		{
 			var item_receive_response = CommonApi.MailGainItemStart((ServerApiResult res) => {
-			}, MailGroup.CHRISTMAS_2017, mailInfo.Value.mail_no, 1);
+			}, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 
 			yield return item_receive_response;
 		}

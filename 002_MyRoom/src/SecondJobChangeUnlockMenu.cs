@@ -262,7 +262,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 		// after the result or error dialog is closed.
 		m_isBackKey = false;
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult res = ServerApiResult.FAILED;
+		ServerApiResult res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		if (isStone)
 		{
@@ -280,7 +280,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 		}
 		CommonUtilBase.DeleteConnectDialog();
 
-		if (res == ServerApiResult.SUCCESS)
+		if (res == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			yield return UnlockSuccessMessage();
 		}
@@ -410,13 +410,13 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 						}
 					}
 				}
-			}, MailGroup.ITEM_MAIL_BOX);
+			}, MailGroup.SYSTEM);
 
 			if (mailInfo.HasValue)
 			{
 				// The result of taking the item is ignored, and true is reported once the call
 				// returns.
-				yield return CommonApi.MailGainItemStart((ServerApiResult res) => { }, MailGroup.ITEM_MAIL_BOX, mailInfo.Value.mail_no, 1);
+				yield return CommonApi.MailGainItemStart((ServerApiResult res) => { }, MailGroup.SYSTEM, mailInfo.Value.mail_no, 1);
 				CommonUtilBase.DeleteConnectDialog();
 				result(true);
 			}
@@ -431,7 +431,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 	private IEnumerator UnlockSuccessMessage()
 	{
 		m_isBackKey = false;
-		ServerApiResult res = ServerApiResult.FAILED;
+		ServerApiResult res = ServerApiResult.GAMEAPIRESULT_FAIL;
 		int takeOff = 0;
 
 		CommonUtilBase.CreateConnectDialog();
@@ -447,7 +447,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 		GameObject resultDialog = CommonApi.CreateUi("UI/Dialog/", UiDialogOneExec.UI_DIALOG_ONE_EXEC_OK);
 		OKWindow resultWindow = resultDialog.AddComponent<OKWindow>();
 		resultWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.OK));
-		if (res != ServerApiResult.SUCCESS)
+		if (res != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			resultWindow.SetText(StringTable.GetStringTable(StringTable.TableData.TITLE_ERROR), StringTable.GetStringTable(StringTable.TableData.MSG_ERROR));
 		}
@@ -466,7 +466,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 
 		// Status, storage, equipment, skills and items are refreshed only after a successful
 		// change, and before returning to the main menu and playing the effect.
-		if (res == ServerApiResult.SUCCESS)
+		if (res == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			CommonUtilBase.CreateConnectDialog();
 			yield return SecondJobChangeMenuManager.Inst.StartCoroutine(SecondJobChangeMenuManager.Inst.GetCharStat());

@@ -137,13 +137,13 @@ public class ShopBoxDetailWindow : UiPanelControl {
 		yield return CommonApi.MailGainItemStart( (ServerApiResult res) => {
 			s_res = res;
 		},
-			MailGroup.GET_TYPE_BOX,
+			MailGroup.SYSTEM,
 			m_ItemInfo.mail_id,
 			m_CountInput.NowCnt);
 
 		// The shortcut refresh runs only on success, for kind 1 items flagged as shortcuts. It
 		// runs before the connect dialog is removed, so the dialog covers this request too.
-		if (s_res == ServerApiResult.RESPONSE_RESULT_SUCCESS && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut == 1) {
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut == 1) {
 			// ショートカットに登録した(なおかつ数が0持)はずなので更新.
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_ItemInfo.element.itemNo);
 		}
@@ -152,7 +152,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 		// okw is reset so the wait at the end only tracks the window created in this pass.
 		okw = null;
 
-		if (s_res == ServerApiResult.RESPONSE_RESULT_SUCCESS) {
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK) {
 			// Every final outcome resets the retry counter, so a later claim starts with a fresh
 			// allowance of retries.
 			m_RetryCount = 0;
@@ -242,7 +242,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 					false, true
 				);
 			}
-		} else if (s_res == ServerApiResult.RESPONSE_RESULT_ALREADY_RECEIVED && m_RetryCount < 3) {
+		} else if (s_res == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED && m_RetryCount < 3) {
 			++m_RetryCount;
 			StartCoroutine(ReceiptRetryExec(5));
 			yield break;

@@ -268,7 +268,7 @@ public class ShopBoxWindow : UiPanelControl
 		{
 			mailInfos = dst;
 			m_isRestExist = isRestExist;
-		}, MailGroup.ITEMBOX );
+		}, MailGroup.SYSTEM );
 		//------------------------------------------------------------------------------------
 
 

@@ -487,7 +487,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
         // Result codes not listed here leave the OK window with no message text set.
         switch (result)
         {
-            case ServerApiResult.Success:
+            case ServerApiResult.GAMEAPIRESULT_OK:
                 {
                     UISoundManager.PlaySound(UISoundManager.SoundType.Buy);
                     string text3 = m_ItemInfo.jpName + "[ffffff] " + m_NowCount + "[-]";
@@ -516,7 +516,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
             case ServerApiResult.Alert3120:
                 anim.SetText(m_Mane.m_TextDict[36], m_Mane.m_TextDict[41]);
                 break;
-            case ServerApiResult.SystemError:
+            case ServerApiResult.GAMEAPIRESULT_FAIL:
                 anim.SetText(m_Mane.m_TextDict[36], StringTable.SystemUI1);
                 break;
             case ServerApiResult.Alert5104:

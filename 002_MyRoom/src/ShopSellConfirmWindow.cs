@@ -244,7 +244,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			i--;
 		}
 		FullItemInfo[] itemInfo = new FullItemInfo[0];
-		yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqNo, InventoryType.PRIVATE, delegate(FullItemInfo[] result)
+		yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqNo, InventoryType.BAG, delegate(FullItemInfo[] result)
 		{
 			// Each result entry takes its amount from the list entry at the same index, so this
 			// relies on the conversion returning items in the same order and count as the unique
@@ -312,7 +312,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			{
 				_result = in_result;
 			}, bodyType);
-			if (_result == ServerApiResult.Success)
+			if (_result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				GuildIno_Guild.Instance.ReqGuildInfoAndGetMemberList(delegate(ServerApiResult obj)
 				{
@@ -330,7 +330,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			}
 			// Guild delivery always counts as a success here, so quest progress is updated
 			// whatever the server returned.
-			sellResponse.Result = ServerApiResult.Success;
+			sellResponse.Result = ServerApiResult.GAMEAPIRESULT_OK;
 		}
 		else
 		{
@@ -339,7 +339,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			yield return SendApiPacketManager.SendSellSomeItemsAPI(itemIds, res => sellResponse = res);
 		}
 		CommonUtilBase.DeleteConnectDialog();
-		if (sellResponse.Result == ServerApiResult.Success)
+		if (sellResponse.Result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			foreach (ShopWindowManager.SellItemInfo info in this.m_Manager.SellItemInfoList)
 			{

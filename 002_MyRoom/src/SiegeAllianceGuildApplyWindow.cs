@@ -315,7 +315,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         string text = string.Empty, clan_name = string.Empty;
 
         //結果
-        ServerApiResult result = ServerApiResult.Failed;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         //フラグ
         iFlag = (answer) ? 1 : -1;
@@ -330,7 +330,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         // dialog is closed so m_SelectAllianceData is still there when the message is built.
         gameObject.SetActive(false);
 
-        if(result == ServerApiResult.Success)
+        if(result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             if (answer)
             {

@@ -156,7 +156,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.siege_alliance_dissolution), StringTable.GetStringTable(StringTable.TableData.siege_alliance_release));
 		}
-		else if (result == ServerApiResult.invalid_request)
+		else if (result == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER)
 		{
 			OkWindowExec.Create(delegate
 			{

@@ -562,14 +562,14 @@ public class SiegeMenuWindow : UiPanelControl
 
 	public IEnumerator AllianceRecruitOnOff()
 	{
-		ServerApiResult server_result = ServerApiResult.Fail;
+		ServerApiResult server_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.SiegeRecuitFlgOnOff(delegate(ServerApiResult arg1)
 		{
 			server_result = arg1;
 		});
 		CommonUtilBase.DeleteConnectDialog();
-		if (server_result == ServerApiResult.Success)
+		if (server_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			m_RecruitFlag = !m_RecruitFlag;
 			string text;
@@ -654,13 +654,13 @@ public class SiegeMenuWindow : UiPanelControl
 	private IEnumerator AllianceReleaseTask()
 	{
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result = ServerApiResult.Fail;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.SiegeAllianceRelease(delegate(ServerApiResult res)
 		{
 			result = res;
 		}, m_GuildNo, m_MyAllianceInfo.alli_no);
 		CommonUtilBase.DeleteConnectDialog();
-		if (result == ServerApiResult.Success)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec.Create(delegate
 			{

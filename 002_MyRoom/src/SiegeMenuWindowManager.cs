@@ -145,7 +145,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
     }
 
     private IEnumerator MakeAllianceTask() {
-        ServerApiResult result = ServerApiResult.Error;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.SiegeMakeAlliance(res => {
             result = res;
@@ -153,7 +153,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
         CommonUtilBase.DeleteConnectDialog();
         string title = string.Empty;
         string msg = string.Empty;
-        if(result == ServerApiResult.Success) {
+        if(result == ServerApiResult.GAMEAPIRESULT_OK) {
             title = StringTable.GetStringTable(StringTable.TableData.SIEGE_MAKE_ALLIANCE_SUCCESS_TITLE);
             msg = StringTable.GetStringTable(StringTable.TableData.SIEGE_MAKE_ALLIANCE_SUCCESS_MSG);
         } else {

@@ -100,7 +100,7 @@ public class SkillBoostWindow : UiPanelControl
                 titleMsg = "" + m_SelectSkill.japanese_name + "" + m_SelectSkill.skill_level + "";
             }
 
-            if (res_packet.Result == ServerApiResult.Success)
+            if (res_packet.Result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 if (ClientBoostTask())
                 {

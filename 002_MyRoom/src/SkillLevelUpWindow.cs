@@ -312,12 +312,12 @@ public class SkillLevelUpWindow : UiPanelControl
 
             //スキル習得実行
             CommonUtilBase.CreateConnectDialog();
-            ServerApiResult s_result = ServerApiResult.Failed;
+            ServerApiResult s_result = ServerApiResult.GAMEAPIRESULT_FAIL;
             // Learning runs only after the player confirms, and the job experience is checked
             // again first. A failed call leaves s_result at Failed, shows the error dialog, and
             // the window closes with Cancel from that dialog's callback.
             yield return CommonApi.LerningSkillLernStart((ServerApiResult res) => { s_result = res; }, m_SelectSkill.skill_item_no);
-            if (s_result != ServerApiResult.Success)
+            if (s_result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 OkWindowExec.Create(

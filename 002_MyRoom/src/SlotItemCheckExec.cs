@@ -632,7 +632,7 @@ public class SlotItemCheckExec : UiPanelControl
         string messageText0 = StringTable.ErrorUI1;
         string messageText1 = StringTable.ErrorUI2;
 
-        ServerApiResult s_res = ServerApiResult.NG;
+        ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
         ItemDetailWindow.ItemDetailWindowMode mode = m_windowMode;
 
@@ -693,7 +693,7 @@ public class SlotItemCheckExec : UiPanelControl
 
         // The result callback fires only on OK. On any other result the connect dialog is not
         // closed here and result is never invoked, so the caller gets no answer from this path.
-        if (s_res == ServerApiResult.OK)
+        if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
         {
             CommonUtilBase.DeleteConnectDialog();
             this.Exec(false);

@@ -525,7 +525,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		switch (result)
 		{
-		case ServerApiResult.OK:
+		case ServerApiResult.GAMEAPIRESULT_OK:
 			{
 				ItemElement buyItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
 				strLabel = buyItem.jpName;
@@ -586,7 +586,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 			break;
 
 		//所持金が足りない
-		case ServerApiResult.DEFICIENT_MONEY:
+		case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
 			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.GetText(StreetStallManager.TEXT_KEY.BPI_DIALOG_TITLE),

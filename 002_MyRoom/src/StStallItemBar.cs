@@ -258,7 +258,7 @@ public class StStallItemBar : MonoBehaviour
 				// the wait goes on for the new number.
 				PacketRecieveHandler weaponItemHandler = (PaketType, packet) =>
 				{
-					if (PaketType == PacketType.WEAPON_ITEM_INFO_RESPONSE)
+					if (PaketType == PacketType.PACKET_TYPE_WEAPON_ITEM_INFO)
 					{
 						// Replies are matched on the unique number because other rows may be
 						// fetching at the same time, and every handler sees every weapon reply.
@@ -317,7 +317,7 @@ public class StStallItemBar : MonoBehaviour
 
 				PacketRecieveHandler handler = (PaketType, packet) =>
 				{
-					if (PaketType == PacketType.CLOTHING_ITEM_INFO_RESPONSE)
+					if (PaketType == PacketType.PACKET_TYPE_CLOTHING_ITEM_INFO)
 					{
 						if (((ItemInfoClothingResponsePacket)packet).inUniqueNo == m_Item.itemUniqueNo)
 						{

@@ -278,7 +278,7 @@ public class StStallSelectWindow : UiPanelControl
 
 		// Starts as ERROR so that a callback that never fires is treated as a plain failure, and
 		// no second withdrawal is attempted.
-		ServerApiResult result = ServerApiResult.ERROR;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		// 出品を取り下げるAPI
 		yield return CommonApi.AuctionWithdrawalStart( ( ServerApiResult arg1, int arg2 ) => 
 		{
@@ -287,7 +287,7 @@ public class StStallSelectWindow : UiPanelControl
 		}, in_Item.display_no, false );
 
 		// API成功時
-		if( result == ServerApiResult.OK )
+		if( result == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			// 返却アイテムを生成
 			GameObject returnObject = CommonApiBase.CreateUi( UiScriptPath.BAN_PATH, UiPrefabPath.STALL_RETURN_ITEM_PATH );
@@ -325,7 +325,7 @@ public class StStallSelectWindow : UiPanelControl
 				yield return ShortCutManager.m_inst.ItemShortCutUpdate( item_info.itemNo );
 			}
 		}
-		else if( result != ServerApiResult.ERROR )
+		else if( result != ServerApiResult.GAMEAPIRESULT_FAIL )
 		{
 			// 出品を取り下げるAPI
 			yield return CommonApi.AuctionWithdrawalStart( ( ServerApiResult arg1, int arg2 ) => 
@@ -335,7 +335,7 @@ public class StStallSelectWindow : UiPanelControl
 			}, in_Item.display_no, true );
 
 			// API成功時
-			if( result == ServerApiResult.OK )
+			if( result == ServerApiResult.GAMEAPIRESULT_OK )
 			{
 				// 強化値を持つアイテムか判定
 				if( item_info.itemKind == 2 || ( item_info.itemKind == 3 && item_info.itemsubKind != 4 ) )

@@ -158,12 +158,12 @@ public class StStallSellCancelWindow : UiPanelControl
 
         // result starts as BadRequest so that a request that never calls the callback counts as a
         // failure.
-        ServerApiResult result = ServerApiResult.BadRequest;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
         yield return CommonApi.AuctionWithdrawalStart((r, d) => result = r, in_Item.display_no, false);
 
         CommonUtil.DeleteConnectDialog();
 
-        if (result == ServerApiResult.Ok)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             GameObject cancelCompUi = CommonApi.CreateUi("Window", "SellCancelCompleteWindow");
             cancelCompUi.GetComponent<StStallReturnItemWindow>().SetText(
@@ -206,7 +206,7 @@ public class StStallSellCancelWindow : UiPanelControl
             yield return CommonApi.AuctionWithdrawalStart((r, d) => result = r, in_Item.display_no, true);
             CommonUtil.DeleteConnectDialog();
 
-            if (result == ServerApiResult.Ok)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 GameObject cancelCompUi = CommonApi.CreateUi("Window", "SellCancelCompleteWindow");
                 cancelCompUi.GetComponent<StStallReturnItemWindow>().SetText(
@@ -251,7 +251,7 @@ public class StStallSellCancelWindow : UiPanelControl
     IEnumerator AlreadySell(AuctionDisplayInfo in_AuctionItem)
     {
         StreetStallManager m_resource = StreetStallManager.inst;
-        ServerApiResult result = ServerApiResult.BadRequest;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
 
         // 値段
         int price = in_AuctionItem.unitprice;
@@ -260,12 +260,12 @@ public class StStallSellCancelWindow : UiPanelControl
         CommonUtil.DeleteConnectDialog();
 
         // Only BadRequest stops here; any other non-Ok result still goes on to look up the buyer.
-        if (result == ServerApiResult.BadRequest)
+        if (result == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER)
         {
             yield break;
         }
 
-        result = ServerApiResult.BadRequest;
+        result = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
 
         // 購入者
         int playerNo = 0;

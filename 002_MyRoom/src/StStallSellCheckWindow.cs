@@ -347,7 +347,7 @@ public class StStallSellCheckWindow : UiPanelControl
 	private IEnumerator AlreadySell(AuctionDisplayInfo in_AuctionItem, int idx)
 	{
 		var instance = StreetStallManager.inst;
-		ServerApiResult result = ServerApiResult.SUCCESS;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
 		// アイテム情報取得
 		int playerNo = 0;
@@ -373,14 +373,14 @@ public class StStallSellCheckWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		// 取引終了ゴミ箱へ
-		result = ServerApiResult.SUCCESS;
+		result = ServerApiResult.GAMEAPIRESULT_OK;
 		// result is reset just before the call so only this withdrawal decides which window
 		// follows.
 		yield return CommonApi.AuctionWithdrawalStart((obj, _playerNo) => { result = obj; }, in_AuctionItem.display_no, false);
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		if (result == ServerApiResult.SUCCESS)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			// 売却完了画面
 			GameObject completeObj = CommonApiBase.CreateUi("", "");

@@ -189,7 +189,7 @@ public class StStallSellConfirmWindow : UiPanelControl
         // The connect dialog must be removed before any result window is created.
         CommonUtilBase.DeleteConnectDialog();
 
-        if (result == ServerApiResult.SUCCESS)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // Items of kind 1 refresh shortcuts by item number. Equipment refreshes by its unique
             // number, because each piece is a separate instance.

@@ -222,7 +222,7 @@ public class SyvoDexUIManager : MonoBehaviour
 		yield return StartCoroutine(
 			NetManager.inst.ExchangePacket<SyvodexItemListResponsePacket>(res =>
 				{
-					if(res.result == ServerApiResult.SUCCESS)
+					if(res.result == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						foreach(var retrieveItem in res.retrieveItems)
 						{
@@ -294,7 +294,7 @@ public class SyvoDexUIManager : MonoBehaviour
 			yield break;
 		}
 
-		ServerApiResult serverApiResult = ServerApiResult.SUCCESS;
+		ServerApiResult serverApiResult = ServerApiResult.GAMEAPIRESULT_OK;
 
 		string caption = string.Empty;
 		// This text is shown for any result not handled below. The caption stays empty for every
@@ -312,7 +312,7 @@ public class SyvoDexUIManager : MonoBehaviour
 
 		switch(serverApiResult)
 		{
-			case ServerApiResult.SUCCESS:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 				caption = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_TRADE_RESULT_CAPTION);
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_2); 
 				break;
@@ -333,7 +333,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_8); 
 				break;
 
-			case ServerApiResult.FAIL_TNET_TIMEOUT:
+			case ServerApiResult.GAMEAPIRESULT_TIMEOUT:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_9); 
 				break;
 
@@ -353,7 +353,7 @@ public class SyvoDexUIManager : MonoBehaviour
 			});
 
 		// okResult runs only on SUCCESS, after the player has dismissed the result dialog.
-		if(serverApiResult == ServerApiResult.SUCCESS)
+		if(serverApiResult == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			okResult();
 		}
@@ -369,7 +369,7 @@ public class SyvoDexUIManager : MonoBehaviour
 		string text = 
 			StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_6);
 
-		ServerApiResult serverApiResult = ServerApiResult.SUCCESS;
+		ServerApiResult serverApiResult = ServerApiResult.GAMEAPIRESULT_OK;
 		CommonUtilBase.CreateConnectDialog();
 		yield return NetManager.inst.ExchangePacket<SyvodexRetrieveResponsePacket>(res =>
 			{
@@ -379,7 +379,7 @@ public class SyvoDexUIManager : MonoBehaviour
 		CommonUtilBase.DeleteConnectDialog();
 
 		switch (serverApiResult) {
-			case ServerApiResult.SUCCESS:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 				caption = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_TRADE_RESULT_CAPTION_2);
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_2);
 				break;
@@ -388,7 +388,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_4);
 				break;
 
-			case ServerApiResult.FAIL_INVENTORY_OVER:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_5);
 				break;
 
@@ -396,7 +396,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_7);
 				break;
 
-			case ServerApiResult.FAIL_TNET_TIMEOUT:
+			case ServerApiResult.GAMEAPIRESULT_TIMEOUT:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_8);
 				break;
 
@@ -412,7 +412,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				return okw;
 			});
 
-		if(serverApiResult == ServerApiResult.SUCCESS)
+		if(serverApiResult == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			okResult();
 		}

@@ -1130,7 +1130,7 @@ public class TechBattleManager : MonoBehaviour
         }
 
         //ルームを作成する
-        ServerApiResult resultSever = ServerApiResult.Failure;
+        ServerApiResult resultSever = ServerApiResult.GAMEAPIRESULT_FAIL;
         yield return TechBattleManager.CreateRoom((serverRes) =>
         {
             resultSever = serverRes;
@@ -1138,7 +1138,7 @@ public class TechBattleManager : MonoBehaviour
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if (resultSever == ServerApiResult.Success)
+        if (resultSever == ServerApiResult.GAMEAPIRESULT_OK)
         {
             //募集をチャットで告知する
             if (isNotification && recruitType != recruitType.All)

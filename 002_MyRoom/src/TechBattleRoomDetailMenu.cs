@@ -378,7 +378,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 	{
 		// Starts as SERVER_ERROR so that a request whose callback never sets result is treated as
 		// a failure.
-		ServerApiResult result = ServerApiResult.SERVER_ERROR;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		CommonUtilBase.CreateConnectDialog();
 
 		yield return CommonApi.PvpReserveStart((ServerApiResult obj) =>
@@ -387,7 +387,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		CommonUtilBase.DeleteConnectDialog();
 
 		// 入室できなかった場合は入場失敗
-		if (result == ServerApiResult.FAIL_30_SEC || result == ServerApiResult.SERVER_ERROR)
+		if (result == ServerApiResult.FAIL_30_SEC || result == ServerApiResult.GAMEAPIRESULT_FAIL)
 		{
 			TechBattleManager.Inst.StartCoroutine(RoomJoinFail());
 			yield break;

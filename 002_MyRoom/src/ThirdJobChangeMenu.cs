@@ -339,7 +339,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 		if (takeOff == 1) {//装備は自動で剥がされる
 			UGUI.InformTextWindow.ShowText (StringTable.GetStringTable (StringTable.TableData.JOB_CHANGE_TAKE_OFF_EQUIP), false);
 		}
-		if (res != ServerApiResult.SUCCESS) {
+		if (res != ServerApiResult.GAMEAPIRESULT_OK) {
 			ewd.SetText (StringTable.GetStringTable (StringTable.TableData.JOB_CHANGE_ERROR_TITLE), StringTable.GetStringTable (StringTable.TableData.JOB_CHANGE_ERROR_DESCRIPT));
 		} else {
 			ewd.SetText (StringTable.GetStringTable (StringTable.TableData.JOB_CHANGE_MENU_TITLE), String.Format (StringTable.GetStringTable (StringTable.TableData.JOB_CHANGE_SUCCESS), m_NowSelectBar.JobInfo.name));
@@ -357,7 +357,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 		// The refresh runs only after a successful change: status first, then job storage, then
 		// equipment and avatar, then skill shortcuts, then skill boosts, and finally the right
 		// panel is redrawn from the refreshed data.
-		if (res == ServerApiResult.SUCCESS) {
+		if (res == ServerApiResult.GAMEAPIRESULT_OK) {
 			CommonUtilBase.CreateConnectDialog();
 			yield return ThirdJobChangeMenuManager.Inst.StartCoroutine (ThirdJobChangeMenuManager.Inst.GetCharcterStatus ());
 			yield return ThirdJobChangeMenuManager.Inst.StartCoroutine (ThirdJobChangeMenuManager.Inst.GetJobStrageInfo ());

@@ -190,7 +190,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 
 		// Stays an error unless the callback sets a result. A request that never reports back
 		// therefore shows the failure window.
-		ServerApiResult res = ServerApiResult.UNKNOWN_ERROR;
+		ServerApiResult res = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 		//スキルID受け渡し
 		skill_id = GetSkillLearningMaxLevel(m_NowSelectBar.SkillNode.skillItem.skill_item_no).skill_item_no;
@@ -212,7 +212,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 		CommonUtil.DeleteConnectDialog();
 
 
-		if (res == ServerApiResult.NONE_ERROR)
+		if (res == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			//ショートカット削減スキル削除
 			RemoveShortCutPreMasterSkill(skill_id);

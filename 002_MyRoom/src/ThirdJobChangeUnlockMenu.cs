@@ -242,7 +242,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         // UnlockSuccessMessage.
         yield return StartCoroutine(CommonApi.LiberationJobStart((arg1) => res = arg1, m_JobInfo.id));
         CommonUtilBase.DeleteConnectDialog();
-        if (res != ServerApiResult.SUCCESS)
+        if (res != ServerApiResult.GAMEAPIRESULT_OK)
         {
             // On failure the panel stays open. UnlockFailedMessage turns the back key on again.
             yield return StartCoroutine(UnlockFailedMessage());
@@ -280,7 +280,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         var unlockSuccessUIFab = CommonApiBase.CreateUi(Module.gxo<string>(3310789000u), Module.gxn<string>(4023869477u));
         OKWindow unlockSuccess = unlockSuccessUIFab.AddComponent<OKWindow>();
         unlockSuccess.SetButtonText(StringTable.GetStringTable((StringTable.TableData)10));
-        if (res == ServerApiResult.SUCCESS)
+        if (res == ServerApiResult.GAMEAPIRESULT_OK)
         {
             unlockSuccess.SetText(StringTable.GetStringTable((StringTable.TableData)5898), string.Format(StringTable.GetStringTable((StringTable.TableData)3188), m_JobInfo.name));
         }
@@ -299,7 +299,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         // These reloads run only when the job change succeeded. Equipment and skills are removed
         // after status and job storage are refreshed.
-        if (res == ServerApiResult.SUCCESS)
+        if (res == ServerApiResult.GAMEAPIRESULT_OK)
         {
             yield return ThirdJobChangeMenuManager.Inst.StartCoroutine(ThirdJobChangeMenuManager.Inst.GetCharcterStatus());
             yield return ThirdJobChangeMenuManager.Inst.StartCoroutine(ThirdJobChangeMenuManager.Inst.GetJobStrageInfo());

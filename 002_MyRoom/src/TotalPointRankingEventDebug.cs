@@ -428,7 +428,7 @@ public class TotalPointRankingEventDebug : MonoBehaviour
             // reincarnation helpers.
             yield return CommonApi.TotalPointRankingEventMakeRoomStart((ServerApiResult arg1, MapApiResult arg2) => { result = arg1; result_as_mapapi = arg2; }, 0, 1, room.limitTimeSec, room.waitTimeSec, string.Empty, string.Empty, room.roomID, 1, ReincarnationUtilBase.GetMaxLevelFromReinCountMax(), 0, ReincarnationUtilBase.GetReincarnationCountMax(), 0, 0);
 
-            if (ServerApiResult.OK == result)
+            if (ServerApiResult.GAMEAPIRESULT_OK == result)
             {
                 // The room UID is taken from the first value of the list callback. If the callback
                 // never runs, room_uid stays 0 and that value is passed to the map entry.

@@ -493,7 +493,7 @@ public class TotalPointRankingMakeRoom : UiPanelControl
 
         m_roomMakeing = true;
 
-        ServerApiResult result = ServerApiResult.FAILED;
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
         MapApiResult result_as_mapapi = MapApiResult.STANDBY;
 
         // ルーム作成IF呼び出し
@@ -578,7 +578,7 @@ public class TotalPointRankingMakeRoom : UiPanelControl
 
                 // Only SUCCESS goes on to enter a room. Any other result shows the error dialog
                 // and allows another attempt.
-                if (result == ServerApiResult.SUCCESS)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     var go = CommonApiBase.CreateUi(Module.gxm<string>(109596958u), Module.gxp<string>(2312996504u));
                     OKWindow okWindow = go.AddComponent<OKWindow>();

@@ -139,7 +139,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 		// path.
 		yield return CommonApi.TradeDownloaddStart(delegate(ServerApiResult s_res)
 		{
-			if (s_res == ServerApiResult.SUCCESS)
+			if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				CommonUtilBase.SetActiveRecursively(base.gameObject, false);
 				TradeResultWindow.Create(delegate
@@ -163,7 +163,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 					}
 				}, StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_APPLY_CHECK_2), StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_INTERRUPTION_COMPLETE), mess_text, item_text);
 			}
-			else if (!to_garage && (s_res == ServerApiResult.ITEM_FULL || s_res == ServerApiResult.ITEM_LIMIT_OVER || s_res == ServerApiResult.MONEY_LIMIT_OVER))
+			else if (!to_garage && (s_res == ServerApiResult.ITEM_FULL || s_res == ServerApiResult.ITEM_LIMIT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_MONEY))
 			{
 				// The first attempt never targets storage, so a full inventory or an item, count
 				// or money cap reached retries once with to_garage set; the retry cannot recurse

@@ -375,7 +375,7 @@ public class TradeContentSelectWindow : UiPanelControl
                     StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3069), 
                     string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3071), AddressInputLabel.text));
                 }
-                else if (res == ServerApiResult.Ok || res == ServerApiResult.Accepted)//トレードの資料を作成に成功した場合
+                else if (res == ServerApiResult.GAMEAPIRESULT_OK || res == ServerApiResult.Accepted)//トレードの資料を作成に成功した場合
                 {
                     OkWindowExec.Create((bool ok) =>
                     {
@@ -499,7 +499,7 @@ public class TradeContentSelectWindow : UiPanelControl
         }
 
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(item_id_list.ToArray(), InventoryType.STORAGE, (result) =>
+        yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(item_id_list.ToArray(), InventoryType.BAG, (result) =>
         {
             // This indexes item_amounts by result position, so it assumes the results come back in
             // the same order and count as item_id_list. The loop runs from the last result down to

@@ -44,7 +44,7 @@ public class TradeEstablishedWindow : UiPanelControl
             // Every outcome hides both windows before the result or error window opens. Both are
             // destroyed, and result gets Reload, only when that window closes, so the list behind
             // them is refreshed even after an error.
-            if (s_res == ServerApiResult.Success)
+            if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 this.partnerContent.gameObject.SetActive(false);
@@ -62,11 +62,11 @@ public class TradeEstablishedWindow : UiPanelControl
                     UnityEngine.Object.Destroy(this.gameObject);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeSuccessTitle), StringTable.GetStringTable(StringTable.TableData.TradeExchangeResult), mess_text, item_text);
             }
-            else if (!to_garage && (s_res == ServerApiResult.InventoryOverFlow || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.ItemStackOverFlow))
+            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
             {
                 this.StartCoroutine(this.CompleteExec(true, StringTable.GetStringTable(StringTable.TableData.TradeExchangeSentToGarage), item_text));
             }
-            else if (s_res == ServerApiResult.InventoryOverFlow)
+            else if (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 this.partnerContent.gameObject.SetActive(false);
@@ -244,7 +244,7 @@ public class TradeEstablishedWindow : UiPanelControl
     {
         CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.TradeDownloaddStart(delegate (ServerApiResult s_res) {
-            if (s_res == ServerApiResult.Success)
+            if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 this.partnerContent.gameObject.SetActive(false);
@@ -268,11 +268,11 @@ public class TradeEstablishedWindow : UiPanelControl
                     UnityEngine.Object.Destroy(this.gameObject);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionTitle), StringTable.GetStringTable(StringTable.TableData.TradeInterruptionResult), mess_text, item_text);
             }
-            else if (!to_garage && (s_res == ServerApiResult.InventoryOverFlow || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.ItemStackOverFlow))
+            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
             {
                 this.StartCoroutine(this.InterruptionExec(info, true, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionSentToGarage), item_text));
             }
-            else if (s_res == ServerApiResult.InventoryOverFlow)
+            else if (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 this.partnerContent.gameObject.SetActive(false);
@@ -313,7 +313,7 @@ public class TradeEstablishedWindow : UiPanelControl
                 yield break;
             }
             bool yes_no = false;
-            ServerApiResult s_res = ServerApiResult.Error;
+            ServerApiResult s_res = ServerApiResult.GAMEAPIRESULT_FAIL;
             YesNoExec confirmWindow = YesNoExec.Create(delegate (bool res) {
                 yes_no = res;
             }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeTitle), StringTable.GetStringTable(StringTable.TableData.TradeExchangeConfirm));
@@ -332,7 +332,7 @@ public class TradeEstablishedWindow : UiPanelControl
             yield return CommonApi.TradeExchangeStart(delegate (ServerApiResult res) {
                 s_res = res;
             }, this.applyingTradeInfo.display_no, this.requestTradeInfo.display_no);
-            if (s_res == ServerApiResult.Success)
+            if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // The own offer is fetched again after the exchange so that CompleteExec sends the
                 // current display_no and exchange_display_no. If nothing is returned, the old

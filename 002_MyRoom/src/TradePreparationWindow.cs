@@ -286,7 +286,7 @@ public class TradePreparationWindow : UiPanelControl
         {
             partnerContent.gameObject.SetActive(false);
             this.gameObject.SetActive(false);
-            if (res == ServerApiResult.Success)
+            if (res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 for (int i = 0; i < selectItemBar.Length; i++)
                 {
@@ -379,7 +379,7 @@ public class TradePreparationWindow : UiPanelControl
         }
 
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqueIds.ToArray(), InventoryType.Bag, fullItems =>
+        yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(uniqueIds.ToArray(), InventoryType.BAG, fullItems =>
         {
             // itemAmounts was filled in the same order as uniqueIds. This relies on fullItems
             // coming back in that order and with at least as many amounts.

@@ -150,7 +150,7 @@ public class TradeReadinessWindow : UiPanelControl
 		yield return CommonApi.TradeDownloaddStart((s_res) => {
 
 			//ダウンロード成功
-			if (s_res == ServerApiResult.SUCCEEDED)
+			if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// The refusal is sent only after the goods were downloaded successfully. Its
 				// result is not checked, so the result window shows regardless.

@@ -50,7 +50,7 @@ public class TutorialExitTransfer : MonoBehaviour
 		PlayerPrefs.DeleteKey(GameConstants.LOGIN_NOTIFY_DISABLE + PlayerController.inst.fieldPlayer.playerNo);
 		GameSystemBase.NotifyEnable = true;
 		// On failure the home field number is left unchanged and no warp is requested.
-		if (result != ServerApiResult.OK)
+		if (result != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec message = null;
 			message = OkWindowExec.Create(delegate(bool okRes)

@@ -113,9 +113,9 @@ public class TutorialReControlManager : MonoBehaviour
         }
 
         // アイテム取得
-        apiResult = ServerApiResult.ERROR;
+        apiResult = ServerApiResult.GAMEAPIRESULT_FAIL;
         // Retries with no limit or delay until the server returns something other than ERROR.
-        while (apiResult == ServerApiResult.ERROR)
+        while (apiResult == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             yield return CommonApi.CallTutorialSpecialGetItemStart((result) => { apiResult = result; }, POTION_NO, POTION_NUM);
         }
@@ -165,8 +165,8 @@ public class TutorialReControlManager : MonoBehaviour
         {
             resultMessage.SetMessage(m_TextList[4]);
 
-            apiResult = ServerApiResult.ERROR;
-            while (apiResult == ServerApiResult.ERROR)
+            apiResult = ServerApiResult.GAMEAPIRESULT_FAIL;
+            while (apiResult == ServerApiResult.GAMEAPIRESULT_FAIL)
             {
                 // The monster spawns at the configured distance along the z axis, with the same
                 // unbounded retry as the item grant.

@@ -51,14 +51,14 @@ public class UserRaidRewardWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Starts from an error state so that a callback that never runs is handled as a failure
 		// and falls to the generic message.
-		this.m_comm_result = ServerApiResult.RESULT_ERROR;
+		this.m_comm_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		UserRaidRewardInfo reward_info = default(UserRaidRewardInfo);
 		yield return CommonApi.UserRaidRewardStart(delegate(UserRaidRewardResponsePacket arg1)
 		{
 			this.m_comm_result = arg1.result;
 			reward_info = arg1.reward_info;
 		}, this.m_raid_uid);
-		if (this.m_comm_result == ServerApiResult.RESULT_OK)
+		if (this.m_comm_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			List<long> eventList = new List<long>();
 			UserRaidItemInfo[] item_infoS = reward_info.item_infoS;
@@ -81,7 +81,7 @@ public class UserRaidRewardWindow : UiPanelControl
 		// its reward_rank is 0 and the label reads the participation bonus.
 		this.m_rankLabel.text = this.ConvertRewardRankString(reward_info.reward_rank);
 		CommonUtilBase.DeleteConnectDialog();
-		if (this.m_comm_result == ServerApiResult.RESULT_OK)
+		if (this.m_comm_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			for (int j = 0; j < reward_info.item_infoS.Length; j++)
 			{
@@ -121,7 +121,7 @@ public class UserRaidRewardWindow : UiPanelControl
 			message = StringTable.GetStringTable(StringTable.TableData.UI_Text_ItemMaxOver) + itemNames;
 			break;
 		}
-		case ServerApiResult.RESULT_ITEM_WEIGHT_OVER:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 			message = string.Concat(new object[]
 			{
 				StringTable.GetStringTable(StringTable.TableData.UI_Text_ItemWeightOver),
@@ -397,7 +397,7 @@ public class UserRaidRewardWindow : UiPanelControl
 
 	private HelpBookElement m_helpBookElement;
 
-	private ServerApiResult m_comm_result = ServerApiResult.RESULT_ERROR;
+	private ServerApiResult m_comm_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 	private enum UserRaidRewardRank
 	{

@@ -18,7 +18,7 @@ public class UserRaidTransfer : MonoBehaviour {
 		// Communication screen display.
 		CommonUtilBase.CreateConnectDialog();
 		// Starts as an error so a callback that never runs still reads as failure.
-		ServerApiResult result = ServerApiResult.ServerAccessError;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		int raid_uid = 0;
 
 		// Wait for communication completion.
@@ -29,10 +29,10 @@ public class UserRaidTransfer : MonoBehaviour {
 		CommonUtilBase.DeleteConnectDialog();
 
 		// Error screen (Server).
-		if( result != ServerApiResult.Ok ) {
+		if( result != ServerApiResult.GAMEAPIRESULT_OK ) {
 			string title = StringTable.GetStringTable(StringTable.TableData.ST4330);
 			string message = string.Empty;
-			if( result == ServerApiResult.ParameterMismatch ) {
+			if( result == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER ) {
 				message = StringTable.GetStringTable(StringTable.TableData.ST4331);
 			}
 			else {
@@ -77,7 +77,7 @@ public class UserRaidTransfer : MonoBehaviour {
 		CommonUtilBase.DeleteConnectDialog();
 
 		// Error screen (Server).
-		if( result != ServerApiResult.Ok ) {
+		if( result != ServerApiResult.GAMEAPIRESULT_OK ) {
 			// Unlike the first error dialog, this one closes the window after the wait loop, not
 			// in its callback.
 			OkWindowExec okwin = OkWindowExec.Create(new System.Action<bool>(_ret => {}), StringTable.GetStringTable(StringTable.TableData.ST4330), StringTable.SystemUI1);

@@ -117,7 +117,7 @@ public sealed class UserRaidUtil
 			CommonUtilBase.CreateConnectDialog();
 
 			yield return CommonApi.UserRaidAcceptStart(delegate(UserRaidAcceptResponsePacket res) {
-				ret_ = (res.result == ServerApiResult.USER_RAID_ACCEPT_START_SUCCESS);
+				ret_ = (res.result == ServerApiResult.GAMEAPIRESULT_OK);
 			} , raid_uid);
 
 			CommonUtilBase.DeleteConnectDialog();

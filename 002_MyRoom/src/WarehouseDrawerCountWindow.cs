@@ -207,7 +207,7 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 
             GameObject okObj = CommonApi.CreateUi("Window", "DialogBoxOne");
             OKWindow ok = okObj.AddComponent<OKWindow>();
-            if (res == ServerApiResult.RESULT_SUCCESS)
+            if (res == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // m_Item.locked still holds the state from before the call, so "not locked" here
                 // means the item has just been locked.

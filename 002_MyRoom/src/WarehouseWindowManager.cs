@@ -394,7 +394,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		var win = obj.AddComponent<OKWindow>();
 		win.SetModal();
 
-		if (result == ServerApiResult.OK)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			string str = string.Format(m_TextDict[(int)TEXT_KEY.DPCD_SUCCESS_MSG], ele.jpName, itemCount);
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], str);
@@ -423,7 +423,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		}
 		else if (result == ServerApiResult.No_Garage)
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DPCD_FULL_MSG]);
-		else if (result == ServerApiResult.Failed)
+		else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DPCD_FAIL_MSG]);
 		else if (result == ServerApiResult.None)
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_STACKOVER_MSG]);
@@ -465,7 +465,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		// Results not listed here, such as Failed, leave the OK window without text set.
 		switch (result)
 		{
-			case ServerApiResult.OK:
+			case ServerApiResult.GAMEAPIRESULT_OK:
 			{
 				string str = string.Format(m_TextDict[(int)TEXT_KEY.DRCD_SUCCESS_MSG], ele.jpName, itemCount);
 
@@ -488,11 +488,11 @@ public class WarehouseWindowManager : MonoBehaviour
 				m_Drawer.drawerUniqueID = (item.itemCount == itemCount) ? item.itemUniqueNo : -1;
 				break;
 			}
-			case ServerApiResult.NotEnoughStack:
+			case ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT:
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_STACKOVER_MSG]);
 				break;
 			case ServerApiResult.No_Garage:
-			case ServerApiResult.BagFull:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_FULL_MSG]);
 				break;
 			case ServerApiResult.None:

@@ -503,7 +503,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							, m_CristalCountInput.NowCnt);
 						switch (res)
 						{
-							case ServerApiResult.SUCCESS:
+							case ServerApiResult.GAMEAPIRESULT_OK:
 							{
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
@@ -553,7 +553,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							, m_CristalCountInput.NowCnt);
 						switch (res)
 						{
-							case ServerApiResult.SUCCESS:
+							case ServerApiResult.GAMEAPIRESULT_OK:
 							{
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
@@ -592,7 +592,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					yield return CommonApi.WvWChargeStart((arg1 => { res = arg1; }), m_SelectSkillBar.Data.object_control_id);
 
 					// The get_crystal amount from the response is put into the success message.
-					if (res.result == ServerApiResult.SUCCESS)
+					if (res.result == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 							m_SelectSkillBar.NameLabel.text,
@@ -652,7 +652,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 						switch (res)
 						{
-							case ServerApiResult.SUCCESS:
+							case ServerApiResult.GAMEAPIRESULT_OK:
 							{
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
@@ -691,7 +691,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					yield return CommonApi.WvWPassFieldStart(arg1 => res = arg1);
 					switch (res)
 					{
-						case ServerApiResult.SUCCESS:
+						case ServerApiResult.GAMEAPIRESULT_OK:
 						{
 							// Passing succeeded, so the console closes and no refresh is needed
 							// for the user.
@@ -757,7 +757,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 							switch (res)
 							{
-								case ServerApiResult.SUCCESS:
+								case ServerApiResult.GAMEAPIRESULT_OK:
 								{
 									Delete();
 								}
@@ -825,7 +825,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 						switch (res)
 						{
-							case ServerApiResult.SUCCESS:
+							case ServerApiResult.GAMEAPIRESULT_OK:
 							{
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
@@ -860,7 +860,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 					switch (wvw_move_response.Result)
 					{
-						case ServerApiResult.SUCCESS:
+						case ServerApiResult.GAMEAPIRESULT_OK:
 						{
 							// On success the player is placed at the server's position with only
 							// the Y rotation applied, and then the console closes.

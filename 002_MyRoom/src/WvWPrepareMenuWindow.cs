@@ -295,7 +295,7 @@ public class WvWPrepareMenuWindow : MonoBehaviour
 
         // Any result but Success, including NoAPIResult when the callback never ran, closes the
         // window.
-        if (result != ServerApiResult.Success)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             CloseWindow();
             yield break;

@@ -234,7 +234,7 @@ public class WvWReturnLobbyWindow : UiPanelControl {
         } );
         // Any result other than Success, including None if the callback never fires, shows the
         // system error message before the window closes.
-        if ( result != ServerApiResult.Success ) {
+        if ( result != ServerApiResult.GAMEAPIRESULT_OK ) {
           yield return CommonApiBase.MessageBoxStart( StringTable.SystemUI1, true );
         }
       }

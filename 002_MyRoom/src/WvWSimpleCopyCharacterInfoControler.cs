@@ -20,7 +20,7 @@ public class WvWSimpleCopyCharacterInfoControler
 		yield return CommonApi.WorldOverCharacterInfoGetStart (( res, dst ) => {
 			// The snapshot is stored even when the result is not OK, so check IsResultOK before
 			// using CopyCharaInfo.
-			m_IsResultOK = ( res == ServerApiResult.OK );
+			m_IsResultOK = ( res == ServerApiResult.GAMEAPIRESULT_OK );
 			m_CopyCharaInfo = dst;
 		} );
 	}

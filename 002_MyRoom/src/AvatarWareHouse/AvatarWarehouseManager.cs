@@ -409,7 +409,7 @@ namespace AvatarWareHouse
                 new AvatarGarage.AvatarGarageMoveFromShopRequestPacket());
 
             //転送できたらリストを更新する
-            if (Response.Result == ServerApiResult.Ok)
+            if (Response.Result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 yield return UpdateAvatarItemList();
             }
@@ -420,7 +420,7 @@ namespace AvatarWareHouse
             string message = string.Empty;
             ServerApiResult serverResult = Response.Result;
 
-            if (serverResult == ServerApiResult.Ok)
+            if (serverResult == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.Message_AvatarTransfer);
 
@@ -921,7 +921,7 @@ namespace AvatarWareHouse
 
             // The result stays NoParameter if the exchange never calls back, and that path shows
             // the error title with empty text.
-            ServerApiResult result = ServerApiResult.NoParameter;
+            ServerApiResult result = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
 
             yield return NetManager.inst.ExchangePacket<AvatarGarage.AvatarGarageTakeOutItemResponsePacket>(
                                 (obj) => { result = obj.Result; },
@@ -930,13 +930,13 @@ namespace AvatarWareHouse
             string Title = StringTable.GetStringTable(StringTable.TableData.Message_DrawerAvatarTitle);
             string Text = string.Empty;
 
-            if (result == ServerApiResult.Ok)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 yield return UpdateAvatarItemList();
 
                 CommonUtilBase.DeleteConnectDialog();
 
-                if (type == InventoryType.Bag)
+                if (type == InventoryType.AVATAR)
                 {
                     // The success message names only the first item, whatever the number of items
                     // taken out; an empty drawerList would fail at this index.
@@ -955,7 +955,7 @@ namespace AvatarWareHouse
 
                 if (result == ServerApiResult.CapacityOver)
                 {
-                    if (type == InventoryType.Bag)
+                    if (type == InventoryType.AVATAR)
                     {
                         Text = StringTable.GetStringTable(StringTable.TableData.Message_MochimonoAvatarFull);
                     }
@@ -994,8 +994,8 @@ namespace AvatarWareHouse
         /// <returns></returns>
         public IEnumerator DepositAvatarWarehouse(Action dst, InventoryListResponsePacket.Bag[] depositBagList, InventoryListResponsePacket.Bag[] depositWarehouseList)
         {
-            ServerApiResult resultBag = ServerApiResult.NoParameter;
-            ServerApiResult resultWarehouse = ServerApiResult.NoParameter;
+            ServerApiResult resultBag = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
+            ServerApiResult resultWarehouse = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
 
             string Title = string.Empty;
             string Text = string.Empty;
@@ -1006,8 +1006,8 @@ namespace AvatarWareHouse
                 CommonUtilBase.CreateConnectDialog();
 
                 //送るものがなければ成功扱い
-                resultBag     = (depositBagList.Length     >  0) ? ServerApiResult.NoParameter : ServerApiResult.Ok;
-                resultWarehouse = (depositWarehouseList.Length > 0) ? ServerApiResult.NoParameter : ServerApiResult.Ok;
+                resultBag     = (depositBagList.Length     >  0) ? ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER : ServerApiResult.GAMEAPIRESULT_OK;
+                resultWarehouse = (depositWarehouseList.Length > 0) ? ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER : ServerApiResult.GAMEAPIRESULT_OK;
 
                 // Each source list is sent in pages of one_transferLimit items: the quotient
                 // counts full pages and the remainder is one short last page. With a limit of 30
@@ -1025,10 +1025,10 @@ namespace AvatarWareHouse
                     //index番目以降をコピー
                     Array.Copy(depositBagList, (i * one_transferLimit), sendBagPacketList, 0, one_transferLimit);
 
-                    yield return DepositReqest((res) => { resultBag = res; }, sendBagPacketList, InventoryType.Bag);
+                    yield return DepositReqest((res) => { resultBag = res; }, sendBagPacketList, InventoryType.AVATAR);
 
                     //失敗したら残りは送らない
-                    if (resultBag != ServerApiResult.Ok)
+                    if (resultBag != ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         break;
                     }
@@ -1037,13 +1037,13 @@ namespace AvatarWareHouse
                 // The short last page is sent only if no full page failed. When there were no full
                 // pages, resultBag still holds NoParameter, so the maxBagLoopCount == 0 test is
                 // what lets a list shorter than one page go out.
-                if (((maxBagLoopCount == 0) || (resultBag == ServerApiResult.Ok)) && (lastBagCount > 0))
+                if (((maxBagLoopCount == 0) || (resultBag == ServerApiResult.GAMEAPIRESULT_OK)) && (lastBagCount > 0))
                 {
                     InventoryListResponsePacket.Bag[] sendBagPacketList = new InventoryListResponsePacket.Bag[lastBagCount];
 
                     Array.Copy(depositBagList, (maxBagLoopCount * one_transferLimit), sendBagPacketList, 0, lastBagCount);
 
-                    yield return DepositReqest((res) => { resultBag = res; }, sendBagPacketList, InventoryType.Bag);
+                    yield return DepositReqest((res) => { resultBag = res; }, sendBagPacketList, InventoryType.AVATAR);
                 }
 
                 for (int i = 0; i < maxWarehouseLoopCount; ++i)
@@ -1052,10 +1052,10 @@ namespace AvatarWareHouse
 
                     Array.Copy(depositWarehouseList, (i * one_transferLimit), sendWarehousePacketList, 0, one_transferLimit);
 
-                    yield return DepositReqest((res) => { resultWarehouse = res; }, sendWarehousePacketList, InventoryType.Warehouse);
+                    yield return DepositReqest((res) => { resultWarehouse = res; }, sendWarehousePacketList, InventoryType.AVATAR_WAREHOUSE);
 
                     //失敗したら残りは送らない
-                    if (resultWarehouse != ServerApiResult.Ok)
+                    if (resultWarehouse != ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         break;
                     }
@@ -1063,13 +1063,13 @@ namespace AvatarWareHouse
 
                 // Same rule as the bag side: the last partial warehouse page is sent only if every
                 // full page before it returned Ok, or if there were no full pages.
-                if (((maxWarehouseLoopCount == 0) || (resultWarehouse == ServerApiResult.Ok)) && (lastWarehouseCount > 0))
+                if (((maxWarehouseLoopCount == 0) || (resultWarehouse == ServerApiResult.GAMEAPIRESULT_OK)) && (lastWarehouseCount > 0))
                 {
                     InventoryListResponsePacket.Bag[] sendWarehousePacketList = new InventoryListResponsePacket.Bag[lastWarehouseCount];
 
                     Array.Copy(depositWarehouseList, (maxWarehouseLoopCount * one_transferLimit), sendWarehousePacketList, 0, lastWarehouseCount);
 
-                    yield return DepositReqest((res) => { resultWarehouse = res; }, sendWarehousePacketList, InventoryType.Warehouse);
+                    yield return DepositReqest((res) => { resultWarehouse = res; }, sendWarehousePacketList, InventoryType.AVATAR_WAREHOUSE);
                 }
 
                 // The lists are refreshed even after a partial failure, because pages that were
@@ -1082,7 +1082,7 @@ namespace AvatarWareHouse
                 Text = string.Empty;
 
                 //エラーがあるならエラーメッセージを表示する
-                if ((resultBag != ServerApiResult.Ok) || (resultWarehouse != ServerApiResult.Ok))
+                if ((resultBag != ServerApiResult.GAMEAPIRESULT_OK) || (resultWarehouse != ServerApiResult.GAMEAPIRESULT_OK))
                 {
                     Title = StringTable.GetStringTable(StringTable.TableData.Message_Error);
                     Text = GetDepositErrorText(resultBag, resultWarehouse);
@@ -1160,7 +1160,7 @@ namespace AvatarWareHouse
                     list.Add(info);
                 }
 
-                ServerApiResult result = ServerApiResult.NoParameter;
+                ServerApiResult result = ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER;
 
                 yield return NetManager.inst.ExchangePacket<AvatarGarage.AvatarGaragePutItemResponsePacket>(
                             (obj) => { result = obj.Result; },
@@ -1183,7 +1183,7 @@ namespace AvatarWareHouse
             // //////////////////////////////////////////////
 
             //持ち物からは成功
-            if (bagResult == ServerApiResult.Ok)
+            if (bagResult == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 //倉庫から容量オーバー
                 if (warehouseResult == ServerApiResult.CapacityOver)
@@ -1202,7 +1202,7 @@ namespace AvatarWareHouse
             }
 
             //持ち物から未転送、倉庫からは成功
-            if (warehouseResult == ServerApiResult.Ok)
+            if (warehouseResult == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 return StringTable.GetStringTable(StringTable.TableData.Message_AvatarErrorAllCapacityOverMessage);
             }

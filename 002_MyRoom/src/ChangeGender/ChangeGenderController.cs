@@ -69,7 +69,7 @@ namespace ChangeGender
 			if (resultPacket == null)
 				yield break;
 
-			if (resultPacket.result == ServerApiResult.CHARA_CHANGE_SEX_SUCCESS)
+			if (resultPacket.result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				yield return ChangeSuccess(resultPacket);
 			}

@@ -27,7 +27,7 @@ namespace FriendPushNotifications
                 ConnectCounter.GetInstance().MinusCount();
                 // Reports SUCCESS for every response, so the failure branch of the result dialog
                 // is never reached from here.
-                dst(ServerApiResult.SUCCESS); // 成功固定
+                dst(ServerApiResult.GAMEAPIRESULT_OK); // 成功固定
             }, message, m_target_ids, StringTable.GetStringTable(StringTable.TableData.MESSAGE_4000_4999_COMMON_1));
         }
     }

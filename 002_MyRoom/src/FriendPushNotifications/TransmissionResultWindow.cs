@@ -15,7 +15,7 @@ namespace FriendPushNotifications
 
             switch (result)
             {
-                case ServerApiResult.SUCCESS:
+                case ServerApiResult.GAMEAPIRESULT_OK:
                     message = StringTable.GetStringTable(StringTable.TableData.MESSAGE_3900_3909_MEMBER_INFO);
                     break;
                 default:

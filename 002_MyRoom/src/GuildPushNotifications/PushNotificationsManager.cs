@@ -53,7 +53,7 @@ public class PushNotificationsManager : FriendPushNotifications.IPushNotificatio
               StringTable.TableData.GUILD_PUSH_NOTIFICATIONS_MESSAGE_TITLE));
     }
     ConnectCounter.GetInstance().MinusCount();
-    dst(ServerApiResult.SUCCESS);
+    dst(ServerApiResult.GAMEAPIRESULT_OK);
   }
 }
 }  // namespace GuildPushNotifications

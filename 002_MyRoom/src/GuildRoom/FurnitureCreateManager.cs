@@ -100,7 +100,7 @@ namespace GuildRoom
             ConnectCounter.GetInstance().PlusCount();
 			// The key item counts as in the bag only when its amount there is above zero.
 			bool in_bag = m_material_item_manager.material_info.GetItemAmountInBag( m_cost_key_id ) > 0;
-            ServerApiResult result = ServerApiResult.E_SYSTEM_ERROR;
+            ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
             object response = CommonApi.GuildRoomHouseCreate(ret => 
 					result = ret, 
 					m_select_frame_manager.situation.frame_index, 

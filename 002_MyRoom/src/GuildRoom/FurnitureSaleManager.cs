@@ -45,7 +45,7 @@ namespace GuildRoom
             ConnectCounter.GetInstance().MinusCount();
 
             // Always reports OK; per-item results are discarded by the empty callbacks.
-            dst(ServerApiResult.OK);
+            dst(ServerApiResult.GAMEAPIRESULT_OK);
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace GuildRoom
             // the counter changes.
             CommonApi.GuildRoomFacilityEntry(delegate (ServerApiResult result, long room_uid, GuildRoomFacilityInfo[] facility_infos, GuildRoomSectionInfo section_info) {
                 ConnectCounter.GetInstance().MinusCount();
-                if (result == ServerApiResult.OK)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
                     CommonApi.PvpEnterMap(room_uid);

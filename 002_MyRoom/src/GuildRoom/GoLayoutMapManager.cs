@@ -13,7 +13,7 @@ namespace GuildRoom
         public void GoLayoutMap(Action<ServerApiResult> dst)
         {
             CommonApi.MapChangeInConstElement(CONST_KEY.GUILDROOM_EXTERIOR_MAP_ID, 0);
-            dst(ServerApiResult.OK);
+            dst(ServerApiResult.GAMEAPIRESULT_OK);
         }
     }
 }

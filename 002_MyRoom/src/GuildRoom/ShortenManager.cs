@@ -137,7 +137,7 @@ namespace GuildRoom
         private IEnumerator ShortenTask(System.Action<ServerApiResult> dst)
         {
             ConnectCounter.GetInstance().PlusCount();
-            ServerApiResult result = ServerApiResult.Success;
+            ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
             long use_item_uid;
             int use_amount;
 
@@ -243,7 +243,7 @@ namespace GuildRoom
                                 item.itemUniqueNo
                             );
 
-                            if (result != ServerApiResult.Success)
+                            if (result != ServerApiResult.GAMEAPIRESULT_OK)
                             {
                                 break;
                             }
@@ -265,7 +265,7 @@ namespace GuildRoom
                     use_item_uid
                 );
 
-                if (result != ServerApiResult.Success)
+                if (result != ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     break;
                 }

@@ -49,7 +49,7 @@ namespace GuildRoom
                 (result) =>
                 {
                     ConnectCounter.GetInstance().MinusCount();
-                    dst(result == ServerApiResult.Success);
+                    dst(result == ServerApiResult.GAMEAPIRESULT_OK);
                 },
                 m_select_frame_manager.situation.frame_index,
                 true

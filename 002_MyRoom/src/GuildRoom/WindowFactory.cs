@@ -158,7 +158,7 @@ namespace GuildRoom
 				m_client.rental_manager.Rental(
 					delegate(ServerApiResult result)
 					{
-						if(result != ServerApiResult.SUCCEED)
+						if(result != ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							CreateWindow((int)WindowType.FACILITY_EXTENSION_ERROR);
 							return;
@@ -277,7 +277,7 @@ namespace GuildRoom
 						// results this code does not name.
 						int next_window = (int)WindowType.FACILITY_RENTAL_ERROR;
 
-						if(rental_result == ServerApiResult.SUCCEED)
+						if(rental_result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							next_window = (int)WindowType.FACILITY_RENTAL_COMPLITE;
 						}
@@ -349,7 +349,7 @@ namespace GuildRoom
 							{
 								int next_window = (int)WindowType.FACILITY_FRAME_EXTENSION_ERROR;
 
-								if(extension_result == ServerApiResult.SUCCEED)
+								if(extension_result == ServerApiResult.GAMEAPIRESULT_OK)
 								{
 									next_window = (int)WindowType.FACILITY_FRAME_EXTENSION_COMPLITE;
 								}
@@ -672,7 +672,7 @@ namespace GuildRoom
 									{
 									});
 
-								if(create_result != ServerApiResult.SUCCEED)
+								if(create_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
 									CreateWindow((int)WindowType.FURNITURE_CREATE_ERROR);
 									return;
@@ -796,11 +796,11 @@ namespace GuildRoom
 						// and any other result shows the generic shortening error.
 						int next_window = (int)WindowType.SHORTENING_ERROR;
 
-						if(result == ServerApiResult.SUCCEED)
+						if(result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							next_window = (int)WindowType.FURNITURE_CREATE;
 						}
-						else if(result == ServerApiResult.ITEM_LACK)
+						else if(result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT)
 						{
 							next_window = (int)WindowType.SHORTENING_ITEM_LACK;
 						}
@@ -890,7 +890,7 @@ namespace GuildRoom
 							{
 								int next_window = (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_ERROR;
 
-								if(extension_result == ServerApiResult.SUCCEED)
+								if(extension_result == ServerApiResult.GAMEAPIRESULT_OK)
 								{
 									next_window = (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_COMPLITE;
 								}
@@ -1000,7 +1000,7 @@ namespace GuildRoom
 						m_client.furniture_sale_manager.Sell(
 							delegate(ServerApiResult sell_result)
 							{
-								if(sell_result != ServerApiResult.SUCCEED)
+								if(sell_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
 									CreateWindow((int)WindowType.FURNITURE_SALE_ERROR);
 								}
@@ -1057,7 +1057,7 @@ namespace GuildRoom
 							{
 								// Success opens no dialog here. Only a failure opens
 								// LAYOUT_MAP_ERROR.
-								if(go_layout_map_result != ServerApiResult.SUCCEED)
+								if(go_layout_map_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
 									CreateWindow((int)WindowType.LAYOUT_MAP_ERROR);
 								}

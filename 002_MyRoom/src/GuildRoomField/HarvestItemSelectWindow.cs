@@ -48,7 +48,7 @@ namespace GuildRoomField
 			// The manager is told the chosen count before Accept sends it.
 			m_harvest_manager.accept_request_amount = now_count;
 
-			ServerApiResult accept_result = ServerApiResult.Failure;
+			ServerApiResult accept_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 			CommonUtilBase.CreateConnectDialog ();
 			object accept = m_harvest_manager.Accept((ServerApiResult result)=>{
 				accept_result = result;
@@ -59,7 +59,7 @@ namespace GuildRoomField
 			yield return accept;
 			CommonUtilBase.DeleteConnectDialog ();
 
-			if (accept_result == ServerApiResult.Success) {
+			if (accept_result == ServerApiResult.GAMEAPIRESULT_OK) {
 				this.window_result.Invoke(GameConstants.WindowResult.ACCEPT_SUCCESS);
 				UnityEngine.Object.Destroy(this.gameObject);
 				yield break;

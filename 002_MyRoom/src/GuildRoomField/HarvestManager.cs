@@ -136,7 +136,7 @@ namespace GuildRoomField
 
 					// The item is found by harvest_index, not item_id, so two entries for the same
 					// item stay separate.
-					if (result == ServerApiResult.SUCCESS) {
+					if (result == ServerApiResult.GAMEAPIRESULT_OK) {
 						// 受け取ったアイテム数分、ローカルの伐採情報を更新.
 						var index = m_select_frame_manager.situation.harvest_items.FindIndex (item => {
 							return item.harvest_index == m_accept_request_item.build_lv;
@@ -200,14 +200,14 @@ namespace GuildRoomField
 				// from the local list.
 				m_accept_request_amount = info.amount;
 
-				var accept_result = ServerApiResult.FAILURE;
+				var accept_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 				var coroutine = Accept (result => accept_result = result,false);
 
 				yield return coroutine;
 
 				// A failed entry is skipped, and the loop goes on with the rest. dst then receives
 				// only the entries that succeeded.
-				if (accept_result != ServerApiResult.SUCCESS) continue;
+				if (accept_result != ServerApiResult.GAMEAPIRESULT_OK) continue;
 
 				// 結果と情報をセットしておく.
 				accept_amount.Add(m_accept_request_item);
@@ -241,7 +241,7 @@ namespace GuildRoomField
 			var coroutine = CommonApi.GuildRoomFarmHarvestClear(
 				result => {
 					ConnectCounter.GetInstance().MinusCount();
-					if (result != ServerApiResult.SUCCESS) {
+					if (result != ServerApiResult.GAMEAPIRESULT_OK) {
 						return;
 					}
 				}
@@ -265,7 +265,7 @@ namespace GuildRoomField
 
 			yield return coroutine;
 			
-			if (packet.result == ServerApiResult.SUCCESS) {
+			if (packet.result == ServerApiResult.GAMEAPIRESULT_OK) {
 				// 種アイテムについて（現在値を確定させるのに必要なので、使用有無にかかわらず情報は取得しておく）
 				m_select_frame_manager.situation.seed_id = packet.info.seed_item_id;
 

@@ -67,7 +67,7 @@ namespace GuildRoomField
 			
 			// A failed plant skips the read-back, leaving the plot's seed and finish time as they
 			// were.
-			if(result != ServerApiResult.Success)
+			if(result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				ConnectCounter.GetInstance().MinusCount();
 				dst(result);
@@ -83,7 +83,7 @@ namespace GuildRoomField
 				m_select_frame_manager.situation.id
 			);
 			
-			if(packet.result != ServerApiResult.Success)
+			if(packet.result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				ConnectCounter.GetInstance().MinusCount();
 				dst(result);

@@ -35,7 +35,7 @@ namespace GuildRoomField
             // Every path through the task reaches the matching MinusCount, since failures only
             // break out of loops.
             ConnectCounter.GetInstance().PlusCount();
-            ServerApiResult result = ServerApiResult.Success;
+            ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
             int i = 0;
 			// Items are drawn from the bag first, then the garage, e.g. amount_bag 2,
@@ -61,7 +61,7 @@ namespace GuildRoomField
                 // The callback sets result before the wait ends, so the check below sees this
                 // call's outcome.
                 yield return CommonApi.GuildRoomFarmTimeItem(shorten_end_action, m_status_manager.facility_id, m_status_manager.kind, m_select_frame_manager.situation.id, item_uid);
-                if (result != ServerApiResult.Success)
+                if (result != ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     break;
                 }
@@ -69,7 +69,7 @@ namespace GuildRoomField
 
             // After the loop, i counts the items already used; mail is only tried when everything
             // so far succeeded and some are still wanted.
-            if (result == ServerApiResult.Success && i < m_select_shortening_item_manager.use_amount)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK && i < m_select_shortening_item_manager.use_amount)
             {
                 MailInfo? mail_info = null;
                 System.Action<MailInfo[]> check_shortenable_mail_action = default;
@@ -86,7 +86,7 @@ namespace GuildRoomField
                         mail_info = mail_infos[mail_index];
                     }
                 };
-                yield return CommonApi.MailLoadListStart(check_shortenable_mail_action, MailGroup.Guild);
+                yield return CommonApi.MailLoadListStart(check_shortenable_mail_action, MailGroup.GuildReceive);
                 if (mail_info.HasValue)
                 {
                     // Claims no more than the mail holds, e.g. 2 still wanted but 1 attached
@@ -100,7 +100,7 @@ namespace GuildRoomField
                     // used.
                     yield return CommonApi.MailGainItemStart(delegate (ServerApiResult res)
                     {
-                    }, MailGroup.Guild, mail_info.Value.mail_no, append_item_count);
+                    }, MailGroup.GuildReceive, mail_info.Value.mail_no, append_item_count);
                 }
 
                 bool in_bag = false;
@@ -128,7 +128,7 @@ namespace GuildRoomField
                             result = shorten_result;
                         };
                         yield return CommonApi.GuildRoomFarmTimeItem(use_item_action, m_status_manager.facility_id, m_status_manager.kind, m_select_frame_manager.situation.id, item.itemUniqueNo);
-                        if (result != ServerApiResult.Success)
+                        if (result != ServerApiResult.GAMEAPIRESULT_OK)
                         {
                             break;
                         }

@@ -223,11 +223,11 @@ namespace GuildRoomField
 				// return to item selection.
 				m_client.shorten_manager.Shorten( ( shorten_result ) =>
 				{
-					if( shorten_result == ServerApiResult.Successed )
+					if( shorten_result == ServerApiResult.GAMEAPIRESULT_OK )
 					{
 						CreateWindow( 0 );
 					}
-					else if( shorten_result == ServerApiResult.Failed )
+					else if( shorten_result == ServerApiResult.GAMEAPIRESULT_FAIL )
 					{
 						CreateWindow( 8 );
 					}
@@ -305,7 +305,7 @@ namespace GuildRoomField
 					{
 						m_client.plant_manager.Plant( ( plant_result ) =>
 						{
-							if( plant_result == ServerApiResult.Successed )
+							if( plant_result == ServerApiResult.GAMEAPIRESULT_OK )
 							{
 								CreateWindow( 13 );
 							}

@@ -54,7 +54,7 @@ public class WindowFactory : GuildRoomField.WindowFactory
 			// The bag window is built only after the server reply comes back, so nothing opens
 			// while the request is still in flight.
 			m_client.harvest_manager.UpdateAcceptItems((ServerApiResult result) => {
-			    if (result == ServerApiResult.NoError) {
+			    if (result == ServerApiResult.GAMEAPIRESULT_OK) {
 
 			       	// 展開中の動的シード選択ウインド表示
 			       	if (base.client.select_frame_manager.situation.harvest_items != null && base.client.select_frame_manager.situation.harvest_items.Count > 0) {

@@ -249,7 +249,7 @@ namespace GuildRoomMining
 						// SelectCategoryAgain shows the generic failure dialog. Success reopens
 						// the overview (0), and SelectCategoryAgain goes to 11.
 						int fl = 12;
-						if (shorten_result == ServerApiResult.Success)
+						if (shorten_result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							fl = 0;
 						}

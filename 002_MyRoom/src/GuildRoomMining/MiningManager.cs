@@ -213,7 +213,7 @@ namespace GuildRoomMining
                 true);
 
             // 取得して条件分岐を行う
-            if (result == ServerApiResult.Success)
+            if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // Records the amount that was requested, which the cap above may have lowered,
                 // together with the pile's build_lv.
@@ -260,7 +260,7 @@ namespace GuildRoomMining
 
             // On a failed removal the recursion stops, so the pile stays and nothing is added to
             // the failure list.
-            if (result != ServerApiResult.Success)
+            if (result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 yield break;
             }

@@ -61,7 +61,7 @@ namespace InstallationWeapon
 
             // result starts as default(ServerApiResult), so if the callback never runs, this
             // branch is taken unless that default is Ok.
-            if (result != ServerApiResult.Ok)
+            if (result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // エラー表示
                 yield return CommonUtilBase.StartCoroutine(DispBoardingError(result));

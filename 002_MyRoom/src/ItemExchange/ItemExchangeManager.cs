@@ -24,7 +24,7 @@ namespace ItemExchange
 				{
 					result = response.Result;
 				}, exchangeItemID);
-				if (result != ServerApiResult.Success)
+				if (result != ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					break;
 				}

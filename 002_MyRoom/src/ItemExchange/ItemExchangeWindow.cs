@@ -475,7 +475,7 @@ namespace ItemExchange
 					{
 						//交換結果ウィンドウを開く
 						var title = string.Empty;
-						if (result == ServerApiResult.SUCCESS) {
+						if (result == ServerApiResult.GAMEAPIRESULT_OK) {
 							title = StringTable.GetStringTable (StringTable.TableData.ITEM_EXCHANGE_SUCCESS_TITLE);
 						}
 						else {

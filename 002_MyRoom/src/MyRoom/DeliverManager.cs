@@ -160,7 +160,7 @@ namespace MyRoom
             // case.
             ConnectCounter.GetInstance().MinusCount();
 
-            if (server_api_result != ServerApiResult.Success)
+            if (server_api_result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 string itemInfo = String.Empty;
                 foreach (var delivery_item in delivery_items)

@@ -132,7 +132,7 @@ namespace MyRoom
                 var ok_message = StringTable.GetStringTable(StringTable.TableData.Common_HaveOK);
                 // Any result other than OK, including unknown, shows this message.
                 var item_message = string.Format(StringTable.GetStringTable(StringTable.TableData.TreeDeliver_OK_Start_Message), item_name);
-                if (result == ServerApiResult.OK) {
+                if (result == ServerApiResult.GAMEAPIRESULT_OK) {
                     item_message = string.Format(StringTable.GetStringTable(StringTable.TableData.TreeDeliver_OK_Item_Message), item_name);
                 }
                 var ok_window = OKWindowWithMultiMessage.Create(()=>{}, ok_message, item_message);

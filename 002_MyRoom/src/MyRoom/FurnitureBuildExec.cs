@@ -306,7 +306,7 @@ namespace MyRoom
 		private IEnumerator TransferShorteningExec(System.Action<ServerApiResult> dst)
 		{
 			// Stays an error if the response callback never sets a result.
-			ServerApiResult result = ServerApiResult.SERVER_API_ERROR;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
 			yield return this.StartCoroutine(NetManager.inst.ExchangePacket<MyRoomFurnitureBuildShorteningResponsePacket>((MyRoomFurnitureBuildShorteningResponsePacket res) => 
 			{
@@ -328,7 +328,7 @@ namespace MyRoom
 			yield return CommonApi.MailLoadListStart((MailInfo[] res) =>
 			{
 				mailList.AddRange(res);
-			}, MailGroup.Present);
+			}, MailGroup.SYSTEM);
 
 			// 時短アイテムが添付されたメールを探す.
 			for (int i = 0; i < mailList.Count; i++)
@@ -352,7 +352,7 @@ namespace MyRoom
 			// 添付アイテムの受け取り.
 			yield return CommonApi.MailGainItemStart((ServerApiResult res) =>
 			{
-			}, MailGroup.Present, shorteningMail.Value.mail_no, this.manager.buyUseShorteningAmount);
+			}, MailGroup.SYSTEM, shorteningMail.Value.mail_no, this.manager.buyUseShorteningAmount);
 
 			// Reports success after the gain request finishes. The gain result itself is not
 			// checked here.
@@ -391,7 +391,7 @@ namespace MyRoom
 			CommonUtilBase.CreateConnectDialog();
 
 			// Overwritten by the response from TransferShorteningExec.
-			ServerApiResult result = ServerApiResult.SERVER_API_SUCCESS;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
 			yield return this.StartCoroutine(this.TransferShorteningExec((ServerApiResult res) =>
 			{
@@ -401,7 +401,7 @@ namespace MyRoom
 			// 通信中アイコン終了.
 			CommonUtilBase.DeleteConnectDialog();
 
-			if (result == ServerApiResult.SERVER_API_SUCCESS)
+			if (result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// フォームに戻る.
 				dst();
@@ -438,7 +438,7 @@ namespace MyRoom
 			// before the shortening request.
 			this.manager.buyUseShorteningAmount = 0;
 
-			ServerApiResult result = ServerApiResult.SERVER_API_SUCCESS;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
 			yield return this.StartCoroutine(this.TransferShorteningExec((ServerApiResult res) =>
 			{
@@ -448,7 +448,7 @@ namespace MyRoom
 			// 通信中アイコン終了.
 			CommonUtilBase.DeleteConnectDialog();
 
-			if (result == ServerApiResult.SERVER_API_SUCCESS)
+			if (result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// フォームに戻る.
 				dst();

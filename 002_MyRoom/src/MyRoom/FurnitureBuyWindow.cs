@@ -312,7 +312,7 @@ namespace MyRoom
             {
                 string[] messages = new string[2];
 
-                if (result == ServerApiResult.SUCCESS)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     messages[0] = string.Format(StringTable.GetStringTable(StringTable.TableData.my_room_buy__0), item_name);
                     messages[1] = StringTable.GetStringTable(StringTable.TableData.my_room_buy__2);

@@ -298,7 +298,7 @@ namespace MyRoom
 						item_name = recipe.create_item_name;
 					}
 
-					if(result == ServerApiResult.Success)
+					if(result == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						title = StringTable.GetStringTable(StringTable.TableData.CreateFurnitureSuccessTitle);
 						content = String.Format(StringTable.GetStringTable(StringTable.TableData.CreateFurnitureSuccessConfirmationMessage), item_name);
@@ -326,7 +326,7 @@ namespace MyRoom
 						// 作成メニュー出現
 						game_object.SetActive(true);
 
-						if(result == ServerApiResult.Success)
+						if(result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							// ハウジングの家具情報を取り直す
 							SetWarehouseStack(m_warehouse_stack_acquisition);

@@ -36,7 +36,7 @@ namespace MyRoom
         yield return CommonApi.SellMyRoomItem(response => { result = response.Result; }, furniture.uid);
         // Items are sold one by one and the loop stops at the first result that is not OK; items
         // already sold stay sold.
-        if (result != ServerApiResult.OK)
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
         {
           break;
         }

@@ -40,7 +40,7 @@ namespace MyRoom
         {
           // Placed items are added only on an OK result, otherwise the count holds only stored
           // items.
-          if(result == ServerApiResult.OK)
+          if(result == ServerApiResult.GAMEAPIRESULT_OK)
           {
             // For example, 5 stored and 3 placed give a count of 8, compared against the storage
             // capacity.

@@ -23,7 +23,7 @@ namespace MyRoom
                 CommonApi.MapChangeCharactorEditRoom();
 
                 //処理結果出力
-                dst(ServerApiResult.OK);
+                dst(ServerApiResult.GAMEAPIRESULT_OK);
                 // The result is reported only after room info arrives and the map change has been
                 // requested, so the caller sees OK only on that path.
                 return;

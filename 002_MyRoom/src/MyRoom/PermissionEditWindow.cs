@@ -241,7 +241,7 @@ namespace MyRoom
 				// through the back-button path.
 				string title = StringTable.GetStringTable(StringTable.TableData.MSG_SERVER_TIMEOUT_TITLE);
 				string message = StringTable.GetStringTable(StringTable.TableData.MSG_COMMON_SERVER_ERROR);
-				if (result == ServerApiResult.SERVER_ERROR)
+				if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
 				{
 					message = StringTable.GetStringTable(StringTable.TableData.MSG_SERVER_TIMEOUT);
 				}

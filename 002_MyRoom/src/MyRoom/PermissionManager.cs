@@ -40,19 +40,19 @@ namespace MyRoom {
     /// </summary>
     /// <param name="dst">パーミッション設定が終了した際に呼ばれるコールバックメソッド</param>
     public IEnumerator PermissionSettingTask (System.Action<ServerApiResult> dst) {
-      ServerApiResult server_api_result = ServerApiResult.SUCCESS;
+      ServerApiResult server_api_result = ServerApiResult.GAMEAPIRESULT_OK;
       ConnectCounter.GetInstance ().PlusCount();
       // Removal is awaited before addition, so an id present in both arrays ends up added.
       yield return CommonApi.RemoveMyRoomFriends ((ServerApiResult result) => {
         // Keeps the first step's failure code; a later failure overwrites it, so dst gets the last
         // failing result.
-        if (result != ServerApiResult.SUCCESS) {
+        if (result != ServerApiResult.GAMEAPIRESULT_OK) {
           server_api_result = result;
         }
       }, m_not_approved_characters);
       // The add request runs even when the remove request failed.
       yield return CommonApi.AddMyRoomFriends ((ServerApiResult result) => {
-        if (result != ServerApiResult.SUCCESS) {
+        if (result != ServerApiResult.GAMEAPIRESULT_OK) {
           server_api_result = result;
         }
       }, m_approved_characters);

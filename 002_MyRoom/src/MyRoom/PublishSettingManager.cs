@@ -80,7 +80,7 @@ namespace MyRoom {
         ConnectCounter.GetInstance ().MinusCount();
         // max_person changes only on success, so a failed request leaves the previous value shown;
         // m_entry_from_profile is not updated here.
-        if (result == ServerApiResult.SUCCESS) {
+        if (result == ServerApiResult.GAMEAPIRESULT_OK) {
           max_person = person;
         }
         dst (result);

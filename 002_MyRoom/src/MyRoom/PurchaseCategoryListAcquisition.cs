@@ -41,7 +41,7 @@ namespace MyRoom
             DateTime now_time = DateTime.Now;
             yield return CommonApi.GetServerTime((server_time) => { now_time = server_time; });
             yield return CommonApi.GetMyRoomBaseInfo((result, info) => {
-                if (result == ServerApiResult.RESULT_SUCCEED)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     housing_level = info.HousingLevel;
                 }}, PlayerController.inst.fieldPlayer.playerNo);

@@ -307,7 +307,7 @@ namespace MyRoom
                 string[] ok_dialog_message = new string[2] { string.Format(StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_RESULT_TITLE), title), string.Empty };
 
                 //結果に応じてメッセージ変更
-                if (result == ServerApiResult.SUCCESS)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {   //処理成功
                     ok_dialog_message[0] = string.Format(StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_COMPLETE), title);
                     ok_dialog_message[1] = StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_COMPLETE_2);
@@ -316,7 +316,7 @@ namespace MyRoom
                 {   //一軒あたりの部屋上限到達
                     ok_dialog_message[0] = StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_CANTBUY_REASON);
                 }
-                else if (result != ServerApiResult.USER_MONEY_LACK)
+                else if (result != ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
                 {   //その他
                     ok_dialog_message[0] = StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_ERROR);
                 }
@@ -333,7 +333,7 @@ namespace MyRoom
                     // pressed.
                     this.enabled = true;
 
-                    if (result == ServerApiResult.SUCCESS)
+                    if (result == ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         // 購入成功は画面を再描画する
                         SetPurchaseRooms(m_room_list_acquisition);

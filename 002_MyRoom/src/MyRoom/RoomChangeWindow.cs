@@ -195,14 +195,14 @@ namespace MyRoom
             m_room_change_manager.ChangeStart(result =>
             {
                 var message = StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_FILE_5162);
-                if (result == ServerApiResult.RESULT_SUCCESS)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     message = StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_FILE_5161);
                 }
 
                 OKWindowWithMultiMessage.Create(() =>
                 {
-                    if (result == ServerApiResult.RESULT_SUCCESS)
+                    if (result == ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         if(game_object){ 
                             Destroy(game_object); 

@@ -89,12 +89,12 @@ namespace MyRoomEdit
 				var index = System.Array.Find(layout_infos.ToArray(), item => item.ItemUniqueId == info.ItemUniqueId);
 				if (index == null)
 				{
-					yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.SUCCESS) {} else {}}, (int)MyRoomLayoutChangeType.Delete, info);
+					yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)MyRoomLayoutChangeType.Delete, info);
 				}
 			}
-			yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.SUCCESS) {} else {}}, (int)change_type, layout_infos.ToArray());
+			yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_infos.ToArray());
 			// Success is reported without checking the individual server results.
-			dst(ServerApiResult.SUCCESS);
+			dst(ServerApiResult.GAMEAPIRESULT_OK);
 		}
 
 		/// <summary>
@@ -117,7 +117,7 @@ namespace MyRoomEdit
 				change_type = MyRoomLayoutChangeType.Add;
 			}
 			var layout_info = new MyRoomLayoutInfo(uid, angle, parent_uid, attach_point, item_no, position1, position2);
-			return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.SUCCESS) {} else {}}, (int)change_type, layout_info);
+			return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_info);
 		}
 	}
 }

@@ -215,7 +215,7 @@ namespace MyRoomEnter {
 					string message;
 					string title;
 
-					if(result == ServerApiResult.OK) {
+					if(result == ServerApiResult.GAMEAPIRESULT_OK) {
 						message = StringTable.GetStringTable(StringTable.TableData.ROOM_ENTER_BOUGHT_1);
 						title = StringTable.GetStringTable(StringTable.TableData.ROOM_ENTER_BOUGHT_2);
 					} else {
@@ -224,7 +224,7 @@ namespace MyRoomEnter {
 					}
 
 					OKWindowWithMultiMessage.Create(() => {
-						if(result == ServerApiResult.OK) {
+						if(result == ServerApiResult.GAMEAPIRESULT_OK) {
 							if(m_room_buy_dialog_ok_command != null) {
 								m_room_buy_dialog_ok_command();
 							}

@@ -668,7 +668,7 @@ namespace OverheadPanel
 
 			var roomRule = roomDetailInfo.Value.rule;
 
-			if (roomRule != FieldVsRule.FIELD_TEAM_DEATH_MATCH && roomRule != FieldVsRule.TEAM_DEATH_MATCH)
+			if (roomRule != FieldVsRule.FIELD_TEAM_DEATH_MATCH && roomRule != FieldVsRule.TeamDeathMatch)
 				return;
 
 			if (GameSystem.inst.dungeonController)

@@ -76,7 +76,7 @@ public partial class PaidShopManager : MonoBehaviour {
         // sends false.
         yield return CommonApi.GameGachaDoStart(onSpin, spinData.info.gacha_id, (1 < spinData.set.stack));
         CommonUtilBase.DeleteConnectDialog();
-        if (spinResult.result != ServerApiResult.Success)
+        if (spinResult.result != ServerApiResult.GAMEAPIRESULT_OK)
         {
             isBusy = false;
             yield break;

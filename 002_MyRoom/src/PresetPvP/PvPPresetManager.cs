@@ -50,7 +50,7 @@ namespace PresetPvP
 
 		public IEnumerator PrestPvPExec()
 		{
-			ServerApiResult result = ServerApiResult.SUCCESS;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
 			bool isOk = false;
 
@@ -65,12 +65,12 @@ namespace PresetPvP
 
 				isOk = false;
 
-				if (result == ServerApiResult.SUCCESS)
+				if (result == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					yield return CommonApi.WorldOverCharacterInfoGetStart(
 						(res, info) =>
 						{
-							if (res == ServerApiResult.SUCCESS)
+							if (res == ServerApiResult.GAMEAPIRESULT_OK)
 							{
 								if (info.HasValue)
 								{
@@ -183,7 +183,7 @@ namespace PresetPvP
 				},
 				new PresetPvPWorldOverCopyRequestPacket(preset.id));
 
-				if (result != ServerApiResult.SUCCESS)
+				if (result != ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					OkWindowExec.Create(
 						(res) =>
@@ -202,7 +202,7 @@ namespace PresetPvP
 					result = res;
 				});
 
-				if (result != ServerApiResult.SUCCESS)
+				if (result != ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					CommonUtilBase.DeleteConnectDialog();
 					yield break;
@@ -210,7 +210,7 @@ namespace PresetPvP
 
 				yield return CommonApi.WorldOverCharacterInfoGetStart((res, info) =>
 				{
-					if (res == ServerApiResult.SUCCESS)
+					if (res == ServerApiResult.GAMEAPIRESULT_OK)
 					{
 						if (info.HasValue)
 						{

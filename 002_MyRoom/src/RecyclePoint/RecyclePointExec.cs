@@ -120,7 +120,7 @@ namespace RecyclePoint
 			RecycleExchageItemForPointResponsePacket packet = null;
 			yield return CommonApi.RecyclePointConvertPoint (response => packet = response, convertItems);
 
-			if (packet.Result != ServerApiResult.kSuccess) {
+			if (packet.Result != ServerApiResult.GAMEAPIRESULT_OK) {
 				CommonUtilBase.DeleteConnectDialog ();
 				OkWindowExec okMenu = OkWindowExec.Create (response => { },
 					StringTable.GetStringTable (StringTable.TableData.FUZZY_OK),
@@ -263,7 +263,7 @@ namespace RecyclePoint
                 
             if (convertUniqueIdList.Count > 0)
             {
-	            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(convertUniqueIdList.ToArray(), InventoryType.WEARHOUSE, result =>
+	            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(convertUniqueIdList.ToArray(), InventoryType.GARAGE, result =>
                 {
                     for (int i = 0; i < result.Length; ++i)
                     {
@@ -285,7 +285,7 @@ namespace RecyclePoint
                 
             if (convertUniqueIdList.Count > 0)
             {
-	            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(convertUniqueIdList.ToArray(), InventoryType.AVATAR_GARAGE, result =>
+	            yield return CommonUtil.ConvertUniqueIdsToFullItemInfos(convertUniqueIdList.ToArray(), InventoryType.AVATAR_WAREHOUSE, result =>
                 {
                     for (int i = 0; i < result.Length; ++i)
                     {
@@ -380,7 +380,7 @@ namespace RecyclePoint
             // The dialog is closed before a failure message so the error window is not hidden
             // behind it.
             CommonUtilBase.DeleteConnectDialog();
-            if (response.Result != ServerApiResult.kSuccess)
+            if (response.Result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 yield return CommonUtilBase.StartCoroutine(TradeFailureExec(response.Result, item));
                 yield break;
@@ -442,7 +442,7 @@ namespace RecyclePoint
         {
             switch (result)
             {
-            case ServerApiResult.kMoneyNotEnough:
+            case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
 	            return StringTable.GetStringTable(StringTable.TableData.SystemMessage_RecyclePoint_NotEnough);
             // kTargetMaximum and kItemMaximum share the pet and furniture messages and differ only
             // in the fallback text.

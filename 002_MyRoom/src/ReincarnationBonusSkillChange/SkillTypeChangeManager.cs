@@ -69,13 +69,13 @@ namespace ReincarnationBonusSkillChange
         ConnectCounter.GetInstance().MinusCount();
         // The message is chosen before the callback runs, so the caller gets the reply text and
         // the result code together.
-        var message = response.result == ServerApiResult.RESPONSE_RESULT_SUCCESS ?
+        var message = response.result == ServerApiResult.GAMEAPIRESULT_OK ?
           StringTable.GetStringTable(StringTable.TableData.STR_MASTER_SKILL_TYPE_CHANGE_REPLY_1) :
           StringTable.GetStringTable(StringTable.TableData.STR_MASTER_SKILL_TYPE_CHANGE_REPLY_2);
 
         // The shortcuts are updated only after the server confirms success, so a failed request
         // leaves the player's shortcuts as they were.
-        if (response.result == ServerApiResult.RESPONSE_RESULT_SUCCESS)
+        if (response.result == ServerApiResult.GAMEAPIRESULT_OK)
         {
           ShortCutManager.m_inst.ChangeSkill(this.m_src_skill_item_id, this.m_change_bonus_skill_item_id);
         }

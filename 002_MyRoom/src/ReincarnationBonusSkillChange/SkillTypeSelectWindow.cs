@@ -189,7 +189,7 @@ namespace ReincarnationBonusSkillChange
       {
         OKWindowWithMultiMessage.Create(() =>
         {
-          if (result == ServerApiResult.RESPONSE_RESULT_SUCCESS)
+          if (result == ServerApiResult.GAMEAPIRESULT_OK)
           {
             this.m_finished?.Invoke();
           }

@@ -57,7 +57,7 @@ namespace ReincarnationBonusSkillChange
       return CommonApi.ReincarnationBonusSkillChangeCheckStart(obj =>
       {
         ConnectCounter.GetInstance().MinusCount();
-        dst.Invoke(obj.result == ServerApiResult.RESPONSE_RESULT_SUCCESS);
+        dst.Invoke(obj.result == ServerApiResult.GAMEAPIRESULT_OK);
       });
     }
   }

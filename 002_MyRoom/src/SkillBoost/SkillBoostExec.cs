@@ -49,7 +49,7 @@ namespace SkillBoost
 			// SERVER_NG falls to the default message.
 			if (SkillBoostTbl == null)
 			{
-				yield return CommonUtilBase.StartCoroutine(UseErrorDialogExec(ServerApiResult.SERVER_NG));
+				yield return CommonUtilBase.StartCoroutine(UseErrorDialogExec(ServerApiResult.GAMEAPIRESULT_FAIL));
 
 				// 元に戻す.
 				dst(false);
@@ -106,7 +106,7 @@ namespace SkillBoost
 			CommonUtilBase.DeleteConnectDialog();
 
 			// 成功でなければエラー.
-			if (response.Result != ServerApiResult.SERVER_OK)
+			if (response.Result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				yield return CommonUtilBase.StartCoroutine(UseErrorDialogExec(response.Result));
 				dst(false);
@@ -225,7 +225,7 @@ namespace SkillBoost
 			CommonUtilBase.DeleteConnectDialog();
 			
 			// 成功でなければエラー.
-			if (response.Result != ServerApiResult.SERVER_OK)
+			if (response.Result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				yield return CommonUtilBase.StartCoroutine(CancelErrorDialogExec(response.Result));
 				dst(false);

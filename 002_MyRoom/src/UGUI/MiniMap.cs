@@ -1065,7 +1065,7 @@ namespace UGUI
 
             switch (SceneManager.currentField.field_rule)
             {
-                case global::FieldVsRule.Normal:
+                case global::FieldVsRule.NORMAL:
                     {
                         if (GameSystem.inst.dungeonRoomType == DungeonControllerSuperClass.RoomType.TowerAttack)
                         {
@@ -1127,7 +1127,7 @@ namespace UGUI
                     return IconKind.MOB;
 
                 case global::FieldVsRule.Core_Vs_Core_1VS1:
-                case global::FieldVsRule.Guild_Vs_Guild:
+                case global::FieldVsRule.GvG:
                 case global::FieldVsRule.Team_Battle:
                     return PlayerController.inst.fieldPlayer.teamType == team ? IconKind.PARTY : IconKind.OPC;
 

@@ -58,13 +58,13 @@ namespace WvW
 
         public void BuyCrystal( System.Action<ServerApiResult> dst )
         {
-            ServerApiResult sar = ServerApiResult.SUCCESS;
+            ServerApiResult sar = ServerApiResult.GAMEAPIRESULT_OK;
             // Fractional prices truncate toward zero: 3 crystals at rate 1.5 cost 4, not 4.5.
             int need_money = (int)(m_crystal_count * m_exchange_crystal_rate);
             // Money is checked and deducted in one call, so crystals are credited only after a
             // successful deduction.
             if( !m_money_manager.FluctuateMoeny( -need_money ) ) {
-                sar = ServerApiResult.MONEY_IS_NOT_SUFFICIENT;
+                sar = ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY;
             }
             else {
                 m_crystal_manager.FluctuateCrystal( m_crystal_count );

@@ -186,7 +186,7 @@ namespace WvW
 
 				// Only money shortage gets its own text; every other result shows the success
 				// message.
-				if (result == ServerApiResult.SERVER_ERROR_MONEY_SHORTAGE)
+				if (result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
 				{
 					final_message = StringTable.GetStringTable(TableData._4092_CRYSTAL_CHANGE_SHORTAGE_OF_MONEY);
 					final_title = StringTable.GetStringTable(TableData._4089_CRYSTAL_CHANGE_BUY_CONFIRMATION_TITLE);

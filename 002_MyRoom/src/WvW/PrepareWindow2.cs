@@ -453,7 +453,7 @@ namespace WvW {
 
 			// Starts at Ok so that each request's callback decides the result. The same variable
 			// is reused for every server step that follows.
-			var return_ironment = ServerApiResult.Ok;
+			var return_ironment = ServerApiResult.GAMEAPIRESULT_OK;
 			// This request runs first and must succeed before the copy request. On failure the
 			// error window removes the connect dialog only when it is closed, and the window stays
 			// open.
@@ -461,7 +461,7 @@ namespace WvW {
 				return_ironment = res;
 			} );
 
-			if( return_ironment != ServerApiResult.Ok ) {
+			if( return_ironment != ServerApiResult.GAMEAPIRESULT_OK ) {
 				OkWindowExec.Create( delegate ( bool res ) {
 					CommonUtilBase.DeleteConnectDialog();
 				},
@@ -476,7 +476,7 @@ namespace WvW {
 				return_ironment = res;
 			}, item_info_list, m_crystal_manager.crystal );
 
-			if( return_ironment != ServerApiResult.Ok ) {
+			if( return_ironment != ServerApiResult.GAMEAPIRESULT_OK ) {
 				OkWindowExec.Create( delegate ( bool res ) {
 					CommonUtilBase.DeleteConnectDialog();
 				},
@@ -489,7 +489,7 @@ namespace WvW {
 				return_ironment = res;
 			}, null, null );
 
-			if( return_ironment != ServerApiResult.Ok ) {
+			if( return_ironment != ServerApiResult.GAMEAPIRESULT_OK ) {
 				OkWindowExec.Create( delegate ( bool res ) {
 					CommonUtilBase.DeleteConnectDialog();
 				},
@@ -502,7 +502,7 @@ namespace WvW {
 			// returns Ok and info has a value. Any other result is ignored, and the login below
 			// still proceeds.
 			yield return CommonApi.WorldOverCharacterInfoGetStart( delegate ( ServerApiResult res, WvwSimpleCopyCharacterInfo? info ) {
-				if (res == ServerApiResult.Ok)
+				if (res == ServerApiResult.GAMEAPIRESULT_OK)
                 {
 					if (info != null)
 					{

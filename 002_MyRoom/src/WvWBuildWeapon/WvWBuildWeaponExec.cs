@@ -151,7 +151,7 @@ namespace WvWBuildWeapon
             // error window.
             CommonUtilBase.DeleteConnectDialog();
 
-            if (packet.Result != ServerApiResult.SUCCESS)
+            if (packet.Result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 //建造失敗
                 yield return CommonUtilBase.StartCoroutine(BuildWeaponErrorExec(packet.Result));

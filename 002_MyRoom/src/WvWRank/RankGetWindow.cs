@@ -397,7 +397,7 @@ namespace WvWRank
                 }
 
                 // Any result other than OK keeps the failure title and message set above.
-                if (result == ServerApiResult.OK)
+                if (result == ServerApiResult.GAMEAPIRESULT_OK)
                 {
                     result_title = StringTable.GetStringTable((StringTable.TableData)4221);
                     result_message = string.Format(StringTable.GetStringTable((StringTable.TableData)4222), rank_name);

@@ -348,7 +348,7 @@ namespace GoldWarehouse.Control
 
 			// 成功なら結果ダイアログを表示
 			// 失敗なら失敗した旨を表示
-			if (ServerApiResult.SUCCESS == resultCode) {
+			if (ServerApiResult.GAMEAPIRESULT_OK == resultCode) {
 				// The connect dialog stays open here; CreateSuccesssDialog closes it after
 				// re-reading the balances.
 				StartCoroutine (CreateSuccesssDialog ());
@@ -428,9 +428,9 @@ namespace GoldWarehouse.Control
 			// generic text.
 			if (ServerApiResult.BANK_OVER == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1981);
-			} else if (ServerApiResult.NG == resultCode) {
+			} else if (ServerApiResult.GAMEAPIRESULT_FAIL == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
-			} else if (ServerApiResult.NO_PARAM == resultCode) {
+			} else if (ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
 			} else if (ServerApiResult.KIND_NG == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);

@@ -284,7 +284,7 @@ namespace GoldWarehouse.Control
             CommonUtilBase.CreateConnectDialog();
 
             // 結果判定用
-            ServerApiResult resultCode = ServerApiResult.Failed_Common;
+            ServerApiResult resultCode = ServerApiResult.GAMEAPIRESULT_FAIL;
 
             // 出金
             yield return CommonApi.BankWithdrawStart((BankWithdrawResponse dst) =>
@@ -295,7 +295,7 @@ namespace GoldWarehouse.Control
             }, drawertMoney);
 
             // 出金に失敗した場合はエラー表示してリターン
-            if (resultCode != ServerApiResult.Success)
+            if (resultCode != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 // 通信用ダイアログを削除
                 CommonUtilBase.DeleteConnectDialog();
@@ -380,7 +380,7 @@ namespace GoldWarehouse.Control
         private string GetErrorMessageAtDrawerFailed(ServerApiResult resultCode)
         {
             // 出金できなかった場合
-            if (resultCode == ServerApiResult.InsufficientGold)
+            if (resultCode == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
             {
                 return StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWER_ERROR_MESSAGE);//出金エラー
             }
@@ -388,7 +388,7 @@ namespace GoldWarehouse.Control
             {
                 return StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWER_ERROR_MESSAGE);//出金エラー
             }
-            else if (resultCode == ServerApiResult.InsufficientPossessionGold)
+            else if (resultCode == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
             {
                 return StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWER_ERROR_MESSAGE);//出金エラー
             }

@@ -239,7 +239,7 @@ namespace RescueBoard.Ctrl
 
 		IEnumerator StartRescueProcess(ReliefListResponsePacket.ReliefInfo info)
 		{
-			ServerApiResult result = ServerApiResult.QUP_OK;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
 
 			CommonUtilBase.CreateConnectDialog();
 
@@ -251,7 +251,7 @@ namespace RescueBoard.Ctrl
 			{			
 			}, packet, 10f);
 
-			if(result != ServerApiResult.QUP_OK)
+			if(result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				var okw = OkWindowExec.Create(ok =>
 				{

@@ -272,7 +272,7 @@ namespace RestorationDeletedCharacter.Ctrl {
 					new DeleteChrResurrectionRequest(selectBar.PlayerNo, SelectItemUniqueId));
 				CommonUtilBase.DeleteConnectDialog();
 				//-------成功したらWindowを削除
-				if (result == ServerApiResult.Success) {
+				if (result == ServerApiResult.GAMEAPIRESULT_OK) {
 					CreateSuccessDialog();
 				} else {
 					CreateFailedDialog();

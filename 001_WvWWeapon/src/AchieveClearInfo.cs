@@ -1,0 +1,7 @@
+/// <summary>
+/// A cleared achievement.
+/// </summary>
+public struct AchieveClearInfo
+{
+	public int achive_no;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An action that counts toward achievements; sent as a short.
+/// </summary>
+public enum AchieveEvent
+{
+	TalkNpc = 1,
+}

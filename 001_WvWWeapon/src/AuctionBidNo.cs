@@ -1,0 +1,6 @@
+/// <summary>
+/// Number of an auction bid; sent as a long.
+/// </summary>
+public enum AuctionBidNo : long
+{
+}

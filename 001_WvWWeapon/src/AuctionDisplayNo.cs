@@ -1,0 +1,6 @@
+/// <summary>
+/// Number of an auction display; sent as a long.
+/// </summary>
+public enum AuctionDisplayNo : long
+{
+}

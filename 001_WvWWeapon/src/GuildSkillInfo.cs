@@ -1,0 +1,8 @@
+/// <summary>
+/// A learned guild skill.
+/// </summary>
+public struct GuildSkillInfo
+{
+	public int skill_no;
+	public int enable_time;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A guild style that is open to the guild.
+/// </summary>
+public struct GuildStyleEnableInfo
+{
+	public int style_no;
+	public long rest_time;
+	public bool isCancel;
+}

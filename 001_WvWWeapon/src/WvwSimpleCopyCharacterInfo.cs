@@ -1,0 +1,6 @@
+/// <summary>
+/// A character copied over from another world.
+/// </summary>
+public struct WvwSimpleCopyCharacterInfo
+{
+}
