@@ -91,7 +91,7 @@ public partial class CommonApi : CommonUtil {
 
 	public static Coroutine AcceptMyRoomRecipe (System.Action<ServerApiResult> dst, int slot_id)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket> (r => dst (r), new MyRoomReceiveCreateItemRequestPacket (slot_id));
+		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket> (r => dst (r), new MyRoomReceiveCreateItemRequestpacket (slot_id));
 	}
 	
 	/// <summary>
@@ -304,14 +304,14 @@ public partial class CommonApi : CommonUtil {
 	//--- Party ---
 	public static Coroutine PartyGetBonusInfoStart(System.Action<PartyGetBonusInfoResponse> dst)
 	{
-		return NetManager.inst.ExchangePacket<PartyGetBonusInfoResponse>(r => dst(r), new PartyGetBonusInfoRequeset());
+		return NetManager.inst.ExchangePacket<PartyGetBonusInfoResponse>(r => dst(r), new PartyGetBonusInfoRequest());
 	}
 	//---
 
 	//--- Relief ---
 	public static Coroutine ReliefSetting(System.Action<ReliefSetingsResponsePacket> dst,long roomUid,bool relief )
 	{
-		return NetManager.inst.ExchangePacket<ReliefSetingsResponsePacket>(r => dst(r), new ReliefSettingsRequestPakcet(roomUid, relief));
+		return NetManager.inst.ExchangePacket<ReliefSetingsResponsePacket>(r => dst(r), new ReliefSetingsRequestPacket(roomUid, relief));
 	}
 	public static Coroutine ReliefList(System.Action<ReliefListResponsePacket> dst)
 	{
@@ -481,6 +481,6 @@ public partial class CommonApi : CommonUtil {
 	{
 		// dst receives the API result and the map result separately instead of the whole packet.
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket> (r => dst (r.api_result, r.map_result),
-			new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.Defense, 0, PvpRoomMode.Defense, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.All, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
+			new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.Defense, 0, PvpRoomMode.Defense, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.All, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 }

@@ -27,7 +27,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine DefenseDataInitStart(System.Action<DefenseDataInitResponse> dst)
 	{
-		return NetManager.inst.ExchangePacket<DefenseDataInitResponse>((packet) => dst(packet), new DefenseDataInitRequestPacket());
+		return NetManager.inst.ExchangePacket<DefenseDataInitResponse>((packet) => dst(packet), new DefenseDataInitRequest());
 	}
 
 	/// <summary>
@@ -36,7 +36,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine DefenseStatusGetStart(System.Action<DefenseStatusGetResponse> dst)
 	{
-		return NetManager.inst.ExchangePacket<DefenseStatusGetResponse>((packet) => dst(packet), new DefenseStatusGetRequestPacket());
+		return NetManager.inst.ExchangePacket<DefenseStatusGetResponse>((packet) => dst(packet), new DefenseStatusGetRequest());
 	}
 
 	/// <summary>
@@ -188,14 +188,14 @@ public partial class CommonApi : CommonUtil
 	/// <summary>
 	/// 通信処理開始. 指定されたアドレスにリンクされている引継ぎ仮想通貨キャンペーンアイテムを返す
 	/// </summary>
-	public static Coroutine AddressVirtualCurrencyRequest(System.Action<AddressVirtualCurrencyResponsePacket> dest, string address)
+	public static Coroutine AddressVirtualCurrencyRequestPacket(System.Action<AddressVirtualCurrencyResponsePacket> dest, string address)
 	{
 		return NetManager.inst.ExchangePacket<AddressVirtualCurrencyResponsePacket>(dest, new AddressVirtualCurrencyRequestPacket(address));
 	}
 	/// <summary>
 	/// 通信処理開始. さっきリンクした引継ぎ仮想通貨キャンペーンアイテムを返す
 	/// </summary>
-	public static Coroutine RegisteredAddressVirtualCurrencyRequest(System.Action<RegisteredAddressVirtualCurrencyResponsePacket> dest)
+	public static Coroutine RegisteredAddressVirtualCurrencyRequestPacket(System.Action<RegisteredAddressVirtualCurrencyResponsePacket> dest)
 	{
 		return NetManager.inst.ExchangePacket<RegisteredAddressVirtualCurrencyResponsePacket>(dest, new RegisteredAddressVirtualCurrencyRequestPacket());
 	}
@@ -211,7 +211,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// The equipment and avatar lists are sent together, so saving one kind overwrites the set
 		// slot setNo with both arrays as passed.
-		return NetManager.inst.ExchangePacket<EquipSetSaveResponse>((packet) => dst(packet), new EquipSetSaveRequestPacket(setNo, equipItemList, avatarItemList));
+		return NetManager.inst.ExchangePacket<EquipSetSaveResponse>((packet) => dst(packet), new EquipSetSaveRequest(setNo, equipItemList, avatarItemList));
 	}
 
 	/// <summary>
@@ -220,7 +220,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine EquipSetLoadStart(System.Action<EquipSetLoadResponse> dst, int setNo)
 	{
-		return NetManager.inst.ExchangePacket<EquipSetLoadResponse>((packet) => dst(packet), new EquipSetLoadRequestPacket(setNo));
+		return NetManager.inst.ExchangePacket<EquipSetLoadResponse>((packet) => dst(packet), new EquipSetLoadRequest(setNo));
 	}
 
 	/// <summary>
@@ -229,7 +229,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine EquipSetEquipStart(System.Action<EquipSetEquipResponse> dst, int setNo)
 	{
-		return NetManager.inst.ExchangePacket<EquipSetEquipResponse>((packet) => dst(packet), new EquipSetEquipRequestPacket(setNo));
+		return NetManager.inst.ExchangePacket<EquipSetEquipResponse>((packet) => dst(packet), new EquipSetEquipRequest(setNo));
 	}
 
 	/// <summary>
@@ -240,7 +240,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// isEquipOnly and isAvatarOnly restrict which part of the set is applied; the two-argument
 		// overload uses the request's own defaults.
-		return NetManager.inst.ExchangePacket<EquipSetEquipResponse>((packet) => dst(packet), new EquipSetEquipRequestPacket(setNo, isEquipOnly, isAvatarOnly));
+		return NetManager.inst.ExchangePacket<EquipSetEquipResponse>((packet) => dst(packet), new EquipSetEquipRequest(setNo, isEquipOnly, isAvatarOnly));
 	}
 	#endregion
 
@@ -255,7 +255,7 @@ public partial class CommonApi : CommonUtil
 		// This reuses the PvP room-creation request with the TOTAL_POINT_RANKING_EVENT rule and
 		// room mode. Team type NONE, an empty string, and zero/false fill the PvP-only options, so
 		// only the limits passed in here vary between rooms.
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet, MapApiResult.NONE), new PvpMakeRoomRequestPacket(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.NONE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet, MapApiResult.NONE), new PvpMakeRoomRequest(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.NONE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 
 	/// <summary>
@@ -275,7 +275,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine TotalPointRankingEventDataInitStart(System.Action<TotalPointRankingEventDataInitResponse> dst)
 	{
-		return NetManager.inst.ExchangePacket<TotalPointRankingEventDataInitResponse>((packet) => dst(packet), new TotalPointRankingEventDataInitRequestPacket());
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventDataInitResponse>((packet) => dst(packet), new TotalPointRankingEventDataInitRequest());
 	}
 
 	/// <summary>
@@ -284,7 +284,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine TotalPointRankingEventStatusGetStart(System.Action<TotalPointRankingEventStatusGetResponse> dst)
 	{
-		return NetManager.inst.ExchangePacket<TotalPointRankingEventStatusGetResponse>((packet) => dst(packet), new TotalPointRankingEventStatusGetRequestPacket());
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventStatusGetResponse>((packet) => dst(packet), new TotalPointRankingEventStatusGetRequest());
 	}
 
 	/// <summary>
@@ -427,7 +427,7 @@ public partial class CommonApi : CommonUtil
 					});
 				
 			},
-			new ItemSellHistoryByPageRequestPacket(0, 5)
+			new ItemSellHistoryByPageRequest(0, 5)
 		);
 	}
   
@@ -450,7 +450,7 @@ public partial class CommonApi : CommonUtil
 				// so that list must not be read until the completion callback runs.
 				itemList.AddRange(packet.itemHistory);
 			},
-			new ItemSellHistoryByPageRequestPacket(idx, 5),
+			new ItemSellHistoryByPageRequest(idx, 5),
 			packet => {
 				// A page with fewer than 5 entries is taken as the last one. For example, with 12
 				// history entries the pages hold 5, 5 and 2, and paging stops after the third. If
@@ -473,7 +473,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ItemSellHistoryBuyback(System.Action<ItemSellHistoryBuybackResponsePacket> dst, int historyIndex, long unqNo, int itemNo)
 	{
 		// 通信処理開始
-		return NetManager.inst.ExchangePacket<ItemSellHistoryBuybackResponsePacket>((packet) => dst(packet), new ItemSellHistoryBuybackRequestPacket(historyIndex, unqNo, itemNo));
+		return NetManager.inst.ExchangePacket<ItemSellHistoryBuybackResponsePacket>((packet) => dst(packet), new ItemSellHistoryBuybackRequest(historyIndex, unqNo, itemNo));
 	}
 
 	/// <summary>

@@ -227,7 +227,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.result,obj.userResult);
 			},
-			new FriendAskRequest(charactor_no),
+			new FrinedAskRequest(charactor_no),
 			(obj)=> obj.charactor_no == charactor_no
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
@@ -246,7 +246,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.result);
 			},
-			new FriendAnswerRequest(charactor_no,answer)
+			new FrinedAnswerRequest(charactor_no,answer)
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
@@ -264,7 +264,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.result);
 			},
-			new FriendDelRequest(charactor_no)
+			new FrinedDelRequest(charactor_no)
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();

@@ -86,7 +86,7 @@ public partial class CommonApi : CommonUtil
             dst(obj.result_as_mapapi);
         },
 
-        new PvpMakeRoomRequestPacketWrapper(new PvpMakeRoomRequestPacket(ChrInfo.selfInfo.chrID, map_uid, password, playMode, difficulty, baseSet, gemSetType, gemId)));
+        new PvpMakeRoomRequestPacketWrapper(new PvpMakeRoomRequest(ChrInfo.selfInfo.chrID, map_uid, password, playMode, difficulty, baseSet, gemSetType, gemId)));
     }
 
     // API_C->S[ 59 ] 도전공략 아이템 리스트 요청
@@ -133,7 +133,7 @@ public partial class CommonApi : CommonUtil
         NetManager.inst.ExchangePacket<ChallengeDungeonClearListResponsePacket>((ChallengeDungeonClearListResponsePacket obj) =>
         {
             dst(obj.infoS);
-        }, new ChallengeDungeonClearListRequestPacket(ChrInfo.selfInfo.chrID));
+        }, new ChallengeDungeonClearListRequest(ChrInfo.selfInfo.chrID));
     }
 
     // API_C->S[ 49 ] API 버프 장착 리스트 요청
@@ -334,7 +334,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWObjectHealRequestPacket(ChrInfo.selfInfo.chrID));
+                                                                        new WvWObjectHealRequest(ChrInfo.selfInfo.chrID));
     }
 
     // API_C->S[ 90 ] API WvW 오브젝트 상태 증가
@@ -344,7 +344,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatusRequestPacket((int)Objid));
+                                                                        new WvWObjectAddStatusRequest((int)Objid));
     }
 
     // API_C->S[ 87 ] API WvW 전장 이동
@@ -354,7 +354,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWPassFieldRequestPacket(fieldLine));
+                                                                        new WvWPassFieldRequest(fieldLine));
     }
 
     // API_C->S[ 88 ] API WvW 전장 전투존 이동
@@ -364,7 +364,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWTransportFieldRequestPacket(battleZone));
+                                                                        new WvWTransportFieldRequest(battleZone));
     }
 
     // API_C->S[ 89 ] API WvW 라인지도 충전
@@ -374,7 +374,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj);
         },
-                                                                        new WvWChargeRequestPacket());
+                                                                        new WvWChargeRequest());
     }
 
     // API_C->S[ 91 ] API WvW 특수보급 NPC 소환
@@ -384,7 +384,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWSpecialSummonRequestPacket(ChrInfo.selfInfo.chrID, issueType));
+                                                                        new WvWSpecialSummonRequest(ChrInfo.selfInfo.chrID, issueType));
     }
 
     // API_C->S[ 96 ] API WvW 거점 진지 증축
@@ -416,7 +416,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj);
         },
-                                                                        new WvWObjectMenuInfoGetRequestPacket());
+                                                                        new WvWObjectMenuInfoGetRequest());
     }
 
     // API_C->S[ 113 ] API WvW 면문도 마을로 귀환하기
@@ -426,7 +426,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWReturnLobbyRequestPacket());
+                                                                        new WvWReturnLobbyRequest());
     }
     // API_C->S[ 115 ] API WvW 오브젝트 상태 증가2
     public static void WvWObjectRepair(Action<ServerApiResult> dst, byte ObjectType)
@@ -438,7 +438,7 @@ public partial class CommonApi : CommonUtil
             // request and response type, and this byte is what tells them apart.
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatus2RequestPacket((byte)1, (byte)ObjectType));
+                                                                        new WvWObjectAddStatus2Request((byte)1, (byte)ObjectType));
     }
 
     // API_C->S[ 117 ] API WvW 오브젝트 상태 증가 3 정보 갱신 - 대화상자 진입
@@ -448,7 +448,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatus2RequestPacket((byte)2, (byte)ObjectType, (byte)patchType));
+                                                                        new WvWObjectAddStatus2Request((byte)2, (byte)ObjectType, (byte)patchType));
     }
 
     // API_C->S[ 118 ] API WvW 오브젝트 상태 증가 4 정보 갱신 업데이트
@@ -458,7 +458,7 @@ public partial class CommonApi : CommonUtil
         {
             dst(obj.result);
         },
-                                                                        new WvWObjectAddStatus2RequestPacket((byte)4));
+                                                                        new WvWObjectAddStatus2Request((byte)4));
     }
 
     // 몬스터도감 요청 패킷

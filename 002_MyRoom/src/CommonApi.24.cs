@@ -144,8 +144,8 @@ public partial class CommonApi:CommonUtil
 	
 	static public IEnumerator sendAchieveGainAll(Action<AchieveGainAllResponsePacket> dst, MonoBehaviour parent){
 		
-		return NetManager.inst.Send<AchieveGainAllRequestPacket, AchieveGainAllResponsePacket>(
-			new AchieveGainAllRequestPacket()
+		return NetManager.inst.Send<AchieveGainAllRequest, AchieveGainAllResponsePacket>(
+			new AchieveGainAllRequest()
 		).corutine(
 			(AchieveGainAllResponsePacket obj)=>{
 				dst(obj);
@@ -444,7 +444,7 @@ public partial class CommonApi:CommonUtil
 	
 	public static IEnumerator sendUserRaidAccept(Action<ServerApiResult,MapApiResult> dst , MonoBehaviour parent, TStatusData td, long mtd_uid, TCharacterData mmd, TRaidData rdata, int map_uid, int groupCount, int location)
 	{
-		return NetManager.inst.Send<PvpMakeRoomRequestPacket,PvpMakeRoomResponsePacket>(new PvpMakeRoomRequestPacket(td, mtd_uid, mmd, rdata, map_uid,groupCount, location)).corutine(
+		return NetManager.inst.Send<PvpMakeRoomRequest,PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(td, mtd_uid, mmd, rdata, map_uid,groupCount, location)).corutine(
 			(PvpMakeRoomResponsePacket obj)=>{
 				dst(obj.result, obj.result_as_mapapi);
 			}

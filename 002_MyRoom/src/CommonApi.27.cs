@@ -174,7 +174,7 @@ public partial class CommonApi : CommonUtil
     }
 
     //援軍システム
-    public static IEnumerator ReliefSetings(Action<ReliefSetingsResponsePacket> dst, int frame, ReliefSetingsRequest.Type type)
+    public static IEnumerator ReliefSetings(Action<ReliefSetingsResponsePacket> dst, int frame, ReliefSetingsRequestPacket.Type type)
     {
         return AppMain.web.ReliefSetingsRequest((ReliefSetingsResponsePacket obj) => { dst(obj); }, frame, type);
     }

@@ -11,7 +11,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>(delegate(TotalPointRankingEventMyRankingDataResponse obj)
 		{
 			dst(obj);
-		}, TotalPointRankingEventMyRankingDataRequest(0, 0));
+		}, TotalPointRankingEventMyRankingDataRequestPacket(0, 0));
 	}
 
 	public static Coroutine UseTotalPointRankingEventStaminaRecoverItem(Action<TotalPointRankingEventStaminaRecoverItemUseResponse> dst)
@@ -19,7 +19,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventStaminaRecoverItemUseResponse>(delegate(TotalPointRankingEventStaminaRecoverItemUseResponse obj)
 		{
 			dst(obj);
-		}, TotalPointRankingEventStaminaRecoverItemUseRequest());
+		}, TotalPointRankingEventStaminaRecoverItemUseRequestPacket());
 	}
 
 	public static Coroutine GetTweetBuffWording(System.Action<TweetBuffWordingResponsePacket> dst)
@@ -132,6 +132,6 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket(delegate(ItemSellHistoryBuybackResponsePacket res)
 		{
 			dst(res);
-		}, ItemSellHistoryBuybackRequestPacket(array), 0);
+		}, ItemSellHistoryBuybackRequest(array), 0);
 	}
 }

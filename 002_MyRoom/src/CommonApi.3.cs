@@ -32,7 +32,7 @@ public partial class CommonApi : CommonUtil
 			{
 				dst(r);
 			}
-		}, cancel, new GarageListRequestPacket((int)type));
+		}, cancel, new GarageListRequest((int)type));
 	}
 	//ギルド倉庫からアイテムを取り出す
 	public static Coroutine MoveFromGuildGarageStart(Action<ServerApiResult> dst, long item_uid, int amount)
@@ -67,7 +67,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.bag, r.kizuna);
 			}
-		}, new GuildGarageListRequestPacket());
+		}, new GuildGarageListRequest());
 	}
 
 	public static Coroutine ListupAvatarGarageStart(Action<InventoryListResponsePacket.Bag[], int> dst)
@@ -501,7 +501,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.list);
 			}
-		}, new LerningSkillLoadRequestPacket(false, false), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
+		}, new LerningSkillLoadRequest(false, false), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
 	}
 
 	/// <summary>
@@ -518,7 +518,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.list);
 			}
-		}, new LerningSkillLoadRequestPacket(request_all, false), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
+		}, new LerningSkillLoadRequest(request_all, false), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
 	}
 
 	public static Coroutine LerningSkillLoadListStart(Action<LerningSkillLoadResponsePacket.LerningSkillInfo[]> dst, bool request_all, bool request_gage)
@@ -529,7 +529,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.list_detail);
 			}
-		}, new LerningSkillLoadRequestPacket(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
+		}, new LerningSkillLoadRequest(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
 	}
 
 	public static Coroutine LerningSkillLoadListStart(Action<int[], int[], int[]> dst, bool request_all, bool request_gage)
@@ -540,7 +540,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.list, r.list_use, r.list_notuse);
 			}
-		}, new LerningSkillLoadRequestPacket(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
+		}, new LerningSkillLoadRequest(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
 	}
 
 	public static Coroutine LerningSkillLoadListStart(Action<LerningSkillLoadResponsePacket.LerningSkillInfo[], int[], int[]> dst, bool request_all, bool request_gage)
@@ -551,7 +551,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.list_detail, r.list_use, r.list_notuse);
 			}
-		}, new LerningSkillLoadRequestPacket(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
+		}, new LerningSkillLoadRequest(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo);
 	}
 
 	/// <summary>
@@ -567,7 +567,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new LerningSkillResetRequestPacket());
+		}, new LerningSkillResetRequest());
 	}
 
 	//スキルを習得
@@ -579,7 +579,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new LerningSkillLernRequestPacket(skillitem_no));
+		}, new LerningSkillLernRequest(skillitem_no));
 	}
 	public static Coroutine LerningSkillUseStart(Action<ServerApiResult> dst, int skillitem_no, bool enable)
 	{
@@ -589,7 +589,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new LerningSkillUseRequestPacket(skillitem_no, enable));
+		}, new LerningSkillUseRequest(skillitem_no, enable));
 	}
 
 	//アイテムをゲットするチート
@@ -601,7 +601,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new TutorialSpecialRequestPacket(Module.gxo<string>(258756362u), string.Format(Module.gxo<string>(1935458636u), item_no, amount)));
+		}, new TutorialSpecialRequest(Module.gxo<string>(258756362u), string.Format(Module.gxo<string>(1935458636u), item_no, amount)));
 	}
 
 	//モンスターをゲットするチート
@@ -613,7 +613,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new TutorialSpecialRequestPacket(Module.gxo<string>(3215218019u), string.Format(Module.gxn<string>(2028409428u), new object[] { mob_no, mob_lv, pos.x, pos.y, pos.z })));
+		}, new TutorialSpecialRequest(Module.gxo<string>(3215218019u), string.Format(Module.gxn<string>(2028409428u), new object[] { mob_no, mob_lv, pos.x, pos.y, pos.z })));
 	}
 
 	//モンスターを消すチート
@@ -625,7 +625,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.decodeGSCodeAsServerApiResult());
 			}
-		}, new TutorialSpecialRequestPacket(Module.gxo<string>(1833720014u), string.Empty));
+		}, new TutorialSpecialRequest(Module.gxo<string>(1833720014u), string.Empty));
 	}
 
 	/// <summary>

@@ -95,7 +95,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVE_STAGE, id, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, roomName, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVE_STAGE, id, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, roomName, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Official rooms are always created with the inspection flag set to true, no team split, count
@@ -107,7 +107,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVP_OFFICIAL, tournament_no, limit_lv_min, limit_lv_max, true, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVP_OFFICIAL, tournament_no, limit_lv_min, limit_lv_max, true, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -159,7 +159,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpRoomDetailResponsePacket>(delegate (PvpRoomDetailResponsePacket res)
 		{
 			dst(res.data);
-		}, new PvpRoomDetailRequestPacket(room_uid));
+		}, new PvpRoomDetailRequest(room_uid));
 	}
 	/// <summary>
 	/// Room detailed information acquisition
@@ -169,7 +169,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpRoomDetailResponsePacket>(delegate (PvpRoomDetailResponsePacket res)
 		{
 			dst(res.data);
-		}, new PvpRoomDetailRequestPacket(0L));
+		}, new PvpRoomDetailRequest(0L));
 	}
 	/// <summary>
 	/// Room reservation
@@ -179,7 +179,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpReserveResponsePacket>(delegate (PvpReserveResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpReserveRequestPacket(room_uid));
+		}, new PvpReserveRequest(room_uid));
 	}
 	/// <summary>
 	/// Room reservation
@@ -189,7 +189,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpReserveResponsePacket>(delegate (PvpReserveResponsePacket res)
 		{
 			dst(res);
-		}, new PvpReserveRequestPacket(room_uid));
+		}, new PvpReserveRequest(room_uid));
 	}
 	/// <summary>
 	/// Room player details information acquisition
@@ -199,7 +199,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpRoomPlayerDetailResponsePacket>(delegate (PvpRoomPlayerDetailResponsePacket res)
 		{
 			dst(res.data);
-		}, new PvpRoomPlayerDetailRequestPacket(0L));
+		}, new PvpRoomPlayerDetailRequest(0L));
 	}
 	/// <summary>
 	/// Room reservation cancellation
@@ -232,7 +232,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpForceStartResponsePacket>(delegate (PvpForceStartResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpForceStartRequestPacket(0L));
+		}, new PvpForceStartRequest(0L));
 	}
 	/// <summary>
 	/// GET PvP Totalranking
@@ -242,7 +242,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpTotalRankingResponsePacket>(delegate (PvpTotalRankingResponsePacket res)
 		{
 			dst(res.rankings);
-		}, new PvpTotalRankingRequestPacket(corse));
+		}, new PvpTotalRankingRequest(corse));
 	}
 	/// <summary>
 	/// GET PvP Totalranking
@@ -252,7 +252,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpTotalRankingResponsePacket>(delegate (PvpTotalRankingResponsePacket res)
 		{
 			dst(res.rankings);
-		}, new PvpTotalRankingRequestPacket(corse, touNo));
+		}, new PvpTotalRankingRequest(corse, touNo));
 	}
 	/// <summary>
 	/// GET PvP Totalranking
@@ -262,7 +262,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpTotalRankingResponsePacket>(delegate (PvpTotalRankingResponsePacket res)
 		{
 			dst(res.rankings);
-		}, new PvpTotalRankingRequestPacket(corse, touNo, featureNo));
+		}, new PvpTotalRankingRequest(corse, touNo, featureNo));
 	}
 	/// <summary>
 	/// GET PvP Totalranking
@@ -272,7 +272,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpTotalRankingResponsePacket>(delegate (PvpTotalRankingResponsePacket res)
 		{
 			dst(res.rankings);
-		}, new PvpTotalRankingRequestPacket(corse, touNo, featureNo, true));
+		}, new PvpTotalRankingRequest(corse, touNo, featureNo, true));
 	}
 	/// <summary>
 	/// Acquisition of inspection rankings
@@ -312,7 +312,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionClearListResponsePacket>(delegate (MissionClearListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new MissionClearListRequestPacket());
+		}, new MissionClearListRequest());
 	}
 	/// <summary>
 	/// GET Sub-mob ranking (1Personrankand)
@@ -322,7 +322,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
 			dst(res.rankings_single);
-		}, new MissionTotalRankingRequestPacket(mission_no));
+		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
 	/// GET Sub-mob ranking (Guildrankand)
@@ -332,7 +332,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
 			dst(res.rankings_guild);
-		}, new MissionTotalRankingRequestPacket(mission_no));
+		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
 	/// GET Sub-mob ranking (Partyrankand)
@@ -342,7 +342,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
 			dst(res.rankings_party);
-		}, new MissionTotalRankingRequestPacket(mission_no));
+		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
 	/// Acquisition of highest scores by sub-mob (1 person score ranking)
@@ -352,7 +352,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new MissionBestRankingListRequestPacket(1));
+		}, new MissionBestRankingListRequest(1));
 	}
 	/// <summary>
 	/// Acquisition of highest scores by sub-mob (Partyscore ranking)
@@ -362,7 +362,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new MissionBestRankingListRequestPacket(2));
+		}, new MissionBestRankingListRequest(2));
 	}
 	/// <summary>
 	/// Acquisition of highest scores by sub-mob (Guildscore ranking)
@@ -372,7 +372,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new MissionBestRankingListRequestPacket(3));
+		}, new MissionBestRankingListRequest(3));
 	}
 	/// <summary>
 	/// Evolution Dungeon Room Rondemake
@@ -382,7 +382,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.EVOLUTION, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.EVOLUTION, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Evolution Dungeon Room Listand
@@ -417,7 +417,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res), (MapApiResult)res);
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.SPECIAL_DEFEAT_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.SPECIAL_DEFEAT_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Special defeat quest room list
@@ -437,7 +437,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res), (MapApiResult)res);
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.WORLD_BOSS_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.WORLD_BOSS_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// World boss quest room list
@@ -459,7 +459,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(new ServerApiResult(res));
-		}, new PvpMakeRoomRequestPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TECHNICAL_BATTLE, 0, PvpRoomMode.TECHNICAL_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, partyOnly, isGuildOnly, limit_rein_min, limit_rein_max, campaignId, combatMin, combatMax));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TECHNICAL_BATTLE, 0, PvpRoomMode.TECHNICAL_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, partyOnly, isGuildOnly, limit_rein_min, limit_rein_max, campaignId, combatMin, combatMax));
 	}
 	/// <summary>
 	/// Technical battle room list
@@ -533,7 +533,7 @@ public partial class CommonApi : CommonUtil
 			// Here too, 1, 2 and 3 select single, multi and guild boards. The bool selects last
 			// week's board instead of the current one.
 			dst(res.infos);
-		}, new TechnicalBattleBestRankingListRequestPacket(1, false));
+		}, new TechnicalBattleBestRankingListRequest(1, false));
 	}
 	/// <summary>
 	/// Acquisition of technical battle high score (greeting score ranking)
@@ -543,7 +543,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(delegate (TechnicalBattleBestRankingListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new TechnicalBattleBestRankingListRequestPacket(2, false));
+		}, new TechnicalBattleBestRankingListRequest(2, false));
 	}
 	/// <summary>
 	/// Acquisition of technical battle high score (Guild's score ranking)
@@ -553,7 +553,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(delegate (TechnicalBattleBestRankingListResponsePacket res)
 		{
 			dst(res.infos);
-		}, new TechnicalBattleBestRankingListRequestPacket(3, isLastWeek));
+		}, new TechnicalBattleBestRankingListRequest(3, isLastWeek));
 	}
 	/// <summary>
 	/// GET GET technique battle ranking (single)

@@ -372,7 +372,7 @@ public partial class CommonApi : CommonUtil
             {
                 dst( response.list );
             },
-            SkillBoostListRequest()
+            SkillBoostListRequestPacket()
         );
     }
 
@@ -381,7 +381,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<SkillBoostUseResponsePacket>(delegate (SkillBoostUseResponsePacket response)
 		{
 			dst(response);
-		}, SkillBoostUseRequest(skillItemNo));
+		}, SkillBoostUseRequestPacket(skillItemNo));
 	}
 
     public static Coroutine TradeFirstUploadStart(Action<ServerApiResult> dst, int limit_player_no, bool from_garage, int pay_money, MinimumItemInfo[] pay_itemS)

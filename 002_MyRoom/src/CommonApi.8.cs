@@ -279,7 +279,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<RandomCharaListGetResponsePacket>(
             (packet) => dst(packet.result),
-            new RandomCharaListGetRequestPacket());
+            new RandomCharaListGetRequest());
     }
 
 
@@ -531,7 +531,7 @@ public partial class CommonApi : CommonUtil
         // always CHALLENGE, whatever the rule argument says.
         return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(
             (packet) => dst(MapNetUtil.Pvp_MapApiResultEnumChange(packet.ret)),
-            new PvpMakeRoomRequestPacket(
+            new PvpMakeRoomRequest(
                                         0, 
                                         maximum_jon,
                                         timeLimit_sec,
@@ -642,7 +642,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<ChallengeDungeonClearListResponsePacket>(
 			(packet) => dst(packet.list),
-			new ChallengeDungeonClearListRequestPacket());
+			new ChallengeDungeonClearListRequest());
 	}
 	
 	public static Coroutine GetEquipBuffListStart(System.Action<BuffExInfo[]> dst)
@@ -672,7 +672,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpCountResultResponse>(
          (packet) => dst(packet),
-        new PvpCountResultRequestPacket());
+        new PvpCountResultRequest());
     }
 
     public static Coroutine GetEquipInfoListStart(System.Action<EquipListResponsePacket> dst)

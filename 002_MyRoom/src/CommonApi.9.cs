@@ -14,22 +14,22 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WvWObjectHealStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int use_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), WvWObjectHealRequestPacket(wvw_ctrl_object_id, use_crystal));
+		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), WvWObjectHealRequest(wvw_ctrl_object_id, use_crystal));
 	}
 
 	public static Coroutine WvWObjectAddMhpStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), WvWObjectAddStatusRequestPacket(wvw_ctrl_object_id, add_crystal, false));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), WvWObjectAddStatusRequest(wvw_ctrl_object_id, add_crystal, false));
 	}
 
 	public static Coroutine WvWPassFieldStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), WvWPassFieldRequestPacket());
+		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), WvWPassFieldRequest());
 	}
 
 	public static Coroutine WvWTransportFieldStart(System.Action<ServerApiResult> dst, int trans_field_no)
 	{
-		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), WvWTransportFieldRequestPacket(trans_field_no));
+		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), WvWTransportFieldRequest(trans_field_no));
 	}
 
 	/// <summary>
@@ -39,52 +39,52 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static Coroutine WvWChargeStart(System.Action<WvWChargeResponsePacket> dst, int wvw_ctrl_object_id)
 	{
-		return NetManager.inst.ExchangePacket<WvWChargeResponsePacket>((WvWChargeResponsePacket p) => dst(p), WvWChargeRequestPacket(wvw_ctrl_object_id));
+		return NetManager.inst.ExchangePacket<WvWChargeResponsePacket>((WvWChargeResponsePacket p) => dst(p), WvWChargeRequest(wvw_ctrl_object_id));
 	}
 
 	public static Coroutine WvWSpecialSummonLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 1));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 1));
 	}
 
 	public static Coroutine WvWSpecialSummonLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 2));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 2));
 	}
 
 	public static Coroutine WvWSpecialSummonLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequestPacket(wvw_ctrl_object_id, add_crystal, 3));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 3));
 	}
 
 	public static Coroutine WvWObjectMenuInfoGetStart(System.Action<WvWObjectMenuInfoGetResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectMenuInfoGetResponsePacket>((WvWObjectMenuInfoGetResponsePacket p) => dst(p), WvWObjectMenuInfoGetRequestPacket());
+		return NetManager.inst.ExchangePacket<WvWObjectMenuInfoGetResponsePacket>((WvWObjectMenuInfoGetResponsePacket p) => dst(p), WvWObjectMenuInfoGetRequest());
 	}
 
 	public static Coroutine WvWReturnLobbyStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), WvWReturnLobbyRequestPacket());
+		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), WvWReturnLobbyRequest());
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 1, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 1, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 2, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 2, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2RequestPacket(wvw_ctrl_object_id, add_crystal, 3, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 3, true));
 	}
 
 	public static Coroutine MobBookListGet(System.Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset = 0, bool ascending = true, int limit = 300)
 	{
-		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), MobBookListGetRequestPacket(offset, ascending, limit));
+		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), MobBookListGetRequest(offset, ascending, limit));
 	}
 
 	public static IEnumerator MobBookListGetAll(System.Action<ServerApiResult, MobBookListGetResponse.MobInfo[]> dst)
@@ -175,7 +175,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction AchieveGainAllStart(Action<AchieveGainAllResponsePacket> dst, bool to_garage)
 	{
-		return NetManager.inst.ExchangePacket<AchieveGainAllResponsePacket>((AchieveGainAllResponsePacket p) => dst(p), AchieveGainAllRequestPacket(to_garage));
+		return NetManager.inst.ExchangePacket<AchieveGainAllResponsePacket>((AchieveGainAllResponsePacket p) => dst(p), AchieveGainAllRequest(to_garage));
 	}
 
 
@@ -190,27 +190,27 @@ public partial class CommonApi : CommonUtil
 	}
 	public static YieldInstruction PetSellStart(Action<ServerApiResult, int> dst, long[] pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), PetSellRequestPacket(pet_uidS));
+		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), PetSellRequest(pet_uidS));
 	}
 
 	public static YieldInstruction PetChangeTakingStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequestPacket(pet_uid, null, state ? 1 : 0));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequest(pet_uid, null, state ? 1 : 0));
 	}
 
 	public static YieldInstruction PetChangeLockStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequestPacket(pet_uid, state, null));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequest(pet_uid, state, null));
 	}
 
 	public static YieldInstruction PetListingStart(System.Action<PetData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), PetListingRequestPacket());
+		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), PetListingRequest());
 	}
 
 	public static YieldInstruction PetDrawAllFromShopStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), PetDrawAllFromShopRequestPacket());
+		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), PetDrawAllFromShopRequest());
 	}
 
 	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, long pet_uid)
@@ -225,32 +225,32 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetFeedStart(Action<ServerApiResult> dst, long pet_uid, MinimumItemInfo[] cost_itemS)
 	{
-		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), PetFeedRequestPacket(pet_uid, cost_itemS));
+		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), PetFeedRequest(pet_uid, cost_itemS));
 	}
 
 	public static YieldInstruction PetMixStart(Action<ServerApiResult, bool> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), PetMixRequestPacket(pet_uid, cost_pet_uidS, false));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), PetMixRequest(pet_uid, cost_pet_uidS, false));
 	}
 
 	public static YieldInstruction PetMixCalcStart(Action<ServerApiResult, int, int, int> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), PetMixRequestPacket(pet_uid, cost_pet_uidS, true));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), PetMixRequest(pet_uid, cost_pet_uidS, true));
 	}
 
 	public static YieldInstruction PetEvolveStart(Action<ServerApiResult> dst, long pet_uid)
 	{
-		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), PetEvolveRequestPacket(pet_uid));
+		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), PetEvolveRequest(pet_uid));
 	}
 
 	public static YieldInstruction PetCollectionListingStart(Action<PetCollectionData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), PetCollectionListingRequestPacket());
+		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), PetCollectionListingRequest());
 	}
 
 	public static YieldInstruction PetDrawFromSpecialEventStart(Action<ServerApiResult> dst, int pet_no)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), PetDrawSpecialEventRequestPacket(pet_no));
+		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), PetDrawSpecialEventRequest(pet_no));
 	}
 
 	public static YieldInstruction PetGetBoxLimitStart(Action<int> dst)
@@ -275,27 +275,27 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequestPacket(take_itemS, 0));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequest(take_itemS, 0));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS, int send_money)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequestPacket(take_itemS, send_money));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequest(take_itemS, send_money));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopy2Start(Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), WorldOverCopy2RequestPacket());
+		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), WorldOverCopy2Request());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), WorldOverInfoGetRequestPacket());
+		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), WorldOverInfoGetRequest());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), WorldOverInfoSetRequestPacket(team_no, field_no));
+		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), WorldOverInfoSetRequest(team_no, field_no));
 	}
 
 
@@ -344,7 +344,7 @@ public partial class CommonApi : CommonUtil
 	{
 		long item_uid2 = item_uid;
 
-		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), GetItemStatusRequestPacket(item_uid2), (GetItemStatusResponse p) =>
+		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), GetItemStatusRequest(item_uid2), (GetItemStatusResponse p) =>
 		{
 			return p.result == (int)(ServerApiResult.GAMEAPIRESULT_FAIL) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
 		});
@@ -353,7 +353,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine BuildArosalStart(System.Action<ServerApiResult, bool> dst, long tgt_item_uid, long cost_item_uid, AmountStackInfo[] oab_itemS, AmountStackInfo[] stone_itemS, AmountStackInfo[] spc_itemS)
 	{
-		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), BuildArosalRequestPacket(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
+		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), BuildArosalRequest(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
 	}
 
 	/// <summary>
@@ -365,7 +365,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static Coroutine GameGachaDoStart(Action<GameGachaDoResponse> dst, int gacha_no, bool do_set)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaDoResponse>((GameGachaDoResponse p) => dst(p), GameGachaDoRequestPacket(gacha_no, do_set));
+		return NetManager.inst.ExchangePacket<GameGachaDoResponse>((GameGachaDoResponse p) => dst(p), GameGachaDoRequest(gacha_no, do_set));
 	}
 
 	[System.Obsolete]
@@ -386,6 +386,6 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine ItemTypeEnhances(Action<ServerApiResult> dst, long targetItemUniqueID, int enhanceTypeID)
 	{
-		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), ItemTypeEnhancesRequestPacket(targetItemUniqueID, enhanceTypeID));
+		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), ItemTypeEnhancesRequest(targetItemUniqueID, enhanceTypeID));
 	}
 }

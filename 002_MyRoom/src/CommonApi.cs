@@ -270,11 +270,11 @@ public partial class CommonApi : CommonUtil
 	}
 
 	public static IEnumerator KpiCallTask(Action<bool> dst, KpiEventRequest.KpiType kpi_type, HostAndPort? connectTo) {
-		KpiEventResponse packetResult = null;
+		KpiEventRespons packetResult = null;
 		var request = new KpiEventRequest(kpi_type);
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
         // connectTo is passed through so the event can go to a given host instead of the default.
-        yield return nm.ExchangePacket<KpiEventResponse>((resPacket) => { packetResult = resPacket; }, request, connectTo);
+        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request, connectTo);
 		yield return null;
         // dst gets true only when a response arrived and its result is SUCCESS; a missing response
         // gives false.
@@ -283,12 +283,12 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator KpiCallTask(KpiEventRequest.KpiType kpi_type) {
         object r = null;
-        KpiEventResponse packetResult = null;
+        KpiEventRespons packetResult = null;
         var request = new KpiEventRequest(kpi_type);
         NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
         // The response and r are stored but never read; this task only waits for the exchange to
         // finish.
-        yield return nm.ExchangePacket<KpiEventResponse>((resPacket) => { packetResult = resPacket; }, request, (o) => r = (o));
+        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request, (o) => r = (o));
     }
 
     public static IEnumerator KpiCallTaskNoAuth(KpiEventRequest.KpiType kpi_type) {
@@ -319,16 +319,16 @@ public partial class CommonApi : CommonUtil
 		// The trap predicate accepts only a response with received set to true, and dst is then
 		// always given true.
 		return NetManager.inst.ExchangePacketWithTrap<FriendAskRespons>((r_packet) => { dst(r_packet, true); }, 
-			new FriendAskRequest(charactor_no, message), (r_packet) => { return (r_packet.received == true); });
+			new FrinedAskRequest(charactor_no, message), (r_packet) => { return (r_packet.received == true); });
 	}
 	public static Coroutine AnswerApplicationFriend(Action<ServerApiResult> dst, int charactor_no, bool answer)
 	{
 		return NetManager.inst.ExchangePacket<FriendAnswerRespons>((r_packet) => { dst(r_packet); }, 
-                                                                    new FriendAnswerRequest(charactor_no, answer));
+                                                                    new FrinedAnswerRequest(charactor_no, answer));
 	}
 	public static Coroutine DelFriend(Action<ServerApiResult> dst, int charactor_no)
 	{
-		return NetManager.inst.ExchangePacket<FriendDelRespons>((r_packet) => { dst(r_packet); }, new FriendDelRequest(charactor_no));
+		return NetManager.inst.ExchangePacket<FriendDelRespons>((r_packet) => { dst(r_packet); }, new FrinedDelRequest(charactor_no));
 	}
 	public static Coroutine ListingFriend(Action<FriendInfo[]> dst, bool request_login)
 	{

@@ -32,7 +32,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	/// <param name="packet">リクエストパラメーター</param>
 	/// <param name="dst">メール画面に表示するためのメール情報リスト</param>
-	public static void MailLoad(Action<MailInfo[]> dst, MailLoadRequestPacket packet)
+	public static void MailLoad(Action<MailInfo[]> dst, MailLoadRequest packet)
 	{
 		// Request arguments come from packet.GetParams(); only infoS is passed on.
 		CommonUtil.PacketEmitStandby<MailLoadResponse>("mbox_load", packet.GetParams(), (obj) => { dst(obj.infoS); }, (e) => { return null; });
@@ -54,7 +54,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	/// <param name="packet">リクエストパラメーター</param>
 	/// <param name="dst">メール画面に表示するためのメール情報リスト</param>
-	public static void MailLoad(Action<MailInfo[], bool> dst, MailLoadRequestPacket packet)
+	public static void MailLoad(Action<MailInfo[], bool> dst, MailLoadRequest packet)
 	{
 		// Uses packet parameters and gives both infoS and isRestExist to dst.
 		CommonUtil.PacketEmitStandby<MailLoadResponse>("mbox_load", packet.GetParams(), (obj) => { dst(obj.infoS, obj.isRestExist); }, (e) => { return null; });
