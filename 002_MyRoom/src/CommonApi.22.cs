@@ -170,7 +170,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -185,7 +185,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -203,7 +203,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -218,7 +218,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -240,7 +240,7 @@ public partial class CommonApi : CommonUtil
             }
             else
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT, null);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT, null);
             }
         }, ShopRandomStatusProductGainPacket.RequestPacket(shop_product_id, unique_id)));
     }

@@ -32,7 +32,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	/// <param name="packet">リクエストパラメーター</param>
 	/// <param name="dst">メール画面に表示するためのメール情報リスト</param>
-	public static void MailLoad(Action<MailInfo[]> dst, MailLoadRequestPacket packet)
+	public static void MailLoad(Action<MailInfo[]> dst, MailLoadRequest packet)
 	{
 		// Request arguments come from packet.GetParams(); only infoS is passed on.
 		CommonUtil.PacketEmitStandby<MailLoadResponse>("mbox_load", packet.GetParams(), (obj) => { dst(obj.infoS); }, (e) => { return null; });
@@ -54,7 +54,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	/// <param name="packet">リクエストパラメーター</param>
 	/// <param name="dst">メール画面に表示するためのメール情報リスト</param>
-	public static void MailLoad(Action<MailInfo[], bool> dst, MailLoadRequestPacket packet)
+	public static void MailLoad(Action<MailInfo[], bool> dst, MailLoadRequest packet)
 	{
 		// Uses packet parameters and gives both infoS and isRestExist to dst.
 		CommonUtil.PacketEmitStandby<MailLoadResponse>("mbox_load", packet.GetParams(), (obj) => { dst(obj.infoS, obj.isRestExist); }, (e) => { return null; });
@@ -184,14 +184,14 @@ public partial class CommonApi : CommonUtil
 				}
 
 			// Sent guild mail goes to gmail_send_load.
-			case MailGroup.GuildSended:
+			case MailGroup.GuildSend:
 				{
 					//	送信ギルドメールを取得
 					return CommonUtil.PacketEmitStandby<GuildSendMailResponsePacket>("gmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
 				}
 
 			// Sent friend mail goes to fmail_send_load.
-			case MailGroup.FriendSended:
+			case MailGroup.FriendSend:
 				{
 					//	送信フレンドメールを取得
 					return CommonUtil.PacketEmitStandby<FriendSendMailResponsePacket>("fmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });

@@ -23,7 +23,7 @@ namespace ItemExchange
 				{
 					result = response.Result;
 				}, exchangeItemID);
-				if (result != ServerApiResult.Success)
+				if (result != ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					break;
 				}
