@@ -49,6 +49,7 @@ namespace UnityEngine
 		public string name { get; set; }
 		public bool enabled { get => m_Playing; set => m_Playing = value; }
 		public float weight { get; set; } = 1;
+		public static implicit operator bool(AnimationState s) => s != null;
 		public WrapMode wrapMode { get; set; }
 		public float time { get; set; }
 		public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }

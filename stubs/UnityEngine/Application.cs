@@ -31,6 +31,9 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 		public static event LogCallback logMessageReceivedThreaded;
 		public static event Action quitting;
+		public delegate void LowMemoryCallback();
+		public static event LowMemoryCallback lowMemory;
+		internal static void RaiseLowMemory() => lowMemory?.Invoke();
 		internal static void RaiseLog(string c, string s, LogType t) { logMessageReceived?.Invoke(c, s, t); logMessageReceivedThreaded?.Invoke(c, s, t); }
 		public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
 

@@ -145,6 +145,7 @@ namespace UnityEngine
 		public void Release() { }
 		public bool IsCreated() => true;
 		public void DiscardContents() { }
+		public void MarkRestoreExpected() { }
 		public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
@@ -289,6 +290,21 @@ namespace UnityEngine
 			foreach (var v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
+		// Appends the meshes' vertices (moved by each instance's matrix when useMatrices) and triangles.
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		{
+			var verts = new List<Vector3>(); var uvs = new List<Vector2>(); var tris = new List<int>();
+			foreach (var c in combine)
+			{
+				if (c.mesh == null) continue;
+				int start = verts.Count;
+				foreach (var v in c.mesh.vertices) verts.Add(useMatrices ? c.transform.MultiplyPoint3x4(v) : v);
+				uvs.AddRange(c.mesh.uv.Length == c.mesh.vertices.Length ? c.mesh.uv : new Vector2[c.mesh.vertices.Length]);
+				foreach (var t in c.mesh.triangles) tris.Add(start + t);
+			}
+			vertices = verts.ToArray(); uv = uvs.ToArray(); triangles = tris.ToArray();
+			RecalculateBounds();
+		}
 		public void RecalculateNormals() { }
 		public void RecalculateTangents() { }
 		public void MarkDynamic() { }
@@ -302,6 +318,12 @@ namespace UnityEngine
 		public void SetColors(List<Color32> c) => colors32 = c.ToArray();
 		public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh) => triangles = indices;
+	}
+	public struct CombineInstance
+	{
+		public Mesh mesh { get; set; }
+		public int subMeshIndex { get; set; }
+		public Matrix4x4 transform { get; set; }
 	}
 	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
 	public struct BoneWeight

@@ -85,7 +85,7 @@ namespace UnityEngine
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcGo == null)
 			{
-				var copy = original.ShallowClone();
+				var copy = original is Material m ? new Material(m) : original.ShallowClone();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}

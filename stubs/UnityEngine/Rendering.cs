@@ -54,6 +54,8 @@ namespace UnityEngine
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		public int pixelWidth => (int)pixelRect.width;
+		public int scaledPixelWidth => pixelWidth;
+		public int scaledPixelHeight => pixelHeight;
 		public int pixelHeight => (int)pixelRect.height;
 		public float aspect { get => m_Aspect ?? (pixelHeight == 0 ? 1 : (float)pixelWidth / pixelHeight); set => m_Aspect = value; }
 		float? m_Aspect;
@@ -326,6 +328,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
 		public static void DrawTexture(Rect screenRect, Texture texture, int leftBorder, int rightBorder, int topBorder, int bottomBorder) { }
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Material mat) { }
+		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color, Material mat = null, int pass = -1) { }
 		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
 		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
 		public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
