@@ -64,8 +64,9 @@ static class Program
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);
 			if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 		}
+		EngineLoop.Quit();
 		Console.Out.Flush();
-		return 0;
+		return Application.isQuitting ? EngineLoop.ExitCode : 0;
 	}
 
 	// Calls the game's [RuntimeInitializeOnLoadMethod] static methods of the given load time, as the player does.

@@ -39,7 +39,8 @@ namespace UnityEngine
 				if (m_Ready != null) { if (!m_Ready()) return; m_Ready = null; }
 				var top = m_Stack.Peek();
 				bool more = false;
-				EngineLoop.Guard(() => { more = top.MoveNext(); return null; }, () => more = false);
+				// an exception ends the whole coroutine, as in the engine
+				EngineLoop.Guard(() => { more = top.MoveNext(); return null; }, Stop);
 				if (m_Done) return;
 				if (!more)
 				{

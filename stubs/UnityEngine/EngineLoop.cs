@@ -34,6 +34,9 @@ namespace UnityEngine
 		public static string DataPath { get => Application.s_DataPath; set => Application.s_DataPath = value; }
 		public static RuntimePlatform? Platform { get => Application.s_Platform; set => Application.s_Platform = value; }
 
+		/// <summary>The code given to Application.Quit.</summary>
+		public static int ExitCode => Application.ExitCode;
+
 		/// <summary>Steps one frame.</summary>
 		public static void Step()
 		{
@@ -85,6 +88,13 @@ namespace UnityEngine
 
 		/// <summary>True once the coroutine has ended or was stopped.</summary>
 		public static bool IsDone(Coroutine c) => c == null || c.m_Done;
+
+		/// <summary>Sends OnApplicationQuit to every running script, then destroys every object, as the player does on exit.</summary>
+		public static void Quit()
+		{
+			foreach (var b in s_Behaviours.ToArray()) if (b.isActiveAndEnabled) b.CallMessage("OnApplicationQuit");
+			Reset();
+		}
 
 		/// <summary>Destroys every object, as when the player quits (tests start clean with it).</summary>
 		public static void Reset()
