@@ -1,4 +1,3 @@
-using SystemDescription;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
