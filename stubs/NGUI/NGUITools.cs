@@ -56,6 +56,18 @@ public static class NGUITools
 		return sprite;
 	}
 
+	/// A box collider on go that covers the widgets under it.
+	public static BoxCollider AddWidgetCollider(GameObject go)
+	{
+		if (go == null) return null;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box == null) box = go.AddComponent<BoxCollider>();
+		Bounds b = CalculateRelativeWidgetBounds(go.transform, go.transform);
+		box.center = b.center;
+		box.size = new Vector3(b.size.x, b.size.y, 0f);
+		return box;
+	}
+
 	/// Bounds, in root's local space, of every widget under child.
 	public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
 	{

@@ -10,10 +10,16 @@ public class UIButton : UIButtonColor
 	/// Whether the button takes clicks: its collider's state when it has one.
 	public bool isEnabled
 	{
-		get { return mEnabled; }
+		get
+		{
+			Collider col = GetComponent<Collider>();
+			return col != null ? col.enabled : mEnabled;
+		}
 		set
 		{
 			mEnabled = value;
+			Collider col = GetComponent<Collider>();
+			if (col != null) col.enabled = value;
 			UpdateColor(value, false);
 		}
 	}

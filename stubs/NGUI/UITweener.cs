@@ -25,6 +25,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
+	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
@@ -130,7 +131,7 @@ public abstract class UITweener : MonoBehaviour
 				val = 1f - Bounce(1f - val);
 				break;
 		}
-		OnUpdate(val, isFinished);
+		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
 	}
 
 	static float Bounce(float val)
@@ -179,6 +180,7 @@ public abstract class UITweener : MonoBehaviour
 		comp.mFactor = 0f;
 		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
 		comp.style = Style.Once;
+		comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
 		comp.onFinished = null;
