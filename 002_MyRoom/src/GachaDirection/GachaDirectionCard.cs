@@ -91,7 +91,7 @@ public class GachaDirectionCard : ButtonControlBase<GachaDirectionCard>
 				itemNameLabel.gameObject.SetActive(true);
 				// Fades the name from 0 to 1 alpha over 0.4 seconds, after a delay chosen from the
 				// prize's rarity; prizeElement must be set before Opened.
-				uTools.TweenAlpha.Begin(itemNameLabel.gameObject, 0f, 1f, 0.4f, GachaDirection.GetNameDispWait(prizeElement.rare, prizeElement.dispRare));
+				TweenAlpha.Begin(itemNameLabel.gameObject, 0f, 1f, 0.4f, GachaDirection.GetNameDispWait(prizeElement.rare, prizeElement.dispRare));
 			}
 		}
 	}

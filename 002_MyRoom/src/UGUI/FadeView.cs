@@ -125,7 +125,7 @@ namespace UGUI
             state = STATE.IN;
             fadeImage.enabled = true;
             
-            tween = uTools.TweenAlpha.Begin(fadeImage.gameObject, 1f, 0f, time);
+            tween = TweenAlpha.Begin(fadeImage.gameObject, 1f, 0f, time);
 
             // The tween object can be reused, so old finish listeners are cleared to stop a
             // previous fade's callback from firing.
@@ -138,7 +138,7 @@ namespace UGUI
             state = STATE.OUT;
             fadeImage.enabled = true;
 
-            tween = uTools.TweenAlpha.Begin(fadeImage.gameObject, 0f, 1f, time);
+            tween = TweenAlpha.Begin(fadeImage.gameObject, 0f, 1f, time);
             
             tween.onFinished.RemoveAllListeners();
             tween.onFinished.AddListener(OnFadeOutFinished);

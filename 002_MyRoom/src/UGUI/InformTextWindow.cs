@@ -436,7 +436,7 @@ public class InformTextWindow : UIPanel {
 			dist	= 0.0f;
 		}
 
-		uTools.TweenAlpha tween = uTools.TweenAlpha.Begin( text.gameObject, origin, dist, ALPHA_TWEEN_DURATION, 0.0f );
+		TweenAlpha tween = TweenAlpha.Begin( text.gameObject, origin, dist, ALPHA_TWEEN_DURATION, 0.0f );
 		tween.onFinished.RemoveAllListeners();
 		tween.onFinished.AddListener( callBack );
 	}
