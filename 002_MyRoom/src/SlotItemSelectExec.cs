@@ -104,7 +104,7 @@ public class SlotItemSelectExec : UiPanelControl {
 		for (int element = 0; element < m_itemInfo.weoinResPacket.slot_item_no.Length; element++) {
 			int itemNo = m_itemInfo.weoinResPacket.slot_item_no[element];
 			if (itemNo > 0) {
-				GameObject bar = CommonApiBase.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot);
+				GameObject bar = CommonApiBase.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform);
 				bar.AddComponent<UIDragPanelContents>().draggablePanel = m_ScrollBarPanel.draggablePanel;
 				SlotItemBar slotItemBar = bar.GetComponent<SlotItemBar>();
 				slotItemBar.SetSlotSelectExec(this, m_barList.Count);
@@ -121,7 +121,7 @@ public class SlotItemSelectExec : UiPanelControl {
 			for (int element = 0; element < slot_item.Length; element++) {
 				int itemNo = slot_item[element];
 				if (itemNo > 0) {
-					GameObject bar = CommonApiBase.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot);
+					GameObject bar = CommonApiBase.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform);
 					bar.AddComponent<UIDragPanelContents>().draggablePanel = m_ScrollBarPanel.draggablePanel;
 					SlotItemBar slotItemBar = bar.GetComponent<SlotItemBar>();
 					slotItemBar.SetSlotSelectExec(this, m_barList.Count);

@@ -60,7 +60,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
 
     public static TotalPointRankingMainMenu Create(Action<WindowResult> in_result)
     {
-        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot, GameConstants.UI_ROOT_PATH, "Dialog/TotalPointRankings/TotalPointRankingMainMenu", true).GetComponent<TotalPointRankingMainMenu>();
+        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, "Dialog/TotalPointRankings/TotalPointRankingMainMenu", true).GetComponent<TotalPointRankingMainMenu>();
         window.m_result = in_result;
         return window;
     }

@@ -1,5 +1,6 @@
 // Stands in for NguiDynamicFont, the dynamic-font add-on for NGUI: a font whose texture gets a
 // cell for each character as updateCache asks for it, listed in its BMFont glyph table.
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -7,6 +8,8 @@ public class NguiDynamicFont : MonoBehaviour
 {
 	[SerializeField] int mTextureSize = 512;
 	[SerializeField] int mCellSize = 32;
+
+	static readonly List<NguiDynamicFont> sFonts = new List<NguiDynamicFont>();
 
 	Texture2D mTexture;
 	readonly BMFont mFont = new BMFont();
@@ -22,6 +25,26 @@ public class NguiDynamicFont : MonoBehaviour
 	}
 
 	public BMFont bmFont { get { return mFont; } }
+
+	void Awake()
+	{
+		sFonts.Add(this);
+	}
+
+	void OnDestroy()
+	{
+		sFonts.Remove(this);
+	}
+
+	/// Empties the glyph cache of every dynamic font, so characters get cells afresh.
+	public static void ClearCache()
+	{
+		foreach (NguiDynamicFont font in sFonts)
+		{
+			font.mFont.Clear();
+			font.mNextCell = 0;
+		}
+	}
 
 	/// The Unicode code point of the text's first character, a surrogate pair read as one.
 	public static int GetUtf32CodePoint(string text)
