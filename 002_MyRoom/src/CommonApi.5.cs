@@ -133,7 +133,7 @@ public partial class CommonApi : CommonUtil
     // アチーブメントをクリア処理する
     public static Coroutine AchieveNpcTalkEventStart(Action<ServerApiResult> dst, int npc_id)
     {
-        return NetManager.inst.ExchangePacket<AchieveEventResponsePacket>(dst, CommonConsts.MakeAchieveEventRequest(AchieveConsts.AchieveEvent.TalkNpc, npc_id));
+        return NetManager.inst.ExchangePacket<AchieveEventResponsePacket>(res => dst(res.result), CommonConsts.MakeAchieveEventRequest(AchieveEvent.TalkNpc, npc_id));
     }
 
     // アチーブメントを獲得する
@@ -152,17 +152,17 @@ public partial class CommonApi : CommonUtil
     // transport_id: 0ならスタート地点 1～n:塔内ワープリスト上の位置ID,
     public static Coroutine MainTowerTransportStart(Action<ServerApiResult> dst, int transport_id)
     {
-        return NetManager.inst.ExchangePacket<MainTowerTransportResponsePacket>(dst, CommonConsts.MakeMainTowerTransportRequest(transport_id));
+        return NetManager.inst.ExchangePacket<MainTowerTransportResponsePacket>(res => dst(res.result), CommonConsts.MakeMainTowerTransportRequest(transport_id));
     }
     public static Coroutine MainTowerTransportStart(Action<ServerApiResult> dst, int transport_id, MonoBehaviour monoBehaviour)
     {
         // Ties the exchange to the given MonoBehaviour as its owner.
-        return NetManager.inst.ExchangePacketWithOwner<MainTowerTransportResponsePacket>(dst, CommonConsts.MakeMainTowerTransportRequest(transport_id), monoBehaviour);
+        return NetManager.inst.ExchangePacketWithOwner<MainTowerTransportResponsePacket>(res => dst(res.result), CommonConsts.MakeMainTowerTransportRequest(transport_id), monoBehaviour);
     }
     public static Coroutine MainTowerTransportStart(Action<ServerApiResult> dst, int transport_id, MonoBehaviour monoBehaviour, long item_uid)
     {
         // Also sends item_uid along with the transport request.
-        return NetManager.inst.ExchangePacketWithOwner<MainTowerTransportResponsePacket>(dst, CommonConsts.MakeMainTowerTransportRequest(transport_id, item_uid), monoBehaviour);
+        return NetManager.inst.ExchangePacketWithOwner<MainTowerTransportResponsePacket>(res => dst(res.result), CommonConsts.MakeMainTowerTransportRequest(transport_id, item_uid), monoBehaviour);
     }
 
 

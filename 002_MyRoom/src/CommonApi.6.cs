@@ -395,7 +395,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TradeUploadResponse>(delegate (TradeUploadResponse response)
 		{
-			dst(response);
+			dst(response.result);
 		}, TradeUploadRequest(0L, limit_player_no, from_garage, pay_money, pay_itemS, pay_premium_uidS));
 	}
 
@@ -408,7 +408,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TradeUploadResponse>(delegate (TradeUploadResponse response)
 		{
-			dst(response);
+			dst(response.result);
 		}, TradeUploadRequest(target_display_no, 0, from_garage, pay_money, pay_itemS, pay_premium_uidS));
 	}
 
@@ -416,7 +416,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TradeDownloadResponse>(delegate (TradeDownloadResponse response)
 		{
-			dst(response);
+			dst(response.result);
 		}, TradeDownloadRequest(display_no, exchange_display_no, to_garage));
 	}
 
@@ -424,7 +424,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TradeExchangeResponse>(delegate (TradeExchangeResponse response)
 		{
-			dst(response);
+			dst(response.result);
 		}, TradeExchangeRequest(display_no, exchange_display_no));
 	}
 
@@ -454,7 +454,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// A refusal is sent as a TradeExchangeRequest whose two display numbers are the same
 			// value. This shares its response type with TradeExchangeStart.
-			dst(response);
+			dst(response.result);
 		}, TradeExchangeRequest(display_no, display_no));
 	}
 

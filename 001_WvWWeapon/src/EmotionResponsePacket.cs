@@ -1,0 +1,23 @@
+/// <summary>
+/// A character's emotion: the seat, the emotion and, when sent, a second emotion that replaces
+/// it for mobs (-1 when absent).
+/// </summary>
+public class EmotionResponsePacket : ResponsePacket
+{
+	public SeatNo seatNo;
+
+	public int emotion_no;
+
+	public int emotion_no_two = -1;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		seatNo = response.ReadSeatNoWord();
+		emotion_no = response.ReadInt();
+		if (!response.EndOfStream())
+		{
+			emotion_no_two = response.ReadInt();
+		}
+		return true;
+	}
+}

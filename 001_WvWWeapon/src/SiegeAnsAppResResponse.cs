@@ -1,0 +1,13 @@
+/// <summary>
+/// The result of a siege alliance request.
+/// </summary>
+public class SiegeAnsAppResResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// The result of a siege alliance request.
+/// </summary>
+public class SiegeSendAppResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// The result of a trade request.
+/// </summary>
+public class TradeUploadResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}
