@@ -18,7 +18,7 @@ public partial class CommonApi : CommonUtil
 		// false and the search organize type go to the shared PvP room-list request, and
 		// PvpRoomMode.DEFENSE limits the list to defense rooms. listNo and roomData are passed to
 		// dst unchanged.
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.listNo, packet.roomData), new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.DEFENSE));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.DEFENSE, 0));
 	}
 
 	/// <summary>
@@ -266,7 +266,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// Same request as DefenseListRoomStart, differing only in the room mode, so the two lists
 		// never mix.
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.listNo, packet.roomData), new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.TOTAL_POINT_RANKING_EVENT));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.TOTAL_POINT_RANKING_EVENT));
 	}
 
 	/// <summary>

@@ -39,7 +39,7 @@ public partial class CommonApi : CommonUtil
       // This overload always uses NPC mode, sends no special cost items and leaves ignore_lock
       // false.
       dst(res);
-    }, CreateCreationRequest(CreationMode.NPC, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, rewrite_items));
+    }, CreateCreationRequest(CreationMode.Npc, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, rewrite_items));
   }
 
   public static UnityEngine.Coroutine CreationStart(Action<CreationListResponsePacket> dst, CreatinListRequest repuest)
@@ -65,7 +65,7 @@ public partial class CommonApi : CommonUtil
     return NetManager.inst.ExchangePacket((CreationResponsePacket res) =>
     {
       dst(res);
-    }, CreateCreationRequest(npc_mode ? CreationMode.NPC : CreationMode.PC, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, new int[] { }));
+    }, CreateCreationRequest(npc_mode ? CreationMode.Npc : CreationMode.Player, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, new int[] { }));
   }
 
 

@@ -94,7 +94,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVE_STAGE, id, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, roomName, false, 0, 0, 0));
 	}
 	/// <summary>
@@ -106,7 +106,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVP_OFFICIAL, tournament_no, limit_lv_min, limit_lv_max, true, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
@@ -117,7 +117,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.PVE_STAGE, search_teamType, is_count_mode));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.PVE_STAGE, search_teamType, is_count_mode));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -129,7 +129,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, 0, PvpRoomMode.PVE_STAGE, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, 0, PvpRoomMode.PVE_STAGE, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -139,7 +139,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -149,7 +149,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(is_inspection, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
+		}, new PvpListRequest(is_inspection, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
 	}
 	/// <summary>
 	/// Room detailed information acquisition
@@ -178,7 +178,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpReserveResponsePacket>(delegate (PvpReserveResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpReserveRequest(room_uid));
 	}
 	/// <summary>
@@ -208,7 +208,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpCancelResponsePacket>(delegate (PvpCancelResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpCancelRequestPacket(room_uid));
 	}
 	/// <summary>
@@ -231,7 +231,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpForceStartResponsePacket>(delegate (PvpForceStartResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpForceStartRequest(0L));
 	}
 	/// <summary>
@@ -302,7 +302,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.MISSION_ROOM, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.MISSION_ROOM, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// Sub-mob clear list acquisition
@@ -381,7 +381,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.EVOLUTION, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
@@ -392,7 +392,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// Evolution Dungeon Room Listand
@@ -404,7 +404,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, cancel, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
+		}, cancel, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// Special defeat quest room rondemake
@@ -427,7 +427,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.SPECIAL_DEFEAT_QUEST, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.SPECIAL_DEFEAT_QUEST, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// World boss quest room rondemake
@@ -447,7 +447,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.WORLD_BOSS_QUEST, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.WORLD_BOSS_QUEST, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// The rule is always TECHNICAL_BATTLE with option 0. Unlike the other room makers, this one
@@ -458,7 +458,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TECHNICAL_BATTLE, 0, PvpRoomMode.TECHNICAL_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, partyOnly, isGuildOnly, limit_rein_min, limit_rein_max, campaignId, combatMin, combatMax));
 	}
 	/// <summary>
@@ -469,7 +469,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRoomRequestPacket(false, serch_organize_type, PvpRoomMode.TECHNICAL_BATTLE, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.TECHNICAL_BATTLE, PvRuleElement.TeamType.All, false));
 	}
 	/// <summary>
 	/// Direct test --Get battle results

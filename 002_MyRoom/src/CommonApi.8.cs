@@ -473,7 +473,7 @@ public partial class CommonApi : CommonUtil
 	{
         return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
     }
 	
 	public static Coroutine RecycleStartByCoin(System.Action<CreationResponsePacket> dst, int gain_item_no, MinimumItemInfo[] costItems)
@@ -483,7 +483,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
     }
 	
 	/// <summary>
@@ -566,7 +566,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(
             (packet) => dst(packet.cur_server_dt,packet.info),
-            new PvpListRoomRequestPacket(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
+            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
     }
 	
 	/// <summary>

@@ -393,14 +393,14 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			yield return CommonApi.CreationStart( ( CreationResponsePacket arg1 ) =>
 			{
 				resPacket = arg1;
-			}, CreatinRequest.CreationMode.CREATION_MODE_EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray() );
+			}, CreatinRequest.CreationMode.Evolution, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray() );
 		}
 		else
 		{
 			yield return CommonApi.CreationStart( ( CreationResponsePacket arg1 ) =>
 			{
 				resPacket = arg1;
-			}, CreatinRequest.CreationMode.CREATION_MODE_EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray() );
+			}, CreatinRequest.CreationMode.Evolution, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray() );
 		}
 		CommonUtil.DeleteConnectDialog();
 
