@@ -259,7 +259,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
             yield break;
         }
         CommonUtilBase.CreateConnectDialog();
-        MapApiResult result = MapApiResult.NONE;
+        MapApiResult result = MapApiResult.None;
         // Index into the displayed list; for a guild-only room the list has one entry, so adding
         // PopupStrings.Length (4) sends 4, a value none of the four shared options uses.
         int selectIndex = m_PopupList.items.FindIndex(item => item == m_PopupList.selection);
@@ -274,7 +274,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         // takes the extra slot; the invite choice is sent as its index in text form.
         yield return CommonApi.ChallengeMakeRoomStart(arg1 => result = arg1, m_Amount + 1, m_ChalleDunElement.limit_time, m_StartWaitTime, selectIndex.ToString(), string.Empty, FieldVsRule.CHALLENGE_DUNGEON, 1, m_ChalleDunElement.dungeon_id, m_LimitMinLv, m_LimitMaxLv, campaignId, combatPowerMin, combatPowerMax);
         CommonUtilBase.DeleteConnectDialog();
-        if (result == MapApiResult.SUCCESS)
+        if (result == MapApiResult.Success)
         {
             GameObject createdWindowObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Menu/Common/OKWindow");
             OKWindow createdWindow = createdWindowObj.AddComponent<OKWindow>();

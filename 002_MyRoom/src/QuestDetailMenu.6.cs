@@ -103,7 +103,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 }
 
                 bool success = false;
-                MapApiResult result = MapApiResult.SUCCESS;
+                MapApiResult result = MapApiResult.Success;
                 yield return QuestUtil.MakeInstanceWorldBossMap((_result, _map) =>
                 {
                     success = _result == ServerApiResult.GAMEAPIRESULT_OK;

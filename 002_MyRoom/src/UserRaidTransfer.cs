@@ -63,7 +63,7 @@ public class UserRaidTransfer : MonoBehaviour {
 
 		// Filled by the room call but never checked; only the server result decides the error
 		// path.
-		MapApiResult result_as_mapapi = MapApiResult.OK;
+		MapApiResult result_as_mapapi = MapApiResult.Success;
 
 		// Communication screen display.
 		CommonUtilBase.CreateConnectDialog();
