@@ -45,7 +45,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine DefenseResultGetStart(System.Action<DefenseResultResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket<DefenseResultResponsePacket>((packet) => dst(packet), new DefenseResultGetRequestPacket());
+		return NetManager.inst.ExchangePacket<DefenseResultResponsePacket>((packet) => dst(packet), new DefenseResultRequestPacket());
 	}
 
 	/// <summary>
@@ -56,7 +56,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// The boolean false asks for the current week's ranking; DefenseLastWeekRankingGetStart
 		// sends the same request with true.
-		return NetManager.inst.ExchangePacket<DefenseRankingResponsePacket>((packet) => dst(packet), new DefenseRankingGetRequestPacket(defense_id, false));
+		return NetManager.inst.ExchangePacket<DefenseRankingResponsePacket>((packet) => dst(packet), new DefenseRankingRequestPacket(defense_id, false));
 	}
 
 	/// <summary>
@@ -65,7 +65,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine DefenseLastWeekRankingGetStart(System.Action<DefenseRankingResponsePacket> dst, int defense_id)
 	{
-		return NetManager.inst.ExchangePacket<DefenseRankingResponsePacket>((packet) => dst(packet), new DefenseRankingGetRequestPacket(defense_id, true));
+		return NetManager.inst.ExchangePacket<DefenseRankingResponsePacket>((packet) => dst(packet), new DefenseRankingRequestPacket(defense_id, true));
 	}
 
 	/// <summary>
@@ -76,7 +76,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// data_no picks the ranking entry to detail, and false means the current week, matching
 		// DefenseRankingGetStart.
-		return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>((packet) => dst(packet), new DefenseRankingDetailGetRequestPacket(defense_id, false, data_no));
+		return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>((packet) => dst(packet), new DefenseRankingDetailRequestPacket(defense_id, false, data_no));
 	}
 
 	/// <summary>
@@ -86,7 +86,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine DefenseLastWeekRankingDetailGetStart(System.Action<DefenseRankingDetailResponsePacket> dst, int defense_id, int data_no)
 	{
 		// true selects last week's data, the same flag used by DefenseLastWeekRankingGetStart.
-		return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>((packet) => dst(packet), new DefenseRankingDetailGetRequestPacket(defense_id, true, data_no));
+		return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>((packet) => dst(packet), new DefenseRankingDetailRequestPacket(defense_id, true, data_no));
 	}
 
 	/// <summary>
@@ -293,7 +293,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine TotalPointRankingEventResultGetStart(System.Action<TotalPointRankingEventResultResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket<TotalPointRankingEventResultResponsePacket>((packet) => dst(packet), new TotalPointRankingEventResultGetRequestPacket());
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventResultResponsePacket>((packet) => dst(packet), new TotalPointRankingEventResultRequestPacket());
 	}
 
 	/// <summary>
@@ -304,7 +304,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// startIndex and dataCount set the ranking window the server returns; the request is sent
 		// as given without checking either value here.
-		return NetManager.inst.ExchangePacket<TotalPointRankingEventRankingResponse>((packet) => dst(packet), new TotalPointRankingEventRankingGetRequestPacket(startIndex, dataCount));
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventRankingResponse>((packet) => dst(packet), new TotalPointRankingEventRankingRequestPacket(startIndex, dataCount));
 	}
 
 	/// <summary>
@@ -313,7 +313,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コルーチン</returns>
 	public static Coroutine TotalPointRankingEventMyRankingDataGetStart(System.Action<TotalPointRankingEventMyRankingDataResponse> dst, int dataRange)
 	{
-		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>((packet) => dst(packet), new TotalPointRankingEventMyRankingDataGetRequestPacket(dataRange));
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>((packet) => dst(packet), new TotalPointRankingEventMyRankingDataRequestPacket(dataRange));
 	}
 
 	/// <summary>

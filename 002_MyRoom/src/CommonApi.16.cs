@@ -227,7 +227,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.result,obj.userResult);
 			},
-			new FrinedAskRequest(charactor_no),
+			new FrinedAskRequest(charactor_no, string.Empty),
 			(obj)=> obj.charactor_no == charactor_no
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
@@ -417,7 +417,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.Result,obj.MemberInfos);
 			},
-			new PartyInfoFromPartyNoRequest(party_no)
+			new PartyGetInfoFromPartyNoRequest(party_no)
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
@@ -431,7 +431,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.Result,obj.IsStatusCorrect);
 			},
-			new PartyLevelSyncInfoRequest()
+			new PartyGetLevelSyncInfoRequest()
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
@@ -444,7 +444,7 @@ public partial class CommonApi:CommonUtil{
 			(obj)=>{
 				dst(obj.Result,obj.IsStatusCorrect);
 			},
-			new PartyLevelSyncInfoCharaRequest(charactor_no)
+			new PartyGetLevelSyncInfoCharaRequest(charactor_no)
 		);
 		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();

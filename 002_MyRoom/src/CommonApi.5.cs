@@ -440,7 +440,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailLoadResponse>(packet =>
         {
-            dst(packet.GetMailList());
+            dst(packet.infoS);
         }, CommonConsts.MakeMailLoadRequest(group));
     }
 
@@ -449,8 +449,8 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailLoadResponse>(packet =>
         {
-            // next_flag tells the caller whether more mail is left beyond this list.
-            dst(packet.GetMailList(), packet.next_flag);
+            // isRestExist tells the caller whether more mail is left beyond this list.
+            dst(packet.infoS, packet.isRestExist);
         }, CommonConsts.MakeMailLoadRequest(group));
     }
 

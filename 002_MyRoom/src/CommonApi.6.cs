@@ -509,7 +509,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OffisialPvPRecuitFlgOnOffResponse>(delegate (OffisialPvPRecuitFlgOnOffResponse res)
 		{
 			dst(res);
-		}, OfficialPvPRecruitFlgOnOffRequest(tounNo));
+		}, OfficialPvPRecruitOnOffRequestPacket(tounNo));
 	}
 
 	public static Coroutine OPvPGetTeamInfo(Action<OfficialPvpTeamdata> dst, int tounNo, int teamNo)
@@ -543,7 +543,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPappListResponse>(delegate (OPvPappListResponse res)
 		{
 			dst(res);
-		}, OPvPRecApplistRequest(tounNo));
+		}, OPvPGetAppListRequest(tounNo));
 	}
 
 	public static Coroutine OPvPAppResSend(Action<ServerApiResult> dst, int charNo, int res, int tounNo)

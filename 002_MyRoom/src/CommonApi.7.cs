@@ -627,7 +627,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// The request is built by a shared helper, so this call and the dialog variant below send
 		// identical requests for the same arguments.
-		var req = GetCollectBookDisplayListShortRequest(target_character_id, list_start, limit);
+		var req = CollectBookDisplayListShortRequest(target_character_id, list_start, limit);
 		return NetManager.inst.ExchangePacket<CollectBookDisplayListShortResponse>(res =>
 		{
 			dst(res.item_list);
@@ -641,7 +641,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<CollectBookDisplayListShortResponse>(res =>
 		{
 			dst(res.item_list);
-		}, cancel, GetCollectBookDisplayListShortRequest(target_character_id, list_start, limit));
+		}, cancel, CollectBookDisplayListShortRequest(target_character_id, list_start, limit));
 	}
 
 	public static Coroutine CollectBookPermissionSet(Action<ServerApiResult> dst, CollectBookPermissionGetResponse.AccessPermission permission)

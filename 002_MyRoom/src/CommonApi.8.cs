@@ -601,7 +601,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemExpertStart(System.Action<ServerApiResult> dst, long cost_item_uid)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemExpertResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemExpertRequest(cost_item_uid));
 		
     }
@@ -615,7 +615,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemPayStart(System.Action<ServerApiResult> dst, int floor_id)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemPayResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemPayRequest(floor_id));
     }
 	
@@ -629,7 +629,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemGainStart(System.Action<ServerApiResult> dst, int floor_id, bool to_garage, CatalogItemInfo request_item, short amount)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemGainResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
 			new ChallengeItemGainRequest(floor_id, to_garage, request_item, amount));
     }
 	
@@ -729,21 +729,21 @@ public partial class CommonApi : CommonUtil
     public static Coroutine GuildChangeMasterAsk(System.Action<ServerApiResult> dst, int charNo)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAskResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAskRequest(charNo));
     }
 
     public static Coroutine GuildChangeMasterAns(System.Action<ServerApiResult> dst, int ans)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAnsResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAnsRequest(ans));
     }
 
     public static Coroutine GuildSetSubLeader(System.Action<ServerApiResult> dst, int subLeaderNo, int flg)
     {
         return NetManager.inst.ExchangePacket<GuildSetSubLeaderResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildSetSubLeaderRequest(subLeaderNo, flg));
     }
 
@@ -754,19 +754,19 @@ public partial class CommonApi : CommonUtil
     public static Coroutine WvWGetforceInfo(System.Action<WvWForceInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetforceInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetforceInfoRequest());
     }
     public static Coroutine WvWGetforceInfo(System.Action<WvWForceInfo[]> dst,int force_no)
     {
         return NetManager.inst.ExchangePacket<WvWGetforceInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetforceInfoRequest(force_no));
     }
     public static Coroutine WvWGetAreaInfo(System.Action<WvWAreaInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetAreaInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetAreaInfoRequest());
     }
     /// <summary>

@@ -396,21 +396,21 @@ public partial class CommonApi : CommonUtil
     public static Coroutine GetPartyMemberInfoFromPartyNo(Action<ServerApiResult, List<PartyInfoFromPartyNoResponse.MemberInfo>> dst, long party_no)
     {
         return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>((r_packet) => { dst(r_packet, r_packet.partyMembers); },
-                                                                    new PartyInfoFromPartyNoRequest(party_no));
+                                                                    new PartyGetInfoFromPartyNoRequest(party_no));
     }
 
     // 指定パーティ番号のパーティのレベル同期設定取得
     public static Coroutine GetPartyLevelSyncInfo(Action<ServerApiResult, bool> dst, long party_no)
     {
         return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>((r_packet) => { dst(r_packet, r_packet.LevelSync); },
-                                                                    new PartyLevelSyncInfoRequest(party_no));
+                                                                    new PartyGetLevelSyncInfoRequest(party_no));
     }
 
     // 指定キャラクタ番号の所属パーティのレベル同期設定取得
     public static Coroutine GetPartyLevelSyncInfo(Action<ServerApiResult, bool> dst, int target_character_no)
     {
         return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>((r_packet) => { dst(r_packet, r_packet.LevelSync); },
-                                                                    new PartyLevelSyncInfoCharaRequest(target_character_no));
+                                                                    new PartyGetLevelSyncInfoCharaRequest(target_character_no));
     }
 
     public static Coroutine BuildupItemStart( Action<ServerApiResult, int> dst, long item_uid, long cost_item_uid, long bonus_item_uid)
