@@ -119,7 +119,7 @@ public class DefenseData : MasterData<DefenseElement> {
 			// For any language type other than 0, translations keyed by id replace the name and
 			// description, and a missing key keeps the file text. For example, id 12 looks up
 			// "Defense12_1" and "Defense12_2".
-			if((int)StringTable.languageType != 0) {
+			if(StringTable.languageType != LanguageType.Japanese) {
 
 				string langString;
 				if(StringTable.XlsDataDictionary.TryGetValue(("Defense" + data.id) + "_1", out langString)) {

@@ -32,7 +32,7 @@ public class DefenseMissionData : MasterData<DefenseMissionElement> {
 			dis.readInt();											// ダミー
 
 			// Only the name is translated, from key "DefenseMission<id>_1".
-			if((int)StringTable.languageType != 0) {
+			if(StringTable.languageType != LanguageType.Japanese) {
 
 				string langString;
 				if(StringTable.XlsDataDictionary.TryGetValue(("DefenseMission" + data.id) + "_1", out langString)) {

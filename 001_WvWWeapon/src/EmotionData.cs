@@ -97,7 +97,7 @@ public class EmotionData
 			element.emotion_no			= fdis.readInt();		// 仕様書下にある技番号
 			// Translation keys use emotion_no rather than the row index; for example, emotion_no 7
 			// looks up "Emotion7_1" and "Emotion7_2".
-			if((int)StringTable.languageType != 0) {
+			if(StringTable.languageType != LanguageType.Japanese) {
 
 				string langString;
 				if(StringTable.XlsDataDictionary.TryGetValue(("Emotion" + element.emotion_no) + "_1", out langString)) {

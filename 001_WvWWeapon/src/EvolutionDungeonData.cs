@@ -72,7 +72,7 @@ public class EvolutionDungeonData : Torrelix.DataDicAbstract<int, EvolutionDunge
         string lang;
         // A non-zero language type replaces the name with the entry keyed "EvolutionDungeon" +
         // dungeon_id + "_1", e.g. "EvolutionDungeon12_1"; a missing key keeps the file's name.
-        if ((int)StringTable.languageType != 0
+        if (StringTable.languageType != LanguageType.Japanese
             && StringTable.XlsDataDictionary.TryGetValue("" + typeof(EvolutionDungeonData).Name.Replace("Data", "") + e.dungeon_id + "_" + "1", out lang))
         {
             e.dungeon_name = lang;

@@ -93,7 +93,7 @@ public class FieldData : DataDicAbstract<int, FieldElement>
         string lang;
         // The key prefix is the literal "Fields", not derived from the class name: field 100 looks
         // up "Fields100_1".
-        if ((int)StringTable.languageType != 0
+        if (StringTable.languageType != LanguageType.Japanese
             && StringTable.XlsDataDictionary.TryGetValue("Fields" + data.field_no + "_" + "1", out lang))
         {
             data.field_jname = lang;

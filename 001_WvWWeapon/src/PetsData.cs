@@ -67,7 +67,7 @@ public class PetsData : DataDicAbstract<int, PetsElement> {
 
         // The table text is used as is for Japanese; other languages replace name and description
         // only when a "Pets{pet_no}_1" or "_2" entry exists, e.g. "Pets1203_1".
-        if (StringTable.languageType != StringTable.LanguageType.JPN)
+        if (StringTable.languageType != LanguageType.Japanese)
         {
             string str;
 

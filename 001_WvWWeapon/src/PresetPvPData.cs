@@ -58,7 +58,7 @@ public class PresetPvPData
 			string str;
             // Only the preset name is localized, with key "FeaturePreset{id}_1"; a missing entry
             // keeps the table text.
-            if (StringTable.languageType != StringTable.LanguageType.JPN && StringTable.XlsDataDictionary.TryGetValue("FeaturePreset" + ele.id + "_1", out str))
+            if (StringTable.languageType != LanguageType.Japanese && StringTable.XlsDataDictionary.TryGetValue("FeaturePreset" + ele.id + "_1", out str))
             {
                 ele.preset_name = str;
             }

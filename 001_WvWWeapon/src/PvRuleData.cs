@@ -118,7 +118,7 @@ public class PvRuleData
 
 			// For non-Japanese players the localized text overwrites jpName and jpDesc, so those
 			// fields hold display text in any language; enName and enDesc are never replaced.
-			if ( StringTable.languageType != StringTable.LanguageType.JPN ) {
+			if ( StringTable.languageType != LanguageType.Japanese ) {
 				string str;
 				if ( StringTable.XlsDataDictionary.TryGetValue( "PvRules" + ele.id + "_1", out str )) {
 					ele.jpName = str;

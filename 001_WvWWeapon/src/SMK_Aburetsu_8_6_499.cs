@@ -40,7 +40,7 @@ public class TotalPointRankingEventRoomData : MasterData<TotalPointRankingEventR
             string multiText;
             // The translation key uses eventID, not roomID, so every room of one event gets the
             // same translated name.
-            if (StringTable.languageType != StringTable.eLanguage.JAPANESE && StringTable.XlsDataDictionary.TryGetValue("TotalPointRankingEventRoom" + element_instance.eventID + "_1", out multiText))
+            if (StringTable.languageType != LanguageType.Japanese && StringTable.XlsDataDictionary.TryGetValue("TotalPointRankingEventRoom" + element_instance.eventID + "_1", out multiText))
             {
                 element_instance.roomName = multiText;
             }
@@ -189,7 +189,7 @@ public class TutorialMovieData
             element.ControlMode = dis.readInt();
             element.PlayStyle = dis.readInt();
 
-            if (StringTable.languageType != StringTable.eLanguage.JAPANESE)
+            if (StringTable.languageType != LanguageType.Japanese)
             {
                 string multiText;
                 // The zero-padded six-digit key is tried before the plain one. Example: Id 7 tries
@@ -283,7 +283,7 @@ public class TutorialTextData : Torrelix.DataDicAbstract<int, TutorialTextElemen
         element.msgName = reader.ReadShortString();
         element.text = reader.ReadString();
 
-        if (StringTable.languageType != StringTable.eLanguage.JAPANESE)
+        if (StringTable.languageType != LanguageType.Japanese)
         {
             string multiText;
             // Suffix _1 replaces msgName and _2 replaces text. This means find(msgName) matches
@@ -360,7 +360,7 @@ public class UnitCampaignData : MasterData<UnitCampaignElement>
                element_instance.period = dis.readUtf8Len2();
             }
             
-            if (StringTable.languageType != StringTable.eLanguage.JAPANESE)
+            if (StringTable.languageType != LanguageType.Japanese)
             {
                 string multiText;
                 // Campaign translations use the "VirtualCurrencyEvent" key prefix rather than the
@@ -543,7 +543,7 @@ public class UserRaidData : Torrelix.DataDicAbstract<int, UserRaidElement>
 
         // 多言語化対応
         string multiText;
-        if (StringTable.languageType != StringTable.eLanguage.JAPANESE && StringTable.XlsDataDictionary.TryGetValue("UserRaids" + element.raid_id + "_1", out multiText))
+        if (StringTable.languageType != LanguageType.Japanese && StringTable.XlsDataDictionary.TryGetValue("UserRaids" + element.raid_id + "_1", out multiText))
         {
             element.raid_name = multiText;
         }
@@ -847,7 +847,7 @@ public class VoiceData
                     string multiText;
                     // For non-Japanese players the zero-padded key is tried first, then the plain
                     // one. Example: voiceId 42 tries "Voice000042_1", then "Voice42_1".
-                    if (StringTable.languageType != StringTable.eLanguage.JAPANESE && (StringTable.XlsDataDictionary.TryGetValue("Voice" + string.Format("{0:000000}", elements[element_index].voiceId) + "_1", out multiText) || StringTable.XlsDataDictionary.TryGetValue("Voice" + elements[element_index].voiceId + "_1", out multiText)))
+                    if (StringTable.languageType != LanguageType.Japanese && (StringTable.XlsDataDictionary.TryGetValue("Voice" + string.Format("{0:000000}", elements[element_index].voiceId) + "_1", out multiText) || StringTable.XlsDataDictionary.TryGetValue("Voice" + elements[element_index].voiceId + "_1", out multiText)))
                     {
                         elements[element_index].voiceName = multiText;
                     }

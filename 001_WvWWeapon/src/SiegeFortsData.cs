@@ -85,7 +85,7 @@ public class SiegeFortsData
 			// For languages other than Japanese, the name is replaced by the string table entry
 			// for this fort, for example "SiegeForts3_1" for fort 3. Without an entry, the name
 			// from the file stays.
-			if(StringTable.languageType != StringTable.LanguageType.Japanese && StringTable.XlsDataDictionary.TryGetValue(string.Format("SiegeForts{0}_1", s.fort_no), out dataStr))
+			if(StringTable.languageType != LanguageType.Japanese && StringTable.XlsDataDictionary.TryGetValue(string.Format("SiegeForts{0}_1", s.fort_no), out dataStr))
 			{
 				s.fort_name = dataStr;
 			}

@@ -64,7 +64,7 @@ public class SportData
 			if(ver >= 2){
 				element.entry_cancel_period	= _is.readInt();
 			}
-			if((int)StringTable.languageType != 0){
+			if(StringTable.languageType != LanguageType.Japanese){
 				string lang;
 				// Tries the nine-digit zero-padded key first, then the plain one: tournament 42
 				// looks up "Sport000000042_1", then "Sport42_1".

@@ -87,7 +87,7 @@ public class SportProcessData
 			// Suffix 1 is the pre-entry text, 2 the preliminary, 3 the finals, 4 and 5 the entry
 			// notes. Each tries the padded number first, e.g. "SportProcess000000005_3", then
 			// "SportProcess5_3".
-			if((int)StringTable.languageType != 0){
+			if(StringTable.languageType != LanguageType.Japanese){
 				string lang;
 				if(StringTable.XlsDataDictionary.TryGetValue("" + typeof(SportProcessData).Name.Replace("Data", "") + string.Format("{0:000000000}", element.tournament_process_no) + "_" + "1", out lang)
 					|| StringTable.XlsDataDictionary.TryGetValue("" + typeof(SportProcessData).Name.Replace("Data", "") + element.tournament_process_no + "_" + "1", out lang)){

@@ -91,7 +91,7 @@ public class TechnicalBattleData : DataDicAbstract<int, TechnicalBattleElement>
         }
 
         //多言語対応 ここから
-        if (StringTable.languageType != StringTable.LanguageType.JAPAN)
+        if (StringTable.languageType != LanguageType.Japanese)
         {
             string inputWord;
             if (StringTable.XlsDataDictionary.TryGetValue("TechnicalBattle" + element.id + "_1", out inputWord))

@@ -56,7 +56,7 @@ public class TipsData
 			}
 
             string searchWord;
-            if (StringTable.languageType != StringTable.LanguageType.JAPAN &&
+            if (StringTable.languageType != LanguageType.Japanese &&
                 StringTable.XlsDataDictionary.TryGetValue("Tips" + data.id + "_1", out searchWord))
             { //TIPS
                 data.text = searchWord;

@@ -97,7 +97,7 @@ public class TotalPointRankingEventData : MasterData<TotalPointRankingEventEleme
 			}
 
 			//多言語対応 ここから
-			if (StringTable.languageType != StringTable.LanguageType.JAPAN)
+			if (StringTable.languageType != LanguageType.Japanese)
 			{
 				string inputWord;
 				if(StringTable.XlsDataDictionary.TryGetValue("TotalPointRankingEvent" + element.eventID + "_1",out inputWord))

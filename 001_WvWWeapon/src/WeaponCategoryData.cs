@@ -98,7 +98,7 @@ public class WeaponCategoryData
 			string stringTableXLS;
 			// For any language other than column 1, a string-table entry keyed
 			// WeaponCategories{no}_1 replaces the file name; without an entry the file name stays.
-			if (StringTable.languageType != StringTable.LanguageId.LANGUAGE_ID_COLUMN_1 &&
+			if (StringTable.languageType != LanguageType.Japanese &&
 				StringTable.XlsDataDictionary.TryGetValue("WeaponCategories" + element.weaponCategoryNo + "_1", out stringTableXLS))
 			{
 				element.weaponCategoryName = stringTableXLS;

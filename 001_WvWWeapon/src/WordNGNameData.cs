@@ -63,7 +63,7 @@ public class WordNGNameData
 			
 			element.NGName = dis.readUtf8Len1();
 			// 禁止名称文字列
-			if (StringTable.languageType != StringTable.LanguageId.LANGUAGE_ID_COLUMN_1)
+			if (StringTable.languageType != LanguageType.Japanese)
 			{
 				string stringTableXLS;
 				// Key tried first with a 4-digit zero-padded index, then unpadded. Example: row 0

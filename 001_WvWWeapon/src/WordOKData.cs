@@ -64,7 +64,7 @@ public class WordOKData
 			
 			element.OKWord = dis.readUtf8Len1();
 			// 重複許可アルファベット文字列
-			if (StringTable.languageType != StringTable.LanguageId.LANGUAGE_ID_COLUMN_1)
+			if (StringTable.languageType != LanguageType.Japanese)
 			{
 				string stringTableXLS;
 				// Same lookup as the banned-name table: index+1 padded to 4 digits first, then

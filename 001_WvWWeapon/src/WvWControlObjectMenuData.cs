@@ -135,7 +135,7 @@ public class WvWControlObjectMenuData : DataListAbstract<int, WvWControlObjectMe
 		}
 
 		// エクセルデータテーブルから、設定された言語用名称・説明を取得する.
-		if (StringTable.languageType != StringTable.LanguageId.LANGUAGE_ID_COLUMN_1)
+		if (StringTable.languageType != LanguageType.Japanese)
 		{
 			string stringTableXLS;
 

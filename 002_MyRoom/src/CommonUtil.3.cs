@@ -230,7 +230,7 @@ public partial class CommonUtil : CommonApiBase {
 
 		// The colour string is only a prefix; the formatted amount is the same whether colour is
 		// on or off.
-		text = ( color_on == true ? color : string.Empty ) + string.Format( StringTable.GetCommonText( StringTable.CommonText.MONEY_AMOUNT_VALUE ), money );
+		text = ( color_on == true ? color : string.Empty ) + string.Format( StringTable.GetStringTable( StringTable.TableData.MONEY_AMOUNT_VALUE ), money );
 
 		return text;
 	}
@@ -330,7 +330,7 @@ public partial class CommonUtil : CommonApiBase {
 	/// </summary>
 	public static IEnumerator GetEquipItemUniqueInfo(System.Action<CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>, CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>> dst, System.Action cancel, List<InventoryListResponsePacket.Bag> itemList, MonoBehaviour coroutineObj)
 	{
-		yield return dlg.rise( DIALOG_RISE_TYPE.DLG_NEWUI, DIALOG_NEWUI_NAME_BASIC.DLG_NWUI_WAIT_TXT_S, new DIALOG_PARAM( StringTable.GetCommonText( StringTable.CommonText.LOADING ) ) );
+		yield return dlg.rise( DIALOG_RISE_TYPE.DLG_NEWUI, DIALOG_NEWUI_NAME_BASIC.DLG_NWUI_WAIT_TXT_S, new DIALOG_PARAM( StringTable.GetStringTable( StringTable.TableData.LOADING ) ) );
 		CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos> wepDic = new CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>();
 		CompactDictionary<long, CommonUtilBase.ClothUniqueInfos> clothDic = new CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>();
 		Coroutine waitDialogLoop = coroutineObj.StartCoroutine(dlg.WaitAnimatingCoroutine());
@@ -464,11 +464,11 @@ public partial class CommonUtil : CommonApiBase {
 		bool is_hide_parent_window ) {
 
 		var confirm_window = UIUtility.CreateSimpleWindow<IValuableItemConfirmationWindow, NGUIValuableItemConfirmationWindow>( GameConstants.UI_ROOT_PATH, UIPrefabPass.NGUIValuableItemConfirmationWindow );
-		confirm_window.header_text = StringTable.GetData( StringTable.TableData.TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL );
+		confirm_window.header_text = StringTable.GetStringTable( StringTable.TableData.TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL );
 		confirm_window.title_text = title_text;
 		confirm_window.white_message_text = white_message_text;
 		confirm_window.red_message_text = red_message_text;
-		confirm_window.cancel_button_text = StringTable.GetData( StringTable.TableData.BACK_COMMON_CMD );
+		confirm_window.cancel_button_text = StringTable.GetStringTable( StringTable.TableData.BACK_COMMON_CMD );
 		confirm_window.ok_button_text = ok_button_text;
 		confirm_window.SetItemNameText( items );
 

@@ -34,17 +34,17 @@ public partial class CommonUtil: CommonApiBase {
 			} else {
 				// Languages en, system and none try the en mirror first; every other language
 				// tries ja first.
-				if ( StringTable.languageType == LanguageType.en
-					|| StringTable.languageType == LanguageType.system
-					|| StringTable.languageType == LanguageType.none ) {
+				if ( StringTable.languageType == LanguageType.English
+					|| StringTable.languageType == LanguageType.System
+					|| StringTable.languageType == LanguageType.None ) {
 					urls = new string[] {
-						GameConstants.GetTorrelixSettingXmlURL(LanguageType.en),
-						GameConstants.GetTorrelixSettingXmlURL(LanguageType.ja),
+						GameConstants.GetTorrelixSettingXmlURL(LanguageType.English),
+						GameConstants.GetTorrelixSettingXmlURL(LanguageType.Japanese),
 					};
 				} else {
 					urls = new string[] {
-						GameConstants.GetTorrelixSettingXmlURL(LanguageType.ja),
-						GameConstants.GetTorrelixSettingXmlURL(LanguageType.en),
+						GameConstants.GetTorrelixSettingXmlURL(LanguageType.Japanese),
+						GameConstants.GetTorrelixSettingXmlURL(LanguageType.English),
 					};
 				}
 			}

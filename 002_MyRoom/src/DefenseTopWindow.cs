@@ -110,16 +110,16 @@ public class DefenseTopWindow : UiPanelControl
         // number.
         barPageControl.UpdateFunc = UpdateRoomInfoPage;
 
-        leftTitleLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadListTitle);
-        rightTitleLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyCreateRoomTitle);
-        joinTicketLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadRequiredReward);
-        joinTicketDescLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadAttendReward);
-        ticketButtonLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadPurchaseReward);
-        createButtonLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyCreateRoom);
-        rankingButtonLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadRanking);
+        leftTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadListTitle);
+        rightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyCreateRoomTitle);
+        joinTicketLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadRequiredReward);
+        joinTicketDescLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadAttendReward);
+        ticketButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadPurchaseReward);
+        createButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyCreateRoom);
+        rankingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadRanking);
 
-        updateButtonLabel.text = StringTable.GetStringTable(StringTable.UI.DefenseLobbyDefenseSquadRename);
-        closeButtonLabel.text = StringTable.GetStringTable(StringTable.UI.ExitWindow);
+        updateButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.DefenseLobbyDefenseSquadRename);
+        closeButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ExitWindow);
         SetFocus();
     }
 
@@ -180,7 +180,7 @@ public class DefenseTopWindow : UiPanelControl
     public void SetStamina(int remainCount)
     {
         // remainCount is passed as the first format argument of the time-left text.
-        joinTicketTimeLabel.text = string.Format(StringTable.GetStringTable(StringTable.UI.DefenseLobbyTimeLeft), remainCount);
+        joinTicketTimeLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.DefenseLobbyTimeLeft), remainCount);
     }
     
     public ClickEvent onClickCreate { get { return _onClickCreate; } }

@@ -29,13 +29,13 @@ public class EastAsianWidth
     {
         switch (StringTable.languageType)
         {
-            case LanguageType.ja:
-            case LanguageType.ch:
-            case LanguageType.tc:
+            case LanguageType.Japanese:
+            case LanguageType.Chinese:
+            case LanguageType.TraditionalChinese:
                 isEastAsian = true;
                 break;
-            case LanguageType.en:
-            case LanguageType.fr:
+            case LanguageType.English:
+            case LanguageType.French:
                 isEastAsian = false;
                 break;
             default:

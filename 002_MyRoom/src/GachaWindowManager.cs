@@ -320,7 +320,7 @@ public class GachaWindowManager : MonoBehaviour
 		}
 		GachaWindow.Create(ww => {
 			res(ww);
-		}, inst.m_GachaDatas.avatarGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_AVATAR));
+		}, inst.m_GachaDatas.avatarGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_AVATAR));
 	}
 
 	/// <summary>
@@ -340,7 +340,7 @@ public class GachaWindowManager : MonoBehaviour
 		}
 		GachaWindow.Create(w_res => {
 			res(w_res);
-		}, equip_cc.equipGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_EQUIP));
+		}, equip_cc.equipGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_EQUIP));
 	}
 
 	/// <summary>
@@ -359,7 +359,7 @@ public class GachaWindowManager : MonoBehaviour
 		}
 		GachaWindow.Create(w_res => {
 			res(w_res);
-		}, item_cc.itemGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_ATTACH));
+		}, item_cc.itemGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_ATTACH));
 	}
 	/// <summary>
 	/// フリーガチャ
@@ -381,7 +381,7 @@ public class GachaWindowManager : MonoBehaviour
 		if ( inst == null ) { return; }
 		GachaWindow.Create(w_res => {
 			res(w_res);
-		}, inst.CampaignGachaInfos, null, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_LIMITED));
+		}, inst.CampaignGachaInfos, null, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_LIMITED));
 	}
 
 	/// <summary>
@@ -395,21 +395,21 @@ public class GachaWindowManager : MonoBehaviour
 			if(avatarGachaInfo != null) {
 				GachaWindow.Create(w_res => {
 					res(w_res);
-				}, inst._GachaDatas.avatarGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_AVATAR));
+				}, inst._GachaDatas.avatarGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_AVATAR));
 				return;
 			}
 			var equipGachaInfo = Array.Find(inst._GachaDatas.equipGachaInfos, item => item.gacha_id == gacha_id);
 			if(equipGachaInfo != null) {
 				GachaWindow.Create(w_res => {
 					res(w_res);
-				}, inst._GachaDatas.equipGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_EQUIP));
+				}, inst._GachaDatas.equipGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_EQUIP));
 				return;
 			}
 			var itemGachaInfo = Array.Find(inst._GachaDatas.itemGachaInfos, item => item.gacha_id == gacha_id);
 			if(itemGachaInfo != null) {
 				GachaWindow.Create(w_res => {
 					res(w_res);
-				}, inst._GachaDatas.itemGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.ACShop.GACHA_TITLE_ATTACH));
+				}, inst._GachaDatas.itemGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GACHA_TITLE_ATTACH));
 				return;
 			}
 		}

@@ -776,7 +776,7 @@ public partial class GlobalResourceLoader {
 		} else if (ltype == LanguageType.Russian) {
 			localizeFileName = Module.gxp<string>(1954640028u);
 			resourceFileName = Module.gxo<string>(2003444533u);
-		} else if (ltype == LanguageType.TChinese) {
+		} else if (ltype == LanguageType.TraditionalChinese) {
 			localizeFileName = Module.gxo<string>(643442711u);
 			resourceFileName = Module.gxn<string>(4106966907u);
 		}

@@ -55,7 +55,7 @@ public class HelpBookExec : UiPanelControl
         CreateBar();
 
         // iPhoneまたは日本語以外では非表示にする
-        if (Application.platform == RuntimePlatform.IPhonePlayer || StringTable.languageType != LanguageType.JAPANESE)
+        if (Application.platform == RuntimePlatform.IPhonePlayer || StringTable.languageType != LanguageType.Japanese)
         {
             transform.Find(PLATFORM_HIDE_SPRITE_NAME).GetComponent<UISlicedSprite>().enabled = false;
             transform.Find(PLATFORM_HIDE_COLLIDER_NAME).GetComponent<BoxCollider>().enabled = false;

@@ -97,7 +97,7 @@ public partial class PlayerController : FieldPlayerController
 
         if (autoGuideController.IsRunning == true)
         {
-            inst.autoGuideController.StopNodeOnError(StringTable.GetText(StringTable.TableData.AutoGuideNpcTapError));
+            inst.autoGuideController.StopNodeOnError(StringTable.GetStringTable(StringTable.TableData.AutoGuideNpcTapError));
         }
 
         if (isEmotioning == false && isSheathMotion == false)

@@ -26,7 +26,7 @@ public partial class PlayerController : FieldPlayerController
 			// is still taken.
 			if (autoGuideController.IsRunning && !autoGuideController.HasSimulateInput)
 			{
-				inst.autoGuideController.StopNodeOnError(StringTable.GetText(StringTable.TableData.AUTO_GUIDE_PORTAL_STOP));
+				inst.autoGuideController.StopNodeOnError(StringTable.GetStringTable(StringTable.TableData.AUTO_GUIDE_PORTAL_STOP));
 			}
 
 			switch (portalCtrl.portalType)
@@ -110,7 +110,7 @@ public partial class PlayerController : FieldPlayerController
 					// result callback does nothing.
 					UIManager.MainUIVisible = false;
 
-					YesNoExec.Create((result) => { }, StringTable.GetText(StringTable.TableData.CONFIRM), StringTable.GetText(StringTable.TableData.EVOLUTION_PORTAL_CONFIRM));
+					YesNoExec.Create((result) => { }, StringTable.GetStringTable(StringTable.TableData.CONFIRM), StringTable.GetStringTable(StringTable.TableData.EVOLUTION_PORTAL_CONFIRM));
 					break;
 
 				case PortalController.PortalType.QUEST_MAP:

@@ -165,18 +165,18 @@ public class PvResultDetail : UiPanelControl
         // value shows draw on both.
         if (myRoomDetailInfo.winTeamIndex == 0)
         {
-            ResultSprite[0].spriteName = StringTable.GetString(StringTable.ID.PVP_LOSE);
-            ResultSprite[1].spriteName = StringTable.GetString(StringTable.ID.PVP_RESULT_Blue);
+            ResultSprite[0].spriteName = StringTable.GetString(StringTable.TableData.PVP_LOSE);
+            ResultSprite[1].spriteName = StringTable.GetString(StringTable.TableData.PVP_RESULT_Blue);
         }
         else if (myRoomDetailInfo.winTeamIndex == 1)
         {
-            ResultSprite[0].spriteName = StringTable.GetString(StringTable.ID.PVP_RESULT_White);
-            ResultSprite[1].spriteName = StringTable.GetString(StringTable.ID.PVP_LOSE);
+            ResultSprite[0].spriteName = StringTable.GetString(StringTable.TableData.PVP_RESULT_White);
+            ResultSprite[1].spriteName = StringTable.GetString(StringTable.TableData.PVP_LOSE);
         }
         else
         {
-            ResultSprite[0].spriteName = StringTable.GetString(StringTable.ID.PVP_REMSG_DRAW);
-            ResultSprite[1].spriteName = StringTable.GetString(StringTable.ID.PVP_REMSG_DRAW);
+            ResultSprite[0].spriteName = StringTable.GetString(StringTable.TableData.PVP_REMSG_DRAW);
+            ResultSprite[1].spriteName = StringTable.GetString(StringTable.TableData.PVP_REMSG_DRAW);
         }
 
         ResultSprite[0].MakePixelPerfect();
@@ -197,7 +197,7 @@ public class PvResultDetail : UiPanelControl
         // Under SCORE the two column titles set in Awake are replaced with the score wording.
         if (myRoomDetailInfo.rule == FieldVsRule.SCORE)
         {
-            string scoreText = StringTable.GetString(StringTable.ID.PVP_ROOM_MEMBER_SCORE);
+            string scoreText = StringTable.GetString(StringTable.TableData.PVP_ROOM_MEMBER_SCORE);
             WordingLabels[4].text = scoreText;
             WordingLabels[3].text = scoreText;
         }

@@ -52,15 +52,15 @@ public class PvResultPlayerBar : MonoBehaviour
 
         if (in_rule == FieldVsRule.SCORE)
         {
-            recordLabel.text = info.score + StringTable.GetString(StringTable.ID.PVP_ROOM_MEMBER_SCORE);
+            recordLabel.text = info.score + StringTable.GetString(StringTable.TableData.PVP_ROOM_MEMBER_SCORE);
         }
         else if (in_rule.IsSubjugation() || in_rule == FieldVsRule.TEAM)
         {
-            recordLabel.text = info.score + StringTable.GetString(StringTable.ID.PVP_ROOM_MEMBER_KILL) + info.all_dead_count;
+            recordLabel.text = info.score + StringTable.GetString(StringTable.TableData.PVP_ROOM_MEMBER_KILL) + info.all_dead_count;
         }
         else
         {
-            recordLabel.text = info.all_kill_count + StringTable.GetString(StringTable.ID.PVP_ROOM_MEMBER_KILL) + info.all_dead_count;
+            recordLabel.text = info.all_kill_count + StringTable.GetString(StringTable.TableData.PVP_ROOM_MEMBER_KILL) + info.all_dead_count;
         }
         bool isKil = false;
         if (in_rule == FieldVsRule.HUNTING)

@@ -301,7 +301,7 @@ public class StStallSelectWindow : UiPanelControl
 				if( in_Item.build_count != 0 )
 				{
 					// 強化アイテムの名称
-					itemName = string.Concat( itemName, StringTable.GetStr( StringTable.ID.PLUS ), in_Item.build_count);
+					itemName = string.Concat( itemName, StringTable.GetStringTable( StringTable.TableData.PLUS ), in_Item.build_count);
 				}
 			}
 
@@ -343,7 +343,7 @@ public class StStallSelectWindow : UiPanelControl
 					if( in_Item.build_count != 0 )
 					{
 						// 強化アイテムの名称
-						itemName = string.Concat( itemName, StringTable.GetStr( StringTable.ID.PLUS ), in_Item.build_count);
+						itemName = string.Concat( itemName, StringTable.GetStringTable( StringTable.TableData.PLUS ), in_Item.build_count);
 					}
 				}
 
@@ -354,7 +354,7 @@ public class StStallSelectWindow : UiPanelControl
 				string title = manager.m_TextDict[3];
 
 				// メッセージ
-				string msg = manager.m_TextDict[4] + StringTable.GetStr( StringTable.ID.ENTER ) + manager.m_TextDict[5] + StringTable.GetStr( StringTable.ID.PET_STATE );
+				string msg = manager.m_TextDict[4] + StringTable.GetStringTable( StringTable.TableData.ENTER ) + manager.m_TextDict[5] + StringTable.GetStringTable( StringTable.TableData.PET_STATE );
 
 				// テキストをセット
 				returnObject.GetComponent<StStallReturnItemWindow>().SetText( title , msg, itemName, in_Item.first_item_count, item_info.iconPath, item_info, 0);

@@ -175,15 +175,15 @@ public class TermManager : MonoBehaviour
                 // Japanese.
                 if (retryCount > 1)
                 {
-                    if (StringTable.languageType == LanguageType.CHINESE_TRAD
-                        || StringTable.languageType == LanguageType.CHINESE
-                        || StringTable.languageType == LanguageType.JAPANESE)
+                    if (StringTable.languageType == LanguageType.TraditionalChinese
+                        || StringTable.languageType == LanguageType.Chinese
+                        || StringTable.languageType == LanguageType.Japanese)
                     {
-                        languageType = LanguageType.ENGLISH;
+                        languageType = LanguageType.English;
                     }
                     else
                     {
-                        languageType = LanguageType.JAPANESE;
+                        languageType = LanguageType.Japanese;
                     }
                 }
                 // The whole URL array is rebuilt, so every later page also uses the fallback

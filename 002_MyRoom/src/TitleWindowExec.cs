@@ -236,7 +236,7 @@ public class TitleWindowExec : UiPanelControl {
 
         // mapObj is dereferenced here without a null check, so this step depends on the title
         // animation having loaded.
-        if (StringTable.languageType != LanguageType.JAPANESE) {
+        if (StringTable.languageType != LanguageType.Japanese) {
             Transform hideChild = mapObj.transform.Find(TITLE_ANIM_HIDE_CHILD_NAME);
             if (hideChild != null) {
                 hideChild.gameObject.SetActive(false);

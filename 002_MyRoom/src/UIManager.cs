@@ -358,32 +358,32 @@ public class UIManager : MonoBehaviour
                 break;
 
 
-            case LanguageType.Korea:
+            case LanguageType.Korean:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.China:
+            case LanguageType.Chinese:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
 
-            case LanguageType.ChinaZH:
+            case LanguageType.TraditionalChinese:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.Germany:
+            case LanguageType.German:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.Indonesia:
+            case LanguageType.Indonesian:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.Italy:
+            case LanguageType.Italian:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
             case LanguageType.Portuguese:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.Spain:
+            case LanguageType.Spanish:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
-            case LanguageType.Turkit:
+            case LanguageType.Turkish:
                 loadResourceName = "MainUICanvas/Atlas/atlas_org_english";
                 break;
             default:

@@ -277,8 +277,8 @@ public class WarehouseDepositWindow : UiPanelControl
 		yield return chrStatusTask;
 
 		//アイテム数設定
-		m_BagWeightValLabel.text = string.Format(StringTable.GetString(StringTable.ID.BAG_FORMAT_SIZE), weight, m_ChrStat.inMaxWeight);
-		m_BagFrameValLabel.text = string.Format(StringTable.GetString(StringTable.ID.BAG_FORMAT_LOOSE), itemCnt, frame);
+		m_BagWeightValLabel.text = string.Format(StringTable.GetString(StringTable.TableData.BAG_FORMAT_SIZE), weight, m_ChrStat.inMaxWeight);
+		m_BagFrameValLabel.text = string.Format(StringTable.GetString(StringTable.TableData.BAG_FORMAT_LOOSE), itemCnt, frame);
 
 		// Bars are built once and reused across later Init calls.
 		if (m_BarList.Count == 0)

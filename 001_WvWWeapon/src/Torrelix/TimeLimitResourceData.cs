@@ -29,7 +29,7 @@ namespace Torrelix
             element.name			= reader.ReadShortString();
 
             //多言語対応 ここから
-            if (StringTable.languageType != StringTable.LanguageType.JAPAN)
+            if (StringTable.languageType != LanguageType.Japanese)
             {
                 string inputWord = null;
                 // ver100版対応 idは必ず6桁の文字列のｶｷﾞﾆ分が来る前提

@@ -170,7 +170,7 @@ namespace PaidShop
 						case LanguageType.Korean:
 							GACHA_REVISION_TEXT_PATH = GACHA_REVISION_TEXT_PATH_KR;
 							break;
-						case LanguageType.Taiwanese:
+						case LanguageType.TraditionalChinese:
 							GACHA_REVISION_TEXT_PATH = GACHA_REVISION_TEXT_PATH_TW;
 							break;
 						default:
@@ -217,7 +217,7 @@ namespace PaidShop
 						case LanguageType.Korean:
 							IMAGE_REVISION_TEXT_PATH = IMAGE_REVISION_TEXT_PATH_KR;
 							break;
-						case LanguageType.Taiwanese:
+						case LanguageType.TraditionalChinese:
 							IMAGE_REVISION_TEXT_PATH = IMAGE_REVISION_TEXT_PATH_TW;
 							break;
 						default:

@@ -27,7 +27,7 @@ namespace UGUI
 			UIUtil.SetTextWithMultiLineBestFit(itemNameText, UIUtil.GetModifiedMessage(name));
 			// num is formatted through the common number string, so its display follows that table
 			// entry.
-			numText.text = string.Format(StringTable.GetStringTable(StringTable.UI.CommonNumber), num);
+			numText.text = string.Format(StringTable.GetStringTable(StringTable.TableData.CommonNumber), num);
 			if (!string.IsNullOrEmpty(sptiteName))
 			{
 				AtlasResources.inst.SetItemSpriteAtlas(iconImage, sptiteName);
@@ -44,7 +44,7 @@ namespace UGUI
 		/// </summary>
 		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, DialogBase.BackgroundType bgType = BackgroundType.Black)
 		{
-			return Create(resultAction, title, message, StringTable.GetStringTable(StringTable.UI.CUIConnectDialog_ok), bgType);
+			return Create(resultAction, title, message, StringTable.GetStringTable(StringTable.TableData.CUIConnectDialog_ok), bgType);
 		}
 
 		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, string buttonText, DialogBase.BackgroundType bgType = BackgroundType.Black)

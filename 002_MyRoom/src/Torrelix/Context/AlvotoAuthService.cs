@@ -273,10 +273,10 @@ namespace Torrelix.Context
                 case LanguageType.Korean:
                     result = "ko-KR";
                     break;
-                case LanguageType.Chinese_Simple:
+                case LanguageType.Chinese:
                     result = "zh-Hans";
                     break;
-                case LanguageType.Chinese_Trad:
+                case LanguageType.TraditionalChinese:
                     result = "zh-Hant";
                     break;
                 case LanguageType.Thai:
@@ -288,10 +288,10 @@ namespace Torrelix.Context
                 case LanguageType.French:
                     result = "fr-FR";
                     break;
-                case LanguageType.Spain:
+                case LanguageType.Spanish:
                     result = "es-ES";
                     break;
-                case LanguageType.Italy:
+                case LanguageType.Italian:
                     result = "it-IT";
                     break;
                 case LanguageType.Portuguese:

@@ -13,7 +13,7 @@ namespace Torrelix.Context
         private static int ToLanguageType(LanguageType type) {
     		int result = 3;
     		switch (type) {
-    		case LanguageType.Empty:
+    		case LanguageType.None:
     			result = 8;
     			break;
     		case LanguageType.Japanese:
@@ -25,7 +25,7 @@ namespace Torrelix.Context
     		case LanguageType.Korean:
     			result = 2;
     			break;
-    		case LanguageType.Chinesetraditional:
+    		case LanguageType.TraditionalChinese:
     			result = 10;
     			break;
     		case LanguageType.Italian:
@@ -34,7 +34,7 @@ namespace Torrelix.Context
     		case LanguageType.Telugu:
     			result = 6;
     			break;
-    		case LanguageType.Chinesesimplified:
+    		case LanguageType.Chinese:
     			result = 7;
     			break;
     		case LanguageType.Bengali:

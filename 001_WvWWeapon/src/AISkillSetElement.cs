@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of AISkillSetData.
+/// </summary>
+public class AISkillSetElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of AvatarSymbolData.
+/// </summary>
+public class AvatarSymbolElement
+{
+	public int id;
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of AvatarsElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class AvatarsData
+{
+	public int element_count;
+	public AvatarsElement[] elements;
+
+	public AvatarsData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new AvatarsElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			AvatarsElement element = elements[i] = new AvatarsElement();
+			element.id = dis.readInt();
+			element.avatarDisplay = dis.readInt();
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// One row of AvatarsData.
+/// </summary>
+public class AvatarsElement
+{
+	public int id;
+	public int avatarDisplay;
+}

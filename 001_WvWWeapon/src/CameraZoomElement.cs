@@ -1,0 +1,16 @@
+/// <summary>
+/// One row of CameraZoomData.
+/// </summary>
+public class CameraZoomElement
+{
+	public int linkedCameraShakeID;
+	public int value;
+	public float startTime;
+	public float existTime;
+	public float verticalAmp;
+	public float verticalInterval;
+	public float horizontalAmp;
+	public float horizontalInterval;
+	public float distance;
+	public int linkedCameraZoomID;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of ChallengeDungeonFloorData.
+/// </summary>
+public class ChallengeDungeonFloorElement
+{
+	public int floor_id;
+}

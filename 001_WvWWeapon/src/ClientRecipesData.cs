@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of ClientRecipesElement rows, one a record, read by seekElementAt; rows are looked up by recipe_no.
+/// </summary>
+public class ClientRecipesData
+{
+	public int element_count;
+	public ClientRecipesElement[] elements;
+
+	public ClientRecipesData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new ClientRecipesElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			ClientRecipesElement element = elements[i] = new ClientRecipesElement();
+			element.recipe_no = dis.readInt();
+			element.createMaterialInfos = dis.readInt();
+			element.createProductInfos = dis.readInt();
+			element.create_cost = dis.readInt();
+			element.recipe_name = dis.readUtf8Len1();
+			element.key_material_info = dis.readInt();
+			element.failue_effect_id = dis.readInt();
+			element.shop_no = dis.readInt();
+			element.success_effect_id = dis.readInt();
+			element.isPermitLocale = dis.readBool();
+			element.hide = dis.readBool();
+			element.recipeType = dis.readInt();
+			element.releas_level_min = dis.readInt();
+			element.releas_level_max = dis.readInt();
+			element.jpName = dis.readUtf8Len1();
+			element.isAccessory = dis.readBool();
+			element.upgMaxLv = dis.readInt();
+		}
+		return true;
+	}
+
+	public ClientRecipesElement Get(int recipe_no)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.recipe_no == recipe_no);
+	}
+
+	public ClientRecipesElement find(int recipe_no)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.recipe_no == recipe_no);
+	}
+
+	public ClientRecipesElement Find(Predicate<ClientRecipesElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public List<ClientRecipesElement> FindAll(Predicate<ClientRecipesElement> match)
+	{
+		return elements == null ? new List<ClientRecipesElement>() : new List<ClientRecipesElement>(Array.FindAll(elements, match));
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

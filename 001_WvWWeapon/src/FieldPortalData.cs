@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of FieldPortalElement rows, one a record, read by seekElementAt; rows are looked up by to_field_no.
+/// </summary>
+public class FieldPortalData
+{
+	public int element_count;
+	public FieldPortalElement[] elements;
+
+	public FieldPortalData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new FieldPortalElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			FieldPortalElement element = elements[i] = new FieldPortalElement();
+			element.to_field_no = dis.readInt();
+			element.to_spwan_no = dis.readInt();
+			element.position = dis.readInt();
+			element.portal_id = dis.readInt();
+			element.field_no = dis.readInt();
+			element.to_position = dis.readInt();
+			element.dispEndDate = dis.readUtf8Len1();
+			element.dispStartDate = dis.readUtf8Len1();
+			element.isDispTimeLimit = dis.readBool();
+			element.effect_file_name = dis.readUtf8Len1();
+			element.no_release_effect_file_name = dis.readUtf8Len1();
+			element.collided_dist = dis.readInt();
+			element.unlock_quest_id1 = dis.readInt();
+			element.unlock_quest_id2 = dis.readInt();
+			element.disp_name_tall = dis.readUtf8Len1();
+			element.disp_name = dis.readUtf8Len1();
+			element.is_minimap_enable = dis.readBool();
+			element.portal_effect = dis.readInt();
+		}
+		return true;
+	}
+
+	public void dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of FieldStatusData.
+/// </summary>
+public class FieldStatusElement
+{
+	public int id;
+}

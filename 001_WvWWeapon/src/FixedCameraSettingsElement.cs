@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of FixedCameraSettingsData.
+/// </summary>
+public class FixedCameraSettingsElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of FixedShortcutSettingsData.
+/// </summary>
+public class FixedShortcutSettingsElement
+{
+	public int id;
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of FurnitureElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class FurnitureData
+{
+	public int element_count;
+	public FurnitureElement[] elements;
+
+	public FurnitureData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new FurnitureElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			FurnitureElement element = elements[i] = new FurnitureElement();
+			element.id = dis.readInt();
+			element.name = dis.readUtf8Len1();
+			element.placement_category = dis.readInt();
+			element.preview_element = dis.readInt();
+			element.resource_path = dis.readUtf8Len1();
+			element.type_category = dis.readInt();
+			element.grid = dis.readInt();
+			element.grid_category = dis.readInt();
+			element.description = dis.readUtf8Len1();
+			element.on_pedestal = dis.readBool();
+			element.uid = dis.readInt();
+			element.furniture_element = dis.readInt();
+			element.is_pattern = dis.readBool();
+			element.icon_name = dis.readUtf8Len1();
+		}
+		return true;
+	}
+
+	public FurnitureElement Find(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
+	}
+
+	public FurnitureElement Find(Predicate<FurnitureElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

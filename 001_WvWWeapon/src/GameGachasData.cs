@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of GameGachasElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class GameGachasData
+{
+	public int element_count;
+	public GameGachasElement[] elements;
+
+	public GameGachasData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new GameGachasElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			GameGachasElement element = elements[i] = new GameGachasElement();
+			element.id = dis.readInt();
+			element.cost_item = dis.readInt();
+			element.set_count = dis.readInt();
+			element.title = dis.readUtf8Len1();
+			element.cost_amount = dis.readInt();
+			element.set_cost_amount = dis.readInt();
+			element.name = dis.readUtf8Len1();
+			element.isSendLocationGmMail = dis.readBool();
+			element.weight = dis.readInt();
+			element.itemNo = dis.readInt();
+			element.petGachaFlg = dis.readBool();
+			element.isSendLocationBagGarage = dis.readBool();
+		}
+		return true;
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of GuideLineElement rows, one a record, read by seekElementAt; rows are looked up by guideID.
+/// </summary>
+public class GuideLineData
+{
+	public int element_count;
+	public GuideLineElement[] elements;
+
+	public GuideLineData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public static GuideLineData Instance()
+	{
+		return GlobalResources.GLOBAL_RESOURCES.guideLineData;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new GuideLineElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			GuideLineElement element = elements[i] = new GuideLineElement();
+			element.guideID = dis.readInt();
+			element.targetInfo = dis.readInt();
+			element.conditionIdList = dis.readInt();
+			element.conditionType = dis.readInt();
+			element.via_transport = dis.readInt();
+			element.missionDescText = dis.readUtf8Len1();
+			element.lineColor = dis.readInt();
+			element.skipTriggerId = dis.readUtf8Len1();
+			element.showFieldsNo = dis.readInt();
+			element.makerEffectName = dis.readUtf8Len1();
+			element.quest_kind = dis.readInt();
+			element.targetMob1 = dis.readInt();
+			element.targetMob2 = dis.readInt();
+			element.targetMob3 = dis.readInt();
+			element.targetItem1 = dis.readInt();
+			element.targetItem2 = dis.readInt();
+			element.targetItem3 = dis.readInt();
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildGuardianFacilityExpData.
+/// </summary>
+public class GuildGuardianFacilityExpElement
+{
+	public int item_no;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRankUpData.
+/// </summary>
+public class GuildRankUpElement
+{
+	public int id;
+}

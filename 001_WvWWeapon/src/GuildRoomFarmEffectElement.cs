@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRoomFarmEffectData.
+/// </summary>
+public class GuildRoomFarmEffectElement
+{
+	public int id;
+}

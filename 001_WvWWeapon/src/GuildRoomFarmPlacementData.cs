@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of GuildRoomFarmPlacementElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class GuildRoomFarmPlacementData
+{
+	public int element_count;
+	public GuildRoomFarmPlacementElement[] elements;
+
+	public GuildRoomFarmPlacementData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new GuildRoomFarmPlacementElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			GuildRoomFarmPlacementElement element = elements[i] = new GuildRoomFarmPlacementElement();
+			element.id = dis.readInt();
+		}
+		return true;
+	}
+
+	public GuildRoomFarmPlacementElement Find(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
+	}
+
+	public GuildRoomFarmPlacementElement Find(Predicate<GuildRoomFarmPlacementElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

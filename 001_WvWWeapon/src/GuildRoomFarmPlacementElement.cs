@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRoomFarmPlacementData.
+/// </summary>
+public class GuildRoomFarmPlacementElement
+{
+	public int id;
+}

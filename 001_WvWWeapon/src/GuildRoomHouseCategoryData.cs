@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of GuildRoomHouseCategoryElement rows, one a record, read by seekElementAt; rows are looked up by key_item_id.
+/// </summary>
+public class GuildRoomHouseCategoryData
+{
+	public int element_count;
+	public GuildRoomHouseCategoryElement[] elements;
+
+	public GuildRoomHouseCategoryData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new GuildRoomHouseCategoryElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			GuildRoomHouseCategoryElement element = elements[i] = new GuildRoomHouseCategoryElement();
+			element.key_item_id = dis.readInt();
+			element.category = dis.readInt();
+			element.name = dis.readUtf8Len1();
+			element.material_stone = dis.readInt();
+			element.material_wood = dis.readInt();
+		}
+		return true;
+	}
+
+	public GuildRoomHouseCategoryElement Find(int key_item_id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.key_item_id == key_item_id);
+	}
+
+	public GuildRoomHouseCategoryElement Find(Predicate<GuildRoomHouseCategoryElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRoomHouseSlotData.
+/// </summary>
+public class GuildRoomHouseSlotElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRoomRentalSectionData.
+/// </summary>
+public class GuildRoomRentalSectionElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of GuildRoomSeedLotteryData.
+/// </summary>
+public class GuildRoomSeedLotteryElement
+{
+	public int id;
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// One row of GuildStyleData.
+/// </summary>
+public class GuildStyleElement
+{
+	public int style_no;
+	public int effect_value1;
+	public string style_name;
+	public int effect_value2;
+	public string style_description;
+	public int unlock_info;
+}

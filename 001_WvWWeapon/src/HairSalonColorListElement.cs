@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of HairSalonColorListData.
+/// </summary>
+public class HairSalonColorListElement
+{
+	public int id;
+}

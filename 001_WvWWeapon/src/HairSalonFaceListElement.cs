@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of HairSalonFaceListData.
+/// </summary>
+public class HairSalonFaceListElement
+{
+	public int id;
+}

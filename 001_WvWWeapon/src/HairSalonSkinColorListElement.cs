@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of HairSalonSkinColorListData.
+/// </summary>
+public class HairSalonSkinColorListElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of HairSalonTypeListData.
+/// </summary>
+public class HairSalonTypeListElement
+{
+	public int id;
+}

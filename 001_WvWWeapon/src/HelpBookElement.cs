@@ -1,0 +1,11 @@
+/// <summary>
+/// One row of HelpBookData.
+/// </summary>
+public class HelpBookElement
+{
+	public int id;
+	public string url;
+	public bool isPriorityURL;
+	public string contentText;
+	public string helpItemName;
+}

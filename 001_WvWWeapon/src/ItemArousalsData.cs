@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of ItemArousalsElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class ItemArousalsData
+{
+	public int element_count;
+	public ItemArousalsElement[] elements;
+
+	public ItemArousalsData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new ItemArousalsElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			ItemArousalsElement element = elements[i] = new ItemArousalsElement();
+			element.id = dis.readInt();
+		}
+		return true;
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

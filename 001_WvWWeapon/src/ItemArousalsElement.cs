@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of ItemArousalsData.
+/// </summary>
+public class ItemArousalsElement
+{
+	public int id;
+}

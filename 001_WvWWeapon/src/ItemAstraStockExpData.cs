@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of ItemAstraStockExpElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class ItemAstraStockExpData
+{
+	public int element_count;
+	public ItemAstraStockExpElement[] elements;
+
+	public ItemAstraStockExpData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new ItemAstraStockExpElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			ItemAstraStockExpElement element = elements[i] = new ItemAstraStockExpElement();
+			element.id = dis.readInt();
+			element.exp_max = dis.readInt();
+		}
+		return true;
+	}
+
+	public ItemAstraStockExpElement Find(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
+	}
+
+	public ItemAstraStockExpElement Find(Predicate<ItemAstraStockExpElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

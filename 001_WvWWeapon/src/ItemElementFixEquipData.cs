@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of ItemElementFixEquipElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class ItemElementFixEquipData
+{
+	public int element_count;
+	public ItemElementFixEquipElement[] elements;
+
+	public ItemElementFixEquipData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new ItemElementFixEquipElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			ItemElementFixEquipElement element = elements[i] = new ItemElementFixEquipElement();
+			element.id = dis.readInt();
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

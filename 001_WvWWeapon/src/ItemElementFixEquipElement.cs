@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of ItemElementFixEquipData.
+/// </summary>
+public class ItemElementFixEquipElement
+{
+	public int id;
+}

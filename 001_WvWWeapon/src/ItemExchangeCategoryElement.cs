@@ -1,0 +1,9 @@
+/// <summary>
+/// One row of ItemExchangeCategoryData.
+/// </summary>
+public class ItemExchangeCategoryElement
+{
+	public int id;
+	public string ui_title_name;
+	public string category_name;
+}

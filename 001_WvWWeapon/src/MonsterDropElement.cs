@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MonsterDropData.
+/// </summary>
+public class MonsterDropElement
+{
+	public int id;
+}

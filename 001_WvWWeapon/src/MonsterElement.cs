@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MonsterData.
+/// </summary>
+public class MonsterElement
+{
+	public int id;
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of MyRoomFurniturePlacementElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class MyRoomFurniturePlacementData
+{
+	public int element_count;
+	public MyRoomFurniturePlacementElement[] elements;
+
+	public MyRoomFurniturePlacementData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new MyRoomFurniturePlacementElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			MyRoomFurniturePlacementElement element = elements[i] = new MyRoomFurniturePlacementElement();
+			element.id = dis.readInt();
+			element.camera_position = dis.readInt();
+			element.position = dis.readInt();
+			element.camera_rotate_x = dis.readFloat();
+		}
+		return true;
+	}
+
+	public MyRoomFurniturePlacementElement Find(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
+	}
+
+	public MyRoomFurniturePlacementElement Find(Predicate<MyRoomFurniturePlacementElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MyRoomHousingStatusData.
+/// </summary>
+public class MyRoomHousingStatusElement
+{
+	public int id;
+}

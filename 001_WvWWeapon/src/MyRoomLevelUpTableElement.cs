@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MyRoomLevelUpTableData.
+/// </summary>
+public class MyRoomLevelUpTableElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MyRoomModelRoomData.
+/// </summary>
+public class MyRoomModelRoomElement
+{
+	public int id;
+}

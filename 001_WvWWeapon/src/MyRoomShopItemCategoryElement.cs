@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of MyRoomShopItemCategoryData.
+/// </summary>
+public class MyRoomShopItemCategoryElement
+{
+	public int id;
+}

@@ -1,0 +1,34 @@
+/// <summary>
+/// One row of NPCData.
+/// </summary>
+public class NPCElement
+{
+	public int shopNo;
+	public string name;
+	public float directionY;
+	public int resident_effect_id;
+	public int position;
+	public int fieldNo;
+	public int hideCondition;
+	public int showCondition;
+	public int npcNo;
+	public int hideLevel;
+	public int showLevel;
+	public int npcType;
+	public int objType;
+	public string modelPath;
+	public string iconName;
+	public bool IsForceDisp;
+	public bool isPermitLocale;
+	public bool is_custom_npc;
+	public int custom_element;
+	public string message1;
+	public string message2;
+	public int tall;
+	public string textType;
+	public string dispStartDate;
+	public string dispEndDate;
+	public string hideConditionId;
+	public string showConditionId;
+	public int receive_damage;
+}

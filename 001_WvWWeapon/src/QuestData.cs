@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of QuestElement rows, one a record, read by seekElementAt; rows are looked up by quest_id.
+/// </summary>
+public class QuestData
+{
+	public int element_count;
+	public QuestElement[] elements;
+
+	public QuestData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new QuestElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			QuestElement element = elements[i] = new QuestElement();
+			element.quest_id = dis.readInt();
+			element.targetItem1 = dis.readInt();
+			element.targetItem2 = dis.readInt();
+			element.targetItem3 = dis.readInt();
+			element.targetMob1 = dis.readInt();
+			element.targetMob2 = dis.readInt();
+			element.targetMob3 = dis.readInt();
+			element.isWorldQuest = dis.readBool();
+			element.isEventColQuest = dis.readBool();
+			element.transferMap = dis.readInt();
+			element.quest_name = dis.readUtf8Len1();
+			element.campaignId = dis.readUtf8Len1();
+			element.isGuerrillaRaidQuest = dis.readBool();
+			element.accept_npc = dis.readInt();
+			element.quest_kind = dis.readInt();
+			element.rewardShopCoin = dis.readInt();
+			element.rewardGachaTicket = dis.readInt();
+			element.isWorldBossQuest = dis.readBool();
+			element.endDateTime = dis.readFloat();
+			element.graid_capacity = dis.readInt();
+			element.isGldQuest = dis.readBool();
+			element.special_defeat_field_no = dis.readInt();
+			element.open_item_id = dis.readInt();
+			element.isItemUseQuest = dis.readBool();
+			element.dpMagnification = dis.readFloat();
+			element.special_trigger = dis.readInt();
+			element.trig_item_num = dis.readInt();
+			element.isWorldMultiQuest = dis.readBool();
+			element.isAchieveKind = dis.readBool();
+			element.category = dis.readInt();
+			element.expMagnification = dis.readFloat();
+			element.jexpMagnification = dis.readFloat();
+			element.moneyMagnification = dis.readFloat();
+			element.startDateTime = dis.readFloat();
+			element.trig_item_id = dis.readInt();
+			element.graid_next_quest = dis.readInt();
+			element.world_start_num = dis.readInt();
+			element.isSpaceQuest = dis.readBool();
+			element.rankingReward = dis.readInt();
+			element.portalPos = dis.readInt();
+			element.isSpecialDefeatKind = dis.readBool();
+			element.isCollectKind = dis.readBool();
+			element.HasTransferMap = dis.readBool();
+			element.isAccountQuest = dis.readBool();
+			element.isEnableOpenQuest = dis.readBool();
+			element.rewardItem1 = dis.readInt();
+			element.rewardItem2 = dis.readInt();
+			element.rewardItem3 = dis.readInt();
+			element.disp_flg = dis.readBool();
+			element.dispStartDate = dis.readUtf8Len1();
+			element.dispEndDate = dis.readUtf8Len1();
+			element.isDailyQuest = dis.readBool();
+			element.isTimeLimitSet = dis.readBool();
+			element.graid_max_lv = dis.readInt();
+			element.graid_min_lv = dis.readInt();
+			element.hasRewardExp = dis.readBool();
+			element.reward_min_exp = dis.readInt();
+			element.reward_max_exp = dis.readInt();
+			element.hasRewardJexp = dis.readBool();
+			element.reward_min_jexp = dis.readInt();
+			element.reward_max_jexp = dis.readInt();
+			element.hasRewardMoney = dis.readBool();
+			element.reward_min_money = dis.readInt();
+			element.reward_max_money = dis.readInt();
+			element.hasRewardCurrency = dis.readBool();
+			element.hasRewardGachaTicket = dis.readBool();
+			element.hasRewardItem = dis.readBool();
+			element.defeat_field_no = dis.readInt();
+			element.isEventSplDefQuest = dis.readBool();
+			element.evolutionQuest = dis.readInt();
+			element.isGuerrillaRaidLimitQuest = dis.readBool();
+			element.startDate = dis.readUtf8Len1();
+			element.endDate = dis.readUtf8Len1();
+			element.isPermitLocale = dis.readBool();
+			element.graid_next_portalPos = dis.readInt();
+			element.questID = dis.readInt();
+			element.limit_reincarnation_count_min = dis.readInt();
+			element.isFeatureCheck = dis.readBool();
+			element.isEventQuest = dis.readBool();
+			element.isRepeatType = dis.readBool();
+			element.trig_quest_id1 = dis.readInt();
+			element.trig_quest_id2 = dis.readInt();
+			element.trig_quest_id3 = dis.readInt();
+			element.trig_lv = dis.readInt();
+			element.level_upper_limit = dis.readInt();
+			element.finish_world_item_id = dis.readInt();
+			element.finish_item_id = dis.readInt();
+			element.feature_nos = dis.readInt();
+			element.is_job_master = dis.readBool();
+			element.is_rein_job = dis.readBool();
+			element.isExpired = dis.readBool();
+			element.totalRewardItem1 = dis.readInt();
+			element.totalRewardItem2 = dis.readInt();
+			element.totalRewardItem3 = dis.readInt();
+		}
+		return true;
+	}
+
+	public QuestElement find(int quest_id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.quest_id == quest_id);
+	}
+
+	public QuestElement Find(Predicate<QuestElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of QuestTransportRequestEquipData.
+/// </summary>
+public class QuestTransportRequestEquipElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of ReachLevelMessageData.
+/// </summary>
+public class ReachLevelMessageElement
+{
+	public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of RecoveryInvalidFieldData.
+/// </summary>
+public class RecoveryInvalidFieldElement
+{
+	public int id;
+}

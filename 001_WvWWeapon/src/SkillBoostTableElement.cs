@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of SkillBoostTableData.
+/// </summary>
+public class SkillBoostTableElement
+{
+	public int id;
+}

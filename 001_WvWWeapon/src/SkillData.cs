@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of SkillElement rows, one a record, read by seekElementAt; rows are looked up by skill_no.
+/// </summary>
+public class SkillData
+{
+	public int element_count;
+	public SkillElement[] elements;
+
+	public SkillData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new SkillElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			SkillElement element = elements[i] = new SkillElement();
+			element.skill_no = dis.readInt();
+			element.consume_jobexp = dis.readInt();
+			element.consume_skill_point = dis.readInt();
+			element.listSkillCost = dis.readInt();
+			element.skill_type = dis.readInt();
+			element.mot_anim_name = dis.readUtf8Len1();
+			element.spellcasting_time = dis.readFloat();
+			element.adjustment_length = dis.readFloat();
+			element.adjustment_type = dis.readInt();
+			element.coordinate_selecting = dis.readInt();
+			element.adjustment_target = dis.readInt();
+			element.cool_time = dis.readFloat();
+			element.invoke_time = dis.readFloat();
+			element.black_out_time = dis.readFloat();
+			element.camera_zoom_id = dis.readInt();
+			element.camera_shake_id = dis.readInt();
+			element.derivation_type = dis.readInt();
+			element.hit_group_no = dis.readInt();
+			element.stiffen_time = dis.readFloat();
+			element.skill_motion_by_weapon = dis.readInt();
+			element.derivation_skill_id = dis.readInt();
+		}
+		return true;
+	}
+
+	public SkillElement Get(int skill_no)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.skill_no == skill_no);
+	}
+
+	public SkillElement find(int skill_no)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.skill_no == skill_no);
+	}
+
+	public SkillElement Find(Predicate<SkillElement> match)
+	{
+		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

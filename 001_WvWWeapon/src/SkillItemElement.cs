@@ -1,0 +1,49 @@
+/// <summary>
+/// One row of SkillItemData.
+/// </summary>
+public class SkillItemElement
+{
+	public int skill_item_no;
+	public string japanese_name;
+	public int skill_level;
+	public string icon_texture_name;
+	public bool unique_flg;
+	public int trigger;
+	public int limitLv;
+	public int precondition_skill_item_no;
+	public int costPoint;
+	public int charge0_normal_skill_id;
+	public bool IsDefaultSKill;
+	public int skillboost_buff_id;
+	public int master_skillitem_no;
+	public int skillItem;
+	public int clear_quest_no;
+	public bool IsActiveSkill;
+	public bool isMasterRegist;
+	public int branchType;
+	public int usedWeapons;
+	public int usedDualType;
+	public int charge0_jumpping_skill_id;
+	public int charge0_riding_skill_id;
+	public int charge1_normal_skill_id;
+	public int charge1_jumpping_skill_id;
+	public int charge1_riding_skill_id;
+	public int charge2_normal_skill_id;
+	public int charge2_jumpping_skill_id;
+	public int charge2_riding_skill_id;
+	public int charge3_normal_skill_id;
+	public int charge3_jumpping_skill_id;
+	public int charge3_riding_skill_id;
+	public float charge1_charge_time;
+	public float charge2_charge_time;
+	public float charge3_charge_time;
+	public int job_no;
+	public int jobNo;
+	public int condition_display;
+	public int limit_reincarnation_count_min;
+	public int id;
+	public int job_id;
+	public bool IsManualPassive;
+	public string japanese_description;
+	public int skillboost_cost_jexp;
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of WordNGChatElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class WordNGChatData
+{
+	public int element_count;
+	public WordNGChatElement[] elements;
+
+	public WordNGChatData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new WordNGChatElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			WordNGChatElement element = elements[i] = new WordNGChatElement();
+			element.id = dis.readInt();
+		}
+		return true;
+	}
+
+	public void dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

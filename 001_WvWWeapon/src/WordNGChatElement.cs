@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of WordNGChatData.
+/// </summary>
+public class WordNGChatElement
+{
+	public int id;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// One row of WvWTimeTableData.
+/// </summary>
+public class WvWTimeTableElement
+{
+	public int id;
+	public string StartDate;
+	public string EndDate;
+}

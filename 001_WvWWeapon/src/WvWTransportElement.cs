@@ -1,0 +1,10 @@
+/// <summary>
+/// One row of WvWTransportData.
+/// </summary>
+public class WvWTransportElement
+{
+	public int id;
+	public int trans_field;
+	public int cost;
+	public int transport_menu_enable;
+}

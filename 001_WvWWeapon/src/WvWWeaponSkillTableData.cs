@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of WvWWeaponSkillTableElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// </summary>
+public class WvWWeaponSkillTableData
+{
+	public int element_count;
+	public WvWWeaponSkillTableElement[] elements;
+
+	public WvWWeaponSkillTableData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Dispose();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new WvWWeaponSkillTableElement[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			WvWWeaponSkillTableElement element = elements[i] = new WvWWeaponSkillTableElement();
+			element.id = dis.readInt();
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One row of WvWWeaponSkillTableData.
+/// </summary>
+public class WvWWeaponSkillTableElement
+{
+	public int id;
+}
