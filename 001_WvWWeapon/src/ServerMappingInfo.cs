@@ -1,7 +1,7 @@
 /// <summary>
-/// One game server of a server group: its host and port, and whether it is a title server.
+/// One server of a server group: where to connect and whether it is the title server.
 /// </summary>
-public class ServerMappingInfo
+public struct ServerMappingInfo
 {
 	public int serverGroupNo;
 	public string connect_url;
