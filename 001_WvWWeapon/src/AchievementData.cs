@@ -48,24 +48,6 @@ public class AchievementData
 		return true;
 	}
 
-	public AchievementElement FindById(int achive_no)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.achive_no == achive_no);
-	}
-
-	public AchievementElement GetElement(int achive_no)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.achive_no == achive_no);
-	}
-
 	public AchievementElement find(int achive_no)
 	{
 		if (elements == null)

@@ -45,7 +45,7 @@ public class CampaignData
 		return true;
 	}
 
-	public CampaignElement Find(int id)
+	public CampaignElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -71,7 +71,7 @@ public class ChallengeDungeonData
 		return true;
 	}
 
-	public ChallengeDungeonElement Find(int key_item_no)
+	public ChallengeDungeonElement find(int key_item_no)
 	{
 		if (elements == null)
 		{

@@ -38,7 +38,7 @@ public class ChallengeDungeonFloorData
 		return true;
 	}
 
-	public ChallengeDungeonFloorElement Find(int floor_id)
+	public ChallengeDungeonFloorElement find(int floor_id)
 	{
 		if (elements == null)
 		{

@@ -54,15 +54,6 @@ public class ClientRecipesData
 		return true;
 	}
 
-	public ClientRecipesElement Get(int recipe_no)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.recipe_no == recipe_no);
-	}
-
 	public ClientRecipesElement find(int recipe_no)
 	{
 		if (elements == null)

@@ -34,11 +34,6 @@ public class FileDataInputStream
 		readHeader(out version);
 	}
 
-	public void readHeader(ref short version)
-	{
-		readHeader(out version);
-	}
-
 	public void readHeader(out short version)
 	{
 		readByte();

@@ -47,15 +47,6 @@ public class FixedShortcutSettingsData
 		return Array.Find(elements, element => element.id == id);
 	}
 
-	public FixedShortcutSettingsElement find(int id)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
 	public FixedShortcutSettingsElement Find(Predicate<FixedShortcutSettingsElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

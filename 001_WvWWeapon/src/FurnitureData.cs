@@ -51,7 +51,7 @@ public class FurnitureData
 		return true;
 	}
 
-	public FurnitureElement Find(int id)
+	public FurnitureElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -41,7 +41,7 @@ public class FurniturePlacementData
 		return true;
 	}
 
-	public FurniturePlacementElement Find(int id)
+	public FurniturePlacementElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -430,10 +430,86 @@ public class GlobalResources
     public CrystalCaseSoulGemEqLvStatusAddData crystalCaseSoulGemEqLvStatusAddData = new CrystalCaseSoulGemEqLvStatusAddData();
 
     /// <summary>
+    /// Moves of the motions, read at start-up before the motion packs.
+    /// </summary>
+    public MotionMoveData motionMoveData = null;
+
+    /// <summary>
+    /// Motion ids of each job, in the order the job tables were read.
+    /// </summary>
+    public List<int[]> motionIds = new List<int[]>();
+
+    public List<CharactorPartsInfo> charaItemPartsMaleList = new List<CharactorPartsInfo>();
+
+    public List<CharactorPartsInfo> charaItemPartsFemaleList = new List<CharactorPartsInfo>();
+
+    /// <summary>
     /// The constructor is private so that GLOBAL_RESOURCES stays the only instance.
     /// </summary>
     private GlobalResources()
     {
+    }
+
+    /// <summary>
+    /// The instance that the loader fills.
+    /// </summary>
+    public static GlobalResources MakeGlobalResources()
+    {
+        return GLOBAL_RESOURCES;
+    }
+
+    public static void SetMotionMoveData(MotionMoveData data)
+    {
+        GLOBAL_RESOURCES.motionMoveData = data;
+    }
+
+    /// <summary>
+    /// Adds a motion pack to the motions; a motion of a name already there is replaced.
+    /// </summary>
+    public static void SetMotionPackList(List<MotionElement> motions)
+    {
+        GLOBAL_RESOURCES.motionData.Add(motions);
+    }
+
+    public static void SetServerMappingInfoList(ServerMappingInfoList list)
+    {
+        GLOBAL_RESOURCES.serverMappingInfoList = list;
+    }
+
+    /// <summary>
+    /// One colour palette serves both hair and skin.
+    /// </summary>
+    public static void SetColorList(List<CharactorColorInfo> colors)
+    {
+        GLOBAL_RESOURCES.charaHairColorList = colors;
+        GLOBAL_RESOURCES.charaSkinColorList = colors;
+    }
+
+    /// <summary>
+    /// The male and female parts together are the hair and face types, each found by its id.
+    /// </summary>
+    public static void SetCharactorPartsList(List<CharactorPartsInfo> male, List<CharactorPartsInfo> female)
+    {
+        List<CharactorPartsInfo> parts = new List<CharactorPartsInfo>(male);
+        parts.AddRange(female);
+        GLOBAL_RESOURCES.charaHairTypeList = parts;
+        GLOBAL_RESOURCES.charaFaceTypeList = parts;
+    }
+
+    public static void SetCharactorItemList(List<CharactorPartsInfo> male, List<CharactorPartsInfo> female)
+    {
+        GLOBAL_RESOURCES.charaItemPartsMaleList = male;
+        GLOBAL_RESOURCES.charaItemPartsFemaleList = female;
+    }
+
+    public static void SetMotionIds(int[] ids)
+    {
+        GLOBAL_RESOURCES.motionIds.Add(ids);
+    }
+
+    public static void SetCharaCreateEquipList(List<int> equips)
+    {
+        GLOBAL_RESOURCES.charaCreateEquips = equips;
     }
 
     /// <summary>
@@ -520,11 +596,6 @@ public class GlobalResources
         {
             this.itemData.Dispose();
             this.itemData = null;
-        }
-        if (this.weaponCategoryData != null)
-        {
-            this.weaponCategoryData.dispose();
-            this.weaponCategoryData = null;
         }
         if (this.shopItemData != null)
         {
@@ -1169,11 +1240,6 @@ public class GlobalResources
         {
             this.reachLevelMessageData.Dispose();
             this.reachLevelMessageData = null;
-        }
-        if (this.helpBookData != null)
-        {
-            this.helpBookData.dispose();
-            this.helpBookData = null;
         }
         if (this.wvwWeaponData != null)
         {

@@ -43,7 +43,7 @@ public class GuildRoomFacilityData
 		return true;
 	}
 
-	public GuildRoomFacilityElement Find(int id)
+	public GuildRoomFacilityElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -38,7 +38,7 @@ public class GuildRoomFarmEffectData
 		return true;
 	}
 
-	public GuildRoomFarmEffectElement Find(int id)
+	public GuildRoomFarmEffectElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -38,7 +38,7 @@ public class GuildRoomFarmPlacementData
 		return true;
 	}
 
-	public GuildRoomFarmPlacementElement Find(int id)
+	public GuildRoomFarmPlacementElement find(int id)
 	{
 		if (elements == null)
 		{

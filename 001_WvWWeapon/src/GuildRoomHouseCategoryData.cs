@@ -42,7 +42,7 @@ public class GuildRoomHouseCategoryData
 		return true;
 	}
 
-	public GuildRoomHouseCategoryElement Find(int key_item_id)
+	public GuildRoomHouseCategoryElement find(int key_item_id)
 	{
 		if (elements == null)
 		{

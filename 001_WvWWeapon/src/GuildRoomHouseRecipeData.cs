@@ -39,7 +39,7 @@ public class GuildRoomHouseRecipeData
 		return true;
 	}
 
-	public GuildRoomHouseRecipeElement Find(int create_furniture_id)
+	public GuildRoomHouseRecipeElement find(int create_furniture_id)
 	{
 		if (elements == null)
 		{

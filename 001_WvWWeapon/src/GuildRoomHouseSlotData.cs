@@ -38,7 +38,7 @@ public class GuildRoomHouseSlotData
 		return true;
 	}
 
-	public GuildRoomHouseSlotElement Find(int id)
+	public GuildRoomHouseSlotElement find(int id)
 	{
 		if (elements == null)
 		{

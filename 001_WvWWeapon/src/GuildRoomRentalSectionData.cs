@@ -38,7 +38,7 @@ public class GuildRoomRentalSectionData
 		return true;
 	}
 
-	public GuildRoomRentalSectionElement Find(int id)
+	public GuildRoomRentalSectionElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -39,7 +39,7 @@ public class GuildRoomSeedItemData
 		return true;
 	}
 
-	public GuildRoomSeedItemElement Find(int grow_text_id)
+	public GuildRoomSeedItemElement find(int grow_text_id)
 	{
 		if (elements == null)
 		{

@@ -39,7 +39,7 @@ public class ItemAstraStockExpData
 		return true;
 	}
 
-	public ItemAstraStockExpElement Find(int id)
+	public ItemAstraStockExpElement find(int id)
 	{
 		if (elements == null)
 		{

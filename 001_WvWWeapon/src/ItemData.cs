@@ -102,7 +102,6 @@ public class ItemData
 			element.isTrade = dis.readBool();
 			element.locked = dis.readInt();
 			element.Index = dis.readInt();
-			element.ItemElement = dis.readInt();
 			element.adjustHP = dis.readInt();
 			element.adjustSP = dis.readInt();
 			element.cost_amount = dis.readInt();
@@ -200,52 +199,7 @@ public class ItemData
 		return true;
 	}
 
-	public ItemElement FindById(int itemNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.itemNo == itemNo);
-	}
-
-	public ItemElement Get(int itemNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.itemNo == itemNo);
-	}
-
-	public ItemElement GetData(int itemNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.itemNo == itemNo);
-	}
-
-	public ItemElement GetElement(int itemNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.itemNo == itemNo);
-	}
-
 	public ItemElement find(int itemNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.itemNo == itemNo);
-	}
-
-	public ItemElement findById(int itemNo)
 	{
 		if (elements == null)
 		{

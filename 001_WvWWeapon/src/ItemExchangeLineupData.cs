@@ -41,7 +41,7 @@ public class ItemExchangeLineupData
 		return true;
 	}
 
-	public ItemExchangeLineupElement Find(int item_id)
+	public ItemExchangeLineupElement find(int item_id)
 	{
 		if (elements == null)
 		{

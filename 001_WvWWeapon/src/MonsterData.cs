@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MonsterElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of monsters, one a record, read by seekElementAt; rows are looked up by monster_no.
 /// </summary>
 public class MonsterData
 {
 	public int element_count;
-	public MonsterElement[] elements;
+	public Monster[] elements;
 
 	public MonsterData()
 	{
@@ -33,46 +33,51 @@ public class MonsterData
 		short version;
 		dis.readHeader(out version);
 		element_count = dis.readInt();
-		elements = new MonsterElement[element_count];
+		elements = new Monster[element_count];
 		for (int i = 0; i < element_count; i++)
 		{
 			dis.seekElementAt(i);
-			MonsterElement element = elements[i] = new MonsterElement();
-			element.id = dis.readInt();
+			Monster element = elements[i] = new Monster();
+			element.monster_no = dis.readInt();
+			element.monster_jname = dis.readUtf8Len1();
+			element.msh_name = dis.readUtf8Len1();
+			element.scale = dis.readFloat();
+			element.tall = dis.readFloat();
+			element.status_mhp = dis.readInt();
+			element.status_dex = dis.readInt();
+			element.status_mspd = dis.readInt();
+			element.weapon_min_atk = dis.readInt();
+			element.weapon_max_atk = dis.readInt();
+			element.weapon_min_magatk = dis.readInt();
+			element.weapon_max_magatk = dis.readInt();
+			element.protector_phydef = dis.readInt();
+			element.protector_magdef = dis.readInt();
 		}
 		return true;
 	}
 
-	public MonsterElement FindById(int id)
+	public int elementCount
+	{
+		get { return element_count; }
+	}
+
+	public Monster find(int monster_no)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.id == id);
+		return Array.Find(elements, element => element.monster_no == monster_no);
 	}
 
-	public MonsterElement GetElement(int id)
+	public Monster GetElement(int monster_no)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
+		return find(monster_no);
 	}
 
-	public MonsterElement find(int id)
+	public Monster FindById(int monster_no)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public MonsterElement Find(Predicate<MonsterElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return find(monster_no);
 	}
 
 	public void Clear()

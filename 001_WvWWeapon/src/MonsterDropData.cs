@@ -43,7 +43,7 @@ public class MonsterDropData
 		return true;
 	}
 
-	public MonsterDropElement Find(int id)
+	public MonsterDropElement find(int id)
 	{
 		if (elements == null)
 		{

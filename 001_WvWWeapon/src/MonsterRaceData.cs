@@ -48,15 +48,6 @@ public class MonsterRaceData
 		return Array.Find(elements, element => element.id == id);
 	}
 
-	public MonsterRaceElement findById(int id)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
 	public MonsterRaceElement Find(Predicate<MonsterRaceElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

@@ -41,7 +41,7 @@ public class MyRoomFurniturePlacementData
 		return true;
 	}
 
-	public MyRoomFurniturePlacementElement Find(int id)
+	public MyRoomFurniturePlacementElement find(int id)
 	{
 		if (elements == null)
 		{

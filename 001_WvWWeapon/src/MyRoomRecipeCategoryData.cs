@@ -39,7 +39,7 @@ public class MyRoomRecipeCategoryData
 		return true;
 	}
 
-	public MyRoomRecipeCategoryElement Find(int id)
+	public MyRoomRecipeCategoryElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -41,7 +41,7 @@ public class MyRoomRecipeData
 		return true;
 	}
 
-	public MyRoomRecipeElement Find(int id)
+	public MyRoomRecipeElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -38,7 +38,7 @@ public class MyRoomShopItemCategoryData
 		return true;
 	}
 
-	public MyRoomShopItemCategoryElement Find(int id)
+	public MyRoomShopItemCategoryElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -41,7 +41,7 @@ public class MyRoomShopItemData
 		return true;
 	}
 
-	public MyRoomShopItemElement Find(int item_id)
+	public MyRoomShopItemElement find(int item_id)
 	{
 		if (elements == null)
 		{

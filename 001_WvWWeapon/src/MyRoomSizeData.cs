@@ -42,7 +42,7 @@ public class MyRoomSizeData
 		return true;
 	}
 
-	public MyRoomSizeElement Find(int id)
+	public MyRoomSizeElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -41,7 +41,7 @@ public class MyRoomTypeData
 		return true;
 	}
 
-	public MyRoomTypeElement Find(int myroom_type_id)
+	public MyRoomTypeElement find(int myroom_type_id)
 	{
 		if (elements == null)
 		{

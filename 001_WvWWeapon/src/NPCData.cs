@@ -65,15 +65,6 @@ public class NPCData
 		return true;
 	}
 
-	public NPCElement Find(int shopNo)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.shopNo == shopNo);
-	}
-
 	public NPCElement find(int shopNo)
 	{
 		if (elements == null)

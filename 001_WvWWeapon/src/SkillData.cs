@@ -58,15 +58,6 @@ public class SkillData
 		return true;
 	}
 
-	public SkillElement Get(int skill_no)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.skill_no == skill_no);
-	}
-
 	public SkillElement find(int skill_no)
 	{
 		if (elements == null)

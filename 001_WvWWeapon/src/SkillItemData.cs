@@ -85,15 +85,6 @@ public class SkillItemData
 		return true;
 	}
 
-	public SkillItemElement GetData(int skill_item_no)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.skill_item_no == skill_item_no);
-	}
-
 	public SkillItemElement find(int skill_item_no)
 	{
 		if (elements == null)

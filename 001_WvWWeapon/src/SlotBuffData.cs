@@ -48,15 +48,6 @@ public class SlotBuffData
 		return Array.Find(elements, element => element.id == id);
 	}
 
-	public SlotBuffElement findById(int id)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
 	public SlotBuffElement Find(Predicate<SlotBuffElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

@@ -48,7 +48,7 @@ public class SportData
 	        element.tournament_no = _is.readInt();
 			element.tournament_type = _is.readByte();
 			element.tournament_name = _is.readUtf8Len1();		
-			element.announcement_dates = _is.readByte();
+			element.reward_acceptance_period = _is.readByte();
 			element.entry_period = _is.readByte();		
 	        // Dates must be exactly eight digits as yyyyMMdd or ParseExact throws; the time of day
 	        // is midnight.

@@ -39,15 +39,6 @@ public class StatusUpDefsData
 		return true;
 	}
 
-	public StatusUpDefsElement Find(int id)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
 	public StatusUpDefsElement findById(int id)
 	{
 		if (elements == null)

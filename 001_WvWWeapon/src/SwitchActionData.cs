@@ -47,7 +47,7 @@ public class SwitchActionData
 		return true;
 	}
 
-	public SwitchActionElement Find(int id)
+	public SwitchActionElement find(int id)
 	{
 		if (elements == null)
 		{

@@ -148,7 +148,7 @@ public partial class CommonApi : CommonUtil
         mane.atkColGroupList.Clear();
         for (int i = 0; i < trapInfoS.Length; i++)
         {
-            SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.Get(trapInfoS[i].skill_id);
+            SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(trapInfoS[i].skill_id);
             // Traps pass no owner player and no target, always count as a selected position at the
             // trap's own position, and run at speed 1.
             GenerateSkillAttackCollisions(mane, trapInfoS[i].trap_uid, trapInfoS[i].owner_teamType, trapInfoS[i].owner_seatId, null, skill,

@@ -35,7 +35,7 @@ public class DownloadAssetBundle : MonoBehaviour
         CompactDictionary<string, AnimationClip> cacheMotionAnimeClip = null;
         CompactDictionary<string, Animation> loadMotionCache = null;
         SysmotionElement[] motionElements;
-        var GR = GlobalResources.inst;
+        var GR = GlobalResources.GLOBAL_RESOURCES;
 
         // assetbunble用意ができていない場合は実行コンポーネントを削除して戻る
         if(GameSystem.inst == null || EffectManager.inst == null)

@@ -2,25 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using AIStructure.Common;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class GlobalResourceLoader {
 
 	#region
-	/// <summary>
-	/// リソースを読み込む、パスは各ローダーにて記述されている
-	/// このメソッドに行われるパスは絶対に修正しない
-	/// </summary>
-	/// <param name="zip">Zip.</param>
-	/// <param name="datBundle">dat bundle.</param>
-	/// <param name="path">Path.</param>
-	public static byte[] BundleResourceLoadBin(ZipFile zip, AssetBundle datBundle, string path)
-	{
-		// Every data table below is read through this single entry point, which looks in both the
-		// zip archive and the dat bundle.
-		return SUtil.BundleResourceLoadBin(zip, datBundle, path);
-	}
 
 	/// <summary>
 	/// Unlike the other table loaders, a successful parse here is also installed as static state of
@@ -34,6 +20,7 @@ public partial class GlobalResourceLoader {
 			return false;
 		}
 		AvatarDisplay.CreateStaticMember(data);
+		GlobalResources.GLOBAL_RESOURCES.avatarSymbolData = data;
 		return true;
 	}
 
@@ -42,6 +29,7 @@ public partial class GlobalResourceLoader {
 		if (!effect_data.create(data, data.Length)) {
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.effectData = effect_data;
 		return true;
 	}
 
@@ -50,6 +38,7 @@ public partial class GlobalResourceLoader {
 		if (!npc_data.create(data, data.Length)) {
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.npcData = npc_data;
 		return true;
 	}
 
@@ -59,6 +48,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData = weaponCategoryData;
 		return true;
 	}
 
@@ -71,6 +61,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.motionData = data_motion;
 		return true;
 	}
 
@@ -80,6 +71,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.skillMotionData = skillMotionData;
 		return true;
 	}
 
@@ -87,10 +79,11 @@ public partial class GlobalResourceLoader {
 		SysmotionData sysMotion = new SysmotionData();
 		// Animation clips referenced by system motions are fetched through loadAnimationClip while
 		// this table is parsed.
-		if (!sysMotion.create(data, data.Length, new SysmotionElement.LoadAnimationClip(GlobalResourceLoader.loadAnimationClip)))
+		if (!sysMotion.create(data, data.Length, new SysmotionElement.LoadAnimationClip(GlobalResourceLoader.LoadSysmotionStart)))
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.sysMotionData = sysMotion;
 		return true;
 	}
 
@@ -100,6 +93,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.fieldPortalData = portalData;
 		return true;
 	}
 
@@ -109,6 +103,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.wordNGChatData = chatData;
 		return true;
 	}
 
@@ -118,6 +113,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.wordOKData = chatData;
 		return true;
 	}
 
@@ -128,6 +124,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData = transportData;
 		return true;
 	}
 	public static bool LoadTipsData(byte[] data) {
@@ -136,6 +133,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.tipsData = tipsData;
 		return true;
 	}
 
@@ -145,6 +143,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.voiceData = voiceData;
 		return true;
 	}
 
@@ -154,6 +153,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.helpBookData = helpBookData;
 		return true;
 	}
 
@@ -163,6 +163,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.achievementData = achievementData;
 		return true;
 	}
 
@@ -174,6 +175,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList = skillTreeNodeListData;
 		return true;
 	}
 
@@ -183,6 +185,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.constData = constData;
 		return true;
 	}
 
@@ -192,6 +195,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.emotionData = emotionData;
 		return true;
 	}
 
@@ -202,6 +206,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.wepTypeData = weaponTypeData;
 		return true;
 	}
 
@@ -211,6 +216,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData = fixedCameraSettingsData;
 		return true;
 	}
 
@@ -221,13 +227,14 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.voiceSettingsData = voiceSettingsData;
 		return true;
 	}
 
 	public static bool LoadFieldSpecialInfoList(byte[] data) {
 		// Replaces the static list outright and always reports success, so a malformed file does
 		// not surface as a false return here.
-		FieldSpecials.datLists = FieldSpecials.Create (data);
+		GlobalResources.GLOBAL_RESOURCES.fieldSpecialInfoList = FieldSpecials.datLists = FieldSpecials.Create (data);
 		return true;
 	}
 
@@ -237,6 +244,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.aiSkillSetData = aiSkillSetData;
 		return true;
 	}
 
@@ -246,6 +254,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.npcTextData = npcTextData;
 		return true;
 	}
 
@@ -256,6 +265,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.buffExData = buffExData;
 		return true;
 	}
 
@@ -265,6 +275,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.itemAvatarSetsData = itemAvatarSetsData;
 		return true;
 	}
 
@@ -274,14 +285,15 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.loginBonussData = loginBonussData;
 		return true;
 	}
 
 	public static bool LoadRandomFieldMonsterList(byte[] data) {
-		// The stream starts at offset 0 and is closed after the list is built; like the field
+		// The stream covers the whole array and is closed after the list is built; like the field
 		// specials loader, this one always returns true.
-		ByteArrayInputStream stream = new ByteArrayInputStream (data, 0);
-		RandomFieldMonster.datLists = RandomFieldMonster.CreateList (stream);
+		ByteArrayInputStream stream = new ByteArrayInputStream (data, data.Length);
+		GlobalResources.GLOBAL_RESOURCES.randomFieldMonsterData = RandomFieldMonster.datLists = RandomFieldMonster.CreateList (stream);
 		stream.close ();
 		return true;
 	}
@@ -292,6 +304,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.siegeTimeTableData = siegeTimeTableData;
 		return true;
 	}
 
@@ -301,6 +314,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.webViewUrlData = webViewUrlData;
 		return true;
 	}
 	public static bool LoadSheatheSettingsData(byte[] data) {
@@ -309,6 +323,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData = sheatheSettingsData;
 		return true;
 	}
 	public static bool LoadTechnicalBattleRewardData(byte[] data) {
@@ -317,6 +332,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.technicalBattleRewardData = technicalBattleRewardData;
 		return true;
 	}
 	public static bool LoadAddSpecialTextToName(byte[] data) {
@@ -324,6 +340,7 @@ public partial class GlobalResourceLoader {
 		if (!addSpecialTextToName.create(data, data.Length)) {
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.addSpecialTextToName = addSpecialTextToName;
 		return true;
 	}
 	/// <summary>
@@ -343,6 +360,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.wvwTimeTableData = wvwTimeTableData;
 		return true;
 	}
 
@@ -352,6 +370,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.pvRuleData = pvRuleData;
 		return true;
 	}
 
@@ -361,6 +380,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.siegeFortsData = siegeFortsData;
 		return true;
 	}
 	public static bool LoadStatusUpDefsData(byte[] data) {
@@ -369,6 +389,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.statusUpDefsData = statusUpDefsData;
 		return true;
 	}
 		
@@ -378,6 +399,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.monsterRaceData = monsterRaceData;
 		return true;
 	}
 
@@ -387,6 +409,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData = itemTypeEnhanceData;
 		return true;
 	}
 
@@ -396,6 +419,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData = guildRoomFacilityData;
 		return true;
 	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
@@ -404,6 +428,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomFarmLevelUpData = guildRoomFarmLevelUpData;
 		return true;
 	}
 	public static bool LoadGuildRoomRentalSectionData(byte[] data) {
@@ -412,6 +437,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomRentalSectionData = guildRoomRentalSectionData;
 		return true;
 	}
 	public static bool LoadGuildRoomFacilityLevelUpData(byte[] data) {
@@ -420,6 +446,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityLevelUpData = guildRoomFacilityLevelUpData;
 		return true;
 	}
 	public static bool LoadGuildRoomSeedItemData(byte[] data) {
@@ -428,6 +455,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData = guildRoomSeedItemData;
 		return true;
 	}
 	public static bool LoadGuildRoomSeedLotteryData(byte[] data) {
@@ -436,6 +464,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomSeedLotteryData = guildRoomSeedLotteryData;
 		return true;
 	}
 	public static bool LoadFurnitureData(byte[] data) {
@@ -444,6 +473,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.furnitureData = furnitureData;
 		return true;
 	}
 	public static bool LoadPickupEventData(byte[] data) {
@@ -452,6 +482,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.pickupEventData = pickupEventData;
 		return true;
 	}
 	public static bool LoadPresetPvPData(byte[] data) {
@@ -460,6 +491,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.presetPvPData = presetPvPData;
 		return true;
 	}
 	public static bool LoadCrystalCaseStatusAddData(byte[] data) {
@@ -469,6 +501,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.crystalCaseStatusAdd = crystalCaseStatusAddData;
 		return true;
 	}
 	public static bool LoadCrystalCaseSoulGemBuildLvStatusAddData(byte[] data) {
@@ -477,6 +510,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.crystalCaseSoulGemBuildLvStatusAddData = crystalCaseSoulGemBuildLvStatusAddData;
 		return true;
 	}
 	public static bool LoadCrystalCaseSoulGemStatusAddData(byte[] data) {
@@ -485,6 +519,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.crystalCaseSoulGemStatusAddData = crystalCaseSoulGemStatusAddData;
 		return true;
 	}
 	public static bool LoadCrystalCaseSoulGemEqLvStatusAddData(byte[] data) {
@@ -493,6 +528,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.crystalCaseSoulGemEqLvStatusAddData = crystalCaseSoulGemEqLvStatusAddData;
 		return true;
 	}
 	public static bool LoadFurniturePlacementData(byte[] data) {
@@ -501,6 +537,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.furniturePlacementData = furniturePlacementData;
 		return true;
 	}
 	public static bool LoadPreviewSettingData(byte[] data) {
@@ -509,6 +546,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.previewSettingData = previewSettingData;
 		return true;
 	}
 	public static bool LoadGuildRoomHouseCategoryData(byte[] data) {
@@ -517,6 +555,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomHouseCategoryData = guildRoomHouseCategoryData;
 		return true;
 	}
 	public static bool LoadGuildRoomHouseLevelUpData(byte[] data) {
@@ -525,6 +564,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomHouseLevelUpData = guildRoomHouseLevelUpData;
 		return true;
 	}
 	public static bool LoadGuildRoomHouseRecipeData(byte[] data) {
@@ -533,6 +573,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomHouseRecipeData = guildRoomHouseRecipeData;
 		return true;
 	}
 	public static bool LoadGuildRoomHouseSlotData(byte[] data) {
@@ -541,6 +582,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.guildRoomHouseSlotData = guildRoomHouseSlotData;
 		return true;
 	}
 	public static bool LoadSwitchActionData(byte[] data) {
@@ -549,6 +591,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.switchActionData = switchActionData;
 		return true;
 	}
 	public static bool LoadEmotionEffectData(byte[] data) {
@@ -557,6 +600,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.emotionEffectData = emotionEffectData;
 		return true;
 	}
 	public static bool LoadTutorialMovieData(byte[] data) {
@@ -565,6 +609,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.tutorialMovieData = tutorialMovieData;
 		return true;
 	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
@@ -573,6 +618,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.defaultShortcutData = defaultShortcutData;
 		return true;
 	}
 	public static bool LoadAppTutorialMovieData(byte[] data) {
@@ -581,6 +627,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData = appTutorialMovieData;
 		return true;
 	}
 	public static bool LoadFixedShortcutSettingsData(byte[] data) {
@@ -589,6 +636,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData = fixedShortcutSettingsData;
 		return true;
 	}
 	public static bool LoadFieldStatusData(byte[] data) {
@@ -597,6 +645,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.fieldStatusData = fieldStatusData;
 		return true;
 	}
 	public static TorrelixSetting.Data GetTorrelixSettingData(TorrelixSetting original) {
@@ -630,6 +679,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.loadingImageData = data;
 		return true;
 	}
 		
@@ -639,6 +689,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.customNPCData = customNPCData;
 		return true;
 	}
 	public static bool LoadNPCUrlData(byte[] data) {
@@ -647,6 +698,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.npcUrlData = npcUrlData;
 		return true;
 	}
 	public static bool LoadSkillCoolTimeReduceExcludeData(byte[] data) {
@@ -655,6 +707,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.skillCoolTimeReduceExcludeData = skillCoolTimeReduceExcludeData;
 		return true;
 	}
 	public static bool LoadContentInviteData(byte[] data) {
@@ -663,8 +716,99 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
+		GlobalResources.GLOBAL_RESOURCES.contentInviteData = contentInviteData;
 		return true;
 	}
+	public static bool LoadItemData(byte[] data) {
+		ItemData itemData = new ItemData();
+		if (!itemData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemData = itemData;
+		return true;
+	}
+
+	public static bool LoadSkillItemData(byte[] data) {
+		SkillItemData skillItemData = new SkillItemData();
+		if (!skillItemData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.skillItemData = skillItemData;
+		return true;
+	}
+
+	public static bool LoadSkillData(byte[] data) {
+		SkillData skillData = new SkillData();
+		if (!skillData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.skillData = skillData;
+		return true;
+	}
+
+	public static bool LoadJobData(byte[] data) {
+		JobData jobData = new JobData();
+		if (!jobData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.jobData = jobData;
+		return true;
+	}
+
+	public static bool LoadQuestData(byte[] data) {
+		QuestData questData = new QuestData();
+		if (!questData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.questData = questData;
+		return true;
+	}
+
+	public static bool LoadNPCFilterData(byte[] data) {
+		NPCFilterData npcFilterData = new NPCFilterData();
+		if (!npcFilterData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.npcFilterData = npcFilterData;
+		return true;
+	}
+
+	public static bool LoadMonsterData(byte[] data) {
+		MonsterData monsterData = new MonsterData();
+		if (!monsterData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.monsterData = monsterData;
+		return true;
+	}
+
+	public static bool LoadMyRoomTypeData(byte[] data) {
+		MyRoomTypeData myRoomTypeData = new MyRoomTypeData();
+		if (!myRoomTypeData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = myRoomTypeData;
+		return true;
+	}
+
+	public static bool LoadMyRoomSizeData(byte[] data) {
+		MyRoomSizeData myRoomSizeData = new MyRoomSizeData();
+		if (!myRoomSizeData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomSizeData = myRoomSizeData;
+		return true;
+	}
+
 	#endregion
 
 	public static void LoadJobAvatarBin(byte[] data) {

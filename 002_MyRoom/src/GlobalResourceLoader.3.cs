@@ -1,10 +1,17 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
+using ICSharpCode.SharpZipLib.Zip;
 
 public partial class GlobalResourceLoader : MonoBehaviour
 {
+    /// <summary>
+    /// Paths whose asset could not be loaded by LoadSysmotions.
+    /// </summary>
+    private static HashSet<string> dlFailurePaths = new HashSet<string>();
+
     public void LanguageTypeLoad(LanguageType type) { StringTable.languageType = type; }
     public void StringTableLoad(byte[] bytes, int index){ StringTable.StringTableLoad(bytes, index); }
     public IEnumerator WordingDataLoad(byte[] bytes, int index, Action<float> progress)
@@ -18,5 +25,102 @@ public partial class GlobalResourceLoader : MonoBehaviour
     public new Coroutine StartCoroutine(IEnumerator sub_function)
     {
         return base.StartCoroutine(sub_function);
+    }
+
+    public static LanguageType GetLanguageType()
+    {
+        return StringTable.languageType;
+    }
+
+    public static void SetLanguageType(LanguageType type)
+    {
+        StringTable.SetLanguageType(type);
+    }
+
+    /// <summary>
+    /// The language pack's translations of the master tables' texts.
+    /// </summary>
+    static void LoadLanguageTextData(byte[] data, int size)
+    {
+        StringTable.XlsDataLoad(data);
+    }
+
+    /// <summary>
+    /// The language pack's wording of the screens.
+    /// </summary>
+    static IEnumerator LoadLanguageResourceData(byte[] data, int size, Action<float> dst)
+    {
+        return StringTable.WordingDataLoad(data, 0, dst);
+    }
+
+    /// <summary>
+    /// A motion pack: its motions, each joined to its moves from the motion move table.
+    /// </summary>
+    static List<MotionElement> CreateMotionList(byte[] bytes, bool isLoadFirst, string path)
+    {
+        return MotionData.Read(bytes, bytes.Length, GlobalResources.GLOBAL_RESOURCES.motionMoveData);
+    }
+
+    static bool IsDlFailure(string path)
+    {
+        return dlFailurePaths.Contains(path);
+    }
+
+    /// <summary>
+    /// Loads the clips and sounds at paths from the asset bundles into GlobalResources, reporting
+    /// the share done after each. The last path that could not be loaded is left in
+    /// pathDownloadFailure (null when all loaded).
+    /// </summary>
+    public static IEnumerator LoadSysmotions(string[] paths, Action<float> progress, bool unloadLater)
+    {
+        pathDownloadFailure = null;
+        for (int i = 0; i < paths.Length; i++)
+        {
+            string path = paths[i];
+            UnityEngine.Object loaded = null;
+            yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask(
+                (string error, UnityEngine.Object obj) => { loaded = obj; },
+                path,
+                unloadLater ? AssetBundleManager.UnloadTiming.FewSecondsLater : AssetBundleManager.UnloadTiming.AppQuit,
+                false));
+            if (loaded is AudioClip)
+            {
+                GlobalResources.GLOBAL_RESOURCES.audioClip[path] = (AudioClip)loaded;
+            }
+            else if (loaded is AnimationClip)
+            {
+                GlobalResources.GLOBAL_RESOURCES.motionAnimClip[path] = (AnimationClip)loaded;
+            }
+            else
+            {
+                dlFailurePaths.Add(path);
+                pathDownloadFailure = path;
+            }
+            progress((i + 1) / (float)paths.Length);
+        }
+    }
+
+    /// <summary>
+    /// The master tables: each read from its file ('X' + name, as the other start-up files) through
+    /// its own loader, which puts it in GlobalResources. Skill items come before the skill tree and
+    /// the field table before the transports that use them.
+    /// </summary>
+    static void LoadMasterTables(ZipFile zip, AssetBundle datBundle)
+    {
+        LoadConstData(BundleResourceLoadBin(zip, datBundle, 'C' + "ConstData"));
+        LoadItemData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemData"));
+        LoadSkillItemData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillItemData"));
+        LoadSkillTreeNodeListData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillTreeNodeList"));
+        LoadSkillData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillData"));
+        LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
+        LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
+        LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
+        LoadNPCFilterData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCFilterData"));
+        LoadMonsterData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterData"));
+        LoadHelpBookData(BundleResourceLoadBin(zip, datBundle, 'H' + "HelpBookData"));
+        LoadWordNGChatData(BundleResourceLoadBin(zip, datBundle, 'W' + "WordNGChatData"));
+        LoadFieldSpecialInfoList(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldSpecials"));
+        LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
+        LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
     }
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.IO;
-using SysmotionElement;
 
 public partial class GlobalResourceLoader
 {
@@ -439,6 +438,8 @@ public partial class GlobalResourceLoader
 		GlobalResources.SetCharactorItemList(itemMale, itemFemale);		
         
 		GlobalResources.SetCharaCreateEquipList(CharaCreateEquipList);
+
+		LoadMasterTables(zip, datBundle);
         
 	dst(1.000f);
 	// The last yield hands control to the returned routine, so whatever follows this coroutine
@@ -500,7 +501,7 @@ public partial class GlobalResourceLoader
 		ByteArrayInputStream bais		= new ByteArrayInputStream(bin, bin.Length);
 		FileDataInputStream dis			= new FileDataInputStream(bais);
 		short version					= 0;
-		dis.readHeader(ref version);
+		dis.readHeader(out version);
 		int count						= dis.readInt();
 		for (int i = 0; i < count; i++) {
 			dis.seekElementAt(i);
@@ -573,7 +574,7 @@ public partial class GlobalResourceLoader
 		ByteArrayInputStream bais		= new ByteArrayInputStream(bytes, bytes.Length);
 		FileDataInputStream dis			= new FileDataInputStream(bais);
 		short version					= 0;
-		dis.readHeader(ref version);
+		dis.readHeader(out version);
 		int count						= dis.readInt();
 		for (int i = 0; i < count; i++) {
 			dis.seekElementAt(i);

@@ -266,7 +266,7 @@ public static partial class ItemDescription
         if (CommonUtil.GetItemTypeEnhanced(bag))
         {
             // monster_type is narrowed to byte, so values above 255 wrap before the lookup.
-            MonsterRaceElement race = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.findById((byte)bag.monster_type);
+            MonsterRaceElement race = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.find((byte)bag.monster_type);
 
             if (race != null)
             {
@@ -416,9 +416,9 @@ public static partial class ItemDescription
 
             if (slot_item_id != 0)
             {
-                ItemElement slot_item = GlobalResources.GLOBAL_RESOURCES.itemData.findById(slot_item_id);
+                ItemElement slot_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(slot_item_id);
                 // slot_item is not null-checked; a slot id missing from itemData throws here.
-                SlotBuffElement slot_buff = GlobalResources.GLOBAL_RESOURCES.slotBuffData.findById(slot_item.generalValue1);
+                SlotBuffElement slot_buff = GlobalResources.GLOBAL_RESOURCES.slotBuffData.find(slot_item.generalValue1);
 
                 if (slot_buff != null)
                 {

@@ -147,7 +147,7 @@ public static partial class ItemDescription
     /// </summary>
     private static void SetWeaponDesc(System.Action<EQItemDesc> dst, InventoryListResponsePacket.Bag itemInfo)
     {
-        var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(itemInfo.itemNo);
+        var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
 
         // The weapon info returned here and changed through ItemtDesc_LvExp is copied into
         // wepInfoEx below; if it is a struct, those are separate copies.
@@ -187,7 +187,7 @@ public static partial class ItemDescription
     /// </summary>
     private static void SetArmorDesc(System.Action<EQItemDesc> dst, InventoryListResponsePacket.Bag itemInfo)
     {
-        var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(itemInfo.itemNo);
+        var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
         var armInfoEx = GetArmorInfo();
 
         armInfoEx.slot_item_no = itemInfo.slot_item_no;
@@ -239,7 +239,7 @@ public static partial class ItemDescription
 
             var itemInfo = GetItemInfo(bag);
 
-            var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(itemInfo.item_no);
+            var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.item_no);
 
             var wipInfo = GetWeaponInfo();
             wipInfo.inUniqueNo = itemInfo.item_uid;
@@ -275,7 +275,7 @@ public static partial class ItemDescription
 
             var itemInfo = GetItemInfo(bag);
 
-            var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(itemInfo.item_no);
+            var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.item_no);
 
             var armInfoEx = GetArmorInfo();
 
@@ -324,7 +324,7 @@ public static partial class ItemDescription
             GetItemStatusInfoListResponse itemStatusList,
             bool isFrontRandomValue)
     {
-        var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(item_info.item_no);
+        var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_info.item_no);
 
         // base.
 
@@ -501,7 +501,7 @@ public static partial class ItemDescription
         var descInfo = new ItemDescInfo();
         descInfo.Init();
 
-        var item = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(bag.itemNo);
+        var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
         // info
         string desc = string.Empty;
@@ -512,7 +512,7 @@ public static partial class ItemDescription
         if (copyPaperItemNo == bag.itemNo)
         {
             // 登録されているアイテム
-            var registItem = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement(registItemNo);
+            var registItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(registItemNo);
             // An unknown or zero registItemNo gives no registered item, so the copy item then
             // shows an empty description.
             if (registItem != null)

@@ -64,7 +64,7 @@ public partial class NetManager : MonoBehaviour
         {
             // The weapon category comes from the equipped right weapon, not the avatar override,
             // so the animation set follows the real weapon even when its look differs.
-            ItemElement weaponElement = GlobalResources.GLOBAL_RESOURCES.itemData.GetElement(responsePacket.inRightweapon_no);
+            ItemElement weaponElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(responsePacket.inRightweapon_no);
             // An unknown item falls back to the first entry of the weapon category table.
             byte weaponCategory = (weaponElement != null ? weaponElement.itemsubKind : GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo);
             fpc.ReserveSetAvatarTask(data, weaponCategory, fpc.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current));
@@ -164,7 +164,7 @@ public partial class NetManager : MonoBehaviour
     {
         MobdropResponsePacket rp = (MobdropResponsePacket)packet;
 
-        ItemElement getItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.GetElement(rp.item_no);
+        ItemElement getItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(rp.item_no);
         if (getItemElement == null)
         {
             return;
@@ -418,7 +418,7 @@ public partial class NetManager : MonoBehaviour
             return;
         }
 
-        AchievementElement achievementData = GlobalResources.GLOBAL_RESOURCES.achievementData.GetElement(responsePacket.achive_no);
+        AchievementElement achievementData = GlobalResources.GLOBAL_RESOURCES.achievementData.find(responsePacket.achive_no);
         if (achievementData != null)
         {
             GameSystem.inst.questManager.OnClearAchievement(responsePacket.achive_no);

@@ -210,7 +210,7 @@ public partial class NetManager : MonoBehaviour
 		int accessories3 = equipReloadResponse.avatarAccessory3ItemNo;
 		int accessories4 = equipReloadResponse.avatarAccessory4ItemNo;
 		AvatarDisplay displayParam = GlobalResources.GetDisplayParam(sex, face, hair, cap, top, bottom, body, hair2, weapon1, weapon2, accessories1, accessories2, accessories3, accessories4);
-		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.Get(equipReloadResponse.Weapon1ItemNo);
+		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipReloadResponse.Weapon1ItemNo);
 		// The weapon category comes from the real weapon 1 item, not the avatar one, so an avatar
 		// weapon skin never changes the category. An unknown item falls back to the first weapon
 		// category entry, which assumes that table is never empty.
@@ -309,12 +309,12 @@ public partial class NetManager : MonoBehaviour
 		{
 			CreationResponsePacket creationResponsePacket = (CreationResponsePacket)packet;
 			ItemElement itemElement = null;
-			ClientRecipesElement clientRecipesElement = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.Get(creationResponsePacket.recipe_no);
+			ClientRecipesElement clientRecipesElement = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(creationResponsePacket.recipe_no);
 			// On CREATION_SUCCESS with an unknown item number, the failure effect is played.
 			// itemElement stays null and is passed to the gain window as it is.
 			if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_OK)
 			{
-				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.Get(creationResponsePacket.item_no);
+				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(creationResponsePacket.item_no);
 				if (itemElement != null)
 				{
 					// An item kind of 1 has its shortcut slot refreshed.

@@ -24,7 +24,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         {
             if (_questElement.isTrigItemQuest())
             {
-                item = GlobalResources.Get().itemData.GetElement(_questElement.trig_item_id);
+                item = GlobalResources.Get().itemData.find(_questElement.trig_item_id);
 
                 if (item != null)
                 {
@@ -108,7 +108,7 @@ public sealed partial class QuestUtil : QuestUtilBase
             {
                 // Slots whose id is not in the item data are skipped, so empty slots add nothing
                 // to maxCnt and cannot lower the percentage.
-                ItemElement item = GlobalResources.Get().itemData.GetElement(itemInfo.target.id);
+                ItemElement item = GlobalResources.Get().itemData.find(itemInfo.target.id);
                 if (item == null)
                 {
                     continue;
@@ -199,7 +199,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         foreach (var itemInfo in itemInfoArray)
         {
-            ItemElement item = GlobalResources.Get().itemData.GetElement(itemInfo.target.id);
+            ItemElement item = GlobalResources.Get().itemData.find(itemInfo.target.id);
             if (item == null)
             {
                 continue;
@@ -309,7 +309,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         Int32 idx = 0;
         foreach (QuestTargetInfo info in targetInfo)
         {
-            ItemElement item = GlobalResources.Get().itemData.GetElement(info.id);
+            ItemElement item = GlobalResources.Get().itemData.find(info.id);
             if (item == null)
             {
                 // The index still advances on a skipped target, so later slots stay aligned with
@@ -354,7 +354,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         foreach (QuestTargetInfo info in targetInfo)
         {
-            ItemElement item = GlobalResources.Get().itemData.GetElement(info.id);
+            ItemElement item = GlobalResources.Get().itemData.find(info.id);
             if (item == null)
             {
                 continue;
@@ -405,7 +405,7 @@ public sealed partial class QuestUtil : QuestUtilBase
     {
         QuestUtilInfo.FinishItemMultiSlotInfo ret = null;
 
-        ItemElement item = GlobalResources.Get().itemData.GetElement(_quest_item.id);
+        ItemElement item = GlobalResources.Get().itemData.find(_quest_item.id);
         if (item == null)
         {
             // An unknown target item returns null rather than an empty info object.

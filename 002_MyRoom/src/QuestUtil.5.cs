@@ -58,7 +58,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _index = 0;
         while (_index < _target.Length) {
             var _info = _target[_index];
-            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.FindById(_info.target.id);
+            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.target.id);
             if (_item != null)
                 _result += "アイテム：" + _item.jpName
                     + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM) + "：" + _info.cnt.ToString()
@@ -83,7 +83,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _index = 0;
         while (_index < _target.Length) {
             var _info = _target[_index];
-            var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.FindById(_info.target.id);
+            var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.find(_info.target.id);
             if (_achivement != null)
                 _result += StringUtils.Format("実績：{0}　{1}", _achivement.name,
                     CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_COMPLETE));
@@ -109,7 +109,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _index = 0;
         while (_index < _target.Length) {
             var _info = _target[_index];
-            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.FindById(_info.target.id);
+            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.target.id);
             if (_item != null) {
                 // The shown count is clamped to 0..required, so a world total of 150 against 100
                 // shows "100 / 100".
@@ -139,7 +139,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         if (IsExistCollect(_questElement)) {
             while (_index < _target.Length) {
                 var _info = _target[_index];
-                var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.FindById(_info.id);
+                var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.find(_info.id);
                 if (_achivement != null)
                     _result += StringUtils.Format("実績：{0}　{1}", _achivement.name,
                         CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_COMPLETE));
@@ -162,7 +162,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         _index = 0;
         while (_index < _items.Length) {
             var _info = _items[_index];
-            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.FindById(_info.id);
+            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.id);
             if (_item != null)
                 _result += "アイテム：" + _item.jpName
                     + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM) + "："
@@ -241,7 +241,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
 
         while (_index < _target.Length) {
             var _info = _target[_index];
-            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.FindById(_info.id);
+            var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.id);
             if (_item != null)
                 _result += _info.rate >= 100.0f
                     ? Utils.Colorize(_item.jpName,
@@ -322,7 +322,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
 
     private static string GetWorldRankingRewardString(WorldQuestRankingRewardInfo _reward){
         var _result = string.Empty;
-        var _item = GlobalResources.GLOBAL_RESOURCES.itemData.FindById(_reward.itemID);
+        var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_reward.itemID);
         // The whole ranking line is left out when the reward item id has no item data.
         if (_item != null)
             _result += StringUtils.Format(

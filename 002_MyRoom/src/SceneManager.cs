@@ -756,7 +756,7 @@ public class SceneManager : MonoBehaviour
             // A field counts as fixed-shortcut if the settings table has its number or it has its
             // own non-zero shortcut number.
             return currentField != null &&
-                (GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.find(currentField.field_no).HasValue ||
+                (GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.GetData(currentField.field_no).HasValue ||
                 currentField.fixedShortcutNo != 0);
         }
     }

@@ -77,7 +77,7 @@ public partial class ShortCutManager : MonoBehaviour
                 case ShortcutKind.Skill:
                     {
                         //スキル取得
-                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(elements[i].id);
+                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(elements[i].id);
                         if (skillEle == null)
                             continue;
 
@@ -211,7 +211,7 @@ public partial class ShortCutManager : MonoBehaviour
                 case ShortcutKind.Skill:
                     {
                         //スキル取得
-                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(elements[i].GetId());
+                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(elements[i].GetId());
                         if (skillEle == null)
                             continue;
 
@@ -339,14 +339,14 @@ public partial class ShortCutManager : MonoBehaviour
         this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, 0, emoEle.emotion_no.ToString());
 
         //ショートカット設定(戦闘画面)
-        SkillItemElement attackSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(SkillItemElement.SkillTrigger.attack);
+        SkillItemElement attackSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.attack);
         SpecialShortcutData attack = new SpecialShortcutData(attackSkillEle);
         this.ShortcutSave<SpecialShortcutData>(attack, ShortcutKind.Attack, 3, attackSkillEle.skill_item_no.ToString());
 
-        SkillItemElement jumpSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(SkillItemElement.SkillTrigger.jump);
+        SkillItemElement jumpSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.jump);
         SpecialShortcutData jump = new SpecialShortcutData(jumpSkillEle);
 
-        SkillItemElement stepSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(SkillItemElement.SkillTrigger.step);
+        SkillItemElement stepSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.step);
         SpecialShortcutData step = new SpecialShortcutData(stepSkillEle);
 
         //バーチャルスティック設定(戦闘画面)
@@ -413,7 +413,7 @@ public partial class ShortCutManager : MonoBehaviour
             //ステータスから情報を設定
             itemInfo = new ItemInfo(_bag[j].itemUniqueNo, _bag[j].itemNo, _bag[j].itemCount);
             //マスターから情報を設定
-            ele = GlobalResources.GLOBAL_RESOURCES.itemData.GetData(itemInfo.m_itemNo);
+            ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
             itemInfo.m_itemName = ele.jpName;
             itemInfo.m_itemTexture = ele.iconPath;
             itemData.itemInfo = itemInfo;
@@ -432,7 +432,7 @@ public partial class ShortCutManager : MonoBehaviour
         // The ref argument caches the looked-up skill. A later slot with the same trigger in the
         // same call then reuses it and skips the lookup.
         if (_ele == null)
-            _ele = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(_trigger);
+            _ele = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(_trigger);
 
         r = new SpecialShortcutData(_ele);
 

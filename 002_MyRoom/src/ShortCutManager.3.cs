@@ -20,7 +20,7 @@ public partial class ShortCutManager : MonoBehaviour
 					in_resPacket.inBag[i].itemNo,
 					in_resPacket.inBag[i].itemCount
 				   );
-			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
 
 			// Dismissal items leave the passed shortcut unchanged. If no bag entry matches the ID,
 			// nothing is assigned either.
@@ -49,7 +49,7 @@ public partial class ShortCutManager : MonoBehaviour
 					in_resPacket.inBag[i].itemNo,
 					in_resPacket.inBag[i].itemCount
 				   );
-			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
 			itemInfo.m_itemTexture = itemData.iconPath;
 			itemInfo.m_itemName = itemData.jpName;
 			itemShortcutData = new ItemShortcutData(in_itemUniqueID);
@@ -210,7 +210,7 @@ public partial class ShortCutManager : MonoBehaviour
 				bags[idx].itemNo,
 				bags[idx].itemCount);
 
-			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
 
 			itemInfo.m_itemName = itemData.jpName;
 			itemInfo.m_itemTexture = itemData.iconPath;
@@ -248,7 +248,7 @@ public partial class ShortCutManager : MonoBehaviour
 			var bag = bagList[idx];
 			ItemInfo itemInfo = new ItemInfo(bag.itemUniqueNo, bagList[idx].itemNo, bagList[idx].itemCount);
 
-			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemInfo.m_itemNo);
+			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
 
 			itemInfo.m_itemTexture = itemData.iconPath;
 			itemInfo.m_itemName = itemData.jpName;
@@ -353,7 +353,7 @@ public partial class ShortCutManager : MonoBehaviour
 			if (itemShortcutData.coolEndTime > sTime)
 				continue;
 			//アイテムマスターデータから情報取得
-			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemData(itemShortcutData.itemInfo.m_itemNo);
+			itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemShortcutData.itemInfo.m_itemNo);
 			//クールタイム計算(道具クールタイム=道具クールタイム×定数：SkillEffecete.txt参照)
 			coolTime = 0;
 			// PvP scales the item's own cool time by a multiplier, whereas siege uses one flat

@@ -1,7 +1,0 @@
-/// <summary>
-/// One row of MonsterData.
-/// </summary>
-public class MonsterElement
-{
-	public int id;
-}
