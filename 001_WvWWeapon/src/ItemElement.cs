@@ -1,21 +1,12 @@
 /// <summary>
 /// One row of ItemData.
 /// </summary>
-public class ItemElement
+public class ItemElement : ItemElementBase
 {
-	public int itemNo;
-	public string jpName;
-	public int itemKind;
-	public int itemsubKind;
-	public string iconPath;
-	public bool isWeapon;
 	public int maxStack;
 	public bool isPet;
 	public int itemLv;
 	public int weight;
-	public int generalValue1;
-	public bool isArmor;
-	public int slot_cap;
 	public int itemUniqueNo;
 	public int equipLv;
 	public bool isFurniture;
@@ -28,15 +19,11 @@ public class ItemElement
 	public bool isPrev;
 	public int minMATK;
 	public bool isAccessory;
-	public bool isJewel;
 	public int minATK;
 	public int rewardItems;
 	public bool isEquipItem;
 	public bool isShortCut;
-	public string hurigana;
 	public int itemElement;
-	public bool isAvatarArmor;
-	public bool isAvatarWeapon;
 	public bool isHairWigDisp;
 	public int dualEquip;
 	public int id;
@@ -52,7 +39,6 @@ public class ItemElement
 	public int DEF;
 	public int MDEF;
 	public int cost_item;
-	public bool isUseItem;
 	public string JpNameWithColor;
 	public int monster_type;
 	public bool isHairDisp;
@@ -65,7 +51,6 @@ public class ItemElement
 	public int upgExp;
 	public int cost;
 	public int gameObject;
-	public bool isCollectItem;
 	public int skillEle;
 	public bool isShield;
 	public bool isCompositeArmor;
@@ -89,7 +74,6 @@ public class ItemElement
 	public int reward_shop_coin;
 	public int adddef;
 	public int addmagdef;
-	public int recyclePoint;
 	public int skillItem;
 	public bool isWeaponCategory;
 	public string title;

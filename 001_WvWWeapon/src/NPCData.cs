@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of NPCElement rows, one a record, read by seekElementAt; rows are looked up by shopNo.
+/// Table of NPCElement rows, one a record, read by seekElementAt; rows are looked up by npcNo.
 /// </summary>
 public class NPCData
 {
@@ -33,6 +33,7 @@ public class NPCData
 		{
 			dis.seekElementAt(i);
 			NPCElement element = elements[i] = new NPCElement();
+			element.npcNo = dis.readInt();
 			element.shopNo = dis.readInt();
 			element.name = dis.readUtf8Len1();
 			element.directionY = dis.readFloat();
@@ -41,7 +42,6 @@ public class NPCData
 			element.fieldNo = dis.readInt();
 			element.hideCondition = dis.readInt();
 			element.showCondition = dis.readInt();
-			element.npcNo = dis.readInt();
 			element.hideLevel = dis.readInt();
 			element.showLevel = dis.readInt();
 			element.npcType = dis.readInt();
@@ -65,13 +65,13 @@ public class NPCData
 		return true;
 	}
 
-	public NPCElement find(int shopNo)
+	public NPCElement find(int npcNo)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.shopNo == shopNo);
+		return Array.Find(elements, element => element.npcNo == npcNo);
 	}
 
 	public NPCElement Find(Predicate<NPCElement> match)

@@ -1,8 +1,5 @@
-using System;
-using System.Collections.Generic;
-
 /// <summary>
-/// Table of WordNGChatElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Words that chat and mail may not show, read like the banned names table.
 /// </summary>
 public class WordNGChatData
 {
@@ -11,8 +8,8 @@ public class WordNGChatData
 
 	public WordNGChatData()
 	{
-		element_count = 0;
-		elements = null;
+		this.element_count = 0;
+		this.elements = null;
 	}
 
 	public bool create(byte[] bytes, int size)
@@ -25,22 +22,37 @@ public class WordNGChatData
 	{
 		dispose();
 		FileDataInputStream dis = new FileDataInputStream(ist);
-		short version;
-		dis.readHeader(out version);
+		dis.readHeader();
 		element_count = dis.readInt();
 		elements = new WordNGChatElement[element_count];
-		for (int i = 0; i < element_count; i++)
+		for (int i = 0; i < element_count; ++i)
 		{
 			dis.seekElementAt(i);
 			WordNGChatElement element = elements[i] = new WordNGChatElement();
-			element.id = dis.readInt();
+			element.NGWord = dis.readUtf8Len1();
 		}
 		return true;
 	}
 
+	/// <summary>
+	/// The text with every banned word in it turned into as many asterisks.
+	/// </summary>
+	public string changeString(string text)
+	{
+		for (int i = 0; i < element_count; ++i)
+		{
+			string word = elements[i].NGWord;
+			if (!string.IsNullOrEmpty(word))
+			{
+				text = text.Replace(word, new string('*', word.Length));
+			}
+		}
+		return text;
+	}
+
 	public void dispose()
 	{
-		elements = null;
-		element_count = 0;
+		this.elements = null;
+		this.element_count = 0;
 	}
 }

@@ -1,7 +1,7 @@
 /// <summary>
-/// One row of WordNGChatData.
+/// A word that chat and mail may not show.
 /// </summary>
 public class WordNGChatElement
 {
-	public int id;
+	public string NGWord;
 }

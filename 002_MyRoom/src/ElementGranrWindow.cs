@@ -403,7 +403,7 @@ public class ElementGranrWindow : UiPanelControl
                                 // アイテム情報
                                 ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bags[num2].itemNo);
 
-                                if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.Weapon)
+                                if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                                 {
                                     if (!itemElement.IsElementFixEquip())
                                     {
@@ -420,7 +420,7 @@ public class ElementGranrWindow : UiPanelControl
                                         list.Add(bags[num2]);
                                     }
                                 }
-                                else if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.Cloth)
+                                else if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                                 {
                                     // Cloth whose sub kind is 4 or 42 is left out of the list, as
                                     // are element-fixed items, so these never show up as
@@ -484,11 +484,11 @@ public class ElementGranrWindow : UiPanelControl
                 info.SetBag(bag);
                 m_ScrollBarPanel.AddBar(bar.gameObject);
 
-                if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.Weapon)
+                if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                 {
                     info.SetWeaponInfo(m_WeaponUniqueInfoList[bag.itemUniqueNo]);
                 }
-                else if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.Cloth)
+                else if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                 {
                     info.SetArmorInfo(m_ClothUniqueInfoList[bag.itemUniqueNo]);
                 }
@@ -586,7 +586,7 @@ public class ElementGranrWindow : UiPanelControl
 
         selectItemIcon.SetItemInfo(itemElement);
 
-        if (itemKind == ItemElementBase.NewItemKind.Weapon)
+        if (itemKind == ItemElementBase.NewItemKind.WEAPON)
         {
             CommonUtilBase.WeaponUniqueInfos bag = m_WeaponUniqueInfoList[item.itemUniqueNo];
             CommonParts.SetInfoEx(bag);
@@ -607,7 +607,7 @@ public class ElementGranrWindow : UiPanelControl
 
             m_SelectWeaponElementType = bag.elementType;
         }
-        else if (itemKind == ItemElementBase.NewItemKind.Cloth)
+        else if (itemKind == ItemElementBase.NewItemKind.ARMOR)
         {
             CommonUtilBase.ClothUniqueInfos bag = m_ClothUniqueInfoList[item.itemUniqueNo];
             CommonParts.SetInfoEx(bag);

@@ -183,9 +183,9 @@ public class ItemDetailWindow : UiPanelControl
 			// the item.
 			isEquip = itemBagWindow.IsWeaponEquip(bagInfo.itemUniqueNo);
 		}
-		else if (selectItemCategory == ItemElementBase.NewItemKind.PROTECTIVE
+		else if (selectItemCategory == ItemElementBase.NewItemKind.ARMOR
 			|| selectItemCategory == ItemElementBase.NewItemKind.ONE_PIECE
-			|| selectItemCategory == ItemElementBase.NewItemKind.AVATAR)
+			|| selectItemCategory == ItemElementBase.NewItemKind.AVA_ARMOR)
 		{
 			isEquip = itemBagWindow.IsAvatarEquip(bagInfo.itemUniqueNo);
 		}
@@ -226,7 +226,7 @@ public class ItemDetailWindow : UiPanelControl
 			}, weaponPacket, itemElement, bagInfo.uneven_reduce, exeItemInfo, saveWeaponPacket, in_Bag.arousal_count ?? 0);
 		}
 		//防具情報取得
-		else if (selectItemCategory == ItemElementBase.NewItemKind.PROTECTIVE)
+		else if (selectItemCategory == ItemElementBase.NewItemKind.ARMOR)
 		{
 			ItemInfoClothingResponsePacket clothPacket = null;
 			ItemElement exeItemInfo = null;
@@ -382,7 +382,7 @@ public class ItemDetailWindow : UiPanelControl
 		switch (category)
 		{
 			//アイテム
-			case ItemElementBase.NewItemKind.ITEM:
+			case ItemElementBase.NewItemKind.USE:
 				{
 					m_UseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE); //使用
 					bUse = true;
@@ -438,7 +438,7 @@ public class ItemDetailWindow : UiPanelControl
 				}
 			//武器・防具
 			case ItemElementBase.NewItemKind.WEAPON:
-			case ItemElementBase.NewItemKind.PROTECTIVE:
+			case ItemElementBase.NewItemKind.ARMOR:
 				{
 					//ショートカット登録不可
 					m_ShortcutButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID_ITEM_SHORTCUT_REGIST);
@@ -465,7 +465,7 @@ public class ItemDetailWindow : UiPanelControl
 					break;
 				}
 			//アバター
-			case ItemElementBase.NewItemKind.AVATAR:
+			case ItemElementBase.NewItemKind.AVA_ARMOR:
 			case ItemElementBase.NewItemKind.ONE_PIECE:
 				{
 					m_ShortcutButtonLabel.color = OFF_BUTTON_COLOR;
@@ -746,7 +746,7 @@ public class ItemDetailWindow : UiPanelControl
 			}
 			//装備品
 			else if (selectItemCategory == ItemElementBase.NewItemKind.WEAPON
-				|| selectItemCategory == ItemElementBase.NewItemKind.PROTECTIVE
+				|| selectItemCategory == ItemElementBase.NewItemKind.ARMOR
 				|| itemElement.isAvatar
 				|| itemElement.itemsubKind == 42)
 			{
@@ -974,7 +974,7 @@ public class ItemDetailWindow : UiPanelControl
 			{
 				destroyWindow.SetWeaponInfo(itemBagWindow.GetWeaponUniqueInfo(bagInfo.itemUniqueNo));
 			}
-			else if (selectItemCategory == ItemElementBase.NewItemKind.PROTECTIVE)
+			else if (selectItemCategory == ItemElementBase.NewItemKind.ARMOR)
 			{
 				destroyWindow.SetArmorInfo(itemBagWindow.GetClothUniqueInfo(bagInfo.itemUniqueNo));
 			}

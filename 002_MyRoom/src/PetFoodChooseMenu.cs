@@ -140,7 +140,7 @@ public class PetFoodChooseMenu
 				m_CatNameDic.Add(kindAll, StringTable.GetStringTable(StringTable.TableData.PANEL));
 			}
 			{
-				ItemElementBase.NewItemKind kindDisguiseCoat = ItemElementBase.NewItemKind.DISGUISECOAT;
+				ItemElementBase.NewItemKind kindDisguiseCoat = ItemElementBase.NewItemKind.AVA_ARMOR;
 				m_CatNameDic.Add(kindDisguiseCoat, StringTable.GetStringTable(StringTable.TableData.DETAIL_CATEGORY_005));
 			}
 			{
@@ -155,7 +155,7 @@ public class PetFoodChooseMenu
 			}
 			{
 				// 外見変更
-				ItemElementBase.NewItemKind kindChangeClothes = ItemElementBase.NewItemKind.DISGUISECHANGECLOTHES;
+				ItemElementBase.NewItemKind kindChangeClothes = ItemElementBase.NewItemKind.AVA_ARMOR;
 				m_CatNameDic.Add(kindChangeClothes, StringTable.GetStringTable(StringTable.TableData.DETAIL_CATEGORY_006));
 			}
 			{
@@ -164,7 +164,7 @@ public class PetFoodChooseMenu
 			}
 			{
 				// アイテム
-				ItemElementBase.NewItemKind kindItem = ItemElementBase.NewItemKind.ITEM;
+				ItemElementBase.NewItemKind kindItem = ItemElementBase.NewItemKind.USE;
 				m_CatNameDic.Add(kindItem, StringTable.GetStringTable(StringTable.TableData.DETAIL_CATEGORY_004));
 			}
 		}

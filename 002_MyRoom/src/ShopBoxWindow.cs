@@ -412,23 +412,23 @@ public class ShopBoxWindow : UiPanelControl
 			m_ItemDic[ItemKind.USE].Add( info );
 			break;
 
-		case ItemElement.NewItemKind.Weapon:
+		case ItemElement.NewItemKind.WEAPON:
 			m_ItemDic[ItemKind.WEAPON].Add( info );
 			break;
 
-		case ItemElement.NewItemKind.Clothes:
+		case ItemElement.NewItemKind.ARMOR:
 			m_ItemDic[ItemKind.CLOTH].Add( info );
 			break;
 
-		case ItemElement.NewItemKind.Collect:
+		case ItemElement.NewItemKind.COLLECT:
 			m_ItemDic[ItemKind.COLLECT].Add( info );
 			break;
 
-		case ItemElement.NewItemKind.AvaWeapon:
+		case ItemElement.NewItemKind.AVA_WEAPON:
 			m_ItemDic[ItemKind.AVA_WEAPON].Add( info );
 			break;
 
-		case ItemElement.NewItemKind.AvaClothes:
+		case ItemElement.NewItemKind.AVA_ARMOR:
 			m_ItemDic[ItemKind.AVA_CLOTH].Add( info );
 			break;
 		}

@@ -129,7 +129,7 @@ public class ShopCategoryBar : MonoBehaviour {
 			//枠を通常に
 			m_IconWaku.spriteName = WAKU_WHITE;
 			break;
-		case ( ItemElementBase.NewItemKind.CLOTH ):
+		case ( ItemElementBase.NewItemKind.ARMOR ):
 			//衣装
 			if( info.subKind == ItemElementBase.NewItemSubKind.SCSK_OTHERS )
 				nameText = StringTable.GetStringTable( StringTable.TableData.SHOP_02_16 );
@@ -141,14 +141,14 @@ public class ShopCategoryBar : MonoBehaviour {
 			//枠を通常に
 			m_IconWaku.spriteName = WAKU_WHITE;
 			break;
-		case ( ItemElementBase.NewItemKind.EQUIP_WEAPON ):
+		case ( ItemElementBase.NewItemKind.WEAPON ):
 			//武器装備
 			nameText = m_Mane.m_TextDict[26] + "_" + GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find( ( int )info.subKind ).weaponCategoryName;
 
 			//枠を装備用に
 			m_IconWaku.spriteName = WAKU_BLUE;
 			break;
-		case ( ItemElementBase.NewItemKind.EQUIP_CLOTH ):
+		case ( ItemElementBase.NewItemKind.ARMOR ):
 			//衣装装備
 			if( !TryGetSubKindName( info.subKind, out subName ) )
 				subName = CLOTH_NAME[( int )info.subKind - 1];

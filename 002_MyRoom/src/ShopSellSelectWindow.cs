@@ -185,9 +185,9 @@ public class ShopSellSelectWindow : UiPanelControl
 		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.USE, ItemElementBase.NewItemKind.USE ) );
 		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.WEAPON, ItemElementBase.NewItemKind.WEAPON ) );
 		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.ARMOR, ItemElementBase.NewItemKind.ARMOR ) );
-		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.COLLECTION, ItemElementBase.NewItemKind.COLLECTION ) );
-		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.AVATAR_WEAPON, ItemElementBase.NewItemKind.AVATA_WEAPON ) );
-		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.AVATAR_ARMOR, ItemElementBase.NewItemKind.AVATA_ARMER ) );
+		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.COLLECTION, ItemElementBase.NewItemKind.COLLECT ) );
+		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.AVATAR_WEAPON, ItemElementBase.NewItemKind.AVA_WEAPON ) );
+		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.AVATAR_ARMOR, ItemElementBase.NewItemKind.AVA_ARMOR ) );
 		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.UNIQUE, ItemElementBase.NewItemKind.ALL ) );
 
 		m_CategoryConvert.Add( new CategoryConvert( CATEGORY.SORT_FILTER, ItemElementBase.NewItemKind.ALL ) );

@@ -210,7 +210,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
         {
             switch (StreetStallManager.inst.m_NowSearchCategory)
             {
-                case ItemElementBase.NewItemKind.ITEM:
+                case ItemElementBase.NewItemKind.USE:
                     m_TitleLabelCom.text = ins.m_TextDict[86] + ins.m_TextDict[93];
                     break;
 
@@ -218,7 +218,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                     m_TitleLabelCom.text = ins.m_TextDict[86] + ins.m_TextDict[94];
                     break;
 
-                case ItemElementBase.NewItemKind.CLOTHING:
+                case ItemElementBase.NewItemKind.ARMOR:
                     m_TitleLabelCom.text = ins.m_TextDict[86] + ins.m_TextDict[95];
                     break;
 
@@ -227,14 +227,14 @@ public class StStallBuySearchPageWindow : UiPanelControl
                     break;
 
                 // MATERIAL leaves the title unchanged before the subcategory is added.
-                case ItemElementBase.NewItemKind.MATERIAL:
+                case ItemElementBase.NewItemKind.COLLECT:
                     break;
 
-                case ItemElementBase.NewItemKind.AVATAR_WEAPON:
+                case ItemElementBase.NewItemKind.AVA_WEAPON:
                     m_TitleLabelCom.text = ins.m_TextDict[86] + ins.m_TextDict[97];
                     break;
 
-                case ItemElementBase.NewItemKind.AVATAR_CLOTHING:
+                case ItemElementBase.NewItemKind.AVA_ARMOR:
                     m_TitleLabelCom.text = ins.m_TextDict[86] + ins.m_TextDict[98];
                     break;
 
@@ -263,7 +263,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
         StreetStallManager ins = StreetStallManager.inst;
         switch (StreetStallManager.inst.m_NowSearchCategory)
         {
-            case ItemElementBase.NewItemKind.ITEM:
+            case ItemElementBase.NewItemKind.USE:
                 return ins.GetText(StreetStallManager.TEXT_KEY.BL_ALL);
 
             case ItemElementBase.NewItemKind.WEAPON:
@@ -277,7 +277,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                         return GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)StreetStallManager.inst.m_NowSearchSubCategory).weaponCategoryName;
                 }
 
-            case ItemElementBase.NewItemKind.CLOTHING:
+            case ItemElementBase.NewItemKind.ARMOR:
                 switch (StreetStallManager.inst.m_NowSearchSubCategory)
                 {
                     case ItemElementBase.NewItemSubKind.ALL:
@@ -301,7 +301,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
             case ItemElementBase.NewItemKind.JEWELRY:
                 return ins.GetText(StreetStallManager.TEXT_KEY.BL_ALL);
 
-            case ItemElementBase.NewItemKind.AVATAR_WEAPON:
+            case ItemElementBase.NewItemKind.AVA_WEAPON:
                 switch (StreetStallManager.inst.m_NowSearchSubCategory)
                 {
                     case ItemElementBase.NewItemSubKind.ALL:
@@ -310,7 +310,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
                         return GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)StreetStallManager.inst.m_NowSearchSubCategory).weaponCategoryName;
                 }
 
-            case ItemElementBase.NewItemKind.AVATAR_CLOTHING:
+            case ItemElementBase.NewItemKind.AVA_ARMOR:
                 switch (StreetStallManager.inst.m_NowSearchSubCategory)
                 {
                     case ItemElementBase.NewItemSubKind.ALL:

@@ -100,7 +100,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				this.itemDic[ItemKind.WEAPON].Add(item);
 				break;
 
-			case ItemElementBase.NewItemKind.CLOTH:
+			case ItemElementBase.NewItemKind.ARMOR:
 				this.itemDic[ItemKind.CLOTH].Add(item);
 				break;
 
@@ -108,7 +108,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				this.itemDic[ItemKind.AVA_WEAPON].Add(item);
 				break;
 
-			case ItemElementBase.NewItemKind.AVA_CLOTH:
+			case ItemElementBase.NewItemKind.AVA_ARMOR:
 				this.itemDic[ItemKind.AVA_CLOTH].Add(item);
 				break;
 

@@ -575,12 +575,12 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 	{
 		m_CategoryConvert = new CategoryConvert[6]
 		{
-			new CategoryConvert(CATEGORY.ALL, ItemElementBase.NewItemKind.material, StringTable.GetStringTable((StringTable.TableData)1693)),
-			new CategoryConvert(CATEGORY.WEAPON, ItemElementBase.NewItemKind.weapon, StringTable.GetStringTable((StringTable.TableData)221)),
-			new CategoryConvert(CATEGORY.ARMOR, ItemElementBase.NewItemKind.armor, StringTable.GetStringTable((StringTable.TableData)222)),
-			new CategoryConvert(CATEGORY.AVATAR_WEAPON, ItemElementBase.NewItemKind.fashionWeapon, StringTable.GetStringTable((StringTable.TableData)223)),
-			new CategoryConvert(CATEGORY.AVATAR_ARMOR, ItemElementBase.NewItemKind.fashionCloth, StringTable.GetStringTable((StringTable.TableData)224)),
-			new CategoryConvert(CATEGORY.SORT_FILTER, ItemElementBase.NewItemKind.material, StringTable.GetStringTable((StringTable.TableData)4618))
+			new CategoryConvert(CATEGORY.ALL, ItemElementBase.NewItemKind.COLLECT, StringTable.GetStringTable((StringTable.TableData)1693)),
+			new CategoryConvert(CATEGORY.WEAPON, ItemElementBase.NewItemKind.WEAPON, StringTable.GetStringTable((StringTable.TableData)221)),
+			new CategoryConvert(CATEGORY.ARMOR, ItemElementBase.NewItemKind.ARMOR, StringTable.GetStringTable((StringTable.TableData)222)),
+			new CategoryConvert(CATEGORY.AVATAR_WEAPON, ItemElementBase.NewItemKind.AVA_WEAPON, StringTable.GetStringTable((StringTable.TableData)223)),
+			new CategoryConvert(CATEGORY.AVATAR_ARMOR, ItemElementBase.NewItemKind.AVA_ARMOR, StringTable.GetStringTable((StringTable.TableData)224)),
+			new CategoryConvert(CATEGORY.SORT_FILTER, ItemElementBase.NewItemKind.COLLECT, StringTable.GetStringTable((StringTable.TableData)4618))
 		};
 		List<string> list = new List<string>();
 		CategoryConvert[] categoryConvert = m_CategoryConvert;

@@ -1,0 +1,120 @@
+/// <summary>
+/// What every item row has: its number, names, kind and sub-kind, icon and the values the bag,
+/// shops and recycling read. The kind says whether it is a weapon, armour, jewel or avatar.
+/// </summary>
+public class ItemElementBase
+{
+	/// <summary>
+	/// Item kinds, as the item table stores them.
+	/// </summary>
+	public enum NewItemKind
+	{
+		NONE = 0,
+		USE = 1,
+		WEAPON = 2,
+		ARMOR = 3,
+		COLLECT = 4,
+		JEWELRY = 5,
+		AVA_WEAPON = 6,
+		AVA_ARMOR = 7,
+		ONE_PIECE = 8,
+		WHETESTONE = 9,
+		UPGRADEITEM = 10,
+		ManualBook = 11,
+		GranrTrophy = 12,
+		STAFF = 13,
+		SPEED_ELEMENT = 14,
+		ALL_STATUS_UP = 15,
+		ALL = 99,
+	}
+
+	/// <summary>
+	/// Item sub-kinds (weapon types, armour slots, slot items).
+	/// </summary>
+	public enum NewItemSubKind
+	{
+		NONE = 0,
+		BIG_WEAPON,
+		BOTTOM,
+		BOW,
+		DAGGAR,
+		FANTASIA,
+		HAMMER,
+		HEAD,
+		KATANA,
+		LANCE,
+		LAUNCHER,
+		MONK,
+		NINJA,
+		NORMAL,
+		ORB,
+		OnePieceHeadgear,
+		OnePieceHood,
+		OnePieceHoodEx,
+		OnePieceMask,
+		Ore,
+		SCSK_BACK_ACCESSORY,
+		SCSK_BAG,
+		SCSK_BOTTOM,
+		SCSK_EARRING,
+		SCSK_HEADGEAR1,
+		SCSK_HEADGEAR2,
+		SCSK_NECKLACE,
+		SCSK_OTHERS,
+		SCSK_OTHER_EQUIP,
+		SCSK_TOP,
+		SCSK_WAIST_ACCESSORY,
+		SHIELD,
+		SLOT_DETACH,
+		SLOT_UNLOCK_ITEM,
+		TOP,
+		VIOLIN,
+		WAND,
+		ALL = 99,
+	}
+
+	public int itemNo;
+	public string jpName;
+	public string hurigana;
+	public int itemKind;
+	public int itemsubKind;
+	public string iconPath;
+	public int recyclePoint;
+	public int slot_cap;
+	public int generalValue1;
+
+	public bool isWeapon
+	{
+		get { return itemKind == (int)NewItemKind.WEAPON; }
+	}
+
+	public bool isArmor
+	{
+		get { return itemKind == (int)NewItemKind.ARMOR; }
+	}
+
+	public bool isJewel
+	{
+		get { return itemKind == (int)NewItemKind.JEWELRY; }
+	}
+
+	public bool isAvatarWeapon
+	{
+		get { return itemKind == (int)NewItemKind.AVA_WEAPON; }
+	}
+
+	public bool isAvatarArmor
+	{
+		get { return itemKind == (int)NewItemKind.AVA_ARMOR; }
+	}
+
+	public bool isUseItem
+	{
+		get { return itemKind == (int)NewItemKind.USE; }
+	}
+
+	public bool isCollectItem
+	{
+		get { return itemKind == (int)NewItemKind.COLLECT; }
+	}
+}

@@ -1,0 +1,193 @@
+#!/usr/bin/env python3
+"""Writes the master data files that start-up reads (SystemDat/, packed as SystemDat.zip) and the
+language packs (Language/<Language>/, packed as <Language>.zip), a few rows each, in the layout
+their readers in 001_WvWWeapon/src and 002_MyRoom/src parse:
+
+  3 magic bytes, format byte, version as two bytes of two digits (hi*100+lo), int: start of the
+  rows less 4, int: row count, short: size of every row but the last, then the rows.
+  Big-endian numbers; strings are UTF-8 after a one byte (Len1) or two byte (Len2) length.
+
+A table's columns are the reads of its reader (element.x = dis.readY()), taken from its source,
+so a reader and its file stay in step. Run: python3 002_MyRoom/data/make_data.py (from the repo
+root); the files are written beside this script."""
+import os, re, struct, zipfile
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+SRC = os.path.join(HERE, "..", "..", "001_WvWWeapon", "src")
+
+
+def cell(kind, value):
+	if kind == "readInt":
+		return struct.pack(">i", int(value))
+	if kind in ("readByte", "readBool", "readByteAsBool"):
+		return struct.pack(">B", int(value))
+	if kind in ("readShort", "readShortAsInt"):
+		return struct.pack(">h", int(value))
+	if kind == "readFloat":
+		return struct.pack(">f", float(value))
+	raw = str(value).encode("utf-8")
+	if kind == "readUtf8Len1":
+		return struct.pack(">B", len(raw)) + raw
+	if kind == "readUtf8Len2":
+		return struct.pack(">H", len(raw)) + raw
+	raise ValueError(kind)
+
+
+def table(rows, version=0):
+	"""rows: list of lists of (kind, value)."""
+	bodies = [b"".join(cell(k, v) for k, v in row) for row in rows]
+	count = len(bodies)
+	sizes = b"".join(struct.pack(">h", len(b)) for b in bodies[:-1])
+	start = 10 + len(sizes)
+	head = b"MDT" + bytes([1, version // 100, version % 100]) + struct.pack(">i", start)
+	return head + struct.pack(">i", count) + sizes + b"".join(bodies)
+
+
+def plain_ints(ints):
+	"""Chara_CreateList: the ids follow the count back to back."""
+	head = b"MDT" + bytes([1, 0, 0]) + struct.pack(">i", 10)
+	return head + struct.pack(">i", len(ints)) + b"".join(struct.pack(">i", i) for i in ints)
+
+
+def columns(cs_file):
+	"""The (field, read) pairs of a table reader, in order."""
+	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
+	return re.findall(r"element\.([\w.]+) = dis\.(read\w+)\(\)", text)
+
+
+def rows_of(cs_file, values):
+	"""One row per dict in values; columns not named get 0, false or the field name and row."""
+	cols = columns(cs_file)
+	rows = []
+	for n, given in enumerate(values, 1):
+		row = []
+		for field, kind in cols:
+			if field in given:
+				v = given[field]
+			elif kind.startswith("readUtf8"):
+				v = "%s%d" % (field, n)
+			else:
+				v = 0
+			row.append((kind, v))
+		rows.append(row)
+	return table(rows)
+
+
+def motion_pack(names):
+	return table([[("readUtf8Len1", n), ("readUtf8Len1", n), ("readInt", 0), ("readFloat", 0.0),
+		("readBool", 0), ("readBool", 0)] for n in names])
+
+
+MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motion", "Naked_Motion",
+	"Multi_Motion", "Multi_Motion_Male", "Multi_Motion_Female", "Gag_Motion", "Follow_Motion_Couple",
+	"Follow_Motion_Live", "MotionPack-00-Vian"] + ["MotionPack-%s" % n for n in (
+	"03-Amaterace", "04-Soflylilyce", "05-Doling", "06-Garland", "07-Ganeshya", "08-Fortuna",
+	"09-Crystalwish", "10-Ardbeg", "11-Royalenbleum", "12-Cygnus", "13-Chocobo", "14-Shiva",
+	"15-Arenvald", "16-Glascava", "17-Beatbringer4", "18-Beatbringer3", "19-Hopebringer3",
+	"20-Dreambringer3", "21-Aloheyalohey", "22-Silverglitter", "23-Eatnkiss", "24-Bokkupalette",
+	"25-Burstarock", "26-Brightlens", "27-Egorappers", "28-ZuzaSelflabel", "29-Blackswirl",
+	"30-MexiKotolys", "31-AyaMorino", "32-Skadi", "33-Undersmoker", "34-PoiPoiDancer",
+	"35-RinKawase", "36-Imomusume", "37-Planetailrings", "38-Stellaglare", "39-Pikopikopi",
+	"40-Fukukoyama", "41-Delwind", "42-Mondfunkelnd")]
+
+
+def system_dat():
+	files = {}
+	files["MMotionMoveData_Cross.cdsbin"] = table([
+		[("readUtf8Len1", "attack01"), ("readFloat", 0.1), ("readFloat", 0.3), ("readFloat", 2.0), ("readFloat", 0.0), ("readFloat", 0.0)],
+		[("readUtf8Len1", "attack01"), ("readFloat", 0.5), ("readFloat", 0.2), ("readFloat", 1.0), ("readFloat", 90.0), ("readFloat", 0.0)],
+	])
+	# The game servers; the host is this machine.
+	files["SServerMappingInfobin"] = table([
+		[("readInt", 1), ("readUtf8Len1", "localhost"), ("readInt", 32000), ("readInt", 0), ("readInt", 0)],
+		[("readInt", 1), ("readUtf8Len1", "localhost"), ("readInt", 32001), ("readInt", 1), ("readInt", 0)],
+	])
+	files["CChara_Colorbin"] = table([
+		[("readByte", i), ("readUtf8Len1", n), ("readUtf8Len1", n), ("readByte", r), ("readByte", g), ("readByte", b),
+			("readUtf8Len1", ""), ("readUtf8Len1", "")]
+		for i, n, r, g, b in [(0, "Black", 20, 20, 20), (1, "Brown", 128, 64, 0), (2, "Blond", 240, 220, 130)]])
+	for sex, name in ((0, "Male"), (1, "Female")):
+		for suffix in ("", "_Item"):
+			files["CChara_Parts%s%sbin" % (name, suffix)] = table([
+				[("readByte", i), ("readUtf8Len1", "%s%d" % (name, i)), ("readUtf8Len1", "%s%d" % (name, i)),
+					("readByte", sex), ("readUtf8Len1", "part%d" % i)] for i in (0, 1)])
+	for pack in MOTION_PACKS:
+		files["M%sbin" % pack] = motion_pack(["%s_idle" % pack, "attack01"])
+	files["MMotionIds_commonbin"] = table([[("readByte", 1)], [("readByte", 2)]])
+	files["CChara_CreateListbin"] = plain_ints([1001, 2001])
+	files["CConstDatabin"] = table([
+		[("readUtf8Len1", "MaxPartyMember"), ("readUtf8Len2", "4"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "QuestRandomAutoAccept"), ("readUtf8Len2", "10"), ("readUtf8Len2", "11"), ("readUtf8Len2", "1")],
+	])
+	files["IItemDatabin"] = rows_of("ItemData.cs", [
+		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
+			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
+		{"itemNo": 2001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
+			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0},
+		{"itemNo": 3001, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
+	])
+	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
+		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash"},
+		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal"},
+	])
+	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
+	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01"}, {"skill_no": 102, "mot_anim_name": "cast01"}])
+	files["JJobDatabin"] = rows_of("JobData.cs", [
+		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1},
+		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1},
+	])
+	files["QQuestDatabin"] = rows_of("QuestData.cs", [
+		{"quest_id": 1, "quest_name": "First Steps", "accept_npc": 10},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "accept_npc": 11},
+	])
+	files["NNPCDatabin"] = rows_of("NPCData.cs", [
+		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5},
+	])
+	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
+	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
+		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
+	])
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"id": 1, "url": "help/1.html", "helpItemName": "Moving"}])
+	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
+	files["FFieldSpecialsbin"] = table([
+		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
+		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
+	])
+	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000}])
+	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1}])
+	return files
+
+
+def wording(pairs):
+	return table([[("readUtf8Len1", k), ("readUtf8Len2", v)] for k, v in pairs])
+
+
+# The pack file names are hidden strings; Module gives them as "hidden" + their number.
+LANGUAGES = {
+	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
+		("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")])},
+	"English": {
+		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
+		"hidden2538074944bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
+			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")]),
+	},
+}
+
+
+def write(folder, files):
+	os.makedirs(folder, exist_ok=True)
+	for name, data in files.items():
+		with open(os.path.join(folder, name), "wb") as f:
+			f.write(data)
+	with zipfile.ZipFile(folder + ".zip", "w", zipfile.ZIP_DEFLATED) as z:
+		for name in sorted(files):
+			info = zipfile.ZipInfo(name, date_time=(2026, 1, 1, 0, 0, 0))
+			z.writestr(info, files[name])
+
+
+if __name__ == "__main__":
+	write(os.path.join(HERE, "SystemDat"), system_dat())
+	for language, files in LANGUAGES.items():
+		write(os.path.join(HERE, "Language", language), files)
