@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Torrelix;
 using UnityEngine;
 
 /// <summary>

@@ -19,7 +19,7 @@ public class TotalPointRankingEventData : MasterData<TotalPointRankingEventEleme
 	 *=============================================================*/
 	#region public
 
-	public TotalPointRankingEventData() : base(FileType.TABLE)
+	public TotalPointRankingEventData()
 	{
 	}
 

@@ -18,7 +18,7 @@ public class TotalPointRankingEventPointRewardData : MasterData<TotalPointRankin
 	 *=============================================================*/
 	#region public
 
-	public TotalPointRankingEventPointRewardData() : base(FileType.TABLE) { }
+	public TotalPointRankingEventPointRewardData() { }
 
 	protected override void Create(FileDataInputStream dis, short version, int element_count)
 	{

@@ -18,7 +18,7 @@ public class TotalPointRankingEventRankingRewardData : MasterData<TotalPointRank
 	 *=============================================================*/
 	#region public
 
-	public TotalPointRankingEventRankingRewardData() : base(FileType.TABLE) { }
+	public TotalPointRankingEventRankingRewardData() { }
 
 	protected override void Create(FileDataInputStream dis, short version, int element_count)
 	{

@@ -155,6 +155,10 @@ def system_dat():
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
+	files["SSportDatabin"] = table([
+		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
+			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
+	])
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1}])
 	return files

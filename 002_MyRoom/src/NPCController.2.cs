@@ -699,7 +699,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_PROTECTOR://守護神
 			{
 				SelealKeyResponsePacket resPacket = null;
-				string url = GlobalResources.GLOBAL_RESOURCES.npcUrlData.GetUrl( npcElement.value[ 0 ] );
+				string url = GlobalResources.GLOBAL_RESOURCES.npcUrlData.Find( npcElement.value[ 0 ] );
 				if( !string.IsNullOrEmpty( url ) )
 				{
 					yield return NetManager.inst.ExchangePacket<SelealKeyResponsePacket>( delegate( SelealKeyResponsePacket packet ) { resPacket = packet; }, new SelealKeyRequestPacket( npcElement.eventNo ) );
@@ -784,7 +784,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : アプリ化
 		case NPCType.NPC_HOMEPEGE_EVENT:
 			{
-				string url1 = GlobalResources.GLOBAL_RESOURCES.npcUrlData.GetUrl( npcElement.value[ 0 ] );
+				string url1 = GlobalResources.GLOBAL_RESOURCES.npcUrlData.Find( npcElement.value[ 0 ] );
 				if( !string.IsNullOrEmpty( url1 ) )
 				{
 					WebViewShopWindow webView = WebViewShopWindow.LoginWebShop( url1, -500f );

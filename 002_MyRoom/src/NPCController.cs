@@ -290,7 +290,7 @@ public partial class NPCController : FieldPlayerController
 	/// </summary>
 	void Update()
 	{
-		if (npcElement.textType == NpcTextType.TALK)
+		if (npcElement.textType == NpcTextType.Talk)
         {
 			// Talks are counted within a window. Ten seconds after the first counted talk, the
 			// count returns to 0. For example, a talk at 3.0s resets at 13.0s or later.

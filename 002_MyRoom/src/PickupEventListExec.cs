@@ -111,7 +111,7 @@ public class PickupEventListExec : MonoBehaviour
     bool IsCreateIcon()
     {
         var currentField = SceneManager.currentField;
-        if (currentField.field_type == FieldType.FIELD_TYPE_HOME && !SceneManager.inst.isRoomEdit)
+        if (currentField.field_type == FieldType.MyRoom && !SceneManager.inst.isRoomEdit)
         {
             return true;
         }

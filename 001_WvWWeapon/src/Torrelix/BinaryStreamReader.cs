@@ -27,6 +27,14 @@ namespace Torrelix
 						get { return buffer.Length; }
 				}
 
+				/// <summary>
+				/// Whether every byte has been read.
+				/// </summary>
+				public bool endOfStream
+				{
+						get { return position >= buffer.Length; }
+				}
+
 				public long Seek(long offset, SeekOrigin origin)
 				{
 						long basePosition = origin == SeekOrigin.Begin ? 0 : (origin == SeekOrigin.Current ? position : buffer.Length);

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+/// <summary>
+/// Master data: the shipped data files read through the tables' own readers and looked up the
+/// way the jobs look them up, and the string table.
+/// </summary>
+public class MasterDataTests
+{
+	static string DataDir()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data"))) {
+			dir = Path.GetDirectoryName(dir);
+		}
+		return Path.Combine(dir, "002_MyRoom", "data");
+	}
+
+	/// <summary>
+	/// A file of a shipped archive, found the way GlobalResourceLoader.BundleResourceLoadBin finds
+	/// it: the file name with "bin" after it.
+	/// </summary>
+	static byte[] Entry(string archive, string path)
+	{
+		using (ZipFile zip = new ZipFile(Path.Combine(DataDir(), archive))) {
+			ZipEntry entry = zip.GetEntry(Path.GetFileName(path) + "bin");
+			Assert.NotNull(entry);
+			using (Stream stream = zip.GetInputStream(entry))
+			using (MemoryStream copy = new MemoryStream()) {
+				stream.CopyTo(copy);
+				return copy.ToArray();
+			}
+		}
+	}
+
+	[Fact]
+	public void ShippedItemTableReadsBackThroughFindAndItsKinds()
+	{
+		byte[] bytes = Entry("SystemDat.zip", 'I' + "ItemData");
+		ItemData items = new ItemData();
+		Assert.True(items.create(bytes, bytes.Length));
+
+		ItemElement sword = items.find(1001);
+		Assert.Equal("Bronze Sword", sword.jpName);
+		Assert.Equal("icon_sword01", sword.iconPath);
+		Assert.True(sword.isWeapon);
+		Assert.False(sword.isArmor);
+		Assert.Equal(ItemElementBase.NewItemKind.ARMOR, (ItemElementBase.NewItemKind)items.find(2001).itemKind);
+		Assert.Equal(50, items.find(3001).generalValue1);
+		Assert.Null(items.find(9999));
+	}
+
+	[Fact]
+	public void NpcAndQuestTablesJoinByTheNpcNumber()
+	{
+		byte[] npcBytes = Entry("SystemDat.zip", 'N' + "NPCData");
+		byte[] questBytes = Entry("SystemDat.zip", 'Q' + "QuestData");
+		NPCData npcs = new NPCData();
+		QuestData quests = new QuestData();
+		Assert.True(npcs.create(npcBytes, npcBytes.Length));
+		Assert.True(quests.create(questBytes, questBytes.Length));
+
+		QuestElement quest = quests.find(2);
+		Assert.Equal("Herb Gathering", quest.quest_name);
+		NPCElement giver = npcs.find(quest.accept_npc);
+		Assert.Equal("Merchant", giver.name);
+		Assert.Equal(5, giver.shopNo);
+	}
+
+	[Fact]
+	public void NpcFilterHidesOnlyAFilteredNpcOutsideItsRanges()
+	{
+		byte[] bytes = Entry("SystemDat.zip", 'N' + "NPCFilterData");
+		NPCFilterData filter = new NPCFilterData();
+		Assert.True(filter.create(bytes, bytes.Length));
+
+		Assert.True(filter.IsDisplay(10, 0, 0, 1));
+		Assert.True(filter.IsDisplay(11, 0, 0, 10));
+		Assert.False(filter.IsDisplay(11, 0, 0, 9));
+	}
+
+	[Fact]
+	public void SportRewardPeriodComesFromItsColumn()
+	{
+		byte[] bytes = Entry("SystemDat.zip", 'S' + "SportData");
+		SportData sports = new SportData();
+		Assert.True(sports.create(bytes, bytes.Length));
+
+		SportElement cup = sports.Find(7);
+		Assert.Equal(3, cup.reward_acceptance_period);
+		// Finals start on the 20th for one day; rewards can be taken for the three days after.
+		Assert.True(cup.IsRewardAcceptancePeriod(new DateTime(2026, 4, 23, 12, 0, 0)));
+		Assert.False(cup.IsRewardAcceptancePeriod(new DateTime(2026, 4, 24, 0, 0, 0)));
+	}
+
+	[Fact]
+	public void ChatTextLosesItsBannedWords()
+	{
+		byte[] bytes = Entry("SystemDat.zip", 'W' + "WordNGChatData");
+		WordNGChatData words = new WordNGChatData();
+		Assert.True(words.create(bytes, bytes.Length));
+
+		Assert.Equal("a ******* here", words.changeString("a badword here"));
+	}
+
+	[Fact]
+	public void StringTableGivesTheLoadedWordingAndNamesWhatItLacks()
+	{
+		StringTable.StringTableLoad(Entry("Language/English.zip", Module.gxn<string>(2538074944u)), 0);
+
+		Assert.Equal("Confirm", StringTable.GetStringTable(StringTable.TableData.CONFIRM));
+		Assert.Equal("Could not connect.", StringTable.SystemUI12);
+		Assert.Equal(StringTable.TableData.CONFIRM, StringTable.GetDefined("CONFIRM"));
+		Assert.Equal(StringTable.TableData.ERROR_DATA, StringTable.GetDefined("NO_SUCH_WORDING"));
+		Assert.Equal("BACK", StringTable.GetStringTable(StringTable.TableData.BACK));
+	}
+}
