@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Table of monsters, one a record, read by seekElementAt; rows are looked up by monster_no.
+/// </summary>
+public class MonsterData
+{
+	public int element_count;
+	public Monster[] elements;
+
+	public MonsterData()
+	{
+		element_count = 0;
+		elements = null;
+	}
+
+	public static MonsterData Instance()
+	{
+		return GlobalResources.GLOBAL_RESOURCES.monsterData;
+	}
+
+	public bool create(byte[] bytes, int size)
+	{
+		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
+		return create(bais);
+	}
+
+	public bool create(InputStream ist)
+	{
+		Clear();
+		FileDataInputStream dis = new FileDataInputStream(ist);
+		short version;
+		dis.readHeader(out version);
+		element_count = dis.readInt();
+		elements = new Monster[element_count];
+		for (int i = 0; i < element_count; i++)
+		{
+			dis.seekElementAt(i);
+			Monster element = elements[i] = new Monster();
+			element.monster_no = dis.readInt();
+			element.monster_jname = dis.readUtf8Len1();
+			element.msh_name = dis.readUtf8Len1();
+			element.scale = dis.readFloat();
+			element.tall = dis.readFloat();
+			element.status_mhp = dis.readInt();
+			element.status_dex = dis.readInt();
+			element.status_mspd = dis.readInt();
+			element.weapon_min_atk = dis.readInt();
+			element.weapon_max_atk = dis.readInt();
+			element.weapon_min_magatk = dis.readInt();
+			element.weapon_max_magatk = dis.readInt();
+			element.protector_phydef = dis.readInt();
+			element.protector_magdef = dis.readInt();
+		}
+		return true;
+	}
+
+	public int elementCount
+	{
+		get { return element_count; }
+	}
+
+	public Monster find(int monster_no)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.monster_no == monster_no);
+	}
+
+	public Monster GetElement(int monster_no)
+	{
+		return find(monster_no);
+	}
+
+	public Monster FindById(int monster_no)
+	{
+		return find(monster_no);
+	}
+
+	public void Clear()
+	{
+		elements = null;
+		element_count = 0;
+	}
+}
