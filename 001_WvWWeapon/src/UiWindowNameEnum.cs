@@ -129,5 +129,6 @@ public enum UiWindowNameEnum
     TotalPointRankingEvent,
     CrystalCase,
     ElementCase,
-    BuybackShop
+    BuybackShop,
+    CollectBookMenu
 }

@@ -64,7 +64,7 @@ public class ACShopItemBuyWindow : UiPanelControl
     private UISprite m_ItemBarSprite;
 
     [SerializeField]
-    private ScrollBarPanel m_ScrollBarPanel;
+    private ScrollBarPanel_lambda m_ScrollBarPanel;
 
     [SerializeField]
     private ItemDescPanel m_ItemDescPanel;
@@ -668,7 +668,7 @@ public class ACShopItemBuyWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FOCUSCUT, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

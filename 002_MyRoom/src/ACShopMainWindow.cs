@@ -1504,7 +1504,7 @@ public class ACShopMainWindow : UiPanelControl {
 	}
 
 	void SetFocus() {
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.KEY_AND_TOUCH, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

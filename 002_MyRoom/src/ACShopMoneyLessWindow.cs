@@ -85,7 +85,7 @@ public class ACShopMoneyLessWindow : UiPanelControl
         list.Add(m_YesLabel.transform.parent.gameObject);
         list.Add(m_NoLabel.transform.parent.gameObject);
 
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Contact, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
     public override void OnBackKey()
     {

@@ -97,6 +97,6 @@ public class ACShopOKWindow : UiPanelControl
         var list = new List<GameObject>();
         list.Add(m_OKButtonLabel.transform.parent.gameObject);
 
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Contact, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 }

@@ -46,9 +46,9 @@ public class AcShopItemBuyDialog : IndividualWebItemBuyDialog
 
 		SecondJobChangeUnlockItemBuyEnterWindow.Create((res) =>
 		{
-			if (res == GameConstants.WindowResult.Yes)
+			if (res == GameConstants.WindowResult.YES)
 			{
-				m_Result(GameConstants.WindowResult.Yes);
+				m_Result(GameConstants.WindowResult.YES);
 				Destroy(gameObject);
 			}
 			else if (res == GameConstants.WindowResult.Cancel)

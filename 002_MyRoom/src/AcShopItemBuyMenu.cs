@@ -168,7 +168,7 @@ public class AcShopItemBuyMenu : MonoBehaviour {
 				// purchased item delivered by mail is claimed before the result is reported.
 				StartCoroutine(CheckHaveOpenItem(ItemCheckResult, m_item_no));
 				break;
-			case GameConstants.WindowResult.CANCEL:
+			case GameConstants.WindowResult.Cancel:
 				WindowClose(false);
 				break;
 			case GameConstants.WindowResult.RESET:

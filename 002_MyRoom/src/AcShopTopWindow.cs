@@ -1246,7 +1246,7 @@ public class AcShopTopWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.STANDALONE, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		// Cancel moves focus to the back button; it does not press it.
 		m_FocusCom.onCancelKeyAction = () => m_FocusCom.SelectObject(m_BackButtonObj, false);
 	}

@@ -131,7 +131,7 @@ public class AcceptQuestDetailMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.OperationMode mode = UIFocusableComponent.OperationMode.TAP;
+		UIFocusableComponent.OperationMode mode = UIFocusableComponent.OperationMode.NORMAL;
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), mode, base.gameObject);
 	}
 

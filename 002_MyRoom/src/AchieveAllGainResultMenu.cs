@@ -132,7 +132,7 @@ public class AchieveAllGainResultMenu : UiPanelControl
 	private void SetFocus()
 	{
 		// Focuses the parent of the OK label, which is the button object itself.
-		UIFocusableComponent.CreateAndSetFocus(new GameObject[] { this.m_OKButtonLabel.transform.parent.gameObject }, UIFocusableComponent.OperationMode.HorizontalSlide, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(new GameObject[] { this.m_OKButtonLabel.transform.parent.gameObject }, UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
 	}
 	#endregion
 

@@ -505,7 +505,7 @@ public class AchievementCategory : UiPanelControl
 	private void SetFocus()
 	{
 		//初期フォーカス
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ARROW, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		// Left/right moves are disabled so arrow input only cycles through the description scroll,
 		// the reward button and the back button.
 		m_FocusCom.disableDefaultLRMove = true;

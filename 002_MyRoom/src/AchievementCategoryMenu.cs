@@ -56,7 +56,7 @@ public class AchievementCategoryMenu : UiPanelControl
         m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_CATEGORY_CLOSE);
         m_GetButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_CATEGORY_GET_ALL);
 
-        ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.W_AchievementMenu);
+        ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.AchievementCategoryMenu);
         if (element.HasValue)
         {
             if (element.Value.isEnable)
@@ -259,14 +259,14 @@ public class AchievementCategoryMenu : UiPanelControl
                 UpdateActiveGoogleAchieveButton();
                 StartCoroutine(InfoUpdate());
             }
-            else if (res == GameConstants.WindowResult.CONFIRM_OK)
+            else if (res == GameConstants.WindowResult.OK)
             {
                 this.gameObject.SetActive(true);
                 UpdateActiveGoogleAchieveButton();
                 UpdateAllGetButton();
                 CreateBar();
             }
-            else if (res == GameConstants.WindowResult.CLOSE)
+            else if (res == GameConstants.WindowResult.Close)
             {
                 Close();
             }
@@ -496,7 +496,7 @@ public class AchievementCategoryMenu : UiPanelControl
     private void SetFocus()
     {
         //フォーカスの初期化
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SINGLE_HORIZONTAL, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
          m_FocusCom.disableDefaultLRMove = true;
     }
 

@@ -177,7 +177,7 @@ public class AchievementOpcCategoryMenu : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VIRTICAL_LIST, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         m_FocusCom.disableDefaultLRMove = true;
         // Cancel input moves focus to the close button instead of closing the menu directly.
         m_FocusCom.SetCancelButtonChange(m_CloseButtonLabel.transform.parent.gameObject);

@@ -220,7 +220,7 @@ public class AchievementOpcResult : UiPanelControl
     private void SetFocus()
     {
         // フォーカスセット
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UD, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         // 左右移動の無効化
         m_FocusCom.disableDefaultLRMove = true;

@@ -244,9 +244,9 @@ public class AchievementResult : UiPanelControl
 		this.gameObject.SetActive(false);
 
 		AchievementCategory category = AchievementCategory.Create(((res) => {
-			if (res == GameConstants.WindowResult.Ok)
+			if (res == GameConstants.WindowResult.OK)
 			{
-				Close(GameConstants.WindowResult.Ok);
+				Close(GameConstants.WindowResult.OK);
 			}
 			else if (res == GameConstants.WindowResult.None)
 			{
@@ -333,7 +333,7 @@ public class AchievementResult : UiPanelControl
 	private void SetFocus()
 	{
 		// Create or Set
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LR, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		m_FocusCom.disableDefaultLRMove = true;
 		m_FocusCom.SetCancelButtonChange(m_BackButtonLabel.transform.parent.gameObject);
 	}

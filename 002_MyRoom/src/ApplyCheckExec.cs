@@ -104,7 +104,7 @@ public class ApplyCheckExec : UiPanelControl
 
 		m_noneBar.gameObject.SetActive( false );
 
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ApplyCheck );
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ApplyCheckExec );
 		if( contentInviteElement == null
 		|| contentInviteElement.Value.isEnable == false )
 		{
@@ -341,7 +341,7 @@ public class ApplyCheckExec : UiPanelControl
 		FriendPromptExec.Create(
 			( GameConstants.WindowResult res ) =>
 			{
-				if( res != GameConstants.WindowResult.CANCEL )
+				if( res != GameConstants.WindowResult.Cancel )
 				{
 					FriendManager.m_inst.GetApplyList( (FriendManager.ApplyKind)bar.Kind ).Remove( bar._ApplyInfo );
 				}
@@ -855,7 +855,7 @@ public class ApplyCheckExec : UiPanelControl
 		// group that opens only when a tab is submitted.
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertica,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject
 		);
 
@@ -888,7 +888,7 @@ public class ApplyCheckExec : UiPanelControl
 
 		m_ApplyFocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetApplyFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertica,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject
 		);
 

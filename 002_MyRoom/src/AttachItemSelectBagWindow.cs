@@ -52,7 +52,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	private BarPageControl	m_BarPageCtrl;
 
 	[SerializeField]
-	private ScrollBarPanel	m_ScrollBarPanel;
+	private ScrollBarPanel_lambda	m_ScrollBarPanel;
 
 	private List<AttachItemBar>	m_BarList;
 
@@ -735,7 +735,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		var name=component.name;
 		if (name == "UN_CLOSE_BUTTON")
 		{
-			m_Result(GameConstants.WindowResult.CANCEL, null, 0);
+			m_Result(GameConstants.WindowResult.Cancel, null, 0);
 			// The detail window is made by Create as its own object and is not a child of this
 			// one, so it has to be destroyed separately on every way out.
 			DestroyImmediate(m_AttachDetail.gameObject);
@@ -748,7 +748,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	/// </summary>
 	public override void OnBackKey()
 	{
-		m_Result(GameConstants.WindowResult.CANCEL, null, 0);
+		m_Result(GameConstants.WindowResult.Cancel, null, 0);
 		DestroyImmediate(m_AttachDetail.gameObject);
 		DestroyImmediate(this.gameObject);
 	}
@@ -866,7 +866,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.IGNORE_UI_DISABLE, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_FocusCom.onCancelKeyAction = () =>
 		{
 			m_FocusCom.SelectObject(m_CloseButtonLabel.transform.parent.gameObject, false);

@@ -208,7 +208,7 @@ public class AvatarRecycle2BaseAvatarSelect : UiPanelControl, GenericCallBack<Av
 		focus_objects.AddRange(m_result_window.GetForcusObjectList());
 
 		if (m_focus != null) Destroy(m_focus.gameObject);
-		m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.EL, this.gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
     public override void OnBackKey()

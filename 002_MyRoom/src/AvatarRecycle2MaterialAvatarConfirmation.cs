@@ -77,7 +77,7 @@ public class AvatarRecycle2MaterialAvatarConfirmation : UiPanelControl
 
 		// Focus order follows list order: description and buttons of the confirmation window
 		// first, then the result window's objects, navigated up and down.
-		m_focus = UIFocusableComponent.CreateAndSetFocus(l_forcus_object.ToArray(), UIFocusableComponent.OperationMode.Up_Down, gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(l_forcus_object.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	//========================================================================

@@ -202,7 +202,7 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 		// order of focus.
 		forcus_obj_list.AddRange(this.m_list_window.GetForcusObjectList());
 
-		this.m_focus = UIFocusableComponent.CreateAndSetFocus(forcus_obj_list.ToArray(), UIFocusableComponent.OperationMode.eLEFT_RIGHT, this.gameObject);
+		this.m_focus = UIFocusableComponent.CreateAndSetFocus(forcus_obj_list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 	}
 
 	/// <summary>

@@ -279,13 +279,13 @@ public class AvatarRecycleCoinWindow :UiPanelControl
 		var req = CreateWindowManager.m_inst.StartCoroutine(CreateWindowManager.m_inst.InitExec());
 		yield return req;
 		CommonUtilBase.DeleteConnectDialog();
-		WindowAction(GameConstants.WindowResult.Ok);
+		WindowAction(GameConstants.WindowResult.OK);
 		Destroy(this.gameObject);
 	}
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray( ) , UIFocusableComponent.OperationMode.Select, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray( ) , UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		AddFocusEle();
 	}
 

@@ -107,7 +107,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 		{
 			CreateSuccessWindow createSuccessWindow = CreateSuccessWindow.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			});
 			if (resPacket.created_in_garage)
@@ -125,7 +125,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData._2254), StringTable.GetStringTable(StringTable.TableData._2271));
 		}
@@ -133,7 +133,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData._2254), StringTable.GetStringTable(StringTable.TableData._1164));
 		}
@@ -174,7 +174,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Normal, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

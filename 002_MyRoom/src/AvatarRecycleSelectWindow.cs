@@ -480,7 +480,7 @@ public class AvatarRecycleSelectWindow : UiPanelControl
 
 		if (name == Module.gxm<string>(555273192u))
 		{
-			m_Result (GameConstants.WindowResult.UI_CANCEL);
+			m_Result (GameConstants.WindowResult.Cancel);
 			UnityEngine.Object.Destroy(this.gameObject);
 		}
 		else if (name == Module.gxp<string>(1730419008u))
@@ -494,11 +494,11 @@ public class AvatarRecycleSelectWindow : UiPanelControl
 				AvatarRecycleEnterWindow.Create(
 					(res) =>
 					{
-						if( res == GameConstants.WindowResult.UI_CANCEL )
+						if( res == GameConstants.WindowResult.Cancel )
 						{
 							this.gameObject.SetActive(true);
 						}
-						else if( res == GameConstants.WindowResult.UI_OK )
+						else if( res == GameConstants.WindowResult.OK )
 						{
 							this.gameObject.SetActive(true);
 
@@ -506,7 +506,7 @@ public class AvatarRecycleSelectWindow : UiPanelControl
 						}
 						else
 						{
-							m_Result (GameConstants.WindowResult.UI_NG);
+							m_Result (GameConstants.WindowResult.NO);
 							UnityEngine.Object.Destroy(this.gameObject);
 						}
 					}
@@ -547,13 +547,13 @@ public class AvatarRecycleSelectWindow : UiPanelControl
 		}
 
 		// Report cancel to the opener before this window is destroyed.
-		m_Result (GameConstants.WindowResult.UI_CANCEL);
+		m_Result (GameConstants.WindowResult.Cancel);
 		UnityEngine.Object.Destroy(this.gameObject);
 	}
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.F3D, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		m_AvatarBarList.SetFocusMoveAction(m_FocusCom);
 		m_SelectBarList.SetFocusMoveAction(m_FocusCom);
 		UpdateFocus();

@@ -155,7 +155,7 @@ public class AvatarRecycleTopWindow : UiPanelControl
     /// <summary>強調するAnimation枠表示の設定</summary>
     void SetFocus() {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray
-                () , UIFocusableComponent.OperationMode.eDefault, this.gameObject);
+                () , UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>フォーカス対象のオブジェクトのリスト</summary>

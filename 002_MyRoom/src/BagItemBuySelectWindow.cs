@@ -103,6 +103,6 @@ public class BagItemBuySelectWindow : UiPanelControl
 		ary.Add(BagExpandItemButtonLabel.transform.parent.gameObject);
 		ary.Add(WeightExpandItemButtonLabel.transform.parent.gameObject);
 		ary.Add(CloseButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(ary.ToArray(), UIFocusableComponent.OperationMode.SELECT, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(ary.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 }

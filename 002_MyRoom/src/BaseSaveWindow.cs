@@ -150,7 +150,7 @@ public class BaseSaveWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.INPUT_BOTH, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -57,7 +57,7 @@ public class BlackListMainWindow : UiPanelControl
 		m_isBackKey = true;
 
 		{
-			var ret = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.BLACK_LIST_MAIN);
+			var ret = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.BlackListMainWindow);
 			if(ret.HasValue){
 				ContentInviteElement ele = ret.Value;
 				if(ele.isEnable){
@@ -387,7 +387,7 @@ public class BlackListMainWindow : UiPanelControl
 	{
 		// This runs in Awake, before any bars exist, so the initial focus list holds only the
 		// search, page and close controls.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList ().ToArray (), UIFocusableComponent.OperationMode.BOTH, gameObject);	
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList ().ToArray (), UIFocusableComponent.OperationMode.NORMAL, gameObject);	
 		
 		// 左右でのカーソル移動は無効
 		m_FocusCom.disableDefaultLRMove = true;

@@ -282,7 +282,7 @@ public class BlackListReportWindow : UiPanelControl
         {
                 // Focus order is input, OK, Cancel, taken from the parents of the button labels;
                 // those labels must stay direct children of their button objects.
-                UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Ignore, this.gameObject);
+                UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NONE, this.gameObject);
         }
 
         private List<GameObject> GetFocusObjList()

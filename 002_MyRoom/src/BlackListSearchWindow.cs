@@ -302,7 +302,7 @@ public class BlackListSearchWindow : UiPanelControl
     //フォーカスコンポーネント
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ONLY_UP_DOWN, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
         //デフォルトの十字カーソル移動での移動処理を無効にする
         m_FocusCom.disableDefaultLRMove = true;
         m_FocusCom.SetCancelButtonChange(m_BackButtonLabel.transform.parent.gameObject);

@@ -158,7 +158,7 @@ public class BuybackMainWindow : UiPanelControl
     {
         // Focus order follows the list from GetFocusObjList; the focus component is recreated on
         // every call, replacing any earlier one.
-        focusComponent = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(barList).ToArray(), UIFocusableComponent.OperationMode.CALLBACK, gameObject);
+        focusComponent = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(barList).ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         barList.SetFocusMoveAction(focusComponent);
         // Item links are reset after the bar list registers its move action, so the list's own
         // links start from a clean state.

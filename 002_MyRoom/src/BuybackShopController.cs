@@ -121,7 +121,7 @@ public class BuybackShopController : MonoBehaviour
 			//ヘルプ
 			{
 				this.helpBookElement = null;
-				var contentElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.INVITE_BUYBACK);
+				var contentElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.BuybackShop);
 				if (contentElement.HasValue && contentElement.Value.isEnable)
 				{
 					this.helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(contentElement.Value.help_book_id);

@@ -237,7 +237,7 @@ public class CampaignApplyWindow : UiPanelControl
     {
         // FocusStay mode is passed with this window as the owner object; focus targets come from
         // GetFocusObjList.
-        focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FocusStay, gameObject);
+        focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
     /// <summary>
     /// フォーカスを用意する

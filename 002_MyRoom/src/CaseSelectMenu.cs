@@ -103,7 +103,7 @@ public class CaseSelectMenu : UiPanelControl
 
         // The help button is shown only if the help content entry exists, is enabled, and its help
         // book is found.
-        var helpBookElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HelpBookBundle);
+        var helpBookElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.CaseSelectMenu);
         if (helpBookElement.HasValue)
         {
             if (helpBookElement.Value.isEnable)
@@ -280,7 +280,7 @@ public class CaseSelectMenu : UiPanelControl
     private void SetFocus()
     {
         var objAry = this.GetFocusObjList().ToArray();
-        UIFocusableComponent.CreateAndSetFocus(objAry, UIFocusableComponent.OperationMode.CHRONO_ORDER, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(objAry, UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -352,7 +352,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         }
         else if (name == m_BackButton.name)
         {
-            m_Result(GameConstants.WindowResult.CANCEL);
+            m_Result(GameConstants.WindowResult.Cancel);
             Destroy(gameObject);
         }
     }
@@ -399,7 +399,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         }
         if (m_isBackKey)
         {
-            m_Result(GameConstants.WindowResult.CANCEL);
+            m_Result(GameConstants.WindowResult.Cancel);
             Destroy(gameObject);
         }
     }
@@ -411,7 +411,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusListObj().ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusListObj().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         // Only the popup list opens a nested focus group over its item labels; other submits go
         // through the normal submit path.
         m_FocusCom.onSubmitKeyAction = obj =>
@@ -427,7 +427,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
             {
                 itemObjects.Add(itemLabel.gameObject);
             }
-            UIFocusableComponent popupFocus = UIFocusableComponent.CreateAndSetFocus(itemObjects.ToArray(), UIFocusableComponent.OperationMode.Vertical, popupList.mChild);
+            UIFocusableComponent popupFocus = UIFocusableComponent.CreateAndSetFocus(itemObjects.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, popupList.mChild);
             popupFocus.onSubmitKeyAction = item =>
             {
                 if (obj != null)

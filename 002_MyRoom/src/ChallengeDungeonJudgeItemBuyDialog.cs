@@ -37,9 +37,9 @@ public class ChallengeDungeonJudgeItemBuyDialog : IndividualWebItemBuyDialog
 		// dialog is destroyed.
 		ChallengeDungeonJudgeItemBuyEnterWindow.Create(res =>
 		{
-			if (res == GameConstants.WindowResult.Ok)
+			if (res == GameConstants.WindowResult.OK)
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				GameObject.Destroy(this.gameObject);
 			}
 			else

@@ -184,7 +184,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		{
 			OkWindowExec.Create(res =>
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				GameObject.Destroy(this.gameObject);
 			},
 				StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_UI_KEY_025_06),
@@ -242,6 +242,6 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		focusList.Add(m_EnterButtonLabel.transform.parent.parent.gameObject);
 
 		// 画面に配置されているコンポーネントをフォーカスとして設定する
-		UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.Vertical, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 	}
 }

@@ -207,7 +207,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 					OkWindowExec.Create(
 						(bool res) =>
 						{
-							this.m_Result(GameConstants.WindowResult.CANCEL);
+							this.m_Result(GameConstants.WindowResult.Cancel);
 							GameObject.Destroy(gameObject);
 						},
 						StringTable.GetStringTable(StringTable.TableData.DUNGEON091),
@@ -230,7 +230,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 							this.m_Result(GameConstants.WindowResult.YES);
 							GameObject.Destroy(gameObject);
 							break;
-						case GameConstants.WindowResult.CANCEL:
+						case GameConstants.WindowResult.Cancel:
 							// Cancel in the purchase dialog returns to this window without calling
 							// m_Result; the caller hears nothing until a later choice.
 							this.gameObject.SetActive(true);
@@ -254,7 +254,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 		// キャンセルボタン.
 		if ( buttonName == GameConstants.CANCEL_BUTTON_NAME )
 		{
-			this.m_Result(GameConstants.WindowResult.CANCEL);
+			this.m_Result(GameConstants.WindowResult.Cancel);
 			GameObject.Destroy(gameObject);
 			
 			yield break;
@@ -274,7 +274,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 		}
 
 		// Back behaves the same as the cancel button.
-		this.m_Result(GameConstants.WindowResult.CANCEL);
+		this.m_Result(GameConstants.WindowResult.Cancel);
 		GameObject.Destroy(gameObject);
 	}
 
@@ -283,7 +283,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 	{
 		UIFocusableComponent.CreateAndSetFocus(
 			this.GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.HORIZONTAL_LEFT_EDGE_REVERSE,
+			UIFocusableComponent.OperationMode.HORIZONTAL,
 			this.gameObject
 		);
 	}

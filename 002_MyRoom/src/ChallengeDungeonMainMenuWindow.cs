@@ -1096,7 +1096,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
                 // On OK the callback is invoked before this window is destroyed.
                 GameObject.Destroy(this.gameObject);
             }
-            else if (res == GameConstants.WindowResult.CANCEL)   //Cancelで終了したとき
+            else if (res == GameConstants.WindowResult.Cancel)   //Cancelで終了したとき
             {
                 //キャンセルされた場合は再度表示する。
                 this.gameObject.SetActive(true);
@@ -1120,7 +1120,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
                 m_Result.Invoke(GameConstants.WindowResult.OK);
                 GameObject.Destroy(this.gameObject);
             }
-            else if (res == GameConstants.WindowResult.CANCEL)   //Cancelで終了したとき
+            else if (res == GameConstants.WindowResult.Cancel)   //Cancelで終了したとき
             {
                 //キャンセルされた場合は再度表示する。
                 this.gameObject.SetActive(true);
@@ -1204,7 +1204,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
                     break;
                 case "CloseButton":
                     //閉じる
-                    m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+                    m_Result.Invoke(GameConstants.WindowResult.Cancel);
                     GameObject.Destroy(this.gameObject);
                     break;
                 case "CategoryButton":
@@ -1363,7 +1363,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
         }
 
         // メニューを閉じる
-        m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+        m_Result.Invoke(GameConstants.WindowResult.Cancel);
         GameObject.Destroy(this.gameObject);
     }
 

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class ChallengeDungeonRecruitMenu : UiPanelControl
 {
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	[SerializeField]
 	private UILabel m_LeftTitleLabel;
@@ -380,7 +380,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DEFAULT, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

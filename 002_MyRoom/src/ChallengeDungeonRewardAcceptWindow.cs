@@ -631,7 +631,7 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
     // フォーカスの設定
     private void SetFocus()
     {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Restriction, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
     // フォーカス対象のオブジェクトリスト取得
     private List<GameObject> GetFocusObjList()

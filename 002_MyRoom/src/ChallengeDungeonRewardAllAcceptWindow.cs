@@ -65,9 +65,9 @@ public class ChallengeDungeonRewardAllAcceptWindow : UiPanelControl
                 // The main button reports No after a success and Yes after a failure, so callers
                 // must branch on the result rather than assume OK means Yes.
                 if (m_IsSuccess)
-                    m_Result(GameConstants.WindowResult.kButtonNo);
+                    m_Result(GameConstants.WindowResult.NO);
                 else
-                    m_Result(GameConstants.WindowResult.kButtonYes);
+                    m_Result(GameConstants.WindowResult.YES);
                 Destroy(gameObject);
             }
         }
@@ -81,13 +81,13 @@ public class ChallengeDungeonRewardAllAcceptWindow : UiPanelControl
             return;
         }
         // Back always reports No, whatever the outcome was.
-        m_Result(GameConstants.WindowResult.kButtonNo);
+        m_Result(GameConstants.WindowResult.NO);
         Destroy(gameObject);
     }
     void SetFocus()
     {
         List<GameObject> gameObjects = GetFocusObjList();
-        UIFocusableComponent.CreateAndSetFocus(gameObjects.ToArray(), UIFocusableComponent.OperationMode.Additional, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(gameObjects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
     List<GameObject> GetFocusObjList()
     {

@@ -586,7 +586,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 		focusObjList.AddRange(GetFocusObjList());
 		focusObjList.AddRange(m_CDRewardBox.GetFocusObjList());
 
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.LeftRight, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 		m_FocusCom.onSubmitKeyAction = (obj) =>
 		{
 			if (obj != null && obj.name == "CategoryBar")
@@ -598,7 +598,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 			}
 		};
 
-		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LeftRight, gameObject);
+		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 		m_CatFocusCom.onSubmitKeyAction = (obj) =>
 		{
 			if (obj != null)

@@ -214,7 +214,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 					{
 						// The result is reported only after the bag window closes, so the caller
 						// sees push_ok after the contents have been shown.
-						m_Result( GameConstants.WindowResult.push_ok );
+						m_Result( GameConstants.WindowResult.OK );
 					}
 					Destroy( gameObject );
 				}
@@ -229,7 +229,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 				{
 					if ( m_Result != null )
 					{
-						m_Result( GameConstants.WindowResult.push_cancel );
+						m_Result( GameConstants.WindowResult.Cancel );
 					}
 					Destroy( gameObject );
 				}
@@ -261,7 +261,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		{
 			// Unlike the open path, this calls m_Result without a null check, so Create must
 			// always be given a callback.
-			m_Result( GameConstants.WindowResult.push_cancel );
+			m_Result( GameConstants.WindowResult.Cancel );
 			Destroy( gameObject );
 
 			yield break;
@@ -290,7 +290,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		}
 
 		// 処理の振り分け
-		m_Result( GameConstants.WindowResult.push_cancel );
+		m_Result( GameConstants.WindowResult.Cancel );
 		Destroy( gameObject );
     }
 
@@ -299,7 +299,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(	GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.STATIC_AXIS, this.gameObject );
+		UIFocusableComponent.CreateAndSetFocus(	GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 	}
 
 	/// <summary>

@@ -141,7 +141,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
     void SetHelpBookElement()
     {
         var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData
-            .Find(UiWindowNameEnum.ChallengeDungeonScene);
+            .Find(UiWindowNameEnum.ChallengeDungeonRewardWindow);
         
         if (contentInviteElement.HasValue)
         {
@@ -367,7 +367,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
                     
                     StartCoroutine(Init());
                 }
-                else if (res == GameConstants.WindowResult.CLOSE)
+                else if (res == GameConstants.WindowResult.Close)
                 {
                     gameObject.SetActive(true);
                 }
@@ -387,7 +387,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 
             ChallengeDungeonRewardOpenWindow.Create((res) =>
             {
-                if (res == GameConstants.WindowResult.CLOSE)
+                if (res == GameConstants.WindowResult.Close)
                 {
                     gameObject.SetActive(true);
                 }
@@ -445,7 +445,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
             GetFocusObjList().ToArray(),
-            UIFocusableComponent.OperationMode.FOCUS_ALL,
+            UIFocusableComponent.OperationMode.NORMAL,
             gameObject);
     }
 

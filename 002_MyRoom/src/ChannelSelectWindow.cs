@@ -259,7 +259,7 @@ public class ChannelSelectWindow : UiPanelControl
 
     private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LINE, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 		// Submitting on a bar moves focus to the login button, except in-game on the channel the
 		// player is already in.
 		m_FocusCom.onSubmitKeyAction = (obj) =>

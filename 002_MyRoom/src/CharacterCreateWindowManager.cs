@@ -153,7 +153,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         var leftFocusObj = new List<GameObject>();
         leftFocusObj.AddRange(m_CCMainCom.GetLeftFocusObjList());
         var leftFocusAndBackKeyHandler = UIFocusableComponent.CreateAndSetFocus(leftFocusObj.ToArray(),
-            UIFocusableComponent.OperationMode.ALL_BUTTON, m_CCMainCom.gameObject);
+            UIFocusableComponent.OperationMode.NORMAL, m_CCMainCom.gameObject);
         UIFocusManager.RequestFocus(leftFocusAndBackKeyHandler);
     }
 

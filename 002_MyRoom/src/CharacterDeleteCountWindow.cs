@@ -59,7 +59,7 @@ public class CharacterDeleteCountWindow : UiPanelControl
 		buttons.Add(m_CancelButtonLabel.transform.parent.gameObject);
 
 		//Populate scan gameobject for back to focus.
-		UIFocusableComponent.CreateAndSetFocus(buttons.ToArray(), UIFocusableComponent.OperationMode.Cursor, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(buttons.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
         // カウントを初期化
         this.m_isCountZERO = false;

@@ -355,7 +355,7 @@ public class ChatLogMenuWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BUTTON_NAVIGATION, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

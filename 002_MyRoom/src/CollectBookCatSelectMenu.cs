@@ -14,7 +14,7 @@ public class CollectBookCatSelectMenu : UiPanelControl
 	private UILabel m_BackButtonLabel;				// 戻るボタンのテキスト
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;		// スクロールバークラス
+	private ScrollBarPanel_lambda m_ScrollBarPanel;		// スクロールバークラス
 
 	private string m_SelectCat;						// 選択したアイテムカテゴリ名
 	private CollectBookMenuManager m_Mane;			// 使用する変数取得用の
@@ -179,7 +179,7 @@ public class CollectBookCatSelectMenu : UiPanelControl
 	private void SetFocus() {
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.LIST_RETURN_MODE,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			this.gameObject
 		);
 	}

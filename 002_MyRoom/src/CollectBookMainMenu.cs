@@ -21,7 +21,7 @@ public class CollectBookMainMenu : UiPanelControl
 	[SerializeField] UILabel m_OpenSettingLabel;
 	[SerializeField] UISprite m_RegistButtonSprite;
 	[SerializeField] UISprite m_OpenSettingButtonSprite;
-	[SerializeField] ScrollBarPanel m_ScrollBarPanel;
+	[SerializeField] ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	public enum CollectOpenSetting {
 		OPEN = 0,
@@ -430,7 +430,7 @@ public class CollectBookMainMenu : UiPanelControl
 
 	void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.AUTO_MOVE, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	List<GameObject> GetFocusObjList()

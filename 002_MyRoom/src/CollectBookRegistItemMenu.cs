@@ -87,7 +87,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 	private BarPageControl m_BarPageCtrl;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	private List<CollectBookUI.CollectBookItemInfo> m_DispItemList;
 
@@ -656,7 +656,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ROW, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 	}
 
 	/// <summary>

@@ -202,7 +202,7 @@ public class CollectBookSearchMenu : UiPanelControl
 	{
 		// Focus order follows the list order: input, then search, then back, moved with up and
 		// down.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UpDown, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	/// <summary>

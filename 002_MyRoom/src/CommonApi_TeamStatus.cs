@@ -54,7 +54,7 @@ public partial class CommonApi : CommonUtil
 	public static void GetTeamMemberInstruction_T1(Action<string> dst)
 	{
 		// Member_A; with the filter above, dst runs only if the server returns this team.
-		GetTeamMemberInstruction(GameConstants.TeamType.Member_A, dst);
+		GetTeamMemberInstruction(GameConstants.TeamType.RED, dst);
 	}
 
 
@@ -67,7 +67,7 @@ public partial class CommonApi : CommonUtil
 	public static void GetTeamMemberInstruction_T2(Action<string> dst)
 	{
 		// Member_B; the same match rule applies.
-		GetTeamMemberInstruction(GameConstants.TeamType.Member_B, dst);
+		GetTeamMemberInstruction(GameConstants.TeamType.BLUE, dst);
 	}
 
 

@@ -87,7 +87,7 @@ public class ContinuouslyCreateWindow : OverlayUiPanelControl
 
 	void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LONG_PUSH, gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		// The cancel key only moves focus to the Cancel button and does not close the window; the
 		// back key closes it.
 		m_FocusCom.onCancelKeyAction = () =>

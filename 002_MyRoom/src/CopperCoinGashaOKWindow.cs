@@ -108,7 +108,7 @@ public class CopperCoinGashaOKWindow : UiPanelControl
 
 		object_list.Add( m_ok_button_label.transform.parent.gameObject );
 
-		UIFocusableComponent.CreateAndSetFocus( object_list.ToArray(), UIFocusableComponent.OperationMode.UpDownKey, this.gameObject );
+		UIFocusableComponent.CreateAndSetFocus( object_list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject );
 	}
 
 }

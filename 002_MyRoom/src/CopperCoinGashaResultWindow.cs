@@ -162,7 +162,7 @@ public class CopperCoinGashaResultWindow : UiPanelControl
 		{
 			Destroy( m_focus.gameObject );
 		}
-		m_focus = UIFocusableComponent.CreateAndSetFocus( object_list.ToArray(), UIFocusableComponent.OperationMode.UpDownKey, this.gameObject );
+		m_focus = UIFocusableComponent.CreateAndSetFocus( object_list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject );
 		// Cancel key only moves focus to OK; closing is left to OnBackKey.
 		m_focus.onCancelKeyAction = () =>
 		{

@@ -544,7 +544,7 @@ public class CopperCoinGashaStatusWindow : UiPanelControl
     /// </summary>
     public void SetFocus()
     {
-        UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus( GetFocusObjects(), UIFocusableComponent.OperationMode.INPUT, this.gameObject );
+        UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus( GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 
         // Focus starts on the close button, so a confirm press right after opening closes the
         // window.

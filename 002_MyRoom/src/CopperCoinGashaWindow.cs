@@ -493,7 +493,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 		}
 		// Any previous focus group is destroyed first so rebuilding after a lineup reload does not
 		// leave two groups active.
-		m_focus = UIFocusableComponent.CreateAndSetFocus(object_list.ToArray(), UIFocusableComponent.OperationMode.HORIZON, this.gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(object_list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		// Cancel moves focus to the close button instead of closing the window directly.
 		m_focus.onCancelKeyAction = () => {
 			m_focus.SelectObject(m_close_button_label.transform.parent.parent.gameObject, false);

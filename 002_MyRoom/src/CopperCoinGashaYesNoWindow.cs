@@ -198,7 +198,7 @@ public class CopperCoinGashaYesNoWindow : UiPanelControl
         focus_list.Add(m_yes_button_label.gameObject.transform.parent.gameObject);
         focus_list.Add(m_no_button_label.gameObject.transform.parent.gameObject);
         m_focus = UIFocusableComponent.CreateAndSetFocus(
-            focus_list.ToArray(), UIFocusableComponent.OperationMode.AllDirection, this.gameObject);
+            focus_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         // The cancel key only moves focus to the No button. It does not answer. The Android back
         // key goes through OnBackKey instead and does answer No.
         m_focus.onCancelKeyAction =

@@ -714,7 +714,7 @@ public class CreateCategoryWindow : UiPanelControl {
 	private void SetHelpBookElement()
 	{
 		
-		var data		= GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.CREATE_MAIN);
+		var data		= GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.CreateCategoryWindow);
 		// ヘルプブックが設定されているかみる
 		if(data.HasValue && data.Value.isEnable)
 		{
@@ -776,10 +776,10 @@ public class CreateCategoryWindow : UiPanelControl {
 				{
 					switch( res)
 					{
-						case GameConstants.WindowResult.UI_BUTTON_BACK:
+						case GameConstants.WindowResult.Back:
 							gameObject.SetActive(true);
 							break;
-						case GameConstants.WindowResult.UI_BUTTON_YES:
+						case GameConstants.WindowResult.YES:
 							gameObject.SetActive(true);
 							PanelInit();
 							StartCoroutine(Init());
@@ -821,10 +821,10 @@ public class CreateCategoryWindow : UiPanelControl {
 		{
 			switch( res)
 			{
-				case GameConstants.WindowResult.UI_BUTTON_BACK:
+				case GameConstants.WindowResult.Back:
 					gameObject.SetActive(true);
 					break;
-				case GameConstants.WindowResult.UI_BUTTON_YES:
+				case GameConstants.WindowResult.YES:
 					gameObject.SetActive(true);
 					PanelInit();
 					StartCoroutine(Init());
@@ -916,7 +916,7 @@ public class CreateCategoryWindow : UiPanelControl {
 	{
 		//-フォーカス判定の追加
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.VERTICALLY,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject);
 		
 		//-登録ボタン追加

@@ -675,9 +675,9 @@ public class CreateItemDetailWindow : UiPanelControl
                     selectWindow.gameObject.SetActive(true);
                     SetInfo(m_recipe); // 情報を再読み込み
                 }
-                else if (res == GameConstants.WindowResult.BUTTON1)
+                else if (res == GameConstants.WindowResult.BUTTON_1)
                 {
-                    selectWindow.CloseExec(GameConstants.WindowResult.BUTTON1);
+                    selectWindow.CloseExec(GameConstants.WindowResult.BUTTON_1);
                 }
                 else
                 {

@@ -275,7 +275,7 @@ public class CreateItemSelectWindow : UiPanelControl
             // 戻るボタンの動作
             case "BackLabel":
                 // The result is reported before anything is destroyed.
-                result(GameConstants.WindowResult.Yes);
+                result(GameConstants.WindowResult.YES);
                 //----- 製作窓の削除
                 if (npcItemDetail != null)
                 {
@@ -344,7 +344,7 @@ public class CreateItemSelectWindow : UiPanelControl
     {
         // This mirrors the Back button: report first, then destroy one detail window and this
         // screen.
-        result(GameConstants.WindowResult.Yes);
+        result(GameConstants.WindowResult.YES);
         if (npcItemDetail != null)
         {
             Destroy(npcItemDetail.gameObject);
@@ -400,7 +400,7 @@ public class CreateItemSelectWindow : UiPanelControl
         }
 
         //--- フォーカスコンポーネント生成 ---
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.VERTICAL_MOVE, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         //--- キャンセルキー押下時フォーカス ---
         m_FocusCom.onCancelKeyAction = () =>
         {

@@ -586,7 +586,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_Title),
 															StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_Message));
-			this.result(GameConstants.WindowResult.NONE);
+			this.result(GameConstants.WindowResult.None);
 			Destroy(selectBagWindow.gameObject);
 			Destroy(detailWindow.gameObject);
 			Destroy(gameObject);
@@ -597,7 +597,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_Title),
 															StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_GarageMessage));
-			this.result(GameConstants.WindowResult.NONE);
+			this.result(GameConstants.WindowResult.None);
 			Destroy(selectBagWindow.gameObject);
 			Destroy(detailWindow.gameObject);
 			Destroy(gameObject);
@@ -610,7 +610,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			// cannot close it a second time. It is set back to false only after a successful
 			// craft.
 			isBackKey = true;
-			this.result(GameConstants.WindowResult.NONE);
+			this.result(GameConstants.WindowResult.None);
 			yield break;
 		}
 
@@ -719,7 +719,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			}
 			else
 			{
-				result(GameConstants.WindowResult.CANCEL);
+				result(GameConstants.WindowResult.Cancel);
 				Destroy(selectBagWindow.gameObject);
 				Destroy(detailWindow.gameObject);
 				Destroy(gameObject);
@@ -738,7 +738,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			return;
 		}
 
-		result(GameConstants.WindowResult.CANCEL);
+		result(GameConstants.WindowResult.Cancel);
 		Destroy(selectBagWindow.gameObject);
 		Destroy(detailWindow.gameObject);
 		Destroy(gameObject);
@@ -764,7 +764,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			listFocusObj.ToArray(),
-			UIFocusableComponent.OperationMode.Mode3, this.gameObject);
+			UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
 		// The cancel key moves focus to the No button rather than closing the window.
 		m_FocusCom.onCancelKeyAction = () =>

@@ -367,7 +367,7 @@ public class CreateSkillCheckWindow : UiPanelControl
 			{
 				yield return ItemCreateExec();
 				// The callback reports Yes even when crafting failed on the server.
-				result.Invoke(GameConstants.WindowResult.Yes);
+				result.Invoke(GameConstants.WindowResult.YES);
 				UnityEngine.Object.Destroy(detailWindow.gameObject);
 				UnityEngine.Object.Destroy(gameObject);
 			}
@@ -401,7 +401,7 @@ public class CreateSkillCheckWindow : UiPanelControl
 		List<GameObject> list = new List<GameObject>();
 		list.AddRange(GetFocusObjList());
 		list.AddRange(detailWindow.GetFocusObjList());
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.UpDown, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 		// The cancel key moves focus to the No button rather than closing the window straight
 		// away.
 		m_FocusCom.onCancelKeyAction = delegate

@@ -650,7 +650,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
             // ウィンドウ生成
             CreateSkillMaterialSelectWindow.Create((res) => 
             {
-                if (res == GameConstants.WindowResult.CANCEL)
+                if (res == GameConstants.WindowResult.Cancel)
                 {
                     gameObject.SetActive(true);
                     selectWindow.gameObject.SetActive(true);
@@ -666,7 +666,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
         {
             CreateSkillCheckWindow.Create((res) =>
             {
-                if (res == GameConstants.WindowResult.CANCEL)
+                if (res == GameConstants.WindowResult.Cancel)
                 {
                     gameObject.SetActive(true);
                     selectWindow.gameObject.SetActive(true);

@@ -646,7 +646,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		if (this.NoLabel.transform.parent.gameObject == component)
 		{
 			// 素材選択ウィンドウを破棄
-			this.result(GameConstants.WindowResult.kBack);
+			this.result(GameConstants.WindowResult.Back);
 			Destroy(this.selectBagWindow.gameObject);
             Destroy(this.gameObject);
         }
@@ -661,7 +661,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		if (isBackKey)
 			return;
 
-		result(GameConstants.WindowResult.kBack);
+		result(GameConstants.WindowResult.Back);
 		Destroy(selectBagWindow.gameObject);
 		Destroy(gameObject);
 	}
@@ -683,7 +683,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		var Objs = new List<GameObject>();
 		Objs.AddRange(GetFocusObjList());
 		Objs.AddRange(selectBagWindow.GetFocusObjList());
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(Objs.ToArray(), UIFocusableComponent.OperationMode.TWO_DIMENSION, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(Objs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
 		// Cancel moves focus to the No button instead of closing directly.
 		m_FocusCom.onCancelKeyAction = () => m_FocusCom.SelectObject(NoLabel.transform.parent.gameObject, false);

@@ -232,6 +232,6 @@ public class CreateSuccessWindow : UiPanelControl
 		focusList.Add(OneMoreButtonLabel.transform.parent.gameObject);
 		focusList.Add(CategoryButtonLabel.transform.parent.gameObject);
 
-		UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 }

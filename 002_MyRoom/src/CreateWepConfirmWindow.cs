@@ -59,7 +59,7 @@ public class CreateWepConfirmWindow : UiPanelControl
     /// 改造バーパネル.
     /// </summary>
     [SerializeField]
-    private ScrollBarPanel m_ScrollBarPanel = null;
+    private ScrollBarPanel_lambda m_ScrollBarPanel = null;
 
     /// <summary>
     /// 強化額ラベル.
@@ -555,7 +555,7 @@ public class CreateWepConfirmWindow : UiPanelControl
     private void SetFocus()
     {
         // フォーカスコンポーネントの設定.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SCROLL_KEY_ONLY, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         // The cancel key only moves focus to the cancel button. It does not cancel directly.
         m_FocusCom.onCancelKeyAction = () =>
         {

@@ -8,7 +8,7 @@ public class CreateWepSelectWindow : UiPanelControl
     [SerializeField] private UILabel m_TitleLabel = null;
     [SerializeField] private UILabel m_OKLabel = null;
     [SerializeField] private UILabel m_BackLabel = null;
-    [SerializeField] private ScrollBarPanel m_ScrollBarPanel = null;
+    [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel = null;
     [SerializeField] private UIDraggablePanel m_ParentPanel = null;
     [SerializeField] private BarPageControl m_barPageControl = null;
 
@@ -372,7 +372,7 @@ public class CreateWepSelectWindow : UiPanelControl
     /// </summary>
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.PASSIVE, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
         // 決定ボタン押下時のアクションを登録.
         m_FocusCom.onSubmitKeyAction = (obj) =>

@@ -55,7 +55,7 @@ public class CreateWepTypeSelectWindow : UiPanelControl
 
 	/// <summary>素材一覧</summary>
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	/// <summary>親パネル</summary>
 	[SerializeField]
@@ -389,7 +389,7 @@ public class CreateWepTypeSelectWindow : UiPanelControl
 	{
 		// フォーカス可能なものゲームオブジェクトをリストで渡す.
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertical, gameObject);
+			UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
 		// 決定ボタンを押した時に動く動作を登録
 		m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
@@ -408,7 +408,7 @@ public class CreateWepTypeSelectWindow : UiPanelControl
 
 		// 右のウィンドウのフォーカス設定
 		m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertical, gameObject);
+			UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 		// キャンセルキー時のアクションを追加します.
 		m_RightFocusCom.onCancelKeyAction = () =>
 		{

@@ -15,7 +15,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 
 	[SerializeField] private UILabel m_amountLabel;				// 所持数
 	[SerializeField] private ItemDescPanel m_itemDescPanel;		// 説明文パネル
-	[SerializeField] private ScrollBarPanel m_ScrollBarPanel;	// スクロールバーパネル
+	[SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;	// スクロールバーパネル
 	[SerializeField] private BarPageControl m_BarPageCtrl;		// バーページ管理クラス
 	[SerializeField] private GameObject m_itemBarBaseCreatePoint;			// ItemBarBase生成用座標
 	[SerializeField] private PullDownListButton m_PullDownListButton;		// プルダウンボタン
@@ -577,7 +577,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		}
 		// Recreated after every page rebuild because the bar objects in the focus list were
 		// destroyed.
-		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.Free, this.gameObject);
+		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		m_focusCom.onSubmitKeyAction = (GameObject obj) =>
 		{
             if (obj != null)

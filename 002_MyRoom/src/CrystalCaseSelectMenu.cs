@@ -36,7 +36,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 	private ItemDescPanel m_itemDescPanel;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	[SerializeField]
 	private BarPageControl m_BarPageCtrl;
@@ -130,7 +130,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 
 	private void SetHelpBookElement()
 	{
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.Y_Memory);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.CrystalCase);
 		if (contentInviteElement.HasValue)
 		{
 			ContentInviteElement value = contentInviteElement.Value;

@@ -440,7 +440,7 @@ public class DPRepairItemMenu : UiPanelControl
 		// フォーカスオブジェクト設定
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.ALWAYS,
+			UIFocusableComponent.OperationMode.NORMAL,
 			gameObject);
 
 		// 戻るボタンの実行

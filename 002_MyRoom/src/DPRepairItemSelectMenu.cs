@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 public class DPRepairItemSelectMenu : UiPanelControl
 {
-	/// <summary>ScrollBarPanel</summary>
+	/// <summary>ScrollBarPanel_lambda</summary>
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPannel;
+	private ScrollBarPanel_lambda m_ScrollBarPannel;
 	/// <summary>アイテム説明</summary>
 	[SerializeField]
 	private UILabel m_DescLabel;

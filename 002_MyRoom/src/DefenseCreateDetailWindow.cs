@@ -413,7 +413,7 @@ public class DefenseCreateDetailWindow : UiPanelControl
 	void SetFocus()
 	{
 		var topFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-																UIFocusableComponent.OperationMode.FREE,
+																UIFocusableComponent.OperationMode.NORMAL,
 																this.gameObject);
 	}
 

@@ -324,7 +324,7 @@ public class DefenseCreateWindow : UiPanelControl
         }
         else
         {
-            currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Strict, this.gameObject);
+            currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
     }
     /// <summary>

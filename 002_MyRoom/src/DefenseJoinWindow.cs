@@ -283,7 +283,7 @@ public class DefenseJoinWindow : UiPanelControl
 
     private void SetFocus()
     {
-        UIFocusableComponent result = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, gameObject);
+        UIFocusableComponent result = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -398,7 +398,7 @@ public class DefenseRankingDetailWindow : UiPanelControl
 		{
 			currentFocusCom.SetParts(GetFocusObjList(), false);
 		}
-		currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CONTROL_X, base.gameObject);
+		currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

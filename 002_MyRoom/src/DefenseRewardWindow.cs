@@ -544,7 +544,7 @@ public class DefenseRewardWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent uIFocusableComponent = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TWO_WAY, base.gameObject);
+		UIFocusableComponent uIFocusableComponent = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Focus starts on the close button.
 		uIFocusableComponent.SelectObject(closeButton, false);
 	}

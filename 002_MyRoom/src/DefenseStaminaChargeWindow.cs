@@ -244,7 +244,7 @@ public class DefenseStaminaChargeWindow : UiPanelControl
 	
 	private void SetFocus()
 	{
-		UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.PANEL, this.gameObject);
+		UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		
 		// The back button starts selected so an accidental confirm does not spend an item.
 		focus.SelectObject(this.backButton, false);

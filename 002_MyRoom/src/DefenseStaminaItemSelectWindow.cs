@@ -7,7 +7,7 @@ using UnityEngine;
 public class DefenseStaminaItemSelectWindow : UiPanelControl
 {
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPannel;
+	private ScrollBarPanel_lambda m_ScrollBarPannel;
 
 	[SerializeField]
 	private UILabel m_DescLabel;
@@ -230,7 +230,7 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.Horizontal,gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.HORIZONTAL,gameObject);
 		// The back button moves right to the use button, and the use button moves left back to it.
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BackButtonLabel.transform.parent.gameObject,null,null,m_SelectButtonLabel.transform.parent.gameObject,null));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_SelectButtonLabel.transform.parent.gameObject,null,null,null,m_BackButtonLabel.transform.parent.gameObject));

@@ -375,7 +375,7 @@ public class DefenseTopControl : MonoBehaviour
 		var contentInviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData;
 		// The help button only appears when a matching entry exists and is enabled; otherwise
 		// helpBookElement stays null and OnClickHelpButton returns early.
-		var campaignItem = contentInviteData.Find(UiWindowNameEnum.WindowDefenseClickerTop);
+		var campaignItem = contentInviteData.Find(UiWindowNameEnum.DefenseRoomSelectMenu);
 		if (campaignItem.HasValue)
 		{
 			var info = campaignItem.Value;

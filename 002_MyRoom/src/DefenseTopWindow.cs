@@ -304,7 +304,7 @@ public class DefenseTopWindow : UiPanelControl
     {
         // The cursor-mode focus covers the buttons, the checkbox, all bars and the page controls,
         // in list order.
-        UIFocusableComponent obj = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray() ,UIFocusableComponent.OperationMode.Cursor, this.gameObject);
+        UIFocusableComponent obj = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray() ,UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         // Initial focus goes to the close button.
         obj.SelectObject(closeButton, false);
     }

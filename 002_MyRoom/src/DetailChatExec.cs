@@ -72,7 +72,7 @@ public class DetailChatExec : UiPanelControl
 		CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CLOSE_BUTTON);
 		// The help button is hidden only when a help entry exists and the invite is disabled. If
 		// there is no entry, the button stays visible, and OnClickHelpBook does nothing.
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ContentInvite_1);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.DetailChatExec);
 		bool flag = contentInviteElement.HasValue;
 		if (flag)
 		{

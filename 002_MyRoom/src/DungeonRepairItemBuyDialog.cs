@@ -74,7 +74,7 @@ public class DungeonRepairItemBuyDialog : IndividualWebItemBuyDialog
             else
             {
                 //指定の結果処理を呼ぶ
-                m_Result(GameConstants.WindowResult.OPER_FAILURE);
+                m_Result(GameConstants.WindowResult.FAILURE);
                 Destroy(this.gameObject);
             }
         },

@@ -75,10 +75,10 @@ public class DungeonRepairMenu : MonoBehaviour {
 								)
 							);
 						}
-						else if( res2 == GameConstants.WindowResult.SUB ) //運営報酬を取る
+						else if( res2 == GameConstants.WindowResult.Sub ) //運営報酬を取る
 						{
 							WindowClose(false, repair_point_item_no);
-						}else if( res2 == GameConstants.WindowResult.BACK ) //アイテムもらわない
+						}else if( res2 == GameConstants.WindowResult.Back ) //アイテムもらわない
 						{
 							WindowClose(false, repair_point_item_no);
 						}

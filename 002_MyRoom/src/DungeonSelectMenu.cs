@@ -77,7 +77,7 @@ public class DungeonSelectMenu : UiPanelControl
     private void SetHelpBookElement()
     {
         ContentInviteData contentInviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData;
-        ContentInviteElement? element = contentInviteData.Find(UiWindowNameEnum.WINDOW_DUNGEON_SELECT);
+        ContentInviteElement? element = contentInviteData.Find(UiWindowNameEnum.DungeonSelectMenu);
 
         // With no invite entry or a disabled one, the button is hidden and m_helpBookElement stays
         // null, which makes ClickHelpBookButton do nothing.
@@ -195,7 +195,7 @@ public class DungeonSelectMenu : UiPanelControl
     private void SetFocus()
     {
         // Only the three menu buttons are focusable; the help book button is not in the list.
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DISABLE_UNDER, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     //フォーカスをセットする要素のリストを取得

@@ -420,7 +420,7 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 
 		UIFocusableComponent.CreateAndSetFocus(
 			components.ToArray(),
-			UIFocusableComponent.OperationMode.ALL,
+			UIFocusableComponent.OperationMode.NORMAL,
 			gameObject);
 	}
 }

@@ -198,7 +198,7 @@ public class EQUpgradeCountOnlyWindow : UiPanelControl {
 		UIFocusableComponent.CreateAndSetFocus
 		(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Recursive,
+			UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject
 		);
 	}

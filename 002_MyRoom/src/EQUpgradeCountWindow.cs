@@ -221,7 +221,7 @@ public class EQUpgradeCountWindow : UiPanelControl {
 		UIFocusableComponent.CreateAndSetFocus
 		(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Recursive,
+			UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject
 		);
 	}

@@ -1273,7 +1273,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 	#region Focus
 	void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MOVE, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		
 		m_BagBarList.SetFocusMoveAction( m_FocusCom );
 		m_MaterialBarList.SetFocusMoveAction( m_FocusCom );

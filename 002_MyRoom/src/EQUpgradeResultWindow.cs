@@ -100,7 +100,7 @@ public class EQUpgradeResultWindow : UiPanelControl
 
 		UIFocusableComponent.CreateAndSetFocus(
 			btnObjList.ToArray(),
-			UIFocusableComponent.OperationMode.VERTICAL_FIRST_VALUE,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			this.gameObject);
 	}
 

@@ -19,7 +19,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 	[SerializeField]	UILabel					m_okButtonLabel;
 	[SerializeField]	UILabel					m_amountLabel;
 	[SerializeField]	ItemDescPanel			m_itemDescPanel;
-	[SerializeField]	ScrollBarPanel			m_ScrollBarPanel;			//!< スクロールバーパネル
+	[SerializeField]	ScrollBarPanel_lambda			m_ScrollBarPanel;			//!< スクロールバーパネル
 	[SerializeField]	BarPageControl			m_BarPageCtrl;
 	[SerializeField]	GameObject				m_itemBarBaseCreatePoint;
 	[SerializeField]	PullDownListButton		m_PullDownListButton;		//!< 上部選択ボタン
@@ -571,7 +571,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 			// panel.
 			GameObject.Destroy(m_focusCom.gameObject);
 		}
-		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.Vertical, this.gameObject);
+		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 		m_focusCom.onSubmitKeyAction = (GameObject obj) => {
 			if (obj != null) {
 				// バーならOK

@@ -1080,7 +1080,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         // The list built here follows the focus order: storage toggle, the category pull-down
         // (only when the new filter is in use), bars, the detail panel, then the close and OK
         // buttons.
-        UIFocusableComponent focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.Swivel, this.gameObject);
+        UIFocusableComponent focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         focusCom.onSubmitKeyAction = (GameObject obj) => {
            
             if(obj != null)

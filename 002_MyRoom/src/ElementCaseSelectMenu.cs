@@ -11,7 +11,7 @@ public class ElementCaseSelectMenu : UiPanelControl
     [SerializeField] private UILabel m_amountLabel;
     [SerializeField] private UILabel m_descMessageButtonLabel;
     [SerializeField] private ItemDescPanel m_itemDescPanel;
-    [SerializeField] private ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField] private BarPageControl m_BarPageCtrl;
     [SerializeField] private UIButton m_descMessageButton;
     [SerializeField] private UITextButton m_detailButton;
@@ -115,7 +115,7 @@ public class ElementCaseSelectMenu : UiPanelControl
     }
     private void SetHelpBookElement()
     {
-        var help_content = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ElementCaseWindow );
+        var help_content = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ElementCase );
         if ( help_content.HasValue && help_content.Value.isEnable )
         {
             m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find( help_content.Value.help_book_id );

@@ -268,7 +268,7 @@ public class ElementGranrDialogWindow : UiPanelControl
         // Focus cycles between the confirm and cancel buttons with Tab or a joypad.
         m_FocusCom =
             UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.TabJoyPad, gameObject);
+                UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     /// <summary>

@@ -188,7 +188,7 @@ public partial class ElementGranrItemSelectWindow : UiPanelControl
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-															UIFocusableComponent.OperationMode.Mix, gameObject);
+															UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

@@ -517,7 +517,7 @@ public class ElementGranrWindow : UiPanelControl
             OkWindowExec.Create(
                 (bool res) =>
                 {
-                    m_Result(GameConstants.WindowResult.CLOSE);
+                    m_Result(GameConstants.WindowResult.Close);
                     Destroy(this.gameObject);
                 },
                 StringTable.GetStringTable(StringTable.TableData.ELEMENT_GRANR_BUTTON),
@@ -749,7 +749,7 @@ public class ElementGranrWindow : UiPanelControl
                             {
                                 case GameConstants.WindowResult.OK:
                                     {
-                                        m_Result(GameConstants.WindowResult.CLOSE);
+                                        m_Result(GameConstants.WindowResult.Close);
                                         Destroy(this.gameObject);
                                     }
                                     break;
@@ -775,7 +775,7 @@ public class ElementGranrWindow : UiPanelControl
                             {
                                 case GameConstants.WindowResult.OK:
                                     {
-                                        m_Result(GameConstants.WindowResult.CLOSE);
+                                        m_Result(GameConstants.WindowResult.Close);
                                         Destroy(this.gameObject);
                                     }
                                     break;
@@ -827,7 +827,7 @@ public class ElementGranrWindow : UiPanelControl
 
             case GameConstants.ComponentAttribute.CLOSE_BUTTON:
                 {
-                    m_Result(GameConstants.WindowResult.CLOSE);
+                    m_Result(GameConstants.WindowResult.Close);
                     Destroy(this.gameObject);
                     break;
                 }
@@ -851,7 +851,7 @@ public class ElementGranrWindow : UiPanelControl
             return;
         }
 
-        m_Result(GameConstants.WindowResult.CLOSE);
+        m_Result(GameConstants.WindowResult.Close);
         Destroy(this.gameObject);
     }
     #region ショップ
@@ -893,7 +893,7 @@ public class ElementGranrWindow : UiPanelControl
     #region コントローラー
     private void SetFocus()
     {
-        m_LeftFocusCom = UIFocusableComponent.CreateAndSetFocus(GetLeftFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, this.gameObject);
+        m_LeftFocusCom = UIFocusableComponent.CreateAndSetFocus(GetLeftFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 
         m_LeftFocusCom.onSubmitKeyAction = (obj) =>
         {
@@ -923,7 +923,7 @@ public class ElementGranrWindow : UiPanelControl
             }
         };
 
-        m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, this.gameObject);
+        m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
         // Cancel on the right-hand group returns focus to the left and puts the cursor back on the
         // bar that was selected.
         m_RightFocusCom.onCancelKeyAction = () =>

@@ -289,7 +289,7 @@ public class ElementUpgradeWindow : UiPanelControl {
             string.Format(StringTable.GetStringTable(StringTable.TableData.ELEMENT_UPGRADE_CONFIRM), ele.jpName, m_RightTitleLabel.text)).SetPivot(UIWidget.Pivot.Left);
         }
         else if (buttonName == Module.gxl<string>(1205552279u)) {
-            m_Result(GameConstants.WindowResult.CANCEL);
+            m_Result(GameConstants.WindowResult.Cancel);
             Destroy(this.gameObject);
         }
     }
@@ -300,14 +300,14 @@ public class ElementUpgradeWindow : UiPanelControl {
         if (OverlayUiPanelControl.isExist) {
             return;
         }
-        m_Result(GameConstants.WindowResult.CANCEL);
+        m_Result(GameConstants.WindowResult.Cancel);
         Destroy(gameObject);
     }
 
     void SetFocus() {
         // Left group: every item bar plus the close button; submitting anything other than the
         // named object hands focus to the right group.
-        m_LeftFocusCom = UIFocusableComponent.CreateAndSetFocus(GetLeftFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, gameObject);
+        m_LeftFocusCom = UIFocusableComponent.CreateAndSetFocus(GetLeftFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         m_LeftFocusCom.onSubmitKeyAction = obj => {
             if (obj != null) {
                 if (obj.name == Module.gxm<string>(4171907450u)) {
@@ -317,7 +317,7 @@ public class ElementUpgradeWindow : UiPanelControl {
             }
         };
 
-        m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, gameObject);
+        m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         // Cancel on the right returns to the left and puts the cursor back on the selected bar
         // instead of the first entry.
         m_RightFocusCom.onCancelKeyAction = () => {

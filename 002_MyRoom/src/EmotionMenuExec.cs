@@ -166,7 +166,7 @@ public class EmotionMenuExec : UiPanelControl
             m_ShortcutButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.EMOTION_MENU_SHORT_CUT);
             m_EmoShortCutButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.EMOTION_MENU_EMOTION_SHORT_CUT);
 
-            ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.Emotion);
+            ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.EmotionMenuExec);
 
             if (contentInviteElement != null)
             {
@@ -365,9 +365,9 @@ public class EmotionMenuExec : UiPanelControl
         if (null != m_FocusCom && 0 <= nCount && bar_pagectrl_list != null)
         {
             GameObject selectedObj = m_BarList[nCount].gameObject;
-            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[0], UIFocusableComponent.PadInputDir.Left, selectedObj);
-            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[1], UIFocusableComponent.PadInputDir.Left, selectedObj);
-            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[2], UIFocusableComponent.PadInputDir.Left, selectedObj);
+            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[0], UIFocusableComponent.PadInputDir.LEFT, selectedObj);
+            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[1], UIFocusableComponent.PadInputDir.LEFT, selectedObj);
+            m_FocusCom.UpdateItemLinkElem(bar_pagectrl_list[2], UIFocusableComponent.PadInputDir.LEFT, selectedObj);
         }
     }
 
@@ -515,7 +515,7 @@ public class EmotionMenuExec : UiPanelControl
         var _focusList = GetFocusObjList();
 
         // UIFocusableComponent作成
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(_focusList.ToArray(), UIFocusableComponent.OperationMode.AllAxis, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(_focusList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         m_FocusCom.disableDefaultLRMove = true;
 
         m_FocusCom.SetCancelButtonChange(m_CloseButtonLabel.transform.parent.gameObject);

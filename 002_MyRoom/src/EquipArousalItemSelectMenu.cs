@@ -16,7 +16,7 @@ public class EquipArousalItemSelectMenu : UiPanelControl
 	[SerializeField] private UILabel m_BackButtonLabel;
 	[SerializeField] private UILabel m_InfoLabel;
 	[SerializeField] private ItemDescPanel m_ItemDescPanel;
-	[SerializeField] private ScrollBarPanel m_ScrollBarPanel;
+	[SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;
 	[SerializeField] private ItemBarBase m_SelectItemBar;
 
 	private CompactDictionary<string, InventoryListResponsePacket.Bag> m_ItemBarTable =

@@ -29,7 +29,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
     [SerializeField]
     ItemBarBase m_ArousalEquipBar;
     [SerializeField]
-    ScrollBarPanel m_ScrollBarPanel;
+    ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField]
     UILabel m_OKButton100Label;
     [SerializeField]
@@ -531,7 +531,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
     void SetFocus()
     {
         // A fresh focus component is built from the current bars each time.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Cursor, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         m_FocusCom.onCancelKeyAction = () =>
         {
             // The cancel key only moves the cursor to the cancel button; it does not cancel.

@@ -38,7 +38,7 @@ public class EquipArousalSelectMenu : UiPanelControl
     private ItemDescPanel m_ItemDescPanel;              // アイテム詳細
 
     [SerializeField]
-    private ScrollBarPanel m_ScrollBarPanel;            // バーインスタンス（スクロール中）表示用
+    private ScrollBarPanel_lambda m_ScrollBarPanel;            // バーインスタンス（スクロール中）表示用
 
     private CompactDictionary<GameObject, EquipSite> m_EquipSiteBarTable = new CompactDictionary<GameObject, EquipSite>();
 
@@ -447,7 +447,7 @@ public class EquipArousalSelectMenu : UiPanelControl
     private void SetFocus()
     {
         // フォーカス制御の作成と初期化
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         // キャンセルアクションを追加
         m_FocusCom.onCancelKeyAction = () =>

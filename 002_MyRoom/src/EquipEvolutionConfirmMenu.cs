@@ -494,6 +494,6 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		// OnChildClick matches by name.
 		focusObjs.Add( m_EvolutionButtonLabel.transform.parent.gameObject );
 		focusObjs.Add( m_CancelButtonLabel.transform.parent.gameObject );
-		UIFocusableComponent.CreateAndSetFocus( focusObjs.ToArray(), UIFocusableComponent.OperationMode.NULL, gameObject );
+		UIFocusableComponent.CreateAndSetFocus( focusObjs.ToArray(), UIFocusableComponent.OperationMode.NONE, gameObject );
 	}
 }

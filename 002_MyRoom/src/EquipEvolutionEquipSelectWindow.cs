@@ -17,7 +17,7 @@ public class EquipEvolutionEquipSelectWindow : UiPanelControl
     [SerializeField]
     private Collider checkboxCollider;
     [SerializeField]
-    private ScrollBarPanel m_scroll_panel;
+    private ScrollBarPanel_lambda m_scroll_panel;
     [SerializeField]
     private BarListManager m_bar_manager;
     [SerializeField]
@@ -225,7 +225,7 @@ public class EquipEvolutionEquipSelectWindow : UiPanelControl
         list_focus_objects.AddRange(m_bar_manager.GetFocusObjects());
         list_focus_objects.AddRange(m_bar_page_control.GetFocusObjList());
         list_focus_objects.Add(m_close_button_label.transform.parent.gameObject);
-        m_focus = UIFocusableComponent.CreateAndSetFocus(list_focus_objects.ToArray(), UIFocusableComponent.OperationMode.List_LeftRight, gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(list_focus_objects.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
     }
 
     /// <summary>

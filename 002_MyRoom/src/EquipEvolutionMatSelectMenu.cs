@@ -11,7 +11,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 	private UILabel m_RightTitleLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	[SerializeField]
 	private UILabel m_BackButtonLabel;

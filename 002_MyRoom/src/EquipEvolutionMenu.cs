@@ -13,7 +13,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 	private BarPageControl m_BarPageCtrl;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	[SerializeField]
 	private EquipEvolutionMatDisp m_ItemMatPanel;
@@ -757,7 +757,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 	}
 
 	private void SetFocus() {
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NormalOperation, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_FocusCom.onSubmitKeyAction = delegate(GameObject obj) {
 			if (obj != null) {
 				var name = obj.name;
@@ -769,7 +769,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 				}
 			}
 		};
-		m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NormalOperation, gameObject);
+		m_RightFocusCom = UIFocusableComponent.CreateAndSetFocus(GetRightFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_RightFocusCom.onCancelKeyAction = delegate() {
 			m_RightFocusCom.enabled = false;
 		};

@@ -68,6 +68,6 @@ public class EquipEvolutionResultFailMenu : UiPanelControl
 	{
 		List<GameObject> list = new List<GameObject>();
 		list.Add(this.m_OKButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SELECT, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 }

@@ -125,7 +125,7 @@ public class EquipEvolutionResultSuccessMenu : UiPanelControl
 	{
 		List<GameObject> list = new List<GameObject>();
 		list.Add(this.m_OKButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SELECT, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private string GetAfterItemParam(ItemElement Item, int Level, WeaponTypeElement type)

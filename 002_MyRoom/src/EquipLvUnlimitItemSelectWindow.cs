@@ -12,7 +12,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
     #region UI
     [SerializeField] private ItemDescPanel m_ItemDescPanel;
     [SerializeField] private DispItemBarBase m_DispItemBar;
-    [SerializeField] private ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;
 
     [SerializeField] private UILabel m_LeftTitleLabel;
     [SerializeField] private UILabel m_RightTitleLabel;
@@ -41,7 +41,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
 
         //フォーカスさせるものを登録
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-                                                            UIFocusableComponent.OperationMode.SINGLE_SELECT, this.gameObject);
+                                                            UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
         //キャンセルキーを押されたときの動作を設定
         m_FocusCom.onCancelKeyAction = delegate ()

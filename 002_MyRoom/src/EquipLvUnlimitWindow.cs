@@ -45,7 +45,7 @@ public class EquipLvUnlimitWindow : UiPanelControl
         m_OKLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_BUTTON_OK);
         m_CancelLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_BUTTON_NG);
         // Focus order follows the list: OK first, then cancel.
-        UIFocusableComponent com = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.WINDOW, this.gameObject);
+        UIFocusableComponent com = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         com.onCancelKeyAction = () =>
         {
             // The cancel key only moves focus to the cancel button instead of closing, so the

@@ -22,7 +22,7 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 	private ItemDescPanel m_itemDescPanel;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	private List<ItemBarBase> m_BarList = new List<ItemBarBase>();
 
@@ -175,6 +175,6 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.GENERAL, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 }

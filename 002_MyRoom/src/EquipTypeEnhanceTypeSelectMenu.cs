@@ -29,7 +29,7 @@ public class EquipTypeEnhanceTypeSelectMenu : UiPanelControl
 	[SerializeField] private UILabel m_closeButtonLabel				    = null;
 
 	[SerializeField] private MatDispPanel m_matDispPanel				= null;
-	[SerializeField] private ScrollBarPanel m_ScrollBarPanel			= null;
+	[SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel			= null;
 	[SerializeField] private GameObject m_itemBarBaseCreatePoint		= null;
 
 	[SerializeField] private UIButton m_okButton					= null;
@@ -313,7 +313,7 @@ public class EquipTypeEnhanceTypeSelectMenu : UiPanelControl
 	private void SetFocus()
     {
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
-			GetFocusObjList(), UIFocusableComponent.OperationMode.FINE, this.gameObject);
+			GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
 		{
 			if (obj == null) {

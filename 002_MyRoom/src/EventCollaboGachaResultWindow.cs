@@ -231,7 +231,7 @@ public class EventCollaboGachaResultWindow : UiPanelControl
 		// focus handler.
 		if (m_focus != null) Object.Destroy(m_focus.gameObject);
 
-		m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.BTN_SEL_CLOSE, this.gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
 		// The cancel key moves focus to the OK button instead of closing, so a second press has to
 		// confirm on OK.

@@ -158,7 +158,7 @@ public class EventCollaboGachaWindow : UiPanelControl {
 	private void SetHelpBookElement()
 	{
 		// ヘルプコンテンツ情報取得
-		ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.COPPER_COIN_GACHA_WINDOW);			
+		ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.EventCollaboGachaWindow);			
 		// Without a help entry for this window the button is hidden; an entry that exists but is
 		// disabled leaves the element null and is hidden below.
 		if(element.HasValue == true)
@@ -1088,7 +1088,7 @@ public class EventCollaboGachaWindow : UiPanelControl {
 		}
 
 		// ガシャのフォーカスを取る
-		m_Forcus = UIFocusableComponent.CreateAndSetFocus( GetForcusObjList().ToArray(), UIFocusableComponent.OperationMode.CURSOR, gameObject );
+		m_Forcus = UIFocusableComponent.CreateAndSetFocus( GetForcusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 
 		// 選択中のガシャバーを選ぶ
 		m_Forcus.SelectObject( m_SelectGachaBar.gameObject, false );

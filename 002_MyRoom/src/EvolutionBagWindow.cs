@@ -148,7 +148,7 @@ public class EvolutionBagWindow : UiPanelControl
 	{
 		// The help button shows only when the invite entry is missing or enabled and a help book
 		// is found for it.
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.CabbageFarm);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.EvolutionBagWindow);
 		if (contentInviteElement.HasValue)
 		{
 			if (!contentInviteElement.Value.isEnable)
@@ -617,7 +617,7 @@ public class EvolutionBagWindow : UiPanelControl
 		List<GameObject> list = new List<GameObject>();
 		list.AddRange(GetFocusObjList());
 		list.AddRange(m_EvolutionReward.GetFocusObjList());
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Parts, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Submitting on the category button hands controller input to the category focus;
 		// submitting a category gives it back.
 		m_FocusCom.onSubmitKeyAction = delegate(GameObject obj)
@@ -627,7 +627,7 @@ public class EvolutionBagWindow : UiPanelControl
 				m_CatFocusCom.enabled = true;
 			}
 		};
-		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Parts, base.gameObject);
+		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		m_CatFocusCom.onSubmitKeyAction = delegate(GameObject obj)
 		{
 			if (!(obj == null))

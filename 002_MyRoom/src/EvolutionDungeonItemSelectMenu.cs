@@ -10,7 +10,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 	private bool m_isMsg;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPannel;
+	private ScrollBarPanel_lambda m_ScrollBarPannel;
 
 	[SerializeField]
 	private UILabel m_DescLabel;
@@ -281,7 +281,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TARGET, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Explicit links let focus move sideways between the back and select buttons.
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BackButtonLabel.transform.parent.gameObject, null, null, m_SelectButtonLabel.transform.parent.gameObject, null));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_SelectButtonLabel.transform.parent.gameObject, null, null, null, m_BackButtonLabel.transform.parent.gameObject));

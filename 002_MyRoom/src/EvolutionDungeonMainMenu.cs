@@ -553,7 +553,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
     {
 		// The order of GetFocusObjList matters here: the parts must go parent first, then child.
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), // フォーカスを受け取る部品（親→子の順にしてください。逆順だと反応しないです）
-		                                                      UIFocusableComponent.OperationMode.CONCATING,
+		                                                      UIFocusableComponent.OperationMode.NORMAL,
 		                                                      this.gameObject);
     }
 

@@ -12,7 +12,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
     private EvolutionDungeonElement m_DungeonEle;
 
     [SerializeField]
-    ScrollBarPanel m_ScrollBarPanel;
+    ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField]
     UILabel m_LeftTitleLabel;
     [SerializeField]

@@ -303,7 +303,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 						new System.Action<bool>(
 							(res1) =>
 							{
-								m_Result((GameConstants.WindowResult.yes));
+								m_Result((GameConstants.WindowResult.YES));
 								Destroy(gameObject);
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						string.Format(StringTable.GetStringTable(StringTable.TableData.ITEM_USE_LIMIT_OVER), "「" + element.jpName + "」" + m_NowCount + "個")).gameObject;
@@ -314,7 +314,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 						new System.Action<bool>(
 							(res1) =>
 							{
-								m_Result((GameConstants.WindowResult.yes));
+								m_Result((GameConstants.WindowResult.YES));
 								Destroy(gameObject);
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						StringTable.GetStringTable(StringTable.TableData.ITEM_USE_SUCCESS)).gameObject;
@@ -325,7 +325,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 						new System.Action<bool>(
 							(res1) =>
 							{
-								m_Result((GameConstants.WindowResult.yes));
+								m_Result((GameConstants.WindowResult.YES));
 								Destroy(gameObject);
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						StringTable.GetStringTable(StringTable.TableData.ITEM_USE_NOT_FOUND)).gameObject;
@@ -336,7 +336,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 						new System.Action<bool>(
 							(res1) =>
 							{
-								m_Result((GameConstants.WindowResult.yes));
+								m_Result((GameConstants.WindowResult.YES));
 								Destroy(gameObject);
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						StringTable.GetStringTable(StringTable.TableData.ITEM_USE_COUNT_ERROR)).gameObject;
@@ -384,7 +384,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
 						{
-							m_Result((GameConstants.WindowResult.yes));
+							m_Result((GameConstants.WindowResult.YES));
 							Destroy(gameObject);
 						}), StringTable.GetStringTable(StringTable.TableData.WITHDRAW_ITEM)
 					, message).gameObject;
@@ -396,7 +396,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
 						{
-							m_Result((GameConstants.WindowResult.yes));
+							m_Result((GameConstants.WindowResult.YES));
 							Destroy(gameObject);
 						}), StringTable.GetStringTable(StringTable.TableData.WITHDRAW_ITEM)
 					, StringTable.GetStringTable(StringTable.TableData.SHINKAREQUEST_COUNT_OVER)).gameObject;
@@ -408,7 +408,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
 						{
-							m_Result((GameConstants.WindowResult.yes));
+							m_Result((GameConstants.WindowResult.YES));
 							Destroy(gameObject);
 						}), StringTable.GetStringTable(StringTable.TableData.WITHDRAW_ITEM)
 					, StringTable.GetStringTable(StringTable.TableData.EVOLUTION_ITEM_LIMIT)).gameObject;

@@ -475,7 +475,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 			yield return MoveToGarage();
 			break;
 		case "CancelButton":
-			m_Result(GameConstants.WindowResult.CANCEL);
+			m_Result(GameConstants.WindowResult.Cancel);
 			UnityEngine.Object.Destroy(base.gameObject);
 			break;
 		case "UpButton":
@@ -505,7 +505,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		{
 			return;
 		}
-		m_Result(GameConstants.WindowResult.CANCEL);
+		m_Result(GameConstants.WindowResult.Cancel);
 		UnityEngine.Object.Destroy(base.gameObject);
 	}
 
@@ -584,7 +584,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HOLIZONTAL, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
 	}
 
 	/// <summary>

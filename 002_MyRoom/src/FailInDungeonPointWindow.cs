@@ -292,7 +292,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
     private void SetFocus()
     {
         // Focus order follows the list: bar, repair button, back button.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.AUTO, this.gameObject );
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
     }
 
     /// <summary>

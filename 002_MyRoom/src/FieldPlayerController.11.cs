@@ -21,7 +21,7 @@ public partial class FieldPlayerController : MonoBehaviour
         fieldPlayer.set_data_for_player(true);
 
         //共通データ部分 C
-        fieldPlayer.Init(plType, GameConstants.TeamType.Red);
+        fieldPlayer.Init(plType, GameConstants.TeamType.RED);
         fieldPlayer.playerNo = plNo;
         fieldPlayer.playerName = plName;
         fieldPlayer.guildNo = guildNo;

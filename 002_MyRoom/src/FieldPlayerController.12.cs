@@ -29,7 +29,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				{
 					continue;
 				}
-				if (fieldPlayerController.fieldPlayer.teamType == GameConstants.TeamType.None)
+				if (fieldPlayerController.fieldPlayer.teamType == GameConstants.TeamType.NONE)
 				{
 					continue;
 				}
@@ -59,7 +59,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				{
 					continue;
 				}
-				if (mobController.fieldPlayer.teamType == GameConstants.TeamType.None)
+				if (mobController.fieldPlayer.teamType == GameConstants.TeamType.NONE)
 				{
 					continue;
 				}

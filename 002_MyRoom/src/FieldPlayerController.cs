@@ -201,7 +201,7 @@ public partial class FieldPlayerController : MonoBehaviour
 					// A monster number counts as a WvW object either directly or after subtracting
 					// the team type. For example monster_no 1002 on team 2 is looked up as 1000 as
 					// well as 1002. The team-offset lookup is skipped when the team is NO_DATA.
-					this.isWvWObject = (this.fieldPlayer.teamType != GameConstants.TeamType.NO_DATA &&
+					this.isWvWObject = (this.fieldPlayer.teamType != GameConstants.TeamType.NONE &&
 										GlobalResources.GLOBAL_RESOURCES.wvwObjectData.ContainsKey(this.monster.monster_no - (int)this.fieldPlayer.teamType)) ||
 										GlobalResources.GLOBAL_RESOURCES.wvwObjectData.ContainsKey(this.monster.monster_no);
 				}

@@ -108,7 +108,7 @@ public class FriendInputExec : UiPanelControl
 	private void SetFocus()
 	{
 		// Focus order follows GetFocusObjList: input field, OK button, Cancel button.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.All, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -759,7 +759,7 @@ public class FriendMailWindow : UiPanelControl
     /// </summary>
     protected void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UP_DOWN_ANGLE_ADJUST, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         // The cancel key moves focus to the close button instead of closing the window.
         m_FocusCom.onCancelKeyAction = () =>
         {

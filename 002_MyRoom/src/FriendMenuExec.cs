@@ -73,7 +73,7 @@ public class FriendMenuExec : UiPanelControl {
 			m_NotificationsButtonLabel.transform.parent.gameObject.SetActive(false);
 		}
 
-		var data = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.FriendStart);
+		var data = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.FriendMenuExec);
 		if(data != null) {
 			var data2 = data.Value;
 			if(data2.isEnable) {
@@ -426,7 +426,7 @@ public class FriendMenuExec : UiPanelControl {
 	 */
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LU_RD, gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		AddFocusEle();
 		
 		// Cancel moves the focus to the close button rather than closing the menu at once.

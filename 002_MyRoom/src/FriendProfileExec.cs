@@ -921,7 +921,7 @@ public class FriendProfileExec
 	/// </summary>
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CursorOrder, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
 		// C押下時の挙動を設定。
 		m_FocusCom.onCancelKeyAction = () =>

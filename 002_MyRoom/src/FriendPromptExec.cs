@@ -213,7 +213,7 @@ public class FriendPromptExec : UiPanelControl
                 OkWindowExec.Create((res) =>
                 {
                     // 処理綴じる
-                    m_Result(GameConstants.WindowResult.No);
+                    m_Result(GameConstants.WindowResult.NO);
                     DestroyImmediate(gameObject);
                 },
                 StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_FAILURE_APPLICATION),
@@ -281,7 +281,7 @@ public class FriendPromptExec : UiPanelControl
             OkWindowExec.Create((res) =>
             {
                 // 処理綴じる
-                m_Result(GameConstants.WindowResult.No);
+                m_Result(GameConstants.WindowResult.NO);
                 DestroyImmediate(gameObject);
             },
             StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_FAILURE_APPLICATION),
@@ -449,7 +449,7 @@ public class FriendPromptExec : UiPanelControl
             OkWindowExec.Create((res) =>
             {
                 // 処理綴じる
-                m_Result(GameConstants.WindowResult.No);
+                m_Result(GameConstants.WindowResult.NO);
                 // Destroy, not DestroyImmediate, is used here because this runs from the dialog's
                 // callback or at the end of the coroutine while the object may still be in use
                 // this frame.
@@ -459,7 +459,7 @@ public class FriendPromptExec : UiPanelControl
         else
         {
             // 処理綴じる
-            m_Result(GameConstants.WindowResult.No);
+            m_Result(GameConstants.WindowResult.NO);
             Destroy(gameObject);
         }
     }
@@ -475,7 +475,7 @@ public class FriendPromptExec : UiPanelControl
         }
 
         // フォーカス対象物リスト取得
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UI, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
     
     /// <summary>

@@ -420,7 +420,7 @@ public class FriendSearchExec : UiPanelControl
     void SetFocus()
     {
         // 決定ボタンのエレメント登録（下から順番に追加する）
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BUTTONS_WITH_ARROWS, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
         //各操作ボタンを登録
         AddFocusEle();

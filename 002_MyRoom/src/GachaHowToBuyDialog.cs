@@ -89,7 +89,7 @@ public class GachaHowToBuyDialog : UiPanelControl
             case GachaPurchaseInfo.PurchaseResult.PurchaseOk:
                 // On success the dialog is only hidden, not destroyed, so this callback can still
                 // report to m_Result and destroy it once the result window closes.
-                GachaResultWindow.Create(res => { m_Result.Invoke(GameConstants.WindowResult.OTHER); Destroy(this.gameObject); }, info, $"{GameConstants.UI_ROOT_PATH}");
+                GachaResultWindow.Create(res => { m_Result.Invoke(GameConstants.WindowResult.Other); Destroy(this.gameObject); }, info, $"{GameConstants.UI_ROOT_PATH}");
                 gameObject.SetActive(false);
                 return;
             // エラー
@@ -144,7 +144,7 @@ public class GachaHowToBuyDialog : UiPanelControl
             }
             else
             {
-                m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+                m_Result.Invoke(GameConstants.WindowResult.Cancel);
             }
             Destroy(this.gameObject);
         }, StringTable.GetStringTable(StringTable.TableData.ERR_TITLE_DEFAULT), okBtn, true, false);
@@ -203,7 +203,7 @@ public class GachaHowToBuyDialog : UiPanelControl
                 {
                     OkWindowExec.Create(o_res =>
                     {
-                        m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+                        m_Result.Invoke(GameConstants.WindowResult.Cancel);
                         Destroy(this.gameObject);
                     },
                         StringTable.GetStringTable(StringTable.TableData.ERR_TITLE_DEFAULT), StringTable.GetStringTable(StringTable.TableData.CaptionGachaAcquisition_Button_TICKET_GET), true, false);
@@ -222,7 +222,7 @@ public class GachaHowToBuyDialog : UiPanelControl
                 break;
             // とじる.
             case "Button_Close":
-                m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+                m_Result.Invoke(GameConstants.WindowResult.Cancel);
                 Destroy(this.gameObject);
                 break;
         }
@@ -237,7 +237,7 @@ public class GachaHowToBuyDialog : UiPanelControl
         {
             return;
         }
-        m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+        m_Result.Invoke(GameConstants.WindowResult.Cancel);
         Destroy(this.gameObject);
     }
 
@@ -245,7 +245,7 @@ public class GachaHowToBuyDialog : UiPanelControl
     {
         // EXCLUSION mode limits focus to the three buttons; their parents are used because the
         // labels sit on children of the button objects.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSION, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

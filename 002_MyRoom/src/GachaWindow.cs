@@ -211,7 +211,7 @@ public partial class GachaWindow : UiPanelControl {
 			var ret_data = (string)itr.Current;
 			if((object)ret_data != null){
 				Debug.LogError( ret_data );
-				m_Result( GameConstants.WindowResult.Error );
+				m_Result( GameConstants.WindowResult.FAILURE );
 				Destroy(gameObject);
 			}
 			yield return null;

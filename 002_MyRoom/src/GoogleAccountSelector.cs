@@ -66,7 +66,7 @@ public class GoogleAccountSelector : UiPanelControl
 
         UIFocusableComponent.CreateAndSetFocus(
             objects.ToArray(),
-            UIFocusableComponent.OperationMode.GamePad,
+            UIFocusableComponent.OperationMode.NORMAL,
             gameObject);
     }
 }

@@ -66,7 +66,7 @@ public class GuildBoardMenu : UiPanelControl
 	{
 		// The help button is shown only when the invite entry for this window exists, is enabled,
 		// and its help book id resolves to an entry.
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.GUILD_BOARD_MENU_WINDOW);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.GuildBoardMenu);
 		if (contentInviteElement != null) {
 			if (contentInviteElement.Value.isEnable) {
 				m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find (contentInviteElement.Value.help_book_id);
@@ -252,7 +252,7 @@ public class GuildBoardMenu : UiPanelControl
     private void SetFocus()
     {
         List<GameObject> objList = GetFocusObjList();
-        UIFocusableComponent.CreateAndSetFocus(objList.ToArray(), UIFocusableComponent.OperationMode.DEFAULT, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(objList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -162,7 +162,7 @@ public class GuildBreakupExec : UiPanelControl
 		parts.Add(BackButton);
 		parts.Add(BreakupButton);
 		// Back comes first, so it takes the initial focus.
-		UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus(parts.ToArray(), UIFocusableComponent.OperationMode.Horizontal, base.gameObject);
+		UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus(parts.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
 		component.SetParts(parts, true);
 	}
 }

@@ -438,7 +438,7 @@ public class GuildDetailExec : UiPanelControl
 		list.Add(CloseButtonLabel.transform.parent.gameObject);
 		
 		// Focus order for button navigation is the apply button first, then the close button.
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.List, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	#endregion

@@ -30,7 +30,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 	[SerializeField]
 	ItemDescPanel m_StateDescPanel;
 	[SerializeField]
-	ScrollBarPanel m_BarScrollPanel;  // スクロール
+	ScrollBarPanel_lambda m_BarScrollPanel;  // スクロール
 	[SerializeField]
 	UISprite m_RaiseButtonSprite;
 	[SerializeField]
@@ -671,7 +671,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 		// reloads do not stack components.
 		if (m_FocusCom == null) 
 		{
-            m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+            m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		} else {
 			m_FocusCom.SetParts (GetFocusObjList (), true);
 		}

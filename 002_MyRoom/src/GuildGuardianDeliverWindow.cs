@@ -37,7 +37,7 @@ public partial class GuildGuardianDeliverWindow : UiPanelControl {
     [SerializeField]
     private UILabel m_FacilitiesExpNumLabel;
     [SerializeField]
-    private ScrollBarPanel m_BarScrollPanel;
+    private ScrollBarPanel_lambda m_BarScrollPanel;
 
     private List<GuildGuardianDeliverBar> m_BarList;
     private bool m_IsClickDisable;

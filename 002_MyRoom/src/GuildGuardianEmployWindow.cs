@@ -27,7 +27,7 @@ public class GuildGuardianEmployWindow : UiPanelControl {
 	private UILabel m_OKButtonLabel;
 	/// <summary>スクロールバーパネル.</summary>
 	[SerializeField]
-	private ScrollBarPanel m_BarScrollPanel;
+	private ScrollBarPanel_lambda m_BarScrollPanel;
 	/// <summary>アイテム説明パネル.</summary>
 	[SerializeField]
 	private ItemDescPanel m_ItemDescPanel;
@@ -468,7 +468,7 @@ public class GuildGuardianEmployWindow : UiPanelControl {
 	}
 	private void SetFocus()
 	{
-		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FREE, this.gameObject);
+		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		// Cancel moves focus to the close button rather than closing the window; the back key
 		// handles closing.
 		this.m_FocusCom.onCancelKeyAction = () =>

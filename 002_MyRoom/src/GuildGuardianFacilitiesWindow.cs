@@ -11,7 +11,7 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 	[SerializeField] private UILabel m_LeftDescLabel;
 	[SerializeField] private UILabel m_CloseButtonLabel;
 	[SerializeField] private UILabel m_OKButtonLabel;
-	[SerializeField] private ScrollBarPanel m_BarScrollPanel;
+	[SerializeField] private ScrollBarPanel_lambda m_BarScrollPanel;
 	[SerializeField] private ItemDescPanel m_ItemDescPanel;
 	[SerializeField] private UILabel m_RightBarNameLabel;
 	[SerializeField] private UILabel m_RightBarExpLabel;
@@ -332,7 +332,7 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 	{
 		if (m_FocusCom == null)
 		{
-			m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.KEYBOARD, gameObject);
+			m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 			m_FocusCom.onCancelKeyAction = () =>
 			{
 				// Cancel moves focus to the close button instead of closing the window.

@@ -98,7 +98,7 @@ public class GuildGuardianRaiseConfirmWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

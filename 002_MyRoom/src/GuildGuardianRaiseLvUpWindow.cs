@@ -159,7 +159,7 @@ public class GuildGuardianRaiseLvUpWindow : UiPanelControl
 		}
 
 		UIFocusableComponent.CreateAndSetFocus(objects.ToArray(),
-			UIFocusableComponent.OperationMode.Immediately, gameObject);
+			UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 	
 	public override void OnBackKey()

@@ -372,7 +372,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 	{
 		// SetFocusLink creates the focus component again and replaces this one, so its settings
 		// are what take effect.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NO_PULLING, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		SetFocusLink();
 		m_FocusCom.enableDisabledColMove = true;
 	}
@@ -415,7 +415,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		GameObject mdefMinus = m_MdefBar.MinusButtonObj;
 		GameObject criPlus = m_CriBar.PlusButtonObj;
 		GameObject criMinus = m_CriBar.MinusButtonObj;
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NO_PULLING, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Default movement is off, so only the links below decide where focus moves.
 		m_FocusCom.disableDefaultMove = true;
 		m_FocusCom.SetCancelButtonChange(closeButton);

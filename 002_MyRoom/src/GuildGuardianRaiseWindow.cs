@@ -252,7 +252,7 @@ public class GuildGuardianRaiseWindow : UiPanelControl
 
     private void SetFocus()
     {
-        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BACK_UI, base.gameObject);
+        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -83,7 +83,7 @@ public class GuildGuardianRebirthWindow : UiPanelControl
         // The focusable element is the button's grandparent of its label, not the label itself.
         components.Add(m_YesButtonLabel.gameObject.transform.parent.parent.gameObject);
         components.Add(m_NoButtonLabel.gameObject.transform.parent.parent.gameObject);
-        UIFocusableComponent.CreateAndSetFocus(components.ToArray(), UIFocusableComponent.OperationMode.CLICK, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(components.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         yield break;
     }
 

@@ -583,7 +583,7 @@ public class GuildGuardianWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		this.m_Focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MULTI_SHORT, this.gameObject);
+		this.m_Focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		// The cancel key only moves focus to the close button. Closing still takes a confirm, or
 		// the back key.
 		this.m_Focus.onCancelKeyAction = () => this.m_Focus.SelectObject(this.m_CloseButtonLabel.transform.parent.gameObject, false);

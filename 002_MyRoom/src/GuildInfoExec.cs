@@ -66,7 +66,7 @@ public class GuildInfoExec : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		var contentData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildWindow);
+		var contentData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildInfoExec);
 		if(contentData != null && contentData.Value.isEnable){
 			var data = contentData.Value;
 			helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(data.help_book_id);
@@ -388,7 +388,7 @@ public class GuildInfoExec : UiPanelControl
     private void SetFocus()
     {
         // Focus order loops through the list built below, in that order.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -227,6 +227,6 @@ public class GuildLevelUpExec : UiPanelControl
         _list.Add(m_OKBtnLabel.transform.parent.gameObject);
 
         // リストからフォーカスを設定します
-        UIFocusableComponent.CreateAndSetFocus(_list.ToArray(), UIFocusableComponent.OperationMode.MODAL, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

@@ -267,7 +267,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		list.Add(m_lvUpButtonObj);
 		list.Add(m_closeButtonObj);
 		
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Mode_1, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		
 	}
 }

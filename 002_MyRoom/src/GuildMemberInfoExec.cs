@@ -246,7 +246,7 @@ public class GuildMemberInfoExec : UiPanelControl {
 
 	void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.COLUMN, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 	}
 
 	List<GameObject> GetFocusObjList()

@@ -422,7 +422,7 @@ public class GuildNpcMenu : UiPanelControl
 		// ヘルプ本ボタン
 		obj_list.Add(this.m_helpBookButton);
 
-		UIFocusableComponent.CreateAndSetFocus(obj_list.ToArray(), UIFocusableComponent.OperationMode.FocusInPanel, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(obj_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

@@ -716,7 +716,7 @@ public class GuildPointGetBag : UiPanelControl
 
     void SetFocus()
     {
-        m_MainFocus = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SWITCH, gameObject );
+        m_MainFocus = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
         m_MainFocus.onSubmitKeyAction = (obj) =>{
             if( obj != null )
             {
@@ -736,7 +736,7 @@ public class GuildPointGetBag : UiPanelControl
 
         // The category bars do not exist yet, and the null check in GetCatFocusObjList leaves this
         // list empty until CategoryBarCreate fills it.
-        m_CatFocus = UIFocusableComponent.CreateAndSetFocus( GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SWITCH, gameObject );
+        m_CatFocus = UIFocusableComponent.CreateAndSetFocus( GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
         m_CatFocus.enabled = false;
         m_CatFocus.onSubmitKeyAction = (obj) =>
         {

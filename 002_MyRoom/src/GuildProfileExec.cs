@@ -962,6 +962,6 @@ public class GuildProfileExec : UiPanelControl
 
         lst.Add(SubMasterButtonObj);
 
-        UIFocusableComponent.CreateAndSetFocus(lst.ToArray(), UIFocusableComponent.OperationMode.Auto, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(lst.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

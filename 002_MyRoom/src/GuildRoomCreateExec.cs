@@ -244,7 +244,7 @@ public class GuildRoomCreateExec : UiPanelControl
     {
         // Only the create and back buttons take focus, and focus is set only after loading
         // finishes.
-        focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ALL, this.gameObject);
+        focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private UIFocusableComponent focus;

@@ -170,7 +170,7 @@ public class GuildSkillLevelUp : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ONLY_INSIDE_FOCUS, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

@@ -318,7 +318,7 @@ public class GuildSkillMenu : UiPanelControl {
         GameObject.DestroyImmediate(this.gameObject);
     }
     private void SetFocus(){
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CONTROLLER, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
     /// <summary>
     /// Focus order is the kind button, then each bar in grid order, then the close button, then the

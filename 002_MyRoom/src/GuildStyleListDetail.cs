@@ -261,7 +261,7 @@ public class GuildStyleListDetail : UiPanelControl
 	{
 		// The focus list is built in Awake, when no bars exist yet. InitInfo refreshes it after
 		// the bars are created.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.WAY_ROUND, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
 	}
 

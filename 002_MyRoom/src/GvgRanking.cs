@@ -523,7 +523,7 @@ public class GvgRanking : UiPanelControl {
 	}
 
 	private void SetFocus() {
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Total, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
 		if (m_enableGvLeagueMode) {
 			//ポップアップを決定した時は、ポップアップの項目にフォーカスを移す
@@ -542,7 +542,7 @@ public class GvgRanking : UiPanelControl {
 					itemObjs.Add(label.gameObject);
 				}
 
-				UIFocusableComponent popupFocus = UIFocusableComponent.CreateAndSetFocus(itemObjs.ToArray(), UIFocusableComponent.OperationMode.Total, popup.mChild);
+				UIFocusableComponent popupFocus = UIFocusableComponent.CreateAndSetFocus(itemObjs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, popup.mChild);
 				popupFocus.onSubmitKeyAction = (GameObject item) => {
 					if (obj != null) {
 						obj.SendMessage("OnClick");

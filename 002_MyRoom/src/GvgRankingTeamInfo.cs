@@ -249,7 +249,7 @@ public class GvgRankingTeamInfo : UiPanelControl
             // the same bar objects.
             if (m_FocusCom == null)
             {
-                m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL_HORIZONTAL_BOTH, this.gameObject);
+                m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
                 AddFocusEle();
             }
         }

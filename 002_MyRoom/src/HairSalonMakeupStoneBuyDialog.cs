@@ -76,9 +76,9 @@ public class HairSalonMakeupStoneBuyDialog : IndividualWebItemBuyDialog
                 GameObject.Destroy(this.gameObject);
 
             }
-            else if (res == GameConstants.WindowResult.UIClose)
+            else if (res == GameConstants.WindowResult.Close)
             {
-                this.m_Result(GameConstants.WindowResult.UIClose);
+                this.m_Result(GameConstants.WindowResult.Close);
                 GameObject.Destroy(this.gameObject);
 
             }

@@ -232,7 +232,7 @@ public class HairSalonMakeupStoneBuyEnterWindow : UiPanelControl
         UIFocusableComponent.CreateAndSetFocus(new GameObject[]
         {
                 this.transform.Find(Module.gxn<string>(2206955958u)).gameObject
-        }, UIFocusableComponent.OperationMode.PRIOR, base.gameObject);
+        }, UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
 

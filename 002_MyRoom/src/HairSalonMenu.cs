@@ -61,7 +61,7 @@ public class HairSalonMenu : UiPanelControl
 	private UILabel m_HeadOnOffLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel;
+	private ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	[SerializeField]
 	private UILabel m_CancelLabel;
@@ -111,7 +111,7 @@ public class HairSalonMenu : UiPanelControl
 	private UISprite m_OKButtonSprite;
 
 	[SerializeField]
-	private ScrollBarPanel m_PriceScrollBarPanel;
+	private ScrollBarPanel_lambda m_PriceScrollBarPanel;
 
 	[SerializeField]
 	private UISprite m_StoneBuyButtonSprite;
@@ -235,7 +235,7 @@ public class HairSalonMenu : UiPanelControl
 	private void SetHelpBookElement()
 	{
 		HelpBookData helpBookData = GlobalResources.GLOBAL_RESOURCES.helpBookData;
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.SCREEN_HAIRSALON);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HairSalonMenu);
 		if (contentInviteElement.HasValue && contentInviteElement.Value.isEnable)
 		{
 			ContentInviteElement value = contentInviteElement.Value;
@@ -1181,7 +1181,7 @@ public class HairSalonMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LIST, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
 		m_FocusCom.onSubmitKeyAction = delegate(GameObject obj)
 		{
 			// Submitting the category button by key opens the category focus list. The click
@@ -1191,7 +1191,7 @@ public class HairSalonMenu : UiPanelControl
 				m_CatFocus.gameObject.SetActive(true);
 			}
 		};
-		m_CatFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusCatList().ToArray(), UIFocusableComponent.OperationMode.LIST, base.gameObject);
+		m_CatFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusCatList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
 		// Any submit in the category list closes its focus group.
 		m_CatFocus.onSubmitKeyAction = delegate
 		{

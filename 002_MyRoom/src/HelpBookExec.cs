@@ -34,7 +34,7 @@ public class HelpBookExec : UiPanelControl
     /// <returns></returns>
     public static HelpBookExec Create(Action<bool> res)
     {
-        var view = CommonApiBase.CreateUi(UiWindowPath.HELP_BOOK_WINDOW_PATH, UiWindowNameEnum.HELP_BOOK.GetName()).GetComponent<HelpBookExec>();
+        var view = CommonApiBase.CreateUi(UiWindowPath.HELP_BOOK_WINDOW_PATH, UiWindowNameEnum.HelpBookExec.GetName()).GetComponent<HelpBookExec>();
         view.m_Result = res;
         return view;
     }
@@ -91,7 +91,7 @@ public class HelpBookExec : UiPanelControl
         };
 
         // 招待ボタンの説明部情報取得.
-        ContentInviteElement? _contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HELP_BOOK);
+        ContentInviteElement? _contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HelpBookExec);
         if (_contentInviteElement.HasValue)
         {
             ContentInviteElement contentInviteElement = _contentInviteElement.Value;

@@ -637,7 +637,7 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 	private void SetFocus()
 	{
 		// フォーカス処理
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CROSS, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		m_FocusCom.onSubmitKeyAction = ( GameObject obj ) =>
 		{
 			if( obj != null ) {
@@ -648,7 +648,7 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 			}
 			return;
 		};
-		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus( GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CROSS, this.gameObject );
+		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus( GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		m_CatFocusCom.onSubmitKeyAction = ( GameObject obj ) =>
 		{
 			// Submitting a category hands focus back to the main group.

@@ -110,7 +110,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
     protected void FaildExec() {
         CommonUtilBase.DeleteConnectDialog();
         OkWindowExec.Create((bool res) => {
-            m_Result(GameConstants.WindowResult.NONE); //結果
+            m_Result(GameConstants.WindowResult.None); //結果
             Destroy(this.gameObject); //ウィンドウ破棄
         }, StringTable.SystemUI38, StringTable.SystemUI1, true, false);
     }
@@ -150,7 +150,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
         } else if (isMaintenance) {           //メンテ中
             CommonUtilBase.DeleteConnectDialog();
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.NONE); //結果
+                m_Result(GameConstants.WindowResult.None); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI39), StringTable.GetStringTable(StringTable.TableData.SystemUI40), true, false);
             yield break;
@@ -317,7 +317,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
         if (m_NumCoin < m_ProductItem.price) {
             CommonUtilBase.DeleteConnectDialog(); //wait削除
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.NONE); //結果
+                m_Result(GameConstants.WindowResult.None); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI29), StringTable.GetStringTable(StringTable.TableData.SystemUI33), true, false);
             yield break;
@@ -669,24 +669,24 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
     protected virtual void ItemBuyResult(string code) {
         if (code == null) {
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.CANCEL); //結果
+                m_Result(GameConstants.WindowResult.Cancel); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI29), StringTable.GetStringTable(StringTable.TableData.SystemUI34));
         } else if (code == Module.gxl<string>(547491925u)) {    //購入成功
             ItemBuyEnterExec();
         } else if (code == Module.gxo<string>(3501458332u)) {
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.CANCEL); //結果
+                m_Result(GameConstants.WindowResult.Cancel); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI29), StringTable.GetStringTable(StringTable.TableData.SystemUI47));
         } else if (code == Module.gxm<string>(4169760383u)) {
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.CANCEL); //結果
+                m_Result(GameConstants.WindowResult.Cancel); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI29), StringTable.GetStringTable(StringTable.TableData.SystemUI33));
         } else if (code == Module.gxo<string>(3522954515u)) {
             OkWindowExec.Create((bool res) => {
-                m_Result(GameConstants.WindowResult.CANCEL); //結果
+                m_Result(GameConstants.WindowResult.Cancel); //結果
                 Destroy(this.gameObject); //ウィンドウ破棄
             }, StringTable.GetStringTable(StringTable.TableData.SystemUI29), StringTable.GetStringTable(StringTable.TableData.SystemUI34));
         }
@@ -738,7 +738,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
     private void BackTask() {
         // While a buy is in progress, back presses are ignored rather than queued.
         if (m_canClose) {
-            m_Result(GameConstants.WindowResult.CANCEL); //結果
+            m_Result(GameConstants.WindowResult.Cancel); //結果
             Destroy(this.gameObject); //ウィンドウ破棄
         }
     }
@@ -747,7 +747,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
     /// フォーカス設定
     /// </summary>
     protected void SetFocus() {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ANALOG_POSITION, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -61,6 +61,6 @@ public class InputMessageExec : UiPanelControl
         v_focusObjs.Add(this.m_Input.gameObject);
         v_focusObjs.Add(base.transform.Find(Module.gxp<string>(3230957017u)).parent.gameObject);
         v_focusObjs.Add(base.transform.Find(Module.gxp<string>(957888275u)).parent.gameObject);
-        UIFocusableComponent.CreateAndSetFocus(v_focusObjs.ToArray(), UIFocusableComponent.OperationMode.Parent, base.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(v_focusObjs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 }

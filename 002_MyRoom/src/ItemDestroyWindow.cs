@@ -192,7 +192,7 @@ public class ItemDestroyWindow : UiPanelControl
 			//破棄完了ダイアログ
 			OkWindowExec.Create(
 				(bool res)=>{
-					m_Result(GameConstants.WindowResult.Sussece);
+					m_Result(GameConstants.WindowResult.Success);
 					DestroyImmediate(this.gameObject);
 				},
 				StringTable.GetStringTable(StringTable.TableData.ST_340),
@@ -331,7 +331,7 @@ public class ItemDestroyWindow : UiPanelControl
 	{
 		// Focus moves only along X, following the order in GetFocusObjList: the count inputs, then
 		// Destroy, then Back.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray() , UIFocusableComponent.OperationMode.X_ONLY, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray() , UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject );
 	}
 
 	List<GameObject> GetFocusObjList()

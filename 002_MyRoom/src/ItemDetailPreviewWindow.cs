@@ -364,7 +364,7 @@ public class ItemDetailPreviewWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ANY, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Cancel key only moves focus to Cancel, and only while that button is active; it does not
 		// press it.
 		m_FocusCom.onCancelKeyAction = delegate

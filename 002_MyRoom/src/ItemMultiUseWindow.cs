@@ -110,7 +110,7 @@ public class ItemMultiUseWindow : UiPanelControl
 
 		// CANCEL is reported even after a use, so callers cannot tell a use from a back-out by
 		// this value.
-		this.m_Result( GameConstants.WindowResult.CANCEL );
+		this.m_Result( GameConstants.WindowResult.Cancel );
 		// DestroyImmediate is called inside this window's own coroutine, so nothing may follow it
 		// here.
 		DestroyImmediate( this.gameObject );
@@ -168,7 +168,7 @@ public class ItemMultiUseWindow : UiPanelControl
 	
 	private void ClickBackButton()
 	{
-		this.m_Result( GameConstants.WindowResult.CANCEL );
+		this.m_Result( GameConstants.WindowResult.Cancel );
 		DestroyImmediate( this.gameObject );
 	}
 
@@ -191,7 +191,7 @@ public class ItemMultiUseWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class ItemSelectWindow : UiPanelControl
     [SerializeField]
     protected BarPageControl m_BarPageCtrl;
     [SerializeField]
-    protected ScrollBarPanel m_ScrollBarPanel;
+    protected ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField]
     protected ItemDescPanel m_ItemDescPanel;
     [SerializeField]
@@ -326,7 +326,7 @@ public class ItemSelectWindow : UiPanelControl
 
     private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CONTROL, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

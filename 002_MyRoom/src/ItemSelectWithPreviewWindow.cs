@@ -50,7 +50,7 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
     [SerializeField]
     private BarPageControl m_BarPageCtrl;
     [SerializeField]
-    private ScrollBarPanel m_ScrollBarPanel;
+    private ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField]
     private ItemDescPanel m_ItemDescPanel;
     [SerializeField]

@@ -985,7 +985,7 @@ public class JobChangeMode : MonoBehaviour
     private void SetHelpBookElement()
     {
         //共通のヘルプIDを取得
-        var tempInviteElementWindow = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.プレイヤーセレクト);
+        var tempInviteElementWindow = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.JobChangeWindow);
         if (tempInviteElementWindow != null)
         {
             // A disabled entry hides the button, but the help book is still loaded. The null check

@@ -22,7 +22,7 @@ public class JobChangeSkillListWindow : UiPanelControl
     /// <summary>スキルフレーム</summary>
     [SerializeField] UISprite skillFrameSprite;
     /// <summary>[inspector] スクロールパネル</summary> 　
-    [SerializeField] private ScrollBarPanel scrollBarPanel;
+    [SerializeField] private ScrollBarPanel_lambda scrollBarPanel;
 
     /// <summary>戻るキーフラグ</summary>
     bool isBackKey;
@@ -231,7 +231,7 @@ public class JobChangeSkillListWindow : UiPanelControl
         /*要素を指定してフォーカスクラスを作成*/
         focusCom = UIFocusableComponent.CreateAndSetFocus(
             GetFocsuObjList().ToArray(),
-			UIFocusableComponent.OperationMode.DECIDE_NO_MOVE,
+			UIFocusableComponent.OperationMode.NORMAL,
             this.gameObject);
     }
 

@@ -521,7 +521,7 @@ public class LeagueBattleResultDetail : UiPanelControl {
 	void SetFocus()
 	{
 		// The focus order is the bars in grid order, then the exit button last.
-		m_FocusCom			= UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TAPKEY, gameObject );
+		m_FocusCom			= UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 	}
 	public List<GameObject> GetFocusObjList()
 	{

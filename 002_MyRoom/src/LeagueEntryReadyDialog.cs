@@ -16,7 +16,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
     [SerializeField] UILabel m_exitButtonLabel;
     [SerializeField] UILabel m_entryButtonLabel;
     [SerializeField] BoxCollider m_Collider;
-    [SerializeField] ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField] ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField] GameObject m_entryButton;
     [SerializeField] UISprite m_entryButtonSprite;
     [SerializeField] GameObject m_exitButton;
@@ -297,7 +297,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
     }
 
     void SetFocus() {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.HorizontalMenu, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
     }
 
     GameObject[] GetFocusObjList() {

@@ -10,7 +10,7 @@ public class LeagueInspectionWindow : UiPanelControl
     [SerializeField] private UILabel m_closeButtonLabel;
     [SerializeField] private UILabel m_updateButtonLabel;
 
-    [SerializeField] private ScrollBarPanel m_scrollBarPanel;
+    [SerializeField] private ScrollBarPanel_lambda m_scrollBarPanel;
     [SerializeField] private BarPageControl m_barPageCtrl;
     [SerializeField] private GameObject m_closeButton;
     [SerializeField] private GameObject m_updateButton;
@@ -439,7 +439,7 @@ public class LeagueInspectionWindow : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-            UIFocusableComponent.OperationMode.SCROLLVIEW, gameObject);
+            UIFocusableComponent.OperationMode.NORMAL, gameObject);
         AddFocusEle();
     }
 

@@ -1095,7 +1095,7 @@ public class LeagueMenuWindow : UiPanelControl {
     private void SetFocus()
     {
         //ここで、表示順を作りその順序でフォーカス対象をセットする
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         // These substitutes are used when the inspection button was removed, so focus links still
         // point to a button that exists.

@@ -195,7 +195,7 @@ public class LeagueResultWindow : UiPanelControl
 
     private void SetFocus()
     {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.RECEIVE_CURSOR_INPUT, base.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
     private GameObject[] GetFocusObjList()

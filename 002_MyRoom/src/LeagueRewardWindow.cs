@@ -15,7 +15,7 @@ public class LeagueRewardWindow : UiPanelControl
     [SerializeField] private UISprite m_leagueStatusRankIconSprite;
 
     [SerializeField] private PullDownListButton m_PullDownListButton;
-    [SerializeField] private ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;
     [SerializeField] private GameObject m_dragPanelCol;
 
     private List<LeagueRewardBar> m_BarList = new List<LeagueRewardBar>();
@@ -252,7 +252,7 @@ public class LeagueRewardWindow : UiPanelControl
         }
         
         // Focus order is drop-down entries, then the scroll area, then the close button.
-        UIFocusableComponent ret = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.SCROLL, this.gameObject);
+        UIFocusableComponent ret = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
         m_focusCom = ret;
     }

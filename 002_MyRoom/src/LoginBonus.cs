@@ -390,7 +390,7 @@ public class LoginBonus : UiPanelControl
 	private void SetFocus()
 	{
 		List<GameObject> focusObjList = GetFocusObjList();
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.Focus, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Cancel moves focus to the close button rather than closing the panel.
 		m_FocusCom.onCancelKeyAction = delegate
 		{

@@ -379,7 +379,7 @@ public class MailAddressSelectWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NonDrag, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_FocusCom.onCancelKeyAction = () =>
 		{
 			// The cancel key only moves focus to the close button; pressing it there is what

@@ -376,6 +376,6 @@ public class MailMakeWindow2 : UiPanelControl
         {
             Destroy(m_focus.gameObject);
         }
-        m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.Simple, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

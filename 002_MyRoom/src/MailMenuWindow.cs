@@ -197,7 +197,7 @@ public class MailMenuWindow : UiPanelControl
 	{
 		base.Awake();
 		m_BarList = new List<MailListBar>();
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HelpBookDialog);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MailMenuWindow);
 		if (contentInviteElement.HasValue)
 		{
 			ContentInviteElement valueOrDefault = contentInviteElement.GetValueOrDefault();
@@ -581,7 +581,7 @@ public class MailMenuWindow : UiPanelControl
 	{
 		// Focus order follows GetFocusObjList, and Cancel moves focus to the close button rather
 		// than closing.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.KEYBOARD, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		m_FocusCom.onCancelKeyAction = delegate
 		{
 			m_FocusCom.SelectObject(m_CloseButtonLabel.transform.parent.gameObject, false);

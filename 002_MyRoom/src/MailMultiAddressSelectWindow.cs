@@ -271,6 +271,6 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 		// window.
 		if( m_focus != null )Destroy( m_focus.gameObject );
 
-		m_focus = UIFocusableComponent.CreateAndSetFocus( focus_obj_list.ToArray() , UIFocusableComponent.OperationMode.Or_List , gameObject );
+		m_focus = UIFocusableComponent.CreateAndSetFocus( focus_obj_list.ToArray() , UIFocusableComponent.OperationMode.VERTICAL , gameObject );
 	}
 }

@@ -270,7 +270,7 @@ public class MailMultiTransmissionConfirmationWindow : UiPanelControl
 		}
 		
 		//	フォーカスをセットして上げます
-		m_focus = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.DECIDE, gameObject );
+		m_focus = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 	}
 
 	#endregion	// メソッド

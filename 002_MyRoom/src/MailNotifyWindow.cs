@@ -241,7 +241,7 @@ public class MailNotifyWindow : UIPanel
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-			operationMode: UIFocusableComponent.OperationMode.Aol,
+			operationMode: UIFocusableComponent.OperationMode.NORMAL,
 			beforeSelectable: gameObject
 		);
 		m_FocusCom.onCancelKeyAction = () =>

@@ -157,7 +157,7 @@ public class MailTransmissionListWindow : UiPanelControl
 		// フォーカスの作成
 		m_focus = UIFocusableComponent.CreateAndSetFocus(
 			this_object.ToArray(),
-			operationMode: UIFocusableComponent.OperationMode.Aol,
+			operationMode: UIFocusableComponent.OperationMode.NORMAL,
 			beforeSelectable: this.gameObject
 		);
 	}

@@ -443,7 +443,7 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 			// carried over to the new one.
 			Destroy(m_FocusCom.gameObject);
 		}
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 		if (obj)
 		{
 			m_FocusCom.selectedObject = obj;

@@ -217,7 +217,7 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                 MaterialSelectItemDetailWindow.Create(
                     (GameConstants.WindowResult res, long uid) =>
                     {
-                        if (res == GameConstants.WindowResult.YesButton)
+                        if (res == GameConstants.WindowResult.YES)
                         {
                             gameObject.SetActive(true);
                             skillSelectWindow.gameObject.SetActive(true);
@@ -236,7 +236,7 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                 MaterialSelectItemDetailWindow.Create(
                     (GameConstants.WindowResult res, long uid) =>
                     {
-                        if (res == GameConstants.WindowResult.YesButton)
+                        if (res == GameConstants.WindowResult.YES)
                         {
                             gameObject.SetActive(true);
                             skillSelectWindow.gameObject.SetActive(true);
@@ -264,7 +264,7 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                 MaterialSelectItemDetailWindow.Create(
                     (GameConstants.WindowResult res, long uid) =>
                     {
-                            if (res == GameConstants.WindowResult.YesButton)
+                            if (res == GameConstants.WindowResult.YES)
                             {
                                 gameObject.SetActive(true);
                                 npcSelectWindow.gameObject.SetActive(true);
@@ -285,7 +285,7 @@ public class MaterialSelectItemBagWindow : UiPanelControl
                     MaterialSelectItemDetailWindow.Create(
                         (GameConstants.WindowResult res, long uid) =>
                         {
-                            if (res == GameConstants.WindowResult.YesButton)
+                            if (res == GameConstants.WindowResult.YES)
                             {
                                 gameObject.SetActive(true);
                                 npcSelectWindow.gameObject.SetActive(true);

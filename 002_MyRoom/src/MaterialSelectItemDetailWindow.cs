@@ -168,7 +168,7 @@ public class MaterialSelectItemDetailWindow : UiPanelControl {
 			//選択しました。
 
 			//どのUniqueIDが選ばれたかを返す
-			result((GameConstants.WindowResult)GameConstants.WindowResult.Select, selectUniqyeID);
+			result((GameConstants.WindowResult)GameConstants.WindowResult.SELECTED, selectUniqyeID);
 			Destroy(gameObject);
 		}
 		else if( name == "ButtonBack")

@@ -335,7 +335,7 @@ public class MessageCheckWindow : UiPanelControl
 		// first.
 		obj_list.Reverse();
 
-		m_ChatTypeFocusCom = UIFocusableComponent.CreateAndSetFocus(obj_list.ToArray(), UIFocusableComponent.OperationMode.USER_CONTROLL, gameObject);
+		m_ChatTypeFocusCom = UIFocusableComponent.CreateAndSetFocus(obj_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_ChatTypeFocusCom.SelectObject(m_ChatTypeBar[0].gameObject , false );
 
 		m_ChatTypeGrid.Reposition();
@@ -428,7 +428,7 @@ public class MessageCheckWindow : UiPanelControl
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray() ,
-			UIFocusableComponent.OperationMode.USER_CONTROLL,
+			UIFocusableComponent.OperationMode.NORMAL,
 			gameObject
 		) ;
 

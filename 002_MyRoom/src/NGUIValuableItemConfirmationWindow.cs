@@ -147,6 +147,6 @@ public class NGUIValuableItemConfirmationWindow : UiPanelControl, IValuableItemC
 		m_ok_button_label.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
 
 		// Focus covers the drag area and both buttons in drag mode.
-		UIFocusableComponent.CreateAndSetFocus( new GameObject[]{ m_drag_collision, m_cancel_button_label.transform.parent.gameObject, m_ok_button_label.transform.parent.gameObject }, UIFocusableComponent.OperationMode.kDrag, gameObject );
+		UIFocusableComponent.CreateAndSetFocus( new GameObject[]{ m_drag_collision, m_cancel_button_label.transform.parent.gameObject, m_ok_button_label.transform.parent.gameObject }, UIFocusableComponent.OperationMode.NORMAL, gameObject );
 	}
 }

@@ -174,7 +174,7 @@ public partial class NPCController : FieldPlayerController
 	public void Init(NPCElement npcEle)
 	{
 		seatId = SeatNo.Start;
-		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.None);
+		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.NONE);
 		fieldPlayer.playerType = GameConstants.PlayerType.Npc;
 		NpcElement = npcEle;
 		fieldPlayer.playerName = npcEle.name;

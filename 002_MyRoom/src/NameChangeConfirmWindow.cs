@@ -150,7 +150,7 @@ public class NameChangeConfirmWindow : UiPanelControl
 		// stop.
 		Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
 		GameObject[] items = Array.ConvertAll(componentsInChildren, (Collider item) => item.gameObject);
-		UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(items, UIFocusableComponent.OperationMode.CONFIRM_FIRST, base.gameObject);
+		UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(items, UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		GameObject cancelButton = base.gameObject.transform.Find("Btn_cancel").gameObject;
 		// The cancel key only moves focus to the cancel button; it does not report a choice, so
 		// the player still has to confirm it.

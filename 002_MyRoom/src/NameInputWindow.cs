@@ -218,6 +218,6 @@ public class NameInputWindow : UiPanelControl
         }
 
         // Focus order is input, OK, Cancel, cycled with Tab or the horizontal arrows.
-        m_focus = UIFocusableComponent.CreateAndSetFocus(focusableObj, UIFocusableComponent.OperationMode.tabOrHorizontalArrow, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(focusableObj, UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
     }
 }//class NameInputWindow : UiPanelControl

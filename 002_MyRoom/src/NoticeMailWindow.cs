@@ -267,7 +267,7 @@ public class NoticeMailWindow : UiPanelControl
 	// SetFocus
 	protected	void	SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.VERTICAL_ONLY,gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.VERTICAL,gameObject);
 		// The cancel key moves focus to the close button instead of closing the window.
 		m_FocusCom.onCancelKeyAction = ()=>
 		{

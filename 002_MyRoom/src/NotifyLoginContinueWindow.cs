@@ -262,7 +262,7 @@ public class NotifyLoginContinueWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		m_focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.POINTER, gameObject );
+		m_focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		// Cancel moves focus to the OK button instead of closing the window.
 		m_focusCom.onCancelKeyAction = () => { m_focusCom.SelectObject( m_okButtonLabel.transform.parent.gameObject, false ); };
 	}

@@ -258,7 +258,7 @@ public class NotifyLoginTotalWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, gameObject);
+        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
         // Cancel moves focus to the OK button rather than closing the screen.
         m_focusCom.onCancelKeyAction = () =>
         {

@@ -48,7 +48,7 @@ public class OKWindow : UiPanelControl
 		focusGameObjectList.Add(this.gameObject.transform.Find("ComfirmationButton").gameObject);
 		// Only the confirm button is registered for cursor focus, so key navigation always lands
 		// on it.
-		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.Cursol,
+		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject);
 	}
 

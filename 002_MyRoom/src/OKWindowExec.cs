@@ -125,7 +125,7 @@ public class OkWindowExec : OverlayUiPanelControl
 
 		var focusGameObjectList = new List<GameObject>();
 		focusGameObjectList.Add(this.gameObject.transform.Find("ComfirmationButton").gameObject);
-		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.Cursol,
+		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject);
 	}
 

@@ -69,7 +69,7 @@ public class OccupiedTowerItemBox : UiPanelControl
 
     void SetHelpBookElement()
     {
-        var inviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.OccupiedTowerItemBox_UIPanel);
+        var inviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.OccupiedTowerItemBox);
         if (inviteElement != null && inviteElement.Value.isEnable)
         {
             m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(inviteElement.Value.help_book_id);

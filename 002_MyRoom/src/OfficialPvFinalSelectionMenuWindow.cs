@@ -173,9 +173,9 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
 
                 // Matching.
                 OfficialPvMatchingWindow.Create(res => {
-                    if (res == GameConstants.WindowResult.Ok) {
+                    if (res == GameConstants.WindowResult.OK) {
                         // OK or yes button.
-                        result(GameConstants.WindowResult.Ok);
+                        result(GameConstants.WindowResult.OK);
 
                         // Destroy myself.
                         DestroyMine(UiObj);
@@ -194,8 +194,8 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
 
                 // Watching.
                 OfficialPvWatchingMenuWindow.Create(res => {
-                    if (res == GameConstants.WindowResult.Ok) {
-                        result(GameConstants.WindowResult.Ok);
+                    if (res == GameConstants.WindowResult.OK) {
+                        result(GameConstants.WindowResult.OK);
                         DestroyMine(UiObj);
                     } else {
                         UiObj.SetActive(true);
@@ -236,9 +236,9 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
 
                 // Team information.
                 OfficialPvTeamInfoWindow.Create(res => {
-                    if (res == GameConstants.WindowResult.Ok) {
+                    if (res == GameConstants.WindowResult.OK) {
                         // OK or yes button.
-                        result(GameConstants.WindowResult.Ok);
+                        result(GameConstants.WindowResult.OK);
 
                         // Destroy myself.
                         DestroyMine(UiObj);

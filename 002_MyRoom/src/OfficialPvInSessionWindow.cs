@@ -46,7 +46,7 @@ public class OfficialPvInSessionWindow : UiPanelControl {
 	private void SetHelpBookElement()
 	{
 		var data = GlobalResources.GLOBAL_RESOURCES.contentInviteData
-			.Find(UiWindowNameEnum.OfficialPvMenu);
+			.Find(UiWindowNameEnum.OfficialPvInSessionWindow);
 		if(!data.HasValue)
 		{
 			m_helpBookButton.SetActive(false);
@@ -275,7 +275,7 @@ public class OfficialPvInSessionWindow : UiPanelControl {
 	
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray() ,UIFocusableComponent.OperationMode.Horizontal, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray() ,UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 	}
 	
 	public List<GameObject> GetFocusObjList()

@@ -318,9 +318,9 @@ public class OfficialPvMatchingWindow : UiPanelControl
                 gameObject.SetActive(false);
                 OfficialPvParticipationMenuWindow.Create((GameConstants.WindowResult res) =>
                 {
-                    if (res == GameConstants.WindowResult.Ok)
+                    if (res == GameConstants.WindowResult.OK)
                     {
-                        result(GameConstants.WindowResult.Ok);
+                        result(GameConstants.WindowResult.OK);
                         Destroy(gameObject);
                     }
                     else
@@ -696,7 +696,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
     {
         // Focus covers all three buttons, including inactive ones, because they are shown and
         // hidden by state.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus((GetFocusObjList().ToArray()), UIFocusableComponent.OperationMode.SINGLE, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus((GetFocusObjList().ToArray()), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -336,7 +336,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 				{
 					// Any result other than Ok brings the menu back and reloads team data; Ok
 					// closes the whole flow.
-					if (res != GameConstants.WindowResult.Ok)
+					if (res != GameConstants.WindowResult.OK)
 					{
 						gameObject.SetActive(true);
 						StartCoroutine(TeamInfoUpdate());
@@ -347,7 +347,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 						// the flow still ends.
 						if (result != null)
 						{
-							result(GameConstants.WindowResult.Ok);
+							result(GameConstants.WindowResult.OK);
 						}
 						else
 						{
@@ -363,7 +363,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 				{
 					// Unlike matching, returning from watching does not reload team data, and on
 					// Ok with no callback the manager is not deleted.
-					if (res != GameConstants.WindowResult.Ok)
+					if (res != GameConstants.WindowResult.OK)
                     {
 						gameObject.SetActive(true);
                     }
@@ -371,7 +371,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
                     {
 						if (result != null)
 						{
-							result(GameConstants.WindowResult.Ok);
+							result(GameConstants.WindowResult.OK);
 						}
 						UnityEngine.Object.Destroy(gameObject);
                     }
@@ -381,7 +381,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
                 gameObject.SetActive(false);
                 OfficialPvTeamInfoWindow.Create(delegate (GameConstants.WindowResult res)
                 {
-                    if (res != GameConstants.WindowResult.Ok)
+                    if (res != GameConstants.WindowResult.OK)
                     {
                         gameObject.SetActive(true);
                         StartCoroutine(TeamInfoUpdate());
@@ -390,7 +390,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
                     {
                         if (result != null)
                         {
-                            result(GameConstants.WindowResult.Ok);
+                            result(GameConstants.WindowResult.OK);
                         }
                         else
                         {
@@ -454,7 +454,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UpDown, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	/// <summary>

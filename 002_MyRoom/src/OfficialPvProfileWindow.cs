@@ -285,7 +285,7 @@ public class OfficialPvProfileWindow : UiPanelControl  {
                     OkWindowExec.Create(
                         (o_res) => {
 
-                            result(GameConstants.WindowResult.CANCEL);
+                            result(GameConstants.WindowResult.Cancel);
                             Destroy(this.gameObject);
                         }, StringTable.GetStringTable(StringTable.TableData.Base3338), StringTable.GetStringTable(StringTable.TableData.Base3341)
                     );
@@ -340,7 +340,7 @@ public class OfficialPvProfileWindow : UiPanelControl  {
 
                 case "BackButton":    // [戻る]ボタン押下時
 
-                    result(GameConstants.WindowResult.CANCEL);
+                    result(GameConstants.WindowResult.Cancel);
                     Destroy(this.gameObject);
 
                     break;
@@ -361,7 +361,7 @@ public class OfficialPvProfileWindow : UiPanelControl  {
             return;
         }
 
-        result(GameConstants.WindowResult.CANCEL);
+        result(GameConstants.WindowResult.Cancel);
 
         Destroy(this.gameObject);
 

@@ -68,7 +68,7 @@ public class OfficialPvRankingMenu : UiPanelControl
 		else if(name == "CloseButton")
 		{
 			// result is called without a null check, so Create must be given a callback.
-			result(GameConstants.WindowResult.WINDOW_RESULT_NONE);
+			result(GameConstants.WindowResult.None);
 			Destroy(this.gameObject);
 		}
 	}
@@ -79,13 +79,13 @@ public class OfficialPvRankingMenu : UiPanelControl
 		if (OverlayUiPanelControl.isExist)
 			return;
 
-		result(GameConstants.WindowResult.WINDOW_RESULT_NONE);
+		result(GameConstants.WindowResult.None);
 		Destroy(this.gameObject);
 	}
 
     private void SetFocus()
     {
-        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BUTTON_STILL_SELECT, this.gameObject);
+        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
 	/// <summary>

@@ -364,7 +364,7 @@ public class OfficialPvRankingWindow : UiPanelControl
 
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Both, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     public List<GameObject> GetFocusObjList()

@@ -220,7 +220,7 @@ public class OfficialPvResultWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TargetChangeOnly, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     public List<GameObject> GetFocusObjList()

@@ -533,7 +533,7 @@ public class OfficialPvScheduleWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, this.GetComponent<OfficialPvScheduleWindow>().gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.GetComponent<OfficialPvScheduleWindow>().gameObject);
     }
 
     /// <summary>フォーカスするオブジェクトのリスト取得</summary>

@@ -497,7 +497,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			OfficialPvProfileWindow.Create(delegate(GameConstants.WindowResult res)
 			{
 				gameObject.SetActive(value: true);
-				if (res == GameConstants.WindowResult.Yes)
+				if (res == GameConstants.WindowResult.YES)
 				{
 					StartCoroutine(SetMode(selectMode));
 				}
@@ -601,7 +601,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 		}
 		else if (component.name == Module.gxo<string>(880247332u))
 		{
-			result(GameConstants.WindowResult.BackKey);
+			result(GameConstants.WindowResult.Back);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
@@ -612,13 +612,13 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 		{
 			return;
 		}
-		result(GameConstants.WindowResult.BackKey);
+		result(GameConstants.WindowResult.Back);
 		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DIRECT_CONTROL, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	private void ResetFocud()

@@ -210,11 +210,11 @@ public class OfficialPvTeamSearchWindow : UiPanelControl
         base.gameObject.SetActive(value: false);
         OfficialPvJoinFormalitiesWindow.Create(delegate (GameConstants.WindowResult res)
         {
-            if (res == GameConstants.WindowResult.RESULT_OK)
+            if (res == GameConstants.WindowResult.OK)
             {
                 // Success is passed on to this window's caller before the window destroys itself;
                 // any other result only shows the list again.
-                result(GameConstants.WindowResult.RESULT_OK);
+                result(GameConstants.WindowResult.OK);
                 UnityEngine.Object.Destroy(base.gameObject);
             }
             else
@@ -247,7 +247,7 @@ public class OfficialPvTeamSearchWindow : UiPanelControl
         }
         else if (componentName == "CloseButton")
         {
-            result(GameConstants.WindowResult.RESULT_CANCEL);
+            result(GameConstants.WindowResult.Cancel);
             UnityEngine.Object.Destroy(base.gameObject);
         }
     }
@@ -261,13 +261,13 @@ public class OfficialPvTeamSearchWindow : UiPanelControl
             return;
         }
         // Closing always reports RESULT_CANCEL, the same result the close button sends.
-        result(GameConstants.WindowResult.RESULT_CANCEL);
+        result(GameConstants.WindowResult.Cancel);
         UnityEngine.Object.Destroy(base.gameObject);
     }
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DIALOG_YESNO, base.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
     private void ResetFocud()

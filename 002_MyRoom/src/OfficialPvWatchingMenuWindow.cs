@@ -457,7 +457,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
           break;
         // 「閉じる」ボタン
         case (int)CompType.CLOSE:
-          result(GameConstants.WindowResult.CLOSE);
+          result(GameConstants.WindowResult.Close);
           resFlag = true;
           Destroy(gameObject);
           break;
@@ -539,7 +539,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
     {
       return;
     }
-    result(GameConstants.WindowResult.CLOSE);
+    result(GameConstants.WindowResult.Close);
     resFlag = true;
     Destroy(gameObject);
   }
@@ -558,7 +558,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
   //フォーカスのセットを行う
   void SetFocus()
   {
-    m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.EXTERNAL_KEYBOARD,gameObject);
+    m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.NORMAL,gameObject);
   }
 
   //フォーカスのセットを再度行う

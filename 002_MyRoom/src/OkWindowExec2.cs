@@ -50,7 +50,7 @@ public class OkWindowExec2 : UiPanelControl
 
 		var focusGameObjectList = new List<GameObject>();
 		focusGameObjectList.Add(this.gameObject.transform.Find("ComfirmationButton").gameObject);
-		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.Cursol,
+		UIFocusableComponent.CreateAndSetFocus(focusGameObjectList.ToArray(), UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject);
 	}
 

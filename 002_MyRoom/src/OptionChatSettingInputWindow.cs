@@ -336,9 +336,9 @@ public class OptionChatSettingInputWindow : UiPanelControl
     {
         // Each list gets its own focus object, and only the first starts enabled, matching the
         // panel that stays active after Awake.
-        focusOneList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_OneList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL_SELECT, gameObject);
-        focusTowList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_TwoList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL_SELECT, gameObject);
-        focusThreeList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_ThreeList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL_SELECT, gameObject);
+        focusOneList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_OneList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
+        focusTowList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_TwoList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
+        focusThreeList = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(m_ThreeList).ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         focusTowList.enabled = false;
         focusThreeList.enabled = false;
     }

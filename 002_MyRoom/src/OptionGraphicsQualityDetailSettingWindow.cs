@@ -230,7 +230,7 @@ public class OptionGraphicsQualityDetailSettingWindow : UiPanelControl {
 
   void SetFocus()
   {
-    UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.STICK, gameObject);
+    UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.NORMAL, gameObject);
   }
 
   private static System.Collections.Generic.Dictionary<string, int>

@@ -174,7 +174,7 @@ public class OptionIconWindowDispSettingWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList(), UIFocusableComponent.OperationMode.BUTTON_CLICK, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	/// <summary>

@@ -388,7 +388,7 @@ public class OptionPadConfigWindow : UiPanelControl
 
 	private void	SetFocus()
 	{
-		focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.PLAY, this.gameObject );
+		focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		// Left and right are not handled by default focus movement in this window.
 		focusCom.disableDefaultLRMove = true;
 		focusCom.OnCursorMoveAction = (obj) =>

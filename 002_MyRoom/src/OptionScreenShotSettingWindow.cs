@@ -194,7 +194,7 @@ public class OptionScreenShotSettingWindow : UiPanelControl
 	/// <summary>フォーカス設定</summary>
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.CYCLONE, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	/// <summary>フォーカス対象オブジェクトリスト取得</summary>

@@ -28,7 +28,7 @@ public class OptionSelectWindow : UiPanelControl
 		// The help-book button stays visible only when an enabled invite entry exists for
 		// HELPBOOK; in both other branches it is hidden, so helpBookElement stays null and
 		// OnClickHelpBook does nothing.
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HELPBOOK);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.OptionSelectWindow);
 		if (contentInviteElement != null)
 		{
 			if (contentInviteElement.Value.isEnable)

@@ -291,7 +291,7 @@ public class OptionWindowManager : MonoBehaviour
 	// -------------------------------------------------
 	private void AddFocus()
 	{
-		UIFocusableComponent selCom = UIFocusableComponent.CreateAndSetFocus( this.m_SelectCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_SelectCom.gameObject );
+		UIFocusableComponent selCom = UIFocusableComponent.CreateAndSetFocus( this.m_SelectCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_SelectCom.gameObject );
 		selCom.OnCursorMoveAction = (obj)=>
 		{
 			if( obj != null )
@@ -305,7 +305,7 @@ public class OptionWindowManager : MonoBehaviour
 				}
 			}
 		};
-		UIFocusableComponent graCom = UIFocusableComponent.CreateAndSetFocus( this.m_GraphicCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_GraphicCom.gameObject );
+		UIFocusableComponent graCom = UIFocusableComponent.CreateAndSetFocus( this.m_GraphicCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_GraphicCom.gameObject );
 		// Cancel on any settings panel returns focus to the menu list.
 		graCom.onCancelKeyAction = ()=>
 		{
@@ -316,7 +316,7 @@ public class OptionWindowManager : MonoBehaviour
 			graCom.CheckEXInput();
 			this.ScrollFocusEx( graCom );
 		};
-		UIFocusableComponent sndCom = UIFocusableComponent.CreateAndSetFocus( this.m_SoundCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_SoundCom.gameObject );
+		UIFocusableComponent sndCom = UIFocusableComponent.CreateAndSetFocus( this.m_SoundCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_SoundCom.gameObject );
 		sndCom.onCancelKeyAction = ()=>
 		{
 			UIFocusManager.RequestFocus( selCom );
@@ -326,7 +326,7 @@ public class OptionWindowManager : MonoBehaviour
 			sndCom.CheckEXInput();
 			this.ScrollFocusEx( sndCom );
 		};
-		UIFocusableComponent ctlCom = UIFocusableComponent.CreateAndSetFocus( this.m_ControlCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_ControlCom.gameObject );
+		UIFocusableComponent ctlCom = UIFocusableComponent.CreateAndSetFocus( this.m_ControlCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_ControlCom.gameObject );
 		ctlCom.onCancelKeyAction = ()=>
 		{
 			UIFocusManager.RequestFocus( selCom );
@@ -336,7 +336,7 @@ public class OptionWindowManager : MonoBehaviour
 			ctlCom.CheckEXInput();
 			this.ScrollFocusEx( ctlCom );
 		};
-		UIFocusableComponent chaCom = UIFocusableComponent.CreateAndSetFocus( this.m_ChatCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_ChatCom.gameObject );
+		UIFocusableComponent chaCom = UIFocusableComponent.CreateAndSetFocus( this.m_ChatCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_ChatCom.gameObject );
 		chaCom.onCancelKeyAction = ()=>
 		{
 			UIFocusManager.RequestFocus( selCom );
@@ -346,7 +346,7 @@ public class OptionWindowManager : MonoBehaviour
 			chaCom.CheckEXInput();
 			this.ScrollFocusEx( chaCom );
 		};
-		UIFocusableComponent minCom = UIFocusableComponent.CreateAndSetFocus( this.m_MiniMapCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN_LEFT, this.m_MiniMapCom.gameObject );
+		UIFocusableComponent minCom = UIFocusableComponent.CreateAndSetFocus( this.m_MiniMapCom.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.m_MiniMapCom.gameObject );
 		minCom.onCancelKeyAction = ()=>
 		{
 			UIFocusManager.RequestFocus( selCom );

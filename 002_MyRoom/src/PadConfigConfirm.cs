@@ -79,7 +79,7 @@ public class PadConfigConfirm : MonoBehaviour {
 	UIFocusableComponent focusCom;
 	void SetFocus()
 	{
-		focusCom = UIFocusableComponent.CreateAndSetFocus(new GameObject[] { }, UIFocusableComponent.OperationMode.ONLY_VERTICAL_OPERTION, this.gameObject);
+		focusCom = UIFocusableComponent.CreateAndSetFocus(new GameObject[] { }, UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 	}
 
 	void OnEnable()

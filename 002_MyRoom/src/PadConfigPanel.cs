@@ -168,7 +168,7 @@ public class PadConfigPanel : UiPanelControl
 	private void SetFocusCom()
 	{
 		// 移動制御クラスを作成（子要素のcolliderの個数分追加されているはず）
-		focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.All, gameObject);
+		focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		// Left and right are turned off because the focus list is a single column sorted by
 		// height.
 		focusCom.disableDefaultLRMove = true;

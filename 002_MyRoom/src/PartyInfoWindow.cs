@@ -334,7 +334,7 @@ public class PartyInfoWindow : UiPanelControl
 
 	private void SetHelpBookElement()
 	{
-		var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.Help);
+		var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PartyMenuWindow);
 		if (contentInviteElement == null || contentInviteElement.Value.isEnable == false)
 		{
 			m_helpBookButton.SetActive(false);
@@ -686,7 +686,7 @@ public class PartyInfoWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Always, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_FocusCom.onCancelKeyAction = () =>
 		{
 			m_FocusCom.SelectObject(m_CloseButtonLabel.transform.parent.gameObject, false);

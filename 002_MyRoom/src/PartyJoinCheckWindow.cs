@@ -469,7 +469,7 @@ public class PartyJoinCheckWindow : UiPanelControl
             Destroy(m_FocusCom.gameObject);
         }
 
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.UpDown, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
         m_FocusCom.onCancelKeyAction = delegate () {
             m_FocusCom.SelectObject(back_button, false);
         };

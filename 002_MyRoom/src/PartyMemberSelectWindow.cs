@@ -351,7 +351,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 		focusObjList.Add(MyRoomButtonLabel.transform.parent.gameObject);
 
 		// focus対象一括登録
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.Sticky, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
 		m_FocusCom.onCancelKeyAction = () =>
 		{

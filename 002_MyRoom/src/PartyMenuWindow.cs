@@ -486,7 +486,7 @@ public partial class PartyMenuWindow : UiPanelControl
 
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SMART_PHONE, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
         // The cancel key moves focus to the close button instead of closing the window directly.
         m_FocusCom.onCancelKeyAction = () =>

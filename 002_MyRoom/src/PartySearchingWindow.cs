@@ -148,7 +148,7 @@ public class PartySearchingWindow : UiPanelControl
 			new GameObject[] {
 				m_BreakButtonLabel.transform.parent.gameObject
 			},
-			UIFocusableComponent.OperationMode.SINGLE_TOGGLE,
+			UIFocusableComponent.OperationMode.NORMAL,
 			gameObject
 		);
 	}

@@ -835,7 +835,7 @@ public class PetBoxWindow : UiPanelControl
 							this.gameObject.SetActive(true);
 							this.m_IsClick = false;
 						} else {
-							this.m_Result.Invoke(GameConstants.WindowResult.Ok);
+							this.m_Result.Invoke(GameConstants.WindowResult.OK);
 							GameObject.Destroy(menu.gameObject);
 							GameObject.Destroy(this.gameObject);
 						}
@@ -847,8 +847,8 @@ public class PetBoxWindow : UiPanelControl
 				{
 					#region 進化画面へ
 					PetEvolutionWindow.Create((res)=>{
-						if (res == GameConstants.WindowResult.Ok) {
-							this.m_Result.Invoke(GameConstants.WindowResult.Ok);
+						if (res == GameConstants.WindowResult.OK) {
+							this.m_Result.Invoke(GameConstants.WindowResult.OK);
 							Destroy(this.gameObject);
 						} else {
 							this.gameObject.SetActive(true);
@@ -876,7 +876,7 @@ public class PetBoxWindow : UiPanelControl
 							this.gameObject.SetActive(true);
 							this.m_IsClick = false;
 						} else {
-							this.m_Result.Invoke(GameConstants.WindowResult.Ok);
+							this.m_Result.Invoke(GameConstants.WindowResult.OK);
 							Destroy(this.gameObject);
 						}
 					}, petData_list);
@@ -992,7 +992,7 @@ public class PetBoxWindow : UiPanelControl
 		// フォーカスリストの設定
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.BOTH_DIRECTION,
+			UIFocusableComponent.OperationMode.NORMAL,
 			this.gameObject
 		);
 

@@ -665,7 +665,7 @@ public class PetChooseMenu : UiPanelControl
 	void SetFocus()
 	{
 		// フォーカスを設定
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TwoWayVert, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
 		// 戻るキーのアクションを変更
 		m_FocusCom.onCancelKeyAction = () =>

@@ -38,7 +38,7 @@ public class PetCollectionMenu : UiPanelControl {
     protected override void Awake() {
         base.Awake();
         // ヘルプブックデータの紐付をする（コンテンツ催促テーブルのヘルプブックID＝ヘルプブックマスターのヘルプブックID）
-        ContentInviteElement? ele = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PET_COLLECTION);
+        ContentInviteElement? ele = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PetCollectionMenu);
         if (ele != null && ele.Value.isEnable) {
             helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(ele.Value.help_book_id);
         }
@@ -364,7 +364,7 @@ public class PetCollectionMenu : UiPanelControl {
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-            UIFocusableComponent.OperationMode.CONTROLLER, this.gameObject);
+            UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
         m_FocusCom.onCancelKeyAction = () =>
         {

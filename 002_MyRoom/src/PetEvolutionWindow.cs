@@ -300,7 +300,7 @@ public class PetEvolutionWindow : UiPanelControl
 						{
                             // On OK the caller is notified before this window and the status
                             // window are destroyed.
-                            m_Result.Invoke(GameConstants.WindowResult.OK_BUTTON);
+                            m_Result.Invoke(GameConstants.WindowResult.OK);
                             Destroy(state.gameObject);
                             // The player's pet controller is rebuilt with the evolved element only
                             // when the pet is in taking mode 0 and belongs to the current field
@@ -360,7 +360,7 @@ public class PetEvolutionWindow : UiPanelControl
 		}
 		else if (_click_name == Module.gxn<string>(2399364235u))  // 戻るボタン
 		{
-			m_Result(GameConstants.WindowResult.BACK_BUTTON);
+			m_Result(GameConstants.WindowResult.Back);
 			Destroy(gameObject);
 		}
 	}
@@ -376,7 +376,7 @@ public class PetEvolutionWindow : UiPanelControl
 		{
 			return;                 // ダイアログが開いている場合は処理を行わない
 		}
-		m_Result(GameConstants.WindowResult.BACK_BUTTON);
+		m_Result(GameConstants.WindowResult.Back);
 		Destroy(gameObject);
 	}
 
@@ -387,7 +387,7 @@ public class PetEvolutionWindow : UiPanelControl
 	{
 		// Focus order is need-item panel, back button, then status window, as built by
 		// GetFocusObjList.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ARROW, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		m_FocusCom.onCancelKeyAction = () =>
 		{
 			// Cancel moves focus to the back button rather than closing the window.

@@ -412,7 +412,7 @@ public class PetFoodChooseMenu
 				Destroy(menu.gameObject);
 				callBack(GameConstants.WindowResult.OK);
 			}
-			else if (res == GameConstants.WindowResult.CANCEL)
+			else if (res == GameConstants.WindowResult.Cancel)
 			{
 				Destroy(menu.gameObject);
 				this.gameObject.SetActive(true);
@@ -428,7 +428,7 @@ public class PetFoodChooseMenu
 	// キャンセルボタンクリック
 	private void ClickCancelButton()
 	{
-		callBack(GameConstants.WindowResult.CANCEL);
+		callBack(GameConstants.WindowResult.Cancel);
 	}
 	// バッグ・倉庫チェンジボタンクリック
 	private void ClickBagOrGrageButton()
@@ -901,7 +901,7 @@ public class PetFoodChooseMenu
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-		    UIFocusableComponent.OperationMode.LEFT_RIGHT_MODE, this.gameObject);
+		    UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		m_FocusCom.onCancelKeyAction = () =>
 		{	// キャンセルキーでキャンセルボタンを選択
 			m_FocusCom.SelectObject(buttonLabelCancel.transform.parent.gameObject, false);

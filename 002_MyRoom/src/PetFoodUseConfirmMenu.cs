@@ -151,7 +151,7 @@ public class PetFoodUseConfirmMenu : UiPanelControl
                 break;
             case Mode.LockConfirm:
                 // Lock mode sends no request; the caller decides what to do on eRes_Yes.
-                CallBack(GameConstants.WindowResult.eRes_Yes);
+                CallBack(GameConstants.WindowResult.YES);
                 break;
         }
     }
@@ -185,7 +185,7 @@ public class PetFoodUseConfirmMenu : UiPanelControl
             gameObject.SetActive(false);
             var okWindow = OkWindowExec.Create((res) =>
             {
-                CallBack(GameConstants.WindowResult.eRes_Yes);
+                CallBack(GameConstants.WindowResult.YES);
             }, StringTable.GetStringTable(StringTable.TableData.eStr_BtnNameOk), StringTable.GetStringTable(StringTable.TableData.eStr_ErrorChallenge));
             yield break;
         }
@@ -210,14 +210,14 @@ public class PetFoodUseConfirmMenu : UiPanelControl
 
     private void ClickCancel()
     {
-        CallBack(GameConstants.WindowResult.eRes_No);
+        CallBack(GameConstants.WindowResult.NO);
     }
 
     private void SetFocus()
     {
         // Focus order is the list entries, then OK, then Cancel; the buttons are reached through
         // the parents of their labels.
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LeftRight, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
     }
     private List<GameObject> GetFocusObjList()
     {

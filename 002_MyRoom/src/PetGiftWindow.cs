@@ -339,7 +339,7 @@ public class PetGiftWindow : UiPanelControl {
 	void CloseWindow(){
 		if (isCanClose) {
 			// The caller gets CANCEL only on this path; both server outcomes report OK.
-			this.m_Result(GameConstants.WindowResult.CANCEL);
+			this.m_Result(GameConstants.WindowResult.Cancel);
 			Destroy(this.gameObject);
 		}
 	}
@@ -356,7 +356,7 @@ public class PetGiftWindow : UiPanelControl {
 	/// フォーカスを設定する.
 	/// </summary>
 	void SetFocus(){
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ALL, gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 	}
 
 	/// <summary>

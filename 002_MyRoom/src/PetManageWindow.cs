@@ -240,7 +240,7 @@ public class PetManageWindow : UiPanelControl
     /// </summary>
     void Delete()
     {
-        m_Result(GameConstants.WindowResult.Exit);
+        m_Result(GameConstants.WindowResult.QUIT);
 
         Destroy(m_PetViewer);    
         Destroy(gameObject);
@@ -524,7 +524,7 @@ public class PetManageWindow : UiPanelControl
     /// </summary>
     private void SetHelpBookElement()
     {
-        var ouputOption = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PetControlWindow);
+        var ouputOption = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PetManageWindow);
         if (ouputOption.HasValue)
         {
             ContentInviteElement content = ouputOption.Value;
@@ -544,7 +544,7 @@ public class PetManageWindow : UiPanelControl
     private void SetFocus()
     {
         var focusObjsSelf = GetFocusObjList();
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjsSelf.ToArray(), UIFocusableComponent.OperationMode.SET_FOCUS_INPUT_BUTTON, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjsSelf.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         // Cancel moves focus to the Close button and does not close the window.
         m_FocusCom.onCancelKeyAction = () =>
         {

@@ -269,7 +269,7 @@ public class PetSellConfirmMenu : UiPanelControl
 		{
 			// Ok is reported for failures too, so the caller must refresh its state rather than
 			// assume the pets were sold.
-			m_CallBack.Invoke(GameConstants.WindowResult.Ok);
+			m_CallBack.Invoke(GameConstants.WindowResult.OK);
 		}
 		, title
 		, text);
@@ -295,7 +295,7 @@ public class PetSellConfirmMenu : UiPanelControl
 		var focusGameObjList = this.GetFocusObjList();
 
 		//フォーカスをふる
-		UIFocusableComponent.CreateAndSetFocus(focusGameObjList.ToArray(), UIFocusableComponent.OperationMode.COLUMN_ONLY_ONCE_LOOP, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(focusGameObjList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 	}
 
 	/// <summary>

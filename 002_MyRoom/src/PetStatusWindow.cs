@@ -433,7 +433,7 @@ public class PetStatusWindow : UiPanelControl {
 		if( !dontCreateFocus ) {
 			// Some hosts supply their own focus handling and set dontCreateFocus. When it is set,
 			// no focus component is made and m_FocusCom stays null.
-			m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Custom, this.gameObject );
+			m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 			// The ok button gets the first selection, so this expects m_OkButtonLabel to be
 			// assigned, even though GetFocusObjList allows it to be null.
 			m_FocusCom.selectedObject = m_OkButtonLabel.transform.parent.gameObject;

@@ -417,7 +417,7 @@ public class PetSynEvoMenuWindow : UiPanelControl {
     /// フォーカス処理設定
     /// </summary>
     private void SetFocus() {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TOGGLE, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         
         // キャンセル機能
         m_FocusCom.onCancelKeyAction = delegate {

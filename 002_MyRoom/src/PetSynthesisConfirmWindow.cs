@@ -217,7 +217,7 @@ public class PetSynthesisConfirmWindow : UiPanelControl
         }
         // キャンセルボタン
         else if(from == "CancelButton") {
-            m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+            m_Result.Invoke(GameConstants.WindowResult.Cancel);
             Destroy(gameObject);
         }
     }
@@ -234,7 +234,7 @@ public class PetSynthesisConfirmWindow : UiPanelControl
         }
 
         // Unlike the cancel button, this reports cancel without destroying the window.
-        m_Result.Invoke( GameConstants.WindowResult.CANCEL);
+        m_Result.Invoke( GameConstants.WindowResult.Cancel);
     }
 
 
@@ -245,7 +245,7 @@ public class PetSynthesisConfirmWindow : UiPanelControl
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
             GetFocusObjList().ToArray(),
-            UIFocusableComponent.OperationMode.LIST,
+            UIFocusableComponent.OperationMode.VERTICAL,
             gameObject);
         m_FocusCom.onCancelKeyAction = () =>
         {

@@ -560,7 +560,7 @@ public class PetSynthesisMenu : UiPanelControl {
     }
 
     void SetFocus() {
-        focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SPINDLE, gameObject);
+        focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         barlistHavingPet.SetFocusMoveAction(focusCom);
         barlistSelectPet.SetFocusMoveAction(focusCom);
         focusCom.CheckExInputAction = () => {

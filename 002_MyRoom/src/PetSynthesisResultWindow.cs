@@ -91,7 +91,7 @@ public class PetSynthesisResultWindow : UiPanelControl
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.UP_DOWN,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject
 		);
 	}

@@ -270,7 +270,7 @@ public class PickupEventListWindow : UiPanelControl
     {
         var itemObjList = GetFocusObjList();
 
-        focusCom = UIFocusableComponent.CreateAndSetFocus(itemObjList.ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+        focusCom = UIFocusableComponent.CreateAndSetFocus(itemObjList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         focusCom.gameObject.SetActive(true);
 
         int index = 0;

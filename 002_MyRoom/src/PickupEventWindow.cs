@@ -561,7 +561,7 @@ public class PickupEventWindow : UiPanelControl
 		List<GameObject> focusObjList = GetFocusObjList();
 
 		//フォーカス対象オブジェクトの登録と初期設定.
-		focusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.ALL, this.gameObject);
+		focusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 
 		for(int index = 0; index < focusObjList.Count; index++)
 		{

@@ -407,7 +407,7 @@ public class PreviewPresetWindow : UiPanelControl
 		list.AddRange(this.skillPanel.iconObjects);
 		list.AddRange(this.selectPanel.barGameObjects);
 		list.Add(this.buttonPanel.okayButton);
-		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.MANUAL, base.gameObject);
+		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private UnityEvent _onBackKey = new UnityEvent();

@@ -122,6 +122,6 @@ public class PreviewJobChangeWindow : UiPanelControl
         list.AddRange(this.selectPanel.barGameObjects);
         list.Add(this.buttonPanel.okayButton);
 
-        var focusComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.INSIDE, this.gameObject);
+        var focusComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

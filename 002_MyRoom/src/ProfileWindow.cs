@@ -119,7 +119,7 @@ public class ProfileWindow : UiPanelControl
 
 		List<GameObject> focusList = new List<GameObject>();
 		
-		ContentInviteElement? e = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.PROFILE_WINDOW);
+		ContentInviteElement? e = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ProfileWindow);
 
 		// The help button stays visible only when the invite entry exists, is enabled and its help
 		// book id resolves; otherwise helpBookElement remains null and the button is hidden.
@@ -140,7 +140,7 @@ public class ProfileWindow : UiPanelControl
 		focusList.Add(m_CloseButton);
 
 		var component = UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(),
-		                                                       UIFocusableComponent.OperationMode.CUSTOM_KEY,
+		                                                       UIFocusableComponent.OperationMode.NORMAL,
 		                                                       this.gameObject);
 		// With default movement off, focus moves only along the links below: the input field and
 		// the close button point to each other as a two-item cycle.

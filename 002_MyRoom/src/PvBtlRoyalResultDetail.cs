@@ -33,8 +33,8 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 		ExitButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)1112);
 		m_teamNameDic = new CompactDictionary<GameConstants.TeamType, string>();
 		// Placeholder entries let the dictionary indexer assign names in GetTeamNames.
-		m_teamNameDic.Add(GameConstants.TeamType.alpha, string.Empty);
-		m_teamNameDic.Add(GameConstants.TeamType.beta, string.Empty);
+		m_teamNameDic.Add(GameConstants.TeamType.RED, string.Empty);
+		m_teamNameDic.Add(GameConstants.TeamType.BLUE, string.Empty);
 		m_teamNameDic.Add(GameConstants.TeamType.neutral, string.Empty);
 		barList = new List<GameObject>();
 		barPrefab = (GameObject)Resources.Load("PhotonView/Prefabs/UIPrefabs/PvBtlRoyalBar");
@@ -153,7 +153,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 				if (PvController.m_inst != null && PvController.m_inst.isEvent201502PvP && PvController.m_inst.isWatching
 					&& (playerIdx < 0 || playerList[playerIdx].name == string.Empty))
 				{
-					if (d.teamInfo.team_type == GameConstants.TeamType.beta)
+					if (d.teamInfo.team_type == GameConstants.TeamType.BLUE)
 					{
 						comp.SetName(PvController.m_inst.RedResultName);
 					}
@@ -205,7 +205,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 	private IEnumerator GetTeamNames()
 	{
 		// gamma is never fetched, so its bar relies on the player-name fallback.
-		var types = new GameConstants.TeamType[] { GameConstants.TeamType.alpha, GameConstants.TeamType.neutral, GameConstants.TeamType.beta };
+		var types = new GameConstants.TeamType[] { GameConstants.TeamType.RED, GameConstants.TeamType.neutral, GameConstants.TeamType.BLUE };
 		int completeCnt = 0;
 		for (int i = 0; i < types.Length; i++)
 		{
@@ -220,7 +220,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Mobile, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -703,7 +703,7 @@ public class PvRanking : UiPanelControl
 	{
 	    // HOLD mode is used for the menu. Submitting on a popup opens a second focus group over
 	    // that popup's labels.
-	    m_MenuFocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HOLD, gameObject );
+	    m_MenuFocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		m_MenuFocusCom.onSubmitKeyAction = (GameObject obj) =>
 		{
 			if (obj == null)
@@ -719,7 +719,7 @@ public class PvRanking : UiPanelControl
 				UILabel tL_ = nameLabel_[i];
 				labelGameObjects_.Add(tL_.gameObject);
 			}
-			UIFocusableComponent pvpPopupCom_ = UIFocusableComponent.CreateAndSetFocus(labelGameObjects_.ToArray(), UIFocusableComponent.OperationMode.HOLD, popup.mChild);
+			UIFocusableComponent pvpPopupCom_ = UIFocusableComponent.CreateAndSetFocus(labelGameObjects_.ToArray(), UIFocusableComponent.OperationMode.NORMAL, popup.mChild);
 			pvpPopupCom_.onSubmitKeyAction = (GameObject obj2) =>
 			{
 				// Submitting a label sends the long-submit message to the popup that opened this

@@ -236,7 +236,7 @@ public class PvResultDetail : UiPanelControl
     private void SetFocus()
     {
         // インスタンス生成
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FREE, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     // フォーカスオブジェクトのリスト取得

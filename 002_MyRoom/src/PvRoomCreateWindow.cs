@@ -84,7 +84,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private ScrollBarPanel_lambda
 		m_RuleBarPanel;
 	[SerializeField]
-	private ScrollBarPanel
+	private ScrollBarPanel_lambda
 		m_RightScrollPanel;
 
 	private UIFocusableComponent

@@ -258,11 +258,11 @@ public class PvRoomSearchWindow : UiPanelControl
 
     void SetHelpBookElement()
     {
-        UiWindowNameEnum searchUiName = UiWindowNameEnum.PVPRoomList;
+        UiWindowNameEnum searchUiName = UiWindowNameEnum.PvRoomSearchWindow;
 
         if(PvRoomWindowManager.inst.IsEventPvP)
         {
-            searchUiName = UiWindowNameEnum.PVPCounterRoomList;
+            searchUiName = UiWindowNameEnum.PvRoomSearchWindow_Event;
         }
 
         //contentInviteDataを調べる
@@ -1303,7 +1303,7 @@ public class PvRoomSearchWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.AlwaysWhenFocused, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
         m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
         {
@@ -1334,7 +1334,7 @@ public class PvRoomSearchWindow : UiPanelControl
 
             }
 
-            var component = UIFocusableComponent.CreateAndSetFocus(components.ToArray(), UIFocusableComponent.OperationMode.AlwaysWhenFocused, parent.gameObject);
+            var component = UIFocusableComponent.CreateAndSetFocus(components.ToArray(), UIFocusableComponent.OperationMode.NORMAL, parent.gameObject);
 
             component.onSubmitKeyAction = (GameObject obj2) =>
             {

@@ -31,7 +31,7 @@ public class PvTransferManager : MonoBehaviour
 
 		messageBox.SetButtonText(StringTable.GetStringTable(StringTable.TableData.DIAG_BUTTON_GO), StringTable.GetStringTable(StringTable.TableData.DIAG_BUTTON_EXIT));
 		messageBox.SetModal();
-		messageBox.SetHelpBookElement(UiWindowNameEnum.PlayerHelpBook_PvpHelpIndex);
+		messageBox.SetHelpBookElement(UiWindowNameEnum.PvTransferManager);
 
 		// The buttons deactivate the dialog; polls once per frame until then.
 		while (dialog.activeSelf)

@@ -57,7 +57,7 @@ public class QueDunTransfer : MonoBehaviour
 			}
 		}, StringTable.GetStringTable(StringTable.TableData.WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_TITLE)
 		 , StringTable.GetStringTable(StringTable.TableData.WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_MESSAGE))
-		 .SetHelpBookElement(UiWindowNameEnum.PlayerHelpBook_QueDunHelpIndex);
+		 .SetHelpBookElement(UiWindowNameEnum.QueDunTransfer);
     }
 
 	// ローカル設定保存

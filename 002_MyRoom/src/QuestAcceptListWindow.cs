@@ -479,7 +479,7 @@ public class QuestAcceptListWindow : UiPanelControl
         List<GameObject> focusObjList = GetFocusObjList();
 
         // フォーカスを出来るようにする
-        m_focusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.Contiguous, this.gameObject);
+        m_focusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -322,7 +322,7 @@ public partial class QuestDetailMenu : UiPanelControl
     private void SetFocus()
     {
         // The list order sets the column navigation order for controller focus.
-        m_FocusCom = Array(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.COL, gameObject);
+        m_FocusCom = Array(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
     }
 
     /// <summary>

@@ -553,7 +553,7 @@ public class QuestListMenu : UiPanelControl
 	void SetFocus()
 	{
 		//フォーカスされたボタンを一番にする
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

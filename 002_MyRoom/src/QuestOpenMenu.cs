@@ -71,7 +71,7 @@ public class QuestOpenMenu : MonoBehaviour
                     // 購入するウィンドウを開く.
                     QuestOpenItemBuyDialog.Create((res) =>
                     {
-                        if (res == GameConstants.WindowResult.DECISION)
+                        if (res == GameConstants.WindowResult.OK)
                         {
                             // After a purchase the search uses open_item_id rather than
                             // resultCount, and the unique number found replaces the earlier one.
@@ -81,11 +81,11 @@ public class QuestOpenMenu : MonoBehaviour
                                 WindowClose(have_item);
                             }, m_questElement.open_item_id));
                         }
-                        else if (res == GameConstants.WindowResult.CANCEL)
+                        else if (res == GameConstants.WindowResult.Cancel)
                         {
                             WindowClose(false);
                         }
-                        else if (res == GameConstants.WindowResult.SOME_ERROR)
+                        else if (res == GameConstants.WindowResult.FAILURE)
                         {
                             WindowClose(false);
                         }

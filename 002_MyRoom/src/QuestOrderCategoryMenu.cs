@@ -240,10 +240,10 @@ public class QuestOrderCategoryMenu : UiPanelControl
 			return;
 		}
 		
-		UiWindowNameEnum	ui_window_no	= UiWindowNameEnum.QUEST_ORDER_PC;
+		UiWindowNameEnum	ui_window_no	= UiWindowNameEnum.QuestOrderCategoryMenu_PC;
 		if (m_menuType == MenuType.NPC)
 		{
-			ui_window_no = UiWindowNameEnum.QUEST_ORDER_NPC;
+			ui_window_no = UiWindowNameEnum.QuestOrderCategoryMenu_NPC;
 		}
 
 		var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(ui_window_no);

@@ -148,7 +148,7 @@ public class QuestTargetItemDetailMenu : UiPanelControl
 		c_FocusObject.Add(m_backLabel.transform.parent.gameObject);
 
 		//フォーカス操作を警棒操作仕様に変更
-		UIFocusableComponent.CreateAndSetFocus(c_FocusObject.ToArray(), UIFocusableComponent.OperationMode.LIGHT_DPAD, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(c_FocusObject.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 }

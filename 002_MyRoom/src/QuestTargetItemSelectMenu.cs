@@ -776,7 +776,7 @@ public class QuestTargetItemSelectMenu
 	void SetFocus()
 	{
 		m_FocusCom	= UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.UpDown, this.gameObject );
+			UIFocusableComponent.OperationMode.VERTICAL, this.gameObject );
 	}
 
 	/// <summary>

@@ -363,6 +363,6 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 	{
 		// This order sets the focus order: shop, then OK, then cancel.
 		GameObject[] buttons = { m_shopButtonLabel.transform.parent.gameObject, m_okButtonLabel.transform.parent.gameObject, m_cancelButtonLabel.transform.parent.gameObject };
-		UIFocusableComponent.CreateAndSetFocus(buttons, UIFocusableComponent.OperationMode.ALL, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(buttons, UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 }

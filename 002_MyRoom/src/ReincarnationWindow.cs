@@ -68,7 +68,7 @@ public class ReincarnationWindow : UiPanelControl
 	private void SetHelpBookElement()
 	{
 		ContentInviteElement value;
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WindowReincarnation);
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ReincarnationWindow);
 		if (contentInviteElement.HasValue)
 		{
 			value = contentInviteElement.Value;
@@ -175,6 +175,6 @@ public class ReincarnationWindow : UiPanelControl
 		// buttons.
 		list.Add(m_OKButtonLabel.transform.parent.gameObject);
 		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.VIEW, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 }

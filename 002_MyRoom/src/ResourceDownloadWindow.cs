@@ -140,7 +140,7 @@ public class ResourceDownloadWindow : UiPanelControl
 		buttonLabel.text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CANCEL);
 		// Starts the main bar at 0 so the label reads "0%" before any state or progress arrives.
 		UpdateProgressBar(0f);
-		UIFocusableComponent.CreateAndSetFocus(new GameObject[1] { closeButtonCollider.gameObject }, UIFocusableComponent.OperationMode.WindowType, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(new GameObject[1] { closeButtonCollider.gameObject }, UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	/// <summary>

@@ -242,7 +242,7 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 				(res) =>
 				{
 					m_isDestroy = true;
-					m_Result(GameConstants.WindowResult.Orverall_Close);
+					m_Result(GameConstants.WindowResult.CloseAll);
 					m_IsItemBuy = false;
 					Object.Destroy(gameObject);
 				},
@@ -311,6 +311,6 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 			transform.Find(GameConstants.CONTINUE_BUTTON_NAME).gameObject
 		};
 
-		UIFocusableComponent.CreateAndSetFocus(components, UIFocusableComponent.OperationMode.MULTI, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(components, UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 }

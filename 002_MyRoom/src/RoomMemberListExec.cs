@@ -326,7 +326,7 @@ public class RoomMemberListExec : UiPanelControl
 
 		// Focus links refer to the bars, so SetFocus must run after CreateBar in Awake, which
 		// Start guarantees.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Drag, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		
 		AddFocusEle();
 

@@ -71,7 +71,7 @@ public class ScrollBarPanelInfo : MonoBehaviour
     {
         Vector3 localPos = new Vector3();
         
-        // Same top-aligned start as in ScrollBarPanel: half a cell below the background sprite's
+        // Same top-aligned start as in ScrollBarPanel_lambda: half a cell below the background sprite's
         // top edge.
         float barRootPos_Y = - (m_BarRoot.cellHeight / 2) + m_BackSprite.transform.localScale.y / 2 + m_PanelCenterPos.y;
         m_BarRoot.transform.localPosition = new Vector3(m_PanelCenterPos.x, barRootPos_Y, m_BarRoot.transform.localPosition.z);

@@ -15,7 +15,7 @@ public class SecondJobChangeMenu : UiPanelControl {
   [SerializeField] private GameObject m_MasterRoot = null;
   [SerializeField] private GameObject m_UnlockRoot = null;
 
-  [SerializeField] private ScrollBarPanel m_ScrollBarPanel = null;
+  [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel = null;
 
   [SerializeField] private ItemDescPanel m_LockJobDescPanel = null;
   [SerializeField] private ItemDescPanel m_LockConditionPanel = null;
@@ -478,7 +478,7 @@ public class SecondJobChangeMenu : UiPanelControl {
   }
 
   private void SetFocus() {
-    m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LeftAndRight, gameObject);
+    m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
   }
 
   private List<GameObject> GetFocusObjList() {

@@ -24,7 +24,7 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
     /// <summary> スキルアイコン枠スプライト </summary>
     [SerializeField] UISprite m_SkillFrameSprite;
     /// <summary> スキル一覧スクロールバーパネル </summary>
-    [SerializeField] ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField] ScrollBarPanel_lambda m_ScrollBarPanel;
     /// <summary> 決定ボタン画像 </summary>
     [SerializeField] UISprite m_OKButtonSprite;
     /// <summary> 決定ボタン </summary>
@@ -432,7 +432,7 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
     /// </summary>
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocsuObjList().ToArray(), UIFocusableComponent.OperationMode.PARTS_CONTROL, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocsuObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -210,6 +210,6 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(new GameObject[] { transform.Find("dialogbox (1)/btn_yes").gameObject }, UIFocusableComponent.OperationMode.Mode2DSwipePanel, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(new GameObject[] { transform.Find("dialogbox (1)/btn_yes").gameObject }, UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 }

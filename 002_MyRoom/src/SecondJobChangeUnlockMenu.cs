@@ -352,7 +352,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 			{
 				gameObject.SetActive( true );
 				m_isBackKey = true;
-				if(res == GameConstants.WindowResult.BUTTON_OK)
+				if(res == GameConstants.WindowResult.OK)
 				{
 					// 転職可能にする
 					StartCoroutine( LiberationJob(true));
@@ -503,7 +503,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 	private void SetFocus()
 	{
 		// 転職ボタンのフォーカス
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MENU, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	//! フォーカス用のオブジェクトリストを取得

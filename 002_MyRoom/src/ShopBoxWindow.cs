@@ -156,7 +156,7 @@ public class ShopBoxWindow : UiPanelControl
 		}
 		
 		//使用品マニュアルボタンのデータが存在するかどうかチェック 
-		var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ShopBox );
+		var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ShopBoxWindow );
 		if( inviteData.HasValue && inviteData.Value.isEnable )
 		{
 			helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find( inviteData.Value.help_book_id );
@@ -768,7 +768,7 @@ public class ShopBoxWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TYPE_1, gameObject);
+		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		this.m_FocusCom.SetCancelButtonChange (this.m_CloseButtonLabel.transform.parent.gameObject);
 		this.m_FocusCom.disableDefaultLRMove = true;
 

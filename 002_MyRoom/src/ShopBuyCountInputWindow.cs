@@ -822,7 +822,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.OnToController, base.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
         m_FocusCom.onCancelKeyAction = delegate
         {
             m_Mane.MainBuyMenu.FocusReq();

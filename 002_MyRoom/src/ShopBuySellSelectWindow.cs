@@ -187,15 +187,15 @@ public class ShopBuySellSelectWindow : UiPanelControl
 		NPCType npcType = this.m_Manager.NpcType;
 		if (npcType == NPCType.KakeYuBunbox)
 		{
-			uiWindowNameEnum = UiWindowNameEnum.UR_YubinBaconShop;
+			uiWindowNameEnum = UiWindowNameEnum.ShopBuySellSelectWindow_Weapon;
 		}
 		else if (npcType == NPCType.KakeReisou)
 		{
-			uiWindowNameEnum = UiWindowNameEnum.UR_Reisou_Shop;
+			uiWindowNameEnum = UiWindowNameEnum.ShopBuySellSelectWindow_Armor;
 		}
 		else if (npcType == NPCType.Normal)
 		{
-			uiWindowNameEnum = UiWindowNameEnum.Shop;
+			uiWindowNameEnum = UiWindowNameEnum.ShopBuySellSelectWindow_Shop;
 		}
 		else
 		{
@@ -262,7 +262,7 @@ public class ShopBuySellSelectWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NoDiag, this.gameObject);
+		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		// Links each button to its checkbox and back, so directional focus can move between them;
 		// the rare checkbox only leads back to Sell.
 		uifocusableComponent.AddItemLinkElem(new UIFocusableItemLinkElem(this.m_BuyLabel.transform.parent.gameObject, null, null, this.m_DetCheck.gameObject, null));

@@ -62,7 +62,7 @@ public class ShopCategorySelectWindow : UiPanelControl
         m_BarList = new List<ShopCategoryBar>();
 
         GameObject scrollpanel = CommonApiBase.CreateUi( "BarPanel",
-                                                         Constant.ASSET_PATH_USERINVENTOLY + "ScrollBarPanel",
+                                                         Constant.ASSET_PATH_USERINVENTOLY + "ScrollBarPanel_lambda",
                                                          true );
 		UnityEngine.Object.DestroyImmediate( scrollpanel );
         m_ScrollPanel.BarClickFunc = (obj) => { ClickBar(obj); };
@@ -194,7 +194,7 @@ public class ShopCategorySelectWindow : UiPanelControl
     //フォーカスのセットアップ
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Wireframe, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
         {
             if (obj != null)

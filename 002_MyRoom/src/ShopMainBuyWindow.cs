@@ -419,7 +419,7 @@ public class ShopMainBuyWindow : UiPanelControl
     /// </summary>
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LIST_VERTICAL, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 
         //フォーカス中のオブジェクトのタップを検知
         m_FocusCom.onSubmitKeyAction = (GameObject obj) =>

@@ -435,7 +435,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MODALLESS, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

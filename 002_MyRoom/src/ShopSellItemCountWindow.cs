@@ -1048,7 +1048,7 @@ public class ShopSellItemCountWindow : UiPanelControl
     void SetFocus()
     {
         // Focus order follows the list below: down, up, optional scroll area, OK, Cancel.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.IndependentStickMove, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

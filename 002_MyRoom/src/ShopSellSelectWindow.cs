@@ -1627,7 +1627,7 @@ public class ShopSellSelectWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_MainFocusCom = UIFocusableComponent.CreateAndSetFocus( GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BOTH, gameObject );
+		m_MainFocusCom = UIFocusableComponent.CreateAndSetFocus( GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		sellItemBarList.SetFocusMoveAction( m_MainFocusCom );
 	}
 

@@ -416,7 +416,7 @@ public class ShortCutChangeExec : UiPanelControl
     {
         // Single mode over the Cancel and OK buttons, in that order. The order of the focus list
         // decides the navigation order.
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Single, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -757,7 +757,7 @@ public class ShortCutRegistExec : UiPanelControl
 	private void SetFocus()
 	{
 		this.focusList = this.GetFocusObjList();
-		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.focusList.ToArray(), UIFocusableComponent.OperationMode.SAME_COMPONENT, this.gameObject);
+		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.focusList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		this.m_FocusCom.disableDefaultLRMove = true;
 		this.m_FocusCom.SetCancelButtonChange(this.CancelButtonLabel.transform.parent.gameObject);
 		this.m_FocusCom.defaultMoveIgnoreCond = (GameObject _selobj) =>

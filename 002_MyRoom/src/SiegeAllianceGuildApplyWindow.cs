@@ -345,7 +345,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
             OkWindowExec.Create((bool res) =>
             {
                 //正しく終了した
-                m_Result(GameConstants.WindowResult.Exec);
+                m_Result(GameConstants.WindowResult.EXECUTION);
                 //削除
                 DestroyImmediate(gameObject);
             }, text, clan_name);

@@ -146,13 +146,13 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		// The window is hidden rather than destroyed so the result dialog's callback can still
 		// report through m_Result and destroy it afterwards.
 		base.gameObject.SetActive(value: false);
-		// Every server answer closes with WindowResult.Ok; only the message differs, and
+		// Every server answer closes with WindowResult.OK; only the message differs, and
 		// invalid_request names the guild in it.
 		if (result == ServerApiResult.normal)
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.siege_alliance_dissolution), StringTable.GetStringTable(StringTable.TableData.siege_alliance_release));
 		}
@@ -160,7 +160,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.siege_alliance_dissolution), string.Format(StringTable.GetStringTable(StringTable.TableData.siege_alliance_release_igura1), m_GuildInfo.name));
 		}
@@ -168,7 +168,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.siege_alliance_dissolution), StringTable.GetStringTable(StringTable.TableData.siege_alliance_release_igura2));
 		}
@@ -215,7 +215,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ALL, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		m_FocusCom.onCancelKeyAction = delegate
 		{
 			// Cancel moves focus to the back button instead of closing the window.

@@ -140,7 +140,7 @@ public class SiegeAllianceGuildSearchDialog : UiPanelControl
     private void        SetFocus()
     {
         // Focus moves up and down in list order: input, search, reset, back.
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ONLY_UP_DOWN, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
     }
 
     private List<GameObject>    GetFocusObjList()

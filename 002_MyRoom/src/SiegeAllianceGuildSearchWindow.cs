@@ -311,7 +311,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate(bool res)
 			{
-				m_Result(GameConstants.WindowResult.UI_Ok);
+				m_Result(GameConstants.WindowResult.OK);
 				Object.DestroyImmediate(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.STR_T_3565), string.Format(StringTable.GetStringTable(StringTable.TableData.STR_T_3566), m_SelectAllianceData.Value.guild_name));
 		}
@@ -379,7 +379,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
 	{
 		// Built in Awake while both bar lists are still empty, so only the four buttons are
 		// focusable until the first load refreshes the parts.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MultiSelectLoop, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		m_FocusCom.onCancelKeyAction = delegate
 		{
 			m_FocusCom.SelectObject(m_BackButtonLabel.transform.parent.gameObject, false);

@@ -182,10 +182,10 @@ public class SiegeMenuWindow : UiPanelControl
 
 	private void SetHelpBookElement()
 	{
-		UiWindowNameEnum key = UiWindowNameEnum.SiegeMenu;
+		UiWindowNameEnum key = UiWindowNameEnum.SiegeMenuWindow_EntranceRoom;
 		if (m_CreateMode == CreateMode.PreparationRoom)
 		{
-			key = UiWindowNameEnum.SiegePreparationMenu;
+			key = UiWindowNameEnum.SiegeMenuWindow_PreparationRoom;
 		}
 		// The help button stays only when an enabled invite entry exists and its help book can be
 		// found. Otherwise it is hidden.
@@ -664,7 +664,7 @@ public class SiegeMenuWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.CLOSE);
+				m_Result(GameConstants.WindowResult.Close);
 				UnityEngine.Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ConfirmDialogTitle), StringTable.GetStringTable(StringTable.TableData.SiegeAllianceOutSuccessed));
 		}
@@ -672,7 +672,7 @@ public class SiegeMenuWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.CLOSE);
+				m_Result(GameConstants.WindowResult.Close);
 				UnityEngine.Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ConfirmDialogTitle), string.Format(StringTable.GetStringTable(StringTable.TableData.SiegeNotLastGuildInvalid), PlayerController.inst.guildName));
 		}
@@ -680,7 +680,7 @@ public class SiegeMenuWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate
 			{
-				m_Result(GameConstants.WindowResult.CLOSE);
+				m_Result(GameConstants.WindowResult.Close);
 				UnityEngine.Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ConfirmDialogTitle), StringTable.GetStringTable(StringTable.TableData.SiegeAllianceOutFailed));
 		}
@@ -998,7 +998,7 @@ public class SiegeMenuWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.USER_CLICK, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		// Cancel moves focus to the close button rather than closing the window directly.
 		m_FocusCom.onCancelKeyAction = delegate
 		{

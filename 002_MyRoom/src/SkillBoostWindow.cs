@@ -132,7 +132,7 @@ public class SkillBoostWindow : UiPanelControl
             {
                 // Reports Yes for every outcome, including failure and shortage, once the message
                 // window is closed.
-                m_Result.Invoke(GameConstants.WindowResult.Yes);
+                m_Result.Invoke(GameConstants.WindowResult.YES);
                 UnityEngine.Object.Destroy(gameObject);
             },
             StringTable.GetStringTable(StringTable.TableData.SkillBoostWindow_Title),
@@ -190,7 +190,7 @@ public class SkillBoostWindow : UiPanelControl
         else if (targetName == "m_NoButton")
         {
             //NoButtonがクリックされた場合
-            m_Result.Invoke(GameConstants.WindowResult.No);
+            m_Result.Invoke(GameConstants.WindowResult.NO);
             UnityEngine.Object.Destroy(gameObject);
         }
     }
@@ -209,7 +209,7 @@ public class SkillBoostWindow : UiPanelControl
         }
 
         // No
-        m_Result.Invoke(GameConstants.WindowResult.No);
+        m_Result.Invoke(GameConstants.WindowResult.NO);
         UnityEngine.Object.Destroy(gameObject);
     }
 
@@ -220,6 +220,6 @@ public class SkillBoostWindow : UiPanelControl
         UIFocusableComponent.CreateAndSetFocus(new GameObject[]{
             m_BoostButtonLabel.transform.parent.gameObject,
             m_CancelButtonLabel.transform.parent.gameObject},
-            UIFocusableComponent.OperationMode.Vertical, gameObject);
+            UIFocusableComponent.OperationMode.VERTICAL, gameObject);
     }
 }

@@ -202,7 +202,7 @@ public class SkillBranchWindow : UiPanelControl
 	private void SetFocus()
 	{
 		//	フォーカスを指定したスナップして移動するタイプにして設定する。
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HOZEN_MOVE, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		m_FocusCom.onSubmitKeyAction = (obj)=>
 			{
 				if( obj != null )

@@ -959,7 +959,7 @@ public class SkillDetailWindow : UiPanelControl {
 
     #region フォーカス移動
     private void SetFocus() {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.KEY_INPUT, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 
         m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_ShortCutButton, m_SkillBoostButton, null, null, m_LevelUpButton));
 

@@ -478,7 +478,7 @@ public class SkillLevelUpWindow : UiPanelControl
     void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-                                                            UIFocusableComponent.OperationMode.Auto,
+                                                            UIFocusableComponent.OperationMode.NORMAL,
                                                             this.gameObject);
 
         // The cancel key hands focus back to the branch window when one is set. If none is set, it

@@ -124,7 +124,7 @@ public class SkillMenuWindow : UiPanelControl
 
 		m_SkillItemData = GlobalResources.GLOBAL_RESOURCES.skillItemData;
 
-		var backData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.UI_Name_Skill_Window);
+		var backData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.SkillMenuWindow);
 
         if (backData != null && backData.Value.isEnable)
         {
@@ -644,7 +644,7 @@ public class SkillMenuWindow : UiPanelControl
 	{
 		List< GameObject > m_ObjList = GetFocusObjList();
 
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( m_ObjList.ToArray(), UIFocusableComponent.OperationMode.List, gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( m_ObjList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject );
 
 		m_FocusCom.onSubmitKeyAction = ( obj ) =>
 		{

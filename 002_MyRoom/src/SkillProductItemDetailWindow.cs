@@ -260,7 +260,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
         if (objName == "BackButton")
         {
             // キャンセルを返す
-            result(GameConstants.WindowResult.CANCEL);
+            result(GameConstants.WindowResult.Cancel);
             // The caller is told CANCEL before the window is destroyed, so the callback runs while
             // this object still exists.
             Destroy(gameObject);
@@ -280,7 +280,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
     public override void OnBackKey()
     {
         // キャンセルを返す
-        result(GameConstants.WindowResult.CANCEL);
+        result(GameConstants.WindowResult.Cancel);
         // ウィンドウを閉じる
         DestroyImmediate(gameObject);
     }
@@ -288,7 +288,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
     private void SetFocus()
     {
         // フォーカス
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus((GetFocusObjList()).ToArray(), UIFocusableComponent.OperationMode.VERTICAL_ONLY, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus((GetFocusObjList()).ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         // The cancel key only moves focus to the back button; it does not close the window.
         m_FocusCom.onCancelKeyAction = () =>
         {

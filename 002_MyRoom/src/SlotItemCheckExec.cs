@@ -730,7 +730,7 @@ public class SlotItemCheckExec : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-            UIFocusableComponent.OperationMode.RELATIVE_KEY, this.gameObject);
+            UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     public List<GameObject> GetFocusObjList()

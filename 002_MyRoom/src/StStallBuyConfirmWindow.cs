@@ -213,7 +213,7 @@ public class StStallBuyConfirmWindow : UiPanelControl {
     /// ウィンドウハンドルに対するフォーカス処理
     /// </summary>
     void SetFocus() {
-        UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.WindowBasis, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

@@ -900,7 +900,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom		= UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL_AND_HORIZONTAL, this.gameObject );
+		m_FocusCom		= UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		// Cancel moves focus back to the item selection window instead of closing this one.
 		m_FocusCom.onCancelKeyAction = ( ) =>
 		{

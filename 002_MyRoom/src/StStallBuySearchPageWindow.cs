@@ -752,7 +752,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
     private void SetFocus()
     {
         var focusObjList = GetFocusObjList();
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.Lock, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NONE, gameObject);
     }
 
     /// <summary>

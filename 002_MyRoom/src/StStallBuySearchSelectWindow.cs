@@ -243,7 +243,7 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	void SetFocus()
 	{
 		// Everything returned by GetFoucsObjList is registered as one focus group on this panel.
-		UIFocusableComponent.CreateAndSetFocus(GetFoucsObjList().ToArray(), UIFocusableComponent.OperationMode.BUTTON_GROUP, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFoucsObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		return;
 	}
 

@@ -10,10 +10,10 @@ using UnityEngine;
 public class StStallCategorySelectWindow : UiPanelControl
 {
 	[SerializeField]
-	private ScrollBarPanel m_MainCatBarPanel;
+	private ScrollBarPanel_lambda m_MainCatBarPanel;
 
 	[SerializeField]
-	private ScrollBarPanel m_SubCatBarPanel;
+	private ScrollBarPanel_lambda m_SubCatBarPanel;
 
 	[SerializeField]
 	private UILabel m_TitleLabel;
@@ -72,7 +72,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 	private UILabel m_EquipLvButtonLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_EquipLvPanel;
+	private ScrollBarPanel_lambda m_EquipLvPanel;
 
 	[SerializeField]
 	private TweenScale m_EquipLvTwScl;
@@ -91,7 +91,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 	private UILabel m_ItemRankButtonLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_ItemRankPanel;
+	private ScrollBarPanel_lambda m_ItemRankPanel;
 
 	[SerializeField]
 	private TweenScale m_ItemRankTwScl;
@@ -943,11 +943,11 @@ public class StStallCategorySelectWindow : UiPanelControl
 	/// </summary>
 	private void SetFocus()
 	{
-		this.m_MainFocus = UIFocusableComponent.CreateAndSetFocus(this.GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL_ONLY, base.gameObject);
-		this.m_MainCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetMainCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL_ONLY, base.gameObject);
-		this.m_SubCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetSubCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL_ONLY, base.gameObject);
-		this.m_LvCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetLvCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL_ONLY, base.gameObject);
-		this.m_ItemRankFocus = UIFocusableComponent.CreateAndSetFocus(this.GetItemRankFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL_ONLY, base.gameObject);
+		this.m_MainFocus = UIFocusableComponent.CreateAndSetFocus(this.GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
+		this.m_MainCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetMainCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
+		this.m_SubCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetSubCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
+		this.m_LvCatFocus = UIFocusableComponent.CreateAndSetFocus(this.GetLvCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
+		this.m_ItemRankFocus = UIFocusableComponent.CreateAndSetFocus(this.GetItemRankFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
 		this.m_LvCatFocus.enabled = false;
 		this.m_SubCatFocus.onSubmitKeyAction = delegate(GameObject obj)
 		{

@@ -164,7 +164,7 @@ public class StStallNameInputWindow : UiPanelControl
 	// フォーカスボタンの設定
 	private void SetFocus()
 	{
-        UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Default, this.gameObject );
+        UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 	}
 
     private List<GameObject> GetFocusObjList()

@@ -136,7 +136,7 @@ public class StStallPassInputWindow : UiPanelControl
     private void SetFocus()
     {
         UIFocusableComponent.CreateAndSetFocus(
-            GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Default, this.gameObject
+            GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject
             );
     }
 

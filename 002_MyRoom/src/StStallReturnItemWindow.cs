@@ -160,6 +160,6 @@ public class StStallReturnItemWindow : UiPanelControl
         // ボタンアイテム追加
         itemList.Add(m_OKButtonObj);
 
-        UIFocusableComponent.CreateAndSetFocus(itemList.ToArray(), UIFocusableComponent.OperationMode.MENU, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(itemList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

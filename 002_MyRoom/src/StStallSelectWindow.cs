@@ -399,7 +399,7 @@ public class StStallSelectWindow : UiPanelControl
 	private void SetFocus()
 	{
 		// フォーカスをセット
-		UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CHILDREN, this.gameObject );
+		UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 	}
 
 	// フォーカスUI取得

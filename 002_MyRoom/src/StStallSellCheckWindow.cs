@@ -25,7 +25,7 @@ public class StStallSellCheckWindow : UiPanelControl
 	private UILabel m_BackButtonLabel; //もどるボタンのラベル
 
 	[SerializeField]
-	private ScrollBarPanel m_ScrollBarPanel; // スクロールの制御
+	private ScrollBarPanel_lambda m_ScrollBarPanel; // スクロールの制御
 
 	private int m_AuctionDisplayInterval; //リロードする間隔（Sec)
 
@@ -441,7 +441,7 @@ public class StStallSellCheckWindow : UiPanelControl
 	private void SetFocus()
 	{
 		// 階層の最上位にのみつける
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.COMBINATION, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	// フォーカスオブジェリスト取得

@@ -90,7 +90,7 @@ public class StStallSellCompleteWindow : UiPanelControl
         focusComponentList.Add( m_OKButtonObj );
         
         // フォーカス設定
-        UIFocusableComponent.CreateAndSetFocus( focusComponentList.ToArray(), UIFocusableComponent.OperationMode.CURSOR, this.gameObject );
+        UIFocusableComponent.CreateAndSetFocus( focusComponentList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
     }
     
     /* 子Node専用 */

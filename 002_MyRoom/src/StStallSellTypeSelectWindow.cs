@@ -260,7 +260,7 @@ public class StStallSellTypeSelectWindow : UiPanelControl
 	/// </summary>
 	void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TARGET, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	/// <summary>

@@ -201,7 +201,7 @@ public class StatusMainWindow : UiPanelControl
 	{
 		base.Awake();
 		base.transform.Find(Module.gxp<string>(2036074575u)).gameObject.AddComponent<UiComponentControl>().panelControll = this;
-		ContentInviteElement? contInviteElem = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WORLD_MAP);
+		ContentInviteElement? contInviteElem = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.StatusMainWindow);
 		if (contInviteElem.HasValue && contInviteElem.Value.isEnable)
 		{
 			helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(contInviteElem.Value.help_book_id);
@@ -858,7 +858,7 @@ public class StatusMainWindow : UiPanelControl
 	{
 		// Default cursor movement is turned off, and the links below define all navigation between
 		// the three buttons.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CURSOR, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		m_FocusCom.disableDefaultMove = true;
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_StatusUpButton, m_CloseButtonLabel.transform.parent.gameObject, m_CloseButtonLabel.transform.parent.gameObject, null, null));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_PetButtonLabel.transform.parent.gameObject, m_StatusUpButton, m_StatusUpButton, m_CloseButtonLabel.transform.parent.gameObject, m_CloseButtonLabel.transform.parent.gameObject));

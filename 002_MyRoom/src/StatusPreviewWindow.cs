@@ -109,6 +109,6 @@ public class StatusPreviewWindow : UiPanelControl
         focus_list.AddRange(m_status_preview.GetFocusObjects());
 
         // ボタンにフォーカスを当てる.
-        m_focus = UIFocusableComponent.CreateAndSetFocus(focus_list.ToArray(), UIFocusableComponent.OperationMode.UP_DOWN, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(focus_list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
     }
 }

@@ -425,7 +425,7 @@ public class StatusUpWindow : StatusUpWindowBase
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.OneShotUsed, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         // Default movement is turned off so only the explicit links below decide where focus goes.
         m_FocusCom.disableDefaultMove = true;
         m_FocusCom.enableDisabledColMove = true;

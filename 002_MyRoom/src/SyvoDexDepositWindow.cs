@@ -572,7 +572,7 @@ public class SyvoDexDepositWindow : UiPanelControl
 			focus_list.Add( m_CategoryBarArray[ i ].gameObject );
 		}
 
-		m_PullDownFocusCom = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.MOVE_AND_SELECT, gameObject );
+		m_PullDownFocusCom = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		m_CategoryGrid.Reposition();
 	}
 
@@ -622,7 +622,7 @@ public class SyvoDexDepositWindow : UiPanelControl
 			focus_list.Add( m_SortBarArray[ i ].gameObject );
 		}
 
-		m_SortPullDownForcusCom = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.MOVE_AND_SELECT, gameObject );
+		m_SortPullDownForcusCom = UIFocusableComponent.CreateAndSetFocus( focus_list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 		m_SortGrid.Reposition();
 	}
 
@@ -861,7 +861,7 @@ public class SyvoDexDepositWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MOVE_AND_SELECT, gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 
 		//リストにコールバックを登録
 		m_FocusCom.onSubmitKeyAction = ( GameObject obj ) =>
@@ -894,7 +894,7 @@ public class SyvoDexDepositWindow : UiPanelControl
 
 		update_button_link();
 
-		m_DetailFocusCom = UIFocusableComponent.CreateAndSetFocus( GetDetailFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MOVE_AND_SELECT, gameObject );
+		m_DetailFocusCom = UIFocusableComponent.CreateAndSetFocus( GetDetailFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
 
 		//escが押された際
 		m_DetailFocusCom.onCancelKeyAction = () =>

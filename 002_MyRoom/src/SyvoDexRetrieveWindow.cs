@@ -438,7 +438,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 	{
 		focusCom =
 			UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-												   UIFocusableComponent.OperationMode.I,
+												   UIFocusableComponent.OperationMode.NORMAL,
 												   this.gameObject);
 
 		focusCom.onSubmitKeyAction = delegate (GameObject obj)
@@ -467,7 +467,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 
 		detailFocusCom =
 			UIFocusableComponent.CreateAndSetFocus(GetDetailFocusObjList().ToArray(),
-												   UIFocusableComponent.OperationMode.I,
+												   UIFocusableComponent.OperationMode.NORMAL,
 												   this.gameObject);
 
 		detailFocusCom.disableDefaultMove = true;

@@ -71,7 +71,7 @@ public class SyvoDexSelectWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LIST, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()

@@ -1079,7 +1079,7 @@ public class TechBattleManager : MonoBehaviour
         {
             OkWindowExec okw = OkWindowExec.Create(null, StringTable.GetStringTable(StringTable.TableData._958_SharedStringTable_84), StringTable.GetStringTable(StringTable.TableData._91_SharedStringTable_88));
             yield return new WaitWhile(() => okw != null);
-            res(GameConstants.WindowResult.UI_Back);
+            res(GameConstants.WindowResult.Back);
             yield break;
         }
 
@@ -1092,7 +1092,7 @@ public class TechBattleManager : MonoBehaviour
 
         if (false == isPossessionKeyItem)
         {
-            res(GameConstants.WindowResult.UI_Back);
+            res(GameConstants.WindowResult.Back);
             yield break;
         }
 
@@ -1124,7 +1124,7 @@ public class TechBattleManager : MonoBehaviour
             CommonUtilBase.DeleteConnectDialog();
             yield return TechBattleManager.Inst.CreateDPRepairWindow(prevWnd, true, () =>
             {
-                res(GameConstants.WindowResult.UI_Back);
+                res(GameConstants.WindowResult.Back);
             });
             yield break;
         }
@@ -1166,7 +1166,7 @@ public class TechBattleManager : MonoBehaviour
                 StringTable.GetStringTable(StringTable.TableData._958_SharedStringTable_84),
                 StringTable.GetStringTable(StringTable.TableData._191_SharedStringTable_92)));
 
-            res(GameConstants.WindowResult.UI_Back);
+            res(GameConstants.WindowResult.Back);
         }
     }
 

@@ -109,7 +109,7 @@ public class TechBattleRankRewardMenu : UiPanelControl
 	{
 		// BackFunc must have been assigned through Create; if it is null, this throws and the
 		// popup stays open.
-		BackFunc(GameConstants.WindowResult.BACK);
+		BackFunc(GameConstants.WindowResult.Back);
 		// The object is deactivated first so it stops showing and taking input right away, because
 		// Destroy only takes effect at the end of the frame.
 		this.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ public class TechBattleRankRewardMenu : UiPanelControl
 	/// <summary> フォーカス設定関連 </summary>
 	void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SEQUENCE, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		m_FocusCom.SetCancelButtonChange(labelBackButton.transform.parent.gameObject);
 	}
 	List<GameObject> GetFocusObjList()

@@ -324,7 +324,7 @@ public class TechBattleRankRewardSelectMenu : UiPanelControl
     private void SetFocus()
     {
         // The focus list is built once in Awake, so only controls present then can take focus.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.H_TOGGLE_WITH_CANCEL, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
         // Left and right are turned off by default, so those keys do not move focus between
         // buttons.
         m_FocusCom.disableDefaultLRMove = true;

@@ -1017,7 +1017,7 @@ public class TechBattleRanking : UiPanelControl
 	private void SetFocus()
     {
 		// コントローラのフォーカス設定
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VerticalScroll, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 		m_FocusCom.OnCursorMoveAction = (GameObject obj) =>
 		{
 			// 順位チーム設定が開いている時

@@ -279,7 +279,7 @@ public class TechBattleRankingTeamInfo : UiPanelControl {
 	{
 		//コンポーネント作成・フォーカス開始
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.RPG_MENU,this.gameObject);
+			UIFocusableComponent.OperationMode.NORMAL,this.gameObject);
 
 		//キャンセルキー時に動作
 		m_FocusCom.onCancelKeyAction =()=>{

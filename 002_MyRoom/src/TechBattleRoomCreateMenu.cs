@@ -453,9 +453,9 @@ public class TechBattleRoomCreateMenu : UiPanelControl
             {
                 // Both YES and CLOSE from the setting menu end this menu through BackFunc. Any
                 // other result shows this menu again.
-                if (res == GameConstants.WindowResult.SELECT_YES || res == GameConstants.WindowResult.SELECT_CLOSE)
+                if (res == GameConstants.WindowResult.YES || res == GameConstants.WindowResult.Close)
                 {
-                    this.BackFunc(GameConstants.WindowResult.SELECT_YES);
+                    this.BackFunc(GameConstants.WindowResult.YES);
                     return;
                 }
                 this.gameObject.SetActive(true);
@@ -507,7 +507,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
     private void ClickBackButton()
     {
         // BackFunc is called before Destroy. The callback still runs while this object exists.
-        this.BackFunc(GameConstants.WindowResult.SELECT_NO);
+        this.BackFunc(GameConstants.WindowResult.NO);
         this.gameObject.SetActive(false);
         UnityEngine.Object.Destroy(this.gameObject);
     }
@@ -545,7 +545,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
 
     private void SetFocus()
     {
-        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LEFT_RIGHT_ONLY_MOVE, this.gameObject);
+        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
         this.m_FocusCom.disableDefaultLRMove = true;
         this.m_FocusCom.SetCancelButtonChange(this.m_BackButtonLabel.transform.parent.gameObject);
     }

@@ -400,8 +400,8 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		// response can show it again and re-register the buttons. The coroutine runs on
 		// TechBattleManager because coroutines stop on an inactive object.
 		TechBattleManager.Inst.StartCoroutine ( TechBattleManager.CheckCreateRoom ( (response) => {
-			if (response == GameConstants.WindowResult.CreateComp) {
-				result ( GameConstants.WindowResult.CreateComp );
+			if (response == GameConstants.WindowResult.COMPLETE) {
+				result ( GameConstants.WindowResult.COMPLETE );
 
 				Destroy(gameObject);
 			}
@@ -499,7 +499,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 	}
 
 	private void SetForcus(){
-		focusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray (), UIFocusableComponent.OperationMode.Static, gameObject);
+		focusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray (), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList(){

@@ -79,7 +79,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		recruteConditionNameLabel.text = StringTable.GetStringTable(StringTable.TableData.RecruteCondition) + ":"; //参加条件:
 		joinButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.EntryButton);  //エントリーボタン
 		List<GameObject> focusObjList = GetFocusObjList();
-		focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.Simple, gameObject);
+		focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		focusComponent.disableDefaultMove = true;
 		focusComponent.SetCancelButtonChange(backButtonLabel.transform.parent.gameObject);
 	}
@@ -109,7 +109,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		{
 			OkWindowExec.Create((res) =>
 			{
-				backAction(GameConstants.WindowResult.BACK);
+				backAction(GameConstants.WindowResult.Back);
 				Destroy(gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.RoomInfoGetFailed),
 				StringTable.GetStringTable(StringTable.TableData.BackToList));
@@ -425,7 +425,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		yield return TechBattleManager.Inst.StartCoroutine(GuildManager.CreateOkWindowTask(
 			StringTable.GetStringTable(StringTable.TableData.FailedToEnterRoomReturnToPurityDojo),
 			StringTable.GetStringTable(StringTable.TableData.Ok)));
-		backAction(GameConstants.WindowResult.BACK);
+		backAction(GameConstants.WindowResult.Back);
 		Destroy(gameObject);
 	}
 
@@ -434,7 +434,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 	/// </summary>
 	void ClickBackButton()
 	{
-		backAction(GameConstants.WindowResult.BACK);
+		backAction(GameConstants.WindowResult.Back);
 		Destroy(transform.gameObject);
 	}
 

@@ -113,6 +113,6 @@ public class TemporaryItemWindow : UiPanelControl
         tab.Add(this.transform.Find("CloseButton").gameObject);
 
         tab.Add(CloseButtonLabel.transform.parent.gameObject);
-        UIFocusableComponent.CreateAndSetFocus(tab.ToArray(), UIFocusableComponent.OperationMode.TOUCH_OR_OTHER_CHECK, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(tab.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 }

@@ -39,7 +39,7 @@ public class TermManager : MonoBehaviour
             this.ynWnd = UGUI.YesNoCancelDialog.Create(delegate (UGUI.YesNoCancelDialog.Result res)
             {
                 this.sbState = res;
-            }, this.LABEL_TITLE, this.LABEL_WINDOW, this.LABEL_YES_BUTTON, this.LABEL_BUTTON, this.LABEL_NO_BUTTON, UGUI.YesNoCancelDialog.Result.BUTTON2, UGUI.DialogBase.BackgroundType.DARK, UGUI.CanvasManager.Layer.COMMON_SYSTEM);
+            }, this.LABEL_TITLE, this.LABEL_WINDOW, this.LABEL_YES_BUTTON, this.LABEL_BUTTON, this.LABEL_NO_BUTTON, UGUI.YesNoCancelDialog.Result.BUTTON2, UGUI.DialogBase.BackgroundType.Solid, UGUI.CanvasManager.Layer.COMMON_SYSTEM);
         }
 
         public TermManager.ITermState Update()

@@ -19,7 +19,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 	[SerializeField] private GameObject m_LockRoot = null;
 	[SerializeField] private GameObject m_MasterRoot = null;
 	[SerializeField] private GameObject m_UnlockRoot = null;
-	[SerializeField] private ScrollBarPanel m_ScrollBarPanel = null;
+	[SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel = null;
 	[SerializeField] private ItemDescPanel m_LockJobDescPanel = null;
 	[SerializeField] private ItemDescPanel m_LockConditionPanel = null;
 	[SerializeField] private GameObject m_SkillListButton = null;
@@ -86,7 +86,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 	//--------------------------------------------------------------------------------------------------------------------
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TRIGGER, this.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	//--------------------------------------------------------------------------------------------------------------------
@@ -102,7 +102,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 	{
 		// The help button is shown only when the invite entry exists, is enabled, and resolves to
 		// a help book element; otherwise it is hidden.
-		ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.THIRD_JOB_FOR_78);
+		ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.ThirdJobChangeMenu);
 		if (element != null )
 		{
 			ContentInviteElement contentInivite = element.Value;

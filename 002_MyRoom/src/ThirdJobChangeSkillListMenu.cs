@@ -25,7 +25,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 	//スキルフレーム表示
 	[SerializeField] private UISprite m_SkillFrameSprite;
 	//スキル一覧表示スクロールパネル
-	[SerializeField] private ScrollBarPanel m_ScrollBarPanel;
+	[SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel;
 	//決定ボタンスプライト
 	[SerializeField] private UISprite m_OKButtonSprite;
 	//決定ボタン
@@ -84,7 +84,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Force,
+			UIFocusableComponent.OperationMode.NORMAL,
 			gameObject
 		);
 	}

@@ -253,7 +253,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 
     void SetFocus()
     {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MODE1, this.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     List<GameObject> GetFocusObjList()

@@ -297,7 +297,7 @@ public class TitleWindowExec : UiPanelControl {
         {
             menuListButtons.Add(button);
         }
-        titleMenuListFocusableComponent = UIFocusableComponent.CreateAndSetFocus(menuListButtons.ToArray(), UIFocusableComponent.OperationMode.VERTICAL_LIST, gameObject);
+        titleMenuListFocusableComponent = UIFocusableComponent.CreateAndSetFocus(menuListButtons.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         // Cancel on the side menu list behaves like pressing the Menu button, which passes the
         // same button to OnMenuCancel.
         titleMenuListFocusableComponent.onCancelKeyAction = () =>
@@ -410,7 +410,7 @@ public class TitleWindowExec : UiPanelControl {
     #region メインメニューフォーカス関連
     void SetFocus()
     {
-        m_MainMenuFocusCom = UIFocusableComponent.CreateAndSetFocus(GetMainFocusObjList().ToArray(),UIFocusableComponent.OperationMode.VERTICAL_LIST,gameObject);
+        m_MainMenuFocusCom = UIFocusableComponent.CreateAndSetFocus(GetMainFocusObjList().ToArray(),UIFocusableComponent.OperationMode.VERTICAL,gameObject);
     }
     List<GameObject> GetMainFocusObjList()
     {

@@ -198,7 +198,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
 
     void Close()
     {
-        m_result(WindowResult.CLOSE);
+        m_result(WindowResult.Close);
         // m_result is invoked before the object is destroyed and must be non-null, so the window
         // must be made through Create.
         DestroyImmediate(this.gameObject);
@@ -214,7 +214,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
         var window = TotalPointRankingSelectDungeon.Create(res =>
         {
             if (res == WindowResult.OK) Close();
-            else if (res == WindowResult.CLOSE) this.gameObject.SetActive(true);
+            else if (res == WindowResult.Close) this.gameObject.SetActive(true);
         });
 
         // ダンジョンセレクト画面にトータルポイントランキングウィンドウが開いていたイベントのIDを引き渡す。
@@ -230,7 +230,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
         TotalPointRankingWindow.Create(res =>
         {
             if (res == WindowResult.OK) Close();
-            else if (res == WindowResult.CLOSE) this.gameObject.SetActive(true);
+            else if (res == WindowResult.Close) this.gameObject.SetActive(true);
         });
     }
 
@@ -242,7 +242,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
         TotalPointRankingRewardWindow rewardWindow = TotalPointRankingRewardWindow.Create(res =>
         {
             if (res == WindowResult.OK) Close();
-            else if (res == WindowResult.CLOSE) this.gameObject.SetActive(true);
+            else if (res == WindowResult.Close) this.gameObject.SetActive(true);
         });
         // Init is called after Create has returned, so the reward type is set only once the window
         // already exists.
@@ -257,7 +257,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
         TotalPointRankingRewardWindow rewardWindow = TotalPointRankingRewardWindow.Create(res =>
         {
             if (res == WindowResult.OK) Close();
-            else if (res == WindowResult.CLOSE) this.gameObject.SetActive(true);
+            else if (res == WindowResult.Close) this.gameObject.SetActive(true);
         });
         rewardWindow.Init(TotalPointRankingRewardWindow.RewardType.PointReward);
     }
@@ -393,7 +393,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
     private void SetHelpBookElement()
     {
         // ヘルプ本データからディレクトリの画面IDを指定しヘルプ本データを取得する
-        System.Nullable<ContentInviteElement> elem = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TOTAL_POINT_RANKING);
+        System.Nullable<ContentInviteElement> elem = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TotalPointRankingEvent);
         ContentInviteElement contentInviteElem;
 
         if (elem.HasValue)

@@ -464,7 +464,7 @@ public class TotalPointRankingMakeRoom : UiPanelControl
             m_inventoryList = null;
         }
 
-        m_result(GameConstants.WindowResult.CANCEL);
+        m_result(GameConstants.WindowResult.Cancel);
         DestroyImmediate(this.gameObject);
     }
     #endregion

@@ -120,7 +120,7 @@ public class TotalPointRankingResultWindow : UiPanelControl
 
     private void SetFocue()
     {
-        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Free, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

@@ -239,7 +239,7 @@ public class TotalPointRankingRewardWindow : UiPanelControl
         }
         
 
-        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VALUE, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     private List<GameObject> GetFocusObjList()

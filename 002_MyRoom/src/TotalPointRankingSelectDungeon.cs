@@ -94,7 +94,7 @@ public class TotalPointRankingSelectDungeon : UiPanelControl
 
         TotalPointRankingMakeRoom.Create(res =>
         {
-            if (res == GameConstants.WindowResult.THIS_CLOSE)
+            if (res == GameConstants.WindowResult.Close)
             {
 
                 this.gameObject.SetActive(true);
@@ -139,7 +139,7 @@ public class TotalPointRankingSelectDungeon : UiPanelControl
 
     void Return()
     {
-        m_result.Invoke(GameConstants.WindowResult.THIS_CLOSE);
+        m_result.Invoke(GameConstants.WindowResult.Close);
 
         DestroyImmediate(this.gameObject);
     }

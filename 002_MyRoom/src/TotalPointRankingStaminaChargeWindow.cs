@@ -77,7 +77,7 @@ public class TotalPointRankingStaminaChargeWindow : UiPanelControl
     /// </summary>
     private void SetFocus()
     {
-        var focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Free, this.gameObject);
+        var focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         focus.SelectObject(m_returnButton, false);
     }
 

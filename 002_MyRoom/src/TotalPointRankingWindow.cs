@@ -331,7 +331,7 @@ public class TotalPointRankingWindow : UiPanelControl
     {
         // The result is reported before the window is destroyed, so the callback runs while this
         // object still exists.
-        m_result(GameConstants.WindowResult.BackKey);
+        m_result(GameConstants.WindowResult.Back);
 
         // Destroyed at once, so no further frame runs this window or its coroutines.
         DestroyImmediate(gameObject);
@@ -447,7 +447,7 @@ public class TotalPointRankingWindow : UiPanelControl
             DestroyImmediate(m_focus.gameObject);
         }
 
-        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Normal, gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     /// <summary>フォーカス対象のゲームオブジェクトのリストを取得.</summary>

@@ -150,7 +150,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 						// goods sent to storage leave the inventory unchanged.
 						CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());
 					}
-					result.Invoke(GameConstants.WindowResult.Ok);
+					result.Invoke(GameConstants.WindowResult.OK);
 					UnityEngine.Object.Destroy(base.gameObject);
 					// This runs after Destroy is requested, which Unity defers to the end of the
 					// frame, so info is still usable here.
@@ -175,7 +175,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 				CommonUtilBase.SetActiveRecursively(base.gameObject, false);
 				OkWindowExec.Create(delegate(bool res2)
 				{
-					result.Invoke(GameConstants.WindowResult.Ok);
+					result.Invoke(GameConstants.WindowResult.OK);
 					UnityEngine.Object.Destroy(base.gameObject);
 				}, StringTable.GetStringTable(StringTable.TableData.TITLE_TRADE_ERROR), StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_GARAGE_FULL));
 			}
@@ -184,7 +184,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 				CommonUtilBase.SetActiveRecursively(base.gameObject, false);
 				OkWindowExec.Create(delegate(bool res2)
 				{
-					result.Invoke(GameConstants.WindowResult.Ok);
+					result.Invoke(GameConstants.WindowResult.OK);
 					UnityEngine.Object.Destroy(base.gameObject);
 				}, StringTable.GetStringTable(StringTable.TableData.TITLE_TRADE_ERROR), (s_res == ServerApiResult.TRADE_ALREADY_FINISHED) ? StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_ALREADY_FINISHED) : StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_INTERRUPTION_FAILED));
 			}
@@ -305,7 +305,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.JOYSTICK, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	public List<GameObject> GetFocusObjList()

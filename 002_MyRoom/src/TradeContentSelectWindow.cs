@@ -369,7 +369,7 @@ public class TradeContentSelectWindow : UiPanelControl
                         {
                             SceneManager.questProgressManager.SetTargetItemInfo(pay_itemS[i].item_no, -pay_itemS[i].item_amount);
                         }
-                        result(GameConstants.WindowResult.CLOSE);
+                        result(GameConstants.WindowResult.Close);
                         Destroy(this.gameObject);
                     }, 
                     StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3069), 
@@ -379,7 +379,7 @@ public class TradeContentSelectWindow : UiPanelControl
                 {
                     OkWindowExec.Create((bool ok) =>
                     {
-                        result(GameConstants.WindowResult.CLOSE);
+                        result(GameConstants.WindowResult.Close);
                         Destroy(this.gameObject);
                     }, StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3072), StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3074));
                 }
@@ -387,7 +387,7 @@ public class TradeContentSelectWindow : UiPanelControl
                 {
                     OkWindowExec.Create((bool ok) =>
                     {
-                        result(GameConstants.WindowResult.CLOSE);
+                        result(GameConstants.WindowResult.Close);
                         Destroy(this.gameObject);
                     },
                     StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3072), StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3073));
@@ -578,7 +578,7 @@ public class TradeContentSelectWindow : UiPanelControl
     /// </summary>
     void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Manual, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
 

@@ -437,7 +437,7 @@ public class TradeEstablishedWindow : UiPanelControl
 
     private void SetFocus()
     {
-        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TurnKey, base.gameObject);
+        this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
     /// <summary>

@@ -352,7 +352,7 @@ public class TradePreparationWindow : UiPanelControl
         {
             // Back reports Undetermind, which is how the caller tells a plain exit from a finished
             // submission.
-            result(GameConstants.WindowResult.Undetermind);
+            result(GameConstants.WindowResult.None);
 
             Destroy(this.partnerContent.gameObject);
             Destroy(this.gameObject);
@@ -411,7 +411,7 @@ public class TradePreparationWindow : UiPanelControl
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Normal, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>
@@ -480,7 +480,7 @@ public class TradePreparationWindow : UiPanelControl
             return;
         }
 
-        result(GameConstants.WindowResult.Undetermind);
+        result(GameConstants.WindowResult.None);
 
         Destroy(partnerContent.gameObject);
         Destroy(this.gameObject);

@@ -274,7 +274,7 @@ public class TradeReadinessWindow : UiPanelControl
 		}
 		else if (component_name == "BackButton")
 		{
-			result(GameConstants.WindowResult.BACK);
+			result(GameConstants.WindowResult.Back);
 			Destroy(partnerContent.gameObject);
 			Destroy(gameObject);
 		}
@@ -354,7 +354,7 @@ public class TradeReadinessWindow : UiPanelControl
 		// this window.
 		if (!OverlayUiPanelControl.isExist)
 		{
-			result(GameConstants.WindowResult.BACK);
+			result(GameConstants.WindowResult.Back);
 			Destroy(partnerContent.gameObject);
 			Destroy(gameObject);
 		}
@@ -362,7 +362,7 @@ public class TradeReadinessWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MOVE_UP_DOWN, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -138,7 +138,7 @@ public class TradeReplyWindow : UiPanelControl
             if (!res)
               return;
             // Accepting only reports Yes to the caller; the caller carries out the acceptance.
-            this.result(GameConstants.WindowResult.Yes);
+            this.result(GameConstants.WindowResult.YES);
             Object.Destroy((Object) this.gameObject);
           }), StringTable.GetStringTable((StringTable.TableData) 3083), StringTable.GetStringTable((StringTable.TableData) 3086));
         }
@@ -192,7 +192,7 @@ public class TradeReplyWindow : UiPanelControl
   private void SetFocus()
   {
     // Focus order runs left to right: every item bar, then the start, cancel and back buttons.
-    this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+    this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
   }
 
   public List<GameObject> GetFocusObjList()

@@ -62,7 +62,7 @@ public class TradeResultWindow : UiPanelControl
 
   private void SetFocus()
   {
-    this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+    this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
   }
 
   public List<GameObject> GetFocusObjList()

@@ -91,6 +91,6 @@ public class TransportSelectWindow : UiPanelControl
         focusObj.Add(cancelButtonLabel.transform.parent.gameObject);
 
         focusCom = UIFocusableComponent.Create(
-            focusObj, UIFocusableComponent.OperationMode.TOUCH_HOLD, this.gameObject, true, null, false);
+            focusObj, UIFocusableComponent.OperationMode.NORMAL, this.gameObject, true, null, false);
     }
 }

@@ -79,7 +79,7 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
     private void SetHelpBookElement()
     {
         // With no invite entry for this window, the help button is left as the prefab set it.
-        ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TransporterMenuWindow);
+        ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TransporterNpcMenu);
         if (element == null)
         {
             return;
@@ -187,7 +187,7 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
 
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UPDOWN, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         // Cancel does not close the menu; it only moves the focus onto the close button.
         m_FocusCom.onCancelKeyAction = () =>
         {

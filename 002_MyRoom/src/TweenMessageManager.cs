@@ -131,7 +131,7 @@ public class TweenMessageManager : MonoBehaviour
 			// Update only starts this when the queue has items, so the first Dequeue never hits an
 			// empty queue.
 			nowDispMessage			= messageQueue.Dequeue();
-			ApplyMessage message	= UGUI.UIUtil.CreateUI<ApplyMessage>(applyMessagePre,UGUI.CanvasManager.Layer.SYSTEM);
+			ApplyMessage message	= UGUI.UIUtil.CreateUI<ApplyMessage>(applyMessagePre,UGUI.CanvasManager.Layer.System);
 			message.SetMessage(nowDispMessage.Value);
 			yield return WaitUntilMessageDestroy(message.gameObject);
 			nowDispMessage			= null;
@@ -150,7 +150,7 @@ public class TweenMessageManager : MonoBehaviour
 		while(true)
 		{
 			nowAchieveMessage					= achieveMessageQueue.Dequeue();
-			AchieveMessage message				= UGUI.UIUtil.CreateUI<AchieveMessage>(achieveMessagePre,UGUI.CanvasManager.Layer.SYSTEM);
+			AchieveMessage message				= UGUI.UIUtil.CreateUI<AchieveMessage>(achieveMessagePre,UGUI.CanvasManager.Layer.System);
 			message.SetMessage(nowAchieveMessage.Value);
 			yield return WaitUntilMessageDestroy(message.gameObject);
 			nowAchieveMessage 					= null;
@@ -167,7 +167,7 @@ public class TweenMessageManager : MonoBehaviour
 		while(true)
 		{
 			nowInspMessage						= inspInfoQueue.Dequeue();
-			InspectionMessage message			= UGUI.UIUtil.CreateUI<InspectionMessage>(inspMessagePrefab,UGUI.CanvasManager.Layer.SYSTEM);
+			InspectionMessage message			= UGUI.UIUtil.CreateUI<InspectionMessage>(inspMessagePrefab,UGUI.CanvasManager.Layer.System);
 			message.SetMessage(nowInspMessage.Value,inspMessageDispTime);
 			yield return WaitUntilMessageDestroy( message.gameObject );
 			nowInspMessage 						= null;

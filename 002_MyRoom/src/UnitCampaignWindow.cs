@@ -335,7 +335,7 @@ public class UnitCampaignWindow : UiPanelControl
 	{
 		// Focus order runs through the bars first, then apply, close and URL; call this after
 		// SetElements so new bars are included.
-		focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DOWN, this.gameObject );
+		focusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
 		// Cancel moves focus to the close button instead of closing the window directly.
 		focusCom.onCancelKeyAction = () => 
 		{

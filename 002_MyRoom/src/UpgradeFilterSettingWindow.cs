@@ -31,21 +31,21 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     [SerializeField] private UILabel filteringButtonLabel = null;
     [SerializeField] private UIButton maincategoryButton = null;
     [SerializeField] private UILabel mainCategoryButtonLabel = null;
-    [SerializeField] private ScrollBarPanel mainCategoryScrollPanel = null;
+    [SerializeField] private ScrollBarPanel_lambda mainCategoryScrollPanel = null;
     [SerializeField] private TweenScale mainCategoryTween = null;
     [SerializeField] private UIButton subCategoryButton = null;
     [SerializeField] private UILabel subCategoryButtonLabel = null;
-    [SerializeField] private ScrollBarPanel subCategoryScrollPanel = null;
+    [SerializeField] private ScrollBarPanel_lambda subCategoryScrollPanel = null;
     [SerializeField] private TweenScale subCategoryTween = null;
     [SerializeField] private UISprite subCategoryButtonSprite = null;
     [SerializeField] private Collider subCategoryButtonCollider = null;
     [SerializeField] private UIButton equipLevelButton = null;
     [SerializeField] private UILabel equipLevelButtonLabel = null;
-    [SerializeField] private ScrollBarPanel equipLevelScrollPanel = null;
+    [SerializeField] private ScrollBarPanel_lambda equipLevelScrollPanel = null;
     [SerializeField] private TweenScale equipLevelTween = null;
     [SerializeField] private UIButton itemRankButton = null;
     [SerializeField] private UILabel itemRankButtonLabel = null;
-    [SerializeField] private ScrollBarPanel itemRankScrollPanel = null;
+    [SerializeField] private ScrollBarPanel_lambda itemRankScrollPanel = null;
     [SerializeField] private TweenScale itemRankTween = null;
 
     private OPEN_STATE openState;
@@ -785,7 +785,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     private void SetMainFocus()
     {
         mainFocus = UIFocusableComponent.CreateAndSetFocus(GetMainFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+                UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         // Submit on a pull-down button enables that list's focus group. Submit inside a list turns
         // the group off again, which returns control to the main buttons.
@@ -836,7 +836,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     private void SetMainCategoryFocus()
     {
         mainCategoryFocus = UIFocusableComponent.CreateAndSetFocus(GetMainCategoryFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+                UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         mainCategoryFocus.onSubmitKeyAction = (GameObject button) =>
         {
@@ -860,7 +860,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     private void SetSubCategoryFocus()
     {
         subCategoryFocus = UIFocusableComponent.CreateAndSetFocus(GetSubCategoryFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+                UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
 
         subCategoryFocus.onSubmitKeyAction = (GameObject button) =>
@@ -885,7 +885,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     private void SetEquipLevelFocus()
     {
         equipLevelFocus = UIFocusableComponent.CreateAndSetFocus(GetEquipLevelFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+                UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         equipLevelFocus.onSubmitKeyAction = (GameObject button) =>
         {
@@ -909,7 +909,7 @@ public class UpgradeFilterSettingWindow : UiPanelControl
     private void SetItemRankFocus()
     {
         rankFocus = UIFocusableComponent.CreateAndSetFocus(GetItemRankFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.UP_DOWN, gameObject);
+                UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         rankFocus.onSubmitKeyAction = (GameObject button) =>
         {

@@ -101,7 +101,7 @@ public class UpgradeUISelectMenu : UiPanelControl
     {
         // The help book button stays visible only when an invite entry exists, is enabled, and
         // points to a help book that exists.
-        ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.EQUIPUP);
+        ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.UpgradeUISelectMenu);
 
         if (contentInviteElement == null)
         {
@@ -259,7 +259,7 @@ public class UpgradeUISelectMenu : UiPanelControl
     /// </summary>
     private void SetFocus()
     {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.GRID, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     /// <summary>

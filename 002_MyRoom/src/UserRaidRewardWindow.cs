@@ -26,7 +26,7 @@ public class UserRaidRewardWindow : UiPanelControl
 
 	private void SetHelpBookElement()
 	{
-		const UiWindowNameEnum window_name = UiWindowNameEnum.UserRaid;
+		const UiWindowNameEnum window_name = UiWindowNameEnum.UserRaidRewardWindow;
 		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(window_name);
 		if (contentInviteElement != null && contentInviteElement.Value.isEnable)
 		{
@@ -365,7 +365,7 @@ public class UserRaidRewardWindow : UiPanelControl
 		List<GameObject> list = new List<GameObject>();
 		list.Add(base.transform.Find("Bg/Bg").gameObject);
 		list.Add(this.m_okButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.H_LIST, base.gameObject);
+		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
 	}
 
 	[SerializeField]

@@ -48,7 +48,7 @@ public class UserRaidTransfer : MonoBehaviour {
 		YesNoExec yes_no = YesNoExec.Create(new System.Action<bool>(_res => yes = _res), StringTable.GetStringTable(StringTable.TableData.ST4330),
 		                                    StringTable.GetStringTable(StringTable.TableData.ST4332));
 		// Help book.
-		yes_no.SetHelpBookElement(UiWindowNameEnum.userRaidRoomList);
+		yes_no.SetHelpBookElement(UiWindowNameEnum.UserRaidTransfer);
 
 		// Wait for input end.
 		while( yes_no ) {

@@ -98,7 +98,7 @@ public class VoiceChatWindow : UiPanelControl
 
 			objs.Add(m_OkButtonLabel.transform.parent.gameObject);
 		}
-		UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.REGULAR, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	private void SetLabelOnOff(UILabel label, bool isOn)

@@ -126,7 +126,7 @@ public class VoiceTypeSelectWindow : UiPanelControl
         };
 
         //ボタン群の作成と最初のボタンに焦点を当てる
-        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ChangeFocus, this.gameObject);
+        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     /// <summary>

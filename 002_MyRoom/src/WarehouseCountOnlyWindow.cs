@@ -132,7 +132,7 @@ public class WarehouseCountOnlyWindow : UiPanelControl
 		m_cancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.BT_Cancel);
 		m_countLabel.text = StringTable.GetStringTable(StringTable.TableData.MENU_GoldMenu_05);
 
-		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusList().ToArray(), UIFocusableComponent.OperationMode.REGULAR, this.gameObject);
+		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	//-------------------------------------------------------

@@ -58,7 +58,7 @@ public class WarehouseDepositCountWindow : UiPanelControl
         SetText();
         // Focus order comes from GetFocusObjList: description panel first, then count input, then
         // close and OK buttons.
-        UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LISTING_ALWAYS, gameObject);
+        UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 
         GameObject itemBox = transform.Find("ItemBox/BarBase").gameObject;
 

@@ -21,7 +21,7 @@ public class WarehouseDepositWindow : UiPanelControl
 	[SerializeField] BarPageControl m_BarPageCtrl;
 
 	//スクロールパネル
-	[SerializeField] ScrollBarPanel m_ScrollBarPanel;
+	[SerializeField] ScrollBarPanel_lambda m_ScrollBarPanel;
 
 	//マネージャー
 	WarehouseWindowManager m_Mane;
@@ -122,7 +122,7 @@ public class WarehouseDepositWindow : UiPanelControl
 	/// </summary>
 	void SetHelpBookElement()
 	{
-		var contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.AvaFullBoost);
+		var contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WarehouseDepositWindow);
 		// Help button stays hidden unless an invite entry exists, is enabled and points to an
 		// existing book.
 		if (!contentInvite.HasValue)

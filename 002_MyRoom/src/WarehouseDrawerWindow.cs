@@ -27,7 +27,7 @@ public class WarehouseDrawerWindow : UiPanelControl
     private BarPageControl m_BarPageCtrl;
 
     [SerializeField] //바 스크롤 패널
-    private ScrollBarPanel m_ScrollBarPanel;
+    private ScrollBarPanel_lambda m_ScrollBarPanel;
 
     private WarehouseWindowManager m_Mane; //매니저
     private CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>> m_ItemDic; //아이템 리스트

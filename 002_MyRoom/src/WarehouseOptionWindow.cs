@@ -82,7 +82,7 @@ public class WarehouseOptionWindow : UiPanelControl
             break;
         }
         // The focus order follows GetFocusList: detail, then count, then close.
-        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusList().ToArray(), UIFocusableComponent.OperationMode.STAY, gameObject);
+        m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
     }
 
     public override void OnChildClick(GameObject component)

@@ -700,7 +700,7 @@ public class WarehouseWindowManager : MonoBehaviour
 	{
 		// One focus component spans both list windows, with the deposit window focused first; the
 		// link calls let focus move between them.
-		m_MainFocusCom = UIFocusableComponent.CreateAndSetFocus(GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ParentOperation, m_Deposit.gameObject);
+		m_MainFocusCom = UIFocusableComponent.CreateAndSetFocus(GetMainFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, m_Deposit.gameObject);
 		m_Deposit.AddLinkEle(m_MainFocusCom, m_Drawer);
 		m_Drawer.AddLinkEle(m_MainFocusCom, m_Deposit);
 	}

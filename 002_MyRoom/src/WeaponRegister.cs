@@ -191,6 +191,6 @@ public class WeaponRegister : UiPanelControl
 		list.Add(leftButtonLabel.transform.parent.gameObject);
 		list.Add(rightButtonLabel.transform.parent.gameObject);
 		list.Add(cancelButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SELECT, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 }

@@ -437,7 +437,7 @@ public class WebViewShopWindow : UiPanelControl {
 		if (!PadController.inst.PadAttached())
 		{
 			//フォーカス可能なオブジェクトを変数に格納
-			focusCom = UIFocusableComponent.CreateAndSetFocus(focus_obj_list().ToArray(), UIFocusableComponent.OperationMode.Explicit, gameObject);
+			focusCom = UIFocusableComponent.CreateAndSetFocus(focus_obj_list().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 			focusCom.SetCancelButtonChange(m_closeButtonObject);
 			focusCom.SelectObjectWithCheck(m_closeButtonObject);
 		}

@@ -94,7 +94,7 @@ public class WindowManager : MonoBehaviour
     {
         // m_result is invoked without a null check, so Create must have been given a non-null
         // result before CloseUI is called.
-        m_result(GameConstants.WindowResult.NO_ANSWERD);
+        m_result(GameConstants.WindowResult.None);
         // Destroying this object also stops every coroutine it started, leaving any client hidden
         // by one of them inactive.
         Destroy(gameObject);

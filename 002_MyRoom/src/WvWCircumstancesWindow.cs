@@ -336,7 +336,7 @@ public class WvWCircumstancesWindow : MonoBehaviour
         if (m_FocusCom == null) {
             m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
                     m_LeftMenuWindow.GetButtons().ToArray(),
-                    UIFocusableComponent.OperationMode.Auto,
+                    UIFocusableComponent.OperationMode.NORMAL,
                     gameObject);
             m_FocusCom.onCancelKeyAction = () =>
             {

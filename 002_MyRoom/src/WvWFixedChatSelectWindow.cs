@@ -46,7 +46,7 @@ public class WvWFixedChatSelectWindow : UiPanelControl
 	/// <summary>
 	/// リストパネル
 	/// </summary>
-	[SerializeField]	private ScrollBarPanel		m_BarScrollPanel	= null;
+	[SerializeField]	private ScrollBarPanel_lambda		m_BarScrollPanel	= null;
 	/// <summary>
 	/// ページコントローラ
 	/// </summary>

@@ -21,7 +21,7 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 	private UILabel m_CancelButtonLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_BarScrollPanel;
+	private ScrollBarPanel_lambda m_BarScrollPanel;
 
 	[SerializeField]
 	private UISprite m_UseButtonSprite;
@@ -158,7 +158,7 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 		compoenetList.Add( m_UseButtonLabel.transform.parent.gameObject );
 		compoenetList.Add( m_CancelButtonLabel.transform.parent.gameObject );
 
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( compoenetList.ToArray(), UIFocusableComponent.OperationMode.LeftRight, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( compoenetList.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject );
 	}
 
 	public override void OnChildClick( GameObject component )

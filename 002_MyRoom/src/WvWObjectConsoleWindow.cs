@@ -17,7 +17,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 	[SerializeField] private UILabel m_HaveCristalNumLabel;
 
 	//プレファブ
-	[SerializeField] private ScrollBarPanel m_SkillBarScrollPanel;
+	[SerializeField] private ScrollBarPanel_lambda m_SkillBarScrollPanel;
 	[SerializeField] private ItemDescPanel m_DescPanel;
 	[SerializeField] private CountInput m_CristalCountInput;
 	[SerializeField] private UISprite m_BarIconSprite;
@@ -100,7 +100,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 	private void SetHelpBookElement()
 	{
-		var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WVW_OBJECT_CONSOLE_WINDOW);
+		var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WvWObjectConsoleWindow);
 		if (contentInviteElement != null)
 		{
 			var contentInvite = contentInviteElement.Value;
@@ -1188,7 +1188,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 		m_FocusCom =
 			UIFocusableComponent.CreateAndSetFocus(objList.ToArray(),
-				UIFocusableComponent.OperationMode.SELECT_CALLBACK, this.gameObject);
+				UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

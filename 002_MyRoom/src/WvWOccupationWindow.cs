@@ -347,7 +347,7 @@ public partial class WvWOccupationWindow : UiPanelControl
 		{
 			// Created once and then reused; later calls only reset the selection. The close button
 			// joins the grid after the map icons.
-			m_FocusCom = UIFocusableComponent.CreateAndSetFocus( m_MapIconObjects.ToArray(),UIFocusableComponent.OperationMode.IconGrid, gameObject);
+			m_FocusCom = UIFocusableComponent.CreateAndSetFocus( m_MapIconObjects.ToArray(),UIFocusableComponent.OperationMode.NORMAL, gameObject);
 			m_FocusCom.Add(m_CloseButtonLabel.transform.parent.gameObject);
 
 			// Cancel moves focus to the close button instead of closing, so a second cancel press

@@ -84,10 +84,10 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 	private UILabel m_EquipInfoButtonLabel;
 
 	[SerializeField]
-	private ScrollBarPanel m_BagBarScrollPanel;
+	private ScrollBarPanel_lambda m_BagBarScrollPanel;
 
 	[SerializeField]
-	private ScrollBarPanel m_MatBarScrollPanel;
+	private ScrollBarPanel_lambda m_MatBarScrollPanel;
 
 	[SerializeField]
 	private BarPageControl m_BarPageCtrl;
@@ -688,7 +688,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SwipeKey, base.gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	/// <summary>

@@ -123,7 +123,7 @@ public class WvWPrepareMenuWindow : MonoBehaviour
     /// </summary>
     private void SetHelpBookElement()
     {
-        ContentInviteElement? contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WorldVersusWorldPrepareWindow);
+        ContentInviteElement? contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WvWPrepareWindow);
 
         if (contentInvite != null && contentInvite.Value.isEnable == true)
         {

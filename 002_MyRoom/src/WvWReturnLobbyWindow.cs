@@ -90,7 +90,7 @@ public class WvWReturnLobbyWindow : UiPanelControl {
     List<GameObject> focusObjList = new List<GameObject>();
     focusObjList.Add( this.m_YesButtonLabel.transform.parent.gameObject );
     focusObjList.Add( this.m_NoButtonLabel.transform.parent.gameObject );
-    UIFocusableComponent.CreateAndSetFocus( focusObjList.ToArray(), UIFocusableComponent.OperationMode.OperationModeUpDown, this.gameObject );
+    UIFocusableComponent.CreateAndSetFocus( focusObjList.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject );
 
     // 全面Col.
     this.m_Col.size = new Vector3( GameSystemBase.UIRootWidth * 2.0f, GameSystemBase.UIRootHeight * 2.0f, 1.0f );

@@ -241,6 +241,6 @@ public class YesNoExec : OverlayUiPanelControl
 		targets.Add(yesButtonLabel.transform.parent.gameObject);
 		targets.Add(noButtonLabel.transform.parent.gameObject);
 
-		UIFocusableComponent.CreateAndSetFocus(targets.ToArray(), UIFocusableComponent.OperationMode.FOCUS_SET, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(targets.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 }

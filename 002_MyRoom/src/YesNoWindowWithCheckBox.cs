@@ -79,7 +79,7 @@ public class YesNoWindowWithCheckBox : UiPanelControl
 		list.Add(m_NoButtonLabel.transform.parent.gameObject);
 		list.Add(m_CheckBox.gameObject);
 		// Focus order is Yes, No, then checkbox, stepped horizontally.
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Horizontal, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 	}
 
 	/// <summary>

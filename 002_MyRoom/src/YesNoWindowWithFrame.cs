@@ -88,7 +88,7 @@ public class YesNoWindowWithFrame : UiPanelControl
 		list.Add(m_YesButtonLabel.transform.parent.gameObject);
 		list.Add(m_NoButtonLabel.transform.parent.gameObject);
 		// Only the Yes and No buttons take focus.
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Horizontal, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 	}
 
 	public override void OnChildClick(GameObject component)

@@ -60,7 +60,7 @@ public class YesNoWindowWithItemBar : UiPanelControl
 		List<GameObject> list = new List<GameObject>();
 		list.Add(m_YesButtonLabel.transform.parent.gameObject);
 		list.Add(m_NoButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Horizontal, gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 	}
 
 	public override void OnChildClick(GameObject component)

@@ -140,6 +140,6 @@ public class YesNoWindowWithMultiMessage : UiPanelControl
 		{
 			DestroyImmediate( m_focus.gameObject );
 		}
-		m_focus = UIFocusableComponent.CreateAndSetFocus( objs, UIFocusableComponent.OperationMode.LONG_PUSH, gameObject );
+		m_focus = UIFocusableComponent.CreateAndSetFocus( objs, UIFocusableComponent.OperationMode.NORMAL, gameObject );
 	}
 }

@@ -137,7 +137,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 	{
 		// The help button is hidden when there is no invite entry for this window, the entry is
 		// disabled, or its help book id is not found.
-		if( GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.TECH_BATTLE ) is ContentInviteElement contentInviteElement )
+		if( GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.TechBattleRoomSelectMenu ) is ContentInviteElement contentInviteElement )
 		{
 			m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(contentInviteElement.help_book_id);
 			if( !contentInviteElement.isEnable || m_helpBookElement == null )
@@ -383,7 +383,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 				// instead.
 				TechBattleRoomCreateMenu.Create (
 					(res) => {
-						if(res == GameConstants.WindowResult.UI_CLOSING)
+						if(res == GameConstants.WindowResult.Close)
 						{
 							TechBattleManager.Inst.Close();
 							return;
@@ -404,7 +404,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 			case 1:
 				TechBattleRoomCreateMenu.Create (
 					(res) => {
-						if(res == GameConstants.WindowResult.UI_CLOSING)
+						if(res == GameConstants.WindowResult.Close)
 						{
 							TechBattleManager.Inst.Close();
 							return;
@@ -420,7 +420,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 
 				TechBattleRankRewardSelectMenu.Create(
 					(result) =>{
-						if(result == GameConstants.WindowResult.UI_CLOSING)
+						if(result == GameConstants.WindowResult.Close)
 						{
 							TechBattleManager.Inst.Close();
 							return;
@@ -491,7 +491,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 		TechBattleRoomDetailMenu detailMenu = null;
 		detailMenu = TechBattleRoomDetailMenu.Create ((GameConstants.WindowResult res) => {
 
-				if (res == GameConstants.WindowResult.UI_CLOSING)
+				if (res == GameConstants.WindowResult.Close)
 				{
 					TechBattleManager.Inst.Close();
 					return;
@@ -521,7 +521,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSIVE, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		// Left and right moves are driven only by the explicit links set in UpdateLinks.
 		m_FocusCom.disableDefaultLRMove = true;
         m_FocusCom.SetCancelButtonChange(m_CloseLabel.transform.parent.gameObject);

@@ -261,7 +261,7 @@ namespace AsfGuildBattle
                 return;
             }
 
-            currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.PANEL, this.gameObject);
+            currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         //フォーカスできるリスト作成

@@ -716,7 +716,7 @@ namespace AvatarWareHouse
         {
             // Focus moves in Cross mode over the left bars, the buttons, the page arrows, the
             // right bars and then the close button, in that order.
-            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Cross, this.gameObject);
+            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         private void UpdateFocusObj()

@@ -209,7 +209,7 @@ namespace AvatarWareHouse
 
 		private void SetFocus()
 		{
-			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Hierarchy, this.gameObject);
+			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		}
 		/// <summary>
 		/// The focus order follows this list: detail, preview, OK, close.

@@ -618,7 +618,7 @@ namespace AvatarWareHouse
         private void SetFocus()
         {
             focusComponent = UIFocusableComponent.CreateAndSetFocus(
-                GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.JOYSTICK, gameObject);
+                GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         // フォーカスを用意するオブジェクト群

@@ -50,7 +50,7 @@ namespace AvatarWareHouse
         [SerializeField] private GameObject nameInput;
 
         [Header("カテゴリー一覧")]
-        [SerializeField] private ScrollBarPanel categoryScrollBarPanel; //カテゴリー一覧
+        [SerializeField] private ScrollBarPanel_lambda categoryScrollBarPanel; //カテゴリー一覧
 
         private List<StStallCatBar> categoryBarList;
 
@@ -602,8 +602,8 @@ namespace AvatarWareHouse
         {
             // Two cursor groups are created: the main controls and the category bars. Only the
             // main group starts enabled.
-            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LateralMovement, gameObject);
-            maincategoryFocus = UIFocusableComponent.CreateAndSetFocus(GetMainCategoryObjList().ToArray(), UIFocusableComponent.OperationMode.LateralMovement, gameObject);
+            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
+            maincategoryFocus = UIFocusableComponent.CreateAndSetFocus(GetMainCategoryObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
             maincategoryFocus.enabled = false;
         }
 

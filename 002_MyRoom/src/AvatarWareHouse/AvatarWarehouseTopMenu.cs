@@ -242,7 +242,7 @@ namespace AvatarWareHouse{
         void SetFocus(){
             focusComponent = UIFocusableComponent.CreateAndSetFocus(
                 GetFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.Vertical,
+                UIFocusableComponent.OperationMode.VERTICAL,
                 this.gameObject
             );
         }

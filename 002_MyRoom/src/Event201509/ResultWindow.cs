@@ -163,7 +163,7 @@ namespace Event201509
             {
                 Destroy(this.m_focus.gameObject);
             }
-            this.m_focus = UIFocusableComponent.CreateAndSetFocus(focus_object_list.ToArray(), UIFocusableComponent.OperationMode.LINEAR_VERTICAL, this.gameObject);
+            this.m_focus = UIFocusableComponent.CreateAndSetFocus(focus_object_list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
         }
     };
 };

@@ -181,7 +181,7 @@ namespace FriendPushNotifications
 			m_focus 
 				= UIFocusableComponent.CreateAndSetFocus(
 					objects,
-					UIFocusableComponent.OperationMode.VISUAL,
+					UIFocusableComponent.OperationMode.NORMAL,
 					this.gameObject);
 		}
 	}

@@ -237,7 +237,7 @@ namespace FriendPushNotifications
             {
                 Destroy(m_focus);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(object_list.ToArray(), UIFocusableComponent.OperationMode.LIST_CYCLIC, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(object_list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         }
         #endregion
     }

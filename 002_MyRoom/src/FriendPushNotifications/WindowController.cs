@@ -63,7 +63,7 @@ namespace FriendPushNotifications
                 UnityEngine.Object.Destroy(window.gameObject);
                 if (m_callback != null)
                 {
-                    m_callback(GameConstants.WindowResult.CLOSE);
+                    m_callback(GameConstants.WindowResult.Close);
                 }
             };
         }

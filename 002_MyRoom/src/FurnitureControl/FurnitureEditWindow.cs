@@ -162,7 +162,7 @@ namespace FurnitureControl
             // Any earlier focus object is destroyed so only one exists.
             if (m_focus != null)
                 Destroy(m_focus.gameObject);
-            m_focus = UIFocusableComponent.CreateAndSetFocus(components, UIFocusableComponent.OperationMode.Reaction, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(components, UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         private void OnDestroy()

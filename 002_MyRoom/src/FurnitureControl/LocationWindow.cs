@@ -340,7 +340,7 @@ namespace FurnitureControl
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(gameobjects.ToArray(), UIFocusableComponent.OperationMode.kHorizontalAndVertical, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(gameobjects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
 

@@ -149,7 +149,7 @@ public class GuildWindow : UiPanelControl {
 
     m_focus = UIFocusableComponent.CreateAndSetFocus(
         targets,
-        UIFocusableComponent.OperationMode.LEFT_RIGHT_ARROW,
+        UIFocusableComponent.OperationMode.HORIZONTAL,
         gameObject);
   }
 }

@@ -67,7 +67,7 @@ public class WindowController : MonoBehaviour {
     window.back_button_action = () => {
       GameObject.Destroy(window.gameObject);
       if (null != m_callback) {
-        m_callback(GameConstants.WindowResult.CANCELED);
+        m_callback(GameConstants.WindowResult.Cancel);
       }
       GameObject.Destroy(gameObject);
     };
@@ -96,7 +96,7 @@ public class WindowController : MonoBehaviour {
     window.back_button_action = () => {
       GameObject.Destroy(window.gameObject);
       if (null != m_callback) {
-        m_callback(GameConstants.WindowResult.CANCELED);
+        m_callback(GameConstants.WindowResult.Cancel);
       }
       GameObject.Destroy(gameObject);
     };
@@ -128,7 +128,7 @@ public class WindowController : MonoBehaviour {
   private void CreateTransmissionResultWindow(ServerApiResult result) {
     FriendPushNotifications.TransmissionResultWindow.Create(() => {
         if (null != m_callback) {
-          m_callback(GameConstants.WindowResult.SUCCESS);
+          m_callback(GameConstants.WindowResult.Success);
         }
         GameObject.Destroy(gameObject);
         }, result);

@@ -84,7 +84,7 @@ namespace GuildRoom
 			{
 				UnityEngine.Object.Destroy(this.m_focus.gameObject);
 			}
-			this.m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SCROLL, base.gameObject);
+			this.m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		}
 		private void Callback()
 		{

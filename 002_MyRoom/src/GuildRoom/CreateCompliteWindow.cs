@@ -88,7 +88,7 @@ namespace GuildRoom
 				// frame.
 				UnityEngine.Object.DestroyImmediate(this.m_focus.gameObject);
 			}
-			this.m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SCROLL, base.gameObject);
+			this.m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		}
 	}
 }

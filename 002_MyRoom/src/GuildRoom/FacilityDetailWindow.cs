@@ -123,7 +123,7 @@ namespace GuildRoom
 			// A previous focus object is destroyed at once so two focus handlers never drive the
 			// same buttons.
 			if (m_focus != null) DestroyImmediate(m_focus.gameObject);
-			m_focus = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.Key, gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		}
 
 		/// <summary>

@@ -101,7 +101,7 @@ namespace GuildRoom
         {
             // The help book is used only when an invite entry exists for this window and is
             // enabled; otherwise m_helpBookElement stays null and the button is hidden.
-            if (GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.KFacilityWindow) is
+            if (GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildRoom) is
                 { } contentInviteHelpbookElement)
             {
                 if (contentInviteHelpbookElement.isEnable)
@@ -245,7 +245,7 @@ namespace GuildRoom
                 DestroyImmediate(m_focus.gameObject);
             }
             m_focus = UIFocusableComponent.CreateAndSetFocus(objList.ToArray(), 
-                UIFocusableComponent.OperationMode.DISABLE, gameObject);
+                UIFocusableComponent.OperationMode.NONE, gameObject);
         }
         
         /// <summary>

@@ -178,7 +178,7 @@ namespace GuildRoom
 				DestroyImmediate(m_focus.gameObject);
 			}
 
-			m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 		}
 	}
 }

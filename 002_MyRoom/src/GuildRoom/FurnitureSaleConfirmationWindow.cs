@@ -163,7 +163,7 @@ namespace GuildRoom
                 DestroyImmediate( m_focus.gameObject );
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus( focus_objects, UIFocusableComponent.OperationMode.UpDownLeftRightAction, this.gameObject );
+            m_focus = UIFocusableComponent.CreateAndSetFocus( focus_objects, UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
         }
     }
 }

@@ -347,7 +347,7 @@ namespace GuildRoom
 			// The focus component is created once, on the first call; after that only its parts
 			// list is replaced, so repeated list changes do not create more of them.
 			if( m_focus == null ){
-				m_focus = UIFocusableComponent.CreateAndSetFocus( component_list, UIFocusableComponent.OperationMode.UP_DOWN, gameObject );
+				m_focus = UIFocusableComponent.CreateAndSetFocus( component_list, UIFocusableComponent.OperationMode.VERTICAL, gameObject );
 				m_possession_list.SetForcusComponent( m_focus );
 			}else{
 				m_focus.SetParts( new List<GameObject>( component_list ), false );

@@ -98,7 +98,7 @@ namespace GuildRoom
         /// </summary>
         public void SetHelpBookElement()
         {
-            var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HousingMenuWindow);
+            var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildRoom);
 
             if (inviteData == null)
             {
@@ -226,7 +226,7 @@ namespace GuildRoom
             // An earlier focus object is destroyed immediately so that two focus controllers never
             // exist for the same window.
             if (m_focus != null) DestroyImmediate(m_focus.gameObject);
-            m_focus = UIFocusableComponent.CreateAndSetFocus(aFocusObject, UIFocusableComponent.OperationMode.Cycle, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(aFocusObject, UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         /// <summary>

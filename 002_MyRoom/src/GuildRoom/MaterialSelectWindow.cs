@@ -519,7 +519,7 @@ public class MaterialSelectWindow : UiPanelControl
         }
 
         // フォーカスを設定する
-        m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.UI_HORIZONTAL_LIST, this.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
         // DestroyImmediate removes the old focus before a new one is attached to the same
         // gameObject. Focus order is the create UI, then the category button, the counter, the
         // list button and the create button.

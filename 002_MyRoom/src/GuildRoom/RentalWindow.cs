@@ -126,7 +126,7 @@ namespace GuildRoom
                 DestroyImmediate(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(boxes.ToArray(), UIFocusableComponent.OperationMode.CONTROL, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(boxes.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         public override void OnChildClick(GameObject component)

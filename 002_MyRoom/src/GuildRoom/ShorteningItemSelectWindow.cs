@@ -123,7 +123,7 @@ namespace GuildRoom
                 DestroyImmediate(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(boxes.ToArray(), UIFocusableComponent.OperationMode.CONTROL, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(boxes.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
     }
 }

@@ -301,7 +301,7 @@ namespace GuildRoomEdit {
 
                 // Point-of-view mode is passed for focus navigation, with this window as the
                 // owner.
-                m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.kPointOfView, gameObject);
+                m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
             }
         }
 

@@ -198,7 +198,7 @@ public class FurniturePlacementWindow : UiPanelControl
 		{
 			Destroy(m_focus.gameObject);
 		}
-		m_focus = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.STICKY, gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 	
 	void OnDestroy()

@@ -116,7 +116,7 @@ public class PublishMenuWindow : UiPanelControl
     {
       GameObject.DestroyImmediate(m_focus.gameObject);
     }
-    m_focus = UIFocusableComponent.CreateAndSetFocus(objects, UIFocusableComponent.OperationMode.Carousel, this.gameObject);
+    m_focus = UIFocusableComponent.CreateAndSetFocus(objects, UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
   }
 }
 }

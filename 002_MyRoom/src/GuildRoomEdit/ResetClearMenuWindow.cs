@@ -128,7 +128,7 @@ public class ResetClearMenuWindow : UiPanelControl
     {
       GameObject.DestroyImmediate(m_focus.gameObject);
     }
-    m_focus = UIFocusableComponent.CreateAndSetFocus(objects, UIFocusableComponent.OperationMode.Carousel, this.gameObject);
+    m_focus = UIFocusableComponent.CreateAndSetFocus(objects, UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
   }
 }
 }

@@ -273,7 +273,7 @@ namespace GuildRoomEdit
 			if(m_focus != null) DestroyImmediate(m_focus.gameObject);
 			
 			// フィルターを使うオブジェクトの生成と焦点の移動
-			m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.Loop, this.gameObject);;
+			m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);;
 		}
 	}
 }

@@ -205,7 +205,7 @@ namespace GuildRoomField
             }
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(),
-                                                             UIFocusableComponent.OperationMode.Both,
+                                                             UIFocusableComponent.OperationMode.NORMAL,
                                                              gameObject);
         }
     }

@@ -176,7 +176,7 @@ namespace GuildRoomField
             // controller exists at a time.
             if (null != this.m_focus)
                 Destroy(this.m_focus.gameObject);
-            this.m_focus = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.Cursor, this.gameObject);
+            this.m_focus = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         /// <summary>

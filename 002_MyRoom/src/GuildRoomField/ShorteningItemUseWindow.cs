@@ -171,7 +171,7 @@ namespace GuildRoomField
             }
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects,
-                UIFocusableComponent.OperationMode.AnotherFocusKeep, gameObject);
+                UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
     }
 }

@@ -210,7 +210,7 @@ namespace GuildRoomField
             }
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(),
-                UIFocusableComponent.OperationMode.AnotherFocusKeep, gameObject);
+                UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         private void CounterCallback(int now)

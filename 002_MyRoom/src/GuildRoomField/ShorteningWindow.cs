@@ -168,7 +168,7 @@ namespace GuildRoomField
             }
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(focus_objects.ToArray(),
-                UIFocusableComponent.OperationMode.AnotherFocusKeep, gameObject);
+                UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
     }
 }

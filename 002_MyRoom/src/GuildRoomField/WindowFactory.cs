@@ -60,7 +60,7 @@ namespace GuildRoomField
 							window.SetPossessionSeeds( result );
 						}
 					} );
-					window.SetHelpBookElement( UiWindowNameEnum.GuildFarm );
+					window.SetHelpBookElement( UiWindowNameEnum.GuildRoomField );
 					window.CloseRightWindow();
 				}
 				break;

@@ -62,9 +62,9 @@ namespace GuildRoomMining {
         {
             // Defaults to the exploration guide; only CULTIVATION switches to the cultivate guide,
             // so any other farm kind gets the exploration one.
-            var content_invite_element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildRoomExplorationDetail);
+            var content_invite_element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MiningWindow_Mine);
             if (kind == GuildRoomFarmKind.CULTIVATION) {
-                content_invite_element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildRoomCultivateDetail);
+                content_invite_element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MiningWindow_Tree);
             }
 
             // The help button stays visible only when the invite entry exists, is enabled and its

@@ -97,7 +97,7 @@ namespace InspectionRanking {
 
         // ヘルプに表示するページを設定
         public void SetHelpBookElement() {
-            var list_data = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.InspectionRanking);
+            var list_data = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.InspectionRankingBoard);
             if(list_data.HasValue && list_data.Value.isEnable) {
                 m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(list_data.Value.help_book_id);
             }
@@ -109,7 +109,7 @@ namespace InspectionRanking {
         }
 
         private void SetFocus() {
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ZERO, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NONE, this.gameObject);
 
             // Cancel moves focus to the close button instead of closing the window.
             m_focus.onCancelKeyAction = () => { m_focus.SelectObject(m_close_button.gameObject, false); };

@@ -166,7 +166,7 @@ namespace InstallationWeapon
                 );
             // Links the confirm window to its help page; this has to happen before the wait loop
             // starts.
-            execWindow.SetHelpBookElement(UiWindowNameEnum.GOD_WINDOW_164);
+            execWindow.SetHelpBookElement(UiWindowNameEnum.InstallationWeaponExec);
             while (execWindow)
             {
                 yield return null;

@@ -129,7 +129,7 @@ namespace ItemExchange
 			// The help book button stays visible only when the invite entry exists and is enabled.
 			// If the book lookup finds nothing, the button stays but ClickHelpBookButton does
 			// nothing.
-			System.Nullable<ContentInviteElement> content_invite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.COMPULSION_EVENT);
+			System.Nullable<ContentInviteElement> content_invite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ItemExchangeWindow);
 			//表示可能判定
 			if (content_invite.HasValue && content_invite.Value.isEnable)
 			{

@@ -100,7 +100,7 @@ namespace MobBook
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(
                 GetFocusObjects(),
-                UIFocusableComponent.OperationMode.Vertical,
+                UIFocusableComponent.OperationMode.VERTICAL,
                 gameObject);
         }
 

@@ -94,7 +94,7 @@ namespace MobBook
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(
                 GetFocusObjects(),
-                UIFocusableComponent.OperationMode.Vertical,
+                UIFocusableComponent.OperationMode.VERTICAL,
                 gameObject);
         }
 

@@ -38,7 +38,7 @@ namespace MobBook
 
             m_helpBookButton.AddComponent<ActionCommandComponent>().action = OnClickHelpBook;
             // ヘルプブックのデータを取得
-            var contentInviteUIData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MOBILE_ZUKAN_WINDOW);
+            var contentInviteUIData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MobMenuWindow);
             // Help data is looked up only when an entry for this window exists and is enabled.
             if (contentInviteUIData.HasValue && contentInviteUIData.Value.isEnable)
             {
@@ -123,7 +123,7 @@ namespace MobBook
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(
                 GetFocusObjects(),
-                UIFocusableComponent.OperationMode.Vertical,
+                UIFocusableComponent.OperationMode.VERTICAL,
                 gameObject);
         }
 

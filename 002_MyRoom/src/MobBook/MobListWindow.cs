@@ -118,7 +118,7 @@ namespace MobBook
             {
                 Destroy(m_focus.gameObject);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.CLICK, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace MobBook
 				UnityEngine.Object.Destroy(m_focus.gameObject);
 			}
 			
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.LEFT_RIGHT, gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 		}
 		
 		/// <summary>

@@ -52,7 +52,7 @@ namespace ModelRoom
 		/// </summary>
 		public void SetHelpBookElement()
 		{
-			ContentInviteElement? content = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.USE_MODELROOM_PRODUCT);
+			ContentInviteElement? content = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.BulkPurchaseDialog);
 			if (content == null)
 			{
 				this.m_helpBookButton.SetActive(false);
@@ -81,7 +81,7 @@ namespace ModelRoom
 			{
 				UnityEngine.Object.Destroy(this.m_focus.gameObject);
 			}
-			this.m_focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjects(), UIFocusableComponent.OperationMode.ENABLE_ALL, base.gameObject);
+			this.m_focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		}
 
 		/// <summary>

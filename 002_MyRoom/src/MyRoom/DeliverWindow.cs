@@ -72,7 +72,7 @@ namespace MyRoom
             if (m_focus != null) {
                 MonoBehaviour.Destroy(m_focus.gameObject);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.OnlyTop, gameObject) ;
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, gameObject) ;
         }
 
         protected virtual GameObject[] GetFocusObjects() {

@@ -221,7 +221,7 @@ namespace MyRoom
             // Only one focus controller may exist at a time, so the previous one is destroyed
             // before a new one is created.
             if (m_focus != null) Destroy(m_focus.gameObject);
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.CONTINUOUS_INPUT, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
 

@@ -117,7 +117,7 @@ public class FurnitureCategorySelectWindow : UiPanelControl
 			Destroy(m_focus.gameObject);
 		}
 
-		m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.VERTICAL_FIRST, gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
 	}
 
 	protected virtual GameObject[] GetFocusObjects()

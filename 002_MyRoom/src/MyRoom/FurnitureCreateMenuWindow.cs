@@ -234,7 +234,7 @@ namespace MyRoom
 				GameObject.Destroy(m_focus.gameObject);
 
 			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(),
-			                                                 UIFocusableComponent.OperationMode.UpDown,
+			                                                 UIFocusableComponent.OperationMode.VERTICAL,
 			                                                 gameObject);
 		}
 

@@ -243,7 +243,7 @@ namespace MyRoom
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.STICK, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         /// <summary>

@@ -210,7 +210,7 @@ namespace MyRoom
 		{
 			// The help book is looked up only when an invite entry for the help button exists and
 			// is enabled.
-			var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HELP_BOOK_BUTTON);
+			var contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MyRoom);
 			if ( contentInviteElement != null && contentInviteElement.Value.isEnable == true) {
 				this.m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(contentInviteElement.Value.help_book_id);
 			}

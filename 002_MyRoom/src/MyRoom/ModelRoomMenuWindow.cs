@@ -91,7 +91,7 @@ namespace MyRoom
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.Normal, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         /// <summary>

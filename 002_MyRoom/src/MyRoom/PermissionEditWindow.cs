@@ -155,7 +155,7 @@ namespace MyRoom
 			{
 				Object.Destroy(m_focus.gameObject);
 			}
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.PARENT, base.gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 		}
 
 		/// <summary>

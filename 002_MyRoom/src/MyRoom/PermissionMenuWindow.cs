@@ -89,7 +89,7 @@ namespace MyRoom {
 			}
 			m_focus = UIFocusableComponent.CreateAndSetFocus(
 				GetFocusObjects(),
-				UIFocusableComponent.OperationMode.Vertical,
+				UIFocusableComponent.OperationMode.VERTICAL,
 				gameObject
 			);
 		}

@@ -171,7 +171,7 @@ public class PublishSettingWindow : UiPanelControl
 		{
 			Destroy(m_focus.gameObject);
 		}
-		m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.PAD, this.gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 	}
 
 	/// <summary>

@@ -252,7 +252,7 @@ namespace MyRoom
 				UnityEngine.Object.Destroy(m_focus.gameObject);
 			}
 
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HORIZON, gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 		}
 
 		protected virtual GameObject[] GetFocusObjects()

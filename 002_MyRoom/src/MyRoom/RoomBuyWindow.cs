@@ -168,7 +168,7 @@ namespace MyRoom
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.PANEL_ONLY, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         protected virtual GameObject[] GetFocusObjects()

@@ -121,7 +121,7 @@ namespace MyRoom
             {
                 Destroy(m_focus.gameObject);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.CURSOR_KEY, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace MyRoomEnter
 
         public void SetHelpBookElement()
         {
-            var helpBookData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HelpBook);
+            var helpBookData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.MyRoomEnter);
             if (helpBookData != null && helpBookData.Value.isEnable)
             {
                 m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(helpBookData.Value.help_book_id);
@@ -100,7 +100,7 @@ namespace MyRoomEnter
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.Easy, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         /// <summary>

@@ -175,7 +175,7 @@ namespace MyRoomEnter {
 			}
 			// Any previous focus object is destroyed first so repeated calls never leave two focus
 			// controllers.
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HYSTERESIS, this.gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		}
 
 		// フォーカスを設定するゲームオブジェクトを返す.

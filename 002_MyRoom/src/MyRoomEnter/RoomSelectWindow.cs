@@ -112,7 +112,7 @@ namespace MyRoomEnter
 			{
 				UnityEngine.Object.Destroy(m_focus.gameObject);
 			}
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(),UIFocusableComponent.OperationMode.PUSH, this.gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(),UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		}
 		protected virtual GameObject[] GetFocusObjects()
 		{

@@ -450,7 +450,7 @@ namespace PaidShop
             //処理が完了したことを元のスクリプトに伝える
             if (this.resultAction != null)
             {
-                this.resultAction(GameConstants.WindowResult.Okay);
+                this.resultAction(GameConstants.WindowResult.OK);
             }
 
             // Unused assets are unloaded before this object is destroyed, as the last step of

@@ -82,7 +82,7 @@ namespace PvPRanking
         {
             // The help button stays only when an entry exists for this window, is enabled, and its
             // book is found; otherwise it is hidden.
-            var helpbookInfo = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.WINDOW_RANKING_MENU);
+            var helpbookInfo = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.RankingMenuWindow);
             // 条件に合致するヘルプ情報があれば
             if (helpbookInfo.HasValue)
             {
@@ -116,7 +116,7 @@ namespace PvPRanking
             }
 
             m_focus = UIFocusableComponent.CreateAndSetFocus(
-                GetFocusObjects(), UIFocusableComponent.OperationMode.LOOP_FOCUS, this.gameObject);
+                GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         protected virtual GameObject[] GetFocusObjects()

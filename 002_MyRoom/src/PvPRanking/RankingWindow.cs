@@ -325,7 +325,7 @@ namespace PvPRanking
             {
                 Destroy(m_focus.gameObject);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.LINEARITY_MENU_WITH_UP_DOWN_KEY, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace PvPRanking
                 Destroy(m_focus.gameObject);
             }
 
-            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.GamePad, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         //--------------------------------------------------

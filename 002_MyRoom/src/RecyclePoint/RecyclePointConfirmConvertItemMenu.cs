@@ -159,7 +159,7 @@ namespace RecyclePoint {
 		/// </summary>
 		private void SetFocus() {
 			// Focus moves through the OK and cancel buttons in the order the list adds them.
-			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode._2D, gameObject);
+			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		}
 		
 		// フォーカスのリストを作成して返す

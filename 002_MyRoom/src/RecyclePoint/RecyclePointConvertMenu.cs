@@ -974,7 +974,7 @@ namespace RecyclePoint
         {
             focus = UIFocusableComponent.CreateAndSetFocus(
                 GetFocusObjList().ToArray(),
-                UIFocusableComponent.OperationMode.MOUSE_AND_VALUE,
+                UIFocusableComponent.OperationMode.NORMAL,
                 gameObject
             );
         }

@@ -81,7 +81,7 @@ namespace RecyclePoint
         {
             // Only the confirm button can take keyboard or controller focus, in single-selection
             // mode.
-            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SINGLE, this.gameObject);
+            focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
         }
 
         /// <summary>

@@ -174,7 +174,7 @@ namespace RecyclePoint {
             //同じ親要素の画面を非アクティブ化しないように、作成したパネルを自身で管理
             UIFocusableComponent uiFocusableComponent =
                 UIFocusableComponent.CreateAndSetFocus(objectList: GetFocusObjList().ToArray(),
-                    operationMode: UIFocusableComponent.OperationMode.FULL, 
+                    operationMode: UIFocusableComponent.OperationMode.NORMAL, 
                     parentWindow: gameObject);
             
             focus = uiFocusableComponent;

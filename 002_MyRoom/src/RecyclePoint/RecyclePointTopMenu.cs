@@ -399,7 +399,7 @@ namespace RecyclePoint
 		/// </summary>
 		private void SetHelpBookElement()
 		{
-			Nullable<ContentInviteElement> element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.RECYCLE_POINT_MENU);
+			Nullable<ContentInviteElement> element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.RecyclePointTopMenu);
 			if (element.HasValue)
 			{
 				var ele = element.Value;
@@ -422,7 +422,7 @@ namespace RecyclePoint
 		/// </summary>
 		private void SetFocus()
 		{
-			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.controllerOnly, this.gameObject);
+			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
 		}
 
 		/// <summary>

@@ -830,7 +830,7 @@ namespace RecyclePoint
 		{
 			// The focus order follows the on-screen layout: filter box, sort, bars, paging, mode
 			// buttons, quantity, then OK and close.
-			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.TRADE, gameObject);
+			focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 		}
 
 		private List<GameObject> GetFocusObjList()

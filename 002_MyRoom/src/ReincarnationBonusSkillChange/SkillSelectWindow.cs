@@ -232,7 +232,7 @@ namespace ReincarnationBonusSkillChange
 			
 			this.m_focus = UIFocusableComponent.CreateAndSetFocus(
 				this.GetFocusObjects(),
-				UIFocusableComponent.OperationMode.Horizontal,
+				UIFocusableComponent.OperationMode.HORIZONTAL,
 				this.gameObject);
 		}
 

@@ -77,7 +77,7 @@ namespace ShopPreview
         {
             ShopPreviewCanvas preCan = null;
 
-            ShopPreviewWindow wind = UIUtil.CreatePanelUI<ShopPreviewWindow>(WINDOW_PATH, CanvasManager.Layer.CONTENT);
+            ShopPreviewWindow wind = UIUtil.CreatePanelUI<ShopPreviewWindow>(WINDOW_PATH, CanvasManager.Layer.Content);
             if (wind != null)
             {
                 preCan = UIUtil.CreateUI(CANVAS_PATH).GetComponent<ShopPreviewCanvas>();

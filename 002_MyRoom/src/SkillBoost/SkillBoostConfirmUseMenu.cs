@@ -169,7 +169,7 @@ namespace SkillBoost
             List<GameObject> focusObj = GetFocusObjList();
 
             focusCom = UIFocusableComponent.CreateAndSetFocus(
-                focusObj.ToArray(), UIFocusableComponent.OperationMode.TOUCH_HOLD, gameObject);
+                focusObj.ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
             // Marks cancelButton as the cancel target for the focus component.
             focusCom.SetCancelButtonChange(cancelButton);
         }

@@ -66,7 +66,7 @@ namespace UGUI
         /// <summary>Viewを作成する</summary>
         private static DamageView Create()
         {
-            return UIUtil.CreateUI<DamageView>("UI/Damage/DamageView", CanvasManager.Layer.Overlay);
+            return UIUtil.CreateUI<DamageView>("UI/Damage/DamageView", CanvasManager.Layer.OVERLAY_UI);
         }
 
         public static DamageView Instance

@@ -42,12 +42,12 @@ namespace UGUI
 		/// <summary>
 		/// Convenience overload that uses the shared OK text for the button.
 		/// </summary>
-		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, DialogBase.BackgroundType bgType = BackgroundType.Black)
+		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, DialogBase.BackgroundType bgType = BackgroundType.Solid)
 		{
 			return Create(resultAction, title, message, StringTable.GetStringTable(StringTable.UI.CUIConnectDialog_ok), bgType);
 		}
 
-		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, string buttonText, DialogBase.BackgroundType bgType = BackgroundType.Black)
+		public static OkDialogWithItem Create(Action<bool> resultAction, string title, string message, string buttonText, DialogBase.BackgroundType bgType = BackgroundType.Solid)
 		{
 			// The dialog is created on the dialog canvas layer from its prefab before any text is
 			// set.

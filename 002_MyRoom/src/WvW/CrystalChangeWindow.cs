@@ -218,7 +218,7 @@ namespace WvW
 
 			// Assumes each bar gives two focus objects, left then right, followed by back and buy;
 			// the links below rely on pairs.
-			m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.LeftToRight, gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, gameObject);
 			m_focus.selectedObject = m_back_button.gameObject;
 
 			int max = list.Count;

@@ -64,14 +64,14 @@ namespace WvWBuildWeapon
             // allowed. The build menu is hidden first and restored on every cancel path.
             if (selectedElement.summon_need_cost > WvWBuildWeaponManager.inst.PossessionCrystal)
             {
-                dst(GameConstants.WindowResult.CANCEL);
+                dst(GameConstants.WindowResult.Cancel);
                 buildMenu.SetActive(true);
                 yield break;
             }
             yield return CommonUtilBase.StartCoroutine(BuildConfirmMenuExec(res => isOK = res));
             if (!isOK)
             {
-                dst(GameConstants.WindowResult.CANCEL);
+                dst(GameConstants.WindowResult.Cancel);
                 buildMenu.SetActive(true);
                 yield break;
             }

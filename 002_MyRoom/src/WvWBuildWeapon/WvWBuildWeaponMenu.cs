@@ -259,7 +259,7 @@ namespace WvWBuildWeapon {
 		/// 遊び方要素を設定する
 		/// </summary>
 		private void SetHelpBookElement() {
-			var helpBookID = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.BUILD_WEAPON);
+			var helpBookID = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find (UiWindowNameEnum.WvWBuildWeaponMenu);
 			// The help button is hidden if any step is missing: no invite entry for this window,
 			// the entry is disabled, or no help book is found. In the last case helpBookElement
 			// stays null, and ClickHelpBook checks for that.
@@ -678,7 +678,7 @@ namespace WvWBuildWeapon {
 		private void SetFocus() {
 			focus = UIFocusableComponent.CreateAndSetFocus (
 				GetFocusObjList ().ToArray (),
-				UIFocusableComponent.OperationMode.BUTTON,
+				UIFocusableComponent.OperationMode.NORMAL,
 				gameObject
 			);
 		}

@@ -128,7 +128,7 @@ namespace WvWMenu
 			{
 				GameObject.Destroy(m_focus.gameObject);
 			}
-			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HorizontalMenu, this.gameObject);
+			m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		}
 
 		protected virtual GameObject[] GetFocusObjects()

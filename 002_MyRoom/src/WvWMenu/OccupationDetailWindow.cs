@@ -162,7 +162,7 @@ namespace WvWMenu
                 Destroy(m_focus.gameObject);
             }
             m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(),
-                                                             UIFocusableComponent.OperationMode.Loop,
+                                                             UIFocusableComponent.OperationMode.NORMAL,
                                                              gameObject);
 
         }

@@ -154,7 +154,7 @@ namespace WvWMenu
                 Destroy(m_focus.gameObject);
             }
             m_focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjects(),
-                                                             UIFocusableComponent.OperationMode.Loop,
+                                                             UIFocusableComponent.OperationMode.NORMAL,
                                                              this.gameObject);
         }
 

@@ -81,7 +81,7 @@ public class RacentLogWindow : UiPanelControl {
 			Destroy (m_focus.gameObject);
 		}
 
-		m_focus = UIFocusableComponent.CreateAndSetFocus (GetFocusObjects (), UIFocusableComponent.OperationMode.WRAP_AROUND, gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus (GetFocusObjects (), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	protected virtual GameObject[] GetFocusObjects ()

@@ -124,7 +124,7 @@ public class SimpleCommandWindow : UiPanelControl {
 			Destroy (m_focus.gameObject);
 		}
 
-		m_focus = UIFocusableComponent.CreateAndSetFocus (GetFocusObjects (), UIFocusableComponent.OperationMode.WRAP_AROUND, gameObject);
+		m_focus = UIFocusableComponent.CreateAndSetFocus (GetFocusObjects (), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
 	/// <summary>

@@ -65,7 +65,7 @@ namespace GoldWarehouse.Control
         {
             // The help button stays hidden when no invite entry exists, it is disabled, or its
             // help book id finds nothing.
-            var contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.KINKO);
+            var contentInvite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GoldWarehouseTaskSelectController);
             if (contentInvite != null)
             {
                 var data = contentInvite.Value;

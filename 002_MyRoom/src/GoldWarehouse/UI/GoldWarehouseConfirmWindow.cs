@@ -64,7 +64,7 @@ namespace GoldWarehouse.UI
         {
             // Focus is set up in Start rather than Awake, after the focus objects assigned in the
             // inspector are available.
-            focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjects, UIFocusableComponent.OperationMode.Keyboard, gameObject);
+            focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjects, UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         public override void OnChildClick(GameObject component)

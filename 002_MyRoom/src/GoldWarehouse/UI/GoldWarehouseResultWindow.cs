@@ -171,7 +171,7 @@ namespace GoldWarehouse.UI
                 UIFocusableComponent
                     .CreateAndSetFocus(
                         focusObjects,
-                        UIFocusableComponent.OperationMode.COMPONENT_OR_NONE,
+                        UIFocusableComponent.OperationMode.NORMAL,
                         gameObject);
         }
 

@@ -105,7 +105,7 @@ namespace RestorationDeletedCharacter.UI
       // child of its button.
       compList.Add( GetGameObject( GetParent( GetTransform( okButtonLabel ) ) ) );
       compList.Add( GetGameObject( GetParent( GetTransform( cancelButtonLabel ) ) ) );
-      focusComponent = CreateFocusableComponent( compList, UIFocusableComponent.OperationMode.GENERIC_VERTICAL, GetOwnGameObject( this ), true, null, false );
+      focusComponent = CreateFocusableComponent( compList, UIFocusableComponent.OperationMode.VERTICAL, GetOwnGameObject( this ), true, null, false );
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ namespace Warehouse.UI
         void Start()
         {
             // Focus moves between the serialized focusObjects in horizontal order.
-            focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjects, UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
+            focusComponent = UIFocusableComponent.CreateAndSetFocus(focusObjects, UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
         }
 
         public override void OnChildClick(GameObject component)

@@ -38,7 +38,7 @@ namespace com.garnorex.auth
         private bool m_AutoLogin;
         public static XYAuthUI Create()
         {
-            XYAuthUI ui = UIUtil.CreateUI<XYAuthUI>("Prefabs/XAuth/norvelinui", CanvasManager.Layer.TOP);
+            XYAuthUI ui = UIUtil.CreateUI<XYAuthUI>("Prefabs/XAuth/norvelinui", CanvasManager.Layer.Top);
             return ui;
         }
 

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// リストに並べるバーの基底. 表示するデータ(MetaData)と選択状態を持つ.
+/// </summary>
+public class BarBase : UiPanelControl
+{
+	/// <summary>バーを並べているリストのオブジェクト.</summary>
+	public GameObject parentScroll;
+
+	private object m_MetaData;
+	private bool m_IsSelected;
+
+	/// <summary>表示するデータ. 派生クラスは設定時に表示を更新する.</summary>
+	public virtual object MetaData
+	{
+		get { return m_MetaData; }
+		set { m_MetaData = value; }
+	}
+
+	/// <summary>選択されているかどうか.</summary>
+	public virtual bool IsSelected
+	{
+		get { return m_IsSelected; }
+		set { m_IsSelected = value; }
+	}
+
+	/// <summary>バーの大きさを合わせる.</summary>
+	public virtual void SetSize(float width, float height)
+	{
+		transform.localScale = new Vector3(width, height, 1f);
+	}
+}

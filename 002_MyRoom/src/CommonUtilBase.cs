@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+
+/// <summary>
+/// 共通処理の基底. コルーチンの実行、通信中ダイアログ、表示の一括切り替え、時刻や文字列の変換.
+/// </summary>
+public partial class CommonUtilBase : MonoBehaviour
+{
+	/// <summary>通信中ダイアログのプレハブ.</summary>
+	public const string CONNECT_DIALOG_PATH = "UI/ConnectDialog";
+
+	private static CommonUtilBase s_Runner;
+
+	/// <summary>どこからでもコルーチンを回せるよう、常駐するオブジェクトで実行する.</summary>
+	public static new Coroutine StartCoroutine(IEnumerator routine)
+	{
+		if (s_Runner == null)
+		{
+			var obj = new GameObject("CommonUtilCoroutineRunner");
+			DontDestroyOnLoad(obj);
+			s_Runner = obj.AddComponent<CommonUtilBase>();
+		}
+		return ((MonoBehaviour)s_Runner).StartCoroutine(routine);
+	}
+
+	/// <summary>通信中ダイアログを出す. 出ていれば何もしない.</summary>
+	public static void CreateConnectDialog()
+	{
+		if (ConnectingDialogBase.Inst != null)
+		{
+			return;
+		}
+		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, CONNECT_DIALOG_PATH);
+		var dialog = obj.GetComponent<ConnectingDialogBase>();
+		if (dialog == null)
+		{
+			dialog = obj.AddComponent<ConnectingDialogBase>();
+		}
+		ConnectingDialogBase.Inst = dialog;
+		dialog.SetModal();
+	}
+
+	/// <summary>通信中ダイアログを消す.</summary>
+	public static void DeleteConnectDialog()
+	{
+		if (ConnectingDialogBase.Inst != null)
+		{
+			ConnectingDialogBase.Inst.Destroy();
+		}
+	}
+
+	/// <summary>obj とその子孫すべての表示を切り替える.</summary>
+	public static void SetActiveRecursively(GameObject obj, bool active)
+	{
+		if (obj == null)
+		{
+			return;
+		}
+		obj.SetActive(active);
+		SetChildActiveRecursively(obj, active);
+	}
+
+	/// <summary>obj の子孫すべての表示を切り替える. obj 自身はそのまま.</summary>
+	public static void SetChildActiveRecursively(GameObject obj, bool active)
+	{
+		if (obj == null)
+		{
+			return;
+		}
+		foreach (Transform child in obj.transform)
+		{
+			SetActiveRecursively(child.gameObject, active);
+		}
+	}
+
+	/// <summary>シーンから T を一つ探す.</summary>
+	public static T FindUnityComponent<T>() where T : UnityEngine.Object
+	{
+		return (T)FindObjectOfType(typeof(T));
+	}
+
+	/// <summary>UNIX 時刻(秒)を UTC の日時に.</summary>
+	public static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
+	{
+		return DateTime.UnixEpoch.AddSeconds(unixTimeStamp);
+	}
+
+	/// <summary>UNIX 時刻(ミリ秒)を UTC の日時に.</summary>
+	public static DateTime UnixTimeStampToDateTime_msec(long unixTimeStampMsec)
+	{
+		return DateTime.UnixEpoch.AddMilliseconds(unixTimeStampMsec);
+	}
+
+	/// <summary>UTC の日時を端末の地域の日時に.</summary>
+	public static DateTime GetTimeOnLocale(DateTime utc)
+	{
+		return DateTime.SpecifyKind(utc, DateTimeKind.Utc).ToLocalTime();
+	}
+
+	/// <summary>端末の言語がカンマ区切りの許可リストにあるか. 空のリストはすべて許可.</summary>
+	public static bool CheckPermitLocale(string permitLangCSV)
+	{
+		if (string.IsNullOrEmpty(permitLangCSV))
+		{
+			return true;
+		}
+		string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+		foreach (var lang in permitLangCSV.Split(','))
+		{
+			if (string.Equals(lang.Trim(), code, StringComparison.OrdinalIgnoreCase))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>入力文字列を数にし、min..max に収める. 数でなければ min.</summary>
+	public static int StringToInt(int min, int max, string text)
+	{
+		int value;
+		if (!int.TryParse(text, out value))
+		{
+			return min;
+		}
+		return Math.Min(Math.Max(value, min), max);
+	}
+
+	/// <summary>obj をファイルに保存する.</summary>
+	public static void Seialize(string path, object obj)
+	{
+		using (var stream = File.Create(path))
+		{
+			new BinaryFormatter().Serialize(stream, obj);
+		}
+	}
+
+	/// <summary>Seialize で保存したファイルを読む. 無ければ既定値.</summary>
+	public static T Deserialize<T>(string path)
+	{
+		if (!File.Exists(path))
+		{
+			return default(T);
+		}
+		using (var stream = File.OpenRead(path))
+		{
+			return (T)new BinaryFormatter().Deserialize(stream);
+		}
+	}
+}

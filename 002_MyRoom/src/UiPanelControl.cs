@@ -1,0 +1,101 @@
+using UnityEngine;
+
+/// <summary>
+/// ウインドウの基底クラス.
+/// 子オブジェクトの入力(UiComponentControl 経由)を OnChild* で受け取る.
+/// </summary>
+public class UiPanelControl : MonoBehaviour
+{
+	/// <summary>
+	/// 子オブジェクトすべてに入力の転送先としてこのウインドウを設定する.
+	/// </summary>
+	protected virtual void Awake()
+	{
+		AddRedirectComponentToAllChild(this.gameObject);
+	}
+
+	protected virtual void LateUpdate()
+	{
+	}
+
+	/// <summary>
+	/// 子オブジェクト一つに UiComponentControl を付け、入力をこのウインドウへ送る.
+	/// </summary>
+	public void AddRedirectComponentToChild(GameObject child)
+	{
+		if (child == null)
+		{
+			return;
+		}
+		var redirect = child.GetComponent<UiComponentControl>();
+		if (redirect == null)
+		{
+			redirect = child.AddComponent<UiComponentControl>();
+		}
+		if (redirect.panelControll == null)
+		{
+			redirect.panelControll = this;
+		}
+	}
+
+	/// <summary>
+	/// root 以下のすべての子孫に入力の転送を設定する. 別のウインドウの配下はそのウインドウに任せる.
+	/// </summary>
+	public void AddRedirectComponentToAllChild(GameObject root)
+	{
+		foreach (Transform child in root.transform)
+		{
+			if (child.GetComponent<UiPanelControl>() != null)
+			{
+				continue;
+			}
+			AddRedirectComponentToChild(child.gameObject);
+			AddRedirectComponentToAllChild(child.gameObject);
+		}
+	}
+
+	public virtual void OnChildClick(GameObject component)
+	{
+	}
+
+	public virtual void OnChildSubmit(GameObject component)
+	{
+		// 決定キーはクリックと同じ扱い.
+		OnChildClick(component);
+	}
+
+	public virtual void OnChildPress(GameObject component, bool isPressed)
+	{
+	}
+
+	public virtual void OnChildDrag(GameObject component, Vector2 delta)
+	{
+	}
+
+	public virtual void OnChildScroll(GameObject component, float delta)
+	{
+	}
+
+	public virtual void OnChildSelect(GameObject component, bool selected)
+	{
+	}
+
+	public virtual void OnChildHover(GameObject component, bool isOver)
+	{
+	}
+
+	public virtual void OnChildDrop(GameObject component, GameObject go)
+	{
+	}
+
+	public virtual void OnChildInput(GameObject component, string text)
+	{
+	}
+
+	/// <summary>
+	/// 戻るキー. フォーカスを持つウインドウに UIFocusableComponent から届く.
+	/// </summary>
+	public virtual void OnBackKey()
+	{
+	}
+}
