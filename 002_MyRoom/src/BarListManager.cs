@@ -44,7 +44,7 @@ public class BarListManager : UiPanelControl
 	}
 
 	/// <summary>並べるデータ. 設定すると 1 ページ目から並べ直す.</summary>
-	public object[] meta_datas
+	public virtual object[] meta_datas
 	{
 		get { return m_meta_datas; }
 		set
