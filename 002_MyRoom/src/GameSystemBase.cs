@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// ゲーム全体の状態の基底. UI ルート、書き込み先、接続先の状態を持つ.
 /// </summary>
-public class GameSystemBase : MonoBehaviour
+public partial class GameSystemBase : MonoBehaviour
 {
 	/// <summary>インスタンス.</summary>
 	public static GameSystemBase base_inst;
@@ -26,7 +26,7 @@ public class GameSystemBase : MonoBehaviour
 		{
 			if (uiRoot == null)
 			{
-				var obj = GameObject.Find(GameConstants.UI_ROOT_PATH_OBJECT);
+				var obj = GameObject.Find(GameConstants.UI_ROOT_PATH);
 				if (obj != null)
 				{
 					uiRoot = obj.GetComponent<UIRoot>();
@@ -75,7 +75,4 @@ public class GameSystemBase : MonoBehaviour
 
 	/// <summary>初期化が済んだかどうか.</summary>
 	public bool isInitFinished;
-
-	/// <summary>UI の既定フォント.</summary>
-	public Font defaultFont;
 }
