@@ -126,7 +126,7 @@ public class AttackCollisionInstance
         instance.existEndTime = Mathf.Max(instance.dispEndTime, instance.judgeEndTime);
 
         // エフェクト
-        AvatarUtilBase.GraphicsQualityType graphicsQualityType = AvatarUtilBase.GraphicsQualityType.LOW;
+        AvatarUtilBase.GraphicsQualityType graphicsQualityType = AvatarUtilBase.GraphicsQualityType.low;
 
         // プレイヤーの画質設定を取得
         if (owner_opt != null)

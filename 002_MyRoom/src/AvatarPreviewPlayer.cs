@@ -62,7 +62,7 @@ public class AvatarPreviewPlayer : FieldPlayerController
 
 	IEnumerator Display(AvatarDisplay _avatar)
 	{
-		AvatarUtilBase.GraphicsQualityType graphicsType = AvatarUtilBase.GraphicsQualityType.NOLMAL;
+		AvatarUtilBase.GraphicsQualityType graphicsType = AvatarUtilBase.GraphicsQualityType.middle;
 		// Debug builds override this with this object's own quality setting.
 		graphicsType = PlayerController.inst.UsingGraphicsQuality;
 

@@ -195,7 +195,7 @@ public class AvatarUtil : AvatarUtilBase
 			priority = (AssetBundleManager.LOAD_PRIORITY.HIGH);
 		}
 
-		if( gQuality == GraphicsQualityType.LOW && !isOPCAssist )
+		if( gQuality == GraphicsQualityType.low && !isOPCAssist )
 		{
 			obj = avatargen.InstantiateLOD();
 		}
@@ -211,7 +211,7 @@ public class AvatarUtil : AvatarUtilBase
 				{
 					obj = arg1;
 				}
-				,ava, targetPlayer.gameObject, gQuality == GraphicsQualityType.MIDDLE  , priority);
+				,ava, targetPlayer.gameObject, gQuality == GraphicsQualityType.middle  , priority);
 		}
 
 		// The generator can finish after the player was deactivated or destroyed; the model is
@@ -220,7 +220,7 @@ public class AvatarUtil : AvatarUtilBase
 		// freed before Destroy.
 		if (targetPlayer == null || !targetPlayer.gameObject.activeInHierarchy)
 		{
-			if (gQuality != GraphicsQualityType.LOW && gQuality != GraphicsQualityType.MIDLOW)
+			if (gQuality != GraphicsQualityType.low && gQuality != GraphicsQualityType.MIDLOW)
 			{
 				AvatarUtil.UnloadAvatar(obj);
 			}
@@ -310,7 +310,7 @@ public class AvatarUtil : AvatarUtilBase
 
 		// Any quality below HIGH loads the low-detail monster mesh, using the low suffix on the
 		// path.
-		bool isLow = (targetPlayer.UsingGraphicsQuality != GraphicsQualityType.HIGH);
+		bool isLow = (targetPlayer.UsingGraphicsQuality != GraphicsQualityType.high);
 		string path = GameConstants.RESOURCE_PATH_MOB+monsterElement.msh_name+GameConstants.RESOURCE_PATH_SLASH+monsterElement.msh_name+(isLow ? SceneManager.inst.LowSuffix_Mob : string.Empty);
 		yield return AssetBundleManager.LoadResourceStart(
 			delegate(string arg1,UnityEngine.Object arg2) {

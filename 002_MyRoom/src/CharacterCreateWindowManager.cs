@@ -325,7 +325,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         IsAvatarUpdating = true;
 
         // Builds with High graphics quality, since only this one preview model is shown.
-        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, dis, AvatarUtilBase.GraphicsQualityType.High));
+        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, dis, AvatarUtilBase.GraphicsQualityType.high));
 
         tgtPl.ChangeSheatheState();
         IsAvatarUpdating = false;

@@ -13,6 +13,12 @@ public partial class CommonApiBase
 		return MessageBoxTask(null, string.Empty, message, null, waitClose, null);
 	}
 
+	/// <summary>警告のメッセージを出し、閉じるまで待つコルーチンを始める.</summary>
+	public static Coroutine AlertBoxStart(string message)
+	{
+		return StartCoroutine(MessageBoxTask(null, string.Empty, message, null, true, null));
+	}
+
 	public static IEnumerator MessageBoxStart(Action onClose, string title, string message, bool waitClose)
 	{
 		return MessageBoxTask(onClose, title, message, null, waitClose, null);

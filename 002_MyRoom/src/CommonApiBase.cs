@@ -87,6 +87,12 @@ public partial class CommonApiBase : CommonUtilBase
 		s_DeleteUIObjects.Clear();
 	}
 
+	/// <summary>バーの背景の色を選択中(白)か非選択(灰)にする.</summary>
+	public static void ChangeBarColor(UISprite sprite, bool selected)
+	{
+		sprite.color = selected ? Color.white : Color.gray;
+	}
+
 	/// <summary>Web API の応答文字列(URL エンコード)を表示用に戻す.</summary>
 	public static string GetWebAPIResponseText(string text)
 	{

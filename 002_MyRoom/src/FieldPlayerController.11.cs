@@ -36,7 +36,7 @@ public partial class FieldPlayerController : MonoBehaviour
             this.tempAvatarSexNo = -1;
             SetAvatar(avatargen.GetTempAvatarModel(this.tempAvatarSexNo.Value), ava);
         }
-        else if (gQuality != AvatarUtilBase.GraphicsQualityType.LOW)
+        else if (gQuality != AvatarUtilBase.GraphicsQualityType.low)
         {
             this.tempAvatarSexNo = inAva != null ? inAva.sex_no : -1;
             SetAvatar(avatargen.GetTempAvatarModel(this.tempAvatarSexNo.Value), ava);
@@ -44,7 +44,7 @@ public partial class FieldPlayerController : MonoBehaviour
         else
         {
             tempAvatarSexNo = null;
-            SetAvatar(avatargen.InstantiateLOD(), ava, AvatarUtilBase.GraphicsQualityType.LOW);
+            SetAvatar(avatargen.InstantiateLOD(), ava, AvatarUtilBase.GraphicsQualityType.low);
         }
 
         if (inAva != null)
@@ -213,13 +213,13 @@ public partial class FieldPlayerController : MonoBehaviour
     {
         // NO stays the result when the relevant option is 0 or the player type is neither PC nor
         // OPC.
-        AvatarUtilBase.GraphicsQualityType result_quality = AvatarUtilBase.GraphicsQualityType.NO;
+        AvatarUtilBase.GraphicsQualityType result_quality = AvatarUtilBase.GraphicsQualityType.INVALID;
 
         if (this.fieldPlayer.playerType == PlayerType.PC)
         {
             if (currentElements.player != 0)
             {
-                result_quality = AvatarUtilBase.GraphicsQualityType.HIGH;
+                result_quality = AvatarUtilBase.GraphicsQualityType.high;
             }
         }
         else if (this.fieldPlayer.playerType == PlayerType.OPC)
@@ -229,15 +229,15 @@ public partial class FieldPlayerController : MonoBehaviour
             // LOW or MIDDLE.
             if (!isPartyMember && currentElements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.LOW)
             {
-                result_quality = AvatarUtilBase.GraphicsQualityType.LOW;
+                result_quality = AvatarUtilBase.GraphicsQualityType.low;
             }
             else if (!isPartyMember && currentElements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.MIDDLE)
             {
-                result_quality = AvatarUtilBase.GraphicsQualityType.MIDDLE;
+                result_quality = AvatarUtilBase.GraphicsQualityType.middle;
             }
             else if (currentElements.opc != 0)
             {
-                result_quality = AvatarUtilBase.GraphicsQualityType.HIGH;
+                result_quality = AvatarUtilBase.GraphicsQualityType.high;
             }
         }
 

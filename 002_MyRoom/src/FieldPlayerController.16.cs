@@ -159,7 +159,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
         // tempAvatarSexNo is kept only for HIGH and ULTRA quality and cleared for every other
         // quality.
-        if (avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.HIGH
+        if (avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.high
             && avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.ULTRA)
         {
             tempAvatarSexNo = null;

@@ -249,7 +249,7 @@ public partial class FieldPlayerController : MonoBehaviour
             // 別の性別のアバターを読み込んでいる場合などは、
             // インスタンス化したマテリアルだけを消滅させる
             if (this.tempAvatarSexNo.HasValue
-                || this.currentGraphicQuality == AvatarUtilBase.GraphicsQualityType.Low
+                || this.currentGraphicQuality == AvatarUtilBase.GraphicsQualityType.low
                 || isMob)
             {
                 var renderers = this.m_avatar.GetComponentsInChildren<Renderer>(true);

@@ -893,7 +893,7 @@ public class HairSalonMenu : UiPanelControl
 			avaDisp.head_id = 0L;
 			avaDisp.head_id_org = 0;
 		}
-		yield return AvatarUtil.SetAvatarTask(HairSalonManager.Instance.Model, avaDisp, AvatarUtilBase.GraphicsQualityType.MIDDLE);
+		yield return AvatarUtil.SetAvatarTask(HairSalonManager.Instance.Model, avaDisp, AvatarUtilBase.GraphicsQualityType.middle);
 		SkinnedMeshRenderer componentInChildren = HairSalonManager.Instance.Model.GetComponentInChildren<SkinnedMeshRenderer>();
 		if (componentInChildren != null)
 		{

@@ -491,7 +491,7 @@ public class PetController : MonoBehaviour
 		AvatarUtilBase.GraphicsQualityType  quality = m_OwnerPlayer.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current);
 
 		// 低画質以外の場合はLODを使わない
-		if (quality != AvatarUtilBase.GraphicsQualityType.LOW)
+		if (quality != AvatarUtilBase.GraphicsQualityType.low)
 		{
 			return false;
 		}

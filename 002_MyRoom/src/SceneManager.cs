@@ -121,7 +121,7 @@ public class SceneManager : MonoBehaviour
 
         // Effects use MID at the top level and LOW below it; HIGH is never returned here.
         return (t_eff.effect == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST) ? 
-            AvatarUtilBase.GraphicsQualityType.MID : AvatarUtilBase.GraphicsQualityType.LOW;
+            AvatarUtilBase.GraphicsQualityType.middle : AvatarUtilBase.GraphicsQualityType.low;
     }
 
     /// <summary>

@@ -258,7 +258,7 @@ public class SkillControler
 		if (this.playerController != null) {
 			quality = SceneManager.inst.GetEffectQualityType (this.playerController.fieldPlayer.playerNo);
 		} else {
-			quality = AvatarUtilBase.GraphicsQualityType.OFF;
+			quality = AvatarUtilBase.GraphicsQualityType.INVALID;
 		}
 
 		if (!this.playerController.isMob || this.playerController.isFixedAvatarMonster)

@@ -520,6 +520,9 @@ public class UIManager : MonoBehaviour
             }
         }
 
+        // 一括削除の対象として登録した UI も消す.
+        CommonApiBase.DeleteAllUIObject();
+
         CanvasManager.instance.Reset();
 
         mainUI.DestroyPvpPanel();
