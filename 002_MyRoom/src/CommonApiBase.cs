@@ -134,7 +134,7 @@ public partial class CommonApiBase : CommonUtilBase
 
 	private static GameObject Load(string resourcePath)
 	{
-		return Resources.Load(resourcePath) as GameObject;
+		return Resources.Load<GameObject>(resourcePath);
 	}
 
 	private static GameObject Instantiate(GameObject parent, GameObject prefab, string name, bool isOrderNeed)

@@ -20,7 +20,7 @@ namespace UGUI
 		/// <summary>プレハブを読み込む.</summary>
 		public static GameObject GetPrefab(string path)
 		{
-			return Resources.Load(path) as GameObject;
+			return Resources.Load<GameObject>(path);
 		}
 
 		/// <summary>origin の複製を parent の下に作る.</summary>

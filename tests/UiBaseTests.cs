@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The UI base's own rules, run under the engine stand-in: where CreateUi puts a window, how
+/// BarPageControl counts and turns pages, how focus moves for each OperationMode, and that a
+/// window's result reaches the callback its caller passed.
+/// </summary>
+[Collection("Engine")]
+public class UiBaseTests
+{
+	// Stands for what a prefab's serialized data would set on a private [SerializeField].
+	static void SetField(object target, string name, object value)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, name);
+	}
+
+	static GameObject Child(GameObject parent, string name, Vector3 position = default)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		go.transform.localPosition = position;
+		return go;
+	}
+
+	[Fact]
+	public void CreateUiPutsTheWindowUnderTheUiRootOrTheNamedParent()
+	{
+		var root = new GameObject("UiBaseTestRoot").AddComponent<UIRoot>();
+		root.gameObject.layer = 5;
+		GameSystemBase.uiRoot = root;
+		try
+		{
+			var window = CommonApiBase.CreateUi("NoSuchParentInScene", "UI/Test/SampleWindow");
+			Assert.Same(root.transform, window.transform.parent);
+			Assert.Equal("SampleWindow", window.name);
+			Assert.Equal(5, window.layer);
+
+			var list = Child(root.gameObject, "BarRoot");
+			var bar1 = CommonApiBase.CreateUi(root.gameObject, "BarRoot", "UI/Test/SampleBar", true);
+			var bar2 = CommonApiBase.CreateUi(root.gameObject, "BarRoot", "UI/Test/SampleBar", true);
+			Assert.Same(list.transform, bar1.transform.parent);
+			// Bars keep their creation order when a grid sorts its children by name.
+			Assert.True(string.CompareOrdinal(bar1.name, bar2.name) < 0);
+		}
+		finally
+		{
+			GameSystemBase.uiRoot = null;
+			UnityEngine.Object.DestroyImmediate(root.gameObject);
+		}
+	}
+
+	[Fact]
+	public void BarPageControlCountsPagesAndTurnsOnlyWithinThem()
+	{
+		var go = new GameObject("UiBaseTestPager");
+		try
+		{
+			var pager = go.AddComponent<BarPageControl>();
+			var left = Child(go, "Left");
+			var right = Child(go, "Right");
+			var input = Child(go, "Input").AddComponent<UIInput>();
+			SetField(pager, "m_LeftArrow", left);
+			SetField(pager, "m_RightArrow", right);
+			SetField(pager, "m_PageInput", input.gameObject);
+
+			pager.CalcMaxPage(0, 10);
+			Assert.Equal(1, pager.MaxPage);
+			pager.CalcMaxPage(30, 10);
+			Assert.Equal(3, pager.MaxPage);
+			pager.CalcMaxPage(31, 10);
+			Assert.Equal(4, pager.MaxPage);
+
+			var turned = new List<int>();
+			pager.UpdateFunc = page => turned.Add(page);
+			pager.NowPage = 1;
+			pager.OnChildClick(left);                 // already on the first page
+			pager.OnChildClick(right);
+			Assert.Equal(new[] { 2 }, turned);
+			Assert.Equal("2", input.text);
+
+			input.text = "99";                        // typed past the end: the last page
+			pager.OnChildSubmit(input.gameObject);
+			Assert.Equal(4, pager.NowPage);
+			pager.OnChildClick(right);                // already on the last page
+			Assert.Equal(new[] { 2, 4 }, turned);
+			Assert.Equal(3, pager.NowPageAsIdx);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(go);
+		}
+	}
+
+	[Fact]
+	public void FocusMovesAsTheOperationModeSays()
+	{
+		var owner = new GameObject("UiBaseTestFocus");
+		try
+		{
+			// A 2 x 2 grid: a b on top, c d below.
+			var a = Child(owner, "a", new Vector3(0, 0, 0));
+			var b = Child(owner, "b", new Vector3(100, 0, 0));
+			var c = Child(owner, "c", new Vector3(0, -100, 0));
+			var d = Child(owner, "d", new Vector3(100, -100, 0));
+			var parts = new[] { a, b, c, d };
+
+			var focus = UIFocusableComponent.CreateAndSetFocus(parts, UIFocusableComponent.OperationMode.VERTICAL, owner);
+			Assert.Same(focus, UIFocusManager.NowFocusComponent);
+			Assert.Same(a, focus.selectedObject);
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.DOWN));
+			Assert.Same(b, focus.selectedObject);        // the next in the list
+			Assert.False(focus.Move(UIFocusableComponent.PadInputDir.RIGHT));
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.UP));
+			Assert.False(focus.Move(UIFocusableComponent.PadInputDir.UP));   // no wrap at the top
+
+			focus = UIFocusableComponent.CreateAndSetFocus(parts, UIFocusableComponent.OperationMode.HORIZONTAL, owner, true);
+			Assert.False(focus.Move(UIFocusableComponent.PadInputDir.DOWN));
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.LEFT));
+			Assert.Same(d, focus.selectedObject);        // wraps round with loop on
+
+			focus = UIFocusableComponent.CreateAndSetFocus(parts, UIFocusableComponent.OperationMode.NORMAL, owner);
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.RIGHT));
+			Assert.Same(b, focus.selectedObject);        // by position on screen
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.DOWN));
+			Assert.Same(d, focus.selectedObject);
+			c.SetActive(false);
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.LEFT));
+			Assert.Same(a, focus.selectedObject);        // hidden parts are skipped
+
+			focus = UIFocusableComponent.CreateAndSetFocus(parts, UIFocusableComponent.OperationMode.NONE, owner);
+			Assert.False(focus.Move(UIFocusableComponent.PadInputDir.DOWN));
+			focus.AddItemLinkElem(new UIFocusableItemLinkElem(a, null, null, d, null));
+			Assert.True(focus.Move(UIFocusableComponent.PadInputDir.RIGHT));
+			Assert.Same(d, focus.selectedObject);        // a link goes where the caller said
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(owner);
+		}
+	}
+
+	class RecordingWindow : UiPanelControl
+	{
+		public readonly List<string> clicks = new List<string>();
+		public int backs;
+		public override void OnChildClick(GameObject component) { clicks.Add(component.name); }
+		public override void OnBackKey() { backs++; }
+	}
+
+	[Fact]
+	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindow()
+	{
+		var go = new GameObject("UiBaseTestWindow");
+		try
+		{
+			var ok = Child(go, "OkButton");
+			var close = Child(go, "CloseButton");
+			var window = go.AddComponent<RecordingWindow>();
+
+			ok.SendMessage("OnClick");
+			Assert.Equal(new[] { "OkButton" }, window.clicks);
+
+			var focus = UIFocusableComponent.CreateAndSetFocus(new[] { ok, close }, UIFocusableComponent.OperationMode.VERTICAL, go);
+			focus.SetCancelButtonChange(close);
+			focus.Submit();                              // the decide key clicks the selection
+			Assert.Equal(new[] { "OkButton", "OkButton" }, window.clicks);
+			focus.Cancel();                              // first to the close button
+			Assert.Same(close, focus.selectedObject);
+			Assert.Equal(0, window.backs);
+			focus.Cancel();                              // then back
+			Assert.Equal(1, window.backs);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(go);
+		}
+	}
+
+	[Fact]
+	public void PullDownSelectionReachesTheCallbackItsCallerPassed()
+	{
+		var go = new GameObject("UiBaseTestPullDown");
+		try
+		{
+			var pullDown = go.AddComponent<PullDownListButton>();
+			var chosen = new List<string>();
+			pullDown.Init(new[] { "All", "Weapon", "Armor" }, label => chosen.Add(label));
+			Assert.Equal("All", pullDown.GetSelection());
+
+			var bars = new List<GameObject>();
+			foreach (Transform t in go.transform) bars.Add(t.gameObject);
+			Assert.Equal(3, bars.Count);
+
+			bars[2].SendMessage("OnClick");
+			Assert.Equal(new[] { "Armor" }, chosen);
+			Assert.Equal(2, pullDown.now_select_idx);
+			bars[2].SendMessage("OnClick");              // the same item again is not reported
+			Assert.Equal(new[] { "Armor" }, chosen);
+			pullDown.PermitSameSelect = true;
+			bars[2].SendMessage("OnClick");
+			Assert.Equal(new[] { "Armor", "Armor" }, chosen);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(go);
+		}
+	}
+
+	[Fact]
+	public void MessageBoxTellsItsCallerWhenTheOkButtonClosesIt()
+	{
+		// The OK window's prefab as its serialized data would make it.
+		var prefab = Resources.Load<GameObject>("OKwindow_Execute");
+		if (prefab.GetComponent<OkWindowExec>() == null)
+		{
+			Child(prefab, "ComfirmationButton");
+			var title = Child(prefab, "Title").AddComponent<UILabel>();
+			var message = Child(prefab, "Message").AddComponent<UILabel>();
+			var background = Child(prefab, "Background").AddComponent<UISlicedSprite>();
+			var window = prefab.AddComponent<OkWindowExec>();
+			SetField(window, "m_TitleLabel", title);
+			SetField(window, "m_MessageLbel", message);
+			SetField(window, "Background", background);
+			SetField(window, "m_Collider", prefab.AddComponent<BoxCollider>());
+		}
+		var root = new GameObject("UiBaseTestRoot").AddComponent<UIRoot>();
+		GameSystemBase.uiRoot = root;
+		try
+		{
+			bool closed = false;
+			var task = EngineLoop.StartCoroutine(CommonApiBase.MessageBoxTask(() => closed = true, "Notice", "Saved.", true));
+			EngineLoop.Step();
+			var shown = root.transform.Find("OKwindow_Execute");
+			Assert.NotNull(shown);
+			Assert.Equal("Saved.", ((UILabel)shown.Find("Message").GetComponent(typeof(UILabel))).text);
+			Assert.True(OverlayUiPanelControl.isExist);
+			Assert.False(closed);                        // waits while the window is up
+
+			shown.Find("ComfirmationButton").gameObject.SendMessage("OnClick");
+			EngineLoop.Step(2);
+			Assert.True(closed);
+			Assert.True(EngineLoop.IsDone(task));
+			Assert.Null(root.transform.Find("OKwindow_Execute"));
+		}
+		finally
+		{
+			GameSystemBase.uiRoot = null;
+			UnityEngine.Object.DestroyImmediate(root.gameObject);
+		}
+	}
+}
