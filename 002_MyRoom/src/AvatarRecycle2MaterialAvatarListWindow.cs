@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AvatarRecycle2MaterialAvatarListWindow : UiPanelControl
 {
-	[SerializeField] ScrollBarPanel m_scroll_bar_panel = default;
+	[SerializeField] ScrollBarPanel_lambda m_scroll_bar_panel = default;
 
 	[SerializeField] ItemBarBase m_item_bar = default;
 	[SerializeField] UILabel m_message_label = default;

@@ -130,6 +130,77 @@ public partial class CommonUtilBase : MonoBehaviour
 		return Math.Min(Math.Max(value, min), max);
 	}
 
+	/// <summary>タッチで操作する端末かどうか.</summary>
+	public static bool IsTouchDevice
+	{
+		get { return Input.touchSupported; }
+	}
+
+	/// <summary>表示・送信できない文字(制御文字、フォントに無い絵文字等のサロゲート)を取り除く. 改行も除く.</summary>
+	public static string ReplaceInvalidChars(string text)
+	{
+		return RemoveInvalidChars(text, false);
+	}
+
+	/// <summary>ReplaceInvalidChars と同じだが改行は残す.</summary>
+	public static string ReplaceInvalidChars_ExcNewLine(string text)
+	{
+		return RemoveInvalidChars(text, true);
+	}
+
+	private static string RemoveInvalidChars(string text, bool keepNewLine)
+	{
+		if (string.IsNullOrEmpty(text))
+		{
+			return text;
+		}
+		var builder = new System.Text.StringBuilder(text.Length);
+		foreach (char c in text)
+		{
+			if (c == '\n' && keepNewLine)
+			{
+				builder.Append(c);
+			}
+			else if (!char.IsControl(c) && !char.IsSurrogate(c))
+			{
+				builder.Append(c);
+			}
+		}
+		return builder.ToString();
+	}
+
+	/// <summary>
+	/// ページ番号等の入力を確かめる. 数ならば min..max に収めた値を str に入れて true、数でなければ false.
+	/// </summary>
+	public static bool PageInputSubmit(string text, int min, int max, ref string str)
+	{
+		int value;
+		if (!int.TryParse(text, out value))
+		{
+			return false;
+		}
+		str = Math.Min(Math.Max(value, min), max).ToString();
+		return true;
+	}
+
+	/// <summary>通信のエラーが時間切れかどうか.</summary>
+	public static bool HasTimeoutError(string error)
+	{
+		return !string.IsNullOrEmpty(error) && (error.IndexOf("timeout", StringComparison.OrdinalIgnoreCase) >= 0 || error.IndexOf("timed out", StringComparison.OrdinalIgnoreCase) >= 0);
+	}
+
+	/// <summary>HTTP のエラーが 404(見つからない)かどうか.</summary>
+	public static bool WwwHasHttpError404(string error)
+	{
+		return !string.IsNullOrEmpty(error) && error.Contains("404");
+	}
+
+	/// <summary>404 以外のエラーがあるかどうか.</summary>
+	public static bool WwwHasHttpErrorWithout404(WWW www)
+	{
+		return !string.IsNullOrEmpty(www.error) && !WwwHasHttpError404(www.error);
+	}
+
 	/// <summary>obj をファイルに保存する.</summary>
 	public static void Seialize(string path, object obj)
 	{

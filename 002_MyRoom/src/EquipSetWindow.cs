@@ -12,7 +12,7 @@ public class EquipSetWindow : UiPanelControl{
 	[SerializeField]
 	private UILabel equipsetNoButtonLabel;
 	[SerializeField]
-	private ScrollBarPanel partsBarPanel;
+	private ScrollBarPanel_lambda partsBarPanel;
 	[SerializeField]
 	private GameObject helpBookButtonObject = null;
 
@@ -36,7 +36,7 @@ public class EquipSetWindow : UiPanelControl{
 		set { equipsetNoButtonLabel.text = value; }
 	}
 
-	public ScrollBarPanel PartsBarPanel
+	public ScrollBarPanel_lambda PartsBarPanel
 	{
 		get { return partsBarPanel; }
 	}

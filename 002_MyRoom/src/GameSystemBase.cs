@@ -73,6 +73,12 @@ public partial class GameSystemBase : MonoBehaviour
 	public static bool RaidNotifyEnable;
 	public static bool GuerrillaNotifyEnable;
 
+	/// <summary>Android のテレビ端末(据え置き)で動いているかどうか.</summary>
+	public static bool IsAndroidTVPlatform()
+	{
+		return Application.platform == RuntimePlatform.Android && SystemInfo.deviceType == DeviceType.Console;
+	}
+
 	/// <summary>初期化が済んだかどうか.</summary>
 	public bool isInitFinished;
 }

@@ -40,13 +40,13 @@ public class ItemChoosePanel : MonoBehaviour
 	/// 利用可能アイテム使用
 	/// </summary>
 	[SerializeField]
-	ScrollBarPanel m_LeftScrollPanel;
+	ScrollBarPanel_lambda m_LeftScrollPanel;
 
 	/// <summary>
 	/// 使用アイテムリスト
 	/// </summary>
 	[SerializeField]
-	ScrollBarPanel m_RightScrollPanel;
+	ScrollBarPanel_lambda m_RightScrollPanel;
 
 	/// <summary>
 	/// フィルターメニュー
@@ -216,7 +216,7 @@ public class ItemChoosePanel : MonoBehaviour
 	/// <param name="sel_listbox">選択中の項目</param>
 	/// <param name="sel_bar">選択中のアイテム</param>
 	/// <param name="amount_option">移動数(指定が無ければ移動モードに従う)</param>
-	void ClickBarFunc(ScrollBarPanel sel_listbox, BarBase sel_bar, int? amount_option = null)
+	void ClickBarFunc(ScrollBarPanel_lambda sel_listbox, BarBase sel_bar, int? amount_option = null)
 	{
 		bool changed = false;
 
@@ -264,7 +264,7 @@ public class ItemChoosePanel : MonoBehaviour
 
 		// Items move to the opposite list. A click on the left targets the right list, and a click
 		// on the right targets the left.
-		ScrollBarPanel now_listbox = m_LeftScrollPanel;
+		ScrollBarPanel_lambda now_listbox = m_LeftScrollPanel;
 		if (sel_listbox == m_LeftScrollPanel)
 		{
 			// 左Panel用の挙動

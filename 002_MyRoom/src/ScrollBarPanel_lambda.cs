@@ -90,10 +90,126 @@ public class ScrollBarPanel_lambda : UiPanelControl
     public override void OnChildClick(GameObject component)
     {
         // 移動中はタップ受け付けない
-        if(m_BarClickFunc != null && _isAnimation == false)
+        if(_isAnimation)
+        {
+            return;
+        }
+        if(m_BarClickFunc != null)
         {
             m_BarClickFunc(component);
         }
+        var bar = component.GetComponent<BarBase>();
+        if(bar != null)
+        {
+            // 選択の切り替え. InvertSelctionFlag の時は押すたびに反転、そうでなければ押したバーだけを選ぶ.
+            foreach(var obj in m_BarList)
+            {
+                var other = obj != null ? obj.GetComponent<BarBase>() : null;
+                if(other == null)
+                {
+                    continue;
+                }
+                if(InvertSelctionFlag)
+                {
+                    if(other == bar) other.IsSelected = !other.IsSelected;
+                }
+                else
+                {
+                    other.IsSelected = other == bar;
+                }
+            }
+            if(BarClickAction != null)
+            {
+                BarClickAction(bar);
+            }
+        }
+    }
+
+    [SerializeField]
+    GameObject m_DefBarPrefab;
+
+    /// <summary>バー(BarBase)を押した時の処理.</summary>
+    public System.Action<BarBase> BarClickAction { get; set; }
+
+    /// <summary>true なら押したバーの選択を反転する(複数選択).</summary>
+    public bool InvertSelctionFlag { get; set; }
+
+    /// <summary>prefab(null なら既定のバー)からバーを作って末尾に足し、data を持たせる.</summary>
+    public BarBase AddDefBar(GameObject prefab, object data)
+    {
+        var source = prefab != null ? prefab : m_DefBarPrefab;
+        var obj = source != null ? Instantiate(source) : new GameObject();
+        var bar = obj.GetComponent<BarBase>();
+        if(bar == null)
+        {
+            bar = obj.AddComponent<BarBase>();
+        }
+        obj.transform.SetParent(m_BarRoot.transform, false);
+        obj.AddComponent<UiComponentControl>().panelControll = this;
+        if(m_BarList == null)
+        {
+            m_BarList = new List<GameObject>();
+        }
+        m_BarList.Add(obj);
+        bar.MetaData = data;
+        return bar;
+    }
+
+    /// <summary>条件に合う最初のバー.</summary>
+    public BarBase FindBar(System.Predicate<BarBase> match)
+    {
+        foreach(var obj in m_BarList)
+        {
+            var bar = obj != null ? obj.GetComponent<BarBase>() : null;
+            if(bar != null && match(bar))
+            {
+                return bar;
+            }
+        }
+        return null;
+    }
+
+    public GameObject[] GetAllBarArray()
+    {
+        return m_BarList.ToArray();
+    }
+
+    /// <summary>並んでいるバーのデータ.</summary>
+    public T[] GetAllBarDataArray<T>()
+    {
+        var list = new List<T>();
+        foreach(var obj in m_BarList)
+        {
+            var bar = obj != null ? obj.GetComponent<BarBase>() : null;
+            if(bar != null && bar.MetaData is T)
+            {
+                list.Add((T)bar.MetaData);
+            }
+        }
+        return list.ToArray();
+    }
+
+    /// <summary>スクロールを先頭に戻す. reposition が false の時はバーの並びはそのまま.</summary>
+    public void ScrollReset(bool reposition)
+    {
+        if(reposition)
+        {
+            ScrollReset();
+            return;
+        }
+        if(m_ScrollBar != null)
+        {
+            m_ScrollBar.scrollValue = 0;
+        }
+        m_DragPanel.ResetPosition();
+    }
+
+    /// <summary>bar が表示範囲の中央に来るようにスクロールする.</summary>
+    public void MoveSelectBar(GameObject bar)
+    {
+        float barY = m_Panel.transform.InverseTransformPoint(bar.transform.position).y;
+        m_DragPanel.MoveRelative(new Vector3(0f, m_Panel.clipRange.y - barY, 0f));
+        m_DragPanel.RestrictWithinBounds(true);
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ public class TotalPointRankingRewardWindow : UiPanelControl
     [SerializeField] private UILabel m_titleLabel;
     [SerializeField] private UITextButton m_returnButton;
     private List<TotalPointRankingRewardBar> m_barList = null;
-    [SerializeField]ScrollBarPanel m_ScrollBarPanel = null;
+    [SerializeField]ScrollBarPanel_lambda m_ScrollBarPanel = null;
 
     private RewardType m_rewardType = RewardType.None;
 

@@ -57,7 +57,7 @@ public class TotalPointRankingWindow : UiPanelControl
     /// <summary>ランキングバーのリスト.</summary>
     private List<TotalPointRankingBar> m_barList;
     /// <summary>スクロールバー管理クラス.</summary>
-    [SerializeField] private ScrollBarPanel m_ScrollBarPanel = default;
+    [SerializeField] private ScrollBarPanel_lambda m_ScrollBarPanel = default;
     /// <summary>フォーカスコントローラ.</summary>
     private UIFocusableComponent m_focus;
     /// <summary>結果を返すデリゲートメソッド.</summary>
