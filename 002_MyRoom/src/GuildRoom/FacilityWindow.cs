@@ -79,7 +79,7 @@ namespace GuildRoom
                     transform.
                     parent.
                     gameObject.AddComponent<ChangeWindowComponent>().
-                Set(gameObject, (int) UiWindowNameEnum.KHousingWindow);
+                Set(gameObject, (int) IWindowFactory.WindowType.HOUSING);
         }
 
         /// <summary>

@@ -62,15 +62,15 @@ namespace GuildRoom
 
             // イベント設定
             // 施設ボタン
-            m_facility_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FacilityMenuWindow);
+            m_facility_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FACILITY);
 
-            m_warehouse_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.WarehouseMenu);
+            m_warehouse_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_STOCK);
 
-            m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FurnitureCreateMenu);
+            m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_CREATE);
 
-            m_sale_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FurnitureSalesMenu);
+            m_sale_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_SALE);
 
-            m_change_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.ResourceExchangeMenuWindow);
+            m_change_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.LAYOUT_MAP_CONFIRMATION);
         }
 
         /// <summary>
