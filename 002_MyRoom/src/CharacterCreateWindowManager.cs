@@ -153,7 +153,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         var leftFocusObj = new List<GameObject>();
         leftFocusObj.AddRange(m_CCMainCom.GetLeftFocusObjList());
         var leftFocusAndBackKeyHandler = UIFocusableComponent.CreateAndSetFocus(leftFocusObj.ToArray(),
-            UIFocusableComponent.OperationMode.ALL_BUTTON, m_CCMainCom.gameObject);
+            UIFocusableComponent.OperationMode.NORMAL, m_CCMainCom.gameObject);
         UIFocusManager.RequestFocus(leftFocusAndBackKeyHandler);
     }
 
@@ -325,7 +325,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         IsAvatarUpdating = true;
 
         // Builds with High graphics quality, since only this one preview model is shown.
-        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, dis, AvatarUtilBase.GraphicsQualityType.High));
+        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, dis, AvatarUtilBase.GraphicsQualityType.high));
 
         tgtPl.ChangeSheatheState();
         IsAvatarUpdating = false;

@@ -62,15 +62,15 @@ namespace GuildRoom
 
             // イベント設定
             // 施設ボタン
-            m_facility_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FacilityMenuWindow);
+            m_facility_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FACILITY);
 
-            m_warehouse_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.WarehouseMenu);
+            m_warehouse_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_STOCK);
 
-            m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FurnitureCreateMenu);
+            m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_CREATE);
 
-            m_sale_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.FurnitureSalesMenu);
+            m_sale_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FURNITURE_SALE);
 
-            m_change_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)UiWindowNameEnum.ResourceExchangeMenuWindow);
+            m_change_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.LAYOUT_MAP_CONFIRMATION);
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace GuildRoom
         /// </summary>
         public void SetHelpBookElement()
         {
-            var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.HousingMenuWindow);
+            var inviteData = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.GuildRoom);
 
             if (inviteData == null)
             {
@@ -226,7 +226,7 @@ namespace GuildRoom
             // An earlier focus object is destroyed immediately so that two focus controllers never
             // exist for the same window.
             if (m_focus != null) DestroyImmediate(m_focus.gameObject);
-            m_focus = UIFocusableComponent.CreateAndSetFocus(aFocusObject, UIFocusableComponent.OperationMode.Cycle, gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(aFocusObject, UIFocusableComponent.OperationMode.NORMAL, gameObject);
         }
 
         /// <summary>
