@@ -157,20 +157,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static IEnumerator AuthLoginTask(System.Action<AuthResponse, TcpSocketWrapper> dst, AccountInfo accinfo, HostAndPort[] trying_hostS, float eachTimeout, MonoBehaviour corutineHolder)
 	{
-		isLastAuthGm = accinfo.remote_host.host.Contains("gm.game-server.example");
-		yield return NetManager.CreateIdentSessionPoolingTask((ecode, conn) =>
-		{
-			if (ecode != ErrorCode.kNoError)
-			{
-				dst(new AuthResponse { result = (int)ServerApiResult.RESULT_NET_ERROR }, null);
-				return;
-			}
-			stSessionReadData dummyRead;
-			var sendBuf = AuthRequestPacket(accinfo, false, out dummyRead);
-
-			//送受をこれでやる 
-			conn.ExchangeStream<AuthResponse>(sendBuf, (AuthResponse c) => { dst(c, conn); }, BinCsvData.OpenWrite(corutineHolder), accinfo);
-		}, trying_hostS, eachTimeout);
+		return connectServerAuthSecuringTcp(dst, corutineHolder, accinfo, trying_hostS, eachTimeout);
 	}
 
 	public static YieldInstruction AchieveGainAllStart(Action<AchieveGainAllResponsePacket> dst, bool to_garage)

@@ -77,7 +77,7 @@ public partial class CommonApi : CommonUtil
                 // The "#name#" placeholder is replaced with the sender's display name before
                 // sending.
                 text = text.Replace("#name#", CharName);
-				nm.SendPacket(new ChatSayNTCPacket(CharName, text, (sbyte)type), true);
+				nm.SendPacket(new ChatRequestPacket(CharName, text, (sbyte)type), true);
             }
 		}
     }
@@ -93,7 +93,7 @@ public partial class CommonApi : CommonUtil
 			// The check runs after the replacement; the send sound plays even when nothing was
 			// sent.
 			if (text != string.Empty) {
-				nm.SendPacket(new ChatSayRequestPacket(targetCharacterNo, name, text, (sbyte)type), true);
+				nm.SendPacket(new ChatRequestPacket(targetCharacterNo, name, text, (sbyte)type), true);
 			}
 
             UISoundManager.PlaySound(UISoundManager.SoundType.SendChat);

@@ -119,17 +119,23 @@ public partial class NetManager : MonoBehaviour
 		yield return CommonApi.AuthLoginTask(
 			(response, wrapper) =>
 			{
-				// Success needs both result 0 and a positive account number; the caller then sees
-				// 16, the same code as an existing connection.
-				if (response.result == 0 && response.account_no > 0)
+				// Success needs both result 16 and a positive account number; the caller then sees
+				// 16, the same code as an existing connection. No reply is reported as 4097. Any
+				// reply ends the pending attempt.
+				lastAuthTryTime = null;
+				if (response == null)
+				{
+					dest(4097, false);
+				}
+				else if (response.inResult == 16 && response.account_no > 0)
 				{
 					socketWapper = wrapper;
 					accountNo = response.account_no;
-					dest(16, response.is_gm);
+					dest(16, response.gmFlag);
 				}
 				else
 				{
-					dest(response.result, response.is_gm);
+					dest(response.inResult, response.gmFlag);
 				}
 			},
 			accinfo,

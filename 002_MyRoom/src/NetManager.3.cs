@@ -129,10 +129,10 @@ public partial class NetManager : MonoBehaviour{
 			StartConnectionLost();
 		}
 		// Checked again before the ping because receiving may close the socket.
-		if(socketWapper != null && socketWapper.IsConnect){
+		if(socketWapper != null && socketWapper.isConnected){
 			ExecuteReceivePacket();
 		}
-		if(socketWapper != null && socketWapper.IsConnect){
+		if(socketWapper != null && socketWapper.isConnected){
 			SendPing();
 		}
 		UpdateProgress();

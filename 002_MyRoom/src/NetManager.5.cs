@@ -1,4 +1,84 @@
+using System;
+using System.Collections;
 using UnityEngine;
 
 public partial class NetManager : MonoBehaviour {
+	/// <summary> 受信したパケットの通知先 (packetRecieveEvent の本体) </summary>
+	private PacketRecieveHandler cpkx;
+
+	/// <summary>
+	/// 要求を送り、match を満たす T の応答が届いたら dest に渡す。timeOut 秒 (既定 packetExchangeWaitToDialog)
+	/// 届かなければ retryCount 回まで送り直す。届かないまま終わったときは dest を呼ばない。
+	/// </summary>
+	private IEnumerator ExchangePacketWithTrapInternal<T>(Action<T> dest, RequestPacket requestPaket, Predicate<T> match, float? timeOut = null, int retryCount = 0) where T : ResponsePacket
+	{
+		float waitTime = timeOut ?? packetExchangeWaitToDialog;
+		for (int i = 0; i <= retryCount; i++)
+		{
+			SocketWrapper socket = socketWapper;
+			if (socket == null)
+			{
+				yield break;
+			}
+			var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);
+			socket.SendPacket(requestPaket, true);
+			float limit = Time.realtimeSinceStartup + waitTime;
+			while (!waiter.isDone && socket == socketWapper && SocketWrapper.IsConnect(socket) && Time.realtimeSinceStartup < limit)
+			{
+				yield return null;
+				socket.Pump();
+			}
+			if (waiter.isDone)
+			{
+				dest((T)waiter.packet);
+				yield break;
+			}
+			socket.CancelWait(waiter);
+		}
+	}
+
+	private IEnumerator ExchangePacketInternal<T>(Action<T> dest, RequestPacket requestPaket, float? timeOut = null, int retryCount = 0) where T : ResponsePacket
+	{
+		return ExchangePacketWithTrapInternal<T>(dest, requestPaket, null, timeOut, retryCount);
+	}
+
+	private IEnumerator ExchangePacketWithDialogInternal<T>(Action<T> dst, Action cancel, RequestPacket requestPacket) where T : ResponsePacket
+	{
+		return ExchangePacketWithTrapAndDialogInternal<T>(dst, cancel, requestPacket, null);
+	}
+
+	/// <summary>
+	/// packetExchangeWaitToDialog 秒応答がなければ再試行ダイアログを出し、閉じられたら
+	/// packetExchangeAddWaitTime 秒ずつ待ち続ける。接続が切れたら cancel を呼ぶ。
+	/// </summary>
+	private IEnumerator ExchangePacketWithTrapAndDialogInternal<T>(Action<T> dest, Action cancel, RequestPacket requestPaket, Predicate<T> match) where T : ResponsePacket
+	{
+		SocketWrapper socket = socketWapper;
+		if (socket == null)
+		{
+			if (cancel != null) cancel();
+			yield break;
+		}
+		var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);
+		socket.SendPacket(requestPaket, true);
+		float limit = Time.realtimeSinceStartup + packetExchangeWaitToDialog;
+		while (!waiter.isDone)
+		{
+			if (socket != socketWapper || !SocketWrapper.IsConnect(socket))
+			{
+				socket.CancelWait(waiter);
+				if (cancel != null) cancel();
+				yield break;
+			}
+			if (Time.realtimeSinceStartup >= limit)
+			{
+				yield return CommonApiBase.MessageBoxTask(null, string.Empty, StringTable.SystemUI3, StringTable.RetryUI1,
+					true, GameSystemBase.UIRoot.gameObject, null, true);
+				limit = Time.realtimeSinceStartup + packetExchangeAddWaitTime;
+			}
+			yield return null;
+			socket.Pump();
+		}
+		dest((T)waiter.packet);
+	}
 }

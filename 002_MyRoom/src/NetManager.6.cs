@@ -214,26 +214,6 @@ public partial class NetManager : MonoBehaviour
         }
     }
 
-    IEnumerator StartAuthInternal(Action<int, bool> dest, HostAndPort[] trying_hostS)
-    {
-        // 認証
-        yield return StartCoroutine(Misc.ConnectAuth(
-            dest,
-            trying_hostS,
-            (authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled)));
-    }
-
-
-    IEnumerator StartAuthInternalNoDialog(Action<int, bool> dest, HostAndPort[] candidacyHosts)
-    {
-        // 認証
-        yield return StartCoroutine(Misc.ConnectAuth(
-            dest,
-            false,
-            candidacyHosts,
-            (authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled)));
-    }
-
     public void EndAuth()
     {
         CloseSocket();
@@ -365,7 +345,7 @@ public partial class NetManager : MonoBehaviour
     {
         get 
         {
-            if (!isLogin || AppEvents.isPausedControll || reloginState != NetManager.ReloginState.None || socketWapper == null)
+            if (!isLogin || AppEvents.isPausedControll || reloginState != NetManager.ReloginState.Observe || socketWapper == null)
                 return false;
 
             return !socketWapper.isConnected;
@@ -642,9 +622,4 @@ public partial class NetManager : MonoBehaviour
 	{
 		return monoBehaviour.StartCoroutine( this.ExchangePacketInternal<T>(dst, requestPaket));
 	}
-
-    private IEnumerator ExchangePacketInternal<T>(Action<T> dest, RequestPacket requestPaket, float? timeOut = null, int retryCount = 0) where T : ResponsePacket
-    {
-        yield break;
-    }
 };

@@ -11,8 +11,7 @@ public partial class NetManager : MonoBehaviour
 	/// </summary>
 	public Coroutine ExchangePacketWithDialog<T>(Action<T> dst, Action cancel, RequestPacket requestPacket) where T : ResponsePacket
 	{
-		// The two trailing nulls leave the optional arguments of the internal routine unset.
-		return base.StartCoroutine(this.ExchangePacketWithDialogInternal<T>(dst, cancel, requestPacket, null, null));
+		return base.StartCoroutine(this.ExchangePacketWithDialogInternal<T>(dst, cancel, requestPacket));
 	}
 
 	/// <summary>
@@ -26,11 +25,10 @@ public partial class NetManager : MonoBehaviour
 
 	/// <summary>
 	/// Combines the match predicate of the trap form with the cancel callback of the dialog form.
-	/// The last two optional arguments are left null.
 	/// </summary>
 	public Coroutine ExchangePacketWithTrapAndDialog<T>(Action<T> dest, Action cancel, RequestPacket requestPaket, Predicate<T> match) where T : ResponsePacket
 	{
-		return base.StartCoroutine(this.ExchangePacketWithTrapAndDialogInternal<T>(dest, cancel, requestPaket, match, null, null));
+		return base.StartCoroutine(this.ExchangePacketWithTrapAndDialogInternal<T>(dest, cancel, requestPaket, match));
 	}
 
 	public event PacketRecieveHandler packetRecieveEvent

@@ -60,6 +60,7 @@ public partial class NetManager : MonoBehaviour
     public bool isInspection;
 
     public AccountInfo accinfo { get; set; }
+    public long accountNo { get; private set; }
 
     private HostAndPort hostAndPort { get; set; }
     public int last_connect_port { get; set; }
@@ -218,7 +219,7 @@ public partial class NetManager : MonoBehaviour
                 return false;
             }
 
-            if (reloginState != ReloginState.NotDisplay)
+            if (reloginState != ReloginState.Observe)
             {
                 return false;
             }
@@ -551,7 +552,7 @@ public partial class NetManager : MonoBehaviour
         int result = 0;
         charaInfoRequestList.ForEach((charaInfo) =>
         {
-            if (charaInfo.type == type)
+            if (charaInfo.playerType == type)
             {
                 result++;
             }

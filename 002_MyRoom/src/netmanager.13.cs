@@ -38,18 +38,18 @@ public partial class NetManager : MonoBehaviour
 
 	private void ChrStatResFunc(ChrStatResponsePacket res)
 	{
-		myPl.SetHpRate(res.inHP, res.inMaxHP);
+		playerCtrl.SetHpRate(res.inHP, res.inMaxHP);
 	}
 
 	private void SetBuffinfo(CharSpecialBonusInfo buffInfo)
 	{
-		myPl.SetLoginBornusBuf(buffInfo);
+		playerCtrl.SetLoginBornusBuf(buffInfo);
 	}
 
 	int RetryNumFor(CharaInfoPlayerType type)
 	{
 		int result = 0;
-		chrInfoRetryList.ForEach(item =>
+		charaInfoRequestList.ForEach(item =>
 		{
 			if (item.playerType == type)
 			{
@@ -61,17 +61,17 @@ public partial class NetManager : MonoBehaviour
 
 	CharaInfoRequest? FindByFromSeatIdRetryState(SeatNo seatId)
 	{
-		int idx = chrInfoRetryList.FindIndex(item => item.seatId == seatId);
+		int idx = charaInfoRequestList.FindIndex(item => item.seatId == seatId);
 		// FindIndex returns -1 on an empty list, so idx >= 0 alone decides whether a retry entry
 		// exists.
-		return chrInfoRetryList.Count > 0 && idx >= 0 ? (CharaInfoRequest?)chrInfoRetryList[idx] : null;
+		return charaInfoRequestList.Count > 0 && idx >= 0 ? (CharaInfoRequest?)charaInfoRequestList[idx] : null;
 	}
 
 	public void RemoveRetrySeatId(SeatNo seatId)
 	{
 		// FindIndex gives -1 when the seat is not waiting, and RemoveAt(-1) throws, so callers
 		// must pass a seat that is in the wait list.
-		chrInfoRetryWaitList.RemoveAt(chrInfoRetryWaitList.FindIndex((ChrInfoRetryWait item) => item.seatId == seatId));
+		opcInfoReqRetryWaitList.RemoveAt(opcInfoReqRetryWaitList.FindIndex((ChrInfoRetryWait item) => item.seatId == seatId));
 	}
 
 	IEnumerator Exit2TitleTask(string _title)

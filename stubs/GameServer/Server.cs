@@ -1,0 +1,262 @@
+// Stand-in for the game server and its web API. Listens on the loopback address only: game frames
+// (as GameConnection.MakeFullPacket writes them) on Port, HTTP on HttpPort. Every request frame is
+// answered with a frame of the same packet type carrying the body from Replies; HTTP serves the
+// files under the www folder, and GET /push/{type} sends a frame of that type to every session.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	public sealed class Server : IDisposable
+	{
+		private readonly TcpListener gameListener;
+		private readonly TcpListener httpListener;
+		private readonly string wwwRoot;
+		private readonly List<Session> sessions = new List<Session>();
+		private volatile bool stopped;
+
+		public int Port { get; private set; }
+		public int HttpPort { get; private set; }
+
+		/// <summary>Number of request frames answered so far.</summary>
+		public int RequestCount;
+
+		public Server(int port, int httpPort, string wwwRoot)
+		{
+			this.wwwRoot = wwwRoot;
+			gameListener = new TcpListener(IPAddress.Loopback, port);
+			gameListener.Start();
+			Port = ((IPEndPoint)gameListener.LocalEndpoint).Port;
+			httpListener = new TcpListener(IPAddress.Loopback, httpPort);
+			httpListener.Start();
+			HttpPort = ((IPEndPoint)httpListener.LocalEndpoint).Port;
+			new Thread(AcceptGame) { IsBackground = true }.Start();
+			new Thread(AcceptHttp) { IsBackground = true }.Start();
+		}
+
+		/// <summary>Sends a frame of this type to every connected session.</summary>
+		public void Push(PacketType type, Action<BinaryOutputStream> body)
+		{
+			lock (sessions)
+			{
+				foreach (var session in sessions)
+				{
+					session.Send(type, body);
+				}
+			}
+		}
+
+		private void AcceptGame()
+		{
+			while (!stopped)
+			{
+				TcpClient client;
+				try
+				{
+					client = gameListener.AcceptTcpClient();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				var session = new Session(this, client);
+				lock (sessions)
+				{
+					sessions.Add(session);
+				}
+				new Thread(session.Run) { IsBackground = true }.Start();
+			}
+		}
+
+		private void Remove(Session session)
+		{
+			lock (sessions)
+			{
+				sessions.Remove(session);
+			}
+		}
+
+		private sealed class Session
+		{
+			private readonly Server server;
+			private readonly TcpClient client;
+			private readonly NetworkStream stream;
+			private readonly GameConnection connection = new GameConnection();
+
+			public Session(Server server, TcpClient client)
+			{
+				this.server = server;
+				this.client = client;
+				stream = client.GetStream();
+			}
+
+			public void Send(PacketType type, Action<BinaryOutputStream> body)
+			{
+				lock (connection)
+				{
+					byte[] frame = connection.MakeFullPacket(new Reply(type, body));
+					try
+					{
+						stream.Write(frame, 0, frame.Length);
+					}
+					catch (Exception)
+					{
+					}
+				}
+			}
+
+			public void Close()
+			{
+				client.Dispose();
+			}
+
+			// Frame: sequence (1), length (2, big-endian, excluding the first three bytes), packet type
+			// (one byte, or 1 then a big-endian short), body.
+			public void Run()
+			{
+				var header = new byte[3];
+				try
+				{
+					while (ReadFully(header, 3))
+					{
+						int length = (header[1] << 8) | header[2];
+						var rest = new byte[length];
+						if (!ReadFully(rest, length))
+						{
+							break;
+						}
+						PacketType type = rest[0] == 1 ? (PacketType)((rest[1] << 8) | rest[2]) : (PacketType)rest[0];
+						Action<BinaryOutputStream> body;
+						if (Replies.TryGet(type, out body))
+						{
+							Send(type, body);
+						}
+						Interlocked.Increment(ref server.RequestCount);
+					}
+				}
+				catch (Exception)
+				{
+				}
+				server.Remove(this);
+				client.Dispose();
+			}
+
+			private bool ReadFully(byte[] buffer, int count)
+			{
+				int offset = 0;
+				while (offset < count)
+				{
+					int read = stream.Read(buffer, offset, count - offset);
+					if (read <= 0)
+					{
+						return false;
+					}
+					offset += read;
+				}
+				return true;
+			}
+		}
+
+		/// <summary>A reply body, framed by the client's own GameConnection.MakeFullPacket.</summary>
+		private sealed class Reply : RequestPacket
+		{
+			private readonly PacketType type;
+			private readonly Action<BinaryOutputStream> body;
+
+			public Reply(PacketType type, Action<BinaryOutputStream> body)
+			{
+				this.type = type;
+				this.body = body;
+			}
+
+			public PacketType packetType
+			{
+				get { return type; }
+			}
+
+			public void WriteRequestBody(BinaryOutputStream request)
+			{
+				body(request);
+			}
+		}
+
+		private void AcceptHttp()
+		{
+			while (!stopped)
+			{
+				TcpClient client;
+				try
+				{
+					client = httpListener.AcceptTcpClient();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				new Thread(() => ServeHttp(client)) { IsBackground = true }.Start();
+			}
+		}
+
+		private void ServeHttp(TcpClient client)
+		{
+			using (client)
+			{
+				try
+				{
+					var stream = client.GetStream();
+					var reader = new StreamReader(stream, Encoding.ASCII);
+					string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
+					string line;
+					while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+					{
+					}
+					string path = requestLine.Length > 1 ? Uri.UnescapeDataString(requestLine[1].Split('?')[0]) : "/";
+					int status = 404;
+					byte[] content = new byte[0];
+					if (path.StartsWith("/push/"))
+					{
+						Push((PacketType)int.Parse(path.Substring("/push/".Length)), Replies.Default);
+						status = 200;
+					}
+					else if (wwwRoot != null)
+					{
+						string root = Path.GetFullPath(wwwRoot);
+						string file = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
+						if (file.StartsWith(root) && File.Exists(file))
+						{
+							content = File.ReadAllBytes(file);
+							status = 200;
+						}
+					}
+					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n" +
+						"Content-Type: application/octet-stream\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
+					byte[] headBytes = Encoding.ASCII.GetBytes(head);
+					stream.Write(headBytes, 0, headBytes.Length);
+					stream.Write(content, 0, content.Length);
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			stopped = true;
+			gameListener.Stop();
+			httpListener.Stop();
+			lock (sessions)
+			{
+				foreach (var session in sessions.ToArray())
+				{
+					session.Close();
+				}
+			}
+		}
+	}
+}
