@@ -1,15 +1,15 @@
-/// <summary> 認証要求。アカウントのIDとトークン、接続先サイトのコードを送る。 </summary>
+/// <summary> 認証要求。アカウントのIDとトークン、接続先サイトのコード (なければ Unknown) を送る。 </summary>
 public class AuthRequest : RequestPacket
 {
 	private string uniqueId;
 	private string token;
-	private string webSiteCode;
+	private ProxyWebSiteCode webSiteCode;
 
-	public AuthRequest(AccountInfo accinfo, string webSiteCode)
+	public AuthRequest(AccountInfo accinfo, ProxyWebSiteCode? webSiteCode)
 	{
 		uniqueId = accinfo.unique_id;
 		token = accinfo.token;
-		this.webSiteCode = webSiteCode;
+		this.webSiteCode = webSiteCode ?? ProxyWebSiteCode.Unknown;
 	}
 
 	public PacketType packetType
@@ -21,6 +21,6 @@ public class AuthRequest : RequestPacket
 	{
 		request.WriteStdString(uniqueId, false);
 		request.WriteStdString(token, false);
-		request.WriteStdString(webSiteCode, false);
+		request.WriteByte((byte)webSiteCode);
 	}
 }

@@ -254,12 +254,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomFacilityEnableRentalResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseGet r[{0}]", r.result);
 			
 			// Both arrays are passed in the order the server gives them; the second holds the
 			// quest acceptance rate.
-			dst( r.enable_list,r.success_probability);
+			dst( r.facility_type,r.facility_exp);
 		}
 		, MakeRequestPacket.GuildRoomFacilityEnableRental()
 		);
@@ -329,8 +327,6 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomHouseGarageGetResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseGarageGet r[{0}]", r.result);
 
 			dst( r);
 		}
@@ -348,8 +344,6 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomHouseLayoutGetResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseLayoutGet r[{0}]", r.result);
 
 			dst( r);
 		}
@@ -511,8 +505,6 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomHouseLevelGetResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseLevelGet r[{0}]", r.result);
 
 			dst( r);
 		}

@@ -101,16 +101,16 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
     {
-        return CommonUtilBase.StartCoroutine(NetManager.inst.ExchangePacket<GarageListByPageResponsePacket>((obj) =>
+        return NetManager.inst.ExchangePacketWithTrap<GarageListByPageResponsePacket>((obj) =>
         {
             itemList.AddRange(obj.dataS);
-        }, delegate (GarageListByPageResponsePacket check)
+        }, new GarageListByPageRequest(InventoryType.GARAGE, idx, 0), delegate (GarageListByPageResponsePacket check)
         {
             // Page requests run in parallel with the same response type. This filter makes each
             // callback accept only the response for its own splitIdx, so each page lands in its
             // own list.
             return check.splitIdx == idx;
-        }, new GarageListByPageRequest(InventoryType.GARAGE, idx, 0)));
+        });
     }
     /// <summary>
     /// 모든 창고를 가져옴

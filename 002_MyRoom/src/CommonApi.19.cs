@@ -238,31 +238,6 @@ public partial class CommonApi : CommonUtil
 
 	#region 暫定デバッグログAPI
 
-	/// <summary>
-	/// Coroutine that sends a debug log line and opens an auth session only when none is active. It
-	/// ends only a session it opened itself, so a login that already existed stays open.
-	/// </summary>
-	public static IEnumerator SendClientLog(string text)
-	{
-		// Read the auth state once, before any yielding. Both the start and the end steps follow
-		// this one value, so they always stay paired even if the login state changes during the
-		// wait.
-		bool isNeedAuth = !NetManager.inst.isAuthLogin;
-
-		if (isNeedAuth)
-			yield return NetManager.inst.StartAuth();
-
-		// The log is sent only after the auth coroutine has finished. Sending it before the yield
-		// above completes would go out without authentication.
-		SendClientLogBeta(text);
-
-		// Without this guard the method would close a login that other code still relies on.
-		if (isNeedAuth)
-			NetManager.inst.EndAuth();
-
-		yield break;
-	}
-
 	#endregion
 
 	#region 転職API
@@ -592,17 +567,6 @@ public partial class CommonApi : CommonUtil
 		{
 			callBack(obj.result);
 		}, ServerApi.Pvp_Cancel, true);
-	}
-
-	/// <summary>
-	/// 強制開始
-	/// </summary>
-	public static void PvpForceStart(System.Action<ServerApiResult> callBack)
-	{
-		NetManager.inst.RequestAPIAndReturnPacket((obj) =>
-		{
-			callBack(obj.result);
-		}, ServerApi.Pvp_ForceStart, true);
 	}
 
 	/// <summary>

@@ -609,7 +609,6 @@ public partial class CommonApi : CommonUtil
 
   }
 
-  private static bool isRequestedInventoryItemList = false;
   /// <summary>
   /// バッグリスト取得
   /// </summary>
@@ -734,95 +733,6 @@ public partial class CommonApi : CommonUtil
       {
         bag = list[0].bag,
         capacity = (list[0].capacity + 49) / 50
-      }
-      );
-  }
-
-  static IEnumerator GetInventryItemListByPageStart(Action<InventoryListResponsePacket> dst)
-  {
-    var manager = NetManager.inst;
-    isRequestedInventoryItemList = false;
-
-    InventoryListResponsePacket.Bag[] bag = null;
-    var capacity = 0;
-
-    var list = new List<InventoryListByPageResponsePacket>();
-
-    while (true)
-    {
-      if (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
-        break;
-
-      Debug.Log("request => " + typeof(InventoryListResponsePacket));
-      manager.ExchangePacket((InventoryListResponsePacket value) =>
-      {
-        Debug.Log(String.Format("InventryItemListByPage Insert capacity:{0} result:{1}", value.capacity, value.result));
-
-        // 仮確認*****
-        if (bag == null)
-        {
-          Debug.Log(String.Format("InventryItemListByPage Request覆し capacity:{0} result:{1}", value.capacity, value.result));
-          // Same rounding to tens as above: a capacity of 41 gives 5. The first reply becomes
-          // list[0], and later pages fill indexes from 1.
-          capacity = (value.capacity + 9) / 10;
-          list.Clear();
-          list.Add(new InventoryListByPageResponsePacket { bag = value.bag, capacity = value.capacity, result = value.result });
-        }
-        // *********
-      }, new InventoryListResponsePacket.Request() { version = 4 });
-      break;
-    }
-    while (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
-      yield return null;
-
-    // Page 1 is requested and awaited before the other pages are sent out without waiting.
-    yield return ListupBagStartTask(1, list);
-    // sum counts page 0's capacity plus 10 for every page after it. It is compared against the
-    // rounded capacity from the first reply.
-    var sum = list[0].capacity + ((list.Count - 1) * 10);
-    Debug.Log("listup: " + sum + "/" + capacity);
-    while (sum < capacity)
-    {
-      // sum is increased before the division, so a sum of 10 becomes 11 and gives idx 1. A null
-      // slot is added first so the wait below can tell which pages have not arrived.
-      var idx = ++sum / 10;
-      list.Add(null);
-      ListupBagStartTask(idx, list);
-    }
-
-    Debug.Log("listup: all Invokded");
-    // This waits until every reserved slot has been filled, either by a reply or by a retry
-    // placeholder from the callback or timeout handler.
-    while (list.Exists(x => x == null))
-      yield return null;
-
-    // A slot with no bag entries marks a failed page. Such pages are retried one at a time, and
-    // each retry waits for any pending list request first.
-    while (list.Exists(x => x.bag == null || x.bag.Length == 0))
-    {
-      while (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
-        yield return null;
-
-      var idx = list.FindIndex(x => x.bag == null || x.bag.Length == 0);
-      // Retrying stops when the failed page is index 0, or when no failed page is found, and then
-      // dst is never called.
-      if (idx <= 0)
-        yield break;
-
-      Debug.Log("listup: error retry-" + idx);
-      // This resets the slot to a placeholder with a null bag. The wait below then holds until the
-      // retried page replaces it.
-      list[idx] = new InventoryListByPageResponsePacket { capacity = 50, result = ServerApiResult.RequestErr };
-      ListupBagStartTask(idx, list);
-      while (list[idx].bag == null)
-        yield return null;
-    }
-
-    dst(
-      new InventoryListResponsePacket
-      {
-        bag = list.ConvertAll(x => x.bag).ConcatAll(),
-        capacity = (capacity + 9) / 10
       }
       );
   }
@@ -999,34 +909,6 @@ public partial class CommonApi : CommonUtil
     while (manager.FindPacketTask(typeof(GarageListResponsePacket)))
       yield return null;
     yield break;
-  }
-
-  private static UnityEngine.Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
-  {
-    return NetManager.inst.ExchangePacketWithTrap(
-      (GarageListByPageResponsePacket res) =>
-      {
-        Debug.Log(GetBagCount(itemList));
-        // The body returns on its first pass, so this acts as a check rather than a loop. A page
-        // whose index is at or past the list count is dropped without being added.
-        while (itemList.Count - 1 < idx)
-        {
-          Debug.LogError("itemlist_Z" + itemList.Count);
-          if (itemList.Count > 0)
-            if (res.bag != null)
-              if (res.bag.Length > 0)
-                Debug.LogError("index over");
-          return;
-        }
-        // Pages are appended in arrival order, not by index.
-        itemList.AddRange(res.bag);
-        Debug.Log("receive => " + typeof(GarageListByPageResponsePacket) + idx + "/" + GetBagCount(itemList));
-      }, CreateGarageListByPageRequest(InventoryType.Garage, idx, 3), (x) =>
-      {
-        // 受信タイムアウト
-        Debug.LogError("ListupGarageTask timeout");
-        return false;
-      });
   }
 
   /// <summary>

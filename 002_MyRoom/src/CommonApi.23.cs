@@ -297,36 +297,6 @@ public partial class CommonApi : CommonUtil
         new GuildSetSubLeaderRequest(targetPlayerAuthId, action));
     }
 
-    // WvW 점령 정보 요청 API_C->S[ 84 ] API WvW 점령 정보 확인 : 신규, 갱신 20151201
-    public static object WvWGetforceInfo(Action<WvWForceInfo[]> dst)
-    {
-        return NetManager.inst.ExchangePacket<WvWGetforceInfoResponse>((WvWGetforceInfoResponse obj) =>
-        {
-            dst(obj.infoS);
-        },
-                                                                        new WvWGetforceInfoRequest());
-    }
-
-    // API_C->S[ 85 ] API 구역 정보 확인
-    public static void WvWGetAreaInfo(Action<WvWAreaInfo[]> dst)
-    {
-        NetManager.inst.ExchangePacket<WvWGetAreaInfoResponse>((WvWGetAreaInfoResponse obj) =>
-        {
-            dst(obj.infoS);
-        },
-                                                                        new WvWGetAreaInfoRequest());
-    }
-
-    // API_C->S[ 86 ] API 전투지역 정보 확인
-    public static object WvWGetFieldInfo(Action<WvWFieldInfo[], WvWFieldOBj[]> dst)
-    {
-        return NetManager.inst.ExchangePacket<WvWGetFieldInfoResponse>((WvWGetFieldInfoResponse obj) =>
-        {
-            dst(obj.infoS, obj.objinfoS);
-        },
-                                                                        new WvWGetFieldInfoRequest());
-    }
-
     // API_C->S[ 39 ] API WvW 오브젝트 체력 회복
     public static void WvWObjectHealPlus(Action<ServerApiResult> dst)
     {

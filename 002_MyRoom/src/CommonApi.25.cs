@@ -59,14 +59,6 @@ public partial class CommonApi : CommonUtil
 		dst(isRelease);
 	}
 
-	public static void EventCharacterReset(Action<ServerApiResult> dst)
-	{
-		CommonUtil.EventCharacterResetStart(delegate(EventCharacterResetResponse obj)
-		{
-			dst(obj.result);
-		});
-	}
-
 	/// <summary>
 	/// Reloads equipment and bag items from the server and reapplies them to the player's avatar
 	/// before calling dst.
@@ -230,14 +222,6 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueEntryCancelStart(Action<LeagueEntryCancelResponse> dst = null)
-	{
-		CommonUtil.LeagueEntryCancelStart(delegate(LeagueEntryCancelResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeaguePvRankingAfflicationNumberStart(Action<LeaguePvRankingResponse> dst = null)
 	{
 		CommonUtil.LeaguePvRankingAfflictionNumberStart(delegate(LeaguePvRankingResponse obj)
@@ -270,25 +254,9 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueListEntryStart(Action<LeagueListEntryResponse> dst = null)
-	{
-		CommonUtil.LeagueListEntryStart(delegate(LeagueListEntryResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeagueMatchingInfoGetStart(Action<LeagueMatchingInfoResponse> dst = null)
 	{
 		CommonUtil.LeagueMatchingInfoGetStart(delegate(LeagueMatchingInfoResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueResultGetStart(Action<LeagueResultGetResponse> dst = null)
-	{
-		CommonUtil.LeagueResultGetStart(delegate(LeagueResultGetResponse obj)
 		{
 			dst(obj);
 		});
@@ -302,41 +270,9 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueGvDataInitStart(Action<LeagueGvDataInitResponse> dst = null)
-	{
-		CommonUtil.LeagueGvDataInitStart(delegate(LeagueGvDataInitResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvEntryReadyStart(Action<LeagueGvEntryReadyResponse> dst = null)
-	{
-		CommonUtil.LeagueGvEntryReadyStart(delegate(LeagueGvEntryReadyResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvEntryReadyCancelStart(Action<LeagueGvEntryReadyCancelResponse> dst = null)
-	{
-		CommonUtil.LeagueGvEntryReadyCancelStart(delegate(LeagueGvEntryReadyCancelResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeagueGvEntryReadyInfoStart(Action<LeagueGvEntryReadyInfoResponse> dst = null)
 	{
 		CommonUtil.LeagueGvEntryReadyInfoStart(delegate(LeagueGvEntryReadyInfoResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvStatusGetStart(Action<LeagueGvStatusGetResponse> dst = null)
-	{
-		CommonUtil.LeagueGvStatusGetStart(delegate(LeagueGvStatusGetResponse obj)
 		{
 			dst(obj);
 		});

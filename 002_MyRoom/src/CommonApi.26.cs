@@ -63,14 +63,6 @@ public partial class CommonApi : CommonUtil {
 			delegate(GuildRoomHouseCreateResponsePacket obj) { dst(obj.result); }, ResponsePacketFactory<GuildRoomHouseCreateResponsePacket.Factory> );
 	}
 	/// <summary>
-	/// Passes the two arrays from the response to the callback in their received order. Entries at
-	/// the same index are expected to describe the same facility.
-	/// </summary>
-	public static IEnumerator GuildRoomFacilityEnableRental ( Action<int[],int[]>dst ) { // ギルドルーム農場開放
-		return Get( NetworkDefine.Content.GuildRoom.Facility, RequestPacket,
-			delegate(GuildRoomFacilityEnableRentalResponsePacket obj) { dst(obj.facility_type, obj.facility_exp); }, ResponsePacketFactory<GuildRoomFacilityEnableRentalResponsePacket.Factory> );
-	}
-	/// <summary>
 	/// Hands the callback the slot info array from the response as it stands.
 	/// </summary>
 	public static IEnumerator GuildRoomHouseSlotInfo ( Action<GuildRoomHouseSlotInfo[]>dst ) { // ギルドルーム解放部屋一覧取得
@@ -89,19 +81,6 @@ public partial class CommonApi : CommonUtil {
 		return Post( NetworkDefine.Content.GuildRoom.HouseLayoutChange, RequestPacket,
 			delegate(GuildRoomHouseLayoutChangeResponsePacket obj) { dst(obj.result); }, ResponsePacketFactory<GuildRoomHouseLayoutChangeResponsePacket.Factory> );
 	}
-	/// <summary>
-	/// Returns the whole garage response packet so the caller can read its contents.
-	/// </summary>
-	public static IEnumerator GuildRoomHouseGarageGet( Action<GuildRoomHouseGarageGetResponsePacket>dst ) { // ギルドルーム家具収納取得
-		return Get( NetworkDefine.Content.GuildRoom.HouseGarageGet, RequestPacket, 
-			delegate(GuildRoomHouseGarageGetResponsePacket packet) { dst(packet); }, ResponsePacketFactory<GuildRoomHouseGarageGetResponsePacket.Factory> );
-	}
-
-	public static IEnumerator GuildRoomHouseLayoutGet(Action<GuildRoomHouseLayoutGetResponsePacket> dst) { // レイアウト取得
-		return Get(NetworkDefine.Content.GuildRoom.HouseLayoutGet, RequestPacket,
-			delegate(GuildRoomHouseLayoutGetResponsePacket packet) { dst(packet); }, ResponsePacketFactory<GuildRoomHouseLayoutGetResponsePacket.Factory>);
-	}
-
 	public static IEnumerator GuildRoomHouseCreateCategoryGet(GuildRoomFurnitureSlotDefine.RoomCategory category, Action<GuildRoomHouseCreateCategoryGetResponsePacket> dst ) { // 部屋のカテゴリ取得
 		GuildRoomCategory guild_category = (GuildRoomCategory)category;
 		// Sets the shared RequestPacket before the Get call, so this category goes out with the
@@ -145,11 +124,6 @@ public partial class CommonApi : CommonUtil {
 	public static IEnumerator GuildRoomFarmSingleGet( Action<GuildRoomFarmSingleGetResponsePacket>dst ) { // ギルドルーム農場設備情報取得
 		return Get( NetworkDefine.Content.GuildRoom.FarmSingleGet, RequestPacket, 
 			delegate(GuildRoomFarmSingleGetResponsePacket packet) { dst(packet); }, ResponsePacketFactory<GuildRoomFarmSingleGetResponsePacket.Factory> );
-	}
-
-	public static IEnumerator GuildRoomHouseLevelGet(Action<GuildRoomHouseLevelGetResponsePacket> dst) { // ギルドルームの情報取得
-		return Get(NetworkDefine.Content.GuildRoom.HouseLevelGet, RequestPacket,
-			delegate(GuildRoomHouseLevelGetResponsePacket packet) { dst(packet); }, ResponsePacketFactory<GuildRoomHouseLevelGetResponsePacket.Factory>);
 	}
 
 	public static IEnumerator GuildHarvestClear(Action<ServerApiResult> dst) { //ギルドルーム収穫クリア

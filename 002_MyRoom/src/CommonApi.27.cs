@@ -178,10 +178,6 @@ public partial class CommonApi : CommonUtil
     {
         return AppMain.web.ReliefSetingsRequest((ReliefSetingsResponsePacket obj) => { dst(obj); }, frame, type);
     }
-    public static IEnumerator ReliefList(Action<ReliefListResponsePacket> dst)
-    {
-        return AppMain.web.ReliefListRequest((ReliefListResponsePacket obj) => { dst(obj); });
-    }
 
     //ログアウト
     public static IEnumerator LogoutRequest(Action<bool> dst)

@@ -231,7 +231,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpForceStartResponsePacket>(delegate (PvpForceStartResponsePacket res)
 		{
-			dst(new ServerApiResult(res));
+			dst(res.result);
 		}, new PvpForceStartRequestPacket(0L));
 	}
 	/// <summary>

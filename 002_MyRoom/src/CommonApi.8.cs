@@ -754,19 +754,19 @@ public partial class CommonApi : CommonUtil
     public static Coroutine WvWGetforceInfo(System.Action<WvWForceInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetforceInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetforceInfoRequest());
     }
     public static Coroutine WvWGetforceInfo(System.Action<WvWForceInfo[]> dst,int force_no)
     {
         return NetManager.inst.ExchangePacket<WvWGetforceInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetforceInfoRequest(force_no));
     }
     public static Coroutine WvWGetAreaInfo(System.Action<WvWAreaInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetAreaInfoResponse>(
-            (packet) => dst(packet.Array),
+            (packet) => dst(packet.infoS),
             new WvWGetAreaInfoRequest());
     }
     /// <summary>
@@ -776,7 +776,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine WvWGetFieldInfo(System.Action<WvWFieldInfo[],WvWFieldOBj[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetFieldInfoResponse>(
-            (packet) => dst(packet.InfoArray , packet.ObjArray),
+            (packet) => dst(packet.infoS , packet.objinfoS),
             new WvWGetFieldInfoRequest());
     }
 }

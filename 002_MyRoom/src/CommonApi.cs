@@ -12,7 +12,6 @@ using CraeYukes.Serialization;
 /// </summary>
 public partial class CommonApi : CommonUtil
 {
-	private static bool isRequestedInventoryItemList = false;
 	private static readonly char[] alphatable;
 	public static readonly string ASSET_SAVE_PATH;
 

@@ -161,54 +161,6 @@ public partial class CommonApi : CommonUtil
 
 
 
-	/// <summary>
-	/// メールグループごとのメール一覧取得要求
-	/// </summary>
-	/// <param name="dst">取得したメール情報</param>
-	/// <param name="group">取得するメールのグループ</param>
-	/// <param name="offset">取得を開始する位置</param>
-	/// <param name="length">取得件数</param>
-	/// <returns>通信の待機対象</returns>
-	static object MailLoadListStartInternal(System.Action<System.Collections.Generic.List<MailInfo>> dst, MailGroup group, short offset, short length)
-	{
-		// Each group maps to its own API and packet type; any value not listed, including All,
-		// falls to the friend receive list.
-		switch (group)
-		{
-
-			// Guild received mail goes to gmail_load.
-			case MailGroup.GuildReceive:
-				{
-					//	ギルドメールを取得
-					return CommonUtil.PacketEmitStandby<GuildMailResponsePacket>("gmail_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
-				}
-
-			// Sent guild mail goes to gmail_send_load.
-			case MailGroup.GuildSended:
-				{
-					//	送信ギルドメールを取得
-					return CommonUtil.PacketEmitStandby<GuildSendMailResponsePacket>("gmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
-				}
-
-			// Sent friend mail goes to fmail_send_load.
-			case MailGroup.FriendSended:
-				{
-					//	送信フレンドメールを取得
-					return CommonUtil.PacketEmitStandby<FriendSendMailResponsePacket>("fmail_send_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
-				}
-
-			// This default branch covers FriendReceive, All and any other value.
-			default:
-				{
-					//	フレンドメールを取得
-					return CommonUtil.PacketEmitStandby<FriendMailResponsePacket>("fmail_load", new string[] { offset.ToString(), length.ToString() }, (obj) => { dst(obj.MailInfos); }, (e) => { return null; });
-				}
-		}
-	}
-
-
-
-
 	//---------------------------------------------------
 	// メール送信関連
 	//---------------------------------------------------

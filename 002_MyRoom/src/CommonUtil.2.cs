@@ -162,55 +162,6 @@ public partial class CommonUtil : CommonApiBase
 		dst(info);
 	}
 	/// <summary>
-	/// 武器の情報を取得する
-	/// </summary>
-	/// <param name="UniqueNo">Unique no.</param>
-	/// <param name="dst">Destination function.</param>
-	public static IEnumerator GetWeaponUniqueInfo(long UniqueNo, System.Action<long, ItemInfoWeaponResponsePacket> dst)
-	{
-		ItemInfoWeaponRequest param = new ItemInfoWeaponRequest();
-		param.inUniqueNo = UniqueNo;
-		PhotonServerRequest.Execute<ItemInfoWeaponResponsePacket>(PacketDefine.ITEM_INFO_WEAPON, param, message =>
-		{
-			dst(UniqueNo, message);
-		});
-		// The coroutine ends at once and does not wait for the reply. dst runs later, from the
-		// server response callback.
-		yield break;
-	}
-	/// <summary>
-	/// 武器の情報(競売用)を取得する
-	/// </summary>
-	/// <param name="UniqueNo">Unique no.</param>
-	/// <param name="dst">Destination function.</param>
-	public static IEnumerator GetWeaponUniqueInfoInAuction(long UniqueNo, long display_no, System.Action<long, ItemInfoWeaponResponsePacket> dst)
-	{
-		ItemInfoWeaponRequest param = new ItemInfoWeaponRequest();
-		param.inUniqueNo = UniqueNo;
-		param.display_no = display_no;
-		PhotonServerRequest.Execute<ItemInfoWeaponResponsePacket>(PacketDefine.ITEM_INFO_WEAPON, param, message =>
-		{
-			dst(UniqueNo, message);
-		});
-		// Same as the non-auction request, except that display_no is also sent. The coroutine ends
-		// before dst is called.
-		yield break;
-	}
-	/// <summary>
-	/// 防具の情報を取得する
-	/// </summary>
-	/// <param name="bag">Bag.</param>
-	/// <param name="dst">Destination function.</param>
-	public static IEnumerator GetClothUniqueInfo(InventoryListResponsePacket.Bag bag, System.Action<CommonUtilBase.ClothUniqueInfos> dst)
-	{
-		// Fetches the armour packet from the server, then builds the display info from this bag
-		// and that packet.
-		return GetClothUniqueInfo(bag.itemUniqueNo, (uid, message) =>
-		{
-			GetClothUniqueInfo(bag, message, dst);
-		});
-	}
-	/// <summary>
 	/// 防具の情報(競売用)を取得する
 	/// </summary>
 	/// <param name="bag">Bag.</param>

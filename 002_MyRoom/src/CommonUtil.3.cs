@@ -54,30 +54,6 @@ public partial class CommonUtil : CommonApiBase {
 	}
 
 	/// <summary>
-	/// Defaults to the right slot. A weapon goes left only if a bag entry with the same item number
-	/// already has uneven_reduce equal to the right slot; any other kind goes left whenever any bag
-	/// entry has the same item number. Completes synchronously in one step.
-	/// </summary>
-	public static IEnumerator GetEquipPoint(System.Action< EquipPutOnRequestPacket.EquipPoint> ret, int equipItemNo, InventoryListResponsePacket.Bag[] bag_items )
-	{
-		EquipPutOnRequestPacket.EquipPoint point = EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_RIGHT;
-		if( GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[equipItemNo].kind == (int) CATEGORY.WEAPON )
-		{
-			InventoryListResponsePacket.Bag bag = System.Array.Find(bag_items,val => val.itemNo == equipItemNo && val.uneven_reduce == (int)EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_RIGHT );
-			if(bag != null)
-				point =  EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_LEFT;
-		}
-		else
-		{
-			InventoryListResponsePacket.Bag bag = System.Array.Find(bag_items,val => val.itemNo == equipItemNo);
-			if(bag != null)
-				point = EquipPutOnRequestPacket.EquipPoint.PARTS_SLOT_LEFT;
-		}
-		ret.Invoke(point);
-		yield break;
-	}
-
-	/// <summary>
 	/// Runs the bag request to completion before the garage request. Null entries are always
 	/// dropped; locked items are kept only when isLockItem is true. Both response packets are
 	/// dereferenced without a null check, so a failed listing throws here.

@@ -220,7 +220,7 @@ public class SocketWrapper : IDisposable
 	private static ResponsePacket Decode(Type responseType, byte[] body)
 	{
 		var packet = (ResponsePacket)Activator.CreateInstance(responseType);
-		var input = new BinaryInputStream(new DataInputStream(new ByteArrayInputStream(body, body.Length)));
+		var input = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
 		try
 		{
 			return packet.ReadResponse(input) ? packet : null;
