@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Collections;
-using SRPG;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Telvolio;
 using AvatarGarage;
 using UnityEngine;
 

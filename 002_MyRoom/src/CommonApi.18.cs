@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using MessagePack;
 /// <summary>
 /// 자주 사용하는 API 그룹을 사용하기 쉽게 모아놓은 유틸클래스
 /// </summary>

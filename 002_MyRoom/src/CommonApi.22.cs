@@ -1,7 +1,3 @@
-using Firebase;
-using Firebase.Auth;
-using Firebase.DynamicLinks;
-using Firebase.Messaging;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using GAMEUTIL;
 using Chat;
 using System.Linq;
 using System.Net.Sockets;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UnityResponseStructs;
 using System.Linq;
 
 public partial class CommonApi : CommonUtil

@@ -1,8 +1,6 @@
-using Network.MyNet;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using GameCore.Constants;
 using UnityEngine;
 
 /// <summary>

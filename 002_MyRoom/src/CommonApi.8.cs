@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using gs;
 
 
 public partial class CommonApi : CommonUtil

@@ -1,4 +1,3 @@
-using UsedNet;
 using UnityEngine;
 using System;
 using System.Collections;

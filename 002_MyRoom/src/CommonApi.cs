@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using AppUtil;
-using Util;
-using Axis.Utility;
-using CraeYukes.Serialization;
 
 /// <summary>
 /// UI用API関数のまとめ

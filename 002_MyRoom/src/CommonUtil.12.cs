@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using PolyGame.Client;
 
 public partial class CommonUtil : CommonApiBase
 {

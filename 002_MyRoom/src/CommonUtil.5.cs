@@ -1,18 +1,10 @@
-using Client;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using TouchScript.Hit;
-using GameDataEditor;
 using Debug = UnityEngine.Debug;
-using Client.UI;
-using Client.UI.Control;
-using Client.UI.Control.GamePanelControl;
 using Torrelix;
-using Client.SE;
 
 public partial class CommonUtil : CommonApiBase
 {

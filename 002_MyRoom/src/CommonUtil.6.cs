@@ -7,11 +7,8 @@ using XmlElementForAttribute = System.Xml.Serialization.XmlElementAttribute;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using FiestaNetworkCommon;
-using FiestaNetworkDefinitions;
 using ICSharpCode.SharpZipLib.Zip;
 
-using DataDefinitions;
 
 //
 // 静的ユーティリティ

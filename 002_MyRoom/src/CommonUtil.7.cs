@@ -1,4 +1,3 @@
-using Photon;
 using System.Collections;
 using UnityEngine;
 using System;

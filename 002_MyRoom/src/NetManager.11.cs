@@ -1,19 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
-using Common.Cipher;
-using Common.Message;
-using Common.Packet;
-using Firebase.Auth;
-using Firebase.DynamicLinks;
-using Firebase.Messaging;
-using GameCommand;
-using GameCore;
-using GameHelper;
-using GlobalDefine;
 using InstallationWeapon;
-using Res.Global;
-using RPChat;
 using UGUI;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Torrelix;
 using Torrelix.Context.PlayerPrefsService;
-using Firebase.Auth;
 using ICSharpCode.SharpZipLib.Zip;
 
 #pragma warning disable 0618

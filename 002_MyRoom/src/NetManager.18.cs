@@ -1,7 +1,3 @@
-using Avarel;
-using Excel;
-using FieldEditor;
-using packet;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
-using Battlehub.UIControls.DockPanels;
-using MyStorage;
 using UnityEngine.SceneManagement;
 using UnityEngine.XR.WSA.Persistence;
 

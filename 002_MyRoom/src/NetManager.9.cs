@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using GameConstants;
-using Protocols;
-using UI;
-using mopvr;
 
 using System.Xml.Linq;
 

@@ -343,26 +343,8 @@ public partial class NetManager : MonoBehaviour
 
         CreateLoadingWindow(false);
 
-        SendMailWaitCheckPacket(true);
-
-        //手動操作のため、自動の場合は"0"
-        SendMultiPortalStandbyCheckPacket(0);
-
-        // The task list is replaced rather than appended to, so only the estimate wait and the
-        // reconnect to the current field and position run next.
-        nextTaskList = new List<TaskBase>();
-        AddTaskLast(new WaitPacketExchangeEstimateTask(this));
-
-        var task = new ConnectFieldTask(this, mainPlayer.currentFieldNo, channelFieldNo, mainPlayer.playerPosition);
-        task.loginFloodRequestNextField = false;
-        task.loginNextFieldWaiting = false;
-        AddTaskLast(task);
-
-        taskListWorking = false;
-        isLoginWorking = false;
-        // Three seconds are taken off the exchange wait, which shortens the next wait for a packet
-        // exchange.
-        taskPacketExchangeWaitTime-= 3.0f;
+        // Reconnects to the current channel and field, the same way as a confirmed relogin.
+        ReloginStart(true);
     }
 
     public bool duringFieldChange { get; set; }

@@ -1,4 +1,3 @@
-using CustomLitJson;
 using System;
 using UnityEngine;
 using System.Collections;

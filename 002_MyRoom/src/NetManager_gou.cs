@@ -1,4 +1,3 @@
-using OxGFrame.AssetLoader.AssetBundle;
 using Torrelix.AutoGuide;
 using ICSharpCode.SharpZipLib.Tar;
 using System.Net.NetworkInformation;

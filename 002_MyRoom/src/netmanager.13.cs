@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using System;
-using GameMainGlobals;
-using BodySerializeHelper;
 
 public partial class NetManager : MonoBehaviour
 {

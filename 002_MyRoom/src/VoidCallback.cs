@@ -1,0 +1,2 @@
+/// <summary> 引数なしの通知 </summary>
+public delegate void VoidCallback();
