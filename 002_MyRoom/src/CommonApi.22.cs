@@ -171,7 +171,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -186,7 +186,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -204,7 +204,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -219,7 +219,7 @@ public partial class CommonApi : CommonUtil
         {
             if (respons == null)
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT);
             }
             else
             {
@@ -241,7 +241,7 @@ public partial class CommonApi : CommonUtil
             }
             else
             {
-                dst(ServerApiResult.CONNECT_TIMEOUT, null);
+                dst(ServerApiResult.GAMEAPIRESULT_TIMEOUT, null);
             }
         }, ShopRandomStatusProductGainPacket.RequestPacket(shop_product_id, unique_id)));
     }
