@@ -69,7 +69,7 @@ namespace ItemExchange
 
 			m_shop_button.label_text = StringTable.GetStringTable (StringTable.TableData.COMMON_SHOP);
 			m_close_button.label_text = StringTable.GetStringTable (StringTable.TableData.COMMON_CLOSE);
-			m_lineup_label.SetText (StringTable.GetStringTable (StringTable.TableData.ITEM_EXCHANGE_LINEUP_LABEL));
+			m_lineup_label.text = StringTable.GetStringTable (StringTable.TableData.ITEM_EXCHANGE_LINEUP_LABEL);
 			//ショップオブジェクト非表示設定
 			m_shop_button.gameObject.SetActive (TorrelixSetting.Instance.GetDataOnPlatform ().IgnoreACShop == false);
 		}
@@ -129,7 +129,7 @@ namespace ItemExchange
 			// The help book button stays visible only when the invite entry exists and is enabled.
 			// If the book lookup finds nothing, the button stays but ClickHelpBookButton does
 			// nothing.
-			System.Nullable<ContentInviteElement> content_invite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.COMPULSION_EVENT);
+			System.Nullable<ContentInviteElement> content_invite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ItemExchangeWindow);
 			//表示可能判定
 			if (content_invite.HasValue && content_invite.Value.isEnable)
 			{
