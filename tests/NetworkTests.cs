@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The session runs against the stand-in game server on the loopback address, each exchange as a
+// coroutine stepped by the engine stand-in's frame loop, as the game's callers run it.
+public class NetworkTests : IDisposable
+{
+	private readonly GameServer.Server server = new GameServer.Server(0, 0, null);
+	private readonly TcpSocketWrapper socket = new TcpSocketWrapper();
+
+	public NetworkTests()
+	{
+		Assert.True(socket.setupSocket("localhost", server.Port));
+	}
+
+	public void Dispose()
+	{
+		socket.closeSocket();
+		server.Dispose();
+	}
+
+	private static void Run(IEnumerator routine)
+	{
+		Assert.True(EngineLoop.RunCoroutine(routine, 2000, 5));
+	}
+
+	[Fact]
+	public void ExchangeDeliversTheDecodedReplyToItsCallback()
+	{
+		BankStatusResponse status = null;
+		Exception error = new Exception("callback not called");
+		Run(socket.exchangePaketStart<BankStatusResponse>((res, e) => { status = res; error = e; }, new BankStatusRequest()));
+		Assert.Null(error);
+		Assert.Equal(0L, status.money);
+
+		// A kind above 255 travels as the byte 1 and a short, in both directions.
+		SyvodexDepositResponsePacket deposit = null;
+		Run(socket.exchangePaketStart<SyvodexDepositResponsePacket>((res, e) => deposit = res, new SyvodexDepositRequestPacket(42L)));
+		Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
+	}
+
+	[Fact]
+	public void ConcurrentExchangesEachGetTheReplyOfTheirOwnKind()
+	{
+		BankStatusResponse status = null;
+		GuildRoomHouseLayoutGetResponsePacket layout = null;
+		Coroutine first = EngineLoop.StartCoroutine(socket.exchangePaketStart<GuildRoomHouseLayoutGetResponsePacket>((res, e) => layout = res, new GuildRoomHouseLayoutGetRequestPacket()));
+		Run(socket.exchangePaketStart<BankStatusResponse>((res, e) => status = res, new BankStatusRequest()));
+		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(first), 2000, 5));
+		Assert.NotNull(status);
+		Assert.Empty(layout.info);
+	}
+
+	[Fact]
+	public void UnansweredRequestTimesOutWithNoReply()
+	{
+		// The server never echoes a player's own chat back.
+		ChatResponsePacket reply = new ChatResponsePacket();
+		Exception error = null;
+		Run(socket.exchangePaketTask<ChatResponsePacket>((res, e) => { reply = res; error = e; }, new ChatRequestPacket("me", "hello", 0), 0.3f));
+		Assert.Null(reply);
+		Assert.IsType<TimeoutException>(error);
+	}
+
+	[Fact]
+	public void PushedPacketIsDecodedAndDispatchedAsItArrives()
+	{
+		// The exchange makes sure the session is registered on the server before the push; its
+		// reply also goes to the receive queue, which is emptied here.
+		Run(socket.exchangePaketStart<BankStatusResponse>((res, e) => { }, new BankStatusRequest()));
+		PacketType queuedType;
+		Assert.IsType<BankStatusResponse>(socket.ReceivePacket(out queuedType));
+		Assert.Null(socket.ReceivePacket(out queuedType));
+
+		PacketType seenType = PacketType.PACKET_TYPE_NONE;
+		ResponsePacket seen = null;
+		socket.packetRecieveEvent += (type, packet) => { seenType = type; seen = packet; };
+
+		server.Push(PacketType.PACKET_TYPE_CHAT, (output) =>
+		{
+			output.WriteByte(1);
+			output.WriteByte(0);
+			output.WriteByte(7);
+			output.WriteStdString("Aki", false);
+			output.WriteStdString("hello", false);
+			output.WriteByte(0);
+		});
+		Assert.True(EngineLoop.StepUntil(() => { socket.Pump(); return seen != null; }, 2000, 5));
+		Assert.Equal(PacketType.PACKET_TYPE_CHAT, seenType);
+		ChatResponsePacket chat = Assert.IsType<ChatResponsePacket>(seen);
+		Assert.True(chat.inCharacterIsGm);
+		Assert.Equal("Aki", chat.inName);
+		Assert.Equal("hello", chat.inMessage);
+
+		Assert.Same(seen, socket.ReceivePacket(out queuedType));
+		Assert.Equal(PacketType.PACKET_TYPE_CHAT, queuedType);
+	}
+
+	[Fact]
+	public void ClosedConnectionEndsTheExchangeWithAnError()
+	{
+		server.Dispose();
+		Exception error = null;
+		BankStatusResponse status = new BankStatusResponse();
+		Run(socket.exchangePaketTask<BankStatusResponse>((res, e) => { status = res; error = e; }, new BankStatusRequest(), 5f));
+		Assert.Null(status);
+		Assert.IsType<IOException>(error);
+		Assert.False(SocketWrapper.IsConnect(socket));
+	}
+}
