@@ -205,4 +205,28 @@ public partial class CommonUtil : CommonApiBase
 
         dst.Invoke(bagList, garageList);
     }
+
+    /// <summary>
+    /// コマンド (command と空白区切りの args) を送り、T の応答を dst に渡す。
+    /// 応答が来なかったときは onError に TimeoutException を渡す。
+    /// </summary>
+    public static Coroutine PacketEmitStandby<T>(string command, string[] args, Action<T> dst, Func<Exception, object> onError) where T : ResponsePacket
+    {
+        NetManager nm = NetManager.inst;
+        return nm.StartCoroutine(PacketEmitStandbyTask(nm, new CommandRequestPacket(command, string.Join(" ", args)), dst, onError));
+    }
+
+    private static IEnumerator PacketEmitStandbyTask<T>(NetManager nm, CommandRequestPacket request, Action<T> dst, Func<Exception, object> onError) where T : ResponsePacket
+    {
+        bool received = false;
+        yield return nm.ExchangePacket<T>(response =>
+        {
+            received = true;
+            dst(response);
+        }, request);
+        if (!received && onError != null)
+        {
+            onError(new TimeoutException(request.command));
+        }
+    }
 }

@@ -81,4 +81,11 @@ public partial class NetManager : MonoBehaviour {
 		}
 		dest((T)waiter.packet);
 	}
+
+	private static ServerMappingInfoList ToServerMappingInfoList(ServerMappingInfo[] infoS)
+	{
+		var list = new ServerMappingInfoList();
+		list.AddRange(infoS);
+		return list;
+	}
 }

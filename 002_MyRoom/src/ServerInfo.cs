@@ -1,0 +1,58 @@
+/// <summary>
+/// 接続先サーバ (サーバグループ) の情報。
+/// </summary>
+public class ServerInfo
+{
+	/// <summary> 現在接続先として選ばれているサーバ </summary>
+	public static ServerInfo currentServerInfo { get; set; }
+
+	public bool isDevelopServer;
+	public bool semiDevelopServer;
+	public int serverGroupNo;
+	public int worldNo;
+	public string name;
+	public string host;
+	public int port;
+	public string resUrl;
+	public string resDir;
+	public string ApiHost;
+	public ProxyWebSiteCode? proxyWebSiteCode;
+	public bool isSkipAchievementNotify;
+	public bool IsInGamePlayOffAndWvWEvent;
+	public string ProxyResourceServerDataUrlFormat;
+	public ServerMappingInfoList serverMappingInfoList = new ServerMappingInfoList();
+
+	public ServerInfo(bool isDevelopServer, int serverGroupNo, string name, string host, int port, string resUrl, string resDir, string apiHost, ProxyWebSiteCode? proxyWebSiteCode)
+	{
+		this.isDevelopServer = isDevelopServer;
+		this.serverGroupNo = serverGroupNo;
+		this.name = name;
+		this.host = host;
+		this.port = port;
+		this.resUrl = resUrl;
+		this.resDir = resDir;
+		this.ApiHost = apiHost;
+		this.proxyWebSiteCode = proxyWebSiteCode;
+	}
+
+	public string ResourceServerUrl
+	{
+		get { return resUrl; }
+	}
+
+	public string ResourceServerDataUrl
+	{
+		get { return resUrl + resDir; }
+	}
+
+	/// <summary> このサーバのゲームサーバ (一時的な接続もここへ) </summary>
+	public HostAndPort ProxyGameServerHostPort
+	{
+		get { return CreateHostAndPort(); }
+	}
+
+	public HostAndPort CreateHostAndPort()
+	{
+		return new HostAndPort(host, port);
+	}
+}
