@@ -58,14 +58,6 @@ public partial class CommonApi : CommonUtil
 		dst(isRelease);
 	}
 
-	public static void EventCharacterReset(Action<ServerApiResult> dst)
-	{
-		CommonUtil.EventCharacterResetStart(delegate(EventCharacterResetResponse obj)
-		{
-			dst(obj.result);
-		});
-	}
-
 	/// <summary>
 	/// Reloads equipment and bag items from the server and reapplies them to the player's avatar
 	/// before calling dst.
@@ -229,14 +221,6 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueEntryCancelStart(Action<LeagueEntryCancelResponse> dst = null)
-	{
-		CommonUtil.LeagueEntryCancelStart(delegate(LeagueEntryCancelResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeaguePvRankingAfflicationNumberStart(Action<LeaguePvRankingResponse> dst = null)
 	{
 		CommonUtil.LeaguePvRankingAfflictionNumberStart(delegate(LeaguePvRankingResponse obj)
@@ -269,25 +253,9 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueListEntryStart(Action<LeagueListEntryResponse> dst = null)
-	{
-		CommonUtil.LeagueListEntryStart(delegate(LeagueListEntryResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeagueMatchingInfoGetStart(Action<LeagueMatchingInfoResponse> dst = null)
 	{
 		CommonUtil.LeagueMatchingInfoGetStart(delegate(LeagueMatchingInfoResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueResultGetStart(Action<LeagueResultGetResponse> dst = null)
-	{
-		CommonUtil.LeagueResultGetStart(delegate(LeagueResultGetResponse obj)
 		{
 			dst(obj);
 		});
@@ -301,41 +269,9 @@ public partial class CommonApi : CommonUtil
 		});
 	}
 
-	public static void LeagueGvDataInitStart(Action<LeagueGvDataInitResponse> dst = null)
-	{
-		CommonUtil.LeagueGvDataInitStart(delegate(LeagueGvDataInitResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvEntryReadyStart(Action<LeagueGvEntryReadyResponse> dst = null)
-	{
-		CommonUtil.LeagueGvEntryReadyStart(delegate(LeagueGvEntryReadyResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvEntryReadyCancelStart(Action<LeagueGvEntryReadyCancelResponse> dst = null)
-	{
-		CommonUtil.LeagueGvEntryReadyCancelStart(delegate(LeagueGvEntryReadyCancelResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
 	public static void LeagueGvEntryReadyInfoStart(Action<LeagueGvEntryReadyInfoResponse> dst = null)
 	{
 		CommonUtil.LeagueGvEntryReadyInfoStart(delegate(LeagueGvEntryReadyInfoResponse obj)
-		{
-			dst(obj);
-		});
-	}
-
-	public static void LeagueGvStatusGetStart(Action<LeagueGvStatusGetResponse> dst = null)
-	{
-		CommonUtil.LeagueGvStatusGetStart(delegate(LeagueGvStatusGetResponse obj)
 		{
 			dst(obj);
 		});

@@ -775,7 +775,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine WvWGetFieldInfo(System.Action<WvWFieldInfo[],WvWFieldOBj[]> dst)
     {
         return NetManager.inst.ExchangePacket<WvWGetFieldInfoResponse>(
-            (packet) => dst(packet.InfoArray , packet.ObjArray),
+            (packet) => dst(packet.infoS , packet.objinfoS),
             new WvWGetFieldInfoRequest());
     }
 }

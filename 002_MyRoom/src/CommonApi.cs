@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public partial class CommonApi : CommonUtil
 {
-	private static bool isRequestedInventoryItemList = false;
 	private static readonly char[] alphatable;
 	public static readonly string ASSET_SAVE_PATH;
 
@@ -73,7 +72,7 @@ public partial class CommonApi : CommonUtil
                 // The "#name#" placeholder is replaced with the sender's display name before
                 // sending.
                 text = text.Replace("#name#", CharName);
-				nm.SendPacket(new ChatSayNTCPacket(CharName, text, (sbyte)type), true);
+				nm.SendPacket(new ChatRequestPacket(CharName, text, (sbyte)type), true);
             }
 		}
     }
@@ -89,7 +88,7 @@ public partial class CommonApi : CommonUtil
 			// The check runs after the replacement; the send sound plays even when nothing was
 			// sent.
 			if (text != string.Empty) {
-				nm.SendPacket(new ChatSayRequestPacket(targetCharacterNo, name, text, (sbyte)type), true);
+				nm.SendPacket(new ChatRequestPacket(targetCharacterNo, name, text, (sbyte)type), true);
 			}
 
             UISoundManager.PlaySound(UISoundManager.SoundType.SendChat);

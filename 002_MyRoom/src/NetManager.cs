@@ -59,6 +59,7 @@ public partial class NetManager : MonoBehaviour
     public bool isInspection;
 
     public AccountInfo accinfo { get; set; }
+    public long accountNo { get; private set; }
 
     private HostAndPort hostAndPort { get; set; }
     public int last_connect_port { get; set; }
@@ -217,7 +218,7 @@ public partial class NetManager : MonoBehaviour
                 return false;
             }
 
-            if (reloginState != ReloginState.NotDisplay)
+            if (reloginState != ReloginState.Observe)
             {
                 return false;
             }
@@ -341,26 +342,8 @@ public partial class NetManager : MonoBehaviour
 
         CreateLoadingWindow(false);
 
-        SendMailWaitCheckPacket(true);
-
-        //手動操作のため、自動の場合は"0"
-        SendMultiPortalStandbyCheckPacket(0);
-
-        // The task list is replaced rather than appended to, so only the estimate wait and the
-        // reconnect to the current field and position run next.
-        nextTaskList = new List<TaskBase>();
-        AddTaskLast(new WaitPacketExchangeEstimateTask(this));
-
-        var task = new ConnectFieldTask(this, mainPlayer.currentFieldNo, channelFieldNo, mainPlayer.playerPosition);
-        task.loginFloodRequestNextField = false;
-        task.loginNextFieldWaiting = false;
-        AddTaskLast(task);
-
-        taskListWorking = false;
-        isLoginWorking = false;
-        // Three seconds are taken off the exchange wait, which shortens the next wait for a packet
-        // exchange.
-        taskPacketExchangeWaitTime-= 3.0f;
+        // Reconnects to the current channel and field, the same way as a confirmed relogin.
+        ReloginStart(true);
     }
 
     public bool duringFieldChange { get; set; }
@@ -550,7 +533,7 @@ public partial class NetManager : MonoBehaviour
         int result = 0;
         charaInfoRequestList.ForEach((charaInfo) =>
         {
-            if (charaInfo.type == type)
+            if (charaInfo.playerType == type)
             {
                 result++;
             }
