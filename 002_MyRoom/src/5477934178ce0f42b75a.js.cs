@@ -1,40 +1,5 @@
 public partial class InitGameSystem : UnityEngine.MonoBehaviour
 {
-	private sealed partial class LoadTextEnumerator : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
-	{
-		internal static string TrimText(string a)
-		{
-			return a.Trim();
-		}
-
-		internal static void DisposeObject(System.IDisposable a)
-		{
-			a.Dispose();
-		}
-
-		internal static System.NotSupportedException CreateNotSupportedException()
-		{
-			return new System.NotSupportedException();
-		}
-
-		private sealed class TextRequest
-		{
-			internal string wwwError;
-			internal string wwwText;
-			internal LoadTextEnumerator owner;
-
-			public TextRequest()
-			{
-			}
-
-			internal void OnLoaded(string error, string text)
-			{
-				this.wwwError = error;
-				this.wwwText = text;
-			}
-		}
-	}
-
 	private sealed partial class LoadMultilingualEnumerator : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
 	{
 		internal string url;
@@ -99,6 +64,53 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 				}
 				break;
 			}
+		}
+
+		/// <summary>
+		/// Downloads this language's archive from the resource server and loads the language pack
+		/// from it. A missing archive (404) falls back to the default language's archive; any other
+		/// failure shows the official-site dialog and downloads again.
+		/// </summary>
+		public bool MoveNext()
+		{
+			switch (this.state)
+			{
+			case 0:
+				this.request = new MultilingualRequest();
+				this.request.owner = this;
+				this.url = ConcatText(GetResourceServerDataUrl(ServerInfo.currentServerInfo), GetLanguageZipName());
+				this.current = WWWUtil.LoadWWW(new System.Action<string, byte[]>(this.request.OnLoaded), this.url, new byte[1], new System.Collections.Generic.Dictionary<string, string> { { "Cache-Control", "no-cache" } }, 30f, 6);
+				this.state = 1;
+				return true;
+			case 1:
+				if (HasHttpError404(this.request.wwwError))
+				{
+					GlobalResourceLoader.SetLanguageType(LanguageType.Turkish);
+					this.url = ConcatText(GetResourceServerDataUrl(ServerInfo.currentServerInfo), GetLanguageZipName());
+					this.current = WWWUtil.LoadWWW(new System.Action<string, byte[]>(this.request.OnFallbackLoaded), this.url, new byte[1], new System.Collections.Generic.Dictionary<string, string> { { "Cache-Control", "no-cache" } }, 30f, 6);
+					this.state = 2;
+					return true;
+				}
+				goto case 2;
+			case 2:
+				if (this.request.wwwError != null || this.request.wwwBytes == null)
+				{
+					this.current = this.owner.ShowOfficialSiteDialog(StringTable.SystemUI12, ((int)InitErrorCode.loadMultilingual).ToString(), this.request.wwwError, true);
+					this.state = 3;
+					return true;
+				}
+				this.memoryStream = CreateMemoryStream(this.request.wwwBytes);
+				this.zipFile = CreateZipFile(this.memoryStream);
+				this.current = GlobalResourceLoader.LoadLanguagePack(this.zipFile, null, this.owner, new System.Action<float>(this.request.OnProgress));
+				this.state = 4;
+				return true;
+			case 3:
+				goto case 0;
+			case 4:
+				this.Dispose();
+				return false;
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -271,6 +283,41 @@ public partial class InitGameSystem : UnityEngine.MonoBehaviour
 				}
 				break;
 			}
+		}
+
+		/// <summary>
+		/// Downloads the system data archive from the resource server and fills GlobalResources
+		/// from it; a failed download shows the official-site dialog and downloads again.
+		/// </summary>
+		public bool MoveNext()
+		{
+			switch (this.state)
+			{
+			case 0:
+				this.request = new DatZipRequest();
+				this.request.owner = this;
+				this.current = WWWUtil.LoadWWW(new System.Action<string, byte[]>(this.request.OnLoaded), ConcatText(GetResourceServerDataUrl(ServerInfo.currentServerInfo), "SystemDat.zip"), new byte[1], new System.Collections.Generic.Dictionary<string, string> { { "Cache-Control", "no-cache" } }, 30f, 6);
+				this.state = 1;
+				return true;
+			case 1:
+				if (this.request.wwwError != null || this.request.wwwBytes == null)
+				{
+					this.current = this.owner.ShowOfficialSiteDialog(StringTable.SystemUI12, ((int)InitErrorCode.loadDatZip).ToString(), this.request.wwwError, true);
+					this.state = 2;
+					return true;
+				}
+				this.memoryStream = CreateMemoryStream(this.request.wwwBytes);
+				this.zipFile = CreateZipFile(this.memoryStream);
+				this.current = GlobalResourceLoader.LoadSystemData(null, this.zipFile, new System.Action<float>(this.request.OnProgress));
+				this.state = 3;
+				return true;
+			case 2:
+				goto case 0;
+			case 3:
+				this.Dispose();
+				return false;
+			}
+			return false;
 		}
 
 		[System.Diagnostics.DebuggerHiddenAttribute]

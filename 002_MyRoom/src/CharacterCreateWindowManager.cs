@@ -429,13 +429,13 @@ public class CharacterCreateWindowManager : MonoBehaviour
     public IEnumerator ChangeCharaSelect()
     {
         yield return UGUI.FadeView.instance.FadeOutTask(CAMERA_MOVE_TIME);
-        SceneManager.LoadScene("CharacterSelect");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelect");
     }
 
     public IEnumerator ChangeTitle()
     {
         yield return UGUI.FadeView.instance.FadeOutTask(CAMERA_MOVE_TIME);
-        SceneManager.LoadScene("GameStart");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GameStart");
     }
 
 

@@ -22,7 +22,7 @@ public partial class CommonApi : CommonUtil
         // found.
         AssetBundleManager bundleManager = FindUnityComponent<AssetBundleManager> ();
         if (bundleManager == null) {
-            bundleManager = CreateEmptyObject ("AssetBundleManager").GetComponent<AssetBundleManager> ();
+            bundleManager = CreateEmptyObject ("AssetBundleManager").AddComponent<AssetBundleManager> ();
             // Kept across scene loads so the bundle cache and loader survive scene changes.
             DontDestroyOnLoad (bundleManager);
         }
@@ -39,7 +39,7 @@ public partial class CommonApi : CommonUtil
     public static void InitGameSystemTask() {
 		// Each call creates a new InitGameSystem object; GetInitGameSystemTask finds one by the
 		// name "InitGameSystem".
-		var init_game_system = CreateEmptyObject("InitGameSystem").GetComponent<InitGameSystem>();
+		var init_game_system = CreateEmptyObject("InitGameSystem").AddComponent<InitGameSystem>();
 		// Kept across scene loads so loading continues during scene changes.
 		DontDestroyOnLoad(init_game_system);
 	}

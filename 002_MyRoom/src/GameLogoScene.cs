@@ -127,10 +127,10 @@ public class GameLogoScene : MonoBehaviour
         // Creation opens only when the count is known, is zero or less, and the ban level is below
         // 2; an unknown count leads to the title.
         if (charaCount.HasValue && charaCount.Value <= 0 && NetManager.inst.banLv < 2) {
-            yield return SceneManager.LoadSceneAsync(SCENE_CHARA_MAKING);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SCENE_CHARA_MAKING);
         }
         else {
-            yield return SceneManager.LoadSceneAsync(SCENE_TITLE);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SCENE_TITLE);
         }
     }
 

@@ -243,7 +243,7 @@ public partial class InitGameSystem : MonoBehaviour
             {
                 SmartBeat.SmartBeat.setPlayTimeAtAppStart(apiResult);
                 SmartBeat.SmartBeat.setStopStepAtAppStart(apiResult);
-            }, ServerInfo.currentServerInfo.CreateHostAndPort());
+            }, ServerInfo.currentServerInfo.ResourceServerUrl);
         GameLogoScene.Instance.LoadingWindow.SetSubProgressView(false);
 
         // Waits for the parallel atlas load started earlier, so every later step can rely on the
@@ -275,9 +275,6 @@ public partial class InitGameSystem : MonoBehaviour
         obj.AddComponent<AchievementManager>();
 
         this.gameObject.AddComponent<NetManager>();
-        // The instance reference is cleared right after adding the component;
-        // wait_for_init_playerctrl and StartAuth are expected to see it set again by then.
-        NetManager.inst = null;
         var serverHostAndPort = ServerInfo.currentServerInfo.CreateHostAndPort();
 
         pluginReceiver.gameObject.AddComponent<PermissionControl>();

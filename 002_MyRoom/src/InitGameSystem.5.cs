@@ -184,7 +184,7 @@ public partial class InitGameSystem : MonoBehaviour
     /// Inits the private module.
     /// </summary>
     /// <returns>The private module.</returns>
-    IEnumerator InitPrivateModule()
+    static IEnumerator InitPrivateModule()
     {
         TextAsset asset = (TextAsset)Resources.Load(Module.gxo<string>(3283054253u));
         XmlDocument xmlDoc = new XmlDocument();

@@ -43,12 +43,10 @@ public partial class InitGameSystem : MonoBehaviour {
 
 	/// <summary>
 	/// Unity runs a returned IEnumerator from Start as a coroutine, so the whole start-up sequence
-	/// lives in StartIterator.
+	/// lives in Initialize.
 	/// </summary>
 	private IEnumerator Start() {
-		StartIterator iterator = new StartIterator();
-		iterator.owner = this;
-		return iterator;
+		return Initialize();
 	}
 
 	/// <summary>
@@ -76,68 +74,39 @@ public partial class InitGameSystem : MonoBehaviour {
 	}
 
 	private IEnumerator DisplayTermsOfService() {
-		return new DisplayTermsOfServiceIterator();
+		return TermsAgreeTask();
 	}
 
 	private IEnumerator ShowOfficialSiteDialog(string msg, string err_code, string err_text, bool useRetry) {
-		ShowOfficialSiteDialogIterator iterator = new ShowOfficialSiteDialogIterator();
-		iterator.msg = msg;
-		iterator.err_code = err_code;
-		iterator.err_text = err_text;
-		iterator.useRetry = useRetry;
-		iterator.owner = this;
-		return iterator;
+		return OfficialSiteDialogWaitTask(msg, err_code, err_text, useRetry);
 	}
 
 	public static IEnumerator OfficialSiteDialogTask(string msg, string err_code, string err_text, bool useRetry) {
-		OfficialSiteDialogTaskIterator iterator = new OfficialSiteDialogTaskIterator();
-		iterator.msg = msg;
-		iterator.err_code = err_code;
-		iterator.useRetry = useRetry;
-		iterator.err_text = err_text;
-		return iterator;
+		return DisplayErrorMessage(msg, err_code, err_text, useRetry);
 	}
 
 	private IEnumerator ShowErrorDialog(string msg, string err_text) {
-		ShowErrorDialogIterator iterator = new ShowErrorDialogIterator();
-		iterator.msg = msg;
-		iterator.err_text = err_text;
-		iterator.owner = this;
-		return iterator;
+		return DisplayMessageOnMenu(msg, err_text);
 	}
 
 	private IEnumerator ShowDialog(string msg) {
-		ShowDialogIterator iterator = new ShowDialogIterator();
-		iterator.msg = msg;
-		iterator.owner = this;
-		return iterator;
+		return DisplayMessage(msg);
 	}
 
 	public IEnumerator wait_for_init_playerctrl() {
-		return new WaitForInitPlayerctrlIterator();
+		return WaitForPlayerController();
 	}
 
 	public IEnumerator wait_for_init_scene() {
-		WaitForInitSceneIterator iterator = new WaitForInitSceneIterator();
-		iterator.owner = this;
-		return iterator;
-	}
-
-	/// <summary>
-	/// Same check without an owner; the iterator then gets a null initGameSystem.
-	/// </summary>
-	public static IEnumerator VersionCheck() {
-		return VersionCheck(null);
+		return WaitForInitFinished();
 	}
 
 	public static IEnumerator VersionCheck(InitGameSystem initGameSystem) {
-		VersionCheckIterator iterator = new VersionCheckIterator();
-		iterator.initGameSystem = initGameSystem;
-		return iterator;
+		return initGameSystem.Init();
 	}
 
 	public static IEnumerator ServerVersionCheck() {
-		return new ServerVersionCheckIterator();
+		return InitPrivateModule();
 	}
 
 	/// <summary>
@@ -177,95 +146,34 @@ public partial class InitGameSystem : MonoBehaviour {
 	}
 
 	private IEnumerator CheckReviewInfo(string webApiRequestParam) {
-		CheckReviewInfoIterator iterator = new CheckReviewInfoIterator();
-		iterator.webApiRequestParam = webApiRequestParam;
-		iterator.owner = this;
-		return iterator;
+		return CheckReviewMode();
 	}
 
 	private IEnumerator CheckMaintenanceState(Action<bool> result, string webApiRequestParam) {
-		CheckMaintenanceStateIterator iterator = new CheckMaintenanceStateIterator();
-		iterator.result = result;
-		iterator.webApiRequestParam = webApiRequestParam;
-		iterator.owner = this;
-		return iterator;
+		return IsUnderGatchaAnimation(result);
 	}
 
 	private IEnumerator CheckOpenBrowser(string webApiRequestParam) {
-		CheckOpenBrowserIterator iterator = new CheckOpenBrowserIterator();
-		iterator.webApiRequestParam = webApiRequestParam;
-		iterator.owner = this;
-		return iterator;
+		return GetMasterData(webApiRequestParam);
 	}
 
 	private IEnumerator CheckDispTitle(string webApiRequestParam) {
-		CheckDispTitleIterator iterator = new CheckDispTitleIterator();
-		iterator.webApiRequestParam = webApiRequestParam;
-		iterator.owner = this;
-		return iterator;
+		return StartupWebApiAll(webApiRequestParam);
 	}
 
 	private IEnumerator DownloadSystemDatRevisionInfo() {
-		DownloadSystemDatRevisionInfoIterator iterator = new DownloadSystemDatRevisionInfoIterator();
-		iterator.owner = this;
-		return iterator;
+		return WebApiRequestXlsDatDateInfo();
 	}
 
 	private IEnumerator LoadMultiLanguage() {
-		LoadMultiLanguageIterator iterator = new LoadMultiLanguageIterator();
+		LoadMultilingualEnumerator iterator = new LoadMultilingualEnumerator();
 		iterator.owner = this;
 		return iterator;
 	}
 
 	private IEnumerator LoadSystemData() {
-		LoadSystemDataIterator iterator = new LoadSystemDataIterator();
+		LoadDatZipEnumerator iterator = new LoadDatZipEnumerator();
 		iterator.owner = this;
 		return iterator;
-	}
-
-	private sealed partial class StartIterator : IEnumerator<object>, IDisposable, IEnumerator {
-		internal DateTime startTime;
-		internal PluginReceiver pluginReceiver;
-		internal string text1;
-		internal string text2;
-		internal string[] textArray;
-		internal string text3;
-		internal GameObject gameObject1;
-		internal UIRoot uiRoot;
-		internal HostAndPort hostAndPort;
-		internal GameObject gameObject2;
-		internal string text4;
-		internal string text5;
-		internal bool flag1;
-		internal string text6;
-		internal AppsFlyerService appsFlyerService;
-		internal AtlasResourcesLoader atlasResourcesLoader;
-		internal Coroutine coroutine;
-		internal AsyncOperation asyncOperation;
-		internal int count;
-		internal string text7;
-		internal GameObject gameObject3;
-		internal InitGameSystem owner;
-		internal object current;
-		internal bool flag2;
-		internal int state;
-		private StartScope1 scope1;
-		private StartScope2 scope2;
-		/// <summary>
-		/// Static callback caches are shared by every instance of this iterator.
-		/// </summary>
-		private static Action cachedAction;
-		private StartScope3 scope3;
-		private static Action<com.garnorex.auth.AuthResultCode, bool> cachedAuthCallback1;
-		private StartScope4 scope4;
-		private StartScope5 scope5;
-		private static Action<com.garnorex.auth.AuthResultCode, bool> cachedAuthCallback2;
-		private StartScope6 scope6;
-		private StartScope7 scope7;
-		private static Action<bool> cachedResultCallback;
-		private static Action<ServerApiResult> cachedServerApiCallback;
-
-		public StartIterator() {
-		}
 	}
 }

@@ -7,7 +7,6 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Net.Security;
 
-#if NotOpenSource
 public partial class InitGameSystem : MonoBehaviour
 {
     /// <summary>
@@ -233,4 +232,3 @@ public partial class InitGameSystem : MonoBehaviour
         }
     }
 }
-#endif

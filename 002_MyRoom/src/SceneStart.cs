@@ -115,6 +115,6 @@ public class SceneStart : MonoBehaviour
 		// before the screen size is reset for landscape.
 		yield return new WaitForSeconds(1f);
 		ScreenResolution.ResetScreenSizeLandScape();
-		yield return SceneManager.LoadSceneAsync(Module.gxm<string>(248055804u));
+		yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(Module.gxm<string>(248055804u));
 	}
 }

@@ -900,11 +900,11 @@ public class TitleWindowExec : UiPanelControl {
         // goes to character creation.
         if (charaCount > 0)
         {
-            yield return SceneManager.LoadSceneAsync(CHARACTER_SELECT_SCENE_NAME);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(CHARACTER_SELECT_SCENE_NAME);
         }
         else
         {
-            yield return SceneManager.LoadSceneAsync(CHARACTER_CREATE_SCENE_NAME);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(CHARACTER_CREATE_SCENE_NAME);
         }
 
         DestroyImmediate(gameObject);

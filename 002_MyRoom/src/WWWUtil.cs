@@ -529,6 +529,14 @@ public class WWWUtil {
 		return param;
 	}
 
+	/// <summary>
+	/// 起動時の設定取得WebAPI用パラメータ（種別と版を付与）
+	/// </summary>
+	public static string GetWebApiRequestParamForSettings(int kind, int version)
+	{
+		return GetWebAPIRequestParamBase() + "&kind=" + kind + "&version=" + version;
+	}
+
 	public static IEnumerator WebAPIRequestTask(Action<string, string, string> dst, string host, string uri, string postParam, MonoBehaviour parent) {
 		return WebAPIRequestTask(dst, host, uri, postParam, parent, 0, 15, false);
 	}

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using com.garnorex.auth;
 using UnityEngine;
-using auth.SMSAuth;
+using static auth.SMSAuth;
 using Debug = UnityEngine.Debug;
 
 namespace Torrelix.Context
