@@ -103,7 +103,7 @@ public class ApplyCheckExec : UiPanelControl
 
 		m_noneBar.gameObject.SetActive( false );
 
-		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ApplyCheck );
+		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find( UiWindowNameEnum.ApplyCheckExec );
 		if( contentInviteElement == null
 		|| contentInviteElement.Value.isEnable == false )
 		{
@@ -340,7 +340,7 @@ public class ApplyCheckExec : UiPanelControl
 		FriendPromptExec.Create(
 			( GameConstants.WindowResult res ) =>
 			{
-				if( res != GameConstants.WindowResult.CANCEL )
+				if( res != GameConstants.WindowResult.Cancel )
 				{
 					FriendManager.m_inst.GetApplyList( (FriendManager.ApplyKind)bar.Kind ).Remove( bar._ApplyInfo );
 				}
@@ -854,7 +854,7 @@ public class ApplyCheckExec : UiPanelControl
 		// group that opens only when a tab is submitted.
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertica,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject
 		);
 
@@ -887,7 +887,7 @@ public class ApplyCheckExec : UiPanelControl
 
 		m_ApplyFocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetApplyFocusObjList().ToArray(),
-			UIFocusableComponent.OperationMode.Vertica,
+			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject
 		);
 

@@ -432,7 +432,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 
 	private void SetFocus()
 	{
-		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.MODALLESS, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
 	}
 
 	private List<GameObject> GetFocusObjList()
