@@ -214,26 +214,6 @@ public partial class NetManager : MonoBehaviour
         }
     }
 
-    IEnumerator StartAuthInternal(Action<int, bool> dest, HostAndPort[] trying_hostS)
-    {
-        // 認証
-        yield return StartCoroutine(Misc.ConnectAuth(
-            dest,
-            trying_hostS,
-            (authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled)));
-    }
-
-
-    IEnumerator StartAuthInternalNoDialog(Action<int, bool> dest, HostAndPort[] candidacyHosts)
-    {
-        // 認証
-        yield return StartCoroutine(Misc.ConnectAuth(
-            dest,
-            false,
-            candidacyHosts,
-            (authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled)));
-    }
-
     public void EndAuth()
     {
         CloseSocket();
@@ -251,81 +231,7 @@ public partial class NetManager : MonoBehaviour
 
 	private IEnumerator StartLoginInternal(PlayerInfo? info, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion, int account_room_no = 0)
 	{
-        ServerInfo serverInfo = ServerInfo.currentServerInfo;
-			ServerType nextServerType = ServerType.App;
-		while (true)
-		{
-			yield return StartCoroutine (Misc.ConnectServerInnerCoroutine (
-				this, 
-				(trying_host) => ServerInfo.currentServerInfo.serverMappingInfoList.GetAppServerHostAndPorts(Revision.IsDebug), 
-				ServerType.App, 
-				(application_socket) => StartCoroutine (
-					new WebAPI().loginCoroutine(
-						info, 
-						(information) => socketWapper = new SocketWrapper(
-                            application_socket, 
-                            Misc.CreateSession(information.key_data), 
-                            serverInfo.modeType, 
-                            nextServerType, 
-							Misc.host), 
-						isLogin, 
-						isCheckAppVersion,
-						requestChannel, 
-						mapNo, 
-						account_room_no,
-						(result) => 
-						{
-							/*エラーは認証からやり直し。*/
-							switch(result.result) {
-							case Constants.GameResult.AvaUpdate:
-								//アバターアップデートが来るのは起動時、即認証からやり直し
-								StartCoroutine(
-									Misc.ConnectAuth(
-										null, true,
-										serverInfo.serverMappingInfoList.GetAppServerHostAndPorts(Revision.IsDebug),
-										(authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled),
-										true));
-								break;
-
-							case Constants.GameResult.Error:
-								//SocketOrHttpError後に再認証
-								StartCoroutine(
-									Misc.ConnectAuthDialogLess(
-										(authHost, hasDialogCanceled) => CoroutineCallback(socketWapper = authHost, hasDialogCanceled)));
-								break;
-
-							default:
-								break;
-							}
-							return result.result;
-						}, 
-						() =>
-						{
-							listenAllPacket(socketWapper); 
-							sendAllQueue(socketWapper);
-						}),
-					(application_host) =>
-						nextServerType != ServerType.App ? Misc.ConnectServerInnerCoroutine(this, application_host, nextServerType, null) : null),
-				isAvaUpdate));
-
-			if (Constants.CheckHostServer (Misc.targetServerInfo.modeType, Misc.targetServerInfo.serverType)) {
-				break;
-			} else {
-				serverInfo = Misc.targetServerInfo;
-				switch (Misc.targetServerInfo.serverType) {
-					case ServerType.App:
-						nextServerType = ServerType.Map;
-						break;
-					case ServerType.Map:
-						nextServerType = ServerType.Character;
-						break;
-					default:
-						nextServerType = ServerType.App;
-						break;
-				}
-				isAvaUpdate = false;
-			}
-		}
+		return LoginTask(isLogin, info, mapNo, isCheckAppVersion, isAvaUpdate, requestChannel, account_room_no);
 	}
 
 	float GetInvincibleTime()
@@ -365,7 +271,7 @@ public partial class NetManager : MonoBehaviour
     {
         get 
         {
-            if (!isLogin || AppEvents.isPausedControll || reloginState != NetManager.ReloginState.None || socketWapper == null)
+            if (!isLogin || AppEvents.isPausedControll || reloginState != NetManager.ReloginState.Observe || socketWapper == null)
                 return false;
 
             return !socketWapper.isConnected;
@@ -642,9 +548,4 @@ public partial class NetManager : MonoBehaviour
 	{
 		return monoBehaviour.StartCoroutine( this.ExchangePacketInternal<T>(dst, requestPaket));
 	}
-
-    private IEnumerator ExchangePacketInternal<T>(Action<T> dest, RequestPacket requestPaket, float? timeOut = null, int retryCount = 0) where T : ResponsePacket
-    {
-        yield break;
-    }
 };
