@@ -1,23 +1,21 @@
-// Stands in for Firebase Dynamic Links. No link ever reaches this machine, so the event never fires;
-// the event arguments carry the link's URL as the SDK's do.
+// Stands in for Firebase Dynamic Links: the event that hands the app a deep link it was opened
+// with. No link service exists here, so no link ever arrives.
 using System;
 
 namespace Firebase.DynamicLinks
 {
-	public sealed class ReceivedDynamicLink
+	public static class DynamicLinks
 	{
-		public Uri Url { get; set; }
+		public static event EventHandler<ReceivedDynamicLinkEventArgs> DynamicLinkReceived;
 	}
 
-	public sealed class ReceivedDynamicLinkEventArgs : EventArgs
+	public class ReceivedDynamicLinkEventArgs : EventArgs
 	{
 		public ReceivedDynamicLink ReceivedDynamicLink { get; set; }
 	}
 
-	public static class DynamicLinks
+	public class ReceivedDynamicLink
 	{
-#pragma warning disable CS0067
-		public static event EventHandler<ReceivedDynamicLinkEventArgs> DynamicLinkReceived;
-#pragma warning restore CS0067
+		public Uri Url { get; set; }
 	}
 }
