@@ -278,7 +278,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<RandomCharaListGetResponsePacket>(
             (packet) => dst(packet.result),
-            new RandomCharaListGetRequestPacket());
+            new RandomCharaListGetRequest());
     }
 
 
@@ -396,7 +396,7 @@ public partial class CommonApi : CommonUtil
         {
             // The stone-change log is sent only on OK. dst still receives the result and
             // additional_status on every outcome.
-            if (response.result == ServerApiResult.OK)
+            if (response.result == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 SendLogApi.SendChangeStoneTransaction(RoCommonDefine.SENDLOGAPI_CHANGESTONETRANSACTION_REASON_SHOPRANDOMSTATUSPRODUCTGAIN, null);
             }
@@ -472,7 +472,7 @@ public partial class CommonApi : CommonUtil
 	{
         return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
     }
 	
 	public static Coroutine RecycleStartByCoin(System.Action<CreationResponsePacket> dst, int gain_item_no, MinimumItemInfo[] costItems)
@@ -482,7 +482,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
     }
 	
 	/// <summary>
@@ -530,7 +530,7 @@ public partial class CommonApi : CommonUtil
         // always CHALLENGE, whatever the rule argument says.
         return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(
             (packet) => dst(MapNetUtil.Pvp_MapApiResultEnumChange(packet.ret)),
-            new PvpMakeRoomRequestPacket(
+            new PvpMakeRoomRequest(
                                         0, 
                                         maximum_jon,
                                         timeLimit_sec,
@@ -565,7 +565,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(
             (packet) => dst(packet.cur_server_dt,packet.info),
-            new PvpListRoomRequestPacket(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
+            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
     }
 	
 	/// <summary>
@@ -641,7 +641,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<ChallengeDungeonClearListResponsePacket>(
 			(packet) => dst(packet.list),
-			new ChallengeDungeonClearListRequestPacket());
+			new ChallengeDungeonClearListRequest());
 	}
 	
 	public static Coroutine GetEquipBuffListStart(System.Action<BuffExInfo[]> dst)
@@ -671,7 +671,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpCountResultResponse>(
          (packet) => dst(packet),
-        new PvpCountResultRequestPacket());
+        new PvpCountResultRequest());
     }
 
     public static Coroutine GetEquipInfoListStart(System.Action<EquipListResponsePacket> dst)

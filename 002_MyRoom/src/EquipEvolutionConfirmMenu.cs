@@ -392,18 +392,18 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			yield return CommonApi.CreationStart( ( CreationResponsePacket arg1 ) =>
 			{
 				resPacket = arg1;
-			}, CreatinRequest.CreationMode.CREATION_MODE_EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray() );
+			}, CreatinRequest.CreationMode.Evolution, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray() );
 		}
 		else
 		{
 			yield return CommonApi.CreationStart( ( CreationResponsePacket arg1 ) =>
 			{
 				resPacket = arg1;
-			}, CreatinRequest.CreationMode.CREATION_MODE_EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray() );
+			}, CreatinRequest.CreationMode.Evolution, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray() );
 		}
 		CommonUtil.DeleteConnectDialog();
 
-		if( resPacket.result == ServerApiResult.SUCCESS )
+		if( resPacket.result == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			// A SUCCESS result with item_no 0 is treated as a failed evolution, not as an error.
 			if( resPacket.item_no == 0 )

@@ -173,8 +173,8 @@ public partial class NPCController : FieldPlayerController
 	/// <param name="npcEle"></param>
 	public void Init(NPCElement npcEle)
 	{
-		seatId = SeatNo.Start;
-		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.NONE);
+		seatId = SeatNo.None;
+		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.None);
 		fieldPlayer.playerType = GameConstants.PlayerType.Npc;
 		NpcElement = npcEle;
 		fieldPlayer.playerName = npcEle.name;
