@@ -1,0 +1,7 @@
+/// <summary>
+/// A word that chat and mail may not show.
+/// </summary>
+public class WordNGChatElement
+{
+	public string NGWord;
+}
