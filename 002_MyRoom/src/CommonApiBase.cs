@@ -87,6 +87,12 @@ public partial class CommonApiBase : CommonUtilBase
 		s_DeleteUIObjects.Clear();
 	}
 
+	/// <summary>バーの背景の色を選択中(白)か非選択(灰)にする.</summary>
+	public static void ChangeBarColor(UISprite sprite, bool selected)
+	{
+		sprite.color = selected ? Color.white : Color.gray;
+	}
+
 	/// <summary>Web API の応答文字列(URL エンコード)を表示用に戻す.</summary>
 	public static string GetWebAPIResponseText(string text)
 	{
@@ -128,7 +134,7 @@ public partial class CommonApiBase : CommonUtilBase
 
 	private static GameObject Load(string resourcePath)
 	{
-		return Resources.Load(resourcePath) as GameObject;
+		return Resources.Load<GameObject>(resourcePath);
 	}
 
 	private static GameObject Instantiate(GameObject parent, GameObject prefab, string name, bool isOrderNeed)
