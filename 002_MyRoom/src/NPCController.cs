@@ -174,7 +174,7 @@ public partial class NPCController : FieldPlayerController
 	public void Init(NPCElement npcEle)
 	{
 		seatId = SeatNo.None;
-		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.None);
+		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.NONE);
 		fieldPlayer.playerType = GameConstants.PlayerType.Npc;
 		NpcElement = npcEle;
 		fieldPlayer.playerName = npcEle.name;
@@ -290,7 +290,7 @@ public partial class NPCController : FieldPlayerController
 	/// </summary>
 	void Update()
 	{
-		if (npcElement.textType == NpcTextType.Talk)
+		if (npcElement.textType == NpcTextType.TALK)
         {
 			// Talks are counted within a window. Ten seconds after the first counted talk, the
 			// count returns to 0. For example, a talk at 3.0s resets at 13.0s or later.
