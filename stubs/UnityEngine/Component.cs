@@ -154,9 +154,12 @@ namespace UnityEngine
 				return null;
 			}
 			var c = new Coroutine(this, routine);
-			m_Coroutines.Add(c);
-			EngineLoop.AddCoroutine(c);
-			c.Advance();
+			lock (EngineLoop.Sync)
+			{
+				m_Coroutines.Add(c);
+				EngineLoop.AddCoroutine(c);
+				c.Advance();
+			}
 			return c;
 		}
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);

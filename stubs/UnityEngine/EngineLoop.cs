@@ -18,6 +18,8 @@ namespace UnityEngine
 		static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		static readonly Queue<Action> s_Posted = new Queue<Action>();
 		static GameObject s_Host;
+		// Scripts run on one thread at a time: a step, and the list changes made from other threads, take this lock.
+		internal static readonly object Sync = new object();
 
 		class Invocation { public MonoBehaviour target; public string method; public float at, repeat; }
 
@@ -39,6 +41,10 @@ namespace UnityEngine
 
 		/// <summary>Steps one frame.</summary>
 		public static void Step()
+		{
+			lock (Sync) StepLocked();
+		}
+		static void StepLocked()
 		{
 			Time.BeginFrame(FixedFrameTime);
 			RunPosted();
@@ -99,7 +105,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object, as when the player quits (tests start clean with it).</summary>
 		public static void Reset()
 		{
-			foreach (var go in GameObject.s_All.ToArray()) if (go.m_Transform.m_Parent == null) go.DestroyNow();
+			lock (Sync) ResetLocked();
+		}
+		static void ResetLocked()
+		{
+			foreach (var go in GameObject.All()) if (go.m_Transform.m_Parent == null) go.DestroyNow();
 			s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_DelayedDestroy.Clear(); s_Invokes.Clear();
 			lock (s_Posted) s_Posted.Clear();
 			s_Host = null;
@@ -109,8 +119,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (s_Host == null) { s_Host = new GameObject("EngineLoop"); s_Host.m_DontDestroyOnLoad = true; s_Host.AddComponent<HostBehaviour>(); }
-				return s_Host.GetComponent<HostBehaviour>();
+				lock (Sync)
+				{
+					if (s_Host == null) { s_Host = new GameObject("EngineLoop"); s_Host.m_DontDestroyOnLoad = true; s_Host.AddComponent<HostBehaviour>(); }
+					return s_Host.GetComponent<HostBehaviour>();
+				}
 			}
 		}
 		sealed class HostBehaviour : MonoBehaviour { }
@@ -121,11 +134,11 @@ namespace UnityEngine
 				if (b.m_Started && b.isActiveAndEnabled && b.gameObject.InScene) b.CallMessage(message);
 		}
 
-		internal static void Register(Behaviour b) { if (!s_Behaviours.Contains(b)) s_Behaviours.Add(b); }
-		internal static void Unregister(Behaviour b) { s_Behaviours.Remove(b); }
-		internal static void AddCoroutine(Coroutine c) { s_Coroutines.Add(c); }
-		internal static void QueueDestroy(Object o) { s_DestroyQueue.Add(o); }
-		internal static void DestroyAfter(Object o, float t) { s_DelayedDestroy.Add((o, Time.time + t)); }
+		internal static void Register(Behaviour b) { lock (Sync) if (!s_Behaviours.Contains(b)) s_Behaviours.Add(b); }
+		internal static void Unregister(Behaviour b) { lock (Sync) s_Behaviours.Remove(b); }
+		internal static void AddCoroutine(Coroutine c) { lock (Sync) s_Coroutines.Add(c); }
+		internal static void QueueDestroy(Object o) { lock (Sync) s_DestroyQueue.Add(o); }
+		internal static void DestroyAfter(Object o, float t) { lock (Sync) s_DelayedDestroy.Add((o, Time.time + t)); }
 
 		/// <summary>Runs an action on the main loop at the next step (for work finished on another thread).</summary>
 		public static void Post(Action a) { lock (s_Posted) s_Posted.Enqueue(a); }
@@ -155,11 +168,11 @@ namespace UnityEngine
 		}
 
 		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-			=> s_Invokes.Add(new Invocation { target = target, method = method, at = Time.time + time, repeat = repeat });
+			{ lock (Sync) s_Invokes.Add(new Invocation { target = target, method = method, at = Time.time + time, repeat = repeat }); }
 		internal static void CancelInvoke(MonoBehaviour target, string method)
-			=> s_Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+			{ lock (Sync) s_Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method)); }
 		internal static bool IsInvoking(MonoBehaviour target, string method)
-			=> s_Invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
+			{ lock (Sync) return s_Invokes.Any(i => i.target == (object)target && (method == null || i.method == method)); }
 		static void RunInvokes()
 		{
 			foreach (var inv in s_Invokes.ToArray())

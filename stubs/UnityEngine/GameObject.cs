@@ -9,6 +9,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal static readonly List<GameObject> s_All = new List<GameObject>();
+		internal static List<GameObject> All() { lock (s_All) return s_All.ToList(); }
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
@@ -222,7 +223,7 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(name)) return null;
 			var path = name.TrimStart('/');
 			var first = path.Split('/')[0];
-			foreach (var go in s_All.ToList())
+			foreach (var go in All())
 			{
 				if (go.m_Destroyed || go.m_IsAsset || !go.activeInHierarchy) continue;
 				if (name.StartsWith("/") && go.transform.parent != null) continue;
@@ -235,7 +236,7 @@ namespace UnityEngine
 		}
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => s_All.ToList().Where(g => !g.m_Destroyed && !g.m_IsAsset && g.activeInHierarchy && g.m_Tag == tag).ToArray();
+		public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => !g.m_Destroyed && !g.m_IsAsset && g.activeInHierarchy && g.m_Tag == tag).ToArray();
 
 		internal GameObject CloneHierarchy(Dictionary<Object, Object> map)
 		{

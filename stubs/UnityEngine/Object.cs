@@ -147,7 +147,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var res = new List<Object>();
-			foreach (var go in GameObject.s_All.ToList())
+			foreach (var go in GameObject.All())
 			{
 				if (!go.activeInHierarchy || go.m_IsAsset) continue;
 				if (type.IsInstanceOfType(go)) res.Add(go);

@@ -22,7 +22,7 @@ namespace UnityEngine.SceneManagement
 		public int handle => m_Handle;
 		public int rootCount => GetRootGameObjects().Length;
 		public GameObject[] GetRootGameObjects() =>
-			GameObject.s_All.ToList().Where(g => !g.m_Destroyed && !g.m_IsAsset && g.transform.parent == null && !g.m_DontDestroyOnLoad).ToArray();
+			GameObject.All().Where(g => !g.m_Destroyed && !g.m_IsAsset && g.transform.parent == null && !g.m_DontDestroyOnLoad).ToArray();
 		public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
 		public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
 		public bool Equals(Scene o) => m_Handle == o.m_Handle;
@@ -94,7 +94,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (var go in GameObject.s_All.ToList())
+				foreach (var go in GameObject.All())
 					if (!go.m_Destroyed && !go.m_IsAsset && go.transform.parent == null && !go.m_DontDestroyOnLoad)
 						go.DestroyNow();
 				foreach (var s in s_Loaded.ToList()) { s_Loaded.Remove(s); sceneUnloaded?.Invoke(s); }
