@@ -17,7 +17,7 @@ static class Program
 {
 	static int Main(string[] args)
 	{
-		int maxFrames = int.MaxValue, fps = 30;
+		int maxFrames = int.MaxValue, fps = 0;
 		double maxSeconds = double.PositiveInfinity;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
@@ -56,9 +56,10 @@ static class Program
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.AfterSceneLoad);
 
 		var clock = Stopwatch.StartNew();
-		double frameTime = 1.0 / fps;
 		for (int frame = 0; frame < maxFrames && !stop && !Application.isQuitting && clock.Elapsed.TotalSeconds < maxSeconds; frame++)
 		{
+			// the frame rate given on the command line, else the game's Application.targetFrameRate, else 30
+			double frameTime = 1.0 / (fps > 0 ? fps : Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 			double start = clock.Elapsed.TotalSeconds;
 			EngineLoop.Step();
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);
