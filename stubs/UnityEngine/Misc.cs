@@ -122,7 +122,8 @@ namespace UnityEngine
 	public static class Caching
 	{
 		static string Root { get { var p = System.IO.Path.Combine(Application.temporaryCachePath, "Bundles"); System.IO.Directory.CreateDirectory(p); return p; } }
-		internal static string PathOf(string url, int version) => System.IO.Path.Combine(Root, Uri.EscapeDataString(url) + "." + version);
+		internal static string PathOf(string url, int version) =>
+			System.IO.Path.Combine(Root, Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(url ?? ""))) + "." + version);
 		public static bool ready => true;
 		public static bool enabled { get; set; } = true;
 		public static bool compressionEnabled { get; set; } = true;
