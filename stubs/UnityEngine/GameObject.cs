@@ -238,7 +238,7 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) => All().Where(g => !g.m_Destroyed && !g.m_IsAsset && g.activeInHierarchy && g.m_Tag == tag).ToArray();
 
-		internal GameObject CloneHierarchy(Dictionary<Object, Object> map)
+		internal GameObject CloneHierarchy(Dictionary<Object, Object> map, List<(Component, Component)> pairs)
 		{
 			var go = new GameObject(name, false);
 			go.m_ActiveSelf = m_ActiveSelf;
@@ -253,16 +253,16 @@ namespace UnityEngine
 			foreach (var c in m_Components)
 			{
 				if (c is Transform || c.m_Destroyed) continue;
-				var nc = (Component)c.ShallowClone();
+				// a new instance, as the engine makes: field initializers run, then the fields are copied
+				var nc = (Component)Activator.CreateInstance(c.GetType(), true);
 				nc.m_GameObject = go;
-				if (nc is Behaviour b) { b.m_Awoken = b.m_Started = b.m_EnabledCalled = false; }
-				if (nc is MonoBehaviour mb) mb.m_Coroutines = new List<Coroutine>();
 				go.m_Components.Add(nc);
 				map[c] = nc;
+				pairs.Add((c, nc));
 			}
 			foreach (var child in m_Transform.m_Children)
 			{
-				var cc = child.m_GameObject.CloneHierarchy(map);
+				var cc = child.m_GameObject.CloneHierarchy(map, pairs);
 				cc.m_Transform.SetParentRaw(go.m_Transform);
 			}
 			go.m_ActiveSelf = m_ActiveSelf;

@@ -90,55 +90,16 @@ namespace UnityEngine
 				return copy;
 			}
 			var map = new Dictionary<Object, Object>();
-			var clone = srcGo.CloneHierarchy(map);
+			var pairs = new List<(Component, Component)>();
+			var clone = srcGo.CloneHierarchy(map, pairs);
 			clone.name = srcGo.name + "(Clone)";
+			foreach (var (from, to) in pairs) InstanceCopier.CopyComponent(from, to, map);
 			var t = clone.transform;
 			if (parent != null) t.SetParent(parent, worldStays);
 			if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-			foreach (var o in map.Values.ToList()) RemapReferences(o, map);
 			clone.ActivateClone();
 			if (original is GameObject) return clone;
 			return map.TryGetValue(original, out var mapped) ? mapped : clone;
-		}
-
-		static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
-		static FieldInfo[] ObjectFields(Type t)
-		{
-			lock (s_Fields)
-			{
-				if (s_Fields.TryGetValue(t, out var f)) return f;
-				var list = new List<FieldInfo>();
-				for (var b = t; b != null && b != typeof(Component) && b != typeof(Object); b = b.BaseType)
-					foreach (var fi in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!fi.IsInitOnly && (typeof(Object).IsAssignableFrom(fi.FieldType) || typeof(IList).IsAssignableFrom(fi.FieldType)))
-							list.Add(fi);
-				return s_Fields[t] = list.ToArray();
-			}
-		}
-
-		// Points the clone's references to objects inside the copied hierarchy at their copies,
-		// as the engine does for serialized fields; lists and arrays are copied, not shared.
-		static void RemapReferences(Object o, Dictionary<Object, Object> map)
-		{
-			if (o is GameObject || o is Transform) return;
-			foreach (var f in ObjectFields(o.GetType()))
-			{
-				var v = f.GetValue(o);
-				if (v is Object ov) { if (map.TryGetValue(ov, out var n)) f.SetValue(o, n); }
-				else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
-				{
-					var copy = (Array)arr.Clone();
-					for (int i = 0; i < copy.Length; i++)
-						if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var n)) copy.SetValue(n, i);
-					f.SetValue(o, copy);
-				}
-				else if (v is IList list && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-				{
-					var copy = (IList)Activator.CreateInstance(v.GetType());
-					foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e);
-					f.SetValue(o, copy);
-				}
-			}
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));

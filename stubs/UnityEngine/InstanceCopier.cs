@@ -1,0 +1,81 @@
+// Stands in for the Unity engine's serialization as Instantiate uses it: a copy gets the serialized
+// fields of the original (public or [SerializeField], of serializable types; lists, arrays and
+// [Serializable] classes copied, not shared; references into the copied hierarchy pointed at the
+// copies). Other fields keep the values a new instance starts with, and events start with no
+// listeners added at run time. The engine's own components (and the other stand-ins) keep all
+// their state, as the engine serializes it natively.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class InstanceCopier
+	{
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		static bool EngineSide(Type t) => t.Assembly == typeof(Object).Assembly;
+
+		internal static void CopyComponent(Component from, Component to, Dictionary<Object, Object> map)
+		{
+			for (var t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			{
+				if (t == typeof(MonoBehaviour)) continue;
+				foreach (var f in t.GetFields(Fields))
+				{
+					if (f.IsLiteral) continue;
+					if (t == typeof(Behaviour) && f.Name != nameof(Behaviour.m_Enabled)) continue;
+					if (EngineSide(t) || IsSerialized(f)) f.SetValue(to, Copy(f.GetValue(from), map, 0));
+				}
+			}
+		}
+
+		static bool IsSerialized(FieldInfo f) =>
+			!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType);
+
+		static bool IsSerializableType(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
+			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
+			if (t.IsValueType && (t.Namespace ?? "").StartsWith("UnityEngine")) return true;
+			return t.IsDefined(typeof(SerializableAttribute), false);
+		}
+
+		static object Copy(object v, Dictionary<Object, Object> map, int depth)
+		{
+			switch (v)
+			{
+				case null: return null;
+				case Object o: return map.TryGetValue(o, out var n) ? n : o;
+				case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+				case string _: return v;
+				case Array a when !a.GetType().GetElementType().IsPrimitive:
+				{
+					var c = (Array)a.Clone();
+					for (int i = 0; i < c.Length; i++) c.SetValue(Copy(c.GetValue(i), map, depth + 1), i);
+					return c;
+				}
+				case Array a: return a.Clone();
+				case IList l when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
+				{
+					var c = (IList)Activator.CreateInstance(v.GetType());
+					foreach (var e in l) c.Add(Copy(e, map, depth + 1));
+					return c;
+				}
+			}
+			var type = v.GetType();
+			if (type.IsValueType || depth > 8 || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type)) return v;
+			object copy;
+			try { copy = Activator.CreateInstance(type, true); }
+			catch (MissingMethodException) { copy = RuntimeHelpers.GetUninitializedObject(type); }
+			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+				foreach (var f in t.GetFields(Fields))
+					if (!f.IsLiteral && (EngineSide(t) || IsSerialized(f))) f.SetValue(copy, Copy(f.GetValue(v), map, depth + 1));
+			return copy;
+		}
+	}
+}
