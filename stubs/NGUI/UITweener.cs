@@ -63,7 +63,7 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
 		if (!mStarted)
 		{
 			mStarted = true;
