@@ -30,13 +30,15 @@ public class UIInput : MonoBehaviour
 
 	string mText = string.Empty;
 	string mDefaultText = string.Empty;
+	bool mDoInit = true;
 
 	/// The typed text; the label shows the default text while it is empty.
 	public string text
 	{
-		get { return mText; }
+		get { Init(); return mText; }
 		set
 		{
+			Init();
 			mText = value ?? string.Empty;
 			UpdateLabel();
 		}
@@ -44,12 +46,27 @@ public class UIInput : MonoBehaviour
 
 	public string defaultText
 	{
-		get { return mDefaultText; }
+		get { Init(); return mDefaultText; }
 		set
 		{
+			Init();
 			mDefaultText = value ?? string.Empty;
 			UpdateLabel();
 		}
+	}
+
+	void Start()
+	{
+		Init();
+	}
+
+	/// The first use takes the label (from the children when none is set) and the text it shows as the default text.
+	void Init()
+	{
+		if (!mDoInit) return;
+		mDoInit = false;
+		if (label == null) label = GetComponentInChildren<UILabel>();
+		if (label != null) mDefaultText = label.text;
 	}
 
 	void UpdateLabel()
@@ -64,6 +81,7 @@ public class UIInput : MonoBehaviour
 	/// Hands the text to onSubmit and to the receiver's function, as pressing return does.
 	public void Submit()
 	{
+		Init();
 		current = this;
 		if (onSubmit != null) onSubmit(mText);
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
