@@ -33,7 +33,7 @@ public partial class CommonApi : CommonUtil
 
             // 完了通知呼び出し
             dst(data);
-        }, CommonConsts.MakeTechnicalBattleBestRankingRequest(TechnicalBattleRankingType.SOLO, true));
+        }, CommonConsts.MakeTechnicalBattleBestRankingRequest((int)TechnicalBattleElement.Course.Single, true));
     }
 
     // 技戦ランキングTOP100取得(マルチ用)
@@ -45,7 +45,7 @@ public partial class CommonApi : CommonUtil
 
             // 完了通知呼び出し
             dst(data);
-        }, CommonConsts.MakeTechnicalBattleBestRankingRequest(TechnicalBattleRankingType.TEAM, true));
+        }, CommonConsts.MakeTechnicalBattleBestRankingRequest((int)TechnicalBattleElement.Course.Multi, true));
     }
 
     // 技戦所属ギルドメンバーリスト
