@@ -1,0 +1,20 @@
+/// <summary>
+/// The teams of the Nico event: a byte count, then each team's side, name, score and icon.
+/// </summary>
+public class NicoTeamGetTeamDetailResponse : ResponsePacket
+{
+	public EventPacketDefine.NicoTeamDetailInfo[] InfoS = new EventPacketDefine.NicoTeamDetailInfo[0];
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		InfoS = new EventPacketDefine.NicoTeamDetailInfo[response.ReadByteAsInt()];
+		for (int i = 0; i < InfoS.Length; i++)
+		{
+			InfoS[i].TeamType = (GameConstants.TeamType)response.ReadByteAsInt();
+			InfoS[i].Name = response.ReadStdString();
+			InfoS[i].Score = response.ReadInt();
+			InfoS[i].ViewIconPath = response.ReadStdString();
+		}
+		return true;
+	}
+}
