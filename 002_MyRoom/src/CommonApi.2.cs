@@ -250,7 +250,7 @@ public partial class CommonApi : CommonUtil
     return NetManager.inst.ExchangePacket((GuildPermissionSetRespons res) =>
     {
       dst(res.result);
-    }, CreateGuildPermissionSetReqeust(charactor_no: charactor_no
+    }, CreateGuildPermissionSetRequest(charactor_no: charactor_no
       , scout_permission: scout_permission, garage_permission: garage_permission));
   }
 
