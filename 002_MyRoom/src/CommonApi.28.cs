@@ -11,7 +11,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>(delegate(TotalPointRankingEventMyRankingDataResponse obj)
 		{
 			dst(obj);
-		}, TotalPointRankingEventMyRankingDataRequestPacket(0, 0));
+		}, new TotalPointRankingEventMyRankingDataRequestPacket(0, 0));
 	}
 
 	public static Coroutine UseTotalPointRankingEventStaminaRecoverItem(Action<TotalPointRankingEventStaminaRecoverItemUseResponse> dst)
@@ -19,7 +19,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventStaminaRecoverItemUseResponse>(delegate(TotalPointRankingEventStaminaRecoverItemUseResponse obj)
 		{
 			dst(obj);
-		}, TotalPointRankingEventStaminaRecoverItemUseRequestPacket());
+		}, new TotalPointRankingEventStaminaRecoverItemUseRequestPacket());
 	}
 
 	public static Coroutine GetTweetBuffWording(System.Action<TweetBuffWordingResponsePacket> dst)
@@ -36,7 +36,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<AsfGuildBattleGetScoreResponsePacket>(delegate(AsfGuildBattleGetScoreResponsePacket obj)
 		{
 			dst(obj);
-		}, AsfGuildBattleGetScoreRequestPacket(), 10);
+		}, new AsfGuildBattleGetScoreRequestPacket(), 10);
 	}
 
 	public static Coroutine GetGuildWarBattleResult(Action<AsfGuildBattleGetResultResponsePacket> dst)
@@ -132,6 +132,6 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket(delegate(ItemSellHistoryBuybackResponsePacket res)
 		{
 			dst(res);
-		}, ItemSellHistoryBuybackRequest(array), 0);
+		}, new ItemSellHistoryBuybackRequest(array), 0);
 	}
 }

@@ -16,7 +16,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MailGainItemResponse>(delegate (MailGainItemResponse res)
 		{
 			dst(res);
-		}, MailGainItemRequest(group, id, 0, to_garage));
+		}, new MailGainItemRequest(group, id, 0, to_garage));
 	}
 
 	public static Coroutine MailGainItemStart(Action<ServerApiResult> dst, MailGroup group, long id, int amount, bool to_garage)
@@ -24,7 +24,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MailGainItemResponse>(delegate (MailGainItemResponse res)
 		{
 			dst(res);
-		}, MailGainItemRequest(group, id, amount, to_garage));
+		}, new MailGainItemRequest(group, id, amount, to_garage));
 	}
 
 	/// <summary>
@@ -37,7 +37,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MailModifyResponse>(delegate (MailModifyResponse res)
 		{
 			dst(res);
-		}, MailModifyRequest(group, id, protected_flg, already_flg));
+		}, new MailModifyRequest(group, id, protected_flg, already_flg));
 	}
 
 	public static Coroutine GuildStyleUseStart(Action<GuildStyleUseResponse> dst, int _style_no, int _day)
@@ -45,7 +45,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<GuildStyleUseResponse>(delegate (GuildStyleUseResponse res)
 		{
 			dst(res);
-		}, GuildStyleUseRequest(_style_no, _day));
+		}, new GuildStyleUseRequest(_style_no, _day));
 	}
 
 	public static Coroutine GuildStyleListStart(Action<GuildStyleListResponse> dst)
@@ -53,7 +53,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<GuildStyleListResponse>(delegate (GuildStyleListResponse res)
 		{
 			dst(res);
-		}, GuildStyleListRequest());
+		}, new GuildStyleListRequest());
 	}
 
 	public static Coroutine GuildStyleCancelStart(Action<int> _dst, int _style_no)
@@ -98,7 +98,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<ShopCourseAffectResponse>(delegate (ShopCourseAffectResponse res)
 		{
 			dst(res);
-		}, ShopCourseAffectRequest());
+		}, new ShopCourseAffectRequest());
 	}
 
 	/// <summary>
@@ -133,7 +133,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestRandomAutoAcceptResponse>(delegate (QuestRandomAutoAcceptResponse result)
 		{
 			dst(result);
-		}, QuestRandomAutoAcceptRequest(trigger_quest_id, cache_update));
+		}, new QuestRandomAutoAcceptRequest(trigger_quest_id, cache_update));
 	}
 
 	public static Coroutine QuestFinishStart(Action<QuestFinishResponse> _dst, int _quest_id, long[] _finishItemSelect, bool _useOpenItem, int campaignId)
@@ -141,7 +141,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestFinishResponse>(delegate (QuestFinishResponse result)
 		{
 			_dst(result);
-		}, QuestFinishRequest(_quest_id, _finishItemSelect, _useOpenItem, campaignId));
+		}, new QuestFinishRequest(_quest_id, _finishItemSelect, _useOpenItem, campaignId));
 	}
 
 	public static Coroutine QuestClearReserveStart(Action<QuestClearReserveResponse> _dst, int _quest_id)
@@ -149,7 +149,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestClearReserveResponse>(delegate (QuestClearReserveResponse result)
 		{
 			_dst(result);
-		}, QuestClearReserveRequest(_quest_id));
+		}, new QuestClearReserveRequest(_quest_id));
 	}
 
 	public static Coroutine QuestWorldItemSendStart(Action<QuestWorldItemSendResponse> _dst, int _quest_id, QuestUtilInfo.WorldItemSendInfo[] _sendInfo)
@@ -157,7 +157,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestWorldItemSendResponse>(delegate (QuestWorldItemSendResponse result)
 		{
 			_dst(result);
-		}, QuestWorldItemSendRequest(_quest_id, _sendInfo));
+		}, new QuestWorldItemSendRequest(_quest_id, _sendInfo));
 	}
 
 	public static Coroutine QuestAcceptListStart(Action<QuestAcceptListResponse> _dst)
@@ -165,7 +165,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestAcceptListResponse>(delegate (QuestAcceptListResponse result)
 		{
 			_dst(result);
-		}, QuestAcceptListRequest());
+		}, new QuestAcceptListRequest());
 	}
 
 	public static Coroutine QuestClearListStart(Action<QuestClearListResponse> _dst)
@@ -173,7 +173,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<QuestClearListResponse>(delegate (QuestClearListResponse result)
 		{
 			_dst(result);
-		}, QuestClearListRequest());
+		}, new QuestClearListRequest());
 	}
 
 	public static Coroutine QuestClearListStart_WaitDialog(Action<QuestClearListResponse> _dst, Action cancel)
@@ -181,7 +181,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<QuestClearListResponse>(delegate (QuestClearListResponse result)
 		{
 			_dst(result);
-		}, cancel, QuestClearListRequest());
+		}, cancel, new QuestClearListRequest());
 	}
 
 	public static Coroutine QuestClearCheckStart(Action<int> _dst, int _quest_id)
@@ -213,7 +213,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<AchiveAccountListResponse>(delegate (AchiveAccountListResponse result)
 		{
 			_dst(result.clear, result.status);
-		}, AchiveAccountListRequest());
+		}, new AchiveAccountListRequest());
 	}
 
 	public static Coroutine GetRecentAppendedSendMail(Action<int> dst)
@@ -253,7 +253,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MigrationResponse>(delegate
 		{
 			dst(new ServerApiResult(ServerApiResult.RESULT.COMPLETE));
-		}, MigrationRequest(migration_code, src_garnorex_id));
+		}, new MigrationRequest(migration_code, src_garnorex_id));
 	}
 
 	/// <summary>
@@ -314,7 +314,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<JobModifyResponse>(delegate (JobModifyResponse res)
 		{
 			dst(res);
-		}, JobModifyRequest(job_no, master_skillitem_no));
+		}, new JobModifyRequest(job_no, master_skillitem_no));
 	}
 
 	public static Coroutine GetJobStrageList(Action<JobStrageRespons.JobStrageInfo[]> dst)
@@ -322,7 +322,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<JobStrageRespons>(delegate (JobStrageRespons result)
 		{
 			dst(result.strage_list);
-		}, JobStrageRequest());
+		}, new JobStrageRequest());
 	}
 
 	public static Coroutine DungeonGetClearListStart(Action<DungeonClearInfo[]> dst)
@@ -372,7 +372,7 @@ public partial class CommonApi : CommonUtil
             {
                 dst( response.list );
             },
-            SkillBoostListRequestPacket()
+            new SkillBoostListRequestPacket()
         );
     }
 
@@ -381,7 +381,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<SkillBoostUseResponsePacket>(delegate (SkillBoostUseResponsePacket response)
 		{
 			dst(response);
-		}, SkillBoostUseRequestPacket(skillItemNo));
+		}, new SkillBoostUseRequestPacket(skillItemNo));
 	}
 
     public static Coroutine TradeFirstUploadStart(Action<ServerApiResult> dst, int limit_player_no, bool from_garage, int pay_money, MinimumItemInfo[] pay_itemS)
@@ -396,7 +396,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TradeUploadResponse>(delegate (TradeUploadResponse response)
 		{
 			dst(response.result);
-		}, TradeUploadRequest(0L, limit_player_no, from_garage, pay_money, pay_itemS, pay_premium_uidS));
+		}, new TradeUploadRequest(0L, limit_player_no, from_garage, pay_money, pay_itemS, pay_premium_uidS));
 	}
 
     public static Coroutine TradeResponseUploadStart(Action<ServerApiResult> dst, long target_display_no, bool from_garage, int pay_money, MinimumItemInfo[] pay_itemS)
@@ -409,7 +409,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TradeUploadResponse>(delegate (TradeUploadResponse response)
 		{
 			dst(response.result);
-		}, TradeUploadRequest(target_display_no, 0, from_garage, pay_money, pay_itemS, pay_premium_uidS));
+		}, new TradeUploadRequest(target_display_no, 0, from_garage, pay_money, pay_itemS, pay_premium_uidS));
 	}
 
 	public static Coroutine TradeDownloaddStart(Action<ServerApiResult> dst, long display_no, long exchange_display_no, bool to_garage)
@@ -417,7 +417,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TradeDownloadResponse>(delegate (TradeDownloadResponse response)
 		{
 			dst(response.result);
-		}, TradeDownloadRequest(display_no, exchange_display_no, to_garage));
+		}, new TradeDownloadRequest(display_no, exchange_display_no, to_garage));
 	}
 
 	public static Coroutine TradeExchangeStart(Action<ServerApiResult> dst, long display_no, long exchange_display_no)
@@ -425,7 +425,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TradeExchangeResponse>(delegate (TradeExchangeResponse response)
 		{
 			dst(response.result);
-		}, TradeExchangeRequest(display_no, exchange_display_no));
+		}, new TradeExchangeRequest(display_no, exchange_display_no));
 	}
 
 	public static Coroutine TradeListStart(Action<TradeListResponse.TradeDisplayInfo[], bool> dst, TradeListRequest.ListType type, long[] option_display_noS)
@@ -435,7 +435,7 @@ public partial class CommonApi : CommonUtil
 			// The list always requests with 0 and 100 as its first two arguments. is_max is
 			// forwarded so the caller can tell whether the result was capped.
 			dst(response.trade_list, response.is_max);
-		}, TradeListRequest(0, 100, type, option_display_noS));
+		}, new TradeListRequest(0, 100, type, option_display_noS));
 	}
 
 	public static Coroutine TradeGetDailyUpCountStart(Action<int, int> dst)
@@ -455,7 +455,7 @@ public partial class CommonApi : CommonUtil
 			// A refusal is sent as a TradeExchangeRequest whose two display numbers are the same
 			// value. This shares its response type with TradeExchangeStart.
 			dst(response.result);
-		}, TradeExchangeRequest(display_no, display_no));
+		}, new TradeExchangeRequest(display_no, display_no));
 	}
 
 	public static Coroutine GetCreationBonusStart(Action<int, int> dst)
@@ -501,7 +501,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OffisialPvPMakeTeamResponse>(delegate (OffisialPvPMakeTeamResponse res)
 		{
 			dst(res);
-		}, OfficialPvPMakeTeamRequest(name, tounNo));
+		}, new OfficialPvPTeamEntryRequestPacket(name, tounNo));
 	}
 
 	public static Coroutine OPvPRecruitFlgOnOff(Action<ServerApiResult> dst, int tounNo)
@@ -509,7 +509,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OffisialPvPRecuitFlgOnOffResponse>(delegate (OffisialPvPRecuitFlgOnOffResponse res)
 		{
 			dst(res);
-		}, OfficialPvPRecruitOnOffRequestPacket(tounNo));
+		}, new OfficialPvPRecruitOnOffRequestPacket(tounNo));
 	}
 
 	public static Coroutine OPvPGetTeamInfo(Action<OfficialPvpTeamdata> dst, int tounNo, int teamNo)
@@ -519,7 +519,7 @@ public partial class CommonApi : CommonUtil
 			// The response is passed where an OfficialPvpTeamdata is expected, so the response
 			// type must convert to that type.
 			dst(res);
-		}, OfficialPvPGetTeamInfoRequest(tounNo, teamNo));
+		}, new OPvPGetTeamInfoRequest(tounNo, teamNo));
 	}
 
 	public static Coroutine OPvPGetCallForJob(Action<OfficialPvpTeamdata[]> dst, int tounNo)
@@ -527,7 +527,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPGetCallForJobListResponse>(delegate (OPvPGetCallForJobListResponse res)
 		{
 			dst(res);
-		}, OPvPGetCallForJobRequest(tounNo));
+		}, new OPvPGetCallForJobRequest(tounNo));
 	}
 
 	public static Coroutine OPvPApplication(Action<ServerApiResult> dst, int teamNo, int tounNo)
@@ -535,7 +535,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPAppResponse>(delegate (OPvPAppResponse res)
 		{
 			dst(res);
-		}, OPvPAppRequest(teamNo, tounNo));
+		}, new OPvPAppRequest(teamNo, tounNo));
 	}
 
 	public static Coroutine OPvPRecApplist(Action<OfficialPvpAppData[]> dst, int tounNo)
@@ -543,7 +543,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPappListResponse>(delegate (OPvPappListResponse res)
 		{
 			dst(res);
-		}, OPvPGetAppListRequest(tounNo));
+		}, new OPvPGetAppListRequest(tounNo));
 	}
 
 	public static Coroutine OPvPAppResSend(Action<ServerApiResult> dst, int charNo, int res, int tounNo)
@@ -551,7 +551,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPAppResSendResponse>(delegate (OPvPAppResSendResponse _res)
 		{
 			dst(_res);
-		}, OPvPAppResSendRequest(charNo, res, tounNo));
+		}, new OPvPAnsAppResultSendRequest(charNo, res, tounNo));
 	}
 
 	public static Coroutine OPvPRecAppAns(Action<OfficialPvPAppRecData> dst, int tounNo)
@@ -559,7 +559,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPRecAppResponse>(delegate (OPvPRecAppResponse res)
 		{
 			dst(res);
-		}, OPvPRecAppAnsRequest(tounNo));
+		}, new OfficialPvPRecAppAnsRequest(tounNo));
 	}
 
 	public static Coroutine OPvPGetMemberinfo(Action<OfficialPvPteamMemberData[]> dst, int tounNo)
@@ -567,7 +567,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPTeamMemberInfoResponse>(delegate (OPvPTeamMemberInfoResponse res)
 		{
 			dst(res);
-		}, OPvPGetMemberInfoRequest(tounNo));
+		}, new OPvPTeamMemberRequest(tounNo));
 	}
 
 	/// <summary>
@@ -579,7 +579,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPTeamMemberInfoResponse>(delegate (OPvPTeamMemberInfoResponse res)
 		{
 			dst(res);
-		}, OPvPGetMemberInfoRequest(tounNo, teamNo));
+		}, new OPvPTeamMemberRequest(tounNo, teamNo));
 	}
 
 	public static Coroutine OPvPSecession(Action<ServerApiResult> dst, string teamName, int tounNo)
@@ -587,7 +587,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPSecessionResponse>(delegate (OPvPSecessionResponse res)
 		{
 			dst(res);
-		}, OPvPSecessionRequest(teamName, tounNo));
+		}, new OPvPSecessionRequest(teamName, tounNo));
 	}
 
 	/// <summary>
@@ -599,6 +599,6 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<OPvPForcedSecessionResponse>(delegate (OPvPForcedSecessionResponse res)
 		{
 			dst(res);
-		}, OPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
+		}, new OPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
 	}
 }

@@ -641,7 +641,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<CollectBookDisplayListShortResponse>(res =>
 		{
 			dst(res.item_list);
-		}, cancel, CollectBookDisplayListShortRequest(target_character_id, list_start, limit));
+		}, cancel, new CollectBookDisplayListShortRequest(target_character_id, list_start, limit));
 	}
 
 	public static Coroutine CollectBookPermissionSet(Action<ServerApiResult> dst, CollectBookPermissionGetResponse.AccessPermission permission)

@@ -14,22 +14,22 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WvWObjectHealStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int use_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), WvWObjectHealRequest(wvw_ctrl_object_id, use_crystal));
+		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), new WvWObjectHealRequest(wvw_ctrl_object_id, use_crystal));
 	}
 
 	public static Coroutine WvWObjectAddMhpStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), WvWObjectAddStatusRequest(wvw_ctrl_object_id, add_crystal, false));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), new WvWObjectAddStatusRequest(wvw_ctrl_object_id, add_crystal, false));
 	}
 
 	public static Coroutine WvWPassFieldStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), WvWPassFieldRequest());
+		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), new WvWPassFieldRequest());
 	}
 
 	public static Coroutine WvWTransportFieldStart(System.Action<ServerApiResult> dst, int trans_field_no)
 	{
-		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), WvWTransportFieldRequest(trans_field_no));
+		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), new WvWTransportFieldRequest(trans_field_no));
 	}
 
 	/// <summary>
@@ -39,52 +39,52 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static Coroutine WvWChargeStart(System.Action<WvWChargeResponsePacket> dst, int wvw_ctrl_object_id)
 	{
-		return NetManager.inst.ExchangePacket<WvWChargeResponsePacket>((WvWChargeResponsePacket p) => dst(p), WvWChargeRequest(wvw_ctrl_object_id));
+		return NetManager.inst.ExchangePacket<WvWChargeResponsePacket>((WvWChargeResponsePacket p) => dst(p), new WvWChargeRequest(wvw_ctrl_object_id));
 	}
 
 	public static Coroutine WvWSpecialSummonLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 1));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 1));
 	}
 
 	public static Coroutine WvWSpecialSummonLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 2));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 2));
 	}
 
 	public static Coroutine WvWSpecialSummonLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 3));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 3));
 	}
 
 	public static Coroutine WvWObjectMenuInfoGetStart(System.Action<WvWObjectMenuInfoGetResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectMenuInfoGetResponsePacket>((WvWObjectMenuInfoGetResponsePacket p) => dst(p), WvWObjectMenuInfoGetRequest());
+		return NetManager.inst.ExchangePacket<WvWObjectMenuInfoGetResponsePacket>((WvWObjectMenuInfoGetResponsePacket p) => dst(p), new WvWObjectMenuInfoGetRequest());
 	}
 
 	public static Coroutine WvWReturnLobbyStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), WvWReturnLobbyRequest());
+		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), new WvWReturnLobbyRequest());
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 1, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 1, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 2, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 2, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 3, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 3, true));
 	}
 
 	public static Coroutine MobBookListGet(System.Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset = 0, bool ascending = true, int limit = 300)
 	{
-		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), MobBookListGetRequest(offset, ascending, limit));
+		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), new MobBookListGetRequest(offset, ascending, limit));
 	}
 
 	public static IEnumerator MobBookListGetAll(System.Action<ServerApiResult, MobBookListGetResponse.MobInfo[]> dst)
@@ -175,7 +175,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction AchieveGainAllStart(Action<AchieveGainAllResponsePacket> dst, bool to_garage)
 	{
-		return NetManager.inst.ExchangePacket<AchieveGainAllResponsePacket>((AchieveGainAllResponsePacket p) => dst(p), AchieveGainAllRequest(to_garage));
+		return NetManager.inst.ExchangePacket<AchieveGainAllResponsePacket>((AchieveGainAllResponsePacket p) => dst(p), new AchieveGainAllRequest(to_garage));
 	}
 
 
@@ -190,27 +190,27 @@ public partial class CommonApi : CommonUtil
 	}
 	public static YieldInstruction PetSellStart(Action<ServerApiResult, int> dst, long[] pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), PetSellRequest(pet_uidS));
+		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), new PetSellRequest(pet_uidS));
 	}
 
 	public static YieldInstruction PetChangeTakingStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequest(pet_uid, null, state ? 1 : 0));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), new PetChangeStateRequest(pet_uid, null, state ? 1 : 0));
 	}
 
 	public static YieldInstruction PetChangeLockStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), PetChangeStateRequest(pet_uid, state, null));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), new PetChangeStateRequest(pet_uid, state, null));
 	}
 
 	public static YieldInstruction PetListingStart(System.Action<PetData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), PetListingRequest());
+		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), new PetListingRequest());
 	}
 
 	public static YieldInstruction PetDrawAllFromShopStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), PetDrawAllFromShopRequest());
+		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), new PetDrawAllFromShopRequest());
 	}
 
 	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, long pet_uid)
@@ -225,32 +225,32 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetFeedStart(Action<ServerApiResult> dst, long pet_uid, MinimumItemInfo[] cost_itemS)
 	{
-		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), PetFeedRequest(pet_uid, cost_itemS));
+		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), new PetFeedRequest(pet_uid, cost_itemS));
 	}
 
 	public static YieldInstruction PetMixStart(Action<ServerApiResult, bool> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), PetMixRequest(pet_uid, cost_pet_uidS, false));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), new PetMixRequest(pet_uid, cost_pet_uidS, false));
 	}
 
 	public static YieldInstruction PetMixCalcStart(Action<ServerApiResult, int, int, int> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), PetMixRequest(pet_uid, cost_pet_uidS, true));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), new PetMixRequest(pet_uid, cost_pet_uidS, true));
 	}
 
 	public static YieldInstruction PetEvolveStart(Action<ServerApiResult> dst, long pet_uid)
 	{
-		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), PetEvolveRequest(pet_uid));
+		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), new PetEvolveRequest(pet_uid));
 	}
 
 	public static YieldInstruction PetCollectionListingStart(Action<PetCollectionData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), PetCollectionListingRequest());
+		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), new PetCollectionListingRequest());
 	}
 
 	public static YieldInstruction PetDrawFromSpecialEventStart(Action<ServerApiResult> dst, int pet_no)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), PetDrawSpecialEventRequest(pet_no));
+		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), new PetDrawSpecialEventRequest(pet_no));
 	}
 
 	public static YieldInstruction PetGetBoxLimitStart(Action<int> dst)
@@ -275,27 +275,27 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequest(take_itemS, 0));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), new WorldOverCopyRequest(take_itemS, 0));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS, int send_money)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), WorldOverCopyRequest(take_itemS, send_money));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), new WorldOverCopyRequest(take_itemS, send_money));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopy2Start(Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), WorldOverCopy2Request());
+		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), new WorldOverCopy2Request());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), WorldOverInfoGetRequest());
+		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), new WorldOverInfoGetRequest());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), WorldOverInfoSetRequest(team_no, field_no));
+		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), new WorldOverInfoSetRequest(team_no, field_no));
 	}
 
 
@@ -307,7 +307,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static Coroutine UserRaidGetStartUID(Action<UserRaidStartUIDResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket<UserRaidStartUIDResponsePacket>((UserRaidStartUIDResponsePacket p) => dst(p), UserRaidStartUIDRequestPacket());
+		return NetManager.inst.ExchangePacket<UserRaidStartUIDResponsePacket>((UserRaidStartUIDResponsePacket p) => dst(p), new UserRaidStartUIDRequestPacket());
 	}
 
 	public static Coroutine UserRaidMakeRoomStart(Action<ServerApiResult, MapApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int mission_no, int limit_lv_min, int limit_lv_max)
@@ -323,17 +323,17 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine UserRaidRewardStart(System.Action<UserRaidRewardResponsePacket> dst, int raid_uid)
 	{
-		return NetManager.inst.ExchangePacket<UserRaidRewardResponsePacket>((UserRaidRewardResponsePacket p) => dst(p), UserRaidRewardRequestPacket(raid_uid));
+		return NetManager.inst.ExchangePacket<UserRaidRewardResponsePacket>((UserRaidRewardResponsePacket p) => dst(p), new UserRaidRewardRequestPacket(raid_uid));
 	}
 
 	public static Coroutine UserRaidAcceptStart(System.Action<UserRaidAcceptResponsePacket> dst, int raid_uid)
 	{
-		return NetManager.inst.ExchangePacket<UserRaidAcceptResponsePacket>((UserRaidAcceptResponsePacket p) => dst(p), UserRaidAcceptRequestPacket(raid_uid));
+		return NetManager.inst.ExchangePacket<UserRaidAcceptResponsePacket>((UserRaidAcceptResponsePacket p) => dst(p), new UserRaidAcceptRequestPacket(raid_uid));
 	}
 
 	public static Coroutine UserRaidGetInfoStart(System.Action<UserRaidInfoResponsePacket> dst, int raid_uid)
 	{
-		return NetManager.inst.ExchangePacket<UserRaidInfoResponsePacket>((UserRaidInfoResponsePacket p) => dst(p), UserRaidInfoRequestPacket(raid_uid));
+		return NetManager.inst.ExchangePacket<UserRaidInfoResponsePacket>((UserRaidInfoResponsePacket p) => dst(p), new UserRaidInfoRequestPacket(raid_uid));
 	}
 
 	/// <summary> アイテムの状態取得を何時でもとる事が可能。が、一応からめでも再取得を繰り返さない様に、ステータスがある場合は再取得を定時実行処理では止めて置く。
@@ -344,7 +344,7 @@ public partial class CommonApi : CommonUtil
 	{
 		long item_uid2 = item_uid;
 
-		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), GetItemStatusRequest(item_uid2), (GetItemStatusResponse p) =>
+		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), new GetItemStatusRequest(item_uid2), (GetItemStatusResponse p) =>
 		{
 			return p.result == (int)(ServerApiResult.GAMEAPIRESULT_FAIL) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
 		});
@@ -353,7 +353,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine BuildArosalStart(System.Action<ServerApiResult, bool> dst, long tgt_item_uid, long cost_item_uid, AmountStackInfo[] oab_itemS, AmountStackInfo[] stone_itemS, AmountStackInfo[] spc_itemS)
 	{
-		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), BuildArosalRequest(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
+		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), new BuildArosalRequest(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
 	}
 
 	/// <summary>
@@ -365,18 +365,18 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static Coroutine GameGachaDoStart(Action<GameGachaDoResponse> dst, int gacha_no, bool do_set)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaDoResponse>((GameGachaDoResponse p) => dst(p), GameGachaDoRequest(gacha_no, do_set));
+		return NetManager.inst.ExchangePacket<GameGachaDoResponse>((GameGachaDoResponse p) => dst(p), new GameGachaDoRequest(gacha_no, do_set));
 	}
 
 	[System.Obsolete]
 	public static Coroutine GameGachaListLineupStart(System.Action<int[]> dst, int gacha_no)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), GameGachaListLineupRequestPacket(gacha_no));
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), new GameGachaListRequest(gacha_no));
 	}
 
 	public static Coroutine GameGachaListLineupStart_New(System.Action<GameGachaListLineupResponse.LineupData[]> dst, int gacha_no)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), GameGachaListLineupRequestPacket(gacha_no));
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), new GameGachaListRequest(gacha_no));
 	}
 
 	public static Coroutine GetRecentChatLog(Action<ServerApiResult> dst, long last_history_no)
@@ -386,6 +386,6 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine ItemTypeEnhances(Action<ServerApiResult> dst, long targetItemUniqueID, int enhanceTypeID)
 	{
-		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), ItemTypeEnhancesRequest(targetItemUniqueID, enhanceTypeID));
+		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), new ItemTypeEnhancesRequest(targetItemUniqueID, enhanceTypeID));
 	}
 }
