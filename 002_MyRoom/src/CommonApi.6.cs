@@ -500,7 +500,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OffisialPvPMakeTeamResponse>(delegate (OffisialPvPMakeTeamResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new OfficialPvPTeamEntryRequestPacket(name, tounNo));
 	}
 
@@ -508,7 +508,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OffisialPvPRecuitFlgOnOffResponse>(delegate (OffisialPvPRecuitFlgOnOffResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new OfficialPvPRecruitOnOffRequestPacket(tounNo));
 	}
 
@@ -526,7 +526,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPGetCallForJobListResponse>(delegate (OPvPGetCallForJobListResponse res)
 		{
-			dst(res);
+			dst(res.infoS);
 		}, new OPvPGetCallForJobRequest(tounNo));
 	}
 
@@ -534,7 +534,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPAppResponse>(delegate (OPvPAppResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new OPvPAppRequest(teamNo, tounNo));
 	}
 
@@ -542,7 +542,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPappListResponse>(delegate (OPvPappListResponse res)
 		{
-			dst(res);
+			dst(res.infoS);
 		}, new OPvPGetAppListRequest(tounNo));
 	}
 
@@ -550,7 +550,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPAppResSendResponse>(delegate (OPvPAppResSendResponse _res)
 		{
-			dst(_res);
+			dst(_res.result);
 		}, new OPvPAnsAppResultSendRequest(charNo, res, tounNo));
 	}
 
@@ -558,7 +558,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPRecAppResponse>(delegate (OPvPRecAppResponse res)
 		{
-			dst(res);
+			dst(res.data);
 		}, new OfficialPvPRecAppAnsRequest(tounNo));
 	}
 
@@ -566,7 +566,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPTeamMemberInfoResponse>(delegate (OPvPTeamMemberInfoResponse res)
 		{
-			dst(res);
+			dst(res.infoS);
 		}, new OPvPTeamMemberRequest(tounNo));
 	}
 
@@ -578,7 +578,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPTeamMemberInfoResponse>(delegate (OPvPTeamMemberInfoResponse res)
 		{
-			dst(res);
+			dst(res.infoS);
 		}, new OPvPTeamMemberRequest(tounNo, teamNo));
 	}
 
@@ -586,7 +586,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPSecessionResponse>(delegate (OPvPSecessionResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new OPvPSecessionRequest(teamName, tounNo));
 	}
 
@@ -598,7 +598,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPForcedSecessionResponse>(delegate (OPvPForcedSecessionResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new OPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
 	}
 }

@@ -1,0 +1,13 @@
+/// <summary>
+/// The result of an official PvP team request.
+/// </summary>
+public class OPvPForcedSecessionResponse : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		return true;
+	}
+}
