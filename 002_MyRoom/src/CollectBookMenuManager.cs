@@ -347,7 +347,7 @@ public class CollectBookMenuManager : MonoBehaviour
 
             // A failed analysis ends the tutorial and closes the whole screen, not just this step.
             // Choosing cancel on the item picker does the same.
-            if (analyzeInfo.api_result == ServerApiResult.COLLECT_BOOK_ANALYZE_FAILED)
+            if (analyzeInfo.api_result == ServerApiResult.GAMEAPIRESULT_FAIL)
             {
                 okWnd = OKWindow.Create();
                 okWnd.SetModal();
@@ -767,7 +767,7 @@ public class CollectBookMenuManager : MonoBehaviour
 
             // A failed analysis shows an error and leaves the loop, but the screen stays open and
             // returns to the main menu.
-            if (analyzeInfo.api_result == ServerApiResult.COLLECT_BOOK_ANALYZE_FAILED)
+            if (analyzeInfo.api_result == ServerApiResult.GAMEAPIRESULT_FAIL)
             {
                 OKWindow ok = OKWindow.Create();
                 ok.SetModal();
@@ -927,7 +927,7 @@ public class CollectBookMenuManager : MonoBehaviour
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if (analyzeInfo.api_result == ServerApiResult.COLLECT_BOOK_ANALYZE_FAILED)
+        if (analyzeInfo.api_result == ServerApiResult.GAMEAPIRESULT_FAIL)
         {
             OKWindow ok = OKWindow.Create();
             ok.SetModal();

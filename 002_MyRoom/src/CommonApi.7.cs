@@ -11,8 +11,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine OPvPGetAffTable(Action<OPvPGetAffTableData> dst, int tounNo)
 	{
-		OPvPGetAffTableRequest req = new OPvPGetAffTableRequest();
-		req.tour_no = tounNo;
+		OPvPGetAffTableRequest req = new OPvPGetAffTableRequest(tounNo);
 
 		// Only the aff field reaches the callback; every other part of the reply is dropped.
 		return NetManager.inst.ExchangePacket<OPvPGetAffTableResponse>(res =>
@@ -23,8 +22,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OPvPFinalFirst(Action<ServerApiResult> dst, int tounNo)
 	{
-		OPvPFinalFirstRequest req = new OPvPFinalFirstRequest();
-		req.tour_no = tounNo;
+		OPvPFinalFirstRequest req = new OPvPFinalFirstRequest(tounNo);
 
 		return NetManager.inst.ExchangePacket<OPvPFinalFirstResponse>(res =>
 		{
@@ -58,8 +56,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OPvPFriendTeaminfo(Action<OfficialPvpTeamdata[]> dst, int tounNo)
 	{
-		OPvPFriendTeamInfoRequest req = new OPvPFriendTeamInfoRequest();
-		req.tour_no = tounNo;
+		OPvPFriendTeamInfoRequest req = new OPvPFriendTeamInfoRequest(tounNo);
 
 		return NetManager.inst.ExchangePacket<OPvPFriendTeamInfoResponse>(res =>
 		{
@@ -69,8 +66,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OGvGMake(Action<ServerApiResult> dst, int tounNo)
 	{
-		OGvGMakeRequest req = new OGvGMakeRequest();
-		req.tour_no = tounNo;
+		OGvGMakeRequest req = new OGvGMakeRequest(tounNo);
 
 		return NetManager.inst.ExchangePacket<OGvGMakeResponse>(res =>
 		{
@@ -80,8 +76,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OGvGGetAffTable(Action<OGvGGetAffTableData> dst, int tounNo)
 	{
-		OGvGGetAffTableRequest req = new OGvGGetAffTableRequest();
-		req.tour_no = tounNo;
+		OGvGGetAffTableRequest req = new OGvGGetAffTableRequest(tounNo);
 
 		return NetManager.inst.ExchangePacket<OGvGGetAffTableResponse>(res =>
 		{
@@ -91,8 +86,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OGvGGetGuild(Action<OfficialPvpTeamdata> dst, int tounNo)
 	{
-		OGvGGetGuildRequest req = new OGvGGetGuildRequest();
-		req.tour_no = tounNo;
+		OGvGGetGuildRequest req = new OGvGGetGuildRequest(tounNo);
 
 		return NetManager.inst.ExchangePacket<OGvGGetGuildResponse>(res =>
 		{
@@ -102,10 +96,8 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine OTPvPGetNextBattleInfo(Action<TournamentData> dst, int tounNo, int team_no)
 	{
-		OTPvPGetNextBattleInfoRequest req = new OTPvPGetNextBattleInfoRequest();
-		req.tour_no = tounNo;
+		OTPvPGetNextBattleInfoRequest req = new OTPvPGetNextBattleInfoRequest(tounNo, team_no);
 		// The team number is sent in the guild_no field of the request.
-		req.guild_no = team_no;
 
 		return NetManager.inst.ExchangePacket<OTPvPGetNextBattleInfoResponse>(res =>
 		{
@@ -119,12 +111,11 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine OTPvPGetNextBattleInfoOutSide(Action<OTPvPGetBattleInfoListResponse.BattleInfo[]> dst, int tounNo)
 	{
-		OTPvPGetBattleInfoListRequest req = new OTPvPGetBattleInfoListRequest();
-		req.tour_no = tounNo;
+		OTPvPGetNextBattleInfoRequestTeamOutside req = new OTPvPGetNextBattleInfoRequestTeamOutside(tounNo);
 
 		return NetManager.inst.ExchangePacket<OTPvPGetBattleInfoListResponse>(res =>
 		{
-			dst(res.infos);
+			dst(res.battleInfoList);
 		}, req);
 	}
 
@@ -134,11 +125,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine WeaponSlotInstalling(Action<ServerApiResult> dst, long weapon_uid, int insitem_no, int removeitem_no, int remove_slotitem_no)
 	{
-		WeaponSlotInstallingRequest req = new WeaponSlotInstallingRequest();
-		req.weapon_uid = weapon_uid;
-		req.insert_item_no = insitem_no;
-		req.remove_item_no = removeitem_no;
-		req.remove_slot_item_no = remove_slotitem_no;
+		WeaponSlotInstallingRequest req = new WeaponSlotInstallingRequest(weapon_uid, insitem_no, removeitem_no, remove_slotitem_no);
 
 		return NetManager.inst.ExchangePacket<WeaponSlotInstallingResponse>(res =>
 		{
@@ -148,9 +135,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WeaponSlotLockRelease(Action<ServerApiResult> dst, long weapon_uid, int slot_unlock_item_no)
 	{
-		WeaponSlotLockReleaseRequest req = new WeaponSlotLockReleaseRequest();
-		req.weapon_uid = weapon_uid;
-		req.slot_unlock_item_no = slot_unlock_item_no;
+		WeaponSlotLockReleaseRequest req = new WeaponSlotLockReleaseRequest(weapon_uid, slot_unlock_item_no);
 
 		return NetManager.inst.ExchangePacket<WeaponSlotLockReleaseResponse>(res =>
 		{
@@ -160,9 +145,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WeaponElementAdd(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
 	{
-		WeaponElementAddRequest req = new WeaponElementAddRequest();
-		req.weapon_uid = weapon_uid;
-		req.item_no = insitem_no;
+		WeaponElementAddRequest req = new WeaponElementAddRequest(weapon_uid, insitem_no);
 
 		return NetManager.inst.ExchangePacket<WeaponElementAddResponse>(res =>
 		{
@@ -172,9 +155,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WeaponElementStr(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
 	{
-		WeaponElementStrRequest req = new WeaponElementStrRequest();
-		req.weapon_uid = weapon_uid;
-		req.item_no = insitem_no;
+		WeaponElementStrRequest req = new WeaponElementStrRequest(weapon_uid, insitem_no);
 
 		return NetManager.inst.ExchangePacket<WeaponElementStrResponse>(res =>
 		{
@@ -256,8 +237,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine SiegeGetCallForJobListFromName(Action<AllianceData[]> dst, string guild_name)
 	{
-		SiegeGetCallForJobListFromNameRequest req = new SiegeGetCallForJobListFromNameRequest();
-		req.guild_name = guild_name;
+		SiegeGetCallForJobListFromNameRequest req = new SiegeGetCallForJobListFromNameRequest(guild_name);
 
 		return NetManager.inst.ExchangePacket<SiegeGetCallForJobListFromNameResponse>(res =>
 		{
@@ -267,8 +247,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine SiegeGetAllianceInfo(Action<AllianceData> dst, int alli_no)
 	{
-		SiegeGetAllianceInfoRequest req = new SiegeGetAllianceInfoRequest();
-		req.alliance_no = alli_no;
+		SiegeGetAllianceInfoRequest req = new SiegeGetAllianceInfoRequest(alli_no);
 
 		return NetManager.inst.ExchangePacket<SiegeGetAllianceInfoResponse>(res =>
 		{
@@ -278,8 +257,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine SiegeSendApp(Action<ServerApiResult> dst, int alliance_no)
 	{
-		SiegeSendAppRequest req = new SiegeSendAppRequest();
-		req.alliance_no = alliance_no;
+		SiegeSendAppRequest req = new SiegeSendAppRequest(alliance_no);
 
 		return NetManager.inst.ExchangePacket<SiegeSendAppResponse>(res =>
 		{
@@ -302,9 +280,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine SiegeAnsAppRes(Action<ServerApiResult> dst, int ans, int to_guild_no)
 	{
-		SiegeAnsAppResRequest req = new SiegeAnsAppResRequest();
-		req.ans = ans;
-		req.to_guild_no = to_guild_no;
+		SiegeAnsAppResRequest req = new SiegeAnsAppResRequest(ans, to_guild_no);
 
 		return NetManager.inst.ExchangePacket<SiegeAnsAppResResponse>(res =>
 		{
@@ -324,8 +300,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine SiegeGetAllianceGuild(Action<AllianceData[]> dst, int alli_no)
 	{
-		SiegeGetAllianceGuildRequest req = new SiegeGetAllianceGuildRequest();
-		req.alliance_no = alli_no;
+		SiegeGetAllianceGuildRequest req = new SiegeGetAllianceGuildRequest(alli_no);
 
 		return NetManager.inst.ExchangePacket<SiegeGetAllianceGuildResponse>(res =>
 		{
@@ -339,9 +314,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine SiegeAllianceRelease(Action<ServerApiResult> dst, int guild_no, int alli_no)
 	{
-		SiegeAllianceReleaseRequest req = new SiegeAllianceReleaseRequest();
-		req.guild_no = guild_no;
-		req.alliance_no = alli_no;
+		SiegeAllianceReleaseRequest req = new SiegeAllianceReleaseRequest(guild_no, alli_no);
 
 		return NetManager.inst.ExchangePacket<SiegeAllianceReleaseResponse>(res =>
 		{
@@ -355,10 +328,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine GuildGuardianDelive(Action<ServerApiResult> dst, int item_no, int amout, int guardian_no)
 	{
-		GuildGuardianDeliveRequest req = new GuildGuardianDeliveRequest();
-		req.item_no = item_no;
-		req.amout = amout;
-		req.guardian_no = guardian_no;
+		GuildGuardianDeliveRequest req = new GuildGuardianDeliveRequest(item_no, amout, guardian_no);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianDeliveResponse>(res =>
 		{
@@ -378,8 +348,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianGet(Action<GuardianGetData> dst, int guardian_no)
 	{
-		GuildGuardianGetRequest req = new GuildGuardianGetRequest();
-		req.guardian_no = guardian_no;
+		GuildGuardianGetRequest req = new GuildGuardianGetRequest(guardian_no);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianGetResponse>(res =>
 		{
@@ -399,8 +368,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianLvUp(Action<ServerApiResult> dst, long uid)
 	{
-		GuildGuardianLvUpRequest req = new GuildGuardianLvUpRequest();
-		req.uid = uid;
+		GuildGuardianLvUpRequest req = new GuildGuardianLvUpRequest(uid);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianLvUpResponse>(res =>
 		{
@@ -414,14 +382,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine GuildGuardianStUp(Action<ServerApiResult> dst, long uid, int mhp, int atk, int matk, int def, int mdef, int cri)
 	{
-		GuildGuardianStUpRequest req = new GuildGuardianStUpRequest();
-		req.uid = uid;
-		req.mhp = mhp;
-		req.atk = atk;
-		req.matk = matk;
-		req.def = def;
-		req.mdef = mdef;
-		req.cri = cri;
+		GuildGuardianStUpRequest req = new GuildGuardianStUpRequest(uid, mhp, atk, matk, def, mdef, cri);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianStUpResponse>(res =>
 		{
@@ -435,14 +396,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine GuildGuardianStUpConfirm(Action<ServerApiResult, string> dst, long uid, int mhp, int atk, int matk, int def, int mdef, int cri)
 	{
-		GuildGuardianStUpConfirmRequest req = new GuildGuardianStUpConfirmRequest();
-		req.uid = uid;
-		req.mhp = mhp;
-		req.atk = atk;
-		req.matk = matk;
-		req.def = def;
-		req.mdef = mdef;
-		req.cri = cri;
+		GuildGuardianStUpConfirmRequest req = new GuildGuardianStUpConfirmRequest(uid, mhp, atk, matk, def, mdef, cri);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianStUpConfirmResponse>(res =>
 		{
@@ -452,13 +406,10 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianFacilityUp(Action<ServerApiResult> dst, int[] item_no, int[] amout)
 	{
-		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest();
+		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest(item_no.Length, item_no, amout);
 		// count is taken from item_no only, so the server reads amout (and type, in the overload
 		// below) as parallel arrays indexed alongside item_no. A null item_no throws here, before
 		// any request is sent.
-		req.count = item_no.Length;
-		req.item_no = item_no;
-		req.amout = amout;
 
 		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(res =>
 		{
@@ -468,13 +419,9 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianFacilityUp(Action<ServerApiResult> dst, int[] item_no, int[] amout, int[] type)
 	{
-		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest();
+		GuildGuardianFacilityUpRequest req = new GuildGuardianFacilityUpRequest(item_no.Length, item_no, amout, type);
 		// Same rule as the two-array overload: count follows item_no, and amout and type are
 		// expected to line up with it index by index.
-		req.count = item_no.Length;
-		req.item_no = item_no;
-		req.amout = amout;
-		req.type = type;
 
 		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(res =>
 		{
@@ -494,8 +441,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianChange(Action<ServerApiResult> dst, long uid)
 	{
-		GuildGuardianChangeRequest req = new GuildGuardianChangeRequest();
-		req.uid = uid;
+		GuildGuardianChangeRequest req = new GuildGuardianChangeRequest(uid);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianChangeResponse>(res =>
 		{
@@ -505,8 +451,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianRelease(Action<ServerApiResult> dst, long uid)
 	{
-		GuildGuardianReleaseRequest req = new GuildGuardianReleaseRequest();
-		req.uid = uid;
+		GuildGuardianReleaseRequest req = new GuildGuardianReleaseRequest(uid);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianReleaseResponse>(res =>
 		{
@@ -519,9 +464,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine GuildGuardianRebirth(Action<ServerApiResult> dst, long uid, int obj_id)
 	{
-		GuildGuardianRebirthRequest req = new GuildGuardianRebirthRequest();
-		req.uid = uid;
-		req.obj_id = obj_id;
+		GuildGuardianRebirthRequest req = new GuildGuardianRebirthRequest(uid, obj_id);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianRebirthResponse>(res =>
 		{
@@ -531,8 +474,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine GuildGuardianGetInfoLAlli(Action<GuardianData[]> dst, int alliance_no)
 	{
-		GuildGuardianGetInfoLAlliRequest req = new GuildGuardianGetInfoLAlliRequest();
-		req.alliance_no = alliance_no;
+		GuildGuardianGetInfoLAlliRequest req = new GuildGuardianGetInfoLAlliRequest(alliance_no);
 
 		return NetManager.inst.ExchangePacket<GuildGuardianGetInfoLAlliResponse>(res =>
 		{
@@ -561,11 +503,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine HairSalonModify(Action<ServerApiResult> dst, ushort hairType, byte hairColor, byte skinColor, short faceType)
 	{
-		HairSalonModifyRequest req = new HairSalonModifyRequest();
-		req.hairType = hairType;
-		req.hairColor = hairColor;
-		req.skinColor = skinColor;
-		req.faceType = faceType;
+		HairSalonModifyRequest req = new HairSalonModifyRequest(hairType, hairColor, skinColor, faceType, false);
 
 		return NetManager.inst.ExchangePacket<HairSalonModifyResponse>(res =>
 		{
@@ -579,12 +517,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine HairSalonModify(Action<ServerApiResult> dst, ushort hairType, byte hairColor, byte skinColor, short faceType, bool useMakeupStone)
 	{
-		HairSalonModifyRequest req = new HairSalonModifyRequest();
-		req.hairType = hairType;
-		req.hairColor = hairColor;
-		req.skinColor = skinColor;
-		req.faceType = faceType;
-		req.useMakeupStone = useMakeupStone;
+		HairSalonModifyRequest req = new HairSalonModifyRequest(hairType, hairColor, skinColor, faceType, useMakeupStone);
 
 		return NetManager.inst.ExchangePacket<HairSalonModifyResponse>(res =>
 		{
@@ -597,8 +530,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine CollectBookAnalyze(Action<CollectBookAnalyzeResponse.Info> dst, long target_item_uid)
 	{
-		CollectBookAnalyzeRequest req = new CollectBookAnalyzeRequest();
-		req.target_item_uid = target_item_uid;
+		CollectBookAnalyzeRequest req = new CollectBookAnalyzeRequest(target_item_uid);
 
 		return NetManager.inst.ExchangePacket<CollectBookAnalyzeResponse>(res =>
 		{
@@ -612,10 +544,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine CollectBookGetDisplayList(Action<CollectBookDisplayListResponse.CollectBookItemInfo[]> dst, int target_character_id, int list_start, byte limit)
 	{
-		CollectBookDisplayListRequest req = new CollectBookDisplayListRequest();
-		req.target_character_id = target_character_id;
-		req.list_start = list_start;
-		req.limit = limit;
+		CollectBookDisplayListRequest req = new CollectBookDisplayListRequest(target_character_id, list_start, limit);
 
 		return NetManager.inst.ExchangePacket<CollectBookDisplayListResponse>(res =>
 		{
@@ -646,8 +575,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine CollectBookPermissionSet(Action<ServerApiResult> dst, CollectBookPermissionGetResponse.AccessPermission permission)
 	{
-		CollectBookPermissionSetRequest req = new CollectBookPermissionSetRequest();
-		req.access_permission = permission;
+		CollectBookPermissionSetRequest req = new CollectBookPermissionSetRequest(permission);
 
 		return NetManager.inst.ExchangePacket<CollectBookPermissionSetResponse>(res =>
 		{
@@ -661,8 +589,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine CollectBookPermissionGet(Action<ServerApiResult, CollectBookPermissionGetResponse.AccessPermission> dst, int target_character_id)
 	{
-		CollectBookPermissionGetRequest req = new CollectBookPermissionGetRequest();
-		req.target_character_id = target_character_id;
+		CollectBookPermissionGetRequest req = new CollectBookPermissionGetRequest(target_character_id);
 
 		return NetManager.inst.ExchangePacket<CollectBookPermissionGetResponse>(res =>
 		{
@@ -672,9 +599,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine CollectBookRegisterPaper(Action<ServerApiResult> dst, long paper_uid, int target_item_id)
 	{
-		CollectBookRegisterPaperRequest req = new CollectBookRegisterPaperRequest();
-		req.paper_uid = paper_uid;
-		req.target_item_id = target_item_id;
+		CollectBookRegisterPaperRequest req = new CollectBookRegisterPaperRequest(paper_uid, target_item_id);
 
 		return NetManager.inst.ExchangePacket<CollectBookRegisterPaperResponse>(res =>
 		{
@@ -688,8 +613,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine CollectBookGetPaperRegisteredId(Action<ServerApiResult, int> dst, long registered_paper_uid)
 	{
-		CollectBookGetPaperResisteredIdRequest req = new CollectBookGetPaperResisteredIdRequest();
-		req.register_paper_uid = registered_paper_uid;
+		CollectBookGetPaperResisteredIdRequest req = new CollectBookGetPaperResisteredIdRequest(registered_paper_uid);
 
 		return NetManager.inst.ExchangePacket<CollectBookGetPaperResisteredIdResponse>(res =>
 		{

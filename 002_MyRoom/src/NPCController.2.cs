@@ -702,7 +702,7 @@ public partial class NPCController : FieldPlayerController
 				string url = GlobalResources.GLOBAL_RESOURCES.npcUrlData.GetUrl( npcElement.value[ 0 ] );
 				if( !string.IsNullOrEmpty( url ) )
 				{
-					yield return NetManager.inst.ExchangePacket<SelealKeyResponsePacket>( delegate( SelealKeyResponsePacket packet ) { resPacket = packet; }, new SelealKeyRequestPacket( npcElement.eventNo ) );
+					yield return NetManager.inst.ExchangePacket<SelealKeyResponsePacket>( delegate( SelealKeyResponsePacket packet ) { resPacket = packet; }, new SerialKeyRequestPacket( npcElement.eventNo ) );
 					// The serial key is appended only when the request succeeds. Otherwise the
 					// base URL opens without it. An empty URL skips both the request and the open.
 					if( resPacket != null && resPacket.result == ServerApiResult.GAMEAPIRESULT_OK )
