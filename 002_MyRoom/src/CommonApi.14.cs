@@ -266,7 +266,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// Same request as DefenseListRoomStart, differing only in the room mode, so the two lists
 		// never mix.
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.TOTAL_POINT_RANKING_EVENT));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, 0));
 	}
 
 	/// <summary>

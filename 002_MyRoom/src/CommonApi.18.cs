@@ -322,7 +322,7 @@ public partial class CommonApi : CommonUtil
         return NetManager.inst.ExchangePacket<SetCharacterProfileRespons>((obj) =>
         {
             dst.Invoke(obj.result);
-        }, new SetCharacterProfileRequest(info));
+        }, new SetCharacterProfileRequest(info.character_no, info.message));
     }
     /// <summary>
     /// 캐릭터 정보를 조회함
@@ -402,6 +402,6 @@ public partial class CommonApi : CommonUtil
     {
         // Sends the profile without reading the result. Use the overload with a callback when the
         // result matters.
-        yield return NetManager.inst.ExchangePacket(new SetCharacterProfileRequest(info));
+        yield return NetManager.inst.ExchangePacket(new SetCharacterProfileRequest(info.character_no, info.message));
     }
 }
