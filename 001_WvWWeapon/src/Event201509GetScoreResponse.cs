@@ -1,0 +1,30 @@
+/// <summary>
+/// The character's 2015-09 event score: the result, then kills, rank, players left and the phase.
+/// </summary>
+public class Event201509GetScoreResponse : ResponsePacket
+{
+	public struct Info
+	{
+		public int kill_cnt;
+		public int rank;
+		public int rest_player_num;
+		public int now_phase;
+	}
+
+	public ServerApiResult result;
+
+	public Info info;
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		result = (ServerApiResult)response.ReadInt();
+		if (!response.EndOfStream())
+		{
+			info.kill_cnt = response.ReadInt();
+			info.rank = response.ReadInt();
+			info.rest_player_num = response.ReadInt();
+			info.now_phase = response.ReadInt();
+		}
+		return true;
+	}
+}
