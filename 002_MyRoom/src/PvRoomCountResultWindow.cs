@@ -89,7 +89,7 @@ public class PvRoomCountResultWindow : UiPanelControl
         // 通信ダイアログ表示
         CommonUtilBase.CreateConnectDialog();
         // 失敗で初期化
-        ServerApiResult _result = ServerApiResult.HTTP_ERROR;
+        ServerApiResult _result = ServerApiResult.GAMEAPIRESULT_HTTP_FAIL;
         // 通信開始
         object starter = CommonApi.PvpCountResultGetStart(
             _obj =>
