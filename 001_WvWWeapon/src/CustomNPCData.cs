@@ -15,7 +15,7 @@ public class CustomNPCData
 		elements = null;
 	}
 
-	public bool create(byte[] bytes, int size)
+	public bool Create(byte[] bytes, int size)
 	{
 		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
 		return create(bais);

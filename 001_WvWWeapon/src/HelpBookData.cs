@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of HelpBookElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of HelpBookElement rows, one a record, read by seekElementAt; rows are looked up by helpNo.
 /// </summary>
 public class HelpBookData
 {
@@ -33,7 +33,7 @@ public class HelpBookData
 		{
 			dis.seekElementAt(i);
 			HelpBookElement element = elements[i] = new HelpBookElement();
-			element.id = dis.readInt();
+			element.helpNo = dis.readByte();
 			element.url = dis.readUtf8Len1();
 			element.isPriorityURL = dis.readBool();
 			element.contentText = dis.readUtf8Len1();
@@ -42,13 +42,13 @@ public class HelpBookData
 		return true;
 	}
 
-	public HelpBookElement find(int id)
+	public HelpBookElement find(int helpNo)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.id == id);
+		return Array.Find(elements, element => element.helpNo == helpNo);
 	}
 
 	public HelpBookElement Find(Predicate<HelpBookElement> match)

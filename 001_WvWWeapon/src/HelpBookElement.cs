@@ -3,7 +3,7 @@
 /// </summary>
 public class HelpBookElement
 {
-	public int id;
+	public byte helpNo;
 	public string url;
 	public bool isPriorityURL;
 	public string contentText;

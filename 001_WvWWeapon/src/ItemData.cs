@@ -9,6 +9,24 @@ public class ItemData
 	public int element_count;
 	public ItemElement[] elements;
 
+	/// <summary>
+	/// Stars one rank icon shows; a higher rank moves to the next icon.
+	/// </summary>
+	public const int LankDispMax = 5;
+
+	/// <summary>
+	/// Star sprite of each rank icon tier.
+	/// </summary>
+	public static readonly string[] LankIconName = { "icon_rank_star1", "icon_rank_star2", "icon_rank_star3", "icon_rank_star4" };
+
+	/// <summary>
+	/// Tier of the rank icon for a rank: ranks 1 to 5 are tier 0, 6 to 10 tier 1, and so on.
+	/// </summary>
+	public static int CalcRankIconIndex(int rank)
+	{
+		return rank <= 0 ? 0 : System.Math.Min((rank - 1) / LankDispMax, LankIconName.Length - 1);
+	}
+
 	public ItemData()
 	{
 		element_count = 0;

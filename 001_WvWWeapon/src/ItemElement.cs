@@ -13,7 +13,6 @@ public class ItemElement : ItemElementBase
 	public string jpDescription;
 	public int gender;
 	public int maxMATK;
-	public bool isAvatar;
 	public int upgMaxLv;
 	public int maxATK;
 	public bool isPrev;
@@ -25,7 +24,6 @@ public class ItemElement : ItemElementBase
 	public bool isShortCut;
 	public int itemElement;
 	public bool isHairWigDisp;
-	public int dualEquip;
 	public int id;
 	public bool isEmotion;
 	public bool isAstra;

@@ -82,6 +82,8 @@ public class ItemElementBase
 	public int recyclePoint;
 	public int slot_cap;
 	public int generalValue1;
+	public bool isAvatar;
+	public int dualEquip;
 
 	public bool isWeapon
 	{

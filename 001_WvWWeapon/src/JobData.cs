@@ -2,12 +2,18 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of JobElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// The jobs, one a record, read by seekElementAt, and the job tree they make: every job above the
+/// first names the job it comes from.
 /// </summary>
 public class JobData
 {
 	public int element_count;
 	public JobElement[] elements;
+
+	/// <summary>
+	/// Avatar data of the jobs, kept as read.
+	/// </summary>
+	public byte[] jobAvatarDatBin;
 
 	public JobData()
 	{
@@ -40,32 +46,100 @@ public class JobData
 			JobElement element = elements[i] = new JobElement();
 			element.id = dis.readInt();
 			element.name = dis.readUtf8Len1();
-			element.jobRank = dis.readInt();
 			element.shortname = dis.readUtf8Len1();
 			element.descript = dis.readUtf8Len1();
-			element.job_no = dis.readInt();
+			element.jobRank = dis.readInt();
+			element.formerJobId = dis.readInt();
 			element.is_skill_complete = dis.readBool();
-			element.basicAvatarDisplayMan = dis.readInt();
-			element.basicAvatarDisplayWoman = dis.readInt();
 			element.defAttackSkillNo = dis.readInt();
 			element.weaponCategory = dis.readInt();
-			element.japanese_name = dis.readUtf8Len1();
-			element.job_id = dis.readInt();
-			element.kind = dis.readInt();
-			element.isWeapon = dis.readBool();
-			element.itemsubKind = dis.readInt();
-			element.skillItem = dis.readInt();
 		}
 		return true;
 	}
 
-	public JobElement findById(int id)
+	public void SetJobAvatarDatBin(byte[] bytes)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
+		jobAvatarDatBin = bytes;
+	}
+
+	public JobElement FindByJobID(int id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// Short name of a job, or an empty text for an unknown job.
+	/// </summary>
+	public string GetShortName(int id)
+	{
+		JobElement element = FindByJobID(id);
+		return element == null ? string.Empty : element.shortname;
+	}
+
+	public string GetFullName(int id)
+	{
+		JobElement element = FindByJobID(id);
+		return element == null ? string.Empty : element.name;
+	}
+
+	public int GetElementCount()
+	{
+		return element_count;
+	}
+
+	public int GetJobIndex(int id)
+	{
+		return elements == null ? -1 : Array.FindIndex(elements, element => element.id == id);
+	}
+
+	public JobElement FindByIndex(int index)
+	{
+		return elements[index];
+	}
+
+	/// <summary>
+	/// The first jobs; withSkillIncomplete false leaves out those whose skills are not complete.
+	/// </summary>
+	public JobElement[] GetFirstJobElements(bool withSkillIncomplete)
+	{
+		return FindAll(element => element.jobRank == 1 && (withSkillIncomplete || element.is_skill_complete));
+	}
+
+	public JobElement[] GetSecondJobElements(int jobId)
+	{
+		return FindAll(element => element.jobRank == 2 && element.formerJobId == jobId);
+	}
+
+	public JobElement[] GetThirdJobElements(int jobId)
+	{
+		return FindAll(element => element.jobRank == 3 && element.formerJobId == jobId);
+	}
+
+	/// <summary>
+	/// The jobs that come from a job.
+	/// </summary>
+	public JobElement[] FindElementsByFormer(int jobId)
+	{
+		return FindAll(element => element.formerJobId == jobId);
+	}
+
+	public bool isUpperJob(int id)
+	{
+		JobElement element = FindByJobID(id);
+		return element != null && element.jobRank >= 2;
+	}
+
+	/// <summary>
+	/// Whether other jobs come from this one.
+	/// </summary>
+	public bool CheckJobTree(int id)
+	{
+		return FindElementsByFormer(id).Length > 0;
+	}
+
+	private JobElement[] FindAll(Predicate<JobElement> match)
+	{
+		return elements == null ? new JobElement[0] : Array.FindAll(elements, match);
 	}
 
 	public void Dispose()

@@ -1,23 +1,16 @@
 /// <summary>
-/// One row of JobData.
+/// One job: its names, rank on the job tree (1 first, 2 second, 3 third job), the job it comes
+/// from and its default attack and weapon.
 /// </summary>
 public class JobElement
 {
 	public int id;
 	public string name;
-	public int jobRank;
 	public string shortname;
 	public string descript;
-	public int job_no;
+	public int jobRank;
+	public int formerJobId;
 	public bool is_skill_complete;
-	public int basicAvatarDisplayMan;
-	public int basicAvatarDisplayWoman;
 	public int defAttackSkillNo;
 	public int weaponCategory;
-	public string japanese_name;
-	public int job_id;
-	public int kind;
-	public bool isWeapon;
-	public int itemsubKind;
-	public int skillItem;
 }

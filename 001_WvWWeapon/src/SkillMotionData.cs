@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of SkillMotionElement rows, one a record, read by seekElementAt; rows are looked up by spellcasting_sound_id.
+/// Table of SkillMotionElement rows, one a record, read by seekElementAt; rows are looked up by skill_no.
 /// </summary>
 public class SkillMotionData
 {
@@ -15,14 +15,12 @@ public class SkillMotionData
 		elements = null;
 	}
 
-	public bool create(byte[] bytes, int size)
+	/// <summary>
+	/// Reads the table; each motion name is joined to its motion in motionList.
+	/// </summary>
+	public bool Create(byte[] bytes, MotionData motionList)
 	{
-		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
-		return create(bais);
-	}
-
-	public bool create(InputStream ist)
-	{
+		ByteArrayInputStream ist = new ByteArrayInputStream(bytes, bytes.Length);
 		Clear();
 		FileDataInputStream dis = new FileDataInputStream(ist);
 		short version;
@@ -33,10 +31,11 @@ public class SkillMotionData
 		{
 			dis.seekElementAt(i);
 			SkillMotionElement element = elements[i] = new SkillMotionElement();
+			element.skill_no = dis.readInt();
+			element.spellcasting_motion = motionList.find(dis.readUtf8Len1());
+			element.invoke_motion = motionList.find(dis.readUtf8Len1());
+			element.adjustment_motion = motionList.find(dis.readUtf8Len1());
 			element.spellcasting_sound_id = dis.readInt();
-			element.invoke_motion = dis.readInt();
-			element.adjustment_motion = dis.readInt();
-			element.spellcasting_motion = dis.readInt();
 			element.invoke_sound_id = dis.readInt();
 			element.adjustment_effect_id = dis.readInt();
 			element.adjustment_effect_display_time = dis.readFloat();

@@ -1,12 +1,14 @@
 /// <summary>
-/// One row of SkillMotionData.
+/// One row of SkillMotionData: the motions, effects and sounds of a skill's casting, invoking and
+/// adjusting.
 /// </summary>
 public class SkillMotionElement
 {
+	public int skill_no;
+	public MotionElement spellcasting_motion;
+	public MotionElement invoke_motion;
+	public MotionElement adjustment_motion;
 	public int spellcasting_sound_id;
-	public int invoke_motion;
-	public int adjustment_motion;
-	public int spellcasting_motion;
 	public int invoke_sound_id;
 	public int adjustment_effect_id;
 	public float adjustment_effect_display_time;

@@ -6301,5 +6301,13 @@ public static class StringTable
 		window_button_room_menu_6,
 		window_left_title_03,
 		yes,
+		TABLE_COMMON_ATTACK,
+		TABLE_COMMON_MAGIC_ATTACK,
+		TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TITLE,
+		TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TEXT,
+		COUNT_COIN,
+		SHOP_STACK,
+		SHOP_COST,
+		WVW_CONFIRM_MSG_RETURN,
 	}
 }

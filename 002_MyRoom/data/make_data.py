@@ -134,8 +134,9 @@ def system_dat():
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01"}, {"skill_no": 102, "mot_anim_name": "cast01"}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
-		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1},
-		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1},
+		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 11, "name": "Knight", "shortname": "KNT", "jobRank": 2, "formerJobId": 1},
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "accept_npc": 10},
@@ -149,7 +150,7 @@ def system_dat():
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
-	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"id": 1, "url": "help/1.html", "helpItemName": "Moving"}])
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],

@@ -1339,7 +1339,7 @@ public partial class CommonUtil : CommonApiBase
 	//フォーマットされた名前を取得（アイテム名・武器種別名・レベルを纏めた物）
 	public static string FormatItemName(ItemElement ele, FullItemInfo stack)
 	{
-		if( ele.IsWeapon() )
+		if( ele.isWeapon )
 		{	//武器
 			string tname = string.Empty;
 			if( stack.uneven_reduce == 1 )
@@ -1352,7 +1352,7 @@ public partial class CommonUtil : CommonApiBase
 			                stack.build_lv
 			                );
 		}
-		if( ele.IsArmor() )
+		if( ele.isArmor )
 		{	//防具
 			if( FortuneData.Check(ele) )
 			{

@@ -75,7 +75,7 @@ public class CopperCoinGashaManager : WindowManager
 		if (flag == 0)
 		{
 			// 初回のみヒントを表示
-			ShowOKWindow(m_gasha_window, StringTable.GetStringTable(StringTable.TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TITLE), StringTable.GetStringTable(StringTable.TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TEXT));
+			ShowOKWindow(m_gasha_window, StringTable.GetStringTable(StringTable.TableData.TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TITLE), StringTable.GetStringTable(StringTable.TableData.TABLE_CAPERCOIN_CASINO_LINEUP_HINT_TEXT));
 			PlayerPrefs.SetInt(FIRST_FLAG_DATA_NAME, 1);
 		}
 	}

@@ -12,16 +12,16 @@ public class CopperCoinGashaWeaponArmorBarInitializer : CopperCoinGashaLineupBar
 		// or moves up to the first when there is no attack.
 		if (ele.maxATK != 0)
 		{
-			bar.status_label1.text = string.Format(StringTable.GetStringTable(StringTable.TABLE_COMMON_ATTACK) + "{0}～{1}", ele.minATK, ele.maxATK);
+			bar.status_label1.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_COMMON_ATTACK) + "{0}～{1}", ele.minATK, ele.maxATK);
 
 			if (ele.maxMATK != 0)
 			{
-				bar.status_label2.text = string.Format(StringTable.GetStringTable(StringTable.TABLE_COMMON_MAGIC_ATTACK) + "{0}～{1}", ele.minMATK, ele.maxMATK);
+				bar.status_label2.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_COMMON_MAGIC_ATTACK) + "{0}～{1}", ele.minMATK, ele.maxMATK);
 			} else {
 				bar.status_label2.gameObject.SetActive(false);
 			}
 		} else if (ele.maxMATK != 0) {
-			bar.status_label1.text = string.Format(StringTable.GetStringTable(StringTable.TABLE_COMMON_MAGIC_ATTACK) + "{0}～{1}", ele.minMATK, ele.maxMATK);
+			bar.status_label1.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_COMMON_MAGIC_ATTACK) + "{0}～{1}", ele.minMATK, ele.maxMATK);
 			bar.status_label2.gameObject.SetActive(false);
 		} else {
 			// Neither value set hides both stat labels.

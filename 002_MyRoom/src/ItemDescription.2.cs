@@ -62,7 +62,7 @@ public static partial class ItemDescription
 
         foreach (int tar_job in alljob_list)
         {
-            JobElement ele = GlobalResources.GLOBAL_RESOURCES.jobData.findById(tar_job);
+            JobElement ele = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(tar_job);
             if (ele == null) continue;
 
             if (GlobalResources.GLOBAL_RESOURCES.jobData.isUpperJob(tar_job))
@@ -99,7 +99,7 @@ public static partial class ItemDescription
 
         foreach (int job_id in can_jobs)
         {
-            jEle = GlobalResources.GLOBAL_RESOURCES.jobData.findById(job_id);
+            jEle = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(job_id);
             if (jEle == null) continue;
 
             if (jEle.id == req_job)

@@ -410,11 +410,11 @@ public class TradeMenuWindow : UiPanelControl
                         m_equipElementData[i].itemInfo = new ItemInfo(item.itemUniqueNo, item.itemNo, item.itemCount);
                         m_equipElementData[i].equipElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
                         m_equipElementData[i].uniqueID = item.itemUniqueNo;
-                        if (m_equipElementData[i].equipElement.itemKind == ItemElementBase.ItemKind.Weapon)
+                        if (m_equipElementData[i].equipElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                         {
                             SetWeaponUniqueInfo(item.itemUniqueNo, i);
                         }
-                        else if (m_equipElementData[i].equipElement.itemKind == ItemElementBase.ItemKind.Cloth)
+                        else if (m_equipElementData[i].equipElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                         {
                             SetClothUniqueInfo(item.itemUniqueNo, i);
                         }

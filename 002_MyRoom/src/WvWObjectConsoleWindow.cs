@@ -137,7 +137,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 		m_LeftTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.SKILL_BAR_TITLE);
 		m_RightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.SKILL_DESC_TITLE);
 		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.OK);
-		m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.BACK);
+		m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.BACK);
 		// The "?" is appended to the string-table text as it stands.
 		m_HaveCristalNameLabel.text = StringTable.GetStringTable(StringTable.TableData.LEFT_CRISYAL_COUNT) + "?";
 
@@ -740,7 +740,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 						{
 							yesOrNoWindow.SetButtonLabel(
 								StringTable.GetStringTable(StringTable.TableData.MOVE),
-								StringTable.GetStringTable(StringTable.WVW_CONFIRM_MSG_RETURN));
+								StringTable.GetStringTable(StringTable.TableData.WVW_CONFIRM_MSG_RETURN));
 						}
 
 						yesOrNoWindow.SetModal();

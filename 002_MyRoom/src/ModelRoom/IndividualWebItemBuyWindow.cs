@@ -67,7 +67,7 @@ namespace ModelRoom
             // get_res is reused here, so the maintenance result no longer matters after this call.
             yield return GachaWindowManager.GetCoinInfo(delegate(int coin, bool res) {
                 num_coin = coin;
-                coin_text = string.Format(StringTable.GetStringTable(StringTable.COUNT_COIN), num_coin);
+                coin_text = string.Format(StringTable.GetStringTable(StringTable.TableData.COUNT_COIN), num_coin);
                 get_res = res;
             }, this);
 
@@ -167,10 +167,10 @@ namespace ModelRoom
 
             m_BuyItemNameLabel.text = m_ProductItem.name;
             m_BuyItemDetailLabel.text = m_ProductItem.explain1;
-            item_cost_text = string.Format(StringTable.GetStringTable(StringTable.SHOP_COST), m_ProductItem.price);
+            item_cost_text = string.Format(StringTable.GetStringTable(StringTable.TableData.SHOP_COST), m_ProductItem.price);
             CommonUtilBase.DeleteConnectDialog();
 
-            item_count_text = string.Format(StringTable.GetStringTable(StringTable.SHOP_STACK), m_ProductItem.stack);
+            item_count_text = string.Format(StringTable.GetStringTable(StringTable.TableData.SHOP_STACK), m_ProductItem.stack);
             item_weight = item.weight;
             itemIcon.SetItemInfo(item);
         }
