@@ -64,6 +64,10 @@ public class MasterDataTests
 
 		QuestElement quest = quests.find(2);
 		Assert.Equal("Herb Gathering", quest.quest_name);
+		Assert.Equal(QuestElement.QUEST_KIND.COLLECT, (QuestElement.QUEST_KIND)quest.quest_kind);
+		Assert.Equal(3001, quest.targetItem1.id);
+		Assert.Equal(5, quest.targetItem1.num);
+		Assert.Equal(500, quests.find(1).targetMob1.id);
 		NPCElement giver = npcs.find(quest.accept_npc);
 		Assert.Equal("Merchant", giver.name);
 		Assert.Equal(5, giver.shopNo);

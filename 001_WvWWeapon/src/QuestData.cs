@@ -34,16 +34,24 @@ public class QuestData
 			dis.seekElementAt(i);
 			QuestElement element = elements[i] = new QuestElement();
 			element.quest_id = dis.readInt();
-			element.targetItem1 = dis.readInt();
-			element.targetItem2 = dis.readInt();
-			element.targetItem3 = dis.readInt();
-			element.targetMob1 = dis.readInt();
-			element.targetMob2 = dis.readInt();
-			element.targetMob3 = dis.readInt();
+			element.targetItem1.id = dis.readInt();
+			element.targetItem1.num = dis.readInt();
+			element.targetItem2.id = dis.readInt();
+			element.targetItem2.num = dis.readInt();
+			element.targetItem3.id = dis.readInt();
+			element.targetItem3.num = dis.readInt();
+			element.targetMob1.id = dis.readInt();
+			element.targetMob1.num = dis.readInt();
+			element.targetMob2.id = dis.readInt();
+			element.targetMob2.num = dis.readInt();
+			element.targetMob3.id = dis.readInt();
+			element.targetMob3.num = dis.readInt();
 			element.isWorldQuest = dis.readBool();
 			element.isEventColQuest = dis.readBool();
 			element.transferMap = dis.readInt();
 			element.quest_name = dis.readUtf8Len1();
+			element.genre = dis.readUtf8Len1();
+			element.recommend_Level = dis.readInt();
 			element.campaignId = dis.readUtf8Len1();
 			element.isGuerrillaRaidQuest = dis.readBool();
 			element.accept_npc = dis.readInt();
@@ -120,7 +128,11 @@ public class QuestData
 			element.level_upper_limit = dis.readInt();
 			element.finish_world_item_id = dis.readInt();
 			element.finish_item_id = dis.readInt();
-			element.feature_nos = dis.readInt();
+			element.feature_nos = new byte[dis.readByte()];
+			for (int j = 0; j < element.feature_nos.Length; j++)
+			{
+				element.feature_nos[j] = dis.readByte();
+			}
 			element.is_job_master = dis.readBool();
 			element.is_rein_job = dis.readBool();
 			element.isExpired = dis.readBool();

@@ -1,15 +1,58 @@
 /// <summary>
-/// One row of QuestData.
+/// One row of QuestData: a quest, its targets (monsters to defeat, items to collect), who gives
+/// it, its rewards and when it can be taken.
 /// </summary>
 public class QuestElement
 {
+	/// <summary>
+	/// What a quest asks for, as the quest table stores it.
+	/// </summary>
+	public enum QUEST_KIND
+	{
+		NONE = 0,
+		DEFEAT = 1,
+		COLLECT = 2,
+		COMPOUND = 3,
+		COUNT = 4,
+		ACHIEVE = 5,
+		BOSS = 6,
+		ASSAULT = 7,
+		ASSAULT_BOSS = 8,
+		SPECIAL_ASSAULT = 9,
+		SPECIAL_DEFEAT = 10,
+		ISLAND_INVASION = 11,
+		EVENT = 12,
+		BANNER = 13,
+		GUIDELINE = 14,
+	}
+
+	/// <summary>
+	/// A monster or item of the quest and how many.
+	/// </summary>
+	public class Target
+	{
+		public int id;
+		public int num;
+	}
+
+	public string genre;
+	public int recommend_Level;
+
+	/// <summary>
+	/// Whether a job may take the quest: every job when no job is listed.
+	/// </summary>
+	public bool checkFeature(int jobNo)
+	{
+		return feature_nos.Length == 0 || System.Array.IndexOf(feature_nos, (byte)jobNo) >= 0;
+	}
+
 	public int quest_id;
-	public int targetItem1;
-	public int targetItem2;
-	public int targetItem3;
-	public int targetMob1;
-	public int targetMob2;
-	public int targetMob3;
+	public Target targetItem1 = new Target();
+	public Target targetItem2 = new Target();
+	public Target targetItem3 = new Target();
+	public Target targetMob1 = new Target();
+	public Target targetMob2 = new Target();
+	public Target targetMob3 = new Target();
 	public bool isWorldQuest;
 	public bool isEventColQuest;
 	public int transferMap;
@@ -90,7 +133,7 @@ public class QuestElement
 	public int level_upper_limit;
 	public int finish_world_item_id;
 	public int finish_item_id;
-	public int feature_nos;
+	public byte[] feature_nos = new byte[0];
 	public bool is_job_master;
 	public bool is_rein_job;
 	public bool isExpired;

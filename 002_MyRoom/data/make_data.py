@@ -52,7 +52,9 @@ def plain_ints(ints):
 def columns(cs_file):
 	"""The (field, read) pairs of a table reader, in order."""
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
-	return re.findall(r"element\.([\w.]+) = dis\.(read\w+)\(\)", text)
+	# A list read as a count and its items (new byte[dis.readByte()]) ships empty: its count 0.
+	return [(m.group(1), m.group(2) or m.group(3)) for m in
+		re.finditer(r"element\.([\w.]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
 
 
 def rows_of(cs_file, values):
@@ -139,8 +141,8 @@ def system_dat():
 		{"id": 11, "name": "Knight", "shortname": "KNT", "jobRank": 2, "formerJobId": 1},
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
-		{"quest_id": 1, "quest_name": "First Steps", "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "accept_npc": 11},
+		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.IO;
+using static SysmotionElement;
 
 public partial class GlobalResourceLoader
 {

@@ -191,13 +191,13 @@ namespace UGUI
             int kind = info.element.quest_kind;
             switch (kind)
             {
-                case (int)QuestElement.QUEST_KIND.ELIMINATION:
-                case (int)QuestElement.QUEST_KIND.COLLECTION:
-                case (int)QuestElement.QUEST_KIND.ELIMINATION_COLLECTION:
+                case (int)QuestElement.QUEST_KIND.DEFEAT:
+                case (int)QuestElement.QUEST_KIND.COLLECT:
+                case (int)QuestElement.QUEST_KIND.COMPOUND:
                     {
                         // Elimination and elimination-collection both list monster counts;
                         // collection skips this block.
-                        if (kind != (int)QuestElement.QUEST_KIND.COLLECTION)
+                        if (kind != (int)QuestElement.QUEST_KIND.COLLECT)
                         {
                             // Only three target slots exist, so the count arrays must hold no more
                             // than three entries, matched to targets by index.
@@ -225,7 +225,7 @@ namespace UGUI
 
                         // Collection and elimination-collection list item counts, appended after
                         // any monster lines in the same text.
-                        if (kind != (int)QuestElement.QUEST_KIND.ELIMINATION)
+                        if (kind != (int)QuestElement.QUEST_KIND.DEFEAT)
                         {
                             QuestTargetInfo[] targets = new QuestTargetInfo[]
                             {
@@ -249,7 +249,7 @@ namespace UGUI
                 case (int)QuestElement.QUEST_KIND.ISLAND_INVASION:
                     builder.Append(StringTable.GetStringTable(StringTable.TableData.SystemProgressDetailIslandInvasion));
                     break;
-                case (int)QuestElement.QUEST_KIND.ACHIEVEMENT:
+                case (int)QuestElement.QUEST_KIND.ACHIEVE:
                     {
                         // Each achievement is a bullet line, coloured by its cleared flag alone,
                         // with no count shown.

@@ -58,7 +58,7 @@ namespace Torrelix.AutoGuide.ActionNode
             var ele = info.element;
             // Collection quests only; for any other kind the delivery nodes keep their previous
             // parameters untouched.
-            if ((QuestElement.QUEST_KIND)ele.quest_kind != QuestElement.QUEST_KIND.COLLECT_ITEM)
+            if ((QuestElement.QUEST_KIND)ele.quest_kind != QuestElement.QUEST_KIND.COLLECT)
                 return;
 
             // 未完了の課題が無ければ、何もしない

@@ -33,7 +33,7 @@ namespace Torrelix.AutoGuide.ActionNode
             // 納品モードでなければ、何もしない
             var info = SceneManager.questProgressManager.currentQuestProgressInfo;
             var ele = info.element;
-            if ((QuestElement.QUEST_KIND)ele.quest_kind != QuestElement.QUEST_KIND.MONSTER_DEFEAT)
+            if ((QuestElement.QUEST_KIND)ele.quest_kind != QuestElement.QUEST_KIND.DEFEAT)
                 return;
 
             // 未完了の課題が無ければ、何もしない
