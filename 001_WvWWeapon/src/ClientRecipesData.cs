@@ -50,6 +50,8 @@ public class ClientRecipesData
 			element.jpName = dis.readUtf8Len1();
 			element.isAccessory = dis.readBool();
 			element.upgMaxLv = dis.readInt();
+			element.category_name = dis.readUtf8Len1();
+			element.usable_skill = dis.readInt();
 		}
 		return true;
 	}

@@ -20,4 +20,6 @@ public class ClientRecipesElement
 	public string jpName;
 	public bool isAccessory;
 	public int upgMaxLv;
+	public string category_name;
+	public int usable_skill;
 }

@@ -47,6 +47,11 @@ public class FurnitureData
 			element.furniture_element = dis.readInt();
 			element.is_pattern = dis.readBool();
 			element.icon_name = dis.readUtf8Len1();
+			element.collider_center = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.collider_size = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.marker_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.name_height = dis.readFloat();
+			element.sale_gp = dis.readInt();
 		}
 		return true;
 	}

@@ -17,4 +17,9 @@ public class FurnitureElement
 	public int furniture_element;
 	public bool is_pattern;
 	public string icon_name;
+	public UnityEngine.Vector3 collider_center;
+	public UnityEngine.Vector3 collider_size;
+	public UnityEngine.Vector3 marker_position;
+	public float name_height;
+	public int sale_gp;
 }

@@ -39,6 +39,9 @@ public class GuildRoomFacilityData
 			element.level_up_table = dis.readInt();
 			element.description = dis.readUtf8Len1();
 			element.type = dis.readInt();
+			element.cost = dis.readInt();
+			element.min_rental_day = dis.readInt();
+			element.max_rental_day = dis.readInt();
 		}
 		return true;
 	}

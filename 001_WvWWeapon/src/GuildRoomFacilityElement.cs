@@ -9,4 +9,7 @@ public class GuildRoomFacilityElement
 	public int level_up_table;
 	public string description;
 	public int type;
+	public int cost;
+	public int min_rental_day;
+	public int max_rental_day;
 }

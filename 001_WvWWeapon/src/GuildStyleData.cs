@@ -39,6 +39,9 @@ public class GuildStyleData
 			element.effect_value2 = dis.readInt();
 			element.style_description = dis.readUtf8Len1();
 			element.unlock_info = dis.readInt();
+			element.base_cost = dis.readInt();
+			element.min_day = dis.readInt();
+			element.max_day = dis.readInt();
 		}
 		return true;
 	}

@@ -9,4 +9,7 @@ public class GuildStyleElement
 	public int effect_value2;
 	public string style_description;
 	public int unlock_info;
+	public int base_cost;
+	public int min_day;
+	public int max_day;
 }

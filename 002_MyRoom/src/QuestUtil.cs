@@ -118,16 +118,16 @@ public sealed partial class QuestUtil : QuestUtilBase
 			return string.Empty;
 		case QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER:
 		case QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER:
-			return GlobalResources.GLOBAL_RESOURCES.stringTable.QuestOrderAccept;
+			return StringTable.GetStringTable(StringTable.TableData.QuestOrderAccept);
 		case QuestUtilInfo.OrderCategory.NO_ORDER:
-			return GlobalResources.GLOBAL_RESOURCES.stringTable.QuestOrderNone;
+			return StringTable.GetStringTable(StringTable.TableData.QuestOrderNone);
 		case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
 		case QuestUtilInfo.OrderCategory.PC_REPORT_OREDR:
-			return GlobalResources.GLOBAL_RESOURCES.stringTable.QuestOrderReport;
+			return StringTable.GetStringTable(StringTable.TableData.QuestOrderReport);
 		case QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN:
-			return GlobalResources.GLOBAL_RESOURCES.stringTable.QuestOrderMultiJoin;
+			return StringTable.GetStringTable(StringTable.TableData.QuestOrderMultiJoin);
 		case QuestUtilInfo.OrderCategory.CLEAR_ORDER:
-			return GlobalResources.GLOBAL_RESOURCES.stringTable.QuestOrderClear;
+			return StringTable.GetStringTable(StringTable.TableData.QuestOrderClear);
 		}
 	}
 
@@ -165,14 +165,14 @@ public sealed partial class QuestUtil : QuestUtilBase
 			case QuestUtilInfo.OrderCategory.CLEAR_ORDER:
 			case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
 			case QuestUtilInfo.OrderCategory.PC_REPORT_OREDR:
-				text = string.Format("$1 / ", questElement.quest_name, GlobalResources.GLOBAL_RESOURCES.stringTable.Point, progress);
+				text = string.Format("$1 / ", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.Point), progress);
 				// The raid capacity suffix is shown only on accept orders for guild raid quests
 				// with a positive capacity.
 				if (category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 				{
 					if (IsGuildRaidQuest(questElement) && questElement.graid_capacity > 0)
 					{
-						text += string.Format(GlobalResources.GLOBAL_RESOURCES.stringTable.MapRaidCount, questElement.graid_capacity);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCount), questElement.graid_capacity);
 					}
 				}
 				break;
@@ -181,7 +181,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 				// For MAP_QUEST_JOIN, roomInfo must have a value. Reading Value on an empty
 				// nullable throws InvalidOperationException.
 				PvpRoomInfo value = roomInfo.Value;
-				text = string.Format("$1 / ", questElement.quest_name, GlobalResources.GLOBAL_RESOURCES.stringTable.JoinMember, value.comment);
+				text = string.Format("$1 / ", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.JoinMember), value.comment);
 				break;
 			}
 			case QuestUtilInfo.OrderCategory.NO_ORDER:
@@ -205,7 +205,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		{
 			if (_questElement.accept_npc != 0)
 			{
-				string text2 = GlobalResources.GLOBAL_RESOURCES.stringTable.NPCLink;
+				string text2 = StringTable.GetStringTable(StringTable.TableData.NPCLink);
 				// The giver line is added only when both the NPC and its field are found in the
 				// tables.
 				NPCElement nPCElement = GlobalResources.GLOBAL_RESOURCES.npcData[_questElement.accept_npc];
@@ -240,27 +240,27 @@ public sealed partial class QuestUtil : QuestUtilBase
 			if (_questElement.is_job_master)
 			{
 				string text5 = text4;
-				text4 = text5 + string.Empty + GlobalResources.GLOBAL_RESOURCES.stringTable.JobMasterOnly + "：" + text3 + "\n";
+				text4 = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.JobMasterOnly) + "：" + text3 + "\n";
 			}
 			if (_questElement.is_rein_job)
 			{
 				string text5 = text4;
-				text4 = text5 + string.Empty + GlobalResources.GLOBAL_RESOURCES.stringTable.ReinJobModeOnly + string.Empty + text3;
+				text4 = text5 + string.Empty + StringTable.GetStringTable(StringTable.TableData.ReinJobModeOnly) + string.Empty + text3;
 			}
 			// The required-job block appears only if the job-master or rein-job flag added text. A
 			// feature list alone adds nothing.
 			if (text4.Length != 0)
 			{
-				text = text + GlobalResources.GLOBAL_RESOURCES.stringTable.NecessaryFeature + string.Empty;
+				text = text + StringTable.GetStringTable(StringTable.TableData.NecessaryFeature) + string.Empty;
 				text += text4;
 			}
 		}
-		text = text + string.Empty + string.Format(GlobalResources.GLOBAL_RESOURCES.stringTable.CompleteConditionLink, ConvertQuestRewardString(_questElement, _campaignElement));
+		text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.CompleteConditionLink), ConvertQuestRewardString(_questElement, _campaignElement));
 		if (_category == QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN && _roominfo.HasValue)
 		{
-			text = text + GlobalResources.GLOBAL_RESOURCES.stringTable.JoinMember + string.Empty;
+			text = text + StringTable.GetStringTable(StringTable.TableData.JoinMember) + string.Empty;
 			PvpRoomInfo value2 = _roominfo.Value;
-			text = text + string.Empty + string.Format(GlobalResources.GLOBAL_RESOURCES.stringTable.JoinMemberComment, value2.comment) + "\n";
+			text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.JoinMemberComment), value2.comment) + "\n";
 		}
 		if (_category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || _category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 		{
@@ -276,15 +276,15 @@ public sealed partial class QuestUtil : QuestUtilBase
 					// 0.
 					num = Mathf.Clamp(value.world_server_info.graid_join_num, 0, _questElement.graid_capacity);
 				}
-				text = text + string.Empty + string.Format(GlobalResources.GLOBAL_RESOURCES.stringTable.MapRaidCurrentLink, num, _questElement.graid_capacity) + "\n";
+				text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCurrentLink), num, _questElement.graid_capacity) + "\n";
 			}
 		}
-		text = text + GlobalResources.GLOBAL_RESOURCES.stringTable.CompleteCondition + string.Empty;
+		text = text + StringTable.GetStringTable(StringTable.TableData.CompleteCondition) + string.Empty;
 		text = text + string.Empty + ConvertQuestConditionString(_questElement) + "\n";
 		// The accept-condition line is added only for quests that need a trigger item.
 		if (IsTrigItemQuest(_questElement))
 		{
-			text = text + string.Empty + string.Format(GlobalResources.GLOBAL_RESOURCES.stringTable.AcceptCondition, ConvertQuestTrigItemString(_questElement)) + string.Empty;
+			text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.AcceptCondition), ConvertQuestTrigItemString(_questElement)) + string.Empty;
 		}
 		return text;
 	}
