@@ -71,6 +71,8 @@ public class MasterDataTests
 		NPCElement giver = npcs.find(quest.accept_npc);
 		Assert.Equal("Merchant", giver.name);
 		Assert.Equal(5, giver.shopNo);
+		Assert.True(giver.ContainShopNo(6));
+		Assert.False(npcs.find(10).ContainShopNo(6));
 	}
 
 	[Fact]

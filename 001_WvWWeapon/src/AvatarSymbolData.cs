@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of AvatarSymbolElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// The avatar parts, one a record, read by seekElementAt: number, name and model path.
 /// </summary>
 public class AvatarSymbolData
 {
@@ -34,6 +34,8 @@ public class AvatarSymbolData
 			dis.seekElementAt(i);
 			AvatarSymbolElement element = elements[i] = new AvatarSymbolElement();
 			element.id = dis.readInt();
+			element.name = dis.readUtf8Len1();
+			element.path = dis.readUtf8Len1();
 		}
 		return true;
 	}

@@ -13,4 +13,6 @@ public class JobElement
 	public bool is_skill_complete;
 	public int defAttackSkillNo;
 	public int weaponCategory;
+	public AvatarDisplay basicAvatarDisplayMan;
+	public AvatarDisplay basicAvatarDisplayWoman;
 }

@@ -61,6 +61,11 @@ public class NPCData
 			element.hideConditionId = dis.readUtf8Len1();
 			element.showConditionId = dis.readUtf8Len1();
 			element.receive_damage = dis.readInt();
+			element.eventNo = dis.readInt();
+			element.value[0] = dis.readInt();
+			element.value[1] = dis.readInt();
+			element.value[2] = dis.readInt();
+			element.value[3] = dis.readInt();
 		}
 		return true;
 	}

@@ -31,4 +31,18 @@ public class NPCElement
 	public string hideConditionId;
 	public string showConditionId;
 	public int receive_damage;
+	public int eventNo;
+
+	/// <summary>
+	/// The numbers the NPC's service opens with (shop, recipe list, storage).
+	/// </summary>
+	public int[] value = new int[4];
+
+	/// <summary>
+	/// Whether the NPC serves the shop: its own shop or one of its service numbers.
+	/// </summary>
+	public bool ContainShopNo(int shop_no)
+	{
+		return shopNo == shop_no || System.Array.IndexOf(value, shop_no) >= 0;
+	}
 }

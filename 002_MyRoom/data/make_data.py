@@ -54,7 +54,7 @@ def columns(cs_file):
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
 	# A list read as a count and its items (new byte[dis.readByte()]) ships empty: its count 0.
 	return [(m.group(1), m.group(2) or m.group(3)) for m in
-		re.finditer(r"element\.([\w.]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
+		re.finditer(r"element\.([\w.\[\]]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
 
 
 def rows_of(cs_file, values):
@@ -108,6 +108,7 @@ def system_dat():
 		[("readByte", i), ("readUtf8Len1", n), ("readUtf8Len1", n), ("readByte", r), ("readByte", g), ("readByte", b),
 			("readUtf8Len1", ""), ("readUtf8Len1", "")]
 		for i, n, r, g, b in [(0, "Black", 20, 20, 20), (1, "Brown", 128, 64, 0), (2, "Blond", 240, 220, 130)]])
+	files["AAvatarSymbolDatabin"] = table([[("readInt", i + 1), ("readUtf8Len1", "part%d" % i), ("readUtf8Len1", "Avatar/part%d" % i)] for i in (0, 1)])
 	for sex, name in ((0, "Male"), (1, "Female")):
 		for suffix in ("", "_Item"):
 			files["CChara_Parts%s%sbin" % (name, suffix)] = table([
@@ -146,7 +147,7 @@ def system_dat():
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6},
 	])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [

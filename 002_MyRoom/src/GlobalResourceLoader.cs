@@ -102,6 +102,9 @@ public partial class GlobalResourceLoader
 		dst(0.200f);
 		yield return null;
 
+		// The part names of the parts lists resolve through the avatar symbol table.
+		LoadAvatarSymbolData(BundleResourceLoadBin(zip, datBundle, 'A' + "AvatarSymbolData"));
+
 		path			= 'C' + "Chara_PartsMale";
 		bytes			= BundleResourceLoadBin(zip, datBundle, path);
 		System.Collections.Generic.List<CharactorPartsInfo> male = CreatePartsList(bytes, path);
