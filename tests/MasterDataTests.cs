@@ -52,6 +52,28 @@ public class MasterDataTests
 		Assert.Null(items.find(9999));
 	}
 
+	/// <summary>
+	/// Every other table the start-up loads ships one row, which its own reader must read whole.
+	/// </summary>
+	[Theory]
+	[InlineData("GuildRoomFacilityData")]
+	[InlineData("FurnitureData")]
+	[InlineData("GuildRoomHouseRecipeData")]
+	[InlineData("SwitchActionData")]
+	[InlineData("FieldObjectData")]
+	[InlineData("FieldPortalData")]
+	[InlineData("AchievementData")]
+	[InlineData("ItemAvatarSetsData")]
+	public void ShippedTableReadsThroughItsOwnReader(string table)
+	{
+		byte[] bytes = Entry("SystemDat.zip", table[0] + table);
+		Type type = typeof(ItemData).Assembly.GetType(table);
+		object data = Activator.CreateInstance(type);
+		string create = type.GetMethod("create", new[] { typeof(byte[]), typeof(int) }) != null ? "create" : "Create";
+		Assert.Equal(true, type.GetMethod(create, new[] { typeof(byte[]), typeof(int) }).Invoke(data, new object[] { bytes, bytes.Length }));
+		Assert.Equal(1, (int)type.GetField("element_count").GetValue(data));
+	}
+
 	[Fact]
 	public void NpcAndQuestTablesJoinByTheNpcNumber()
 	{

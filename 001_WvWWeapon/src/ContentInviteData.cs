@@ -1,5 +1,4 @@
 using System;
-using Ralrerix.Common.UI;
 
 /// <summary>
 /// Maps a UI window id to the help book linked from its content invite, one byte each.

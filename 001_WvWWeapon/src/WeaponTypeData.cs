@@ -1,6 +1,5 @@
 using UnityEngine;
 using Torrelix;
-using GameCommandEnum;
 //! 武器属性マスタ
 
 

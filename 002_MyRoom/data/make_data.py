@@ -50,11 +50,18 @@ def plain_ints(ints):
 
 
 def columns(cs_file):
-	"""The (field, read) pairs of a table reader, in order."""
+	"""The (field, read) pairs of a table reader, in order. A field set from several reads (a
+	Vector3 from three floats) gives one column per read; a list read as its count and items
+	(new byte[dis.readByte()]) ships empty, with its count 0."""
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
-	# A list read as a count and its items (new byte[dis.readByte()]) ships empty: its count 0.
-	return [(m.group(1), m.group(2) or m.group(3)) for m in
-		re.finditer(r"element\.([\w.\[\]]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
+	cols = []
+	for m in re.finditer(r"element\.([\w.\[\]]+) = ([^;]*dis\.read[^;]*);", text):
+		if re.search(r"\[[A-Za-z_]\w*\]", m.group(1)):
+			continue  # an item of a list read in a loop; the list ships empty
+		reads = re.findall(r"dis\.(read\w+)\(\)", m.group(2))
+		for k, kind in enumerate(reads):
+			cols.append((m.group(1) if len(reads) == 1 else "%s.%d" % (m.group(1), k), kind))
+	return cols
 
 
 def rows_of(cs_file, values):
@@ -91,6 +98,16 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 	"30-MexiKotolys", "31-AyaMorino", "32-Skadi", "33-Undersmoker", "34-PoiPoiDancer",
 	"35-RinKawase", "36-Imomusume", "37-Planetailrings", "38-Stellaglare", "39-Pikopikopi",
 	"40-Fukukoyama", "41-Delwind", "42-Mondfunkelnd")]
+
+
+# Tables loaded at start-up whose rows need no particular values; each ships one row.
+GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
+	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData", "FurnitureData",
+	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
+	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
+	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
+	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "BuffExData", "ItemAvatarSetsData",
+	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
 
 def system_dat():
@@ -159,6 +176,8 @@ def system_dat():
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
+	for name in GENERATED_TABLES:
+		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],

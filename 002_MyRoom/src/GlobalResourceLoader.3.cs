@@ -122,5 +122,34 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadFieldSpecialInfoList(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldSpecials"));
         LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
         LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
+        LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
+        LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
+        LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
+        LoadGuildRoomFacilityLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityLevelUpData"));
+        LoadGuildRoomSeedItemData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomSeedItemData"));
+        LoadGuildRoomSeedLotteryData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomSeedLotteryData"));
+        LoadFurnitureData(BundleResourceLoadBin(zip, datBundle, 'F' + "FurnitureData"));
+        LoadFurniturePlacementData(BundleResourceLoadBin(zip, datBundle, 'F' + "FurniturePlacementData"));
+        LoadGuildRoomHouseCategoryData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomHouseCategoryData"));
+        LoadGuildRoomHouseLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomHouseLevelUpData"));
+        LoadGuildRoomHouseRecipeData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomHouseRecipeData"));
+        LoadGuildRoomHouseSlotData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomHouseSlotData"));
+        LoadSwitchActionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SwitchActionData"));
+        LoadAppTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'A' + "AppTutorialMovieData"));
+        LoadFixedShortcutSettingsData(BundleResourceLoadBin(zip, datBundle, 'F' + "FixedShortcutSettingsData"));
+        LoadFieldStatusData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldStatusData"));
+        LoadFieldObjectData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldObjectData"));
+        LoadCustomNPCData(BundleResourceLoadBin(zip, datBundle, 'C' + "CustomNPCData"));
+        LoadSiegeTimeTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeTimeTableData"));
+        LoadStatusUpDefsData(BundleResourceLoadBin(zip, datBundle, 'S' + "StatusUpDefsData"));
+        LoadMonsterRaceData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterRaceData"));
+        LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
+        LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
+        LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
+        LoadAISkillSetData(BundleResourceLoadBin(zip, datBundle, 'A' + "AISkillSetData"));
+        LoadFixedCameraSettingsData(BundleResourceLoadBin(zip, datBundle, 'F' + "FixedCameraSettingsData"));
+        LoadFieldPortalData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldPortalData"));
+        LoadAchievementData(BundleResourceLoadBin(zip, datBundle, 'A' + "AchievementData"));
+        LoadWvWTimeTableData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWTimeTableData"));
     }
 }
