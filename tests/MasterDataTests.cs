@@ -52,6 +52,28 @@ public class MasterDataTests
 		Assert.Null(items.find(9999));
 	}
 
+	/// <summary>
+	/// Every other table the start-up loads ships one row, which its own reader must read whole.
+	/// </summary>
+	[Theory]
+	[InlineData("GuildRoomFacilityData")]
+	[InlineData("FurnitureData")]
+	[InlineData("GuildRoomHouseRecipeData")]
+	[InlineData("SwitchActionData")]
+	[InlineData("FieldObjectData")]
+	[InlineData("FieldPortalData")]
+	[InlineData("AchievementData")]
+	[InlineData("ItemAvatarSetsData")]
+	public void ShippedTableReadsThroughItsOwnReader(string table)
+	{
+		byte[] bytes = Entry("SystemDat.zip", table[0] + table);
+		Type type = typeof(ItemData).Assembly.GetType(table);
+		object data = Activator.CreateInstance(type);
+		string create = type.GetMethod("create", new[] { typeof(byte[]), typeof(int) }) != null ? "create" : "Create";
+		Assert.Equal(true, type.GetMethod(create, new[] { typeof(byte[]), typeof(int) }).Invoke(data, new object[] { bytes, bytes.Length }));
+		Assert.Equal(1, (int)type.GetField("element_count").GetValue(data));
+	}
+
 	[Fact]
 	public void NpcAndQuestTablesJoinByTheNpcNumber()
 	{
@@ -64,9 +86,15 @@ public class MasterDataTests
 
 		QuestElement quest = quests.find(2);
 		Assert.Equal("Herb Gathering", quest.quest_name);
+		Assert.Equal(QuestElement.QUEST_KIND.COLLECT, (QuestElement.QUEST_KIND)quest.quest_kind);
+		Assert.Equal(3001, quest.targetItem1.id);
+		Assert.Equal(5, quest.targetItem1.num);
+		Assert.Equal(500, quests.find(1).targetMob1.id);
 		NPCElement giver = npcs.find(quest.accept_npc);
 		Assert.Equal("Merchant", giver.name);
 		Assert.Equal(5, giver.shopNo);
+		Assert.True(giver.ContainShopNo(6));
+		Assert.False(npcs.find(10).ContainShopNo(6));
 	}
 
 	[Fact]

@@ -50,9 +50,18 @@ def plain_ints(ints):
 
 
 def columns(cs_file):
-	"""The (field, read) pairs of a table reader, in order."""
+	"""The (field, read) pairs of a table reader, in order. A field set from several reads (a
+	Vector3 from three floats) gives one column per read; a list read as its count and items
+	(new byte[dis.readByte()]) ships empty, with its count 0."""
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
-	return re.findall(r"element\.([\w.]+) = dis\.(read\w+)\(\)", text)
+	cols = []
+	for m in re.finditer(r"element\.([\w.\[\]]+) = ([^;]*dis\.read[^;]*);", text):
+		if re.search(r"\[[A-Za-z_]\w*\]", m.group(1)):
+			continue  # an item of a list read in a loop; the list ships empty
+		reads = re.findall(r"dis\.(read\w+)\(\)", m.group(2))
+		for k, kind in enumerate(reads):
+			cols.append((m.group(1) if len(reads) == 1 else "%s.%d" % (m.group(1), k), kind))
+	return cols
 
 
 def rows_of(cs_file, values):
@@ -91,6 +100,16 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 	"40-Fukukoyama", "41-Delwind", "42-Mondfunkelnd")]
 
 
+# Tables loaded at start-up whose rows need no particular values; each ships one row.
+GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
+	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData", "FurnitureData",
+	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
+	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
+	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
+	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "BuffExData", "ItemAvatarSetsData",
+	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
+
+
 def system_dat():
 	files = {}
 	files["MMotionMoveData_Cross.cdsbin"] = table([
@@ -106,6 +125,7 @@ def system_dat():
 		[("readByte", i), ("readUtf8Len1", n), ("readUtf8Len1", n), ("readByte", r), ("readByte", g), ("readByte", b),
 			("readUtf8Len1", ""), ("readUtf8Len1", "")]
 		for i, n, r, g, b in [(0, "Black", 20, 20, 20), (1, "Brown", 128, 64, 0), (2, "Blond", 240, 220, 130)]])
+	files["AAvatarSymbolDatabin"] = table([[("readInt", i + 1), ("readUtf8Len1", "part%d" % i), ("readUtf8Len1", "Avatar/part%d" % i)] for i in (0, 1)])
 	for sex, name in ((0, "Male"), (1, "Female")):
 		for suffix in ("", "_Item"):
 			files["CChara_Parts%s%sbin" % (name, suffix)] = table([
@@ -134,27 +154,30 @@ def system_dat():
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01"}, {"skill_no": 102, "mot_anim_name": "cast01"}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
-		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1},
-		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1},
+		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 11, "name": "Knight", "shortname": "KNT", "jobRank": 2, "formerJobId": 1},
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
-		{"quest_id": 1, "quest_name": "First Steps", "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "accept_npc": 11},
+		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6},
 	])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
-	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"id": 1, "url": "help/1.html", "helpItemName": "Moving"}])
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
+	for name in GENERATED_TABLES:
+		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.IO;
+using static SysmotionElement;
 
 public partial class GlobalResourceLoader
 {
@@ -100,6 +101,9 @@ public partial class GlobalResourceLoader
 		GlobalResources.SetColorList(color_list);
 		dst(0.200f);
 		yield return null;
+
+		// The part names of the parts lists resolve through the avatar symbol table.
+		LoadAvatarSymbolData(BundleResourceLoadBin(zip, datBundle, 'A' + "AvatarSymbolData"));
 
 		path			= 'C' + "Chara_PartsMale";
 		bytes			= BundleResourceLoadBin(zip, datBundle, path);
