@@ -157,7 +157,7 @@ public class UiBaseTests
 	}
 
 	[Fact]
-	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindow()
+	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindowOnce()
 	{
 		var go = new GameObject("UiBaseTestWindow");
 		try
@@ -165,6 +165,8 @@ public class UiBaseTests
 			var ok = Child(go, "OkButton");
 			var close = Child(go, "CloseButton");
 			var window = go.AddComponent<RecordingWindow>();
+			window.AddRedirectComponentToAllChild(go);
+			window.AddRedirectComponentToChild(ok);      // a second call must not double the clicks
 
 			ok.SendMessage("OnClick");
 			Assert.Equal(new[] { "OkButton" }, window.clicks);
@@ -222,11 +224,12 @@ public class UiBaseTests
 		var prefab = Resources.Load<GameObject>("OKwindow_Execute");
 		if (prefab.GetComponent<OkWindowExec>() == null)
 		{
-			Child(prefab, "ComfirmationButton");
+			var button = Child(prefab, "ComfirmationButton");
 			var title = Child(prefab, "Title").AddComponent<UILabel>();
 			var message = Child(prefab, "Message").AddComponent<UILabel>();
 			var background = Child(prefab, "Background").AddComponent<UISlicedSprite>();
 			var window = prefab.AddComponent<OkWindowExec>();
+			button.AddComponent<UiComponentControl>().panelControll = window;
 			SetField(window, "m_TitleLabel", title);
 			SetField(window, "m_MessageLbel", message);
 			SetField(window, "Background", background);

@@ -54,6 +54,41 @@ public partial class GameSystemBase : MonoBehaviour
 		get { return Application.persistentDataPath; }
 	}
 
+	/// <summary>画面の座標(ピクセル)を UI ルートの座標(中央が原点)にする.</summary>
+	public static Vector3 GetPositionOnUIRoot(Vector3 screenPosition)
+	{
+		float scale = Screen.height > 0 ? UIRootHeight / Screen.height : 1f;
+		return new Vector3(screenPosition.x * scale - UIRootWidth * 0.5f, screenPosition.y * scale - UIRootHeight * 0.5f, 0f);
+	}
+
+	/// <summary>アプリのバージョン.</summary>
+	public static string appliVersion
+	{
+		get { return Application.version; }
+	}
+
+	/// <summary>サーバーのバージョンと、このクライアントが対応するサーバーのバージョン.</summary>
+	public static string serverVersion;
+	public static string clientcompatibleServerVersion;
+
+	/// <summary>サーバーがクライアントの対応より古いかどうか.</summary>
+	public static bool isOldVerServer;
+
+	/// <summary>ログイン通知を出すかどうか.</summary>
+	public static bool NotifyEnable;
+
+	/// <summary>Google のサインインが使える端末(Android)かどうか.</summary>
+	public static bool IsEnableGooglePlus
+	{
+		get { return Application.platform == RuntimePlatform.Android; }
+	}
+
+	/// <summary>プッシュ通知が使える端末(Android, iOS)かどうか.</summary>
+	public static bool IsEnablePushNotifications
+	{
+		get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; }
+	}
+
 	/// <summary>Web API の URL.</summary>
 	public static string webAPIURL;
 

@@ -2,16 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// ウインドウの基底クラス.
-/// 子オブジェクトの入力(UiComponentControl 経由)を OnChild* で受け取る.
+/// 子オブジェクトの入力を、子に付けた UiComponentControl 経由で OnChild* に受け取る.
 /// </summary>
 public class UiPanelControl : MonoBehaviour
 {
 	/// <summary>
-	/// 子オブジェクトすべてに入力の転送先としてこのウインドウを設定する.
+	/// 派生クラスの初期化. 子の入力の転送はプレハブの UiComponentControl か、AddRedirectComponentToChild で設定する.
 	/// </summary>
 	protected virtual void Awake()
 	{
-		AddRedirectComponentToAllChild(this.gameObject);
 	}
 
 	protected virtual void LateUpdate()
