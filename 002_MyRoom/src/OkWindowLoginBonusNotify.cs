@@ -5,6 +5,9 @@ using UnityEngine;
 /// the callback.
 /// </summary>
 public class OkWindowLoginBonusNotify : OkWindowExec {
+	// プレハブの名前.
+	private const string PrefabName = "OkWindowLoginBonusNotify";
+
 	[SerializeField] UILabel m_nextBonusMessage;
 	[SerializeField] DispItemBarBase m_nowLoginBonusItemBar;
 	[SerializeField] DispItemBarBase m_nextLoginBonusItemBar;

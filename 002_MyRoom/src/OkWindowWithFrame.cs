@@ -5,6 +5,9 @@ using UnityEngine;
 /// OK pop-up with a framed second message; closes on OK or back after running ClickAction.
 /// </summary>
 public class OKWindowWithFrame : UiPanelControl {
+	// プレハブの名前.
+	private const string PrefabName = "OKWindowWithFrame";
+
 
 	[SerializeField] UILabel m_TitleLabel;
 	[SerializeField] UILabel m_OKButtonLabel;

@@ -6,6 +6,9 @@ using UnityEngine;
 /// callback.
 /// </summary>
 public class OKWindowWithItemBar : UiPanelControl {
+	// プレハブの名前.
+	private const string PrefabName = "OKWindowWithItemBar";
+
 
 	[SerializeField] DispItemBarBase m_DispItemBar;
 	[SerializeField] UILabel m_TitleLabel;

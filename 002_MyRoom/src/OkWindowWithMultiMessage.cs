@@ -4,6 +4,9 @@ using UnityEngine;
 /// OK pop-up with a title and several message labels; runs the callback then closes.
 /// </summary>
 public class OKWindowWithMultiMessage : UiPanelControl {
+	// プレハブの名前.
+	private const string PrefabName = "OKWindowWithMultiMessage";
+
 	[SerializeField] UILabel m_title_label;
 	[SerializeField] UILabel[] m_message_labels;
 	[SerializeField] UILabel m_ok_button_label;
