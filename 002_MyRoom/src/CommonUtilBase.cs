@@ -201,6 +201,15 @@ public partial class CommonUtilBase : MonoBehaviour
 		return !string.IsNullOrEmpty(www.error) && !WwwHasHttpError404(www.error);
 	}
 
+	/// <summary>url をブラウザで開く. external が false の時もアプリ内の表示が無いので端末のブラウザで開く.</summary>
+	public static void SpawnBrowser(string url, bool external = true)
+	{
+		if (!string.IsNullOrEmpty(url))
+		{
+			Application.OpenURL(url);
+		}
+	}
+
 	/// <summary>obj をファイルに保存する.</summary>
 	public static void Seialize(string path, object obj)
 	{

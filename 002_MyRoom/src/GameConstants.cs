@@ -98,9 +98,9 @@ public static class GameConstants
 	public const string SHORTCUT_COOLDOWN_END = "_ShortcutCooldownEnd_";
 	public const string SHORCCUT_CURRENT_TIME = "_ShortcutCurrentTime_";
 
-	/// <summary>Web API のホスト. 設定で差し替える.</summary>
-	public static string WebAPIHttpHost = "http://127.0.0.1/";
-	public static string WebAPIHttpsHost = "https://127.0.0.1/";
+	/// <summary>Web API のホスト. 設定(環境変数 GAME_WEBAPI_HTTP_HOST / GAME_WEBAPI_HTTPS_HOST)から読む.</summary>
+	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
+	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
 
 	/// <summary>WvW サーバーの番号.</summary>
 	private static readonly HashSet<int> s_WvWServerNos = new HashSet<int>();
