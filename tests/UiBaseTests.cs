@@ -23,6 +23,12 @@ public class UiBaseTests
 		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
+	static void Press(KeyCode key)
+	{
+		InputState.Down.Add(key);
+		EngineLoop.Step();
+	}
+
 	static GameObject Child(GameObject parent, string name, Vector3 position = default)
 	{
 		var go = new GameObject(name);
@@ -173,13 +179,16 @@ public class UiBaseTests
 
 			var focus = UIFocusableComponent.CreateAndSetFocus(new[] { ok, close }, UIFocusableComponent.OperationMode.VERTICAL, go);
 			focus.SetCancelButtonChange(close);
-			focus.Submit();                              // the decide key clicks the selection
+			Press(KeyCode.Return);                       // the decide key clicks the selection
 			Assert.Equal(new[] { "OkButton", "OkButton" }, window.clicks);
-			focus.Cancel();                              // first to the close button
+			Press(KeyCode.Escape);                       // first to the close button
 			Assert.Same(close, focus.selectedObject);
 			Assert.Equal(0, window.backs);
-			focus.Cancel();                              // then back
+			Press(KeyCode.Escape);                       // then back
 			Assert.Equal(1, window.backs);
+			Press(KeyCode.UpArrow);
+			Assert.Same(ok, focus.selectedObject);
+			Assert.True(focus.isUp);
 		}
 		finally
 		{

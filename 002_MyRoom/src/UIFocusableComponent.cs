@@ -277,18 +277,52 @@ public class UIFocusableComponent : MonoBehaviour
 		}
 	}
 
+	/// <summary>フォーカス中の毎フレームのキー入力の処理. 無い時は CheckEXInput.</summary>
+	public Action CheckExInputAction;
+
+	/// <summary>このフレームに方向キーで選択が移ったかどうか.</summary>
+	public bool CurAxis { get; private set; }
+
+	/// <summary>最後に方向キーで移った向きが上/下か.</summary>
+	public bool isUp { get; private set; }
+	public bool isDown { get; private set; }
+
 	private void Update()
 	{
+		CurAxis = false;
 		if (UIFocusManager.NowFocusComponent != this)
 		{
 			return;
 		}
-		if (Input.GetKeyDown(KeyCode.UpArrow)) Move(PadInputDir.UP);
-		else if (Input.GetKeyDown(KeyCode.DownArrow)) Move(PadInputDir.DOWN);
-		else if (Input.GetKeyDown(KeyCode.LeftArrow)) Move(PadInputDir.LEFT);
-		else if (Input.GetKeyDown(KeyCode.RightArrow)) Move(PadInputDir.RIGHT);
+		if (CheckExInputAction != null)
+		{
+			CheckExInputAction();
+		}
+		else
+		{
+			CheckEXInput();
+		}
+	}
+
+	/// <summary>方向・決定・キャンセルのキー入力を見て、移動・決定・キャンセルを行う.</summary>
+	public void CheckEXInput()
+	{
+		if (Input.GetKeyDown(KeyCode.UpArrow)) MoveByKey(PadInputDir.UP);
+		else if (Input.GetKeyDown(KeyCode.DownArrow)) MoveByKey(PadInputDir.DOWN);
+		else if (Input.GetKeyDown(KeyCode.LeftArrow)) MoveByKey(PadInputDir.LEFT);
+		else if (Input.GetKeyDown(KeyCode.RightArrow)) MoveByKey(PadInputDir.RIGHT);
 		else if (Input.GetKeyDown(KeyCode.Return)) Submit();
 		else if (Input.GetKeyDown(KeyCode.Escape)) Cancel();
+	}
+
+	private void MoveByKey(PadInputDir dir)
+	{
+		if (Move(dir))
+		{
+			CurAxis = true;
+			isUp = dir == PadInputDir.UP;
+			isDown = dir == PadInputDir.DOWN;
+		}
 	}
 
 	private void OnDestroy()
