@@ -1,18 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// 　ボタンで行うコマンドクラスの抽象クラス。
+/// ボタンに付けるコマンド. ウインドウが押されたボタンのこれを Execute する.
 /// </summary>
-public abstract class ButtonCommandComponent : MonoBehaviour, ICommand
+public abstract class ButtonCommandComponent : MonoBehaviour
 {
-	#region method
-
-	/// <summary>
-	/// 　実行。
-	/// </summary>
-	public virtual void Execute()
-	{
-	}
-
-	#endregion
+	public abstract void Execute();
 }

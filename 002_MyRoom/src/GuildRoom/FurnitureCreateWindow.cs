@@ -48,8 +48,8 @@ namespace GuildRoom
 
 		void Start()
 		{
-			m_furniture_create.SetFurnitureListWindow((int)WindowFactory.WindowType.FurnitureCreateWindow);
-			m_furniture_create.SetBackWindow((int)WindowFactory.WindowType.GuildRoomTopWindow);
+			m_furniture_create.SetFurnitureListWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_LIST);
+			m_furniture_create.SetBackWindow((int)IWindowFactory.WindowType.HOUSING);
 
 			m_right_title_label.text = StringTable.GetStringTable(StringTable.TableData.FurnitureList_Title);
 

@@ -55,7 +55,7 @@ public class MaterialSelectWindow : UiPanelControl
         base.Awake();
 
         // 制作ボタンのコマンドを追加する
-        m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(this.gameObject, IWindowFactory.WindowType.RAIL_MAP);
+        m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(this.gameObject, (int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION);
 
         // カテゴリボタンのコマンドを追加する
         m_category_button_label.transform.parent.gameObject.AddComponent<ActionCommandComponent>().action = () => {
@@ -141,10 +141,10 @@ public class MaterialSelectWindow : UiPanelControl
     private void Start()
     {
         // ファニチャー生成UIの戻るボタンコマンドを追加する
-        m_furniture_create.SetBackWindow(IWindowFactory.WindowType.MATERIAL);
+        m_furniture_create.SetBackWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 
         // ファニチャーUIのファニチャーリストウィンドウコマンドを追加する
-        m_furniture_create.SetFurnitureListWindow(IWindowFactory.WindowType.FURNITURE_LIST);
+        m_furniture_create.SetFurnitureListWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_LIST);
 
         // 各UIにパネル制御を追加する
         m_category_button_label.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;

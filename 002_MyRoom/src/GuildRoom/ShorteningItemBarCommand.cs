@@ -23,7 +23,7 @@ namespace GuildRoom
         {
             var data = (ShorteningItemBar.BarMetaData)bar.MetaData;
             m_shorten_manager.select_shortening_item = data.item_no;
-            m_window_factory.CreateWindow(WindowType.GUILDROOM_SHORTENING_COMFIRMATION);
+            m_window_factory.CreateWindow((int)IWindowFactory.WindowType.SHORTENING);
             // Destroy runs at frame end, so the new window already exists when this one goes.
             UnityEngine.Object.Destroy(m_window_object);
         }

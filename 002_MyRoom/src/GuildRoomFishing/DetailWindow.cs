@@ -20,7 +20,7 @@ namespace GuildRoomFishing
 				.Set( transform.parent.gameObject, 1 );
 		}
 
-		public override void SetWindowFactory( GuildRoomField.IWindowFactory factory )
+		public override void SetWindowFactory( IWindowFactory factory )
 		{
 			base.SetWindowFactory( factory );
 			// This relies on the component added in Awake, so it must run after Awake.
