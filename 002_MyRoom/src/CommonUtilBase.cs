@@ -210,6 +210,107 @@ public partial class CommonUtilBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>obj 以下すべての描画(Renderer)を切り替える.</summary>
+	public static void RenderChange(GameObject obj, bool visible)
+	{
+		foreach (var renderer in obj.GetComponentsInChildren<Renderer>(true))
+		{
+			renderer.enabled = visible;
+		}
+	}
+
+	/// <summary>obj 以下すべての当たり判定(Collider)を切り替える.</summary>
+	public static void ColliderChange(GameObject obj, bool enable)
+	{
+		foreach (var collider in obj.GetComponentsInChildren<Collider>(true))
+		{
+			collider.enabled = enable;
+		}
+	}
+
+	/// <summary>obj 以下すべてのアニメーション(Animation, Animator)を切り替える.</summary>
+	public static void SetAnimationActive(GameObject obj, bool active)
+	{
+		foreach (var animation in obj.GetComponentsInChildren<Animation>(true))
+		{
+			animation.enabled = active;
+		}
+		foreach (var animator in obj.GetComponentsInChildren<Animator>(true))
+		{
+			animator.enabled = active;
+		}
+	}
+
+	/// <summary>メインカメラ.</summary>
+	public static Camera GetUnityMainCamera()
+	{
+		return Camera.main;
+	}
+
+	/// <summary>英数字以外を取り除く.</summary>
+	public static string RemoveExceptAlphanumericChar(string text)
+	{
+		if (string.IsNullOrEmpty(text))
+		{
+			return text;
+		}
+		var builder = new System.Text.StringBuilder(text.Length);
+		foreach (char c in text)
+		{
+			if (c < 0x80 && char.IsLetterOrDigit(c))
+			{
+				builder.Append(c);
+			}
+		}
+		return builder.ToString();
+	}
+
+	/// <summary>XML ファイルを読む. 無ければ既定値.</summary>
+	public static T LoadFromXml<T>(string path)
+	{
+		if (!File.Exists(path))
+		{
+			return default(T);
+		}
+		using (var stream = File.OpenRead(path))
+		{
+			return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(stream);
+		}
+	}
+
+	/// <summary>obj を XML ファイルに保存する.</summary>
+	public static void SaveToXml<T>(string path, T obj)
+	{
+		using (var stream = File.Create(path))
+		{
+			new System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(stream, obj);
+		}
+	}
+
+	/// <summary>水平面(XZ)で a と b が radius 以内かどうか.</summary>
+	public static bool IsDistanceInRangeXZ(Vector3 a, Vector3 b, float radius)
+	{
+		float dx = a.x - b.x;
+		float dz = a.z - b.z;
+		return dx * dx + dz * dz <= radius * radius;
+	}
+
+	/// <summary>a と b が distance 以内かどうか. ignoreHeight の時は高さの差を見ない.</summary>
+	public static bool IsInDistance(float distance, Vector3 a, Vector3 b, bool ignoreHeight)
+	{
+		if (ignoreHeight)
+		{
+			return IsDistanceInRangeXZ(a, b, distance);
+		}
+		return (a - b).sqrMagnitude <= distance * distance;
+	}
+
+	/// <summary>回転(オイラー角)の向く方向.</summary>
+	public static Vector3 EulerAnglesToDirection(Vector3 eulerAngles)
+	{
+		return Quaternion.Euler(eulerAngles) * Vector3.forward;
+	}
+
 	/// <summary>obj をファイルに保存する.</summary>
 	public static void Seialize(string path, object obj)
 	{

@@ -42,7 +42,7 @@ public class QuestAutoStopMenu : UiPanelControl
         // Back key is ignored while the text is rebuilt, and children are hidden so a half-built
         // label never shows.
         m_backEventSkip = true;
-        gameObject.SetChildActiveRecursively(false);
+        CommonUtilBase.SetChildActiveRecursively(gameObject, false);
         m_autoStopLabel.text = StringTable.GetStringTable((StringTable.TableData)2891);
 
         bool isDisp = true;
@@ -64,7 +64,7 @@ public class QuestAutoStopMenu : UiPanelControl
             // After the first shown quest, every later one is prefixed with a separator.
             isDisp = false;
         }
-        gameObject.SetChildActiveRecursively(true);
+        CommonUtilBase.SetChildActiveRecursively(gameObject, true);
 
         // The draggable panel is reset after the text changes so scrolling starts from the top of
         // the new content.
@@ -74,7 +74,7 @@ public class QuestAutoStopMenu : UiPanelControl
 
     public void WindowOFF()
     {
-        gameObject.SetChildActiveRecursively(false);
+        CommonUtilBase.SetChildActiveRecursively(gameObject, false);
     }
 
     private void WindowClose()

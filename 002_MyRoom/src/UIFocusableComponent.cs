@@ -29,6 +29,9 @@ public class UIFocusableComponent : MonoBehaviour
 		RIGHT,
 	}
 
+	/// <summary>ウインドウの閉じるボタンのオブジェクト名.</summary>
+	public const string CLOSE_GO_NAME = "Closebutton";
+
 	private readonly List<GameObject> m_Parts = new List<GameObject>();
 	private readonly List<UIFocusableItemLinkElem> m_LinkElems = new List<UIFocusableItemLinkElem>();
 	private OperationMode m_Mode;
