@@ -269,4 +269,31 @@ public class UiBaseTests
 			UnityEngine.Object.DestroyImmediate(root.gameObject);
 		}
 	}
+
+	[Fact]
+	public void UguiOkDialogGoesOnItsLayerShowsMarkupAndReturnsItsResult()
+	{
+		var prefab = Resources.Load<GameObject>("UGUI/Dialog/OkDialog");
+		if (prefab.GetComponent<UGUI.OkDialog>() == null)
+		{
+			var dialog = prefab.AddComponent<UGUI.OkDialog>();
+			Child(prefab, "Background");
+			SetField(dialog, "_titleText", Child(prefab, "Title").AddComponent<UnityEngine.UI.Text>());
+			SetField(dialog, "_messageText", Child(prefab, "Message").AddComponent<UnityEngine.UI.Text>());
+			SetField(dialog, "_button", Child(prefab, "OkButton").AddComponent<UnityEngine.UI.Button>());
+			SetField(dialog, "_buttonText", Child(prefab, "OkLabel").AddComponent<UnityEngine.UI.Text>());
+		}
+
+		bool? result = null;
+		var shown = UGUI.OkDialog.Create(r => result = r, "Notice", "[ff0000]Sold out[-]\\nTry later", "Close", UGUI.DialogBase.BackgroundType.Translucent);
+		Assert.Same(UGUI.CanvasManager.instance.GetLayer(UGUI.CanvasManager.Layer.Dialog), shown.transform.parent);
+		Assert.Equal("<color=#ff0000>Sold out</color>\nTry later", shown.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Close", shown.transform.Find("OkLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(0.5f, shown.transform.Find("Background").GetComponent<CanvasGroup>().alpha);
+
+		shown.transform.Find("OkButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineLoop.Step();
+		Assert.True(result);
+		Assert.True(shown == null);                      // closed
+	}
 }
