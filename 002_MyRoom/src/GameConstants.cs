@@ -79,6 +79,29 @@ public static class GameConstants
 		Audience,
 	}
 
+	/// <summary>フィールドに出るキャラクターの種類.</summary>
+	public enum PlayerType
+	{
+		/// <summary>プレイヤーキャラクター.</summary>
+		PLAYER,
+		/// <summary>自分のアバター.</summary>
+		AVATAR,
+		/// <summary>他のプレイヤー.</summary>
+		OtherPlayer,
+		NPC,
+		/// <summary>イベントの案内役の NPC.</summary>
+		EventStaffNPC,
+		/// <summary>敵(モンスター).</summary>
+		MOB,
+		BOSS,
+		/// <summary>召喚されたもの.</summary>
+		SUMMON,
+		TOWER,
+		Gimmick,
+		PuzzleHero,
+		BATTLE,
+	}
+
 	/// <summary>ウインドウを置く UI ルート.</summary>
 	public const string UI_ROOT_PATH = "/UIRoot/2DCamera";
 

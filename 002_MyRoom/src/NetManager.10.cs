@@ -312,7 +312,7 @@ public partial class NetManager : MonoBehaviour
                 {
                     // Other users' emotes are not started while they are not being rendered; that
                     // return also skips ResetAliveTime.
-                    if (fpc.fieldPlayer.playerType == GameConstants.PlayerType.OtherUserPlayer && fpc.isRendering == false)
+                    if (fpc.fieldPlayer.playerType == GameConstants.PlayerType.OtherPlayer && fpc.isRendering == false)
                     {
                         return;
                     }
