@@ -121,6 +121,31 @@ public static class GameConstants
 	public const string SHORTCUT_COOLDOWN_END = "_ShortcutCooldownEnd_";
 	public const string SHORCCUT_CURRENT_TIME = "_ShortcutCurrentTime_";
 
+	/// <summary>PlayerPrefs のキー. 多くはキャラクター番号等を後ろに付けて使う.</summary>
+	public const string SHORT_SEALEDSKILLLEVEL = "_ShortcutSealedSkillLevel_";
+	public const string LOGIN_NOTIFY_DISABLE = "LoginNotifyDisable_";
+	public const string FIRST_LOGIN_PLEASE_TOUCH = "FirstLoginPleaseTouch_";
+	public const string RECORDING_DATA_FLAG = "RecordingDataFlag_";
+	public const string IS_AC_ACCESS_ONE_DAY_CUR_DATE = "AcAccessOneDayCurDate";
+	public const string IS_DRAW_DAMAGEEFFECT_PREFS_KEY = "IsDrawDamageEffect";
+	public const string GRA_LEVEL_PREFS_KEY = "GraphicsLevel";
+	public const string GRA_EFFECT_DRAW_PREFS_KEY = "GraphicsEffectDraw";
+	public const string GRA_DAMAGE_DRAW_PREFS_KEY = "GraphicsDamageDraw";
+	/// <summary>途中で抜けたクエスト: PrefsKey_ExitQuestNo + キャラ番号 + PrefsKey_ExitQuestId + クエスト ID.</summary>
+	public const string PrefsKey_ExitQuestNo = "ExitQuestChara_";
+	public const string PrefsKey_ExitQuestId = "_Quest_";
+	/// <summary>書式: {0} キャラ番号, {1} クエスト ID.</summary>
+	public const string PREFS_KEY_QUEST_REPORT_FIRST = "QuestReportFirst_{0}_{1}";
+	/// <summary>書式: {0} キャラ・場所の情報, {1} クエスト ID.</summary>
+	public const string PREFS_KEY_TRANSFER = "QuestTransferUsed_{0}_{1}";
+	public const string PREFS_KEY_RETURN = "QuestReturnUsed_{0}_{1}";
+
+	/// <summary>報告できるクエストの印のキー.</summary>
+	public static string GetPrefsKey_ReportableQuest(long charaNo, long questId)
+	{
+		return "ReportableQuest_" + charaNo + "_" + questId;
+	}
+
 	/// <summary>Web API のホスト. 設定(環境変数 GAME_WEBAPI_HTTP_HOST / GAME_WEBAPI_HTTPS_HOST)から読む.</summary>
 	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
 	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
