@@ -23,6 +23,12 @@ public class UiBaseTests
 		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
+	static void Press(KeyCode key)
+	{
+		InputState.Down.Add(key);
+		EngineLoop.Step();
+	}
+
 	static GameObject Child(GameObject parent, string name, Vector3 position = default)
 	{
 		var go = new GameObject(name);
@@ -157,7 +163,7 @@ public class UiBaseTests
 	}
 
 	[Fact]
-	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindow()
+	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindowOnce()
 	{
 		var go = new GameObject("UiBaseTestWindow");
 		try
@@ -165,19 +171,24 @@ public class UiBaseTests
 			var ok = Child(go, "OkButton");
 			var close = Child(go, "CloseButton");
 			var window = go.AddComponent<RecordingWindow>();
+			window.AddRedirectComponentToAllChild(go);
+			window.AddRedirectComponentToChild(ok);      // a second call must not double the clicks
 
 			ok.SendMessage("OnClick");
 			Assert.Equal(new[] { "OkButton" }, window.clicks);
 
 			var focus = UIFocusableComponent.CreateAndSetFocus(new[] { ok, close }, UIFocusableComponent.OperationMode.VERTICAL, go);
 			focus.SetCancelButtonChange(close);
-			focus.Submit();                              // the decide key clicks the selection
+			Press(KeyCode.Return);                       // the decide key clicks the selection
 			Assert.Equal(new[] { "OkButton", "OkButton" }, window.clicks);
-			focus.Cancel();                              // first to the close button
+			Press(KeyCode.Escape);                       // first to the close button
 			Assert.Same(close, focus.selectedObject);
 			Assert.Equal(0, window.backs);
-			focus.Cancel();                              // then back
+			Press(KeyCode.Escape);                       // then back
 			Assert.Equal(1, window.backs);
+			Press(KeyCode.UpArrow);
+			Assert.Same(ok, focus.selectedObject);
+			Assert.True(focus.isUp);
 		}
 		finally
 		{
@@ -222,11 +233,12 @@ public class UiBaseTests
 		var prefab = Resources.Load<GameObject>("OKwindow_Execute");
 		if (prefab.GetComponent<OkWindowExec>() == null)
 		{
-			Child(prefab, "ComfirmationButton");
+			var button = Child(prefab, "ComfirmationButton");
 			var title = Child(prefab, "Title").AddComponent<UILabel>();
 			var message = Child(prefab, "Message").AddComponent<UILabel>();
 			var background = Child(prefab, "Background").AddComponent<UISlicedSprite>();
 			var window = prefab.AddComponent<OkWindowExec>();
+			button.AddComponent<UiComponentControl>().panelControll = window;
 			SetField(window, "m_TitleLabel", title);
 			SetField(window, "m_MessageLbel", message);
 			SetField(window, "Background", background);
@@ -256,5 +268,32 @@ public class UiBaseTests
 			GameSystemBase.uiRoot = null;
 			UnityEngine.Object.DestroyImmediate(root.gameObject);
 		}
+	}
+
+	[Fact]
+	public void UguiOkDialogGoesOnItsLayerShowsMarkupAndReturnsItsResult()
+	{
+		var prefab = Resources.Load<GameObject>("UGUI/Dialog/OkDialog");
+		if (prefab.GetComponent<UGUI.OkDialog>() == null)
+		{
+			var dialog = prefab.AddComponent<UGUI.OkDialog>();
+			Child(prefab, "Background");
+			SetField(dialog, "_titleText", Child(prefab, "Title").AddComponent<UnityEngine.UI.Text>());
+			SetField(dialog, "_messageText", Child(prefab, "Message").AddComponent<UnityEngine.UI.Text>());
+			SetField(dialog, "_button", Child(prefab, "OkButton").AddComponent<UnityEngine.UI.Button>());
+			SetField(dialog, "_buttonText", Child(prefab, "OkLabel").AddComponent<UnityEngine.UI.Text>());
+		}
+
+		bool? result = null;
+		var shown = UGUI.OkDialog.Create(r => result = r, "Notice", "[ff0000]Sold out[-]\\nTry later", "Close", UGUI.DialogBase.BackgroundType.Translucent);
+		Assert.Same(UGUI.CanvasManager.instance.GetLayer(UGUI.CanvasManager.Layer.Dialog), shown.transform.parent);
+		Assert.Equal("<color=#ff0000>Sold out</color>\nTry later", shown.transform.Find("Message").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Close", shown.transform.Find("OkLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(0.5f, shown.transform.Find("Background").GetComponent<CanvasGroup>().alpha);
+
+		shown.transform.Find("OkButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineLoop.Step();
+		Assert.True(result);
+		Assert.True(shown == null);                      // closed
 	}
 }
