@@ -18,6 +18,7 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_FORCE_ENEMY_REMOVE, typeof(ForceEnemyRemoveResponse) },
 		{ PacketType.PACKET_TYPE_FORCE_WARP, typeof(ForceWarpResponsePacket) },
 		{ PacketType.PACKET_TYPE_CHRAVATAR, typeof(ChrAvatarResponsePacket) },
+		{ PacketType.PACKET_TYPE_CHRAVATAR2, typeof(ChrAvatar2ResponsePacket) },
 		{ PacketType.PACKET_TYPE_PING, typeof(PingResponsePacket) },
 		{ PacketType.PACKET_TYPE_CHRSTAT, typeof(ChrStatResponsePacket) },
 		{ PacketType.PACKET_TYPE_EXP, typeof(ExpResponsePacket) },

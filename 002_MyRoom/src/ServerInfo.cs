@@ -1,10 +1,15 @@
+using System;
+
 /// <summary>
 /// 接続先サーバ (サーバグループ) の情報。
 /// </summary>
 public class ServerInfo
 {
-	/// <summary> 現在接続先として選ばれているサーバ </summary>
-	public static ServerInfo currentServerInfo { get; set; }
+	/// <summary>
+	/// 現在接続先として選ばれているサーバ。設定 GAMESERVER_PORT (と GAMESERVER_HOST、GAMESERVER_HTTP_PORT)
+	/// があればそのサーバから始まる。
+	/// </summary>
+	public static ServerInfo currentServerInfo { get; set; } = FromSetting();
 
 	public bool isDevelopServer;
 	public bool semiDevelopServer;
@@ -54,5 +59,26 @@ public class ServerInfo
 	public HostAndPort CreateHostAndPort()
 	{
 		return new HostAndPort(host, port);
+	}
+
+	// 設定 (環境変数) で指すサーバ。ゲームサーバ1台をタイトルサーバとし、Web API とリソースは同じホストの HTTP。
+	private static ServerInfo FromSetting()
+	{
+		string port = Environment.GetEnvironmentVariable("GAMESERVER_PORT");
+		if (string.IsNullOrEmpty(port))
+		{
+			return null;
+		}
+		string host = Environment.GetEnvironmentVariable("GAMESERVER_HOST") ?? "localhost";
+		string web = "http://" + host + ":" + (Environment.GetEnvironmentVariable("GAMESERVER_HTTP_PORT") ?? "80") + "/";
+		var info = new ServerInfo(true, 0, host, host, int.Parse(port), web, string.Empty, web, null);
+		info.serverMappingInfoList.Add(new ServerMappingInfo
+		{
+			serverGroupNo = info.serverGroupNo,
+			connect_url = host,
+			connection_port = info.port,
+			is_title_server = true,
+		});
+		return info;
 	}
 }
