@@ -26,7 +26,7 @@ public partial class CommonApi : CommonUtil
 			// response body is dropped.
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomFarmPlantSeed(facility_type, farm_kind, farm_index, item_id, item_unique_id)
+		, new GuildRoomFarmPlantSeedPacket(facility_type, farm_kind, farm_index, item_id, item_unique_id)
 		);
 	}
 
@@ -50,7 +50,7 @@ public partial class CommonApi : CommonUtil
 			// harvest data itself.
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomFarmPlantHarvest(facility_type, farm_kind, farm_index)
+		, new GuildRoomFarmHarvestRequestPacket(facility_type, farm_kind, farm_index)
 		);
 	}
 
@@ -78,7 +78,7 @@ public partial class CommonApi : CommonUtil
 			// request.
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomFarmPlantHarvestGain(facility_type, farm_kind, farm_index, harvest_index, is_gain, is_bag, gain_count)
+		, new GuildRoomFarmHarvestGainRequestPacket(facility_type, farm_kind, farm_index, harvest_index, is_gain, is_bag, gain_count)
 		);
 	}
 
@@ -98,7 +98,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomFirnitureSel(item_no)
+		, new GuildRoomFirnitureSelRequestPacket(item_no)
 		);
 	}
 
@@ -148,14 +148,12 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<AccountDailyCharacterDeleteCountResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("AccountCharacterTodayDeleteCount r[{0}]", r.result);
 
 			// Only delete_count reaches the caller, so the result code is visible in the debug log
 			// but not to dst.
-			dst( r.delete_count);
+			dst( r.count);
 		}
-		, MakeRequestPacket.AccountCharacterTodayDeleteCount()
+		, new AccountDailyCharacterDeleteCountRequestPacket()
 		);
 	}
 
@@ -169,12 +167,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomPeltaTrofoResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomPeltaTrofoGet r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomPeltaTrofoGet()
+		, new GuildRoomPeltaTrofoRequestPacket()
 		);
 	}
 
@@ -195,7 +191,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseSlotLock(slot_index, lock_start)
+		, new GuildRoomHouseSlotLockRequestPacket(slot_index, lock_start)
 		);
 	}
 
@@ -209,14 +205,12 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomMaterialInfoResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomMaterialInfoGet r[{0}]", r.result);
 
 			// Only whole_info is passed on, so a failed result cannot be told apart from what this
 			// array holds.
-			dst( r.whole_info);
+			dst( r.info);
 		}
-		, MakeRequestPacket.GuildRoomMaterialInfoGet()
+		, new GuildRoomMaterialInfoRequestPacket()
 		);
 	}
 
@@ -240,7 +234,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseCreate(slot_index, category, use_guild_point, use_key_item, use_key_from_bag)
+		, new GuildRoomHouseCreateRequestPacket(slot_index, category, use_guild_point, use_key_item, use_key_from_bag)
 		);
 	}
 
@@ -259,7 +253,7 @@ public partial class CommonApi : CommonUtil
 			// quest acceptance rate.
 			dst( r.facility_type,r.facility_exp);
 		}
-		, MakeRequestPacket.GuildRoomFacilityEnableRental()
+		, new GuildRoomFacilityEnableRentalRequestPacket()
 		);
 	}
 
@@ -273,12 +267,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomHouseSlotInfoResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseSlotInfoGet r[{0}]", r.result);
 
-			dst( r.info_list);
+			dst( r.info);
 		}
-		, MakeRequestPacket.GuildRoomHouseSlotInfoGet()
+		, new GuildRoomHouseSlotInfoRequestPacket()
 		);
 	}
 
@@ -316,7 +308,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseLayoutChange(item_no, (int)change_type, pos, direction, parent_item_no, attach_point, position_1, position_2)
+		, new GuildRoomHouseLayoutChangeRequestPacket(item_no, (int)change_type, pos, direction, parent_item_no, attach_point, position_1, position_2)
 		);
 	}
 
@@ -330,7 +322,7 @@ public partial class CommonApi : CommonUtil
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomHouseGarageGet()
+		, new GuildRoomHouseGarageGetRequestPacket()
 		);
 	}
 
@@ -347,7 +339,7 @@ public partial class CommonApi : CommonUtil
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomHouseLayoutGet()
+		, new GuildRoomHouseLayoutGetRequestPacket()
 		);
 	}
 
@@ -361,12 +353,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildRoomHouseCreateCategoryGetResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("GuildRoomHouseCreateCategoryGet r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomHouseCreateCategoryGet()
+		, new GuildRoomHouseCreateCategoryGetRequestPacket()
 		);
 	}
 
@@ -386,7 +376,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomRentalSectionOpen(section_no)
+		, new GuildRoomRentalSectionOpenRequestPacket(section_no)
 		);
 	}
 
@@ -408,7 +398,7 @@ public partial class CommonApi : CommonUtil
 			// session.
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseLayoutStart(bStart)
+		, new GuildRoomHouseLayoutStartRequestPacket(bStart)
 		);
 	}
 
@@ -427,7 +417,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseSlotOpen(slot_id)
+		, new GuildRoomHouseSlotOpenRequestPacket(slot_id)
 		);
 	}
 
@@ -449,7 +439,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomFarmTimeItem(facility_type, farm_kind, farm_index, item_unique_id)
+		, new GuildRoomFarmTimeItemRequestPacket(facility_type, farm_kind, farm_index, item_unique_id)
 		);
 	}
 
@@ -470,7 +460,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomHouseTimeItem(slot_id, item_unique_id)
+		, new GuildRoomHouseTimeItemRequestPacket(slot_id, item_unique_id)
 		);
 	}
 
@@ -491,7 +481,7 @@ public partial class CommonApi : CommonUtil
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomFarmSingleGet(facility_type, farm_kind, farm_index)
+		, new GuildRoomFarmSingleGetRequestPacket(facility_type, farm_kind, farm_index)
 		);
 	}
 
@@ -508,7 +498,7 @@ public partial class CommonApi : CommonUtil
 
 			dst( r);
 		}
-		, MakeRequestPacket.GuildRoomHouseLevelGet()
+		, new GuildRoomHouseLevelGetRequestPacket()
 		);
 	}	
 
@@ -530,7 +520,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.GuildRoomFarmHarvestClear(facility_type, farm_kind, farm_index)
+		, new GuildRoomFarmHarvestClearRequestPacket(facility_type, farm_kind, farm_index)
 		);
 	}
 
@@ -604,12 +594,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PushNotificationSetupResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("SetupPushNotificatinos r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.SetupPushNotificatinos(token, recvMode)
+		, new PushNotificationSetupRequestPacket(token, recvMode)
 		);
 	}
 
@@ -626,12 +614,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PushNotificationMessageResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("SendPushNotificationsToFriends r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.SendPushNotificationsToFriends(message, character_ids, title)
+		, new PushNotificationMessageRequestPacket(message, character_ids, title)
 		);
 	}
 
@@ -648,12 +634,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PushNotificationGuildMessageResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("SendPushNotificationsToGuilds r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.SendPushNotificationsToGuilds(message, guild_id, title)
+		, new PushNotificationGuildMessageRequestPacket(message, guild_id, title)
 		);
 	}
 
@@ -668,12 +652,10 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PushNotificationModeResponsePacket>((r) =>
 		{
-			//伝える
-			Debug.LogFormat("SetReceptionModePushNotifications r[{0}]", r.result);
 
 			dst( r);
 		}
-		, MakeRequestPacket.SetReceptionModePushNotifications(recvMode)
+		, new PushNotificationModeRequestPacket(recvMode)
 		);
 	}
 
@@ -798,7 +780,7 @@ public partial class CommonApi : CommonUtil
 			// This wrapper has no debug log; the result code and base info are both passed on,
 			// even when the result is a failure.
 			dst((ServerApiResult)res.result, res.base_info);
-		}, MakeRequestPacket.GetMyRoomBaseInfo(character_no));
+		}, new MyRoomGetBaseInfoRequestPacket(character_no));
 	}
 
 
@@ -817,7 +799,7 @@ public partial class CommonApi : CommonUtil
 
 			dst((ServerApiResult)r.result);
 		}
-		, MakeRequestPacket.OpenMyRoom(myroom_type)
+		, new MyRoomOpenRoomRequestPacket(myroom_type)
 		);
 	}
 
@@ -890,7 +872,7 @@ public partial class CommonApi : CommonUtil
 			// The result is passed on without a cast, so the response field already has the
 			// ServerApiResult type.
 			dst(response.result, response.slot_type_datas);
-		}, MakeRequestPacket.GetSelectableMyRoomTypes());
+		}, new MyRoomGetSelectableTypeRequestPacket());
 	}
 
 
@@ -903,7 +885,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MyRoomChangeTypeResponsePacket>((response) => {
 			dst(response.result);
-		}, MakeRequestPacket.ChangeMyRoomType(myroomType));
+		}, new MyRoomChangeTypeRequestPacket(myroomType));
 	}
 
 
@@ -916,7 +898,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((response) => {
 			dst(response.result, response.info_list);
-		}, MakeRequestPacket.GetMyRoomLayoutInfos(character_no));
+		}, new MyRoomGetLayoutInfoRequestPacket(character_no));
 	}
 
 
@@ -932,7 +914,7 @@ public partial class CommonApi : CommonUtil
 			// The change type and layout info go into the request exactly as given; nothing is
 			// checked on the client side.
 			dst(response.result);
-		}, MakeRequestPacket.ChangeMyRoomLayout(changeType, layoutInfo));
+		}, new MyRoomChangeLayoutRequestPacket(changeType, layoutInfo));
 	}
 
 
@@ -945,7 +927,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomFinishLayoutChangeResponsePacket>((response) => {
 			// Sent after a run of ChangeMyRoomLayout calls to close the layout change.
 			dst(response.result);
-		}, MakeRequestPacket.FinishMyRoomLayoutChange());
+		}, new MyRoomFinishLayoutChangeRequestPacket());
 	}
 
 
@@ -957,6 +939,6 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MyRoomGetHouseGarageResponsePacket>((response) => {
 			dst(response);
-		}, MakeRequestPacket.GetMyRoomGarage());
+		}, new MyRoomGetHouseGarageRequestPacket());
 	}
 }
