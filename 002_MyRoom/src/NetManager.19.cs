@@ -12,14 +12,10 @@ public partial class NetManager : MonoBehaviour
     /// </summary>
     public void DeleteChrInfoResponsePacket(MobInfoResponsePacket response, NetManager manager)
     {
-        // Logout runs through the lobby callback rather than directly, only if one of the own
-        // characters holds that seat.
-        if (manager.currentCharaInfoList.Exists(item => (int)item.seatId == response.inSeatNumber))
+        // Logout runs only if one of the own characters holds that seat.
+        if (manager.charaInfoRequestList.Exists(item => (int)item.seatId == response.inSeatNumber))
         {
-            LobbyState.Inst.SimpleCallback(() =>
-            {
-                LogoutStart();
-            });
+            LogoutStart();
         }
     }
 
@@ -30,10 +26,10 @@ public partial class NetManager : MonoBehaviour
     {
         // Only the first entry with the seat is removed; nothing happens if the seat is not in the
         // list.
-        int index = manager.currentCharaInfoList.FindIndex(item => (int)item.seatId == response.inSeatNumber);
+        int index = manager.charaInfoRequestList.FindIndex(item => (int)item.seatId == response.inSeatNumber);
         if (index >= 0)
         {
-            manager.currentCharaInfoList.RemoveAt(index);
+            manager.charaInfoRequestList.RemoveAt(index);
         }
     }
 
@@ -67,7 +63,7 @@ public partial class NetManager : MonoBehaviour
 
         // The handler stays subscribed until the wait ends, so later packets must be ignored once
         // one has been taken; isTraped blocks a second delivery to dest.
-        PacketRecieveHandler OnRecieved = (int packetNo, PACKET_ID id, object packet) =>
+        PacketRecieveHandler OnRecieved = (PacketType type, ResponsePacket packet) =>
         {
             if (isTraped)
             {
@@ -87,8 +83,10 @@ public partial class NetManager : MonoBehaviour
             }
         };
 
-        // Subscribe before sending so a reply that arrives during SendPacket is not missed.
+        // Subscribe before sending so a reply that arrives during SendPacket is not missed. The
+        // session decodes the reply as T for the receive event.
         packetRecieveEvent += OnRecieved;
+        socketWapper.WaitResponse<T>(requestPaket.packetType, match);
 
         SendPacket(requestPaket, true);
 
@@ -161,7 +159,7 @@ public partial class NetManager : MonoBehaviour
             yield break;
         }
 
-        PacketRecieveHandler OnRecieved = ( int packetNo, PACKET_ID id, object packet ) =>
+        PacketRecieveHandler OnRecieved = (PacketType type, ResponsePacket packet) =>
         {
             if ( packet is T castedPacket )
             {
@@ -188,6 +186,8 @@ public partial class NetManager : MonoBehaviour
             // defaults the passes wait 15, 30, then 45 seconds.
             waitLimitTime = Time.time + waitSeconds;
             packetRecieveEvent += OnRecieved;
+            // The session decodes the reply as T for the receive event.
+            SocketWrapper.PacketWaiter waiter = socketWapper.WaitResponse<T>( requestPaket.packetType, match );
 
             SendPacket( requestPaket, true );
 
@@ -207,6 +207,10 @@ public partial class NetManager : MonoBehaviour
             // Unsubscribe before any dialog is shown, so a late reply during the dialog is not
             // delivered; the request is sent again instead.
             packetRecieveEvent -= OnRecieved;
+            if ( socketWapper != null )
+            {
+                socketWapper.CancelWait( waiter );
+            }
 
             // The waiting window from the previous pass is removed whether this pass ended by
             // reply, timeout or cancel.

@@ -44,42 +44,12 @@ public partial class NetManager : MonoBehaviour {
 
 	private IEnumerator ExchangePacketWithDialogInternal<T>(Action<T> dst, Action cancel, RequestPacket requestPacket) where T : ResponsePacket
 	{
-		return ExchangePacketWithTrapAndDialogInternal<T>(dst, cancel, requestPacket, null);
+		return Request<T>(requestPacket, dst, cancel);
 	}
 
-	/// <summary>
-	/// packetExchangeWaitToDialog 秒応答がなければ再試行ダイアログを出し、閉じられたら
-	/// packetExchangeAddWaitTime 秒ずつ待ち続ける。接続が切れたら cancel を呼ぶ。
-	/// </summary>
 	private IEnumerator ExchangePacketWithTrapAndDialogInternal<T>(Action<T> dest, Action cancel, RequestPacket requestPaket, Predicate<T> match) where T : ResponsePacket
 	{
-		SocketWrapper socket = socketWapper;
-		if (socket == null)
-		{
-			if (cancel != null) cancel();
-			yield break;
-		}
-		var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);
-		socket.SendPacket(requestPaket, true);
-		float limit = Time.realtimeSinceStartup + packetExchangeWaitToDialog;
-		while (!waiter.isDone)
-		{
-			if (socket != socketWapper || !SocketWrapper.IsConnect(socket))
-			{
-				socket.CancelWait(waiter);
-				if (cancel != null) cancel();
-				yield break;
-			}
-			if (Time.realtimeSinceStartup >= limit)
-			{
-				yield return CommonApiBase.MessageBoxTask(null, string.Empty, StringTable.SystemUI3, StringTable.RetryUI1,
-					true, GameSystemBase.UIRoot.gameObject, null, true);
-				limit = Time.realtimeSinceStartup + packetExchangeAddWaitTime;
-			}
-			yield return null;
-			socket.Pump();
-		}
-		dest((T)waiter.packet);
+		return Request<T>(requestPaket, dest, cancel, match);
 	}
 
 	private static ServerMappingInfoList ToServerMappingInfoList(ServerMappingInfo[] infoS)
