@@ -125,15 +125,38 @@ public partial class NetManager : MonoBehaviour
 				if (response == null)
 				{
 					dest(4097, false);
+					return;
 				}
-				else if (response.inResult == 16 && response.account_no > 0)
+				// The account's ban and terms state is kept from every reply.
+				dispBanLv = response.banLevel;
+				banLv = response.inBanLevelNo;
+				banStartTime = response.banStartTime;
+				banLostHour = response.banLostHour;
+				banTradeLostHour = response.banTradeLostHour;
+				isInspection = response.isInspection;
+				isBanAccountMove = response.isBanAccountMove;
+				termAgreeTime = response.tosAgreeTime;
+				// An unparsable creation time leaves firstBootDateTime at its previous value.
+				DateTime createTime;
+				if (DateTime.TryParse(response.accountCreateTime, out createTime))
+				{
+					firstBootDateTime = createTime;
+				}
+				if (response.inResult == 16 && response.account_no > 0)
 				{
 					socketWapper = wrapper;
+					hostAndPort = wrapper.ConnectToHost;
 					accountNo = response.account_no;
 					dest(16, response.gmFlag);
 				}
 				else
 				{
+					// A GM account past maintenance (3) keeps the socket it was given.
+					if (wrapper != null && response.inResult == 3 && response.gmFlag)
+					{
+						socketWapper = wrapper;
+						hostAndPort = wrapper.ConnectToHost;
+					}
 					dest(response.inResult, response.gmFlag);
 				}
 			},
