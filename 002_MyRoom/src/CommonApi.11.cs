@@ -268,7 +268,7 @@ public partial class CommonApi : CommonUtil {
         // response to dst unchanged, so the caller can yield on it.
         return NetManager.inst.ExchangePacket<LeagueDataInitResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueDataInitStart() );
+            }, new LeagueDataInitRequest() );
     }
 
     /// <summary>
@@ -282,7 +282,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<LeagueStatusGetResponse>( (result) => {
                 // Passing -1 requests the status for all characters, not just one.
                 dst(result);
-            }, LeagueApi.CreateLeagueStatusGetStart(-1) );
+            }, new LeagueStatusGetRequest(-1) );
     }
 
     /// <summary>
@@ -297,7 +297,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<LeagueStatusGetResponse>( (result) => {
                 // This overload asks about a single character instead of all characters.
                 dst(result);
-            }, LeagueApi.CreateLeagueStatusGetStart(character_no) );
+            }, new LeagueStatusGetRequest(character_no) );
     }
 
     /// <summary>
@@ -309,7 +309,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueEntryStart(System.Action<LeagueEntryResponse> dst, int entryRule) {
         return NetManager.inst.ExchangePacket<LeagueEntryResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueEntryStart(entryRule) );
+            }, new LeagueEntryRequest(entryRule) );
     }
 
     /// <summary>
@@ -320,7 +320,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueEntryCancelStart(System.Action<LeagueEntryCancelResponse> dst) {
         return NetManager.inst.ExchangePacket<LeagueEntryCancelResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueEntryCancelStart() );
+            }, new LeagueEntryCancelRequest() );
     }
 
     /// <summary>
@@ -333,7 +333,7 @@ public partial class CommonApi : CommonUtil {
                 // Ranking number 1 is used, and false selects the current ranking rather than the
                 // most recent past one.
                 dst(result);
-            }, LeagueApi.CreateLeagueGetPvRankingStart( (int)type, false, 1 ) );
+            }, new LeaguePvRankingRequest( (int)type, false, 1 ) );
     }
 
     /// <summary>
@@ -345,7 +345,7 @@ public partial class CommonApi : CommonUtil {
       return NetManager.inst.ExchangePacket<LeaguePvRankingResponse>( (result) => {
               // true selects the most recent past ranking. The ranking number is fixed at 1 here.
               dst(result);
-          }, LeagueApi.CreateLeagueGetPvRankingStart( (int)type, true, 1 ) );
+          }, new LeaguePvRankingRequest( (int)type, true, 1 ) );
     }
 
     /// <summary>
@@ -358,7 +358,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetPvRankingStart(System.Action<LeaguePvRankingResponse> dst, LeagueUtil.RankingType type, int featureNo) {
         return NetManager.inst.ExchangePacket<LeaguePvRankingResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGetPvRankingStart( (int)type, false, featureNo ) );
+            }, new LeaguePvRankingRequest( (int)type, false, featureNo ) );
     }
 
     /// <summary>
@@ -371,7 +371,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetLastPvRankingStart(System.Action<LeaguePvRankingResponse> dst, LeagueUtil.RankingType type, int featureNo) {
       return NetManager.inst.ExchangePacket<LeaguePvRankingResponse>( (result) => {
               dst(result);
-          }, LeagueApi.CreateLeagueGetPvRankingStart( (int)type, true, featureNo ) );
+          }, new LeaguePvRankingRequest( (int)type, true, featureNo ) );
     }
 
     /// <summary>
@@ -382,7 +382,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueListEntryStart(System.Action<LeagueListEntryResponse> dst) {
       return NetManager.inst.ExchangePacket<LeagueListEntryResponse>( (result) => {
               dst(result);
-          }, LeagueApi.CreateLeagueListEntryStart() );
+          }, new LeagueListEntryRequest() );
     }
 
     /// <summary>
@@ -393,7 +393,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetMatchingInfoStart(System.Action<LeagueMatchingInfoResponse> dst) {
         return NetManager.inst.ExchangePacket<LeagueMatchingInfoResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGetMatchingInfoStart() );
+            }, new LeagueMatchingInfoRequest() );
     }
 
     /// <summary>
@@ -405,7 +405,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<LeagueResultGetResponse>( (result) => {
                 // Passing -1 requests results for all characters, as the status request does.
                 dst(result);
-            }, LeagueApi.CreateLeagueResultGetStart(-1) );
+            }, new LeagueResultGetRequest(-1) );
     }    
 
     /// <summary>
@@ -417,7 +417,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueResultGetStart(System.Action<LeagueResultGetResponse> dst, int character_no) {
         return NetManager.inst.ExchangePacket<LeagueResultGetResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueResultGetStart(character_no) );
+            }, new LeagueResultGetRequest(character_no) );
     }
 
 
@@ -433,7 +433,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGvDataInitStart(System.Action<LeagueGvDataInitResponse> dst) {
       return NetManager.inst.ExchangePacket<LeagueGvDataInitResponse>( (result) => {
               dst(result);
-          }, LeagueApi.CreateLeagueGvDataInitStart() );
+          }, new LeagueGvDataInitRequest() );
     }
 
     /// <summary>
@@ -444,7 +444,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGvEntryReadyStart(System.Action<LeagueGvEntryReadyResponse> dst) {
       return NetManager.inst.ExchangePacket<LeagueGvEntryReadyResponse>( (result) => {
               dst(result);
-          }, LeagueApi.CreateLeagueGvEntryReadyStart() );
+          }, new LeagueGvEntryReadyRequest() );
     }
 
     /// <summary>
@@ -455,7 +455,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGvEntryReadyCancelStart(System.Action<LeagueGvEntryReadyCancelResponse> dst) {
       return NetManager.inst.ExchangePacket<LeagueGvEntryReadyCancelResponse>( (result) => {
               dst(result);
-          }, LeagueApi.CreateLeagueGvEntryReadyCancelStart() );
+          }, new LeagueGvEntryReadyCancelRequest() );
     }
 
     /// <summary>
@@ -466,7 +466,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetGvEntryReadyInfoStart(System.Action<LeagueGvEntryReadyInfoResponse> dst) {
         return NetManager.inst.ExchangePacket<LeagueGvEntryReadyInfoResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGvEntryReadyInfoStart() );
+            }, new LeagueGvEntryReadyInfoRequest() );
     }
 
     /// <summary>
@@ -478,7 +478,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<LeagueGvStatusGetResponse>( (result) => {
                 // Passing -1 requests the status without narrowing it to one guild.
                 dst(result);
-            }, LeagueApi.CreateLeagueGvStatusGetStart(-1) );
+            }, new LeagueGvStatusGetRequest(-1) );
     }
 
     /// <summary>
@@ -489,7 +489,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGvStatusGetStart(System.Action<LeagueGvStatusGetResponse> dst, int guild_no) {
         return NetManager.inst.ExchangePacket<LeagueGvStatusGetResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGvStatusGetStart(guild_no) );
+            }, new LeagueGvStatusGetRequest(guild_no) );
     }
 
     /// <summary>
@@ -500,7 +500,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetGvRankingStart(System.Action<LeagueGvRankingResponse> dst, LeagueUtil.RankingType type) {
         return NetManager.inst.ExchangePacket<LeagueGvRankingResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGetGvRankingStart((int)type, false) );
+            }, new LeagueGvRankingRequest((int)type, false) );
         }
 
     /// <summary>
@@ -511,7 +511,7 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueGetLastGvRankingStart(System.Action<LeagueGvRankingResponse> dst, LeagueUtil.RankingType type) {
         return NetManager.inst.ExchangePacket<LeagueGvRankingResponse>( (result) => {
                 dst(result);
-            }, LeagueApi.CreateLeagueGetGvRankingStart((int)type, true) );
+            }, new LeagueGvRankingRequest((int)type, true) );
         }
 
 

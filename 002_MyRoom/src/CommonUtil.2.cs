@@ -303,14 +303,7 @@ public partial class CommonUtil : CommonApiBase
 	/// <param name="dst">Destination function.</param>
 	public static IEnumerator GetClothUniqueInfo(long uid, System.Action<long, ItemInfoClothingResponsePacket> dst)
 	{
-		ItemInfoClothingRequest param = new ItemInfoClothingRequest();
-		param.inUniqueNo = uid;
-		PhotonServerRequest.Execute<ItemInfoClothingResponsePacket>(PacketDefine.ITEM_INFO_CLOTHING, param, message =>
-		{
-			dst(uid, message);
-		});
-		// Returns without waiting; dst runs when the server response arrives.
-		yield break;
+		return GetItemInfo(uid, dst);
 	}
 	/// <summary>
 	/// 防具の情報を取得する(競売用)
@@ -319,15 +312,7 @@ public partial class CommonUtil : CommonApiBase
 	/// <param name="dst">Destination function.</param>
 	public static IEnumerator GetClothUniqueInfoInAuction(long uid, long display_no, System.Action<long, ItemInfoClothingResponsePacket> dst)
 	{
-		ItemInfoClothingRequest param = new ItemInfoClothingRequest();
-		param.inUniqueNo = uid;
-		param.display_no = display_no;
-		PhotonServerRequest.Execute<ItemInfoClothingResponsePacket>(PacketDefine.ITEM_INFO_CLOTHING, param, message =>
-		{
-			dst(uid, message);
-		});
-		// Sends display_no as well as the unique number. The coroutine ends before dst is called.
-		yield break;
+		return GetItemInfo(uid, display_no, dst);
 	}
 	/// <summary>
 	/// 武器・防具に付けられたキャラクターの製造条件名を取得する
