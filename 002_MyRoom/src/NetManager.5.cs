@@ -52,6 +52,17 @@ public partial class NetManager : MonoBehaviour {
 		return Request<T>(requestPaket, dest, cancel, match);
 	}
 
+	// アプリ設定の更新チェック中は通信中ダイアログを出す
+	private void BeginAppSettingCheck()
+	{
+		CommonUtilBase.CreateConnectDialog();
+	}
+
+	private void EndAppSettingCheck()
+	{
+		CommonUtilBase.DeleteConnectDialog();
+	}
+
 	private static ServerMappingInfoList ToServerMappingInfoList(ServerMappingInfo[] infoS)
 	{
 		var list = new ServerMappingInfoList();
