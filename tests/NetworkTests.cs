@@ -44,6 +44,17 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void SessionStartsWithTheSignedInAccountsAuth()
+	{
+		var account = new AccountInfo { unique_id = "player-1", token = "token-1" };
+		AuthResponse auth = null;
+		Run(socket.exchangePaketStart<AuthResponse>((res, e) => auth = res, new AuthRequest(account, ProxyWebSiteCode.Jp)));
+		Assert.Equal(16, auth.inResult);
+		Assert.True(auth.account_no > 0);
+		Assert.False(auth.gmFlag);
+	}
+
+	[Fact]
 	public void ConcurrentExchangesEachGetTheReplyOfTheirOwnKind()
 	{
 		BankStatusResponse status = null;

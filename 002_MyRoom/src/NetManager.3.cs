@@ -114,7 +114,7 @@ public partial class NetManager : MonoBehaviour{
 			playerCtrl = playerGameObject.GetComponent<PlayerController>();
 		}
 		
-		accinfo = AccountInfo.Instance;
+		accinfo = AccountInfo.inst;
         AccountInfo.inst = this.accinfo;
         this.banLv = 0;
 		channelNo = 0;
