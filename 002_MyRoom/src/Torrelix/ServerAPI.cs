@@ -47,9 +47,10 @@ namespace Torrelix {
             }
 
             // The exception is discarded, so callers see only the response object, which may be
-            // null on error or timeout.
+            // null on error or timeout. The temporary socket is closed once the exchange ends.
             var task
                 = socketWrapper.exchangePaketTask((T obj, Exception e) => {
+                    socketWrapper.closeSocket();
                     if (dst != null) {
                         dst(obj);
                     }
