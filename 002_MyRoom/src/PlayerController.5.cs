@@ -245,14 +245,14 @@ public partial class PlayerController : FieldPlayerController
 	//エモーション：開始※NetAnimatorより
 	private void SendStartEmotion(EmotionElement in_emotionEle)
 	{
-		netManager.SendPacket(NetworkDefine.MsgReqLoopEmotionPacket.CreateForm(in_emotionEle.emotion_no, in_emotionEle.loopFlag, emotion_effect_random_value), true);
+		netManager.SendPacket(new EmotionRequest(in_emotionEle.emotion_no, in_emotionEle.loopFlag, emotion_effect_random_value), true);
 		// The idling wait is pushed forward by emotionUpdateWaitTime from each start packet.
 		emotionIdlingResTime = Time.time + emotionUpdateWaitTime;
 	}
 	//エモーション：終了※NetAnimatorより
 	private void SendEndEmotion(bool flag)
 	{
-		netManager.SendPacket(NetworkDefine.MsgReqLoopEmotionPacket.CreateForm(0, flag, 0), true);
+		netManager.SendPacket(new EmotionRequest(0, flag, 0), true);
 	}
 
 	//※使用先：ネットマネージャより参照
