@@ -278,7 +278,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<RandomCharaListGetResponsePacket>(
             (packet) => dst(packet.result),
-            new RandomCharaListGetRequestPacket());
+            new RandomCharaListGetRequest());
     }
 
 
@@ -472,7 +472,7 @@ public partial class CommonApi : CommonUtil
 	{
         return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, new MinimumItemInfo[]{ } , false, new int[] { }));
     }
 	
 	public static Coroutine RecycleStartByCoin(System.Action<CreationResponsePacket> dst, int gain_item_no, MinimumItemInfo[] costItems)
@@ -482,7 +482,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.Recycle, gain_item_no, cost_item_uidS, costItems, false, new int[] { }));
     }
 	
 	/// <summary>
@@ -530,7 +530,7 @@ public partial class CommonApi : CommonUtil
         // always CHALLENGE, whatever the rule argument says.
         return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(
             (packet) => dst(MapNetUtil.Pvp_MapApiResultEnumChange(packet.ret)),
-            new PvpMakeRoomRequestPacket(
+            new PvpMakeRoomRequest(
                                         0, 
                                         maximum_jon,
                                         timeLimit_sec,
@@ -565,7 +565,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(
             (packet) => dst(packet.cur_server_dt,packet.info),
-            new PvpListRoomRequestPacket(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
+            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
     }
 	
 	/// <summary>
@@ -600,7 +600,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemExpertStart(System.Action<ServerApiResult> dst, long cost_item_uid)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemExpertResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemExpertRequest(cost_item_uid));
 		
     }
@@ -614,7 +614,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemPayStart(System.Action<ServerApiResult> dst, int floor_id)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemPayResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemPayRequest(floor_id));
     }
 	
@@ -628,7 +628,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemGainStart(System.Action<ServerApiResult> dst, int floor_id, bool to_garage, CatalogItemInfo request_item, short amount)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemGainResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
 			new ChallengeItemGainRequest(floor_id, to_garage, request_item, amount));
     }
 	
@@ -641,7 +641,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<ChallengeDungeonClearListResponsePacket>(
 			(packet) => dst(packet.list),
-			new ChallengeDungeonClearListRequestPacket());
+			new ChallengeDungeonClearListRequest());
 	}
 	
 	public static Coroutine GetEquipBuffListStart(System.Action<BuffExInfo[]> dst)
@@ -671,7 +671,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpCountResultResponse>(
          (packet) => dst(packet),
-        new PvpCountResultRequestPacket());
+        new PvpCountResultRequest());
     }
 
     public static Coroutine GetEquipInfoListStart(System.Action<EquipListResponsePacket> dst)
@@ -728,21 +728,21 @@ public partial class CommonApi : CommonUtil
     public static Coroutine GuildChangeMasterAsk(System.Action<ServerApiResult> dst, int charNo)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAskResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAskRequest(charNo));
     }
 
     public static Coroutine GuildChangeMasterAns(System.Action<ServerApiResult> dst, int ans)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAnsResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAnsRequest(ans));
     }
 
     public static Coroutine GuildSetSubLeader(System.Action<ServerApiResult> dst, int subLeaderNo, int flg)
     {
         return NetManager.inst.ExchangePacket<GuildSetSubLeaderResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildSetSubLeaderRequest(subLeaderNo, flg));
     }
 
