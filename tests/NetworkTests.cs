@@ -50,7 +50,6 @@ public class NetworkTests : IDisposable
 		AuthResponse auth = null;
 		Run(socket.exchangePaketStart<AuthResponse>((res, e) => auth = res, new AuthRequest(account, ProxyWebSiteCode.Jp)));
 		Assert.Equal(16, auth.inResult);
-		Assert.True(auth.account_no > 0);
 		Assert.False(auth.gmFlag);
 	}
 

@@ -118,9 +118,8 @@ public partial class NetManager : MonoBehaviour
 		yield return CommonApi.AuthLoginTask(
 			(response, wrapper) =>
 			{
-				// Success needs both result 16 and a positive account number; the caller then sees
-				// 16, the same code as an existing connection. No reply is reported as 4097. Any
-				// reply ends the pending attempt.
+				// Success is result 16; the caller then sees 16, the same code as an existing
+				// connection. No reply is reported as 4097. Any reply ends the pending attempt.
 				lastAuthTryTime = null;
 				if (response == null)
 				{
@@ -142,11 +141,10 @@ public partial class NetManager : MonoBehaviour
 				{
 					firstBootDateTime = createTime;
 				}
-				if (response.inResult == 16 && response.account_no > 0)
+				if (response.inResult == 16)
 				{
 					socketWapper = wrapper;
 					hostAndPort = wrapper.ConnectToHost;
-					accountNo = response.account_no;
 					dest(16, response.gmFlag);
 				}
 				else

@@ -60,7 +60,6 @@ public partial class NetManager : MonoBehaviour
     public bool isInspection;
 
     public AccountInfo accinfo { get; set; }
-    public long accountNo { get; private set; }
 
     private HostAndPort hostAndPort { get; set; }
     public int last_connect_port { get; set; }

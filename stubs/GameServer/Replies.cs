@@ -107,13 +107,12 @@ namespace GameServer
 
 		private static readonly Dictionary<PacketType, Action<BinaryOutputStream>> bodies = new Dictionary<PacketType, Action<BinaryOutputStream>>
 		{
-			// AuthResponse: result, account number, GM flag, ban level no, ban level, ban start,
-			// ban hours, trade ban hours, inspection, account move ban, terms agree time, account
-			// creation time.
+			// AuthResponse: result (one byte), GM flag, ban level, ban level no, ban start (Unix ms,
+			// 0 for none), ban hours, trade ban hours, inspection, account move ban, terms agree
+			// time, account creation time.
 			{ PacketType.PACKET_TYPE_AUTH, (output) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteLongLong(1);
+					output.WriteByte((byte)ServerApiResult.GAMEAPIRESULT_OK);
 					output.WriteBool(false);
 					output.WriteInt(0);
 					output.WriteInt(0);
