@@ -22,6 +22,12 @@ public static class NGUITools
 		return go;
 	}
 
+	/// As AddChild(parent, prefab); undo only records the step in the editor, which a player has not.
+	public static GameObject AddChild(GameObject parent, GameObject prefab, bool undo)
+	{
+		return AddChild(parent, prefab);
+	}
+
 	static void Attach(GameObject parent, GameObject go)
 	{
 		if (parent == null) return;
@@ -48,6 +54,18 @@ public static class NGUITools
 		sprite.atlas = atlas;
 		sprite.spriteName = spriteName;
 		return sprite;
+	}
+
+	/// A box collider on go that covers the widgets under it.
+	public static BoxCollider AddWidgetCollider(GameObject go)
+	{
+		if (go == null) return null;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box == null) box = go.AddComponent<BoxCollider>();
+		Bounds b = CalculateRelativeWidgetBounds(go.transform, go.transform);
+		box.center = b.center;
+		box.size = new Vector3(b.size.x, b.size.y, 0f);
+		return box;
 	}
 
 	/// Bounds, in root's local space, of every widget under child.

@@ -11,6 +11,7 @@ public class UILabel : UIWidget
 	}
 
 	[SerializeField] UIFont mFont;
+	[SerializeField] Font mTrueTypeFont;
 	[SerializeField] string mText = string.Empty;
 	[SerializeField] int mWidth = 0;
 	[SerializeField] int mMaxLineCount = 0;
@@ -32,6 +33,12 @@ public class UILabel : UIWidget
 	{
 		get { return mFont; }
 		set { mFont = value; }
+	}
+
+	public Font trueTypeFont
+	{
+		get { return mTrueTypeFont; }
+		set { mTrueTypeFont = value; }
 	}
 
 	/// Width in pixels at which the text wraps (0: no wrapping).
