@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Torrelix.Services;
 
 
 public partial class NetManager : MonoBehaviour

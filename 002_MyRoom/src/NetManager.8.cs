@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using UnityEngine.SceneManagement;
-using UnityEngine.XR.WSA.Persistence;
 
 /// <summary>
 /// ネット関連
