@@ -6,6 +6,7 @@ using Xunit;
 
 // The session runs against the stand-in game server on the loopback address, each exchange as a
 // coroutine stepped by the engine stand-in's frame loop, as the game's callers run it.
+[Collection("Engine")]
 public class NetworkTests : IDisposable
 {
 	private readonly GameServer.Server server = new GameServer.Server(0, 0, null);
@@ -40,6 +41,16 @@ public class NetworkTests : IDisposable
 		SyvodexDepositResponsePacket deposit = null;
 		Run(socket.exchangePaketStart<SyvodexDepositResponsePacket>((res, e) => deposit = res, new SyvodexDepositRequestPacket(42L)));
 		Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
+	}
+
+	[Fact]
+	public void SessionStartsWithTheSignedInAccountsAuth()
+	{
+		var account = new AccountInfo { unique_id = "player-1", token = "token-1" };
+		AuthResponse auth = null;
+		Run(socket.exchangePaketStart<AuthResponse>((res, e) => auth = res, new AuthRequest(account, ProxyWebSiteCode.Jp)));
+		Assert.Equal(16, auth.inResult);
+		Assert.False(auth.gmFlag);
 	}
 
 	[Fact]

@@ -117,22 +117,43 @@ public partial class NetManager : MonoBehaviour
 		yield return CommonApi.AuthLoginTask(
 			(response, wrapper) =>
 			{
-				// Success needs both result 16 and a positive account number; the caller then sees
-				// 16, the same code as an existing connection. No reply is reported as 4097. Any
-				// reply ends the pending attempt.
+				// Success is result 16; the caller then sees 16, the same code as an existing
+				// connection. No reply is reported as 4097. Any reply ends the pending attempt.
 				lastAuthTryTime = null;
 				if (response == null)
 				{
 					dest(4097, false);
+					return;
 				}
-				else if (response.inResult == 16 && response.account_no > 0)
+				// The account's ban and terms state is kept from every reply.
+				dispBanLv = response.banLevel;
+				banLv = response.inBanLevelNo;
+				banStartTime = response.banStartTime;
+				banLostHour = response.banLostHour;
+				banTradeLostHour = response.banTradeLostHour;
+				isInspection = response.isInspection;
+				isBanAccountMove = response.isBanAccountMove;
+				termAgreeTime = response.tosAgreeTime;
+				// An unparsable creation time leaves firstBootDateTime at its previous value.
+				DateTime createTime;
+				if (DateTime.TryParse(response.accountCreateTime, out createTime))
+				{
+					firstBootDateTime = createTime;
+				}
+				if (response.inResult == 16)
 				{
 					socketWapper = wrapper;
-					accountNo = response.account_no;
+					hostAndPort = wrapper.ConnectToHost;
 					dest(16, response.gmFlag);
 				}
 				else
 				{
+					// A GM account past maintenance (3) keeps the socket it was given.
+					if (wrapper != null && response.inResult == 3 && response.gmFlag)
+					{
+						socketWapper = wrapper;
+						hostAndPort = wrapper.ConnectToHost;
+					}
 					dest(response.inResult, response.gmFlag);
 				}
 			},
