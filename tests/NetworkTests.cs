@@ -6,6 +6,7 @@ using Xunit;
 
 // The session runs against the stand-in game server on the loopback address, each exchange as a
 // coroutine stepped by the engine stand-in's frame loop, as the game's callers run it.
+[Collection("Engine")]
 public class NetworkTests : IDisposable
 {
 	private readonly GameServer.Server server = new GameServer.Server(0, 0, null);
