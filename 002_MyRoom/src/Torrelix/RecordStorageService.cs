@@ -5,6 +5,11 @@ namespace Torrelix
 {
     public partial class RecordStorageService
     {
+        /// <summary>
+        /// Separator between a parent key and a child key in a stored record's full key.
+        /// </summary>
+        public const string splitChar = ".";
+
         public static RecordStorageService CreatePlayerPrefsService() => new PlayerPrefsService();
 
         public virtual RecordBlock GetRecordBlock() => GetRecordBlock(null);

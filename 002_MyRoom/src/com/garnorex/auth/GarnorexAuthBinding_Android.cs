@@ -5,6 +5,11 @@ namespace com.garnorex.auth
 {
     public static class AuthenticationState
     {
+        /// <summary>
+        /// The other-info event the SDK sends when it has shown an error to the player.
+        /// </summary>
+        public const string DISPLAY_ERROR = "display_error";
+
         public static AuthenticationType ToAuthenticationType(String type)
         {
             AuthenticationType authenticationType = AuthenticationType.None;
