@@ -31,7 +31,7 @@ public partial class CommonApi : CommonUtil
 
             // 完了通知呼び出し
             dst(data);
-        }, CommonConsts.MakeTechnicalBattleBestRankingRequest(TechnicalBattleRankingType.SOLO, true));
+        }, CommonConsts.MakeTechnicalBattleBestRankingRequest((int)TechnicalBattleElement.Course.Single, true));
     }
 
     // 技戦ランキングTOP100取得(マルチ用)
@@ -43,7 +43,7 @@ public partial class CommonApi : CommonUtil
 
             // 完了通知呼び出し
             dst(data);
-        }, CommonConsts.MakeTechnicalBattleBestRankingRequest(TechnicalBattleRankingType.TEAM, true));
+        }, CommonConsts.MakeTechnicalBattleBestRankingRequest((int)TechnicalBattleElement.Course.Multi, true));
     }
 
     // 技戦所属ギルドメンバーリスト
@@ -438,7 +438,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailLoadResponse>(packet =>
         {
-            dst(packet.GetMailList());
+            dst(packet.infoS);
         }, CommonConsts.MakeMailLoadRequest(group));
     }
 
@@ -447,8 +447,8 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailLoadResponse>(packet =>
         {
-            // next_flag tells the caller whether more mail is left beyond this list.
-            dst(packet.GetMailList(), packet.next_flag);
+            // isRestExist tells the caller whether more mail is left beyond this list.
+            dst(packet.infoS, packet.isRestExist);
         }, CommonConsts.MakeMailLoadRequest(group));
     }
 

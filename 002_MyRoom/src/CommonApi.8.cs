@@ -600,7 +600,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemExpertStart(System.Action<ServerApiResult> dst, long cost_item_uid)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemExpertResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemExpertRequest(cost_item_uid));
 		
     }
@@ -614,7 +614,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemPayStart(System.Action<ServerApiResult> dst, int floor_id)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemPayResponse>(
-			(packet) => dst(packet.ret),
+			(packet) => dst(packet.result),
 			new ChallengeItemPayRequest(floor_id));
     }
 	
@@ -628,7 +628,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeItemGainStart(System.Action<ServerApiResult> dst, int floor_id, bool to_garage, CatalogItemInfo request_item, short amount)
     {
 		return NetManager.inst.ExchangePacket<ChallengeItemGainResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
 			new ChallengeItemGainRequest(floor_id, to_garage, request_item, amount));
     }
 	
@@ -728,21 +728,21 @@ public partial class CommonApi : CommonUtil
     public static Coroutine GuildChangeMasterAsk(System.Action<ServerApiResult> dst, int charNo)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAskResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAskRequest(charNo));
     }
 
     public static Coroutine GuildChangeMasterAns(System.Action<ServerApiResult> dst, int ans)
     {
         return NetManager.inst.ExchangePacket<GuildChangeMasterAnsResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildChangeMasterAnsRequest(ans));
     }
 
     public static Coroutine GuildSetSubLeader(System.Action<ServerApiResult> dst, int subLeaderNo, int flg)
     {
         return NetManager.inst.ExchangePacket<GuildSetSubLeaderResponse>(
-            (packet) => dst(packet.ret),
+            (packet) => dst(packet.result),
             new GuildSetSubLeaderRequest(subLeaderNo, flg));
     }
 
