@@ -52,7 +52,9 @@ def plain_ints(ints):
 def columns(cs_file):
 	"""The (field, read) pairs of a table reader, in order."""
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
-	return re.findall(r"element\.([\w.]+) = dis\.(read\w+)\(\)", text)
+	# A list read as a count and its items (new byte[dis.readByte()]) ships empty: its count 0.
+	return [(m.group(1), m.group(2) or m.group(3)) for m in
+		re.finditer(r"element\.([\w.]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
 
 
 def rows_of(cs_file, values):
@@ -134,12 +136,13 @@ def system_dat():
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01"}, {"skill_no": 102, "mot_anim_name": "cast01"}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
-		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1},
-		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1},
+		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
+		{"id": 11, "name": "Knight", "shortname": "KNT", "jobRank": 2, "formerJobId": 1},
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
-		{"quest_id": 1, "quest_name": "First Steps", "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "accept_npc": 11},
+		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
@@ -149,7 +152,7 @@ def system_dat():
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
-	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"id": 1, "url": "help/1.html", "helpItemName": "Moving"}])
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
