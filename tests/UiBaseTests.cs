@@ -23,6 +23,12 @@ public class UiBaseTests
 		throw new MissingFieldException(target.GetType().Name, name);
 	}
 
+	static void Press(KeyCode key)
+	{
+		InputState.Down.Add(key);
+		EngineLoop.Step();
+	}
+
 	static GameObject Child(GameObject parent, string name, Vector3 position = default)
 	{
 		var go = new GameObject(name);
@@ -157,7 +163,7 @@ public class UiBaseTests
 	}
 
 	[Fact]
-	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindow()
+	public void ClicksOnAWindowsChildrenAndItsFocusKeysReachTheWindowOnce()
 	{
 		var go = new GameObject("UiBaseTestWindow");
 		try
@@ -165,19 +171,24 @@ public class UiBaseTests
 			var ok = Child(go, "OkButton");
 			var close = Child(go, "CloseButton");
 			var window = go.AddComponent<RecordingWindow>();
+			window.AddRedirectComponentToAllChild(go);
+			window.AddRedirectComponentToChild(ok);      // a second call must not double the clicks
 
 			ok.SendMessage("OnClick");
 			Assert.Equal(new[] { "OkButton" }, window.clicks);
 
 			var focus = UIFocusableComponent.CreateAndSetFocus(new[] { ok, close }, UIFocusableComponent.OperationMode.VERTICAL, go);
 			focus.SetCancelButtonChange(close);
-			focus.Submit();                              // the decide key clicks the selection
+			Press(KeyCode.Return);                       // the decide key clicks the selection
 			Assert.Equal(new[] { "OkButton", "OkButton" }, window.clicks);
-			focus.Cancel();                              // first to the close button
+			Press(KeyCode.Escape);                       // first to the close button
 			Assert.Same(close, focus.selectedObject);
 			Assert.Equal(0, window.backs);
-			focus.Cancel();                              // then back
+			Press(KeyCode.Escape);                       // then back
 			Assert.Equal(1, window.backs);
+			Press(KeyCode.UpArrow);
+			Assert.Same(ok, focus.selectedObject);
+			Assert.True(focus.isUp);
 		}
 		finally
 		{
@@ -222,11 +233,12 @@ public class UiBaseTests
 		var prefab = Resources.Load<GameObject>("OKwindow_Execute");
 		if (prefab.GetComponent<OkWindowExec>() == null)
 		{
-			Child(prefab, "ComfirmationButton");
+			var button = Child(prefab, "ComfirmationButton");
 			var title = Child(prefab, "Title").AddComponent<UILabel>();
 			var message = Child(prefab, "Message").AddComponent<UILabel>();
 			var background = Child(prefab, "Background").AddComponent<UISlicedSprite>();
 			var window = prefab.AddComponent<OkWindowExec>();
+			button.AddComponent<UiComponentControl>().panelControll = window;
 			SetField(window, "m_TitleLabel", title);
 			SetField(window, "m_MessageLbel", message);
 			SetField(window, "Background", background);
