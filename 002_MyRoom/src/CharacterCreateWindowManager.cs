@@ -89,7 +89,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
 
         // The KPI request is started here but awaited only at the end of Start, so it runs
         // alongside the backdrop, model load and fade-in instead of delaying them.
-        var request = CommonApi.KpiCallTask(KpiEventRequest.KpiType.BeginCharMake);
+        var request = CommonApi.KpiCallTask(KpiEventRequest.KpiType.MakingSetup);
         var coroutine = CommonUtilBase.StartCoroutine(request);
 
         // 城を生成

@@ -119,7 +119,7 @@ public partial class InitGameSystem : MonoBehaviour
         this.SubtaskCountUp();
         this.updateProgress();
 
-        yield return CommonApi.KpiCallTaskNoAuth(KpiEventRequest.KpiType.APP_LAUNCH);
+        yield return CommonApi.KpiCallTaskNoAuth(KpiEventRequest.KpiType.GameSetup);
 
         this.SubtaskCountUp();
         this.updateProgress();
@@ -354,7 +354,7 @@ public partial class InitGameSystem : MonoBehaviour
         // kpiへのPOST 
         yield return CommonApi.KpiCallTask(
                 result => { SmartBeat.SmartBeat.setClientKpiPostResult(result); },
-                KpiEventRequest.KpiType.LOGIN,
+                KpiEventRequest.KpiType.TitleSetup,
                 serverHostAndPort
                 );
 
