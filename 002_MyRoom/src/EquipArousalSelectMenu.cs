@@ -93,8 +93,8 @@ public class EquipArousalSelectMenu : UiPanelControl
 
         m_EquipSiteBarTable.Clear();
 
-        CreateBar(EquipSite.WEAPON, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_WEAPON));
-        CreateBar(EquipSite.ACCESSORY, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_ACCOMEND));
+        CreateBar(EquipSite.Weapon, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_WEAPON));
+        CreateBar(EquipSite.Accessory, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_ACCOMEND));
         CreateBar(EquipSite.RING1, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_RING1));
         CreateBar(EquipSite.RING2, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_RING2));
         CreateBar(EquipSite.RING3, StringTable.GetStringTable(StringTable.TableData.UI_EQUIP_RING3));

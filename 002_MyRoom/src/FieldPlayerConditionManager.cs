@@ -132,7 +132,7 @@ public class FieldPlayerConditionManager
 			// Effects are hidden only when the display option is on, the target is a monster and
 			// that monster has the resist flag. All three must hold; otherwise rendering is left
 			// as each condition started it.
-			if (target_controller.fieldPlayer.playerType == GameConstants.PlayerType.Monster)
+			if (target_controller.fieldPlayer.playerType == GameConstants.PlayerType.MOB)
 			{
 				if (true == target_controller.IsBlackListResist)
 					SetEffectRender(false);
@@ -173,7 +173,7 @@ public class FieldPlayerConditionManager
 		//ブラックリスト耐性のエフェクトを非表示
 		if (true == OPCManager.inst.IsBlackListUnDisp)
 		{
-			if (target_controller.fieldPlayer.playerType == GameConstants.PlayerType.Monster)
+			if (target_controller.fieldPlayer.playerType == GameConstants.PlayerType.MOB)
 			{
 				if (true == target_controller.IsBlackListResist)
 					SetEffectRender(false);

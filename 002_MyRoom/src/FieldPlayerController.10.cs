@@ -93,7 +93,7 @@ public partial class FieldPlayerController : MonoBehaviour
             fieldPlayer = GetComponent<FieldPlayer>();
 
         fieldPlayer.playerName = inMonster.monster_jname;
-        fieldPlayer.Init(GameConstants.PlayerType.MONSTER, GameConstants.TeamType.MONSTER);
+        fieldPlayer.Init(GameConstants.PlayerType.MOB, GameConstants.TeamType.MONSTER);
 
         // Returning here comes after fieldPlayer.Init, so a model without an Animation on
         // VIEW_MODEL_BONE still leaves a named, initialised monster in place. The caller still

@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 
 public partial class FieldPlayerController : MonoBehaviour
 {
-    public bool InitOPC(AvatarDisplay inAva, PlayerType plType, int plNo, string plName, int guildNo, int alliNo)
+    public bool InitOPC(AvatarDisplay inAva, GameConstants.PlayerType plType, int plNo, string plName, int guildNo, int alliNo)
     {
         if (playerLayer == null)
         {
@@ -215,14 +215,14 @@ public partial class FieldPlayerController : MonoBehaviour
         // OPC.
         AvatarUtilBase.GraphicsQualityType result_quality = AvatarUtilBase.GraphicsQualityType.INVALID;
 
-        if (this.fieldPlayer.playerType == PlayerType.PC)
+        if (this.fieldPlayer.playerType == GameConstants.PlayerType.PLAYER)
         {
             if (currentElements.player != 0)
             {
                 result_quality = AvatarUtilBase.GraphicsQualityType.high;
             }
         }
-        else if (this.fieldPlayer.playerType == PlayerType.OPC)
+        else if (this.fieldPlayer.playerType == GameConstants.PlayerType.OtherPlayer)
         {
             bool isPartyMember = PartyManager.inst.IsPartyMember(this.fieldPlayer.playerNo);
             // Party members always get HIGH unless the OPC option is 0; only non-members drop to

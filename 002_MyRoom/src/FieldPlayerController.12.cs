@@ -193,7 +193,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			}
 			this.moveDirection = Vector3.zero;
 		}
-		if (this.fieldPlayer.playerType == GameConstants.PlayerType.Npc)
+		if (this.fieldPlayer.playerType == GameConstants.PlayerType.NPC)
 		{
 			this.TransformWarp(this.moveToPos);
 		}

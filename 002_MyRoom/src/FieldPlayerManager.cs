@@ -268,7 +268,7 @@ public class FieldPlayerManager : MonoBehaviour
                     continue;
                 }
                 float adjust;
-                if (gObj.NpcElement.objType == (int)GameConstants.NPCType.ObjectCharactor)
+                if (gObj.NpcElement.objType == (int)NPCType.ObjectCharactor)
                 {
                     adjust = adjustRadius;
                 }

@@ -1382,7 +1382,7 @@ public class ItemDetailWindow : UiPanelControl
 		}
 
 		//装備中の盾
-		InventoryListResponsePacket.Bag? before_shield = itemBagWindow.GetEquipArmorInfo(EquipSite.LEFT_HAND);
+		InventoryListResponsePacket.Bag? before_shield = itemBagWindow.GetEquipArmorInfo(EquipSite.Shield);
 		ItemElement shieldElement = null;
 		if (before_shield.HasValue)
 		{
@@ -1392,7 +1392,7 @@ public class ItemDetailWindow : UiPanelControl
 		//両手武器
 		if (ie.itemsubKind == 52)
 		{
-			if (itemBagWindow.IsEquipParts(EquipSite.RIGHT_HAND))
+			if (itemBagWindow.IsEquipParts(EquipSite.Weapon))
 			{
 				check[3] = 1;
 				text2 = text2 + "\n[ff9900]" + StringTable.GetStringTable(StringTable.TableData.ID_COMMON_CHECK_TWO_WEAPONS);

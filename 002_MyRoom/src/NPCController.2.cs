@@ -67,7 +67,7 @@ public partial class NPCController : FieldPlayerController
 
 		// Runs before the switch, so any NPC-linked movie request is raised for every type,
 		// including the ones that return early.
-		AppMovieSystem.GetInstance().HandleRequest( MovieSystem.Phenomenon.NPC, npcElement.npcNo );
+		AppMovieSystem.GetInstance().HandleRequest( MovieSystem.Phenomenon.NpcTalk, npcElement.npcNo );
 
 		switch( npcType )
 		{

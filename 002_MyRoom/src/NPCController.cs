@@ -174,8 +174,8 @@ public partial class NPCController : FieldPlayerController
 	public void Init(NPCElement npcEle)
 	{
 		seatId = SeatNo.None;
-		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.Npc, GameConstants.TeamType.NONE);
-		fieldPlayer.playerType = GameConstants.PlayerType.Npc;
+		fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.NPC, GameConstants.TeamType.NONE);
+		fieldPlayer.playerType = GameConstants.PlayerType.NPC;
 		NpcElement = npcEle;
 		fieldPlayer.playerName = npcEle.name;
 		// This is the only place the name is given to the GameObject, so any code that searches

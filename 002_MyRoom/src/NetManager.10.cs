@@ -311,7 +311,7 @@ public partial class NetManager : MonoBehaviour
                 {
                     // Other users' emotes are not started while they are not being rendered; that
                     // return also skips ResetAliveTime.
-                    if (fpc.fieldPlayer.playerType == GameConstants.PlayerType.OtherUserPlayer && fpc.isRendering == false)
+                    if (fpc.fieldPlayer.playerType == GameConstants.PlayerType.OtherPlayer && fpc.isRendering == false)
                     {
                         return;
                     }
@@ -421,7 +421,7 @@ public partial class NetManager : MonoBehaviour
         if (achievementData != null)
         {
             GameSystem.inst.questManager.OnClearAchievement(responsePacket.achive_no);
-            AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.ACHIEVEMENT, achievementData.achive_no);
+            AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.Achievement, achievementData.achive_no);
             SceneManager.questProgressManager.ReservationAchieveQuestProgressCheck(0f);
             // Achievements with hide == 2 still clear quests, trigger the movie request and
             // schedule the progress check, but get no buff, banner, effect or Google Play unlock.

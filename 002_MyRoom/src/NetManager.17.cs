@@ -33,7 +33,7 @@ public partial class NetManager : MonoBehaviour {
 			yield return CommonApi.AuthenticationSeed((AuthenticationSeedResponse.AuthenticationSeedInfo dst) => { });
 		}
 
-		AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.MOVIE_FIELD_ENTER, inFieldNumber);
+		AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.MapIn, inFieldNumber);
 
 		duringFieldChange = true;
 		SoundManager.inst.BgmAudioSource.clip = null;

@@ -30,7 +30,7 @@ public partial class NetManager : MonoBehaviour
         }
         // A summon base that is not rendered or is mid-emotion snaps into place instead of walking
         // there.
-        if (fieldPlayerCtrl.fieldPlayer.playerType == GameConstants.PlayerType.SUMMWON_BASE && (!fieldPlayerCtrl.isRendering || fieldPlayerCtrl.getIsEmotioning()))
+        if (fieldPlayerCtrl.fieldPlayer.playerType == GameConstants.PlayerType.SUMMON && (!fieldPlayerCtrl.isRendering || fieldPlayerCtrl.getIsEmotioning()))
         {
             fieldPlayerCtrl.SetMoveImmediate(targetPos, targetRot);
         }

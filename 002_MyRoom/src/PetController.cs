@@ -196,7 +196,7 @@ public class PetController : MonoBehaviour
 		else
 		{
 			string suffix = string.Empty;
-			if( type == GameConstants.PlayerType.Player )
+			if( type == GameConstants.PlayerType.PLAYER )
 			{
 				suffix = SceneManager.inst.LowSuffix_Player;
 			}

@@ -39,8 +39,8 @@ public partial class PlayerController : FieldPlayerController
                 selTgtPlayer = null;
             }
             // 死亡したターゲットは解除
-            else if ((selTgtPlayer.playerType == GameConstants.PlayerType.Player
-                || selTgtPlayer.playerType == GameConstants.PlayerType.Enemy)
+            else if ((selTgtPlayer.playerType == GameConstants.PlayerType.PLAYER
+                || selTgtPlayer.playerType == GameConstants.PlayerType.MOB)
                 && selTgtPlayer.FieldPlayerCtrl.IsDead)
             {
                 selTgtPlayer = null;

@@ -545,7 +545,7 @@ public partial class PlayerController : FieldPlayerController
 						}
 					}
 
-					AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.AchiveEffect, playerStatus.level);
+					AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.LevelUp, playerStatus.level);
 				}
 
 				break;

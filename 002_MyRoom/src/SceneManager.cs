@@ -544,7 +544,7 @@ public class SceneManager : MonoBehaviour
             // 最初の一度だけ
             finishingInventoryNotifyFull = true;
             GameSystem.inst.isBagFull = true;// 次ログインでアイテムが消えるのでメッセージを出すフラグ
-            AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.JUST_BEFORE_ACSHOP_ITEMS);
+            AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.BagFull, 0);
             return;
         }
 

@@ -204,14 +204,14 @@ public partial class ShortCutManager : MonoBehaviour
             if (i >= SHORTCUT_MAX_COUNT)
                 break;
 
-            ShortcutKind kind = (ShortcutKind)elements[i].GetKind();
+            ShortcutKind kind = (ShortcutKind)elements[i].kind;
 
             switch (kind)
             {
                 case ShortcutKind.Skill:
                     {
                         //スキル取得
-                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(elements[i].GetId());
+                        SkillItemElement skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(elements[i].id);
                         if (skillEle == null)
                             continue;
 
@@ -237,7 +237,7 @@ public partial class ShortCutManager : MonoBehaviour
                         SkillInfoCreate(skillEle.skill_item_no, ref _data);
                         // These saves do not pass m_loginCharaNo, while the clear above does. Both
                         // kinds of call are needed for the same character.
-                        this.ShortcutSave<SkillShortcutData>(_data, ShortcutKind.Skill, (int)elements[i].GetIndex(), skillEle.skill_item_no.ToString());
+                        this.ShortcutSave<SkillShortcutData>(_data, ShortcutKind.Skill, (int)elements[i].index, skillEle.skill_item_no.ToString());
                     }
 
                     break;
@@ -247,26 +247,26 @@ public partial class ShortCutManager : MonoBehaviour
                         if (_bag == null)
                             continue;
 
-                        ItemShortcutData itemData = SetItemShortcutData(_bag, elements[i].GetId());
+                        ItemShortcutData itemData = SetItemShortcutData(_bag, elements[i].id);
 
                         //アイテム情報を入れる
                         if (itemData == null)
                             continue;
 
-                        this.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, (int)elements[i].GetIndex(), itemData.itemUniqueID.ToString());
+                        this.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, (int)elements[i].index, itemData.itemUniqueID.ToString());
                     }
                     break;
                 case ShortcutKind.Emotion:
                     {
                         //エモーション取得
-                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].GetId(), false);
+                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].id, false);
 
                         //エモーション情報を入れる
                         if (emoEle == null)
                             continue;
 
                         EmotionShortcutData eData = new EmotionShortcutData(emoEle);
-                        this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, (int)elements[i].GetIndex(), emoEle.emotion_no.ToString());
+                        this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, (int)elements[i].index, emoEle.emotion_no.ToString());
                     }
                     break;
                 case ShortcutKind.Attack:
@@ -274,19 +274,19 @@ public partial class ShortCutManager : MonoBehaviour
                         attack = SetSpecialShortcutData(SkillItemElement.SkillTrigger.attack, ref attackSkillEle);
                         // When SetSpecialShortcutData finds no skill for the trigger, attack.ele
                         // is null and this line throws.
-                        this.ShortcutSave<SpecialShortcutData>(attack, attack.kind, (int)elements[i].GetIndex(), attack.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(attack, attack.kind, (int)elements[i].index, attack.ele.skill_item_no.ToString());
                     }
                     break;
                 case ShortcutKind.Jump:
                     {
                         jump = SetSpecialShortcutData(SkillItemElement.SkillTrigger.jump, ref jumpSkillEle);
-                        this.ShortcutSave<SpecialShortcutData>(jump, jump.kind, (int)elements[i].GetIndex(), jump.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(jump, jump.kind, (int)elements[i].index, jump.ele.skill_item_no.ToString());
                     }
                     break;
                 case ShortcutKind.Step:
                     {
                         step = SetSpecialShortcutData(SkillItemElement.SkillTrigger.step, ref stepSkillEle);
-                        this.ShortcutSave<SpecialShortcutData>(step, step.kind, (int)elements[i].GetIndex(), step.ele.skill_item_no.ToString());
+                        this.ShortcutSave<SpecialShortcutData>(step, step.kind, (int)elements[i].index, step.ele.skill_item_no.ToString());
                     }
                     break;
             }
@@ -311,19 +311,19 @@ public partial class ShortCutManager : MonoBehaviour
                 break;
 
             //エモーション取得
-            EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].GetId(), false);
+            EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].emoId, false);
 
             //データがなければリセット
             if (emoEle == null)
             {
                 // An emotion ID missing from the master data clears that slot and does not keep
                 // the old emotion.
-                myEmotionCharaShortcut.ShortcutReset(elements[i].GetIndex(), m_loginCharaNo);
+                myEmotionCharaShortcut.ShortcutReset(elements[i].index, m_loginCharaNo);
                 continue;
             }
 
             EmotionShortcutData eData = new EmotionShortcutData(emoEle);
-            myEmotionCharaShortcut.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, elements[i].GetIndex(), eData.emotionEle.emotion_no.ToString(), m_loginCharaNo);
+            myEmotionCharaShortcut.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, elements[i].index, eData.emotionEle.emotion_no.ToString(), m_loginCharaNo);
         }
     }
 

@@ -55,7 +55,7 @@ public partial class ShortCutManager : MonoBehaviour
 
         // The mode is copied once so that every button in this pass is filled under the same mode.
         ShortcutMode checkMode = m_mode;
-        if (checkMode == ShortcutMode.通常)
+        if (checkMode == ShortcutMode.Normal)
         {
             for (int i = 0; i < shortcutControllers.Length; i++)
             {

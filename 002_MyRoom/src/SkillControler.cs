@@ -109,7 +109,7 @@ public class SkillControler
 
 		// Only enemies and bosses keep the given position as a selected position here.
 		if (tgtPosSelected
-			&& (this.playerController.fieldPlayer.playerType == GameConstants.PlayerType.ENEMY
+			&& (this.playerController.fieldPlayer.playerType == GameConstants.PlayerType.MOB
 				|| this.playerController.fieldPlayer.playerType == GameConstants.PlayerType.BOSS))
 		{
 			this.selectedPosition = pos;

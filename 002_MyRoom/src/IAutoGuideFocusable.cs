@@ -1,0 +1,7 @@
+/// <summary>
+/// A window or button that the auto-guide can point the player at.
+/// </summary>
+public interface IAutoGuideFocusable
+{
+	void SetAutoGuideFocus(object parameter);
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a portal looks.
+/// </summary>
+public enum PortalLooksType
+{
+	Field,
+	Entrance,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which set of shortcut slots the bar shows.
+/// </summary>
+public enum ShortcutMode
+{
+	Normal,
+	Emotion,
+	Boarding,
+}
