@@ -64,23 +64,6 @@ public static class GameConstants
 		eRes_Other2,
 	}
 
-	/// <summary>フィールド上のキャラの種類.</summary>
-	public enum PlayerType
-	{
-		PLAYER,
-		OtherPlayer,
-		MOB,
-		BOSS,
-		NPC,
-		EventStaffNPC,
-		Gimmick,
-		PuzzleHero,
-		SUMMON,
-		TOWER,
-		BATTLE,
-		AVATAR,
-	}
-
 	/// <summary>陣営.</summary>
 	public enum TeamType
 	{
