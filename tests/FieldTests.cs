@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Torrelix.AutoGuide;
 using Torrelix.AutoGuide.ActionNode;
 using UnityEngine;
@@ -49,16 +48,26 @@ public class FieldTests
 	[Fact]
 	public void WaitNodeFinishesOnlyAfterItsDurationHasPassedInFrames()
 	{
-		var node = new WaitForSecondsActionNode { Duration = 0.05f };
-		node.OnStart();
-		Assert.False(node.IsFinish);
+		// Each frame advances game time by 10 ms, after a first frame that ends the gap since the last test.
+		EngineLoop.FixedFrameTime = 0.01f;
+		try
+		{
+			EngineLoop.Step();
+			var node = new WaitForSecondsActionNode { Duration = 0.05f };
+			node.OnStart();
+			Assert.False(node.IsFinish);
 
-		var clock = Stopwatch.StartNew();
-		Assert.True(EngineLoop.StepUntil(() => { node.OnUpdate(); return node.IsFinish; }, 1000, 2));
-		Assert.True(clock.Elapsed.TotalSeconds >= 0.04);
+			int frames = 0;
+			Assert.True(EngineLoop.StepUntil(() => { frames++; node.OnUpdate(); return node.IsFinish; }, 1000));
+			Assert.InRange(frames, 5, 6);
 
-		// Starting again rewinds the countdown.
-		node.OnStart();
-		Assert.False(node.IsFinish);
+			// Starting again rewinds the countdown.
+			node.OnStart();
+			Assert.False(node.IsFinish);
+		}
+		finally
+		{
+			EngineLoop.FixedFrameTime = 0f;
+		}
 	}
 }
