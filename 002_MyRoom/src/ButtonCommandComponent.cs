@@ -1,9 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// ボタンに付けるコマンド. ウインドウが押されたボタンのこれを Execute する.
+/// 　ボタンで行うコマンドクラスの抽象クラス。
 /// </summary>
-public abstract class ButtonCommandComponent : MonoBehaviour
+public abstract class ButtonCommandComponent : MonoBehaviour, ICommand
 {
-	public abstract void Execute();
+	#region method
+
+	/// <summary>
+	/// 　実行。
+	/// </summary>
+	public virtual void Execute()
+	{
+	}
+
+	#endregion
 }

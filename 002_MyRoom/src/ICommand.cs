@@ -1,0 +1,7 @@
+/// <summary>
+/// ボタン等で行うコマンド.
+/// </summary>
+public interface ICommand
+{
+	void Execute();
+}
