@@ -14,7 +14,7 @@ public partial class NetManager : MonoBehaviour {
 	/// This runs the full field change as a coroutine. Server data is applied to the player, the
 	/// scene and the field's extra content are loaded, and the camera, UI and music are restored.
 	/// </summary>
-	private IEnumerator MapChange(MobFieldInResponse.FieldInternal mobfieldin, string levelName, PvpRoomDetailInfo? roomDetailInfo, int instanceDungeonNo) {
+	private IEnumerator MapChange(MobfieldInResponse mobfieldin, string levelName, PvpRoomDetailInfo? roomDetailInfo, int instanceDungeonNo) {
 		var lowSuffix_Map = SceneManager.inst.LowSuffix_Map;
 		var inFieldNumber = mobfieldin.inFieldNumber;
 		startMobSeatNo = mobfieldin.startMobSeatNo;

@@ -491,12 +491,12 @@ public partial class NetManager : MonoBehaviour
 
     public IEnumerator ChannelChange(int in_ChannelNo)
     {
-        yield return null;
+        return DestinyViewEditor(in_ChannelNo);
     }
 
 	private IEnumerator ChangeField(string levelName, MobfieldInResponse mobfieldin, PvpRoomDetailInfo? roomDetailInfo = null)
 	{
-		yield break;
+		return MapChange(mobfieldin, levelName, roomDetailInfo, instanceDungeonNo);
 	}
 
 	public void StartChangeField(MobfieldChangeResponsePacket response) {
