@@ -178,9 +178,9 @@ public partial class NetManager : MonoBehaviour
         UGUI.FadeView.instance.FadeOut(fadeTime);
     }
 
-    public IEnumerator FirstLoginLog(PlayerPrefsService.ApplicationConfig.FirstLaunchState state)
+    public IEnumerator FirstLoginLog(Torrelix.Context.PlayerPrefsService.ApplicationConfig.FirstLaunchState state)
     {
-        yield break;
+        return StartAuthForFirstLaunch(state);
     }
 
     public Coroutine StartAuth()
@@ -393,7 +393,7 @@ public partial class NetManager : MonoBehaviour
 
 	private IEnumerator LoadHomeFieldNoInternal( Action result )
 	{
-		yield break;
+		return SetHomeWhenLogin( result );
 	}
 
 	/// <summary>
@@ -457,7 +457,7 @@ public partial class NetManager : MonoBehaviour
 
 	private IEnumerator StartReturnHomePointDialogInternal( )
 	{
-		yield break;
+		return ReturnHomePointDialog();
 	}
 
 	/// <summary>
@@ -477,7 +477,7 @@ public partial class NetManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator StartOrderProcess()
 	{
-		yield break;
+		return ProcessAsyncRequests();
 	}
 
 	/// <summary>
