@@ -4,6 +4,11 @@ using Torrelix;
 /// </summary>
 public class FieldData : DataDicAbstract<int, FieldElement>
 {
+    public static FieldData Instance()
+    {
+        return GlobalResources.GLOBAL_RESOURCES.fieldData;
+    }
+
     public override bool Create(byte[] bytes)
     {
         return Create(bytes,

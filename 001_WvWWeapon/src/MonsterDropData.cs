@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MonsterDropElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// The drops of each monster, one a record (monster number, item count, item numbers), read by
+/// seekElementAt and looked up by monster number.
 /// </summary>
 public class MonsterDropData
 {
@@ -22,39 +23,28 @@ public class MonsterDropData
 
 	public bool create(byte[] bytes, int size)
 	{
-		ByteArrayInputStream bais = new ByteArrayInputStream(bytes, size);
-		return create(bais);
-	}
-
-	public bool create(InputStream ist)
-	{
 		Dispose();
-		FileDataInputStream dis = new FileDataInputStream(ist);
-		short version;
-		dis.readHeader(out version);
+		FileDataInputStream dis = new FileDataInputStream(new ByteArrayInputStream(bytes, size));
+		dis.readHeader();
 		element_count = dis.readInt();
 		elements = new MonsterDropElement[element_count];
 		for (int i = 0; i < element_count; i++)
 		{
 			dis.seekElementAt(i);
 			MonsterDropElement element = elements[i] = new MonsterDropElement();
-			element.id = dis.readInt();
+			element.monster_id = dis.readInt();
+			int count = dis.readByte();
+			for (int j = 0; j < count; j++)
+			{
+				element.itemList.Add(dis.readInt());
+			}
 		}
 		return true;
 	}
 
-	public MonsterDropElement find(int id)
+	public MonsterDropElement Find(int monster_id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public MonsterDropElement Find(Predicate<MonsterDropElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? null : Array.Find(elements, element => element.monster_id == monster_id);
 	}
 
 	public void Dispose()

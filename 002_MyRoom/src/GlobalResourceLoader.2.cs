@@ -349,8 +349,8 @@ public partial class GlobalResourceLoader {
 	/// </summary>
 	public static void AddMonsterTypeDataForDrop() {
 		MonsterData monsterData = MonsterData.Instance();
-		foreach (MonsterDropData monsterDropData in MonsterDropData.Instance().m_data_list) {
-			monsterDropData.monster_data = monsterData;
+		foreach (MonsterDropElement monsterDropElement in MonsterDropData.Instance().elements) {
+			monsterDropElement.monster_data = monsterData;
 		}
 	}
 
