@@ -3,6 +3,29 @@
 /// </summary>
 public class ChallengeDungeonElement
 {
+	/// <summary>
+	/// Challenge dungeon categories.
+	/// </summary>
+	public enum Category
+	{
+		ALL = 0,
+		FREE,
+		KEY,
+		VERY_EASY,
+		HARD,
+		HELL,
+		EVOLUTION,
+		ADVENT,
+		COLORI,
+		DUNGEON_POINT,
+		FORMALIN,
+		LOTTORY,
+		MULTI_BOSS,
+		RESIDENT,
+		SECRET,
+		SUPPLY,
+	}
+
 	public int key_item_no;
 	public string end_time_hm;
 	public string start_time_hm;

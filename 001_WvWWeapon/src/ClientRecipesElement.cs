@@ -3,6 +3,16 @@
 /// </summary>
 public class ClientRecipesElement
 {
+	/// <summary>
+	/// Who a recipe belongs to.
+	/// </summary>
+	public enum RecipeType
+	{
+		NPC = 0,
+		SKILL,
+		EVOLVE,
+	}
+
 	public int recipe_no;
 	public int createMaterialInfos;
 	public int createProductInfos;

@@ -3,6 +3,30 @@
 /// </summary>
 public class GuideLineElement
 {
+	/// <summary>
+	/// What a guide line points at.
+	/// </summary>
+	public enum TargetType
+	{
+		FieldNo = 0,
+		NPC,
+		NPCType,
+		PortalId,
+		Pos,
+		Quest,
+		npcshopid,
+		fixTarget,
+		gotoHome,
+		AUTO_GUIDE,
+		AUTO_GUIDE_RELEASE,
+		BUTTON_FOCUS,
+		INFORM_TEXT,
+		MAIN_MENU,
+		MENU_FOCUS,
+		SHOP_MENU,
+		SUB_MENU,
+	}
+
 	public int guideID;
 	public int targetInfo;
 	public int conditionIdList;

@@ -3,6 +3,28 @@
 /// </summary>
 public class SkillItemElement
 {
+	/// <summary>
+	/// How a skill is set off.
+	/// </summary>
+	public enum SkillTrigger
+	{
+		ACTIVE = 0,
+		PASSIVE_STATUS,
+		PASSIVE_DAMAGE,
+		PASSIVE_COUNTER,
+		PASSIVE_USER,
+		BOOST,
+		REFRESH,
+		attack = 7,
+		jump = 8,
+		step = 9,
+		ACTION,
+		DEFENCE,
+		EMOTION,
+		JOB,
+		MOTION,
+	}
+
 	public int skill_item_no;
 	public string japanese_name;
 	public int skill_level;

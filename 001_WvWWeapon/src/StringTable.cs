@@ -86,6 +86,14 @@ public static class StringTable
 		return StringTableGetValue(key.ToString());
 	}
 
+	/// <summary>
+	/// The text of a wording given by its number.
+	/// </summary>
+	public static string GetStringTable(int id)
+	{
+		return StringTableGetValue(id.ToString());
+	}
+
 	public static string Get(TableData key)
 	{
 		return GetStringTable(key);

@@ -100,7 +100,7 @@ public class GuideLineObject : MonoBehaviour
 
         switch (ele.targetInfo.type)
         {
-            case GuideLineElement.TargetType.npcid: { // NPC
+            case GuideLineElement.TargetType.NPC: { // NPC
                     var targetNPCEle = GlobalResources.GLOBAL_RESOURCES.npcData.find(ele.targetInfo.id);
                     if (targetNPCEle != null)
                     {
@@ -123,7 +123,7 @@ public class GuideLineObject : MonoBehaviour
                     }
                 }
                 break;
-            case GuideLineElement.TargetType.portalid: { // ポータル
+            case GuideLineElement.TargetType.PortalId: { // ポータル
                     var targetPortalEle = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFromPortalId(ele.targetInfo.id);
                     if (targetPortalEle != null)
                     {
@@ -168,7 +168,7 @@ public class GuideLineObject : MonoBehaviour
                     return true;
                 }
                 break;
-            case GuideLineElement.TargetType.fieldid: // 指定フィールド
+            case GuideLineElement.TargetType.FieldNo: // 指定フィールド
                 var targetEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(ele.targetInfo.id);
                 if (targetEle != null)
                 {

@@ -255,10 +255,10 @@ namespace PresetPvP
 				if (setId == 4)
 				{
 					SkillItemElement skill = null;
-					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.Jump);
+					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.jump);
 					setId = SetShortCut(setId, skill.skill_item_no, CharaNo);
 
-					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.Step);
+					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.step);
 					setId = SetShortCut(setId, skill.skill_item_no, CharaNo);
 				}
 			}
