@@ -430,6 +430,8 @@ public class GlobalResources
 
     public CrystalCaseSoulGemEqLvStatusAddData crystalCaseSoulGemEqLvStatusAddData = new CrystalCaseSoulGemEqLvStatusAddData();
 
+    public WebShopData webShopData = new WebShopData();
+
     /// <summary>
     /// Moves of the motions, read at start-up before the motion packs.
     /// </summary>

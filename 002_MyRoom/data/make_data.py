@@ -178,6 +178,7 @@ def system_dat():
 	])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],

@@ -122,6 +122,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadFieldSpecialInfoList(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldSpecials"));
         LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
         LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
+        LoadWebShopData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebShopData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
