@@ -34,11 +34,29 @@ public class ClientRecipesData
 			dis.seekElementAt(i);
 			ClientRecipesElement element = elements[i] = new ClientRecipesElement();
 			element.recipe_no = dis.readInt();
-			element.createMaterialInfos = dis.readInt();
-			element.createProductInfos = dis.readInt();
+			element.createMaterialInfos = new ClientRecipesElement.CreateMaterialInfo[dis.readByte()];
+			for (int j = 0; j < element.createMaterialInfos.Length; j++)
+			{
+				ClientRecipesElement.CreateMaterialInfo material = element.createMaterialInfos[j] = new ClientRecipesElement.CreateMaterialInfo();
+				material.item_no = dis.readInt();
+				material.item_level = dis.readInt();
+				material.need_count = dis.readInt();
+			}
+			element.createProductInfos = new ClientRecipesElement.CreateProductInfo[dis.readByte()];
+			for (int j = 0; j < element.createProductInfos.Length; j++)
+			{
+				ClientRecipesElement.CreateProductInfo product = element.createProductInfos[j] = new ClientRecipesElement.CreateProductInfo();
+				product.item_no = dis.readInt();
+				product.num = dis.readInt();
+				product.min_num = dis.readInt();
+				product.max_num = dis.readInt();
+				product.probability = dis.readInt();
+			}
 			element.create_cost = dis.readInt();
 			element.recipe_name = dis.readUtf8Len1();
-			element.key_material_info = dis.readInt();
+			element.key_material_info.item_no = dis.readInt();
+			element.key_material_info.item_level = dis.readInt();
+			element.key_material_info.need_count = dis.readInt();
 			element.failue_effect_id = dis.readInt();
 			element.shop_no = dis.readInt();
 			element.success_effect_id = dis.readInt();

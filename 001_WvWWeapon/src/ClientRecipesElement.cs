@@ -4,6 +4,28 @@
 public class ClientRecipesElement
 {
 	/// <summary>
+	/// A material a recipe takes: the item, its level and how many.
+	/// </summary>
+	public class CreateMaterialInfo
+	{
+		public int item_no;
+		public int item_level;
+		public int need_count;
+	}
+
+	/// <summary>
+	/// An item a recipe makes: the item, how many (from min_num to max_num) and the chance.
+	/// </summary>
+	public class CreateProductInfo
+	{
+		public int item_no;
+		public int num;
+		public int min_num;
+		public int max_num;
+		public int probability;
+	}
+
+	/// <summary>
 	/// Who a recipe belongs to.
 	/// </summary>
 	public enum RecipeType
@@ -14,11 +36,11 @@ public class ClientRecipesElement
 	}
 
 	public int recipe_no;
-	public int createMaterialInfos;
-	public int createProductInfos;
+	public CreateMaterialInfo[] createMaterialInfos = new CreateMaterialInfo[0];
+	public CreateProductInfo[] createProductInfos = new CreateProductInfo[0];
 	public int create_cost;
 	public string recipe_name;
-	public int key_material_info;
+	public CreateMaterialInfo key_material_info = new CreateMaterialInfo();
 	public int failue_effect_id;
 	public int shop_no;
 	public int success_effect_id;

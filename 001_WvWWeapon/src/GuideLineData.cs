@@ -39,14 +39,21 @@ public class GuideLineData
 			dis.seekElementAt(i);
 			GuideLineElement element = elements[i] = new GuideLineElement();
 			element.guideID = dis.readInt();
-			element.targetInfo = dis.readInt();
+			element.targetInfo.type = (GuideLineElement.TargetType)dis.readInt();
+			element.targetInfo.id = dis.readInt();
+			element.targetInfo.npcType = dis.readInt();
+			element.targetInfo.pos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.conditionIdList = dis.readInt();
 			element.conditionType = dis.readInt();
 			element.via_transport = dis.readInt();
 			element.missionDescText = dis.readUtf8Len1();
-			element.lineColor = dis.readInt();
+			element.lineColor = new UnityEngine.Color(dis.readByte() / 255f, dis.readByte() / 255f, dis.readByte() / 255f, 1f);
 			element.skipTriggerId = dis.readUtf8Len1();
-			element.showFieldsNo = dis.readInt();
+			element.showFieldsNo = new int[dis.readByte()];
+			for (int j = 0; j < element.showFieldsNo.Length; j++)
+			{
+				element.showFieldsNo[j] = dis.readInt();
+			}
 			element.makerEffectName = dis.readUtf8Len1();
 			element.quest_kind = dis.readInt();
 			element.targetMob1 = dis.readInt();

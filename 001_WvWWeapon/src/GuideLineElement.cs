@@ -28,14 +28,26 @@ public class GuideLineElement
 	}
 
 	public int guideID;
-	public int targetInfo;
+	public TargetInfo targetInfo = new TargetInfo();
+
+	/// <summary>
+	/// What the line leads to: its kind, the id (NPC, field, portal, shop), the NPC type and a
+	/// place.
+	/// </summary>
+	public class TargetInfo
+	{
+		public TargetType type;
+		public int id;
+		public int npcType;
+		public UnityEngine.Vector3 pos;
+	}
 	public int conditionIdList;
 	public int conditionType;
 	public int via_transport;
 	public string missionDescText;
-	public int lineColor;
+	public UnityEngine.Color lineColor = UnityEngine.Color.white;
 	public string skipTriggerId;
-	public int showFieldsNo;
+	public int[] showFieldsNo = new int[0];
 	public string makerEffectName;
 	public int quest_kind;
 	public int targetMob1;

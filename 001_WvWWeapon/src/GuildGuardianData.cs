@@ -34,7 +34,13 @@ public class GuildGuardianData
 			dis.seekElementAt(i);
 			GuildGuardianElement element = elements[i] = new GuildGuardianElement();
 			element.mob_no = dis.readInt();
-			element.items = dis.readInt();
+			element.items = new GuildGuardianElement.DeliverItem[dis.readByte()];
+			for (int j = 0; j < element.items.Length; j++)
+			{
+				element.items[j] = new GuildGuardianElement.DeliverItem();
+				element.items[j].no = dis.readInt();
+				element.items[j].amount = dis.readInt();
+			}
 			element.name = dis.readUtf8Len1();
 			element.id = dis.readInt();
 		}
