@@ -56,7 +56,7 @@ public class ChallengeDungeonData
 			element.dungeon_name = dis.readUtf8Len1();
 			element.dungeon_id = dis.readInt();
 			element.start_floor_no = dis.readInt();
-			element.category = dis.readInt();
+			element.category = (ChallengeDungeonElement.Category)dis.readInt();
 			element.supposition_inspection = dis.readInt();
 			element.show = dis.readInt();
 			element.hide = dis.readBool();

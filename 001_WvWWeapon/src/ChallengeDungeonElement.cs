@@ -49,7 +49,7 @@ public class ChallengeDungeonElement
 	public string dungeon_name;
 	public int dungeon_id;
 	public int start_floor_no;
-	public int category;
+	public Category category;
 	public int supposition_inspection;
 	public int show;
 	public bool hide;

@@ -62,7 +62,7 @@ public class ClientRecipesData
 			element.success_effect_id = dis.readInt();
 			element.isPermitLocale = dis.readBool();
 			element.hide = dis.readBool();
-			element.recipeType = dis.readInt();
+			element.recipeType = (ClientRecipesElement.RecipeType)dis.readInt();
 			element.releas_level_min = dis.readInt();
 			element.releas_level_max = dis.readInt();
 			element.jpName = dis.readUtf8Len1();

@@ -46,7 +46,7 @@ public class ClientRecipesElement
 	public int success_effect_id;
 	public bool isPermitLocale;
 	public bool hide;
-	public int recipeType;
+	public RecipeType recipeType;
 	public int releas_level_min;
 	public int releas_level_max;
 	public string jpName;

@@ -81,7 +81,7 @@ public static class StringTable
 	/// <summary>
 	/// The text of key; a key the wording lacks gives its own name.
 	/// </summary>
-	public static string GetStringTable(this TableData key)
+	public static string GetStringTable(TableData key)
 	{
 		return StringTableGetValue(key.ToString());
 	}

@@ -822,7 +822,7 @@ public partial class CommonUtil : CommonApiBase
 	/* 無条件でアイテム情報を取得する */
 	public static IEnumerator GetItemElementByGameProductId(Action<ItemElement> obj, int product_id)
 	{
-		GlobalResources g_res = GlobalResources.GLOBAL_RESOURCES();
+		GlobalResources g_res = GlobalResources.GLOBAL_RESOURCES;
 		ItemElement item_element = g_res.itemData.GetByGameProductId(product_id);
 
 		if (item_element == null)
@@ -860,7 +860,7 @@ public partial class CommonUtil : CommonApiBase
 	/* シリアルコード入力処理 */
 	public static IEnumerator SerialCodeInputTask()
 	{
-		int barStatus = GlobalResources.GLOBAL_RESOURCES().inchkDataBase.barStatus;
+		int barStatus = GlobalResources.GLOBAL_RESOURCES.inchkDataBase.barStatus;
 
 		AccessURLInfo.AccessURLData urlinfo = GlobalResources.GLOBAL_RESOURCES.accuxm400data.GetAccessURLInfoManagement();
 		if (urlinfo != null)

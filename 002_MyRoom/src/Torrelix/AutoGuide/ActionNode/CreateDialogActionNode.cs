@@ -63,10 +63,10 @@ namespace Torrelix.AutoGuide.ActionNode
                 {
                     dialog = YesNoDialog.Create(
                         OnDialogAction,
-                        StringTable.GetDefined(DialogTitleTextId).GetStringTable(),
-                        StringTable.GetDefined(DialogMessageTextId).GetStringTable(),
-                        StringTable.GetDefined(DialogYesTextId).GetStringTable(),
-                        StringTable.GetDefined(DialogNoTextId).GetStringTable(),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogTitleTextId)),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogMessageTextId)),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogYesTextId)),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogNoTextId)),
                         DialogBackgroundType,
                         CanvasManager.Layer.Top);
                 }
@@ -76,9 +76,9 @@ namespace Torrelix.AutoGuide.ActionNode
                 {
                     dialog = OkDialog.Create(
                         OnDialogAction,
-                        StringTable.GetDefined(DialogTitleTextId).GetStringTable(),
-                        StringTable.GetDefined(DialogMessageTextId).GetStringTable(),
-                        StringTable.GetDefined(DialogYesTextId).GetStringTable(),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogTitleTextId)),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogMessageTextId)),
+                        StringTable.GetStringTable(StringTable.GetDefined(DialogYesTextId)),
                         DialogBackgroundType,
                         CanvasManager.Layer.Top);
                 }
