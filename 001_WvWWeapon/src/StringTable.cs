@@ -81,9 +81,17 @@ public static class StringTable
 	/// <summary>
 	/// The text of key; a key the wording lacks gives its own name.
 	/// </summary>
-	public static string GetStringTable(this TableData key)
+	public static string GetStringTable(TableData key)
 	{
 		return StringTableGetValue(key.ToString());
+	}
+
+	/// <summary>
+	/// The text of a wording given by its number.
+	/// </summary>
+	public static string GetStringTable(int id)
+	{
+		return StringTableGetValue(id.ToString());
 	}
 
 	public static string Get(TableData key)

@@ -349,8 +349,8 @@ public partial class GlobalResourceLoader {
 	/// </summary>
 	public static void AddMonsterTypeDataForDrop() {
 		MonsterData monsterData = MonsterData.Instance();
-		foreach (MonsterDropData monsterDropData in MonsterDropData.Instance().m_data_list) {
-			monsterDropData.monster_data = monsterData;
+		foreach (MonsterDropElement monsterDropElement in MonsterDropData.Instance().elements) {
+			monsterDropElement.monster_data = monsterData;
 		}
 	}
 
@@ -806,6 +806,16 @@ public partial class GlobalResourceLoader {
 			return false;
 		}
 		GlobalResources.GLOBAL_RESOURCES.myRoomSizeData = myRoomSizeData;
+		return true;
+	}
+
+	public static bool LoadWebShopData(byte[] data) {
+		WebShopData webShopData = new WebShopData();
+		if (!webShopData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.webShopData = webShopData;
 		return true;
 	}
 
