@@ -3,7 +3,7 @@ using GuildRoomMining;
 
 namespace GuildRoomFelling
 {
-	public class TextManager : ITextManager
+	public class TextManager : GuildRoomMining.ITextManager
 	{
 		private IStatusManager m_status_manager;
 		public TextManager(IStatusManager status_manager)

@@ -233,7 +233,7 @@ namespace GuildRoomMining {
             }
         }
 
-        public IShortenManager shorten_manager {
+        public GuildRoomField.IShortenManager shorten_manager {
             get {
                 return m_shorten_manager;
             }
@@ -249,7 +249,7 @@ namespace GuildRoomMining {
         private IFrameManager m_frame_manager = null;
         private IShorteningItemManager m_shortening_item_manager = null;
         private ISelectShorteningItemManager m_select_shotening_item_manager = null;
-        private IShortenManager m_shorten_manager = null;
+        private GuildRoomField.IShortenManager m_shorten_manager = null;
         private IMyDataManager m_my_data_manager = null;
 
         protected virtual void Awake() {
@@ -262,7 +262,7 @@ namespace GuildRoomMining {
             m_select_shotening_item_manager = new SelectShorteningItemManager();
             // The kind and facility id are set on the status manager before the mining manager is
             // built from it.
-            m_status_manager.kind = GlobalDefine.GuildRoomKind.FARM;
+            m_status_manager.kind = (int)GuildRoomFarmKind.MINING;
             m_frame_manager = new FrameManager(4);
 
             // With no farm controller present, facility_id keeps its default value.
@@ -272,7 +272,7 @@ namespace GuildRoomMining {
             }
             m_mining_manager = new MiningManager(this, m_status_manager, new HousingStatusManager());
             m_shortening_item_manager = new ShorteningItemManager(GameConstants.GUILD_ROOM_FARM_SHORTENING_ITEM, this);
-            m_shorten_manager = new ShortenManager(this);
+            m_shorten_manager = new GuildRoomField.ShortenManager(this);
             // The shorten manager and mining manager share one frame selection manager, so a
             // selection made in one is seen by the other.
             m_shorten_manager.select_frame_manager = m_select_frame_manager;

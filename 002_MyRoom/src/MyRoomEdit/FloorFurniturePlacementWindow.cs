@@ -21,8 +21,8 @@ public class FloorFurniturePlacementWindow : GuildRoomEdit.FloorFurniturePlaceme
     /// <summary>
     /// The room size's preview setting replaces the base result whenever the size was found.
     /// </summary>
-    protected override GuildRoom.PreviewSettingElement GetPreviewSettingElement(GuildRoom.FurnitureElement furniture) {
-        GuildRoom.PreviewSettingElement ret = base.GetPreviewSettingElement(furniture);
+    protected override PreviewSettingElement GetPreviewSettingElement(FurnitureElement furniture) {
+        PreviewSettingElement ret = base.GetPreviewSettingElement(furniture);
         if (this.m_room_size_element != null) {
             ret = this.m_room_size_element.GetPreviewSetting(furniture);
         }

@@ -105,9 +105,9 @@ public class FurniturePlacementWindow : GuildRoomEdit.FurniturePlacementWindow {
 			this.m_room_size_element = GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.Find(room_size_id);
 		}
 
-		protected override GuildRoom.PreviewSettingElement GetPreviewSettingElement(GuildRoom.FurnitureElement furniture) {
+		protected override PreviewSettingElement GetPreviewSettingElement(FurnitureElement furniture) {
 			// Unlike the floor window, this falls back to the furniture's own preview element.
-			GuildRoom.PreviewSettingElement ret = furniture.preview_element;
+			PreviewSettingElement ret = furniture.preview_element;
 			if (this.m_room_size_element != null) {
 				ret = this.m_room_size_element.GetPreviewSetting(furniture);
 			}

@@ -32,7 +32,7 @@ namespace MyRoomEdit
 
 			// Flattens the layout into one list with each placed item followed by its accessories.
 			// Placed items use -1 for parent and attach point.
-			var ceilings = m_edit_manager.ceilings;
+			var ceilings = m_edit_manager.ceiling_furnitures;
 			for (var i = 0; i < ceilings.Length; i++)
 			{
 				var ceiling = ceilings[i];
@@ -43,7 +43,7 @@ namespace MyRoomEdit
 				}
 			}
 
-			var walls = m_edit_manager.walls;
+			var walls = m_edit_manager.wall_furnitures;
 			for (var i = 0; i < walls.Length; i++)
 			{
 				var wall = walls[i];
@@ -54,7 +54,7 @@ namespace MyRoomEdit
 				}
 			}
 
-			var floors = m_edit_manager.floors;
+			var floors = m_edit_manager.floor_furnitures;
 			for (var i = 0; i < floors.Length; i++)
 			{
 				var floor = floors[i];

@@ -1,0 +1,12 @@
+using GuildRoom;
+using GuildRoomEdit;
+
+namespace FurnitureControl
+{
+	public interface IPlacementAccessoryManager
+	{
+		Furniture furniture { get; set; }
+		Furniture pedestal { set; }
+		void PlacementAccessory( System.Action dst );
+	}
+}

@@ -1,0 +1,9 @@
+using GuildRoom;
+using GuildRoomEdit;
+
+namespace FurnitureControl
+{
+	public interface ISelectFurnitureManager
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface ICanRentalFacilityManager
+	{
+		Coroutine GetCanRentalFacility(System.Action<Facility[]> dst);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface IFacilityFrameManager
+	{
+		Coroutine GetFacilityFrameInfo(System.Action<FacilityPeltaTrofo[]> dst);
+	}
+}

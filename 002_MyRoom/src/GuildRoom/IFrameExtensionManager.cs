@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface IFrameExtensionManager
+	{
+		int GetNeedGP();
+		Coroutine FrameExtension(System.Action<ServerApiResult> dst);
+	}
+}

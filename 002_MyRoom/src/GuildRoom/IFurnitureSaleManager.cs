@@ -1,0 +1,8 @@
+namespace GuildRoom
+{
+	public interface IFurnitureSaleManager
+	{
+		Furniture[] furnitures { get; set; }
+		UnityEngine.Coroutine Sell(System.Action<ServerApiResult> dst);
+	}
+}

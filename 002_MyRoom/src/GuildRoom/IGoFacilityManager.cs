@@ -1,0 +1,7 @@
+namespace GuildRoom
+{
+	public interface IGoFacilityManager
+	{
+		void GoFacility();
+	}
+}

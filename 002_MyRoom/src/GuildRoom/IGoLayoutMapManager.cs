@@ -1,0 +1,9 @@
+using System;
+
+namespace GuildRoom
+{
+	public interface IGoLayoutMapManager
+	{
+		void GoLayoutMap(Action<ServerApiResult> dst);
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface IHousingStatusManager
+	{
+		GuildRoomHouseLevelUpElement status { get; }
+		Coroutine UpdateHousingStatus(Action dst);
+	}
+}

@@ -1,0 +1,7 @@
+namespace GuildRoom
+{
+	public interface IMaterialIteamManager
+	{
+		MaterialInfo material_info { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace GuildRoom
+{
+	public interface ISelectCategoryManager
+	{
+		int furniture_category { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace GuildRoom
+{
+	public interface ISelectProductionSituationManager
+	{
+		ProductionSituation situation { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+using GuildRoom;
+
+namespace GuildRoomEdit
+{
+	public interface IClearManager
+	{
+		void Clear(System.Action dst);
+	}
+}

@@ -1,0 +1,7 @@
+namespace GuildRoomEdit
+{
+	public interface IGoGuildRoomManager
+	{
+		void GoGuildRoom();
+	}
+}

@@ -1,0 +1,9 @@
+using GuildRoom;
+
+namespace GuildRoomEdit
+{
+	public interface IResetManager
+	{
+		void Reset( System.Action dst );
+	}
+}

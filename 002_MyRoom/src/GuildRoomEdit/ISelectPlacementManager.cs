@@ -1,0 +1,7 @@
+namespace GuildRoomEdit
+{
+	public interface ISelectPlacementManager
+	{
+		int placement_no { get; set; }
+	}
+}

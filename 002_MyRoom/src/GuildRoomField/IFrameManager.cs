@@ -1,0 +1,7 @@
+namespace GuildRoomField
+{
+	public interface IFrameManager
+	{
+		FrameSituation[] situations { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace GuildRoomField
+{
+	public interface ISelectFrameManager
+	{
+		FrameSituation situation { get; set; }
+	}
+}

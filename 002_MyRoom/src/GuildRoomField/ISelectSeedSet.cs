@@ -1,0 +1,7 @@
+namespace GuildRoomField
+{
+	public interface ISelectSeedSet
+	{
+		void SetSeedInfo(int seed_id);
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace MyRoom
+{
+	public interface IChangeRoomListAcquisition
+	{
+		RoomBar.BarMetaData[] rooms { get; }
+		Coroutine UpdateStart(Action dst);
+	}
+}

@@ -1,0 +1,12 @@
+namespace MyRoom
+{
+	public interface ICreateCategorySelectWindowBuilder
+	{
+		void CreateWindow();
+		void SetCreateKind(MyRoomRecipeCategoryElement.CATEGORY category);
+		void SetFurnitureCategories();
+		void SetOKButtonCommand();
+		void SetCancelButtonCommand();
+		CreateCategorySelectWindow GetCreateCategoryWindow();
+	}
+}

@@ -1,0 +1,11 @@
+namespace MyRoom
+{
+	public interface IDeliverWindowBuilder
+	{
+		void CreateWindow();
+		void SetDeliverManager();
+		void SetDeliverItems();
+		void SetCancelButtonCommand();
+		DeliverWindow GetWindow();
+	}
+}

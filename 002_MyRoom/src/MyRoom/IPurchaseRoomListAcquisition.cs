@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+
+namespace MyRoom
+{
+	public interface IPurchaseRoomListAcquisition
+	{
+		PurchaseRoomBar.BarMetaData[] rooms { get; }
+		Coroutine UpdateStart(Action dst);
+	}
+}

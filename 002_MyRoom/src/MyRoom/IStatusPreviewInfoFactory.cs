@@ -1,0 +1,7 @@
+namespace MyRoom
+{
+	public interface IStatusPreviewInfoFactory
+	{
+		StatusPreviewInfo CreateStatusPreviewInfo( int furniture_id);
+	}
+}

@@ -1,0 +1,12 @@
+namespace MyRoomEnter
+{
+	public interface IOperationFactory
+	{
+		IEnterRoomListAcquisition CreateEnterRoomListAcquisition();
+		MyRoom.IPossessionMoneyAcquisition CreatePossessionMoenyAcquisition();
+		ILevelConditionAcquisition CreateLevelConditionAcquisition();
+		IRoomOpenStatusAcquisition CreateRoomOpenStatusAcquisition();
+		IRoomEnterManager CreateRoomEnterManager();
+		MyRoom.IRoomBuyManager CreateRoomBuyManager();
+	}
+}
