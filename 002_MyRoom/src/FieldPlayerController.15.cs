@@ -16,11 +16,6 @@ public partial class FieldPlayerController : MonoBehaviour
      * プレイヤー定数格納用クラス
      * =====================================
      */
-    public class PlayerConstantData
-    {
-        public float walkSpeed = 2.0f;
-        public float runSpeed = 4.9f;
-    }
 
 
     /**

@@ -77,32 +77,6 @@ public partial class FieldPlayerController : MonoBehaviour
         public Nullable<float> avatarScale;
     }
 
-    public struct IncompleteBufInfo
-    {
-        public float speed_restTime;
-        public float speed_val;
-        public float attackSpeed_restTime;
-        public float attackSpeed_val;
-        public float coolSpeed_restTime;
-        public float coolSpeed_val;
-        public float castSpeed_restTime;
-        public float castSpeed_val;
-        public float chargeSpeed_restTime;
-        public float chargeSpeed_val;
-        public float rangeRate_restTime;
-        public float rangeRate_val;
-        public float collisionRate_restTime;
-        public float collisionRate_val;
-        public float weaponRate_restTime;
-        public float weaponRate_val;
-        public float armorRate_restTime;
-        public float armorRate_val;
-        public float hide_restTime;
-        public float hide_walkRate;
-        public float scale_restTime;
-        public float scale_val;
-    }
-
     /// <summary>
     /// Voices a motion only when its clip exists and does not loop, so looping motions such as
     /// standby or walk never repeat their voice each cycle.

@@ -464,23 +464,6 @@ public partial class FieldPlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// ボイスプレイコルーチン
-    /// </summary>
-    /// <param name="ele"></param>
-    /// <returns></returns>
-    private IEnumerator PlayMotionVoice(SysmotionElement ele)
-    {
-        // The voice waits one frame so it starts after the motion change has taken effect.
-        yield return null;
-
-        //-- ボイス再生
-        if (ele != null)
-        {
-            CommonVoicePlayer($"{ele.voiceType}");
-        }
-    }
-
-    /// <summary>
     /// MOBのアニメーション用の名前に変換する
     /// </summary>
     /// <returns></returns>

@@ -24,13 +24,6 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	// @@@ 先行入力スキル @@@
 
-	[Serializable]
-	public struct ReserveSkillInfo
-	{
-		public ActionInputType actionType;
-		public FieldPlayer targetPlayer;
-	}
-
 	public List<ReserveSkillInfo> reserveSkills = new List<ReserveSkillInfo>();
 
 	/// <summary>
@@ -66,6 +59,8 @@ public partial class FieldPlayerController : MonoBehaviour
 		public float magnifyHitHeight;
 		public float magnifyColisionRadius;
 		public float magnifyColisionHeight;
+		public float walkSpeed = 2.0f;
+		public float runSpeed = 4.9f;
 	}
 
 	public PlayerConstantData ConstantData = new PlayerConstantData();
@@ -209,13 +204,6 @@ public partial class FieldPlayerController : MonoBehaviour
 
 			return this.isWvWObject.Value;
 		}
-	}
-
-	public enum FixedAvatarType
-	{
-		None,
-		Player,
-		Monster,
 	}
 
 	public FixedAvatarType fixedAvatarType { get; set; }
@@ -829,7 +817,6 @@ public partial class FieldPlayerController : MonoBehaviour
 	#endregion
 	#endregion
 
-	PetController m_PetCtrl = null;	/// <summary> My pet controller reference</summary>
 	int m_TakePetNo = -1;			/// <summary> Now using pet no</summary>
 	bool m_isBlackList = false;		/// <summary> Is originator black list</summary>
 

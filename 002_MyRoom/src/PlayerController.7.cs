@@ -258,7 +258,7 @@ public partial class PlayerController : FieldPlayerController
 		}
 	}
 
-	private sealed partial class PortalTouchRoutine : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
+	private sealed partial class PortalTouchRoutine
 	{
 		internal PortalController portalCtrl;
 		

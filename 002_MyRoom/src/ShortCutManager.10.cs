@@ -435,7 +435,7 @@ private sealed class dmw : System.Collections.Generic.IEnumerator<object>, Syste
         }
     }
 
-private sealed partial class dmx : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
+private sealed partial class dmx
     {
         internal bool _jobchange;
         internal EquipListResponsePacket equipResponse;
@@ -447,6 +447,7 @@ private sealed partial class dmx : System.Collections.Generic.IEnumerator<object
         internal bool bmjz;
         internal int bmka;
         private ShortCutManager.dmx.dmy bmkb;
+        private sealed class dmy { }
         [System.Diagnostics.DebuggerHiddenAttribute]
         public dmx() 
         {

@@ -5,11 +5,6 @@ using UnityEngine.UI;
 //ショートカットデータ生成
 public partial class ShortCutManager : MonoBehaviour
 {
-    public Shortcut myCharaShortcut { get; set; }
-    public EmotionShortcut myEmotionCharaShortcut { get; set; }
-
-    private int m_loginCharaNo = 0;
-
     //ショートカットデータを固定値で設定
     public bool SetFixedShortcutData(InventoryListResponsePacket.Bag[] _bag)
     {

@@ -275,17 +275,6 @@ public partial class ShortCutManager : MonoBehaviour
 
 
 	//スキル生産物作成経由でないと、素材確認などの処理を通過できないようにするスキルを管理する処理
-	public enum CreateSkillResult
-	{
-		NULL,
-		RESPONSE_OK,
-		RESPONSE_NG,
-
-		MATERIAL_ENOUGH,
-		MATERIAL_AVAILABLE,
-		MATERIAL_DISABLE,
-		MATERIAL_FAILED,
-	}
 	public IEnumerator CreateMaterialCheck(System.Action<CreateSkillResult, int/*アイテムある数*/, int/*回数*/, long[]/*アイテムマスタID*/> res, SkillElement ele)
 	{
 		yield return null;

@@ -147,7 +147,7 @@ public partial class ShortCutManager : MonoBehaviour
     /// ショートカットボタンからアイテムを使用する
     /// </summary>
     /// <param name="in_shortcutButton">使用するショートカットボタン</param>
-    public IEnumerator WildPetItemUse(SkillTouchButtonController in_shortcutButton)
+    public IEnumerator WildPetItemUse(UGUI.SkillTouchButtonController in_shortcutButton)
     {
         ItemInfo itemInfo = in_shortcutButton.itemInfo;
         InventoryUseResponsePacket m_inventoryUseResPacket = null;

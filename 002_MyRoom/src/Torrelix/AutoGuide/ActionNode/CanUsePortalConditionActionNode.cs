@@ -25,7 +25,7 @@ namespace Torrelix.AutoGuide.ActionNode
 
             // A zero UsePortal setting turns the portal off; the icon, distance and home-field
             // checks follow only when it is nonzero.
-            if (GlobalParameter.Get(ParameterType.UsePortal) == 0) return false;
+            if ((int)GlobalParameter.Get(ParameterType.UsePortal) == 0) return false;
             if (!MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn)) return false;
             if (!GuidelineUtils.isWalkableDistance(self.TargetFieldNo)) return false;
 
