@@ -81,6 +81,23 @@ public static class GameConstants
 		AVATAR,
 	}
 
+	/// <summary>表示位置の揃え: 縦横の組, または一方向だけの揃え (Right, Center, Bottom).</summary>
+	public enum Align
+	{
+		TOP_LEFT,
+		TOP_CENTER,
+		TOP_RIGHT,
+		MIDDLE_LEFT,
+		MIDDLE_CENTER,
+		MIDDLE_RIGHT,
+		BOTTOM_LEFT,
+		BOTTOM_CENTER,
+		BOTTOM_RIGHT,
+		Right,
+		Center,
+		Bottom,
+	}
+
 	/// <summary>陣営.</summary>
 	public enum TeamType
 	{

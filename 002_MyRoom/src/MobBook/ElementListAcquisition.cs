@@ -21,13 +21,13 @@ namespace MobBook
 		{
 			m_elements	= new[]
 			{
-				new ElementBar.BarMetaData(ElementType.NONE),
-				new ElementBar.BarMetaData(ElementType.FIRE),
-				new ElementBar.BarMetaData(ElementType.WATER),
-				new ElementBar.BarMetaData(ElementType.WOOD),
-				new ElementBar.BarMetaData(ElementType.LIGHT),
-				new ElementBar.BarMetaData(ElementType.HERO),
-				new ElementBar.BarMetaData(ElementType.DARK),
+				new ElementBar.BarMetaData(ElementType.None),
+				new ElementBar.BarMetaData(ElementType.Fire),
+				new ElementBar.BarMetaData(ElementType.Water),
+				new ElementBar.BarMetaData(ElementType.Earth),
+				new ElementBar.BarMetaData(ElementType.Thunder),
+				new ElementBar.BarMetaData(ElementType.Wind),
+				new ElementBar.BarMetaData(ElementType.Dark),
 			};
 		}
 	}
