@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using Torrelix.AutoGuide;
 using Torrelix.AutoGuide.ActionNode;
@@ -60,5 +62,42 @@ public class FieldTests
 		// Starting again rewinds the countdown.
 		node.OnStart();
 		Assert.False(node.IsFinish);
+	}
+
+	// A condition packet body in network order: Java floats and ints are big-endian.
+	static BinaryInputStream Body(params object[] fields)
+	{
+		var bytes = new List<byte>();
+		foreach (var f in fields)
+		{
+			byte[] b = f is float x ? BitConverter.GetBytes(x) : f is int i ? BitConverter.GetBytes(i) : new[] { (byte)f };
+			if (BitConverter.IsLittleEndian && b.Length > 1) Array.Reverse(b);
+			bytes.AddRange(b);
+		}
+		return new BinaryInputStream(new ByteArrayInputStream(bytes.ToArray(), bytes.Count));
+	}
+
+	[Fact]
+	public void ConditionPacketGivesTheConditionsAndTheLongestSkillSeal()
+	{
+		// Seat 0x0203 (low byte first), stun/poison/sleep/sick/silence, resistance, two sealed
+		// skills, anti-heal, frostbite.
+		var packet = new CharConditionPacket();
+		Assert.True(packet.ReadResponse(Body((byte)3, 1.5f, 0f, 2f, 0f, 0f, (byte)2, 4f, 2, 101, 3f, 102, 7.5f, 6f, 0.5f)));
+		Assert.Equal((SeatNo)0x0203, packet.seatNo);
+		Assert.Equal(1.5f, packet.info.stun_restTime);
+		Assert.Equal(2f, packet.info.sleep_restTime);
+		Assert.Equal(4f, packet.info.resistcond_restTime);
+		Assert.Equal(6f, packet.info.antiHeal_restTime);
+		Assert.Equal(0.5f, packet.info.frostbite_restTime);
+		Assert.True(packet.info.is_sealed_skill);
+		Assert.Equal(7.5f, packet.info.longest_restrict_skill_rest_time);
+
+		// An old server stops after the first block: no seal, nothing later set.
+		var shortPacket = new CharConditionPacket();
+		Assert.True(shortPacket.ReadResponse(Body((byte)5, 0f, 3f, 0f, 0f, 0f)));
+		Assert.Equal(3f, shortPacket.info.poison_restTime);
+		Assert.False(shortPacket.info.is_sealed_skill);
+		Assert.Equal(0f, shortPacket.info.longest_restrict_skill_rest_time);
 	}
 }

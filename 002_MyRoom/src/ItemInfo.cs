@@ -103,7 +103,7 @@ public class ItemInfo
 	{
 		m_itemName = ele.jpName;
 		m_itemTexture = ele.iconPath;
-		m_itemKind = ele.itemKind;
+		m_itemKind = (byte)ele.itemKind;
 	}
 
 	/// <summary>
