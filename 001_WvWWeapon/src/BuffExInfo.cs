@@ -10,4 +10,5 @@ public struct BuffExInfo
 	public int time_abs_end;
 	public int time_abs_use;
 	public int target_item_no;
+	public long target_item_uid;
 }

@@ -538,10 +538,11 @@ public class MobdropResponsePacket : ResponsePacket
 /// </summary>
 public class KpiEventRespons : ResponsePacket
 {
+	public PacketResult result;
+
 	public override bool ReadResponse( BinaryInputStream response )
 	{
-		// The single byte is read only to consume it.
-		response.ReadByte();
+		result = (PacketResult)response.ReadByte();
 		return true;
 	}
 }

@@ -4,5 +4,5 @@
 public struct GuildSkillInfo
 {
 	public int skill_no;
-	public int enable_time;
+	public System.DateTime enable_time;
 }

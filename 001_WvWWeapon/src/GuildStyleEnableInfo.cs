@@ -4,6 +4,6 @@
 public struct GuildStyleEnableInfo
 {
 	public int style_no;
-	public long rest_time;
+	public System.DateTime rest_time;
 	public bool isCancel;
 }

@@ -126,13 +126,13 @@ public partial class CommonApi : CommonUtil
 
 	private static IEnumerator DeletePlayerTask(Action<PacketResult> act, int playerNo) {
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-		PacketResult packetResult = null;
-		// packetResult stays null if no response arrives, and act is then called with null.
-		yield return nm.ExchangePacket<ChrDelResponsePacket>((resPacket)
-			=> { packetResult = resPacket; 
+		PacketResult packetResult = 0;
+		// packetResult stays 0 if no response arrives, and act is then called with 0.
+		yield return nm.ExchangePacket<CharaDelResponse>((resPacket)
+			=> { packetResult = resPacket.result; 
             //!< このキャラクターを削除したことで選択キャラクタが切り替わる可能性がある 
-            if (packetResult?.result == (int)ServerError.SUCCESS) { nm.AskClientMain(); } }
-			, new ChrDelRequestPacket(playerNo));
+            if (packetResult == PacketResult.SUCCESS) { nm.AskClientMain(); } }
+			, new CharaDelRequest(playerNo));
 		yield return null;
 		if (act != null) act(packetResult);
 	}
@@ -273,7 +273,7 @@ public partial class CommonApi : CommonUtil
 		yield return null;
         // dst gets true only when a response arrived and its result is SUCCESS; a missing response
         // gives false.
-        if (dst != null) dst(packetResult != null && packetResult.result == (int)ServerError.SUCCESS);
+        if (dst != null) dst(packetResult != null && packetResult.result == PacketResult.SUCCESS);
     }
 
     public static IEnumerator KpiCallTask(KpiEventRequest.KpiType kpi_type) {

@@ -114,6 +114,9 @@ public static class GameConstants
 	public const string RESOURCE_PATH_MOB = "Mob/";
 	public const string RESOURCE_PATH_PET = "Pet/";
 
+	/// <summary>定数マスタの毎日ログインボーナス名の接頭辞(後ろに日数).</summary>
+	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
+
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";
 	public const string SHORTCUT_SRLEVEL = "_ShortcutSrLevel_";
