@@ -38,6 +38,21 @@ public class PacketTests
 	}
 
 	[Fact]
+	public void MakeFullPacketFramesSequenceLengthTypeAndBody()
+	{
+		GameConnection connection = new GameConnection();
+
+		// Sequence 1, length 5 (type byte and int body), type 56 in one byte, player number.
+		byte[] delete = connection.MakeFullPacket(new CharaDelRequest(0x01020304));
+		Assert.Equal(new byte[] { 1, 0, 5, (byte)PacketType.PACKET_TYPE_CHRDEL, 1, 2, 3, 4 }, delete);
+
+		// The next frame takes sequence 2; a type above 255 goes as byte 1 and a big-endian short.
+		byte[] bonus = connection.MakeFullPacket(new LoginBonusGetRequestPacket());
+		int type = (int)PacketType.PACKET_TYPE_LOGIN_BONUS_GET;
+		Assert.Equal(new byte[] { 2, 0, 3, 1, (byte)(type >> 8), (byte)type }, bonus);
+	}
+
+	[Fact]
 	public void RequestBodyIsWrittenBigEndianWithLengthPrefixedStrings()
 	{
 		byte[] body = Body(new GuildInfoSetRequest(0x01020304, null, "Kö", "hello guild"));
