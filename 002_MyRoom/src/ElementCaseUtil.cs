@@ -53,34 +53,34 @@ public sealed class ElementCaseUtil
             elementTypeName = itemElement.jpName;
         // 属性名取得
         var fixEquipElement = itemElement?.GetElementFixEquipElement();
-        // Items with no fixed equipment element fall back to ET0, which matches no case below and
+        // Items with no fixed equipment element fall back to None, which matches no case below and
         // gives an empty suffix.
         ElementType elementType;
         if (fixEquipElement != null)
             elementType = fixEquipElement.GetElementType();
         else
-            elementType = ElementType.ET0;
+            elementType = ElementType.None;
         string elementFormat;
         // Only the last decimal digit of the type picks the suffix, so a type numbered 13 reads
-        // like ET3. Ones digits of 0 and 7 to 9 get no suffix.
+        // like Earth. Ones digits of 0 and 7 to 9 get no suffix.
         switch ((ElementType)((int)elementType % 10))
         {
-            case ElementType.ET1:
+            case ElementType.Fire:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5472);
                 break;
-            case ElementType.ET2:
+            case ElementType.Water:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5473);
                 break;
-            case ElementType.ET3:
+            case ElementType.Earth:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5474);
                 break;
-            case ElementType.ET4:
+            case ElementType.Thunder:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5475);
                 break;
-            case ElementType.ET5:
+            case ElementType.Wind:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5476);
                 break;
-            case ElementType.ET6:
+            case ElementType.Dark:
                 elementFormat = StringTable.GetStringTable(StringTable.TableData.ST5477);
                 break;
             default:

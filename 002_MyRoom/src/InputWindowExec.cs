@@ -166,7 +166,7 @@ public class InputWindowExec : UiPanelControl
         // フォーカス可能要素を取得
         focus = UIFocusableComponent.CreateAndSetFocus(
             GetFocusObjList().ToArray(),                    // 全フォーカス可能要素
-            UIFocusableComponent.OperationMode.NORMAL,    // キーの入力のみ可
+            UIFocusableComponent.OperationMode.NORMAL,    // 上下左右とも画面上の一番近い要素へ
             this.gameObject
         );
 

@@ -123,7 +123,7 @@ public class ItemBagUIManager : MonoBehaviour
 				return;
 			}
 		}
-		dst(false, ElementType.NONE, 0f);
+		dst(false, ElementType.None, 0f);
 	}
 
 	/// <summary>
@@ -407,7 +407,7 @@ public class ItemBagUIManager : MonoBehaviour
 		_desc_info = info;
 		// The element name is appended only for weapons and clothing whose element is set and is
 		// not one of the three excluded element types.
-		if (in_info != null && (in_info.m_itemKind == 2 || in_info.m_itemKind == 3) && in_info.m_elementType != ElementType.NONE && in_info.m_elementType != ElementType.ELEMENT_10 && in_info.m_elementType != ElementType.ELEMENT_20 && in_info.m_elementType != ElementType.ELEMENT_30)
+		if (in_info != null && (in_info.m_itemKind == 2 || in_info.m_itemKind == 3) && in_info.m_elementType != ElementType.None && in_info.m_elementType != ElementType.ELEMENT_10 && in_info.m_elementType != ElementType.ELEMENT_20 && in_info.m_elementType != ElementType.ELEMENT_30)
 		{
 			text = text + StringTable.GetStringTable(StringTable.TableData.ITEM_00233) + CommonUtil.GetElementTypeName(in_info.m_elementType, true);
 		}

@@ -16,8 +16,8 @@ public static partial class ItemDescription
             iconPath = string.Empty;
             iconwakuName = string.Empty;
             itemRank = 0;
-            attribute = ElementType.NONE;
-            defaultAttribute = ElementType.NONE;
+            attribute = ElementType.None;
+            defaultAttribute = ElementType.None;
             attRemainTime = TimeSpan.FromSeconds( 0 );
             attName = string.Empty;
             attIconName = string.Empty;

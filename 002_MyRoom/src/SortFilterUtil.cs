@@ -238,7 +238,7 @@ public sealed class SortFilterUtil
 				ElementType elementType;
 				if (elementFixEquipElement == null)
 				{
-					elementType = ElementType.NONE;
+					elementType = ElementType.None;
 				}
 				else
 				{
@@ -247,13 +247,13 @@ public sealed class SortFilterUtil
 				ElementType elementType2;
 				if (elementFixEquipElement2 == null)
 				{
-					elementType2 = ElementType.NONE;
+					elementType2 = ElementType.None;
 				}
 				else
 				{
 					elementType2 = elementFixEquipElement2.GetElementType();
 				}
-				// Items without a fixed element count as ElementType.NONE. No secondary key is
+				// Items without a fixed element count as ElementType.None. No secondary key is
 				// used, so items with the same element keep no fixed relative order.
 				return (int)(elementType - elementType2);
 			});

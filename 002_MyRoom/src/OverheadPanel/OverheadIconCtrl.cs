@@ -183,7 +183,7 @@ namespace OverheadPanel
 			string iconSpriteName = CommonUtil.GetElementIconName((ElementType)playerCtrl.monster.def_element_no);
 			
 			// A player with no element would map to the NONE sprite, so no icon is shown for them.
-			if (iconSpriteName == CommonUtil.GetElementIconName(ElementType.NONE))
+			if (iconSpriteName == CommonUtil.GetElementIconName(ElementType.None))
 				return false;
 			
 			AddIcon(IconPositionType.NameLeft, iconSpriteName, IconType.PROPERTY);
