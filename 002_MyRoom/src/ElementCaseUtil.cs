@@ -53,7 +53,7 @@ public sealed class ElementCaseUtil
             elementTypeName = itemElement.jpName;
         // 属性名取得
         var fixEquipElement = itemElement?.GetElementFixEquipElement();
-        // Items with no fixed equipment element fall back to ET0, which matches no case below and
+        // Items with no fixed equipment element fall back to None, which matches no case below and
         // gives an empty suffix.
         ElementType elementType;
         if (fixEquipElement != null)
@@ -62,7 +62,7 @@ public sealed class ElementCaseUtil
             elementType = ElementType.None;
         string elementFormat;
         // Only the last decimal digit of the type picks the suffix, so a type numbered 13 reads
-        // like ET3. Ones digits of 0 and 7 to 9 get no suffix.
+        // like Earth. Ones digits of 0 and 7 to 9 get no suffix.
         switch ((ElementType)((int)elementType % 10))
         {
             case ElementType.Fire:
