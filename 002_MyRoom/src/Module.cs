@@ -26,6 +26,18 @@ public static class Module
 
 	public static string ostr(string encoded) { return "hidden:" + encoded; }
 
+	// Named hidden strings of the start (logo, title and character-making scenes, title music and
+	// logo sprite): placeholders made from their names.
+	public static readonly string _gameLogoScene_PATH = "hidden:" + nameof(_gameLogoScene_PATH);
+
+	public static readonly string _titleScene_PATH = "hidden:" + nameof(_titleScene_PATH);
+
+	public static readonly string _charaMakingScene_PATH = "hidden:" + nameof(_charaMakingScene_PATH);
+
+	public static readonly string _SoundResources_TITLE_ = "hidden:" + nameof(_SoundResources_TITLE_);
+
+	public static readonly string _title_Logo_02_a_png = "hidden:" + nameof(_title_Logo_02_a_png);
+
 	private static T Placeholder<T>(uint id)
 	{
 		return (T)(object)("hidden" + id);
