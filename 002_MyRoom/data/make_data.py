@@ -50,11 +50,18 @@ def plain_ints(ints):
 
 
 def columns(cs_file):
-	"""The (field, read) pairs of a table reader, in order."""
+	"""The (field, read) pairs of a table reader, in order. A field set from several reads (a
+	Vector3 from three floats) gives one column per read; a list read as its count and items
+	(new byte[dis.readByte()]) ships empty, with its count 0."""
 	text = open(os.path.join(SRC, cs_file), encoding="utf-8").read()
-	# A list read as a count and its items (new byte[dis.readByte()]) ships empty: its count 0.
-	return [(m.group(1), m.group(2) or m.group(3)) for m in
-		re.finditer(r"element\.([\w.]+) = (?:dis\.(read\w+)\(\)|new \w+\[dis\.(read\w+)\(\)\])", text)]
+	cols = []
+	for m in re.finditer(r"element\.([\w.\[\]]+) = ([^;]*dis\.read[^;]*);", text):
+		if re.search(r"\[[A-Za-z_]\w*\]", m.group(1)):
+			continue  # an item of a list read in a loop; the list ships empty
+		reads = re.findall(r"dis\.(read\w+)\(\)", m.group(2))
+		for k, kind in enumerate(reads):
+			cols.append((m.group(1) if len(reads) == 1 else "%s.%d" % (m.group(1), k), kind))
+	return cols
 
 
 def rows_of(cs_file, values):
@@ -93,6 +100,16 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 	"40-Fukukoyama", "41-Delwind", "42-Mondfunkelnd")]
 
 
+# Tables loaded at start-up whose rows need no particular values; each ships one row.
+GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
+	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData", "FurnitureData",
+	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
+	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
+	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
+	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "BuffExData", "ItemAvatarSetsData",
+	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
+
+
 def system_dat():
 	files = {}
 	files["MMotionMoveData_Cross.cdsbin"] = table([
@@ -108,6 +125,7 @@ def system_dat():
 		[("readByte", i), ("readUtf8Len1", n), ("readUtf8Len1", n), ("readByte", r), ("readByte", g), ("readByte", b),
 			("readUtf8Len1", ""), ("readUtf8Len1", "")]
 		for i, n, r, g, b in [(0, "Black", 20, 20, 20), (1, "Brown", 128, 64, 0), (2, "Blond", 240, 220, 130)]])
+	files["AAvatarSymbolDatabin"] = table([[("readInt", i + 1), ("readUtf8Len1", "part%d" % i), ("readUtf8Len1", "Avatar/part%d" % i)] for i in (0, 1)])
 	for sex, name in ((0, "Male"), (1, "Female")):
 		for suffix in ("", "_Item"):
 			files["CChara_Parts%s%sbin" % (name, suffix)] = table([
@@ -146,7 +164,7 @@ def system_dat():
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6},
 	])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
@@ -158,6 +176,8 @@ def system_dat():
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
+	for name in GENERATED_TABLES:
+		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
