@@ -49,13 +49,10 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	public  IEnumerator BuyGacha(Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		// Steps the nested enumerator by hand and yields each of its values upward, so the auth
-		// steps run inside this coroutine in order. The packet exchange below must not begin until
-		// this loop has finished.
-		while(e.MoveNext()) {yield return e.Current ;}
+		yield return NetManager.inst.StartAuth();
+		// The packet exchange below begins only after the auth has finished.
 
-		e = NetManager.inst.ExchangePacket<BuyResponsePacket>(
+		yield return NetManager.inst.ExchangePacket<BuyResponsePacket>(
 			(packet) => {
 				// Runs only when a BuyResponsePacket arrives. If no response arrives, dst is never
 				// called, and the caller gets no failure callback from this method.
@@ -63,8 +60,7 @@ public partial class CommonApi:CommonUtil{
 			},
 			new BuyRequestPacket()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
-		// Reached only after the exchange enumerator is exhausted, so the session is closed after
+		// Reached only after the exchange has finished, so the session is closed after
 		// the reply has been handled.
 		NetManager.inst.EndAuth();
 	}
@@ -74,16 +70,14 @@ public partial class CommonApi:CommonUtil{
 		StartCoroutine(SelFace(dst));
 	}
 	public static IEnumerator SelFace(Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
+		yield return NetManager.inst.StartAuth();
 
-		e = NetManager.inst.ExchangePacket<SelResponsePacket>(
+		yield return NetManager.inst.ExchangePacket<SelResponsePacket>(
 			(packet) => {
 				dst(packet.result);
 			},
 			new SelRequestPacket()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 	//カード売却通信
@@ -94,15 +88,13 @@ public partial class CommonApi:CommonUtil{
 		// The sell request takes an array, so the single item number is wrapped in a one-element
 		// array. For example, item_no 42 becomes { 42 }.
 		int[] item_numbers = { item_no };
-		var e =NetManager.inst.StartAuth();
-		while (e.MoveNext()) { yield return e.Current; }
-		e = NetManager.inst.ExchangePacket<SellSomeItemsResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<SellSomeItemsResponsePacket>(
 			(packet) => {
 				dst(packet);
 			},
 			new SellSomeItemsRequestPacket(item_numbers)
 		);
-		while (e.MoveNext()) { yield return e.Current; }
 		NetManager.inst.EndAuth();
 	}
 
@@ -113,15 +105,13 @@ public partial class CommonApi:CommonUtil{
 	IEnumerator startCardSellComp(int item_no,Action<SellSomeItemsResponsePacket> dst){
 		// Sends the same request as startCardSell. Only the public entry name differs.
 		int[] item_numbers = { item_no };
-		var e =NetManager.inst.StartAuth();
-		while (e.MoveNext()) { yield return e.Current; }
-		e = NetManager.inst.ExchangePacket<SellSomeItemsResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<SellSomeItemsResponsePacket>(
 			(packet) => {
 				dst(packet);
 			},
 			new SellSomeItemsRequestPacket(item_numbers)
 		);
-		while (e.MoveNext()) { yield return e.Current; }
 		NetManager.inst.EndAuth();
 	}
 
@@ -130,8 +120,7 @@ public partial class CommonApi:CommonUtil{
 		StartCoroutine(sendKpiSdk(kpi_type));
 	}
 	public IEnumerator sendKpiSdk(KpiEventRequest.KpiType kpi_type){
-		// Uses plain yield return on the nested enumerators, unlike the hand-stepped loops
-		// elsewhere in this class. Unity runs each one to completion before the next line runs.
+		// Unity runs each yielded coroutine to completion before the next line runs.
 		// Both nulls leave the handler and host list unset.
 		yield return NetManager.inst.StartAuth(null, null, true);
 		yield return NetManager.inst.ExchangePacket<KpiEventRespons>(
@@ -189,29 +178,25 @@ public partial class CommonApi:CommonUtil{
 
 	//編成設定送信
 	public IEnumerator SetPartySet(Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<SetPartySettingRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<SetPartySettingRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new SetPartySettingRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//編成設定取得
 	public IEnumerator GetPartySet(Action<ServerApiResult, bool,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GetPartySettingRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GetPartySettingRespons>(
 			(obj)=>{
 				dst(obj.Result,obj.IsShareExp,obj.IsLevelSync);
 			},
 			new GetPartySettingRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -221,16 +206,14 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startFriendAsk(int charactor_no,Action<ServerApiResult,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<FriendAskRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<FriendAskRespons>(
 			(obj)=>{
 				dst(obj.result,obj.userResult);
 			},
 			new FrinedAskRequest(charactor_no, string.Empty),
 			(obj)=> obj.charactor_no == charactor_no
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -240,15 +223,13 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startFriendAnser(int charactor_no,int answer,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<FriendAnswerRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<FriendAnswerRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new FrinedAnswerRequest(charactor_no,answer)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -258,15 +239,13 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startFriendDel(int charactor_no,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<FriendDelRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<FriendDelRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new FrinedDelRequest(charactor_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -276,15 +255,13 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startFriendInfoGet(Action<FriendInfo[]> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<FriendInfoResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<FriendInfoResponsePacket>(
 			(obj)=>{
 				dst(obj.infoS);
 			},
 			new FriendInfoRequestPacket()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -293,7 +270,7 @@ public partial class CommonApi:CommonUtil{
 		// Registers a handler for this packet type through StartAuth and then only drives that
 		// enumerator. There is no EndAuth, so the session is left open for the prompts to keep
 		// arriving.
-		var e= NetManager.inst.StartAuth(
+		yield return NetManager.inst.StartAuth(
 			CommonApi.convPacketType<FriendPromptRespons>(),
 			(paketType, packet) =>
 			{
@@ -305,7 +282,6 @@ public partial class CommonApi:CommonUtil{
 				}
 			}
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 	}
 
 	//パーティー招待
@@ -314,16 +290,14 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startPartyInviteAsk(int charactor_no,Action<ServerApiResult,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInviteAskRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInviteAskRespons>(
 			(obj)=>{
 				dst(obj.result,obj.userResult);
 			},
 			new PartyInviteAskRequest(charactor_no),
 			(obj)=> obj.charactor_no == charactor_no
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -333,15 +307,13 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startPartyInviteAnswer(int charactor_no,int answer,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new PartyInviteAnswerRequest(charactor_no,answer)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -349,7 +321,7 @@ public partial class CommonApi:CommonUtil{
 	public IEnumerator PartyInvitePrompt(Action<PartyInvitePromptRespons> dst){
 		// Works the same way as FriendPrompt. It listens for invite prompts and leaves the session
 		// open.
-		var e= NetManager.inst.StartAuth(
+		yield return NetManager.inst.StartAuth(
 			CommonApi.convPacketType<PartyInvitePromptRespons>(),
 			(paketType, packet) =>
 			{
@@ -359,20 +331,17 @@ public partial class CommonApi:CommonUtil{
 				}
 			}
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 	}
 
 	//パーティー情報取得
 	public IEnumerator PartyInfo(Action<PartyMemberInfo[],PartyMemberInfo> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInfoResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInfoResponse>(
 			(obj)=>{
 				dst(obj.memberInfoS,obj.leaderInfo);
 			},
 			new PartyInfoRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -381,15 +350,13 @@ public partial class CommonApi:CommonUtil{
 	/// is true only when party_type is exactly 1, and every other value gives false.
 	/// </summary>
 	public IEnumerator PartyInfo(Action<PartyMemberInfo[],PartyMemberInfo,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInfoResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInfoResponse>(
 			(obj)=>{
 				dst(obj.memberInfoS,obj.leaderInfo,obj.party_type == 1);
 			},
 			new PartyInfoRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -397,56 +364,48 @@ public partial class CommonApi:CommonUtil{
 	/// Also passes party_id, as a long, on top of the three-argument form.
 	/// </summary>
 	public IEnumerator PartyInfo(Action<PartyMemberInfo[],PartyMemberInfo,bool,long> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInfoResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInfoResponse>(
 			(obj)=>{
 				dst(obj.memberInfoS,obj.leaderInfo,obj.party_type == 1,obj.party_id);
 			},
 			new PartyInfoRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//パーティー番号からパーティー情報取得
 	public IEnumerator PartyInfoFromPartyNo(long party_no,Action<ServerApiResult,List<PartyInfoFromPartyNoResponse.MemberInfo>> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>(
 			(obj)=>{
 				dst(obj.Result,obj.MemberInfos);
 			},
 			new PartyGetInfoFromPartyNoRequest(party_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//レベルシンク状態取得
 	public IEnumerator PartyLevelSyncInfo(Action<ServerApiResult,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>(
 			(obj)=>{
 				dst(obj.Result,obj.IsStatusCorrect);
 			},
 			new PartyGetLevelSyncInfoRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	public IEnumerator PartyLevelSyncInfoChara(int charactor_no,Action<ServerApiResult,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>(
 			(obj)=>{
 				dst(obj.Result,obj.IsStatusCorrect);
 			},
 			new PartyGetLevelSyncInfoCharaRequest(charactor_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -456,15 +415,13 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startItemBuildup(int item_no,int material_no,Action<ServerApiResult,int> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<ItemBuildupRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<ItemBuildupRespons>(
 			(obj)=>{
 				dst(obj.result,obj.buildup_value);
 			},
 			new ItemBuildupRequest(item_no,material_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -477,29 +434,25 @@ public partial class CommonApi:CommonUtil{
 	}
 
 	IEnumerator startItemBuildup2(int item_no,int material_no,Action<ServerApiResult,int,ItemBuildup2Respons.SUCCESS_CODE> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<ItemBuildup2Respons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<ItemBuildup2Respons>(
 			(obj)=>{
 				dst(obj.result,obj.buildup_value,obj.success_code);
 			},
 			new ItemBuildup2Request(item_no,material_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//生産
 	public IEnumerator Creation(int recipe_no,Action<CreationResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationRequestPacket(recipe_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -507,109 +460,93 @@ public partial class CommonApi:CommonUtil{
 	/// Takes no arguments and returns the whole list packet unchanged.
 	/// </summary>
 	public IEnumerator CreationList(Action<CreationListResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationListResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationListResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationListRequestPacket()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	public IEnumerator CreationStart(int slot_no,Action<CreationResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationStartRequestPacket(slot_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	public IEnumerator CreationCancel(int slot_no,Action<CreationResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationCancelRequestPacket(slot_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	public IEnumerator CreationReceive(int slot_no,Action<CreationResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationReceiveRequestPacket(slot_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	public IEnumerator CreationSpeedUp(int slot_no,Action<CreationResponsePacket> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<CreationResponsePacket>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<CreationResponsePacket>(
 			(obj)=>{
 				dst(obj);
 			},
 			new CreationSpeedUpRequestPacket(slot_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド作成
 	public IEnumerator GuildCreate(string name,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildCreateRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildCreateRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildCreateRequest(name)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド削除
 	public IEnumerator GuildDelete(Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildDeleteRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildDeleteRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildDeleteRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド情報設定
 	public IEnumerator GuildInfoSet(GuildInfo info,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildInfoSetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildInfoSetRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildInfoSetRequest(info)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
@@ -618,127 +555,109 @@ public partial class CommonApi:CommonUtil{
 	/// that takes only a message string.
 	/// </summary>
 	public IEnumerator GuildMessageSet(string message,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildInfoSetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildInfoSetRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildInfoSetRequest(message)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド情報取得
 	public IEnumerator GuildInfoGet(int guild_no,Action<GuildInfo,GuildMemberInfo[]> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildInfoGetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildInfoGetRespons>(
 			(obj)=>{
 				dst(obj.info,obj.member_infoS);
 			},
 			new GuildInfoGetRequest(guild_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルドメンバー追加
 	public IEnumerator GuildMemberAdd(int charactor_no,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildMemberAddRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildMemberAddRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildMemberAddRequest(charactor_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルドメンバー除名
 	public IEnumerator GuildMemberRemove(int charactor_no,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildMemberRemoveRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildMemberRemoveRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildMemberRemoveRequest(charactor_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド権限取得
 	public IEnumerator GuildPermissionGet(Action<int,bool,bool> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildPermissionGetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildPermissionGetRespons>(
 			(obj)=>{
 				dst(obj.guild_no,obj.permission_scout,obj.permission_garage);
 			},
 			new GuildPermissionGetRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド権限設定
 	public IEnumerator GuildPermissionSet(int charactor_no,bool permission_scout,bool permission_garage,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildPermissionSetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildPermissionSetRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildPermissionSetRequest(charactor_no,permission_scout,permission_garage)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド加入申請状態取得
 	public IEnumerator GuildApplicationGet(Action<bool,int,bool?> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildApplicationGetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildApplicationGetRespons>(
 			(obj)=>{
 				dst(obj.enable,obj.guild_no,obj.last_result);
 			},
 			new GuildApplicationGetRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド加入申請
 	public IEnumerator GuildApplicationSet(int guild_no,Action<ServerApiResult> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildApplicationSetRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildApplicationSetRespons>(
 			(obj)=>{
 				dst(obj.result);
 			},
 			new GuildApplicationSetRequest(guild_no)
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 
 	//ギルド加入申請一覧
 	public IEnumerator GuildApplicationList(Action<GuildApplicationListRespons.GuildApplicationInfo[]> dst){
-		var e= NetManager.inst.StartAuth();
-		while(e.MoveNext()) {yield return e.Current ;}
-		e = NetManager.inst.ExchangePacket<GuildApplicationListRespons>(
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<GuildApplicationListRespons>(
 			(obj)=>{
 				dst(obj.infoS);
 			},
 			new GuildApplicationListRequest()
 		);
-		while(e.MoveNext()) {yield return e.Current ;}
 		NetManager.inst.EndAuth();
 	}
 }
