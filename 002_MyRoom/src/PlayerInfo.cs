@@ -72,4 +72,9 @@ public struct PlayerInfo
 		avatarAccessoryD_no = packet.avatarAccessoryD_no;
 		avatarAccessoryCapacity = packet.avatarAccessoryCapacity;
 	}
+
+	public AvatarDisplay CreateAvatarDisplayFromCharacterInfo()
+	{
+		return new AvatarDisplay(this);
+	}
 }
