@@ -54,7 +54,7 @@ namespace GuildRoomField
 			// The controller is optional; without it only this situation update is skipped.
 			if(farm_controller != null) { farm_controller.SetSituation(m_select_frame_manager.situation, m_status_manager.kind); }
 			
-			ServerApiResult result = ServerApiResult.None;
+			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 			yield return CommonApi.GuildRoomFarmPlantSeed
 			(
 				(ServerApiResult plant_result)=>{ result = plant_result; },
