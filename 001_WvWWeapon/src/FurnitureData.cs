@@ -6,6 +6,48 @@ using System.Collections.Generic;
 /// </summary>
 public class FurnitureData
 {
+	/// <summary>
+	/// Where a piece may stand, as bits of a row's placement_category.
+	/// </summary>
+	public enum PlacementCategory
+	{
+		CEILING = 0x01,
+		WALL = 0x02,
+		FLOOR = 0x04,
+	}
+
+	/// <summary>
+	/// A placement and the name its lists show.
+	/// </summary>
+	public class PlacementInfo
+	{
+		public PlacementCategory category;
+		public string name;
+	}
+
+	/// <summary>
+	/// The placements in list order, named from the wording (FurniturePlacement + category).
+	/// </summary>
+	public static PlacementInfo[] placements
+	{
+		get
+		{
+			return new PlacementInfo[] {
+				GetPlacementInfo(PlacementCategory.FLOOR),
+				GetPlacementInfo(PlacementCategory.WALL),
+				GetPlacementInfo(PlacementCategory.CEILING),
+			};
+		}
+	}
+
+	public static PlacementInfo GetPlacementInfo(PlacementCategory category)
+	{
+		PlacementInfo info = new PlacementInfo();
+		info.category = category;
+		info.name = StringTable.StringTableGetValue("FurniturePlacement" + category);
+		return info;
+	}
+
 	public int element_count;
 	public FurnitureElement[] elements;
 
