@@ -38,6 +38,7 @@ public class HelpBookData
 			element.isPriorityURL = dis.readBool();
 			element.contentText = dis.readUtf8Len1();
 			element.helpItemName = dis.readUtf8Len1();
+			element.released = dis.readBool();
 		}
 		return true;
 	}

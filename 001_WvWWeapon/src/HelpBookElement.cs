@@ -8,4 +8,5 @@ public class HelpBookElement
 	public bool isPriorityURL;
 	public string contentText;
 	public string helpItemName;
+	public bool released;
 }

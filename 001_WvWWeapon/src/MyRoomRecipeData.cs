@@ -35,8 +35,12 @@ public class MyRoomRecipeData
 			MyRoomRecipeElement element = elements[i] = new MyRoomRecipeElement();
 			element.id = dis.readInt();
 			element.create_item_name = dis.readUtf8Len1();
-			element.material_items = dis.readInt();
-			element.material_item_count = dis.readInt();
+			element.material_item_count = dis.readByte();
+			element.material_items = new MyRoomRecipeElement.MaterialInfo[element.material_item_count];
+			for (int j = 0; j < element.material_item_count; j++)
+			{
+				element.material_items[j] = new MyRoomRecipeElement.MaterialInfo(dis.readInt(), dis.readInt());
+			}
 		}
 		return true;
 	}

@@ -34,11 +34,20 @@ public class WvWTransportData
 			dis.seekElementAt(i);
 			WvWTransportElement element = elements[i] = new WvWTransportElement();
 			element.id = dis.readInt();
+			element.field_no = dis.readInt();
 			element.trans_field = dis.readInt();
 			element.cost = dis.readInt();
 			element.transport_menu_enable = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The transports offered on a field.
+	/// </summary>
+	public WvWTransportElement[] find_list(int field_no)
+	{
+		return elements == null ? new WvWTransportElement[0] : Array.FindAll(elements, element => element.field_no == field_no);
 	}
 
 	public void Clear()

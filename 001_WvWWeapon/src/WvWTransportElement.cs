@@ -4,6 +4,7 @@
 public class WvWTransportElement
 {
 	public int id;
+	public int field_no;
 	public int trans_field;
 	public int cost;
 	public int transport_menu_enable;
