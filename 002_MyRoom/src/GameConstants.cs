@@ -150,6 +150,14 @@ public static class GameConstants
 	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
 	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
 
+	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
+	public const string WebAPIPathApi = "api/";
+	public const string WebAPIPathMaster = WebAPIPathApi + "master";
+	public const string WebAPIPathStartupAll = WebAPIPathApi + "startup/all";
+
+	/// <summary>ストアのページ. 設定ファイルのもの.</summary>
+	public static string MarketURL { get { return TorrelixSetting.Instance.MarketUrlOnPlatform; } }
+
 	/// <summary>WvW サーバーの番号.</summary>
 	private static readonly HashSet<int> s_WvWServerNos = new HashSet<int>();
 

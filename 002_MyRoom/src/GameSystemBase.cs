@@ -97,6 +97,14 @@ public partial class GameSystemBase : MonoBehaviour
 	public static bool EnableDebugLog;
 	public static bool DevelopFlag;
 
+	/// <summary>配信先ごとのビルド設定 (この版ではどれも立てない).</summary>
+	public static bool GoogleSpecialFlag;
+	public static bool IsOnesCompanyPlatform;
+	public static bool isNorvelinPlatformApp;
+
+	/// <summary>アプリ終了処理に入ったら true.</summary>
+	public static bool IsProgramend;
+
 	/// <summary>起動時の読み込み進捗.</summary>
 	public static int currentProgress;
 	public static int totalProgress;
@@ -115,5 +123,5 @@ public partial class GameSystemBase : MonoBehaviour
 	}
 
 	/// <summary>初期化が済んだかどうか.</summary>
-	public bool isInitFinished;
+	public static bool isInitFinished;
 }

@@ -38,7 +38,7 @@ public partial class InitGameSystem : MonoBehaviour
                     WebApiError = error;
                 }, GameConstants.WebAPIHttpHost,
                 GameConstants.WebAPIPathMaster,
-                webApiRequestParam, this, retryCnt: 3, timeoutSec: timeoutSec);
+                webApiRequestParam, this, retryCnt: 3, timeoutTime: timeoutSec);
 
                 if (WebApiError != null && TorrelixSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
                 {
@@ -91,7 +91,7 @@ public partial class InitGameSystem : MonoBehaviour
                 WebApiError = error;
             }, GameConstants.WebAPIHttpHost,
             GameConstants.WebAPIPathApi + "account/startup",
-            webApiRequestParam, this, retryCnt: 3, timeoutSec: timeoutSec);
+            webApiRequestParam, this, retryCnt: 3, timeoutTime: timeoutSec);
 
             if (WebApiError != null && TorrelixSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
             {
@@ -160,7 +160,7 @@ public partial class InitGameSystem : MonoBehaviour
                 WebApiError = error;
             }, GameConstants.WebAPIHttpHost,
             GameConstants.WebAPIPathStartupAll,
-            webApiRequestParam, this, retryCnt: 3, timeoutSec: timeoutSec);
+            webApiRequestParam, this, retryCnt: 3, timeoutTime: timeoutSec);
 
             if (WebApiError != null && TorrelixSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
             {
