@@ -37,4 +37,16 @@ public class ReincarnationLevelCostData : MasterData<ReincarnationLevelCostEleme
 		}
 		return	null;
 	}
+
+	/// <summary>
+	/// The highest level that has a cost row (its 上限Lv); 0 when the table is empty.
+	/// </summary>
+	public int GetMaxLevel()
+	{
+		int	max = 0;
+		foreach(ReincarnationLevelCostElement e in elements) {
+			max = Mathf.Max(max, e.level);
+		}
+		return	max;
+	}
 }

@@ -116,6 +116,8 @@ public static class GameConstants
 
 	/// <summary>定数マスタの毎日ログインボーナス名の接頭辞(後ろに日数).</summary>
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
+	/// <summary>定数マスタの転生回数上限の名前.</summary>
+	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";
