@@ -7,7 +7,7 @@ public class HairSalonStartRequest : RequestPacket  {
 
     public PacketType packetType {
         get {
-            return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO;
+            return PacketType.PACKET_TYPE_HAIR_SALON_START;
         }
     }
 

@@ -23,15 +23,6 @@ public class OffisialPvPGetTeaminfoResponse : ResponsePacket
 		infoS.member_num = response.ReadInt();
 		infoS.rec_flg = response.ReadInt();
 
-		infoS.team_no = response.ReadInt();
-		infoS.team_name = response.ReadStdString();
-		infoS.leader_no = response.ReadInt();
-		infoS.leader_name = response.ReadStdString();
-		infoS.score = response.ReadInt();
-		infoS.final_score = response.ReadInt();
-		infoS.member_num = response.ReadInt();
-		infoS.rec_flg = response.ReadInt();
-
         return true;
 	}
 }

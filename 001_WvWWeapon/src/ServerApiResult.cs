@@ -1,10 +1,14 @@
 using System.Net.Sockets;
 /// <summary>
-/// Success is 0x10 and not zero, so a zeroed or default value reads as no named result; compare
-/// with GAMEAPIRESULT_OK and not with zero.
+/// Success is 0x10 and not zero; zero (None, the default value) means no reply has been read yet.
+/// Compare with GAMEAPIRESULT_OK and not with zero.
 /// </summary>
 public enum ServerApiResult
 {
+    /// <summary>
+    /// Not answered yet: the value a caller starts with before the reply sets the result.
+    /// </summary>
+    None = 0,
     /// <summary>
     /// Test against this value for success; a check against 0 fails on every reply.
     /// </summary>

@@ -103,7 +103,7 @@ public class BaseSaveWindow : UiPanelControl
                 yield break;
             }
 
-            ServerApiResult res = ServerApiResult.NONE;
+            ServerApiResult res = ServerApiResult.None;
             // The server result is captured by the callback; res stays NONE if it never fires,
             // which is treated like any other failure.
             yield return CommonApi.ChangeHomeStart( delegate( ServerApiResult obj ) { res = obj; }, fieldNo, 1);

@@ -171,7 +171,7 @@ public class BlackListReportWindow : UiPanelControl
 
                 // Stays PENDING unless the callback reports; anything other than SUCCESSED,
                 // including a callback that never runs, takes the error path.
-                ServerApiResult apiResult = ServerApiResult.PENDING;
+                ServerApiResult apiResult = ServerApiResult.None;
 
                 CommonUtilBase.CreateConnectDialog();
 

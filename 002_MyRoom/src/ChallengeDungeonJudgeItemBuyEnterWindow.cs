@@ -169,7 +169,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		}
 
 		// API:アイテム使用
-		result = ServerApiResult.NULL;
+		result = ServerApiResult.None;
 
 		yield return CommonApi.ChallengeItemExpertStart(arg1 => result = arg1, item.Value.itemUniqueNo);
 

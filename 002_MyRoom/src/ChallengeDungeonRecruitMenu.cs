@@ -296,7 +296,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		}, m_RoomInfo.room_uid);
 		CommonUtilBase.DeleteConnectDialog();
 		ServerApiResult result = response.result;
-		if (result == ServerApiResult.PVP_RESERVE_OK)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			// The current field is recorded before entering the map so it can be returned to
 			// later.

@@ -168,7 +168,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator RewardOpenTask()
 	{
-		ServerApiResult	result = ServerApiResult.kNone;
+		ServerApiResult	result = ServerApiResult.None;
 
 		// サーバー通信開始
 		CommonUtilBase.CreateConnectDialog();

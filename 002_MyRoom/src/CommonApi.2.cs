@@ -185,7 +185,7 @@ public partial class CommonApi : CommonUtil
        // guild_info reaches the caller only when the result is Ok, otherwise null. The member
        // array is null unless the reply says it carries member info, so callers must check both
        // for null.
-       dst((res.result == ServerApiResult.Ok) ? res.guild_info : null
+       dst((res.result == ServerApiResult.GAMEAPIRESULT_OK) ? res.guild_info : null
        , res.has_memberinfo ? res.guild_memberinfo : null);
      }, CreateGuildInfoGetRequest(guild_no, include_member, request_login, request_ability));
   }
@@ -676,7 +676,7 @@ public partial class CommonApi : CommonUtil
     // dst is called only when this call's own request got a reply and that reply's result is Ok.
     // On failure, or when an earlier pending request was reused, result0 stays false and dst is
     // never called.
-    if (result0 && result1 == ServerApiResult.Ok)
+    if (result0 && result1 == ServerApiResult.GAMEAPIRESULT_OK)
     {
       // The packet passed to dst is a new instance that holds only bag and capacity. Other reply
       // fields, such as result, are not copied.

@@ -527,13 +527,10 @@ public partial class CommonApi : CommonUtil
                 return NetManager.inst.ExchangePacket<GuildMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetGuildMailListRequest(startIndex, count));
             // ギルド送信済み
             case MailGroup.GuildSend:
-                // GuildSend is read into FriendSendMailResponsePacket and FriendSend into
-                // GuildSendMailResponsePacket. Changing either type also changes how the response
-                // is parsed.
-                return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendGuildMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendGuildMailListRequest(startIndex, count));
             // フレンド送信済み
             case MailGroup.FriendSend:
-                return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendFriendMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendFriendMailListRequest(startIndex, count));
             case MailGroup.Notice:
             case MailGroup.OldSystem:
             case MailGroup.OldIndividual:

@@ -516,9 +516,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OffisialPvPGetTeaminfoResponse>(delegate (OffisialPvPGetTeaminfoResponse res)
 		{
-			// The response is passed where an OfficialPvpTeamdata is expected, so the response
-			// type must convert to that type.
-			dst(res);
+			dst(res.infoS);
 		}, new OPvPGetTeamInfoRequest(tounNo, teamNo));
 	}
 

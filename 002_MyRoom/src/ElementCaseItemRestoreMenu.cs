@@ -422,7 +422,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 		// only on failure, in the dialog callback.
 		this.gameObject.SetActive(false);
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result = ServerApiResult.DEFAULT;
+		ServerApiResult result = ServerApiResult.None;
 		// 拠点エレメント回収
 		yield return CommonApi.ElementCaseOutStart((arg1) => {
 			result = arg1;

@@ -238,7 +238,7 @@ public class ElementUpgradeWindow : UiPanelControl {
     private IEnumerator UpgradeTask() {
         CommonUtilBase.CreateConnectDialog();
 
-        ServerApiResult s_res = ServerApiResult.RESPONSE_NONE;
+        ServerApiResult s_res = ServerApiResult.None;
         // s_res stays RESPONSE_NONE if the call never invokes its callback, and that falls into
         // the failure branch below.
         yield return CommonApi.WeaponElementStr((r_res) => s_res = r_res, m_SelectItem.Value.itemUniqueNo, m_UsedItem.itemNo);

@@ -341,7 +341,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
 
         //通信結果
-        ServerApiResult result = ServerApiResult.NONE;
+        ServerApiResult result = ServerApiResult.None;
 
         //装備強化通信
         yield return CommonApi.ReleaseEquipingLevelStart(delegate (ServerApiResult arg1)

@@ -242,7 +242,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 			yield break;
 		}
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result3 = ServerApiResult.NONE;
+		ServerApiResult result3 = ServerApiResult.None;
 		yield return CommonApi.EvolutionDungeonMakeRoomStart(delegate(ServerApiResult arg1)
 		{
 			result3 = arg1;

@@ -253,7 +253,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 	{
 		string message;
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result = ServerApiResult.INIT;
+		ServerApiResult result = ServerApiResult.None;
 		yield return CommonApi.MoveToGarageStart(delegate(ServerApiResult res)
 		{
 			result = res;
@@ -293,7 +293,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 	{
 		string message;
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult s_res = ServerApiResult.INIT;
+		ServerApiResult s_res = ServerApiResult.None;
 		yield return CommonApi.MoveFromGarageStart(delegate(ServerApiResult obj)
 		{
 			s_res = obj;

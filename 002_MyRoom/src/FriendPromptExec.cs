@@ -300,7 +300,7 @@ public class FriendPromptExec : UiPanelControl
     /// </summary>
     private IEnumerator PromptExec(bool YesOrNo)
     {
-        ServerApiResult result = ServerApiResult.NONE;
+        ServerApiResult result = ServerApiResult.None;
         // NonFlag marks the case where the relationship already exists, so the server is never
         // asked to answer again.
         bool NonFlag = false;
@@ -392,7 +392,7 @@ public class FriendPromptExec : UiPanelControl
                     yield return CommonApi.AnswerPartyInviteStart((obj) => result = obj, m_PlayerNo, ngpermission);
 
                     // 通信に失敗した場合
-                    if (result == ServerApiResult.NONE)
+                    if (result == ServerApiResult.None)
                     {
                         title = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_CONNECT_ERROR_TITLE);
                         message = StringTable.GetStringTable(StringTable.TableData.ST_MSG_CONNECT_ERROR);

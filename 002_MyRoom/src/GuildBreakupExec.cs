@@ -83,7 +83,7 @@ public class GuildBreakupExec : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Stays InProgress if the callback never runs, and that counts as failure, since only
 		// Successful takes the success branch.
-		ServerApiResult s_result = ServerApiResult.InProgress;
+		ServerApiResult s_result = ServerApiResult.None;
 		yield return CommonApi.DeleteGuildStart(delegate(ServerApiResult obj)
 		{
 			s_result = obj;

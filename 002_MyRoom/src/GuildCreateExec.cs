@@ -167,7 +167,7 @@ public class GuildCreateExec :UiPanelControl
             yield break;
         }
 
-        ServerApiResult s_result = ServerApiResult.NONE;
+        ServerApiResult s_result = ServerApiResult.None;
 
         CommonUtilBase.CreateConnectDialog();
         // If the callback never runs, s_result stays NONE and falls through to the generic error

@@ -317,7 +317,7 @@ public class GuildDetailExec : UiPanelControl
 		}
 
 		// 申請キャンセル
-		var s_result = ServerApiResult.Processing;
+		var s_result = ServerApiResult.None;
 
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.CancelGuildApplicationStart(new Action<ServerApiResult>((obj) => s_result = obj));
@@ -347,7 +347,7 @@ public class GuildDetailExec : UiPanelControl
 	/// </summary>
 	IEnumerator ApplyExec()
 	{
-		var s_result = ServerApiResult.Processing; 
+		var s_result = ServerApiResult.None; 
 
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.SetGuildApplicationStart(new Action<ServerApiResult>((obj) => s_result = obj), m_guildInfo.guild_no);

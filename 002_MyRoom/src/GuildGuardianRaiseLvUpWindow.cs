@@ -199,7 +199,7 @@ public class GuildGuardianRaiseLvUpWindow : UiPanelControl
 	private IEnumerator ClickYesButton()
 	{
 		// Stays NONE if the callback never fires, which falls through to the failure message.
-		ServerApiResult result = ServerApiResult.NONE;
+		ServerApiResult result = ServerApiResult.None;
 
 		// Hidden during the request and message box so the window cannot be clicked underneath,
 		// then shown again only to be destroyed.

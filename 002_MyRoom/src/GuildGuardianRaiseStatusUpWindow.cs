@@ -314,7 +314,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		{
 			result = res;
 		}, m_UID, m_HpBar.m_NowValue, m_AtkBar.m_NowValue, m_MatkBar.m_NowValue, m_DefBar.m_NowValue, m_MdefBar.m_NowValue, m_CriBar.m_NowValue);
-		if (result != ServerApiResult.SERVER_CONNECT_OK)
+		if (result != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			yield return CommonApiBase.MessageBoxStart(delegate
 			{
@@ -356,7 +356,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		}, m_UID, m_HpBar.m_NowValue, m_AtkBar.m_NowValue, m_MatkBar.m_NowValue, m_DefBar.m_NowValue, m_MdefBar.m_NowValue, m_CriBar.m_NowValue);
 		CommonUtilBase.DeleteConnectDialog();
 		string resultMsg = StringTable.SystemUI1;
-		if (result2 == ServerApiResult.SERVER_CONNECT_OK)
+		if (result2 == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			resultMsg = StringTable.GetStringTable(StringTable.TableData.GUARDIAN_27);
 		}

@@ -59,7 +59,7 @@ public class GuildLevelUpExec : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         // Stays WAIT_ANSWER unless the callback runs; any result other than OK or FAILED gets the
         // generic error text.
-        ServerApiResult _result = ServerApiResult.WAIT_ANSWER;
+        ServerApiResult _result = ServerApiResult.None;
         yield return CommonApi.GuildLevelUpStart(delegate (int _arg0)
         {
             _result = (ServerApiResult)_arg0;

@@ -382,7 +382,7 @@ public class GuildProfileExec : UiPanelControl
             yield break;
         }
 
-        ServerApiResult s_result = ServerApiResult.Unknown;
+        ServerApiResult s_result = ServerApiResult.None;
 
         CommonUtilBase.CreateConnectDialog();
 
@@ -496,7 +496,7 @@ public class GuildProfileExec : UiPanelControl
 
         var bk_msg = string.Empty;
 
-        ServerApiResult s_result = ServerApiResult.Unknown;
+        ServerApiResult s_result = ServerApiResult.None;
 
         CommonUtilBase.CreateConnectDialog();
 
@@ -540,7 +540,7 @@ public class GuildProfileExec : UiPanelControl
 
         var bk_msg = string.Empty;
 
-        ServerApiResult s_result = ServerApiResult.Unknown;
+        ServerApiResult s_result = ServerApiResult.None;
 
         CommonUtilBase.CreateConnectDialog();
 
@@ -587,7 +587,7 @@ public class GuildProfileExec : UiPanelControl
     {
         CommonUtilBase.CreateConnectDialog();
 
-        ServerApiResult s_result = ServerApiResult.Unknown;
+        ServerApiResult s_result = ServerApiResult.None;
 
         bool scout = false;
 

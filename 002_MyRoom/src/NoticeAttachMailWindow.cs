@@ -112,7 +112,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
         CommonUtilBase.CreateConnectDialog();
         // This starts as NONE. If the callback never sets it, the request counts as a failure and
         // the generic "no items received" message is shown.
-        ServerApiResult s_res = ServerApiResult.NONE;
+        ServerApiResult s_res = ServerApiResult.None;
         yield return CommonApi.MailGainItemStart((ServerApiResult res) =>
         {
             s_res = res;

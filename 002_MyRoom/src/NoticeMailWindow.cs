@@ -164,7 +164,7 @@ public class NoticeMailWindow : UiPanelControl
 	private IEnumerator	DeleteTask()
 	{
 		// Starts as processing so a callback that never fires is treated as a failure below.
-		ServerApiResult		s_res = ServerApiResult.APIRESULT_PROCESSING;
+		ServerApiResult		s_res = ServerApiResult.None;
 		
 		CommonUtil.CreateConnectDialog();
 

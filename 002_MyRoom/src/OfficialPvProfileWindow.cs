@@ -268,7 +268,7 @@ public class OfficialPvProfileWindow : UiPanelControl  {
                 // server returned.
                 CommonUtilBase.DeleteConnectDialog();
 
-                if(res == ServerApiResult.COMPLETE) {
+                if(res == ServerApiResult.GAMEAPIRESULT_OK) {
 
                     OkWindowExec.Create(
                         (o_res) => {

@@ -228,7 +228,7 @@ public class PetSellConfirmMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Stays NONE if the callback never runs, which falls through to the generic failure
 		// message.
-		ServerApiResult result = ServerApiResult.SERVER_API_RESULT_NONE;
+		ServerApiResult result = ServerApiResult.None;
 		yield return CommonApi.PetSellStart(
 			(ServerApiResult res, int sum_price) =>
 			{

@@ -135,7 +135,7 @@ public class PetSynthesisConfirmWindow : UiPanelControl
 
             // Starts as "in progress" and is overwritten only by the callback; any value other
             // than success is shown as a failure below.
-            ServerApiResult     apiRes          = ServerApiResult.APIREQUEST_ING;
+            ServerApiResult     apiRes          = ServerApiResult.None;
             bool                isGreatSuccess  = false;
 
             yield return CommonApi.PetMixStart(

@@ -274,7 +274,7 @@ public class QuestConfirmMenu : UiPanelControl
 								ServerApiResult result = (ServerApiResult)code;
 								switch (result)
 								{
-									case ServerApiResult.COMPLETED:
+									case ServerApiResult.GAMEAPIRESULT_OK:
 									{
 										// Setting FINISH makes WindowSubmitClose call
 										// InitStartAfterFinish once the finish dialog raises
@@ -466,7 +466,7 @@ public class QuestConfirmMenu : UiPanelControl
 		bool result = false;
 		// On success the instance map entry takes over the screen, so the window is closed only
 		// when the request fails.
-		yield return QuestUtil.MakeInstanceMap((_result)=> { result = _result == ServerApiResult.COMPLETED; }, m_questElement);
+		yield return QuestUtil.MakeInstanceMap((_result)=> { result = _result == ServerApiResult.GAMEAPIRESULT_OK; }, m_questElement);
 		if (result == false)
 		{
 			WindowSubmitClose();
@@ -489,7 +489,7 @@ public class QuestConfirmMenu : UiPanelControl
 		yield return this.QuestTransmission((_result) => { transmissionResult = _result; });
 		// On failure the error dialog's OK handler closes the window, so this path returns without
 		// closing anything itself.
-		if (transmissionResult != ServerApiResult.COMPLETED)
+		if (transmissionResult != ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			ErrorMessageDisp(transmissionResult);
 			this.m_suspendRes(false);

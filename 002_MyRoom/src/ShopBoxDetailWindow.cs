@@ -131,7 +131,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 
 		CommonUtil.CreateConnectDialog();
 
-		ServerApiResult s_res = ServerApiResult.RESPONSE_RESULT_NONE;
+		ServerApiResult s_res = ServerApiResult.None;
 		OkWindowExec okw = null;
 
 		yield return CommonApi.MailGainItemStart( (ServerApiResult res) => {

@@ -299,7 +299,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 		SellSomeItemsResponsePacket sellResponse = new SellSomeItemsResponsePacket();
 		if (this.m_Manager.IsGuildPointGet)
 		{
-			ServerApiResult _result = ServerApiResult.Proccess;
+			ServerApiResult _result = ServerApiResult.None;
 			long GP = 0;
 			string bodyType = GuildPaymentListRequest.BODY_TYPE_GUILD_DELIVERY;
 			yield return SendApiPacketManager.SendGuildPaymentPartyListAPI(new GuildPaymentListRequest.ListInfo[]
@@ -321,7 +321,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			}
 			// Polls until the delivery call, or the guild info request after a success, sets a
 			// result other than Proccess; a call that never reports back leaves this loop waiting.
-			while (_result == ServerApiResult.Proccess)
+			while (_result == ServerApiResult.None)
 			{
 				yield return null;
 			}

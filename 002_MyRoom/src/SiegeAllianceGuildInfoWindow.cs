@@ -137,7 +137,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 	private IEnumerator AllianceReleaseTask()
 	{
 		CommonUtilBase.CreateConnectDialog();
-		ServerApiResult result = ServerApiResult.invalid;
+		ServerApiResult result = ServerApiResult.None;
 		yield return CommonApi.SiegeAllianceRelease(delegate(ServerApiResult res)
 		{
 			result = res;
@@ -148,7 +148,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		base.gameObject.SetActive(value: false);
 		// Every server answer closes with WindowResult.OK; only the message differs, and
 		// invalid_request names the guild in it.
-		if (result == ServerApiResult.normal)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			OkWindowExec.Create(delegate
 			{

@@ -294,7 +294,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
 
 	private IEnumerator AllianceApplySendTask()
 	{
-		ServerApiResult result = ServerApiResult.NONE;
+		ServerApiResult result = ServerApiResult.None;
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.SiegeSendApp(delegate(ServerApiResult res)
 		{

@@ -741,7 +741,7 @@ public class SkillDetailWindow : UiPanelControl {
         CommonUtilBase.CreateConnectDialog();
         // Success counts only for a NOMAL result. Any other result shows the failure dialog and
         // restores both windows.
-        yield return CommonApi.LerningSkillLernStart((ServerApiResult res) => { skillUpdateResult = res == ServerApiResult.NOMAL; }, m_SelectSkill.skill_item_no);
+        yield return CommonApi.LerningSkillLernStart((ServerApiResult res) => { skillUpdateResult = res == ServerApiResult.GAMEAPIRESULT_OK; }, m_SelectSkill.skill_item_no);
         CommonUtilBase.DeleteConnectDialog();
 
         if (!skillUpdateResult) {

@@ -494,7 +494,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 		}
 
 		//購入
-		ServerApiResult result = ServerApiResult.NONE;
+		ServerApiResult result = ServerApiResult.None;
 		CommonUtilBase.CreateConnectDialog();
 		if (m_DetailItemInfo.premium_buyer_flg)
 		{

@@ -323,7 +323,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 	//--------------------------------------------------------------------------------------------------------------------
 	IEnumerator JobChange()
 	{
-		ServerApiResult res = ServerApiResult.NULL;
+		ServerApiResult res = ServerApiResult.None;
 		int takeOff = 0;
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.JobChangeStart((resResult, arg1) => {

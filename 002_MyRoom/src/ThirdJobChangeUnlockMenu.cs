@@ -235,7 +235,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
     IEnumerator LiberationJob()
     {
         m_isBackKey = false;
-        ServerApiResult res = ServerApiResult.PROCESSING;
+        ServerApiResult res = ServerApiResult.None;
         CommonUtilBase.CreateConnectDialog();
         // The unlock request comes first. The job change request runs only if it succeeds, inside
         // UnlockSuccessMessage.
@@ -270,7 +270,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
     {
         EffectManager.inst.StartJob2Effect();
         m_isBackKey = false;
-        ServerApiResult res = ServerApiResult.PROCESSING;
+        ServerApiResult res = ServerApiResult.None;
         int takeOff = 0;
         CommonUtilBase.CreateConnectDialog();
         // arg2 is stored in takeOff, but nothing below reads it.

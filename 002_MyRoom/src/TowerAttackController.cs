@@ -483,7 +483,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 		}
 
 		UIManager.MainUIVisible = true;
-		ServerApiResult rebirthResult = ServerApiResult.INVALID;
+		ServerApiResult rebirthResult = ServerApiResult.None;
 
 		yield return CommonApi.GuildGuardianRebirth(
 			(result) =>

@@ -20,10 +20,10 @@ public class TutorialBattleRetryManager : MonoBehaviour
         Destroy(m_BattleRetryWindow.gameObject);
         if (nextTry == TutorialBattleRetryWindow.ButtonKind.EASY_TRY)
         {
-            var result = ServerApiResult.INIT;
+            var result = ServerApiResult.None;
             // The call is repeated until the server result leaves INIT, so a reply that keeps INIT
             // keeps retrying.
-            while (result == ServerApiResult.INIT)
+            while (result == ServerApiResult.None)
                 yield return CommonApi.CallTutorialSpecialPopMobStart(
                                                                       (obj => { result = obj; }),
                                                                       TutorialManager.inst.TUTORIAL_EASY_MONSTER,
@@ -36,8 +36,8 @@ public class TutorialBattleRetryManager : MonoBehaviour
         }
         else if (nextTry == TutorialBattleRetryWindow.ButtonKind.NEXT)
         {
-            var result = ServerApiResult.INIT;
-            while (result == ServerApiResult.INIT)
+            var result = ServerApiResult.None;
+            while (result == ServerApiResult.None)
                 yield return CommonApi.CallTutorialSpecialPopMobStart(
                                                                       (obj => { result = obj; }),
                                                                       TutorialManager.inst.TUTORIAL_NORMAL_MONSTER,

@@ -41,7 +41,7 @@ public class TutorialExitTransfer : MonoBehaviour
 		int num = 0;
 		int num2 = 0;
 		this.GetTutorialAfterHomeInfo(ref num, ref num2);
-		ServerApiResult result = ServerApiResult.NONE;
+		ServerApiResult result = ServerApiResult.None;
 		yield return CommonApi.ChangeHomeStart(delegate(ServerApiResult obj)
 		{
 			result = obj;

@@ -277,12 +277,12 @@ public class UnitCampaignControl : MonoBehaviour {
 		if(registAddress != address)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			var result = ServerApiResult.RESULT_NORMAL;
+			var result = ServerApiResult.GAMEAPIRESULT_OK;
 			yield return CommonApi.AddressVirtualCurrencyRequest((res)=> result = res.Result, address);
 			CommonUtilBase.DeleteConnectDialog();
 
 			// failure
-			if(result != ServerApiResult.RESULT_NORMAL)
+			if(result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// The regist window is hidden only while the error dialog is shown, then restored
 				// so the player can correct the address and retry.
@@ -489,7 +489,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		string message = null;
 		switch(result)
 		{
-		case ServerApiResult.RESULT_NORMAL:
+		case ServerApiResult.GAMEAPIRESULT_OK:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_OK), data.element.name, inputLotCnt);
 			break;
 

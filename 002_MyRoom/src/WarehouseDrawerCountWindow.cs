@@ -193,7 +193,7 @@ public class WarehouseDrawerCountWindow : UiPanelControl
         if (isYes)
         {
             // ロック/ロック解除 処理
-            ServerApiResult res = ServerApiResult.RESULT_PROCESSING;
+            ServerApiResult res = ServerApiResult.None;
             // res stays RESULT_PROCESSING unless the callback sets it, so anything other than
             // RESULT_SUCCESS shows the network error text.
             yield return CommonApi.ItemLockStart(

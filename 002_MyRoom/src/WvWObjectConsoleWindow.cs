@@ -497,7 +497,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 					if (confirmResult)
 					{
-						ServerApiResult res = ServerApiResult.NONE;
+						ServerApiResult res = ServerApiResult.None;
 						yield return CommonApi.WvWObjectHealStart(arg1 => res = arg1
 							, m_SelectSkillBar.Data.object_control_id
 							, m_CristalCountInput.NowCnt);
@@ -547,7 +547,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 					if (confirmResult)
 					{
-						ServerApiResult res = ServerApiResult.NONE;
+						ServerApiResult res = ServerApiResult.None;
 						yield return CommonApi.WvWObjectAddMhpStart(arg1 => res = arg1
 							, m_SelectSkillBar.Data.object_control_id
 							, m_CristalCountInput.NowCnt);
@@ -628,7 +628,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 					if (confirmResult)
 					{
-						ServerApiResult res = ServerApiResult.NONE;
+						ServerApiResult res = ServerApiResult.None;
 						// The level flag on the menu data picks the request. If no flag is set,
 						// res stays NONE and the default error box is shown.
 						if (m_SelectSkillBar.Data.isAddDefMdefLv1Menu)
@@ -687,7 +687,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					break;
 				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.PASS://通過
 				{
-					ServerApiResult res = ServerApiResult.NONE;
+					ServerApiResult res = ServerApiResult.None;
 					yield return CommonApi.WvWPassFieldStart(arg1 => res = arg1);
 					switch (res)
 					{
@@ -752,7 +752,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 						if (yesNoAnswer)
 						{
-							ServerApiResult res = ServerApiResult.NONE;
+							ServerApiResult res = ServerApiResult.None;
 							yield return CommonApi.WvWTransportFieldStart(result => res = result, transElem.trans_field);
 
 							switch (res)
@@ -803,7 +803,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 					if (confirmResult)
 					{
-						ServerApiResult res = ServerApiResult.NONE;
+						ServerApiResult res = ServerApiResult.None;
 						if (m_SelectSkillBar.Data.isSpSummonLv1Menu)
 						{
 							yield return CommonApi.WvWSpecialSummonLv1Start((arg1 => { res = arg1; })

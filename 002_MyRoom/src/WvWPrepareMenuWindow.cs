@@ -283,7 +283,7 @@ public class WvWPrepareMenuWindow : MonoBehaviour
             }
         }
 
-        ServerApiResult result = ServerApiResult.NoAPIResult;
+        ServerApiResult result = ServerApiResult.None;
 
         CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.WorldOverCharacterInfoSetStart((res) =>

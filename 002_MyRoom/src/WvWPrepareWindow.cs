@@ -460,12 +460,12 @@ public class WvWPrepareWindow : UiPanelControl
 			item_list[i].item_no = m_CarryItemList[i].itemNo;
 		}
 
-		ServerApiResult	result = ServerApiResult.WTSV_BASE_NG_SUCCESS;
+		ServerApiResult	result = ServerApiResult.GAMEAPIRESULT_OK;
 		// The server calls run in a fixed order: copy, info get, item copy, info set. A failure in
 		// the first three shows the error dialog and stops, with the connect dialog deleted only
 		// when that dialog closes, so later steps never run after a failed one.
 		yield return CommonApi.WorldOverCharacterCopy2Start( (res) => result = res );
-		if( result != ServerApiResult.WTSV_BASE_NG_SUCCESS )
+		if( result != ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			OkWindowExec.Create( (res) => CommonUtil.DeleteConnectDialog(),
 				StringTable.GetStringTable( StringTable.TableData.UI_WVW_TITLE_LAST ),
@@ -479,12 +479,12 @@ public class WvWPrepareWindow : UiPanelControl
 		yield return CommonApi.WorldOverCharacterInfoGetStart( (res, info) =>
 		{
 			result = res;
-			if( res == ServerApiResult.WTSV_BASE_NG_SUCCESS && info.HasValue )
+			if( res == ServerApiResult.GAMEAPIRESULT_OK && info.HasValue )
 			{
 				ShortCutCopy( info.Value.player_no );
 			}
 		} );
-		if( result != ServerApiResult.WTSV_BASE_NG_SUCCESS )
+		if( result != ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			OkWindowExec.Create( (res) => CommonUtil.DeleteConnectDialog(),
 				StringTable.GetStringTable( StringTable.TableData.UI_WVW_TITLE_LAST ),
@@ -493,7 +493,7 @@ public class WvWPrepareWindow : UiPanelControl
 		}
 
 		yield return CommonApi.WorldOverCharacterCopyStart( (res) => result = res, item_list );
-		if( result != ServerApiResult.WTSV_BASE_NG_SUCCESS )
+		if( result != ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			OkWindowExec.Create( (res) => CommonUtil.DeleteConnectDialog(),
 				StringTable.GetStringTable( StringTable.TableData.UI_WVW_TITLE_LAST ),

@@ -202,7 +202,7 @@ namespace GuildRoomMining
             } 
 
             // クロージャの受け渡し用
-            ServerApiResult result = ServerApiResult.Default;
+            ServerApiResult result = ServerApiResult.None;
 
             // 収穫する
             yield return m_harvest_manager.Accept(

@@ -12,7 +12,7 @@ namespace ItemExchange
 		public IEnumerator ExchangeItemTask(Action<ServerApiResult, string> callBack, int exchangeItemID, int exchangeCount)
 		{
 			// Stays Invalid when exchangeCount is zero or below, since no request is sent.
-			ServerApiResult result = ServerApiResult.Invalid;
+			ServerApiResult result = ServerApiResult.None;
 			string text = null;
 			int exchangedCount = 0;
 			// Raised once for the whole batch and lowered only after the callback returns.

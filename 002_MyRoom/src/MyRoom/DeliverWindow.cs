@@ -119,7 +119,7 @@ namespace MyRoom
 
                 // If the callback never runs, the result stays unknown and the failure message is
                 // shown.
-                var result = ServerApiResult.unknown;
+                var result = ServerApiResult.None;
                 yield return m_deliver_manager.DeliverStart( (deliver_result) => { result = deliver_result; });
 
                 // An item id missing from itemData gives an empty name in the message.

@@ -181,7 +181,7 @@ namespace MyRoomEnter
 			var self = gameObject;
 			m_room_enter_manager.EnterRoom((result)=>
 			{
-				if(result == ServerApiResult.Normal)
+				if(result == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					if(self != null)
 					{

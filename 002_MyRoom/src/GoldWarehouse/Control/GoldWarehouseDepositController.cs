@@ -337,8 +337,8 @@ namespace GoldWarehouse.Control
 			CommonUtilBase.CreateConnectDialog ();
 
 			// 預ける
-			ServerApiResult resultCode = ServerApiResult.NULL;
-			// resultCode keeps ServerApiResult.NULL if the callback never runs, and that falls
+			ServerApiResult resultCode = ServerApiResult.None;
+			// resultCode keeps ServerApiResult.None if the callback never runs, and that falls
 			// into the failure branch below.
 			yield return CommonApi.BankDepositStart (
 				(BankDepositResponse dst) => {

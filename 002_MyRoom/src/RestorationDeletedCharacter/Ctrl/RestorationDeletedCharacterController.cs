@@ -267,7 +267,7 @@ namespace RestorationDeletedCharacter.Ctrl {
 				CommonUtilBase.CreateConnectDialog();
 				// The result starts as Connect, so if the response callback never sets it, the
 				// result is not Success and the failure dialog is shown.
-				ServerApiResult result = ServerApiResult.Connect;
+				ServerApiResult result = ServerApiResult.None;
 				yield return NetManager.inst.ExchangePacket<DeleteChrResurrectionResponse>((response) => result = response.Result,
 					new DeleteChrResurrectionRequest(selectBar.PlayerNo, SelectItemUniqueId));
 				CommonUtilBase.DeleteConnectDialog();
