@@ -223,7 +223,7 @@ public class CampaignApplyControl : MonoBehaviour {
     {
       // Starts as CONNECT_ERROR so that, if the callback never sets a result, the generic failure
       // message is shown.
-      ServerApiResult result = ServerApiResult.CONNECT_ERROR;
+      ServerApiResult result = ServerApiResult.None;
       string title = null;
       string message = null;
 

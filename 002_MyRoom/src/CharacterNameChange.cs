@@ -38,7 +38,7 @@ public class CharacterNameChange : MonoBehaviour
 
     private IEnumerator ShowErrorDialog(string title, ServerApiResult result, int restTime = 0)
     {
-        if (result == ServerApiResult.CHARACTER_NAME_COOLTIME) {
+        if (result == ServerApiResult.GAMEAPIRESULT_CHANGENAME_TIME_NOT_YET) {
             // rest_sec is converted to days rounded up, so any remainder counts as a full day. For
             // example, 3600 s shows as 1 day.
             yield return this.ShowOkWindow(title, string.Format(StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5560), Mathf.CeilToInt((float)restTime / 60f / 60f / 24f)), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));

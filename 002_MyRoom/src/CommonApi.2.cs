@@ -643,7 +643,7 @@ public partial class CommonApi : CommonUtil
     var capacity = 0;
 
     var result0 = false;
-    ServerApiResult result1 = ServerApiResult.RequestErr;
+    ServerApiResult result1 = ServerApiResult.None;
 
     // This loop runs at most once. It sends a request only when no InventoryListResponsePacket
     // task is pending. If one is already in flight, nothing new is sent, and the loop below waits
@@ -758,7 +758,7 @@ public partial class CommonApi : CommonUtil
             Debug.LogError("dst error res.bag = " + (res.bag == null ? "null" : "notnull") + "result = " + res.result);
             // An empty or null bag is turned into a placeholder with capacity 50 and RequestErr.
             // Its bag stays null, so the retry loop above picks this page up again.
-            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
           }
         }
       }, CreateInventoryListByPageRequest(InventoryType.NormalBag, idx), (x) =>
@@ -772,7 +772,7 @@ public partial class CommonApi : CommonUtil
         {
           // On a receive timeout the slot gets the same retry placeholder, so a timed-out page is
           // treated like an empty reply.
-          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
         }
         return false;
       }

@@ -94,7 +94,7 @@ public partial class CommonApi : CommonUtil
 
 		while (offset < total)
 		{
-			int res = (int)ServerApiResult.RESULT_NET_ERROR;
+			int res = (int)ServerApiResult.None;
 			bool is_fin = false;
 
 			var co = MobBookListGet((apiResult, data) =>

@@ -269,7 +269,7 @@ public class CreateWepConfirmWindow : UiPanelControl
         if (res != ServerApiResult.GAMEAPIRESULT_OK)
         {
             //お金か個数が足りてない
-            if (res == ServerApiResult.MONEY)
+            if (res == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
             {
                 // 残金が足りません.
                 OKWindow ow = OKWindow.Create();

@@ -267,7 +267,7 @@ public class GuildGarageInputExec : MonoBehaviour
     {
         // The result starts as an error, so if the callback never sets it, the move is reported as
         // a failure.
-        ServerApiResult result = ServerApiResult.GUILD_RESULT_OTHER_ERROR;
+        ServerApiResult result = ServerApiResult.None;
 
         // The move uses the item's unique ID and the chosen amount, and it is only sent after the
         // amount has been clamped.
@@ -332,7 +332,7 @@ public class GuildGarageInputExec : MonoBehaviour
     private IEnumerator DrawerTask()
     {
         // The result starts as an error, so an unset callback counts as a failure.
-        ServerApiResult result = ServerApiResult.GUILD_RESULT_OTHER_ERROR;
+        ServerApiResult result = ServerApiResult.None;
 
         // 預かり所に預けているものを引き出し
         yield return CommonApi.MoveFromGuildGarageStart(
@@ -373,7 +373,7 @@ public class GuildGarageInputExec : MonoBehaviour
                         yield return StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(m_itemInfo.m_itemNo));
                     }
                 }
-                else if (result == ServerApiResult.GUILD_RESULT_OTHER_ERROR)
+                else if (result == ServerApiResult.None)
                 {
                     // それ以外のエラー
                     yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildManager.OkCancelTransferTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.UnknowError")));

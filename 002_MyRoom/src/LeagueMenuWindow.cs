@@ -329,7 +329,7 @@ public class LeagueMenuWindow : UiPanelControl {
             m_rewardButton.transform.localPosition = new Vector3(-200.0f, 0.0f, 0.0f);
         }
 
-        ServerApiResult result = ServerApiResult.NOT_CONNECTED;
+        ServerApiResult result = ServerApiResult.None;
         CommonUtilBase.CreateConnectDialog();
 
         System.Action<LeagueDataInitResponse> leagueDataInitResponseAction = (res) => {
@@ -686,7 +686,7 @@ public class LeagueMenuWindow : UiPanelControl {
         // been closed.
         m_isBackKey = false;
 
-        ServerApiResult result = ServerApiResult.NOT_CONNECTED;
+        ServerApiResult result = ServerApiResult.None;
         int waitDuration_sec = 0;
 
         System.Action<LeagueEntryResponse> leagueEntryResponseAction = (res) => {
@@ -745,7 +745,7 @@ public class LeagueMenuWindow : UiPanelControl {
         m_isBackKey = false;
 
         // エントリー準備結果取得
-        ServerApiResult result = ServerApiResult.NOT_CONNECTED;
+        ServerApiResult result = ServerApiResult.None;
         // The response is pre-created so resPacket is not null if the callback never runs.
         LeagueGvEntryReadyResponse resPacket = new LeagueGvEntryReadyResponse();
 

@@ -479,7 +479,7 @@ public class UnitCampaignControl : MonoBehaviour {
 
 		
 		// 申請処理
-        var result = ServerApiResult.CONNECT_ERROR_SYSTEM_ANY;
+        var result = ServerApiResult.None;
         CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.VirtualCurrencyApplySrart((dst) => result = dst.Result, data.element.id, itemUid, inputLotCnt);
         CommonUtilBase.DeleteConnectDialog();

@@ -426,7 +426,7 @@ namespace GoldWarehouse.Control
 		{
 			// Only BANK_OVER gets its own message; every other result, including NULL, shares one
 			// generic text.
-			if (ServerApiResult.BANK_OVER == resultCode) {
+			if (ServerApiResult.GAMEAPIRESULT_TOO_MANY_BANK_MONEY == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1981);
 			} else if (ServerApiResult.GAMEAPIRESULT_FAIL == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
