@@ -47,7 +47,7 @@ public class CharacterNameChange : MonoBehaviour
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5561), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
-        else if (result == ServerApiResult.DUPLICATE_KEY)
+        else if (result == ServerApiResult.GAMEAPIRESULT_CHANGENAME_DUPLICATE_NAME)
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5570), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }

@@ -513,7 +513,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									, true);
 							}
 								break;
-							case ServerApiResult.WVW_HP_FULL:
+							case ServerApiResult.GAMEAPIRESULT_WVW_HEAL_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(
 									StringTable.GetStringTable(StringTable.TableData.HP_FULL_MSG), true);
@@ -563,7 +563,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									, true);
 							}
 								break;
-							case ServerApiResult.WVW_LIMIT_OVER:
+							case ServerApiResult.GAMEAPIRESULT_WVW_STATUS_ADD_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
@@ -662,7 +662,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									, true);
 							}
 								break;
-							case ServerApiResult.WVW_LIMIT_OVER:
+							case ServerApiResult.GAMEAPIRESULT_WVW_STATUS_ADD_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
