@@ -185,7 +185,7 @@ public partial class CommonApi : CommonUtil
        // guild_info reaches the caller only when the result is Ok, otherwise null. The member
        // array is null unless the reply says it carries member info, so callers must check both
        // for null.
-       dst((res.result == ServerApiResult.Ok) ? res.guild_info : null
+       dst((res.result == ServerApiResult.GAMEAPIRESULT_OK) ? res.guild_info : null
        , res.has_memberinfo ? res.guild_memberinfo : null);
      }, CreateGuildInfoGetRequest(guild_no, include_member, request_login, request_ability));
   }
@@ -643,7 +643,7 @@ public partial class CommonApi : CommonUtil
     var capacity = 0;
 
     var result0 = false;
-    ServerApiResult result1 = ServerApiResult.RequestErr;
+    ServerApiResult result1 = ServerApiResult.None;
 
     // This loop runs at most once. It sends a request only when no InventoryListResponsePacket
     // task is pending. If one is already in flight, nothing new is sent, and the loop below waits
@@ -676,7 +676,7 @@ public partial class CommonApi : CommonUtil
     // dst is called only when this call's own request got a reply and that reply's result is Ok.
     // On failure, or when an earlier pending request was reused, result0 stays false and dst is
     // never called.
-    if (result0 && result1 == ServerApiResult.Ok)
+    if (result0 && result1 == ServerApiResult.GAMEAPIRESULT_OK)
     {
       // The packet passed to dst is a new instance that holds only bag and capacity. Other reply
       // fields, such as result, are not copied.
@@ -758,7 +758,7 @@ public partial class CommonApi : CommonUtil
             Debug.LogError("dst error res.bag = " + (res.bag == null ? "null" : "notnull") + "result = " + res.result);
             // An empty or null bag is turned into a placeholder with capacity 50 and RequestErr.
             // Its bag stays null, so the retry loop above picks this page up again.
-            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
           }
         }
       }, CreateInventoryListByPageRequest(InventoryType.NormalBag, idx), (x) =>
@@ -772,7 +772,7 @@ public partial class CommonApi : CommonUtil
         {
           // On a receive timeout the slot gets the same retry placeholder, so a timed-out page is
           // treated like an empty reply.
-          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.RequestErr };  // 再試行
+          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
         }
         return false;
       }

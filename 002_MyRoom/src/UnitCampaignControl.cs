@@ -277,12 +277,12 @@ public class UnitCampaignControl : MonoBehaviour {
 		if(registAddress != address)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			var result = ServerApiResult.RESULT_NORMAL;
+			var result = ServerApiResult.GAMEAPIRESULT_OK;
 			yield return CommonApi.AddressVirtualCurrencyRequest((res)=> result = res.Result, address);
 			CommonUtilBase.DeleteConnectDialog();
 
 			// failure
-			if(result != ServerApiResult.RESULT_NORMAL)
+			if(result != ServerApiResult.GAMEAPIRESULT_OK)
 			{
 				// The regist window is hidden only while the error dialog is shown, then restored
 				// so the player can correct the address and retry.
@@ -479,7 +479,7 @@ public class UnitCampaignControl : MonoBehaviour {
 
 		
 		// 申請処理
-        var result = ServerApiResult.CONNECT_ERROR_SYSTEM_ANY;
+        var result = ServerApiResult.None;
         CommonUtilBase.CreateConnectDialog();
         yield return CommonApi.VirtualCurrencyApplySrart((dst) => result = dst.Result, data.element.id, itemUid, inputLotCnt);
         CommonUtilBase.DeleteConnectDialog();
@@ -489,7 +489,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		string message = null;
 		switch(result)
 		{
-		case ServerApiResult.RESULT_NORMAL:
+		case ServerApiResult.GAMEAPIRESULT_OK:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_OK), data.element.name, inputLotCnt);
 			break;
 
