@@ -156,7 +156,7 @@ public partial class CommonUtil : CommonApiBase
 			GameObject tmp = GameObject.Find("GameManager");
 			if(tmp == null)
 			{
-				UISprite screen_effect = UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1
+				UISprite screen_effect = UGUI.UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1
 				                                               , "Screen_Mask"
 				                                               , UIManager.AnchorCenter.gameObject
 				                                               , "MainView2D");

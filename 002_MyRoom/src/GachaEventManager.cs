@@ -303,7 +303,7 @@ public class GachaEventManager : MonoBehaviour
     /// <returns></returns>
     private UISprite PushSpriteCreate()
     {
-        var retSprite = UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1, "common_touch_animation", gachaRootObj, "event_common_touch");
+        var retSprite = UGUI.UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1, "common_touch_animation", gachaRootObj, "event_common_touch");
         retSprite.transform.localPosition = new Vector3(0, -120f, 0);
         var retRectData = retSprite.transform.localScale;
         // Doubling x and y, for example from 1,1 to 2,2, enlarges the prompt while leaving the

@@ -204,7 +204,7 @@ public class GameSystem : GameSystemBase
 		// int.Parse throw.
 		GameConstants.SLOT_CAP = ( maxSlot != null ) ? int.Parse(maxSlot.value[0]) : 2;
 
-		UIUtil.defaultFont = defaultFont;
+		UGUI.UIUtil.defaultFont = defaultFont;
 
 		attackCollisionManager = new AttackCollisionManager();
 		// The handler is added on every Awake and never removed here.

@@ -218,7 +218,7 @@ public class GuildPointGetDetail : UiPanelControl
             StringTable.GetStringTable(StringTable.TableData.GUILD_POINT_GET_YESNO_NO),
             UIWidget.Pivot.Top, new Vector3(0, 100, -2));
 
-        filledSprite = UIUtil.CreateUIFilledSprite(
+        filledSprite = UGUI.UIUtil.CreateUIFilledSprite(
             atlas,
             "Gray",
             window,
@@ -292,7 +292,7 @@ public class GuildPointGetDetail : UiPanelControl
             StringTable.GetStringTable(StringTable.TableData.GUILD_POINT_GET_OK_CONTENT),
             UIWidget.Pivot.Center, new Vector3(0f, 50f, -1f));
 
-        filledSprite = UIUtil.CreateUIFilledSprite(
+        filledSprite = UGUI.UIUtil.CreateUIFilledSprite(
             atlas,
             "Gray",
             window,

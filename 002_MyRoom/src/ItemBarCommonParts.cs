@@ -167,7 +167,7 @@ public struct ItemBarCommonParts
         if( m_ArosalCount > 0 && m_ArosalIcon == null && m_RankRoot != null )
         {
 
-            m_ArosalIcon = UIUtil.CreateUISprite( AtlasResources.inst.main_atlas1, AROSAL_SPRITE_NAME, m_RankRoot.gameObject, DispItemBarBase.AROSAL_ICON );
+            m_ArosalIcon = UGUI.UIUtil.CreateUISprite( AtlasResources.inst.main_atlas1, AROSAL_SPRITE_NAME, m_RankRoot.gameObject, DispItemBarBase.AROSAL_ICON );
 
             // The grid's cell size is used as the scale so the new sprite lines up with the other
             // grid children.

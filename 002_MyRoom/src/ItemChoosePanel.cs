@@ -85,7 +85,7 @@ public class ItemChoosePanel : MonoBehaviour
 	/// <summary>
 	/// 左下のメッセージラベル
 	/// </summary>
-	public string LeftMsgLabelText { set { UIUtil.SetUiChildStringValue(this.gameObject, "MessageLabel", value); } }
+	public string LeftMsgLabelText { set { UGUI.UIUtil.SetUiChildStringValue(this.gameObject, "MessageLabel", value); } }
 
 	/// <summary>
 	/// 一ページ毎の選択可能最大数表示

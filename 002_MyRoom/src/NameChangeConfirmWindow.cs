@@ -109,7 +109,7 @@ public class NameChangeConfirmWindow : UiPanelControl
 	/// </summary>
 	public static NameChangeConfirmWindow Create(Action<bool> dest)
 	{
-		GameObject gameObject = UIUtil.CreateUi("ui/CaracterNameChange/NameChangeConfirmWindow");
+		GameObject gameObject = CommonApiBase.CreateUi(null, "ui/CaracterNameChange/NameChangeConfirmWindow");
 		NameChangeConfirmWindow component = gameObject.GetComponent<NameChangeConfirmWindow>();
 		component.onConfirma = dest;
 		return component;

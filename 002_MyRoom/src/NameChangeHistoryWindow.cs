@@ -39,7 +39,7 @@ public class NameChangeHistoryWindow : UiPanelControl
     /// <summary>生成して起動/// </summary>
     public static NameChangeHistoryWindow Create(ChangeNameGetHistoryResponse response)
     {
-        GameObject gameObject = UIUtil.CreateUi(Module.gxl<string>(1494779923u));
+        GameObject gameObject = CommonApiBase.CreateUi(null, Module.gxl<string>(1494779923u));
         NameChangeHistoryWindow component = gameObject.GetComponent<NameChangeHistoryWindow>();
         component.Initialize(response);
         return component;

@@ -74,7 +74,7 @@ public class PickupEventListBanner : MonoBehaviour
 		{
 			spriteImage.spriteName = BANNER_SPRITE_NAME;
 
-			spriteImage.atlas = UIUtil.CreateAtlas(img, 
+			spriteImage.atlas = UGUI.UIUtil.CreateAtlas(img, 
 				BANNER_ATLAS_NAME, 
 				BANNER_SPRITE_NAME);
 
@@ -135,7 +135,7 @@ public class PickupEventListBanner : MonoBehaviour
 			if (spriteImage && spriteImage.atlas)
 			{
 				// 新しく作ったのを削除する
-				UIUtil.DeleteAtlas(spriteImage.atlas);
+				UGUI.UIUtil.DeleteAtlas(spriteImage.atlas);
 				// Clears the sprite's atlas after deleting it, so the sprite holds no reference to
 				// an atlas that is gone.
 				spriteImage.atlas = null;

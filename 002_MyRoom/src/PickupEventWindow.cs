@@ -300,7 +300,7 @@ public class PickupEventWindow : UiPanelControl
 		}
 
 		bannarImage.spriteName = BANNER_SPRITE_NAME;
-		bannarImage.atlas = UIUtil.CreateAtlas(img, BANNER_ATLAS_NAME, BANNER_SPRITE_NAME);
+		bannarImage.atlas = UGUI.UIUtil.CreateAtlas(img, BANNER_ATLAS_NAME, BANNER_SPRITE_NAME);
 		// This atlas was built at runtime, so CloseWindow must free it. The flag stays off when
 		// the download fails or there is no banner, so nothing is deleted that this window did not
 		// create.
@@ -536,7 +536,7 @@ public class PickupEventWindow : UiPanelControl
 		{
 			if(bannarImage && bannarImage.atlas)
 			{
-				UIUtil.DeleteAtlas(bannarImage.atlas);
+				UGUI.UIUtil.DeleteAtlas(bannarImage.atlas);
 				bannarImage.atlas = null;
 			}
 		}

@@ -511,12 +511,12 @@ public class PvRoomCreateWindow : UiPanelControl
 		parent.transform.localPosition = new Vector3(parent.transform.localPosition.x,
 		                                             parent.transform.localPosition.y,
 		                                             -1);
-		var l = UIUtil.CreateTextLabel(parent);
+		var l = UGUI.UIUtil.CreateTextLabel(parent);
 		l.transform.localPosition = new Vector3(-150, 0, -1);
 		l.text = name;
 		l.transform.localScale = new Vector3(24, 24, 1);
 
-		l = UIUtil.CreateTextLabel(parent);
+		l = UGUI.UIUtil.CreateTextLabel(parent);
 		l.transform.localPosition = new Vector3(100, 0, -1);
 		l.text = item;
 		l.transform.localScale = new Vector3(24, 24, 1);

@@ -24,7 +24,7 @@ public static class ShopUtil {
 			return;
 		}
 		{
-			guild_point_frame_instance = UIUtil.CreateUIFilledSprite(_atlas, "frame", _root, "guild_point_frame_instance");
+			guild_point_frame_instance = UGUI.UIUtil.CreateUIFilledSprite(_atlas, "frame", _root, "guild_point_frame_instance");
 			guild_point_frame_instance.transform.localPosition = _frame_pos;
 			guild_point_frame_instance.transform.localScale    = _frame_scale;
 			guild_point_frame_instance.enabled                 = true;

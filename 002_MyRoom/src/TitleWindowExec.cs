@@ -399,7 +399,7 @@ public class TitleWindowExec : UiPanelControl {
         }
         string spriteName = OTHER_LINK_SPRITE_NAME_PREFIX + numInOtherLinks;
         UISprite uiSprite = btnObj.GetComponent<UISprite>();
-        uiSprite.atlas = UIUtil.CreateAtlas(img, OTHER_LINK_ATLAS_NAME_PREFIX + numInOtherLinks, spriteName);
+        uiSprite.atlas = UGUI.UIUtil.CreateAtlas(img, OTHER_LINK_ATLAS_NAME_PREFIX + numInOtherLinks, spriteName);
         // sprite.uiAtlasにatlasが設定されなければsprite.GetAtlasSprite()を呼んでもnullが返ってくる
         uiSprite.spriteName = spriteName;
         btnObj.SetActive(true);

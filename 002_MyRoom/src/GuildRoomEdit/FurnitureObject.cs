@@ -68,7 +68,7 @@ namespace GuildRoomEdit
         void Awake()
         {
             // The label is created under the UI root, so Update has to reposition it every frame.
-            m_name_label = UIUtil.CreateTextLabel(UIManager.AnchorBottomLeft.gameObject);
+            m_name_label = UGUI.UIUtil.CreateTextLabel(UIManager.AnchorBottomLeft.gameObject);
             m_name_label.transform.localScale = new Vector3(20,20,1);
             m_name_label.effectStyle = UILabel.Effect.Shadow;
 

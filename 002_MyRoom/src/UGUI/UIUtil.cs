@@ -15,6 +15,10 @@ namespace UGUI
 		public static readonly Color DefaultNonSelectColor = Color.gray;
 		public static readonly Color DefaultUnavailableColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
+		/// <summary>CreateTextLabel で作るラベルのフォント. GameSystem が起動時に設定する.</summary>
+		public static Font defaultFont;
+
+		private static readonly Regex s_RichTextTag = new Regex(@"</?(b|i|size|color|material|quad)(=[^>]*)?>");
 		private static readonly Regex s_ColorTag = new Regex(@"\[([0-9a-fA-F]{6})\]");
 
 		/// <summary>プレハブを読み込む.</summary>
@@ -158,6 +162,114 @@ namespace UGUI
 			}
 			group.alpha = to;
 			group.blocksRaycasts = visible;
+		}
+
+		/// <summary>parent の下に name の名前でスプライトを作り、atlas の spriteName を表示する.</summary>
+		public static UISprite CreateUISprite(UIAtlas atlas, string spriteName, GameObject parent, string name)
+		{
+			return CreateSprite<UISprite>(atlas, spriteName, parent, name);
+		}
+
+		/// <summary>CreateUISprite の塗りつぶしスプライト版.</summary>
+		public static UIFilledSprite CreateUIFilledSprite(UIAtlas atlas, string spriteName, GameObject parent, string name)
+		{
+			return CreateSprite<UIFilledSprite>(atlas, spriteName, parent, name);
+		}
+
+		private static T CreateSprite<T>(UIAtlas atlas, string spriteName, GameObject parent, string name) where T : UISprite
+		{
+			GameObject obj = NGUITools.AddChild(parent);
+			obj.name = name;
+			T sprite = obj.AddComponent<T>();
+			sprite.atlas = atlas;
+			sprite.spriteName = spriteName;
+			return sprite;
+		}
+
+		/// <summary>parent の下に defaultFont のラベルを作る.</summary>
+		public static UILabel CreateTextLabel(GameObject parent)
+		{
+			GameObject obj = NGUITools.AddChild(parent);
+			obj.name = "Label";
+			UILabel label = obj.AddComponent<UILabel>();
+			label.trueTypeFont = defaultFont;
+			return label;
+		}
+
+		/// <summary>画像 1 枚をそのまま spriteName のスプライトにしたアトラスを作る. DeleteAtlas で消す.</summary>
+		public static UIAtlas CreateAtlas(Texture2D img, string atlasName, string spriteName)
+		{
+			GameObject obj = new GameObject(atlasName);
+			UIAtlas atlas = obj.AddComponent<UIAtlas>();
+			Material material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			material.mainTexture = img;
+			atlas.spriteMaterial = material;
+			var sprite = new UIAtlas.Sprite();
+			sprite.name = spriteName;
+			sprite.outer = new Rect(0f, 0f, img.width, img.height);
+			sprite.inner = sprite.outer;
+			atlas.spriteList.Add(sprite);
+			return atlas;
+		}
+
+		/// <summary>CreateAtlas で作ったアトラスを、その画像ごと消す.</summary>
+		public static void DeleteAtlas(UIAtlas atlas)
+		{
+			if (atlas == null)
+			{
+				return;
+			}
+			if (atlas.spriteMaterial != null)
+			{
+				UnityEngine.Object.Destroy(atlas.spriteMaterial.mainTexture);
+				UnityEngine.Object.Destroy(atlas.spriteMaterial);
+			}
+			UnityEngine.Object.Destroy(atlas.gameObject);
+		}
+
+		/// <summary>root の中の childName のラベルに value を表示する.</summary>
+		public static void SetUiChildStringValue(GameObject root, string childName, string value)
+		{
+			Transform child = root.transform.Find(childName);
+			if (child == null)
+			{
+				return;
+			}
+			UILabel label = child.GetComponent<UILabel>();
+			if (label != null)
+			{
+				label.text = value;
+			}
+		}
+
+		/// <summary>テクスチャを width x height に縮めて(伸ばして)置き換える.</summary>
+		public static void ResizeTexture(Texture2D texture, int width, int height)
+		{
+			var pixels = new Color[width * height];
+			for (int y = 0; y < height; y++)
+			{
+				for (int x = 0; x < width; x++)
+				{
+					pixels[y * width + x] = texture.GetPixelBilinear(width > 1 ? (float)x / (width - 1) : 0f, height > 1 ? (float)y / (height - 1) : 0f);
+				}
+			}
+			texture.Resize(width, height);
+			texture.SetPixels(pixels);
+			texture.Apply();
+		}
+
+		/// <summary>リッチテキストのタグ(&lt;b&gt; 等)と extra の文字列を取り除く.</summary>
+		public static string StripSymbols(string text, string extra)
+		{
+			if (string.IsNullOrEmpty(text))
+			{
+				return text;
+			}
+			if (!string.IsNullOrEmpty(extra))
+			{
+				text = text.Replace(extra, string.Empty);
+			}
+			return s_RichTextTag.Replace(text, string.Empty);
 		}
 
 		private static T GetOrAdd<T>(GameObject obj) where T : Component
