@@ -296,4 +296,34 @@ public class UiBaseTests
 		Assert.True(result);
 		Assert.True(shown == null);                      // closed
 	}
+
+	[Fact]
+	public void AdjustHeightPutsAPositionOnTheGroundOnlyWithinRange()
+	{
+		var ground = new GameObject("Ground");
+		ground.layer = TorrelixLayerMask.inst.GROUND;
+		ground.transform.position = new Vector3(0f, 2f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+		var wall = new GameObject("Wall");
+		wall.transform.position = new Vector3(0f, 4f, 0f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+		try
+		{
+			// The ground's top is at 2.5; the box above it is not on the ground layer.
+			var pos = new Vector3(1f, 3f, 1f);
+			Assert.True(CommonUtilBase.AdjustHeight(ref pos, 1f));
+			Assert.Equal(2.5f, pos.y, 3);
+
+			var far = new Vector3(1f, 10f, 1f);
+			Assert.False(CommonUtilBase.AdjustHeight(ref far, 1f));
+			Assert.Equal(10f, far.y);
+			Assert.True(CommonUtilBase.GetNearGroundPosition(ref far));
+			Assert.Equal(2.5f, far.y, 3);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(ground);
+			UnityEngine.Object.DestroyImmediate(wall);
+		}
+	}
 }
