@@ -100,4 +100,30 @@ public partial class CommonUtilBase
 	{
 		return new GameObject(name).AddComponent<T>();
 	}
+
+	/// <summary>
+	/// 配列 array の各要素から keys の値を取り出して [行, キー] の表にする.
+	/// 配列でない時、またはどれかの要素にどれかのキーが無い時は null.
+	/// </summary>
+	public static JSONObject[,] GetJSONObjects(JSONObject array, string[] keys)
+	{
+		if (array == null || array.type != JSONObject.Type.ARRAY || array.list == null)
+		{
+			return null;
+		}
+		var cells = new JSONObject[array.list.Count, keys.Length];
+		for (int row = 0; row < array.list.Count; row++)
+		{
+			for (int col = 0; col < keys.Length; col++)
+			{
+				JSONObject cell = array.list[row] != null ? array.list[row].GetField(keys[col]) : null;
+				if (cell == null)
+				{
+					return null;
+				}
+				cells[row, col] = cell;
+			}
+		}
+		return cells;
+	}
 }
