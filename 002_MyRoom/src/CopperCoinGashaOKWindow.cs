@@ -66,7 +66,7 @@ public class CopperCoinGashaOKWindow : UiPanelControl
 		base.Awake();
 
 		//!< ラベル反映
-		m_ok_button_label.text = StringTable.GetStringTable( StringTable.TableData.ID10_ボタン_OK );
+		m_ok_button_label.text = StringTable.GetStringTable( StringTable.TableData.BUTTON_OK );
 
 		//!< クリックイベントコンポーネント取得
 		m_ok_button_label.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
