@@ -326,4 +326,36 @@ public class UiBaseTests
 			UnityEngine.Object.DestroyImmediate(wall);
 		}
 	}
+
+	static YesNoWindowWithMultiMessage YesNoWindow(Action<bool> callBack, out GameObject yes, out GameObject no)
+	{
+		var go = new GameObject("UiBaseTestYesNo");
+		yes = Child(go, "YesButton");
+		no = Child(go, "NoButton", new Vector3(100f, 0f, 0f));
+		var window = go.AddComponent<YesNoWindowWithMultiMessage>();
+		SetField(window, "m_title_label", Child(go, "Title").AddComponent<UILabel>());
+		SetField(window, "m_message_labels", new[] { Child(go, "Message").AddComponent<UILabel>() });
+		SetField(window, "m_yes_button_label", Child(yes, "Label").AddComponent<UILabel>());
+		SetField(window, "m_no_button_label", Child(no, "Label").AddComponent<UILabel>());
+		window.call_back = callBack;
+		EngineLoop.Step();                               // Start hooks the buttons up
+		return window;
+	}
+
+	[Fact]
+	public void YesNoWindowAnswersYesOnlyForTheYesButtonAndCloses()
+	{
+		var answers = new List<bool>();
+		var window = YesNoWindow(answers.Add, out var yes, out var no);
+		yes.SendMessage("OnClick");
+		EngineLoop.Step();
+		Assert.Equal(new[] { true }, answers);
+		Assert.True(window == null);                     // closed
+
+		window = YesNoWindow(answers.Add, out yes, out no);
+		no.SendMessage("OnClick");
+		EngineLoop.Step();
+		Assert.Equal(new[] { true, false }, answers);
+		Assert.True(window == null);
+	}
 }
