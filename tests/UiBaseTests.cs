@@ -296,4 +296,66 @@ public class UiBaseTests
 		Assert.True(result);
 		Assert.True(shown == null);                      // closed
 	}
+
+	[Fact]
+	public void AdjustHeightPutsAPositionOnTheGroundOnlyWithinRange()
+	{
+		var ground = new GameObject("Ground");
+		ground.layer = TorrelixLayerMask.inst.GROUND;
+		ground.transform.position = new Vector3(0f, 2f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+		var wall = new GameObject("Wall");
+		wall.transform.position = new Vector3(0f, 4f, 0f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+		try
+		{
+			// The ground's top is at 2.5; the box above it is not on the ground layer.
+			var pos = new Vector3(1f, 3f, 1f);
+			Assert.True(CommonUtilBase.AdjustHeight(ref pos, 1f));
+			Assert.Equal(2.5f, pos.y, 3);
+
+			var far = new Vector3(1f, 10f, 1f);
+			Assert.False(CommonUtilBase.AdjustHeight(ref far, 1f));
+			Assert.Equal(10f, far.y);
+			Assert.True(CommonUtilBase.GetNearGroundPosition(ref far));
+			Assert.Equal(2.5f, far.y, 3);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(ground);
+			UnityEngine.Object.DestroyImmediate(wall);
+		}
+	}
+
+	static YesNoWindowWithMultiMessage YesNoWindow(Action<bool> callBack, out GameObject yes, out GameObject no)
+	{
+		var go = new GameObject("UiBaseTestYesNo");
+		yes = Child(go, "YesButton");
+		no = Child(go, "NoButton", new Vector3(100f, 0f, 0f));
+		var window = go.AddComponent<YesNoWindowWithMultiMessage>();
+		SetField(window, "m_title_label", Child(go, "Title").AddComponent<UILabel>());
+		SetField(window, "m_message_labels", new[] { Child(go, "Message").AddComponent<UILabel>() });
+		SetField(window, "m_yes_button_label", Child(yes, "Label").AddComponent<UILabel>());
+		SetField(window, "m_no_button_label", Child(no, "Label").AddComponent<UILabel>());
+		window.call_back = callBack;
+		EngineLoop.Step();                               // Start hooks the buttons up
+		return window;
+	}
+
+	[Fact]
+	public void YesNoWindowAnswersYesOnlyForTheYesButtonAndCloses()
+	{
+		var answers = new List<bool>();
+		var window = YesNoWindow(answers.Add, out var yes, out var no);
+		yes.SendMessage("OnClick");
+		EngineLoop.Step();
+		Assert.Equal(new[] { true }, answers);
+		Assert.True(window == null);                     // closed
+
+		window = YesNoWindow(answers.Add, out yes, out no);
+		no.SendMessage("OnClick");
+		EngineLoop.Step();
+		Assert.Equal(new[] { true, false }, answers);
+		Assert.True(window == null);
+	}
 }
