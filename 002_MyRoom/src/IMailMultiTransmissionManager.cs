@@ -1,0 +1,4 @@
+public interface IMailMultiTransmissionManager
+{
+	void Transmission(System.Action<ServerApiResult> dst, string subject, string message);
+}

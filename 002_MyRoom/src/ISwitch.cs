@@ -1,0 +1,4 @@
+public interface ISwitch
+{
+	bool is_on { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace MobBook
+{
+	public interface IElementListAcquisition
+	{
+		ElementBar.BarMetaData[] elements { get; }
+		void Update();
+	}
+}

@@ -1,0 +1,9 @@
+namespace MobBook
+{
+	public interface IFieldListAcquisition
+	{
+		IFilteringFieldMobListAcquisition field_mob_list { set; }
+		FieldBar.BarMetaData[] fields { get; }
+		void Update();
+	}
+}

@@ -1,0 +1,8 @@
+namespace MobBook
+{
+	public interface IRaceListAcquisition
+	{
+		RaceBar.BarMetaData[] races { get; }
+		void Update();
+	}
+}

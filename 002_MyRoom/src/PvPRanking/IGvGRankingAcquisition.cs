@@ -1,0 +1,7 @@
+namespace PvPRanking
+{
+    public interface IGvGRankingAcquisition : IRankingListAcquisition
+    {
+        PeriodType period_type { get; set; }
+    }
+}
