@@ -316,7 +316,7 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 		{
 			CommonUtil.CreateValuableItemConfirmationWindow((result) =>
 			{
-				if (result == ValuableItemConfirmationResult.ok)
+				if (result == ValuableItemConfirmationResult.kConfirmationOK)
 				{
 					StartCoroutine(BuildupItem2Start(matID, matCnt));
 				}

@@ -32,6 +32,7 @@ public class GachaWindowManager : MonoBehaviour
 		Voice,
 		Emotion,
 		Furniture,
+		Beginner,
 	}
 
 	static readonly string URL_BUYCOIN_PAGE = "https://torrelix.net/ac/point/charge/1";

@@ -287,7 +287,7 @@ public class ItemDestroyWindow : UiPanelControl
                 CommonUtil.CreateValuableItemConfirmationWindow(
                     (confirmation_result) =>
                     {
-						if (confirmation_result == ValuableItemConfirmationResult.BACK)
+						if (confirmation_result == ValuableItemConfirmationResult.kConfirmationCancel)
 						{
 							ClickBackButton();
 						}

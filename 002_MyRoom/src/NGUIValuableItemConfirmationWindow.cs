@@ -120,7 +120,7 @@ public class NGUIValuableItemConfirmationWindow : UiPanelControl, IValuableItemC
 		else if( component.name == "ButtonEnd" )
 		{
 			// Inside this branch the name is never ButtonCancel, so this always reports OK.
-			if( m_window.call_back != null ) m_window.call_back( component.name != "ButtonCancel" ? ValuableItemConfirmationResult.kConfirmationOk : ValuableItemConfirmationResult.kConfirmationCancel );
+			if( m_window.call_back != null ) m_window.call_back( component.name != "ButtonCancel" ? ValuableItemConfirmationResult.kConfirmationOK : ValuableItemConfirmationResult.kConfirmationCancel );
 
 			Destroy( gameObject );
 		}

@@ -499,7 +499,7 @@ public class PickupEventWindow : UiPanelControl
 					// category is used. Otherwise the category comes from the gacha itself.
 					if(pickUpGacha == null || pickUpGacha.pickup_flg)
 					{
-						pickupCategory = PaidShop.PaidShopCategory.PAID_STONE;
+						pickupCategory = PaidShop.PaidShopCategory.Pickup;
 					}
 					else
 					{

@@ -279,7 +279,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			// stays Ok_Start until the player answers, which keeps the back key blocked.
 			CommonUtil.CreateValuableItemConfirmationWindow(delegate(ValuableItemConfirmationResult confirmation_result)
 			{
-				if (confirmation_result != ValuableItemConfirmationResult.OK)
+				if (confirmation_result != ValuableItemConfirmationResult.kConfirmationOK)
 				{
 					this.m_ExecState = ShopSellConfirmWindow.eExecState.Cancel;
 					return;

@@ -523,7 +523,7 @@ public class TradeContentSelectWindow : UiPanelControl
         {
             CommonUtil.CreateValuableItemConfirmationWindow((ValuableItemConfirmationResult result) =>
             {
-                if (result == ValuableItemConfirmationResult.OK) 
+                if (result == ValuableItemConfirmationResult.kConfirmationOK) 
                 {
                     StartCoroutine(TradeApplyExec());
                 }

@@ -397,7 +397,7 @@ public class TradePreparationWindow : UiPanelControl
         {
             CommonUtil.CreateValuableItemConfirmationWindow(confirm =>
             {
-                if (confirm == ValuableItemConfirmationResult.Yes)
+                if (confirm == ValuableItemConfirmationResult.kConfirmationOK)
                 {
                     StartCoroutine(TradeApplyExec());
                 }

@@ -27,13 +27,13 @@ namespace PaidShop
         /// <summary>
 		/// ガチャカテゴリID
         /// </summary>
-        public GachaCategory category_id
+        public GachaWindowManager.GachaCategory category_id
         {
             get
             {
                 // Going through byte keeps only the low 8 bits of category, so 257 maps to the
                 // same value as 1.
-                return (GachaCategory)(byte)category;
+                return (GachaWindowManager.GachaCategory)(byte)category;
             }
         }
 

@@ -166,7 +166,7 @@ namespace PaidShop
 
 			listButton.gameObject.SetActive(true);
 			detailButton.gameObject.SetActive(!string.IsNullOrEmpty(info.probability_url));
-			previewButton.gameObject.SetActive(info.category_id == GachaCategory.Avatar);
+			previewButton.gameObject.SetActive(info.category_id == GachaWindowManager.GachaCategory.Avatar);
 
 			gachaRoot.SetActive(true);
 			buyRoot.SetActive(false);
@@ -251,7 +251,7 @@ namespace PaidShop
 			if (gachaDetailInfo != null && gachaDetailInfo.gacha_set.Length > 0)
 			{
 				bool isInGameGacha = gachaDetailInfo.inGameGachaElement != null;
-				bool isFreeGacha = (gachaDetailInfo.category_id == GachaCategory.Free);
+				bool isFreeGacha = (gachaDetailInfo.category_id == GachaWindowManager.GachaCategory.Free);
 
 				// FREE枠はセットを変えない
 				if (isFreeGacha)

@@ -150,11 +150,11 @@ namespace PaidShop
             // タイプの決定
             switch (info.category_id)
             {
-                case GachaCategory.Free:
+                case GachaWindowManager.GachaCategory.Free:
                     type = IconType.FreeGacha;
                     break;
 
-                case GachaCategory.WebView:
+                case GachaWindowManager.GachaCategory.WebView:
                     type = IconType.WebView;
                     break;
 

@@ -71,7 +71,7 @@ namespace PaidShop
         /// <summary> プレビューパック </summary>
         AvatarPreviewPack previewPack { get; set; }
         /// <summary> カテゴリ辞書 </summary>
-        CompactDictionary<string, GachaCategory> categoryDict { get; set; }
+        CompactDictionary<string, GachaWindowManager.GachaCategory> categoryDict { get; set; }
         /// <summary> 終了イベント </summary>
         Action<GameConstants.WindowResult> resultAction { get; set; }
         /// <summary> デフォルト選択カテゴリ </summary>
@@ -1034,7 +1034,7 @@ namespace PaidShop
                         new CompactDictionary<int, GachaDetailInfo>(NetManager.inst.webGachaList.Select(x => x.shopData).ToList());
 
                     //カテゴリ辞書作成
-                    categoryDict = new CompactDictionary<string, GachaCategory>(NetManager.inst.webCategoryList.Select(x => x.categoryData));
+                    categoryDict = new CompactDictionary<string, GachaWindowManager.GachaCategory>(NetManager.inst.webCategoryList.Select(x => x.categoryData));
 
                     //インスタンス化
                     productDatas = new List<ProductData>();

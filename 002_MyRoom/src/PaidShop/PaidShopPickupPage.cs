@@ -51,13 +51,13 @@ namespace PaidShop
                             return true;
                         }
 
-                        if(info.category_id == GachaCategory.Free)
+                        if(info.category_id == GachaWindowManager.GachaCategory.Free)
                         {
                             freeGachaInfoList.Add(info);
                             return true;
                         }
 
-                        if(info.category_id == GachaCategory.WebView)
+                        if(info.category_id == GachaWindowManager.GachaCategory.WebView)
                         {
                             webViewList.Add(info);
                             return true;

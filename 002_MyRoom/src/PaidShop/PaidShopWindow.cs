@@ -296,7 +296,7 @@ namespace PaidShop
                     case PaidShopCategory.Pickup:
                         // Free gachas are put on the Pickup page even without pickup_flg, matching
                         // GetGachaCategory mapping Free to Pickup.
-                        gachas = gachaDatas.FindAll((gacha) => gacha.pickup_flg||gacha.category_id == GachaCategory.Free);
+                        gachas = gachaDatas.FindAll((gacha) => gacha.pickup_flg||gacha.category_id == GachaWindowManager.GachaCategory.Free);
                         if(inGameGachaDatas!= null)
                         {
                             gachas.AddRange(inGameGachaDatas);
@@ -379,19 +379,19 @@ namespace PaidShop
             // page by default.
             switch (info.category_id)
             {
-                case GachaCategory.Equip:
+                case GachaWindowManager.GachaCategory.Equip:
                     return PaidShopCategory.EquipGacha;
-                case GachaCategory.Item:
+                case GachaWindowManager.GachaCategory.Item:
                     return PaidShopCategory.ItemGacha;
-                case GachaCategory.Avatar:
+                case GachaWindowManager.GachaCategory.Avatar:
                     return PaidShopCategory.AvatarGacha;
-                case GachaCategory.BeginnerAvatar:
-                case GachaCategory.BeginnerEquip:
-                case GachaCategory.BeginnerItem:
-                case GachaCategory.BeginnerPet:
-                case GachaCategory.Beginner:
+                case GachaWindowManager.GachaCategory.BeginnerAvatar:
+                case GachaWindowManager.GachaCategory.BeginnerEquip:
+                case GachaWindowManager.GachaCategory.BeginnerItem:
+                case GachaWindowManager.GachaCategory.BeginnerPet:
+                case GachaWindowManager.GachaCategory.Beginner:
                     return PaidShopCategory.Beginner;
-                case GachaCategory.Free:
+                case GachaWindowManager.GachaCategory.Free:
                     return PaidShopCategory.Pickup;
                 default:
                     return PaidShopCategory.Other;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Which entries an auction list request keeps.
+/// </summary>
+public enum AuctionFilterTarget
+{
+}
