@@ -21,6 +21,14 @@ public class InventoryFullListRequestPacket : RequestPacket
 		request.WriteBool(this.not_clear);
 	}
 
+	/// <summary>
+	/// The same fields as command arguments, for the inventory_total command.
+	/// </summary>
+	public string[] GetParams()
+	{
+		return new string[] { ((byte)this.type).ToString(), this.not_clear.ToString() };
+	}
+
 	private InventoryType type;
 
 	private bool not_clear;

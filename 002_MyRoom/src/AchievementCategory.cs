@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Torrelix;
 
 /// <summary>
 /// アチーブメントのカテゴリ一覧.

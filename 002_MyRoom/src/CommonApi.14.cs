@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using AvatarGarage;
 using UnityEngine;
+using Torrelix;
 
 public partial class CommonApi : CommonUtil
 {

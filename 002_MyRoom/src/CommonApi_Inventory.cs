@@ -34,7 +34,7 @@ public partial class CommonApi : CommonUtil
 	/// インベントリ上のアイテムリストを全件取得
 	/// </summary>
 	/// <param name="dst">取得した所持アイテム情報</param>
-	public static void InventoryTotalRequest(Action<InventoryFullListResponsePacket> dst, InventoryTotalRequestPacket packet)
+	public static void InventoryTotalRequest(Action<InventoryFullListResponsePacket> dst, InventoryFullListRequestPacket packet)
 	{
 		// Takes the same API with arguments from packet.GetParams(); packet must not be null.
 		CommonUtil.PacketEmitStandby<InventoryFullListResponsePacket>("inventory_total", packet.GetParams(), (obj) => { dst(obj); }, (e) => { return null; });

@@ -55,6 +55,7 @@ namespace Torrelix
         {
             None,
             GameGacha,
+            PaidShop,
         }
 
         public int          id;

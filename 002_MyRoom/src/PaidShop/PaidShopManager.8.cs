@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Torrelix;
 
 namespace PaidShop
 {
@@ -146,7 +147,7 @@ namespace PaidShop
             IEnumerator work;
             work = CommonApi.TimeLimitResourceListGetStart((res) => {
                 response = res;
-            }, TimeLimitResourceElement.ResourceType.PAIDSHOP_DETAIL);
+            }, TimeLimitResourceElement.ResourceType.PaidShop);
             yield return work;
 
             if (response == null)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Torrelix;
 
 namespace PaidShop
 {
