@@ -1,0 +1,7 @@
+/// <summary>
+/// One bid on a street stall (auction) listing.
+/// </summary>
+public struct AuctionBidInfo
+{
+	public int buyer_no;
+}
