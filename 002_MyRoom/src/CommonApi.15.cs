@@ -132,7 +132,7 @@ public partial class CommonApi : CommonUtil
 		}
 	}
 
-	private sealed partial class ChangeStageIterator : IEnumerator, IEnumerator<object>, IDisposable
+	private sealed partial class ChangeStageIterator
 	{
 		internal int playerNo;
 
@@ -147,8 +147,6 @@ public partial class CommonApi : CommonUtil
 		internal bool disposing;
 
 		internal int state;
-
-		private ChangeStageStorey storey;
 
 		[DebuggerHidden]
 		public ChangeStageIterator()

@@ -17,7 +17,7 @@ public partial class CommonApi:CommonUtil{
 	/// Public and static, so any caller can read or replace this list, and it is shared across
 	/// instances.
 	/// </summary>
-	public static List<AchievementForCS> NormaInfoList = new List<AchievementForCS>();
+	public static List<AchieveStatus> NormaInfoList = new List<AchieveStatus>();
 
 	static IEnumerator _DeleteCharaSingle(Action<PacketResult> act ,int playerNo){
 		// Looks up the NetManager in the scene instead of using NetManager.inst, so a NetManager

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using wwwForm = System.Collections.Generic.Dictionary<string, string>;
-using AdvCharacterList = System.Collections.Generic.List<WWWCharacterData>;
-using PartyList = System.Collections.Generic.List<PartyInfoResponse.Party>;
 using System.Linq.Expressions;
 
 public partial class CommonApi : CommonUtil

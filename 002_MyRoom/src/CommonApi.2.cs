@@ -587,7 +587,7 @@ public partial class CommonApi : CommonUtil
 
       dst(res.result);
 
-    }, CreateGarageMoveRequest(InventoryType.Garage, item_uid, amount, InventoryType.NormalBag));
+    }, CreateGarageMoveRequest(InventoryType.GARAGE, item_uid, amount, InventoryType.BAG));
 
   }
 
@@ -605,7 +605,7 @@ public partial class CommonApi : CommonUtil
 
       dst(res.result);
 
-    }, CreateGarageMoveRequest(InventoryType.Garage, item_uid, -amount, InventoryType.NormalBag));
+    }, CreateGarageMoveRequest(InventoryType.GARAGE, item_uid, -amount, InventoryType.BAG));
 
   }
 
@@ -761,7 +761,7 @@ public partial class CommonApi : CommonUtil
             list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
           }
         }
-      }, CreateInventoryListByPageRequest(InventoryType.NormalBag, idx), (x) =>
+      }, CreateInventoryListByPageRequest(InventoryType.BAG, idx), (x) =>
       {
         // 受信タイムアウト
         if (list.Count <= idx)
@@ -937,7 +937,7 @@ public partial class CommonApi : CommonUtil
   /// <param name="amount"></param>
   /// <returns></returns>
   public static UnityEngine.Coroutine MoveToGarageStart(Action<ServerApiResult> dst, InventoryType type, long item_uid
-    , int amount, InventoryType to_type = InventoryType.NormalBag)
+    , int amount, InventoryType to_type = InventoryType.BAG)
   {
     return NetManager.inst.ExchangePacket((GarageMovetoBagRespons res) =>
     {

@@ -81,6 +81,11 @@ public static class GameConstants
 		Bottom,
 	}
 
+	/// <summary>マップ画面の表示モード (レーダー検索で名前のまま送る).</summary>
+	public enum MapMode
+	{
+	}
+
 	/// <summary>陣営.</summary>
 	public enum TeamType
 	{

@@ -1,0 +1,7 @@
+/// <summary>
+/// A platform's run-time permission check; PermissionControl waits until IsAllowed.
+/// </summary>
+public interface ICheckPermission
+{
+	bool IsAllowed { get; }
+}
