@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of BuffExElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of BuffExElement rows, one a record, read by seekElementAt. A buff with several effects has
+/// one row per effect under the same id; find gathers them.
 /// </summary>
 public class BuffExData
 {
@@ -34,19 +35,36 @@ public class BuffExData
 			dis.seekElementAt(i);
 			BuffExElement element = elements[i] = new BuffExElement();
 			element.id = dis.readInt();
+			element.effect_type = dis.readByte();
 			element.effect_value = dis.readInt();
-			element.effect_time = dis.readFloat();
+			element.effect_time = dis.readInt();
 		}
 		return true;
 	}
 
-	public BuffExElement find(int id)
+	/// <summary>
+	/// The effects of buff id, or null when no row has that id.
+	/// </summary>
+	public BuffExElementList find(int id)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.id == id);
+		BuffExElementList ret = null;
+		foreach (BuffExElement element in elements)
+		{
+			if (element.id != id)
+			{
+				continue;
+			}
+			if (ret == null)
+			{
+				ret = new BuffExElementList(id);
+			}
+			ret.list.Add(element);
+		}
+		return ret;
 	}
 
 	public BuffExElement Find(Predicate<BuffExElement> match)

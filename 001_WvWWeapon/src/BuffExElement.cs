@@ -17,6 +17,9 @@ public class BuffExElement
 	}
 
 	public int id;
+	/// <summary>A BuffExEffectType value.</summary>
+	public byte effect_type;
 	public int effect_value;
-	public float effect_time;
+	/// <summary>Seconds.</summary>
+	public int effect_time;
 }

@@ -6,7 +6,7 @@ using System.Collections;
 /// Static helpers that turn item stats into rich-text tooltip lines; every line is appended to a
 /// caller-held string.
 /// </summary>
-public static class ItemDescription
+public static partial class ItemDescription
 {
     /// <summary>
     /// Returns an empty string when the array is null or empty, or when every status_value is zero.

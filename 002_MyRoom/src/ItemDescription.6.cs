@@ -45,54 +45,7 @@ public static partial class ItemDescription
 
 
     /// <summary>
-    /// Quick variant: handles only item kinds 2 and 3 and makes no call to dst for any other kind,
-    /// so callers must not wait on a result for other items.
-    /// </summary>
-    public static IEnumerator SetDescription ( Action<ItemDescInfo> dst, InventoryListResponsePacket.Bag bag )
-    {
-        ItemElement itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find ( bag.itemNo );
-
-        if ( itemData.itemKind == 2 )
-        {
-            EQItemDesc? _eq_desc = null;
-            // This overload takes no yield, so _eq_desc is expected to be set by the time
-            // SetDescriptionImpl runs.
-            ItemDescription.SetWeaponDesc ( (EQItemDesc desc) => _eq_desc = desc, bag );
-            ItemDescInfo info = new ItemDescInfo ();
-            info.Init ();
-            yield return GameSystem.inst.StartCoroutine( ItemDescription.SetDescriptionImpl ( _dst_info =>
-            {
-                // The callback's argument is copied into the local so that info owns its own slot
-                // list.
-                info.copy ( ref _dst_info );
-            }, bag, _eq_desc, false, false ) );
-
-            dst ( info );
-            yield break;
-        }
-        else if ( itemData.itemKind == 3 )
-        {
-            EQItemDesc? _eq_desc = null;
-            ItemDescription.SetArmorDesc ( (EQItemDesc desc) => _eq_desc = desc, bag );
-
-            ItemDescInfo info = new ItemDescInfo ();
-            info.Init ();
-            yield return GameSystem.inst.StartCoroutine( ItemDescription.SetDescriptionImpl ( _dst_info =>
-            {
-                info.copy( ref _dst_info );
-            }, bag, _eq_desc, false, false ) );
-
-            dst ( info );
-            yield break;
-        }
-        else
-        {
-            yield break;
-        }
-    }
-
-    /// <summary>
-    /// Same flow as the short overload, but the equipment stats come from a coroutine with compare,
+    /// Like SetDescription(dst, bag), but the equipment stats come from a coroutine with compare,
     /// auction, shop and equip-window context.
     /// </summary>
     public static IEnumerator SetDescription (

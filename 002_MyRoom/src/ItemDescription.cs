@@ -416,50 +416,6 @@ public static partial class ItemDescription
     /// <summary>
     /// アイテム説明を作る
     /// </summary>
-    public static IEnumerator SetDescriptionImpl(
-        System.Action<ItemDescInfo> dst,
-        InventoryListResponsePacket.Bag bag,
-        System.Nullable<EQItemDesc> eq_desc,
-        bool isAuctionItem,
-        bool isEquipWindow
-        )
-    {
-        // ステータス上昇部分.
-        var itemStatus = new GetItemStatusResponse();
-        itemStatus.item_uid = bag.itemUniqueNo;
-        itemStatus.owner_player_no = bag.released_character_no;
-
-        var chrStatPacket = new ChrStatResponsePacket();
-        // Character stats and the status list are loaded from files before building, so the result
-        // is handed to dst only after both loads have been waited on.
-        yield return MantisAssetLoadHelper.Execute(CharacterStatusManager.LoadChrStatFromFile(x => chrStatPacket = x));
-        var itemStatusList = new GetItemStatusInfoListResponse();
-        yield return MantisAssetLoadHelper.Execute(GetBuffEffect.CreateItemStatusInfoList(x => itemStatusList = x));
-
-        itemStatus.statusup_infoS = System.Array.FindAll(itemStatusList.infoS, p => p.weapon_status_id >= 5 && p.weapon_status_id <= 8);
-
-        // ランダム値の描画.
-        itemStatus.arosal_count = bag.arousal_count ?? 0;
-
-        int regist_item_no = 0;
-
-        BuffExInfo[] _buff_infos = new BuffExInfo[0];
-
-        var ret = CreateDescriptionImpl(bag,
-            eq_desc,
-            isAuctionItem,
-            isEquipWindow,
-            chrStatPacket,
-            itemStatus,
-            _buff_infos, regist_item_no);
-
-        dst(ret);
-        yield break;
-    }
-
-    /// <summary>
-    /// アイテム説明を作る
-    /// </summary>
     public static void SetDescriptionImpl(
         System.Action<ItemDescInfo> dst,
         InventoryListResponsePacket.Bag bag,

@@ -53,7 +53,7 @@ public class SlotItemSelectExec : UiPanelControl {
 	UIFocusableComponent m_FocusCom = null;
 
 	/// <summary> ウィンドウ作成 </summary>
-	public static SlotItemSelectExec Create(Action<GameConstants.WindowResult> res, ItemInfo slotItemInfo, ItemInfo itemInfo, ItemDetailWindow.ItemDetailWindowMode windowMode, string elementIconPath = null, InventoryListResponsePacket.Bag bag = null) {
+	public static SlotItemSelectExec Create(Action<GameConstants.WindowResult> res, ItemInfo slotItemInfo, ItemInfo itemInfo, ItemDetailWindow.ItemDetailWindowMode windowMode, string elementIconPath = null, InventoryListResponsePacket.Bag bag = default) {
 		// Init must follow CreateUi so Awake has already set labels and the bar click handler
 		// before bars are built.
 		SlotItemSelectExec ret = CommonApiBase.CreateUi("UI/Item", "SlotItemSelect").GetComponent<SlotItemSelectExec>();
@@ -61,7 +61,7 @@ public class SlotItemSelectExec : UiPanelControl {
 		return ret;
 	}
 
-	private void Init(Action<GameConstants.WindowResult> res, ItemInfo slotItemInfo, ItemInfo itemInfo, ItemDetailWindow.ItemDetailWindowMode windowMode, string elementIconPath = null, InventoryListResponsePacket.Bag bag = null) {
+	private void Init(Action<GameConstants.WindowResult> res, ItemInfo slotItemInfo, ItemInfo itemInfo, ItemDetailWindow.ItemDetailWindowMode windowMode, string elementIconPath = null, InventoryListResponsePacket.Bag bag = default) {
 		m_result = res;
 		m_slotItemInfo = slotItemInfo;
 		m_itemInfo = itemInfo;
@@ -238,8 +238,8 @@ public class SlotItemSelectExec : UiPanelControl {
 				int monster_type;
 				int? arousal_count;
 
-				// m_Bag is read unconditionally, so callers must pass a bag even though the
-				// parameter defaults to null.
+				// m_Bag is read unconditionally; without a bag the defaults (no monster type, no
+				// arousal count) are used.
 				monster_type = m_Bag.monster_type;
 				arousal_count = m_Bag.arousal_count;
 

@@ -536,7 +536,7 @@ public sealed class TradeSendStateWindow : UiPanelControl
 		StartCoroutine(OnClickTask(component));
 	}
 
-	protected virtual IEnumerator OnClickTask(GameObject component)
+	private IEnumerator OnClickTask(GameObject component)
 	{
 		// Set on every click and cleared only in OnEnable.
 		m_isTradeBarUpdating = true;

@@ -33,7 +33,7 @@ public class UIGrid : MonoBehaviour
 	}
 
 	/// Places each (active) child in the next cell, by name order when sorted, keeping its z.
-	public void Reposition()
+	public virtual void Reposition()
 	{
 		Transform myTrans = transform;
 		List<Transform> list = new List<Transform>();
