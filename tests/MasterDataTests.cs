@@ -74,6 +74,26 @@ public class MasterDataTests
 		Assert.Equal(1, (int)type.GetField("element_count").GetValue(data));
 	}
 
+	/// <summary>
+	/// A buff with several effects ships one row per effect under its id; find gathers them in
+	/// table order, which the skill boost and status effect screens read.
+	/// </summary>
+	[Fact]
+	public void BuffExTableGathersEveryEffectOfABuff()
+	{
+		byte[] bytes = Entry("SystemDat.zip", 'B' + "BuffExData");
+		BuffExData buffs = new BuffExData();
+		Assert.True(buffs.create(bytes, bytes.Length));
+
+		BuffExElementList boost = buffs.find(1);
+		Assert.Equal(2, boost.list.Count);
+		Assert.Equal(BuffExElement.BuffExEffectType.NOCOSTCHANGE, (BuffExElement.BuffExEffectType)boost.list[0].effect_type);
+		Assert.Equal(20, boost.list[1].effect_value);
+		Assert.Equal(300, boost.list[1].effect_time);
+		Assert.Single(buffs.find(2).list);
+		Assert.Null(buffs.find(3));
+	}
+
 	[Fact]
 	public void NpcAndQuestTablesJoinByTheNpcNumber()
 	{

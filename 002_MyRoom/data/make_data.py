@@ -106,7 +106,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "BuffExData", "ItemAvatarSetsData",
+	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "ItemAvatarSetsData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
 
@@ -176,6 +176,11 @@ def system_dat():
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
+	# Extra buffs: buff 1 has two effects (no cost change and current speed), buff 2 one.
+	files["BBuffExDatabin"] = rows_of("BuffExData.cs", [
+		{"id": 1, "effect_type": 2, "effect_value": 0, "effect_time": 300},
+		{"id": 1, "effect_type": 1, "effect_value": 20, "effect_time": 300},
+		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])
