@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Filled field by field from a web service key-value response; any key that is absent leaves its
@@ -73,7 +74,7 @@ public class ACShopProductData
 	/// A null dictionary returns at once, leaving every field at its default and product_contents
 	/// null rather than empty.
 	/// </summary>
-	public ACShopProductData(CompactDictionary<string, string> dictionary)
+	public ACShopProductData(Dictionary<string, string> dictionary)
 	{
 		if (dictionary == null)
 		{

@@ -161,7 +161,7 @@ public class AcShopItemBuyWindow : UiPanelControl {
 
 
 		JSONObject json;
-		CompactDictionary<string,string> data;
+		Dictionary<string,string> data;
 
         str += string.Format( WebAPI.PurchaseProduct,m_AcShopLineupWindow.SelectProductData.product_id,m_CountInput.NowCnt);
 

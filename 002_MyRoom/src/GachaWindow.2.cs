@@ -134,12 +134,12 @@ public partial class GachaWindow : UiPanelControl {
         }
         // From mode 0 or the top screen the window reports result 3 and destroys itself; from any
         // other mode it steps back to mode 0 for the Avatar category, or to mode 1 otherwise.
-        if (m_NowWindowMode == (GachaWindow.WindowMode)0 || m_NowWindowMode == GachaWindow.WindowMode.GachaTop) {
+        if (m_NowWindowMode == GachaWindow.WindowMode.AvatarTop || m_NowWindowMode == GachaWindow.WindowMode.GachaTop) {
             m_Result.Invoke((GameConstants.WindowResult)3);
             UnityEngine.GameObject.Destroy(gameObject);
         }
         else {
-            GachaWindow.WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? (GachaWindow.WindowMode)0 : (GachaWindow.WindowMode)1;
+            GachaWindow.WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? GachaWindow.WindowMode.AvatarTop : GachaWindow.WindowMode.GachaTop;
             StartCoroutine(SetMode(mode));
         }
     }

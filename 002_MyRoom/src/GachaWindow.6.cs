@@ -4,14 +4,6 @@ using UnityEngine;
 
 public partial class GachaWindow : UiPanelControl
 {
-	public enum WindowMode
-	{
-		Detail = 0,
-		GachaTop = 1,
-		LineUp = 2,
-		Preview = 3
-	}
-
 	/// <summary>
 	/// Coroutine; a request for the mode already showing returns at once, so a mode's setup never
 	/// runs twice in a row.
@@ -24,7 +16,7 @@ public partial class GachaWindow : UiPanelControl
 		}
 		WindowMode prevMode = m_NowWindowMode;
 		m_NowWindowMode = mode;
-		if (m_NowWindowMode == WindowMode.Detail)
+		if (m_NowWindowMode == WindowMode.AvatarTop)
 		{
 			m_DetailFrameSprite.gameObject.SetActive(true);
 			m_DetailModeObj.SetActive(true);

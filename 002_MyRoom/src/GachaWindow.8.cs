@@ -229,7 +229,7 @@ public partial class GachaWindow : UiPanelControl
 				else
 				{
 					//ガチャ表示モード設定
-					WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? WindowMode.GachaTop : WindowMode.PickUp;
+					WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? WindowMode.AvatarTop : WindowMode.GachaTop;
 					yield return SetMode(mode);
 					m_IsClick = false;
 				}

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public partial class GachaWindow : UiPanelControl
 {
-    private enum WindowMode
+    public enum WindowMode
     {
         AvatarTop,
         GachaTop,

@@ -210,7 +210,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
                 }
 
                 foreach (JSONObject obj in objs.list) {
-                    CompactDictionary<string, string> dic = obj.ToDictionary();
+                    Dictionary<string, string> dic = obj.ToDictionary();
                     if (dic == null) {
                         continue;
                     }
@@ -255,7 +255,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
             }
 
             foreach (JSONObject obj in objs.list) {
-                CompactDictionary<string, string> dic = obj.ToDictionary();
+                Dictionary<string, string> dic = obj.ToDictionary();
                 if (dic == null) {
                     continue;
                 }
@@ -377,7 +377,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
         JSONObject objResult = null;
 
         objResult = new JSONObject(_wwwText);
-        CompactDictionary<string, string> dic = objResult.ToDictionary();
+        Dictionary<string, string> dic = objResult.ToDictionary();
 
         bool isMaintenance = false;
         // A missing key or a non-boolean value is reported as a failure with the exception text,
@@ -650,7 +650,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 
         JSONObject objResult = null;
         objResult = new JSONObject(_wwwText);
-        CompactDictionary<string, string> dic = objResult.ToDictionary();
+        Dictionary<string, string> dic = objResult.ToDictionary();
 
         // The dictionary indexer is used without a presence check, so a response without this key
         // ends the coroutine with the wait dialog still shown.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Pack内にインスタンスと変数を持たせる
@@ -25,7 +26,7 @@ public class PackContentType
     {
     }
     //デフォルトで受け取ったDictionaryから取り出し
-    public PackContentType(CompactDictionary<string, string> dictionary)
+    public PackContentType(Dictionary<string, string> dictionary)
     {
         // A null dictionary leaves every field at its default: 0 or null.
         if (dictionary == null)

@@ -5,6 +5,9 @@ public class UIDragPanelContents : MonoBehaviour
 {
 	public UIDraggablePanel draggablePanel;
 
+	/// <summary>Sideways moves of a drag smaller than this are not passed on.</summary>
+	public float MinX;
+
 	void Start()
 	{
 		if (draggablePanel == null) draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
@@ -17,6 +20,7 @@ public class UIDragPanelContents : MonoBehaviour
 
 	void OnDrag(Vector2 delta)
 	{
+		if (Mathf.Abs(delta.x) < MinX) delta.x = 0f;
 		if (enabled && draggablePanel != null) draggablePanel.Drag(delta);
 	}
 

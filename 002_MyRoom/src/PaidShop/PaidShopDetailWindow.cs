@@ -272,9 +272,9 @@ namespace PaidShop
 
 					// With two or more sets, button 0 spins set 0 and button 2 spins set 1;
 					// in-game lotteries always use the Free spin type.
-					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Free : (is_coin_available_2 ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
+					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Game : (is_coin_available_2 ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
 					gachaButtons[0].gameObject.SetActive(true);
-					gachaButtons[2].SetGachaSet(isInGameGacha ? SpinType.Free : (is_ticket_available_2 ? SpinType.Real : SpinType.Beads), gachaDetailInfo.gacha_set[1]);
+					gachaButtons[2].SetGachaSet(isInGameGacha ? SpinType.Game : (is_ticket_available_2 ? SpinType.Real : SpinType.Beads), gachaDetailInfo.gacha_set[1]);
 					gachaButtons[2].gameObject.SetActive(true);
 
 					// The middle button appears only when set 1 can be paid both ways, so coin and
@@ -282,7 +282,7 @@ namespace PaidShop
 					if (is_coin_available_2 && is_ticket_available_2)
 					{
 						gachaButtons[1].gameObject.SetActive(true);
-						gachaButtons[1].SetGachaSet(isInGameGacha ? SpinType.Free : SpinType.Beads, gachaDetailInfo.gacha_set[1]);
+						gachaButtons[1].SetGachaSet(isInGameGacha ? SpinType.Game : SpinType.Beads, gachaDetailInfo.gacha_set[1]);
 					}
 					else
 					{
@@ -295,14 +295,14 @@ namespace PaidShop
 					bool enableTicketButton = TorrelixSetting.Instance.GetDataOnPlatform().EnableGachaTicket;
 					bool is_ticket_available_1 = (enableTicketButton) ? gachaDetailInfo.gacha_set[0].is_ticket_available : false;
 
-					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Free : (is_coin_available_1 ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
+					gachaButtons[0].SetGachaSet(isInGameGacha ? SpinType.Game : (is_coin_available_1 ? SpinType.Beads : SpinType.Real), gachaDetailInfo.gacha_set[0]);
 					gachaButtons[0].gameObject.SetActive(true);
 
 					// With a single set, the second button offers the other payment for set 0 only
 					// when both coin and ticket are accepted.
 					if (is_coin_available_1 && is_ticket_available_1)
 					{
-						gachaButtons[1].SetGachaSet(isInGameGacha ? SpinType.Free : SpinType.Real, gachaDetailInfo.gacha_set[0]);
+						gachaButtons[1].SetGachaSet(isInGameGacha ? SpinType.Game : SpinType.Real, gachaDetailInfo.gacha_set[0]);
 						gachaButtons[1].gameObject.SetActive(true);
 					}
 					else

@@ -15,7 +15,7 @@ namespace PaidShop
         private ScrollRect indexScroll { get { return _indexScroll; } }
         private IndexScrollRect contentScroll { get { return _contentScroll; } }
 
-        private List<PaidShopGachaGridCell> gridCells { get; set; }
+        private List<PaidShopPickupGridCell> gridCells { get; set; }
         private List<PaidShopGachaIndexCell> indexCells { get; set; }
 
         public override bool scrollEnable
@@ -49,7 +49,7 @@ namespace PaidShop
         protected override void Awake()
         {
             base.Awake();
-            gridCells = new List<PaidShopGachaGridCell>();
+            gridCells = new List<PaidShopPickupGridCell>();
             indexCells = new List<PaidShopGachaIndexCell>();
             contentScroll.onIndexChanged.AddListener(OnIndexChanged);
         }
@@ -151,7 +151,7 @@ namespace PaidShop
                 var createCate = sortList[ci];
 
                 var gridCellObj = Object.Instantiate(gridCellPrefab, contentScroll.content);
-                var gridCell = gridCellObj.GetComponent<PaidShopGachaGridCell>();
+                var gridCell = gridCellObj.GetComponent<PaidShopPickupGridCell>();
                 gridCell.titleText.text = createCate.subCategoryName;
                 gridCell.descriptionText.text = createCate.subCategoryExplain;
 
@@ -168,7 +168,7 @@ namespace PaidShop
                     for (int ii = 0; ii < createCate.gachaList.Count; ii++)
                     {
                         var iconObj = Object.Instantiate(iconPrefab, gridCell.gridRoot.transform);
-                        var gachaIcon = iconObj.GetComponent<PaidShopGachaIconCell>();
+                        var gachaIcon = iconObj.GetComponent<PaidShopIconBase>();
                         gachaIcon.SetInfo(createCate.gachaList[ii]);
                         gachaIcon.onClick.AddListener(onClickIcon.Invoke);
                         iconCells.Add(gachaIcon);
@@ -180,7 +180,7 @@ namespace PaidShop
                     for (int ii = 0; ii < createCate.itemList.Count; ii++)
                     {
                         var iconObj = Object.Instantiate(iconPrefab, gridCell.gridRoot.transform);
-                        var itemIcon = iconObj.GetComponent<PaidShopGachaIconCell>();
+                        var itemIcon = iconObj.GetComponent<PaidShopIconBase>();
                         itemIcon.SetInfo(createCate.itemList[ii]);
                         itemIcon.onClick.AddListener(onClickIcon.Invoke);
                         iconCells.Add(itemIcon);

@@ -168,7 +168,7 @@ namespace PaidShop
                         }
                         else
                         {
-                            type = IconType.GachaOther;
+                            type = IconType.GameGacha;
                         }
                     }
                     break;

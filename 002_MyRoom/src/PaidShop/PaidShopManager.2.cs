@@ -727,22 +727,6 @@ namespace PaidShop
             this.gemData = GemAcquisition.instance.gemDataUF;
         }
 
-        private IEnumerator UpdateCoinInfo(Action<int, int, bool> dst = null)
-        {
-            //ジェムの情報を更新する
-            yield return StartCoroutine(this.AddGemTaskWithConfirmDialog());
-
-            //フリーガチャの情報を更新する
-            yield return StartCoroutine(this.GetCoinCountTask());
-
-            if (dst != null)
-            {
-                // Passes ticket first, then gem. This fails if gemData is still null after the
-                // fetch.
-                dst(this.gemData.ticket, this.gemData.gem, true);
-            }
-        }
-
         #endregion
     }
 }

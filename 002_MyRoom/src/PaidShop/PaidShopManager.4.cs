@@ -166,14 +166,5 @@ namespace PaidShop
             }
             this.window.interactable = true;
         }
-
-
-        public enum InitResult
-        {
-            Okay,
-            Fail_DeleteCache,
-            Fail_InitBilling,
-            Fail_GetGem
-        }
     }
 }

@@ -45,7 +45,7 @@ namespace PaidShop
 			{
 				purchaseKey = "";
 			}
-			else if( spinData.type == SpinType.Ticket)
+			else if( spinData.type == SpinType.Real)
 			{
 				//チケットが足りない
 				if( gemData.ticket < spinData.set.price)

@@ -4,10 +4,13 @@ using UnityEngine;
 
 namespace PaidShop {
 public partial class PaidShopManager : MonoBehaviour {
-	private enum InitResult {
+	public enum InitResult {
 		Okay,
 		Maintenance,
 		Fail,
+		Cancel,
+		Fail_WebState,
+		Fail_GetImage,
 		Fail_CreateDirectory,  // ディレクトリ作成失敗
 		Fail_GetMaintenance,  // メンテナンス情報の取得失敗
 		Fail_GetGem,  // ジェム情報の取得失敗
@@ -39,7 +42,7 @@ public partial class PaidShopManager : MonoBehaviour {
 		isBusy = false;
 	}
 
-	private IEnumerator UpdateCoinInfo(System.Action<int, int, bool> action) {
+	private IEnumerator UpdateCoinInfo(System.Action<int, int, bool> action = null) {
 		yield return PaidShopUtil.GetCoinInfo((gem, free, point, res) => {
 				// The callback can arrive after this manager is destroyed; the stored balance is
 				// only written while it still exists.

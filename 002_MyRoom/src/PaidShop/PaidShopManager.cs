@@ -194,7 +194,7 @@ namespace PaidShop
                 StartTask_CreateDirectory((result) =>
                 {
                     //失敗で中止
-                    if (result != InitResult.Success)
+                    if (result != InitResult.Okay)
                     {
                         isStop = true;
                         // Only Cancel sets clickClose; Error stops the sequence but leaves the
@@ -207,7 +207,7 @@ namespace PaidShop
                 StartTask_GetWebState((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -218,7 +218,7 @@ namespace PaidShop
                 StartTask_GetAuthedInfo((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -228,7 +228,7 @@ namespace PaidShop
                 StartTask_GetGemInfo((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -238,7 +238,7 @@ namespace PaidShop
                 StartTask_GetGachaRevision((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -248,7 +248,7 @@ namespace PaidShop
                 StartTask_GetGachaInfo((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -258,7 +258,7 @@ namespace PaidShop
                 StartTask_DeleteImage((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -268,7 +268,7 @@ namespace PaidShop
                 StartTask_Accounting((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -278,7 +278,7 @@ namespace PaidShop
                 StartTask_WaitResourceLoad((result)=>
                 {
                     //失敗で中止
-                    if(result != InitResult.Success)
+                    if(result != InitResult.Okay)
                     {
                         isStop = true;
                         clickClose = (result == InitResult.Cancel);
@@ -405,31 +405,6 @@ namespace PaidShop
             }
             // Records the time the shop finished loading, in seconds since app start.
             NetManager.inst.acDataTime = UnityEngine.Time.realtimeSinceStartup;
-        }
-
-        /// <summary>
-        /// フォルダ作成タスク
-        /// </summary>
-        /// <returns></returns>
-        IEnumerator StartTask_CreateDirectory(Action<InitResult> resultAction)
-        {
-            // 最終的に参照するディレクトリ
-            var cached_assets_dir = ResourceManager.ResolveVariables(dataPath.CACHED_ASSETS_ROOT_PATH);
-            // Both cache directories are resolved first so the permission request and directory
-            // creation use the same paths.
-            var cached_assets_treasure_dir = ResourceManager.ResolveVariables(dataPath.CACHED_ASSETS_TREASURE_PATH);
-            // The permission callback is empty; the directories are created whether or not
-            // permission was granted.
-            yield return StoragePermission.Inst.RequestPermission(cached_assets_dir, () => {
-
-            });
-            yield return null;
-
-            _createDirectory(dataPath.ROOT_APP, cached_assets_dir);
-            _createDirectory(dataPath.ROOT_APP, cached_assets_treasure_dir);
-
-            // This task always reports Success.
-            resultAction?.Invoke(InitResult.Success);
         }
 
         IEnumerator StartTask_GetWebState(Action<InitResult> resultAction)
@@ -696,7 +671,7 @@ namespace PaidShop
                     // reported only when check reaches its completion.
                     StartCoroutine(check(() =>
                     {
-                        resultAction(InitResult.Success);
+                        resultAction(InitResult.Okay);
                     }));
                 },
                 onOffline: () =>
@@ -804,7 +779,7 @@ namespace PaidShop
             //リザルト通知
             if (!error)
             {
-                resultAction(InitResult.Success);
+                resultAction(InitResult.Okay);
             }
             else
             {
@@ -884,7 +859,7 @@ namespace PaidShop
                 onOffline: () =>
                 {
                     //ロード失敗
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
 
                     //継続しない
                     onServerEmpty = true;
@@ -892,7 +867,7 @@ namespace PaidShop
                 onError: () =>
                 {
                     //ロード失敗
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
 
                     //継続しない
                     onServerEmpty = true;
@@ -900,7 +875,7 @@ namespace PaidShop
                 onMessage: (text) =>
                 {
                     //ロード失敗
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
 
                     //メッセージ閉じる
                     Close();
@@ -961,7 +936,7 @@ namespace PaidShop
                     yield break;
                 }
 
-                resultAction(InitResult.Success);
+                resultAction(InitResult.Okay);
             }
         }
 
@@ -987,17 +962,17 @@ namespace PaidShop
                 onOffline: () =>
                 {
                     Debug.LogError("sc/webview/gacha/revision エラー");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 },
                 onError: () =>
                 {
                     Debug.LogError("sc/webview/gacha/revision エラー");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 },
                 onMessage: (text) =>
                 {
                     Debug.LogError("sc/webview/gacha/revision しすてむめっせーじ");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 });
 
             //完了待機
@@ -1140,17 +1115,17 @@ namespace PaidShop
                 onOffline: () =>
                 {
                     Debug.LogError("sc/shop/contents エラー");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 },
                 onError: () =>
                 {
                     Debug.LogError("sc/shop/contents エラー");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 },
                 onMessage: (text) =>
                 {
                     Debug.LogError("sc/shop/contents しすてむめっせーじ");
-                    resultAction(InitResult.Error);
+                    resultAction(InitResult.Fail);
                 });
 
             //完了待機
@@ -1173,7 +1148,7 @@ namespace PaidShop
                 yield return DeleteImage();
             }
 
-            resultAction(InitResult.Success);
+            resultAction(InitResult.Okay);
         }
 
         /// <summary>
@@ -1218,7 +1193,7 @@ namespace PaidShop
                 }
             }
 
-            resultAction(InitResult.Success);
+            resultAction(InitResult.Okay);
         }
 
         /// <summary>
@@ -1232,7 +1207,7 @@ namespace PaidShop
             }
 
             // Reports Success once the loading gauge exists.
-            resultAction(InitResult.Success);
+            resultAction(InitResult.Okay);
         }
 
         /// <summary>
