@@ -43,7 +43,12 @@ public class AchievementData
 			element.buff = dis.readInt();
 			element.isPermitLocale = dis.readBool();
 			element.kind = dis.readInt();
-			element.rewardItems = dis.readInt();
+			element.rewardItems = new AchievementElement.RewardItemInfo[dis.readByte()];
+			for (int j = 0; j < element.rewardItems.Length; j++)
+			{
+				element.rewardItems[j].item_no = dis.readInt();
+				element.rewardItems[j].item_num = dis.readInt();
+			}
 		}
 		return true;
 	}

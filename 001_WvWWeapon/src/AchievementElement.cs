@@ -3,6 +3,15 @@
 /// </summary>
 public class AchievementElement
 {
+	/// <summary>
+	/// An item given for the achievement, and how many.
+	/// </summary>
+	public struct RewardItemInfo
+	{
+		public int item_no;
+		public int item_num;
+	}
+
 	public int achive_no;
 	public string categoryName;
 	public int value;
@@ -13,5 +22,5 @@ public class AchievementElement
 	public int buff;
 	public bool isPermitLocale;
 	public int kind;
-	public int rewardItems;
+	public RewardItemInfo[] rewardItems = new RewardItemInfo[0];
 }

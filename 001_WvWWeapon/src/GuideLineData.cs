@@ -43,8 +43,16 @@ public class GuideLineData
 			element.targetInfo.id = dis.readInt();
 			element.targetInfo.npcType = dis.readInt();
 			element.targetInfo.pos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
-			element.conditionIdList = dis.readInt();
-			element.conditionType = dis.readInt();
+			element.conditionIdList = new int[dis.readByte()][];
+			for (int j = 0; j < element.conditionIdList.Length; j++)
+			{
+				element.conditionIdList[j] = new int[dis.readByte()];
+				for (int k = 0; k < element.conditionIdList[j].Length; k++)
+				{
+					element.conditionIdList[j][k] = dis.readInt();
+				}
+			}
+			element.conditionType = (GuideLineElement.ConditionType)dis.readInt();
 			element.via_transport = dis.readInt();
 			element.missionDescText = dis.readUtf8Len1();
 			element.lineColor = new UnityEngine.Color(dis.readByte() / 255f, dis.readByte() / 255f, dis.readByte() / 255f, 1f);

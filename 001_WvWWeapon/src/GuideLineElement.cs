@@ -27,6 +27,22 @@ public class GuideLineElement
 		SUB_MENU,
 	}
 
+	/// <summary>
+	/// What finishes a guide line: accepting, advancing or clearing one of its quests, clearing an
+	/// achievement; the auto-guide also knows a first acceptance and field and dungeon lines.
+	/// </summary>
+	public enum ConditionType
+	{
+		None = 0,
+		QUEST_ACCEPT,
+		QUEST_UPDATE,
+		QUEST_CLEAR,
+		ACHIEVEMENT_CLEAR,
+		FirstAccept,
+		DFMORE,
+		DG,
+	}
+
 	public int guideID;
 	public TargetInfo targetInfo = new TargetInfo();
 
@@ -41,8 +57,8 @@ public class GuideLineElement
 		public int npcType;
 		public UnityEngine.Vector3 pos;
 	}
-	public int conditionIdList;
-	public int conditionType;
+	public int[][] conditionIdList = new int[0][];
+	public ConditionType conditionType;
 	public int via_transport;
 	public string missionDescText;
 	public UnityEngine.Color lineColor = UnityEngine.Color.white;

@@ -3,6 +3,15 @@
 /// </summary>
 public class GuildSkillElement
 {
+	/// <summary>
+	/// The skill_type codes: a passive skill works all the time, an active one for a while once used.
+	/// </summary>
+	public enum SkillType
+	{
+		PASSIVE = 0,
+		ACTIVE = 1,
+	}
+
 	public int skill_no;
 	public string skill_name;
 	public int effect_kind;

@@ -139,6 +139,7 @@ public class QuestData
 			element.totalRewardItem1 = dis.readInt();
 			element.totalRewardItem2 = dis.readInt();
 			element.totalRewardItem3 = dis.readInt();
+			element.shop_no = dis.readInt();
 		}
 		return true;
 	}

@@ -26,15 +26,6 @@ public class QuestElement
 		GUIDELINE = 14,
 	}
 
-	/// <summary>
-	/// A monster or item of the quest and how many.
-	/// </summary>
-	public class Target
-	{
-		public int id;
-		public int num;
-	}
-
 	public string genre;
 	public int recommend_Level;
 
@@ -47,12 +38,12 @@ public class QuestElement
 	}
 
 	public int quest_id;
-	public Target targetItem1 = new Target();
-	public Target targetItem2 = new Target();
-	public Target targetItem3 = new Target();
-	public Target targetMob1 = new Target();
-	public Target targetMob2 = new Target();
-	public Target targetMob3 = new Target();
+	public QuestTargetInfo targetItem1 = new QuestTargetInfo();
+	public QuestTargetInfo targetItem2 = new QuestTargetInfo();
+	public QuestTargetInfo targetItem3 = new QuestTargetInfo();
+	public QuestTargetInfo targetMob1 = new QuestTargetInfo();
+	public QuestTargetInfo targetMob2 = new QuestTargetInfo();
+	public QuestTargetInfo targetMob3 = new QuestTargetInfo();
 	public bool isWorldQuest;
 	public bool isEventColQuest;
 	public int transferMap;
@@ -60,6 +51,7 @@ public class QuestElement
 	public string campaignId;
 	public bool isGuerrillaRaidQuest;
 	public int accept_npc;
+	public int shop_no;
 	public int quest_kind;
 	public int rewardShopCoin;
 	public int rewardGachaTicket;

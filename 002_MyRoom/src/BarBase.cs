@@ -25,6 +25,14 @@ public class BarBase : UiPanelControl
 		set { m_IsSelected = value; }
 	}
 
+	/// <summary>
+	/// バーが押された時(NGUI の OnClick). 並べているリストへは UiComponentControl が伝えるので、
+	/// 派生クラスはバー自身の処理だけを足す.
+	/// </summary>
+	protected virtual void OnClick()
+	{
+	}
+
 	/// <summary>バーの大きさを合わせる.</summary>
 	public virtual void SetSize(float width, float height)
 	{

@@ -120,7 +120,7 @@ public class GuildSkillDetail : UiPanelControl {
 		string cost_msg = string.Empty;
 		string condition_msg = string.Empty;
 
-		if(element.skill_type == (int)GuildInfomartionData.GUILD_SKILL_TYPE.ACTIVE) {
+		if(element.skill_type == (int)GuildSkillElement.SkillType.ACTIVE) {
 			CommonUtilBase.SetActiveRecursively(UseButtonObj, learn);
 
 			// With the use button hidden, the learn button is centred horizontally at the same
@@ -345,7 +345,7 @@ public class GuildSkillDetail : UiPanelControl {
 		CommonUtilBase.SetActiveRecursively (this.gameObject, enable);
 
 		if (enable) {
-			if (element.skill_type != (int)GuildInfomartionData.GUILD_SKILL_TYPE.ACTIVE || !learnFlag) {
+			if (element.skill_type != (int)GuildSkillElement.SkillType.ACTIVE || !learnFlag) {
 				CommonUtilBase.SetActiveRecursively (UseButtonObj, false);
 			}
 		}

@@ -434,43 +434,6 @@ public partial class QuestDetailMenu : UiPanelControl
         yield break;
     }
     /// <summary>
-    /// ゲリラのDP回復状態を取得
-    /// </summary>
-    private IEnumerator FetchDpStatus()
-    {
-        // DP取得
-        yield return true; 
-        {
-            m_guerrillaQuestDpEnterLabel.text = string.Format(StringMaster.GetString("QuestLevelDpPoint"), EvolutionDungeonItemSelectMenu.GetDPCost(m_questElement.evolutionQuest.quest_condition),"");
-            // With no DP left, finish and recover take the place of enter; the two checks on dp
-            // must stay opposite so exactly one of finish and enter is shown.
-            m_guerrillaFinishButtonObj.SetActive(GlobalBody.userBody.dp <= 0);
-            m_guerrillaEnterButtonObj.SetActive(GlobalBody.userBody.dp > 0);
-            m_guerrillaDpRecoverButtonObj.SetActive(false);
-            if (GlobalBody.userBody.dp <= 0)
-            {
-                m_guerrillaDpRecoverButtonObj.SetActive(true);
-                // The flag stays true only while DP is empty, marking that the recovery timer is
-                // still running.
-                isFetchingDpStatus = true;
-            }
-            else
-            {
-                isFetchingDpStatus = false;
-            }
-            // Time to full DP is the missing points times the minutes per point, e.g. a max of 5
-            // with 2 left at 30 minutes each gives 90 minutes. A DP above the max would make this
-            // negative.
-            timeToFullDp = TimeSpan.FromMinutes((maxDp - GlobalBody.userBody.dp) * regenerationMinutesPerDp);
-            // Unscaled time is stored so the countdown keeps running while game time is paused or
-            // scaled.
-            dpStatusFetchedTime = Time.unscaledTime;
-        }
-        // 現在の使用DPを取得
-        yield return true; 
-    }
-
-    /// <summary>
     /// 部屋のカウンター更新
     /// </summary>
     private IEnumerator UpdateGuerrillaRaidJoinNum()

@@ -97,7 +97,7 @@ public class TechBattleRankRewardSelectMenu : UiPanelControl
     /// <param name="defaultCourse">初期表示の対象難易度</param>
     /// <param name="defaultRule">初期表示のルール</param>
     /// <returns></returns>
-    public static TechBattleRankRewardSelectMenu Create(Action<GameConstants.WindowResult> backFunc, TechnicalBattleElement.Course defaultCourse = TechnicalBattleElement.Course.NORMAL, TechnicalBattleElement.Type defaultRule = TechnicalBattleElement.Type.BINGO)
+    public static TechBattleRankRewardSelectMenu Create(Action<GameConstants.WindowResult> backFunc, TechnicalBattleElement.Course defaultCourse = TechnicalBattleElement.Course.Single, TechnicalBattleElement.Type defaultRule = TechnicalBattleElement.Type.Rush)
     {
         // Create returns before Start runs, so the course and rule set here are the ones used for
         // the first list.
@@ -226,23 +226,23 @@ public class TechBattleRankRewardSelectMenu : UiPanelControl
     /// </summary>
     private void ClickCourseButton() 
     {
-        // Cycles through the first four course values; wrapping onto UNKNOWN is redirected to
-        // NORMAL below, so UNKNOWN is never kept.
+        // Cycles through the first four course values; wrapping onto NONE is redirected to
+        // Single below, so NONE is never kept.
         categoryCourse = (TechnicalBattleElement.Course)(((int)categoryCourse + 1) % 4);
 
-        if (categoryCourse == TechnicalBattleElement.Course.UNKNOWN)
+        if (categoryCourse == TechnicalBattleElement.Course.NONE)
         {
-            categoryCourse = TechnicalBattleElement.Course.NORMAL;
+            categoryCourse = TechnicalBattleElement.Course.Single;
         }
 
-        // ROULETTE is not offered for these two courses, so a course change that lands on them
+        // Quick is not offered for these two courses, so a course change that lands on them
         // moves the rule one step forward.
-        if (categoryCourse == TechnicalBattleElement.Course.ABYSS || categoryCourse == TechnicalBattleElement.Course.EXTERMINATOR_THREE)
+        if (categoryCourse == TechnicalBattleElement.Course.Multi || categoryCourse == TechnicalBattleElement.Course.Guild)
         {
             // ルーレットの場合は次のルールに変更
-            if (categoryRule == TechnicalBattleElement.Type.ROULETTE)
+            if (categoryRule == TechnicalBattleElement.Type.Quick)
             {
-                // Steps once only; this assumes the value after ROULETTE is not also excluded.
+                // Steps once only; this assumes the value after Quick is not also excluded.
                 categoryRule = (TechnicalBattleElement.Type)(((int)categoryRule + 1) % 5);
             }
         }
@@ -257,20 +257,20 @@ public class TechBattleRankRewardSelectMenu : UiPanelControl
     /// </summary>
     private void ClickRuleButton() 
     {
-        // Five rule values are cycled; ROULETTE is skipped and UNKNOWN wraps back to BINGO.
+        // Five rule values are cycled; Quick is skipped and NONE wraps back to Rush.
         categoryRule = (TechnicalBattleElement.Type)(((int)categoryRule + 1) % 5);
 
         // ルーレットは選択対象外
-        if (categoryRule == TechnicalBattleElement.Type.ROULETTE)
+        if (categoryRule == TechnicalBattleElement.Type.Quick)
         {
-            // The skip is done before the UNKNOWN check so that skipping past ROULETTE onto
-            // UNKNOWN still wraps to BINGO.
+            // The skip is done before the NONE check so that skipping past Quick onto
+            // NONE still wraps to Rush.
             categoryRule = (TechnicalBattleElement.Type)(((int)categoryRule + 1) % 5);
         }
 
-        if (categoryRule == TechnicalBattleElement.Type.UNKNOWN) 
+        if (categoryRule == TechnicalBattleElement.Type.NONE) 
         {
-            categoryRule = TechnicalBattleElement.Type.BINGO;
+            categoryRule = TechnicalBattleElement.Type.Rush;
         }
 
         StartCoroutine(CreateRankingRewardList());

@@ -428,7 +428,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 
 						gameObject.SetActive(true);
 						Init(true);
-					}, TechnicalBattleElement.Course.Ranking, TechnicalBattleElement.Type.Now);
+					}, TechnicalBattleElement.Course.Single, TechnicalBattleElement.Type.Rush);
 				gameObject.SetActive (false);
 
 				break;

@@ -12,7 +12,7 @@ namespace GuildPushNotifications
 	public class AllianceManager
 	{
 		private int m_alliance_no = 0;
-		private FriendBar.BarMetaData m_my_guild_info = new FriendBar.BarMetaData ();
+		private FriendPushNotifications.FriendBar.BarMetaData m_my_guild_info = new FriendPushNotifications.FriendBar.BarMetaData ();
 		private List<GuildBar.BarMetaData> m_guild_infos = new List<GuildBar.BarMetaData> ();
 		private MonoBehaviour m_behaviour;
 		
@@ -25,7 +25,7 @@ namespace GuildPushNotifications
 		/// 自分のギルド情報
 		/// </summary>
 		/// <value>The my guild info.</value>
-		public FriendBar.BarMetaData my_guild_info {
+		public FriendPushNotifications.FriendBar.BarMetaData my_guild_info {
 			get {
 				return m_my_guild_info;
 			}
@@ -66,11 +66,11 @@ namespace GuildPushNotifications
 			// State is cleared first so stale alliance data never survives a refresh whose
 			// requests yield nothing.
 			m_alliance_no = 0;
-			m_my_guild_info = new FriendBar.BarMetaData ();
+			m_my_guild_info = new FriendPushNotifications.FriendBar.BarMetaData ();
 			m_guild_infos.Clear ();
 			
 			yield return CommonApi.GetGuildInfoStart (delegate(GuildInfo guild_info, GuildMemberInfo[] member_infos) {
-				m_my_guild_info = new FriendBar.BarMetaData (){ id = guild_info.guild_no, name = guild_info.name };
+				m_my_guild_info = new FriendPushNotifications.FriendBar.BarMetaData (){ id = guild_info.guild_no, name = guild_info.name };
 			}, 0, false);
 			
 			yield return CommonApi.SiegeGetAllianceInfo (delegate(AllianceData arg1) {

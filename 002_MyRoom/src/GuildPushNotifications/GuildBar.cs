@@ -6,12 +6,12 @@ namespace GuildPushNotifications
 	/// <summary>
 	/// ギルド情報作成
 	/// </summary>
-	public class GuildBar : FriendBar
+	public class GuildBar : FriendPushNotifications.FriendBar
 	{
 		/// <summary>
 		/// ギルドステータスバーデータ
 		/// </summary>
-		public class BarMetaData : FriendBar.BarMetaData
+		public class BarMetaData : FriendPushNotifications.FriendBar.BarMetaData
 		{
 			public bool is_must_select = false;
 		}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One reward item of a quest.
+/// </summary>
+public class QuestRewardItemInfo
+{
+}

@@ -1,0 +1,35 @@
+/// <summary>
+/// The quest rules that QuestUtil stands on and that the quest menus call by this name: which
+/// shop's menu lists a quest, and the key the quest list sorts by.
+/// </summary>
+public class QuestUtilBase
+{
+	/// <summary>
+	/// Whether the quest belongs to one of the shops the menu was opened for. The player's own
+	/// menu passes SplShopNo.ALL_QUEST, which takes every quest.
+	/// </summary>
+	public static bool isEqualShopNo(QuestElement _questElement, int[] _shopNo)
+	{
+		if (_questElement == null || _shopNo == null)
+		{
+			return false;
+		}
+		foreach (int shopNo in _shopNo)
+		{
+			if (shopNo == (int)QuestUtilInfo.SplShopNo.ALL_QUEST || shopNo == _questElement.shop_no)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The ordinal sort key of a quest in the list: the menu's own shop's quests first, then by
+	/// recommended level, then by quest id.
+	/// </summary>
+	public static string GetQuestSortName(QuestElement _questElement, int[] _shopNo)
+	{
+		return string.Format("{0}{1:D6}{2:D10}", isEqualShopNo(_questElement, _shopNo) ? 0 : 1, System.Math.Max(0, _questElement.recommend_Level), _questElement.quest_id);
+	}
+}
