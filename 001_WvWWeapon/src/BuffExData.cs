@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of BuffExElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of BuffExElement rows, one a record, read by seekElementAt; the rows of one id are
+/// looked up together.
 /// </summary>
 public class BuffExData
 {
@@ -40,13 +41,24 @@ public class BuffExData
 		return true;
 	}
 
-	public BuffExElement find(int id)
+	/// <summary>
+	/// The rows of one buff id in table order, or null when the id has none.
+	/// </summary>
+	public BuffExElementList find(int id)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.id == id);
+		BuffExElement[] rows = Array.FindAll(elements, element => element.id == id);
+		if (rows.Length == 0)
+		{
+			return null;
+		}
+		BuffExElementList result = new BuffExElementList();
+		result.id = id;
+		result.list.AddRange(rows);
+		return result;
 	}
 
 	public BuffExElement Find(Predicate<BuffExElement> match)

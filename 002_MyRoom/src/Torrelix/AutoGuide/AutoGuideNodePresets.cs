@@ -204,7 +204,7 @@ namespace Torrelix.AutoGuide {
             switch (conditionType) {
                 case GuideLineElement.ConditionType.None:
                     break;
-                case GuideLineElement.ConditionType.Accept: {
+                case GuideLineElement.ConditionType.QUEST_ACCEPT: {
                     //引き受けてもクリアしてもいないクエストを探す.
                     int acceptQuestId = -1;
                     // Only the first id list is read. An empty list finds nothing and yields null.
@@ -243,7 +243,7 @@ namespace Torrelix.AutoGuide {
 
                     return preset;
                 }
-                case GuideLineElement.ConditionType.ClearQuest: {
+                case GuideLineElement.ConditionType.QUEST_CLEAR: {
                     //クリアしていないクエストを探す.
                     int clearQuestId = -1;
                     var ids = guidelineElement.conditionIdList[0];
