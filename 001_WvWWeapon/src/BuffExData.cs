@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of BuffExElement rows, one a record, read by seekElementAt; the rows of one id are
-/// looked up together.
+/// Table of BuffExElement rows, one a record, read by seekElementAt; rows are looked up by id.
 /// </summary>
 public class BuffExData
 {
@@ -41,24 +40,13 @@ public class BuffExData
 		return true;
 	}
 
-	/// <summary>
-	/// The rows of one buff id in table order, or null when the id has none.
-	/// </summary>
-	public BuffExElementList find(int id)
+	public BuffExElement find(int id)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		BuffExElement[] rows = Array.FindAll(elements, element => element.id == id);
-		if (rows.Length == 0)
-		{
-			return null;
-		}
-		BuffExElementList result = new BuffExElementList();
-		result.id = id;
-		result.list.AddRange(rows);
-		return result;
+		return Array.Find(elements, element => element.id == id);
 	}
 
 	public BuffExElement Find(Predicate<BuffExElement> match)

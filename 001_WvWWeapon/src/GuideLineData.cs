@@ -44,7 +44,7 @@ public class GuideLineData
 			element.targetInfo.npcType = dis.readInt();
 			element.targetInfo.pos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.conditionIdList = dis.readInt();
-			element.conditionType = (GuideLineElement.ConditionType)dis.readInt();
+			element.conditionType = dis.readInt();
 			element.via_transport = dis.readInt();
 			element.missionDescText = dis.readUtf8Len1();
 			element.lineColor = new UnityEngine.Color(dis.readByte() / 255f, dis.readByte() / 255f, dis.readByte() / 255f, 1f);

@@ -27,21 +27,6 @@ public class GuideLineElement
 		SUB_MENU,
 	}
 
-	/// <summary>
-	/// What finishes a guide line.
-	/// </summary>
-	public enum ConditionType
-	{
-		None = 0,
-		QUEST_ACCEPT,
-		QUEST_UPDATE,
-		QUEST_CLEAR,
-		ACHIEVEMENT_CLEAR,
-		FirstAccept,
-		DG,
-		DFMORE,
-	}
-
 	public int guideID;
 	public TargetInfo targetInfo = new TargetInfo();
 
@@ -57,7 +42,7 @@ public class GuideLineElement
 		public UnityEngine.Vector3 pos;
 	}
 	public int conditionIdList;
-	public ConditionType conditionType;
+	public int conditionType;
 	public int via_transport;
 	public string missionDescText;
 	public UnityEngine.Color lineColor = UnityEngine.Color.white;

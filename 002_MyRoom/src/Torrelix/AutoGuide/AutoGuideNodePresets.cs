@@ -204,7 +204,7 @@ namespace Torrelix.AutoGuide {
             switch (conditionType) {
                 case GuideLineElement.ConditionType.None:
                     break;
-                case GuideLineElement.ConditionType.QUEST_ACCEPT: {
+                case GuideLineElement.ConditionType.Accept: {
                     //引き受けてもクリアしてもいないクエストを探す.
                     int acceptQuestId = -1;
                     // Only the first id list is read. An empty list finds nothing and yields null.
@@ -243,7 +243,7 @@ namespace Torrelix.AutoGuide {
 
                     return preset;
                 }
-                case GuideLineElement.ConditionType.QUEST_CLEAR: {
+                case GuideLineElement.ConditionType.ClearQuest: {
                     //クリアしていないクエストを探す.
                     int clearQuestId = -1;
                     var ids = guidelineElement.conditionIdList[0];
