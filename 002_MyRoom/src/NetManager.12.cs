@@ -231,13 +231,24 @@ public partial class NetManager : MonoBehaviour {
 		if(!this.isLogin) {
 			// Logs in with player number 1 and skips the app version check. LoginWvsWStart passes
 			// the real player number and does check the version.
-			yield return CoroutineManager.StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
+			yield return StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
 		}
 		yield return inst.postMappingInfoRegister();
 		// Channel-change is flagged only after mapping registration has finished.
 		ChannelSelectWindow.isWvsWChannelChange = true;
 		
-		DebugUtil.Log("変更する channel number = " + ServerInfo.currentServerInfo.worldNo);	
+		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.worldNo);	
+	}
+
+	/// <summary>
+	/// ログイン後にサーバーのマッピング情報を取得し直して登録する。空の応答は今のリストを残す。
+	/// </summary>
+	private Coroutine postMappingInfoRegister() {
+		return ExchangePacket<GetProcessMappingResponse>(obj => {
+			if (obj.infoS.Length > 0) {
+				ServerInfo.currentServerInfo.serverMappingInfoList = ToServerMappingInfoList(obj.infoS);
+			}
+		}, new GetProcessMappingRequest());
 	}
 
 	/// <summary>
@@ -254,7 +265,8 @@ public partial class NetManager : MonoBehaviour {
 	/// <returns></returns>
 	private IEnumerator LoginWvsWTask(int playerNo, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion) {
 		
-		yield return CoroutineManager.StartCoroutine(postReLoginMessage(ServerTime.UtcNow, playerNo, isLogin, requestChannel, mapNo, isAvaUpdate, isCheckAppVersion));
+		// The WvW login enters on the chosen character's own map, so mapNo is not passed on.
+		yield return StartCoroutine(StartAndEnterAuthAndlogin(playerNo, isLogin, requestChannel, isAvaUpdate, isCheckAppVersion));
 	}
 
 	/// <summary>
@@ -271,7 +283,7 @@ public partial class NetManager : MonoBehaviour {
 	private IEnumerator ChangeWvsWToOriginalServerTask() {
 		// -1 with a null server info selects the original login channel instead of a WvW channel.
 		SetWvWChannelIndex(-1, null, 0, true);
-		DebugWindow.LogWindow("-1 ToOriginalChannelNumber");	
+		Debug.Log("-1 ToOriginalChannelNumber");	
 		yield return null;
 	}
 	#endregion WvWチャンネル設定処理

@@ -10,6 +10,8 @@ using UGUI;
 /// </summary>
 public partial class NetManager : MonoBehaviour
 {
+    /// <summary> 使用中のキャラ特別ボーナス番号 (ログイン時に取得) </summary>
+    public int myUseSpecialBonusNo;
 
     #region Method
 

@@ -133,7 +133,7 @@ public partial class NetManager : MonoBehaviour {
 			GameConstants.TeamType team=(GameConstants.TeamType)int.Parse(argS[0]);
 			SeatNo seat=(SeatNo)int.Parse(argS[1]);
 			Vector3 position=new Vector3(float.Parse(argS[2]),float.Parse(argS[3]),float.Parse(argS[4]));
-			SkillElement skill=FindSkillElement(GlobalResources.GLOBAL_RESOURCES.skillData,int.Parse(argS[5]));
+			SkillElement skill=GlobalResources.GLOBAL_RESOURCES.skillData.find(int.Parse(argS[5]));
 			// The direction is optional. Without it the hit area faces Vector3.forward.
 			Vector3 direction=argS.Length>=8? new Vector3(float.Parse(argS[7]),float.Parse(argS[8]),float.Parse(argS[9])) : Vector3.forward;
 			FieldPlayerController attacker=null;
@@ -589,7 +589,7 @@ public partial class NetManager : MonoBehaviour {
 		case 70:
 			// The cookie check runs only on Android. On other platforms the command is ignored.
 			if(Application.platform==RuntimePlatform.Android){
-				CommonApi.IsAuthenticationCookie(OnAuthenticationCookieChecked,XignCode.Instance.GetCookieCode(argS[0]));
+				CommonApi.IsAuthenticationCookie(QuitIfNotAuthenticated,XignCode.Instance.GetCookieCode(argS[0]));
 			}
 			return;
 		case 73:{

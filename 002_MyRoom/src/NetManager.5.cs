@@ -52,6 +52,12 @@ public partial class NetManager : MonoBehaviour {
 		return Request<T>(requestPaket, dest, cancel, match);
 	}
 
+	/// <summary> responseTypes のいずれかの応答を待っている要求があるか </summary>
+	public bool FindPacketTask(params Type[] responseTypes)
+	{
+		return socketWapper != null && socketWapper.IsWaiting(responseTypes);
+	}
+
 	// アプリ設定の更新チェック中は通信中ダイアログを出す
 	private void BeginAppSettingCheck()
 	{

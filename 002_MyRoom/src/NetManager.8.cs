@@ -160,7 +160,7 @@ public partial class NetManager : MonoBehaviour {
 
 		// The matching pending request is taken off the list even when the mob turns out to exist
 		// already, so each reply consumes one request.
-		var reqIndex = charaInfoRequestList.FindIndex(e => e.seatNo == response.inSeatNumber);
+		var reqIndex = charaInfoRequestList.FindIndex(e => e.seatId == response.inSeatNumber);
 
 		CharaInfoRequest? req = null;
 		if (reqIndex >= 0)

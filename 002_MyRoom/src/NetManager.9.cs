@@ -13,7 +13,7 @@ public partial class NetManager : MonoBehaviour
 
 		// A pending info request for this seat is consumed here, before any early return, so each
 		// response clears at most one queued request even when the player is then skipped.
-		int requestIndex = charaInfoRequestList.FindIndex(a => a.inSeatNumber == response.inSeatNumber);
+		int requestIndex = charaInfoRequestList.FindIndex(a => a.seatId == response.inSeatNumber);
 		CharaInfoRequest? request = null;
 		if (requestIndex >= 0)
 		{

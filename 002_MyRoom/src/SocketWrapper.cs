@@ -107,6 +107,12 @@ public class SocketWrapper : IDisposable
 		return waiter;
 	}
 
+	/// <summary> responseTypes のいずれかとして応答を待っている要求があるか </summary>
+	public bool IsWaiting(Type[] responseTypes)
+	{
+		return waiters.Exists(waiter => !waiter.isDone && Array.IndexOf(responseTypes, waiter.responseType) >= 0);
+	}
+
 	public void CancelWait(PacketWaiter waiter)
 	{
 		waiters.Remove(waiter);
