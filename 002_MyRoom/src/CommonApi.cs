@@ -59,7 +59,7 @@ public partial class CommonApi : CommonUtil
     public static void ChatSay(ChatType type,string text)
     {
         // 自分にはサーバーからのチャットは来ないので、表示予約
-        string CharName = Locale.Get("Chat_You");
+        string CharName = StringTable.StringTableGetValue("Chat_You");
 		// Falls back to a scene search when the static instance is not set yet.
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
 		// Nothing is sent and no sound plays unless logged in.
@@ -96,13 +96,13 @@ public partial class CommonApi : CommonUtil
 	}
     public static Coroutine MakePlayerStart(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo, int setNo) {
 		// Starts the creation task as a coroutine and returns it so the caller can wait on it.
-		return CoroutineTaskAsset (MakePlayerTask (act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, setNo));
+		return CommonUtilBase.StartCoroutine(MakePlayerTask (act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, setNo));
 	}
 
     public static Coroutine MakePlayerStart(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo)
     {
         // This overload always sends set number 0.
-        return CoroutineTaskAsset(MakePlayerTask(act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, 0));
+        return CommonUtilBase.StartCoroutine(MakePlayerTask(act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, 0));
     }
 
                 private static IEnumerator MakePlayerTask(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo, int setNo) {
@@ -121,7 +121,7 @@ public partial class CommonApi : CommonUtil
     }
 
 	public static Coroutine DeletePlayerStart(Action<PacketResult> act, int playerNo) {
-		return CoroutineTaskAsset (DeletePlayerTask (act, playerNo));
+		return CommonUtilBase.StartCoroutine(DeletePlayerTask (act, playerNo));
 	}
 
 	private static IEnumerator DeletePlayerTask(Action<PacketResult> act, int playerNo) {
@@ -226,11 +226,11 @@ public partial class CommonApi : CommonUtil
 		// Uses NetManager.inst directly with no fallback search, as do the other item, party and
 		// friend calls.
 		return NetManager.inst.ExchangePacket<BuyResponsePacket>(
-			(r_packet) => { dst(r_packet); }, new BuyRequestPacket(item_id, amount));
+			(r_packet) => { dst(r_packet.result); }, new BuyRequestPacket(item_id, amount));
 	}
 
 	public static Coroutine SelItemStart(Action<ServerApiResult> dst, long item_uid, int amount) {
-        return NetManager.inst.ExchangePacket<SelResponsePacket>((r_packet) => { dst(r_packet); }, new SelRequestPacket(item_uid, amount));
+        return NetManager.inst.ExchangePacket<SelResponsePacket>((r_packet) => { dst(r_packet.result); }, new SelRequestPacket(item_uid, amount));
 	}
 
     /// <summary>
@@ -268,8 +268,16 @@ public partial class CommonApi : CommonUtil
 		KpiEventRespons packetResult = null;
 		var request = new KpiEventRequest(kpi_type);
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-        // connectTo is passed through so the event can go to a given host instead of the default.
-        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request, connectTo);
+        // With connectTo the event goes to that host over a socket of its own instead of the session.
+        if (connectTo.HasValue) {
+            var socket = new TcpSocketWrapper();
+            if (socket.setupSocket(connectTo.Value.host, connectTo.Value.port)) {
+                yield return socket.exchangePaketStart<KpiEventRespons>((resPacket, error) => { packetResult = resPacket; }, request);
+            }
+            socket.closeSocket();
+        } else {
+            yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request);
+        }
 		yield return null;
         // dst gets true only when a response arrived and its result is SUCCESS; a missing response
         // gives false.
@@ -277,34 +285,31 @@ public partial class CommonApi : CommonUtil
     }
 
     public static IEnumerator KpiCallTask(KpiEventRequest.KpiType kpi_type) {
-        object r = null;
         KpiEventRespons packetResult = null;
         var request = new KpiEventRequest(kpi_type);
         NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-        // The response and r are stored but never read; this task only waits for the exchange to
-        // finish.
-        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request, (o) => r = (o));
+        // The response is stored but never read; this task only waits for the exchange to finish.
+        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request);
     }
 
     public static IEnumerator KpiCallTaskNoAuth(KpiEventRequest.KpiType kpi_type) {
-        object r = null;
-        KpiEventNoAuthResponse packetResult = null;
-        var request = new KpiEventNoAuthRequest(kpi_type);
+        KpiEventRespons packetResult = null;
+        var request = new KpiEventRequest(kpi_type);
         NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-        // Uses the no-auth request and response pair, so it can run before login.
-        yield return nm.ExchangePacket<KpiEventNoAuthResponse>((resPacket) => { packetResult = resPacket; }, request, (o) => r = (o));
+        // Sent without StartAuth, so it can run before login.
+        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request);
     }
 
     // パーティ共有設定
     public static Coroutine SetPartyInfoStart(Action<ServerApiResult> dst, bool isShareExp, bool isLevelSync = false)
     {
-        return NetManager.inst.ExchangePacket<SetPartySettingRespons>((r_packet) => { dst(r_packet); }, 
+        return NetManager.inst.ExchangePacket<SetPartySettingRespons>((r_packet) => { dst(r_packet.result); }, 
                                                         new SetPartySettingRequest(isShareExp, isLevelSync));
     }
     public static Coroutine GetPartyInfoStart(Action<ServerApiResult,bool,bool> dst)
     {
         // The share-exp and level-sync flags are read from the response and passed with it.
-        return NetManager.inst.ExchangePacket<GetPartySettingRespons>((r_packet) => { dst(r_packet,r_packet.IsShareExp,r_packet.IsLevelSync); }, 
+        return NetManager.inst.ExchangePacket<GetPartySettingRespons>((r_packet) => { dst(r_packet.Result,r_packet.IsShareExp,r_packet.IsLevelSync); }, 
                                                         new GetPartySettingRequest());
     }
 
@@ -313,105 +318,98 @@ public partial class CommonApi : CommonUtil
 	{
 		// The trap predicate accepts only a response with received set to true, and dst is then
 		// always given true.
-		return NetManager.inst.ExchangePacketWithTrap<FriendAskRespons>((r_packet) => { dst(r_packet, true); }, 
-			new FrinedAskRequest(charactor_no, message), (r_packet) => { return (r_packet.received == true); });
+		return NetManager.inst.ExchangePacketWithTrap<FriendAskRespons>((r_packet) => { dst(r_packet.result, true); }, 
+			new FrinedAskRequest(charactor_no, message), (r_packet) => { return (r_packet.userResult == true); });
 	}
 	public static Coroutine AnswerApplicationFriend(Action<ServerApiResult> dst, int charactor_no, bool answer)
 	{
-		return NetManager.inst.ExchangePacket<FriendAnswerRespons>((r_packet) => { dst(r_packet); }, 
+		return NetManager.inst.ExchangePacket<FriendAnswerRespons>((r_packet) => { dst(r_packet.result); }, 
                                                                     new FrinedAnswerRequest(charactor_no, answer));
 	}
 	public static Coroutine DelFriend(Action<ServerApiResult> dst, int charactor_no)
 	{
-		return NetManager.inst.ExchangePacket<FriendDelRespons>((r_packet) => { dst(r_packet); }, new FrinedDelRequest(charactor_no));
+		return NetManager.inst.ExchangePacket<FriendDelRespons>((r_packet) => { dst(r_packet.result); }, new FrinedDelRequest(charactor_no));
 	}
 	public static Coroutine ListingFriend(Action<FriendInfo[]> dst, bool request_login)
 	{
 		return NetManager.inst.ExchangePacket<FriendInfoResponsePacket>((r_packet) => 
-                                                            { dst(r_packet.friends); }, new FriendInfoRequestPacket(request_login));
+                                                            { dst(r_packet.infoS); }, new FriendInfoRequestPacket(request_login));
 	}
 	public static void ObserveFriendPromptStart(Action<FriendPromptRespons> dst)
 	{
 		// The handler is added on every call and never removed, so calling this twice delivers
 		// each prompt twice.
-		NetManager.inst.packetRecieveEvent += (r_packet) => { return Action(r_packet); };
-		bool Action(PacketResult p_packet)
+		NetManager.inst.packetRecieveEvent += (packetType, packet) =>
 		{
-			// Returning true marks the packet as consumed so no later handler sees it.
-			if (p_packet.tag == FriendPromptRespons.Tag)
+			if (packet is FriendPromptRespons prompt)
 			{
-				dst(p_packet as FriendPromptRespons);
-				return true;	//受け取ったパケットはもう使われない。
+				dst(prompt);
 			}
-			return false;
 		};
 	}
 	public static Coroutine AskPartyInviteStart(Action<ServerApiResult, bool> dst, int charactor_no, string message)
 	{
 		// As with friend requests, only a response with received set to true reaches dst, always
 		// with true.
-		return NetManager.inst.ExchangePacketWithTrap<PartyInviteAskRespons>((r_packet) => { dst(r_packet, true); }, 
-			new PartyInviteAskRequest(charactor_no, message), (r_packet) => { return (r_packet.received == true); });
+		return NetManager.inst.ExchangePacketWithTrap<PartyInviteAskRespons>((r_packet) => { dst(r_packet.result, true); }, 
+			new PartyInviteAskRequest(charactor_no, message), (r_packet) => { return (r_packet.userResult == true); });
 	}
 	public static Coroutine AnswerPartyInviteStart(Action<ServerApiResult> dst, int charactor_no, bool answer)
 	{
-		return NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>((r_packet) => { dst(r_packet); },
+		return NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>((r_packet) => { dst(r_packet.result); },
 																	new PartyInviteAnswerRequest(charactor_no, answer));
 	}
 	public static void ObservePartyInvitePromptStart(Action<PartyInvitePromptRespons> dst)
 	{
 		// Added on every call and never removed, like the friend prompt observer.
-		NetManager.inst.packetRecieveEvent += (r_packet) => { return Action(r_packet); };
-		bool Action(PacketResult p_packet)
+		NetManager.inst.packetRecieveEvent += (packetType, packet) =>
 		{
-			if (p_packet.tag == PartyInvitePromptRespons.Tag)
+			if (packet is PartyInvitePromptRespons prompt)
 			{
-				dst(p_packet as PartyInvitePromptRespons);
-				return true;	//受け取ったパケットはもう使われない。
+				dst(prompt);
 			}
-			return false;
 		};
 	}
 	public static Coroutine GetPartyMemberListStart(Action<PartyMemberInfo[], PartyMemberInfo> dst, bool request_login)
 	{
-        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.members,r_packet.own); }, 
+        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.memberInfoS,r_packet.leaderInfo); }, 
                                                                     new PartyInfoRequest(request_login));
     }
     public static Coroutine GetPartyMemberListStart(Action<PartyMemberInfo[], PartyMemberInfo, bool> dst, bool request_login)
     {
-        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.members, r_packet.own, r_packet.LevelSync); }, 
+        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.memberInfoS, r_packet.leaderInfo, r_packet.party_type == 1); }, 
                                                                     new PartyInfoRequest(request_login));
     }
     public static Coroutine GetPartyMemberListStart(Action<PartyMemberInfo[], PartyMemberInfo, bool,long> dst, bool request_login)
     {
-        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.members, r_packet.own, r_packet.LevelSync, r_packet.MigrationGold); }, 
+        return NetManager.inst.ExchangePacket<PartyInfoResponse>((r_packet) => { dst(r_packet.memberInfoS, r_packet.leaderInfo, r_packet.party_type == 1, r_packet.party_id); }, 
                                                                     new PartyInfoRequest(request_login));
     }
 
     public static Coroutine GetPartyMemberInfoFromPartyNo(Action<ServerApiResult, List<PartyInfoFromPartyNoResponse.MemberInfo>> dst, long party_no)
     {
-        return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>((r_packet) => { dst(r_packet, r_packet.partyMembers); },
+        return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>((r_packet) => { dst(r_packet.Result, r_packet.MemberInfos); },
                                                                     new PartyGetInfoFromPartyNoRequest(party_no));
     }
 
     // 指定パーティ番号のパーティのレベル同期設定取得
     public static Coroutine GetPartyLevelSyncInfo(Action<ServerApiResult, bool> dst, long party_no)
     {
-        return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>((r_packet) => { dst(r_packet, r_packet.LevelSync); },
+        return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>((r_packet) => { dst(r_packet.Result, r_packet.IsStatusCorrect); },
                                                                     new PartyGetLevelSyncInfoRequest(party_no));
     }
 
     // 指定キャラクタ番号の所属パーティのレベル同期設定取得
     public static Coroutine GetPartyLevelSyncInfo(Action<ServerApiResult, bool> dst, int target_character_no)
     {
-        return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>((r_packet) => { dst(r_packet, r_packet.LevelSync); },
+        return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>((r_packet) => { dst(r_packet.Result, r_packet.IsStatusCorrect); },
                                                                     new PartyGetLevelSyncInfoCharaRequest(target_character_no));
     }
 
     public static Coroutine BuildupItemStart( Action<ServerApiResult, int> dst, long item_uid, long cost_item_uid, long bonus_item_uid)
 	{
 		// dst receives the item's new star stage from the response.
-		return NetManager.inst.ExchangePacket<ItemBuildupRespons>((r_packet) => { dst(r_packet, r_packet.new_star_stage); },
+		return NetManager.inst.ExchangePacket<ItemBuildupRespons>((r_packet) => { dst(r_packet.result, r_packet.buildup_value); },
             new ItemBuildupRequest(item_uid, cost_item_uid, bonus_item_uid));
 	}
 
