@@ -284,8 +284,6 @@ public partial class CommonApi : CommonUtil
     public static InventoryListResponsePacket.Bag[] g_BagItemslist;
     public static int g_BagFramecount;
 
-    public static bool isRequestedInventoryItemList = false;
-
     /// <summary>
     /// Entry point for the paged inventory load; dst receives the merged packet.
     /// </summary>
@@ -399,4 +397,176 @@ public partial class CommonApi : CommonUtil
         packet.inBagItemCount = packet.inBag.Length;
         dst?.Invoke(packet);
     }
+
+  static IEnumerator Old_GetInventoryItemListStart(Action<InventoryListResponsePacket> dst)
+  {
+    var manager = NetManager.inst;
+    isRequestedInventoryItemList = false;
+
+    InventoryListResponsePacket.Bag[] bag = null;
+    var capacity = 0;
+
+    var list = new List<InventoryListByPageResponsePacket>();
+
+    while (true)
+    {
+      if (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
+        break;
+
+      Debug.Log("request => " + typeof(InventoryListResponsePacket));
+
+      manager.ExchangePacket((InventoryListResponsePacket value) =>
+      {
+        if (bag == null)
+        {
+          // This rounds capacity up to whole tens, for example 23 gives (23 + 9) / 10 = 3. The
+          // first reply is kept as page 0 of the list.
+          capacity = (value.capacity + 9) / 10;
+          list.Clear();
+          list.Add(new InventoryListByPageResponsePacket { bag = value.bag, capacity = value.capacity, result = value.result });
+
+        }
+      }, new InventoryListResponsePacket.Request() { version = 3 });
+      break;
+    }
+
+    while (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
+      yield return null;
+
+    // Nothing is delivered when no reply was stored, for example when another request was already
+    // pending.
+    if (list == null || list.Count == 0)
+      yield break;
+
+    dst(
+      new InventoryListResponsePacket()
+      {
+        bag = list[0].bag,
+        capacity = (list[0].capacity + 49) / 50
+      }
+      );
+  }
+
+  static UnityEngine.Coroutine ListupBagStartTask(int idx, List<InventoryListByPageResponsePacket> list)
+  {
+    Debug.Log("request => " + idx + "/ " + typeof(InventoryListByPageResponsePacket));
+    return NetManager.inst.ExchangePacketWithTrap(
+      (InventoryListByPageResponsePacket res) =>
+      {
+        // A reply whose index lies beyond the list is only logged, so the list never grows from
+        // inside the callback.
+        if (list.Count <= idx)
+        {
+          Debug.LogError(String.Format("dst error listCount:{0} idx:{1} capacity:{2} result:{3}", list.Count, idx, res.capacity, res.result));
+        }
+        else
+        {
+          if (res.bag != null && res.bag.Length > 0)
+            list[idx] = res;
+          else
+          {
+            Debug.LogError("dst error res.bag = " + (res.bag == null ? "null" : "notnull") + "result = " + res.result);
+            // An empty or null bag is turned into a placeholder with capacity 50 and RequestErr.
+            // Its bag stays null, so the retry loop above picks this page up again.
+            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
+          }
+        }
+      }, CreateInventoryListByPageRequest(InventoryType.BAG, idx), (x) =>
+      {
+        // 受信タイムアウト
+        if (list.Count <= idx)
+        {
+          Debug.LogError(String.Format("Timeout error listCount:{0} idx:{1}", list.Count, idx));
+        }
+        else
+        {
+          // On a receive timeout the slot gets the same retry placeholder, so a timed-out page is
+          // treated like an empty reply.
+          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
+        }
+        return false;
+      }
+      );
+  }
+
+  static IEnumerator Old_UniqueInfoGet(List<InventoryListResponsePacket.Bag> bagList)
+  {
+    List<EquipInventorySpec.Equip> equipList = new List<EquipInventorySpec.Equip>();
+    List<PartsInventorySpec.Parts> partsList = new List<PartsInventorySpec.Parts>();
+    var manager = NetManager.inst;
+
+    var request = new EquipInventorySpec.Request();
+    var pack = new EquipInventorySpec();
+
+    List<long> uid_list = new List<long>();
+    for (int i = 0; i < bagList.Count; i++)
+    {
+      // An equip_uid of 0 means the entry has no equipment, so no spec is requested for it. Parts
+      // below follow the same rule.
+      if (bagList[i].equip_uid != 0)
+        uid_list.Add(bagList[i].equip_uid);
+    }
+    if (uid_list.Count > 0)
+    {
+      request.uid = uid_list.ToArray();
+      // The pack is preset to an empty array. The copy loop then adds nothing when no reply
+      // replaces it, for example when a spec request was already pending.
+      pack = new EquipInventorySpec { equip = new EquipInventorySpec.Equip[] { } };
+
+      while (true)
+      {
+        if (manager.FindPacketTask(typeof(EquipInventorySpec)))
+          break;
+
+        Debug.Log("request => " + typeof(EquipInventorySpec));
+
+        manager.ExchangePacket((EquipInventorySpec res) => { pack = res; }, request);
+        break;
+      }
+      while (manager.FindPacketTask(typeof(EquipInventorySpec)))
+        yield return null;
+      for (int i = 0; i < pack.equip.Length; i++)
+        equipList.Add(pack.equip[i]);
+    }
+
+    uid_list.Clear();
+    for (int i = 0; i < bagList.Count; i++)
+    {
+      if (bagList[i].parts_uid != 0)
+        uid_list.Add(bagList[i].parts_uid);
+    }
+    if (uid_list.Count > 0)
+    {
+      var request2 = new PartsInventorySpec.Request();
+      var pack2 = new PartsInventorySpec();
+      request2.uid = uid_list.ToArray();
+      pack2 = new PartsInventorySpec { parts = new PartsInventorySpec.Parts[] { } };
+
+      while (true)
+      {
+        if (manager.FindPacketTask(typeof(PartsInventorySpec)))
+          break;
+
+        Debug.Log("request => " + typeof(PartsInventorySpec));
+
+        manager.ExchangePacket((PartsInventorySpec res) => { pack2 = res; }, request2);
+        break;
+      }
+      while (manager.FindPacketTask(typeof(PartsInventorySpec)))
+        yield return null;
+      for (int i = 0; i < pack2.parts.Length; i++)
+        partsList.Add(pack2.parts[i]);
+    }
+    // Specs are matched to bag entries by uid. List.Find returns null when no spec matches, and
+    // equip takes precedence over parts for the same entry.
+    for (int i = 0; i < bagList.Count; i++)
+    {
+      if (bagList[i].equip_uid != 0)
+        bagList[i].equip = equipList.Find(findItem => bagList[i].equip_uid == findItem.uid);
+      else if (bagList[i].parts_uid != 0)
+      {
+        bagList[i].parts = partsList.Find(findItem => bagList[i].parts_uid == findItem.uid);
+      }
+    }
+  }
 }

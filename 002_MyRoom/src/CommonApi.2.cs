@@ -15,11 +15,10 @@ public partial class CommonApi : CommonUtil
   //ItemBuildup2Request
   public static UnityEngine.Coroutine BuildupItem2Start(Action<ServerApiResult, int, ItemBuildup2Respons.SUCCESS_CODE> dst, long item_uid, long[] cost_item_uidS, int[] cost_amountS)
   {
-    // The reply's degrease field is cast to int before it reaches the caller, along with the
-    // result and the success code.
+    // The reply's buildup value reaches the caller along with the result and the success code.
     return NetManager.inst.ExchangePacket<ItemBuildup2Respons>((res) =>
     {
-      dst(res.result, (int)res.degrease, res.success_code);
+      dst(res.result, res.buildup_value, res.success_code);
     }, CreateItemBuildup2Request(item_uid, cost_item_uidS, cost_amountS));
   }
 
@@ -39,7 +38,7 @@ public partial class CommonApi : CommonUtil
       // This overload always uses NPC mode, sends no special cost items and leaves ignore_lock
       // false.
       dst(res);
-    }, CreateCreationRequest(CreationMode.NPC, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, rewrite_items));
+    }, CreateCreationRequest(CreationMode.Npc, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, rewrite_items));
   }
 
   public static UnityEngine.Coroutine CreationStart(Action<CreationListResponsePacket> dst, CreatinListRequest repuest)
@@ -65,7 +64,7 @@ public partial class CommonApi : CommonUtil
     return NetManager.inst.ExchangePacket((CreationResponsePacket res) =>
     {
       dst(res);
-    }, CreateCreationRequest(npc_mode ? CreationMode.NPC : CreationMode.PC, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, new int[] { }));
+    }, CreateCreationRequest(npc_mode ? CreationMode.Npc : CreationMode.Player, recipe_no, cost_item_uidS, new MinimumItemInfo[] { }, false, new int[] { }));
   }
 
 
@@ -182,11 +181,9 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildInfoGetRespons res) =>
      {
-       // guild_info reaches the caller only when the result is Ok, otherwise null. The member
-       // array is null unless the reply says it carries member info, so callers must check both
-       // for null.
-       dst((res.result == ServerApiResult.GAMEAPIRESULT_OK) ? res.guild_info : null
-       , res.has_memberinfo ? res.guild_memberinfo : null);
+       // The guild info says through its enable flag whether the guild exists; the member array
+       // is empty when members were not requested.
+       dst(res.info, res.member_infoS);
      }, CreateGuildInfoGetRequest(guild_no, include_member, request_login, request_ability));
   }
 
@@ -231,8 +228,8 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildPermissionGetRespons res) =>
     {
-      // The permission level is cast to int and passed on with the scout and garage flags.
-      dst((int)res.level, res.scout_permission, res.garage_permission);
+      // The guild number is passed on with the scout and garage flags.
+      dst(res.guild_no, res.permission_scout, res.permission_garage);
     }, CreateGuildPermissionGetRequest(charactor_no: charactor_no));
   }
 
@@ -305,7 +302,7 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildApplicationListRespons res) =>
     {
-      dst(res.application_infos);
+      dst(res.infoS);
     }, CreateGuildApplicationListRequest());
   }
 
@@ -351,11 +348,10 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildRecruitGetRespons res) =>
     {
-      // The caller gets null when recruiting is disabled. When it is enabled, policy is always
-      // None and the inspection range is always 1 to 100 here, whatever the server holds. Use the
-      // overload below to get the raw reply.
-      dst(res.enable ? new RecruitData(res.recruit_amount, res.recruit_lv_min, res.recruit_lv_max, res.recruit_message
-       , RecruitPolicy.None, 1, 100) : null);
+      // isRecruit tells the caller whether recruiting is on. Use the overload below to get the
+      // raw reply.
+      dst(new RecruitData(res.is_recruit, res.amount, res.lv_min, res.lv_max, res.message
+       , res.policy, res.min_fight_power, res.max_fight_power));
     }, CreateGuildRecruitGetRequest());
   }
 
@@ -382,7 +378,7 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildRecruitListRespons res) =>
     {
-      dst(res.recruit_infos, res.has_next);
+      dst(res.infoS, res.exist_next);
     }, CreateGuildRecruitListRequest(start_guild_no: start_guild_no));
   }
 
@@ -396,7 +392,7 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildRecruitListRespons res) =>
     {
-      dst(res.recruit_infos, res.has_next);
+      dst(res.infoS, res.exist_next);
     }, CreateGuildOrderRecruitListRequest(start_index: start_index, is_levele_check: is_levele_check, is_inspection_check: is_inspection_check));
   }
 
@@ -518,7 +514,7 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildApplicationListRespons res) =>
     {
-      dst(res.application_infos);
+      dst(res.infoS);
     }, CreateGuildApplicationListRequest(guild_no: guild_no));
   }
 
@@ -548,7 +544,7 @@ public partial class CommonApi : CommonUtil
   {
     return NetManager.inst.ExchangePacket((GuildRecruitGetRespons res) =>
     {
-      dst(res.recruit_amount, res.recruit_lv_min, res.recruit_lv_max, res.recruit_message);
+      dst(res.amount, res.lv_min, res.lv_max, res.message);
     }, CreateGuildRecruitGetRequest(guild_no: guild_no));
   }
 
@@ -619,7 +615,7 @@ public partial class CommonApi : CommonUtil
     return GetInventoryItemListStart((res) =>
     {
 
-      dst(res.bag, res.capacity);
+      dst(res.inBag, res.inBagFrameCount);
 
     });
   }
@@ -629,7 +625,9 @@ public partial class CommonApi : CommonUtil
   /// </summary>
   /// <param name="dst"></param>
   /// <returns></returns>
-  public static UnityEngine.Coroutine GetInventoryItemListStart(Action<InventoryListResponsePacket> dst) => CoroutineUtil.Wrapper(GetInventoryItemListStartInternal(dst));
+  public static UnityEngine.Coroutine GetInventoryItemListStart(Action<InventoryListResponsePacket> dst) => CommonUtilBase.StartCoroutine(GetInventoryItemListStartInternal(dst));
+
+  public static bool isRequestedInventoryItemList = false;
 
   public static void ResetBlockRequestedInventoryList()
   {
@@ -643,7 +641,6 @@ public partial class CommonApi : CommonUtil
     var capacity = 0;
 
     var result0 = false;
-    ServerApiResult result1 = ServerApiResult.None;
 
     // This loop runs at most once. It sends a request only when no InventoryListResponsePacket
     // task is pending. If one is already in flight, nothing new is sent, and the loop below waits
@@ -660,11 +657,10 @@ public partial class CommonApi : CommonUtil
       manager.ExchangePacket((InventoryListResponsePacket value) =>
       {
         result0 = true;
-        result1 = value.result;
 
-        bag = value.bag;
-        capacity = value.capacity;
-      }, new InventoryListResponsePacket.Request() { version = 5 });
+        bag = value.inBag;
+        capacity = value.inBagFrameCount;
+      }, new InventoryListRequestPacket());
       break;
     }
 
@@ -673,192 +669,19 @@ public partial class CommonApi : CommonUtil
     while (manager.FindPacketTask(typeof(InventoryListResponsePacket)))
       yield return null;
 
-    // dst is called only when this call's own request got a reply and that reply's result is Ok.
-    // On failure, or when an earlier pending request was reused, result0 stays false and dst is
-    // never called.
-    if (result0 && result1 == ServerApiResult.GAMEAPIRESULT_OK)
+    // dst is called only when this call's own request got a reply. When an earlier pending
+    // request was reused, result0 stays false and dst is never called.
+    if (result0)
     {
-      // The packet passed to dst is a new instance that holds only bag and capacity. Other reply
-      // fields, such as result, are not copied.
+      // The packet passed to dst is a new instance that holds only the bag and its frame count.
       dst(new InventoryListResponsePacket()
       {
-        bag = bag,
-        capacity = capacity
+        inBag = bag,
+        inBagFrameCount = capacity
       });
     }
   }
 
-  static IEnumerator Old_GetInventoryItemListStart(Action<InventoryListResponsePacket> dst)
-  {
-    var manager = NetManager.inst;
-    isRequestedInventoryItemList = false;
-
-    InventoryListResponsePacket.Bag[] bag = null;
-    var capacity = 0;
-
-    var list = new List<InventoryListByPageResponsePacket>();
-
-    while (true)
-    {
-      if (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
-        break;
-
-      Debug.Log("request => " + typeof(InventoryListResponsePacket));
-
-      manager.ExchangePacket((InventoryListResponsePacket value) =>
-      {
-        if (bag == null)
-        {
-          // This rounds capacity up to whole tens, for example 23 gives (23 + 9) / 10 = 3. The
-          // first reply is kept as page 0 of the list.
-          capacity = (value.capacity + 9) / 10;
-          list.Clear();
-          list.Add(new InventoryListByPageResponsePacket { bag = value.bag, capacity = value.capacity, result = value.result });
-
-        }
-      }, new InventoryListResponsePacket.Request() { version = 3 });
-      break;
-    }
-
-    while (manager.FindPacketTask(typeof(InventoryListResponsePacket), typeof(InventoryListByPageResponsePacket)))
-      yield return null;
-
-    // Nothing is delivered when no reply was stored, for example when another request was already
-    // pending.
-    if (list == null || list.Count == 0)
-      yield break;
-
-    dst(
-      new InventoryListResponsePacket()
-      {
-        bag = list[0].bag,
-        capacity = (list[0].capacity + 49) / 50
-      }
-      );
-  }
-
-  static UnityEngine.Coroutine ListupBagStartTask(int idx, List<InventoryListByPageResponsePacket> list)
-  {
-    Debug.Log("request => " + idx + "/ " + typeof(InventoryListByPageResponsePacket));
-    return NetManager.inst.ExchangePacketWithTrap(
-      (InventoryListByPageResponsePacket res) =>
-      {
-        // A reply whose index lies beyond the list is only logged, so the list never grows from
-        // inside the callback.
-        if (list.Count <= idx)
-        {
-          Debug.LogError(String.Format("dst error listCount:{0} idx:{1} capacity:{2} result:{3}", list.Count, idx, res.capacity, res.result));
-        }
-        else
-        {
-          if (res.bag != null && res.bag.Length > 0)
-            list[idx] = res;
-          else
-          {
-            Debug.LogError("dst error res.bag = " + (res.bag == null ? "null" : "notnull") + "result = " + res.result);
-            // An empty or null bag is turned into a placeholder with capacity 50 and RequestErr.
-            // Its bag stays null, so the retry loop above picks this page up again.
-            list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
-          }
-        }
-      }, CreateInventoryListByPageRequest(InventoryType.BAG, idx), (x) =>
-      {
-        // 受信タイムアウト
-        if (list.Count <= idx)
-        {
-          Debug.LogError(String.Format("Timeout error listCount:{0} idx:{1}", list.Count, idx));
-        }
-        else
-        {
-          // On a receive timeout the slot gets the same retry placeholder, so a timed-out page is
-          // treated like an empty reply.
-          list[idx] = new InventoryListByPageResponsePacket() { capacity = 50, result = ServerApiResult.None };  // 再試行
-        }
-        return false;
-      }
-      );
-  }
-
-  static IEnumerator Old_UniqueInfoGet(List<InventoryListResponsePacket.Bag> bagList)
-  {
-    List<EquipInventorySpec.Equip> equipList = new List<EquipInventorySpec.Equip>();
-    List<PartsInventorySpec.Parts> partsList = new List<PartsInventorySpec.Parts>();
-    var manager = NetManager.inst;
-
-    var request = new EquipInventorySpec.Request();
-    var pack = new EquipInventorySpec();
-
-    List<long> uid_list = new List<long>();
-    for (int i = 0; i < bagList.Count; i++)
-    {
-      // An equip_uid of 0 means the entry has no equipment, so no spec is requested for it. Parts
-      // below follow the same rule.
-      if (bagList[i].equip_uid != 0)
-        uid_list.Add(bagList[i].equip_uid);
-    }
-    if (uid_list.Count > 0)
-    {
-      request.uid = uid_list.ToArray();
-      // The pack is preset to an empty array. The copy loop then adds nothing when no reply
-      // replaces it, for example when a spec request was already pending.
-      pack = new EquipInventorySpec { equip = new EquipInventorySpec.Equip[] { } };
-
-      while (true)
-      {
-        if (manager.FindPacketTask(typeof(EquipInventorySpec)))
-          break;
-
-        Debug.Log("request => " + typeof(EquipInventorySpec));
-
-        manager.ExchangePacket((EquipInventorySpec res) => { pack = res; }, request);
-        break;
-      }
-      while (manager.FindPacketTask(typeof(EquipInventorySpec)))
-        yield return null;
-      for (int i = 0; i < pack.equip.Length; i++)
-        equipList.Add(pack.equip[i]);
-    }
-
-    uid_list.Clear();
-    for (int i = 0; i < bagList.Count; i++)
-    {
-      if (bagList[i].parts_uid != 0)
-        uid_list.Add(bagList[i].parts_uid);
-    }
-    if (uid_list.Count > 0)
-    {
-      var request2 = new PartsInventorySpec.Request();
-      var pack2 = new PartsInventorySpec();
-      request2.uid = uid_list.ToArray();
-      pack2 = new PartsInventorySpec { parts = new PartsInventorySpec.Parts[] { } };
-
-      while (true)
-      {
-        if (manager.FindPacketTask(typeof(PartsInventorySpec)))
-          break;
-
-        Debug.Log("request => " + typeof(PartsInventorySpec));
-
-        manager.ExchangePacket((PartsInventorySpec res) => { pack2 = res; }, request2);
-        break;
-      }
-      while (manager.FindPacketTask(typeof(PartsInventorySpec)))
-        yield return null;
-      for (int i = 0; i < pack2.parts.Length; i++)
-        partsList.Add(pack2.parts[i]);
-    }
-    // Specs are matched to bag entries by uid. List.Find returns null when no spec matches, and
-    // equip takes precedence over parts for the same entry.
-    for (int i = 0; i < bagList.Count; i++)
-    {
-      if (bagList[i].equip_uid != 0)
-        bagList[i].equip = equipList.Find(findItem => bagList[i].equip_uid == findItem.uid);
-      else if (bagList[i].parts_uid != 0)
-      {
-        bagList[i].parts = partsList.Find(findItem => bagList[i].parts_uid == findItem.uid);
-      }
-    }
-  }
   #region ガレージ楽しみ方セールアイテム
   /// <summary>
   /// ガレージセールのアイテム一覧取得
@@ -869,7 +692,7 @@ public partial class CommonApi : CommonUtil
   {
     return ListupGarageStart((GarageListResponsePacket res) =>
     {
-      dst(res.bag, res.capacity);
+      dst(res.dataS, res.capacity);
     });
   }
 
@@ -879,15 +702,15 @@ public partial class CommonApi : CommonUtil
   /// <param name="dst"></param>
   /// <returns></returns>
   public static UnityEngine.Coroutine ListupGarageStart(Action<GarageListResponsePacket> dst)
-    => NetManager.inst.StartCoroutine(ListupGarageStartByPage(dst, 3));
+    => NetManager.inst.StartCoroutine(ListupGarageStartByPage(dst));
 
   /// <summary>
-  /// Same listing as ListupGarageStart, but it sends request version 6 instead of 3.
+  /// Same listing as ListupGarageStart: the garage list request carries no version.
   /// </summary>
   public static UnityEngine.Coroutine ListupSyvoDexItemGarageStart(Action<GarageListResponsePacket> dst)
-    => NetManager.inst.StartCoroutine(ListupGarageStartByPage(dst, 6));
+    => NetManager.inst.StartCoroutine(ListupGarageStartByPage(dst));
 
-  static IEnumerator ListupGarageStartByPage(Action<GarageListResponsePacket> dst, short version = 3)
+  static IEnumerator ListupGarageStartByPage(Action<GarageListResponsePacket> dst)
   {
     var manager = NetManager.inst;
 
@@ -903,7 +726,7 @@ public partial class CommonApi : CommonUtil
       manager.ExchangePacket((GarageListResponsePacket res) =>
       {
         dst(res);
-      }, new GarageListResponsePacket.Request() { version = version });
+      }, new GarageListRequest(InventoryType.GARAGE));
       break;
     }
     while (manager.FindPacketTask(typeof(GarageListResponsePacket)))
@@ -973,7 +796,7 @@ public partial class CommonApi : CommonUtil
     // Sub-bag listing uses the garage list packet, selected by the inventory type argument.
     return NetManager.inst.ExchangePacket((GarageListResponsePacket res) =>
     {
-      dst(res.bag, res.capacity);
+      dst(res.dataS, res.capacity);
     }, CreateGarageListRequest(type));
   }
   #endregion
@@ -983,7 +806,7 @@ public partial class CommonApi : CommonUtil
     // handed to that dialog, and dst receives the bag and capacity.
     return NetManager.inst.ExchangePacketWithDialog((GarageListResponsePacket res) =>
     {
-      dst(res.bag, res.capacity);
+      dst(res.dataS, res.capacity);
     }, cancel, CreateGarageListRequest(type));
   }
 }
