@@ -17,9 +17,9 @@ public partial class CommonApi : CommonUtil
 			// or destroyed. In that case the inventory is not updated, but dst is still called.
 			if (InventoryManager.inst)
 			{
-				if (r.bag != null)
+				if (r.dataS != null)
 				{
-					InventoryManager.inst.ReceiveBags(r.bag, false);
+					InventoryManager.inst.ReceiveBags(r.dataS, false);
 				}
 				else
 				{
@@ -32,19 +32,17 @@ public partial class CommonApi : CommonUtil
 			{
 				dst(r);
 			}
-		}, cancel, new GarageListRequest((int)type));
+		}, cancel, new GarageListRequest(type));
 	}
 	//ギルド倉庫からアイテムを取り出す
 	public static Coroutine MoveFromGuildGarageStart(Action<ServerApiResult> dst, long item_uid, int amount)
 	{
 		return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>(delegate (GuildGarageMovetoBagRespons r)
 		{
-			ProcessAppendixOfGarageResult(r.result, delegate
+			if (dst != null)
 			{
-				// The outcome is handled by ProcessAppendixOfGarageResult. ProcessExchange runs
-				// only through the delegate handed to it.
-				ProcessExchange();
-			});
+				dst(r.result);
+			}
 		}, new GuildGarageMovetoBagRequest(item_uid, amount));
 	}
 
@@ -52,10 +50,10 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 	{
 		return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>(delegate (GuildGarageMovetoBagRespons r)
 		{
-			ProcessAppendixOfGarageResult(r.result, delegate
+			if (dst != null)
 			{
-				ProcessExchange();
-			});
+				dst(r.result);
+			}
 		}, new GuildGarageMovetoBagRequest(item_uid, -amount));
 	}
 
@@ -65,7 +63,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.bag, r.kizuna);
+				dst(r.dataS, r.capacity);
 			}
 		}, new GuildGarageListRequest());
 	}
@@ -76,7 +74,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.bag, r.current_goods_num);
+				dst(r.GarageItems, r.Capacity);
 			}
 		}, new AvatarGarage.AvatarGarageGetInfoRequestPacket());
 	}
@@ -107,11 +105,9 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				// Only the first entry is read. An empty list throws here, so the callback is
-				// never reached.
-				dst(r.list[0]);
+				dst(r.info);
 			}
-		}, new GetCharacterProfileRequest(character_no), (GetCharacterProfileRespons r) => r.receive_no == character_no);
+		}, new GetCharacterProfileRequest(character_no), (GetCharacterProfileRespons r) => r.info.character_no == character_no);
 	}
 	public static Coroutine GetCharacterProfileStart_WaitDialog(Action<GetCharacterProfileRespons.CharacterProfileInfo> dst, Action cancel, int character_no)
 	{
@@ -119,11 +115,9 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				// Only the first entry is read, as in the overload without a dialog. An empty list
-				// throws before the callback runs.
-				dst(r.list[0]);
+				dst(r.info);
 			}
-		}, cancel, new GetCharacterProfileRequest(character_no), (GetCharacterProfileRespons r) => r.receive_no == character_no);
+		}, cancel, new GetCharacterProfileRequest(character_no), (GetCharacterProfileRespons r) => r.info.character_no == character_no);
 	}
 
 
@@ -164,7 +158,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.isEnabled);
+				dst(r.IsRelease);
 			}
 		}, new InspectionDisplayFlagRequestPacket());
 	}
@@ -397,7 +391,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new MobfieldDeadReturnRequest(force_entrance));
 	}
@@ -408,8 +402,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				// The level array of the reply is passed on as the field info list for field_no.
-				dst(r.level);
+				dst(r.infoS);
 			}
 		}, new MobfieldInfoRequest(field_no));
 	}
@@ -466,7 +459,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult(), (int)r.return_code);
+				dst(r.result, (int)r.return_code);
 			}
 		}, new JobChangeRequest(job_no));
 	}
@@ -481,9 +474,8 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				// The raw game server code is cast straight to StatusApplyResponsepPacket.Result.
-				// It must match that enum's values.
-				dst((StatusApplyResponsepPacket.Result)r.decodeGSCode(), r);
+				// The result byte is cast straight to StatusApplyResponsepPacket.Result.
+				dst((StatusApplyResponsepPacket.Result)r.inResult, r);
 			}
 		}, new ChrStatCalcRequestPacket(in_DEX, in_STR, in_INT, in_MEN, in_VIT, wvw_mode));
 	}
@@ -565,7 +557,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new LerningSkillResetRequest());
 	}
@@ -577,7 +569,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new LerningSkillLernRequest(skillitem_no));
 	}
@@ -587,7 +579,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new LerningSkillUseRequest(skillitem_no, enable));
 	}
@@ -599,7 +591,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new TutorialSpecialRequest(Module.gxo<string>(258756362u), string.Format(Module.gxo<string>(1935458636u), item_no, amount)));
 	}
@@ -611,7 +603,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new TutorialSpecialRequest(Module.gxo<string>(3215218019u), string.Format(Module.gxn<string>(2028409428u), new object[] { mob_no, mob_lv, pos.x, pos.y, pos.z })));
 	}
@@ -623,7 +615,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new TutorialSpecialRequest(Module.gxo<string>(1833720014u), string.Empty));
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class NetManager : MonoBehaviour {
@@ -50,6 +51,26 @@ public partial class NetManager : MonoBehaviour {
 	private IEnumerator ExchangePacketWithTrapAndDialogInternal<T>(Action<T> dest, Action cancel, RequestPacket requestPaket, Predicate<T> match) where T : ResponsePacket
 	{
 		return Request<T>(requestPaket, dest, cancel, match);
+	}
+
+	/// <summary> 切断 (CloseSocket) で止めるコルーチン </summary>
+	private List<Coroutine> disconnectableCoroutines = new List<Coroutine>();
+
+	/// <summary> 接続が切られたときに止まるコルーチンを始める </summary>
+	public Coroutine StartDisconnectableCoroutine(IEnumerator routine)
+	{
+		Coroutine coroutine = StartCoroutine(routine);
+		disconnectableCoroutines.Add(coroutine);
+		return coroutine;
+	}
+
+	private void StopDisconnectableCoroutines()
+	{
+		foreach (Coroutine coroutine in disconnectableCoroutines)
+		{
+			StopCoroutine(coroutine);
+		}
+		disconnectableCoroutines.Clear();
 	}
 
 	/// <summary> responseTypes のいずれかの応答を待っている要求があるか </summary>

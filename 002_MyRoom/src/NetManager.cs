@@ -124,6 +124,7 @@ public partial class NetManager : MonoBehaviour
         // Buffered response packets are cleared before the socket is disposed, so nothing read
         // from the old connection is handled later.
         ClearResponsePacket();
+        StopDisconnectableCoroutines();
 
         if (socketWapper != null)
         {
