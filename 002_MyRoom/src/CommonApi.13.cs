@@ -20,12 +20,12 @@ public partial class CommonApi : CommonUtil {
 
 	public static Coroutine ChangeMyRoomFriendOpen (System.Action<ServerApiResult> dst, bool open_flg)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomChangeOpenStatusResponsePacket> (r => dst (r), new MyRoomChangeOpenStatusRequestPacket (open_flg));
+		return NetManager.inst.ExchangePacket<MyRoomChangeOpenStatusResponsePacket> (r => dst (r.Result), new MyRoomChangeOpenStatusRequestPacket (open_flg));
 	}
 
 	public static Coroutine CheckMyRoomEnter (System.Action<ServerApiResult> dst, int character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomCheckEnterResponsePacket> (r => dst (r), new MyRoomCheckEnterRequestPacket (character_no));
+		return NetManager.inst.ExchangePacket<MyRoomCheckEnterResponsePacket> (r => dst (r.Result), new MyRoomCheckEnterRequestPacket (character_no));
 	}
 
 	public static Coroutine GetMyRoomFriendInfo (System.Action<ServerApiResult,MyRoomFriendInfo[]> dst)
@@ -41,12 +41,12 @@ public partial class CommonApi : CommonUtil {
 
 	public static Coroutine AddMyRoomFriend (System.Action<ServerApiResult> dst, int friend_character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomAddFriendResponsePacket> (r => dst (r), new MyRoomAddFriendRequestPacket (friend_character_no));
+		return NetManager.inst.ExchangePacket<MyRoomAddFriendResponsePacket> (r => dst (r.Result), new MyRoomAddFriendRequestPacket (friend_character_no));
 	}
 
 	public static Coroutine RemoveMyRoomFriend (System.Action<ServerApiResult> dst, int friend_character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendResponsePacket> (r => dst (r), new MyRoomRemoveFriendRequestPacket (friend_character_no));
+		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendResponsePacket> (r => dst (r.Result), new MyRoomRemoveFriendRequestPacket (friend_character_no));
 	}
 
 	/// <summary>
@@ -54,17 +54,17 @@ public partial class CommonApi : CommonUtil {
 	/// </summary>
 	public static Coroutine AddMyRoomFriends (System.Action<ServerApiResult> dst, params int[] friend_character_nos)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomAddFriendsResponsePacket> (r => dst (r), new MyRoomAddFriendsRequestPacket (friend_character_nos));
+		return NetManager.inst.ExchangePacket<MyRoomAddFriendsResponsePacket> (r => dst (r.Result), new MyRoomAddFriendsRequestPacket (friend_character_nos));
 	}
 
 	public static Coroutine RemoveMyRoomFriends (System.Action<ServerApiResult> dst, params int[] friend_character_nos)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendsResponsePacket> (r => dst (r), new MyRoomRemoveFriendsRequestPacket (friend_character_nos));
+		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendsResponsePacket> (r => dst (r.Result), new MyRoomRemoveFriendsRequestPacket (friend_character_nos));
 	}
 
 	public static Coroutine ChangeMyRoomProfileOpen (System.Action<ServerApiResult> dst, int person)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomRegistCapacityResponsePacket> (r => dst (r), new MyRoomRegistCapacityRequestPacket (person));
+		return NetManager.inst.ExchangePacket<MyRoomRegistCapacityResponsePacket> (r => dst (r.Result), new MyRoomRegistCapacityRequestPacket (person));
 	}
 
 	public static Coroutine GetMyRoomCreateInfo (System.Action<MyRoomGetCreateInfoResponsePacket> dst)
@@ -80,17 +80,17 @@ public partial class CommonApi : CommonUtil {
 
 	public static Coroutine MyRoomDeliveryItem (System.Action<ServerApiResult> dst, int recipe_id, MyRoomDeliveryItemInfo[] delivery_items)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomDeliveryItemResponsePacket> (r => dst (r), new MyRoomDeliveryItemRequestPacket (recipe_id, delivery_items));
+		return NetManager.inst.ExchangePacket<MyRoomDeliveryItemResponsePacket> (r => dst (r.Result), new MyRoomDeliveryItemRequestPacket (recipe_id, delivery_items));
 	}
 
 	public static Coroutine CreateStartMyRoomRecipe (System.Action<ServerApiResult> dst, int recipe_id, int slot_id)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomStartCreateResponsePacket> (r => dst (r), new MyRoomStartCreateRequestPacket (recipe_id, slot_id));
+		return NetManager.inst.ExchangePacket<MyRoomStartCreateResponsePacket> (r => dst (r.Result), new MyRoomStartCreateRequestPacket (recipe_id, slot_id));
 	}
 
 	public static Coroutine AcceptMyRoomRecipe (System.Action<ServerApiResult> dst, int slot_id)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket> (r => dst (r), new MyRoomReceiveCreateItemRequestpacket (slot_id));
+		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket> (r => dst (r.Result), new MyRoomReceiveCreateItemRequestpacket (slot_id));
 	}
 	
 	/// <summary>
@@ -222,7 +222,7 @@ public partial class CommonApi : CommonUtil {
 	}
 	public static Coroutine WvWRegisterRank(System.Action<ServerApiResult> dst, int rank_id)
 	{
-		return NetManager.inst.ExchangePacket<WvWRegisterRankResponsePacket>(r => dst(r), new WvWRegisterRankRequestPacket(rank_id));
+		return NetManager.inst.ExchangePacket<WvWRegisterRankResponsePacket>(r => dst(r.Result), new WvWRegisterRankRequestPacket(rank_id));
 	}
 	public static Coroutine WvWMoveStart(System.Action<WvWMoveResponsePacket> dst, int wvw_move_id)
 	{
@@ -240,14 +240,14 @@ public partial class CommonApi : CommonUtil {
 	//--- ElementCase ---
 	public static Coroutine ElementCaseInStart(System.Action<ServerApiResult> dst, long item_uid, int amount, InventoryType src_inventory)
 	{
-		return NetManager.inst.ExchangePacket<ElementCaseInResponse>(r => dst(r), new ElementCaseInRequest(item_uid, amount, src_inventory));
+		return NetManager.inst.ExchangePacket<ElementCaseInResponse>(r => dst(r.result), new ElementCaseInRequest(item_uid, amount, src_inventory));
 	}
 	/// <summary>
 	/// dst_inventory names the inventory that receives the item taken out of the case.
 	/// </summary>
 	public static Coroutine ElementCaseOutStart(System.Action<ServerApiResult> dst, long item_uid, int amount, InventoryType dst_inventory)
 	{
-		return NetManager.inst.ExchangePacket<ElementCaseOutResponse>(r => dst(r), new ElementCaseOutRequest(item_uid, amount, dst_inventory));
+		return NetManager.inst.ExchangePacket<ElementCaseOutResponse>(r => dst(r.result), new ElementCaseOutRequest(item_uid, amount, dst_inventory));
 	}
 	public static Coroutine ListupElementCaseStart(System.Action<InventoryListResponsePacket.Bag[], int> dst)
 	{

@@ -255,7 +255,7 @@ public partial class CommonApi : CommonUtil
 		// This reuses the PvP room-creation request with the TOTAL_POINT_RANKING_EVENT rule and
 		// room mode. Team type NONE, an empty string, and zero/false fill the PvP-only options, so
 		// only the limits passed in here vary between rooms.
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet, MapApiResult.None), new PvpMakeRoomRequest(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.NONE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet.result, MapApiResult.None), new PvpMakeRoomRequest(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.NONE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 
 	/// <summary>

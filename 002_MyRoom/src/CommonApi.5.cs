@@ -295,7 +295,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<ItemLockResponse>(dst_obj =>
         {
-            dst(dst_obj);
+            dst(dst_obj.result);
         }, CommonConsts.MakeItemLockRequest(item_id, locked));
     }
     #endregion
@@ -385,7 +385,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<GuildSkillUseResponse>(dst_obj =>
         {
-            dst(dst_obj);
+            dst(dst_obj.result);
         }, CommonConsts.MakeGuildSkillUseRequest(skill_no));
     }
 
@@ -545,7 +545,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailPostResponse>(packet =>
         {
-            dst(packet);
+            dst(packet.result);
         }, CommonConsts.MakePostMailRequest(group, tgt_no, title, message, item_uid, item_count));
     }
 
@@ -560,19 +560,19 @@ public partial class CommonApi : CommonUtil
             case MailGroup.GuildSend:
                 return NetManager.inst.ExchangePacket<DeleteSendGuildMailResponsePacket>(packet =>
                 {
-                    dst(packet);
+                    dst(packet.Result);
                 }, CommonConsts.MakeDeleteSendGuildMailRequest(new int[] { (int)id }));
             case MailGroup.FriendSend:
                 return NetManager.inst.ExchangePacket<DeleteSendFriendMailResponsePacket>(packet =>
                 {
-                    dst(packet);
+                    dst(packet.Result);
                 }, CommonConsts.MakeDeleteSendFriendMailRequest(new int[] { (int)id }));
         }
 
         // The shared delete is used for every group not handled by the switch above.
         return NetManager.inst.ExchangePacket<MailDeleteResponse>(packet =>
         {
-            dst(packet);
+            dst(packet.result);
         }, CommonConsts.MakeMailDeleteRequest(group, id));
     }
 
@@ -581,7 +581,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailGainItemResponse>(resultObj =>
         {
-            dst(resultObj);
+            dst(resultObj.result);
         }, CommonConsts.MakeMailGainItemRequest(group, id, 0, false));
     }
     // 複数受け取り
@@ -589,7 +589,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<MailGainItemResponse>(resultObj =>
         {
-            dst(resultObj);
+            dst(resultObj.result);
         }, CommonConsts.MakeMailGainItemRequest(group, id, amount, false));
     }
 }

@@ -15,7 +15,7 @@ public partial class CommonApi : CommonUtil
 		// response handler with the response as a ServerApiResult.
 		return NetManager.inst.ExchangePacket<MailGainItemResponse>(delegate (MailGainItemResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new MailGainItemRequest(group, id, 0, to_garage));
 	}
 
@@ -23,7 +23,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MailGainItemResponse>(delegate (MailGainItemResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new MailGainItemRequest(group, id, amount, to_garage));
 	}
 
@@ -36,7 +36,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MailModifyResponse>(delegate (MailModifyResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new MailModifyRequest(group, id, protected_flg, already_flg));
 	}
 
@@ -97,7 +97,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<ShopCourseAffectResponse>(delegate (ShopCourseAffectResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new ShopCourseAffectRequest());
 	}
 
@@ -313,7 +313,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<JobModifyResponse>(delegate (JobModifyResponse res)
 		{
-			dst(res);
+			dst(res.result);
 		}, new JobModifyRequest(job_no, master_skillitem_no));
 	}
 

@@ -13,22 +13,22 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WvWObjectHealStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int use_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p), new WvWObjectHealRequest(wvw_ctrl_object_id, use_crystal));
+		return NetManager.inst.ExchangePacket<WvWObjectHealResponsePacket>((WvWObjectHealResponsePacket p) => dst(p.result), new WvWObjectHealRequest(wvw_ctrl_object_id, use_crystal));
 	}
 
 	public static Coroutine WvWObjectAddMhpStart(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p), new WvWObjectAddStatusRequest(wvw_ctrl_object_id, add_crystal, false));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatusResponsePacket>((WvWObjectAddStatusResponsePacket p) => dst(p.result), new WvWObjectAddStatusRequest(wvw_ctrl_object_id, add_crystal, false));
 	}
 
 	public static Coroutine WvWPassFieldStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p), new WvWPassFieldRequest());
+		return NetManager.inst.ExchangePacket<WvWPassFieldResponsePacket>((WvWPassFieldResponsePacket p) => dst(p.result), new WvWPassFieldRequest());
 	}
 
 	public static Coroutine WvWTransportFieldStart(System.Action<ServerApiResult> dst, int trans_field_no)
 	{
-		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p), new WvWTransportFieldRequest(trans_field_no));
+		return NetManager.inst.ExchangePacket<WvWTransportFieldResponsePacket>((WvWTransportFieldResponsePacket p) => dst(p.result), new WvWTransportFieldRequest(trans_field_no));
 	}
 
 	/// <summary>
@@ -43,17 +43,17 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WvWSpecialSummonLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 1));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p.result), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 1));
 	}
 
 	public static Coroutine WvWSpecialSummonLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 2));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p.result), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 2));
 	}
 
 	public static Coroutine WvWSpecialSummonLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 3));
+		return NetManager.inst.ExchangePacket<WvWSpecialSummonResponsePacket>((WvWSpecialSummonResponsePacket p) => dst(p.result), new WvWSpecialSummonRequest(wvw_ctrl_object_id, add_crystal, 3));
 	}
 
 	public static Coroutine WvWObjectMenuInfoGetStart(System.Action<WvWObjectMenuInfoGetResponsePacket> dst)
@@ -63,22 +63,22 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine WvWReturnLobbyStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p), new WvWReturnLobbyRequest());
+		return NetManager.inst.ExchangePacket<WvWReturnLobbyResponsePacket>((WvWReturnLobbyResponsePacket p) => dst(p.result), new WvWReturnLobbyRequest());
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv1Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 1, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p.result), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 1, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv2Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 2, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p.result), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 2, true));
 	}
 
 	public static Coroutine WvWObjectAddDefMdefLv3Start(System.Action<ServerApiResult> dst, int wvw_ctrl_object_id, int add_crystal)
 	{
-		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 3, true));
+		return NetManager.inst.ExchangePacket<WvWObjectAddStatus2ResponsePacket>((WvWObjectAddStatus2ResponsePacket p) => dst(p.result), new WvWObjectAddStatus2Request(wvw_ctrl_object_id, add_crystal, 3, true));
 	}
 
 	public static Coroutine MobBookListGet(System.Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset = 0, bool ascending = true, int limit = 300)
@@ -181,12 +181,12 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetChangeTakingStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), new PetChangeStateRequest(pet_uid, null, state ? 1 : 0));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p.result), new PetChangeStateRequest(pet_uid, null, state ? 1 : 0));
 	}
 
 	public static YieldInstruction PetChangeLockStart(Action<ServerApiResult> dst, long pet_uid, bool state)
 	{
-		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p), new PetChangeStateRequest(pet_uid, state, null));
+		return NetManager.inst.ExchangePacket<PetChangeStateResponse>((PetChangeStateResponse p) => dst(p.result), new PetChangeStateRequest(pet_uid, state, null));
 	}
 
 	public static YieldInstruction PetListingStart(System.Action<PetData[]> dst)
@@ -196,7 +196,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetDrawAllFromShopStart(System.Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p), new PetDrawAllFromShopRequest());
+		return NetManager.inst.ExchangePacket<PetDrawAllFromShopResponse>((PetDrawAllFromShopResponse p) => dst(p.result), new PetDrawAllFromShopRequest());
 	}
 
 	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, long pet_uid)
@@ -211,7 +211,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetFeedStart(Action<ServerApiResult> dst, long pet_uid, MinimumItemInfo[] cost_itemS)
 	{
-		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p), new PetFeedRequest(pet_uid, cost_itemS));
+		return NetManager.inst.ExchangePacket<PetFeedResponse>((PetFeedResponse p) => dst(p.result), new PetFeedRequest(pet_uid, cost_itemS));
 	}
 
 	public static YieldInstruction PetMixStart(Action<ServerApiResult, bool> dst, long pet_uid, long[] cost_pet_uidS)
@@ -226,7 +226,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetEvolveStart(Action<ServerApiResult> dst, long pet_uid)
 	{
-		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p), new PetEvolveRequest(pet_uid));
+		return NetManager.inst.ExchangePacket<PetEvolveResponse>((PetEvolveResponse p) => dst(p.result), new PetEvolveRequest(pet_uid));
 	}
 
 	public static YieldInstruction PetCollectionListingStart(Action<PetCollectionData[]> dst)
@@ -236,7 +236,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetDrawFromSpecialEventStart(Action<ServerApiResult> dst, int pet_no)
 	{
-		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p), new PetDrawSpecialEventRequest(pet_no));
+		return NetManager.inst.ExchangePacket<PetDrawSpecialEventResponse>((PetDrawSpecialEventResponse p) => dst(p.result), new PetDrawSpecialEventRequest(pet_no));
 	}
 
 	public static YieldInstruction PetGetBoxLimitStart(Action<int> dst)
@@ -261,17 +261,17 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), new WorldOverCopyRequest(take_itemS, 0));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p.result), new WorldOverCopyRequest(take_itemS, 0));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopyStart(Action<ServerApiResult> dst, MinimumItemInfo[] take_itemS, int send_money)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p), new WorldOverCopyRequest(take_itemS, send_money));
+		return NetManager.inst.ExchangePacket<WorldOverCopyResponse>((WorldOverCopyResponse p) => dst(p.result), new WorldOverCopyRequest(take_itemS, send_money));
 	}
 
 	public static YieldInstruction WorldOverCharacterCopy2Start(Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p), new WorldOverCopy2Request());
+		return NetManager.inst.ExchangePacket<WorldOverCopy2Response>((WorldOverCopy2Response p) => dst(p.result), new WorldOverCopy2Request());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
@@ -281,7 +281,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p), new WorldOverInfoSetRequest(team_no, field_no));
+		return NetManager.inst.ExchangePacket<WorldOverInfoSetResponse>((WorldOverInfoSetResponse p) => dst(p.result), new WorldOverInfoSetRequest(team_no, field_no));
 	}
 
 
@@ -372,6 +372,6 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine ItemTypeEnhances(Action<ServerApiResult> dst, long targetItemUniqueID, int enhanceTypeID)
 	{
-		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p), new ItemTypeEnhancesRequest(targetItemUniqueID, enhanceTypeID));
+		return NetManager.inst.ExchangePacket<ItemTypeEnhancesResponse>((ItemTypeEnhancesResponse p) => dst(p.result), new ItemTypeEnhancesRequest(targetItemUniqueID, enhanceTypeID));
 	}
 }
