@@ -779,7 +779,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetBaseInfoResponsePacket>((res)=>{
 			// This wrapper has no debug log; the result code and base info are both passed on,
 			// even when the result is a failure.
-			dst((ServerApiResult)res.result, res.base_info);
+			dst((ServerApiResult)res.result, res.Info);
 		}, new MyRoomGetBaseInfoRequestPacket(character_no));
 	}
 
@@ -897,7 +897,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine GetMyRoomLayoutInfos(Action<ServerApiResult, MyRoomLayoutInfo[]> dst, int character_no)
 	{
 		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((response) => {
-			dst(response.result, response.info_list);
+			dst(response.result, response.Infos);
 		}, new MyRoomGetLayoutInfoRequestPacket(character_no));
 	}
 

@@ -31,12 +31,12 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine GetMyRoomFriendInfo (System.Action<ServerApiResult,MyRoomFriendInfo[]> dst)
 	{
 		// dst receives the result and the friend list separately instead of the whole packet.
-		return NetManager.inst.ExchangePacket<MyRoomGetFriendResponsePacket> (r => dst (r.api_result, r.friends), new MyRoomGetFriendRequestPacket ());
+		return NetManager.inst.ExchangePacket<MyRoomGetFriendResponsePacket> (r => dst (r.Result, r.Infos), new MyRoomGetFriendRequestPacket ());
 	}
 
 	public static Coroutine GetMyRoomEnableRooms (System.Action<ServerApiResult,MyRoomFriendInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetEnableRoomsResponsePacket>(r => dst(r.api_result, r.friends), new MyRoomGetEnableRoomsRequestPacket ());
+		return NetManager.inst.ExchangePacket<MyRoomGetEnableRoomsResponsePacket>(r => dst(r.Result, r.Infos), new MyRoomGetEnableRoomsRequestPacket ());
 	}
 
 	public static Coroutine AddMyRoomFriend (System.Action<ServerApiResult> dst, int friend_character_no)
@@ -479,7 +479,7 @@ public partial class CommonApi : CommonUtil {
 											int combatPowerMax)
 	{
 		// dst receives the API result and the map result separately instead of the whole packet.
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket> (r => dst (r.api_result, r.map_result),
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket> (r => dst (r.result, r.map_result),
 			new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.Defense, 0, PvpRoomMode.Defense, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.All, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 }

@@ -410,7 +410,7 @@ public partial class CommonApi : CommonUtil
 				}
 				// Only add page 0 after the status check, because a failed packet's itemHistory is
 				// never read here.
-				list.AddRange(packet.itemHistory);
+				list.AddRange(packet.dataS);
 				
 				// 複数エクスチェンジパケットにする
 				StartCoroutineForResult(ListupItemSellHistoryTask(1, list), result =>
@@ -448,7 +448,7 @@ public partial class CommonApi : CommonUtil
 					Log.Notice(idx + " It is OK.");
 				// Pages append to the shared list passed in from ListupItemSellHistoryStartByPage,
 				// so that list must not be read until the completion callback runs.
-				itemList.AddRange(packet.itemHistory);
+				itemList.AddRange(packet.dataS);
 			},
 			new ItemSellHistoryByPageRequest(idx, 5),
 			packet => {
@@ -456,8 +456,8 @@ public partial class CommonApi : CommonUtil
 				// history entries the pages hold 5, 5 and 2, and paging stops after the third. If
 				// the total is an exact multiple of 5, one more empty page is fetched before
 				// stopping.
-				if (packet.itemHistory.Length < 5) {
-					Log.Notice("[Exist] packet.itemHistory.Length < 5 : " + packet.itemHistory.Length);
+				if (packet.dataS.Length < 5) {
+					Log.Notice("[Exist] packet.itemHistory.Length < 5 : " + packet.dataS.Length);
 					return true;
 				}
 				return false;

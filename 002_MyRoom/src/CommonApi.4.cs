@@ -311,7 +311,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionClearListResponsePacket>(delegate (MissionClearListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new MissionClearListRequest());
 	}
 	/// <summary>
@@ -321,7 +321,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
-			dst(res.rankings_single);
+			dst(res.single_dataS);
 		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
@@ -331,7 +331,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
-			dst(res.rankings_guild);
+			dst(res.guild_dataS);
 		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
@@ -341,7 +341,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionTotalRankingResponsePacket>(delegate (MissionTotalRankingResponsePacket res)
 		{
-			dst(res.rankings_party);
+			dst(res.party_dataS);
 		}, new MissionTotalRankingRequest(mission_no));
 	}
 	/// <summary>
@@ -351,7 +351,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new MissionBestRankingListRequest(1));
 	}
 	/// <summary>
@@ -361,7 +361,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new MissionBestRankingListRequest(2));
 	}
 	/// <summary>
@@ -371,7 +371,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MissionBestRankingListResponsePacket>(delegate (MissionBestRankingListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new MissionBestRankingListRequest(3));
 	}
 	/// <summary>
@@ -488,7 +488,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleClearListResponsePacket>(delegate (TechnicalBattleClearListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new TechnicalBattleClearListRequestPacket());
 	}
 	/// <summary>
@@ -498,7 +498,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleRankingResponsePacket>(delegate (TechnicalBattleRankingResponsePacket res)
 		{
-			dst(res.rankings_single);
+			dst(res.single_dataS);
 		}, new TechnicalBattleRankingRequestPacket(tech_id, false));
 	}
 	/// <summary>
@@ -510,7 +510,7 @@ public partial class CommonApi : CommonUtil
 		// feeds the single, multi and guild calls.
 		return NetManager.inst.ExchangePacket<TechnicalBattleRankingResponsePacket>(delegate (TechnicalBattleRankingResponsePacket res)
 		{
-			dst(res.rankings_party);
+			dst(res.multi_dataS);
 		}, new TechnicalBattleRankingRequestPacket(tech_id, false));
 	}
 	/// <summary>
@@ -520,7 +520,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleRankingResponsePacket>(delegate (TechnicalBattleRankingResponsePacket res)
 		{
-			dst(res.rankings_guild);
+			dst(res.guild_dataS);
 		}, new TechnicalBattleRankingRequestPacket(tech_id, isLastWeek));
 	}
 	/// <summary>
@@ -532,7 +532,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// Here too, 1, 2 and 3 select single, multi and guild boards. The bool selects last
 			// week's board instead of the current one.
-			dst(res.infos);
+			dst(res.infoS);
 		}, new TechnicalBattleBestRankingListRequest(1, false));
 	}
 	/// <summary>
@@ -542,7 +542,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(delegate (TechnicalBattleBestRankingListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new TechnicalBattleBestRankingListRequest(2, false));
 	}
 	/// <summary>
@@ -552,7 +552,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(delegate (TechnicalBattleBestRankingListResponsePacket res)
 		{
-			dst(res.infos);
+			dst(res.infoS);
 		}, new TechnicalBattleBestRankingListRequest(3, isLastWeek));
 	}
 	/// <summary>
@@ -562,7 +562,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleRankingResponsePacket>(delegate (TechnicalBattleRankingResponsePacket res)
 		{
-			dst(res.rankings_single);
+			dst(res.single_dataS);
 		}, new TechnicalBattleRankingRequestPacket(tech_id, true));
 	}
 }

@@ -27,7 +27,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(dst_obj =>
         {
-            var data = dst_obj.GetRankingArray();
+            var data = dst_obj.infoS;
 
             // 完了通知呼び出し
             dst(data);
@@ -39,7 +39,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<TechnicalBattleBestRankingListResponsePacket>(dst_obj =>
         {
-            var data = dst_obj.GetRankingArray();
+            var data = dst_obj.infoS;
 
             // 完了通知呼び出し
             dst(data);
@@ -56,7 +56,7 @@ public partial class CommonApi : CommonUtil
     // ブラックリスト取得
     public static Coroutine BlackListGetStart(Action<BlackListElement[]> dst)
     {
-        return NetManager.inst.ExchangePacket<BlackListGetResponsePacket>(dst_ => dst(dst_.GetBlackList()), CommonConsts.MakeBlackListGetRequest());
+        return NetManager.inst.ExchangePacket<BlackListGetResponsePacket>(dst_ => dst(dst_.infoS), CommonConsts.MakeBlackListGetRequest());
     }
 
     // ブラックリスト取得 ウェイトダイアログ付き
@@ -64,7 +64,7 @@ public partial class CommonApi : CommonUtil
     {
         // The dialog version also takes a cancel callback, which is passed to the network layer
         // along with the request.
-        return NetManager.inst.ExchangePacketWithDialog<BlackListGetResponsePacket>(dst_ => dst(dst_.GetBlackList()), cancel, CommonConsts.MakeBlackListGetRequest());
+        return NetManager.inst.ExchangePacketWithDialog<BlackListGetResponsePacket>(dst_ => dst(dst_.infoS), cancel, CommonConsts.MakeBlackListGetRequest());
     }
 
     // ブラックリスト変更
@@ -252,7 +252,7 @@ public partial class CommonApi : CommonUtil
     // 地図ワープポイントリストを返す
     public static Coroutine GetMapRadarStart(Action<MapRadarResponsePacket.MapRadarElement[]> dst, float max_radius, float min_radius = 0f)
     {
-        return NetManager.inst.ExchangePacket<MapRadarResponsePacket>(dst_packet => dst(dst_packet.list), CommonConsts.MakeMapRadarRequest(max_radius, min_radius));
+        return NetManager.inst.ExchangePacket<MapRadarResponsePacket>(dst_packet => dst(dst_packet.dataS), CommonConsts.MakeMapRadarRequest(max_radius, min_radius));
     }
 
 
@@ -310,13 +310,13 @@ public partial class CommonApi : CommonUtil
     // ギルドメッセージを取得する
     public static Coroutine GuildMessageListStart(Action<GuildMessageElement[]> dst)
     {
-        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.GetElements()), CommonConsts.MakeGuildMessageListRequest());
+        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.infoS), CommonConsts.MakeGuildMessageListRequest());
     }
     public static Coroutine GuildMessageListStart(Action<GuildMessageElement[], bool> dst, int limit_start, int row_count)
     {
         // fixed_flag is passed along with the elements. The paged request uses limit_start and
         // row_count, while the overload without them uses the default request.
-        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.GetElements(), dst_.fixed_flag), CommonConsts.MakeGuildMessageListRequest(limit_start, row_count));
+        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.infoS, dst_.fixed_flag), CommonConsts.MakeGuildMessageListRequest(limit_start, row_count));
     }
     #endregion
 
@@ -406,7 +406,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<NearCharacterInfoResponse>(packet =>
         {
-            dst(packet.GetCharacterInfoArray());
+            dst(packet.infoS);
         }, CommonConsts.MakeNearCharacterInfoRequest());
     }
 

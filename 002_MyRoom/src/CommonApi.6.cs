@@ -321,7 +321,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<JobStrageRespons>(delegate (JobStrageRespons result)
 		{
-			dst(result.strage_list);
+			dst(result.infoS);
 		}, new JobStrageRequest());
 	}
 
@@ -329,7 +329,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<DungeonClearListResponsePacket>(delegate (DungeonClearListResponsePacket response)
 		{
-			dst(response.list);
+			dst(response.infoS);
 		}, DungeonClearListRequst());
 	}
 
@@ -337,7 +337,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacketWithDialog<DungeonClearListResponsePacket>(delegate (DungeonClearListResponsePacket response)
 		{
-			dst(response.list);
+			dst(response.infoS);
 		}, cancel, DungeonClearListRequst());
 	}
 
@@ -370,7 +370,7 @@ public partial class CommonApi : CommonUtil
         return NetManager.inst.ExchangePacket<SkillBoostListResponsePacket>( 
             delegate( SkillBoostListResponsePacket response )
             {
-                dst( response.list );
+                dst( response.SkillBoostArray );
             },
             new SkillBoostListRequestPacket()
         );

@@ -191,7 +191,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetListingStart(System.Action<PetData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.values), new PetListingRequest());
+		return NetManager.inst.ExchangePacket<PetListingResponse>((PetListingResponse p) => dst(p.infoS), new PetListingRequest());
 	}
 
 	public static YieldInstruction PetDrawAllFromShopStart(System.Action<ServerApiResult> dst)
@@ -231,7 +231,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetCollectionListingStart(Action<PetCollectionData[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.pet_list), new PetCollectionListingRequest());
+		return NetManager.inst.ExchangePacket<PetCollectionListingResponse>((PetCollectionListingResponse p) => dst(p.infoS), new PetCollectionListingRequest());
 	}
 
 	public static YieldInstruction PetDrawFromSpecialEventStart(Action<ServerApiResult> dst, int pet_no)
@@ -276,7 +276,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.wvw_simple_copy_character), new WorldOverInfoGetRequest());
+		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.info), new WorldOverInfoGetRequest());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
@@ -304,7 +304,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine UserRaidListRoomStart(System.Action<long, PvpRoomInfo[]> dst, int serch_organize_type)
 	{
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.info), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.USER_RAID_BATTLE));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.rooms), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.USER_RAID_BATTLE));
 	}
 
 	public static Coroutine UserRaidRewardStart(System.Action<UserRaidRewardResponsePacket> dst, int raid_uid)
