@@ -480,6 +480,6 @@ public partial class CommonApi : CommonUtil {
 	{
 		// dst receives the API result and the map result separately instead of the whole packet.
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket> (r => dst (r.result, r.map_result),
-			new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.Defense, 0, PvpRoomMode.Defense, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.All, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
+			new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.Defense, 0, PvpRoomMode.Defense, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.SEACH_ALL, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 }

@@ -16,9 +16,9 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine DefenseListRoomStart(System.Action<long, PvpRoomInfo[]> dst, int serch_organize_type)
 	{
 		// false and the search organize type go to the shared PvP room-list request, and
-		// PvpRoomMode.DEFENSE limits the list to defense rooms. listNo and roomData are passed to
+		// PvpRoomMode.Defense limits the list to defense rooms. listNo and roomData are passed to
 		// dst unchanged.
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.DEFENSE, 0));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.Defense, 0));
 	}
 
 	/// <summary>
@@ -255,7 +255,7 @@ public partial class CommonApi : CommonUtil
 		// This reuses the PvP room-creation request with the TOTAL_POINT_RANKING_EVENT rule and
 		// room mode. Team type NONE, an empty string, and zero/false fill the PvP-only options, so
 		// only the limits passed in here vary between rooms.
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet.result, MapApiResult.None), new PvpMakeRoomRequest(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.NONE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((packet) => dst(packet.result, packet.map_result), new PvpMakeRoomRequest(map_no, maximum_join, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TOTAL_POINT_RANKING_EVENT, 0, PvpRoomMode.TotalPointRanking, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, limit_rein_min, limit_rein_max, string.Empty, false, 0, combatPowerMin, combatPowerMax));
 	}
 
 	/// <summary>
@@ -266,7 +266,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// Same request as DefenseListRoomStart, differing only in the room mode, so the two lists
 		// never mix.
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.TOTAL_POINT_RANKING_EVENT, 0));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((packet) => dst(packet.waitTime, packet.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.TotalPointRanking, 0));
 	}
 
 	/// <summary>

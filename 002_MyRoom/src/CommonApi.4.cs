@@ -86,16 +86,15 @@ public partial class CommonApi : CommonUtil
 		return new UnityEngine.WWW(url);
 	}
 	/// <summary>
-	/// Creates a room in PVE_STAGE mode, not a PvP mode, even though the method name says Pvp. The
-	/// trailing request fields are sent as false and zeros, and roomName is passed through as
-	/// given.
+	/// Creates a PvP room. The trailing request fields are sent as false and zeros, and roomName is
+	/// passed through as given.
 	/// </summary>
 	public static Coroutine PvpMakeRoomStart(Action<ServerApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int id, int limit_lv_min, int limit_lv_max, bool inspection_ok, PvRuleElement.TeamType teamType, bool countMode, int limit_rein_min, int limit_rein_max, string roomName)
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(res.result);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVE_STAGE, id, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, roomName, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.Pvp, id, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, roomName, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Official rooms are always created with the inspection flag set to true, no team split, count
@@ -107,7 +106,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(res.result);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.PVP_OFFICIAL, tournament_no, limit_lv_min, limit_lv_max, true, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.Officialpvp, tournament_no, limit_lv_min, limit_lv_max, true, PvRuleElement.TeamType.FREE, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -117,7 +116,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.PVE_STAGE, search_teamType, is_count_mode));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.Pvp, search_teamType, is_count_mode));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -129,7 +128,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, 0, PvpRoomMode.PVE_STAGE, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, 0, PvpRoomMode.Pvp, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -139,7 +138,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.Officialpvp, touNo));
 	}
 	/// <summary>
 	/// Room list acquisition
@@ -149,7 +148,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(is_inspection, serch_organize_type, PvpRoomMode.PVP_OFFICIAL, touNo));
+		}, new PvpListRequest(is_inspection, serch_organize_type, PvpRoomMode.Officialpvp, touNo));
 	}
 	/// <summary>
 	/// Room detailed information acquisition
@@ -302,7 +301,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.MISSION_ROOM, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.Mission, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// Sub-mob clear list acquisition
@@ -382,7 +381,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(res.result);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.EVOLUTION, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.EvolutionDungeon, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Evolution Dungeon Room Listand
@@ -392,7 +391,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// Evolution Dungeon Room Listand
@@ -404,20 +403,17 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, cancel, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EVOLUTION, PvRuleElement.TeamType.All, false));
+		}, cancel, new PvpListRequest(false, serch_organize_type, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// Special defeat quest room rondemake
 	/// </summary>
 	public static Coroutine SpecialDefeatQuestMakeRoomStart(Action<ServerApiResult, MapApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int mission_no, int limit_lv_min, int limit_lv_max)
 	{
-		// The response is passed twice, once wrapped in ServerApiResult and once cast to
-		// MapApiResult. The cast depends on PvpMakeRoomResponsePacket being convertible to that
-		// type.
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res), (MapApiResult)res);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.SPECIAL_DEFEAT_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+			dst(res.result, res.map_result);
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.SPECIAL_DEFEAT_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// Special defeat quest room list
@@ -427,7 +423,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.SPECIAL_DEFEAT_QUEST, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.SPECIAL_DEFEAT_QUEST, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// World boss quest room rondemake
@@ -436,8 +432,8 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
-			dst(new ServerApiResult(res), (MapApiResult)res);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.WORLD_BOSS_QUEST, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, 0, -1, string.Empty, false, 0, 0, 0));
+			dst(res.result, res.map_result);
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.WorldBossQuest, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, 0, -1, string.Empty, false, 0, 0, 0));
 	}
 	/// <summary>
 	/// World boss quest room list
@@ -447,7 +443,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.WORLD_BOSS_QUEST, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.WorldBossQuest, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// The rule is always TECHNICAL_BATTLE with option 0. Unlike the other room makers, this one
@@ -459,7 +455,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(delegate (PvpMakeRoomResponsePacket res)
 		{
 			dst(res.result);
-		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TECHNICAL_BATTLE, 0, PvpRoomMode.TECHNICAL_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.No, false, partyOnly, isGuildOnly, limit_rein_min, limit_rein_max, campaignId, combatMin, combatMax));
+		}, new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, FieldVsRule.TECHNICAL_BATTLE, 0, PvpRoomMode.TechnicalBattle, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, partyOnly, isGuildOnly, limit_rein_min, limit_rein_max, campaignId, combatMin, combatMax));
 	}
 	/// <summary>
 	/// Technical battle room list
@@ -469,7 +465,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate (PvpListRoomResponsePacket res)
 		{
 			dst(res.waitTime, res.rooms);
-		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.TECHNICAL_BATTLE, PvRuleElement.TeamType.All, false));
+		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.SEACH_ALL, false));
 	}
 	/// <summary>
 	/// Direct test --Get battle results

@@ -299,12 +299,12 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine UserRaidMakeRoomStart(Action<ServerApiResult, MapApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int mission_no, int limit_lv_min, int limit_lv_max)
 	{
 		bool free_join = false;
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((PvpMakeRoomResponsePacket p) => dst(p, p.info.com_api_result), PvpMakeRoomPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.USER_RAID_BATTLE, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.LOCAL, false, 0, -1, string.Empty, free_join, 0, 0, 0));
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((PvpMakeRoomResponsePacket p) => dst(p, p.info.com_api_result), PvpMakeRoomPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.UserRaid, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.LOCAL, false, 0, -1, string.Empty, free_join, 0, 0, 0));
 	}
 
 	public static Coroutine UserRaidListRoomStart(System.Action<long, PvpRoomInfo[]> dst, int serch_organize_type)
 	{
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.rooms), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.USER_RAID_BATTLE));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.rooms), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.UserRaid));
 	}
 
 	public static Coroutine UserRaidRewardStart(System.Action<UserRaidRewardResponsePacket> dst, int raid_uid)

@@ -593,19 +593,19 @@ public partial class NetManager : MonoBehaviour
                     case PvpRoomMode.EvolutionDungeon:
                         yield return EvolutionDungeonController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.QuestMap:
+                    case PvpRoomMode.MapQuest:
                         yield return QuestMapController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.OfficialPvp:
+                    case PvpRoomMode.Officialpvp:
                         yield return OfficialPvController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.QuestWorldBoss:
+                    case PvpRoomMode.WorldBossQuest:
                         yield return QuestWorldBossMapController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.CooperationDungeon:
+                    case PvpRoomMode.Challenge:
                         yield return CDgnController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.TechBattle:
+                    case PvpRoomMode.TechnicalBattle:
                         yield return TechBattleRoomController.Create(roomDetailInfo.Value);
                         break;
                     case PvpRoomMode.UserRaid:

@@ -110,7 +110,7 @@ public partial class NetManager : MonoBehaviour {
 		string defenseBgmName = null;
 		if (roomDetailInfo.HasValue) {
 			var roomDetail = roomDetailInfo.Value;
-			if (roomDetail.roomMode == PvpRoomMode.DEFENSE) {
+			if (roomDetail.roomMode == PvpRoomMode.Defense) {
 				DefenseElement defenseElement = GlobalResources.GLOBAL_RESOURCES.defenseData.ValueWhere(x => x.no == roomDetail.any_master_id);
 				DefenseController.AddLoadResourcePaths(defenseElement, loadFileList, fielddata);
 				defenseBgmName = DefenseController.GetInitialBgmNameOrNull(roomDetail, defenseElement);
