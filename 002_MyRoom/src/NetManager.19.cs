@@ -13,7 +13,7 @@ public partial class NetManager : MonoBehaviour
     public void DeleteChrInfoResponsePacket(MobInfoResponsePacket response, NetManager manager)
     {
         // Logout runs only if one of the own characters holds that seat.
-        if (manager.charaInfoRequestList.Exists(item => (int)item.seatId == response.inSeatNumber))
+        if (manager.charaInfoRequestList.Exists(item => item.seatId == response.inSeatNumber))
         {
             LogoutStart();
         }
@@ -26,7 +26,7 @@ public partial class NetManager : MonoBehaviour
     {
         // Only the first entry with the seat is removed; nothing happens if the seat is not in the
         // list.
-        int index = manager.charaInfoRequestList.FindIndex(item => (int)item.seatId == response.inSeatNumber);
+        int index = manager.charaInfoRequestList.FindIndex(item => item.seatId == response.inSeatNumber);
         if (index >= 0)
         {
             manager.charaInfoRequestList.RemoveAt(index);

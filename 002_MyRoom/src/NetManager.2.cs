@@ -5,8 +5,8 @@ public partial class NetManager : MonoBehaviour
 {
     private void MoveCharacter(
       SeatNo inSeatNumber,
-      Vector3? pos,
-      Vector3? rot,
+      Vector3? pos = null,
+      Vector3? rot = null,
 
       bool force_prefer=false,bool ignore_range = false)
     {
@@ -169,7 +169,7 @@ public partial class NetManager : MonoBehaviour
     /// near threshold or at or past the far one. Otherwise returns the squared horizontal distance
     /// to rate nearness.
     /// </summary>
-    private float CalcDisplayPriority(SeatNo seatId, Vector3 position, FieldPlayerController fieldPlayerCtrl, bool isIgnoreRange)
+    private float CalcDisplayPriority(SeatNo seatId, Vector3 position, FieldPlayerController fieldPlayerCtrl, bool isIgnoreRange = false)
     {
         if (isIgnoreRange)
             return -1f;

@@ -8,6 +8,13 @@ public partial class NetManager : MonoBehaviour {
 	private static Dictionary<string,int> commandIndexTable;
 
 	/// <summary>
+	/// ギルド除名の通知ウィンドウを閉じたら、開く前に隠したメインUIを戻す
+	/// </summary>
+	private void OnGuildRemovedWindowClosed(bool result){
+		UIManager.MainUIVisible=true;
+	}
+
+	/// <summary>
 	/// Runs one server-pushed command. The name is mapped to a case index and the strings in argS
 	/// are parsed per case. Parse errors and too few arguments are not caught here, so they throw
 	/// to the caller.

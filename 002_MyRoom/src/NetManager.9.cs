@@ -156,7 +156,7 @@ public partial class NetManager : MonoBehaviour
 		MovePosShortResponsePacket response = (MovePosShortResponsePacket)packet;
 
 		// Named arguments leave rotation at its default, so this packet moves position only.
-		this.MoveCharacter(response.inSeatNumber, response.pos, forcePrefer: response.force_prefer, ignoreRange: response.ignore_range);
+		this.MoveCharacter(response.inSeatNumber, response.pos, force_prefer: response.force_prefer, ignore_range: response.ignore_range);
 	}
 
 	void ExcuteSystemPacketEvent_PACKET_TYPE_MOVE_DIR_Y(PacketType packetType, ResponsePacket packet)
@@ -166,7 +166,7 @@ public partial class NetManager : MonoBehaviour
 		MoveDirResponsePacket response = (MoveDirResponsePacket)packet;
 		// Only the Y rotation is sent; position is left at its default so the character turns in
 		// place.
-		this.MoveCharacter( response.inSeatNumber, rot: new Vector3(0.0f, response.inRotY, 0.0f), forcePrefer: response.force_prefer, ignoreRange: response.ignore_range);
+		this.MoveCharacter( response.inSeatNumber, rot: new Vector3(0.0f, response.inRotY, 0.0f), force_prefer: response.force_prefer, ignore_range: response.ignore_range);
 	}
 
 	void ExcuteSystemPacketEvent_PACKET_TYPE_FORCE_WARP(PacketType packetType, ResponsePacket packet)
