@@ -278,6 +278,15 @@ public partial class CommonUtilBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>XML のバイト列を読む. 読めなければ例外.</summary>
+	public static T LoadFromXmlBinThrowsException<T>(byte[] bytes)
+	{
+		using (var stream = new MemoryStream(bytes))
+		{
+			return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(stream);
+		}
+	}
+
 	/// <summary>obj を XML ファイルに保存する.</summary>
 	public static void SaveToXml<T>(string path, T obj)
 	{

@@ -177,6 +177,19 @@ public static class GameConstants
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";
 	public const string WebAPIPathStartupAll = WebAPIPathApi + "startup/all";
 
+	/// <summary>起動時にダウンロードする設定ファイル (ホストは WebAPIHttpHost).</summary>
+	public static string GetTorrelixSettingXmlURL(LanguageType language)
+	{
+		return WebAPIHttpHost + "setting/TorrelixSetting_" + language + ".xml";
+	}
+	public static string GetTorrelixSettingXmlURLForDevelop()
+	{
+		return WebAPIHttpHost + "setting/develop/TorrelixSetting.xml";
+	}
+	public static string TorrelixSettingFileCDNURL { get { return WebAPIHttpHost + "cdn/setting/TorrelixSetting.xml"; } }
+	public static string PlannerSettingFileURL { get { return WebAPIHttpHost + "setting/PlannerSetting.xml"; } }
+	public static string PlannerSettingFileURLForDevelop { get { return WebAPIHttpHost + "setting/develop/PlannerSetting.xml"; } }
+
 	/// <summary>ストアのページ. 設定ファイルのもの.</summary>
 	public static string MarketURL { get { return TorrelixSetting.Instance.MarketUrlOnPlatform; } }
 
