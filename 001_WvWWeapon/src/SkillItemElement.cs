@@ -25,6 +25,23 @@ public class SkillItemElement
 		MOTION,
 	}
 
+	/// <summary>
+	/// The dual-wield types that usedDualType holds; each maps to weapon category 150 + its value.
+	/// </summary>
+	public enum DualWeaponType
+	{
+		Type1 = 1,
+		Type2,
+		Type3,
+		Type4,
+		Type5,
+		Type6,
+		Type7,
+		Type8,
+		Type9,
+		Type10,
+	}
+
 	public int skill_item_no;
 	public string japanese_name;
 	public int skill_level;

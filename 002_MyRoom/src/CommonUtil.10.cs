@@ -77,52 +77,52 @@ public partial class CommonUtil : CommonApiBase
     public static IEnumerator GetEquipPoint(Action<EquipPutOnRequestPacket.EquipPoint> ret, int equipItemNo, InventoryListResponsePacket.Bag[] bag_items)
     {
         // Every case assigns the point, so this start value is kept only on the subkind 4 branch
-        // of kind 7, which returns RIGHT_HAND.
-        EquipPutOnRequestPacket.EquipPoint point = EquipPutOnRequestPacket.EquipPoint.RIGHT_HAND;
+        // of kind 7, which returns WEAPON_MAIN.
+        EquipPutOnRequestPacket.EquipPoint point = EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN;
         ItemElement equip_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipItemNo);
 
         switch (((ItemElementBase)equip_item).itemKind)
         {
             case 2:
             case 6:
-                point = EquipPutOnRequestPacket.EquipPoint.RIGHT_HAND;
+                point = EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN;
                 break;
             case 3:
                 if (((ItemElementBase)equip_item).itemsubKind == 52)
                 {
-                    point = EquipPutOnRequestPacket.EquipPoint.LEFT_HAND;
+                    point = EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB;
                 }
                 else if (((ItemElementBase)equip_item).itemsubKind == 4)
                 {
-                    point = EquipPutOnRequestPacket.EquipPoint.HEAD;
+                    point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 }
                 else
                 {
-                    point = EquipPutOnRequestPacket.EquipPoint.BODY;
+                    point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 }
                 break;
             case 7:
                 if (((ItemElementBase)equip_item).itemsubKind == 52)
                 {
-                    point = EquipPutOnRequestPacket.EquipPoint.LEFT_HAND;
+                    point = EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB;
                 }
                 else if (((ItemElementBase)equip_item).itemsubKind == 4)
                 {
                     // The fetched list is discarded; this branch only waits for the request and
-                    // leaves the point at RIGHT_HAND.
+                    // leaves the point at WEAPON_MAIN.
                     yield return GetEquipList((list) => { });
                 }
                 else
                 {
-                    point = EquipPutOnRequestPacket.EquipPoint.BODY;
+                    point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 }
                 break;
             case 4:
             case 5:
-                point = EquipPutOnRequestPacket.EquipPoint.BODY;
+                point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 break;
             default:
-                point = EquipPutOnRequestPacket.EquipPoint.BODY;
+                point = EquipPutOnRequestPacket.EquipPoint.AUTO;
                 break;
         }
 
@@ -171,7 +171,7 @@ public partial class CommonUtil : CommonApiBase
 
         // Non-left-hand slots are always sent; the left hand goes through only when the main-hand
         // item allows dual equip.
-        if (point != EquipPutOnRequestPacket.EquipPoint.LEFT_HAND || (equipped_item != null && ((ItemElementBase)equipped_item).dualEquip))
+        if (point != EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB || (equipped_item != null && ((ItemElementBase)equipped_item).dualEquip != 0))
         {
             yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>((dst) => equipPutOnResPacket = dst, new EquipPutOnRequestPacket(equip_bag.itemUniqueNo, (int)point.Value));
         }

@@ -39,7 +39,7 @@ public partial class CommonUtil : CommonApiBase
                 // WEP_TYPE_WEAK adjustment, so item-data-only callers still get an adjusted range.
                 // When a packet is present but no type, the raw range is shown without any
                 // adjustment or upgrade bonus.
-                type = GlobalResources.GLOBAL_RESOURCES.wepTypeData[ItemDescription.WEP_TYPE_WEAK];
+                type = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(ItemDescription.WEP_TYPE_WEAK);
             }
 
             if (type != null)
@@ -67,7 +67,7 @@ public partial class CommonUtil : CommonApiBase
                 }
             }
 
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, GameConstants.NEW_LINE);
         }
 
         // 魔法攻撃計算
@@ -81,7 +81,7 @@ public partial class CommonUtil : CommonApiBase
             {
                 // Same fallback as for physical attack; type may already have been set there, so
                 // it is not looked up twice.
-                type = GlobalResources.GLOBAL_RESOURCES.wepTypeData[ItemDescription.WEP_TYPE_WEAK];
+                type = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(ItemDescription.WEP_TYPE_WEAK);
             }
 
             if (type != null)
@@ -103,7 +103,7 @@ public partial class CommonUtil : CommonApiBase
                 }
             }
 
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, GameConstants.NEW_LINE);
         }
 
         return text;
@@ -148,7 +148,7 @@ public partial class CommonUtil : CommonApiBase
             maxATK += upPhysicUpVal;
             minATK += upPhysicUpVal;
 
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, GameConstants.NEW_LINE);
         }
 
         // 魔法攻撃
@@ -171,7 +171,7 @@ public partial class CommonUtil : CommonApiBase
             maxMATK += upMagicUpVal;
             minMATK += upMagicUpVal;
 
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, GameConstants.NEW_LINE);
         }
 
         return text;
@@ -188,7 +188,7 @@ public partial class CommonUtil : CommonApiBase
         string text = string.Empty;
 
         // Weapons yield no defence text, so callers can call this for any item kind.
-        if (ele != null && IsWeapon(ele))
+        if (ele != null && ele.isWeapon)
         {
             return text;
         }
@@ -213,12 +213,12 @@ public partial class CommonUtil : CommonApiBase
         // 物理防御
         if (DEF != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.PHYSIC_DEF), DEF, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.PHYSIC_DEF), DEF, GameConstants.NEW_LINE);
         }
         // 魔法防御
         if (MDEF != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.MAGIC_DEF), MDEF, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.MAGIC_DEF), MDEF, GameConstants.NEW_LINE);
         }
 
         return text;
@@ -231,7 +231,7 @@ public partial class CommonUtil : CommonApiBase
     {
         string text = string.Empty;
 
-        if (IsWeapon(Item))
+        if (Item.isWeapon)
         {
             return text;
         }
@@ -297,7 +297,7 @@ public partial class CommonUtil : CommonApiBase
 
         if (ele != null)
         {
-            // Only items of kind 2 get the range adjustment, always with the type at index 1 and
+            // Only items of kind 2 get the range adjustment, always with weapon type 1 and
             // no upgrade bonus; other kinds show their raw attack values.
             if(ele.itemKind == 2)
             {
@@ -307,7 +307,7 @@ public partial class CommonUtil : CommonApiBase
                 maxMATK = ele.maxMATK;
 
                 // タイプ情報
-                WeaponTypeElement type = GlobalResources.GLOBAL_RESOURCES.wepTypeData[1];
+                WeaponTypeElement type = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(1);
 
                 // 物理攻撃幅
                 int rangeATK = maxATK - minATK;
@@ -335,57 +335,57 @@ public partial class CommonUtil : CommonApiBase
         // 物理攻撃
         if (minATK != 0 || maxATK != 0)
         {
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.PHYSIC_ATK), minATK, maxATK, GameConstants.NEW_LINE);
         }
         // 魔法攻撃
         if (minMATK != 0 || maxMATK != 0)
         {
-            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}～{3}{4}", text, StringTable.GetString(StringTable.TableData.MAGIC_ATK), minMATK, maxMATK, GameConstants.NEW_LINE);
         }
         // 物理防御
         if (DEF != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.PHYSIC_DEF), DEF, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.PHYSIC_DEF), DEF, GameConstants.NEW_LINE);
         }
         // 魔法防御
         if (MDEF != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.MAGIC_DEF), MDEF, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.MAGIC_DEF), MDEF, GameConstants.NEW_LINE);
         }
         // 感知力(HP)
         if (HP != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_HP), HP, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_HP), HP, GameConstants.NEW_LINE);
         }
         // 感知力(SP)
         if (SP != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_SP), SP, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_SP), SP, GameConstants.NEW_LINE);
         }
         // 感知力(力)
         if (STR != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_POWER), STR, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_POWER), STR, GameConstants.NEW_LINE);
         }
         // 感知力(知力)
         if (INT != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_INTELLI), INT, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_INTELLI), INT, GameConstants.NEW_LINE);
         }
         // 感知力(体力)
         if (VIT != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_PHYSICAL), VIT, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_PHYSICAL), VIT, GameConstants.NEW_LINE);
         }
         // 感知力(精神)
         if (MEN != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_MIND), MEN, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_MIND), MEN, GameConstants.NEW_LINE);
         }
         // 攻撃速度
         if (DEX != 0)
         {
-            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_DEX), DEX, CommonTag.NEW_LINE);
+            text = string.Format("{0}{1}{2}{3}", text, StringTable.GetString(StringTable.TableData.SENSO_RC_DEX), DEX, GameConstants.NEW_LINE);
         }
 
         return text;

@@ -17,9 +17,9 @@ public partial class CommonUtil : CommonApiBase
 	{
 		CommonUtil.CreateUITouchMask(-400);
 
-		WebViewShopWindow window = CommonApiBase.CreateUi(UIWindowConstants.OVERLAY_WINDOWS + UIWindowConstants.WEBVIEW_SHOP_WINDOW_NAME).GetComponent<WebViewShopWindow>();
+		WebViewShopWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window_WebViewShop", false).GetComponent<WebViewShopWindow>();
 		window.transform.position = new Vector3(0.0f, 0.0f, -500.0f*window.transform.lossyScale.z);
-		window.URL = DataDefine.SHOP_URL;
+		window.URL = GameConstants.WebAPIHttpHost + "shop";
 		string title = StringTable.GetStringTable (StringTable.TableData.OTHER_SHOP);
 
         // Only appends the notice while the bonus is already claimed; otherwise the plain shop
@@ -84,7 +84,7 @@ public partial class CommonUtil : CommonApiBase
 			// result closes silently and leaves the flag false for a later retry.
 			if (get != false)
 			{
-		        GameObject window_ok = CreateUi(UIWindowConstants.OVERLAY_WINDOWS, DataDefine.COMMON_OK_WINDOW_PATH);
+		        GameObject window_ok = CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 	            OKWindow o_win = window_ok.AddComponent<OKWindow>();
 	            o_win.SetModal();
 	            o_win.SetAutoDestroyFlag(true);

@@ -177,6 +177,9 @@ public static class GameConstants
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";
 	public const string WebAPIPathStartupAll = WebAPIPathApi + "startup/all";
 
+	/// <summary>表示テキストの改行.</summary>
+	public const string NEW_LINE = "\n";
+
 	/// <summary>起動時にダウンロードする設定ファイル (ホストは WebAPIHttpHost).</summary>
 	public static string GetTorrelixSettingXmlURL(LanguageType language)
 	{
