@@ -51,6 +51,14 @@ public class WvWObjectData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>
+	/// Whether a row has this id (the monster number of the object).
+	/// </summary>
+	public bool ContainsKey(int id)
+	{
+		return FindByID(id) != null;
+	}
+
 	public void Clear()
 	{
 		elements = null;

@@ -61,7 +61,7 @@ public partial class FieldPlayerController : MonoBehaviour
         {
             byte rightWeaponType = emotionEle.weapon_category != 0 ? byte.MaxValue : rightAvatarWeaponType;
             byte dualWeaponType = emotionEle.weapon_category != 0 ? (byte)0 : dualAvatarWeaponType;
-            SysmotionElement motion = gr.sysMotionData.GetMotion((byte)ava.sex_no, rightWeaponType, dualWeaponType, emotionEle.motion_type2);
+            SysmotionElement motion = gr.sysMotionData.findElem((byte)ava.sex_no, rightWeaponType, dualWeaponType, emotionEle.motion_type2);
             AnimPlayWrapper(motion);
             isEmotioning = true;
             WeaponDispChange(false);

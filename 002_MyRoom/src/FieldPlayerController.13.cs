@@ -29,10 +29,10 @@ public partial class FieldPlayerController : MonoBehaviour
 
         // With a weapon category set, 0xFF and 0 are passed instead of the avatar's weapon types,
         // so the motion lookup is not keyed to the equipped weapons.
-        byte right_weapon_type = in_emotionEle.weapon_category == WEAPON_CATEGORY.None ? rightAvatarWeaponType : (byte)0xFF;
-        byte left_weapon_type = in_emotionEle.weapon_category == WEAPON_CATEGORY.None ? dualAvatarWeaponType : (byte)0;
+        byte right_weapon_type = in_emotionEle.weapon_category == 0 ? rightAvatarWeaponType : (byte)0xFF;
+        byte left_weapon_type = in_emotionEle.weapon_category == 0 ? dualAvatarWeaponType : (byte)0;
 
-        SysmotionElement emotionMotion1SysEle = gr.sysMotionData.GetSysMotion((byte)(ava.sex_no), right_weapon_type, left_weapon_type, in_emotionEle.motion_type1);
+        SysmotionElement emotionMotion1SysEle = gr.sysMotionData.findElem((byte)(ava.sex_no), right_weapon_type, left_weapon_type, in_emotionEle.motion_type1);
         string sMotion1Name = emotionMotion1SysEle != null ? emotionMotion1SysEle.motion_name : null;
         float motion_1_fale_wait_time = in_emotionEle.motion1_playTime;
         AnimPlayWrapper(emotionMotion1SysEle);
@@ -139,12 +139,12 @@ public partial class FieldPlayerController : MonoBehaviour
             return;
         }
 
-        byte right_weapon_type = emotionEle.weapon_category == WEAPON_CATEGORY.None ? this.rightAvatarWeaponType : (byte)0xFF;
-        byte left_weapon_type = emotionEle.weapon_category == WEAPON_CATEGORY.None ? dualAvatarWeaponType : (byte)0;
+        byte right_weapon_type = emotionEle.weapon_category == 0 ? this.rightAvatarWeaponType : (byte)0xFF;
+        byte left_weapon_type = emotionEle.weapon_category == 0 ? dualAvatarWeaponType : (byte)0;
         float motion_3_fale_wait_time = emotionEle.motion3_playTime;
 
         // 停止後モーション取得
-        SysmotionElement emotionMotion3SysEle = gr.sysMotionData.GetSysMotion((byte)(ava.sex_no), right_weapon_type, left_weapon_type, emotionEle.motion_type3);
+        SysmotionElement emotionMotion3SysEle = gr.sysMotionData.findElem((byte)(ava.sex_no), right_weapon_type, left_weapon_type, emotionEle.motion_type3);
 
         // 停止後モーションが登録されている場合
         if (emotionMotion3SysEle != null)

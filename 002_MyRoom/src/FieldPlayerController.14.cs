@@ -40,7 +40,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		isSheathMotion = true;
 		sheatheStartTime = Time.realtimeSinceStartup;
 
-		SysmotionElement ele = gr.sysMotionData.Find((byte)ava.sex_no, this.rightAvatarWeaponType, this.dualAvatarWeaponType, Module.gxm<string>(3147830197u));
+		SysmotionElement ele = gr.sysMotionData.findElem((byte)ava.sex_no, this.rightAvatarWeaponType, this.dualAvatarWeaponType, Module.gxm<string>(3147830197u));
 		AnimCrossFadeWrapper(ele);
 		string motionName = (ele != null) ? ele.motion_name : null;
 

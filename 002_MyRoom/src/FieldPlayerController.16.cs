@@ -22,6 +22,10 @@ public partial class FieldPlayerController : MonoBehaviour
         InvokeSkill,
         EmotionStart,
         EmotionEnd,
+        WeaponChange,
+        Menu,
+        /// <summary>種類の数. 入力ではない.</summary>
+        End,
     }
 
     public enum ActionAnimationType

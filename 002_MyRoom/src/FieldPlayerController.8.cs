@@ -329,14 +329,14 @@ public partial class FieldPlayerController : MonoBehaviour
         SysmotionElement ele = null;
         if (this.isSheathe)
         {
-            ele = this.gr.sysMotionData.GetElement((byte)this.ava.sex_no, 255, 0, motionName);
+            ele = this.gr.sysMotionData.findElem((byte)this.ava.sex_no, 255, 0, motionName);
         }
         else
         {
             // The sexed motion lookup uses the name without its first three characters, so
             // motionName must be at least three long on this path or Substring throws; the
             // sheathed lookup above passes the full name with weapon category 255 and dual type 0.
-            ele = this.gr.sysMotionData.GetElement((byte)this.ava.sex_no, this.equip_weapon_category, this.dual_weapon_type, motionName.Substring(3));
+            ele = this.gr.sysMotionData.findElem((byte)this.ava.sex_no, this.equip_weapon_category, this.dual_weapon_type, motionName.Substring(3));
         }
 
         if (ele != null)

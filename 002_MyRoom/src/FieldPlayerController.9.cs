@@ -43,17 +43,17 @@ public partial class FieldPlayerController : MonoBehaviour
         switch(atype)
         {
           case ActionAnimationType.None: return null;
-          case ActionAnimationType.Standby: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_idle_sheathe") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_idle"));
-          case ActionAnimationType.Walk: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_walk_sheathe") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_walk"));
-          case ActionAnimationType.Run: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_run_sheathe") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_run"));
-          case ActionAnimationType.JumpBegin: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_jump_a") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_jump_a"));
-          case ActionAnimationType.Jumping: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_jump_b") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_jump_b"));
-          case ActionAnimationType.JumpEnd: return (isSheathe ? gr.sysMotionData.GetSysMotion((byte)ava.sex_no, 255, 0, "sys_jump_c_sheathe") : gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_jump_c"));
-          case ActionAnimationType.Step: return gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_jump_step");
-          case ActionAnimationType.Dead: return gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_dead_b");
-          case ActionAnimationType.DeadDown: return gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_dead_d");
-          case ActionAnimationType.Damage: return gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_damage");
-          case ActionAnimationType.Blowed: return gr.sysMotionData.GetSysMotion((byte)ava.sex_no, rIdx, lIdx, "sys_damage");
+          case ActionAnimationType.Standby: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_idle_sheathe") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_idle"));
+          case ActionAnimationType.Walk: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_walk_sheathe") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_walk"));
+          case ActionAnimationType.Run: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_run_sheathe") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_run"));
+          case ActionAnimationType.JumpBegin: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_jump_a") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_jump_a"));
+          case ActionAnimationType.Jumping: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_jump_b") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_jump_b"));
+          case ActionAnimationType.JumpEnd: return (isSheathe ? gr.sysMotionData.findElem((byte)ava.sex_no, 255, 0, "sys_jump_c_sheathe") : gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_jump_c"));
+          case ActionAnimationType.Step: return gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_jump_step");
+          case ActionAnimationType.Dead: return gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_dead_b");
+          case ActionAnimationType.DeadDown: return gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_dead_d");
+          case ActionAnimationType.Damage: return gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_damage");
+          case ActionAnimationType.Blowed: return gr.sysMotionData.findElem((byte)ava.sex_no, rIdx, lIdx, "sys_damage");
         }
       }
 

@@ -596,10 +596,10 @@ public partial class FieldPlayerController : MonoBehaviour
 	int inputTypeQueueCnt;
 	readonly ActionInputType[] stateOrder = new ActionInputType[]
 	{
-		ActionInputType.Jump,
-		ActionInputType.Action,
+		ActionInputType.JumpFrom,
+		ActionInputType.InvokeSkill,
 		ActionInputType.Rolling,
-		ActionInputType.Weapon,
+		ActionInputType.WeaponChange,
 		ActionInputType.Menu,
 	};
 

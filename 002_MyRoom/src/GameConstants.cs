@@ -140,6 +140,31 @@ public static class GameConstants
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
 	/// <summary>定数マスタの転生回数上限の名前.</summary>
 	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
+	/// <summary>定数マスタのアイテムのスロット数の既定値の名前.</summary>
+	public const string DEFAULT_ITEM_SLOT_CAPACITY = "DefaultItemSlotCapacity";
+	/// <summary>定数マスタのモブの表示切替を使うか(1 で使う)の名前.</summary>
+	public const string MOB_HIDE_ON_OFF_FLAG = "MobHideOnOffFlag";
+	/// <summary>定数マスタのモブの死亡時に透明にしていく演出を使うか(0 より大で使う)の名前.</summary>
+	public const string USE_MOB_DEAD_TRANSPARENT_EFFECT = "UseMobDeadTransparentEffect";
+
+	/// <summary>アイテムのスロット数. GameSystem の起動時に定数マスタから読む.</summary>
+	public static int SLOT_CAP = 2;
+
+	/// <summary>地面に合わせるとき上下に探す距離.</summary>
+	public const float GROUND_ADJUST_Y = 10f;
+
+	/// <summary>キャラクターの腰のボーン名.</summary>
+	public const string SKELTON_HIP = "Hips";
+
+	/// <summary>攻撃判定が当たる相手(ビットの組み合わせ).</summary>
+	[System.Flags]
+	public enum HitTargetType
+	{
+		Own = 1,
+		Enemy = 2,
+		Party = 4,
+		MyParty = 8,
+	}
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";

@@ -191,10 +191,10 @@ public partial class PlayerController : FieldPlayerController
         // Time.time reaches this value.
         deadRemTime = Time.time + deadAnimTime;
 
-        SysmotionElement selectedMotionElement = gr.sysMotionData.Select((byte)ava.sex_no, equip_weapon_category, dual_weapon_type, "DEAD_START");
+        SysmotionElement selectedMotionElement = gr.sysMotionData.findElem((byte)ava.sex_no, equip_weapon_category, dual_weapon_type, "DEAD_START");
         string deadMotName = selectedMotionElement?.motion_name;
 
-        SysmotionElement endSelectedMotionElement = gr.sysMotionData.Select((byte)ava.sex_no, equip_weapon_category, dual_weapon_type, "DEAD_END");
+        SysmotionElement endSelectedMotionElement = gr.sysMotionData.findElem((byte)ava.sex_no, equip_weapon_category, dual_weapon_type, "DEAD_END");
         string endDeadMotName = endSelectedMotionElement?.motion_name;
 
         if (!isDowned)
@@ -263,7 +263,7 @@ public partial class PlayerController : FieldPlayerController
 
         skillContoroler.StopSkill();
 
-        SysmotionElement selectedMotionElement = gr.sysMotionData.Select((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "IDLING");
+        SysmotionElement selectedMotionElement = gr.sysMotionData.findElem((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "IDLING");
         string motName = selectedMotionElement?.motion_name;
 
         // A default of one second is used when the idling clip is not loaded, so the damage annul
@@ -276,7 +276,7 @@ public partial class PlayerController : FieldPlayerController
             motTime = motAnimationClip.length;
 
             AnimCrossFadeWrapper(selectedMotionElement, 0.3f);
-            charAnim.CrossFadeQueued(gr.sysMotionData.SelectMotionName((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "REVIVAL"), 0.3f, QueueMode.CompleteOthers);
+            charAnim.CrossFadeQueued(gr.sysMotionData.findMotionID((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "REVIVAL"), 0.3f, QueueMode.CompleteOthers);
         }
 
         if (DefenseController.instance)

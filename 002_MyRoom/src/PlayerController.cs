@@ -200,31 +200,16 @@ public partial class PlayerController : FieldPlayerController
 	
 	public IEnumerator LoadSkillBoostList( ) {
 		// SkillBoost情報の読込
-		{
-			JSONNode node = null;
-			
-			// 通信
-			// Query入っていてもキャッシュ見たいから
-			
-			yield return DataLinkScriptObject.LoadCoroutine( s => node = s, null, s => { Debug.LogError( "Load_SkillBoost_Error" );} );
-			
-			// リストの設定
-			skillBoostInfo.SetUpdateData( node );
-		}
+		yield return ChecktSkillBoostInfoList( ( ) => { } );
 	}
 	
 	/// <summary>
-	/// The list must be loaded before StartSkillBoost so an already granted boost can be applied.
-	/// dst runs only after that.
+	/// The list is loaded from the server first, so an already granted boost starts through the
+	/// boost-state handler. dst runs only after that.
 	/// </summary>
 	public IEnumerator LoadSkillBoost( Action dst ) {
 		// SkillBoost情報取得
 		yield return LoadSkillBoostList( );
-		// バースト時に演出して欲しいのでバースト時のエフェクトを回しておく
-    	EffectManager.inst.LoadEffectsByAddtionalLink( this, HumanResourceLoader.SkillBurstAdditional );
-    	
-    	// すでに付与されていたら、付与
-		skillBoostInfo.StartSkillBoost( );
 		dst( );
 	}
 	
@@ -247,13 +232,15 @@ public partial class PlayerController : FieldPlayerController
 	}
 
 	// ステータスエフェクト関連
+	const string SKILL_BOOST_STATUS_EFFECT = "icon_skillboost";
+
 	void StartSkillBoost( ) {
 		// Add and Delete must use the same key and value, or the icon stays shown.
-		GameSystem.inst.statusEffectData.Add( (string)Torrelix.EnumTable.SkillBoostStatusEffect, 999 );
+		GameSystem.inst.statusEffectData.Add( SKILL_BOOST_STATUS_EFFECT, 999 );
 	}
 
 	void EndSkillBoost( ) {
-		GameSystem.inst.statusEffectData.Delete( (string)Torrelix.EnumTable.SkillBoostStatusEffect, 999 );
+		GameSystem.inst.statusEffectData.Delete( SKILL_BOOST_STATUS_EFFECT, 999 );
 	}
 	
 	public bool isSkillBoost { get { return skillBoostInfo.isSkillBoost; } }
@@ -270,10 +257,10 @@ public partial class PlayerController : FieldPlayerController
 	/// </summary>
 	public void SetSkillItem(int defAttackItemNo, int[] itemNos) {
 		if (defAttackItemNo >= 0) {
-			defAttackSkill = new SkillInstance(gr.skillItemData[defAttackItemNo]);
+			defAttackSkill = new SkillInstance(gr.skillItemData.find(defAttackItemNo));
 		}
 		for (int i = 0; i < skillButtonSkills.Length; i++) {
-			SkillItemElement sie = i < itemNos.Length ? gr.skillItemData[itemNos[i]] : null;
+			SkillItemElement sie = i < itemNos.Length ? gr.skillItemData.find(itemNos[i]) : null;
 			skillButtonSkills[i] = i < itemNos.Length ? new SkillInstance(sie) : null;
 			skillButtonSkillItems[i] = sie;
 		}
@@ -301,10 +288,10 @@ public partial class PlayerController : FieldPlayerController
 	public void SetSkillElement(int defAttackItemNo, int[] skillNos) {
 		int i;
 		if (defAttackItemNo >= 0) {
-			defAttackSkill = new SkillInstance(gr.skillData[defAttackItemNo]);
+			defAttackSkill = new SkillInstance(gr.skillData.find(defAttackItemNo));
 		}
 		for (i = 0; i < skillButtonSkills.Length; i++) {
-			skillButtonSkills[i] = i < skillNos.Length ? new SkillInstance(gr.skillData[skillNos[i]]) : null;
+			skillButtonSkills[i] = i < skillNos.Length ? new SkillInstance(gr.skillData.find(skillNos[i])) : null;
 			skillButtonSkillItems[i] = null;
 		}
 	}
@@ -314,9 +301,9 @@ public partial class PlayerController : FieldPlayerController
 	/// Sets the default skill.
 	/// </summary>
 	public void SetDefaultSkill(int wepCateNo, int dualType, int left_weapon_type) {
-		var category = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.Search(wepCateNo, dualType);
+		var category = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(wepCateNo, dualType);
 		int itemNo = category.defaultSkillItemNo;
-		defAttackSkill = new SkillInstance(gr.skillItemData[itemNo], wepCateNo, left_weapon_type);
+		defAttackSkill = new SkillInstance(gr.skillItemData.find(itemNo), wepCateNo, left_weapon_type);
 		EffectManager.inst.LoadEffectsByWepCateDefSkill(wepCateNo, dualType, left_weapon_type);
 	}
 
@@ -348,7 +335,7 @@ public partial class PlayerController : FieldPlayerController
 			
 			if ( ae != null ) {
 				byte	c = 0;
-				byte	d = ae.derivation_type;
+				byte	d = (byte)ae.derivation_type;
 				byte	hitAttributeType = atkColHitAttributeType;
 				
 				if ( d == 3 ) {
@@ -360,7 +347,7 @@ public partial class PlayerController : FieldPlayerController
 				
 				if ( c > 0 &&
 					c == hitAttributeType &&
-					!SkillDao.IsSkillDerivationFirstSkillRange( ae.derivation_skill_id )
+					gr.skillData.find( ae.derivation_skill_id ) != null
 				) {
 					result = true;
 				}
@@ -537,7 +524,7 @@ public partial class PlayerController : FieldPlayerController
 					}
 
 					// 指定レベル以上ならチュートリアル動画アイコンを消す
-					ce = GlobalResources.GLOBAL_RESOURCES.constData.Search( "levelup_sp_lv" );
+					ce = GlobalResources.GLOBAL_RESOURCES.constData.Find( "levelup_sp_lv" );
 					// int.Parse throws if the constant's first value is not an integer.
 					if ( ce != null && playerStatus.level >= int.Parse( ce.value[ 0 ] ) ) {
 						if ( MenuIconExec.IsExistsIcon( MenuIconDatas.IconKind.TutorialVideo ) ) {
@@ -628,7 +615,7 @@ public partial class PlayerController : FieldPlayerController
 		playingEffObj[(int)type].transform.localPosition = pos;
 		
 		// 消える時間の設定
-		EffectManager.DestroyEffect( playingEffObj[(int)type], durationTime_s );
+		Destroy( playingEffObj[(int)type], durationTime_s );
 		return true;
 	}
 

@@ -592,7 +592,7 @@ public class SkillDetailWindow : UiPanelControl {
     /// </summary>
     /// <param name="state"></param>
     private void SetSkillBoostButtonEnable(SKILLBOOST_STATE state) {
-        bool isCool = state == SKILLBOOST_STATE.COOL;
+        bool isCool = state == SKILLBOOST_STATE.COOL_TIME;
         // The button is disabled only during cooldown. In BOOST state it stays clickable so the
         // boost can be stopped.
         m_SkillBoostButtonCollider.enabled = !isCool;
@@ -600,7 +600,7 @@ public class SkillDetailWindow : UiPanelControl {
         color = (isCool) ? Color.grey : Color.white;
         m_SkillBoostButtonSprite.color = color;
         m_SkillBoostButtonLabel.color = color;
-        m_SkillBoostButtonLabel.text = (state == SKILLBOOST_STATE.BOOST) ? StringTable.GetStringTable(StringTable.TableData.DisplaySkillText_UseSkillBoostGuageStop) :
+        m_SkillBoostButtonLabel.text = (state == SKILLBOOST_STATE.VALID) ? StringTable.GetStringTable(StringTable.TableData.DisplaySkillText_UseSkillBoostGuageStop) :
                                                                            StringTable.GetStringTable(StringTable.TableData.DisplaySkillText_UseSkillBoostGuage);
     }
 
@@ -617,7 +617,7 @@ public class SkillDetailWindow : UiPanelControl {
     /// </summary>
     private void ChangeSkillBoostState() {
         ChangeSkillBoostDispState(true);
-        SetSkillBoostButtonEnable(SKILLBOOST_STATE.BOOST);
+        SetSkillBoostButtonEnable(SKILLBOOST_STATE.VALID);
     }
 
     /// <summary>
@@ -625,7 +625,7 @@ public class SkillDetailWindow : UiPanelControl {
     /// </summary>
     private void ChangeSkillBoostCoolState() {
         ChangeSkillBoostDispState(true);
-        SetSkillBoostButtonEnable(SKILLBOOST_STATE.COOL);
+        SetSkillBoostButtonEnable(SKILLBOOST_STATE.COOL_TIME);
     }
 
     /// <summary>
@@ -867,7 +867,7 @@ public class SkillDetailWindow : UiPanelControl {
     private IEnumerator ClickBoostButton() {
         // A click during cooldown does nothing. This matches the collider being disabled in
         // SetSkillBoostButtonEnable.
-        if (PlayerController.inst.skillBoostState == SKILLBOOST_STATE.COOL) {
+        if (PlayerController.inst.skillBoostState == SKILLBOOST_STATE.COOL_TIME) {
             yield break;
         }
 

@@ -25,11 +25,11 @@ namespace SkillBoost
 		public SKILLBOOST_STATE state { get; protected set; }
 		public bool             isSkillBoost
 		{
-			get { return state == SKILLBOOST_STATE.SKILLBOOST; }
+			get { return state == SKILLBOOST_STATE.VALID; }
 		}
 		public bool isCoolTime
 		{
-			get { return state == SKILLBOOST_STATE.COOLTIME; }
+			get { return state == SKILLBOOST_STATE.COOL_TIME; }
 		}
 		public bool isNone
 		{
@@ -278,12 +278,12 @@ namespace SkillBoost
 				return;
 			}
 
-			if (state == SKILLBOOST_STATE.SKILLBOOST)
+			if (state == SKILLBOOST_STATE.VALID)
 			{
 				this.update = BoostUpdate;
 				this.changeBoostStateAction();
 			}
-			else if (state == SKILLBOOST_STATE.COOLTIME)
+			else if (state == SKILLBOOST_STATE.COOL_TIME)
 			{
 				this.changeCoolTimeStateAction();
 				this.update = CoolUpdate;
@@ -296,14 +296,14 @@ namespace SkillBoost
 			if (overTime > 0.0f)	{ return; }
 
 			// The state is set before SetUpdate so listeners fired from it already see COOLTIME.
-			this.state = SKILLBOOST_STATE.COOLTIME;
+			this.state = SKILLBOOST_STATE.COOL_TIME;
 			this.startTime = Time.time;
 			// overTime is zero or negative here, so adding it charges the boost overshoot to the
 			// cooldown. Example: coolLimitTime 30 and overTime -0.2 give 29.8, counted from this
 			// frame.
 			this.coolLimitTime += overTime;
 
-			SetUpdate(SKILLBOOST_STATE.COOLTIME);
+			SetUpdate(SKILLBOOST_STATE.COOL_TIME);
 		}
 
 		private void CoolUpdate()
