@@ -151,7 +151,7 @@ public class EquipChangeConformWindow : UiPanelControl
         }
         // For accessories, the one-time gem notice may be shown. Back key is blocked while it is
         // open.
-        if (this.currentSelectParts == EquipListResponsePacket.EquipParts.ACCESSORY)
+        if (EquipSetPartsController.IsAccessoryParts(this.currentSelectParts))
         {
             this.StartCoroutine(this.CheckFirstJem());
         }
@@ -710,7 +710,7 @@ public class EquipChangeConformWindow : UiPanelControl
     public void SetPartsName(EquipListResponsePacket.EquipParts in_PartsName)
     {
         this.currentSelectParts = in_PartsName;
-        if (in_PartsName == EquipListResponsePacket.EquipParts.ACCESSORY)
+        if (EquipSetPartsController.IsAccessoryParts(in_PartsName))
         {
             this.m_LvUnLimitLabel.transform.parent.gameObject.SetActive(false);
         }

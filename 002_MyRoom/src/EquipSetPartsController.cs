@@ -313,6 +313,11 @@ public class EquipSetPartsController : MonoBehaviour
 		}
 	}
 
+	public static bool IsAccessoryParts(EquipListResponsePacket.EquipParts parts)
+	{
+		return AccessoryNumber(parts) > 0;
+	}
+
 	/// <summary>
 	/// 1 to 4 for the accessory parts, 0 for the others.
 	/// </summary>

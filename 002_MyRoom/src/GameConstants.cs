@@ -135,6 +135,8 @@ public static class GameConstants
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
 	/// <summary>定数マスタの転生回数上限の名前.</summary>
 	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
+	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
+	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";

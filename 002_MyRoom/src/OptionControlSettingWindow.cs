@@ -261,12 +261,12 @@ public class OptionControlSettingWindow : UiPanelControl
     {
         // Labels whose text comes from m_Mane.m_TextDict need SetManager to have run first, so
         // Start must come after the manager has been assigned.
-        this.m_TitleLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CONTROL_TITLE];
-        this.m_BattleStyleNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.BATTLE_STYLE];
-        this.m_CamRotateNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_ROTATE_SPEED];
-        this.m_CameraTypeNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_TYPE_NAME];
+        this.m_TitleLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.CTRL_SET_TITLE];
+        this.m_BattleStyleNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_BATTLE_STYLE];
+        this.m_CamRotateNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_CAM_ROTEATE];
+        this.m_CameraTypeNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_CAM_TYPE];
         this.m_PadConfigLabel.text = StringTable.GetStringTable(StringTable.TableData.OPTION_PAD_CONFIG);
-        this.m_PadSizeTypeNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.PAD_SIZE_TYPE];
+        this.m_PadSizeTypeNameLabel.text = this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_PAD_SIZE_TYPE];
         this.m_ShortcutPageLabel.text = StringTable.GetStringTable(StringTable.TableData.OPTION_SHORTCUT_PAGE);
         this.m_EmoShortcutPageLabel.text = StringTable.GetStringTable(StringTable.TableData.OPTION_EMO_SHORTCUT_PAGE);
         this.m_IconWindowDispSettingLabel.text = StringTable.GetStringTable(StringTable.TableData.OPTION_ICON_WINDOW_DISP_SETTING);
@@ -608,18 +608,18 @@ public class OptionControlSettingWindow : UiPanelControl
                     // Each style writes to its own label, FontSupport or FontSelf, so the prefab
                     // must contain both children.
                     this.m_BattleStyleButton.transform.Find("Image/FontSupport").GetComponent<UILabel>().text =
-                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SUPPORT];
+                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_STYLE_SUPPORT];
                     this.m_Description.GetComponent<UILabel>().text =
-                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SUPPORT_DESCRIPTION];
+                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_SUPPORT_DESC];
                 }
                 break;
 
             case BattleStyleNum.FREE:
                 {
                     this.m_BattleStyleButton.transform.Find("Image/FontSelf").GetComponent<UILabel>().text =
-                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SELF];
+                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_STYLE_FREE];
                     this.m_Description.GetComponent<UILabel>().text =
-                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SELF_DESCRIPTION];
+                        this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_FREE_DESC];
                 }
                 break;
         }
@@ -638,7 +638,7 @@ public class OptionControlSettingWindow : UiPanelControl
             this.m_Setting.camType = CameraType.TWO;
 
             this.m_CameraTypeButton.transform.Find("FontTwo").GetComponent<UILabel>().text =
-                string.Concat(this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_TYPE], this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.TWO]);
+                string.Concat(this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_TYPE], this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.TWO]);
         }
         else
         {
@@ -648,7 +648,7 @@ public class OptionControlSettingWindow : UiPanelControl
                 this.m_Setting.camType = CameraType.ONE;
 
                 this.m_CameraTypeButton.transform.Find("FontOne").GetComponent<UILabel>().text =
-                    this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_TYPE] + this.m_Mane.m_TextDict[(int)OptionWindowManager.TextName.ONE];
+                    this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_TYPE] + this.m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.ONE];
             }
         }
     }
@@ -1173,18 +1173,18 @@ public class OptionControlSettingWindow : UiPanelControl
             case BattleStyleNum.SUPPORT:
                 {
                     this.m_BattleStyleButton.transform.Find("Image/FontSupport").GetComponent<UILabel>().text =
-                        m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SUPPORT];
+                        m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_STYLE_SUPPORT];
                     this.m_Description.GetComponent<UILabel>().text =
-                        m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SUPPORT_DESCRIPTION];
+                        m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_SUPPORT_DESC];
                 }
                     break;
 
             case BattleStyleNum.FREE:
                 {
                     this.m_BattleStyleButton.transform.Find("Image/FontSelf").GetComponent<UILabel>().text =
-                        m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SELF];
+                        m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_STYLE_FREE];
                     this.m_Description.GetComponent<UILabel>().text =
-                        m_Mane.m_TextDict[(int)OptionWindowManager.TextName.SELF_DESCRIPTION];
+                        m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_FREE_DESC];
                 }
                     break;
         }
@@ -1198,7 +1198,7 @@ public class OptionControlSettingWindow : UiPanelControl
         {
             // ボタンの名前変更
             this.m_CameraTypeButton.transform.Find("FontOne").GetComponent<UILabel>().text =
-                string.Concat(m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_TYPE], m_Mane.m_TextDict[(int)OptionWindowManager.TextName.ONE]);
+                string.Concat(m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_TYPE], m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.ONE]);
         }
         else
         {
@@ -1206,7 +1206,7 @@ public class OptionControlSettingWindow : UiPanelControl
             {
                 // ボタンの名前変更
                 this.m_CameraTypeButton.transform.Find("FontTwo").GetComponent<UILabel>().text =
-                    string.Concat(m_Mane.m_TextDict[(int)OptionWindowManager.TextName.CAMERA_TYPE], m_Mane.m_TextDict[(int)OptionWindowManager.TextName.TWO]);
+                    string.Concat(m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.C_TYPE], m_Mane.m_TextDict[(int)OptionWindowManager.TEXT_KEY.TWO]);
             }
         }
 

@@ -188,6 +188,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	static readonly public string GRA_PET_DISP_PREFS_KEY			= "GraPetDispPrefs";
 	static readonly public string GRA_SUMMON_DISP_PREFS_KEY			= "GraSummonDispPrefs";
 	static readonly public string GRA_SCREEN_SIZE_PREFS_KEY			= "GraScreenSizePrefs";
+	static readonly public string GRA_PREFS_KEY						= "GraQualityPrefs";
 
 	//--------------------------------------------------------------
 
@@ -689,10 +690,10 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		m_Setting.showLifeBarIconEnable		= true;
 
 		// 品質はゲーム初回起動時のシステム判別した値に
-		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(ScreenGrade.GRA_GRADE_PREFS_KEY);
+		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GRA_PREFS_KEY);
 		if (m_Setting.gQuality == GraphicsQuality.NONE) {
 			m_Setting.gQuality = GraphicsQuality.HIGH;
-			PlayerPrefs.SetInt(param.GRA_PREFS_KEY, (int)m_Setting.gQuality);
+			PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
 		}
 		m_Setting.gqCustomElements = SceneManager.inst.GQAccess_Default;
 
@@ -806,12 +807,12 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		m_Setting.shadowNum = (ShadowNum)PlayerPrefs.GetInt("ShadowNum");
 
 		// 品質
-		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(param.GRA_PREFS_KEY);
+		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GRA_PREFS_KEY);
 		// 0 is NONE, meaning the key was never saved. On load it is replaced with HIGHEST and
 		// written back. DefaultSetting instead falls back to HIGH.
 		if ((int)m_Setting.gQuality == 0) {
 			m_Setting.gQuality = GraphicsQuality.HIGHEST;
-			PlayerPrefs.SetInt(param.GRA_PREFS_KEY, (int)m_Setting.gQuality);
+			PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
 		}
 
 		m_Setting.gqCustomElements = SceneManager.inst.GQAccess_Custom;
@@ -883,7 +884,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		PlayerPrefs.SetInt("VisibleDamageOption", (int)m_Setting.damage);
 		PlayerPrefs.SetInt(GRA_PVATK_DAMAGE_DISP_PREFS_KEY, (int)m_Setting.PvAtkDamageDisp);
 		PlayerPrefs.SetInt(GRA_SUMMON_DISP_PREFS_KEY, (int)m_Setting.summonDisp);
-		PlayerPrefs.SetInt(param.GRA_PREFS_KEY, (int)m_Setting.gQuality);
+		PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
 		PlayerPrefs.SetInt(GRA_PET_DISP_PREFS_KEY, (int)m_Setting.petDisp);
 		PlayerPrefs.SetInt(GRA_SCREEN_SIZE_PREFS_KEY, (int)m_Setting.screenSizeType);
 		PlayerPrefs.SetInt(StringTable.GetStringTable( StringTable.TableData.GE_PLAYERPREFS_KEY_39 ), m_Setting.myLifeBarAndNameEnable ? 1 : 0);

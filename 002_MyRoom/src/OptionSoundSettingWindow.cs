@@ -450,7 +450,7 @@ public class OptionSoundSettingWindow : UiPanelControl
             // The key is the player number joined to the save key, so each player on the device
             // keeps a separate voice pack. When nothing has been saved yet, the controller's
             // current VoiceID is used instead.
-            m_Setting.voicePack = PlayerPrefs.GetString($"{playerData.playerNo}{SystemSaveKeyString.PLAYER_VOICE_ID}", playerData.FieldPlayerCtrl.VoiceID);
+            m_Setting.voicePack = PlayerPrefs.GetString(playerData.playerNo + GlobalDefine.KEY_PREFS_VOICE_ID, playerData.FieldPlayerCtrl.VoiceID);
         }
 
         // 設定情報反映
@@ -473,7 +473,7 @@ public class OptionSoundSettingWindow : UiPanelControl
 
         // This must use the same key format as LoadSetting, otherwise the saved choice will not be
         // read back. mainPlayer is used here without a null check, unlike in LoadSetting.
-        PlayerPrefs.SetString($"{playerData.playerNo}{SystemSaveKeyString.PLAYER_VOICE_ID}", m_Setting.voicePack);
+        PlayerPrefs.SetString(playerData.playerNo + GlobalDefine.KEY_PREFS_VOICE_ID, m_Setting.voicePack);
         playerData.FieldPlayerCtrl.VoiceID = m_Setting.voicePack;
 
         // voice設定保存

@@ -130,7 +130,9 @@ public class OptionWindowManager : MonoBehaviour
 		G_Q_DIA_MSG,
 		G_Q_CACHE_TITLE,
 		G_Q_CACHE_COMFIRM,
-		G_Q_CACHE_BTN
+		G_Q_CACHE_BTN,
+		ONE,
+		TWO
 	}
 
 	//--------------------------------------------------
@@ -209,6 +211,9 @@ public class OptionWindowManager : MonoBehaviour
 		m_TextDict[(int)TEXT_KEY.C_TYPE] = StringTable.GetStringTable(StringTable.TableData.WINDOW_OPT_CONTROL_TYPE);
 		m_TextDict[(int)TEXT_KEY.INPUT] = StringTable.GetStringTable(StringTable.TableData.WINDOW_OPT_CHAT_INPUT);
 		m_TextDict[(int)TEXT_KEY.FIXED] = StringTable.GetStringTable(StringTable.TableData.WINDOW_OPT_CHAT_FIXED);
+		// Numbers after C_TYPE on the camera type button.
+		m_TextDict[(int)TEXT_KEY.ONE] = "1";
+		m_TextDict[(int)TEXT_KEY.TWO] = "2";
 	}
 
 	// -------------------------------------------------

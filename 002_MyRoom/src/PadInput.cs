@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -56,17 +57,27 @@ public static class PadInput
 
 	public static bool GetButton(Axes axes)
 	{
-		return axes != Axes.None && Input.GetButton(axes.ToString());
+		if (axes == Axes.None)
+		{
+			return false;
+		}
+		int id = Axes2ButtonID(axes);
+		bool mapped = id == PadController.TRIGGER_L2_ID ? Input.GetAxis("L2") > 0.5f
+			: id == PadController.TRIGGER_R2_ID ? Input.GetAxis("R2") > 0.5f
+			: id >= 0 && Input.GetKey(KeyCode.JoystickButton0 + id);
+		return mapped || Input.GetButton(axes.ToString());
 	}
 
 	public static bool GetButtonDown(Axes axes)
 	{
-		return axes != Axes.None && Input.GetButtonDown(axes.ToString());
+		int id = Axes2ButtonID(axes);
+		return axes != Axes.None && ((0 <= id && id < PadController.TRIGGER_L2_ID && Input.GetKeyDown(KeyCode.JoystickButton0 + id)) || Input.GetButtonDown(axes.ToString()));
 	}
 
 	public static bool GetButtonUp(Axes axes)
 	{
-		return axes != Axes.None && Input.GetButtonUp(axes.ToString());
+		int id = Axes2ButtonID(axes);
+		return axes != Axes.None && ((0 <= id && id < PadController.TRIGGER_L2_ID && Input.GetKeyUp(KeyCode.JoystickButton0 + id)) || Input.GetButtonUp(axes.ToString()));
 	}
 
 	/// <summary>The keyboard key named like the function.</summary>
@@ -79,5 +90,89 @@ public static class PadInput
 	public static bool GetMenuButton()
 	{
 		return GetButtonDown(Axes.Start);
+	}
+
+	const string PAD_CONFIG_KEY = "PadConfig_";
+
+	/// <summary>
+	/// Pad button ids (see PadController) of the functions a player can assign in the pad config.
+	/// </summary>
+	static readonly Dictionary<Axes, int> s_DefaultButtonMap = new Dictionary<Axes, int>
+	{
+		{ Axes.Jump, 0 }, { Axes.DiveRoll, 1 }, { Axes.Squat, 2 }, { Axes.Step, 3 },
+		{ Axes.ActionButton1, 4 }, { Axes.ActionButton2, 5 }, { Axes.LockOn, 6 }, { Axes.SelectLockOn, 7 },
+		{ Axes.Record, 8 }, { Axes.Pause, 9 },
+		{ Axes.ActionButton3, PadController.TRIGGER_L2_ID }, { Axes.ActionButton4, PadController.TRIGGER_R2_ID },
+	};
+
+	static Dictionary<Axes, int> s_ButtonMap;
+
+	static Dictionary<Axes, int> ButtonMap
+	{
+		get
+		{
+			if (s_ButtonMap == null)
+			{
+				s_ButtonMap = new Dictionary<Axes, int>();
+				foreach (KeyValuePair<Axes, int> pair in s_DefaultButtonMap)
+				{
+					s_ButtonMap[pair.Key] = PlayerPrefs.GetInt(PAD_CONFIG_KEY + pair.Key, pair.Value);
+				}
+			}
+			return s_ButtonMap;
+		}
+	}
+
+	/// <summary>
+	/// The pad button id assigned to the function, or -1 when it has none.
+	/// </summary>
+	public static int Axes2ButtonID(Axes axes)
+	{
+		int id;
+		return ButtonMap.TryGetValue(axes, out id) ? id : -1;
+	}
+
+	/// <summary>
+	/// Assigns the pressed button (or trigger) to func and saves it. The function that had that
+	/// button takes func's old one, so no two functions share a button. axes and cont name the
+	/// function whose text changed and its new button. False when func cannot be assigned or
+	/// nothing was pressed.
+	/// </summary>
+	public static bool ExchangeAxesMap(Axes func, ControllerButtons button, ControllerAnalogTriggers trigger, ref Axes axes, ref ControllerButtons cont)
+	{
+		int id = PadController.Controller2ButtonID(button, trigger);
+		int oldId;
+		if (id < 0 || !ButtonMap.TryGetValue(func, out oldId))
+		{
+			return false;
+		}
+		foreach (Axes other in new List<Axes>(ButtonMap.Keys))
+		{
+			if (other != func && ButtonMap[other] == id)
+			{
+				SetButton(other, oldId);
+			}
+		}
+		SetButton(func, id);
+		axes = func;
+		cont = button;
+		return true;
+	}
+
+	/// <summary>
+	/// Puts every function back on its default button and saves that.
+	/// </summary>
+	public static void SetDefaultWithSave()
+	{
+		foreach (KeyValuePair<Axes, int> pair in s_DefaultButtonMap)
+		{
+			SetButton(pair.Key, pair.Value);
+		}
+	}
+
+	static void SetButton(Axes axes, int id)
+	{
+		ButtonMap[axes] = id;
+		PlayerPrefs.SetInt(PAD_CONFIG_KEY + axes, id);
 	}
 }
