@@ -165,6 +165,8 @@ public static class GameConstants
 		Party = 4,
 		MyParty = 8,
 	}
+	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
+	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";
