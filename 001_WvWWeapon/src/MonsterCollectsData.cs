@@ -35,6 +35,7 @@ public class MonsterCollectsData
 			MonsterCollectsElement element = elements[i] = new MonsterCollectsElement();
 			element.id = dis.readInt();
 			element.mesh_name = dis.readUtf8Len1();
+			element.preview_setting = dis.readInt();
 		}
 		return true;
 	}

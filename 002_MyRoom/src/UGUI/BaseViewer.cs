@@ -155,8 +155,8 @@ namespace UGUI
             else if (Input.GetKey(KeyCode.K)) { lr = -1; }
             // Checked after the keys, so the stick overrides a key pressed in the opposite
             // direction.
-            if (PadController.inst.isDown(ControllerAnalogSticks.l_stick_h_plus)) { lr = 1; }
-            else if (PadController.inst.isDown(ControllerAnalogSticks.l_stick_h_minus)) { lr = -1; }
+            if (PadController.inst.isDown(ControllerAnalogSticks.LStickRight)) { lr = 1; }
+            else if (PadController.inst.isDown(ControllerAnalogSticks.LStickLeft)) { lr = -1; }
             if (lr != 0)
             {
                 // Turns at 180 degrees per second whatever the frame rate.
