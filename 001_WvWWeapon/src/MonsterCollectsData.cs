@@ -49,6 +49,14 @@ public class MonsterCollectsData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>
+	/// Every row, in table order; empty before the table is loaded.
+	/// </summary>
+	public List<MonsterCollectsElement> AllData()
+	{
+		return elements == null ? new List<MonsterCollectsElement>() : new List<MonsterCollectsElement>(elements);
+	}
+
 	public MonsterCollectsElement Find(Predicate<MonsterCollectsElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

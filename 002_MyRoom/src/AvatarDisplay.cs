@@ -115,6 +115,41 @@ public class AvatarDisplay : ICloneable
 		return display;
 	}
 
+	/// <summary>
+	/// Takes over every part, colour and flag of another look.
+	/// </summary>
+	public void set(AvatarDisplay other)
+	{
+		sex_no = other.sex_no;
+		face_id_org = other.face_id_org;
+		body_color_id_org = other.body_color_id_org;
+		hair_id_org = other.hair_id_org;
+		hair_color_id_org = other.hair_color_id_org;
+		head_id_org = other.head_id_org;
+		tops_id_org = other.tops_id_org;
+		bottoms_id_org = other.bottoms_id_org;
+		rightweapon_id_org = other.rightweapon_id_org;
+		leftweapon_id_org = other.leftweapon_id_org;
+		acce1_id_org = other.acce1_id_org;
+		acce2_id_org = other.acce2_id_org;
+		acce3_id_org = other.acce3_id_org;
+		acce4_id_org = other.acce4_id_org;
+		face_id = other.face_id;
+		hair_id = other.hair_id;
+		head_id = other.head_id;
+		tops_id = other.tops_id;
+		bottoms_id = other.bottoms_id;
+		rightweapon_id = other.rightweapon_id;
+		leftweapon_id = other.leftweapon_id;
+		acce1_id = other.acce1_id;
+		acce2_id = other.acce2_id;
+		acce3_id = other.acce3_id;
+		acce4_id = other.acce4_id;
+		body_color = other.body_color;
+		hair_color = other.hair_color;
+		isPrevModel = other.isPrevModel;
+	}
+
 	public object Clone()
 	{
 		return MemberwiseClone();
