@@ -35,6 +35,7 @@ public class MonsterCollectsData
 			MonsterCollectsElement element = elements[i] = new MonsterCollectsElement();
 			element.id = dis.readInt();
 			element.mesh_name = dis.readUtf8Len1();
+			element.preview_setting = dis.readInt();
 		}
 		return true;
 	}
@@ -46,6 +47,14 @@ public class MonsterCollectsData
 			return null;
 		}
 		return Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// Every row, in table order; empty before the table is loaded.
+	/// </summary>
+	public List<MonsterCollectsElement> AllData()
+	{
+		return elements == null ? new List<MonsterCollectsElement>() : new List<MonsterCollectsElement>(elements);
 	}
 
 	public MonsterCollectsElement Find(Predicate<MonsterCollectsElement> match)
