@@ -131,6 +131,19 @@ public static class GameConstants
 	public const string RESOURCE_PATH_MOB = "Mob/";
 	public const string RESOURCE_PATH_PET = "Pet/";
 
+	/// <summary>ショップ Web API の応答(パック内容)のキー.</summary>
+	public const string PARAMETER_KEY_PRODUCT_ID = "product_id";
+	public const string PARAMETER_KEY_NAME = "name";
+	public const string PARAMETER_KEY_GAME_ID = "game_id";
+	public const string PARAMETER_KEY_ICON_ID = "icon_id";
+	public const string PARAMETER_KEY_RERINE = "refine";
+	public const string PARAMETER_KEY_GRADE = "grade";
+	public const string PARAMETER_KEY_SLOT = "slot";
+	public const string PARAMETER_KEY_EXPLAIN1 = "explain1";
+	public const string PARAMETER_KEY_EXPLAIN2 = "explain2";
+	public const string PARAMETER_KEY_EXPLAIN3 = "explain3";
+	public const string PARAMETER_KEY_STACK = "stack";
+
 	/// <summary>定数マスタの毎日ログインボーナス名の接頭辞(後ろに日数).</summary>
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
 	/// <summary>定数マスタの転生回数上限の名前.</summary>

@@ -84,7 +84,7 @@ public class GachaDirectionGrid : MonoBehaviour
 	/// <summary>
 	/// Lays out the prizes of the spin and starts turning the cards over.
 	/// </summary>
-	public void SetInfo(GachaPurchaseInfo info, bool skipOpen)
+	public void SetInfo(PaidShop.GachaPurchaseInfo info, bool skipOpen)
 	{
 		foreach (var card in cards)
 		{

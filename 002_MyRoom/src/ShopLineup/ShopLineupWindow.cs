@@ -36,7 +36,7 @@ namespace ShopLineup {
 
         private Action closeFunc;
         private ShopLineupCanvas privateCanvas;
-        private GachaDetailInfo gachaDetailInfo;
+        private PaidShop.GachaDetailInfo gachaDetailInfo;
         private List<ShopLineupItemBar> itemBarList = new List<ShopLineupItemBar>();
         private ShopLineupItemBar selectItemBar;
         private bool isCloseTask = false;
@@ -78,11 +78,11 @@ namespace ShopLineup {
         /// instantiated and the surplus hidden. A sold-out prize gets the closed look.
         /// </summary>
         //========================================
-        public void SetGachaInfo(GachaDetailInfo info)
+        public void SetGachaInfo(PaidShop.GachaDetailInfo info)
         {
             gachaDetailInfo = info;
             titleText.text = StringTable.GetStringTable(StringTable.TableData.DAILYGACHA_ALL);
-            GachaPrize[] prizes = info.gacha_prize ?? new GachaPrize[0];
+            PaidShop.GachaPrize[] prizes = info.gacha_prize ?? new PaidShop.GachaPrize[0];
 
             for (int i = itemBarList.Count; i < prizes.Length; i++) {
                 ShopLineupItemBar bar = Instantiate(protoItemBar);
@@ -96,7 +96,7 @@ namespace ShopLineup {
                 if (i >= prizes.Length) {
                     continue;
                 }
-                GachaPrize prize = prizes[i];
+                PaidShop.GachaPrize prize = prizes[i];
                 bar.PrizeData = prize;
                 bar.ProductID = prize.product_id;
                 bar.ProductType = ShopLineupItemBar.PRODUCT_TYPE.GACHA;

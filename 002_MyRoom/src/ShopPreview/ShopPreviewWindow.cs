@@ -53,7 +53,7 @@ namespace ShopPreview
         private BlurView blur;
         private List<AvatarItemSet> avatarItemSetList;
         private List<AvatarItemSetCheckData> avatarItemSetCheckDataList;
-        private GachaDetailInfo gachaDetailInfo;
+        private PaidShop.GachaDetailInfo gachaDetailInfo;
         private List<ShopPreviewItemBar> itemBarList;
         private ShopPreviewItemBar selectItemBar;
         private AvatarPreviewPack avatarPreviewPack;
@@ -114,7 +114,7 @@ namespace ShopPreview
         /// Only stores the data. The list is rebuilt on the next OpenTask, so calling this while
         /// the window is open changes nothing on screen until it is reopened.
         /// </summary>
-        public void SetInfo(GachaDetailInfo info, AvatarPreviewPack previewPack)
+        public void SetInfo(PaidShop.GachaDetailInfo info, AvatarPreviewPack previewPack)
         {
             isUpdate = true;
             gachaDetailInfo = info;
@@ -177,13 +177,13 @@ namespace ShopPreview
         /// Collects the complete sets from the prizes, orders them, rebuilds the bars and selects
         /// the first one.
         /// </summary>
-        private void UpdateAvatarSetInfo(GachaDetailInfo gachaInfo)
+        private void UpdateAvatarSetInfo(PaidShop.GachaDetailInfo gachaInfo)
         {
-            GachaPrize[] gachaList = gachaInfo.gacha_prize;
+            PaidShop.GachaPrize[] gachaList = gachaInfo.gacha_prize;
 
             for (int i = 0; i < gachaList.Length; i++)
             {
-                GachaPrize prize = gachaList[i];
+                PaidShop.GachaPrize prize = gachaList[i];
                 ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(prize.game_id);
 
                 if (ele != null)
@@ -606,9 +606,9 @@ namespace ShopPreview
         /// Makes a copy of the draw info whose prize list holds only the prizes in the given set.
         /// The count field is updated to match the new list.
         /// </summary>
-        private GachaDetailInfo GetPackageGachaDetailInfo(int setNum)
+        private PaidShop.GachaDetailInfo GetPackageGachaDetailInfo(int setNum)
         {
-            GachaDetailInfo gachaInfo = new GachaDetailInfo();
+            PaidShop.GachaDetailInfo gachaInfo = new PaidShop.GachaDetailInfo();
             gachaInfo.gacha_id = gachaDetailInfo.gacha_id;
             gachaInfo.pickup_flg = gachaDetailInfo.pickup_flg;
             gachaInfo.sale_limit_date = gachaDetailInfo.sale_limit_date;
@@ -630,7 +630,7 @@ namespace ShopPreview
             gachaInfo.gacha_prize_count = gachaDetailInfo.gacha_prize_count;
             gachaInfo.purchase_end_date = gachaDetailInfo.purchase_end_date;
 
-            List<GachaPrize> prize = new List<GachaPrize>();
+            List<PaidShop.GachaPrize> prize = new List<PaidShop.GachaPrize>();
 
             for (int i = 0; i < gachaInfo.gacha_prize.Length; i++)
             {
