@@ -56,7 +56,7 @@ public class GuideLineData
 			element.via_transport = dis.readInt();
 			element.missionDescText = dis.readUtf8Len1();
 			element.lineColor = new UnityEngine.Color(dis.readByte() / 255f, dis.readByte() / 255f, dis.readByte() / 255f, 1f);
-			element.skipTriggerId = dis.readUtf8Len1();
+			element.skipTriggerId = dis.readInt();
 			element.showFieldsNo = new int[dis.readByte()];
 			for (int j = 0; j < element.showFieldsNo.Length; j++)
 			{
@@ -72,6 +72,21 @@ public class GuideLineData
 			element.targetItem3 = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Puts every guide line in the queue in table order, after what it already holds.
+	/// </summary>
+	public void GetElementToQueue(ref Queue<GuideLineElement> queue)
+	{
+		if (elements == null)
+		{
+			return;
+		}
+		foreach (GuideLineElement element in elements)
+		{
+			queue.Enqueue(element);
+		}
 	}
 
 	public void Dispose()

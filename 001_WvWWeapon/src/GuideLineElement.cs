@@ -50,7 +50,7 @@ public class GuideLineElement
 	/// What the line leads to: its kind, the id (NPC, field, portal, shop), the NPC type and a
 	/// place.
 	/// </summary>
-	public class TargetInfo
+	public struct TargetInfo
 	{
 		public TargetType type;
 		public int id;
@@ -62,7 +62,7 @@ public class GuideLineElement
 	public int via_transport;
 	public string missionDescText;
 	public UnityEngine.Color lineColor = UnityEngine.Color.white;
-	public string skipTriggerId;
+	public int skipTriggerId;
 	public int[] showFieldsNo = new int[0];
 	public string makerEffectName;
 	public int quest_kind;
@@ -72,4 +72,19 @@ public class GuideLineElement
 	public int targetItem1;
 	public int targetItem2;
 	public int targetItem3;
+
+	/// <summary>
+	/// Whether the id (quest or achievement) is in any of the line's condition groups.
+	/// </summary>
+	public bool ContainsConditionId(int id)
+	{
+		foreach (int[] ids in conditionIdList)
+		{
+			if (System.Array.IndexOf(ids, id) >= 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
 }

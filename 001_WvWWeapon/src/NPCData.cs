@@ -38,7 +38,7 @@ public class NPCData
 			element.name = dis.readUtf8Len1();
 			element.directionY = dis.readFloat();
 			element.resident_effect_id = dis.readInt();
-			element.position = dis.readInt();
+			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.fieldNo = dis.readInt();
 			element.hideCondition = dis.readInt();
 			element.showCondition = dis.readInt();

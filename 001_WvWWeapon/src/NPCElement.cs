@@ -7,7 +7,7 @@ public class NPCElement
 	public string name;
 	public float directionY;
 	public int resident_effect_id;
-	public int position;
+	public UnityEngine.Vector3 position;
 	public int fieldNo;
 	public int hideCondition;
 	public int showCondition;

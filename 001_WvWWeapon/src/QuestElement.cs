@@ -76,16 +76,16 @@ public class QuestElement
 	public int graid_next_quest;
 	public int world_start_num;
 	public bool isSpaceQuest;
-	public int rankingReward;
+	public WorldQuestRankingRewardInfo rankingReward = new WorldQuestRankingRewardInfo();
 	public int portalPos;
 	public bool isSpecialDefeatKind;
 	public bool isCollectKind;
 	public bool HasTransferMap;
 	public bool isAccountQuest;
 	public bool isEnableOpenQuest;
-	public int rewardItem1;
-	public int rewardItem2;
-	public int rewardItem3;
+	public QuestRewardItemInfo rewardItem1;
+	public QuestRewardItemInfo rewardItem2;
+	public QuestRewardItemInfo rewardItem3;
 	public bool disp_flg;
 	public string dispStartDate;
 	public string dispEndDate;
@@ -129,7 +129,7 @@ public class QuestElement
 	public bool is_job_master;
 	public bool is_rein_job;
 	public bool isExpired;
-	public int totalRewardItem1;
-	public int totalRewardItem2;
-	public int totalRewardItem3;
+	public WorldQuestTotalRewardInfo totalRewardItem1 = new WorldQuestTotalRewardInfo();
+	public WorldQuestTotalRewardInfo totalRewardItem2 = new WorldQuestTotalRewardInfo();
+	public WorldQuestTotalRewardInfo totalRewardItem3 = new WorldQuestTotalRewardInfo();
 }

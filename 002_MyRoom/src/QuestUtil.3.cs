@@ -23,7 +23,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         {
             if (_questElement.isTrigItemQuest())
             {
-                item = GlobalResources.Get().itemData.find(_questElement.trig_item_id);
+                item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_questElement.trig_item_id);
 
                 if (item != null)
                 {
@@ -31,11 +31,11 @@ public sealed partial class QuestUtil : QuestUtilBase
                     // its name alone.
                     if (_questElement.trig_item_num > 1)
                     {
-                        returnStr += "{0}×{1}".F(item.jpName, _questElement.trig_item_num);
+                        returnStr += string.Format("{0}×{1}", item.jpName, _questElement.trig_item_num);
                     }
                     else
                     {
-                        returnStr += "{0}".F(item.jpName);
+                        returnStr += item.jpName;
                     }
                 }
             }
@@ -107,7 +107,7 @@ public sealed partial class QuestUtil : QuestUtilBase
             {
                 // Slots whose id is not in the item data are skipped, so empty slots add nothing
                 // to maxCnt and cannot lower the percentage.
-                ItemElement item = GlobalResources.Get().itemData.find(itemInfo.target.id);
+                ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.target.id);
                 if (item == null)
                 {
                     continue;
@@ -172,7 +172,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         {
             // Only ids found in the monster data count as targets. A missing monster is ignored
             // entirely.
-            Monster monster = GlobalResources.Get().monsterData.GetElement(mobInfo.target.id);
+            Monster monster = GlobalResources.GLOBAL_RESOURCES.monsterData.GetElement(mobInfo.target.id);
             if (monster == null)
             {
                 continue;
@@ -198,7 +198,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         foreach (var itemInfo in itemInfoArray)
         {
-            ItemElement item = GlobalResources.Get().itemData.find(itemInfo.target.id);
+            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.target.id);
             if (item == null)
             {
                 continue;
@@ -308,7 +308,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         Int32 idx = 0;
         foreach (QuestTargetInfo info in targetInfo)
         {
-            ItemElement item = GlobalResources.Get().itemData.find(info.id);
+            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.id);
             if (item == null)
             {
                 // The index still advances on a skipped target, so later slots stay aligned with
@@ -353,7 +353,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         foreach (QuestTargetInfo info in targetInfo)
         {
-            ItemElement item = GlobalResources.Get().itemData.find(info.id);
+            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.id);
             if (item == null)
             {
                 continue;
@@ -404,7 +404,7 @@ public sealed partial class QuestUtil : QuestUtilBase
     {
         QuestUtilInfo.FinishItemMultiSlotInfo ret = null;
 
-        ItemElement item = GlobalResources.Get().itemData.find(_quest_item.id);
+        ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_quest_item.id);
         if (item == null)
         {
             // An unknown target item returns null rather than an empty info object.

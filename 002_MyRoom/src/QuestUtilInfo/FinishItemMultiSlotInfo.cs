@@ -39,7 +39,7 @@ namespace QuestUtilInfo {
 
         public string IconPath => m_itemElement.iconPath;
 
-        public byte ItemKind => m_itemElement.itemKind;
+        public byte ItemKind => (byte)m_itemElement.itemKind;
 
         public bool isWeapon => m_itemElement.isWeapon;
 
