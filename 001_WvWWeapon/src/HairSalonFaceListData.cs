@@ -34,6 +34,11 @@ public class HairSalonFaceListData
 			dis.seekElementAt(i);
 			HairSalonFaceListElement element = elements[i] = new HairSalonFaceListElement();
 			element.id = dis.readInt();
+			element.face_type_id = dis.readInt();
+			element.clear_quest = dis.readInt();
+			element.price = dis.readInt();
+			element.item_no = dis.readInt();
+			element.item_count = dis.readInt();
 		}
 		return true;
 	}

@@ -34,6 +34,10 @@ public class HairSalonSkinColorListData
 			dis.seekElementAt(i);
 			HairSalonSkinColorListElement element = elements[i] = new HairSalonSkinColorListElement();
 			element.id = dis.readInt();
+			element.clear_quest = dis.readInt();
+			element.price = dis.readInt();
+			element.item_no = dis.readInt();
+			element.item_count = dis.readInt();
 		}
 		return true;
 	}

@@ -34,6 +34,11 @@ public class HairSalonTypeListData
 			dis.seekElementAt(i);
 			HairSalonTypeListElement element = elements[i] = new HairSalonTypeListElement();
 			element.id = dis.readInt();
+			element.hair_type_id = dis.readInt();
+			element.clear_quest = dis.readInt();
+			element.price = dis.readInt();
+			element.item_no = dis.readInt();
+			element.item_count = dis.readInt();
 		}
 		return true;
 	}

@@ -100,7 +100,7 @@ public class PvRoomCreateWindow : UiPanelControl
 			if(m_selectTeamType == PvRuleElement.TeamType.GUILD){
 				memberCnt = inst.GuildMemberCnt;
 			}
-			else if(m_selectTeamType == PvRuleElement.TeamType.PT){
+			else if(m_selectTeamType == PvRuleElement.TeamType.PARTY){
 				memberCnt = inst.PartyMemberCnt;
 			}
 			return memberCnt;
@@ -123,7 +123,7 @@ public class PvRoomCreateWindow : UiPanelControl
 
 		m_isBackKey = true;
 		m_mapTable = new CompactDictionary<string, int>();
-		m_selectTeamType = PvRuleElement.TeamType.COMMON;
+		m_selectTeamType = PvRuleElement.TeamType.FREE;
 
 		m_RuleBarPanel.BarClickFunc = (obj) => { PushBar(obj); };
 		SetFocus();
@@ -133,19 +133,19 @@ public class PvRoomCreateWindow : UiPanelControl
 	{
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
 
-		m_LeftTitleLabel.text = inst.m_TextDict[(int)PvProperty.TEXT.RULESELECT];
-		m_RightTitleLabel.text = inst.m_TextDict[(int)PvProperty.TEXT.CONDITIONSETTING];
-		m_CreateButtonLabel.text = inst.m_TextDict[(int)PvProperty.TEXT.BTN_CREATE];
-		m_BackButtonLabel.text = inst.m_TextDict[(int)PvProperty.TEXT.BTN_BACK];
+		m_LeftTitleLabel.text = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_LEFT_TITLE];
+		m_RightTitleLabel.text = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_RIGHT_TITLE];
+		m_CreateButtonLabel.text = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_CREATE];
+		m_BackButtonLabel.text = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.BACK];
 
-		m_TeamTypeLabel.text = inst.m_TextDict[(int)PvProperty.TEXT.TEAMTYPE];
+		m_TeamTypeLabel.text = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_SELECT];
 		m_TeamTypePopup.items.Clear();
-		m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvProperty.TEXT.NONE_TEAM]);
+		m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_FREE]);
 		// Guild and party entries are listed only when available; with "no team" alone, the
 		// popup's button and collider are hidden.
-		if(inst.isChooseableGuild)	m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvProperty.TEXT.BTN_GUILD]);
-		if(inst.isChooseableParty)	m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvProperty.TEXT.PARTY]);
-		m_TeamTypePopup.selection = inst.m_TextDict[(int)PvProperty.TEXT.NONE_TEAM];
+		if(inst.isChooseableGuild)	m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_GUILD]);
+		if(inst.isChooseableParty)	m_TeamTypePopup.items.Add(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_PARTY]);
+		m_TeamTypePopup.selection = inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_FREE];
 		bool hasMultiSelect = m_TeamTypePopup.items.Count > 1;
 		m_TeamTypeButtonSprite.enabled = hasMultiSelect;
 		m_TeamTypeButtonCollider.enabled = hasMultiSelect;
@@ -197,17 +197,17 @@ public class PvRoomCreateWindow : UiPanelControl
 
 	private void OnSelectionChange_TeamType()
 	{
-		PvRuleElement.TeamType tempTeamType = PvRuleElement.TeamType.COMMON;
+		PvRuleElement.TeamType tempTeamType = PvRuleElement.TeamType.FREE;
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
 
-		if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvProperty.TEXT.BTN_GUILD]){
+		if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_GUILD]){
 			tempTeamType = PvRuleElement.TeamType.GUILD;
 		}
-		else if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvProperty.TEXT.PARTY]){
-			tempTeamType = PvRuleElement.TeamType.PT;
+		else if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_PARTY]){
+			tempTeamType = PvRuleElement.TeamType.PARTY;
 		}
-		else if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvProperty.TEXT.NONE_TEAM]){
-			tempTeamType = PvRuleElement.TeamType.COMMON;
+		else if(m_TeamTypePopup.selection == inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TEAM_TYPE_FREE]){
+			tempTeamType = PvRuleElement.TeamType.FREE;
 		}
 		
 		if(m_selectTeamType != tempTeamType){
@@ -303,14 +303,14 @@ public class PvRoomCreateWindow : UiPanelControl
 		}
 		// マップ選択
 		if(list.Count != 0){
-			CreatePopupSet(inst.m_TextDict[(int)PvProperty.TEXT.ROOM_MAP], list).name = MAP_SELECT;
+			CreatePopupSet(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MAP_SELECT], list).name = MAP_SELECT;
 		}
 		// 最大人数決め
 		{
 			bool isGvgRule = element.id == GVG_RULE_ID || element.id == GVG_RANKING_RULE_ID;
 			if(isGvgRule){
 				// GvG rules also show a fixed label of 200 people above the person popup.
-				CreateLabel(inst.m_TextDict[(int)PvProperty.TEXT.ROOM_PERSON], 200 + inst.m_TextDict[(int)PvProperty.TEXT.PERSON_UNIT]);
+				CreateLabel(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_JOIN_NUM], 200 + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_PERSON]);
 			}
 
 			list.Clear();
@@ -319,17 +319,17 @@ public class PvRoomCreateWindow : UiPanelControl
 				// An entry of 0 is an unused slot and is skipped.
 				if(element.personNumList[j] == 0) continue;
 
-				list.Add(element.personNumList[j] + inst.m_TextDict[(int)PvProperty.TEXT.PERSON_UNIT]);
+				list.Add(element.personNumList[j] + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_PERSON]);
 				personMax = Mathf.Max(personMax, (int)element.personNumList[j]);
 			}
 			// In count mode only the largest person count is offered, as a single fixed entry.
 			if(m_CountMode && personMax > 0){
 				list.Clear();
-				list.Add(personMax + inst.m_TextDict[(int)PvProperty.TEXT.PERSON_UNIT]);
+				list.Add(personMax + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_PERSON]);
 			}
 
 			if(list.Count != 0){
-				string title = isGvgRule ? inst.m_TextDict[(int)PvProperty.TEXT.ROOM_GVG_PERSON] : inst.m_TextDict[(int)PvProperty.TEXT.ROOM_PERSON];
+				string title = isGvgRule ? inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MEMBER_JOIN_NUM] : inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_JOIN_NUM];
 				CreatePopupSet(title, list).name = PERSON_NUM;
 			}
 		}
@@ -340,18 +340,18 @@ public class PvRoomCreateWindow : UiPanelControl
 			for(int j = 0; j < element.limitTimeList.Count; ++j){
 				if(element.limitTimeList[j] == 0) continue;
 
-				list.Add(element.limitTimeList[j] + inst.m_TextDict[(int)PvProperty.TEXT.MINUTE_UNIT]);
+				list.Add(element.limitTimeList[j] + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTES]);
 				limitTimeMax = Mathf.Max(limitTimeMax, (int)element.limitTimeList[j]);
 			}
 			// A fixed play time, from count mode or the rule itself, leaves only the longest
 			// limit; it stays editable when no time above zero is listed.
 			if((m_CountMode || element.isNotEditPlayTime) && limitTimeMax > 0){
 				list.Clear();
-				list.Add(limitTimeMax + inst.m_TextDict[(int)PvProperty.TEXT.MINUTE_UNIT]);
+				list.Add(limitTimeMax + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTES]);
 			}
 
 			if(list.Count != 0){
-				CreatePopupSet(inst.m_TextDict[(int)PvProperty.TEXT.ROOM_LIMITTIME], list).name = LIMIT_TIME;
+				CreatePopupSet(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_LIMIT_TIME], list).name = LIMIT_TIME;
 			}
 		}
 		// ポイント決め
@@ -365,17 +365,17 @@ public class PvRoomCreateWindow : UiPanelControl
 				// INFINITY_KILL_NUM, so the number actually listed here is not what reaches the
 				// server.
 				string killLabel = (element.killNumList[j] < 255) ? element.killNumList[j].ToString() : "∞";
-				list.Add(killLabel + inst.m_TextDict[(int)PvProperty.TEXT.KILL_UNIT]);
+				list.Add(killLabel + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_KILL]);
 				killNumMax = Mathf.Max(killNumMax, (int)element.killNumList[j]);
 			}
 			if(m_CountMode && killNumMax > 0){
 				string maxLabel = (killNumMax >= 255) ? "∞" : killNumMax.ToString();
 				list.Clear();
-				list.Add(maxLabel + inst.m_TextDict[(int)PvProperty.TEXT.KILL_UNIT]);
+				list.Add(maxLabel + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_KILL]);
 			}
 
 			if(list.Count != 0){
-				CreatePopupSet(inst.m_TextDict[(int)PvProperty.TEXT.ROOM_KILLNUM], list).name = KILL_NUM;
+				CreatePopupSet(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_TARGET_KILL], list).name = KILL_NUM;
 			}
 		}
 		// 開始待ち時間
@@ -386,14 +386,14 @@ public class PvRoomCreateWindow : UiPanelControl
 				// Falls back to 5 minutes when the constant is missing; int.Parse throws if its
 				// first value is not a whole number.
 				int waitTime = (waitTimeConst != null) ? int.Parse(waitTimeConst.value[0]) : 5;
-				list2.Add(waitTime + inst.m_TextDict[(int)PvProperty.TEXT.START_MINUTE_UNIT]);
+				list2.Add(waitTime + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTE_LATER]);
 			}else{
 				for(int j = 0; j < StartWaitMinutesAry.Length; j++){
-					list2.Add(StartWaitMinutesAry[j] + inst.m_TextDict[(int)PvProperty.TEXT.START_MINUTE_UNIT]);
+					list2.Add(StartWaitMinutesAry[j] + inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTE_LATER]);
 				}
 			}
 
-			CreatePopupSet(inst.m_TextDict[(int)PvProperty.TEXT.ROOM_STARTTIME], list2).name = START_TIME;
+			CreatePopupSet(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_START_TIME], list2).name = START_TIME;
 		}
 		// パスワード
 		if(!disableRuleUI && !element.isNotEditPassword){
@@ -600,7 +600,7 @@ public class PvRoomCreateWindow : UiPanelControl
 					// The popup text is the number followed by the unit text; removing the unit
 					// leaves a digit string for int.Parse. Example: "5" plus unit gives 5, times
 					// 60 is 300 seconds.
-					timeLabel = timeLabel.Replace(inst.m_TextDict[(int)PvProperty.TEXT.START_MINUTE_UNIT], string.Empty);
+					timeLabel = timeLabel.Replace(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTE_LATER], string.Empty);
 					settings.startTime = int.Parse(timeLabel);
 					settings.startTime *= 60; // 分を秒にする。
 				}
@@ -609,7 +609,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				{
 					var child = m_SettingButtonList[index].GetComponent<PvRoomCreatePopUpSet>();
 					var personLabel = child.m_PopUpList.selection;
-					personLabel = personLabel.Replace(inst.m_TextDict[(int)PvProperty.TEXT.PERSON_UNIT], string.Empty);
+					personLabel = personLabel.Replace(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_PERSON], string.Empty);
 					settings.maxPerson = int.Parse(personLabel);
 				}
 				break;
@@ -617,7 +617,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				{
 					var child = m_SettingButtonList[index].GetComponent<PvRoomCreatePopUpSet>();
 					var killLabel = child.m_PopUpList.selection;
-					killLabel = killLabel.Replace(inst.m_TextDict[(int)PvProperty.TEXT.KILL_UNIT], string.Empty);
+					killLabel = killLabel.Replace(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_KILL], string.Empty);
 					// "∞" cannot go through int.Parse, so it is swapped for INFINITY_KILL_NUM
 					// first; e.g. "∞" plus the unit text becomes 1000000.
 					if(killLabel == "∞")
@@ -632,7 +632,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				{
 					var child = m_SettingButtonList[index].GetComponent<PvRoomCreatePopUpSet>();
 					var timeLabel = child.m_PopUpList.selection;
-					timeLabel = timeLabel.Replace(inst.m_TextDict[(int)PvProperty.TEXT.MINUTE_UNIT], string.Empty);
+					timeLabel = timeLabel.Replace(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRE_MINUTES], string.Empty);
 					settings.limitTime = int.Parse(timeLabel);
 					settings.limitTime *= 60;  // 分を秒にする。
 				}
@@ -695,7 +695,7 @@ public class PvRoomCreateWindow : UiPanelControl
 		if(m_Settings.rule.IsGvG() && PlayerController.inst.guildName == string.Empty)
 		{
 			var okPos = new Vector3(0.0f, 0.0f, -580);
-			yield return GuildManager.CreateOkWindowTask(inst.m_TextDict[(int)PvProperty.TEXT.PVP_GVG_ALERT_TITLE], inst.m_TextDict[(int)PvProperty.TEXT.PVP_CREATE_ALERT_NOGUILD], okPos);
+			yield return GuildManager.CreateOkWindowTask(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE], inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_GUILD_FAIL_MSG], okPos);
 
 			m_ScreenCollider.enabled = false;
 			m_isBackKey = true;
@@ -737,7 +737,7 @@ public class PvRoomCreateWindow : UiPanelControl
 					}
 				},
 				0,
-				PvRuleElement.TeamType.NONE,
+				PvRuleElement.TeamType.FREE,
 				m_Settings.countMode
 				);
 
@@ -745,9 +745,9 @@ public class PvRoomCreateWindow : UiPanelControl
 			GameObject winNode = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_YESNOROOMLEAVE_MODA);
 			YesNoWindow yesNoRoom = winNode.AddComponent<YesNoWindow>();
 			yesNoRoom.SetModal();
-			yesNoRoom.SetText(inst.m_TextDict[(int)PvProperty.TEXT.PVP_CREATE_ALERT_TITLE],
-			                  inst.m_TextDict[(int)PvProperty.TEXT.PVP_CREATE_ALERT_TEXT]);
-			yesNoRoom.SetButtonText(inst.m_TextDict[(int)PvProperty.TEXT.YES], inst.m_TextDict[(int)PvProperty.TEXT.NO]);
+			yesNoRoom.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
+			                  inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_ROOM_COMP_MSG]);
+			yesNoRoom.SetButtonText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.YES], inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.NO]);
 
 			// Waits for the modal to hide itself before reading its answer.
 			while(winNode.activeSelf){
@@ -776,8 +776,8 @@ public class PvRoomCreateWindow : UiPanelControl
 		{
 			var objOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVPCREATENOGUILD_OK);
 			var okWindow = objOk.AddComponent<OKWindow>();
-			okWindow.SetText(inst.m_TextDict[(int)PvProperty.TEXT.PVP_GVG_ALERT_TITLE],
-			                 inst.m_TextDict[(int)PvProperty.TEXT.PVP_ALERT_NOGUILD]);
+			okWindow.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
+			                 inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_GUILD_FAIL_MSG]);
 			okWindow.SetModal();
 
 			while(objOk.activeSelf){

@@ -200,7 +200,7 @@ public class PvRoomSearchWindow : UiPanelControl
                 return true;
             }
 
-            return info.teamType == PvRuleElement.TeamType.Party;
+            return info.teamType == PvRuleElement.TeamType.PARTY;
         };
 
         m_sport_filters[(int)SPORT_FILTERS.GUILD] = (PvpRoomInfo info) =>
@@ -210,7 +210,7 @@ public class PvRoomSearchWindow : UiPanelControl
                 return true;
             }
 
-            return info.teamType == PvRuleElement.TeamType.Guild;
+            return info.teamType == PvRuleElement.TeamType.GUILD;
         };
     }
 
@@ -880,29 +880,29 @@ public class PvRoomSearchWindow : UiPanelControl
 
     PvRuleElement.TeamType GetSeachTeamType(ROOM_SEARCH_CATEGORY search_category)
     {
-        var tmp = PvRuleElement.TeamType.Error;
+        var tmp = PvRuleElement.TeamType.SEACH_INVALID;
 
         switch (search_category)
         {
 
             case ROOM_SEARCH_CATEGORY.ALL:
-                tmp = PvRuleElement.TeamType.Error;
+                tmp = PvRuleElement.TeamType.SEACH_INVALID;
                 break;
 
             case ROOM_SEARCH_CATEGORY.FREE:
-                tmp = PvRuleElement.TeamType.Non;
+                tmp = PvRuleElement.TeamType.FREE;
                 break;
 
             case ROOM_SEARCH_CATEGORY.PARTY:
-                tmp = PvRuleElement.TeamType.Party;
+                tmp = PvRuleElement.TeamType.PARTY;
                 break;
 
             case ROOM_SEARCH_CATEGORY.GUILD:
-                tmp = PvRuleElement.TeamType.Guild;
+                tmp = PvRuleElement.TeamType.GUILD;
                 break;
 
             case ROOM_SEARCH_CATEGORY.TEAM_DEATH_MATCH:
-                tmp = PvRuleElement.TeamType.Error;
+                tmp = PvRuleElement.TeamType.SEACH_INVALID;
                 break;
 
             default:
@@ -925,7 +925,7 @@ public class PvRoomSearchWindow : UiPanelControl
                 break;
 
             case FieldVsRule.TeamDeathMatch:
-                if (info.teamType == PvRuleElement.TeamType.Party)
+                if (info.teamType == PvRuleElement.TeamType.PARTY)
                 {
                     tmp = StringTable.GetStringTable((StringTable.TableData)2030);
                 }
@@ -1219,7 +1219,7 @@ public class PvRoomSearchWindow : UiPanelControl
             yield break;
         }
 
-        if (info.teamType == PvRuleElement.TeamType.Guild
+        if (info.teamType == PvRuleElement.TeamType.GUILD
             && string.IsNullOrEmpty(PlayerController.inst.guildName))
         {
             res(false);

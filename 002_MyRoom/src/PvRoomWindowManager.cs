@@ -122,7 +122,7 @@ public class PvRoomWindowManager : MonoBehaviour
 	PvRoomPassInputWindow m_PassInputWindow = null;
 	PvRoomCountResultWindow m_CountResultWindow = null;
 
-	PvpRoomInfo m_RoomInfo = null;
+	PvpRoomInfo m_RoomInfo;
 
 	int m_MyPlayerLevel = 0;
 	int m_MyPlayerJob = 0;
@@ -338,9 +338,9 @@ public class PvRoomWindowManager : MonoBehaviour
 			// isChooseableGuild and isChooseableParty already include the member counts, so these
 			// flags can only turn on after GetPartyMemberCnt and GetGuildInfo have run. Start
 			// awaits both before calling this.
-			if (isChooseableGuild == false && pvRuleInfos[i].teamType == (int)PvRuleElement.TeamType.Guild)
+			if (isChooseableGuild == false && pvRuleInfos[i].teamType == (int)PvRuleElement.TeamType.GUILD)
 				_isChooseableGuild = true;
-			else if (isChooseableParty == false && pvRuleInfos[i].teamType == (int)PvRuleElement.TeamType.Party)
+			else if (isChooseableParty == false && pvRuleInfos[i].teamType == (int)PvRuleElement.TeamType.PARTY)
 				_isChooseableParty = true;
 		}
 	}
@@ -413,7 +413,7 @@ public class PvRoomWindowManager : MonoBehaviour
 		yield return CommonApi.PvpListRoomStart((roomUid, roomInfos) =>
 		{
 			uid = roomUid;
-		}, 0, PvRuleElement.TeamType.All, false);
+		}, 0, PvRuleElement.TeamType.SEACH_ALL, false);
 
 		// The first query passes false and the second passes true for its last argument, so a
 		// registered room is looked for both ways before falling back to the search window. The
@@ -423,7 +423,7 @@ public class PvRoomWindowManager : MonoBehaviour
 			yield return CommonApi.PvpListRoomStart((roomUid, roomInfos) =>
 			{
 				uid = roomUid;
-			}, 0, PvRuleElement.TeamType.All, true);
+			}, 0, PvRuleElement.TeamType.SEACH_ALL, true);
 		}
 
 		// A nonzero uid means the player already has a registered room, so the lobby opens
