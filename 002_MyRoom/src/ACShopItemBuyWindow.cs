@@ -477,7 +477,7 @@ public class ACShopItemBuyWindow : UiPanelControl
             yield break;
         }
         JSONObject aCDic = new JSONObject(wwwText);
-        CompactDictionary<string, string> cpDic = aCDic.ToDictionary();
+        Dictionary<string, string> cpDic = aCDic.ToDictionary();
         // The server's "ret" codes: "0" success, "1" and "error" two different failure messages,
         // "2" not enough currency, which sends the user on to the web shop. Any other value shows
         // the generic failure message.

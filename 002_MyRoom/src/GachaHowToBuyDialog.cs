@@ -39,6 +39,14 @@ public class GachaHowToBuyDialog : UiPanelControl
         return o;
     }
 
+    /// <summary>
+    /// Name of the dialog's prefab.
+    /// </summary>
+    private static string GetResourceName()
+    {
+        return "GachaHowToBuyDialog";
+    }
+
     private void Init(System.Action<GameConstants.WindowResult> result, int gacha_id, GachaSet set, int numCoin, int numTicket)
     {
         m_Result = result;
@@ -191,7 +199,7 @@ public class GachaHowToBuyDialog : UiPanelControl
                     CommonUtilBase.DeleteConnectDialog();
                     PurchaseResultExec(info, false);
                 },
-                m_GachaID, m_GachaSet, GartarelApiCallbackManager.s_GachaPurchase, this);
+                m_GachaID, m_GachaSet, "coin", this);
                 CommonUtilBase.DeleteConnectDialog();
                 break;
             // チケット購入
@@ -214,7 +222,7 @@ public class GachaHowToBuyDialog : UiPanelControl
                     CommonUtilBase.DeleteConnectDialog();
                     PurchaseResultExec(info, true);
                 },
-                m_GachaID, m_GachaSet, GartarelApiCallbackManager.s_GachaPurchase, this);
+                m_GachaID, m_GachaSet, "ticket", this);
                 CommonUtilBase.DeleteConnectDialog();
                 break;
             // とじる.

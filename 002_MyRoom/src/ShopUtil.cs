@@ -11,7 +11,7 @@ public static class ShopUtil {
 
 	public static void AddGuildPointUI (GameObject _root, UIAtlas _atlas, Vector3 _frame_pos, Vector3 _frame_scale,
 	                                    GameObject _label_prefab, string _lbl_title_msg, Vector3 _lbl_title_pos, Vector3 _lbl_title_scale, string _lbl_num_msg, Vector3 _lbl_num_pos, Vector3 _lbl_num_scale) {
-		UISlicedSprite guild_point_frame_instance;
+		UIFilledSprite guild_point_frame_instance;
 		GameObject     lbl_title_instance;
 		// The row's existence is judged only by the number label's name. The name set further
 		// below must stay identical, or every call adds a duplicate row.

@@ -64,6 +64,16 @@ namespace PaidShop
 		public static readonly string PRODUCT_CATEGORY_FURNITURE = "furniture";
 
 		/// <summary>
+		/// 有償ガチャ情報のキャッシュファイル(キャッシュルートから、{0} は言語の末尾英字)
+		/// </summary>
+		private const string GACHA_INFO_DATAS_CACHE_PATH = "/PaidShop/{0}/GachaInfoDatas.dat";
+
+		/// <summary>
+		/// 画像のキャッシュフォルダ(キャッシュルートから、{0} は言語の末尾英字)
+		/// </summary>
+		private const string IMAGE_CACHE_ROOT_PATH = "/PaidShop/{0}/Image/";
+
+		/// <summary>
 		/// 改行に置き換える文字列
 		/// </summary>
 		private static readonly string replace_string = "REPLACE_STRING";
