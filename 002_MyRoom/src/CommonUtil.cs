@@ -36,7 +36,7 @@ public partial class CommonUtil : CommonApiBase
 		yield return null;
 		yield return null;
 		yield return null;
-		Diagnostics.Exit ();
+		Application.Quit();
 	}
 	//! @brief 対象の場所に一番近い場所への移動位置(フィールド内配置情報)
 	//! @param[in] fldId    場所のフィールドID
@@ -50,7 +50,7 @@ public partial class CommonUtil : CommonApiBase
 
 		var globalres = GlobalResources.GLOBAL_RESOURCES;
 
-		List<FieldEntranceElement> fieldEnts = globalres.fieldEntranceData.GetWarpElementList(fldId);
+		List<FieldEntranceElement> fieldEnts = globalres.fieldEntranceData.findMapNoList(fldId);
 		for (int idx = 0; idx < fieldEnts.Count; ++idx)
 		{
 			Vector3 ent_pos = new Vector3(fieldEnts[idx].position_x
@@ -66,11 +66,11 @@ public partial class CommonUtil : CommonApiBase
 		}
 
 		// 特殊フィールド用チェック
-		var fieldData  = globalres.fieldData.GetFieldInfo(fldId);
+		var fieldData  = globalres.fieldData.find(fldId);
 		string curField = fieldData.hightMap;
 		foreach(var fielddata in globalres.fieldSpecialInfoList)
 		{
-			if (fielddata.hightMapPath != curField)
+			if (globalres.fieldData.find(fielddata.fieldId)?.hightMap != curField)
 				continue;
 
 			var ent_pos = fielddata.pos;
@@ -103,8 +103,8 @@ public partial class CommonUtil : CommonApiBase
 			if( Physics.Raycast(
 				ray, 
 				out hit, 100f, 
-				(1 << CommonUtilConst.m_ConstLayerDef.GROUND) | 
-				(1 << CommonUtilConst.m_ConstLayerDef.MOVE_FLOOR)
+				(1 << TorrelixLayerMask.inst.GROUND) | 
+				(1 << TorrelixLayerMask.inst.MOVE_FLOOR)
 			) ) 
 			{
 				Vector3 dst = hit.point;
@@ -140,7 +140,7 @@ public partial class CommonUtil : CommonApiBase
 	}
 	public static void CreateUITouchMask(float z, bool useBkScreen)
 	{
-		GameObject mask = UI.Find("ToushMask");
+		GameObject mask = GameObject.Find("ToushMask");
 		if(mask == null)
 		{//! 遷移先でタッチを受け付けないようにマスクをかける
 			mask = NGUITools.AddChild(UIManager.AnchorCenter.gameObject);
@@ -170,15 +170,15 @@ public partial class CommonUtil : CommonApiBase
 	}
 	public static void RemoveUITouchMask()
 	{
-		GameObject mask = UI.Find("ToushMask");
+		GameObject mask = GameObject.Find("ToushMask");
 		if(mask != null)
 		{
-			UI.Destroy(mask);
+			GameObject.Destroy(mask);
 		}
-		GameObject bk = UI.Find("Screen_Mask");
+		GameObject bk = GameObject.Find("Screen_Mask");
 		if(bk != null)
 		{
-			UI.Destroy(bk);
+			GameObject.Destroy(bk);
 		}
 	}
 
@@ -561,7 +561,7 @@ public partial class CommonUtil : CommonApiBase
 				    {	// 404エラーの場合も呼出されるため外部データ読出しを中止しないので、中止フラグを立てるのではなく直に通信停止
 				        WebAPI.Abort();
 				        GlobalResources.GLOBAL_RESOURCES.accuxm400data.InterChanegeURL2();
-				        Diagnostics.Exit();
+				        Application.Quit();
 				    }
 				    else if (res_url == Def.SslCallBackMode.AuthenticationNG)
 				    {	// 通信失敗による終了時のみ各ＵＲＬを試す
