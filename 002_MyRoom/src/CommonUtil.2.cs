@@ -74,7 +74,7 @@ public partial class CommonUtil : CommonApiBase
 		ItemInfoWeaponResponsePacket userWepPacket = wepPacket;
 		// The master item row is looked up by bag.itemNo; both names and the fixed-element lookup
 		// depend on it.
-		ItemElement itemInfo = GetItemElement(GlobalResources.GLOBAL_RESOURCES.itemData, bag.itemNo);
+		ItemElement itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
 		name = itemInfo.jpName;
 
@@ -83,7 +83,7 @@ public partial class CommonUtil : CommonApiBase
 		/// <summary>
 		/// 欠けた値段分を表示
 		/// </summary>
-		var unevenCost = GetWeaponTypeElement(GlobalResources.GLOBAL_RESOURCES.wepTypeData, bag.uneven_reduce);
+		var unevenCost = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(bag.uneven_reduce);
 		string unevenCostStr = "";
 		// The weapon-type name found from uneven_reduce is appended to both name and orgName, so
 		// it shows with and without the level suffix.
@@ -219,7 +219,7 @@ public partial class CommonUtil : CommonApiBase
 
 		//以下ユーザーの防具の情報を作る
 		ItemInfoClothingResponsePacket userClothPacket = clothPacket;
-		ItemElement itemInfo = GetItemElement(GlobalResources.GLOBAL_RESOURCES.itemData, bag.itemNo);
+		ItemElement itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
 		name = itemInfo.jpName;
 
@@ -373,7 +373,7 @@ public partial class CommonUtil : CommonApiBase
 		// element.
 		if (itemNo != 0)
 		{
-			var itemInfo = GetItemElement(GlobalResources.GLOBAL_RESOURCES.itemData, itemNo);
+			var itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
 			var buffInfo = GetBuffExElementList(GlobalResources.GLOBAL_RESOURCES.buffExData, itemInfo.generalValue1);
 			// Only the first buff entry is read, and its effect value is narrowed to a byte before
 			// the cast, so only the low 8 bits count.
@@ -409,7 +409,7 @@ public partial class CommonUtil : CommonApiBase
 	{
 		if (itemNo != 0)
 		{
-			var itemInfo = GetItemElement(GlobalResources.GLOBAL_RESOURCES.itemData, itemNo);
+			var itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
 			var buffInfo = GetBuffExElementList(GlobalResources.GLOBAL_RESOURCES.buffExData, itemInfo.generalValue1);
 			// Goes from item to buff to element type, then uses the element-type overload for the
 			// file name. Item 0 gives an empty string.
@@ -463,40 +463,40 @@ public partial class CommonUtil : CommonApiBase
 		{
 			case ElementType.Fire:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3456), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3456), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3456);
+					return StringTable.GetStringTable((StringTable.TableData)3456);
 			case ElementType.Water:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3455), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3455), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3455);
+					return StringTable.GetStringTable((StringTable.TableData)3455);
 			case ElementType.Earth:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3454), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3454), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3454);
+					return StringTable.GetStringTable((StringTable.TableData)3454);
 			case ElementType.Thunder:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3457), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3457), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3457);
+					return StringTable.GetStringTable((StringTable.TableData)3457);
 			case ElementType.Wind:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3452), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3452), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3452);
+					return StringTable.GetStringTable((StringTable.TableData)3452);
 			case ElementType.Dark:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3453), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3453), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3453);
+					return StringTable.GetStringTable((StringTable.TableData)3453);
 			// Any base element not listed, including None, uses the generic entry.
 			default:
 				if (endValue)
-					return string.Format(GetStringTableText((StringTable.TableData)3451), eleLv);
+					return string.Format(StringTable.GetStringTable((StringTable.TableData)3451), eleLv);
 				else
-					return GetStringTableText((StringTable.TableData)3451);
+					return StringTable.GetStringTable((StringTable.TableData)3451);
 		}
 	}
 
