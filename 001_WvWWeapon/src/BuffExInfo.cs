@@ -10,5 +10,6 @@ public struct BuffExInfo
 	public int time_abs_end;
 	public int time_abs_use;
 	public int target_item_no;
-	public long target_item_uid;
+	/// <summary>Only the equipment buff list names a target item.</summary>
+	public long? target_item_uid;
 }

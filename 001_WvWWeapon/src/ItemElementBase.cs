@@ -70,6 +70,8 @@ public class ItemElementBase
 		TOP,
 		VIOLIN,
 		WAND,
+		/// <summary>Collect items that lift an equipment's level limit.</summary>
+		LVUP_RESTRICTION_OFF,
 		ALL = 99,
 	}
 

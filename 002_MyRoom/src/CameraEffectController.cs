@@ -73,7 +73,7 @@ public class CameraEffectController : MonoBehaviour {
     }
     public void CallShake(float startTime, float existTime, float vamp, float vinterval, float hamp, float hinterval, int linkedCameraShakeID, bool allowOverwrite, bool usePlaybackRate)
     {
-        if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.OFF)
+        if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.NONE)
             return;
 
         // A shake started with allowOverwrite false locks out every later call until it finishes,

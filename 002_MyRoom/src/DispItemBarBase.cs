@@ -13,15 +13,20 @@ public class DispItemBarBase : MonoBehaviour
     public static string[] RaceIconPash =
     {
         ""
-        , StringMaster.GetString("ItemRaceSoltier")
-        , StringMaster.GetString("ItemRaceMage")
-        , StringMaster.GetString("ItemRacePriest")
-        , StringMaster.GetString("ItemRaceRogue")
-        , StringMaster.GetString("ItemRaceSage")
-        , StringMaster.GetString("ItemRaceRural")
-        , StringMaster.GetString("ItemRaceMerchant")
-        , StringMaster.GetString("ItemRaceCleric")
+        , StringTable.StringTableGetValue("ItemRaceSoltier")
+        , StringTable.StringTableGetValue("ItemRaceMage")
+        , StringTable.StringTableGetValue("ItemRacePriest")
+        , StringTable.StringTableGetValue("ItemRaceRogue")
+        , StringTable.StringTableGetValue("ItemRaceSage")
+        , StringTable.StringTableGetValue("ItemRaceRural")
+        , StringTable.StringTableGetValue("ItemRaceMerchant")
+        , StringTable.StringTableGetValue("ItemRaceCleric")
     };
+
+    /// <summary>Names of the rank root's children: star icons, slot icons and the arousal icon.</summary>
+    public const string STAR_ICON = "Star";
+    public const string SLOT_ICON = "Slot";
+    public const string AROSAL_ICON = "Arosal";
 
     private const string FILL_SLOT_ICON = "Jewel_yellow";       // 穴がある防具のスロット部分（穴あり）
     private const string EMPTY_SLOT_ICON = "Jewel_space";       // 穴がある防具のスロット部分（穴なし）

@@ -26,7 +26,7 @@ public class EquipLvUnlimitWindow : UiPanelControl
     /// Starts as an empty action so the selection window can invoke it without a null check.
     /// </summary>
     public System.Action OnLvUnlimitSuccess = () =>{};
-    InventoryListResponsePacket.Bag m_SelectItem = null;
+    InventoryListResponsePacket.Bag m_SelectItem;
 
     bool m_isBackKey = false;
     public EquipSetPartsController Ctrl

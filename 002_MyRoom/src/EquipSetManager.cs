@@ -331,7 +331,7 @@ public class EquipSetManager : MonoBehaviour
 					ItemElement itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
 					if( itemEle != null ){
 						//	レベルアップ制限解除アイテム
-						if( itemEle.isCollectItem && itemEle.itemsubKind == (int)ItemElementBase.ItemsubKindEnum.LVUP_RESTRICTION_OFF ){
+						if( itemEle.isCollectItem && itemEle.itemsubKind == (int)ItemElementBase.NewItemSubKind.LVUP_RESTRICTION_OFF ){
 							//	同じアイテムは一覧にまとめる
 							int tergetCnt = lvUnlimitItemList.FindIndex(
 								(it)=>{ return it.itemNo == item.itemNo; }
@@ -372,7 +372,7 @@ public class EquipSetManager : MonoBehaviour
 					ItemElement itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
 					if( itemEle != null ){
 						//	レベルアップ制限解除アイテム
-						if( itemEle.isCollectItem && itemEle.itemsubKind == (int)ItemElementBase.ItemsubKindEnum.LVUP_RESTRICTION_OFF ){
+						if( itemEle.isCollectItem && itemEle.itemsubKind == (int)ItemElementBase.NewItemSubKind.LVUP_RESTRICTION_OFF ){
 							//	同じアイテムは一覧にまとめる
 							int tergetCnt = lvUnlimitItemList.FindIndex(
 								(it)=>{ return it.itemNo == item.itemNo; }

@@ -137,6 +137,50 @@ public static class GameConstants
 	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
 	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
 	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
+	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
+	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
+	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
+	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "CollectBookCopyPaperItemId";
+	public const string EQUIP_SET_DEFAULT_SET_NO_MAX = "EquipSetDefaultSetNoMax";
+	/// <summary>Names in the constant table of the premium course bonuses and trade limits.</summary>
+	public const string AUCTION_ADD_NUM_COURSE_300 = "AuctionAddNumCourse300";
+	public const string AUCTION_ADD_NUM_COURSE_500 = "AuctionAddNumCourse500";
+	public const string AUCTION_ADD_NUM_COURSE_700 = "AuctionAddNumCourse700";
+	public const string AUCTION_ADD_NUM_COURSE_ALL = "AuctionAddNumCourseAll";
+	public const string BAG_ITEM_STACK_ADD_COURSE_300 = "BagItemStackAddCourse300";
+	public const string BAG_ITEM_STACK_ADD_COURSE_500 = "BagItemStackAddCourse500";
+	public const string BAG_ITEM_STACK_ADD_COURSE_700 = "BagItemStackAddCourse700";
+	public const string BAG_ITEM_STACK_ADD_COURSE_ALL = "BagItemStackAddCourseAll";
+	public const string BAG_LIMIT_NUM_COURSE_300 = "BagLimitNumCourse300";
+	public const string BAG_LIMIT_NUM_COURSE_500 = "BagLimitNumCourse500";
+	public const string BAG_LIMIT_NUM_COURSE_700 = "BagLimitNumCourse700";
+	public const string BAG_LIMIT_NUM_COURSE_ALL = "BagLimitNumCourseAll";
+	public const string BUFFEX_TWEET_BUFF_ID = "BuffexTweetBuffId";
+	public const string DROP_RATE_COURSE_300 = "DropRateCourse300";
+	public const string DROP_RATE_COURSE_500 = "DropRateCourse500";
+	public const string DROP_RATE_COURSE_700 = "DropRateCourse700";
+	public const string DROP_RATE_COURSE_ALL = "DropRateCourseAll";
+	public const string EXP_RATE_COURSE_300 = "ExpRateCourse300";
+	public const string EXP_RATE_COURSE_500 = "ExpRateCourse500";
+	public const string EXP_RATE_COURSE_700 = "ExpRateCourse700";
+	public const string EXP_RATE_COURSE_ALL = "ExpRateCourseAll";
+	public const string JOBEXP_RATE_COURSE_300 = "JobexpRateCourse300";
+	public const string JOBEXP_RATE_COURSE_500 = "JobexpRateCourse500";
+	public const string JOBEXP_RATE_COURSE_700 = "JobexpRateCourse700";
+	public const string JOBEXP_RATE_COURSE_ALL = "JobexpRateCourseAll";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_300 = "MailAppendAddNumCourse300";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_500 = "MailAppendAddNumCourse500";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_700 = "MailAppendAddNumCourse700";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_ALL = "MailAppendAddNumCourseAll";
+	public const string TRADE_ADD_NUM_COURSE_300 = "TradeAddNumCourse300";
+	public const string TRADE_ADD_NUM_COURSE_500 = "TradeAddNumCourse500";
+	public const string TRADE_ADD_NUM_COURSE_700 = "TradeAddNumCourse700";
+	public const string TRADE_ADD_NUM_COURSE_ALL = "TradeAddNumCourseAll";
+	public const string TRADE_NUM_POSSIBLE = "TradeNumPossible";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_300 = "WarehouseItemStackAddCourse300";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_500 = "WarehouseItemStackAddCourse500";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_700 = "WarehouseItemStackAddCourse700";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_ALL = "WarehouseItemStackAddCourseAll";
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";

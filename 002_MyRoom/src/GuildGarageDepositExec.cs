@@ -80,10 +80,10 @@ public class GuildGarageDepositExec : MonoBehaviour
 
     private string[] m_categoryName =
     {
-        StringMaster.GetString("BagSortAll"),
-        StringMaster.GetString("WeaponItemSort"),
-        StringMaster.GetString("ClothEquipSort"),
-        StringMaster.GetString("ItemChipSort"),
+        StringTable.StringTableGetValue("BagSortAll"),
+        StringTable.StringTableGetValue("WeaponItemSort"),
+        StringTable.StringTableGetValue("ClothEquipSort"),
+        StringTable.StringTableGetValue("ItemChipSort"),
     };
 
     private EquipElementData[] m_equipElementData = null;
@@ -466,7 +466,7 @@ public class GuildGarageDepositExec : MonoBehaviour
                 // An upgraded item's display name becomes the base name, then the "Reinforce"
                 // string, then the count. An item with an upgrade count of 0 keeps the name it
                 // had.
-                in_info.m_itemName = itemElement.jpName + StringMaster.Instance.GetString("Reinforce") + weaponResPacket.inUpgradeCount.ToString();
+                in_info.m_itemName = itemElement.jpName + StringTable.StringTableGetValue("Reinforce") + weaponResPacket.inUpgradeCount.ToString();
             }
         }
         if (in_info.m_itemKind == 3)
@@ -496,7 +496,7 @@ public class GuildGarageDepositExec : MonoBehaviour
             if (clothingResPacket.inUpgradeCount > 0)
             {
                 ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_info.m_itemNo);
-                in_info.m_itemName = itemElement.jpName + StringMaster.Instance.GetString("Reinforce") + clothingResPacket.inUpgradeCount.ToString();
+                in_info.m_itemName = itemElement.jpName + StringTable.StringTableGetValue("Reinforce") + clothingResPacket.inUpgradeCount.ToString();
             }
         }
         // Only the "All" list gets the updated entry. The first item with the same unique number
@@ -600,9 +600,9 @@ public class GuildGarageDepositExec : MonoBehaviour
     private void LabelUpdate()
     {
         PlayerStatus status = myPlayerController.playerStatus;
-        m_weightLabel.text = m_weightNum.ToString() + StringMaster.GetString("GarageWeightSlash") + status.maxWeight.ToString();
-        m_frameLabel.text = m_itemAllNum + StringMaster.GetString("ItemKosu") + m_frameNum;
-        m_pageLabel.text = StringMaster.GetString("GarageBagPage") + numPage + "/" + pageMax;
+        m_weightLabel.text = m_weightNum.ToString() + StringTable.StringTableGetValue("GarageWeightSlash") + status.maxWeight.ToString();
+        m_frameLabel.text = m_itemAllNum + StringTable.StringTableGetValue("ItemKosu") + m_frameNum;
+        m_pageLabel.text = StringTable.StringTableGetValue("GarageBagPage") + numPage + "/" + pageMax;
         m_pageInput.text = numPage.ToString();
     }
 

@@ -191,7 +191,7 @@ public class ItemBagUIManager : MonoBehaviour
 	/// Kinds 2 and 6 always map to Weapon whatever the subkind. For other kinds, an unknown subkind
 	/// falls back to Accessory, the same as subkind 4.
 	/// </summary>
-	public static EquipSite EquipPartsCheck(byte in_kind, byte in_subKind)
+	public static EquipSite EquipPartsCheck(int in_kind, int in_subKind)
 	{
 		EquipSite equipSite;
 		if (in_kind == 2 || in_kind == 6)
@@ -280,7 +280,7 @@ public class ItemBagUIManager : MonoBehaviour
 			}
 			else
 			{
-				text += GetWeaponEffectString(((ItemElementBase)ele).minATK, ((ItemElementBase)ele).maxATK, ((ItemElementBase)ele).minMATK, ((ItemElementBase)ele).maxMATK);
+				text += GetWeaponEffectString(ele.minATK, ele.maxATK, ele.minMATK, ele.maxMATK);
 			}
 		}
 		else if (((ItemElementBase)ele).itemKind == 3)
@@ -292,7 +292,7 @@ public class ItemBagUIManager : MonoBehaviour
 			}
 			else
 			{
-				text += GetArmorEffectString(((ItemElementBase)ele).DEF, ((ItemElementBase)ele).MDEF);
+				text += GetArmorEffectString(ele.DEF, ele.MDEF);
 			}
 		}
 		return text;
@@ -366,7 +366,7 @@ public class ItemBagUIManager : MonoBehaviour
 		// Without a detail packet the uneven-reduce type falls back to 1. It is also written into
 		// the bag below, so both descriptions see the same value.
 		int type = 1;
-		byte itemKind = ((ItemElementBase)in_Element).itemKind;
+		int itemKind = ((ItemElementBase)in_Element).itemKind;
 		if (itemKind == 2)
 		{
 			type = ((in_info == null || in_info.weoinResPacket == null) ? 1 : in_info.m_uneven_reduce);

@@ -83,7 +83,7 @@ public class ItemBarBase : ScrollBarBase
 
 	public static string ResPath
 	{
-		get { return CommonResoucePath.RESOURCE_PATH + "/prefab/atlas/" + "ui_parts_itemlist/Prefab/" + "ItemBar_00"; }
+		get { return "prefab/atlas/" + "ui_parts_itemlist/Prefab/" + "ItemBar_00"; }
 	}
 
 	public UISprite KeySprite
@@ -108,6 +108,11 @@ public class ItemBarBase : ScrollBarBase
 		get { return m_ClothUniqueInfo; }
 		set { m_ClothUniqueInfo = value; }
 	}
+
+	/// <summary>
+	/// Unique number reported for the "none" bar: no item, as an empty equipment slot holds.
+	/// </summary>
+	public const long NONE_EQUIP_UNIQUE_ID = 0L;
 
 	public bool IsNoneBar
 	{
@@ -372,9 +377,9 @@ public class ItemBarBase : ScrollBarBase
 
 		switch (ele.itemKind)
 		{
-			case (int)ItemKind.Weapon:
+			case (int)ItemElementBase.NewItemKind.WEAPON:
 
-				if (ele.itemsubKind == (int)ItemSubKind.Baton)
+				if (ele.itemsubKind == (int)ItemElementBase.NewItemSubKind.WAND)
 				{
 					this.m_NameLabel.text = ele.jpName;
 					// A row with no param label cannot show a baton, so it falls back to the empty
@@ -428,13 +433,13 @@ public class ItemBarBase : ScrollBarBase
 								}
 							}
 
-						}, Stage.IsNotSever
+						}
 					);
 				}
 
 				break;
 
-		case (int)ItemKind.Accessory:
+		case (int)ItemElementBase.NewItemKind.JEWELRY:
 
 			this.m_NameLabel.text = ele.jpName;
 			if (this.m_ParamLabel != null)
@@ -443,7 +448,7 @@ public class ItemBarBase : ScrollBarBase
 			}
 			break;
 
-		case (int)ItemKind.Cloth:
+		case (int)ItemElementBase.NewItemKind.ARMOR:
 
 			// Rows without a param label treat cloth as unsupported: the name is set, then
 			// NoItemMode replaces it with the "none" text and the coroutine ends early.
@@ -487,7 +492,7 @@ public class ItemBarBase : ScrollBarBase
 							}
 						}
 
-					}, Stage.IsNotSever
+					}
 				);
 			}
 
@@ -540,7 +545,7 @@ public class ItemBarBase : ScrollBarBase
 
 		switch (ele.itemKind)
 		{
-			case (int)ItemKind.Weapon:
+			case (int)ItemElementBase.NewItemKind.WEAPON:
 
 				this.m_NameLabel.text = ele.jpName;
 
@@ -558,7 +563,7 @@ public class ItemBarBase : ScrollBarBase
 
 				break;
 
-			case (int)ItemKind.Cloth:
+			case (int)ItemElementBase.NewItemKind.ARMOR:
 
 				// Items with fixing_owner_flg get the fixed-owner prefix; otherwise the enhanced
 				// prefix is added only when the released character name is non-empty or the item

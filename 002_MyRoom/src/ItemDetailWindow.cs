@@ -74,7 +74,7 @@ public class ItemDetailWindow : UiPanelControl
 	private bool isEquip;											// 装備中
 	public bool isUseClick { get; private set; }					// メニューのボタン操作中
 
-	private ItemDescription.ItemDescInfo itemDescInfo = null;       // アイテム説明格納情報
+	private ItemDescription.ItemDescInfo itemDescInfo;              // アイテム説明格納情報
 	private float attDeltaTime;
 	private Coroutine setDescriptionCoroutine = null;                               // 説明文書き換え処理を実行中のコルーチン
 

@@ -756,13 +756,9 @@ public class OptionWindowManager : MonoBehaviour
 			GameObject playerObj = GameObject.Find( "Player" );
 			if( playerObj )
 			{
-				bool	isFreeStyle = false;
+				// Camera auto adjust is on for the support style, as PlayerController sets it at start.
 				OptionControlSettingWindow.BattleStyleNum	battleStyleNum = this.m_ControlCom.m_Setting.style;
-				if( battleStyleNum == OptionControlSettingWindow.BattleStyleNum.FREE )
-				{
-					isFreeStyle = true;
-				}
-				playerObj.GetComponent<PlayerController>().SetControlSetting( isFreeStyle );
+				playerObj.GetComponent<PlayerController>().SetControlSetting( battleStyleNum == OptionControlSettingWindow.BattleStyleNum.SUPPORT );
 			}
 		}
 

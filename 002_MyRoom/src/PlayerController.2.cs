@@ -35,7 +35,7 @@ public partial class PlayerController : FieldPlayerController
 
 		// GetInt returns 0 when the key was never saved, so a first run gets the style whose value
 		// is 0.
-		OptionControlSettingWindow.BattleStyleNum battleStyle = (OptionControlSettingWindow.BattleStyleNum)PlayerPrefs.GetInt(OptionControlSettingWindow.SAVE_KEY_BATTLE_STYLE);
+		OptionControlSettingWindow.BattleStyleNum battleStyle = (OptionControlSettingWindow.BattleStyleNum)PlayerPrefs.GetInt(GameLocalSaveData.BATTLE_STYLE);
 
 		SetControlSetting(battleStyle == OptionControlSettingWindow.BattleStyleNum.SUPPORT);
 

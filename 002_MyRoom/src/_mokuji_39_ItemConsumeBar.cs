@@ -258,7 +258,7 @@ public class ItemConsumeBar : BarBase {
         this.SetInfo(inventory_type, bag);
         // Armor without unique info, or when unique info is not requested, keeps the plain
         // parameter text and ends without yielding.
-        if (elm.itemKind == (int)ItemData.ItemKind.EQUIP_ARMOR)
+        if (elm.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
         {
             object obj = null;
 
@@ -291,7 +291,7 @@ public class ItemConsumeBar : BarBase {
         }
 
         // Weapons always fetch unique info; isGetUniqueInfo is not checked on this path.
-        if (elm.itemKind == (int)ItemData.ItemKind.EQUIP_WEAPON)
+        if (elm.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
         {
             // 武器
             var obj = CommonUtil.GetWeaponUniqueInfo(bag, (res) =>
