@@ -137,6 +137,38 @@ public static class GameConstants
 	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
 	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
 	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
+	/// <summary>Names in the constant table read by the equipment, bag, case, recycle and warehouse screens.</summary>
+	public const string AROUSAL_MAX_COUNT = "ArousalMaxCount";
+	public const string AROUSAL_STONE_LEVEL_TABLE = "ArousalStoneLevelTable";
+	public const string AVATARRECYCLE_USE_ITEMNO = "AvatarrecycleUseItemno";
+	public const string AVATAR_WAREHOUSE_ONE_TRANSFER_MAX = "AvatarWarehouseOneTransferMax";
+	public const string AVATAR_WAREHOUSE_SHOP_BUTTON_FLAG = "AvatarWarehouseShopButtonFlag";
+	public const string AVATAR_WAREHOUSE_SHOP_ONE_TRANSFER_MAX = "AvatarWarehouseShopOneTransferMax";
+	public const string Arousal_LimitLv = "ArousalLimitlv";
+	public const string BANK_DEPOSIT_COMMISSION = "BankDepositCommission";
+	public const string BANK_DEPOSIT_MIN_MONEY = "BankDepositMinMoney";
+	public const string BANK_STORED_MAX = "BankStoredMax";
+	public const string BUFFEX_ITEM_USE_LIMIT = "BuffexItemUseLimit";
+	public const string CRYSTALCASE_LIMIT_EQUIP_LV = "CrystalcaseLimitEquipLv";
+	public const string CRYSTALCASE_LIMIT_EXTEND_ITEM = "CrystalcaseLimitExtendItem";
+	public const string CRYSTALCASE_LIMIT_EXTEND_MAX = "CrystalcaseLimitExtendMax";
+	public const string CRYSTALCASE_RELEASE_LV = "CrystalcaseReleaseLv";
+	public const string ELEMENTCASE_LIMIT_EXTEND_ITEM = "ElementcaseLimitExtendItem";
+	public const string ELEMENTCASE_LIMIT_EXTEND_MAX = "ElementcaseLimitExtendMax";
+	public const string ELEMENTCASE_RELEASE_LV = "ElementcaseReleaseLv";
+	public const string EQUIP_EVO_SUCESS_ITEM = "EquipEvoSucessItem";
+	public const string EQUIP_UPGRADE_MATERIAL_MAX_EXP = "EquipUpgradeMaterialMaxExp";
+	public const string EQUIP_UPGRADE_MAX_MONEY = "EquipUpgradeMaxMoney";
+	public const string EQUIP_UPGRADE_SELECT_ITEM_MAX = "EquipUpgradeSelectItemMax";
+	public const string EVOLUTIONLEVEL_SAVE_ITEM = "EvolutionlevelSaveItem";
+	public const string PRIO_REVIVAL_ITEM_NO = "PrioRevivalItemNo";
+	public const string RECYCLE_GAIN_ITEM_NO = "RecycleGainItemNo";
+	public const string RECYCLE_NEED_AVATAR_COUNT = "RecycleNeedAvatarCount";
+	public const string REINCARNATION_COST_ITEM_NO = "ReincarnationCostItemNo";
+	public const string REVIVAL_ITEM_NO = "RevivalItemNo";
+	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
+	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
+	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
