@@ -180,6 +180,82 @@ public static class GameConstants
 	}
 	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
 	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
+	/// <summary>Names in the constant table read by the equipment, bag, case, recycle and warehouse screens.</summary>
+	public const string AROUSAL_MAX_COUNT = "ArousalMaxCount";
+	public const string AROUSAL_STONE_LEVEL_TABLE = "ArousalStoneLevelTable";
+	public const string AVATARRECYCLE_USE_ITEMNO = "AvatarrecycleUseItemno";
+	public const string AVATAR_WAREHOUSE_ONE_TRANSFER_MAX = "AvatarWarehouseOneTransferMax";
+	public const string AVATAR_WAREHOUSE_SHOP_BUTTON_FLAG = "AvatarWarehouseShopButtonFlag";
+	public const string AVATAR_WAREHOUSE_SHOP_ONE_TRANSFER_MAX = "AvatarWarehouseShopOneTransferMax";
+	public const string Arousal_LimitLv = "ArousalLimitlv";
+	public const string BANK_DEPOSIT_COMMISSION = "BankDepositCommission";
+	public const string BANK_DEPOSIT_MIN_MONEY = "BankDepositMinMoney";
+	public const string BANK_STORED_MAX = "BankStoredMax";
+	public const string BUFFEX_ITEM_USE_LIMIT = "BuffexItemUseLimit";
+	public const string CRYSTALCASE_LIMIT_EQUIP_LV = "CrystalcaseLimitEquipLv";
+	public const string CRYSTALCASE_LIMIT_EXTEND_ITEM = "CrystalcaseLimitExtendItem";
+	public const string CRYSTALCASE_LIMIT_EXTEND_MAX = "CrystalcaseLimitExtendMax";
+	public const string CRYSTALCASE_RELEASE_LV = "CrystalcaseReleaseLv";
+	public const string ELEMENTCASE_LIMIT_EXTEND_ITEM = "ElementcaseLimitExtendItem";
+	public const string ELEMENTCASE_LIMIT_EXTEND_MAX = "ElementcaseLimitExtendMax";
+	public const string ELEMENTCASE_RELEASE_LV = "ElementcaseReleaseLv";
+	public const string EQUIP_EVO_SUCESS_ITEM = "EquipEvoSucessItem";
+	public const string EQUIP_UPGRADE_MATERIAL_MAX_EXP = "EquipUpgradeMaterialMaxExp";
+	public const string EQUIP_UPGRADE_MAX_MONEY = "EquipUpgradeMaxMoney";
+	public const string EQUIP_UPGRADE_SELECT_ITEM_MAX = "EquipUpgradeSelectItemMax";
+	public const string EVOLUTIONLEVEL_SAVE_ITEM = "EvolutionlevelSaveItem";
+	public const string PRIO_REVIVAL_ITEM_NO = "PrioRevivalItemNo";
+	public const string RECYCLE_GAIN_ITEM_NO = "RecycleGainItemNo";
+	public const string RECYCLE_NEED_AVATAR_COUNT = "RecycleNeedAvatarCount";
+	public const string REINCARNATION_COST_ITEM_NO = "ReincarnationCostItemNo";
+	public const string REVIVAL_ITEM_NO = "RevivalItemNo";
+	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
+	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
+	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
+	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
+	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
+	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
+	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "CollectBookCopyPaperItemId";
+	public const string EQUIP_SET_DEFAULT_SET_NO_MAX = "EquipSetDefaultSetNoMax";
+	/// <summary>Names in the constant table of the premium course bonuses and trade limits.</summary>
+	public const string AUCTION_ADD_NUM_COURSE_300 = "AuctionAddNumCourse300";
+	public const string AUCTION_ADD_NUM_COURSE_500 = "AuctionAddNumCourse500";
+	public const string AUCTION_ADD_NUM_COURSE_700 = "AuctionAddNumCourse700";
+	public const string AUCTION_ADD_NUM_COURSE_ALL = "AuctionAddNumCourseAll";
+	public const string BAG_ITEM_STACK_ADD_COURSE_300 = "BagItemStackAddCourse300";
+	public const string BAG_ITEM_STACK_ADD_COURSE_500 = "BagItemStackAddCourse500";
+	public const string BAG_ITEM_STACK_ADD_COURSE_700 = "BagItemStackAddCourse700";
+	public const string BAG_ITEM_STACK_ADD_COURSE_ALL = "BagItemStackAddCourseAll";
+	public const string BAG_LIMIT_NUM_COURSE_300 = "BagLimitNumCourse300";
+	public const string BAG_LIMIT_NUM_COURSE_500 = "BagLimitNumCourse500";
+	public const string BAG_LIMIT_NUM_COURSE_700 = "BagLimitNumCourse700";
+	public const string BAG_LIMIT_NUM_COURSE_ALL = "BagLimitNumCourseAll";
+	public const string BUFFEX_TWEET_BUFF_ID = "BuffexTweetBuffId";
+	public const string DROP_RATE_COURSE_300 = "DropRateCourse300";
+	public const string DROP_RATE_COURSE_500 = "DropRateCourse500";
+	public const string DROP_RATE_COURSE_700 = "DropRateCourse700";
+	public const string DROP_RATE_COURSE_ALL = "DropRateCourseAll";
+	public const string EXP_RATE_COURSE_300 = "ExpRateCourse300";
+	public const string EXP_RATE_COURSE_500 = "ExpRateCourse500";
+	public const string EXP_RATE_COURSE_700 = "ExpRateCourse700";
+	public const string EXP_RATE_COURSE_ALL = "ExpRateCourseAll";
+	public const string JOBEXP_RATE_COURSE_300 = "JobexpRateCourse300";
+	public const string JOBEXP_RATE_COURSE_500 = "JobexpRateCourse500";
+	public const string JOBEXP_RATE_COURSE_700 = "JobexpRateCourse700";
+	public const string JOBEXP_RATE_COURSE_ALL = "JobexpRateCourseAll";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_300 = "MailAppendAddNumCourse300";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_500 = "MailAppendAddNumCourse500";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_700 = "MailAppendAddNumCourse700";
+	public const string MAIL_APPEND_ADD_NUM_COURSE_ALL = "MailAppendAddNumCourseAll";
+	public const string TRADE_ADD_NUM_COURSE_300 = "TradeAddNumCourse300";
+	public const string TRADE_ADD_NUM_COURSE_500 = "TradeAddNumCourse500";
+	public const string TRADE_ADD_NUM_COURSE_700 = "TradeAddNumCourse700";
+	public const string TRADE_ADD_NUM_COURSE_ALL = "TradeAddNumCourseAll";
+	public const string TRADE_NUM_POSSIBLE = "TradeNumPossible";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_300 = "WarehouseItemStackAddCourse300";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_500 = "WarehouseItemStackAddCourse500";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_700 = "WarehouseItemStackAddCourse700";
+	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_ALL = "WarehouseItemStackAddCourseAll";
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";
