@@ -494,7 +494,10 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine HairSalonStart(Action<HairSalonStartResponse.Lineup> dst)
 	{
-		return null;
+		return NetManager.inst.ExchangePacket<HairSalonStartResponse>(res =>
+		{
+			dst(res.lineup);
+		}, new HairSalonStartRequest());
 	}
 
 	/// <summary>

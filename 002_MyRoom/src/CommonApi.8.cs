@@ -277,7 +277,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine RandomCharaGetStart(System.Action<RandomCharaListGetResponsePacket.Element[]> dst)
     {
         return NetManager.inst.ExchangePacket<RandomCharaListGetResponsePacket>(
-            (packet) => dst(packet.result),
+            (packet) => dst(packet.infoS),
             new RandomCharaListGetRequest());
     }
 
