@@ -551,7 +551,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CollectBookDisplayListResponse>(res =>
 		{
-			dst(res.item_list);
+			dst(res.infoS);
 		}, req);
 	}
 
@@ -562,7 +562,7 @@ public partial class CommonApi : CommonUtil
 		var req = CollectBookDisplayListShortRequest(target_character_id, list_start, limit);
 		return NetManager.inst.ExchangePacket<CollectBookDisplayListShortResponse>(res =>
 		{
-			dst(res.item_list);
+			dst(res.infoS);
 		}, req);
 	}
 
@@ -572,7 +572,7 @@ public partial class CommonApi : CommonUtil
 		// is handed to the dialog so the caller hears about a user abort instead of a reply.
 		return NetManager.inst.ExchangePacketWithDialog<CollectBookDisplayListShortResponse>(res =>
 		{
-			dst(res.item_list);
+			dst(res.infoS);
 		}, cancel, new CollectBookDisplayListShortRequest(target_character_id, list_start, limit));
 	}
 
@@ -596,7 +596,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CollectBookPermissionGetResponse>(res =>
 		{
-			dst(res.result, res.permission);
+			dst(res.result, res.info);
 		}, req);
 	}
 
@@ -620,7 +620,7 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacket<CollectBookGetPaperResisteredIdResponse>(res =>
 		{
-			dst(res.result, res.id);
+			dst(res.result, res.item_id);
 		}, req);
 	}
 }

@@ -539,7 +539,7 @@ public partial class CommonApi : CommonUtil
                                         (System.String)password,
                                         (rule),
                                         (System.Int32)rule_option,
-                                        (PvpRoomMode)PvpRoomMode.CHALLENGE,
+                                        (PvpRoomMode)PvpRoomMode.Challenge,
                                         mission_no,
                                         limit_lv_min,
                                         limit_lv_max,
@@ -564,8 +564,8 @@ public partial class CommonApi : CommonUtil
 	public static  Coroutine ChallengeListRoomStart(System.Action<System.Int64,PvpRoomInfo[]> dst, PvpRoomSerchOrganizeType serch_organize_type)
     {
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(
-            (packet) => dst(packet.cur_server_dt,packet.info),
-            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.CHALLENGE, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
+            (packet) => dst(packet.cur_server_dt,packet.rooms),
+            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.Challenge, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
     }
 	
 	/// <summary>
@@ -640,14 +640,14 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChallengeDungeonGetClearListStart(System.Action<DungeonClearInfo[]> dst)
 	{
 		return NetManager.inst.ExchangePacket<ChallengeDungeonClearListResponsePacket>(
-			(packet) => dst(packet.list),
+			(packet) => dst(packet.infoS),
 			new ChallengeDungeonClearListRequest());
 	}
 	
 	public static Coroutine GetEquipBuffListStart(System.Action<BuffExInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket<EquipBuffListResponsePacket>(
-         (packet) => dst(packet.list),
+         (packet) => dst(packet.BuffEx),
         new EquipBuffListRequestPacket());
     }
 
@@ -658,7 +658,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine GetEquipBuffListStart_WaitDialog(System.Action<BuffExInfo[]> dst, System.Action cancelAction)
     {
         return NetManager.inst.ExchangePacketWithDialog<EquipBuffListResponsePacket>(
-         (packet) => dst(packet.list),
+         (packet) => dst(packet.BuffEx),
         cancelAction, new EquipBuffListRequestPacket());
     }
 
