@@ -779,7 +779,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetBaseInfoResponsePacket>((res)=>{
 			// This wrapper has no debug log; the result code and base info are both passed on,
 			// even when the result is a failure.
-			dst((ServerApiResult)res.result, res.Info);
+			dst((ServerApiResult)res.Result, res.Info);
 		}, new MyRoomGetBaseInfoRequestPacket(character_no));
 	}
 
@@ -795,9 +795,9 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomOpenRoomResponsePacket>((r) =>
 		{
 			//伝える
-			Debug.LogFormat("OpenMyRoom r[{0}]", r.result);
+			Debug.LogFormat("OpenMyRoom r[{0}]", r.Result);
 
-			dst((ServerApiResult)r.result);
+			dst((ServerApiResult)r.Result);
 		}
 		, new MyRoomOpenRoomRequestPacket(myroom_type)
 		);
@@ -871,7 +871,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetSelectableTypeResponsePacket>((response) => {
 			// The result is passed on without a cast, so the response field already has the
 			// ServerApiResult type.
-			dst(response.result, response.slot_type_datas);
+			dst(response.Result, response.TypeIds);
 		}, new MyRoomGetSelectableTypeRequestPacket());
 	}
 
@@ -884,7 +884,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChangeMyRoomType(Action<ServerApiResult> dst, int myroomType)
 	{
 		return NetManager.inst.ExchangePacket<MyRoomChangeTypeResponsePacket>((response) => {
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomChangeTypeRequestPacket(myroomType));
 	}
 
@@ -897,7 +897,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine GetMyRoomLayoutInfos(Action<ServerApiResult, MyRoomLayoutInfo[]> dst, int character_no)
 	{
 		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((response) => {
-			dst(response.result, response.Infos);
+			dst(response.Result, response.Infos);
 		}, new MyRoomGetLayoutInfoRequestPacket(character_no));
 	}
 
@@ -913,7 +913,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomChangeLayoutResponsePacket>((response) => {
 			// The change type and layout info go into the request exactly as given; nothing is
 			// checked on the client side.
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomChangeLayoutRequestPacket(changeType, layoutInfo));
 	}
 
@@ -926,7 +926,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MyRoomFinishLayoutChangeResponsePacket>((response) => {
 			// Sent after a run of ChangeMyRoomLayout calls to close the layout change.
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomFinishLayoutChangeRequestPacket());
 	}
 
