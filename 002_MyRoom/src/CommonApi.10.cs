@@ -24,7 +24,7 @@ public partial class CommonApi : CommonUtil
 		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_01");
 		if (num == 0)
 		{
-			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementShortcutPage");
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementShortcutPage");
 			// Falls back to 3 when the const entry is missing. int.Parse throws if the entry's
 			// first value is not a plain integer.
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
@@ -43,7 +43,7 @@ public partial class CommonApi : CommonUtil
 		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_03");
 		if (num == 0)
 		{
-			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementEmotionShortcutPage");
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementEmotionShortcutPage");
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
 			PlayerPrefs.SetInt("EXPORT_SHORTCUT_04", num);
 		}

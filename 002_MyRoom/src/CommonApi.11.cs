@@ -145,7 +145,7 @@ public partial class CommonApi : CommonUtil {
 	{
 		// The divisor for the length discount comes from a constant. If the constant is missing,
 		// empty or not a number, 70 is used instead.
-		ConstElement discount_day_data = GlobalResources.GLOBAL_RESOURCES.constData.GetData(GameConstants.GUIlD_ROOM_RENTAL_COST_BASE_VALUE);
+		ConstElement discount_day_data = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUIlD_ROOM_RENTAL_COST_BASE_VALUE);
 		float discount_keta = 70.0f;
 
 		if (discount_day_data != null && !string.IsNullOrEmpty(discount_day_data.value[0]))
@@ -545,7 +545,7 @@ public partial class CommonApi : CommonUtil {
 
         //指定共通画面に遷移する
         string _jump_scene_no_name = const_name;
-        ConstElement _jump_scene_no = GlobalResources.GLOBAL_RESOURCES.constData.GetData(_jump_scene_no_name);
+        ConstElement _jump_scene_no = GlobalResources.GLOBAL_RESOURCES.constData.Find(_jump_scene_no_name);
         int dest_map_no = 0;
 
         // Nothing happens when the constant is missing, empty or not an integer, so a bad constant

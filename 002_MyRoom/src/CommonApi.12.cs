@@ -705,7 +705,7 @@ public partial class CommonApi : CommonUtil
                     // The sound id stays empty when the constant row is missing, and an empty id
                     // skips playback instead of asking the sound manager for a blank sound.
                     var soundId = string.Empty;
-                    var soundConst = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxn<string>(2749646093u));
+                    var soundConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxn<string>(2749646093u));
                     if (soundConst != null)
                     {
                         // Only the first entry of the constant's value list is used as the sound
@@ -813,7 +813,7 @@ public partial class CommonApi : CommonUtil
 
         // A missing constant row, or a value that does not parse as a whole number, leaves the
         // town id at 0, and 0 is then used for the entrance lookup below.
-        var d = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxp<string>(251950783u));
+        var d = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxp<string>(251950783u));
         int town_id = 0;
 		if(d != null){
 			// TryParse writes 0 to town_id when it fails, so a bad value gives the same result as
@@ -823,7 +823,7 @@ public partial class CommonApi : CommonUtil
 
 		// The entrance is looked up with a second key of 0, so only that one entry of the town is
 		// used for the spawn point.
-		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.GetElement(town_id, 0);
+		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(town_id, 0);
 		if(town!=null){
 			// With an entrance found, the command carries its position and angle, followed by the
 			// character whose room is entered.
@@ -844,13 +844,13 @@ public partial class CommonApi : CommonUtil
 
         // This reads a different constant from MapChangeCharactorRoom, but a missing row or an
         // unparsable value falls back to town id 0 in the same way.
-        var d = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxp<string>(2147010538u));
+        var d = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxp<string>(2147010538u));
         int town_id = 0;
 		if(d != null){
 			int.TryParse(d.value[0],out town_id);
 		}
 
-		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.GetElement(town_id, 0);
+		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(town_id, 0);
 		if(town!=null){
 			// The room owner here is always the local player's own character number.
 			GameCommandApi.RequestCommand(Module.gxm<string>(1440401534u),town_id, town.position_x, town.position_y, town.position_z, town.angle,PlayerController.inst.playerStatus.charaNo);

@@ -368,7 +368,7 @@ public partial class NetManager : MonoBehaviour
             return;
         }
 
-        ConstElement con = GlobalResources.GLOBAL_RESOURCES.constData.elm<ConstElement>(
+        ConstElement con = GlobalResources.GLOBAL_RESOURCES.constData.Find(
             SubBagBalloonDatas.IOS_TUTORIAL_VIDEO);
 
         // The icon and balloon are skipped once the player's level reaches the first configured
@@ -381,7 +381,7 @@ public partial class NetManager : MonoBehaviour
         // The TutorialVideo icon is added at most once, and only when its const entry exists.
         if (!MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.TutorialVideo))
         {
-            ConstElement IosCon = GlobalResources.GLOBAL_RESOURCES.constData.elm<ConstElement>(
+            ConstElement IosCon = GlobalResources.GLOBAL_RESOURCES.constData.Find(
                 SubBagBalloonDatas.IOS_TUTORIAL_VIDEO_IOS10);
 
             if (IosCon != null)
@@ -402,7 +402,7 @@ public partial class NetManager : MonoBehaviour
             return;
         }
 
-        ConstElement IosButtonVisibleCon = GlobalResources.GLOBAL_RESOURCES.constData.elm<ConstElement>(
+        ConstElement IosButtonVisibleCon = GlobalResources.GLOBAL_RESOURCES.constData.Find(
             SubBagBalloonDatas.IOS_TUTORIAL_BUTTON_VISIBLE_ON);
 
         if (IosButtonVisibleCon == null)
