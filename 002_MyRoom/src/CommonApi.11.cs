@@ -563,7 +563,7 @@ public partial class CommonApi : CommonUtil {
     public static void MapChange( int map_no, int entrance_no = 0 ) {
         // The entrance table is looked up by map and entrance number. The result decides which of
         // the two move commands is sent.
-        FieldEntranceElement _entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.GetData(map_no, entrance_no);
+        FieldEntranceElement _entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(map_no, (byte)entrance_no);
         if (_entrance == null) {
             // 該当エントランス番号が指定されていない場合はマップ番号のみで遷移する
             GameCommandApi.RequestCommand(
