@@ -323,14 +323,13 @@ public partial class CommonApi : CommonUtil
 			return OnEventCharacterReset;
 			void OnEventCharacterReset(EventCharacterResetResponse _r)
 			{
-				// The local flag is saved only when the transport succeeded and the server's
-				// result text is exactly SUCCESS_EVENT_EXECUTE. dst is called in every case,
-				// including failure.
-				if (_r.result == RequestPacketState.RESULT_SUCC && _r.parameters.result.ToString() == "SUCCESS_EVENT_EXECUTE")
+				// The local flag is saved only when the reset succeeded. dst is called in every
+				// case, including failure.
+				if (_r.result == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					SaveUtil.SaveEventCharacterResetAlreadExecuteFlag(_alreadyReceipt: true);
 				}
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -354,7 +353,7 @@ public partial class CommonApi : CommonUtil
 			return OnCrystallize;
 			void OnCrystallize(CrystalCaseCrystallizeResponse _r)
 			{
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -367,7 +366,7 @@ public partial class CommonApi : CommonUtil
 			return OnRestore;
 			void OnRestore(CrystalCaseRestoreResponse _r)
 			{
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -384,7 +383,7 @@ public partial class CommonApi : CommonUtil
 			return OnCrystalCaseList;
 			void OnCrystalCaseList(CrystalCaseListResponse _r)
 			{
-				dst(_r.parameters.bag_list, _r.parameters.size);
+				dst(_r.dataS, _r.capacity);
 			}
 		}
 	}
@@ -427,7 +426,7 @@ public partial class CommonApi : CommonUtil
 			return OnAuthenticationCookie;
 			void OnAuthenticationCookie(AuthenticationCookieResponse _r)
 			{
-				dst(_r.parameters.info);
+				dst(_r.info);
 			}
 		}
 	}
@@ -440,7 +439,7 @@ public partial class CommonApi : CommonUtil
 			return OnAuthenticationSeed;
 			void OnAuthenticationSeed(AuthenticationSeedResponse _r)
 			{
-				dst(_r.parameters.info);
+				dst(_r.info);
 			}
 		}
 	}
@@ -453,15 +452,11 @@ public partial class CommonApi : CommonUtil
 			return OnGuildListRecruitRecommended;
 			void OnGuildListRecruitRecommended(GuildRecruitListRecommendedRespons _r)
 			{
-				dst(_r.parameters.guild_list);
+				dst(_r.infoS);
 			}
 		}
 	}
 
-	/// <summary>
-	/// Builds the result from the packet fields by hand rather than with
-	/// ServerApiResult.FromPacket, copying only state, result and message.
-	/// </summary>
 	public static Coroutine GuildAllMail(System.Action<ServerApiResult> dst, string title, string message)
 	{
 		return NetManager.inst.ExchangePacket(coGuildAllMail(), CreateGuildAllMailRequest(title, message));
@@ -470,12 +465,7 @@ public partial class CommonApi : CommonUtil
 			return OnGuildAllMail;
 			void OnGuildAllMail(GuilAllMailResponsePacket _r)
 			{
-				dst(new ServerApiResult
-				{
-					state = _r.state,
-					result = _r.result,
-					message = _r.message
-				});
+				dst(_r.result);
 			}
 		}
 	}
@@ -491,12 +481,7 @@ public partial class CommonApi : CommonUtil
 			return OnFriendMailMultiPost;
 			void OnFriendMailMultiPost(FriendMailMultiPostResponsePacket _r)
 			{
-				dst(new ServerApiResult
-				{
-					state = _r.state,
-					result = _r.result,
-					message = _r.message
-				});
+				dst(_r.result);
 			}
 		}
 	}
@@ -509,7 +494,7 @@ public partial class CommonApi : CommonUtil
 			return OnAccountVoiceList;
 			void OnAccountVoiceList(AccountVoiceListResponsePacket _r)
 			{
-				dst(_r.parameters.voice_list);
+				dst(_r.voice_id);
 			}
 		}
 	}
@@ -522,7 +507,7 @@ public partial class CommonApi : CommonUtil
 			return OnAccountEmotionList;
 			void OnAccountEmotionList(AccountEmotionListResponsePacket _r)
 			{
-				dst(_r.parameters.emotion_list);
+				dst(_r.emotion_id);
 			}
 		}
 	}
