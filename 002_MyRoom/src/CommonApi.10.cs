@@ -14,9 +14,8 @@ public partial class CommonApi : CommonUtil
 	}
 
 	/// <summary>
-	/// Reads the saved page count from one key but writes the fallback to a different key, so a
-	/// missing value is filled in again on every call. A saved 0 counts as "not set", because
-	/// PlayerPrefs.GetInt returns 0 for a missing key.
+	/// Reads the saved page count; when none is saved the fallback is stored under the same key. A
+	/// saved 0 counts as "not set", because PlayerPrefs.GetInt returns 0 for a missing key.
 	/// </summary>
 	public static int LoadShortcutPage()
 	{
@@ -28,14 +27,14 @@ public partial class CommonApi : CommonUtil
 			// Falls back to 3 when the const entry is missing. int.Parse throws if the entry's
 			// first value is not a plain integer.
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_02", num);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_01", num);
 		}
 		return num;
 	}
 
 	/// <summary>
-	/// Same pattern as LoadShortcutPage: reads one key, stores the fallback under another, and
-	/// treats 0 as unset.
+	/// Same pattern as LoadShortcutPage: stores the fallback under the key it reads, and treats 0
+	/// as unset.
 	/// </summary>
 	public static int LoadEmotionShortcutPage()
 	{
@@ -45,7 +44,7 @@ public partial class CommonApi : CommonUtil
 		{
 			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementEmotionShortcutPage");
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_04", num);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_03", num);
 		}
 		return num;
 	}
