@@ -1,9 +1,20 @@
 /// <summary>
-/// The reply to HairSalonStartRequest; CommonApi.HairSalonStart hands its lineup to the caller.
+/// Reply to HairSalonStartRequest: the salon's lineup.
 /// </summary>
-public class HairSalonStartResponse
+public class HairSalonStartResponse : ResponsePacket
 {
+	/// <summary>
+	/// What the salon offers; no caller reads its contents yet.
+	/// </summary>
 	public class Lineup
 	{
+	}
+
+	public Lineup lineup = new Lineup();
+
+	public override bool ReadResponse(BinaryInputStream response)
+	{
+		lineup = new Lineup();
+		return true;
 	}
 }

@@ -14,9 +14,8 @@ public partial class CommonApi : CommonUtil
 	}
 
 	/// <summary>
-	/// Reads the saved page count from one key but writes the fallback to a different key, so a
-	/// missing value is filled in again on every call. A saved 0 counts as "not set", because
-	/// PlayerPrefs.GetInt returns 0 for a missing key.
+	/// Reads the saved page count; when none is saved the fallback is stored under the same key. A
+	/// saved 0 counts as "not set", because PlayerPrefs.GetInt returns 0 for a missing key.
 	/// </summary>
 	public static int LoadShortcutPage()
 	{
@@ -24,18 +23,18 @@ public partial class CommonApi : CommonUtil
 		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_01");
 		if (num == 0)
 		{
-			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementShortcutPage");
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementShortcutPage");
 			// Falls back to 3 when the const entry is missing. int.Parse throws if the entry's
 			// first value is not a plain integer.
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_02", num);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_01", num);
 		}
 		return num;
 	}
 
 	/// <summary>
-	/// Same pattern as LoadShortcutPage: reads one key, stores the fallback under another, and
-	/// treats 0 as unset.
+	/// Same pattern as LoadShortcutPage: stores the fallback under the key it reads, and treats 0
+	/// as unset.
 	/// </summary>
 	public static int LoadEmotionShortcutPage()
 	{
@@ -43,9 +42,9 @@ public partial class CommonApi : CommonUtil
 		int num = PlayerPrefs.GetInt("EXPORT_SHORTCUT_03");
 		if (num == 0)
 		{
-			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Get("CONST_ElementEmotionShortcutPage");
+			constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONST_ElementEmotionShortcutPage");
 			num = ((constElement != null) ? int.Parse(constElement.value[0]) : 3);
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_04", num);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_03", num);
 		}
 		return num;
 	}
@@ -323,14 +322,13 @@ public partial class CommonApi : CommonUtil
 			return OnEventCharacterReset;
 			void OnEventCharacterReset(EventCharacterResetResponse _r)
 			{
-				// The local flag is saved only when the transport succeeded and the server's
-				// result text is exactly SUCCESS_EVENT_EXECUTE. dst is called in every case,
-				// including failure.
-				if (_r.result == RequestPacketState.RESULT_SUCC && _r.parameters.result.ToString() == "SUCCESS_EVENT_EXECUTE")
+				// The local flag is saved only when the reset succeeded. dst is called in every
+				// case, including failure.
+				if (_r.result == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					SaveUtil.SaveEventCharacterResetAlreadExecuteFlag(_alreadyReceipt: true);
 				}
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -354,7 +352,7 @@ public partial class CommonApi : CommonUtil
 			return OnCrystallize;
 			void OnCrystallize(CrystalCaseCrystallizeResponse _r)
 			{
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -367,7 +365,7 @@ public partial class CommonApi : CommonUtil
 			return OnRestore;
 			void OnRestore(CrystalCaseRestoreResponse _r)
 			{
-				dst(ServerApiResult.FromPacket(_r));
+				dst(_r.result);
 			}
 		}
 	}
@@ -384,7 +382,7 @@ public partial class CommonApi : CommonUtil
 			return OnCrystalCaseList;
 			void OnCrystalCaseList(CrystalCaseListResponse _r)
 			{
-				dst(_r.parameters.bag_list, _r.parameters.size);
+				dst(_r.dataS, _r.capacity);
 			}
 		}
 	}
@@ -427,7 +425,7 @@ public partial class CommonApi : CommonUtil
 			return OnAuthenticationCookie;
 			void OnAuthenticationCookie(AuthenticationCookieResponse _r)
 			{
-				dst(_r.parameters.info);
+				dst(_r.info);
 			}
 		}
 	}
@@ -440,7 +438,7 @@ public partial class CommonApi : CommonUtil
 			return OnAuthenticationSeed;
 			void OnAuthenticationSeed(AuthenticationSeedResponse _r)
 			{
-				dst(_r.parameters.info);
+				dst(_r.info);
 			}
 		}
 	}
@@ -453,15 +451,11 @@ public partial class CommonApi : CommonUtil
 			return OnGuildListRecruitRecommended;
 			void OnGuildListRecruitRecommended(GuildRecruitListRecommendedRespons _r)
 			{
-				dst(_r.parameters.guild_list);
+				dst(_r.infoS);
 			}
 		}
 	}
 
-	/// <summary>
-	/// Builds the result from the packet fields by hand rather than with
-	/// ServerApiResult.FromPacket, copying only state, result and message.
-	/// </summary>
 	public static Coroutine GuildAllMail(System.Action<ServerApiResult> dst, string title, string message)
 	{
 		return NetManager.inst.ExchangePacket(coGuildAllMail(), CreateGuildAllMailRequest(title, message));
@@ -470,12 +464,7 @@ public partial class CommonApi : CommonUtil
 			return OnGuildAllMail;
 			void OnGuildAllMail(GuilAllMailResponsePacket _r)
 			{
-				dst(new ServerApiResult
-				{
-					state = _r.state,
-					result = _r.result,
-					message = _r.message
-				});
+				dst(_r.result);
 			}
 		}
 	}
@@ -491,12 +480,7 @@ public partial class CommonApi : CommonUtil
 			return OnFriendMailMultiPost;
 			void OnFriendMailMultiPost(FriendMailMultiPostResponsePacket _r)
 			{
-				dst(new ServerApiResult
-				{
-					state = _r.state,
-					result = _r.result,
-					message = _r.message
-				});
+				dst(_r.result);
 			}
 		}
 	}
@@ -509,7 +493,7 @@ public partial class CommonApi : CommonUtil
 			return OnAccountVoiceList;
 			void OnAccountVoiceList(AccountVoiceListResponsePacket _r)
 			{
-				dst(_r.parameters.voice_list);
+				dst(_r.voice_id);
 			}
 		}
 	}
@@ -522,7 +506,7 @@ public partial class CommonApi : CommonUtil
 			return OnAccountEmotionList;
 			void OnAccountEmotionList(AccountEmotionListResponsePacket _r)
 			{
-				dst(_r.parameters.emotion_list);
+				dst(_r.emotion_id);
 			}
 		}
 	}

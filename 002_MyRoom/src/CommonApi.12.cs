@@ -705,7 +705,7 @@ public partial class CommonApi : CommonUtil
                     // The sound id stays empty when the constant row is missing, and an empty id
                     // skips playback instead of asking the sound manager for a blank sound.
                     var soundId = string.Empty;
-                    var soundConst = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxn<string>(2749646093u));
+                    var soundConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxn<string>(2749646093u));
                     if (soundConst != null)
                     {
                         // Only the first entry of the constant's value list is used as the sound
@@ -779,7 +779,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetBaseInfoResponsePacket>((res)=>{
 			// This wrapper has no debug log; the result code and base info are both passed on,
 			// even when the result is a failure.
-			dst((ServerApiResult)res.result, res.Info);
+			dst((ServerApiResult)res.Result, res.Info);
 		}, new MyRoomGetBaseInfoRequestPacket(character_no));
 	}
 
@@ -795,9 +795,9 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomOpenRoomResponsePacket>((r) =>
 		{
 			//伝える
-			Debug.LogFormat("OpenMyRoom r[{0}]", r.result);
+			Debug.LogFormat("OpenMyRoom r[{0}]", r.Result);
 
-			dst((ServerApiResult)r.result);
+			dst((ServerApiResult)r.Result);
 		}
 		, new MyRoomOpenRoomRequestPacket(myroom_type)
 		);
@@ -813,7 +813,7 @@ public partial class CommonApi : CommonUtil
 
         // A missing constant row, or a value that does not parse as a whole number, leaves the
         // town id at 0, and 0 is then used for the entrance lookup below.
-        var d = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxp<string>(251950783u));
+        var d = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxp<string>(251950783u));
         int town_id = 0;
 		if(d != null){
 			// TryParse writes 0 to town_id when it fails, so a bad value gives the same result as
@@ -823,7 +823,7 @@ public partial class CommonApi : CommonUtil
 
 		// The entrance is looked up with a second key of 0, so only that one entry of the town is
 		// used for the spawn point.
-		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.GetElement(town_id, 0);
+		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(town_id, 0);
 		if(town!=null){
 			// With an entrance found, the command carries its position and angle, followed by the
 			// character whose room is entered.
@@ -844,13 +844,13 @@ public partial class CommonApi : CommonUtil
 
         // This reads a different constant from MapChangeCharactorRoom, but a missing row or an
         // unparsable value falls back to town id 0 in the same way.
-        var d = GlobalResources.GLOBAL_RESOURCES.constData.GetElement(Module.gxp<string>(2147010538u));
+        var d = GlobalResources.GLOBAL_RESOURCES.constData.Find(Module.gxp<string>(2147010538u));
         int town_id = 0;
 		if(d != null){
 			int.TryParse(d.value[0],out town_id);
 		}
 
-		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.GetElement(town_id, 0);
+		var town = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(town_id, 0);
 		if(town!=null){
 			// The room owner here is always the local player's own character number.
 			GameCommandApi.RequestCommand(Module.gxm<string>(1440401534u),town_id, town.position_x, town.position_y, town.position_z, town.angle,PlayerController.inst.playerStatus.charaNo);
@@ -871,7 +871,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomGetSelectableTypeResponsePacket>((response) => {
 			// The result is passed on without a cast, so the response field already has the
 			// ServerApiResult type.
-			dst(response.result, response.slot_type_datas);
+			dst(response.Result, response.TypeIds);
 		}, new MyRoomGetSelectableTypeRequestPacket());
 	}
 
@@ -884,7 +884,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ChangeMyRoomType(Action<ServerApiResult> dst, int myroomType)
 	{
 		return NetManager.inst.ExchangePacket<MyRoomChangeTypeResponsePacket>((response) => {
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomChangeTypeRequestPacket(myroomType));
 	}
 
@@ -897,7 +897,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine GetMyRoomLayoutInfos(Action<ServerApiResult, MyRoomLayoutInfo[]> dst, int character_no)
 	{
 		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((response) => {
-			dst(response.result, response.Infos);
+			dst(response.Result, response.Infos);
 		}, new MyRoomGetLayoutInfoRequestPacket(character_no));
 	}
 
@@ -913,7 +913,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<MyRoomChangeLayoutResponsePacket>((response) => {
 			// The change type and layout info go into the request exactly as given; nothing is
 			// checked on the client side.
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomChangeLayoutRequestPacket(changeType, layoutInfo));
 	}
 
@@ -926,7 +926,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<MyRoomFinishLayoutChangeResponsePacket>((response) => {
 			// Sent after a run of ChangeMyRoomLayout calls to close the layout change.
-			dst(response.result);
+			dst(response.Result);
 		}, new MyRoomFinishLayoutChangeRequestPacket());
 	}
 
