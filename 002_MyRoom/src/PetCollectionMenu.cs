@@ -98,8 +98,8 @@ public class PetCollectionMenu : UiPanelControl {
             }
         }
 
-        // The fade-out runs only when the pet viewer is not already open.
-        if (!m_PetViewer.IsOpen) {
+        // The fade-out runs only when the pet viewer is not already showing a model.
+        if (!m_PetViewer.EnableModel) {
             FadeManager.Instance.LoadFadeOut();
         }
     }

@@ -58,7 +58,7 @@ public class GachaDirectionCard : ButtonControlBase<GachaDirectionCard>
 			}
 		}
 	}
-	public GachaProductObtain prizeElement { 
+	public PaidShop.GachaProductObtain prizeElement { 
 		get { return _prizeElement; }
 		set { _prizeElement = value;
 			// Assigning a null prize throws here, since the name is read immediately.
@@ -99,7 +99,7 @@ public class GachaDirectionCard : ButtonControlBase<GachaDirectionCard>
 	#region Private Field.
 	GameObject _backEffect;
 	GameObject _frontEffect;
-	GachaProductObtain _prizeElement;
+	PaidShop.GachaProductObtain _prizeElement;
 	ItemElement _itemElement;
 	State _openState;
 	#endregion

@@ -475,7 +475,7 @@ namespace GachaResult {
 			CommonUtilBase.CreateConnectDialog();
 			// This call is synchronous, so the connect dialog is created and deleted within the
 			// same frame.
-			preview.FurnitureViewer.PreviewStart( new MyRoomFurnitureStatusPreveiwInfo( element.itemNo , myRoomSize ).preview_starter );
+			preview.FurnitureViewer.PreviewStart( new UGUI.MyRoomFurnitureStatusPreveiwInfo( element.itemNo , myRoomSize ).preview_starter );
 			CommonUtilBase.DeleteConnectDialog();
 
 			ViewerCommonSetting( preview.FurnitureViewer );
