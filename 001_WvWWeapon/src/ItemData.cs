@@ -82,7 +82,7 @@ public class ItemData
 			element.isShortCut = dis.readBool();
 			element.itemElement = dis.readInt();
 			element.isHairWigDisp = dis.readBool();
-			element.dualEquip = dis.readInt();
+			element.dualEquip = dis.readInt() != 0;
 			element.id = dis.readInt();
 			element.isEmotion = dis.readBool();
 			element.isAstra = dis.readBool();

@@ -83,7 +83,7 @@ public class ItemElementBase
 	public int slot_cap;
 	public int generalValue1;
 	public bool isAvatar;
-	public int dualEquip;
+	public bool dualEquip;
 
 	public bool isWeapon
 	{
