@@ -51,6 +51,63 @@ public class FurnitureData
 	public int element_count;
 	public FurnitureElement[] elements;
 
+	/// <summary>
+	/// The grid textures named by the rows, each with the rows that use it; GridLoader loads them.
+	/// </summary>
+	public Dictionary<string, List<FurnitureElement>> grid_paths = new Dictionary<string, List<FurnitureElement>>();
+
+	/// <summary>
+	/// Grid textures asked for and not yet loaded.
+	/// </summary>
+	public int grid_loading_count;
+
+	/// <summary>
+	/// True once every row's grid texture has been read (or no row names one).
+	/// </summary>
+	public bool is_grid_load_finished
+	{
+		get
+		{
+			foreach (List<FurnitureElement> users in grid_paths.Values)
+			{
+				foreach (FurnitureElement user in users)
+				{
+					if (user.grid == null)
+					{
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Gives every row using the texture at path its footprint: one cell a pixel, occupied where
+	/// the pixel is not transparent; rows run bottom to top as the texture does.
+	/// </summary>
+	public void SetGridFromTexture2D(string path, UnityEngine.Texture2D texture)
+	{
+		List<FurnitureElement> users;
+		if (!grid_paths.TryGetValue(path, out users))
+		{
+			return;
+		}
+		bool[][] grid = new bool[texture.height][];
+		for (int y = 0; y < texture.height; y++)
+		{
+			grid[y] = new bool[texture.width];
+			for (int x = 0; x < texture.width; x++)
+			{
+				grid[y][x] = texture.GetPixel(x, y).a > 0.5f;
+			}
+		}
+		foreach (FurnitureElement user in users)
+		{
+			user.grid = grid;
+		}
+	}
+
 	public FurnitureData()
 	{
 		element_count = 0;
@@ -77,12 +134,12 @@ public class FurnitureData
 			FurnitureElement element = elements[i] = new FurnitureElement();
 			element.id = dis.readInt();
 			element.name = dis.readUtf8Len1();
-			element.placement_category = dis.readInt();
-			element.preview_element = dis.readInt();
+			element.placement_category = dis.readByte();
+			element.preview_setting_id = dis.readInt();
 			element.resource_path = dis.readUtf8Len1();
 			element.type_category = dis.readInt();
-			element.grid = dis.readInt();
-			element.grid_category = dis.readInt();
+			element.grid_path = dis.readUtf8Len1();
+			element.grid_category = dis.readByte();
 			element.description = dis.readUtf8Len1();
 			element.on_pedestal = dis.readBool();
 			element.uid = dis.readInt();
@@ -94,11 +151,20 @@ public class FurnitureData
 			element.marker_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.name_height = dis.readFloat();
 			element.sale_gp = dis.readInt();
+			if (!string.IsNullOrEmpty(element.grid_path))
+			{
+				List<FurnitureElement> users;
+				if (!grid_paths.TryGetValue(element.grid_path, out users))
+				{
+					grid_paths[element.grid_path] = users = new List<FurnitureElement>();
+				}
+				users.Add(element);
+			}
 		}
 		return true;
 	}
 
-	public FurnitureElement find(int id)
+	public FurnitureElement Find(int id)
 	{
 		if (elements == null)
 		{
@@ -114,6 +180,8 @@ public class FurnitureData
 
 	public void dispose()
 	{
+		grid_paths.Clear();
+		grid_loading_count = 0;
 		elements = null;
 		element_count = 0;
 	}

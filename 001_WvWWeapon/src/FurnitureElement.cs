@@ -5,12 +5,13 @@ public class FurnitureElement
 {
 	public int id;
 	public string name;
-	public int placement_category;
-	public int preview_element;
+	public byte placement_category;
+	public int preview_setting_id;
 	public string resource_path;
 	public int type_category;
-	public int grid;
-	public int grid_category;
+	public string grid_path;
+	public bool[][] grid;
+	public byte grid_category;
 	public string description;
 	public bool on_pedestal;
 	public int uid;
@@ -22,4 +23,28 @@ public class FurnitureElement
 	public UnityEngine.Vector3 marker_position;
 	public float name_height;
 	public int sale_gp;
+
+	/// <summary>
+	/// The camera setting of this row's preview.
+	/// </summary>
+	public PreviewSettingElement preview_element
+	{
+		get { return GlobalResources.GLOBAL_RESOURCES.previewSettingData.Find(preview_setting_id); }
+	}
+
+	/// <summary>
+	/// Footprint in cells across (1 until the grid texture is read).
+	/// </summary>
+	public int grid_width
+	{
+		get { return grid == null || grid.Length == 0 ? 1 : grid[0].Length; }
+	}
+
+	/// <summary>
+	/// Footprint in cells deep (1 until the grid texture is read).
+	/// </summary>
+	public int grid_height
+	{
+		get { return grid == null || grid.Length == 0 ? 1 : grid.Length; }
+	}
 }

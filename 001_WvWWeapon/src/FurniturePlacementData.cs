@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of FurniturePlacementElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of FurniturePlacementElement rows, one a record, read by seekElementAt; rows are the ceiling and wall slots of the guild room.
 /// </summary>
 public class FurniturePlacementData
 {
@@ -34,25 +34,30 @@ public class FurniturePlacementData
 			dis.seekElementAt(i);
 			FurniturePlacementElement element = elements[i] = new FurniturePlacementElement();
 			element.id = dis.readInt();
-			element.camera_position = dis.readInt();
-			element.position = dis.readInt();
+			element.category = dis.readByte();
+			element.placement_no = dis.readInt();
+			element.camera_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.camera_rotate_x = dis.readFloat();
+			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.angle = dis.readFloat();
 		}
 		return true;
 	}
 
-	public FurniturePlacementElement find(int id)
+	/// <summary>
+	/// Slot placement_no of the given category.
+	/// </summary>
+	public FurniturePlacementElement Find(int placement_no, byte category)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
+		return elements == null ? null : Array.Find(elements, e => e.placement_no == placement_no && e.category == category);
 	}
 
-	public FurniturePlacementElement Find(Predicate<FurniturePlacementElement> match)
+	/// <summary>
+	/// How many slots of the given category the guild room has.
+	/// </summary>
+	public int GetNumberPlaced(byte category)
 	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? 0 : Array.FindAll(elements, e => e.category == category).Length;
 	}
 
 	public void dispose()

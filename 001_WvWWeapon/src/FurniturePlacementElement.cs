@@ -4,7 +4,11 @@
 public class FurniturePlacementElement
 {
 	public int id;
-	public int camera_position;
-	public int position;
+	/// <summary>FurnitureData.PlacementCategory of the slot.</summary>
+	public byte category;
+	public int placement_no;
+	public UnityEngine.Vector3 camera_position;
 	public float camera_rotate_x;
+	public UnityEngine.Vector3 position;
+	public float angle;
 }

@@ -42,22 +42,38 @@ public class GuildRoomFacilityData
 			element.cost = dis.readInt();
 			element.min_rental_day = dis.readInt();
 			element.max_rental_day = dis.readInt();
+			element.section_id_field = dis.readInt();
+			element.section_id_fish = dis.readInt();
+			element.section_id_tree = dis.readInt();
+			element.section_id_mine = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildRoomFacilityElement find(int id)
+	public GuildRoomFacilityElement Find(int id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
 	}
 
-	public GuildRoomFacilityElement Find(Predicate<GuildRoomFacilityElement> match)
+	/// <summary>
+	/// The section table of a farm kind (1 field, 2 fish, 3 tree, 4 mine) of facility id; 0 when
+	/// there is none.
+	/// </summary>
+	public int GetSectionID(int id, int farm_kind)
 	{
-		return elements == null ? null : Array.Find(elements, match);
+		GuildRoomFacilityElement element = Find(id);
+		if (element == null)
+		{
+			return 0;
+		}
+		switch (farm_kind)
+		{
+			case 1: return element.section_id_field;
+			case 2: return element.section_id_fish;
+			case 3: return element.section_id_tree;
+			case 4: return element.section_id_mine;
+		}
+		return 0;
 	}
 
 	public void dispose()

@@ -27,6 +27,7 @@ public class GuildRoomFacilityEntryResponsePacket : ResponsePacket {
 				this.info[i].time_left = response.ReadInt();
 			}
 		}
+		this.section_info = new GuildRoomSectionInfo();
 		this.section_info.section_count_field = response.ReadInt();
 		this.section_info.section_count_fish = response.ReadInt();
 		this.section_info.section_count_tree = response.ReadInt();

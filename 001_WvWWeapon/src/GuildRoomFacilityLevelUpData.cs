@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomFacilityLevelUpElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomFacilityLevelUpElement rows, one a record, read by seekElementAt; rows are the extra sections of each section table (id), by the experience they need.
 /// </summary>
 public class GuildRoomFacilityLevelUpData
 {
@@ -34,9 +34,29 @@ public class GuildRoomFacilityLevelUpData
 			dis.seekElementAt(i);
 			GuildRoomFacilityLevelUpElement element = elements[i] = new GuildRoomFacilityLevelUpElement();
 			element.id = dis.readInt();
+			element.exp = dis.readInt();
 			element.section_count = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The row of table id with the most experience that exp reaches (null below the first).
+	/// </summary>
+	public GuildRoomFacilityLevelUpElement FindInExp(int id, int exp)
+	{
+		GuildRoomFacilityLevelUpElement found = null;
+		if (elements != null)
+		{
+			foreach (GuildRoomFacilityLevelUpElement element in elements)
+			{
+				if (element.id == id && element.exp <= exp && (found == null || element.exp > found.exp))
+				{
+					found = element;
+				}
+			}
+		}
+		return found;
 	}
 
 	public void dispose()

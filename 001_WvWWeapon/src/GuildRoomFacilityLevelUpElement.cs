@@ -4,5 +4,6 @@
 public class GuildRoomFacilityLevelUpElement
 {
 	public int id;
+	public int exp;
 	public int section_count;
 }

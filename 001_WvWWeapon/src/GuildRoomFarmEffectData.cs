@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomFarmEffectElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomFarmEffectElement rows, one a record, read by seekElementAt; rows are the effects shown on a section by farm kind, state and bonus.
 /// </summary>
 public class GuildRoomFarmEffectData
 {
@@ -34,22 +34,32 @@ public class GuildRoomFarmEffectData
 			dis.seekElementAt(i);
 			GuildRoomFarmEffectElement element = elements[i] = new GuildRoomFarmEffectElement();
 			element.id = dis.readInt();
+			element.kind = dis.readInt();
+			element.state = dis.readInt();
+			element.bonus_value = dis.readInt();
+			element.effect_id = dis.readUtf8Len1();
 		}
 		return true;
 	}
 
-	public GuildRoomFarmEffectElement find(int id)
+	/// <summary>
+	/// The row of kind and state with the highest bonus_value that bonus_value reaches.
+	/// </summary>
+	public GuildRoomFarmEffectElement Find(int kind, int state, int bonus_value)
 	{
-		if (elements == null)
+		GuildRoomFarmEffectElement found = null;
+		if (elements != null)
 		{
-			return null;
+			foreach (GuildRoomFarmEffectElement element in elements)
+			{
+				if (element.kind == kind && element.state == state && element.bonus_value <= bonus_value
+					&& (found == null || element.bonus_value > found.bonus_value))
+				{
+					found = element;
+				}
+			}
 		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public GuildRoomFarmEffectElement Find(Predicate<GuildRoomFarmEffectElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return found;
 	}
 
 	public void Clear()

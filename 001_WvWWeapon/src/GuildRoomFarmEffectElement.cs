@@ -4,4 +4,9 @@
 public class GuildRoomFarmEffectElement
 {
 	public int id;
+	public int kind;
+	public int state;
+	/// <summary>Least bonus the row applies from.</summary>
+	public int bonus_value;
+	public string effect_id;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomFarmLevelUpElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomFarmLevelUpElement rows, one a record, read by seekElementAt; rows are the levels of each level-up table (id), by the experience they need.
 /// </summary>
 public class GuildRoomFarmLevelUpData
 {
@@ -36,8 +36,36 @@ public class GuildRoomFarmLevelUpData
 			element.id = dis.readInt();
 			element.level = dis.readInt();
 			element.exp = dis.readInt();
+			element.section_count_field = dis.readInt();
+			element.section_count_fish = dis.readInt();
+			element.section_count_tree = dis.readInt();
+			element.section_count_mine = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The highest level of table id whose experience exp reaches (null below the first).
+	/// </summary>
+	public GuildRoomFarmLevelUpElement FindInExp(int id, int exp)
+	{
+		GuildRoomFarmLevelUpElement found = null;
+		if (elements != null)
+		{
+			foreach (GuildRoomFarmLevelUpElement element in elements)
+			{
+				if (element.id == id && element.exp <= exp && (found == null || element.level > found.level))
+				{
+					found = element;
+				}
+			}
+		}
+		return found;
+	}
+
+	public GuildRoomFarmLevelUpElement FindInLevel(int id, int level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == id && element.level == level);
 	}
 
 	public void dispose()

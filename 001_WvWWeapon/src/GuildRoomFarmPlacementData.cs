@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomFarmPlacementElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomFarmPlacementElement rows, one a record, read by seekElementAt; rows are the NPCs standing on the sections of each facility.
 /// </summary>
 public class GuildRoomFarmPlacementData
 {
@@ -34,22 +34,17 @@ public class GuildRoomFarmPlacementData
 			dis.seekElementAt(i);
 			GuildRoomFarmPlacementElement element = elements[i] = new GuildRoomFarmPlacementElement();
 			element.id = dis.readInt();
+			element.facility_id = dis.readInt();
+			element.kind = dis.readInt();
+			element.frame_index = dis.readInt();
+			element.npc_id = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildRoomFarmPlacementElement find(int id)
+	public GuildRoomFarmPlacementElement Find(int facility_id, int kind, int frame_index)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public GuildRoomFarmPlacementElement Find(Predicate<GuildRoomFarmPlacementElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? null : Array.Find(elements, e => e.facility_id == facility_id && e.kind == kind && e.frame_index == frame_index);
 	}
 
 	public void Clear()

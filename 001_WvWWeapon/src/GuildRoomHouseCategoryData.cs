@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomHouseCategoryElement rows, one a record, read by seekElementAt; rows are looked up by key_item_id.
+/// Table of GuildRoomHouseCategoryElement rows, one a record, read by seekElementAt; rows are looked up by category.
 /// </summary>
 public class GuildRoomHouseCategoryData
 {
@@ -38,22 +38,15 @@ public class GuildRoomHouseCategoryData
 			element.name = dis.readUtf8Len1();
 			element.material_stone = dis.readInt();
 			element.material_wood = dis.readInt();
+			element.start_date = MasterDate.Parse(dis.readUtf8Len1());
+			element.end_date = MasterDate.Parse(dis.readUtf8Len1());
 		}
 		return true;
 	}
 
-	public GuildRoomHouseCategoryElement find(int key_item_id)
+	public GuildRoomHouseCategoryElement Find(int category)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.key_item_id == key_item_id);
-	}
-
-	public GuildRoomHouseCategoryElement Find(Predicate<GuildRoomHouseCategoryElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? null : Array.Find(elements, element => element.category == category);
 	}
 
 	public void dispose()

@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// One row of GuildRoomHouseCategoryData.
 /// </summary>
@@ -8,4 +10,6 @@ public class GuildRoomHouseCategoryElement
 	public string name;
 	public int material_stone;
 	public int material_wood;
+	public DateTime? start_date;
+	public DateTime? end_date;
 }

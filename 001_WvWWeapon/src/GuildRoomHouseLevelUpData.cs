@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomHouseLevelUpElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomHouseLevelUpElement rows, one a record, read by seekElementAt; rows are looked up by housing level.
 /// </summary>
 public class GuildRoomHouseLevelUpData
 {
@@ -35,11 +35,18 @@ public class GuildRoomHouseLevelUpData
 			GuildRoomHouseLevelUpElement element = elements[i] = new GuildRoomHouseLevelUpElement();
 			element.id = dis.readInt();
 			element.level = dis.readInt();
-			element.use_gp_max = dis.readBool();
+			element.use_gp_max = dis.readInt();
 			element.exp = dis.readInt();
 			element.floor_obj_max = dis.readInt();
+			element.stone_max = dis.readInt();
+			element.wood_max = dis.readInt();
 		}
 		return true;
+	}
+
+	public GuildRoomHouseLevelUpElement FindInLevel(int level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.level == level);
 	}
 
 	public void dispose()

@@ -5,7 +5,10 @@ public class GuildRoomHouseLevelUpElement
 {
 	public int id;
 	public int level;
-	public bool use_gp_max;
+	/// <summary>Most guild points one piece may use at this level.</summary>
+	public int use_gp_max;
 	public int exp;
 	public int floor_obj_max;
+	public int stone_max;
+	public int wood_max;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomHouseRecipeElement rows, one a record, read by seekElementAt; rows are looked up by create_furniture_id.
+/// Table of GuildRoomHouseRecipeElement rows, one a record, read by seekElementAt; rows are looked up by id, or listed by category and guild points.
 /// </summary>
 public class GuildRoomHouseRecipeData
 {
@@ -33,24 +33,59 @@ public class GuildRoomHouseRecipeData
 		{
 			dis.seekElementAt(i);
 			GuildRoomHouseRecipeElement element = elements[i] = new GuildRoomHouseRecipeElement();
-			element.create_furniture_id = dis.readInt();
+			element.id = dis.readInt();
+			element.create_item = dis.readInt();
 			element.jpName = dis.readUtf8Len1();
+			element.category = dis.readInt();
+			element.create_time = dis.readInt();
+			element.level = dis.readInt();
+			element.guild_point = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildRoomHouseRecipeElement find(int create_furniture_id)
+	public GuildRoomHouseRecipeElement Find(int id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.create_furniture_id == create_furniture_id);
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
 	}
 
-	public GuildRoomHouseRecipeElement Find(Predicate<GuildRoomHouseRecipeElement> match)
+	/// <summary>
+	/// The recipes of a category that guild_point points can make.
+	/// </summary>
+	public List<GuildRoomHouseRecipeElement> GetMadePossibleList(int category, int guild_point)
 	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? new List<GuildRoomHouseRecipeElement>() : new List<GuildRoomHouseRecipeElement>(Array.FindAll(elements, element => element.category == category && element.guild_point <= guild_point));
+	}
+
+	/// <summary>
+	/// The least and most guild points of the recipes of a category open at housing_level;
+	/// both 0 when there is none.
+	/// </summary>
+	public void GetGPRange(int category, int housing_level, ref int min, ref int max)
+	{
+		min = 0;
+		max = 0;
+		bool found = false;
+		if (elements == null)
+		{
+			return;
+		}
+		foreach (GuildRoomHouseRecipeElement element in elements)
+		{
+			if (element.category != category || element.level > housing_level)
+			{
+				continue;
+			}
+			if (!found || element.guild_point < min)
+			{
+				min = element.guild_point;
+			}
+			if (!found || element.guild_point > max)
+			{
+				max = element.guild_point;
+			}
+			found = true;
+		}
 	}
 
 	public void dispose()

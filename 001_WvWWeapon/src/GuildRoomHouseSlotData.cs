@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomHouseSlotElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomHouseSlotElement rows, one a record, read by seekElementAt; rows are the making slots by index.
 /// </summary>
 public class GuildRoomHouseSlotData
 {
@@ -34,22 +34,14 @@ public class GuildRoomHouseSlotData
 			dis.seekElementAt(i);
 			GuildRoomHouseSlotElement element = elements[i] = new GuildRoomHouseSlotElement();
 			element.id = dis.readInt();
+			element.guild_point = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildRoomHouseSlotElement find(int id)
+	public GuildRoomHouseSlotElement Find(int id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public GuildRoomHouseSlotElement Find(Predicate<GuildRoomHouseSlotElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
 	}
 
 	public void dispose()

@@ -4,4 +4,6 @@
 public class GuildRoomHouseSlotElement
 {
 	public int id;
+	/// <summary>Guild points that open the slot.</summary>
+	public int guild_point;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomRentalSectionElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomRentalSectionElement rows, one a record, read by seekElementAt; rows are the facility rental sections by index.
 /// </summary>
 public class GuildRoomRentalSectionData
 {
@@ -34,22 +34,14 @@ public class GuildRoomRentalSectionData
 			dis.seekElementAt(i);
 			GuildRoomRentalSectionElement element = elements[i] = new GuildRoomRentalSectionElement();
 			element.id = dis.readInt();
+			element.guild_point = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildRoomRentalSectionElement find(int id)
+	public GuildRoomRentalSectionElement Find(int id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public GuildRoomRentalSectionElement Find(Predicate<GuildRoomRentalSectionElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
 	}
 
 	public void dispose()

@@ -4,4 +4,6 @@
 public class GuildRoomRentalSectionElement
 {
 	public int id;
+	/// <summary>Guild points that open the section.</summary>
+	public int guild_point;
 }

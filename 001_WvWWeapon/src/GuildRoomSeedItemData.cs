@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomSeedItemElement rows, one a record, read by seekElementAt; rows are looked up by grow_text_id.
+/// Table of GuildRoomSeedItemElement rows, one a record, read by seekElementAt; rows are looked up by id, or listed by farm kind, level and date.
 /// </summary>
 public class GuildRoomSeedItemData
 {
@@ -33,29 +33,59 @@ public class GuildRoomSeedItemData
 		{
 			dis.seekElementAt(i);
 			GuildRoomSeedItemElement element = elements[i] = new GuildRoomSeedItemElement();
+			element.id = dis.readInt();
 			element.grow_text_id = dis.readInt();
 			element.name = dis.readUtf8Len1();
+			element.description = dis.readUtf8Len1();
+			element.kind = dis.readInt();
+			element.level = dis.readInt();
+			element.cost = dis.readInt();
+			element.harvest_time = TimeSpan.FromMinutes(dis.readInt());
+			element.lottery_id_field_fish = dis.readInt();
+			element.start_date = MasterDate.Parse(dis.readUtf8Len1());
+			element.end_date = MasterDate.Parse(dis.readUtf8Len1());
 		}
 		return true;
 	}
 
-	public GuildRoomSeedItemElement find(int grow_text_id)
+	public GuildRoomSeedItemElement Find(int id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// The ids of the seeds of a farm kind open at level and now.
+	/// </summary>
+	public int[] FindAll(int kind, int level, DateTime now)
 	{
 		if (elements == null)
 		{
-			return null;
+			return new int[0];
 		}
-		return Array.Find(elements, element => element.grow_text_id == grow_text_id);
+		GuildRoomSeedItemElement[] found = Array.FindAll(elements, element => element.kind == kind && element.level <= level && MasterDate.InPeriod(element.start_date, element.end_date, now));
+		return Array.ConvertAll(found, element => element.id);
 	}
 
-	public GuildRoomSeedItemElement Find(Predicate<GuildRoomSeedItemElement> match)
+	/// <summary>
+	/// The seed a tree section grows (0 when none).
+	/// </summary>
+	public int GetTreeSeedID()
 	{
-		return elements == null ? null : Array.Find(elements, match);
+		return GetSeedID(3);
 	}
 
-	public List<GuildRoomSeedItemElement> FindAll(Predicate<GuildRoomSeedItemElement> match)
+	/// <summary>
+	/// The seed a mine section grows (0 when none).
+	/// </summary>
+	public int GetMineSeedID()
 	{
-		return elements == null ? new List<GuildRoomSeedItemElement>() : new List<GuildRoomSeedItemElement>(Array.FindAll(elements, match));
+		return GetSeedID(4);
+	}
+
+	private int GetSeedID(int kind)
+	{
+		GuildRoomSeedItemElement element = elements == null ? null : Array.Find(elements, e => e.kind == kind);
+		return element == null ? 0 : element.id;
 	}
 
 	public void dispose()

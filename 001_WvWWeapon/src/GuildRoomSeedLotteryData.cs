@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of GuildRoomSeedLotteryElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of GuildRoomSeedLotteryElement rows, one a record, read by seekElementAt; rows are the catch times of fishing seeds by id.
 /// </summary>
 public class GuildRoomSeedLotteryData
 {
@@ -34,8 +34,20 @@ public class GuildRoomSeedLotteryData
 			dis.seekElementAt(i);
 			GuildRoomSeedLotteryElement element = elements[i] = new GuildRoomSeedLotteryElement();
 			element.id = dis.readInt();
+			element.shortest_time = dis.readInt();
+			element.longest_time = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The earliest and latest catch of lottery id (both zero for an unknown id).
+	/// </summary>
+	public void GetFishTime(int id, out TimeSpan shortest, out TimeSpan longest)
+	{
+		GuildRoomSeedLotteryElement element = elements == null ? null : Array.Find(elements, e => e.id == id);
+		shortest = element == null ? TimeSpan.Zero : TimeSpan.FromMinutes(element.shortest_time);
+		longest = element == null ? TimeSpan.Zero : TimeSpan.FromMinutes(element.longest_time);
 	}
 
 	public void dispose()

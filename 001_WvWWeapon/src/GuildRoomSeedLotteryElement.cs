@@ -4,4 +4,8 @@
 public class GuildRoomSeedLotteryElement
 {
 	public int id;
+	/// <summary>Minutes to the earliest catch.</summary>
+	public int shortest_time;
+	/// <summary>Minutes to the latest catch.</summary>
+	public int longest_time;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomFurniturePlacementElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of MyRoomFurniturePlacementElement rows, one a record, read by seekElementAt; rows are the ceiling and wall slots of each room size.
 /// </summary>
 public class MyRoomFurniturePlacementData
 {
@@ -34,25 +34,31 @@ public class MyRoomFurniturePlacementData
 			dis.seekElementAt(i);
 			MyRoomFurniturePlacementElement element = elements[i] = new MyRoomFurniturePlacementElement();
 			element.id = dis.readInt();
-			element.camera_position = dis.readInt();
-			element.position = dis.readInt();
+			element.room_size_id = dis.readInt();
+			element.type = dis.readByte();
+			element.placement_no = dis.readInt();
+			element.camera_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.camera_rotate_x = dis.readFloat();
+			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.angle = dis.readFloat();
 		}
 		return true;
 	}
 
-	public MyRoomFurniturePlacementElement find(int id)
+	/// <summary>
+	/// Slot placement_no of the given type in rooms of size room_size_id.
+	/// </summary>
+	public MyRoomFurniturePlacementElement Find(int room_size_id, int placement_no, int type)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.id == id);
+		return elements == null ? null : Array.Find(elements, e => e.room_size_id == room_size_id && e.placement_no == placement_no && e.type == type);
 	}
 
-	public MyRoomFurniturePlacementElement Find(Predicate<MyRoomFurniturePlacementElement> match)
+	/// <summary>
+	/// How many slots of the given type rooms of size room_size_id have.
+	/// </summary>
+	public int GetNumberPlaced(int room_size_id, int type)
 	{
-		return elements == null ? null : Array.Find(elements, match);
+		return elements == null ? 0 : Array.FindAll(elements, e => e.room_size_id == room_size_id && e.type == type).Length;
 	}
 
 	public void Dispose()

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomLevelUpTableElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of MyRoomLevelUpTableElement rows, one a record, read by seekElementAt; rows are looked up by housing level.
 /// </summary>
 public class MyRoomLevelUpTableData
 {
@@ -34,8 +34,19 @@ public class MyRoomLevelUpTableData
 			dis.seekElementAt(i);
 			MyRoomLevelUpTableElement element = elements[i] = new MyRoomLevelUpTableElement();
 			element.id = dis.readInt();
+			element.level = dis.readInt();
+			element.friend_count = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The friends allowed at housing level (0 for a level not in the table).
+	/// </summary>
+	public int GetFriendCount(int level)
+	{
+		MyRoomLevelUpTableElement element = elements == null ? null : Array.Find(elements, e => e.level == level);
+		return element == null ? 0 : element.friend_count;
 	}
 
 	public void Dispose()

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomModelRoomElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of MyRoomModelRoomElement rows, one a record, read by seekElementAt; rows are listed by date, or looked up by their map.
 /// </summary>
 public class MyRoomModelRoomData
 {
@@ -34,13 +34,29 @@ public class MyRoomModelRoomData
 			dis.seekElementAt(i);
 			MyRoomModelRoomElement element = elements[i] = new MyRoomModelRoomElement();
 			element.id = dis.readInt();
+			element.field_no = dis.readInt();
+			element.ac_shop_product_id = dis.readInt();
+			element.start_date = MasterDate.Parse(dis.readUtf8Len1());
+			element.end_date = MasterDate.Parse(dis.readUtf8Len1());
 		}
 		return true;
 	}
 
-	public List<MyRoomModelRoomElement> FindAll(Predicate<MyRoomModelRoomElement> match)
+	/// <summary>
+	/// The model rooms open at now.
+	/// </summary>
+	public MyRoomModelRoomElement[] FindAll(DateTime now)
 	{
-		return elements == null ? new List<MyRoomModelRoomElement>() : new List<MyRoomModelRoomElement>(Array.FindAll(elements, match));
+		return elements == null ? new MyRoomModelRoomElement[0] : Array.FindAll(elements, element => MasterDate.InPeriod(element.start_date, element.end_date, now));
+	}
+
+	/// <summary>
+	/// The set product of the model room on map field_no (0: none).
+	/// </summary>
+	public int GetACShopProductID(int field_no)
+	{
+		MyRoomModelRoomElement element = elements == null ? null : Array.Find(elements, e => e.field_no == field_no);
+		return element == null ? 0 : element.ac_shop_product_id;
 	}
 
 	public void Dispose()

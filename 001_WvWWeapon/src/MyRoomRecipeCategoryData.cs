@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomRecipeCategoryElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of MyRoomRecipeCategoryElement rows, one a record, read by seekElementAt; rows are looked up by id, or listed by what the player may make.
 /// </summary>
 public class MyRoomRecipeCategoryData
 {
@@ -35,27 +35,33 @@ public class MyRoomRecipeCategoryData
 			MyRoomRecipeCategoryElement element = elements[i] = new MyRoomRecipeCategoryElement();
 			element.id = dis.readInt();
 			element.name = dis.readUtf8Len1();
+			element.category = (MyRoomRecipeCategoryElement.CATEGORY)dis.readByte();
+			element.level = dis.readInt();
+			element.key_item_id = dis.readInt();
+			element.start_date = MasterDate.Parse(dis.readUtf8Len1());
+			element.end_date = MasterDate.Parse(dis.readUtf8Len1());
 		}
 		return true;
 	}
 
-	public MyRoomRecipeCategoryElement find(int id)
+	public MyRoomRecipeCategoryElement Find(int id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// The categories of kind category open at housing_level and now, whose key item (if any) is
+	/// among item_ids.
+	/// </summary>
+	public MyRoomRecipeCategoryElement[] FindAll(int housing_level, DateTime now, int[] item_ids, MyRoomRecipeCategoryElement.CATEGORY category)
 	{
 		if (elements == null)
 		{
-			return null;
+			return new MyRoomRecipeCategoryElement[0];
 		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public MyRoomRecipeCategoryElement Find(Predicate<MyRoomRecipeCategoryElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
-	}
-
-	public List<MyRoomRecipeCategoryElement> FindAll(Predicate<MyRoomRecipeCategoryElement> match)
-	{
-		return elements == null ? new List<MyRoomRecipeCategoryElement>() : new List<MyRoomRecipeCategoryElement>(Array.FindAll(elements, match));
+		return Array.FindAll(elements, element => element.category == category && element.level <= housing_level
+			&& MasterDate.InPeriod(element.start_date, element.end_date, now)
+			&& (element.key_item_id == 0 || Array.IndexOf(item_ids, element.key_item_id) >= 0));
 	}
 
 	public void Dispose()

@@ -35,6 +35,11 @@ public class MyRoomRecipeData
 			MyRoomRecipeElement element = elements[i] = new MyRoomRecipeElement();
 			element.id = dis.readInt();
 			element.create_item_name = dis.readUtf8Len1();
+			element.category = dis.readInt();
+			element.create_item = dis.readInt();
+			element.create_time = TimeSpan.FromMinutes(dis.readInt());
+			element.cost = dis.readInt();
+			element.level = dis.readInt();
 			element.material_item_count = dis.readByte();
 			element.material_items = new MyRoomRecipeElement.MaterialInfo[element.material_item_count];
 			for (int j = 0; j < element.material_item_count; j++)
@@ -45,7 +50,7 @@ public class MyRoomRecipeData
 		return true;
 	}
 
-	public MyRoomRecipeElement find(int id)
+	public MyRoomRecipeElement Find(int id)
 	{
 		if (elements == null)
 		{
@@ -59,9 +64,20 @@ public class MyRoomRecipeData
 		return elements == null ? null : Array.Find(elements, match);
 	}
 
-	public List<MyRoomRecipeElement> FindAll(Predicate<MyRoomRecipeElement> match)
+	/// <summary>
+	/// The recipes of a category open at housing_level that the player can work on: one of
+	/// their materials is among items, or materials were already delivered to them (their id is
+	/// in delivered_recipe_ids).
+	/// </summary>
+	public MyRoomRecipeElement[] FindAll(int category, int housing_level, MyRoomRecipeElement.MaterialInfo[] items, int[] delivered_recipe_ids)
 	{
-		return elements == null ? new List<MyRoomRecipeElement>() : new List<MyRoomRecipeElement>(Array.FindAll(elements, match));
+		if (elements == null)
+		{
+			return new MyRoomRecipeElement[0];
+		}
+		return Array.FindAll(elements, element => element.category == category && element.level <= housing_level
+			&& (Array.IndexOf(delivered_recipe_ids, element.id) >= 0
+				|| Array.Exists(element.material_items, material => Array.Exists(items, item => item.item_id == material.item_id && item.item_amount > 0))));
 	}
 
 	public void Dispose()

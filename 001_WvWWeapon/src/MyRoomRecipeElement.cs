@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// One room recipe: what it makes and the materials it takes.
 /// </summary>
@@ -20,6 +22,14 @@ public class MyRoomRecipeElement
 
 	public int id;
 	public string create_item_name;
+	/// <summary>MyRoomRecipeCategoryData id.</summary>
+	public int category;
+	/// <summary>The furniture item made.</summary>
+	public int create_item;
+	public TimeSpan create_time;
+	public int cost;
+	/// <summary>Housing level the recipe opens at.</summary>
+	public int level;
 	public MaterialInfo[] material_items = new MaterialInfo[0];
 	public int material_item_count;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomShopItemCategoryElement rows, one a record, read by seekElementAt; rows are looked up by id.
+/// Table of MyRoomShopItemCategoryElement rows, one a record, read by seekElementAt; rows are looked up by id, or listed by housing level and date.
 /// </summary>
 public class MyRoomShopItemCategoryData
 {
@@ -34,27 +34,29 @@ public class MyRoomShopItemCategoryData
 			dis.seekElementAt(i);
 			MyRoomShopItemCategoryElement element = elements[i] = new MyRoomShopItemCategoryElement();
 			element.id = dis.readInt();
+			element.name = dis.readUtf8Len1();
+			element.level = dis.readInt();
+			element.start_date = MasterDate.Parse(dis.readUtf8Len1());
+			element.end_date = MasterDate.Parse(dis.readUtf8Len1());
 		}
 		return true;
 	}
 
-	public MyRoomShopItemCategoryElement find(int id)
+	public MyRoomShopItemCategoryElement Find(int id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// The categories open at housing_level and now.
+	/// </summary>
+	public MyRoomShopItemCategoryElement[] FindAll(int housing_level, DateTime now)
 	{
 		if (elements == null)
 		{
-			return null;
+			return new MyRoomShopItemCategoryElement[0];
 		}
-		return Array.Find(elements, element => element.id == id);
-	}
-
-	public MyRoomShopItemCategoryElement Find(Predicate<MyRoomShopItemCategoryElement> match)
-	{
-		return elements == null ? null : Array.Find(elements, match);
-	}
-
-	public List<MyRoomShopItemCategoryElement> FindAll(Predicate<MyRoomShopItemCategoryElement> match)
-	{
-		return elements == null ? new List<MyRoomShopItemCategoryElement>() : new List<MyRoomShopItemCategoryElement>(Array.FindAll(elements, match));
+		return Array.FindAll(elements, element => element.level <= housing_level && MasterDate.InPeriod(element.start_date, element.end_date, now));
 	}
 
 	public void Dispose()

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of MyRoomShopItemElement rows, one a record, read by seekElementAt; rows are looked up by item_id.
+/// Table of MyRoomShopItemElement rows, one a record, read by seekElementAt; rows are looked up by id, or listed by category.
 /// </summary>
 public class MyRoomShopItemData
 {
@@ -33,31 +33,25 @@ public class MyRoomShopItemData
 		{
 			dis.seekElementAt(i);
 			MyRoomShopItemElement element = elements[i] = new MyRoomShopItemElement();
+			element.id = dis.readInt();
+			element.category = dis.readInt();
 			element.item_id = dis.readInt();
 			element.purchase_price = dis.readInt();
-			element.item_element = dis.readInt();
-			element.jpName = dis.readUtf8Len1();
 		}
 		return true;
 	}
 
-	public MyRoomShopItemElement find(int item_id)
+	public MyRoomShopItemElement Find(int id)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.item_id == item_id);
+		return elements == null ? null : Array.Find(elements, element => element.id == id);
 	}
 
-	public MyRoomShopItemElement Find(Predicate<MyRoomShopItemElement> match)
+	/// <summary>
+	/// The goods of a category, in table order.
+	/// </summary>
+	public MyRoomShopItemElement[] FindAll(int category)
 	{
-		return elements == null ? null : Array.Find(elements, match);
-	}
-
-	public List<MyRoomShopItemElement> FindAll(Predicate<MyRoomShopItemElement> match)
-	{
-		return elements == null ? new List<MyRoomShopItemElement>() : new List<MyRoomShopItemElement>(Array.FindAll(elements, match));
+		return elements == null ? new MyRoomShopItemElement[0] : Array.FindAll(elements, element => element.category == category);
 	}
 
 	public void Dispose()

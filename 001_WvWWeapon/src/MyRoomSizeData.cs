@@ -34,15 +34,17 @@ public class MyRoomSizeData
 			dis.seekElementAt(i);
 			MyRoomSizeElement element = elements[i] = new MyRoomSizeElement();
 			element.id = dis.readInt();
-			element.grid_count_x = dis.readFloat();
-			element.grid_count_y = dis.readFloat();
-			element.grid_size = dis.readInt();
-			element.first_grid_position = dis.readInt();
+			element.grid_count_x = dis.readInt();
+			element.grid_count_y = dis.readInt();
+			element.grid_size = dis.readFloat();
+			element.first_grid_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.pattern_suffix = dis.readUtf8Len1();
+			element.pattern_preview_setting_id = dis.readInt();
 		}
 		return true;
 	}
 
-	public MyRoomSizeElement find(int id)
+	public MyRoomSizeElement Find(int id)
 	{
 		if (elements == null)
 		{

@@ -37,11 +37,15 @@ public class MyRoomTypeData
 			element.type_name = dis.readUtf8Len1();
 			element.cost_level = dis.readInt();
 			element.cost_money = dis.readInt();
+			element.description = dis.readUtf8Len1();
+			element.room_size_id = dis.readInt();
+			element.field_id = dis.readInt();
+			element.edit_field_id = dis.readInt();
 		}
 		return true;
 	}
 
-	public MyRoomTypeElement find(int myroom_type_id)
+	public MyRoomTypeElement Find(int myroom_type_id)
 	{
 		if (elements == null)
 		{

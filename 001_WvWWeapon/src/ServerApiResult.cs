@@ -162,6 +162,7 @@ public enum ServerApiResult
     GAMEAPIRESULT_MYROOM_TOO_MANY_VISITERS = 0x1e6,
     GAMEAPIRESULT_MYROOM_TOO_MANY_FRIENDS = 0x1e7,
     GAMEAPIRESULT_MYROOM_TOO_MANY_CAPACITY = 0x1e8,
+    GAMEAPIRESULT_MYROOM_CREATE_FURNITURE_CADET = 0x1E9,
     /// <summary>
     /// 0x210 block covers reincarnation and bonus skills.
     /// </summary>

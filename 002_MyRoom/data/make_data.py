@@ -189,7 +189,7 @@ def system_dat():
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
 	])
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000}])
-	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1}])
+	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
 	return files
 
 

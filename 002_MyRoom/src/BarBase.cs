@@ -34,6 +34,14 @@ public class BarBase : UiPanelControl
 	}
 
 	/// <summary>バーの大きさを合わせる.</summary>
+	/// <summary>
+	/// Takes the bar out of its list: its object is destroyed.
+	/// </summary>
+	public void Remove()
+	{
+		Destroy(gameObject);
+	}
+
 	public virtual void SetSize(float width, float height)
 	{
 		transform.localScale = new Vector3(width, height, 1f);

@@ -140,6 +140,39 @@ public static class GameConstants
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
 	/// <summary>定数マスタの転生回数上限の名前.</summary>
 	public const string REINCARNATION_COUNT_MAX = "ReincarnationCountMax";
+	/// <summary>定数マスタのギルドルーム倉庫の家具上限の名前.</summary>
+	public const string GUILD_ROOM_GARAGE_MAX = "GuildRoomGarageMax";
+	/// <summary>定数マスタのギルドルーム外観マップの名前.</summary>
+	public const string GUILD_ROOM_EXTERIOR_MAP_ID = "GuildRoomExteriorMapId";
+	/// <summary>定数マスタのギルドルーム家具グリッドの大きさの名前.</summary>
+	public const string GUILD_ROOM_FURNITURE_GRID_SIZE = "InstallableFurnitureGridSizeWidth";
+	/// <summary>定数マスタのギルドルーム家具グリッドの最初のマスの位置の名前.</summary>
+	public const string GUILD_ROOM_FURNITURE_FIRST_POSITION = "InstallableFurnitureFirstPosition";
+	/// <summary>定数マスタのギルドルーム配置閲覧マップの名前.</summary>
+	public const string GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP = "GuildRoomHouseLayoutViewBackGround";
+	/// <summary>定数マスタのギルドルーム作成に要るギルドランクの名前.</summary>
+	public const string GUILD_ROOM_CREATE_RANK = "GuildRoomCreateRank";
+	/// <summary>定数マスタのギルドルーム作成に要るギルドポイントの名前.</summary>
+	public const string GUILD_ROOM_CREATE_GP = "GuildRoomCreateGp";
+	/// <summary>定数マスタのギルドルーム農場の時間短縮アイテムの名前.</summary>
+	public const string GUILD_ROOM_FARM_SHORTENING_ITEM = "GuildRoomFarmShorteningItem";
+	/// <summary>定数マスタのマイルーム家具作成の時間短縮アイテムの名前.</summary>
+	public const string MY_ROOM_SHORTENING_ITEM = "MyRoomShorteningItem";
+	/// <summary>定数マスタのプロフィールから入れるマイルーム人数上限の名前.</summary>
+	public const string MY_ROOM_MAX_USER_FROM_PROFILE = "MyRoomMaxUserFromProfile";
+	/// <summary>マイルーム公開設定ウィンドウのプレハブ.</summary>
+	public const string MY_ROOM_PUBLISH_SETTING_WINDOW = UI_PREFAB_PATH + "MyRoom/PublishSettingWindow";
+	/// <summary>UIプレハブのパスの先頭.</summary>
+	public const string UI_PREFAB_PATH = "Prefabs/UI/";
+	/// <summary>設置済み家具の床オブジェクトのタグ.</summary>
+	public const string FURNITURE_SETTING_TAG = "FurnitureSetting";
+
+	/// <summary>マイルームの部屋変更.</summary>
+	public static class RoomChange
+	{
+		/// <summary>定数マスタのサンプルルーム情報番号の名前.</summary>
+		public const string SAMPLE_ROOM_ID = "SampleRoomId";
+	}
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>
 	public const string SHORTCUT_VALUE = "_ShortcutValue_";

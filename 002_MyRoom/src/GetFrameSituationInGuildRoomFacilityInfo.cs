@@ -41,12 +41,12 @@ public class GetFrameSituationInGuildRoomFacilityInfo {
                 new_situation.seed_id = item_info.seed_item_id;
 
                 // For this kind the seed id from the info is replaced by the tree seed id.
-                if ( kind == (int)GuildRoomFarmController.FARM_ITME_KIND.BADGEND_TREE ) {
+                if ( kind == (int)GuildRoomMining.GuildRoomFarmKind.CULTIVATION ) {
                     new_situation.seed_id = GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.GetTreeSeedID();
                 }
 
                 // For this kind the seed id is replaced by the mine seed id.
-                if ( kind == (int)GuildRoomFarmController.FARM_ITME_KIND.ENEMIEID_HARVEST ) {
+                if ( kind == (int)GuildRoomMining.GuildRoomFarmKind.MINING ) {
                     new_situation.seed_id = GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.GetMineSeedID();
                 }
 

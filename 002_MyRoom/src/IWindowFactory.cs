@@ -56,6 +56,17 @@ public interface IWindowFactory
 		ResetWindow = 3,
 		ClearWindow = 5,
 		PublishWindow = 7,
+		FurnitureListWindow = 10,
+		CeilingPlacementWindow = 11,
+		WallPlacementWindow = 12,
+		FloorPlacementWindow = 13,
+		FloorPatternSelectWindow = 16,
+		CeilingFurnitureAddWindow = 17,
+		WallFurnitureAddWindow = 18,
+		FloorFurnitureAddWindow = 19,
+		RemovalWindow = 20,
+		/// <summary>マイルームのみ: 住宅状態エラーの通知.</summary>
+		HousingStatusErrorWindow = 22,
 	}
 
 	/// <summary>window_type の画面を作る.</summary>

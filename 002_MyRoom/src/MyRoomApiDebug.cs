@@ -377,7 +377,7 @@ public class MyRoomApiDebug : MonoBehaviour
                 // without waiting for the room to open.
                 StartCoroutine(OpenNextRoom());
             }
-            else if (result == ServerApiResult.E_EXPIRED)
+            else if (result == ServerApiResult.GAMEAPIRESULT_MYROOM_TYPE_EMPTY)
             {
                 // An expired room is reopened as type 0 instead of being advanced to the next
                 // type.

@@ -3,7 +3,7 @@ using GuildRoomEdit;
 
 namespace FurnitureControl
 {
-	public interface IPlacementAccessoryManager
+	public interface IPlacementAccessoryManager : ISelectAccessoryManager
 	{
 		Furniture furniture { get; set; }
 		Furniture pedestal { set; }

@@ -107,8 +107,8 @@ namespace FurnitureControl
 
             // These components are added here and fetched again in SetWindowFactory and
             // SetRotateAccessoryManager, so Awake must run before those calls.
-            m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)ReturnOfWindowFactory.WindowIndex.kGuildRoomFurniture);
-            m_placement_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)ReturnOfWindowFactory.WindowIndex.kGuildRoomFurniturePlacement);
+            m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, 0);
+            m_placement_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, 5);
             m_rotation_button_label.transform.parent.gameObject.AddComponent<ActionCommandComponent>();
 
             m_bar_command = new LocationBarCommand();
@@ -229,7 +229,7 @@ namespace FurnitureControl
 
                 m_target_effect.transform.position = furniture_object.target_effect_position;
 
-            }, GuildRoomEdit.kGuildRoomEffectPath + "[GuildRoom:Furniture:LocationWindow][LocalScope]TargetEffect", -1, 0);
+            }, KnownEffectName.HIRATO, -1, 0);
 
 
 

@@ -20,7 +20,7 @@ namespace GuildRoom
 		public Coroutine Update()
 		{
 			ConnectCounter.GetInstance().PlusCount();
-			return CommonApi.GetGuildInfoStart((GuildInfo guild_info, GuildMemberInfo[] member_infos) =>
+			return CommonApi.GetGuildInfoStart((global::GuildInfo guild_info, GuildMemberInfo[] member_infos) =>
 			{
 				ConnectCounter.GetInstance().MinusCount();
 

@@ -27,7 +27,7 @@ namespace GuildRoom
 		public static CategorySelectWindow Create()
 		{
 			// Returns null if the created prefab has no CategorySelectWindow.
-			return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, CipherString.Get(252687392u), false).GetComponent<CategorySelectWindow>();
+			return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Belmeren.CipherString.Get(252687392u), false).GetComponent<CategorySelectWindow>();
 		}
 		protected override void Awake()
 		{

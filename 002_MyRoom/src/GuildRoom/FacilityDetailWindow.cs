@@ -27,8 +27,8 @@ namespace GuildRoom
 		protected override void Awake()
 		{
 			base.Awake();
-			m_rental_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)WindowFactory.WindowNumber.FACILITY_BUY_RESULT);
-			m_back_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)WindowFactory.WindowNumber.FACILITY_SELECT);
+			m_rental_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FACILITY_EXTENSION);
+			m_back_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.WindowType.FACILITY_DETAIL_CONFIRMATION);
 			// Set in Awake, before the detail UI's Start, so the first SetFacilityInfo or SetGP
 			// already reaches the rent button.
 			m_facility_detail.call_back = CounterCallBack;

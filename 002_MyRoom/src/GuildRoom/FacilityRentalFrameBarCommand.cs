@@ -70,19 +70,19 @@ namespace GuildRoom
 
 			if (!meta_data.rental_info.is_open)
 			{ // ロック.
-				index = (int)WindowFactory.WindowNumber.UNLOCK_CONFIRMATION;
+				index = (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_CONFIRMATION;
 			}
 			else if (meta_data.rental_info.is_permanent_open || meta_data.rental_info.is_rest_time_more_one_day)
 			{ // 解放
-				index = (int)WindowFactory.WindowNumber.STATUS_MANAGEMENT;
+				index = (int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION;
 			}
 			else if (meta_data.rental_info.is_empty)
 			{ // 空き.
-				index = (int)WindowFactory.WindowNumber.FACILITY_CATEGORY_SELECT;
+				index = (int)IWindowFactory.WindowType.FACILITY_RENTAL;
 			}
 			else
 			{ // 期限間近.
-				index = (int)WindowFactory.WindowNumber.FACILITY_SELECT;
+				index = (int)IWindowFactory.WindowType.FACILITY_DETAIL_CONFIRMATION;
 			}
 
 			// データの更新.

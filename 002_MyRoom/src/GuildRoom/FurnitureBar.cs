@@ -62,26 +62,26 @@ namespace GuildRoom
 				{
 					if( element.is_pattern )
 					{
-						// A pattern whose category is none of LAY, WALL or WALL_LAY leaves the
+						// A pattern whose category is none of floor, wall or both leaves the
 						// name empty.
 						category = element.placement_category;
 					
 					 	// 配置種別に応じて名前を整形
-						if( category == (byte)PlacementTypeFurnitureEnume.LAY )
+						if( category == (byte)FurnitureData.PlacementCategory.FLOOR )
 						{
 							furniture_name = string.Format(
 								StringTable.GetStringTable(StringTable.TableData.KCommonSet),
 								element.name
 							);
 						}
-						else if( category == (byte)PlacementTypeFurnitureEnume.WALL )
+						else if( category == (byte)FurnitureData.PlacementCategory.WALL )
 						{
 							furniture_name = string.Format(
 								StringTable.GetStringTable(StringTable.TableData.KCommonHold),
 								element.name
 							);
 						}
-						else if( category == (byte)PlacementTypeFurnitureEnume.WALL_LAY )
+						else if( category == (byte)(FurnitureData.PlacementCategory.WALL | FurnitureData.PlacementCategory.FLOOR) )
 						{
 							furniture_name = string.Format(
 								StringTable.GetStringTable(StringTable.TableData.KCommonSetAndHold),

@@ -7,7 +7,7 @@ namespace GuildRoom
 	public class FurnitureSaleWindow : UiPanelControl
 	{
 		/// <summary><see cref="ResourceLoadParam"/>を生成するのに使用するパス.</summary>
-		public static readonly string kResourcePath = ResourcePath.GROW_SYSTEM + "/FurnitureSaleWindow";
+		public static readonly string kResourcePath = GameConstants.UI_PREFAB_PATH + "GrowSystem/FurnitureSaleWindow";
 
 		[SerializeField]
 		private UILabel		m_left_title_label = null;							// 左布タイトルラベル
@@ -407,7 +407,7 @@ namespace GuildRoom
 					var text = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_RESULT_MESSAGE );
 
 					// 処分に失敗
-					if( result == ServerApiResult.GuildIsRevival ){
+					if( result == ServerApiResult.GAMEAPIRESULT_INVAILD_STATE ){
 						title = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_FAILED_TITLE );
 						text  = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_FAILED_MESSAGE );
 					}	// if

@@ -14,7 +14,7 @@ namespace GuildRoom
 
         public GarageFurnitureManager()
         {
-            ConstElement element = GlobalResources.GLOBAL_RESOURCES.constData.Find(CONST_KEY.GUILDROOM_GARAGE_MAX);
+            ConstElement element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_GARAGE_MAX);
             if (element != null)
             {
                 int.TryParse(element.value[0], out this.m_garage_max);

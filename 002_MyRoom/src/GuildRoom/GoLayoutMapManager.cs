@@ -12,7 +12,7 @@ namespace GuildRoom
         /// </summary>
         public void GoLayoutMap(Action<ServerApiResult> dst)
         {
-            CommonApi.MapChangeInConstElement(CONST_KEY.GUILDROOM_EXTERIOR_MAP_ID, 0);
+            CommonApi.MapChangeInConstElement(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID, 0);
             dst(ServerApiResult.GAMEAPIRESULT_OK);
         }
     }

@@ -3,5 +3,6 @@ namespace GuildRoom
 	public interface IMaterialIteamManager
 	{
 		MaterialInfo material_info { get; }
+		UnityEngine.Coroutine UpdateMaterialInfo(System.Action dst);
 	}
 }

@@ -178,7 +178,7 @@ namespace GuildRoom
                                 mail_info = mail_infos[index];
                             }
                         }
-                        , GuildRoom.MailGroup.SHORTEN
+                        , MailGroup.GuildReceive
                     );
 
                     if (mail_info.HasValue)
@@ -198,7 +198,7 @@ namespace GuildRoom
                             (ServerApiResult res) =>
                             {
                             },
-                            GuildRoom.MailGroup.SHORTEN,
+                            MailGroup.GuildReceive,
                             mail_info.Value.mail_no,
                             use_amount
                         );

@@ -24,7 +24,7 @@ namespace GuildRoom
 		{
 			switch(window_type)
 			{
-			case (int)WindowType.FACILITY:
+			case (int)IWindowFactory.WindowType.FACILITY:
 			{
 				FacilityWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FacilityWindow.kResourcePath).GetComponent<FacilityWindow>();
 				window.SetWindowFactory(this);
@@ -61,7 +61,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_GO_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION:
 			{
 				GuildRoomFacilityElement facility_element = m_client.select_facility_manager.select_facility.facility_element;
 				string title_text = string.Empty;
@@ -79,7 +79,7 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FACILITY);
+							CreateWindow((int)IWindowFactory.WindowType.FACILITY);
 							return;
 						}
 
@@ -93,18 +93,18 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_DETAIL_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FACILITY_DETAIL_CONFIRMATION:
 			{
 				CreateYesNoWindow3(
 					delegate(bool result)
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FACILITY_GO_CONFIRMATION);
+							CreateWindow((int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION);
 							return;
 						}
 
-						CreateWindow((int)WindowType.FACILITY_DETAIL);
+						CreateWindow((int)IWindowFactory.WindowType.FACILITY_DETAIL);
 					},
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_DETAIL_CONFIRMATION_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_DETAIL_CONFIRMATION_MESSAGE),
@@ -113,7 +113,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_DETAIL:
+			case (int)IWindowFactory.WindowType.FACILITY_DETAIL:
 			{
 				FacilityDetailWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FacilityDetailWindow.kResourcePath).GetComponent<FacilityDetailWindow>();
 				window.SetWindowFactory(this);
@@ -133,24 +133,24 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_EXTENSION:
+			case (int)IWindowFactory.WindowType.FACILITY_EXTENSION:
 			{
 				// Only members with authority go on to the rental request. The break leaves the
 				// switch, so the error dialog below opens only for members without authority.
 				if(m_client.authority_manager.authority)
 				{
-					CreateWindow((int)WindowType.FACILITY_EXTENSION_RENTAL);
+					CreateWindow((int)IWindowFactory.WindowType.FACILITY_EXTENSION_RENTAL);
 					break;
 				}
 
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY_GO_CONFIRMATION); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_NO_AUTHORITY_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FACILITY_EXTENSION_RENTAL:
+			case (int)IWindowFactory.WindowType.FACILITY_EXTENSION_RENTAL:
 			{
 				// This must be set before Rental. It marks the request as an extension of an
 				// existing facility, where FACILITY_NEW_RENTAL sets it to true.
@@ -160,34 +160,34 @@ namespace GuildRoom
 					{
 						if(result != ServerApiResult.GAMEAPIRESULT_OK)
 						{
-							CreateWindow((int)WindowType.FACILITY_EXTENSION_ERROR);
+							CreateWindow((int)IWindowFactory.WindowType.FACILITY_EXTENSION_ERROR);
 							return;
 						}
 
-						CreateWindow((int)WindowType.FACILITY_EXTENSION_COMPLITE);
+						CreateWindow((int)IWindowFactory.WindowType.FACILITY_EXTENSION_COMPLITE);
 					});
 				break;
 			}
 
-			case (int)WindowType.FACILITY_EXTENSION_COMPLITE:
+			case (int)IWindowFactory.WindowType.FACILITY_EXTENSION_COMPLITE:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY_GO_CONFIRMATION); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_EXTENSION_COMPLITE_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_EXTENSION_COMPLITE_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FACILITY_EXTENSION_ERROR:
+			case (int)IWindowFactory.WindowType.FACILITY_EXTENSION_ERROR:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY_GO_CONFIRMATION); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY_GO_CONFIRMATION); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_EXTENSION_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_EXTENSION_ERROR_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FACILITY_RENTAL:
+			case (int)IWindowFactory.WindowType.FACILITY_RENTAL:
 			{
 				RentalWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, RentalWindow.kResourcePath).GetComponent<RentalWindow>();
 				window.SetWindowFactory(this);
@@ -220,22 +220,22 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_RENTAL_SELECT:
+			case (int)IWindowFactory.WindowType.FACILITY_RENTAL_SELECT:
 			{
 				if(m_client.authority_manager.authority)
 				{
-					CreateWindow((int)WindowType.FACILITY_RENTAL_CONFIRMATION);
+					CreateWindow((int)IWindowFactory.WindowType.FACILITY_RENTAL_CONFIRMATION);
 					break;
 				}
 
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_NO_AUTHORITY_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FACILITY_RENTAL_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FACILITY_RENTAL_CONFIRMATION:
 			{
 				// The facility name comes from rental_manager.id, which the rental window is
 				// expected to have set. If no element is found, the message stays empty and the
@@ -252,11 +252,11 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FACILITY_RENTAL);
+							CreateWindow((int)IWindowFactory.WindowType.FACILITY_RENTAL);
 							return;
 						}
 
-						CreateWindow((int)WindowType.FACILITY_NEW_RENTAL);
+						CreateWindow((int)IWindowFactory.WindowType.FACILITY_NEW_RENTAL);
 					},
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_RENTAL_CONFIRMATION_TITLE),
 					message_text,
@@ -265,7 +265,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_NEW_RENTAL:
+			case (int)IWindowFactory.WindowType.FACILITY_NEW_RENTAL:
 			{
 				// This marks the request as a first rental, unlike FACILITY_EXTENSION_RENTAL. It
 				// must be set before Rental is called.
@@ -275,11 +275,11 @@ namespace GuildRoom
 					{
 						// Any result other than SUCCEED leads to the error dialog, including
 						// results this code does not name.
-						int next_window = (int)WindowType.FACILITY_RENTAL_ERROR;
+						int next_window = (int)IWindowFactory.WindowType.FACILITY_RENTAL_ERROR;
 
 						if(rental_result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
-							next_window = (int)WindowType.FACILITY_RENTAL_COMPLITE;
+							next_window = (int)IWindowFactory.WindowType.FACILITY_RENTAL_COMPLITE;
 						}
 
 						CreateWindow(next_window);
@@ -287,7 +287,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_RENTAL_COMPLITE:
+			case (int)IWindowFactory.WindowType.FACILITY_RENTAL_COMPLITE:
 			{
 				GuildRoomFacilityElement facility_element = GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.Find(m_client.rental_manager.id);
 				string message_text = string.Empty;
@@ -297,13 +297,13 @@ namespace GuildRoom
 				}
 
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_RENTAL_COMPLITE_TITLE),
 					message_text);
 				break;
 			}
 
-			case (int)WindowType.FACILITY_RENTAL_ERROR:
+			case (int)IWindowFactory.WindowType.FACILITY_RENTAL_ERROR:
 			{
 				GuildRoomFacilityElement facility_element = GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.Find(m_client.rental_manager.id);
 				string message_text = string.Empty;
@@ -313,13 +313,13 @@ namespace GuildRoom
 				}
 
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FACILITY_ERROR_TITLE),
 					message_text);
 				break;
 			}
 
-			case (int)WindowType.FACILITY_FRAME_EXTENSION_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_CONFIRMATION:
 			{
 				// Labels 2 and 4 show 0 GP until GetGuildInfo answers and fills in the needed and
 				// held amounts. The index order must match the layout of this prefab.
@@ -340,18 +340,18 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FACILITY);
+							CreateWindow((int)IWindowFactory.WindowType.FACILITY);
 							return;
 						}
 
 						m_client.compartment_extension_manager.FrameExtension(
 							delegate(ServerApiResult extension_result)
 							{
-								int next_window = (int)WindowType.FACILITY_FRAME_EXTENSION_ERROR;
+								int next_window = (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_ERROR;
 
 								if(extension_result == ServerApiResult.GAMEAPIRESULT_OK)
 								{
-									next_window = (int)WindowType.FACILITY_FRAME_EXTENSION_COMPLITE;
+									next_window = (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_COMPLITE;
 								}
 
 								CreateWindow(next_window);
@@ -383,25 +383,25 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FACILITY_FRAME_EXTENSION_COMPLITE:
+			case (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_COMPLITE:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FRAME_EXTENSION_COMPLITE_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FRAME_EXTENSION_COMPLITE_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FACILITY_FRAME_EXTENSION_ERROR:
+			case (int)IWindowFactory.WindowType.FACILITY_FRAME_EXTENSION_ERROR:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FACILITY); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FACILITY); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FRAME_EXTENSION_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FRAME_EXTENSION_ERROR_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.HOUSING:
+			case (int)IWindowFactory.WindowType.HOUSING:
 			{
 				HousingWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, HousingWindow.kResourcePath).GetComponent<HousingWindow>();
 				window.SetWindowFactory(this);
@@ -438,13 +438,13 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_STOCK:
+			case (int)IWindowFactory.WindowType.FURNITURE_STOCK:
 			{
 				FilterSortFurnitureListWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FilterSortFurnitureListWindow.kResourcePath).GetComponent<FilterSortFurnitureListWindow>();
 				window.SetWindowFactory(this);
 				window.left_title_label_text = StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_STOCK_TITLE);
 				window.back_button_label_text = StringTable.GetStringTable(StringTable.TableData.COMMON_RETURN_HOUSING);
-				window.SetBackWindow((int)WindowType.HOUSING);
+				window.SetBackWindow((int)IWindowFactory.WindowType.HOUSING);
 
 				m_client.all_furniture_manager.UpdateFurniture(
 					delegate()
@@ -459,7 +459,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE:
 			{
 				FurnitureCreateWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FurnitureCreateWindow.kResourcePath).GetComponent<FurnitureCreateWindow>();
 				window.SetWindowFactory(this);
@@ -523,13 +523,13 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_LIST:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_LIST:
 			{
 				FilterSortFurnitureListWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FilterSortFurnitureListWindow.kResourcePath).GetComponent<FilterSortFurnitureListWindow>();
 				window.SetWindowFactory(this);
 				window.left_title_label_text = StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_LIST_TITLE);
 				window.back_button_label_text = StringTable.GetStringTable(StringTable.TableData.COMMON_BACK);
-				window.SetBackWindow((int)WindowType.FURNITURE_CREATE);
+				window.SetBackWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 
 				m_client.all_furniture_manager.UpdateFurniture(
 					delegate()
@@ -544,14 +544,14 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_MATERIAL_SELECT:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_MATERIAL_SELECT:
 			{
 				// The authority check comes before LockStart, so members without authority never
 				// take the slot lock.
 				if(!m_client.authority_manager.authority)
 				{
 					CreateOKWindow(
-						delegate(){ CreateWindow((int)WindowType.FURNITURE_CREATE); },
+						delegate(){ CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE); },
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_MATERIAL_SELECT_ERROR_TITLE),
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_MATERIAL_SELECT_NO_AUTHORITY_MESSAGE));
 					break;
@@ -565,7 +565,7 @@ namespace GuildRoom
 						if(!lock_result)
 						{
 							CreateOKWindow(
-								delegate(){ CreateWindow((int)WindowType.FURNITURE_CREATE); },
+								delegate(){ CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE); },
 								StringTable.GetStringTable(StringTable.TableData.WINDOW_MATERIAL_SELECT_ERROR_TITLE),
 								StringTable.GetStringTable(StringTable.TableData.WINDOW_MATERIAL_SELECT_LOCKED_MESSAGE));
 							return;
@@ -619,7 +619,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION:
 			{
 				// Label slots: 0 intro, 1 category, 2 GP cost, 3 stone, 4 wood, 5 key item. Labels
 				// 1, 3 and 4 are set only when the category is found.
@@ -657,7 +657,7 @@ namespace GuildRoom
 							m_client.slot_lock_manager.LockRelease(
 								delegate()
 								{
-									CreateWindow((int)WindowType.FURNITURE_CREATE_MATERIAL_SELECT);
+									CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_MATERIAL_SELECT);
 								});
 							return;
 						}
@@ -674,7 +674,7 @@ namespace GuildRoom
 
 								if(create_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
-									CreateWindow((int)WindowType.FURNITURE_CREATE_ERROR);
+									CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_ERROR);
 									return;
 								}
 
@@ -685,7 +685,7 @@ namespace GuildRoom
 								window2.call_back = 
 									delegate()
 									{
-										CreateWindow((int)WindowType.FURNITURE_CREATE);
+										CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 									};
 								window2.SetRestTime(rest_time);
 							});
@@ -693,16 +693,16 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_ERROR:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_ERROR:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_C_E_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_C_E_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.SHORTENING_ITEM:
+			case (int)IWindowFactory.WindowType.SHORTENING_ITEM:
 			{
 				GuildRoomField.ShorteningItemWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, GuildRoomField.ShorteningItemWindow.kResourcePath).GetComponent<GuildRoomField.ShorteningItemWindow>();
 				window.bar_name_text = StringTable.GetStringTable(StringTable.TableData.WINDOW_SHORTENING_BAR_NAME);
@@ -732,7 +732,7 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FURNITURE_CREATE);
+							CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 							return;
 						}
 
@@ -743,11 +743,11 @@ namespace GuildRoom
 						// holding 5 and using 5 goes straight to SHORTENING.
 						if(shortening_item.amount < window.use_amount)
 						{
-							CreateWindow((int)WindowType.SHORTENING_ITEM_PURCHASE);
+							CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
 						}
 						else
 						{
-							CreateWindow((int)WindowType.SHORTENING);
+							CreateWindow((int)IWindowFactory.WindowType.SHORTENING);
 						}
 					};
 				};
@@ -757,7 +757,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.SHORTENING_ITEM_PURCHASE:
+			case (int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE:
 			{
 				GuildRoomField.ACShopDirectPurchaseWindow window = null;
 				// The window variable is declared first so the callback can read product_name,
@@ -767,7 +767,7 @@ namespace GuildRoom
 					{
 						if(result != GameConstants.WindowResult.YES)
 						{
-							CreateWindow((int)WindowType.SHORTENING_ITEM);
+							CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM);
 							return;
 						}
 
@@ -787,22 +787,22 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.SHORTENING:
+			case (int)IWindowFactory.WindowType.SHORTENING:
 			{
 				m_client.shorten_manager.Shorten(
 					delegate(ServerApiResult result)
 					{
 						// SUCCEED returns to furniture creation, ITEM_LACK gets its own dialog,
 						// and any other result shows the generic shortening error.
-						int next_window = (int)WindowType.SHORTENING_ERROR;
+						int next_window = (int)IWindowFactory.WindowType.SHORTENING_ERROR;
 
 						if(result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
-							next_window = (int)WindowType.FURNITURE_CREATE;
+							next_window = (int)IWindowFactory.WindowType.FURNITURE_CREATE;
 						}
 						else if(result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT)
 						{
-							next_window = (int)WindowType.SHORTENING_ITEM_LACK;
+							next_window = (int)IWindowFactory.WindowType.SHORTENING_ITEM_LACK;
 						}
 
 						CreateWindow(next_window);
@@ -810,32 +810,32 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.SHORTENING_ITEM_LACK:
+			case (int)IWindowFactory.WindowType.SHORTENING_ITEM_LACK:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.FURNITURE_CREATE); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_SHORTENING_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_SHORTENING_ITEM_LACK_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.SHORTENING_ERROR:
+			case (int)IWindowFactory.WindowType.SHORTENING_ERROR:
 			{
 				CreateOKWindow(
-					delegate(){ CreateWindow((int)WindowType.FURNITURE_CREATE); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_SHORTENING_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_SHORTENING_ERROR_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_GET:
+			case (int)IWindowFactory.WindowType.FURNITURE_GET:
 			{
 				// Taking furniture is refused when the stock has already reached the garage
 				// capacity. For example, 50 held with a garage_max of 50 is refused.
 				if(m_client.garage_furniture_manager.garage_max <= m_client.all_furniture_manager.furnitures.Length)
 				{
 					CreateOKWindow(
-						delegate(){ CreateWindow((int)WindowType.FURNITURE_CREATE); },
+						delegate(){ CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE); },
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_ALREADY_GARAGE_FULL_TITLE),
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_ALREADY_GARAGE_FULL_MESSAGE));
 					break;
@@ -859,12 +859,12 @@ namespace GuildRoom
 						return;
 					}
 
-					window.SetFurniture(element.create_furniture_id);
+					window.SetFurniture(element.create_item);
 				});
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_CONFIRMATION:
 			{
 				YesNoWindowWithMultiMessage window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, kFrameExtension).GetComponent<YesNoWindowWithMultiMessage>();
 				window.title_label_text = StringTable.GetStringTable(StringTable.TableData.WINDOW_F_F_C_C_TITLE);
@@ -881,18 +881,18 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FURNITURE_CREATE);
+							CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 							return;
 						}
 
 						m_client.create_extension_manager.FrameExtension(
 							delegate(ServerApiResult extension_result)
 							{
-								int next_window = (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_ERROR;
+								int next_window = (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_ERROR;
 
 								if(extension_result == ServerApiResult.GAMEAPIRESULT_OK)
 								{
-									next_window = (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_COMPLITE;
+									next_window = (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_COMPLITE;
 								}
 
 								CreateWindow(next_window);
@@ -924,31 +924,31 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_COMPLITE:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_COMPLITE:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_F_C_COMPLITE_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_F_C_COMPLITE_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_CREATE_FRAME_EXTENSION_ERROR:
+			case (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_ERROR:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_F_C_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_F_F_C_ERROR_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_SALE:
+			case (int)IWindowFactory.WindowType.FURNITURE_SALE:
 			{
 				// Selling requires authority. Without it, a dialog opens and returns to HOUSING.
 				if(!m_client.authority_manager.authority)
 				{
 					CreateOKWindow(
-						delegate(){ CreateWindow((int)WindowType.HOUSING); },
+						delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_NO_AUTHORITY_TITLE),
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_NO_AUTHORITY_MESSAGE));
 					break;
@@ -982,7 +982,7 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_SALE_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.FURNITURE_SALE_CONFIRMATION:
 			{
 				FurnitureSaleConfirmationWindow window = CommonApiBase.CreateUi(gameObject, GameConstants.UI_ROOT_PATH, FurnitureSaleConfirmationWindow.kResourcePath).GetComponent<FurnitureSaleConfirmationWindow>();
 				// The confirmation lists the furniture already chosen in furniture_sale_manager by
@@ -993,7 +993,7 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.FURNITURE_SALE);
+							CreateWindow((int)IWindowFactory.WindowType.FURNITURE_SALE);
 							return;
 						}
 
@@ -1002,11 +1002,11 @@ namespace GuildRoom
 							{
 								if(sell_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
-									CreateWindow((int)WindowType.FURNITURE_SALE_ERROR);
+									CreateWindow((int)IWindowFactory.WindowType.FURNITURE_SALE_ERROR);
 								}
 								else
 								{
-									CreateWindow((int)WindowType.FURNITURE_SALE_COMPLITE);
+									CreateWindow((int)IWindowFactory.WindowType.FURNITURE_SALE_COMPLITE);
 								}
 							});
 					};
@@ -1014,30 +1014,30 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_SALE_COMPLITE:
+			case (int)IWindowFactory.WindowType.FURNITURE_SALE_COMPLITE:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_COMPLITE_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_COMPLITE_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.FURNITURE_SALE_ERROR:
+			case (int)IWindowFactory.WindowType.FURNITURE_SALE_ERROR:
 			{
 				CreateOKWindow2(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_ERROR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_FURNITURE_SALE_ERROR_MESSAGE));
 				break;
 			}
 
-			case (int)WindowType.LAYOUT_MAP_CONFIRMATION:
+			case (int)IWindowFactory.WindowType.LAYOUT_MAP_CONFIRMATION:
 			{
 				if(!m_client.authority_manager.authority)
 				{
 					CreateOKWindow(
-						delegate(){ CreateWindow((int)WindowType.HOUSING); },
+						delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_LAYOUT_MAP_TITLE),
 						StringTable.GetStringTable(StringTable.TableData.WINDOW_LAYOUT_MAP_NO_AUTHORITY_MESSAGE));
 					break;
@@ -1048,7 +1048,7 @@ namespace GuildRoom
 					{
 						if(!result)
 						{
-							CreateWindow((int)WindowType.HOUSING);
+							CreateWindow((int)IWindowFactory.WindowType.HOUSING);
 							return;
 						}
 
@@ -1059,7 +1059,7 @@ namespace GuildRoom
 								// LAYOUT_MAP_ERROR.
 								if(go_layout_map_result != ServerApiResult.GAMEAPIRESULT_OK)
 								{
-									CreateWindow((int)WindowType.LAYOUT_MAP_ERROR);
+									CreateWindow((int)IWindowFactory.WindowType.LAYOUT_MAP_ERROR);
 								}
 							});
 					},
@@ -1071,10 +1071,10 @@ namespace GuildRoom
 				break;
 			}
 
-			case (int)WindowType.LAYOUT_MAP_ERROR:
+			case (int)IWindowFactory.WindowType.LAYOUT_MAP_ERROR:
 			{
 				CreateOKWindow(
-					delegate(){ CreateWindow((int)WindowType.HOUSING); },
+					delegate(){ CreateWindow((int)IWindowFactory.WindowType.HOUSING); },
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_LAYOUT_MAP_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.WINDOW_LAYOUT_MAP_ERROR_MESSAGE));
 				break;
@@ -1098,7 +1098,7 @@ namespace GuildRoom
 			shotening_window.SetAmount(stack * amount, use_amount);
 			shotening_window.callback = delegate()
 			{
-				CreateWindow((int)WindowType.SHORTENING);
+				CreateWindow((int)IWindowFactory.WindowType.SHORTENING);
 			};
 
 			return shotening_window;

@@ -209,27 +209,27 @@ namespace GuildRoomEdit
 
             // リセット／クリアボタン
             m_reset_clear_menu_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.RESET_CLEAR_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.ResetClearMenu);
 
             // 公開ボタン
             m_publish_menu_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.PUBLISH_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.PublishMenu);
 
             // 床ボタン
             m_floor_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.SIMULATION_FLOOR_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.FloorPlacementWindow);
 
             // 天井ボタン
             m_ceiling_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.ADD_CEILING_FURNITURE_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.CeilingPlacementWindow);
 
             // 壁ボタン
             m_wall_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.ADD_WALL_FURNITURE_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.WallPlacementWindow);
 
             // 家具一覧ボタン
             m_furniture_list_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>()
-                .Set(this.gameObject, (int)GuildRoomController.WindowType.FURNITURES_IN_FLOOR_MENU);
+                .Set(this.gameObject, (int)IWindowFactory.Create.FurnitureListWindow);
         }
 
         /// <summary>

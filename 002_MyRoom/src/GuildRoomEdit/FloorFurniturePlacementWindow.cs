@@ -70,8 +70,8 @@ namespace GuildRoomEdit {
                 // The button components are added to the label's parent, which is the button
                 // object; the other methods find them again through the same parent, so that
                 // layout must stay as it is.
-                m_removal_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, WindowID.kRemoval);
-                m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, WindowID.kMenu);
+                m_removal_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.Create.RemovalWindow);
+                m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)IWindowFactory.Create.DeployMenu);
 
                 // Only an empty component is added here; the move button does nothing on click
                 // until SetMoveCommand supplies the callback.
@@ -93,8 +93,8 @@ namespace GuildRoomEdit {
 
                 // The commands are created here in Awake so that SetWindowFactory,
                 // SetRemovalManager and SetGrid3DConverter can run before Start.
-                m_pattern_bar_command = new ChangeWindowBarCommand(gameObject, WindowID.kBuild);
-                m_add_furniture_bar_command = new AddFurnitureBarCommand(gameObject, WindowID.kAddFurniturePlacement);
+                m_pattern_bar_command = new ChangeWindowBarCommand(gameObject, (int)IWindowFactory.Create.FloorPatternSelectWindow);
+                m_add_furniture_bar_command = new AddFurnitureBarCommand(gameObject, (int)IWindowFactory.Create.FloorFurnitureAddWindow);
 
                 m_furniture_bar_command = new FloorFurniturePlacementBarCommand();
                 m_furniture_bar_command.preview_camera = m_camera;

@@ -32,7 +32,7 @@ namespace GuildRoomEdit
             m_3d_converter.grid_world = m_world;
 
             //定数エレメントから取ってくる
-            ConstElement const_element = GlobalResources.GLOBAL_RESOURCES.constData.Find(Network.Guild.InstallableFurnitureGridSizeWidth);
+            ConstElement const_element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_FURNITURE_GRID_SIZE);
 
             //初期値
             int inner_width = 24;
@@ -75,7 +75,7 @@ namespace GuildRoomEdit
             //1グリッドのサイズをセット
             m_3d_converter.grid_size = grid_size;
             // First-grid origin offset. It stays at Vector3.zero when the constant is absent.
-            const_element = GlobalResources.GLOBAL_RESOURCES.constData.Find(Network.Guild.InstallableFurnitureFirstPosition);
+            const_element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_FURNITURE_FIRST_POSITION);
 
             Vector3 first_grid_position = new Vector3();
 

@@ -34,11 +34,11 @@ namespace GuildRoomEdit
             {
                 // Only the next window type is set here; another category leaves the previous
                 // value.
-                m_placement_button_command.next_window_type = (int)WindowManager.MAIN_UI.GUILDROOM_EDIT_WALL_SETTING;
+                m_placement_button_command.next_window_type = (int)IWindowFactory.Create.WallFurnitureAddWindow;
             }
             else if (category == FurnitureData.PlacementCategory.CEILING)
             {
-                m_placement_button_command.next_window_type = (int)WindowManager.MAIN_UI.GUILDROOM_EDIT_CEILING_SETTING;
+                m_placement_button_command.next_window_type = (int)IWindowFactory.Create.CeilingFurnitureAddWindow;
             }
 
             if (elem != null)

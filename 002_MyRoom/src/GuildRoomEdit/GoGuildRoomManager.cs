@@ -29,7 +29,7 @@ namespace GuildRoomEdit
         {
             ConnectCounter.GetInstance().MinusCount();
 
-            CommonApi.MapChangeInConstElement(Network.Common.GuildRoomHouseLayoutViewBackGround, 0);
+            CommonApi.MapChangeInConstElement(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP, 0);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace GuildRoomEdit
 		void PlacementWallFurniture(Action dst, int placement_no, Furniture furniture);
 		void PlacementStartWallAndAccessoryFurniture(int placement_no, Furniture furniture);
 		void PlacementFloorFurniture(Action dst, FloorPlaceInfo info);
+		void PlacementFloorFurniture(FloorPlaceInfo info, GameObject furniture_object);
 		void PlacementStartFloorAndAccessoryFurniture(FloorPlaceInfo info);
 		void PlacementAccessory(Action dst, Transform location, Accessory accessory);
 		void RemovalCeilingFurniture(int placement_no);
@@ -29,6 +30,7 @@ namespace GuildRoomEdit
 		void RemovalFloorFurniture(long uid);
 		void RemovalAccessoryFurniture(long uid);
 		void RemovalFurniture(GameObject furniture_object);
+		void RemovalFurniture(long uid);
 		void ClearCeilingFurniture();
 		void ClearWallFurniture();
 		void ClearFloorFurniture();

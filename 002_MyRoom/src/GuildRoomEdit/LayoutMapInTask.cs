@@ -52,7 +52,7 @@ namespace GuildRoomEdit
         // The edit manager shares the move manager's converter, so both see the same conversion.
         edit_manager.converter = manager.converter;
 
-        IUIManager ui_manager = UIManager.inst;
+        UIManager ui_manager = UIManager.inst;
         ui_manager.mainUI.RegistEventIcon(UGUI.EventIconGridType.Room, UGUI.RoomEditIcon.Create(MenuIconDatas.IconKind.GuildRoomEdit).gameObject);
 
         SceneManager.inst.isRoomEdit = true;

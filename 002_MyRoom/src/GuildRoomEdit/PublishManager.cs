@@ -1,5 +1,6 @@
 // GuildRoomEdit.PublishManager
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace GuildRoomEdit
@@ -24,6 +25,59 @@ namespace GuildRoomEdit
 		public Coroutine Publish(Action<ServerApiResult> dst)
 		{
 			return m_behaviour.StartCoroutine(PublishTask(dst));
+		}
+
+		/// <summary>
+		/// Fetches the server's layout, then sends the whole edited layout piece by piece: the
+		/// three patterns, each ceiling and wall piece (position1 is its slot), each floor piece
+		/// (its cell and angle), and after each piece its accessories (parent and attach point).
+		/// dst gets the fetch's result when it fails, otherwise OK once everything is sent.
+		/// </summary>
+		private IEnumerator PublishTask(Action<ServerApiResult> dst)
+		{
+			ServerApiResult result = ServerApiResult.None;
+			yield return CommonApi.GuildRoomHouseLayoutGet((GuildRoomHouseLayoutGetResponsePacket response) =>
+			{
+				result = response.result;
+				m_layout_infos = response.info;
+			});
+			if (result != ServerApiResult.GAMEAPIRESULT_OK)
+			{
+				dst(result);
+				yield break;
+			}
+
+			foreach (GuildRoom.Furniture pattern in new GuildRoom.Furniture[] { m_edit_manager.ceiling_pattern, m_edit_manager.wall_pattern, m_edit_manager.floor_pattern })
+			{
+				if (pattern != null)
+				{
+					yield return LayoutChangePlacementRoom(pattern.uid, 0, 0, 0, -1, -1);
+				}
+			}
+			foreach (CeilingWallPlaceInfo ceiling in m_edit_manager.ceiling_furnitures)
+			{
+				yield return LayoutChangePlacementRoom(ceiling.furniture.uid, ceiling.placement_no, 0, 0, -1, -1);
+				yield return PublishAccessorys(ceiling.furniture);
+			}
+			foreach (CeilingWallPlaceInfo wall in m_edit_manager.wall_furnitures)
+			{
+				yield return LayoutChangePlacementRoom(wall.furniture.uid, wall.placement_no, 0, 0, -1, -1);
+				yield return PublishAccessorys(wall.furniture);
+			}
+			foreach (FloorPlaceInfo floor in m_edit_manager.floor_furnitures)
+			{
+				yield return LayoutChangePlacementRoom(floor.furniture.uid, floor.placement_x, floor.placement_z, floor.angle, -1, -1);
+				yield return PublishAccessorys(floor.furniture);
+			}
+			dst(ServerApiResult.GAMEAPIRESULT_OK);
+		}
+
+		private IEnumerator PublishAccessorys(GuildRoom.Furniture furniture)
+		{
+			foreach (GuildRoom.Accessory accessory in furniture.accessorys)
+			{
+				yield return LayoutChangePlacementRoom(accessory.furniture.uid, accessory.placement_no, 0, accessory.angle, accessory.parent_uid, accessory.placement_no);
+			}
 		}
 
 		/// <summary>

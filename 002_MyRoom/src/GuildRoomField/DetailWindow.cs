@@ -41,7 +41,7 @@ namespace GuildRoomField
 			// The speed-up button's parent gets a ChangeWindowComponent here; SetWindowFactory and
 			// Start look it up on that same parent, so this must run first.
 			base.Awake();
-			(m_shortening_button_label.transform.parent).gameObject.AddComponent<ChangeWindowComponent>().Set(this.transform.parent.gameObject, (int)GuildRoomWindowFactory.WindowKind.HARVEST_SHORTENING_WINDOW);
+			(m_shortening_button_label.transform.parent).gameObject.AddComponent<ChangeWindowComponent>().Set(this.transform.parent.gameObject, (int)WindowFactory.WindowType.shortening_item);
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace GuildRoomField {
         private int m_farm_kind;
 
         /// <summary>
-        /// farm_kind is a FARM_ITME_KIND value; it picks which plots situations returns.
+        /// farm_kind is a GuildRoomMining.GuildRoomFarmKind value; it picks which plots situations returns.
         /// </summary>
         public FrameManager( int farm_kind ) {
             m_farm_kind = farm_kind;

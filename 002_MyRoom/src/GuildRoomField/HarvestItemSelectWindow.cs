@@ -68,7 +68,7 @@ namespace GuildRoomField
 			string message_content;
 			// A full-storage result gets a message naming the storage chosen: inventory when sent
 			// to the garage, otherwise the sack.
-			if (accept_result == ServerApiResult.MaxStackOver || accept_result == ServerApiResult.Capacity) {
+			if (accept_result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || accept_result == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER) {
 				if (to_garage) {
 					message_content = StringTable.GetStringTable(StringTable.TableData.SYS_CAUTION_ITEM_INVENTORY_FULL);
 				} else {
@@ -131,7 +131,7 @@ namespace GuildRoomField
 				m_factory = value;
 				// Setting the factory also replaces window_result, so any result opens the
 				// mightiness window.
-				window_result = (result)=>{m_factory.CreateWindow((int)(GuildRoomWindowFactory.WindowKind.GREEN_MIGHTINESS_WINDOW));};
+				window_result = (result)=>{m_factory.CreateWindow((int)WindowFactory.WindowType.root);};
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace GuildRoomField
 			m_harvest_manager.AllDestroy(()=>{
 				// メッセージを見ると、ウィンドウが閉まる
 				OKWindowWithMultiMessage.Create(new Action(()=>{
-						m_factory.CreateWindow((int)(GuildRoomWindowFactory.WindowKind.GREEN_MIGHTINESS_WINDOW));
+						m_factory.CreateWindow((int)WindowFactory.WindowType.root);
 						UnityEngine.Object.Destroy(this.gameObject);
 						UnityEngine.Object.Destroy(m_harvest_item_select_window.gameObject);
 					}),

@@ -58,7 +58,7 @@ namespace GuildRoomField {
 
             m_text_manager = new TextManager(m_status_manager);
             // どの画面でも使用するものを初期化
-            m_frame_manager = new FrameManager((int)GuildRoomFarmController.FARM_ITME_KIND.PLANT);
+            m_frame_manager = new FrameManager((int)GuildRoomMining.GuildRoomFarmKind.FARM);
             m_harvest_manager = new HarvestManager(this, m_status_manager);
             m_select_frame_manager = new FrameSelectManager();
             // One FrameSelectManager instance is shared by harvest, plant and shorten, so a plot
@@ -94,7 +94,7 @@ namespace GuildRoomField {
             // Each call adds another WindowFactory component to this object.
             var window_factory = window_root.AddComponent<WindowFactory>();
             window_factory.client = this;
-			window_factory.CreateWindow( (int)GuildRoomTopWindow.WindowID.Top );
+			window_factory.CreateWindow( (int)WindowFactory.WindowType.root );
 		}
 
 		/// <summary>

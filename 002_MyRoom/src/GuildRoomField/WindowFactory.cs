@@ -8,6 +8,19 @@ namespace GuildRoomField
 	public class WindowFactory : MonoBehaviour, IWindowFactory
 	{
 		/// <summary>
+		/// ウィンドウタイプ (CreateWindow の番号).
+		/// </summary>
+		public enum WindowType
+		{
+			/// <summary>メインウィンドウ.</summary>
+			root = 0,
+			/// <summary>時間短縮アイテム選択ウィンドウ.</summary>
+			shortening_item = 2,
+			/// <summary>種購入ウィンドウ.</summary>
+			seed_select = 10,
+		}
+
+		/// <summary>
 		/// Both window resource paths are used as the prefab path passed to CommonApiBase.CreateUi
 		/// by CreateOKWindow and CreateYesNoWindow.
 		/// </summary>

@@ -8,6 +8,15 @@ namespace GuildRoomMining
 	/// </summary>
 	public class WindowFactory : MonoBehaviour, IWindowFactory
 	{
+		/// <summary>
+		/// ウィンドウタイプ (CreateWindow の番号).
+		/// </summary>
+		public enum WindowType
+		{
+			/// <summary>採掘一覧ウィンドウ.</summary>
+			root = 0,
+		}
+
 		private UIClient m_client;
 		private static readonly string kItemListResourcePath	= Module.gxn<string>(4093178212u);
 
@@ -246,14 +255,14 @@ namespace GuildRoomMining
 				{
 					m_client.shorten_manager.Shorten((shorten_result) => {
 						// The default of 12 means any result other than Success or
-						// SelectCategoryAgain shows the generic failure dialog. Success reopens
-						// the overview (0), and SelectCategoryAgain goes to 11.
+						// GAMEAPIRESULT_TOO_LOW_COSTITEM shows the generic failure dialog. Success reopens
+						// the overview (0), and GAMEAPIRESULT_TOO_LOW_COSTITEM goes to 11.
 						int fl = 12;
 						if (shorten_result == ServerApiResult.GAMEAPIRESULT_OK)
 						{
 							fl = 0;
 						}
-						else if (shorten_result == ServerApiResult.SelectCategoryAgain)
+						else if (shorten_result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM)
 							fl = 11;
 
 						CreateWindow(fl);

@@ -287,7 +287,7 @@ namespace GuildRoomMining {
             // window is opened with the managers already in place.
             WindowFactory factory = this.gameObject.AddComponent<WindowFactory>();
             factory.client = this;
-            factory.CreateWindow((int)FieldWindowKind.MAIN);
+            factory.CreateWindow((int)WindowFactory.WindowType.root);
         }
 
         private void OnDestroy() {

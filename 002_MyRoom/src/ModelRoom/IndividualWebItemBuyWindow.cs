@@ -105,7 +105,7 @@ namespace ModelRoom
                     }
 
                     foreach (JSONObject e in obj.list) {
-                        CompactDictionary<string, string> dict = e.ToDictionary();
+                        Dictionary<string, string> dict = e.ToDictionary();
                         if (dict == null) continue;
                         // int.Parse throws on a missing or non-numeric id, which would end the
                         // coroutine without FaildExec.
@@ -131,7 +131,7 @@ namespace ModelRoom
                     yield break;
                 }
                 foreach (JSONObject e in obj.list) {
-                    CompactDictionary<string, string> dict = e.ToDictionary();
+                    Dictionary<string, string> dict = e.ToDictionary();
                     if (dict == null) continue;
                     int product_index = int.Parse(dict["product_id"]);
 

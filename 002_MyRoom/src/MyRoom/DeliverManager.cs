@@ -57,7 +57,7 @@ namespace MyRoom
             List<MyRoomDeliveryItemInfo> delivery_items = new List<MyRoomDeliveryItemInfo>();
             int deliver_count = 0;
             // Stays at this value unless the delivery request runs and returns a result.
-            ServerApiResult server_api_result = ServerApiResult.DeliveryItemNumberIsInsufficient;
+            ServerApiResult server_api_result = ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT;
 
             ConnectCounter.GetInstance().PlusCount();
 

@@ -308,10 +308,10 @@ namespace MyRoom
 			// Stays an error if the response callback never sets a result.
 			ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
-			yield return this.StartCoroutine(NetManager.inst.ExchangePacket<MyRoomFurnitureBuildShorteningResponsePacket>((MyRoomFurnitureBuildShorteningResponsePacket res) => 
+			yield return NetManager.inst.ExchangePacket<MyRoomFurnitureBuildShorteningResponsePacket>((MyRoomFurnitureBuildShorteningResponsePacket res) => 
 			{
 				result = res.Result;
-			},new MyRoomFurnitureBuildShorteningRequestPacket(this.manager.selectSlotIdx, this.manager.shorteningItemInfo.itemNo, this.shorteningMenu.countNowValue)));
+			},new MyRoomFurnitureBuildShorteningRequestPacket(this.manager.selectSlotIdx, this.manager.shorteningItemInfo.itemNo, this.shorteningMenu.countNowValue));
 
 			dst(result);
 		}
@@ -468,7 +468,7 @@ namespace MyRoom
 
 			// Only data errors and item shortages get a specific message. Any other result shows
 			// the dialog with an empty message.
-			if (result == ServerApiResult.SERVER_API_DATA_ERROR || result == ServerApiResult.SERVER_API_ITEM_SHORTAGE)
+			if (result == ServerApiResult.GAMEAPIRESULT_NOSUCH_BUILDUP_DATA || result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM)
 			{
 				errMsg = StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_MYROOM_SHORTENING_ERR_002);
 			}

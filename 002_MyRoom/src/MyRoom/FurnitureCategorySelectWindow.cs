@@ -13,7 +13,7 @@ public class FurnitureCategorySelectWindow : UiPanelControl
 	public static FurnitureCategorySelectWindow Create()
 	{
 		return global::CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,
-			PrefabPath.FURNITURE_CATEGORY_SELECT_WINDOW).GetComponent<FurnitureCategorySelectWindow>();
+			GameConstants.UI_PREFAB_PATH + "MyRoom/FurnitureCategorySelectWindow").GetComponent<FurnitureCategorySelectWindow>();
 	}
 
 	protected string title_label_text

@@ -40,7 +40,7 @@ namespace MyRoom
         }
         else
         {
-          dst(ServerApiResult.MYROOM_FURNITURE_CREATE_END, false);
+          dst(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_SLOT_INDEX, false);
         }
       });
       // Checked again after the yield because the callback cannot end the coroutine itself.

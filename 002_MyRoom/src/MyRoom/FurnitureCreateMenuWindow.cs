@@ -303,7 +303,7 @@ namespace MyRoom
 						title = StringTable.GetStringTable(StringTable.TableData.CreateFurnitureSuccessTitle);
 						content = String.Format(StringTable.GetStringTable(StringTable.TableData.CreateFurnitureSuccessConfirmationMessage), item_name);
 					}
-					else if(result == ServerApiResult.FarmNotFurnitureFinished)
+					else if(result == ServerApiResult.GAMEAPIRESULT_MYROOM_NOT_YET_FINISH)
 					{
 						content = StringTable.GetStringTable(StringTable.TableData.CreateFurnitureNotFinishErrorFailedContent);
 					}

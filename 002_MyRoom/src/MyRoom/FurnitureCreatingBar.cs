@@ -85,8 +85,8 @@ namespace MyRoom
                 m_state_label.color = Color.red;
                 m_state_label.text = StringTable.GetStringTable((StringTable.TableData)5130);
                 m_hourglassSprite.enabled = false;
-                TransformExtend.SetLocalPosX(m_name_label.gameObject.transform, 0f);
-                TransformExtend.SetLocalPosX(m_state_label.gameObject.transform, 0f);
+                UIExtension.SetLocalPosX(m_name_label.gameObject.transform, 0f);
+                UIExtension.SetLocalPosX(m_state_label.gameObject.transform, 0f);
                 // Finishing is shown once, then Update stops running for this bar. Re-enabling it
                 // requires resetting the label colour and the hourglass sprite.
                 base.enabled = false;

@@ -26,7 +26,7 @@ namespace MyRoom
     {
       // If the list is empty no request is sent and this initial value is what the caller
       // receives.
-      var result = ServerApiResult.MYROOM_FURNITURE_CREATE_END;
+      var result = ServerApiResult.GAMEAPIRESULT_OK;
       ConnectCounter.GetInstance().PlusCount();
       // The current array is read into a local so the loop keeps a fixed set of items.
       var furnitures = m_furnitures;

@@ -114,7 +114,7 @@ namespace MyRoom
                         m_factory.operations.go_layout_map_manager.GoLayoutMap((go_layout_map_result) => {
                         });
                     },
-                    StringTable.Get((StringTable.ID)0x699E1A9B),
+                    StringTable.Get((StringTable.TableData)0x699E1A9B),
                     GameObject.Find( GameConstants.UI_ROOT_PATH ),
                     StringTable.GetStringTable( StringTable.TableData.MYROOM_Import_Note2 ),
                     new string[]{

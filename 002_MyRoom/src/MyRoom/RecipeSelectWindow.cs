@@ -443,7 +443,7 @@ namespace MyRoom
 				{
 					var title = StringTable.GetStringTable(StringTable.TableData.MESSAGE_RECIPE_MAKE);
 					var message = string.Format(StringTable.GetStringTable(StringTable.TableData.MESSAGE_RECIPE_MAKE_SUCCESS), item_name);
-					if (result == ServerApiResult.SERVER_ERROR_CREATE_FURNITURE_CADET)
+					if (result == ServerApiResult.GAMEAPIRESULT_MYROOM_CREATE_FURNITURE_CADET)
 					{
 						message = string.Format(StringTable.GetStringTable(StringTable.TableData.MESSAGE_RECIPE_MAKE_SUCCESS_CADET), item_name);
 					}

@@ -311,7 +311,7 @@ namespace MyRoom
                     ok_dialog_message[0] = string.Format(StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_COMPLETE), title);
                     ok_dialog_message[1] = StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_COMPLETE_2);
                 }
-                else if (result == ServerApiResult.MYROOM_LIMIT_OVER)
+                else if (result == ServerApiResult.GAMEAPIRESULT_MYROOM_TOO_MANY_CAPACITY)
                 {   //一軒あたりの部屋上限到達
                     ok_dialog_message[0] = StringTable.GetStringTable(StringTable.TableData.CHANGE_R_BUY_CANTBUY_REASON);
                 }

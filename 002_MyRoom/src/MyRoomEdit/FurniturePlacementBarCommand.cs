@@ -66,9 +66,9 @@ namespace MyRoomEdit {
 			// Categories other than floor and wall leave the return window type unchanged.
 			FurnitureData.PlacementCategory category = bar_meta_data.category;
 			if (category == FurnitureData.PlacementCategory.FLOOR) {
-				this.m_placement_button_command.next_window_type = ChangeWindowComponent.ChangeWindowType.FLOOR_FURNITURE_PLACEMENT;
+				this.m_placement_button_command.next_window_type = (int)IWindowFactory.Create.FloorFurnitureAddWindow;
 			} else if (category == FurnitureData.PlacementCategory.WALL) {
-				this.m_placement_button_command.next_window_type = ChangeWindowComponent.ChangeWindowType.CEILING_WALL_FURNITURE_PLACEMENT;
+				this.m_placement_button_command.next_window_type = (int)IWindowFactory.Create.WallFurnitureAddWindow;
 			}
 	}
 	}

@@ -37,9 +37,9 @@ namespace MyRoomEdit
 			{
 				var ceiling = ceilings[i];
 				layout_infos.Add(new MyRoomLayoutInfo(ceiling.furniture.uid, (int)ceiling.placement_no, -1, -1, ceiling.furniture.id, 0, 0));
-				foreach (var accessory in ceiling.accessorys)
+				foreach (var accessory in ceiling.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.attach_point, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
 				}
 			}
 
@@ -48,9 +48,9 @@ namespace MyRoomEdit
 			{
 				var wall = walls[i];
 				layout_infos.Add(new MyRoomLayoutInfo(wall.furniture.uid, (int)wall.placement_no, -1, -1, wall.furniture.id, 0, 0));
-				foreach (var accessory in wall.accessorys)
+				foreach (var accessory in wall.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.attach_point, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
 				}
 			}
 
@@ -59,9 +59,9 @@ namespace MyRoomEdit
 			{
 				var floor = floors[i];
 				layout_infos.Add(new MyRoomLayoutInfo(floor.furniture.uid, floor.angle, -1, -1, floor.furniture.id, (int)floor.placement_x, (int)floor.placement_z));
-				foreach (var accessory in floor.accessorys)
+				foreach (var accessory in floor.furniture.accessorys)
 				{
-					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.attach_point, accessory.furniture.id, (int)accessory.placement_no, 0));
+					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
 				}
 			}
 

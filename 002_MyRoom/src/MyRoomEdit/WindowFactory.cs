@@ -19,14 +19,14 @@ namespace MyRoomEdit
         /// </summary>
         public override void CreateWindow(int window_type)
         {
-            switch ((WindowType)window_type)
+            switch ((IWindowFactory.Create)window_type)
             {
                 default:
                     {
                         base.CreateWindow(window_type);
                         break;
                     }
-                case WindowType.WINDOW_FURNITURE_LIST:
+                case IWindowFactory.Create.FurnitureListWindow:
                     {
                         var window = MyRoom.FurnitureListWindow.Create();
                         window.SetWindowFactory(this);
@@ -59,7 +59,7 @@ namespace MyRoomEdit
                         window.SetFurnitureStatusPreviewInfoFactory(m_my_room_ui_client.furniture_status_preview_info_factory);
                         break;
                     }
-                case WindowType.WINDOW_HOUSING_STATUS_ERROR:
+                case IWindowFactory.Create.HousingStatusErrorWindow:
                     {
                         CreateOKWindow(
                             () =>
@@ -70,7 +70,7 @@ namespace MyRoomEdit
                             }, StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRM));
                         break;
                     }
-                case WindowType.WINDOW_PUBLISH_CONFIRM:
+                case IWindowFactory.Create.PublishWindow:
                     {   
                         CreateYesNoWindow(
                             (bool result) =>
@@ -80,16 +80,16 @@ namespace MyRoomEdit
                                     m_my_room_ui_client.publish_manager.Publish(
                                         (ServerApiResult publish_result) =>
                                         {
-                                            // Only HousingStatusError is singled out; every other
+                                            // Only GAMEAPIRESULT_INVAILD_STATE is singled out; every other
                                             // result, failures included, returns to the main
                                             // window.
-                                            if (publish_result == ServerApiResult.HousingStatusError)
+                                            if (publish_result == ServerApiResult.GAMEAPIRESULT_INVAILD_STATE)
                                             {
-                                                CreateWindow((int)WindowType.WINDOW_HOUSING_STATUS_ERROR);
+                                                CreateWindow((int)IWindowFactory.Create.HousingStatusErrorWindow);
                                             }
                                             else
                                             {
-                                                CreateWindow((int)WindowType.WINDOW_MAIN);
+                                                CreateWindow((int)IWindowFactory.Create.DeployMenu);
                                             }
                                         });
                                 }
@@ -97,7 +97,7 @@ namespace MyRoomEdit
                                 {
                                     // Cancelling returns to the publish menu, not to the main
                                     // window.
-                                    CreateWindow((int)WindowType.WINDOW_PUBLISH_MENU);
+                                    CreateWindow((int)IWindowFactory.Create.PublishMenu);
                                 }
                             }, StringTable.GetStringTable(StringTable.TableData.STR_PUBLISH_CONFIRMATION), StringTable.GetStringTable(StringTable.TableData.STR_PUBLISH_MESSAGE), StringTable.GetStringTable(StringTable.TableData.SYS_PUBLISH), StringTable.GetStringTable(StringTable.TableData.SYS_CANCEL));
                         break;

@@ -184,7 +184,7 @@ namespace MyRoomEnter
             m_room_enter_manager.character_id = 0;
             m_room_enter_manager.EnterRoom((result) =>
                 {
-                    if (result != ServerApiResult.FAIL_OPEN_ROOM_IS_LIMIT)
+                    if (result != ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         OKWindowWithMultiMessage.Create(
                             () =>

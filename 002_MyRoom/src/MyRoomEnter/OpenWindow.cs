@@ -134,7 +134,7 @@ namespace MyRoomEnter {
 				return;
 			}
 
-			sampleRoomInfo = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(infoId.Value);
+			sampleRoomInfo = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(infoId.Value, 0);
 
 			if (sampleRoomInfo == null)
 			{
@@ -258,7 +258,7 @@ namespace MyRoomEnter {
 				if(res)
 				{
 					// Argument order is field number, x, y, z, angle.
-					GameCommandApi.RequestCommand(GameCommandConstant.sample_my_room_operation,
+					GameCommandApi.RequestCommand("ChangeMap",
 						new object[]{sampleRoomInfo.field_no, sampleRoomInfo.position_x
 							, sampleRoomInfo.position_y, sampleRoomInfo.position_z, sampleRoomInfo.angle});
 					

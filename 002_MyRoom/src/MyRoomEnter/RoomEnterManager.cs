@@ -35,9 +35,9 @@ namespace MyRoomEnter
                 character_id = PlayerController.inst.fieldPlayer.playerNo;
             }
 
-            // The result starts as OPEN_CAN_OPEN, so if the callback never runs, the room is
+            // The result starts as GAMEAPIRESULT_OK, so if the callback never runs, the room is
             // treated as openable.
-            ServerApiResult server_api_result = ServerApiResult.OPEN_CAN_OPEN;
+            ServerApiResult server_api_result = ServerApiResult.GAMEAPIRESULT_OK;
             // PlusCount and MinusCount must stay paired around the request, or the connection
             // count is left raised.
             ConnectCounter.GetInstance().PlusCount();
@@ -45,19 +45,19 @@ namespace MyRoomEnter
             yield return mapData;
             ConnectCounter.GetInstance().MinusCount();
 
-            // Any result other than OPEN_CAN_OPEN is passed straight to dst, and no room info is
+            // Any result other than GAMEAPIRESULT_OK is passed straight to dst, and no room info is
             // loaded.
-            if (server_api_result != ServerApiResult.OPEN_CAN_OPEN)
+            if (server_api_result != ServerApiResult.GAMEAPIRESULT_OK)
             {
                 dst(server_api_result);
                 yield break;
             }
 
-            // dst receives OPEN_CAN_OPEN only after the room info is set and the map change is
+            // dst receives GAMEAPIRESULT_OK only after the room info is set and the map change is
             // issued.
             mapData = MyRoomEdit.MyRoomEditManager.GetInstance().SetRoomInfo(() => {
                 CommonApi.MapChangeCharactorRoom(character_id);
-                dst(ServerApiResult.OPEN_CAN_OPEN);
+                dst(ServerApiResult.GAMEAPIRESULT_OK);
             }, character_id, false);
             yield return mapData;
         }

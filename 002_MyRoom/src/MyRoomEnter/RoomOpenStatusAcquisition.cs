@@ -31,8 +31,8 @@ namespace MyRoomEnter
                 // answers.
                 ConnectCounter.GetInstance().MinusCount();
 
-                // The room counts as opened only for OPEN_CAN_OPEN; every other result clears it.
-                m_is_opened = result == ServerApiResult.OPEN_CAN_OPEN;
+                // The room counts as opened only for GAMEAPIRESULT_OK; every other result clears it.
+                m_is_opened = result == ServerApiResult.GAMEAPIRESULT_OK;
 
                 dst();
             },

@@ -48,13 +48,13 @@ namespace MyRoomEnter
 			base.Awake();
 			m_title_label.text = StringTable.GetStringTable(StringTable.TableData.DLG_ENTRY_ITEM_TITLE);
 			m_message_label.text = StringTable.GetStringTable(StringTable.TableData.DLG_ENTRY_ITEM_MESSAGE);
-			m_enter_button.AddComponent<ActionCommandComponent>().action = ClickEnterButton;
+			m_enter_button.gameObject.AddComponent<ActionCommandComponent>().action = ClickEnterButton;
 			m_enter_button.label_text = StringTable.GetStringTable(StringTable.TableData.ENTRY_OTHER_ROOM_OK_BUTTON);
 			// Re-enabled only by ClickCharacterBar.
 			m_enter_button.is_enabled = false;
 			// The back action is attached later by SetBackButtonCommand; until then the component
 			// has no action.
-			m_back_button.AddComponent<ActionCommandComponent>();
+			m_back_button.gameObject.AddComponent<ActionCommandComponent>();
 			m_back_button.label_text = StringTable.GetStringTable(StringTable.TableData.Cansel);
 			m_bar_list.SetBarClickAction(ClickCharacterBar);
 			m_bar_list.list_chagne_event = UpdateFocus;
@@ -192,11 +192,11 @@ namespace MyRoomEnter
 				string error_message = StringTable.GetStringTable(StringTable.TableData.ERROR_MESSAGE_37);
 				// The second detail line stays empty except for the level case, which fills both.
 				string[] error_detail = new string[]{ StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_18), string.Empty };
-				if(result == ServerApiResult.UnFriendedCharacter)
+				if(result == ServerApiResult.GAMEAPIRESULT_MYROOM_FRIEND_EMPTY)
 				{
 					error_detail[0] = StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_20);
 				}
-				else if(result == ServerApiResult.UNMET_LEVEL_FOR_ROOM_ENTER)
+				else if(result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_LV)
 				{
 					error_detail[0] = StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_19);
 					error_detail[1] = StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21);

@@ -1,0 +1,134 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Housing: my room, guild room and farm rules read from their master data, the way the housing
+/// screens look them up.
+/// </summary>
+public class HousingTests
+{
+	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
+	{
+		MyRoomRecipeElement recipe = new MyRoomRecipeElement { id = id, category = category, level = level };
+		recipe.material_items = Array.ConvertAll(material_ids, item => new MyRoomRecipeElement.MaterialInfo(item, 1));
+		recipe.material_item_count = material_ids.Length;
+		return recipe;
+	}
+
+	/// <summary>
+	/// Job 34 (craft): the recipe list of a category shows the recipes open at the housing level
+	/// that the player holds a material of, or has already delivered to.
+	/// </summary>
+	[Fact]
+	public void RoomRecipeListShowsOpenRecipesWithAHeldOrDeliveredMaterial()
+	{
+		MyRoomRecipeData recipes = new MyRoomRecipeData();
+		recipes.elements = new[] {
+			Recipe(1, 7, 1, 500),
+			Recipe(2, 7, 1, 501),
+			Recipe(3, 7, 1, 502),
+			Recipe(4, 7, 5, 500),
+			Recipe(5, 8, 1, 500),
+		};
+		MyRoomRecipeElement.MaterialInfo[] held = {
+			new MyRoomRecipeElement.MaterialInfo(500, 2),
+			new MyRoomRecipeElement.MaterialInfo(501, 0),
+		};
+
+		MyRoomRecipeElement[] shown = recipes.FindAll(7, 2, held, new[] { 3 });
+
+		Assert.Equal(new[] { 1, 3 }, Array.ConvertAll(shown, recipe => recipe.id));
+	}
+
+	/// <summary>
+	/// Job 35 (room on map load): a room's ceiling, wall and floor patterns load the model made
+	/// for its size; other furniture keeps its own model.
+	/// </summary>
+	[Fact]
+	public void RoomSizeGivesPatternsItsOwnModel()
+	{
+		MyRoomSizeElement size = new MyRoomSizeElement { id = 2, pattern_suffix = "_m" };
+		FurnitureElement floor = new FurnitureElement { resource_path = "Furniture/floor01", is_pattern = true };
+		FurnitureElement chair = new FurnitureElement { resource_path = "Furniture/chair01" };
+
+		Assert.Equal("Furniture/floor01_m", size.GetResourcePath(floor));
+		Assert.Equal("Furniture/chair01", size.GetResourcePath(chair));
+		Assert.Null(size.GetResourcePath(null));
+	}
+
+	/// <summary>
+	/// Job 36 (layout edit): a grid texture gives every piece naming it its footprint, one cell a
+	/// pixel, and the grids count as loaded only once every texture is read.
+	/// </summary>
+	[Fact]
+	public void GridTextureGivesEachPieceItsFootprint()
+	{
+		FurnitureData furniture = new FurnitureData();
+		FurnitureElement sofa = new FurnitureElement { id = 1, grid_path = "grid/sofa" };
+		furniture.elements = new[] { sofa };
+		furniture.grid_paths["grid/sofa"] = new System.Collections.Generic.List<FurnitureElement> { sofa };
+		Assert.False(furniture.is_grid_load_finished);
+
+		Texture2D texture = new Texture2D(3, 2);
+		texture.SetPixel(0, 0, Color.white);
+		texture.SetPixel(2, 1, Color.white);
+		furniture.SetGridFromTexture2D("grid/sofa", texture);
+
+		Assert.True(furniture.is_grid_load_finished);
+		Assert.Equal(3, sofa.grid_width);
+		Assert.Equal(2, sofa.grid_height);
+		Assert.True(sofa.grid[0][0]);
+		Assert.False(sofa.grid[0][1]);
+		Assert.True(sofa.grid[1][2]);
+	}
+
+	/// <summary>
+	/// Job 37 (guild housing create): the guild points a piece of a category may take run from
+	/// the cheapest to the dearest recipe open at the housing level.
+	/// </summary>
+	[Fact]
+	public void GuildFurnitureCreateRangeSpansTheOpenRecipesOfTheCategory()
+	{
+		GuildRoomHouseRecipeData recipes = new GuildRoomHouseRecipeData();
+		recipes.elements = new[] {
+			new GuildRoomHouseRecipeElement { id = 1, category = 3, level = 1, guild_point = 300 },
+			new GuildRoomHouseRecipeElement { id = 2, category = 3, level = 2, guild_point = 100 },
+			new GuildRoomHouseRecipeElement { id = 3, category = 3, level = 4, guild_point = 900 },
+			new GuildRoomHouseRecipeElement { id = 4, category = 5, level = 1, guild_point = 50 },
+		};
+		int min = -1, max = -1;
+
+		recipes.GetGPRange(3, 2, ref min, ref max);
+		Assert.Equal(100, min);
+		Assert.Equal(300, max);
+
+		recipes.GetGPRange(9, 2, ref min, ref max);
+		Assert.Equal(0, min);
+		Assert.Equal(0, max);
+		Assert.Equal(new[] { 2 }, recipes.GetMadePossibleList(3, 200).ConvertAll(recipe => recipe.id).ToArray());
+	}
+
+	/// <summary>
+	/// Job 38 (farm): the seeds offered for a section are those of its farm kind open at the
+	/// facility level and on sale at the server time.
+	/// </summary>
+	[Fact]
+	public void FarmOffersSeedsOfItsKindLevelAndSalePeriod()
+	{
+		DateTime now = new DateTime(2026, 5, 1, 12, 0, 0);
+		GuildRoomSeedItemData seeds = new GuildRoomSeedItemData();
+		seeds.elements = new[] {
+			new GuildRoomSeedItemElement { id = 1, kind = 1, level = 1 },
+			new GuildRoomSeedItemElement { id = 2, kind = 1, level = 3 },
+			new GuildRoomSeedItemElement { id = 3, kind = 2, level = 1 },
+			new GuildRoomSeedItemElement { id = 4, kind = 1, level = 1, end_date = MasterDate.Parse("202605011200") },
+			new GuildRoomSeedItemElement { id = 5, kind = 1, level = 1, start_date = MasterDate.Parse("20260401"), end_date = MasterDate.Parse("202605011201") },
+			new GuildRoomSeedItemElement { id = 6, kind = 4, level = 1 },
+		};
+
+		Assert.Equal(new[] { 1, 5 }, seeds.FindAll(1, 2, now));
+		Assert.Equal(6, seeds.GetMineSeedID());
+		Assert.Equal(0, seeds.GetTreeSeedID());
+	}
+}
