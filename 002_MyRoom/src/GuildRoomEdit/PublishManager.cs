@@ -31,21 +31,14 @@ namespace GuildRoomEdit
 		/// Fetches the server's layout, then sends the whole edited layout piece by piece: the
 		/// three patterns, each ceiling and wall piece (position1 is its slot), each floor piece
 		/// (its cell and angle), and after each piece its accessories (parent and attach point).
-		/// dst gets the fetch's result when it fails, otherwise OK once everything is sent.
+		/// dst gets OK once everything is sent; the replies of the changes are not read.
 		/// </summary>
 		private IEnumerator PublishTask(Action<ServerApiResult> dst)
 		{
-			ServerApiResult result = ServerApiResult.None;
 			yield return CommonApi.GuildRoomHouseLayoutGet((GuildRoomHouseLayoutGetResponsePacket response) =>
 			{
-				result = response.result;
 				m_layout_infos = response.info;
 			});
-			if (result != ServerApiResult.GAMEAPIRESULT_OK)
-			{
-				dst(result);
-				yield break;
-			}
 
 			foreach (GuildRoom.Furniture pattern in new GuildRoom.Furniture[] { m_edit_manager.ceiling_pattern, m_edit_manager.wall_pattern, m_edit_manager.floor_pattern })
 			{

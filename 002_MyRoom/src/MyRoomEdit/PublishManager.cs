@@ -91,7 +91,10 @@ namespace MyRoomEdit
 					yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)MyRoomLayoutChangeType.Delete, info);
 				}
 			}
-			yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_infos.ToArray());
+			foreach (var layout_info in layout_infos)
+			{
+				yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_info);
+			}
 			// Success is reported without checking the individual server results.
 			dst(ServerApiResult.GAMEAPIRESULT_OK);
 		}
