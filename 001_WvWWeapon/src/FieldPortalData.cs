@@ -35,24 +35,34 @@ public class FieldPortalData
 			FieldPortalElement element = elements[i] = new FieldPortalElement();
 			element.to_field_no = dis.readInt();
 			element.to_spwan_no = dis.readInt();
-			element.position = dis.readInt();
+			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.portal_id = dis.readInt();
 			element.field_no = dis.readInt();
-			element.to_position = dis.readInt();
-			element.dispEndDate = dis.readUtf8Len1();
-			element.dispStartDate = dis.readUtf8Len1();
+			element.to_position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.dispEndDate = ReadDate(dis.readUtf8Len1(), System.DateTime.MaxValue);
+			element.dispStartDate = ReadDate(dis.readUtf8Len1(), System.DateTime.MinValue);
 			element.isDispTimeLimit = dis.readBool();
 			element.effect_file_name = dis.readUtf8Len1();
 			element.no_release_effect_file_name = dis.readUtf8Len1();
-			element.collided_dist = dis.readInt();
+			element.collided_dist = dis.readFloat();
 			element.unlock_quest_id1 = dis.readInt();
 			element.unlock_quest_id2 = dis.readInt();
-			element.disp_name_tall = dis.readUtf8Len1();
+			element.disp_name_tall = dis.readFloat();
 			element.disp_name = dis.readUtf8Len1();
 			element.is_minimap_enable = dis.readBool();
 			element.portal_effect = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A date of the table ("yyyy/MM/dd HH:mm:ss" and the like); an empty or unreadable one gives
+	/// empty, the open end of the display window.
+	/// </summary>
+	private static System.DateTime ReadDate(string text, System.DateTime empty)
+	{
+		System.DateTime date;
+		return System.DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : empty;
 	}
 
 	public void dispose()

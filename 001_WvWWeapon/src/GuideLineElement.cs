@@ -50,7 +50,7 @@ public class GuideLineElement
 	/// What the line leads to: its kind, the id (NPC, field, portal, shop), the NPC type and a
 	/// place.
 	/// </summary>
-	public class TargetInfo
+	public struct TargetInfo
 	{
 		public TargetType type;
 		public int id;

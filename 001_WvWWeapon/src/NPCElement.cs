@@ -45,4 +45,22 @@ public class NPCElement
 	{
 		return shopNo == shop_no || System.Array.IndexOf(value, shop_no) >= 0;
 	}
+
+	/// <summary>
+	/// Whether the NPC is shown at time now: from dispStartDate up to dispEndDate. An empty or
+	/// unreadable date leaves that side open.
+	/// </summary>
+	public bool IsDispTime(System.DateTime now)
+	{
+		System.DateTime date;
+		if (System.DateTime.TryParse(dispStartDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) && now < date)
+		{
+			return false;
+		}
+		if (System.DateTime.TryParse(dispEndDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) && now > date)
+		{
+			return false;
+		}
+		return true;
+	}
 }

@@ -39,6 +39,14 @@ public class WvWRankData
 		return true;
 	}
 
+	/// <summary>
+	/// Whether a row has this rank id.
+	/// </summary>
+	public bool IsExist(int rankId)
+	{
+		return elements != null && Array.Exists(elements, element => element.RankId == rankId);
+	}
+
 	public void Clear()
 	{
 		elements = null;

@@ -11,7 +11,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
         isMob = true;
 
-        gameObject.layer = GameLayer.inst.ENEMY;
+        gameObject.layer = TorrelixLayerMask.inst.ENEMY;
 
         monster = inMonster;
         SetRunSpeed(monster.status_mspd);
@@ -189,7 +189,7 @@ public partial class FieldPlayerController : MonoBehaviour
                 // when the mob's team differs from the local player's team.
                 if (collisionData != null && (collisionData.friend_collision || response.teamType != PlayerController.inst.fieldPlayer.teamType))
                 {
-                    GameObject colliderPref = Instantiate(Resources.Load<GameObject>(Path.MARKER + "CollisionHitCube"));
+                    GameObject colliderPref = Instantiate(Resources.Load<GameObject>(GameConstants.RESOURCE_PATH_MARKER + "CollisionHitCube"));
                     // shape.x is used for both width and depth, so the box always has a square
                     // footprint.
                     colliderPref.transform.localScale = new Vector3(collisionData.shape.x, collisionData.shape.y, collisionData.shape.x);
@@ -201,7 +201,7 @@ public partial class FieldPlayerController : MonoBehaviour
             }
         }
 
-        AttachLightDirection(LightDirection);
+        SetLightDirection();
 
         return true;
     }

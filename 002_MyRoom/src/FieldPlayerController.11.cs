@@ -10,10 +10,10 @@ public partial class FieldPlayerController : MonoBehaviour
     {
         if (playerLayer == null)
         {
-            playerLayer = LayerManager.inst.PLAYER;
+            playerLayer = TorrelixLayerMask.inst.PLAYER;
         }
 
-        SetLayerRecursively(gameObject, playerLayer.Value);
+        CommonApiBase.SetLayer(transform, playerLayer.Value);
         isOPC = true;
 
         SetRunBaseSpeed(GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData.GetRunBaseSpeed(NetManager.inst.channelFieldNo));

@@ -66,7 +66,7 @@ public partial class FieldPlayerController : MonoBehaviour
             if (end_pos_obj != null)
             {
                 ObjectManager.ObjType pos_type = ObjectManager.GetObjType(emotionEle.action_tag_name);
-                if (pos_type == ObjectManager.ObjType.Chair_point)
+                if (pos_type == ObjectManager.ObjType.Chair)
                 {
                     Vector3 sit_pos = ObjectManager.GetSitInChairPos(end_pos_obj.transform);
                     Quaternion end_rot = end_pos_obj.transform.localRotation;

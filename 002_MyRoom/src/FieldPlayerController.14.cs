@@ -47,7 +47,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		// Assumes the clip exists; a null motion name or a missing clip throws here before the
 		// sheathe timing gets set.
 		sheatheMotionLength = charAnim.GetClip(motionName).length;
-		SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
+		SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.Find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
 		// Index 0 holds the right weapon's sheathe data and index 1 the left; SheatheWeapon uses
 		// the same layout.
 		SheatheSettingsElement.SheatheData[] sheatheData = sheatheSettings.sheath_datas;
@@ -152,7 +152,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			//右武器
 			if (weaponObj != null)
 			{
-				SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
+				SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.Find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
 				SheatheSettingsElement.SheatheData sheatheData = new SheatheSettingsElement.SheatheData();
 				// When no settings match, storage_name stays at its default, which is never
 				// string.Empty when it is null, so getBone below receives that value.
@@ -187,7 +187,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			//左武器
 			if (leftWeaponObj != null)
 			{
-				SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
+				SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.Find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
 				SheatheSettingsElement.SheatheData sheatheData = new SheatheSettingsElement.SheatheData();
 				if (sheatheSettings != null)
 				{

@@ -260,9 +260,6 @@ public partial class FieldPlayerController : MonoBehaviour
      */
     private void SetupMotionParameter( SysmotionElement ele, float? fadeTime )
     {
-        // フィールドモーションにモーション
-        SetupFieldMotion( ele );
-
         if (String.IsNullOrEmpty(ele.motion_name))
         {
             // フィールドモーションのモーション名が未設定なら処理を終える

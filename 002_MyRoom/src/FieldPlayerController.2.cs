@@ -33,6 +33,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	//ジャンプ状態
 	public bool isJumping { get { return jumpCount > 0; } }
 
+	bool m_isBoarding;
 	public bool IsBoarding{ get{ return m_isBoarding; } set{ m_isBoarding = value; } }
 
 	#endregion
@@ -162,7 +163,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			// becomes 0.5. A missing entry gives 0, which pins the clamp at zero.
 			if( !scaleAddUpperLimit.HasValue )
 			{ // data not found -> get from ConstData
-				ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Get(GameConstantNo.AVATAR_SCALE_UPLIMIT);
+				ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AVATAR_SCALE_UPLIMIT);
 				// プレイヤーのスケールアップ値のMax(ConstDataのMax,基本1）
 				scaleAddUpperLimit = (ele == null) ?  0.0f : ( float.Parse( ele.value[0] ) / 100 );
 			}
@@ -176,7 +177,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			// minimum, so a missing entry gives a lower bound of 0.
 			if( !scaleAddLowerLimit.HasValue ) 
 			{ // data not found -> get from ConstData
-				ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Get(GameConstantNo.AVATAR_SCALE_DOWNLIMIT);
+				ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AVATAR_SCALE_DOWNLIMIT);
 				// プレイヤーのスケールダウン値のMax(ConstDataのMax,基本1）
 				scaleAddLowerLimit = (ele == null) ? 0.0f : ( float.Parse( ele.value[0] ) / 100 );
 			}
@@ -283,7 +284,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	#region 行動状態/行動可否
 	// 現在のキャラ行動状態(SkillCtrl:への移行を防ぐため、ジャンプのbool値から参照するプロパティ)
-	public SkillInstance.ActionState actionState { get { return isJumping ? SkillInstance.ActionState.Jump : SkillInstance.ActionState.Action; } }
+	public SkillInstance.ActionState actionState { get { return isJumping ? SkillInstance.ActionState.JUMPING : SkillInstance.ActionState.NORMAL; } }
 	public bool IsSuperArmor{ get { return finalStatus.superarmor_enable; } }
 		
 	//ステップ中であるか
@@ -432,7 +433,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	private IEnumerator StartHitEffect()
 	{
 		if (this.isMob)
-			this.DamageHit(  500  );
+			StartCoroutine( HitEffectAnimCoroutine() );
 
 		yield break;
 	}
@@ -447,6 +448,20 @@ public partial class FieldPlayerController : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// キャラクターの描画に光の向き(LightDirection)を渡す.
+	/// </summary>
+	public void SetLightDirection()
+	{
+		foreach (Renderer renderer in GetComponentsInChildren<Renderer>(true))
+		{
+			foreach (Material material in renderer.materials)
+			{
+				material.SetVector(TorrelixShaders.lightDirectionId, new Vector4(LightDirection.x, LightDirection.y, LightDirection.z, 0f));
+			}
+		}
+	}
+
 	#region PetController
 	PetController m_PetCtrl = null;
 
@@ -466,7 +481,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public void SetPetInfo( int no )
 	{
-		SetPetInfo( GlobalResources.GLOBAL_RESOURCES.petsData.Get(no) );
+		SetPetInfo( GlobalResources.GLOBAL_RESOURCES.petsData.find(no) );
 	}
 
 	public void SetPetInfo( PetsElement ele )

@@ -480,7 +480,7 @@ public partial class FieldPlayerController : MonoBehaviour
  { 
  
  // Snaps the position onto the ground before placing the transform.
- mpos = CommonUtil.GetFieldPositionAdjustGround(mpos, GameConstants.GROUND_ADJUST_Y); 
+ mpos = CommonUtilBase.GetFieldPositionAdjustGround(mpos, GameConstants.GROUND_ADJUST_Y); 
  
  this.transform.position = mpos; 
  

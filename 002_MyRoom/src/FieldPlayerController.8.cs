@@ -43,7 +43,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
             if (isFind == false)
             {
-                SkillElement effectSkill = CommonApi.GetSkillDataElem(gr.skillData, t.skillElemId);
+                SkillElement effectSkill = gr.skillData.find(t.skillElemId);
 
                 float skillTime = t.endTime;
                 // An entry whose end time has already passed is skipped, though it is still stored
@@ -53,7 +53,7 @@ public partial class FieldPlayerController : MonoBehaviour
                     // The collision start is placed one cool_time before the end time, so with
                     // endTime 120.0 and cool_time 30.0 the effect is generated as if begun at
                     // 90.0, keeping its remaining run in step with the server.
-                    CommonApi.GenerateSkillAttackCollisions(this, effectSkill, skillTime - effectSkill.cool_time, null, true, t.pos, 1.0f);
+                    CommonApi.GenerateSkillAttackCollisions(this, effectSkill, skillTime - effectSkill.cool_time, null, true, t.pos, 1.0f, null);
                 }
             }
         }
@@ -302,6 +302,21 @@ public partial class FieldPlayerController : MonoBehaviour
                 });
             }
         }
+    }
+
+    /// <summary>
+    /// ele のクリップを読み込み、まだ無ければアニメーションに motion_name で登録してから dst を呼ぶ.
+    /// </summary>
+    private Coroutine LoadMotionClip(SysmotionElement ele, System.Action<AnimationClip> dst)
+    {
+        return ele.GetAnimationClip((clip) =>
+        {
+            if (clip != null && charAnim != null && charAnim.GetClip(ele.motion_name) == null)
+            {
+                charAnim.AddClip(clip, ele.motion_name);
+            }
+            dst(clip);
+        });
     }
 
     //-- モーションをクロスブレンドする

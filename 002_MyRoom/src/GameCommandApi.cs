@@ -86,6 +86,9 @@ public class GameCommandApi
 			});
 	}
 
+	/// <summary>フィールドの移動のコマンド. 引数はフィールド番号、続けて位置 x, y, z と向き.</summary>
+	public const string COMMAND_CHANGE_MAP = "ChangeMap";
+
 	public static void RequestCommand(
 		string command,
 		params object[] argS)

@@ -135,6 +135,7 @@ public static class GameConstants
 	public const string RESOURCE_PATH_EFFECT = "Effect/";
 	public const string RESOURCE_PATH_MOB = "Mob/";
 	public const string RESOURCE_PATH_PET = "Pet/";
+	public const string RESOURCE_PATH_MARKER = "Marker/";
 
 	/// <summary>定数マスタの毎日ログインボーナス名の接頭辞(後ろに日数).</summary>
 	public const string LOGIN_BONUS_CONST_NAME = "EverydayLoginBonus";
@@ -146,6 +147,10 @@ public static class GameConstants
 	public const string MOB_HIDE_ON_OFF_FLAG = "MobHideOnOffFlag";
 	/// <summary>定数マスタのモブの死亡時に透明にしていく演出を使うか(0 より大で使う)の名前.</summary>
 	public const string USE_MOB_DEAD_TRANSPARENT_EFFECT = "UseMobDeadTransparentEffect";
+
+	/// <summary>定数マスタのアバターの大きさの加算の上限と下限(百分率)の名前.</summary>
+	public const string AVATAR_SCALE_UPLIMIT = "AvatarScaleUpLimit";
+	public const string AVATAR_SCALE_DOWNLIMIT = "AvatarScaleDownLimit";
 
 	/// <summary>アイテムのスロット数. GameSystem の起動時に定数マスタから読む.</summary>
 	public static int SLOT_CAP = 2;

@@ -416,7 +416,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 				string resourcePath			= GameConstants.RESOURCE_PATH_MOB + msh_name + GameConstants.RESOURCE_PATH_SLASH + msh_name + SceneManager.inst.LowSuffix_Mob;
 				mobResMap.Add( msh_name, null );
 				yield return AssetBundleManager.LoadResourceStart( ( string loadErr, Object obj ) => { err = loadErr; loadObj = obj; }, resourcePath );
-				if ( GameSystemBase.EnableDebugLog ) global::Debug.Log( "MobManager loadStart:" + msh_name );
+				if ( GameSystemBase.EnableDebugLog ) UnityEngine.Debug.Log( "MobManager loadStart:" + msh_name );
 			}
 
 			// Only a successful load overwrites the placeholder. A null result never replaces an
@@ -628,7 +628,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 		if ( !fieldPlCtrl.IsMob ) return;	//念のため
 
 		//--通知テーブルからセットするエフェクトを決定
-		var summonEv = GlobalResources.GLOBAL_RESOURCES.summonEventData.find(
+		var summonEv = GlobalResources.GLOBAL_RESOURCES.summonEventData.Find(
 			(ele) =>
 			{
 				return ele.monsterNo == fieldPlCtrl.monster.monster_no
@@ -656,7 +656,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 			// Falls back to the root transform when the model has no hip bone.
 			if ( !bone ) bone = fieldPlCtrl.transform;
 			EffectManager.inst.MakeEffect(
-				spawnEffect, bone.position, bone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f );
+				spawnEffect, bone.position, bone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f, null, (FieldPlayerController)null );
 		}
 	}
 
@@ -691,7 +691,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 			return;
 		}
 
-		summonEv = GlobalResources.GLOBAL_RESOURCES.summonEventData.find(
+		summonEv = GlobalResources.GLOBAL_RESOURCES.summonEventData.Find(
 			( ele ) =>
 			{
 				return ele.monsterNo == fieldPlCtrl.monster.monster_no

@@ -347,7 +347,7 @@ public class NPCManager : MonoBehaviour
 		}
 		npcCtrl.SetVisible( true );
 
-		npcCtrl.AttachLightDirection();
+		npcCtrl.SetLightDirection();
 		if (dst != null)
 		{
 			dst( npcCtrl );

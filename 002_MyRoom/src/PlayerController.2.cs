@@ -16,7 +16,7 @@ public partial class PlayerController : FieldPlayerController
 
         autoGuideController = gameObject.AddComponent<Torrelix.AutoGuide.AutoGuidePlayerController>();
 
-        ConstElement ce = GlobalResources.GLOBAL_RESOURCES.constData.GetElement("cooltimeadjust");
+        ConstElement ce = GlobalResources.GLOBAL_RESOURCES.constData.Find("cooltimeadjust");
         if(ce != null)
         {
             // Only the first entry of the "cooltimeadjust" value is read, and float.Parse throws

@@ -124,7 +124,7 @@ public partial class PlayerController : FieldPlayerController
             {
                 // Play stays locked while the staff function runs unless the staff element allows
                 // receiving damage.
-                SceneManager.invalidGamePlay = !na.receive_damage;
+                SceneManager.invalidGamePlay = na.receive_damage == 0;
 
                 UIManager.MainUIVisible = false;
 
@@ -316,7 +316,7 @@ public partial class PlayerController : FieldPlayerController
     //----------------------------------------------------------------
     public void Revival()
     {
-        FieldElement fieldData = GlobalResources.GLOBAL_RESOURCES.fieldData.GetElement(NetManager.inst.channelFieldNo);
+        FieldElement fieldData = GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo);
 
         // Outside a GameArena field the local revive is refused and only the skill is stopped; a
         // missing field entry falls through to revival.
@@ -335,14 +335,14 @@ public partial class PlayerController : FieldPlayerController
     //----------------------------------------------------------------
     private static Vector3 GetInputDirection(float inputH, float inputV)
     {
-        return CommonUtil.GetInputDirection(inputH, inputV);
+        return CommonUtilBase.GetInputDirection(inputH, inputV);
     }
 
     private Vector3 GetInputDirection()
     {
         // タッチボタンの入力を利用
         var analogData = TouchButtonManager.GetAnalogData(0);
-        return CommonUtil.GetInputDirection(analogData.x, analogData.y);
+        return CommonUtilBase.GetInputDirection(analogData.x, analogData.y);
     }
 
     //----------------------------------------------------------------
@@ -418,7 +418,7 @@ public partial class PlayerController : FieldPlayerController
                 {
                     // Hits on destroyed or unavailable players are skipped so that a stale
                     // reference is never returned; null is returned when no hit qualifies.
-                    if (CommonUtil.IsInstanceAvailable(hitTarget.player))
+                    if (CommonUtilBase.IsInstanceAvailable(hitTarget.player))
                     {
                         nowTarget = hitTarget.player;
                         lastTime = hitTarget.hitLastTime;

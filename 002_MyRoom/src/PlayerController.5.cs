@@ -71,28 +71,15 @@ public partial class PlayerController : FieldPlayerController
 					{
 						var v = portalCtrl.sendPosition.Value;
 
-						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_POSITION, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
+						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
 						break;
 					}
 
-					int userRaidUidCashData = 0;
-					int beforeFieldCashData = 0;
-
-					// Leaving the queue dungeon reception for the lobby sends the saved raid UID
-					// and previous field index, kept per player number; in every other case both
-					// go as 0.
-					if (NetManager.inst.channelFieldNo == FieldSpecialInfo.SystemFieldQueDunReception.fieldId
-						&& portalCtrl.toFieldNo == FieldSpecialInfo.SystemFieldLoby.fieldId)
-					{
-						userRaidUidCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_USER_RAID_UID + NetManager.inst.mainPlayer.playerNo);
-						beforeFieldCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_GR_BEFORE_FIELD_INDEX + NetManager.inst.mainPlayer.playerNo);
-					}
-
-					// The warp is requested with the portal's own position, so the server resolves
-					// the destination from where the portal stands.
+					// The touch is reported with the portal's own position and its destination,
+					// and the server resolves the warp from them.
 					netManager.SendPacket
 					(
-						NetworkDefine.MsgReqPlayerWorldWarpPacket.CreateForm(portalPos.x, portalPos.y, portalPos.z, userRaidUidCashData, beforeFieldCashData),
+						new PortalTouchRequestPacket(portalPos.x, portalPos.y, portalPos.z, portalCtrl.toFieldNo, portalCtrl.toEntransNo),
 						true
 					);
 					break;
@@ -121,16 +108,16 @@ public partial class PlayerController : FieldPlayerController
 					portalTouchStartTime = Time.time;
 
 					//入場するエントランスの情報を取得
-					var ele = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.Get(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
+					var ele = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele != null)
 					{
-						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
+						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
 					}
 					else
 					{
 						// With no matching entrance, the quest map portal falls back to the
 						// backflip command with only the field number.
-						GameCommandApi.RequestCommand(GRCommand.BACKFLIP_BACKFROM_QUEST, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
 					}
 					// Input is unlocked again right after the command is requested, so the lock
 					// covers only this call.
@@ -146,7 +133,6 @@ public partial class PlayerController : FieldPlayerController
 					}
 
 					portalTouchStartTime = Time.time;
-					IGClearner();
 
 					StartCoroutine(QuestUtil.GraidNextQuestPortalExec((result) => { }, portalCtrl.NextQuestID));
 					break;
@@ -177,16 +163,16 @@ public partial class PlayerController : FieldPlayerController
 
 					//ポータル種別がETCだった場合（ランキングから入るカジノの場合）
 					//入場するエントランスの情報を取得
-					var ele2 = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.Get(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
+					var ele2 = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele2 != null)
 					{
-						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
+						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
 					}
 					else
 					{
 						// With no matching entrance, the ETC portal goes to the field's default
 						// position.
-						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_FIELD, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
 					}
 					SceneManager.invalidGamePlay = false;
 					break;
@@ -277,7 +263,7 @@ public partial class PlayerController : FieldPlayerController
 
 		//エフェクトを出さないランダムな値をバインドしておく
 		this.emotion_effect_random_value = emotion_effect_random_value;
-		emotionEle = GlobalResources.GLOBAL_RESOURCES.emotionData.Get(emotionNo, false);
+		emotionEle = GlobalResources.GLOBAL_RESOURCES.emotionData.find(emotionNo, false);
 		if (emotionEle != null)
 		{
 			StartEmotion(emotionEle);
@@ -458,9 +444,9 @@ public partial class PlayerController : FieldPlayerController
 				Vector3 pos = obj.transform.position;
 				var objType = ObjectManager.GetObjType(ele.action_tag_name);
 				// Chairs use the sit position instead of the object's origin.
-				if (objType == ObjectManager.ObjType.CHAIR)
+				if (objType == ObjectManager.ObjType.Chair)
 				{
-					pos = ObjectManager.GetSitInChairPos(obj);
+					pos = ObjectManager.GetSitInChairPos(obj.transform);
 				}
 				netManager.SendMove(pos, obj.transform.rotation.eulerAngles);
 			}

@@ -96,7 +96,7 @@ public partial class PlayerController : FieldPlayerController
 			EmotionInit();
 		}
 		
-		boardingEmotion = GlobalResources.GLOBAL_RESOURCES.emotionData.GetEmotionElement(weaponCon.weaponInfo.boardingEmotionID, false);
+		boardingEmotion = GlobalResources.GLOBAL_RESOURCES.emotionData.find(weaponCon.weaponInfo.boardingEmotionID, false);
 		StartEmotion(boardingEmotion);
 		SendStartEmotion(boardingEmotion);
 		#endregion

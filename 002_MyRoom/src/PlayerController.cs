@@ -72,6 +72,8 @@ public partial class PlayerController : FieldPlayerController
 	float targetingMaxDist = 10f;
 
 	public bool useAutoAdjust = true;
+	/// <summary>true の間はタップでキャラクターを選ばない.</summary>
+	public bool isTapLocked;
 
 	bool m_is_camera_man;
 	bool m_is_taking_screenshot;

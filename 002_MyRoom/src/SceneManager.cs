@@ -523,7 +523,7 @@ public class SceneManager : MonoBehaviour
             in_mapName = in_mapName + StringTable.GetStringTable(StringTable.TableData.CONVERT_0066) + NetManager.inst.channelNo; // 現在のチャンネル番号をつける。
         }
 
-        var go = UGUI.UIUtil.CreateUI(GUIPath.MAPNAME_PLATE, UGUI.CanvasManager.Layer.LAYER_1_SHIELD);
+        var go = UGUI.UIUtil.CreateUI(R.ui_map_name_plate, UGUI.CanvasManager.Layer.LAYER_1_SHIELD);
         go.GetComponentInChildren<UnityEngine.UI.Text>().text = UGUI.UIUtil.GetModifiedMessage(in_mapName);
         var tween = go.GetComponent<uTools.Tweener>();
         tween.PlayForward();
@@ -753,7 +753,7 @@ public class SceneManager : MonoBehaviour
             // A field counts as fixed-shortcut if the settings table has its number or it has its
             // own non-zero shortcut number.
             return currentField != null &&
-                (GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.GetData(currentField.field_no).HasValue ||
+                (GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.GetData(currentField.field_no) != null ||
                 currentField.fixedShortcutNo != 0);
         }
     }

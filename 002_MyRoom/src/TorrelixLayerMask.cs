@@ -5,6 +5,7 @@ public class TorrelixLayerMask
 {
 	public static readonly TorrelixLayerMask inst = new TorrelixLayerMask();
 
+	public readonly int WATER = 4;
 	public readonly int UI = 5;
 	public readonly int BACKGROUND = 8;
 	public readonly int UI_EFFECT = 9;
@@ -17,4 +18,5 @@ public class TorrelixLayerMask
 	public readonly int MOVE_FLOOR = 16;
 	public readonly int ENEMY = 17;
 	public readonly int RECEIVE_LIGHT = 18;
+	public readonly int PLAYER = 19;
 }

@@ -3,6 +3,11 @@ using System.Diagnostics;
 
 public class TouchManager : MonoBehaviour
 {
+    /// <summary>
+    /// Name of the touch manager's object; UIManager.AllUIDelete keeps an object of this name.
+    /// </summary>
+    public const string PrefabName = "TouchManager";
+
     static private int[] fingerIds;
     public Vector3? oldMousePos = Vector3.zero;
     public Vector3 deltaMousePos = Vector3.zero;

@@ -83,4 +83,9 @@ public static class UIExtension
 	{
 		return component.GetComponent<CanvasGroup>();
 	}
+
+	public static CanvasGroup CanvasGroup(this GameObject gameObject)
+	{
+		return gameObject.GetComponent<CanvasGroup>();
+	}
 }

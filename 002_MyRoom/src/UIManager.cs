@@ -308,7 +308,6 @@ public class UIManager : MonoBehaviour
 
         inst = this;
         uiDeleteIgnoreList = new HashSet<string>();
-        uiDeleteIgnoreList.Add(BackGroundVisionLoader.PrefabName);
         // CollectBookMenuManager.Inst must already exist here, because its name is read without a
         // null check.
         uiDeleteIgnoreList.Add(CollectBookMenuManager.Inst.gameObject.name);

@@ -422,7 +422,7 @@ namespace PortraitChat
 				selectFriendInfo = null;
 				windowType = WindowType.AllLog;
 
-				pageSnapScrollRect.ScrollTo(1);
+				pageSnapScrollRect.ScrollTo(1, 0);
 			}
 		}
 
@@ -445,7 +445,7 @@ namespace PortraitChat
 				selectFriendInfo = friendInfo;
 				windowType = WindowType.WhisperLog;
 
-				pageSnapScrollRect.ScrollTo(1);
+				pageSnapScrollRect.ScrollTo(1, 0);
 			}
 		}
 
@@ -469,7 +469,7 @@ namespace PortraitChat
 			fixedListButton.PageChangeStart(-1);
 			fixedListLabel.text = StringTable.GetStringTable(StringTable.TableData.CHAT_BT_98);
 
-			pageSnapScrollRect.ScrollTo(0);
+			pageSnapScrollRect.ScrollTo(0, 0);
 		}
 
 		//---------------------------------------------------------
