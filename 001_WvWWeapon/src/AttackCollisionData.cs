@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of AttackCollisionElement rows, one a record, read by seekElementAt; rows are looked up by display_effect_id.
+/// Table of AttackCollisionElement rows, one a record, read by seekElementAt; rows are looked up by hit_area_no.
 /// </summary>
 public class AttackCollisionData
 {
@@ -33,35 +33,37 @@ public class AttackCollisionData
 		{
 			dis.seekElementAt(i);
 			AttackCollisionElement element = elements[i] = new AttackCollisionElement();
-			element.display_effect_id = dis.readInt();
-			element.dispEffectElement = dis.readInt();
-			element.hitEffectElement = dis.readInt();
+			element.hit_area_no = dis.readInt();
+			element.display_effect_id = dis.readUtf8Len1();
 			element.shape_radius = dis.readFloat();
-			element.damage_effect_id = dis.readInt();
+			element.damage_effect_id = dis.readUtf8Len1();
 			element.display_effect_start_time = dis.readFloat();
 			element.display_effect_exist_time = dis.readFloat();
-			element.display_sound_id = dis.readInt();
+			element.display_sound_id = dis.readUtf8Len1();
 			element.occur_type = dis.readInt();
 			element.shape_length = dis.readFloat();
 			element.judgement_start_time = dis.readFloat();
 			element.judgement_exist_time = dis.readFloat();
 			element.display_sound_start_time = dis.readFloat();
-			element.dead_end_effect = dis.readInt();
+			element.dead_end_effect = dis.readBool();
 			element.hit_target = dis.readInt();
 			element.damage_special_type = dis.readInt();
 			element.shape_type = dis.readInt();
 			element.shape_center_angle = dis.readFloat();
+			element.angle_x = dis.readFloat();
+			element.angle_y = dis.readFloat();
+			element.angle_z = dis.readFloat();
 		}
 		return true;
 	}
 
-	public AttackCollisionElement Get(int display_effect_id)
+	public AttackCollisionElement Get(int hit_area_no)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.display_effect_id == display_effect_id);
+		return Array.Find(elements, element => element.hit_area_no == hit_area_no);
 	}
 
 	public void Clear()

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of AttackCollisionGroupElement rows, one a record, read by seekElementAt; rows are looked up by hit_area_no.
+/// Table of AttackCollisionGroupElement rows, one a record, read by seekElementAt; rows are looked up by hit group.
 /// </summary>
 public class AttackCollisionGroupData
 {
@@ -33,6 +33,7 @@ public class AttackCollisionGroupData
 		{
 			dis.seekElementAt(i);
 			AttackCollisionGroupElement element = elements[i] = new AttackCollisionGroupElement();
+			element.group_no = dis.readInt();
 			element.hit_area_no = dis.readInt();
 			element.base_position = dis.readInt();
 			element.IsSpecifiedDirectionByUser = dis.readBool();
@@ -41,20 +42,26 @@ public class AttackCollisionGroupData
 			element.position_z = dis.readFloat();
 			element.position_x = dis.readFloat();
 			element.position_y = dis.readFloat();
+			element.angle_x = dis.readFloat();
+			element.angle_y = dis.readFloat();
+			element.angle_z = dis.readFloat();
 			element.move_speed = dis.readFloat();
 			element.move_type = dis.readInt();
-			element.move_type_opt = dis.readInt();
+			element.move_type_opt = dis.readUtf8Len1();
 		}
 		return true;
 	}
 
-	public AttackCollisionGroupElement Get(int hit_area_no)
+	/// <summary>
+	/// The rows of hit group group_no in table order; empty when the group has none.
+	/// </summary>
+	public AttackCollisionGroupElement[] Get(int group_no)
 	{
 		if (elements == null)
 		{
-			return null;
+			return new AttackCollisionGroupElement[0];
 		}
-		return Array.Find(elements, element => element.hit_area_no == hit_area_no);
+		return Array.FindAll(elements, element => element.group_no == group_no);
 	}
 
 	public void Clear()

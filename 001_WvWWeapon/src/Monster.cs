@@ -1,5 +1,5 @@
 /// <summary>
-/// One row of MonsterData: a monster's name, model, size and status.
+/// One row of MonsterData: a monster's name, model, size, status and the places that take hits.
 /// </summary>
 public class Monster
 {
@@ -17,4 +17,15 @@ public class Monster
 	public int weapon_max_magatk;
 	public int protector_phydef;
 	public int protector_magdef;
+	/// <summary>Uniform scale of the model; 0 keeps the prefab's.</summary>
+	public float model_scale;
+	/// <summary>ObjectCollisionData row of the box other characters bump into; 0 for none.</summary>
+	public int collision_id;
+	/// <summary>Whether a rolling or skill-using character still bumps into this monster.</summary>
+	public bool not_slip_through_by_skill;
+	public int atk_element_no;
+	/// <summary>0 when the monster plays no hit motion.</summary>
+	public int hit_motion_enabled;
+	/// <summary>The places on the body that take hits; a zero radius ends the list.</summary>
+	public DamageArea[] damage_area = new DamageArea[0];
 }

@@ -52,6 +52,21 @@ public class MonsterData
 			element.weapon_max_magatk = dis.readInt();
 			element.protector_phydef = dis.readInt();
 			element.protector_magdef = dis.readInt();
+			element.model_scale = dis.readFloat();
+			element.collision_id = dis.readInt();
+			element.not_slip_through_by_skill = dis.readBool();
+			element.atk_element_no = dis.readInt();
+			element.hit_motion_enabled = dis.readInt();
+			element.damage_area = new DamageArea[dis.readByte()];
+			for (int j = 0; j < element.damage_area.Length; j++)
+			{
+				DamageArea area = element.damage_area[j] = new DamageArea();
+				area.damage_radius = dis.readFloat();
+				area.bone_name = dis.readUtf8Len1();
+				area.position_x = dis.readFloat();
+				area.position_y = dis.readFloat();
+				area.position_z = dis.readFloat();
+			}
 		}
 		return true;
 	}

@@ -38,7 +38,15 @@ public class SkillBoostTableData
 		return true;
 	}
 
-	public void Dispose()
+	/// <summary>
+	/// The row of setting number idx (the boost table the player chose), or null.
+	/// </summary>
+	public SkillBoostTableElement FindIdx(int idx)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == idx);
+	}
+
+		public void Dispose()
 	{
 		elements = null;
 		element_count = 0;

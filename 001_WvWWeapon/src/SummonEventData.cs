@@ -33,19 +33,12 @@ public class SummonEventData
 		{
 			dis.seekElementAt(i);
 			SummonEventElement element = elements[i] = new SummonEventElement();
-			element.effectId = dis.readInt();
+			element.monsterNo = dis.readInt();
+			element.eventType = (SummonEventElement.EventType)dis.readByte();
+			element.effectId = dis.readUtf8Len1();
 			element.effectScale = dis.readFloat();
 		}
 		return true;
-	}
-
-	public SummonEventElement find(int effectId)
-	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.effectId == effectId);
 	}
 
 	public SummonEventElement Find(Predicate<SummonEventElement> match)

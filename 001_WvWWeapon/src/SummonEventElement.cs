@@ -15,6 +15,8 @@ public class SummonEventElement
 		Spawn,
 	}
 
-	public int effectId;
+	public int monsterNo;
+	public EventType eventType;
+	public string effectId;
 	public float effectScale;
 }

@@ -152,7 +152,7 @@ public class NPCManager : MonoBehaviour
 			return null;
 		}
 
-		GameObject npc = new GameObject(Hub.building_guide + npc_element.name  );
+		GameObject npc = new GameObject( npc_element.name );
 		npc.layer = TorrelixLayerMask.inst.RECEIVE_LIGHT;
 		NPCController npc_controller = npc.AddComponent<NPCController>();
 		npc_controller.NpcElement = npc_element;

@@ -88,4 +88,13 @@ public static class UIExtension
 	{
 		return gameObject.GetComponent<CanvasGroup>();
 	}
+
+	/// <summary>Shows or hides every renderer of the object and its children, active or not.</summary>
+	public static void SetRendererEnabled(this GameObject gameObject, bool enabled)
+	{
+		foreach (Renderer renderer in gameObject.GetComponentsInChildren<Renderer>(true))
+		{
+			renderer.enabled = enabled;
+		}
+	}
 }

@@ -155,14 +155,14 @@ namespace SkillBoost
 			string titleStr;
 			// The title is only set for the job-experience shortage and is empty for every other
 			// error.
-			if(result == ServerApiResult.SERVER_THRE_JEXP) titleStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_JEXP);
+			if(result == ServerApiResult.GAMEAPIRESULT_BUFFEX_TOO_LOW_JEXP) titleStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_JEXP);
 			else titleStr = string.Empty;
 			
 			string messageStr;
 			switch (result)
 			{
-                case ServerApiResult.SERVER_ERR_BOOST_POTION: messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_POTION_ALREADY_STARTED); break;
-                case ServerApiResult.SERVER_THRE_JEXP: messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_JEXP_NOT_ENOUGH); break;
+                case ServerApiResult.GAMEAPIRESULT_BUFFEX_LIMIT_SAME_COUNT: messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_POTION_ALREADY_STARTED); break;
+                case ServerApiResult.GAMEAPIRESULT_BUFFEX_TOO_LOW_JEXP: messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_JEXP_NOT_ENOUGH); break;
 				default: messageStr = StringTable.GetStringTable(StringTable.TableData.API_CONNECT_ERROR); break;
 			}
 
@@ -272,9 +272,9 @@ namespace SkillBoost
 		private static IEnumerator CancelErrorDialogExec(ServerApiResult result)
 		{
 			string messageStr = string.Empty;
-			// SERVER_NOT_ID is treated as meaning no boost is running. Every other failure shows
+			// BUFFEX_DATA_NONE is treated as meaning no boost is running. Every other failure shows
 			// the generic connection error.
-			if (result == ServerApiResult.SERVER_NOT_ID) messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_RELEASE_NOT_STARTED);
+			if (result == ServerApiResult.GAMEAPIRESULT_BUFFEX_DATA_NONE) messageStr = StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_RELEASE_NOT_STARTED);
 			else messageStr = StringTable.GetStringTable(StringTable.TableData.API_CONNECT_ERROR);
 
 			var cache = new
