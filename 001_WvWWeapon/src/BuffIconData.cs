@@ -35,6 +35,8 @@ public class BuffIconData
 			BuffIconElement element = elements[i] = new BuffIconElement();
 			element.id = dis.readInt();
 			element.icon_name = dis.readUtf8Len1();
+			element.target = dis.readByte();
+			element.up = dis.readBool();
 		}
 		return true;
 	}
@@ -48,7 +50,19 @@ public class BuffIconData
 		return Array.Find(elements, element => element.id == id);
 	}
 
-	public void Clear()
+	/// <summary>
+	/// The up or down icon of status target, or null.
+	/// </summary>
+	public BuffIconElement Get(byte target, bool up)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.target == target && element.up == up);
+	}
+
+		public void Clear()
 	{
 		elements = null;
 		element_count = 0;

@@ -18,4 +18,8 @@ public class BuffIconElement
 
 	public int id;
 	public string icon_name;
+	/// <summary>The status the icon stands for (a Target or a server status number).</summary>
+	public byte target;
+	/// <summary>true for the icon of a raised status, false for a lowered one.</summary>
+	public bool up;
 }

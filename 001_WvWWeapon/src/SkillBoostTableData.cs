@@ -34,6 +34,9 @@ public class SkillBoostTableData
 			dis.seekElementAt(i);
 			SkillBoostTableElement element = elements[i] = new SkillBoostTableElement();
 			element.id = dis.readInt();
+			element.needJobExp = dis.readInt();
+			element.effectTime = dis.readInt();
+			element.coolTime = dis.readInt();
 		}
 		return true;
 	}

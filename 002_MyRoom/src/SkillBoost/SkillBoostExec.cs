@@ -62,7 +62,7 @@ namespace SkillBoost
 			// ポップアップウィンドウ.
 			var menu = SkillBoostConfirmUseMenu.Create();
 			// Both values are passed only for display. This method never compares them, and a
-			// shortage is caught only when the server returns SERVER_THRE_JEXP.
+			// shortage is caught only when the server returns GAMEAPIRESULT_BUFFEX_TOO_LOW_JEXP.
 			menu.SetJexp(SkillBoostTbl.needJobExp, possessionJexp);
 			menu.SetSkillBoostEffectTime(SkillBoostTbl.effectTime, SkillBoostTbl.coolTime);
 
