@@ -34,11 +34,22 @@ public class SkillBoostTableData
 			dis.seekElementAt(i);
 			SkillBoostTableElement element = elements[i] = new SkillBoostTableElement();
 			element.id = dis.readInt();
+			element.needJobExp = dis.readInt();
+			element.effectTime = dis.readInt();
+			element.coolTime = dis.readInt();
 		}
 		return true;
 	}
 
-	public void Dispose()
+	/// <summary>
+	/// The row of setting number idx (the boost table the player chose), or null.
+	/// </summary>
+	public SkillBoostTableElement FindIdx(int idx)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.id == idx);
+	}
+
+		public void Dispose()
 	{
 		elements = null;
 		element_count = 0;
