@@ -60,9 +60,9 @@ public class FriendPromptExec : UiPanelControl
     public static FriendPromptExec Create(Action<GameConstants.WindowResult> res, int in_plNo, string in_name, string in_message, BarKind in_kind, long party_no)
     {
         // Party invites never build this window; they are handed to PartyPromptWithMemberWindow,
-        // so the PartyInvite branches in Setup and PromptExec run only when a subclass or other
+        // so the Party branches in Setup and PromptExec run only when a subclass or other
         // caller reaches them.
-        if (in_kind == BarKind.PartyInvite)
+        if (in_kind == BarKind.Party)
         {
             return PartyPromptWithMemberWindow.Create(res, in_plNo, in_name, in_message, in_kind, party_no);
         }
@@ -125,7 +125,7 @@ public class FriendPromptExec : UiPanelControl
         m_Kind = in_kind;
 
         // パーティー招待の場合
-        if (m_Kind == BarKind.PartyInvite)
+        if (m_Kind == BarKind.Party)
         {
             m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_PARTY_TITLE);
             // The name is inserted through String.Format, so the table string must hold a {0}
@@ -373,7 +373,7 @@ public class FriendPromptExec : UiPanelControl
                 }
 
                 break;
-            case BarKind.PartyInvite:
+            case BarKind.Party:
                 {
                     bool ngpermission = YesOrNo;
 

@@ -6,6 +6,12 @@ using UnityEngine;
 
 public class GuildBulletinBoardWindow : UiPanelControl
 {
+	/// <summary>Names of the buttons the guild info screen shares with the board.</summary>
+	public const string NotificationsButtonEvent = "NotificationsButton";
+	public const string NoticeEditEvent = "NoticeEditButton";
+	public const string HelpEvent = "HelpButton";
+	public const string CloseEvent = "CloseButton";
+
 	[SerializeField]
 	private UILabel TitleLabel;
 
