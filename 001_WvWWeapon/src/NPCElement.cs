@@ -39,6 +39,29 @@ public class NPCElement
 	public int[] value = new int[4];
 
 	/// <summary>
+	/// Every shop the NPC serves, its own first, then its service numbers; 0 (none) is left out.
+	/// </summary>
+	public int[] shopNos
+	{
+		get
+		{
+			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+			if (shopNo != 0)
+			{
+				list.Add(shopNo);
+			}
+			foreach (int no in value)
+			{
+				if (no != 0 && !list.Contains(no))
+				{
+					list.Add(no);
+				}
+			}
+			return list.ToArray();
+		}
+	}
+
+	/// <summary>
 	/// Whether the NPC serves the shop: its own shop or one of its service numbers.
 	/// </summary>
 	public bool ContainShopNo(int shop_no)

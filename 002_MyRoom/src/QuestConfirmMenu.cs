@@ -28,7 +28,7 @@ public class QuestConfirmMenu : UiPanelControl
 
 	private ConfirmType m_confirmType = ConfirmType.ACCEPT;
 	private QuestElement m_questElement = null;
-	private QuestUtilInfo.OrderCategory m_category = QuestUtilInfo.OrderCategory.UNKNOWN;
+	private QuestUtilInfo.OrderCategory m_category = QuestUtilInfo.OrderCategory.NO_ORDER;
 	private QuestAcceptInfo? m_acceptQuestInfo = null;
 	private InventoryListResponsePacket.Bag[] m_bag = null;
 	private EquipListResponsePacket m_eqinfo = null;

@@ -57,9 +57,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 			}
 			return text;
 		}
-		// NONE passes null accept info and null bag data, so progress-free condition text is
+		// NO_ORDER passes null accept info and null bag data, so progress-free condition text is
 		// shown.
-		if (_category == QuestUtilInfo.OrderCategory.NONE)
+		if (_category == QuestUtilInfo.OrderCategory.NO_ORDER)
 		{
 			text += GetDefeatMobString(_questElement, null);
 			text += GetCollectItemString(_questElement, null, null);

@@ -89,7 +89,7 @@ namespace Game.UI.QuestMenu
                 Title = children[0].QuestElement.genre;
             }
             // 未受注
-            else if (orderCategory == QuestUtilInfo.OrderCategory.EMPTY_ORDER)
+            else if (orderCategory == QuestUtilInfo.OrderCategory.NO_ORDER)
             {
                 Title = StringTable.GetStringTable(StringTable.TableData.OK_QUEST_SEE_EXECUTING_EVENT);
             }
