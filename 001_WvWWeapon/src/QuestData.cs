@@ -59,7 +59,7 @@ public class QuestData
 			element.rewardShopCoin = dis.readInt();
 			element.rewardGachaTicket = dis.readInt();
 			element.isWorldBossQuest = dis.readBool();
-			element.endDateTime = dis.readFloat();
+			element.endDateTime = ReadDate(dis.readUtf8Len1(), DateTime.MaxValue);
 			element.graid_capacity = dis.readInt();
 			element.isGldQuest = dis.readBool();
 			element.special_defeat_field_no = dis.readInt();
@@ -74,7 +74,7 @@ public class QuestData
 			element.expMagnification = dis.readFloat();
 			element.jexpMagnification = dis.readFloat();
 			element.moneyMagnification = dis.readFloat();
-			element.startDateTime = dis.readFloat();
+			element.startDateTime = ReadDate(dis.readUtf8Len1(), DateTime.MinValue);
 			element.trig_item_id = dis.readInt();
 			element.graid_next_quest = dis.readInt();
 			element.world_start_num = dis.readInt();
@@ -98,8 +98,8 @@ public class QuestData
 			element.rewardItem3.num = dis.readInt();
 			element.rewardItem3.rate = dis.readFloat();
 			element.disp_flg = dis.readBool();
-			element.dispStartDate = dis.readUtf8Len1();
-			element.dispEndDate = dis.readUtf8Len1();
+			element.dispStartDate = ReadDate(dis.readUtf8Len1(), DateTime.MinValue);
+			element.dispEndDate = ReadDate(dis.readUtf8Len1(), DateTime.MaxValue);
 			element.isDailyQuest = dis.readBool();
 			element.isTimeLimitSet = dis.readBool();
 			element.graid_max_lv = dis.readInt();
@@ -156,6 +156,16 @@ public class QuestData
 			element.shop_no = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A period bound written "yyyy/MM/dd HH:mm:ss"; an empty or unreadable one leaves the period
+	/// open on that side.
+	/// </summary>
+	static DateTime ReadDate(string text, DateTime open)
+	{
+		DateTime date;
+		return DateTime.TryParseExact(text, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : open;
 	}
 
 	public QuestElement find(int quest_id)

@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// One row of QuestData: a quest, its targets (monsters to defeat, items to collect), who gives
 /// it, its rewards and when it can be taken.
@@ -56,7 +58,7 @@ public class QuestElement
 	public int rewardShopCoin;
 	public int rewardGachaTicket;
 	public bool isWorldBossQuest;
-	public float endDateTime;
+	public DateTime endDateTime = DateTime.MaxValue;
 	public int graid_capacity;
 	public bool isGldQuest;
 	public int special_defeat_field_no;
@@ -71,7 +73,7 @@ public class QuestElement
 	public float expMagnification;
 	public float jexpMagnification;
 	public float moneyMagnification;
-	public float startDateTime;
+	public DateTime startDateTime = DateTime.MinValue;
 	public int trig_item_id;
 	public int graid_next_quest;
 	public int world_start_num;
@@ -87,8 +89,8 @@ public class QuestElement
 	public QuestRewardItemInfo rewardItem2;
 	public QuestRewardItemInfo rewardItem3;
 	public bool disp_flg;
-	public string dispStartDate;
-	public string dispEndDate;
+	public DateTime dispStartDate = DateTime.MinValue;
+	public DateTime dispEndDate = DateTime.MaxValue;
 	public bool isDailyQuest;
 	public bool isTimeLimitSet;
 	public int graid_max_lv;
