@@ -177,6 +177,21 @@ public class QuestData
 		return Array.Find(elements, element => element.quest_id == quest_id);
 	}
 
+	/// <summary>
+	/// The rows in table order, for the quest menus that walk every quest.
+	/// </summary>
+	public IEnumerator<QuestElement> GetEnumerator()
+	{
+		if (elements == null)
+		{
+			yield break;
+		}
+		foreach (QuestElement element in elements)
+		{
+			yield return element;
+		}
+	}
+
 	public QuestElement Find(Predicate<QuestElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

@@ -34,12 +34,30 @@ public class QuestGroupData
 			dis.seekElementAt(i);
 			QuestGroupElement element = elements[i] = new QuestGroupElement();
 			element.questID = dis.readInt();
+			element.group_no = dis.readInt();
 			element.isWorldQuest = dis.readBool();
 			element.isWorldBossQuest = dis.readBool();
 			element.isGuerrillaRaidQuest = dis.readBool();
 			element.isItemUseQuest = dis.readBool();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Every quest of the quest's group, the quest among them; null when it is in no group.
+	/// </summary>
+	public QuestGroupElement[] findSameGroupListFromQuestID(int quest_id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		QuestGroupElement own = Array.Find(elements, element => element.questID == quest_id);
+		if (own == null || own.group_no == 0)
+		{
+			return null;
+		}
+		return Array.FindAll(elements, element => element.group_no == own.group_no);
 	}
 
 	public void Dispose()
