@@ -79,4 +79,20 @@ public class ItemTests
 			UnityEngine.Object.DestroyImmediate(go);
 		}
 	}
+
+	[Fact]
+	public void ItemDescriptionListsEachRandomStatusByNameAndSkipsZeroes()
+	{
+		var statuses = new[]
+		{
+			new InventoryListResponsePacket.AdditionalStatus_New { status_type = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_STR, status_value = 5 },
+			new InventoryListResponsePacket.AdditionalStatus_New { status_type = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_HP, status_value = 0 },
+			new InventoryListResponsePacket.AdditionalStatus_New { status_type = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEF, status_value = -3 },
+		};
+		string str = StringTable.GetStringTable((StringTable.TableData)1282);
+		string def = StringTable.GetStringTable((StringTable.TableData)1289);
+
+		Assert.Equal("+" + str + "+5%<br><br>+" + def + "-3%<br><br>", ItemDescription.SetRandomStatusDesc(statuses));
+		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
+	}
 }

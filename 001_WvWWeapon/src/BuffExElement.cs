@@ -22,4 +22,12 @@ public class BuffExElement
 	public int effect_value;
 	/// <summary>Seconds.</summary>
 	public int effect_time;
+
+	/// <summary>
+	/// The effect as the skill description lists it: its type and value.
+	/// </summary>
+	public string GetStringEffect()
+	{
+		return ((BuffExEffectType)effect_type).ToString() + effect_value;
+	}
 }

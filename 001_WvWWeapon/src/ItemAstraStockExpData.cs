@@ -48,6 +48,20 @@ public class ItemAstraStockExpData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>
+	/// Stocked exp as a whole percentage of the row's exp_max for the item level, rounded down;
+	/// 0 when the level has no row.
+	/// </summary>
+	public int GetStockExpPercent(int itemLv, int exp)
+	{
+		ItemAstraStockExpElement element = find(itemLv);
+		if (element == null || element.exp_max <= 0)
+		{
+			return 0;
+		}
+		return (int)((long)exp * 100 / element.exp_max);
+	}
+
 	public ItemAstraStockExpElement Find(Predicate<ItemAstraStockExpElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

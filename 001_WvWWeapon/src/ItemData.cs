@@ -206,6 +206,15 @@ public class ItemData
 			element.item_id = dis.readInt();
 			element.needPoint = dis.readInt();
 			element.create_furniture_id = dis.readInt();
+			element.isTimeLimited = dis.readBool();
+			element.isRestricted = dis.readBool();
+			element.isRareFrame = dis.readBool();
+			element.isEventFrame = dis.readBool();
+			element.equipJobIds = new int[dis.readByte()];
+			for (int j = 0; j < element.equipJobIds.Length; j++)
+			{
+				element.equipJobIds[j] = dis.readInt();
+			}
 		}
 		return true;
 	}

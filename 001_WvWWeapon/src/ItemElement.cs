@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// One row of ItemData.
 /// </summary>
@@ -147,4 +149,31 @@ public class ItemElement : ItemElementBase
 	public int item_id;
 	public int needPoint;
 	public int create_furniture_id;
+	/// <summary>Usable for a limited time after it is got (ITEM_LIMIT_SECONDS).</summary>
+	public bool isTimeLimited;
+	public bool isRestricted;
+	/// <summary>Shown in the rare or the event icon frame.</summary>
+	public bool isRareFrame;
+	public bool isEventFrame;
+	/// <summary>The jobs that can equip the item.</summary>
+	public int[] equipJobIds = new int[0];
+
+	public List<int> GetEquipJobID()
+	{
+		return new List<int>(equipJobIds);
+	}
+
+	/// <summary>
+	/// The item's fixed-element row, or null when its element is not fixed.
+	/// </summary>
+	public ItemElementFixEquipElement GetElementFixEquipElement()
+	{
+		ItemElementFixEquipData data = GlobalResources.GLOBAL_RESOURCES.itemElementFixEquipData;
+		return data != null ? data.find(itemNo) : null;
+	}
+
+	public bool IsElementFixEquip()
+	{
+		return GetElementFixEquipElement() != null;
+	}
 }

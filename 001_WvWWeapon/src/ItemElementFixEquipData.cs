@@ -34,8 +34,22 @@ public class ItemElementFixEquipData
 			dis.seekElementAt(i);
 			ItemElementFixEquipElement element = elements[i] = new ItemElementFixEquipElement();
 			element.id = dis.readInt();
+			element.element_type = dis.readInt();
+			element.element_icon_path = dis.readUtf8Len1();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The fixed-element row of an item, keyed by item number; null when the item has none.
+	/// </summary>
+	public ItemElementFixEquipElement find(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
 	}
 
 	public void Dispose()

@@ -45,7 +45,11 @@ public class SkillItemData
 			element.unique_flg = dis.readBool();
 			element.trigger = dis.readInt();
 			element.limitLv = dis.readInt();
-			element.precondition_skill_item_no = dis.readInt();
+			element.precondition_skill_item_no = new int[dis.readByte()];
+			for (int j = 0; j < element.precondition_skill_item_no.Length; j++)
+			{
+				element.precondition_skill_item_no[j] = dis.readInt();
+			}
 			element.costPoint = dis.readInt();
 			element.charge0_normal_skill_id = dis.readInt();
 			element.IsDefaultSKill = dis.readBool();
@@ -56,8 +60,16 @@ public class SkillItemData
 			element.IsActiveSkill = dis.readBool();
 			element.isMasterRegist = dis.readBool();
 			element.branchType = dis.readInt();
-			element.usedWeapons = dis.readInt();
-			element.usedDualType = dis.readInt();
+			element.usedWeapons = new int[dis.readByte()];
+			for (int j = 0; j < element.usedWeapons.Length; j++)
+			{
+				element.usedWeapons[j] = dis.readInt();
+			}
+			element.usedDualType = new int[dis.readByte()];
+			for (int j = 0; j < element.usedDualType.Length; j++)
+			{
+				element.usedDualType[j] = dis.readInt();
+			}
 			element.charge0_jumpping_skill_id = dis.readInt();
 			element.charge0_riding_skill_id = dis.readInt();
 			element.charge1_normal_skill_id = dis.readInt();

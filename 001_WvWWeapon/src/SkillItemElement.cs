@@ -49,7 +49,7 @@ public class SkillItemElement
 	public bool unique_flg;
 	public int trigger;
 	public int limitLv;
-	public int precondition_skill_item_no;
+	public int[] precondition_skill_item_no = new int[0];
 	public int costPoint;
 	public int charge0_normal_skill_id;
 	public bool IsDefaultSKill;
@@ -60,8 +60,8 @@ public class SkillItemElement
 	public bool IsActiveSkill;
 	public bool isMasterRegist;
 	public int branchType;
-	public int usedWeapons;
-	public int usedDualType;
+	public int[] usedWeapons = new int[0];
+	public int[] usedDualType = new int[0];
 	public int charge0_jumpping_skill_id;
 	public int charge0_riding_skill_id;
 	public int charge1_normal_skill_id;

@@ -35,6 +35,13 @@ public class StatusUpDefsData
 			StatusUpDefsElement element = elements[i] = new StatusUpDefsElement();
 			element.id = dis.readInt();
 			element.shortname = dis.readUtf8Len1();
+			element.Hp = dis.readInt();
+			element.Sp = dis.readInt();
+			element.Str = dis.readInt();
+			element.Vit = dis.readInt();
+			element.Int = dis.readInt();
+			element.Men = dis.readInt();
+			element.Dex = dis.readInt();
 		}
 		return true;
 	}

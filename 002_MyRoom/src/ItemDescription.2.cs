@@ -24,12 +24,12 @@ public static partial class ItemDescription
         string desc = info.desc;
         bool iconcheck = true;
 
-        if (IsRestrictedItem(item_ele))
+        if (item_ele.isRestricted)
         {
             desc = string.Concat(desc, Module.gxm<string>(2893758638), StringTable.Get((StringTable.TableData)288), Module.gxm<string>(861405205));
         }
 
-        if (item_ele.dualEquip)
+        if (item_ele.dualEquip != 0)
         {
             desc = string.Concat(desc, StringTable.Get((StringTable.TableData)268), Module.gxp<string>(2698527721));
         }
@@ -58,7 +58,7 @@ public static partial class ItemDescription
         string job_format = StringTable.Get((StringTable.TableData)269);
         string separator = StringTable.Get((StringTable.TableData)9);
 
-        List<int> alljob_list = GetJobList(item_ele);
+        List<int> alljob_list = item_ele.GetEquipJobID();
 
         foreach (int tar_job in alljob_list)
         {
@@ -91,9 +91,8 @@ public static partial class ItemDescription
             }
         }
 
-        // The player's job is matched against the equippable list, not the display list above, so
-        // the shown jobs and the usable-icon result can differ.
-        List<int> can_jobs = GetEquipJobList(item_ele);
+        // The player's job is matched against the same equippable list that is shown above.
+        List<int> can_jobs = alljob_list;
 
         JobElement jEle;
 
@@ -132,7 +131,7 @@ public static partial class ItemDescription
             iconcheck = false;
         }
 
-        byte gender = item_ele.gender;
+        int gender = item_ele.gender;
         if (gender == 1)
         {
             desc = string.Concat(desc, string.Format(Module.gxo<string>(3485554779), StringTable.Get((StringTable.TableData)234), StringTable.Get((StringTable.TableData)235)));
@@ -142,7 +141,7 @@ public static partial class ItemDescription
             desc = string.Concat(desc, string.Format(Module.gxo<string>(3485554779), StringTable.Get((StringTable.TableData)234), StringTable.Get((StringTable.TableData)236)));
         }
 
-        byte item_kind = item_ele.itemKind;
+        int item_kind = item_ele.itemKind;
         switch (item_kind)
         {
             case 1:
@@ -189,7 +188,7 @@ public static partial class ItemDescription
                 desc = string.Concat(desc, string.Format(Module.gxm<string>(2165166210), StringTable.Get((StringTable.TableData)220), StringTable.Get((StringTable.TableData)223)));
                 // findById is dereferenced directly, so an itemsubKind missing from
                 // weaponCategoryData throws here.
-                desc = string.Concat(desc, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.findById(item_ele.itemsubKind).weaponCategoryName, Module.gxn<string>(4258195577));
+                desc = string.Concat(desc, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(item_ele.itemsubKind).weaponCategoryName, Module.gxn<string>(4258195577));
                 break;
 
             case 7:
@@ -239,7 +238,7 @@ public static partial class ItemDescription
             }
         }
 
-        if (IsWeapon(item_ele))
+        if (item_ele.isWeapon)
         {
             string wep_type_name = string.Empty;
 
@@ -247,14 +246,14 @@ public static partial class ItemDescription
             // exist in wepTypeData or the next line throws.
             if (bag.uneven_reduce != 1)
             {
-                WeaponTypeElement wep_type = GlobalResources.GLOBAL_RESOURCES.wepTypeData.findById(bag.uneven_reduce);
+                WeaponTypeElement wep_type = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(bag.uneven_reduce);
                 wep_type_name = wep_type.name;
             }
 
             // upg_cnt is only set for kinds 2 and 3 with a description, so other weapons show 0.
             info.name = string.Format(Module.gxn<string>(502266743), item_ele.jpName, wep_type_name, upg_cnt);
         }
-        else if (IsEquipment(item_ele) && !IsCostume(item_ele) && !IsAccessory(item_ele))
+        else if (item_ele.isEquipItem && !IsCostume(item_ele) && !item_ele.isAccessory)
         {
             info.name = string.Format(Module.gxn<string>(2816633483), item_ele.jpName, upg_cnt);
         }
@@ -270,7 +269,7 @@ public static partial class ItemDescription
 
             if (race != null)
             {
-                info.raceType = race.id;
+                info.raceType = (byte)race.id;
                 desc = string.Concat(new string[] { desc, StringTable.Get((StringTable.TableData)274), Module.gxn<string>(4002870675), race.name, Module.gxl<string>(636078490) });
             }
         }
@@ -324,7 +323,7 @@ public static partial class ItemDescription
                     // Types with zero or negative totals are omitted from the list.
                     if (up_point > 0)
                     {
-                        info_list = string.Concat(new object[] { info_list, CommonUtil.GetStatusUpTypeName(up_type), up_point, Module.gxo<string>(302946032) });
+                        info_list = string.Concat(new object[] { info_list, StatusUpDefsElement.GetStateName(up_type), up_point, Module.gxo<string>(302946032) });
                     }
                 }
 
@@ -373,17 +372,17 @@ public static partial class ItemDescription
 
         // A fixed-equipment definition sets the default element; otherwise it falls back to the
         // level-1 form of the instance element, which stays default when no description was given.
-        ItemElementFixEquipElement fix_equip = GetFixEquipElement(item_ele);
+        ItemElementFixEquipElement fix_equip = item_ele.GetElementFixEquipElement();
         if (fix_equip != null)
         {
-            info.defaultAttribute = GetDefaultAttribute(fix_equip);
+            info.defaultAttribute = fix_equip.GetElementType();
         }
         else
         {
             info.defaultAttribute = CommonUtil.GetElementLevel1(attribute);
         }
 
-        if (IsRareFrameItem(item_ele) || IsEventFrameItem(item_ele))
+        if (item_ele.isRareFrame || item_ele.isEventFrame)
         {
             info.iconwakuName = Module.gxl<string>(3489367854);
         }
@@ -394,11 +393,11 @@ public static partial class ItemDescription
 
         // Weapons and non-costume, non-accessory equipment show their item level as rank;
         // everything else shows rank 0.
-        if (IsWeapon(item_ele))
+        if (item_ele.isWeapon)
         {
             info.itemRank = item_ele.itemLv;
         }
-        else if (!IsEquipment(item_ele) || IsCostume(item_ele) || IsAccessory(item_ele))
+        else if (!item_ele.isEquipItem || IsCostume(item_ele) || item_ele.isAccessory)
         {
             info.itemRank = 0;
         }
@@ -423,7 +422,7 @@ public static partial class ItemDescription
                 if (slot_buff != null)
                 {
                     // Slot numbers are shown one-based, so the first slot reads as 1.
-                    info.desc = string.Concat(info.desc, string.Format(Module.gxn<string>(3995813401), StringTable.Get((StringTable.TableData)266), slot_no + 1, string.Format(Module.gxl<string>(3254817196), slot_item.jpName, GetSlotBuffText(slot_buff))));
+                    info.desc = string.Concat(info.desc, string.Format(Module.gxn<string>(3995813401), StringTable.Get((StringTable.TableData)266), slot_no + 1, string.Format(Module.gxl<string>(3254817196), slot_item.jpName, slot_buff.buff_info_text)));
                 }
             }
         }

@@ -31,52 +31,40 @@ public static partial class ItemDescription
 
                 switch (status.status_type)
                 {
-                    case InventoryListResponsePacket.RandomStatusType.SPD:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_SPEED) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MIN_ATK:
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MAX_ATK:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1287) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.HP:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_HP) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MIN_MATK:
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MAX_MATK:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1288) + paramName;
                         break;
-
-
-                    case InventoryListResponsePacket.RandomStatusType.HIT:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_HIT) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEF:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1289) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.AVOID:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_AVOID) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MDEF:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1290) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.BLOCK:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_BLOCK) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_STR:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1282) + paramName;
                         break;
-
-
-                    case InventoryListResponsePacket.RandomStatusType.MEL_POWER:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DMG_MELEE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_VIT:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1284) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.MEL_DEF:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DEF_MELEE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_INT:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1283) + paramName;
                         break;
-
-
-                    case InventoryListResponsePacket.RandomStatusType.REN_POWER:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DMG_RANGE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MEN:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1285) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.REN_DEF:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_DEF_RANGE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEX:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1286) + paramName;
                         break;
-
-
-                    case InventoryListResponsePacket.RandomStatusType.MEL_CRITICAL:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_MELEE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_HP:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1307) + paramName;
                         break;
-                    case InventoryListResponsePacket.RandomStatusType.REN_CRITICAL:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_RANGE) + paramName;
-                        break;
-                    case InventoryListResponsePacket.RandomStatusType.MEL_CRITICAL_DMG:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_DMG_MELEE) + paramName;
-                        break;
-                    case InventoryListResponsePacket.RandomStatusType.REN_CRITICAL_DMG:
-                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_CRIT_DMG_RANGE) + paramName;
+                    case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_SP:
+                        paramName = StringTable.GetStringTable((StringTable.TableData)1308) + paramName;
                         break;
                     // An unlisted type keeps only the possible "+" with no name, and its value is
                     // still written.

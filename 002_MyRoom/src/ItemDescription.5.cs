@@ -37,7 +37,7 @@ public static partial class ItemDescription
         {
             // Not a trade master gives a limit of 3; a trade master with isTrade == 1 gives 2; any
             // other trade master gives 1.
-            int tradeLimit = itemElement.isTradeMaster ? (itemElement.isTrade == 1 ? 2 : 1) : 3;
+            int tradeLimit = itemElement.isTradeMaster ? (itemElement.isTrade ? 2 : 1) : 3;
             // At or below the limit the limit text is shown; above it the bag's own state text is
             // shown instead. A value of 1 adds nothing on either path.
             if (bag.tradeState <= tradeLimit)
@@ -75,7 +75,7 @@ public static partial class ItemDescription
             description = description + "" + StringTable.GetStringTable(StringTable.TableData.ELEMENT_FIX_EQUIP_TEXT) + "";
         }
 
-        if (itemElement.dualEquip)
+        if (itemElement.dualEquip != 0)
         {
             description = description + StringTable.GetStringTable(StringTable.TableData.DUAL_EQUIP_TEXT) + "";
         }
@@ -146,7 +146,7 @@ public static partial class ItemDescription
             description = description + weaponCategoryData.find(itemElement.itemsubKind).weaponCategoryName + "";
         }
 
-        byte gender = itemElement.gender;
+        int gender = itemElement.gender;
         if (gender == 1)
         {
             description += string.Format("", StringTable.GetStringTable(StringTable.TableData.EQUIP_GENDER), StringTable.GetStringTable(StringTable.TableData.EQUIP_GENDER_1));
@@ -256,6 +256,19 @@ public static partial class ItemDescription
         }
 
         return description;
+    }
+
+    public struct EQItemDesc {
+        public string desc;
+        public string param;
+        public int upg_cnt;
+        public ElementType attribute;
+        public string attName;
+        public string attIconName;
+        public int slotCap;
+        public int slotCnt;
+        public List<int> slotInfo;
+        public int exp_per;
     }
 
     public partial struct ItemDescInfo

@@ -27,7 +27,7 @@ public static partial class ItemDescription
             slotInfo = new List<int>();
             exp_per = 0;
             arosalCount = null;
-            raceType = (byte)CharacterClass.NONE;
+            raceType = 0;
         }
 
         /// <summary>
@@ -65,13 +65,13 @@ public static partial class ItemDescription
             yield return GameSystem.inst.StartCoroutine( 
                 ItemDescription.SetWeaponDesc (
                     (EQItemDesc desc) => _eq_desc = desc, 
-                    bag.itemUniqueNo, 
                     bag.itemNo,
-                    compareItemNo,
+                    bag.itemUniqueNo, 
                     bag.uneven_reduce,
                     isAuctionItem,
-                    isShopBuyWindow,
                     isEquipWindow,
+                    isShopBuyWindow,
+                    compareItemNo,
                     bag.arousal_count == null ? (byte)0 : bag.arousal_count.Value
                     )
                 );
@@ -92,12 +92,12 @@ public static partial class ItemDescription
             yield return GameSystem.inst.StartCoroutine( 
                 ItemDescription.SetArmorDesc (
                     (EQItemDesc desc) => _eq_desc = desc, 
-                    bag.itemUniqueNo, 
                     bag.itemNo,
-                    compareItemNo,
+                    bag.itemUniqueNo, 
                     isAuctionItem,
-                    isShopBuyWindow,
                     isEquipWindow,
+                    isShopBuyWindow,
+                    compareItemNo,
                     bag.arousal_count == null ? (byte)0 : bag.arousal_count.Value
                     )
                 );

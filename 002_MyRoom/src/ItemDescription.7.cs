@@ -15,7 +15,7 @@ public static partial class ItemDescription {
     /// </summary>
     static IEnumerator SetArmorDesc(System.Action<EQItemDesc> dst, int itemNo, long item_uid, bool isAuctionItem, bool isEquipWindow, bool isShopBuyWindow, int compareItemNo = 0, byte arousalCount = 0) {
         ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
-        ItemInfoWeaponResponsePacket selectItem = null;
+        ItemInfoClothingResponsePacket selectItem = null;
 
         if (item_uid != 0) {
             if (isAuctionItem) {
@@ -25,11 +25,11 @@ public static partial class ItemDescription {
             }
         }
 
-        // Only a weapon-info response whose inUniqueNo equals item_uid is taken, so replies for
+        // Only a clothing-info response whose inUniqueNo equals item_uid is taken, so replies for
         // other items are ignored.
         PacketRecieveHandler evGetProduct = (_packetType, _packet) => {
-            if (_packet is ItemInfoWeaponResponsePacket && ((ItemInfoWeaponResponsePacket)_packet).inUniqueNo == item_uid) {
-                selectItem = (ItemInfoWeaponResponsePacket)_packet;
+            if (_packet is ItemInfoClothingResponsePacket && ((ItemInfoClothingResponsePacket)_packet).inUniqueNo == item_uid) {
+                selectItem = (ItemInfoClothingResponsePacket)_packet;
             }
         };
         NetManager.inst.packetRecieveEvent += evGetProduct;

@@ -4,18 +4,6 @@ using System.Text;
 
 public static partial class ItemDescription
 {
-    public struct EQItemDesc {
-        public string desc;
-        public string param;
-        public int upg_cnt;
-        public ElementType attribute;
-        public string attName;
-        public string attIconName;
-        public int slotCap;
-        public int slotCnt;
-        public List<int> slotInfo;
-        public int exp_per;
-    }
     /// <summary>
     /// Coroutine that yields EQItemDesc values directly rather than calling dst; the first yield
     /// describes the chosen item, then one per equipped slot for text, then one per slot for

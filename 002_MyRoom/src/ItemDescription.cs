@@ -149,8 +149,7 @@ public static partial class ItemDescription
     {
         var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
 
-        // The weapon info returned here and changed through ItemtDesc_LvExp is copied into
-        // wepInfoEx below; if it is a struct, those are separate copies.
+        // The weapon info is a packet object, so wepInfoEx below is the same object as wipInfo.
         var wipInfo = GetWeaponInfo();
         wipInfo.inUniqueNo = itemInfo.itemUniqueNo;
 
@@ -237,7 +236,7 @@ public static partial class ItemDescription
         {
             // 武器の場合
 
-            var itemInfo = GetItemInfo(bag);
+            var itemInfo = new FullItemInfo(bag);
 
             var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.item_no);
 
@@ -273,7 +272,7 @@ public static partial class ItemDescription
         {
             // 防具の場合
 
-            var itemInfo = GetItemInfo(bag);
+            var itemInfo = new FullItemInfo(bag);
 
             var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.item_no);
 
@@ -330,7 +329,7 @@ public static partial class ItemDescription
 
         System.Nullable<EQItemDesc> eq_desc = null;
 
-        if (IsWeapon(item))
+        if (item.isWeapon)
         {
             var wepinfo = GetWeaponInfo();
             wepinfo.inUniqueNo = item_info.item_uid;
@@ -355,7 +354,7 @@ public static partial class ItemDescription
 
             SetWeaponDescImpl(x => eq_desc = x, wepinfoEx, item, item_info.uneven_reduce, null, null, item_info.arousal_count ?? 0);
         }
-        else if (IsArmor(item))
+        else if (item.isArmor)
         {
             var arminfo = GetArmorInfo();
             arminfo.inUniqueNo = item_info.item_uid;
@@ -391,7 +390,7 @@ public static partial class ItemDescription
         status.owner_player_no = item_info.released_character_no;
         // Only status entries with IDs 5 to 8 are kept as status-up info; the same filter is used
         // in every path.
-        status.statusup_infoS = System.Array.FindAll(itemStatusList.infoS, p => p.weapon_status_id >= 5 && p.weapon_status_id <= 8);
+        status.statusup_infoS = System.Array.FindAll(itemStatusList.infoS, p => p.statusup_no >= 5 && p.statusup_no <= 8);
 
         int registItemNo = 0;
         // An empty buff array and registered item 0 mean no element countdown and no
@@ -432,7 +431,7 @@ public static partial class ItemDescription
         var itemStatus = new GetItemStatusResponse();
         itemStatus.item_uid = bag.itemUniqueNo;
         itemStatus.owner_player_no = bag.released_character_no;
-        itemStatus.statusup_infoS = System.Array.FindAll(itemStatusList.infoS, p => p.weapon_status_id >= 5 && p.weapon_status_id <= 8);
+        itemStatus.statusup_infoS = System.Array.FindAll(itemStatusList.infoS, p => p.statusup_no >= 5 && p.statusup_no <= 8);
 
         // ランダム値の描画.
         itemStatus.arosal_count = bag.arousal_count ?? 0;
@@ -462,7 +461,7 @@ public static partial class ItemDescription
         // info
         string desc = string.Empty;
 
-        int copyPaperItemNo = GlobalResources.GLOBAL_RESOURCES.constData.GetInt(GameConstants.COLLECT_BOOK_COPY_PAPER_ITEM_ID) ?? 0;
+        int copyPaperItemNo = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.COLLECT_BOOK_COPY_PAPER_ITEM_ID) ?? 0;
         // A copy item shows its own description plus the name of the item registered to it; level
         // is appended only for weapons or armor that are not accessories.
         if (copyPaperItemNo == bag.itemNo)
@@ -474,7 +473,7 @@ public static partial class ItemDescription
             if (registItem != null)
             {
                 string lvText;
-                if ((IsWeapon(registItem) || IsArmor(registItem)) && !IsAccessory(registItem))
+                if ((registItem.isWeapon || registItem.isArmor) && !registItem.isAccessory)
                 {
                     lvText = string.Format(" Lv{0}", registItem.itemLv);
                 }
@@ -486,10 +485,10 @@ public static partial class ItemDescription
                 desc = CombineDesc(desc, "\n" + (GetItemDescText(item) + ("\n" + registItem.jpName + lvText + string.Empty)));
             }
         }
-        else if (IsTimeLimited(item))
+        else if (item.isTimeLimited)
         {
             // 有効期限
-            int? limitSeconds = GlobalResources.GLOBAL_RESOURCES.constData.GetInt("ITEM_LIMIT_SECONDS");
+            int? limitSeconds = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry("ITEM_LIMIT_SECONDS");
             // Without the ITEM_LIMIT_SECONDS constant the limit falls back to 30 days in seconds.
             if (!limitSeconds.HasValue)
             {
@@ -522,7 +521,7 @@ public static partial class ItemDescription
         nowDesc = descInfo.desc;
 
         // -------------------------------
-        if (IsWeapon(item) || (IsArmor(item) && !IsAccessory(item) && !IsCostume(item)))
+        if (item.isWeapon || (item.isArmor && !item.isAccessory && !IsCostume(item)))
         {
             if (descInfo.attribute != ElementType.None)
             {
@@ -592,5 +591,68 @@ public static partial class ItemDescription
         }
 
         return descInfo;
+    }
+
+    // -----------------------------------------------------
+
+    /// <summary>
+    /// An empty weapon packet, filled in by the caller from the bag or full item info.
+    /// </summary>
+    private static ItemInfoWeaponResponsePacket GetWeaponInfo()
+    {
+        var info = new ItemInfoWeaponResponsePacket();
+        info.slot_item_no = new int[0];
+        return info;
+    }
+
+    /// <summary>
+    /// An empty clothing packet, filled in by the caller from the bag or full item info.
+    /// </summary>
+    private static ItemInfoClothingResponsePacket GetArmorInfo()
+    {
+        var info = new ItemInfoClothingResponsePacket();
+        info.slot_item_no = new int[0];
+        return info;
+    }
+
+    /// <summary>
+    /// Sets the build exp that the level progress is computed from.
+    /// </summary>
+    private static void ItemtDesc_LvExp(ItemInfoWeaponResponsePacket info, int exp)
+    {
+        info.Exp = exp;
+    }
+
+    private static void ItemtDesc_LvExp(ItemInfoClothingResponsePacket info, int exp)
+    {
+        info.Exp = exp;
+    }
+
+    /// <summary>
+    /// Appends a part to the description; a null or empty part leaves it unchanged.
+    /// </summary>
+    private static string CombineDesc(string desc, string add)
+    {
+        if (string.IsNullOrEmpty(add))
+        {
+            return desc;
+        }
+        return desc + add;
+    }
+
+    /// <summary>
+    /// The item's own description text from the item table.
+    /// </summary>
+    private static string GetItemDescText(ItemElement item)
+    {
+        return item.jpDescription ?? string.Empty;
+    }
+
+    /// <summary>
+    /// Costume (avatar) items show no element line and no level.
+    /// </summary>
+    private static bool IsCostume(ItemElement item)
+    {
+        return item.isAvatar;
     }
 }
