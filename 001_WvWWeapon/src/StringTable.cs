@@ -186,6 +186,10 @@ public static class StringTable
 
 	public static string RetryUI1 { get { return StringTableGetValue("RetryUI1"); } }
 
+	/// <summary>AC ショップの確認とコイン不足の窓のプレハブ.</summary>
+	public const string UI_COMMON_SET_M_ACSHOP_CONFIRM_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopOKWindow";
+	public const string UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopMoneyLessWindow";
+
 	public static string SystemUI0 { get { return StringTableGetValue("SystemUI0"); } }
 
 	public static string SystemUI1 { get { return StringTableGetValue("SystemUI1"); } }

@@ -30,7 +30,7 @@ public class ACShopMoneyLessWindow : UiPanelControl
     /// </summary>
     public static ACShopMoneyLessWindow Create(System.Action<bool> dst)
     {
-        var go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, StringTable.UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW, isCamRayEnable:true);
+        var go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, StringTable.UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW);
         var instance = go.GetComponent<ACShopMoneyLessWindow>();
         instance.ResultFunc = dst;
         return instance;

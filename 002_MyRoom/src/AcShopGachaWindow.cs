@@ -161,7 +161,9 @@ public class AcShopGachaWindow : UiPanelControl
 		{
 			GachaPurchaseInfo purchase = null;
 			CommonUtilBase.CreateConnectDialog();
+			AcShopManager.Inst.IsTarnedFreeGacha = true;
 			yield return GachaWindowManager.PurchaseExec(info => purchase = info, m_Info.gacha_id, button._GachaSet, "free", this);
+			AcShopManager.Inst.IsTarnedFreeGacha = false;
 			CommonUtilBase.DeleteConnectDialog();
 			if (purchase.GetPurchaseResult() == GachaPurchaseInfo.PurchaseResult.PurchaseOk)
 			{

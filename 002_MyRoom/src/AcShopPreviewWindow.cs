@@ -142,7 +142,7 @@ public class AcShopPreviewWindow : UiPanelControl
 			if( m_PlayerInfos.Length > 0 )
 			{
 				m_SelectPlayerInfoIdx = 0;
-				m_PreviewCtrl.BaseAvatar = AcShopManager.GetAvatarDisplayFromCharacterInfo( m_PlayerInfos[m_SelectPlayerInfoIdx] );
+				m_PreviewCtrl.BaseAvatar = new AvatarDisplay( m_PlayerInfos[m_SelectPlayerInfoIdx] );
 				m_CharaChangeButtonLabel.text = m_PlayerInfos[m_SelectPlayerInfoIdx].CharaName;
 			}
 			else
@@ -154,7 +154,7 @@ public class AcShopPreviewWindow : UiPanelControl
 		{
 			// CreateDefaultAvatar reads m_SelectSex before it is set on the next line; on first
 			// Init it is still the enum default, Man.
-			m_AvaDisplay = AcShopManager.CreateDefaultAvatar( (int)m_SelectSex );
+			m_AvaDisplay = AvatarUtil.CreateDefaultAvatar( (int)m_SelectSex );
 			m_PreviewCtrl.BaseAvatar = m_AvaDisplay;
 
 			m_IsDefaultAva = true;
@@ -442,7 +442,7 @@ public class AcShopPreviewWindow : UiPanelControl
 		if( selectNo < 0 || m_PlayerInfos.Length <= selectNo )
 			yield break;
 
-		m_PreviewCtrl.BaseAvatar = AcShopManager.GetAvatarDisplayFromCharacterInfo( m_PlayerInfos[selectNo] );
+		m_PreviewCtrl.BaseAvatar = new AvatarDisplay( m_PlayerInfos[selectNo] );
 		m_CharaChangeButtonLabel.text = m_PlayerInfos[selectNo].CharaName;
 
 		// Started as a separate coroutine, so the click lock in OnClickTask is released before
@@ -467,7 +467,7 @@ public class AcShopPreviewWindow : UiPanelControl
 			m_CharaChangeButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)2608);
 		}
 
-		m_AvaDisplay = AcShopManager.CreateDefaultAvatar( (int)m_SelectSex );
+		m_AvaDisplay = AvatarUtil.CreateDefaultAvatar( (int)m_SelectSex );
 		m_PreviewCtrl.BaseAvatar = m_AvaDisplay;
 
 		yield return AvatarSetChange( m_AvatarItemSetSelectNo );

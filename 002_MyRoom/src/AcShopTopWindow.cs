@@ -1005,17 +1005,17 @@ public class AcShopTopWindow : UiPanelControl
 
 			case AcShopImgClass.ImgType.Banner:
 				tmpPath = string.Format(basepath + BANNER_IMG_CACHE_PATH, ACShopWindowManager.LanguageEndCode);
-				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, AcShopManager.Inst.LanguageEndCode, "/acshop/banner/", info.path);
+				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, ACShopWindowManager.LanguageEndCode, "/acshop/banner/", info.path);
 				break;
 
 			case AcShopImgClass.ImgType.Icon:
 				tmpPath = string.Format(basepath + ICON_IMG_CACHE_PATH, ACShopWindowManager.LanguageEndCode);
-				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, AcShopManager.Inst.LanguageEndCode, "/acshop/icon/", info.path);
+				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, ACShopWindowManager.LanguageEndCode, "/acshop/icon/", info.path);
 				break;
 
 			default:
 				tmpPath = string.Format(basepath + CATEGORY_IMG_CACHE_PATH, ACShopWindowManager.LanguageEndCode);
-				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, AcShopManager.Inst.LanguageEndCode, "/acshop/category/", info.path);
+				tmpUri = string.Format("{0}{1}{2}{3}.png", GameConstants.WebResURL, ACShopWindowManager.LanguageEndCode, "/acshop/category/", info.path);
 				break;
 		}
 
@@ -1043,7 +1043,7 @@ public class AcShopTopWindow : UiPanelControl
 			{
 				// Only a successfully downloaded texture is written to the cache, so a failed load
 				// leaves any older cache file in place.
-				AcShopManager.SaveImage(texture, tmpCachePath);
+				PaidShop.PaidShopUtil.SaveImage(texture, tmpCachePath);
 			}
 		}
 

@@ -95,6 +95,13 @@ public partial class CommonUtilBase
 		}
 	}
 
+	/// <summary>言語別の Web リソースのフォルダ名(ロケール名). 言語でないもの(System, None)は英語の物.</summary>
+	public static string GetSuffixOnLocale(LanguageType type)
+	{
+		string code = GetLocaleCode(type);
+		return code.Length > 0 ? code : GetLocaleCode(LanguageType.English);
+	}
+
 	/// <summary>name の名前のオブジェクトを作り、T を付けて返す.</summary>
 	public static T CreateComponentObject<T>(string name) where T : Component
 	{

@@ -54,6 +54,12 @@ public class GachaWindowManager : MonoBehaviour
 
 	public static GachaWindowManager inst;
 
+	/// <summary>
+	/// コイン不足の通知の後に開いたコイン購入ページから戻った時、呼び出し元の窓に送るメッセージ
+	/// (コイン数を取り直す).
+	/// </summary>
+	public readonly string NON_BUY_ERROR_MESSAGE = "GetCoinTask";
+
 	GachaImagesClass[] chacheImagesClass;
 	GachaImagesClass[] gachaImagesClass;
 

@@ -216,6 +216,31 @@ public static class GameConstants
 	/// <summary>Web API のホスト. 設定(環境変数 GAME_WEBAPI_HTTP_HOST / GAME_WEBAPI_HTTPS_HOST)から読む.</summary>
 	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
 	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
+	/// <summary>Web の画像などのリソースのホスト. 設定(環境変数 GAME_WEBRES_HOST)から読み、無ければ Web API のホスト.</summary>
+	public static string WebResURL = System.Environment.GetEnvironmentVariable("GAME_WEBRES_HOST") ?? WebAPIHttpHost;
+	/// <summary>Web API に送る配信元の番号と鍵. 設定(環境変数 GAME_WEBAPI_PLATFORM_CODE / GAME_WEBAPI_DISTRIBUTION_CODE)から読む.</summary>
+	public static string WebAPIPlatformCode = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_PLATFORM_CODE") ?? string.Empty;
+	public static string WebAPIDistributionCode = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_DISTRIBUTION_CODE") ?? string.Empty;
+
+	/// <summary>AC ショップの Web API の答えのキー.</summary>
+	public const string KEY_ACSHOP_MAINTE = "is_maintenance";
+	public const string KEY_PRODUCT_NUM = "product_num";
+	/// <summary>商品一覧の頁の引数 (要求の引数の後ろに頁番号を付ける).</summary>
+	public const string KEY_PRODUCT_PAGE = "&page=";
+	public const string KEY_PRODUCT_ID = "product_id";
+	public const string KEY_PRODUCT_GAME_ID = "game_id";
+	public const string KEY_PRODUCT_CAT_ID = "category";
+	public const string KEY_PRODUCT_ITEM_NAME = "name";
+	public const string KEY_PRODUCT_PRICE = "price";
+	public const string KEY_PRODUCT_CAMPAIGN_FLG = "campaign_flg";
+	public const string KEY_PRODUCT_RECOMMEND_FLG = "recommend_flg";
+	public const string KEY_PROD_TYPE = "product_type";
+	public const string KEY_SUPPLEMENT = "explain1";
+	public const string KEY_SALE_LIMIT = "sale_limit_date";
+	/// <summary>AC ショップの商品のカテゴリ名: ゲーム内購入, コイン購入, まとめ売り.</summary>
+	public const string BUY_GAME = "game";
+	public const string BUY_COIN = "coin";
+	public const string BUNDLE_SALE = "bundle";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";

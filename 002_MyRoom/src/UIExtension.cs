@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shorthands the UI and field code use on engine objects: one axis of a local position or a size,
+/// Shorthands the UI and field code use on engine objects: one axis of a local position, scale or size,
 /// the alpha of a graphic, and components looked up (or added) on an object.
 /// </summary>
 public static class UIExtension
@@ -26,6 +26,20 @@ public static class UIExtension
 		Vector3 pos = transform.localPosition;
 		pos.z = z;
 		transform.localPosition = pos;
+	}
+
+	public static void SetLocalScaleX(this Transform transform, float x)
+	{
+		Vector3 scale = transform.localScale;
+		scale.x = x;
+		transform.localScale = scale;
+	}
+
+	public static void SetLocalScaleY(this Transform transform, float y)
+	{
+		Vector3 scale = transform.localScale;
+		scale.y = y;
+		transform.localScale = scale;
 	}
 
 	public static void AddLocalPosX(this Transform transform, float x)

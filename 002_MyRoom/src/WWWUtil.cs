@@ -13,6 +13,10 @@ using Torrelix.Context;
 /// </summary>
 public class WWWUtil {
 
+	/// <summary>要求の本文の種類を示すヘッダの名前と、JSON の値.</summary>
+	public const string POST_HEADER_CONTENT_TYPE = "Content-Type";
+	public const string POST_HEADER_CONTENT_TYPE_JSON = "application/json";
+
 	/// <summary>
 	/// URLを分割する.
 	/// </summary>

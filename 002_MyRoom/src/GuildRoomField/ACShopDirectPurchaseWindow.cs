@@ -24,7 +24,7 @@ namespace GuildRoomField
 		/// </summary>
 		/// <param name="callback">結果コールバック</param>
 		public static ACShopDirectPurchaseWindow Create(System.Action<GameConstants.WindowResult> callback, ProductSituationCodeType situation, int item_no, int need_amount) {
-			var go = CommonApiBase.CreateUi("ACShopDirectPurchaseWindow", false);
+			var go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ACShopDirectPurchaseWindow");
 			var window = go.GetComponent<ACShopDirectPurchaseWindow>();
 			window.Init(callback, situation, item_no, need_amount);
 			return window;

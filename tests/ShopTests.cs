@@ -1,0 +1,33 @@
+using Xunit;
+
+// The AC shop's product rows as the shop's web API answers them, read through the shop's own
+// product class; and the store stand-in, which answers unpaid.
+[Collection("Engine")]
+public class ShopTests
+{
+	[Fact]
+	public void ProductRowFromTheWebApiIsReadAndBillingStaysUnpaid()
+	{
+		var row = new JSONObject("{\"product_id\":\"12\",\"game_id\":\"3401\",\"category\":\"" + GameConstants.BUY_GAME +
+			"\",\"price\":\"500\",\"campaign_flg\":\"true\",\"sale_limit_date\":\"7\"," +
+			"\"product_contents\":\"[{\\\"item_no\\\":\\\"1\\\"},{\\\"item_no\\\":\\\"2\\\"}]\"}").ToDictionary();
+		var product = new ACShopProductData(row);
+		Assert.Equal(12, product.product_id);
+		Assert.Equal(3401, product.game_id);
+		Assert.Equal(GameConstants.BUY_GAME, product.category);
+		Assert.Equal(500, product.price);
+		Assert.True(product.campaign_flg);
+		Assert.Equal(7, product.sale_limit_date);
+		Assert.Equal(2, product.product_contents.Length);
+
+		// No sale limit: the product sells without end; an unreadable one reads as day 0.
+		var plain = new ACShopProductData(new JSONObject("{\"product_id\":\"13\"}").ToDictionary());
+		Assert.Null(plain.sale_limit_date);
+		Assert.Empty(plain.product_contents);
+		var broken = new ACShopProductData(new JSONObject("{\"sale_limit_date\":\"soon\"}").ToDictionary());
+		Assert.Equal(0, broken.sale_limit_date);
+
+		// The store stand-in answers unpaid: no purchase leaves a receipt to consume.
+		Assert.False(BillingUtil.ExistUnpaidReceipt());
+	}
+}
