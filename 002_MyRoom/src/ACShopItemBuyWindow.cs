@@ -281,9 +281,9 @@ public class ACShopItemBuyWindow : UiPanelControl
                     aCShopBar3.NameLabel.text = current.name;
                     AtlasResources.inst.SetItemSpriteAtlas(aCShopBar3.Icon, COURSE_ICON_NAME);
                     // Course bars get z = -1 so they line up with the item bars.
-                    TransformExtend.SetLocalPosZ(aCShopBar3.transform, -1f);
+                    aCShopBar3.transform.SetLocalPosZ(-1f);
                     m_BarList.Add(aCShopBar3);
-                    m_ScrollBarPanel.AddBar(aCShopBar3.gameObject, this);
+                    m_ScrollBarPanel.AddBar(aCShopBar3.gameObject);
                     // Toggling the object off and on makes the freshly added bar re-run its enable
                     // logic after AddBar has reparented it.
                     aCShopBar3.gameObject.SetActive(false);
@@ -319,7 +319,7 @@ public class ACShopItemBuyWindow : UiPanelControl
             }
             aCShopBar.transform.localPosition = localPosition;
             m_BarList.Add(aCShopBar);
-            m_ScrollBarPanel.AddBar(aCShopBar.gameObject, this);
+            m_ScrollBarPanel.AddBar(aCShopBar.gameObject);
             aCShopBar.gameObject.SetActive(false);
             aCShopBar.gameObject.SetActive(true);
             m_ItemList.Add(current);

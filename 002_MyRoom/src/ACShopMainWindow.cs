@@ -359,7 +359,7 @@ public class ACShopMainWindow : UiPanelControl {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost , 
-			GameConstants.WebAPIShopMaintenance , 
+			"/app_api_maintenance/get_is_acshop_maintenance" , 
 			param , 
 			this);
 		
@@ -371,7 +371,7 @@ public class ACShopMainWindow : UiPanelControl {
 		}
 
 		JSONObject json = new JSONObject(_wwwText);
-		CompactDictionary<string,string> dic = json.ToDictionary();
+		Dictionary<string,string> dic = json.ToDictionary();
 		
 		bool ret = false;
 
@@ -463,7 +463,7 @@ public class ACShopMainWindow : UiPanelControl {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost ,
-			GameConstants.WebAPIProductNum ,
+			"/app_api_acshop/get_m_product_num" ,
 			param ,
 			this ) ;
 
@@ -483,8 +483,8 @@ public class ACShopMainWindow : UiPanelControl {
 		}
 
 		JSONObject json = new JSONObject( _wwwText ) ;
-		CompactDictionary<string,string> dic = json.ToDictionary() ;
-		int num = int.Parse( dic[GameConstants.WebAPIProductNumKey] ) ;
+		Dictionary<string,string> dic = json.ToDictionary() ;
+		int num = int.Parse( dic[GameConstants.KEY_PRODUCT_NUM] ) ;
 		dst( num ) ;
 	}
 
@@ -497,13 +497,13 @@ public class ACShopMainWindow : UiPanelControl {
 		string _wwwError = null ;
 
 		string param = WWWUtil.GetWebAPIRequestParamBase() ;
-		param = param + GameConstants.WebAPIPageParam + page.ToString() ;
+		param = param + GameConstants.KEY_PRODUCT_PAGE + page.ToString() ;
 
 		yield return WWWUtil.WebAPIRequestTask( ( text , error , status ) => {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost ,
-			GameConstants.WebAPIProductList ,
+			"/app_api_acshop/get_m_product" ,
 			param ,
 			this ) ;
 
@@ -531,7 +531,7 @@ public class ACShopMainWindow : UiPanelControl {
 
 		foreach( JSONObject list in json.list ) {
 			JSONObject value = list ;
-			CompactDictionary<string,string> dic = value.ToDictionary() ;
+			Dictionary<string,string> dic = value.ToDictionary() ;
 			if( dic == null ) {
 				continue ;
 			}
@@ -1421,7 +1421,7 @@ public class ACShopMainWindow : UiPanelControl {
 
 		// This window stays hidden while the web shop object exists. The balance is then fetched
 		// again, since coins may have been bought.
-		WebViewShopWindow shop = WebViewShopWindow.LoginWebShop( GameConstants.WebAPICoinBuy , -500f ) ;
+		WebViewShopWindow shop = WebViewShopWindow.LoginWebShop( "shop/coin" , -500f ) ;
 		this.gameObject.SetActive( false ) ;
 
 		while( shop ) {

@@ -241,6 +241,10 @@ public static class GameConstants
 	public const string BUY_GAME = "game";
 	public const string BUY_COIN = "coin";
 	public const string BUNDLE_SALE = "bundle";
+	/// <summary>AC ショップの画像のキャッシュのフォルダ (temporaryCachePath から、後ろに言語の末尾英字).</summary>
+	public const string ACSHOP_IMG_CACHE_BASE_PATH = "/ACShopImg_";
+	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
+	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";

@@ -23,6 +23,16 @@ public partial class TorrelixSetting
 		public bool IgnoreFirstOpenBrowser;
 
 		public bool IgnoreACShop;
+		/// <summary>AC ショップの各カテゴリのヘルプのページ.</summary>
+		public string ACShopHelpUrlPickup;
+		public string ACShopHelpUrlShop;
+		public string ACShopHelpUrlOther;
+		public string ACShopHelpUrlItem;
+		public string ACShopHelpUrlEquip;
+		public string ACShopHelpUrlBeginner;
+		public string ACShopHelpUrlAvatar;
+		/// <summary>AC ショップの画像設定ファイルの名前の頭. 空なら既定の名前.</summary>
+		public string ACShopImgSettingFileName = string.Empty;
 		public bool IgnoreWebApiOnTimeout;
 		public bool NotUseHttpsOnWebviewLogin;
 		public bool EnableGachaTicket;
