@@ -319,7 +319,7 @@ public class MyPageWindow : UiPanelControl
         case eSelect.Course_Init:
             SetVisible(false);
             m_Select = eSelect.Course_Main;
-            CreateWebView(GameWebAPI.URI_ShopCOURSE);
+            CreateWebView(URI_COURSE_PAGE);
             break;
         case eSelect.Course_Main:
             if (m_WebViewShopWindow.IsOpenWebView == false)
@@ -351,7 +351,7 @@ public class MyPageWindow : UiPanelControl
         case eSelect.BuyCoin_Init:
             SetVisible(false);
             m_Select = eSelect.BuyCoin_Main;
-            CreateWebView(GameWebAPI.URI_ShopCOIN);
+            CreateWebView(URI_BUYCOIN_PAGE);
             break;
         case eSelect.BuyCoin_Main:
             if (m_WebViewShopWindow.IsOpenWebView == false)
@@ -437,7 +437,7 @@ public class MyPageWindow : UiPanelControl
                 if (TitleWindowExec.m_instance != null)
                 {
                     // CMD_MyPageの暴発を防ぐため、直接pullProfile()は呼ばない。
-                    TitleWindowExec.m_instance.OpenClose(is_refresh: true);
+                    TitleWindowExec.m_instance.OpenClose(true);
                 }
             }
             DestroyImmediate(gameObject);
