@@ -1680,6 +1680,15 @@ public class AssetBundleManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 読み込み済みのバンドルのメインアセット(テキスト)のバイト列. 読み込まれていなければ null.
+	/// </summary>
+	public static byte[] LoadedBundleByteLoad(string path)
+	{
+		TextAsset text = inst.findInMemoryCache(path) as TextAsset;
+		return text != null ? text.bytes : null;
+	}
+
+	/// <summary>
 	/// 見つかったアセットを返す
 	/// </summary>
 	/// <returns>The in memory cache async.</returns>
@@ -1912,7 +1921,7 @@ public class AssetBundleManager : MonoBehaviour
 
 	protected void ClearCommonTexture()
 	{
-		foreach (var kvp in CommonTextureData.GetEnumerable())
+		foreach (var kvp in GenericDictionaryExtention.GetEnumerable(CommonTextureData))
 		{
 			Destroy(kvp.Value);
 		}

@@ -166,7 +166,7 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine FFAdMaxRewardComplete(System.Action<ServerApiResult> dst, TcpSocketWrapper socket)
     {
-        return CoroutineManager.inst.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
+        return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
         {
             if (respons == null)
             {
@@ -181,7 +181,7 @@ public partial class CommonApi : CommonUtil
 
     public static Coroutine ConsumeShopGood(System.Action<ServerApiResult> dst, TcpSocketWrapper socket, int shop_product_id, string unique_id)
     {
-        return CoroutineManager.inst.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
+        return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
         {
             if (respons == null)
             {
@@ -199,7 +199,7 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine ExchangeCoin2Ruby(System.Action<ServerApiResult> dst, TcpSocketWrapper socket, int shop_product_id, string unique_id)
     {
-        return CoroutineManager.inst.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
+        return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
         {
             if (respons == null)
             {
@@ -214,7 +214,7 @@ public partial class CommonApi : CommonUtil
 
     public static Coroutine GetFreeRubyPackGoodBuy(System.Action<ServerApiResult> dst, TcpSocketWrapper socket, int shop_product_id, string unique_id)
     {
-        return CoroutineManager.inst.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
+        return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<ShopProductConsumeResponse>((respons, error) => 
         {
             if (respons == null)
             {
@@ -232,7 +232,7 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine RandomStatusChaosConsume(System.Action<ServerApiResult, InventoryListResponsePacket.AdditionalStatus_New[]> dst, TcpSocketWrapper socket, int shop_product_id, string unique_id)
     {
-        return CoroutineManager.inst.StartCoroutine(socket.exchangePaketStart<ShopRandomStatusProductGainResponse>((response, error) => 
+        return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<ShopRandomStatusProductGainResponse>((response, error) => 
         {
             if (response != null)
             {

@@ -126,4 +126,32 @@ public partial class CommonUtilBase
 		}
 		return cells;
 	}
+
+	/// <summary>
+	/// 暗号化されたアセットバンドルを戻す. 暗号の鍵と手順はこのソースに含まれていないため、
+	/// 暗号化バンドル(TorrelixSetting.isEncryption)は読めない.
+	/// </summary>
+	public static byte[] DecryptAssetBundle(byte[] bytes)
+	{
+		throw new System.NotSupportedException("DecryptAssetBundle: the asset bundle cipher is not part of this source; serve plain bundles (isEncryption off)");
+	}
+
+	/// <summary>モーションのバンドル名からアセットバンドルのパス(拡張子なし). 名前が空なら空.</summary>
+	public static string GetMotionAssetBundlePath(string motionBundleName)
+	{
+		if (string.IsNullOrEmpty(motionBundleName))
+		{
+			return string.Empty;
+		}
+		return MOTION_ASSET_BUNDLE_PATH + System.IO.Path.ChangeExtension(motionBundleName, null);
+	}
+
+	/// <summary>モーションのアセットのパスからアニメーションクリップの名前(ファイル名、拡張子なし).</summary>
+	public static string GetAnimationClipNameByAssetPath(string assetPath)
+	{
+		return System.IO.Path.GetFileNameWithoutExtension(assetPath);
+	}
+
+	/// <summary>モーションのアセットバンドルの置き場所.</summary>
+	public const string MOTION_ASSET_BUNDLE_PATH = "Motion/";
 }

@@ -44,9 +44,23 @@ public partial class CommonUtilBase : MonoBehaviour
 		dialog.SetModal();
 	}
 
+	private static int s_ConnectDialogDeleteCount;
+
+	/// <summary>通信中ダイアログを delay 秒後に出す. それまでに消されていれば出さない.</summary>
+	public static IEnumerator CreateConnectDialog(float delay)
+	{
+		int deleteCount = s_ConnectDialogDeleteCount;
+		yield return new WaitForSeconds(delay);
+		if (deleteCount == s_ConnectDialogDeleteCount)
+		{
+			CreateConnectDialog();
+		}
+	}
+
 	/// <summary>通信中ダイアログを消す.</summary>
 	public static void DeleteConnectDialog()
 	{
+		s_ConnectDialogDeleteCount++;
 		if (ConnectingDialogBase.Inst != null)
 		{
 			ConnectingDialogBase.Inst.Destroy();

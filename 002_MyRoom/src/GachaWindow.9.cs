@@ -29,7 +29,7 @@ public partial class GachaWindow : UiPanelControl
         {
             var chrAvatar2Packets = new List<ChrAvatar2ResponsePacket>();
             this.SubPackets = chrAvatar2Packets;
-            yield return CoroutineManager.StartCoroutine(this.Init());
+            yield return CommonUtilBase.StartCoroutine(this.Init());
 
             ChrListResponsePacket chrListPacket = null;
 
@@ -57,7 +57,7 @@ public partial class GachaWindow : UiPanelControl
             //作成済みガチャキャラデータをダウンロード
             var tempChr = UserDataAdmin.Instance.SearchCreatedGachaCharactorList();
             if (tempChr.Count > 0)
-                yield return CoroutineManager.StartCoroutine(WebCommon.DownloadCreatedGachaChrWeb(tempChr));
+                yield return CommonUtilBase.StartCoroutine(WebCommon.DownloadCreatedGachaChrWeb(tempChr));
 
             this.SetDressChr();
         }

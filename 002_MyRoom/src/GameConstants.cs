@@ -293,6 +293,10 @@ public static class GameConstants
 	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
 	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
 
+	/// <summary>Web API に渡すプラットフォームと配信元の符号.</summary>
+	public const string WebAPIPlatformCode = "garnorex";
+	public const string WebAPIDistributionCode = "torrelix";
+
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";

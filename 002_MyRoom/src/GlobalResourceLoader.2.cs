@@ -667,7 +667,7 @@ public partial class GlobalResourceLoader {
 	/// </summary>
 	/// <param name="paths">画像の格納URLのリスト</param>
 	public static void LoadingImageDatLoad(ImageUrlData[] paths) {
-		GameSystem system = GameSystem.Instance();
+		GameSystemBase system = GameSystemBase.inst;
 		// The download runs on the GameSystem object, so it keeps going after the caller returns
 		// and ends if that object is destroyed.
 		system.StartCoroutine(CreateLoaderLoadingImageDat(paths));
@@ -679,7 +679,7 @@ public partial class GlobalResourceLoader {
 		{
 			return false;
 		}
-		GlobalResources.GLOBAL_RESOURCES.loadingImageData = data;
+		GlobalResources.GLOBAL_RESOURCES.fieldObjectData = fieldObjectData;
 		return true;
 	}
 		

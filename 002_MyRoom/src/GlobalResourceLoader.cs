@@ -446,9 +446,6 @@ public partial class GlobalResourceLoader
 		LoadMasterTables(zip, datBundle);
         
 	dst(1.000f);
-	// The last yield hands control to the returned routine, so whatever follows this coroutine
-	// waits on CheckSpaAsset after progress already reads 1.0.
-	yield return GameApiController.CheckSpaAsset();
     }
 
 

@@ -5,4 +5,6 @@ public class LinkIconData
 {
 	public string LinkUrl;
 	public string LinkImg;
+	/// <summary>ボタンの横の拡大率. 0 なら元のまま.</summary>
+	public float LinkImgWidth;
 }

@@ -826,7 +826,7 @@ public class TitleWindowExec : UiPanelControl {
             }
             yesNoWin.SetButtonText(StringTable.GetStringTable(StringTable.TableData.UI_0014_DETAIL), StringTable.GetStringTable(StringTable.TableData.UI_0001_OK));
             yesNoWin.MessageLabel.pivot = UIWidget.Pivot.TopLeft;
-            TransformExtend.SetLocalPosY(yesNoWin.MessageLabel.transform, 100);
+            UIExtension.SetLocalPosY(yesNoWin.MessageLabel.transform, 100);
             yesNoWin.SetModal();
 
             while (yesNoWin.gameObject.activeSelf)
