@@ -16,6 +16,9 @@ public class AssetBundleManager : MonoBehaviour
 
 	const string ready_asset_path = "data/ready";
 
+	/// <summary>アセットバンドルの管理ファイル(版の一覧)の、リソースサーバーでのパス.</summary>
+	public const string ASSET_BUNDLE_CACHE_ROOT = "AssetBundles/revisionlist.txt";
+
 	const int assetCacheCount = 30;
 
 	static AssetBundleManager m_inst;

@@ -198,6 +198,8 @@ public static class GameConstants
 	public const string CRYSTALCASE_RELEASE_LV = "CrystalcaseReleaseLv";
 	public const string ELEMENTCASE_LIMIT_EXTEND_ITEM = "ElementcaseLimitExtendItem";
 	public const string ELEMENTCASE_LIMIT_EXTEND_MAX = "ElementcaseLimitExtendMax";
+	/// <summary>Name in the constant table of the seconds counted down before WvW returns to the lobby.</summary>
+	public const string WVW_RETURN_LOBBY_TIME_COUNT = "WvwReturnLobbyTimeCount";
 	public const string ELEMENTCASE_RELEASE_LV = "ElementcaseReleaseLv";
 	public const string EQUIP_EVO_SUCESS_ITEM = "EquipEvoSucessItem";
 	public const string EQUIP_UPGRADE_MATERIAL_MAX_EXP = "EquipUpgradeMaterialMaxExp";
