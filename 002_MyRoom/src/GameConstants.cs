@@ -203,6 +203,8 @@ public static class GameConstants
 	public const string CRYSTALCASE_RELEASE_LV = "CrystalcaseReleaseLv";
 	public const string ELEMENTCASE_LIMIT_EXTEND_ITEM = "ElementcaseLimitExtendItem";
 	public const string ELEMENTCASE_LIMIT_EXTEND_MAX = "ElementcaseLimitExtendMax";
+	/// <summary>Name in the constant table of the seconds counted down before WvW returns to the lobby.</summary>
+	public const string WVW_RETURN_LOBBY_TIME_COUNT = "WvwReturnLobbyTimeCount";
 	public const string ELEMENTCASE_RELEASE_LV = "ElementcaseReleaseLv";
 	public const string EQUIP_EVO_SUCESS_ITEM = "EquipEvoSucessItem";
 	public const string EQUIP_UPGRADE_MATERIAL_MAX_EXP = "EquipUpgradeMaterialMaxExp";
@@ -359,6 +361,10 @@ public static class GameConstants
 	public const string ACSHOP_IMG_CACHE_BASE_PATH = "/ACShopImg_";
 	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
 	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
+
+	/// <summary>Web API に渡すプラットフォームと配信元の符号.</summary>
+	public const string WebAPIPlatformCode = "garnorex";
+	public const string WebAPIDistributionCode = "torrelix";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";
