@@ -174,7 +174,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				// The game server code is turned into a ServerApiResult before it reaches the
 				// caller.
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new AuctionUploadRequest(from_garage, item_uid, amount, unitprice, limit_guild_no, limit_chara_no, password, premium_uid));
 	}
@@ -188,9 +188,9 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
-		}, new AuctionUploadPremiumRequest(from_garage, item_uid, amount, unitprice, limit_guild_no, limit_chara_no, password, premium_uid, is_premium_buyer));
+		}, new AuctionUploadRequest(from_garage, item_uid, amount, unitprice, limit_guild_no, limit_chara_no, password, premium_uid, is_premium_buyer));
 	}
 
 	public static Coroutine AuctionBuyStart(Action<ServerApiResult> dst, AuctionDisplayNo auction_display_no, int amount, bool to_garage, string password)
@@ -199,7 +199,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
 		}, new AuctionDownloadRequest(auction_display_no, amount, to_garage, password));
 	}
@@ -213,9 +213,9 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult());
+				dst(r.result);
 			}
-		}, new AuctionDownloadPremiumRequest(auction_display_no, amount, to_garage, password, premiumticket_uid));
+		}, new AuctionDownloadRequest(auction_display_no, amount, to_garage, password, premiumticket_uid));
 	}
 
 	public static Coroutine AuctionWithdrawalStart(Action<ServerApiResult, int> dst, AuctionDisplayNo auction_display_no, bool to_garage)
@@ -224,7 +224,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.decodeGSCodeAsServerApiResult(), (int)r.return_code);
+				dst(r.result, (int)r.return_code);
 			}
 		}, new AuctionDownloadRequest(auction_display_no, -1, to_garage, null));
 	}
@@ -260,7 +260,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 				// rest == 0 tells the callback that this page is the last one.
 				dst(r.output_display, r.rest == 0);
 			}
-		}, new AuctionDisplayListByStateRequest(recnt_count, recnt_count, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
+		}, new AuctionDisplayListRequest(recnt_count, recnt_count, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
 
 	public static Coroutine AuctionDisplayListByItemNoStart(Action<AuctionDisplayInfo[], bool> dst, byte limit, int[] item_noS, AuctionOrder order, int order_start_index, int min_money, int max_money, bool isIgnoreTicket, bool isIgnorePasswordProduct)
@@ -271,7 +271,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.output_display, r.rest == 0);
 			}
-		}, new AuctionDisplayListByItemNoRequest(limit, item_noS, order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
+		}, new AuctionDisplayListRequest(limit, item_noS, order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
 
 	public static Coroutine AuctionDisplayListByItemCategoryStart(Action<AuctionDisplayInfo[], bool> dst, byte limit, ItemElementBase.NewItemKind category, AuctionOrder order, int order_start_index, int min_money, int max_money, bool isIgnoreTicket, bool isIgnorePasswordProduct)
@@ -282,7 +282,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.output_display, r.rest == 0);
 			}
-		}, new AuctionDisplayListByCategoryRequest(limit, (ushort)(1000 * (int)category), (ushort)(1000 * ((int)category + 1) - 1), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
+		}, new AuctionDisplayListRequest(limit, (ushort)(1000 * (int)category), (ushort)(1000 * ((int)category + 1) - 1), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
 	public static Coroutine AuctionDisplayListByItemCategoryStart(Action<AuctionDisplayInfo[], bool> dst, byte limit, ItemElementBase.NewItemKind category, ItemElementBase.NewItemSubKind subcategory, AuctionOrder order, int order_start_index, int min_money, int max_money, bool isIgnoreTicket, bool isIgnorePasswordProduct)
 	{
@@ -292,7 +292,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r.output_display, r.rest == 0);
 			}
-		}, new AuctionDisplayListByCategoryRequest(limit, (ushort)(1000 * (int)category + (int)subcategory), (ushort)(1000 * (int)category + (int)subcategory), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
+		}, new AuctionDisplayListRequest(limit, (ushort)(1000 * (int)category + (int)subcategory), (ushort)(1000 * (int)category + (int)subcategory), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
 
 

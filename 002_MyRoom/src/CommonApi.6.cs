@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using static GameCommandConsts;
 
 public partial class CommonApi : CommonUtil
 {

@@ -371,4 +371,9 @@ public partial class NetManager : MonoBehaviour
 			}
 		}
 	}
+
+	private static HitAttackRequestPacket MakeHitMessage(int skill_no, int hitAreaNo, SeatNo seatId, float length, Vector3 hit_pos, Vector3 col_angle, int partNumber)
+	{
+		return new HitAttackRequestPacket(skill_no, hitAreaNo, seatId, length, hit_pos, col_angle, partNumber);
+	}
 }

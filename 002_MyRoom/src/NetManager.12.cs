@@ -286,6 +286,19 @@ public partial class NetManager : MonoBehaviour {
 		Debug.Log("-1 ToOriginalChannelNumber");	
 		yield return null;
 	}
+
+	/// <summary>
+	/// 次のログインで入るチャンネルとサーバを決める。null のサーバ情報は元のログインサーバへ戻す。
+	/// </summary>
+	private void SetWvWChannelIndex(int channelIndex, ServerInfo serverInfo, int mapNo, bool isChange) {
+		if(serverInfo == null) {
+			serverInfo = TorrelixSetting.Instance.ServerInfoList.Find(info => info.serverGroupNo == originServerGroupNo) ?? ServerInfo.currentServerInfo;
+			channelIndex = 0;
+		}
+		ServerInfo.currentServerInfo = serverInfo;
+		channelNo = channelIndex;
+	}
+
 	#endregion WvWチャンネル設定処理
 
 	private static List<int> deletePortalId = new List<int>();

@@ -1020,4 +1020,27 @@ public partial class NetManager : MonoBehaviour
     }
 
     #endregion
+
+    /// <summary> 通知の登録は応答に本文がないので、受け取るだけ </summary>
+    private void OnPushNotificationSetup(PushNotificationSetupResponsePacket response)
+    {
+    }
+
+    /// <summary> コース効果の反映に失敗したときはログに残す </summary>
+    private void OnShopCourseAffect(ServerApiResult result)
+    {
+        if (result != ServerApiResult.GAMEAPIRESULT_OK)
+        {
+            Debug.LogWarning("ShopCourseAffect: " + result);
+        }
+    }
+
+    /// <summary> エフェクト1件の読み込みごとに呼ばれ、null でない値は失敗を表す </summary>
+    private void OnBackgroundLoadAfterLoadEffect(string result)
+    {
+        if (result != null)
+        {
+            Debug.LogWarning("AfterLoadEffect: " + result);
+        }
+    }
 }

@@ -612,4 +612,9 @@ public partial class NetManager : MonoBehaviour {
 		}
 		}
 	}
+
+	/// <summary> key の文言に args を埋めてシステム通知としてチャットログへ出す </summary>
+	private void DoSystemNotifyChatLog(string key,string[] args){
+		Chat.AddSystemMessage(string.Format(StringTable.StringTableGetValue(key),args));
+	}
 }

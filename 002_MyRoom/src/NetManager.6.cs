@@ -351,10 +351,7 @@ public partial class NetManager : MonoBehaviour
 
 	private IEnumerator LogoutInternal()
 	{
-		ChannelCloseRequestPacket packet = new ChannelCloseRequestPacket();
-		this.SendPacket(packet);
-		while (packet.IsReceived == false)
-			yield return null;
+		yield return ExchangePacket<ChannelCloseResponsePacket>(obj => { }, new ChannelCloseRequestPacket());
         
 		// マップimドリが開いているので、AuthorityPlayerを引き継ぐ
         instRoomAuthorityPlayerNo = 0;

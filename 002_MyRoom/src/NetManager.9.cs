@@ -318,4 +318,10 @@ public partial class NetManager : MonoBehaviour
 		fieldPlayerCtrl.SetRollingFrom(position, rotation);
 		fieldPlayerCtrl.ResetAliveTime();
 	}
+
+	/// <summary> 他プレイヤー情報から WvW の階級を取り出す </summary>
+	private static int ToWvWPlayerData(ChrInfoResponsePacket response)
+	{
+		return response.WvWRank;
+	}
 }

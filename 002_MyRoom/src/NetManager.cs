@@ -306,6 +306,18 @@ public partial class NetManager : MonoBehaviour
         StartCoroutine(StartConnectionLostInternal());
     }
 
+    /// <summary> 切れたソケットと、その応答を待つ通信を片付けてから再接続へ進む </summary>
+    private void CheckStartLostConnection()
+    {
+        CloseSocket();
+    }
+
+    /// <summary> 選択中のキャラクターが変わったかもしれないので、キャラクター一覧を取り直す </summary>
+    public void AskClientMain()
+    {
+        ExchangePacket<ChrListResponsePacket>(obj => CharacterSelectWindow.m_ChrListResPacket = obj, new ChrListRequestPacket());
+    }
+
     IEnumerator StartConnectionLostInternal()
     {
         while (true)
