@@ -589,7 +589,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<ComeBackCheckResponsePacket>((result) =>
         {
             dst(result);
-        }, CommonApi.CreateComeBackCheckPacket());
+        }, new ComeBackCheckRequestPacket());
     }
 
 
@@ -605,7 +605,7 @@ public partial class CommonApi : CommonUtil {
         yield return NetManager.inst.ExchangePacket<ComeBackCheckResponsePacket>((result) =>
         {
             dst(new ComeBackCheckResponsePacket[] { result });
-        }, CommonApi.CreateComeBackCheckPacket());
+        }, new ComeBackCheckRequestPacket());
     }
 
 
@@ -620,7 +620,7 @@ public partial class CommonApi : CommonUtil {
         return NetManager.inst.ExchangePacket<ExtraLoginBonusResponsePacket>((result) =>
         {
             dst(result);
-        }, CommonApi.CreateExtraLoginBonusRequestPacket(), timeout_time);
+        }, new ExtraLoginBonusRequestPacket(), timeout_time);
 
     }
 
@@ -645,10 +645,10 @@ public partial class CommonApi : CommonUtil {
     {
         return NetManager.inst.ExchangePacket<GuildRoomFacilityEntryResponsePacket>((result) =>
         {
-            // The response is split into its result code, partner_lottery value, facility list and
-            // section info before being handed to dst.
-            dst(result.GetApiResult(), result.partner_lottery, result.facility_info, result.section_info);
-        }, CommonApi.CreateGuildRoomFacilityEntryRequestPacket(facility_index, false));
+            // The response is split into its result code, room uid, facility list and section info
+            // before being handed to dst.
+            dst(result.result, result.room_uid, result.info, result.section_info);
+        }, new GuildRoomFacilityEntryRequestPacket(facility_index, false));
     }
 
     /// <summary>
@@ -660,7 +660,7 @@ public partial class CommonApi : CommonUtil {
         // packet unchanged.
         return NetManager.inst.ExchangePacket<GuildRoomFacilityRentalResponsePacket>((result) =>
         {
-            dst(result.GetApiResult());
-        }, CommonApi.CreateGuildRoomFacilityRentalRequestPacket(facility_index,facility_type, rental_date, bNewRental));
+            dst(result.result);
+        }, new GuildRoomFacilityRentalRequestPacket(facility_index,facility_type, rental_date, bNewRental));
     }
 }

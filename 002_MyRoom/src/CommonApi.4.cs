@@ -280,7 +280,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<InspectionRankingBoardOrderResponsePacket>(delegate (InspectionRankingBoardOrderResponsePacket res)
 		{
-			dst(res.rankings);
+			dst(res.rankingInfo);
 		}, new InspectionRankingBoardOrderRequestPacket());
 	}
 	/// <summary>
@@ -290,7 +290,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<InspectionRankingBoardMyRankResponsePacket>(delegate (InspectionRankingBoardMyRankResponsePacket res)
 		{
-			dst(res.rank, res.praiseRate, res.gradeValue);
+			dst(res.rank, res.characterName, res.inspection);
 		}, new InspectionRankingBoardMyRankRequestPacket(characterNo));
 	}
 	/// <summary>

@@ -17,9 +17,9 @@ public partial class CommonApi : CommonUtil
         // matching the method name.
         return NetManager.inst.ExchangePacket<TechnicalBattleRankingResponsePacket>(dst_obj =>
         {
-            var data = dst_obj.GetRankingArrayMulti();
+            var data = dst_obj.multi_dataS;
             dst(data);
-        }, TechnicalBattleConsts.MakeTechnicalBattleRankingRequest(tech_id, true));
+        }, new TechnicalBattleRankingRequestPacket(tech_id, true));
     }
 
     // 技戦ランキングTOP100取得(シングル用)
@@ -49,7 +49,7 @@ public partial class CommonApi : CommonUtil
     // 技戦所属ギルドメンバーリスト
     public static Coroutine TechnicalBattleGuildMenberListStart(Action<TechnicalBattleGuildMemberListResponsePacket> dst, int tech_id, int guildNo, bool isLastWeek)
     {
-        return NetManager.inst.ExchangePacket<TechnicalBattleGuildMemberListResponsePacket>(dst, TechnicalBattleConsts.MakeTechnicalBattleGuildMemberListRequest(tech_id, guildNo, isLastWeek));
+        return NetManager.inst.ExchangePacket<TechnicalBattleGuildMemberListResponsePacket>(dst, new TechnicalBattleGuildMemberListRequest(tech_id, guildNo, isLastWeek));
     }
     #endregion
 
@@ -70,7 +70,7 @@ public partial class CommonApi : CommonUtil
     // ブラックリスト変更
     public static Coroutine BlackListChangeStart(Action<ServerApiResult> dst, int character_no, bool enable)
     {
-        return NetManager.inst.ExchangePacket<BlackListChangeResponsePacket>(dst, CommonConsts.MakeBlackListChangeRequest(character_no, enable));
+        return NetManager.inst.ExchangePacket<BlackListChangeResponsePacket>(res => dst(res.result), CommonConsts.MakeBlackListChangeRequest(character_no, enable));
     }
 
 
@@ -78,7 +78,7 @@ public partial class CommonApi : CommonUtil
     // 不適切通報
     public static Coroutine BlackReportStart(System.Action<ServerApiResult> dst, int character_no, string comment, string chat_text)
     {
-        return NetManager.inst.ExchangePacket<BlackReportResponsePacket>(dst, CommonConsts.MakeBlackReportRequest(character_no, comment, chat_text));
+        return NetManager.inst.ExchangePacket<BlackReportResponsePacket>(res => dst(res.result), CommonConsts.MakeBlackReportRequest(character_no, comment, chat_text));
     }
 
 
@@ -131,7 +131,7 @@ public partial class CommonApi : CommonUtil
     // アチーブメントをクリア処理する
     public static Coroutine AchieveNpcTalkEventStart(Action<ServerApiResult> dst, int npc_id)
     {
-        return NetManager.inst.ExchangePacket<AchieveEventResponsePacket>(res => dst(res.result), CommonConsts.MakeAchieveEventRequest(AchieveEvent.TalkNpc, npc_id));
+        return NetManager.inst.ExchangePacket<AchieveEventResponsePacket>(res => dst(res.result), CommonConsts.MakeAchieveEventRequest(global::AchieveEvent.TalkNpc, npc_id));
     }
 
     // アチーブメントを獲得する
@@ -216,7 +216,7 @@ public partial class CommonApi : CommonUtil
     {
         // The trap accepts only a response whose seat_no matches the local player's seatId, so
         // packets meant for other seats are not passed to dst.
-        return NetManager.inst.ExchangePacketWithTrap<CharSpecialBonusInfoResponsePacket>(dst, CommonConsts.MakeCharSpecialBonusInfoRequest(), (obj) => obj.seat_no == PlayerController.inst.seatId);
+        return NetManager.inst.ExchangePacketWithTrap<CharSpecialBonusInfoResponsePacket>(obj => dst(obj.info), CommonConsts.MakeCharSpecialBonusInfoRequest(), (obj) => obj.seat_no == PlayerController.inst.seatId);
     }
 
     // 前世装備ボーナスを取得する
@@ -304,7 +304,7 @@ public partial class CommonApi : CommonUtil
     // ギルドメッセージを保存する
     public static Coroutine GuildMessagePostStart(Action<ServerApiResult> dst, string text)
     {
-        return NetManager.inst.ExchangePacket<GuildMessagePostResponse>(dst, CommonConsts.MakeGuildMessagePostRequest(text));
+        return NetManager.inst.ExchangePacket<GuildMessagePostResponse>(res => dst(res.result), CommonConsts.MakeGuildMessagePostRequest(text));
     }
 
     // ギルドメッセージを取得する
@@ -314,9 +314,9 @@ public partial class CommonApi : CommonUtil
     }
     public static Coroutine GuildMessageListStart(Action<GuildMessageElement[], bool> dst, int limit_start, int row_count)
     {
-        // fixed_flag is passed along with the elements. The paged request uses limit_start and
+        // isNext is passed along with the elements. The paged request uses limit_start and
         // row_count, while the overload without them uses the default request.
-        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.infoS, dst_.fixed_flag), CommonConsts.MakeGuildMessageListRequest(limit_start, row_count));
+        return NetManager.inst.ExchangePacket<GuildMessageListResponse>(dst_ => dst(dst_.infoS, dst_.isNext), CommonConsts.MakeGuildMessageListRequest(limit_start, row_count));
     }
     #endregion
 
@@ -394,7 +394,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<GuildSkillListResponse>(dst_obj =>
         {
-            var data = dst_obj.GetSkillArray();
+            var data = dst_obj.infoS;
 
             // 完了通知呼び出し
             dst(data);
@@ -427,9 +427,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<GuildLevelUpCheckResponse>(packet =>
         {
-            // The same packet is passed twice, once as the result status and once after conversion
-            // into level-up entries.
-            _dst(packet, GetGuildLevelUpCheckInfoArray(packet));
+            _dst(packet.result, packet.infoS);
         }, CommonConsts.MakeGuildLevelUpCheckRequest());
     }
 
@@ -521,16 +519,16 @@ public partial class CommonApi : CommonUtil
         {
             // フレンド宛
             case MailGroup.FriendReceive:
-                return NetManager.inst.ExchangePacket<FriendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetFriendMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<FriendMailResponsePacket>(packet => dst(packet.MailInfos), CommonConsts.MakeGetFriendMailListRequest(startIndex, count));
             // ギルド受取
             case MailGroup.GuildReceive:
-                return NetManager.inst.ExchangePacket<GuildMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetGuildMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<GuildMailResponsePacket>(packet => dst(packet.MailInfos), CommonConsts.MakeGetGuildMailListRequest(startIndex, count));
             // ギルド送信済み
             case MailGroup.GuildSend:
-                return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendGuildMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(packet => dst(packet.MailInfos), CommonConsts.MakeGetSendGuildMailListRequest(startIndex, count));
             // フレンド送信済み
             case MailGroup.FriendSend:
-                return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(packet => dst(packet.GetMail()), CommonConsts.MakeGetSendFriendMailListRequest(startIndex, count));
+                return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(packet => dst(packet.MailInfos), CommonConsts.MakeGetSendFriendMailListRequest(startIndex, count));
             case MailGroup.Notice:
             case MailGroup.OldSystem:
             case MailGroup.OldIndividual:

@@ -557,9 +557,8 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine CollectBookGetDisplayListShort(Action<CollectBookDisplayListShortResponse.CollectBookItemInfo[]> dst, int target_character_id, int list_start, byte limit)
 	{
-		// The request is built by a shared helper, so this call and the dialog variant below send
-		// identical requests for the same arguments.
-		var req = CollectBookDisplayListShortRequest(target_character_id, list_start, limit);
+		// This call and the dialog variant below send identical requests for the same arguments.
+		var req = new CollectBookDisplayListShortRequest(target_character_id, list_start, limit);
 		return NetManager.inst.ExchangePacket<CollectBookDisplayListShortResponse>(res =>
 		{
 			dst(res.infoS);

@@ -325,7 +325,7 @@ public partial class NetManager : MonoBehaviour
 	        }
 	        else
 	        {
-				FieldElement fieldElem = (FieldElement)GlobalResources.GLOBAL_RESOURCES.fieldData.GetValueOrDefault(channelFieldNo);
+				FieldElement fieldElem = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
 				if (fieldElem != null && fieldElem.field_rule == FieldVsRule.Duplication)
 				{
 					ReloginStart(false);
@@ -399,7 +399,7 @@ public partial class NetManager : MonoBehaviour
 	/// <param name="fieldNo">Field no.</param>
 	private bool CheckPvPField( int fieldNo )
 	{
-		return CheckPvPField((FieldElement)GlobalResources.GLOBAL_RESOURCES.fieldData.GetValueOrDefault( fieldNo ));
+		return CheckPvPField(GlobalResources.GLOBAL_RESOURCES.fieldData.find(fieldNo));
 	}
 
 	/// <summary>

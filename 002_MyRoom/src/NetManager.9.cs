@@ -236,7 +236,7 @@ public partial class NetManager : MonoBehaviour
 			fieldPlayerCtrl.ResetAliveTime();
 		}
 
-		SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkill(response.inSkillID);
+		SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(response.inSkillID);
 		// Every invoked skill, including one skipped by the render check above, is not reached
 		// when the early return fires; only rendered or local casters feed the interrupt list.
 		PlayerController.inst.addInteruptSkill(skill);
@@ -261,7 +261,7 @@ public partial class NetManager : MonoBehaviour
 			fieldPlayerCtrl.ResetAliveTime();
 		}
 
-		SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkill(response.inSkillID);
+		SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(response.inSkillID);
 		PlayerController.inst.addInteruptSkill(skill);
 	}
 
@@ -275,7 +275,7 @@ public partial class NetManager : MonoBehaviour
 		for(int num = 0; num < response.trapInfoS.Length; num++)
         {
 			var info = response.trapInfoS[num];
-			SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkill(info.skill_id);
+			SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(info.skill_id);
 
 			// Traps whose skill id is not in the skill table are skipped instead of aborting the
 			// whole batch.
