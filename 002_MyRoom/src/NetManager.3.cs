@@ -60,7 +60,7 @@ public partial class NetManager : MonoBehaviour{
 	/// </summary>
 	bool CheckOtherPlayerShowDamege(FieldPlayer fieldPlayer)
 	{
-		FieldElement fieldData = GlobalResources.GLOBAL_RESOURCES.fieldData.GetFieldElement(channelFieldNo);
+		FieldElement fieldData = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
 		//フィールド情報が無い
 		if (fieldData == null)	return false;
 		//タワーアタック中もしくはサーバー設定による判定
