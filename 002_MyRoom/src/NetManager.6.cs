@@ -325,7 +325,7 @@ public partial class NetManager : MonoBehaviour
 	        }
 	        else
 	        {
-				FieldElement fieldElem = (FieldElement)GlobalResources.GLOBAL_RESOURCES.fieldData.GetValueOrDefault(channelFieldNo);
+				FieldElement fieldElem = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
 				if (fieldElem != null && fieldElem.field_rule == FieldVsRule.Duplication)
 				{
 					ReloginStart(false);
@@ -351,10 +351,7 @@ public partial class NetManager : MonoBehaviour
 
 	private IEnumerator LogoutInternal()
 	{
-		ChannelCloseRequestPacket packet = new ChannelCloseRequestPacket();
-		this.SendPacket(packet);
-		while (packet.IsReceived == false)
-			yield return null;
+		yield return ExchangePacket<ChannelCloseResponsePacket>(obj => { }, new ChannelCloseRequestPacket());
         
 		// マップimドリが開いているので、AuthorityPlayerを引き継ぐ
         instRoomAuthorityPlayerNo = 0;
@@ -402,7 +399,7 @@ public partial class NetManager : MonoBehaviour
 	/// <param name="fieldNo">Field no.</param>
 	private bool CheckPvPField( int fieldNo )
 	{
-		return CheckPvPField((FieldElement)GlobalResources.GLOBAL_RESOURCES.fieldData.GetValueOrDefault( fieldNo ));
+		return CheckPvPField(GlobalResources.GLOBAL_RESOURCES.fieldData.find(fieldNo));
 	}
 
 	/// <summary>
