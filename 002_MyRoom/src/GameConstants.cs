@@ -362,10 +362,6 @@ public static class GameConstants
 	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
 	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
 
-	/// <summary>Web API に渡すプラットフォームと配信元の符号.</summary>
-	public const string WebAPIPlatformCode = "garnorex";
-	public const string WebAPIDistributionCode = "torrelix";
-
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";
