@@ -189,8 +189,8 @@ public partial class CommonUtil : CommonApiBase
         yield return CommonApi.GetInventoryItemListStart((inInventoryListResponsePacket) => 
         {
             // The packet's list replaces the empty default, so the caller sees whatever the server
-            // returned, including null.
-            bagList = inInventoryListResponsePacket.outBag;
+            // returned.
+            bagList = new List<InventoryListResponsePacket.Bag>(inInventoryListResponsePacket.inBag);
         });
 
         List<InventoryListResponsePacket.Bag> garageList = new List<InventoryListResponsePacket.Bag>();

@@ -102,6 +102,7 @@ public partial class CommonUtil: CommonApiBase {
 			// Runs only after a successful parse, so the current server info is never updated from
 			// a failed load.
 			TorrelixSetting.UpdateCurrentServerInfo();
+			s_TorrelixSettingXmlText = wwwText;
 
 			dst(true, null, null);
 		}

@@ -61,10 +61,10 @@ public partial class CommonUtil : CommonApiBase
 			bool get = false;
 			yield return NetManager.inst.ExchangePacket((FacebookGainResponse obj) =>
 			{
-				// Success_Not_Change also sets the flag, so a bonus already granted on the server
+				// GAMEAPIRESULT_ALREADY_GAINED also sets the flag, so a bonus already granted on the server
 				// stops further requests without showing the dialog as a new grant.
 				if (obj.result == ServerApiResult.GAMEAPIRESULT_OK ||
-					obj.result == ServerApiResult.Success_Not_Change)
+					obj.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
 				{
 					NetManager.inst.isFacebookGain = true;
 					get = true;

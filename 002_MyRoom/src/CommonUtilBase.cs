@@ -27,6 +27,12 @@ public partial class CommonUtilBase : MonoBehaviour
 		return ((MonoBehaviour)s_Runner).StartCoroutine(routine);
 	}
 
+	/// <summary>公開版のプレイヤーか. 開発サーバーにつないでいるときは起動時の Web API を使わない.</summary>
+	public static bool IsPubPlayer
+	{
+		get { return !GameSystemBase.isDevelopServer; }
+	}
+
 	/// <summary>通信中ダイアログを出す. 出ていれば何もしない.</summary>
 	public static void CreateConnectDialog()
 	{

@@ -297,6 +297,11 @@ public static class GameConstants
 	public const string WebAPIPathApi = "api/";
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";
 	public const string WebAPIPathStartupAll = WebAPIPathApi + "startup/all";
+	public const string WebAPIPathLatestInfo = WebAPIPathApi + "information/latest";
+	public const string WebAPIPathMaintenanceState = WebAPIPathApi + "maintenance";
+	public const string WebAPIPathSerialCode = WebAPIPathApi + "serial";
+	public const string WebAPIPathFriendCode = WebAPIPathApi + "friend/code";
+	public const string WebAPIPathInformation = WebAPIPathApi + "information";
 
 	/// <summary>表示テキストの改行.</summary>
 	public const string NEW_LINE = "\n";

@@ -1,0 +1,28 @@
+/// <summary>
+/// Web API の送受信で使う名前と、公式サイト案内のエラー番号.
+/// </summary>
+public static partial class Constants
+{
+	/// <summary>Web API の送り先.</summary>
+	public static class WebAPIParam
+	{
+		/// <summary>パラメータを POST で受ける Web API のパス (ホストは GameConstants.WebAPIHttpHost).</summary>
+		public const string WWW_ACTION_POST = GameConstants.WebAPIPathApi + "action";
+	}
+
+	/// <summary>Web API の応答 JSON の項目名.</summary>
+	public static class WebAPIResultParam
+	{
+		/// <summary>結果の値.</summary>
+		public const string RESULT_PRMTYPE_STR_JSON = "result";
+		/// <summary>結果の本文.</summary>
+		public const string CONTENT_PRMTYPE_STR_JSON = "content";
+	}
+
+	/// <summary>公式サイト案内ダイアログに出すエラー番号.</summary>
+	public enum OfficialSite
+	{
+		/// <summary>公式サイトの版の問い合わせが通信できなかった.</summary>
+		NET_ERROR = 10,
+	}
+}
