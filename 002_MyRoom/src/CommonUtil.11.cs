@@ -32,7 +32,7 @@ public partial class CommonUtil : CommonApiBase
     {
         ItemInfoWeaponResponsePacket weaponRes = null;
 
-        ItemElement itemElement = ItemData.find( GlobalResources.GLOBAL_RESOURCES.itemData, item.itemNo );
+        ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( item.itemNo );
 
         // Only item kind 2 is handled here; for any other kind ret is never called.
         if ( itemElement.itemKind != 2 )
@@ -60,14 +60,14 @@ public partial class CommonUtil : CommonApiBase
         NetManager.inst.packetRecieveEvent += Func;
         NetManager.inst.SendPacket( new AuctionItemDetailRequest( item.itemUniqueNo ), true );
 
-        while ( !weaponRes ) yield return null;
+        while ( weaponRes == null ) yield return null;
 
         // Unsubscribe once the reply is in, or this handler keeps running on every later packet.
         NetManager.inst.packetRecieveEvent -= Func;
 
         // The callback only runs after a matching reply; there is no timeout, so the coroutine
         // waits as long as no reply comes.
-        ret( new WeaponUniqueInfos( weaponRes ) );
+        GetWeaponUniqueInfo( item, weaponRes, ret );
 
         yield break;
     }
@@ -79,7 +79,7 @@ public partial class CommonUtil : CommonApiBase
     {
         ItemInfoClothingResponsePacket clothRes = null;
 
-        ItemElement itemElement = ItemData.find( GlobalResources.GLOBAL_RESOURCES.itemData, item.itemNo );
+        ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( item.itemNo );
 
         // Only item kind 1 is handled here; for any other kind ret is never called.
         if ( itemElement.itemKind != 1 )
@@ -103,12 +103,12 @@ public partial class CommonUtil : CommonApiBase
         NetManager.inst.packetRecieveEvent += Func;
         NetManager.inst.SendPacket( new AuctionItemDetailRequest( item.itemUniqueNo ), true );
 
-        while ( !clothRes ) yield return null;
+        while ( clothRes == null ) yield return null;
 
         // Unsubscribe once the matching reply is in.
         NetManager.inst.packetRecieveEvent -= Func;
 
-        ret( new ClothUniqueInfos( clothRes ) );
+        GetClothUniqueInfo( item, clothRes, ret );
 
         yield break;
     }
@@ -132,7 +132,7 @@ public partial class CommonUtil : CommonApiBase
     {
         long UniqueNo = item.itemUniqueNo;
 
-        ItemElement itemElement = ItemData.find( GlobalResources.GLOBAL_RESOURCES.itemData, item.itemNo );
+        ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( item.itemNo );
 
         // Kind 2 takes the weapon path, and every other kind is requested as clothing.
         if ( itemElement.itemKind == 2 )
@@ -213,7 +213,7 @@ public partial class CommonUtil : CommonApiBase
     public static int CalculateSkillLv(int userSkill, SkillElement tableSkill, int indexStart = 0)
     {
         // Without a table there is nothing to compare against, so the level is 0.
-        if ( !tableSkill)
+        if ( tableSkill == null )
             return 0;
 
         // A value below the first cost has not reached the lowest level.

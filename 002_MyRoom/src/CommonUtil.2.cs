@@ -48,7 +48,7 @@ public partial class CommonUtil : CommonApiBase
 		ItemInfoWeaponResponsePacket wepPacket = new ItemInfoWeaponResponsePacket();
 		// The ref overload copies the bag's fields into a freshly created packet, so each call
 		// returns a new packet.
-		CopyBagToWeaponPacket(wepPacket, ref bag);
+		wepPacket.SetInfo(ref bag);
 		return wepPacket;
 	}
 
@@ -123,7 +123,7 @@ public partial class CommonUtil : CommonApiBase
 		var elementType = GetElemntType(userWepPacket.element_no);
 		var elementIcon = "";
 
-		ItemElementFixEquipElement itemFixeElement = GetFixEquipElement(itemInfo);
+		ItemElementFixEquipElement itemFixeElement = itemInfo.GetElementFixEquipElement();
 
 		if (itemFixeElement != null)
 		{
@@ -131,10 +131,10 @@ public partial class CommonUtil : CommonApiBase
 			// packet gives None.
 			if (elementType == ElementType.None)
 			{
-				elementType = GetFixEquipElementType(itemFixeElement);
+				elementType = itemFixeElement.GetElementType();
 			}
 			// A fixed-element icon is used even when the packet's element decided the type.
-			elementIcon = GetFixEquipElementIconName(itemFixeElement);
+			elementIcon = itemFixeElement.GetElementIconPath();
 		}
 
 		// Falls back to the packet element's icon when there is no fixed element or its icon name
@@ -195,7 +195,7 @@ public partial class CommonUtil : CommonApiBase
 	{
 		ItemInfoClothingResponsePacket clothPacket = new ItemInfoClothingResponsePacket();
 		// Copies the bag's fields into a new packet, so each call returns a fresh packet.
-		CopyBagToClothingPacket(clothPacket, ref bag);
+		clothPacket.SetInfo(ref bag);
 		return clothPacket;
 	}
 
@@ -262,16 +262,16 @@ public partial class CommonUtil : CommonApiBase
 		var elementType = GetElemntType(userClothPacket.element_no);
 		var elementIcon = "";
 
-		ItemElementFixEquipElement itemFixeElement = GetFixEquipElement(itemInfo);
+		ItemElementFixEquipElement itemFixeElement = itemInfo.GetElementFixEquipElement();
 
 		if (itemFixeElement != null)
 		{
 			// The packet element wins; the fixed element fills in only when the packet gives None.
 			if (elementType == ElementType.None)
 			{
-				elementType = GetFixEquipElementType(itemFixeElement);
+				elementType = itemFixeElement.GetElementType();
 			}
-			elementIcon = GetFixEquipElementIconName(itemFixeElement);
+			elementIcon = itemFixeElement.GetElementIconPath();
 		}
 
 		// Falls back to the packet element's icon when no fixed-element icon was found.
@@ -374,7 +374,7 @@ public partial class CommonUtil : CommonApiBase
 		if (itemNo != 0)
 		{
 			var itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
-			var buffInfo = GetBuffExElementList(GlobalResources.GLOBAL_RESOURCES.buffExData, itemInfo.generalValue1);
+			var buffInfo = GlobalResources.GLOBAL_RESOURCES.buffExData.find(itemInfo.generalValue1);
 			// Only the first buff entry is read, and its effect value is narrowed to a byte before
 			// the cast, so only the low 8 bits count.
 			return (ElementType)(byte)buffInfo.list[0].effect_value;
@@ -391,7 +391,7 @@ public partial class CommonUtil : CommonApiBase
 	{
 		if (buffID != 0)
 		{
-			var buffInfo = GetBuffExElementList(GlobalResources.GLOBAL_RESOURCES.buffExData, buffID);
+			var buffInfo = GlobalResources.GLOBAL_RESOURCES.buffExData.find(buffID);
 			return (ElementType)(byte)buffInfo.list[0].effect_value;
 		}
 		else
@@ -410,7 +410,7 @@ public partial class CommonUtil : CommonApiBase
 		if (itemNo != 0)
 		{
 			var itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
-			var buffInfo = GetBuffExElementList(GlobalResources.GLOBAL_RESOURCES.buffExData, itemInfo.generalValue1);
+			var buffInfo = GlobalResources.GLOBAL_RESOURCES.buffExData.find(itemInfo.generalValue1);
 			// Goes from item to buff to element type, then uses the element-type overload for the
 			// file name. Item 0 gives an empty string.
 			return GetElementIconName((ElementType)(byte)buffInfo.list[0].effect_value);
@@ -509,10 +509,10 @@ public partial class CommonUtil : CommonApiBase
 	{
 		// The colour comes only from the item's fixed element. The element in the packet is not
 		// consulted.
-		var itemFixeElement = GetFixEquipElement(itemInfo);
+		var itemFixeElement = itemInfo.GetElementFixEquipElement();
 		// Matched on the base (level 1) element, so every level of an element gets the same
 		// colour.
-		switch (GetElementLevel1(GetFixEquipElementType(itemFixeElement)))
+		switch (GetElementLevel1(itemFixeElement?.GetElementType() ?? ElementType.None))
 		{
 			case ElementType.None:
 				return Color.white;
