@@ -297,7 +297,7 @@ public static class GameConstants
 	public const string WebAPIPathApi = "api/";
 	public const string WebAPIPathMaster = WebAPIPathApi + "master";
 	public const string WebAPIPathStartupAll = WebAPIPathApi + "startup/all";
-	public const string WebAPIPathLatestInfo = WebAPIPathApi + "information/latest";
+	public const string WebAPIPathLatestInfo = WebAPIPathApi + "information_date";
 	public const string WebAPIPathMaintenanceState = WebAPIPathApi + "maintenance";
 	public const string WebAPIPathSerialCode = WebAPIPathApi + "serial";
 	public const string WebAPIPathFriendCode = WebAPIPathApi + "friend/code";
