@@ -12,7 +12,7 @@ public partial class CommonUtil : CommonApiBase  {
 	protected static IEnumerator cm_connectSocial(MonoBehaviour parent)
 	{
 		// アバベル設定同期
-		yield return UpdateTorrelixSettingsInfo();
+		yield return DownloadTorrelixSettingXmlOrQuitTask();
 
 		// Stays false when maintenance is already known from the settings, because the web check
 		// is then skipped.

@@ -259,25 +259,13 @@ public partial class CommonUtil : CommonApiBase
 		}
 	}
 
-	//! @brief 最新リソースのダウンロード
-	static private IEnumerator UpdateTorrelixSettingsInfo()
-	{
-		return DownloadTorrelixSettingXmlOrQuitTask();
-	}
-
-	//! @brief 最新プランナーリソースのダウンロード
-	static private IEnumerator UpdatePlannerSettingsInfo()
-	{
-		return cm_cachePlannerDataXml();
-	}
-
 	public static IEnumerator CheckMaintenance(MonoBehaviour parent)
 	{
 		bool isWebMaintenance = false;
 		yield return parent.StartCoroutine(GetWebMaintenanceState((bYesNo) => {isWebMaintenance = bYesNo;}, parent));
 
 		// 設定ファイルのメンテナンス情報を最新にする
-		yield return parent.StartCoroutine(UpdateTorrelixSettingsInfo());
+		yield return parent.StartCoroutine(DownloadTorrelixSettingXmlOrQuitTask());
 
 		if (TorrelixSetting.Instance.MentenansExist || isWebMaintenance)
 		{
@@ -311,12 +299,6 @@ public partial class CommonUtil : CommonApiBase
 		{
 			dst(maintenance);
 		}
-	}
-
-	/* 無条件でアイテム情報を取得する */
-	public static IEnumerator GetItemElementByGameProductId(Action<ItemElement> obj, int product_id)
-	{
-		return GetProductItem(GameSystem.inst, product_id, obj);
 	}
 
 	/// <summary>
