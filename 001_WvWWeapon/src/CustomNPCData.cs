@@ -34,9 +34,39 @@ public class CustomNPCData
 			dis.seekElementAt(i);
 			CustomNPCElement element = elements[i] = new CustomNPCElement();
 			element.id = dis.readInt();
-			element.avatar_display = dis.readInt();
+			element.avatar_display = new AvatarDisplay();
+			element.avatar_display.sex_no = dis.readByte();
+			element.avatar_display.face_id_org = element.avatar_display.face_id = dis.readInt();
+			element.avatar_display.body_color_id_org = dis.readInt();
+			element.avatar_display.hair_id_org = element.avatar_display.hair_id = dis.readInt();
+			element.avatar_display.hair_color_id_org = dis.readInt();
+			element.avatar_display.head_id_org = element.avatar_display.head_id = dis.readInt();
+			element.avatar_display.tops_id_org = element.avatar_display.tops_id = dis.readInt();
+			element.avatar_display.bottoms_id_org = element.avatar_display.bottoms_id = dis.readInt();
+			element.avatar_display.rightweapon_id_org = element.avatar_display.rightweapon_id = dis.readInt();
+			element.avatar_display.leftweapon_id_org = element.avatar_display.leftweapon_id = dis.readInt();
+			element.avatar_display.acce1_id_org = element.avatar_display.acce1_id = dis.readInt();
+			element.avatar_display.acce2_id_org = element.avatar_display.acce2_id = dis.readInt();
+			element.avatar_display.acce3_id_org = element.avatar_display.acce3_id = dis.readInt();
+			element.avatar_display.acce4_id_org = element.avatar_display.acce4_id = dis.readInt();
+			element.right_weapon_item = dis.readInt();
+			element.left_weapon_item = dis.readInt();
+			element.motion_types = new string[dis.readByte()];
+			for (int j = 0; j < element.motion_types.Length; j++)
+			{
+				element.motion_types[j] = dis.readUtf8Len1();
+			}
 		}
 		return true;
+	}
+
+	public CustomNPCElement FindByID(int id)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == id);
 	}
 
 	public void Dispose()

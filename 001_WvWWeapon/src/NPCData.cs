@@ -37,7 +37,7 @@ public class NPCData
 			element.shopNo = dis.readInt();
 			element.name = dis.readUtf8Len1();
 			element.directionY = dis.readFloat();
-			element.resident_effect_id = dis.readInt();
+			element.resident_effect_id = dis.readUtf8Len1();
 			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.fieldNo = dis.readInt();
 			element.hideCondition = dis.readInt();
@@ -51,7 +51,7 @@ public class NPCData
 			element.IsForceDisp = dis.readBool();
 			element.isPermitLocale = dis.readBool();
 			element.is_custom_npc = dis.readBool();
-			element.custom_element = dis.readInt();
+			element.custom_npc_id = dis.readInt();
 			element.message1 = dis.readUtf8Len1();
 			element.message2 = dis.readUtf8Len1();
 			element.tall = dis.readInt();

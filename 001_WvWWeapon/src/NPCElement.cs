@@ -6,7 +6,7 @@ public class NPCElement
 	public int shopNo;
 	public string name;
 	public float directionY;
-	public int resident_effect_id;
+	public string resident_effect_id;
 	public UnityEngine.Vector3 position;
 	public int fieldNo;
 	public int hideCondition;
@@ -21,7 +21,15 @@ public class NPCElement
 	public bool IsForceDisp;
 	public bool isPermitLocale;
 	public bool is_custom_npc;
-	public int custom_element;
+	public int custom_npc_id;
+
+	/// <summary>
+	/// The look of a custom NPC (is_custom_npc), or null.
+	/// </summary>
+	public CustomNPCElement custom_element
+	{
+		get { return GlobalResources.GLOBAL_RESOURCES.customNPCData.FindByID(custom_npc_id); }
+	}
 	public string message1;
 	public string message2;
 	public int tall;

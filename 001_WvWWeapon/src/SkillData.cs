@@ -50,10 +50,16 @@ public class SkillData
 			element.camera_zoom_id = dis.readInt();
 			element.camera_shake_id = dis.readInt();
 			element.derivation_type = dis.readInt();
-			element.hit_group_no = dis.readInt();
+			element.hit_group_no = new int[] { dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt(), dis.readInt() };
 			element.stiffen_time = dis.readFloat();
-			element.skill_motion_by_weapon = dis.readInt();
+			element.skill_motion_no_by_weapon = new int[dis.readByte()];
+			for (int j = 0; j < element.skill_motion_no_by_weapon.Length; j++)
+			{
+				element.skill_motion_no_by_weapon[j] = dis.readInt();
+			}
 			element.derivation_skill_id = dis.readInt();
+			element.ignore_user_collision = dis.readBool();
+			element.weapon_type = dis.readInt();
 		}
 		return true;
 	}
@@ -65,6 +71,38 @@ public class SkillData
 			return null;
 		}
 		return Array.Find(elements, element => element.skill_no == skill_no);
+	}
+
+	/// <summary>
+	/// The row of the skill for the weapons: the one for the right weapon type, else the one for
+	/// the left, else the one for any weapon (255), else the first.
+	/// </summary>
+	public SkillElement find(int skill_no, int right_weapon_type, int left_weapon_type)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		SkillElement[] rows = Array.FindAll(elements, element => element.skill_no == skill_no);
+		SkillElement row = Array.Find(rows, element => element.weapon_type == right_weapon_type);
+		if (row == null)
+		{
+			row = Array.Find(rows, element => element.weapon_type == left_weapon_type);
+		}
+		if (row == null)
+		{
+			row = Array.Find(rows, element => element.weapon_type == 255);
+		}
+		return row != null ? row : (rows.Length > 0 ? rows[0] : null);
+	}
+
+	/// <summary>
+	/// As find(int, int, int), for a skill id written as text; null when it is no number.
+	/// </summary>
+	public SkillElement find(string skill_id, int right_weapon_type, int left_weapon_type)
+	{
+		int skill_no;
+		return int.TryParse(skill_id, out skill_no) ? find(skill_no, right_weapon_type, left_weapon_type) : null;
 	}
 
 	public SkillElement Find(Predicate<SkillElement> match)

@@ -53,6 +53,11 @@ public class SkillMotionData
 		return true;
 	}
 
+	public SkillMotionElement find(int skill_no)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.skill_no == skill_no);
+	}
+
 	public void Clear()
 	{
 		elements = null;

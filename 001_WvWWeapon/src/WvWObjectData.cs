@@ -38,6 +38,8 @@ public class WvWObjectData
 			element.addAttr = dis.readInt();
 			element.isInstallationWeapon = dis.readBool();
 			element.mobNos = dis.readInt();
+			element.rot = dis.readFloat();
+			element.passFlg = dis.readBool();
 		}
 		return true;
 	}

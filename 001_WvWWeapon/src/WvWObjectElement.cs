@@ -8,4 +8,6 @@ public class WvWObjectElement
 	public int addAttr;
 	public bool isInstallationWeapon;
 	public int mobNos;
+	public float rot;
+	public bool passFlg;
 }

@@ -37,8 +37,30 @@ public class WvWWeaponData
 			element.minCameraDistance = dis.readFloat();
 			element.maxCameraDistance = dis.readFloat();
 			element.defaultCameraDistance = dis.readFloat();
+			element.minCameraHegiht = dis.readFloat();
+			element.maxCameraHegiht = dis.readFloat();
+			element.rotateXSpeed = dis.readFloat();
+			element.rotateXLowerLimit = dis.readFloat();
+			element.rotateXUpperLimit = dis.readFloat();
+			element.rotateYSpeed = dis.readFloat();
+			element.rotateYLowerLimit = dis.readFloat();
+			element.rotateYUpperLimit = dis.readFloat();
+			element.boardingEmotionID = dis.readInt();
+			element.weaponSkillTableId = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The row of this weapon id, or null.
+	/// </summary>
+	public WvWWeaponElement FindUniqueID(int uniqueID)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.id == uniqueID);
 	}
 
 	public void Dispose()

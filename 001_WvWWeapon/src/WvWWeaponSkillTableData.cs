@@ -34,8 +34,35 @@ public class WvWWeaponSkillTableData
 			dis.seekElementAt(i);
 			WvWWeaponSkillTableElement element = elements[i] = new WvWWeaponSkillTableElement();
 			element.id = dis.readInt();
+			element.team = dis.readInt();
+			element.skillIDList = new List<int>(new int[dis.readByte()]);
+			for (int j = 0; j < element.skillIDList.Count; j++)
+			{
+				element.skillIDList[j] = dis.readInt();
+			}
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The rows of one table (one a weapon page, in table order) whose team passes isTeam;
+	/// with includeAnyTeam, rows of team 0 (either team) are taken too.
+	/// </summary>
+	public List<WvWWeaponSkillTableElement> FindTableList(int tableId, Predicate<int> isTeam, bool includeAnyTeam)
+	{
+		List<WvWWeaponSkillTableElement> list = new List<WvWWeaponSkillTableElement>();
+		if (elements == null)
+		{
+			return list;
+		}
+		foreach (WvWWeaponSkillTableElement element in elements)
+		{
+			if (element.id == tableId && (isTeam(element.team) || (includeAnyTeam && element.team == 0)))
+			{
+				list.Add(element);
+			}
+		}
+		return list;
 	}
 
 	public void Dispose()

@@ -163,8 +163,8 @@ def system_dat():
 		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": 3},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
-		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6},
+		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": ""},
 	])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [

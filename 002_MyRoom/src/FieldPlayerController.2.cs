@@ -547,8 +547,8 @@ public partial class FieldPlayerController : MonoBehaviour
 	{
 		if( shadowObj == null ) // effect.cs で読み込むように直しました
 		{
-			// Object NPCs attach the shadow to movObjRoot instead of this object.
-			shadowObj = EffectManager.SetShadowObject( isObjNPC?movObjRoot : gameObject );
+			// Object NPCs attach the shadow to their model (avatar) instead of this object.
+			shadowObj = EffectManager.SetShadowObject( isObjNPC?avatar : gameObject );
 		}
 	}
 
@@ -565,7 +565,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		}
 
 		//思考ルーチンで設定しているため　ここで修正いたしました
-		shadowObj = EffectManager.SetShadowObject( isObjNPC?movObjRoot : gameObject );
+		shadowObj = EffectManager.SetShadowObject( isObjNPC?avatar : gameObject );
 	}
 
 	#endregion 影設定

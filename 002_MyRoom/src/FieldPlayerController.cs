@@ -60,7 +60,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		public float magnifyColisionRadius;
 		public float magnifyColisionHeight;
 		public float walkSpeed = 2.0f;
-		public float runSpeed = 4.9f;
+		public float runSpeed = FixedCameraSettingsData.DEFAULT_RUN_SPEED;
 	}
 
 	public PlayerConstantData ConstantData = new PlayerConstantData();

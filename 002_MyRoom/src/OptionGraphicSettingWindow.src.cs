@@ -40,7 +40,8 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	};
 
 	public enum DistanceNum {
-		SHORT = 1,												//	近(デフォルト)
+		NONE = 0,												//	未設定
+		SHORT,												//	近(デフォルト)
 		MIDDLE,													//	中
 		LONG,													//	遠
 	};
@@ -189,6 +190,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	static readonly public string GRA_SUMMON_DISP_PREFS_KEY			= "GraSummonDispPrefs";
 	static readonly public string GRA_SCREEN_SIZE_PREFS_KEY			= "GraScreenSizePrefs";
 	static readonly public string GRA_PREFS_KEY						= "GraQualityPrefs";
+	static readonly public string DISTANCE							= "CharaLODCheckDistaceNum";
 
 	//--------------------------------------------------------------
 
@@ -802,7 +804,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	public void LoadSetting()
 	{
 		m_Setting.personNum = (PersonNum)PlayerPrefs.GetInt("PersonNum");
-		m_Setting.distance = (DistanceNum)PlayerPrefs.GetInt("CharaLODCheckDistaceNum");
+		m_Setting.distance = (DistanceNum)PlayerPrefs.GetInt(DISTANCE);
 		m_Setting.name = (NameNum)PlayerPrefs.GetInt("ViewNameNum");
 		m_Setting.shadowNum = (ShadowNum)PlayerPrefs.GetInt("ShadowNum");
 
@@ -876,7 +878,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	public void SaveSetting()
 	{
 		PlayerPrefs.SetInt("PersonNum", (int)m_Setting.personNum);
-		PlayerPrefs.SetInt("CharaLODCheckDistaceNum", (int)m_Setting.distance);
+		PlayerPrefs.SetInt(DISTANCE, (int)m_Setting.distance);
 		PlayerPrefs.SetInt("ViewNameNum", (int)m_Setting.name);
 		PlayerPrefs.SetInt("ShadowNum", (int)m_Setting.shadowNum);
 		PlayerPrefs.SetInt("VisibleEffect", (int)m_Setting.effect);
