@@ -50,7 +50,7 @@ public partial class FieldPlayerController : MonoBehaviour
         if (inAva != null)
         {
             // The full model is only queued here; UpdateSetAvatarTask builds it later.
-            ReserveSetAvatarTask(inAva, inAva.GetWeaponCategory(), gQuality);
+            ReserveSetAvatarTask(inAva, ItemUtil.GetWeaponCategory(inAva.rightweapon_id_org), gQuality);
         }
 
         damage_area_dataS = new Cylinder[1];
@@ -149,7 +149,7 @@ public partial class FieldPlayerController : MonoBehaviour
         {
             yield return null;
         }
-        yield return this.StartCoroutine(SetAvatarByModelProcedure(avatarInfo.avaDisp, avatarInfo.inWepCate, avatarInfo.gQuality));
+        yield return this.StartCoroutine(SetAvatarCoroutine(avatarInfo));
 
     }
 
