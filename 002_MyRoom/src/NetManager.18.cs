@@ -190,11 +190,11 @@ public partial class NetManager : MonoBehaviour
 			}, StringTable.GetStringTable(StringTable.TableData.CONFIRM), StringTable.GetStringTable(StringTable.TableData.WAIT));
 
 			// The dialog's Z is set to -599 so it draws with the other windows shown here.
-			TransformExtend.SetLocalPosZ(waitAdjust.transform, -599.0f);
+			waitAdjust.transform.SetLocalPosZ(-599.0f);
 
 			if (ConnectingDialogBase.Inst != null)
 			{
-				TransformExtend.SetLocalPosY(ConnectingDialogBase.Inst.transform, 225.0f);
+				ConnectingDialogBase.Inst.transform.SetLocalPosY(225.0f);
 			}
 
 			yield return new WaitUntil(() => isAddWait.HasValue);
@@ -219,7 +219,7 @@ public partial class NetManager : MonoBehaviour
 
 			}, StringTable.GetStringTable(StringTable.TableData.ATTENTION), StringTable.GetStringTable(StringTable.TableData.WAIT_RESPONSE));
 
-			TransformExtend.SetLocalPosZ(windowError.transform, -599.0f);
+			windowError.transform.SetLocalPosZ(-599.0f);
 
 			windowError.SetButtonLabelText(StringTable.GetStringTable(StringTable.TableData.CANCEL));
 		}

@@ -34,7 +34,7 @@ public partial class NetManager : MonoBehaviour
         {
             fieldPlayerCtrl.SetMoveImmediate(targetPos, targetRot);
         }
-        else if (fieldPlayerCtrl.WvWObjectInfo != null && fieldPlayerCtrl.WvWObjectInfo.stationaryFlg)
+        else if (fieldPlayerCtrl.WvWObjectInfo != null && fieldPlayerCtrl.WvWObjectInfo.isInstallationWeapon)
         {
             fieldPlayerCtrl.SetPositionImmediate(targetPos, targetRot);
         }

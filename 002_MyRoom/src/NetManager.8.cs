@@ -245,7 +245,7 @@ public partial class NetManager : MonoBehaviour {
 			}
 
 			var wvwObjectElement = GlobalResources.GLOBAL_RESOURCES.wvwObjectData.FirstOrDefault(x => x.W_sync == response.inMonsterNumber);
-			if (wvwObjectElement != null && wvwObjectElement.stationaryFlg)
+			if (wvwObjectElement != null && wvwObjectElement.isInstallationWeapon)
 			{
 				mob = mobManager.AddNewWvWMob(response.inSeatNumber, pos, wvwObjectElement);
 			}

@@ -113,7 +113,7 @@ public partial class NetManager : MonoBehaviour
 		// level and team.
 		fpc.overheadPanel = UIManager.inst.overheadRoot.AddPanelOPC(fpc);
 		fpc.overheadPanel.InitAll();
-		SceneManager.opcManager.onAdd(fpc);
+		SceneManager.opcManager.onAdd.Invoke(fpc);
 
 		fpc.ShowAutoIcon(!(response.autorun_status == 0));
 		// Once the character exists its seat leaves the pending blacklist set; the flag now lives
@@ -232,7 +232,7 @@ public partial class NetManager : MonoBehaviour
 		{
 			if (fieldPlayerCtrl.fieldPlayer.playerType == GameConstants.PlayerType.OtherPlayer && fieldPlayerCtrl.isRendering == false) return;
 
-			fieldPlayerCtrl.SetInvokeSkill(position, new Vector3(response.inTarget.x, response.inTarget.y, response.inTarget.z), response.inSkillID, response.adjust);
+			fieldPlayerCtrl.SetInvokeSkill(position, new Vector3(response.inTarget.x, response.inTarget.y, response.inTarget.z), response.inSkillID, response.adjust, response.targetPostSelected, Vector3.zero);
 			fieldPlayerCtrl.ResetAliveTime();
 		}
 

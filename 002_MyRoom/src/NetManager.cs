@@ -375,7 +375,7 @@ public partial class NetManager : MonoBehaviour
             return;
         }
 
-        if (LanguageManager.GetLanguageType() != LanguageType.Japanese)
+        if (GlobalResourceLoader.GetLanguageType() != LanguageType.Japanese)
         {
             return;
         }
@@ -385,7 +385,7 @@ public partial class NetManager : MonoBehaviour
 
         // The icon and balloon are skipped once the player's level reaches the first configured
         // value.
-        if (con != null && playerCtrl.playerStatus.level >= con.value[0])
+        if (con != null && playerCtrl.playerStatus.level >= int.Parse(con.value[0]))
         {
             return;
         }
@@ -605,9 +605,8 @@ public partial class NetManager : MonoBehaviour
         // filled.
         loadingComponent.SetMainProgress(1.0f);
 
-        // The fade-out hides the window over 0.2 seconds. DestroyLoadingWindowNow removes it at
-        // once.
-        GUIMain.HideLoadingWindow(loadingWindow, 0.2f);
+        // The window is removed 0.2 seconds later. DestroyLoadingWindowNow removes it at once.
+        UnityEngine.Object.Destroy(loadingWindow, 0.2f);
     }
 
     public void DestroyLoadingWindowNow()
