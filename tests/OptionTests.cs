@@ -41,4 +41,30 @@ public class OptionTests
 			PadInput.SetDefaultWithSave();
 		}
 	}
+
+	[Fact]
+	public void SoundSettingsSavedOnOneStartAreReadOnTheNext()
+	{
+		var saved = new SoundConfig();
+		saved.Load();
+		saved.isMuteBgm = true;
+		saved.bgmVolume = 0.8f;
+		saved.seVolume = 0.357f;
+		saved.Save();
+		try
+		{
+			var next = new SoundConfig();
+			next.Load();
+			Assert.True(next.isMuteBgm);
+			Assert.False(next.isMuteSe);
+			Assert.Equal(0.8f, next.bgmVolume, 3);
+			// Volumes are kept as whole percent, so 0.357 comes back as 0.35.
+			Assert.Equal(0.35f, next.seVolume, 3);
+		}
+		finally
+		{
+			saved.SetDefault();
+			saved.Save();
+		}
+	}
 }

@@ -29,7 +29,7 @@ public class AppsFlyerService : MonoBehaviour
 
     protected class Norvelin : AppsFlyerService
     {
-        protected override void Start()
+        public override void Start()
         {
         }
 
@@ -54,7 +54,7 @@ public class AppsFlyerService : MonoBehaviour
         }
     }
 
-    protected virtual void Start()
+    public virtual void Start()
     {
         // With the platform flag set, the SDK is never initialised.
         if (TorrelixSetting.Instance.GetDataOnPlatform().IgnoreAppsFlyer)

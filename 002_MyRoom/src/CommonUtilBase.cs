@@ -27,6 +27,32 @@ public partial class CommonUtilBase : MonoBehaviour
 		return ((MonoBehaviour)s_Runner).StartCoroutine(routine);
 	}
 
+	/// <summary>
+	/// JSON を POST し、(タイムアウトしたか, エラー文, 応答の JSON) を返す.
+	/// タイムアウトはエラー文なし、その他の失敗はエラー文ありで、どちらも JSON は null.
+	/// </summary>
+	public static IEnumerator PostJSON(string url, JSONObject param, Action<bool, string, JSONObject> dst)
+	{
+		var headers = new System.Collections.Generic.Dictionary<string, string>();
+		headers["Content-Type"] = "application/json";
+		WWW www = new WWW(url, System.Text.Encoding.UTF8.GetBytes(param.ToString()), headers);
+		yield return www;
+		string error = www.error;
+		if (HasTimeoutError(error))
+		{
+			dst(true, null, null);
+		}
+		else if (!string.IsNullOrEmpty(error))
+		{
+			dst(false, error, null);
+		}
+		else
+		{
+			dst(false, null, new JSONObject(www.text));
+		}
+		www.Dispose();
+	}
+
 	/// <summary>公開版のプレイヤーか. 開発サーバーにつないでいるときは起動時の Web API を使わない.</summary>
 	public static bool IsPubPlayer
 	{

@@ -1,5 +1,5 @@
 /// <summary>
-/// Web API の送受信で使う名前と、公式サイト案内のエラー番号.
+/// Web API の送受信で使う名前、端末設定のキーと、公式サイト案内のエラー番号.
 /// </summary>
 public static partial class Constants
 {
@@ -17,6 +17,13 @@ public static partial class Constants
 		public const string RESULT_PRMTYPE_STR_JSON = "result";
 		/// <summary>結果の本文.</summary>
 		public const string CONTENT_PRMTYPE_STR_JSON = "content";
+	}
+
+	/// <summary>端末に残す設定のキー.</summary>
+	public static class PlayerPrefsKey
+	{
+		/// <summary>エモーションショートカットの説明を出したか (0 = まだ).</summary>
+		public const string SHOW_EMOTION_SHORTCUT_DESC = "ShowEmotionShortcutDesc";
 	}
 
 	/// <summary>公式サイト案内ダイアログに出すエラー番号.</summary>

@@ -388,6 +388,23 @@ public static class GameConstants
 	public static string PlannerSettingFileURL { get { return WebAPIHttpHost + "setting/PlannerSetting.xml"; } }
 	public static string PlannerSettingFileURLForDevelop { get { return WebAPIHttpHost + "setting/develop/PlannerSetting.xml"; } }
 
+	/// <summary>利用規約の頁数.</summary>
+	public const int TERM_PAGE_MAX = 2;
+
+	/// <summary>
+	/// 利用規約の各頁の URL (ホストは WebAPIHttpHost). 文書は document の言語、表示言語 ui は問い合わせに付ける.
+	/// 審査中は審査用の規約を指す.
+	/// </summary>
+	public static string[] GetTermURL(LanguageType document, LanguageType ui, bool isUnderReview)
+	{
+		string[] urls = new string[TERM_PAGE_MAX];
+		for (int i = 0; i < TERM_PAGE_MAX; i++)
+		{
+			urls[i] = WebAPIHttpHost + "term/" + (isUnderReview ? "review/" : string.Empty) + document + "/" + (i + 1) + ".txt?lang=" + ui;
+		}
+		return urls;
+	}
+
 	/// <summary>ストアのページ. 設定ファイルのもの.</summary>
 	public static string MarketURL { get { return TorrelixSetting.Instance.MarketUrlOnPlatform; } }
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// PlayerPrefs keys shared by the sound settings and the voice manager.
+/// PlayerPrefs keys shared by the sound settings and the voice manager, and shared display text.
 /// </summary>
 public static class GlobalDefine
 {
@@ -7,4 +7,6 @@ public static class GlobalDefine
 	public const string KEY_PREFS_VOICE_ID = "VoiceID";
 	/// <summary>Version of the English voice data last downloaded.</summary>
 	public const string KEY_PREFS_ENGLISH_DATA_VERSION = "EnglishDataVersion";
+	/// <summary>Written after a percentage.</summary>
+	public const string PERCENT_SIGN = "%";
 }

@@ -275,6 +275,7 @@ public partial class InitGameSystem : MonoBehaviour
 						{
 							action(null);
 							request_done = true;
+							return;
 						}
 						
 						action(jsonObjParam[Module.gxj<string>(2199582120u)]["clientcompatibleServerVersion"].ToString());

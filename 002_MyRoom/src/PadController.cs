@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Reads the game pad for the pad config by button id: ids 0 to 9 are the buttons A to START
-/// (joystick buttons 0 to 9), 10 and 11 the triggers L2 and R2 (axes "L2" and "R2").
+/// (joystick buttons 0 to 9), 10 and 11 the triggers L2 and R2 (axes "L2" and "R2"); and the
+/// analog sticks as directions.
 /// </summary>
 public class PadController
 {
@@ -41,6 +42,21 @@ public class PadController
 			}
 			return -1;
 		}
+	}
+
+	/// <summary>
+	/// Whether the stick is held past half way in the direction.
+	/// </summary>
+	public bool isDown(ControllerAnalogSticks stick)
+	{
+		switch (stick)
+		{
+			case ControllerAnalogSticks.LStickLeft: return Input.GetAxis("Horizontal") < -0.5f;
+			case ControllerAnalogSticks.LStickRight: return Input.GetAxis("Horizontal") > 0.5f;
+			case ControllerAnalogSticks.R_LEFT: return Input.GetAxis("RHorizontal") < -0.5f;
+			case ControllerAnalogSticks.R_RIGHT: return Input.GetAxis("RHorizontal") > 0.5f;
+		}
+		return false;
 	}
 
 	/// <summary>

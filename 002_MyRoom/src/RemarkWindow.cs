@@ -248,7 +248,7 @@ public class RemarkWindow : IChatMessageSender
 		// request.
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			WebViewShopWindow webViewShopWindow = CommonApiBase.CreateUi(Module.gxm<string>(4278183974u)).GetComponent<WebViewShopWindow>();
+			WebViewShopWindow webViewShopWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxm<string>(4278183974u)).GetComponent<WebViewShopWindow>();
 			webViewShopWindow.URL = tweetUrl;
 			webViewShopWindow.OpenWebView();
 
@@ -297,7 +297,7 @@ public class RemarkWindow : IChatMessageSender
 		{
 			yield return NetManager.inst.ExchangePacket((TweetBuffUseResponsePacket obj) =>
 			{
-				if (obj.result == ServerApiResult.TWEET_BUFF_ALREADY)
+				if (obj.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
 				{
 					// The time is stored only when the server reports the bonus as already used. A
 					// success stores nothing, so the next tweet asks the server again.

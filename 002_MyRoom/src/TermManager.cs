@@ -226,7 +226,7 @@ public class TermManager : MonoBehaviour
     /// Must match the number of URLs GetTermURL returns and the pages TermViewWindow uses, because
     /// both index up to 1.
     /// </summary>
-    private readonly int PAGE_MAX = 2;
+    private readonly int PAGE_MAX = GameConstants.TERM_PAGE_MAX;
     private string[] termStr;
 
     private GameObject uiRootObj;

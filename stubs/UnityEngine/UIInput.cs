@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's uGUI: InputField, Dropdown and the layout components
-// (layout groups, LayoutElement, ContentSizeFitter, LayoutRebuilder, LayoutUtility).
+// (layout groups, LayoutElement, ContentSizeFitter, AspectRatioFitter, LayoutRebuilder, LayoutUtility).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -471,6 +471,40 @@ namespace UnityEngine.UI
 			rt.SetSizeWithCurrentAnchors((RectTransform.Axis)axis, size);
 		}
 		protected void SetDirty() { }
+	}
+
+	[RequireComponent(typeof(RectTransform))]
+	public class AspectRatioFitter : UIBehaviour, ILayoutSelfController
+	{
+		public enum AspectMode { None = 0, WidthControlsHeight = 1, HeightControlsWidth = 2, FitInParent = 3, EnvelopeParent = 4 }
+		AspectMode m_AspectMode;
+		float m_AspectRatio = 1;
+		public AspectMode aspectMode { get => m_AspectMode; set { m_AspectMode = value; UpdateRect(); } }
+		// Width over height; setting it resizes the rect at once, as the engine does on change.
+		public float aspectRatio { get => m_AspectRatio; set { m_AspectRatio = value; UpdateRect(); } }
+		public virtual void SetLayoutHorizontal() { }
+		public virtual void SetLayoutVertical() { }
+		void UpdateRect()
+		{
+			var rt = transform as RectTransform;
+			if (rt == null || m_AspectRatio <= 0) return;
+			var size = rt.rect.size;
+			switch (m_AspectMode)
+			{
+				case AspectMode.WidthControlsHeight: rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, size.x / m_AspectRatio); break;
+				case AspectMode.HeightControlsWidth: rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.y * m_AspectRatio); break;
+				case AspectMode.FitInParent:
+				case AspectMode.EnvelopeParent:
+					var parent = rt.parent as RectTransform;
+					if (parent == null) return;
+					var ps = parent.rect.size;
+					bool byWidth = (ps.y * m_AspectRatio < ps.x) == (m_AspectMode == AspectMode.EnvelopeParent);
+					float w = byWidth ? ps.x : ps.y * m_AspectRatio, h = byWidth ? ps.x / m_AspectRatio : ps.y;
+					rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, w);
+					rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, h);
+					break;
+			}
+		}
 	}
 
 	public class LayoutRebuilder
