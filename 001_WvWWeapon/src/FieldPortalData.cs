@@ -65,6 +65,26 @@ public class FieldPortalData
 		return System.DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : empty;
 	}
 
+	/// <summary>
+	/// The effect files of the portals, both the released and the unreleased one, each once and
+	/// in table order; empty names are skipped.
+	/// </summary>
+	public string[] GetEffectNameArray()
+	{
+		List<string> names = new List<string>();
+		for (int i = 0; i < element_count; i++)
+		{
+			foreach (string name in new string[] { elements[i].effect_file_name, elements[i].no_release_effect_file_name })
+			{
+				if (!string.IsNullOrEmpty(name) && !names.Contains(name))
+				{
+					names.Add(name);
+				}
+			}
+		}
+		return names.ToArray();
+	}
+
 	public void dispose()
 	{
 		elements = null;

@@ -36,7 +36,11 @@ public class SkillData
 			element.skill_no = dis.readInt();
 			element.consume_jobexp = dis.readInt();
 			element.consume_skill_point = dis.readInt();
-			element.listSkillCost = dis.readInt();
+			element.listSkillCost = new int[dis.readByte()];
+			for (int j = 0; j < element.listSkillCost.Length; j++)
+			{
+				element.listSkillCost[j] = dis.readInt();
+			}
 			element.skill_type = dis.readInt();
 			element.mot_anim_name = dis.readUtf8Len1();
 			element.spellcasting_time = dis.readFloat();

@@ -6,7 +6,7 @@ public class SkillElement
 	public int skill_no;
 	public int consume_jobexp;
 	public int consume_skill_point;
-	public int listSkillCost;
+	public int[] listSkillCost;
 	public int skill_type;
 	public string mot_anim_name;
 	public float spellcasting_time;
@@ -61,4 +61,51 @@ public class SkillElement
 		return motions.Length > 0 ? motions[0] : null;
 	}
 	public int derivation_skill_id;
+
+	/// <summary>
+	/// The rows of the skills for the weapons, each followed by the chain of skills it derives
+	/// into; a skill already listed, or missing from SkillData, is not added again.
+	/// </summary>
+	public static System.Collections.Generic.List<SkillElement> GetSkillElementsAddDeriveSkills(System.Collections.Generic.List<string> skillIds, int right_weapon_type, int left_weapon_type)
+	{
+		System.Collections.Generic.List<SkillElement> list = new System.Collections.Generic.List<SkillElement>();
+		foreach (string id in skillIds)
+		{
+			int no;
+			if (!int.TryParse(id, out no)) continue;
+			while (no != 0 && !list.Exists(e => e.skill_no == no))
+			{
+				SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find(no, right_weapon_type, left_weapon_type);
+				if (element == null) break;
+				list.Add(element);
+				no = element.derivation_skill_id;
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// The effects of the skills' motions (adjustment, casting and invoking, for every weapon),
+	/// each once; ids without an EffectData row are skipped.
+	/// </summary>
+	public static System.Collections.Generic.List<EffectElement> GetEffectsBySkills(System.Collections.Generic.List<SkillElement> skills)
+	{
+		System.Collections.Generic.List<EffectElement> effects = new System.Collections.Generic.List<EffectElement>();
+		foreach (SkillElement skill in skills)
+		{
+			foreach (SkillMotionElement motion in skill.skill_motion_by_weapon)
+			{
+				if (motion == null) continue;
+				foreach (int effect_id in new int[] { motion.adjustment_effect_id, motion.spellcasting_effect_id, motion.invoke_effect_id })
+				{
+					EffectElement effect = effect_id != 0 ? GlobalResources.GLOBAL_RESOURCES.effectData.find(effect_id.ToString()) : null;
+					if (effect != null && !effects.Contains(effect))
+					{
+						effects.Add(effect);
+					}
+				}
+			}
+		}
+		return effects;
+	}
 }

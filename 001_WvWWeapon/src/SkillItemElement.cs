@@ -85,4 +85,26 @@ public class SkillItemElement
 	public bool IsManualPassive;
 	public string japanese_description;
 	public int skillboost_cost_jexp;
+
+	/// <summary>
+	/// The skill numbers of every charge stage (normal, jumping and riding), as text, each once in
+	/// stage order; 0 (no skill) is left out.
+	/// </summary>
+	public System.Collections.Generic.List<string> GetSkillIds()
+	{
+		int[] nos = {
+			charge0_normal_skill_id, charge0_jumpping_skill_id, charge0_riding_skill_id,
+			charge1_normal_skill_id, charge1_jumpping_skill_id, charge1_riding_skill_id,
+			charge2_normal_skill_id, charge2_jumpping_skill_id, charge2_riding_skill_id,
+			charge3_normal_skill_id, charge3_jumpping_skill_id, charge3_riding_skill_id };
+		System.Collections.Generic.List<string> ids = new System.Collections.Generic.List<string>();
+		foreach (int no in nos)
+		{
+			if (no != 0 && !ids.Contains(no.ToString()))
+			{
+				ids.Add(no.ToString());
+			}
+		}
+		return ids;
+	}
 }

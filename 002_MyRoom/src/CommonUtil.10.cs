@@ -171,7 +171,7 @@ public partial class CommonUtil : CommonApiBase
 
         // Non-left-hand slots are always sent; the left hand goes through only when the main-hand
         // item allows dual equip.
-        if (point != EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB || (equipped_item != null && ((ItemElementBase)equipped_item).dualEquip != 0))
+        if (point != EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB || (equipped_item != null && equipped_item.dualEquip))
         {
             yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>((dst) => equipPutOnResPacket = dst, new EquipPutOnRequestPacket(equip_bag.itemUniqueNo, (int)point.Value));
         }

@@ -22,8 +22,8 @@ public partial class CommonUtil : CommonApiBase {
 	
 	public static void WepTypeParamCalc( InventoryListResponsePacket.Bag item, ItemInfoWeaponResponsePacket packet, System.Action<string> dst ) {
 
-		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[item.itemNo];
-		WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[item.uneven_reduce];
+		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+		WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(item.uneven_reduce);
 		string param_text = string.Empty;
 		param_text += GetWeaponParamText( packet, item_element, wep_type_element );
 		dst(param_text);
@@ -37,19 +37,9 @@ public partial class CommonUtil : CommonApiBase {
 		// the caller is never sent.
 		yield return GetEquipPoint((p_point) => point = p_point, equip_bag.itemNo, bag_items);
         Debug.Log("p==>" + point);
-		EquipPutOnRequestPacket put_on_request_packet = new EquipPutOnRequestPacket();
-		put_on_request_packet.catalog = (EquipPutOnRequestPacket.CatalogCategory)Common.GetCategory((ElementType)GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[equip_bag.itemNo].kind);
-        Debug.Log("CAT=" + put_on_request_packet.catalog);
-		put_on_request_packet.equipItemNo = equip_bag.itemNo;
-		put_on_request_packet.equipItemUniqueNo = equip_bag.itemUniqueNo;
-		put_on_request_packet.equipPoint = (EquipPutOnRequestPacket.EquipPoint)point;
-        // Point value 10 is sent as slot 1 instead; every other point is passed through unchanged.
-        if(point == (EquipPutOnRequestPacket.EquipPoint)10 ) put_on_request_packet.equipPoint = (EquipPutOnRequestPacket.EquipPoint)1;
-        // The expected list is never null: it is empty when no equip list is given, otherwise the
-        // server-side list the caller last saw.
-        put_on_request_packet.expectedEEquipItemList = new long[0];
-		if(EqListPacket != null)
-			put_on_request_packet.expectedEEquipItemList = EqListPacket.eEquipItemList;
+		// Point value 10 is sent as slot 1 instead; every other point is passed through unchanged.
+		if(point == (EquipPutOnRequestPacket.EquipPoint)10 ) point = (EquipPutOnRequestPacket.EquipPoint)1;
+		EquipPutOnRequestPacket put_on_request_packet = new EquipPutOnRequestPacket(equip_bag.itemUniqueNo, (int)point);
 		yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(ret, put_on_request_packet);
 	}
 
@@ -145,7 +135,7 @@ public partial class CommonUtil : CommonApiBase {
 		if( item == null ) yield break;
 		if(wepDic == null) yield break;
 		if(clothDic == null) yield break;
-		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[item.itemNo];
+		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
 		if(item_element != null)
 		{
 			if( CommonUtil.IsWeaponKind( item_element ) )
@@ -156,7 +146,7 @@ public partial class CommonUtil : CommonApiBase {
 
 				// If the unique number is not in wepDic, packet stays null and this line throws;
 				// callers are expected to have filled wepDic for every weapon shown.
-				WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[packet.itemInfoList[0].reduceType];
+				WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(packet.itemInfoList[0].reduceType);
 				bar.SetWeaponParam( packet, item_element, wep_type_element );
 			}
 			else if( CommonUtil.IsClothKindWithLayer(item_element) )
@@ -255,7 +245,7 @@ public partial class CommonUtil : CommonApiBase {
 
 		for(int i = 0; i < itemList.Count; i++)
 		{
-			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.find(itemList[i].itemNo);
 
 			if(IsWeaponKind(item_element))
 			{
@@ -281,7 +271,7 @@ public partial class CommonUtil : CommonApiBase {
 		
 		for(int i = 0; i < itemList.Count; i++)
 		{
-			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.find(itemList[i].itemNo);
 
 			if(IsWeaponKind(item_element))
 			{
@@ -313,7 +303,7 @@ public partial class CommonUtil : CommonApiBase {
 
 		for(int i = 0; i < itemList.Count; i++)
 		{
-			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[itemList[i].itemNo];
+			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.find(itemList[i].itemNo);
 
 			if(IsWeaponKind(item_element))
 			{
@@ -324,7 +314,7 @@ public partial class CommonUtil : CommonApiBase {
 				// weapon either way.
 				if( item_element is ItemElementBase )
 				{
-					WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.WeaponTypeElementArray[packet.itemInfoList[0].reduceType];
+					WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(packet.itemInfoList[0].reduceType);
 					wepInfo.param = GetWeaponParamText( packet, (ItemElementBase)item_element, wep_type_element );
 				}
 				wepInfo.normalFlag = (int)packet.itemInfoList[0].normalFlag;
@@ -393,7 +383,7 @@ public partial class CommonUtil : CommonApiBase {
 
 		foreach(var checkItem in targetItemList)
 		{
-			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.ItemElementArray[checkItem.itemNo];
+			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(checkItem.itemNo);
 			if(itemElement.itemKind != (int)mainKind) continue;
 			// NONE as subKind matches every sub kind of the main kind.
 			if(subKind != ItemElementBase.NewItemSubKind.NONE)

@@ -392,7 +392,7 @@ public class EffectManager : MonoBehaviour
 		{
 			// Cached prefabs are kept with animation switched off; it is switched on just before
 			// handing out so copies start animated.
-			CommonUtilBase.SetAnimationActive( prefab, true );
+			CommonUtilBase.SetAnimationActive( (GameObject)prefab, true );
 			dst( prefab );
 			return;
 		}
@@ -404,9 +404,9 @@ public class EffectManager : MonoBehaviour
 			prefab = (Object)effectPrehabTable[path];
 			effectPrehabTable.Remove(path);//先頭に持っていくために、いったんOrderedDictionaryから削除する
 
-			CommonUtilBase.SetAnimationActive( prefab, false );
+			CommonUtilBase.SetAnimationActive( (GameObject)prefab, false );
 			effectPrehabTable.Add( path, prefab );//先頭に持っていくために再度追加する
-			CommonUtilBase.SetAnimationActive( prefab, true );
+			CommonUtilBase.SetAnimationActive( (GameObject)prefab, true );
 			dst( prefab );
 			return;
 		}
@@ -452,7 +452,7 @@ public class EffectManager : MonoBehaviour
 		// returned as null here and no second load is started.
 		if ( residentEffectPrehabTable.TryGetValue( path, out prefab ) )
 		{
-			CommonUtilBase.SetAnimationActive( prefab, true );
+			CommonUtilBase.SetAnimationActive( (GameObject)prefab, true );
 
 			return prefab;
 		}
@@ -464,9 +464,9 @@ public class EffectManager : MonoBehaviour
 			Object o = (Object)effectPrehabTable[path];
 			effectPrehabTable.Remove(path);//先頭に持っていくために、いったんOrderedDictionaryから削除する
 
-			CommonUtilBase.SetAnimationActive( o, false );
+			CommonUtilBase.SetAnimationActive( (GameObject)o, false );
 			effectPrehabTable.Add( path, o );//先頭に持っていくために再度追加する
-			CommonUtilBase.SetAnimationActive( o, true );
+			CommonUtilBase.SetAnimationActive( (GameObject)o, true );
 			return o;
 		}
 

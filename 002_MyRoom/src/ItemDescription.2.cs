@@ -29,7 +29,7 @@ public static partial class ItemDescription
             desc = string.Concat(desc, Module.gxm<string>(2893758638), StringTable.Get((StringTable.TableData)288), Module.gxm<string>(861405205));
         }
 
-        if (item_ele.dualEquip != 0)
+        if (item_ele.dualEquip)
         {
             desc = string.Concat(desc, StringTable.Get((StringTable.TableData)268), Module.gxp<string>(2698527721));
         }

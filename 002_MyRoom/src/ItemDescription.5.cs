@@ -75,7 +75,7 @@ public static partial class ItemDescription
             description = description + "" + StringTable.GetStringTable(StringTable.TableData.ELEMENT_FIX_EQUIP_TEXT) + "";
         }
 
-        if (itemElement.dualEquip != 0)
+        if (itemElement.dualEquip)
         {
             description = description + StringTable.GetStringTable(StringTable.TableData.DUAL_EQUIP_TEXT) + "";
         }

@@ -18,6 +18,14 @@ public class PadController
 	}
 
 	/// <summary>
+	/// True while a game pad with a name is connected.
+	/// </summary>
+	public bool PadAttached()
+	{
+		return System.Array.Exists(Input.GetJoystickNames(), name => !string.IsNullOrEmpty(name));
+	}
+
+	/// <summary>
 	/// The lowest id pressed this frame, or -1 when nothing was pressed.
 	/// </summary>
 	public int firstInputButtonID

@@ -118,6 +118,13 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
 	}
 
+	public class Display
+	{
+		public static Display main { get; } = new Display();
+		public int systemWidth => Screen.width;
+		public int systemHeight => Screen.height;
+	}
+
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;

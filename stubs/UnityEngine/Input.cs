@@ -74,6 +74,7 @@ namespace UnityEngine
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static Vector3 MousePosition;
 		public static string InputString = "";
+		public static readonly List<string> Joysticks = new List<string>();
 		/// <summary>Clears the one-frame events (key down/up, typed text); EngineLoop calls it after each frame.</summary>
 		public static void EndFrame() { Down.Clear(); Up.Clear(); InputString = ""; }
 	}
@@ -83,6 +84,7 @@ namespace UnityEngine
 		static readonly LocationService s_Location = new LocationService();
 		static readonly Gyroscope s_Gyro = new Gyroscope();
 		public static bool GetKey(KeyCode key) => InputState.Held.Contains(key);
+		public static string[] GetJoystickNames() => InputState.Joysticks.ToArray();
 		public static bool GetKeyDown(KeyCode key) => InputState.Down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => InputState.Up.Contains(key);
 		public static bool GetKey(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
