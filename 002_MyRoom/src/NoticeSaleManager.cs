@@ -19,8 +19,8 @@ public class NoticeSaleManager
 	/// <summary>
 	/// 初心者応援ガチャ/イベントの情報
 	/// </summary>
-	public List<GachaDetailInfo> allGachaInfoList = null;
-	public List<GachaDetailInfo> beginnerGachaInfoList = null;
+	public List<PaidShop.GachaDetailInfo> allGachaInfoList = null;
+	public List<PaidShop.GachaDetailInfo> beginnerGachaInfoList = null;
 	
 
 	public NoticeSaleManager()
@@ -58,7 +58,7 @@ public class NoticeSaleManager
 
 
     //================================================================-
-    private bool GetCategoryLimitTime(Action<DateTime?> dst, List<GachaDetailInfo> targetList)
+    private bool GetCategoryLimitTime(Action<DateTime?> dst, List<PaidShop.GachaDetailInfo> targetList)
     {
 		if (targetList == null)
 			return false;
@@ -86,7 +86,7 @@ public class NoticeSaleManager
     /// <summary>
     /// カテゴリの購入期限が現在日時より未来か否か
     /// </summary>
-    private bool SearchCategoryLimitTime( Action<DateTime?> dst , List<GachaDetailInfo> targetList )
+    private bool SearchCategoryLimitTime( Action<DateTime?> dst , List<PaidShop.GachaDetailInfo> targetList )
     {
         
 		DateTime?	fast		= null;
