@@ -16,6 +16,7 @@ public enum PvpRoomMode
     UserRaid = 8,
     Sport = 9,
     League = 10,
+    SPECIAL_DEFEAT_QUEST = 11,
     Defense = 12,
     TotalPointRanking = 13,
 }

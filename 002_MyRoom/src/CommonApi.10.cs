@@ -4,12 +4,11 @@ using UnityEngine;
 public partial class CommonApi : CommonUtil
 {
 	/// <summary>
-	/// Hands dst and parent straight to the pack seed manager and ends at once. Any result reaches
-	/// dst through that call, not through this enumerator.
+	/// Hands dst the saved shortcut page count (see LoadShortcutPage) and ends at once.
 	/// </summary>
 	public static IEnumerator GetShortcutPageMax(System.Action<int> dst, MonoBehaviour parent)
 	{
-		ServerDataDefine.PackSeedManager.GetQuestListInServer(dst, parent);
+		dst(LoadShortcutPage());
 		yield break;
 	}
 

@@ -145,7 +145,7 @@ public partial class CommonApi : CommonUtil {
 	{
 		// The divisor for the length discount comes from a constant. If the constant is missing,
 		// empty or not a number, 70 is used instead.
-		ConstElement discount_day_data = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUIlD_ROOM_RENTAL_COST_BASE_VALUE);
+		ConstElement discount_day_data = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_RENTAL_COST_BASE_VALUE);
 		float discount_keta = 70.0f;
 
 		if (discount_day_data != null && !string.IsNullOrEmpty(discount_day_data.value[0]))
@@ -525,13 +525,12 @@ public partial class CommonApi : CommonUtil {
     public static UnityEngine.Coroutine LeagueListRoomForInspectStart(System.Action<long, PvpRoomInfo[]> dst) {
         // 練習モードは団体戦はありえないので、SOLO固定
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>( (result) => {
-                // The room list itself is not passed on. The callback always receives 0 and null.
-                dst( 0, null );
-            }, PvpApi.CreatePvpListRoomRequestPacket(
+                dst( result.waitTime, result.rooms );
+            }, new PvpListRequest(
                 true /* 個人戦 */,
                 0,
-                PvpRoomMode.PRACTICE,
-                PvRuleElement.TeamType.SOLO,
+                PvpRoomMode.League,
+                PvRuleElement.TeamType.FREE,
                 false /* フレンドに絞らない */
                 )
         );

@@ -715,15 +715,14 @@ public partial class CommonApi : CommonUtil
 
                     if (!string.IsNullOrEmpty(soundId))
                     {
-                        // The completion handler is left empty on purpose here, and the player
-                        // object's active state is passed straight through, so nothing waits on
-                        // the sound finishing.
+                        // The completion handler is left empty on purpose here, so nothing waits
+                        // on the sound finishing; the sound plays at the player's position.
                         SoundManager.inst.AddSound(
                         (sound_controller) =>
                         {
 
                         },
-                        soundId, PlayerController.inst.gameObject.activeSelf, 0.0f
+                        soundId, PlayerController.inst.transform.position, 0.0f
                     );
                     }
                 }

@@ -388,80 +388,47 @@ public partial class CommonApi : CommonUtil
 	}
   
 	/// <summary>
-	/// アイテム売却履歴情報を取得を行うコルーチン (サーバーがバグる為に5件ずつ取得)
+	/// アイテム売却履歴情報をページごとに取得を行うコルーチン
 	/// </summary>
 	/// <returns>コルーチン</returns>
 	private static IEnumerator ListupItemSellHistoryStartByPage(System.Action<ItemSellHistoryListResponsePacket> dst)
 	{
-		// Page 0 is fetched first with a page size of 5; the follow-up pages start at index 1 and
-		// use the same size, so the size here and in ListupItemSellHistoryTask must stay equal.
+		// This list collects every page in page order, and the final response is built from it.
+		List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+		int maxPage = 0;
+		int capacity = 0;
+		// Page 0 is fetched first; its reply carries maxSplit (the page count) and capacity.
 		yield return NetManager.inst.ExchangePacket<ItemSellHistoryByPageResponsePacket>((packet) =>
 			{
-				// This list collects every page in request order, and the final response is built
-				// from it, so entries come out in the order the server returned the pages.
-				List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
-				// If the first page fails, no further pages are asked for. The caller still gets a
-				// response with an empty itemHistory and the failing status, so it must check
-				// status rather than treat an empty history as success.
-				if (ItemSellHistoryByPageResponsePacket.GetError(packet.status) != ItemSellHistoryByPageResponsePacket.Error.OK)
-				{
-					dst(new ItemSellHistoryListResponsePacket { itemHistory = list.ToArray(), status = packet.status });
-					return;
-				}
-				// Only add page 0 after the status check, because a failed packet's itemHistory is
-				// never read here.
 				list.AddRange(packet.dataS);
-				
-				// 複数エクスチェンジパケットにする
-				StartCoroutineForResult(ListupItemSellHistoryTask(1, list), result =>
-					{
-						// result is treated as a bool; any non-bool or null result counts as
-						// failure (false), so the main UI is forced visible in that case too.
-						RestoreMainUIVisibleIfFailed(result as bool? ?? false); // 送信終了だけIEnumetaratorでは検知できないので送り終わりまでタイミングを延長
-						// ロード画面解除
-						UIManager.MainUIVisible = true;
-						// The status passed on is the first page's, so a later page that failed
-						// still reports OK here; its warning is only logged. Each item count also
-						// reflects whatever later pages returned.
-						dst(new ItemSellHistoryListResponsePacket { itemHistory = list.ToArray(), status = packet.status });
-					});
-				
+				maxPage = packet.maxSplit;
+				capacity = packet.capacity;
 			},
 			new ItemSellHistoryByPageRequest(0, 5)
 		);
+		// 複数エクスチェンジパケットにする: pages 1 to maxSplit-1, one after another.
+		for (int idx = 1; idx < maxPage; idx++)
+		{
+			yield return ListupItemSellHistoryTask(idx, list);
+		}
+		// ロード画面解除
+		UIManager.MainUIVisible = true;
+		dst(new ItemSellHistoryListResponsePacket { capacity = capacity, dataS = list.ToArray() });
 	}
   
 	/// <summary>
-	/// idx is the page index sent to the server, starting at 1. The trap predicate decides when
-	/// paging stops, so this single call covers every page after the first.
+	/// idx is the page index sent to the server, starting at 1; the reply for that page (its
+	/// splitIdx) is appended to itemList.
 	/// </summary>
 	private static Coroutine ListupItemSellHistoryTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
 	{
 		return NetManager.inst.ExchangePacketWithTrap<ItemSellHistoryByPageResponsePacket>(
 			packet =>
 			{
-				// A failed page is only logged and its items are still appended, so the paging
-				// goes on. Callers cannot tell from the final status that a middle page failed.
-				if (ItemSellHistoryByPageResponsePacket.GetError(packet.status) != ItemSellHistoryByPageResponsePacket.Error.OK)
-					Log.Warning(idx + " It is not OK !!");
-				else
-					Log.Notice(idx + " It is OK.");
-				// Pages append to the shared list passed in from ListupItemSellHistoryStartByPage,
-				// so that list must not be read until the completion callback runs.
 				itemList.AddRange(packet.dataS);
 			},
 			new ItemSellHistoryByPageRequest(idx, 5),
-			packet => {
-				// A page with fewer than 5 entries is taken as the last one. For example, with 12
-				// history entries the pages hold 5, 5 and 2, and paging stops after the third. If
-				// the total is an exact multiple of 5, one more empty page is fetched before
-				// stopping.
-				if (packet.dataS.Length < 5) {
-					Log.Notice("[Exist] packet.itemHistory.Length < 5 : " + packet.dataS.Length);
-					return true;
-				}
-				return false;
-			}
+			packet => packet.splitIdx == idx
 		);
 	}
 
@@ -474,19 +441,6 @@ public partial class CommonApi : CommonUtil
 	{
 		// 通信処理開始
 		return NetManager.inst.ExchangePacket<ItemSellHistoryBuybackResponsePacket>((packet) => dst(packet), new ItemSellHistoryBuybackRequest(historyIndex, unqNo, itemNo));
-	}
-
-	/// <summary>
-	/// 取得に失敗した場合はメインUIを表示状態に戻す
-	/// </summary>
-	private static void RestoreMainUIVisibleIfFailed(bool result)
-	{
-		// Only a false result forces the main UI back on here. The completion callback then sets
-		// it visible anyway, so on every path the loading screen ends visible.
-		if (!result)
-		{
-			UIManager.MainUIVisible = true;
-		}
 	}
 
 	#endregion

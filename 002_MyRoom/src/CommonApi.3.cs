@@ -8,32 +8,6 @@ using UnityEngine;
 /// </summary>
 public partial class CommonApi : CommonUtil
 {
-	//本物の在庫を参照する
-	public static Coroutine ListupGarageStart_WaitDialog(Action<GarageListResponsePacket> dst, Action cancel, InventoryType type)
-	{
-		return NetManager.inst.ExchangePacketWithDialog<GarageListResponsePacket>(delegate (GarageListResponsePacket r)
-		{
-			// This relies on Unity's object truth test, which is false once the manager is missing
-			// or destroyed. In that case the inventory is not updated, but dst is still called.
-			if (InventoryManager.inst)
-			{
-				if (r.dataS != null)
-				{
-					InventoryManager.inst.ReceiveBags(r.dataS, false);
-				}
-				else
-				{
-					// When the reply has no bag array, an empty array is passed instead of null.
-					// The inventory then receives an empty list rather than a null reference.
-					InventoryManager.inst.ReceiveBags(new InventoryListResponsePacket.Bag[0], false);
-				}
-			}
-			if (dst != null)
-			{
-				dst(r);
-			}
-		}, cancel, new GarageListRequest(type));
-	}
 	//ギルド倉庫からアイテムを取り出す
 	public static Coroutine MoveFromGuildGarageStart(Action<ServerApiResult> dst, long item_uid, int amount)
 	{
@@ -382,7 +356,14 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 			{
 				dst(r);
 			}
-		}, new AuctionItemDetailRequest(item_uid), (ResponsePacket r) => ((AuctionItemDetailRequest)r.Description).item_uid == item_uid);
+		}, new AuctionItemDetailRequest(item_uid), (ResponsePacket r) => r switch
+		{
+			// The item detail reply comes as the weapon, clothing or unknown item info packet.
+			ItemInfoWeaponResponsePacket w => w.inUniqueNo == item_uid,
+			ItemInfoClothingResponsePacket c => c.inUniqueNo == item_uid,
+			ItemInfoUnkownResponsePacket u => u.inUniqueNo == item_uid,
+			_ => false
+		});
 	}
 	//戦死復帰を要求する
 	public static Coroutine DoDeadReturnStart(Action<ServerApiResult> dst, bool force_entrance)
@@ -637,6 +618,14 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		// The request starts as soon as the WWW object is constructed. The caller owns it and must
 		// wait on it.
 		return new WWW(path, sendBytes, postHeader);
+	}
+
+	/// <summary>
+	/// The address of resourcePath under the resource data folder of server.
+	/// </summary>
+	private static string CreateResourceUrl(ServerInfo server, string resourcePath)
+	{
+		return server.ResourceServerDataUrl + resourcePath;
 	}
 
 }

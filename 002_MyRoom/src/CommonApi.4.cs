@@ -208,7 +208,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<PvpCancelResponsePacket>(delegate (PvpCancelResponsePacket res)
 		{
 			dst(res.result);
-		}, new PvpCancelRequestPacket(room_uid));
+		}, new PvpReserveCancelRequest(room_uid));
 	}
 	/// <summary>
 	/// Enter the room
@@ -474,7 +474,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<TechnicalBattleResultResponsePacket>(delegate (TechnicalBattleResultResponsePacket res)
 		{
-			dst(res.result);
+			dst(res.info);
 		}, new TechnicalBattleResultRequestPacket());
 	}
 	/// <summary>

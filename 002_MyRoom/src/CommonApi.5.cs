@@ -225,7 +225,7 @@ public partial class CommonApi : CommonUtil
         return GameCommandApi.CallCommand(results =>
         {
             // Only the first result item is turned into the outcome.
-            dst(ServerApiResult.FromItem(results, 0));
+            dst((ServerApiResult)int.Parse(results[0]));
         }, GameCommandConsts.GET_PRELIFE_BONUS, old_uid);
     }
 
@@ -262,7 +262,7 @@ public partial class CommonApi : CommonUtil
     {
         return GameCommandApi.CallCommand(result =>
         {
-            dst(ServerApiResult.FromItem(result, 0));
+            dst((ServerApiResult)int.Parse(result[0]));
         }, GameCommandConsts.MAKE_PLAYER_SET_HOME_POINT, (int)map_no, (int)entrance_no);
     }
 
@@ -327,7 +327,7 @@ public partial class CommonApi : CommonUtil
     {
         return GameCommandApi.CallCommand(results =>
         {
-            dst(ServerApiResult.FromItem(results, 0));
+            dst((ServerApiResult)int.Parse(results[0]));
         }, GameCommandConsts.BEGINNER_STATUS_RESET);
     }
 
@@ -338,7 +338,7 @@ public partial class CommonApi : CommonUtil
         {
             // results[1] must parse as an int and is taken to be the new job number. Without it,
             // int.Parse or the index throws.
-            dst(ServerApiResult.FromItem(results, 0), int.Parse(results[1]));
+            dst((ServerApiResult)int.Parse(results[0]), int.Parse(results[1]));
         }, GameCommandConsts.BEGINNER_JOB_CHANGE, job_no);
     }
     #endregion

@@ -213,7 +213,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<AchiveAccountListResponse>(delegate (AchiveAccountListResponse result)
 		{
-			_dst(result.clear, result.status);
+			_dst(result.clearS, result.statusS);
 		}, new AchiveAccountListRequest());
 	}
 
@@ -233,7 +233,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst(GetServerApiResult(result));
+			dst((ServerApiResult)int.Parse(result[0]));
 		}, CHARA_HEAL_ITEM, cost_item_no, cost_item_amount);
 	}
 
@@ -241,19 +241,19 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst(GetServerApiResult(result));
+			dst((ServerApiResult)int.Parse(result[0]));
 		}, CHARA_HEAL_ITEM_USE, cost_item_no, cost_item_amount, ignore_lock ? 1 : 0);
 	}
 
 	/// <summary>
-	/// The response handler ignores the response body. The callback always gets a new COMPLETE
-	/// result once any MigrationResponse arrives.
+	/// The response handler ignores the response body. The callback always gets GAMEAPIRESULT_OK
+	/// once any MigrationResponse arrives.
 	/// </summary>
 	public static Coroutine MigrationStart(Action<ServerApiResult> dst, string migration_code, string src_garnorex_id)
 	{
 		return NetManager.inst.ExchangePacket<MigrationResponse>(delegate
 		{
-			dst(new ServerApiResult(ServerApiResult.RESULT.COMPLETE));
+			dst(ServerApiResult.GAMEAPIRESULT_OK);
 		}, new MigrationRequest(migration_code, src_garnorex_id));
 	}
 
@@ -331,7 +331,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<DungeonClearListResponsePacket>(delegate (DungeonClearListResponsePacket response)
 		{
 			dst(response.infoS);
-		}, DungeonClearListRequst());
+		}, new DungeonClearListRequest());
 	}
 
 	public static Coroutine DungeonGetClearListStart_WaitDialog(Action<DungeonClearInfo[]> dst, Action cancel)
@@ -339,14 +339,14 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithDialog<DungeonClearListResponsePacket>(delegate (DungeonClearListResponsePacket response)
 		{
 			dst(response.infoS);
-		}, cancel, DungeonClearListRequst());
+		}, cancel, new DungeonClearListRequest());
 	}
 
 	public static Coroutine LiberationJobStart(Action<ServerApiResult> dst, int job_no)
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst(GetServerApiResult(result));
+			dst((ServerApiResult)int.Parse(result[0]));
 		}, JOB_LIBERATION_JOB, job_no);
 	}
 
@@ -354,7 +354,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst(GetServerApiResult(result));
+			dst((ServerApiResult)int.Parse(result[0]));
 		}, JOB_LIBERATION_JOB_STONE, job_no);
 	}
 
@@ -362,7 +362,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst(GetServerApiResult(result));
+			dst((ServerApiResult)int.Parse(result[0]));
 		}, CHARA_CHANGE_NAME_SELF, player_no, new_name);
 	}
 

@@ -172,9 +172,8 @@ public partial class CommonApi : CommonUtil
 		string cmd = "DismantlePowerUpItemStart";
 		return GameCommandApi.CallCommand(res =>
 		{
-			// The raw command reply is parsed into a ServerApiResult before the callback sees it;
-			// ParseRespons is the only translation step for this command path.
-			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+			// The first item of the raw command reply is the result code.
+			dst((ServerApiResult)int.Parse(res[0]));
 		}, cmd, new object[]
 		{
 			item_uid
@@ -186,7 +185,7 @@ public partial class CommonApi : CommonUtil
 		string cmd = "DismantlePowerUpItemStartByItem";
 		return GameCommandApi.CallCommand(res =>
 		{
-			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+			dst((ServerApiResult)int.Parse(res[0]));
 		}, cmd, new object[] { item_uid, cost_item_no});
 	}
 
@@ -195,7 +194,7 @@ public partial class CommonApi : CommonUtil
 		string cmd = "ChangeUnevenTypeStart";
 		return GameCommandApi.CallCommand(res =>
 		{
-			dst(GameCommandApi.ParseRespons<ServerApiResult>(res));
+			dst((ServerApiResult)int.Parse(res[0]));
 		}, cmd, new object[] { item_uid, (int)new_type});
 	}
 

@@ -265,6 +265,8 @@ public static class GameConstants
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_ALL = "WarehouseItemStackAddCourseAll";
 	/// <summary>定数マスタのギルドルーム倉庫の家具上限の名前.</summary>
 	public const string GUILD_ROOM_GARAGE_MAX = "GuildRoomGarageMax";
+	/// <summary>定数マスタのギルドルーム施設の貸し出し料の割引の基準日数の名前.</summary>
+	public const string GUILD_ROOM_RENTAL_COST_BASE_VALUE = "GuildRoomRentalCostBaseValue";
 	/// <summary>定数マスタのギルドルーム外観マップの名前.</summary>
 	public const string GUILD_ROOM_EXTERIOR_MAP_ID = "GuildRoomExteriorMapId";
 	/// <summary>定数マスタのギルドルーム家具グリッドの大きさの名前.</summary>
