@@ -50,7 +50,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static void WriteCacheInStorage(UnityEngine.WWW obj, string resourcePath, int version)
 	{
-		string path = Path.Combine(Application.persistentDataPath, CommonApi.ASSET_SAVE_PATH, CommonApi.ConversionFileName(resourcePath));
+		string path = Application.persistentDataPath + CommonApi.ASSET_SAVE_PATH + CommonApi.ConversionFileName(resourcePath);
 		// Both conditions are needed. A matching version with a missing file still triggers a
 		// rewrite, and an existing file with a different version is overwritten.
 		if (CommonProperties.CacheBinaryVersion(resourcePath) == version && File.Exists(path))

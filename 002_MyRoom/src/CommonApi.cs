@@ -9,7 +9,7 @@ using UnityEngine;
 public partial class CommonApi : CommonUtil
 {
 	private static readonly char[] alphatable;
-	public static readonly string ASSET_SAVE_PATH;
+	public static readonly string ASSET_SAVE_PATH = "/AssetCache/";
 
     // アセットバンドル読み込みイニシャライザ開始
     public static Coroutine InitAssetBundleManagerStart(Action<string> dst, string url) {

@@ -5,18 +5,19 @@ using UnityEngine;
 /// </summary>
 public static class CommonProperties
 {
-	private const string CACHE_BINARY_VERSION = "CacheBinaryVersion.";
-
-	/// <summary>The version of the cached copy of resourcePath, or -1 when none is recorded.</summary>
+	/// <summary>
+	/// The version of the cached copy of resourcePath, or 0 when none is recorded. It is kept under
+	/// the resource path itself, the key AssetBundleManager reads.
+	/// </summary>
 	public static int CacheBinaryVersion(string resourcePath)
 	{
-		return PlayerPrefs.GetInt(CACHE_BINARY_VERSION + resourcePath, -1);
+		return PlayerPrefs.GetInt(resourcePath);
 	}
 
 	/// <summary>Records the version of the copy of resourcePath just written to the cache.</summary>
 	public static void SetCacheBinaryVersion(string resourcePath, int version)
 	{
-		PlayerPrefs.SetInt(CACHE_BINARY_VERSION + resourcePath, version);
+		PlayerPrefs.SetInt(resourcePath, version);
 		PlayerPrefs.Save();
 	}
 }
