@@ -1,5 +1,7 @@
+using System;
+
 /// <summary>
-/// The character's 2015-09 event score: the result, then kills, rank, players left and the phase.
+/// The character's 2015-09 event score: the result, then kills, rank, players left, the phase and the times left to the start and the next phase.
 /// </summary>
 public class Event201509GetScoreResponse : ResponsePacket
 {
@@ -15,6 +17,10 @@ public class Event201509GetScoreResponse : ResponsePacket
 
 	public Info info;
 
+	public TimeSpan StartRestTime;
+
+	public TimeSpan NextPhaseRestTime;
+
 	public override bool ReadResponse(BinaryInputStream response)
 	{
 		result = (ServerApiResult)response.ReadInt();
@@ -24,6 +30,8 @@ public class Event201509GetScoreResponse : ResponsePacket
 			info.rank = response.ReadInt();
 			info.rest_player_num = response.ReadInt();
 			info.now_phase = response.ReadInt();
+			StartRestTime = TimeSpan.FromSeconds(response.ReadInt());
+			NextPhaseRestTime = TimeSpan.FromSeconds(response.ReadInt());
 		}
 		return true;
 	}

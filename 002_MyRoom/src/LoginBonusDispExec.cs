@@ -97,7 +97,7 @@ public class LoginBonusDispExec : MonoBehaviour
         }
 
         // 復帰ボーナスある場合
-        if (extraLoginResponse != null && extraLoginResponse.result == ServerApiResult.RETURNED_USER)
+        if (extraLoginResponse != null && extraLoginResponse.result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // 出力が空の場合は飛ばす
             if (!string.IsNullOrEmpty(extraLoginResponse.message))

@@ -65,8 +65,8 @@ public class LoginBonusReceive
 
                 if (res != null)
                 {
-                    // Only a RETURNED_USER result with a non-empty message is kept.
-                    if (res.result != ServerApiResult.RETURNED_USER)
+                    // Only a successful result with a non-empty message is kept.
+                    if (res.result != ServerApiResult.GAMEAPIRESULT_OK)
                     {
                         return;
                     }

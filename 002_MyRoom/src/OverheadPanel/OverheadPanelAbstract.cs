@@ -17,5 +17,8 @@ namespace OverheadPanel
       public abstract bool lerpPosition { get; }
 
       public abstract RectTransform rectTransform { get; }
+
+      // Hidden prefab names stay hidden: a placeholder made from the encoded text, never the text.
+      protected static string COP(string encoded) { return "hidden:" + encoded; }
    }
 }
