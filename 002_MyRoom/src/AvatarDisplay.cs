@@ -150,6 +150,21 @@ public class AvatarDisplay : ICloneable
 		isPrevModel = other.isPrevModel;
 	}
 
+	/// <summary>
+	/// Resolves the body from its ids: the face and hair parts, and the skin and hair colours (an
+	/// unknown colour id takes the first entry of its list).
+	/// </summary>
+	public void SetupBody()
+	{
+		face_id = face_id_org;
+		hair_id = hair_id_org;
+		GlobalResources g = GlobalResources.GLOBAL_RESOURCES;
+		int idx = g.charaSkinColorList.FindIndex(c => c.id == body_color_id_org);
+		body_color = g.charaSkinColorList[idx >= 0 ? idx : 0].color;
+		idx = g.charaHairColorList.FindIndex(c => c.id == hair_color_id_org);
+		hair_color = g.charaHairColorList[idx >= 0 ? idx : 0].color;
+	}
+
 	public object Clone()
 	{
 		return MemberwiseClone();

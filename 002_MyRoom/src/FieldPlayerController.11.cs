@@ -153,6 +153,18 @@ public partial class FieldPlayerController : MonoBehaviour
 
     }
 
+    /// <summary>Waits for a build in progress, then builds the reserved avatar, or the current one again when none is reserved.</summary>
+    public IEnumerator WaitAndAvatarUpdate()
+    {
+        while (generatingAvatarInfo != null)
+        {
+            yield return null;
+        }
+        AvatarInfo avatarInfo = reserveAvatarInfo ?? new AvatarInfo(ava, equip_weapon_category, currentGraphicQuality);
+        reserveAvatarInfo = null;
+        yield return this.StartCoroutine(SetAvatarCoroutine(avatarInfo));
+    }
+
     //アバター生成予約関数
     public void ReserveSetAvatarTask(AvatarDisplay inAva,
                                      byte inWepCate, AvatarUtilBase.GraphicsQualityType gQuality)
@@ -285,5 +297,29 @@ public partial class FieldPlayerController : MonoBehaviour
     public void SetAvatar(UnityEngine.GameObject new_avatar, AvatarDisplay new_avatar_info)
     {
         SetAvatar(new_avatar, new_avatar_info, currentGraphicQuality);
+    }
+
+    /// <summary>Replaces the body with new_avatar (built at gQuality) and takes its bones, animation and renderer.</summary>
+    public void SetAvatar(UnityEngine.GameObject new_avatar, AvatarDisplay new_avatar_info, AvatarUtilBase.GraphicsQualityType gQuality)
+    {
+        if (m_avatar != null && m_avatar != new_avatar)
+        {
+            UnloadAvatarAsset();
+            Destroy(m_avatar);
+        }
+
+        new_avatar.transform.parent = transform;
+        new_avatar.transform.localPosition = Vector3.zero;
+        new_avatar.transform.localRotation = Quaternion.identity;
+
+        m_avatar = new_avatar;
+        ava = new_avatar_info;
+        currentGraphicQuality = gQuality;
+
+        charAnim = new_avatar.GetComponentInChildren<Animation>();
+        allTransforms = new_avatar.GetComponentsInChildren<Transform>();
+        viewModelTrans = getBone("VIEW_MODEL_BONE");
+        viewModelRenderer = new_avatar.GetComponentInChildren<SkinnedMeshRenderer>();
+        masterBone = findMasterBone();
     }
 }

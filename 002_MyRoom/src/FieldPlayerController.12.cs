@@ -87,6 +87,25 @@ public partial class FieldPlayerController : MonoBehaviour
 		return false;
 	}
 
+	/// <summary>True when the character at pos overlaps fpc within height; vel is then pushed out of fpc on the ground plane.</summary>
+	protected bool HitCheck(FieldPlayerController fpc, Vector3 pos, float height, ref Vector3 vel)
+	{
+		Vector3 other = fpc.viewModelTrans.position;
+		if (Mathf.Abs(other.y - pos.y) > height)
+		{
+			return false;
+		}
+		Vector3 vtmp = pos - other;
+		vtmp.y = 0f;
+		float r = (fpc.colisionRadius + this.colisionRadius) - vtmp.magnitude;
+		if (r <= 0f)
+		{
+			return false;
+		}
+		vel += vtmp.normalized * r;
+		return true;
+	}
+
 	public virtual void StartJump(Vector3 inputDirection)
 	{
 		bool flag = inputDirection.magnitude > 0.5f;

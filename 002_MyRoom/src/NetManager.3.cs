@@ -19,7 +19,7 @@ public partial class NetManager : MonoBehaviour{
 		float lastPriority = addPriority;
 		if(fieldPlayerCtrls != null){
 			foreach(var controller in fieldPlayerCtrls){
-				float compPriority = CalcDisplayPriority(controller.seatId, controller.directMoveController.Position, controller, controller.IgnoreRangeDisp);
+				float compPriority = CalcDisplayPriority(controller.seatId, controller.transform.position, controller, controller.IgnoreRangeDisp);
 				if(compPriority > lastPriority){
 					//追加するものより優先度が高いものがあるので入れ替えを実施する
 					lastPriority = compPriority;
@@ -44,7 +44,7 @@ public partial class NetManager : MonoBehaviour{
 			//味方のプレイヤーは除外
 			if (controller.fieldPlayer.teamType == allyTeamType) continue;
 			
-			float compPriority = CalcDisplayPriority(controller.seatId, controller.directMoveController.Position, controller, controller.IgnoreRangeDisp);
+			float compPriority = CalcDisplayPriority(controller.seatId, controller.transform.position, controller, controller.IgnoreRangeDisp);
 			if(compPriority > lastPriority){
 				//追加するものより優先度が高いものがあるので入れ替えを実施する
 				lastPriority = compPriority;

@@ -500,7 +500,7 @@ public partial class NetManager : MonoBehaviour
         // The avatar update request is made only for other players whose display info exists. The
         // wait below still runs for every controller, so a null fieldPlayerCtrl throws at that
         // point.
-        if (fieldPlayerCtrl != null &&fieldPlayerCtrl.isMainPlayer == false && fieldPlayerCtrl.chrInfo != null && fieldPlayerCtrl.chrInfo.dispCharaInfo != null)
+        if (fieldPlayerCtrl != null &&fieldPlayerCtrl.isOwnPC == false && fieldPlayerCtrl.chrInfo != null && fieldPlayerCtrl.chrInfo.dispCharaInfo != null)
         {
             var charaInfo = fieldPlayerCtrl.chrInfo.charaInfo;
 

@@ -376,7 +376,7 @@ public partial class PlayerController : FieldPlayerController
             // hand a GameObject comes back here and the synchronous branch below can register the
             // clip at once.
             go = AssetBundleManager.LoadResourceCR(
-                    CommonUtil.GetAnimPrefabPath(element.prefab_path_anim_name),
+                    CommonUtilBase.GetMotionAssetBundlePath(element.prefab_path_anim_name),
                     AssetBundleManager.UnloadTiming.FewSecondsLater,
                     (res) => { CompletedLoadCR(res, charAnim, element); }) as GameObject;
 
@@ -401,6 +401,20 @@ public partial class PlayerController : FieldPlayerController
             // キャッシュ済みのクリップを登録
             charAnim.AddClip(gr.motionAnimClip[element.mot_anim_name], element.mot_anim_name);
         }
+    }
+
+    /// <summary>Registers the clip of a motion prefab loaded asynchronously and adds it to the animation.</summary>
+    private static void CompletedLoadCR(UnityEngine.Object res, Animation charAnim, MotionElement element)
+    {
+        GameObject go = res as GameObject;
+        if (go == null || charAnim == null) return;
+
+        var gr = GlobalResources.GLOBAL_RESOURCES;
+        if (!gr.motionAnimClip.ContainsKey(element.mot_anim_name))
+        {
+            gr.motionAnimClip.Add(element.mot_anim_name, go.GetComponent<Animation>().GetClip(System.IO.Path.GetFileName(element.prefab_path_anim_name)));
+        }
+        charAnim.AddClip(gr.motionAnimClip[element.mot_anim_name], element.mot_anim_name);
     }
 
 

@@ -62,14 +62,14 @@ public partial class PlayerController : FieldPlayerController
 			}
 			if( waitAvaterSet )return;
 
-			StartCoroutine( StartChangeEquipSetInternal() );
+			StartCoroutine( StartChangeEquipSetInternal(inputSkillInst) );
 		}
 	}
 
 
-	IEnumerator StartChangeEquipSetInternal()
+	IEnumerator StartChangeEquipSetInternal(SkillInstance inputSkillInst)
 	{
-		SkillElement element = SkillManager.skillData.find(21,act().SkillLv,inputSkillInst.skillitem.skill_type);
+		SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find(21,act().SkillLv,inputSkillInst.skillitem.skill_type);
 
 		yield return (CoroutineTask)SideSetWeapon( element,false );
 	}
