@@ -1,9 +1,8 @@
 /// <summary>
-/// Keys of the shop web API replies, and the line break used in built texts.
+/// Keys of the shop web API replies.
 /// </summary>
 public static class CommonTag
 {
-	public const string NEW_LINE = "\n";
 	public const string CAMPAIGN_FLG = "campaign_flg";
 	public const string CATEGORY = "category";
 	public const string COIN = "coin";
