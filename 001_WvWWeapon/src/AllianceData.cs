@@ -9,9 +9,11 @@ public struct AllianceData
 	public int alliance_cnt;
 	public int recruting_flg;
 	public int delete_flg;
+	/// <summary>When the guild joined the alliance, in Unix seconds.</summary>
+	public long join_time;
 
 	/// <summary>
-	/// Reads one alliance: numbers, guild name, member count and the two flags.
+	/// Reads one alliance: numbers, guild name, member count, the two flags and the join time.
 	/// </summary>
 	public static AllianceData Read(BinaryInputStream response)
 	{
@@ -22,6 +24,7 @@ public struct AllianceData
 		data.alliance_cnt = response.ReadInt();
 		data.recruting_flg = response.ReadByteAsInt();
 		data.delete_flg = response.ReadByteAsInt();
+		data.join_time = response.ReadLongLong();
 		return data;
 	}
 

@@ -36,48 +36,55 @@ public class ChallengeDungeonData
 			element.key_item_no = dis.readInt();
 			element.end_time_hm = dis.readUtf8Len1();
 			element.start_time_hm = dis.readUtf8Len1();
-			element.campaignId = dis.readUtf8Len1();
-			element.end_time = dis.readFloat();
-			element.use_dp = dis.readBool();
+			element.campaignId = dis.readInt();
+			element.end_time = dis.readUtf8Len1();
+			element.use_dp = dis.readInt();
 			element.shop_no = dis.readInt();
-			element.start_time = dis.readFloat();
+			element.start_time = dis.readUtf8Len1();
 			element.person_num = dis.readInt();
 			element.dpMagnification = dis.readFloat();
 			element.limit_inspection = dis.readInt();
-			element.limit_time = dis.readFloat();
+			element.limit_time = dis.readInt();
 			element.expMagnification = dis.readFloat();
 			element.jexpMagnification = dis.readFloat();
 			element.moneyMagnification = dis.readFloat();
 			element.isGuildOnly = dis.readBool();
 			element.isPermitLocale = dis.readBool();
-			element.week = dis.readInt();
-			element.consumeType = dis.readInt();
-			element.dispMessage = dis.readInt();
+			element.week = (ChallengeDungeonElement.Week)dis.readInt();
+			element.consumeType = (ChallengeDungeonElement.ConsumeType)dis.readInt();
+			element.dispMessage = dis.readUtf8Len1();
 			element.dungeon_name = dis.readUtf8Len1();
 			element.dungeon_id = dis.readInt();
 			element.start_floor_no = dis.readInt();
 			element.category = (ChallengeDungeonElement.Category)dis.readInt();
-			element.supposition_inspection = dis.readInt();
-			element.show = dis.readInt();
-			element.hide = dis.readBool();
+			element.supposition_inspection = dis.readUtf8Len1();
+			element.show = dis.readBool();
+			element.hide = dis.readInt();
 			element.limit_reincarnation_count_min = dis.readInt();
-			element.key_dungeon_id = dis.readInt();
+			element.key_dungeon_id = new int[dis.readInt()];
+			for (int k = 0; k < element.key_dungeon_id.Length; k++)
+			{
+				element.key_dungeon_id[k] = dis.readInt();
+			}
 			element.open_fee = dis.readInt();
 			element.open_fee_scale = dis.readFloat();
 			element.startDate = dis.readUtf8Len1();
 			element.endDate = dis.readUtf8Len1();
-			element.pet_box_check = dis.readInt();
+			element.pet_box_check = dis.readBool();
+			element.portal_pop_pos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.portal_effect_release = dis.readUtf8Len1();
+			element.portal_effect_not_release = dis.readUtf8Len1();
 		}
 		return true;
 	}
 
-	public ChallengeDungeonElement find(int key_item_no)
+	public ChallengeDungeonElement Find(int dungeon_id)
 	{
 		if (elements == null)
 		{
 			return null;
 		}
-		return Array.Find(elements, element => element.key_item_no == key_item_no);
+		return Array.Find(elements, element => element.dungeon_id == dungeon_id);
 	}
 
 	public ChallengeDungeonElement Find(Predicate<ChallengeDungeonElement> match)

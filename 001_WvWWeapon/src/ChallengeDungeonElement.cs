@@ -26,38 +26,65 @@ public class ChallengeDungeonElement
 		SUPPLY,
 	}
 
+	/// <summary>
+	/// The one day of the week the dungeon opens on (System.DayOfWeek + 1), or NONE for every day.
+	/// </summary>
+	public enum Week
+	{
+		NONE = 0,
+		SUNDAY,
+		MONDAY,
+		TUESDAY,
+		WEDNESDAY,
+		THURSDAY,
+		FRIDAY,
+		SATURDAY,
+	}
+
+	/// <summary>
+	/// What entering uses up: nothing, or the key item.
+	/// </summary>
+	public enum ConsumeType
+	{
+		NONE = 0,
+		KEY_ITEM,
+	}
+
 	public int key_item_no;
 	public string end_time_hm;
 	public string start_time_hm;
-	public string campaignId;
-	public float end_time;
-	public bool use_dp;
+	public int campaignId;
+	public string end_time;
+	public int use_dp;
 	public int shop_no;
-	public float start_time;
+	public string start_time;
 	public int person_num;
 	public float dpMagnification;
 	public int limit_inspection;
-	public float limit_time;
+	public int limit_time;
 	public float expMagnification;
 	public float jexpMagnification;
 	public float moneyMagnification;
 	public bool isGuildOnly;
 	public bool isPermitLocale;
-	public int week;
-	public int consumeType;
-	public int dispMessage;
+	public Week week;
+	public ConsumeType consumeType;
+	public string dispMessage;
 	public string dungeon_name;
 	public int dungeon_id;
 	public int start_floor_no;
 	public Category category;
-	public int supposition_inspection;
-	public int show;
-	public bool hide;
+	public string supposition_inspection;
+	public bool show;
+	public int hide;
 	public int limit_reincarnation_count_min;
-	public int key_dungeon_id;
+	public int[] key_dungeon_id;
 	public int open_fee;
 	public float open_fee_scale;
 	public string startDate;
 	public string endDate;
-	public int pet_box_check;
+	public bool pet_box_check;
+	public UnityEngine.Vector3 portal_pop_pos;
+	public string portal_effect_release;
+	public string portal_effect_not_release;
 }

@@ -33,7 +33,18 @@ public class ChallengeDungeonFloorData
 		{
 			dis.seekElementAt(i);
 			ChallengeDungeonFloorElement element = elements[i] = new ChallengeDungeonFloorElement();
+			element.dungeon_id = dis.readInt();
 			element.floor_id = dis.readInt();
+			element.level = dis.readInt();
+			element.field_no = dis.readInt();
+			element.limit_time = dis.readInt();
+			element.dest_floors = new ChallengeDungeonFloorElement.DestFloor[dis.readInt()];
+			for (int k = 0; k < element.dest_floors.Length; k++)
+			{
+				element.dest_floors[k] = new ChallengeDungeonFloorElement.DestFloor();
+				element.dest_floors[k].floor_id = dis.readInt();
+				element.dest_floors[k].enable_sec = dis.readInt();
+			}
 		}
 		return true;
 	}
@@ -45,6 +56,22 @@ public class ChallengeDungeonFloorData
 			return null;
 		}
 		return Array.Find(elements, element => element.floor_id == floor_id);
+	}
+
+	/// <summary>
+	/// The floors of one dungeon, in table order.
+	/// </summary>
+	public ChallengeDungeonFloorElement[] Find(int dungeon_id)
+	{
+		return elements == null ? new ChallengeDungeonFloorElement[0] : Array.FindAll(elements, element => element.dungeon_id == dungeon_id);
+	}
+
+	/// <summary>
+	/// One floor of one dungeon, or null.
+	/// </summary>
+	public ChallengeDungeonFloorElement Find(int dungeon_id, int floor_id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.dungeon_id == dungeon_id && element.floor_id == floor_id);
 	}
 
 	public ChallengeDungeonFloorElement Find(Predicate<ChallengeDungeonFloorElement> match)

@@ -120,13 +120,13 @@ public class EvolutionDungeonElement
         /// </summary>
         Normal = 1,
         /// <summary>
-        /// 特殊転生。
+        /// 珍しいダンジョン。
         /// </summary>
-        Special = 2,
+        Unusual = 2,
         /// <summary>
-        /// 週間転生。
+        /// チャンスのダンジョン。
         /// </summary>
-        Week = 3,
+        Chance = 3,
     }
     public enum ConsumeType : byte
     {

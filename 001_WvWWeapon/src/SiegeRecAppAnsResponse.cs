@@ -13,6 +13,10 @@ public class SiegeRecAppAnsResponse : ResponsePacket
 		{
 			data.guild_no = response.ReadInt();
 			data.guild_name = response.ReadStdString();
+			if (!response.EndOfStream())
+			{
+				data.res = response.ReadInt();
+			}
 		}
 		return true;
 	}

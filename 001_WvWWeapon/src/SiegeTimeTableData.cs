@@ -34,11 +34,42 @@ public class SiegeTimeTableData
 			dis.seekElementAt(i);
 			SiegeTimeTableElement element = elements[i] = new SiegeTimeTableElement();
 			element.id = dis.readInt();
-			element.game_period = dis.readInt();
-			element.game_start_time = dis.readFloat();
-			element.game_end_time = dis.readFloat();
+			System.DateTime.TryParse(dis.readUtf8Len1(), out element.game_period);
+			element.game_start_time = dis.readUtf8Len1();
+			element.game_end_time = dis.readUtf8Len1();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Whether now_time falls in a siege day's hours (start and end as "HH:mm" on game_period's
+	/// date, both bounds excluded). table gets that row, or else the next row still to come.
+	/// </summary>
+	public bool IsSession(System.Action<SiegeTimeTableElement> table, System.DateTime now_time)
+	{
+		SiegeTimeTableElement next = null;
+		if (elements != null)
+		{
+			foreach (SiegeTimeTableElement element in elements)
+			{
+				System.DateTime start = element.game_period.Date + System.TimeSpan.Parse(element.game_start_time);
+				System.DateTime end = element.game_period.Date + System.TimeSpan.Parse(element.game_end_time);
+				if (start < now_time && now_time < end)
+				{
+					table(element);
+					return true;
+				}
+				if (now_time <= start && (next == null || element.game_period < next.game_period))
+				{
+					next = element;
+				}
+			}
+		}
+		if (next != null)
+		{
+			table(next);
+		}
+		return false;
 	}
 
 	public void dispose()

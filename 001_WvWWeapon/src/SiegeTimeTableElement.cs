@@ -4,7 +4,7 @@
 public class SiegeTimeTableElement
 {
 	public int id;
-	public int game_period;
-	public float game_start_time;
-	public float game_end_time;
+	public System.DateTime game_period;
+	public string game_start_time;
+	public string game_end_time;
 }

@@ -163,7 +163,7 @@ public class CDgnController : DungeonControllerSuperClass
         CDgnController dgnComp;
 
         // 生成
-        var gameObj = new GameObject( GetObjectName() );
+        var gameObj = new GameObject( "CDgnController" );
         dgnComp = gameObj.AddComponent<CDgnController>();
 
         // 必要なモジュールの初期化
@@ -619,12 +619,12 @@ public class CDgnController : DungeonControllerSuperClass
     public override void ResponseNotify( PvpNotifyType in_type )
     {
         // 模擬戦終了
-        if ( in_type == PvpNotifyType.END )
+        if ( in_type == PvpNotifyType.PvpNotifyType_Finish )
         {
             state = PvController.PvState.End;
         }
         // 模擬戦開始
-        else if ( in_type == PvpNotifyType.START )
+        else if ( in_type == PvpNotifyType.PvpNotifyType_Start )
         {
             // カウント表示を作り直す
             CountUIDelete();

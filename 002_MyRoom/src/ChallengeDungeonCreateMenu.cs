@@ -326,7 +326,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         m_isBackKey = false;
         // Only the first value of the list result is kept; entering relies on the just-created
         // room being the one it reports, and room stays 0 if the callback never runs.
-        yield return CommonApi.ChallengeListRoomStart((arg1, arg2) => room = arg1, PvpRoomSerchOrganizeType.ALL);
+        yield return CommonApi.ChallengeListRoomStart((arg1, arg2) => room = arg1, PvpRoomSerchOrganizeType.None);
         m_isBackKey = true;
         CommonUtilBase.DeleteConnectDialog();
         CommonApi.PvpEnterMap(room);

@@ -62,7 +62,7 @@ public class ChallengeDungeonJudgeItemBuyEnterWindow : UiPanelControl {
 		AtlasResources.inst.SetItemSpriteAtlas(m_BuyItemIconTexture, m_Element.iconPath);
 		m_BuyItemFrameTexture.atlas = m_BuyItemIconTexture.atlas;
 
-		if (m_Element.itemKind == (int)ItemColumns.ItemKind.BattleItem || m_Element.itemKind == (int)ItemColumns.ItemKind.JobEquipment)
+		if (m_Element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || m_Element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			m_BuyItemFrameTexture.spriteName = "ItemIconFrame_Set2";
 		}

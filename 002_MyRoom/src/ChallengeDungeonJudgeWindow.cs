@@ -170,7 +170,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 		string buttonName = component.name;
 
 		// 決定ボタン.
-		if ( buttonName == GameConstants.WINDOW_OK_BUTTON )
+		if ( buttonName == "OKButton" )
 		{
 			// 特報アイテムを所持している.
 			if ( this.m_IsJudgeItemPossession )
@@ -188,9 +188,9 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 				// again.
 				this.gameObject.SetActive(false);
 
-				// The server answering JUDGE_ITEM_BUY_DIALOG reports YES to the caller; every
-				// other result, including OK, reports CANCEL after the message closes.
-				if ( result == ServerApiResult.JUDGE_ITEM_BUY_DIALOG )
+				// The server answering that the judge item is lacking reports YES to the caller
+				// (to buy it); every other result, including OK, reports CANCEL after the message closes.
+				if ( result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM )
 				{
 					OkWindowExec.Create(
 						(bool res) =>
@@ -252,7 +252,7 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 		}
 
 		// キャンセルボタン.
-		if ( buttonName == GameConstants.CANCEL_BUTTON_NAME )
+		if ( buttonName == "CancelButton" )
 		{
 			this.m_Result(GameConstants.WindowResult.Cancel);
 			GameObject.Destroy(gameObject);

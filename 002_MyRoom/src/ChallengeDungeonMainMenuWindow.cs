@@ -196,7 +196,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
         TRY_MAX = maxTryCnt.HasValue ? (int)maxTryCnt : 100;
 
         //バープレハブの取得
-        m_BarPrefab = Resources.Load(GameConstants.RESOURCES_UI_ROOT_PATH + GameConstants.PRE_FOLDER_PATH_CHALLENGE + "PreUI_ChallengeButton") as GameObject;
+        m_BarPrefab = Resources.Load(GameConstants.UI_PREFAB_PATH + "ChllangeDungeon/PreUI_ChallengeButton") as GameObject;
 
         //バーページ変更時にそのページのバーを表示する処理を登録
         m_BarPageCtrl.UpdateFunc = (page) => { UpdateBar(page); };

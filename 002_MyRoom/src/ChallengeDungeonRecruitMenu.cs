@@ -202,7 +202,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		}
 		// Focus parts are rebuilt from m_BarList, which nothing here adds to, so only the two
 		// buttons become focusable.
-		m_FocusCom.SetParts(GetFocusObjList());
+		m_FocusCom.SetParts(GetFocusObjList(), true);
 	}
 
 	private void BarDestroy()
@@ -236,7 +236,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		yield return ChallengeDungeonMenuManager.inst.CheckHaveKeyItem(delegate(bool res)
 		{
 			isPossibleTry = res;
-		}, m_ChalleDunElement);
+		}, m_ChalleDunElement, true);
 		if (!isPossibleTry)
 		{
 			m_isBackKey = true;
@@ -286,7 +286,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		if (use_dp > dungeonPoint)
 		{
 			CommonUtilBase.DeleteConnectDialog();
-			yield return ChallengeDungeonMenuManager.inst.CreateRepairWindow(base.gameObject);
+			yield return ChallengeDungeonMenuManager.inst.CreateRepairWindow(base.gameObject, true);
 			yield break;
 		}
 		PvpReserveResponsePacket response = null;
@@ -309,7 +309,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 			// exists.
 			Destroy(base.gameObject);
 		}
-		else if (result == ServerApiResult.PVP_RESERVE_DEPLCATE_ENTRY)
+		else if (result == ServerApiResult.GAMEAPIRESULT_USER_DUPLICATE_ENTRY)
 		{
 			int deplicateEntryCharacterNo = response.deplicateEntryCharacterNo;
 			ChrListResponsePacket.LoginCharacterInfo loginCharacterInfo = CharacterSelectWindow.FindCharacter(deplicateEntryCharacterNo);

@@ -166,7 +166,7 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
         m_ItemEffectLabel.text = string.Empty;
 
         var item = new ItemInfo(0, m_Element.itemNo, 1);
-        m_ItemDetailLabel.text += Module.gxn<string>(4258195577u) + ItemBagUIManager.ItemStatusText(m_Element, item);
+        m_ItemDetailLabel.text += Module.gxn<string>(4258195577u) + ItemBagUIManager.ItemStatusText(m_Element, item, null, null, null);
 
         // アイコン
         itemIcon.SetItemInfo(m_Element);
@@ -386,9 +386,9 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
         isExecuting = true;
         CommonUtilBase.CreateConnectDialog();
 
-        // Busy stays as the value if the callback never assigns a result, and the switch then
+        // None stays as the value if the callback never assigns a result, and the switch then
         // falls to the default error message.
-        var result = ServerApiResult.Busy;
+        var result = ServerApiResult.None;
 
         // 受け取りの通信
         yield return CommonApi.ChallengeItemGainStart((in_result) => result = in_result, m_ToFloorNo, to_garage, m_RewardItem, (short)m_NowCount);
@@ -422,11 +422,11 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
                 break;
 
             // 倉庫に預けてください
-            case ServerApiResult.Warehouse:
-            // Warehouse and ItemLimit share one message choice. With the flag set it shows the
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
+            // A full warehouse and a full bag share one message choice. With the flag set it shows the
             // send-item text, otherwise the bag-full text. Every branch ends the window with Back,
             // so the caller cannot tell success from failure by the result value.
-            case ServerApiResult.ItemLimit:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
                 {
                     string message = to_garage
                         ? StringTable.GetStringTable(StringTable.TableData.MESSAGE_CHALLENGEDUNGEON_RESULT_WINDOW_SEND_ITEM_CONFIRM_MESSAGE)
@@ -442,10 +442,8 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
                 break;
 
             // ペットの預かりがいっぱいです
-            case ServerApiResult.FosterLimit:
-            // FosterLimit and PetLimit follow the same pattern, with the foster-limit retry text
-            // when the flag is false.
-            case ServerApiResult.PetLimit:
+            // The same pattern as above, with the foster-limit retry text when the flag is false.
+            case ServerApiResult.GAMEAPIRESULT_TOO_MANY_PET_AMOUNT:
                 {
                     string message = to_garage
                         ? StringTable.GetStringTable(StringTable.TableData.MESSAGE_CHALLENGEDUNGEON_RESULT_WINDOW_SEND_ITEM_CONFIRM_MESSAGE)

@@ -278,8 +278,8 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
                 var frameName = Module.gxo<string>(1186936187u);
 
                 // Pet genes and jewels use their own frame whether or not the box is judged.
-                if (itemElem.itemKind == (int)ItemCategoryTypeEnum.PET_GENE
-                    || itemElem.itemKind == (int)ItemCategoryTypeEnum.JEWEL)
+                if (itemElem.isPet
+                    || itemElem.itemKind == (int)ItemElementBase.NewItemKind.JEWELRY)
                 {
                     frameName = Module.gxm<string>(1342029821u);
                 }

@@ -299,7 +299,7 @@ public class EventCameraComponent : MonoBehaviour
         // Clears only depth, so the event camera overlays what the lower cameras have drawn.
         eventCamera.clearFlags = CameraClearFlags.Depth;
 
-        var uiCamera = GameObject.Find(TorrelixObjectName.UI_ROOT).GetComponent<Camera>();
+        var uiCamera = GameObject.Find(GameConstants.UI_ROOT_PATH).GetComponent<Camera>();
         if (uiCamera != null)
         {
             // Remembered so EventEnd can put the UI camera back.
@@ -320,7 +320,7 @@ public class EventCameraComponent : MonoBehaviour
         // Drops below the scene cameras again; the camera itself stays enabled.
         eventCamera.depth = -5;
         
-        var uiCamera = GameObject.Find(TorrelixObjectName.UI_ROOT).GetComponent<Camera>();
+        var uiCamera = GameObject.Find(GameConstants.UI_ROOT_PATH).GetComponent<Camera>();
         if (uiCamera != null)
         {
             uiCamera.depth = uiCameraBeforeDepth;

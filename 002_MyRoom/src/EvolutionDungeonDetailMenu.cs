@@ -248,11 +248,11 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 			result3 = arg1;
 		}, m_DungeonInfo.field_no, m_DungeonInfo.person_num, m_DungeonInfo.limit_time, 600, string.Empty, string.Empty, FieldVsRule.RULE_EVOLUTION_ADVENTURE, 1, m_DungeonInfo.dungeon_id, 1, 999);
 		CommonUtilBase.DeleteConnectDialog();
-		// Only ALREADY_ENTERD_ROOM goes on to the member check and entry; every other result,
-		// success values included, ends in the matching-conditions dialog.
-		if (result3 != ServerApiResult.ALREADY_ENTERD_ROOM)
+		// Only a made room goes on to the member check and entry; every other result ends in the
+		// matching-conditions dialog.
+		if (result3 != ServerApiResult.GAMEAPIRESULT_OK)
 		{
-			GameObject confirmDialog = CommonApiBase.CreateUi(StringTable.GetAssetUniqueName(StringTable.ResourceSheetType.StringTable), StringTable.GetAssetUniqueName(StringTable.ResourceSheetType.AmbiguousSearchingDialog));
+			GameObject confirmDialog = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			OKWindow dialog2 = confirmDialog.AddComponent<OKWindow>();
 			dialog2.SetText(StringTable.GetStringTable(StringTable.TableData.マッチング成立条件確認), StringTable.GetStringTable(StringTable.TableData.マッチング成立条件確認));
 			dialog2.SetModal();
@@ -267,7 +267,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 			m_isBackKey = true;
 			yield break;
 		}
-		GameObject connectDialog = CommonApiBase.CreateUi(StringTable.GetAssetUniqueName(StringTable.ResourceSheetType.StringTable), StringTable.GetAssetUniqueName(StringTable.ResourceSheetType.ConnectDialog));
+		GameObject connectDialog = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 		OKWindow dialog = connectDialog.AddComponent<OKWindow>();
 		dialog.SetButtonText(StringTable.GetStringTable(StringTable.TableData.もう一度試すダイアログ_cancel));
 		dialog.SetText(StringTable.GetStringTable(StringTable.TableData.メンバー確認メッセージ), StringTable.GetStringTable(StringTable.TableData.メンバー確認メッセージ2));

@@ -58,7 +58,7 @@ public class EvolutionDungeonItemBar : ScrollBarBase
 			// before any label or sprite changes.
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(value.itemNo);
 			this.m_Item.itemElement = itemElement;
-			this.m_CountLabel.text = string.Format(TextConst.TXT_MATERIAL_ITEM_NUM, value.itemCount);
+			this.m_CountLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TXT_MATERIAL_ITEM_NUM), value.itemCount);
 			this.m_NameLabel.text = itemElement.jpName;
 			AtlasResources.inst.SetItemSpriteAtlas(this.m_IconSprite, itemElement.iconPath);
 			// The icon and its frame are switched on only once an item is assigned, so a row with
@@ -82,13 +82,13 @@ public class EvolutionDungeonItemBar : ScrollBarBase
 	/// </summary>
 	public void Select()
 	{
-		this.m_BackSprite.spriteName = ScrollBarBase.SELECT_SPRITE;
-		this.m_BackSprite.color = ScrollBarBase.SELECT_COLOR;
+		this.m_BackSprite.spriteName = this.SELECT_SPRITE;
+		this.m_BackSprite.color = this.SELECT_COLOR;
 	}
 
 	public void NonSelect()
 	{
-		this.m_BackSprite.spriteName = ScrollBarBase.NON_SELECT_SPRITE;
-		this.m_BackSprite.color = ScrollBarBase.NON_SELECT_COLOR;
+		this.m_BackSprite.spriteName = this.NON_SELECT_SPRITE;
+		this.m_BackSprite.color = this.NON_SELECT_COLOR;
 	}
 }

@@ -64,7 +64,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 		this.CreateBar();
 		// Focus parts are rebuilt after the bars exist, because GetFocusObjList reads
 		// m_ItemBarList.
-		m_FocusCom.SetParts(this.GetFocusObjList(), isStartLinkFocus: true);
+		m_FocusCom.SetParts(this.GetFocusObjList(), true);
 	}
 
 	private void CreateBar()

@@ -599,22 +599,13 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		m_FocusCom.enableDisabledColMove = true;
 		// Each link is updated in place if it exists, otherwise it is added. This lets UpdateBar
 		// call the method repeatedly without duplicating links.
-		if(!m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar ))
-		{
-			m_FocusCom.AddItemLinkElem( new UIFocusableItemLinkElem( goCloseButton, null, null, goFirstBar, null ) );
-		}
+		m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar );
 
 		goCloseButton = m_RecruitButtonLabel.transform.parent.gameObject;
-		if(!m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar ))
-		{
-			m_FocusCom.AddItemLinkElem( new UIFocusableItemLinkElem( goCloseButton, null, null, goFirstBar, null ) );
-		}
+		m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar );
 
 		goCloseButton = this.m_TryButtonLabel.transform.parent.gameObject;
-		if(!m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar ))
-		{
-			m_FocusCom.AddItemLinkElem( new UIFocusableItemLinkElem( goCloseButton, null, null, goFirstBar, null ) );
-		}
+		m_FocusCom.UpdateItemLinkElem( goCloseButton, UIFocusableComponent.PadInputDir.RIGHT, goFirstBar );
 
 		// バーのリンク情報更新
 		GameObject goLeftObject = null;
@@ -623,10 +614,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
         {
             GameObject curObject = e.gameObject;
 
-			if(!m_FocusCom.UpdateItemLinkElem( curObject, UIFocusableComponent.PadInputDir.LEFT, m_RecruitButtonLabel.transform.parent.gameObject ))
-			{
-                m_FocusCom.AddItemLinkElem( new UIFocusableItemLinkElem(curObject, null, null, null, m_RecruitButtonLabel.transform.parent.gameObject) );
-			}
+			m_FocusCom.UpdateItemLinkElem( curObject, UIFocusableComponent.PadInputDir.LEFT, m_RecruitButtonLabel.transform.parent.gameObject );
 
 			if(curObject.activeSelf)
 			{
@@ -637,19 +625,10 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		}
 
 
-		if(!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.LeftArrowObject, UIFocusableComponent.PadInputDir.UP, goLeftObject))
-		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.LeftArrowObject, null, null, null, m_CloseButtonLabel.transform.parent.gameObject));
-		}
+		m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.LeftArrowObject, UIFocusableComponent.PadInputDir.UP, goLeftObject);
 
-		if(!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.PageInputObject, UIFocusableComponent.PadInputDir.UP, goLeftObject))
-		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.PageInputObject, goLeftObject, null, null, null));
-		}
+		m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.PageInputObject, UIFocusableComponent.PadInputDir.UP, goLeftObject);
 
-		if(!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.RightArrowObject, UIFocusableComponent.PadInputDir.UP, goLeftObject))
-		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, goLeftObject, null, null, null));
-		}
+		m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.RightArrowObject, UIFocusableComponent.PadInputDir.UP, goLeftObject);
     }
 }

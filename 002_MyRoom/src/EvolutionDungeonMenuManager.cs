@@ -177,7 +177,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		if (treasureRemain)
 		{
 			CommonUtilBase.DeleteConnectDialog();
-			GameObject modalObj = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "OKWindow");
+			GameObject modalObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			OKWindow modalWin = modalObj.AddComponent<OKWindow>();
 			modalWin.SetButtonText(StringTable.GetStringTable(StringTable.TableData.Ok));
 			modalWin.SetModal();
@@ -215,20 +215,20 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator CreateWindow()
 	{
-		this.m_MainMenu = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "EvolutionDungeon/EvolutionDungeonMainMenu").GetComponent<EvolutionDungeonMainMenu>();
+		this.m_MainMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeon/EvolutionDungeonMainMenu").GetComponent<EvolutionDungeonMainMenu>();
 		this.m_NowWindow = this.m_MainMenu.gameObject;
 		this.m_MainMenu.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 		yield return this.m_MainMenu.Init();
-		this.m_DetailMenu = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "EvolutionDungeon/EvolutionDungeonDetailMenu").GetComponent<EvolutionDungeonDetailMenu>();
+		this.m_DetailMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeon/EvolutionDungeonDetailMenu").GetComponent<EvolutionDungeonDetailMenu>();
 		this.m_DetailMenu.gameObject.SetActive(false);
 		this.m_DetailMenu.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		this.m_RecruitMenu = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "EvolutionDungeon/EvolutionDungeonRecruitMenu").GetComponent<EvolutionDungeonRecruitMenu>();
+		this.m_RecruitMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeon/EvolutionDungeonRecruitMenu").GetComponent<EvolutionDungeonRecruitMenu>();
 		this.m_RecruitMenu.gameObject.SetActive(false);
 		this.m_RecruitMenu.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		this.m_TryFailMenu = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "EvolutionDungeon/EvolutionDungeonTryFailMenu").GetComponent<EvolutionDungeonTryFailMenu>();
+		this.m_TryFailMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeon/EvolutionDungeonTryFailMenu").GetComponent<EvolutionDungeonTryFailMenu>();
 		this.m_TryFailMenu.gameObject.SetActive(false);
 		this.m_TryFailMenu.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		this.m_RepairItemSelect = CommonApiBase.CreateUi(GameConstants.UI_POP_PATH, "EvolutionDungeon/EvolutionDungeonItemSelectMenu").GetComponent<EvolutionDungeonItemSelectMenu>();
+		this.m_RepairItemSelect = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeon/EvolutionDungeonItemSelectMenu").GetComponent<EvolutionDungeonItemSelectMenu>();
 		this.m_RepairItemSelect.gameObject.SetActive(false);
 		this.m_RepairItemSelect.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 		yield break;
@@ -545,7 +545,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		bool flag = false;
 		// Returns true with no item check when there is no key, or when a key that is used only if
 		// present is not needed for a recruit.
-		if (dungeonInfo.key_item_no == 0 || (dungeonInfo.consumeType == EvolutionDungeonElement.ConsumeType.持っていれば消費 && isRecruit))
+		if (dungeonInfo.key_item_no == 0 || (dungeonInfo.consumeType == EvolutionDungeonElement.ConsumeType.CREATOR && isRecruit))
 		{
 			res(true);
 			yield break;
@@ -568,7 +568,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		}
 		// An optional key is used without asking once it is held; a required key first needs the
 		// player to agree.
-		if (dungeonInfo.consumeType == EvolutionDungeonElement.ConsumeType.持っていれば消費)
+		if (dungeonInfo.consumeType == EvolutionDungeonElement.ConsumeType.CREATOR)
 		{
 			OkWindowExec okWindow = OkWindowExec.Create(delegate(bool arg1)
 			{

@@ -93,7 +93,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
 
         // The manager fills both strings each frame, so these labels always show its latest result
         // and info text.
-        EvolutionDungeonMenuManager.Instance.TimeUpdate(out result ,out info);
+        EvolutionDungeonMenuManager.Instance.TimeUpdate(ref result, ref info);
 
         m_TryLabel.text = result;
         m_TryRepairLabel.text = info;
@@ -151,7 +151,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
         var limitTime = System.TimeSpan.FromSeconds(thisDungeonEle.limit_time);
         // TimeSpan.Hours excludes whole days, so only limits under 24 hours show in full. For
         // example, 5400 seconds gives 1, 30 and 0.
-        m_LimitTimeValLabel.text = string.Format(StringTable.GetStringTable(StringTable.Index("時間(EvolutionDungeon)")),limitTime.Hours,limitTime.Minutes,limitTime.Seconds);
+        m_LimitTimeValLabel.text = string.Format(StringTable.StringTableGetValue("時間(EvolutionDungeon)"),limitTime.Hours,limitTime.Minutes,limitTime.Seconds);
 
         //参加人数
         m_JoinNumValLabel.text = string.Format(StringTable.GetStringTable((StringTable.TableData)(2058)), thisDungeonEle.person_num);
@@ -160,14 +160,14 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
         m_SupInspectionValLabel.text = string.IsNullOrEmpty(thisDungeonEle.supposition_inspection) ? StringTable.GetStringTable((StringTable.TableData)(2921)) : thisDungeonEle.supposition_inspection;
 
         //使用DP
-        m_UseDPValLabel.text = string.Format(StringTable.GetStringTable(StringTable.Index("使用DPx(EvolutionDungeon)")), thisDungeonEle.use_dp);
+        m_UseDPValLabel.text = string.Format(StringTable.StringTableGetValue("使用DPx(EvolutionDungeon)"), thisDungeonEle.use_dp);
 
         //鍵
         m_KeyItemValLabel.text = StringTable.GetStringTable((StringTable.TableData)(2921));
 
         // The label keeps the fallback text from above unless the dungeon names a key item and
         // consumes it as a key.
-        if (thisDungeonEle.key_item_no != 0 && thisDungeonEle.consumeType == EvolutionDungeonElement.ConsumeType.KEYITEM)
+        if (thisDungeonEle.key_item_no != 0 && thisDungeonEle.consumeType == EvolutionDungeonElement.ConsumeType.ALL)
         {
             var element = GlobalResources.GLOBAL_RESOURCES.itemData.find(thisDungeonEle.key_item_no);
             m_KeyItemValLabel.text = element.jpName;
@@ -193,9 +193,9 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
             var jobName = GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(info.feature_no);
 
             //名前、Lv、職業
-            bar.NameLabel.text = string.Format(StringTable.GetStringTable(StringTable.Index("ダンジョンメニューのキャラネーム(EvolutionDungeon)")), info.name, info.base_lv, jobName);
+            bar.NameLabel.text = string.Format(StringTable.StringTableGetValue("ダンジョンメニューのキャラネーム(EvolutionDungeon)"), info.name, info.base_lv, jobName);
 
-            bar.SetCategoryTag(EvolutionDungeonElement.Tag.NON);
+            bar.SetCategoryTag(EvolutionDungeonElement.Tag.None);
 
             m_ScrollBarPanel.AddBar(bar.gameObject, null);
 
@@ -370,7 +370,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
         ServerApiResult result = response.result;
 
         //予約成功
-        if (result == ServerApiResult.RESERVED)
+        if (result == ServerApiResult.GAMEAPIRESULT_OK)
         {
             // The current channel field is recorded before entering the map, which lets the field
             // be known after the dungeon.
@@ -380,7 +380,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
             EvolutionDungeonMenuManager.Instance.AllClose();
         }
         //別キャラがエントリー済みの場合
-        else if (result == ServerApiResult.ENTERED_OTHER_CHARACTER)
+        else if (result == ServerApiResult.GAMEAPIRESULT_USER_DUPLICATE_ENTRY)
         {
             int charaNo = response.deplicateEntryCharacterNo;
             var info = CharacterSelectWindow.FindCharacter(charaNo);

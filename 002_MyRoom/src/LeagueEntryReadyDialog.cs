@@ -188,7 +188,7 @@ public class LeagueEntryReadyDialog : UiPanelControl {
             // Other results, apart from the one below, leave the screen unchanged, and polling
             // simply continues.
             yield return UpdateInfo();
-        } else if (comm_result == ServerApiResult.LeagueGvEntryStarted) {
+        } else if (comm_result == ServerApiResult.GAMEAPIRESULT_LEAGUE_GV_ENTRY_STARTED) {
             int waitDuration_sec = 0;
             yield return CommonApi.LeagueGetMatchingInfoStart(res => {
                 comm_result = res.result;

@@ -169,7 +169,7 @@ public class LeagueMatchDialog : UiPanelControl
 				result = res.result;
 				waitDuration_sec = res.waitDuration_sec;
 			});
-		if(result == ServerApiResult.MatchNotFound)
+		if(result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_INFO_NOT_FOUND)
 		{
 			m_waitDuration_sec = 0;
 			yield return EntryForceCancel(false);
@@ -181,7 +181,7 @@ public class LeagueMatchDialog : UiPanelControl
 			{
 				// A heuristics error keeps the dialog open and only zeroes the shown wait. Any
 				// other failure ends the entry, unless IgnoreLeagueMatchError was set.
-				if(result == ServerApiResult.LeagueHeuristicsError)
+				if(result == ServerApiResult.GAMEAPIRESULT_LEAGUE_HEURISTICS_ERROR)
 				{
 					waitDuration_sec = 0;
 				}

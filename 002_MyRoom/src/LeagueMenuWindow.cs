@@ -761,19 +761,19 @@ public class LeagueMenuWindow : UiPanelControl {
 
             string errorMessage = StringTable.SystemUI1;
 
-            if (result == ServerApiResult.GUILD_BCU_WAR_OUT_OF_DATETIME) {
+            if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_GV_OUT_OF_DATETIME) {
                 errorMessage = StringTable.GetStringTable((StringTable.TableData)4936);
-            } else if (result == ServerApiResult.GUILD_BCU_WAR_UPPER_DATETIME) {
+            } else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_GV_UPPER_DATETIME) {
                 errorMessage = StringTable.GetStringTable((StringTable.TableData)4937);
-            } else if (result == ServerApiResult.GUILD_WAR_BAN_24_HOUR) {
+            } else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_GV_BAN_24_HOUR) {
                 errorMessage = StringTable.GetStringTable((StringTable.TableData)4944);
-            } else if (result == ServerApiResult.GUILD_ENTRY_LEVEL_ERROR ||
-                        result == ServerApiResult.GUILD_ENTRY_RANK_ERROR) {
+            } else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_TOO_LOW_LEVEL ||
+                        result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_TOO_LOW_GUILD_LV) {
                 errorMessage = string.Format(
                     StringTable.GetStringTable((StringTable.TableData)4945),
                     LeagueUtil.GetGvNeedLevel(),
                     LeagueUtil.GetGvNeedGuildRank());
-            } else if (result == ServerApiResult.OUT_OF_RANK_POINT) {
+            } else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_OUT_OF_RANK_POINT) {
                 errorMessage = StringTable.GetStringTable((StringTable.TableData)4946);
             }
 
@@ -917,7 +917,7 @@ public class LeagueMenuWindow : UiPanelControl {
         CommonUtilBase.CreateConnectDialog();
 
         // アイテム使用
-        InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.Success;
+        InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.OK;
         System.Action<InventoryUseResponsePacket> action = (obj) => {
             result = obj.inResult;
         };
@@ -930,7 +930,7 @@ public class LeagueMenuWindow : UiPanelControl {
         CommonUtilBase.DeleteConnectDialog();
 
         // 結果ダイアログ
-        if (result == InventoryUseResponsePacket.Result.Success) {
+        if (result == InventoryUseResponsePacket.Result.OK) {
             // 再度操作可能に
             m_isBackKey = true;
             gameObject.SetActive(true);
@@ -943,10 +943,10 @@ public class LeagueMenuWindow : UiPanelControl {
         else {
             // エラー
             string message = StringTable.GetStringTable((StringTable.TableData)307);
-            if (result == InventoryUseResponsePacket.Result.Fail_NotAllow) {
+            if (result == InventoryUseResponsePacket.Result.NG_MAX_LEAGUE_STAMINA) {
                 message = StringTable.GetStringTable((StringTable.TableData)324);
             }
-            else if (result == InventoryUseResponsePacket.Result.Fail_UseLimit) {
+            else if (result == InventoryUseResponsePacket.Result.NG_MAX_LEAGUE_ITEM_USE) {
                 message = StringTable.GetStringTable((StringTable.TableData)4977);
             }
 

@@ -127,7 +127,7 @@ public class LeagueRewardWindow : UiPanelControl
 
         if (category == RewardCategory.PvP_Total)
         {
-            LeagueRankingRewardElement[] eleArray = GlobalResources.GLOBAL_RESOURCES.leagueRankingRewardData.findArray(LeagueRankingRewardElement.LEAGUE_MODE.PVP, LeagueRankingRewardElement.RANKING_MODE.DEFAULT);
+            LeagueRankingRewardElement[] eleArray = GlobalResources.GLOBAL_RESOURCES.leagueRankingRewardData.findArray(LeagueRankingRewardElement.LEAGUE_MODE.RANK, LeagueRankingRewardElement.RANKING_MODE.TOTAL);
 
             for (int i = 0; i < eleArray.Length; i++)
             {
@@ -136,7 +136,7 @@ public class LeagueRewardWindow : UiPanelControl
         }
         else if (category == RewardCategory.PvP_Job)
         {
-            LeagueRankingRewardElement[] jobEleArray = GlobalResources.GLOBAL_RESOURCES.leagueRankingRewardData.findArray(LeagueRankingRewardElement.LEAGUE_MODE.PVP, LeagueRankingRewardElement.RANKING_MODE.JOB);
+            LeagueRankingRewardElement[] jobEleArray = GlobalResources.GLOBAL_RESOURCES.leagueRankingRewardData.findArray(LeagueRankingRewardElement.LEAGUE_MODE.RANK, LeagueRankingRewardElement.RANKING_MODE.FEATURE);
             for (int i = 0; i < jobEleArray.Length; i++)
             {
                 CreateRankingRewardBar(jobEleArray[i], i); // ランキング報酬情報(クラス・ジョブ)

@@ -225,11 +225,11 @@ public sealed class LeagueUtil
 	/// </summary>
 	public static string GetLeagueEntryErrorMessage(ServerApiResult result) {
 		string message = StringTable.SystemUI1;
-		if(result == ServerApiResult.ENTRY_DENIED) {
+		if(result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_DENIED) {
 			message = StringTable.GetStringTable( StringTable.TableData.ID_4954 );  // 協会への現在の登録内容では参加できません
-		} else if (result == ServerApiResult.ENTRY_PENALTY ) {
+		} else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_PENALTY ) {
 			message = StringTable.GetStringTable( StringTable.TableData.ID_4969 );  // アライアンスアリーナにペナルティを受けているため参加できません
-		} else if (result == ServerApiResult.ENTRY_USING_TICKET_MAX ) {
+		} else if (result == ServerApiResult.GAMEAPIRESULT_LEAGUE_ENTRY_USING_TICKET_MAX ) {
 			message = StringTable.GetStringTable( StringTable.TableData.ID_4937 );  // お試しチケットの利用制限数に達しているため参加できません
         }
         return message;

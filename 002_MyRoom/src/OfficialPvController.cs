@@ -322,7 +322,7 @@ public class OfficialPvController : DungeonControllerSuperClass
 #region ServerResponce
     public override void ResponseNotify(PvpNotifyType in_type)
     {
-        if (in_type == PvpNotifyType.Cancel)
+        if (in_type == PvpNotifyType.PvpNotifyType_Stop)
         {
             // Existing attack collisions are cleared for the local player, the system and every
             // other player before the room is checked again.
@@ -334,12 +334,12 @@ public class OfficialPvController : DungeonControllerSuperClass
             }
             StartCoroutine(RoomRemove());
         }
-        else if (in_type == PvpNotifyType.Start)
+        else if (in_type == PvpNotifyType.PvpNotifyType_Start)
         {
             // A Start notice that comes here moves straight to the end and result flow.
             state = PvController.PvState.End;
         }
-        else if (in_type == PvpNotifyType.DelayForceStart)
+        else if (in_type == PvpNotifyType.PvpNotifyType_CountDownStart)
         {
             StartCoroutine(PvCancel());
         }

@@ -23,7 +23,7 @@ public class OfficialPvEndMenuWindow : UiPanelControl
     {
         // Loads the prefab under the UI root; the caller's element and callback are set after
         // Awake has already run, so Awake must not read them.
-        var obj = CreateUi(GameConstants.UI_ROOT_PATH, "OfficialPvEndMenuUI");
+        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OfficialPvEndMenuUI");
         var component = obj.GetComponent<OfficialPvEndMenuWindow>();
         component.PvInSessionEle = ele;
         component.result = res;
@@ -47,12 +47,12 @@ public class OfficialPvEndMenuWindow : UiPanelControl
     {
         if (PvInSessionEle != null)
         {
-            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PRE)
+            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp)
             {  // 予選通過回数
-                // A PRE stage swaps in a different title; FINAL sets the same title Awake already
-                // used, and any other stage or a null element keeps it.
+                // A qualifying-only type swaps in a different title; a tournament sets the same
+                // title Awake already used, and any other type or a null element keeps it.
                 TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.OFFICIAL_PV_MENU_4_2_RANKING_TITLE);
-            } else if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FINAL)
+            } else if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
             { // 決勝進出回数
                 TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.OFFICIAL_PV_MENU_2_RANKING_TITLE);
             }
@@ -73,7 +73,7 @@ public class OfficialPvEndMenuWindow : UiPanelControl
                 var result = OfficialPvRankingWindow.Create((res) =>
                 {
                     this.gameObject.SetActive(true);
-                }, PvInSessionEle, true, false);
+                }, PvInSessionEle, true, false, 0);
 
             // 決勝戦績ボタン表示
             } else if (name == "FinalRanking")
@@ -82,7 +82,7 @@ public class OfficialPvEndMenuWindow : UiPanelControl
                 var result = OfficialPvRankingWindow.Create((res) =>
                 {
                     this.gameObject.SetActive(true);
-                }, PvInSessionEle, false, false);
+                }, PvInSessionEle, false, false, 0);
 
             // 閉じるボタン表示
             } else if(name =="closeBtn"){

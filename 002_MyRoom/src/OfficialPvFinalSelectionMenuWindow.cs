@@ -72,8 +72,8 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
 
             var remaining = 0;
 
-            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PrimaryMatch
-                || PvInSessionEle.tournament_type == (OfficialPvElement.TournamentType)3) {
+            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG
+                || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP) {
                 // Affiliation table.
                 yield return CommonApi.OPvPGetAffTable(dst => {
                     remaining = dst.possTimes;
@@ -139,7 +139,7 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
         if (isFirstFinalFlag) {
             var title = StringTable.GetStringTable((StringTable.TableData)3350);
             var message = string.Empty;
-            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PrimaryMatch) {
+            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG) {
                 message = StringTable.GetStringTable((StringTable.TableData)3351);
             } else {
                 message = StringTable.GetStringTable((StringTable.TableData)3352);
@@ -163,13 +163,13 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
         // that matches.
         while (true) {
             var name = component.name;
-            var equalButton = OriginEqual(name, "Btn_overall");
+            var equalButton = (name == "Btn_overall");
 
             // matching.
             if (equalButton) {
                 // The menu is hidden, not destroyed, while a child window is open; an Ok result
                 // from matching, watching or team info closes this menu too and passes Ok up.
-                UiObj.SetActive(false);
+                gameObject.SetActive(false);
 
                 // Matching.
                 OfficialPvMatchingWindow.Create(res => {
@@ -178,9 +178,9 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
                         result(GameConstants.WindowResult.OK);
 
                         // Destroy myself.
-                        DestroyMine(UiObj);
+                        UnityEngine.Object.Destroy(gameObject);
                     } else {
-                        UiObj.SetActive(true);
+                        gameObject.SetActive(true);
                     }
                 },
                 PvInSessionEle, PvInSessionRule, myTeamData.team_no, OfficialPvMenuManager.OfficialPvState.FinalSelection);
@@ -188,17 +188,17 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
             }
 
             // See the gach.
-            equalButton = OriginEqual(name, "Btn_watch");
+            equalButton = (name == "Btn_watch");
             if (equalButton) {
-                UiObj.SetActive(false);
+                gameObject.SetActive(false);
 
                 // Watching.
                 OfficialPvWatchingMenuWindow.Create(res => {
                     if (res == GameConstants.WindowResult.OK) {
                         result(GameConstants.WindowResult.OK);
-                        DestroyMine(UiObj);
+                        UnityEngine.Object.Destroy(gameObject);
                     } else {
-                        UiObj.SetActive(true);
+                        gameObject.SetActive(true);
                     }
                 },
                 PvInSessionEle, PvInSessionRule, myTeamData);
@@ -206,33 +206,33 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
             }
 
             // Rank.
-            equalButton = OriginEqual(name, "Btn_ranking");
+            equalButton = (name == "Btn_ranking");
             if (equalButton) {
-                UiObj.SetActive(false);
+                gameObject.SetActive(false);
 
                 // Ranking
                 OfficialPvRankingMenu.Create(res => {
-                    UiObj.SetActive(true);
+                    gameObject.SetActive(true);
                 }, PvInSessionEle,  myTeamData.team_no);
                 break;
             }
 
             // Schedule.
-            equalButton = OriginEqual(name, "Btn_schedule");
+            equalButton = (name == "Btn_schedule");
             if (equalButton) {
-                UiObj.SetActive(false);
+                gameObject.SetActive(false);
 
                 // Schedule
                 OfficialPvScheduleWindow.Create(res => {
-                    UiObj.SetActive(true);
+                    gameObject.SetActive(true);
                 }, PvInSessionEle, OfficialPvMenuManager.GetOfficialPvState(PvInSessionEle, true));
                 break;
             }
 
             // Team information.
-            equalButton = OriginEqual(name, "Btn_team");
+            equalButton = (name == "Btn_team");
             if (equalButton) {
-                UiObj.SetActive(false);
+                gameObject.SetActive(false);
 
                 // Team information.
                 OfficialPvTeamInfoWindow.Create(res => {
@@ -241,9 +241,9 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
                         result(GameConstants.WindowResult.OK);
 
                         // Destroy myself.
-                        DestroyMine(UiObj);
+                        UnityEngine.Object.Destroy(gameObject);
                     } else {
-                        UiObj.SetActive(true);
+                        gameObject.SetActive(true);
                     }
                 }, myTeamData, PvInSessionEle);
                 break;
@@ -253,7 +253,7 @@ public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindo
             result(GameConstants.WindowResult.Option3);
 
             // Destroy myself.
-            DestroyMine(UiObj);
+            UnityEngine.Object.Destroy(gameObject);
             break;
         }
 

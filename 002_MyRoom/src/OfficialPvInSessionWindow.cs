@@ -131,8 +131,8 @@ public class OfficialPvInSessionWindow : UiPanelControl {
 		else if(state == OfficialPvMenuManager.OfficialPvState.FinalSelection)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			if(ele.tournament_type == OfficialPvElement.TournamentType.RANKING_ONLY ||
-				ele.tournament_type == OfficialPvElement.TournamentType.WITH_VICE_FINALS)
+			if(ele.tournament_type == OfficialPvElement.TournamentType.Pvp ||
+				ele.tournament_type == OfficialPvElement.TournamentType.Gvg)
 			{
 				int rank = 0;
 				yield return OfficialPvMenuManager.GetMyTeamRank((int r) => rank = r, teamData, false, ele);

@@ -139,7 +139,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 		yield return OfficialPvMenuManager.GetMyTeamRank(delegate(int rank)
 		{
 			myRank = rank;
-		}, selectTeamData, isMine: false, PvInSessionEle);
+		}, selectTeamData, false, PvInSessionEle);
 		// A rank of zero or less from the lookup is shown as "-".
 		RankLabel.text = ((myRank > 0) ? myRank.ToString() : "-");
 		CommonUtilBase.DeleteConnectDialog();
@@ -182,7 +182,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 			// LeaderLabel and report through result.
 			base.gameObject.SetActive(value: false);
 			// Both outcomes report YES to the caller. They differ only in the message shown.
-			if (res == ServerApiResult.OPVP_DUPLICATION_INTEREST)
+			if (res == ServerApiResult.GAMEAPIRESULT_OPvP_OVERLAP_NAME)
 			{
 				OkWindowExec.Create(delegate
 				{
@@ -275,7 +275,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 
 	private void ResetFocus()
 	{
-		m_FocusCom.SetParts(GetFocusObjList(), setFrcParent: false);
+		m_FocusCom.SetParts(GetFocusObjList(), false);
 	}
 
 	/// <summary>

@@ -122,7 +122,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
     /// <param name="res">結果</param>
     public static OfficialPvMatchingWindow Create(Action<GameConstants.WindowResult> res, OfficialPvElement ele, OfficialPvRulesElement rule,int _team_no, OfficialPvMenuManager.OfficialPvState state)
     {
-        OfficialPvMatchingWindow window = CommonApiBase.CreateUi(ProjectPath.BUNDLE_SYSTEM_NORMAL, ProjectPath.PREFAB_OFFICIAL_PV_MATCHING_WINDOW)
+        OfficialPvMatchingWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OfficialPvMatchingWindow")
             .GetComponent<OfficialPvMatchingWindow>();
         window.Init(res, ele, rule, _team_no, state);
 
@@ -393,8 +393,8 @@ public class OfficialPvMatchingWindow : UiPanelControl
 
                 // Auto-match tournaments use the standard official rules and other tournaments use
                 // the free rules; in both cases the stage picks qualifying or final.
-                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.selectAutoMatch
-                    || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.notselectAutoMatch)
+                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp
+                    || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
                 {
                     vsRule = (pvState == OfficialPvMenuManager.OfficialPvState.Qualifying) ? FieldVsRule.OfficialPvQualifying : FieldVsRule.OfficialPvFinal;
                 }
@@ -531,7 +531,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
                     continue;
                 }
 
-                if (foundRoomDetail.Value.teamInfoS[i].team_type == PvpRoomTeam.Type.my)
+                if (foundRoomDetail.Value.teamInfoS[i].team_type == GameConstants.TeamType.PLAYER)
                 {
                     continue;
                 }
@@ -566,7 +566,7 @@ public class OfficialPvMatchingWindow : UiPanelControl
         {
             for (int i = 0; i < detail.Value.teamInfoS.Length; i++)
             {
-                if (team_no != detail.Value.teamInfoS[i].guild_no && detail.Value.teamInfoS[i].team_type != PvpRoomTeam.Type.my)
+                if (team_no != detail.Value.teamInfoS[i].guild_no && detail.Value.teamInfoS[i].team_type != GameConstants.TeamType.PLAYER)
                 {
                     dst.Invoke(true, uid);
                     yield break;

@@ -35,7 +35,7 @@ public class OfficialPvMenu : UiPanelControl {
 
     public static OfficialPvMenu Create(OfficialPvpTeamdata? teamData, OfficialPvElement ele ,Action<GameConstants.WindowResult> res)
     {
-        OfficialPvMenu ui = CommonApiBase.CreateUi(ResourcePath.UiPath, "officialPvMenu").GetComponent<OfficialPvMenu>();
+        OfficialPvMenu ui = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "officialPvMenu").GetComponent<OfficialPvMenu>();
         ui.Init(teamData, ele, res);
         return ui;
     }
@@ -51,7 +51,7 @@ public class OfficialPvMenu : UiPanelControl {
         // yellow marks the entry button as still available.
         if (myTeamData == null)
         {
-            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FriendsMatch)
+            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
                 TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_000);
             else
                 TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_016);
@@ -61,7 +61,7 @@ public class OfficialPvMenu : UiPanelControl {
         }
         else
         {
-            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FriendsMatch)
+            if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
             {
                 TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_000);
                 EntryButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_003);
@@ -99,7 +99,7 @@ public class OfficialPvMenu : UiPanelControl {
     {
         // Only the two guild tournament types need guild data, and only when the player belongs to
         // a guild. Everyone else keeps no leader rights.
-        if ((PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.ChibaTrial || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PauDairen)
+        if ((PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
             && PlayerController.inst.guildName != string.Empty)
         {
             CommonUtilBase.CreateConnectDialog();
@@ -147,7 +147,7 @@ public class OfficialPvMenu : UiPanelControl {
         CommonUtilBase.CreateConnectDialog();
         // Any tournament type other than Official or FriendsMatch is entered as a guild through
         // OGvGMake. Those two types make a personal team under the player's name.
-        if (PvInSessionEle.tournament_type != OfficialPvElement.TournamentType.Official && PvInSessionEle.tournament_type != OfficialPvElement.TournamentType.FriendsMatch)
+        if (PvInSessionEle.tournament_type != OfficialPvElement.TournamentType.Pvp && PvInSessionEle.tournament_type != OfficialPvElement.TournamentType.Gvg)
         {
             //ギルドでのエントリー
             yield return CommonApi.OGvGMake(res =>
@@ -169,10 +169,10 @@ public class OfficialPvMenu : UiPanelControl {
                         + "\n"
                         + StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_015));
                         break;
-                    // NOT_MATCH_CONDITION shares the level range message with LEVEL_NOT_INRANGE,
-                    // so the player sees the lower and upper limits for both.
-                    case ServerApiResult.NOT_MATCH_CONDITION:
-                    case ServerApiResult.LEVEL_NOT_INRANGE:
+                    // Too high and too low share the level range message, so the player sees the
+                    // lower and upper limits for both.
+                    case ServerApiResult.GAMEAPIRESULT_OPvP_LV_TOO_HIGH:
+                    case ServerApiResult.GAMEAPIRESULT_OPvP_LV_TOO_LOW:
                         OkWindowExec.Create(o_res =>
                             {
                                 this.gameObject.SetActive(true);
@@ -213,8 +213,8 @@ public class OfficialPvMenu : UiPanelControl {
                         + "\n"
                         + StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_009));
                         break;
-                    case ServerApiResult.NOT_MATCH_CONDITION:
-                    case ServerApiResult.LEVEL_NOT_INRANGE:
+                    case ServerApiResult.GAMEAPIRESULT_OPvP_LV_TOO_HIGH:
+                    case ServerApiResult.GAMEAPIRESULT_OPvP_LV_TOO_LOW:
                         OkWindowExec.Create(o_res =>
                         {
                             this.gameObject.SetActive(true);
@@ -236,19 +236,18 @@ public class OfficialPvMenu : UiPanelControl {
     }
 
 	/// <summary>
-	/// Buttons are told apart by GameObject name, which must match the
-	/// SwitchSpriteChange.ObjectName enum text exactly.
+	/// Buttons are told apart by GameObject name.
 	/// </summary>
 	public override void OnChildClick(GameObject component)
 	{
         string name = component.name;
 
-        if (name == SwitchSpriteChange.ObjectName.Closebutton.ToString())
+        if (name == "Closebutton")
 		{
             result.Invoke(GameConstants.WindowResult.Push);
             Destroy(this.gameObject);
         }
-        else if (name == SwitchSpriteChange.ObjectName.Ruleinfobutton.ToString())
+        else if (name == "Ruleinfobutton")
         {
             this.gameObject.SetActive(false);
             OfficialPvScheduleWindow.Create(r =>
@@ -256,7 +255,7 @@ public class OfficialPvMenu : UiPanelControl {
                 this.gameObject.SetActive(true);
             }, PvInSessionEle, OfficialPvMenuManager.GetOfficialPvState(PvInSessionEle, myTeamData != null));
         }
-        else if (name == SwitchSpriteChange.ObjectName.Watchingbutton.ToString())
+        else if (name == "Watchingbutton")
         {
             // Watching always asks for the state as if entered, so it does not depend on the
             // player's entry.
@@ -288,8 +287,8 @@ public class OfficialPvMenu : UiPanelControl {
             {
                 // Each time string is the date, formatted with the calendar format, followed by
                 // the rule's time text.
-                string startTime = PvInSessionEle.qualifying_start_date.ToString(CommonUtilBase.TIME_CALENDAR_FORMAT_OFFICIALPV) + PvInSessionRule.game_start_time;
-                string endTime = PvInSessionEle.qualifying_end_date.ToString(CommonUtilBase.TIME_CALENDAR_FORMAT_OFFICIALPV) + PvInSessionRule.game_end_time;
+                string startTime = PvInSessionEle.qualifying_start_date.ToString("yyyy/MM/dd ") + PvInSessionRule.game_start_time;
+                string endTime = PvInSessionEle.qualifying_end_date.ToString("yyyy/MM/dd ") + PvInSessionRule.game_end_time;
                 OkWindowExec.Create(res =>
                 {
                     this.gameObject.SetActive(true);
@@ -298,7 +297,7 @@ public class OfficialPvMenu : UiPanelControl {
                 string.Format(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_018), startTime, endTime));
             }
         }
-        else if (name == SwitchSpriteChange.ObjectName.Entrybutton.ToString())
+        else if (name == "Entrybutton")
         {
             if (myTeamData == null)
             {
@@ -318,7 +317,7 @@ public class OfficialPvMenu : UiPanelControl {
 
                 // Guild tournaments need the leader or a sub-leader. These flags come from Start,
                 // so they read false until its fetch completes.
-                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.ChibaTrial || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PauDairen)
+                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
                 {
                     if (!isGuildMaster && !isGuildSubMaster)
                     {
@@ -349,7 +348,7 @@ public class OfficialPvMenu : UiPanelControl {
                 // After entry, the personal types open team info, which can close the whole menu
                 // with Pop. The guild types open the formalities window and always come back to
                 // this menu.
-                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FriendsMatch)
+                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
                 {
                     OfficialPvTeamInfoWindow.Create(res => {
                         if (res == GameConstants.WindowResult.Pop)

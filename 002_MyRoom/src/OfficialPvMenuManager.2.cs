@@ -24,12 +24,12 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         switch (ele.tournament_type)
         {
             // A team_no of zero or less means no team, which is reported as null.
-            case OfficialPvElement.TournamentType.INDIVIDUAL: yield return CommonApi.OPvPGetTeamInfo((dst) =>
+            case OfficialPvElement.TournamentType.Pvp: yield return CommonApi.OPvPGetTeamInfo((dst) =>
                 {
                     if (dst.team_no > 0) myTeam(dst);
                     else myTeam(null);
                 }, ele.tournament_no, -1); break;
-            case OfficialPvElement.TournamentType.GUILD: yield return CommonApi.OGvGGetGuild((dst) =>
+            case OfficialPvElement.TournamentType.Gvg: yield return CommonApi.OGvGGetGuild((dst) =>
                 {
                     if (dst.team_no > 0) myTeam(dst);
                     else myTeam(null);
@@ -52,10 +52,10 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         }
 
         PvpTotalRankingCorse corse;
-        if (ele.tournament_type == OfficialPvElement.TournamentType.INDIVIDUAL || ele.tournament_type == OfficialPvElement.TournamentType.GUILD)
-            corse = isFinal ? PvpTotalRankingCorse.PVP_FINAL_RANKING : PvpTotalRankingCorse.PVP_QUALIFYING_RANKING;
+        if (ele.tournament_type == OfficialPvElement.TournamentType.Pvp || ele.tournament_type == OfficialPvElement.TournamentType.Gvg)
+            corse = isFinal ? PvpTotalRankingCorse.OPvPFinal : PvpTotalRankingCorse.OPvP;
         else
-            corse = isFinal ? PvpTotalRankingCorse.RANDOM_FINAL_RANKING : PvpTotalRankingCorse.RANDOM_QUALIFYING_RANKING;
+            corse = isFinal ? PvpTotalRankingCorse.OGvGFinal : PvpTotalRankingCorse.OGvG;
 
         int myIndx;
         PvpTotalRanking[] rankings = new PvpTotalRanking[0];
@@ -129,7 +129,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         // or state check is done here.
         if (tournaments.Length > 1)
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.SELECT);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 1);
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);
             while (window != null) yield return null;
@@ -138,7 +138,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         }
         else if (tournaments.Length > 0)
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.SELECT);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 1);
             //① 開催中の公式PvPがあるときは出てくるダイアログ
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);
@@ -165,7 +165,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
             if (teamData.HasValue && state == OfficialPvState.Qualifying) OfficialPvPreliminaryMenuWindow.Create(act, teamData.Value, pvp);
             else if (state == OfficialPvState.FinalSelection)
             {
-                if (pvp.tournament_type == OfficialPvElement.TournamentType.INDIVIDUAL || pvp.tournament_type == OfficialPvElement.TournamentType.RANDOM_TEAM)
+                if (pvp.tournament_type == OfficialPvElement.TournamentType.Pvp || pvp.tournament_type == OfficialPvElement.TournamentType.TPvP)
                 {
                     int rank = 0;
                     // Uses the qualifying ranking (isFinal false); only the top 50 go on to final
@@ -225,7 +225,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         }
         else
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.FINISH);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 2);
             //② 開催中の公式PvPがないとき
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);

@@ -207,7 +207,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         PvpRoomDetailInfo roomInfo = RoomDeatilInfo.Value;
         GameConstants.TeamType teamType = GameConstants.TeamType.NONE;
         var tmp_TeamInfo = new List<PvpRoomTeamInfo>(roomInfo.teamInfoS);
-        if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PvP_Guild)
+        if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
         {
             OfficialPvPteamMemberData[] members = new OfficialPvPteamMemberData[] { };
             yield return CommonApi.OPvPGetMemberinfo((OfficialPvPteamMemberData[] dst) =>
@@ -219,7 +219,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         else
         {
             GuildMemberInfo[] members = new GuildMemberInfo[] { };
-            yield return StartCoroutine(CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) =>
+            yield return (CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) =>
             {
                 members = arg2;
             }, 0, true));
@@ -277,16 +277,16 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
             // no click target.
             if (roomInfo.teamInfoS[i].leader_character_no > 0 || roomInfo.teamInfoS[i].guild_no > 0)
             {
-                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PvP_Guild)
+                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
                 {
-                    yield return StartCoroutine(CommonApi.GetCharacterProfileStart((GetCharacterProfileRespons.CharacterProfileInfo prof) =>
+                    yield return (CommonApi.GetCharacterProfileStart((GetCharacterProfileRespons.CharacterProfileInfo prof) =>
                     {
                         name = prof.character_name;
                     }, roomInfo.teamInfoS[i].leader_character_no));
                 }
                 else
                 {
-                    yield return StartCoroutine(CommonApi.GetGuildInfoStart((GuildInfo info, GuildMemberInfo[] mem) =>
+                    yield return (CommonApi.GetGuildInfoStart((GuildInfo info, GuildMemberInfo[] mem) =>
                     {
                         name = info.name;
                     }, roomInfo.teamInfoS[i].guild_no, false));
@@ -518,7 +518,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
 
     private IEnumerator GetTime()
     {
-        yield return StartCoroutine(CommonApi.PvpGetRoomDetailStart((roomdetil) =>
+        yield return (CommonApi.PvpGetRoomDetailStart((roomdetil) =>
         {
             RoomDeatilInfo = roomdetil;
 
@@ -542,7 +542,7 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
     private IEnumerator ParticipationExec()
     {
         CommonUtilBase.CreateConnectDialog();
-        yield return StartCoroutine(CommonApi.PvpReserveStart((res) =>
+        yield return (CommonApi.PvpReserveStart((res) =>
         {
             CommonUtilBase.DeleteConnectDialog();
             if (ServerApiResult.GAMEAPIRESULT_OK == res)
@@ -596,14 +596,14 @@ public class OfficialPvParticipationMenuWindow : UiPanelControl
         // at 0.
         int remaining = 0;
         CommonUtilBase.CreateConnectDialog();
-        if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Official)
+        if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp)
         {
             yield return CommonApi.OPvPGetAffTable((OPvPGetAffTableData arg1) =>
             {
                 remaining = arg1.possTimes;
             }, PvInSessionEle.tournament_no);
         }
-        else if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PvP_Guild)
+        else if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg)
         {
             yield return CommonApi.OGvGGetAffTable((OGvGGetAffTableData arg1) =>
             {

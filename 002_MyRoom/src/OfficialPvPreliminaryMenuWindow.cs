@@ -122,9 +122,9 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 		LeaderLabel.text = teamData.leader_name;
 		PointLabel.text = teamData.score + StringTable.GetStringTable(StringTable.TableData.POINT_UNIT);
 		RankLabel.text = string.Empty;
-		// glory_of_god and qualifying_4v4 show members as "count/max" and keep the team detail
+		// Personal teams (Pvp, TPvP) show members as "count/max" and keep the team detail
 		// button; every other type hides both.
-		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.glory_of_god || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.qualifying_4v4)
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
 		{
 			MemberLabel.text = teamData.member_num + "/" + PvInSessionRule.team_max_num;
 		}
@@ -185,7 +185,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 			MatchingButtonObj.SetActive(true);
 			WatchingButtonObj.SetActive(true);
 			int remaining = 0;
-			if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.glory_of_god || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.qualifying_4v4)
+			if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
 			{
 				yield return CommonApi.OPvPGetAffTable(delegate(OPvPGetAffTableData dst)
 				{
@@ -231,7 +231,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 		RankLabel.text = ((myRank > 0) ? myRank.ToString() : "-");
 		// For these two types the team data is fetched again and replaces the data passed to
 		// Create, including the team name in the right title.
-		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.outstanding_adventurer || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.tournament_4v4)
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
 		{
 			yield return OfficialPvMenuManager.GetGuildTeamInfo(delegate(OfficialPvpTeamdata data)
 			{
@@ -242,7 +242,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 				MemberLabel.text = myTeamData.member_num.ToString();
 			}, myTeamData);
 		}
-		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.glory_of_god || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.qualifying_4v4)
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
 		{
 			// The notice with its frame is shown only while the team has at most one member.
 			if (myTeamData.member_num <= 1)
@@ -306,7 +306,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 		LeaderLabel.text = myTeamData.leader_name;
 		PointLabel.text = myTeamData.score + StringTable.GetStringTable(StringTable.TableData.POINT_UNIT);
 		RankLabel.text = string.Empty;
-		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.glory_of_god || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.qualifying_4v4)
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
 		{
 			MemberLabel.text = myTeamData.member_num + "/" + PvInSessionRule.team_max_num;
 		}

@@ -65,7 +65,7 @@ public class OfficialPvRankingWindow : UiPanelControl
         m_IsFinal = _isFinal;
         // Points are hidden only for a final of the 6 vs 6 or 3 vs 3 tournament type; every other
         // case shows pvp_point on the bars and the own-rank bar.
-        m_IsTournament = ((m_IsFinal) && (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT_6_VS_6 || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT_3_VS_3));
+        m_IsTournament = ((m_IsFinal) && (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP));
 
         //タイトル設定
         if (m_IsFinal)
@@ -136,11 +136,11 @@ public class OfficialPvRankingWindow : UiPanelControl
         PvpTotalRankingCorse CorseKind;
         if (m_IsFinal)
         {
-            CorseKind = PvpTotalRankingCorse.FINAL;
+            CorseKind = PvpTotalRankingCorse.OPvPFinal;
         }
         else
         {
-            CorseKind = PvpTotalRankingCorse.NOW;
+            CorseKind = PvpTotalRankingCorse.OPvP;
         }
         var ret = CommonApi.PvpGetTotalRankingStart((PvpTotalRanking[] dst) =>
         {
@@ -323,8 +323,8 @@ public class OfficialPvRankingWindow : UiPanelControl
         m_SelectBar = bar;
         
         //ギルドポイント表示の場合は、ギルドメンバー表示させる
-        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.JIBU_6_VS_6_RANKING ||
-            m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT_3_VS_3)
+        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Gvg ||
+            m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
         {
             StartCoroutine(m_TeamInfoWindow.SetGuildMenbers(bar.RankInfo.character_no));
         }

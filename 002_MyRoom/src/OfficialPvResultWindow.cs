@@ -71,7 +71,7 @@ public class OfficialPvResultWindow : UiPanelControl
         });
 
         // 勝敗判定
-        if (PlayerController.inst.fieldPlayer.teamType != Common.TeamType.NONE)
+        if (PlayerController.inst.fieldPlayer.teamType != GameConstants.TeamType.NONE)
         {
             // Only an index above zero and inside teamInfoS counts as a winning team, so index
             // zero never marks a winner.
@@ -83,7 +83,7 @@ public class OfficialPvResultWindow : UiPanelControl
             }
             else if (myRoomDetailInfo.winTeamIndex <= 0
                 || myRoomDetailInfo.winTeamIndex >= myRoomDetailInfo.teamInfoS.Length
-                || myRoomDetailInfo.teamInfoS[myRoomDetailInfo.winTeamIndex].team_type == Common.TeamType.NONE)
+                || myRoomDetailInfo.teamInfoS[myRoomDetailInfo.winTeamIndex].team_type == GameConstants.TeamType.NONE)
             {
                 ResultSprite.spriteName = "_en_pvp001_017d";
             }
@@ -108,7 +108,7 @@ public class OfficialPvResultWindow : UiPanelControl
         // Teams with no team type are dropped before the bars are built.
         for (int c = 0; c < list.Count; c++)
         {
-            if (list[c].team_type == Common.TeamType.NONE)
+            if (list[c].team_type == GameConstants.TeamType.NONE)
             {
                 list.Remove(list[c]);
                 // Stepping back after Remove re-checks the element that slid into this index, so
@@ -143,8 +143,8 @@ public class OfficialPvResultWindow : UiPanelControl
 
                 // Personal and party tournaments label a bar with the leader's character name;
                 // every other type uses the guild name.
-                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PERSONAL
-                    || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PARTY)
+                if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp
+                    || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
                 {
                     // Each lookup is awaited before the next bar is made, so bars are filled one
                     // at a time while the connect dialog is shown.
@@ -170,7 +170,7 @@ public class OfficialPvResultWindow : UiPanelControl
         CommonUtilBase.DeleteConnectDialog();
 
         // Spectators get no details panel, so the window is moved to x = 0 on its own.
-        if (PlayerController.inst.fieldPlayer.teamType == Common.TeamType.NONE)
+        if (PlayerController.inst.fieldPlayer.teamType == GameConstants.TeamType.NONE)
         {
             Vector3 pos = transform.localPosition;
             transform.localPosition = new Vector3(0f, pos.y, pos.z);
@@ -234,7 +234,7 @@ public class OfficialPvResultWindow : UiPanelControl
 
         list.Add(ExitButtonLabel.transform.parent.gameObject);
 
-        if (PlayerController.inst.fieldPlayer.teamType != Common.TeamType.NONE)
+        if (PlayerController.inst.fieldPlayer.teamType != GameConstants.TeamType.NONE)
         {
             // Relies on InfoUpdate having created ResultDetailWindow whenever the player has a
             // team.

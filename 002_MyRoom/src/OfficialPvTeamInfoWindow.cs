@@ -161,7 +161,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			RecruitButtonBack.transform.parent.gameObject.SetActive(false);
 		}
 		yield return SetMode(Mode.Status);
-		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Team || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TeamFree)
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Pvp || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
 		{
 			yield return CommonApi.OPvPRecAppAns(delegate(OfficialPvPAppRecData data)
 			{
@@ -447,7 +447,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 			}
 		};
 		NetManager.inst.packetRecieveEvent += recieveEvt;
-		NetManager.inst.SendPacket(new GetCharacterProfileRequest(player_no), isSync: true);
+		NetManager.inst.SendPacket(new GetCharacterProfileRequest(player_no), true);
 		while (resPacket == null)
 		{
 			yield return null;
@@ -623,7 +623,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 
 	private void ResetFocud()
 	{
-		m_FocusCom.SetParts(GetFocusObjList(), isList: false);
+		m_FocusCom.SetParts(GetFocusObjList(), false);
 	}
 
 	public List<GameObject> GetFocusObjList()

@@ -123,8 +123,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
         m_LeaderLabel.text = teamData.leader_name;
         m_RankLabel.text = string.Empty;
 
-        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT
-            || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.GUILD_TOURNAMENT)
+        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP
+            || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
         {
             // Tournament and guild tournament types show the member count against the rule's
             // maximum; other types hide it and destroy the team detail button.
@@ -315,8 +315,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             // A rank of zero or less is shown as "-".
             m_RankLabel.text = (myTeamRank > 0) ? myTeamRank.ToString() : "-";   //自分のランク
 
-            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.SP_CUP
-                || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.RENEW)
+            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP
+                || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
             {
                 // For these tournament types the team data is replaced with the server's copy, and
                 // the title, leader and member count are refreshed from it.
@@ -330,7 +330,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             }
         }
 
-        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT)
+        if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
         {
             yield return CommonApi.OPvPGetAffTable((OPvPGetAffTableData dst) =>
             {
@@ -338,7 +338,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
                 isFirstFinalFlag = dst.final_flg == 0;
             }, m_PvInSessionEle.tournament_no);
         }
-        else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.GUILD_TOURNAMENT)
+        else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
         {
             yield return CommonApi.OGvGGetAffTable((OGvGGetAffTableData dst) =>
             {
@@ -351,11 +351,11 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             string message = StringTable.GetStringTable(3350);
             string okStr = string.Empty;
 
-            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT)
+            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
             {
                 okStr = StringTable.GetStringTable(3351);
             }
-            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.GUILD_TOURNAMENT)
+            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
             {
                 okStr = StringTable.GetStringTable(3352);
             }
@@ -408,7 +408,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
             // member.
             m_MyTeamType = 0;
 
-            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT)
+            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
             {
                 yield return CommonApi.OPvPGetMemberinfo((dst) =>
                 {
@@ -417,7 +417,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
                 teamInfos = GetTeamMenberInfos();
             }
-            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.GUILD_TOURNAMENT)
+            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
             {
                 yield return CommonApi.GetGuildInfoStart((info, mem) =>
                 {
@@ -628,7 +628,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
             // A reserved result leads to entering the room map after the dialog, and this window
             // is then destroyed; any other result only shows a message.
-            if (res == ServerApiResult.PVP_ERR_IS_RESERVED) {
+            if (res == ServerApiResult.GAMEAPIRESULT_OK) {
                 string message = StringTable.GetStringTable(3372);
                 string okStr = StringTable.GetStringTable(3377);
                 OkWindowExec.Create((o_res) =>
@@ -676,14 +676,14 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
         if (team > 0)
         {
-            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TOURNAMENT)
+            if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
             {
                 yield return CommonApi.OPvPGetTeamInfo((dst) =>
                 {
                     name(dst.team_name);
                 }, m_PvInSessionEle.tournament_no, team);
             }
-            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.GUILD_TOURNAMENT)
+            else if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG)
             {
                 yield return CommonApi.GetGuildInfoStart((info, mem) =>
                 {

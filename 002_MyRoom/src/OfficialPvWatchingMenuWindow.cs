@@ -63,6 +63,19 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
   readonly string SELECT_METHOD_NAME = "Select";
   readonly int MAX_BAR_COUNT = 10;
 
+  //ボタン
+  enum CompType { HELP, RANKING01, RANKING02, UPDATE, CLOSE, LEFT, RIGHT }
+  static readonly Dictionary<string, int> ComponentCallDictionary = new Dictionary<string, int>
+  {
+    { "RuleButton", (int)CompType.HELP },
+    { "RankingButton", (int)CompType.RANKING01 },
+    { "RankingButton02", (int)CompType.RANKING02 },
+    { "UpdateButton", (int)CompType.UPDATE },
+    { "CloseButton", (int)CompType.CLOSE },
+    { "LeftPageButton", (int)CompType.LEFT },
+    { "RightPageButton", (int)CompType.RIGHT },
+  };
+
   //ページ
   int m_PageMax = 1;
   int m_NumPage = 1;
@@ -71,7 +84,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
   List<PvpRoomInfo> m_Rooms = new List<PvpRoomInfo>();
 
   //公式PV状態
-  OfficialPvMenuManager.OfficialPvState m_OfficialPvState= OfficialPvMenuManager.OfficialPvState.BeforeQualifyingStart;
+  OfficialPvMenuManager.OfficialPvState m_OfficialPvState= OfficialPvMenuManager.OfficialPvState.Non;
 
   //コンポーネント
   UIFocusableComponent m_FocusCom;
@@ -108,7 +121,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
     PvInSessionRule = rule;
     //トーナメントかのチェック
     isTournament = (m_OfficialPvState  == OfficialPvMenuManager.OfficialPvState.FinalSelection &&
-                  (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.LadderWinner || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.WheelWinner));
+                  (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG));
 
     teamData = in_teamData;
 
@@ -216,7 +229,7 @@ public partial class OfficialPvWatchingMenuWindow : UiPanelControl
         TextLabel.text = StringTable.GetStringTable(StringTable.TableData.STR_PVP_RIRCUIT_1074);
       }
 
-      if(PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.League || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.LadderWinner)
+      if(PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TGvG || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.TPvP)
       {
         // A final_flg of 0 means the first final has not yet been acknowledged. That flag is what
         // triggers the notice at the end of InfoUpdate.

@@ -66,7 +66,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 	private IEnumerator InfoUpdate()
 	{
 		CommonUtilBase.CreateConnectDialog();
-		yield return StartCoroutine(CommonApi.PvpGetRoomPlayerDetailStart(infos =>
+		yield return (CommonApi.PvpGetRoomPlayerDetailStart(infos =>
 		{
 			playerList = infos;
 			for (int i = 0; i < infos.Length; i++)
@@ -84,7 +84,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 		if(myInfo.HasValue)
 		{
 			PlayerNameLabel.text = myInfo.Value.name;
-			PlayerScoreLabel.text = myInfo.Value.score + StringTable.Get(STRING_CATEGORY.BTLROYAL_TEAM_NUMBER);
+			PlayerScoreLabel.text = myInfo.Value.score + StringTable.Get(StringTable.TableData.BTLROYAL_TEAM_NUMBER);
 
 			//プレイヤー情報取得後にResultSpriteを取得するように設定
 			var idx = System.Array.FindIndex(teamRanks, _info => _info.teamInfo.team_type == myInfo.Value.team_type);
@@ -211,7 +211,7 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 		{
 			int idx = i;
 			// Each request is awaited in turn, so idx keeps its own copy of i for the callback.
-			yield return StartCoroutine(CommonApi.GetRoomTeamNameStart(tname => {
+			yield return (CommonApi.GetRoomTeamNameStart(tname => {
 				m_teamNameDic[types[idx]] = tname;
 				completeCnt++;
 			}, types[i]));

@@ -228,11 +228,11 @@ public class PvRanking : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		m_InfoUpdate = true;
 		TitleLabel.text = GetTitleString();
-		PvpTotalRankingCorse rankingCorse = PvpTotalRankingCorse.world;		// デフォルトは世界.
+		PvpTotalRankingCorse rankingCorse = PvpTotalRankingCorse.Person;		// デフォルトは世界.
 		int feature = GameConstants.FEATURE_ID_NOVICE;
 		if( m_NowCategory != SEARCH_CATEGORY.ALL )
 		{
-			rankingCorse = PvpTotalRankingCorse.novice;
+			rankingCorse = PvpTotalRankingCorse.Feature;
 			feature = m_NowFeature;
 		}
         LeagueUtil.RankingType type = m_nowLeagueRankingType;
@@ -497,7 +497,7 @@ public class PvRanking : UiPanelControl
 			// 閉じるボタン.
 			// 左上からシーンを閉じる指令を受け取った時も.
 			//--------------------------------------------
-			if (childName == GlobalUI.UI_BUTTON_NAME_CLOSE)
+			if (childName == "CloseButton")
 			{
 				// Close and the back key both report false and destroy this screen.
 				m_Result(false);
@@ -722,10 +722,10 @@ public class PvRanking : UiPanelControl
 			UIFocusableComponent pvpPopupCom_ = UIFocusableComponent.CreateAndSetFocus(labelGameObjects_.ToArray(), UIFocusableComponent.OperationMode.NORMAL, popup.mChild);
 			pvpPopupCom_.onSubmitKeyAction = (GameObject obj2) =>
 			{
-				// Submitting a label sends the long-submit message to the popup that opened this
+				// Submitting a label sends a click to the popup that opened this
 				// focus group.
 				if (obj != null)
-				obj.SendMessage(GlobalUI.UI_BUTTON_NAME_LONG_SUBMIT);
+				obj.SendMessage("OnClick");
 			};
 		};
 		AddFocusEle();

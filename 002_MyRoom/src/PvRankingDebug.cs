@@ -66,8 +66,8 @@ public class PvRankingDebug : MonoBehaviour {
             } else if (state == 2) {
                 // PVPランキング
                 GUILayout.BeginHorizontal();
-                if(GUILayout.Button("ユーザーランキング取得リクエスト", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.USER, false, 1)); }
-                if (GUILayout.Button("ユーザーランキング取得リクエスト_LAST", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.USER, true, 1)); }
+                if(GUILayout.Button("ユーザーランキング取得リクエスト", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Person, false, 1)); }
+                if (GUILayout.Button("ユーザーランキング取得リクエスト_LAST", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Person, true, 1)); }
                 GUILayout.EndHorizontal();
 
                 // ジョブランキング送信テスト
@@ -81,10 +81,10 @@ public class PvRankingDebug : MonoBehaviour {
                     rankingJobIndex = Mathf.Clamp(rankingJobIndex, 0, validJobElement.Count - 1);
                     curJob = validJobElement[rankingJobIndex];
                     GUILayout.BeginHorizontal();
-                    // For the RICH course, the job id is passed as featureNo; the user and guest
+                    // For the Feature course, the job id is passed as featureNo; the person and guild
                     // requests pass 1.
-                    if(GUILayout.Button(string.Format("<< ジョブランキング送信テスト[{0}]", curJob.shortname), GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.RICH, false, curJob.id)); }
-                    if(GUILayout.Button(string.Format("<< ジョブランキング送信テスト_LAST[{0}]", curJob.shortname), GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.RICH, true, curJob.id)); }
+                    if(GUILayout.Button(string.Format("<< ジョブランキング送信テスト[{0}]", curJob.shortname), GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Feature, false, curJob.id)); }
+                    if(GUILayout.Button(string.Format("<< ジョブランキング送信テスト_LAST[{0}]", curJob.shortname), GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Feature, true, curJob.id)); }
                     // Stepping the index stops at either end of the list instead of wrapping
                     // around.
                     if(GUILayout.Button("[小]送信テストで使用するジョブを変更", GUILayout.Width(bw), GUILayout.Height(bh))) { rankingJobIndex--; rankingJobIndex = Mathf.Clamp(rankingJobIndex, 0, validJobElement.Count - 1); }
@@ -93,8 +93,8 @@ public class PvRankingDebug : MonoBehaviour {
                 }
 
                 GUILayout.BeginHorizontal();
-                if (GUILayout.Button("ゲストランキング取得リクエスト", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.GUEST, false, 1)); }
-                if (GUILayout.Button("ゲストランキング取得リクエスト_LAST", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.GUEST, true, 1)); }
+                if (GUILayout.Button("ゲストランキング取得リクエスト", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Guild, false, 1)); }
+                if (GUILayout.Button("ゲストランキング取得リクエスト_LAST", GUILayout.Width(bw), GUILayout.Height(bh))) { CommonUtilBase.StartCoroutine(Test_PvpGetTotalRankingStart(PvpTotalRankingCorse.Guild, true, 1)); }
                 GUILayout.EndHorizontal();
             } else if(state == 3) {
                 // GVGランキング

@@ -41,7 +41,7 @@ public class PvResultDetail : UiPanelControl
     public static PvResultDetail Create(System.Action<GameConstants.WindowResult> result, PvpRoomDetailInfo roomDetail)
     {
         // インスタンス生成
-        PvResultDetail page = CommonApiBase.CreateUi(PageDefine.WindowPath.PVP_RESULT_WINDOW, PageDefine.WindowPath.PVP_RESULT_WINDOW_NAME).GetComponent<PvResultDetail>();
+        PvResultDetail page = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvResultDetail").GetComponent<PvResultDetail>();
 
         // 結果通知コールバックのセット
         page.m_Result = result;

@@ -178,12 +178,12 @@ public class PvRoomCreateWindow : UiPanelControl
 
 	IEnumerator ClickTask(GameObject component)
 	{
-		if(component.name == GameConstants.UI_OBJECT_BACK){
+		if(component.name == "BackButton"){
 			PvRoomWindowManager.inst.OpenSearchWindow();
 			yield break;
 		}
 
-		if(component.name == GameConstants.UI_OBJECT_CREATE_ROOM){
+		if(component.name == "CreateRoomButton"){
 			yield return ClickCreate();
 		}
 	}
@@ -239,7 +239,7 @@ public class PvRoomCreateWindow : UiPanelControl
 			// ショップ指定のルールは、NPC召喚に該当したショップ以外は除外
 			if(ruleData.elements[i].shopNo != 0 && npcShopNo != ruleData.elements[i].shopNo) continue;
 
-			barObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMBAR, true);
+			barObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PvRoomBar", true);
 			bar = barObj.GetComponent<PvRoomBar>();
 			bar.Label.text = ruleData.elements[i].jpName;
 			bar.BarNo = ruleData.elements[i].id;
@@ -413,7 +413,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateInputObject()
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVREATE_INPUT, true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateInput", true);
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,
 		                                          obj.transform.localPosition.y,
@@ -427,7 +427,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreatePassword()
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVRECREATE_PASSWORD, true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreatePassword", true);
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,
 		                                          obj.transform.localPosition.y,
@@ -439,7 +439,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateLvLimit(bool disableUI)
 	{
 		GameObject itemObj = null;
-		itemObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVRECREATE_LIMIT_LEVEL, true);
+		itemObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateLimitLevel", true);
 		itemObj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		itemObj.transform.localPosition = new Vector3(itemObj.transform.localPosition.x,
 		                                              itemObj.transform.localPosition.y,
@@ -460,7 +460,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateToggleButton(string obj_name, string name, string label_on, string label_off, bool default_flag, bool isRankingRule)
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMCREATESWITCH, true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateSwitch", true);
 		if(obj == null) return;
 
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
@@ -480,7 +480,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private GameObject CreatePopupSet(string name, List<string> items)
 	{
 		GameObject parent = null;
-		parent = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMCREATE_POPUP_SET, true);
+		parent = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreatePopupSet", true);
 		parent.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		parent.transform.localPosition = new Vector3(parent.transform.localPosition.x,
 		                                             parent.transform.localPosition.y,
@@ -721,7 +721,7 @@ public class PvRoomCreateWindow : UiPanelControl
 			m_Settings.roomName
 			);
 
-		if(result == ServerApiResult.PVP_ROOM_CREATED)
+		if(result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			long room = 0L;
 			int waitTime = 0;
@@ -742,7 +742,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				);
 
 			PvRoomWindowManager.inst.TimeManagerCreate(waitTime, room);
-			GameObject winNode = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_YESNOROOMLEAVE_MODA);
+			GameObject winNode = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YesNoWindow_Middle");
 			YesNoWindow yesNoRoom = winNode.AddComponent<YesNoWindow>();
 			yesNoRoom.SetModal();
 			yesNoRoom.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
@@ -774,7 +774,7 @@ public class PvRoomCreateWindow : UiPanelControl
 		}
 		else
 		{
-			var objOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVPCREATENOGUILD_OK);
+			var objOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			var okWindow = objOk.AddComponent<OKWindow>();
 			okWindow.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
 			                 inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_GUILD_FAIL_MSG]);

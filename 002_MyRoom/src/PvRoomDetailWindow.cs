@@ -584,12 +584,12 @@ public class PvRoomDetailWindow : UiPanelControl
 		bool flag = FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule);
 		string text = inst.m_TextDict[44];
 		string text2 = inst.m_TextDict[70];
-		if (m_DetailInfo.TeamType == PvRuleElement.TeamType.Seperate)
+		if (m_DetailInfo.TeamType == PvRuleElement.TeamType.PARTY)
 		{
 			text = inst.m_TextDict[45];
 			text2 = inst.m_TextDict[71];
 		}
-		else if (m_DetailInfo.TeamType == PvRuleElement.TeamType.Reverse)
+		else if (m_DetailInfo.TeamType == PvRuleElement.TeamType.GUILD)
 		{
 			text = inst.m_TextDict[46];
 			text2 = inst.m_TextDict[72];
@@ -665,7 +665,7 @@ public class PvRoomDetailWindow : UiPanelControl
 		bool result = true;
 		if (!FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule))
 		{
-			if (m_DetailInfo.TeamType == PvRuleElement.TeamType.Individual)
+			if (m_DetailInfo.TeamType == PvRuleElement.TeamType.FREE)
 			{
 				result = m_DetailInfo.playerInfoS.Length < m_DetailInfo.maximum_join;
 			}
@@ -697,7 +697,7 @@ public class PvRoomDetailWindow : UiPanelControl
 		int num3 = 0;
 		while (num3 < m_DetailInfo.playerInfoS.Length)
 		{
-			if (m_DetailInfo.playerInfoS[num3].team_type == _team_idx)
+			if ((int)m_DetailInfo.playerInfoS[num3].team_type == _team_idx)
 			{
 				num++;
 			}

@@ -83,9 +83,9 @@ public class PvRoomPassInputWindow : UiPanelControl
 	{
 		string name = component.name;
 
-		if ( name == StaticName.WindowName.WindowOKButton )
+		if ( name == "OKButton" )
 			ClickOK();
-		else if ( name == StaticName.WindowName.WindowCancelButton )
+		else if ( name == "CancelButton" )
 			CommonUtilBase.SetActiveRecursively( this.gameObject, false );
     }
 

@@ -6,6 +6,18 @@ using UnityEngine.UI;
 
 public class PvRoomWindowManager : MonoBehaviour
 {
+	/// <summary>PlayerPrefs keys (the number, then the player number).</summary>
+	public enum PlayerPrefsKey
+	{
+		FIRST_COUNT_WINDOE_SHOW_CHECK,
+	}
+
+	/// <summary>Names of the window parts.</summary>
+	public enum UIObjName
+	{
+		CLOSE_BACK,
+	}
+
 	public enum TEXT_KEY
 	{
 		SCH_LEFT_TITLE,
@@ -531,7 +543,7 @@ public class PvRoomWindowManager : MonoBehaviour
 				if (in_memberInfoS[i].logined)
 					m_party_member_cnt++;
 			}
-		}, isPopupOff: true);
+		}, true);
 	}
 
 	public IEnumerator GetGuildInfo()

@@ -213,12 +213,12 @@ public class ScrollBarPanel_lambda : UiPanelControl
     }
 
     /// <summary>
-    /// bar追加
+    /// bar追加. bar のクリックは owner へ、無ければこのパネルへ.
     /// </summary>
-	public void AddBar(GameObject bar)
+	public void AddBar(GameObject bar, UiPanelControl owner = null)
 	{
         bar.transform.parent = m_BarRoot.transform;
-        bar.AddComponent<UiComponentControl>().panelControll = this;
+        bar.AddComponent<UiComponentControl>().panelControll = owner != null ? owner : this;
 
         if(m_BarList == null)
         {
@@ -288,11 +288,12 @@ public class ScrollBarPanel_lambda : UiPanelControl
     /// <summary>
     /// Creates barNum rows from resPath; create gets each row with its index 0..barNum-1 before it
     /// is registered, and ret gets all rows in creation order. A barNum of zero or less creates
-    /// nothing but still resets the scroll.
+    /// nothing but still resets the scroll. The rows' clicks go to owner, or to this panel without one.
     /// </summary>
     public void CreateAndSetBar<T>(System.Action<T,int> create, System.Action<System.Collections.Generic.List<T>> ret,
                                    int barNum,
-                                   string resPath
+                                   string resPath,
+                                   UiPanelControl owner = null
                                   ) 
         where T : MonoBehaviour
     {
@@ -310,7 +311,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
             {
                 create(t, counter);
             }
-            t.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+            t.gameObject.AddComponent<UiComponentControl>().panelControll = owner != null ? owner : this;
 
             if(m_BarList == null) 
             {

@@ -350,7 +350,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
                 DestroyImmediate(gameObject);
             }, text, clan_name);
         }
-        else if(result == ServerApiResult.NotDuplicatedAlliance)
+        else if(result == ServerApiResult.GAMEAPIRESULT_ALLIANCE_NOT_DUPLICATED)
         {
             text = StringTable.GetStringTable(StringTable.TableData.ST_010_document_42_0015);
             clan_name = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_010_document_42_0016), m_SelectAllianceData.Value.guild_name);

@@ -14,8 +14,8 @@ public class SiegeAllianceGuildBar : MonoBehaviour {
 	#endregion
 
 	private int m_GuildNo = 0;
-	private readonly string NON_SELECT_SPRITE = SELECT_GUILD_NON_SELECT_BG;
-	private readonly string SELECT_SPRITE = SELECT_GUILD_SELECT_BG;
+	private readonly string NON_SELECT_SPRITE = "001AI^VPKKC";
+	private readonly string SELECT_SPRITE = "161AIGBPK";
 
 	private readonly Color32 NON_SELECT_COLOR = new Color32(255, 255, 255, 255);
 	/// <summary>
@@ -105,12 +105,12 @@ public class SiegeAllianceGuildBar : MonoBehaviour {
 	{
 		if (isSelect)
 		{
-			m_Background.spriteName = SUCCESS_COLOR;
+			m_Background.spriteName = SELECT_SPRITE;
 			m_Background.color = new Color32(84, 255, 0, 80);
 		}
 		else
 		{
-			m_Background.spriteName = SELECT_GUILD_NON_SELECT_BG;
+			m_Background.spriteName = NON_SELECT_SPRITE;
 			m_Background.color = new Color32(255, 255, 255, 255);
 		}
 	}

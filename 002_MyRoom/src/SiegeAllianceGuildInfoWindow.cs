@@ -219,7 +219,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		m_FocusCom.onCancelKeyAction = delegate
 		{
 			// Cancel moves focus to the back button instead of closing the window.
-			m_FocusCom.SelectObject(m_BackButtonLabel.transform.parent.gameObject, ignoreNgObjcetFlag: false);
+			m_FocusCom.SelectObject(m_BackButtonLabel.transform.parent.gameObject);
 		};
 	}
 

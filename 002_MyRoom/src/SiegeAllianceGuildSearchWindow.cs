@@ -306,7 +306,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
 		base.gameObject.SetActive(false);
 		// Only this result closes the window and reports UI_Ok; every other answer, including NONE
 		// when the callback never sets it, brings the window back for another try.
-		if (result == ServerApiResult.ALLIANCE_JOIN_APP_DENIAL_PREVIOUS)
+		if (result == ServerApiResult.GAMEAPIRESULT_ALLIANCE_JOIN_APP_DENIAL_PREVIOUS)
 		{
 			OkWindowExec.Create(delegate(bool res)
 			{

@@ -511,7 +511,7 @@ public class SiegeMenuWindow : UiPanelControl
 			{
 				SiegeAllianceGuildBar component = barObj.GetComponent<SiegeAllianceGuildBar>();
 				barObj.gameObject.AddComponent<UIDragPanelContents>().draggablePanel = m_AllianceGuildScrollBarPanel.draggablePanel;
-				TransformExtend.SetLocalPosZ(barObj.transform, 0f);
+				barObj.transform.SetLocalPosZ(0f);
 				component.SetInfo(m_AllianceDatas[i]);
 				m_AllianceBarList.Add(component);
 				m_AllianceGuildScrollBarPanel.AddBar(barObj);
@@ -531,7 +531,7 @@ public class SiegeMenuWindow : UiPanelControl
 				recruitBarObj.gameObject.AddComponent<UIDragPanelContents>().draggablePanel = m_AllianceGuildScrollBarPanel.draggablePanel;
 				m_AllianceGuildScrollBarPanel.AddBar(recruitBarObj);
 				recruitBar.SetPivotAndPos(UIWidget.Pivot.Center, new Vector3(0f, 0f, -1f));
-				TransformExtend.SetLocalPosZ(recruitBarObj.transform, 0f);
+				recruitBarObj.transform.SetLocalPosZ(0f);
 				recruitBar.SetInfo(StringTable.GetStringTable(StringTable.TableData.SiegeAllianceRecruitBar));
 				recruitBar.GuildNo = 0;
 				m_AllianceBarList.Add(recruitBar);
@@ -667,7 +667,7 @@ public class SiegeMenuWindow : UiPanelControl
 				UnityEngine.Object.Destroy(base.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ConfirmDialogTitle), StringTable.GetStringTable(StringTable.TableData.SiegeAllianceOutSuccessed));
 		}
-		else if (result == ServerApiResult.CantResetAllianceNoEntrant)
+		else if (result == ServerApiResult.GAMEAPIRESULT_ALLIANCE_CANT_RESET_NO_ENTRANT)
 		{
 			OkWindowExec.Create(delegate
 			{
@@ -711,7 +711,7 @@ public class SiegeMenuWindow : UiPanelControl
 			}
 			SiegeFortsBar component = barObj.GetComponent<SiegeFortsBar>();
 			barObj.gameObject.AddComponent<UIDragPanelContents>().draggablePanel = m_FortScrollBarPanel.draggablePanel;
-			TransformExtend.SetLocalPosZ(barObj.transform, 0f);
+			barObj.transform.SetLocalPosZ(0f);
 			component.FortElement = fort_element;
 			// A fort counts as owned only when both the alliance number and the guild number are
 			// positive. Otherwise it shows the "no owner" text.
@@ -935,7 +935,7 @@ public class SiegeMenuWindow : UiPanelControl
 				// has it, instead of opening the guardian window.
 				if (value.ability_gardian_lv <= 0)
 				{
-					GuildSkillElement guildSkillElement = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find(19, 1);
+					GuildSkillElement guildSkillElement = GlobalResources.GLOBAL_RESOURCES.guildSkillData.Find(e => e.skill_no == 19 && e.effect_level == 1);
 					string message = StringTable.GetStringTable(StringTable.TableData.GuildGuardianNotLearned);
 					if (guildSkillElement != null)
 					{

@@ -268,7 +268,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
         }
         // Entry index 0 of the chosen field supplies the arrival position and angle.
         FieldEntranceElement fieldEntranceEle = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(fieldNo,0);
-        GameCommandApi.RequestCommand(GameConstants.REQUEST_SIEGE_ENTRANCE, new object[] {
+        GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] {
             fieldEntranceEle.field_no,
             fieldEntranceEle.position_x,
             fieldEntranceEle.position_y,
@@ -309,9 +309,9 @@ public class SiegeMenuWindowManager : MonoBehaviour {
         // other member guilds.
         for(int i=0;i<allianceDatas.Length;i++) {
             if(allianceDatas[i].guild_no == info.owner_guild_no) {
-                ownerName = string.Format(Module.Strings.Get(401350727U),allianceDatas[i].guild_name);
+                ownerName = string.Format(Module.Get<string>(401350727U),allianceDatas[i].guild_name);
             } else {
-                nameList += string.Format(Module.Strings.Get(1558101047U),allianceDatas[i].guild_name);
+                nameList += string.Format(Module.Get<string>(1558101047U),allianceDatas[i].guild_name);
             }
         }
         // Concatenating two nulls gives an empty string. TrimEnd drops the final line break left
@@ -339,7 +339,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
         yesno_obj.SetMsgLabel(StringTable.GetStringTable(StringTable.TableData.BATTLE_MEMBER_LIST_TITLE), msg, names, string.Empty);
         // The title label is added by hand above the frame because the yes/no window's own title
         // slot receives the member-list title.
-        var go = new GameObject(Module.Strings.Get(73820461U));
+        var go = new GameObject(Module.Get<string>(73820461U));
         var m_label = go.AddComponent<UILabel>();
         go.transform.parent = yesno_obj.gameObject.transform;
         m_label.font = yesno_obj.Msg.font;

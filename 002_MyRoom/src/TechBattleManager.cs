@@ -374,16 +374,16 @@ public class TechBattleManager : MonoBehaviour
     /// <returns></returns>
     static public int GetMaxJoinMember(TechnicalBattleElement.Course in_course)
     {
-        if(in_course == TechnicalBattleElement.Course.SINGLE)
+        if(in_course == TechnicalBattleElement.Course.Single)
         {
             return SINGLE_MAX_JOIN_MEMBER;
         }
-        if(in_course == TechnicalBattleElement.Course.MULTI)
+        if(in_course == TechnicalBattleElement.Course.Multi)
         {
             return MULTI_MAX_JOIN_MEMBER;
         }
 
-        // Any course other than SINGLE or MULTI, such as GUILD, returns 0. CreateRoom relies on
+        // Any course other than Single or Multi, such as Guild, returns 0. CreateRoom relies on
         // this whenever participationNum is 0.
         return 0;
     }
@@ -396,13 +396,13 @@ public class TechBattleManager : MonoBehaviour
         string text = string.Empty;
         switch (course)
         {
-            case TechnicalBattleElement.Course.SINGLE:
+            case TechnicalBattleElement.Course.Single:
                 text = StringTable.GetStringTable(StringTable.TableData._166_SharedStringTable_75);
                 break;
-            case TechnicalBattleElement.Course.MULTI:
+            case TechnicalBattleElement.Course.Multi:
                 text = StringTable.GetStringTable(StringTable.TableData._945_SharedStringTable_73);
                 break;
-            case TechnicalBattleElement.Course.GUILD:
+            case TechnicalBattleElement.Course.Guild:
                 text = StringTable.GetStringTable(StringTable.TableData._946_SharedStringTable_74);
                 break;
         }
@@ -414,7 +414,7 @@ public class TechBattleManager : MonoBehaviour
         List<string> ret = new List<string>();
 
         // The guild course only offers guild recruitment, whatever the party or guild state.
-        if (selectCourse == TechnicalBattleElement.Course.GUILD)
+        if (selectCourse == TechnicalBattleElement.Course.Guild)
         {
             ret.Add(StringTable.GetStringTable(StringTable.TableData._471_SharedStringTable_53));
             return ret;
@@ -465,16 +465,16 @@ public class TechBattleManager : MonoBehaviour
         string text = string.Empty;
         switch (type)
         {
-            case TechnicalBattleElement.Type.SCORE_ATTACK:
+            case TechnicalBattleElement.Type.Rush:
                 text = StringTable.GetStringTable(StringTable.TableData._944_SharedStringTable_72);
                 break;
-            case TechnicalBattleElement.Type.SCORE_ALLOWANCE:
+            case TechnicalBattleElement.Type.BossRush:
                 text = StringTable.GetStringTable(StringTable.TableData._947_SharedStringTable_77);
                 break;
-            case TechnicalBattleElement.Type.TIMEATTACK:
+            case TechnicalBattleElement.Type.FreeWay:
                 text = StringTable.GetStringTable(StringTable.TableData._943_SharedStringTable_71);
                 break;
-            case TechnicalBattleElement.Type.TIME_ALLOWANCE:
+            case TechnicalBattleElement.Type.Quick:
                 text = StringTable.GetStringTable(StringTable.TableData._948_SharedStringTable_78);
                 break;
         }
@@ -489,16 +489,16 @@ public class TechBattleManager : MonoBehaviour
         string text = string.Empty;
         switch (type)
         {
-            case TechnicalBattleElement.Type.SCORE_ATTACK:
+            case TechnicalBattleElement.Type.Rush:
                 text = StringTable.GetStringTable(StringTable.TableData._950_SharedStringTable_80);
                 break;
-            case TechnicalBattleElement.Type.SCORE_ALLOWANCE:
+            case TechnicalBattleElement.Type.BossRush:
                 text = StringTable.GetStringTable(StringTable.TableData._949_SharedStringTable_79);
                 break;
-            case TechnicalBattleElement.Type.TIMEATTACK:
+            case TechnicalBattleElement.Type.FreeWay:
                 text = StringTable.GetStringTable(StringTable.TableData._951_SharedStringTable_81);
                 break;
-            case TechnicalBattleElement.Type.TIME_ALLOWANCE:
+            case TechnicalBattleElement.Type.Quick:
                 text = StringTable.GetStringTable(StringTable.TableData._952_SharedStringTable_82);
                 break;
         }
@@ -792,11 +792,11 @@ public class TechBattleManager : MonoBehaviour
     {
         string text = string.Empty;
 
-        if(TechnicalBattleElement.Type.SCORE_ATTACK == type)
+        if(TechnicalBattleElement.Type.Rush == type)
         {
             text = val.ToString() + StringTable.GetStringTable(StringTable.TableData._959_SharedStringTable_85);
         }
-        else if (TechnicalBattleElement.Type.SCORE_ALLOWANCE == type)
+        else if (TechnicalBattleElement.Type.BossRush == type)
         {
             text = val.ToString() + StringTable.GetStringTable(StringTable.TableData._959_SharedStringTable_85);
         }
@@ -834,8 +834,8 @@ public class TechBattleManager : MonoBehaviour
     {
         string text = string.Empty;
 
-        if (TechnicalBattleElement.Type.SCORE_ATTACK == type
-            || TechnicalBattleElement.Type.SCORE_ALLOWANCE == type)
+        if (TechnicalBattleElement.Type.Rush == type
+            || TechnicalBattleElement.Type.BossRush == type)
         {
             text = Module.gxo<string>(747300256u);
         }
@@ -851,8 +851,8 @@ public class TechBattleManager : MonoBehaviour
             return text;
         }
 
-        if (TechnicalBattleElement.Type.SCORE_ATTACK == type
-            || TechnicalBattleElement.Type.SCORE_ALLOWANCE == type)
+        if (TechnicalBattleElement.Type.Rush == type
+            || TechnicalBattleElement.Type.BossRush == type)
         {
             text = score.ToString() + StringTable.GetStringTable(StringTable.TableData._959_SharedStringTable_85);
         }
@@ -890,22 +890,22 @@ public class TechBattleManager : MonoBehaviour
                 // type leaves -1.
                 switch (elem.type)
                 {
-                    case (int)TechnicalBattleElement.Type.SCORE_ATTACK:
+                    case (int)TechnicalBattleElement.Type.Rush:
                         {
                             ret = itr.max_score;
                         }
                         break;
-                    case (int)TechnicalBattleElement.Type.SCORE_ALLOWANCE:
+                    case (int)TechnicalBattleElement.Type.BossRush:
                         {
                             ret = itr.max_score;
                         }
                         break;
-                    case (int)TechnicalBattleElement.Type.TIMEATTACK:
+                    case (int)TechnicalBattleElement.Type.FreeWay:
                         {
                             ret= itr.min_score;
                         }
                         break;
-                    case (int)TechnicalBattleElement.Type.TIME_ALLOWANCE:
+                    case (int)TechnicalBattleElement.Type.Quick:
                         {
                             ret = itr.min_score;
                         }
@@ -931,22 +931,22 @@ public class TechBattleManager : MonoBehaviour
                 TechnicalBattleElement elem = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(id);
                 switch ((TechnicalBattleElement.Type)elem.type)
                 {
-                    case TechnicalBattleElement.Type.SCORE_ATTACK:
+                    case TechnicalBattleElement.Type.Rush:
                         {
                             ret = itr.max_score;
                         }
                         break;
-                    case TechnicalBattleElement.Type.SCORE_ALLOWANCE:
+                    case TechnicalBattleElement.Type.BossRush:
                         {
                             ret = itr.max_score;
                         }
                         break;
-                    case TechnicalBattleElement.Type.TIMEATTACK:
+                    case TechnicalBattleElement.Type.FreeWay:
                         {
                             ret = itr.min_score;
                         }
                         break;
-                    case TechnicalBattleElement.Type.TIME_ALLOWANCE:
+                    case TechnicalBattleElement.Type.Quick:
                         {
                             ret = itr.min_score;
                         }
@@ -994,9 +994,9 @@ public class TechBattleManager : MonoBehaviour
             yield break;
         }
 
-        // Piece-type dungeons skip the check only when recruiting; CheckCreateRoom passes false,
+        // Dungeons where only the creator consumes skip the check only when recruiting; CheckCreateRoom passes false,
         // so the check still applies there.
-        if (dungeonInfo.consumeType == TechnicalBattleElement.ConsumeType.PIECE && isRecruit)
+        if (dungeonInfo.consumeType == TechnicalBattleElement.ConsumeType.CREATOR && isRecruit)
         {
             res(true);
             yield break;
@@ -1143,7 +1143,7 @@ public class TechBattleManager : MonoBehaviour
             //募集をチャットで告知する
             if (isNotification && recruitType != recruitType.All)
             {
-                CommonApi.ChatSay(recruitType == recruitType.Party ? ChatType.party : ChatType.guild, StringTable.GetStringTable(StringTable.TableData._953_SharedStringTable_85));
+                CommonApi.ChatSay(recruitType == recruitType.Party ? ChatType.PARTY : ChatType.GUILD, StringTable.GetStringTable(StringTable.TableData._953_SharedStringTable_85));
             }
 
             OkWindowExec.Create(

@@ -30,7 +30,7 @@ public class TechBattleRankRewardMenu : UiPanelControl
 		// ランキング報酬画面を開く
 		TechBattleRankRewardMenu menu =
 			CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,
-								   GameConstants.TECH_BATTLE_RANK_REWARD_MENU,
+								   "Menu/TechBattle/TechBattleRankRewardMenu",
 								   true).GetComponent<TechBattleRankRewardMenu>();
 		// z値を変更
 		menu.transform.SetLocalPosZ(0.0f);
@@ -77,7 +77,7 @@ public class TechBattleRankRewardMenu : UiPanelControl
 		}, list =>
 		{
 			barList = list;
-		}, barPos, GameConstants.UI_TECH_BATTLE_RANK_REWARD_BAR);
+		}, barPos, "Menu/TechBattle/TechBattleRewardBar");
 	}
 
 	/// <summary>タイトルにルール名変更</summary>
@@ -100,7 +100,7 @@ public class TechBattleRankRewardMenu : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (component.name != EventName.HIERARCH_BUTTON)
+		if (component.name != "BackButton")
 			return;
 		ClickBackButton();
 	}

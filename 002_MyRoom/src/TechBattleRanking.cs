@@ -180,7 +180,7 @@ public class TechBattleRanking : UiPanelControl
 		// バー選択時のコールバックの設定
 		m_ScrollBarPanel.BarClickFunc = (GameObject bar) => 
 		{ 
-			if(m_Cource == TechnicalBattleElement.Course.TeamCourse)
+			if(m_Cource == TechnicalBattleElement.Course.Guild)
 			{
 				// ギルドバー
 				StartCoroutine(ClickGuildBar(bar));
@@ -236,7 +236,7 @@ public class TechBattleRanking : UiPanelControl
 		// 自分の順位
 		m_BestRankLabel.text = "-";
 
-		if (m_Cource == TechnicalBattleElement.Course.IndividualCourse)
+		if (m_Cource == TechnicalBattleElement.Course.Single)
 		{
 			if (m_RankingMode == TechBattleRoomCreateMenu.RankingMode.Now)
 			{
@@ -264,7 +264,7 @@ public class TechBattleRanking : UiPanelControl
 			// ランキング数を取得
 			m_RankingMaxCount = m_SingleRankingInfos.Length;
 		}
-		else if (m_Cource == TechnicalBattleElement.Course.PartyCourse)
+		else if (m_Cource == TechnicalBattleElement.Course.Multi)
 		{
 			if (m_RankingMode == TechBattleRoomCreateMenu.RankingMode.Now)
 			{
@@ -292,7 +292,7 @@ public class TechBattleRanking : UiPanelControl
 			// ランキング数を取得
 			m_RankingMaxCount = m_MultiRankingInfos.Length;
 		}
-		else if (m_Cource == TechnicalBattleElement.Course.TeamCourse)
+		else if (m_Cource == TechnicalBattleElement.Course.Guild)
 		{
 			yield return CommonApi.TechnicalBattleGetGuildRankingStart(
 				   // OK
@@ -403,21 +403,21 @@ public class TechBattleRanking : UiPanelControl
 			TechnicalBattleRankingMulti? multi = null;
 			TechnicalBattleRankingGuild? guild = null;
 
-			if(m_Cource == TechnicalBattleElement.Course.IndividualCourse)
+			if(m_Cource == TechnicalBattleElement.Course.Single)
             {
 				if (m_SingleRankingInfos != null && index < m_SingleRankingInfos.Length)
 				{
 					single = m_SingleRankingInfos[index];
 				}
 			}
-			else if (m_Cource == TechnicalBattleElement.Course.PartyCourse)
+			else if (m_Cource == TechnicalBattleElement.Course.Multi)
 			{
 				if (m_MultiRankingInfos != null && index < m_MultiRankingInfos.Length)
 				{
 					multi = m_MultiRankingInfos[index];
 				}
             }
-            else if (m_Cource == TechnicalBattleElement.Course.TeamCourse)
+            else if (m_Cource == TechnicalBattleElement.Course.Guild)
             {
 				if (m_GuildRankingInfos != null && index < m_GuildRankingInfos.Length)
 				{
@@ -543,7 +543,7 @@ public class TechBattleRanking : UiPanelControl
 			// 順位チーム情報がリセットされていれば自分のバーを選択する
 			if (isMyBar && m_RankTeamInfoMenu != null && m_RankTeamInfoMenu.IsInfoReset)
 			{
-				if (m_Cource != TechnicalBattleElement.Course.TeamCourse)
+				if (m_Cource != TechnicalBattleElement.Course.Guild)
 				{
 					ClickBar(bar.gameObject);
 				}
@@ -576,7 +576,7 @@ public class TechBattleRanking : UiPanelControl
 		}
 
 		// Any course other than individual reads the party array by the bar's array index.
-		if (m_Cource != TechnicalBattleElement.Course.IndividualCourse)
+		if (m_Cource != TechnicalBattleElement.Course.Single)
 		{
 			// 小隊情報を表示
 			TechnicalBattleRankingMulti multi = m_MultiRankingInfos[bar.Index];
@@ -682,7 +682,7 @@ public class TechBattleRanking : UiPanelControl
 	/// <returns>自身の順位</returns>
 	private int RankingSort(TechnicalBattleElement.Course in_course, int myScore)
 	{
-		if (in_course == TechnicalBattleElement.Course.IndividualCourse)
+		if (in_course == TechnicalBattleElement.Course.Single)
         {
 			// 個人
 			if (m_SingleRankingInfos == null)
@@ -693,7 +693,7 @@ public class TechBattleRanking : UiPanelControl
 			// 並び替え
 			List<TechnicalBattleRankingSingle> rankingInfos = new List<TechnicalBattleRankingSingle>(m_SingleRankingInfos);
 			// クリアタイム
-			if (m_Type == TechnicalBattleElement.Type.Time)
+			if (m_Type == TechnicalBattleElement.Type.FreeWay)
             {
 				// 昇順
 				rankingInfos.Sort(delegate (TechnicalBattleRankingSingle obj1, TechnicalBattleRankingSingle obj2)
@@ -723,7 +723,7 @@ public class TechBattleRanking : UiPanelControl
 				// The last entry is the worst listed record. A record worse than it cannot hold a
 				// listed place.
 				TechnicalBattleRankingSingle lastObj = rankingInfos[rankingInfos.Count - 1];
-				if (m_Type == TechnicalBattleElement.Type.Time)
+				if (m_Type == TechnicalBattleElement.Type.FreeWay)
 				{
 					if (lastObj.score < myScore)
 					{
@@ -765,7 +765,7 @@ public class TechBattleRanking : UiPanelControl
 			return result;
 		}
 
-		if(in_course == TechnicalBattleElement.Course.PartyCourse)
+		if(in_course == TechnicalBattleElement.Course.Multi)
         {
 			// 小隊
 			if (m_MultiRankingInfos == null)
@@ -776,7 +776,7 @@ public class TechBattleRanking : UiPanelControl
 			// 並び替え
 			List<TechnicalBattleRankingMulti> rankingInfos = new List<TechnicalBattleRankingMulti>(m_MultiRankingInfos);
 			// クリアタイム
-			if (m_Type == TechnicalBattleElement.Type.Time)
+			if (m_Type == TechnicalBattleElement.Type.FreeWay)
 			{
 				// 昇順
 				rankingInfos.Sort(delegate (TechnicalBattleRankingMulti obj1, TechnicalBattleRankingMulti obj2)
@@ -847,7 +847,7 @@ public class TechBattleRanking : UiPanelControl
 			return result;
 		}
 
-		if (in_course == TechnicalBattleElement.Course.TeamCourse)
+		if (in_course == TechnicalBattleElement.Course.Guild)
 		{
 			// チームコース
 			if (m_GuildRankingInfos == null)
@@ -858,7 +858,7 @@ public class TechBattleRanking : UiPanelControl
 			// 並び替え
 			List<TechnicalBattleRankingGuild> rankingInfos = new List<TechnicalBattleRankingGuild>(m_GuildRankingInfos);
 			// クリアタイム
-			if (m_Type == TechnicalBattleElement.Type.Time)
+			if (m_Type == TechnicalBattleElement.Type.FreeWay)
 			{
 				// 昇順
 				rankingInfos.Sort(delegate (TechnicalBattleRankingGuild obj1, TechnicalBattleRankingGuild obj2)
@@ -961,7 +961,7 @@ public class TechBattleRanking : UiPanelControl
 				if (m_RankTeamInfoMenu != null)
 				{
 					// 個人コース以外
-					if(m_Cource != TechnicalBattleElement.Course.IndividualCourse)
+					if(m_Cource != TechnicalBattleElement.Course.Single)
                     {
 						// The team panel is shown again only for party and team courses.
 						m_RankTeamInfoMenu.gameObject.SetActive(true);
@@ -982,7 +982,7 @@ public class TechBattleRanking : UiPanelControl
 			{
 				// The top ranker bar is a separate object, so its clicks arrive here rather than
 				// through BarClickFunc.
-				if (m_Cource == TechnicalBattleElement.Course.TeamCourse)
+				if (m_Cource == TechnicalBattleElement.Course.Guild)
 				{
 					StartCoroutine(ClickGuildBar(m_TopRankerBar.gameObject));
 				}

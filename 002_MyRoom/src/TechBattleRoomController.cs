@@ -302,12 +302,12 @@ public class TechBattleRoomController : DungeonControllerSuperClass
             if (isMultiRush)
             {
                 count2ndLabel.text =
-                    StringTable.GetStringTable(StringTable.TableData.STR_TBI_TECHBATTLE_KILL2, m_MobKillCount.ToString(), StringTable.GetStringTable(StringTable.TableData.STR_PY_FB));
+                    StringTable.Format(StringTable.TableData.STR_TBI_TECHBATTLE_KILL2, m_MobKillCount.ToString(), StringTable.GetStringTable(StringTable.TableData.STR_PY_FB));
             }
             else
             {
                 count2ndLabel.text =
-                    StringTable.GetStringTable(StringTable.TableData.STR_TBI_TECHBATTLE_KILL, m_MobMyKillCount, m_MobKillCount, StringTable.GetStringTable(StringTable.TableData.STR_PY_FB));
+                    StringTable.Format(StringTable.TableData.STR_TBI_TECHBATTLE_KILL, m_MobMyKillCount, m_MobKillCount, StringTable.GetStringTable(StringTable.TableData.STR_PY_FB));
             }
         }
         else if (m_TechBattleElement.type == 4)
@@ -363,7 +363,7 @@ public class TechBattleRoomController : DungeonControllerSuperClass
 	}
 	public override void ResponseNotify(PvpNotifyType _type)
 	{
-        if (_type == PvpNotifyType.Start)
+        if (_type == PvpNotifyType.PvpNotifyType_Start)
         {
             TechnicalBattleElement techBattleElement = GlobalResources.GLOBAL_RESOURCES.
                 technicalBattleData.find(myRoomDetailInfo.any_master_id);
@@ -402,11 +402,11 @@ public class TechBattleRoomController : DungeonControllerSuperClass
                 item.attackCollisionManager.Dispose();
             }
         }
-        else if (_type == PvpNotifyType.End)
+        else if (_type == PvpNotifyType.PvpNotifyType_Finish)
         {
             state = PvController.PvState.End;
         }
-        else if (_type == PvpNotifyType.Exit)
+        else if (_type == PvpNotifyType.PvpNotifyType_Stop)
         {
             ExitStart();
         }

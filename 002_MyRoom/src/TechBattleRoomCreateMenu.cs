@@ -150,9 +150,9 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         this.m_SpanLabel.text = StringTable.GetStringTable(StringTable.TableData.TABLE_4483);
         this.m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.TABLE_1);
         this.m_RoomNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TABLE_3803);
-        this.m_NowCourse = TechnicalBattleElement.Course.QUEST;
+        this.m_NowCourse = TechnicalBattleElement.Course.Single;
         this.m_BeforeCourse = TechnicalBattleElement.Course.NONE;
-        this.m_NowRule = TechnicalBattleElement.Type.ALL;
+        this.m_NowRule = TechnicalBattleElement.Type.Rush;
         this.m_RankingMode = TechBattleRoomCreateMenu.RankingMode.Now;
         this.m_RankResetDescButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.TABLE_3810);
         this.m_RankResetDescButton.SetActive(false);
@@ -232,7 +232,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         {
             // Without guild membership the GU_QUEST course is never fetched. An empty list counts
             // as "nothing here", so the search moves on by itself.
-            if (!TechBattleManager.Inst.isGuild && this.m_NowCourse == TechnicalBattleElement.Course.GU_QUEST)
+            if (!TechBattleManager.Inst.isGuild && this.m_NowCourse == TechnicalBattleElement.Course.Guild)
             {
                 this.m_DispList.Clear();
             }
@@ -262,12 +262,12 @@ public class TechBattleRoomCreateMenu : UiPanelControl
                 break;
             }
             // Rule values wrap modulo 5 and course values wrap modulo 4. The landing on NONE is
-            // replaced by ALL, so the rule search never tries NONE. The same rule applies to the
-            // course, where QUEST replaces NONE.
+            // replaced by the first rule, so the rule search never tries NONE. The same rule
+            // applies to the course, where the first course replaces NONE.
             this.m_NowRule = (TechnicalBattleElement.Type)(((int)this.m_NowRule + 1) % 5);
             if (this.m_NowRule == TechnicalBattleElement.Type.NONE)
             {
-                this.m_NowRule = TechnicalBattleElement.Type.ALL;
+                this.m_NowRule = TechnicalBattleElement.Type.Rush;
             }
             // The course only advances once the rule has come back around to the starting rule, so
             // every rule of one course is tried before the next course. When the course is
@@ -278,7 +278,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
                 this.m_NowCourse = (TechnicalBattleElement.Course)(((int)this.m_NowCourse + 1) % 4);
                 if (this.m_NowCourse == TechnicalBattleElement.Course.NONE)
                 {
-                    this.m_NowCourse = TechnicalBattleElement.Course.QUEST;
+                    this.m_NowCourse = TechnicalBattleElement.Course.Single;
                 }
             }
             // The loop keeps fetching until a non-empty list is found or the starting course and
@@ -473,17 +473,17 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         this.m_NowCourse = (TechnicalBattleElement.Course)(((int)this.m_NowCourse + 1) % 4);
         if (this.m_NowCourse == TechnicalBattleElement.Course.NONE)
         {
-            this.m_NowCourse = TechnicalBattleElement.Course.QUEST;
+            this.m_NowCourse = TechnicalBattleElement.Course.Single;
         }
-        else if (this.m_MenuMode == TechBattleRoomCreateMenu.MenuMode.Create && !TechBattleManager.Inst.isGuild && this.m_NowCourse == TechnicalBattleElement.Course.GU_QUEST)
+        else if (this.m_MenuMode == TechBattleRoomCreateMenu.MenuMode.Create && !TechBattleManager.Inst.isGuild && this.m_NowCourse == TechnicalBattleElement.Course.Guild)
         {
-            this.m_NowCourse = TechnicalBattleElement.Course.QUEST;
+            this.m_NowCourse = TechnicalBattleElement.Course.Single;
         }
         // SKILL is not offered for MULTI_QUEST. Switching to that course while on SKILL moves the
         // rule to BIG_BOSS.
-        if (this.m_NowCourse == TechnicalBattleElement.Course.MULTI_QUEST && this.m_NowRule == TechnicalBattleElement.Type.SKILL)
+        if (this.m_NowCourse == TechnicalBattleElement.Course.Multi && this.m_NowRule == TechnicalBattleElement.Type.Quick)
         {
-            this.m_NowRule = TechnicalBattleElement.Type.BIG_BOSS;
+            this.m_NowRule = TechnicalBattleElement.Type.BossRush;
         }
         this.Init();
     }
@@ -493,13 +493,13 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         this.m_NowRule = (TechnicalBattleElement.Type)(((int)this.m_NowRule + 1) % 5);
         // SKILL is skipped for the MULTI_QUEST and GU_QUEST courses. The check for NONE comes
         // after this skip, so a skip that lands on NONE still wraps to ALL.
-        if ((this.m_NowCourse == TechnicalBattleElement.Course.MULTI_QUEST || this.m_NowCourse == TechnicalBattleElement.Course.GU_QUEST) && this.m_NowRule == TechnicalBattleElement.Type.SKILL)
+        if ((this.m_NowCourse == TechnicalBattleElement.Course.Multi || this.m_NowCourse == TechnicalBattleElement.Course.Guild) && this.m_NowRule == TechnicalBattleElement.Type.Quick)
         {
             this.m_NowRule = (TechnicalBattleElement.Type)(((int)this.m_NowRule + 1) % 5);
         }
         if (this.m_NowRule == TechnicalBattleElement.Type.NONE)
         {
-            this.m_NowRule = TechnicalBattleElement.Type.ALL;
+            this.m_NowRule = TechnicalBattleElement.Type.Rush;
         }
         this.Init();
     }

@@ -163,7 +163,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 	/// here.
 	/// </summary>
 	public static TechBattleRoomCreateSettingMenu Create(System.Action<GameConstants.WindowResult> dst, TechnicalBattleElement selectElement ) { 
-		TechBattleRoomCreateSettingMenu menu = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, PrefabPath.uiTechBattleRoomCreateSettingMenu).GetComponent<TechBattleRoomCreateSettingMenu>();
+		TechBattleRoomCreateSettingMenu menu = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "Menu/TechBattle/TechBattleRoomCreateSettingMenu").GetComponent<TechBattleRoomCreateSettingMenu>();
 		menu.selectTechBattleInfo = selectElement;
 		menu.campaignElement = RoutineCampaignUtil.FindActiveCampaign(selectElement);
 
@@ -198,7 +198,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		// Course 3 starts in Party mode, and every other course starts in None. ChangeRecruitType
 		// runs before InitPullDown so that the checkbox and inputs match nowType before the list
 		// is built.
-		nowType = selectTechBattleInfo.course == 3 ? TechBattleManager.recruitType.Party : TechBattleManager.recruitType.None;
+		nowType = selectTechBattleInfo.course == 3 ? TechBattleManager.recruitType.Party : TechBattleManager.recruitType.All;
 		ChangeRecruitType ( nowType );
 
 		InitPullDown();
@@ -223,10 +223,10 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		courseTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_COURSE );
 		ruleTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_RULE );
 
-		// MAX_SCORE shows the target with a "versus" prefix. Every other type shows it with an
+		// The rush rule shows the target with a "versus" prefix. Every other type shows it with an
 		// "under" prefix and uses the low-mission label, so these labels must be set after the
 		// generic score text.
-		if ( type == TechnicalBattleElement.Type.MAX_SCORE ) {
+		if ( type == TechnicalBattleElement.Type.Rush ) {
 			targetScoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_HIGH );
 			targetScoreLabel.text = StringTable.GetStringTable( StringTable.TableData.VERSUS ) + targetScoreLabel.text;
 			bestscoreTextLabel.text = StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_LOW ) + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_MISSION_BEST_SCORE );
@@ -298,16 +298,16 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		// the description unchanged.
 		if ( string.IsNullOrEmpty( selectTechBattleInfo.description ) ) {
 			switch (  (TechnicalBattleElement.Type)selectTechBattleInfo.type ) {
-				case TechnicalBattleElement.Type.MAX_SCORE:
+				case TechnicalBattleElement.Type.Rush:
 					techBattleInfoDesc.DescText = descHeader + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_DESCRIPTION_0 );
 					break;
-				case TechnicalBattleElement.Type.MIN_SCORE:
+				case TechnicalBattleElement.Type.BossRush:
 					techBattleInfoDesc.DescText = descHeader + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_DESCRIPTION_1 );
 					break;
-				case TechnicalBattleElement.Type.MAX_ITEM:
+				case TechnicalBattleElement.Type.FreeWay:
 					techBattleInfoDesc.DescText = descHeader + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_DESCRIPTION_2 );
 					break;
-				case TechnicalBattleElement.Type.MIN_ITEM:
+				case TechnicalBattleElement.Type.Quick:
 					techBattleInfoDesc.DescText = descHeader + StringTable.GetStringTable( StringTable.TableData.TECHBATTLE_DESCRIPTION_3 );
 					break;
 			}
@@ -341,12 +341,12 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 
 	public override void OnChildClick( GameObject component ) {
 		switch ( component.name ) {		//ボタン表示中だったら
-			case GameConstants.WINDOW_COMPONENT_BACK_BUTTON:
+			case "BackButton":
 				if ( clickBackButtonFnc != null ) {
 					clickBackButtonFnc();
 				}
 				break;
-			case GameConstants.WINDOW_COMPONENT_SUB_BUTTON:
+			case "SubButton":
 				if ( clickCreateButtonFnc != null ) {
 					clickCreateButtonFnc();
 				}
@@ -357,7 +357,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 
 	public override void OnChildSubmit( GameObject component ) {
 		switch ( component.name ) {
-			case GameConstants.WINDOW_COMPONENT_SUB_BUTTON:
+			case "SubButton":
 				// Both range fields share one submit handler; the button-name constant picks which
 				// input was submitted. The min is parsed within combatPowerMinLimit and the
 				// player's own combat power, then capped at the current max so the range never
@@ -366,7 +366,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 				combatPowerMin = Mathf.Min (combatPowerMin, combatPowerMax);
 				combatPowerMinInput.text = combatPowerMin.ToString ();
 				break;
-			case GameConstants.WINDOW_COMPONENT_BACK_BUTTON:
+			case "BackButton":
 				// The max is parsed between the min limit and the max limit, then raised to at
 				// least the current min. For example, with min 5000 and a typed max of 4000, the
 				// max becomes 5000.
@@ -439,7 +439,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		// None turns off notification and grays out its checkbox, while leaving the combat-power
 		// range editable. Party and Guild force notification on and lock the range to its
 		// defaults. Other types change nothing here.
-		if(type == TechBattleManager.recruitType.None){
+		if(type == TechBattleManager.recruitType.All){
 			notificationCheckBox.isChecked = false;
 
 			notificationTextLabel.color = Color.gray;
@@ -462,7 +462,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 
 	private void InitLimitInput(){
 		//自動設定用の情報取得
-		RangeInt range = CommonUtil.CalcRecruitmentCombatRange (PlayerController.inst.playerStatus.Inspection);
+		RangeInt range = Torrelix.CommonUtil.CalcRecruitmentCombatRange (PlayerController.inst.playerStatus.Inspection);
 
 		//最低のみ　デフォルト値設定。入力時の制限値設定
 		if (PlayerController.inst.playerStatus.Inspection < selectTechBattleInfo.combatPowerLimit) {

@@ -37,7 +37,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 
 	private PvpRoomDetailInfo romDetailInfo;		// 選択されている部屋の詳細情報
 
-	private PvpRoomInfo PvPRoomInfo = null;     // PvPRoom一覧で選択しているPvPRoomの情報
+	private PvpRoomInfo PvPRoomInfo;            // PvPRoom一覧で選択しているPvPRoomの情報
 
 	private float ? restTimeForStart = null;   // 購読開始までの時間（キャッシュ、処理負荷軽減のため）
 
@@ -148,19 +148,19 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		// 部屋の情報を表示
 		leftTitleLabel.text = dungeonInfo.name;
 		ruleLabel.text = TechBattleManager.GetRuleNameText(dungeonType);
-		dpLabel.text = RoutineCampaignUtil.GetDPValueWithArrow(dungeonInfo.cost_dp, campaignElement) + Const.RoutineCampaign.RedArrow;
+		dpLabel.text = RoutineCampaignUtil.GetDPValueWithArrow(dungeonInfo.cost_dp, campaignElement);
 
 		keyItemLabel.text = StringTable.GetStringTable(StringTable.TableData.Unnecessary);
-		// The required item is shown only for KEY_ITEM dungeons with a nonzero key_Item; every
+		// The required item is shown only for dungeons where all consume it with a nonzero key_Item; every
 		// other case keeps the "unnecessary" text set above.
-		if (dungeonInfo.consumeType == TechnicalBattleElement.ConsumeType.KEY_ITEM && dungeonInfo.key_Item != 0)
+		if (dungeonInfo.consumeType == TechnicalBattleElement.ConsumeType.ALL && dungeonInfo.key_Item != 0)
 		{
 			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(dungeonInfo.key_Item);
 			keyItemLabel.text = item.jpName;
 		}
 
 		// 目標スコア設定
-		if (dungeonType == TechnicalBattleElement.Type.FLIGHT_DIST)
+		if (dungeonType == TechnicalBattleElement.Type.FreeWay)
 		{
 			targetScoreNameLabel.text = StringTable.GetStringTable(StringTable.TableData.SrtBestScore);
 		}
@@ -192,7 +192,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		if (restTimeForStart.HasValue)
 		{
 			restTimeForStart -= Time.fixedDeltaTime;
-			waitTimeLabel.text = CommonUtil.TimeMinutesToText(Mathf.Max(restTimeForStart.Value, 0), false);
+			waitTimeLabel.text = Torrelix.CommonUtil.TimeMinutesToText(Mathf.Max(restTimeForStart.Value, 0), false);
 			if (restTimeForStart.Value <= 0) restTimeForStart = null;
 		}
 	}
@@ -387,7 +387,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 		CommonUtilBase.DeleteConnectDialog();
 
 		// 入室できなかった場合は入場失敗
-		if (result == ServerApiResult.FAIL_30_SEC || result == ServerApiResult.GAMEAPIRESULT_FAIL)
+		if (result == ServerApiResult.GAMEAPIRESULT_BAD_TIMING || result == ServerApiResult.GAMEAPIRESULT_FAIL)
 		{
 			TechBattleManager.Inst.StartCoroutine(RoomJoinFail());
 			yield break;

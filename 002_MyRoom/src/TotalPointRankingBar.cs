@@ -10,7 +10,7 @@ public class TotalPointRankingBar : BarBase
 
     [SerializeField] private UISprite m_crownIcon;
 
-    TotalPointRankingEventRanking m_element = null;
+    TotalPointRankingEventRanking m_element;
 
     private readonly string ANOTHER_SPRITE = "main_ranking_sub_base";
 

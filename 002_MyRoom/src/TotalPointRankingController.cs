@@ -333,7 +333,7 @@ public class TotalPointRankingController : DungeonControllerSuperClass
 	public override void ResponseNotify(PvpNotifyType _type)
 	{
 		// クエストの開始状態（１秒カウントし終わったらプレイ中になる）
-		if (PvpNotifyType.InRoomPlay == _type)
+		if (PvpNotifyType.PvpNotifyType_Start == _type)
 		{
 			// Playing is set before the attack collisions are disposed, so any hit left over from
 			// the waiting phase cannot be scored once the match is live.
@@ -365,7 +365,7 @@ public class TotalPointRankingController : DungeonControllerSuperClass
 		}
 
 		// クエストの終了状態
-		else if (_type == PvpNotifyType.InRoomWin || _type == PvpNotifyType.InRoomLose)
+		else if (_type == PvpNotifyType.PvpNotifyType_Finish || _type == PvpNotifyType.PvpNotifyType_Stop)
 		{
 			// 終了状態を作る
 			state = PvController.PvState.End;

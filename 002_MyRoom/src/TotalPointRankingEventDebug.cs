@@ -412,7 +412,7 @@ public class TotalPointRankingEventDebug : MonoBehaviour
     /// </summary>
     private IEnumerator Test_TotalPointRankingEventMakeRoomStart(int id)
     {
-        ServerApiResult result = ServerApiResult.ERROR_FIXED;
+        ServerApiResult result = ServerApiResult.None;
         MapApiResult result_as_mapapi = MapApiResult.EXCEPTION;
 
         var room = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData.find(id);

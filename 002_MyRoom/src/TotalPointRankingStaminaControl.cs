@@ -266,7 +266,7 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
 		yield return new WaitWhile(() => okDialog);
 
 		//成功.
-		if (result == InventoryUseResponsePacket.Result.SUCCEEDED)
+		if (result == InventoryUseResponsePacket.Result.OK)
 		{
 			resultAction(ResultType.Charged);
 		}
@@ -285,17 +285,17 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
 		string title = null;
 		string message = null;
 
-		if (itemUseResult == InventoryUseResponsePacket.Result.SUCCEEDED)
+		if (itemUseResult == InventoryUseResponsePacket.Result.OK)
 		{
 			title = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_BUTTON);
 			message = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_TEXT_0);
 		}
-		else if (itemUseResult == InventoryUseResponsePacket.Result.NO_COUNT)
+		else if (itemUseResult == InventoryUseResponsePacket.Result.NG_MAX_TOTAL_POINT_RANKING_EVENT_ITEM_USE)
 		{
 			title = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_TITLE_1);
 			message = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_REACH_RECOVER_MAX_TITLE);
 		}
-		else if (itemUseResult == InventoryUseResponsePacket.Result.OVER_CARRY_MAX)
+		else if (itemUseResult == InventoryUseResponsePacket.Result.NG_MAX_TOTAL_POINT_RANKING_EVENT_STAMINA)
 		{
 			title = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_TITLE_1);
 			message = StringTable.GetStringTable(StringTable.TableData.TOTAL_POINT_RANKING_STAMINA_OVER_CARRY_MAX_TEXT);

@@ -81,7 +81,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
 
         PvpRoomDetailInfo info = _roomDetailInfo;
 
-        GameObject mapObj = new GameObject(NameTable.USER_RAID_MAP);
+        GameObject mapObj = new GameObject("UserRaidMapController");
         UserRaidMapController cont = mapObj.AddComponent<UserRaidMapController>();
 
         // Assigned before the null check so a failed setup still leaves the static slot pointing
@@ -97,11 +97,11 @@ public class UserRaidMapController : DungeonControllerSuperClass
         // play.
         if (info.waitTime_sec > 0)
         {
-            instance.state = PvState.Create;
+            instance.state = PvController.PvState.Create;
         }
         else
         {
-            instance.state = PvState.Playing;
+            instance.state = PvController.PvState.Playing;
         }
 
         instance.ParticipantListSet(info);
@@ -151,11 +151,11 @@ public class UserRaidMapController : DungeonControllerSuperClass
     {
         base.RoomInfoUpdate(_info);
 
-        if (state == PvState.Waiting)
+        if (state == PvController.PvState.Waiting)
         {
             SetCountTime(Time.unscaledTime, myRoomDetailInfo.waitTime_sec);
         }
-        else if (state == PvState.Playing)
+        else if (state == PvController.PvState.Playing)
         {
             // While playing, the count starts after the wait period, so the remaining time is wait
             // plus duration measured from now; for example a 60 s wait and 1800 s duration end
@@ -178,7 +178,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
             dispTime = 0f;
 
             // 時間表示開始
-            state = PvState.Waiting;
+            state = PvController.PvState.Waiting;
 
             // ExitButton作成
             CreateExitButton();
@@ -215,7 +215,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
             // 時間になったらスタートボタンを作って待機へ
             StartButtonCreate();
 
-            state = PvState.Stundby;
+            state = PvController.PvState.Stundby;
 
             CountUIDelete();
 
@@ -305,16 +305,16 @@ public class UserRaidMapController : DungeonControllerSuperClass
             // again on the next frame.
             ExitExec();
 
-            state = PvState.Non;
+            state = PvController.PvState.Non;
         }
     }
 
     /// <summary> 応答 </summary>
     public override void ResponseNotify(PvpNotifyType _type)
     {
-        if (_type == PvpNotifyType.Start)
+        if (_type == PvpNotifyType.PvpNotifyType_Start)
         {
-            state = PvState.Playing;
+            state = PvController.PvState.Playing;
 
             // カウンタスタート
             CountUICreate();
@@ -334,17 +334,17 @@ public class UserRaidMapController : DungeonControllerSuperClass
                 pbj.attackCollisionManager.Dispose();
             }
         }
-        else if (_type == PvpNotifyType.Clear)
+        else if (_type == PvpNotifyType.PvpNotifyType_Finish)
         {
             m_clear = true;
             // Clear and Retire both end the raid; only m_clear decides whether the reward
             // character is placed.
-            state = PvState.End;
+            state = PvController.PvState.End;
         }
-        else if (_type == PvpNotifyType.Retire)
+        else if (_type == PvpNotifyType.PvpNotifyType_Stop)
         {
             m_clear = false;
-            state = PvState.End;
+            state = PvController.PvState.End;
         }
     }
 
@@ -404,7 +404,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
             }
 
             // 待機中以外でカウント表示が消えたらウィンドウを閉じる
-            if (state != PvState.Stundby && countObj == null)
+            if (state != PvController.PvState.Stundby && countObj == null)
             {
                 DestroyImmediate(yesNoPrefab);
                 break;
@@ -431,7 +431,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
     {
         // Switching to ExitWait first keeps EndStateExec from being reached again and starts the
         // exit countdown handling.
-        state = PvState.ExitWait;
+        state = PvController.PvState.ExitWait;
 
         // あと、表示を消してClearなら成功のNPC、配置、
         if (createdExitButton)

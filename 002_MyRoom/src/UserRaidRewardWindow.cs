@@ -106,8 +106,8 @@ public class UserRaidRewardWindow : UiPanelControl
 		bool isScroll = false;
 		switch (this.m_comm_result)
 		{
-		case ServerApiResult.RESULT_ITEM_MAX_OVER:
-		case ServerApiResult.RESULT_ITEM_STOCK_OVER:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY:
 		{
 			isScroll = true;
 			string itemNames = string.Empty;
@@ -130,10 +130,10 @@ public class UserRaidRewardWindow : UiPanelControl
 				this.CalcRewardItemWeight(reward_info.item_infoS)
 			});
 			break;
-		case ServerApiResult.RESULT_RAID_REWARD_RECEIVED:
+		case ServerApiResult.GAMEAPIRESULT_USERRAID_ALREADY_REWARD_GET:
 			message = StringTable.GetStringTable(StringTable.TableData.NetBTL_RaidRewardReceived);
 			break;
-		case ServerApiResult.RESULT_RAID_NOT_FOUND:
+		case ServerApiResult.GAMEAPIRESULT_USERRAID_NOT_ACCEPT:
 			message = StringTable.GetStringTable(StringTable.TableData.NetBTL_RaidRewardNotFound);
 			break;
 		default:
@@ -173,7 +173,7 @@ public class UserRaidRewardWindow : UiPanelControl
 			{
 				// Takes the weight straight from the catalogue lookup without a null check, unlike
 				// GetItemName.
-				num += GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[i].id).weight;
+				num = (short)(num + GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[i].id).weight);
 			}
 		}
 		return num;

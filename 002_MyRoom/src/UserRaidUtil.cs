@@ -168,7 +168,7 @@ public sealed class UserRaidUtil
 
 		// The default -1 makes the lookup fail when nothing was stored, which sends the player to
 		// the home field instead.
-		field_no = PlayerPrefs.GetInt(StringConstantData.FieldNo + NetManager.inst.mainPlayer.playerNo, -1);
+		field_no = PlayerPrefs.GetInt(StringConstantData.UserRaidBackFieldNo + NetManager.inst.mainPlayer.playerNo, -1);
 
 		FieldElement field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(field_no);
 
@@ -218,7 +218,7 @@ public sealed class UserRaidUtil
 		{
 			PvpRoomDetailInfo info = roomDetailInfo.Value;
 
-			return info.roomMode == PvpRoomMode.USER_RAID;
+			return info.roomMode == PvpRoomMode.UserRaid;
 		}
 
 		return false;

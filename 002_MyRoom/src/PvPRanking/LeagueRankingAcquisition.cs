@@ -73,7 +73,7 @@ namespace PvPRanking {
    // A period or search type outside these branches leaves the response null, and the read of
    // infoS below then throws.
    if(m_period_type == PeriodType.ThisWeek) {
-    if(m_search_type == SearchType.Total) {
+    if(m_search_type == SearchType.All) {
      yield return CommonApi.LeagueGetPvRankingStart((LeaguePvRankingResponse response) => {
       reague_ranking_response = response;
      },
@@ -87,7 +87,7 @@ namespace PvPRanking {
     }
    }
    else if(m_period_type == PeriodType.LastWeek) {
-    if(m_search_type == SearchType.Total) {
+    if(m_search_type == SearchType.All) {
      yield return CommonApi.LeagueGetLastPvRankingStart((LeaguePvRankingResponse response) => {
       reague_ranking_response = response;
      },
@@ -145,7 +145,7 @@ namespace PvPRanking {
 
   //! 表示用の名称を取得します
   public string GetDisplayName() {
-   if(m_search_type == SearchType.Total) {
+   if(m_search_type == SearchType.All) {
     return string.Format(StringTable.GetStringTable(StringTable.TableData.LEAGUE_RANKING_FORMAT),
                  StringTable.GetStringTable(StringTable.TableData.TOTAL_RANKING));
    }

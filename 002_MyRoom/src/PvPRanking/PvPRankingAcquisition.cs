@@ -75,9 +75,9 @@ namespace PvPRanking {
    PvPTotalRankingContext total_ranking_context = new PvPTotalRankingContext(player_no, 0);
 
    // The course selects overall (PT_S1) or per-class (PT_S7) lists; m_job_id is sent either way.
-   PvpTotalRankingCorse ranking_corse = PvpTotalRankingCorse.PT_S1;
+   PvpTotalRankingCorse ranking_corse = PvpTotalRankingCorse.Person;
    if(m_search_type == SearchType.Feature) {
-    ranking_corse = PvpTotalRankingCorse.PT_S7;
+    ranking_corse = PvpTotalRankingCorse.Feature;
    }
 
    if(m_period_type == PeriodType.ThisWeek) {
@@ -113,7 +113,7 @@ namespace PvPRanking {
 
   //! 表示用の名称を取得します
   public string GetDisplayName() {
-   if(m_search_type == SearchType.Total) {
+   if(m_search_type == SearchType.All) {
     return string.Format(StringTable.GetStringTable(StringTable.TableData.RankingFormat),
                  StringTable.GetStringTable(StringTable.TableData.TOTAL_RANKING));
    }
