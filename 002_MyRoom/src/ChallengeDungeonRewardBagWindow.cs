@@ -365,7 +365,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 					m_BarList[i].SetEquipMark(isEquiped, "WindowItems_01_15", Color.red, Color.black);
 				}
 				// ショートカット
-				else if (element.itemKind == 1 && element.isShortCut)
+				else if (element.itemKind == 1 && element.isShortCut > 0)
 				{
 					bool isShortCut = ShortCutManager.m_inst.myCharaShortcut.IsShortCut(bag.itemUniqueNo);
 					m_BarList[i].SetLabel(element.jpName, string.Empty);

@@ -165,6 +165,52 @@ public static class GameConstants
 	public const string AVATAR_SCALE_UPLIMIT = "AvatarScaleUpLimit";
 	public const string AVATAR_SCALE_DOWNLIMIT = "AvatarScaleDownLimit";
 
+	/// <summary>Names in the constant table read by the dungeon, league, PvP, siege, ranking-event and user-raid screens.</summary>
+	public const string DP_MAX = "DpMax";
+	public const string DP_REPAIR_TIME = "DpRepairTime";
+	public const string DUNGEON_POINT_REPAIR_ITEM = "DungeonPointRepairItem";
+	public const string CHALLE_DUN_START_WAIT_TIME = "ChalleDunStartWaitTime";
+	public const string CHALLE_DUN_REWARD_SPACE = "ChalleDunRewardSpace";
+	public const string CHALLE_DUN_REWARD_SPACE_X = "ChalleDunRewardSpaceX";
+	public const string CHALLE_DUN_REWARD_SPACE_Y = "ChalleDunRewardSpaceY";
+	public const string CHALLE_DUN_REWARD_SPACE_Z = "ChalleDunRewardSpaceZ";
+	public const string REWARD_JUDGE_ITEM_NO = "RewardJudgeItemNo";
+	public const string EVOLUTION_DUNGEON_BLOCK_LANG = "EvolutionDungeonBlockLang";
+	public const string DUNGEON_ENTRANCE_NO = "DungeonEntranceNo";
+	public const string USE_LEAGUE_UI = "UseLeagueUi";
+	public const string USE_GVG_LEAGUE_UI = "UseGvgLeagueUi";
+	public const string USE_LEAGUE_INSPECTOR_UI = "UseLeagueInspectorUi";
+	public const string LEAGUE_STAMINA_MAX = "LeagueStaminaMax";
+	public const string LEAGUE_TICKET_USE_LIMIT = "LeagueTicketUseLimit";
+	public const string LEAGUE_STAMINA_RECOVER_TIME = "LeagueStaminaRecoverTime";
+	public const string LEAGUE_STAMINA_RECOVER_ITEM = "LeagueStaminaRecoverItem";
+	public const string LEAGUE_GV_NEED_GUILD_RANK = "LeagueGvNeedGuildRank";
+	public const string LEAGUE_GV_NEED_CHARACATER_LV = "LeagueGvNeedCharacterLv";
+	public const string LEAGUE_RANKING_REWARD_NEED_COUNT = "LeagueRankingRewardNeedCount";
+	public const string LEAGUE_RANKING_REWARD_NEED_COUNT_CHECK_DATE = "LeagueRankingRewardNeedCountCheckDate";
+	public const string LEAGUE_RANKING_REWARD_NEED_COUNT_CHECK_DATE_DEBUG = "LeagueRankingRewardNeedCountCheckDateDebug";
+	public const string LEAGUE_MATCHING_V2_DATE = "LeagueMatchingV2Date";
+	public const string LEAGUE_MATCHING_V2_DATE_DEBUG = "LeagueMatchingV2DateDebug";
+	public const string PV_INVINCIBLE_TIME = "PvInvincibleTime";
+	public const string PV_RANKING_RULE_WAIT_TIME = "PvRankingRuleWaitTime";
+	public const string SPORT_SERVER_NO = "SportServerNo";
+	public const string SIEGE_ALLIANCE_MAX_COUNT = "SiegeAllianceMaxCount";
+	public const string SIEGE_HOLD_WEEKDAY = "SiegeHoldWeekday";
+	public const string SIEGE_HOLD_TIME = "SiegeHoldTime";
+	public const string SIEGE_NON_ENTREE_TIME = "SiegeNonEntreeTime";
+	public const string TECH_BATTLE_START_WAIT_TIME = "TechBattleStartWaitTime";
+	public const string TOTAL_POINT_RANKING_EVENT_STAMINA_MAX = "TotalPointRankingEventStaminaMax";
+	public const string TOTAL_POINT_RANKING_EVENT_RANKING_TOP = "TotalPointRankingEventRankingTop";
+	public const string TOTAL_POINT_RANKING_EVENT_MY_RANKING_RANGE = "TotalPointRankingEventMyRankingRange";
+	public const string TOTAL_POINT_RANKING_EVENT_RANKING_BORDER = "TotalPointRankingEventRankingBorder";
+	public const string TOTAL_POINT_RANKING_EVENT_RECOVER_ITEM_NO = "TotalPointRankingEventRecoverItemNo";
+	public const string USE_NEW_USER_RAID_NOTIFY = "UseNewUserRaidNotify";
+	public const string USER_RAID_RECEPTION_FIELD_NO = "UserRaidReceptionFieldNo";
+	public const string USER_RAID_MAX_NUM = "UserRaidMaxNum";
+	public const string USER_RAID_REWARD_NPC_NO = "UserRaidRewardNpcNo";
+	/// <summary>Job number of the novice, the feature the PvP rankings start on.</summary>
+	public const int FEATURE_ID_NOVICE = 1;
+
 	/// <summary>アイテムのスロット数. GameSystem の起動時に定数マスタから読む.</summary>
 	public static int SLOT_CAP = 2;
 
@@ -224,51 +270,6 @@ public static class GameConstants
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
 	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "CollectBookCopyPaperItemId";
 	public const string EQUIP_SET_DEFAULT_SET_NO_MAX = "EquipSetDefaultSetNoMax";
-	/// <summary>Names in the constant table read by the dungeon, league, PvP, siege, ranking-event and user-raid screens.</summary>
-	public const string DP_MAX = "DpMax";
-	public const string DP_REPAIR_TIME = "DpRepairTime";
-	public const string DUNGEON_POINT_REPAIR_ITEM = "DungeonPointRepairItem";
-	public const string CHALLE_DUN_START_WAIT_TIME = "ChalleDunStartWaitTime";
-	public const string CHALLE_DUN_REWARD_SPACE = "ChalleDunRewardSpace";
-	public const string CHALLE_DUN_REWARD_SPACE_X = "ChalleDunRewardSpaceX";
-	public const string CHALLE_DUN_REWARD_SPACE_Y = "ChalleDunRewardSpaceY";
-	public const string CHALLE_DUN_REWARD_SPACE_Z = "ChalleDunRewardSpaceZ";
-	public const string REWARD_JUDGE_ITEM_NO = "RewardJudgeItemNo";
-	public const string EVOLUTION_DUNGEON_BLOCK_LANG = "EvolutionDungeonBlockLang";
-	public const string DUNGEON_ENTRANCE_NO = "DungeonEntranceNo";
-	public const string USE_LEAGUE_UI = "UseLeagueUi";
-	public const string USE_GVG_LEAGUE_UI = "UseGvgLeagueUi";
-	public const string USE_LEAGUE_INSPECTOR_UI = "UseLeagueInspectorUi";
-	public const string LEAGUE_STAMINA_MAX = "LeagueStaminaMax";
-	public const string LEAGUE_TICKET_USE_LIMIT = "LeagueTicketUseLimit";
-	public const string LEAGUE_STAMINA_RECOVER_TIME = "LeagueStaminaRecoverTime";
-	public const string LEAGUE_STAMINA_RECOVER_ITEM = "LeagueStaminaRecoverItem";
-	public const string LEAGUE_GV_NEED_GUILD_RANK = "LeagueGvNeedGuildRank";
-	public const string LEAGUE_GV_NEED_CHARACATER_LV = "LeagueGvNeedCharacterLv";
-	public const string LEAGUE_RANKING_REWARD_NEED_COUNT = "LeagueRankingRewardNeedCount";
-	public const string LEAGUE_RANKING_REWARD_NEED_COUNT_CHECK_DATE = "LeagueRankingRewardNeedCountCheckDate";
-	public const string LEAGUE_RANKING_REWARD_NEED_COUNT_CHECK_DATE_DEBUG = "LeagueRankingRewardNeedCountCheckDateDebug";
-	public const string LEAGUE_MATCHING_V2_DATE = "LeagueMatchingV2Date";
-	public const string LEAGUE_MATCHING_V2_DATE_DEBUG = "LeagueMatchingV2DateDebug";
-	public const string PV_INVINCIBLE_TIME = "PvInvincibleTime";
-	public const string PV_RANKING_RULE_WAIT_TIME = "PvRankingRuleWaitTime";
-	public const string SPORT_SERVER_NO = "SportServerNo";
-	public const string SIEGE_ALLIANCE_MAX_COUNT = "SiegeAllianceMaxCount";
-	public const string SIEGE_HOLD_WEEKDAY = "SiegeHoldWeekday";
-	public const string SIEGE_HOLD_TIME = "SiegeHoldTime";
-	public const string SIEGE_NON_ENTREE_TIME = "SiegeNonEntreeTime";
-	public const string TECH_BATTLE_START_WAIT_TIME = "TechBattleStartWaitTime";
-	public const string TOTAL_POINT_RANKING_EVENT_STAMINA_MAX = "TotalPointRankingEventStaminaMax";
-	public const string TOTAL_POINT_RANKING_EVENT_RANKING_TOP = "TotalPointRankingEventRankingTop";
-	public const string TOTAL_POINT_RANKING_EVENT_MY_RANKING_RANGE = "TotalPointRankingEventMyRankingRange";
-	public const string TOTAL_POINT_RANKING_EVENT_RANKING_BORDER = "TotalPointRankingEventRankingBorder";
-	public const string TOTAL_POINT_RANKING_EVENT_RECOVER_ITEM_NO = "TotalPointRankingEventRecoverItemNo";
-	public const string USE_NEW_USER_RAID_NOTIFY = "UseNewUserRaidNotify";
-	public const string USER_RAID_RECEPTION_FIELD_NO = "UserRaidReceptionFieldNo";
-	public const string USER_RAID_MAX_NUM = "UserRaidMaxNum";
-	public const string USER_RAID_REWARD_NPC_NO = "UserRaidRewardNpcNo";
-	/// <summary>Job number of the novice, the feature the PvP rankings start on.</summary>
-	public const int FEATURE_ID_NOVICE = 1;
 	/// <summary>Names in the constant table of the premium course bonuses and trade limits.</summary>
 	public const string AUCTION_ADD_NUM_COURSE_300 = "AuctionAddNumCourse300";
 	public const string AUCTION_ADD_NUM_COURSE_500 = "AuctionAddNumCourse500";
@@ -455,20 +456,6 @@ public static class GameConstants
 	/// <summary>ストアのページ. 設定ファイルのもの.</summary>
 	public static string MarketURL { get { return TorrelixSetting.Instance.MarketUrlOnPlatform; } }
 
-	/// <summary>WvW サーバーの番号.</summary>
-	private static readonly HashSet<int> s_WvWServerNos = new HashSet<int>();
-
-	/// <summary>サーバー一覧で WvW とされた番号を登録する.</summary>
-	public static void SetCustomWvWServerNo(int serverNo)
-	{
-		s_WvWServerNos.Add(serverNo);
-	}
-
-	public static bool IsWvWServer(int serverNo)
-	{
-		return s_WvWServerNos.Contains(serverNo);
-	}
-
 	/// <summary>競技サーバーか. 定数表 SportServerNo に並ぶ番号.</summary>
 	public static bool IsSportServer(int serverNo)
 	{
@@ -487,5 +474,19 @@ public static class GameConstants
 	public static byte GetDungeonEntranceNo()
 	{
 		return (byte)(GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(DUNGEON_ENTRANCE_NO) ?? 0);
+	}
+
+	/// <summary>WvW サーバーの番号.</summary>
+	private static readonly HashSet<int> s_WvWServerNos = new HashSet<int>();
+
+	/// <summary>サーバー一覧で WvW とされた番号を登録する.</summary>
+	public static void SetCustomWvWServerNo(int serverNo)
+	{
+		s_WvWServerNos.Add(serverNo);
+	}
+
+	public static bool IsWvWServer(int serverNo)
+	{
+		return s_WvWServerNos.Contains(serverNo);
 	}
 }

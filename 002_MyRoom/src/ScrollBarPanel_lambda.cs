@@ -213,12 +213,12 @@ public class ScrollBarPanel_lambda : UiPanelControl
     }
 
     /// <summary>
-    /// bar追加. bar のクリックは owner へ、無ければこのパネルへ.
+    /// bar追加. The bar's clicks go to eventPanel, or to this panel when none is given.
     /// </summary>
-	public void AddBar(GameObject bar, UiPanelControl owner = null)
+	public void AddBar(GameObject bar, UiPanelControl eventPanel = null)
 	{
         bar.transform.parent = m_BarRoot.transform;
-        bar.AddComponent<UiComponentControl>().panelControll = owner != null ? owner : this;
+        bar.AddComponent<UiComponentControl>().panelControll = eventPanel != null ? eventPanel : this;
 
         if(m_BarList == null)
         {
@@ -288,12 +288,13 @@ public class ScrollBarPanel_lambda : UiPanelControl
     /// <summary>
     /// Creates barNum rows from resPath; create gets each row with its index 0..barNum-1 before it
     /// is registered, and ret gets all rows in creation order. A barNum of zero or less creates
-    /// nothing but still resets the scroll. The rows' clicks go to owner, or to this panel without one.
+    /// nothing but still resets the scroll. The rows' clicks go to eventPanel, or to this panel
+    /// when none is given.
     /// </summary>
     public void CreateAndSetBar<T>(System.Action<T,int> create, System.Action<System.Collections.Generic.List<T>> ret,
                                    int barNum,
                                    string resPath,
-                                   UiPanelControl owner = null
+                                   UiPanelControl eventPanel = null
                                   ) 
         where T : MonoBehaviour
     {
@@ -311,7 +312,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
             {
                 create(t, counter);
             }
-            t.gameObject.AddComponent<UiComponentControl>().panelControll = owner != null ? owner : this;
+            t.gameObject.AddComponent<UiComponentControl>().panelControll = eventPanel != null ? eventPanel : this;
 
             if(m_BarList == null) 
             {
