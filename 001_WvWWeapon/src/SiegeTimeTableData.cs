@@ -34,7 +34,7 @@ public class SiegeTimeTableData
 			dis.seekElementAt(i);
 			SiegeTimeTableElement element = elements[i] = new SiegeTimeTableElement();
 			element.id = dis.readInt();
-			System.DateTime.TryParse(dis.readUtf8Len1(), out element.game_period);
+			element.game_period = System.DateTime.TryParse(dis.readUtf8Len1(), out System.DateTime period) ? period : System.DateTime.MinValue;
 			element.game_start_time = dis.readUtf8Len1();
 			element.game_end_time = dis.readUtf8Len1();
 		}
