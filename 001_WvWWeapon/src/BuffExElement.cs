@@ -14,6 +14,8 @@ public class BuffExElement
 		NOTWAITCHANGE,
 		SABOTAGECHANGE,
 		SkillCoolTimeReduce,
+		/// <summary>Adds effect_value percent to the cast speed of the boosted skill.</summary>
+		SP4,
 	}
 
 	public int id;

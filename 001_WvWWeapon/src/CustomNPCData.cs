@@ -56,6 +56,10 @@ public class CustomNPCData
 			{
 				element.motion_types[j] = dis.readUtf8Len1();
 			}
+			element.is_sheathing_right_weapon = dis.readBool();
+			element.is_sheathing_left_weapon = dis.readBool();
+			element.pet_id = dis.readInt();
+			element.add_character_scale = dis.readFloat();
 		}
 		return true;
 	}

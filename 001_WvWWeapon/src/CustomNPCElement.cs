@@ -10,6 +10,10 @@ public class CustomNPCElement
 	public int right_weapon_item;
 	public int left_weapon_item;
 	public string[] motion_types;
+	public bool is_sheathing_right_weapon;
+	public bool is_sheathing_left_weapon;
+	public int pet_id;
+	public float add_character_scale;
 
 	/// <summary>
 	/// The NPC's motions for its look and weapons, in table order; a motion type with no motion

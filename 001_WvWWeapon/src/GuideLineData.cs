@@ -89,6 +89,34 @@ public class GuideLineData
 		}
 	}
 
+	/// <summary>
+	/// Whether a guide line leads to the quest: it targets the quest, or a quest condition of the
+	/// line names it.
+	/// </summary>
+	public bool ContainsTargetQuest(int quest_id)
+	{
+		if (elements == null)
+		{
+			return false;
+		}
+		foreach (GuideLineElement element in elements)
+		{
+			if (element.targetInfo.type == GuideLineElement.TargetType.Quest && element.targetInfo.id == quest_id)
+			{
+				return true;
+			}
+			bool questCondition = element.conditionType == GuideLineElement.ConditionType.QUEST_ACCEPT
+				|| element.conditionType == GuideLineElement.ConditionType.QUEST_UPDATE
+				|| element.conditionType == GuideLineElement.ConditionType.QUEST_CLEAR
+				|| element.conditionType == GuideLineElement.ConditionType.FirstAccept;
+			if (questCondition && element.ContainsConditionId(quest_id))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	public void Dispose()
 	{
 		elements = null;

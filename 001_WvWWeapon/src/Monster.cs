@@ -28,4 +28,12 @@ public class Monster
 	public int hit_motion_enabled;
 	/// <summary>The places on the body that take hits; a zero radius ends the list.</summary>
 	public DamageArea[] damage_area = new DamageArea[0];
+	/// <summary>Element of its defence (an ElementType), which its overhead icon and the monster book show.</summary>
+	public int def_element_no;
+	/// <summary>Race number: index of its icon in DispItemBarBase.RaceIconPash and the monster book's race filter.</summary>
+	public int race;
+	/// <summary>Whether it is a reincarnation monster; its name takes the MobRein colour.</summary>
+	public bool is_reincarnation_mob;
+	/// <summary>Style of its overhead life bar: 1 is the boss bar, others the normal one.</summary>
+	public int hp_bar_type;
 }

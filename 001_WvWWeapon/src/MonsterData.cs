@@ -67,6 +67,10 @@ public class MonsterData
 				area.position_y = dis.readFloat();
 				area.position_z = dis.readFloat();
 			}
+			element.def_element_no = dis.readInt();
+			element.race = dis.readInt();
+			element.is_reincarnation_mob = dis.readBool();
+			element.hp_bar_type = dis.readInt();
 		}
 		return true;
 	}

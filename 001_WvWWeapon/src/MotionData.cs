@@ -33,7 +33,7 @@ public class MotionData
 			MotionElement element = new MotionElement();
 			element.mot_anim_name = dis.readUtf8Len1();
 			element.prefab_path_anim_name = dis.readUtf8Len1();
-			element.voiceType = dis.readInt();
+			element.voiceType = dis.readUtf8Len1();
 			element.voiceStartTime = dis.readFloat();
 			element.gravityDisable = dis.readBool();
 			element.fullStopGravity = dis.readBool();

@@ -7,7 +7,7 @@ public class MotionElement
 {
 	public string mot_anim_name;
 	public string prefab_path_anim_name;
-	public int voiceType;
+	public string voiceType;
 	public float voiceStartTime;
 	public bool gravityDisable;
 	public bool fullStopGravity;

@@ -40,8 +40,8 @@ public class NPCData
 			element.resident_effect_id = dis.readUtf8Len1();
 			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.fieldNo = dis.readInt();
-			element.hideCondition = dis.readInt();
-			element.showCondition = dis.readInt();
+			element.hideCondition = (NPCConditionType)dis.readInt();
+			element.showCondition = (NPCConditionType)dis.readInt();
 			element.hideLevel = dis.readInt();
 			element.showLevel = dis.readInt();
 			element.npcType = dis.readInt();
@@ -55,13 +55,14 @@ public class NPCData
 			element.message1 = dis.readUtf8Len1();
 			element.message2 = dis.readUtf8Len1();
 			element.tall = dis.readInt();
-			element.textType = dis.readUtf8Len1();
+			element.textType = (NpcTextType)dis.readInt();
 			element.dispStartDate = dis.readUtf8Len1();
 			element.dispEndDate = dis.readUtf8Len1();
-			element.hideConditionId = dis.readUtf8Len1();
-			element.showConditionId = dis.readUtf8Len1();
+			element.hideConditionId = dis.readInt();
+			element.showConditionId = dis.readInt();
 			element.receive_damage = dis.readInt();
 			element.eventNo = dis.readInt();
+			element.helpNo = dis.readInt();
 			element.value[0] = dis.readInt();
 			element.value[1] = dis.readInt();
 			element.value[2] = dis.readInt();
@@ -77,6 +78,14 @@ public class NPCData
 			return null;
 		}
 		return Array.Find(elements, element => element.npcNo == npcNo);
+	}
+
+	/// <summary>
+	/// The first NPC of the type on the field; a shop number other than 0 must be one of its shops.
+	/// </summary>
+	public NPCElement findByFieldAndNpcType(int fieldNo, int shopNo, NPCType npcType)
+	{
+		return Find(element => element.fieldNo == fieldNo && element.npcType == (int)npcType && (shopNo == 0 || element.ContainShopNo(shopNo)));
 	}
 
 	public NPCElement Find(Predicate<NPCElement> match)

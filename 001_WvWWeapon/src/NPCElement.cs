@@ -9,8 +9,8 @@ public class NPCElement
 	public string resident_effect_id;
 	public UnityEngine.Vector3 position;
 	public int fieldNo;
-	public int hideCondition;
-	public int showCondition;
+	public NPCConditionType hideCondition;
+	public NPCConditionType showCondition;
 	public int npcNo;
 	public int hideLevel;
 	public int showLevel;
@@ -33,13 +33,14 @@ public class NPCElement
 	public string message1;
 	public string message2;
 	public int tall;
-	public string textType;
+	public NpcTextType textType;
 	public string dispStartDate;
 	public string dispEndDate;
-	public string hideConditionId;
-	public string showConditionId;
+	public int hideConditionId;
+	public int showConditionId;
 	public int receive_damage;
 	public int eventNo;
+	public int helpNo;
 
 	/// <summary>
 	/// The numbers the NPC's service opens with (shop, recipe list, storage).

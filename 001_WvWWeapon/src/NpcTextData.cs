@@ -283,4 +283,23 @@ public class NpcTextData
 		}
 		return string.Empty;
 	}
+
+	/// <summary>
+	/// The page-th (from 0) Normal text of the NPC in table order; empty when it has fewer pages.
+	/// </summary>
+	public string GetPageText(int npc_no, int page)
+	{
+		if (this.elements == null || this.element_count <= 0)
+		{
+			return string.Empty;
+		}
+		foreach (NpcTextElement npcTextElement in this.elements)
+		{
+			if (npcTextElement.npc_no == npc_no && npcTextElement.text_type == NpcTextType.Normal && page-- == 0)
+			{
+				return npcTextElement.text;
+			}
+		}
+		return string.Empty;
+	}
 }

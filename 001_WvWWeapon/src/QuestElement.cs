@@ -28,6 +28,23 @@ public class QuestElement
 		GUIDELINE = 14,
 	}
 
+	/// <summary>
+	/// The quest's category (category).
+	/// </summary>
+	public enum QUEST_CATEGORY_TYPE
+	{
+		NONE = 0,
+		MAIN,
+		SIDE,
+		STORY,
+		SUB_STORY,
+		THEME,
+		EVENT,
+		FREE,
+		DAILY,
+		WEEKLY,
+	}
+
 	public string genre;
 	public int recommend_Level;
 

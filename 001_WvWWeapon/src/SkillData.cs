@@ -45,9 +45,9 @@ public class SkillData
 			element.mot_anim_name = dis.readUtf8Len1();
 			element.spellcasting_time = dis.readFloat();
 			element.adjustment_length = dis.readFloat();
-			element.adjustment_type = dis.readInt();
-			element.coordinate_selecting = dis.readInt();
-			element.adjustment_target = dis.readInt();
+			element.adjustment_type = dis.readByte();
+			element.coordinate_selecting = dis.readBool();
+			element.adjustment_target = dis.readByte();
 			element.cool_time = dis.readFloat();
 			element.invoke_time = dis.readFloat();
 			element.black_out_time = dis.readFloat();
@@ -64,6 +64,10 @@ public class SkillData
 			element.derivation_skill_id = dis.readInt();
 			element.ignore_user_collision = dis.readBool();
 			element.weapon_type = dis.readInt();
+			element.auto_skill_target = dis.readByte();
+			element.auto_skill_range = dis.readByte();
+			element.min_range = dis.readFloat();
+			element.max_range = dis.readFloat();
 		}
 		return true;
 	}

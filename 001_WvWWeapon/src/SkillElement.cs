@@ -11,9 +11,9 @@ public class SkillElement
 	public string mot_anim_name;
 	public float spellcasting_time;
 	public float adjustment_length;
-	public int adjustment_type;
-	public int coordinate_selecting;
-	public int adjustment_target;
+	public byte adjustment_type;
+	public bool coordinate_selecting;
+	public byte adjustment_target;
 	public float cool_time;
 	public float invoke_time;
 	public float black_out_time;
@@ -29,6 +29,12 @@ public class SkillElement
 	public bool ignore_user_collision;
 	/// <summary>Right weapon type the row is for; 255 for any weapon.</summary>
 	public int weapon_type;
+	/// <summary>Whom auto-hunt uses the skill on: 1 a player, 2 an enemy, 3 the user, 4 the user or a player.</summary>
+	public byte auto_skill_target;
+	/// <summary>Range kind auto-hunt keeps to when min_range and max_range are both 0: 2 is ranged, others melee.</summary>
+	public byte auto_skill_range;
+	public float min_range;
+	public float max_range;
 
 	private SkillMotionElement[] m_skill_motion_by_weapon;
 
@@ -96,9 +102,9 @@ public class SkillElement
 			foreach (SkillMotionElement motion in skill.skill_motion_by_weapon)
 			{
 				if (motion == null) continue;
-				foreach (int effect_id in new int[] { motion.adjustment_effect_id, motion.spellcasting_effect_id, motion.invoke_effect_id })
+				foreach (string effect_id in new string[] { motion.adjustment_effect_id, motion.spellcasting_effect_id, motion.invoke_effect_id })
 				{
-					EffectElement effect = effect_id != 0 ? GlobalResources.GLOBAL_RESOURCES.effectData.find(effect_id.ToString()) : null;
+					EffectElement effect = !string.IsNullOrEmpty(effect_id) ? GlobalResources.GLOBAL_RESOURCES.effectData.find(effect_id) : null;
 					if (effect != null && !effects.Contains(effect))
 					{
 						effects.Add(effect);

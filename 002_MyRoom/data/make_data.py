@@ -83,7 +83,7 @@ def rows_of(cs_file, values):
 
 
 def motion_pack(names):
-	return table([[("readUtf8Len1", n), ("readUtf8Len1", n), ("readInt", 0), ("readFloat", 0.0),
+	return table([[("readUtf8Len1", n), ("readUtf8Len1", n), ("readUtf8Len1", ""), ("readFloat", 0.0),
 		("readBool", 0), ("readBool", 0)] for n in names])
 
 

@@ -61,6 +61,19 @@ public class AtlasResources
     /// </summary>
     public static readonly AtlasResources inst = new AtlasResources();
 
+    /// <summary>
+    /// Names of the main-atlas sprites that the overhead icons show.
+    /// </summary>
+    public static class Name
+    {
+        public const string UI_OVERHEADDISPLAY_ICON_TEAM_BLUE = "ui_overheaddisplay_icon_team_blue";
+        public const string UI_OVERHEADDISPLAY_ICON_TEAM_RED = "ui_overheaddisplay_icon_team_red";
+        public const string UI_OVERHEADDISPLAY_ICON_TEAMLEADER = "ui_overheaddisplay_icon_teamleader";
+        public const string UI_EVENT_ICON_201509_GOLD = "ui_event_icon_201509_gold";
+        public const string UI_EVENT_ICON_201509_SILVER = "ui_event_icon_201509_silver";
+        public const string UI_EVENT_ICON_201509_BRONZE = "ui_event_icon_201509_bronze";
+    }
+
     private AtlasPearArray m_main_atlases;          // main_i、main_jなどのメイン画像が含まれるアトラスの配列
     private AtlasPearArray m_item_atlases;          // パーツ、食材などのアイテム画像が含まれるアトラスの配列
     private AtlasPearArray m_emotion_atlases;       // ヴォイス、感情アイコンなどが含まれているアトラスの配列

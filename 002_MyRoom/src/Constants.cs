@@ -24,6 +24,9 @@ public static partial class Constants
 	{
 		/// <summary>エモーションショートカットの説明を出したか (0 = まだ).</summary>
 		public const string SHOW_EMOTION_SHORTCUT_DESC = "ShowEmotionShortcutDesc";
+		/// <summary>最後に装備した装備セット・アバターセットの番号 (後ろにキャラ番号).</summary>
+		public const string GLOBAL_CHANGE_EQUIP_SET_NO = "GlobalChangeEquipSetNo_";
+		public const string GLOBAL_CHANGE_AVATAR_SET_NO = "GlobalChangeAvatarSetNo_";
 	}
 
 	/// <summary>公式サイト案内ダイアログに出すエラー番号.</summary>

@@ -18,7 +18,6 @@ public partial class FieldPlayerController : MonoBehaviour
 
         SetRunBaseSpeed(GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData.GetRunBaseSpeed(NetManager.inst.channelFieldNo));
         fieldPlayer = gameObject.GetComponent<FieldPlayer>();
-        fieldPlayer.set_data_for_player(true);
 
         //共通データ部分 C
         fieldPlayer.Init(plType, GameConstants.TeamType.RED);

@@ -17,8 +17,8 @@ public partial class FieldPlayerController : MonoBehaviour
 	protected virtual bool AdjustVelocity_PC(ref Vector3 vel)
 	{
 		// Returns true as soon as one character blocks the move; HitCheck may change vel through
-		// the ref parameter.
-		bool flag = IsCollisionFreeServer(GetServerType(ServerInfo.currentServerInfo));
+		// the ref parameter. Players pass through each other on WvW servers.
+		bool flag = GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo);
 		Vector3 vector = base.transform.position + vel;
 		// Raises the probe point to the view model's height so the hit check is made at body
 		// height, not at the feet.
@@ -104,6 +104,12 @@ public partial class FieldPlayerController : MonoBehaviour
 		}
 		vel += vtmp.normalized * r;
 		return true;
+	}
+
+	/// <summary>The hit cylinder (colisionRadius, colisionHeight) as a box around the feet, in local space.</summary>
+	public Bounds CalculateHitBounds()
+	{
+		return new Bounds(new Vector3(0f, this.colisionHeight * 0.5f, 0f), new Vector3(this.colisionRadius * 2f, this.colisionHeight, this.colisionRadius * 2f));
 	}
 
 	public virtual void StartJump(Vector3 inputDirection)

@@ -285,6 +285,11 @@ public static class GameConstants
 	public const string MY_ROOM_SHORTENING_ITEM = "MyRoomShorteningItem";
 	/// <summary>定数マスタのプロフィールから入れるマイルーム人数上限の名前.</summary>
 	public const string MY_ROOM_MAX_USER_FROM_PROFILE = "MyRoomMaxUserFromProfile";
+	/// <summary>定数マスタのコラボムービーの有効・本数と、番号を付けた各ムービーの名前.</summary>
+	public const string COLLABO_MOVIE_ENABLE = "CollaboMovieEnable";
+	public const string COLLABO_MOVIE_NAME = "CollaboMovieName";
+	/// <summary>定数マスタの防衛戦の開始待ち秒数の名前.</summary>
+	public const string DEFENSE_START_WAIT_TIME = "DefenseStartWaitTime";
 	/// <summary>マイルーム公開設定ウィンドウのプレハブ.</summary>
 	public const string MY_ROOM_PUBLISH_SETTING_WINDOW = UI_PREFAB_PATH + "MyRoom/PublishSettingWindow";
 	/// <summary>UIプレハブのパスの先頭.</summary>

@@ -12,9 +12,10 @@ using Torrelix.Context;
 public partial class NPCController : FieldPlayerController
 {
 	/// <summary>
-	/// NPCの実行.
+	/// NPCの実行. talkCount is how many times the NPC was talked to in a row; fieldPlayerController
+	/// is the tapped character (its siege object, reward value and raid id are read).
 	/// </summary>
-	protected IEnumerator Exec(FieldPlayerController fieldPlayerController)
+	public static IEnumerator ExecNPCFunctionTask(NPCElement npcElement, int talkCount, FieldPlayerController fieldPlayerController)
 	{
 		// Coroutine run when the player talks to this NPC. It picks one branch by NPC type, waits
 		// until the opened window or task ends, and on every path that reaches the bottom it
@@ -25,12 +26,12 @@ public partial class NPCController : FieldPlayerController
 		// アカウント連携が必要なNPC.
 		if( Torrelix.CommonUtil.isNeedGarnorexAccountNPC( npcElement.npcNo ) && !Torrelix.Context.AlvotoAuthService.isGarnorexAccountLongin )
 		{
-			// Only a Success result from registration counts. Any other result code, or a callback
+			// Only a CallingSuccess result from registration counts. Any other result code, or a callback
 			// that never fires, leaves this false.
 			bool isChange = false;
 			yield return Torrelix.Context.AlvotoAuthService.RegisterAccount( delegate( auth.SMSAuth.SMSAuthResultCode res )
 			{
-				isChange = res == auth.SMSAuth.SMSAuthResultCode.Success;
+				isChange = res == auth.SMSAuth.SMSAuthResultCode.CallingSuccess;
 			} );
 
 			// If account linking failed or was cancelled, play and the main UI are restored here,
@@ -78,7 +79,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_MARKET_SHOP:
 		case NPCType.NPC_SPECIAL_SHOP:
 			{
-				GameObject shopPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "shop_window" );
+				GameObject shopPrefab = UGUI.UIUtil.GetPrefab( "window/shop_window" );
 				GameObject shopObject = (GameObject)GameObject.Instantiate( shopPrefab );
 				shopObject.name = shopPrefab.name;
 				ShopWindowManager shopWindow = shopObject.GetComponent<ShopWindowManager>();
@@ -137,7 +138,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : 受け取る.
 		case NPCType.NPC_RECIEVE:
 			{
-				GameObject stockPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "stock_warehouse_window" );
+				GameObject stockPrefab = UGUI.UIUtil.GetPrefab( "window/stock_warehouse_window" );
 				GameObject stockObject = (GameObject)GameObject.Instantiate( stockPrefab );
 				while( stockObject )
 				{
@@ -151,7 +152,7 @@ public partial class NPCController : FieldPlayerController
 		// IsEventPvP.
 		case NPCType.NPC_EVENT_PVROOM:
 			{
-				GameObject roomPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "warehouse_window" );
+				GameObject roomPrefab = UGUI.UIUtil.GetPrefab( "window/warehouse_window" );
 				GameObject roomObject = (GameObject)GameObject.Instantiate( roomPrefab );
 				PvRoomWindowManager manager = roomObject.GetComponent<PvRoomWindowManager>();
 				manager.NPCShopNo = npcElement.value[ 0 ];
@@ -169,7 +170,7 @@ public partial class NPCController : FieldPlayerController
 		// job改
 		case NPCType.NPC_JOB_LEVEL_UP:
 			{
-				JobWindowManager jobwm = JobWindowManager.Create( npcElement );
+				GameObject jobwm = JobWindowManager.Create( npcElement );
 				while( jobwm )
 				{
 					yield return null;
@@ -262,7 +263,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : バトルアリーナ パーティ選択.
 		case NPCType.NPC_RANKING:
 			{
-				GameObject obj = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "guild_corps_select_window" ) );
+				GameObject obj = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) );
 				while( obj )
 				{
 					yield return null;
@@ -284,7 +285,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : クエストショップ
 		case NPCType.NPC_QUEST_SHOP:
 			{
-				QuestMenuWindow wnd = QuestUtil.CreateNPCQuestMenu( npcElement.shopNos );
+				GameObject wnd = QuestUtil.CreateNPCQuestMenu( npcElement.shopNos );
 				while( wnd )
 				{
 					yield return null;
@@ -295,7 +296,7 @@ public partial class NPCController : FieldPlayerController
 		//第２職業変更
 		case NPCType.NPC_SECOND_JOB_CHANGE:
 			{
-				GameObject obj2 = (GameObject)GameObject.Instantiate( UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "class_change/class_change" ) );
+				GameObject obj2 = (GameObject)GameObject.Instantiate( UIUtil.GetPrefab( "window/class_change/class_change" ) );
 				obj2.GetComponent<SecondJobChangeMenuManager>().NPCNo = npcElement.npcNo;
 				while( obj2 )
 				{
@@ -324,7 +325,7 @@ public partial class NPCController : FieldPlayerController
 			{
 				if( TowerAttackController.m_inst.IsAttackGuild )
 				{
-					yield return StartCoroutine( WvWBuildWeapon.WvWBuildWeaponExec.BuildExec( fieldPlayerController.siegeObjectID ) );
+					yield return fieldPlayerController.StartCoroutine( WvWBuildWeapon.WvWBuildWeaponExec.BuildExec( fieldPlayerController.siegeObjectID ) );
 				}
 				else
 				{
@@ -400,7 +401,7 @@ public partial class NPCController : FieldPlayerController
 			}
 			else
 			{
-				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "challenge_dungeon_menu" ) ) as GameObject;
+				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/challenge_dungeon_menu" ) ) as GameObject;
 				ChallengeDungeonMenuManager menu = menuObject.GetComponent<ChallengeDungeonMenuManager>();
 				menu.npcElement = npcElement;
 				while( menuObject )
@@ -412,7 +413,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_DUNGEON_SELECT:
 			{
-				GameObject selectObject = UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "dungeon_select_menu" );
+				GameObject selectObject = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/dungeon_select_menu" );
 				DungeonSelectMenu menu = selectObject.GetComponent<DungeonSelectMenu>();
 				menu.npcElement = npcElement;
 				while( selectObject )
@@ -424,7 +425,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_QUEST_DUNGEON_TRANSFER:
 			{
-				GameObject transferObject = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "quest_dungeon_transfer" ) );
+				GameObject transferObject = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/quest_dungeon_transfer" ) );
 				QueDunTransfer transfer = transferObject.GetComponent<QueDunTransfer>();
 				if( transfer != null )
 				{
@@ -529,7 +530,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_BOSS_SCHEDULE: // ボススケジュール
 			// The boss schedule window is not awaited. Play is restored at once while the window
 			// stays open.
-			WindowManager.Create( delegate( GameConstants.WindowResult result ) { }, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "boss_schedule" );
+			WindowManager.Create( delegate( GameConstants.WindowResult result ) { }, "window/boss_schedule" );
 			break;
 
 		case NPCType.NPC_NOBUNAGA_CHALLENGE:
@@ -575,13 +576,13 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_FISING:
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath );
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath );
 			break;
 
 		// NPC : コラボムービー
 		case NPCType.NPC_COLLABO_TICKET:
 			{
-				ConstElement enableElement = GlobalResources.GLOBAL_RESOURCES.constData.GetElement( GameConstants.COLLABO_MOVIE_ENABLE );
+				ConstElement enableElement = GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.COLLABO_MOVIE_ENABLE );
 				// A config switch at value[0] == 1 enables collaboration movies, and value[1]
 				// gives the movie count. Movie entries use names COLLABO_MOVIE_NAME1 up to
 				// COLLABO_MOVIE_NAMEn. For example, a count of 3 looks up names 1, 2 and 3.
@@ -592,7 +593,7 @@ public partial class NPCController : FieldPlayerController
 					int serverUrlNo = 1;
 					for( int h = 0; h < movieCount; h++ )
 					{
-						movieElements[ h ] = GlobalResources.GLOBAL_RESOURCES.constData.GetElement( GameConstants.COLLABO_MOVIE_NAME + serverUrlNo.ToString() );
+						movieElements[ h ] = GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.COLLABO_MOVIE_NAME + serverUrlNo.ToString() );
 						serverUrlNo = serverUrlNo + 1;
 					}
 
@@ -620,29 +621,29 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_SUPPORT:
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_field", false ).GetComponent<GuildRoomField.UIClient>();
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_field", false ).GetComponent<GuildRoomField.UIClient>();
 			break;
 
 		case NPCType.NPC_NIRVANA_FISING:
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, GuildRoomFishing.UIClient.kResourcePath, false ).GetComponent<GuildRoomFishing.UIClient>();
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoomFishing.UIClient.kResourcePath, false ).GetComponent<GuildRoomFishing.UIClient>();
 			break;
 
 		// GUILD_ROOM いす
 		case NPCType.NPC_SITDOWN2:
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_mining", false ).GetComponent<GuildRoomMining.UIClient>();
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_mining", false ).GetComponent<GuildRoomMining.UIClient>();
 			break;
 
 		// GUILD_ROOM いす
 		case NPCType.NPC_SITDOWN1:
 			// Play stays disabled when this branch leaves. yield break skips the normal restore,
 			// so the opened UI is responsible for turning play back on.
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_felling", false ).GetComponent<GuildRoomFelling.UIClient>();
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_felling", false ).GetComponent<GuildRoomFelling.UIClient>();
 			SceneManager.invalidGamePlay = true;
 			yield break;
 
 		// NPC : 占術
 		case NPCType.NPC_SITDOWN3:
-			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room", false );
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room", false );
 			break;
 
 		case NPCType.NPC_BOSS_CHALLENGE: // ボスチャレンジ
@@ -700,7 +701,7 @@ public partial class NPCController : FieldPlayerController
 					{
 						url = url + resPacket.serialKey;
 					}
-					CommonUtil.OpenURL( url, false );
+					CommonUtilBase.SpawnBrowser( url, false );
 				}
 			}
 			break;
@@ -708,7 +709,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : ギルドダンジョンルーム
 		case NPCType.NPC_REINCARNATION:
 			{
-				ReincarnationManager reincarnation = ReincarnationManager.Create();
+				GameObject reincarnation = ReincarnationManager.Create();
 				while( reincarnation != null )
 				{
 					yield return null;
@@ -800,7 +801,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_INSTALLATION_WEAPON:
 			// Play is re-enabled before boarding starts, the same as for the WvW console.
 			SceneManager.invalidGamePlay = false;
-			yield return StartCoroutine( InstallationWeapon.InstallationWeaponExec.BoardingExec( fieldPlayerController.siegeObjectID ) );
+			yield return fieldPlayerController.StartCoroutine( InstallationWeapon.InstallationWeaponExec.BoardingExec( fieldPlayerController.siegeObjectID ) );
 			break;
 
 		case NPCType.NPC_GOLD_WAREHOUSE:
@@ -830,7 +831,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_DEFENSE_ACCEPTANCE:
 			{
 				DefenseAcceptanceMode tmp = DefenseAcceptanceMode.Create( npcElement );
-				yield return new WaitUntil( delegate() { return tmp.IsFinish(); } );
+				yield return new WaitUntil( delegate() { return tmp == null; } );
 			}
 			break;
 
@@ -839,7 +840,7 @@ public partial class NPCController : FieldPlayerController
 			{
 				CampaignApplyControl campaign = new GameObject( "CampaignApplyControl" ).AddComponent<CampaignApplyControl>();
 				campaign.Init( npcElement );
-				yield return new WaitUntil( delegate() { return campaign.IsFinish(); } );
+				yield return new WaitUntil( delegate() { return campaign == null; } );
 			}
 			break;
 
@@ -847,7 +848,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_UNITCAMPAIGN:
 			{
 				UnitCampaignControl cont = UnitCampaignControl.Create( npcElement );
-				yield return new WaitUntil( delegate() { return cont.IsFinish(); } );
+				yield return new WaitUntil( delegate() { return cont == null; } );
 			}
 			break;
 
@@ -871,14 +872,14 @@ public partial class NPCController : FieldPlayerController
 		// NPC : 斡旋売って.
 		case NPCType.NPC_MASTER:
 			{
-				BuybackShopController buybackShopManager = BuybackShopController.Create();
-				yield return new WaitUntil( delegate() { return buybackShopManager.IsFinish(); } );
+				GameObject buybackShopManager = BuybackShopController.Create();
+				yield return new WaitUntil( delegate() { return buybackShopManager == null; } );
 			}
 			break;
 
 		case NPCType.NPC_EVENT_WINDOW:
 			{
-				GameObject eventObject = GameObject.Instantiate( Resources.Load<GameObject>( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "li24_a/prefab/li24_a_001" ) );
+				GameObject eventObject = GameObject.Instantiate( Resources.Load<GameObject>( "window/li24_a/prefab/li24_a_001" ) );
 				while( eventObject )
 				{
 					yield return null;
@@ -895,21 +896,21 @@ public partial class NPCController : FieldPlayerController
 		default:
 			{
 				// そのまま通常メッセージ表示.
-				NPCTalkTextData npcTextData = GlobalResources.GLOBAL_RESOURCES.npcTextData;
+				NpcTextData npcTextData = GlobalResources.GLOBAL_RESOURCES.npcTextData;
 				string str;
-				// The text type decides the source. Talk text uses talkCount, Level and OccurTable
+				// The text type decides the source. CountUp text uses talkCount, Level and OccurTable
 				// texts use the player's level and reincarnation count, and any other type falls
 				// back to message1.
 				switch( npcElement.textType )
 				{
-				case NpcTextType.Talk:
-					str = npcTextData.GetTalkText( npcElement.npcNo, talkCount );
+				case NpcTextType.CountUp:
+					str = npcTextData.GetCountText( npcElement.npcNo, talkCount );
 					break;
 				case NpcTextType.Level:
-					str = npcTextData.GetLevelText( npcElement.npcNo, PlayerController.inst.playerStatus.level, PlayerController.inst.playerStatus.reincarnationCount );
+					str = npcTextData.GetText( npcElement.npcNo, PlayerController.inst.playerStatus.level, PlayerController.inst.playerStatus.reincarnationCount );
 					break;
 				case NpcTextType.OccurTable:
-					str = npcTextData.GetOccurText( npcElement.npcNo, PlayerController.inst.playerStatus.level, PlayerController.inst.playerStatus.reincarnationCount );
+					str = npcTextData.GetRandomText( npcElement.npcNo, PlayerController.inst.playerStatus.level, PlayerController.inst.playerStatus.reincarnationCount );
 					break;
 				default:
 					str = npcElement.message1;

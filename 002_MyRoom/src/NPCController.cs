@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 /// <summary>
 /// NPC用のコントローラー
@@ -290,7 +291,7 @@ public partial class NPCController : FieldPlayerController
 	/// </summary>
 	void Update()
 	{
-		if (npcElement.textType == NpcTextType.TALK)
+		if (npcElement.textType == NpcTextType.CountUp)
         {
 			// Talks are counted within a window. Ten seconds after the first counted talk, the
 			// count returns to 0. For example, a talk at 3.0s resets at 13.0s or later.
@@ -352,9 +353,9 @@ public partial class NPCController : FieldPlayerController
 			// The level starts displayable only when neither bound is set. Otherwise it stays
 			// false until CheckDispLevel runs with the player's level.
 			isDisplayableLevel = npcElement.hideLevel <= 0 && npcElement.showLevel <= 0;
-			// A year of 1 or less marks an unset date. When either date is set, the NPC stays
-			// hidden until CheckDispTime runs.
-			isDisplayableTime = npcElement.dispStartDate.Year <= 1 && npcElement.dispEndDate.Year <= 1;
+			// An empty date is unset. When either date is set, the NPC stays hidden until
+			// CheckDispTime runs.
+			isDisplayableTime = string.IsNullOrEmpty(npcElement.dispStartDate) && string.IsNullOrEmpty(npcElement.dispEndDate);
 		}
 
 		bool CheckCondition(NPCConditionType condition, int conditionId)
@@ -425,7 +426,7 @@ public partial class NPCController : FieldPlayerController
 
 		public void CheckDispTime(DateTime time)
 		{
-			isDisplayableTime = npcElement.CheckDispTime(time);
+			isDisplayableTime = npcElement.IsDispTime(time);
 		}
 	}
 
@@ -456,7 +457,7 @@ public partial class NPCController : FieldPlayerController
 	/// </summary>
 	public bool CheckDispTime()
 	{
-		return NpcElement.CheckDispTime(SceneManager.serverTimeManager.SeverTime);
+		return NpcElement.IsDispTime(SceneManager.serverTimeManager.SeverTime);
 	}
 
 
@@ -466,5 +467,39 @@ public partial class NPCController : FieldPlayerController
 	public void ExecNPCTap()
 	{
 		StartCoroutine(ExecNPCTapTask());
+	}
+
+	/// <summary>
+	/// Counts the talk (Update resets the count TALK_COUNT_RESET_TIME after the first one) and
+	/// runs this NPC's service with play and the main UI off; the service turns them back on.
+	/// </summary>
+	private IEnumerator ExecNPCTapTask()
+	{
+		if (talkCount == 0)
+		{
+			talkCountStartTime = Time.time;
+		}
+		talkCount++;
+		SceneManager.invalidGamePlay = npcElement.receive_damage == 0;
+		UIManager.MainUIVisible = false;
+		yield return ExecNPCFunctionTask(npcElement, talkCount, this);
+	}
+
+	/// <summary>
+	/// The first-login greeting: once play is possible, this NPC's message is shown under its name
+	/// and the task waits for the window to close.
+	/// </summary>
+	private IEnumerator FirstLoginMessageTask()
+	{
+		while (SceneManager.invalidGamePlay)
+		{
+			yield return null;
+		}
+		UGUI.PagedMessageWindow msgWin = UGUI.PagedMessageWindow.Create(null, 0f);
+		msgWin.SetMessageInfo(npcElement.message1, npcElement.name);
+		while (msgWin != null)
+		{
+			yield return null;
+		}
 	}
 }

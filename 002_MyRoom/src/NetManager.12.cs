@@ -179,12 +179,20 @@ public partial class NetManager : MonoBehaviour {
 		SendPacket(new InvokeSkillWithDirectionRequestPacket(skillNo, targetX, targetY, targetZ, x, y, z, tgtPosSelected, skillDirection.x, skillDirection.y, skillDirection.z), true);
 	}
 
+	/// <summary>自動放置の状態 (送る値).</summary>
+	public enum E_AUTO_STATE : byte
+	{
+		END = 0,
+		START = 1,
+		GOTO_NEXT_MAP = 2,
+	}
+
 	/// <summary>
 	/// 自動放置状態の送信
 	/// </summary>
 	/// <param name="state">自動放置の状態</param>
-	public void SendAutoState(byte state) {
-		SendPacket(new AutoHuntChangeStatusRequest(state), true);
+	public void SendAutoState(E_AUTO_STATE state) {
+		SendPacket(new AutoHuntChangeStatusRequest((byte)state), true);
 	}
 	
 	#region WvWチャンネル移動

@@ -155,7 +155,7 @@ public class PlayerCamera : MonoBehaviour
 #endregion
 
 		//感度の設定
-		rotateSpeedOption = PlayerPrefs.GetInt(OptionDesc.SensitivityKey, 200) * 0.01f;
+		rotateSpeedOption = PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_MOVE_SPEED, 200) * 0.01f;
 		RotateSpeedChange(rotateSpeedOption);
 	}
 

@@ -69,9 +69,7 @@ public partial class PlayerController : FieldPlayerController
 
 	IEnumerator StartChangeEquipSetInternal(SkillInstance inputSkillInst)
 	{
-		SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find(21,act().SkillLv,inputSkillInst.skillitem.skill_type);
-
-		yield return (CoroutineTask)SideSetWeapon( element,false );
+		yield return SideSetWeapon( true );
 	}
 
 	void StartChangeAvatarSet()
@@ -85,21 +83,27 @@ public partial class PlayerController : FieldPlayerController
 	}
 	IEnumerator StartChangeAvatarSetInternal()
 	{
-		yield return (CoroutineTask)SideSetWeapon();
+		yield return SideSetWeapon( false );
+	}
 
-		while(true ){
-			if(PvController.m_inst != null )
-			{
-				if(PvController.m_inst.IsUseFixedAvatar(fieldPlayer.teamType ))break;
-			}
-			if(UIManager.GetScene() != UIManager.SceneType.UI_LOBBY)break;
-
-			// The loop body always breaks on its first pass, so CharaRenewal runs whether or not
-			// the fixed-avatar and lobby checks match.
-			break;
+	/// <summary>
+	/// Equips the next saved set, the equipment side (isEquip) or the avatar side: the one after the
+	/// set last equipped, from 1 up to the set maximum and round again, as the equip-set screen
+	/// counts. The number is kept only when the server equipped it; no new change starts meanwhile.
+	/// </summary>
+	IEnumerator SideSetWeapon( bool isEquip )
+	{
+		waitAvaterSet = true;
+		int? setMax = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry( GameConstants.EQUIP_SET_DEFAULT_SET_NO_MAX );
+		string key = ( isEquip ? Constants.PlayerPrefsKey.GLOBAL_CHANGE_EQUIP_SET_NO : Constants.PlayerPrefsKey.GLOBAL_CHANGE_AVATAR_SET_NO ) + fieldPlayer.playerNo;
+		int setNo = PlayerPrefs.GetInt( key, 1 ) % ( setMax ?? 3 ) + 1;
+		EquipSetEquipResponse res = null;
+		yield return CommonApi.EquipSetEquipStart( ( arg ) => { res = arg; }, setNo, isEquip, !isEquip );
+		if( res != null && res.result == ServerApiResult.GAMEAPIRESULT_OK )
+		{
+			PlayerPrefs.SetInt( key, setNo );
 		}
-
-		CharaRenewal();
+		waitAvaterSet = false;
 	}
 
 
@@ -214,7 +218,7 @@ public partial class PlayerController : FieldPlayerController
 				if (fieldEntranceElement != null)
 				{
 					NetManager.inst.isDumpSubbag = true;
-					GameCommandApi.RequestCommand(CommandType.REQGAMESTART, new object[]
+					GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[]
 					{
 						fieldEntranceElement.field_no,
 						fieldEntranceElement.position_x,
@@ -225,7 +229,7 @@ public partial class PlayerController : FieldPlayerController
 				}
 				else
 				{
-					GameCommandApi.RequestCommand(CommandType.REQBEFORE_GAMESTART, new object[]
+					GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[]
 					{
 						this.portalCtrl.toFieldNo
 					});

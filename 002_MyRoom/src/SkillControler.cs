@@ -209,9 +209,9 @@ public class SkillControler
 			{
 				for (int i = 0; i < targetBuffExElement.Count; i++)
 				{
-					if (targetBuffExElement [i].effect_type == BuffExElement.BuffExEffectType.SP4) {
+					if ((BuffExElement.BuffExEffectType)targetBuffExElement [i].effect_type == BuffExElement.BuffExEffectType.SP4) {
 						addCastSpeed(targetBuffExElement[i].effect_value * 0.01f);
-					} else if (targetBuffExElement [i].effect_type == BuffExElement.BuffExEffectType.CURRENT_SPD) {
+					} else if ((BuffExElement.BuffExEffectType)targetBuffExElement [i].effect_type == BuffExElement.BuffExEffectType.CURRENT_SPD) {
 						addCurrentSpeed(targetBuffExElement[i].effect_value * 0.01f);
 					}
 				}

@@ -76,7 +76,7 @@ public class SkillInstance
     {
         skillItemNo = skillItem.skill_item_no;
 
-        string[,] skillId = new string[,]{
+        int[,] skillId = new int[,]{
             {
                 skillItem.charge0_normal_skill_id,
                 skillItem.charge0_jumpping_skill_id,
@@ -101,13 +101,13 @@ public class SkillInstance
 
         skills = new SkillElement[4, 3];
 
-        // Empty ids leave their slot null, so GetSkill can return null for a stance the item does
+        // Ids of 0 leave their slot null, so GetSkill can return null for a stance the item does
         // not define.
         for (int i = 0; i < skillId.GetLength(0); ++i)
         {
             for (int j = 0; j < skillId.GetLength(1); ++j)
             {
-                if (string.IsNullOrEmpty(skillId[i, j]))
+                if (skillId[i, j] == 0)
                     continue;
 
                 skills[i, j] = GlobalResources.GLOBAL_RESOURCES.skillData.find(skillId[i, j], right_weapon_type, left_weapon_type);

@@ -227,19 +227,19 @@ namespace OverheadPanel
 			
 			switch (orderIconType)
 			{
-			case OfficialPvElement.TournamentType.SOLO_MULTI :
+			case OfficialPvElement.TournamentType.Pvp :
 				strIcon += "PVP_SOLO";
 				ipType = IconPositionType.NameLeft;
 				break;
-            case OfficialPvElement.TournamentType.SOLO_MULTI_BATTLEPASS: // battle pass add icon
+            case OfficialPvElement.TournamentType.TPvP: // battle pass add icon
                 strIcon += "PVP_SOLO_BATTLEPASS";
                 ipType = IconPositionType.NameLeft;
                 break;
-            case OfficialPvElement.TournamentType.TEAM_MULTI :
+            case OfficialPvElement.TournamentType.Gvg :
 				strIcon += "PVP_TEAM";
 				ipType = IconPositionType.GuildNameLeft;
 				break;
-			case OfficialPvElement.TournamentType.TEAM_MULTI_BATTLEPASS:
+			case OfficialPvElement.TournamentType.TGvG:
                 strIcon += "PVP_TEAM_BATTLEPASS";
                 ipType = IconPositionType.GuildNameLeft;
                 break;
@@ -278,16 +278,16 @@ namespace OverheadPanel
 
 			foreach (var pe in pvpElements)
 			{
-				PvpTotalRankingCorse corse = PvpTotalRankingCorse.NONE;
+				PvpTotalRankingCorse corse;
                 switch (pe.tournament_type)
                 {
-                    case OfficialPvElement.TournamentType.SOLO_MULTI:
-                    case OfficialPvElement.TournamentType.SOLO_MULTI_BATTLEPASS:
-                        corse = PvpTotalRankingCorse.OPEN;
+                    case OfficialPvElement.TournamentType.Pvp:
+                    case OfficialPvElement.TournamentType.TPvP:
+                        corse = PvpTotalRankingCorse.OPvP;
 						break;
-                    case OfficialPvElement.TournamentType.TEAM_MULTI:
-                    case OfficialPvElement.TournamentType.TEAM_MULTI_BATTLEPASS:
-                        corse = PvpTotalRankingCorse.TEAM;
+                    case OfficialPvElement.TournamentType.Gvg:
+                    case OfficialPvElement.TournamentType.TGvG:
+                        corse = PvpTotalRankingCorse.OGvG;
                         break;
                     default:
                         continue;
@@ -297,7 +297,7 @@ namespace OverheadPanel
                 yield return CommonApi.PvpGetTotalRankingStart((dst) => { rankingDatas = dst; }, corse, pe.tournament_no);
 
 				List<OfficialPvPteamMemberData[]> mem = new List<OfficialPvPteamMemberData[]>();
-                if (corse == PvpTotalRankingCorse.OPEN)
+                if (corse == PvpTotalRankingCorse.OPvP)
                 {
                     for (int rankNum = 0; rankNum < 8 && rankNum < rankingDatas.Length; rankNum++)
                     {
@@ -306,7 +306,7 @@ namespace OverheadPanel
 
 					pvpDataList.Add(pe.tournament_no, mem);
                 }
-				else if (corse == PvpTotalRankingCorse.TEAM)
+				else if (corse == PvpTotalRankingCorse.OGvG)
 				{
 					List<int> guildNoList = new List<int>();
 
@@ -513,7 +513,7 @@ namespace OverheadPanel
 			if (!NicoTeam.HasValue)
 				return;
 
-			AddIcon(IconPositionType.NameLeft, NicoTeam.Value.PlayerIconPath, IconType.NICO_EVENT);
+			AddIcon(IconPositionType.NameLeft, NicoTeam.Value.ViewIconPath, IconType.NICO_EVENT);
 		}
 
 		private IEnumerator UpdateEv201509RewardIcon(System.Action<int> action, FieldPlayerController parentCtrl)
@@ -662,7 +662,7 @@ namespace OverheadPanel
 			var roomInfo = roomDetailInfo.Value;
 
 			// Only plain rooms using a team-deathmatch rule get team colours.
-			if (roomInfo.roomMode != PvpRoomMode.None)
+			if (roomInfo.roomMode != PvpRoomMode.Pvp)
 				return;
 
 			var roomRule = roomDetailInfo.Value.rule;

@@ -56,8 +56,7 @@ namespace OverheadPanel
 			if (this.controller.EventstaffType > 0 && NetManager.inst.mapSpcState.show_staff_hitpoint) return true;
 			if (controller.IsPartyMember) return true;
 			if ( SceneManager.roomDetailInfo != null &&
-			    (SceneManager.roomDetailInfo.Value.roomMode == PvpRoomMode.StaffEvent ||
-			     SceneManager.roomDetailInfo.Value.rule == FieldVsRule.StaffEvent ||
+			    (SceneManager.roomDetailInfo.Value.rule == FieldVsRule.StaffEvent ||
 			     SceneManager.roomDetailInfo.Value.rule.IsRankingRule()) ) return true;
 			if (this.controller.fieldPlayer.teamType != PlayerController.inst.fieldPlayer.teamType) return false;
 			if (GameSystem.inst.dungeonController && GameSystem.inst.dungeonController.enableNameColorChange) return true;
@@ -66,8 +65,8 @@ namespace OverheadPanel
 		} }
 		private bool displayNameOPC   { get {
 			var displayNameLabel = this.controller.EventstaffType > 0 ? true : 
-			                                                            FieldPlayerManager.inst.nameDispKind == (int)FieldPlayerNameDispKindType.ALL ? true :
-			                                                            FieldPlayerManager.inst.nameDispKind == (int)FieldPlayerNameDispKindType.PARTY ? 
+			                                                            FieldPlayerManager.inst.nameDispKind == (int)OptionGraphicSettingWindow.NameNum.ALL ? true :
+			                                                            FieldPlayerManager.inst.nameDispKind == (int)OptionGraphicSettingWindow.NameNum.PARTY ? 
 			                                                                  controller.IsPartyMember : false;
 			return displayNameLabel;
 		} }

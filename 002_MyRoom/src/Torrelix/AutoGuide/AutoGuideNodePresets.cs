@@ -23,6 +23,9 @@ namespace Torrelix.AutoGuide {
             PlayerTargetSkill
         }
 
+        /// <summary>Resource path of a preset's encrypted node set; {0} is the PresetType name.</summary>
+        private const string PresetPathFormat = "AutoGuide/Preset/{0}";
+
         private static bool IsLoadedConst = false;
 
         /// <summary>
@@ -74,7 +77,7 @@ namespace Torrelix.AutoGuide {
             // The enum name fills the path format, so renaming a PresetType member means renaming
             // its resource too.
             presetJsonList[preset] = ActionNodeConverter.Decrypt(
-                Resources.Load<TextAsset>(string.Format(Global.CONST_AUTOGUIDE_PRESET, preset)).text);
+                Resources.Load<TextAsset>(string.Format(PresetPathFormat, preset)).text);
         }
 
         public static IActionNode GetPreset(PresetType preset) {
@@ -438,11 +441,11 @@ namespace Torrelix.AutoGuide {
 
         private static IActionNode CreateSpecialDefeatQuest(QuestElement questElement, ref IActionNode lastNode) {
             // When the player is already on the special-defeat field, the preset runs only once
-            // the quest map state reaches Opened_1. Before that, null is returned so no guide is
+            // the quest map state reaches Opened_. Before that, null is returned so no guide is
             // built.
             if (questElement.special_defeat_field_no != 0 &&
                 SceneManager.currentField.field_no == questElement.special_defeat_field_no) {
-                if (global::QuestMapController.instance != null && global::QuestMapController.instance.GetState() >= PvController.PvState.Opened_1) {
+                if (global::QuestMapController.instance != null && global::QuestMapController.instance.GetState() >= PvController.PvState.Opened_) {
                     GlobalParameter.Set(ParameterType.DestinationFieldNo, SceneManager.currentField.field_no);
                     return GetPreset(PresetType.SpecialDefeat, ref lastNode);
                 }

@@ -31,7 +31,7 @@ namespace Torrelix.AutoGuide
 
         public static UIAutoGuideFocus Create(Transform focusTarget)
         {
-            var panel = CommonApiBase.CreateUi(AutoGuideDefine.NAME_UI_AUTO_GUIDE_FOCUS,AutoGuideDefine.PATH_UI_AUTO_GUIDE_FOCUS).GetComponent<UIAutoGuideFocus>();
+            var panel = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "AutoGuide/UIAutoGuideFocus").GetComponent<UIAutoGuideFocus>();
             panel.Init(focusTarget);
 
             return panel;

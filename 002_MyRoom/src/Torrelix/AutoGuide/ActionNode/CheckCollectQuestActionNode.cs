@@ -33,16 +33,17 @@ namespace Torrelix.AutoGuide.ActionNode
         IEnumerable<FieldMonster> getMonstersFromItem(int itemNo)
         {
             // フィールドにいるモンスターを取得
-            var mobs = SceneManager.currentField.GetMobsInField();
+            var mobs = GlobalResources.GLOBAL_RESOURCES.fieldMonsterData.GetMobsInField(SceneManager.currentField.field_no);
 
             // アイテムドロップ可能なモンスターの情報を取得
-            foreach(var drop in ElementDataManager.Instance.MonsterDropData.Find(itemNo))
+            var drops = GlobalResources.GLOBAL_RESOURCES.monsterDropData.elements ?? new MonsterDropElement[0];
+            foreach(var drop in System.Array.FindAll(drops, d => d.itemList.Contains(itemNo)))
             {
                 // Each spawned mob matching a drop entry is yielded, so a monster type can appear
                 // many times; the HashSet caller removes duplicates.
                 foreach( var mob in mobs)
                 {
-                    if( mob.monster_no == drop.monster_no)
+                    if( mob.monster_no == drop.monster_id)
                         yield return mob;
                 }
             }

@@ -104,12 +104,11 @@ namespace Torrelix.AutoGuide.ActionNode
                 {
                     if(guideLineElement.conditionIdList[0].Length == 1)
                     {
-                        Transport transport = new Transport();
+                        IActionNode lastNode = null;
                         // The destination must be stored before GetPreset runs, because the preset
-                        // reads it from GlobalParameter. int.Parse throws if the entry is not an
-                        // integer.
-                        GlobalParameter.Set(ParameterType.DestinationFieldNo, (object) int.Parse(guideLineElement.conditionIdList[0][0]));
-                        node = AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.MoveToField, ref transport);
+                        // reads it from GlobalParameter.
+                        GlobalParameter.Set(ParameterType.DestinationFieldNo, (object) guideLineElement.conditionIdList[0][0]);
+                        node = AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.MoveToField, ref lastNode);
                     }
                     else
                         node = AutoGuideNodePresets.CreateFromGuideline(guideLineElement);
@@ -173,7 +172,7 @@ namespace Torrelix.AutoGuide.ActionNode
             // it is kept and no switching happens.
             if(currentQuestId != -1)
             {
-                QuestElement questElement = QUEST_DATA.find(currentQuestId);
+                QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(currentQuestId);
                 if(questElement != null && 
                     questElement.quest_kind == (int) QuestElement.QUEST_KIND.GUIDELINE &&
                     questElement.special_defeat_field_no == SceneManager.currentField.field_no)
@@ -181,9 +180,9 @@ namespace Torrelix.AutoGuide.ActionNode
             }
             foreach(QuestAcceptInfo questAcceptInfo in SceneManager.questProgressManager.QuestAcceptList)
             {
-                QuestElement questElement = QUEST_DATA.find(questAcceptInfo.quest_id);
+                QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(questAcceptInfo.quest_id);
                 // The number 4 is compared directly against quest_kind to pick which accepted
-                // quests count here. QUEST_DATA.find is not null-checked at this point.
+                // quests count here. questData.find is not null-checked at this point.
                 if(questElement.quest_kind != 4)
                     continue;
                 // The quest already in progress is replaced by itself only when its special defeat
@@ -221,14 +220,14 @@ namespace Torrelix.AutoGuide.ActionNode
             // can take effect.
             foreach(QuestAcceptInfo questAcceptInfo in SceneManager.questProgressManager.QuestAcceptList)
             {
-                QuestElement questElement = QUEST_DATA.find(questAcceptInfo.quest_id);
+                QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(questAcceptInfo.quest_id);
                 if(global::SceneManager.questProgressManager.progressQuestId == questAcceptInfo.quest_id)
                     continue;
                 QuestElement.QUEST_CATEGORY_TYPE categoryType =(global::QuestElement.QUEST_CATEGORY_TYPE) questElement.category;
                 QuestElement.QUEST_KIND questKind = (QuestElement.QUEST_KIND)questElement.quest_kind;
                 // An accepted banner quest that belongs to the guideline replaces the progressing
                 // quest, and the guideline display is hidden.
-                if(GuideLineData.Instance.ContainsTargetQuest(questAcceptInfo.quest_id) && questKind == QuestElement.QUEST_KIND.BANNER)
+                if(GuideLineData.Instance().ContainsTargetQuest(questAcceptInfo.quest_id) && questKind == QuestElement.QUEST_KIND.BANNER)
                 {
                     // キャンセルして受けなおしたのでこっちを適用
                     SceneManager.questProgressManager.SuspendQuest(-1);
@@ -253,7 +252,7 @@ namespace Torrelix.AutoGuide.ActionNode
                     if(questKind == QuestElement.QUEST_KIND.EVENT && categoryType != QuestElement.QUEST_CATEGORY_TYPE.STORY &&
                     categoryType != QuestElement.QUEST_CATEGORY_TYPE.SUB_STORY &&
                             (global::SceneManager.questProgressManager.progressQuestId == questAcceptInfo.quest_id &&
-                            GuideLineData.Instance.ContainsTargetQuest(questAcceptInfo.quest_id)))
+                            GuideLineData.Instance().ContainsTargetQuest(questAcceptInfo.quest_id)))
                     {
                         GameSystem.inst.guideLineManager.Visible = true;
                         break;
@@ -272,7 +271,7 @@ namespace Torrelix.AutoGuide.ActionNode
         /// </summary>
         private IActionNode CreateMoveToNPCAndCheckCleared(int questId)
         {
-            var questData = QUEST_DATA.find(questId);
+            var questData = GlobalResources.GLOBAL_RESOURCES.questData.find(questId);
 
             IActionNode result = null;
             IActionNode afterNode = null;

@@ -26,8 +26,8 @@ namespace Torrelix.AutoGuide.ActionNode
 
         [SerializeField] public string DialogTitleTextId;
         [SerializeField] public string DialogMessageTextId;
-        [SerializeField] public string DialogYesTextId = StringTable.DIALOG_OK;
-        [SerializeField] public string DialogNoTextId = StringTable.DIALOG_CANCEL;
+        [SerializeField] public string DialogYesTextId = nameof(StringTable.TableData.OK);
+        [SerializeField] public string DialogNoTextId = nameof(StringTable.TableData.CANCEL);
 
         [SerializeField] public IActionNode TrueNode { get; set; }
         [SerializeField] public IActionNode FalseNode { get; set; }

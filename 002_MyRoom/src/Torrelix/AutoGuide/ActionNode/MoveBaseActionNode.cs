@@ -174,7 +174,7 @@ namespace Torrelix.AutoGuide.ActionNode
         fromPosition: AutoGuideStatus.Current.Owner.transform.position,
         toFieldNo: fieldNo,
         toPosition: position,
-        result: ref moveFieldPath) < 0
+        pathList: ref moveFieldPath) < 0
       )
       {
         var guideController = AutoGuideStatus.Current.Controller as AutoGuidePlayerController;
