@@ -1,6 +1,9 @@
 using UnityEngine;
 
 public class ConstElement {
+		/// <summary>Name of the row whose first value is the MainTowerTransportData group of the monster book's fields.</summary>
+		public const string DEFAULT_PARAMETER_KEY = "DefaultParameter";
+
 		public string const_name;
 		public string[] value;
 

@@ -35,6 +35,12 @@ public class WvWRankData
 			WvWRankElement element = elements[i] = new WvWRankElement();
 			element.RankId = dis.readInt();
 			element.Name = dis.readUtf8Len1();
+			element.RankCondition = dis.readInt();
+			element.DefeatPlayerCount = dis.readInt();
+			element.DestroyCoreCount = dis.readInt();
+			element.DestroyObeliskCount = dis.readInt();
+			element.PlayTime = dis.readInt();
+			element.CostCrystal = dis.readInt();
 		}
 		return true;
 	}
@@ -45,6 +51,49 @@ public class WvWRankData
 	public bool IsExist(int rankId)
 	{
 		return elements != null && Array.Exists(elements, element => element.RankId == rankId);
+	}
+
+	/// <summary>
+	/// The default rank, held before any other: the first row.
+	/// </summary>
+	public bool IsDefault(int rankId)
+	{
+		return elements != null && elements.Length > 0 && elements[0].RankId == rankId;
+	}
+
+	/// <summary>
+	/// The row of the rank id, or the default rank's row when there is none.
+	/// </summary>
+	public WvWRankElement GetOrDefault(int rankId)
+	{
+		if (elements == null || elements.Length == 0)
+		{
+			return null;
+		}
+		return Array.Find(elements, element => element.RankId == rankId) ?? elements[0];
+	}
+
+	/// <summary>
+	/// The rank after rankId in table order; the last rank (or an unknown id) gives rankId back.
+	/// </summary>
+	public int GetNextRank(int rankId)
+	{
+		int index = elements == null ? -1 : Array.FindIndex(elements, element => element.RankId == rankId);
+		return (index < 0 || index + 1 >= elements.Length) ? rankId : elements[index + 1].RankId;
+	}
+
+	/// <summary>
+	/// Every rank but the default one, in table order.
+	/// </summary>
+	public WvWRankElement[] GetElementsExceptDetault()
+	{
+		if (elements == null || elements.Length == 0)
+		{
+			return new WvWRankElement[0];
+		}
+		WvWRankElement[] result = new WvWRankElement[elements.Length - 1];
+		Array.Copy(elements, 1, result, 0, result.Length);
+		return result;
 	}
 
 	public void Clear()

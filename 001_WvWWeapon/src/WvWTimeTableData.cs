@@ -34,10 +34,44 @@ public class WvWTimeTableData
 			dis.seekElementAt(i);
 			WvWTimeTableElement element = elements[i] = new WvWTimeTableElement();
 			element.id = dis.readInt();
-			element.StartDate = dis.readUtf8Len1();
-			element.EndDate = dis.readUtf8Len1();
+			element.StartDate = ReadDate(dis.readUtf8Len1(), System.DateTime.MinValue);
+			element.EndDate = ReadDate(dis.readUtf8Len1(), System.DateTime.MaxValue);
 		}
 		return true;
+	}
+
+	/// <summary>An unreadable or empty date leaves that side of the period open.</summary>
+	private static System.DateTime ReadDate(string text, System.DateTime empty)
+	{
+		System.DateTime date;
+		return System.DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : empty;
+	}
+
+	/// <summary>
+	/// The period that now falls in (from StartDate up to, not including, EndDate); null when none.
+	/// </summary>
+	public WvWTimeTableElement FindPeriod(System.DateTime now)
+	{
+		return elements == null ? null : System.Array.Find(elements, element => element.StartDate <= now && now < element.EndDate);
+	}
+
+	/// <summary>
+	/// The earliest period that starts after now; null when none is left.
+	/// </summary>
+	public WvWTimeTableElement FindPeriodNext(System.DateTime now)
+	{
+		WvWTimeTableElement next = null;
+		if (elements != null)
+		{
+			foreach (WvWTimeTableElement element in elements)
+			{
+				if (element.StartDate > now && (next == null || element.StartDate < next.StartDate))
+				{
+					next = element;
+				}
+			}
+		}
+		return next;
 	}
 
 	public void Dispose()

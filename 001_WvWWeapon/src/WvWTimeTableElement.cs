@@ -4,6 +4,6 @@
 public class WvWTimeTableElement
 {
 	public int id;
-	public string StartDate;
-	public string EndDate;
+	public System.DateTime StartDate;
+	public System.DateTime EndDate;
 }

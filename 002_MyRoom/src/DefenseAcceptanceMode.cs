@@ -550,7 +550,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		//================================
 		// 鍵不足
 		//================================
-		if (setting.element.key_item != 0 && (setting.element.consume_type != DefenseElement.ConsumeType.Chip || !isJoin))
+		if (setting.element.key_item != 0 && (setting.element.consume_type != DefenseElement.ConsumeType.CREATOR || !isJoin))
 		{
 			int keyIndex = itemList.FindIndex((InventoryListResponsePacket.Bag item) =>
 			{

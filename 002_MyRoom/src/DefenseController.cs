@@ -51,7 +51,7 @@ public class DefenseController : DungeonControllerSuperClass
 	/// </summary>
 	public static string GetInitialBgmNameOrNull(PvpRoomDetailInfo roomDetail,DefenseElement defenseElement)
 	{
-		if(roomDetail.roomMode == PvpRoomMode.DEFENSE && defenseElement != null)
+		if(roomDetail.roomMode == PvpRoomMode.Defense && defenseElement != null)
 		{
 			if (roomDetail.waitTime_sec > 0)
 			{
@@ -80,7 +80,7 @@ public class DefenseController : DungeonControllerSuperClass
 	{
 		base.Awake();
 		instance = this;
-		state = PvState.Stundby;
+		state = PvController.PvState.Stundby;
 	}
 
 	protected override void Update()
@@ -102,7 +102,7 @@ public class DefenseController : DungeonControllerSuperClass
 		// less drops straight into play with no waiting phase.
 		if (myRoomDetailInfo.waitTime_sec > 0)
 		{
-			state = PvState.Create;
+			state = PvController.PvState.Create;
 
 			waitMsg = StringTable.GetStringTable(StringTable.TableData.PvpRoom_WaitMsg);
 
@@ -112,7 +112,7 @@ public class DefenseController : DungeonControllerSuperClass
 		}
 		else
 		{
-			state = PvState.Playing;
+			state = PvController.PvState.Playing;
 		}
 
 		RoomInfoUpdate(myRoomDetailInfo);
@@ -147,13 +147,13 @@ public class DefenseController : DungeonControllerSuperClass
 
 		switch (state)
 		{
-			case PvState.Waiting:
+			case PvController.PvState.Waiting:
 				SetCountTime(Time.unscaledTime, myRoomDetailInfo.waitTime_sec);
 				StartButtonCreate();
 				MemberCountUICreate();
 				UpdateMemberCountUI();
 				break;
-			case PvState.Playing:
+			case PvController.PvState.Playing:
 				// During play the countdown starts after the waiting period, so the duration is
 				// measured from waitTime_sec seconds past now; with a wait of 30 and a duration of
 				// 300, the clock ends 330 seconds from now.
@@ -170,7 +170,7 @@ public class DefenseController : DungeonControllerSuperClass
 		{
 			dispTime = 0.0f;
 
-			state = PvState.Waiting;
+			state = PvController.PvState.Waiting;
 
 			CreateExitButton();
 		}
@@ -206,7 +206,7 @@ public class DefenseController : DungeonControllerSuperClass
 
 			MemberCountUIDelete();
 
-			state = PvState.Stundby;
+			state = PvController.PvState.Stundby;
 		}
 	}
 
@@ -273,7 +273,7 @@ public class DefenseController : DungeonControllerSuperClass
 
 			ExitExec();
 
-			state = PvState.Non;
+			state = PvController.PvState.Non;
 		}
 	}
 
@@ -313,7 +313,7 @@ public class DefenseController : DungeonControllerSuperClass
 		{
 			// In standby the count display is already gone, so the exit dialog stays open there
 			// instead of closing with the countdown.
-			if (!countObj && state != PvState.Stundby)
+			if (!countObj && state != PvController.PvState.Stundby)
 			{
 				Destroy(dialog);
 				yield break;
@@ -339,9 +339,9 @@ public class DefenseController : DungeonControllerSuperClass
 
 	public override void ResponseNotify(PvpNotifyType _type)
 	{
-		if (_type == PvpNotifyType.BATTLE_START)
+		if (_type == PvpNotifyType.PvpNotifyType_Start)
 		{
-			state = PvState.Playing;
+			state = PvController.PvState.Playing;
 
 			BattleStartUICreate();
 
@@ -362,13 +362,13 @@ public class DefenseController : DungeonControllerSuperClass
 
 			ChangeBgm(roomElement.fightBgmName);
 		}
-		else if (_type == PvpNotifyType.BATTLE_END)
+		else if (_type == PvpNotifyType.PvpNotifyType_Finish)
 		{
-			state = PvState.End;
+			state = PvController.PvState.End;
 
 			SetCountTime(Time.unscaledTime, 0f);
 		}
-		else if (_type == PvpNotifyType.ROOM_CLOSE)
+		else if (_type == PvpNotifyType.PvpNotifyType_Stop)
 		{
 			ExitStart();
 		}

@@ -39,7 +39,7 @@ public class DefenseCreateControl : MonoBehaviour
 		this.itemList = itemList;
 		this.charaStatusPacket = charaStatus;
 
-		currentCategory = Category.RANDOM;
+		currentCategory = Category.INVALID;
 
 		CreateWindow();
 		window.gameObject.SetActive(true);
@@ -50,7 +50,7 @@ public class DefenseCreateControl : MonoBehaviour
 			window.SetCategory( currentCategory );
 			window.SetElements(tmpTblData);
 			// If the first category has no entries, UpdateCategory moves on to the next category
-			// that does, starting from RANDOM.
+			// that does, starting from INVALID (random).
 			if (tmpTblData.Length > 0)
 				OnClickBar(tmpTblData[0]);
 			else
@@ -73,7 +73,7 @@ public class DefenseCreateControl : MonoBehaviour
 
 	private void Awake()
     {
-        currentCategory = Category.RANDOM;
+        currentCategory = Category.INVALID;
     }
 
 	private void OnDestroy()
@@ -238,11 +238,11 @@ public class DefenseCreateControl : MonoBehaviour
 
 	private void UpdateCategory(Category startCategory)
     {
-		// Advance to the next category. Any value above 3 wraps back to RANDOM, so repeated clicks
+		// Advance to the next category. Any value above 3 wraps back to INVALID (random), so repeated clicks
 		// cycle through the categories.
 		currentCategory++;
 		if (currentCategory > (Category)3)
-			currentCategory = Category.RANDOM;
+			currentCategory = Category.INVALID;
 
 		var dispTblData = DefenseAcceptanceMode.FindDispDefenseData(currentCategory, DefenseAcceptanceMode.Week.This, npcElement);
 

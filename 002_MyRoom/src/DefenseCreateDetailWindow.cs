@@ -293,7 +293,7 @@ public class DefenseCreateDetailWindow : UiPanelControl
 			// Reset the scroll after the sub-mission text changes, so a long text starts at the
 			// top.
 			this.subMissionDragPanel.ResetPosition();
-		}, (DefenseElement.ID)element.id);
+		}, element.id);
 	}
 
 	private void OnSubmitRecruitNum(string text)
@@ -367,7 +367,7 @@ public class DefenseCreateDetailWindow : UiPanelControl
 
 	private void InitInspection()
     {
-		var range = CommonUtil.CalcRecruitmentCombatRange(PlayerController.inst.playerStatus.Inspection);
+		var range = Torrelix.CommonUtil.CalcRecruitmentCombatRange(PlayerController.inst.playerStatus.Inspection);
 
 		// If the host's Inspection lies outside the mission limits, the range calculated from the
 		// host's own power replaces the limits entirely.

@@ -242,13 +242,13 @@ public class DefenseCreateWindow : UiPanelControl
     {
         switch(cate)
         {
-        case DefenseElement.Category.ATTACK:
+        case DefenseElement.Category.SCALE_SMALL:
             scaleButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_5663);
             break;
-        case DefenseElement.Category.ASSIST:
+        case DefenseElement.Category.SCALE_MIDDLE:
             scaleButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_5664);
             break;
-        case DefenseElement.Category.FACILITY:
+        case DefenseElement.Category.SCALE_LARGE:
             scaleButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_5665);
             break;
         }

@@ -105,7 +105,7 @@ public class DefenseJoinControl : MonoBehaviour
         window.gameObject.SetActive(false);
 
         var errorStr = default(string);
-        if (!DefenseAcceptanceMode.CheckRoomJoinable(str => errorStr = str, roomSetting, itemList, charaStatusPacket))
+        if (!DefenseAcceptanceMode.CheckRoomJoinable(str => errorStr = str, roomSetting, itemList, charaStatusPacket, true))
         {
             // 入室条件に引っかかるので警告を出す
             var okw = OkWindowExec.Create(null, StringTable.GetStringTable(StringTable.TableData.PvpPleaseConfirmCondition), errorStr + StringTable.GetStringTable(StringTable.TableData.OffenseAlertNoJoinable));

@@ -173,9 +173,9 @@ public class DefenseJoinWindow : UiPanelControl
         playTimeValueLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.LANG_DEFENCE_DETAIL_RECOMMENDARION), setting.element.limit_time_sec / 60);
         descriptionLabel.text = setting.element.description;
         ItemElement itemElement;
-        // The required item panel is shown only for a nonzero key item on a Normal consume type;
+        // The required item panel is shown only for a nonzero key item on an ALL consume type;
         // every other case hides it without looking up the item.
-        if (setting.element.key_item == 0 || setting.element.consume_type != DefenseElement.ConsumeType.Normal)
+        if (setting.element.key_item == 0 || setting.element.consume_type != DefenseElement.ConsumeType.ALL)
         {
             needItemPanelRoot.SetActive(false);
         }

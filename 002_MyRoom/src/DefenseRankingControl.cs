@@ -82,7 +82,7 @@ public class DefenseRankingControl : MonoBehaviour
     private void Awake()
     {
         // Awake runs before Init, so these defaults are in place when Init reads them.
-        currentCategory = DefenseElement.Category.Regional;
+        currentCategory = DefenseElement.Category.SCALE_SMALL;
         //週毎の設定
         currentWeek = DefenseAcceptanceMode.Week.This;
     }
@@ -383,10 +383,10 @@ public class DefenseRankingControl : MonoBehaviour
         currentCategory++;
 
         //カテゴリーが大陸まで行ったら0に戻す
-        if (currentCategory > DefenseElement.Category.Global)
+        if (currentCategory > DefenseElement.Category.SCALE_LARGE)
         {
             //最初のカテゴリーまで戻す
-            currentCategory = DefenseElement.Category.Regional;
+            currentCategory = DefenseElement.Category.SCALE_SMALL;
         }
 
         dispElements = DefenseAcceptanceMode.FindDispDefenseData(this.currentCategory, currentWeek, npcElement);

@@ -278,19 +278,19 @@ public class DefenseRankingTopWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Any category other than A, B or Same leaves the previous label text unchanged.
+	/// Any category other than the three scales leaves the previous label text unchanged.
 	/// </summary>
 	public void SetCategory(DefenseElement.Category category)
 	{
 		switch (category)
 		{
-		case DefenseElement.Category.A:
+		case DefenseElement.Category.SCALE_SMALL:
 			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSERANKINGWINDOW_MODE_A);
 			break;
-		case DefenseElement.Category.B:
+		case DefenseElement.Category.SCALE_MIDDLE:
 			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSERANKINGWINDOW_MODE_AB);
 			break;
-		case DefenseElement.Category.Same:
+		case DefenseElement.Category.SCALE_LARGE:
 			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSERANKINGWINDOW_MODE_SAME);
 			break;
 		}

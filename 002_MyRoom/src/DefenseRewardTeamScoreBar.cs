@@ -15,11 +15,11 @@ public class DefenseRewardTeamScoreBar : MonoBehaviour
 	public DefenseRanking element
 	{ 
 		get { return _element; } 
-		// Assigning the element refreshes every label at once, so a null element resets the row to
-		// dashes.
+		// Assigning the element refreshes every label at once, so an element without a rank (the
+		// default) resets the row to dashes.
 		set { 
 			_element = value;
-			if( _element == null )
+			if( _element.rankingRank <= 0 )
 			{
 				rankingLabel.text = "-";
 				leaderNameLabel.text = string.Empty;

@@ -460,22 +460,24 @@ public class DefenseRewardWindow : UiPanelControl
 	{
 		switch (rank)
 		{
-		case DefenseRewardElement.Rank.G:
-			return "P_W_130122_Ggen";
 		case DefenseRewardElement.Rank.F:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9000014);
+			return "P_W_130122_Fgen";
 		case DefenseRewardElement.Rank.E:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9020021);
+			return "P_W_130122_Egen";
 		case DefenseRewardElement.Rank.D:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9000009);
+			return "P_W_130122_Dgen";
 		case DefenseRewardElement.Rank.C:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9020016);
+			return "P_W_130122_Cgen";
 		case DefenseRewardElement.Rank.B:
 			return "T_W_130122_Bgen";
 		case DefenseRewardElement.Rank.A:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9020022);
+			return "P_W_130122_Agen";
 		case DefenseRewardElement.Rank.S:
-			return Singleton<ResourceManager>.Instance.GetAtlasFilePath(9020019);
+			return "P_W_130122_Sgen";
+		case DefenseRewardElement.Rank.SS:
+			return "P_W_130122_SSgen";
+		case DefenseRewardElement.Rank.SSS:
+			return "P_W_130122_SSSgen";
 		default:
 			return string.Empty;
 		}

@@ -63,7 +63,7 @@ public class DefenseStaminaControl : MonoBehaviour
 
     protected virtual void CreateWindow()
     {
-        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, UIPath.UI_DEFENSE_STAMINA_CHARGE_WINDOW, true);
+        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Bag/DefenseStamina/DefenseStaminaChargeWindow", true);
         this.window = window.GetComponent<DefenseStaminaChargeWindow>();
         this.window.onClickSelect.AddListener(OnClickBar);
         this.window.onClickCharge.AddListener(OnClickCharge);
@@ -215,7 +215,7 @@ public class DefenseStaminaControl : MonoBehaviour
         // 選択中はウィンドウを隠す
         window.gameObject.SetActive(false);
 
-        var selectObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, UIPath.UI_DEFENSE_STAMINA_ITEM_SELECT_WINDOW, true);
+        var selectObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Bag/DefenseStamina/DefenseStaminaItemSelectWindow", true);
         var selectWindow = selectObject.GetComponent<DefenseStaminaItemSelectWindow>();
         selectWindow.Init((result, item) => {
             isSelect = result;
@@ -268,7 +268,7 @@ public class DefenseStaminaControl : MonoBehaviour
         yield return new WaitWhile(() => okDialog);
 
         // 正常終了
-        if (result == InventoryUseResponsePacket.Result.success)
+        if (result == InventoryUseResponsePacket.Result.OK)
         {
             resultAction(ResultType.Charged);
         }
@@ -289,16 +289,15 @@ public class DefenseStaminaControl : MonoBehaviour
 
         switch (itemUseResult)
         {
-            case InventoryUseResponsePacket.Result.success:
+            case InventoryUseResponsePacket.Result.OK:
                 utyLbl = StringTable.GetStringTable(StringTable.TableData._stamina);
                 utyMsgLbl = StringTable.GetStringTable(StringTable.TableData._Dft_stamina_recover);
                 break;
-            case InventoryUseResponsePacket.Result.cantUseItemOnLocation:
+            case InventoryUseResponsePacket.Result.NG_MAX_DEFENSE_STAMINA:
                 utyLbl = StringTable.GetStringTable(StringTable.TableData._Dgt_item_use_ng_lbl);
-                // A location refusal is shown to the player with the stamina full message.
                 utyMsgLbl = StringTable.GetStringTable(StringTable.TableData._Dft_stamina_full);
                 break;
-            case InventoryUseResponsePacket.Result.useLimitOver:
+            case InventoryUseResponsePacket.Result.NG_MAX_DEFENSE_ITEM_USE:
                 utyLbl = StringTable.GetStringTable(StringTable.TableData._Dgt_item_use_ng_lbl);
                 utyMsgLbl = StringTable.GetStringTable(StringTable.TableData._Db_use_num_up_Msg);
                 break;

@@ -290,6 +290,24 @@ public static class GameConstants
 	public const string COLLABO_MOVIE_NAME = "CollaboMovieName";
 	/// <summary>定数マスタの防衛戦の開始待ち秒数の名前.</summary>
 	public const string DEFENSE_START_WAIT_TIME = "DefenseStartWaitTime";
+	/// <summary>定数マスタのパーティ人数上限の名前.</summary>
+	public const string PARTY_MAX_MEMBER_CONST_NAME = "PartyMaxMember";
+	/// <summary>定数マスタの初心者転職案内のレベル範囲と、ロビーごとの飛び先 (値[1] が x,y,z,向き) の名前.</summary>
+	public const string NOVICE_CHANGE_JOB_MIN_LV = "NoviceChangeJobMinLv";
+	public const string NOVICE_CHANGE_JOB_MAX_LV = "NoviceChangeJobMaxLv";
+	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD01 = "NoviceChangeJobVectorWorld01";
+	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD02 = "NoviceChangeJobVectorWorld02";
+	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD03 = "NoviceChangeJobVectorWorld03";
+	/// <summary>定数マスタのクリスタル交換の交換レートと、買えるクリスタル数の一覧の名前.</summary>
+	public const string CRYSTAL_CHANGE_EXCHANGE_RATE = "CrystalChangeExchangeRate";
+	public const string CRYSTAL_CHANGE_BUY_WHITELIST = "CrystalChangeBuyWhitelist";
+	/// <summary>定数マスタの WvW 陣営変更までの経過日数と、救援コマンドの番号の名前.</summary>
+	public const string WVW_GROUP_CHANGE_ELAPSED_DAYS = "WvwGroupChangeElapsedDays";
+	public const string WVW_RESCUE_COMMAND_NO = "WvwRescueCommandNo";
+	/// <summary>定数マスタの攻城戦の復活料の加算ギルドポイント、復活拠点 NPC、開始時の無敵秒数の名前.</summary>
+	public const string GUILD_REVIVAL_CHARGE_ADD_GP = "GuildRevivalChargeAddGp";
+	public const string SIEGE_REGENE_NPC_NO = "SiegeRegeneNpcNo";
+	public const string SIEGE_START_INVINCIBLE_TIME = "SiegeStartInvincibleTime";
 	/// <summary>マイルーム公開設定ウィンドウのプレハブ.</summary>
 	public const string MY_ROOM_PUBLISH_SETTING_WINDOW = UI_PREFAB_PATH + "MyRoom/PublishSettingWindow";
 	/// <summary>UIプレハブのパスの先頭.</summary>

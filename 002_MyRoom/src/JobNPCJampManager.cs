@@ -178,7 +178,7 @@ public class JobNPCJampManager
 
 						Vector4 vector = GetJumpInfo(fieldNo);
 
-						GameCommandApi.RequestCommand( GameCommandEnum.MOVE_FIELD_FOR_TUTRIAL, new object[]{fieldNo, vector.x, vector.y, vector.z, vector.w});
+						GameCommandApi.RequestCommand( GameCommandApi.COMMAND_CHANGE_MAP, new object[]{fieldNo, vector.x, vector.y, vector.z, vector.w});
 					}
 					else
 					{

@@ -41,11 +41,11 @@ public class PartyMemberSelectWindow : UiPanelControl
 		case SelectKind.Leader:
 			// The Leader prefab has an expel button; for any other kind the NonLeader prefab is
 			// used.
-			ret = CommonApiBase.CreateUi ("UI/UIParts/PartyMemberSelectWindowLeader", NGUIDefine.OVERLAY_DIALOG_UI).GetComponent<PartyMemberSelectWindow> ();
+			ret = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "UI/UIParts/PartyMemberSelectWindowLeader").GetComponent<PartyMemberSelectWindow> ();
 			break;
 		case SelectKind.Member:
 		default:
-			ret = CommonApiBase.CreateUi ("UI/UIParts/PartyMemberSelectWindowNonLeader", NGUIDefine.OVERLAY_DIALOG_UI).GetComponent<PartyMemberSelectWindow> ();
+			ret = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "UI/UIParts/PartyMemberSelectWindowNonLeader").GetComponent<PartyMemberSelectWindow> ();
 			break;
 		}
 		ret.Init (res, kind);
@@ -148,7 +148,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 		yield return GuildManager.CreateYesNoWindowTask(
 			res,
 			StringTable.GetStringTable(StringTable.TableData.ST_PartyDlgDecisionConfirmation),
-			string.Format(StringTable.GetStringTable(StringTable.TableData.ST_PartyDlgDecisionMemberExpel), tgt_name) + "\n\n" + StringTable.GetStringTable(StringTable.TableData.ST_CBilテストP99_INPUT));
+			string.Format(StringTable.GetStringTable(StringTable.TableData.ST_PartyDlgDecisionMemberExpel), tgt_name) + "\n\n" + StringTable.GetStringTable(StringTable.TableData.ST_CBil));
 		// Only a yes answer sends the expel request; a no answer still leaves the caller with the
 		// false from the start of this task.
 		if (yes_noFlag)
@@ -291,7 +291,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 	IEnumerator MyRoomButtonCheck(int playerNo)
 	{
 		ConnectCounter.GetInstance().PlusCount();
-		yield return StartCoroutine(CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => 
+		yield return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => 
 		{
 			// This decrement pairs with the PlusCount before the request, so the two must be kept
 			// together.
@@ -307,7 +307,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 			{
 				ChangeMyRoomButtonColor(false);
 			}
-		}, playerNo));
+		}, playerNo);
 	}
 
 	// マイルーム移動の処理
@@ -328,10 +328,10 @@ public class PartyMemberSelectWindow : UiPanelControl
 
 		if (isEnter)
 		{
-			yield return StartCoroutine(MyRoomEditManager.GetInstance().SetRoomInfo(
+			yield return MyRoomEditManager.GetInstance().SetRoomInfo(
 				() => { CommonApi.MapChangeCharactorRoom(tgt_playerNo); },
 				tgt_playerNo,
-				false));
+				false);
 		}
 	}
 

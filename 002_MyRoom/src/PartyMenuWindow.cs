@@ -513,9 +513,9 @@ public partial class PartyMenuWindow : UiPanelControl
 
         objs.AddRange(m_BarPageCtrl.GetFocusObjList());
         objs.Add(m_CommentInput.gameObject);
-        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_HEDER_FIELD).gameObject);
-        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_PLUS).gameObject);
-        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_MINUS).gameObject);
+        objs.Add(m_CountInput.InputObj);
+        objs.Add(m_CountInput.transform.Find("UpArrow").gameObject);
+        objs.Add(m_CountInput.transform.Find("DownArrow").gameObject);
         objs.Add(m_minInspectionInput.gameObject);
         objs.Add(m_maxInspectionInput.gameObject);
         objs.Add(m_PasswordInput.gameObject);

@@ -120,7 +120,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 					controller.IsAttackGuild = true;
 				}
 
-			});
+			}, 0);
 		CommonApi.SetObjRecieveRadius(OPCManager.inst.MAX_PVP_DRAW_DISTANCE);
 		// Sets Create only if nothing moved the state on during the awaited calls.
 		if (controller.state == default(PvController.PvState))
@@ -416,7 +416,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 		yield return CommonApi.GetGuildInfoStart((info, menbers) =>
 		{
 			guildPoint = info.deliveryPoint;
-		});
+		}, 0, false);
 
 		// The discount is subtracted from the base cost. Nothing clamps it, so a discount larger
 		// than cost_gp gives a negative value.

@@ -117,6 +117,15 @@ public class UIFocusableComponent : MonoBehaviour
 		}
 	}
 
+	/// <summary>オブジェクトを並びの最後に足す (選択はそのまま).</summary>
+	public void Add(GameObject part)
+	{
+		if (part != null && !m_Parts.Contains(part))
+		{
+			m_Parts.Add(part);
+		}
+	}
+
 	/// <summary>選択を先頭に戻す.</summary>
 	public void SelectReset()
 	{

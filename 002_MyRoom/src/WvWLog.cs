@@ -19,7 +19,7 @@ public class WvWLog : MonoBehaviour
         {
             if(m_Instance == null)
             {
-                GameObject instanceGameObject = new GameObject(NDefine.UI.WVW.UI_WVW_LOG_NAME);
+                GameObject instanceGameObject = new GameObject("WvWLog");
                 m_Instance = instanceGameObject.AddComponent<WvWLog>();
                 DontDestroyOnLoad(m_Instance);
             }

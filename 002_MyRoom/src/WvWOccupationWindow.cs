@@ -15,6 +15,8 @@ public partial class WvWOccupationWindow : UiPanelControl
 
 	private const string MAP_STATE_ICON_RESOURCE_PATH = "ui/WvW/WvWMapBattleIcon";
 	private const string PLAYER_ICON_SPRITE = "wvw_player";
+	/// <summary>Start of the names of the map icon objects (one per field).</summary>
+	private const string MAP_ICON_PREFIX = "MapIcon";
 
 	#region [SerializeField]Field
 	// ------------- [SerializeField]Field -------------

@@ -301,11 +301,8 @@ public class WvWPrepareMenuWindow : MonoBehaviour
             yield break;
         }
 
-        // The login must reach LoginStandComplete before authentication ends and the preparation
-        // window opens.
-        NetManager.inst.LoginWvsWStart(0);
-
-        yield return NetManager.inst.WaitNetwork(NetManager.ConnectState.LoginStandComplete);
+        // The login must finish before authentication ends and the preparation window opens.
+        yield return NetManager.inst.LoginWvsWStart(0);
 
         CommonUtilBase.CreateConnectDialog();
         NetManager.inst.EndAuth();

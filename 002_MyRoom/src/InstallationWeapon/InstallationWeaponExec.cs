@@ -23,12 +23,11 @@ namespace InstallationWeapon
             ServerApiResult result = default(ServerApiResult);
             var windowExec = default(OkWindowExec);
 
-            // The table entry must exist and have a first attribute; that attribute is parsed as
-            // the id sent to the server, so a missing one ends boarding here with the main UI
-            // restored.
+            // The table entry must exist and have an attribute; that attribute is the id sent to
+            // the server, so a missing one (0) ends boarding here with the main UI restored.
             WvWObjectElement table = GlobalResources.GLOBAL_RESOURCES.wvwObjectData.FindByID(objID);
             if (table == null
-                    || string.IsNullOrEmpty(table.addAttr[0]))
+                    || table.addAttr == 0)
             {
                 // メインUI表示
                 UIManager.MainUIVisible = true;
@@ -56,7 +55,7 @@ namespace InstallationWeapon
                 seatNo = response.MobSeatNo;
                 uniqueID = response.WvWWeaponId;
                 lifeTime = response.LifeTime;
-            }, int.Parse(table.addAttr[0]));
+            }, table.addAttr);
             CommonUtilBase.DeleteConnectDialog();
 
             // result starts as default(ServerApiResult), so if the callback never runs, this
@@ -180,7 +179,7 @@ namespace InstallationWeapon
         /// <returns></returns>
         static Coroutine TransferBoading(System.Action<WvWWeapon.WvWWeaponGetIntoResponsePacket> dst, int objID)
         {
-            return NetManager.inst.ExchangePacket(
+            return NetManager.inst.ExchangePacket<WvWWeapon.WvWWeaponGetIntoResponsePacket>(
                 response => dst(response),
                 new WvWWeapon.WvWWeaponGetIntoRequestPacket(objID)
                 );
@@ -196,13 +195,9 @@ namespace InstallationWeapon
             string addMsg = string.Empty;
             switch (result)
             {
-                // ProgramError and OtherError share one message; every other failure uses the same
-                // text as the generic error after a failed seat lookup.
-                case ServerApiResult.ProgramError:
-                    msg = StringTable.GetStringTable(StringTable.TableData.UI_GAME_ERROR);
-                    addMsg = StringTable.GetStringTable(StringTable.TableData.GTAG_ERROR_18);
-                    break;
-                case ServerApiResult.OtherError:
+                // A general failure has its own message; every other failure uses the same text as
+                // the generic error after a failed seat lookup.
+                case ServerApiResult.GAMEAPIRESULT_FAIL:
                     msg = StringTable.GetStringTable(StringTable.TableData.UI_GAME_ERROR);
                     addMsg = StringTable.GetStringTable(StringTable.TableData.GTAG_ERROR_18);
                     break;
@@ -273,7 +268,7 @@ namespace InstallationWeapon
         /// <returns></returns>
         static Coroutine TransferDeplaning(System.Action<WvWWeapon.WvWWeaponGetOutResponsePacket> dst)
         {
-            return NetManager.inst.ExchangePacket(
+            return NetManager.inst.ExchangePacket<WvWWeapon.WvWWeaponGetOutResponsePacket>(
                 response => dst(response),
                 new WvWWeapon.WvWWeaponGetOutRequestPacket()
                 );

@@ -47,8 +47,8 @@ namespace MobBook
                 {
                     return;
                 }
-                var element_type = monster.GetElementType();
-                var race = monster.GetRaceElement();
+                var element_type = (ElementType)monster.def_element_no;
+                var race = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.find(monster.race);
                 m_name_label.text = monster.monster_jname;
                 // Without a race the attribute label is not updated and keeps its previous text.
                 if (null != race)

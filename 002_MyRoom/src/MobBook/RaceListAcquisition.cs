@@ -17,14 +17,14 @@ namespace MobBook
 
 		public void Update()
 		{
-			MonsterRaceElement[] elements = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.GetDisplayMobBookElements();
+			MonsterRaceElement[] elements = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.elements ?? new MonsterRaceElement[0];
 			int num = elements.Length;
 			// The array is rebuilt on every call, so an empty element set gives an empty list.
 			this.m_races = new RaceBar.BarMetaData[num];
 			for (int i = 0; i < num; i++)
 			{
 				MonsterRaceElement element = elements[i];
-				this.m_races[i] = new RaceBar.BarMetaData(element.id);
+				this.m_races[i] = new RaceBar.BarMetaData((byte)element.id);
 			}
 		}
 

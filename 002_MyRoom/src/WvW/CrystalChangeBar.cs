@@ -45,7 +45,7 @@ namespace WvW
 				// Throws InvalidCastException if the value is not a BarMetaData.
 				m_meta_data = (CrystalChangeBar.BarMetaData)value;
 				m_name_label.text = string.Format(StringTable.GetStringTable(StringTable.TableData._4084_CRYSTAL_CHANGE_BAR_CRYSTAL_FORMAT), m_meta_data.crystal_count);
-				m_cost_label.text = CommonUtil.GetTextOfMoneyAmount(m_meta_data.cost);
+				m_cost_label.text = CommonUtil.GetTextOfMoneyAmount(m_meta_data.cost, false);
 				m_count_label.text = m_counter.now_value.ToString();
 				// Self-assignment, presumably so the counter's setter reruns with the current
 				// value.

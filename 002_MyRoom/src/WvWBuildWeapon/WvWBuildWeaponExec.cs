@@ -202,11 +202,11 @@ namespace WvWBuildWeapon
             // without a message.
             switch (result)
             {
-                case ServerApiResult.WVW_BUILD_WVW_OUT_PLAY_AREA_ERROR:
+                case ServerApiResult.GAMEAPIRESULT_WVW_NOT_OBJECT:
                     text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
                     text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;
-                case ServerApiResult.WVW_BUILD_WVW_LIMIT_OVER_ERROR:
+                case ServerApiResult.GAMEAPIRESULT_WVW_ALREADY_CREATE:
                     text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
                     text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;
