@@ -25,6 +25,13 @@ public  class AddStatusInfo
 //! 防衛戦：設置物メニューデータ設置物効果種別
 public class WvWControlObjectMenuElement
 {
+    //! 値段ラベルの区切り: 在庫/コスト、現在HP/最大HP、所持/必要クリスタル. NEED_CRISTAL は値段の色指定を閉じる.
+    public const string NEED_SUMMON = "/";
+    public const string NEED_DEFENCE = "/";
+    public const string HP_BASE = "/";
+    public const string POSSESSION_CRISTAL = "/";
+    public const string NEED_CRISTAL = "[-]";
+
     //! 防衛戦の設置物の効果
     public enum CONTROL_MENU_TYPE : byte
     {
@@ -42,6 +49,7 @@ public class WvWControlObjectMenuElement
         ADD_DEF_MDEF_LV3           = 11,            // 行動：防御力・防御魔力増加LV3
 		MOVE					   = 12,			// 行動：移動
 		CREATE_WEAPON			   = 13,			// 行動：生成
+		MOVE_LV1				   = 14,			// 行動：移動 (WvWMoveId の地点へ)
 		
     }
 

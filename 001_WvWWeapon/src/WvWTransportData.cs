@@ -37,7 +37,7 @@ public class WvWTransportData
 			element.field_no = dis.readInt();
 			element.trans_field = dis.readInt();
 			element.cost = dis.readInt();
-			element.transport_menu_enable = dis.readInt();
+			element.transport_menu_enable = dis.readBool();
 		}
 		return true;
 	}

@@ -7,5 +7,5 @@ public class WvWTransportElement
 	public int field_no;
 	public int trans_field;
 	public int cost;
-	public int transport_menu_enable;
+	public bool transport_menu_enable;
 }

@@ -23,6 +23,10 @@ public class ScrollBarBase : MonoBehaviour {
     protected readonly string   NON_SELECT_SPRITE = "001AI^VPKKC";
     protected readonly string   SELECT_SPRITE = "161AIGBPK";
 
+    /// <summary>値段の色指定: 所持が足りない時 (赤) と足りている時 (白).</summary>
+    public const string HAVE_CRISTAL_PRICE = "[ff0000]";
+    public const string OVER_CRISTAL_PRICE = "[ffffff]";
+
 
 
 

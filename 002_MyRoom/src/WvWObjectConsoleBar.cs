@@ -52,7 +52,7 @@ public class WvWObjectConsoleBar : ScrollBarBase
 
     public static string ResPath
     {
-        get { return ResourcePathDefine.UI_PATH + "WorldWide/WvWObject/ConsoleWvWBar"; }
+        get { return "WorldWide/WvWObject/ConsoleWvWBar"; }
     }
 
     public static WvWObjectConsoleBar Create()
@@ -115,34 +115,34 @@ public class WvWObjectConsoleBar : ScrollBarBase
         switch (data.type)
         {
             //防御建物強化
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV1_ADD_DEFMDEF:
-                m_PriceLabel.text = objectMenuInfo.info.lv1_add_defmdef_stock + WorldWideManager.UPDATE_LABEL_SPLIT + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV1:
+                m_PriceLabel.text = objectMenuInfo.info.lv1_add_defmdef_stock + WvWControlObjectMenuElement.NEED_DEFENCE + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV1_SUMMON_CRYSTAL:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1:
                 m_PriceLabel.text = objectMenuInfo.info.lv3_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV3_SUMMON_CRYSTAL:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
                 m_PriceLabel.text = objectMenuInfo.info.lv1_summon_crystal_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV3_ADD_DEFMDEF:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV3:
                 m_PriceLabel.text = objectMenuInfo.info.lv3_add_defmdef_stock + WvWControlObjectMenuElement.NEED_SUMMON + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.OBJECT_HP_FULL:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL:
                 // This case shows current hp against max hp instead of a stock and a cost.
                 m_PriceLabel.text = objectMenuInfo.info.hp + WvWControlObjectMenuElement.HP_BASE + objectMenuInfo.info.mhp;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV2_ADD_DEFMDEF:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV2:
                 m_PriceLabel.text = objectMenuInfo.info.lv2_add_defmdef_stock + WvWControlObjectMenuElement.NEED_DEFENCE + data.add_defmdef_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.INCREASE_CHARGING:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_MHP:
                 // This case shows the crystal count passed in by the caller, not a cost taken from
                 // data.
                 m_PriceLabel.text = objectMenuInfo.info.add_mhp + WvWControlObjectMenuElement.NEED_DEFENCE + cristal + WvWControlObjectMenuElement.POSSESSION_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.LV2_SUMMON_CRYSTAL:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2:
                 m_PriceLabel.text = objectMenuInfo.info.lv2_summon_crystal_stock + WvWControlObjectMenuElement.NEED_DEFENCE + data.summon_need_cost + WvWControlObjectMenuElement.NEED_CRISTAL;
                 break;
-            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CHARGE_CRYSTAL:
+            case (int)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CHARGE:
                 // Remaining charge is charge_interval minus the held crystals. For example, an
                 // interval of 100 with 30 held shows 70. When the held crystals reach or pass the
                 // interval, the label stays empty.

@@ -96,7 +96,7 @@ public class WvWObjectConsoleConfirmWindow : UiPanelControl
     /// <param name="pay_cristal">消費クリスタル</param>
     public static WvWObjectConsoleConfirmWindow Create(System.Action<bool> result, WvWControlObjectMenuElement data,int pay_cristal)
     {
-        WvWObjectConsoleConfirmWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResourcePathDefine.UI_PATH + "WorldWide/WvWObject/ConsoleConfirmWindow").GetComponent<WvWObjectConsoleConfirmWindow>();
+        WvWObjectConsoleConfirmWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "WorldWide/WvWObject/ConsoleConfirmWindow").GetComponent<WvWObjectConsoleConfirmWindow>();
         component.SetData(data,pay_cristal);
         // result must be set to a non-null action, because a click or the back key invokes it
         // directly.
@@ -181,16 +181,16 @@ public class WvWObjectConsoleConfirmWindow : UiPanelControl
     {
         var name = component.name;
 
-        // Clicks are matched by DATA_INDEX plus the button object's name. If a button is renamed
-        // in the prefab, it no longer matches and the click does nothing.
-        if (name == ScrollBarBase.DATA_INDEX + m_YesButtonLabel.transform.parent.name)
+        // Clicks are matched by the button object's name. If a button is renamed in the prefab, it
+        // no longer matches and the click does nothing.
+        if (name == m_YesButtonLabel.transform.parent.name)
         {
             // The callback runs before Delete, so the caller gets the choice while the window
             // still exists.
             m_Result(true);
             Delete();
         }
-        else if(name == ScrollBarBase.DATA_INDEX + m_NoButtonLabel.transform.parent.name)
+        else if(name == m_NoButtonLabel.transform.parent.name)
         {
             m_Result(false);
             Delete();

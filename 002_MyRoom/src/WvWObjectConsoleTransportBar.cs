@@ -26,7 +26,7 @@ public class WvWObjectConsoleTransportBar : ScrollBarBase
 
     public static string ResPath
     {
-        get { return ResourcePathDefine.UI_PATH + "WorldWide/WvWObject/ConsoleWvWTransportBar"; }
+        get { return "WorldWide/WvWObject/ConsoleWvWTransportBar"; }
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 	/// </summary>
 	public static WvWObjectConsoleWindow Create(int id)
 	{
-		var prefab = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UIPrefabPath.WVW_OBJECT_CONSOLE_WINDOW);
+		var prefab = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "WorldWide/WvWObject/ConsoleWvWWindow");
 		var ret = prefab.GetComponent<WvWObjectConsoleWindow>();
 		ret.m_Id = id;
 		return ret;
@@ -475,7 +475,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 			var type = (WvWControlObjectMenuElement.CONTROL_MENU_TYPE) m_SelectSkillBar.Data.type;
 			switch (type)
 			{
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.RESTORE_HEALTH://HP回復
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL://HP回復
 				{
 					//確認ダイアログ
 					var confirmResult = false;
@@ -528,7 +528,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADDMHP://移設増強
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_MHP://移設増強
 				{
 					//確認ダイアログ
 					var confirmResult = false;
@@ -570,7 +570,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									StringTable.GetStringTable(StringTable.TableData.LIMIT_OVER_MSG), true);
 							}
 								break;
-							case ServerApiResult.WVW_STOCK_FULL:
+							case ServerApiResult.GAMEAPIRESULT_WVW_SUMMON_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
@@ -607,9 +607,9 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV1://防守行動
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV2:
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV3:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV1://防守行動
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV2:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV3:
 				{
 					//確認ダイアログ
 					var confirmResult = false;
@@ -669,7 +669,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									StringTable.GetStringTable(StringTable.TableData.LIMIT_OVER_MSG), true);
 							}
 								break;
-							case ServerApiResult.WVW_STOCK_FULL:
+							case ServerApiResult.GAMEAPIRESULT_WVW_SUMMON_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
@@ -782,9 +782,9 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV1://召喚
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV2:
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV3:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1://召喚
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
 				{
 					//確認ダイアログ
 					var confirmResult = false;
@@ -835,7 +835,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									, true);
 							}
 								break;
-							case ServerApiResult.WVW_STOCK_FULL:
+							case ServerApiResult.GAMEAPIRESULT_WVW_SUMMON_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
@@ -956,9 +956,9 @@ public class WvWObjectConsoleWindow : UiPanelControl
 						StringTable.GetStringTable(StringTable.TableData.MOVE_MENU);
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV1:
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV2:
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV3:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
 				{
 					m_OKButtonLabel.text =
 						StringTable.GetStringTable(StringTable.TableData.SUMMON_MENU);
@@ -974,7 +974,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 			switch (type)
 			{
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.RESTORE_HEALTH://HP回復
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL://HP回復
 				{
 					// The cap is the smaller of the crystals held and the missing HP. For example,
 					// mhp 1000, hp 940 and 20 crystals give a maximum of 20. A full HP bar gives
@@ -993,7 +993,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADDMHP://移設増強
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_MHP://移設増強
 				{
 					m_CristalCountInput.gameObject.SetActive(true);
 					m_CristalCountInput.MinCnt = 1;
@@ -1029,7 +1029,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV1://初級防守行動
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV1://初級防守行動
 				{
 					// The cap is the remaining cost to fill this level's stock, limited by the
 					// crystals held. A filled stock gives 0 and disables OK.
@@ -1047,7 +1047,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV2://中級防守行動
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV2://中級防守行動
 				{
 					needPower_2Count = m_SelectSkillBar.Data.add_defmdef_need_cost - m_ObjectMenuInfo.info.lv2_add_defmdef_stock;
 					m_CristalCountInput.gameObject.SetActive(true);
@@ -1063,7 +1063,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.DEFENSE_LV3://上級防守行動
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.ADD_DEF_MDEF_LV3://上級防守行動
 				{
 					needPower_3Count = m_SelectSkillBar.Data.add_defmdef_need_cost - m_ObjectMenuInfo.info.lv3_add_defmdef_stock;
 					m_CristalCountInput.gameObject.SetActive(true);
@@ -1087,7 +1087,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					OKButton_SetEnable(true);
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV1:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1:
 				{
 					// The summon levels use the same cap rule as defense, with their own stocks.
 					needSummonCrystalCount_1Count = m_SelectSkillBar.Data.summon_need_cost - m_ObjectMenuInfo.info.lv1_summon_crystal_stock;
@@ -1104,7 +1104,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV2:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2:
 				{
 					needSummonCrystalCount_2Count = m_SelectSkillBar.Data.summon_need_cost - m_ObjectMenuInfo.info.lv2_summon_crystal_stock;
 					m_CristalCountInput.gameObject.SetActive(true);
@@ -1120,7 +1120,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					}
 				}
 					break;
-				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SUMMON_LV3:
+				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
 				{
 					needSummonCrystalCount_3Count = m_SelectSkillBar.Data.summon_need_cost - m_ObjectMenuInfo.info.lv3_summon_crystal_stock;
 					m_CristalCountInput.gameObject.SetActive(true);
