@@ -37,9 +37,11 @@ public class WvWObjectData
 			element.pos = dis.readInt();
 			element.addAttr = dis.readInt();
 			element.isInstallationWeapon = dis.readBool();
-			element.mobNos = dis.readInt();
+			element.mobNos = new int[] { dis.readInt(), dis.readInt() };
 			element.rot = dis.readFloat();
 			element.passFlg = dis.readBool();
+			element.fieldNo = dis.readInt();
+			element.isObelisk = dis.readBool();
 		}
 		return true;
 	}
@@ -51,6 +53,14 @@ public class WvWObjectData
 			return null;
 		}
 		return Array.Find(elements, element => element.id == id);
+	}
+
+	/// <summary>
+	/// The obelisk standing on the field; null when the field has none.
+	/// </summary>
+	public WvWObjectElement FindObeliskByFieldID(int fieldNo)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.isObelisk && element.fieldNo == fieldNo);
 	}
 
 	/// <summary>

@@ -47,6 +47,7 @@ public class WvWWeaponData
 			element.rotateYUpperLimit = dis.readFloat();
 			element.boardingEmotionID = dis.readInt();
 			element.weaponSkillTableId = dis.readInt();
+			element.mob_nos = new int[] { dis.readInt(), dis.readInt(), dis.readInt() };
 		}
 		return true;
 	}

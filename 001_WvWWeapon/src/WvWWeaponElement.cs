@@ -17,4 +17,13 @@ public class WvWWeaponElement
 	public float rotateYUpperLimit;
 	public int boardingEmotionID;
 	public int weaponSkillTableId;
+	/// <summary>Monster of the built weapon for the RED, BLUE and gamma teams, in that order.</summary>
+	public int[] mob_nos = new int[0];
+
+	/// <summary>The weapon's monster for the team (a GameConstants.TeamType); 0 for a team with none.</summary>
+	public int GetMobNo(int team)
+	{
+		int index = team - (int)GameConstants.TeamType.RED;
+		return (index >= 0 && index < mob_nos.Length) ? mob_nos[index] : 0;
+	}
 }
