@@ -324,6 +324,13 @@ public static class GameConstants
 	/// <summary>書式: {0} キャラ・場所の情報, {1} クエスト ID.</summary>
 	public const string PREFS_KEY_TRANSFER = "QuestTransferUsed_{0}_{1}";
 	public const string PREFS_KEY_RETURN = "QuestReturnUsed_{0}_{1}";
+	/// <summary>Names in the constant table read by the quest and tutorial screens.</summary>
+	public const string QUEST_ACCEPT_MAX = "QuestAcceptMax";
+	public const string QUEST_OPEN_ITEM = "QuestOpenItem";
+	public const string TUTORIAL_AFTER_FIELD = "TutorialAfterField";
+	/// <summary>Prefabs of the quest list and the quest finish dialog, under the UI root.</summary>
+	public const string QUEST_LIST_WINDOW = "QuestListMenu";
+	public const string QUEST_FINISH_DIALOG_PATH = "QuestFinishMenu";
 
 	/// <summary>報告できるクエストの印のキー.</summary>
 	public static string GetPrefsKey_ReportableQuest(long charaNo, long questId)

@@ -638,28 +638,19 @@ public class QuestConfirmMenu : UiPanelControl
 				case ServerApiResult.GAMEAPIRESULT_MAXNUM_ACCEPT_QUEST:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ACCEPT_LIMIT);
 					break;
-				case ServerApiResult.QUEST_NOT_FOUND:
-					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_NOT_FOUND);
-					break;
-				case ServerApiResult.QUEST_NOT_ACCEPTED:
-					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_NOT_ACCEPTED);
-					break;
-				case ServerApiResult.QUEST_OUT_OF_PERIOD:
-					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_OUT_OF_PERIOD);
-					break;
 				case ServerApiResult.GAMEAPIRESULT_ALREADY_CLEAR_QUEST:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ALREADY_CLEARED);
 					break;
-				case ServerApiResult.QUEST_CONDITION_NOT_MET:
+				case ServerApiResult.GAMEAPIRESULT_NOT_CLEAR_TRIGGER:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_CONDITION_NOT_MET);
 					break;
-				case ServerApiResult.QUEST_ITEM_SHORTAGE:
+				case ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_ITEM_SHORTAGE);
 					break;
-				case ServerApiResult.QUEST_BAG_FULL:
+				case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_BAG_FULL);
 					break;
-				case ServerApiResult.QUEST_EQUIP_FULL:
+				case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 					message = StringTable.GetStringTable(StringTable.TableData.SC_QUEST_ORDER_ERROR_EQUIP_FULL);
 					break;
 			}

@@ -25,9 +25,9 @@ public partial class QuestDetailMenu : UiPanelControl
         // move is requested.
         if (destinationMapId == NetManager.inst.channelFieldNo)
         {
-            string okTitle = StringValueAssetLoader.Instance["quest.transfer"];
-            string okMessage = StringValueAssetLoader.Instance["quest.transfer_board"];
-            string okButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
+            string okTitle = StringTable.StringTableGetValue("quest.transfer");
+            string okMessage = StringTable.StringTableGetValue("quest.transfer_board");
+            string okButton = StringTable.StringTableGetValue("dialog.dialog_close");
             // Closing the notice only hides this panel again; the quest list is not reopened on
             // this path.
             OpenOkDialog(okTitle, okMessage, okButton, delegate 
@@ -37,10 +37,10 @@ public partial class QuestDetailMenu : UiPanelControl
         }
         else
         {
-            string yesNoTitle = StringValueAssetLoader.Instance["quest.transfer"];
-            string yesNoMessage = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
-            string yesButton = StringValueAssetLoader.Instance["button.next"];
-            string noButton = StringValueAssetLoader.Instance["button.return"];
+            string yesNoTitle = StringTable.StringTableGetValue("quest.transfer");
+            string yesNoMessage = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
+            string yesButton = StringTable.StringTableGetValue("button.next");
+            string noButton = StringTable.StringTableGetValue("button.return");
             // Yes hides both menus and moves to the destination; No reopens this panel and the
             // quest list.
             OpenYesNoDialog(yesNoTitle, yesNoMessage, yesButton, noButton, delegate (bool isYes)
@@ -66,23 +66,23 @@ public partial class QuestDetailMenu : UiPanelControl
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.returnMap;
         FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
-        string title = StringValueAssetLoader.Instance["quest.transfer"];
+        string title = StringTable.StringTableGetValue("quest.transfer");
         if (fieldElement == null)
         {
             return;
         }
-        string message = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
-        string yesButton = StringValueAssetLoader.Instance["button.next"];
-        string noButton = StringValueAssetLoader.Instance["button.return"];
+        string message = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
+        string yesButton = StringTable.StringTableGetValue("button.next");
+        string noButton = StringTable.StringTableGetValue("button.return");
         // Return takes two confirmations: after Yes, a second OK dialog opens, and the move is
         // sent only when that dialog closes.
         OpenYesNoDialog(title, message, yesButton, noButton, (bool isYes) =>
         {
             if (isYes)
             {
-                var okTitle = StringValueAssetLoader.Instance["quest.transfer"];
-                var okMessage = StringValueAssetLoader.Instance["quest.go_back_board"];
-                var okButton = StringValueAssetLoader.Instance["name.okmessage17"];
+                var okTitle = StringTable.StringTableGetValue("quest.transfer");
+                var okMessage = StringTable.StringTableGetValue("quest.go_back_board");
+                var okButton = StringTable.StringTableGetValue("name.okmessage17");
                 OpenOkDialog(okTitle, okMessage, okButton, () =>
                 {
                     NetManager.inst.MoveField(destinationMapId);                    
@@ -106,8 +106,8 @@ public partial class QuestDetailMenu : UiPanelControl
         }
 
         QuestListMenu.instance.WindowOFF();
-        string okTitle = StringValueAssetLoader.Instance["quest.participate"];
-        string okMessage = StringValueAssetLoader.Instance["quest.participate_board"];
+        string okTitle = StringTable.StringTableGetValue("quest.participate");
+        string okMessage = StringTable.StringTableGetValue("quest.participate_board");
         OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
         {
             if (isYes)
@@ -142,10 +142,10 @@ public partial class QuestDetailMenu : UiPanelControl
         gameObject.SetActive(false);
         QuestListMenu.instance.gameObject.SetActive(false);
 
-        var okTitle = StringValueAssetLoader.Instance["quest.report_transfer"];
-        var okMessage = StringValueAssetLoader.Instance["quest.report_transfer_board"];
-        var yesText = StringValueAssetLoader.Instance["button.next"];
-        var noText = StringValueAssetLoader.Instance["button.return"];
+        var okTitle = StringTable.StringTableGetValue("quest.report_transfer");
+        var okMessage = StringTable.StringTableGetValue("quest.report_transfer_board");
+        var yesText = StringTable.StringTableGetValue("button.next");
+        var noText = StringTable.StringTableGetValue("button.return");
 
         OpenYesNoDialog(okTitle, okMessage, yesText, noText, (bool isYes) =>
         {
@@ -162,11 +162,11 @@ public partial class QuestDetailMenu : UiPanelControl
                         // the move, so the list already reflects the report.
                         QuestUtil.AddTransferReturnUsedFlags(reportedField.fieldno);
                         QuestListMenu.instance.UpdateReportTransferEnableButton();
-                        var reportedTitle = StringValueAssetLoader.Instance["quest.stump_reported"];
+                        var reportedTitle = StringTable.StringTableGetValue("quest.stump_reported");
                         // This text uses a "{fieldname}" placeholder filled by Replace, not a
                         // string.Format index like the other transfer messages.
-                        var reportedMessage = StringValueAssetLoader.Instance["quest.stump_report_reserved"].Replace("{fieldname}", reportedField.field_jname);
-                        var reportedButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
+                        var reportedMessage = StringTable.StringTableGetValue("quest.stump_report_reserved").Replace("{fieldname}", reportedField.field_jname);
+                        var reportedButton = StringTable.StringTableGetValue("dialog.dialog_close");
                         OpenOkDialog(reportedTitle, reportedMessage, reportedButton, () =>
                         {
                             NetManager.inst.MoveField(reportedField.fieldno);
@@ -183,8 +183,8 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             WindowOFF();
             QuestListMenu.instance.WindowOFF();
-            var okTitle = StringValueAssetLoader.Instance["quest.long_purchase"];
-            var okMessage = StringValueAssetLoader.Instance["quest.long_purchase_long"];
+            var okTitle = StringTable.StringTableGetValue("quest.long_purchase");
+            var okMessage = StringTable.StringTableGetValue("quest.long_purchase_long");
             OpenOkDialog(okTitle, okMessage, () => 
             {
                 // If either shop ignore setting is on, closing the dialog does nothing more, and
@@ -203,7 +203,7 @@ public partial class QuestDetailMenu : UiPanelControl
                         {
                             ReturnRecoverWindow();
                         }
-                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringValueAssetLoader.Instance["quest.long_purchase"]);
+                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.StringTableGetValue("quest.long_purchase"));
                 }
             });
         }
@@ -244,8 +244,8 @@ public partial class QuestDetailMenu : UiPanelControl
                 return;
             }
 
-            string okTitle = StringValueAssetLoader.Instance["quest.valliant"];
-            string okMessage = StringValueAssetLoader.Instance["quest.valliant_board"];
+            string okTitle = StringTable.StringTableGetValue("quest.valliant");
+            string okMessage = StringTable.StringTableGetValue("quest.valliant_board");
             OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
             {
                 if (isYes)
@@ -300,7 +300,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 WindowON();
                 QuestListMenu.instance.WindowON();
             }
-        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringValueAssetLoader.Instance["QuestDetailMenu.open_play"] );
+        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringTable.StringTableGetValue("QuestDetailMenu.open_play") );
     }
 
     private IEnumerator OnClickViewProgress()
@@ -389,8 +389,8 @@ public partial class QuestDetailMenu : UiPanelControl
             if (info.Value.users.Count < info.Value.desired_number_of_participants)
             {
                 OpenOkDialog(
-                    StringValueAssetLoader.Instance["pvp.recruitment"],
-                    StringValueAssetLoader.Instance["pvp.recruit_board"],
+                    StringTable.StringTableGetValue("pvp.recruitment"),
+                    StringTable.StringTableGetValue("pvp.recruit_board"),
                     () =>
                     {
                         res(true);
@@ -463,10 +463,10 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestGraidLimitMapMatchDialog OpenQuestGraidLimitMapMatchDialog()
     {
-        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant_reach_count"];
-        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_reach_count_board"];
-        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_reach_count"];
-        string matchDialogConfirmButton = StringValueAssetLoader.Instance["quest.valliant_reach_count_result"];
+        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant_reach_count");
+        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_reach_count_board");
+        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_reach_count");
+        string matchDialogConfirmButton = StringTable.StringTableGetValue("quest.valliant_reach_count_result");
 
         // The callback delegate is created once and cached, so every match dialog gets the same
         // instance.
@@ -479,9 +479,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
     {
-        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant"];
-        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_board"];
-        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_enter"];
+        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant");
+        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_board");
+        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_enter");
         return QuestGraidLimitMapEnterDialog.Create(onCloseCallback, matchDialogTitle, matchDialogText, matchDialogButton);
     }
 

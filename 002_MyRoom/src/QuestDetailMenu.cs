@@ -191,39 +191,39 @@ public partial class QuestDetailMenu : UiPanelControl
         AddRedirectComponentToChild(m_guerrillaQuestObjectParent);
 
         // no order
-        m_noOrderCancelLabel.text = StringMaster.GetString(StringTable.TableData.BtnCancel);
-        m_noOrderOKLabel.text = StringMaster.GetString(StringTable.TableData.BtnOrder);
+        m_noOrderCancelLabel.text = StringTable.GetString(StringTable.TableData.BtnCancel);
+        m_noOrderOKLabel.text = StringTable.GetString(StringTable.TableData.BtnOrder);
 
         // accept order
-        m_accOdrCancelLabel.text = StringMaster.GetString(StringTable.TableData.BtnCancel);
-        m_accOdrFinishLabel.text = StringMaster.GetString(StringTable.TableData.CommonExec);
-        m_accOdrSuspendLabel.text = StringMaster.GetString(StringTable.TableData.BtnSuspend);
-        m_accOdrEnterLabel.text = StringMaster.GetString(StringTable.TableData.BtnEntrance);
-        m_accOdrDeliverLabel.text = StringMaster.GetString(StringTable.TableData.QuestStartDelivery);
-        m_accOdrOpenQuestLabel.text = StringMaster.GetString(StringTable.TableData.QuestStartOrder);
-        m_accOdrViewProgressLabel.text = StringMaster.GetString(StringTable.TableData.BtnClearSearch);
-        m_accOdrQuestTransferLabel.text = StringMaster.GetString(StringTable.TableData.QuestDeliveryTransfer);
-        m_accOdrQuestReturnLabel.text = StringMaster.GetString(StringTable.TableData.QuestDeliveryReturn);
-        m_accOdrNpcLabel.text = StringMaster.GetString(StringTable.TableData.QuestCollectionArea);
-        m_ReportTransferButtonLabel.text = StringMaster.GetString(StringTable.TableData.CommonExec);
+        m_accOdrCancelLabel.text = StringTable.GetString(StringTable.TableData.BtnCancel);
+        m_accOdrFinishLabel.text = StringTable.GetString(StringTable.TableData.CommonExec);
+        m_accOdrSuspendLabel.text = StringTable.GetString(StringTable.TableData.BtnSuspend);
+        m_accOdrEnterLabel.text = StringTable.GetString(StringTable.TableData.BtnEntrance);
+        m_accOdrDeliverLabel.text = StringTable.GetString(StringTable.TableData.QuestStartDelivery);
+        m_accOdrOpenQuestLabel.text = StringTable.GetString(StringTable.TableData.QuestStartOrder);
+        m_accOdrViewProgressLabel.text = StringTable.GetString(StringTable.TableData.BtnClearSearch);
+        m_accOdrQuestTransferLabel.text = StringTable.GetString(StringTable.TableData.QuestDeliveryTransfer);
+        m_accOdrQuestReturnLabel.text = StringTable.GetString(StringTable.TableData.QuestDeliveryReturn);
+        m_accOdrNpcLabel.text = StringTable.GetString(StringTable.TableData.QuestCollectionArea);
+        m_ReportTransferButtonLabel.text = StringTable.GetString(StringTable.TableData.CommonExec);
 
         // clear order
-        m_clrOdrCancelLabel.text = StringMaster.GetString(StringTable.TableData.BtnCancel);
+        m_clrOdrCancelLabel.text = StringTable.GetString(StringTable.TableData.BtnCancel);
 
         // map quest
-        m_mapQuestJoinLabel.text = StringMaster.GetString(StringTable.TableData.QuestJoinButton);
-        m_mapQuestCancelLabel.text = StringMaster.GetString(StringTable.TableData.CommonCancel01);
+        m_mapQuestJoinLabel.text = StringTable.GetString(StringTable.TableData.QuestJoinButton);
+        m_mapQuestCancelLabel.text = StringTable.GetString(StringTable.TableData.CommonCancel01);
 
         // world quest
-        m_worldQuestDeliverLabel.text = StringMaster.GetString(StringTable.TableData.QuestStartDelivery);
-        m_worldQuestCancelLabel.text = StringMaster.GetString(StringTable.TableData.CommonCancel01);
-        m_worldQuestFinishLabel.text = StringMaster.GetString(StringTable.TableData.CommonExec);
+        m_worldQuestDeliverLabel.text = StringTable.GetString(StringTable.TableData.QuestStartDelivery);
+        m_worldQuestCancelLabel.text = StringTable.GetString(StringTable.TableData.CommonCancel01);
+        m_worldQuestFinishLabel.text = StringTable.GetString(StringTable.TableData.CommonExec);
 
         // guerrilla
         m_guerrillaQuestDpEnterLabel.text = "";
-        m_guerrillaQuestDpRecoverLabel.text = StringMaster.GetString(StringTable.TableData.BtnDepRecovery);
-        m_guerrillaQuestCancelLabel.text = StringMaster.GetString(StringTable.TableData.CommonCancel01);
-        m_guerrillaQuestFinishLabel.text = StringMaster.GetString(StringTable.TableData.CommonExec);
+        m_guerrillaQuestDpRecoverLabel.text = StringTable.GetString(StringTable.TableData.BtnDepRecovery);
+        m_guerrillaQuestCancelLabel.text = StringTable.GetString(StringTable.TableData.CommonCancel01);
+        m_guerrillaQuestFinishLabel.text = StringTable.GetString(StringTable.TableData.CommonExec);
 
         //=========================================================
         // pamameter
@@ -456,11 +456,11 @@ public partial class QuestDetailMenu : UiPanelControl
         yield return true; 
         // Only the first room is read; with no rooms the count falls back to 0 instead of indexing
         // an empty list.
-        m_guerrillaQuestDpInfoLabel.text = string.Format(StringMaster.GetString("WorldAttackBeing"), m_roomInfo.Value.result.Count > 0 ? m_roomInfo.Value.result[0].joindedPlayerNum : 0);
+        m_guerrillaQuestDpInfoLabel.text = string.Format(StringTable.StringTableGetValue("WorldAttackBeing"), m_roomInfo.Value.result.Count > 0 ? m_roomInfo.Value.result[0].joindedPlayerNum : 0);
 
         // 部屋情報の取得
         yield return true; 
-        m_guerrillaQuestDpInfoLabel.text = string.Format(StringMaster.GetString("WorldAttackBeing"),
+        m_guerrillaQuestDpInfoLabel.text = string.Format(StringTable.StringTableGetValue("WorldAttackBeing"),
             m_roomInfo.Value.result.Count > 0 ? m_roomInfo.Value.result[0].joindedPlayerNum : 0);
 
         // ボタンサインの差し替え
@@ -471,11 +471,11 @@ public partial class QuestDetailMenu : UiPanelControl
             // same object rather than showing another one.
             if (room.joindedPlayerNum >= room.capacity)
             {
-                m_guerrillaQuestDpInfoLabel.text = StringMaster.GetString("WorldAttackCrowded");
+                m_guerrillaQuestDpInfoLabel.text = StringTable.StringTableGetValue("WorldAttackCrowded");
                 
                 var button = m_guerrillaEnterButtonObj;
                 button.GetComponentInChildren<UILabel>().lineSpacing = 40;
-                button.GetComponentInChildren<UILabel>().text = StringMaster.GetString("PvpWorldRoomTopLook");
+                button.GetComponentInChildren<UILabel>().text = StringTable.StringTableGetValue("PvpWorldRoomTopLook");
                 // The guard keeps repeated fetches from stacking more than one collider, and with
                 // it more than one pressed handler, on the same button.
                 if (button.GetComponent<ButtonNotifyCollider>()==null)

@@ -21,7 +21,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         // its item is missing from the item data.
         if (_questElement != null)
         {
-            if (_questElement.isTrigItemQuest())
+            if (_questElement.trig_item_id > 0)
             {
                 item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_questElement.trig_item_id);
 
@@ -71,9 +71,9 @@ public sealed partial class QuestUtil : QuestUtilBase
             return progress;
         }
 
-        if (_questElement.isWorldQuest() ||
-            _questElement.isGuildRaidQuest() ||
-            _questElement.isGuildRaidBossQuest())
+        if (_questElement.isWorldQuest ||
+            _questElement.isGuerrillaRaidQuest ||
+            _questElement.isWorldBossQuest)
         {
             if (_acceptQuestInfo.HasValue)
             {
@@ -92,8 +92,8 @@ public sealed partial class QuestUtil : QuestUtilBase
             return Mathf.Clamp(progress, 0, 100);
         }
 
-        if (_questElement.isWorldItemQuest() ||
-            _questElement.isGuildRaidItemQuest())
+        if (_questElement.isWorldMultiQuest ||
+            _questElement.isEventColQuest)
         {
             // World and guild raid item quests read the shared totals from the accepted quest
             // info, not the player's bag. Without accept info, every count is 0.
@@ -133,7 +133,7 @@ public sealed partial class QuestUtil : QuestUtilBase
         // クエスト進行度を算出する
         GetSubdueProgress( _questElement, _acceptQuestInfo, ref subdueCnt, ref maxCnt );
         GetCollectProgress( _questElement, ref _bag, _eqinfo, ref subdueCnt, ref maxCnt);
-        if (_questElement.isAchieveQuest())
+        if (_questElement.isAchieveKind)
         {
             GetAchieveProgress( _questElement, ref achieveList, ref subdueCnt, ref maxCnt);
         }
@@ -272,16 +272,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         if (_questElement != null)
         {
-            // Either an item collect or an equip collect quest counts as a collect quest. A null
+            // A quest of the collect kind (items or equipment) counts as a collect quest. A null
             // quest gives false.
-            if (_questElement.isItemCollectQuest())
-            {
-                returnVal = true;
-            }
-            else
-            {
-                returnVal = _questElement.isEquipCollectQuest();
-            }
+            returnVal = _questElement.isCollectKind;
         }
 
         return returnVal;

@@ -21,16 +21,16 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// with no back marker.
 		if (charaName != string.Empty || CommonUtil.GetItemTypeEnhanced(_uniqueInfo.BagItem))
 		{
-			name += StringMaster.GetString("LimitEquipFrontName");
+			name += StringTable.StringTableGetValue("LimitEquipFrontName");
 		}
 
 		//　武器強化
-		if (ItemElement.GetItemSort(_itemElement) == Def.ITEMSORT.WEAPON_EQUIP)
+		if (_itemElement.isWeapon)
 		{
 			//　武器種の補正があるかどうか
 			if (_uniqueInfo.BagItem.uneven_reduce != 1)
 			{
-				weaponTypeInfo = GetWeaponTypeElement(GlobalResources.GLOBAL_RESOURCES.wepTypeData, _uniqueInfo.BagItem.uneven_reduce);
+				weaponTypeInfo = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(_uniqueInfo.BagItem.uneven_reduce);
 				if (weaponTypeInfo != null)
 				{
 					equipEnhanceStr = weaponTypeInfo.name;
@@ -41,23 +41,23 @@ public sealed partial class QuestUtil : QuestUtilBase
 				}
 			}
 
-			name += string.Format(StringMaster.GetString("ItemListEquipStrong"),
+			name += string.Format(StringTable.StringTableGetValue("ItemListEquipStrong"),
 				_itemElement.jpName,
 				equipEnhanceStr,
 				_uniqueInfo.BagItemInfo.weoinResPacket.inUpgradeCount);
 		}
 		//　装備製錬
-		else if (ItemElement.GetItemSort(_itemElement) == Def.ITEMSORT.AVATAR_EQUIP)
+		else if (_itemElement.isArmor)
 		{
-			// Cards and costumes have no refine level, so only the plain name is shown.
-			if (CommonUtil.GetIsCardCategory(_itemElement) || CommonUtil.GetIsCostumeCategory(_itemElement))
+			// Armour that cannot be upgraded has no refine level, so only the plain name is shown.
+			if (!_itemElement.isUpgradePossibleEquipType)
 			{
 				name += _itemElement.jpName;
 			}
 			else
 			{
 				//　装備練成レベル表示
-				name = string.Concat(name, _itemElement.jpName, StringMaster.GetString("AvatorEquipName"), _uniqueInfo.BagItemInfo.clothResPacket.inUpgradeCount);
+				name = string.Concat(name, _itemElement.jpName, StringTable.StringTableGetValue("AvatorEquipName"), _uniqueInfo.BagItemInfo.clothResPacket.inUpgradeCount);
 			}
 		}
 		else
@@ -68,7 +68,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		//　キャラクター名表示
 		if (charaName != string.Empty)
 		{
-			name += StringMaster.GetString("LimitEquipBackName");
+			name += StringTable.StringTableGetValue("LimitEquipBackName");
 		}
 		return name;
 	}
@@ -79,12 +79,12 @@ public sealed partial class QuestUtil : QuestUtilBase
 		string retStr = string.Empty;
 
 		// 装備品以外
-		if (ItemElement.GetItemSort(_itemElement) != Def.ITEMSORT.AVATAR_EQUIP &&
-			ItemElement.GetItemSort(_itemElement) != Def.ITEMSORT.WEAPON_EQUIP)
+		if (!_itemElement.isArmor &&
+			!_itemElement.isWeapon)
 		{
 			if (_targetItem != null)
 			{
-				retStr = string.Format(StringMaster.GetString("ItemMaterialListNeedCount"), _targetItem.num);
+				retStr = string.Format(StringTable.StringTableGetValue("ItemMaterialListNeedCount"), _targetItem.num);
 			}
 		}
 		else
@@ -96,7 +96,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 	public static string ConvertWorldTargetItemEffect(QuestUtilInfo.FinishItemMultiSlotInfo.BagUniqueInfo _uniqueInfo,int _selectCount)
 	{
 		string retStr = string.Empty;
-		retStr = string.Format(StringMaster.GetString("ItemMaterialListNeedCount"), _selectCount);
+		retStr = string.Format(StringTable.StringTableGetValue("ItemMaterialListNeedCount"), _selectCount);
 		return retStr;
 	}
 
@@ -106,10 +106,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 		string retStr = string.Empty;
 
 		//　コモンカレンシーアイテム
-		if(ItemElement.GetItemSort(_itemElement) != Def.ITEMSORT.WEAPON_EQUIP && 
-			ItemElement.GetItemSort(_itemElement) != Def.ITEMSORT.AVATAR_EQUIP)
+		if(!_itemElement.isWeapon && 
+			!_itemElement.isArmor)
 		{
-			retStr = string.Format(StringMaster.GetString("ItemHavingCount"), _uniqueInfo.ItemCount);
+			retStr = string.Format(StringTable.StringTableGetValue("ItemHavingCount"), _uniqueInfo.ItemCount);
 		}
 		else //　装備品
 		{
@@ -125,9 +125,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 		//　残り個数
 		remainNum = GetWorldTargetItemRemainNum(_itemElement, _questElement, _acceptQuestInfo);
 
-		retStr += string.Format(StringMaster.GetString("WorldMaterialCountCompList"),
+		retStr += string.Format(StringTable.StringTableGetValue("WorldMaterialCountCompList"),
 			_uniqueInfo.ItemCount,
-			StringMaster.GetString("WorldMaterialCount"),
+			StringTable.StringTableGetValue("WorldMaterialCount"),
 			remainNum);
 
 		return retStr;
@@ -136,9 +136,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 	//　アイテムの詳細を表示
 	public static string ConvertTargetItemDetail( QuestUtilInfo.FinishItemMultiSlotInfo.BagUniqueInfo _uniqueInfo)
 	{
-		return string.Format(StringMaster.GetString("SystemMarks12"),
+		return string.Format(StringTable.StringTableGetValue("SystemMarks12"),
 			_uniqueInfo.descInfo.desc,
-			StringMaster.GetString("ItemBagDetailWindowDetailDescription"));
+			StringTable.StringTableGetValue("ItemBagDetailWindowDetailDescription"));
 	}
 
 	// バーのスプライトの色を変える
@@ -194,38 +194,16 @@ public sealed partial class QuestUtil : QuestUtilBase
 	// インスタンスマップに入る
 	public static IEnumerator EnterInstanceMap(long _room_uid)
 	{
-		MapLib mapLib = Resources.Load<MapLib>("MapInfo/" + BaseSceneManager.NextSceneName);
-		if(mapLib != null)
-		{
-			FieldMapTable.SetMapInfoID(mapLib.id);
-		}
-
-		MapManager2.Instance.OnPreLoadScene();
-		// The map must be entered before NextScene switches scenes. The map info ID is set first
-		// so the entry uses the map of the next scene.
-		yield return MapManager2.Instance.StartCoroutine("EnterMapCurrent", _room_uid);
-
-		BaseSceneManager.NextScene();
-
+		// The server moves the player into the reserved room; the field loads when its reply comes.
+		CommonApi.PvpEnterMap(_room_uid);
+		yield break;
 	}
 
 	// ワールドボスイベントインスタンスマップ入る
-	public static IEnumerator EnterInstanceWorldBossMap(long _room_uid)
+	public static IEnumerator EnterInstanceWorldBossMap(long _room_uid = 0L)
 	{
-		MapLib mapLib = Resources.Load<MapLib>("MapInfo/" + BaseSceneManager.NextSceneName);
-		if (mapLib != null)
-		{
-			FieldMapTable.SetMapInfoID(mapLib.id);
-		}
-
-		MapManager2.Instance.OnPreLoadScene();
-		yield return MapManager2.Instance.StartCoroutine("EnterMapCurrent", _room_uid);
-
-		BaseSceneManager.NextScene();
-
-		// Builds the encounter info from the map API result after the scene switch, so it reads
-		// the result left by the map entry.
-		QuestUtil.GenerateWorldBossEncountInfo(ApiManager.Instance.MapApiResult);
+		// A room uid of 0 enters the world boss room the server lists.
+		yield return EnterWorldBossQuest(_room_uid);
 	}
 
 	// 受注情報の取得
@@ -268,7 +246,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		bool ret = false;
 		List<int> itemIDs = new List<int>();
 		// ダンジョンPOINT修復アイテムの一覧をConstDataから取る
-		List<ConstElement> itemListData = HelperFunc.ToBase<List<ConstElement>>(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DUNGEON_POINT_REPAIR_ITEM));
+		List<ConstElement> itemListData = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
 		if (itemListData != null)
 		{
 			for (int i = 0; i < itemListData.Count; i++)
@@ -303,43 +281,18 @@ public sealed partial class QuestUtil : QuestUtilBase
 	//　次のバトルのステージのアイテム情報を確認する
 	public static IEnumerator UpdateBagItem()
 	{
-		nextStageImport = QuestUtilUpdateBagItemImport.eImport.NO_EXEC;
-		// Waits frame by frame until the event-time download finishes before reading the
-		// inventory.
-		while(EventTimeLimitManager.Instance.DownloadFlag)
-		{
-			yield return 0;
-		}
-		InventoryListResponsePacket.Bag[] inventory = PlayerItem.GetInventory();
-		if (inventory.Length > 0)
-		{
-			nextStageImport = QuestUtilUpdateBagItemImport.eImport.RUN;
-			// PlayerItem is only updated on status 200. On any other status the bag keeps its
-			// local contents.
-			yield return ApiManager.Instance.Request(new InventoryUpdateApi(inventory), apiResult =>
-			{
-				InventoryUpdateResponsePacket res = (InventoryUpdateResponsePacket)apiResult.ResponsePacket;
-				if (apiResult.StatusCode == 200)
-				{
-					PlayerItem.Update(inventory, res.possession);
-				}
-				nextStageImport = QuestUtilUpdateBagItemImport.eImport.END;
-			});
-		}
-		// This also runs after the request callback, so the state always ends as END. With an
-		// empty inventory no request is sent and the state goes straight to END.
-		nextStageImport = QuestUtilUpdateBagItemImport.eImport.END;
-		yield break;
+		// The quest menus read the bag that the open quest order menu holds, so that one is
+		// fetched again.
+		yield return UpdateBag();
 	}
 
 	//　次クエストへ進む時に王国やギルドにとぶポータルを生成するかのチェック
 	public static IEnumerator GraidNextQuestPortalExec(Action<bool> _dst,int quest_id)
 	{
-		// No portal while this quest's world boss is still alive (hp above 0). Otherwise the
+		// No portal while a world boss room of this quest is still being fought. Otherwise the
 		// callback gets true.
-		if (GameSaveData.instance.WorldBossEncountInfo != null &&
-			GameSaveData.instance.WorldBossEncountInfo.quest_id == quest_id &&
-			GameSaveData.instance.WorldBossEncountInfo.hp >0)
+		QuestElement quest = GlobalResources.GLOBAL_RESOURCES.questData.find(quest_id);
+		if (quest != null && quest.isWorldBossQuest && QuestWorldBossMapController.instance != null)
 		{
 			_dst(false);
 			yield break;
@@ -353,7 +306,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 	{
 		int retVal = 0;
 		// ダンジョン開放アイテム一覧をConstDataから取る
-		List<ConstElement> itemListData = HelperFunc.ToBase<List<ConstElement>>(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.QUEST_OPEN_ITEM));
+		List<ConstElement> itemListData = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.QUEST_OPEN_ITEM);
 		// The const list is not null-checked here. Returns the matching ID, or 0 when the quest's
 		// open item is not in the list.
 		foreach (ConstElement element in itemListData)

@@ -27,7 +27,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _monster = GlobalResources.GLOBAL_RESOURCES.monsterData.FindById(_info.target.id);
             if (_monster != null)
                 _result += "モンスター：" + _monster.monster_jname
-                    + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.BUTTON_DEFEAT) + "：" + _info.cnt.ToString()
+                    + "　" + StringTable.GetString(StringTable.TableData.BUTTON_DEFEAT) + "：" + _info.cnt.ToString()
                     + " / " + _info.target.num.ToString();
             ++_index;
         }
@@ -61,7 +61,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.target.id);
             if (_item != null)
                 _result += "アイテム：" + _item.jpName
-                    + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM) + "：" + _info.cnt.ToString()
+                    + "　" + StringTable.GetString(StringTable.TableData.QUEST_NUM) + "：" + _info.cnt.ToString()
                     + " / " + _info.target.num.ToString();
             ++_index;
         }
@@ -85,8 +85,8 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _info = _target[_index];
             var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.find(_info.target.id);
             if (_achivement != null)
-                _result += StringUtils.Format("実績：{0}　{1}", _achivement.name,
-                    CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_COMPLETE));
+                _result += string.Format("実績：{0}　{1}", _achivement.name,
+                    StringTable.GetString(StringTable.TableData.QUEST_COMPLETE));
             ++_index;
         }
         return _result;
@@ -114,7 +114,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
                 // The shown count is clamped to 0..required, so a world total of 150 against 100
                 // shows "100 / 100".
                 _result += "アイテム：" + _item.jpName
-                    + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM) + "："
+                    + "　" + StringTable.GetString(StringTable.TableData.QUEST_NUM) + "："
                     + Mathf.Clamp(_info.cnt, 0, _info.target.num).ToString()
                     + " / " + _info.target.num.ToString();
             }
@@ -134,15 +134,15 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _target = new[] { _questElement.targetMob1, _questElement.targetMob2, _questElement.targetMob3 };
         var _items = new[] { _questElement.targetItem1, _questElement.targetItem2, _questElement.targetItem3 };
         var _index = 0;
-        // When IsExistCollect is true, only the achievement lines are returned and the monster and
+        // For an achievement quest, only the achievement lines are returned and the monster and
         // item loops never run.
-        if (IsExistCollect(_questElement)) {
+        if (_questElement.isAchieveKind) {
             while (_index < _target.Length) {
                 var _info = _target[_index];
                 var _achivement = GlobalResources.GLOBAL_RESOURCES.achievementData.find(_info.id);
                 if (_achivement != null)
-                    _result += StringUtils.Format("実績：{0}　{1}", _achivement.name,
-                        CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_COMPLETE));
+                    _result += string.Format("実績：{0}　{1}", _achivement.name,
+                        StringTable.GetString(StringTable.TableData.QUEST_COMPLETE));
                 ++_index;
             }
             return _result;
@@ -153,7 +153,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _monster = GlobalResources.GLOBAL_RESOURCES.monsterData.FindById(_info.id);
             if (_monster != null)
                 _result += _monster.monster_jname +
-                           "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.BUTTON_DEFEAT) + "："
+                           "　" + StringTable.GetString(StringTable.TableData.BUTTON_DEFEAT) + "："
                            + _info.num.ToString()
                            + "/" + _info.num.ToString();
             ++_index;
@@ -165,7 +165,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.id);
             if (_item != null)
                 _result += "アイテム：" + _item.jpName
-                    + "　" + CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM) + "："
+                    + "　" + StringTable.GetString(StringTable.TableData.QUEST_NUM) + "："
                     + _info.num.ToString()
                     + " / " + _info.num.ToString();
             ++_index;
@@ -181,15 +181,15 @@ public sealed partial class QuestUtil : QuestUtilBase{
         if (_min > 0 || _max > 0) {
             if (_min == _max)
                 _result =
-                    StringUtils.Format("{0}" + RoutineCampaignUtil.GetEXPValue(_min, element) + "{1}\n",
-                        Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_EXP), "#1a9296"),
-                        Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                    string.Format("{0}" + RoutineCampaignUtil.GetEXPValue(_min, element) + "{1}\n",
+                        Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_EXP), "#1a9296"),
+                        Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
             else
-                _result = StringUtils.Format("{0}{1}{2}{3}\n",
-                    Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_EXP), "#1a9296")
+                _result = string.Format("{0}{1}{2}{3}\n",
+                    Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_EXP), "#1a9296")
                     , RoutineCampaignUtil.GetEXPValue(_min, _max, element)
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
         }
 
         return _result;
@@ -199,15 +199,15 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _result = string.Empty;
         if (_min > 0 || _max > 0) {
             if (_min == _max)
-                _result = StringUtils.Format("{0}" + RoutineCampaignUtil.GetJEXPValue(_min, element) + "{1} \n",
-                    Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_JEXP), "#1a9296")
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                _result = string.Format("{0}" + RoutineCampaignUtil.GetJEXPValue(_min, element) + "{1} \n",
+                    Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_JEXP), "#1a9296")
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
             else
-                _result = StringUtils.Format("{0}{1}{2}{3}\n",
-                    Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_JEXP), "#1a9296")
+                _result = string.Format("{0}{1}{2}{3}\n",
+                    Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_JEXP), "#1a9296")
                     , RoutineCampaignUtil.GetJEXPValue(_min, _max, element)
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
         }
 
         return _result;
@@ -217,15 +217,15 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _result = string.Empty;
         if (_min > 0 || _max > 0)
             if (_min == _max) {
-                _result = StringUtils.Format("{0}" + RoutineCampaignUtil.GetMoneyValue(_min, element, false) + "{1} \n",
-                    Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_ZENNY), "#1a9296")
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                _result = string.Format("{0}" + RoutineCampaignUtil.GetMoneyValue(_min, element, false) + "{1} \n",
+                    Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_ZENNY), "#1a9296")
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
             } else {
-                _result = StringUtils.Format("{0}{1}{2}{3} \n",
-                    Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_REWARD_ZENNY), "#1a9296")
+                _result = string.Format("{0}{1}{2}{3} \n",
+                    Colorize(StringTable.GetString(StringTable.TableData.DIVIDE_REWARD_ZENNY), "#1a9296")
                     , RoutineCampaignUtil.GetMoneyValue(_min, _max, element)
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
-                    , Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMAPOINTSUYO), "#d51b26")
+                    , Colorize(StringTable.GetString(StringTable.TableData.NUMANOTSUYO), "#d51b26"));
             }
 
         return _result;
@@ -244,10 +244,10 @@ public sealed partial class QuestUtil : QuestUtilBase{
             var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_info.id);
             if (_item != null)
                 _result += _info.rate >= 100.0f
-                    ? Utils.Colorize(_item.jpName,
-                        "#dc143c", CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM), _info.num) + "\n"
-                    : Utils.Colorize(_item.jpName
-                        , "#dc143c", StringUtils.Format("{0}({1}%)", CMD_WINDOW_BASE.GetString(StringTable.TableData.QUEST_NUM),
+                    ? Colorize(_item.jpName,
+                        "#dc143c", StringTable.GetString(StringTable.TableData.QUEST_NUM), _info.num) + "\n"
+                    : Colorize(_item.jpName
+                        , "#dc143c", string.Format("{0}({1}%)", StringTable.GetString(StringTable.TableData.QUEST_NUM),
                             _info.rate), _info.num) + "\n";
             ++_index;
         }
@@ -263,7 +263,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         // and IsFixedReward is false. The debug variants share this rule.
         if (_questElement.rewardShopCoin > 0 || _questElement.rewardGachaTicket > 0)
             if (!IsFixedReward(_questElement))
-                _result += CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_FIXED_REWARD_);
+                _result += StringTable.GetString(StringTable.TableData.DIVIDE_FIXED_REWARD_);
 
         _result += GetRewardCurrency(_questElement);
 
@@ -277,7 +277,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
 
         if (_questElement.rewardShopCoin > 0)
             _result +=
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.COIN) + "\n",
+                Colorize(StringTable.GetString(StringTable.TableData.COIN) + "\n",
                     "#dc143c", _questElement.rewardShopCoin);
         return _result;
     }
@@ -289,7 +289,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
 
         if (_questElement.rewardShopCoin > 0 || _questElement.rewardGachaTicket > 0)
             if (!IsFixedReward(_questElement))
-                _result += CMD_WINDOW_BASE.GetString(StringTable.TableData.DIVIDE_FIXED_REWARD_);
+                _result += StringTable.GetString(StringTable.TableData.DIVIDE_FIXED_REWARD_);
 
         _result += GetRewardGachaTicket(_questElement);
 
@@ -302,7 +302,7 @@ public sealed partial class QuestUtil : QuestUtilBase{
         if (_questElement == null) return _result;
         if (_questElement.rewardGachaTicket > 0)
             _result +=
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.GATYAKEN) + "\n",
+                Colorize(StringTable.GetString(StringTable.TableData.GATYAKEN) + "\n",
                     "#dc143c", _questElement.rewardGachaTicket);
         return _result;
     }
@@ -312,10 +312,10 @@ public sealed partial class QuestUtil : QuestUtilBase{
         // The colourised labels carry the {0} to {2} placeholders, and these are filled with exp,
         // jexp and money in that order after colouring.
         _result +=
-            StringUtils.Format(
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.EXP), "#1a9296", "{0}\n") +
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.EXP_JOB), "#1a9296", "{1}\n") +
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.ZENNY), "#1a9296", "{2}\n"),
+            string.Format(
+                Colorize(StringTable.GetString(StringTable.TableData.EXP), "#1a9296", "{0}\n") +
+                Colorize(StringTable.GetString(StringTable.TableData.EXP_JOB), "#1a9296", "{1}\n") +
+                Colorize(StringTable.GetString(StringTable.TableData.ZENNY), "#1a9296", "{2}\n"),
                 _reward.exp, _reward.jexp, _reward.money);
         return _result;
     }
@@ -325,12 +325,30 @@ public sealed partial class QuestUtil : QuestUtilBase{
         var _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(_reward.itemID);
         // The whole ranking line is left out when the reward item id has no item data.
         if (_item != null)
-            _result += StringUtils.Format(
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.RANK), "#1a9296", "{0}\n") +
-                Utils.Colorize("{1}", "#dc143c") +
-                Utils.Colorize(CMD_WINDOW_BASE.GetString(StringTable.TableData.NUM), "#1a9296", "{2}\n")
+            _result += string.Format(
+                Colorize(StringTable.GetString(StringTable.TableData.RANK), "#1a9296", "{0}\n") +
+                Colorize("{1}", "#dc143c") +
+                Colorize(StringTable.GetString(StringTable.TableData.NUM), "#1a9296", "{2}\n")
                 , _reward.rank, _item.jpName, _reward.num);
         return _result;
+    }
+
+    /// <summary>
+    /// Whether every exp, job exp and money reward is one value (min equal to max), so the reward
+    /// list has no ranges to set the fixed rewards apart from.
+    /// </summary>
+    private static bool IsFixedReward(QuestElement _questElement){
+        return _questElement.reward_min_exp == _questElement.reward_max_exp
+            && _questElement.reward_min_jexp == _questElement.reward_max_jexp
+            && _questElement.reward_min_money == _questElement.reward_max_money;
+    }
+
+    /// <summary>
+    /// Wraps text in an NGUI colour tag ("#1a9296" becomes "[1a9296]text[-]"), then appends the
+    /// remaining values uncoloured, e.g. a count after its coloured label.
+    /// </summary>
+    private static string Colorize(string _text, string _color, params object[] _after){
+        return "[" + _color.TrimStart('#') + "]" + _text + "[-]" + string.Concat(_after);
     }
 
     //------------------------------------------

@@ -4,6 +4,10 @@ using UnityEngine;
 
 public sealed partial class QuestUtil : QuestUtilBase
 {
+	// Time limit and start wait of a quest's own map room, in seconds.
+	private const int INSTANCE_MAP_TIME_LIMIT_SEC = 3600;
+	private const int INSTANCE_MAP_WAIT_SEC = 30;
+
 	public static IEnumerator CheckGuerrillaRaidQuest(int quest_id, Action<bool> _dst)
 	{
 		bool _ret = false;
@@ -13,12 +17,12 @@ public sealed partial class QuestUtil : QuestUtilBase
 			_dst(_ret);
 			yield break;
 		}
-		// API_ERROR_RELIEVE counts as accepted alongside API_OK, so the boss map is still created
-		// when the server answers with that code.
+		// An answer that the quest is already accepted counts as accepted alongside OK, so the boss
+		// map is still created when the server answers with that code.
 		yield return CommonApi.QuestAcceptStart(delegate(int _res)
 		{
 			ServerApiResult serverApiResult = (ServerApiResult)_res;
-			_ret = (serverApiResult == ServerApiResult.GAMEAPIRESULT_OK || serverApiResult == ServerApiResult.API_ERROR_RELIEVE);
+			_ret = (serverApiResult == ServerApiResult.GAMEAPIRESULT_OK || serverApiResult == ServerApiResult.GAMEAPIRESULT_ALREADY_ACCEPT_QUEST);
 		}, quest_id, true);
 		if (!_ret)
 		{
@@ -40,6 +44,53 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// entering later fails.
 		_dst(_ret);
 		yield return CommonUtilBase.StartCoroutine(QuestUtil.EnterInstanceWorldBossMap(0L));
+	}
+
+	/// <summary>
+	/// Makes the quest's own map room (special defeat kind, on special_defeat_field_no, open to
+	/// graid_capacity players or to one when no capacity is set) and, when the server makes it,
+	/// enters the room it lists. dst gets the make result either way.
+	/// </summary>
+	public static IEnumerator MakeInstanceMap(Action<ServerApiResult> dst, QuestElement _questElement)
+	{
+		ServerApiResult result = ServerApiResult.None;
+		CommonUtilBase.CreateConnectDialog();
+		yield return CommonApi.SpecialDefeatQuestMakeRoomStart(delegate(ServerApiResult _res, MapApiResult _map)
+		{
+			result = _res;
+		}, _questElement.special_defeat_field_no, Mathf.Max(1, _questElement.graid_capacity), INSTANCE_MAP_TIME_LIMIT_SEC, INSTANCE_MAP_WAIT_SEC, string.Empty, string.Empty, FieldVsRule.NORMAL, 0, _questElement.quest_id, 1, 999);
+		CommonUtilBase.DeleteConnectDialog();
+		dst(result);
+		if (result != ServerApiResult.GAMEAPIRESULT_OK)
+		{
+			yield break;
+		}
+		long room_uid = 0L;
+		CommonUtilBase.CreateConnectDialog();
+		yield return CommonApi.SpecialDefeatQuestListRoomStart(delegate(long _reserve_map_uid, PvpRoomInfo[] _infoS)
+		{
+			room_uid = _reserve_map_uid;
+		}, 0);
+		CommonUtilBase.DeleteConnectDialog();
+		yield return EnterInstanceMap(room_uid);
+	}
+
+	/// <summary>
+	/// Makes the world boss room of the quest on its map, open to graid_capacity players; dst gets
+	/// the server and map results. Entering is left to the caller (EnterInstanceWorldBossMap).
+	/// </summary>
+	public static IEnumerator MakeInstanceWorldBossMap(Action<ServerApiResult, MapApiResult> dst, QuestElement _questElement)
+	{
+		ServerApiResult result = ServerApiResult.None;
+		MapApiResult map = MapApiResult.Success;
+		CommonUtilBase.CreateConnectDialog();
+		yield return CommonApi.WorldBossQuestMakeRoomStart(delegate(ServerApiResult _res, MapApiResult _map)
+		{
+			result = _res;
+			map = _map;
+		}, _questElement.defeat_field_no, Mathf.Max(1, _questElement.graid_capacity), INSTANCE_MAP_TIME_LIMIT_SEC, INSTANCE_MAP_WAIT_SEC, string.Empty, string.Empty, FieldVsRule.NORMAL, 0, _questElement.quest_id, Mathf.Max(1, _questElement.graid_min_lv), _questElement.graid_max_lv > 0 ? _questElement.graid_max_lv : 999);
+		CommonUtilBase.DeleteConnectDialog();
+		dst(result, map);
 	}
 
 	public static IEnumerator EnterWorldBossQuest(long _room_uid)

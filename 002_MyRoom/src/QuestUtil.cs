@@ -66,7 +66,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 	}
     public static GameObject CreateNPCQuestMenu(params int[] _shop_no)
     {
-        if (PlayerPrefs.GetInt(string.Empty) == 0)
+        if (PlayerPrefs.GetInt("ui_02099_QuestWindowTutorial") == 0)
         {
             PlayerPrefs.SetInt("ui_02099_QuestWindowTutorial", 1);
 		}
@@ -90,7 +90,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// is returned and the menu type, debug flag and shop numbers passed in are not applied.
 		if (QuestOrderCategoryMenu.instance == null)
 		{
-			gameObject = GlobalResources.UI.Instantiate<GameObject>(GameConstants.UI_ROOT_PATH, "QuestOrderCategoryMenu");
+			gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestOrderCategoryMenu");
 			QuestOrderCategoryMenu component = gameObject.GetComponent<QuestOrderCategoryMenu>();
 			// ProtoDebug is set before InitStart so that initialisation already sees the debug
 			// mode.
@@ -170,7 +170,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 				// with a positive capacity.
 				if (category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 				{
-					if (IsGuildRaidQuest(questElement) && questElement.graid_capacity > 0)
+					if (questElement.isGuerrillaRaidQuest && questElement.graid_capacity > 0)
 					{
 						text += string.Format(StringTable.GetStringTable(StringTable.TableData.MapRaidCount), questElement.graid_capacity);
 					}
@@ -208,10 +208,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 				string text2 = StringTable.GetStringTable(StringTable.TableData.NPCLink);
 				// The giver line is added only when both the NPC and its field are found in the
 				// tables.
-				NPCElement nPCElement = GlobalResources.GLOBAL_RESOURCES.npcData[_questElement.accept_npc];
+				NPCElement nPCElement = GlobalResources.GLOBAL_RESOURCES.npcData.find(_questElement.accept_npc);
 				if (nPCElement != null)
 				{
-					FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData[nPCElement.fieldNo];
+					FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(nPCElement.fieldNo);
 					if (fieldElement != null)
 					{
 						text = text + string.Format(text2, fieldElement.field_jname, nPCElement.name) + "\n";
@@ -222,7 +222,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// Clear info is always included, whatever the category.
 		string text6 = ConvertClearInfoString(_questElement, _category, _acceptQuestInfo, _bag, _eqinfo) + "：";
 		text += text6;
-		if (IsFeatureLimitedQuest(_questElement))
+		if (_questElement.isFeatureCheck)
 		{
 			string text3 = string.Empty;
 			byte[] feature_nos = _questElement.feature_nos;
@@ -230,7 +230,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 			{
 				byte b = feature_nos[i];
 				// Jobs missing from the job table are skipped without adding a line.
-				JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData[b];
+				JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(b);
 				if (jobElement != null)
 				{
 					text3 = text3 + "、" + jobElement.name + "\n";
@@ -264,7 +264,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		}
 		if (_category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || _category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 		{
-			if (IsGuildRaidQuest(_questElement) && _questElement.graid_capacity > 0)
+			if (_questElement.isGuerrillaRaidQuest && _questElement.graid_capacity > 0)
 			{
 				int num = 0;
 				// Without accept info, the current raid count shows as 0.
@@ -280,9 +280,9 @@ public sealed partial class QuestUtil : QuestUtilBase
 			}
 		}
 		text = text + StringTable.GetStringTable(StringTable.TableData.CompleteCondition) + string.Empty;
-		text = text + string.Empty + ConvertQuestConditionString(_questElement) + "\n";
+		text = text + string.Empty + GetQuestCompleteString(_questElement) + "\n";
 		// The accept-condition line is added only for quests that need a trigger item.
-		if (IsTrigItemQuest(_questElement))
+		if (_questElement.trig_item_id > 0)
 		{
 			text = text + string.Empty + string.Format(StringTable.GetStringTable(StringTable.TableData.AcceptCondition), ConvertQuestTrigItemString(_questElement)) + string.Empty;
 		}
