@@ -1,5 +1,5 @@
 /// <summary>
-/// The cleared achievements: a short count, then each number.
+/// The cleared achievements: a short count, then each number and whether its reward was taken.
 /// </summary>
 public class AchieveClearListResponsePacket : ResponsePacket
 {
@@ -11,6 +11,7 @@ public class AchieveClearListResponsePacket : ResponsePacket
 		for (int i = 0; i < clear_achieveS.Length; i++)
 		{
 			clear_achieveS[i].achive_no = response.ReadInt();
+			clear_achieveS[i].gained = response.ReadBool();
 		}
 		return true;
 	}

@@ -35,12 +35,17 @@ public class AchievementData
 			AchievementElement element = elements[i] = new AchievementElement();
 			element.achive_no = dis.readInt();
 			element.categoryName = dis.readUtf8Len1();
-			element.value = dis.readInt();
-			element.hide = dis.readBool();
+			element.value = new int[dis.readByte()];
+			for (int j = 0; j < element.value.Length; j++)
+			{
+				element.value[j] = dis.readInt();
+			}
+			element.hide = dis.readByte();
 			element.google_achieve_id = dis.readInt();
 			element.name = dis.readUtf8Len1();
+			element.description = dis.readUtf8Len1();
 			element.achieveComplete = dis.readInt();
-			element.buff = dis.readInt();
+			element.buff = dis.readUtf8Len1();
 			element.isPermitLocale = dis.readBool();
 			element.kind = dis.readInt();
 			element.rewardItems = new AchievementElement.RewardItemInfo[dis.readByte()];
@@ -49,8 +54,50 @@ public class AchievementData
 				element.rewardItems[j].item_no = dis.readInt();
 				element.rewardItems[j].item_num = dis.readInt();
 			}
+			element.reward_money = dis.readInt();
+			element.reward_exp = dis.readInt();
+			element.reward_jexp = dis.readInt();
+			element.reward_shop_coin = dis.readInt();
+			element.reward_gacha_ticket = dis.readInt();
+			element.etcRewardType = (AchievementElement.EtcRewardType)dis.readInt();
+			element.etcRewardId = dis.readInt();
+			element.etcRewardCount = dis.readInt();
+			element.startDate = ReadDate(dis.readUtf8Len1(), DateTime.MinValue);
+			element.endDate = ReadDate(dis.readUtf8Len1(), DateTime.MaxValue);
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A period bound written "yyyy/MM/dd HH:mm:ss"; an empty or unreadable one leaves the period
+	/// open on that side.
+	/// </summary>
+	static DateTime ReadDate(string text, DateTime open)
+	{
+		DateTime date;
+		return DateTime.TryParseExact(text, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : open;
+	}
+
+	/// <summary>
+	/// The category names of the achievements, each once, in table order.
+	/// </summary>
+	public string[] AllCategoryNames
+	{
+		get
+		{
+			List<string> names = new List<string>();
+			if (elements != null)
+			{
+				foreach (AchievementElement element in elements)
+				{
+					if (!names.Contains(element.categoryName))
+					{
+						names.Add(element.categoryName);
+					}
+				}
+			}
+			return names.ToArray();
+		}
 	}
 
 	public AchievementElement find(int achive_no)

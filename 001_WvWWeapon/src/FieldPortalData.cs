@@ -85,6 +85,22 @@ public class FieldPortalData
 		return names.ToArray();
 	}
 
+	/// <summary>
+	/// The portal with that portal id, or null.
+	/// </summary>
+	public FieldPortalElement FindFromPortalId(int portal_id)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.portal_id == portal_id);
+	}
+
+	/// <summary>
+	/// The portals that stand in that field, in table order (empty when none).
+	/// </summary>
+	public List<FieldPortalElement> FindFieldIDList(int field_no)
+	{
+		return elements == null ? new List<FieldPortalElement>() : new List<FieldPortalElement>(Array.FindAll(elements, element => element.field_no == field_no));
+	}
+
 	public void dispose()
 	{
 		elements = null;

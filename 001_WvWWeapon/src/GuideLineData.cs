@@ -53,7 +53,7 @@ public class GuideLineData
 				}
 			}
 			element.conditionType = (GuideLineElement.ConditionType)dis.readInt();
-			element.via_transport = dis.readInt();
+			element.via_transport = dis.readInt() != 0;
 			element.missionDescText = dis.readUtf8Len1();
 			element.lineColor = new UnityEngine.Color(dis.readByte() / 255f, dis.readByte() / 255f, dis.readByte() / 255f, 1f);
 			element.skipTriggerId = dis.readInt();

@@ -59,7 +59,7 @@ public class GuideLineElement
 	}
 	public int[][] conditionIdList = new int[0][];
 	public ConditionType conditionType;
-	public int via_transport;
+	public bool via_transport;
 	public string missionDescText;
 	public UnityEngine.Color lineColor = UnityEngine.Color.white;
 	public int skipTriggerId;

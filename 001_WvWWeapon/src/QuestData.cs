@@ -82,7 +82,7 @@ public class QuestData
 			element.rankingReward.rank = dis.readInt();
 			element.rankingReward.itemID = dis.readInt();
 			element.rankingReward.num = dis.readInt();
-			element.portalPos = dis.readInt();
+			element.portalPos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.isSpecialDefeatKind = dis.readBool();
 			element.isCollectKind = dis.readBool();
 			element.HasTransferMap = dis.readBool();
@@ -123,7 +123,7 @@ public class QuestData
 			element.startDate = dis.readUtf8Len1();
 			element.endDate = dis.readUtf8Len1();
 			element.isPermitLocale = dis.readBool();
-			element.graid_next_portalPos = dis.readInt();
+			element.graid_next_portalPos = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.questID = dis.readInt();
 			element.limit_reincarnation_count_min = dis.readInt();
 			element.isFeatureCheck = dis.readBool();

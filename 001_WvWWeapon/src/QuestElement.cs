@@ -79,7 +79,7 @@ public class QuestElement
 	public int world_start_num;
 	public bool isSpaceQuest;
 	public WorldQuestRankingRewardInfo rankingReward = new WorldQuestRankingRewardInfo();
-	public int portalPos;
+	public UnityEngine.Vector3 portalPos;
 	public bool isSpecialDefeatKind;
 	public bool isCollectKind;
 	public bool HasTransferMap;
@@ -114,7 +114,7 @@ public class QuestElement
 	public string startDate;
 	public string endDate;
 	public bool isPermitLocale;
-	public int graid_next_portalPos;
+	public UnityEngine.Vector3 graid_next_portalPos;
 	public int questID;
 	public int limit_reincarnation_count_min;
 	public bool isFeatureCheck;

@@ -190,6 +190,12 @@ public static class StringTable
 	public const string UI_COMMON_SET_M_ACSHOP_CONFIRM_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopOKWindow";
 	public const string UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopMoneyLessWindow";
 
+	/// <summary>A friend's achievements dialog: its parent, its prefab, its bar and its resume button.</summary>
+	public const string AchiveDialogNodePath = "/UIRoot/2DCamera";
+	public const string AchiveDialogPrefabPath = "UI/HamBattle/Achievement/AchievementOpcResult/AchievementOpcResult";
+	public const string AchiveBarPrefabPath = "UI/HamBattle/Achievement/AchievementOpcResult/AchievementBar";
+	public const string AchiveDialogResume = "ResumeButton";
+
 	public static string SystemUI0 { get { return StringTableGetValue("SystemUI0"); } }
 
 	public static string SystemUI1 { get { return StringTableGetValue("SystemUI1"); } }

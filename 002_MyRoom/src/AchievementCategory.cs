@@ -67,7 +67,7 @@ public class AchievementCategory : UiPanelControl
 	/// <returns>生成したオブジェクト.</returns>
 	public static AchievementCategory Create(System.Action<GameConstants.WindowResult> res, AchievementManager.AchievementInfo in_info)
 	{
-		AchievementCategory achievementCategory = CommonApiBase.CreateUi(UiInterface.SUB_PANEL_NAME, UiInterface.PREFAB_DIR_NAME + "Menu/Achievements/Category")
+		AchievementCategory achievementCategory = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_PREFAB_PATH + "Menu/Achievements/Category")
 			.GetComponent<AchievementCategory>();
 
 		achievementCategory.SetInfo(res, in_info);
@@ -134,7 +134,7 @@ public class AchievementCategory : UiPanelControl
 		//ジェム
 		if (m_SelectInfo.element.reward_money > 0)
 		{
-			rewardText += CommonUtil.GetTextOfMoneyAmount(m_SelectInfo.element.reward_money) + "Gem";
+			rewardText += CommonUtil.GetTextOfMoneyAmount(m_SelectInfo.element.reward_money, false) + "Gem";
 		}
 
 		//経験値
@@ -335,10 +335,9 @@ public class AchievementCategory : UiPanelControl
 
 		switch (res.result)
 		{
-			// Storage-full results list the reward items, which can be long, so they use the
-			// scrolling label window instead of the plain OK window.
-			case ServerApiResult.ServerApiResult_ITEM_BOX_FULL:
-			case ServerApiResult.ServerApiResult_STORAGE_FULL:
+			// Box-full results list the reward items, which can be long, so they use the scrolling
+			// label window instead of the plain OK window.
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW:
 				isScroll = true;
 				title = StringTable.GetStringTable(StringTable.TableData.COMMON_OK);
 				message = StringTable.GetStringTable(StringTable.TableData.SCENE_MENU_ACHIEVEMENT_11) + "\n" + GetRewardItemName();
@@ -465,12 +464,12 @@ public class AchievementCategory : UiPanelControl
 	/// <returns>なし.</returns>
 	private IEnumerator OnClickTask(GameObject component)
 	{
-		if (component.name == UiInterface.UI_OBJ_NAME_REWARD_BUTTON)
+		if (component == m_RewardButtonObj)
 		{
 			//報酬ボタン
 			yield return GetRewardTask();
 		}
-		else if (component.name == UiInterface.UI_OBJ_NAME_BACK_BUTTON)
+		else if (component == m_BackButtonLabel.transform.parent.gameObject)
 		{
 			//閉じる
 			Close(GameConstants.WindowResult.Close);

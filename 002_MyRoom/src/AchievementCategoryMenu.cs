@@ -24,7 +24,7 @@ public class AchievementCategoryMenu : UiPanelControl
     // 生成時処理
     public static AchievementCategoryMenu Create()
     {
-        AchievementCategoryMenu menu = CommonApiBase.CreateUi(UiCommonDefine.FILE_PATH_UIROOT_DYNAMIC, "UI/HamBattle/Achievement/AchievementCategoryMenu/AchievementCategoryMenu").GetComponent<AchievementCategoryMenu>();
+        AchievementCategoryMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI/HamBattle/Achievement/AchievementCategoryMenu/AchievementCategoryMenu").GetComponent<AchievementCategoryMenu>();
         return menu;
     }
 
@@ -429,7 +429,7 @@ public class AchievementCategoryMenu : UiPanelControl
             }
             else
             {
-                if (resPacket.result == ServerApiResult.REWARD_LIMIT_COUNT || resPacket.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
+                if (resPacket.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
                 {
                     OkWindowExec.Create((bool okRes) =>
                     {
@@ -437,7 +437,7 @@ public class AchievementCategoryMenu : UiPanelControl
                         StartCoroutine(InfoUpdate());
                     }, StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_GAIN_ALL_LIMIT_TITLE), StringTable.GetStringTable(StringTable.TableData.ACHIEVEMENT_GAIN_ALL_LIMIT_MESSAGE));
                 }
-                else if (resPacket.result == ServerApiResult.EXCEED_ITEM_LIMIT)
+                else if (resPacket.result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
                 {
                     OkWindowExec.Create((bool okRes) =>
                     {

@@ -185,11 +185,11 @@ public class AchievementManager : MonoBehaviour {
                 break;
             case "EBUF1":
                 title = string.Format(StringTable.GetStringTable(StringTable.TableData.ACHIEVE_BUFF_EBUF), buffData[1]);
-                target = BuffIconElement.Target.EBUF1;
+                target = BuffIconElement.Target.EBUF;
                 break;
             case "ECRE1":
                 title = string.Format(StringTable.GetStringTable(StringTable.TableData.ACHIEVE_BUFF_ECRE), buffData[1]);
-                target = BuffIconElement.Target.ECRE1;
+                target = BuffIconElement.Target.ECRE;
                 break;
         }
         Chat.AddSystemMessage(title);

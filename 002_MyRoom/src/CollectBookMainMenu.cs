@@ -94,17 +94,17 @@ public class CollectBookMainMenu : UiPanelControl
 
 	void SetText()
 	{
-		m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3672);
-		m_RegistButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3667);
-		m_BookMarkButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3666);
-		m_SearchButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 1886);
-		m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_SYSTEM, 0);
+		m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)3672);
+		m_RegistButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3667);
+		m_BookMarkButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3666);
+		m_SearchButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)1886);
+		m_CloseButtonLabel.text = StringTable.SystemUI0;
 
-		m_CatLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_MENU, 199);
-		m_OpenSettingLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3673);
-		m_TotalRegistLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3671);
+		m_CatLabel.text = StringTable.GetStringTable((StringTable.TableData)199);
+		m_OpenSettingLabel.text = StringTable.GetStringTable((StringTable.TableData)3673);
+		m_TotalRegistLabel.text = StringTable.GetStringTable((StringTable.TableData)3671);
 
-		m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
+		m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
 	}
 
 	public IEnumerator Init()
@@ -120,11 +120,11 @@ public class CollectBookMainMenu : UiPanelControl
 		// their settings button is greyed out and has no collider.
 		if (m_Mane.IsOwn) {
 			yield return CommonApi.CollectBookPermissionGet((arg1, arg2) => {
-				if (arg2 == CollectBookPermissionGetResponse.AccessPermission.OPEN) {
+				if (arg2 == CollectBookPermissionGetResponse.AccessPermission.ACCESS_PUBLIC) {
 					m_OpenSetting = CollectOpenSetting.OPEN;
-				} else if (arg2 == CollectBookPermissionGetResponse.AccessPermission.FRIEND) {
+				} else if (arg2 == CollectBookPermissionGetResponse.AccessPermission.ACCESS_FRIENDONLY) {
 					m_OpenSetting = CollectOpenSetting.FRIEND;
-				} else if (arg2 == CollectBookPermissionGetResponse.AccessPermission.HIDE) {
+				} else if (arg2 == CollectBookPermissionGetResponse.AccessPermission.ACCESS_PRIVATE) {
 					m_OpenSetting = CollectOpenSetting.HIDE;
 				}
 			}, m_Mane.OpenCharaNo);
@@ -198,7 +198,7 @@ public class CollectBookMainMenu : UiPanelControl
 
 			// ブックマークボタン
 			if (PlayerPrefs.GetInt(BOOKMARK_OPEN_FLAG_KEY, 0) != 0) {
-				int itemNo = PlayerPrefs.GetInt(CMC.COLLECT_LIST_NO_KEY, 0);
+				int itemNo = PlayerPrefs.GetInt(Module.gxp<string>(3763386313u), 0);
 				if (itemNo != 0 && m_Mane.IsRegistItem(itemNo)) {
 					m_BookMarkButton.SetActive(true);
 				}
@@ -223,13 +223,13 @@ public class CollectBookMainMenu : UiPanelControl
 			// 公開設定
 			switch (open) {
 				case CollectOpenSetting.OPEN:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
 					break;
 				case CollectOpenSetting.FRIEND:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
 					break;
 				case CollectOpenSetting.HIDE:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
 					break;
 			}
 
@@ -256,13 +256,13 @@ public class CollectBookMainMenu : UiPanelControl
 			// 公開設定
 			switch (open) {
 				case CollectOpenSetting.OPEN:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
 					break;
 				case CollectOpenSetting.FRIEND:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
 					break;
 				case CollectOpenSetting.HIDE:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
 					break;
 			}
 
@@ -342,15 +342,15 @@ public class CollectBookMainMenu : UiPanelControl
 		//ボタンラベルテキストの変更
 		switch (m_OpenSetting) {
 			case CollectOpenSetting.OPEN:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
 				break;
 
 			case CollectOpenSetting.FRIEND:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
 				break;
 
 			case CollectOpenSetting.HIDE:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
 				break;
 		}
 	}
@@ -368,7 +368,7 @@ public class CollectBookMainMenu : UiPanelControl
 	void ClickBookMark()
 	{
 		// 0 means no item has been bookmarked, so the method does nothing.
-		int catNo = PlayerPrefs.GetInt(CMC.COLLECT_LIST_NO_KEY, 0);
+		int catNo = PlayerPrefs.GetInt(Module.gxp<string>(3763386313u), 0);
 		if (catNo == 0) {
 			return;
 		}
@@ -410,15 +410,15 @@ public class CollectBookMainMenu : UiPanelControl
 
 		if (m_Mane.IsOwn && !m_Mane.IsUsePaperMode) {
 			// 公開設定変更APIを使う
-			CollectBookPermissionGetResponse.AccessPermission permission = CollectBookPermissionGetResponse.AccessPermission.OPEN;
+			CollectBookPermissionGetResponse.AccessPermission permission = CollectBookPermissionGetResponse.AccessPermission.ACCESS_PUBLIC;
 			if (m_OpenSetting == CollectOpenSetting.OPEN) {
-				permission = CollectBookPermissionGetResponse.AccessPermission.OPEN;
+				permission = CollectBookPermissionGetResponse.AccessPermission.ACCESS_PUBLIC;
 			}
 			else if (m_OpenSetting == CollectOpenSetting.FRIEND) {
-				permission = CollectBookPermissionGetResponse.AccessPermission.FRIEND;
+				permission = CollectBookPermissionGetResponse.AccessPermission.ACCESS_FRIENDONLY;
 			}
 			else if (m_OpenSetting == CollectOpenSetting.HIDE) {
-				permission = CollectBookPermissionGetResponse.AccessPermission.HIDE;
+				permission = CollectBookPermissionGetResponse.AccessPermission.ACCESS_PRIVATE;
 			}
 
 			yield return CommonApi.CollectBookPermissionSet((arg) => { }, permission);

@@ -232,11 +232,11 @@ public static class GuidelineUtils
     {
         var currentCost = float.MaxValue;
         NPCElement npcElement = null;
-        foreach (var npcController in SceneManager.npcManager)
+        foreach (NPCController npcController in SceneManager.npcManager)
         {
-            // An NPC must match both the type and one of its shop numbers.
+            // An NPC must match both the type and the shop number.
             if ((npcController.NpcElement.npcType != (int)npcType) ||
-                (Array.IndexOf(npcController.NpcElement.shopNos, shopNo) < 0))
+                (npcController.NpcElement.shopNo != shopNo))
             {
                 continue;
             }
@@ -257,7 +257,7 @@ public static class GuidelineUtils
             // With currentFieldOnly set, null is returned when no scene NPC matched.
             if(currentFieldOnly) return npcElement;
             
-            var npcList     = GlobalResources.GLOBAL_RESOURCES.npcData.find(shopNo, npcType);
+            var npcList     = Array.FindAll(GlobalResources.GLOBAL_RESOURCES.npcData.elements ?? new NPCElement[0], npc => npc.shopNo == shopNo && npc.npcType == (int)npcType);
 
             foreach (var npc in npcList)
             {

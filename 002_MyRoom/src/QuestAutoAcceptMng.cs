@@ -36,8 +36,8 @@ public class QuestAutoAcceptMng : MonoBehaviour
         yield return GetInfo();
 
         // クエスト受注
-        ServerApiResult _result = ServerApiResult.MAX;
-        // The callback's value is cast to ServerApiResult; if it never fires, _result stays MAX
+        ServerApiResult _result = ServerApiResult.None;
+        // The callback's value is cast to ServerApiResult; if it never fires, _result stays None
         // and the flow below closes the window as a failure.
         yield return CommonApi.QuestAcceptStart((_res) => { _result = (ServerApiResult)_res; }, m_AcceptQuest.quest_id, true);
         CommonUtil.DeleteConnectDialog();

@@ -377,7 +377,7 @@ public class QuestMapController : DungeonControllerSuperClass
 
     public override void ResponseNotify(PvpNotifyType _type)
     {
-        if (_type == PvpNotifyType.PTYPEROOM_PLAYER_JOIN)
+        if (_type == PvpNotifyType.PvpNotifyType_Start)
         {
             // A join notification starts play at once: the play countdown restarts from now, and
             // every pending attack collision, for this player, the system and each other player,
@@ -399,7 +399,7 @@ public class QuestMapController : DungeonControllerSuperClass
             return;
         }
 
-        if (_type == PvpNotifyType.PTYPEROOM_START)
+        if (_type == PvpNotifyType.PvpNotifyType_Finish)
         {
             // The start notification ends the quest and begins the exit; a forced close only
             // begins the exit and leaves the state as it is.
@@ -408,7 +408,7 @@ public class QuestMapController : DungeonControllerSuperClass
             return;
         }
 
-        if (_type == PvpNotifyType.PTYPEROOM_CLOSE_FORCE)
+        if (_type == PvpNotifyType.PvpNotifyType_Stop)
         {
             this.ExitStart();
             return;
@@ -463,9 +463,9 @@ public class QuestMapController : DungeonControllerSuperClass
         var entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(NetManager.inst.LastEnteredFieldNo, (byte)this.ReturnEntranceNo);
 
         if (entrance == null)
-            GameCommandApi.RequestCommand(GameCommandApi.COMMAND_GAME_INBUILT_GOTO_PRERIOUS_AREA, NetManager.inst.LastEnteredFieldNo);
+            GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, NetManager.inst.LastEnteredFieldNo);
         else
-            GameCommandApi.RequestCommand(GameCommandApi.COMMAND_GAME_INBUILT_GOTO_PRERIOUS_AREA, entrance.field_no, entrance.position_x, entrance.position_y, entrance.position_z, entrance.angle);
+            GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, entrance.field_no, entrance.position_x, entrance.position_y, entrance.position_z, entrance.angle);
     }
 
     /// <summary>

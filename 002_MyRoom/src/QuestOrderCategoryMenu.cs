@@ -44,12 +44,6 @@ public class QuestOrderCategoryMenu : UiPanelControl
 	[SerializeField]
 	UIGrid				m_npcDispGrid;
 
-	/// <summary>
-	/// Static readonly, so the master lookup runs once when the class is first used, and that
-	/// master data must already be loaded by then.
-	/// </summary>
-	private static readonly string TUTORIAL_JOBCHANGE_KEY = MasterFinder<TutorialString>.Instance.Find((int)TutorialString.FORMAT_ID.TUTORIAL_QUEST_TAP_JOBCHANGE).ID;
-
 
 	[SerializeField]
 	GameObject	m_npcReportBtnObj;	// 報告するボタン
@@ -471,13 +465,11 @@ public class QuestOrderCategoryMenu : UiPanelControl
 		bool							isReInit = true
 	)
 	{
-		// Local time is a placeholder until GetServerTimeStart answers. The date checks in
+		// Local time is a placeholder until GetServerTimeOnLocale answers. The date checks in
 		// isEnableAcceptOrderQuest compare against this value.
 		m_serverTime	= DateTime.Now;
 
-		CommonApi.InitOnlineWork();
-
-		// Short pause after InitOnlineWork before the first request.
+		// Short pause before the first request.
 		yield return new WaitForSeconds( 0.1f );
 
 		yield return CommonApi.QuestClearListStart( ( _obj ) =>
@@ -498,7 +490,7 @@ public class QuestOrderCategoryMenu : UiPanelControl
 
 			m_serverTime	= DateTime.Now;
 
-			yield return CommonApi.GetServerTimeStart( ( t ) =>
+			yield return CommonApi.GetServerTimeOnLocale( ( t ) =>
 			{
 				m_serverTime	= t;
 			} );
@@ -534,12 +526,12 @@ public class QuestOrderCategoryMenu : UiPanelControl
 				m_bag		= bag;
 			} );
 
-			yield return CommonApi.ChrStatStart( new ChrStatRequestPacket(), ( obj ) =>
+			yield return CommonApi.GetCharaStatusStart( ( obj ) =>
 			{
 				m_chrStatus	= obj;
 			} );
 
-			yield return CommonApi.EquipListStart( new EquipListRequestPacket(),  ( obj ) =>
+			yield return CommonUtil.GetEquipList( ( obj ) =>
 			{
 				m_EqInfo	= obj;
 			} );
@@ -563,14 +555,19 @@ public class QuestOrderCategoryMenu : UiPanelControl
 			var _stopSuccsessList	= new List<int>();
 			foreach( QuestAcceptInfo _info in m_questAcceptInfo )
 			{
-				// One stop request per accepted quest with 0.2 s between them; n accepted quests
-				// add at least 0.2·n seconds.
+				// Only accepted quests whose period is over are stopped, one request each with
+				// 0.2 s between them.
+				QuestElement	stopEle	= GlobalResources.GLOBAL_RESOURCES.questData.find( _info.quest_id );
+				if( stopEle == null || ( stopEle.isExpired == false && stopEle.endDateTime > m_serverTime ) )
+				{
+					continue;
+				}
 				yield return new WaitForSeconds( 0.2f );
 
 				yield return CommonApi.QuestStopStart( ( _res ) =>
 				{
-					// On a SILENT result the quest's new-accept mark is removed.
-					if( _res == ( int )Quest.StopResults.SILENT )
+					// When the stop goes through, the quest's new-accept mark is removed.
+					if( _res == ( int )ServerApiResult.GAMEAPIRESULT_OK )
 					{
 						int	index			= silentStopQuestList.FindIndex( quest => quest.quest_id == _info.quest_id );
 
@@ -582,11 +579,11 @@ public class QuestOrderCategoryMenu : UiPanelControl
 						QuestUtil.DeleteNewAcceptQuest( _info.quest_id );
 					}
 				},
-				_info.quest_id );
+				_info.quest_id, false );
 			}
 
 			int[]		achieve				= null;
-			yield return CommonApi.AchieveGetListStart( ( dst ) =>
+			yield return CommonApi.AchieveGetClearListStart( ( dst ) =>
 			{
 				achieve		= dst;
 			} );

@@ -98,11 +98,11 @@ public class QuestTargetItemListBar : MonoBehaviour
 		 
 		if (m_itemElement.isAvatarWeapon || m_itemElement.isAvatarArmor)	//機種依存の場合は機種フレームを描画
         {
-			m_frameSprite.spriteName = GUIUserStatus.GetAvatarFramename();
+			m_frameSprite.spriteName = "txtr_item_equip_frame";
 		}
         else
         {
-			m_frameSprite.spriteName = GUIUserStatus.GetFramename();
+			m_frameSprite.spriteName = "txtr_item_common_frame";
 		}
 
 		//スロットのカスタムパラメータ取得

@@ -29,7 +29,7 @@ public class QuestTargetItemListMenu : UiPanelControl
 
         m_targetItemListBarList = new List<QuestTargetItemListBar>();
         // A null result is tolerated: CreateBar then builds no rows and the list stays empty.
-        m_barPrefab = (GameObject)Resources.Load(PrefabFilePathHolder.PREFAB_FILE_PATH + "PreQuest/PreQuestTargetItemListBar");
+        m_barPrefab = (GameObject)Resources.Load(GameConstants.UI_PREFAB_PATH + "PreQuest/PreQuestTargetItemListBar");
         m_titleLabel.text = StringTable.GetStringTable(StringTable.TableData.CommonSystemScreenName);
         m_infoLabel.text = StringTable.GetStringTable(StringTable.TableData.CommonSystemUsageDescription);
     }
@@ -146,7 +146,7 @@ public class QuestTargetItemListMenu : UiPanelControl
         if (_bar.isWorldQuest || _bar.isEventColQuest)
         {
             //ワールドクエストかイベントコレクトクエストだった
-            GameObject selectMenuObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PrefabFilePathHolder.UI_ROOT_PATH + "Quest/MainComponent/QuestWindow2020/WorldQuestItemCountMenu");
+            GameObject selectMenuObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_PREFAB_PATH + "Quest/MainComponent/QuestWindow2020/WorldQuestItemCountMenu");
             // World and event-collect quests open a count picker that also receives the quest and
             // accept info, because a count is chosen there.
             QuestWorldItemCountMenu selectMenu = selectMenuObj.GetComponent<QuestWorldItemCountMenu>();
@@ -155,7 +155,7 @@ public class QuestTargetItemListMenu : UiPanelControl
         else
         {
             //通常クエストだった
-            GameObject generateObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PrefabFilePathHolder.UI_ROOT_PATH + "Quest/MainComponent/QuestWindow2020/QuestTargetItemDetailMenu");
+            GameObject generateObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_PREFAB_PATH + "Quest/MainComponent/QuestWindow2020/QuestTargetItemDetailMenu");
             // Normal quests open only the detail view, which receives just the item and its bag
             // entry.
             QuestTargetItemDetailMenu _targetItemDetailMenu = generateObj.GetComponent<QuestTargetItemDetailMenu>();

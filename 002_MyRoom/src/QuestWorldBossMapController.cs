@@ -34,7 +34,7 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
         if (s_instance != null)
         {
             // A positive waitTime_sec means the room is still in its countdown. A forced start is
-            // requested first: PVP_ROOM_STARTED means the fight has already begun, so the
+            // requested first: INVAILD_PARAMETER means the fight has already begun, so the
             // controller goes straight to Stundby. Any other result shows the waiting message and
             // begins from Create.
             if (roomDetailInfo.waitTime_sec > 0)
@@ -44,7 +44,7 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
                 {
                     result = dst;
                 });
-                if (result == ServerApiResult.PVP_ROOM_STARTED)
+                if (result == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER)
                 {
                     s_instance.state = PvController.PvState.Stundby;
                 }
@@ -230,7 +230,7 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
 
     public override void ResponseNotify(PvpNotifyType _type)
     {
-        if (_type == PvpNotifyType.Start)
+        if (_type == PvpNotifyType.PvpNotifyType_Start)
         {
             state = PvController.PvState.Playing;
             // Playing is timed from the start notice itself, overwriting whatever count was
@@ -244,11 +244,11 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
                 opc.attackCollisionManager.Dispose();
             }
         }
-        else if (_type == PvpNotifyType.End)
+        else if (_type == PvpNotifyType.PvpNotifyType_Finish)
         {
             state = PvController.PvState.End;
         }
-        else if (_type == PvpNotifyType.Exit)
+        else if (_type == PvpNotifyType.PvpNotifyType_Stop)
         {
             ExitStart();
         }

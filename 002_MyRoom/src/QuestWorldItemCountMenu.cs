@@ -227,10 +227,17 @@ public class QuestWorldItemCountMenu : UiPanelControl
 					if (text == "input_box_key_area")
 					{
 						m_textInputSkip = true;
-						TextInputMenu.instance.InputStart(TextInputMenu.InputType.DEFAULT, new TextInputMenu.MenuParameter
+						// The number pad opens with the current count, up to five digits; the count is
+						// taken once the player is done, and a cancelled entry keeps it.
+						TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(m_Count.ToString(), TouchScreenKeyboardType.NumberPad, false, false, false, false, string.Empty, 5);
+						while (keyboard.status == TouchScreenKeyboard.Status.Visible)
 						{
-							CharTypeRestrict = TextInputMenu.CharType.DIGIT
-						}, OnInputItemCount, m_Count.ToString(), 5);
+							yield return null;
+						}
+						if (keyboard.done)
+						{
+							OnInputItemCount(keyboard.text);
+						}
 					}
 				}
 				else

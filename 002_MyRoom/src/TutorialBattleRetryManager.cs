@@ -34,7 +34,7 @@ public class TutorialBattleRetryManager : MonoBehaviour
                                                                                                  .TUTORIAL_MONSTER_DISTANCE
                                                                                  ));
         }
-        else if (nextTry == TutorialBattleRetryWindow.ButtonKind.NEXT)
+        else if (nextTry == TutorialBattleRetryWindow.ButtonKind.TRY)
         {
             var result = ServerApiResult.None;
             while (result == ServerApiResult.None)

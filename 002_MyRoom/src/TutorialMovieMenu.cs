@@ -113,7 +113,7 @@ public class TutorialMovieMenu : UiPanelControl
     private void CreateBar()
     {
         // Builds the fixed pool of bars that UpdateBar refills per page.
-        GameObject obj = Resources.Load(GlobalDefine.PREFAB_BAR) as GameObject;
+        GameObject obj = Resources.Load("Prefabs(UI)/Common/TutorialMovieBar") as GameObject;
         for (int i = 0; i < MAX_BAR_COUNT; i++)
         {
             var bar = CommonApiBase.CreatePreUI(obj, m_ScrollBarPanel.BarRoot.transform).GetComponent<TutorialMovieBar>();

@@ -31,19 +31,19 @@ public class TutorialSelectWindow : UiPanelControl
         // Buttons are matched by GameObject name, so renaming one in the prefab breaks the match.
         var name = component.name;
 
-        if (name == Consts.buttonMove)
+        if (name == "ButtonMove")
         {
             m_ButtoKind = ButtonKind.MOVE;
         }
-        else if (name == Consts.buttonAttack)
+        else if (name == "ButtonAttack")
         {
             m_ButtoKind = ButtonKind.ATTACK;
         }
-        else if (name == Consts.buttonShortcut)
+        else if (name == "ButtonShortcut")
         {
             m_ButtoKind = ButtonKind.SHORTCUT;
         }
-        else if (name == Consts.buttonNext)
+        else if (name == "ButtonNext")
         {
             m_ButtoKind = ButtonKind.NEXT;
         }

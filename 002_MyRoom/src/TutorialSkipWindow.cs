@@ -20,7 +20,7 @@ public class TutorialSkipWindow : UiPanelControl {
     public override void OnChildClick(GameObject component)
     {
         string name = component.name;
-        if (name != null && name.Equals(UiControlName.TUTORIAL_SKIP_YES))
+        if (name != null && name.Equals("Button_OK"))
         {
             // The window is hidden rather than destroyed, so the choice stays readable in
             // m_isListen afterwards.
@@ -31,7 +31,7 @@ public class TutorialSkipWindow : UiPanelControl {
 
             return;
         }
-        if (name != null && name.Equals(UiControlName.TUTORIAL_SKIP_NO))
+        if (name != null && name.Equals("Button_NG"))
         {
             m_isListen = false;
 
@@ -47,7 +47,7 @@ public class TutorialSkipWindow : UiPanelControl {
         UGUI.PagedMessageWindow m_win = UGUI.PagedMessageWindow.Create();
 
         //テキスト初期化
-        m_win.SetMessageInfo( GameTextUtil.GetText("SkipTutorialWindow1") );
+        m_win.SetMessageInfo( StringTable.StringTableGetValue("SkipTutorialWindow1") );
 
         // Waits until the created window object evaluates as alive before moving it or posting
         // chat.
@@ -60,7 +60,7 @@ public class TutorialSkipWindow : UiPanelControl {
         m_win.transform.localPosition = new Vector3(m_win.transform.localPosition.x, m_win.transform.localPosition.y, this.transform.localPosition.z - 10.0f);
 
         //蛍光灯チャット表示
-        CommonApi.ChatSay(ChatType.SYSTEM, string.Format(GameTextUtil.GetText("SkipTutorialWindow2"), FieldSpecialInfo.SystemFieldLoby.fieldId));
+        CommonApi.ChatSay(ChatType.SYSTEM, string.Format(StringTable.StringTableGetValue("SkipTutorialWindow2"), FieldSpecialInfo.SystemFieldLoby.fieldId));
 
         // The window is destroyed only after the chat notice has been posted.
         Destroy(this.gameObject);
