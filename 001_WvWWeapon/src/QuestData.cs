@@ -154,6 +154,8 @@ public class QuestData
 			element.totalRewardItem3.jexp = dis.readInt();
 			element.totalRewardItem3.money = dis.readInt();
 			element.shop_no = dis.readInt();
+			element.returnMap = dis.readInt();
+			element.costDP = dis.readInt();
 		}
 		return true;
 	}

@@ -134,4 +134,13 @@ public class QuestElement
 	public WorldQuestTotalRewardInfo totalRewardItem1 = new WorldQuestTotalRewardInfo();
 	public WorldQuestTotalRewardInfo totalRewardItem2 = new WorldQuestTotalRewardInfo();
 	public WorldQuestTotalRewardInfo totalRewardItem3 = new WorldQuestTotalRewardInfo();
+	/// <summary>The map a completed quest can send the player back to (0: none).</summary>
+	public int returnMap;
+	/// <summary>Stamina (DP) a raid quest takes to enter.</summary>
+	public int costDP;
+
+	public bool HasReturnMap
+	{
+		get { return returnMap > 0; }
+	}
 }

@@ -246,9 +246,9 @@ public partial class QuestDetailMenu : UiPanelControl
     private static bool AllowsJournalTransferSystem()
     {
 	    // Only the constData entry keyed "newJournalTransferSystemEnable" counts. If it is
-	    // missing, FirstOrDefault gives null and the system is off. If it is present, value[0]
+	    // missing, Find gives null and the system is off. If it is present, value[0]
 	    // must parse as an int or int.Parse throws, and only 1 turns it on.
-	    var data = GlobalResources.GLOBAL_RESOURCES.constData.FirstOrDefault(it => it.key == "newJournalTransferSystemEnable");
+	    var data = GlobalResources.GLOBAL_RESOURCES.constData.Find("newJournalTransferSystemEnable");
         return data != null && int.Parse(data.value[0]) == 1;
     }
 
@@ -264,7 +264,7 @@ public partial class QuestDetailMenu : UiPanelControl
         bool isFinished = false;	// 解放出来る
         
         // 遷移マップが変更可能なゲートウェイのとき
-        var unlockQuest = GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.elements.Where(it => it.target_field_data.field_no == transferMap);
+        var unlockQuest = GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.elements.Where(it => it.mapId == transferMap);
         // Where never returns null, so this check never fires. An empty match falls through and
         // ends as false.
         if (unlockQuest == null) return false;

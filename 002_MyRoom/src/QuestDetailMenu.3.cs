@@ -9,7 +9,7 @@ public partial class QuestDetailMenu : UiPanelControl
     public void WindowClose()
     {
         m_select_bar = null;
-        SetActive(m_windowObj, false);
+        NGUITools.SetActive(gameObject, false);
         NGUITools.SetActive(QuestOrderCategoryMenu.instance.gameObject, true);
         NGUITools.SetActive(QuestListMenu.instance.gameObject, true);
         QuestListMenu.instance.gameObject.SetActive(false);
@@ -78,7 +78,7 @@ public partial class QuestDetailMenu : UiPanelControl
     {
         InitInfo(m_select_bar, m_questClearInfo);
         QuestListMenu.instance.WindowON();
-        SetActive(m_DpRecoverObj, false);
+        NGUITools.SetActive(m_DpRecoverObj, false);
     }
 
     /// <summary>
@@ -88,16 +88,16 @@ public partial class QuestDetailMenu : UiPanelControl
     {
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
-        SetActive(m_DpRecoverObj, true);
-        SetActive(m_DpRecoverItemSelectObj, false);
+        NGUITools.SetActive(m_DpRecoverObj, true);
+        NGUITools.SetActive(m_DpRecoverItemSelectObj, false);
         InventoryListResponsePacket.Bag bagData = bar != null ? bar.Item : new InventoryListResponsePacket.Bag();
         m_DpRecoverMenu.Init(bagData, isFailInDP);
     }
 
     public void ChangeDpRecoverItemSelectWindow()
     {
-        SetActive(m_DpRecoverObj, false);
-        SetActive(m_DpRecoverItemSelectObj, true);
+        NGUITools.SetActive(m_DpRecoverObj, false);
+        NGUITools.SetActive(m_DpRecoverItemSelectObj, true);
         m_DpRecoverItemSelectMenu.Init(false);
     }
 
@@ -105,8 +105,8 @@ public partial class QuestDetailMenu : UiPanelControl
     {
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
-        SetActive(m_DpRecoverObj, true);
-        SetActive(m_DpRecoverItemSelectObj, false);
+        NGUITools.SetActive(m_DpRecoverObj, true);
+        NGUITools.SetActive(m_DpRecoverItemSelectObj, false);
         m_DpRecoverMenu.Init_UseItem(bag);
     }
 
@@ -281,7 +281,7 @@ public partial class QuestDetailMenu : UiPanelControl
                         return;
                     case 9:
                         // Only this action runs as a coroutine on this component.
-                        StartCoroutine(OnClickViewProgress());
+                        StartCoroutine(OnClickProgressQuest());
                         return;
                     case 10:
                         OnClickTransfer();

@@ -15,7 +15,7 @@ public partial class QuestDetailMenu : UiPanelControl
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.transferMap;
-        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(destinationMapId);
         if (fieldElement == null)
         {
             return;
@@ -49,7 +49,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 {
                     WindowOFF();
                     QuestListMenu.instance.WindowOFF();
-                    NetManager.inst.MoveField(destinationMapId);
+                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);
                 }
                 else
                 {
@@ -65,7 +65,7 @@ public partial class QuestDetailMenu : UiPanelControl
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.returnMap;
-        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(destinationMapId);
         string title = StringTable.StringTableGetValue("quest.transfer");
         if (fieldElement == null)
         {
@@ -85,7 +85,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 var okButton = StringTable.StringTableGetValue("name.okmessage17");
                 OpenOkDialog(okTitle, okMessage, okButton, () =>
                 {
-                    NetManager.inst.MoveField(destinationMapId);                    
+                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);                    
                 });
             }
             else
@@ -128,12 +128,12 @@ public partial class QuestDetailMenu : UiPanelControl
     {
         // Both lookups happen before anything is hidden, so a missing NPC or field leaves the
         // panels as they were.
-        var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.Find(m_questElement.accept_npc);
+        var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_questElement.accept_npc);
         if (acceptNPCInfo == null)
         {
             return;
         }
-        var fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
+        var fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(acceptNPCInfo.fieldNo);
         if (fieldElement == null)
         {
             return;
@@ -151,28 +151,9 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             if (isYes)
             {
-                QuestUtil.ReportTransfer(delegate()
-                {
-                    // The field is looked up again inside the report callback, and nothing further
-                    // happens if it is not found.
-                    var reportedField = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
-                    if (reportedField != null)
-                    {
-                        // The used flag is recorded and the list's report button refreshed before
-                        // the move, so the list already reflects the report.
-                        QuestUtil.AddTransferReturnUsedFlags(reportedField.fieldno);
-                        QuestListMenu.instance.UpdateReportTransferEnableButton();
-                        var reportedTitle = StringTable.StringTableGetValue("quest.stump_reported");
-                        // This text uses a "{fieldname}" placeholder filled by Replace, not a
-                        // string.Format index like the other transfer messages.
-                        var reportedMessage = StringTable.StringTableGetValue("quest.stump_report_reserved").Replace("{fieldname}", reportedField.field_jname);
-                        var reportedButton = StringTable.StringTableGetValue("dialog.dialog_close");
-                        OpenOkDialog(reportedTitle, reportedMessage, reportedButton, () =>
-                        {
-                            NetManager.inst.MoveField(reportedField.fieldno);
-                        });
-                    }
-                });
+                // The player is sent back in front of the NPC that gave the quest, in that NPC's
+                // field.
+                QuestUtil.QuestReportMapChange(acceptNPCInfo);
             }
         });
     }
@@ -211,7 +192,7 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             // The player already holds a recover item, so the recover window opens directly, not
             // as a shortage case.
-            ChangeDpRecoverWindow(is_from_shortage: false);
+            ChangeDpRecoverWindow(null, false);
         }
     }
 
@@ -224,15 +205,15 @@ public partial class QuestDetailMenu : UiPanelControl
             WindowOFF();
             QuestListMenu.instance.WindowOFF();
 
-            // Mission quests use the limit map entry dialog and always enter through the world
-            // boss path.
-            if (QuestUtil.IsQuestCategoryMission(m_questElement))
+            // Time-limited raid quests use the limit map entry dialog and always enter through the
+            // world boss path.
+            if (m_questElement.isGuerrillaRaidLimitQuest)
             {
                 this.OpenQuestGraidLimitMapEnterDialog((isYes) =>
                 {
                     if (isYes)
                     {
-                        StartCoroutine(MakeEnterInstanceWorldBossMap());
+                        StartCoroutine(AllworldTransportStart());
                     }
                     else
                     {
@@ -250,15 +231,15 @@ public partial class QuestDetailMenu : UiPanelControl
             {
                 if (isYes)
                 {
-                    // Quests that pass the access pass check enter a normal instance map; all
-                    // others use the world boss map flow.
-                    if (QuestUtil.CheckAccessPassQuest(m_questElement))
+                    // Quests other than world boss quests enter their own instance map; world boss
+                    // quests use the world boss map flow.
+                    if (!m_questElement.isWorldBossQuest)
                     {
-                        StartCoroutine(MakeEnterInstanceMap());
+                        StartCoroutine(TransferStart());
                     }
                     else
                     {
-                        StartCoroutine(MakeEnterInstanceWorldBossMap());    
+                        StartCoroutine(AllworldTransportStart());    
                     }
                     
                 }
@@ -273,9 +254,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
     private void OnClickOpenQuest()
     {
-        // Opening only proceeds when the quest's open item is in stock; otherwise the click does
-        // nothing.
-        if (!QuestUtil.IsStockOpenQuestItem(m_questElement))
+        // Opening only proceeds when the quest's open item is one the shop sells (listed in the
+        // constant table); otherwise the click does nothing.
+        if (QuestUtil.GetQuestOpenItemID(m_questElement) == 0)
         {
             return;
         }
@@ -303,11 +284,6 @@ public partial class QuestDetailMenu : UiPanelControl
         }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringTable.StringTableGetValue("QuestDetailMenu.open_play") );
     }
 
-    private IEnumerator OnClickViewProgress()
-    {
-        yield return null;
-    }
-
     public override void OnBackKey()
     {
         // Back closes the panel only when back handling is not suppressed and no yes/no selection
@@ -322,7 +298,7 @@ public partial class QuestDetailMenu : UiPanelControl
     private void SetFocus()
     {
         // The list order sets the column navigation order for controller focus.
-        m_FocusCom = Array(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
     }
 
     /// <summary>
@@ -384,9 +360,9 @@ public partial class QuestDetailMenu : UiPanelControl
         return CommonApi.PvpGetRoomDetailStart(roomInfo =>
         {
             info = roomInfo;
-            // A room below its desired headcount shows a recruitment notice first; in both
-            // branches the result passed on is true.
-            if (info.Value.users.Count < info.Value.desired_number_of_participants)
+            // A room below its full headcount shows a recruitment notice first; in both branches
+            // the result passed on is true.
+            if (info.Value.playerInfoS.Length < info.Value.maximum_join)
             {
                 OpenOkDialog(
                     StringTable.StringTableGetValue("pvp.recruitment"),
@@ -397,7 +373,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
                         WindowOFF();
                         // This panel is reactivated after WindowOFF.
-                        Util.SetActive(this, true);
+                        gameObject.SetActive(true);
                     });
             }
             else
@@ -440,7 +416,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestConfirmMenu");
         QuestConfirmMenu questConfirmMenu = gameObject.GetComponent<QuestConfirmMenu>();
         questConfirmMenu.InitInfo(confirmType, m_questElement, campaignElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_titleLabel.text, achieve, m_questClearInfo);
         return questConfirmMenu;
@@ -448,14 +424,14 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestFinishMenu OpenQuestFinishDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.QUEST_FINISH_DIALOG_PATH);
         QuestFinishMenu questFinishMenu = gameObject.GetComponent<QuestFinishMenu>();
         return questFinishMenu;
     }
 
     QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestTargetItemSelectMenu");
         QuestTargetItemSelectMenu questTargetItemSelectMenu = gameObject.GetComponent<QuestTargetItemSelectMenu>();
         questTargetItemSelectMenu.InitStart(m_questElement, Bag, Garage, EqInfo, m_acceptQuestInfo);
         return questTargetItemSelectMenu;
@@ -468,13 +444,9 @@ public partial class QuestDetailMenu : UiPanelControl
         string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_reach_count");
         string matchDialogConfirmButton = StringTable.StringTableGetValue("quest.valliant_reach_count_result");
 
-        // The callback delegate is created once and cached, so every match dialog gets the same
-        // instance.
-        if (this.matchDialogCallback == null) {
-            this.matchDialogCallback = this.OnCloseMatchDialog;
-        }
-
-        return QuestGraidLimitMapMatchDialog.Create(this.matchDialogCallback, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
+        // Closing the dialog needs nothing here: MatchingWaitGraidBossMap polls the dialog and
+        // reads MatchSuccess.
+        return QuestGraidLimitMapMatchDialog.Create((bool _isOk) => { }, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
     }
 
     QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
@@ -486,9 +458,9 @@ public partial class QuestDetailMenu : UiPanelControl
     }
 
     /// <summary>
-    /// Key for the per-quest "return used" flag. On normal maps the player part is empty, so the
-    /// flag is shared by every character on the device. On other maps it is per player, giving
-    /// RETURN_P + "__1234" or RETURN_P + "_56_1234" for player 56 and quest 1234.
+    /// Key for the per-quest "return used" flag, the same key QuestConfirmMenu uses. For account
+    /// quests it is per player, otherwise the player part is empty and the flag is shared by every
+    /// character on the device.
     /// </summary>
     private string ReturnPrefsKey
     {
@@ -500,11 +472,11 @@ public partial class QuestDetailMenu : UiPanelControl
                 // With no quest set, the key is empty.
                 return string.Empty;
             }
-            if(!QuestUtil.IsNormalMap(m_questElement))
+            if(m_questElement.isAccountQuest)
             {
                 playerId = NetManager.inst.mainPlayer.playerNo.ToString();
             }
-            return string.Format(PrefabPath.RETURN_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+            return string.Format(GameConstants.PREFS_KEY_RETURN, playerId, m_questElement.quest_id);
         }
     }
 
@@ -533,11 +505,11 @@ public partial class QuestDetailMenu : UiPanelControl
             {
                 return string.Empty;
             }
-            if (!QuestUtil.IsNormalMap(m_questElement)) 
+            if (m_questElement.isAccountQuest) 
             {
                 playerId = NetManager.inst.mainPlayer.playerNo.ToString();
             }
-            return string.Format(PrefabPath.TRANSFER_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+            return string.Format(GameConstants.PREFS_KEY_TRANSFER, playerId, m_questElement.quest_id);
         }
     }
 

@@ -9,15 +9,16 @@ public partial class QuestDetailMenu : UiPanelControl
         yield return CommonApi.WorldBossQuestListRoomStart(delegate (long _reserve_map_uid, PvpRoomInfo[] _infoS)
         {
             _roomInfoS = _infoS;
-        }, _is_in_formation_dialog: 0);
+        }, 0);
         m_questDetailLabel.text = QuestUtil.ConvertQuestDetailString(m_questElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_roomInfo, campaignElement);
-        string detailString = Pvp.roundString;
+        // One line per world boss room (uid, quest, joined / capacity) above the quest detail.
+        string detailString = "\n";
         // The list callback must fill _roomInfoS before this loop runs.
         foreach (PvpRoomInfo info in _roomInfoS)
         {
-            detailString += string.Format(Pvp.roomString, info.room_uid, info.mission_no, info.current_join, info.maximum_join);
+            detailString += string.Format("{0} {1} {2}/{3}\n", info.room_uid, info.mission_no, info.current_join, info.maximum_join);
         }
-        detailString += Pvp.senteString;
+        detailString += "\n";
         // The room list goes in front of the normal quest detail text, which is rebuilt first so
         // the text is not added twice.
         m_questDetailLabel.text = detailString + m_questDetailLabel.text;
@@ -82,7 +83,7 @@ public partial class QuestDetailMenu : UiPanelControl
         yield return CommonApi.WorldBossQuestListRoomStart(delegate (long _reserve_map_uid, PvpRoomInfo[] _infoS)
         {
             _roomInfoS = _infoS;
-        }, _is_in_formation_dialog: 0);
+        }, 0);
 
         // The room list is fetched again here; only the first room whose mission_no equals this
         // quest's id is used, and if none matches the panel stays hidden with nothing reopened.
@@ -113,11 +114,11 @@ public partial class QuestDetailMenu : UiPanelControl
                 if (success)
                 {
                     // A room that is already at or above its join limit is joined through
-                    // JoinInstanceMap instead of entering a new map, and the stored room is
+                    // TransportStart instead of entering a new map, and the stored room is
                     // cleared afterwards.
                     if (m_roomInfo.HasValue && roomInfo.current_join >= roomInfo.maximum_join)
                     {
-                        yield return JoinInstanceMap();
+                        yield return TransportStart();
                         m_roomInfo = null;
                     }
                     else

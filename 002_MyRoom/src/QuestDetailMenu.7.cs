@@ -14,11 +14,12 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	public void QuestMoveF( int destinationMapId )
 	{
-		string message = StringTable.GetStringTable( (int)StringTable.TableData.S2810 ) + "\n" + QuestUtil.GetMapName( destinationMapId ) + StringTable.GetStringTable( (int)StringTable.TableData.S2811 );  
+		FieldElement destination = GlobalResources.GLOBAL_RESOURCES.fieldData.find( destinationMapId );
+		string message = StringTable.GetStringTable( StringTable.TableData.S2810 ) + "\n" + ( destination != null ? destination.field_jname : string.Empty ) + StringTable.GetStringTable( StringTable.TableData.S2811 );
 		
 		isYesNoSelect = true;
 
-		YesNoDialog.Create( message , (isYes) => { 
+		OpenYesNoDialog( string.Empty, message , (isYes) => { 
 			if ( isYes )
 			{
 				// The transfer used flag is saved only for categories other than NPC_ACCEPT_ORDER.
@@ -33,7 +34,7 @@ public partial class QuestDetailMenu : UiPanelControl
 				if ( entranceInfo != null )
 				{
 					GameCommandApi.RequestCommand(
-						GameCommand.FIELD_JUMP ,					//コマンドの種類
+						GameCommandApi.COMMAND_CHANGE_MAP ,					//コマンドの種類
 						entranceInfo.field_no ,						//フィールドＮｏ
 						entranceInfo.position_x ,					//出現座標Ｘ
 						entranceInfo.position_y ,					//出現座標Ｙ
@@ -44,7 +45,7 @@ public partial class QuestDetailMenu : UiPanelControl
 				else
 				{
 					GameCommandApi.RequestCommand(
-						GameCommand.FIELD_JUMP ,					//コマンドの種類
+						GameCommandApi.COMMAND_CHANGE_MAP ,					//コマンドの種類
 						destinationMapId							//マップID
 					);
 				}
@@ -66,7 +67,7 @@ public partial class QuestDetailMenu : UiPanelControl
 		// 既に進行するクエストがセットされている場合
 		if ( SceneManager.questProgressManager.progressQuestId == m_questElement.quest_id ||
 			(PlayerController.inst.autoGuideController.IsRunning &&
-			PlayerController.inst.autoGuideController.CurrentAutoType == AutoGuideController.AUTO_GUIDE_TYPE.NODE)) {
+			PlayerController.inst.autoGuideController.CurrentAutoType == Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.GuideAndQuest)) {
 			
 			// 自動進行の停止
 			ChangeViewProgressButtonState( false );
@@ -117,7 +118,7 @@ public partial class QuestDetailMenu : UiPanelControl
 		// Both conditions must hold to join; otherwise the window closes after the OK dialog.
 		if ( PartyManager.inst.IsPartyAffiliation() && isRoomCapacityOk )
 		{
-			StartCoroutine( JoinInstanceMap() );
+			StartCoroutine( TransportStart() );
 		}
 		else
 		{

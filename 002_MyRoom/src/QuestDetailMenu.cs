@@ -237,20 +237,20 @@ public partial class QuestDetailMenu : UiPanelControl
 
         // The accept limit and the DP settings come from the first value of the constant table; a
         // value that is not a number throws here and stops the rest of Awake.
-        QUEST_ACCEPTMAX = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Get(GameConstants.QUEST_ACCEPT_MAX).value[0]);
+        QUEST_ACCEPTMAX = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.QUEST_ACCEPT_MAX).value[0]);
 
         // The DP recovery and item select menus are made once here and hidden, then destroyed in
         // OnDestroy along with this panel.
-        m_DpRecoverObj = ResourceManager.LoadAndInstantiate(GameConstants.UI_ROOT_PATH, "QuestClear/QuestTryFailMenu");
+        m_DpRecoverObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestClear/QuestTryFailMenu");
         m_DpRecoverMenu = m_DpRecoverObj.GetComponent<QuestTryFailMenu>();
 
         // ゲリラのDP再開時間
-        maxDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Get(GameConstants.DP_MAX).value[0]);
-        regenerationMinutesPerDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Get(GameConstants.DP_REPAIR_TIME).value[0]);
+        maxDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DP_MAX).value[0]);
+        regenerationMinutesPerDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DP_REPAIR_TIME).value[0]);
         m_DpRecoverObj.SetActive(false);
 
         // アイテムセレクト
-        m_DpRecoverItemSelectObj = ResourceManager.LoadAndInstantiate(GameConstants.UI_ROOT_PATH, "Evolution/EvolutionDungeonItemSelectMenu");
+        m_DpRecoverItemSelectObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Evolution/EvolutionDungeonItemSelectMenu");
         m_DpRecoverItemSelectMenu = m_DpRecoverItemSelectObj.GetComponent<EvolutionDungeonItemSelectMenu>();
         m_DpRecoverItemSelectObj.SetActive(false);
 
@@ -264,14 +264,14 @@ public partial class QuestDetailMenu : UiPanelControl
             return;
         }
 
-        if (IsGuerrillaQuest(m_questElement))
+        if (m_questElement.isGuerrillaRaidQuest)
         {
             UpdateGuerrillaUI();
         }
 
-        // Guerrilla UI updates every frame, but the room count refresh below is only for raid
-        // quests.
-        if (!IsGuerrillaRaidQuest(m_questElement))
+        // Guerrilla UI updates every frame, but the join count refresh below is only for
+        // time-limited raid quests.
+        if (!m_questElement.isGuerrillaRaidLimitQuest)
         {
             return;
         }
@@ -287,7 +287,7 @@ public partial class QuestDetailMenu : UiPanelControl
         if (m_JoinUpdateInterval <= 0f)
         {
             m_JoinUpdate = false;
-            this.StartCoroutine(UpdateGuerrillaRaidJoinNum());
+            this.StartCoroutine(InfoJoinUpdate());
         }
     }
 
@@ -326,185 +326,12 @@ public partial class QuestDetailMenu : UiPanelControl
         m_questClearInfo = _questClearInfo;
         // Unloading resources is left to the finish callback, so it only runs once the coroutine
         // calls it.
-        StartCoroutine(InitInfo(_select_bar.QuestElement, _select_bar.OrderCategory, _select_bar.QuestAcceptInfo
+        StartCoroutine(Open(_select_bar.QuestElement, _select_bar.OrderCategory, _select_bar.QuestAcceptInfo
             , _select_bar.RoomInfo, _select_bar.campaignElement, () =>
         {
             // リソースの破棄
-            ResourceManager.UnloadAll();
+            Resources.UnloadUnusedAssets();
         }));
-    }
-
-    public IEnumerator InitInfo(QuestElement _questElement, QuestUtilInfo.OrderCategory _category, QuestAcceptInfo? _acceptQuestInfo, PvpRoomInfo? _roomInfo, RoutineCampaignElement _campaignElement, Action _finishProc)
-    {
-        m_questElement = _questElement;
-        m_category = _category;
-        m_acceptQuestInfo = _acceptQuestInfo;
-        m_roomInfo = _roomInfo;
-        campaignElement = _campaignElement;
-
-        //========================================
-        //GOの状態設定
-        //========================================
-        DestroyTutorialGuideFinger();
-
-        // Each DM_ step prepares its own part of the panel before ChangeActiveParent shows the
-        // matching groups.
-        DM_QuestClearInfo(m_questElement);
-        DM_QuestOrder(m_questElement);
-        DM_QuestAccept(m_questElement, m_questClearInfo);
-        DM_QuestMap(m_questElement);
-        DM_WorldQuest(m_questElement);
-        DM_GuerrillaQuest(m_questElement);
-
-        if (IsComplete(m_questElement))
-        {
-            // A complete quest plays a different sound from the usual open sound.
-            SoundManager.PlayOneShotUISE(905);
-        }
-        else
-        {
-            SoundManager.PlayOneShotUISE(3);
-        }
-
-        ChangeActiveParent(
-            IsNotOrderQuest(m_questElement),
-            IsCheckInfo(m_questElement),
-            IsAcceptOrderQuest(m_questElement),
-            IsMapQuest(m_questElement),
-            IsWorldQuest(m_questElement),
-            IsGuerrillaQuest(m_questElement)
-            );
-
-        // 99 marks a map tutorial that is over; any saved step from 13 up also skips the map
-        // tutorial.
-        var questTutorialMapMax = 99;
-        int questTutorialMap = 0;
-
-        if (IsOpenTutorialGuide(m_questElement))
-        {
-
-            // チュートリアルのガイド表示の有無を取得
-            int.TryParse(PlayerPrefs.GetString(PlayerPrefsKey.questTutorialMap), out questTutorialMap);
-        }
-
-        // マップクエストのチュートリアル中
-        if (PlayerPrefs.GetInt(PlayerPrefsKey.tutorialProgress) == (int)TutorialData.Stage.STAGE_SELECT_MAP_QUEST && questTutorialMap < 13 && questTutorialMap != questTutorialMapMax)
-        {
-            StartCoroutine(MapQuestTutorial(questTutorialMap));
-        }
-
-        else if (PlayerPrefs.GetInt(PlayerPrefsKey.tutorialProgress) == (int)TutorialData.Stage.STAGE_SELECT_SPECIAL_QUEST)
-        {
-            // スペシャルクエストのクエスト受注時もしくはクエストが進行中の時
-            if (IsAcceptOrderQuest(m_questElement))
-            {
-                // The hint prefab is unloaded first so the guide below loads it fresh.
-                ResourceManager.Unload(TutorialGuideCreate.GetHintPrefabPath());
-
-                StartCoroutine(TutorialGuideCreate.CreateBattleHintGuide(gameObject, new[] { "ここで出撃用のコインを消費して出撃し、\n素材を集めるとクリアになるよ", "" }, (b) =>
-                {
-                    EventData tutorialEvent = new EventData();
-                    tutorialEvent.eventProperty = new EventProperty();
-                    foreach (var item in GameData.EventDatas)
-                    {
-                        // The last event whose name matches is the one used; with no match a blank
-                        // event with an empty property is sent.
-                        if (item.eventName.Contains("チュートリアル_スペシャル"))
-                        {
-                            tutorialEvent = item;
-                        }
-                    }
-
-                    Message.Send<MsgRequestClearInfoEvent>(new MsgRequestClearInfoEvent(tutorialEvent, true));
-                    // The panel hides itself once the hint is closed and the clear info request
-                    // has been sent.
-                    this.gameObject.SetActive(false);
-                }));
-
-
-
-            }
-            else
-            {
-                
-
-                CreateTutorialGuideFinger(QuestTutorialGuideCreateWorld.InstanceObject, new Vector2(-90, -280));
-            }
-        }
-        yield break;
-    }
-    /// <summary>
-    /// 部屋のカウンター更新
-    /// </summary>
-    private IEnumerator UpdateGuerrillaRaidJoinNum()
-    {
-        // 部屋情報の取得
-        yield return true; 
-        // The count shown is the number of rooms in m_roomInfo, not players; this throws if
-        // m_roomInfo is null, so it is only reached while a raid quest is shown with room info
-        // set.
-        m_guerrillaQuestDpInfoLabel.text = string.Format("現在募集中 {0}組",m_roomInfo.Value.result.Count);
-    }
-    
-
-    /// <summary>
-    /// 世界ボス限定のルーム情報取得
-    /// </summary>
-    private IEnumerator worldbossroom()
-    {
-        // 部屋情報の取得
-        yield return true; 
-        // Only the first room is read; with no rooms the count falls back to 0 instead of indexing
-        // an empty list.
-        m_guerrillaQuestDpInfoLabel.text = string.Format(StringTable.StringTableGetValue("WorldAttackBeing"), m_roomInfo.Value.result.Count > 0 ? m_roomInfo.Value.result[0].joindedPlayerNum : 0);
-
-        // 部屋情報の取得
-        yield return true; 
-        m_guerrillaQuestDpInfoLabel.text = string.Format(StringTable.StringTableGetValue("WorldAttackBeing"),
-            m_roomInfo.Value.result.Count > 0 ? m_roomInfo.Value.result[0].joindedPlayerNum : 0);
-
-        // ボタンサインの差し替え
-        if (m_roomInfo.Value.result.Count > 0)
-        {
-            var room = m_roomInfo.Value.result[0];
-            // A room at or over capacity turns the enter button into a watch button, reusing the
-            // same object rather than showing another one.
-            if (room.joindedPlayerNum >= room.capacity)
-            {
-                m_guerrillaQuestDpInfoLabel.text = StringTable.StringTableGetValue("WorldAttackCrowded");
-                
-                var button = m_guerrillaEnterButtonObj;
-                button.GetComponentInChildren<UILabel>().lineSpacing = 40;
-                button.GetComponentInChildren<UILabel>().text = StringTable.StringTableGetValue("PvpWorldRoomTopLook");
-                // The guard keeps repeated fetches from stacking more than one collider, and with
-                // it more than one pressed handler, on the same button.
-                if (button.GetComponent<ButtonNotifyCollider>()==null)
-                {
-                    button.AddComponent<ButtonNotifyCollider>().pressedCall += () =>
-                        {
-                            //マスキングして、ロードスピン
-                            LoadingManager.MaskSpinLayer(transform, instance.transform.GetSiblingIndex() + 1);
-
-                            //コンテナを取得して
-                            var mapQuestOption = QuestOrderCategoryMenu.instance.WorldQuestOptionWindowScript;
-
-                            //観戦情報をリクエスト
-                            QuestRequestManager.RequestPvpWorldStatusRoomInfoSingle(mapQuestOption.m_ClickQuestElement.questId, mapQuestOption.m_CurrentDifficultlID_, room.roomId, (bool _isSuccessApi_, PvpRoomInfo _pvpRoomInfo_) =>
-                            {
-                                //シーンチェンジしてUIを隠す
-                                QuestUtility.GotoBattle(mapQuestOption.QuestTargetWindow, _viewMode_: (int)BattleWorld.BattleWorldPlayType.View, _pvpRoomInfo_: _pvpRoomInfo_, ClickQuestElement_: mapQuestOption.m_ClickQuestElement);
-                                // The menus are hidden only inside the callback, after the room
-                                // info comes back, so the UI stays up until the battle scene is
-                                // ready to take over.
-                                MainMenuManager.changeMenu(SceneChangeStep.INVISIBLE_ALL, SceneChangeStep.CLOSE_LAYER1, null);
-                                SceneFadeManager.InvisibleAll();
-                            });
-                        };
-                    }
-                }
-            }
-
-        yield return null;
     }
 
     public void WindowOFF()

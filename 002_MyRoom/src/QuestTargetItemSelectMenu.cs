@@ -115,8 +115,8 @@ public class QuestTargetItemSelectMenu
 
 
 	/// <summary>
-	/// Builds one selection bar per world item ID. _garage may be null, which skips every
-	/// stored-item search. Both m_questElement and m_acceptQuestInfo are assigned only after the
+	/// Builds one selection bar per target item of the quest. _garage may be null, which skips
+	/// every stored-item search. Both m_questElement and m_acceptQuestInfo are assigned only after the
 	/// bars are built and a frame has passed, so ChangeOKButton and SelectExec must not run before
 	/// this finishes.
 	/// </summary>
@@ -130,245 +130,35 @@ public class QuestTargetItemSelectMenu
 		// 通信中.
 		CommonUtilBase.CreateConnectDialog();
 
-		// Pauses world quest popups while the lists are built. They are released and any delayed
-		// ones shown once a frame has passed.
-		WorldQuestPopManager.inst.SetKeepDataAuto( true );
-		// world_item_idの取得.
-		string[]	worldItemId	= _questElement.finish_world_item_id.Trim().Split( ',' );
-		int[]		itemId		= _questElement.finish_item_id;
-		for ( int i = 0; i < worldItemId.Length; i ++ ) {
-			// When both IDs are -1 the slot is skipped and left null. Only index 0 is read later,
-			// so a null at 0 would throw in CreateBar.
-			var		targetItem	= new QuestTargetInfo[itemId.Length];
-			for ( int j = 0; j < itemId.Length; j ++ ) {
-				// A target with neither a world item nor a normal item has nothing to search for.
-				if ( worldItemId[i] == "-1" && itemId[j] == -1 )
-					continue;
+		// One bar per item the quest asks for (its target slots 1 to 3 in order); each lists the
+		// held copies of that item, carried and stored, that can be handed in. Locked or equipped
+		// copies are left out.
+		QuestTargetInfo[]	targets	= { _questElement.targetItem1, _questElement.targetItem2, _questElement.targetItem3 };
+		for ( int i = 0; i < targets.Length; i ++ ) {
+			QuestTargetInfo	target	= targets[i];
+			if ( target == null || target.id <= 0 )
+				continue;
+			ItemElement	itemElement	= GlobalResources.GLOBAL_RESOURCES.itemData.find( target.id );
+			if ( itemElement == null )
+				continue;
 
-				var		it	= new QuestTargetInfo();
-				it.TargetIndex	= i;
-
-				// 武器.
-				foreach ( var v in _bag ) {
-					if ( v.equipIndexArray.Length <= 0 )
-						continue;
-
-					var		obj = CommonUtil.GetQuestMultiTargetItemInfo( v,
-						Int32.Parse( worldItemId[i] ) == v.itemNo
-						&& WorldQuestPopManager.inst.CheckDisplayWorldItemId( v.itemNo ), itemId[j],
-						false	/* 倉庫 */
-					);
-					// This is the item's base rarity. The per-slot rarity is filled into
-					// obj.Rarity further down.
-					obj.ItemRarity	= (int)ItemInfo.GetItemRarity( ( (int)v.itemNo ) );
-
-					QuestUtilInfo.FinishItemMultiSlotInfo	finishItemInfo
-						= new QuestUtilInfo.FinishItemMultiSlotInfo( obj );
-
-					// Only slots that are in the bag get a rarity from the equipment list. Slots
-					// with no match in armInfo keep whatever default they had.
-					for ( int equipIndex = 0; equipIndex < obj.EquipIndexList.Length; equipIndex ++ ) {
-						if ( ! obj.IsBag[equipIndex] )
-							continue;
-
-						// For entry v, equipUniqueNoArray must be at least as long as
-						// obj.EquipIndexList, or this index goes out of range.
-						var		itemInfoWeapon	= _eqinfo.armInfo.FirstOrDefault( val =>
-							val.uniqueNo == v.equipUniqueNoArray[equipIndex] );
-						if ( itemInfoWeapon == null )
-							continue;
-
-						// 武器のレア度取得.
-						obj.Rarity[equipIndex]	= CommonUtil.GetRarity( v.itemNo, itemInfoWeapon, false );
-					}
-					it.ItemList.Add( finishItemInfo );
-				}
-
-				// アクセサリー.
-				foreach ( var v in _eqinfo.assInfo ) {
-					if ( v.equipIndexArray.Length <= 0 )
-						continue;
-
-					var		obj = CommonUtil.GetQuestMultiTargetItemInfo( v,
-						Int32.Parse( worldItemId[i] ) == v.itemNo
-						&& WorldQuestPopManager.inst.CheckDisplayWorldItemId( v.itemNo ), itemId[j],
-						false	/* 倉庫 */
-					);
-					obj.ItemRarity	= (int)ItemInfo.GetItemRarity( ( (int)v.itemNo ) );
-
-					QuestUtilInfo.FinishItemMultiSlotInfo	finishItemInfo
-						= new QuestUtilInfo.FinishItemMultiSlotInfo( obj );
-
-					for ( int equipIndex = 0; equipIndex < obj.EquipIndexList.Length; equipIndex ++ ) {
-						if ( ! obj.IsBag[equipIndex] )
-							continue;
-
-						// Accessories are looked up in assInfo, the same list this loop walks.
-						var		itemInfoAccessory	= _eqinfo.assInfo.FirstOrDefault( val =>
-							val.uniqueNo == v.equipUniqueNoArray[equipIndex] );
-						if ( itemInfoAccessory == null )
-							continue;
-
-						// アクセサリーのレア度取得.
-						obj.Rarity[equipIndex]	= CommonUtil.GetRarity( v.itemNo, itemInfoAccessory, false );
-					}
-					it.ItemList.Add( finishItemInfo );
-				}
-
-				// 倉庫武器
-				if ( _garage != null ) {
-					foreach ( var garageItem in _garage ) {
-						if ( garageItem.equipIndexArray.Length <= 0 )
-							continue;
-
-						var		obj = CommonUtil.GetQuestMultiTargetItemInfo( garageItem,
-							Int32.Parse( worldItemId[i] ) == garageItem.itemNo
-							&& WorldQuestPopManager.inst.CheckDisplayWorldItemId( garageItem.itemNo ), itemId[j],
-							true	/* 倉庫 */
-						);
-						obj.ItemRarity	= (int)ItemInfo.GetItemRarity( ( (int)garageItem.itemNo ) );
-
-						QuestUtilInfo.FinishItemMultiSlotInfo	finishItemInfo
-							= new QuestUtilInfo.FinishItemMultiSlotInfo( obj );
-
-						for ( int equipIndex = 0; equipIndex < obj.EquipIndexList.Length; equipIndex ++ ) {
-							if ( ! obj.IsBag[equipIndex] )
-								continue;
-	
-							// A stored item whose unique ID is already in the bag, and whose array
-							// is shorter than 5, is left out so the same equipment is not rated
-							// twice.
-							bool weaponGarage = true;
-							foreach (var bagItem in _bag) {
-								// 最大スロット部分が倉庫で、重複している装備を除外する.
-								// (鞄移動後、最大スロットにならない可能性もあります.)
-								if ( bagItem.itemUniqueNo == garageItem.equipUniqueNoArray[ equipIndex ] &&
-									garageItem.equipIndexArray.Length < 5 ) {
-                                   weaponGarage = false; 
-								}
-                            }
-							
-							if (weaponGarage) {
-								long uniqueNo = garageItem.equipUniqueNoArray[ equipIndex ];
-								// Stored equipment is either arms or clothing, or an accessory.
-								// Each kind has its own lookup and rarity rule.
-								if ( CommonUtil.IsGarageArmsClothing( uniqueNo ) ) {
-									var itemInfoWeapon = CommonUtil.TryGetGarageWeaponInfo( uniqueNo );
-								            
-									// 武器のレア度取得.
-									obj.Rarity[ equipIndex ] = CommonUtil.GetRarity( garageItem.itemNo, itemInfoWeapon );
-								} else {
-									var itemInfoAccessory = CommonUtil.TryGetGarageAccessoryInfo( uniqueNo );
-					
-									// アクセサリーのレア度取得.
-									obj.Rarity[ equipIndex ] = CommonUtil.GetRarity( garageItem.itemNo, itemInfoAccessory );
-								}
-							}
-						}
-
-						it.ItemList.Add( finishItemInfo );
-					}
-				}
-
-				// ゲスト.
-				foreach ( var v in _bag ) {
-					QuestUtilInfo.FinishItemMultiSlotInfo[]	itemsInfo =
-						CommonUtil.GetQuestGuestTargetItemInfo( v,
-							Int32.Parse( worldItemId[i] ) == v.itemNo
-							&& WorldQuestPopManager.inst.CheckDisplayWorldItemId( v.itemNo ), itemId[j],
-							false	/* 倉庫 */
-						);
-
-					foreach ( var item in itemsInfo )
-						if ( item != null )
-							it.ItemList.Add( item );
-				}
-
-				// 自分が保有するアイテム.
-				if ( _eqinfo.weaponGuestInfo != null ) {
-					// 搭乗ゲスト
-					var		itemGuestInfo	= _eqinfo.weaponGuestInfo.guestInfo;
-					QuestUtilInfo.FinishItemMultiSlotInfo[]	itemsInfo =
-						CommonUtil.GetQuestMyTargetItemInfo( itemGuestInfo, itemId[j], /* 倉庫 */ false );
-					foreach ( var item in itemsInfo )
-						if ( item != null )
-							it.ItemList.Add( item );
-				}
-
-				// A world item ID of -1 means a plain item target. Partner and stored equipment
-				// are then added as candidates too, and if the item ID is also -1 the target
-				// counts as cleared.
-				if ( Int32.Parse( worldItemId[i] ) == -1 ) {
-					if ( itemId[j] == -1 )
-						it.isClear	= true;
-		
-					// weapon 倉庫.
-					foreach ( var garageItem in _bag ) {
-						if ( garageItem.equipUniqueNoArray.Length <= 0 )
-							continue;
-
-						QuestUtilInfo.FinishItemMultiSlotInfo[]	itemsInfo
-							= CommonUtil.GetQuestPartnerTargetItemInfo( garageItem, itemId[j] );
-						foreach ( var item in itemsInfo )
-							if ( item != null )
-								it.ItemList.Add( item );
-					}
-
-					// accessory 倉庫.
-					foreach ( var garageItem in _eqinfo.assInfo ) {
-						if ( garageItem.equipUniqueNoArray.Length <= 0 )
-							continue;
-
-						QuestUtilInfo.FinishItemMultiSlotInfo[]	itemsInfo
-							= CommonUtil.GetQuestGarageTargetItemInfo( garageItem, itemId[j] );
-						foreach ( var item in itemsInfo )
-							if ( item != null )
-								it.ItemList.Add( item );
-					}
-					
-					if(_garage != null) {
-						// garage_weapon 倉庫.
-						foreach ( var garageItem in _garage ) {
-							if ( garageItem.equipUniqueNoArray.Length <= 0 )
-								continue;
-	
-							bool weaponGarage = true;
-							foreach (var bagItem in _bag) {
-								// 最大スロット部分が倉庫で、重複している装備を除外する.
-								// (鞄移動後、最大スロットにならない可能性もあります.)
-								if ( bagItem.itemUniqueNo == garageItem.equipUniqueNoArray[ 0 ] &&
-									garageItem.equipIndexArray.Length < 5 ) {
-                                   weaponGarage = false; 
-								}
-                            }
-							
-							if (weaponGarage) {
-								long uniqueNo = garageItem.equipUniqueNoArray[ 0 ];
-								QuestUtilInfo.FinishItemMultiSlotInfo[]	itemsInfo = null;
-	
-								if ( CommonUtil.IsGarageArmsClothing( uniqueNo ) ) {
-									itemsInfo
-										= CommonUtil.GetSingleQuestPartnerTargetItemInfo( garageItem, itemId[j] );
-								} else {
-									itemsInfo
-										= CommonUtil.GetSingleQuestGarageTargetItemInfo( garageItem, itemId[j] );
-								}
-	
-								foreach ( var item in itemsInfo )
-									if ( item != null )
-										it.ItemList.Add( item );
-							}
-						}
-					}
-				}
-
-				targetItem[j]	= it;
+			var		bagItems	= new List<InventoryListResponsePacket.Bag>();
+			if ( _bag != null ) {
+				bagItems.AddRange( _bag.Where( v => v.itemNo == target.id && QuestUtil.isFinishItemEnable( v, _eqinfo ) ) );
 			}
+			var		garageItems	= new List<InventoryListResponsePacket.Bag>();
+			if ( _garage != null ) {
+				garageItems.AddRange( _garage.Where( v => v.itemNo == target.id && ! v.locked ) );
+			}
+
+			target.TargetIndex	= i;
+			target.ItemList.Clear();
+			QuestUtilInfo.FinishItemMultiSlotInfo	finishItemInfo
+				= new QuestUtilInfo.FinishItemMultiSlotInfo( target, itemElement, bagItems, garageItems );
+			target.ItemList.Add( finishItemInfo );
 
 			// 表示選択バー生成.
-			for ( int j = 0; j < 1; j ++ ) {
-				CreateBar( j, targetItem[j].ItemList.Count == 0 ? null : targetItem[j].ItemList[0], targetItem[j], _questElement );
-			}
+			CreateBar( i, finishItemInfo, target, _questElement );
 		}
 
 		// ListPanelのリセット.
@@ -376,8 +166,6 @@ public class QuestTargetItemSelectMenu
 		m_targetItemBarGrid.Reposition();
 		// Waits one frame so the grid layout settles before the popups and focus run.
 		yield return null;
-		WorldQuestPopManager.inst.SetKeepDataAuto( false );
-		WorldQuestPopManager.inst.PopDelayedWorldQuest();
 
 		// 渡されたデータの初期化.
 		m_questElement			= _questElement;

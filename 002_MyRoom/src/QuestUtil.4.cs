@@ -321,7 +321,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 	}
 
 	// ロックされておらず装備中でもないアイテムかの判断
-	private static bool isFinishItemEnable(InventoryListResponsePacket.Bag _bagItem, EquipListResponsePacket _eqinfo)
+	public static bool isFinishItemEnable(InventoryListResponsePacket.Bag _bagItem, EquipListResponsePacket _eqinfo)
 	{
 		// An item counts toward turn-in only when it is unlocked and not equipped.
 		return _bagItem.locked == false && isEquipItem(_bagItem.itemUniqueNo, _eqinfo) == false;
