@@ -84,15 +84,6 @@ public class NPCData
 		return elements == null ? null : Array.Find(elements, match);
 	}
 
-	/// <summary>
-	/// The first NPC of that type in that field whose shop is shopNo; a shopNo of 0 takes any
-	/// shop. Null when none.
-	/// </summary>
-	public NPCElement findByFieldAndNpcType(int fieldNo, int shopNo, NPCType npcType)
-	{
-		return Find(element => element.fieldNo == fieldNo && element.npcType == (int)npcType && (shopNo == 0 || element.shopNo == shopNo));
-	}
-
 	public void dispose()
 	{
 		elements = null;

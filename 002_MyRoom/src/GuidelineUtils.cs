@@ -234,9 +234,9 @@ public static class GuidelineUtils
         NPCElement npcElement = null;
         foreach (NPCController npcController in SceneManager.npcManager)
         {
-            // An NPC must match both the type and the shop number.
+            // An NPC must match both the type and one of its shop numbers.
             if ((npcController.NpcElement.npcType != (int)npcType) ||
-                (npcController.NpcElement.shopNo != shopNo))
+                !npcController.NpcElement.ContainShopNo(shopNo))
             {
                 continue;
             }
@@ -257,7 +257,7 @@ public static class GuidelineUtils
             // With currentFieldOnly set, null is returned when no scene NPC matched.
             if(currentFieldOnly) return npcElement;
             
-            var npcList     = Array.FindAll(GlobalResources.GLOBAL_RESOURCES.npcData.elements ?? new NPCElement[0], npc => npc.shopNo == shopNo && npc.npcType == (int)npcType);
+            var npcList     = Array.FindAll(GlobalResources.GLOBAL_RESOURCES.npcData.elements ?? new NPCElement[0], npc => npc.ContainShopNo(shopNo) && npc.npcType == (int)npcType);
 
             foreach (var npc in npcList)
             {
