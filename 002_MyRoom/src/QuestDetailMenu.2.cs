@@ -192,12 +192,12 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             // Green text marks the selected state, and white text in the other branch marks the
             // unselected one.
-            m_accOdrViewProgressLabel.text = StringTable.GetStringTable(2891/*処理中*/);    // ボタンテキスト：処理中
+            m_accOdrViewProgressLabel.text = StringTable.GetStringTable((StringTable.TableData)2891/*処理中*/);    // ボタンテキスト：処理中
             m_accOdrViewProgressLabel.color = Color.green;
         }
         else
         {
-            m_accOdrViewProgressLabel.text = StringTable.GetStringTable(2890/*進捗*/);     // ボタンテキスト：進捗
+            m_accOdrViewProgressLabel.text = StringTable.GetStringTable((StringTable.TableData)2890/*進捗*/);     // ボタンテキスト：進捗
             m_accOdrViewProgressLabel.color = Color.white;
         }
     }

@@ -9,10 +9,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 	{
 		// The heading is always present; every branch below appends to it or, for the participant
 		// shortfall, replaces it.
-		string text = string.Empty + StringTable.GetStringTable(2774) + "　";
+		string text = string.Empty + StringTable.GetStringTable((StringTable.TableData)2774) + "　";
 		if (_questElement.isExpired)
 		{
-			text = text + "　" + StringTable.GetStringTable(2786);
+			text = text + "　" + StringTable.GetStringTable((StringTable.TableData)2786);
 			return text;
 		}
 		if (_questElement.isWorldMultiQuest || _questElement.isSpaceQuest || _questElement.isGldQuest)
@@ -31,7 +31,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 						int world_start_num = _questElement.world_start_num;
 						// Shortfall shown is start number minus accepted count; with a start
 						// number of 5 and 3 accepted, 2 is shown.
-						text = "(" + string.Format(StringTable.GetStringTable(2788), world_start_num - num) + ")";
+						text = "(" + string.Format(StringTable.GetStringTable((StringTable.TableData)2788), world_start_num - num) + ")";
 						return text;
 					}
 				}
@@ -47,7 +47,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 				}
 				if (_questElement.isGldQuest)
 				{
-					text = text + string.Format("{0}{1}", StringTable.GetStringTable(2799), _questElement.endDateTime.ToString("yyyy/MM/dd HH:mm")) + "　";
+					text = text + string.Format("{0}{1}", StringTable.GetStringTable((StringTable.TableData)2799), _questElement.endDateTime.ToString("yyyy/MM/dd HH:mm")) + "　";
 				}
 				return text;
 			}
@@ -167,18 +167,18 @@ public sealed partial class QuestUtil : QuestUtilBase
 		}
 		if (_questElement.rewardShopCoin > 0)
 		{
-			text += string.Format("　{0}{1}", StringTable.GetStringTable(2860), _questElement.rewardShopCoin);
+			text += string.Format("　{0}{1}", StringTable.GetStringTable((StringTable.TableData)2860), _questElement.rewardShopCoin);
 		}
 		if (_questElement.rewardGachaTicket > 0)
 		{
-			text += string.Format("　{0}x{1}", StringTable.GetStringTable(2861), _questElement.rewardGachaTicket);
+			text += string.Format("　{0}x{1}", StringTable.GetStringTable((StringTable.TableData)2861), _questElement.rewardGachaTicket);
 		}
 		// The heading and coloured list are added only when at least one got item was not sent to
 		// the bag.
 		if (text2 != string.Empty)
 		{
 			string text3 = text;
-			text = text3 + "<br>" + StringTable.GetStringTable(2857) + "<br>" + text2;
+			text = text3 + "<br>" + StringTable.GetStringTable((StringTable.TableData)2857) + "<br>" + text2;
 		}
 		return text;
 	}
@@ -202,7 +202,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 			return stringBuilder.ToString();
 		}
 		string text = string.Empty;
-		stringBuilder.Append(StringTable.GetStringTable(2842));
+		stringBuilder.Append(StringTable.GetStringTable((StringTable.TableData)2842));
 		stringBuilder.AppendLine();
 		if (_questElement.hasRewardExp)
 		{
@@ -319,7 +319,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 		if (!string.IsNullOrEmpty(text2))
 		{
 			stringBuilder.Length = 0;
-			stringBuilder.AppendLine(StringTable.GetStringTable(2842));
+			stringBuilder.AppendLine(StringTable.GetStringTable((StringTable.TableData)2842));
 			if (_campaignElement != null)
 			{
 				stringBuilder.AppendLine(RoutineCampaignUtil.routineCampaignText);

@@ -165,8 +165,8 @@ public sealed partial class QuestUtil : QuestUtilBase
 			case QuestUtilInfo.OrderCategory.CLEAR_ORDER:
 			case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
 			case QuestUtilInfo.OrderCategory.PC_REPORT_OREDR:
-				text = string.Format("$1 / ", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.Point), progress);
-				// The raid capacity suffix is shown only on accept orders for guild raid quests
+				text = string.Format("{0} / {1}{2}", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.Point), progress);
+				// The raid capacity suffix is shown only on accept orders for guerrilla raid quests
 				// with a positive capacity.
 				if (category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || category == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)
 				{
@@ -181,7 +181,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 				// For MAP_QUEST_JOIN, roomInfo must have a value. Reading Value on an empty
 				// nullable throws InvalidOperationException.
 				PvpRoomInfo value = roomInfo.Value;
-				text = string.Format("$1 / ", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.JoinMember), value.comment);
+				text = string.Format("{0} / {1}{2}", questElement.quest_name, StringTable.GetStringTable(StringTable.TableData.JoinMember), value.comment);
 				break;
 			}
 			case QuestUtilInfo.OrderCategory.NO_ORDER:
