@@ -96,7 +96,7 @@ public class QuestElement
 	public int world_start_num;
 	public bool isSpaceQuest;
 	public WorldQuestRankingRewardInfo rankingReward = new WorldQuestRankingRewardInfo();
-	public int portalPos;
+	public UnityEngine.Vector3 portalPos;
 	public bool isSpecialDefeatKind;
 	public bool isCollectKind;
 	public bool HasTransferMap;
@@ -131,7 +131,7 @@ public class QuestElement
 	public string startDate;
 	public string endDate;
 	public bool isPermitLocale;
-	public int graid_next_portalPos;
+	public UnityEngine.Vector3 graid_next_portalPos;
 	public int questID;
 	public int limit_reincarnation_count_min;
 	public bool isFeatureCheck;
@@ -151,4 +151,13 @@ public class QuestElement
 	public WorldQuestTotalRewardInfo totalRewardItem1 = new WorldQuestTotalRewardInfo();
 	public WorldQuestTotalRewardInfo totalRewardItem2 = new WorldQuestTotalRewardInfo();
 	public WorldQuestTotalRewardInfo totalRewardItem3 = new WorldQuestTotalRewardInfo();
+	/// <summary>The map a completed quest can send the player back to (0: none).</summary>
+	public int returnMap;
+	/// <summary>Stamina (DP) a raid quest takes to enter.</summary>
+	public int costDP;
+
+	public bool HasReturnMap
+	{
+		get { return returnMap > 0; }
+	}
 }

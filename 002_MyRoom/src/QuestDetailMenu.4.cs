@@ -15,7 +15,7 @@ public partial class QuestDetailMenu : UiPanelControl
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.transferMap;
-        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(destinationMapId);
         if (fieldElement == null)
         {
             return;
@@ -25,9 +25,9 @@ public partial class QuestDetailMenu : UiPanelControl
         // move is requested.
         if (destinationMapId == NetManager.inst.channelFieldNo)
         {
-            string okTitle = StringValueAssetLoader.Instance["quest.transfer"];
-            string okMessage = StringValueAssetLoader.Instance["quest.transfer_board"];
-            string okButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
+            string okTitle = StringTable.StringTableGetValue("quest.transfer");
+            string okMessage = StringTable.StringTableGetValue("quest.transfer_board");
+            string okButton = StringTable.StringTableGetValue("dialog.dialog_close");
             // Closing the notice only hides this panel again; the quest list is not reopened on
             // this path.
             OpenOkDialog(okTitle, okMessage, okButton, delegate 
@@ -37,10 +37,10 @@ public partial class QuestDetailMenu : UiPanelControl
         }
         else
         {
-            string yesNoTitle = StringValueAssetLoader.Instance["quest.transfer"];
-            string yesNoMessage = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
-            string yesButton = StringValueAssetLoader.Instance["button.next"];
-            string noButton = StringValueAssetLoader.Instance["button.return"];
+            string yesNoTitle = StringTable.StringTableGetValue("quest.transfer");
+            string yesNoMessage = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
+            string yesButton = StringTable.StringTableGetValue("button.next");
+            string noButton = StringTable.StringTableGetValue("button.return");
             // Yes hides both menus and moves to the destination; No reopens this panel and the
             // quest list.
             OpenYesNoDialog(yesNoTitle, yesNoMessage, yesButton, noButton, delegate (bool isYes)
@@ -49,7 +49,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 {
                     WindowOFF();
                     QuestListMenu.instance.WindowOFF();
-                    NetManager.inst.MoveField(destinationMapId);
+                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);
                 }
                 else
                 {
@@ -65,27 +65,27 @@ public partial class QuestDetailMenu : UiPanelControl
         WindowOFF();
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.returnMap;
-        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(destinationMapId);
-        string title = StringValueAssetLoader.Instance["quest.transfer"];
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(destinationMapId);
+        string title = StringTable.StringTableGetValue("quest.transfer");
         if (fieldElement == null)
         {
             return;
         }
-        string message = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
-        string yesButton = StringValueAssetLoader.Instance["button.next"];
-        string noButton = StringValueAssetLoader.Instance["button.return"];
+        string message = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
+        string yesButton = StringTable.StringTableGetValue("button.next");
+        string noButton = StringTable.StringTableGetValue("button.return");
         // Return takes two confirmations: after Yes, a second OK dialog opens, and the move is
         // sent only when that dialog closes.
         OpenYesNoDialog(title, message, yesButton, noButton, (bool isYes) =>
         {
             if (isYes)
             {
-                var okTitle = StringValueAssetLoader.Instance["quest.transfer"];
-                var okMessage = StringValueAssetLoader.Instance["quest.go_back_board"];
-                var okButton = StringValueAssetLoader.Instance["name.okmessage17"];
+                var okTitle = StringTable.StringTableGetValue("quest.transfer");
+                var okMessage = StringTable.StringTableGetValue("quest.go_back_board");
+                var okButton = StringTable.StringTableGetValue("name.okmessage17");
                 OpenOkDialog(okTitle, okMessage, okButton, () =>
                 {
-                    NetManager.inst.MoveField(destinationMapId);                    
+                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);                    
                 });
             }
             else
@@ -106,8 +106,8 @@ public partial class QuestDetailMenu : UiPanelControl
         }
 
         QuestListMenu.instance.WindowOFF();
-        string okTitle = StringValueAssetLoader.Instance["quest.participate"];
-        string okMessage = StringValueAssetLoader.Instance["quest.participate_board"];
+        string okTitle = StringTable.StringTableGetValue("quest.participate");
+        string okMessage = StringTable.StringTableGetValue("quest.participate_board");
         OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
         {
             if (isYes)
@@ -128,12 +128,12 @@ public partial class QuestDetailMenu : UiPanelControl
     {
         // Both lookups happen before anything is hidden, so a missing NPC or field leaves the
         // panels as they were.
-        var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.Find(m_questElement.accept_npc);
+        var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_questElement.accept_npc);
         if (acceptNPCInfo == null)
         {
             return;
         }
-        var fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
+        var fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(acceptNPCInfo.fieldNo);
         if (fieldElement == null)
         {
             return;
@@ -142,37 +142,18 @@ public partial class QuestDetailMenu : UiPanelControl
         gameObject.SetActive(false);
         QuestListMenu.instance.gameObject.SetActive(false);
 
-        var okTitle = StringValueAssetLoader.Instance["quest.report_transfer"];
-        var okMessage = StringValueAssetLoader.Instance["quest.report_transfer_board"];
-        var yesText = StringValueAssetLoader.Instance["button.next"];
-        var noText = StringValueAssetLoader.Instance["button.return"];
+        var okTitle = StringTable.StringTableGetValue("quest.report_transfer");
+        var okMessage = StringTable.StringTableGetValue("quest.report_transfer_board");
+        var yesText = StringTable.StringTableGetValue("button.next");
+        var noText = StringTable.StringTableGetValue("button.return");
 
         OpenYesNoDialog(okTitle, okMessage, yesText, noText, (bool isYes) =>
         {
             if (isYes)
             {
-                QuestUtil.ReportTransfer(delegate()
-                {
-                    // The field is looked up again inside the report callback, and nothing further
-                    // happens if it is not found.
-                    var reportedField = GlobalResources.GLOBAL_RESOURCES.fieldData.Find(acceptNPCInfo.fieldNo);
-                    if (reportedField != null)
-                    {
-                        // The used flag is recorded and the list's report button refreshed before
-                        // the move, so the list already reflects the report.
-                        QuestUtil.AddTransferReturnUsedFlags(reportedField.fieldno);
-                        QuestListMenu.instance.UpdateReportTransferEnableButton();
-                        var reportedTitle = StringValueAssetLoader.Instance["quest.stump_reported"];
-                        // This text uses a "{fieldname}" placeholder filled by Replace, not a
-                        // string.Format index like the other transfer messages.
-                        var reportedMessage = StringValueAssetLoader.Instance["quest.stump_report_reserved"].Replace("{fieldname}", reportedField.field_jname);
-                        var reportedButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
-                        OpenOkDialog(reportedTitle, reportedMessage, reportedButton, () =>
-                        {
-                            NetManager.inst.MoveField(reportedField.fieldno);
-                        });
-                    }
-                });
+                // The player is sent back in front of the NPC that gave the quest, in that NPC's
+                // field.
+                QuestUtil.QuestReportMapChange(acceptNPCInfo);
             }
         });
     }
@@ -183,8 +164,8 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             WindowOFF();
             QuestListMenu.instance.WindowOFF();
-            var okTitle = StringValueAssetLoader.Instance["quest.long_purchase"];
-            var okMessage = StringValueAssetLoader.Instance["quest.long_purchase_long"];
+            var okTitle = StringTable.StringTableGetValue("quest.long_purchase");
+            var okMessage = StringTable.StringTableGetValue("quest.long_purchase_long");
             OpenOkDialog(okTitle, okMessage, () => 
             {
                 // If either shop ignore setting is on, closing the dialog does nothing more, and
@@ -203,7 +184,7 @@ public partial class QuestDetailMenu : UiPanelControl
                         {
                             ReturnRecoverWindow();
                         }
-                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringValueAssetLoader.Instance["quest.long_purchase"]);
+                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.StringTableGetValue("quest.long_purchase"));
                 }
             });
         }
@@ -211,7 +192,7 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             // The player already holds a recover item, so the recover window opens directly, not
             // as a shortage case.
-            ChangeDpRecoverWindow(is_from_shortage: false);
+            ChangeDpRecoverWindow(null, false);
         }
     }
 
@@ -224,15 +205,15 @@ public partial class QuestDetailMenu : UiPanelControl
             WindowOFF();
             QuestListMenu.instance.WindowOFF();
 
-            // Mission quests use the limit map entry dialog and always enter through the world
-            // boss path.
-            if (QuestUtil.IsQuestCategoryMission(m_questElement))
+            // Time-limited raid quests use the limit map entry dialog and always enter through the
+            // world boss path.
+            if (m_questElement.isGuerrillaRaidLimitQuest)
             {
                 this.OpenQuestGraidLimitMapEnterDialog((isYes) =>
                 {
                     if (isYes)
                     {
-                        StartCoroutine(MakeEnterInstanceWorldBossMap());
+                        StartCoroutine(AllworldTransportStart());
                     }
                     else
                     {
@@ -244,21 +225,21 @@ public partial class QuestDetailMenu : UiPanelControl
                 return;
             }
 
-            string okTitle = StringValueAssetLoader.Instance["quest.valliant"];
-            string okMessage = StringValueAssetLoader.Instance["quest.valliant_board"];
+            string okTitle = StringTable.StringTableGetValue("quest.valliant");
+            string okMessage = StringTable.StringTableGetValue("quest.valliant_board");
             OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
             {
                 if (isYes)
                 {
-                    // Quests that pass the access pass check enter a normal instance map; all
-                    // others use the world boss map flow.
-                    if (QuestUtil.CheckAccessPassQuest(m_questElement))
+                    // Quests other than world boss quests enter their own instance map; world boss
+                    // quests use the world boss map flow.
+                    if (!m_questElement.isWorldBossQuest)
                     {
-                        StartCoroutine(MakeEnterInstanceMap());
+                        StartCoroutine(TransferStart());
                     }
                     else
                     {
-                        StartCoroutine(MakeEnterInstanceWorldBossMap());    
+                        StartCoroutine(AllworldTransportStart());    
                     }
                     
                 }
@@ -273,9 +254,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
     private void OnClickOpenQuest()
     {
-        // Opening only proceeds when the quest's open item is in stock; otherwise the click does
-        // nothing.
-        if (!QuestUtil.IsStockOpenQuestItem(m_questElement))
+        // Opening only proceeds when the quest's open item is one the shop sells (listed in the
+        // constant table); otherwise the click does nothing.
+        if (QuestUtil.GetQuestOpenItemID(m_questElement) == 0)
         {
             return;
         }
@@ -300,12 +281,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 WindowON();
                 QuestListMenu.instance.WindowON();
             }
-        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringValueAssetLoader.Instance["QuestDetailMenu.open_play"] );
-    }
-
-    private IEnumerator OnClickViewProgress()
-    {
-        yield return null;
+        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringTable.StringTableGetValue("QuestDetailMenu.open_play") );
     }
 
     public override void OnBackKey()
@@ -322,7 +298,7 @@ public partial class QuestDetailMenu : UiPanelControl
     private void SetFocus()
     {
         // The list order sets the column navigation order for controller focus.
-        m_FocusCom = Array(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
     }
 
     /// <summary>
@@ -384,20 +360,20 @@ public partial class QuestDetailMenu : UiPanelControl
         return CommonApi.PvpGetRoomDetailStart(roomInfo =>
         {
             info = roomInfo;
-            // A room below its desired headcount shows a recruitment notice first; in both
-            // branches the result passed on is true.
-            if (info.Value.users.Count < info.Value.desired_number_of_participants)
+            // A room below its full headcount shows a recruitment notice first; in both branches
+            // the result passed on is true.
+            if (info.Value.playerInfoS.Length < info.Value.maximum_join)
             {
                 OpenOkDialog(
-                    StringValueAssetLoader.Instance["pvp.recruitment"],
-                    StringValueAssetLoader.Instance["pvp.recruit_board"],
+                    StringTable.StringTableGetValue("pvp.recruitment"),
+                    StringTable.StringTableGetValue("pvp.recruit_board"),
                     () =>
                     {
                         res(true);
 
                         WindowOFF();
                         // This panel is reactivated after WindowOFF.
-                        Util.SetActive(this, true);
+                        gameObject.SetActive(true);
                     });
             }
             else
@@ -440,7 +416,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestConfirmMenu");
         QuestConfirmMenu questConfirmMenu = gameObject.GetComponent<QuestConfirmMenu>();
         questConfirmMenu.InitInfo(confirmType, m_questElement, campaignElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_titleLabel.text, achieve, m_questClearInfo);
         return questConfirmMenu;
@@ -448,14 +424,14 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestFinishMenu OpenQuestFinishDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.QUEST_FINISH_DIALOG_PATH);
         QuestFinishMenu questFinishMenu = gameObject.GetComponent<QuestFinishMenu>();
         return questFinishMenu;
     }
 
     QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
     {
-        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
+        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestTargetItemSelectMenu");
         QuestTargetItemSelectMenu questTargetItemSelectMenu = gameObject.GetComponent<QuestTargetItemSelectMenu>();
         questTargetItemSelectMenu.InitStart(m_questElement, Bag, Garage, EqInfo, m_acceptQuestInfo);
         return questTargetItemSelectMenu;
@@ -463,32 +439,28 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestGraidLimitMapMatchDialog OpenQuestGraidLimitMapMatchDialog()
     {
-        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant_reach_count"];
-        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_reach_count_board"];
-        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_reach_count"];
-        string matchDialogConfirmButton = StringValueAssetLoader.Instance["quest.valliant_reach_count_result"];
+        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant_reach_count");
+        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_reach_count_board");
+        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_reach_count");
+        string matchDialogConfirmButton = StringTable.StringTableGetValue("quest.valliant_reach_count_result");
 
-        // The callback delegate is created once and cached, so every match dialog gets the same
-        // instance.
-        if (this.matchDialogCallback == null) {
-            this.matchDialogCallback = this.OnCloseMatchDialog;
-        }
-
-        return QuestGraidLimitMapMatchDialog.Create(this.matchDialogCallback, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
+        // Closing the dialog needs nothing here: MatchingWaitGraidBossMap polls the dialog and
+        // reads MatchSuccess.
+        return QuestGraidLimitMapMatchDialog.Create((bool _isOk) => { }, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
     }
 
     QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
     {
-        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant"];
-        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_board"];
-        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_enter"];
+        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant");
+        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_board");
+        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_enter");
         return QuestGraidLimitMapEnterDialog.Create(onCloseCallback, matchDialogTitle, matchDialogText, matchDialogButton);
     }
 
     /// <summary>
-    /// Key for the per-quest "return used" flag. On normal maps the player part is empty, so the
-    /// flag is shared by every character on the device. On other maps it is per player, giving
-    /// RETURN_P + "__1234" or RETURN_P + "_56_1234" for player 56 and quest 1234.
+    /// Key for the per-quest "return used" flag, the same key QuestConfirmMenu uses. For account
+    /// quests it is per player, otherwise the player part is empty and the flag is shared by every
+    /// character on the device.
     /// </summary>
     private string ReturnPrefsKey
     {
@@ -500,11 +472,11 @@ public partial class QuestDetailMenu : UiPanelControl
                 // With no quest set, the key is empty.
                 return string.Empty;
             }
-            if(!QuestUtil.IsNormalMap(m_questElement))
+            if(m_questElement.isAccountQuest)
             {
                 playerId = NetManager.inst.mainPlayer.playerNo.ToString();
             }
-            return string.Format(PrefabPath.RETURN_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+            return string.Format(GameConstants.PREFS_KEY_RETURN, playerId, m_questElement.quest_id);
         }
     }
 
@@ -533,11 +505,11 @@ public partial class QuestDetailMenu : UiPanelControl
             {
                 return string.Empty;
             }
-            if (!QuestUtil.IsNormalMap(m_questElement)) 
+            if (m_questElement.isAccountQuest) 
             {
                 playerId = NetManager.inst.mainPlayer.playerNo.ToString();
             }
-            return string.Format(PrefabPath.TRANSFER_P + "_{0}_{1}", playerId, m_questElement.quest_id);
+            return string.Format(GameConstants.PREFS_KEY_TRANSFER, playerId, m_questElement.quest_id);
         }
     }
 
