@@ -34,7 +34,23 @@ public class AvatarsData
 			dis.seekElementAt(i);
 			AvatarsElement element = elements[i] = new AvatarsElement();
 			element.id = dis.readInt();
-			element.avatarDisplay = dis.readInt();
+			// The look is packed as in JobExampleAvatarData: sex as a byte, then thirteen ids.
+			AvatarDisplay display = element.avatarDisplay = new AvatarDisplay();
+			display.sex_no = dis.readByte();
+			display.face_id_org = dis.readInt();
+			display.body_color_id_org = dis.readInt();
+			display.hair_id_org = dis.readInt();
+			display.hair_color_id_org = dis.readInt();
+			display.head_id_org = dis.readInt();
+			display.tops_id_org = dis.readInt();
+			display.bottoms_id_org = dis.readInt();
+			display.rightweapon_id_org = dis.readInt();
+			display.leftweapon_id_org = dis.readInt();
+			display.acce1_id_org = dis.readInt();
+			display.acce2_id_org = dis.readInt();
+			display.acce3_id_org = dis.readInt();
+			display.acce4_id_org = dis.readInt();
+			display.SetFromIds();
 		}
 		return true;
 	}

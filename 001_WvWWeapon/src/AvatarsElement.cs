@@ -4,5 +4,5 @@
 public class AvatarsElement
 {
 	public int id;
-	public int avatarDisplay;
+	public AvatarDisplay avatarDisplay;
 }

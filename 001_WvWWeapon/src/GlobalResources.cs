@@ -486,6 +486,7 @@ public class GlobalResources
     {
         GLOBAL_RESOURCES.charaHairColorList = colors;
         GLOBAL_RESOURCES.charaSkinColorList = colors;
+        GLOBAL_RESOURCES.charCreateSelDat.SetColors(colors);
     }
 
     /// <summary>
@@ -497,6 +498,7 @@ public class GlobalResources
         parts.AddRange(female);
         GLOBAL_RESOURCES.charaHairTypeList = parts;
         GLOBAL_RESOURCES.charaFaceTypeList = parts;
+        GLOBAL_RESOURCES.charCreateSelDat.SetParts(male, female);
     }
 
     public static void SetCharactorItemList(List<CharactorPartsInfo> male, List<CharactorPartsInfo> female)

@@ -79,7 +79,7 @@ public class ItemData
 			element.minATK = dis.readInt();
 			element.rewardItems = dis.readInt();
 			element.isEquipItem = dis.readBool();
-			element.isShortCut = dis.readBool();
+			element.isShortCut = dis.readByte();
 			element.itemElement = dis.readInt();
 			element.isHairWigDisp = dis.readBool();
 			element.dualEquip = dis.readInt() != 0;
@@ -98,7 +98,7 @@ public class ItemData
 			element.cost_item = dis.readInt();
 			element.JpNameWithColor = dis.readUtf8Len1();
 			element.monster_type = dis.readInt();
-			element.isHairDisp = dis.readBool();
+			element.isHairDisp = dis.readByte();
 			element.itemCount = dis.readInt();
 			element.upgPhysicUpVal = dis.readInt();
 			element.upgMagicUpVal = dis.readInt();
@@ -231,6 +231,14 @@ public class ItemData
 	public ItemElement Find(Predicate<ItemElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	/// <summary>
+	/// The element an item gives (its itemElement column), or None for no item.
+	/// </summary>
+	public static ElementType GetElementType(ItemElement element)
+	{
+		return element == null ? ElementType.None : (ElementType)element.itemElement;
 	}
 
 	public List<ItemElement> FindAll(Predicate<ItemElement> match)

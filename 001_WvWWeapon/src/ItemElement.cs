@@ -23,7 +23,6 @@ public class ItemElement : ItemElementBase
 	public int minATK;
 	public int rewardItems;
 	public bool isEquipItem;
-	public bool isShortCut;
 	public int itemElement;
 	public bool isHairWigDisp;
 	public int id;
@@ -41,7 +40,7 @@ public class ItemElement : ItemElementBase
 	public int cost_item;
 	public string JpNameWithColor;
 	public int monster_type;
-	public bool isHairDisp;
+	public byte isHairDisp;
 	public int itemCount;
 	public int upgPhysicUpVal;
 	public int upgMagicUpVal;

@@ -86,6 +86,7 @@ public class ItemElementBase
 	public int generalValue1;
 	public bool isAvatar;
 	public bool dualEquip;
+	public byte isShortCut;
 
 	public bool isWeapon
 	{

@@ -14,7 +14,7 @@ public enum ServerApiResult
     /// </summary>
     GAMEAPIRESULT_OK = 0x10,
     /// <summary>
-    /// Values 1..44 are general errors, with gaps at 9, 13..16, 27, 28, 32 and 36 that map to no
+    /// Values 1..44 are general errors, with gaps at 14..16, 27, 28, 32 and 36 that map to no
     /// name.
     /// </summary>
     GAMEAPIRESULT_FAIL = 1,
@@ -52,6 +52,10 @@ public enum ServerApiResult
     GAMEAPIRESULT_MOVE_EQUIP_ITEM = 42,
     GAMEAPIRESULT_BUILD_UP_BEYOND_LIMIT = 43,
     GAMEAPIRESULT_INVALID_CHARACTER_TO_EQUIP = 44,
+    /// <summary>The master data the request names is missing on the server (value a guess: a gap of the block).</summary>
+    GAMEAPIRESULT_DESIGN_DATA_NOT_FOUND = 9,
+    /// <summary>The server is under maintenance (value a guess: a gap of the block).</summary>
+    GAMEAPIRESULT_SERVER_MAINTENANCE = 13,
     /// <summary>
     /// From 0x100 on, codes are grouped by feature in blocks of 0x10, so a new code should go into
     /// the block of its feature.

@@ -6338,5 +6338,6 @@ public static class StringTable
 		QuestOrderNone,
 		QuestOrderReport,
 		ReinJobModeOnly,
+		THIRDJOB_NEED_MASTER_JOB,
 	}
 }

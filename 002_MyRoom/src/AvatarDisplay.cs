@@ -62,7 +62,7 @@ public class AvatarDisplay : ICloneable
 		return element == null ? null : element.name;
 	}
 
-	public static string PartIdToPath(int id)
+	public static string PartIdToPath(long id)
 	{
 		AvatarSymbolElement element = Find(e => e.id == id);
 		return element == null ? null : element.path;
@@ -101,6 +101,20 @@ public class AvatarDisplay : ICloneable
 		acce2_id_org = acce2_id = info.avatarAccessoryB_no;
 		acce3_id_org = acce3_id = info.avatarAccessoryC_no;
 		acce4_id_org = acce4_id = info.avatarAccessoryD_no;
+	}
+
+	/// <summary>
+	/// A look from its ids; the parts and colours are resolved from them at once.
+	/// </summary>
+	public AvatarDisplay(int sex_no, int face_id_org, int hair_id_org, int head_id_org, int tops_id_org, int bottoms_id_org, int body_color_id_org, int hair_color_id_org, int rightweapon_id_org, int leftweapon_id_org, int acce1_id_org, int acce2_id_org, int acce3_id_org, int acce4_id_org)
+	{
+		this.sex_no = sex_no;
+		this.face_id_org = face_id_org;
+		this.hair_id_org = hair_id_org;
+		this.body_color_id_org = body_color_id_org;
+		this.hair_color_id_org = hair_color_id_org;
+		SetupBody();
+		SetEquipItemIds(head_id_org, tops_id_org, bottoms_id_org, rightweapon_id_org, leftweapon_id_org, acce1_id_org, acce2_id_org, acce3_id_org, acce4_id_org);
 	}
 
 	/// <summary>
@@ -151,18 +165,54 @@ public class AvatarDisplay : ICloneable
 	}
 
 	/// <summary>
-	/// Resolves the body from its ids: the face and hair parts, and the skin and hair colours (an
-	/// unknown colour id takes the first entry of its list).
+	/// Resolves the body from its ids: the face and hair parts from their type lists, and the skin
+	/// and hair colours (an unknown id takes the first entry of its list).
 	/// </summary>
 	public void SetupBody()
 	{
-		face_id = face_id_org;
-		hair_id = hair_id_org;
 		GlobalResources g = GlobalResources.GLOBAL_RESOURCES;
+		face_id = PartResourceId(g.charaFaceTypeList, face_id_org);
+		hair_id = PartResourceId(g.charaHairTypeList, hair_id_org);
 		int idx = g.charaSkinColorList.FindIndex(c => c.id == body_color_id_org);
 		body_color = g.charaSkinColorList[idx >= 0 ? idx : 0].color;
 		idx = g.charaHairColorList.FindIndex(c => c.id == hair_color_id_org);
 		hair_color = g.charaHairColorList[idx >= 0 ? idx : 0].color;
+	}
+
+	/// <summary>
+	/// The part of a face or hair type id; an unknown id takes the first entry of its list, an
+	/// empty list gives no part (-1).
+	/// </summary>
+	private static int PartResourceId(System.Collections.Generic.List<CharactorPartsInfo> list, int id)
+	{
+		int idx = list.FindIndex(p => p.id == id);
+		return list.Count == 0 ? -1 : list[idx >= 0 ? idx : 0].resourceId;
+	}
+
+	/// <summary>
+	/// Resolves the whole look from its ids: the body (see SetupBody) and the worn items.
+	/// </summary>
+	public void SetFromIds()
+	{
+		SetupBody();
+		SetEquipItemIds(head_id_org, tops_id_org, bottoms_id_org, rightweapon_id_org, leftweapon_id_org, acce1_id_org, acce2_id_org, acce3_id_org, acce4_id_org);
+	}
+
+	/// <summary>
+	/// Puts on the given items; the part of a worn item is its item number, as for a listed
+	/// character.
+	/// </summary>
+	public void SetEquipItemIds(int head, int tops, int bottoms, int rightweapon, int leftweapon, int acce1, int acce2, int acce3, int acce4)
+	{
+		head_id_org = head_id = head;
+		tops_id_org = tops_id = tops;
+		bottoms_id_org = bottoms_id = bottoms;
+		rightweapon_id_org = rightweapon_id = rightweapon;
+		leftweapon_id_org = leftweapon_id = leftweapon;
+		acce1_id_org = acce1_id = acce1;
+		acce2_id_org = acce2_id = acce2;
+		acce3_id_org = acce3_id = acce3;
+		acce4_id_org = acce4_id = acce4;
 	}
 
 	public object Clone()

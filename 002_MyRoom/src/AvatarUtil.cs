@@ -184,7 +184,7 @@ public class AvatarUtil : AvatarUtilBase
 	public static System.Collections.IEnumerator SetAvatarTask(FieldPlayerController targetPlayer,AvatarDisplay ava, byte equip_weapon_category, byte dual_weapon_type, AvatarUtilBase.GraphicsQualityType gQuality)
 	{
 		GameObject obj = null;
-		bool isOPCAssist = targetPlayer.EventstaffType != EventStaffType.NONE;
+		bool isOPCAssist = targetPlayer.EventstaffType != 0;
 		AssetBundleManager.LOAD_PRIORITY priority = AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (targetPlayer.isOPC && !isOPCAssist)
 		{
@@ -297,7 +297,7 @@ public class AvatarUtil : AvatarUtilBase
 		// モデルはPrefabから
 		GameObject obj = null;
 
-		bool isOPCAssist = targetPlayer.EventstaffType != EventStaffType.NONE;
+		bool isOPCAssist = targetPlayer.EventstaffType != 0;
 		AssetBundleManager.LOAD_PRIORITY priority = AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (targetPlayer.isOPC && !isOPCAssist)
 		{
@@ -459,7 +459,7 @@ public class AvatarUtil : AvatarUtilBase
 			.ConvertAll<int>(delegate (SkillTreeNodeElement item) { return item.skillItem.skill_item_no; })
 			.ToArray();
 
-		return SetVariousTask(targetPlayer, curJobElement.defAttackSkillNo, equipSkillButtonNums, curJobElement.weaponCategory, avaDisp);
+		return SetVariousTask(targetPlayer, curJobElement.defAttackSkillNo, equipSkillButtonNums, (byte)curJobElement.weaponCategory, avaDisp);
 	}
 
 	private static System.Collections.IEnumerator SetVariousTask(FieldPlayerController targetPlayer, int defAttackSkillNo, int[] skillButtonNums, byte equip_weapon_category, AvatarDisplay ava)

@@ -85,7 +85,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
     private IEnumerator Start()
     {
         // 最初の案内表示
-        yield return NetManager.inst.FirstLoginLog(PlayerPrefsService.ApplicationConfig.FirstLaunchState.TitleDisp);
+        yield return NetManager.inst.FirstLoginLog(Torrelix.Context.PlayerPrefsService.ApplicationConfig.FirstLaunchState.TitleDisp);
 
         // The KPI request is started here but awaited only at the end of Start, so it runs
         // alongside the backdrop, model load and fade-in instead of delaying them.
@@ -123,7 +123,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         // once.
         yield return coroutine;
 
-        yield return NetManager.inst.FirstLoginLog(PlayerPrefsService.ApplicationConfig.FirstLaunchState.BeginCharMake);
+        yield return NetManager.inst.FirstLoginLog(Torrelix.Context.PlayerPrefsService.ApplicationConfig.FirstLaunchState.BeginCharMake);
     }
 
     private void CreateWindow()
@@ -143,7 +143,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         yield return UpdateAvatar(modelComponent, m_CharaSetting);
         m_CCMainCom.TargetPlayer = modelComponent;
 
-        SkinnedMeshRenderer mesh = m_CharacterModel.transform.Find("default_mtrl_mesh_merge_info").Find("f_body_all_M_md05").GetComponent<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer mesh = m_CharacterModel.transform.Find(GameDefine.Gobj.PLAYER_ROOT).Find(GameDefine.Gobj.PLAYER_BODY).GetComponent<SkinnedMeshRenderer>();
 
         TangentSolver.calculateMeshTangents(mesh.sharedMesh);
     }

@@ -43,7 +43,7 @@ public class CharacterNameChange : MonoBehaviour
             // example, 3600 s shows as 1 day.
             yield return this.ShowOkWindow(title, string.Format(StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5560), Mathf.CeilToInt((float)restTime / 60f / 60f / 24f)), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
-        else if (result == ServerApiResult.DESIGN_DATA_NOT_FOUND)
+        else if (result == ServerApiResult.GAMEAPIRESULT_DESIGN_DATA_NOT_FOUND)
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5561), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
@@ -51,7 +51,7 @@ public class CharacterNameChange : MonoBehaviour
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5570), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }
-        else if (result == ServerApiResult.SERVER_MAINTANANCE)
+        else if (result == ServerApiResult.GAMEAPIRESULT_SERVER_MAINTENANCE)
         {
             yield return this.ShowOkWindow(title, StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5568), StringTable.GetStringTable(StringTable.TableData.SERVERSEARCH_5559));
         }

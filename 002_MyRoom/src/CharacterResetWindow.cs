@@ -31,8 +31,11 @@ public class CharacterResetWindow : UiPanelControl
                     if (ShortCutManager.m_inst != null)
                     {
                         //ショートカットリセット
-                        ShortCutManager.m_inst.SetDefaultShortcutData();
-                        ShortCutManager.m_inst.ShortCutButtonUpdate();
+                        CommonApi.GetInventoryItemListStart(bag =>
+                        {
+                            ShortCutManager.m_inst.SetDefaultShortcutData(bag.inBag);
+                            ShortCutManager.m_inst.ShortCutButtonUpdate();
+                        });
                     }
 
                     // The success message waits until the avatar has been refreshed, and the

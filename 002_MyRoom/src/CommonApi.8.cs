@@ -689,6 +689,20 @@ public partial class CommonApi : CommonUtil
         cancel, new EquipListRequestPacket());
     }
 
+    /// <summary>
+    /// Rebuilds the own player's avatar from the equipment and bag the server holds now, then
+    /// calls dst.
+    /// </summary>
+    public static IEnumerator UpdatePlayerAvater(System.Action dst)
+    {
+        EquipListResponsePacket equip = null;
+        yield return GetEquipInfoListStart(packet => { equip = packet; });
+        InventoryListResponsePacket bag = null;
+        yield return GetInventoryItemListStart(packet => { bag = packet; });
+        yield return AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, equip, bag.inBag);
+        dst();
+    }
+
     public static Coroutine GetCharaStatusStart(System.Action<ChrStatResponsePacket> dst)
     {
         return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(

@@ -146,14 +146,14 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 		YesLabel.text = StringTable.GetStringTable( StringTable.TableData.YesButtonText );
 
-		playerMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount( playerMoney );
+		playerMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount( playerMoney, false );
 
 		m_recipe = recipe;
 
 		CostTextLabel.text = StringTable.GetStringTable( StringTable.TableData.CostText );
 		UnitLabel.text = "Gil";
 
-		CostLabel.text = CommonUtil.GetTextOfMoneyAmount( recipe.create_cost );
+		CostLabel.text = CommonUtil.GetTextOfMoneyAmount( recipe.create_cost, false );
 
 		List<CreateItemDetailWindow.MaterialItemize> sortedMaterialItemizeList = new List<CreateItemDetailWindow.MaterialItemize>();
 		List<CreateItemDetailWindow.MaterialItemize> updatedMaterialItemizeList = new List<CreateItemDetailWindow.MaterialItemize>();

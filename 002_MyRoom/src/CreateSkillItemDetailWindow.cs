@@ -299,7 +299,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
     // アイテム詳細情報取得
     private string GetItemLevelText(ItemElement material,int minLevel)
     {
-        if (minLevel > 0 &&( material.itemKind == IT_KIND.WEAPON || material.itemKind == IT_KIND.CLOTHING || material.itemsubKind == ITEM_SUBKIND_LEVEL_A || material.itemsubKind == ITEM_SUBKIND_LEVEL_B ))
+        if (minLevel > 0 &&( material.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || material.itemKind == (int)ItemElementBase.NewItemKind.ARMOR || material.itemsubKind == ITEM_SUBKIND_LEVEL_A || material.itemsubKind == ITEM_SUBKIND_LEVEL_B ))
         {
             return "Lv."+minLevel;
         }
@@ -312,7 +312,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
     {
         string rankText = string.Empty;
         // 熟練度以外の場合
-        if (material.itemKind == IT_KIND.WEAPON || material.itemKind == IT_KIND.CLOTHING || material.itemsubKind == ITEM_SUBKIND_LEVEL_A || material.itemsubKind == ITEM_SUBKIND_LEVEL_B)
+        if (material.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || material.itemKind == (int)ItemElementBase.NewItemKind.ARMOR || material.itemsubKind == ITEM_SUBKIND_LEVEL_A || material.itemsubKind == ITEM_SUBKIND_LEVEL_B)
         {
             return StringTable.GetStringTable(StringTable.TableData.MAKE_ITEM_RANK) + material.itemLv;
         }
@@ -333,7 +333,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
                 break; // 抜け出し
 
             // 武器・防具の場合
-            if (ele.itemKind == IT_KIND.WEAPON || ele.itemKind == IT_KIND.CLOTHING)
+            if (ele.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || ele.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
             {
                 // 作成用アイテムの場合
                 if (IsUsedMaterialItem(_bag[i].itemUniqueNo))
@@ -360,7 +360,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
             MaterialItemizes[materialIndex].allNum += num;
 
             // 武器・防具の場合は所持しているアイテム数
-            if (ele.itemKind == IT_KIND.WEAPON || ele.itemKind == IT_KIND.CLOTHING)
+            if (ele.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || ele.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                 MaterialItemizes[materialIndex].allNum = _bag.Length;
         }
 
@@ -404,7 +404,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
             // 素材情報
             InventoryListResponsePacket.Bag[] ma = CreateWindowManager.m_inst.GetMaterialItems(materials[index].itemNo, m_recipe.createMaterialInfos[index].item_level, typeCheck, false);
 
-            if (materials[index].itemKind == IT_KIND.WEAPON)
+            if (materials[index].itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
             {   // 武器
                 ItemInfoWeaponResponsePacket[] w_data = new ItemInfoWeaponResponsePacket[ma.Length];
 
@@ -430,7 +430,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
                     m_id = v.inUniqueNo;
                 }
             }
-            else if (materials[index].itemKind == IT_KIND.CLOTHING)
+            else if (materials[index].itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
             {   // 防具
                 ItemInfoClothingResponsePacket[] c_data = new ItemInfoClothingResponsePacket[ma.Length];
 
@@ -466,7 +466,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
         for ( int i = 0;i < materials.Length;i++)
         {
             // 武器・防具以外の場合
-            if (materials[i].itemKind != IT_KIND.WEAPON && materials[i].itemKind != IT_KIND.CLOTHING)
+            if (materials[i].itemKind != (int)ItemElementBase.NewItemKind.WEAPON && materials[i].itemKind != (int)ItemElementBase.NewItemKind.ARMOR)
                 continue;
 
             // 選べるアイテム数
@@ -517,7 +517,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
     /// <param name="in_bag">データ</param>
     /// <param name="bags">調べるバッグ</param>
     /// <returns></returns>
-    private InventoryListResponsePacket.Bag GetMinLevelItem(byte itemKind, InventoryListResponsePacket.Bag in_bag, InventoryListResponsePacket.Bag[] bags)
+    private InventoryListResponsePacket.Bag GetMinLevelItem(int itemKind, InventoryListResponsePacket.Bag in_bag, InventoryListResponsePacket.Bag[] bags)
     {
         // 返却用変数
         InventoryListResponsePacket.Bag ret = in_bag;
@@ -530,12 +530,12 @@ public class CreateSkillItemDetailWindow : UiPanelControl
         // 最初の武器強化数を格納
         count = 0;
 
-        if (itemKind == IT_KIND.WEAPON)
+        if (itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
         {
             // 最初の武器強化数を格納
             count = windowManager.GetWeaponUniqueInfo(in_bag.itemUniqueNo).inUpgradeCount;
         }
-        else if (itemKind == IT_KIND.CLOTHING)
+        else if (itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
         {
             // 最初の防具強化数を格納
             count = windowManager.GetArmorUniqueInfo(in_bag.itemUniqueNo).inUpgradeCount;
@@ -561,9 +561,9 @@ public class CreateSkillItemDetailWindow : UiPanelControl
             // 強化数
             int upgradeCount = 0;
 
-            if (itemKind == IT_KIND.WEAPON)
+            if (itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                 upgradeCount = windowManager.GetWeaponUniqueInfo(bag2.itemUniqueNo).inUpgradeCount;
-            else if (itemKind == IT_KIND.CLOTHING)
+            else if (itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                 upgradeCount = windowManager.GetArmorUniqueInfo(bag2.itemUniqueNo).inUpgradeCount;
 
             // 強化数が低くない場合は、装備中のものを未装備のものに置き換える場合だけ選ぶ

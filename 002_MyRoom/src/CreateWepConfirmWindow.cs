@@ -448,7 +448,7 @@ public class CreateWepConfirmWindow : UiPanelControl
         // Floor of the item cost halved, so an odd cost rounds down: a cost of 1001 gives 500. The
         // same value decides below whether the money label takes the shortage form.
         int cost = Mathf.FloorToInt(ele.cost / COST_DIVISION_INDEX);                // 強化額表記.
-        m_CostValLabel.text = CommonUtil.GetTextOfMoneyAmount(cost);
+        m_CostValLabel.text = CommonUtil.GetTextOfMoneyAmount(cost, false);
 
         int playerMoney = 0;              // 所持金.
         // This value is only used for display here. The server still decides whether there is
@@ -460,12 +460,12 @@ public class CreateWepConfirmWindow : UiPanelControl
         {
             // With too little money, a prefix string is placed in front of the amount, and the
             // unit label is the same in both cases.
-            m_playerMoneyLabel.text = StringTable.GetStringTable((int)StringTable.TableData.GUI_CHANGE_MONEYUNIT) + CommonUtil.GetTextOfMoneyAmount(playerMoney);     // 所持金額表記.
+            m_playerMoneyLabel.text = StringTable.GetStringTable((int)StringTable.TableData.GUI_CHANGE_MONEYUNIT) + CommonUtil.GetTextOfMoneyAmount(playerMoney, false);     // 所持金額表記.
             m_playerMoneyUnitLabel.text = StringTable.GetStringTable((int)StringTable.TableData.CMN_MONEY);                // 所持金単位.
         }
         else
         {
-            m_playerMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(playerMoney);           // 所持金表記.
+            m_playerMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(playerMoney, false);           // 所持金表記.
             m_playerMoneyUnitLabel.text = StringTable.GetStringTable((int)StringTable.TableData.CMN_MONEY);                // 所持金単位.
         }
     }

@@ -489,7 +489,7 @@ public class CreateWindowManager : MonoBehaviour
     //--------------------------------------------------
 
     //所持している素材アイテムのリストを取得
-    public InventoryListResponsePacket.Bag[] GetMaterialItemsAll(int in_itemNo, byte in_minLevel, bool garageInclude)
+    public InventoryListResponsePacket.Bag[] GetMaterialItemsAll(int in_itemNo, int in_minLevel, bool garageInclude)
     {
         List<InventoryListResponsePacket.Bag> MatList = new List<InventoryListResponsePacket.Bag>();
 
@@ -532,7 +532,7 @@ public class CreateWindowManager : MonoBehaviour
     }
 
     //所持している素材アイテムのリストを取得
-    public InventoryListResponsePacket.Bag[] GetMaterialItems(int in_itemNo, byte in_minLevel, bool garageInclude, bool equipInclude = false)
+    public InventoryListResponsePacket.Bag[] GetMaterialItems(int in_itemNo, int in_minLevel, bool garageInclude, bool equipInclude = false)
     {
         List<InventoryListResponsePacket.Bag> MatList = new List<InventoryListResponsePacket.Bag>();
 
@@ -585,7 +585,7 @@ public class CreateWindowManager : MonoBehaviour
     /// pass. For a weapon or armour the upgrade count must be at least minLevel. For example, with
     /// minLevel 3, a weapon at 2 fails and one at 3 passes.
     /// </summary>
-    private bool IsSatisfiesMinimumLevel(int itemNo, long item_uid, byte minLevel)
+    private bool IsSatisfiesMinimumLevel(int itemNo, long item_uid, int minLevel)
     {
         ItemElementBase.NewItemKind kind = (ItemElementBase.NewItemKind)GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo).itemKind;
         if (kind == ItemElement.NewItemKind.WEAPON)

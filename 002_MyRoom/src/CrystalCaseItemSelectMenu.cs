@@ -288,7 +288,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		m_backEventSkip = false;
 
         //位置を補正する
-        TransformExtend.SetLocalPosY(transform, basePosition.y);
+        UIExtension.SetLocalPosY(transform, basePosition.y);
 	}
 
 	/// <summary>
@@ -828,7 +828,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			gameObject.SetActive(false);
 			// On success the panel is hidden and moved to y 1000; InitInfo restores the stored y
 			// when the screen is rebuilt.
-			TransformExtend.SetLocalPosY(transform, 1000f);
+			UIExtension.SetLocalPosY(transform, 1000f);
 
 			// The negative count records the whole stack as used up for quest progress.
 			SceneManager.questProgressManager.SetTargetItemInfo(m_selectItemInfo.Bag.Value.itemNo, -m_selectItemInfo.Bag.Value.itemCount);

@@ -322,7 +322,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         m_backEventSkip = false;
         // ClickOK moves the panel to Y 1000 on success, so a re-init puts it back at the Y saved
         // in Awake.
-        TransformExtend.SetLocalPosY(transform, basePosition.y);
+        UIExtension.SetLocalPosY(transform, basePosition.y);
     }
 
     /// <summary>
@@ -757,7 +757,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
             UGUI.InformTextWindow.ShowText(message, true);
             CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());
             gameObject.SetActive(false);
-            TransformExtend.SetLocalPosY(transform, 1000f);
+            UIExtension.SetLocalPosY(transform, 1000f);
 
             //クエストの進行情報を更新
             SceneManager.questProgressManager.SetTargetItemInfo(m_selectItemInfo.Bag.Value.itemNo, -m_selectItemInfo.Bag.Value.itemCount);

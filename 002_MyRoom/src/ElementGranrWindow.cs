@@ -334,7 +334,7 @@ public class ElementGranrWindow : UiPanelControl
         yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) =>
         {
             PlayerController.inst.playerStatus.UpdateStatus(obj);
-            m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(obj.inHaveMoney) + GameConstants.TextAttribute.G_UNIT;
+            m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(obj.inHaveMoney, false) + GameConstants.TextAttribute.G_UNIT;
         }, chrStatPacket);
 
         var bags = new InventoryListResponsePacket.Bag[0];
@@ -479,7 +479,7 @@ public class ElementGranrWindow : UiPanelControl
                 // アイテム情報
                 ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
-                TransformExtend.SetLocalPosZ(bar.transform, 0f);
+                UIExtension.SetLocalPosZ(bar.transform, 0f);
                 info.SetBag(bag);
                 m_ScrollBarPanel.AddBar(bar.gameObject);
 
@@ -628,18 +628,18 @@ public class ElementGranrWindow : UiPanelControl
             }
         }
 
-        m_CostLabel.text = CommonUtil.GetTextOfMoneyAmount(m_Cost) + GameConstants.TextAttribute.G_UNIT;
+        m_CostLabel.text = CommonUtil.GetTextOfMoneyAmount(m_Cost, false) + GameConstants.TextAttribute.G_UNIT;
 
         // The money label only changes styling when the balance falls below the fee. The actual
         // refusal happens again when the button is pressed, because money may change in the
         // meantime.
         if (PlayerController.inst.playerStatus.money >= m_Cost)
         {
-            m_PossessionMoneyLabel.text = GameConstants.TextAttribute.POSSESSION_MONEY_START_STRING + CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money) + GameConstants.TextAttribute.POSSESSION_MONEY_END_STRING;
+            m_PossessionMoneyLabel.text = GameConstants.TextAttribute.POSSESSION_MONEY_START_STRING + CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money, false) + GameConstants.TextAttribute.POSSESSION_MONEY_END_STRING;
         }
         else
         {
-            m_PossessionMoneyLabel.text = GameConstants.TextAttribute.POSSESSION_MONEY_LACK_START_STRING + CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money) + GameConstants.TextAttribute.POSSESSION_MONEY_LACK_END_STRING;
+            m_PossessionMoneyLabel.text = GameConstants.TextAttribute.POSSESSION_MONEY_LACK_START_STRING + CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money, false) + GameConstants.TextAttribute.POSSESSION_MONEY_LACK_END_STRING;
         }
     }
 
@@ -720,7 +720,7 @@ public class ElementGranrWindow : UiPanelControl
 
                     // This assumes an ore has been chosen. The button's collider is enabled only
                     // while m_SelectUsedItem has a value, as set in ItemBarUpdate.
-                    ElementType itemType = GlobalResources.GLOBAL_RESOURCES.itemData.GetElementType(m_SelectUsedItem.Value.itemNo);
+                    ElementType itemType = ItemData.GetElementType(GlobalResources.GLOBAL_RESOURCES.itemData.find(m_SelectUsedItem.Value.itemNo));
 
                     // 同じ属性は付与できない
                     if (((int)m_SelectWeaponElementType % ELEMENT_TYPE_DIVISOR) == ((int)itemType % ELEMENT_TYPE_DIVISOR))

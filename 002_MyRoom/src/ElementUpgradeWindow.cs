@@ -150,7 +150,7 @@ public class ElementUpgradeWindow : UiPanelControl {
             bar.SetBag(item);
             ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
 
-            TransformExtend.SetLocalPosZ(barObj.transform, 0);
+            UIExtension.SetLocalPosZ(barObj.transform, 0);
 
             // The indexers below assume Init found a matching unique info for every weapon and
             // armor target; a target missing from the weapons or cloths arrays has no entry here.

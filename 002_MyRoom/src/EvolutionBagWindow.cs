@@ -673,4 +673,31 @@ public class EvolutionBagWindow : UiPanelControl
 		}
 		return list;
 	}
+
+	/// <summary>
+	/// Names this window uses: its prefab, the bar prefabs, the methods the bars call back, the
+	/// icons of the marks and the names of its buttons.
+	/// </summary>
+	private static class Defines
+	{
+		public const string PrefabRoot = "Evolution";
+		public const string PathRoot = "EvolutionBagWindow";
+		public const string ListPartsRoot = "Window/Items/ItemInfoBar";
+		public const string CategoryBarRoot = "Window/Items/CategoryBar";
+		/// <summary>The bars call SelectExec, the category bars CategorySort.</summary>
+		public const string S2CRoot = "SelectExec";
+		public const string CategoryEventRoot = "CategorySort";
+		public const string FRACTION = "/";
+		public const string EquipmentIconName = "WindowItems_01_15";
+		public const string AvatarIconName = "WindowItems_01_15";
+		public const string RightHandShortcutIconName = "WindowItems_01_44";
+		public const string NextButtonName = "NextPageButton";
+		public const string BackButtonName = "BackPageButton";
+		public const string PagingButtonRootName = "PagingButton";
+		public const string PageInputRootName = "PageInput";
+		public const string CategoryTweenRootName = "CategoryTween";
+		public const string CategoryButtonRootName = "CategoryButton";
+		public const string CloseButtonRootName = "CloseButton";
+		public const string HelpButtonRootName = "HelpButton";
+	}
 }

@@ -219,6 +219,10 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
 	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
 	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
+	/// <summary>Name in the constant table of the item set a new character starts with.</summary>
+	public const string DEFAULT_ITEMS_SET_NO = "DefaultItemsSetNo";
+	/// <summary>Item number of the weapon put in the right hand when the worn one can't be shown with the left.</summary>
+	public const int DEFAULT_RIGHT_WEAPON_NO = 2030051;
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
@@ -297,6 +301,42 @@ public static class GameConstants
 	{
 		/// <summary>定数マスタのサンプルルーム情報番号の名前.</summary>
 		public const string SAMPLE_ROOM_ID = "SampleRoomId";
+	}
+
+	/// <summary>リソースのパス.</summary>
+	public static class ResourcesPath
+	{
+		/// <summary>ウインドウとその部品.</summary>
+		public static class WindowPath
+		{
+			/// <summary>ウインドウを置く親.</summary>
+			public const string UI_CANVAS_WINDOW_PART_DIR = UI_ROOT_PATH;
+			/// <summary>アイテム一覧のバー.</summary>
+			public const string ITEM_INFO_BAR_PREFAB = "Window/Items/ItemInfoBar";
+		}
+	}
+
+	/// <summary>画面に出す決まった文字(単位と NGUI の色付け).</summary>
+	public static class TextAttribute
+	{
+		public const string G_UNIT = "G";
+		/// <summary>所持金を囲む色. 足りる時は白, 足りない時は赤.</summary>
+		public const string POSSESSION_MONEY_START_STRING = "[ffffff]";
+		public const string POSSESSION_MONEY_END_STRING = "[-]";
+		public const string POSSESSION_MONEY_LACK_START_STRING = "[ff0000]";
+		public const string POSSESSION_MONEY_LACK_END_STRING = "[-]";
+	}
+
+	/// <summary>ウインドウの部品の名前と, バーに送るメッセージ.</summary>
+	public static class ComponentAttribute
+	{
+		public const string ELEMENT_GRANR_BUTTON = "GranrButton";
+		public const string ELEMENT_GRANR_USED_ITEM_BUTTON = "UsedItemSelectButton";
+		public const string ELEMENT_GRANR_BAR_INFO = "ItemInfoBar";
+		public const string SHOP_BUTTON = "ShopButton";
+		public const string CLOSE_BUTTON = "CloseButton";
+		/// <summary>カーソルが来たバーは押された時と同じに選ばれる.</summary>
+		public const string BAR_CURSOR_MOVE_MESSAGE = "OnClick";
 	}
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>

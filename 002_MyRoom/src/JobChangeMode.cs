@@ -941,8 +941,8 @@ public class JobChangeMode : MonoBehaviour
         ItemElement _org_rightweapon = GlobalResources.GLOBAL_RESOURCES.itemData.find(avatarPreview.PreviewModel.GetAvatar.rightweapon_id_org);
         ItemElement _org_leftweapon = GlobalResources.GLOBAL_RESOURCES.itemData.find(avatarPreview.PreviewModel.GetAvatar.leftweapon_id_org);
 
-        int _org_right_weapon_type = _org_rightweapon == null ? 0 : _org_rightweapon.ItemSubKindId;
-        int _org_left_weapon_type = _org_leftweapon == null ? 0 : _org_leftweapon.ItemSubKindId;
+        int _org_right_weapon_type = _org_rightweapon == null ? 0 : _org_rightweapon.itemsubKind;
+        int _org_left_weapon_type = _org_leftweapon == null ? 0 : _org_leftweapon.itemsubKind;
 
         List<EffectElement> effectList = GetEffectElementsFromSkillTree(element, _org_right_weapon_type, _org_left_weapon_type);
 

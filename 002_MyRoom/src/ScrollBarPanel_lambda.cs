@@ -213,12 +213,12 @@ public class ScrollBarPanel_lambda : UiPanelControl
     }
 
     /// <summary>
-    /// bar追加
+    /// bar追加. The bar's clicks go to eventPanel, or to this panel when none is given.
     /// </summary>
-	public void AddBar(GameObject bar)
+	public void AddBar(GameObject bar, UiPanelControl eventPanel = null)
 	{
         bar.transform.parent = m_BarRoot.transform;
-        bar.AddComponent<UiComponentControl>().panelControll = this;
+        bar.AddComponent<UiComponentControl>().panelControll = eventPanel != null ? eventPanel : this;
 
         if(m_BarList == null)
         {
@@ -288,11 +288,13 @@ public class ScrollBarPanel_lambda : UiPanelControl
     /// <summary>
     /// Creates barNum rows from resPath; create gets each row with its index 0..barNum-1 before it
     /// is registered, and ret gets all rows in creation order. A barNum of zero or less creates
-    /// nothing but still resets the scroll.
+    /// nothing but still resets the scroll. The rows' clicks go to eventPanel, or to this panel
+    /// when none is given.
     /// </summary>
     public void CreateAndSetBar<T>(System.Action<T,int> create, System.Action<System.Collections.Generic.List<T>> ret,
                                    int barNum,
-                                   string resPath
+                                   string resPath,
+                                   UiPanelControl eventPanel = null
                                   ) 
         where T : MonoBehaviour
     {
@@ -310,7 +312,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
             {
                 create(t, counter);
             }
-            t.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+            t.gameObject.AddComponent<UiComponentControl>().panelControll = eventPanel != null ? eventPanel : this;
 
             if(m_BarList == null) 
             {

@@ -233,12 +233,12 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_OKButton.GetComponent<Collider> ().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
 			m_OKButtonSprite.color = Color.gray;
-			m_MasterHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), ThirdJobChangeMenuManager.Inst.NowJobEXP);
+			m_MasterHaveJEXPValLabel.text = string.Format ("{0}", ThirdJobChangeMenuManager.Inst.NowJobEXP);
 		} else {
 			m_OKButton.GetComponent<Collider> ().enabled = true;
 			m_OKButtonSprite.color = Color.white;
 			m_OKButtonLabel.color = Color.white;
-			m_MasterHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), jobStrage.job_exp);
+			m_MasterHaveJEXPValLabel.text = string.Format ("{0}", jobStrage.job_exp);
 		}
 		// A master skill number of 0 means no skill is recorded, so a fixed placeholder icon and
 		// text are shown instead.
@@ -259,7 +259,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 		m_LockRoot.SetActive (true);
 		m_UnlockRoot.SetActive (false);
 		m_MasterRoot.SetActive (false);
-		m_OKButtonLabel.text = StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.NOT_UNLOCK_JOB_BUTTON);
+		m_OKButtonLabel.text = StringTable.GetStringTable (StringTable.TableData.ST_STRING_ID_3175);
 		m_OKButtonSprite.color = Color.white;
 		m_OKButtonLabel.color = Color.white;
 		m_OKButton.GetComponent<Collider> ().enabled = true;
@@ -271,16 +271,16 @@ public class ThirdJobChangeMenu : UiPanelControl
 		var unlockInfo = GlobalResources.GLOBAL_RESOURCES.secondFeatureSettingData.find(jobInfo.id);
 		// The condition text is built in order: required level, required mastered jobs, then
 		// required items with their amounts.
-		var levelText = string.Format(StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.DETAIL_UNLOCK_LEVEL), unlockInfo.unlockLevel);
-		levelText += string.Format(StringTable.Get (STRING_CATEGORY.PARTY, (uint)STRING_PARTY.LEVEL));
+		var levelText = string.Format(StringTable.GetStringTable (StringTable.TableData.ST_STRING_ID_3169), unlockInfo.unlockLevel);
+		levelText += string.Format(StringTable.GetStringTable (StringTable.TableData.ST_STRING_ID_3170));
 		foreach (var needJobID in unlockInfo.needMasterJobIDList) {
 			var job = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID (needJobID);
-			var needMaster = string.Format(StringTable.Get (STRING_CATEGORY.PARTY, (uint)STRING_PARTY.NEED_MASTER_JOB), job.name);
+			var needMaster = string.Format(StringTable.GetStringTable (StringTable.TableData.THIRDJOB_NEED_MASTER_JOB), job.name);
 			levelText += string.Format (needMaster);
 		}
 		foreach (var unlockitemNo in unlockInfo.unlockItemDict.Keys) {
 			var item = GlobalResources.GLOBAL_RESOURCES.itemData.find (unlockitemNo);
-			var setunlocktext = string.Format(StringTable.Get (STRING_CATEGORY.COMMON, (uint)STRING_COMMON.ITEM_AMOUNT), item.jpName, unlockInfo.unlockItemDict [unlockitemNo]);
+			var setunlocktext = string.Format("{0} {1}", item.jpName, unlockInfo.unlockItemDict [unlockitemNo]);
 			levelText += setunlocktext;
 		}
 		m_LockConditionPanel.DescText = levelText;
@@ -311,12 +311,12 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_OKButton.GetComponent<Collider> ().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
 			m_OKButtonSprite.color = Color.gray;
-			m_UnlockHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), ThirdJobChangeMenuManager.Inst.NowJobEXP);
+			m_UnlockHaveJEXPValLabel.text = string.Format ("{0}", ThirdJobChangeMenuManager.Inst.NowJobEXP);
 		} else {
 			m_OKButton.GetComponent<Collider> ().enabled = true;
 			m_OKButtonSprite.color = Color.white;
 			m_OKButtonLabel.color = Color.white;
-			m_UnlockHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), jobStrage.job_exp);
+			m_UnlockHaveJEXPValLabel.text = string.Format ("{0}", jobStrage.job_exp);
 		}
 	}
 

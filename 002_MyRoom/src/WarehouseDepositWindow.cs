@@ -231,12 +231,12 @@ public class WarehouseDepositWindow : UiPanelControl
 					// Kinds outside these six cases only appear under ALL.
 					switch (obj.inBag[j].itemElement.itemKind)
 					{
-						case ItemEnumCommon.ITEM_KIND_USE:          m_ItemDic[WarehouseWindowManager.ItemKind.USE].Add(obj.inBag[j]);         break;
-						case ItemEnumCommon.ITEM_KIND_WEAPON:       m_ItemDic[WarehouseWindowManager.ItemKind.WEAPON].Add(obj.inBag[j]);      break;
-						case ItemEnumCommon.ITEM_KIND_CLOTH:        m_ItemDic[WarehouseWindowManager.ItemKind.CLOTH].Add(obj.inBag[j]);       break;
-						case ItemEnumCommon.ITEM_KIND_AVA_WEAPON:   m_ItemDic[WarehouseWindowManager.ItemKind.AVA_WEAPON].Add(obj.inBag[j]);   break;
-						case ItemEnumCommon.ITEM_KIND_COLLECT:      m_ItemDic[WarehouseWindowManager.ItemKind.COLLECT].Add(obj.inBag[j]);     break;
-						case ItemEnumCommon.ITEM_KIND_AVA_CLOTH:    m_ItemDic[WarehouseWindowManager.ItemKind.AVA_CLOTH].Add(obj.inBag[j]);   break;
+						case (int)ItemElementBase.NewItemKind.USE:          m_ItemDic[WarehouseWindowManager.ItemKind.USE].Add(obj.inBag[j]);         break;
+						case (int)ItemElementBase.NewItemKind.WEAPON:       m_ItemDic[WarehouseWindowManager.ItemKind.WEAPON].Add(obj.inBag[j]);      break;
+						case (int)ItemElementBase.NewItemKind.ARMOR:        m_ItemDic[WarehouseWindowManager.ItemKind.CLOTH].Add(obj.inBag[j]);       break;
+						case (int)ItemElementBase.NewItemKind.AVA_WEAPON:   m_ItemDic[WarehouseWindowManager.ItemKind.AVA_WEAPON].Add(obj.inBag[j]);   break;
+						case (int)ItemElementBase.NewItemKind.COLLECT:      m_ItemDic[WarehouseWindowManager.ItemKind.COLLECT].Add(obj.inBag[j]);     break;
+						case (int)ItemElementBase.NewItemKind.AVA_ARMOR:    m_ItemDic[WarehouseWindowManager.ItemKind.AVA_CLOTH].Add(obj.inBag[j]);   break;
 					}
 
 					//アイテムの重さ
@@ -373,11 +373,11 @@ public class WarehouseDepositWindow : UiPanelControl
 
 			ItemElement item = list[matchCnt].itemElement;
 			bar.Rmark.enabled = false;
-			if (item.itemKind == ItemEnumCommon.ITEM_KIND_WEAPON)
+			if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 			{
 				bar.SetWeaponUniqueInfo(list[matchCnt]);
 			}
-			else if (item.itemKind == ItemEnumCommon.ITEM_KIND_CLOTH && item.itemsubKind != 42)
+			else if (item.itemKind == (int)ItemElementBase.NewItemKind.ARMOR && item.itemsubKind != 42)
 			{
 				bar.SetClothUniqueInfo(list[matchCnt]);
 			}

@@ -676,7 +676,7 @@ namespace AvatarWareHouse
         private void ClickListChangeButton()
         {
             // Switches between bag and storage and keeps the current filter and picks.
-            this.listType = (listType == AvatarWarehouseManager.AvatarListType.Bag) ? AvatarWarehouseManager.AvatarListType.WareHouse : AvatarWarehouseManager.AvatarListType.Bag;
+            this.listType = (listType == AvatarWarehouseManager.AvatarListType.Bag) ? AvatarWarehouseManager.AvatarListType.Warehouse : AvatarWarehouseManager.AvatarListType.Bag;
             itemList = AvatarWarehouseManager.Instance.GetAvatarList(listType, filterData);
             barPage_control.NowPage = 1;
             barPage_control.CalcMaxPage(UnselectedBarNum(), MAX_BAR);

@@ -302,7 +302,7 @@ namespace AvatarWareHouse
             {
                 // The callback matches on display text. Any name other than the keyword entry
                 // counts as Category, so the two table strings must differ.
-                filterData.search = name == searchPullDownBarKeyWord ? AvatarWarehouseManager.FilterData.SearchType.KeyWord : AvatarWarehouseManager.FilterData.SearchType.Category;
+                filterData.search = name == searchPullDownBarKeyWord ? AvatarWarehouseManager.FilterData.SearchType.KeyWord : AvatarWarehouseManager.FilterData.SearchType.Match;
             });
         }
 

@@ -433,7 +433,7 @@ namespace AvatarWareHouse
                     message = string.Format(StringTable.GetStringTable(StringTable.TableData.Message_StoredTransferringAvatar), Response.SuccessCount);
                 }
             }
-            else if (serverResult == ServerApiResult.CapacityOver)
+            else if (serverResult == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.Message_Error);
                 message = StringTable.GetStringTable(StringTable.TableData.Message_AvatarErrorAllCapacityOverMessage);
@@ -660,7 +660,7 @@ namespace AvatarWareHouse
                 {
                     dstList[AvatarKind.Weapon].Add(list[i]);
 
-                    switch (list[i].itemElement.ItemSubKindId)
+                    switch (list[i].itemElement.itemsubKind)
                     {
                         case 1:     //ショートソード
                             dstList[AvatarKind.Short_Sword].Add(list[i]);
@@ -723,7 +723,7 @@ namespace AvatarWareHouse
                 {
                     dstList[AvatarKind.Cloth].Add(list[i]);
 
-                    kind = list[i].itemElement.ItemSubKindId;
+                    kind = list[i].itemElement.itemsubKind;
 
                     switch (kind)
                     {
@@ -951,7 +951,7 @@ namespace AvatarWareHouse
 
                 Title = StringTable.GetStringTable(StringTable.TableData.Message_Error);
 
-                if (result == ServerApiResult.CapacityOver)
+                if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
                 {
                     if (type == InventoryType.AVATAR)
                     {
@@ -962,7 +962,7 @@ namespace AvatarWareHouse
                         Text = StringTable.GetStringTable(StringTable.TableData.Message_ShoppingboxAvatarFull);
                     }
                 }
-                else if (result == ServerApiResult.NotCapacity)
+                else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW)
                 {
                     Text = StringTable.GetStringTable(StringTable.TableData.Message_MochimonoAvatarFull);
                 }
@@ -1184,7 +1184,7 @@ namespace AvatarWareHouse
             if (bagResult == ServerApiResult.GAMEAPIRESULT_OK)
             {
                 //倉庫から容量オーバー
-                if (warehouseResult == ServerApiResult.CapacityOver)
+                if (warehouseResult == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
                 {
                     return StringTable.GetStringTable(StringTable.TableData.Message_AvatarErrorAllCapacityOverMessage);
                 }
@@ -1194,7 +1194,7 @@ namespace AvatarWareHouse
             }
 
             //持ち物から容量オーバー
-            if (bagResult == ServerApiResult.CapacityOver)
+            if (bagResult == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
             {
                 return StringTable.GetStringTable(StringTable.TableData.Message_AvatarErrorAllCapacityOverMessage);
             }
@@ -1206,7 +1206,7 @@ namespace AvatarWareHouse
             }
 
             //倉庫から容量オーバー
-            if (warehouseResult == ServerApiResult.CapacityOver)
+            if (warehouseResult == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
             {
                 return StringTable.GetStringTable(StringTable.TableData.Message_AvatarErrorAllCapacityOverMessage);
             }
