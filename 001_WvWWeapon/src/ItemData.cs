@@ -111,7 +111,7 @@ public class ItemData
 			element.skillEle = dis.readInt();
 			element.isShield = dis.readBool();
 			element.isCompositeArmor = dis.readBool();
-			element.isTrade = dis.readBool();
+			element.isTrade = dis.readByte();
 			element.locked = dis.readInt();
 			element.Index = dis.readInt();
 			element.adjustHP = dis.readInt();
@@ -124,7 +124,7 @@ public class ItemData
 			element.isSlotAttachItem = dis.readBool();
 			element.isTradeMaster = dis.readBool();
 			element.buyPrice = dis.readInt();
-			element.isDeposit = dis.readBool();
+			element.isDeposit = dis.readByte();
 			element.slot_item_no = dis.readInt();
 			element.reward_exp = dis.readInt();
 			element.reward_jexp = dis.readInt();
@@ -210,6 +210,7 @@ public class ItemData
 			element.isRestricted = dis.readBool();
 			element.isRareFrame = dis.readBool();
 			element.isEventFrame = dis.readBool();
+			element.script = dis.readUtf8Len1();
 			element.equipJobIds = new int[dis.readByte()];
 			for (int j = 0; j < element.equipJobIds.Length; j++)
 			{

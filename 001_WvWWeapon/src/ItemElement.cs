@@ -53,7 +53,7 @@ public class ItemElement : ItemElementBase
 	public int skillEle;
 	public bool isShield;
 	public bool isCompositeArmor;
-	public bool isTrade;
+	public byte isTrade;
 	public int locked;
 	public int Index;
 	public int adjustHP;
@@ -66,7 +66,7 @@ public class ItemElement : ItemElementBase
 	public bool isSlotAttachItem;
 	public bool isTradeMaster;
 	public int buyPrice;
-	public bool isDeposit;
+	public byte isDeposit;
 	public int slot_item_no;
 	public int reward_exp;
 	public int reward_jexp;
@@ -90,6 +90,8 @@ public class ItemElement : ItemElementBase
 	public bool isGpExcahngeItem;
 	public bool isSellItem;
 	public int metaData;
+	/// <summary>What the item does, as terms split by ';' (a gem's names the stat and amount, e.g. "soul str+5").</summary>
+	public string script;
 	public int reward_money;
 	public int reward_gacha_ticket;
 	public int materialInfos;

@@ -35,6 +35,8 @@ public class SlotBuffData
 			SlotBuffElement element = elements[i] = new SlotBuffElement();
 			element.id = dis.readInt();
 			element.buff_info_text = dis.readUtf8Len1();
+			element.isOverlap = dis.readBool();
+			element.isReflectedCrystalCase = dis.readBool();
 		}
 		return true;
 	}

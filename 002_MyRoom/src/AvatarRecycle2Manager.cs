@@ -324,11 +324,11 @@ public class AvatarRecycle2Manager : WindowManager
         // closes the UI after OK.
         switch (res.result)
         {
-            case ServerApiResult.ERRORS_AVATAR_RECYCLE_OFFICIAL_ITEM_OVER:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY:
                 {
                     ItemElement create_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(element.create_item);
                     {
-                        result = StringTable.GetStringTable(2329u);
+                        result = StringTable.GetStringTable(2329);
                         // The message template takes the created item's name as its first format
                         // argument.
                         result = string.Format(result, create_item.jpName);
@@ -336,19 +336,19 @@ public class AvatarRecycle2Manager : WindowManager
                 }
                 break;
 
-            case ServerApiResult.ERRORS_AVATAR_RECYCLE_CARD_REPLENISH:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
                 {
-                    result = StringTable.GetStringTable(2271u);
+                    result = StringTable.GetStringTable(2271);
                 }
                 break;
 
             default:
                 {
-                    result = StringTable.GetStringTable(1164u);
+                    result = StringTable.GetStringTable(1164);
                 }
                 break;
         }
 
-        ShowOKWindow(m_material_avatar_confirmation.gameObject, StringTable.GetStringTable(2323u), result, () => { CloseUI(); });
+        ShowOKWindow(m_material_avatar_confirmation.gameObject, StringTable.GetStringTable(2323), result, () => { CloseUI(); });
     }
 }

@@ -75,7 +75,7 @@ public class AvatarRecycle2MaterialAvatarListWindow : UiPanelControl
 		{
 			// One empty slot per required material; with cost_amount 3 the list shows three blank
 			// bars before the guide bar.
-			m_scroll_bar_panel.AddDefBar(string.Empty, new AvatarRecycle2AvatarBar.BarMetaData());
+			m_scroll_bar_panel.AddDefBar(null, new AvatarRecycle2AvatarBar.BarMetaData());
 		}
 
 		m_bar_list = new AvatarRecycle2AvatarBar[cost_amount];

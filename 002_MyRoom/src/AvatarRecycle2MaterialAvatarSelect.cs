@@ -77,7 +77,7 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 	/// <param name="create_item_no">Create item no.</param>
 	/// <param name="base_item_no">Base item no.</param>
 	/// <param name="cost_amount">Consumption possible amount of material item.</param>
-	public void Init(int create_item_no, int base_item_no, byte item_kind, byte item_sub_kind, int cost_amount)
+	public void Init(int create_item_no, int base_item_no, int item_kind, int item_sub_kind, int cost_amount)
 	{
 		// Three tabs: all matching items, then warehouse only, then bag only; each tab applies the
 		// same base filter first.
@@ -141,7 +141,7 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 	/// <param name="item_kind">アイテム種別.</param>
 	/// <param name="item_sub_kind">アイテムサブ種別.</param>
 	/// <param name="meta_data">バー情報.</param>
-	private bool BaseFilter(int create_item_no, byte item_kind, byte item_sub_kind, AvatarRecycle2AvatarBar.BarMetaData meta_data)
+	private bool BaseFilter(int create_item_no, int item_kind, int item_sub_kind, AvatarRecycle2AvatarBar.BarMetaData meta_data)
 	{
 		// The chosen base item can never be used as its own material.
 		if (meta_data.item_info.item_uid == this.m_manager.select_base_item.item_uid)

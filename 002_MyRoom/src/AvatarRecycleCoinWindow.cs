@@ -249,7 +249,7 @@ public class AvatarRecycleCoinWindow :UiPanelControl
 		{
 			switch (pakRes)
 			{
-				case ServerApiResult.TimeOver:
+				case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_OUT_OF_TERM:
 					OkWindowExec.Create((bool res)=>
 					{
 						WindowAction(GameConstants.WindowResult.Close);

@@ -121,7 +121,7 @@ public class AvatarRecycleEnterWindow : UiPanelControl
 			createSuccessWindow.WindowReposition();
 			createSuccessWindow.CategoryButtonOff();
 		}
-		else if (result == ServerApiResult.RecycleFailed)
+		else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 		{
 			OkWindowExec.Create(delegate
 			{

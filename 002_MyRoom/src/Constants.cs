@@ -26,6 +26,28 @@ public static partial class Constants
 		public const string SHOW_EMOTION_SHORTCUT_DESC = "ShowEmotionShortcutDesc";
 	}
 
+	/// <summary>数を選ぶウインドウのボタンの名前.</summary>
+	public static class ButtonName
+	{
+		public const string OkButton = "OkButton";
+		public const string CancelButton = "CancelButton";
+		/// <summary>数を増やす.</summary>
+		public const string LeftButton = "LeftButton";
+		/// <summary>数を減らす.</summary>
+		public const string RightButton = "RightButton";
+	}
+
+	/// <summary>属性付与の確認ウインドウのプレハブ (武器は PREFAB_RESOURCE_PATH の下, 防具は PREFAB_RESOURCE_PATH_UI の下) と戻るボタンの名前.</summary>
+	public const string PREFAB_RESOURCE_PATH = "Prefabs/";
+	public const string PREFAB_RESOURCE_PATH_UI = "Prefabs/UI/";
+	public const string PREFAB_PATH_ELEMENTCASE = "ElementCase";
+	public const string PREFAB_PATH_ELEMENTCASE_RES_UI = "ElementCase";
+	public const string PREFAB_ELEMENTGRANDE_DIALOGWINDOW = "ElementGranrDialogWindow";
+	public const string PREFAB_PATH_BUTTON_BACK = "ButtonBack";
+
+	/// <summary>属性の付いた武器のアイコン.</summary>
+	public const string item_w_element = "item_w_element";
+
 	/// <summary>公式サイト案内ダイアログに出すエラー番号.</summary>
 	public enum OfficialSite
 	{

@@ -321,7 +321,7 @@ public class CreateItemDetailWindow : UiPanelControl
         if (minLevel > 0)
         {
             //武器・防具・レベルのある種類なら
-            if (material.itemKind == GameConstants.KIND_WEAPON || material.itemKind == GameConstants.KIND_ARMOR || material.itemsubKind == 4 || material.itemsubKind == 42)
+            if (material.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || material.itemKind == (int)ItemElementBase.NewItemKind.ARMOR || material.itemsubKind == 4 || material.itemsubKind == 42)
             {
                 return "+" + minLevel;  //文字列に"+"+minLevel
             }
@@ -337,7 +337,7 @@ public class CreateItemDetailWindow : UiPanelControl
     private string GetItemRankText(ItemElement material)
     {
         //武器・防具・レベルのある種類なら
-        if (material.itemKind == GameConstants.KIND_WEAPON || material.itemKind == GameConstants.KIND_ARMOR || material.itemsubKind == 4 || material.itemsubKind == 42)
+        if (material.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || material.itemKind == (int)ItemElementBase.NewItemKind.ARMOR || material.itemsubKind == 4 || material.itemsubKind == 42)
         {
             return StringTable.GetStringTable(StringTable.TableData.INSTANCE2296) + material.itemLv; //文字列にレベルをつけします
         }
@@ -360,7 +360,7 @@ public class CreateItemDetailWindow : UiPanelControl
             if (IsUsedMaterialItem(materialItems[materialIndedx].itemUniqueNo))
                 continue;
 
-            bool isEquip = ele.itemKind == GameConstants.KIND_WEAPON || ele.itemKind == GameConstants.KIND_ARMOR;
+            bool isEquip = ele.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || ele.itemKind == (int)ItemElementBase.NewItemKind.ARMOR;
             if (isEquip)
             {
                 // For weapons and armour, the lowest-upgrade unused, unequipped candidate is taken
@@ -448,7 +448,7 @@ public class CreateItemDetailWindow : UiPanelControl
 			System.Nullable<int> lv = null;
 			InventoryListResponsePacket.Bag[] materialItems = CreateWindowManager.m_inst.GetMaterialItems(materials[index].itemNo, m_recipe.createMaterialInfos[index].item_level, isArmorEquip, false);
 
-			if (materials[index].itemKind == GameConstants.KIND_WEAPON)
+			if (materials[index].itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 			{
 				ItemInfoWeaponResponsePacket[] weaponInfos = new ItemInfoWeaponResponsePacket[materialItems.Length];
 				for (int cnt = 0; cnt < materialItems.Length; cnt++)
@@ -467,7 +467,7 @@ public class CreateItemDetailWindow : UiPanelControl
 					}
 				}
 			}
-			else if (materials[index].itemKind == GameConstants.KIND_ARMOR)
+			else if (materials[index].itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 			{
 				ItemInfoClothingResponsePacket[] armorInfos = new ItemInfoClothingResponsePacket[materialItems.Length];
 				for (int cnt = 0; cnt < materialItems.Length; cnt++)
@@ -545,7 +545,7 @@ public class CreateItemDetailWindow : UiPanelControl
 	/// </summary>
 	/// <param name="in_bag">基準となる状態データ</param>
 	/// <returns>武器・防具ひとつ</returns>
-	private InventoryListResponsePacket.Bag GetMinLevelItem(byte itemKind, InventoryListResponsePacket.Bag in_bag, InventoryListResponsePacket.Bag[] bags)
+	private InventoryListResponsePacket.Bag GetMinLevelItem(int itemKind, InventoryListResponsePacket.Bag in_bag, InventoryListResponsePacket.Bag[] bags)
 	{
 		InventoryListResponsePacket.Bag res = in_bag; //基準のアイテムを入れておくよ
 		//候補がひとつしかないならそのまま返すよ
@@ -556,11 +556,11 @@ public class CreateItemDetailWindow : UiPanelControl
 		CreateWindowManager manager = CreateWindowManager.m_inst;  //作成のマネージャーを取ってくる
 
 		int upgradeCount = 0;  //基準のアイテムの強化回数
-		if (itemKind == GameConstants.KIND_WEAPON)
+		if (itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 		{
 			upgradeCount = CreateWindowManager.m_inst.GetWeaponUniqueInfo(in_bag.itemUniqueNo).inUpgradeCount;
 		}
-		else if (itemKind == GameConstants.KIND_ARMOR)
+		else if (itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			upgradeCount = CreateWindowManager.m_inst.GetArmorUniqueInfo(in_bag.itemUniqueNo).inUpgradeCount;
 		}
@@ -580,11 +580,11 @@ public class CreateItemDetailWindow : UiPanelControl
 				continue;
 
 			int target = 0;  //取ってきたアイテムの強化回数
-			if (itemKind == GameConstants.KIND_WEAPON)
+			if (itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 			{
 				target = CreateWindowManager.m_inst.GetWeaponUniqueInfo(bag.itemUniqueNo).inUpgradeCount;
 			}
-			else if (itemKind == GameConstants.KIND_ARMOR)
+			else if (itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 			{
 				target = CreateWindowManager.m_inst.GetArmorUniqueInfo(bag.itemUniqueNo).inUpgradeCount;
 			}
@@ -970,7 +970,7 @@ public class CreateItemDetailWindow : UiPanelControl
     IEnumerator MultipleItemCreateExec(int createCnt)
     {
         List<List<long>> useMaterials = MultiCreateUsedMaterialID(createCnt);
-        CreatinListRequest request = new CreatinListRequest(CreatinListRequest.CreationMode.PARALLEL, m_recipe.recipe_no);
+        CreatinListRequest request = new CreatinListRequest(CreatinListRequest.CreationMode.Player, m_recipe.recipe_no);
         //作成する数だけ素材を登録するよ
         for (int index = 0; index < createCnt; index++)
         {
@@ -993,7 +993,7 @@ public class CreateItemDetailWindow : UiPanelControl
         string resultMessage = string.Empty;
         bool isGarage = false;  //倉庫に送られたか
         bool[] success = new bool[listRes.list.Length];
-        ClientRecipesElement recipe = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(listRes.recipe_no);
+        ClientRecipesElement recipe = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(m_recipe.recipe_no);
 
         //作成結果の数だけ回るよ
         for (int i = 0; i < listRes.list.Length; i++)
@@ -1163,7 +1163,7 @@ public class CreateItemDetailWindow : UiPanelControl
 
         // Capacity-full, money-short and failure results count as unsuccessful; every other result
         // counts as success.
-        if (result == ServerApiResult.ITEM_MAX_OVER || result == ServerApiResult.GARAGE_MAX_OVER)
+        if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW)
         {
             UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, true);
             yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.INSTANCE2254), StringTable.GetStringTable(StringTable.TableData.INSTANCE2271));

@@ -456,9 +456,9 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 			// Triggers a state change that rebuilds this menu with the item removed.
 			ReInitNpcRestoreWindow();
 		}
-		else if (result == ServerApiResult.CrystalCaseRestoreItem || result == ServerApiResult.NoValue)
+		else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || result == ServerApiResult.GAMEAPIRESULT_NO_SUCH_ITEMSTACK)
 		{
-			if (result == ServerApiResult.CrystalCaseRestoreItem)
+			if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 			{
 				descText = StringTable.GetStringTable((StringTable.TableData)2576);
 			}

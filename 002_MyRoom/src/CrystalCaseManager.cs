@@ -22,6 +22,12 @@ public class CrystalCaseManager : MonoBehaviour {
     public CostItemInfo[] WareHouseCostItemList { get { return m_warehouseCostItemList.ToArray(); } }
     public CrystalItemInfo[] CrystalItemList { get { return m_crystalItemList.ToArray(); } }
     public int CrystalItemListCapacity { get { return m_crystalItemListCapacity; } }
+    /// <summary>
+    /// Formats of the case menus' titles ({0} the menu name) and of the stored count ({0} count,
+    /// {1} capacity): the hidden wordings the element case menus use as well.
+    /// </summary>
+    public string TitleFormat { get { return Module.Get<string>(2689137323u); } }
+    public string AmountFormat { get { return Module.Get<string>(2264253612u); } }
     public ChrStatResponsePacket ChrStatPacket { get { return m_chrStatPacket; } }
     public GetItemStatusInfoListResponse ItemStatusListPacket { get { return m_itemStatusListPacket; } }
     public long CostItemUniqueID { get { return m_costBag.itemUniqueNo; } }
@@ -1148,43 +1154,43 @@ public class CrystalCaseManager : MonoBehaviour {
         InventoryListResponsePacket.RandomStatusType listType = default(InventoryListResponsePacket.RandomStatusType);
         switch (type) {
             case PullDownCategory.MinAtk:
-                listType = InventoryListResponsePacket.RandomStatusType.MIN_ATK;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MIN_ATK;
                 break;
             case PullDownCategory.MaxAtk:
-                listType = InventoryListResponsePacket.RandomStatusType.MAX_ATK;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MAX_ATK;
                 break;
             case PullDownCategory.MinMatk:
-                listType = InventoryListResponsePacket.RandomStatusType.MIN_MATK;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MIN_MATK;
                 break;
             case PullDownCategory.MaxMatk:
-                listType = InventoryListResponsePacket.RandomStatusType.MAX_MATK;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MAX_MATK;
                 break;
             case PullDownCategory.Def:
-                listType = InventoryListResponsePacket.RandomStatusType.DEF;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEF;
                 break;
             case PullDownCategory.Mdef:
-                listType = InventoryListResponsePacket.RandomStatusType.MDEF;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MDEF;
                 break;
             case PullDownCategory.Str:
-                listType = InventoryListResponsePacket.RandomStatusType.STR;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_STR;
                 break;
             case PullDownCategory.Vit:
-                listType = InventoryListResponsePacket.RandomStatusType.VIT;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_VIT;
                 break;
             case PullDownCategory.Int:
-                listType = InventoryListResponsePacket.RandomStatusType.INT;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_INT;
                 break;
             case PullDownCategory.Men:
-                listType = InventoryListResponsePacket.RandomStatusType.MEN;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_MEN;
                 break;
             case PullDownCategory.Dex:
-                listType = InventoryListResponsePacket.RandomStatusType.DEX;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEX;
                 break;
             case PullDownCategory.Hp:
-                listType = InventoryListResponsePacket.RandomStatusType.MHP;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_HP;
                 break;
             case PullDownCategory.Sp:
-                listType = InventoryListResponsePacket.RandomStatusType.MSP;
+                listType = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_SP;
                 break;
             // All has no single stat, so it always gives 0. Callers reach the All case only
             // through GetAddStatusValues, which returns null early for it.

@@ -58,7 +58,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 	//----------------------------------------------------------------
 	protected override void	Awake() {
 		base.Awake();
-		m_leftTitleLabel .text = string.Format( StringTable.GetStringTable( 2689137323u ), StringTable.GetStringTable( 58 ) + StringTable.GetStringTable( 4439 ) );
+		m_leftTitleLabel .text = string.Format( Module.Get<string>(2689137323u), StringTable.GetStringTable( 58 ) + StringTable.GetStringTable( 4439 ) );
 		m_rightTitleLabel.text = StringTable.GetStringTable( 5461 );
 		m_closeButtonLabel.text = StringTable.GetStringTable( 2 );
 		// バーCreate位置
@@ -99,7 +99,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 	public IEnumerator InitInfo(bool isReInit) {
 		m_amountLabel.text = StringTable.GetStringTable( 4435 );
 		m_amountLabel.text += string.Format(
-				StringTable.GetStringTable( 2264253612u ),
+				Module.Get<string>(2264253612u),
 				ElementCaseManager.inst.ElementItemList.Length,
 				ElementCaseManager.inst.ElementItemListCapacity);
 
@@ -141,7 +141,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 
 		m_rightTitleLabel.text = StringTable.GetStringTable( 4441 );
 		m_okButtonLabel.text   = StringTable.GetStringTable( 4441 );
-		m_leftTitleLabel.text  = string.Format( StringTable.GetStringTable( 2689137323u ), StringTable.GetStringTable( 5460 ) );
+		m_leftTitleLabel.text  = string.Format( Module.Get<string>(2689137323u), StringTable.GetStringTable( 5460 ) );
 
 		// Blocks the back key while the list is rebuilt; it is cleared again once the page is
 		// drawn.
@@ -433,7 +433,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl {
 		cancelStr = StringTable.GetStringTable( 4443 );
 		if (result != ServerApiResult.GAMEAPIRESULT_OK) {
 			// 上限数なら回収 出来ないメッセージを出す
-			if (result == ServerApiResult.ITEM_MAX || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
+			if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
 				cancelStr = StringTable.GetStringTable( 2576 );
 			} else {
 				cancelStr = StringTable.SystemUI1;

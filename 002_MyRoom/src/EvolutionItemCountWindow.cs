@@ -297,7 +297,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 		// リザルトの確認
 		switch (res)
 		{
-			case InventoryDumpResponsePacket.Result.LIMIT_OVER:
+			case InventoryDumpResponsePacket.Result.NG_EQUIP:
 				dialog =
 					OkWindowExec.Create(
 						new System.Action<bool>(
@@ -308,7 +308,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						string.Format(StringTable.GetStringTable(StringTable.TableData.ITEM_USE_LIMIT_OVER), "「" + element.jpName + "」" + m_NowCount + "個")).gameObject;
 				break;
-			case InventoryDumpResponsePacket.Result.SUCCESS:
+			case InventoryDumpResponsePacket.Result.OK:
 				dialog =
 					OkWindowExec.Create(
 						new System.Action<bool>(
@@ -319,7 +319,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						StringTable.GetStringTable(StringTable.TableData.ITEM_USE_SUCCESS)).gameObject;
 				break;
-			case InventoryDumpResponsePacket.Result.NOT_FOUND:
+			case InventoryDumpResponsePacket.Result.NG_NON:
 				dialog =
 					OkWindowExec.Create(
 						new System.Action<bool>(
@@ -330,7 +330,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 							}), StringTable.GetStringTable(StringTable.TableData.Comfirmation),
 						StringTable.GetStringTable(StringTable.TableData.ITEM_USE_NOT_FOUND)).gameObject;
 				break;
-			case InventoryDumpResponsePacket.Result.COUNT_ERROR:
+			case InventoryDumpResponsePacket.Result.NG:
 				dialog =
 					OkWindowExec.Create(
 						new System.Action<bool>(
@@ -391,7 +391,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 				break;
 
 			// ペット図鑑不足
-			case ServerApiResult.ShinkaboxFull:
+			case ServerApiResult.GAMEAPIRESULT_TOO_MANY_PET_AMOUNT:
 			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
@@ -403,8 +403,8 @@ public class EvolutionItemCountWindow : UiPanelControl
 				break;
 
 			// 保持限界
-			case ServerApiResult.EvolutionItemLimit:
-			case ServerApiResult.ItemLimit:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 				dialog = OkWindowExec.Create(new System.Action<bool>(
 						(res) =>
 						{

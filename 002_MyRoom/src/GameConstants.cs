@@ -223,6 +223,50 @@ public static class GameConstants
 	public const string DEFAULT_ITEMS_SET_NO = "DefaultItemsSetNo";
 	/// <summary>Item number of the weapon put in the right hand when the worn one can't be shown with the left.</summary>
 	public const int DEFAULT_RIGHT_WEAPON_NO = 2030051;
+	/// <summary>Name in the constant table of the most items made at once.</summary>
+	public const string MULTIPLE_CREATE_ITEM_MAX = "MultipleCreateItemMax";
+	/// <summary>Names in the constant table read by the hair salon, job change, revival and filter screens.</summary>
+	public const string HAIR_SALON_MAKEUP_STONE_NO = "HairSalonMakeupStoneNo";
+	public const string SECOND_JOBCHANGE_LEVEL = "SecondJobchangeLevel";
+	public const string SECOND_JOBCHANGE_NEED_JEXP = "SecondJobchangeNeedJexp";
+	public const string SECOND_JOBCHANGE_UNLOCK_ITEM_NO = "SecondJobchangeUnlockItemNo";
+	public const string THIRD_JOBCHANGE_LEVEL = "ThirdJobchangeLevel";
+	public const string DEATH_WAIT_SECOND = "DeathWaitSecond";
+	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
+	/// <summary>Names in the constant table read by the equipment upgrade menu.</summary>
+	public static class Value
+	{
+		public const string EQUIPARO_HELP_BOOK_LEVEL = "EquiparoHelpBookLevel";
+	}
+	/// <summary>Prefabs of the recycle, revival, job change, slot item, warehouse and upgrade windows.</summary>
+	public const string AVATAR_RECYCLE_COIN_WINDOW_PATH = "AvatarRecycle/AvatarRecycleCoinWindow";
+	public const string REVIVAL_ITEM_BUY_ENTER_WINDOW_PATH = "Revival/RevivalItemBuyEnterWindow";
+	public const string POPUP_CONFIRM_PREFAB = "PopupConfirm";
+	public const string PREFAB_OK_WINDOW = "OKWindow";
+	public const string UI_PREFAB_OK_WINDOW = "OKWindow";
+	public const string PREFAB_THIRD_JOB_CHANGE_SKILL_BAR = "ThirdJobChange/ThirdJobChangeSkillBar";
+	public const string ApiWindowPath = UI_ROOT_PATH;
+	public const string SlotItemCheckPath = "SlotItem/SlotItemCheckWindow";
+	public const string SlotItemCheckPath3 = "SlotItem/SlotItemCheckWindow3";
+	public const string UI_WAREHOUSE_ITEMBAR_PATH = "Warehouse/WarehouseItemBar";
+	public const string UI_PREFAB_WAREHOUSE_DEPOSIT = "Warehouse/WarehouseDepositWindow";
+	public const string PREFAB_EQUIP_EVOLUTION_MENU = "EquipEvolution/EquipEvolutionMenuManager";
+	public const string PREFAB_EQUIP_UPGRADE_MENU = "EquipUpgrade/EquipUpgradeMenuManager";
+	/// <summary>Names of buttons the windows compare clicks with.</summary>
+	public const string BUY_OK_BUTTON_NAME = "BuyOkButton";
+	public const string CANCEL_BUTTON_NAME = "CancelButton";
+	public const string CONTINUE_BUTTON_NAME = "ContinueButton";
+	public const string OVERLAY_POPUP_OFF = "OverlayPopupOff";
+	public const string WINDOW_BUTTON_ONE = "WindowButtonOne";
+	public const string WINDOW_CATE = "WindowCate";
+	/// <summary>Sprites of item frames and skill icons.</summary>
+	public const string QUALITY_ITEM_FLAME_SPRITE_NAME = "item_frame_quality";
+	public const string QUEST_ITEM_FLAME_SPRITE_NAME = "item_frame_quest";
+	/// <summary>Skill frame: [0] when no skill is set, [1] when one is.</summary>
+	public static readonly string[] SKILL_FRAME_SPRITE_NAME = { "skill_frame_off", "skill_frame_on" };
+	public const string SKILL_ICON_NONE_SPRITE_NAME = "cmn_noimg_skill";
+	/// <summary>全角の左括弧.</summary>
+	public const string LEFT_PARENTHESIS_FULL = "（";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";

@@ -37,7 +37,7 @@ public static partial class ItemDescription
         {
             // Not a trade master gives a limit of 3; a trade master with isTrade == 1 gives 2; any
             // other trade master gives 1.
-            int tradeLimit = itemElement.isTradeMaster ? (itemElement.isTrade ? 2 : 1) : 3;
+            int tradeLimit = itemElement.isTradeMaster ? (itemElement.isTrade == 1 ? 2 : 1) : 3;
             // At or below the limit the limit text is shown; above it the bag's own state text is
             // shown instead. A value of 1 adds nothing on either path.
             if (bag.tradeState <= tradeLimit)

@@ -193,7 +193,7 @@ public class UpgradeUISelectMenu : UiPanelControl
     /// </summary>
     private void ClickEvolution()
     {
-        GameObject windowObj = (GameObject)Instantiate(Resources.Load(GameWindowConstants.PREFAB_EQUIP_EVOLUTION_MENU));
+        GameObject windowObj = (GameObject)Instantiate(Resources.Load(GameConstants.PREFAB_EQUIP_EVOLUTION_MENU));
         Destroy(gameObject);
     }
 
@@ -202,7 +202,7 @@ public class UpgradeUISelectMenu : UiPanelControl
     /// </summary>
     private void ClickUpgrade()
     {
-        GameObject windowObj = (GameObject)Instantiate(Resources.Load(GameWindowConstants.PREFAB_EQUIP_UPGRADE_MENU));
+        GameObject windowObj = (GameObject)Instantiate(Resources.Load(GameConstants.PREFAB_EQUIP_UPGRADE_MENU));
         Destroy(gameObject);
     }
 

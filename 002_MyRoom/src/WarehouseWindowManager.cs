@@ -410,18 +410,18 @@ public class WarehouseWindowManager : MonoBehaviour
 				win.gameObject.SetActive(false);
 			}
 		}
-		else if (result == ServerApiResult.CannotDeposit)
+		else if (result == ServerApiResult.GAMEAPIRESULT_SYVODEX_DEPOSIT_NG_ITEM)
 		{
-			// CannotDeposit is reported differently for an item already marked as deposited than
+			// A refused deposit is reported differently for an item already marked as deposited than
 			// for any other item.
 			string str;
-			if (ele.isDeposit == LibType.DEPOSIT_TYPE.DEPOSITED)
+			if (ele.isDeposit != 0)
 				str = StringTable.GetStringTable(StringTable.TableData.CommonText_1928);
 			else
 				str = StringTable.GetStringTable(StringTable.TableData.CommonText_1953);
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], str);
 		}
-		else if (result == ServerApiResult.No_Garage)
+		else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW)
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DPCD_FULL_MSG]);
 		else if (result == ServerApiResult.GAMEAPIRESULT_FAIL)
 			win.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DPCD_FAIL_MSG]);
@@ -491,7 +491,7 @@ public class WarehouseWindowManager : MonoBehaviour
 			case ServerApiResult.GAMEAPIRESULT_TOO_LOW_AMOUNT:
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_STACKOVER_MSG]);
 				break;
-			case ServerApiResult.No_Garage:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW:
 			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				win.SetText(m_TextDict[(int)TEXT_KEY.DRCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_FULL_MSG]);
 				break;

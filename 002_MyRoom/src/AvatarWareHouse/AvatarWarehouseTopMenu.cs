@@ -33,7 +33,7 @@ namespace AvatarWareHouse{
         public static GameObject Create()
         {
             // The window is created under the shared UI root, and its Awake runs the setup below.
-            GameObject objWnd = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UiWindowName.AvatarWarehouseTopMenu);
+            GameObject objWnd = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UiWindowNameEnum.AvatarWarehouseTopMenu.ToString());
             return objWnd;
         }
         #endregion
