@@ -61,7 +61,7 @@ public class ClientRecipesData
 			element.shop_no = dis.readInt();
 			element.success_effect_id = dis.readInt();
 			element.isPermitLocale = dis.readBool();
-			element.hide = dis.readBool();
+			element.hide = dis.readByte();
 			element.recipeType = (ClientRecipesElement.RecipeType)dis.readInt();
 			element.releas_level_min = dis.readInt();
 			element.releas_level_max = dis.readInt();
@@ -70,8 +70,34 @@ public class ClientRecipesData
 			element.upgMaxLv = dis.readInt();
 			element.category_name = dis.readUtf8Len1();
 			element.usable_skill = dis.readInt();
+			// The period is written as "yyyy/MM/dd HH:mm:ss" text; an empty one leaves year 1 (no
+			// limit on that side).
+			DateTime.TryParse(dis.readUtf8Len1(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.startDateTime);
+			DateTime.TryParse(dis.readUtf8Len1(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.endDateTime);
 		}
+		npc_category_name_list = CategoryNames(false);
+		skill_category_name_list = CategoryNames(true);
 		return true;
+	}
+
+	/// <summary>
+	/// The category names of the skill recipes (or of all others), in the order their first recipe
+	/// stands in the table: the order the category screen sorts its categories by.
+	/// </summary>
+	public List<string> npc_category_name_list = new List<string>();
+	public List<string> skill_category_name_list = new List<string>();
+
+	List<string> CategoryNames(bool skill)
+	{
+		List<string> names = new List<string>();
+		foreach (ClientRecipesElement element in elements)
+		{
+			if ((element.recipeType == ClientRecipesElement.RecipeType.SKILL) == skill && !names.Contains(element.category_name))
+			{
+				names.Add(element.category_name);
+			}
+		}
+		return names;
 	}
 
 	public ClientRecipesElement find(int recipe_no)

@@ -45,7 +45,8 @@ public class ClientRecipesElement
 	public int shop_no;
 	public int success_effect_id;
 	public bool isPermitLocale;
-	public bool hide;
+	/// <summary>How the recipe is listed; the category screen lists only values above 1.</summary>
+	public byte hide;
 	public RecipeType recipeType;
 	public int releas_level_min;
 	public int releas_level_max;
@@ -54,4 +55,17 @@ public class ClientRecipesElement
 	public int upgMaxLv;
 	public string category_name;
 	public int usable_skill;
+	/// <summary>When the recipe can be made: from startDateTime, until (not at) endDateTime. Year 1 or 2 means no limit on that side.</summary>
+	public System.DateTime startDateTime;
+	public System.DateTime endDateTime;
+
+	/// <summary>Whether time falls in the recipe's period.</summary>
+	public bool isPeriod(System.DateTime time)
+	{
+		if (endDateTime.Year > 2 && endDateTime <= time)
+		{
+			return false;
+		}
+		return startDateTime <= time;
+	}
 }

@@ -25,6 +25,8 @@ public class ItemElementBase
 		STAFF = 13,
 		SPEED_ELEMENT = 14,
 		ALL_STATUS_UP = 15,
+		/// <summary>Parts that customise a weapon recipe (value a guess: the next free one).</summary>
+		WEAPON_PART = 16,
 		ALL = 99,
 	}
 

@@ -111,6 +111,36 @@ public class SkillItemData
 		return elements == null ? null : Array.Find(elements, match);
 	}
 
+	/// <summary>
+	/// The level-one skill of a skill's node: each higher level names the level below it first
+	/// among its preconditions. Null for an unknown skill.
+	/// </summary>
+	public SkillItemElement GetLevelOneSkill(int skill_item_no)
+	{
+		SkillItemElement element = find(skill_item_no);
+		// The walk stops at level one, at a skill with no precondition, or after as many steps as
+		// there are rows, so a looping chain cannot hang.
+		for (int guard = 0; element != null && element.skill_level > 1 && element.precondition_skill_item_no.Length > 0 && guard < element_count; guard++)
+		{
+			SkillItemElement lower = find(element.precondition_skill_item_no[0]);
+			if (lower == null)
+			{
+				break;
+			}
+			element = lower;
+		}
+		return element;
+	}
+
+	/// <summary>
+	/// Whether two skills are levels of the same node (they share a level-one skill).
+	/// </summary>
+	public bool CompareSkill_Node(int skill_item_no1, int skill_item_no2)
+	{
+		SkillItemElement one = GetLevelOneSkill(skill_item_no1);
+		return one != null && one == GetLevelOneSkill(skill_item_no2);
+	}
+
 	public void Clear()
 	{
 		elements = null;

@@ -107,4 +107,18 @@ public class SkillItemElement
 		}
 		return ids;
 	}
+
+	/// <summary>
+	/// Whether the skill can be used with the weapons held: with a dual-wield kind (nonzero) its
+	/// entry in usedDualType must be set, otherwise the right weapon's category (from 1) must be
+	/// set in usedWeapons. The left weapon does not decide.
+	/// </summary>
+	public bool IsUsedSkill(byte rightType, byte dualType, byte leftType)
+	{
+		if (dualType != 0)
+		{
+			return dualType < usedDualType.Length && usedDualType[dualType] != 0;
+		}
+		return rightType > 0 && rightType <= usedWeapons.Length && usedWeapons[rightType - 1] != 0;
+	}
 }

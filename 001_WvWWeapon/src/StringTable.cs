@@ -189,6 +189,9 @@ public static class StringTable
 	/// <summary>AC ショップの確認とコイン不足の窓のプレハブ.</summary>
 	public const string UI_COMMON_SET_M_ACSHOP_CONFIRM_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopOKWindow";
 	public const string UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopMoneyLessWindow";
+	/// <summary>製作で選んだアイテムの詳細ウインドウのプレハブと, その中のスクロールする枠の名前.</summary>
+	public const string UI_CREATE_SELECTED_ITEM_DETAIL_WINDOW_OBJECT_NAME = "Create/CreateSelectedItemDetailWindow";
+	public const string UI_CREATE_SELECTED_ITEM_DETAIL_WINDOW_BOX_OBJECT_NAME = "DetailWindow";
 
 	public static string SystemUI0 { get { return StringTableGetValue("SystemUI0"); } }
 

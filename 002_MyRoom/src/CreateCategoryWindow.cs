@@ -145,7 +145,7 @@ public class CreateCategoryWindow : UiPanelControl {
 		EnterLabel.text		= StringTable.GetStringTable(StringTable.TableData.MATERIAL_SELECT_ENTER);
 		CloseLabel.text		= StringTable.GetStringTable(StringTable.TableData.MATERIAL_SELECT_CLOSE);
 
-		barPrefab			= Resources.Load(BundlePathConstants.PATH_UI_WINDOW_CREATER_SELECT_BAR) as GameObject;
+		barPrefab			= Resources.Load(GameConstants.PATH_UI_WINDOW_CREATER_SELECT_BAR) as GameObject;
 		
 		CategoryLists		= new CompactDictionary<string, List<ClientRecipesElement>>();
 
@@ -750,7 +750,7 @@ public class CreateCategoryWindow : UiPanelControl {
 		{
 			if( selectCategoryIndex == CUSTOM_CAT_NO )
 			{
-				GameObject inst		= Instantiate(Resources.Load(BundlePathConstants.CREAETE_WEP_TYPE)) as GameObject;
+				GameObject inst		= Instantiate(Resources.Load(GameConstants.CREAETE_WEP_TYPE)) as GameObject;
 				CreateWepTypeManager com
 									= inst.GetComponent<CreateWepTypeManager>();
 				// After the custom weapon window, the selection is reset and the categories are
@@ -884,7 +884,7 @@ public class CreateCategoryWindow : UiPanelControl {
 		{
 			var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
-			if(item.itemKind == (int)ItemElementBase.ItemKind.New_Weapon_Part &&
+			if(item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON_PART &&
 					bag.locked)
 			{
 				return true;
@@ -896,7 +896,7 @@ public class CreateCategoryWindow : UiPanelControl {
 		{
 			var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
 
-			if (item.itemKind == (int)ItemElementBase.ItemKind.New_Weapon_Part &&
+			if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON_PART &&
 					bag.locked)
 			{
 				return true;

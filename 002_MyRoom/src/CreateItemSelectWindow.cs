@@ -115,8 +115,8 @@ public class CreateItemSelectWindow : UiPanelControl
         base.Awake();
 
         //--- ラベルにデータタブの値を設定 ---
-        CreateLabel.text = StringTable.GetStringTable(StringTable.TableData.レシピ知識な);
-        BackLabel.text = StringTable.GetStringTable(StringTable.TableData.戻る);
+        CreateLabel.text = StringTable.GetStringTable(StringTable.TableData.CREATE_RECIPE);
+        BackLabel.text = StringTable.GetStringTable(StringTable.TableData.COM_BUTTON_BACK);
 
         //--- アイテム説明枠雛形インスタンス化 ---
         barPrefab = (GameObject)Resources.Load("UI/CreateWindows/CreateItemBar");
@@ -136,7 +136,7 @@ public class CreateItemSelectWindow : UiPanelControl
     public void SetInfo(List<ClientRecipesElement> list, string category_name)
     {
         TitleLabel.text = category_name;
-        CreateLabel.text = StringTable.GetStringTable(StringTable.TableData.レシピ知識な);
+        CreateLabel.text = StringTable.GetStringTable(StringTable.TableData.CREATE_RECIPE);
 
         //----- list引き渡されてくる情報をBARに設定する
         recipesList = list;

@@ -32,7 +32,7 @@ public class CreateMaterialBar : MonoBehaviour
 	private readonly Color32 SELECT_COLOR		= new Color32(84, 255, 0, 80);			//緑
 	private readonly Color32 OFF_COLOR			= new Color32(121, 121, 121, 255);		//黒
 
-	protected ItemBarCommonParts CommonParts = null;
+	protected ItemBarCommonParts CommonParts;
 	private ItemIcon itemIcon;
 
 	//--変更有り無し

@@ -575,13 +575,13 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			(res) => {
 				resPacket = res;
 			}, m_recipe.recipe_no,
-			usedIDArray);
+			usedIDArray, new int[0]);
 
 		result = resPacket.result;
 
 		// When storage is full, a notice is shown and the window closes with NONE. The picks are
 		// not kept.
-		if (result == ServerApiResult.REGISTED_CREATED_ITEM_NUM_LIMIT_OVER) {
+		if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
 			CommonUtilBase.DeleteConnectDialog();
 
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_Title),
@@ -592,7 +592,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			Destroy(gameObject);
 			yield break;
 
-		} else if (result == ServerApiResult.GARAGE_STORE_LIMIT_OVER) {
+		} else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW) {
 			CommonUtilBase.DeleteConnectDialog();
 
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.NotEnoughStorage_Title),
@@ -751,7 +751,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 		listFocusObj.AddRange(selectBagWindow.GetFocusObjList());
 		listFocusObj.AddRange(detailWindow.GetFocusObjList());
 
-		m_FocusCom.SetParts(listFocusObj);
+		m_FocusCom.SetParts(listFocusObj, false);
 	}
 
 	private void SetFocus() {

@@ -58,7 +58,7 @@ public class CreateSelectedItemDetailWindow
 		m_ParentPanel.transform.localPosition = DEFAULT_PANEL_POS;
 		m_ParentPanel.clipRange = DEFAULT_PANEL_CLIPRANGE;
 
-		ItemInfo info = new ItemInfo();
+		ItemInfo info = null;
 
 		ItemNameLabel.text = ele.jpName;
 		ItemEffectLabel.text = string.Empty;
@@ -69,7 +69,7 @@ public class CreateSelectedItemDetailWindow
 		// instance is involved.
 		info = new ItemInfo(0,ele.itemNo,1);
 		ItemDetailLabel.text = ele.jpDescription + "\n\n";
-		ItemDetailLabel.text += ItemBagUIManager.ItemStatusText(ele, info, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData ());
+		ItemDetailLabel.text += ItemBagUIManager.ItemStatusText(ele, info, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData (), null);
 
 		CommonParts.SetInfo (ele,false);
 		Vector2 effectBoxSize = ItemDetailLabel.relativeSize;

@@ -81,7 +81,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
         ProbabilityTextLabel.text = StringTable.GetStringTable(StringTable.TableData.kId_2273);
         NeedMaterialTextLabel.text = StringTable.GetStringTable(StringTable.TableData.kCreatePacket_SelectMaterialWindowMaterialList);
 
-        MaterialBarPrefab = (GameObject)Resources.Load(ResourcePath.UI_PREFAB_PATH + "CreateMaterialDashedBar");
+        MaterialBarPrefab = (GameObject)Resources.Load(GameConstants.UI_PREFAB_PATH + "CreateMaterialDashedBar");
 		
 		barList = new List<CreateMaterialBar>();
 		SortedIndexDict = new CompactDictionary<int, int>();	
@@ -555,7 +555,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		CreationResponsePacket resPacket = null;
 	    // Built from MaterialItemizeList as it stands before SetRecipeMaterialItemize runs.
 	    var uniqueUsages = UsedMaterialID();
-	    yield return StartCoroutine(CommonApi.CreationStart((res) =>
+	    yield return (CommonApi.CreationStart((res) =>
             {
                 resPacket = res;
             }, false
@@ -571,7 +571,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	        yield break;
         }
 
-        if (resPacket.result == ServerApiResult.Number23)
+        if (resPacket.result == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER)
         {
             yield return StartCoroutine(
                 GuildManager.CreateOkWindowTask(

@@ -286,7 +286,7 @@ public class CreateWepConfirmWindow : UiPanelControl
                 DestroyImmediate(ow.gameObject);
 
             }
-            else if (res == ServerApiResult.ITEM)
+            else if (res == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM)
             {
                 // 改造強化ポイントが足りません.
                 OKWindow ow2 = OKWindow.Create();

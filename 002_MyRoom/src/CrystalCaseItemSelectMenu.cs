@@ -146,13 +146,13 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		//毎回再生成が大変なため、一つを再利用する
 		m_itemBarBaseObject = ItemBarBase.Create();
         //親をUICreatePointのTransformに
-        m_itemBarBaseObject.myTransform.parent = m_itemBarBaseCreatePoint.transform;
+        m_itemBarBaseObject.transform.parent = m_itemBarBaseCreatePoint.transform;
 		
 		//スケール初期化
-		m_itemBarBaseObject.myTransform.localScale = new Vector3(1f, 1f, 1f);
+		m_itemBarBaseObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		
 		//ポジションもUICreatePointのポジションに近づける
-		m_itemBarBaseObject.myTransform.localPosition = Vector3.zero;
+		m_itemBarBaseObject.transform.localPosition = Vector3.zero;
 
         barList = new ScrollBarList<CrystalItemBar>();
         barList.Initialize(scrollBarPanel);
@@ -498,7 +498,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			if (overGauge)
 			{
 					//入らない際も名前も出さない
-					bar.DisableSelect();
+					bar.DisableSelect(string.Empty);
 			}
 				
 			startIndex++;
@@ -574,7 +574,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			if (overGauge)
 			{
 					//入らない際も名前も出さない
-					bar.DisableSelect();
+					bar.DisableSelect(string.Empty);
 			}
 				
 			startIndex++;
@@ -843,7 +843,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			yield break;
         }
         //ギャラリー容量オーバー
-        else if (result == ServerApiResult.GalleryFull)
+        else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
         {
           //ギャラリー容量がいっぱいです
 			okMessage = StringTable.GetStringTable(StringTable.TableData.CRYSTAL_FULLCAPACITY);

@@ -319,7 +319,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 			bar.SetItem(crystalItemInfo.Bag.Value);
 			bar.SetWeaponUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.WeaponInfo);
 			bar.SetClothUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.ClothInfo);
-			bar.SetItemIconEnable(enable: true);
+			bar.SetItemIconEnable(isEnable: true);
 			bar.gameObject.name = "CrystalBar" + bar_index + "_" + bar.gameObject.name;
 			bar.gameObject.AddComponent<CrystalItemInfoBar>().CrystalItemInfo = crystalItemInfo;
 			CrystalCaseUtil.ChangeCrystallizeBar(bar, crystalItemInfo.CrystalCaseItemInfo);
@@ -343,7 +343,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 			bar.NameLabel.transform.localPosition = new Vector3(-138f, 12f, -1f);
 			bar.gameObject.name = "NullBar" + bar_index + "_" + bar.gameObject.name;
 			bar.gameObject.AddComponent<CrystalItemInfoBar>().CrystalItemInfo = crystalItemInfo;
-			bar.SetItemIconEnable(enable: false);
+			bar.SetItemIconEnable(isEnable: false);
 		}, delegate(List<ItemBarBase> list)
 		{
 			m_BarList.AddRange(list.ToArray());
@@ -362,7 +362,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 			CrystalItemInfoBar crystalItemInfoBar = bar.gameObject.AddComponent<CrystalItemInfoBar>();
 			crystalItemInfoBar.CrystalItemInfo = null;
 			crystalItemInfoBar.Type = CrystalItemInfoBar.BarType.Expand;
-			bar.SetItemIconEnable(enable: false);
+			bar.SetItemIconEnable(isEnable: false);
 		}, delegate(List<ItemBarBase> list)
 		{
 			m_BarList.AddRange(list.ToArray());
@@ -407,17 +407,17 @@ public class CrystalCaseSelectMenu : UiPanelControl
 	{
 		string body = null;
 		CommonUtilBase.CreateConnectDialog();
-		InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.SELECT_RESULT_ERROR;
+		InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.NG;
 		yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(delegate(InventoryUseResponsePacket obj)
 		{
 			result = obj.inResult;
 		}, new InventoryUseRequestPacket(bag.itemUniqueNo, true));
 		CommonUtilBase.DeleteConnectDialog();
-		if (result == InventoryUseResponsePacket.Result.SELECT_RESULT_INPUT_SIZEOVER)
+		if (result == InventoryUseResponsePacket.Result.NG_INVENTRY_OVER)
 		{
 			body = StringTable.GetStringTable(StringTable.TableData.INVENTORY_PLAYER_SIZE_OVER);
 		}
-		else if (result == InventoryUseResponsePacket.Result.SELECT_RESULT_ERROR)
+		else if (result == InventoryUseResponsePacket.Result.NG)
 		{
 			body = StringTable.GetStringTable(StringTable.TableData.INVENTORY_USE_ERROR);
 		}
@@ -530,7 +530,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 					}, extendItem.itemNo, IndividualWebItemBuyDialog.ProductSituationCodeType.inventory_expand, StringTable.GetStringTable(StringTable.TableData.CRYSTALCASE_L_TITLE));
 				}
 			}
-			else if (crystalItemInfoBar.Type == CrystalItemInfoBar.BarType.Normal)
+			else if (crystalItemInfoBar.Type == CrystalItemInfoBar.BarType.CrystalItem)
 			{
 				// Every bar is reset to normal colour first, so only one bar is highlighted.
 				foreach (ItemBarBase bar in m_BarList)
@@ -559,7 +559,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 						ItemBarBase itemBarBase3 = m_itemBar;
 						InventoryListResponsePacket.Bag? bag3 = crystalItemInfo.Bag;
 						itemBarBase3.SetClothUniqueInfo(bag3.Value, crystalItemInfo.ClothInfo);
-						ItemDescription.ItemDescInfo itemDescInfo = ItemDescription.CreateDescription(crystalItemInfo.ToFullItem(), CrystalCaseManager.inst.ChrStatPacket, CrystalCaseManager.inst.ItemStatusListPacket, enableSubString: true);
+						ItemDescription.ItemDescInfo itemDescInfo = ItemDescription.CreateDescription(crystalItemInfo.ToFullItem(), CrystalCaseManager.inst.ChrStatPacket, CrystalCaseManager.inst.ItemStatusListPacket, true);
 						m_detailDescPanel.DescText = itemDescInfo.desc + "\n";
 						m_itemBar.NormalMode();
 						m_synthesisMode.SetActive(value: false);

@@ -182,7 +182,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
     /// <returns></returns>
     public static ElementCaseItemSelectMenu Create()
     {
-        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResourcePath.UI("Common/UI/ElementCase/ElementCaseItemSelectMenu")).GetComponent<ElementCaseItemSelectMenu>();
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Common/UI/ElementCase/ElementCaseItemSelectMenu").GetComponent<ElementCaseItemSelectMenu>();
     }
 
     /// <summary>
@@ -743,7 +743,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         gameObject.SetActive(false);
         CommonUtilBase.CreateConnectDialog();
 
-        ServerApiResult result = ServerApiResult.Skip;
+        ServerApiResult result = ServerApiResult.None;
         InventoryListResponsePacket.Bag data = m_selectItemInfo.Bag.Value;
 
         //サーバーに選択した素材の情報を送信する
@@ -771,7 +771,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         {
             message = StringTable.GetStringTable(StringTable.TableData.SUI_5481);
         }
-        else if (result == ServerApiResult.IllegalAccess)
+        else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
         {
             message = StringTable.GetStringTable(StringTable.TableData.SUI_2576);
         }
@@ -926,7 +926,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
                 return ((ItemElementBase)a.ItemElement).itemKind - ((ItemElementBase)b.ItemElement).itemKind;
             });// kind
         }
-        else if (sortFilter == SortFilterUtil.SortKind.DATA_ID)
+        else if (sortFilter == SortFilterUtil.SortKind.OLDER)
         {
             //図鑑順
             ItemInfoUpdate();
@@ -951,7 +951,7 @@ public class ElementCaseItemSelectMenu : UiPanelControl
         // This does the same ordering as Sort but does not reset the scroll position or the
         // selection, so InitInfo can keep the restored position.
         SortFilterUtil.SortKind sortFilter = m_CurrentSortKind;
-        if (sortFilter == SortFilterUtil.SortKind.DATA_ID)
+        if (sortFilter == SortFilterUtil.SortKind.OLDER)
         {
             //図鑑順
             ItemInfoUpdate();

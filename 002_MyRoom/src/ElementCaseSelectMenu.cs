@@ -469,7 +469,7 @@ public class ElementCaseSelectMenu : UiPanelControl
         m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(
             ( ItemBarBase bar, int idx ) => {
                 bar.NameLabel.text
-                    = ElementCaseUtil.GetButtonKeyCode() + StringTable.GetStringTable( StringTable.TableData.element_20 );
+                    = "+ " + StringTable.GetStringTable( StringTable.TableData.element_20 );
                 bar.NameLabel.transform.localPosition
                     = new Vector3( -111f, 12f, -1f );
                 bar.KeySprite.transform.localPosition
@@ -521,7 +521,7 @@ public class ElementCaseSelectMenu : UiPanelControl
     IEnumerator ItemUseTask( InventoryListResponsePacket.Bag bag )
     {
         CommonUtilBase.CreateConnectDialog();
-        InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.SUCCESS;
+        InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.OK;
         yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(
             ( InventoryUseResponsePacket obj ) => { result = obj.inResult; },
             new InventoryUseRequestPacket( bag.itemUniqueNo, true ) );
@@ -530,12 +530,12 @@ public class ElementCaseSelectMenu : UiPanelControl
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if ( result != InventoryUseResponsePacket.Result.SUCCESS )
+        if ( result != InventoryUseResponsePacket.Result.OK )
         {
             string msgText = StringTable.GetStringTable( StringTable.TableData.error_11003 );
             // The use-limit failure gets its own message. Every other failure gets the generic
             // one.
-            if ( result == InventoryUseResponsePacket.Result.ItemUseLimit )
+            if ( result == InventoryUseResponsePacket.Result.NG_MAX_EXPAND )
             {
                 msgText = StringTable.GetStringTable( StringTable.TableData.error_11004 );
             }
@@ -631,7 +631,7 @@ public class ElementCaseSelectMenu : UiPanelControl
             yield break;
         }
 
-        if ( clickElement.Type == ElementItemInfoBar.BarType.Normal )
+        if ( clickElement.Type == ElementItemInfoBar.BarType.ElementItem )
         {
             if ( m_MenuMode == MenuMode.Npc )
             {

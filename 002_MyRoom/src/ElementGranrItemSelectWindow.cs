@@ -88,6 +88,50 @@ public partial class ElementGranrItemSelectWindow : UiPanelControl
 		itemIcon = ItemIcon.Create(itemIconRoot);
 	}
 
+	/// <summary>
+	/// Lists every element ore (GranrDelegate) with the stack of it in in_items, or none when the
+	/// player has none, and selects the row of in_selectItem (the first row when it is null).
+	/// </summary>
+	private void Init(System.Action<InventoryListResponsePacket.Bag?> res, InventoryListResponsePacket.Bag[] in_items, InventoryListResponsePacket.Bag? in_selectItem)
+	{
+		m_Result = res;
+		m_DefSelectBag = in_selectItem;
+		m_SelectBag = in_selectItem;
+
+		foreach (ItemElement ele in GlobalResources.GLOBAL_RESOURCES.itemData.FindAll(GranrDelegate))
+		{
+			InventoryListResponsePacket.Bag? bag = null;
+			foreach (InventoryListResponsePacket.Bag item in in_items)
+			{
+				if (item.itemNo == ele.itemNo)
+				{
+					bag = item;
+					break;
+				}
+			}
+			GameObject obj = CommonApiBase.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform);
+			m_ScrollBarPanel.AddBar(obj);
+			ElementGranrUseItemBar bar = obj.GetComponent<ElementGranrUseItemBar>();
+			bar.SetInfo(bag, ele);
+			m_BarList.Add(bar);
+		}
+		m_ScrollBarPanel.ScrollReset();
+
+		SetFocus();
+		ElementGranrUseItemBar first = null;
+		foreach (ElementGranrUseItemBar bar in m_BarList)
+		{
+			if (first == null || (in_selectItem != null && bar.Element.itemNo == in_selectItem.Value.itemNo))
+			{
+				first = bar;
+			}
+		}
+		if (first != null)
+		{
+			SelectExec(first);
+		}
+	}
+
 	private void SelectExec(ElementGranrUseItemBar in_bar)
 	{
 		// Only one row is highlighted at a time, so the old one is cleared before the new one is

@@ -262,7 +262,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		message = string.Empty;
 		// For outcomes other than the two listed below, the message stays empty and the dialog
 		// shows only the title.
-		if (result == ServerApiResult.RESULT)
+		if (result == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_POP_STORAGE_CONTINUATION_ITEM), this.element.jpName, this.m_NowCount);
 			dialog = OkWindowExec.Create(delegate
@@ -304,8 +304,8 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 		this.element = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_Bag.itemNo);
 		switch (s_res)
 		{
-		case ServerApiResult.GARAGE_IS_FULL:
-		case ServerApiResult.GARAGE_UPPER_LIMIT:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_MAYBE_STACK_OVERFLOW:
+		case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 			dialog = OkWindowExec.Create(delegate
 			{
 				this.m_Result(GameConstants.WindowResult.EXECUTION);
@@ -320,7 +320,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 				UnityEngine.Object.Destroy(this.gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.ST_POP_TITLE_GARAGE_INFO), StringTable.GetStringTable(StringTable.TableData.ST_POP_ITEM_REGAIN_ERROR)).gameObject;
 			break;
-		case ServerApiResult.RESULT:
+		case ServerApiResult.GAMEAPIRESULT_OK:
 			if (this.element.isPet)
 			{
 				message = string.Format(StringTable.GetStringTable(StringTable.TableData.ST_POP_RESULT_STORAGE_PET), this.element.jpName);

@@ -113,7 +113,7 @@ public class EvolutionRewardWindow : UiPanelControl
 
 		// The callback fills the bags before this coroutine resumes, so the page math below reads
 		// the new list.
-		yield return StartCoroutine(CommonApi.ListupSubBagStart((InventoryListResponsePacket.Bag[] in_bags, int cap) =>
+		yield return (CommonApi.ListupSubBagStart((InventoryListResponsePacket.Bag[] in_bags, int cap) =>
 		{
 			m_Bags = in_bags;
 		}, InventoryType.SubBag));
@@ -414,8 +414,8 @@ public class EvolutionRewardWindow : UiPanelControl
 			// requests.
 			if (bag.itemNo > 0 && bag.itemCount > 0)
 			{
-				ServerApiResult s_res = ServerApiResult.NO_SELECTED;
-				yield return StartCoroutine(CommonApi.MoveFromGarageStart((ServerApiResult obj) =>
+				ServerApiResult s_res = ServerApiResult.None;
+				yield return (CommonApi.MoveFromGarageStart((ServerApiResult obj) =>
 				{
 					s_res = obj;
 				}, InventoryType.SubBag, bag.itemUniqueNo, bag.itemCount));
@@ -440,9 +440,9 @@ public class EvolutionRewardWindow : UiPanelControl
 					message = StringTable.GetStringTable(StringTable.TableData.CORA_DUNGEON_ACQUISITION_9166) + item.jpName + StringTable.GetStringTable(StringTable.TableData.SAFE_HOUSE_QUEST_MSG_2296) + bag.itemCount + StringTable.GetStringTable(StringTable.TableData.IN_2222);
 				}
 
-				// Only MOVE_CHANGE counts as received; any other result adds the message to the
+				// Only OK counts as received; any other result adds the message to the
 				// failure text.
-				if (s_res == ServerApiResult.MOVE_CHANGE)
+				if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
 				{
 					//プログレス
 					SceneManager.questProgressManager.SetTargetItemInfo(item.itemNo, bag.itemCount);

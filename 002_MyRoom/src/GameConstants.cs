@@ -252,6 +252,10 @@ public static class GameConstants
 	public const string UI_PREFAB_WAREHOUSE_DEPOSIT = "Warehouse/WarehouseDepositWindow";
 	public const string PREFAB_EQUIP_EVOLUTION_MENU = "EquipEvolution/EquipEvolutionMenuManager";
 	public const string PREFAB_EQUIP_UPGRADE_MENU = "EquipUpgrade/EquipUpgradeMenuManager";
+	public const string PATH_UI_WINDOW_CREATER_SELECT_BAR = "Window/Create/CreateSelectBar";
+	public const string CREAETE_WEP_TYPE = "Window/Create/CreateWepTypeSelectWindow";
+	public const string UI_STATUS_SKILLLIST_WINDOW = "Status/SkillListWindow";
+	public const string UI_SECONDJOB_SKILLBAR = "SecondJobChange/SecondJobChangeSkillBar";
 	/// <summary>Names of buttons the windows compare clicks with.</summary>
 	public const string BUY_OK_BUTTON_NAME = "BuyOkButton";
 	public const string CANCEL_BUTTON_NAME = "CancelButton";

@@ -20,7 +20,7 @@ public class HairSalonMakeupStoneBuyDialog : IndividualWebItemBuyDialog
 	/// <param name="res">Res.</param>
 	public static HairSalonMakeupStoneBuyDialog Create(System.Action<GameConstants.WindowResult> res)
     {
-        var component = CreateUi(GameConstants.UI_ROOT_PATH, Module.gxl<string>(3737574026u)).GetComponent<HairSalonMakeupStoneBuyDialog>();
+        var component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxl<string>(3737574026u)).GetComponent<HairSalonMakeupStoneBuyDialog>();
 
         component.Init(res);
 

@@ -62,7 +62,7 @@ public class HairSalonMakeupStoneBuyEnterWindow : UiPanelControl
         (System.Action<GameConstants.WindowResult> res, int product_id, 
          int product_item_id, ACShopProductData productData)
     {
-        var component = CreateUi(GameConstants.UI_ROOT_PATH,
+        var component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,
                 Module.gxo<string>(1448710698u)).GetComponent<HairSalonMakeupStoneBuyEnterWindow>();
         component.Init(res, product_id, product_item_id, productData);
         return component;
@@ -100,12 +100,12 @@ public class HairSalonMakeupStoneBuyEnterWindow : UiPanelControl
 
         //詳細欄のBGを設定
         this.m_BuyItemFrameTexture.atlas = this.m_BuyItemIconTexture.atlas;
-        if (this.m_Element.itemKind == ItemElement.ItemKind.equip)
+        if (this.m_Element.isEquipItem)
         {
             // 装備
             this.m_BuyItemFrameTexture.spriteName = Module.gxo<string>(1100951455u);
         }
-        else if (this.m_Element.itemKind == ItemElement.ItemKind.havetool)
+        else if (this.m_Element.itemKind == (int)ItemElementBase.NewItemKind.USE)
         {
             // 所持品
             this.m_BuyItemFrameTexture.spriteName = Module.gxo<string>(1100951455u);

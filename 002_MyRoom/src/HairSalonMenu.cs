@@ -890,7 +890,7 @@ public class HairSalonMenu : UiPanelControl
 		}
 		else
 		{
-			avaDisp.head_id = 0L;
+			avaDisp.head_id = 0;
 			avaDisp.head_id_org = 0;
 		}
 		yield return AvatarUtil.SetAvatarTask(HairSalonManager.Instance.Model, avaDisp, AvatarUtilBase.GraphicsQualityType.middle);

@@ -682,7 +682,7 @@ public class JobChangeMode : MonoBehaviour
         if (equipItem != null)
         {
             //装備への変更処理を投げてみる。
-            yield return CommonUtil.ItemEquip(ret => { }, equipItem.Value, inventoryListResPacket.inBag, EquipPutOnRequestPacket.EquipPoint.RightHand, eqResPacket);
+            yield return CommonUtil.ItemEquip(ret => { }, equipItem.Value, inventoryListResPacket.inBag, EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN, eqResPacket);
         }
     }
 
@@ -760,7 +760,7 @@ public class JobChangeMode : MonoBehaviour
                 continue;
             }
 
-            if (!CheckSkillCanUse(targetSkills, element.itemsubKind, leftType, dualType))
+            if (!CheckSkillCanUse(targetSkills, (byte)element.itemsubKind, leftType, dualType))
             {
                 continue;
             }

@@ -43,7 +43,7 @@ public class JobChangeSkillListWindow : UiPanelControl
     /// <summary> 説明:生成関数</summary> 　
     public static JobChangeSkillListWindow Create()
     {
-        GameObject _lobbyui = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, CommonResourcesBase.UI_STATUS_SKILLLIST_WINDOW);
+        GameObject _lobbyui = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_STATUS_SKILLLIST_WINDOW);
 		return _lobbyui.GetComponent<JobChangeSkillListWindow>();
     }
 
@@ -167,7 +167,7 @@ public class JobChangeSkillListWindow : UiPanelControl
             {
                 continue;
             }
-            SecondJobChangeSkillBar _bar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, CommonResourcesBase.UI_SECONDJOB_SKILLBAR, true).GetComponent<SecondJobChangeSkillBar>();
+            SecondJobChangeSkillBar _bar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_SECONDJOB_SKILLBAR, true).GetComponent<SecondJobChangeSkillBar>();
             // Clicks on each bar are routed back to this window. Bars with no skill item, or with
             // condition_display 1, are left out of the list.
             _bar.SkillNode = _skill;

@@ -212,7 +212,7 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 
 		// Starts at FINISH, so if the callback never runs, the code takes the success branch and
 		// revives the player.
-		InventoryUseResponsePacket.Result Result = InventoryUseResponsePacket.Result.FINISH;
+		InventoryUseResponsePacket.Result Result = InventoryUseResponsePacket.Result.OK;
 
 		yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(
 			(obj) =>
@@ -224,7 +224,7 @@ public class RevivalItemBuyEnterWindow : UiPanelControl
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		if (Result == InventoryUseResponsePacket.Result.FINISH)
+		if (Result == InventoryUseResponsePacket.Result.OK)
 		{
 			// Marks the window destroyed before reviving, because reviving makes IsDead false and
 			// Update would otherwise send a second Close.

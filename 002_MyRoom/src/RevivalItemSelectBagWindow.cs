@@ -143,7 +143,7 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 		}
 		// The focus list built in Awake held only the two buttons because no bars existed yet;
 		// this resets it to include the bars.
-		m_FocusCom.SetParts(GetFocusObjList(), isFlashEnabled: true);
+		m_FocusCom.SetParts(GetFocusObjList(), true);
 	}
 
 	private void Update()
@@ -188,7 +188,7 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 		{
 			text2 = text;
 		}
-		text2 = text2 + "[-]" + ItemBagUIManager.ItemStatusText(itemElement);
+		text2 = text2 + "[-]" + ItemBagUIManager.ItemStatusText(itemElement, null, null, null, null);
 		ItemDetailLabel.text = text2;
 		// Restores the detail panel's position and clip range so each newly shown item starts
 		// scrolled to the top.

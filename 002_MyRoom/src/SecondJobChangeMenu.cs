@@ -178,9 +178,9 @@ public class SecondJobChangeMenu : UiPanelControl {
   private void ClickSecondJobChangeBar(GameObject obj) {
     SecondJobChangeMenuBar jobBar = obj.GetComponent<SecondJobChangeMenuBar>();
     if(jobBar == m_NowSelectBar) return;
-    // Question bars have state None and cannot be selected. Reselecting the current bar does
+    // Question bars have state Hide and cannot be selected. Reselecting the current bar does
     // nothing.
-    if(jobBar.JobState == SecondJobChangeMenuBar.SecondJobState.None) return;
+    if(jobBar.JobState == SecondJobChangeMenuBar.SecondJobState.Hide) return;
     jobBar.Select();
     m_NowSelectBar.NonSelect();
     m_NowSelectBar = jobBar;

@@ -64,14 +64,14 @@ public class SecondJobChangeMenuBar : ScrollBarBase
     {
         // Select and NonSelect reset only the background, so a grey label from SetQuestionBar
         // stays grey.
-        this.m_BackSprite.color = SecondJobChangeMenuBar.SELECT_COLOR;
-        this.m_BackSprite.spriteName = SecondJobChangeMenuBar.SELECT_SPRITE;
+        this.m_BackSprite.color = this.SELECT_COLOR;
+        this.m_BackSprite.spriteName = this.SELECT_SPRITE;
     }
 
     public void NonSelect()
     {
-        this.m_BackSprite.color = SecondJobChangeMenuBar.NON_SELECT_COLOR;
-        this.m_BackSprite.spriteName = SecondJobChangeMenuBar.NON_SELECT_SPRITE;
+        this.m_BackSprite.color = this.NON_SELECT_COLOR;
+        this.m_BackSprite.spriteName = this.NON_SELECT_SPRITE;
     }
 
     [UnityEngine.SerializeField]

@@ -8,6 +8,8 @@ public class SecondJobChangeMenuManager : MonoBehaviour {
     private const byte TEXT_LOCKUI = 2;
     private const byte TEXT_NONJEXP = 3;
     private const byte TEXT_UNLOCKUI = 4;
+    /// <summary>Prefab of one job bar of the menu.</summary>
+    public const string m_SecondJobChangeBarName = "SecondJobChangeMenuBar";
 
 
     static SecondJobChangeMenuManager inst;

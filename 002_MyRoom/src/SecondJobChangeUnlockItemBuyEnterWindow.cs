@@ -85,8 +85,8 @@ public class SecondJobChangeUnlockItemBuyEnterWindow : UiPanelControl
 
 		m_BuyItemFrameTexture.atlas = m_BuyItemIconTexture.atlas;
 
-		// Hint and M item kinds use a different frame sprite from every other item kind.
-		if ((m_Element as ItemElement).itemKind == ItemKind.M_HINT || (m_Element as ItemElement).itemKind == ItemKind.M_ITEM)
+		// Manual books use a different frame sprite from every other item kind.
+		if ((m_Element as ItemElement).itemKind == (int)ItemElementBase.NewItemKind.ManualBook)
 		{
 			m_BuyItemFrameTexture.spriteName = "know_frame_mitem01";
 		}

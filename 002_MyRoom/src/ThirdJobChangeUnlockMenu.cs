@@ -239,7 +239,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         // The unlock request comes first. The job change request runs only if it succeeds, inside
         // UnlockSuccessMessage.
-        yield return StartCoroutine(CommonApi.LiberationJobStart((arg1) => res = arg1, m_JobInfo.id));
+        yield return (CommonApi.LiberationJobStart((arg1) => res = arg1, m_JobInfo.id));
         CommonUtilBase.DeleteConnectDialog();
         if (res != ServerApiResult.GAMEAPIRESULT_OK)
         {

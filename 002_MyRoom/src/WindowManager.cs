@@ -11,6 +11,9 @@ public class WindowManager : MonoBehaviour
 {
     protected Action<GameConstants.WindowResult> m_result;
 
+    /// <summary>Prefab of the second avatar recycle screen.</summary>
+    public const string AVATAR_RECYCLE_2_WINDOW2 = "AvatarRecycle2/AvatarRecycle2Window";
+
     public static WindowManager Create(
         System.Action<GameConstants.WindowResult> result,
         string resource_path)
