@@ -58,7 +58,7 @@ public class SkillItemElement
 	public int skillItem;
 	public int clear_quest_no;
 	public bool IsActiveSkill;
-	public bool isMasterRegist;
+	public byte isMasterRegist;
 	public int branchType;
 	public int[] usedWeapons = new int[0];
 	public int[] usedDualType = new int[0];

@@ -122,32 +122,25 @@ public class AvatarChangeEquipWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Unlisted parts fall back to Earring.
+	/// The site a part is shown on: top, under and head as body, leg and head, the right hand as
+	/// the weapon, the left as the shield, and the accessories as accessories.
 	/// </summary>
 	private static EquipSite AvatarPartsToSite(EquipListResponsePacket.AvatarParts parts)
 	{
 		switch (parts)
 		{
-		case EquipListResponsePacket.AvatarParts.HairDefault:
-			return EquipSite.Hair;
-		case EquipListResponsePacket.AvatarParts.EarDefault:
-			return EquipSite.Ear;
-		case EquipListResponsePacket.AvatarParts.EarAccessories:
-			return EquipSite.Earring;
-		case EquipListResponsePacket.AvatarParts.Mask:
-			return EquipSite.Mask;
-		case EquipListResponsePacket.AvatarParts.AvatarBodyDefault:
-			return EquipSite.Cloth;
-		case EquipListResponsePacket.AvatarParts.Neck:
-			return EquipSite.Necklace;
-		case EquipListResponsePacket.AvatarParts.AvatarBullet:
-			return EquipSite.WaistBag;
-		case EquipListResponsePacket.AvatarParts.Buckle:
-			return EquipSite.Buckle;
-		case EquipListResponsePacket.AvatarParts.AvatarGlasses:
-			return EquipSite.Glasses;
+		case EquipListResponsePacket.AvatarParts.TOP:
+			return EquipSite.Body;
+		case EquipListResponsePacket.AvatarParts.UNDER:
+			return EquipSite.Leg;
+		case EquipListResponsePacket.AvatarParts.HEAD:
+			return EquipSite.Head;
+		case EquipListResponsePacket.AvatarParts.RIGHT:
+			return EquipSite.Weapon;
+		case EquipListResponsePacket.AvatarParts.LEFT:
+			return EquipSite.Shield;
 		default:
-			return EquipSite.Earring;
+			return EquipSite.Accessory;
 		}
 	}
 
@@ -292,7 +285,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator UpdateEquipAvatar()
 	{
-		EquipPutOnRequestPacket.EquipPoint equipPoint = EquipPutOnRequestPacket.EquipPoint.Hair;
+		EquipPutOnRequestPacket.EquipPoint equipPoint = EquipPutOnRequestPacket.EquipPoint.AUTO;
 		byte inResult = 0;
 		EquipListResponsePacket equipList = ctrl.Mane.EquipListRes;
 		long itemUID = 0L;
@@ -324,29 +317,30 @@ public class AvatarChangeEquipWindow : UiPanelControl
 				continue;
 			}
 			// The array index doubles as the AvatarParts value, so the list order must match that
-			// enum; parts without a case, including the ear and earring parts, are sent as Hair.
+			// enum; the weapons and accessories go to their points, the clothes are placed by the
+			// server (AUTO).
 			switch ((EquipListResponsePacket.AvatarParts)j)
 			{
-			case EquipListResponsePacket.AvatarParts.Mask:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Mask;
+			case EquipListResponsePacket.AvatarParts.RIGHT:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.WEAPON_MAIN;
 				break;
-			case EquipListResponsePacket.AvatarParts.AvatarBodyDefault:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Cloth;
+			case EquipListResponsePacket.AvatarParts.LEFT:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.WEAPON_SUB;
 				break;
-			case EquipListResponsePacket.AvatarParts.Neck:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Neck;
+			case EquipListResponsePacket.AvatarParts.ACCESSARY1:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.ACCESSARY_ONE;
 				break;
-			case EquipListResponsePacket.AvatarParts.AvatarBullet:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.WaistBag;
+			case EquipListResponsePacket.AvatarParts.ACCESSARY2:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.ACCESSARY_TWO;
 				break;
-			case EquipListResponsePacket.AvatarParts.Buckle:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Buckle;
+			case EquipListResponsePacket.AvatarParts.ACCESSARY3:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.ACCESSARY_THREE;
 				break;
-			case EquipListResponsePacket.AvatarParts.AvatarGlasses:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Glasses;
+			case EquipListResponsePacket.AvatarParts.ACCESSARY4:
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.ACCESSARY_FOUR;
 				break;
 			default:
-				equipPoint = EquipPutOnRequestPacket.EquipPoint.Hair;
+				equipPoint = EquipPutOnRequestPacket.EquipPoint.AUTO;
 				break;
 			}
 			yield return NetManager.inst.ExchangePacket(delegate(EquipPutOnResponsePacket obj)

@@ -5,12 +5,12 @@ public class AvatarChangePartsBar : MonoBehaviour
     //---------------------------------------------------------------------
     // 定数.
     //---------------------------------------------------------------------
-    readonly static string NON_SELECT_SPRITE = Resources.NON_SELECT_PARTS_BACK_SPRITE;
+    readonly static string NON_SELECT_SPRITE = "positionlist_panel";
     /// <summary>
     /// Background sprite and tint swap between these pairs on Select and NonSelect; the select tint
     /// has alpha 80, so the selected bar is translucent green.
     /// </summary>
-    readonly static string SELECT_SPRITE = Resources.SELECT_PARTS_BACK_SPRITE;
+    readonly static string SELECT_SPRITE = "positionlist_panel_select";
     readonly static Color32 NON_SELECT_COLOR = new Color32(255, 255, 255, 255);
     readonly static Color32 SELECT_COLOR = new Color32(84, 255, 0, 80);
 

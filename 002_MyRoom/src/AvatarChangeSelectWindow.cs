@@ -13,7 +13,7 @@ public class AvatarChangeSelectWindow : UiPanelControl
     /// scroll start index.
     /// </summary>
     ScrollBarList<AvatarChangeBar> barList;
-    readonly string AVATR_CHANGE_BAR_PREFAB_PATH = CDNResources.GUI + "Avatar/AvatarChangeBar";
+    readonly string AVATR_CHANGE_BAR_PREFAB_PATH = "Avatar/AvatarChangeBar";
     EquipListResponsePacket.AvatarParts currentSelectParts;
     AvatarChangeBar notExsitBar;
 
@@ -35,7 +35,7 @@ public class AvatarChangeSelectWindow : UiPanelControl
         barList.BarClickFunc = ChangeEquipWindow;
         m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.AVATAR_CHANGE_WINDOW_TITLE);
         // Default part until ChangePartsCategory picks another.
-        currentSelectParts = EquipListResponsePacket.AvatarParts.Sword;
+        currentSelectParts = EquipListResponsePacket.AvatarParts.RIGHT;
     }
 
     //---------------------------------
@@ -107,13 +107,13 @@ public class AvatarChangeSelectWindow : UiPanelControl
 
         switch (kind)
         {
-            case EquipListResponsePacket.AvatarParts.Under:
-            case EquipListResponsePacket.AvatarParts.Head:
-            case EquipListResponsePacket.AvatarParts.Shoulder:
-            case EquipListResponsePacket.AvatarParts.Body:
-            case EquipListResponsePacket.AvatarParts.Backpack:
-            case EquipListResponsePacket.AvatarParts.Foot:
-                // Slot 0 holds the Mane item, which may be a composite outfit covering these
+            case EquipListResponsePacket.AvatarParts.UNDER:
+            case EquipListResponsePacket.AvatarParts.HEAD:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY1:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY2:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY3:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY4:
+                // Slot 0 holds the top item, which may be a composite outfit covering these
                 // parts.
                 chestUid = selectedAvatarList[0];
                 break;
@@ -121,13 +121,13 @@ public class AvatarChangeSelectWindow : UiPanelControl
                 return uid;
         }
 
-        // No Mane item equipped, so nothing can cover this part.
+        // No top item equipped, so nothing can cover this part.
         if (chestUid == 0)
         {
             return uid;
         }
 
-        foreach (InventoryListResponsePacket.Bag element in ctrl.AvatarItemDic[EquipListResponsePacket.AvatarParts.Mane])
+        foreach (InventoryListResponsePacket.Bag element in ctrl.AvatarItemDic[EquipListResponsePacket.AvatarParts.TOP])
         {
             if (element.itemUniqueNo != chestUid)
             {
@@ -140,23 +140,23 @@ public class AvatarChangeSelectWindow : UiPanelControl
                 continue;
             }
 
-            // If the equipped Mane outfit covers this part, the Mane UID counts as the equipped
+            // If the equipped top outfit covers this part, the top UID counts as the equipped
             // item, so that outfit's bar gets the mark. Head and Under use their own composite
             // checks; the other four need a full composite.
-            if (kind == EquipListResponsePacket.AvatarParts.Head
+            if (kind == EquipListResponsePacket.AvatarParts.HEAD
                 && ctrl.IsCompositeEquipIncludingHeadEquip(equipItemData.itemsubKind)) {
                 uid = selectedAvatarList[0];
-            } else if (kind == EquipListResponsePacket.AvatarParts.Under
+            } else if (kind == EquipListResponsePacket.AvatarParts.UNDER
                 && ctrl.IsCompositeEquipIncludingUnderEquip(equipItemData.itemsubKind)) {
                 uid = selectedAvatarList[0];
-            } else if ((kind == EquipListResponsePacket.AvatarParts.Shoulder
-                || kind == EquipListResponsePacket.AvatarParts.Body
-                || kind == EquipListResponsePacket.AvatarParts.Backpack
-                || kind == EquipListResponsePacket.AvatarParts.Foot)
+            } else if ((kind == EquipListResponsePacket.AvatarParts.ACCESSARY1
+                || kind == EquipListResponsePacket.AvatarParts.ACCESSARY2
+                || kind == EquipListResponsePacket.AvatarParts.ACCESSARY3
+                || kind == EquipListResponsePacket.AvatarParts.ACCESSARY4)
                 && equipItemData.isCompositeALL) {
                 uid = selectedAvatarList[0];
             }
-            // The matching Mane entry was found, so stop whatever the result.
+            // The matching top entry was found, so stop whatever the result.
             break;
         }
 
@@ -212,14 +212,14 @@ public class AvatarChangeSelectWindow : UiPanelControl
 
         switch (selectedParts)
         {
-            case EquipListResponsePacket.AvatarParts.Under:
-            case EquipListResponsePacket.AvatarParts.Head:
-            case EquipListResponsePacket.AvatarParts.Shoulder:
-            case EquipListResponsePacket.AvatarParts.Body:
-            case EquipListResponsePacket.AvatarParts.Backpack:
-            case EquipListResponsePacket.AvatarParts.Foot:
-                // A composite armor listed under a body part is really worn in the Mane slot, so
-                // it is equipped or removed as Mane.
+            case EquipListResponsePacket.AvatarParts.UNDER:
+            case EquipListResponsePacket.AvatarParts.HEAD:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY1:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY2:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY3:
+            case EquipListResponsePacket.AvatarParts.ACCESSARY4:
+                // A composite armor listed under a body part is really worn in the top slot, so
+                // it is equipped or removed as the top.
                 if (bar.Item.isCompositeArmor)
                 {
                     long selectedUid = anotherAvatarUidList[0];
@@ -227,21 +227,21 @@ public class AvatarChangeSelectWindow : UiPanelControl
                     //装着中の物と違うならたてがみとして着ける
                     if (selectedUid == 0 || selectedUid != bar.UID)
                     {
-                        ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Equip, bar.Item, bar.UID, EquipListResponsePacket.AvatarParts.Mane);
+                        ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Equip, bar.Item, bar.UID, EquipListResponsePacket.AvatarParts.TOP);
                         return;
                     }
 
                     //装着中の物なら外す
-                    foreach(InventoryListResponsePacket.Bag element in ctrl.AvatarItemDic[EquipListResponsePacket.AvatarParts.Mane])
+                    foreach(InventoryListResponsePacket.Bag element in ctrl.AvatarItemDic[EquipListResponsePacket.AvatarParts.TOP])
                     {
                         if (element.itemUniqueNo == selectedUid)
                         {
                             ItemElement equipData = GlobalResources.GLOBAL_RESOURCES.itemData.find(element.itemNo);
                             if (equipData != null)
                             {
-                                // Tapping the worn composite removes the Mane item; if its item
+                                // Tapping the worn composite removes the top item; if its item
                                 // data is missing, fall through to the normal equip/remove below.
-                                ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Remove, equipData, selectedUid, EquipListResponsePacket.AvatarParts.Mane);
+                                ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Remove, equipData, selectedUid, EquipListResponsePacket.AvatarParts.TOP);
                                 return;
                             }
                             break;

@@ -269,6 +269,11 @@ public static class GameConstants
 	/// <summary>Skill frame: [0] when no skill is set, [1] when one is.</summary>
 	public static readonly string[] SKILL_FRAME_SPRITE_NAME = { "skill_frame_off", "skill_frame_on" };
 	public const string SKILL_ICON_NONE_SPRITE_NAME = "cmn_noimg_skill";
+	/// <summary>Slot icons: empty, with an item attached, not yet opened; and the award icon of arousal.</summary>
+	public const string ItemData_ICON_Slot_Normal = "icon_slot_normal";
+	public const string ItemData_ICON_Slot = "icon_slot";
+	public const string ItemData_ICON_Slot_Locked = "icon_slot_locked";
+	public const string ACQUIREMENT_ICON_Award = "icon_award";
 	/// <summary>全角の左括弧.</summary>
 	public const string LEFT_PARENTHESIS_FULL = "（";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>

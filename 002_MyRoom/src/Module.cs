@@ -38,6 +38,16 @@ public static class Module
 
 	public static readonly string _title_Logo_02_a_png = "hidden:" + nameof(_title_Logo_02_a_png);
 
+	// Named hidden strings of the second job skill list (button names, prefabs and sprites), as
+	// constants because its click switch compares with them: placeholders made from their names.
+	public const string f2d6ba0973c447f2bf5bc333b0f93484 = "hidden:f2d6ba0973c447f2bf5bc333b0f93484";
+	public const string f5fc09f8ab3949b9a0edbff90408f326 = "hidden:f5fc09f8ab3949b9a0edbff90408f326";
+	public const string f8862fe4122e411d93f4f76f75076ac4 = "hidden:f8862fe4122e411d93f4f76f75076ac4";
+	public const string f17c98d429a045e5a0bec942a101f336 = "hidden:f17c98d429a045e5a0bec942a101f336";
+	public const string f03167659cd34c098f8cffd417f11528 = "hidden:f03167659cd34c098f8cffd417f11528";
+	public const string f09cb1af3f73421a9bfd4c135d79fb26 = "hidden:f09cb1af3f73421a9bfd4c135d79fb26";
+	public const string f76e699bd9b141f799307b335de65663 = "hidden:f76e699bd9b141f799307b335de65663";
+
 	private static T Placeholder<T>(uint id)
 	{
 		return (T)(object)("hidden" + id);

@@ -444,7 +444,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 		}, m_JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
 
-		GameObject resultDialog = CommonApi.CreateUi("UI/Dialog/", UiDialogOneExec.UI_DIALOG_ONE_EXEC_OK);
+		GameObject resultDialog = CommonApi.CreateUi("UI/Dialog/", GameConstants.PREFAB_OK_WINDOW);
 		OKWindow resultWindow = resultDialog.AddComponent<OKWindow>();
 		resultWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.OK));
 		if (res != ServerApiResult.GAMEAPIRESULT_OK)
@@ -484,7 +484,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 
 	private IEnumerator UnlockFailedMessage()
 	{
-		GameObject errorDialog = CommonApi.CreateUi("UI/Dialog/", UiDialogOneExec.UI_DIALOG_ONE_EXEC_OK);
+		GameObject errorDialog = CommonApi.CreateUi("UI/Dialog/", GameConstants.PREFAB_OK_WINDOW);
 		OKWindow errorWindow = errorDialog.AddComponent<OKWindow>();
 		errorWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.OK));
 		errorWindow.SetText(StringTable.GetStringTable(StringTable.TableData.SECOND_JOBCHANGE_18), StringTable.GetStringTable(StringTable.TableData.SECOND_JOBCHANGE_25));

@@ -39,7 +39,7 @@ public class SlotItemBar : MonoBehaviour
 		// The info is rebuilt on each successful call; on an unknown item the previous info and
 		// labels stay as they were.
 		m_itemInfo = new ItemInfo(0L, itemNo, 0);
-		m_itemInfo.m_itemKind = item.itemKind;
+		m_itemInfo.m_itemKind = (byte)item.itemKind;
 		m_itemInfo.m_itemNo = itemNo;
 		m_itemInfo.m_itemTexture = item.iconPath;
 		m_itemInfo.m_itemName = item.jpName;

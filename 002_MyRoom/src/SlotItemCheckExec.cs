@@ -290,13 +290,13 @@ public class SlotItemCheckExec : UiPanelControl
         // All other items get rank 0, which hides the rank icons and the slash.
         if (((ItemElementBase)m_element).itemKind == 2)
         {
-            ItemRank = ((ItemElementBase)m_element).itemLv;
+            ItemRank = m_element.itemLv;
         }
         else if (((ItemElementBase)m_element).itemKind == 3)
         {
             if (((ItemElementBase)m_element).itemsubKind != 4)
             {
-                ItemRank = ((ItemElementBase)m_element).itemLv;
+                ItemRank = m_element.itemLv;
             }
             else
             {
@@ -469,15 +469,15 @@ public class SlotItemCheckExec : UiPanelControl
             {
                 //無し
                 case ItemInfo.SlotStateType.SpaceSlot:
-                    slotIconSprite.spriteName = CommonFolderStringData.ItemData_ICON_Slot_Normal;
+                    slotIconSprite.spriteName = GameConstants.ItemData_ICON_Slot_Normal;
                     break;
                 //有り
                 case ItemInfo.SlotStateType.AttachedSlot:
-                    slotIconSprite.spriteName = CommonFolderStringData.ItemData_ICON_Slot;
+                    slotIconSprite.spriteName = GameConstants.ItemData_ICON_Slot;
                     break;
                 //未開放
                 case ItemInfo.SlotStateType.LockedSlot:
-                    slotIconSprite.spriteName = CommonFolderStringData.ItemData_ICON_Slot_Locked;
+                    slotIconSprite.spriteName = GameConstants.ItemData_ICON_Slot_Locked;
                     break;
             }
 
@@ -757,7 +757,7 @@ public class SlotItemCheckExec : UiPanelControl
         {
             // The atlas is switched because the award sprite is looked up in main_atlas1.
             icon.atlas = AtlasResources.inst.main_atlas1;
-            icon.spriteName = CommonFolderStringData.ACQUIREMENT_ICON_Award;
+            icon.spriteName = GameConstants.ACQUIREMENT_ICON_Award;
             icon.gameObject.SetActive(m_isArosal);
             icon.enabled = m_isArosal;
         }

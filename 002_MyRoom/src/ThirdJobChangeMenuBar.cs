@@ -50,7 +50,7 @@ public class ThirdJobChangeMenuBar : ScrollBarBase
 
 	public void SetQuestionBar()
 	{
-		base.NameLabel.text = Module.Instance.CachedGlobalDataSchema.SystemDescription(SystemConst.SystemIdx.ThirdJobMasterGray);
+		base.NameLabel.text = "???";
 		m_BackSprite.color = Color.gray;
 		// Select and NotSelect recolour only the back sprite, so this grey name label stays until
 		// something else recolours it.

@@ -484,8 +484,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
         yield return CommonApi.ReincarnationBonusSkillLearningStart((obj) => { response = obj; });
 
         // A null response (callback never invoked) would throw here; any result other than
-        // BonusSkillLinked ends quietly without a dialogue.
-        if (response.result != ServerApiResult.BonusSkillLinked) yield break;
+        // OK ends quietly without a dialogue.
+        if (response.result != ServerApiResult.GAMEAPIRESULT_OK) yield break;
 
         // レスポンスで返ってきた情報から習得スキル一覧を作る
         for (int i = 0; i < response.learningSkillItemNoS.Length; ++i)

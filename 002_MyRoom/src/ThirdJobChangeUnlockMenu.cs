@@ -192,12 +192,12 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
             string name = component.name;
             if (name != null)
             {
-                // Buttons are matched by GameObject name against ButtonMessage values.
-                if (name == ButtonMessage.Ok.ToString())
+                // Buttons are matched by GameObject name.
+                if (name == "Ok")
                 {
                     StartCoroutine(ClickOKButton());
                 }
-                else if (name == ButtonMessage.Cancel.ToString())
+                else if (name == "Cancel")
                 {
                     ThirdJobChangeMenuManager.Inst.ChangeMainMenu();
                 }

@@ -11,7 +11,8 @@ public class UpgradeFilteringSetting
         CLOTH     // 모든 종류
     }
 
-    public enum SUB_CLOTH_CATEGORY { ALL, HEAD, TOP, BOTTOM, SHIELD = 52 }
+    /// <summary>Armour sub kinds; GENERAL to NANAYOSE are the supply armours (their numbers a guess: the next free ones).</summary>
+    public enum SUB_CLOTH_CATEGORY { ALL, HEAD, TOP, BOTTOM, SHIELD = 52, GENERAL = 5, BEAUTY, GENUINE, NANAYOSE }
 
     public enum SUB_WEAPON_CATEGORY
     {
@@ -120,7 +121,7 @@ public class UpgradeFilteringSetting
         {
             if (weaponSubCategory == SUB_WEAPON_CATEGORY.ALL)
                 return true;
-            else if (weaponSubCategory == (SUB_WEAPON_CATEGORY)(item.ItemSubKindId))
+            else if (weaponSubCategory == (SUB_WEAPON_CATEGORY)(item.itemsubKind))
                 return true;
 
             return false;
@@ -129,7 +130,7 @@ public class UpgradeFilteringSetting
         {
             if (clothSubCategory == SUB_CLOTH_CATEGORY.ALL)
                 return true;
-            else if (clothSubCategory == (SUB_CLOTH_CATEGORY)(item.ItemSubKindId))
+            else if (clothSubCategory == (SUB_CLOTH_CATEGORY)(item.itemsubKind))
                 return true;
 
             return false;

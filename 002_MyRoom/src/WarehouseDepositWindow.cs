@@ -423,7 +423,7 @@ public class WarehouseDepositWindow : UiPanelControl
 		//名前
 		string str = component.name;
 
-		if (str == type_ParseUtil.getLink(ParseLinks.CLOSE.getHeaderCode()))
+		if (str == "BackButton")
 		{
 			m_Mane.CloseAll();
 		}
@@ -434,7 +434,7 @@ public class WarehouseDepositWindow : UiPanelControl
 			StartCoroutine(ClickBar(component));
 		}
 
-		if (str == type_ParseUtil.getLink(ParseLinks.HELP_BUTTON.getHeaderCode()))
+		if (str == "HelpButton")
 		{
 			OnClickHelpBook();
 		}
@@ -695,7 +695,7 @@ public class WarehouseDepositWindow : UiPanelControl
 	{
 		foreach(UIFocusableItemLinkElem elem in m_PageLinkEleList)
 		{
-			elem.link_up = obj;
+			elem.up = obj;
 		}
 	}
 

@@ -113,8 +113,8 @@ public class WarehouseDrawerCountWindow : UiPanelControl
         operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(m_CountInput.InputObj, m_ItemDescPanel.ColObj, m_LockButtonLabel.transform.parent.gameObject));
         operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(m_CountInput.UpArrowObj, m_ItemDescPanel.ColObj, m_LockButtonLabel.transform.parent.gameObject));
 
-        operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(m_LockButtonLabel.transform.parent.gameObject, m_CountInput.InputObj));
-        operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(btn2, m_LockButtonLabel.transform.parent.gameObject));
+        operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(m_LockButtonLabel.transform.parent.gameObject, m_CountInput.InputObj, null));
+        operation_info.AddItemLinkElem(new UIFocusableItemLinkElem(btn2, m_LockButtonLabel.transform.parent.gameObject, null));
     }
 
 

@@ -75,9 +75,9 @@ public class WarehouseDrawerWindow : UiPanelControl
     [SerializeField]
     private UILabel m_countCheckLabel;
     /// <summary>List item element's detail checkbox option key</summary>
-    const string WAREHOUSE_OP_ITEM_DETAIL = "IsDetailCheck";
+    public const string WAREHOUSE_OP_ITEM_DETAIL = "IsDetailCheck";
     /// <summary>List item element's individual checkbox option key</summary>
-    const string WAREHOUSE_OP_EACH_SELECT = "IsCountCheck";
+    public const string WAREHOUSE_OP_EACH_SELECT = "IsCountCheck";
 
     /// <summary>
     /// 서랍이벤트에서 이 창을 열고 서랍 uniqueNo 세팅
@@ -426,12 +426,12 @@ public class WarehouseDrawerWindow : UiPanelControl
                     item.ChangeNormal();
                     ItemElement e = nowbag.itemElement;
 
-                    if (e.itemKind == (byte)BaseItemInfo.ItemKind.WEAPON)
+                    if (e.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
                     {
                         item.SetWeaponUniqueInfo(ownerlist[offset]);
                     }
                     // Costume subkind 42 is excluded from the cloth-specific info.
-                    if (e.itemKind == (byte)BaseItemInfo.ItemKind.COSTUME && e.itemsubKind != 42)
+                    if (e.itemKind == (int)ItemElementBase.NewItemKind.ARMOR && e.itemsubKind != 42)
                     {
                         item.SetClothUniqueInfo(ownerlist[offset]);
                     }
@@ -813,7 +813,7 @@ public class WarehouseDrawerWindow : UiPanelControl
     {
         foreach (UIFocusableItemLinkElem ele in m_PageLinkEleList)
         {
-            ele.link_up = obj;
+            ele.up = obj;
         }
     }
     #endregion

@@ -164,7 +164,7 @@ public class WarehouseItemBar : MonoBehaviour
         // kind, the effect label keeps whatever text it had before.
         CommonParts.SetInfoEx(in_Item.Value);
 
-        byte kind = item.itemKind;
+        int kind = item.itemKind;
         if (kind == 2)
         {
             SetWeaponInfo();

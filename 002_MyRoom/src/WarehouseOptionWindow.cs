@@ -63,7 +63,7 @@ public class WarehouseOptionWindow : UiPanelControl
             m_detailCheckLabel.text = StringTable.GetStringTable(StringTable.TableData.TEXT_WAREHOUSE_WINDOW_OPTON_CHECK_DETAIL);
             // The saved value 1 means checked. Any other value, including the default 0 when
             // nothing is stored, means unchecked.
-            int no = PlayerPrefs.GetInt(CommonDefinesPlayerPrefsKeys.WH_OPT_CHECK_DETAIL, 0);
+            int no = PlayerPrefs.GetInt(WarehouseDrawerWindow.WAREHOUSE_OP_ITEM_DETAIL, 0);
             m_detailCheckBox.isChecked = no == 1;
             m_detailCheckBox.eventReceiver = gameObject;
             // NGUI calls this method by its name on eventReceiver, so renaming the method breaks
@@ -72,7 +72,7 @@ public class WarehouseOptionWindow : UiPanelControl
 
             //個数指定かどうか
             m_countCheckLabel.text = StringTable.GetStringTable(StringTable.TableData.TEXT_WAREHOUSE_WINDOW_OPTON_CHECK_NUM);
-            int no1 = PlayerPrefs.GetInt(CommonDefinesPlayerPrefsKeys.WH_OPT_CHECK_COUNT, 0);
+            int no1 = PlayerPrefs.GetInt(WarehouseDrawerWindow.WAREHOUSE_OP_EACH_SELECT, 0);
             m_countCheckBox.isChecked = no1 == 1;
             m_countCheckBox.eventReceiver = gameObject;
             m_countCheckBox.functionName = "ChangeCountCheck";
