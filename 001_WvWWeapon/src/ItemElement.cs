@@ -173,17 +173,17 @@ public class ItemElement : ItemElementBase
 		return data != null ? data.find(itemNo) : null;
 	}
 
-	/// <summary>
-	/// The icon of the item's fixed element, or empty when its element is not fixed.
-	/// </summary>
-	public string GetFixElementIconPath()
-	{
-		ItemElementFixEquipElement element = GetElementFixEquipElement();
-		return element != null ? element.GetElementIconPath() : string.Empty;
-	}
-
 	public bool IsElementFixEquip()
 	{
 		return GetElementFixEquipElement() != null;
+	}
+
+	/// <summary>
+	/// Icon of the item's fixed element, or an empty string when its element is not fixed.
+	/// </summary>
+	public string GetFixElementIconPath()
+	{
+		ItemElementFixEquipElement fix = GetElementFixEquipElement();
+		return fix != null ? fix.GetElementIconPath() : string.Empty;
 	}
 }

@@ -112,33 +112,26 @@ public class SkillItemData
 	}
 
 	/// <summary>
-	/// The level-one skill of a skill's node: each higher level names the level below it first
-	/// among its preconditions. Null for an unknown skill.
+	/// The level-1 skill of the line skill_item_no belongs to: a line's levels are numbered on from
+	/// its level-1 skill, so the numbers are walked down to the row of level 1 (null past a gap).
 	/// </summary>
 	public SkillItemElement GetLevelOneSkill(int skill_item_no)
 	{
 		SkillItemElement element = find(skill_item_no);
-		// The walk stops at level one, at a skill with no precondition, or after as many steps as
-		// there are rows, so a looping chain cannot hang.
-		for (int guard = 0; element != null && element.skill_level > 1 && element.precondition_skill_item_no.Length > 0 && guard < element_count; guard++)
+		while (element != null && element.skill_level > 1)
 		{
-			SkillItemElement lower = find(element.precondition_skill_item_no[0]);
-			if (lower == null)
-			{
-				break;
-			}
-			element = lower;
+			element = find(element.skill_item_no - 1);
 		}
 		return element;
 	}
 
 	/// <summary>
-	/// Whether two skills are levels of the same node (they share a level-one skill).
+	/// Whether both skills belong to one line (have the same level-1 skill).
 	/// </summary>
-	public bool CompareSkill_Node(int skill_item_no1, int skill_item_no2)
+	public bool CompareSkill_Node(int skill_item_no_a, int skill_item_no_b)
 	{
-		SkillItemElement one = GetLevelOneSkill(skill_item_no1);
-		return one != null && one == GetLevelOneSkill(skill_item_no2);
+		SkillItemElement a = GetLevelOneSkill(skill_item_no_a);
+		return a != null && a == GetLevelOneSkill(skill_item_no_b);
 	}
 
 	public void Clear()
