@@ -79,7 +79,7 @@ public class ItemData
 			element.minATK = dis.readInt();
 			element.rewardItems = dis.readInt();
 			element.isEquipItem = dis.readBool();
-			element.isShortCut = dis.readBool();
+			element.isShortCut = dis.readByte();
 			element.itemElement = dis.readInt();
 			element.isHairWigDisp = dis.readBool();
 			element.dualEquip = dis.readInt() != 0;
@@ -98,7 +98,7 @@ public class ItemData
 			element.cost_item = dis.readInt();
 			element.JpNameWithColor = dis.readUtf8Len1();
 			element.monster_type = dis.readInt();
-			element.isHairDisp = dis.readBool();
+			element.isHairDisp = dis.readByte();
 			element.itemCount = dis.readInt();
 			element.upgPhysicUpVal = dis.readInt();
 			element.upgMagicUpVal = dis.readInt();
@@ -111,7 +111,7 @@ public class ItemData
 			element.skillEle = dis.readInt();
 			element.isShield = dis.readBool();
 			element.isCompositeArmor = dis.readBool();
-			element.isTrade = dis.readBool();
+			element.isTrade = dis.readByte();
 			element.locked = dis.readInt();
 			element.Index = dis.readInt();
 			element.adjustHP = dis.readInt();
@@ -124,7 +124,7 @@ public class ItemData
 			element.isSlotAttachItem = dis.readBool();
 			element.isTradeMaster = dis.readBool();
 			element.buyPrice = dis.readInt();
-			element.isDeposit = dis.readBool();
+			element.isDeposit = dis.readByte();
 			element.slot_item_no = dis.readInt();
 			element.reward_exp = dis.readInt();
 			element.reward_jexp = dis.readInt();
@@ -210,6 +210,7 @@ public class ItemData
 			element.isRestricted = dis.readBool();
 			element.isRareFrame = dis.readBool();
 			element.isEventFrame = dis.readBool();
+			element.script = dis.readUtf8Len1();
 			element.equipJobIds = new int[dis.readByte()];
 			for (int j = 0; j < element.equipJobIds.Length; j++)
 			{
@@ -231,6 +232,14 @@ public class ItemData
 	public ItemElement Find(Predicate<ItemElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);
+	}
+
+	/// <summary>
+	/// The element an item gives (its itemElement column), or None for no item.
+	/// </summary>
+	public static ElementType GetElementType(ItemElement element)
+	{
+		return element == null ? ElementType.None : (ElementType)element.itemElement;
 	}
 
 	public List<ItemElement> FindAll(Predicate<ItemElement> match)

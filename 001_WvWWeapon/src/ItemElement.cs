@@ -23,7 +23,6 @@ public class ItemElement : ItemElementBase
 	public int minATK;
 	public int rewardItems;
 	public bool isEquipItem;
-	public bool isShortCut;
 	public int itemElement;
 	public bool isHairWigDisp;
 	public int id;
@@ -41,7 +40,7 @@ public class ItemElement : ItemElementBase
 	public int cost_item;
 	public string JpNameWithColor;
 	public int monster_type;
-	public bool isHairDisp;
+	public byte isHairDisp;
 	public int itemCount;
 	public int upgPhysicUpVal;
 	public int upgMagicUpVal;
@@ -54,7 +53,7 @@ public class ItemElement : ItemElementBase
 	public int skillEle;
 	public bool isShield;
 	public bool isCompositeArmor;
-	public bool isTrade;
+	public byte isTrade;
 	public int locked;
 	public int Index;
 	public int adjustHP;
@@ -67,7 +66,7 @@ public class ItemElement : ItemElementBase
 	public bool isSlotAttachItem;
 	public bool isTradeMaster;
 	public int buyPrice;
-	public bool isDeposit;
+	public byte isDeposit;
 	public int slot_item_no;
 	public int reward_exp;
 	public int reward_jexp;
@@ -91,6 +90,8 @@ public class ItemElement : ItemElementBase
 	public bool isGpExcahngeItem;
 	public bool isSellItem;
 	public int metaData;
+	/// <summary>What the item does, as terms split by ';' (a gem's names the stat and amount, e.g. "soul str+5").</summary>
+	public string script;
 	public int reward_money;
 	public int reward_gacha_ticket;
 	public int materialInfos;
@@ -175,5 +176,14 @@ public class ItemElement : ItemElementBase
 	public bool IsElementFixEquip()
 	{
 		return GetElementFixEquipElement() != null;
+	}
+
+	/// <summary>
+	/// Icon of the item's fixed element, or an empty string when its element is not fixed.
+	/// </summary>
+	public string GetFixElementIconPath()
+	{
+		ItemElementFixEquipElement fix = GetElementFixEquipElement();
+		return fix != null ? fix.GetElementIconPath() : string.Empty;
 	}
 }

@@ -58,7 +58,8 @@ public class SkillItemElement
 	public int skillItem;
 	public int clear_quest_no;
 	public bool IsActiveSkill;
-	public bool isMasterRegist;
+	/// <summary>How the skill is registered for a master job (2: kept when the job is stored).</summary>
+	public byte isMasterRegist;
 	public int branchType;
 	public int[] usedWeapons = new int[0];
 	public int[] usedDualType = new int[0];
@@ -106,5 +107,19 @@ public class SkillItemElement
 			}
 		}
 		return ids;
+	}
+
+	/// <summary>
+	/// Whether the skill can be used with the weapons held: with a dual-wield kind (nonzero) its
+	/// entry in usedDualType must be set, otherwise the right weapon's category (from 1) must be
+	/// set in usedWeapons. The left weapon does not decide.
+	/// </summary>
+	public bool IsUsedSkill(byte rightType, byte dualType, byte leftType)
+	{
+		if (dualType != 0)
+		{
+			return dualType < usedDualType.Length && usedDualType[dualType] != 0;
+		}
+		return rightType > 0 && rightType <= usedWeapons.Length && usedWeapons[rightType - 1] != 0;
 	}
 }

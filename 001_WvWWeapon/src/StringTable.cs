@@ -189,6 +189,9 @@ public static class StringTable
 	/// <summary>AC ショップの確認とコイン不足の窓のプレハブ.</summary>
 	public const string UI_COMMON_SET_M_ACSHOP_CONFIRM_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopOKWindow";
 	public const string UI_COMMON_SET_M_ACSHOP_MONEY_LESS_WINDOW = "Prefab_UI/ShopBase/ACShop/ACShopMoneyLessWindow";
+	/// <summary>製作で選んだアイテムの詳細ウインドウのプレハブと, その中のスクロールする枠の名前.</summary>
+	public const string UI_CREATE_SELECTED_ITEM_DETAIL_WINDOW_OBJECT_NAME = "Create/CreateSelectedItemDetailWindow";
+	public const string UI_CREATE_SELECTED_ITEM_DETAIL_WINDOW_BOX_OBJECT_NAME = "DetailWindow";
 
 	/// <summary>A friend's achievements dialog: its parent, its prefab, its bar and its resume button.</summary>
 	public const string AchiveDialogNodePath = "/UIRoot/2DCamera";
@@ -6372,5 +6375,6 @@ public static class StringTable
 		進化ダンジョン突入に必要なDP値,
 		TXT_MATERIAL_ITEM_NUM,
 		BTLROYAL_TEAM_NUMBER,
+		THIRDJOB_NEED_MASTER_JOB,
 	}
 }

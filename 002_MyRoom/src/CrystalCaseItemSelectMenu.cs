@@ -146,13 +146,13 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		//毎回再生成が大変なため、一つを再利用する
 		m_itemBarBaseObject = ItemBarBase.Create();
         //親をUICreatePointのTransformに
-        m_itemBarBaseObject.myTransform.parent = m_itemBarBaseCreatePoint.transform;
+        m_itemBarBaseObject.transform.parent = m_itemBarBaseCreatePoint.transform;
 		
 		//スケール初期化
-		m_itemBarBaseObject.myTransform.localScale = new Vector3(1f, 1f, 1f);
+		m_itemBarBaseObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		
 		//ポジションもUICreatePointのポジションに近づける
-		m_itemBarBaseObject.myTransform.localPosition = Vector3.zero;
+		m_itemBarBaseObject.transform.localPosition = Vector3.zero;
 
         barList = new ScrollBarList<CrystalItemBar>();
         barList.Initialize(scrollBarPanel);
@@ -288,7 +288,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		m_backEventSkip = false;
 
         //位置を補正する
-        TransformExtend.SetLocalPosY(transform, basePosition.y);
+        UIExtension.SetLocalPosY(transform, basePosition.y);
 	}
 
 	/// <summary>
@@ -498,7 +498,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			if (overGauge)
 			{
 					//入らない際も名前も出さない
-					bar.DisableSelect();
+					bar.DisableSelect(string.Empty);
 			}
 				
 			startIndex++;
@@ -574,7 +574,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			if (overGauge)
 			{
 					//入らない際も名前も出さない
-					bar.DisableSelect();
+					bar.DisableSelect(string.Empty);
 			}
 				
 			startIndex++;
@@ -828,7 +828,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			gameObject.SetActive(false);
 			// On success the panel is hidden and moved to y 1000; InitInfo restores the stored y
 			// when the screen is rebuilt.
-			TransformExtend.SetLocalPosY(transform, 1000f);
+			UIExtension.SetLocalPosY(transform, 1000f);
 
 			// The negative count records the whole stack as used up for quest progress.
 			SceneManager.questProgressManager.SetTargetItemInfo(m_selectItemInfo.Bag.Value.itemNo, -m_selectItemInfo.Bag.Value.itemCount);
@@ -843,7 +843,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			yield break;
         }
         //ギャラリー容量オーバー
-        else if (result == ServerApiResult.GalleryFull)
+        else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
         {
           //ギャラリー容量がいっぱいです
 			okMessage = StringTable.GetStringTable(StringTable.TableData.CRYSTAL_FULLCAPACITY);

@@ -265,6 +265,63 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
 	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
 	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
+	/// <summary>Name in the constant table of the item set a new character starts with.</summary>
+	public const string DEFAULT_ITEMS_SET_NO = "DefaultItemsSetNo";
+	/// <summary>Item number of the weapon put in the right hand when the worn one can't be shown with the left.</summary>
+	public const int DEFAULT_RIGHT_WEAPON_NO = 2030051;
+	/// <summary>Name in the constant table of the most items made at once.</summary>
+	public const string MULTIPLE_CREATE_ITEM_MAX = "MultipleCreateItemMax";
+	/// <summary>Names in the constant table read by the hair salon, job change, revival and filter screens.</summary>
+	public const string HAIR_SALON_MAKEUP_STONE_NO = "HairSalonMakeupStoneNo";
+	public const string SECOND_JOBCHANGE_LEVEL = "SecondJobchangeLevel";
+	public const string SECOND_JOBCHANGE_NEED_JEXP = "SecondJobchangeNeedJexp";
+	public const string SECOND_JOBCHANGE_UNLOCK_ITEM_NO = "SecondJobchangeUnlockItemNo";
+	public const string THIRD_JOBCHANGE_LEVEL = "ThirdJobchangeLevel";
+	public const string DEATH_WAIT_SECOND = "DeathWaitSecond";
+	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
+	/// <summary>Names in the constant table read by the equipment upgrade menu.</summary>
+	public static class Value
+	{
+		public const string EQUIPARO_HELP_BOOK_LEVEL = "EquiparoHelpBookLevel";
+	}
+	/// <summary>Prefabs of the recycle, revival, job change, slot item, warehouse and upgrade windows.</summary>
+	public const string AVATAR_RECYCLE_COIN_WINDOW_PATH = "AvatarRecycle/AvatarRecycleCoinWindow";
+	public const string REVIVAL_ITEM_BUY_ENTER_WINDOW_PATH = "Revival/RevivalItemBuyEnterWindow";
+	public const string POPUP_CONFIRM_PREFAB = "PopupConfirm";
+	public const string PREFAB_OK_WINDOW = "OKWindow";
+	public const string UI_PREFAB_OK_WINDOW = "OKWindow";
+	public const string PREFAB_THIRD_JOB_CHANGE_SKILL_BAR = "ThirdJobChange/ThirdJobChangeSkillBar";
+	public const string ApiWindowPath = UI_ROOT_PATH;
+	public const string SlotItemCheckPath = "SlotItem/SlotItemCheckWindow";
+	public const string SlotItemCheckPath3 = "SlotItem/SlotItemCheckWindow3";
+	public const string UI_WAREHOUSE_ITEMBAR_PATH = "Warehouse/WarehouseItemBar";
+	public const string UI_PREFAB_WAREHOUSE_DEPOSIT = "Warehouse/WarehouseDepositWindow";
+	public const string PREFAB_EQUIP_EVOLUTION_MENU = "EquipEvolution/EquipEvolutionMenuManager";
+	public const string PREFAB_EQUIP_UPGRADE_MENU = "EquipUpgrade/EquipUpgradeMenuManager";
+	public const string PATH_UI_WINDOW_CREATER_SELECT_BAR = "Window/Create/CreateSelectBar";
+	public const string CREAETE_WEP_TYPE = "Window/Create/CreateWepTypeSelectWindow";
+	public const string UI_STATUS_SKILLLIST_WINDOW = "Status/SkillListWindow";
+	public const string UI_SECONDJOB_SKILLBAR = "SecondJobChange/SecondJobChangeSkillBar";
+	/// <summary>Names of buttons the windows compare clicks with.</summary>
+	public const string BUY_OK_BUTTON_NAME = "BuyOkButton";
+	public const string CANCEL_BUTTON_NAME = "CancelButton";
+	public const string CONTINUE_BUTTON_NAME = "ContinueButton";
+	public const string OVERLAY_POPUP_OFF = "OverlayPopupOff";
+	public const string WINDOW_BUTTON_ONE = "WindowButtonOne";
+	public const string WINDOW_CATE = "WindowCate";
+	/// <summary>Sprites of item frames and skill icons.</summary>
+	public const string QUALITY_ITEM_FLAME_SPRITE_NAME = "item_frame_quality";
+	public const string QUEST_ITEM_FLAME_SPRITE_NAME = "item_frame_quest";
+	/// <summary>Skill frame: [0] when no skill is set, [1] when one is.</summary>
+	public static readonly string[] SKILL_FRAME_SPRITE_NAME = { "skill_frame_off", "skill_frame_on" };
+	public const string SKILL_ICON_NONE_SPRITE_NAME = "cmn_noimg_skill";
+	/// <summary>Slot icons: empty, with an item attached, not yet opened; and the award icon of arousal.</summary>
+	public const string ItemData_ICON_Slot_Normal = "icon_slot_normal";
+	public const string ItemData_ICON_Slot = "icon_slot";
+	public const string ItemData_ICON_Slot_Locked = "icon_slot_locked";
+	public const string ACQUIREMENT_ICON_Award = "icon_award";
+	/// <summary>全角の左括弧.</summary>
+	public const string LEFT_PARENTHESIS_FULL = "（";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
@@ -366,6 +423,42 @@ public static class GameConstants
 	{
 		/// <summary>定数マスタのサンプルルーム情報番号の名前.</summary>
 		public const string SAMPLE_ROOM_ID = "SampleRoomId";
+	}
+
+	/// <summary>リソースのパス.</summary>
+	public static class ResourcesPath
+	{
+		/// <summary>ウインドウとその部品.</summary>
+		public static class WindowPath
+		{
+			/// <summary>ウインドウを置く親.</summary>
+			public const string UI_CANVAS_WINDOW_PART_DIR = UI_ROOT_PATH;
+			/// <summary>アイテム一覧のバー.</summary>
+			public const string ITEM_INFO_BAR_PREFAB = "Window/Items/ItemInfoBar";
+		}
+	}
+
+	/// <summary>画面に出す決まった文字(単位と NGUI の色付け).</summary>
+	public static class TextAttribute
+	{
+		public const string G_UNIT = "G";
+		/// <summary>所持金を囲む色. 足りる時は白, 足りない時は赤.</summary>
+		public const string POSSESSION_MONEY_START_STRING = "[ffffff]";
+		public const string POSSESSION_MONEY_END_STRING = "[-]";
+		public const string POSSESSION_MONEY_LACK_START_STRING = "[ff0000]";
+		public const string POSSESSION_MONEY_LACK_END_STRING = "[-]";
+	}
+
+	/// <summary>ウインドウの部品の名前と, バーに送るメッセージ.</summary>
+	public static class ComponentAttribute
+	{
+		public const string ELEMENT_GRANR_BUTTON = "GranrButton";
+		public const string ELEMENT_GRANR_USED_ITEM_BUTTON = "UsedItemSelectButton";
+		public const string ELEMENT_GRANR_BAR_INFO = "ItemInfoBar";
+		public const string SHOP_BUTTON = "ShopButton";
+		public const string CLOSE_BUTTON = "CloseButton";
+		/// <summary>カーソルが来たバーは押された時と同じに選ばれる.</summary>
+		public const string BAR_CURSOR_MOVE_MESSAGE = "OnClick";
 	}
 
 	/// <summary>ショートカットの保存キー(キャラ番号 + キー + 枠番号).</summary>

@@ -192,12 +192,12 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
             string name = component.name;
             if (name != null)
             {
-                // Buttons are matched by GameObject name against ButtonMessage values.
-                if (name == ButtonMessage.Ok.ToString())
+                // Buttons are matched by GameObject name.
+                if (name == "Ok")
                 {
                     StartCoroutine(ClickOKButton());
                 }
-                else if (name == ButtonMessage.Cancel.ToString())
+                else if (name == "Cancel")
                 {
                     ThirdJobChangeMenuManager.Inst.ChangeMainMenu();
                 }
@@ -239,7 +239,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         // The unlock request comes first. The job change request runs only if it succeeds, inside
         // UnlockSuccessMessage.
-        yield return StartCoroutine(CommonApi.LiberationJobStart((arg1) => res = arg1, m_JobInfo.id));
+        yield return (CommonApi.LiberationJobStart((arg1) => res = arg1, m_JobInfo.id));
         CommonUtilBase.DeleteConnectDialog();
         if (res != ServerApiResult.GAMEAPIRESULT_OK)
         {
