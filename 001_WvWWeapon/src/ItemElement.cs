@@ -164,6 +164,35 @@ public class ItemElement : ItemElementBase
 	}
 
 	/// <summary>
+	/// Whether a character of job jobId may equip the item: the item names no job, or names jobId
+	/// or one of the jobs it was changed from (formerJobId up the tree).
+	/// </summary>
+	public bool CheckEquipJobAllTree(int jobId)
+	{
+		if (equipJobIds.Length == 0)
+		{
+			return true;
+		}
+		JobData jobData = GlobalResources.GLOBAL_RESOURCES.jobData;
+		// The walk stops at a job missing from the table or a rank-one job (formerJobId 0), and a
+		// job that leads back to itself cannot loop.
+		for (int guard = 0; jobId > 0 && guard < 16; guard++)
+		{
+			if (System.Array.IndexOf(equipJobIds, jobId) >= 0)
+			{
+				return true;
+			}
+			JobElement job = jobData.FindByJobID(jobId);
+			if (job == null || job.formerJobId == jobId)
+			{
+				break;
+			}
+			jobId = job.formerJobId;
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// The item's fixed-element row, or null when its element is not fixed.
 	/// </summary>
 	public ItemElementFixEquipElement GetElementFixEquipElement()

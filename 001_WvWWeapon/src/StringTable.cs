@@ -94,6 +94,15 @@ public static class StringTable
 		return StringTableGetValue(id.ToString());
 	}
 
+	/// <summary>
+	/// The text of row id of a wording sheet (UiParts, ScreenText, Battle ...); its key is the
+	/// sheet name followed by the row number, e.g. "UiParts148".
+	/// </summary>
+	public static string GetStringTable(TableData sheet, int id)
+	{
+		return StringTableGetValue(sheet.ToString() + id.ToString());
+	}
+
 	public static string Get(TableData key)
 	{
 		return GetStringTable(key);

@@ -22,9 +22,21 @@ public static partial class Constants
 	/// <summary>端末に残す設定のキー.</summary>
 	public static class PlayerPrefsKey
 	{
+		/// <summary>装備セット・アバターセット画面で最後に選んだセット番号 (後ろにキャラ番号).</summary>
+		public const string EQUIPMENTSET_WINDOW = "EquipmentSetWindow_";
+		public const string AVATARSET_WINDOW = "AvatarSetWindow_";
 		/// <summary>エモーションショートカットの説明を出したか (0 = まだ).</summary>
 		public const string SHOW_EMOTION_SHORTCUT_DESC = "ShowEmotionShortcutDesc";
 	}
+
+	/// <summary>アイテム選択ウインドウのプレハブ (一覧と決定, 一覧のみ, メッセージ付き).</summary>
+	public const string UI_SELECT_WINDOW = "Window_ItemSelect";
+	public const string UI_ITEM_SELECT_WINDOW = "Window_ItemSelectItem";
+	public const string UI_MSG_SELECT_WINDOW = "Window_ItemSelectMsg";
+	/// <summary>アイテム選択ウインドウのボタンの名前 (決定, 戻る, 一覧の行).</summary>
+	public const string OK_BUTTON = "OKButton";
+	public const string BACK_BUTTON = "BackButton";
+	public const string IS_ITEM_BUTTON = "ItemBar";
 
 	/// <summary>公式サイト案内ダイアログに出すエラー番号.</summary>
 	public enum OfficialSite

@@ -300,7 +300,7 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 				 // rather than the lookup's own.
 				 for (i = result.Length - 1; 0 <= i; i--)
 				 {
-					 result[i].item_amount = matCnt[i];
+					 result[i].item_amount = (short)matCnt[i];
 				 }
 				 items = finder.FindItems(result);
 			 });

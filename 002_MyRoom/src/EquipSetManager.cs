@@ -478,7 +478,7 @@ public class EquipSetManager : MonoBehaviour
 	//	メインの装備を探す
 	void SettingEquipSetCurrentEquip(){
 		// Stored per player number. Defaults to set 1.
-		string key = PlayerPrefsKey.GLOBAL_CHANGE_EQUIP_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
+		string key = Constants.PlayerPrefsKey.GLOBAL_CHANGE_EQUIP_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
 		int currentNo = PlayerPrefs.GetInt (key, 1);
 		int index = Array.FindIndex (equipsetArray, (equipset) => {
 			return equipset.setNo == currentNo;
@@ -495,7 +495,7 @@ public class EquipSetManager : MonoBehaviour
 		if (CurrentEquipSetNo > equipSetNumMax) {
 			CurrentEquipSetNo = 1;
 		}
-		string key = PlayerPrefsKey.GLOBAL_CHANGE_EQUIP_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
+		string key = Constants.PlayerPrefsKey.GLOBAL_CHANGE_EQUIP_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
 		// Saved right away, so the choice persists even if the window is not closed normally.
 		PlayerPrefs.SetInt (key, CurrentEquipSetNo);
 	}
@@ -533,7 +533,7 @@ public class EquipSetManager : MonoBehaviour
 	}
 
 	void SettingAvatarSetCurrentAvatar(){
-		string key = PlayerPrefsKey.GLOBAL_CHANGE_AVATAR_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
+		string key = Constants.PlayerPrefsKey.GLOBAL_CHANGE_AVATAR_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
 		int currentNo = PlayerPrefs.GetInt (key, 1);
 		int index = Array.FindIndex (equipsetArray, (equipset) => {
 			return equipset.setNo == currentNo;
@@ -548,7 +548,7 @@ public class EquipSetManager : MonoBehaviour
 		if (CurrentAvatarSetNo > equipSetNumMax) {
 			CurrentAvatarSetNo = 1;
 		}
-		string key = PlayerPrefsKey.GLOBAL_CHANGE_AVATAR_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
+		string key = Constants.PlayerPrefsKey.GLOBAL_CHANGE_AVATAR_SET_NO+PlayerController.inst.fieldPlayer.playerNo;
 		PlayerPrefs.SetInt (key, CurrentAvatarSetNo);
 	}
 	public IEnumerator ChangeNextAvatarSet()
@@ -590,8 +590,8 @@ public class EquipSetManager : MonoBehaviour
 		if (equipCtrl) { equipCtrl.ResourcesDestroy(); }
 		if (avatarCtrl) { avatarCtrl.ResourcesDestroy(); }
 		// Window-specific keys, separate from the GLOBAL_CHANGE_* keys used for switching sets.
-		PlayerPrefs.SetInt(PlayerPrefsKey.EQUIPMENTSET_WINDOW + PlayerController.inst.fieldPlayer.playerNo, CurrentEquipSetNo);
-		PlayerPrefs.SetInt(PlayerPrefsKey.AVATARSET_WINDOW + PlayerController.inst.fieldPlayer.playerNo, CurrentAvatarSetNo);
+		PlayerPrefs.SetInt(Constants.PlayerPrefsKey.EQUIPMENTSET_WINDOW + PlayerController.inst.fieldPlayer.playerNo, CurrentEquipSetNo);
+		PlayerPrefs.SetInt(Constants.PlayerPrefsKey.AVATARSET_WINDOW + PlayerController.inst.fieldPlayer.playerNo, CurrentAvatarSetNo);
 		CommonUtilBase.CreateConnectDialog();
 		//	全セットを保存
 		for (int cnt = 0; cnt < equipsetArray.Length; cnt++) {

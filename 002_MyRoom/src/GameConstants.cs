@@ -224,6 +224,24 @@ public static class GameConstants
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
 	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "CollectBookCopyPaperItemId";
 	public const string EQUIP_SET_DEFAULT_SET_NO_MAX = "EquipSetDefaultSetNoMax";
+	public const string USE_NEW_SORT_FILTER_BAG = "UseNewSortFilterBag";
+	/// <summary>Names in the constant table read by the shortcut bar, skill, status and main menu screens.</summary>
+	public const string SHORTCUT_MAX_NUM = "ShortcutMaxNum";
+	public const string ITEM_USED_COOL_TIME = "ItemUsedCoolTime";
+	public const string PV_ITEM_USED_COOL_TIME = "PvItemUsedCoolTime";
+	public const string SIEGE_ITEM_USED_COOL_TIME = "SiegeItemUsedCoolTime";
+	public const string SHORTCUT_EQUIP_COOL_TIME = "ShortcutEquipCoolTime";
+	public const string REFRESH_SKILL_REST_TIME_MAX = "RefreshSkillRestTimeMax";
+	public const string REFRESH_SKILL_CHARGE_TIME_MAX = "RefreshSkillChargeTimeMax";
+	public const string STATUS_PARAM_CAP = "StatusParamCap";
+	public const string TUTORIAL_AFTER_HOME = "TutorialAfterHome";
+	public const string HOME_RETURN_WAIT_SEC = "HomeReturnWaitSec";
+	/// <summary>Prefabs and sprites of the equipment and item screens.</summary>
+	public const string ITEM_BAR_EQUIP_EVOLUTION_PREF_PATH = "EquipEvolution/ItemBar";
+	public const string ITEM_DETAIL_WINDOW_ASSET_PATH = "ItemDetail/ItemDetailPreviewWindow";
+	public const string BASE_UI = "BaseUI";
+	public const string MAIN_TOWN_SCNENE_PATH = "MainTown";
+	public const string BG_COLOR_GRAY = "Icon_Com_Gray";
 	/// <summary>Names in the constant table of the premium course bonuses and trade limits.</summary>
 	public const string AUCTION_ADD_NUM_COURSE_300 = "AuctionAddNumCourse300";
 	public const string AUCTION_ADD_NUM_COURSE_500 = "AuctionAddNumCourse500";
@@ -305,6 +323,8 @@ public static class GameConstants
 	public const string SHORTCUT_COOLDOWN_START = "_ShortcutCooldownStart_";
 	public const string SHORTCUT_COOLDOWN_END = "_ShortcutCooldownEnd_";
 	public const string SHORCCUT_CURRENT_TIME = "_ShortcutCurrentTime_";
+	/// <summary>既定のショートカットに戻すかを二度と尋ねない印 (1 で尋ねない).</summary>
+	public const string SHORTCUT_DEFAULT_CONFIRM = "ShortcutDefaultConfirm";
 
 	/// <summary>PlayerPrefs のキー. 多くはキャラクター番号等を後ろに付けて使う.</summary>
 	public const string SHORT_SEALEDSKILLLEVEL = "_ShortcutSealedSkillLevel_";

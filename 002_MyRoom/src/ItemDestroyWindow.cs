@@ -105,11 +105,11 @@ public class ItemDestroyWindow : UiPanelControl
 			CommonUtilBase.DeleteConnectDialog();
 
 			switch (inventoryDumpResPacket.inResult) {
-			case InventoryDumpResponsePacket.Result.SUCCESS:
+			case InventoryDumpResponsePacket.Result.NG_EQUIP:
 				OkWindowExec.Create(
 					(bool res)=>{
-						// The SUCCESS, NOT_ENOUGH_SHARD and UNKOWN_ERROR dialogs all report Cancel
-						// to the caller. Only the COMPLETE path reports Sussece.
+						// The NG_EQUIP, NG_NON and NG dialogs all report Cancel to the caller. Only
+						// the OK path reports Sussece.
 						m_Result(GameConstants.WindowResult.Cancel);
 						DestroyImmediate(this.gameObject);
 					},
@@ -117,7 +117,7 @@ public class ItemDestroyWindow : UiPanelControl
 					StringTable.GetStringTable(StringTable.TableData.ST_310)
 				);
 				yield break;
-			case InventoryDumpResponsePacket.Result.NOT_ENOUGH_SHARD:
+			case InventoryDumpResponsePacket.Result.NG_NON:
 				OkWindowExec.Create(
 					(bool res)=>{
 						m_Result(GameConstants.WindowResult.Cancel);
@@ -127,7 +127,7 @@ public class ItemDestroyWindow : UiPanelControl
 					StringTable.GetStringTable(StringTable.TableData.ST_311)
 				);
 				yield break;
-			case InventoryDumpResponsePacket.Result.UNKOWN_ERROR:
+			case InventoryDumpResponsePacket.Result.NG:
 				OkWindowExec.Create(
 					(bool res)=>{
 						m_Result(GameConstants.WindowResult.Cancel);
@@ -141,9 +141,9 @@ public class ItemDestroyWindow : UiPanelControl
 				break;
 			}
 
-			// Only COMPLETE gets past this point. Any result not listed above ends the task here
+			// Only OK gets past this point. Any result not listed above ends the task here
 			// with no dialog and no call to m_Result, and the window stays hidden.
-			if (inventoryDumpResPacket.inResult != InventoryDumpResponsePacket.Result.COMPLETE)
+			if (inventoryDumpResPacket.inResult != InventoryDumpResponsePacket.Result.OK)
 				yield break;
 
 			//ショートカットに登録されているアイテムなら削除する
@@ -277,7 +277,7 @@ public class ItemDestroyWindow : UiPanelControl
 				if( items.Length > 0 )
 				{
 					// 破棄数を上書き
-					items[0].item_amount = m_CountInput.NowCnt;
+					items[0].item_amount = (short)m_CountInput.NowCnt;
 				}
             });
             CommonUtilBase.DeleteConnectDialog();

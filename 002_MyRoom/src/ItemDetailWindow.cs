@@ -422,7 +422,7 @@ public class ItemDetailWindow : UiPanelControl
 					//ショートカットボタンの初期化
 					m_ShortcutButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID_ITEM_SHORTCUT_REGIST);
 					// A locked item cannot be put on a shortcut even if the item allows it.
-					if (itemElement.isShortCut > 0 && !bagInfo.locked)
+					if (itemElement.isShortCut && !bagInfo.locked)
 					{
 						m_ShortcutButtonLabel.color = Color.white;
 						m_ShortCutButtonBack.color = Color.white;
@@ -515,7 +515,7 @@ public class ItemDetailWindow : UiPanelControl
 	/// <returns></returns>
 	private IEnumerator ItemLockTask()
 	{
-		var result = ServerApiResult.CANCEL;
+		var result = ServerApiResult.None;
 
 		CommonUtilBase.CreateConnectDialog();
 
@@ -585,7 +585,7 @@ public class ItemDetailWindow : UiPanelControl
 		this.gameObject.SetActive(false);
 
 		// Only the last decimal digit of the element type is kept, so 23 maps to 3.
-		var elementType = (ElementType)((int)ItemData.GetElementType(itemElement) % 10);
+		var elementType = (ElementType)(itemElement.itemElement % 10);
 		var isStrengthening2 = itemElement.isElementStrengthening2;
 		// The result arrays are filled through the callback; the code reads them right after the
 		// call, so the callback is expected to run before it returns. If it never runs, the arrays
@@ -1190,9 +1190,7 @@ public class ItemDetailWindow : UiPanelControl
 			return ItemDetailWindowMode.SlotAttachItem;
 		}
 
-		// Reads the sub kind through ItemSubKindId narrowed to a byte, while CheckSlotItem casts
-		// itemsubKind directly.
-		var kind = (ItemElementBase.NewItemSubKind)(byte)ele.ItemSubKindId;
+		var kind = (ItemElementBase.NewItemSubKind)ele.itemsubKind;
 		switch (kind)
 		{
 			case ItemElementBase.NewItemSubKind.SLOT_DETACH:
@@ -1533,7 +1531,7 @@ public class ItemDetailWindow : UiPanelControl
 					inventoryUseResPacket = dst;
 				}, new InventoryUseRequestPacket(use_bag.itemUniqueNo));
 
-			if (inventoryUseResPacket.inResult != InventoryUseResponsePacket.Result.SUCCESS)
+			if (inventoryUseResPacket.inResult != InventoryUseResponsePacket.Result.OK)
 			{
 				break;
 			}
@@ -1545,16 +1543,16 @@ public class ItemDetailWindow : UiPanelControl
 		// callers are expected to pass at least one.
 		switch (inventoryUseResPacket.inResult)
 		{
-			case InventoryUseResponsePacket.Result.SUCCESS:
+			case InventoryUseResponsePacket.Result.OK:
 				text = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_RESULT), useItemElement.jpName);
 				break;
-			case InventoryUseResponsePacket.Result.NOT_HAVE:
+			case InventoryUseResponsePacket.Result.NG_NON:
 				text = StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_ERROR_NOT_HAVE);
 				break;
-			case InventoryUseResponsePacket.Result.USE_LIMIT_OVER:
+			case InventoryUseResponsePacket.Result.NG_BUFFEX_LIMIT_SAME_COUNT:
 				text = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_LIMIT_OVER), itemUseLimit);
 				break;
-			case InventoryUseResponsePacket.Result.GET_ITEM:
+			case InventoryUseResponsePacket.Result.NG_RANDOMBOX_MYBE_CANNOT_STACK:
 				text = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_GET_ITEM),
 					Torrelix.DataUtil.ItemElementToNameString(inventoryUseResPacket.itemNoS));
 				break;
@@ -1563,10 +1561,10 @@ public class ItemDetailWindow : UiPanelControl
 				break;
 		}
 
-		// GET_ITEM counts as a successful use for quest progress and shortcut refresh, even though
+		// NG_RANDOMBOX_MYBE_CANNOT_STACK (items handed out) counts as a successful use for quest progress and shortcut refresh, even though
 		// it gets its own result text.
-		if (inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.SUCCESS
-			|| inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.GET_ITEM)
+		if (inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.OK
+			|| inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.NG_RANDOMBOX_MYBE_CANNOT_STACK)
 		{
 			//クエストの進行を更新
 			SceneManager.questProgressManager.AddTargetItemInfo(use_bag.itemNo, -1);
@@ -1612,9 +1610,9 @@ public class ItemDetailWindow : UiPanelControl
 			this.setDescriptionCoroutine = StartCoroutine(itemBagWindow.Init());
 		};
 
-		// GET_ITEM text lists the received items and can be long, so it goes in a scrollable
+		// The handed-out items' text lists the received items and can be long, so it goes in a scrollable
 		// dialog.
-		if (inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.GET_ITEM)
+		if (inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.NG_RANDOMBOX_MYBE_CANNOT_STACK)
 		{
 			OkWindowExec.CreateLabelScrollMenu(onClosed, StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_TITLE), text);
 		}

@@ -163,14 +163,14 @@ public class ItemSelectWindow : UiPanelControl
             ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
             // Disguise clothing is keyed by itemUniqueNo; Add throws if the display list holds the
             // same unique number twice.
-            if (item.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && item.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_CLOTHES)
+            if (item.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
             {
                 m_ClothUniDict.Add(bag.itemUniqueNo, CommonUtil.GetDisguiseClothUniquePacket(bag));
             }
 
             // Weapons and disguise weapons go into their own dictionary, checked separately from
             // clothing, so one item can enter both only if it matches both kind tests.
-            if (item.itemKind == (uint)ItemKind.ITEM_KIND_WEAPON || (item.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && item.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_WEAPON))
+            if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || item.itemsubKind == 42)
             {
                 m_WepUniDict.Add(bag.itemUniqueNo, CommonUtil.GetDisguiseWeaponUniquePacket(bag));
             }
@@ -217,14 +217,14 @@ public class ItemSelectWindow : UiPanelControl
                 bar.gameObject.SetActive(true);
 
                 ItemElement newItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_DispItemList[dispListidx].itemNo);
-                if (newItem.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && newItem.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_CLOTHES)
+                if (newItem.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                 {
                     // This lookup relies on GetItemUniInfo having added every disguise clothing
                     // item in the list; a missing key throws.
                     bar.SetClothUniqueInfo(m_DispItemList[dispListidx], m_ClothUniDict[m_DispItemList[dispListidx].itemUniqueNo]);
                 }
 
-                if (newItem.itemKind == (uint)ItemKind.ITEM_KIND_WEAPON || (newItem.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && newItem.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_WEAPON))
+                if (newItem.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || newItem.itemsubKind == 42)
                 {
                     // This lookup relies on GetItemUniInfo having added every weapon or disguise
                     // weapon in the list; a missing key throws.
@@ -240,12 +240,12 @@ public class ItemSelectWindow : UiPanelControl
                 bar.gameObject.SetActive(true);
 
                 ItemElement newItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_DispItemList[dispListidx].itemNo);
-                if (newItem.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && newItem.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_CLOTHES)
+                if (newItem.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
                 {
                     bar.SetClothUniqueInfo(m_DispItemList[dispListidx], m_ClothUniDict[m_DispItemList[dispListidx].itemUniqueNo]);
                 }
 
-                if (newItem.itemKind == (uint)ItemKind.ITEM_KIND_WEAPON || (newItem.itemKind == (uint)ItemKind.ITEM_KIND_ARMOR && newItem.itemsubKind == (uint)ItemSubKindArmor.ITEM_SUB_KIND_DISGUISE_WEAPON))
+                if (newItem.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || newItem.itemsubKind == 42)
                 {
                     bar.SetWeaponUniqueInfo(m_DispItemList[dispListidx], m_WepUniDict[m_DispItemList[dispListidx].itemUniqueNo]);
                 }

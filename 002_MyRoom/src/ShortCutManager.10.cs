@@ -9,6 +9,29 @@ using UnityEngine;
 public partial class ShortCutManager : MonoBehaviour
 {
 private sealed partial class dmt : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator {
+        internal SkillElement ele;
+        internal System.Action<ShortCutManager.CreateSkillResult, int, int, long[]> res;
+        internal int bmih;
+        internal string bmii;
+        internal int bmij;
+        internal ClientRecipesElement bmik;
+        internal System.Collections.Generic.List<long> bmil;
+        internal ClientRecipesElement.CreateMaterialInfo[] bmim;
+        internal int bmin;
+        internal UnityEngine.GameObject bmio;
+        internal int bmip;
+        internal int bmiq;
+        internal ClientRecipesElement.CreateProductInfo[] bmir;
+        internal int bmis;
+        internal InventoryListResponsePacket.Bag[] bmit;
+        internal int bmiu;
+        internal ClientRecipesElement.CreateProductInfo[] bmiv;
+        internal int bmiw;
+        internal object bmix;
+        internal bool bmiy;
+        internal int bmiz;
+        private ShortCutManager.dmt.dmu bmja;
+        private ShortCutManager.dmt.dmv bmjb;
         public bool MoveNext() {
             // The state is cleared to -1 before any work. If a step throws or returns false, the
             // next MoveNext call ends the run instead of repeating that step.

@@ -79,10 +79,10 @@ public partial class ShortCutManager : MonoBehaviour
                         //スキルに必要な情報を入れる
                         SkillInstance skill = skillDatas.Find(ele => 
                         {
-                            if (ele.skillEle == null)
+                            if (ele.skillitem == null)
                                 return false;
 
-                            if (ele.skillEle == skillEle)
+                            if (ele.skillitem == skillEle)
                                 return true;
 
                             return false;
@@ -118,7 +118,7 @@ public partial class ShortCutManager : MonoBehaviour
                 case ShortcutKind.Emotion:
                     {
                         //エモーション取得
-                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].id, false);
+                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.find(elements[i].id, false);
 
                         //エモーション情報を入れる
                         if (emoEle == null)
@@ -213,10 +213,10 @@ public partial class ShortCutManager : MonoBehaviour
                         //スキル情報を格納(ショートカットに入っているスキルはすべてリストに詰める
                         SkillInstance skill = skillDatas.Find(ele =>
                         {
-                            if (ele.skillEle == null)
+                            if (ele.skillitem == null)
                                 return false;
 
-                            if (ele.skillEle == skillEle)
+                            if (ele.skillitem == skillEle)
                                 return true;
 
                             return false;
@@ -254,7 +254,7 @@ public partial class ShortCutManager : MonoBehaviour
                 case ShortcutKind.Emotion:
                     {
                         //エモーション取得
-                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].id, false);
+                        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.find(elements[i].id, false);
 
                         //エモーション情報を入れる
                         if (emoEle == null)
@@ -306,7 +306,7 @@ public partial class ShortCutManager : MonoBehaviour
                 break;
 
             //エモーション取得
-            EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(elements[i].emoId, false);
+            EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.find(elements[i].emoId, false);
 
             //データがなければリセット
             if (emoEle == null)
@@ -328,20 +328,20 @@ public partial class ShortCutManager : MonoBehaviour
         // Always saves emotion number 1 to slot 0 and a fixed set of attack, jump and step slots.
         // Nothing here checks the lookups for null, so the emotion and the three trigger skills
         // must exist in the master data.
-        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(1, false);
+        EmotionElement emoEle = GlobalResources.GLOBAL_RESOURCES.emotionData.find(1, false);
         EmotionShortcutData eData = new EmotionShortcutData(emoEle);
 
         this.ShortcutSave<EmotionShortcutData>(eData, ShortcutKind.Emotion, 0, emoEle.emotion_no.ToString());
 
         //ショートカット設定(戦闘画面)
-        SkillItemElement attackSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.attack);
+        SkillItemElement attackSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)SkillItemElement.SkillTrigger.attack);
         SpecialShortcutData attack = new SpecialShortcutData(attackSkillEle);
         this.ShortcutSave<SpecialShortcutData>(attack, ShortcutKind.Attack, 3, attackSkillEle.skill_item_no.ToString());
 
-        SkillItemElement jumpSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.jump);
+        SkillItemElement jumpSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)SkillItemElement.SkillTrigger.jump);
         SpecialShortcutData jump = new SpecialShortcutData(jumpSkillEle);
 
-        SkillItemElement stepSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(SkillItemElement.SkillTrigger.step);
+        SkillItemElement stepSkillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)SkillItemElement.SkillTrigger.step);
         SpecialShortcutData step = new SpecialShortcutData(stepSkillEle);
 
         //バーチャルスティック設定(戦闘画面)
@@ -427,7 +427,7 @@ public partial class ShortCutManager : MonoBehaviour
         // The ref argument caches the looked-up skill. A later slot with the same trigger in the
         // same call then reuses it and skips the lookup.
         if (_ele == null)
-            _ele = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(_trigger);
+            _ele = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)_trigger);
 
         r = new SpecialShortcutData(_ele);
 

@@ -62,9 +62,9 @@ public partial class ShortCutManager : MonoBehaviour
 
 	void SkillInfoCreate(int in_skillItemNo, ref SkillShortcutData skillShortcutData)
 	{
-		var skillItemData = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetSkillItemData(in_skillItemNo);
+		var skillItemData = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(in_skillItemNo);
 		//スキルリストより基礎No(SkillNo=重複するアイテム中で基礎のスキル)取得
-		var baseSkillData = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillData(skillItemData.charge0_normal_skill_id);
+		var baseSkillData = GlobalResources.GLOBAL_RESOURCES.skillData.find(skillItemData.charge0_normal_skill_id);
 
 		var skillInfo = new SkillInfo(
 				skillItemData.japanese_name,
@@ -83,21 +83,13 @@ public partial class ShortCutManager : MonoBehaviour
 	public System.Collections.IEnumerator ItemShortCutUpdate(int in_itemNo)
 	{
 		//アイテム所持の取得
-		var itemListTask = ItemData.instance.GetItemListTaskAsync();
-		yield return new WaitUntil(() => itemListTask.IsCompleted);
-
-		var resPacket = itemListTask.Result;
-
-		// Cleared between the two requests; the equipment fetch runs only after the inventory
-		// result is available.
-		SystemMessageManager.errorGo = false;
+		yield return GetInventoryItemList();
 
 		//装備品の取得
-		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
-		yield return new WaitUntil(() => equipListTask.IsCompleted);
+		yield return GetEquipList();
 
 		// The item number argument is not used; every slot is rebuilt from the whole bag.
-		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+		AllItemUpdate(m_ItemList, m_EqListPacket);
 	}
 
 	public Coroutine itemShortCutUpdate(int[] in_itemNo)
@@ -111,18 +103,12 @@ public partial class ShortCutManager : MonoBehaviour
 	public System.Collections.IEnumerator ItemShortCutUpdate(int[] in_itemNo)
 	{
 		//アイテム所持の取得
-		var itemListTask = ItemData.instance.GetItemListTaskAsync();
-		yield return new WaitUntil(() => itemListTask.IsCompleted);
-
-		var resPacket = itemListTask.Result;
-
-		SystemMessageManager.errorGo = false;
+		yield return GetInventoryItemList();
 
 		//装備品の取得
-		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
-		yield return new WaitUntil(() => equipListTask.IsCompleted);
+		yield return GetEquipList();
 
-		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+		AllItemUpdate(m_ItemList, m_EqListPacket);
 	}
 
 	/// <summary>
@@ -131,53 +117,35 @@ public partial class ShortCutManager : MonoBehaviour
 	public System.Collections.IEnumerator ItemShortCutUpdate(long in_uniqueID)
 	{
 		//アイテム所持の取得
-		var itemListTask = ItemData.instance.GetItemListTaskAsync();
-		yield return new WaitUntil(() => itemListTask.IsCompleted);
-
-		var resPacket = itemListTask.Result;
-
-		SystemMessageManager.errorGo = false;
+		yield return GetInventoryItemList();
 
 		//装備品の取得
-		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
-		yield return new WaitUntil(() => equipListTask.IsCompleted);
+		yield return GetEquipList();
 
-		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+		AllItemUpdate(m_ItemList, m_EqListPacket);
 	}
 
 	public System.Collections.IEnumerator ItemShortCutUpdate(long[] in_uniqueID)
 	{
 		//アイテム所持の取得
-		var itemListTask = ItemData.instance.GetItemListTaskAsync();
-		yield return new WaitUntil(() => itemListTask.IsCompleted);
-
-		var resPacket = itemListTask.Result;
-
-		SystemMessageManager.errorGo = false;
+		yield return GetInventoryItemList();
 
 		//装備品の取得
-		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
-		yield return new WaitUntil(() => equipListTask.IsCompleted);
+		yield return GetEquipList();
 
-		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+		AllItemUpdate(m_ItemList, m_EqListPacket);
 	}
 
 	//全体更新
 	public System.Collections.IEnumerator AllItemShortCutUpdate()
 	{
 		//アイテム所持の取得
-		var itemListTask = ItemData.instance.GetItemListTaskAsync();
-		yield return new WaitUntil(() => itemListTask.IsCompleted);
-
-		var resPacket = itemListTask.Result;
-
-		SystemMessageManager.errorGo = false;
+		yield return GetInventoryItemList();
 
 		//装備品の取得
-		var equipListTask = ItemData.instance.GetEquipListTaskAsync();
-		yield return new WaitUntil(() => equipListTask.IsCompleted);
+		yield return GetEquipList();
 
-		AllItemUpdate(resPacket.inBag, equipListTask.Result);
+		AllItemUpdate(m_ItemList, m_EqListPacket);
 	}
 
 	public void AllItemUpdate(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipInfo)
@@ -311,6 +279,60 @@ public partial class ShortCutManager : MonoBehaviour
 		m_EqListPacket = EqListPacket;
 		m_ItemList = ItemList;
 		yield return ShortCutButtonUpdateTask();
+	}
+
+	//**************************************************
+	// 表示中のページのボタンへショートカットを反映
+	//**************************************************
+	private System.Collections.IEnumerator ShortCutButtonUpdateTask()
+	{
+		if (myCharaShortcut == null)
+		{
+			yield break;
+		}
+
+		// Button i shows slot (page × buttons + i); a slot past the shortcut count or an empty one
+		// leaves its button reset.
+		int baseIndex = ShortCutGetIndex();
+		for (int i = 0; i < shortcutControllers.Length; i++)
+		{
+			UGUI.SkillTouchButtonController sc = shortcutControllers[i];
+			int index = baseIndex + i;
+			ShortcutData data = (index < SHORTCUT_MAX_COUNT) ? myCharaShortcut.shortcutData[index] : null;
+
+			if (data is SkillShortcutData)
+			{
+				SkillShortcutData skillData = (SkillShortcutData)data;
+				string textureName = (skillData.skillInfo != null) ? skillData.skillInfo.textureName : skillData.skill.skillitem.icon_texture_name;
+				sc.ShortCutSet(skillData.skill, textureName, skillData.skill.CoolStartTime, skillData.skill.CoolEndTime,
+					m_EqListPacket, m_ItemList, skillData.eqPacketUseTime, skillData.forceNotUseSkillTime,
+					m_sealed_skill_manager.IsSealdSkill(skillData.skill.SkillItemNo));
+			}
+			else if (data is ItemShortcutData)
+			{
+				ItemShortcutData itemData = (ItemShortcutData)data;
+				if (itemData.itemInfo == null)
+				{
+					sc.ButtonReset();
+					continue;
+				}
+				sc.ShortCutSet(itemData.itemInfo, itemData.coolStartTime, itemData.coolEndTime);
+			}
+			else if (data is EmotionShortcutData)
+			{
+				sc.ShortCutSet(((EmotionShortcutData)data).emotionEle);
+			}
+			else if (data is SpecialShortcutData)
+			{
+				SpecialShortcutData specialData = (SpecialShortcutData)data;
+				bool isSealed = specialData.ele != null && m_sealed_skill_manager.IsSealdSkill(specialData.ele.skill_item_no);
+				sc.ShortCutSet(specialData.kind, specialData.ele, isSealed);
+			}
+			else
+			{
+				sc.ButtonReset();
+			}
+		}
 	}
 
 	public void ResetShortcutButton()

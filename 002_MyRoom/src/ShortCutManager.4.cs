@@ -161,7 +161,7 @@ public partial class ShortCutManager : MonoBehaviour
 	}
 	IEnumerator itemUse(UGUI.SkillTouchButtonController in_shortcutButton)
 	{
-		yield return null;
+		yield return WildPetItemUse(in_shortcutButton);
 	}
 
 	void SetUsedWeaponCheckEqlistInfo(EquipListResponsePacket EqListPacket, InventoryListResponsePacket.Bag[] bags, float eqPacketUseTime)
@@ -243,11 +243,11 @@ public partial class ShortCutManager : MonoBehaviour
 
 	IEnumerator GetEquipList()
 	{
-		yield return null;
+		yield return CommonUtil.GetEquipList((EquipListResponsePacket list) => { m_EqListPacket = list; });
 	}
 	IEnumerator GetInventoryItemList()
 	{
-		yield break;
+		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket list) => { m_ItemList = list.inBag; });
 	}
 
 
@@ -270,19 +270,24 @@ public partial class ShortCutManager : MonoBehaviour
 	}
 	IEnumerator createMaterialCheckTask(UGUI.SkillTouchButtonController in_shortcutButton)
 	{
-		yield return null;
+		yield return CreateButton(in_shortcutButton);
 	}
 
 
 	//スキル生産物作成経由でないと、素材確認などの処理を通過できないようにするスキルを管理する処理
 	public IEnumerator CreateMaterialCheck(System.Action<CreateSkillResult, int/*アイテムある数*/, int/*回数*/, long[]/*アイテムマスタID*/> res, SkillElement ele)
 	{
-		yield return null;
+		dmt task = new dmt();
+		task.res = res;
+		task.ele = ele;
+		return task;
 	}
 
 	public IEnumerator ShortcutSkillLearningCheck()
 	{
-		yield return null;
+		dmw task = new dmw();
+		task.bmjr = this;
+		return task;
 	}
 
 	//スキル表示直前のチェックを行う

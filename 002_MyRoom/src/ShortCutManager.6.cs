@@ -25,7 +25,7 @@ public partial class ShortCutManager : MonoBehaviour
 		isRecoveryInvalidField = recoveryInvalidFieldData != null;
 
 		MenuIconExec.AddIcon( MenuIconDatas.IconKind.EmotionShortCutOff );
-		GameSystem.inst.menuIconDatas.onIconImageSwitch( MenuIconDatas.IconKind.EmotionShortCutOff, Mode == ShortcutMode.Normal ? MenuIconDatas.IconKind.EmotionShortCutOff : MenuIconDatas.IconKind.EmotionShortCutOn );
+		GameSystem.inst.menuIconDatas.onIconImageSwitch.Invoke( MenuIconDatas.IconKind.EmotionShortCutOff, Mode == ShortcutMode.Normal ? MenuIconDatas.IconKind.EmotionShortCutOff : MenuIconDatas.IconKind.EmotionShortCutOn );
 
 		// The previous character number is read before being overwritten; the mode only returns to
 		// Normal when a different character is loaded.
@@ -68,12 +68,12 @@ public partial class ShortCutManager : MonoBehaviour
 		// The reset prompt is offered only while the "don't ask" flag is unset and no
 		// special-action slot gets restored; answering No stores 1, so the question is never asked
 		// again.
-		bool isSpecialSwitch = PlayerPrefs.GetInt( keyDefaultConfirm ) <= 0;
+		bool isSpecialSwitch = PlayerPrefs.GetInt( GameConstants.SHORTCUT_DEFAULT_CONFIRM ) <= 0;
 		List<SkillInstance> skillInstances = new List<SkillInstance>();
 
 		for( int buttonNo = 0 ; buttonNo < SHORTCUT_MAX_COUNT ; ++buttonNo )
-		{ byte kind = (byte)PlayerPrefs.GetInt( in_charaNo + keyKind + buttonNo );
-			string dataStr = PlayerPrefs.GetString( in_charaNo + keyData + buttonNo );
+		{ byte kind = (byte)PlayerPrefs.GetInt( in_charaNo + GameConstants.SHORTCUT_SRLEVEL + buttonNo );
+			string dataStr = PlayerPrefs.GetString( in_charaNo + GameConstants.SHORTCUT_VALUE + buttonNo );
 
 			switch( (ShortcutKind)kind )
 			{ default:
@@ -129,11 +129,11 @@ public partial class ShortCutManager : MonoBehaviour
 
 					ItemInfoCreate( inventoryListResPacket, itemId, ref data );
 
-					string saveTimeStr = PlayerPrefs.GetString( in_charaNo + keyItemCoolSaveTime + buttonNo, string.Empty );
+					string saveTimeStr = PlayerPrefs.GetString( in_charaNo + GameConstants.SHORCCUT_CURRENT_TIME + buttonNo, string.Empty );
 					long saveTicks = 0L;
 					if( saveTimeStr != string.Empty && long.TryParse( saveTimeStr, out saveTicks ) )
-					{ float coolStart = PlayerPrefs.GetFloat( in_charaNo + keyItemCoolStart + buttonNo, 0f );
-						float coolEnd = PlayerPrefs.GetFloat( in_charaNo + keyItemCoolEnd + buttonNo, 0f );
+					{ float coolStart = PlayerPrefs.GetFloat( in_charaNo + GameConstants.SHORTCUT_COOLDOWN_START + buttonNo, 0f );
+						float coolEnd = PlayerPrefs.GetFloat( in_charaNo + GameConstants.SHORTCUT_COOLDOWN_END + buttonNo, 0f );
 						DateTime saveTime = new DateTime( saveTicks );
 						DateTime coolEndTime = saveTime.AddSeconds( coolEnd - coolStart );
 
@@ -214,7 +214,7 @@ public partial class ShortCutManager : MonoBehaviour
 						ShortCutButtonUpdate();
 					}
 					else
-					{ PlayerPrefs.SetInt( keyDefaultConfirm, 1 );
+					{ PlayerPrefs.SetInt( GameConstants.SHORTCUT_DEFAULT_CONFIRM, 1 );
 					} //if
 				},
 				StringTable.GetStringTable( StringTable.TableData.SHORTCUT_DEFAULT_SET_TITLE ),

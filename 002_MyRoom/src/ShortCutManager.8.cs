@@ -161,9 +161,9 @@ public partial class ShortCutManager : MonoBehaviour
         // still null here.
         InventoryUseResponsePacket.Result inResult = m_inventoryUseResPacket.inResult;
 
-        if (inResult == InventoryUseResponsePacket.Result.Success)
+        if (inResult == InventoryUseResponsePacket.Result.OK)
         {
-            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.書類アイテム使用成功));
+            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.ITEM_USE_SUCCESS));
 
             //使用回数を減らす
             itemInfo.m_itemNum--;
@@ -211,13 +211,13 @@ public partial class ShortCutManager : MonoBehaviour
             //全体のクールタイムを更新
             ItemAllSetCoolTime(Time.time, isPvRule, false, null);
         }
-        else if (inResult == InventoryUseResponsePacket.Result.ItemNothingError)
+        else if (inResult == InventoryUseResponsePacket.Result.NG_NON)
         {
-            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.書類地上アイテム使用不可));
+            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.ITEM_USE_NOT_FOUND));
         }
-        else if (inResult == InventoryUseResponsePacket.Result.InvalidTimeError)
+        else if (inResult == InventoryUseResponsePacket.Result.NG)
         {
-            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.書類クールタイム未更新));
+            Chat.AddSystemMessage(StringTable.GetStringTable(StringTable.TableData.ID_ITEM_USE_ERROR));
         }
 
         // Item use is re-enabled on every result, including errors and results not listed above,

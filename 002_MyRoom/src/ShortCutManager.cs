@@ -85,7 +85,7 @@ public partial class ShortCutManager : MonoBehaviour {
 				ShortCutButtonUpdate();
 				// The icon event fires only on a real mode change. Setting the same mode again
 				// redraws nothing.
-				GameSystem.inst.menuIconDatas.onIconImageSwitch.Invoke(MenuIconDatas.IconKind.EmotionShotCut, (value == ShortcutMode.Normal) ? MenuIconDatas.IconKind.EmotionShortCutOff : MenuIconDatas.IconKind.EmotionShortCutOn);
+				GameSystem.inst.menuIconDatas.onIconImageSwitch.Invoke(MenuIconDatas.IconKind.EmotionShortCutOff, (value == ShortcutMode.Normal) ? MenuIconDatas.IconKind.EmotionShortCutOff : MenuIconDatas.IconKind.EmotionShortCutOn);
 			}
 		}
 	}
@@ -256,16 +256,16 @@ public partial class ShortCutManager : MonoBehaviour {
 	/// </summary>
 	private bool isPvRule {
 		get {
-			// GetField's result is dereferenced without a check, so a channel with no matching
+			// The field lookup is dereferenced without a check, so a channel with no matching
 			// field entry throws here.
-			FieldElement field  = GetField(GlobalResources.GLOBAL_RESOURCES.fieldData, NetManager.inst.channelFieldNo);
-			return (field.field_rule == FieldVsRule.SUPERPV ||
-					field.field_rule == FieldVsRule.PVP1 ||
-					field.field_rule == FieldVsRule.PVP3 ||
-					field.field_rule == FieldVsRule.PVP5 ||
-					field.field_rule == FieldVsRule.SIEGE ||
-					field.field_rule == FieldVsRule.PVP4 ||
-					field.field_rule == FieldVsRule.PVP6
+			FieldElement fieldElem  = GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo);
+			return (fieldElem.field_rule == FieldVsRule.SUPERPV ||
+					fieldElem.field_rule == FieldVsRule.PVP1 ||
+					fieldElem.field_rule == FieldVsRule.PVP3 ||
+					fieldElem.field_rule == FieldVsRule.PVP5 ||
+					fieldElem.field_rule == FieldVsRule.SIEGE ||
+					fieldElem.field_rule == FieldVsRule.PVP4 ||
+					fieldElem.field_rule == FieldVsRule.PVP6
 			);
 		}
 	}
@@ -280,7 +280,7 @@ public partial class ShortCutManager : MonoBehaviour {
 	// Awake
 	void Awake(){
 		m_inst = this;
-		ConstElement constelement = GlobalResources.GLOBAL_RESOURCES.constData.GetConstElement(GameConstants.SHORTCUT_MAX_NUM);
+		ConstElement constelement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.SHORTCUT_MAX_NUM);
 		// 1ページ表示スキル数 * 1バンドの表示ページ数 = ショートカット最大登録数.
 		SHORTCUT_MAX_COUNT = (constelement != null) ? int.Parse(constelement.value [1]) * shortcutControllers.Length : 30;
 	}
@@ -288,24 +288,24 @@ public partial class ShortCutManager : MonoBehaviour {
 	// Use this for initialization
 	void Start(){
 		// アイテム使用のクールタイムを取得.
-		ConstElement constelement = GlobalResources.GLOBAL_RESOURCES.constData.GetConstElement(GameConstants.ITEM_USED_COOL_TIME);
+		ConstElement constelement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.ITEM_USED_COOL_TIME);
 		// Each cooldown keeps its field default unless the const entry exists. float.Parse throws
 		// on text that is not a number.
 		if (constelement != null) {
 			m_ItemUsedCoolTime	= float.Parse(constelement.value [0]);
 		}
 
-		constelement = GlobalResources.GLOBAL_RESOURCES.constData.GetConstElement(GameConstants.PV_ITEM_USED_COOL_TIME);
+		constelement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.PV_ITEM_USED_COOL_TIME);
 		if (constelement != null) {
 			m_PvItemUsedCoolTime = float.Parse(constelement.value[0]);
 		}
 
-		constelement = GlobalResources.GLOBAL_RESOURCES.constData.GetConstElement(GameConstants.SIEGE_ITEM_USED_COOL_TIME);
+		constelement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.SIEGE_ITEM_USED_COOL_TIME);
 		if (constelement != null) {
 			m_SiegeItemUsedCoolTime = float.Parse (constelement.value [0]);
 		}
 
-		constelement = GlobalResources.GLOBAL_RESOURCES.constData.GetConstElement(GameConstants.SHORTCUT_EQUIP_COOL_TIME);
+		constelement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.SHORTCUT_EQUIP_COOL_TIME);
 		if (constelement != null) {
 			m_ShortCutEquipCoolTime = float.Parse (constelement.value [0]);
 		}
@@ -322,14 +322,14 @@ public partial class ShortCutManager : MonoBehaviour {
 		// Setup is put off until the scene reports its init has ended. SequentialAwake creates
 		// ItemUseArray and CoolingSkills, so nothing below may touch them until b_init is true.
 		if (!b_init) {
-			if (GameSystem.inst.sceneInit != GameSystemBase.sceneInitState.end) {
+			if (!GameSystemBase.isInitFinished) {
 				return;
 			}
 			SequentialAwake();
 			b_init = true;
 			// InitializeShortcut runs only once. b_init is set before this call, so it is not
 			// repeated.
-			CommonApi.InitializeShortcut();
+			StartCoroutine(GetInitializeData(false, null, null, 0f));
 		}
 		
 		for ( int i = 0; i < POKET_ITEM_COUNT; i++ )
@@ -363,11 +363,10 @@ public partial class ShortCutManager : MonoBehaviour {
 
 		if ( m_EqListUpdate ) {
 			m_EqListUpdateInterval -= Time.deltaTime;
-			// m_EqListUpdateInterval is not reset here. Once it reaches 0 or less,
-			// SetEquipmentInfo runs on every frame while m_EqListUpdate stays true.
+			// EqListUpdate clears m_EqListUpdate at once and sets it again with a new interval when
+			// the list has arrived, so one refresh runs at a time.
 			if ( m_EqListUpdateInterval <= 0.0f ) {
-				EquipListResponsePacket packet = GetEquipList();
-				CommonApi.SetEquipmentInfo(this, packet);
+				StartCoroutine(EqListUpdate());
 			}
 		}
 	}
@@ -475,7 +474,7 @@ public partial class ShortCutManager : MonoBehaviour {
 	}
 	
 	public IEnumerator LoadShortCut( System.Action dst, int in_charaNo ) {
-		yield return m_sealed_skill_manager.LoadSealedSkill(dst, in_charaNo);
+		yield return LoadShortcut(in_charaNo, dst);
 	}
 
 	/// <summary>
