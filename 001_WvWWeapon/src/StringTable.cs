@@ -6347,5 +6347,6 @@ public static class StringTable
 		QuestOrderNone,
 		QuestOrderReport,
 		ReinJobModeOnly,
+		EQUIP_BUILD_3,
 	}
 }

@@ -354,33 +354,36 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 
 	IEnumerator BuildupItem2Start(List<long> matID, List<int> matCnt)
 	{
+		EQUpgradeWindowManager manager = EQUpgradeWindowManager.inst;
 		CommonUtilBase.CreateConnectDialog();
-		ItemBuildup2Respons.SUCCESS_CODE successCode = ItemBuildup2Respons.SUCCESS_CODE.FAILURE;
-		ServerApiResult result = null;
-		yield return StartCoroutine(CommonApi.SProtocol_ItemBuildup2Start(GlobalResources.GLOBAL_RESOURCES.inventoryId, m_upgItemUID, matID, matCnt, (arg1, arg2, code) =>
+		ItemBuildup2Respons.SUCCESS_CODE successCode = ItemBuildup2Respons.SUCCESS_CODE.SUCCESS_CODE_NOMAL;
+		ServerApiResult result = ServerApiResult.None;
+		yield return CommonApi.BuildupItem2Start((arg1, arg2, code) =>
 		{
 			result = arg1;
 			successCode = code;
-		}, EQUpgradeWindowManager.inst.IsForcedUpgrade));
+		}, manager.upgradeTargetItem.itemUniqueNo, matID.ToArray(), matCnt.ToArray());
 
 		if (GameSystemBase.EnableDebugLog)
 		{
-			DebugUtil.Log("Result:" + result.ToString().Replace(",", "\n"));
+			Debug.Log("Result:" + result.ToString());
 		}
 		yield return null;
 
 		//アイテムの強化
-		if (successCode != ItemBuildup2Respons.SUCCESS_CODE.FAILURE
-			&& successCode != ItemBuildup2Respons.SUCCESS_CODE.ERROR
-			&& successCode != ItemBuildup2Respons.SUCCESS_CODE.FAILURE_ITEM_DESTROY)
+		// Any result other than OK, and a total failure, count as a failed upgrade.
+		if (result == ServerApiResult.GAMEAPIRESULT_OK
+			&& successCode != ItemBuildup2Respons.SUCCESS_CODE.SUCCESS_CODE_TOTAL_FAILUR)
 		{
 			CommonUtilBase.DeleteConnectDialog();
+			manager.ChangeUpgradeResultWindow(successCode == ItemBuildup2Respons.SUCCESS_CODE.SUCCESS_CODE_GREAT);
 		}
 		else
 		{
-			// The connecting dialog is left open on this path while the modal failure window is
-			// shown.
-			yield return StartCoroutine(CreateOKWindow(StringTable.Get(STRING_CATEGORY.EQUIP_BUILD, 3)));
+			CommonUtilBase.DeleteConnectDialog();
+			yield return StartCoroutine(CreateOKWindow(StringTable.GetStringTable(StringTable.TableData.EQUIP_BUILD_3)));
+			// 失敗しても素材は変わりうるので、所持品を読み直して素材選択へ戻る
+			manager.ChangeUpgradeSelectWindow(true, false);
 		}
 	}
 
@@ -390,25 +393,23 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 	/// <param name="message">Message.</param>
 	IEnumerator CreateOKWindow( string message )
 	{
-		GameObject obj = CommonApi.CreateUi("OKWindowModalPrefab", StringTable.GetResourcePath(StringTable.ResourcePath.PREFAB_OK_WINDOW));
-
-		OKWindow okWin = obj.AddComponent<OKWindow>();
-
 		EQUpgradeWindowManager manager = EQUpgradeWindowManager.inst;
-		okWin.SetText(manager.GetText(EQUpgradeWindowManager.TEXT_KEY.FAIL_TITLE), message);
-		okWin.SetModal();
+		OkWindowExec okWindow = OkWindowExec.Create((res) => { }, manager.GetText(EQUpgradeWindowManager.TEXT_KEY.FAIL_TITLE), message);
 
 		// Skip one frame so the window is active before polling; the loop ends when the OK window
 		// deactivates itself.
 		yield return null;
 
-		while (obj.activeSelf)
+		while (okWindow != null && okWindow.gameObject.activeSelf)
 		{
 			yield return null;
 		}
 
 		// The window is destroyed here after being hidden, so each failure builds a fresh one.
-		Object.DestroyImmediate(obj);
+		if (okWindow != null)
+		{
+			Object.DestroyImmediate(okWindow.gameObject);
+		}
 	}
 
 	private void SetFocus()

@@ -344,7 +344,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		if( !itemElem.isAstra ) return 0; // 規定値に達していたら次に進む必要無し。
 		
 		// アストラスの拡張Expを取得
-		ItemAstraStockExpElement itemAstelaStockExp = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.Find( itemElem.itemLv );
+		ItemAstraStockExpElement itemAstelaStockExp = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.find( itemElem.itemLv );
 		ItemLevelElement itemLVElemMax = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find( itemElem.upgMaxLv );
 		
 		if( baseLv == itemElem.upgMaxLv )
@@ -963,7 +963,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		}
 	}
 	
-	private int? GetCategoryFromItemElementKind( byte _kind )
+	private int? GetCategoryFromItemElementKind( int _kind )
 	{
 		for( int i = 0; i < m_CategoryConvert.Length; i++ )
 		{
@@ -1094,7 +1094,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		if( upgradeItem.itemElement.isAstra ) // アストラの処理
 		{
 			// アストラの拡張Expを取得
-			ItemAstraStockExpElement itemAstelaStockExp = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.Find( upgradeItem.itemElement.itemLv );
+			ItemAstraStockExpElement itemAstelaStockExp = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.find( upgradeItem.itemElement.itemLv );
 			
 			if( baseLv == upgradeItem.itemElement.upgMaxLv )
 			{

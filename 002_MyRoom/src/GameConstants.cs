@@ -225,6 +225,8 @@ public static class GameConstants
 	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "CollectBookCopyPaperItemId";
 	public const string EQUIP_SET_DEFAULT_SET_NO_MAX = "EquipSetDefaultSetNoMax";
 	public const string USE_NEW_SORT_FILTER_BAG = "UseNewSortFilterBag";
+	public const string USE_NEW_SORT_FILTER_EQUIP_UPGRADE = "UseNewSortFilterEquipUpgrade";
+	public const string EQUIP_UPGRADE_PRICE_RATE = "EquipUpgradePriceRate";
 	/// <summary>Names in the constant table read by the shortcut bar, skill, status and main menu screens.</summary>
 	public const string SHORTCUT_MAX_NUM = "ShortcutMaxNum";
 	public const string ITEM_USED_COOL_TIME = "ItemUsedCoolTime";

@@ -12,109 +12,6 @@ public class ShopSellItemCountWindow : UiPanelControl
     //enum定義
     //==========================================================
 
-	public enum TEXT_KEY
-	{
-		SELECT_TITLE,
-		SEL_WEAPON,
-		SEL_HEAD,
-		SEL_TOPS,
-		SEL_BOTTOMS,
-		SEL_EQ_NONE,
-		SEL_CHK_NON_DET,
-		SEL_CHK_CNT,
-		SEL_CHK_EQ_ITEM,
-		SEL_CHK_EQ_ITEM_DESC,
-
-		SEL_UP_CONF_TITLE,
-
-		SEL_UP_ERR_MSG_MAX,
-		SEL_UP_ERR_MSG_CANNOT,
-
-
-		CLOSE, // 閉じる
-		OK, // 決定
-		BACK, // 戻る
-		CANCEL, // キャンセル
-
-		MAT_RIGHT_TITLE_BAG, // バッグ内
-		MAT_RIGHT_TITLE_WAREHOUSE, // 倉庫
-		MAT_LEFT_TITLE, // option
-		MAT_MSG, // 合成するともとに戻せません
-		MAT_COST_NAME, // 所持ゴールド
-		MAT_OK, // 取得するアイテム
-		MAT_CAT_USE, // 使用アイテミ
-		MAT_CAT_WEAPON, // 武器
-		MAT_CAT_ARMOR, // 防具
-		MAT_CAT_COLLECT, // コレクション
-		MAT_CAT_ALL, // すべて
-		MAT_CAT_AVA_WEAPON, // アバター武器
-		MAT_CAT_AVA_ARMOR, // アバター防具
-		MAT_ITEM_NONE, // 所持しているアイテムがありません
-		MAT_SELECT, // 選択
-		MAT_USE, // 使用
-		MAT_EQUIP_MSG, // 装備中
-		MAT_NOT_USE, // 使用不可
-		MATD_TITLE, // アイテム詳細
-		MAT_MAT_MAX, // これ以上素材を選択できません
-		MAT_BAR_MSG_1, // 選択した素材にシンクロする数値を表示
-		MAT_BAR_MSG_2, // もとの武器のレアにあわせて色がつく
-		MAT_EXP_NAME, // 取得経験値
-		MAT_CAT_NAME, // カテゴリ
-		MAT_MSG2,
-		MAT_BAG_NAME_1, // バッグ内の所持数
-		MAT_BAG_NAME_2, // 倉庫内の所持数
-		MAT_BAG, // 所持数
-		MAT_HAVE_MONEY, // 所持金
-
-		CNT_TITLE, // 取得するアイテム
-		CNT_COUNT, // 取得数
-		CNT_SELECT, // 選択
-		CNT_CANCEL, // 取得しない
-		CNT_DELETE, // 削除
-
-		CONF_TITLE, // 合成の確認
-		CONF_UPG_EQ, // 合成する素材
-		CONF_UPG_ITEM, // 進化する素材
-		CONF_UPG_COST, // 消費ゴールド
-		CONF_UPG_PROB, // 合成成功確率
-		CONF_MSG,
-		CONF_UPGRADE, // 合成する
-		CONF_CANCEL, // 合成しない
-
-		SUCCESS_TITLE, // 合成の確認
-		SUCCESS_MSG, // 合成に成功しました。
-		FAIL_TITLE, // 合成に失敗しました。
-		FAIL_MSG, // 合成するアイテムがありません。
-		FAIL_ITEM_NONE, // 合成は失敗しました
-		FAIL_MONEY_LOW, // ゴールドが足りません。
-
-		BS_TITLE, // 売却
-		BS_ITEM_BACK, // 売却する
-		BS_WAREHOUSE, // 倉庫
-
-		ITD_EQ_CAN_SEX, // 装備可能性別
-		ITD_EQ_CAN_LV, // 装備可能レベル
-		ITD_EQ_CAN_JOB, // 装備可能職業
-		ITD_KIND, // アイテムカテゴリ
-		ITD_WEAPON, // 武器
-		ITD_ARMOR, // 防具
-		ITD_HEAD, // 頭部
-		ITD_TOPS, // 上半身
-		ITD_BOTTOMS, // 下半身
-		ITD_ACCESSARY, // アクセサリー
-		ITD_USE, // 使用
-		ITD_COLLECT, // コレクション
-		ITD_QUEST, // クエスト
-		ITD_AVATAR_WEAPON, // アバター武器
-		ITD_AVATAR_ARMOR, // アバター防具
-		ITD_MAN, // 男
-		ITD_WOMAN, // 女
-		ITD_MAX_STACK, // スタックMax
-		ITD_WEIGHT, // 重量
-		ITD_EXP, // 獲得経験値
-		ITD_MAX_LV // 強化レベル上限
-	}
-
 	//選択状態
 	public enum eSelect
 	{
@@ -181,8 +78,6 @@ public class ShopSellItemCountWindow : UiPanelControl
     float m_PressTime = 0.0f;                                    //カウント値加算間隔用変数
 
     InventoryListResponsePacket.Bag? m_ItemStack;
-    //武器画面テキスト
-    public CompactDictionary <int, string> m_TextDict;
 
     public EquipListResponsePacket m_EquipPacket = null;
     public InventoryListResponsePacket m_BagPacket = null;
@@ -211,7 +106,6 @@ public class ShopSellItemCountWindow : UiPanelControl
     protected override void Awake()
     {
         base.Awake();
-        LoadText();
 
         m_EquipPacket = null;
         m_BagPacket = null;
@@ -907,142 +801,6 @@ public class ShopSellItemCountWindow : UiPanelControl
         // callback.
         m_ScrollBar.scrollValue = 0;
         yield break;
-    }
-
-    //テキストをロードする
-    void LoadText()
-    {
-        //テキストをロード
-        m_TextDict = new CompactDictionary<int, string>();
-        int count = -1;
-        foreach (string text in Enum.GetNames(typeof(TEXT_KEY)))
-        {
-            count++;
-            // This bound stops the loop at the number of names, since on iOS Enum.GetNames could
-            // return fewer items than expected.
-            if (count >= Enum.GetNames(typeof(TEXT_KEY)).Length) //iosでType.GetNames()が4件しか取れないことの対策
-            {
-                break;
-            }
-
-            // Each key first maps to its own enum name, so any key not set below still has text.
-            m_TextDict.Add(count, text);
-        }
-
-        m_TextDict[(int)TEXT_KEY.SELECT_TITLE] = StringTable.GetStringTable(StringTable.TableData.SELECT_TITLE);
-        m_TextDict[(int)TEXT_KEY.SEL_WEAPON] = StringTable.GetStringTable(StringTable.TableData.SEL_WEAPON);
-        m_TextDict[(int)TEXT_KEY.SEL_HEAD] = StringTable.GetStringTable(StringTable.TableData.SEL_HEAD);
-        m_TextDict[(int)TEXT_KEY.SEL_TOPS] = StringTable.GetStringTable(StringTable.TableData.SEL_TOPS);
-        m_TextDict[(int)TEXT_KEY.SEL_BOTTOMS] = StringTable.GetStringTable(StringTable.TableData.SEL_BOTTOMS);
-        m_TextDict[(int)TEXT_KEY.SEL_EQ_NONE] = StringTable.GetStringTable(StringTable.TableData.SEL_EQ_NONE);
-        m_TextDict[(int)TEXT_KEY.SEL_CHK_NON_DET] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_NON_DET);
-        m_TextDict[(int)TEXT_KEY.SEL_CHK_CNT] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_CNT);
-        m_TextDict[(int)TEXT_KEY.SEL_CHK_EQ_ITEM] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_EQ_ITEM);
-        m_TextDict[(int)TEXT_KEY.SEL_CHK_EQ_ITEM_DESC] = StringTable.GetStringTable(StringTable.TableData.SEL_CHK_EQ_ITEM_DESC);
-
-        m_TextDict[(int)TEXT_KEY.SEL_UP_CONF_TITLE] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_CONF_TITLE);
-
-        m_TextDict[(int)TEXT_KEY.SEL_UP_ERR_MSG_MAX] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_ERR_MSG_MAX);
-        m_TextDict[(int)TEXT_KEY.SEL_UP_ERR_MSG_CANNOT] = StringTable.GetStringTable(StringTable.TableData.SEL_UP_ERR_MSG_CANNOT);
-
-        m_TextDict[(int) TEXT_KEY.CLOSE] = StringTable.GetStringTable(StringTable.TableData.CLOSE);
-        m_TextDict[(int) TEXT_KEY.OK] = StringTable.GetStringTable(StringTable.TableData.OK);
-        m_TextDict[(int) TEXT_KEY.BACK] = StringTable.GetStringTable(StringTable.TableData.BACK);
-        m_TextDict[(int) TEXT_KEY.CANCEL] = StringTable.GetStringTable(StringTable.TableData.CANCEL);
-
-	    m_TextDict[(int) TEXT_KEY.MAT_RIGHT_TITLE_BAG] = StringTable.GetStringTable(StringTable.TableData.MAT_RIGHT_TITLE_BAG);
-	    // The warehouse title uses the bag string entry.
-	    m_TextDict[(int) TEXT_KEY.MAT_RIGHT_TITLE_WAREHOUSE] = StringTable.GetStringTable(StringTable.TableData.MAT_RIGHT_TITLE_BAG);
-	    m_TextDict[(int) TEXT_KEY.MAT_LEFT_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
-	    m_TextDict[(int) TEXT_KEY.MAT_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG);
-
-	    m_TextDict[(int) TEXT_KEY.MAT_COST_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_COST_NAME);
-	    m_TextDict[(int) TEXT_KEY.MAT_OK] = StringTable.GetStringTable(StringTable.TableData.MAT_OK);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_USE);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_WEAPON] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_WEAPON);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_ARMOR] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_ARMOR);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_COLLECT] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_COLLECT);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_ALL] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_ALL);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_AVA_WEAPON] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_AVA_WEAPON);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_AVA_ARMOR] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_AVA_ARMOR);
-	    m_TextDict[(int) TEXT_KEY.MAT_ITEM_NONE] = StringTable.GetStringTable(StringTable.TableData.MAT_ITEM_NONE);
-	    m_TextDict[(int) TEXT_KEY.MAT_SELECT] = StringTable.GetStringTable(StringTable.TableData.MAT_SELECT);
-	    m_TextDict[(int) TEXT_KEY.MAT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_USE);
-	    m_TextDict[(int) TEXT_KEY.MAT_EQUIP_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_EQUIP_MSG);
-	    m_TextDict[(int) TEXT_KEY.MAT_NOT_USE] = StringTable.GetStringTable(StringTable.TableData.MAT_NOT_USE);
-	    m_TextDict[(int) TEXT_KEY.MATD_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
-
-	    m_TextDict[(int) TEXT_KEY.MAT_MAT_MAX] = StringTable.GetStringTable(StringTable.TableData.MAT_MAT_MAX);
-
-	    m_TextDict[(int) TEXT_KEY.MAT_BAR_MSG_1] = StringTable.GetStringTable(StringTable.TableData.MAT_BAR_MSG_1);
-	    m_TextDict[(int) TEXT_KEY.MAT_BAR_MSG_2] = StringTable.GetStringTable(StringTable.TableData.MAT_BAR_MSG_2);
-	    m_TextDict[(int) TEXT_KEY.MAT_EXP_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_EXP_NAME);
-	    m_TextDict[(int) TEXT_KEY.MAT_CAT_NAME] = StringTable.GetStringTable(StringTable.TableData.MAT_CAT_NAME);
-	    m_TextDict[(int) TEXT_KEY.MAT_MSG2] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG2);
-
-        m_TextDict[(int) TEXT_KEY.MAT_BAG] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG);
-        m_TextDict[(int) TEXT_KEY.MAT_BAG_NAME_1] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG_NAME_1);
-	    m_TextDict[(int) TEXT_KEY.MAT_BAG_NAME_2] = StringTable.GetStringTable(StringTable.TableData.MAT_BAG_NAME_2);
-	    m_TextDict[(int) TEXT_KEY.MAT_HAVE_MONEY] = StringTable.GetStringTable(StringTable.TableData.MAT_HAVE_MONEY);
-
-	    m_TextDict[(int) TEXT_KEY.CNT_TITLE] = StringTable.GetStringTable(StringTable.TableData.CNT_TITLE);
-	    m_TextDict[(int) TEXT_KEY.CNT_COUNT] = StringTable.GetStringTable(StringTable.TableData.CNT_COUNT);
-	    m_TextDict[(int) TEXT_KEY.CNT_SELECT] = StringTable.GetStringTable(StringTable.TableData.MAT_SELECT);
-	    m_TextDict[(int) TEXT_KEY.CNT_CANCEL] = StringTable.GetStringTable(StringTable.TableData.CNT_CANCEL);
-	    m_TextDict[(int) TEXT_KEY.CNT_DELETE] = StringTable.GetStringTable(StringTable.TableData.CNT_DELETE);
-
-	    m_TextDict[(int) TEXT_KEY.CONF_TITLE] = StringTable.GetStringTable(StringTable.TableData.CONF_TITLE);
-	    m_TextDict[(int) TEXT_KEY.CONF_UPG_EQ] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_EQ);
-	    m_TextDict[(int) TEXT_KEY.CONF_UPG_ITEM] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_ITEM);
-	    m_TextDict[(int) TEXT_KEY.CONF_UPG_COST] = StringTable.GetStringTable(StringTable.TableData.MAT_COST_NAME);
-	    m_TextDict[(int) TEXT_KEY.CONF_UPG_PROB] = StringTable.GetStringTable(StringTable.TableData.CONF_UPG_PROB);
-	    m_TextDict[(int) TEXT_KEY.CONF_MSG] = StringTable.GetStringTable(StringTable.TableData.MAT_MSG);
-	    m_TextDict[(int) TEXT_KEY.CONF_UPGRADE] = StringTable.GetStringTable(StringTable.TableData.CONF_UPGRADE);
-	    m_TextDict[(int) TEXT_KEY.CONF_CANCEL] = StringTable.GetStringTable(StringTable.TableData.CONF_CANCEL);
-
-	    m_TextDict[(int) TEXT_KEY.SUCCESS_TITLE] = StringTable.GetStringTable(StringTable.TableData.SUCCESS_TITLE);
-	    m_TextDict[(int) TEXT_KEY.SUCCESS_MSG] = StringTable.GetStringTable(StringTable.TableData.SUCCESS_MSG);
-
-	    m_TextDict[(int) TEXT_KEY.FAIL_TITLE] = StringTable.GetStringTable(StringTable.TableData.FAIL_TITLE);
-	    m_TextDict[(int) TEXT_KEY.FAIL_MSG] = StringTable.GetStringTable(StringTable.TableData.FAIL_MSG);
-	    m_TextDict[(int) TEXT_KEY.FAIL_ITEM_NONE] = StringTable.GetStringTable(StringTable.TableData.FAIL_ITEM_NONE);
-	    m_TextDict[(int) TEXT_KEY.FAIL_MONEY_LOW] = StringTable.GetStringTable(StringTable.TableData.FAIL_MONEY_LOW);
-
-        m_TextDict[(int) TEXT_KEY.BS_TITLE] = StringTable.GetStringTable(StringTable.TableData.MAT_LEFT_TITLE);
-        m_TextDict[(int) TEXT_KEY.BS_ITEM_BACK] = StringTable.GetStringTable(StringTable.TableData.BS_ITEM_BACK);
-        m_TextDict[(int) TEXT_KEY.BS_WAREHOUSE] = StringTable.GetStringTable(StringTable.TableData.BS_WAREHOUSE);
-
-        m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_SEX] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_SEX);
-	    m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_LV] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_LV);
-	    m_TextDict[(int) TEXT_KEY.ITD_EQ_CAN_JOB] = StringTable.GetStringTable(StringTable.TableData.ITD_EQ_CAN_JOB);
-	    m_TextDict[(int) TEXT_KEY.ITD_KIND] = StringTable.GetStringTable(StringTable.TableData.ITD_KIND);
-	    m_TextDict[(int) TEXT_KEY.ITD_WEAPON] = StringTable.GetStringTable(StringTable.TableData.ITD_WEAPON);
-	    m_TextDict[(int) TEXT_KEY.ITD_ARMOR] = StringTable.GetStringTable(StringTable.TableData.ITD_ARMOR);
-	    m_TextDict[(int) TEXT_KEY.ITD_HEAD] = StringTable.GetStringTable(StringTable.TableData.ITD_HEAD);
-	    m_TextDict[(int) TEXT_KEY.ITD_TOPS] = StringTable.GetStringTable(StringTable.TableData.ITD_TOPS);
-	    m_TextDict[(int) TEXT_KEY.ITD_BOTTOMS] = StringTable.GetStringTable(StringTable.TableData.ITD_BOTTOMS);
-	    m_TextDict[(int) TEXT_KEY.ITD_ACCESSARY] = StringTable.GetStringTable(StringTable.TableData.ITD_ACCESSARY);
-	    m_TextDict[(int) TEXT_KEY.ITD_USE] = StringTable.GetStringTable(StringTable.TableData.ITD_USE);
-	    m_TextDict[(int) TEXT_KEY.ITD_COLLECT] = StringTable.GetStringTable(StringTable.TableData.ITD_COLLECT);
-        m_TextDict[(int) TEXT_KEY.ITD_QUEST] = StringTable.GetStringTable(StringTable.TableData.ITD_QUEST);
-
-        m_TextDict[(int) TEXT_KEY.ITD_AVATAR_WEAPON] = StringTable.GetStringTable(StringTable.TableData.ITD_AVATAR_WEAPON);
-        m_TextDict[(int) TEXT_KEY.ITD_AVATAR_ARMOR] = StringTable.GetStringTable(StringTable.TableData.ITD_AVATAR_ARMOR);
-
-	    m_TextDict[(int) TEXT_KEY.ITD_MAN] = StringTable.GetStringTable(StringTable.TableData.ITD_MAN);
-	    m_TextDict[(int) TEXT_KEY.ITD_WOMAN] = StringTable.GetStringTable(StringTable.TableData.ITD_WOMAN);
-	    m_TextDict[(int) TEXT_KEY.ITD_MAX_STACK] = StringTable.GetStringTable(StringTable.TableData.ITD_MAX_STACK);
-	    m_TextDict[(int) TEXT_KEY.ITD_WEIGHT] = StringTable.GetStringTable(StringTable.TableData.ITD_WEIGHT);
-	    m_TextDict[(int) TEXT_KEY.ITD_EXP] = StringTable.GetStringTable(StringTable.TableData.ITD_EXP);
-        m_TextDict[(int) TEXT_KEY.ITD_MAX_LV] = StringTable.GetStringTable(StringTable.TableData.ITD_MAX_LV);
-    }
-
-    /// <summary>
-    /// テキスト取得
-    /// </summary>
-    public string GetText(TEXT_KEY key)
-    {
-        return m_TextDict[(int)key];
     }
 
     void SetFocus()
