@@ -70,6 +70,7 @@ public class ClientRecipesData
 			element.upgMaxLv = dis.readInt();
 			element.category_name = dis.readUtf8Len1();
 			element.usable_skill = dis.readInt();
+			element.is_origin_check = dis.readBool();
 		}
 		return true;
 	}

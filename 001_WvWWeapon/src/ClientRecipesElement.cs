@@ -54,4 +54,39 @@ public class ClientRecipesElement
 	public int upgMaxLv;
 	public string category_name;
 	public int usable_skill;
+	/// <summary>Whether the recipe counts when evolution groups are traced back to their first material.</summary>
+	public bool is_origin_check;
+
+	/// <summary>
+	/// Whether one item is needed in more than one material slot (slot 0, the item being made over,
+	/// aside); itemNo gets that item and count the total of its slots' need_count.
+	/// </summary>
+	public bool isMaterialDuplicate(ref int itemNo, ref int count)
+	{
+		for (int i = 1; i < createMaterialInfos.Length; i++)
+		{
+			int no = createMaterialInfos[i].item_no;
+			if (no == 0)
+			{
+				continue;
+			}
+			int total = 0;
+			int slots = 0;
+			for (int j = 1; j < createMaterialInfos.Length; j++)
+			{
+				if (createMaterialInfos[j].item_no == no)
+				{
+					total += createMaterialInfos[j].need_count;
+					slots++;
+				}
+			}
+			if (slots > 1)
+			{
+				itemNo = no;
+				count = total;
+				return true;
+			}
+		}
+		return false;
+	}
 }

@@ -35,9 +35,12 @@ public class ItemTypeEnhanceData
 			ItemTypeEnhanceElement element = elements[i] = new ItemTypeEnhanceElement();
 			element.id = dis.readInt();
 			element.type = dis.readInt();
-			element.cost_item1 = dis.readInt();
-			element.cost_item2 = dis.readInt();
-			element.cost_item3 = dis.readInt();
+			element.cost_item1.id = dis.readInt();
+			element.cost_item1.num = dis.readInt();
+			element.cost_item2.id = dis.readInt();
+			element.cost_item2.num = dis.readInt();
+			element.cost_item3.id = dis.readInt();
+			element.cost_item3.num = dis.readInt();
 		}
 		return true;
 	}

@@ -5,7 +5,7 @@ public class ItemTypeEnhanceElement
 {
 	public int id;
 	public int type;
-	public int cost_item1;
-	public int cost_item2;
-	public int cost_item3;
+	public TypeEnhanceCostItemInfo cost_item1;
+	public TypeEnhanceCostItemInfo cost_item2;
+	public TypeEnhanceCostItemInfo cost_item3;
 }

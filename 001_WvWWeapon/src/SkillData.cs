@@ -64,6 +64,7 @@ public class SkillData
 			element.derivation_skill_id = dis.readInt();
 			element.ignore_user_collision = dis.readBool();
 			element.weapon_type = dis.readInt();
+			element.script = dis.readUtf8Len1();
 		}
 		return true;
 	}

@@ -61,6 +61,8 @@ public class SkillElement
 		return motions.Length > 0 ? motions[0] : null;
 	}
 	public int derivation_skill_id;
+	/// <summary>What the skill does beyond its motion, as a command and its argument (a crafting skill's "create" and recipe number).</summary>
+	public string script;
 
 	/// <summary>
 	/// The rows of the skills for the weapons, each followed by the chain of skills it derives

@@ -111,6 +111,29 @@ public class SkillItemData
 		return elements == null ? null : Array.Find(elements, match);
 	}
 
+	/// <summary>
+	/// The level-1 skill of the line skill_item_no belongs to: a line's levels are numbered on from
+	/// its level-1 skill, so the numbers are walked down to the row of level 1 (null past a gap).
+	/// </summary>
+	public SkillItemElement GetLevelOneSkill(int skill_item_no)
+	{
+		SkillItemElement element = find(skill_item_no);
+		while (element != null && element.skill_level > 1)
+		{
+			element = find(element.skill_item_no - 1);
+		}
+		return element;
+	}
+
+	/// <summary>
+	/// Whether both skills belong to one line (have the same level-1 skill).
+	/// </summary>
+	public bool CompareSkill_Node(int skill_item_no_a, int skill_item_no_b)
+	{
+		SkillItemElement a = GetLevelOneSkill(skill_item_no_a);
+		return a != null && a == GetLevelOneSkill(skill_item_no_b);
+	}
+
 	public void Clear()
 	{
 		elements = null;

@@ -6348,5 +6348,8 @@ public static class StringTable
 		QuestOrderReport,
 		ReinJobModeOnly,
 		EQUIP_BUILD_3,
+		UI_HELP_BOOK_WINDOW_TITLE,
+		UI_HELP_BOOK_WINDOW_CLOSE_BUTTON,
+		UI_HELP_BOOK_WINDOW_EXPLANATION,
 	}
 }

@@ -152,7 +152,7 @@ def system_dat():
 		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal"},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
-	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01"}, {"skill_no": 102, "mot_anim_name": "cast01"}])
+	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},

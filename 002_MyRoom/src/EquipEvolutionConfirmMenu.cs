@@ -441,15 +441,15 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			// The generic error text stays unless the result is one of the three codes below.
 			switch( resPacket.result )
 			{
-			case ServerApiResult.CREATE_COST:
+			case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
 				dialogTitle = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_TITLE );
 				dialogMsg = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_SHORT_MONEY_MESSAGE );
 				break;
-			case ServerApiResult.GEAR_FULL:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
 				dialogTitle = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_TITLE );
 				dialogMsg = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_OVERCAP_EQUIP_MESSAGE );
 				break;
-			case ServerApiResult.ACCESSORY_FULL:
+			case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
 				dialogTitle = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_TITLE );
 				dialogMsg = StringTable.GetStringTable( StringTable.TableData.CMN_WARN_OVERCAP_BAG_MESSAGE );
 				break;

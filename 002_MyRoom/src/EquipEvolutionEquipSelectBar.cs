@@ -32,10 +32,10 @@ public class EquipEvolutionEquipSelectBar : HighlightBarBase
             {
                 m_item_bar.ChangeDark();
             }
-            // Items in a case get their icon path set directly from the item id.
+            // Items in a case get their icon path set directly from the item's row.
             if (m_meta_data.is_InCase)
             {
-                m_item_bar.SetItemIconPath(ItemStringInfo.GetItemIconPath(m_meta_data.item_info.itemId));
+                m_item_bar.SetItemIconPath(GlobalResources.GLOBAL_RESOURCES.itemData.find(m_meta_data.item_info.itemNo).iconPath);
             }
         }
         get

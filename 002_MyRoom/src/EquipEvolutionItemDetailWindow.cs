@@ -72,7 +72,7 @@ public class EquipEvolutionItemDetailWindow : UiPanelControl
                 m_DispItemBar.NameLabel.text = arg1.name;
                 m_DispItemBar.ElementIconPath = arg1.attIconName;
                 m_DispItemBar.CommonParts.SetDescription(arg1);
-            }), false, false, false);
+            }, false, false, false));
         yield break;
     }
 

@@ -96,7 +96,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 	}
 
 	private void LoadRecipeItemData() {
-		m_recipe_elements = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(m_selected_item.item_info.itemNo);
+		m_recipe_elements = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(e => e.createMaterialInfos.Length > 0 && e.createMaterialInfos[0].item_no == m_selected_item.item_info.itemNo).ToArray();
 		ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 		m_item_elements.Clear ();
 		foreach (var recipe_element in m_recipe_elements) {
@@ -112,9 +112,9 @@ public class EquipEvolutionMenu : UiPanelControl {
 				if (!target_item.isWeapon && !target_item.isArmor) {
 					continue;
 				}
-				// Every item sharing the material's item number is gathered as a candidate.
-				// GetItemCount later narrows these by display name.
-				var sameMatWeapons = itemData.findAll (target_item.itemNo, itemData.hasUpperItemsLevel);
+				// Every item sharing the material's name at its item level or above is gathered as
+				// a candidate. GetItemCount later narrows these by display name.
+				var sameMatWeapons = itemData.FindAll (e => e.jpName == target_item.jpName && e.itemLv >= target_item.itemLv);
 				itemList.AddRange (sameMatWeapons);
 			}
 			m_item_elements.Add (itemList.ToArray ());

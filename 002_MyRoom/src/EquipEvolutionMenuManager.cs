@@ -277,7 +277,7 @@ public class EquipEvolutionMenuManager : MonoBehaviour
                 {
                     // Only items that are the key material of some recipe can evolve. Everything
                     // else is skipped.
-                    ClientRecipesElement ele = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.findByMatZero(m_BagList[index][i].itemNo);
+                    ClientRecipesElement ele = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.Find(e => e.createMaterialInfos.Length > 0 && e.createMaterialInfos[0].item_no == m_BagList[index][i].itemNo);
 
                     if (ele == null) continue;
 
@@ -577,7 +577,7 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         // Clears and rebuilds m_SuccessItemDic from all four slots. Counts of the same itemNo are
         // summed, so 2 in the bag and 3 in the garage give 5. Returns true when at least one
         // qualifying item exists.
-        ClientRecipesElement ele = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.findByMatZero(itemNo);
+        ClientRecipesElement ele = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.Find(e => e.createMaterialInfos.Length > 0 && e.createMaterialInfos[0].item_no == itemNo);
 
         GenericDictionaryExtention.Clear<int, int>(m_SuccessItemDic);
 
@@ -684,12 +684,12 @@ public class EquipEvolutionMenuManager : MonoBehaviour
             if (item == null) continue;
 
             // 武器か防具
-            if (item.itemKind == (int)CommonConstants.ItemType.WEAPON)
+            if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
             {
                 return true;
             }
             // 武器か防具
-            if (item.itemKind == (int)CommonConstants.ItemType.CLOTHING)
+            if (item.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
             {
                 return true;
             }

@@ -68,7 +68,7 @@ public class EquipEvolutionResultSuccessMenu : UiPanelControl
 		if (EquipEvolutionMenuManager.Inst.selectItemInCase)
 		{
 			// Overrides the icon path set just above when the selected item came from the case.
-			this.m_EquipEvolDispBar.SetItemIconPath(UserItemSelectMenu.INVENTORY_ICON_PATH);
+			this.m_EquipEvolDispBar.SetItemIconPath(GameConstants.INVENTORY_ICON_PATH);
 		}
 		if (info.attIconName != string.Empty)
 		{

@@ -93,7 +93,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
     public static EquipLvUnlimitItemSelectWindow Create(System.Action dst,GameObject preWindow, InventoryListResponsePacket.Bag selectItem, EquipSetPartsController _ctrl)
     {
         return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,
-                                      UIResourcePath.EQUIP_LV_UNLIMIT_SELECT_PATH).
+                                      GameConstants.EQUIP_LV_UNLIMIT_SELECT_PATH).
                                       GetComponent<EquipLvUnlimitItemSelectWindow>().
                                       Init(dst, preWindow, selectItem,
                                            _ctrl);
@@ -163,7 +163,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
             // Only items whose generalValue1 equals the selected gear's equipLv get a bar. The
             // dictionary is keyed by itemNo, so a second entry with the same itemNo would make Add
             // fail instead of merging counts.
-            ItemBarBase bar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UIResourcePath.ITEM_BAR_MAX_LV_SELECT_PATH, true).GetComponent<ItemBarBase>();
+            ItemBarBase bar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.ITEM_BAR_MAX_LV_SELECT_PATH, true).GetComponent<ItemBarBase>();
 
             //バーを配列に格納しておく
             m_BarList.Add(bar);
@@ -363,16 +363,16 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         ok_win.SetButtonText(StringTable.GetStringTable(StringTable.TableData.WORD_OK));
 
         //拡張装備うまく取れていない
-        if (result == ServerApiResult.EXPANSION_EQUIP_OVER)
+        if (result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM)
         {
-            // EXPANSION_EQUIP_OVER, RETRY and SUCCESS each get their own message. Every other
+            // TOO_LOW_COSTITEM, INVAILD_STATE and OK each get their own message. Every other
             // result, including NONE if the callback never ran, shows the
             // not-enough-expansion-weapon message.
             ok_win.SetText(StringTable.GetStringTable(StringTable.TableData.WORD_NOTICE),
                            StringTable.GetStringTable(StringTable.TableData.MSG_EquipMaxLv_Expansion_Release_GettingError_Expansion));
         }
         //結果コードがリトライの場合
-        else if (result == ServerApiResult.RETRY)
+        else if (result == ServerApiResult.GAMEAPIRESULT_INVAILD_STATE)
         {
             //通信途中での結果コードが変わっている
             ok_win.SetText(StringTable.GetStringTable(StringTable.TableData.WORD_NOTICE),

@@ -129,7 +129,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 		// 必要素材文字列取得
 		string costMatMargeKeyText = string.Empty;
 		string costMatMargeCountText = string.Empty;
-		bool retMat = EquipTypeEnhanceManager.inst.GetCostItemString(typeEnhance, out costMatMargeKeyText, out costMatMargeCountText);
+		bool retMat = EquipTypeEnhanceManager.inst.GetCostItemString(typeEnhance, ref costMatMargeKeyText, ref costMatMargeCountText);
 
 		m_matDispPanel.CountLabel.text = costMatMargeCountText;
 		m_matDispPanel.DescText = costMatMargeKeyText;

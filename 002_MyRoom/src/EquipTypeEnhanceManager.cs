@@ -24,7 +24,7 @@ public class EquipTypeEnhanceManager : MonoBehaviour {
 			Bag = null;
 			WeaponInfo = null;
 			ClothInfo = null;
-			EquipParts = EquipListResponsePacket.EquipParts.MONSTER_WEAPON;
+			EquipParts = EquipListResponsePacket.EquipParts.MAX;
 		}
 		public EquipItemInfo(InventoryListResponsePacket.Bag? Bag, ItemInfoWeaponResponsePacket WeaponInfo, ItemInfoClothingResponsePacket ClothInfo) {
 			this.Bag = Bag;

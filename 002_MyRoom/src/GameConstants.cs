@@ -244,6 +244,12 @@ public static class GameConstants
 	public const string BASE_UI = "BaseUI";
 	public const string MAIN_TOWN_SCNENE_PATH = "MainTown";
 	public const string BG_COLOR_GRAY = "Icon_Com_Gray";
+	/// <summary>ケースの中のアイテムに出すアイコン.</summary>
+	public const string INVENTORY_ICON_PATH = "Icon_Com_Inventory";
+	/// <summary>ヘルプ図鑑の行のプレハブ.</summary>
+	public const string HELP_ITEM_BAR_PATH = "HelpBook/HelpItemBar";
+	public const string EQUIP_LV_UNLIMIT_SELECT_PATH = "EquipLvUnlimit/EquipLvUnlimitItemSelectWindow";
+	public const string ITEM_BAR_MAX_LV_SELECT_PATH = "EquipLvUnlimit/ItemBarMaxLvSelect";
 	/// <summary>Names in the constant table of the premium course bonuses and trade limits.</summary>
 	public const string AUCTION_ADD_NUM_COURSE_300 = "AuctionAddNumCourse300";
 	public const string AUCTION_ADD_NUM_COURSE_500 = "AuctionAddNumCourse500";

@@ -34,7 +34,7 @@ public class HelpBookExec : UiPanelControl
     /// <returns></returns>
     public static HelpBookExec Create(Action<bool> res)
     {
-        var view = CommonApiBase.CreateUi(UiWindowPath.HELP_BOOK_WINDOW_PATH, UiWindowNameEnum.HelpBookExec.GetName()).GetComponent<HelpBookExec>();
+        var view = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UiWindowNameEnum.HelpBookExec.ToString()).GetComponent<HelpBookExec>();
         view.m_Result = res;
         return view;
     }
@@ -44,13 +44,13 @@ public class HelpBookExec : UiPanelControl
         base.Awake();
         m_BarList = new List<HelpItemBar>();
 
-        m_BarPrefab = (GameObject)Resources.Load(UiWindowPath.HELP_ITEM_BAR_PATH);
+        m_BarPrefab = (GameObject)Resources.Load(GameConstants.HELP_ITEM_BAR_PATH);
         m_ReleaseNoList = new List<byte>();
 
         // 文言の設定
-        m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)StringConstId.UI_HELP_BOOK_WINDOW_TITLE_ID);
-        m_CloseButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)StringConstId.UI_HELP_BOOK_WINDOW_CLOSE_BUTTON_ID);
-        m_ExplanationLabel.text = StringTable.GetStringTable((StringTable.TableData)StringConstId.UI_HELP_BOOK_WINDOW_EXPLANATION_ID);
+        m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_HELP_BOOK_WINDOW_TITLE);
+        m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_HELP_BOOK_WINDOW_CLOSE_BUTTON);
+        m_ExplanationLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_HELP_BOOK_WINDOW_EXPLANATION);
 
         CreateBar();
 
@@ -128,7 +128,7 @@ public class HelpBookExec : UiPanelControl
         foreach (var kvp in sortDict)
         {
             //解放フラグがNONE以外ものを使用する
-            if(kvp.Value == HelpBookManager.ReleaseState.NONE)
+            if(kvp.Value == HelpBookManager.ReleaseState.NON)
             {
                 continue;
             }

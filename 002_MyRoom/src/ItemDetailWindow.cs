@@ -422,7 +422,7 @@ public class ItemDetailWindow : UiPanelControl
 					//ショートカットボタンの初期化
 					m_ShortcutButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID_ITEM_SHORTCUT_REGIST);
 					// A locked item cannot be put on a shortcut even if the item allows it.
-					if (itemElement.isShortCut && !bagInfo.locked)
+					if (itemElement.isShortCut > 0 && !bagInfo.locked)
 					{
 						m_ShortcutButtonLabel.color = Color.white;
 						m_ShortCutButtonBack.color = Color.white;
@@ -585,7 +585,7 @@ public class ItemDetailWindow : UiPanelControl
 		this.gameObject.SetActive(false);
 
 		// Only the last decimal digit of the element type is kept, so 23 maps to 3.
-		var elementType = (ElementType)(itemElement.itemElement % 10);
+		var elementType = (ElementType)((int)ItemData.GetElementType(itemElement) % 10);
 		var isStrengthening2 = itemElement.isElementStrengthening2;
 		// The result arrays are filled through the callback; the code reads them right after the
 		// call, so the callback is expected to run before it returns. If it never runs, the arrays

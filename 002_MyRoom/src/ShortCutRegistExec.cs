@@ -602,7 +602,8 @@ public class ShortCutRegistExec : UiPanelControl
 	// ShortcutPressExec
 	void ShortcutPressExec(TouchButtonManager.ButtonType type)
 	{
-		if(type != TouchButtonManager.ButtonType.BUTTON_NON)
+		// ShortCutChange (0) is the one button without a slot.
+		if(type != TouchButtonManager.ButtonType.ShortCutChange)
 		{
 			int i = (int)type - 1;
 			SelectExec(barList[i]);
@@ -781,7 +782,7 @@ public class ShortCutRegistExec : UiPanelControl
 		this.m_FocusCom.ResetItemLinkElem();
 		// These links tie the first and last bar to the cancel and page buttons, so focus can
 		// leave and re-enter the bar list.
-		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(first_bar, this.CancelButtonLabel.transform.parent.gameObject));
+		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(first_bar, this.CancelButtonLabel.transform.parent.gameObject, null));
 		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(last_bar, null, this.m_LeftPageObj));
 		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.m_LeftPageObj, last_bar, this.CancelButtonLabel.transform.parent.gameObject, this.m_RightPageObj));
 		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.m_RightPageObj, last_bar, this.CancelButtonLabel.transform.parent.gameObject, null, this.m_LeftPageObj));

@@ -135,7 +135,7 @@ public class SkillBranchWindow : UiPanelControl
 		char tag = 'A';
 		int cnt = 0;
 		string result = StringTable.GetStringTable(StringTable.TableData.SKILL_BRANCH_TYPE) + "\n";
-		if (string.IsNullOrEmpty(ele.branchType) == false)
+		if (ele.branchType != 0)
 		{
 			result += ele.branchType;
 		}

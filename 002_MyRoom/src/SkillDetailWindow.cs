@@ -898,7 +898,7 @@ public class SkillDetailWindow : UiPanelControl {
     }
 
     private void InitSkillBoostInfo() {
-        skillBoostTableNum = GlobalResources.GLOBAL_RESOURCES.skillBoostTableData.GetSkillBoostTableNum();
+        skillBoostTableNum = GlobalResources.GLOBAL_RESOURCES.skillBoostTableData.element_count;
         skillBoostSettingSlider.numberOfSteps = (skillBoostTableNum);
         skillBoostSettingID = CommonApi.LoadSkillBoostSetting();
         // The saved setting is clamped into 1..skillBoostTableNum. This lets a stale or missing

@@ -133,7 +133,7 @@ public class SkillItemBar : MonoBehaviour
 			bool isBoost = PlayerController.inst.isSkillBoost;
 
 			//基礎スキルのスキル演出表示判定
-			if (m_Element.trigger == (int)PlayerSkillController.SKILL_TRIGGER.TimeUpBoost && isBoost)
+			if (m_Element.trigger == (int)SkillItemElement.SkillTrigger.BOOST && isBoost)
 			{
 				// The remaining boost time is read once, when the label is set; Update then counts
 				// it down frame by frame.

@@ -253,7 +253,7 @@ public class SkillMenuWindow : UiPanelControl
 
 		SkillTreeNodeList skillTreeNodeList = GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList;
 
-		List< SkillItemElement > skillItemDataDefSkill = m_SkillItemData.FindDefaultSkill();
+		List< SkillItemElement > skillItemDataDefSkill = new List< SkillItemElement >( System.Array.FindAll( m_SkillItemData.elements, e => e.IsDefaultSKill ) );
 		skillItemDataDefSkill.Sort((a, b) => a.skill_item_no - b.skill_item_no);
 		int barIndex = 0;
 

@@ -87,7 +87,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
     private ItemElement[] productItems = null;
     private ItemElement selectEle = null;
 
-    protected ItemBarCommonParts CommonParts = null;
+    protected ItemBarCommonParts CommonParts;
 
     private Action<GameConstants.WindowResult> result;
     private UIFocusableComponent m_FocusCom = null; // フォーカス
@@ -207,7 +207,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
             ItemDetailLabel.text = itemText + "";
         }
         ItemInfo infoIcon = new ItemInfo(0, ele.itemNo, 1);
-        ItemDetailLabel.text += "" + ItemBagUIManager.ItemStatusText(ele, infoIcon, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData());
+        ItemDetailLabel.text += "" + ItemBagUIManager.ItemStatusText(ele, infoIcon, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData(), null);
         RightTitleLabel.text = ele.jpName;
 
         Vector2 a = ItemDetailLabel.relativeSize;

@@ -113,11 +113,11 @@ public class SkillWindowManager : MonoBehaviour
         // again.
         m_RefreshSkillIndex = -1;
         m_LearnSkills.Clear();
-        object request = CommonApi.LerningSkillLoadListStart((skillitem_noS, slot_skillitem_noS, reincarnation_bonus_skillitem_noS) => {
+        object request = CommonApi.LerningSkillLoadListStart((LerningSkillLoadResponsePacket.LerningSkillInfo[] skillitem_noS, int[] slot_skillitem_noS, int[] reincarnation_bonus_skillitem_noS) => {
             m_LearnSkills.AddRange (skillitem_noS);
             m_LearnSkillsFromSlot = slot_skillitem_noS;
             m_LearnSkillsFromReinBonus = reincarnation_bonus_skillitem_noS;
-        }, isAddDefaultLearnSkill:true, isOpenWindow: true);
+        }, true, true);
         // Yielding on the request lets a caller coroutine wait until the load callback has filled
         // the list.
         yield return request;
@@ -201,10 +201,10 @@ public class SkillWindowManager : MonoBehaviour
 
         // 指定したスキルを取得
         SkillItemElement skillItem = skillItemData.find(in_skillItemNo);
-        // Passive, triggered and potion skills count as learned without checking the list.
-        if(skillItem.trigger == (long)SkillConstants.SkillButtonTrigger.Passive ||
-            skillItem.trigger == (long)SkillConstants.SkillButtonTrigger.Triggered||
-            skillItem.trigger == (long)SkillConstants.SkillButtonTrigger.Potion)
+        // Passive skills (status, damage, counter and user) count as learned without checking the
+        // list.
+        if(skillItem.trigger >= (int)SkillItemElement.SkillTrigger.PASSIVE_STATUS &&
+            skillItem.trigger <= (int)SkillItemElement.SkillTrigger.PASSIVE_USER)
         {
             return true;
         }
@@ -363,7 +363,7 @@ public class SkillWindowManager : MonoBehaviour
         int skillItemNoTemp = baseSkillEle.skill_item_no;
         skillItemNodeList.Add(GlobalResources.GLOBAL_RESOURCES.skillItemData.find(skillItemNoTemp));
 
-        GenericDictionaryExtention.MyCollection<SkillItemElement> skillItemElements = GlobalResources.GLOBAL_RESOURCES.skillItemData.values;
+        SkillItemElement[] skillItemElements = GlobalResources.GLOBAL_RESOURCES.skillItemData.elements;
         foreach (var skillItemEle in skillItemElements)
         {
             // このスキルの派生スキルを探す

@@ -23,6 +23,22 @@ public class StatusUpWindow : StatusUpWindowBase
     private GameObject m_descObj;
     #endregion
 
+    // 子オブジェクトの名前
+    private static class ObjectName
+    {
+        public const string STATUS_PT = "StatusPt";
+    }
+
+    // 押されたボタンの名前と、チュートリアルの誘導の PlayerPrefs のキー(後ろにプレイヤー番号)
+    private static class ControlKeys
+    {
+        public const string OK_BUTTON = "OKButton";
+        public const string DESC_ICON = "DescIcon";
+        public const string CLOSE_BUTTON = "CloseButton";
+        public const string PLAYER_PREFS_STATUSS_TUT = "StatusUpTutorial_";
+        public const string PLAYER_PREFS_STATUSS_OLD_TUT = "StatusUpTutorialOld_";
+    }
+
     // テキスト辞書のキー
     private const int TEXT_STATUS_PT = 0;
     private const int TEXT_TITLE = 1;

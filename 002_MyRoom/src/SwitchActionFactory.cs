@@ -8,7 +8,7 @@ public class SwitchActionFactory
 	public static void AddAction(System.Action<ISwitchAction> dst, int id)
 	{
 		// 元となるデータ
-		SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.Find(id);
+		SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.find(id);
 		// 無かったら何もしない
 		if (element == null)
 			return;

@@ -44,7 +44,7 @@ public class SwitchConditionManager
 			// re-armed area is testable on the same pass.
 			foreach (int id in m_area_create_tasks)
 			{
-				SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.Find(id);
+				SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.find(id);
 				AddArea(element);
 			}
 			m_area_create_tasks.Clear();
@@ -106,7 +106,7 @@ public class SwitchConditionManager
 	//ギミック側はスイッチ解除後にこれを呼びたくなる
 	public void ActionFinishCallback(int id)
 	{
-		SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.Find(id);
+		SwitchActionElement element = GlobalResources.GLOBAL_RESOURCES.switchActionData.find(id);
 
 		//スイッチ
 		if (element != null)

@@ -179,7 +179,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Player data is refreshed from the server before the market list is read from the
 		// manager.
-		yield return StartCoroutine(NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj => PlayerController.inst.playerStatus.UpdateStatus(obj), new ChrStatRequestPacket()));
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj => PlayerController.inst.playerStatus.UpdateStatus(obj), new ChrStatRequestPacket());
 
 		selectList = manager.GetSyvoDexData();
 		barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
@@ -386,7 +386,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 		rightTtitleLabel.text = _itemElement.jpName;
 		itemDescPanel.DescText = _itemElement.jpDescription +
 								 StringTable.GetStringTable(StringTable.TableData.STR_COMMON_NEWLINE) +
-								 ItemBagUIManager.ItemStatusText(_itemElement);
+								 ItemBagUIManager.ItemStatusText(_itemElement, null, null, null, null);
 
 		manager.IsWait = false;
 	}

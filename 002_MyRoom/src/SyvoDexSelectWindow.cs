@@ -26,7 +26,7 @@ public class SyvoDexSelectWindow : UiPanelControl
 
 	public static SyvoDexSelectWindow Create()
 	{
-		SyvoDexSelectWindow com = CommonApiBase.CreateUi(Label.LABEL_CTRL_INFOMATION, Label.FILE_CTRL_INFORMATION).GetComponent<SyvoDexSelectWindow>();
+		SyvoDexSelectWindow com = CommonApiBase.CreateUi("Windows_SyvoDex", "SyvoDexSelectWindow").GetComponent<SyvoDexSelectWindow>();
 		com.manager = SyvoDexUIManager.inst;
 		CommonApiBase.AddDeleteUIObject(com.gameObject);
 		return com;

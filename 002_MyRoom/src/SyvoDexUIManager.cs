@@ -176,17 +176,17 @@ public class SyvoDexUIManager : MonoBehaviour
 
 		if(isBag)
 		{
-			yield return StartCoroutine(CommonApi.GetInventoryItemListStart(res =>
+			yield return CommonApi.GetInventoryItemListStart(res =>
 				{
 					bags = res.inBag;
-				}));
+				});
 		}
 		else
 		{
-			yield return StartCoroutine(CommonApi.ListupSyvoDexItemGarageStart(res =>
+			yield return CommonApi.ListupSyvoDexItemGarageStart(res =>
 				{
 					bags = res.dataS;
-				}));
+				});
 		}
 
 		for(var i = 0; i < bags.Length; i++)
@@ -217,8 +217,7 @@ public class SyvoDexUIManager : MonoBehaviour
 	public IEnumerator RetrieveInit()
 	{
 		List<SyvoDexData> bags = new List<SyvoDexData>();
-		yield return StartCoroutine(
-			NetManager.inst.ExchangePacket<SyvodexItemListResponsePacket>(res =>
+		yield return NetManager.inst.ExchangePacket<SyvodexItemListResponsePacket>(res =>
 				{
 					if(res.result == ServerApiResult.GAMEAPIRESULT_OK)
 					{
@@ -232,8 +231,7 @@ public class SyvoDexUIManager : MonoBehaviour
 						}
 					}
 				}
-				, new SyvodexItemListRequestPacket ()) 
-		);
+				, new SyvodexItemListRequestPacket ());
 
 		// The lists are cleared only after the exchange finishes, so during the wait they still
 		// hold the previous contents.
@@ -315,19 +313,19 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_2); 
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_START_BUSY:
+			case ServerApiResult.GAMEAPIRESULT_BAD_TIMING:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_4); 
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_UNUSABLE_ARTICLE: 
+			case ServerApiResult.GAMEAPIRESULT_SYVODEX_DEPOSIT_NG_ITEM: 
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_5); 
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_NEW_ITEM_NOT_FOUND: 
+			case ServerApiResult.GAMEAPIRESULT_NO_SUCH_ITEMSTACK: 
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_7); 
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_RARITY_ERROR:
+			case ServerApiResult.GAMEAPIRESULT_INVALID_TYPE:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_DEPOSIT_T_8); 
 				break;
 
@@ -382,7 +380,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_2);
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_START_BUSY:
+			case ServerApiResult.GAMEAPIRESULT_BAD_TIMING:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_4);
 				break;
 
@@ -390,7 +388,7 @@ public class SyvoDexUIManager : MonoBehaviour
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_5);
 				break;
 
-			case ServerApiResult.FAIL_SYVODEX_SERIAL_ERROR:
+			case ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER:
 				text = StringTable.GetStringTable(StringTable.TableData.ITEM_SYVODEX_RETRIEVE_7);
 				break;
 

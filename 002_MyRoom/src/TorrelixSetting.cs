@@ -65,6 +65,7 @@ public partial class TorrelixSetting
 		public int ACShopGachaIdEquipUpgrade;
 		public int ACShopGachaIdEquipEvolution;
 		public int ACShopGachaIdEquipElement;
+		public int ACShopGachaIdEquipLvUnlimit;
 		public LinkIconData[] OtherLinkIconList;
 		public ImageUrlData[] GameLogoSceneBackImageList;
 	}

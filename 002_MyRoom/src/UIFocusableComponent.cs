@@ -180,6 +180,12 @@ public class UIFocusableComponent : MonoBehaviour
 		elem.Set(dir, to);
 	}
 
+	/// <summary>target から左右上下へ移る先をまとめて書き換える (null の方向は既定の移動).</summary>
+	public void UpdateItemLinkElem(GameObject target, GameObject left, GameObject right, GameObject up, GameObject down)
+	{
+		AddItemLinkElem(new UIFocusableItemLinkElem(target, up, down, right, left));
+	}
+
 	/// <summary>破棄されたオブジェクトの指定を取り除く.</summary>
 	public void RemoveOwnerNullLinkElement()
 	{
