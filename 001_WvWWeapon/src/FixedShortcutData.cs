@@ -36,8 +36,30 @@ public class FixedShortcutData
 			element.id = dis.readInt();
 			element.index = dis.readInt();
 			element.kind = dis.readInt();
+			element.fixed_shortcut_no = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Every slot of the table.
+	/// </summary>
+	public FixedShortcutElement[] GetElements()
+	{
+		return elements;
+	}
+
+	/// <summary>
+	/// The slots of fixed shortcut set fixedShortcutNo; null when the set has none.
+	/// </summary>
+	public FixedShortcutElement[] GetElements(int fixedShortcutNo)
+	{
+		if (elements == null)
+		{
+			return null;
+		}
+		FixedShortcutElement[] found = Array.FindAll(elements, element => element.fixed_shortcut_no == fixedShortcutNo);
+		return found.Length > 0 ? found : null;
 	}
 
 	public void Dispose()

@@ -6,4 +6,6 @@ public class FixedShortcutElement
 	public int id;
 	public int index;
 	public int kind;
+	/// <summary>The field's fixed shortcut set (FieldElement.fixedShortcutNo) the slot belongs to.</summary>
+	public int fixed_shortcut_no;
 }

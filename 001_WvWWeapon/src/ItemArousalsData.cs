@@ -34,8 +34,19 @@ public class ItemArousalsData
 			dis.seekElementAt(i);
 			ItemArousalsElement element = elements[i] = new ItemArousalsElement();
 			element.id = dis.readInt();
+			element.item_no = dis.readInt();
+			element.rank = dis.readInt();
+			element.type = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The row of arousal item itemNo, or null.
+	/// </summary>
+	public ItemArousalsElement FindFromItem(int itemNo)
+	{
+		return elements == null ? null : System.Array.Find(elements, element => element.item_no == itemNo);
 	}
 
 	public void Clear()

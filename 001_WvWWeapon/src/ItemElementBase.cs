@@ -72,6 +72,9 @@ public class ItemElementBase
 		WAND,
 		/// <summary>Collect items that lift an equipment's level limit.</summary>
 		LVUP_RESTRICTION_OFF,
+		/// <summary>Collect items that raise an equipment's arousal (stones) and special arousal items.</summary>
+		AROUSAL,
+		SPECIAL,
 		ALL = 99,
 	}
 

@@ -36,6 +36,7 @@ public class ItemExchangeCategoryData
 			element.id = dis.readInt();
 			element.ui_title_name = dis.readUtf8Len1();
 			element.category_name = dis.readUtf8Len1();
+			element.shop_no = dis.readInt();
 		}
 		return true;
 	}

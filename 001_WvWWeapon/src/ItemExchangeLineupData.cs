@@ -37,6 +37,7 @@ public class ItemExchangeLineupData
 			element.cost_item_count = dis.readInt();
 			element.id = dis.readInt();
 			element.cost_item_id = dis.readInt();
+			element.category_id = dis.readInt();
 		}
 		return true;
 	}

@@ -7,4 +7,6 @@ public class ItemExchangeLineupElement
 	public int cost_item_count;
 	public int id;
 	public int cost_item_id;
+	/// <summary>The ItemExchangeCategoryData row the item is listed under.</summary>
+	public int category_id;
 }

@@ -58,7 +58,7 @@ public class SkillItemData
 			element.skillItem = dis.readInt();
 			element.clear_quest_no = dis.readInt();
 			element.IsActiveSkill = dis.readBool();
-			element.isMasterRegist = dis.readBool();
+			element.isMasterRegist = dis.readByte();
 			element.branchType = dis.readInt();
 			element.usedWeapons = new int[dis.readByte()];
 			for (int j = 0; j < element.usedWeapons.Length; j++)

@@ -58,7 +58,8 @@ public class SkillItemElement
 	public int skillItem;
 	public int clear_quest_no;
 	public bool IsActiveSkill;
-	public bool isMasterRegist;
+	/// <summary>How the skill is registered for a master job (2: kept when the job is stored).</summary>
+	public byte isMasterRegist;
 	public int branchType;
 	public int[] usedWeapons = new int[0];
 	public int[] usedDualType = new int[0];

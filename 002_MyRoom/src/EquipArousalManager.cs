@@ -531,7 +531,7 @@ public class EquipArousalManager : MonoBehaviour
     {
         //レベル解放できない場合は弾く
         int itemLv = 0;
-        if (itemEle.itemKind == (int)AppConstItem.ENUM_ITEM_KIND.WEAPON)
+        if (itemEle.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
         {
             yield return CommonUtil.GetWeaponUniqueInfo(item, (arg1) =>
             {
@@ -602,7 +602,7 @@ public class EquipArousalManager : MonoBehaviour
         {
             return false;
         }
-        if (itemEle.itemsubKind != (int)AppConstItem.ENUM_ITEM_CARD_SUB_KIND.AROUSAL)
+        if (itemEle.itemsubKind != (int)ItemElementBase.NewItemSubKind.AROUSAL)
         {
             return false;
         }
@@ -747,7 +747,7 @@ public class EquipArousalManager : MonoBehaviour
         {
             return false;
         }
-        if (itemEle.itemsubKind != (int)AppConstItem.ENUM_ITEM_CARD_SUB_KIND.SPECIAL)
+        if (itemEle.itemsubKind != (int)ItemElementBase.NewItemSubKind.SPECIAL)
         {
             return false;
         }
@@ -782,12 +782,12 @@ public class EquipArousalManager : MonoBehaviour
 
         ItemElement itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
 
-        if (itemEle.itemKind == (int)AppConstItem.ENUM_ITEM_KIND.WEAPON)
+        if (itemEle.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
         {
             wep = CommonUtil.GetDisguiseWeaponUniquePacket(item.Value);
             cloth = null;
         }
-        else if (itemEle.itemKind == (int)AppConstItem.ENUM_ITEM_KIND.CLOTHING)
+        else if (itemEle.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
         {
             wep = null;
             cloth = CommonUtil.GetDisguiseClothUniquePacket(item.Value);

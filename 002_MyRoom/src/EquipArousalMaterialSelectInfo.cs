@@ -384,7 +384,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
             // Every item passed in orb mode needs arousal data and a status-up definition to be
             // found.
             var arousalElem = GlobalResources.GLOBAL_RESOURCES.itemArousalData.FindFromItem(iItem.itemNo);
-            var statusUp = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.Find(arousalElem.type);
+            var statusUp = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.findById(arousalElem.type);
 
             if (statusUp.Str > 0)
                 m_DispStateItems[(int)StatusUpDefsElement.StatusUpType.Str].Add(iItem);

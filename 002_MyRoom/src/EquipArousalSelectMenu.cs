@@ -54,7 +54,7 @@ public class EquipArousalSelectMenu : UiPanelControl
 
     public static EquipArousalSelectMenu Create()
     {
-        GameObject item = CommonApiBase.CreateUi(ResourcePath.UI_EquipArousalSelectMenu, CanvasUtility.GetRegisteredCanvas());
+        GameObject item = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EquipArousalSelectMenu");
         m_Instance = item.GetComponent<EquipArousalSelectMenu>();
 
         return m_Instance;

@@ -28,7 +28,7 @@ namespace ItemExchange
 		/// </summary>
 		public void Initialize(int shop_no)
 		{
-			ItemExchangeCategoryElement[] array = GlobalResources.GLOBAL_RESOURCES.itemExchangeCategoryData.FindAll(shop_no);
+			ItemExchangeCategoryElement[] array = GlobalResources.GLOBAL_RESOURCES.itemExchangeCategoryData.FindAll(e => e.shop_no == shop_no).ToArray();
 			int num = array.Length;
 			this.m_categories = new CategoryBar.BarMetaData[num];
 			if (0 < num)

@@ -29,7 +29,7 @@ namespace ItemExchange
 				}
 			}
 			ItemElement itemElement = null;
-			ItemExchangeLineupElement itemExchangeLineupElement = GlobalResources.GLOBAL_RESOURCES.itemExchangeLineupData.Find(exchangeItemID);
+			ItemExchangeLineupElement itemExchangeLineupElement = GlobalResources.GLOBAL_RESOURCES.itemExchangeLineupData.Find(e => e.id == exchangeItemID);
 			if (itemExchangeLineupElement != null)
 			{
 				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemExchangeLineupElement.item_id);
@@ -46,23 +46,23 @@ namespace ItemExchange
 						text = string.Format(StringTable.GetStringTable(StringTable.TableData.ItemExchange_PartialResult), exchangeCount, exchangedCount, itemElement.jpName);
 					}
 					string reason = StringTable.GetStringTable(StringTable.TableData.ItemExchange_Error);
-					// OutOfRange gets a type-specific reason; ordinary items also map LimitOver,
+					// TOO_MANY_AMOUNT gets a type-specific reason; ordinary items also map INVENTRY_WEIGHT_OVER,
 					// and other results keep the generic error text.
 					if (itemElement.isPet)
 					{
-						if (result == ServerApiResult.OutOfRange)
+						if (result == ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT)
 						{
 							reason = StringTable.GetStringTable(StringTable.TableData.ItemExchange_PetError);
 						}
 					}
 					else if (itemElement.isFurniture)
 					{
-						if (result == ServerApiResult.OutOfRange)
+						if (result == ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT)
 						{
 							reason = StringTable.GetStringTable(StringTable.TableData.ItemExchange_FurnitureError);
 						}
 					}
-					else if (result == ServerApiResult.OutOfRange || result == ServerApiResult.LimitOver)
+					else if (result == ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER)
 					{
 						reason = StringTable.GetStringTable(StringTable.TableData.ItemExchange_ItemError);
 					}

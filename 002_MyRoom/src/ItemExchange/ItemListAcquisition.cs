@@ -43,7 +43,7 @@ namespace ItemExchange
 		{
 			// Rebuilds the lineup for category_id from the cached stacks; no server call. An item
 			// id missing from the stacks shows a count of zero.
-			ItemExchangeLineupElement[] ee = GlobalResources.GLOBAL_RESOURCES.itemExchangeLineupData.FindAll( category_id );
+			ItemExchangeLineupElement[] ee = GlobalResources.GLOBAL_RESOURCES.itemExchangeLineupData.FindAll( e => e.category_id == category_id ).ToArray();
 
 			int n = ee.Length;
 
