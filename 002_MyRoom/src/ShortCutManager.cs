@@ -319,7 +319,7 @@ public partial class ShortCutManager : MonoBehaviour {
 
 	void Update () 
 	{
-		// Setup is put off until the scene reports its init has ended. SequentialAwake creates
+		// Setup is put off until the game reports its init has finished. SequentialAwake creates
 		// ItemUseArray and CoolingSkills, so nothing below may touch them until b_init is true.
 		if (!b_init) {
 			if (!GameSystemBase.isInitFinished) {
@@ -327,8 +327,8 @@ public partial class ShortCutManager : MonoBehaviour {
 			}
 			SequentialAwake();
 			b_init = true;
-			// InitializeShortcut runs only once. b_init is set before this call, so it is not
-			// repeated.
+			// The shortcuts are checked against the learned skills and the bag only once. b_init is
+			// set before this call, so it is not repeated.
 			StartCoroutine(GetInitializeData(false, null, null, 0f));
 		}
 		
