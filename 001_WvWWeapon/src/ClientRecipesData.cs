@@ -74,6 +74,7 @@ public class ClientRecipesData
 			// limit on that side).
 			DateTime.TryParse(dis.readUtf8Len1(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.startDateTime);
 			DateTime.TryParse(dis.readUtf8Len1(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.endDateTime);
+			element.is_origin_check = dis.readBool();
 		}
 		npc_category_name_list = CategoryNames(false);
 		skill_category_name_list = CategoryNames(true);

@@ -68,6 +68,7 @@ public class SkillData
 			element.auto_skill_range = dis.readByte();
 			element.min_range = dis.readFloat();
 			element.max_range = dis.readFloat();
+			element.script = dis.readUtf8Len1();
 		}
 		return true;
 	}

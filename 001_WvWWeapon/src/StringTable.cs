@@ -94,6 +94,15 @@ public static class StringTable
 		return StringTableGetValue(id.ToString());
 	}
 
+	/// <summary>
+	/// The text of row id of a wording sheet (UiParts, ScreenText, Battle ...); its key is the
+	/// sheet name followed by the row number, e.g. "UiParts148".
+	/// </summary>
+	public static string GetStringTable(TableData sheet, int id)
+	{
+		return StringTableGetValue(sheet.ToString() + id.ToString());
+	}
+
 	public static string Get(TableData key)
 	{
 		return GetStringTable(key);
@@ -6376,5 +6385,9 @@ public static class StringTable
 		TXT_MATERIAL_ITEM_NUM,
 		BTLROYAL_TEAM_NUMBER,
 		THIRDJOB_NEED_MASTER_JOB,
+		EQUIP_BUILD_3,
+		UI_HELP_BOOK_WINDOW_TITLE,
+		UI_HELP_BOOK_WINDOW_CLOSE_BUTTON,
+		UI_HELP_BOOK_WINDOW_EXPLANATION,
 	}
 }
