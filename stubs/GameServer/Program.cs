@@ -1,5 +1,5 @@
 // Stand-in for the game server: starts Server on the loopback address and runs until stdin closes.
-// Usage: GameServer [--port N] [--http-port N] [--www DIR]
+// Usage: GameServer [--port N] [--http-port N] [--www DIR[:DIR...]]
 // (or GAMESERVER_PORT, GAMESERVER_HTTP_PORT, GAMESERVER_WWW).
 using System;
 

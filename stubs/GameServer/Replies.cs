@@ -1,7 +1,11 @@
-// Stand-in for the game server: the reply body for each request type. No game rules: every reply
-// reports success and carries empty lists, in the layout that the client's ReadResponse reads.
+// Stand-in for the game server: the reply to each request, in the layout that the client's
+// ReadResponse reads. No game rules: a reply reports success and carries empty lists; the
+// character list holds the characters made on the account, a command is answered under its own
+// name, and field entry puts the character on the account's field on channel 1.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -24,7 +28,7 @@ namespace GameServer
 		private static readonly Dictionary<PacketType, Type> responseTypes = ResponseTypes();
 
 		// The reply class of each request kind, found by name beside the request class
-		// (FooRequest or FooRequestPacket answered by FooResponse or FooResponsePacket).
+		// (FooRequest or FooRequestPacket answered by FooResponse, FooResponsePacket or FooRespons).
 		private static Dictionary<PacketType, Type> ResponseTypes()
 		{
 			var result = new Dictionary<PacketType, Type>();
@@ -60,7 +64,7 @@ namespace GameServer
 						continue;
 					}
 					string stem = name.Substring(0, name.Length - suffix.Length);
-					foreach (string reply in new[] { "ResponsePacket", "Response" })
+					foreach (string reply in new[] { "ResponsePacket", "Response", "Respons" })
 					{
 						Type found;
 						if (!result.ContainsKey(kind) && responses.TryGetValue(stem + reply, out found))
@@ -73,6 +77,10 @@ namespace GameServer
 			return result;
 		}
 
+		private static readonly ConcurrentDictionary<PacketType, Action<BinaryOutputStream>> resultFirst = new ConcurrentDictionary<PacketType, Action<BinaryOutputStream>>();
+
+		// Zeros with GAMEAPIRESULT_OK where the reply's own ReadResponse reads its result: first
+		// tried as an int at the front, then as a byte. Zeros alone when neither reads as success.
 		private static Action<BinaryOutputStream> ResultFirst(PacketType type)
 		{
 			Type reply;
@@ -80,63 +88,241 @@ namespace GameServer
 			{
 				return Default;
 			}
-			byte[] body = new byte[4 + defaultPadding];
-			body[3] = (byte)ServerApiResult.GAMEAPIRESULT_OK;
+			foreach (int at in new[] { 3, 0 })
+			{
+				byte[] body = new byte[4 + defaultPadding];
+				body[at] = (byte)ServerApiResult.GAMEAPIRESULT_OK;
+				if (ReadsSuccess(reply, body))
+				{
+					return (output) =>
+					{
+						foreach (byte b in body)
+						{
+							output.WriteByte(b);
+						}
+					};
+				}
+			}
+			return Default;
+		}
+
+		private static bool ReadsSuccess(Type reply, byte[] body)
+		{
 			try
 			{
 				var packet = (ResponsePacket)Activator.CreateInstance(reply);
 				packet.ReadResponse(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)));
 				FieldInfo result = reply.GetField("result");
-				if (result == null || Convert.ToInt32(result.GetValue(packet)) != (int)ServerApiResult.GAMEAPIRESULT_OK)
-				{
-					return Default;
-				}
+				return result != null && Convert.ToInt32(result.GetValue(packet)) == (int)ServerApiResult.GAMEAPIRESULT_OK;
 			}
 			catch (Exception)
 			{
-				return Default;
+				return false;
 			}
+		}
+
+		// AuthResponse: result (one byte), GM flag, ban level, ban level no, ban start (Unix ms,
+		// 0 for none), ban hours, trade ban hours, inspection, account move ban, terms agree
+		// time (empty: not agreed yet), account creation time.
+		private static void Auth(BinaryOutputStream output)
+		{
+			output.WriteByte((byte)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteBool(false);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteLongLong(0);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteBool(false);
+			output.WriteBool(false);
+			output.WriteStdString(string.Empty, false);
+			output.WriteStdString(string.Empty, false);
+		}
+
+		// ChrAddRequestPacket: name, gender, hair style, hair colour, skin colour, job, face, item
+		// set. ChrAddResponsePacket: result (SUCCESS, or FAILED when every slot is taken), number.
+		private static Action<BinaryOutputStream> CharacterAdd(BinaryInputStream request, Account account)
+		{
+			var character = new Account.Character();
+			character.name = request.ReadStdString(false);
+			character.gender = request.ReadByte();
+			character.hairStyle = request.ReadByte();
+			character.hairColor = request.ReadByte();
+			character.skinColor = request.ReadByte();
+			character.jobNo = request.ReadByte();
+			character.faceNo = request.ReadByte();
+			Account.Character added = account.Add(character);
 			return (output) =>
 			{
-				foreach (byte b in body)
+				output.WriteByte((byte)(added != null ? ChrAddResponsePacket.ChrAddResult.SUCCESS : ChrAddResponsePacket.ChrAddResult.FAILED));
+				output.WriteInt(added != null ? added.no : 0);
+			};
+		}
+
+		// ChrListResponsePacket: slots, count, each character (number, name, gender, hair style,
+		// hair colour, skin colour, job, country, level), the last one logged in, then each
+		// character's field.
+		private static Action<BinaryOutputStream> CharacterList(Account.Character[] characters, Account account)
+		{
+			return (output) =>
+			{
+				output.WriteByte(Account.CharacterSlots);
+				output.WriteByte(characters.Length);
+				foreach (var character in characters)
 				{
-					output.WriteByte(b);
+					output.WriteInt(character.no);
+					output.WriteStdString(character.name, false);
+					output.WriteByte(character.gender);
+					output.WriteByte(character.hairStyle);
+					output.WriteByte(character.hairColor);
+					output.WriteByte(character.skinColor);
+					output.WriteByte(character.jobNo);
+					output.WriteByte(0);
+					output.WriteShort(1);
+				}
+				output.WriteInt(account.LastNo);
+				foreach (var character in characters)
+				{
+					output.WriteInt(account.FieldNo);
 				}
 			};
 		}
 
-		private static readonly Dictionary<PacketType, Action<BinaryOutputStream>> bodies = new Dictionary<PacketType, Action<BinaryOutputStream>>
+		// ChrAvatar2ResponsePacket: number, name, sex, face, hair, tops, bottoms, body colour, hair
+		// colour, right and left weapon, head (nothing worn).
+		private static Action<BinaryOutputStream> Avatar(Account.Character character)
 		{
-			// AuthResponse: result (one byte), GM flag, ban level, ban level no, ban start (Unix ms,
-			// 0 for none), ban hours, trade ban hours, inspection, account move ban, terms agree
-			// time, account creation time.
-			{ PacketType.PACKET_TYPE_AUTH, (output) =>
-				{
-					output.WriteByte((byte)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteBool(false);
-					output.WriteInt(0);
-					output.WriteInt(0);
-					output.WriteLongLong(0);
-					output.WriteInt(0);
-					output.WriteInt(0);
-					output.WriteBool(false);
-					output.WriteBool(false);
-					output.WriteStdString(string.Empty, false);
-					output.WriteStdString(string.Empty, false);
-				}
-			},
-			// A player's own chat is never sent back to that player.
-			{ PacketType.PACKET_TYPE_CHAT, null },
-		};
-
-		/// <summary>The body answering this request type; false when the request gets no reply.</summary>
-		public static bool TryGet(PacketType type, out Action<BinaryOutputStream> body)
-		{
-			if (!bodies.TryGetValue(type, out body))
+			return (output) =>
 			{
-				body = ResultFirst(type);
+				output.WriteInt(character.no);
+				output.WriteStdString(character.name, false);
+				output.WriteInt(character.gender);
+				output.WriteInt(character.faceNo);
+				output.WriteInt(character.hairStyle);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteInt(character.skinColor);
+				output.WriteInt(character.hairColor);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+			};
+		}
+
+		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
+		// command: the server times as the date and time of this machine, any other command its
+		// result GAMEAPIRESULT_OK.
+		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
+		{
+			string command = request.ReadStdString(false);
+			string answer;
+			switch (command)
+			{
+				case GameCommandConsts.GET_SERVER_TIME:
+				case GameCommandConsts.GET_SERVER_TIME_ON_LOCALE:
+					answer = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
+					break;
+				default:
+					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
+					break;
 			}
-			return body != null;
+			return (output) =>
+			{
+				output.WriteStdString(command, false);
+				output.WriteStdString(answer, true);
+			};
+		}
+
+		// MobfieldInfoRequest: field. MobfieldInfoRespons: one channel (field, channel 1, load 0).
+		private static Action<BinaryOutputStream> Channels(BinaryInputStream request, Account account)
+		{
+			int fieldNo = request.ReadInt();
+			return (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(fieldNo != 0 ? fieldNo : account.FieldNo);
+				output.WriteInt(1);
+				output.WriteInt(0);
+			};
+		}
+
+		// MobfieldInResponse: Success, this server's port, no world channel, field and its
+		// geometry, seat 1, position and direction zero, no first mob, no portals, no home-return
+		// icon and no events.
+		private static Action<BinaryOutputStream> FieldIn(Account account)
+		{
+			return (output) =>
+			{
+				output.WriteByte((int)MapApiResult.Success);
+				output.WriteInt(account.Port);
+				output.WriteBool(false);
+				output.WriteInt(account.FieldNo);
+				output.WriteInt(account.FieldNo);
+				output.WriteShort(1);
+				for (int i = 0; i < 6; i++)
+				{
+					output.WriteJavaFloat(0f);
+				}
+				output.WriteBool(false);
+				output.WriteByte(0);
+				output.WriteBool(false);
+				output.WriteBool(false);
+				output.WriteBool(false);
+				output.WriteBool(false);
+			};
+		}
+
+		/// <summary>
+		/// The frames answering one request (its type and body): its reply, if it gets one, and
+		/// what the server sends after it (each listed character's avatar after the list).
+		/// </summary>
+		public static List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> Answer(PacketType type, byte[] body, Account account)
+		{
+			var frames = new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>>();
+			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
+			switch (type)
+			{
+				case PacketType.PACKET_TYPE_AUTH:
+					frames.Add(Frame(type, Auth));
+					break;
+				case PacketType.PACKET_TYPE_CHAT:
+					// A player's own chat is never sent back to that player.
+					break;
+				case PacketType.PACKET_TYPE_CHRADD:
+					frames.Add(Frame(type, CharacterAdd(request, account)));
+					break;
+				case PacketType.PACKET_TYPE_CHRLIST:
+					Account.Character[] characters = account.Characters;
+					frames.Add(Frame(type, CharacterList(characters, account)));
+					foreach (var character in characters)
+					{
+						frames.Add(Frame(PacketType.PACKET_TYPE_CHRAVATAR2, Avatar(character)));
+					}
+					break;
+				case PacketType.PACKET_TYPE_COMMAND:
+					frames.Add(Frame(type, Command(request)));
+					break;
+				case PacketType.PACKET_TYPE_UNIQ_ID_EXISTS:
+					// UniqIdExistsRequest: the signed-in ID. Any ID names this machine's one account.
+					bool exists = request.ReadStdString(false).Length > 0;
+					frames.Add(Frame(type, (output) => output.WriteBool(exists)));
+					break;
+				case PacketType.PACKET_TYPE_MOBFIELD_INFO:
+					frames.Add(Frame(type, Channels(request, account)));
+					break;
+				case PacketType.PACKET_TYPE_MOBFIELD_IN:
+					frames.Add(Frame(type, FieldIn(account)));
+					break;
+				default:
+					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
+					break;
+			}
+			return frames;
+		}
+
+		private static KeyValuePair<PacketType, Action<BinaryOutputStream>> Frame(PacketType type, Action<BinaryOutputStream> body)
+		{
+			return new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, body);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the game server and its web API. Listens on the loopback address only: game frames
 // (as GameConnection.MakeFullPacket writes them) on Port, HTTP on HttpPort. Every request frame is
-// answered with a frame of the same packet type carrying the body from Replies; HTTP serves the
-// files under the www folder, and GET /push/{type} sends a frame of that type to every session.
+// answered with the frames from Replies (its reply, of the same packet type); HTTP serves the
+// files under the www folders, and GET /push/{type} sends a frame of that type to every session.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,12 +26,16 @@ namespace GameServer
 		/// <summary>Number of request frames answered so far.</summary>
 		public int RequestCount;
 
+		/// <summary>The account that every session plays on.</summary>
+		public readonly Account Account = new Account();
+
 		public Server(int port, int httpPort, string wwwRoot)
 		{
 			this.wwwRoot = wwwRoot;
 			gameListener = new TcpListener(IPAddress.Loopback, port);
 			gameListener.Start();
 			Port = ((IPEndPoint)gameListener.LocalEndpoint).Port;
+			Account.Port = Port;
 			httpListener = new TcpListener(IPAddress.Loopback, httpPort);
 			httpListener.Start();
 			HttpPort = ((IPEndPoint)httpListener.LocalEndpoint).Port;
@@ -131,10 +135,12 @@ namespace GameServer
 							break;
 						}
 						PacketType type = rest[0] == 1 ? (PacketType)((rest[1] << 8) | rest[2]) : (PacketType)rest[0];
-						Action<BinaryOutputStream> body;
-						if (Replies.TryGet(type, out body))
+						int offset = rest[0] == 1 ? 3 : 1;
+						var body = new byte[length - offset];
+						Array.Copy(rest, offset, body, 0, body.Length);
+						foreach (var frame in Replies.Answer(type, body, server.Account))
 						{
-							Send(type, body);
+							Send(frame.Key, frame.Value);
 						}
 						Interlocked.Increment(ref server.RequestCount);
 					}
@@ -212,8 +218,24 @@ namespace GameServer
 					var reader = new StreamReader(stream, Encoding.ASCII);
 					string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
 					string line;
+					int contentLength = 0;
 					while (!string.IsNullOrEmpty(line = reader.ReadLine()))
 					{
+						if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+						{
+							contentLength = int.Parse(line.Substring("Content-Length:".Length).Trim());
+						}
+					}
+					// The request body (form parameters) is read and not needed.
+					var posted = new char[contentLength];
+					for (int read = 0; read < contentLength;)
+					{
+						int n = reader.Read(posted, read, contentLength - read);
+						if (n <= 0)
+						{
+							break;
+						}
+						read += n;
 					}
 					string path = requestLine.Length > 1 ? Uri.UnescapeDataString(requestLine[1].Split('?')[0]) : "/";
 					int status = 404;
@@ -225,12 +247,22 @@ namespace GameServer
 					}
 					else if (wwwRoot != null)
 					{
-						string root = Path.GetFullPath(wwwRoot);
-						string file = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
-						if (file.StartsWith(root) && File.Exists(file))
+						// The first folder that holds the file serves it; a folder's own address
+						// serves its index.txt.
+						foreach (string folder in wwwRoot.Split(Path.PathSeparator))
 						{
-							content = File.ReadAllBytes(file);
-							status = 200;
+							string root = Path.GetFullPath(folder);
+							string file = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
+							if (Directory.Exists(file))
+							{
+								file = Path.Combine(file, "index.txt");
+							}
+							if (file.StartsWith(root) && File.Exists(file))
+							{
+								content = File.ReadAllBytes(file);
+								status = 200;
+								break;
+							}
 						}
 					}
 					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n" +
