@@ -46,6 +46,15 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Removes the character with this number; false when there is none.</summary>
+		public bool Remove(int no)
+		{
+			lock (characters)
+			{
+				return characters.RemoveAll(character => character.no == no) > 0;
+			}
+		}
+
 		public Character[] Characters
 		{
 			get

@@ -1,7 +1,8 @@
 // Stand-in for the game server: the reply to each request, in the layout that the client's
 // ReadResponse reads. No game rules: a reply reports success and carries empty lists; the
-// character list holds the characters made on the account, a command is answered under its own
-// name, and field entry puts the character on the account's field on channel 1.
+// character list holds the characters made (and not deleted) on the account, a command is
+// answered under its own name, and field entry puts the character on the account's field on
+// channel 1.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -298,6 +299,12 @@ namespace GameServer
 					{
 						frames.Add(Frame(PacketType.PACKET_TYPE_CHRAVATAR2, Avatar(character)));
 					}
+					break;
+				case PacketType.PACKET_TYPE_CHRDEL:
+					// CharaDelRequest: the number. CharaDelResponse: SUCCESS, or 0 when there is no
+					// such character.
+					bool removed = account.Remove(request.ReadInt());
+					frames.Add(Frame(type, (output) => output.WriteByte(removed ? (int)PacketResult.SUCCESS : 0)));
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
