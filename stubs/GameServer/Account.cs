@@ -31,6 +31,9 @@ namespace GameServer
 		/// <summary>Port of the game server, sent back in field-entry replies.</summary>
 		public int Port;
 
+		/// <summary>Number of the character that entered the field last (0 before any).</summary>
+		public int LoginNo;
+
 		/// <summary>Adds the character under a new number; null when every slot is taken.</summary>
 		public Character Add(Character character)
 		{
@@ -52,6 +55,15 @@ namespace GameServer
 			lock (characters)
 			{
 				return characters.RemoveAll(character => character.no == no) > 0;
+			}
+		}
+
+		/// <summary>The character with this number; null when there is none.</summary>
+		public Character Find(int no)
+		{
+			lock (characters)
+			{
+				return characters.Find(character => character.no == no);
 			}
 		}
 

@@ -273,6 +273,66 @@ namespace GameServer
 			};
 		}
 
+		// ChrInfoRequestPacket: seat (low, high byte). ChrInfoResponsePacket: seat, name, gender,
+		// hair style, hair colour, body colour, job, number, level 1, no guild, team 0, normal
+		// charge speed, of the character in the field (unnamed before any entered).
+		private static Action<BinaryOutputStream> CharacterInfo(BinaryInputStream request, Account account)
+		{
+			int seat = request.ReadByte();
+			Account.Character character = account.Find(account.LoginNo) ?? new Account.Character { name = string.Empty };
+			return (output) =>
+			{
+				output.WriteByte(seat);
+				output.WriteStdString(character.name, false);
+				output.WriteByte(character.gender);
+				output.WriteByte(character.hairStyle);
+				output.WriteByte(character.hairColor);
+				output.WriteByte(character.skinColor);
+				output.WriteByte(character.jobNo);
+				output.WriteInt(character.no);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteStdString(string.Empty, false);
+				output.WriteByte(0);
+				output.WriteJavaFloat(1f);
+			};
+		}
+
+		// ChrStatResponsePacket: HP, max HP, SP, max SP (100 each), ban level, job of the character
+		// in the field, then zeros (money, points, stats, guild name empty) with base and job level
+		// 1.
+		private static Action<BinaryOutputStream> CharacterStatus(Account account)
+		{
+			Account.Character character = account.Find(account.LoginNo);
+			return (output) =>
+			{
+				for (int i = 0; i < 4; i++)
+				{
+					output.WriteInt(100);
+				}
+				output.WriteByte(0);
+				output.WriteByte(character != null ? character.jobNo : 0);
+				output.WriteInt(0);
+				for (int i = 0; i < 20; i++)
+				{
+					output.WriteShort(0);
+				}
+				for (int i = 0; i < 3; i++)
+				{
+					output.WriteByte(0);
+				}
+				output.WriteStdString(string.Empty, false);
+				output.WriteShort(1);
+				output.WriteShort(1);
+				for (int i = 0; i < 6; i++)
+				{
+					output.WriteInt(0);
+				}
+				output.WriteByte(0);
+				output.WriteInt(0);
+			};
+		}
+
 		/// <summary>
 		/// The frames answering one request (its type and body): its reply, if it gets one, and
 		/// what the server sends after it (each listed character's avatar after the list).
@@ -318,7 +378,22 @@ namespace GameServer
 					frames.Add(Frame(type, Channels(request, account)));
 					break;
 				case PacketType.PACKET_TYPE_MOBFIELD_IN:
+					// MobfieldInRequest: with detail, login, channel, character number, room.
+					request.ReadBool();
+					request.ReadBool();
+					request.ReadInt();
+					int playerNo = request.ReadInt();
+					if (playerNo != 0)
+					{
+						account.LoginNo = playerNo;
+					}
 					frames.Add(Frame(type, FieldIn(account)));
+					break;
+				case PacketType.PACKET_TYPE_CHRINFO:
+					frames.Add(Frame(type, CharacterInfo(request, account)));
+					break;
+				case PacketType.PACKET_TYPE_CHRSTAT:
+					frames.Add(Frame(type, CharacterStatus(account)));
 					break;
 				default:
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
