@@ -34,6 +34,9 @@ namespace GameServer
 		/// <summary>Number of the character that entered the field last (0 before any).</summary>
 		public int LoginNo;
 
+		/// <summary>When the terms of service were agreed to; empty until then.</summary>
+		public string TermsAgreedAt = string.Empty;
+
 		/// <summary>Adds the character under a new number; null when every slot is taken.</summary>
 		public Character Add(Character character)
 		{

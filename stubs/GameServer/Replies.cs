@@ -125,19 +125,23 @@ namespace GameServer
 		// AuthResponse: result (one byte), GM flag, ban level, ban level no, ban start (Unix ms,
 		// 0 for none), ban hours, trade ban hours, inspection, account move ban, terms agree
 		// time (empty: not agreed yet), account creation time.
-		private static void Auth(BinaryOutputStream output)
+		private static Action<BinaryOutputStream> Auth(Account account)
 		{
-			output.WriteByte((byte)ServerApiResult.GAMEAPIRESULT_OK);
-			output.WriteBool(false);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteLongLong(0);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteBool(false);
-			output.WriteBool(false);
-			output.WriteStdString(string.Empty, false);
-			output.WriteStdString(string.Empty, false);
+			string termsAgreedAt = account.TermsAgreedAt;
+			return (output) =>
+			{
+				output.WriteByte((byte)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteBool(false);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteLongLong(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteBool(false);
+				output.WriteBool(false);
+				output.WriteStdString(termsAgreedAt, false);
+				output.WriteStdString(string.Empty, false);
+			};
 		}
 
 		// ChrAddRequestPacket: name, gender, hair style, hair colour, skin colour, job, face, item
@@ -344,7 +348,12 @@ namespace GameServer
 			switch (type)
 			{
 				case PacketType.PACKET_TYPE_AUTH:
-					frames.Add(Frame(type, Auth));
+					frames.Add(Frame(type, Auth(account)));
+					break;
+				case PacketType.PACKET_TYPE_TOS_AGREE:
+					// TosAgreeResponsePacket: GAMEAPIRESULT_OK; later sign-ins carry the time.
+					account.TermsAgreedAt = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
+					frames.Add(Frame(type, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK)));
 					break;
 				case PacketType.PACKET_TYPE_CHAT:
 					// A player's own chat is never sent back to that player.
