@@ -183,7 +183,7 @@ public class StatusWindowManager : MonoBehaviour
         if (isNoWindowMode == false)
         {
             UIManager.MainUIVisible = false;
-            TutorialFlowManager.instance.Call(TutorialFlowManager.TUTORIAL_REPRODUCED.TEAM_MARK);
+            TutorialFlowManager.instance.Call(null, (int)TutorialFlowManager.TUTORIAL_REPRODUCED.TEAM_MARK);
         }
 
     }
@@ -269,7 +269,7 @@ public class StatusWindowManager : MonoBehaviour
         if (TutorialFlowManager.instance == true &&
             tutorialState < TUTORIAL_STATE.CLOSE )
         {
-            TutorialFlowManager.instance.Call(null, TutorialFlowManager.TUTORIAL_REPRODUCED.VOICE_AND_E_MAIL);
+            TutorialFlowManager.instance.Call(null, (int)TutorialFlowManager.TUTORIAL_REPRODUCED.VOICE_AND_E_MAIL);
         }
     }
 

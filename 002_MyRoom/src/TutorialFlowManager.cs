@@ -407,6 +407,15 @@ public class TutorialFlowManager : MonoBehaviour
     }
 
     /// <summary>
+    /// 画面から呼び直すチュートリアルの番号. 再生する処理のない番号は, Call でそのままコールバックへ進む.
+    /// </summary>
+    public enum TUTORIAL_REPRODUCED
+    {
+        TEAM_MARK = 2,
+        VOICE_AND_E_MAIL = 3,
+    }
+
+    /// <summary>
     /// チュートリアスを再生する
     /// </summary>
     public void Call(System.Action callBack, int tutorialNo)
