@@ -1,6 +1,6 @@
 /// <summary>
 /// A character's emotion: the seat, the emotion and, when sent, a second emotion that replaces
-/// it for mobs (-1 when absent).
+/// it for mobs (-1 when absent), then the effect's random value.
 /// </summary>
 public class EmotionResponsePacket : ResponsePacket
 {
@@ -10,6 +10,9 @@ public class EmotionResponsePacket : ResponsePacket
 
 	public int emotion_no_two = -1;
 
+	/// <summary>The effect's random value that the sender's request carried (0 when absent).</summary>
+	public int random_value;
+
 	public override bool ReadResponse(BinaryInputStream response)
 	{
 		seatNo = response.ReadSeatNoWord();
@@ -17,6 +20,10 @@ public class EmotionResponsePacket : ResponsePacket
 		if (!response.EndOfStream())
 		{
 			emotion_no_two = response.ReadInt();
+		}
+		if (!response.EndOfStream())
+		{
+			random_value = response.ReadInt();
 		}
 		return true;
 	}

@@ -38,6 +38,12 @@ public class FieldStatusData
 		return true;
 	}
 
+	/// <summary>Whether the field is listed, so that status is adjusted on it.</summary>
+	public bool IsAdjustStatusField(int fieldNo)
+	{
+		return elements != null && System.Array.Exists(elements, element => element.id == fieldNo);
+	}
+
 	public void dispose()
 	{
 		elements = null;

@@ -114,16 +114,8 @@ public partial class CommonApi : CommonUtil {
 	//メール受取時の呼び出しを行う通知メッセージ演出処理
 	public static void NotifyMailRecieveTask(MailNotifyWindow.NotifyType notify_type)
 	{
-		// With no current server info, the notice is shown only on a local server. When server
-		// info exists, it is suppressed while the status is client info or maintenance.
-		if (ServerInfo.currentServerInfo == null)
-		{
-			if (!ServerInfo.IsLocalServer())
-			{
-				return;
-			}
-		}
-		else if (ServerInfo.currentServerInfo.status.isClientInfo || ServerInfo.currentServerInfo.status.isNowMaintenance)
+		// With no current server info, or during maintenance, no notice is shown.
+		if (ServerInfo.currentServerInfo == null || TorrelixSetting.Instance.MentenansExist)
 		{
 			return;
 		}

@@ -107,82 +107,42 @@ public partial class CommonApi : CommonUtil {
 	}
 	
 	/// <summary>
-	/// dst is always invoked exactly once, and the dictionary may be empty.
+	/// dst is always invoked exactly once, after the bag listing; the dictionary may be empty.
 	/// </summary>
 	public static IEnumerator GetItemStacksTask(System.Action<CompactDictionary<int, int>> dst, bool exclude_lock_item) 
 	{
-		// The task waits until the bag exists, so dst is never handed a result built before it
-		// loaded. The null check below still leaves dst called with an empty dictionary if the bag
-		// is cleared later.
-		yield return new WaitUntil (() => User.Bag != null);
+		InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
+		yield return ListupBagStart((res, _) => bags = res);
 
 		var dict = new CompactDictionary<int, int>();
-		if (User.Bag != null)
+		// When exclude_lock_item is false, every entry counts. When it is true, locked entries
+		// are skipped.
+		foreach (var bag in bags.Where (b => !exclude_lock_item || !b.locked)) 
 		{
-			// When exclude_lock_item is false, every entry counts. When it is true, locked entries
-			// are skipped.
-			foreach (var bag in User.Bag.Where (b => !exclude_lock_item || !b.is_lock)) 
+			if (!dict.ContainsKey(bag.itemNo)) 
 			{
-				if (!dict.iContainsKey(bag.iname)) 
-				{
-					dict.Add(bag.iname, 0);
-				}
-				// Stacks are summed per iname, so several bag entries of one item collapse into a
-				// single count. For example, entries of 3 and 5 for the same iname give 8.
-				dict[bag.iname] += bag.num;
+				dict.Add(bag.itemNo, 0);
 			}
+			// Stacks are summed per item number, so several bag entries of one item collapse
+			// into a single count. For example, entries of 3 and 5 for the same item give 8.
+			dict[bag.itemNo] += bag.itemCount;
 		}
 		dst (dict);
 	}
 
+	/// <summary>
+	/// Moves every stack of the sub bag into the bag, one request after another.
+	/// </summary>
 	public static IEnumerator AllDumpInSubbagItem()
 	{
-		// The unit count is re-read on every pass, so units added or removed while the task is
-		// suspended change how far it runs.
-		for (int i = 0; i < MonoSingleton<GameManager>.Instance.Player.Units.Count; i++)
+		InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
+		yield return ListupSubBagStart((res, _) => bags = res, InventoryType.SubBag);
+
+		foreach (var bag in bags)
 		{
-			var unit = MonoSingleton<GameManager>.Instance.Player.Units[i];
-
-			// A null bag only logs and yields one frame. The loop below still reads User.Bag.Count
-			// afterwards.
-			if(User.Bag == null)
-			{
-				Debug.LogWarning("Bagが想定外の値");
-				yield return null;
-			}
-
-			for (int j = 0; j < User.Bag.Count; j++)
-			{
-				// The scan never goes past index 100, whatever the bag size.
-				if (j > 100) break;
-
-				// The first empty entry or negative-stamina entry ends the scan for this unit.
-				// Entries after it are never checked.
-				if (User.Bag[j].num == 0)
-				{
-					break;	
-				}
-				else
-				{
-					if(0 > User.Bag[j].Inst.Data.Stamina)
-					{
-						break;
-					}
-				}
-
-				// Only entries with stamina of 100 or more are equipped, onto the unit's current
-				// job. The task yields one frame after each equip.
-				if (User.Bag[j].Inst.Data.Stamina >= 100)
-				{
-					var ac = unit.CurrentJob;
-					User.Bag[j].Equip(ac);
-					Debug.LogWarning("装備なう");
-					yield return null;
-				}
-			}
+			yield return MoveFromGarageStart(result => { }, InventoryType.SubBag, bag.itemUniqueNo, bag.itemCount);
 		}
 	}
-
 
 	/// <summary>
 	/// With the default of 0, no rebirth items are sent with the request.
@@ -252,7 +212,7 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine ListupElementCaseStart(System.Action<InventoryListResponsePacket.Bag[], int> dst)
 	{
 		// dst receives the bags and the maximum slot count, not the packet.
-		return NetManager.inst.ExchangePacket<ElementCaseListResponse>(r => dst(r.bags, r.max_slots), new ElementCaseListRequest());
+		return NetManager.inst.ExchangePacket<ElementCaseListResponse>(r => dst(r.dataS, r.capacity), new ElementCaseListRequest());
 	}
 	public static Coroutine ElementCaseGetAddStatusStart(System.Action<ElementCaseGetAddStatusResponse> dst)
 	{
@@ -321,18 +281,18 @@ public partial class CommonApi : CommonUtil {
 	public static YesNoExec CreateLogoutDialog(Action<bool> dst)
     {
         string text = string.Empty;
-		// One server group shows a single message. All the others join two messages with a line
+		// A WvW server shows a single message. All the others join two messages with a line
 		// break.
-		if (CommonIsVerba(ServerInfo.currentServerInfo))
+		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 		{
-			text = CommonLocalizedText(4115);
+			text = StringTable.GetStringTable(4115);
 		}
 		else
 		{
-			text = string.Concat(CommonLocalizedText(1089), Environment.NewLine, CommonLocalizedText(1090));
+			text = string.Concat(StringTable.GetStringTable(1089), Environment.NewLine, StringTable.GetStringTable(1090));
 		}
 		// The dialog's choice is passed straight to dst.
-		return YesNoExec.Create(r => dst(r), CommonLocalizedText(1088), text);
+		return YesNoExec.Create(r => dst(r), StringTable.GetStringTable(1088), text);
 	}
 
 	public static string StringLengthCheck(string in_text, int textMax)
@@ -377,9 +337,9 @@ public partial class CommonApi : CommonUtil {
                     {
                         // Log lines are split on CRLF only and sent in reverse, newest line first
                         // if the panel appends at the bottom.
-                        v.text.Split(new[] { "\r\n" }, StringSplitOptions.None).Reverse().Do(x => {
+                        foreach (var x in v.text.Split(new[] { "\r\n" }, StringSplitOptions.None).Reverse()) {
                             Debug.LogError(x);
-                        });
+                        }
                     }
                 }
             }
@@ -423,7 +383,7 @@ public partial class CommonApi : CommonUtil {
 
 	public static void SetBloom(bool flag)
     {
-		var targetGameObject = GetTaragetObject("AppMain/Root/Container/3D/3DBase/3DCamera(Clone)");
+		var targetGameObject = GameObject.Find("AppMain/Root/Container/3D/3DBase/3DCamera(Clone)");
         // targetGameObject is used without a null check, so the camera object must exist at this
         // path.
         var fastBloom = targetGameObject.GetComponent<BloomOptimized>();

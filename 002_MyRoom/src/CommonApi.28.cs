@@ -11,15 +11,15 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>(delegate(TotalPointRankingEventMyRankingDataResponse obj)
 		{
 			dst(obj);
-		}, new TotalPointRankingEventMyRankingDataRequestPacket(0, 0));
+		}, new TotalPointRankingEventMyRankingDataRequestPacket(0));
 	}
 
-	public static Coroutine UseTotalPointRankingEventStaminaRecoverItem(Action<TotalPointRankingEventStaminaRecoverItemUseResponse> dst)
+	public static Coroutine UseTotalPointRankingEventStaminaRecoverItem(Action<TotalPointRankingEventStaminaRecoverItemUseResponse> dst, int item_no)
 	{
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventStaminaRecoverItemUseResponse>(delegate(TotalPointRankingEventStaminaRecoverItemUseResponse obj)
 		{
 			dst(obj);
-		}, new TotalPointRankingEventStaminaRecoverItemUseRequestPacket());
+		}, new TotalPointRankingEventStaminaRecoverItemUseRequestPacket(item_no));
 	}
 
 	public static Coroutine GetTweetBuffWording(System.Action<TweetBuffWordingResponsePacket> dst)
@@ -44,7 +44,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<AsfGuildBattleGetResultResponsePacket>(delegate(AsfGuildBattleGetResultResponsePacket obj)
 		{
 			dst(obj);
-		});
+		}, new AsfGuildBattleGetResultRequestPacket());
 	}
 
 	public static IEnumerator ListupItemSellHistory(Action<ItemSellHistoryListResponsePacket> dst)
@@ -127,11 +127,11 @@ public partial class CommonApi : CommonUtil
 		}
 	}
 
-	public static Coroutine BuyBack(int[] array, Action<ItemSellHistoryBuybackResponsePacket> dst)
+	public static Coroutine BuyBack(int inventoryIndex, long itemUid, int itemNo, Action<ItemSellHistoryBuybackResponsePacket> dst)
 	{
 		return NetManager.inst.ExchangePacket(delegate(ItemSellHistoryBuybackResponsePacket res)
 		{
 			dst(res);
-		}, new ItemSellHistoryBuybackRequest(array), 0);
+		}, new ItemSellHistoryBuybackRequest(inventoryIndex, itemUid, itemNo), 0);
 	}
 }

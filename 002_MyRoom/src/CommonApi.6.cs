@@ -258,23 +258,21 @@ public partial class CommonApi : CommonUtil
 	}
 
 	/// <summary>
-	/// This is a plain IEnumerator, so the caller must run it with StartCoroutine. Each "yield
-	/// return 0" waits one frame.
+	/// This is a plain IEnumerator, so the caller must run it with StartCoroutine. The server's
+	/// version is the text of the version file beside the settings; the callback runs once, with
+	/// null when the file cannot be read.
 	/// </summary>
 	public  static IEnumerator GetServerVersionInfo(Action<string> callback)
 	{
-		// Wait until the URI table exists, and only then until the manager reports IsProgress. The
-		// order matters because the final lookup dereferences Uri. The callback runs at most once
-		// and never runs if either condition stays false.
-		while (CommonApi.HttpManager.Uri == null)
+		string version = null;
+		yield return WWWUtil.LoadWWW((string error, string text) =>
 		{
-			yield return 0;
-		}
-		while (!CommonApi.HttpManager.IsProgress)
-		{
-			yield return 0;
-		}
-		callback(CommonApi.HttpManager.Uri.GetType("VERSION_INFO_URL_RELEASE"));
+			if (error == null && text != null)
+			{
+				version = text.Trim();
+			}
+		}, GameConstants.WebAPIHttpHost + "setting/ServerVersion.txt", null, null, 30f, 1);
+		callback(version);
 	}
 
 	public static Coroutine GetServerTime(Action<DateTime> dst)

@@ -31,29 +31,6 @@ public partial class CommonApi : CommonUtil
 		}, req);
 	}
 
-	public static Coroutine OPvPOvservStart(Action<bool> dst, long room_uid, int team_no)
-	{
-		return StartCoroutine(OPvPTask(dst, room_uid, team_no));
-	}
-
-	/// <summary>
-	/// Runs as a coroutine through StartCoroutine; the callback fires only once CoChara.Load
-	/// reports back, never synchronously from this method.
-	/// </summary>
-	public static IEnumerator OPvPTask(Action<bool> dst, long room_uid, int team_no)
-	{
-		LookInfo res = new LookInfo();
-		// The callback receives false when the loaded result is null and true otherwise, so
-		// callers learn only whether the load produced something, not what it was.
-		yield return CoChara.Load(res.ClassId, false, res.HairId, false, false, res.HairColor, res.SkinId, false, false, res.ClothId, false, res.SeqCommonIdx, res.GetCutinIdList(), false, false, false, false, open =>
-		{
-			if (open == null)
-				dst(false);
-			else
-				dst(true);
-		}, null, null, null, null);
-	}
-
 	public static Coroutine OPvPFriendTeaminfo(Action<OfficialPvpTeamdata[]> dst, int tounNo)
 	{
 		OPvPFriendTeamInfoRequest req = new OPvPFriendTeamInfoRequest(tounNo);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 
 public partial class CommonApi : CommonUtil
@@ -11,13 +12,13 @@ public partial class CommonApi : CommonUtil
     public static Coroutine LoadMapResourceStart(System.Action<CompactDictionary<string, Object>> dst, MobfieldInResponse mobfieldin, bool test_only)
     {
         var task = LoadMapResourceTask(dst, mobfieldin, test_only, new string[] { });
-        return CommonUtil.inst.StartCoroutine(task);
+        return CommonUtilBase.StartCoroutine(task);
     }
 
     public static Coroutine LoadMapResourceStart(System.Action<CompactDictionary<string, Object>> dst, MobfieldInResponse mobfieldin, bool test_only, string[] add_resource_paths)
     {
         var task = LoadMapResourceTask(dst, mobfieldin, test_only, add_resource_paths);
-        return CommonUtil.inst.StartCoroutine(task);
+        return CommonUtilBase.StartCoroutine(task);
     }
 
     public static IEnumerator LoadMapResourceTask(System.Action<CompactDictionary<string, Object>> dst, MobfieldInResponse mobfieldin, bool test_only, string[] add_resource_paths)
@@ -41,120 +42,29 @@ public partial class CommonApi : CommonUtil
 
         var resourceDefine = new CompactDictionary<string, Object>();
 
-        // Logs the counts before any load starts, to help match later "not found" errors to this
+        // Logs the count before any load starts, to help match later "not found" errors to this
         // request.
-        Debug.Log("(UIS)ロードするリソースの数  map:" + mobfieldin.mapinfos.Length + " mob:" + mobfieldin.monster_list.Length
-            + " add:" + add_resource_paths.Length);
+        Debug.Log("(UIS)ロードするリソースの数  add:" + add_resource_paths.Length);
 
-        // リソース一覧(xlsデータ)をロード
-        const string DEFINE_RESOURCE_DIR = "DataTableBundles/";
-
-        List<string> dataBundlePathList = new List<string>();
-        dataBundlePathList.Add(DEFINE_RESOURCE_DIR + ChrAssetSettings.MOBDEF_FILENAME);
-        dataBundlePathList.Add(DEFINE_RESOURCE_DIR + ChrAssetSettings.SOUNDDEF_FILENAME);
-        dataBundlePathList.Add(DEFINE_RESOURCE_DIR + ChrAssetSettings.EFFECTDEF_FILENAME);
+        // The field's music is loaded with the map, so that the field change finds it by name.
         List<string> addResourcePaths = new List<string>();
-        
-        foreach (var mob_idx in mobfieldin.monster_list)
+        FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(mobfieldin.inFieldGeometryNumber);
+        if (fieldElement != null && !string.IsNullOrEmpty(fieldElement.bgm_name))
         {
-            // monster_list holds 1-based indexes into mobinfos. Zero, negative or out-of-range
-            // entries give null and are skipped, so one bad index drops only that monster.
-            var mob = (1 <= mob_idx && mob_idx <= mobfieldin.mobinfos.Length) ? mobfieldin.mobinfos[mob_idx - 1] : null;
-            if (null != mob)
-            {
-                //AssetBundle
-                string abModPath = ChrAssetSettings.MOB_RESOURCE_DIR + mob.mdl_name;
-                addResourcePaths.Add(abModPath);
-
-                //設定ファイルjson
-                string abChrPath = ChrAssetSettings.MOB_RESOURCE_DIR + mob.mdl_name + ChrAssetSettings.CHR_FILE_EXTENSION;
-                string filePathInAssetBundleFile = ChrAssetSettings.AB_FILENAME_GENERATECHRDATA + FileUtil.JSON_SUFFIX;
-                addResourcePaths.Add(hmHM.Code(abChrPath, filePathInAssetBundleFile));
-            }
+            addResourcePaths.Add(fieldElement.bgm_name);
         }
-
-        foreach (var map_info in mobfieldin.mapinfos)
-        {
-            var paths = new List<string>();
-
-            if (map_info != null)
-            {
-                QuestMapDefine questmapdefine = ServerDataDefine.inst.GetMapPath(map_info.quest_map_tbl_no);
-                paths.Add(questmapdefine.file);
-
-                addResourcePaths.Add(questmapdefine.file);
-                dataBundlePathList.Add(questmapdefine.file);
-
-                //EnvドロップのLightmapのデータもbundle化されてるので、18*18で格納しておくか
-                for (int Cnt18x18 = 0; Cnt18x18 < ChrAssetSettings.MAP_DROPENV_ENDCNT; Cnt18x18++)
-                {
-                    string element = questmapdefine.file;
-                    int tmpCnt18x18 = hmHM.Code(Cnt18x18);
-
-                    //拡張子の部分を修正して追加
-                    element = element.Insert(element.LastIndexOf("."), ChrAssetSettings.ENVDROP_EXT_FILENAME_1 + "_" + ChrAssetSettings.ENVDROP_EXT_FILENAME_CMN + tmpCnt18x18.ToString());
-                    addResourcePaths.Add(element);
-                    dataBundlePathList.Add(element);
-                }
-            }
-            if (map_info.has_transfer_obj())
-            {
-                var mapdefine = ServerDataDefine.inst.GetMapTransfer(map_info.transfer_object.transfer_obj_tbl_no);
-                paths.Add(mapdefine.file);
-
-                addResourcePaths.Add(mapdefine.file);
-                dataBundlePathList.Add(mapdefine.file);
-
-                //EnvドロップのLightmapのデータもbundle化されてるので、18*18で格納しておいてやるなら
-                for (int Cnt18x18 = 0; Cnt18x18 < ChrAssetSettings.MAP_DROPENV_ENDCNT; Cnt18x18++)
-                {
-                    string element = mapdefine.file;
-                    int tmpCnt18x18 = hmHM.Code(Cnt18x18);
-
-                    //拡張子の部分を修正して追加
-                    element = element.Insert(element.LastIndexOf("."), ChrAssetSettings.ENVDROP_EXT_FILENAME_1 + "_" + ChrAssetSettings.ENVDROP_EXT_FILENAME_CMN + tmpCnt18x18.ToString());
-                    addResourcePaths.Add(element);
-                    dataBundlePathList.Add(element);
-                }
-            }
-
-            // Only the main map and transfer files are loaded inside this loop, before any monster
-            // or extra resource. Each load waits for the previous one so that two loads never
-            // overlap.
-            foreach (var path in paths)
-            {
-                LoadResource(resourceDefine, path);
-                while (AssetBundleManager.IsLoading())
-                {
-                    yield return null;
-                }
-            }
-        }
-        // Caller-supplied paths are loaded after every monster path. Their position in the load
+        // Caller-supplied paths are loaded after the field's music. Their position in the load
         // order is fixed by this append.
         foreach (var path in add_resource_paths)
         {
             addResourcePaths.Add(path);
         }
-        // Everything queued from monsters, maps and add_resource_paths loads here one at a time.
-        // Each load waits until AssetBundleManager reports it is idle, so only one bundle request
-        // is in flight at any moment.
+        // Everything queued loads here one at a time. Each load waits until AssetBundleManager
+        // reports it is idle, so only one bundle request is in flight at any moment.
         foreach (var path in addResourcePaths)
         {
             LoadResource(resourceDefine, path);
-            while (AssetBundleManager.IsLoading())
-            {
-                yield return null;
-            }
-        }
-
-        // Map and env-drop files also appear in addResourcePaths, so they are requested a second
-        // time here. LoadResource ignores a resource whose name is already in the dictionary, so
-        // the repeats add no entries.
-        for( int cnt = 0; cnt < dataBundlePathList.Count; cnt++ )
-        {
-            LoadResource(resourceDefine, dataBundlePathList[cnt]);
-            while (AssetBundleManager.IsLoading())
+            while (AssetBundleManager.inst.countOfLoading() > 0)
             {
                 yield return null;
             }
@@ -182,15 +92,15 @@ public partial class CommonApi : CommonUtil
                             }
                             else
                             {
-                                // The dictionary is keyed by resource name, so a second resource
-                                // with the same name returns here before Add. The first one loaded
-                                // wins.
-                                if (null != list.Find(x => x.name == resource.name))
+                                // The dictionary is keyed by the requested path, which callers
+                                // look the resource up by, so a second load of the same path
+                                // returns here before Add. The first one loaded wins.
+                                if (list.ContainsKey(filename))
                                 {
                                     return;
                                 }
-                                Debug.Log("LoadResourceした :" + resource.name);
-                                list.Add(resource.name, resource);
+                                Debug.Log("LoadResourceした :" + filename);
+                                list.Add(filename, resource);
                             }
                         }, path
                 );
@@ -208,63 +118,26 @@ public partial class CommonApi : CommonUtil
 
         GameObject loaded_map = null;
         bool is_loading = true;
-        AssetBundleLoadLevelOperation load_operation = null;
 
-        // The callback either sets up a level operation or gives up. In every case it clears
-        // is_loading, so the wait loop below always ends.
+        // The map bundle holds the map's model, which is placed in the loaded scene. The callback
+        // clears is_loading in every case, so the wait loop below always ends; a missing file
+        // leaves loaded_map null.
         AssetBundleManager.LoadResourceStart((filename, resource) =>
         {
-            if (resource as AssetBundle == null)
+            if (resource as GameObject == null)
             {
                 Debug.LogError("ファイルが見つからなかったよ :" + filename);
-                is_loading = false;
             }
             else
             {
-                // Strips the map directory and bundle extension from the file name, then adds
-                // ".unity3d". For example, MAP_RESOURCE_DIR + "m01" + AB_FILEEXT becomes
-                // "m01.unity3d".
-                var scene_path = filename;
-                scene_path = scene_path.Replace(ChrAssetSettings.MAP_RESOURCE_DIR, "");
-                scene_path = scene_path.Replace(ChrAssetSettings.AB_FILEEXT, "");
-                scene_path += ".unity3d";
-
-                var ab = resource as AssetBundle;
-
-                // Only a streamed scene bundle can be opened as a level. Anything else stops
-                // without creating an operation, so the level wait loop is skipped.
-                if (ab.isStreamedSceneAssetBundle == false)
-                {
-                    Debug.LogError("このfileはSceneじゃないよ  :" + path);
-                    is_loading = false;
-                    return;
-                }
-
-                // The operation is added to the owner's GameObject, so it lives only as long as
-                // that object does.
-                load_operation = owner.gameObject.AddComponent<AssetBundleLoadLevelOperation>();
-                load_operation.Init(ab, scene_path);
-                load_operation.StartLoadLevel();
-                is_loading = false;
+                loaded_map = (GameObject)Object.Instantiate(resource);
             }
+            is_loading = false;
         }, path);
 
         while (is_loading)
         {
             yield return null;
-        }
-
-        // load_operation stays null when the file was missing or was not a scene. In that case the
-        // method goes straight to dst.
-        if (load_operation != null)
-        {
-            while (load_operation.IsLoaded() == false)
-            {
-                // Starts the operation's Update on the owner every frame until IsLoaded reports
-                // true. The owner must stay active for the whole load.
-                owner.StartCoroutine(load_operation.Update());
-                yield return null;
-            }
         }
 
         Debug.Log("マップのシーンのロードが終わりました");
@@ -320,14 +193,26 @@ public partial class CommonApi : CommonUtil
         }
     }
 
+    /// <summary>
+    /// Signs in to the title server on a socket of its own, sends the one request and hands its
+    /// reply to dst, then closes the socket. Without a socket dst is not called.
+    /// </summary>
     public static IEnumerator NeoOfflineConnectTask<T>(System.Action<T> dst, AccountInfo accinfo, RequestPacket request) where T : ResponsePacket
     {
-        yield return NetManager.inst.NeoOfflineServerLogin();
+        TcpSocketWrapper socket = null;
+        HostAndPort[] hostAndports = ServerInfo.currentServerInfo.serverMappingInfoList.GetTitleServerHostArray(true);
+        yield return CommonUtilBase.StartCoroutine(AuthLoginTask((result, newSocket) => socket = newSocket, accinfo, hostAndports, 10f, NetManager.inst));
+        if (socket == null)
+        {
+            yield break;
+        }
+        yield return CommonUtilBase.StartCoroutine(socket.exchangePaketStart<T>((res, exception) => dst(res), request));
+        socket.closeSocket();
     }
 
     public static IEnumerator OldOfflineConnectTask<T>(System.Action<T> dst, AccountInfo info, RequestPacket request) where T : ResponsePacket
     {
-        yield break;
+        return NeoOfflineConnectTask<T>(dst, info, request);
     }
 
     /// <summary>
@@ -348,7 +233,7 @@ public partial class CommonApi : CommonUtil
     {
         // The third constructor argument is true here and false in the title variants. It is the
         // only difference between these request pairs.
-        return CommonUtil.inst.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
+        return CommonUtilBase.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
             (response) => dst(response.result),
             info,
             new ShopProductConsumeRequest(product_no, target_character_no, true)
@@ -358,7 +243,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine ShopProductConsumeAtOfflineStartByGameProductId(System.Action<ServerApiResult> dst, AccountInfo info, int game_product_id, int target_character_no)
     {
         // product_no is sent as 0 when the item is chosen by game_product_id.
-        return CommonUtil.inst.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
+        return CommonUtilBase.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
             (response) => dst(response.result),
             info,
             new ShopProductConsumeRequest(0, target_character_no, true, game_product_id)
@@ -371,7 +256,7 @@ public partial class CommonApi : CommonUtil
     [System.Obsolete("廃止予定です。ShopProductConsumeAtTitleStartByGameProductIdniに切り替えて下さい。")]
     public static Coroutine ShopProductConsumeAtTitleStartObsolete(System.Action<ServerApiResult> dst, AccountInfo info, int product_no, int target_character_no = 0)
     {
-        return CommonUtil.inst.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
+        return CommonUtilBase.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
             (response) => dst(response.result),
             info,
             new ShopProductConsumeRequest(product_no, target_character_no, false)
@@ -380,7 +265,7 @@ public partial class CommonApi : CommonUtil
 
     public static Coroutine ShopProductConsumeAtTitleStartByGameProductId(System.Action<ServerApiResult> dst, AccountInfo info, int game_product_id, int target_character_no)
     {
-        return CommonUtil.inst.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
+        return CommonUtilBase.StartCoroutine(OfflineConnectTask<ShopProductConsumeResponse>(
             (response) => dst(response.result),
             info,
             new ShopProductConsumeRequest(0, target_character_no, false, game_product_id)
@@ -394,12 +279,6 @@ public partial class CommonApi : CommonUtil
         return NetManager.inst.ExchangePacket<ShopRandomStatusProductGainResponse>(
         (response) =>
         {
-            // The stone-change log is sent only on OK. dst still receives the result and
-            // additional_status on every outcome.
-            if (response.result == ServerApiResult.GAMEAPIRESULT_OK)
-            {
-                SendLogApi.SendChangeStoneTransaction(RoCommonDefine.SENDLOGAPI_CHANGESTONETRANSACTION_REASON_SHOPRANDOMSTATUSPRODUCTGAIN, null);
-            }
             dst(response.result, response.additional_status);
         },
        request);
@@ -410,7 +289,7 @@ public partial class CommonApi : CommonUtil
     {
         // Title variant: it goes through the offline connect task rather than NetManager, with
         // target character 0.
-        return CommonUtil.inst.StartCoroutine(OfflineConnectTask<ShopRandomStatusProductGainResponse>(
+        return CommonUtilBase.StartCoroutine(OfflineConnectTask<ShopRandomStatusProductGainResponse>(
         (response) => dst(response.result, response.additional_status),
         info, new ShopRandomStatusProductGainRequest(game_product_id, 0)));
     }
@@ -418,10 +297,26 @@ public partial class CommonApi : CommonUtil
     public static Coroutine FortRepairStart(System.Action<ServerApiResult> dst, int object_id)
     {
         return GameCommandApi.CallCommand(
-            (data) => dst(data.GetEnum<ServerApiResult>(0)),
+            (data) => dst((ServerApiResult)int.Parse(data[0])),
             "cmd_fort_repair",
             object_id
             );
+    }
+
+    /// <summary>
+    /// The items that follow the result in a command's reply, three values each: unique id, item
+    /// number and amount. A reply with the result only gives none.
+    /// </summary>
+    static MinimumItemInfo[] ReadMinimumItemInfoS(string[] data)
+    {
+        MinimumItemInfo[] items = new MinimumItemInfo[(data.Length - 1) / 3];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i].item_uid = long.Parse(data[1 + i * 3]);
+            items[i].item_no = int.Parse(data[2 + i * 3]);
+            items[i].item_amount = int.Parse(data[3 + i * 3]);
+        }
+        return items;
     }
 
     public static Coroutine FortInfoListingStart(System.Action<SiegeFortSimpleInfo[]> dst)
@@ -442,7 +337,7 @@ public partial class CommonApi : CommonUtil
     {
         // The flag is sent as an integer, 1 for garage and 0 otherwise.
         return GameCommandApi.CallCommand(
-            (data) => dst(data.GetEnum<ServerApiResult>(0), data.ToValueData<MinimumItemInfo>()),
+            (data) => dst((ServerApiResult)int.Parse(data[0]), ReadMinimumItemInfoS(data).FirstOrDefault()),
             "cmd_fort_gain_item",
             ((to_garage) ? 1 : 0)
             );
@@ -455,7 +350,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine FortGainItemStart(System.Action<ServerApiResult, MinimumItemInfo[]> dst, bool to_garage)
     {
         return GameCommandApi.CallCommand(
-            (data) => dst(data.GetEnum<ServerApiResult>(0), data.ToObjectArrayData<MinimumItemInfo>()),
+            (data) => dst((ServerApiResult)int.Parse(data[0]), ReadMinimumItemInfoS(data)),
             "cmd_fort_gain_item_ex",
             ((to_garage) ? 1 : 0)
             );
@@ -504,7 +399,7 @@ public partial class CommonApi : CommonUtil
 
         return NetManager.inst.ExchangePacket<CreationResponsePacket>(
             (packet) => dst(packet),
-            new CreatinRequest(CreatinRequest.CreationMode.VENDING, recipe_no, new_uids.ToArray(), new MinimumItemInfo[] { }, false, new int[] { }));
+            new CreatinRequest(CreatinRequest.CreationMode.RecycleSecond, recipe_no, new_uids.ToArray(), new MinimumItemInfo[] { }, false, new int[] { }));
     }
 	
 	/// <summary>
@@ -529,7 +424,7 @@ public partial class CommonApi : CommonUtil
         // The server result is converted to MapApiResult before dst sees it. The room mode is
         // always CHALLENGE, whatever the rule argument says.
         return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>(
-            (packet) => dst(MapNetUtil.Pvp_MapApiResultEnumChange(packet.ret)),
+            (packet) => dst(packet.map_result),
             new PvpMakeRoomRequest(
                                         0, 
                                         maximum_jon,
@@ -564,8 +459,8 @@ public partial class CommonApi : CommonUtil
 	public static  Coroutine ChallengeListRoomStart(System.Action<System.Int64,PvpRoomInfo[]> dst, PvpRoomSerchOrganizeType serch_organize_type)
     {
         return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(
-            (packet) => dst(packet.cur_server_dt,packet.rooms),
-            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.Challenge, PvRuleElement.TeamType.MAX, false)); // 常にフルルーム以下を検索する
+            (packet) => dst(packet.waitTime,packet.rooms),
+            new PvpListRequest(false, (System.Int32)serch_organize_type, PvpRoomMode.Challenge, PvRuleElement.TeamType.SEACH_ALL, false)); // 常にフルルーム以下を検索する
     }
 	
 	/// <summary>
@@ -709,7 +604,7 @@ public partial class CommonApi : CommonUtil
     //マイキャラ情報一覧(全て自分のキャラだけですよ♡)
     public static Coroutine GetMyCharaDetailList(System.Action<PlayerInfo[]> dst)
     {
-        return CommonUtil.inst.StartCoroutine(GetMyCharaDetailListInternal(dst));
+        return CommonUtilBase.StartCoroutine(GetMyCharaDetailListInternal(dst));
     }
 
     static IEnumerator GetMyCharaDetailListInternal(System.Action<PlayerInfo[]> dst)
@@ -721,7 +616,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine AreaPartyGetMyAcceptParty(System.Action<PartyAcceptInfo> dst)
     {
         return NetManager.inst.ExchangePacket<AreaPartyGetMyAcceptPartyResponse>(
-            (packet) => dst(packet.accept),
+            (packet) => dst(packet.AcceptInfo),
             new AreaPartyGetMyAcceptPartyRequest());
     }
 

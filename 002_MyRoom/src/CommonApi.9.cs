@@ -83,43 +83,39 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine MobBookListGet(System.Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset = 0, bool ascending = true, int limit = 300)
 	{
-		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p, p.mob_list), new MobBookListGetRequest(offset, ascending, limit));
+		return NetManager.inst.ExchangePacket<MobBookListGetResponse>((MobBookListGetResponse p) => dst(p.result, p.data), new MobBookListGetRequest(offset, ascending, limit));
 	}
 
+	/// <summary>
+	/// Reads every page, each from the offset the previous one gave, until a page says no more
+	/// follow. A failed page ends the reading; dst gets its result and the mobs read so far.
+	/// </summary>
 	public static IEnumerator MobBookListGetAll(System.Action<ServerApiResult, MobBookListGetResponse.MobInfo[]> dst)
 	{
 		List<MobBookListGetResponse.MobInfo> infoList = new List<MobBookListGetResponse.MobInfo>();
 		int offset = 0;
-		int total = int.MaxValue;
+		ServerApiResult res = ServerApiResult.None;
 
-		while (offset < total)
+		while (true)
 		{
-			int res = (int)ServerApiResult.None;
-			bool is_fin = false;
-
-			var co = MobBookListGet((apiResult, data) =>
+			MobBookListGetResponse.MobBookListData page = default(MobBookListGetResponse.MobBookListData);
+			res = ServerApiResult.None;
+			yield return MobBookListGet((apiResult, data) =>
 			{
-				res = (int)apiResult;
-				is_fin = true;
-
-				if (res > (int)ServerApiResult.GAMEAPIRESULT_FAIL)
-				{
-					infoList.AddRange(data.values);
-					total = data.total;
-				}
+				res = apiResult;
+				page = data;
 			}, offset: offset);
 
-			while (!is_fin)
-				yield return null;
-
-			if (res <= (int)ServerApiResult.GAMEAPIRESULT_FAIL)
+			if (res != ServerApiResult.GAMEAPIRESULT_OK)
 				break;
 
-			offset += StaticDef.MAX_MOB_LIST_COUNT;
+			infoList.AddRange(page.mobInfoS);
+			if (!page.hasNext)
+				break;
+			offset = page.offset;
 		}
 
-		int RES_LASTVALID = (int)ServerApiResult.GAMEAPIRESULT_FAIL + 1;
-		dst(RES_LASTVALID, infoList.ToArray());
+		dst(res, infoList.ToArray());
 	}
 
 	/// <summary>
@@ -129,20 +125,30 @@ public partial class CommonApi : CommonUtil
 	/// <returns></returns>
 	public static IEnumerator UpdateServerMappingTask()
 	{
-		ErrorCode ecode = ErrorCode.kNoError;
-
+		// Up to three tries on a one-off socket, the later ones after a short wait. An answer
+		// ends the tries; an empty one keeps the current list.
 		for (int retry_count = 0; retry_count < 3; retry_count++)
 		{
-			if (retry_count == 0)
-				ecode = AdjustApiHostCandidateFromServer();
-			else
+			if (retry_count != 0)
 			{
-				yield return MonoStrategy.instance.destroyCoroutineManager.WaitForSeconds(0.65f);
-				ecode = AdjustApiHostCandidateFromServer();
+				yield return new WaitForSeconds(0.65f);
 			}
-			if (ecode == ErrorCode.kNoError) break;
+			GetProcessMappingResponse response = null;
+			bool is_fin = false;
+			Coroutine task = Torrelix.ServerAPI.EasyPacketChange<GetProcessMappingResponse>(res => { response = res; is_fin = true; }, new GetProcessMappingRequest());
+			while (task != null && !is_fin)
+			{
+				yield return null;
+			}
+			if (response != null)
+			{
+				if (response.infoS.Length > 0)
+				{
+					ServerInfo.currentServerInfo.serverMappingInfoList = NetManager.ToServerMappingInfoList(response.infoS);
+				}
+				break;
+			}
 		}
-		yield break;
 	}
 
 
@@ -176,7 +182,7 @@ public partial class CommonApi : CommonUtil
 	}
 	public static YieldInstruction PetSellStart(Action<ServerApiResult, int> dst, long[] pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p, p.amount), new PetSellRequest(pet_uidS));
+		return NetManager.inst.ExchangePacket<PetSellResponse>((PetSellResponse p) => dst(p.result, p.sum_price), new PetSellRequest(pet_uidS));
 	}
 
 	public static YieldInstruction PetChangeTakingStart(Action<ServerApiResult> dst, long pet_uid, bool state)
@@ -201,12 +207,12 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, long pet_uid)
 	{
-		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), PetGetStatusEffect(pet_uid, 0, 0));
+		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), new PetGetStatusEffectRequest(pet_uid, 0, 0));
 	}
 
 	public static YieldInstruction PetGetStatusEffectStart(Action<PetGetStatusEffectResponse.Info?> dst, int pet_no, int pet_lv)
 	{
-		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), PetGetStatusEffect(0L, pet_no, pet_lv));
+		return NetManager.inst.ExchangePacket<PetGetStatusEffectResponse>((PetGetStatusEffectResponse p) => dst(p.info), new PetGetStatusEffectRequest(0L, pet_no, pet_lv));
 	}
 
 	public static YieldInstruction PetFeedStart(Action<ServerApiResult> dst, long pet_uid, MinimumItemInfo[] cost_itemS)
@@ -216,12 +222,12 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction PetMixStart(Action<ServerApiResult, bool> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.allow_rare_pet), new PetMixRequest(pet_uid, cost_pet_uidS, false));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p.result, p.critical_suc), new PetMixRequest(pet_uid, cost_pet_uidS, false));
 	}
 
 	public static YieldInstruction PetMixCalcStart(Action<ServerApiResult, int, int, int> dst, long pet_uid, long[] cost_pet_uidS)
 	{
-		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p, p.new_pet_no, p.new_pet_lv, p.add_ex), new PetMixRequest(pet_uid, cost_pet_uidS, true));
+		return NetManager.inst.ExchangePacket<PetMixResponse>((PetMixResponse p) => dst(p.result, p.after_lv, p.gain_exp, p.cost_money), new PetMixRequest(pet_uid, cost_pet_uidS, true));
 	}
 
 	public static YieldInstruction PetEvolveStart(Action<ServerApiResult> dst, long pet_uid)
@@ -276,7 +282,7 @@ public partial class CommonApi : CommonUtil
 
 	public static YieldInstruction WorldOverCharacterInfoGetStart(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst)
 	{
-		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p, p.info), new WorldOverInfoGetRequest());
+		return NetManager.inst.ExchangePacket<WorldOverInfoGetResponse>((WorldOverInfoGetResponse p) => dst(p.result, p.info), new WorldOverInfoGetRequest());
 	}
 
 	public static YieldInstruction WorldOverCharacterInfoSetStart(Action<ServerApiResult> dst, int? team_no, int? field_no)
@@ -299,12 +305,12 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine UserRaidMakeRoomStart(Action<ServerApiResult, MapApiResult> dst, int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int mission_no, int limit_lv_min, int limit_lv_max)
 	{
 		bool free_join = false;
-		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((PvpMakeRoomResponsePacket p) => dst(p, p.info.com_api_result), PvpMakeRoomPacket(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.UserRaid, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.LOCAL, false, 0, -1, string.Empty, free_join, 0, 0, 0));
+		return NetManager.inst.ExchangePacket<PvpMakeRoomResponsePacket>((PvpMakeRoomResponsePacket p) => dst(p.result, p.map_result), new PvpMakeRoomRequest(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, PvpRoomMode.UserRaid, mission_no, limit_lv_min, limit_lv_max, false, PvRuleElement.TeamType.FREE, false, 0, -1, string.Empty, free_join, 0, 0, 0));
 	}
 
 	public static Coroutine UserRaidListRoomStart(System.Action<long, PvpRoomInfo[]> dst, int serch_organize_type)
 	{
-		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.org_open_time_sec, p.rooms), PvpListRoomPacket(false, serch_organize_type, PvpRoomMode.UserRaid));
+		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>((PvpListRoomResponsePacket p) => dst(p.waitTime, p.rooms), new PvpListRequest(false, serch_organize_type, PvpRoomMode.UserRaid, 0));
 	}
 
 	public static Coroutine UserRaidRewardStart(System.Action<UserRaidRewardResponsePacket> dst, int raid_uid)
@@ -332,14 +338,14 @@ public partial class CommonApi : CommonUtil
 
 		return NetManager.inst.ExchangePacketWithTrap<GetItemStatusResponse>((GetItemStatusResponse p) => dst(p), new GetItemStatusRequest(item_uid2), (GetItemStatusResponse p) =>
 		{
-			return p.result == (int)(ServerApiResult.GAMEAPIRESULT_FAIL) || p.result == (int)(ServerApiResult.RESULT_SERVER_CHECK_LOGIN);
+			return p.item_uid == item_uid2;
 		});
 
 	}
 
 	public static Coroutine BuildArosalStart(System.Action<ServerApiResult, bool> dst, long tgt_item_uid, long cost_item_uid, AmountStackInfo[] oab_itemS, AmountStackInfo[] stone_itemS, AmountStackInfo[] spc_itemS)
 	{
-		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p, p.result == (int)ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER), new BuildArosalRequest(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
+		return NetManager.inst.ExchangePacket<BuildArosalResponse>((BuildArosalResponse p) => dst(p.result, p.sucess), new BuildArosalRequest(tgt_item_uid, cost_item_uid, oab_itemS, stone_itemS, spc_itemS));
 	}
 
 	/// <summary>
@@ -357,17 +363,17 @@ public partial class CommonApi : CommonUtil
 	[System.Obsolete]
 	public static Coroutine GameGachaListLineupStart(System.Action<int[]> dst, int gacha_no)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), new GameGachaListRequest(gacha_no));
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(Array.ConvertAll(p.dataS, data => data.item_no)), new GameGachaListRequest(gacha_no));
 	}
 
 	public static Coroutine GameGachaListLineupStart_New(System.Action<GameGachaListLineupResponse.LineupData[]> dst, int gacha_no)
 	{
-		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p), new GameGachaListRequest(gacha_no));
+		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>((GameGachaListLineupResponse p) => dst(p.dataS), new GameGachaListRequest(gacha_no));
 	}
 
 	public static Coroutine GetRecentChatLog(Action<ServerApiResult> dst, long last_history_no)
 	{
-		return GameCommandApi.CallCommand((string[] resData) => dst(new ServerApiResult(1)), "GET_MESSAGE", last_history_no);
+		return GameCommandApi.CallCommand((string[] resData) => dst((ServerApiResult)int.Parse(resData[0])), "GET_MESSAGE", last_history_no);
 	}
 
 	public static Coroutine ItemTypeEnhances(Action<ServerApiResult> dst, long targetItemUniqueID, int enhanceTypeID)

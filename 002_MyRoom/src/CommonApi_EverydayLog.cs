@@ -16,9 +16,9 @@ public partial class CommonApi : CommonUtil
 	/// <param name="dst">応答ハンドラー</param>
 	public static void GetTotalLoginInfo(Action<int, int> dst)
 	{
-		// Calls dst with the chain total gain count first and the total login count second. The
-		// error handler is null here.
-		CommonUtil.PacketEmitStandby<EverydayLoginGetInfoResponsePacket>("everydaylogin_get_chain_total_info", new string[] { }, (obj) => { dst(obj.chain_total_gain_count, obj.chain_total_login_count); }, null);
+		// Calls dst with the bonuses given in the current run first and the login total second,
+		// 0 each when the server has no record. The error handler is null here.
+		CommonUtil.PacketEmitStandby<EverydayLoginGetInfoResponsePacket>("everydaylogin_get_chain_total_info", new string[] { }, (obj) => { var info = obj.GetInfo(); dst(info != null ? info.gift_count : 0, info != null ? info.total_login : 0); }, null);
 	}
 
 
@@ -31,16 +31,16 @@ public partial class CommonApi : CommonUtil
 	/// </param>
 	public static void EverydayLoginGetInfo(Action<int, int> dst, int total_gain_count_kind = -1)
 	{
-		// Both counts default to 0, so a reply that leaves either nullable field unset reports 0
-		// rather than failing.
+		// Both counts default to 0, so a reply without a record reports 0 rather than failing.
 		int gain_count = 0, login_count = 0;
 
 		// The default of -1 is sent as "-1" and asks for the current login info; other values
 		// select a series.
 		CommonUtil.PacketEmitStandby<EverydayLoginGetInfoResponsePacket>("everydaylogin_get_info", new string[] { total_gain_count_kind.ToString() }, (obj) =>
 		{
-			if (obj.total_login_gain_count != null) gain_count = obj.total_login_gain_count.Value;
-			if (obj.total_login_count != null) login_count = obj.total_login_count.Value;
+			var info = obj.GetInfo();
+			if (info != null) gain_count = info.total_gift_count;
+			if (info != null) login_count = info.total_login;
 
 			dst(gain_count, login_count);
 		}, null);
@@ -67,7 +67,7 @@ public partial class CommonApi : CommonUtil
 	/// <param name="dst">応答ハンドラー</param>
 	public static void LoginBonusGet(Action<LoginBonusGetResponsePacket> dst, LoginBonusGetRequestPacket packet)
 	{
-		// The request arguments come from packet.GetParams(), so packet must not be null.
-		CommonUtil.PacketEmitStandby<LoginBonusGetResponsePacket>("everydaylogin_get", packet.GetParams(), (obj) => { dst(obj); }, (e) => { return null; });
+		// The packet itself is sent, so packet must not be null.
+		NetManager.inst.ExchangePacket<LoginBonusGetResponsePacket>((obj) => { dst(obj); }, packet);
 	}
 }

@@ -17,8 +17,7 @@ public partial class CommonApi : CommonUtil
 	/// <param name="_dst">スーパーナヨイトウォッチを掴んだ個数</param>
 	public static void GetAcquiredSuperNightWatchNumber(Action<int> _dst)
 	{
-		// Uses CallExecuteFunction rather than PacketEmitStandby.
-		CommonUtil.CallExecuteFunction("act_get_super_nite_watch_num", new string[] { },
+		CommonUtil.PacketEmitStandby("act_get_super_nite_watch_num", new string[] { },
 			(_result) =>
 			{
 				// A non-numeric or missing first field throws here before _dst runs.

@@ -216,6 +216,15 @@ public partial class CommonUtil : CommonApiBase
         return nm.StartCoroutine(PacketEmitStandbyTask(nm, new CommandRequestPacket(command, string.Join(" ", args)), dst, onError));
     }
 
+    /// <summary>
+    /// コマンドを送り、応答の引数 (空白区切り) を dst に渡す。
+    /// 応答が来なかったときは onError に TimeoutException を渡す。
+    /// </summary>
+    public static Coroutine PacketEmitStandby(string command, string[] args, Action<string[]> dst, Func<Exception, object> onError = null)
+    {
+        return PacketEmitStandby<CommandPacket>(command, args, packet => dst(packet.all_args.Split(' ')), onError);
+    }
+
     private static IEnumerator PacketEmitStandbyTask<T>(NetManager nm, CommandRequestPacket request, Action<T> dst, Func<Exception, object> onError) where T : ResponsePacket
     {
         bool received = false;

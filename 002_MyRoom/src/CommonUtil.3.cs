@@ -44,37 +44,28 @@ public partial class CommonUtil : CommonApiBase {
 	}
 
 	/// <summary>
-	/// Runs the bag request to completion before the garage request. Null entries are always
-	/// dropped; locked items are kept only when isLockItem is true. Both response packets are
-	/// dereferenced without a null check, so a failed listing throws here.
+	/// Runs the bag request to completion before the garage request. Locked items are kept only
+	/// when isLockItem is true. A listing that gets no reply counts as empty.
 	/// </summary>
 	public static IEnumerator GetBagAndGarageItemList(System.Action<List<InventoryListResponsePacket.Bag>, List<InventoryListResponsePacket.Bag>> dst, bool isLockItem)
 	{
-		InventoryListResponsePacket bag_response_packet = null;
-		InventoryListResponsePacket garage_response_packet = null;
+		InventoryListResponsePacket.Bag[] bag_items = new InventoryListResponsePacket.Bag[0];
+		InventoryListResponsePacket.Bag[] garage_items = new InventoryListResponsePacket.Bag[0];
 
-		yield return CommonApi.ListupInventoryStart((res) => bag_response_packet = res, InventoryType.BAG);
-		yield return CommonApi.ListupInventoryStart((res) => garage_response_packet = res, InventoryType.GARAGE);
+		yield return CommonApi.ListupBagStart((res, _) => bag_items = res);
+		yield return CommonApi.ListupGarageStart((res, _) => garage_items = res);
 
 		List<InventoryListResponsePacket.Bag> bag_list = new List<InventoryListResponsePacket.Bag>();
 		List<InventoryListResponsePacket.Bag> garage_list = new List<InventoryListResponsePacket.Bag>();
 
-		foreach(var item in bag_response_packet.bags){
-			if(item != null)
-				if(isLockItem)
-					bag_list.Add(item);
-				else
-					if(!item.locked)
-						bag_list.Add(item);
+		foreach(var item in bag_items){
+			if(isLockItem || !item.locked)
+				bag_list.Add(item);
 		}
 
-		foreach(var item in garage_response_packet.bags){
-			if(item != null)
-				if(isLockItem)
-					garage_list.Add(item);
-				else
-					if(!item.locked)
-						garage_list.Add(item);
+		foreach(var item in garage_items){
+			if(isLockItem || !item.locked)
+				garage_list.Add(item);
 		}
 
 		dst.Invoke(bag_list, garage_list);
@@ -83,8 +74,8 @@ public partial class CommonUtil : CommonApiBase {
 
 	/// <summary>
 	/// The callback is skipped entirely when the response is null, so callers waiting on ret must
-	/// not rely on it always firing. An achievement qualifies once its count reaches
-	/// achieveComplete and its bonusList holds no 0.
+	/// not rely on it always firing. Every cleared achievement that the master data knows
+	/// qualifies.
 	/// </summary>
 	public static Coroutine GetCollectBookBonusItems(System.Action<List<AchievementElement>> ret)
 	{
@@ -93,8 +84,8 @@ public partial class CommonUtil : CommonApiBase {
 			if (res == null) return;
 			foreach (var achieveInfo in res)
 			{	
-				AchievementElement achieveEle = (AchievementElement)GlobalResources.GLOBAL_RESOURCES.achievementData.AchievementElementArray[achieveInfo.no];
-				if (achieveInfo.count >= achieveEle.achieveComplete && !achieveInfo.bonusList.Contains(0))
+				AchievementElement achieveEle = GlobalResources.GLOBAL_RESOURCES.achievementData.find(achieveInfo.achive_no);
+				if (achieveEle != null)
 					ahEleList.Add( achieveEle );
 			}
 			ret(ahEleList);
@@ -112,8 +103,8 @@ public partial class CommonUtil : CommonApiBase {
 			if (res == null) return;
 			foreach (var achieveInfo in res)
 			{	
-				AchievementElement achieveEle = (AchievementElement)GlobalResources.GLOBAL_RESOURCES.achievementData.AchievementElementArray[achieveInfo.no];
-				if (achieveInfo.count >= achieveEle.achieveComplete && !achieveInfo.bonusList.Contains(0))
+				AchievementElement achieveEle = GlobalResources.GLOBAL_RESOURCES.achievementData.find(achieveInfo.achive_no);
+				if (achieveEle != null)
 					ahEleList.Add( achieveEle );
 			}
 			ret(ahEleList);
@@ -124,7 +115,7 @@ public partial class CommonUtil : CommonApiBase {
 	{
 		return NetManager.inst.ExchangePacket<EquipListResponsePacket>((ListPrs) => {
 			ret(ListPrs);
-		}, new RequestPacket());
+		}, new EquipListRequestPacket());
 	}
 
 	/// <summary>

@@ -66,6 +66,26 @@ public class DefenseController : DungeonControllerSuperClass
 		return null;
 	}
 
+	/// <summary>
+	/// Adds the room's music to the paths loaded with the map, each once, so that the field change
+	/// finds the opening track among the loaded resources. Empty names stand for silence and the
+	/// field's own music is loaded anyway, so neither is added.
+	/// </summary>
+	public static void AddLoadResourcePaths(DefenseElement defenseElement, System.Collections.Generic.List<string> paths, FieldElement fieldElement)
+	{
+		if (defenseElement == null)
+		{
+			return;
+		}
+		foreach (string bgmName in new string[] { defenseElement.preBgmName, defenseElement.fightBgmName, defenseElement.winBgmName, defenseElement.loseBgmName })
+		{
+			if (!string.IsNullOrEmpty(bgmName) && (fieldElement == null || bgmName != fieldElement.bgm_name) && !paths.Contains(bgmName))
+			{
+				paths.Add(bgmName);
+			}
+		}
+	}
+
 	public static void Create(PvpRoomDetailInfo _detailInfo)
 	{
 		if (!instance)

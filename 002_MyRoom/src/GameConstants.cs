@@ -205,6 +205,8 @@ public static class GameConstants
 	public const string ELEMENTCASE_LIMIT_EXTEND_MAX = "ElementcaseLimitExtendMax";
 	/// <summary>Name in the constant table of the seconds counted down before WvW returns to the lobby.</summary>
 	public const string WVW_RETURN_LOBBY_TIME_COUNT = "WvwReturnLobbyTimeCount";
+	/// <summary>Name in the constant table of the seconds a player cannot be hurt after changing field.</summary>
+	public const string CHANGE_FIELD_INVINCIBLE_TIME = "ChangeFieldInvincibleTime";
 	public const string ELEMENTCASE_RELEASE_LV = "ElementcaseReleaseLv";
 	public const string EQUIP_EVO_SUCESS_ITEM = "EquipEvoSucessItem";
 	public const string EQUIP_UPGRADE_MATERIAL_MAX_EXP = "EquipUpgradeMaterialMaxExp";
@@ -422,5 +424,18 @@ public static class GameConstants
 	public static bool IsWvWServer(int serverNo)
 	{
 		return s_WvWServerNos.Contains(serverNo);
+	}
+
+	/// <summary>登録された WvW サーバーの番号 (最初のもの). 無ければ 0.</summary>
+	public static int WvWServerNo
+	{
+		get
+		{
+			foreach (int no in s_WvWServerNos)
+			{
+				return no;
+			}
+			return 0;
+		}
 	}
 }

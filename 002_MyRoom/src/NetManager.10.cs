@@ -65,7 +65,7 @@ public partial class NetManager : MonoBehaviour
             // so the animation set follows the real weapon even when its look differs.
             ItemElement weaponElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(responsePacket.inRightweapon_no);
             // An unknown item falls back to the first entry of the weapon category table.
-            byte weaponCategory = (weaponElement != null ? weaponElement.itemsubKind : GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo);
+            byte weaponCategory = (weaponElement != null ? (byte)weaponElement.itemsubKind : GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo);
             fpc.ReserveSetAvatarTask(data, weaponCategory, fpc.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current));
         }
         else
@@ -103,7 +103,7 @@ public partial class NetManager : MonoBehaviour
             {
                 if(HelpBookManager.m_inst != null)
                 {
-                    HelpBookManager.m_inst.HelpUpdateMessage(HelpElement.HelpType.Open);
+                    HelpBookManager.m_inst.HelpUpdateMessage(3);
                 }
             }
         }
@@ -188,7 +188,7 @@ public partial class NetManager : MonoBehaviour
                 // below.
                 if(EvolutionDungeonController.m_inst != null && EvolutionDungeonController.m_inst.GetState() == PvController.PvState.Playing)
                 {
-                    UGUI.InformTextWindow.ShowText(StringTable.GetDataByID(StringTable.System, 2976), true);
+                    UGUI.InformTextWindow.ShowText(StringTable.GetStringTable(2976), true);
                     if (RewardBoxIcon.inst != null)
                     {
                         RewardBoxIcon.inst.ShakeStart();
@@ -201,11 +201,11 @@ public partial class NetManager : MonoBehaviour
 
         // Digital currency takes priority over the rare-drop effect; an item gets at most one of
         // the two.
-        if (getItemElement.IsDigitalCurrency())
+        if (type == InventoryType.Currency)
         {
             PlayerController.inst.AddEffectStock(PlayerController.EffectType.DigialCurrency);
         }
-        else if (getItemElement.IsRareItem())
+        else if (getItemElement.IsRareDrop)
         {
             PlayerController.inst.AddEffectStock(PlayerController.EffectType.RareDrop);
         }
@@ -213,7 +213,7 @@ public partial class NetManager : MonoBehaviour
         // Only items of kind 1 flagged for shortcuts refresh the shortcut bar.
         if (getItemElement.itemKind == 1)
         {
-            if (getItemElement.isShortCut != 0)
+            if (getItemElement.isShortCut)
             {
                 StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(rp.item_no));
             }
@@ -348,13 +348,13 @@ public partial class NetManager : MonoBehaviour
         if (fpc != null)
         {
             HeadIconSetResponsePacket.ICON_TYPE iconType = (HeadIconSetResponsePacket.ICON_TYPE)response.type;
-            if (iconType == HeadIconSetResponsePacket.ICON_TYPE.CLEAR)
+            if (iconType == HeadIconSetResponsePacket.ICON_TYPE.NONE)
             {
                 fpc.DeleteGeneralIcon();
             }
-            else if (iconType == HeadIconSetResponsePacket.ICON_TYPE.REGISTER)
+            else if (iconType == HeadIconSetResponsePacket.ICON_TYPE.MOVIE)
             {
-               // Register always shows the same chat icon at 80 by 80; any other icon type does
+               // A movie always shows the same chat icon at 80 by 80; any other icon type does
                // nothing.
                fpc.CreateGeneralIcon(AtlasResources.inst.main_atlas2, "chat_icon_1", new Vector2(80, 80));
             }
@@ -423,14 +423,14 @@ public partial class NetManager : MonoBehaviour
             GameSystem.inst.questManager.OnClearAchievement(responsePacket.achive_no);
             AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.Achievement, achievementData.achive_no);
             SceneManager.questProgressManager.ReservationAchieveQuestProgressCheck(0f);
-            // Achievements with hide == 2 still clear quests, trigger the movie request and
+            // Hidden achievements still clear quests, trigger the movie request and
             // schedule the progress check, but get no buff, banner, effect or Google Play unlock.
-            if (achievementData.hide == 2)
+            if (achievementData.hide)
             {
                 return;
             }
             AchievementManager.m_inst.AchieveBuffCreate(achievementData);
-            string headMessage = StringTable.GetDataByID(StringTable.UIText, 1078) + achievementData.name;
+            string headMessage = StringTable.GetStringTable(1078) + achievementData.name;
             TweenMessageManager.Instance.AddAchieveQueue(new AchieveMessage.Info(headMessage, achievementData.achive_no));
             // newCategoryList is kept free of duplicates, so a category is added once however many
             // of its achievements unlock.

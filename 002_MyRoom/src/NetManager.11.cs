@@ -49,7 +49,7 @@ public partial class NetManager : MonoBehaviour
 			return;
 		}
 		PetEquippingStateResponse petEquippingStateResponse = (PetEquippingStateResponse)packet;
-		PetsElement petsElement = GlobalResources.GLOBAL_RESOURCES.petsData.Get(petEquippingStateResponse.pet_no);
+		PetsElement petsElement = GlobalResources.GLOBAL_RESOURCES.petsData.find(petEquippingStateResponse.pet_no);
 		if (petsElement == null)
 		{
 			return;
@@ -79,8 +79,8 @@ public partial class NetManager : MonoBehaviour
 		}
 		fieldPlayerController.TakePetNo = petEquippingStateResponse.pet_no;
 		// The pet number is stored on other players even when pet display hides it. Only the shown
-		// model depends on the ALL / MY_PARTY setting.
-		if (SceneManager.inst.PetDispSetting == OptionGraphicSettingWindow.PetDisp.ALL || (SceneManager.inst.PetDispSetting == OptionGraphicSettingWindow.PetDisp.MY_PARTY && PartyManager.inst.IsPartyMemberBySeatId(petEquippingStateResponse.seatNo)))
+		// model depends on the ALL / PARTY setting.
+		if (SceneManager.inst.PetDispSetting == OptionGraphicSettingWindow.PetDisp.ALL || (SceneManager.inst.PetDispSetting == OptionGraphicSettingWindow.PetDisp.PARTY && PartyManager.inst.IsPartyMemberBySeatId(petEquippingStateResponse.seatNo)))
 		{
 			fieldPlayerController.SetPetInfo(petsElement);
 		}
@@ -143,7 +143,7 @@ public partial class NetManager : MonoBehaviour
 	private void ExcuteSystemPacketEvent_PACKET_TYPE_REFILE_FORCED_MOVE_MAP(PacketType packetType, ResponsePacket packet)
 	{
 		ReliefForcedMoveMapNoticeResponsePacket reliefForcedMoveMapNoticeResponsePacket = (ReliefForcedMoveMapNoticeResponsePacket)packet;
-		OkWindowExec.Create(null, ImitationManager.inst.SwapStringTable((StringTable.TableData)5805), ImitationManager.inst.SwapStringTable((StringTable.TableData)5806));
+		OkWindowExec.Create(null, StringTable.GetStringTable((StringTable.TableData)5805), StringTable.GetStringTable((StringTable.TableData)5806));
 	}
 
 	private void ExcuteSystemPacketEvent_PACKET_TYPE_INSPECTION_NOTIFY(PacketType packetType, ResponsePacket packet)
@@ -197,12 +197,12 @@ public partial class NetManager : MonoBehaviour
 		int accessories2 = equipReloadResponse.avatarAccessory2ItemNo;
 		int accessories3 = equipReloadResponse.avatarAccessory3ItemNo;
 		int accessories4 = equipReloadResponse.avatarAccessory4ItemNo;
-		AvatarDisplay displayParam = GlobalResources.GetDisplayParam(sex, face, hair, cap, top, bottom, body, hair2, weapon1, weapon2, accessories1, accessories2, accessories3, accessories4);
+		AvatarDisplay displayParam = new AvatarDisplay(sex, face, hair, cap, top, bottom, body, hair2, weapon1, weapon2, accessories1, accessories2, accessories3, accessories4);
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipReloadResponse.Weapon1ItemNo);
 		// The weapon category comes from the real weapon 1 item, not the avatar one, so an avatar
 		// weapon skin never changes the category. An unknown item falls back to the first weapon
 		// category entry, which assumes that table is never empty.
-		byte weaponCategoryNo = (itemElement != null) ? itemElement.itemsubKind : GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo;
+		byte weaponCategoryNo = (itemElement != null) ? (byte)itemElement.itemsubKind : GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo;
 		var param = fieldPlayerBySeatId.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current);
 		// Reserves the avatar rebuild instead of applying it at once, at the quality the current
 		// graphics option allows.
@@ -310,22 +310,22 @@ public partial class NetManager : MonoBehaviour
 					{
 						StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(itemElement.itemNo));
 					}
-					Vector3 vector = PlayerController.inst.CraftSystemManager._3DPosGet();
+					Vector3 vector = PlayerController.inst.transform.position;
 					if (clientRecipesElement != null)
 					{
-						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector, BaseXmlManager.LineUpHex(Module.gxn<string>(2745755077u), clientRecipesElement.success_effect_id));
+						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector, Module.gxn<string>(2745755077u) + clientRecipesElement.success_effect_id.ToString("X"));
 					}
 				}
 				else
 				{
-					Vector3 vector2 = PlayerController.inst.CraftSystemManager._3DPosGet();
+					Vector3 vector2 = PlayerController.inst.transform.position;
 					if (clientRecipesElement != null)
 					{
-						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector2, BaseXmlManager.LineUpHex(Module.gxl<string>(174761206u), clientRecipesElement.failue_effect_id));
+						GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector2, Module.gxl<string>(174761206u) + clientRecipesElement.failue_effect_id.ToString("X"));
 					}
 				}
 			}
-			else if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY || creationResponsePacket.result == ServerApiResult.CREATION_LACK_MATERIAL)
+			else if (creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY || creationResponsePacket.result == ServerApiResult.GAMEAPIRESULT_TOO_LOW_COSTITEM)
 			{
 				UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, true);
 			}
@@ -335,11 +335,11 @@ public partial class NetManager : MonoBehaviour
 			}
 			else
 			{
-				UGUI.InformTextWindow.ShowText(ImitationManager.inst.SwapStringTable((StringTable.TableData)1166), false);
-				Vector3 vector3 = PlayerController.inst.CraftSystemManager._3DPosGet();
+				UGUI.InformTextWindow.ShowText(StringTable.GetStringTable((StringTable.TableData)1166), false);
+				Vector3 vector3 = PlayerController.inst.transform.position;
 				if (clientRecipesElement != null)
 				{
-					GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector3, BaseXmlManager.LineUpHex(Module.gxm<string>(1303848997u), clientRecipesElement.failue_effect_id));
+					GameCommandApi.RequestDebugEvalSkillCommand(PlayerController.inst.seatId, vector3, Module.gxm<string>(1303848997u) + clientRecipesElement.failue_effect_id.ToString("X"));
 				}
 			}
 			// The gain window is called for every result, including failures where itemElement is

@@ -204,13 +204,9 @@ public partial class NetManager : MonoBehaviour {
 	/// ワールド移動処理
 	/// </summary>
 	private IEnumerator ChangeWorld(Action<bool> callBack, int mapNo) {
-		PlayerController.inst.StopMoving();
-		LoadingWindow.OpenInstance(LoadingWindow.InitialFrameText.WorldChange, false, null, LoadingWindow.LoadingState.NotCharacterSelect);
+		CreateLoadingWindow(false);
 
-		// The channel index must be set before the world-select flag is cleared, because it reads
-		// ChannelSelectWindow.selectedChannelIndex from the current selection.
-		SetWvWChannelIndex(ChannelSelectWindow.selectedChannelIndex, ServerInfo.currentServerInfo, mapNo, true);
-		ChannelSelectWindow.isWorldSelect = false;
+		SetWvWChannelIndex(channelNo, ServerInfo.currentServerInfo, mapNo, true);
 
 		// The callback is always reported as success. The coroutine finishes in the same frame it
 		// starts.
@@ -225,17 +221,12 @@ public partial class NetManager : MonoBehaviour {
 	/// </summary>
 	/// <returns></returns>
 	private IEnumerator SettingWvW() {
-		// The change flag is raised first so the login and mapping steps below can see that a WvW
-		// change is in progress.
-		ChannelSelectWindow.isWvsWChange = true;
 		if(!this.isLogin) {
 			// Logs in with player number 1 and skips the app version check. LoginWvsWStart passes
 			// the real player number and does check the version.
 			yield return StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
 		}
 		yield return inst.postMappingInfoRegister();
-		// Channel-change is flagged only after mapping registration has finished.
-		ChannelSelectWindow.isWvsWChannelChange = true;
 		
 		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.worldNo);	
 	}

@@ -91,7 +91,7 @@ public partial class NetManager : MonoBehaviour
         yield return new WaitUntil(() => UGUI.FadeView.instance.isFadeOut);
 
         //アセットバンドルの読み込み待ち
-        DlAssetBundle dlAssetBundle = SceneManager.dlAssetBundle;
+        DownloadAssetBundle dlAssetBundle = SceneManager.dlAssetBundle;
         if (dlAssetBundle != null && !dlAssetBundle.IsDoneForLogin)
         {
             CreateLoadingWindow(true);
@@ -439,7 +439,7 @@ public partial class NetManager : MonoBehaviour
 
             GameCommandApi.RequestCommand("login_page");
 
-            CommonApi.SetupPushNotificatinos(OnPushNotificationSetup, Torrelix.Context.AlvotoPushService.firebaseDeviceToken, CommonApi.LoadUserPushNotifyReceiveType());
+            CommonApi.SetupPushNotificatinos(OnPushNotificationSetup, Torrelix.Context.AlvotoPushService.firebaseDeviceToken, (short)CommonApi.LoadUserPushNotifyReceiveType());
             CommonApi.SetObjRecieveRadius(fieldPlayerManager.GetDrawDist());
 
             DestroyLoadingWindowNow();
@@ -611,10 +611,10 @@ public partial class NetManager : MonoBehaviour
                     case PvpRoomMode.UserRaid:
                         yield return UserRaidMapController.Create(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.TeamPvp:
+                    case PvpRoomMode.Sport:
                         yield return PvController.CreatePvController(roomDetailInfo.Value);
                         break;
-                    case PvpRoomMode.GuildPvp:
+                    case PvpRoomMode.League:
                         yield return PvController.CreatePvController(roomDetailInfo.Value);
                         break;
                     case PvpRoomMode.Defense:
@@ -925,12 +925,6 @@ public partial class NetManager : MonoBehaviour
         {
             reloginState = ReloginState.WaitInput;
         }
-
-        CheckPvReserve();
-
-        // This check may set isLoginOk to false. The reserved field change below then waits until
-        // it becomes true again.
-        yield return SiegeFortRoomCheck(result => isLoginOk = result);
 
         if (JobNPCJampManager.IsJump == false)
         {

@@ -18,10 +18,10 @@ public partial class NetManager : MonoBehaviour {
 		var lowSuffix_Map = SceneManager.inst.LowSuffix_Map;
 		var inFieldNumber = mobfieldin.inFieldNumber;
 		startMobSeatNo = mobfieldin.startMobSeatNo;
-		FieldData fielddata = GlobalResources.GLOBAL_RESOURCES.fieldData.ValueWhere(x => x.no == mobfieldin.inFieldGeometryNumber);
+		FieldElement fielddata = GlobalResources.GLOBAL_RESOURCES.fieldData.find(mobfieldin.inFieldGeometryNumber);
 
 		//地形
-		string map_filepath = AssetBundleManager.inst.GetCachedResourceName(fielddata.landscape, lowSuffix_Map);
+		string map_filepath = fielddata.landscape + lowSuffix_Map;
 
 		// When a forced guild-master change is pending, this waits 0.35 seconds before the field
 		// change continues.
@@ -51,8 +51,7 @@ public partial class NetManager : MonoBehaviour {
 		NetManager.inst.progress_current = 0;
 		NetManager.inst.progress_max = 1;
 
-		FixedCameraSettingsElement cameraSetting = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData.ValueWhere(x => x.field_no == inFieldNumber);
-		PlayerController.inst.SetRunBaseSpeed(cameraSetting);
+		PlayerController.inst.SetRunBaseSpeed(GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData.GetRunBaseSpeed(inFieldNumber));
 		// The server position is applied here before the map exists, and it is corrected again
 		// after the map objects are added.
 		playerGameObject.transform.position = mobfieldin.inPos;
@@ -75,14 +74,14 @@ public partial class NetManager : MonoBehaviour {
 		GuildRoomEdit.LayoutMapInTask layoutGuildInTask = null;
 		GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 
-		var receptionFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.ValueWhere(x => x.key == "");
+		var receptionFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID);
 		if (receptionFieldConst != null && int.Parse(receptionFieldConst.value[0]) == mobfieldin.inFieldNumber) {
 			receptionUIInTask = new GuildRoom.GuildRoomInTask();
 			yield return receptionUIInTask.Init();
 			loadFileList.AddRange(receptionUIInTask.GetLoadResourcePaths());
 		}
 
-		var guildRoomFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.ValueWhere(x => x.key == "");
+		var guildRoomFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP);
 		if (guildRoomFieldConst != null && int.Parse(guildRoomFieldConst.value[0]) == mobfieldin.inFieldNumber) {
 			layoutGuildInTask = new GuildRoomEdit.LayoutMapInTask();
 			yield return layoutGuildInTask.Init();
@@ -111,7 +110,7 @@ public partial class NetManager : MonoBehaviour {
 		if (roomDetailInfo.HasValue) {
 			var roomDetail = roomDetailInfo.Value;
 			if (roomDetail.roomMode == PvpRoomMode.Defense) {
-				DefenseElement defenseElement = GlobalResources.GLOBAL_RESOURCES.defenseData.ValueWhere(x => x.no == roomDetail.any_master_id);
+				DefenseElement defenseElement = GlobalResources.GLOBAL_RESOURCES.defenseData.find(roomDetail.any_master_id);
 				DefenseController.AddLoadResourcePaths(defenseElement, loadFileList, fielddata);
 				defenseBgmName = DefenseController.GetInitialBgmNameOrNull(roomDetail, defenseElement);
 			}
@@ -179,8 +178,10 @@ public partial class NetManager : MonoBehaviour {
 			}
 		}
 
-		SceneManager.hasWater = currentMapObj.TryGetComponentFromChild<SimpleWaterReplacement>();
-		SceneManager.hasMoveFloor = currentMapObj.TryGetComponentFromChild<MoveFloormanager>();
+		// Water and moving floors are the map objects on their layers.
+		Transform[] mapParts = currentMapObj.GetComponentsInChildren<Transform>(true);
+		SceneManager.hasWater = Array.Exists(mapParts, part => part.gameObject.layer == TorrelixLayerMask.inst.WATER);
+		SceneManager.hasMoveFloor = Array.Exists(mapParts, part => part.gameObject.layer == TorrelixLayerMask.inst.MOVE_FLOOR);
 		PlayerController.inst.UpdateMoveFloorController(SceneManager.hasMoveFloor);
 
 		Camera camera = Camera.main;
@@ -194,7 +195,6 @@ public partial class NetManager : MonoBehaviour {
 			var fieldportaldata = fieldPortalData[index];
 
 			if (fieldportaldata.field_no != mobfieldin.inFieldNumber) { continue; }
-			if (!CommonUtil.IsAvailablePortal(fieldportaldata)) { continue; }
 
 			//ポータル設定
 			var element = portalManager.AddNewPortal(fieldportaldata);
@@ -220,8 +220,8 @@ public partial class NetManager : MonoBehaviour {
 
 		Vector3 playerPosition = playerGameObject.transform.position;
 		// The position is snapped to the nearest field entrance only when it is outside the 1000
-		// range and is also not a fixed position.
-		if (!CommonUtil.IsInFieldRange(ref playerPosition, 1000f) && !CommonUtil.IsFixedPosition(ref playerPosition)) {
+		// range.
+		if (Mathf.Abs(playerPosition.x) > 1000f || Mathf.Abs(playerPosition.z) > 1000f) {
 			playerPosition = CommonUtil.GetNearFieldEntrancePosition(inFieldNumber, playerPosition);
 		}
 		playerGameObject.transform.position = playerPosition;
@@ -269,7 +269,7 @@ public partial class NetManager : MonoBehaviour {
 		for (int i = 0; i < npcElements.Length; i++) {
 			var npcElement = npcElements[i];
 			if (inFieldNumber == npcElement.fieldNo) {
-				string modelPath = AssetBundleManager.inst.GetCachedResourceName(npcElement.modelPath, lowSuffix_Map);
+				string modelPath = npcElement.modelPath + SceneManager.inst.LowSuffix_NPC;
 				AssetBundleManager.inst.removeResource(modelPath, false);
 			}
 		}
@@ -287,14 +287,7 @@ public partial class NetManager : MonoBehaviour {
 			DestroyLoadingWindowNow();
 			UIManager.MainUIVisible = false;
 
-			GameObject returnDialogObj = UIManager.CreateDialog("", "");
-			YesNoDialogControl returnDialog = returnDialogObj.GetComponent<YesNoDialogControl>();
-			returnDialog.title = "";
-			returnDialog.message = "" + channelNo + "";
-			returnDialog.buttonCount = 1;
-			returnDialog.SetButtonText("", string.Empty);
-			returnDialog.Initialize();
-			returnDialog.Open();
+			var returnDialogObj = OkWindowExec.Create((bool res) => { }, "", "" + channelNo + "");
 
 			yield return new WaitUntil(() => returnDialogObj == null);
 
@@ -303,14 +296,7 @@ public partial class NetManager : MonoBehaviour {
 			DestroyLoadingWindowNow();
 			UIManager.MainUIVisible = false;
 
-			GameObject randDialogObj = UIManager.CreateDialog("", "");
-			YesNoDialogControl randDialog = randDialogObj.GetComponent<YesNoDialogControl>();
-			randDialog.title = "";
-			randDialog.message = "" + channelNo + "";
-			randDialog.buttonCount = 1;
-			randDialog.SetButtonText("", string.Empty);
-			randDialog.Initialize();
-			randDialog.Open();
+			var randDialogObj = OkWindowExec.Create((bool res) => { }, "", "" + channelNo + "");
 
 			yield return new WaitUntil(() => randDialogObj == null);
 

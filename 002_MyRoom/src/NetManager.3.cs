@@ -64,7 +64,7 @@ public partial class NetManager : MonoBehaviour{
 		//フィールド情報が無い
 		if (fieldData == null)	return false;
 		//タワーアタック中もしくはサーバー設定による判定
-		if (TowerAttackController.m_inst == true || ServerInfo.currentServerInfo.GetSetting().IsPvServer())
+		if (TowerAttackController.m_inst == true || GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 		{
 			//同じチーム
 			if (fieldPlayer.teamType == PlayerController.inst.fieldPlayer.teamType)	return true;
@@ -101,12 +101,12 @@ public partial class NetManager : MonoBehaviour{
 		InitializePacketMetaData();
 		lastOpcRemoveTime = UnityEngine.Time.time;
 
-        cameraCullingMask = ~((1 << LayerExtensions.Layer.UGUI)
-			| (1 << LayerExtensions.Layer.UI)
-			| (1 << LayerExtensions.Layer.WORK)
-			| (1 << LayerExtensions.Layer.PREVIEW)
-			| (1 << LayerExtensions.Layer.FULLSCREEN_UI)
-			| (1 << LayerExtensions.Layer.OVERLAY_UI)
+        cameraCullingMask = ~((1 << TorrelixLayerMask.inst.UGUI)
+			| (1 << TorrelixLayerMask.inst.UI)
+			| (1 << TorrelixLayerMask.inst.WORK)
+			| (1 << TorrelixLayerMask.inst.PREVIEW)
+			| (1 << TorrelixLayerMask.inst.FULLSCREEN_UI)
+			| (1 << TorrelixLayerMask.inst.OVERLAY_UI)
 		);
 
 		playerGameObject = GameObject.Find(Module.gxl<string>(1603565623U));
@@ -148,7 +148,7 @@ public partial class NetManager : MonoBehaviour{
 	}
 	
 	public static string EncodeResourceName(string name) {
-		var src = Common.Func.GetResourceKey(name);
+		var src = CommonApi.ConversionFileName(name);
 		string res = string.Empty;
 		for(int i = 0;i < src.Length;i++) {
 			var c = Convert.ToInt32(src[i]);

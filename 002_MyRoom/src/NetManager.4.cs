@@ -177,9 +177,9 @@ public partial class NetManager : MonoBehaviour {
 			ServerApiResult result=(ServerApiResult)int.Parse(argS[0]);
 			if(result==ServerApiResult.GAMEAPIRESULT_OK){
 				ItemElement item=GlobalResources.GLOBAL_RESOURCES.itemData.find(int.Parse(argS[1]));
-				CommonApiBase.MessageBoxStart(gxl<string>(3496217083)+(item==null? gxl<string>(2946630828) : ((ItemElementBase)item).jpName)+gxm<string>(1875310201)+argS[2]);
+				CommonUtilBase.StartCoroutine(CommonApiBase.MessageBoxStart(gxl<string>(3496217083)+(item==null? gxl<string>(2946630828) : ((ItemElementBase)item).jpName)+gxm<string>(1875310201)+argS[2],false));
 			}else{
-				CommonApiBase.MessageBoxStart(gxm<string>(3933871137)+result);
+				CommonUtilBase.StartCoroutine(CommonApiBase.MessageBoxStart(gxm<string>(3933871137)+result,false));
 			}
 			return;
 		}
@@ -228,20 +228,19 @@ public partial class NetManager : MonoBehaviour {
 		case 11:{
 			FieldPlayerController target=FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
 			if(target==null)return;
-			ReviveContext context=new ReviveContext();
 			// Any field player is brought back to life here. The HP, status and bonus refresh
 			// below apply only to a PlayerController.
 			target.live();
 			if(!(target is PlayerController))return;
-			context.myPl=target as PlayerController;
+			PlayerController myPl=target as PlayerController;
 			float hpRate=float.Parse(argS[1]);
 			// A rate of 0 revives the player with 1 HP, never 0. Any other rate is scaled by
 			// maxHp, divided by displayPriorityOverThreshold and truncated to an int.
-			context.myPl.playerStatus.hp=hpRate==0f? 1 : (int)(context.myPl.playerStatus.maxHp*hpRate/displayPriorityOverThreshold);
-			context.myPl.Revival();
-			CommonApi.GetCharaStatusStart(context.OnCharaStatus);
+			myPl.playerStatus.hp=hpRate==0f? 1 : (int)(myPl.playerStatus.maxHp*hpRate/displayPriorityOverThreshold);
+			myPl.Revival();
+			CommonApi.GetCharaStatusStart(ChrStatResFunc);
 			GameSystem.inst.statusEffectData.OnRevive();
-			CommonApi.CharSpecialBonusInfoStart(context.OnSpecialBonusInfo);
+			CommonApi.CharSpecialBonusInfoStart(SetBuffinfo);
 			return;
 		}
 		case 12:{
@@ -389,23 +388,20 @@ public partial class NetManager : MonoBehaviour {
 			return;
 		}
 		case 36:{
-			SiegeObjectContext context=new SiegeObjectContext();
 			int siegeObjId=int.Parse(argS[0]);
-			context.wvwEle=GlobalResources.GLOBAL_RESOURCES.wvwObjectData.FindByID(siegeObjId);
+			SiegeObjectElement siegeEle=GlobalResources.GLOBAL_RESOURCES.siegeObjectData.FindByID(siegeObjId);
 			int fieldNo=inst.channelFieldNo;
-			// Siege objects outside the current channel's field, or ones that are not NPC objects,
-			// are ignored.
-			if(context.wvwEle.fieldNo!=fieldNo)return;
-			if(!context.wvwEle.isNPCObject)return;
-			// A missing NPC argument becomes -1, which the next check rejects.
+			// Siege objects outside the current channel's field are ignored.
+			if(siegeEle.fieldNo!=fieldNo)return;
+			// A missing NPC argument (a siege object that is no NPC) becomes -1, which the next check rejects.
 			int npcNo=argS.Length>=2? int.Parse(argS[1]) : -1;
 			if(npcNo<=0)return;
 			NPCElement npc=GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
 			if(npc==null)return;
 			// This writes the rotation onto the NPC element taken from the global table, so later
 			// spawns of the same NPC see it too.
-			npc.directionY=context.wvwEle.rot;
-			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTaskSiegeObj(context.OnNpcCreated,npc,siegeObjId));
+			npc.directionY=siegeEle.rot;
+			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTaskSiegeObj(p=>SetFreeCastPosition(p,siegeEle),npc,siegeObjId));
 			return;
 		}
 		case 37:
@@ -503,17 +499,16 @@ public partial class NetManager : MonoBehaviour {
 			return;
 		}
 		case 55:{
-			RewardNpcContext context=new RewardNpcContext();
-			context.pos=new Vector3(float.Parse(argS[0]),float.Parse(argS[1]),float.Parse(argS[2]));
-			CommonUtilBase.AdjustHeight(ref context.pos,GameConstants.GROUND_ADJUST_Y);
-			context.raid_uid=int.Parse(argS[3]);
+			Vector3 pos=new Vector3(float.Parse(argS[0]),float.Parse(argS[1]),float.Parse(argS[2]));
+			CommonUtilBase.AdjustHeight(ref pos,GameConstants.GROUND_ADJUST_Y);
+			int raid_uid=int.Parse(argS[3]);
 			// The reward NPC number is the first value of a constant-table entry. A value of zero
 			// or less means no reward NPC is spawned.
 			int npcNo=int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.USER_RAID_REWARD_NPC_NO).value[0]);
 			if(npcNo<=0)return;
 			NPCElement npc=GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
 			if(npc==null)return;
-			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask(context.OnNpcCreated,npc));
+			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask(p=>SetFreeCastEvent(p,pos,raid_uid),npc));
 			return;
 		}
 		case 56:{
@@ -550,9 +545,7 @@ public partial class NetManager : MonoBehaviour {
 			if(LeagueMatchDialog.inst!=null)LeagueMatchDialog.inst.IgnoreLeagueMatchError=true;
 			return;
 		case 64:{
-			SwitchActionContext context=new SwitchActionContext();
-			context.id=int.Parse(argS[0]);
-			SwitchActionFactory.AddAction(context.OnSwitchAction,context.id);
+			ActionSwitch(int.Parse(argS[0]));
 			return;
 		}
 		case 65:
@@ -564,15 +557,13 @@ public partial class NetManager : MonoBehaviour {
 			if(!int.TryParse(argS[0],out status))return;
 			ServerApiResult result=(ServerApiResult)status;
 			CommonUtilBase.DeleteConnectDialog();
-			// Maintenance and duplicate login show the same dialog.
-			if(result==ServerApiResult.ServerMaintenance||result==ServerApiResult.ServerMaintenanceEnd){
-				UGUI.OkDialog.Create(null,StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_806),StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_807),UGUI.DialogBase.BackgroundType.Translucent);
-			}else if(result==ServerApiResult.GAMEAPIRESULT_OK){
+			// Any status but OK (maintenance, duplicate login) shows the same dialog.
+			if(result==ServerApiResult.GAMEAPIRESULT_OK){
 				// The main UI is hidden before the guild-removed window opens. Closing that window
 				// is handled by OnGuildRemovedWindowClosed.
 				UIManager.MainUIVisible=false;
 				OkWindowExec.Create(OnGuildRemovedWindowClosed,StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_799),string.Format(StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_800),inst.mainPlayer.FieldPlayerCtrl.guildName));
-			}else if(result==ServerApiResult.DuplicateLogin){
+			}else{
 				UGUI.OkDialog.Create(null,StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_806),StringTable.GetStringTable(StringTable.TableData.IDS_SYSTEM_807),UGUI.DialogBase.BackgroundType.Translucent);
 			}
 			return;

@@ -90,7 +90,7 @@ public partial class NetManager : MonoBehaviour {
 		CommonUtilBase.DeleteConnectDialog();
 	}
 
-	private static ServerMappingInfoList ToServerMappingInfoList(ServerMappingInfo[] infoS)
+	public static ServerMappingInfoList ToServerMappingInfoList(ServerMappingInfo[] infoS)
 	{
 		var list = new ServerMappingInfoList();
 		list.AddRange(infoS);

@@ -119,7 +119,6 @@ public partial class NetManager : MonoBehaviour {
 				player.Kill();
 				TutorialManager.inst.m_Progress = TutorialManager.TutorialProgress.BATTLE_RETRY;
 				TutorialManager.inst.SaveProgress();
-				PrefUtility.Apply(PrefUtility.Load(PrefKeys.PREF_TOWER_BATTLE_RETRY_SET));
 				return;
 			}
 			// A player already dead is not killed a second time, so the dialog does not open
@@ -218,14 +217,14 @@ public partial class NetManager : MonoBehaviour {
 			return;
 		}
 
-		Monster mobData = GlobalResources.GLOBAL_RESOURCES.monsterData.FirstOrDefault(x => x.MH_sync == response.inMonsterNumber);
+		Monster mobData = GlobalResources.GLOBAL_RESOURCES.monsterData.find(response.inMonsterNumber);
 		// A monster id missing from the master data marks play as invalid and closes the socket
 		// once the dialog is dismissed.
 		if (mobData == null)
 		{
 			// マスターデータが足りていない
 			SceneManager.invalidGamePlay = true;
-			StartCoroutine(UIUtility.OpenDialog(() => CloseSocket(), StringTable.SystemUI9, StringTable.SystemUI11, true));
+			StartCoroutine(CommonApiBase.MessageBoxStart(() => CloseSocket(), StringTable.SystemUI9, StringTable.SystemUI11, true));
 			mobManager.CancelCreateMobID(null, response.inSeatNumber);
 			return;
 		}
@@ -244,7 +243,7 @@ public partial class NetManager : MonoBehaviour {
 				return;
 			}
 
-			var wvwObjectElement = GlobalResources.GLOBAL_RESOURCES.wvwObjectData.FirstOrDefault(x => x.W_sync == response.inMonsterNumber);
+			var wvwObjectElement = GlobalResources.GLOBAL_RESOURCES.wvwObjectData.FindByID(response.inMonsterNumber);
 			if (wvwObjectElement != null && wvwObjectElement.isInstallationWeapon)
 			{
 				mob = mobManager.AddNewWvWMob(response.inSeatNumber, pos, wvwObjectElement);

@@ -500,12 +500,10 @@ public partial class NetManager : MonoBehaviour
         // The avatar update request is made only for other players whose display info exists. The
         // wait below still runs for every controller, so a null fieldPlayerCtrl throws at that
         // point.
-        if (fieldPlayerCtrl != null &&fieldPlayerCtrl.isOwnPC == false && fieldPlayerCtrl.chrInfo != null && fieldPlayerCtrl.chrInfo.dispCharaInfo != null)
+        if (fieldPlayerCtrl != null &&fieldPlayerCtrl.isOwnPC == false && fieldPlayerCtrl.GetAvatar != null)
         {
-            var charaInfo = fieldPlayerCtrl.chrInfo.charaInfo;
-
             // アバター更新
-            fieldPlayerCtrl.RequestCharaAvatarUpdate(charaInfo);
+            fieldPlayerCtrl.ReserveSetAvatarTask(fieldPlayerCtrl.GetAvatar, ItemUtil.GetWeaponCategory(fieldPlayerCtrl.GetAvatar.rightweapon_id_org), fieldPlayerCtrl.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current));
         }
 
         yield return fieldPlayerCtrl.WaitAndAvatarUpdate();

@@ -83,7 +83,7 @@ public partial class NetManager : MonoBehaviour
 	}
 
 	//フリーキャストくんに位置を与える
-	void SetFreeCastPosition(FieldPlayerController arg1, WvWObjectElement wvwEle)
+	void SetFreeCastPosition(FieldPlayerController arg1, SiegeObjectElement wvwEle)
 	{
 		arg1.transform.position = new Vector3(wvwEle.pos.x, wvwEle.pos.y, wvwEle.pos.z);
 		arg1.siegeObjectID = wvwEle.id;
@@ -100,11 +100,11 @@ public partial class NetManager : MonoBehaviour
 	//スイッチアクション
 	private void ActionSwitch(int id)
 	{
-		CommonApi.CreateNaviStart(id, delegate (ISwitchAction result)
+		SwitchActionFactory.AddAction(delegate (ISwitchAction result)
 		{
 			SceneManager.switchConditionManager.AddAction(id, result);
 			SceneManager.switchConditionManager.ClearActionInActionStart(id);
-		});
+		}, id);
 	}
 
 	//ギルドフィールドイベントルームへ行くやつ

@@ -59,9 +59,10 @@ namespace Torrelix {
                     easyPacketChangeTimeout
                 );
 
-            // Runs on the net manager so the exchange is not tied to the caller's object lifetime.
+            // Runs on the common runner so the exchange is not tied to the caller's object
+            // lifetime, and works before the net manager exists (start-up).
             var coroutine
-                = netManager.StartCoroutine(
+                = CommonUtilBase.StartCoroutine(
                     task);
 
             return coroutine;
