@@ -460,7 +460,7 @@ public class ItemUtil
 		ItemElement itemElement = FindItem(GlobalResources.GLOBAL_RESOURCES.itemData, itemNo);
 		if (itemElement != null)
 		{
-			result = itemElement.itemsubKind;
+			result = (byte)itemElement.itemsubKind;
 		}
 		return result;
 	}
@@ -475,7 +475,7 @@ public class ItemUtil
 		{
 			return 0;
 		}
-		return itemElement.itemsubKind;
+		return (byte)itemElement.itemsubKind;
 	}
 
 	/// <summary>
@@ -652,52 +652,53 @@ public class ItemUtil
 
 	internal static bool IsWeaponCategory(ItemElementBase a)
 	{
-		return a.isWeaponCategory;
+		return a.isWeapon;
 	}
 
+	// The weapon checks below read the item's sub kind, which is its weapon category number.
 	internal static bool IsShortSword(ItemElementBase a)
 	{
-		return a.isShortSword;
+		return a.itemsubKind == 1;
 	}
 
 	internal static bool IsSword(ItemElementBase a)
 	{
-		return a.isSword;
+		return a.itemsubKind == 2;
 	}
 
 	internal static bool IsAxe(ItemElementBase a)
 	{
-		return a.isAxe;
+		return a.itemsubKind == 5;
 	}
 
 	internal static bool IsBlunt(ItemElementBase a)
 	{
-		return a.isBlunt;
+		return a.itemsubKind == 4;
 	}
 
 	internal static bool IsGun(ItemElementBase a)
 	{
-		return a.isGun;
+		return a.itemsubKind == 6;
 	}
 
 	internal static bool IsKnuckle(ItemElementBase a)
 	{
-		return a.isKnuckle;
+		return a.itemsubKind == 18;
 	}
 
 	internal static bool IsMagicTool(ItemElementBase a)
 	{
-		return a.isMagicTool;
+		return a.itemsubKind == 17;
 	}
 
 	internal static bool IsSpear(ItemElementBase a)
 	{
-		return a.isSpear;
+		return a.itemsubKind == 14;
 	}
 
 	internal static bool IsOneHandCane(ItemElementBase a)
 	{
-		return a.isOneHandCane;
+		return a.itemsubKind == 19;
 	}
 
 	internal static string GetString(StringTable.TableData a)
@@ -720,9 +721,11 @@ public class ItemUtil
 		return a.isUseItem;
 	}
 
+	/// <summary>A recovery item restores HP or SP.</summary>
 	internal static bool IsRecoveryItem(ItemElementBase a)
 	{
-		return a.isRecoveryItem;
+		ItemElement item = a as ItemElement;
+		return item != null && (item.adjustHP > 0 || item.adjustSP > 0);
 	}
 }
 

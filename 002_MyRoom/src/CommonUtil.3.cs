@@ -119,39 +119,6 @@ public partial class CommonUtil : CommonApiBase {
 	}
 
 	/// <summary>
-	/// Exits without touching the bar if the item or either dictionary is null.
-	/// </summary>
-	public static IEnumerator GetUniqueInfoAndSetBar(InventoryListResponsePacket.Bag item, ItemBarBase bar, CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)
-	{
-		if( item == null ) yield break;
-		if(wepDic == null) yield break;
-		if(clothDic == null) yield break;
-		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
-		if(item_element != null)
-		{
-			if( CommonUtil.IsWeaponKind( item_element ) )
-			{	
-				ItemInfoWeaponResponsePacket packet = null;
-				if(wepDic.ContainsKey(item.itemUniqueNo))
-					packet = wepDic[item.itemUniqueNo];
-
-				// If the unique number is not in wepDic, packet stays null and this line throws;
-				// callers are expected to have filled wepDic for every weapon shown.
-				WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(packet.itemInfoList[0].reduceType);
-				bar.SetWeaponParam( packet, item_element, wep_type_element );
-			}
-			else if( CommonUtil.IsClothKindWithLayer(item_element) )
-			{
-				ItemInfoClothingResponsePacket packet = null;
-				if(clothDic.ContainsKey(item.itemUniqueNo))
-					packet = clothDic[item.itemUniqueNo];
-				// Unlike the weapon branch, a missing entry passes a null packet on to the bar.
-				bar.SetClothParam( packet );
-			}
-		}
-	}
-
-	/// <summary>
 	/// Checks the in-equip list before the avatar item list; an id in either counts as equipped.
 	/// </summary>
 	public static bool CheckEquip(EquipListResponsePacket equipList, long uid){
@@ -166,6 +133,29 @@ public partial class CommonUtil : CommonApiBase {
 		}
 		return false;
 	}
+
+	/// <summary>武器 (アバター武器を含む) か. 無いアイテムは違う.</summary>
+	static bool IsWeaponKind( ItemElementBase item ) { return item != null && ( item.isWeapon || item.isAvatarWeapon ); }
+
+	/// <summary>防具 (アバター防具を含む) か. 無いアイテムは違う.</summary>
+	static bool IsClothKindWithLayer( ItemElementBase item ) { return item != null && ( item.isArmor || item.isAvatarArmor ); }
+
+	/// <summary>所持金の桁の段階. 色分けに使う.</summary>
+	enum MONEY_TYPE { _LOW, HIGH_6_DIGIT, MIDDLE_7_DIGIT, HIGH_7_DIGIT, HIGH_7_DIGIT_AND_OVER }
+
+	/// <summary>段階ごとの文字色 (NGUI の色指定). 桁が上がるほど目立つ色になる.</summary>
+	static string GetMoneyColor( MONEY_TYPE type ) {
+		switch( type ) {
+		case MONEY_TYPE.HIGH_7_DIGIT_AND_OVER:	return "[ff4040]";
+		case MONEY_TYPE.HIGH_7_DIGIT:			return "[ff9020]";
+		case MONEY_TYPE.MIDDLE_7_DIGIT:			return "[ffe040]";
+		case MONEY_TYPE.HIGH_6_DIGIT:			return "[60ff60]";
+		default:								return "[ffffff]";
+		}
+	}
+
+	/// <summary>プレビューを映す UI カメラの画面の高さ (ワールド単位). 正射影サイズ 1 の上下.</summary>
+	public const float CAMERA_ORTHOGRAPHIC_SIZE = 2f;
 
 	public static string GetTextOfMoneyAmount( long money, bool color_on ) {
 
@@ -210,10 +200,10 @@ public partial class CommonUtil : CommonApiBase {
 
         // Converts sprite world coordinates into a normalized viewport rect: the orthographic
         // half-height maps to 0.5 of the screen, so the left edge is offset by 0.5 from the
-        // centre. Horizontal values also divide by CHARA_ASPECT.
-        cameraRectPos.x = (backSpritePos.x - backSpriteScale.x / 2) / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * GameConstants.CHARA_ASPECT) + 0.5f;
+        // centre. Horizontal values also divide by the screen's aspect.
+        cameraRectPos.x = (backSpritePos.x - backSpriteScale.x / 2) / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * ((float)Screen.width / Screen.height)) + 0.5f;
         cameraRectPos.y = (backSpritePos.y - backSpriteScale.y / 2) / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE) + 0.5f;
-        cameraRectPos.z = backSpriteScale.x / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * GameConstants.CHARA_ASPECT);
+        cameraRectPos.z = backSpriteScale.x / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE * ((float)Screen.width / Screen.height));
         cameraRectPos.w = backSpriteScale.y / (CommonUtil.CAMERA_ORTHOGRAPHIC_SIZE);
 
         //カメラサイズ反映
@@ -281,57 +271,6 @@ public partial class CommonUtil : CommonApiBase {
 	}
 
 	/// <summary>
-	/// Requests each item's info from the server one at a time while a loading dialog is shown. The
-	/// dialog's animation loop must finish before drop, and cancel runs only after the dialog is
-	/// gone and the display check fails.
-	/// </summary>
-	public static IEnumerator GetEquipItemUniqueInfo(System.Action<CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>, CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>> dst, System.Action cancel, List<InventoryListResponsePacket.Bag> itemList, MonoBehaviour coroutineObj)
-	{
-		yield return dlg.rise( DIALOG_RISE_TYPE.DLG_NEWUI, DIALOG_NEWUI_NAME_BASIC.DLG_NWUI_WAIT_TXT_S, new DIALOG_PARAM( StringTable.GetStringTable( StringTable.TableData.LOADING ) ) );
-		CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos> wepDic = new CompactDictionary<long, CommonUtilBase.WeaponUniqueInfos>();
-		CompactDictionary<long, CommonUtilBase.ClothUniqueInfos> clothDic = new CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>();
-		Coroutine waitDialogLoop = coroutineObj.StartCoroutine(dlg.WaitAnimatingCoroutine());
-
-		for(int i = 0; i < itemList.Count; i++)
-		{
-			ItemElement item_element = (itemList[i].itemElement != null) ? itemList[i].itemElement : GlobalResources.GLOBAL_RESOURCES.itemData.find(itemList[i].itemNo);
-
-			if(IsWeaponKind(item_element))
-			{
-				ItemInfoWeaponResponsePacket packet = null;
-				yield return CommonApi.GetItemInfoWeaponStart((res) => packet = res, new long[]{itemList[i].itemUniqueNo});	
-				CommonUtilBase.WeaponUniqueInfos wepInfo = new CommonUtilBase.WeaponUniqueInfos();
-				// Param text is only filled for ItemElementBase data; normalFlag is set for every
-				// weapon either way.
-				if( item_element is ItemElementBase )
-				{
-					WeaponTypeElement wep_type_element = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(packet.itemInfoList[0].reduceType);
-					wepInfo.param = GetWeaponParamText( packet, (ItemElementBase)item_element, wep_type_element );
-				}
-				wepInfo.normalFlag = (int)packet.itemInfoList[0].normalFlag;
-				wepDic.Add(itemList[i].itemUniqueNo, wepInfo);
-			}
-			else if(IsClothKindWithLayer(item_element))
-			{
-				ItemInfoClothingResponsePacket packet = null;
-				yield return CommonApi.GetItemInfoClothingStart((res) => packet = res, new long[]{itemList[i].itemUniqueNo});
-				CommonUtilBase.ClothUniqueInfos clothInfo = new CommonUtilBase.ClothUniqueInfos();
-				clothInfo.normalFlag = (int)packet.itemInfoList[0].normalFlag;
-				if( item_element is ItemElementBase )
-					clothInfo.param = GetClothParamText( (ItemElementBase)item_element, packet );
-					
-				clothDic.Add(itemList[i].itemUniqueNo, clothInfo);
-			}
-		}
-
-		dst.Invoke(wepDic, clothDic);
-
-		yield return waitDialogLoop;
-		yield return dlg.drop( DIALOG_DROP_TYPE.EXIST );
-		if( IsRightDisplay() == false ) { if( cancel != null ) cancel(); yield break; }
-
-	}
-	/// <summary>
 	/// Items whose locked flag equals isLockItem are skipped, so passing true counts only unlocked
 	/// items. The inner loop stops early once the sum exceeds the needed count. Only short items go
 	/// into leftList and cdBag, with the count actually found. cdBag.Add throws if searchItemList
@@ -386,16 +325,19 @@ public partial class CommonUtil : CommonApiBase {
 
 
 	/// <summary>
-	/// The full bag listing is passed to dst, not just the entries matching item_unique_ids.
+	/// The listing's entries for item_unique_ids, in their order; an id the listing lacks is
+	/// skipped.
 	/// </summary>
 	public static Coroutine ConvertUniqueIdsToFullItemInfos( long[] item_unique_ids, InventoryType inventory_type, System.Action<FullItemInfo[]> dst ) {
 		return CommonApi.ListupInventoryFullStart((res) => {
-			List<InventoryItemInfo> temp_item_list = new List<InventoryItemInfo>();
+			List<FullItemInfo> temp_item_list = new List<FullItemInfo>();
 			for( int i = 0; i < item_unique_ids.Length; ++i ){
-				var inventory_item_info = System.Array.Find(res.bagsFull, x => x.itemUniqueNo == item_unique_ids[i]) as InventoryItemInfo;
-				temp_item_list.Add( inventory_item_info );
+				FullItemInfo? inventory_item_info = res.find_by_uid( item_unique_ids[i] );
+				if( inventory_item_info.HasValue ) {
+					temp_item_list.Add( inventory_item_info.Value );
+				}
 			}
-			dst?.Invoke(res.bagsFull);
+			dst?.Invoke(temp_item_list.ToArray());
 		}, inventory_type );
 	}
 
@@ -420,7 +362,7 @@ public partial class CommonUtil : CommonApiBase {
 		GameObject game_object,
 		bool is_hide_parent_window ) {
 
-		var confirm_window = UIUtility.CreateSimpleWindow<IValuableItemConfirmationWindow, NGUIValuableItemConfirmationWindow>( GameConstants.UI_ROOT_PATH, UIPrefabPass.NGUIValuableItemConfirmationWindow );
+		IValuableItemConfirmationWindow confirm_window = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "NGUIValuableItemConfirmationWindow", false ).GetComponent<NGUIValuableItemConfirmationWindow>();
 		confirm_window.header_text = StringTable.GetStringTable( StringTable.TableData.TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL );
 		confirm_window.title_text = title_text;
 		confirm_window.white_message_text = white_message_text;

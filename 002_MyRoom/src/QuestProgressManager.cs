@@ -378,7 +378,7 @@ public class QuestProgressManager : MonoBehaviour
 			yield break;
 		}
 
-		if (_qai.HasValue && !_qai.Value.isEnableQuest)
+		if (_qai.HasValue && _qai.Value.enable_time > SceneManager.serverTimeManager.SeverTime)
 		{
 			currentQuestProgressInfo.Delete();
 			onUpdateCurrentQuestProgress.Invoke(currentQuestProgressInfo);

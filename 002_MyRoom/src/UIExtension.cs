@@ -57,6 +57,11 @@ public static class UIExtension
 		transform.SetLocalPosZ(transform.localPosition.z + z);
 	}
 
+	public static void SetAnchoredPosY(this RectTransform transform, float y)
+	{
+		transform.anchoredPosition = new Vector2(transform.anchoredPosition.x, y);
+	}
+
 	public static void SetSizeDeltaX(this RectTransform transform, float x)
 	{
 		transform.sizeDelta = new Vector2(x, transform.sizeDelta.y);

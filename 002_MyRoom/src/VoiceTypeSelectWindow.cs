@@ -135,7 +135,7 @@ public class VoiceTypeSelectWindow : UiPanelControl
     private void GetVoicePacks()
     {
         //1つ目はInfieldで使われているボイスを追加
-        m_voicePackList.Add(AvatarVoiceManager.INFIELD_VOICE_ID);
+        m_voicePackList.Add(VoiceSoundManager.NONE_VOICEPACK);
 
         //各性別のボイスパック一覧を取得
         VoiceData voiceData = GlobalResources.GLOBAL_RESOURCES.voiceData;
@@ -563,8 +563,8 @@ public class VoiceTypeSelectWindow : UiPanelControl
     // ボイス種類一覧へ遷移
     IEnumerator ClickVoiceButton()
     {
-        // The Infield voice has no pack of its own, so there is no type list to open for it.
-        if (m_mode == MODE.VOICE_PACK && m_voicePackId != AvatarVoiceManager.INFIELD_VOICE_ID)
+        // The Infield voice (no pack) has no type list to open.
+        if (m_mode == MODE.VOICE_PACK && m_voicePackId != VoiceSoundManager.NONE_VOICEPACK)
         {
             ChangeWindow(MODE.VOICE_TYPE);
         }

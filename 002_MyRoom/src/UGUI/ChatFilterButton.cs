@@ -7,7 +7,7 @@ namespace UGUI
     {
         #region serialize fileld
         [SerializeField]
-        private ChatType _type = ChatType.NORMAL;
+        private ChatType _type = ChatType.SAY;
         [SerializeField]
         private Text _label = null;
 

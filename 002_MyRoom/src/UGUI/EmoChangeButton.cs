@@ -16,7 +16,7 @@ namespace UGUI
 		void OnClick()
 		{
 			// The image is refreshed right after toggling so it shows the new shortcut mode.
-			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.EmotionShortCutOn, persistent: true);
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.EmotionShortCutOn, forceExec: true);
 			Refresh();
 		}
 

@@ -221,7 +221,7 @@ namespace UGUI {
             var atlasImages = GetComponentsInChildren<ILoadImage>(true);
             for(var i = 0;i < atlasImages.Length;i++) {
                 var atlasImage = atlasImages[i];
-                if (WarpHelper.IsNull(atlasImage.atlasImage))
+                if (atlasImage.atlasImage == null)
                     continue;
                 if (string.IsNullOrEmpty(atlasImage.imageName))
                     continue;
@@ -280,17 +280,17 @@ namespace UGUI {
         }
 
         /// <summary>
-        /// Icons of any grid type other than Normal and MyRoom are left where they are.
+        /// Sale icons go to the event row and Room icons to the room row.
         /// </summary>
         public void RegistEventIcon(EventIconGridType grid, GameObject icon) {
             switch(grid)
             {
-                case EventIconGridType.Normal:
+                case EventIconGridType.Sale:
                     // worldPositionStays is false so the icon keeps its local layout under the new
                     // parent instead of its world position.
                     icon.transform.SetParent(eventIconRoot.transform, false);
                     break;
-                case EventIconGridType.MyRoom:
+                case EventIconGridType.Room:
                     icon.transform.SetParent(myRoomIconRoot.transform, false);
                     break;
             }
@@ -318,7 +318,7 @@ namespace UGUI {
             var icon = menuIconPanel.iconList.Find(ic => ic.type == type);
             // Null is returned when the icon is missing or hidden, and also below when its screen
             // point falls outside the screen, so callers must handle no position.
-            if (WarpHelper.IsNull(icon) || !icon.gameObject.activeInHierarchy)
+            if (icon == null || !icon.gameObject.activeInHierarchy)
                 return null;
             var parentCanvas = CanvasManager.instance;
             var pos = RectTransformUtility.WorldToScreenPoint(parentCanvas.uiCamera, icon.transform.position);

@@ -212,13 +212,12 @@ namespace UGUI
             }
 
             /// <summary>
-            /// The NPC icon adjustment is stored negated and mapped x-&gt;x, y-&gt;z. UpdateIcon
-            /// applies it only while the map is open.
+            /// The NPC table carries no icon adjustment, so the icon sits on the NPC.
             /// </summary>
             public TargetNPC(NPCController controller)
             {
                 this.controller = controller;
-                offsetCache = new Vector3(-controller.NpcElement.iconAdjust.x, 0, -controller.NpcElement.iconAdjust.y);
+                offsetCache = Vector3.zero;
             }
 
             public bool enable { get { return controller; } }
@@ -1159,7 +1158,7 @@ namespace UGUI
 
         /// <summary>
         /// Forced to MOB in some tower and WvW rule cases. Otherwise a monster scale other than 1
-        /// is read as an IconType, then summons, then same-team non-WvW objects show as OPC.
+        /// shows as MOB, then summons, then same-team non-WvW objects show as OPC.
         /// </summary>
         private static IconKind GetIconKindMOB(FieldPlayerController fpc)
         {
@@ -1195,26 +1194,6 @@ namespace UGUI
 
                 if (fpc.monster.scale != 1)
                 {
-                    switch ((global::Monster.IconType)fpc.monster.scale)
-                    {
-                        case global::Monster.IconType.CoreMob:
-                            {
-                                return IconKind.CORE;
-                            }
-                        case global::Monster.IconType.Siege:
-                            {
-                                return IconKind.MOB_BOSS;
-                            }
-                        case global::Monster.IconType.WvW_Core:
-                            {
-                                return IconKind.MOB_R;
-                            }
-                        case global::Monster.IconType.BattleResourceMob:
-                            {
-                                return IconKind.WVW_FLAG_RED;
-                            }
-                    }
-
                     return IconKind.MOB;
                 }
 

@@ -6,6 +6,8 @@ namespace UGUI
 {
 	public class OkDialogWithItem : OkDialog
 	{
+		private const string ITEM_UI_PATH = "UGUI/Dialog/OkDialogWithItem";
+
 		[SerializeField]
 		private Text _itemNameText;
 		private Text itemNameText { get { return _itemNameText; } }
@@ -24,7 +26,7 @@ namespace UGUI
 		/// </summary>
 		public void SetItem(string sptiteName, string name, int num)
 		{
-			UIUtil.SetTextWithMultiLineBestFit(itemNameText, UIUtil.GetModifiedMessage(name));
+			itemNameText.text = UIUtil.GetModifiedMessage(name);
 			// num is formatted through the common number string, so its display follows that table
 			// entry.
 			numText.text = string.Format(StringTable.GetStringTable(StringTable.TableData.CommonNumber), num);
@@ -51,7 +53,7 @@ namespace UGUI
 		{
 			// The dialog is created on the dialog canvas layer from its prefab before any text is
 			// set.
-			var dialog = UIUtil.CreatePanelUI<OkDialogWithItem>(Bundles.UI.PanelUI.D065_NotificationListItem_UGUI, CanvasManager.Layer.Dialog);
+			var dialog = UIUtil.CreatePanelUI<OkDialogWithItem>(ITEM_UI_PATH, CanvasManager.Layer.Dialog);
 			dialog.titleText.text = UIUtil.GetModifiedMessage(title);
 			dialog.messageText.text = UIUtil.GetModifiedMessage(message);
 			dialog.resultAction = resultAction;

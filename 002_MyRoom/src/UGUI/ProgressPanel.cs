@@ -24,7 +24,7 @@ namespace UGUI
 
             public void Set(string title, string message)
             {
-                titleText.text = titleText.GetTextWithEllipsis(title.GetModifiedMessage());
+                titleText.text = title.GetModifiedMessage();
                 messageText.text = message.GetModifiedMessage();
                 rootObject.SetActive(true);
             }
@@ -86,7 +86,7 @@ namespace UGUI
             {
                 //プレイヤー設定によるQUESTの表示個の設定
                 if (GameSystem.inst.mainUISetting.questProgressPanelEnable == false) return false;
-                if (ServerInfo.currentServerInfo.serverGroupNo.IsWvWServer()) return false;
+                if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)) return false;
                 if (GuildRoomEdit.GuildRoomEditManager.GetInstance().edit_manager != null) return false;
                 if (MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(SceneManager.netManager.channelFieldNo)) return false;
 
@@ -113,7 +113,7 @@ namespace UGUI
                 if (GameSystem.inst.mainUISetting.missionPanelEnable == false) return false;
                 if (GuildRoomEdit.GuildRoomEditManager.GetInstance().edit_manager != null) return false;
                 if (MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(SceneManager.netManager.channelFieldNo)) return false;
-                if (ServerInfo.currentServerInfo.serverGroupNo.IsWvWServer()) return false;
+                if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)) return false;
 
                 return true;
             }

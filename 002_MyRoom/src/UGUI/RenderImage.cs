@@ -83,7 +83,7 @@ namespace UGUI {
 
 			// ---------------
 			// レンダー制作
-			renderTex = new RenderTexture( 256, 256, 24, RenderTextureFormat.ARGB32,RenderTextureReadWrite.Default );
+			renderTex = new RenderTexture( 256, 256, 24, RenderTextureFormat.ARGB32 );
 
 			renderCamera = new GameObject(String.Format("{0}_Stage3D_Camera",this.name)).AddComponent<Camera>();;
 			renderCamera.transform.position = new Vector3(300000f,0f,0f);

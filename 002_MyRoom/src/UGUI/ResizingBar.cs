@@ -93,7 +93,7 @@ namespace UGUI
                  // The start point is kept in the canvas's local space so that OnDrag can take its
                  // delta in the same space, whatever the screen size or camera.
                  RectTransformUtility.ScreenPointToLocalPointInRectangle
-                     ( UIExtension.RectTransform(uiManager.canvas), 
+                     ( UIExtension.RectTransform(uiManager), 
                          eventData.position, 
                          uiManager.uiCamera, 
                          out pressStartPos );
@@ -119,7 +119,7 @@ namespace UGUI
 
                  Vector2 pos = Vector2.zero;
                  RectTransformUtility.ScreenPointToLocalPointInRectangle
-                     ( UIExtension.RectTransform(uiManager.canvas), 
+                     ( UIExtension.RectTransform(uiManager), 
                          eventData.position, 
                          uiManager.uiCamera, 
                          out pos );

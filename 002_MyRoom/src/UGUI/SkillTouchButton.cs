@@ -12,6 +12,9 @@ namespace UGUI
     public class SkillTouchButton : TouchButton
     {
         private static readonly Color ITEM_COUNT_COLOR = new Color(0f, 0.8f, 1f, 1f);
+        /// <summary>クールタイムの残りを「50%」のように表す書式.</summary>
+        private const string STRING_INT_FORMAT = "D";
+        private const string COOLTIME_PERCENT_FORMAT = "%";
         private static readonly Color ITEM_COUNT_OUTLINE_COLOR = new Color(0f, 0f, 1f, 1f);
         private static readonly Color CHARGE_COLOR = new Color(0.6f, 0.6f, 0.6f, 0.7f);
         private static readonly Color COOLING_BACK_COLOR = new Color(1f, 1f, 1f, 0.4f);

@@ -90,12 +90,12 @@ namespace UGUI
             {
                 // dragValue is not cleared each frame. It holds the whole offset since the drag
                 // began, so a held finger keeps sending movement like a tilted stick.
-                TouchButtonManager.SetAnalogData((int)TouchButtonManager.AnalogType.Move, dragValue);
+                TouchButtonManager.SetAnalogData((int)TouchButtonManager.StyckTipe.Styck1, dragValue);
             }
 
             if (pinchDelta != 0)
             {
-                TouchButtonManager.SetAnalogData((int)TouchButtonManager.AnalogType.Camera, new Vector2(0, pinchDelta));
+                TouchButtonManager.SetAnalogData((int)TouchButtonManager.StyckTipe.Styck2, new Vector2(0, pinchDelta));
             }
         }
 

@@ -79,7 +79,7 @@ namespace UGUI
 		/// <summary>
 		/// 文言を uGUI の表示用に直す. 色指定 [rrggbb]…[-] をリッチテキストに、"\n" の文字を改行にする.
 		/// </summary>
-		public static string GetModifiedMessage(string message)
+		public static string GetModifiedMessage(this string message)
 		{
 			if (string.IsNullOrEmpty(message))
 			{
@@ -87,6 +87,26 @@ namespace UGUI
 			}
 			string text = s_ColorTag.Replace(message, "<color=#$1>");
 			return text.Replace("[-]", "</color>").Replace("\\n", "\n");
+		}
+
+		/// <summary>
+		/// 文言を text の枠に収まるページに分ける. 行は枠の高さに入る数ずつ (少なくとも1行) まとめる.
+		/// 空の文言はページなし.
+		/// </summary>
+		public static string[] GetSpritTexts(UnityEngine.UI.Text text, string message)
+		{
+			if (string.IsNullOrEmpty(message))
+			{
+				return new string[0];
+			}
+			string[] lines = message.Split('\n');
+			int linesPerPage = Math.Max(1, (int)(text.rectTransform.rect.height / (text.fontSize * text.lineSpacing)));
+			var pages = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < lines.Length; i += linesPerPage)
+			{
+				pages.Add(string.Join("\n", lines, i, Math.Min(linesPerPage, lines.Length - i)));
+			}
+			return pages.ToArray();
 		}
 
 		/// <summary>表示して time 秒かけて現す.</summary>
