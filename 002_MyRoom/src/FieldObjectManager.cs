@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 public class FieldObjectManager
 {
@@ -60,12 +61,14 @@ public class FieldObjectManager
 	{
 		ClearObjectData();
 
+		// The map's objects whose display window has not ended: those inside it now are placed,
+		// those whose window is still to come may appear later.
+		DateTime	now = SceneManager.serverTimeManager.SeverTime;
 		var	data = GlobalResources.GLOBAL_RESOURCES.fieldObjectData.FindAll(
-			map_no,
-			SceneManager.serverTimeManager.SeverTime
+			element => element.field_no == map_no && !element.IsPastEndTime(now)
 		);
 
-		int[]	quest_ids = data.quest_ids;
+		int[]	quest_ids = data.Where(element => element.quest_id != 0).Select(element => element.quest_id).Distinct().ToArray();
 		for (int i = 0;i < quest_ids.Length;i++)
 		{
 			int	quest_id = quest_ids[i];
@@ -86,7 +89,7 @@ public class FieldObjectManager
 		}
 
 		var	fields = new List<FieldObjectElement>();
-		var	placements = data.placement_elements;
+		var	placements = data.Where(element => element.IsCelarTimeCondition(now)).ToArray();
 
 		for (int i = 0;i < placements.Length;i++)
 		{
@@ -123,7 +126,7 @@ public class FieldObjectManager
 			}
 		}
 
-		var	might_objects = data.might_elements;
+		var	might_objects = data.Where(element => !element.IsCelarTimeCondition(now)).ToArray();
 		for (int i = 0;i < might_objects.Length;i++)
 		{
 			var	element = might_objects[i];

@@ -263,7 +263,7 @@ namespace UGUI
             }
 
             public bool enable { get { return controller; } }
-            public int id { get { return controller.element.id; } }
+            public int id { get { return controller.GetInstanceID(); } }
             public Vector3 position { get { return controller.transform.position; } }
             public Vector3 offset { get { return Vector3.zero; } }
             public bool visible { get { return true; } }
@@ -544,22 +544,10 @@ namespace UGUI
         }
 
         /// <summary>
-        /// Field objects without an icon name get no icon.
+        /// The field-object table carries no icon name, so field objects get no icon.
         /// </summary>
         public void OnAddFieldObject(FieldObjectController controller)
         {
-            Icon icon;
-            if (!string.IsNullOrEmpty(controller.element.icon_name))
-            {
-                icon = CreateIcon();
-                icon.target = new TargetFieldObject(controller);
-                SetIconSetting(icon, icon.target.kind, controller.element.icon_name);
-            }
-            else
-            {
-                return;
-            }
-            fieldObjectIconList.Add(icon);
         }
 
         /// <summary>
