@@ -607,9 +607,48 @@ public partial class CommonApi : CommonUtil
         return CommonUtilBase.StartCoroutine(GetMyCharaDetailListInternal(dst));
     }
 
+    /// <summary>
+    /// The character list, each with the look that the server pushes after it. The look handler is
+    /// set before the request, so looks sent with the list are kept; a look that has not come
+    /// within ten seconds leaves that character with the list's info only. Without a list dst is
+    /// not called.
+    /// </summary>
     static IEnumerator GetMyCharaDetailListInternal(System.Action<PlayerInfo[]> dst)
     {
-        yield break;
+        ChrListResponsePacket chrListPacket = null;
+        List<ChrAvatar2ResponsePacket> chrAvatar2Packets = new List<ChrAvatar2ResponsePacket>();
+        PacketRecieveHandler handler = (packetType, packet) =>
+        {
+            if (packetType == PacketType.PACKET_TYPE_CHRAVATAR2)
+            {
+                chrAvatar2Packets.Add((ChrAvatar2ResponsePacket)packet);
+            }
+        };
+        NetManager.inst.packetRecieveEvent += handler;
+        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(obj => chrListPacket = obj, new ChrListRequestPacket());
+        float limit = Time.realtimeSinceStartup + 10f;
+        while (chrListPacket != null && chrAvatar2Packets.Count < chrListPacket.inChrNum && Time.realtimeSinceStartup < limit)
+        {
+            yield return null;
+        }
+        NetManager.inst.packetRecieveEvent -= handler;
+        if (chrListPacket == null)
+        {
+            yield break;
+        }
+
+        PlayerInfo[] playerInfos = new PlayerInfo[chrListPacket.inChrNum];
+        for (int i = 0; i < playerInfos.Length; ++i)
+        {
+            ChrListResponsePacket.LoginCharacterInfo charaInfo = chrListPacket.inCharaInfo[i];
+            playerInfos[i].SetInfo(charaInfo);
+            ChrAvatar2ResponsePacket avatar = chrAvatar2Packets.Find(packet => packet.inCharactorNumber == charaInfo.inCharaNo);
+            if (avatar != null)
+            {
+                playerInfos[i].SetInfo(avatar);
+            }
+        }
+        dst(playerInfos);
     }
 
 

@@ -329,9 +329,27 @@ public partial class NetManager : MonoBehaviour
 		return StartCoroutine( ShowReturnHomeOrRevivalDialogInternal( dest , revivalItems , defaultSelectBag ));
 	}
 
+	/// <summary>
+	/// With revival items the dialog offers them, otherwise it is the plain death dialog. Waits
+	/// until the dialog is gone and hands its choice to dest (null when it closed without one).
+	/// </summary>
 	private IEnumerator ShowReturnHomeOrRevivalDialogInternal( Action<ReturnType?>dest , InventoryListResponsePacket.Bag[] revivalItems , InventoryListResponsePacket.Bag? defaultSelectBag )
 	{
-		yield break;
+		ReturnType? result = null;
+		if (revivalItems != null && revivalItems.Length > 0)
+		{
+			returnHomeDialog = RevivalItemUseDialog.Create(type => result = type, revivalItems, defaultSelectBag ?? revivalItems[0]);
+		}
+		else
+		{
+			returnHomeDialog = UGUI.UIUtil.CreatePanelUI<ReturnHomePointDialog>("ReturnHomePointDialog", UGUI.CanvasManager.Layer.PopUp);
+			returnHomeDialog.action = type => result = type;
+		}
+		while (returnHomeDialog != null)
+		{
+			yield return null;
+		}
+		dest(result);
 	}
 
 	private Coroutine LoadHomeFieldNo( Action result )

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Death dialog (uGUI): revive or return, with a countdown to an automatic return. The revival
 /// item dialog builds on it.
 /// </summary>
-public class ReturnHomePointDialog : UIPanel
+public class ReturnHomePointDialog : UGUI.UIPanel
 {
 	/// <summary>Seconds before the automatic return when no DEATH_WAIT_SECOND constant is set.</summary>
 	protected const float AUTO_RETURN_WAIT_TIME = 180f;
