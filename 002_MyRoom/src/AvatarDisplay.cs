@@ -104,28 +104,6 @@ public class AvatarDisplay : ICloneable
 	}
 
 	/// <summary>
-	/// A look from its parts in order: sex, face, hair, head, tops, bottoms, body and hair colour,
-	/// right and left weapon, four accessories.
-	/// </summary>
-	public AvatarDisplay(int sex, int face, int hair, int head, int tops, int bottoms, int bodyColor, int hairColor, int rightWeapon, int leftWeapon, int acceA, int acceB, int acceC, int acceD)
-	{
-		sex_no = sex;
-		face_id_org = face_id = face;
-		hair_id_org = hair_id = hair;
-		head_id_org = head_id = head;
-		tops_id_org = tops_id = tops;
-		bottoms_id_org = bottoms_id = bottoms;
-		body_color_id_org = bodyColor;
-		hair_color_id_org = hairColor;
-		rightweapon_id_org = rightweapon_id = rightWeapon;
-		leftweapon_id_org = leftweapon_id = leftWeapon;
-		acce1_id_org = acce1_id = acceA;
-		acce2_id_org = acce2_id = acceB;
-		acce3_id_org = acce3_id = acceC;
-		acce4_id_org = acce4_id = acceD;
-	}
-
-	/// <summary>
 	/// A look with no parts.
 	/// </summary>
 	public static AvatarDisplay CreateNull()
