@@ -213,7 +213,7 @@ public partial class NetManager : MonoBehaviour
         // Only items of kind 1 flagged for shortcuts refresh the shortcut bar.
         if (getItemElement.itemKind == 1)
         {
-            if (getItemElement.isShortCut)
+            if (getItemElement.isShortCut != 0)
             {
                 StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(rp.item_no));
             }
@@ -423,9 +423,9 @@ public partial class NetManager : MonoBehaviour
             GameSystem.inst.questManager.OnClearAchievement(responsePacket.achive_no);
             AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.Achievement, achievementData.achive_no);
             SceneManager.questProgressManager.ReservationAchieveQuestProgressCheck(0f);
-            // Hidden achievements still clear quests, trigger the movie request and
+            // Achievements with hide == 2 still clear quests, trigger the movie request and
             // schedule the progress check, but get no buff, banner, effect or Google Play unlock.
-            if (achievementData.hide)
+            if (achievementData.hide == 2)
             {
                 return;
             }
