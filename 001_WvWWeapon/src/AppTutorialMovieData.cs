@@ -34,10 +34,19 @@ public class AppTutorialMovieData
 			dis.seekElementAt(i);
 			AppTutorialMovieElement element = elements[i] = new AppTutorialMovieElement();
 			element.id = dis.readInt();
-			element.expression = dis.readUtf8Len1();
-			element.notClear = dis.readBool();
+			element.phenomenon = dis.readInt();
+			element.expressionType = new int[dis.readByte()];
+			for (int j = 0; j < element.expressionType.Length; j++)
+			{
+				element.expressionType[j] = dis.readInt();
+			}
+			element.expression = new string[element.expressionType.Length];
+			for (int j = 0; j < element.expression.Length; j++)
+			{
+				element.expression[j] = dis.readUtf8Len1();
+			}
+			element.notClear = dis.readInt();
 			element.path = dis.readUtf8Len1();
-			element.expressionType = dis.readUtf8Len1();
 			element.neglectLevel = dis.readInt();
 		}
 		return true;

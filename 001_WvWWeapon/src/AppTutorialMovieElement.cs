@@ -4,9 +4,10 @@
 public class AppTutorialMovieElement
 {
 	public int id;
-	public string expression;
-	public bool notClear;
+	public int phenomenon;
+	public int[] expressionType;
+	public string[] expression;
+	public int notClear;
 	public string path;
-	public string expressionType;
 	public int neglectLevel;
 }

@@ -50,6 +50,12 @@ public class GuardianLevelsData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>The row of the given guardian level, or null past the top level.</summary>
+	public GuardianLevelsElement findFromLevel(int level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.level == level);
+	}
+
 	public GuardianLevelsElement Find(Predicate<GuardianLevelsElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

@@ -58,6 +58,12 @@ public class GuildSkillData
 		return Array.Find(elements, element => element.skill_no == skill_no);
 	}
 
+	/// <summary>The row of one skill kind (effect_kind) at one level (effect_level), or null.</summary>
+	public GuildSkillElement find(int effect_kind, byte effect_level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.effect_kind == effect_kind && element.effect_level == effect_level);
+	}
+
 	public GuildSkillElement Find(Predicate<GuildSkillElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

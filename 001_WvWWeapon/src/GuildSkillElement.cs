@@ -12,6 +12,25 @@ public class GuildSkillElement
 		ACTIVE = 1,
 	}
 
+	/// <summary>
+	/// The effect_kind codes whose level the guild info carries, in the order the guild info
+	/// packet reads them; other kinds are learned skills looked up in the learned list.
+	/// </summary>
+	public enum SkillKind
+	{
+		GARAGE = 1,
+		EXTEND = 2,
+		POWER = 3,
+		GUARD = 4,
+		DEX = 5,
+		INT = 6,
+		MEN = 7,
+		MHP = 8,
+		MSP = 9,
+		FACILITY = 10,
+		GARDIAN = 11,
+	}
+
 	public int skill_no;
 	public string skill_name;
 	public int effect_kind;

@@ -71,7 +71,7 @@ public class AppMovieSystem : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject obj = new GameObject(AssetManager.APP_MOVIE_SYSTEM);
+            GameObject obj = new GameObject(nameof(AppMovieSystem));
             instance = obj.AddComponent<AppMovieSystem>();
         }
 

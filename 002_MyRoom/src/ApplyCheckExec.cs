@@ -359,23 +359,15 @@ public class ApplyCheckExec : UiPanelControl
 
 	public IEnumerator InfoUpdate( BarKind kind )
 	{
-		CommonUtilBase.CreateConnectDialog();
-		LoginPlayerInfoRequest	packet = new LoginPlayerInfoRequest( (FriendManager.ApplyKind)kind );
-		yield return StartCoroutine( NetManager.inst.SendPacketCoroutine( packet, true ) );
-		CommonUtilBase.DeleteConnectDialog();
-
 		if( kind == BarKind.Guild) 
 		{
 			m_ScrollBarPanel.ScrollReset();
 
-			GuildApplicationListRequest reqGuild = new GuildApplicationListRequest(10,1);
 			CommonUtilBase.CreateConnectDialog();
-			yield return StartCoroutine( NetManager.inst.SendPacketCoroutine( reqGuild, true ) );
-			CommonUtilBase.DeleteConnectDialog();
-
 			// AddRange appends to the existing array and it is never cleared here, so each guild
 			// refresh adds the server list again on top of earlier results.
-			m_ApplyInfoArray.AddRange(reqGuild.response.list);
+			yield return CommonApi.ListGuildApplicationStart(list => m_ApplyInfoArray.AddRange(list));
+			CommonUtilBase.DeleteConnectDialog();
 
 			if(m_ApplyInfoArray == null || m_ApplyInfoArray.Count <= 0 )
 			{
@@ -409,30 +401,23 @@ public class ApplyCheckExec : UiPanelControl
 			
 				for(int i = 0 ; i <= count ; i++)
 				{
-					GetProfileRespons gr = null;
-					CommonApi.GetCharacterProfile(1, (res) =>
+					GetCharacterProfileRespons.CharacterProfileInfo gr = default(GetCharacterProfileRespons.CharacterProfileInfo);
+					yield return CommonApi.GetCharacterProfileStart((res) =>
 					{
 						gr = res;
-					});
+					}, 1);
 
 					// This reads from the start of the array rather than from the page offset, so
 					// it lines up with the bars only on page 1.
 					GuildApplicationListRespons.GuildApplicationInfo _new_info = m_ApplyInfoArray[i];
 
-					// The callback may arrive on a later frame; polling every frame keeps the
-					// coroutine from moving on with a null response.
-					while(gr == null )
-					{
-						yield return null;
-					}
-
-					yield return StartCoroutine( CommonApi.GetGuildInfoStart(( arg1, arg2) =>
+					yield return CommonApi.GetGuildInfoStart(( arg1, arg2) =>
 					{
 						_new_info.charactor_no = arg1.leader_no;
 					}, 
-						gr.profile.guild_no,true,false,true) );
+						gr.guild_no,true,false,true);
 
-					m_BarList[i]._GuildApplicationListRespons = gr;
+					m_BarList[i].Profile = gr;
 
 					m_BarList[i]._GuildApplyInfo = _new_info;
 
@@ -472,19 +457,17 @@ public class ApplyCheckExec : UiPanelControl
 					// page of 10 uncached players needs 10 sequential round trips.
 					if( false == m_ProfDict.ContainsKey( list[j].playerNo ) )
 					{
-						GetProfileRespons res = null;
-						CommonApi.GetCharacterProfile((int)list[j].playerNo, (res2) =>
+						GetCharacterProfileRespons.CharacterProfileInfo res = default(GetCharacterProfileRespons.CharacterProfileInfo);
+						yield return CommonApi.GetCharacterProfileStart((res2) =>
 						{
 							res = res2;
-						});
+						}, (int)list[j].playerNo);
 
-						while(res == null) yield return null;
-
-						m_BarList[i]._GetCharacterProfileRespons = res;
+						m_BarList[i].Profile = res;
 					}
 					else
 					{
-						m_BarList[i]._GetCharacterProfileRespons = new GetProfileRespons(m_ProfDict[list[j].playerNo]);
+						m_BarList[i].Profile = m_ProfDict[list[j].playerNo];
 					}
 				}
 				else
@@ -605,12 +588,12 @@ public class ApplyCheckExec : UiPanelControl
 
 		{
 			CommonUtilBase.CreateConnectDialog();
-			yield return StartCoroutine(CommonApi.GetGuildInfoStart((GuildInfo guildInfo, GuildMemberInfo[] memberInfo) =>
+			yield return CommonApi.GetGuildInfoStart((GuildInfo guildInfo, GuildMemberInfo[] memberInfo) =>
 			{
 				memberNum = memberInfo.Length;
 
 				{
-					GuildSkillElement findElem = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find((short)GuildSkillData.RowKey.Extend_Member_Number, (byte)guildInfo.extend_member_lv);
+					GuildSkillElement findElem = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find((short)GuildSkillElement.SkillKind.EXTEND, (byte)guildInfo.extend_member_lv);
 					if(findElem != null)
 					{
 						// The member limit is the default plus the bonus from the guild's
@@ -623,7 +606,7 @@ public class ApplyCheckExec : UiPanelControl
 						MemberMaxCount = GuildManager.DefaultMemberMax;
 					}
 				}
-			}, 0, true, false, true));
+			}, 0, true, false, true);
 			CommonUtilBase.DeleteConnectDialog();
 		}
 
@@ -664,7 +647,7 @@ public class ApplyCheckExec : UiPanelControl
 			// guild is full.
 			if(memberNum >= MemberMaxCount)
 			{
-				yield return StartCoroutine(CommonApi.RefuseGuildApplicationStart((obj) =>
+				yield return CommonApi.RefuseGuildApplicationStart((obj) =>
 				{
 					if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 					{
@@ -674,11 +657,11 @@ public class ApplyCheckExec : UiPanelControl
 					{
 						text = StringTable.GetStringTable( StringTable.TableData.TX_INFO_APPLY11 );
 					}
-				}, info.charactor_no));
+				}, info.charactor_no);
 			}
 			else
 			{
-				yield return StartCoroutine(CommonApi.AddGuildMemberStart((obj) =>
+				yield return CommonApi.AddGuildMemberStart((obj) =>
 				{
 					if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 					{
@@ -689,12 +672,12 @@ public class ApplyCheckExec : UiPanelControl
 					{
 						text = StringTable.GetStringTable( StringTable.TableData.TX_INFO_GUILD03 );
 					}
-				}, info.charactor_no));
+				}, info.charactor_no);
 			}
 		}
 		else
 		{
-			yield return StartCoroutine(CommonApi.RefuseGuildApplicationStart((obj) =>
+			yield return CommonApi.RefuseGuildApplicationStart((obj) =>
 			{
 				if(obj == ServerApiResult.GAMEAPIRESULT_OK)
 				{
@@ -704,7 +687,7 @@ public class ApplyCheckExec : UiPanelControl
 				{
 					text = StringTable.GetStringTable( StringTable.TableData.TX_INFO_APPLY11 );
 				}
-			}, info.charactor_no));
+			}, info.charactor_no);
 		}
 
 		CommonUtilBase.DeleteConnectDialog();
@@ -737,10 +720,10 @@ public class ApplyCheckExec : UiPanelControl
 		// so a missing callback shows the error dialog.
 		_result = ServerApiResult.GAMEAPIRESULT_FAIL;
 
-		yield return StartCoroutine(CommonApi.GuildChangeMasterAns((res) =>
+		yield return CommonApi.GuildChangeMasterAns((res) =>
 		{
 			_result = res;
-		},YesNoflag ? 1 : 0));
+		},YesNoflag ? 1 : 0);
 
 		if(_result == ServerApiResult.GAMEAPIRESULT_OK)
 		{

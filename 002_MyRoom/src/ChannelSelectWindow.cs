@@ -79,7 +79,7 @@ public class ChannelSelectWindow : UiPanelControl
 
 	bool m_isAllFull = false;
 
-	ChrListResponsePacket.LoginCharacterInfo m_CharaInfo = null;
+	ChrListResponsePacket.LoginCharacterInfo m_CharaInfo;
 
 	PlayerInfo m_Info;
 
@@ -580,7 +580,6 @@ public class ChannelSelectWindow : UiPanelControl
 				ChannelSelectWindow.SaveLastSelectWorldAndChannel(m_NowServerGroupNo, m_NowSelectBar.ChannelNo);
 			}
 			UserRaidUtil.UserRaidNotifyClear(m_Info.PlayerNo);
-			QuestUtilBase.GuerrillaAcceptNotifyClear(m_Info.PlayerNo);
 			yield return NetManager.inst.StartLogin(m_Info, true, m_NowSelectBar.ChannelNo, m_Info.mapNo);
 			ButtonOnOff(true);
 			if (NetManager.inst.isLogin)

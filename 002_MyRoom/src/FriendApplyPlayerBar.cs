@@ -26,7 +26,7 @@ public class FriendApplyPlayerBar : MonoBehaviour
 	private FriendManager.ApplyInfo m_ApplyInfo;
 	private ApplyCheckExec.BarKind m_Kind;
 	private bool m_DeleteFlag = false;
-	private GuildApplicationListRespons.GuildApplicationInfo m_GuildApplyInfo = null;
+	private GuildApplicationListRespons.GuildApplicationInfo m_GuildApplyInfo;
 
 	/// <summary>
 	/// Setting this replaces the name, NEW mark and ID labels, but leaves level and job untouched;

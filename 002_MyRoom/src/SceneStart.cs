@@ -13,7 +13,7 @@ public class SceneStart : MonoBehaviour
 	{
 		int serverGroup = 100;
 		int port = 32000;
-		publicServerInfoStaging = new ServerInfo(false, serverGroup, Module.gxm<string>(1239460670u), Module.gxm<string>(1824681125u), port, Module.gxo<string>(115900070u), Module.gxp<string>(553969231u), GameConstants.webAPIHttpHostPubJp, default(ProxyWebSiteCode?));
+		publicServerInfoStaging = new ServerInfo(false, serverGroup, Module.gxm<string>(1239460670u), Module.gxm<string>(1824681125u), port, Module.gxo<string>(115900070u), Module.gxp<string>(553969231u), GameConstants.WebAPIHttpHost, default(ProxyWebSiteCode?));
 		publicServerInfoStaging.ProxyResourceServerDataUrlFormat = Module.gxn<string>(3629601252u);
 		publicServerInfoStaging.semiDevelopServer = true;
 		ServerInfo serverInfo = publicServerInfoStaging;
@@ -103,7 +103,7 @@ public class SceneStart : MonoBehaviour
 		// Falls back to the public server only when nothing chose a server before this scene.
 		if (ServerInfo.currentServerInfo == null)
 		{
-			ServerInfo.currentServerInfo = GameConstants.PublicServerInfo;
+			ServerInfo.currentServerInfo = publicServerInfoStaging;
 		}
 		yield return null;
 		if (Screen.fullScreen)

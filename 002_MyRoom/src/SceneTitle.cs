@@ -10,7 +10,7 @@ public class SceneTitle : MonoBehaviour
 	private void Start()
 	{
 		// プレイヤー制御
-		myPlCtrl = GameObject.Find(GlobalVariables.PlRootGameObjectName).GetComponent<PlayerController>();
+		myPlCtrl = GameObject.Find(Module.gxl<string>(1603565623u)).GetComponent<PlayerController>();
 		// 場所を初期位置に移動
 		myPlCtrl.transform.position = new Vector3(0, 0, 32);
 		// 高さ適正化
@@ -27,7 +27,7 @@ public class SceneTitle : MonoBehaviour
 		// The title track is loaded only when no clip is set or a different clip is playing, so
 		// returning to the title does not restart the music.
 		if (sound.BgmAudioSource.clip == null ||
-				sound.BgmAudioSource.clip.name != GlobalVariables.BGM_TITLE_NAME)
+				sound.BgmAudioSource.clip.name != System.IO.Path.GetFileNameWithoutExtension(Module._SoundResources_TITLE_))
 		{
 			AssetBundleManager.LoadResourceStart((name, obj) =>
 				{
@@ -38,7 +38,7 @@ public class SceneTitle : MonoBehaviour
 						SoundManager.inst.PlayBgm(as_bgm.clip);
 					}
 				},
-				GlobalVariables.BGM_TITLE_NAME + GlobalVariables.SOUND_EXTENSION);
+				Module._SoundResources_TITLE_);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// 接続先サーバ (サーバグループ) の情報。
@@ -59,6 +60,18 @@ public class ServerInfo
 	public HostAndPort CreateHostAndPort()
 	{
 		return new HostAndPort(host, port);
+	}
+
+	/// <summary>
+	/// ワールド選択で選んだサーバグループを接続先にする。一覧に無いグループなら今の接続先のまま。
+	/// </summary>
+	public static void OverwriteCurrentServerInfoFromWorldSelectMenu(int serverGroupNo, List<ServerInfo> serverInfoList)
+	{
+		ServerInfo found = serverInfoList != null ? serverInfoList.Find(info => info.serverGroupNo == serverGroupNo) : null;
+		if (found != null)
+		{
+			currentServerInfo = found;
+		}
 	}
 
 	// 設定 (環境変数) で指すサーバ。ゲームサーバ1台をタイトルサーバとし、Web API とリソースは同じホストの HTTP。

@@ -32,6 +32,8 @@ public class YesNoExec : OverlayUiPanelControl
 
 	public Action<bool> yes_noFlag;
 
+	private const string BUTTON_HELPERBOOK = "HelpBookButton";
+
 	private HelpBookElement m_helpBookElement;
 
 	public static YesNoExec Create(Action<bool> res, string title, string message)
