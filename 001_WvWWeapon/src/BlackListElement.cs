@@ -5,6 +5,6 @@ public struct BlackListElement
 {
 	public int charactor_no;
 	public string name;
-	public short level;
-	public byte job_no;
+	public short? level;
+	public byte? job_no;
 }

@@ -19,7 +19,7 @@ public class BlackListGetResponsePacket : ResponsePacket
             infoS[i].name = response.ReadStdString();
         }
 
-        // Older replies end after the names, and then level and job keep their default zeros.
+        // Older replies end after the names, and then level and job stay unset.
         if (response.EndOfStream() == false)
         {
             // 職業とレベルをreadしていく

@@ -33,14 +33,27 @@ public class FieldObjectData
 		{
 			dis.seekElementAt(i);
 			FieldObjectElement element = elements[i] = new FieldObjectElement();
+			element.field_no = dis.readInt();
 			element.quest_id = dis.readInt();
 			element.quest_state = dis.readInt();
-			element.position = dis.readInt();
-			element.rotation = dis.readInt();
+			element.position = new UnityEngine.Vector3(dis.readFloat(), dis.readFloat(), dis.readFloat());
+			element.rotation = UnityEngine.Quaternion.Euler(dis.readFloat(), dis.readFloat(), dis.readFloat());
 			element.resource_path = dis.readUtf8Len1();
 			element.controller = dis.readInt();
+			element.start_date = ReadDate(dis.readUtf8Len1(), DateTime.MinValue);
+			element.end_date = ReadDate(dis.readUtf8Len1(), DateTime.MaxValue);
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A date of the table ("yyyy/MM/dd HH:mm:ss" and the like); an empty or unreadable one gives
+	/// empty, the open end of the display window.
+	/// </summary>
+	private static DateTime ReadDate(string text, DateTime empty)
+	{
+		DateTime date;
+		return DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : empty;
 	}
 
 	public List<FieldObjectElement> FindAll(Predicate<FieldObjectElement> match)

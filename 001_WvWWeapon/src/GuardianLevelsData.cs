@@ -56,6 +56,20 @@ public class GuardianLevelsData
 		return elements == null ? null : Array.Find(elements, element => element.level == level);
 	}
 
+	/// <summary>The most status points any level gives: the cap of a guardian's raised stats.</summary>
+	public int getMaxStatusPoint()
+	{
+		int max = 0;
+		if (elements != null)
+		{
+			foreach (GuardianLevelsElement element in elements)
+			{
+				max = Math.Max(max, element.point);
+			}
+		}
+		return max;
+	}
+
 	public GuardianLevelsElement Find(Predicate<GuardianLevelsElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

@@ -8,6 +8,8 @@ public class GuildGuardianFacilityData
 {
 	public int element_count;
 	public GuildGuardianFacilityElement[] elements;
+	/// <summary>The rows grouped by facility type, the types in the order they first appear.</summary>
+	public Dictionary<int, List<GuildGuardianFacilityElement>> elementsTypeDictionary = new Dictionary<int, List<GuildGuardianFacilityElement>>();
 
 	public GuildGuardianFacilityData()
 	{
@@ -38,10 +40,17 @@ public class GuildGuardianFacilityData
 			element.exp_long = dis.readInt();
 			element.value = dis.readInt();
 			element.name = dis.readUtf8Len1();
+			element.text = dis.readUtf8Len2();
 			element.check_skill_lv = dis.readInt();
 			element.facility_no = dis.readInt();
 			element.rank = dis.readInt();
 			element.check_skill_type = dis.readInt();
+			List<GuildGuardianFacilityElement> ofType;
+			if (!elementsTypeDictionary.TryGetValue(element.type, out ofType))
+			{
+				ofType = elementsTypeDictionary[element.type] = new List<GuildGuardianFacilityElement>();
+			}
+			ofType.Add(element);
 		}
 		return true;
 	}
@@ -55,6 +64,13 @@ public class GuildGuardianFacilityData
 		return Array.Find(elements, element => element.no == no);
 	}
 
+	/// <summary>The facilities of one type (their ranks), in table order; empty for an unknown type.</summary>
+	public List<GuildGuardianFacilityElement> GetListFromType(int type)
+	{
+		List<GuildGuardianFacilityElement> ofType;
+		return elementsTypeDictionary.TryGetValue(type, out ofType) ? ofType : new List<GuildGuardianFacilityElement>();
+	}
+
 	public GuildGuardianFacilityElement Find(Predicate<GuildGuardianFacilityElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);
@@ -64,5 +80,6 @@ public class GuildGuardianFacilityData
 	{
 		elements = null;
 		element_count = 0;
+		elementsTypeDictionary.Clear();
 	}
 }

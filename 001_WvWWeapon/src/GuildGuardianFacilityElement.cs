@@ -8,6 +8,7 @@ public class GuildGuardianFacilityElement
 	public int exp_long;
 	public int value;
 	public string name;
+	public string text;
 	public int check_skill_lv;
 	public int facility_no;
 	public int rank;

@@ -34,17 +34,16 @@ public class GuildGuardianFacilityExpData
 			dis.seekElementAt(i);
 			GuildGuardianFacilityExpElement element = elements[i] = new GuildGuardianFacilityExpElement();
 			element.item_no = dis.readInt();
+			element.type = dis.readInt();
+			element.exp = dis.readInt();
 		}
 		return true;
 	}
 
-	public GuildGuardianFacilityExpElement find(int item_no)
+	/// <summary>The materials a facility of the given type takes, in table order.</summary>
+	public List<GuildGuardianFacilityExpElement> find(int type)
 	{
-		if (elements == null)
-		{
-			return null;
-		}
-		return Array.Find(elements, element => element.item_no == item_no);
+		return elements == null ? new List<GuildGuardianFacilityExpElement>() : new List<GuildGuardianFacilityExpElement>(Array.FindAll(elements, element => element.type == type));
 	}
 
 	public GuildGuardianFacilityExpElement Find(Predicate<GuildGuardianFacilityExpElement> match)

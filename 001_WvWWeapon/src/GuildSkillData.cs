@@ -36,7 +36,7 @@ public class GuildSkillData
 			element.skill_no = dis.readInt();
 			element.skill_name = dis.readUtf8Len1();
 			element.effect_kind = dis.readInt();
-			element.use_cost_point = dis.readBool();
+			element.use_cost_point = dis.readInt();
 			element.skill_type = dis.readInt();
 			element.effect_value = dis.readInt();
 			element.icon_path = dis.readUtf8Len1();

@@ -34,7 +34,7 @@ public class GuildSkillElement
 	public int skill_no;
 	public string skill_name;
 	public int effect_kind;
-	public bool use_cost_point;
+	public int use_cost_point;
 	public int skill_type;
 	public int effect_value;
 	public string icon_path;

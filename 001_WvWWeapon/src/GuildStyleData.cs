@@ -38,7 +38,8 @@ public class GuildStyleData
 			element.style_name = dis.readUtf8Len1();
 			element.effect_value2 = dis.readInt();
 			element.style_description = dis.readUtf8Len1();
-			element.unlock_info = dis.readInt();
+			element.unlock_info.style_no = dis.readInt();
+			element.unlock_info.style_lv = dis.readInt();
 			element.base_cost = dis.readInt();
 			element.min_day = dis.readInt();
 			element.max_day = dis.readInt();

@@ -8,7 +8,7 @@ public class GuildStyleElement
 	public string style_name;
 	public int effect_value2;
 	public string style_description;
-	public int unlock_info;
+	public StyleUnlockInfo unlock_info;
 	public int base_cost;
 	public int min_day;
 	public int max_day;

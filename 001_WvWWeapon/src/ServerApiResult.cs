@@ -118,6 +118,24 @@ public enum ServerApiResult
     GAMEAPIRESULT_OPvP_LV_TOO_HIGH = 0x164,
     GAMEAPIRESULT_ALREADY_GAINED = 0x170,
     /// <summary>
+    /// 0x171.. hold the mail, buyback, friend, guild garage and gift results the social screens
+    /// test for (values a guess: unused codes after ALREADY_GAINED). NOT_EXISTS is also set by
+    /// the client when a reply lists nothing.
+    /// </summary>
+    GAMEAPIRESULT_NOT_EXISTS = 0x171,
+    GAMEAPIRESULT_ITEM_SELL_HISTORY_LACK = 0x172,
+    GAMEAPIRESULT_ITEM_BUYBACK_OVER_LIMIT_TIME = 0x173,
+    GAMEAPIRESULT_MAIL_NOT_FOUND = 0x174,
+    GAMEAPIRESULT_MAIL_EXPIRED = 0x175,
+    GAMEAPIRESULT_FRIEND_MAX = 0x176,
+    GAMEAPIRESULT_GUILD_ILLEGAL_GET_COUNT_OVER = 0x177,
+    GAMEAPIRESULT_GUILD_OVER_MAX_CAPACITY = 0x178,
+    GAMEAPIRESULT_GUILD_ITEM_NOT_MOVE = 0x179,
+    GAMEAPIRESULT_NG_MESSAGE = 0x17A,
+    GAMEAPIRESULT_RESERVED_ITEM_OVER = 0x17B,
+    GAMEAPIRESULT_RESERVED_GIFT_OVER = 0x17C,
+    GAMEAPIRESULT_NICK_NAME_NOT_EXISTS = 0x17D,
+    /// <summary>
     /// 0x180 and 0x320 blocks both cover WvW; check both when handling WvW errors.
     /// </summary>
     GAMEAPIRESULT_WVW_HEAL_ALREADY_MAX = 0x180,

@@ -51,7 +51,7 @@ public class AttachItemBar : MonoBehaviour
     private UILabel m_RegisterMark = null;
 
     // <summary>情報パケット</summary>
-    private InventoryListResponsePacket.Bag m_Bag = null;
+    private InventoryListResponsePacket.Bag m_Bag;
 
     // <summary>親パネル</summary>
     private UIPanel m_ParentPanel = null;
@@ -199,12 +199,12 @@ public class AttachItemBar : MonoBehaviour
         // left by an earlier call.
         if (m_Element.itemKind == 6)
         {
-            m_FrameTexture.spriteName = ItemSprText.FRAME_PATH_RED;
+            m_FrameTexture.spriteName = "frame_red";
         }
         else
         if (m_Element.itemKind == 7)
         {
-            m_FrameTexture.spriteName = ItemSprText.FRAME_PATH_BLUE;
+            m_FrameTexture.spriteName = "frame_blue";
         }
 
         CommonParts.SetInfoEx(in_Bag);

@@ -58,7 +58,7 @@ public class BlackListBar : MonoBehaviour
     {
         // Mirrors the number label's height so the name sits opposite it.
         m_NameLabel.transform.SetLocalPosY(-m_playerNoLabel.transform.localPosition.y);
-        m_NameLabel.text = string.Format(MessageWindow.GetMessage(819), name, lv, jobName);
+        m_NameLabel.text = string.Format(StringTable.GetStringTable(819), name, lv, jobName);
         // The number is zero-padded to nine digits, so 42 shows as 000000042 after the prefix.
         m_playerNoLabel.text = string.Format("{0}{1:D9}", StringTable.GetStringTable(StringTable.TableData.SYS_UI_MESSAGE_2469), id);
     }

@@ -344,7 +344,7 @@ public class BlackListMainWindow : UiPanelControl
 			CommonUtilBase.DeleteConnectDialog ();
 
 			// Any other result shows no dialog and leaves the list unchanged.
-			if (result == ServerApiResult.NETWORK_ERROR) {
+			if (result == ServerApiResult.GAMEAPIRESULT_SEND_FAIL) {
 				GameObject rootObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxl<string>(4060607382u));
 				OKWindow dialog = rootObject.AddComponent<OKWindow>();
 				

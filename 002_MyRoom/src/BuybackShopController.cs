@@ -114,7 +114,7 @@ public class BuybackShopController : MonoBehaviour
 
 	private void InitSelectWin()
 	{
-		var go = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UiPrefabPath.BUYBACK_SELECT_WINDOW);
+		var go = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "BuybackSelectWindow");
 		this.selectWin = go.GetComponent<BuybackSelectWindow>();
 		{
 			//ヘルプ
@@ -165,7 +165,7 @@ public class BuybackShopController : MonoBehaviour
 
 	private void InitMainWin()
 	{
-		var go = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UiPrefabPath.BUYBACK_MAIN_WINDOW);
+		var go = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "BuybackMainWindow");
 		this.mainWin = go.GetComponent<BuybackMainWindow>();
 		{
 			itemBarList = new ScrollBarList<ShopItemBar>();
@@ -625,26 +625,26 @@ public class BuybackShopController : MonoBehaviour
 
 		// Starts as ERROR so that a request that never calls back reports no success.
 		var result = ServerApiResult.GAMEAPIRESULT_FAIL;
-		yield return StartCoroutine(CommonApi.ItemSellHistoryBuyback(res =>
+		yield return CommonApi.ItemSellHistoryBuyback(res =>
 		{
 			result = res.result;
-		}, baginfo.sellHistoryData.historyIndex, baginfo.itemUniqueNo, baginfo.itemNo));
+		}, baginfo.sellHistoryData.historyIndex, baginfo.itemUniqueNo, baginfo.itemNo);
 
 		ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(baginfo.itemNo);
 
 		// Any result not listed here leaves the message null and isBuyback false.
 		switch (result)
 		{
-			case ServerApiResult.ITEM_NOTHING:
+			case ServerApiResult.GAMEAPIRESULT_NO_SUCH_ITEMSTACK:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_ITEM_NOT_FOUND);
 				break;
-			case ServerApiResult.ITEM_SELL_HISTORY_LACK:
+			case ServerApiResult.GAMEAPIRESULT_ITEM_SELL_HISTORY_LACK:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_SELL_HISTORY_LACK);
 				break;
-			case ServerApiResult.ITEM_BUYBACK_OVER_LIMIT_TIME:
+			case ServerApiResult.GAMEAPIRESULT_ITEM_BUYBACK_OVER_LIMIT_TIME:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_OVER_LIMIT_TIME);
 				break;
-			case ServerApiResult.ITEM_COUNT_OVER:
+			case ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT:
 				buybackMessage = StringTable.GetStringTable(StringTable.TableData.ERROR_BUYBACK_ITEM_COUNT_OVER);
 				break;
 			case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:

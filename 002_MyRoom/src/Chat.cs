@@ -68,12 +68,12 @@ public class Chat
                 chatTypeList = new Dictionary<string, int>(9);
 
                 // 固定のところ
-                chatTypeList.Add(Module.gxl<string>(4101005652u), (int)ChatType.GLOBAL);
-                chatTypeList.Add(Module.gxp<string>(341246150u), (int)ChatType.WISPER);
+                chatTypeList.Add(Module.gxl<string>(4101005652u), (int)ChatType.SHOUT);
+                chatTypeList.Add(Module.gxp<string>(341246150u), (int)ChatType.WHIS);
                 chatTypeList.Add(Module.gxl<string>(2323781387u), (int)ChatType.PARTY);
                 chatTypeList.Add(Module.gxp<string>(468084949u), (int)ChatType.GUILD);
-                chatTypeList.Add(Module.gxp<string>(1221595513u), (int)ChatType.BATTLE);
-                chatTypeList.Add(Module.gxm<string>(3374383254u), (int)ChatType.GROUP);
+                chatTypeList.Add(Module.gxp<string>(1221595513u), (int)ChatType.WVWTEAMAll);
+                chatTypeList.Add(Module.gxm<string>(3374383254u), (int)ChatType.ALLIANCE);
                 chatTypeList.Add(Module.gxm<string>(2421754522u), (int)ChatType.GAME_MASTER);
                 chatTypeList.Add(Module.gxm<string>(2189693028u), (int)ChatType.ANNOUNCE);
                 chatTypeList.Add(Module.gxp<string>(539963882u), (int)ChatType.SYSTEM);
@@ -86,10 +86,10 @@ public class Chat
             {
                 switch (type)
                 {
-                   case (int)ChatType.GLOBAL:
+                   case (int)ChatType.SHOUT:
                         labelCom.text = StringTable.GetStringTable(StringTable.TableData.TABLE_CHATMENU_GLOBALCHT);
                        break;
-                    case (int)ChatType.WISPER:
+                    case (int)ChatType.WHIS:
                         labelCom.text = StringTable.GetStringTable(StringTable.TableData.TABLE_CHATMENU_PRIVCHT);
                         break;
                     case (int)ChatType.PARTY:
@@ -98,10 +98,10 @@ public class Chat
                     case (int)ChatType.GUILD:
                         labelCom.text = StringTable.GetStringTable(StringTable.TableData.TABLE_CHATMENU_GUILDCHT);
                         break;
-                    case (int)ChatType.BATTLE:
+                    case (int)ChatType.WVWTEAMAll:
                         labelCom.text = StringTable.GetStringTable(StringTable.TableData.TABLE_CHATMENU_BATTLECHT);
                         break;
-                    case (int)ChatType.GROUP:
+                    case (int)ChatType.ALLIANCE:
                         labelCom.text = StringTable.GetStringTable(StringTable.TableData.TABLE_CHATMENU_GROUPCHAT);
                         break;
                     case (int)ChatType.GAME_MASTER:

@@ -151,27 +151,25 @@ public class ChatLogMenuWindow : UiPanelControl
 	/// </summary>
 	public override void OnChildClick(GameObject component)
 	{
-		// Object names are compared against the ConstUI constants. A click on any other child is
-		// ignored.
-		string objectName = component.name;
-
-		if (objectName == ConstUI.MENU_BUTTON_BLACKLIST)
+		// The clicked object is matched against the buttons that hold the labels. A click on any
+		// other child is ignored.
+		if (component == m_BlackListButtonLabel.transform.parent.gameObject)
 		{
 			StartCoroutine(ClickBlackListButton());
 		}
-		else if (objectName == ConstUI.MENU_BUTTON_CLOSE)
+		else if (component == m_CloseButtonLabel.transform.parent.gameObject)
 		{
 			ClickCloseButton();
 		}
-		else if (objectName == ConstUI.MENU_BUTTON_FRIEND_REQUEST)
+		else if (component == m_FriendButtonLabel.transform.parent.gameObject)
 		{
 			StartCoroutine(ClickFriendButton());
 		}
-		else if (objectName == ConstUI.MENU_BUTTON_PROFILE)
+		else if (component == m_ProfileLabel.transform.parent.gameObject)
 		{
 			StartCoroutine(ClickProfileButton());
 		}
-		else if (objectName == ConstUI.MENU_BUTTON_REPORT)
+		else if (component == m_ReportButtonLabel.transform.parent.gameObject)
 		{
 			StartCoroutine(ClickReportButton());
 		}
@@ -277,7 +275,7 @@ public class ChatLogMenuWindow : UiPanelControl
 			string.Format(StringTable.GetStringTable(StringTable.TableData.STRTBL_SYSTEM_CHAT_MENU_FRIEND_BODY), m_Name),
 
 			// フレンド申請ごあいさつ文
-			StringTable.GetStringTable(StringTable.TableData.STRTBL_SYSTEM_CHAT_MENU_FRIEND_MESSAGE) + MonoSingleton<NetManager>.inst.roomName,
+			StringTable.GetStringTable(StringTable.TableData.STRTBL_SYSTEM_CHAT_MENU_FRIEND_MESSAGE) + m_Name,
 
 			// 確認ダイアログ:「やめる」
 			StringTable.GetStringTable(StringTable.TableData.STRTBL_SYSTEM_CHAT_MENU_CLOSE)

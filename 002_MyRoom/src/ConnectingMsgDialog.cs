@@ -28,7 +28,7 @@ public class ConnectingMsgDialog : MonoBehaviour
 	{
 		ConnectingMsgDialog ret = CommonApiBase.CreateUi(
 			GameConstants.UI_ROOT_PATH,
-			UiPrefabPath.PREFAB_CONNECTING_MSG_DIALOG).GetComponent<ConnectingMsgDialog>();
+			"ConnectingMsgDialog").GetComponent<ConnectingMsgDialog>();
 		ret.SetModal();
 		return ret;
 	}

@@ -27,7 +27,7 @@ public class CountDownUI : UiPanelControl
 	{
 		var countDownUI = CommonApiBase.CreateUi(
 			GameConstants.UI_ROOT_PATH,
-			UiPrefabPath.PREFAB_COUNT_DOWN_UI).GetComponent<CountDownUI>();
+			"CountDownUI").GetComponent<CountDownUI>();
 		countDownUI.Init(seconds, title, msg, btnstr, func);
 		return countDownUI;
 	}
@@ -123,7 +123,7 @@ public class CountDownUI : UiPanelControl
 	public override void OnChildClick(GameObject component)
 	{
 		string name = component.name;
-		if (name != null && name.Equals(UiPrefabPath.DECISION_BUTTON))
+		if (name != null && name.Equals("DecisionButton"))
 		{
 			if (m_Func != null)
 			{

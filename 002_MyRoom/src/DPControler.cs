@@ -118,7 +118,7 @@ public class DPControler {
     /// </summary>
     public IEnumerator UpdateItem()
     {
-        IEnumerator e;
+        UnityEngine.Coroutine e;
         
         // アイテムリスト取得 
         List<ConstElement> repairItemList = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);

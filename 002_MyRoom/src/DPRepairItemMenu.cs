@@ -403,7 +403,7 @@ public class DPRepairItemMenu : UiPanelControl
 		string message;
 		// Only a missing item counts as failure; every other server result gets the success
 		// dialog.
-		if(result == ServerApiResult.NOT_EXIST_USE_ITEM)
+		if(result == ServerApiResult.GAMEAPIRESULT_NO_SUCH_ITEMSTACK)
 		{
 			title	= StringTable.GetStringTable(StringTable.TableData.REPAIR_ITEM_ERROR_TITLE);
 			message	= StringTable.GetStringTable(StringTable.TableData.REPAIR_ITEM_ERROR);

@@ -250,19 +250,19 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         switch ( clickObjName )
         {
-            case ButtonEventName.BonusMissionBarName:
+            case "BonusMissionBar":
                 {
                     ClickBar();
                     break;
                 }
-            case ButtonEventName.MapBackButtonName:
+            case "MapBackButton":
                 {
                     // 戻るボタンクリック
                     ClickBackButtonTask();
 
                     break;
                 }
-            case ButtonEventName.OkButtonName:
+            case "OkButton":
                 {
                     ClickOKButton();
 
@@ -304,7 +304,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         // transform.Find returns null when the child is missing, so the .gameObject access throws
         // in Awake.
-        RetFocusList.Add( transform.Find( ButtonEventName.BonusMissionBarName ).gameObject );
+        RetFocusList.Add( transform.Find( "BonusMissionBar" ).gameObject );
 
         RetFocusList.Add( m_RepairButtonLabel.transform.parent.gameObject );
 

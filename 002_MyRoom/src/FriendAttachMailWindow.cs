@@ -53,7 +53,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		m_Element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_MailInfo.appended_item_no);
 		if (m_Element != null)
 		{
-			m_AttachItemNameLabel.text = m_Element.jpName + StringTable.GetStringTable(StringTable.TableData.WEIGHT, 24u) + m_MailInfo.appended_item_count;
+			m_AttachItemNameLabel.text = m_Element.jpName + StringTable.GetStringTable(StringTable.TableData.WEIGHT) + m_MailInfo.appended_item_count;
 			AtlasResources.inst.SetItemSpriteAtlas(m_AttachItemTexture, m_Element.iconPath);
 			m_AttachFrameTexture.atlas = m_AttachItemTexture.atlas;
 			if (m_Element.itemKind == 6 || m_Element.itemKind == 7)
@@ -64,7 +64,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 			{
 				m_AttachFrameTexture.spriteName = "ResultFrame_Normal";
 			}
-			CommonParts.SetInfo(m_Element, isDetail: false);
+			CommonParts.SetInfo(m_Element);
 		}
 	}
 
@@ -111,7 +111,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		}, m_MailInfo.group, m_MailInfo.mail_no, to_garage);
 		// The shortcut refresh runs only after a successful claim and while the connect dialog is
 		// still up, so it finishes before the result window opens.
-		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_Element.itemKind == 1 && m_Element.isShortCut == 1)
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_Element.itemKind == 1 && m_Element.isShortCut)
 		{
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_Element.itemNo);
 		}
@@ -133,7 +133,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 				Object.Destroy(gameObject);
 			}, StringTable.GetStringTable(StringTable.TableData.MAIL_RECEIPT_SUCCESS_TITLE), StringTable.GetStringTable(StringTable.TableData.MAIL_RECEIPT_SUCCESS));
 		}
-		else if (s_res == ServerApiResult.MailNotFound || s_res == ServerApiResult.MailExpired || s_res == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED || s_res == ServerApiResult.ItemOverLimit)
+		else if (s_res == ServerApiResult.GAMEAPIRESULT_MAIL_NOT_FOUND || s_res == ServerApiResult.GAMEAPIRESULT_MAIL_EXPIRED || s_res == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 		{
 			// Every listed failure code shows a "full" message, chosen by destination, not one per
 			// code.
@@ -174,7 +174,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		component.Player = player;
 		StartCoroutine(component.Init(delegate(global::UnityEngine.GameObject window)
 		{
-			((global::UnityEngine.GameObject)Object.Instantiate(Resources.Load(GameConstants.SYSTEM_RESOURCES_PATH + "SystemMailReport"))).GetComponent<global::BlackListManager>().OpenReport(m_MailInfo.player_no, reportMessage, m_MailInfo.player_name, window);
+			((global::UnityEngine.GameObject)Object.Instantiate(Resources.Load("System/SystemMailReport"))).GetComponent<global::BlackListManager>().OpenReport(m_MailInfo.player_no, reportMessage, m_MailInfo.player_name, window);
 		}, delegate(global::UnityEngine.GameObject window)
 		{
 			// The closing callback shows this window again and releases the click lock, undoing

@@ -83,7 +83,7 @@ public class FriendMailWindow : UiPanelControl
             m_ProtectMax = int.Parse(element.value[0]);
         }
 
-        TransformExtend.SetLocalPosZ(this.transform, 0);
+        UIExtension.SetLocalPosZ(this.transform, 0);
         // The focus list is built here, before SetInfo runs. It therefore holds m_AddressButton
         // even when SetInfo later destroys that button for a mail with no player name.
         SetFocus();
@@ -151,7 +151,7 @@ public class FriendMailWindow : UiPanelControl
     /// <param name="protectingCount">保護中のメール数</param>
     protected virtual void SetInfo(System.Action<MailMenuWindow.Result> res, MailInfo info, MailMode mode, int protectingCount)
     {
-        TransformExtend.SetLocalPosZ(this.transform, 0);
+        UIExtension.SetLocalPosZ(this.transform, 0);
         m_ProtectingCount = protectingCount;
 
         m_Result = res;

@@ -90,7 +90,7 @@ public class FriendMenuExec : UiPanelControl {
 		// With no help book, the close button is centered in the space the help button used.
 		if(helpBookElement == null) {
 			m_helpBookButton.SetActive(false);
-			TransformExtend.SetLocalPosX(m_CloseButtonLabel.transform.parent, 0.0f);
+			UIExtension.SetLocalPosX(m_CloseButtonLabel.transform.parent, 0.0f);
 		}
 
 		noneBar.gameObject.SetActive(false);
@@ -291,7 +291,7 @@ public class FriendMenuExec : UiPanelControl {
     public override void OnChildClick( GameObject component )
 	{
         string name = component.name;
-        if ( name == UiPanelControl.childPanelName )
+        if ( component == m_CloseButtonLabel.transform.parent.gameObject )
         {
 			FriendManager.m_inst.AllDelete();
 		}

@@ -575,7 +575,7 @@ public class FriendProfileExec
 					m_name
 				),
 				StringTable.GetStringTable(StringTable.TableData.ST_TARGET_CHARACTER)
-					+ StringMaster.GetString("SystemSymbol-03"),
+					+ StringTable.StringTableGetValue("SystemSymbol-03"),
 				StringTable.GetStringTable(StringTable.TableData.ST_ENTRY)
 			);
 		}
@@ -630,7 +630,7 @@ public class FriendProfileExec
 					m_name
 				),
 				StringTable.GetStringTable(StringTable.TableData.ST_TARGET_CHARACTER)
-					+ StringMaster.GetString("SystemSymbol-03"),
+					+ StringTable.StringTableGetValue("SystemSymbol-03"),
 				StringTable.GetStringTable(StringTable.TableData.ST_INVITE_SEND)
 			);
 		}
@@ -923,7 +923,7 @@ public class FriendProfileExec
 		m_FocusCom.onCancelKeyAction = () =>
 		{
 			// The cancel key moves focus to the back button; it does not close the screen.
-			m_FocusCom.SelectObject(BackButtonLabel.transform.parent.gameObject, isStorageFocusInfo:false);
+			m_FocusCom.SelectObject(BackButtonLabel.transform.parent.gameObject);
 		};
 	}
 

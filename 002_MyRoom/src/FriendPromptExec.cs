@@ -359,7 +359,7 @@ public class FriendPromptExec : UiPanelControl
                                 GameSystem.inst.friendDatas.AddFriend(m_PlayerNo);
                             }
                         }
-                        else if (result == ServerApiResult.SHINING_API_FRIEND_MAX_ERROR)
+                        else if (result == ServerApiResult.GAMEAPIRESULT_FRIEND_MAX)
                         {
                             title = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_FRIEND_ERROR_TITLE);
                             message = StringTable.GetStringTable(StringTable.TableData.ST_MSG_PARTNER_ERROR);
@@ -415,7 +415,7 @@ public class FriendPromptExec : UiPanelControl
                             message = StringTable.GetStringTable(StringTable.TableData.ST_MSG_PARTY_REJECTED);
                         }
                     }
-                    else if (result == ServerApiResult.SHINING_API_PARTY_EXIST_ERROR)
+                    else if (result == ServerApiResult.GAMEAPIRESULT_ALREADY_IN_PARTY_OR_GUILD)
                     {
                         title = StringTable.GetStringTable(StringTable.TableData.ST_WINDOW_PARTY_EXIST_TITLE);
 

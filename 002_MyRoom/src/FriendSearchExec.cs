@@ -109,7 +109,7 @@ public class FriendSearchExec : UiPanelControl
     /// </summary>
     public static FriendSearchExec Create(System.Action<GameConstants.WindowResult> result, FriendInfo[] infos)
     {
-        FriendSearchExec panel = CommonApi.CreateUi(UiResources.UI_PANEL_ROOT, UiResources.FRIENDSEARCH_EXEC).GetComponent<FriendSearchExec>();
+        FriendSearchExec panel = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "FriendSearchExec").GetComponent<FriendSearchExec>();
         panel.Init(result, infos);
         return panel;
     }
@@ -133,7 +133,7 @@ public class FriendSearchExec : UiPanelControl
 
         m_OpcList = new List<NearCharacterInfoResponse.NearCharacterInfo>();
 
-        m_BarPrefab = Resources.Load(AssetDataPathDefine.RESOURCE_PREFAB_BAR) as GameObject;
+        m_BarPrefab = Resources.Load("Prefab/UI/Control/FriendSearchBar") as GameObject;
 
         m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_REACH_CHARACTER);
         m_MessageLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_REACH_CHARACTER_MESSAGE);

@@ -185,6 +185,47 @@ public static class GameConstants
 	}
 	/// <summary>Name in the constant table of the default voice packs, one a sex number.</summary>
 	public const string DEFAULT_VOICE_PACK = "DefaultVoicePack";
+	/// <summary>Names in the constant table read by the guild, friend, mail, pet, job, street stall and name screens.</summary>
+	public const string CHR_FRAME_EXTENSION_ITEM_NO = "ChrFrameExtensionItemNo";
+	public const string FIRST_GIFT_PET_NO = "FirstGiftPetNo";
+	public const string FIRST_JOB_CHANGE_LV = "FirstJobChangeLv";
+	public const string GUILD_BULLET_BOARD_LOG_MAX_COUNT = "GuildBulletBoardLogMaxCount";
+	public const string GUILD_BULLET_BOARD_MSG_MAX_COUNT = "GuildBulletBoardMsgMaxCount";
+	public const string GUILD_CREATE_COST_MONEY = "GuildCreateCostMoney";
+	public const string GUILD_CREATE_NEED_LV = "GuildCreateNeedLv";
+	public const string GUILD_DEFAULT_MAX_MEMBER_CONST_NAME = "GuildDefaultMaxMember";
+	public const string GUILD_GUARDIAN_CAGE_COUNT = "GuildGuardianCageCount";
+	public const string GUILD_STYLE_SECOND_CHOICE_RATE = "GuildStyleSecondChoiceRate";
+	public const string GUILD_STYLE_THIRD_CHOICE_RATE = "GuildStyleThirdChoiceRate";
+	public const string GUILD_SUB_MASTER_MAX = "GuildSubMasterMax";
+	public const string MAIL_ATTACH_MAX = "MailAttachMax";
+	public const string MAIL_ATTACH_WEIGHT_MAX = "MailAttachWeightMax";
+	public const string MAIL_PROTECT_MAX = "MailProtectMax";
+	public const string MAIL_TRADE_BLOCK_LANG = "MailTradeBlockLang";
+	public const string MAX_PLAYER_NAME_CHAR = "MaxPlayerNameChar";
+	public const string PET_FIRST_GAIN_ACHIEVE_NO = "PetFirstGainAchieveNo";
+	public const string PET_FUSION_BUNDLE_BONUS = "PetFusionBundleBonus";
+	public const string PET_FUSION_CAMPAIGN_VALUE = "PetFusionCampaignValue";
+	public const string PET_FUSION_LIMIT_NUM = "PetFusionLimitNum";
+	public const string PREMIUM_TICKET_ITEM_NO = "PremiumTicketItemNo";
+	public const string RECHANGE_JOB_MAX_LV = "RechangeJobMaxLv";
+	public const string STALL_ABLE_LEVEL = "StallAbleLevel";
+
+	/// <summary>メールに添付できない言語か. 定数表 MailTradeBlockLang に並ぶ言語番号.</summary>
+	public static bool CheckMailTradeBlockLang(LanguageType language)
+	{
+		List<ConstElement> list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(MAIL_TRADE_BLOCK_LANG);
+		return list != null && list.Exists(c => System.Array.IndexOf(c.value, ((int)language).ToString()) >= 0);
+	}
+
+	/// <summary>月額コースの商品キー. Web API の subscription_type に来る値.</summary>
+	public const string productIdKey_normal300 = "normal300";
+	public const string productIdKey_normal350 = "normal350";
+	public const string productIdKey_normal500 = "normal500";
+	public const string productIdKey_normal700 = "normal700";
+
+	/// <summary>レビューを書くストアのアプリ番号. 設定(環境変数 GAME_IPHONE_APP_ID)から読む.</summary>
+	public static string iPhoneAppID = System.Environment.GetEnvironmentVariable("GAME_IPHONE_APP_ID") ?? string.Empty;
 	/// <summary>Names in the constant table read by the equipment, bag, case, recycle and warehouse screens.</summary>
 	public const string AROUSAL_MAX_COUNT = "ArousalMaxCount";
 	public const string AROUSAL_STONE_LEVEL_TABLE = "ArousalStoneLevelTable";

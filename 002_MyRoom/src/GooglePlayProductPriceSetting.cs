@@ -31,7 +31,7 @@ public class GooglePlayProductPriceSetting
 	new ProductPriceInfo("com.examplestudio.mysexyplaymate.prod4000", new double[]{    720 }),
 	};
 
-	internal static string GetProductIdKey(string productId) { return GameConstants.GetProductIdKeyByProductId(productId); }
+	internal static string GetProductIdKey(string productId) { return productId; }
 	internal static bool IsSameKey(string a, string b) { return a == b; }
 
 	/// <summary>

@@ -26,7 +26,7 @@ public class GuildMenuExec : MonoBehaviour
     public GuildLevelUpExec guildLvUp = null;  //ギルド昇格コンポーネント
 	public GuildStyleListDetail guildStyleListDetail = null;			//ギルドバッジ詳細リストUI用
 
-	public GuildInfo m_guildInfo = null;   //ギルドデータ
+	public GuildInfo m_guildInfo;   //ギルドデータ
     public bool m_masterFlag  = false;  //マスター権限フラグ
     public GuildMemberInfo[] m_member_infos = null;  //ギルドメンバーデータ
     public bool m_subMasterFlag = false;  //副マスター権限フラグ

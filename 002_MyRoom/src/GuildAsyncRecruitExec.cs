@@ -397,7 +397,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 
 		// -------------------------------------------------
 		// 無効コードを有効コードに変換した入力テキスト
-		StringBuilder inputStringBuilder = new StringBuilder(messageInputCheck.text.Replace(CommonUtilBase.ReplaceCode, CommonUtilBase.ReplaceCodeInput));
+		StringBuilder inputStringBuilder = new StringBuilder(CommonUtilBase.ReplaceInvalidChars_ExcNewLine(messageInputCheck.text));
 		var inputLength = inputStringBuilder.Length;
 
 		// -------------------------------------------------

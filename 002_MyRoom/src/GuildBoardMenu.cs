@@ -167,7 +167,7 @@ public class GuildBoardMenu : UiPanelControl
 	{
 		CommonUtilBase.SetActiveRecursively (this.gameObject, false);
 		GuildDetailExec.Create ((GuildManager.Result res) => {
-			if (res == GuildManager.Result.NONE) {
+			if (res == GuildManager.Result.Close) {
 				GameObject.DestroyImmediate (this.gameObject);
 			}
 			else {
@@ -192,7 +192,7 @@ public class GuildBoardMenu : UiPanelControl
             {
                 CommonUtilBase.SetActiveRecursively(this.gameObject, false);
                 GuildAsyncRecruitExec.Create ((GuildManager.Result res) => {
-					if (res == GuildManager.Result.NONE) {
+					if (res == GuildManager.Result.Close) {
 						UIManager.MainUIVisible = true;
 						Object.DestroyImmediate(this.gameObject);
 					}
@@ -213,7 +213,7 @@ public class GuildBoardMenu : UiPanelControl
             {
                 CommonUtilBase.SetActiveRecursively(this.gameObject, false);
                 GuildListExec.Create ((GuildManager.Result res) => {
-                    if (res == GuildManager.Result.NONE) {
+                    if (res == GuildManager.Result.Close) {
 						UIManager.MainUIVisible = true;
 						Object.DestroyImmediate(this.gameObject);
 					}

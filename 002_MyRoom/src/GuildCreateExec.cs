@@ -46,7 +46,7 @@ public class GuildCreateExec :UiPanelControl
     
     public static GuildCreateExec Create(System.Action<GuildManager.Result> res)
     {
-        var instance = CommonApiBase.CreateUi(ResourcePath.UI_PATH.GUILD_PATH, ResourcePath.UI_NAME.GUILD_CREATE_EXEC).GetComponent<GuildCreateExec>();
+        var instance = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Guild/GuildCreateExec").GetComponent<GuildCreateExec>();
         instance.result = res;
         return instance;
     }
@@ -210,7 +210,7 @@ public class GuildCreateExec :UiPanelControl
                 title = StringTable.GetStringTable(StringTable.TableData.M38_1088);
                 wording = StringTable.GetStringTable(StringTable.TableData.M38_1077);
             }
-            else if (s_result == ServerApiResult.NG_WORDING)
+            else if (s_result == ServerApiResult.GAMEAPIRESULT_CHANGENAME_INVALID_NAME)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.M38_1088);
                 wording = StringTable.GetStringTable(StringTable.TableData.M38_1070) + string.Format(StringTable.GetStringTable(StringTable.TableData.M38_1083), GuildName.text);

@@ -14,8 +14,8 @@ public class GuildDedicatedMapMenuBar : MonoBehaviour
     /// <summary>
     /// Sprite names are resolved once at type load and shared by every bar instance.
     /// </summary>
-    public static readonly string               SELECT_SPRITE_NAME = Belmeren.CipherInt.Get(3267796634);     // 選択時のスプライト
-    public static readonly string               NON_SELECT_SPRITE_NAME = Belmeren.CipherInt.Get(483304441);  // 未選択時のスプライト
+    public static readonly string               SELECT_SPRITE_NAME = Belmeren.CipherString.Get(3267796634u);     // 選択時のスプライト
+    public static readonly string               NON_SELECT_SPRITE_NAME = Belmeren.CipherString.Get(483304441u);  // 未選択時のスプライト
     /// <summary>
     /// The alpha of 128 makes the selected background half transparent over what is behind it.
     /// </summary>

@@ -231,7 +231,7 @@ public class GuildDetailExec : UiPanelControl
 		MinInspectionLabel.text = recruitInfo.min_fight_power.ToString();
 		MaxInspectionLabel.text = recruitInfo.max_fight_power.ToString();
 
-		GuildInspectionLabel.text         = CommonUtil.GetTextOfMoneyAmount(m_guildInfo.guild_inspection);
+		GuildInspectionLabel.text         = CommonUtil.GetTextOfMoneyAmount(m_guildInfo.guild_inspection, false);
 		// The policy value is used directly as an index into the list loaded in Awake. A value
 		// outside that list's range throws here, before the connect dialog is removed.
 		GuildPolicyLabel.text             = guildPolicyList[recruitInfo.policy];

@@ -111,7 +111,7 @@ public class GuildGarageBar : MonoBehaviour {
         {
             m_itemDetail = description;
         }
-        m_itemDetail = m_itemDetail + Module.gxn<string>(4258195577u) + ItemBagUIManager.ItemStatusText(_element, m_itemInfo, GuildGarageManager.m_inst.m_equipStatus, GuildGarageManager.m_inst.m_equipElementData);
+        m_itemDetail = m_itemDetail + Module.gxn<string>(4258195577u) + ItemBagUIManager.ItemStatusText(_element, m_itemInfo, GuildGarageManager.m_inst.m_equipStatus, GuildGarageManager.m_inst.m_equipElementData, null);
         // The icon path is written back into the item info so the caller of the one-argument
         // overload gets it in the returned copy.
         m_itemInfo.m_itemTexture = _element.iconPath;

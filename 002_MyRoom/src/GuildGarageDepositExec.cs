@@ -162,7 +162,7 @@ public class GuildGarageDepositExec : MonoBehaviour
                 ItemInfo item = new ItemInfo((long)_inPageListResPacket.inBag[i].itemUniqueNo,_inPageListResPacket.inBag[i].itemNo, _inPageListResPacket.inBag[i].itemCount);
                 ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.m_itemNo);
                 item.m_itemName = itemElement.jpName;
-                item.m_itemKind = itemElement.itemKind;
+                item.m_itemKind = (byte)itemElement.itemKind;
                 // Bag weight is the item's unit weight times its count. For example, a unit weight
                 // of 3 with a count of 5 adds 15.
                 m_weightNum += itemElement.weight * item.m_itemNum;

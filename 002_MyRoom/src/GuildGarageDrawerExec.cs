@@ -58,10 +58,10 @@ public class GuildGarageDrawerExec : MonoBehaviour
     private ItemBagUIManager.ItemCategory m_categoryIndex; //カテゴリインデックス
     private string[] m_categoryName = new string[] //カテゴリ名全て
     {
-        TextUtility.GetCommonText("ItemCategory","CategoryAll"),
-        TextUtility.GetCommonText("ItemCategory","CategorySword"),
-        TextUtility.GetCommonText("ItemCategory","CategoryArmor"),
-        TextUtility.GetCommonText("ItemCategory","CategoryCloak"),
+        StringTable.StringTableGetValue("CategoryAll"),
+        StringTable.StringTableGetValue("CategorySword"),
+        StringTable.StringTableGetValue("CategoryArmor"),
+        StringTable.StringTableGetValue("CategoryCloak"),
     };
 
     //****************************************
@@ -148,7 +148,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
             ItemInfo itemInfo = new ItemInfo(bag[i].itemUniqueNo, bag[i].itemNo, bag[i].itemCount);
             ItemElementBase itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.m_itemNo);
             itemInfo.m_itemName = itemElement.jpName;
-            itemInfo.m_itemKind = itemElement.itemKind;
+            itemInfo.m_itemKind = (byte)itemElement.itemKind;
             ListCategory(itemInfo);
         }
 
@@ -196,7 +196,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
             // panel never shows a blank list.
             ItemInfo itemInfo = new ItemInfo(0, 0, 0);
         
-            itemInfo.m_itemName = TextUtility.GetCommonText("Pet", "DirectSale");
+            itemInfo.m_itemName = StringTable.StringTableGetValue("DirectSale");
 
             equipBar = CreateBar(itemInfo);
             barList.Add(equipBar);
@@ -548,10 +548,10 @@ public class GuildGarageDrawerExec : MonoBehaviour
     {
         // Shows the stored item count and the capacity, joined by the shared separator text; the
         // page label uses the same separator.
-        m_frameLabel.text = m_itemAllNum + TextUtility.GetCommonText("ItemFrame", "TxtFrameNum") + m_frameNum;
+        m_frameLabel.text = m_itemAllNum + StringTable.StringTableGetValue("TxtFrameNum") + m_frameNum;
 
         //ページ送りラベル更新
-        m_pageLabel.text = "" + numPage + TextUtility.GetCommonText("ItemFrame", "TxtFrameNum") + pageMax;
+        m_pageLabel.text = "" + numPage + StringTable.StringTableGetValue("TxtFrameNum") + pageMax;
 
         m_pageInput.text = numPage.ToString();
     }

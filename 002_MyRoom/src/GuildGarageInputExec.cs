@@ -282,7 +282,7 @@ public class GuildGarageInputExec : MonoBehaviour
         GameObject okWindowObj = CommonApiBase.CreateUi("OkWindow", "OkWindow");
         OkWindowExec okExec = okWindowObj.GetComponent<OkWindowExec>();
 
-        if (result == ServerApiResult.GUILD_ILLEGAL_GET_COUNT_OVER)
+        if (result == ServerApiResult.GAMEAPIRESULT_GUILD_ILLEGAL_GET_COUNT_OVER)
         {
             // 持てない上限エラー
             okExec.SetLabel(LanguageManager.Instance.GetTextValue("GuildManager.OkResultTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.CanNotGet"));
@@ -345,17 +345,17 @@ public class GuildGarageInputExec : MonoBehaviour
 
         switch (result)
         {
-            case ServerApiResult.GUILD_ITEM_NOT_ENOUGH:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_LOW:
                 yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildManager.NgResultTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.EquipOrOther")));
                 break;
-            case ServerApiResult.GUILD_ILLEGAL_GET_COUNT_OVER:
+            case ServerApiResult.GAMEAPIRESULT_GUILD_ILLEGAL_GET_COUNT_OVER:
                 // 持てない上限エラー
                 yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildManager.NgResultTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.CanNotGet2")));
                 break;
-            case ServerApiResult.GUILD_RESULT_OVER_MAX_CAPACITY:
+            case ServerApiResult.GAMEAPIRESULT_GUILD_OVER_MAX_CAPACITY:
                 yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildManager.NgResultTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.MOPSMemberOver")));
                 break;
-            case ServerApiResult.GUILD_ITEM_NOT_MOVE_ERROR:
+            case ServerApiResult.GAMEAPIRESULT_GUILD_ITEM_NOT_MOVE:
                 yield return StartCoroutine(GuildManager.CreateOkWindowTask(LanguageManager.Instance.GetTextValue("GuildManager.OkCancelTransferTitle"), LanguageManager.Instance.GetTextValue("GuildGarageInput.drawerTextEquip")));
                 break;
             default:

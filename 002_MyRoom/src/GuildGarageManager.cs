@@ -75,7 +75,7 @@ public class GuildGarageManager : MonoBehaviour
 	public void InputWindowMove(GuildGarageInputExec.GarageKind in_kind, ItemInfo in_itemInfo, string in_detailText, string in_itemEffect)
 	{
 		float	pos = 0;
-		if(in_kind == GuildGarageInputExec.GarageKind.Draw)
+		if(in_kind == GuildGarageInputExec.GarageKind.Drawer)
 		{
 			// The input panel is placed 225 units in from the left edge for withdrawals and from
 			// the right edge otherwise. With a UI root width of 1280 that gives -415 or 415.

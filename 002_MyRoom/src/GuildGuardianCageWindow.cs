@@ -76,7 +76,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 	// 関数
 	public static GuildGuardianCageWindow Create()
 	{
-		GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, PrefabPath.K_PREFAB_PATH_GUILD_GUARDIAN_CAGE_WINDOW);
+		GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "Prefab/UI/Window/GuildCamp/GuildGuardianCageWindow");
 
 		GuildGuardianCageWindow component = obj.GetComponent<GuildGuardianCageWindow> ();
 
@@ -233,7 +233,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 		{
 		// Every bar is renamed to ResPath in ReloadInfo, which is how a bar click is told apart
 		// from the button names below.
-		case GuildGuardianMobBar.ResPath:
+		case string barName when barName == GuildGuardianMobBar.ResPath:
 			bar = component.GetComponent<GuildGuardianMobBar>();
 			if (bar != null)
 			{
@@ -549,7 +549,7 @@ public class GuildGuardianCageWindow : UiPanelControl
         string message = string.Empty;
 
         // NGメッセージで教えてくれるケースなら、ここで戻る
-        if (result == ServerApiResult.NG_MESSAGE)
+        if (result == ServerApiResult.GAMEAPIRESULT_NG_MESSAGE)
         {
             gameObject.SetActive(true);
             m_PetViewer.EnableModel = enableModel;
@@ -615,7 +615,7 @@ public class GuildGuardianCageWindow : UiPanelControl
         string message = string.Empty;
 
         // NGメッセージで教えてくれるケースなら、ここで戻る
-        if (result == ServerApiResult.NG_MESSAGE)
+        if (result == ServerApiResult.GAMEAPIRESULT_NG_MESSAGE)
         {
             gameObject.SetActive(true);
             m_PetViewer.EnableModel = enableModel;

@@ -298,10 +298,32 @@ public partial class GuildGuardianDeliverWindow : UiPanelControl {
         }
     }
 
+    /// <summary>
+    /// Delivers every bar with an amount to the guardian being employed, one request a material;
+    /// the first failure stops the rest and shows the delivery failure message.
+    /// </summary>
+    private IEnumerator ClickOKEmploy() {
+        ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
+        CommonUtilBase.CreateConnectDialog();
+        foreach (GuildGuardianDeliverBar bar in m_BarList) {
+            if (bar.ItemAmount <= 0) {
+                continue;
+            }
+            yield return CommonApi.GuildGuardianDelive((ServerApiResult res) => { result = res; }, bar.ItemNo, bar.ItemAmount, m_GuardianElem.id);
+            if (result != ServerApiResult.GAMEAPIRESULT_OK) {
+                break;
+            }
+        }
+        CommonUtilBase.DeleteConnectDialog();
+        if (result != ServerApiResult.GAMEAPIRESULT_OK) {
+            string desc = StringTable.GetStringTable(4292) + StringTable.SystemUI1 + StringTable.GetStringTable(4319);
+            yield return CommonApiBase.MessageBoxStart(() => { }, StringTable.GetStringTable(4289), desc, true);
+        }
+    }
+
     private void SetFocus() {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
         m_FocusCom.enableDisabledColMove = true;
-        m_FocusCom.SetScrollBarSeachNum = 3;
         m_FocusCom.onCancelKeyAction = delegate () {
             m_FocusCom.SelectObject(m_CloseButtonLabel.transform.parent.gameObject, false);
         };

@@ -33,7 +33,7 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 	
 	public static GuildGuardianFacilitiesWindow Create()
 	{
-		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResPath).GetComponent<GuildGuardianFacilitiesWindow>();
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Prefab/UI/Window/GuildCamp/GuildGuardianFacilitiesWindow").GetComponent<GuildGuardianFacilitiesWindow>();
 		
 		return window;
 	}
@@ -262,7 +262,7 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 
 				facilityData = check;
 				// exp情報を拾い上げる
-				exp = data.exp_long;
+				exp = data.exp;
 				break;
 			}
 		}

@@ -307,7 +307,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 	private IEnumerator ClickOKButton()
 	{
 		// Starts as a failure so the error message shows if the callback never sets a result.
-		ServerApiResult result = ServerApiResult.SERVER_CONNECT_NG;
+		ServerApiResult result = ServerApiResult.GAMEAPIRESULT_FAIL;
 		// The server checks the allocation before anything is applied; the raise itself is sent
 		// only after the player accepts the preview.
 		yield return CommonApi.GuildGuardianStUpConfirm(delegate(ServerApiResult res, string text)
@@ -349,7 +349,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		}
 		CommonUtilBase.CreateConnectDialog();
 		// Starts as a failure so a missing callback shows the generic system message.
-		ServerApiResult result2 = ServerApiResult.SERVER_CONNECT_NG;
+		ServerApiResult result2 = ServerApiResult.GAMEAPIRESULT_FAIL;
 		yield return CommonApi.GuildGuardianStUp(delegate(ServerApiResult res)
 		{
 			result2 = res;

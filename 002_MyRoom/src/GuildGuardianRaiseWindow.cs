@@ -136,7 +136,7 @@ public class GuildGuardianRaiseWindow : UiPanelControl
     private IEnumerator ReloadInfo()
     {
         CommonUtilBase.CreateConnectDialog();
-        CommonTransaction transaction = null;
+        Coroutine transaction = null;
         transaction = CommonApi.GetGuildInfoStart(delegate(GuildInfo info, GuildMemberInfo[] menbers)
         {
             this.m_GPLabel.text = CommonUtil.GetTextOfMoneyAmount(info.deliveryPoint, false) + Module.gxo<string>(841224944u);

@@ -108,7 +108,7 @@ public class GuildInfoExec : UiPanelControl
 			int player_no = PlayerController.inst.fieldPlayer.playerNo;
 			guildMenu.m_masterFlag = (guildMenu.m_guildInfo.leader_no == player_no);
 			var targetInfo = Array.Find(guildMenu.m_member_infos, info => player_no == info.charactor_no);
-			if(targetInfo != null)
+			if(targetInfo.charactor_no == player_no)
 			{
 				guildMenu.m_subMasterFlag = (targetInfo.sub_leader_flg == 1);
 			}
@@ -324,9 +324,9 @@ public class GuildInfoExec : UiPanelControl
             CommonUtilBase.SetActiveRecursively(this.gameObject, false);
 
             GuildMemberInfoExec.Create(res => {
-                // Any result other than OK from the member screen closes the whole guild menu,
+                // Any result other than Back from the member screen closes the whole guild menu,
                 // since membership or rank may have changed.
-                if(res != GuildManager.Result.OK){
+                if(res != GuildManager.Result.Back){
                     guildMenu.AllDelete();
                 }else{
                     CommonUtilBase.SetActiveRecursively(this.gameObject, true);

@@ -66,10 +66,10 @@ public class GuildLevelUpInfoExec : UiPanelControl
 			// panel lists the no-condition text instead of closing.
 			if (_infoS.Length == 0)
 			{
-				_result = ServerApiResult.NotExists;
+				_result = ServerApiResult.GAMEAPIRESULT_NOT_EXISTS;
 			}
 			
-			// Only a plain success enables the level-up button; NotExists and other non-failure
+			// Only a plain success enables the level-up button; GAMEAPIRESULT_NOT_EXISTS and other non-failure
 			// results still show the panel with the button off.
 			m_isLvUp = _result == ServerApiResult.GAMEAPIRESULT_OK;
 		});
@@ -95,7 +95,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		Vector3 pos = m_defaultPos;
 		m_lvUpInfoDetailLabel.text = string.Empty;
 		
-		if (_result == ServerApiResult.NotExists)
+		if (_result == ServerApiResult.GAMEAPIRESULT_NOT_EXISTS)
 		{
 			m_lvUpInfoDetailLabel.text = StringTable.GetStringTable((StringTable.TableData)936);
 			CommonUtilBase.SetActiveRecursively(m_lvUpButtonObj, false);

@@ -394,7 +394,7 @@ public class GuildListExec : UiPanelControl {
         GuildDetailExec.Create((GuildManager.Result res) => {
             switch (res)
             {
-                case GuildManager.Result.Apply:
+                case GuildManager.Result.Close:
                     // After applying, the caller is told Close and this screen is destroyed; any
                     // other result restores the list and rebuilds the current page.
                     result(GuildManager.Result.Close);

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class GuildMemberInfoExec : UiPanelControl {
+	/// <summary>Name of the button on the guild info screen that opens this screen.</summary>
+	public const string MemberEvent = "MemberButton";
 
 	[SerializeField]
 	UILabel	TitleLabel;

@@ -253,7 +253,7 @@ public class GuildNpcMenu : UiPanelControl
 			{
 				switch( res )
 				{
-				case GuildManager.Result.SUCCESS: //成功
+				case GuildManager.Result.Close: //成功
 					UIManager.MainUIVisible = true;
 					GameObject.DestroyImmediate( this.gameObject );
 					break;
@@ -270,7 +270,7 @@ public class GuildNpcMenu : UiPanelControl
 			{
 				switch( res )
 				{
-				case GuildManager.Result.SUCCESS: //成功
+				case GuildManager.Result.Close: //成功
 					UIManager.MainUIVisible = true;
 					GameObject.DestroyImmediate( this.gameObject );
 					break;
@@ -528,7 +528,7 @@ public class GuildNpcMenu : UiPanelControl
 			{
 				switch (res)
 				{
-				case GuildManager.Result.SUCCESS: //成功
+				case GuildManager.Result.Close: //成功
 					UIManager.MainUIVisible = true;
 					GameObject.DestroyImmediate(this.gameObject);
 					break;

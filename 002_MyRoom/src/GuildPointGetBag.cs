@@ -11,7 +11,7 @@ public class GuildPointGetBag : UiPanelControl
     {
         // Awake runs as part of this creation, and m_Result is assigned only afterwards. It is
         // used only by close or back actions.
-        GuildPointGetBag bag = CommonApiBase.CreateUi(UiPathDefine.GuildPointGetBagPath, UiPathDefine.WindowParentPath).GetComponent<GuildPointGetBag>();
+        GuildPointGetBag bag = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "/GuildPoint/GuildPointGetBag.prefab").GetComponent<GuildPointGetBag>();
         bag.m_Result = res;
         return bag;
     }
@@ -113,7 +113,7 @@ public class GuildPointGetBag : UiPanelControl
 
     public InventoryListResponsePacket.Bag? GetEquipWeaponInfo()
     {
-        foreach( var info in m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.Weapon] )
+        foreach( var info in m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.WEAPON] )
         {
             if( IsWeaponEquip( info.itemUniqueNo ) )
             {
@@ -125,7 +125,7 @@ public class GuildPointGetBag : UiPanelControl
 
     public InventoryListResponsePacket.Bag? GetEquipArmorInfo( EquipSite site )
     {
-        foreach( var info in m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.Armor] )
+        foreach( var info in m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.ARMOR] )
         {
             // The site value is used as an index into inEquipItemList, so it must be within that
             // array's length.
@@ -438,7 +438,7 @@ public class GuildPointGetBag : UiPanelControl
 
                 bar.SetEquipMark( is_cloth_equip, StringTable.GetStringTable( StringTable.TableData.ITEM_BAG_EQUIPPED ), new Color32( 255, 0, 0, 255 ), new Color32( 0, 0, 0, 255 ) );
             }
-            else if( element.itemKind == 1 && element.isShortCut > 0 ) // 消費アイテムなら
+            else if( element.itemKind == 1 && element.isShortCut ) // 消費アイテムなら
             {
                 Shortcut shortcut = ShortCutManager.m_inst.myCharaShortcut;
                 bool isShortCutItem = shortcut.IsShortCut( items[i].itemUniqueNo );

@@ -58,7 +58,7 @@ public class GuildPointGetDetail : UiPanelControl
     /// </summary>
     public static GuildPointGetDetail Create(GuildPointGetBag in_point_bag)
     {
-        GuildPointGetDetail detail = CommonApiBase.CreateUi(GameOption.Layer.CAPTION, "GuildPointGetDetail").GetComponent<GuildPointGetDetail>();
+        GuildPointGetDetail detail = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GuildPointGetDetail").GetComponent<GuildPointGetDetail>();
         detail.m_PointGetBag = in_point_bag;
         return detail;
     }
@@ -198,7 +198,7 @@ public class GuildPointGetDetail : UiPanelControl
         GameObject window = null;
         GameObject label;
         UILabel labelComponent;
-        UISlicedSprite filledSprite;
+        UIFilledSprite filledSprite;
         UIAtlas atlas;
 
         m_PointGetBag.gameObject.SetActive(false);
@@ -322,7 +322,7 @@ public class GuildPointGetDetail : UiPanelControl
         // Items flagged for the shortcut bar get their shortcut refreshed by unique number after
         // the donation.
         ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Bag.itemNo);
-        if (item.isShortCut == 1)
+        if (item.isShortCut)
         {
             StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(m_Bag.itemUniqueNo));
         }

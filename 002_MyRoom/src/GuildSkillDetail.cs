@@ -57,7 +57,7 @@ public class GuildSkillDetail : UiPanelControl {
 	private readonly Vector3 USE_BUTTON_DEFAULT_POS = new Vector3(130,-290,0);
 	
 	public static GuildSkillDetail Create(GuildSkillMenu in_menu) {
-		var ui_obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, RESOURCE_PATH.GUILD_SKILL_DETAIL_DIALOG);
+		var ui_obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Guild/GuildSkillDetailDialog");
 		var class_obj = ui_obj.GetComponent<GuildSkillDetail> ();
 
 		class_obj.menu = in_menu;
@@ -367,11 +367,10 @@ public class GuildSkillDetail : UiPanelControl {
 	}
 
 	private IEnumerator OnClickTask(GameObject component) {
-		string name = component.name;
 
-		if (name == RESOURCE_PATH.RANKING_GUILD_SKILL_LEARN_REQUEST) {
+		if (component == LearnButtonObj) {
 			yield return EnterTask ();
-		} else if (name == RESOURCE_PATH.RANKING_GUILD_SKILL_USE_REQUEST) {
+		} else if (component == UseButtonObj) {
 			yield return UseSkillTask ();
 		}
 	}
@@ -381,7 +380,7 @@ public class GuildSkillDetail : UiPanelControl {
 	/// </summary>
 	public List<GameObject> GetFocusObjList() {
 		List<GameObject> ret_list = new List<GameObject>();
-		ret_list.Add(this.transform.Find(RESOURCE_PATH.RANKING_GUILD_SKILL_ADVANCE).gameObject);
+		ret_list.Add(this.transform.Find("Advance").gameObject);
 		ret_list.Add(UseButtonObj);
 		ret_list.Add(LearnButtonObj);
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class GuildSkillMenu : UiPanelControl {
+    /// <summary>Name of the button on the guild info screen that opens this screen.</summary>
+    public const string SkillEvent = "SkillButton";
     private readonly string SELECT_METHOD_NAME = Module.gxo<string>(1930614321u);
     private readonly UnityEngine.Vector3 DEFAULT_PANEL_POS = new Vector3(-15,-40,0);
     private readonly UnityEngine.Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0,0,500,480);
@@ -200,7 +202,7 @@ public class GuildSkillMenu : UiPanelControl {
         GuildSkillElement ele = bar.GetElement();
         DetailWindow.InfoUpdate(ele, bar.GetCoolTime(), bar.GetLearnFlag());
         foreach(GuildSkillBar component in barList) {
-            component.BackColorCheck(ele.effect_kind);
+            component.BackColorCheck((short)ele.effect_kind);
         }
     }
     /// <summary>

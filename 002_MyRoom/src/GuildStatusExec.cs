@@ -67,7 +67,7 @@ public class GuildStatusExec : UiPanelControl
 	GameObject m_LvUpButtonObj;
 
 
-	GuildInfo m_guildInfo = null;
+	GuildInfo m_guildInfo;
 
 	GuildSkillInfo[] m_LearnSkill = null;
 
@@ -142,6 +142,12 @@ public class GuildStatusExec : UiPanelControl
 	/**
 	 * 情報初期化
 	 */
+	/// <summary>Name of this status panel; the guild info screen's button that opens it carries the same name.</summary>
+	public string GetStatusPanelName()
+	{
+		return gameObject.name;
+	}
+
 	public IEnumerator InitInfo()
 	{
 		// Hides the children while data loads; AllWindowOnOff(true) near the end shows them again
@@ -174,11 +180,11 @@ public class GuildStatusExec : UiPanelControl
 				var member_info = System.Array.Find(_menbers, (GuildMemberInfo member) => {
 					return player_no == member.charactor_no;
 				});
-				// Find returns null when the player is not in the member list, so this line would
-				// throw; membership of the fetched guild is assumed.
+				// Find gives an empty entry when the player is not in the member list, and the
+				// sub-leader flag then stays off.
 				m_isSubLeader = member_info.sub_leader_flg == 1;
 				m_memberCnt = _menbers.Length;
-			}
+			}, 0, true
 		);
 
 		// 習得スキル情報

@@ -154,7 +154,7 @@ public class GuildStyleListDetail : UiPanelControl
 				//情報の更新
 				GuildStyleBar bar = obj.GetComponent<GuildStyleBar>();
 				// The bar reports clicks by calling OnSelectStyle by name on this object.
-				bar.InfoUpdate( gameObject,SELECT_METHOD_NAME, _element );
+				bar.InfoUpdate( gameObject,SELECT_METHOD_NAME, _element, null, null );
 
 				m_styleBarList.Add(bar);
 				return true;

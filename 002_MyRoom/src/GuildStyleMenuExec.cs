@@ -134,7 +134,7 @@ public class GuildStyleMenuExec : UiPanelControl
         yield return CommonApi.GetGuildInfoStart((GuildInfo _info, GuildMemberInfo[] _menbers) =>
             {
                 m_guildInfo = _info;
-            }, 0);
+            }, 0, false);
 
         yield return CommonApi.GuildStyleListStart((GuildStyleListResponse _obj) =>
         {

@@ -227,7 +227,7 @@ public class GvgRanking : UiPanelControl {
 				//配列にしてランキング情報に入れる
 				m_Ranking = list.ToArray();
 
-			}, PvpTotalRankingCorse.JewelMatchTotal);
+			}, PvpTotalRankingCorse.Guild);
 		} else {
 			// When the league string matches neither month label, isLastMonth stays false and this
 			// month's ranking is fetched.

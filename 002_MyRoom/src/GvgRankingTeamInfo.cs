@@ -40,7 +40,6 @@ public class GvgRankingTeamInfo : UiPanelControl
 
     public static GvgRankingTeamInfo Create(GvgRanking in_ranking)
     {
-        GvgRankingTeamInfo.CreateParam par = new GvgRankingTeamInfo.CreateParam();
         bool enableGvLeagueMode = LeagueUtil.IsEnableGvGLeagueMode();
 
         GvgRankingTeamInfo info;

@@ -39,8 +39,8 @@ public class InspectionMessage : TweenMessageBase
 	public void SetMessage( Info info, float dispTime )
 	{
 		// Both values are formatted as money amounts.
-		oldIndexText.text	= CommonUtil.GetTextOfMoneyAmount( info.oldIndex );
-		newIndexText.text	= CommonUtil.GetTextOfMoneyAmount( info.newIndex );
+		oldIndexText.text	= CommonUtil.GetTextOfMoneyAmount( info.oldIndex, false );
+		newIndexText.text	= CommonUtil.GetTextOfMoneyAmount( info.newIndex, false );
 		SetTimes( FADE_TIME, dispTime );
 		Display();
 	}

@@ -461,7 +461,7 @@ public class MailMakeWindow : UiPanelControl
 				}
 				break;
 			//送信失敗
-			case ServerApiResult.MAINTENANCE:
+			case ServerApiResult.GAMEAPIRESULT_SERVER_MAINTENANCE:
 				{
 					// On maintenance or any other failure, the subject and message are stored as a
 					// failed manage-group mail. The final flag tells the two cases apart (true for
@@ -508,10 +508,13 @@ public class MailMakeWindow : UiPanelControl
 	{
 		YesNoExec.Create(res =>
 		{
-			ToReceptionDesk.SetConserveMail( MailGroup.FriendReceive, 
-											m_MessageInput.text, 
-											m_SubjectInput.text, 
-											ToReceptionDesk.GameModeStatus.Mail );
+			if( res )
+			{
+				MailMenuWindow.SetConserveMail( MailMenuWindow.ConserveType.Conserve,
+											m_SubjectInput.text,
+											m_MessageInput.text,
+											MailGroup.FriendReceive );
+			}
 		}, StringTable.GetStringTable(StringTable.TableData.MAIL_CONSERVE),
 							StringTable.GetStringTable(StringTable.TableData.mail_confirm3));
 
@@ -543,7 +546,7 @@ public class MailMakeWindow : UiPanelControl
 	{
 		MailAddressSelectWindow.Create(( result, info ) =>
 		{
-			m_Result.Invoke( MailMenuWindow.Result.Return );
+			this.gameObject.SetActive( true );
 			
 			m_AddressLabel.gameObject.SetActive( false );
 

@@ -183,8 +183,13 @@ public class MailMakeWindow2 : UiPanelControl
         // 本文を下書きに保存する
         YesNoExec.Create((bool ok_result) =>
         {
-            // ウィンドウを閉じる
-            m_call_back.Invoke(MailMenuWindow.Result.SaveDraft);
+            if (ok_result)
+            {
+                MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Conserve, m_subject_input.text, m_message_input.text, MailGroup.FriendReceive);
+                // ウィンドウを閉じる
+                Destroy(this.gameObject);
+                m_call_back.Invoke(MailMenuWindow.Result.Update);
+            }
         }, StringTable.GetStringTable(StringTable.TableData.bb_erai_hozonn), StringTable.GetStringTable(StringTable.TableData.bb_erai_tuusin_hozonn));
         yield break;
     }

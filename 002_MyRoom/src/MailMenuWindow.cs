@@ -253,7 +253,7 @@ public class MailMenuWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator Start()
 	{
-		TransformExtend.SetLocalPosZ(base.transform, 0f);
+		UIExtension.SetLocalPosZ(base.transform, 0f);
 		yield return FriendMailUpdate(true);
 	}
 

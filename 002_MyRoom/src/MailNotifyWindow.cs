@@ -241,8 +241,8 @@ public class MailNotifyWindow : UGUI.UIPanel
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
-			operationMode: UIFocusableComponent.OperationMode.NORMAL,
-			beforeSelectable: gameObject
+			UIFocusableComponent.OperationMode.NORMAL,
+			gameObject
 		);
 		m_FocusCom.onCancelKeyAction = () =>
 		{

@@ -157,8 +157,8 @@ public class MailTransmissionListWindow : UiPanelControl
 		// フォーカスの作成
 		m_focus = UIFocusableComponent.CreateAndSetFocus(
 			this_object.ToArray(),
-			operationMode: UIFocusableComponent.OperationMode.NORMAL,
-			beforeSelectable: this.gameObject
+			UIFocusableComponent.OperationMode.NORMAL,
+			this.gameObject
 		);
 	}
 }

@@ -55,10 +55,10 @@ public class MyTowerPlayingManager : MonoBehaviour {
     }, "yes", "yesno_dialog_next_floor_prefab", "yes", "no", false);
     if (selNextFloor) {
       NetManager.inst.SendPacket(new MyTowerReplyRequestPacket(
-        MyTowerReplyRequestPacket.ReplyCode.NextFloor), true);
+        MyTowerReplyRequestPacket.ReplyCode.NextMap), true);
     } else {
       NetManager.inst.SendPacket(new MyTowerReplyRequestPacket(
-        MyTowerReplyRequestPacket.ReplyCode.Return), true);
+        MyTowerReplyRequestPacket.ReplyCode.Quit), true);
     }
   }
 }

@@ -64,8 +64,8 @@ public class NoticeAttachMailWindow : NoticeMailWindow
         // The frame must use the same atlas as the icon that was just set, or the frame sprite
         // names below will not resolve.
         AttachFrameTexture.atlas = AttachItemTexture.atlas;
-        // Pets and IC_ITEMMAX use the attachment frame. All other kinds use the common item frame.
-        if (element.itemKind == ItemKind.IC_PET || element.itemKind == ItemKind.IC_ITEMMAX)
+        // Pets use the attachment frame. All other kinds use the common item frame.
+        if (element.isPet)
         {
             AttachFrameTexture.spriteName = "etc_common_attach";
         }
@@ -82,7 +82,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
     {
         string title;
         string tex;
-        if ((element as ItemElementBase).isPet == false)
+        if (element.isPet == false)
         {
             title = StringTable.GetStringTable(StringTable.TableData.MAIL_WINDOW_TITLE);
             tex = StringTable.GetStringTable(StringTable.TableData.MAIL_WINDOW_TEXT_REWARD);
@@ -120,9 +120,9 @@ public class NoticeAttachMailWindow : NoticeMailWindow
 
         // Only ordinary items that came back as a success get a shortcut refresh, and it is
         // awaited so the shortcut is up to date before the connect dialog closes.
-        if (s_res == ServerApiResult.GAMEAPIRESULT_OK && (element as ItemElementBase).itemKind == ItemKind.IC_ITEM)
+        if (s_res == ServerApiResult.GAMEAPIRESULT_OK && element.itemKind == 1)
         {
-            if ((element as ItemElementBase).isShortCut == 1)
+            if (element.isShortCut)
             {
                 yield return ShortCutManager.m_inst.ItemShortCutUpdate((element as ItemElementBase).itemNo);
             }
@@ -135,7 +135,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
 
         if (s_res == ServerApiResult.GAMEAPIRESULT_OK)
         {
-            if ((element as ItemElementBase).isPet)
+            if (element.isPet)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.MAIL_WINDOW_PET_REWARD_DONE_TITLE);
                 text = StringTable.GetStringTable(StringTable.TableData.MAIL_WINDOW_PET_REWARD_DONE);
@@ -157,10 +157,10 @@ public class NoticeAttachMailWindow : NoticeMailWindow
                 Destroy(gameObject);
             }, title, text);
         }
-        else if (s_res == ServerApiResult.USER_ALL_ITEM_EXCEED || s_res == ServerApiResult.RESERVED_ITEM_OVER
-            || s_res == ServerApiResult.RESERVED_GIFT_OVER || s_res == ServerApiResult.OVERCAPACITY)
+        else if (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_RESERVED_ITEM_OVER
+            || s_res == ServerApiResult.GAMEAPIRESULT_RESERVED_GIFT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER)
         {
-            if ((element as ItemElementBase).isPet)
+            if (element.isPet)
             {
                 text = StringTable.GetStringTable(StringTable.TableData.MAIL_ALL_RECEIPT_GET_ERROR_HERO_EXEED);
             }

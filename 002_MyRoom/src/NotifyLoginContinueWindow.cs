@@ -72,7 +72,6 @@ public class NotifyLoginContinueWindow : UiPanelControl
 
 		m_MassegePanel.SetTextNonScroll(
 			StringTable.GetStringTable( StringTable.TableData.TXT_YASD )
-			+ GlobalResources.GLOBAL_RESOURCES.info.user.mailAddress
 			+ StringTable.GetStringTable( StringTable.TableData.TXT_DADTTL ) );
 	}
 

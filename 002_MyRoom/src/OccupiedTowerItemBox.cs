@@ -168,7 +168,7 @@ public class OccupiedTowerItemBox : UiPanelControl
             // which makes Start run the retry; only success on the retry yields ItemGet.
             m_state = isBag ? ItemGetStatus.ItemGet : ItemGetStatus.BagOver;
         }
-        else if (result == ServerApiResult.FORT_BAG_OVER || result == ServerApiResult.FORT_PCS_MAX_OVER)
+        else if (result == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || result == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
         {
             // Overflow on the first call yields ItemOver and no retry; overflow on the retry
             // yields BagOver, which UpdateLabel shows with the items from that response plus the

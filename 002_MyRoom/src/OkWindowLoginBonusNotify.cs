@@ -67,9 +67,8 @@ public class OkWindowLoginBonusNotify : OkWindowExec {
 		int itemNum = bonus.item_num;
 		int gainShopCoin = bonus.gain_shop_coin;
 		int gainGachaTicket = bonus.gain_gacha_ticket;
-		// The base values are passed by ref, so the element may replace them depending on the
-		// cycle flag.
-		bonus.GetBonusDetailInfo( is2ndCycle, ref itemNo, ref itemNum, ref gainShopCoin, ref gainGachaTicket );
+		// The element hands back the values of the cycle the flag names.
+		bonus.GetBonusDetailInfo( is2ndCycle, out itemNo, out itemNum, out gainShopCoin, out gainGachaTicket );
 
 		var itemIconInfo = new InventoryListResponsePacket.Bag();
 		itemIconInfo.itemNo    = itemNo;

@@ -251,11 +251,11 @@ public class PetChooseMenu : UiPanelControl
 		string btnName = component.name;
 		if (btnName != null)
 		{
-			if (btnName == ClickButtonCallBackList.NAME_DECISION)
+			if (component == m_OKButtonLabel.transform.parent.gameObject)
 			{
 				ClickOKButton();
 			}
-			else if (btnName == ClickButtonCallBackList.NAME_BACK)
+			else if (component == m_CancelButtonLabel.transform.parent.gameObject)
 			{
 				ClickCancelButton();
 			}
@@ -355,7 +355,7 @@ public class PetChooseMenu : UiPanelControl
 			PetStatusWindow menu = null;
 			menu = PetStatusWindow.Create(btnName =>
 			{
-				if (btnName == ClickButtonCallBackList.NAME_DECISION)
+				if (btnName == PetStatusWindow.ACTION_OK)
 				{
 					gameObject.SetActive(true);
 					// The same pet must not be added twice, since the sale total and the fusion
@@ -367,7 +367,7 @@ public class PetChooseMenu : UiPanelControl
 					UpdateInfo();
 					Destroy(menu.gameObject);
 				}
-				else if (btnName == ClickButtonCallBackList.NAME_BACK)
+				else if (btnName == PetStatusWindow.ACTION_CANCEL)
 				{
 					gameObject.SetActive(true);
 					Destroy(menu.gameObject);
@@ -411,14 +411,14 @@ public class PetChooseMenu : UiPanelControl
 			PetStatusWindow menu = null;
 			menu = PetStatusWindow.Create(btnName =>
 			{
-				if (btnName == ClickButtonCallBackList.NAME_DECISION)
+				if (btnName == PetStatusWindow.ACTION_OK)
 				{
 					gameObject.SetActive(true);
 					m_RightPetList.Remove(selectBar.PetData);
 					UpdateInfo();
 					Destroy(menu.gameObject);
 				}
-				else if (btnName == ClickButtonCallBackList.NAME_BACK)
+				else if (btnName == PetStatusWindow.ACTION_CANCEL)
 				{
 					gameObject.SetActive(true);
 					Destroy(menu.gameObject);

@@ -100,7 +100,7 @@ public class PetCollectionMenu : UiPanelControl {
 
         // The fade-out runs only when the pet viewer is not already showing a model.
         if (!m_PetViewer.EnableModel) {
-            FadeManager.Instance.LoadFadeOut();
+            UGUI.FadeView.instance.FadeIn();
         }
     }
     
@@ -114,7 +114,7 @@ public class PetCollectionMenu : UiPanelControl {
     private IEnumerator Init()
     {
         CommonUtilBase.CreateConnectDialog();
-        yield return StartCoroutine(CommonApi.PetCollectionListingStart((PetCollectionData[] data) =>
+        yield return CommonApi.PetCollectionListingStart((PetCollectionData[] data) =>
         {
             // Clear first so a repeated listing does not keep pets from an earlier response.
             m_PetOpenCollectDic.Clear();
@@ -125,7 +125,7 @@ public class PetCollectionMenu : UiPanelControl {
                 // Keyed by pet_no. If the server sends the same pet twice, the later entry wins.
                 m_PetOpenCollectDic[petData.pet_no] = petData;
             }
-        }));
+        });
         CommonUtilBase.DeleteConnectDialog();
 
         CreateBar();

@@ -324,7 +324,7 @@ public class PetEvolutionWindow : UiPanelControl
 					});
 					state.OkButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_OK);
 					state.TextLabel.text = StringTable.GetStringTable(StringTable.TableData.PET_EVO_31);
-					TransformExtend.SetLocalPosX(state.OkButtonLabel.transform.parent, 0f);
+					UIExtension.SetLocalPosX(state.OkButtonLabel.transform.parent, 0f);
 					state.CancelButtonLabel.transform.parent.gameObject.SetActive(false);
 					state.ToFeedButtonObj.SetActive(false);
 					state.SetFocus();

@@ -853,7 +853,7 @@ public class PetFoodChooseMenu
 		addExp = 0;
 		// Experience is the sum of per-item exp times count. Example: two entries with exp 40 × 3
 		// and 10 × 2 give +140. Items with no food entry for this pet add nothing.
-		foreach (var bag in m_SelectItemList.GetEnumerable())
+		foreach (var bag in m_SelectItemList)
 		{
 			item = bag;
 			element = GlobalResources.GLOBAL_RESOURCES.petFoodItemData.Find(item.itemNo, petId);

@@ -290,7 +290,7 @@ public class PetGiftWindow : UiPanelControl {
 
 		    CommonUtilBase.DeleteConnectDialog();
 		    //ニックネーム未登録エラー
-			    if (arg1 == ServerApiResult.NICK_NAME_IS_NOT_EXISTS)
+			    if (arg1 == ServerApiResult.GAMEAPIRESULT_NICK_NAME_NOT_EXISTS)
 		    {
 				    OkWindowExec.Create(
 					    (bool res ) => {

@@ -128,7 +128,7 @@ public class PetSellConfirmMenu : UiPanelControl
 		// The total comes from the same calculation the pet choose screen uses, so the shown price
 		// matches what was offered there.
 		int price = PetChooseMenu.CalcSellPrice(list);
-		m_SellPriceValLabel.text = string.Format(GlobalResources.GLOBAL_RESOURCES.petsData.petSaleConstraints.gold_prefix, price);
+		m_SellPriceValLabel.text = CommonUtil.GetTextOfMoneyAmount(price, false);
 
 		//ペット売却バー生成
 		CreateBar();

@@ -43,7 +43,7 @@ public class PetSimpleBar : MonoBehaviour
 	/// <summary>
 	/// オブジェクト
 	/// </summary>
-	private PetData m_PetData = null;
+	private PetData m_PetData;
 
 	/// <summary>
 	/// オブジェクトプロパティ
@@ -92,7 +92,7 @@ public class PetSimpleBar : MonoBehaviour
 			}
 
 			//レベル
-			m_LvLabel.text = string.Format(GlobalResources.GLOBAL_RESOURCES.language.Pet_LV_Show, value.st_lv);
+			m_LvLabel.text = string.Format("Lv.{0}", value.st_lv);
 		}
 	}
 

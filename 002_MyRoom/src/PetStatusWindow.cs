@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class PetStatusWindow : UiPanelControl {
+	/// <summary>What the callback is told for the OK button, and for cancel (the cancel button or the back key).</summary>
+	public const string ACTION_OK = "ok";
+	public const string ACTION_CANCEL = "cancel";
 	[SerializeField]
 	private UILabel m_TitleLabel;
 	[SerializeField]
@@ -248,7 +251,7 @@ public class PetStatusWindow : UiPanelControl {
 			return;
 		}
 		if( m_Action != null ) {
-			m_Action.Invoke( "cancel" );
+			m_Action.Invoke( ACTION_CANCEL );
 		}
 	}
 

@@ -109,7 +109,7 @@ public class PetSynEvoMenuWindow : UiPanelControl {
         m_PetBarList = new List<PetBar>();
         // Awake runs before Init, so the bar prefab and both lists must be set up here; Init adds
         // to m_SynthesisList and m_EvolutionList without creating them.
-        m_BarPrefab  = (GameObject)Resources.Load(PET_BAR_PATH);
+        m_BarPrefab  = (GameObject)Resources.Load(PetBar.BAR_RES_PATH);
         m_SynthesisList = new List<PetData>();
         m_EvolutionList = new List<PetData>();
 

@@ -229,7 +229,7 @@ public class PetSynthesisConfirmWindow : UiPanelControl
         if(OverlayUiPanelControl.isExist) {
             // A back key press while an overlay is open closes only that overlay and leaves this
             // window open.
-            Destroy(OverlayUiPanelControl.isExist.gameObject);
+            Destroy(FindObjectOfType<OverlayUiPanelControl>().gameObject);
             return;
         }
 

@@ -248,7 +248,7 @@ public class PetViewer : UiPanelControl
             // keeps only the copy made last, and that copy is what DestroyModel and OnDestroy
             // release.
             m_Mat = new Material( ren1.sharedMaterial );
-            m_Mat.shader = avatargen.shaders.GetPrevModelShader( ren1.sharedMaterial.shader );
+            m_Mat.shader = avatargen.shaders.GetPrevModelShader( ren1.sharedMaterial.shader.name );
             ren1.sharedMaterial = m_Mat;
         }
         EnableModel = true;
@@ -257,7 +257,7 @@ public class PetViewer : UiPanelControl
         if( ren2 != null )
         {
             m_Mat = new Material( ren2.sharedMaterial );
-            m_Mat.shader = avatargen.shaders.GetPrevModelShader( ren2.sharedMaterial.shader );
+            m_Mat.shader = avatargen.shaders.GetPrevModelShader( ren2.sharedMaterial.shader.name );
             ren2.sharedMaterial = m_Mat;
         }
 

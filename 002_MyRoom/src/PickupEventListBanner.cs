@@ -122,8 +122,8 @@ public class PickupEventListBanner : MonoBehaviour
 		if (float.TryParse(setSize, out changeSize))
 		{
 			// X and Y get the same factor, so the title scales without stretching.
-			TransformExtend.SetLocalScaleX(textLabel.transform, changeSize);
-			TransformExtend.SetLocalScaleY(textLabel.transform, changeSize);
+			UIExtension.SetLocalScaleX(textLabel.transform, changeSize);
+			UIExtension.SetLocalScaleY(textLabel.transform, changeSize);
 		}
 	}
 

@@ -97,7 +97,7 @@ public class PickupEventWindow : UiPanelControl
 		UIManager.MainUIVisible = false;
 		var resultObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UI_PATH);
 		var window = resultObj.GetComponent<PickupEventWindow>();
-		TransformExtend.SetLocalPosZ(resultObj.transform, UI_POS_Z);
+		UIExtension.SetLocalPosZ(resultObj.transform, UI_POS_Z);
 
 		window.resultAction = resultAction;
 		window.SetEventInfo(element);

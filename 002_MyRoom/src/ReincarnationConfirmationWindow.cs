@@ -317,13 +317,13 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 	public override void OnChildClick(GameObject component)
 	{
 		var name = component.name;
-		if (name == GameConstants.BASE_BUTTON_TO_GAMEGAMEOVER)
+		if (name == "BaseButtonToGameOver")
 		{
 			// The coroutine runs on the manager, so it does not depend on this window's GameObject
 			// staying active.
 			m_mane.StartCoroutine(TaskExce());
 		}
-		else if (name == GameConstants.BASE_BUTTON_TO_GAMETITLE)
+		else if (name == "BaseButtonToGameTitle")
 		{
 			m_mane.ChangeReincarnationWindow();
 		}

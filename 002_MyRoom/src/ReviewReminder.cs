@@ -87,10 +87,10 @@ public static class ReviewReminder
             //評価促進報酬受け取りリクエスト
             yield return NetManager.inst.ExchangePacket<IosReviewGainResponse>((obj) => {
 
-                // ERROR_ALREADY_REACH also sets the flag, so a reward the server already granted
+                // GAMEAPIRESULT_ALREADY_GAINED also sets the flag, so a reward the server already granted
                 // stops the prompt on later checks; any other result leaves the flag false and the
                 // prompt can appear again.
-                if (obj.result == ServerApiResult.GAMEAPIRESULT_OK || obj.result == ServerApiResult.ERROR_ALREADY_REACH)
+                if (obj.result == ServerApiResult.GAMEAPIRESULT_OK || obj.result == ServerApiResult.GAMEAPIRESULT_ALREADY_GAINED)
                 {
                     //成功
                     ReviewReminder.isReceivedReward = true;

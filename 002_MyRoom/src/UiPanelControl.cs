@@ -13,8 +13,25 @@ public class UiPanelControl : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// 戻るキー (Escape) が押されたフレームに呼ぶ処理. フォーカス中のウインドウには UIFocusableComponent がキャンセルとして届けるので、
+	/// ここではフォーカスを持たないウインドウにだけ届く.
+	/// </summary>
+	public event System.Action inputEvent;
+
 	protected virtual void LateUpdate()
 	{
+		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
+			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.gameObject != gameObject))
+		{
+			inputEvent();
+		}
+	}
+
+	/// <summary>戻るキーと同じ処理をする.</summary>
+	protected void BackEvent()
+	{
+		OnBackKey();
 	}
 
 	/// <summary>

@@ -126,7 +126,7 @@ public class WisperChatExec : UiPanelControl
         // The initial input text is kept so that an untouched input is treated as no message.
         m_defaultMessage = m_Input.text;
         // This bar is shown when there are no friends.
-        m_noneBar = NoneBar.Create(m_Grid.transform, m_Grid.cellWidth, m_Grid.cellHeight, StringTable.GetStringTable(StringTable.TableData.NOFRIENDBAR_TEXT002_첏잓엳));
+        m_noneBar = NoneBar.Create(m_Grid.transform, m_Grid.cellWidth, m_Grid.cellHeight, StringTable.GetStringTable(StringTable.TableData.NOFRIENDBAR_TEXT002_));
         m_noneBar.gameObject.SetActive(false);
         m_instance = this;
         SetFocus();

@@ -86,7 +86,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 	{
 		TechBattleRoomSelectMenu menu = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "ui/TechBattle/TechBattleRoomSelectMenu", false).GetComponent<TechBattleRoomSelectMenu> ();
 		// Local Z is set to 0 so the menu sits on the UI root plane.
-		TransformExtend.SetLocalPosZ (menu.transform, 0f);
+		UIExtension.SetLocalPosZ (menu.transform, 0f);
 		return menu;
 	}
 

@@ -28,6 +28,9 @@ public class UIInput : MonoBehaviour
 	public string functionName = "OnSubmit";
 	public OnSubmit onSubmit;
 
+	/// Whether the field has the input focus, so that typing goes to it.
+	public bool selected { get; set; }
+
 	string mText = string.Empty;
 	string mDefaultText = string.Empty;
 	bool mDoInit = true;

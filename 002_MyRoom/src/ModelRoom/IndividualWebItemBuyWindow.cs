@@ -59,8 +59,8 @@ namespace ModelRoom
                 OkWindowExec.Create(delegate(bool res) {
                     m_Result(GameConstants.WindowResult.Cancel);
                     Destroy(gameObject);
-                }, StringTable.GetStringTable(AcShopItemConstants.StringTable.BUY_MAINTENANCE_TITLE),
-                    StringTable.GetStringTable(AcShopItemConstants.StringTable.BUY_MAINTENANCE_TEXT), true, false);
+                }, StringTable.StringTableGetValue("BUY_MAINTENANCE_TITLE"),
+                    StringTable.StringTableGetValue("BUY_MAINTENANCE_TEXT"), true, false);
                 yield break;
             }
 
@@ -159,8 +159,8 @@ namespace ModelRoom
                     OkWindowExec.Create(delegate(bool res) {
                         m_Result(GameConstants.WindowResult.Cancel);
                         Destroy(gameObject);
-                    }, StringTable.GetStringTable(AcShopItemConstants.StringTable.WINDOW_OVERPASS_TITLE),
-                            StringTable.GetStringTable(AcShopItemConstants.StringTable.WINDOW_OVERPASS_TEXT), true, false);
+                    }, StringTable.StringTableGetValue("WINDOW_OVERPASS_TITLE"),
+                            StringTable.StringTableGetValue("WINDOW_OVERPASS_TEXT"), true, false);
                     yield break;
                 }
             }

@@ -39,7 +39,7 @@ namespace ReincarnationBonusSkillChange
     public UnityEngine.Coroutine UpdateStart(Action dst)
     {
       ConnectCounter.GetInstance().PlusCount();
-      return CommonApi.LerningSkillLoadListStart((skill_infos, slot_skill_items, reincarnation_skill_items) =>
+      return CommonApi.LerningSkillLoadListStart((int[] skill_infos, int[] slot_skill_items, int[] reincarnation_skill_items) =>
       {
         ConnectCounter.GetInstance().MinusCount();
         // Only reincarnation skills that the bonus skill data reports as changeable are listed; an

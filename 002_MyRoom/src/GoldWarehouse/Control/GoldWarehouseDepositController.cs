@@ -67,7 +67,7 @@ namespace GoldWarehouse.Control
 		IEnumerator CheckCommissionAtFirstTime ()
 		{
 			// 貯金モードメッセージのキー
-			const string BANK_TEXT_KEY = "before_bank_text" + SceneNetwork.KEY_EXTENSION;
+			string BANK_TEXT_KEY = "before_bank_text" + NetManager.inst.mainPlayer.playerNo;
 
 			// 手数料があるかをチェック
 			if (0 < depositCommission) {
@@ -432,7 +432,7 @@ namespace GoldWarehouse.Control
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
 			} else if (ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
-			} else if (ServerApiResult.KIND_NG == resultCode) {
+			} else if (ServerApiResult.GAMEAPIRESULT_INVALID_TYPE == resultCode) {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);
 			} else {
 				return StringTable.GetStringTable ((StringTable.TableData)1982);

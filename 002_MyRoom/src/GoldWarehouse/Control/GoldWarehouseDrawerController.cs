@@ -384,7 +384,7 @@ namespace GoldWarehouse.Control
             {
                 return StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWER_ERROR_MESSAGE);//出金エラー
             }
-            else if (resultCode == ServerApiResult.INPUT_SYTAX)
+            else if (resultCode == ServerApiResult.GAMEAPIRESULT_INVAILD_PARAMETER)
             {
                 return StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWER_ERROR_MESSAGE);//出金エラー
             }

@@ -214,7 +214,7 @@ namespace GoldWarehouse.UI
                 CommonApiBase
                     .CreateUi(
                         GameConstants.UI_ROOT_PATH,
-                        GameWork.GoldWarehouseContainer.INPUT_WINDOW_PATH,
+                        "GoldWarehouse/GoldWarehouseInputWindow",
                         true);
 
             var window =
@@ -256,10 +256,10 @@ namespace GoldWarehouse.UI
                 component
                     .name;
 
-            if (componentName == CommonUiConstants.ENTER_BUTTON_NAME)
+            if (componentName == "EnterButton")
             {
                 OnEnterButtonClick();
-            } else if (componentName == CommonUiConstants.CANCEL_BUTTON_NAME)
+            } else if (componentName == "CancelButton")
             {
                 OnCancelButtonClick();
             }

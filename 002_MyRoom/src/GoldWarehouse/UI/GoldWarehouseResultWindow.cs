@@ -146,7 +146,7 @@ namespace GoldWarehouse.UI
                     .CreateUi(
                         uiRoot.gameObject,
                         string.Empty,
-                        GameWork.GoldWarehouseContainer.RESULT_WINDOW_PATH,
+                        "GoldWarehouse/GoldWarehouseResultWindow",
                         true);
             var window =
                 uiObject
@@ -188,7 +188,7 @@ namespace GoldWarehouse.UI
                 return;
             }
 
-            if (componentName == CommonUiConstants.OK_BUTTON_NAME)
+            if (componentName == "OkButton")
             {
                 OnOkButtonClick();
             }
