@@ -104,6 +104,28 @@ public class AvatarDisplay : ICloneable
 	}
 
 	/// <summary>
+	/// The look of a deleted character, read the same way as a listed one: a worn avatar part shows
+	/// over the equipped one.
+	/// </summary>
+	public AvatarDisplay(ref DeleteChrListResponse.DeleteCharacterInfo info)
+	{
+		sex_no = info.sex_no;
+		face_id_org = face_id = info.face_no;
+		hair_id_org = hair_id = info.hair_no;
+		body_color_id_org = info.body_color_no;
+		hair_color_id_org = info.hair_color_no;
+		head_id_org = head_id = info.avatarHead_no != 0 ? info.avatarHead_no : info.head_no;
+		tops_id_org = tops_id = info.avatarTops_no != 0 ? info.avatarTops_no : info.tops_no;
+		bottoms_id_org = bottoms_id = info.avatarBottoms_no != 0 ? info.avatarBottoms_no : info.bottoms_no;
+		rightweapon_id_org = rightweapon_id = info.avatarRightweapon_no != 0 ? info.avatarRightweapon_no : info.rightweapon_no;
+		leftweapon_id_org = leftweapon_id = info.avatarLeftweapon_no != 0 ? info.avatarLeftweapon_no : info.leftweapon_no;
+		acce1_id_org = acce1_id = info.avatarAccessoryA_no;
+		acce2_id_org = acce2_id = info.avatarAccessoryB_no;
+		acce3_id_org = acce3_id = info.avatarAccessoryC_no;
+		acce4_id_org = acce4_id = info.avatarAccessoryD_no;
+	}
+
+	/// <summary>
 	/// A look with no parts.
 	/// </summary>
 	public static AvatarDisplay CreateNull()

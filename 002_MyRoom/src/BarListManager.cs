@@ -114,6 +114,16 @@ public class BarListManager : UiPanelControl
 	}
 
 	/// <summary>今のページを並べ直す.</summary>
+	/// <summary>どのバーも選んでいない状態に戻す.</summary>
+	public void ResetSelectedFlags()
+	{
+		System.Array.Clear(m_is_selected_flags, 0, m_is_selected_flags.Length);
+		foreach (var bar in m_bar_list)
+		{
+			bar.IsSelected = false;
+		}
+	}
+
 	public void UpdateBar()
 	{
 		RecreateBar(StartIndex(m_bar_page_control != null ? m_bar_page_control.NowPage : 1));

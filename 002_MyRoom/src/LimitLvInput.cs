@@ -63,7 +63,7 @@ public class LimitLvInput : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        m_LimitLabel.text = StringTable.GetStringTable(StringTable.TableData.LV制限);
+        m_LimitLabel.text = StringTable.StringTableGetValue("LV制限");
         // Limits are set before the fields so later submits clamp to 0..100 unless callers change
         // LimitLowLevel or LimitHighLevel.
         LimitLowLevel = 0;

@@ -225,11 +225,11 @@ public class PickupEventListWindow : UiPanelControl
         // 自分自身は非表示
         gameObject.SetActive(false);
 
-        // The list stays hidden while the detail window is open. Any result other than Reset shows
-        // the list again. Reset destroys the list and leaves the main UI hidden.
+        // The list stays hidden while the detail window is open. Cancel shows the list again; a
+        // jump (to the NPC or the shop) destroys the list and leaves the main UI hidden.
         var window = PickupEventWindow.Create((result) =>
         {
-            if (result != PickupEventWindow.ResultActionType.Reset)
+            if (result == PickupEventWindow.ResultActionType.Cancel)
             {
                 // 自分自身を再表示
                 gameObject.SetActive(true);

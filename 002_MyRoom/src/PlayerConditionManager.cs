@@ -16,7 +16,7 @@ public class PlayerConditionManager : FieldPlayerConditionManager {
     var c = CreateEffectIconCondition();
     c.StartCondition(time, target_controller, life_bar_panel,
       FieldPlayerConditionManager.kAntiHealEffectID, FieldPlayerConditionManager.kAntiHealIconName,
-      1, false, null);
+      1, false);
     AddCondition(c);
   }
 }

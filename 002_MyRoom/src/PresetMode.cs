@@ -477,8 +477,8 @@ public class PresetMode : MonoBehaviour
 		var leftItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(avatarPreview.PreviewModel.GetAvatar.leftweapon_id_org);   // プレビュー用のleftweapon_id_org
 
 		// 0 is used as the weapon type when no item is found for that hand.
-		int right_weapon_type = rightItem != null ? rightItem.ItemSubKindId : 0;
-		int left_weapon_type = leftItem != null ? leftItem.ItemSubKindId : 0;
+		int right_weapon_type = rightItem != null ? rightItem.itemsubKind : 0;
+		int left_weapon_type = leftItem != null ? leftItem.itemsubKind : 0;
 
 		List<EffectElement> effectList = GetEffectElementsFromSkillTree(element, right_weapon_type, left_weapon_type);
 

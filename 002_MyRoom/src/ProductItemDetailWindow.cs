@@ -77,7 +77,7 @@ public class ProductItemDetailWindow : UiPanelControl
 	{
 		// The window is built from the prefab registered under this class name, and SetInfo runs
 		// immediately, before Start.
-		var window = CommonApiBase.CreateUi(URLData.MODULE_UTIL, nameof(ProductItemDetailWindow)).GetComponent<ProductItemDetailWindow>();
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, nameof(ProductItemDetailWindow)).GetComponent<ProductItemDetailWindow>();
 		window.result = res;
 		window.SetInfo(productItem);
 		return window;

@@ -352,7 +352,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 			m_mane.Close();
 		};
 		// Item number 0 is passed when the cost item is unknown.
-		AcShopManager.Create(onCloseAcShop, AcShopTopWindow.AcShopCategory.ITEM, (m_costItemEle != null ? m_costItemEle.itemNo : 0));
+		AcShopManager.Create(onCloseAcShop, AcShopTopWindow.AcShopCategory.RECOMMEND_ID, (m_costItemEle != null ? m_costItemEle.itemNo : 0));
 		return;
 	}
 

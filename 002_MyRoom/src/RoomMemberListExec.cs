@@ -58,7 +58,7 @@ public class RoomMemberListExec : UiPanelControl
 	{
 		// Awake has already run inside CreateUi by this point, but Start has not, so Init sets the
 		// friend list and callback before any click can read them.
-		RoomMemberListExec obj = CommonApiBase.CreateUi(StringTable.STR_CHATWINDOW_PATH, "RoomMemberListExec").GetComponent<RoomMemberListExec>();
+		RoomMemberListExec obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "RoomMemberListExec").GetComponent<RoomMemberListExec>();
 		
 		obj.Init( result, infos );
 		

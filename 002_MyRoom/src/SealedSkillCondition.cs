@@ -28,7 +28,7 @@ public class SealedSkillCondition : ICondition
         m_life_bar_panel = life_bar_panel;
     }
 
-    public int condition_trigger_type { get { return (int)Skill.kConditionTriggerType.OnImposition; } }
+    public int condition_trigger_type { get { return (int)ConditionTriggerType.kConditionInfo; } }
 
     public virtual void UpdateCondition( float delta_time ) 
     {

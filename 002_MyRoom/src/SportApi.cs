@@ -12,24 +12,24 @@ public static class SportApi
 	}
 
 	/// <summary>
-	/// Lists guild-battle rooms with sport number 0; use the overload below for a specific sport.
+	/// Lists sport rooms with sport number 0; use the overload below for a specific sport.
 	/// </summary>
 	public static Coroutine ListRoomStart(Action<long, PvpRoomInfo[]> dst)
 	{
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate(PvpListRoomResponsePacket obj)
 		{
-			// The caller receives the reserved map uid and the room array separately instead of
+			// The caller receives the wait time and the room array separately instead of
 			// the whole packet.
-			dst(obj.reserve_map_uid, obj.infoS);
-		}, PvpListRequest(false, 0, PvpRoomMode.GUILD_BATTLE, 0));
+			dst(obj.waitTime, obj.rooms);
+		}, PvpListRequest(false, 0, PvpRoomMode.Sport, 0));
 	}
 
 	public static Coroutine ListRoomStart(Action<long, PvpRoomInfo[]> dst, int sportNo)
 	{
 		return NetManager.inst.ExchangePacket<PvpListRoomResponsePacket>(delegate(PvpListRoomResponsePacket obj)
 		{
-			dst(obj.reserve_map_uid, obj.infoS);
-		}, PvpListRequest(false, 0, PvpRoomMode.GUILD_BATTLE, sportNo));
+			dst(obj.waitTime, obj.rooms);
+		}, PvpListRequest(false, 0, PvpRoomMode.Sport, sportNo));
 	}
 
 	internal static SportGetRoundInfoRequest SportGetRoundInfoRequest()

@@ -83,8 +83,7 @@ public class WeaponRegister : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		var panelName = component.name;
-		if (panelName == NGUINameTable.YesLabel)
+		if (component == leftButtonLabel.transform.parent.gameObject)
 		{
 			if (result != null)
 			{
@@ -96,7 +95,7 @@ public class WeaponRegister : UiPanelControl
 			// caller next checks it.
 			DestroyImmediate(gameObject, true);
 		}
-		else if (panelName == NGUINameTable.NoLabel)
+		else if (component == rightButtonLabel.transform.parent.gameObject)
 		{
 			if (result != null)
 			{
@@ -104,7 +103,7 @@ public class WeaponRegister : UiPanelControl
 			}
 			DestroyImmediate(gameObject, true);
 		}
-		else if (panelName == NGUINameTable.CancelLabel)
+		else if (component == cancelButtonLabel.transform.parent.gameObject)
 		{
 			if (result != null)
 			{

@@ -216,24 +216,22 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 	private IEnumerator GetRoomList ()
 	{
 		TechnicalBattleElement element = null;
-		int myPlayerrReincarnationCount = UserStatus.Inst.reincarnation_count;
+		int myPlayerrReincarnationCount = PlayerController.inst.playerStatus.reincarnationCount;
 
-		int playerLevel = UserStatus.Inst.Lv;
+		int playerLevel = PlayerController.inst.playerStatus.level;
 
 		List<long> uidList = new List<long>();
 		List<PvpRoomInfo> pvpRoomInfoList = new List<PvpRoomInfo>();
 
         //先に、自動マッチング（転生回数 == テクニカル開催時の転生回数）を表示させる
-		PvpApi.GetTechnicalVsRoomList (myPlayerrReincarnationCount, (long id, PvpRoomInfo[] infos) => {
+		yield return CommonApi.TechnicalBattleListRoomStart ((long id, PvpRoomInfo[] infos) => {
 			pvpRoomInfoList.AddRange (infos);
-		});
-		while(TechBattleManager.Inst.IsTaskExecuting) yield return null;
+		}, 0);
 
         //次に、その他の戦闘（夢幻の王国）を表示させる
-		PvpApi.GetVsRoomList ((long idx, PvpRoomInfo[] info)=> {
+		yield return CommonApi.PvpListRoomStart ((long idx, PvpRoomInfo[] info)=> {
 			pvpRoomInfoList.AddRange(info);
 		});
-		while(TechBattleManager.Inst.IsTaskExecuting) yield return null;
 
 		foreach(var roomInfo in pvpRoomInfoList)
 		{
@@ -243,14 +241,13 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 			
 			//表示モード範囲外のルームは表示させない
 			element = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(roomInfo.mission_no);
-			// Only rooms whose mission is in Ranking mode are listed. The lookup result is used
+			// Only rooms whose mission is a multi-player course are listed. The lookup result is used
 			// without a null check, so every mission_no must exist in technicalBattleData.
-			if (element.mode != TechnicalBattleElement.Mode.Ranking)
+			if (!element.isMultiCourse)
 				continue;
 			
-			// Detail requests go out one room at a time. The wait below holds the loop until the
-			// manager reports no task running, so callbacks never overlap.
-			PvpApi.GetVsRoomDetailInfo(roomInfo.room_uid, ((res) => {
+			// Detail requests go out one room at a time, each awaited, so callbacks never overlap.
+			yield return CommonApi.PvpGetRoomDetailStart(((res) => {
 				if(res == null) return;
 				PvpRoomDetailInfo info = res.Value;
 				
@@ -265,9 +262,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 					m_RoomList.Add(roomInfo);
 					uidList.Add(roomInfo.room_uid);
 				}
-			}));
-			
-			while(TechBattleManager.Inst.IsTaskExecuting) yield return null;
+			}), roomInfo.room_uid);
 		}
     }
 

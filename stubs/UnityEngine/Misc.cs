@@ -209,6 +209,25 @@ namespace UnityEngine
 		public GUIStyle horizontalScrollbar { get; set; } = new GUIStyle();
 		public GUIStyle horizontalScrollbarThumb { get; set; } = new GUIStyle();
 	}
+	/// <summary>The kinds of immediate mode GUI event the code tells apart.</summary>
+	public enum EventType
+	{
+		MouseDown = 0,
+		MouseUp = 1,
+		MouseDrag = 3,
+		KeyDown = 4,
+		KeyUp = 5,
+		Repaint = 7,
+		Layout = 8,
+	}
+
+	/// <summary>The immediate mode GUI event being handled; none here, as OnGUI is never run.</summary>
+	public sealed class Event
+	{
+		public static Event current { get; set; }
+		public EventType type { get; set; }
+	}
+
 	public class GUI
 	{
 		static GUISkin s_Skin;

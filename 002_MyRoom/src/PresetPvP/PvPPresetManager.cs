@@ -60,7 +60,7 @@ namespace PresetPvP
 					(res) =>
 					{
 						result = res;
-					}
+					}, null, null
 				);
 
 				isOk = false;
@@ -200,7 +200,7 @@ namespace PresetPvP
 				CommonApi.WorldOverCharacterInfoSetStart((res) =>
 				{
 					result = res;
-				});
+				}, null, null);
 
 				if (result != ServerApiResult.GAMEAPIRESULT_OK)
 				{
@@ -255,10 +255,10 @@ namespace PresetPvP
 				if (setId == 4)
 				{
 					SkillItemElement skill = null;
-					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.jump);
+					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)SkillItemElement.SkillTrigger.jump);
 					setId = SetShortCut(setId, skill.skill_item_no, CharaNo);
 
-					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.FindSkill(SkillItemElement.SkillTrigger.step);
+					skill = GlobalResources.GLOBAL_RESOURCES.skillItemData.Find(e => e.trigger == (int)SkillItemElement.SkillTrigger.step);
 					setId = SetShortCut(setId, skill.skill_item_no, CharaNo);
 				}
 			}
@@ -279,7 +279,7 @@ namespace PresetPvP
 			if (skill != null)
 			{
 				ShortcutKind kind = ShortcutKind.Non;
-				byte trigger = skill.trigger;
+				int trigger = skill.trigger;
 				// Trigger 8 maps to Jump, 9 to Step and 1 to Skill.
 				if (trigger != 8)
 				{

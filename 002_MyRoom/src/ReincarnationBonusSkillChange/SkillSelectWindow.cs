@@ -86,7 +86,7 @@ namespace ReincarnationBonusSkillChange
 		public static SkillSelectWindow Create()
 		{
 			return (CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,
-										   SceneInfo.kSkillSelectWindow).
+										   "ReincarnationBonusSkillChange/Prefabs/ReincarnationBonusSkillChange/SkillSelectWindow").
 					GetComponent<SkillSelectWindow>());
 		}
 		

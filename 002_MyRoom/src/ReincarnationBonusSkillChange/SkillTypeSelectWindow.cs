@@ -162,7 +162,7 @@ namespace ReincarnationBonusSkillChange
             this.Show();
           }
         },
-        pShotAttackUtil.TUTORIAL_GENERAL_BURST_INVOCATION_STRING_1,
+        R.ui_yes_no_with_multi_message,
         GameSystemBase.UIRoot.gameObject,
         StringTable.GetStringTable(StringTable.TableData.STR_FRIEND_SELECT_0),
         new string[]

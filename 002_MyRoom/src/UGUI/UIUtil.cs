@@ -70,6 +70,12 @@ namespace UGUI
 			return GetOrAdd<T>(CreateUI(path, layer));
 		}
 
+		/// <summary>読み込み済みのプレハブ origin の複製をレイヤーの下に作る.</summary>
+		public static T CreateUI<T>(GameObject origin, CanvasManager.Layer layer) where T : Component
+		{
+			return GetOrAdd<T>(CreateUI(origin, CanvasManager.instance.GetLayer(layer)));
+		}
+
 		/// <summary>画面(UIPanel)をレイヤーの下に作る.</summary>
 		public static T CreatePanelUI<T>(string path, CanvasManager.Layer layer) where T : UIPanel
 		{

@@ -172,7 +172,7 @@ namespace RescueBoard.Ctrl
 				var quest = GlobalResources.GLOBAL_RESOURCES.questData.find(temp.questNo);
 				// If the quest is unknown, the label keeps whatever text the reused bar showed
 				// before.
-				if (quest)
+				if (quest != null)
 				{
 					barInfo.RoomNameLabel.text = quest.quest_name;
 				}

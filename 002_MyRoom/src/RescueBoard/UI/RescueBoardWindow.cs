@@ -42,7 +42,7 @@ namespace RescueBoard.UI {
 			var listPanel = this.ScrollBarPanel.BarRoot;
 
 			// バーが見つからなかったときに表示する何もないバー
-			m_noneBar = Building.NoneBar.Create(ScrollBarPanel.BarRoot.transform, listPanel.cellWidth, listPanel.cellHeight, StringTable.GetStringTable(StringTable.TableData.K_RESCUEBOARD_LIST_NONE));
+			m_noneBar = NoneBar.Create(ScrollBarPanel.BarRoot.transform, listPanel.cellWidth, listPanel.cellHeight, StringTable.GetStringTable(StringTable.TableData.K_RESCUEBOARD_LIST_NONE));
 			m_noneBar.gameObject.SetActive(false);
 		}
 
@@ -88,6 +88,8 @@ namespace RescueBoard.UI {
 					components,
 					UIFocusableComponent.OperationMode.NONE,
 					this.gameObject,
+					true,
+					null,
 					true
 				);
 			} else {
