@@ -172,9 +172,9 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		if (m_SelectItem.HasValue)
 		{
 			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_SelectItem.Value.itemNo);
-			// An item counts as premium when isTrade is set. That decides the refund or use reported
+			// An item counts as premium when isTrade is 1. That decides the refund or use reported
 			// in AttachSelect.
-			m_IsBaseItemPremium = item.isTrade;
+			m_IsBaseItemPremium = item.isTrade == 1;
 		}
 		m_IsPremium = isPremium;
 		m_UsePreTicket = use;
@@ -602,7 +602,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			if ((element.itemKind == 2) || (element.itemKind == 3))
 			{
 				bool isEquip = Array.FindIndex(m_EQListPacket.inEquipItemList, (id)=>{ return id == bag.itemUniqueNo; }) >= 0;
-				bool isShortCut = element.isShortCut && ShortCutManager.m_inst.myCharaShortcut.IsShortCut(bag.itemUniqueNo);
+				bool isShortCut = (element.isShortCut > 0) && ShortCutManager.m_inst.myCharaShortcut.IsShortCut(bag.itemUniqueNo);
 				if (isEquip)
 				{
 					m_BarList[i].SetEquipMark(isEquip, "EQUIP", Color.red, Color.black);
@@ -626,7 +626,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 				bool isEquipAvatar = Array.FindIndex(m_EQListPacket.avatarItemList, (id)=>{ return id == bag.itemUniqueNo; }) >= 0;
 				m_BarList[i].SetEquipMark(isEquipAvatar, "EQUIP", Color.red, Color.black);
 			}
-			else if ((element.itemKind == 1) && element.isShortCut)
+			else if ((element.itemKind == 1) && (element.isShortCut > 0))
 			{
 				bool isShortCut = ShortCutManager.m_inst.myCharaShortcut.IsShortCut(bag.itemUniqueNo);
 				m_BarList[i].SetEquipMark(isShortCut, "SHORTCUT", new Color32(0, 200, 255, 255), new Color32(0, 0, 255, 255));

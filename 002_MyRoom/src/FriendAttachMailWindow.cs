@@ -111,7 +111,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		}, m_MailInfo.group, m_MailInfo.mail_no, to_garage);
 		// The shortcut refresh runs only after a successful claim and while the connect dialog is
 		// still up, so it finishes before the result window opens.
-		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_Element.itemKind == 1 && m_Element.isShortCut)
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_Element.itemKind == 1 && m_Element.isShortCut == 1)
 		{
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_Element.itemNo);
 		}

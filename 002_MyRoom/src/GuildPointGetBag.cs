@@ -438,7 +438,7 @@ public class GuildPointGetBag : UiPanelControl
 
                 bar.SetEquipMark( is_cloth_equip, StringTable.GetStringTable( StringTable.TableData.ITEM_BAG_EQUIPPED ), new Color32( 255, 0, 0, 255 ), new Color32( 0, 0, 0, 255 ) );
             }
-            else if( element.itemKind == 1 && element.isShortCut ) // 消費アイテムなら
+            else if( element.itemKind == 1 && element.isShortCut > 0 ) // 消費アイテムなら
             {
                 Shortcut shortcut = ShortCutManager.m_inst.myCharaShortcut;
                 bool isShortCutItem = shortcut.IsShortCut( items[i].itemUniqueNo );

@@ -322,7 +322,7 @@ public class GuildPointGetDetail : UiPanelControl
         // Items flagged for the shortcut bar get their shortcut refreshed by unique number after
         // the donation.
         ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Bag.itemNo);
-        if (item.isShortCut)
+        if (item.isShortCut == 1)
         {
             StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(m_Bag.itemUniqueNo));
         }

@@ -338,7 +338,7 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 				bool isAvEq = System.Array.FindIndex( m_EQListPacket.avatarItemList, ( id ) => bag.itemUniqueNo == id ) >= 0;
 				bar.SetEquipMark( isAvEq, StringTable.GetStringTable( StringTable.TableData.ID_POLICE_DESTROY_EQUIP_CLOTHING ), new Color32( 255, 0, 0, 255 ), new Color32( 0, 0, 0, 255 ) );
 			}
-			else if( ele.itemKind == 1 && ele.isShortCut ) {
+			else if( ele.itemKind == 1 && ele.isShortCut > 0 ) {
 				Shortcut shortcut = ShortCutManager.m_inst.myCharaShortcut;
 				bool isShortCut = shortcut.IsShortCut(bag.itemUniqueNo);
 				bar.SetLabel( ele.jpName, string.Empty );

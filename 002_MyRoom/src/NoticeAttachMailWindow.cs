@@ -122,7 +122,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
         // awaited so the shortcut is up to date before the connect dialog closes.
         if (s_res == ServerApiResult.GAMEAPIRESULT_OK && element.itemKind == 1)
         {
-            if (element.isShortCut)
+            if ((element as ItemElementBase).isShortCut == 1)
             {
                 yield return ShortCutManager.m_inst.ItemShortCutUpdate((element as ItemElementBase).itemNo);
             }

@@ -100,7 +100,7 @@ namespace ChangeGender
 			
 			// Rebuilds the avatar after the new sex and face/hair ids are set, so the displayed
 			// avatar uses the updated values.
-			dispAvatar.SetupBody();
+			dispAvatar.SetFromIds();
 
 			var okw = OkWindowExec.Create(result => { }, StringTable.GetStringTable(StringTable.TableData.CHANGE_GENDER_END), 
 				StringTable.GetStringTable(StringTable.TableData.CHANGE_GENDER_END_MSG));
