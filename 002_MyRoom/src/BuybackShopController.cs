@@ -27,11 +27,19 @@ public class BuybackShopController : MonoBehaviour
 	//==================================================
 	// function
 	//==================================================
-	public static GameObject Create()
+	public static BuybackShopController Create()
 	{
 		var gameobj = new GameObject();
 		var comp = gameobj.AddComponent<BuybackShopController>();
-		return gameobj;
+		return comp;
+	}
+
+	private bool isFinish = false;
+
+	/// <summary>The shop has been closed (its windows destroyed).</summary>
+	public bool IsFinish()
+	{
+		return isFinish;
 	}
 
 	// Use this for initialization
@@ -110,6 +118,7 @@ public class BuybackShopController : MonoBehaviour
 		if (mainWin)
 			Destroy(mainWin.gameObject);
 		Destroy(this.gameObject);
+		isFinish = true;
 	}
 
 	private void InitSelectWin()

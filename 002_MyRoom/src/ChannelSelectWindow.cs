@@ -917,6 +917,12 @@ public class ChannelSelectWindow : UiPanelControl
 		}
 	}
 
+	/// <summary>ワールド選択で最後に選んで保存したチャンネル (SaveLastSelectWorldAndChannel).</summary>
+	static public int selectedChannelIndex
+	{
+		get { return PlayerPrefs.GetInt(lastLoginWorldSaveKey, 0); }
+	}
+
 	static public void GetLastSelectWorldAndChannel(System.Action<int, int> callback)
 	{
 		int worldNo;
