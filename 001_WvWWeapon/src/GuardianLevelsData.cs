@@ -50,6 +50,26 @@ public class GuardianLevelsData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>The row of the given guardian level, or null past the top level.</summary>
+	public GuardianLevelsElement findFromLevel(int level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.level == level);
+	}
+
+	/// <summary>The most status points any level gives: the cap of a guardian's raised stats.</summary>
+	public int getMaxStatusPoint()
+	{
+		int max = 0;
+		if (elements != null)
+		{
+			foreach (GuardianLevelsElement element in elements)
+			{
+				max = Math.Max(max, element.point);
+			}
+		}
+		return max;
+	}
+
 	public GuardianLevelsElement Find(Predicate<GuardianLevelsElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

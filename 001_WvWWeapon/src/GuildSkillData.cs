@@ -36,7 +36,7 @@ public class GuildSkillData
 			element.skill_no = dis.readInt();
 			element.skill_name = dis.readUtf8Len1();
 			element.effect_kind = dis.readInt();
-			element.use_cost_point = dis.readBool();
+			element.use_cost_point = dis.readInt();
 			element.skill_type = dis.readInt();
 			element.effect_value = dis.readInt();
 			element.icon_path = dis.readUtf8Len1();
@@ -56,6 +56,12 @@ public class GuildSkillData
 			return null;
 		}
 		return Array.Find(elements, element => element.skill_no == skill_no);
+	}
+
+	/// <summary>The row of one skill kind (effect_kind) at one level (effect_level), or null.</summary>
+	public GuildSkillElement find(int effect_kind, byte effect_level)
+	{
+		return elements == null ? null : Array.Find(elements, element => element.effect_kind == effect_kind && element.effect_level == effect_level);
 	}
 
 	public GuildSkillElement Find(Predicate<GuildSkillElement> match)

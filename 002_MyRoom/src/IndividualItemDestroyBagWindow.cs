@@ -592,12 +592,12 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 				StartCoroutine( Init() );
 			}, StringTable.GetStringTable( StringTable.TableData.ID_POLICE_DESTROY_CONFIRM ), StringTable.GetStringTable( StringTable.TableData.ID_POLICE_DESTROY_CONFIRM0 ));
 			break;
-		case InventoryDumpResponsePacket.Result.INVENTORY_RUNAWAY_ERROR:
+		case InventoryDumpResponsePacket.Result.NG_NON:
 			OkWindowExec.Create( ( res ) => { 
 				StartCoroutine( Init() );
 			}, StringTable.GetStringTable( StringTable.TableData.ID_POLICE_DESTROY_CONFIRM ), StringTable.GetStringTable( StringTable.TableData.ID_POLICE_DESTROY_CONFIRM1 ));
 			break;
-		case InventoryDumpResponsePacket.Result.BAG_PARAM_ERROR:
+		case InventoryDumpResponsePacket.Result.NG_EQUIP:
 			// エラー
 			OkWindowExec.Create( ( res ) => { 
 				StartCoroutine( Init() );
