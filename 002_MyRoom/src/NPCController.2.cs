@@ -872,8 +872,8 @@ public partial class NPCController : FieldPlayerController
 		// NPC : 斡旋売って.
 		case NPCType.NPC_MASTER:
 			{
-				GameObject buybackShopManager = BuybackShopController.Create();
-				yield return new WaitUntil( delegate() { return buybackShopManager == null; } );
+				BuybackShopController buybackShopManager = BuybackShopController.Create();
+				yield return new WaitUntil( delegate() { return buybackShopManager.IsFinish(); } );
 			}
 			break;
 
