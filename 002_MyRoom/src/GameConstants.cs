@@ -571,9 +571,9 @@ public static class GameConstants
 		return "ReportableQuest_" + charaNo + "_" + questId;
 	}
 
-	/// <summary>Web API のホスト. 設定(環境変数 GAME_WEBAPI_HTTP_HOST / GAME_WEBAPI_HTTPS_HOST)から読む.</summary>
-	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "http://localhost/";
-	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "https://localhost/";
+	/// <summary>Web API のホスト (host:port/ の形, 呼ぶ側が http:// などを付ける). 設定(環境変数 GAME_WEBAPI_HTTP_HOST / GAME_WEBAPI_HTTPS_HOST)から読む.</summary>
+	public static string WebAPIHttpHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTP_HOST") ?? "localhost/";
+	public static string WebAPIHttpsHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_HTTPS_HOST") ?? "localhost/";
 	/// <summary>Web の画像などのリソースのホスト. 設定(環境変数 GAME_WEBRES_HOST)から読み、無ければ Web API のホスト.</summary>
 	public static string WebResURL = System.Environment.GetEnvironmentVariable("GAME_WEBRES_HOST") ?? WebAPIHttpHost;
 	/// <summary>Web API に送る配信元の番号と鍵. 設定(環境変数 GAME_WEBAPI_PLATFORM_CODE / GAME_WEBAPI_DISTRIBUTION_CODE)から読む.</summary>

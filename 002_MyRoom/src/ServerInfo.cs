@@ -28,6 +28,11 @@ public class ServerInfo
 	public string ProxyResourceServerDataUrlFormat;
 	public ServerMappingInfoList serverMappingInfoList = new ServerMappingInfoList();
 
+	/// <summary>設定 XML (TorrelixSetting.ServerInfoList) から読むときに使う.</summary>
+	public ServerInfo()
+	{
+	}
+
 	public ServerInfo(bool isDevelopServer, int serverGroupNo, string name, string host, int port, string resUrl, string resDir, string apiHost, ProxyWebSiteCode? proxyWebSiteCode)
 	{
 		this.isDevelopServer = isDevelopServer;
