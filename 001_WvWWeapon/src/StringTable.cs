@@ -6338,5 +6338,10 @@ public static class StringTable
 		QuestOrderNone,
 		QuestOrderReport,
 		ReinJobModeOnly,
+		Campaign_Apply_List_Left_Title_Label,
+		Campaign_Apply_List_Condition_Label,
+		Campaign_Apply_Application_Button,
+		Campaign_Apply_List_Close_Button,
+		Campaign_Apply_Relevant_Campaign_Button,
 	}
 }

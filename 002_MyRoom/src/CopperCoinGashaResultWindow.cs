@@ -64,9 +64,9 @@ public class CopperCoinGashaResultWindow : UiPanelControl
 		base.Awake();
 
 		//!< ラベル反映
-		m_title_label.text = StringTable.GetStringTable( StringTable.TableData.ID4032_銅コインガシャ_結果画面タイトル );
-		m_message_label.text = StringTable.GetStringTable( StringTable.TableData.ID4033_銅コインガシャ_結果画面メッセージ );
-		m_ok_button_label.text = StringTable.GetStringTable( StringTable.TableData.ID10_ボタン_OK );
+		m_title_label.text = StringTable.GetStringTable( StringTable.TableData.ID4032_ );
+		m_message_label.text = StringTable.GetStringTable( StringTable.TableData.ID4033_ );
+		m_ok_button_label.text = StringTable.GetStringTable( StringTable.TableData.ID10_ );
 
 		//!< クリックイベントコンポーネント取得
 		m_ok_button_label.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;

@@ -302,8 +302,8 @@ public class CopperCoinGashaWindow : UiPanelControl
 			m_copper_coin_label.text = cost_item.jpName;
 			// The argument 1 or 11 is passed as the draw count for the single and the continuous
 			// button text.
-			m_run_button_label.text = StringTable.GetStringTable(StringTable.TableData.StringData_id_4026, 1, cost_item.jpName, m_select_gasha_bar.element.cost_amount);
-			m_countinuity_run_button_label.text = StringTable.GetStringTable(StringTable.TableData.StringData_id_4026, 11, cost_item.jpName, m_select_gasha_bar.element.cost_amount);
+			m_run_button_label.text = StringTable.Format(StringTable.TableData.StringData_id_4026, 1, cost_item.jpName, m_select_gasha_bar.element.cost_amount);
+			m_countinuity_run_button_label.text = StringTable.Format(StringTable.TableData.StringData_id_4026, 11, cost_item.jpName, m_select_gasha_bar.element.cost_amount);
 		}
 
 		m_is_checking_cost_item = false;
@@ -427,7 +427,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 		// belong to a stale or half-summed state.
 		if (m_cost_item_posession_count < m_select_gasha_bar.element.cost_amount)
 		{
-			m_window_manager.ShowOKWindow(this.gameObject, StringTable.GetStringTable(StringTable.TableData.StringData_id_4027), StringTable.GetStringTable(StringTable.TableData.StringData_id_4028, m_copper_coin_label.text), () => { m_isBackKeyEnable = true; });
+			m_window_manager.ShowOKWindow(this.gameObject, StringTable.GetStringTable(StringTable.TableData.StringData_id_4027), StringTable.Format(StringTable.TableData.StringData_id_4028, m_copper_coin_label.text), () => { m_isBackKeyEnable = true; });
 			m_is_doing_button_click_task = false;
 			yield break;
 		}
@@ -439,7 +439,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 			yield break;
 		}
 
-		m_window_manager.ShowYesNoWindow(this.gameObject, StringTable.GetStringTable(StringTable.TableData.StringData_id_4030), StringTable.GetStringTable(StringTable.TableData.StringData_id_4031, m_copper_coin_label.text, m_select_gasha_bar.element.cost_amount, 1), -9, (bool res) => { if (res) { StartCoroutine(GameGashaDoStart()); } else { m_isBackKeyEnable = true; } });
+		m_window_manager.ShowYesNoWindow(this.gameObject, StringTable.GetStringTable(StringTable.TableData.StringData_id_4030), StringTable.Format(StringTable.TableData.StringData_id_4031, m_copper_coin_label.text, m_select_gasha_bar.element.cost_amount, 1), -9, (bool res) => { if (res) { StartCoroutine(GameGashaDoStart()); } else { m_isBackKeyEnable = true; } });
 		m_is_doing_button_click_task = false;
 		yield break;
 	}

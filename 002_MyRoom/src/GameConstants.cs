@@ -219,6 +219,14 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
 	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
 	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
+	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
+	/// <summary>Names in the constant table read by the shop, street stall and gacha screens.</summary>
+	public const string SELECT_ITEM_MAX = "SelectItemMax";
+	public const string MONEY_SALE_MAX = "MoneySaleMax";
+	public const string AUCTION_DISPLAY_INTERVAL = "AuctionDisplayInterval";
+	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
+	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
+	public const string GIFT_CODE_INVENTORY_SIZE = "GiftCodeInventorySize";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
@@ -373,6 +381,38 @@ public static class GameConstants
 	public const string WebAPIPathSerialCode = WebAPIPathApi + "serial";
 	public const string WebAPIPathFriendCode = WebAPIPathApi + "friend/code";
 	public const string WebAPIPathInformation = WebAPIPathApi + "information";
+
+	/// <summary>所持金と露店の検索価格の下限と上限.</summary>
+	public const int MONEY_MIN = 0;
+	public const int MONEY_MAX = 999999999;
+
+	/// <summary>ショップ・ガチャ画面のプレハブとスプライトの名前.</summary>
+	public const string GACHA_BAR_PREFAB_PATH = "UI/Gacha/GachaItemBar";
+	public const string FREE_GACHA_WINDOW_PATH = "UI/Gacha/FreeGachaWindow";
+	public const string LIST_ITEM_BAR_PATH = "UI/Common/ListItemBar";
+	public const string RESOURCE_ITEM_BAR = "UI/Common/ItemBar";
+	public const string GACHA_FREE_BAR_ICON = "Icon_Page_FreeGacha";
+	public const string GACHA_DETAIL_FRAME_BACKGROUND = "Gacha_Detail_Frame";
+
+	/// <summary>露店画面のプレハブ.</summary>
+	public static class UI
+	{
+		public const string STALL_BUY_PASSINPUT_UI = "UI/StreetStall/StStallBuyPassInputWindow";
+		public const string STALL_BUY_CONF_WIN = "UI/StreetStall/StStallBuyConfirmWindow";
+	}
+
+	/// <summary>ショップ商品の詳細を取る Web API のパスと引数 (後ろに商品番号).</summary>
+	public const string WebAPIGetShopItemDetail = WebAPIPathApi + "shop/item_detail?product_id=";
+	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
+	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
+
+	/// <summary>アカウント間の取引を送れない言語 (受け取りだけできる). 設定から登録する.</summary>
+	public static readonly HashSet<LanguageType> AccountTradeBlockLangs = new HashSet<LanguageType>();
+
+	public static bool CheckAccountTradeBlockLang(LanguageType language)
+	{
+		return AccountTradeBlockLangs.Contains(language);
+	}
 
 	/// <summary>表示テキストの改行.</summary>
 	public const string NEW_LINE = "\n";

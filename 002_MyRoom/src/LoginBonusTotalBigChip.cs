@@ -47,7 +47,7 @@ public class LoginBonusTotalBigChip : LoginBonusTotalChip
 		int gainGachaTicket = bonus.gain_gacha_ticket;
 		// GetBonusDetailInfo may overwrite these four values for the second cycle, so the raw
 		// fields act only as defaults.
-		bonus.GetBonusDetailInfo(is2ndCycle, ref itemNo, ref num, ref gainShopCoin, ref gainGachaTicket);
+		bonus.GetBonusDetailInfo(is2ndCycle, out itemNo, out num, out gainShopCoin, out gainGachaTicket);
 		// An item takes precedence over chips, and chips over a ticket. When none of them is
 		// positive, the name label keeps its previous text.
 		if (itemNo > 0)

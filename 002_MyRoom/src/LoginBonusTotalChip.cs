@@ -87,7 +87,7 @@ public class LoginBonusTotalChip : MonoBehaviour
 		int gachaTicket = bonus.gain_gacha_ticket;
 		// The starting values come from the base fields; GetBonusDetailInfo may replace them for
 		// the second cycle.
-		bonus.GetBonusDetailInfo(is2ndCycle, ref itemNo, ref itemNum, ref shopCoin, ref gachaTicket);
+		bonus.GetBonusDetailInfo(is2ndCycle, out itemNo, out itemNum, out shopCoin, out gachaTicket);
 
 		// Only one reward kind is shown on the cell, checked in this order: item, then shop coin,
 		// then gacha ticket.
@@ -191,7 +191,7 @@ public class LoginBonusTotalChip : MonoBehaviour
 
 		if (m_TotalBonusInfo != null)
 		{
-			m_TotalBonusInfo.GetBonusDetailInfo(m_is2ndCycle, ref itemNo, ref itemNum, ref shopCoin, ref gachaTicket);
+			m_TotalBonusInfo.GetBonusDetailInfo(m_is2ndCycle, out itemNo, out itemNum, out shopCoin, out gachaTicket);
 
 			// The pop-up opens only when there is something to list; otherwise dst runs at once.
 			if ((itemNo > 0 && itemNum > 0) || shopCoin > 0 || gachaTicket > 0)

@@ -847,4 +847,38 @@ public class MailMenuWindow : UiPanelControl
 			}, new MailLoadRequest(group), (MailLoadResponse obj) => obj.group == group);
 		}
 	}
+
+	/// <summary>
+	/// Loads the receive boxes and the system box, and shows the mail icon while any of their
+	/// mails is unread (removes it when all are read).
+	/// </summary>
+	public static IEnumerator GetNotYetReadMail()
+	{
+		CompactDictionary<MailGroup, MailInfo[]> boxes = null;
+		yield return GetMailList(delegate(CompactDictionary<MailGroup, MailInfo[]> dst)
+		{
+			boxes = dst;
+		}, new MailGroup[] { MailGroup.FriendReceive, MailGroup.GuildReceive, MailGroup.SYSTEM }, true);
+		if (boxes == null)
+		{
+			yield break;
+		}
+		bool unread = false;
+		foreach (MailGroup group in new MailGroup[] { MailGroup.FriendReceive, MailGroup.GuildReceive, MailGroup.SYSTEM })
+		{
+			MailInfo[] mails;
+			if (boxes.TryGetValue(group, out mails) && mails != null && Array.Exists(mails, (MailInfo mail) => !mail.is_already_read))
+			{
+				unread = true;
+			}
+		}
+		if (unread)
+		{
+			MenuIconExec.AddIcon(MenuIconDatas.IconKind.Mail);
+		}
+		else
+		{
+			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.Mail);
+		}
+	}
 }

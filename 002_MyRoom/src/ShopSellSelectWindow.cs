@@ -542,7 +542,7 @@ public class ShopSellSelectWindow : UiPanelControl
 			m_SellMoneyNameLabel.text = m_Manager.m_TextDict[31];
 			m_MyMoneyNameLabel.text = m_Manager.m_TextDict[16];
 
-			MaxMoneyValue = long.Parse( GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.MONEY_MAX ).value[0] );
+			MaxMoneyValue = GameConstants.MONEY_MAX;
 			MaxTransactionValue = long.Parse( GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.MONEY_SALE_MAX ).value[0] );
 		}
 		m_CategoryNameLabel.text = m_Manager.m_TextDict[17];
