@@ -34,14 +34,14 @@ namespace PaidShop
             // Creating the cache directory comes first so later steps and the save in Close have a
             // folder to write to.
             initTaskList.Add(this.StartTask_CreateDirectory);
-            initTaskList.Add(this.StartTask_GetWebState);
-            initTaskList.Add(this.StartTask_GetGemInfo);
-            initTaskList.Add(this.StartTask_GetGachaRevision);
-            initTaskList.Add(this.StartTask_GetGachaInfo);
-            initTaskList.Add(this.StartTask_DeleteImage);
-            initTaskList.Add(this.StartTask_WaitResourceLoad);
-            initTaskList.Add(this.StartTask_Accounting);
-            initTaskList.Add(this.StartTask_GetAuthedInfo);
+            initTaskList.Add(this.CheckMaintenance);
+            initTaskList.Add(this.Init);
+            initTaskList.Add(this.InitGem);
+            initTaskList.Add(this.InitRevision);
+            initTaskList.Add(this.InitShopList);
+            initTaskList.Add(this.Initialize);
+            initTaskList.Add(this.WaitSysmotionLoad);
+            initTaskList.Add(this.PaidShopBillingInit);
 
             var progCnt = 0;
 
@@ -157,48 +157,51 @@ namespace PaidShop
 
         public IEnumerator InitGachaInfo(Action<bool> dst)
         {
-            yield return this.StartTask(this.GachaSetUpdate(dst,this.window.detailArea.currentData));
+            // The saved list is used again while its revision matches the server's; otherwise the
+            // list is fetched anew. Images are refreshed when the image revision changed.
+            this.shopData = CommonUtilBase.LoadFromXml<ShopData>(PaidShopUtil.gachaInfoDatasCachePath);
+            this.imageRefresh = this.shopData == null || this.shopData.imageRevision != this.imageRevision;
 
-            foreach (var data in this.shopData.gachaList)
+            if (this.shopData == null || this.shopData.gachaList == null || this.shopData.dataRevision != this.webGachaRevision)
             {
-                foreach (var packPdId in data.packPdIds)
+                bool isSuccess = false;
+                List<GachaDetailInfo> list = null;
+                yield return PaidShopUtil.GetGachaDetailList((res, ok) =>
                 {
-                    var productDetailManager = ProductDetailManager.GetData(packPdId);
-                    if (productDetailManager.rewardResourceDatas
-                        .Any(item => TimeLimitedResourceKeeper.instance.IsTimeLimitedResource(item)))
-                    {
-                        // Runs once for each matching pack; with no time-limited rewards the
-                        // resources are never refreshed here.
-                        yield return this.UpdateTimeLimitResource(null);
-                    }
+                    list = res;
+                    isSuccess = ok;
+                }, string.Empty, string.Empty, 0, this);
+
+                if (!isSuccess || list == null)
+                {
+                    dst(false);
+                    yield break;
                 }
+
+                this.shopData = new ShopData();
+                this.shopData.gachaList = list;
             }
+
+            // Gachas whose sale has ended by the shop's start time are dropped.
+            this.shopData.UpdateByPurchaseEndDate(this.shopStartTime);
+
+            // 無料ガチャの残り回数
+            int freeRemain = 0;
+            foreach (var info in this.shopData.gachaList)
+            {
+                freeRemain += info.free_remaining;
+            }
+            this.freeGachaRemainData = new FreeGachaRemainData(freeRemain);
+
+            dst(true);
         }
 
         public IEnumerator InitItemInfo(Action<bool> dst)
         {
-            yield return this.StartTask(this.AddGemTaskWithConfirmDialog());
+            bool result = false;
+            yield return this.GetProduct(res => result = res);
 
-            if (this.detailWindow != null)
-            {
-                yield return StartCoroutine(this.BoxGachaInfoUpdate(null, this.detailWindow.currentData));
-
-                // UpdateCoinInfo fetches gems again, so it only runs here when the earlier fetch
-                // left gemData null. With no detail window it always runs.
-                if (this.gemData == null)
-                {
-                    yield return StartCoroutine(this.UpdateCoinInfo());
-                }
-            }
-            else
-            {
-                var info = this.window.detailArea.currentData;
-                yield return StartCoroutine(this.BoxGachaInfoUpdate(null, info));
-                yield return StartCoroutine(this.UpdateCoinInfo());
-            }
-
-            if (dst != null) { dst(true); }
-            yield break;
+            if (dst != null) { dst(result); }
         }
         #endregion
         #region Private Methods
@@ -235,81 +238,6 @@ namespace PaidShop
             yield break;
         }
 
-        private IEnumerator SpinGameGachaTask(GachaSpinData spinData)
-        {
-            // Waits for Init to create the direction object before a spin can be played.
-            while (this.direction == null)
-            {
-                yield return null;
-            }
-
-            var gachaList = this.shopData.gachaList;
-            // Returns -1 when the gacha id is not in the list, and this value is passed on as the
-            // index.
-            var index = gachaList.FindIndex(data => data.id == spinData.gachaID);
-            var direction = this.direction;
-            //ガチャ演出開始
-            direction.SetSpinMode(1);
-            direction.StartDirection(index);
-
-            while (direction.isDirecting)
-            {
-                yield return null;
-            }
-
-            //スピンを戻す処理
-            var spinDatas = gachaList[index].spinGameGacha;
-            // Copies the returned spin value onto the first entry with a matching ID; later
-            // duplicates are left unchanged.
-            foreach (var data in spinDatas)
-            {
-                if (data.ID == spinData.ID)
-                {
-                    data.spinValue = spinData.spinValue;
-                    break;
-                }
-            }
-
-            this.window.edit.UpdateSpinCell(index);
-            //条件を満たしていたらプレゼント画面へ
-            bool condition =
-                this.window.detailWindow.currentData.Id == spinData.gachaID &&
-                this.window.detailWindow.currentData.IsUseRotate;
-
-            if (condition)
-            {
-                this.window.detailWindow.SetInfo(this.window.detailWindow.currentData);
-            }
-
-        }
-
-        /// <summary>
-        ///  アイテム購入を行います
-        /// </summary>
-        /// <param name="data">購入商品情報</param>
-        /// <param name="num">購入数量</param>
-        /// <returns>コルーチン</returns>
-        private IEnumerator BuyItemTask(ProductData data, int num)
-        {
-            if (this.window == null){yield break;}
-
-            // The shop is closed before billing is shut down and the purchase starts.
-            this.Close();
-
-            yield return StartCoroutine(CloseBillingTask());
-
-            this.window.detailWindow.SwitchMask(true);
-
-            //アイテム購入を行う
-            yield return StartCoroutine(Buyer.instance.Buy(data, num));
-
-            if (AuthManager.Instance.isLogin)
-            {
-                //プレゼントが通知されているかどうかを確認
-                yield return this.StartTask(Task.PresentListUpdate());
-            }
-        }
-
         /// <summary>
         /// ヘルプを開く処理を行います
         /// </summary>
@@ -318,7 +246,9 @@ namespace PaidShop
         {
             yield return null;
             //ヘルプを開く処理
-            Help.Open("shop", "productbanner");
+            var helpView = PaidShopWebViewWindow.CreateAndOpenWebView(PaidShopUtil.GetHelpUrl(this.window.currentCategory));
+            // A destroyed window tests false, so this waits until the help is closed.
+            yield return new WaitWhile(() => helpView);
         }
 
         /// <summary>
@@ -342,18 +272,6 @@ namespace PaidShop
         {
             var message = string.Empty;
 
-            Action<ConfirmDialogLegacy.ButtonType, DialogLegacy.OnCloseInfo> callback
-                = (type,info) =>
-                {
-                    // Only a Deactivate close tears the shop down; other close types leave it
-                    // open.
-                    if (info.closeType == DialogLegacy.CloseType.Deactivate)
-                    {
-                        this.Close();
-                    }
-                };
-
-
             yield return StartCoroutine(CloseBillingTask());
 
             // Reasons not listed here leave the message empty.
@@ -375,11 +293,13 @@ namespace PaidShop
                     );
                     break;
             }
-            CableExtension.OpenNoneBlockDialog(
-                ConfirmDialogLegacy.ButtonType.OK,
-                message,
-                callback
+            var dialog = OkDialog.Create(null,
+                StringTable.GetStringTable(StringTable.TableData.SHOP_WINDOW_TITLE),
+                message
             );
+            // The shop is closed once the player has closed the dialog.
+            yield return new WaitWhile(() => dialog);
+            this.Close();
         }
 
         /// <summary>
@@ -459,272 +379,15 @@ namespace PaidShop
             Destroy(this.gameObject);
         }
 
-        private static IEnumerator CloseBillingTask()
+        private IEnumerator CloseBillingTask()
         {
-            // Polls every frame until the Buyer instance exists, with no timeout.
-            while (Buyer.Instance == null) { yield return null; }
-            yield return Buyer.Instance.CloseBilling();
+            // Billing is closed once; OnDestroy checks the same flag.
+            if (this.isBuillingInitialized)
+            {
+                BillingUtil.CloseBilling();
+                this.isBuillingInitialized = false;
+            }
             yield return null;
-        }
-
-        private IEnumerator BoxGachaInfoUpdate(Action<int> dst,GachaDetailInfo info)
-        {
-            // Starts from the cached balances, or 0 and 0 when gemData is null, and uses the
-            // record's values only if that update succeeds.
-            int gem = 0;
-            int ticket = 0;
-            if(gemData != null)
-            {
-                gem = gemData.gem;
-                ticket = gemData.ticket;
-            }
-
-            //ガチャのアイテム確定回数
-            yield return StartCoroutine(
-                info.itemCountRecord.Update(CountRecordType.Last)
-            );
-
-            if (info.itemCountRecord.result == CountRecordResult.Okay)
-            {
-                gem = info.itemCountRecord.after.gem;
-                ticket = info.itemCountRecord.after.ticket;
-            }
-            else if (info.itemCountRecord.result == CountRecordResult.AuthError)
-            {
-                CommonUtility.OpenLockDialog();
-            }
-            else
-            {
-                OpenUpdateFailDialogWithCallBack();
-            }
-
-            // The box gacha gem display is updated here only when gemData is null.
-            if (this.gemData == null)
-            {
-                this.window.detailArea.UpdateBoxGachaGem(gem, ticket);
-            }
-
-            if (dst != null) { dst(gem); }
-            yield break;
-        }
-
-        /// <summary>
-        /// ガチャセット情報を更新する
-        /// </summary>
-        /// <param name="dst"></param>
-        private IEnumerator GachaSetUpdate(Action<bool> dst,GachaDetailInfo info)
-        {
-            yield return StartCoroutine(info.ChickUnlockWait());
-            
-            yield return StartCoroutine(info.Update());
-
-            if (info.result == GachaDetailInfo.Result.AuthError)
-            {
-                CommonUtility.OpenLockDialog();
-            }
-            else if (info.result != GachaDetailInfo.Result.Okay)
-            {
-                OpenUpdateFailDialogWithCallBack();
-            }
-
-            // The scroll is refreshed even after a failed update.
-            info.UpdateScroll();
-
-            if (dst != null)
-            {
-                dst(true);
-            }
-        }
-
-        private IEnumerator UpdateTimeLimitResource(Action<bool> dst)
-        {
-            yield return TimeLimitedResourceKeeper
-                .instance.UpdateFromCacheToLocal();
-
-            // The window lookup and the resource list rebuild are skipped when nothing changed.
-            if (TimeLimitedResourceKeeper.instance.isUpdated == false)
-            {
-                yield break;
-            }
-
-            while (true)
-            {
-                // Waits for the window to exist, since this can run before Init has created it.
-                if (window)
-                {
-                    break;
-                }
-
-                yield return null;
-            }
-
-            window.detailArea.CreateResourceList();
-        }
-
-        private IEnumerator AddGemTaskWithConfirmDialog()
-        {
-            // Clearing gemData first makes a null afterwards mean that this fetch produced no gem
-            // data, rather than leaving a stale value from an earlier fetch.
-            gemData = null;
-
-            bool result;
-
-            while (true)
-            {
-                var task = StartCoroutine(AddGemTask());
-
-                result = false;
-
-                while (task != null)
-                {
-                    yield return null;
-
-                    if (task.IsDone())
-                    {
-                        // The result is read from this.task, not from the local coroutine handle,
-                        // so it depends on what that field holds when the local task finishes.
-                        result = (bool)this.task.result;
-
-                        break;
-                    }
-                }
-
-                // A failed first attempt falls through to the retry dialog below. A success
-                // returns early even when gemData stayed null.
-                if (!result)
-                {
-                    break;
-                }
-
-                if (this.gemData == null)
-                {
-                    break;
-                }
-
-                this.window.frameArea.SetGem(this.gemData.gem, this.gemData.ticket);
-
-
-                break;
-            }
-
-            if (result)
-            {
-                yield break;
-            }
-
-            this.window.detailArea.EndPageFade();
-
-            this.window.frameArea.SetBackButton(
-                PaidShopFrameArea.ButtonType.Close
-            );
-
-            while (true)
-            {
-                bool updated = false;
-                var typeResult = DialogLegacy.CloseType.Deactivate;
-
-                // Opens the retry dialog, then fetches again right away without waiting for a
-                // button. The callback closes the dialog itself once the fetch has succeeded, and
-                // before that it only records how the dialog closed.
-                CableExtension.OpenConnectErrorDialog((type,info)=>{
-                    var dialog = info.sender as ConfirmDialogLegacy;
-                    if (updated)
-                    {
-                        dialog.animator.SetBool("close", true);
-                    }
-                    else
-                    {
-                        typeResult = info.closeType;
-                    }
-                },ConfirmDialogLegacy.ButtonType.Retry,ConfirmDialogLegacy.ButtonType.Close);
-                
-                var task = StartCoroutine(AddGemTask());
-
-                result = false;
-
-                while (task != null)
-                {
-                    yield return null;
-
-                    if (task.IsDone())
-                    {
-                        result = (bool)this.task.result;
-
-                        break;
-                    }
-                }
-
-                updated = result;
-
-                // Holds here until AddGemTask reports success; only then does a later dialog
-                // callback close the dialog instead of recording its close type.
-                while (!updated)
-                {
-                    yield return null;
-                }
-
-                if (result)
-                {
-                    if (this.gemData != null)
-                    {
-                        this.window.frameArea.SetGem(this.gemData.gem, this.gemData.ticket);
-
-                        break;
-                    }
-                }
-
-                var dialogAnimator = DialogLegacy.old_current.animator;
-
-                while (!dialogAnimator.GetBool("close"))
-                {
-                    yield return null;
-                }
-
-                // Reached only after a successful fetch that still left gemData null, with the
-                // dialog now closed. A close type other than Deactivate reports PaidShopInitFail
-                // to the caller, and either way the retry loop runs again.
-                if (typeResult != DialogLegacy.CloseType.Deactivate)
-                {
-                    resultAction(
-                        GameConstants.WindowResult.PaidShopInitFail
-                    );
-                }
-            }
-
-            // True when tickets are enabled on this platform and the ticket count is 0, or when
-            // gems are 0. This assumes gemData was set by the loop above.
-            var shopMan = (TorrelixSetting.Instance.GetDataOnPlatform()
-                .EnableGachaTicket && this.gemData.ticket == 0) ||
-                this.gemData.gem == 0;
-            this.window.frameArea.SetGemEnable(
-                true,
-                shopMan
-            );
-
-            if (this.detailWindow != null)
-            {
-                this.detailWindow.SetBackButtonEnable(true);
-            }
-        }
-
-        /// <summary>
-        /// ガチャ券を購入するタスク
-        /// </summary>
-        /// <returns></returns>
-        private IEnumerator AddGemTask()
-        {
-            var task = StartCoroutine(GemAcquisition.instance.GetGemCoinInfo());
-
-            // A handle that never finishes would keep this loop waiting forever; gemData is read
-            // only after the fetch coroutine is done.
-            while (task != null)
-            {
-                yield return null;
-
-                if (task.IsDone()) { break; }
-            }
-
-            this.gemData = GemAcquisition.instance.gemDataUF;
         }
 
         #endregion

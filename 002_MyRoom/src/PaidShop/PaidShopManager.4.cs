@@ -86,7 +86,7 @@ namespace PaidShop
             var link = info.explain1.Split('\n')[0];
             var loginShopTask = PaidShopWebViewWindow.LoginWebShop(link);
             this.isBusy = true;
-            SceneManager.CreateConnectDialog();
+            CommonUtilBase.CreateConnectDialog();
             // Polls once per frame until the login task reports done; the connect dialog and
             // isBusy stay up for the whole login and coin refresh.
             while (loginShopTask)
@@ -95,7 +95,7 @@ namespace PaidShop
             }
             bool getCoinOk = false;
             yield return UpdateCoinInfo((gem, tiket, okay) => { getCoinOk = okay; });
-            SceneManager.DeleteConnectDialog();
+            CommonUtilBase.DeleteConnectDialog();
             this.isBusy = false;
 
             // A failed coin refresh closes the shop through the init-failure path, reusing
@@ -124,7 +124,7 @@ namespace PaidShop
             {
                 if (info.switch_prices)
                 {
-                    yield return this.GachaSetUpdate(null, info);
+                    yield return this.IsGachaOpen(info, null);
                     this.window.UpdatePrice();
                 }
 
@@ -132,11 +132,11 @@ namespace PaidShop
 
                 if (info.box_flg)
                 {
-                    SceneManager.CreateConnectDialog();
+                    CommonUtilBase.CreateConnectDialog();
                     {
-                        yield return this.BoxGachaInfoUpdate(null, info);
+                        yield return this.GetGachaAcquired(info, null);
                     }
-                    SceneManager.DeleteConnectDialog();
+                    CommonUtilBase.DeleteConnectDialog();
                 }
 
                 // OpenTask runs as its own coroutine, so the window becomes interactive again

@@ -72,7 +72,7 @@ namespace PaidShop
 					isBusy = false;
 					// isBusy is cleared before starting the top-up flow so that flow is not
 					// blocked by this spin.
-					StartCoroutine( AddGemTaskWithConfirmDialog());
+					StartCoroutine( AddGem());
 					yield break;
 				}
 
@@ -285,7 +285,7 @@ namespace PaidShop
 
 			if( isNotMoneyDialog)
 			{
-				StartCoroutine( AddGemTaskWithConfirmDialog());
+				StartCoroutine( AddGem());
 			}
 		}
 	}

@@ -140,7 +140,7 @@ public partial class PaidShopManager : MonoBehaviour {
         }
         // The draw spent the time-limited resource, so the balance is reloaded before the shop is
         // used again.
-        yield return UpdateTimeLimitResource(null);
+        yield return GetLeakedTimeLimitResources(null);
         isBusy = false;
     }
 
@@ -152,7 +152,7 @@ public partial class PaidShopManager : MonoBehaviour {
         // needed, and any smaller balance goes straight to the gem top-up flow.
         if (gemData.gem < (data.price * num))
         {
-            StartCoroutine(AddGemTaskWithConfirmDialog());
+            StartCoroutine(AddGem());
             yield break;
         }
 
@@ -272,7 +272,7 @@ public partial class PaidShopManager : MonoBehaviour {
         // this purchase.
         if (isPointShortage)
         {
-            StartCoroutine(AddGemTaskWithConfirmDialog());
+            StartCoroutine(AddGem());
         }
     }
 }

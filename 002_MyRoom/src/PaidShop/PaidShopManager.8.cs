@@ -144,7 +144,7 @@ namespace PaidShop
 
             //get remaining time
             TimeLimitResourceListResponsePacket response = null;
-            IEnumerator work;
+            Coroutine work;
             work = CommonApi.TimeLimitResourceListGetStart((res) => {
                 response = res;
             }, TimeLimitResourceElement.ResourceType.PaidShop);
@@ -187,13 +187,13 @@ namespace PaidShop
             // it is gone.
             yield return new WaitWhile(() => dialog);
 
-            // Clears busy before AddGemTask runs, so that task is not covered by this flag.
+            // Clears busy before LoginWebView runs, so that task is not covered by this flag.
             isBusy = false;
 
             //add gem
             if (addGemRes)
             {
-                yield return AddGemTask();
+                yield return LoginWebView();
             }
 
             yield break;
