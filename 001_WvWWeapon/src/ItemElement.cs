@@ -176,4 +176,13 @@ public class ItemElement : ItemElementBase
 	{
 		return GetElementFixEquipElement() != null;
 	}
+
+	/// <summary>
+	/// Icon of the item's fixed element, or an empty string when its element is not fixed.
+	/// </summary>
+	public string GetFixElementIconPath()
+	{
+		ItemElementFixEquipElement fix = GetElementFixEquipElement();
+		return fix != null ? fix.GetElementIconPath() : string.Empty;
+	}
 }

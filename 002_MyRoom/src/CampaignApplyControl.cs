@@ -237,15 +237,15 @@ public class CampaignApplyControl : MonoBehaviour {
           message = string.Format(GetStringTable(TableData._5756_WEB_CAMPAIGNAPPLY_COMPLETE), element.name);
           break;
 
-        case ServerApiResult.APP_SYS_00011:
+        case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_OUT_OF_TERM:
           message = string.Format(GetStringTable(TableData._5767_WEB_APPERRORMESSAGE01), element.name);
           break;
 
-        case ServerApiResult.APP_SYS_00012:
+        case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_INVALID_LANGUAGE:
           message = string.Format(GetStringTable(TableData._5768_WEB_APPERRORMESSAGE02), element.name);
           break;
 
-        case ServerApiResult.APP_SYS_00013:
+        case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_DUPLICATION:
           message = string.Format(GetStringTable(TableData._5770_WEB_APPERRORMESSAGE04), element.name);
           break;
 

@@ -14,7 +14,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 
 	public virtual bool isReceiving{get ; protected set;}
 
-	ShopBoxWindow.ShopBoxItemInfo m_ItemInfo = null;
+	ShopBoxWindow.ShopBoxItemInfo m_ItemInfo;
 
 	int m_RetryCount = 0;
 	InventoryListResponsePacket.Bag[] bags;
@@ -143,7 +143,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 
 		// The shortcut refresh runs only on success, for kind 1 items flagged as shortcuts. It
 		// runs before the connect dialog is removed, so the dialog covers this request too.
-		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut == 1) {
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut) {
 			// ショートカットに登録した(なおかつ数が0持)はずなので更新.
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_ItemInfo.element.itemNo);
 		}
@@ -192,7 +192,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 					string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_MESSAGE_MES_0_71), m_ItemInfo.element.jpName + "×" + m_CountInput.NowCnt),
 					false, true);
 			}
-		} else if (s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_INVENTORY_AMOUNT || s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_SHORTCUT_NO_SPACE) {
+		} else if (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER) {
 			m_RetryCount = 0;
 
 			if (m_ItemInfo.element.isPet || m_ItemInfo.element.isVoice) {
@@ -217,7 +217,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 					false, true
 				);
 			}
-		} else if (s_res == ServerApiResult.RESPONSE_RESULT_EXCEED_PET_MAX_STORE || s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_ALBUM_NO_SPACE) {
+		} else if (s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_PET_AMOUNT || s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT) {
 			m_RetryCount = 0;
 
 			if (m_ItemInfo.element.isPet || m_ItemInfo.element.isVoice) {

@@ -507,23 +507,21 @@ public class ShopBuyCountInputWindow : UiPanelControl
                     }
                     break;
                 }
-            case ServerApiResult.HonorLevel:
-            case ServerApiResult.CashBalanceInsufficient:
-            case ServerApiResult.PlayerWorldCountFail:
-            case ServerApiResult.PlayerWorldCountFail2:
+            case ServerApiResult.GAMEAPIRESULT_TOO_LOW_LV:
+            case ServerApiResult.GAMEAPIRESULT_INVAILD_STATE:
                 anim.SetText(m_Mane.m_TextDict[36], m_Mane.m_TextDict[39]);
                 break;
-            case ServerApiResult.Alert3120:
+            case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
                 anim.SetText(m_Mane.m_TextDict[36], m_Mane.m_TextDict[41]);
                 break;
             case ServerApiResult.GAMEAPIRESULT_FAIL:
                 anim.SetText(m_Mane.m_TextDict[36], StringTable.SystemUI1);
                 break;
-            case ServerApiResult.Alert5104:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY:
                 anim.SetText(m_Mane.m_TextDict[36], m_Mane.m_TextDict[42]);
                 break;
-            case ServerApiResult.UnevenPriceFail:
-            case ServerApiResult.UnevenPriceFail2:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW:
+            case ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER:
                 anim.SetText(m_Mane.m_TextDict[36], m_Mane.m_TextDict[40]);
                 break;
         }

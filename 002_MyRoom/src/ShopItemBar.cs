@@ -184,7 +184,7 @@ public class ShopItemBar : MonoBehaviour
             }
         }
 
-        byte item_kind = item_element.itemKind;
+        byte item_kind = (byte)item_element.itemKind;
         if (item_kind == 2)
         {
             // 武器

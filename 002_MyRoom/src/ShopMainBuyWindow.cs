@@ -11,6 +11,7 @@ public class ShopMainBuyWindow : UiPanelControl
 {
     [SerializeField]
     ScrollBarPanel_lambda m_ScrollPanel;
+    const string ItemBarKey = "ShopItemBar";
     GameObject m_ButtonBackSprite;
     private ShopWindowManager m_Mane;
     GameObject m_CloseButton;
@@ -106,12 +107,12 @@ public class ShopMainBuyWindow : UiPanelControl
         m_BagFrameMax = m_Mane.BagFrameMax;
 
         if( m_BagFrameInput != null )
-            m_BagFrameInput.text = m_BagFrameUse + SHOP_STRING.BagFrameString + m_BagFrameMax;
+            m_BagFrameInput.text = m_BagFrameUse + "/" + m_BagFrameMax;
 
         m_BagWeight = m_Mane.BagWeight;
         m_BagWeightMax = m_Mane.BagWeightMax;
         if( m_WeightLabel != null )
-            m_WeightLabel.text = m_BagWeight + SHOP_STRING.BagWeightString + m_BagWeightMax;
+            m_WeightLabel.text = m_BagWeight + "/" + m_BagWeightMax;
     }
 
     private void ItemBarCreate(int in_ShopNo)
@@ -147,7 +148,7 @@ public class ShopMainBuyWindow : UiPanelControl
         },
         (list) => { m_BarList = list; },
         itemList.Count,
-        Constants.SE_WINDOW.COMMON_AND_EQUIP_INFOPARTS);
+        ItemBarKey);
 
 
         // New bars must take the current info toggle state; otherwise they would not match the
@@ -237,65 +238,7 @@ public class ShopMainBuyWindow : UiPanelControl
 
         ShopItemBar.SHOP_ITEM item = _shopitembar.GetShopItem();
 
-        ItemElement tmpItemEl = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.m_ItemNo);
-
-        //武器防具かアイテムから
-        int _seClickType = SOUND.CLICK_OK_ARM;
-        byte itemsubkind = tmpItemEl.itemsubKind;
-        if (itemsubkind == ItemCategory.ItemSub.WEAK_WEAPON)//弱武器。
-        {
-            _seClickType = SOUND.CLICK_OK_ARM;
-        }
-        else if (itemsubkind == ItemCategory.ItemSub.ARMOR)//防具。
-        {
-            _seClickType = SOUND.CLICK_OK_HEAVY;
-        }
-        else if (itemsubkind == ItemCategory.ItemSub.SHOES)//靴。
-        {
-            _seClickType = SOUND.CLICK_OK_SHOES;
-        }
-        else
-        {
-            // RESOURCE kind is checked before the remaining sub-kinds, so resources always use the
-            // key sound.
-            if (tmpItemEl.itemKind == ItemCategory.KIND.RESOURCE)
-            {
-                _seClickType = SOUND.CLICK_OK_KEY;
-            }
-            else if( itemsubkind == ItemCategory.ItemSub.GENERAL_MERC )
-            {
-                _seClickType = SOUND.CLICK_OK_HEAL;
-            }
-            else if (itemsubkind == ItemCategory.ItemSub.DRILL_SUPPLIEG)
-            {
-                _seClickType = SOUND.CLICK_OK_PAPER;
-            }
-            else if (itemsubkind == ItemCategory.ItemSub.SIGILS_ARROW)
-            {
-                _seClickType = SOUND.CLICK_OK_ARM;
-            }
-            else if (itemsubkind == ItemCategory.ItemSub.HEALING_MERC)
-            {
-                _seClickType = SOUND.CLICK_OK_HEAL;
-            }
-            else if (itemsubkind == ItemCategory.ItemSub.ENEMY_EXCLUDING_MERC)
-            {
-                _seClickType = SOUND.CLICK_OK_BOMB;
-            }
-            else if (itemsubkind == ItemCategory.ItemSub.DRILL_BREAKING_MERC)
-            {
-                _seClickType = SOUND.CLICK_OK_BOMB;
-            }
-            else
-            {
-                //無し
-                if (GameSystemBase.EnableDebugLog)
-                {
-                    DebugLogger.ConsoleLog("ERROR:: ItemData無し" + item.m_ItemNo + "itemsubkind::" + itemsubkind);
-                } 
-            }
-        }
-        GlobalResources.GLOBAL_RESOURCES.particleManager.SetSeCommonWindow(_seClickType);
+        UISoundManager.PlaySound(UISoundManager.SoundType.MenuSelect);
 
          foreach (ShopItemBar bar in m_BarList)
          {
@@ -400,10 +343,10 @@ public class ShopMainBuyWindow : UiPanelControl
         // m_Mane is read on this line before the null check on the next line, so a null manager
         // fails here.
         string _strTemp = m_Mane.m_TextDict[1 ];
-        // For a category that is not NORMAL, the category name is wrapped in the two define
-        // strings and added to the title.
+        // For a category that is not NORMAL, the category name is added to the title in
+        // brackets.
         if( m_Mane != null && m_Mane.m_NowSelectCategory.subKind != ItemElementBase.NewItemSubKind.NORMAL)
-              _strTemp = _strTemp+Constants.AreaBuyStringDefine.STRING_DEFINE_1001+m_Mane.m_SelectCategoryName+Constants.AreaBuyStringDefine.STRING_DEFINE_1002;
+              _strTemp = _strTemp+"「"+m_Mane.m_SelectCategoryName+"」";
 
         m_TitleLabel.text = _strTemp;
         FocusReq();

@@ -248,7 +248,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 			// numbers passed in.
 			for (int j = result.Length - 1; j >= 0; j--)
 			{
-				result[j].item_amount = this.m_Manager.SellItemInfoList[j].count;
+				result[j].item_amount = (short)this.m_Manager.SellItemInfoList[j].count;
 			}
 			ItemFinderDirector itemFinderDirector = new ItemFinderDirector();
 			ItemFinder itemFinder = itemFinderDirector.Create(new ValuableItemFinderBuilder());

@@ -813,7 +813,7 @@ public class ShopSellSelectWindow : UiPanelControl
 		ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find( _itemBar.m_ItemNo );
 
 		bool equip_flag = false;
-		byte type = element.itemKind;
+		byte type = (byte)element.itemKind;
 		// Kind 2 takes weapon details and kind 3 takes armor details. The equip flag is always
 		// false here, because equipped items are already filtered out of the list.
 		if( type == 2 )
@@ -1133,7 +1133,7 @@ public class ShopSellSelectWindow : UiPanelControl
 				}
 				else
 				{
-					kind = GetCategoryFromItemElementKind( itemElement.itemKind );
+					kind = GetCategoryFromItemElementKind( (byte)itemElement.itemKind );
 				}
 
 				//Kindが指定の物で無かったらcontinue

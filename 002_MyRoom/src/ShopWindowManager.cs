@@ -874,7 +874,7 @@ public partial class ShopWindowManager : MonoBehaviour
 					}
 
 					// 売却不可
-					if (itemElement.isSale == 0)
+					if (!itemElement.isSale)
 					{
 						continue;
 					}

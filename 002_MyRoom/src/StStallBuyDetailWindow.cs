@@ -544,7 +544,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 					strLabel = m_DispItemBar.NameLabel.text;
 
 					//成功メッセージ
-					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 					okWindow = okWindowObj.AddComponent<OKWindow>();
 					okWindow.SetText(mana.m_TextDict[120], string.Format(mana.m_TextDict[121], strLabel, in_Item.first_item_count) + mana.m_TextDict[125]);
 					while (okWindowObj.activeSelf)
@@ -563,7 +563,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 					SceneManager.questProgressManager.SetTargetItemInfo(in_Item.item_no, in_Item.current_item_count);
 
 					//成功メッセージ
-					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 					okWindow = okWindowObj.AddComponent<OKWindow>();
 					okWindow.SetText(mana.m_TextDict[120], string.Format(mana.m_TextDict[121], strLabel, in_Item.current_item_count));
 					while (okWindowObj.activeSelf)
@@ -586,7 +586,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		//所持金が足りない
 		case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.GetText(StreetStallManager.TEXT_KEY.BPI_DIALOG_TITLE),
 							 mana.GetText(StreetStallManager.TEXT_KEY.BPI_DIALOG_MSG));
@@ -598,10 +598,10 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		// NG1 and OUT_OF_STOCK show a message but leave the back key flag unchanged; NG2 also sets
-		// it back and reruns the search, and NG3 only sets it back.
-		case ServerApiResult.NG1:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		// NG1 and OUT_OF_STOCK show a message but leave the back key flag unchanged; a listing that
+		// no longer exists also sets it back and reruns the search, and NG3 only sets it back.
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_BUY_NG1:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[123]);
 			while (okWindowObj.activeSelf)
@@ -611,8 +611,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		case ServerApiResult.NG2:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_DISPLAY_NOT_EXIST:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[124]);
 			while (okWindowObj.activeSelf)
@@ -624,8 +624,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			StreetStallManager.inst.ChangeBuySearch(true);
 			break;
 
-		case ServerApiResult.NG3:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_BUY_NG3:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[124]);
 			while (okWindowObj.activeSelf)
@@ -637,8 +637,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			break;
 
 		//品切れ
-		case ServerApiResult.OUT_OF_STOCK:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_OUT_OF_STOCK:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[126]);
 			while (okWindowObj.activeSelf)
@@ -648,8 +648,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		case ServerApiResult.PREMIUM_TICKET_NA:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_PREMIUM_TICKET_NA:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], StringTable.GetStringTable(StringTable.TableData.DIALOG_MSG_ERR_6006));
 			while (okWindowObj.activeSelf)

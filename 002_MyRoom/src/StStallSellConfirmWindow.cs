@@ -227,7 +227,7 @@ public class StStallSellConfirmWindow : UiPanelControl
         OKWindow okWindow = okWindowObj.AddComponent<OKWindow>();
         CommonApi.AddDeleteUIObject(okWindowObj);
 
-        if (result == ServerApiResult.AUCTION_INPUT_ERROR)
+        if (result == ServerApiResult.GAMEAPIRESULT_AUCTION_INPUT_ERROR)
         {
             okWindow.SetText(ssm.m_TextDict[51], ssm.m_TextDict[52]);
         }
@@ -245,7 +245,7 @@ public class StStallSellConfirmWindow : UiPanelControl
 
         // An input error returns to the sell-input screen with the same bag so the values can be
         // corrected. Other failures go back to the first selection.
-        if (result == ServerApiResult.AUCTION_INPUT_ERROR)
+        if (result == ServerApiResult.GAMEAPIRESULT_AUCTION_INPUT_ERROR)
         {
             StreetStallManager.inst.ChangeSellInput(true, m_Item);
         }

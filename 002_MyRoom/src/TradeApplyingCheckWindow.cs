@@ -163,14 +163,14 @@ public class TradeApplyingCheckWindow : UiPanelControl
 					}
 				}, StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_APPLY_CHECK_2), StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_INTERRUPTION_COMPLETE), mess_text, item_text);
 			}
-			else if (!to_garage && (s_res == ServerApiResult.ITEM_FULL || s_res == ServerApiResult.ITEM_LIMIT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_MONEY))
+			else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_MONEY))
 			{
 				// The first attempt never targets storage, so a full inventory or an item, count
 				// or money cap reached retries once with to_garage set; the retry cannot recurse
 				// again because to_garage is now true.
 				StartCoroutine(InterruptionExec(info, true, StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_SENT_TO_GARAGE), item_text));
 			}
-			else if (to_garage && s_res == ServerApiResult.ITEM_FULL)
+			else if (to_garage && s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 			{
 				CommonUtilBase.SetActiveRecursively(base.gameObject, false);
 				OkWindowExec.Create(delegate(bool res2)
@@ -186,7 +186,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 				{
 					result.Invoke(GameConstants.WindowResult.OK);
 					UnityEngine.Object.Destroy(base.gameObject);
-				}, StringTable.GetStringTable(StringTable.TableData.TITLE_TRADE_ERROR), (s_res == ServerApiResult.TRADE_ALREADY_FINISHED) ? StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_ALREADY_FINISHED) : StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_INTERRUPTION_FAILED));
+				}, StringTable.GetStringTable(StringTable.TableData.TITLE_TRADE_ERROR), (s_res == ServerApiResult.GAMEAPIRESULT_TRADE_ALREADY_FINISHED) ? StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_ALREADY_FINISHED) : StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_INTERRUPTION_FAILED));
 			}
 		}, info.display_no, info.exchange_display_no, to_garage);
 	}
@@ -215,10 +215,10 @@ public class TradeApplyingCheckWindow : UiPanelControl
 				continue;
 			}
 			string type = string.Empty;
-			yield return CommonUtil.GetWeaponType(delegate(string arg)
+			yield return CommonUtil.GetWeaponTypeInfo(value.itemUniqueNo, itemElement.isWeapon, delegate(string arg)
 			{
 				type = arg;
-			}, value.itemUniqueNo, itemElement.isWeapon);
+			});
 			empty = empty + ((ItemElementBase)itemElement).jpName + type + StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_APPLY_ITEM_NUM) + selectItemBar[i].SelectItemCount + StringTable.GetStringTable(StringTable.TableData.MESSAGE_TRADE_CONFIRM_100);
 			// Premium flags are matched to bars by position, and a flag array shorter than the bar
 			// list counts the missing ones as not used.

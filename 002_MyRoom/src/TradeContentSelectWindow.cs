@@ -357,9 +357,9 @@ public class TradeContentSelectWindow : UiPanelControl
             (ServerApiResult res) =>
             {
                 gameObject.SetActive(false);
-                // On FailedLimit the shortcuts are refreshed and quest item progress is lowered by
+                // On a failed-limit result the shortcuts are refreshed and quest item progress is lowered by
                 // each sent amount (hence the negative value), as on the item-removal path.
-                if (res == ServerApiResult.FailedLimit)
+                if (res == ServerApiResult.GAMEAPIRESULT_TRADE_FAILED_LIMIT)
                 {
                     OkWindowExec.Create((bool ok) =>
                     {
@@ -375,7 +375,7 @@ public class TradeContentSelectWindow : UiPanelControl
                     StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3069), 
                     string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_INDEX_EVENT_3071), AddressInputLabel.text));
                 }
-                else if (res == ServerApiResult.GAMEAPIRESULT_OK || res == ServerApiResult.Accepted)//トレードの資料を作成に成功した場合
+                else if (res == ServerApiResult.GAMEAPIRESULT_OK || res == ServerApiResult.GAMEAPIRESULT_TRADE_ACCEPTED)//トレードの資料を作成に成功した場合
                 {
                     OkWindowExec.Create((bool ok) =>
                     {
@@ -508,7 +508,7 @@ public class TradeContentSelectWindow : UiPanelControl
 
             while (result_i >= 0)
             {
-                result[result_i].item_amount = item_amounts[result_i];
+                result[result_i].item_amount = (short)item_amounts[result_i];
                 --result_i;
             }
             var finder_director = new ItemFinderDirector();

@@ -62,7 +62,7 @@ public class TradeEstablishedWindow : UiPanelControl
                     UnityEngine.Object.Destroy(this.gameObject);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeSuccessTitle), StringTable.GetStringTable(StringTable.TableData.TradeExchangeResult), mess_text, item_text);
             }
-            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
+            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
             {
                 this.StartCoroutine(this.CompleteExec(true, StringTable.GetStringTable(StringTable.TableData.TradeExchangeSentToGarage), item_text));
             }
@@ -77,7 +77,7 @@ public class TradeEstablishedWindow : UiPanelControl
                     UnityEngine.Object.Destroy(this.gameObject);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeErrorTitle), StringTable.GetStringTable(StringTable.TableData.TradeGarageFull));
             }
-            else if (s_res == ServerApiResult.TradeCancelled)
+            else if (s_res == ServerApiResult.GAMEAPIRESULT_TRADE_CANCELLED)
             {
                 CommonUtilBase.DeleteConnectDialog();
                 this.partnerContent.gameObject.SetActive(false);
@@ -97,7 +97,7 @@ public class TradeEstablishedWindow : UiPanelControl
                     this.result(GameConstants.WindowResult.Reload);
                     UnityEngine.Object.Destroy(this.partnerContent.gameObject);
                     UnityEngine.Object.Destroy(this.gameObject);
-                }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeErrorTitle), StringTable.GetStringTable((s_res == ServerApiResult.TradeExpired) ? StringTable.TableData.TradeExpired : StringTable.TableData.TradeExchangeFailed));
+                }, StringTable.GetStringTable(StringTable.TableData.TradeExchangeErrorTitle), StringTable.GetStringTable((s_res == ServerApiResult.GAMEAPIRESULT_TRADE_EXPIRED) ? StringTable.TableData.TradeExpired : StringTable.TableData.TradeExchangeFailed));
             }
         }, this.applyingTradeInfo.display_no, this.applyingTradeInfo.exchange_display_no, to_garage);
     }
@@ -201,9 +201,9 @@ public class TradeEstablishedWindow : UiPanelControl
             if (item != null && this.selectItemBar[i].SelectItemCount > 0)
             {
                 string type = string.Empty;
-                yield return CommonUtil.GetWeaponType(delegate (string arg) {
+                yield return CommonUtil.GetWeaponTypeInfo(bag.Value.itemUniqueNo, item.isWeapon, delegate (string arg) {
                     type = arg;
-                }, bag.Value.itemUniqueNo, item.isWeapon);
+                });
                 itemText = itemText + item.jpName + type + Module.gxl<string>(18416406u) + this.selectItemBar[i].SelectItemCount + Module.gxo<string>(913527427u);
             }
             // The premium flag count is independent of whether the slot's item was found. The
@@ -268,7 +268,7 @@ public class TradeEstablishedWindow : UiPanelControl
                     UnityEngine.Object.Destroy(this.gameObject);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionTitle), StringTable.GetStringTable(StringTable.TableData.TradeInterruptionResult), mess_text, item_text);
             }
-            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.ItemQuantityOverFlow || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
+            else if (!to_garage && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW))
             {
                 this.StartCoroutine(this.InterruptionExec(info, true, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionSentToGarage), item_text));
             }
@@ -292,7 +292,7 @@ public class TradeEstablishedWindow : UiPanelControl
                     this.result(GameConstants.WindowResult.Reload);
                     UnityEngine.Object.Destroy(this.partnerContent.gameObject);
                     UnityEngine.Object.Destroy(this.gameObject);
-                }, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionErrorTitle), StringTable.GetStringTable((s_res == ServerApiResult.TradeExpired) ? StringTable.TableData.TradeExpired : StringTable.TableData.TradeInterruptionFailed));
+                }, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionErrorTitle), StringTable.GetStringTable((s_res == ServerApiResult.GAMEAPIRESULT_TRADE_EXPIRED) ? StringTable.TableData.TradeExpired : StringTable.TableData.TradeInterruptionFailed));
             }
         }, info.display_no, info.exchange_display_no, to_garage);
     }
@@ -354,9 +354,9 @@ public class TradeEstablishedWindow : UiPanelControl
                     if (item != null)
                     {
                         string weaponType = string.Empty;
-                        yield return CommonUtil.GetWeaponType(delegate (string arg) {
+                        yield return CommonUtil.GetWeaponTypeInfo(singleInfo.item_uid, item.isWeapon, delegate (string arg) {
                             weaponType = arg;
-                        }, singleInfo.item_uid, item.isWeapon);
+                        });
                         itemText = itemText + item.jpName + weaponType + Module.gxp<string>(2473470744u) + singleInfo.item_amount + Module.gxl<string>(636078490u);
                     }
                 }

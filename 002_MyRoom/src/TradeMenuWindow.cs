@@ -66,7 +66,7 @@ public class TradeMenuWindow : UiPanelControl
     {
         TradeListResponse.TradeDisplayInfo[] Infos = new TradeListResponse.TradeDisplayInfo[0];
 
-        yield return CommonApi.TradeListStart((TradeListResponse.TradeDisplayInfo[] infos, bool in_exist) => { Infos = infos; }, TradeListRequest.ListType.MyInfo);
+        yield return CommonApi.TradeListStart((TradeListResponse.TradeDisplayInfo[] infos, bool in_exist) => { Infos = infos; }, TradeListRequest.ListType.OWN, null);
 
         if (Infos == null)
         {
@@ -113,7 +113,7 @@ public class TradeMenuWindow : UiPanelControl
                 }
             }
         },
-        TradeListRequest.ListType.SelectNo
+        TradeListRequest.ListType.RESPONS_OF
         ,lists);
 
         request(req);

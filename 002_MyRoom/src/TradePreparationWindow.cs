@@ -385,7 +385,7 @@ public class TradePreparationWindow : UiPanelControl
             // coming back in that order and with at least as many amounts.
             for (int i = fullItems.Length - 1; i >= 0; i--)
             {
-                fullItems[i].item_amount = itemAmounts[i];
+                fullItems[i].item_amount = (short)itemAmounts[i];
             }
             ItemFinderDirector director = new ItemFinderDirector();
             ItemFinder finder = director.Create(new ValuableItemFinderBuilder());

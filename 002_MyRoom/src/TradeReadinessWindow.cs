@@ -175,9 +175,9 @@ public class TradeReadinessWindow : UiPanelControl
 			}
 			//金庫へのダウンロードでやり直す
 			else if (!to_garage
-				&& (s_res == ServerApiResult.TRADE_DOWANLOADING_IS_APPLYING
-					|| s_res == ServerApiResult.TRADE_DOWANLOADING_IS_TRADE
-					|| s_res == ServerApiResult.TRADE_INVENTORY_FULL))
+				&& (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW
+					|| s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER
+					|| s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY))
 			{
 				// The outer connect dialog is still open here, and the retry opens another. The
 				// retry's end branches close one of them.
@@ -187,7 +187,7 @@ public class TradeReadinessWindow : UiPanelControl
 				// over unchanged.
 				StartCoroutine(InterruptionExec(info, true, StringTable.GetStringTable(StringTable.TableData.READYNESS_INTERRUPTED_MESSAGE), item_text));
 			}
-			else if (to_garage && s_res == ServerApiResult.TRADE_DOWANLOADING_IS_APPLYING)
+			else if (to_garage && s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW)
 			{
 				CommonUtilBase.DeleteConnectDialog();
 
@@ -219,7 +219,7 @@ public class TradeReadinessWindow : UiPanelControl
 
 				string title = StringTable.GetStringTable(StringTable.TableData.ERROR_SELECT_INTERRUPTION_FALI_TITLE);
 				string message;
-				if (s_res == ServerApiResult.TRADE_IN_INVENTORY_ITEM_NOT_ENOUGH)
+				if (s_res == ServerApiResult.GAMEAPIRESULT_TRADE_USER_NOT_HAS_ITEM)
 					message = StringTable.GetStringTable(StringTable.TableData.ITEM_NOVE_MESSAGE);
 				else
 					message = StringTable.GetStringTable(StringTable.TableData.ERROR_SELECT_INTERRUPTION_FALI);
@@ -305,10 +305,10 @@ public class TradeReadinessWindow : UiPanelControl
 				{
 
 					string type = "";
-					yield return CommonUtil.GetWeaponType(arg =>
+					yield return CommonUtil.GetWeaponTypeInfo(select_bag.Value.itemUniqueNo, item.isWeapon, arg =>
 					{
 						type = arg;
-					}, select_bag.Value.itemUniqueNo, item.isWeapon);
+					});
 
 					mess_text += item.jpName + type + "×" + selectItemBar[i].SelectItemCount + StringTable.GetStringTable(StringTable.TableData.TRADE_MESSAGE_ITEM_SYMBOL);
 				}

@@ -64,7 +64,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
         //現在届いているメールを全て取得していきます
         yield return CommonApi.TradeListStart((t, exist) => {
             receiveTradeInfos.AddRange(t);
-        }, TradeListRequest.ListType.Receive, null);
+        }, TradeListRequest.ListType.FOR_ME, null);
 
         ids = new List<long>();
 
@@ -89,7 +89,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                         RequestTradeInfos.Add(info.request_display_no, info);
                     }
                 }
-            }, TradeListRequest.ListType.Reply, ids.ToArray());
+            }, TradeListRequest.ListType.RESPONS_OF, ids.ToArray());
         }
 
         ids.Clear();
@@ -124,13 +124,13 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                         req_array.RemoveAt(find_index);
                     }
                 }
-            }, TradeListRequest.ListType.Exchange, ids.ToArray());
+            }, TradeListRequest.ListType.ID, ids.ToArray());
         }
 
         receiveTradeInfos.AddRange(req_array);
-        receiveTradeInfos.Sort((a1, a2) => a1.create_date.CompareTo(a2.create_date));
+        receiveTradeInfos.Sort((a1, a2) => a1.display_no.CompareTo(a2.display_no));
 
-        // At most three bars are built, taken in ascending create_date order; with seven offers
+        // At most three bars are built, taken in ascending display number (listing) order; with seven offers
         // only the three oldest appear.
         int barCount = Mathf.Min(3, receiveTradeInfos.Count);
 
@@ -206,7 +206,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
 
         yield return CommonApi.TradeListStart((t, in_exist) => {
             trades = t;
-        }, TradeListRequest.ListType.Send, null);
+        }, TradeListRequest.ListType.OWN, null);
 
         for(int n = 0; n < trades.Length; n++) {
             TradeListResponse.TradeDisplayInfo info = trades[n];
@@ -373,9 +373,9 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                     }
 
                     string type = string.Empty;
-                    yield return CommonUtil.GetWeaponType((arg) => {
+                    yield return CommonUtil.GetWeaponTypeInfo(rp_info.itemS[i].item_uid, item.isWeapon, (arg) => {
                         type = arg;
-                    }, rp_info.itemS[i].item_uid, item.isWeapon);
+                    });
 
                     item_text = item_text + item.jpName + type + "" + rp_info.itemS[i].item_amount + "";
 
@@ -437,9 +437,9 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                     }
 
                     string type = string.Empty;
-                    yield return CommonUtil.GetWeaponType((arg) => {
+                    yield return CommonUtil.GetWeaponTypeInfo(itemInfo.item_uid, item.isWeapon, (arg) => {
                         type = arg;
-                    }, itemInfo.item_uid, item.isWeapon);
+                    });
 
                     item_text = item_text + item.jpName + type + "" + itemInfo.item_amount + "";
                 }
@@ -464,7 +464,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
         yield return CommonApi.TradeDownloaddStart((s_res) => {
             // Result_16 is handled as success; the parent is destroyed only after the result
             // window closes.
-            if(s_res == ServerApiResult.Result_16) {
+            if(s_res == ServerApiResult.GAMEAPIRESULT_OK) {
                 CommonUtilBase.DeleteConnectDialog();
                 parent.SetActive(false);
 
@@ -482,7 +482,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                     }
                     UnityEngine.Object.Destroy(parent);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeInterruption), StringTable.GetStringTable(StringTable.TableData.TradeLinkClose), mess_text, item_text);
-            } else if(to_garage == false && (s_res == ServerApiResult.Result_22 || s_res == ServerApiResult.Result_23 || s_res == ServerApiResult.Result_34)) {
+            } else if(to_garage == false && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY)) {
                 StartCoroutine(InterruptionExec(info, true, StringTable.GetStringTable(StringTable.TableData.TradeInterruptionGarage), item_text));
             } else {
                 CommonUtilBase.DeleteConnectDialog();
@@ -497,9 +497,9 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 string desc;
                 // Result_22 after the garage retry gets its own message, and Result_17 on either
                 // attempt reports an illegal item.
-                if(to_garage == true && s_res == ServerApiResult.Result_22) {
+                if(to_garage == true && s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeFailureTradeConfirm);
-                } else if(s_res == ServerApiResult.Result_17) {
+                } else if(s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_MONEY) {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeItemIllegal);
                 } else {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeAcceptEnd);
@@ -513,7 +513,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
         CommonUtilBase.CreateConnectDialog();
 
         yield return CommonApi.TradeDownloaddStart((s_res) => {
-            if(s_res == ServerApiResult.Result_16) {
+            if(s_res == ServerApiResult.GAMEAPIRESULT_OK) {
                 CommonUtilBase.DeleteConnectDialog();
                 parent.SetActive(false);
 
@@ -526,7 +526,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                     }
                     UnityEngine.Object.Destroy(parent);
                 }, StringTable.GetStringTable(StringTable.TableData.TradeComplete), StringTable.GetStringTable(StringTable.TableData.TradeResult), mess_text, item_text);
-            } else if(to_garage == false && (s_res == ServerApiResult.Result_22 || s_res == ServerApiResult.Result_23 || s_res == ServerApiResult.Result_34)) {
+            } else if(to_garage == false && (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_TOO_MANY)) {
                 StartCoroutine(CompleteExec(info, true, StringTable.GetStringTable(StringTable.TableData.TradeCompleteGarage), item_text));
             } else {
                 CommonUtilBase.DeleteConnectDialog();
@@ -537,9 +537,9 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 };
                 string title = StringTable.GetStringTable(StringTable.TableData.TradeDeliveryFailure);
                 string desc;
-                if(to_garage == true && s_res == ServerApiResult.Result_22) {
+                if(to_garage == true && s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW) {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeFailureTradeConfirm);
-                } else if(s_res == ServerApiResult.Result_17) {
+                } else if(s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_MONEY) {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeItemIllegal);
                 } else {
                     desc = StringTable.GetStringTable(StringTable.TableData.TradeProceedComplete);

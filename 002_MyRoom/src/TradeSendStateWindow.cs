@@ -451,10 +451,10 @@ public sealed class TradeSendStateWindow : UiPanelControl
 				if (item != null)
 				{
 					string type = string.Empty;
-					yield return CommonUtil.GetWeaponType(delegate(string arg)
+					yield return CommonUtil.GetWeaponTypeInfo(applyingTradeInfo.Value.itemS[i].item_uid, item.isWeapon, delegate(string arg)
 					{
 						type = arg;
-					}, applyingTradeInfo.Value.itemS[i].item_uid, item.isWeapon);
+					});
 					returnText = returnText + item.jpName + type + Module.gxo<string>(2204322407u) + applyingTradeInfo.Value.itemS[i].item_amount + Module.gxm<string>(2072520009u);
 					// Premium flags are checked only where the flag array is long enough, so a
 					// shorter array counts the extra items as not premium.
@@ -506,10 +506,10 @@ public sealed class TradeSendStateWindow : UiPanelControl
 					if (item != null)
 					{
 						string type = string.Empty;
-						yield return CommonUtil.GetWeaponType(delegate(string arg)
+						yield return CommonUtil.GetWeaponTypeInfo(itemInfo.item_uid, item.isWeapon, delegate(string arg)
 						{
 							type = arg;
-						}, itemInfo.item_uid, item.isWeapon);
+						});
 						receiveText = receiveText + item.jpName + type + Module.gxl<string>(18416406u) + itemInfo.item_amount + Module.gxl<string>(636078490u);
 					}
 				}

@@ -493,24 +493,24 @@ public class UnitCampaignControl : MonoBehaviour {
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_OK), data.element.name, inputLotCnt);
 			break;
 
-		case ServerApiResult.RESULT_NOT_START:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_NOT_START:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_NOT_START), data.element.name);
 			break;
-		case ServerApiResult.RESULT_DUAL:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_DUPLICATION:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_NG), data.element.name);
 			break;
-		case ServerApiResult.RESULT_OVER_NUM:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_OVER_NUM:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_FULL), data.element.name);
 			break;
-		case ServerApiResult.RESULT_CLOSED:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_CLOSED:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_CLOSED), data.element.name);
 			break;
-		case ServerApiResult.RESULT_DATA:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_RETIRED:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_RETIRED), data.element.name);
 			break;
 
 		// This result gets a message with no campaign name, unlike the other failures.
-		case ServerApiResult.RESULT_OUT_OF_DATE:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_OUT_OF_COUNT:
 		    message = StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_REMAINING_COUNT_INSUFFICIENT);
 			break;
 

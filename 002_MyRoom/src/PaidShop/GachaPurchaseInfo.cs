@@ -101,7 +101,7 @@ namespace PaidShop
 		public void SetData (GameGachaDoResponse packet)
 		{
 			// ★★★★★事態が事態なので決め打ち対応にしてしまいます。まだ無料ガチャと混在したせいか、チケット、コインの引数が無い
-			if (packet.result == ServerApiResult.PurchaseLimitOver)
+			if (packet.result == ServerApiResult.GAMEAPIRESULT_GACHA_PURCHASE_LIMIT_OVER)
 			{
 				// Only PurchaseLimitOver is carried over; every other result, success included, is
 				// recorded as ErrGachaFail, so GetPurchaseResult returns Fail for it.

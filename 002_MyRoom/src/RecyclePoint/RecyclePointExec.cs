@@ -244,7 +244,7 @@ namespace RecyclePoint
 		                // relies on the lookup returning items in the same order and count as the
 		                // IDs sent; a shorter result leaves later amounts unset, a longer one
 		                // indexes past the bag list.
-		                result[i].item_amount = convertBagItem[i].itemCount;
+		                result[i].item_amount = (short)convertBagItem[i].itemCount;
 	                }
 	                var finderdir = new ItemFinderDirector();
 	                var finder = finderdir.Create(new ValuableItemFinderBuilder());
@@ -268,7 +268,7 @@ namespace RecyclePoint
                     {
 	                    // Same index pairing as the bag pass: the result order must match
 	                    // convertWarehouseItem.
-	                    result[i].item_amount = convertWarehouseItem[i].itemCount;
+	                    result[i].item_amount = (short)convertWarehouseItem[i].itemCount;
                     }
                     var finderdir = new ItemFinderDirector();
                     var finder = finderdir.Create(new ValuableItemFinderBuilder());
@@ -290,7 +290,7 @@ namespace RecyclePoint
                     {
 	                    // Same index pairing as the bag pass: the result order must match
 	                    // convertAvatarGarageItem.
-	                    result[i].item_amount = convertAvatarGarageItem[i].itemCount;
+	                    result[i].item_amount = (short)convertAvatarGarageItem[i].itemCount;
                     }
                     var finderdir = new ItemFinderDirector();
                     var finder = finderdir.Create(new ValuableItemFinderBuilder());
@@ -443,9 +443,9 @@ namespace RecyclePoint
             {
             case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
 	            return StringTable.GetStringTable(StringTable.TableData.SystemMessage_RecyclePoint_NotEnough);
-            // kTargetMaximum and kItemMaximum share the pet and furniture messages and differ only
+            // The target and item maximum results share the pet and furniture messages and differ only
             // in the fallback text.
-            case ServerApiResult.kTargetMaximum:
+            case ServerApiResult.GAMEAPIRESULT_RECYCLE_POINT_TARGET_MAX:
                 if (tradeItem.isPet)
                 {
 	                return StringTable.GetStringTable(StringTable.TableData.SystemMessage_FailedMessage_PetMax);
@@ -457,7 +457,7 @@ namespace RecyclePoint
 	            }
                 
 	            return StringTable.GetStringTable(StringTable.TableData.SystemMessage_FailedMessage_MaterialMax);
-            case ServerApiResult.kItemMaximum:
+            case ServerApiResult.GAMEAPIRESULT_RECYCLE_POINT_ITEM_MAX:
                 if (tradeItem.isPet)
                 {
 	                return StringTable.GetStringTable(StringTable.TableData.SystemMessage_FailedMessage_PetMax);

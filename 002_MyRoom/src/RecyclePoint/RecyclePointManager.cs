@@ -350,7 +350,7 @@ namespace RecyclePoint
 
 				destDic[ItemKind.ALL].Add(itemArray[i]);
 
-				byte kind = itemArray[i].itemElement.itemKind;
+				byte kind = (byte)itemArray[i].itemElement.itemKind;
 				switch (kind)
 				{
 					case TABLE_KIND_USE:
