@@ -247,8 +247,8 @@ public class ACShopBar : ScrollBarBase
 
 		m_NameLabel.text = l_Item.jpName;
 
-		//武器と魂は青い枠を使う
-		if( l_Item.itemKind == ItemData.ItemKind.WEAPON || l_Item.itemKind == ItemData.ItemKind.SOUL ){
+		//武器とアバター武器は青い枠を使う
+		if( l_Item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || l_Item.itemKind == (int)ItemElementBase.NewItemKind.AVA_WEAPON ){
 			m_IconWaku.spriteName = WAKU_BLUE;
 		}else{
 			m_IconWaku.spriteName = WAKU_WHITE;

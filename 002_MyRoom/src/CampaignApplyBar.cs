@@ -43,9 +43,9 @@ public class CampaignApplyBar : MonoBehaviour
 	}
 
 	// 背景色の定義
-	private readonly string NON_SELECT_SPRITE = EventDefinitions.spriteSubNameMap[EventState.BEFORE];// スプライト名
+	private readonly string NON_SELECT_SPRITE = "windowFrameBlack";// スプライト名
 	private readonly Color NON_SELECT_COLOR = new Color32(255, 255, 255, 255);											// 色
-	private readonly string SELECT_SPRITE = EventDefinitions.spriteSubNameMap[EventState.DURING];	// スプライト名
+	private readonly string SELECT_SPRITE = "windowFrameSelect";	// スプライト名
 	/// <summary>
 	/// Alpha 80 of 255 keeps the selected highlight semi-transparent.
 	/// </summary>

@@ -152,7 +152,7 @@ public class CampaignApplyControl : MonoBehaviour {
 
     for (int i = 0; i < list.Count; i++) {
       var info = list[i];
-      var element = GlobalResources.GLOBAL_RESOURCES.campaignData.Find(info.CampaignNo);
+      var element = GlobalResources.GLOBAL_RESOURCES.campaignData.find(info.CampaignNo);
       if (element != null) {
         // Keeps the server's applied state next to the local campaign data for each bar.
         temp.Add(new CampaignApplyBarData(element, info.IsApplied));

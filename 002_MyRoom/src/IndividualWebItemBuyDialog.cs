@@ -538,7 +538,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 
         CommonUtilBase.CreateConnectDialog();
 
-        yield return (StartCoroutine(CommonApi.GetInventoryItemListStart((arg1) => {
+        yield return CommonApi.GetInventoryItemListStart((arg1) => {
             inventory_res = arg1;
 
             int inventoryWeight = 0; //インベントリの重量格納用
@@ -566,7 +566,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
             if (inventoryWeight + m_ItemWeight <= PlayerController.inst.playerStatus.maxWeight) {
                 isSafeInventory = true;
             }
-        }))); //インベントリアイテム一覧を取得する
+        }); //インベントリアイテム一覧を取得する
 
         CommonUtilBase.DeleteConnectDialog();
 

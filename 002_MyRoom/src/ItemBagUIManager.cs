@@ -329,6 +329,15 @@ public class ItemBagUIManager : MonoBehaviour
 		return text;
 	}
 
+	/// <summary>
+	/// The status text of an item as the table gives it, with no unique values and no worn item to
+	/// compare with.
+	/// </summary>
+	public static string ItemStatusText(ItemElement in_Element)
+	{
+		return ItemStatusText(in_Element, null, null, null, null);
+	}
+
 	public static string ItemStatusText(ItemElement in_Element, ItemInfo in_info, EquipStatus? in_equipStatus, EquipElementData[] in_equipElementData, GetItemStatusResponse itemStatus, byte arousalCount = 0)
 	{
 		ItemDescription.ItemDescInfo _desc_info = new ItemDescription.ItemDescInfo();

@@ -207,6 +207,7 @@ public partial class ShopWindowManager : MonoBehaviour
 	private eState	m_State;					// 店の状態
 	private int		m_ShopNo;					// 店番号
 	private bool	m_IsLoadPacket;				// パケットをロード開始したかどうか
+	public bool IsLoadComplete { get { return !m_IsLoadPacket; } }
 	private bool	m_IsEndLoadPacket;			// パケットのロードが終了したかどうか
 	private int		m_MyMoney;					// 現在の所持金
 	private long	m_MyGP;
@@ -1443,10 +1444,10 @@ public partial class ShopWindowManager : MonoBehaviour
 
 		// 商人効果使用可能か
 		yield return CommonApi.GuildStyleUseCheckStart((_result, _style_no, _effect_value1, _effect_value2) => {
-			m_guild_style_merchant_use = _result == (int)GuildStyleDefine.RESULT.SUCCESS_EFFECT;
+			m_guild_style_merchant_use = _result == (int)ServerApiResult.GAMEAPIRESULT_OK;
 			m_effect_value1 = _effect_value1;
 			m_effect_value2 = _effect_value2;
-		}, (int)GuildStyleDefine.KIND.MERCHANT);
+		}, 2);
 
 		CommonUtilBase.DeleteConnectDialog();
 

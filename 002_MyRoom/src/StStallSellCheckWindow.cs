@@ -126,13 +126,13 @@ public class StStallSellCheckWindow : UiPanelControl
 		yield return StartCoroutine(StreetStallManager.inst.LoadPremiumTicketCount());
 
 		//　より大きい枠数を利用する。
-		yield return StartCoroutine(CommonApi.GuildStyleUseCheckStart((int _result, int _style_no, float _effect_value1, float _effect_value2) =>
+		yield return CommonApi.GuildStyleUseCheckStart((int _result, int _style_no, float _effect_value1, float _effect_value2) =>
 		{
 			//ギルドスタイルを装備しているか。
 			StreetStallManager.inst.IsUsingGuildStyleMerchant = (_result == 16);
 			StreetStallManager.inst.UseGuildStyleEffect1 = _effect_value1;
 			StreetStallManager.inst.UseGuildStyleEffect2 = _effect_value2;
-		}, 2));
+		}, 2);
 
 		if (!this.m_IsGetCourseInfo)
 		{
@@ -148,7 +148,7 @@ public class StStallSellCheckWindow : UiPanelControl
 	{
 		m_MyAuctionItemAry.Clear();
 
-		yield return StartCoroutine(CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] obj) =>
+		yield return CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] obj) =>
 		{
 			for (int cnt = 0; cnt < obj.Length; ++cnt)
 			{
@@ -160,7 +160,7 @@ public class StStallSellCheckWindow : UiPanelControl
 					break;
 				}
 			}
-		}));
+		});
 
 		// 一覧リストの作成
 		// リスト初期化

@@ -206,7 +206,7 @@ namespace PaidShop
             // ----商品情報----
             productData = info;
 
-            if (info.product_type != MasterDataCashShopProduct.TYPE_ITEM)
+            if (info.product_type != Module.gxo<string>(1337409468u))
             {
                 // ----アイテム表示----
                 type = IconType.Item;

@@ -215,7 +215,7 @@ namespace PaidShop
         {
             //WebViewの前面に出てこない対策
             UIManager.MainUIVisible = false;
-            var w = LoginWebShop(GlobalLocalizedResources.LOCALIZED_RESOURCES.informationData.informationURL);
+            var w = LoginWebShop("/gameapi/info_boss?no_close=1");
             // Polls once per frame until the browser object is gone.
             while ( w.IsOpenWebView )
             {

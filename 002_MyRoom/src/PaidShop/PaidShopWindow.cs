@@ -216,11 +216,11 @@ namespace PaidShop
 
             if ( immediate)
             {
-                pageScroll.ScrollToImmediate(index);
+                pageScroll.ScrollToImmediate(index, 0);
             }
             else
             {
-                pageScroll.ScrollTo(index);
+                pageScroll.ScrollTo(index, 0);
             }
         }
 

@@ -820,14 +820,14 @@ namespace RecyclePoint
             if (setItemInfo.itemElement.isWeapon)
             {
                 var unique = RecyclePointManager.instance.GetWeaponUniqueInfo(setItemInfo.itemUniqueNo);
-                if (unique.HasValue)
-                    settingBar.SetWeaponUniqueInfo(setItemInfo, unique.Value);
+                if (unique != null)
+                    settingBar.SetWeaponUniqueInfo(setItemInfo, unique);
             }
             else
             {
                 var unique = RecyclePointManager.instance.GetClothUniqueInfo(setItemInfo.itemUniqueNo);
-                if (unique.HasValue)
-                    settingBar.SetClothUniqueInfo(setItemInfo, unique.Value);
+                if (unique != null)
+                    settingBar.SetClothUniqueInfo(setItemInfo, unique);
             }
         }
 

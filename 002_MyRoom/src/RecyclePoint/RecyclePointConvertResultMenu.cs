@@ -30,7 +30,7 @@ namespace RecyclePoint
         public static GameObject Create(int possessionPoint, string message)
         {
             RecyclePointConvertResultMenu recyclePointConvertResultMenu;
-            var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PrefabPath.RECYCLEPOINT_CONVERT_RESULT_MENU);
+            var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/RecyclePoint/RecyclePointConvertResultMenu");
             recyclePointConvertResultMenu = obj.GetComponent<RecyclePointConvertResultMenu>();
             recyclePointConvertResultMenu.SetPossessionPoint(possessionPoint);
             recyclePointConvertResultMenu.convertTextLabel.text = message;
@@ -55,16 +55,15 @@ namespace RecyclePoint
 
         private void SetPossessionPoint(int possessionPoint)
         {
-            // The point count is formatted with a format string from the string table, so digit
-            // grouping or wording comes from that entry rather than from this code.
-            possessionPointNumLabel.text = string.Format((string)StringTable.PossessionPoint, possessionPoint);
+            // The point count is shown with digit grouping; its caption and unit are separate labels.
+            possessionPointNumLabel.text = possessionPoint.ToString("N0");
         }
 
         public override void OnChildClick(GameObject component)
         {
             // Clicks from any child reach this handler, so the panel closes only when the clicked
             // object's name matches the confirm button's name.
-            if (component.name == ResourcesPath.RECYCLEPOINT_CONVERT_RESULT_MENU_OK_BUTTON)
+            if (component.name == "OKButton")
             {
                 Destroy(this.gameObject);
             }

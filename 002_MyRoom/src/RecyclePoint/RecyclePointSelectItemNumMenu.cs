@@ -76,12 +76,12 @@ namespace RecyclePoint {
                 if (selectItem.itemElement.isWeapon) {
                     var weaponUniqueInfos = RecyclePointManager.instance.GetWeaponUniqueInfo(selectItem.itemUniqueNo);
                     if (weaponUniqueInfos != null) {
-                        dispItemBar.SetWeaponUniInfo(selectItem, weaponUniqueInfos.Value.wepPacket);
+                        dispItemBar.SetWeaponUniInfo(selectItem, weaponUniqueInfos.wepPacket);
                     }
                 } else {
                     var uniqueInfos = RecyclePointManager.instance.GetClothUniqueInfo(selectItem.itemUniqueNo);
                     if (uniqueInfos != null) {
-                        dispItemBar.SetClothUniInfo(selectItem, uniqueInfos.Value.clothPacket);
+                        dispItemBar.SetClothUniInfo(selectItem, uniqueInfos.clothPacket);
                     }
                 }
             }
@@ -101,19 +101,12 @@ namespace RecyclePoint {
             // Only panels made by CreateNormal load a description. CreateCountOnly panels skip the
             // wait and unlock input at once.
             if (isExistDetail) {
-                yield return ItemDescription.SetDescription(
-                    item: selectItem,
-                    materialTypeOfCreatureType: 0, // 素材タイプ（AIだとクリーチャーの種別）
-                    info_action: info => {
+                yield return ItemDescription.SetDescription(info => {
                         // The text is cleared before the description is appended, so any text
                         // already in the panel is not kept.
                         itemDescPanel.DescText = string.Empty;
                         itemDescPanel.DescText +=  info.desc;
-                    },
-                    createPot: false,
-                    isUpgrade: false,
-                    icraftQuestionLevel: false // クリチャのときの説明文をつくるか？
-                );
+                    }, selectItem);
             }
 
             isClickTask = false;
@@ -173,9 +166,9 @@ namespace RecyclePoint {
         private void SetFocus() {
             //同じ親要素の画面を非アクティブ化しないように、作成したパネルを自身で管理
             UIFocusableComponent uiFocusableComponent =
-                UIFocusableComponent.CreateAndSetFocus(objectList: GetFocusObjList().ToArray(),
-                    operationMode: UIFocusableComponent.OperationMode.NORMAL, 
-                    parentWindow: gameObject);
+                UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
+                    UIFocusableComponent.OperationMode.NORMAL, 
+                    gameObject);
             
             focus = uiFocusableComponent;
         }
