@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Table of ItemAvatarSetsElement rows, one a record, read by seekElementAt; rows are looked up by itemNo.
+/// Table of avatar outfit sets, read by seekElementAt from one record a set member; sets are looked up by the items they hold.
 /// </summary>
 public class ItemAvatarSetsData
 {
@@ -21,28 +21,67 @@ public class ItemAvatarSetsData
 		return create(bais);
 	}
 
+	/// <summary>
+	/// Reads the table's rows, one a set member (item number, sub-kind, set number, slot, kind,
+	/// sex, set name, composite flag), and gathers them into one element a set number, in the
+	/// order the sets first appear; a member whose slot is outside the set is left out.
+	/// </summary>
 	public bool create(InputStream ist)
 	{
 		dispose();
 		FileDataInputStream dis = new FileDataInputStream(ist);
 		short version;
 		dis.readHeader(out version);
-		element_count = dis.readInt();
-		elements = new ItemAvatarSetsElement[element_count];
-		for (int i = 0; i < element_count; i++)
+		int row_count = dis.readInt();
+		List<ItemAvatarSetsElement> sets = new List<ItemAvatarSetsElement>();
+		Dictionary<int, ItemAvatarSetsElement> bySetNo = new Dictionary<int, ItemAvatarSetsElement>();
+		for (int i = 0; i < row_count; i++)
 		{
 			dis.seekElementAt(i);
-			ItemAvatarSetsElement element = elements[i] = new ItemAvatarSetsElement();
-			element.itemNo = dis.readInt();
-			element.itemsubKind = dis.readInt();
-			element.setData = dis.readInt();
-			element.index = dis.readInt();
-			element.itemKind = dis.readInt();
-			element.gender = dis.readInt();
-			element.setName = dis.readUtf8Len1();
-			element.isCompositeArmor = dis.readBool();
+			int itemNo = dis.readInt();
+			dis.readInt();
+			int setNo = dis.readInt();
+			int slot = dis.readInt();
+			dis.readInt();
+			dis.readInt();
+			string setName = dis.readUtf8Len1();
+			dis.readBool();
+			ItemAvatarSetsElement element;
+			if (!bySetNo.TryGetValue(setNo, out element))
+			{
+				element = new ItemAvatarSetsElement();
+				element.index = setNo;
+				element.setName = setName;
+				bySetNo.Add(setNo, element);
+				sets.Add(element);
+			}
+			if (slot >= 0 && slot < ItemAvatarSetsElement.ITEM_NO_MAX)
+			{
+				element.itemNo[slot] = itemNo;
+			}
 		}
+		elements = sets.ToArray();
+		element_count = elements.Length;
 		return true;
+	}
+
+	/// <summary>
+	/// The sets that hold itemNo in any slot, in table order; empty when none does.
+	/// </summary>
+	public ItemAvatarSetsElement[] FindFromItemNoArray(int itemNo)
+	{
+		List<ItemAvatarSetsElement> found = new List<ItemAvatarSetsElement>();
+		if (elements != null)
+		{
+			foreach (ItemAvatarSetsElement element in elements)
+			{
+				if (Array.IndexOf(element.itemNo, itemNo) >= 0)
+				{
+					found.Add(element);
+				}
+			}
+		}
+		return found.ToArray();
 	}
 
 	public void dispose()

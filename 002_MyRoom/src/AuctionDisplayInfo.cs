@@ -5,6 +5,9 @@ public class AuctionDisplayInfo
 {
 	public AuctionDisplayNo display_no;
 
+	/// <summary>Character number of the seller.</summary>
+	public int owner_no;
+
 	public int item_no;
 
 	/// <summary>0 for a stackable item, else the unique id of the listed item.</summary>

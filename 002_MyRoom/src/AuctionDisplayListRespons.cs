@@ -1,5 +1,5 @@
 /// <summary>
-/// Reply to AuctionDisplayListRequest: a count-prefixed list of listings, then how many are left
+/// Reply to AuctionDisplayListRequest: a count-prefixed list of listings (each with its seller), then how many are left
 /// after this page (0 on the last page).
 /// </summary>
 public class AuctionDisplayListRespons : ResponsePacket
@@ -15,6 +15,7 @@ public class AuctionDisplayListRespons : ResponsePacket
 		{
 			var info = new AuctionDisplayInfo();
 			info.display_no = (AuctionDisplayNo)response.ReadLongLong();
+			info.owner_no = response.ReadInt();
 			info.item_no = response.ReadInt();
 			info.item_uid = response.ReadLongLong();
 			info.build_count = response.ReadInt();

@@ -165,7 +165,7 @@ public partial class GachaWindow : UiPanelControl {
         if (ele.itemKind != 2 && ele.itemKind != 6 && ele.itemKind != 3 && ele.itemKind != 7) {
             return;
         }
-        ItemAvatarSetsElement[] sets = GlobalResources.GLOBAL_RESOURCES.itemAvatarSetsData.GetItemAvatarSets(ele.itemNo);
+        ItemAvatarSetsElement[] sets = GlobalResources.GLOBAL_RESOURCES.itemAvatarSetsData.FindFromItemNoArray(ele.itemNo);
         if (sets == null) {
             return;
         }

@@ -207,13 +207,12 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		switch(item.itemKind)
 		{
-		case NetDefine.ItemKind.GROW:		//バイオアイテム
-		case NetDefine.ItemKind.WEAPON:		//装備
-		case NetDefine.ItemKind.WEAR:
+		case (int)ItemElementBase.NewItemKind.WEAPON:		//装備
+		case (int)ItemElementBase.NewItemKind.ARMOR:
 			PrevButtonOnOff(true);
 			break;
-		case NetDefine.ItemKind.PC:
-			// Character items with sub kind 4 or 42 get no preview button; all other character
+		case (int)ItemElementBase.NewItemKind.USE:
+			// Use items with sub kind 4 or 42 get no preview button; all other use
 			// items do.
 			if (item.itemsubKind != 4 && item.itemsubKind != 42)
 			{
@@ -364,7 +363,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 		}
 
 		//出品者名
-		if (objName == StreetStallManager.EXECUTION_BUTTON_LIST[(int)StreetStallManager.EXECUTION_BUTTON.SELLER_PROFILE_BUTTON])
+		if (objName == "SellerButton")
 		{
 			CommonUtilBase.StartCoroutine(CreateSellerProfile());
 		}
@@ -528,7 +527,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 			{
 				ItemElement buyItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
 				strLabel = buyItem.jpName;
-				if (buyItem.itemKind == NetDefine.ItemKind.GROW)
+				if (buyItem.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 				{
 					if (in_Item.build_count != 0)
 					{
@@ -536,10 +535,10 @@ public class StStallBuyDetailWindow : UiPanelControl
 					}
 				}
 
-				// For character items with sub kind 4 the success text uses the displayed bar name
+				// For use items with sub kind 4 the success text uses the displayed bar name
 				// and the first listed count, plus an extra line from text 125. The quest target
 				// and shortcut updates below are skipped for them.
-				if (buyItem.itemKind == NetDefine.ItemKind.PC && buyItem.itemsubKind == 4)
+				if (buyItem.itemKind == (int)ItemElementBase.NewItemKind.USE && buyItem.itemsubKind == 4)
 				{
 					strLabel = m_DispItemBar.NameLabel.text;
 
@@ -573,7 +572,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 					Object.DestroyImmediate(okWindowObj);
 
 					// Only ITEM kind purchases refresh the shortcut for that item number.
-					if (m_ItemInfo.itemKind == NetDefine.ItemKind.ITEM)
+					if (m_ItemInfo.itemKind == (int)ItemElementBase.NewItemKind.USE)
 					{
 						yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_ItemInfo.itemNo);
 					}

@@ -48,7 +48,7 @@ public class StStallBuyItemBar : ItemBarBase {
       m_Price = value;
 
       // 通貨マーク合成
-      m_PriceLabelObj.text = CommonUtil.GetTextOfMoneyAmount(m_Price, true) + GameTextUtil.GetText("word_yen");
+      m_PriceLabelObj.text = CommonUtil.GetTextOfMoneyAmount(m_Price, true) + StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
     }
     get {
       return m_Price;
@@ -107,7 +107,7 @@ public class StStallBuyItemBar : ItemBarBase {
 
     m_NameInput.text = item.jpName;
 
-    byte itemkind = item.itemKind;
+    byte itemkind = (byte)item.itemKind;
     if (itemkind == 2) {
       SetWeaponInfo();
     }

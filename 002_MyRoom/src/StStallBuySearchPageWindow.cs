@@ -172,13 +172,13 @@ public class StStallBuySearchPageWindow : UiPanelControl
     private void SetText()
     {
         StreetStallManager ins = StreetStallManager.inst;
-        m_UpdateButtonLabel.text = ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.UPDATE];
+        m_UpdateButtonLabel.text = ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BL_UPDATE];
         m_BackButtonLabel.text = ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BACK];
         if (m_ShopButtonLabel != null)
         {
             m_ShopButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CASH_SHOP);
         }
-        m_SortNameLabel.text = ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.SORT];
+        m_SortNameLabel.text = ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BL_SORT];
     }
 
     void Start()
@@ -546,7 +546,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
             m_ItemBarList[0].Select();
             m_NowSelectBar = m_ItemBarList[0];
             StreetStallManager.inst.m_CompareItem = 0;
-            yield return StartCoroutine(StreetStallManager.inst.InitBuyDetatil(m_ItemBarList[0].Item));
+            yield return StreetStallManager.inst.InitBuyDetatil(m_ItemBarList[0].Item);
         }
         else
         {
@@ -567,7 +567,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
         for (int i = 0; i < aucDispList.Count; i++)
         {
             ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(aucDispList[i].item_no);
-            if (itemElement.itemKind == ITEM_KIND.CLOTHING || itemElement.itemKind == ITEM_KIND.WEAPON)
+            if (itemElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR || itemElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
             {
                 equipBarList.Add(barList[i]);
             }
@@ -661,9 +661,9 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
         //ソートの選択肢の初期値を決める
         m_SortKindStrDic.Clear();
-        m_SortKindStrDic.Add(SortKind.PriceDown, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.EXPENSIVE]);
-        m_SortKindStrDic.Add(SortKind.New, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.OLD]);
-        m_SortKindStrDic.Add(SortKind.PriceUp, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.CHEAP]);
+        m_SortKindStrDic.Add(SortKind.PriceDown, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BL_P_DOWN]);
+        m_SortKindStrDic.Add(SortKind.New, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BL_NEW]);
+        m_SortKindStrDic.Add(SortKind.PriceUp, ins.m_TextDict[(int)StreetStallManager.TEXT_KEY.BL_P_UP]);
 
         var sortKeys = new List<string>();
         foreach (var str in m_SortKindStrDic.Values)
@@ -1524,7 +1524,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
         }
 
         //武器であれば
-        if (el.itemKind == ITEM_KIND.WEAPON)
+        if (el.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
         {
             // Another request for the same uid may have finished first. In that case this one is
             // counted as done without sending a new request.
@@ -1632,7 +1632,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
             m_NowSelectBar = bar;
             StreetStallManager.inst.m_CompareItem = 0;
             CommonUtilBase.CreateConnectDialog();
-            yield return StartCoroutine(StreetStallManager.inst.InitBuyDetatil(bar.Item));
+            yield return StreetStallManager.inst.InitBuyDetatil(bar.Item);
             CommonUtilBase.DeleteConnectDialog();
             m_isPushButton = false;
         }

@@ -397,7 +397,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}, delegate(List<StStallCatBar> list)
 		{
 			this.m_MainBarList = list;
-		}, mainCatS.Length, "StreetStallUI", this);
+		}, mainCatS.Length, "StreetStallUI");
 		// The sub-category panel is a single pool sized to the longest sub-category list, for
 		// example 14 for weapons. CreateSubBar relabels it and hides the extra bars for shorter
 		// lists.
@@ -419,7 +419,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}, delegate(List<StStallCatBar> list)
 		{
 			this.m_SubBarList = list;
-		}, num, "StreetStallUI", this);
+		}, num, "StreetStallUI");
 		// Bar 0 means no level filter. Bar n shows m_MinMaxLvList[n - 1], so there is one more bar
 		// than there are ranges.
 		this.m_EquipLvPanel.CreateAndSetBar<StStallCatBar>(delegate(StStallCatBar bar, int idx)
@@ -444,7 +444,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}, delegate(List<StStallCatBar> list)
 		{
 			this.m_LvCatBarList = list;
-		}, this.m_MinMaxLvList.Count + 1, "StreetStallUI", this);
+		}, this.m_MinMaxLvList.Count + 1, "StreetStallUI");
 		this.m_ItemRankButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_00064);
 		int maxRank = 10;
 		// This makes maxRank + 2 bars, which is 12. Bar 0 is "all", bars 1 to 10 show the rank
@@ -479,7 +479,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}, delegate(List<StStallCatBar> list)
 		{
 			this.m_ItemRankBarList = list;
-		}, maxRank + 2, "StreetStallUI", this);
+		}, maxRank + 2, "StreetStallUI");
 		this.m_EquipLvButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON_00064);
 		// Equip level and rank start disabled because the initial selection is USE with sub
 		// category 0.

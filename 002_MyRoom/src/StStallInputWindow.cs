@@ -182,7 +182,7 @@ public class StStallInputWindow : UiPanelControl
             return;
         }
         Clear();
-        StreetStallManager.inst.ChangeSellSelect(is_now: false);
+        StreetStallManager.inst.ChangeSellSelect(false);
     }
 
     private void PushCheckMarket()
@@ -242,14 +242,14 @@ public class StStallInputWindow : UiPanelControl
         {
             m_CountInput.NowCnt = (m_CountInput.MaxCnt = m_ItemInfo.maxStack);
         }
-        CommonUtilBase.SetActiveRecursively(m_GLabel, is_active: false);
-        CommonUtilBase.SetActiveRecursively(m_TapMessage, is_active: true);
+        CommonUtilBase.SetActiveRecursively(m_GLabel, false);
+        CommonUtilBase.SetActiveRecursively(m_TapMessage, true);
         if (!isBack)
         {
             m_PassInput.label.text = StreetStallManager.inst.GetText(StreetStallManager.TEXT_KEY.SM_PLEASE_TAP_PASS);
             m_PassInput.text = string.Empty;
         }
-        m_FocusCom.SetParts(GetFocusObjList(), is_first: true);
+        m_FocusCom.SetParts(GetFocusObjList(), true);
         ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo);
         // isInitialized turns true only inside this callback, so input before the description
         // loads is ignored.

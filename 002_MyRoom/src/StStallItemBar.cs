@@ -172,16 +172,16 @@ public class StStallItemBar : MonoBehaviour
 
 		// The stat text is filled by a coroutine, so for uncached items the label and name change
 		// some frames after this method returns.
-		if (item_element.itemKind == ItemElementBase.ITEM_KIND_WEAPON)
+		if (item_element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 		{
 			StartCoroutine(SetWeaponInfo());
 		}
-		else if (item_element.itemKind == ItemElementBase.ITEM_KIND_CLOTHING)
+		else if (item_element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			StartCoroutine(SetClothingInfo());
 		}
 
-		if (item_element.isTrade != 1)
+		if (!item_element.isTrade)
 		{
 			m_isNotAuction = false;
 		}
@@ -194,7 +194,7 @@ public class StStallItemBar : MonoBehaviour
 
 		// Weapons and clothing are checked against the equipped list, avatar kinds against the
 		// avatar list; any other kind never shows the E mark.
-		if (item_element.itemKind == ItemElementBase.ITEM_KIND_WEAPON || item_element.itemKind == ItemElementBase.ITEM_KIND_CLOTHING)
+		if (item_element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || item_element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			//装備中ならE
 			var item_nos = m_EquipList.inEquipItemList;

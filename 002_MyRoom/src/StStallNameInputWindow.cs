@@ -50,9 +50,9 @@ public class StStallNameInputWindow : UiPanelControl
 	void SetText()
 	{
 		StreetStallManager ss_mgr = StreetStallManager.inst;
-		m_TitleLabel.text = ss_mgr.m_TextDict[(int)StreetStallManager.TEXT_KEY.SEARCH];
+		m_TitleLabel.text = ss_mgr.m_TextDict[(int)StreetStallManager.TEXT_KEY.BN_TITLE];
 		m_SearchItemLabel.text = StringTable.GetStringTable((StringTable.TableData)1891);
-		m_SearchLabel.text = ss_mgr.m_TextDict[(int)StreetStallManager.TEXT_KEY.SEARCH_BUTTON];
+		m_SearchLabel.text = ss_mgr.m_TextDict[(int)StreetStallManager.TEXT_KEY.BN_SEARCH];
 		m_BackButtonLabel.text = ss_mgr.m_TextDict[(int)StreetStallManager.TEXT_KEY.BACK];
 		m_SearchTypeLabel.text = StringTable.GetStringTable((StringTable.TableData)1888); // "検索対象"
 		SEARCH_TYPE_PARTIAL_MATCH_LABEL = StringTable.GetStringTable((StringTable.TableData)1889); // "部分一致"

@@ -195,46 +195,57 @@ public class StStallSellCheckWindow : UiPanelControl
             }
 			else if (idx < m_MyAuctionItemAry.Count)
 			{
-				// Both the weapon and the cloth lookups are started for every listed item;
-				// whichever callback fires fills the name, slot icons and element icon, so the bar
-				// text can change after creation.
-				this.StartCoroutine(CommonUtilBase.GetItemDetailInfoCG((CommonUtilBase.WeaponUniqueInfos arg1) =>
+				// The listed item's unique values are looked up by its kind: weapons and clothing
+				// each fill the name, slot icons and element icon when the lookup answers, so the
+				// bar text can change after creation.
+				AuctionDisplayInfo listed = m_MyAuctionItemAry[idx];
+				InventoryListResponsePacket.Bag listedBag = new InventoryListResponsePacket.Bag();
+				listedBag.itemNo = listed.item_no;
+				listedBag.itemUniqueNo = listed.item_uid;
+				listedBag.uneven_reduce = listed.uneven_type;
+				ItemElement listedElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(listed.item_no);
+				if (listedElement != null && listedElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 				{
-					bar.NameLabel.text = arg1.name;
-
-					bar.CommonParts.SetSlotIcon(arg1);
-
-					// 属性アイコンの設定
-					if (arg1.elementType != ElementType.None)
+					this.StartCoroutine(CommonUtil.GetWeaponUniqueInfoInAuction(listedBag, (long)listed.display_no, (CommonUtilBase.WeaponUniqueInfos arg1) =>
 					{
-						bar.ElementIcon.enabled = true;
-						bar.ElementIcon.spriteName = arg1.ElementIconPath;
-					}
-					else
-					{
-						bar.ElementIcon.enabled = false;
-					}
+						bar.NameLabel.text = arg1.name;
+
+						bar.CommonParts.SetSlotIcon(arg1);
+
+						// 属性アイコンの設定
+						if (arg1.elementType != ElementType.None)
+						{
+							bar.ElementIcon.enabled = true;
+							bar.ElementIcon.spriteName = arg1.ElementIconPath;
+						}
+						else
+						{
+							bar.ElementIcon.enabled = false;
+						}
 					
-				}, m_MyAuctionItemAry[idx].category, m_MyAuctionItemAry[idx].item_no, m_MyAuctionItemAry[idx].options_sum_str, m_MyAuctionItemAry[idx].options_str, 0, m_MyAuctionItemAry[idx].inherited_skill_ver, m_MyAuctionItemAry[idx].equipment_no, 0));
-
-				this.StartCoroutine(CommonUtilBase.GetItemDetailInfoCL((CommonUtilBase.ClothUniqueInfos arg1) =>
+					}));
+				}
+				else if (listedElement != null && listedElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 				{
-					bar.NameLabel.text = arg1.name;
-
-					bar.CommonParts.SetSlotIcon(arg1);
-
-					// 属性アイコンの設定
-					if (arg1.elementType != ElementType.None)
+					this.StartCoroutine(CommonUtil.GetClothUniqueInfoInAuction(listedBag, (long)listed.display_no, (CommonUtilBase.ClothUniqueInfos arg1) =>
 					{
-						bar.ElementIcon.enabled = true;
-						bar.ElementIcon.spriteName = arg1.ElementIconPath;
-					}
-					else
-					{
-						bar.ElementIcon.enabled = false;
-					}
+						bar.NameLabel.text = arg1.name;
 
-				}, m_MyAuctionItemAry[idx].category, m_MyAuctionItemAry[idx].item_no, m_MyAuctionItemAry[idx].options_sum_str, m_MyAuctionItemAry[idx].options_str, 0, m_MyAuctionItemAry[idx].inherited_skill_ver, m_MyAuctionItemAry[idx].equipment_no, 0));
+						bar.CommonParts.SetSlotIcon(arg1);
+
+						// 属性アイコンの設定
+						if (arg1.elementType != ElementType.None)
+						{
+							bar.ElementIcon.enabled = true;
+							bar.ElementIcon.spriteName = arg1.ElementIconPath;
+						}
+						else
+						{
+							bar.ElementIcon.enabled = false;
+						}
+
+					}));
+				}
 			}
 
 			// 表示バーのid　下からのカウント
@@ -246,7 +257,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		yield return StartCoroutine(m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
 		{
 			m_BarList = list;
-		}, m_BarNum, "StStallBuyItemBar", this));
+		}, m_BarNum, "StStallBuyItemBar"));
 	}
 
 	/// <summary>

@@ -310,7 +310,7 @@ public class StStallSellConfirmWindow : UiPanelControl
         m_Price = price;
 
         m_Message.text = ssm.m_TextDict[46];
-        m_PriceLabelCom.text = CommonUtil.GetTextOfMoneyAmount (m_Price, true) + StreetStallManager.PRICE_TEXT;
+        m_PriceLabelCom.text = CommonUtil.GetTextOfMoneyAmount (m_Price, true) + StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
         m_DispBarBase.ItemCountLabel.text = m_Item.itemCount.ToString();
 
         // The premium-appoint type uses a fixed rate. Every other type uses a rate chosen from the

@@ -219,6 +219,12 @@ public class StreetStallManager : MonoBehaviour
 
 	const string CommissionDataName = "AuctionCommission";
 
+	/// <summary>
+	/// Commission rate of a listing made with the appointed premium ticket: the ticket is the
+	/// fee, so no share of the price is taken.
+	/// </summary>
+	public const double PREMIUM_APPOINT_COMMISSION_RATE = 0.0;
+
 	//TEXT_KEY順のStringTable番号 (-1はテーブルから取得しない)
 	static readonly int[] TextTableNo = {
 		1744, 1745, 1746, 1748, 1749, 1751, 1750, 1753, 1754, 1756,
