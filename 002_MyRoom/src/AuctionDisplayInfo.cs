@@ -27,6 +27,9 @@ public class AuctionDisplayInfo
 
 	public bool has_password;
 
+	/// <summary>The password, sent only on the seller's own listings (empty otherwise).</summary>
+	public string password_option;
+
 	public bool premium_flg;
 
 	public bool premium_buyer_flg;

@@ -27,6 +27,7 @@ public class AuctionDisplayListRespons : ResponsePacket
 			info.has_password = response.ReadBool();
 			info.premium_flg = response.ReadBool();
 			info.premium_buyer_flg = response.ReadBool();
+			info.password_option = response.ReadStdString();
 			output_display[i] = info;
 		}
 		rest = response.ReadInt();

@@ -184,7 +184,7 @@ public class EventCollaboGachaResultWindow : UiPanelControl
 
 		m_isClickTask = true;
 
-		if (component.name == CommonRStr.UI_PREFAB_NAME_BUTTON_SMALL) {
+		if (component.name == "OK_Button") {
 			ClickOKButton();
 		}
 		else {

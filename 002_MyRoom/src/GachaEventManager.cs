@@ -246,7 +246,7 @@ public class GachaEventManager : MonoBehaviour
                         NGUITools.SetLayer(effObj, TorrelixLayerMask.inst.BACKGROUND);
                     }
 
-                    var frame_back = CommonApiBase.CreateUi(Community.baseAssetBundleName, "other_community_0.unity3d/gacha_frame_back");
+                    var frame_back = CommonApiBase.CreateUi(string.Empty, "other_community_0.unity3d/gacha_frame_back");
                     NGUITools.SetLayer(frame_back, TorrelixLayerMask.inst.BACKGROUND);
                     var spr_back = frame_back.transform.Find("gacha_frame_back").GetComponent<UISprite>();
                     var spr_border = frame_back.transform.Find("gacha_frame_border").GetComponent<UISprite>();

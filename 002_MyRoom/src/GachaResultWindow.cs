@@ -66,11 +66,6 @@ public class GachaResultWindow : UiPanelControl
     {
         m_TextLabel.text = string.Empty;
 
-        inputEvent += () =>
-        {
-            BackEvent();
-        };
-
         m_ScrollBarPanel.BarClickFunc = (GameObject bar) => ClickBar(bar);
 
         ConstElement item = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GIFT_CODE_INVENTORY_SIZE);
@@ -138,7 +133,7 @@ public class GachaResultWindow : UiPanelControl
 
         // Moves the avatar 2000 units along local X, away from the rest of the UI, presumably so
         // only the preview camera shows it.
-        TransformExtend.SetLocalPosX(m_PreviewControl.transform, 2000f);
+        m_PreviewControl.transform.SetLocalPosX(2000f);
         m_PetViewer.transform.localPosition = Vector3.zero;//ペットのモデルが表れる位置を変える。
 
         Transform preview_back = m_PreviewBack.transform;

@@ -220,9 +220,13 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
 	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
 	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
+	public const string USE_NEW_SORT_FILTER_SHOPBOX = "UseNewSortFilterShopbox";
+	public const string USE_NEW_SORT_FILTER_SHOP_SELL = "UseNewSortFilterShopSell";
 	/// <summary>Names in the constant table read by the shop, street stall and gacha screens.</summary>
 	public const string SELECT_ITEM_MAX = "SelectItemMax";
 	public const string MONEY_SALE_MAX = "MoneySaleMax";
+	public const string GUILD_POINT_MAX = "GuildPointMax";
+	public const string GUILD_POINT_SALE_MAX = "GuildPointSaleMax";
 	public const string AUCTION_DISPLAY_INTERVAL = "AuctionDisplayInterval";
 	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
 	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
@@ -393,13 +397,6 @@ public static class GameConstants
 	public const string RESOURCE_ITEM_BAR = "UI/Common/ItemBar";
 	public const string GACHA_FREE_BAR_ICON = "Icon_Page_FreeGacha";
 	public const string GACHA_DETAIL_FRAME_BACKGROUND = "Gacha_Detail_Frame";
-
-	/// <summary>露店画面のプレハブ.</summary>
-	public static class UI
-	{
-		public const string STALL_BUY_PASSINPUT_UI = "UI/StreetStall/StStallBuyPassInputWindow";
-		public const string STALL_BUY_CONF_WIN = "UI/StreetStall/StStallBuyConfirmWindow";
-	}
 
 	/// <summary>ショップ商品の詳細を取る Web API のパスと引数 (後ろに商品番号).</summary>
 	public const string WebAPIGetShopItemDetail = WebAPIPathApi + "shop/item_detail?product_id=";

@@ -424,7 +424,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
         m_IsBuyWait = true;
         m_Mane.AllButtonOnOff(false);
         m_AvatarPreview.ModelDisp = false;
-        GameObject createObj = CommonApiBase.CreateUi(Def.SCENE_OBJ, SceneOkWindow.OBJ_PATH);
+        GameObject createObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
         OKWindow okWindow = createObj.AddComponent<OKWindow>();
         okWindow.SetButtonText(m_Mane.m_TextDict[15]);
         okWindow.SetModal();
@@ -447,11 +447,11 @@ public class ShopBuyCountInputWindow : UiPanelControl
         // A WvW world uses a different currency suffix, the same choice made in UpdatePriceLabel
         // and SetMoneyLabel.
         string dialogKeyWord = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
-        StStallBuyConfirmWindow windowCom = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Def.STALL_CONFIRM_WINDOW, false).GetComponent<StStallBuyConfirmWindow>();
+        StStallBuyConfirmWindow windowCom = StStallBuyConfirmWindow.Create();
         windowCom.Init(delegate (bool arg1)
         {
             isAllow = arg1;
-        }, m_ItemInfo, m_ItemInfo.jpName, m_ItemInfo.buyPrice * m_NowCount + dialogKeyWord, m_ItemEffectText, m_NowCount.ToString(), m_ItemInfo.iconPath, m_DispBar.IconWaku.spriteName, m_DispBar.CommonParts.ItemRank);
+        }, m_ItemInfo, m_ItemInfo.jpName, m_ItemInfo.buyPrice * m_NowCount + dialogKeyWord, m_ItemEffectText, m_NowCount.ToString(), m_ItemInfo.iconPath, m_DispBar.IconWaku.spriteName, m_DispBar.CommonParts.ItemRank, m_ItemInfo.slot_cap);
         // The confirm window destroys itself when answered. Unity's overloaded bool conversion
         // turns false once the object is destroyed, so the loop waits for the player's choice.
         while (windowCom)
@@ -481,7 +481,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
             result = obj;
         }, m_Item.m_ItemNo, m_NowCount);
         CommonUtilBase.DeleteConnectDialog();
-        GameObject okObj = CommonApiBase.CreateUi(Def.SCENE_OBJ, SceneOkWindow.OBJ_PATH);
+        GameObject okObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
         OKWindow anim = okObj.AddComponent<OKWindow>();
         anim.SetButtonText(m_Mane.m_TextDict[15]);
         // Result codes not listed here leave the OK window with no message text set.
@@ -646,7 +646,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
         {
             isEquipment = false;
         }
-        else if (m_ItemInfo.ItemSubKindId == 42)
+        else if (m_ItemInfo.itemsubKind == 42)
         {
             isEquipment = false;
         }
@@ -710,7 +710,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
             // Slot capacity is shown only for weapons and for armor that is not a jewel. Every
             // other item passes 0.
             bool useSlot = m_ItemInfo.isWeapon || (m_ItemInfo.isArmor && !m_ItemInfo.isJewel);
-            m_DispBar.CommonParts.SetInfoEx(_buyItem, useSlot ? m_ItemInfo.slot_cap : 0, 0);
+            m_DispBar.CommonParts.SetInfoEx(_buyItem, useSlot ? m_ItemInfo.slot_cap : 0, 0, null);
             m_DispBar.ElementIconPath = dec.attIconName;
             m_DispBar.enabled = !string.IsNullOrEmpty(dec.attIconName);
         }, false, false, true);

@@ -118,7 +118,7 @@ public class ShopCategoryBar : MonoBehaviour {
 
 		//種類ごとに名前と枠を設定
 		switch( info.mainKind ) {
-		case ( ItemElementBase.NewItemKind.WEAPON ):
+		case ( ItemElementBase.NewItemKind.AVA_WEAPON ):
 			//武器
 			nameText = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find( ( int )info.subKind ).weaponCategoryName;
 			// The accessory name replaces the weapon category name that was just looked up when
@@ -129,7 +129,7 @@ public class ShopCategoryBar : MonoBehaviour {
 			//枠を通常に
 			m_IconWaku.spriteName = WAKU_WHITE;
 			break;
-		case ( ItemElementBase.NewItemKind.ARMOR ):
+		case ( ItemElementBase.NewItemKind.AVA_ARMOR ):
 			//衣装
 			if( info.subKind == ItemElementBase.NewItemSubKind.SCSK_OTHERS )
 				nameText = StringTable.GetStringTable( StringTable.TableData.SHOP_02_16 );

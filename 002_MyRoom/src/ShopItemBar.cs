@@ -251,7 +251,7 @@ public class ShopItemBar : MonoBehaviour
         }
         else
         {
-            string money_name = GameDefine.MONEY_NAME;
+            string money_name = StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
             // On servers that IsWvWServer reports for the current world, the price is shown as a
             // bare number.
             if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))

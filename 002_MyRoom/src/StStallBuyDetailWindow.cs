@@ -389,7 +389,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		if (true == m_DetailItemInfo.has_password)
 		{
-			GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI.STALL_BUY_PASSINPUT_UI);
+			GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "Prefab/UI/Panel/StallBuyPassInputWindow");
 			StStallPassInputWindow win = obj.GetComponent<StStallPassInputWindow>();
 			win.SetModal();
 
@@ -445,10 +445,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 		StreetStallManager mana = StreetStallManager.inst;
 
 		//購入確認ウィンドウ
-		StStallBuyConfirmWindow confirm = CommonApi.CreateUi(
-			GameConstants.UI_ROOT_PATH,
-			GameConstants.UI.STALL_BUY_CONF_WIN, false)
-			.GetComponent<StStallBuyConfirmWindow>();
+		StStallBuyConfirmWindow confirm = StStallBuyConfirmWindow.Create();
 
 		bool isConf = false;
 

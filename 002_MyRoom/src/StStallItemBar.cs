@@ -251,7 +251,7 @@ public class StStallItemBar : MonoBehaviour
 				//キャッシュに無いならサーバーに問い合わせ
 				wepPacket = null;
 
-				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo), blockScreenFlg: true);
+				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo));
 
 				// The lambda reads m_Item when each packet arrives, so if SetItemInfo switches
 				// this row to another item mid-wait, the old request's reply no longer matches and
@@ -313,7 +313,7 @@ public class StStallItemBar : MonoBehaviour
 				//キャッシュに無いならサーバーに問い合わせ
 				clothPacket = null;
 
-				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo), blockScreenFlg: true);
+				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo));
 
 				PacketRecieveHandler handler = (PaketType, packet) =>
 				{

@@ -290,7 +290,7 @@ public class StStallSelectWindow : UiPanelControl
 		if( result == ServerApiResult.GAMEAPIRESULT_OK )
 		{
 			// 返却アイテムを生成
-			GameObject returnObject = CommonApiBase.CreateUi( UiScriptPath.BAN_PATH, UiPrefabPath.STALL_RETURN_ITEM_PATH );
+			GameObject returnObject = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "UI/StreetStall/StStallReturnItemWindow" );
 
 			// 強化値を持つアイテムか判定
 			if( item_info.itemKind == 2 || ( item_info.itemKind == 3 && item_info.itemsubKind != 4 ) )
@@ -348,7 +348,7 @@ public class StStallSelectWindow : UiPanelControl
 				}
 
 				// 返却ペットを生成
-				GameObject returnObject = CommonApiBase.CreateUi( UiScriptPath.BAN_PATH, UiPrefabPath.STALL_RETURN_PET_PATH );
+				GameObject returnObject = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "UI/StreetStall/StStallReturnPetWindow" );
 
 				// タイトル
 				string title = manager.m_TextDict[3];
@@ -372,7 +372,7 @@ public class StStallSelectWindow : UiPanelControl
 			else
 			{
 				// 警告ウィンドウ生成
-				GameObject OkObject = CommonApiBase.CreateUi( UiScriptPath.BAN_PATH, UiPrefabPath.OK_WINDOW_PATH );
+				GameObject OkObject = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "OKWindow" );
 				OKWindow wind = OkObject.AddComponent<OKWindow>( );
 				wind.SetText( manager.m_TextDict[3], manager.m_TextDict[6] );
 

@@ -434,7 +434,7 @@ public class StStallSellCancelWindow : UiPanelControl
                 m_DispBar.SetItemDescInfo(info, ele);
                 // セットが完了したよ
                 isInitialized = true;
-            }, isSTStall: true, hasScroll: false));
+            }, true));
     }
     
     void ButtonOnOff(bool isFlag)

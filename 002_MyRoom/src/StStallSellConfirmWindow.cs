@@ -147,8 +147,8 @@ public class StStallSellConfirmWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
 
-        // Only the premium types pass a transfer token. Premium-appoint sends token 0 with
-        // autoAuction set, and premium sends the selected ticket's UID.
+        // Only the premium types pass a ticket. Premium-appoint sends ticket 0 as a premium
+        // buyer listing, and premium sends the selected ticket's UID.
         if (StreetStallManager.inst.m_SellType == StreetStallManager.SellType.PREMIUM_APPOINT)
         {
             yield return CommonApi.AuctionUploadStart(
@@ -158,9 +158,11 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass,
-                                transferToken: 0,
-                                autoAuction: true);
+                                null,
+                                null,
+                                pass,
+                                0L,
+                                true);
         }
         else if (StreetStallManager.inst.m_SellType == StreetStallManager.SellType.PREMIUM)
         {
@@ -171,8 +173,10 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass,
-                                transferToken: StreetStallManager.inst.PremiumTicketUID);
+                                null,
+                                null,
+                                pass,
+                                StreetStallManager.inst.PremiumTicketUID);
         }
         else
         {
@@ -183,7 +187,10 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass);
+                                null,
+                                null,
+                                pass,
+                                null);
         }
 
         // The connect dialog must be removed before any result window is created.

@@ -806,7 +806,7 @@ public class StStallSellSelectWindow : UiPanelControl
 		// 出品上限アラート
 		StreetStallManager stm = StreetStallManager.inst;
 
-		GameObject message = CommonApiBase.CreateUi(GlobalResources.GLOBAL_RESOURCES.alertWindow, UiDefine.NESTED_UI);
+		GameObject message = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 		OKWindow oW = message.AddComponent<OKWindow>();
 		oW.SetText(stm.m_TextDict[28], stm.m_TextDict[29]);
 		oW.SetModal();

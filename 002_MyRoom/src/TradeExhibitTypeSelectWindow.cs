@@ -39,7 +39,7 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
 	/// </summary>
 	public static TradeExhibitTypeSelectWindow Create(Action<ClickEvent> res, int useTicletCnt)
 	{
-		TradeExhibitTypeSelectWindow component = CommonApiBase.CreateUi(global::_003CModule_003E.gxo<string>(3310789000u), global::_003CModule_003E.gxo<string>(222979278u)).GetComponent<TradeExhibitTypeSelectWindow>();
+		TradeExhibitTypeSelectWindow component = CommonApiBase.CreateUi(Module.gxo<string>(3310789000u), Module.gxo<string>(222979278u)).GetComponent<TradeExhibitTypeSelectWindow>();
 		component.m_Result = res;
 		component.m_UseTicletCnt = useTicletCnt;
 		component.SetText();
@@ -74,11 +74,11 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
 			object[] obj = new object[7]
 			{
 				text,
-				global::_003CModule_003E.gxn<string>(4258195577u),
+				Module.gxn<string>(4258195577u),
 				itemElement.jpName,
-				global::_003CModule_003E.gxm<string>(347014278u),
+				Module.gxm<string>(347014278u),
 				num,
-				global::_003CModule_003E.gxo<string>(1507905943u),
+				Module.gxo<string>(1507905943u),
 				(num - 1).ToString()
 			};
 			m_PremiumButtonLabel.text = string.Concat(obj);
@@ -97,17 +97,17 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
 		{
 			return;
 		}
-		if (text == global::_003CModule_003E.gxo<string>(3114952386u))
+		if (text == Module.gxo<string>(3114952386u))
 		{
 			m_Result(ClickEvent.Normal);
 			UnityEngine.Object.DestroyImmediate(gameObject);
 		}
-		else if (text == global::_003CModule_003E.gxn<string>(3278973354u))
+		else if (text == Module.gxn<string>(3278973354u))
 		{
 			m_Result(ClickEvent.Premium);
 			UnityEngine.Object.DestroyImmediate(gameObject);
 		}
-		else if (text == global::_003CModule_003E.gxm<string>(555273192u))
+		else if (text == Module.gxm<string>(555273192u))
 		{
 			m_Result(ClickEvent.Back);
 			UnityEngine.Object.DestroyImmediate(gameObject);

@@ -122,7 +122,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 	/**
 	 *	インベントリのアイテム情報
 	 */
-	private InventoryListResponsePacket.Bag m_Bag = null;
+	private InventoryListResponsePacket.Bag m_Bag;
 
 	/**
 	 *	所持アイテムデータ
@@ -321,7 +321,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 	{
 		String name = component.name;
 		if( name != null ) {
-			if( name == GameConstants.BACK_PANEL ) {
+			if( name == "BackPanel" ) {
 				// The callback runs before the window is destroyed; result must be non-null, which
 				// Create ensures.
 				this.result(GameConstants.WindowResult.Close);

@@ -157,7 +157,7 @@ public class TradePartnerContentWindow : UiPanelControl
 
         // 合計金額
         SumLabel.text = CommonUtil.GetTextOfMoneyAmount(tradeInfo.money - tradeInfo.commission_amount, true) +
-                        StringTable.GetChara(StringTable.Kanji.YEN);
+                        StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
     }
 
     /// <summary>

@@ -228,7 +228,7 @@ public sealed class TradeSendStateWindow : UiPanelControl
 		{
 			// With no trade there is only one line of text, so the name is moved to the centre;
 			// otherwise it is moved up to make room for the player number and the state.
-			TransformExtend.SetLocalPosY(NameLabel.transform, 0f);
+			NameLabel.transform.SetLocalPosY(0f);
 			NameLabel.text = StringTable.GetStringTable((StringTable.TableData)3049);
 			PlayerNoLabel.text = string.Empty;
 			StateLabel.enabled = false;
@@ -236,7 +236,7 @@ public sealed class TradeSendStateWindow : UiPanelControl
 		else
 		{
 			NameLabel.text = sendPlayerName;
-			TransformExtend.SetLocalPosY(NameLabel.transform, 10f);
+			NameLabel.transform.SetLocalPosY(10f);
 			PlayerNoLabel.text = string.Format(Module.gxl<string>(1329863099u), StringTable.GetStringTable((StringTable.TableData)3059), playerNo);
 			switch (state)
 			{

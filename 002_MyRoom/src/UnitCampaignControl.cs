@@ -62,7 +62,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		// The campaign list is fetched before the registered address, and both finish before the
 		// connect dialog is removed, so the windows opened later see a filled registAddress.
 		yield return UpdateCampaignList((res)=> datas = res);
-		yield return CommonApi.RegisteredAddressVirtualCurrencyRequest((res)=> registAddress = res.Address);
+		yield return CommonApi.RegisteredAddressVirtualCurrencyRequestPacket((res)=> registAddress = res.Address);
 
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -278,7 +278,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		{
 			CommonUtilBase.CreateConnectDialog();
 			var result = ServerApiResult.GAMEAPIRESULT_OK;
-			yield return CommonApi.AddressVirtualCurrencyRequest((res)=> result = res.Result, address);
+			yield return CommonApi.AddressVirtualCurrencyRequestPacket((res)=> result = res.Result, address);
 			CommonUtilBase.DeleteConnectDialog();
 
 			// failure

@@ -41,7 +41,7 @@ namespace GachaDirection
         {
             // The overlay is placed on the Information canvas layer; resultAction is assigned only
             // after the panel is built, so it is unset during Awake.
-            var panel = UIUtil.CreatePanelUI<DirectionSkipPanel>(Module.Module.Path.DIRECTION_SKIP_PANEL,
+            var panel = UIUtil.CreatePanelUI<DirectionSkipPanel>("DirectionSkipPanel",
                 CanvasManager.Layer.Information);
             panel.resultAction = resultAct;
             return panel;

@@ -693,13 +693,13 @@ namespace GachaDirection {
         if (string.IsNullOrEmpty(path)) {
           continue;
         }
-        coroutineList.Add(StartCoroutine(AssetBundleManager.inst.getResource(path, ((error, obj) => {
+        coroutineList.Add(AssetBundleManager.LoadResourceStart(((error, obj) => {
           // The callback can run after this object is destroyed. The `this` check stops it from
           // writing into a table that OnDestroy has already cleared.
           if (this && obj) {
             resourcesTable[path] = (GameObject)obj;
           }
-        }))));
+        }), path));
       }
 
       // All downloads are started first, then awaited one by one. Together they take about as long

@@ -126,7 +126,7 @@ namespace PaidShop
 			// Pets go into the same list after the items, so item prizes always come before pet
 			// prizes.
 			for(int pp=0; pp<packet.gain_pet_infoS.Length; ++pp){
-				GameGachaDoResponse.GainItemInfo	one_item = packet.gain_pet_infoS[pp];
+				GameGachaDoResponse.GainPetInfo	one_item = packet.gain_pet_infoS[pp];
 				for(int nn=0; nn<one_item.amount; ++nn){
 					GachaProductObtain gacha_item 		= new GachaProductObtain();	// ガチャ商品
 					gacha_item.SetData(one_item);
