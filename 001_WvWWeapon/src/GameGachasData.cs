@@ -45,8 +45,26 @@ public class GameGachasData
 			element.itemNo = dis.readInt();
 			element.petGachaFlg = dis.readBool();
 			element.isSendLocationBagGarage = dis.readBool();
+			element.shop_no = dis.readInt();
+			element.timeLimitResourceId = dis.readInt();
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The gachas of a shop, in table order.
+	/// </summary>
+	public List<GameGachasElement> FindShopNoElements(int shopNo)
+	{
+		return elements == null ? new List<GameGachasElement>() : new List<GameGachasElement>(Array.FindAll(elements, element => element.shop_no == shopNo));
+	}
+
+	/// <summary>
+	/// The gachas that cost the time-limited resource resourceId, in table order.
+	/// </summary>
+	public List<GameGachasElement> FindFromTimeLimitResourceId(int resourceId)
+	{
+		return elements == null ? new List<GameGachasElement>() : new List<GameGachasElement>(Array.FindAll(elements, element => element.timeLimitResourceId == resourceId));
 	}
 
 	public void Clear()

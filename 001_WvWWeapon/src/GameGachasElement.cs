@@ -15,4 +15,8 @@ public class GameGachasElement
 	public int itemNo;
 	public bool petGachaFlg;
 	public bool isSendLocationBagGarage;
+	/// <summary>Shop the gacha is drawn in (0: the copper coin shop).</summary>
+	public int shop_no;
+	/// <summary>Time-limited resource the gacha costs, 0 when none.</summary>
+	public int timeLimitResourceId;
 }

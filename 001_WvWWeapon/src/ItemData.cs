@@ -238,6 +238,24 @@ public class ItemData
 		return elements == null ? new List<ItemElement>() : new List<ItemElement>(Array.FindAll(elements, match));
 	}
 
+	/// <summary>
+	/// Numbers of the items of kind and subKind (ALL matches any) whose equip level lies between
+	/// minLv and maxLv inclusive and, when rank is above 0, whose rank is rank.
+	/// </summary>
+	public List<int> GetItemListByEquipLv(int minLv, int maxLv, int rank, ItemElementBase.NewItemKind kind, ItemElementBase.NewItemSubKind subKind)
+	{
+		List<int> itemNos = new List<int>();
+		foreach (ItemElement element in FindAll(element =>
+			element.equipLv >= minLv && element.equipLv <= maxLv
+			&& (rank <= 0 || element.rank == rank)
+			&& (kind == ItemElementBase.NewItemKind.ALL || element.itemKind == (int)kind)
+			&& (subKind == ItemElementBase.NewItemSubKind.ALL || element.itemsubKind == (int)subKind)))
+		{
+			itemNos.Add(element.itemNo);
+		}
+		return itemNos;
+	}
+
 	public void Dispose()
 	{
 		elements = null;

@@ -231,6 +231,7 @@ public static class GameConstants
 	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
 	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
 	public const string GIFT_CODE_INVENTORY_SIZE = "GiftCodeInventorySize";
+	public const string ACCOUNT_TRADE_BLOCK_LANG = "AccountTradeBlockLang";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
@@ -403,12 +404,11 @@ public static class GameConstants
 	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
 	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
 
-	/// <summary>アカウント間の取引を送れない言語 (受け取りだけできる). 設定から登録する.</summary>
-	public static readonly HashSet<LanguageType> AccountTradeBlockLangs = new HashSet<LanguageType>();
-
+	/// <summary>アカウント間の取引を送れない言語か (受け取りだけできる). 定数表 AccountTradeBlockLang に並ぶ言語番号.</summary>
 	public static bool CheckAccountTradeBlockLang(LanguageType language)
 	{
-		return AccountTradeBlockLangs.Contains(language);
+		List<ConstElement> list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(ACCOUNT_TRADE_BLOCK_LANG);
+		return list != null && list.Exists(c => System.Array.IndexOf(c.value, ((int)language).ToString()) >= 0);
 	}
 
 	/// <summary>表示テキストの改行.</summary>

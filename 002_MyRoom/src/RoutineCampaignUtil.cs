@@ -19,11 +19,14 @@ public static class RoutineCampaignUtil
         {
             return null;
         }
-        if (element.campaignId <= 0)
+        // The quest table keeps the campaign number as text; text that is not a positive number
+        // names no campaign.
+        int campaignNo;
+        if (!int.TryParse(element.campaignId, out campaignNo) || campaignNo <= 0)
         {
             return null;
         }
-        RoutineCampaignElement routineCampaignElement = GlobalResources.GLOBAL_RESOURCES.routineCampaignData.Find(element.campaignId);
+        RoutineCampaignElement routineCampaignElement = GlobalResources.GLOBAL_RESOURCES.routineCampaignData.Find(campaignNo);
         if (!RoutineCampaignUtil.IsActiveCampaign(routineCampaignElement))
         {
             return null;
@@ -266,11 +269,10 @@ public static class RoutineCampaignUtil
         if (npcType == 17)
         {
             DateTime serverTime = SceneManager.serverTimeManager.SeverTime;
-            DataDicAbstract<int, QuestElement> questData = GlobalResources.GLOBAL_RESOURCES.questData;
-            foreach (KeyValuePair<int, QuestElement> keyValuePair in questData.GetEnumerable())
+            foreach (QuestElement value in GlobalResources.GLOBAL_RESOURCES.questData)
             {
-                QuestElement value = keyValuePair.Value;
-                if (value.campaignId <= 0)
+                int campaignNo;
+                if (!int.TryParse(value.campaignId, out campaignNo) || campaignNo <= 0)
                 {
                     continue;
                 }

@@ -121,18 +121,18 @@ public class ShopSellConfirmWindow : UiPanelControl
 	private void Start()
 	{
 		// Texts come from the manager, so SetManager must be called before Start runs.
-		this.m_TitleLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.SPSY_SELL];
-		this.m_OkButtonLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.YES];
+		this.m_TitleLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.SELL_TITLE];
+		this.m_OkButtonLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.OK];
 		if (this.m_Manager.IsGuildPointGet)
 		{
-			this.m_TitleLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.PAYMENT_FROM];
-			this.m_OkButtonLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.PAYMENT];
-			this.m_ConfirmLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.QUEST_CONTENT_UNIT_CONFIRM];
+			this.m_TitleLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.GP_SELECT_TRADE_TITLE];
+			this.m_OkButtonLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.GP_SELECT_TRADE];
+			this.m_ConfirmLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.GP_SELECT_CONFIRM];
 		}
 		else
 		{
-			this.m_CancelButtonLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.NO];
-			this.m_ConfirmLabel.text = this.m_Manager.m_TextDict[(int)StringTable.ID0.SPSY_SELL_CONFIRM_MSG];
+			this.m_CancelButtonLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.CANCEL];
+			this.m_ConfirmLabel.text = this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.SELL_CONFIRM];
 		}
 		this.SetFocus();
 	}
@@ -296,47 +296,27 @@ public class ShopSellConfirmWindow : UiPanelControl
 	private IEnumerator SendSellItem()
 	{
 		CommonUtilBase.CreateConnectDialog();
-		SellSomeItemsResponsePacket sellResponse = new SellSomeItemsResponsePacket();
+		ServerApiResult sendResult = ServerApiResult.None;
 		if (this.m_Manager.IsGuildPointGet)
 		{
-			ServerApiResult _result = ServerApiResult.None;
-			long GP = 0;
-			string bodyType = GuildPaymentListRequest.BODY_TYPE_GUILD_DELIVERY;
-			yield return SendApiPacketManager.SendGuildPaymentPartyListAPI(new GuildPaymentListRequest.ListInfo[]
+			// Guild delivery pays every selected item and its count to the guild.
+			GuildPaymentListRequest.ListInfo[] infoS = this.m_Manager.SellItemInfoList.Select((item) => new GuildPaymentListRequest.ListInfo(item.itemUniqueNo, item.count)).ToArray();
+			yield return CommonApi.PaymentListGuildStart(delegate(ServerApiResult in_result)
 			{
-				new GuildPaymentListRequest.ListInfo(this.m_Manager.GuildID, this.m_Manager.GuildPoint)
-			}, delegate(ServerApiResult in_result)
-			{
-				_result = in_result;
-			}, bodyType);
-			if (_result == ServerApiResult.GAMEAPIRESULT_OK)
-			{
-				GuildIno_Guild.Instance.ReqGuildInfoAndGetMemberList(delegate(ServerApiResult obj)
-				{
-					_result = obj;
-				}, delegate(GuildInfo in_info, GuildMemberInfo[] in_memberInfo)
-				{
-					GP = in_info.deliveryPoint;
-				});
-			}
-			// Polls until the delivery call, or the guild info request after a success, sets a
-			// result other than Proccess; a call that never reports back leaves this loop waiting.
-			while (_result == ServerApiResult.None)
-			{
-				yield return null;
-			}
-			// Guild delivery always counts as a success here, so quest progress is updated
-			// whatever the server returned.
-			sellResponse.Result = ServerApiResult.GAMEAPIRESULT_OK;
+				sendResult = in_result;
+			}, infoS);
 		}
 		else
 		{
-			// Only unique numbers are sent for a sale; counts are not part of this request.
-			var itemIds = this.m_Manager.SellItemInfoList.Select((item) => item.itemUniqueNo);
-			yield return SendApiPacketManager.SendSellSomeItemsAPI(itemIds, res => sellResponse = res);
+			long[] itemIds = this.m_Manager.SellItemInfoList.Select((item) => item.itemUniqueNo).ToArray();
+			int[] amounts = this.m_Manager.SellItemInfoList.Select((item) => item.count).ToArray();
+			yield return CommonApi.SelSomeItemsStart(delegate(SellSomeItemsResponsePacket res)
+			{
+				sendResult = res.Result;
+			}, itemIds, amounts);
 		}
 		CommonUtilBase.DeleteConnectDialog();
-		if (sellResponse.Result == ServerApiResult.GAMEAPIRESULT_OK)
+		if (sendResult == ServerApiResult.GAMEAPIRESULT_OK)
 		{
 			foreach (ShopWindowManager.SellItemInfo info in this.m_Manager.SellItemInfoList)
 			{
@@ -423,7 +403,7 @@ public class ShopSellConfirmWindow : UiPanelControl
 				num += itemElement.paymentValue * current.count;
 			}
 		}
-		ShopUtil.AddGuildPointUI(base.gameObject, this.m_atlas, new Vector3(0f, -80f, -1f), new Vector3(400f, 50f, 1f), this.m_TitleLabel.gameObject, this.m_Manager.m_TextDict[(int)StringTable.ID0.COMMON_GUILD_POINT] + "｡｡｡｡｡｡｡｡｡‾ｺ", new Vector3(-180f, -80f, -1f), new Vector3(20f, 20f, 1f), CommonUtil.GetTextOfMoneyAmount(num, false), new Vector3(190f, -80f, -1f), new Vector3(20f, 20f, 1f));
+		ShopUtil.AddGuildPointUI(base.gameObject, this.m_atlas, new Vector3(0f, -80f, -1f), new Vector3(400f, 50f, 1f), this.m_TitleLabel.gameObject, this.m_Manager.m_TextDict[(int)ShopWindowManager.TEXT_KEY.GP_SELECT_MY_GP] + "｡｡｡｡｡｡｡｡｡‾ｺ", new Vector3(-180f, -80f, -1f), new Vector3(20f, 20f, 1f), CommonUtil.GetTextOfMoneyAmount(num, false), new Vector3(190f, -80f, -1f), new Vector3(20f, 20f, 1f));
 		this.m_DragObjCollision.transform.localPosition = new Vector3(-10f, 106f, -1f);
 		this.m_DragObjCollision.size = new Vector3(450f, 250f, 1f);
 		this.m_ScrollBarFore.transform.localScale = new Vector3(30f, 250f, 1f);

@@ -90,7 +90,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		var courseType = 0;
 		// The callback writes courseType before the coroutine finishes; every plan check below
 		// reads this one value, so the bonuses stack when several plan flags are set.
-		yield return StartCoroutine(MyPageCourseInfo.GetEnableCourseType_1Day((int ret) => { courseType = ret; }, AccountInfo.inst.user_course_types));
+		yield return MyPageCourseInfo.GetEnableCourseType_1Day((int ret) => { courseType = ret; }, AccountInfo.inst.user_course_types);
 		if (MyPageCourseInfo.IsCourseType_Normal500_(courseType))
 		{
 			if (add500 != null)
@@ -252,12 +252,12 @@ public class StStallSellCheckWindow : UiPanelControl
 			bar.BarID = idx;
 		};
 
-		// m_BarList is replaced only when this coroutine reports back, so AlreadySell reads the
-		// bar name from the list built by the latest refresh.
-		yield return StartCoroutine(m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
+		// m_BarList is replaced when the bars are made, so AlreadySell reads the bar name from the
+		// list built by the latest refresh.
+		m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
 		{
 			m_BarList = list;
-		}, m_BarNum, "StStallBuyItemBar"));
+		}, m_BarNum, "StStallBuyItemBar");
 	}
 
 	/// <summary>
