@@ -9,7 +9,7 @@ public partial class GachaWindow : UiPanelControl {
         }
         else {
             m_LineUpItemNameLabel.text = ele.jpName;
-            m_LineUpItemDetailLabel.text = (ele.explain1 ?? string.Empty);
+            m_LineUpItemDetailLabel.text = (ele.jpDescription ?? string.Empty);
         }
         AtlasResources.inst.SetItemSpriteAtlas(m_LineUpItemIconTexture, ele.iconPath);
         m_LineUpItemFrameTexture.mainTexture = m_LineUpItemIconTexture.mainTexture;
@@ -38,7 +38,7 @@ public partial class GachaWindow : UiPanelControl {
         }
     }
     private void CallSetMode() {
-        StartCoroutine(SetMode(m_NowWindowMode));
+        StartCoroutine(WindowChange(m_NowWindowMode));
         StartCoroutine(GetCoinTask());
         m_PreviewControl.ModelDisp = true;
     }
@@ -57,7 +57,7 @@ public partial class GachaWindow : UiPanelControl {
         }
         m_AvaDisplay = CreateDefaultAvatar((int)m_SelectSex);
         m_PreviewControl.BaseAvatar = m_AvaDisplay;
-        StartCoroutine(AvatarSet_Change(m_AvatarItemSetSelectNo));
+        StartCoroutine(AvatarChange(m_AvatarItemSetSelectNo));
     }
     private void Character_Change(int selectNo) {
         // An index outside the player list, or a null list, leaves the preview unchanged.
@@ -66,16 +66,16 @@ public partial class GachaWindow : UiPanelControl {
         }
         m_PreviewControl.BaseAvatar = GetAvatarDisplayFromCharacterInfo(m_PlayerInfo[selectNo].info);
         m_CharaChangeButtonLabel.text = m_PlayerInfo[selectNo].info.CharaName;
-        StartCoroutine(AvatarSet_Change(m_AvatarItemSetSelectNo));
+        StartCoroutine(AvatarChange(m_AvatarItemSetSelectNo));
     }
     private AvatarDisplay CreateDefaultAvatar(int sex_no) {
         return AvatarUtil.CreateDefaultAvatar(sex_no);
     }
     private UnityEngine.Coroutine GetShopItemDetailInfo(System.Action<ItemElement> obj, int product_id) {
-        return StartCoroutine(getShopItemDetailInfo(obj, product_id));
+        return StartCoroutine(GetStyleBook(product_id, obj));
     }
     private UnityEngine.Coroutine GetShopItemDetailInfo(System.Action<ShopItemDetail> obj, GachaItemBar bar, int product_id) {
-        return StartCoroutine(getShopItemDetailInfo(obj, bar, product_id));
+        return StartCoroutine(GetGachaProduct(bar, product_id, obj));
     }
     /// <summary>
     /// On success the result window opens and m_NoButtonCollision is enabled; while it is enabled,
@@ -121,11 +121,31 @@ public partial class GachaWindow : UiPanelControl {
             OkWindowExec.Create(new System.Action<bool>(ok => OnPurchaseMessageClose(ok, isCoinBuy)), StringTable.Get((StringTable.TableData)2611), message, true, false);
         }
     }
+    /// <summary>
+    /// After the result window closes: input and the preview come back, the coin count is read
+    /// again.
+    /// </summary>
+    private void OnGachaResultWindowClose(GameConstants.WindowResult result) {
+        m_NoButtonCollision.enabled = false;
+        m_PreviewControl.ModelDisp = true;
+        StartCoroutine(GetCoinTask());
+    }
+    /// <summary>
+    /// After a failed purchase's message: a point shortage opens the coin purchase page, then
+    /// the preview comes back.
+    /// </summary>
+    private void OnPurchaseMessageClose(bool ok, bool isCoinBuy) {
+        if (isCoinBuy) {
+            GachaWindowManager.inst.CreateCoinBuyPage(gameObject, "coin_buy");
+        }
+        m_PreviewControl.ModelDisp = true;
+    }
     public override void OnChildClick(UnityEngine.GameObject component) {
-        StartCoroutine(OnClickTask(component));
+        StartCoroutine(ButtonClickExec(component));
     }
     public override void OnBackKey() {
-        if (IsBackKeyLocked()) {
+        // The back key waits while a click is being handled.
+        if (m_IsClick) {
             return;
         }
         // The back key is ignored while m_NoButtonCollision is enabled.
@@ -140,7 +160,7 @@ public partial class GachaWindow : UiPanelControl {
         }
         else {
             GachaWindow.WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? GachaWindow.WindowMode.AvatarTop : GachaWindow.WindowMode.GachaTop;
-            StartCoroutine(SetMode(mode));
+            StartCoroutine(WindowChange(mode));
         }
     }
     /// <summary>

@@ -237,26 +237,6 @@ public partial class GachaWindow :  UiPanelControl
 	}
 
 	/// <summary>
-	/// ガチャデータ取得
-	/// </summary>
-	private IEnumerator GetGachaPrize(Action<bool> result)
-	{
-		// The coroutine waits one frame at a time for the download. It ends without calling result
-		// if the window becomes inactive first.
-		while (NGUITools.IsActive(this.gameObject))
-		{
-			if( _downloadCompleted == true )
-			{
-				result(true);
-				break;
-			}
-
-			yield return 0;
-		}
-
-	}
-
-	/// <summary>
 	///一つ目のOnChangeのときにフォーカスをつける
 	/// </summary>
 	private void SetFocus()

@@ -8,9 +8,6 @@ public partial class GachaWindow : UiPanelControl {
 
 	public IEnumerator Init() {
 		m_ScrollBarPanel.ScrollReset();
-		m_ScrollBarPanel_Float.ScrollReset();
-
-		VideoButtonEnable();
 
 		// Started without waiting, so the balances and the item list load alongside the rest of
 		// the setup.
@@ -23,7 +20,7 @@ public partial class GachaWindow : UiPanelControl {
 			if( NetManager.inst.isLogin ) {
 				// Wait for the character info here, because the lines below index m_PlayerInfo
 				// right away.
-				yield return StartCoroutine( GetCharacterInfo() );
+				yield return StartCoroutine( SetPlayerData() );
 				m_PlayerInfoNo = 0;
 				m_PreviewControl.BaseAvatar = GetAvatarDisplayFromCharacterInfo( m_PlayerInfo[m_PlayerInfoNo].info );
 				m_CharaChangeButtonLabel.text = m_PlayerInfo[m_PlayerInfoNo].info.CharaName;
@@ -32,8 +29,6 @@ public partial class GachaWindow : UiPanelControl {
 				m_AvaDisplay = CreateDefaultAvatar( (int)m_SelectSex );
 			}
 		}
-
-		TutorialOpenBanner();
 
 		yield return null;
 
@@ -116,7 +111,7 @@ public partial class GachaWindow : UiPanelControl {
 		if( (m_GachaDetailInfo.gacha_prize==null)||(m_GachaDetailInfo.gacha_prize.Count<=0) ) {
 			bool isResult = true;
 
-			yield return GetGachaPrize( new System.Action<bool>(delegate( bool res ) {
+			yield return GachaGetPrize( new System.Action<bool>(delegate( bool res ) {
 						isResult = res;
 			}) );
 
@@ -164,7 +159,7 @@ public partial class GachaWindow : UiPanelControl {
 				}
 			}
 
-			TransformExtend.SetLocalPosZ( obj.transform, 0.0f );
+			obj.transform.SetLocalPosZ( 0.0f );
 
 			ItemElement     iElement    = GlobalResources.GLOBAL_RESOURCES.itemData.find( prize.game_id );
 			if( iElement!=null )
@@ -172,9 +167,9 @@ public partial class GachaWindow : UiPanelControl {
 
 			bar.Name    = prize.product_name;
 
-			StartCoroutine( GetShopItemDetailInfo( new System.Action<ShopItemDetail>(delegate( ShopItemDetail detail ) {
+			GetShopItemDetailInfo( new System.Action<ShopItemDetail>(delegate( ShopItemDetail detail ) {
 					end_count   = end_count + 1;
-			}), bar, prize.product_id ) );
+			}), bar, prize.product_id ) ;
 		}
 
 		m_ScrollBarPanel.BarRoot.Reposition();

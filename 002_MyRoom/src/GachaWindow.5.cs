@@ -52,7 +52,7 @@ public partial class GachaWindow : UiPanelControl
         }
         // The mode is switched before the same-gacha check, so reselecting the current gacha can
         // still move the screen from Preview or LineUp to its top mode.
-        yield return SetMode( mode );
+        yield return WindowChange( mode );
 
         // 同じガチャを選択した場合は何もしない
         if( m_SelectGachaInfo != null && info.gacha_id == m_SelectGachaInfo.gacha_id )
@@ -200,7 +200,7 @@ public partial class GachaWindow : UiPanelControl
         // neither.
         if( m_NowWindowMode == GachaWindow.WindowMode.GachaTop )
         {
-            yield return CreateGachaImageCmp( m_GachaDetailInfo.gacha_icon_id2 );
+            yield return ResetGachaImgDownload( m_GachaDetailInfo.gacha_icon_id2 );
         }
         else if( m_NowWindowMode == GachaWindow.WindowMode.Preview )
         {

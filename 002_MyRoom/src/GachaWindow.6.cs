@@ -84,7 +84,7 @@ public partial class GachaWindow : UiPanelControl
 		if (m_GachaDetailInfo.gacha_prize == null || m_GachaDetailInfo.gacha_prize.Count <= 0)
 		{
 			bool isResult = true;
-			yield return GetGachaPrize(res => isResult = res);
+			yield return GachaGetPrize(res => isResult = res);
 			if (!isResult)
 			{
 				OkWindowExec.Create(res =>
@@ -134,7 +134,7 @@ public partial class GachaWindow : UiPanelControl
 				int index2 = (item2.setData != null) ? item2.setData.index : 0;
 				return index1 - index2;
 			});
-			yield return AvatarSet_Change(m_AvatarItemSetSelectNo);
+			yield return AvatarChange(m_AvatarItemSetSelectNo);
 		}
 		CommonUtilBase.DeleteConnectDialog();
 	}

@@ -75,7 +75,7 @@ public partial class GachaWindow : UiPanelControl
 							PurchaseResultExec(info);
 							m_IsClick = false;
 						}, m_GachaDetailInfo.gacha_id, oneGachaSet,
-							CommonUtilBase.CommonReleaseName(ProductSetCategory.GachaTicket1), this);
+							GameConstants.BUY_COIN, this);
 					}
 				}
 				break;
@@ -106,7 +106,7 @@ public partial class GachaWindow : UiPanelControl
 							PurchaseResultExec(info);
 							m_IsClick = false;
 						}, m_GachaDetailInfo.gacha_id, tenGachaSet,
-							CommonUtilBase.CommonReleaseName(ProductSetCategory.GachaTicket1), this);
+							GameConstants.BUY_COIN, this);
 					}
 					else
 					{
@@ -174,13 +174,13 @@ public partial class GachaWindow : UiPanelControl
 
 			case "Pr_GachaPerform_Resalt":
 				// ガチャ表示モードをラインナップページに設定
-				yield return SetMode(WindowMode.LineUp);
+				yield return WindowChange(WindowMode.LineUp);
 				m_IsClick = false;
 				break;
 
 			case "RiddleShop_Top":
 				// ガチャ表示モードをプレビューに設定
-				yield return SetMode(WindowMode.Preview);
+				yield return WindowChange(WindowMode.Preview);
 				m_IsClick = false;
 				break;
 
@@ -213,7 +213,7 @@ public partial class GachaWindow : UiPanelControl
 					m_AvatarItemSetSelectNo %= m_AvatarItemSetList.Count;
 
 					// 選択中のアバターセットを変更
-					yield return AvatarSet_Change(m_AvatarItemSetSelectNo);
+					yield return AvatarChange(m_AvatarItemSetSelectNo);
 				}
 				m_IsClick = false;
 				break;
@@ -230,7 +230,7 @@ public partial class GachaWindow : UiPanelControl
 				{
 					//ガチャ表示モード設定
 					WindowMode mode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? WindowMode.AvatarTop : WindowMode.GachaTop;
-					yield return SetMode(mode);
+					yield return WindowChange(mode);
 					m_IsClick = false;
 				}
 				break;
@@ -253,20 +253,17 @@ public partial class GachaWindow : UiPanelControl
 		PacketRecieveHandler recieveHandler = null;
 
 		//コールバック制御
-		recieveHandler = (code, jsonObject) =>
+		recieveHandler = (packetType, packet) =>
 		{
-			switch (code)
+			if (packet is ChrListResponsePacket)
 			{
-				case (PacketCode.ChrList):
-					chrListPacket = (ChrListResponsePacket)jsonObject;
-					break;
-
-				case (PacketCode.ChrAvatar2):
-					// This handler may be called more than once for ChrAvatar2, and each packet is
-					// appended. Packets are matched to characters by arrival order.
-					if (chrAvatar2Packets == null) chrAvatar2Packets = new List<ChrAvatar2ResponsePacket>();
-					chrAvatar2Packets.Add((ChrAvatar2ResponsePacket)jsonObject);
-					break;
+				chrListPacket = (ChrListResponsePacket)packet;
+			}
+			else if (packet is ChrAvatar2ResponsePacket)
+			{
+				// This handler may be called more than once for ChrAvatar2, and each packet is
+				// appended. Packets are matched to characters by arrival order.
+				chrAvatar2Packets.Add((ChrAvatar2ResponsePacket)packet);
 			}
 		};
 		// The handler is registered before the list request is sent, so that avatar packets
@@ -285,12 +282,8 @@ public partial class GachaWindow : UiPanelControl
 
 			for (var i = 0; i < playerCount; i++)
 			{
-				m_PlayerInfo[i].info.PlayerNo = chrListPacket.inCharaInfo[i].inCharaNo;
-				m_PlayerInfo[i].info.Lv = chrListPacket.inCharaInfo[i].inLv;
-				m_PlayerInfo[i].info.JobNo = chrListPacket.inCharaInfo[i].inJobNo;
 				// A missing field number is stored as 0.
-				m_PlayerInfo[i].info.mapNo = chrListPacket.inCharaInfo[i].inFieldNo ?? 0;
-				m_PlayerInfo[i].info.CountryNumber = chrListPacket.inCharaInfo[i].inCountryNo;
+				m_PlayerInfo[i].info.SetInfo(chrListPacket.inCharaInfo[i]);
 			}
 
 			//プレイヤーアバター情報が揃うまで待つ

@@ -21,59 +21,6 @@ public partial class GachaWindow : UiPanelControl
         Woman
     }
 
-    public IEnumerator InitCallBack(Action<bool> result)
-    {
-        // The work runs only while SubPackets is empty. It is set to a new list before any yield,
-        // so a second call made during loading returns at once and result is never invoked for it.
-        if (!this.SubPackets.Any())
-        {
-            var chrAvatar2Packets = new List<ChrAvatar2ResponsePacket>();
-            this.SubPackets = chrAvatar2Packets;
-            yield return CommonUtilBase.StartCoroutine(this.Init());
-
-            ChrListResponsePacket chrListPacket = null;
-
-            //ドレス
-            var reqPacket1 = new ChrAvatar2RequestPacket();
-            reqPacket1.SetSubPacketHandler((paketType, packet) =>
-            {
-                if (paketType == PacketType.PACKET_TYPE_CHRAVATAR2)
-                {
-                    chrAvatar2Packets.Add(((ChrAvatar2ResponsePacket)packet));
-                }
-            });
-            new CommunicationChrListRequest().SetRequestPacket(reqPacket1)
-                .SetSendRequestPacketHandle((packet) =>
-                {
-                    chrListPacket = packet;
-                }).Communication();
-            // Waits for the list response. The ChrAvatar2 sub packets gathered by the handler
-            // above must be complete before SetDressChr reads them.
-            yield return new WaitUntil(() => chrListPacket != null);
-
-            //現在のドレス
-            Debug.Log("ドレシアップ" + UserDataAdmin.Instance.mst_user_info.chr_code.ToString());
-
-            //作成済みガチャキャラデータをダウンロード
-            var tempChr = UserDataAdmin.Instance.SearchCreatedGachaCharactorList();
-            if (tempChr.Count > 0)
-                yield return CommonUtilBase.StartCoroutine(WebCommon.DownloadCreatedGachaChrWeb(tempChr));
-
-            this.SetDressChr();
-        }
-        else
-        {
-            yield break;
-        }
-
-        // The page size has to be parsed before GachaGetPrize runs, because that method divides
-        // the prize count by it.
-        this.PRIZE_COUNT_PAGE_MAX = int.Parse(ManageGachaUnitDa.Instance.GetData(Constants.GACHA_PRIZE_COUNT_PAGE_MAX_ID));
-
-        this.m_GachaImageCoroutine = StartCoroutine(this.ResetGachaImgDownload(Gacha.GetRatioGachaImageBoxId()));
-        result(true);
-    }
-
     public IEnumerator ResetGachaImgDownload(int gacha_img_id)
     {
         // Without the loaded XML there is no image list to compare, so only the failure label is
@@ -108,7 +55,7 @@ public partial class GachaWindow : UiPanelControl
 
         string curLanguage = ACShopWindowManager.LanguageEndCode;
 
-        string dir = Application.temporaryCachePath + IMG_CHACHE_PATH + curLanguage + "/" + GachaImgManager.IMG_CHACHE_TEMP_PATH;
+        string dir = Application.temporaryCachePath + IMG_CHACHE_PATH + curLanguage + "/temp";
 
         GachaImage[] webImgs = this.GetGachaImageClass(gacha_img_id, false);
         GachaImage[] localImgs = this.GetGachaImageClass(gacha_img_id, true);
@@ -128,7 +75,7 @@ public partial class GachaWindow : UiPanelControl
                     if (webImgs[i].path != string.Empty)
                     {
                         //サーバーのデータを最新バージョンにする
-                        var currentUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, webImgs[i].path);
+                        var currentUrl = string.Format("{0}/gacha/{1}/{2}", GameConstants.WebResURL, curLanguage, webImgs[i].path);
 
                         var wwwError2 = default(string);
                         Texture2D tex = null;
@@ -139,9 +86,7 @@ public partial class GachaWindow : UiPanelControl
                         },
                         currentUrl,
                         new byte[1],
-                        new Dictionary<string, string>(){
-                            {GameConstants.NOSTRIP_KEY, GameConstants.NOSTRIP_VALUE}
-                        },
+                        new Dictionary<string, string>(),
                         30f,
                         6
                         );
@@ -174,7 +119,7 @@ public partial class GachaWindow : UiPanelControl
                     else
                     {
                         string path = localImg.path;
-                        var targetImgUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, path);
+                        var targetImgUrl = string.Format("{0}/gacha/{1}/{2}", GameConstants.WebResURL, curLanguage, path);
 
                         var wwwError2 = default(string);
                         yield return WWWUtil.LoadWWW((error, texture) =>
@@ -184,7 +129,7 @@ public partial class GachaWindow : UiPanelControl
                         },
                                                         targetImgUrl,
                                                         new byte[1],
-                                                        new Dictionary<string, string>(){ {GameConstants.NOSTRIP_KEY, GameConstants.NOSTRIP_VALUE} },
+                                                        new Dictionary<string, string>(),
                                                         30f,
                                                         6
                                                        );

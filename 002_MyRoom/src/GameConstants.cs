@@ -399,8 +399,8 @@ public static class GameConstants
 	public const string GACHA_FREE_BAR_ICON = "Icon_Page_FreeGacha";
 	public const string GACHA_DETAIL_FRAME_BACKGROUND = "Gacha_Detail_Frame";
 
-	/// <summary>ショップ商品の詳細を取る Web API のパスと引数 (後ろに商品番号).</summary>
-	public const string WebAPIGetShopItemDetail = WebAPIPathApi + "shop/item_detail?product_id=";
+	/// <summary>ショップ商品の詳細を取る Web API の引数 (後ろに商品番号).</summary>
+	public const string WebAPIGetShopItemDetail = "&product_id=";
 	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
 	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
 
