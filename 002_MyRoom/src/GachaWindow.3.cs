@@ -56,7 +56,7 @@ public partial class GachaWindow :  UiPanelControl
 		{
 			// Sprite names are numbered from 1, matching the index that CreateAtlas gives each
 			// atlas sprite.
-			UISprite sp = NGUITools.AddSprite(m_ImageScroll.DragComponent.gameObject, m_AtlasList[cnt], ATLAS_BASE_NAME + (cnt + 1));
+			UISprite sp = NGUITools.AddSprite(m_ImageScroll.gameObject, m_AtlasList[cnt], ATLAS_BASE_NAME + (cnt + 1));
 			sp.gameObject.SetActive(false);
 			Vector3 local_pos = sp.transform.localPosition;
 			m_ImageList.Add(sp);
@@ -274,7 +274,7 @@ public partial class GachaWindow :  UiPanelControl
 			obj_list.Add(obj.gameObject);
 		}
 
-		obj_list.Add(transform.Find(StringConstant.PREFAB_BACK_BUTTON_OBJ_NAME).gameObject);
+		obj_list.Add(transform.Find("BackButton").gameObject);
 
 		return obj_list;
 	}

@@ -9,10 +9,9 @@ public partial class GachaWindow : UiPanelControl {
 	public IEnumerator Init() {
 		m_ScrollBarPanel.ScrollReset();
 
-		// Started without waiting, so the balances and the item list load alongside the rest of
-		// the setup.
+		// Started without waiting, so the balances load alongside the rest of the setup; the
+		// line-up list loads when that view is opened.
 		StartCoroutine( GetCoinTask() );
-		StartCoroutine( GetItemList() );
 
 		// Character info is fetched only once. A logged-in player gets the first character as the
 		// preview base, and a guest gets a default avatar for the selected sex.

@@ -68,7 +68,7 @@ public partial class GachaWindow : UiPanelControl
 			m_TempScrollPanelPos = m_ScrollBarPanel.draggablePanel.transform.localPosition;
 			m_TempScrollPanelRange = m_ScrollBarPanel.draggablePanel.panel.clipRange;
 			m_ScrollBarPanel.ScrollReset();
-			yield return LineUpInfoUpdate();
+			yield return GetGachaDetailInfo();
 		}
 		// Runs for every mode change except the early return above.
 		m_FocusCom.SetParts(GetFocusObjList(), true);

@@ -65,7 +65,7 @@ public partial class GachaWindow : UiPanelControl {
 
 	private GachaItemBar m_SelectGachaBar = null;
 	private GachaInfo m_SelectGachaInfo = null;
-	private GachaWindowManager.GachaCategory m_SelectGachaCategory = GachaWindowManager.GachaCategory.NONE;
+	private GachaWindowManager.GachaCategory m_SelectGachaCategory = GachaWindowManager.GachaCategory.Non;
 
 	private int m_NowCoinNum = 0;
 	private int m_NowGachaPoint = 0;
@@ -121,7 +121,7 @@ public partial class GachaWindow : UiPanelControl {
 	/// already cleared the title, so the title set here stays until Start clears it again.
 	/// </summary>
 	public static GachaWindow Create(Action<GameConstants.WindowResult> res, GachaInfo[] in_gachaInfos, int? gachaId, string title){
-		var window = CreatePanel("GachaWindowPrefab", "GachaWindow").GetComponent<GachaWindow>();
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GachaWindow").GetComponent<GachaWindow>();
 		window.Init(res, in_gachaInfos, gachaId, title);
 		return window;
 	}
@@ -140,7 +140,7 @@ public partial class GachaWindow : UiPanelControl {
 		m_TitleLabel.text			= string.Empty;
 		// The blocking collider covers the whole view; it stays disabled until it is needed to
 		// swallow input.
-		m_NoButtonCollision.size	= new Vector3(WinDef.viewSize.x,WinDef.viewSize.y,0.0f);
+		m_NoButtonCollision.size	= new Vector3(GameSystemBase.UIRootWidth,GameSystemBase.UIRootHeight,0.0f);
 
 		m_CoinLabel.text			= string.Empty ;
 		m_LineUpButtonLabel.text	= StringTable.GetStringTable(StringTable.TableData.PanelButtonWord04);
@@ -195,22 +195,8 @@ public partial class GachaWindow : UiPanelControl {
 		m_TitleLabel.text	= string.Empty;
 
 		DescPanelInit();
-		SetPanelInit_Num();
-		// Any non-null string yielded by the coin request is treated as an error message: the
-		// caller is notified and the window is destroyed, but the loop keeps running until the
-		// iterator ends.
-		var itr = NetManager.inst.Play.GetCoin_oneceHack();
-		while(itr.MoveNext()){ 
-			var ret_data = (string)itr.Current;
-			if((object)ret_data != null){
-				Debug.LogError( ret_data );
-				m_Result( GameConstants.WindowResult.FAILURE );
-				Destroy(gameObject);
-			}
-			yield return null;
-		}
-		// The coin balance is read only after the request above has finished.
-		StartCoroutine( GetCoinTask() );
+		// The coin balance, the player's characters and the list are loaded by Init.
+		yield return Init();
 	}
 
 	private void DescPanelInit(){
@@ -266,7 +252,7 @@ public partial class GachaWindow : UiPanelControl {
 			// This reads category_no before the null check below, so a null entry throws here
 			// rather than being skipped.
 			switch( m_GachaInfos[i].category_no ){
-			case	(int)GachaWindowManager.GachaCategory.GACHARA:
+			case	(int)GachaWindowManager.GachaCategory.Avatar:
 					IconName = "Icon_Page_Gachara";
 				break;
 			default:
@@ -291,7 +277,7 @@ public partial class GachaWindow : UiPanelControl {
 				selectBar = barScript;
 			}
 		}
-		m_ScrollBarPanel.AlignmentCenter();
+		m_ScrollBarPanel.ScrollReset(true);
 		// Uses the raw info count, not m_BarList.Count, so skipped entries still count toward the
 		// scroll-bar threshold.
 		SetScrollBar( m_GachaInfos.Length);
@@ -303,7 +289,7 @@ public partial class GachaWindow : UiPanelControl {
 				var g = b._GachaInfo;
 				if(g.gacha_id == (int)m_InitSelectGachaID){
 
-					// Passing true skips ScrollSet for this selection.
+					// Passing true scrolls the list to this initial selection.
 					SelectExec(b, true);
 					break;
 				}
@@ -317,152 +303,14 @@ public partial class GachaWindow : UiPanelControl {
 			}
 		}
 		else{
-			// Clearing the selection first makes SelectExecTask treat this as a first pick, so the
-			// detail pane is only reloaded if the category differs.
+			// Clearing the selection first keeps SelectGachaBarCoroutine from skipping a reselected
+			// gacha, so its detail pane is loaded again.
 			m_SelectGachaInfo = null;
 			SelectExec(selectBar);
 		}
 
 	}
 		
-	IEnumerator LineUpInfoUpdate(){
-		// The font material is looked up by the label's first font name; the empty-lineup branch
-		// below switches to a fixed font instead.
-		m_LineUpItemDetailLabel.material = FontManager.GetFontMaterial(m_LineUpItemDetailLabel.trueTypeFont.fontNames[0]);
-		m_LineUpDetailCount	= 1;
-		m_LineUpWorkCount	= 0;
-
-		GachaLineUpItem[] itemInfos	= null;
-		string ret_data				= null;
-		itemInfos					= NetManager.inst.GachaLineUpItem_m(m_SelectGachaInfo.gacha_id, out ret_data);
-
-		if( ret_data != null ) {
-			GoErrorWindow( ret_data );
-			yield break;
-		}
-
-		// An empty lineup shows a placeholder message in a 400-wide label with no scroll bar and
-		// then stops.
-		if( 0 >= itemInfos.Length ) {
-			m_LineUpItemDetailLabel.material	= FontManager.GetFontMaterial("strength");
-			m_LineUpItemDetailLabel.text		= StringTable.GetStringTable(StringTable.TableData.PanelScenaWord36);
-				
-			if( null != m_SelectElement ) {
-				m_LineUpModeObj.transform.localPosition= m_SelectElement.gameObject.transform.localPosition;
-				m_LineUpItemNameLabel.text			= m_SelectElement.Label;
-				m_LineUpItemIconTexture.gameObject.transform.localPosition= new Vector3( 0.0f, 55.0f, -20.0f);
-				m_LineUpItemIconTexture.spriteName	= m_SelectElement.DetailTextureName;
-				m_LineUpItemIconTexture.gameObject.SetActive( true );
-				m_LineUpItemIconTexture.color		= Color.white;
-				m_LineUpItemFrameTexture.gameObject.SetActive( false );
-				if( WindowDisp.EMPTY_SPRITE == m_SelectElement.CategoryClass ) {
-					m_LineUpItemIconTexture.gameObject.SetActive( false );
-				}
-			} else {
-				m_LineUpItemNameLabel.text = StringTable.GetStringTable(StringTable.TableData.PanelScenaWord42);
-				m_LineUpItemIconTexture.gameObject.SetActive( false );
-				m_LineUpItemFrameTexture.gameObject.SetActive( false );
-			}
-
-			m_LineUpItemDetailLabel.width			= 400;
-			m_LineUpItemDetailScrollBarObj.SetActive( false );
-			UpdateDraggablePanel();
-			yield break;
-		}
-			
-		m_LineUpItemFrameTexture.gameObject.SetActive( false );
-		m_LineUpItemIconTexture.color				= Color.white;
-
-		if( null != m_SelectElement ) {
-			m_LineUpModeObj.transform.localPosition	= m_SelectElement.gameObject.transform.localPosition;
-			m_LineUpItemNameLabel.text				= m_SelectElement.Label;
-			m_LineUpItemIconTexture.gameObject.transform.localPosition	= new Vector3( 0.0f, 55.0f, -20.0f);
-			m_LineUpItemIconTexture.spriteName		= m_SelectElement.DetailTextureName;
-
-			m_LineUpItemIconTexture.gameObject.SetActive( true );
-			m_LineUpItemDetailLabel.width			= 400;
-			m_LineUpItemDetailScrollBarObj.SetActive( false );
-			if( WindowDisp.EMPTY_SPRITE == m_SelectElement.CategoryClass ) {
-				m_LineUpItemIconTexture.gameObject.SetActive( false );
-				m_LineUpItemDetailLabel.width		= DETAIL_LINE_WIDTH;
-				m_LineUpItemDetailScrollBarObj.SetActive( true );
-			}
-		}
-
-		int i			= 0;
-		int j			= 0;
-		int nCount		= 0;
-
-		GachaLineUpItem[] all	= itemInfos;
-		// Each lineup class is fetched twice, with i set to 0 and then 1, and the i-th image flag
-		// is cleared after its pass, so image-card hiding applies only on the first visit for each
-		// index.
-		while( true ) {
-			if( all.Length <= nCount ) break;
-
-			GachaLineUpItem val			= all[nCount];
-			nCount ++;
-
-			for( i = 0 ; i < 2 ; ++ i ) {
-				itemInfos				= NetManager.inst.GachaLineUpItem_m(m_SelectGachaInfo.gacha_id, val.class_code, i, out ret_data );
-				if( ret_data != null ) {
-					GoErrorWindow( ret_data );
-					yield break;
-				}
-				for( j = 0 ; j < val.size ; ++ j ) {
-					// Yields one frame each time the work count goes past PRIZE_COUNT_PAGE_MAX
-					// (200), so large prize lists are spread across several frames.
-					if( PRIZE_COUNT_PAGE_MAX < m_LineUpWorkCount ) {
-						yield return null;
-						m_LineUpWorkCount	= 0;
-					}
-					// Stops when the server returns fewer items than val.size.
-					if( itemInfos.Length <= j ) break;
-
-					ItemData tempData	= NetManager.inst.GetItemData( itemInfos[j].code );
-					// Unknown item codes are shown as a dummy item instead of being skipped.
-					if( null == tempData ) tempData	= WindowDisp.GetDummyItemData();
-					if(		(m_IsImageDispList[i] == true) && 
-						(		(tempData.class_code == (int)ItemClassDef.IMAGECARD)
-							|| (tempData.class_code == (int)ItemClassDef.MEMORIAL)
-							|| (tempData.class_code == (int)ItemClassDef.BGIMAGECARD))) {
-						m_LineUpItemIconTexture.gameObject.SetActive( false );
-					}
-					yield return SetLineUpData( tempData, "lineup\t" + j);
-
-					if( tempData.item_type_code == PACK_ITEM_TYPE_CODE ) {
-						ItemPackData packData		= (ItemPackData)tempData;
-						string order_type_cde		= packData.buy_order_set_type_code;
-						if(		( order_type_cde.Equals( WindowDisp.LIMIT_RATE_1 )) ||
-								( order_type_cde.Equals( WindowDisp.LIMIT_RATE_2 )) ||
-								( order_type_cde.Equals( WindowDisp.LIMIT_RATE_3 )) ||
-								( order_type_cde.Equals( WindowDisp.LIMIT_RATE_4 )) ) {
-							// The frame target is found by path from the lineup panel, then the
-							// walk goes up to the nearest ancestor named PACK_PREFAB_NAME; if
-							// there is no such ancestor the walk reaches a null parent and throws.
-							Transform child		= m_LineUpDraggablePanel.transform.Find( val.size + "/item_" + j);
-							GameObject child_Obj	= child.gameObject;
-							var temp_parent =false;
-
-							while( false == temp_parent ) {
-								Transform parent	= child.transform.parent;
-								temp_parent=( WindowDisp.PACK_PREFAB_NAME == parent.gameObject.name );
-								if( true == temp_parent ) {
-									child_Obj		= parent.gameObject;
-									break;
-								}
-								child				= parent;
-							}
-							m_TempFrameBarList.Add( child_Obj );
-						}
-					}
-				}
-				m_IsImageDispList[i] = false;
-			}
-		}
-		UpdateDraggablePanel();
-	}
-
 	private void DeleteBar(){
 		if( m_BarList != null){
 			for(var i = 0; i < m_BarList.Count;i++){
@@ -474,78 +322,10 @@ public partial class GachaWindow : UiPanelControl {
 	}
 
 	UnityEngine.Coroutine SelectExec(GachaItemBar bar){
-		return StartCoroutine( SelectExecTask(bar, false) );
+		return StartCoroutine( SelectGachaBarCoroutine(bar, false) );
 	}
 	UnityEngine.Coroutine SelectExec(GachaItemBar bar, bool isSetScroll){
-		return StartCoroutine( SelectExecTask(bar, isSetScroll) );
-	}
-
-	IEnumerator SelectExecTask(GachaItemBar bar, bool isSetScroll){
-
-		if(bar == null){
-			m_SelectGachaInfo	= null;
-			yield break;
-		}
-
-		foreach(var b in m_BarList){
-			b.Selected( false );
-		}
-
-		var info = bar._GachaInfo;
-
-		// The detail pane is rebuilt when a draw was already selected or the category changes; on
-		// the very first selection with a matching category, DetailUpdate is skipped.
-		if(m_SelectGachaInfo != null || m_SelectGachaCategory != (GachaWindowManager.GachaCategory)info.category_no ){
-			m_SelectGachaCategory	= (GachaWindowManager.GachaCategory)info.category_no;
-			m_SelectGachaInfo		= info;
-			var itr = DetailUpdate( info );
-			while( itr.MoveNext() ){
-				yield return null;
-			}
-		}
-		m_SelectGachaBar= bar;
-		m_SelectGachaInfo	= info;
-		bar.Selected( true );
-
-		UpdateDraggablePanel();
-
-		// The lineup query runs only when a draw is selected.
-		if( null == m_SelectGachaInfo) yield break;
-
-		int isLineUp	= 0;
-		string ret_data;
-		GachaItemLineUpInfo lineUpInfo = NetManager.inst.GachaItemLineUp_m(m_SelectGachaInfo.gacha_id, out ret_data);
-
-		if( ret_data != null ) {
-			GoErrorWindow( ret_data );
-			yield break;
-		}
-
-		var workSize = lineUpInfo.data.Length;
-		// Stops scanning at the first data block that holds any non-empty item code; only whether
-		// the count is positive matters.
-		for(var i = 0 ; i < workSize; ++i) {
-			foreach(var code in lineUpInfo.data[i].item_code_list) {
-				if( false == code.Equals("")) {
-					isLineUp++;
-				}
-			}
-			if(isLineUp > 0) {
-				break;
-			}
-		}
-
-		// The lineup button is dimmed to 0.7 alpha when there are no items, but it still stays
-		// clickable.
-		if(isLineUp > 0) {
-			m_LineUpButtonObj.GetComponent<SpriteAnimation>().alpha = 1;
-		} else {
-			 m_LineUpButtonObj.GetComponent<SpriteAnimation>().alpha = 0.7f;
-		}
-
-		if( isSetScroll == false ){
-			ScrollSet(bar);
-		}
+		return StartCoroutine( SelectGachaBarCoroutine(bar, isSetScroll) );
 	}
 
 }
