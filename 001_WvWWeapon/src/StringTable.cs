@@ -539,6 +539,11 @@ public static class StringTable
 		CAMPAIGN_REGIST_NG,
 		CAMPAIGN_REGIST_OK,
 		CAMPAIGN_REMAINING_COUNT_INSUFFICIENT,
+		Campaign_Apply_List_Left_Title_Label,
+		Campaign_Apply_List_Condition_Label,
+		Campaign_Apply_Application_Button,
+		Campaign_Apply_List_Close_Button,
+		Campaign_Apply_Relevant_Campaign_Button,
 		CANCEL,
 		CANT_OPENING_SIEGE_MSG,
 		CANT_OPENING_SIEGE_TITLE,
@@ -6338,10 +6343,5 @@ public static class StringTable
 		QuestOrderNone,
 		QuestOrderReport,
 		ReinJobModeOnly,
-		Campaign_Apply_List_Left_Title_Label,
-		Campaign_Apply_List_Condition_Label,
-		Campaign_Apply_Application_Button,
-		Campaign_Apply_List_Close_Button,
-		Campaign_Apply_Relevant_Campaign_Button,
 	}
 }

@@ -219,19 +219,6 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_CRYSTAL_CASE = "UseNewSortFilterCrystalCase";
 	public const string USE_NEW_SORT_FILTER_GARAGE = "UseNewSortFilterGarage";
 	public const string USE_NEW_SORT_FILTER_MAIL_APPEND = "UseNewSortFilterMailAppend";
-	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
-	public const string USE_NEW_SORT_FILTER_SHOPBOX = "UseNewSortFilterShopbox";
-	public const string USE_NEW_SORT_FILTER_SHOP_SELL = "UseNewSortFilterShopSell";
-	/// <summary>Names in the constant table read by the shop, street stall and gacha screens.</summary>
-	public const string SELECT_ITEM_MAX = "SelectItemMax";
-	public const string MONEY_SALE_MAX = "MoneySaleMax";
-	public const string GUILD_POINT_MAX = "GuildPointMax";
-	public const string GUILD_POINT_SALE_MAX = "GuildPointSaleMax";
-	public const string AUCTION_DISPLAY_INTERVAL = "AuctionDisplayInterval";
-	public const string AUCTION_SEARCH_EQUIP_LV_SETTING = "AuctionSearchEquipLvSetting";
-	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
-	public const string GIFT_CODE_INVENTORY_SIZE = "GiftCodeInventorySize";
-	public const string ACCOUNT_TRADE_BLOCK_LANG = "AccountTradeBlockLang";
 	/// <summary>Names in the constant table of item numbers and limits the item screens read.</summary>
 	public const string MAIN_TOWER_TRANSPORT_ITEM_NO = "MainTowerTransportItemNo";
 	public const string COLLECT_BOOK_WHITE_PAPER_ITEM_ID = "CollectBookWhitePaperItemId";
@@ -272,6 +259,17 @@ public static class GameConstants
 	public const string TRADE_ADD_NUM_COURSE_700 = "TradeAddNumCourse700";
 	public const string TRADE_ADD_NUM_COURSE_ALL = "TradeAddNumCourseAll";
 	public const string TRADE_NUM_POSSIBLE = "TradeNumPossible";
+	/// <summary>Names in the constant table read by the shop, street stall, trade and gacha screens.</summary>
+	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
+	public const string USE_NEW_SORT_FILTER_SHOPBOX = "UseNewSortFilterShopbox";
+	public const string USE_NEW_SORT_FILTER_SHOP_SELL = "UseNewSortFilterShopSell";
+	public const string MONEY_SALE_MAX = "MoneySaleMax";
+	public const string GUILD_POINT_MAX = "GuildPointMax";
+	public const string GUILD_POINT_SALE_MAX = "GuildPointSaleMax";
+	public const string AUCTION_DISPLAY_INTERVAL = "AuctionDisplayInterval";
+	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
+	public const string GIFT_CODE_INVENTORY_SIZE = "GiftCodeInventorySize";
+	public const string ACCOUNT_TRADE_BLOCK_LANG = "AccountTradeBlockLang";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_300 = "WarehouseItemStackAddCourse300";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_500 = "WarehouseItemStackAddCourse500";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_700 = "WarehouseItemStackAddCourse700";
