@@ -263,6 +263,7 @@ public static class GameConstants
 	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
 	public const string USE_NEW_SORT_FILTER_SHOPBOX = "UseNewSortFilterShopbox";
 	public const string USE_NEW_SORT_FILTER_SHOP_SELL = "UseNewSortFilterShopSell";
+	public const string SELECT_ITEM_MAX = "SelectItemMax";
 	public const string MONEY_SALE_MAX = "MoneySaleMax";
 	public const string GUILD_POINT_MAX = "GuildPointMax";
 	public const string GUILD_POINT_SALE_MAX = "GuildPointSaleMax";

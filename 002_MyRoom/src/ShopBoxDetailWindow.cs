@@ -143,7 +143,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 
 		// The shortcut refresh runs only on success, for kind 1 items flagged as shortcuts. It
 		// runs before the connect dialog is removed, so the dialog covers this request too.
-		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut) {
+		if (s_res == ServerApiResult.GAMEAPIRESULT_OK && m_ItemInfo.element.itemKind == 1 && m_ItemInfo.element.isShortCut == 1) {
 			// ショートカットに登録した(なおかつ数が0持)はずなので更新.
 			yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_ItemInfo.element.itemNo);
 		}

@@ -181,7 +181,7 @@ public class StStallItemBar : MonoBehaviour
 			StartCoroutine(SetClothingInfo());
 		}
 
-		if (!item_element.isTrade)
+		if (item_element.isTrade != 1)
 		{
 			m_isNotAuction = false;
 		}

@@ -144,7 +144,7 @@ public class TradeItemBar : MonoBehaviour
 		}
 		itemIcon.SetItemInfo(m_Element);
 		// Only an isTrade value of 1 marks the row as premium.
-		m_IsPremium = m_Element.isTrade;
+		m_IsPremium = m_Element.isTrade == 1;
 		CommonParts.SetInfoEx(in_Bag.Value);
 		if (m_Element.itemKind == 2)
 		{
