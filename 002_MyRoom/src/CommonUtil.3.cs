@@ -176,7 +176,7 @@ public partial class CommonUtil : CommonApiBase {
 		return false;
 	}
 
-	public static string GetTextOfMoneyAmount( long money, bool color_on = true ) {
+	public static string GetTextOfMoneyAmount( long money, bool color_on ) {
 
 		string text = string.Empty;
 		string color = string.Empty;

@@ -356,14 +356,14 @@ public class ShopBuyCountInputWindow : UiPanelControl
         m_NowPrice = m_NowCount * m_Price;
         string empty = string.Empty;
         empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
-        m_PriceLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(m_NowPrice) + empty;
+        m_PriceLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(m_NowPrice, true) + empty;
     }
 
     public void SetMoneyLabel(int _money)
     {
         string empty = string.Empty;
         empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
-        m_MoneyLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(_money) + empty;
+        m_MoneyLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(_money, true) + empty;
         m_MyMoney = _money;
     }
 

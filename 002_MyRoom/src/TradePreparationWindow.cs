@@ -96,7 +96,7 @@ public class TradePreparationWindow : UiPanelControl
         // loaded.
         CommonUtilBase.CreateConnectDialog();
         yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-                res => OwnManeyLabel.text = CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money) + StringTable.GetStringTable(StringTable.TableData.WORD_ZENY),
+                res => OwnManeyLabel.text = CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money, true) + StringTable.GetStringTable(StringTable.TableData.WORD_ZENY),
                 new ChrStatRequestPacket());
 
         // The ticket count must be loaded before any bar is clicked. Otherwise the premium choice
@@ -462,13 +462,13 @@ public class TradePreparationWindow : UiPanelControl
                     commissionValue = commissionValue - (int)(commissionValue * guildStyleMerchantEffect.Value);
                 }
             }
-            CommissionLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.A16_TradeList_Commission), CommonUtil.GetTextOfMoneyAmount(commissionValue));
+            CommissionLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.A16_TradeList_Commission), CommonUtil.GetTextOfMoneyAmount(commissionValue, true));
             // A commission of zero hides the label instead of showing a zero charge.
             CommissionLabel.enabled = commissionValue > 0;
 
             // The field is rewritten with the formatted value, so it shows the amount actually
             // used.
-            SumInput.text = CommonUtil.GetTextOfMoneyAmount(sumValue);
+            SumInput.text = CommonUtil.GetTextOfMoneyAmount(sumValue, true);
         }
     }
 

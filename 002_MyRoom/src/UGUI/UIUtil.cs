@@ -89,38 +89,6 @@ namespace UGUI
 			return text.Replace("[-]", "</color>").Replace("\\n", "\n");
 		}
 
-		/// <summary>
-		/// 文言を入れ、枠に収まるよう折り返して文字の大きさを合わせる.
-		/// </summary>
-		public static void SetTextWithMultiLineBestFit(UnityEngine.UI.Text text, string value)
-		{
-			text.horizontalOverflow = HorizontalWrapMode.Wrap;
-			text.resizeTextForBestFit = true;
-			text.text = value;
-		}
-
-		/// <summary>
-		/// 文言の親の枠を文言の大きさに合わせる. width/height で合わせる向きを選ぶ.
-		/// </summary>
-		public static void FitTextParentRect(UnityEngine.UI.Text text, bool width, bool height)
-		{
-			RectTransform parent = text.transform.parent as RectTransform;
-			if (parent == null)
-			{
-				return;
-			}
-			Vector2 size = parent.sizeDelta;
-			if (width)
-			{
-				size.x = text.preferredWidth;
-			}
-			if (height)
-			{
-				size.y = text.preferredHeight;
-			}
-			parent.sizeDelta = size;
-		}
-
 		/// <summary>表示して time 秒かけて現す.</summary>
 		public static IEnumerator Wakeup(GameObject target, float time)
 		{
@@ -308,6 +276,38 @@ namespace UGUI
 		{
 			var component = obj.GetComponent<T>();
 			return component != null ? component : obj.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// 文言を入れ、枠に収まるよう折り返して文字の大きさを合わせる.
+		/// </summary>
+		public static void SetTextWithMultiLineBestFit(UnityEngine.UI.Text text, string value)
+		{
+			text.horizontalOverflow = HorizontalWrapMode.Wrap;
+			text.resizeTextForBestFit = true;
+			text.text = value;
+		}
+
+		/// <summary>
+		/// 文言の親の枠を文言の大きさに合わせる. width/height で合わせる向きを選ぶ.
+		/// </summary>
+		public static void FitTextParentRect(UnityEngine.UI.Text text, bool width, bool height)
+		{
+			RectTransform parent = text.transform.parent as RectTransform;
+			if (parent == null)
+			{
+				return;
+			}
+			Vector2 size = parent.sizeDelta;
+			if (width)
+			{
+				size.x = text.preferredWidth;
+			}
+			if (height)
+			{
+				size.y = text.preferredHeight;
+			}
+			parent.sizeDelta = size;
 		}
 	}
 }
