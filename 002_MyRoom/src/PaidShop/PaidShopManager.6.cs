@@ -151,7 +151,7 @@ namespace PaidShop
 			// examined.
 			if( spinData.info.switch_prices)
 			{
-				yield return GachaSetUpdate( null, spinData.info);
+				yield return IsGachaOpen( spinData.info, null);
 				window.UpdatePrice();
 				detailWindow.UpdatePrice();
 			}
@@ -188,9 +188,9 @@ namespace PaidShop
 					if( spinData.info.box_flg)
 					{
 						int closeCount = 0;
-						yield return BoxGachaInfoUpdate( ( count) => {
+						yield return GetGachaAcquired(spinData.info, ( count) => {
 							closeCount = count;
-						}, spinData.info);
+						});
 
 						//残りの数が指定のセット数以下の場合は次へ進めない。
 						continueOk = ( spinData.info.gacha_prize_count - closeCount) >= spinData.set.stack;
@@ -198,7 +198,7 @@ namespace PaidShop
 
 					if( spinData.type == SpinType.Free)
 					{
-						yield return GachaSetUpdate( null, spinData.info);
+						yield return IsGachaOpen( spinData.info, null);
 						freeGachaRemainData.remainCount = spinData.info.free_remaining;
 						// Free draws and price-switching gachas never offer "continue", overriding
 						// the box check above.
@@ -255,7 +255,7 @@ namespace PaidShop
 					// this result show the message alone.
 					if( spinData.type == SpinType.Free)
 					{
-						yield return GachaSetUpdate( null, spinData.info);
+						yield return IsGachaOpen( spinData.info, null);
 						freeGachaRemainData.remainCount = spinData.info.free_remaining;
 					}
 					errorMessage = StringTable.GetStringTable(StringTable.TableData.GACHA_FREE_NOT);
