@@ -5,6 +5,9 @@ public class AuctionDisplayInfo
 {
 	public AuctionDisplayNo display_no;
 
+	/// <summary>Character number of the seller.</summary>
+	public int owner_no;
+
 	public int item_no;
 
 	/// <summary>0 for a stackable item, else the unique id of the listed item.</summary>
@@ -23,6 +26,9 @@ public class AuctionDisplayInfo
 	public int rest_hour;
 
 	public bool has_password;
+
+	/// <summary>The password, sent only on the seller's own listings (empty otherwise).</summary>
+	public string password_option;
 
 	public bool premium_flg;
 

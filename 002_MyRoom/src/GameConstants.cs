@@ -431,6 +431,18 @@ public static class GameConstants
 	public const string TRADE_ADD_NUM_COURSE_700 = "TradeAddNumCourse700";
 	public const string TRADE_ADD_NUM_COURSE_ALL = "TradeAddNumCourseAll";
 	public const string TRADE_NUM_POSSIBLE = "TradeNumPossible";
+	/// <summary>Names in the constant table read by the shop, street stall, trade and gacha screens.</summary>
+	public const string USE_NEW_SORT_FILTER_STSTALL_SELL = "UseNewSortFilterStstallSell";
+	public const string USE_NEW_SORT_FILTER_SHOPBOX = "UseNewSortFilterShopbox";
+	public const string USE_NEW_SORT_FILTER_SHOP_SELL = "UseNewSortFilterShopSell";
+	public const string SELECT_ITEM_MAX = "SelectItemMax";
+	public const string MONEY_SALE_MAX = "MoneySaleMax";
+	public const string GUILD_POINT_MAX = "GuildPointMax";
+	public const string GUILD_POINT_SALE_MAX = "GuildPointSaleMax";
+	public const string AUCTION_DISPLAY_INTERVAL = "AuctionDisplayInterval";
+	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GachaRareGetThresholdItemRank";
+	public const string GIFT_CODE_INVENTORY_SIZE = "GiftCodeInventorySize";
+	public const string ACCOUNT_TRADE_BLOCK_LANG = "AccountTradeBlockLang";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_300 = "WarehouseItemStackAddCourse300";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_500 = "WarehouseItemStackAddCourse500";
 	public const string WAREHOUSE_ITEM_STACK_ADD_COURSE_700 = "WarehouseItemStackAddCourse700";
@@ -613,6 +625,30 @@ public static class GameConstants
 	public const string WebAPIPathSerialCode = WebAPIPathApi + "serial";
 	public const string WebAPIPathFriendCode = WebAPIPathApi + "friend/code";
 	public const string WebAPIPathInformation = WebAPIPathApi + "information";
+
+	/// <summary>所持金と露店の検索価格の下限と上限.</summary>
+	public const int MONEY_MIN = 0;
+	public const int MONEY_MAX = 999999999;
+
+	/// <summary>ショップ・ガチャ画面のプレハブとスプライトの名前.</summary>
+	public const string GACHA_BAR_PREFAB_PATH = "UI/Gacha/GachaItemBar";
+	public const string FREE_GACHA_WINDOW_PATH = "UI/Gacha/FreeGachaWindow";
+	public const string LIST_ITEM_BAR_PATH = "UI/Common/ListItemBar";
+	public const string RESOURCE_ITEM_BAR = "UI/Common/ItemBar";
+	public const string GACHA_FREE_BAR_ICON = "Icon_Page_FreeGacha";
+	public const string GACHA_DETAIL_FRAME_BACKGROUND = "Gacha_Detail_Frame";
+
+	/// <summary>ショップ商品の詳細を取る Web API の引数 (後ろに商品番号).</summary>
+	public const string WebAPIGetShopItemDetail = "&product_id=";
+	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
+	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
+
+	/// <summary>アカウント間の取引を送れない言語か (受け取りだけできる). 定数表 AccountTradeBlockLang に並ぶ言語番号.</summary>
+	public static bool CheckAccountTradeBlockLang(LanguageType language)
+	{
+		List<ConstElement> list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(ACCOUNT_TRADE_BLOCK_LANG);
+		return list != null && list.Exists(c => System.Array.IndexOf(c.value, ((int)language).ToString()) >= 0);
+	}
 
 	/// <summary>表示テキストの改行.</summary>
 	public const string NEW_LINE = "\n";

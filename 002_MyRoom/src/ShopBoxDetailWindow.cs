@@ -14,7 +14,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 
 	public virtual bool isReceiving{get ; protected set;}
 
-	ShopBoxWindow.ShopBoxItemInfo m_ItemInfo = null;
+	ShopBoxWindow.ShopBoxItemInfo m_ItemInfo;
 
 	int m_RetryCount = 0;
 	InventoryListResponsePacket.Bag[] bags;
@@ -192,7 +192,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 					string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_MESSAGE_MES_0_71), m_ItemInfo.element.jpName + "×" + m_CountInput.NowCnt),
 					false, true);
 			}
-		} else if (s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_INVENTORY_AMOUNT || s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_SHORTCUT_NO_SPACE) {
+		} else if (s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW || s_res == ServerApiResult.GAMEAPIRESULT_INVENTRY_WEIGHT_OVER) {
 			m_RetryCount = 0;
 
 			if (m_ItemInfo.element.isPet || m_ItemInfo.element.isVoice) {
@@ -217,7 +217,7 @@ public class ShopBoxDetailWindow : UiPanelControl {
 					false, true
 				);
 			}
-		} else if (s_res == ServerApiResult.RESPONSE_RESULT_EXCEED_PET_MAX_STORE || s_res == ServerApiResult.RESPONSE_RESULT_NOT_ENOUGH_ALBUM_NO_SPACE) {
+		} else if (s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_PET_AMOUNT || s_res == ServerApiResult.GAMEAPIRESULT_TOO_MANY_AMOUNT) {
 			m_RetryCount = 0;
 
 			if (m_ItemInfo.element.isPet || m_ItemInfo.element.isVoice) {

@@ -184,7 +184,7 @@ public class ShopItemBar : MonoBehaviour
             }
         }
 
-        byte item_kind = item_element.itemKind;
+        byte item_kind = (byte)item_element.itemKind;
         if (item_kind == 2)
         {
             // 武器
@@ -251,7 +251,7 @@ public class ShopItemBar : MonoBehaviour
         }
         else
         {
-            string money_name = GameDefine.MONEY_NAME;
+            string money_name = StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
             // On servers that IsWvWServer reports for the current world, the price is shown as a
             // bare number.
             if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))

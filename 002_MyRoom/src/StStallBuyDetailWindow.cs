@@ -207,13 +207,12 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		switch(item.itemKind)
 		{
-		case NetDefine.ItemKind.GROW:		//バイオアイテム
-		case NetDefine.ItemKind.WEAPON:		//装備
-		case NetDefine.ItemKind.WEAR:
+		case (int)ItemElementBase.NewItemKind.WEAPON:		//装備
+		case (int)ItemElementBase.NewItemKind.ARMOR:
 			PrevButtonOnOff(true);
 			break;
-		case NetDefine.ItemKind.PC:
-			// Character items with sub kind 4 or 42 get no preview button; all other character
+		case (int)ItemElementBase.NewItemKind.USE:
+			// Use items with sub kind 4 or 42 get no preview button; all other use
 			// items do.
 			if (item.itemsubKind != 4 && item.itemsubKind != 42)
 			{
@@ -364,7 +363,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 		}
 
 		//出品者名
-		if (objName == StreetStallManager.EXECUTION_BUTTON_LIST[(int)StreetStallManager.EXECUTION_BUTTON.SELLER_PROFILE_BUTTON])
+		if (objName == "SellerButton")
 		{
 			CommonUtilBase.StartCoroutine(CreateSellerProfile());
 		}
@@ -390,7 +389,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		if (true == m_DetailItemInfo.has_password)
 		{
-			GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI.STALL_BUY_PASSINPUT_UI);
+			GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "Prefab/UI/Panel/StallBuyPassInputWindow");
 			StStallPassInputWindow win = obj.GetComponent<StStallPassInputWindow>();
 			win.SetModal();
 
@@ -446,10 +445,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 		StreetStallManager mana = StreetStallManager.inst;
 
 		//購入確認ウィンドウ
-		StStallBuyConfirmWindow confirm = CommonApi.CreateUi(
-			GameConstants.UI_ROOT_PATH,
-			GameConstants.UI.STALL_BUY_CONF_WIN, false)
-			.GetComponent<StStallBuyConfirmWindow>();
+		StStallBuyConfirmWindow confirm = StStallBuyConfirmWindow.Create();
 
 		bool isConf = false;
 
@@ -528,7 +524,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 			{
 				ItemElement buyItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
 				strLabel = buyItem.jpName;
-				if (buyItem.itemKind == NetDefine.ItemKind.GROW)
+				if (buyItem.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 				{
 					if (in_Item.build_count != 0)
 					{
@@ -536,15 +532,15 @@ public class StStallBuyDetailWindow : UiPanelControl
 					}
 				}
 
-				// For character items with sub kind 4 the success text uses the displayed bar name
+				// For use items with sub kind 4 the success text uses the displayed bar name
 				// and the first listed count, plus an extra line from text 125. The quest target
 				// and shortcut updates below are skipped for them.
-				if (buyItem.itemKind == NetDefine.ItemKind.PC && buyItem.itemsubKind == 4)
+				if (buyItem.itemKind == (int)ItemElementBase.NewItemKind.USE && buyItem.itemsubKind == 4)
 				{
 					strLabel = m_DispItemBar.NameLabel.text;
 
 					//成功メッセージ
-					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 					okWindow = okWindowObj.AddComponent<OKWindow>();
 					okWindow.SetText(mana.m_TextDict[120], string.Format(mana.m_TextDict[121], strLabel, in_Item.first_item_count) + mana.m_TextDict[125]);
 					while (okWindowObj.activeSelf)
@@ -563,7 +559,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 					SceneManager.questProgressManager.SetTargetItemInfo(in_Item.item_no, in_Item.current_item_count);
 
 					//成功メッセージ
-					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+					okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 					okWindow = okWindowObj.AddComponent<OKWindow>();
 					okWindow.SetText(mana.m_TextDict[120], string.Format(mana.m_TextDict[121], strLabel, in_Item.current_item_count));
 					while (okWindowObj.activeSelf)
@@ -573,7 +569,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 					Object.DestroyImmediate(okWindowObj);
 
 					// Only ITEM kind purchases refresh the shortcut for that item number.
-					if (m_ItemInfo.itemKind == NetDefine.ItemKind.ITEM)
+					if (m_ItemInfo.itemKind == (int)ItemElementBase.NewItemKind.USE)
 					{
 						yield return ShortCutManager.m_inst.ItemShortCutUpdate(m_ItemInfo.itemNo);
 					}
@@ -586,7 +582,7 @@ public class StStallBuyDetailWindow : UiPanelControl
 
 		//所持金が足りない
 		case ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.GetText(StreetStallManager.TEXT_KEY.BPI_DIALOG_TITLE),
 							 mana.GetText(StreetStallManager.TEXT_KEY.BPI_DIALOG_MSG));
@@ -598,10 +594,10 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		// NG1 and OUT_OF_STOCK show a message but leave the back key flag unchanged; NG2 also sets
-		// it back and reruns the search, and NG3 only sets it back.
-		case ServerApiResult.NG1:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		// NG1 and OUT_OF_STOCK show a message but leave the back key flag unchanged; a listing that
+		// no longer exists also sets it back and reruns the search, and NG3 only sets it back.
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_BUY_NG1:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[123]);
 			while (okWindowObj.activeSelf)
@@ -611,8 +607,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		case ServerApiResult.NG2:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_DISPLAY_NOT_EXIST:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[124]);
 			while (okWindowObj.activeSelf)
@@ -624,8 +620,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			StreetStallManager.inst.ChangeBuySearch(true);
 			break;
 
-		case ServerApiResult.NG3:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_BUY_NG3:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[124]);
 			while (okWindowObj.activeSelf)
@@ -637,8 +633,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			break;
 
 		//品切れ
-		case ServerApiResult.OUT_OF_STOCK:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_OUT_OF_STOCK:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], mana.m_TextDict[126]);
 			while (okWindowObj.activeSelf)
@@ -648,8 +644,8 @@ public class StStallBuyDetailWindow : UiPanelControl
 			Object.DestroyImmediate(okWindowObj);
 			break;
 
-		case ServerApiResult.PREMIUM_TICKET_NA:
-			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, StreetStallManager.SYSTEM_WINDOW_LIST[(int)StreetStallManager.SYSTEM_WINDOW.OK_WINDOW]);
+		case ServerApiResult.GAMEAPIRESULT_AUCTION_PREMIUM_TICKET_NA:
+			okWindowObj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
 			okWindow = okWindowObj.AddComponent<OKWindow>();
 			okWindow.SetText(mana.m_TextDict[122], StringTable.GetStringTable(StringTable.TableData.DIALOG_MSG_ERR_6006));
 			while (okWindowObj.activeSelf)

@@ -172,11 +172,11 @@ public class StStallItemBar : MonoBehaviour
 
 		// The stat text is filled by a coroutine, so for uncached items the label and name change
 		// some frames after this method returns.
-		if (item_element.itemKind == ItemElementBase.ITEM_KIND_WEAPON)
+		if (item_element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 		{
 			StartCoroutine(SetWeaponInfo());
 		}
-		else if (item_element.itemKind == ItemElementBase.ITEM_KIND_CLOTHING)
+		else if (item_element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			StartCoroutine(SetClothingInfo());
 		}
@@ -194,7 +194,7 @@ public class StStallItemBar : MonoBehaviour
 
 		// Weapons and clothing are checked against the equipped list, avatar kinds against the
 		// avatar list; any other kind never shows the E mark.
-		if (item_element.itemKind == ItemElementBase.ITEM_KIND_WEAPON || item_element.itemKind == ItemElementBase.ITEM_KIND_CLOTHING)
+		if (item_element.itemKind == (int)ItemElementBase.NewItemKind.WEAPON || item_element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 		{
 			//装備中ならE
 			var item_nos = m_EquipList.inEquipItemList;
@@ -251,7 +251,7 @@ public class StStallItemBar : MonoBehaviour
 				//キャッシュに無いならサーバーに問い合わせ
 				wepPacket = null;
 
-				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo), blockScreenFlg: true);
+				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo));
 
 				// The lambda reads m_Item when each packet arrives, so if SetItemInfo switches
 				// this row to another item mid-wait, the old request's reply no longer matches and
@@ -313,7 +313,7 @@ public class StStallItemBar : MonoBehaviour
 				//キャッシュに無いならサーバーに問い合わせ
 				clothPacket = null;
 
-				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo), blockScreenFlg: true);
+				NetManager.inst.SendPacket(new ItemInfoRequestPacket(m_Item.itemUniqueNo));
 
 				PacketRecieveHandler handler = (PaketType, packet) =>
 				{

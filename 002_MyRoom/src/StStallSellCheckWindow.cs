@@ -90,7 +90,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		var courseType = 0;
 		// The callback writes courseType before the coroutine finishes; every plan check below
 		// reads this one value, so the bonuses stack when several plan flags are set.
-		yield return StartCoroutine(MyPageCourseInfo.GetEnableCourseType_1Day((int ret) => { courseType = ret; }, AccountInfo.inst.user_course_types));
+		yield return MyPageCourseInfo.GetEnableCourseType_1Day((int ret) => { courseType = ret; }, AccountInfo.inst.user_course_types);
 		if (MyPageCourseInfo.IsCourseType_Normal500_(courseType))
 		{
 			if (add500 != null)
@@ -126,13 +126,13 @@ public class StStallSellCheckWindow : UiPanelControl
 		yield return StartCoroutine(StreetStallManager.inst.LoadPremiumTicketCount());
 
 		//　より大きい枠数を利用する。
-		yield return StartCoroutine(CommonApi.GuildStyleUseCheckStart((int _result, int _style_no, float _effect_value1, float _effect_value2) =>
+		yield return CommonApi.GuildStyleUseCheckStart((int _result, int _style_no, float _effect_value1, float _effect_value2) =>
 		{
 			//ギルドスタイルを装備しているか。
 			StreetStallManager.inst.IsUsingGuildStyleMerchant = (_result == 16);
 			StreetStallManager.inst.UseGuildStyleEffect1 = _effect_value1;
 			StreetStallManager.inst.UseGuildStyleEffect2 = _effect_value2;
-		}, 2));
+		}, 2);
 
 		if (!this.m_IsGetCourseInfo)
 		{
@@ -148,7 +148,7 @@ public class StStallSellCheckWindow : UiPanelControl
 	{
 		m_MyAuctionItemAry.Clear();
 
-		yield return StartCoroutine(CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] obj) =>
+		yield return CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] obj) =>
 		{
 			for (int cnt = 0; cnt < obj.Length; ++cnt)
 			{
@@ -160,7 +160,7 @@ public class StStallSellCheckWindow : UiPanelControl
 					break;
 				}
 			}
-		}));
+		});
 
 		// 一覧リストの作成
 		// リスト初期化
@@ -195,58 +195,69 @@ public class StStallSellCheckWindow : UiPanelControl
             }
 			else if (idx < m_MyAuctionItemAry.Count)
 			{
-				// Both the weapon and the cloth lookups are started for every listed item;
-				// whichever callback fires fills the name, slot icons and element icon, so the bar
-				// text can change after creation.
-				this.StartCoroutine(CommonUtilBase.GetItemDetailInfoCG((CommonUtilBase.WeaponUniqueInfos arg1) =>
+				// The listed item's unique values are looked up by its kind: weapons and clothing
+				// each fill the name, slot icons and element icon when the lookup answers, so the
+				// bar text can change after creation.
+				AuctionDisplayInfo listed = m_MyAuctionItemAry[idx];
+				InventoryListResponsePacket.Bag listedBag = new InventoryListResponsePacket.Bag();
+				listedBag.itemNo = listed.item_no;
+				listedBag.itemUniqueNo = listed.item_uid;
+				listedBag.uneven_reduce = listed.uneven_type;
+				ItemElement listedElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(listed.item_no);
+				if (listedElement != null && listedElement.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
 				{
-					bar.NameLabel.text = arg1.name;
-
-					bar.CommonParts.SetSlotIcon(arg1);
-
-					// 属性アイコンの設定
-					if (arg1.elementType != ElementType.None)
+					this.StartCoroutine(CommonUtil.GetWeaponUniqueInfoInAuction(listedBag, (long)listed.display_no, (CommonUtilBase.WeaponUniqueInfos arg1) =>
 					{
-						bar.ElementIcon.enabled = true;
-						bar.ElementIcon.spriteName = arg1.ElementIconPath;
-					}
-					else
-					{
-						bar.ElementIcon.enabled = false;
-					}
+						bar.NameLabel.text = arg1.name;
+
+						bar.CommonParts.SetSlotIcon(arg1);
+
+						// 属性アイコンの設定
+						if (arg1.elementType != ElementType.None)
+						{
+							bar.ElementIcon.enabled = true;
+							bar.ElementIcon.spriteName = arg1.ElementIconPath;
+						}
+						else
+						{
+							bar.ElementIcon.enabled = false;
+						}
 					
-				}, m_MyAuctionItemAry[idx].category, m_MyAuctionItemAry[idx].item_no, m_MyAuctionItemAry[idx].options_sum_str, m_MyAuctionItemAry[idx].options_str, 0, m_MyAuctionItemAry[idx].inherited_skill_ver, m_MyAuctionItemAry[idx].equipment_no, 0));
-
-				this.StartCoroutine(CommonUtilBase.GetItemDetailInfoCL((CommonUtilBase.ClothUniqueInfos arg1) =>
+					}));
+				}
+				else if (listedElement != null && listedElement.itemKind == (int)ItemElementBase.NewItemKind.ARMOR)
 				{
-					bar.NameLabel.text = arg1.name;
-
-					bar.CommonParts.SetSlotIcon(arg1);
-
-					// 属性アイコンの設定
-					if (arg1.elementType != ElementType.None)
+					this.StartCoroutine(CommonUtil.GetClothUniqueInfoInAuction(listedBag, (long)listed.display_no, (CommonUtilBase.ClothUniqueInfos arg1) =>
 					{
-						bar.ElementIcon.enabled = true;
-						bar.ElementIcon.spriteName = arg1.ElementIconPath;
-					}
-					else
-					{
-						bar.ElementIcon.enabled = false;
-					}
+						bar.NameLabel.text = arg1.name;
 
-				}, m_MyAuctionItemAry[idx].category, m_MyAuctionItemAry[idx].item_no, m_MyAuctionItemAry[idx].options_sum_str, m_MyAuctionItemAry[idx].options_str, 0, m_MyAuctionItemAry[idx].inherited_skill_ver, m_MyAuctionItemAry[idx].equipment_no, 0));
+						bar.CommonParts.SetSlotIcon(arg1);
+
+						// 属性アイコンの設定
+						if (arg1.elementType != ElementType.None)
+						{
+							bar.ElementIcon.enabled = true;
+							bar.ElementIcon.spriteName = arg1.ElementIconPath;
+						}
+						else
+						{
+							bar.ElementIcon.enabled = false;
+						}
+
+					}));
+				}
 			}
 
 			// 表示バーのid　下からのカウント
 			bar.BarID = idx;
 		};
 
-		// m_BarList is replaced only when this coroutine reports back, so AlreadySell reads the
-		// bar name from the list built by the latest refresh.
-		yield return StartCoroutine(m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
+		// m_BarList is replaced when the bars are made, so AlreadySell reads the bar name from the
+		// list built by the latest refresh.
+		m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
 		{
 			m_BarList = list;
-		}, m_BarNum, "StStallBuyItemBar", this));
+		}, m_BarNum, "StStallBuyItemBar");
 	}
 
 	/// <summary>

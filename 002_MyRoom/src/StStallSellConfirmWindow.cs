@@ -147,8 +147,8 @@ public class StStallSellConfirmWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
 
-        // Only the premium types pass a transfer token. Premium-appoint sends token 0 with
-        // autoAuction set, and premium sends the selected ticket's UID.
+        // Only the premium types pass a ticket. Premium-appoint sends ticket 0 as a premium
+        // buyer listing, and premium sends the selected ticket's UID.
         if (StreetStallManager.inst.m_SellType == StreetStallManager.SellType.PREMIUM_APPOINT)
         {
             yield return CommonApi.AuctionUploadStart(
@@ -158,9 +158,11 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass,
-                                transferToken: 0,
-                                autoAuction: true);
+                                null,
+                                null,
+                                pass,
+                                0L,
+                                true);
         }
         else if (StreetStallManager.inst.m_SellType == StreetStallManager.SellType.PREMIUM)
         {
@@ -171,8 +173,10 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass,
-                                transferToken: StreetStallManager.inst.PremiumTicketUID);
+                                null,
+                                null,
+                                pass,
+                                StreetStallManager.inst.PremiumTicketUID);
         }
         else
         {
@@ -183,7 +187,10 @@ public class StStallSellConfirmWindow : UiPanelControl
                                 m_Item.itemUniqueNo,
                                 (int)m_Item.itemCount,
                                 m_Price,
-                                pass: pass);
+                                null,
+                                null,
+                                pass,
+                                null);
         }
 
         // The connect dialog must be removed before any result window is created.
@@ -227,7 +234,7 @@ public class StStallSellConfirmWindow : UiPanelControl
         OKWindow okWindow = okWindowObj.AddComponent<OKWindow>();
         CommonApi.AddDeleteUIObject(okWindowObj);
 
-        if (result == ServerApiResult.AUCTION_INPUT_ERROR)
+        if (result == ServerApiResult.GAMEAPIRESULT_AUCTION_INPUT_ERROR)
         {
             okWindow.SetText(ssm.m_TextDict[51], ssm.m_TextDict[52]);
         }
@@ -245,7 +252,7 @@ public class StStallSellConfirmWindow : UiPanelControl
 
         // An input error returns to the sell-input screen with the same bag so the values can be
         // corrected. Other failures go back to the first selection.
-        if (result == ServerApiResult.AUCTION_INPUT_ERROR)
+        if (result == ServerApiResult.GAMEAPIRESULT_AUCTION_INPUT_ERROR)
         {
             StreetStallManager.inst.ChangeSellInput(true, m_Item);
         }
@@ -310,7 +317,7 @@ public class StStallSellConfirmWindow : UiPanelControl
         m_Price = price;
 
         m_Message.text = ssm.m_TextDict[46];
-        m_PriceLabelCom.text = CommonUtil.GetTextOfMoneyAmount (m_Price, true) + StreetStallManager.PRICE_TEXT;
+        m_PriceLabelCom.text = CommonUtil.GetTextOfMoneyAmount (m_Price, true) + StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
         m_DispBarBase.ItemCountLabel.text = m_Item.itemCount.ToString();
 
         // The premium-appoint type uses a fixed rate. Every other type uses a rate chosen from the

@@ -66,7 +66,7 @@ public class TradeMenuWindow : UiPanelControl
     {
         TradeListResponse.TradeDisplayInfo[] Infos = new TradeListResponse.TradeDisplayInfo[0];
 
-        yield return CommonApi.TradeListStart((TradeListResponse.TradeDisplayInfo[] infos, bool in_exist) => { Infos = infos; }, TradeListRequest.ListType.MyInfo);
+        yield return CommonApi.TradeListStart((TradeListResponse.TradeDisplayInfo[] infos, bool in_exist) => { Infos = infos; }, TradeListRequest.ListType.OWN, null);
 
         if (Infos == null)
         {
@@ -113,7 +113,7 @@ public class TradeMenuWindow : UiPanelControl
                 }
             }
         },
-        TradeListRequest.ListType.SelectNo
+        TradeListRequest.ListType.RESPONS_OF
         ,lists);
 
         request(req);
@@ -191,7 +191,7 @@ public class TradeMenuWindow : UiPanelControl
 
     public static TradeMenuWindow Create(System.Action<bool> res)
     {
-        TradeMenuWindow tradeMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResourcePath.UiPrefab.m + ResourcePath.UiPrefab.TradeMenuWindow).GetComponent<TradeMenuWindow>();
+        TradeMenuWindow tradeMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "TradeMenuWindow").GetComponent<TradeMenuWindow>();
         tradeMenu.result = res;
         return tradeMenu;
     }
@@ -242,7 +242,7 @@ public class TradeMenuWindow : UiPanelControl
             m_effect_value1 = _effect_value1;
             m_effect_value2 = _effect_value2;
         }
-        , MyPageCoordinateSetWindow.GuildStyleCheckDetailType_Type.Merchant);
+        , 2);
 
         CommonUtilBase.DeleteConnectDialog();
     }

@@ -62,7 +62,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		// The campaign list is fetched before the registered address, and both finish before the
 		// connect dialog is removed, so the windows opened later see a filled registAddress.
 		yield return UpdateCampaignList((res)=> datas = res);
-		yield return CommonApi.RegisteredAddressVirtualCurrencyRequest((res)=> registAddress = res.Address);
+		yield return CommonApi.RegisteredAddressVirtualCurrencyRequestPacket((res)=> registAddress = res.Address);
 
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -278,7 +278,7 @@ public class UnitCampaignControl : MonoBehaviour {
 		{
 			CommonUtilBase.CreateConnectDialog();
 			var result = ServerApiResult.GAMEAPIRESULT_OK;
-			yield return CommonApi.AddressVirtualCurrencyRequest((res)=> result = res.Result, address);
+			yield return CommonApi.AddressVirtualCurrencyRequestPacket((res)=> result = res.Result, address);
 			CommonUtilBase.DeleteConnectDialog();
 
 			// failure
@@ -493,24 +493,24 @@ public class UnitCampaignControl : MonoBehaviour {
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_OK), data.element.name, inputLotCnt);
 			break;
 
-		case ServerApiResult.RESULT_NOT_START:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_NOT_START:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_NOT_START), data.element.name);
 			break;
-		case ServerApiResult.RESULT_DUAL:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_DUPLICATION:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_NG), data.element.name);
 			break;
-		case ServerApiResult.RESULT_OVER_NUM:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_OVER_NUM:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_FULL), data.element.name);
 			break;
-		case ServerApiResult.RESULT_CLOSED:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_CLOSED:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_CLOSED), data.element.name);
 			break;
-		case ServerApiResult.RESULT_DATA:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_RETIRED:
 			message = string.Format(StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_APPLY_RETIRED), data.element.name);
 			break;
 
 		// This result gets a message with no campaign name, unlike the other failures.
-		case ServerApiResult.RESULT_OUT_OF_DATE:
+		case ServerApiResult.GAMEAPIRESULT_CAMPAIGN_APPLY_OUT_OF_COUNT:
 		    message = StringTable.GetStringTable(StringTable.TableData.CAMPAIGN_REMAINING_COUNT_INSUFFICIENT);
 			break;
 

@@ -101,7 +101,7 @@ namespace PaidShop
 		public void SetData (GameGachaDoResponse packet)
 		{
 			// ★★★★★事態が事態なので決め打ち対応にしてしまいます。まだ無料ガチャと混在したせいか、チケット、コインの引数が無い
-			if (packet.result == ServerApiResult.PurchaseLimitOver)
+			if (packet.result == ServerApiResult.GAMEAPIRESULT_GACHA_PURCHASE_LIMIT_OVER)
 			{
 				// Only PurchaseLimitOver is carried over; every other result, success included, is
 				// recorded as ErrGachaFail, so GetPurchaseResult returns Fail for it.
@@ -126,7 +126,7 @@ namespace PaidShop
 			// Pets go into the same list after the items, so item prizes always come before pet
 			// prizes.
 			for(int pp=0; pp<packet.gain_pet_infoS.Length; ++pp){
-				GameGachaDoResponse.GainItemInfo	one_item = packet.gain_pet_infoS[pp];
+				GameGachaDoResponse.GainPetInfo	one_item = packet.gain_pet_infoS[pp];
 				for(int nn=0; nn<one_item.amount; ++nn){
 					GachaProductObtain gacha_item 		= new GachaProductObtain();	// ガチャ商品
 					gacha_item.SetData(one_item);
