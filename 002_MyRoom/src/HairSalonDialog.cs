@@ -50,7 +50,7 @@ public class HairSalonDialog : MonoBehaviour
 
 			// Written only after the notice has closed, so a visit cut short before that shows it
 			// again next time.
-			PlayerPrefs.SetInt("SALON_IS_FIRST", 1);
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
 		}
 
 		HairSalonManager hairSalonManager = HairSalonManager.Create();

@@ -85,9 +85,9 @@ public static partial class ItemDescription {
         m_compareEquipSite = -1;
 
         if (compareEquip != 100) {
-            yield return GameSystem.inst.StartCoroutine(GetCompareEquip((_num) => {
+            yield return GameSystem.inst.StartCoroutine(GetGemEXPPercent(eqres.inEquipItemList[compareEquip], (_num) => {
                 compareItemNo = _num;
-            }, item_uid, eqres.inEquipItemList[compareEquip], isAuctionItem));
+            }));
         }
 
         ItemInfoClothingResponsePacket clothPacket = null;
@@ -210,9 +210,9 @@ public static partial class ItemDescription {
 
         m_compareEquipSite = -1;
 
-        yield return GameSystem.inst.StartCoroutine(GetCompareEquip((_num) => {
+        yield return GameSystem.inst.StartCoroutine(GetGemEXPPercent(eqres.inEquipItemList[compareEquip], (_num) => {
             compareItemNo = _num;
-        }, item_uid, eqres.inEquipItemList[compareEquip], isAuctionItem));
+        }));
 
         ItemInfoWeaponResponsePacket wpPacket = null;
 
