@@ -306,7 +306,7 @@ public class CharacterCreateMainWindow : UiPanelControl
 		yield return CommonUtilBase.StartCoroutine( MakeCharaTask( delegate( ChrAddResponsePacket result ) { charaRes = result; } ) );
 		
 		// The server reports success as result code 16; any other code goes to AlertNameWindow,
-		// which treats 1 as a duplicate name and everything else as an unusable name.
+		// which treats NAME_EXIST as a duplicate name and everything else as an unusable name.
 		if( charaRes.inResult == 16 )	// 생성 성공.
 		{
 			// Keys are per character number, so each new character gets its own first-login flags.
@@ -500,7 +500,7 @@ public class CharacterCreateMainWindow : UiPanelControl
 		OKWindow okWindow = okLayer.AddComponent<OKWindow>();
 		okWindow.SetModal();
 		
-		if( in_Result == 1 )
+		if( in_Result == (byte)ChrAddResponsePacket.ChrAddResult.NAME_EXIST )
 		{
 			okWindow.SetText( StringTable.GetStringTable( StringTable.TableData.ST_CHARACTERCREATEMAINWINDOW_ALERT_TITLE ),
 							  StringTable.GetStringTable( StringTable.TableData.ST_CHARACTERCREATEMAINWINDOW_ALERT_OVERLAPNAME ) ); // 중복된 필명입니다.

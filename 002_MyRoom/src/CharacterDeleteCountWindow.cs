@@ -63,8 +63,13 @@ public class CharacterDeleteCountWindow : UiPanelControl
 
         // カウントを初期化
         this.m_isCountZERO = false;
-        // Reset only in Awake, so reopening a deactivated window resumes from the remaining time
-        // rather than restarting.
+        this.m_Count       = this.m_CountMax;
+    }
+
+    // 表示のたびにカウントを最初から
+    private void OnEnable()
+    {
+        this.m_isCountZERO = false;
         this.m_Count       = this.m_CountMax;
     }
 

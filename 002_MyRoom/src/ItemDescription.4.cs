@@ -77,10 +77,6 @@ public static partial class ItemDescription
         }
         return strParam;
     }
-    static IEnumerator GetCompareEquip(System.Action<int> result, long select_uid, long compare_uid, bool isAuctionItem = false)
-    {
-        yield break;
-    }
 
     /// <summary>
     /// Writes "name", colour tag, value, then a line break; a zero stat is skipped, so it never

@@ -10,6 +10,23 @@ using UnityEngine.UI;
 // ReSharper disable InconsistentNaming
 public static partial class ItemDescription {
     /// <summary>
+    /// Reports the item number of the equipped item compare_uid, looked up in the inventory.
+    /// </summary>
+    static IEnumerator GetCompareEquip(System.Action<int> result, long select_uid, long compare_uid, bool isAuctionItem = false)
+    {
+        yield return CommonApi.GetInventoryItemListStart((obj) => {
+            foreach (var item in obj.inBag)
+            {
+                if (item.itemUniqueNo == compare_uid)
+                {
+                    result(item.itemNo);
+                    break;
+                }
+            }
+        });
+    }
+
+    /// <summary>
     /// Fetches the item's details and the equipped gear, picks the equipped slot to compare
     /// against, then hands everything to SetArmorDescImpl through dst.
     /// </summary>
@@ -85,9 +102,9 @@ public static partial class ItemDescription {
         m_compareEquipSite = -1;
 
         if (compareEquip != 100) {
-            yield return GameSystem.inst.StartCoroutine(GetGemEXPPercent(eqres.inEquipItemList[compareEquip], (_num) => {
+            yield return GameSystem.inst.StartCoroutine(GetCompareEquip((_num) => {
                 compareItemNo = _num;
-            }));
+            }, item_uid, eqres.inEquipItemList[compareEquip], isAuctionItem));
         }
 
         ItemInfoClothingResponsePacket clothPacket = null;
@@ -210,9 +227,9 @@ public static partial class ItemDescription {
 
         m_compareEquipSite = -1;
 
-        yield return GameSystem.inst.StartCoroutine(GetGemEXPPercent(eqres.inEquipItemList[compareEquip], (_num) => {
+        yield return GameSystem.inst.StartCoroutine(GetCompareEquip((_num) => {
             compareItemNo = _num;
-        }));
+        }, item_uid, eqres.inEquipItemList[compareEquip], isAuctionItem));
 
         ItemInfoWeaponResponsePacket wpPacket = null;
 
