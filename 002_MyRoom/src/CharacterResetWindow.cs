@@ -61,6 +61,6 @@ public class CharacterResetWindow : UiPanelControl
                 });
             });
 
-        }, StringTable.GetStringTable(StringTable.TableData.NO), StringTable.GetStringTable(StringTable.TableData.YES));
+        }, StringTable.GetStringTable(StringTable.TableData.YES), StringTable.GetStringTable(StringTable.TableData.NO));
     }
 }
