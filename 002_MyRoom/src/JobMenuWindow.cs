@@ -124,11 +124,11 @@ public class JobMenuWindow : UiPanelControl
 
 			if(apiResult == ServerApiResult.GAMEAPIRESULT_OK)
 			{
-				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[26], JobWindowManager.instance.textDictionary[27]);
+				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[24], JobWindowManager.instance.textDictionary[25]);
 			}
 			else
 			{
-				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[24], JobWindowManager.instance.textDictionary[25]);
+				loadErrorMessageWindow.SetText(JobWindowManager.instance.textDictionary[26], JobWindowManager.instance.textDictionary[27]);
 			}
 
 			yield return new WaitUntil(() => !okDialog.activeSelf);
