@@ -667,15 +667,15 @@ public class CreateItemDetailWindow : UiPanelControl
         {
             CreateMaterialSelectWindow.Create(res =>
             {
-                if (res == GameConstants.WindowResult.OK)
+                if (res == GameConstants.WindowResult.Cancel)
                 {
                     this.gameObject.SetActive(true);
                     selectWindow.gameObject.SetActive(true);
                     SetInfo(m_recipe); // 情報を再読み込み
                 }
-                else if (res == GameConstants.WindowResult.BUTTON_1)
+                else if (res == GameConstants.WindowResult.NO)
                 {
-                    selectWindow.CloseExec(GameConstants.WindowResult.BUTTON_1);
+                    selectWindow.CloseExec(GameConstants.WindowResult.YES);
                 }
                 else
                 {

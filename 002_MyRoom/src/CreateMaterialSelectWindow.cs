@@ -650,7 +650,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 		gameObject.SetActive(false);
 
 		CreateSuccessWindow create = CreateSuccessWindow.Create((res) => {
-			if (res == GameConstants.WindowResult.NO) {
+			if (res == GameConstants.WindowResult.MainReturn) {
 				this.result(GameConstants.WindowResult.NO);
 			}
 			else {

@@ -646,7 +646,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		if (this.NoLabel.transform.parent.gameObject == component)
 		{
 			// 素材選択ウィンドウを破棄
-			this.result(GameConstants.WindowResult.Back);
+			this.result(GameConstants.WindowResult.Cancel);
 			Destroy(this.selectBagWindow.gameObject);
             Destroy(this.gameObject);
         }
@@ -661,7 +661,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		if (isBackKey)
 			return;
 
-		result(GameConstants.WindowResult.Back);
+		result(GameConstants.WindowResult.Cancel);
 		Destroy(selectBagWindow.gameObject);
 		Destroy(gameObject);
 	}

@@ -395,7 +395,7 @@ public class EvolutionBagWindow : UiPanelControl
 
 	/// <summary>
 	/// Both windows are hidden while the count window is open. The reward window comes back on any
-	/// result, but this window is shown again and reloaded only on OK.
+	/// result, but this window is shown again and reloaded only on YES.
 	/// </summary>
 	private void SelectExec(InventoryListResponsePacket.Bag bag)
 	{
@@ -404,7 +404,7 @@ public class EvolutionBagWindow : UiPanelControl
 		EvolutionItemCountWindow.Create(delegate(GameConstants.WindowResult res)
 		{
 			CommonUtilBase.SetActiveRecursively(m_EvolutionReward.gameObject, true);
-			if (res == GameConstants.WindowResult.OK)
+			if (res == GameConstants.WindowResult.YES)
 			{
 				m_EvolutionReward.infoUpdate();
 				StartCoroutine(Init());

@@ -241,12 +241,12 @@ public class EvolutionRewardWindow : UiPanelControl
 			CommonUtilBase.SetActiveRecursively(gameObject, false);
 
 			// Both windows are hidden while the count window is open and shown again on any
-			// result; the list and bag reload only on YES.
+			// result; the list and bag reload only on EXECUTION.
 			EvolutionRewardItemCountWindow.Create((GameConstants.WindowResult res) =>
 			{
 				CommonUtilBase.SetActiveRecursively(m_EvolutionBag.gameObject, true);
 				CommonUtilBase.SetActiveRecursively(gameObject, true);
-				if (res == GameConstants.WindowResult.YES)
+				if (res == GameConstants.WindowResult.EXECUTION)
 				{
 					StartCoroutine(InfoUpdate());
 					StartCoroutine(m_EvolutionBag.Init());

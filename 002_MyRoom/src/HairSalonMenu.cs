@@ -771,7 +771,7 @@ public class HairSalonMenu : UiPanelControl
 		}
 		else
 		{
-			// Without a stone, the buy dialog is shown. Only a BUY_ITEM result goes on to the
+			// Without a stone, the buy dialog is shown. Only an OK result goes on to the
 			// change.
 			HairSalonMakeupStoneBuyDialog.Create(delegate(GameConstants.WindowResult res)
 			{
@@ -779,7 +779,7 @@ public class HairSalonMenu : UiPanelControl
 				m_SalonCategoryCollider.enabled = false;
 				m_isProcessing = false;
 				isBackKey = true;
-				if (res == GameConstants.WindowResult.BUY_ITEM)
+				if (res == GameConstants.WindowResult.OK)
 				{
 					StartCoroutine(ChangeHairTask(true));
 				}

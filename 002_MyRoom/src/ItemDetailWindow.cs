@@ -964,7 +964,7 @@ public class ItemDetailWindow : UiPanelControl
 			{
 				this.gameObject.SetActive(true);
 				itemBagWindow.gameObject.SetActive(true);
-				if (res == GameConstants.WindowResult.OK)
+				if (res == GameConstants.WindowResult.Success)
 				{
 					this.setDescriptionCoroutine = StartCoroutine(itemBagWindow.Init());
 				}

@@ -660,7 +660,7 @@ public class SkillDetailWindow : UiPanelControl {
             SkillBranchWindow.Create((GameConstants.WindowResult res, SkillItemElement ele) => {
                 gameObject.SetActive(true);
 
-                if (res == GameConstants.WindowResult.SELECTED) {
+                if (res == GameConstants.WindowResult.Activity) {
                     m_SelectSkill = ele;
                 }
                 StartCoroutine(m_SkillMenuWindow.Init());
@@ -674,7 +674,7 @@ public class SkillDetailWindow : UiPanelControl {
                 gameObject.SetActive(true);
                 m_SkillMenuWindow.gameObject.SetActive(true);
 
-                if (res == GameConstants.WindowResult.SELECTED) {
+                if (res == GameConstants.WindowResult.Activity) {
                     // On confirmation, the selected skill becomes the new level, so later actions
                     // use it.
                     m_SelectSkill = m_NextLvSkills[0];
