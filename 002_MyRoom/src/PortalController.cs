@@ -255,7 +255,7 @@ public class PortalController : MonoBehaviour
 					DispPortal(_result == (int)QuestCode.CLEAR_QUEST);
 					// The effect is chosen from m_unlockPortal, which DispPortal has just set, so
 					// the call above must stay first.
-					if (m_unlockPortal)
+					if (!m_unlockPortal)
 					{
 						SetPortalEffect(m_noReleaseEffFileName);
 					}
