@@ -570,8 +570,7 @@ public class GuidelineManager
         // クリア済み実績のロードが完了するまでは待つ
         if (GameSystem.inst.questManager.isLoadedClearedAchievement == false)
         {
-            // Waits on the cleared quest flag although the test above reads the achievement flag.
-            yield return new WaitUntil(() => GameSystem.inst.questManager.isLoadedClearedQuest);
+            yield return new WaitUntil(() => GameSystem.inst.questManager.isLoadedClearedAchievement);
         }
 
         bool result = false;

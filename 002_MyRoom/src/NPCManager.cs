@@ -81,17 +81,17 @@ public class NPCManager : MonoBehaviour
 
 	private void OnNotifyAcceptQuestId(int questId)
 	{
-		this.CheckDisp(NPCConditionType.QUEST_UNLOCK);
+		this.CheckDisp(NPCConditionType.ACCEPT);
 	}
 
 	private void OnNotifyStopQuestid(int questId)
 	{
-		this.CheckDisp(NPCConditionType.QUEST_UNLOCK);
+		this.CheckDisp(NPCConditionType.ACCEPT);
 	}
 
 	private void OnNotifyClearQuestId(int questId)
 	{
-		this.CheckDisp(NPCConditionType.QUEST_CLEAR);
+		this.CheckDisp(NPCConditionType.CLEAR);
 	}
 
 	private void OnNotifyProgressQuest(int questId,int progress)
@@ -100,12 +100,12 @@ public class NPCManager : MonoBehaviour
 		// ignored.
 		if(100 <= progress)
 		{
-			this.CheckDisp(NPCConditionType.QUEST_PROGRESS);
+			this.CheckDisp(NPCConditionType.ACHIEVEMENT_PROGRESS);
 		}
 	}
 	private void OnNotifyClearAchievementId(int questId)
 	{
-		this.CheckDisp(NPCConditionType.ACHIEVEMENT_UNLOCK);
+		this.CheckDisp(NPCConditionType.ACHIEVEMENT);
 	}
 
 	/// <summary>
@@ -627,7 +627,7 @@ public class NPCManager : MonoBehaviour
 			// has loaded.
 			yield return new WaitUntil(() => GameSystem.inst.questManager.isLoaded);
 		}
-		npcCtrl.CheckDisp(NPCConditionType.GAME_START);
+		npcCtrl.CheckDisp(NPCConditionType.NONE);
 	}
 	public void CheckDisp(NPCConditionType checkType)
 	{
