@@ -45,7 +45,7 @@ public class CameraEffectController : MonoBehaviour {
 		for(int i = 0; i < shakeScaleValues.Length; i++)
 			shakeScaleValues[i] = (element != null ? float.Parse(element.value[i]) : 1.0f);
 		
-		ShakeScaleType = (OptionControlSettingWindow.CameraShakeType)PlayerPrefs.GetInt("CAMERA_SHAKE_TYPE", 1);
+		ShakeScaleType = (OptionControlSettingWindow.CameraShakeType)PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_SHAKE_TYPE, 1);
 		
 		shakeParam.isShaking = false;
 		shakeParam.allowOverwrite = true;

@@ -52,7 +52,7 @@ public class NPCManager : MonoBehaviour
 		this.renderJudgeCount = 0f;
 		
 		// A missing preference reads as 0. If that value is NONE, the setting falls back to SHORT.
-		opDisNum = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt("NpcDisRender");
+		opDisNum = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt(OptionGraphicSettingWindow.DISTANCE);
 		if(opDisNum == OptionGraphicSettingWindow.DistanceNum.NONE)
 		{
 			opDisNum = OptionGraphicSettingWindow.DistanceNum.SHORT;
