@@ -91,11 +91,11 @@ public partial class PlayerController : FieldPlayerController
 						this.DoIdling();
 					}
 
-					// The main UI is hidden before the confirm dialog opens, and the dialog's
-					// result callback does nothing.
+					// The main UI is hidden before the confirm dialog opens; the handler changes map
+					// on yes and gives play and the main UI back on either answer.
 					UIManager.MainUIVisible = false;
 
-					YesNoExec.Create((result) => { }, StringTable.GetStringTable(StringTable.TableData.CONFIRM), StringTable.GetStringTable(StringTable.TableData.EVOLUTION_PORTAL_CONFIRM));
+					YesNoExec.Create(new PortalTouchHandler { portalCtrl = portalCtrl, owner = this }.OnConfirm, StringTable.GetStringTable(StringTable.TableData.CONFIRM), StringTable.GetStringTable(StringTable.TableData.EVOLUTION_PORTAL_CONFIRM));
 					break;
 
 				case PortalController.PortalType.QUEST_MAP:
