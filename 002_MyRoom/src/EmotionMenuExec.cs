@@ -208,8 +208,7 @@ public class EmotionMenuExec : UiPanelControl
         // エモーションリリースチェックの完了を待つ
         if (!isCheckdEmotionRelease)
         {
-            // Start suspends here until EmotionReleaseCheckTask has finished; if that check never
-            // sets the flag, the menu never fills its list and the connect dialog stays up.
+            // Start suspends here until EmotionReleaseCheckTask has finished.
             yield return new WaitUntil(() => isCheckdEmotionRelease);
         }
 
@@ -652,8 +651,8 @@ public class EmotionMenuExec : UiPanelControl
             {
                 GlobalResources.GLOBAL_RESOURCES.emotionData.IsReleaseCheck(emotionId);
             });
-
-            isCheckdEmotionRelease = true;
         }
+
+        isCheckdEmotionRelease = true;
     }
 }
