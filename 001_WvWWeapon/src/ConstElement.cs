@@ -1,8 +1,8 @@
 using UnityEngine;
 
 public class ConstElement {
-		/// <summary>Name of the row whose first value is the MainTowerTransportData group of the monster book's fields.</summary>
-		public const string DEFAULT_PARAMETER_KEY = "DefaultParameter";
+		/// <summary>Name of the row whose first value is the MainTowerTransportData shop of the monster book's fields (the same row MobListAcquisiton reads).</summary>
+		public const string DEFAULT_PARAMETER_KEY = "global_post_ac_shop_no";
 
 		public string const_name;
 		public string[] value;

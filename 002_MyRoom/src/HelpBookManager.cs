@@ -57,11 +57,11 @@ public class HelpBookManager : MonoBehaviour
 	{
 		HelpBookExec helpBookExec = null;
 
+		UIManager.MainUIVisible = false;
+
 		// クリエイトコールバック設定(初期化時一回のみ)
 		if (s_createHelpCB == null)
 		{
-			UIManager.MainUIVisible = false;
-
 			s_createHelpCB = _CreateHelpCallback;
 		}
 
