@@ -1,6 +1,8 @@
 /// <summary>
 /// One battle room in full, after a flag that says whether the room exists: its settings, then a
-/// short count of teams, the players, and the result and limits.
+/// short count of teams, the players, the result and limits, then the content's master id
+/// (tech battle, defense, quest, ranking event), the team search numbers, the dungeon floor,
+/// the finish time and the reincarnation and combat-power limits.
 /// </summary>
 public class PvpRoomDetailResponsePacket : ResponsePacket
 {
@@ -47,6 +49,16 @@ public class PvpRoomDetailResponsePacket : ResponsePacket
 		info.TeamType = (PvRuleElement.TeamType)response.ReadByteAsInt();
 		info.inspection_ok = response.ReadBool();
 		info.roomName = response.ReadStdString();
+		info.any_master_id = response.ReadInt();
+		info.team1_search_no = response.ReadLongLong();
+		info.team2_search_no = response.ReadLongLong();
+		info.search_no = response.ReadLongLong();
+		info.floor_id = response.ReadInt();
+		info.finished_time = response.ReadInt();
+		info.limit_reincarnation_count_min = response.ReadInt();
+		info.limit_reincarnation_count_max = response.ReadInt();
+		info.combatPowerMin = response.ReadInt();
+		info.combatPowerMax = response.ReadInt();
 		data = info;
 		return true;
 	}

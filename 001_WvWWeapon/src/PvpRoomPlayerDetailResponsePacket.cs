@@ -1,6 +1,6 @@
 /// <summary>
 /// The players of the character's battle room: a short count, then each player's side, level,
-/// name and battle counts.
+/// name, battle counts and league gains.
 /// </summary>
 public class PvpRoomPlayerDetailResponsePacket : ResponsePacket
 {
@@ -29,6 +29,14 @@ public class PvpRoomPlayerDetailResponsePacket : ResponsePacket
 			players[i].all_dead_count = response.ReadInt();
 			players[i].score = response.ReadInt();
 			players[i].rankingScore = response.ReadInt();
+			players[i].leagueExtention.getBaseLP = response.ReadInt();
+			players[i].leagueExtention.getTotalLP = response.ReadInt();
+			players[i].leagueExtention.personNumBonus = response.ReadFloat();
+			players[i].leagueExtention.chanceBonus = response.ReadFloat();
+			players[i].leagueExtention.rankBonusLP = response.ReadInt();
+			players[i].leagueExtention.diffRankBonusLP = response.ReadInt();
+			players[i].leagueExtention.rankUp = response.ReadBool();
+			players[i].leagueExtention.rankDown = response.ReadBool();
 		}
 		return players;
 	}
