@@ -1,0 +1,51 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Chat: what the server pushes reaches the chat log through NetManager's own dispatch.
+/// </summary>
+[Collection("Engine")]
+public class ChatTests
+{
+	static void PushSay(FieldSession session, string name, string message, int characterNo)
+	{
+		session.Server.Push(PacketType.PACKET_TYPE_CHAT, (output) =>
+		{
+			output.WriteByte(0);
+			output.WriteByte(0);
+			output.WriteByte(7);
+			output.WriteStdString(name, false);
+			output.WriteStdString(message, false);
+			output.WriteByte((byte)ChatType.SAY);
+			output.WriteInt(characterNo);
+		});
+	}
+
+	// Job 15: a chat line pushed by the server is dispatched by NetManager's frame to Chat, which
+	// files it in the game's chat log; a line from a blacklisted character is dropped.
+	[Fact]
+	public void PushedChatLineLandsInTheChatLogUnlessItsSenderIsBlacklisted()
+	{
+		using (var session = new FieldSession())
+		{
+			BlackListManager.BlackList = new[] { new BlackListElement { charactor_no = 9 } };
+			try
+			{
+				PushSay(session, "Mob", "spam", 9);
+				PushSay(session, "Aki", "hello", 8);
+				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
+				EngineLoop.Step(5);
+				ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+				Assert.Equal("Aki", line.name);
+				Assert.Equal("hello", line.message);
+				Assert.Equal(8, line.character_id);
+				Assert.Equal(ChatType.SAY, line.chat_type.type);
+			}
+			finally
+			{
+				BlackListManager.BlackList = new BlackListElement[0];
+			}
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Reflection;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game's own hub as the first scene builds it (UIRoot camera, SoundManager, the player, GameSystem, whose
+/// Awake adds the SceneManager and its NetManager), with the NetManager's session connected to the
+/// in-process stand-in game server, as a finished login leaves it.
+/// </summary>
+sealed class FieldSession : IDisposable
+{
+	public readonly GameServer.Server Server = new GameServer.Server(0, 0, null);
+	public readonly TcpSocketWrapper Socket = new TcpSocketWrapper();
+	public readonly GameObject Player;
+
+	// A table file of the shipped master data, as GlobalResourceLoader finds it.
+	public static byte[] Shipped(string name)
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data")))
+		{
+			dir = Path.GetDirectoryName(dir);
+		}
+		using (ZipFile zip = new ZipFile(Path.Combine(dir, "002_MyRoom", "data", "SystemDat.zip")))
+		using (Stream stream = zip.GetInputStream(zip.GetEntry(name)))
+		using (MemoryStream copy = new MemoryStream())
+		{
+			stream.CopyTo(copy);
+			return copy.ToArray();
+		}
+	}
+
+	public FieldSession()
+	{
+		EngineLoop.Reset();
+		byte[] consts = Shipped("CConstDatabin");
+		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
+		var root = new GameObject("UIRoot");
+		var camera = new GameObject("2DCamera");
+		camera.transform.SetParent(root.transform, false);
+		camera.AddComponent<UIRoot>();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		// The field scene's own player object, which NetManager finds by its name.
+		Player = new GameObject(Module.gxl<string>(1603565623u));
+		Player.AddComponent<FieldPlayer>().playerNo = 1;
+		Player.AddComponent<PlayerController>();
+		new GameObject("GameSystem").AddComponent<GameSystem>();
+		Assert.True(Socket.setupSocket("localhost", Server.Port));
+		// Stands for the login that NetManager's own auth finishes (NetManager.14 keeps its socket).
+		typeof(NetManager).GetProperty("socketWapper", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, Socket);
+		// One exchange makes sure the server holds the session before a test's push.
+		Assert.True(EngineLoop.RunCoroutine(Socket.exchangePaketStart<BankStatusResponse>((res, e) => { }, new BankStatusRequest()), 2000, 5));
+	}
+
+	public void Dispose()
+	{
+		Socket.closeSocket();
+		Server.Dispose();
+		EngineLoop.Reset();
+	}
+}
