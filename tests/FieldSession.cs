@@ -38,6 +38,9 @@ sealed class FieldSession : IDisposable
 		EngineLoop.Reset();
 		byte[] consts = Shipped("CConstDatabin");
 		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
+		// The shipped data holds no weapon category table; a character starts on the first one.
+		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };
+		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.element_count = 1;
 		var root = new GameObject("UIRoot");
 		var camera = new GameObject("2DCamera");
 		camera.transform.SetParent(root.transform, false);

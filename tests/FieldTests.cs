@@ -130,4 +130,25 @@ public class FieldTests
 			Assert.False(SceneManager.invalidGamePlay);
 		}
 	}
+
+	// Job 10: a portal the server spawns (the player's tower entrance) is added by NetManager's
+	// dispatch to the portal manager, which finds it for a player standing within its reach only.
+	[Fact]
+	public void SpawnedPortalIsFoundOnlyWithinItsReach()
+	{
+		using (var session = new FieldSession())
+		{
+			session.Server.Push(PacketType.PACKET_TYPE_PORTAL_SPAWN, (output) =>
+			{
+				output.WriteJavaFloat(10f);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(20f);
+			});
+			Assert.True(EngineLoop.StepUntil(() => SceneManager.portalManager.ExistFromPortalId(0), 2000, 5));
+			PortalController portal = SceneManager.portalManager.GetCollidedPortal(new Vector3(10.5f, 0f, 20f));
+			Assert.NotNull(portal);
+			Assert.Equal(PortalController.PortalType.MYTOWER, portal.portalType);
+			Assert.Null(SceneManager.portalManager.GetCollidedPortal(new Vector3(12f, 0f, 20f)));
+		}
+	}
 }
