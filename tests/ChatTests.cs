@@ -48,4 +48,27 @@ public class ChatTests
 			}
 		}
 	}
+
+	// The log keeps the latest 100 chat lines and, apart from them, the system lines; hiding a
+	// kind takes it out of the shown lines only (system lines start hidden).
+	[Fact]
+	public void ChatLogKeepsEachKindsLatestLinesAndItsFilterHidesAKind()
+	{
+		var log = new ChatDatas();
+		log.AddTextMessage("", "notice", ChatType.SYSTEM, 0);
+		for (int i = 0; i < ChatDatas.ChatLogMax + 1; i++)
+		{
+			log.AddTextMessage("Aki", "line " + i, i % 2 == 0 ? ChatType.SAY : ChatType.SHOUT, 8);
+		}
+		ChatElement[] all = log.allLogDatas;
+		Assert.Equal(ChatDatas.ChatLogMax + 1, all.Length);
+		Assert.Equal("notice", all[0].message);
+		Assert.Equal("line 1", all[1].message);
+
+		log.RemoveDispMask(ChatType.SHOUT);
+		Assert.All(log.displayDatas, line => Assert.NotEqual(ChatType.SHOUT, line.chat_type.type));
+		Assert.Equal(50, log.displayDatas.Length);
+		log.DispChange(ChatType.SHOUT, true);
+		Assert.Equal(ChatDatas.ChatLogMax, log.displayDatas.Length);
+	}
 }
