@@ -109,4 +109,46 @@ public class FieldTests
 		Assert.False(shortPacket.info.is_sealed_skill);
 		Assert.Equal(0f, shortPacket.info.longest_restrict_skill_rest_time);
 	}
+
+	// Job 9: talking to a plain NPC runs NPCController's dispatcher, which shows the NPC's words in
+	// the paged message window and, once the player closes it, gives play back.
+	[Fact]
+	public void PlainNpcShowsItsWordsAndGivesPlayBackWhenClosed()
+	{
+		using (new FieldSession())
+		{
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = "Guide", message1 = "Welcome" };
+			SceneManager.invalidGamePlay = true;
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
+			EngineLoop.Step(3);
+			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
+
+			UGUI.PagedMessageWindow.DestroyWindow();
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+			Assert.False(SceneManager.invalidGamePlay);
+		}
+	}
+
+	// Job 10: a portal the server spawns (the player's tower entrance) is added by NetManager's
+	// dispatch to the portal manager, which finds it for a player standing within its reach only.
+	[Fact]
+	public void SpawnedPortalIsFoundOnlyWithinItsReach()
+	{
+		using (var session = new FieldSession())
+		{
+			session.Server.Push(PacketType.PACKET_TYPE_PORTAL_SPAWN, (output) =>
+			{
+				output.WriteJavaFloat(10f);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(20f);
+			});
+			Assert.True(EngineLoop.StepUntil(() => SceneManager.portalManager.ExistFromPortalId(0), 2000, 5));
+			PortalController portal = SceneManager.portalManager.GetCollidedPortal(new Vector3(10.5f, 0f, 20f));
+			Assert.NotNull(portal);
+			Assert.Equal(PortalController.PortalType.MYTOWER, portal.portalType);
+			Assert.Null(SceneManager.portalManager.GetCollidedPortal(new Vector3(12f, 0f, 20f)));
+		}
+	}
 }
