@@ -77,7 +77,7 @@ public class FieldPlayerManager : MonoBehaviour
 
         this.opcManager = SceneManager.opcManager;
         this.npcManager = SceneManager.npcManager;
-        this.myPlayer = GameObject.Find(Module.gxo<System.String>(699140608u));
+        this.myPlayer = GameObject.Find(Module.gxl<System.String>(1603565623u));
         this.myPlFldPl = this.myPlayer.GetComponent<FieldPlayerController>();
     }
 
