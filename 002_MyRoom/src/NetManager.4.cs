@@ -508,7 +508,7 @@ public partial class NetManager : MonoBehaviour {
 			if(npcNo<=0)return;
 			NPCElement npc=GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
 			if(npc==null)return;
-			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask(p=>SetFreeCastEvent(p,pos,raid_uid),npc));
+			CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTaskUserRaidReward(p=>SetFreeCastEvent(p,pos,raid_uid),npc,raid_uid));
 			return;
 		}
 		case 56:{
