@@ -425,7 +425,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 	private void SelectExec(InventoryListResponsePacket.Bag bag)
 	{
 		// Both windows are hidden while the count window is open and shown again in its callback.
-		// The lists and the reward box are refreshed only on BackOK.
+		// The lists and the reward box are refreshed only on YES.
 		m_CDRewardBox.gameObject.SetActive(false);
 		gameObject.SetActive(false);
 		EvolutionItemCountWindow d = EvolutionItemCountWindow.Create(
@@ -433,7 +433,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 						{
 							m_CDRewardBox.gameObject.SetActive(true);
 							gameObject.SetActive(true);
-							if (res == GameConstants.WindowResult.BackOK)
+							if (res == GameConstants.WindowResult.YES)
 							{
 								StartCoroutine(Init());
 								m_CDRewardBox.infoUpdate();

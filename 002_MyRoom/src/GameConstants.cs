@@ -47,7 +47,6 @@ public static class GameConstants
 		Option3,
 		ACCEPT_SUCCESS,
 		ForceYes,
-		BackOK,
 		YES_BUY_TICKET,
 		BUY,
 		BUY_ITEM,
