@@ -10,7 +10,7 @@ public class ItemSellHistoryListResponsePacket : ResponsePacket
 
 	public override bool ReadResponse(BinaryInputStream response)
 	{
-		// Returns false without reading, so capacity and dataS keep their defaults.
-		return false;
+		// Same layout as the garage list: capacity, then the bags.
+		return InventoryListResponsePacket.Read(out this.capacity, out this.dataS, response);
 	}
 }
