@@ -109,6 +109,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
+			if (Convert.ToInt32(result[0]) == (int)ServerApiResult.GAMEAPIRESULT_OK) GameSystem.inst.questManager.OnAcceptQuest(_quest_id);
 			_dst(Convert.ToInt32(result[0]));
 		}, QUEST_ACCEPT, _quest_id, _cache_upate ? 1 : 0);
 	}
@@ -125,6 +126,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
+			if (Convert.ToInt32(result[0]) == (int)ServerApiResult.GAMEAPIRESULT_OK) GameSystem.inst.questManager.OnStopQuest(_quest_id);
 			_dst(Convert.ToInt32(result[0]));
 		}, QUEST_STOP, _quest_id, _cache_upate ? 1 : 0);
 	}
