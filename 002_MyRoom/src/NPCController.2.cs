@@ -844,6 +844,13 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
+		case NPCType.NPC_SYVODEX:
+			{
+				SyvoDexUIManager syvoDex = new GameObject( "SyvoDexUIManager" ).AddComponent<SyvoDexUIManager>();
+				yield return new WaitUntil( delegate() { return syvoDex == null; } );
+			}
+			break;
+
 		//NPC ユニットキャンペーン
 		case NPCType.NPC_UNITCAMPAIGN:
 			{

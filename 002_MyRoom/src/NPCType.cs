@@ -4,6 +4,14 @@
 public enum NPCType
 {
 	Normal,
+	// Numbers the code gives: RoutineCampaignUtil (2 challenge dungeon, 17 quest, 30 technical
+	// battle), JobNPCJampManager (8 novice job change), NPCController (79 SyvoDex).
+	NPC_CHALLENGE_DUNGEON = 2,
+	NPC_JOB_LEVEL_UP = 8,
+	NPC_QUEST_SHOP = 17,
+	NPC_TECHNIQUE_GAME = 30,
+	NPC_SYVODEX = 79,
+	// The code gives no number for the members below; they follow on from 80.
 	ARMOR_SHOP,
 	AUTO_GUIDE,
 	ITEM_SHOP,
@@ -15,7 +23,6 @@ public enum NPCType
 	NPC_BOSS_CHALLENGE,
 	NPC_BOSS_SCHEDULE,
 	NPC_BROKER,
-	NPC_CHALLENGE_DUNGEON,
 	NPC_COLLABO_GATCHA,
 	NPC_COLLABO_TICKET,
 	NPC_COLLABO_TICKET_EXCHANGE,
@@ -36,7 +43,6 @@ public enum NPCType
 	NPC_IDCODE_INPUT,
 	NPC_INSPECTION_RANKING,
 	NPC_INSTALLATION_WEAPON,
-	NPC_JOB_LEVEL_UP,
 	NPC_LEAGUE,
 	NPC_MARKET_SHOP,
 	NPC_MASTER,
@@ -55,7 +61,6 @@ public enum NPCType
 	NPC_PVP_RANKING,
 	NPC_QUEST_DUNGEON_TRANSFER,
 	NPC_QUEST_RANKING,
-	NPC_QUEST_SHOP,
 	NPC_RAID_RANKING,
 	NPC_RANKING,
 	NPC_RECIEVE,
@@ -71,7 +76,6 @@ public enum NPCType
 	NPC_SITDOWN3,
 	NPC_SPECIAL_SHOP,
 	NPC_SUPPORT,
-	NPC_TECHNIQUE_GAME,
 	NPC_THIRD_JOB_CHANGE,
 	NPC_TRADEPOST,
 	NPC_TRANSPORTER,
