@@ -109,4 +109,26 @@ public class FieldTests
 		Assert.False(shortPacket.info.is_sealed_skill);
 		Assert.Equal(0f, shortPacket.info.longest_restrict_skill_rest_time);
 	}
+
+	[Fact]
+	public void NpcOfTheSyvoDexTypeOpensTheSyvoDexManagerAndWaitsWhileItIsOpen()
+	{
+		// NPC type 79 is the SyvoDex NPC (NPCController special-cases it); the data gives the number.
+		ConstElement[] constants = GlobalResources.GLOBAL_RESOURCES.constData.elements;
+		GlobalResources.GLOBAL_RESOURCES.constData.elements = new ConstElement[0];
+		try
+		{
+			var talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = 79 }, 0, null));
+			EngineLoop.Step(3);
+			Assert.NotNull(SyvoDexUIManager.inst);
+			Assert.False(EngineLoop.IsDone(talk));
+
+			UnityEngine.Object.Destroy(SyvoDexUIManager.inst.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 10));
+		}
+		finally
+		{
+			GlobalResources.GLOBAL_RESOURCES.constData.elements = constants;
+		}
+	}
 }
