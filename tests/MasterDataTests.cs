@@ -53,6 +53,23 @@ public class MasterDataTests
 	}
 
 	/// <summary>
+	/// Job 6: the start hands the downloaded SystemDat.zip to GlobalResourceLoader.LoadSystemData,
+	/// which leaves every table in GlobalResources for the jobs to look rows up in.
+	/// </summary>
+	[Fact]
+	public void SystemDataLoaderFillsGlobalResourcesFromTheShippedArchive()
+	{
+		float progress = 0f;
+		using (ZipFile zip = new ZipFile(Path.Combine(DataDir(), "SystemDat.zip"))) {
+			Assert.True(UnityEngine.EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => progress = p), 200));
+		}
+		Assert.Equal(1f, progress);
+		GlobalResources res = GlobalResources.GLOBAL_RESOURCES;
+		Assert.Equal("Bronze Sword", res.itemData.find(1001).jpName);
+		Assert.Equal("Merchant", res.npcData.find(res.questData.find(2).accept_npc).name);
+	}
+
+	/// <summary>
 	/// Every other table the start-up loads ships one row, which its own reader must read whole.
 	/// </summary>
 	[Theory]

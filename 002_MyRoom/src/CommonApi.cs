@@ -109,7 +109,7 @@ public partial class CommonApi : CommonUtil
 		// キャラクター新規作成処理
 		ChrAddResponsePacket packetResult = null;
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-        var request = new ChrAddRequestPacket(name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, setNo);
+        var request = new ChrAddRequestPacket(name, sexNo, hairType, hairColorNo, bodyColorNo, jobNo, faceNo, setNo);
         // The response is only stored here; act is called after the exchange coroutine ends.
         yield return nm.ExchangePacket<ChrAddResponsePacket>((resPacket)
                                                       => { packetResult = resPacket; }
