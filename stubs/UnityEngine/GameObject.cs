@@ -1,4 +1,6 @@
 // Stands in for the Unity engine: GameObject, holding its components and its place in the hierarchy.
+// An object of a blank prefab (where the prefab is missing) has what the code asks of it: a
+// component it lacks is added when asked for, a child it lacks is made when looked up.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +17,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
+		internal int m_Placeholder; // a blank prefab's object: 1 at its root, one more each level down; 0 for others
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -35,7 +38,18 @@ namespace UnityEngine
 		}
 
 		// A stand-in for a prefab or other asset: it is not in the scene, so its scripts don't run until it is instantiated.
-		internal static GameObject CreateAsset(string name) => new GameObject(name, true);
+		internal static GameObject CreateAsset(string name) => new GameObject(name, true) { m_Placeholder = 1 };
+
+		// A new blank child of a blank prefab's object (a RectTransform one under a RectTransform).
+		internal GameObject PlaceholderChild(string childName)
+		{
+			var go = m_Transform is RectTransform ? new GameObject(childName, false, typeof(RectTransform)) : new GameObject(childName, false);
+			go.m_Placeholder = m_Placeholder + 1;
+			go.m_Transform.SetParentRaw(m_Transform);
+			return go;
+		}
+		Component AddMissing(Type type) =>
+			m_Placeholder > 0 && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters ? AddComponent(type) : null;
 
 		public Transform transform => m_Transform;
 		public GameObject gameObject => this;
@@ -121,6 +135,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			InstanceCopier.SetSerializedDefaults(c);
 			if (c is Behaviour b && InScene)
 			{
 				b.DoAwake();
@@ -135,8 +150,8 @@ namespace UnityEngine
 		}
 
 		IEnumerable<Component> Live => m_Components.Where(c => !c.m_Destroyed);
-		public T GetComponent<T>() { foreach (var c in Live) if (c is T t) return t; return default; }
-		public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
+		public T GetComponent<T>() { foreach (var c in Live) if (c is T t) return t; return AddMissing(typeof(T)) is T a ? a : default; }
+		public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType) ?? AddMissing(type);
 		public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
 		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
@@ -155,9 +170,13 @@ namespace UnityEngine
 			for (var t = m_Transform; t != null; t = t.m_Parent) yield return t.m_GameObject;
 		}
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.Live).OfType<T>().FirstOrDefault();
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			foreach (var c in SelfAndDescendants(includeInactive).SelectMany(g => g.Live)) if (c is T t) return t;
+			return AddMissing(typeof(T)) is T a ? a : default;
+		}
 		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-		public Component GetComponentInChildren(Type type, bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
+		public Component GetComponentInChildren(Type type, bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType) ?? AddMissing(type);
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray();
 		public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
@@ -244,6 +263,7 @@ namespace UnityEngine
 			go.m_ActiveSelf = m_ActiveSelf;
 			go.layer = layer;
 			go.m_Tag = m_Tag;
+			go.m_Placeholder = m_Placeholder;
 			map[this] = go;
 			if (m_Transform is RectTransform) go.m_Transform.MoveTo(new RectTransform());
 			m_Transform.CopyLocalTo(go.m_Transform);

@@ -4,6 +4,8 @@
 // copies). Other fields keep the values a new instance starts with, and events start with no
 // listeners added at run time. The engine's own components (and the other stand-ins) keep all
 // their state, as the engine serializes it natively.
+// A script added to an object gets what the serializer gives it: empty strings, arrays and lists
+// where those fields are null, and on a blank prefab's object blank objects for its references.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,6 +32,23 @@ namespace UnityEngine
 					if (EngineSide(t) || IsSerialized(f)) f.SetValue(to, Copy(f.GetValue(from), map, 0));
 				}
 			}
+		}
+
+		internal static void SetSerializedDefaults(Component c)
+		{
+			if (!(c is MonoBehaviour)) return;
+			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(Fields))
+				{
+					if (f.IsLiteral || !IsSerialized(f) || f.GetValue(c) != null) continue;
+					var ft = f.FieldType;
+					// the engine's own scripts keep their defaults but for the parts they hang on (content, template...)
+					if (EngineSide(t) && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)) continue;
+					object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+						: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
+						: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(c.m_GameObject, f.Name, ft) : null;
+					if (v != null) f.SetValue(c, v);
+				}
 		}
 
 		static bool IsSerialized(FieldInfo f) =>

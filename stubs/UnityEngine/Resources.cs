@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources. An asset is read from the Resources folder under
 // Application.dataPath when the file is there (text and images); where the prefab or art is
-// missing a blank placeholder of the asked type is given (an empty prefab, a blank texture...).
+// missing a blank placeholder of the asked type is given (a blank prefab, a blank texture...). A
+// script on a blank prefab gets blank references: children named after its fields, blank art.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,6 +86,25 @@ namespace UnityEngine
 			}
 			if (file != null && type == typeof(Object) && !s_ImageExt.Contains(Path.GetExtension(file).ToLowerInvariant()) && Path.GetExtension(file) != ".prefab")
 				return new TextAsset(File.ReadAllBytes(file)) { name = name };
+			return Placeholder(name, type);
+		}
+
+		const int PlaceholderDepth = 3;
+
+		// What a blank prefab's script holds in a reference field: a child named after the field
+		// for an object or a component (itself blank, filled in turn down to a small depth), blank art.
+		internal static Object PlaceholderFor(GameObject owner, string name, Type type)
+		{
+			if (owner == null || owner.m_Placeholder == 0 || owner.m_Placeholder > PlaceholderDepth) return null;
+			if (type == typeof(GameObject)) return owner.PlaceholderChild(name);
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				// an engine kind named only in general (Graphic, Renderer...) gets the engine's first concrete one
+				if (type.IsAbstract && type.Assembly == typeof(Object).Assembly)
+					type = type.Assembly.GetTypes().Where(t => t.IsPublic && !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault() ?? type;
+				return type.IsAbstract ? null : owner.PlaceholderChild(name).GetComponent(type);
+			}
+			if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)) return null;
 			return Placeholder(name, type);
 		}
 

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: Transform and RectTransform, a real parent/child hierarchy with
-// local and world position, rotation and scale.
+// local and world position, rotation and scale. Find on a blank prefab's object makes the child it lacks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,7 +71,8 @@ namespace UnityEngine
 			foreach (var part in n.Split('/'))
 			{
 				if (part.Length == 0) continue;
-				t = part == ".." ? t.m_Parent : t.m_Children.FirstOrDefault(c => c.gameObject.name == part);
+				t = part == ".." ? t.m_Parent : t.m_Children.FirstOrDefault(c => c.gameObject.name == part)
+					?? (t.m_GameObject.m_Placeholder > 0 ? t.m_GameObject.PlaceholderChild(part).m_Transform : null);
 				if (t == null) return null;
 			}
 			return t;

@@ -305,6 +305,7 @@ namespace UnityEngine.UI
 		public virtual void GraphicUpdateComplete() { }
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler, ICanvasElement
 	{
 		public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }

@@ -548,6 +548,7 @@ namespace UnityEngine.UI
 		}
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Mask : UIBehaviour, IMaterialModifier
 	{
 		public bool showMaskGraphic { get; set; } = true;
@@ -558,6 +559,7 @@ namespace UnityEngine.UI
 		public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class RectMask2D : UIBehaviour
 	{
 		public Rect canvasRect => (transform as RectTransform)?.rect ?? new Rect();

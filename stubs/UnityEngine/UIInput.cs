@@ -269,6 +269,7 @@ namespace UnityEngine.UI
 	public interface ILayoutSelfController : ILayoutController { }
 	public interface ILayoutIgnorer { bool ignoreLayout { get; } }
 
+	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
 	{
 		public virtual bool ignoreLayout { get; set; }
