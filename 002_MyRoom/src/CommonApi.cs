@@ -296,8 +296,8 @@ public partial class CommonApi : CommonUtil
         KpiEventRespons packetResult = null;
         var request = new KpiEventRequest(kpi_type);
         NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
-        // Sent without StartAuth, so it can run before login.
-        yield return nm.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request);
+        // Sent without StartAuth, so it can run before login; before the NetManager exists nothing is sent.
+        yield return nm?.ExchangePacket<KpiEventRespons>((resPacket) => { packetResult = resPacket; }, request);
     }
 
     // パーティ共有設定

@@ -101,7 +101,7 @@ public class GameCommandApi
 				all_args = all_args + " ";
 			all_args = all_args + argS[i];
 		}
-		NetManager.inst.SendPacket(
+		NetManager.inst?.SendPacket(
 			new CommandRequestPacket(command, all_args),
 			true);
 	}
