@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using com.garnorex.auth;
@@ -42,5 +43,41 @@ public class StartTests : IDisposable
 
 		nextLaunch.CleanLocalAccountData();
 		Assert.Equal(string.Empty, new AccountData().NorvelinPassword);
+	}
+
+	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
+	// against the stand-in server, downloads the settings and, on a device with no account yet,
+	// waits on the account-inheritance prompt for the player's choice.
+	[Fact]
+	public void StartDownloadsTheSettingsAndWaitsOnTheInheritancePromptOfANewDevice()
+	{
+		string data = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(data, "002_MyRoom", "data"))) data = Path.GetDirectoryName(data);
+		data = Path.Combine(data, "002_MyRoom", "data");
+		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
+		var savedServer = ServerInfo.currentServerInfo;
+		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language")))
+		{
+			Environment.SetEnvironmentVariable("GAMESERVER_HOST", "127.0.0.1");
+			Environment.SetEnvironmentVariable("GAMESERVER_PORT", server.Port.ToString());
+			Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", server.HttpPort.ToString());
+			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
+			try
+			{
+				new GameObject("GameLogoScene").AddComponent<GameLogoScene>();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
+				Assert.NotNull(TorrelixSetting.Instance);
+				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
+			}
+			finally
+			{
+				GameConstants.WebAPIHttpHost = savedHost;
+				GameConstants.WebResURL = savedRes;
+				ServerInfo.currentServerInfo = savedServer;
+				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT" }) Environment.SetEnvironmentVariable(name, null);
+				EngineLoop.Reset();
+			}
+		}
 	}
 }

@@ -231,7 +231,7 @@ public class UiBaseTests
 	{
 		// The OK window's prefab as its serialized data would make it.
 		var prefab = Resources.Load<GameObject>("OKwindow_Execute");
-		if (prefab.GetComponent<OkWindowExec>() == null)
+		if (prefab.GetComponents<OkWindowExec>().Length == 0)
 		{
 			var button = Child(prefab, "ComfirmationButton");
 			var title = Child(prefab, "Title").AddComponent<UILabel>();
@@ -274,7 +274,7 @@ public class UiBaseTests
 	public void UguiOkDialogGoesOnItsLayerShowsMarkupAndReturnsItsResult()
 	{
 		var prefab = Resources.Load<GameObject>("UGUI/Dialog/OkDialog");
-		if (prefab.GetComponent<UGUI.OkDialog>() == null)
+		if (prefab.GetComponents<UGUI.OkDialog>().Length == 0)
 		{
 			var dialog = prefab.AddComponent<UGUI.OkDialog>();
 			Child(prefab, "Background");
