@@ -52,16 +52,10 @@ public partial class CommonApiBase : CommonUtilBase
 		return Instantiate(parent != null ? parent.gameObject : null, prefab, prefab != null ? prefab.name : null, false);
 	}
 
-	/// <summary>名前と同じ名前のコンポーネントがあれば付けて、空のオブジェクトを作る.</summary>
+	/// <summary>空のオブジェクトを作る (コンポーネントは呼ぶ側が付ける).</summary>
 	public static GameObject CreateEmptyObject(string name)
 	{
-		var obj = new GameObject(name);
-		var type = Type.GetType(name);
-		if (type != null && typeof(Component).IsAssignableFrom(type))
-		{
-			obj.AddComponent(type);
-		}
-		return obj;
+		return new GameObject(name);
 	}
 
 	/// <summary>一括削除の対象に登録する.</summary>
