@@ -47,9 +47,10 @@ public class StartTests : IDisposable
 
 	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
-	// waits on the account-inheritance prompt for the player's choice.
+	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
+	// start waits for the player's account.
 	[Fact]
-	public void StartDownloadsTheSettingsAndWaitsOnTheInheritancePromptOfANewDevice()
+	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndToSignIn()
 	{
 		string data = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(data, "002_MyRoom", "data"))) data = Path.GetDirectoryName(data);
@@ -68,6 +69,8 @@ public class StartTests : IDisposable
 				new GameObject("GameLogoScene").AddComponent<GameLogoScene>();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
 				Assert.NotNull(TorrelixSetting.Instance);
+				UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			}
 			finally
