@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The item screens' lists: a ScrollBarPanelInfo reuses a few bars for a long list, and its grid
-/// tells which item row the first bar shows as the list scrolls.
+/// tells which item row the first bar shows as the list scrolls. The bag, equipment, recycling
+/// and storage screens' server calls, through CommonApi on a session with the stand-in server.
 /// </summary>
 [Collection("Engine")]
 public class ItemTests
@@ -94,5 +96,72 @@ public class ItemTests
 
 		Assert.Equal("+" + str + "+5%<br><br>+" + def + "-3%<br><br>", ItemDescription.SetRandomStatusDesc(statuses));
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
+	}
+
+	/// <summary>
+	/// Job 27: the bag lists its items through GetInventoryItemListStart, which waits until no
+	/// bag request is pending and then hands its caller the reply (the server's bag is empty).
+	/// </summary>
+	[Fact]
+	public void BagListingHandsItsCallerTheReply()
+	{
+		using (new Session())
+		{
+			InventoryListResponsePacket.Bag[] bag = null;
+			Session.Run(CommonApi.GetInventoryItemListStart(res => bag = res.inBag));
+			Assert.Empty(bag);
+		}
+	}
+
+	/// <summary>Job 28: an equip set loads and a type enhance is answered.</summary>
+	[Fact]
+	public void EquipSetLoadsAndTypeEnhanceIsAnswered()
+	{
+		using (new Session())
+		{
+			EquipSetLoadResponse set = null;
+			ServerApiResult enhance = ServerApiResult.None;
+			Session.Run(CommonApi.EquipSetLoadStart(res => set = res, 2));
+			Session.Run(CommonApi.ItemTypeEnhances(res => enhance = res, 1001L, 3));
+			Assert.Equal(0L, set.TopsUID);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, enhance);
+		}
+	}
+
+	/// <summary>
+	/// Job 29: the recycle screen sends the chosen items of the bag, then the garage, then the
+	/// avatar storage, each with its count, and the conversion is answered.
+	/// </summary>
+	[Fact]
+	public void RecycleConvertsBagThenGarageThenAvatarItems()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemCount = 2 } };
+		var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 21, itemCount = 1 } };
+		var avatars = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 31, itemCount = 1 }, new InventoryListResponsePacket.Bag { itemUniqueNo = 32, itemCount = 5 } };
+		Recycle.ExchangeItemInfo[] items = RecyclePoint.RecyclePointManager.CreateConvertItemData(ref bag, ref garage, ref avatars);
+		Assert.Equal(new[] { 11L, 21L, 31L, 32L }, Array.ConvertAll(items, item => item.itemUid));
+		Assert.Equal(new byte[] { 2, 1, 1, 5 }, Array.ConvertAll(items, item => item.itemCount));
+
+		using (new Session())
+		{
+			Recycle.RecycleExchageItemForPointResponsePacket converted = null;
+			Session.Run(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
+			Assert.NotNull(converted);
+		}
+	}
+
+	/// <summary>Job 30: the garage takes an item from the bag and the gold warehouse a deposit.</summary>
+	[Fact]
+	public void GarageAndGoldWarehouseMovesAreAnswered()
+	{
+		using (new Session())
+		{
+			ServerApiResult moved = ServerApiResult.None;
+			BankDepositResponse deposit = null;
+			Session.Run(CommonApi.MoveToGarageStart(res => moved = res, 5L, 1));
+			Session.Run(CommonApi.BankDepositStart(res => deposit = res, 1000));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, moved);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
+		}
 	}
 }

@@ -1,7 +1,8 @@
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class; and the store stand-in, which answers unpaid.
+// product class; and the store stand-in, which answers unpaid. The NPC shop, gacha, trade and
+// street stall server calls, through CommonApi on a session with the stand-in server.
 [Collection("Engine")]
 public class ShopTests
 {
@@ -29,5 +30,49 @@ public class ShopTests
 
 		// The store stand-in answers unpaid: no purchase leaves a receipt to consume.
 		Assert.False(BillingUtil.ExistUnpaidReceipt());
+	}
+
+	// Job 31: the NPC shop buys an item, and the buyback shop buys back a sold one.
+	[Fact]
+	public void NpcShopBuysAndBuysBack()
+	{
+		using (new Session())
+		{
+			ServerApiResult bought = ServerApiResult.None;
+			ItemSellHistoryBuybackResponsePacket buyback = null;
+			Session.Run(CommonApi.BuyItemStart(res => bought = res, 1201, 3));
+			Session.Run(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, bought);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, buyback.result);
+		}
+	}
+
+	// Job 32: the gacha's random-status product gain is answered for the chosen character.
+	[Fact]
+	public void GachaProductGainIsAnswered()
+	{
+		using (new Session())
+		{
+			ServerApiResult result = ServerApiResult.None;
+			InventoryListResponsePacket.AdditionalStatus_New[] statuses = null;
+			Session.Run(CommonApi.ShopRandomStatusProductGain((res, added) => { result = res; statuses = added; }, NetManager.inst.accinfo, 3401, 1));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
+			Assert.Empty(statuses);
+		}
+	}
+
+	// Job 33: the trade menu lists the trades and the street stall the player's own stock.
+	[Fact]
+	public void TradeAndStallListsAreFetched()
+	{
+		using (new Session())
+		{
+			TradeListResponse.TradeDisplayInfo[] trades = null;
+			AuctionDisplayInfo[] stall = null;
+			Session.Run(CommonApi.TradeListStart((list, max) => trades = list, default(TradeListRequest.ListType), new long[0]));
+			Session.Run(CommonApi.AuctionDisplayListByOwnStart(list => stall = list));
+			Assert.Empty(trades);
+			Assert.Empty(stall);
+		}
 	}
 }

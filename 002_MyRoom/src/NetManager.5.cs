@@ -7,6 +7,9 @@ public partial class NetManager : MonoBehaviour {
 	/// <summary> 受信したパケットの通知先 (packetRecieveEvent の本体) </summary>
 	private PacketRecieveHandler cpkx;
 
+	/// <summary> 応答をまだ dest に渡し終えていない交換の応答型 (FindPacketTask が見る) </summary>
+	private List<Type> exchangingTypes = new List<Type>();
+
 	/// <summary>
 	/// 要求を送り、match を満たす T の応答が届いたら dest に渡す。timeOut 秒 (既定 packetExchangeWaitToDialog)
 	/// 届かなければ retryCount 回まで送り直す。届かないまま終わったときは dest を呼ばない。
@@ -14,27 +17,35 @@ public partial class NetManager : MonoBehaviour {
 	private IEnumerator ExchangePacketWithTrapInternal<T>(Action<T> dest, RequestPacket requestPaket, Predicate<T> match, float? timeOut = null, int retryCount = 0) where T : ResponsePacket
 	{
 		float waitTime = timeOut ?? packetExchangeWaitToDialog;
-		for (int i = 0; i <= retryCount; i++)
+		exchangingTypes.Add(typeof(T));
+		try
 		{
-			SocketWrapper socket = socketWapper;
-			if (socket == null)
+			for (int i = 0; i <= retryCount; i++)
 			{
-				yield break;
+				SocketWrapper socket = socketWapper;
+				if (socket == null)
+				{
+					yield break;
+				}
+				var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);
+				socket.SendPacket(requestPaket, true);
+				float limit = Time.realtimeSinceStartup + waitTime;
+				while (!waiter.isDone && socket == socketWapper && SocketWrapper.IsConnect(socket) && Time.realtimeSinceStartup < limit)
+				{
+					yield return null;
+					socket.Pump();
+				}
+				if (waiter.isDone)
+				{
+					dest((T)waiter.packet);
+					yield break;
+				}
+				socket.CancelWait(waiter);
 			}
-			var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);
-			socket.SendPacket(requestPaket, true);
-			float limit = Time.realtimeSinceStartup + waitTime;
-			while (!waiter.isDone && socket == socketWapper && SocketWrapper.IsConnect(socket) && Time.realtimeSinceStartup < limit)
-			{
-				yield return null;
-				socket.Pump();
-			}
-			if (waiter.isDone)
-			{
-				dest((T)waiter.packet);
-				yield break;
-			}
-			socket.CancelWait(waiter);
+		}
+		finally
+		{
+			exchangingTypes.Remove(typeof(T));
 		}
 	}
 
@@ -76,7 +87,7 @@ public partial class NetManager : MonoBehaviour {
 	/// <summary> responseTypes のいずれかの応答を待っている要求があるか </summary>
 	public bool FindPacketTask(params Type[] responseTypes)
 	{
-		return socketWapper != null && socketWapper.IsWaiting(responseTypes);
+		return socketWapper != null && (socketWapper.IsWaiting(responseTypes) || exchangingTypes.Exists(type => Array.IndexOf(responseTypes, type) >= 0));
 	}
 
 	// アプリ設定の更新チェック中は通信中ダイアログを出す

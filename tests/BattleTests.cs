@@ -1,0 +1,100 @@
+using System;
+using PvPRanking;
+using Xunit;
+
+/// <summary>
+/// Battle content: the server calls that the WvW, PvP, siege, dungeon and event screens make,
+/// through CommonApi on a session with the stand-in game server, and the rules their rankings
+/// are ordered by.
+/// </summary>
+[Collection("Engine")]
+public class BattleTests
+{
+	/// <summary>
+	/// Job 39: before WvW preparation the NPC asks for the player's world-over copy; the copy the
+	/// preparation window then makes is answered.
+	/// </summary>
+	[Fact]
+	public void WvwPreparationReadsAndMakesTheWorldOverCopy()
+	{
+		using (new Session())
+		{
+			ServerApiResult info = ServerApiResult.None;
+			ServerApiResult copy = ServerApiResult.None;
+			Session.Run(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
+			Session.Run(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, info);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, copy);
+		}
+	}
+
+	static PvpTotalRanking Row(int character_no, int pvp_point, int rank, int sort_index)
+	{
+		return new PvpTotalRanking { character_no = character_no, name = "p" + character_no, pvp_point = pvp_point, rankingRank = rank, league_RankingRank = sort_index, sort_index = sort_index };
+	}
+
+	/// <summary>
+	/// Job 40: the PvP room list is fetched; the ranking shows the rows by points (the league
+	/// ranking by the server's order) and finds the player's own row.
+	/// </summary>
+	[Fact]
+	public void PvpRoomsAreListedAndTheRankingOrdersRowsAndFindsThePlayer()
+	{
+		using (new Session())
+		{
+			PvpRoomInfo[] rooms = null;
+			Session.Run(CommonApi.PvpListRoomStart((count, list) => rooms = list));
+			Assert.Empty(rooms);
+		}
+
+		var weekly = new PvPTotalRankingContext(7, 0);
+		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
+		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
+		Assert.Equal(1, weekly.my_ranking.ranking);
+
+		var league = new PvPTotalRankingContext(8, 2);
+		league.GetRankingDatas(new[] { Row(5, 120, 2, 2), Row(7, 300, 1, 1) });
+		Assert.Equal(new[] { 7, 5 }, Array.ConvertAll(league.ranking_list, row => row.id));
+		Assert.Null(league.my_ranking);
+	}
+
+	/// <summary>Job 41: the siege menu lists the forts.</summary>
+	[Fact]
+	public void SiegeMenuListsTheForts()
+	{
+		using (new Session())
+		{
+			SiegeFortSimpleInfo[] forts = null;
+			Session.Run(CommonApi.FortInfoListingStart(list => forts = list));
+			Assert.Empty(forts);
+		}
+	}
+
+	/// <summary>Job 42: defense mode reads its status and the challenge dungeon its clears.</summary>
+	[Fact]
+	public void DefenseStatusAndChallengeClearsAreFetched()
+	{
+		using (new Session())
+		{
+			DefenseStatusGetResponse defense = null;
+			DungeonClearInfo[] clears = null;
+			Session.Run(CommonApi.DefenseStatusGetStart(res => defense = res));
+			Session.Run(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
+			Assert.NotNull(defense);
+			Assert.Empty(clears);
+		}
+	}
+
+	/// <summary>Job 43: the event's score window reads the player's score.</summary>
+	[Fact]
+	public void EventScoreIsRead()
+	{
+		using (new Session())
+		{
+			Event201509GetScoreResponse score = null;
+			Session.Run(CommonApi.Event201509GetScoreStart(res => score = res));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
+			Assert.Equal(0, score.info.rank);
+		}
+	}
+}
