@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
@@ -74,5 +75,30 @@ public class ShopTests
 			Assert.Empty(trades);
 			Assert.Empty(stall);
 		}
+	}
+
+	// Job 32: a gacha's sale status as the shop's web API answers it: the stack tiers dearest
+	// first, the sale ending at the end of its last day, each prize with its stock.
+	[Fact]
+	public void GachaSaleStatusOrdersTheTiersAndEndsAtTheEndOfTheDay()
+	{
+		var status = new PaidShop.GachaSaleStatus();
+		status.SetData(new JSONObject("{\"id\":12,\"purchase_available\":true,\"purchase_end_date\":\"2026-05-10\"," +
+			"\"gacha_set\":[{\"set_id\":1,\"stack\":1,\"price\":300},{\"set_id\":2,\"stack\":10,\"price\":2700}]," +
+			"\"gacha_prize\":[{\"numbers\":5,\"stock\":2},{\"numbers\":1}],\"free_remaining\":1}"));
+		Assert.Equal(12, status.gacha_id);
+		Assert.True(status.is_purchase_available);
+		Assert.Equal(new DateTime(2026, 5, 10, 23, 59, 0), status.purchase_end_date);
+		Assert.Equal(new[] { 2, 1 }, Array.ConvertAll(status.gacha_set, set => set.set_id));
+		Assert.Equal(2700, status.gacha_set[0].price);
+		Assert.Equal(new[] { 5, 1 }, status.gacha_prize);
+		Assert.Equal(new[] { 2, 0 }, status.gacha_prize_stock);
+		Assert.Null(status.acquired_gacha_prize);
+		Assert.Equal(1, status.free_remaining);
+
+		// An unreadable end date sells without end.
+		status.SetData(new JSONObject("{\"purchase_end_date\":\"soon\"}"));
+		Assert.Null(status.purchase_end_date);
+		Assert.Equal(12, status.gacha_id);
 	}
 }
