@@ -58,15 +58,42 @@ public class BattleTests
 		Assert.Null(league.my_ranking);
 	}
 
-	/// <summary>Job 41: the siege menu lists the forts.</summary>
+	/// <summary>
+	/// Job 41: the siege menu lists the forts, and a weekly siege (day 1 is Sunday) is in session
+	/// only strictly inside its hours on its day; otherwise the next session is on the coming
+	/// hold day.
+	/// </summary>
 	[Fact]
-	public void SiegeMenuListsTheForts()
+	public void SiegeMenuListsTheFortsAndFindsTheNextSession()
 	{
 		using (new Session())
 		{
 			SiegeFortSimpleInfo[] forts = null;
 			Session.Run(CommonApi.FortInfoListingStart(list => forts = list));
 			Assert.Empty(forts);
+		}
+
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		consts.elements = new[] {
+			new ConstElement { const_name = GameConstants.SIEGE_HOLD_WEEKDAY, value = new[] { "3" } },
+			new ConstElement { const_name = GameConstants.SIEGE_HOLD_TIME, value = new[] { "20:00:00", "21:00:00" } },
+		};
+		try
+		{
+			SiegeTimeTableElement session = null;
+			DateTime tuesday = new DateTime(2026, 12, 15, 20, 30, 0);
+			Assert.True(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, tuesday));
+			Assert.Equal(tuesday, session.game_period);
+			Assert.Equal("21:00:00", session.game_end_time);
+
+			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 15, 20, 0, 0)));
+			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 18, 20, 30, 0)));
+			Assert.Equal(tuesday.AddDays(7).Date, session.game_period.Date);
+		}
+		finally
+		{
+			consts.elements = saved;
 		}
 	}
 

@@ -101,4 +101,35 @@ public class ShopTests
 		Assert.Null(status.purchase_end_date);
 		Assert.Equal(12, status.gacha_id);
 	}
+
+	// Job 33: the trade commission is the rate of the smallest price bracket at or above the
+	// price (the top bracket's above them all), and the trade menu finds no trade of its own on
+	// an empty list.
+	[Fact]
+	public void TradeCommissionFollowsThePriceBracketsAndNoOwnTradeIsFound()
+	{
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		consts.elements = new[] {
+			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "5000", "3" } },
+			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "1000", "5" } },
+		};
+		try
+		{
+			Assert.Equal(0.05, TradeMenuWindow.GetCommissionPer(1000));
+			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(1001));
+			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(99999));
+		}
+		finally
+		{
+			consts.elements = saved;
+		}
+
+		using (new Session())
+		{
+			TradeListResponse.TradeDisplayInfo? own = new TradeListResponse.TradeDisplayInfo();
+			Session.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+			Assert.Null(own);
+		}
+	}
 }
