@@ -28,6 +28,29 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Job 39 (rank): a force's icon carries the player's WvW rank, one below its id; the default
+	/// rank and unknown ranks show the plain icon, and an unknown force none.
+	/// </summary>
+	[Fact]
+	public void WvwForceIconCarriesTheRankAboveTheDefault()
+	{
+		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
+		WvWRankElement[] saved = ranks.elements;
+		ranks.elements = new[] { new WvWRankElement { RankId = 1 }, new WvWRankElement { RankId = 2 }, new WvWRankElement { RankId = 3 } };
+		try
+		{
+			Assert.Equal("Rank02Red", WvWForceInfoControler.GetForceIconName(1, 3));
+			Assert.Equal("ZeroBlue", WvWForceInfoControler.GetForceIconName(2, 1));
+			Assert.Equal("ZeroGreen", WvWForceInfoControler.GetForceIconName(3, 9));
+			Assert.Equal(string.Empty, WvWForceInfoControler.GetForceIconName(7, 3));
+		}
+		finally
+		{
+			ranks.elements = saved;
+		}
+	}
+
 	static PvpTotalRanking Row(int character_no, int pvp_point, int rank, int sort_index)
 	{
 		return new PvpTotalRanking { character_no = character_no, name = "p" + character_no, pvp_point = pvp_point, rankingRank = rank, league_RankingRank = sort_index, sort_index = sort_index };
