@@ -135,6 +135,53 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Job 42 (defense mode): joining a room needs the player's combat power within the room's
+	/// range (bounds included), creating one within the mission's; the key item, unlocked, is
+	/// needed by all unless only the creator pays it.
+	/// </summary>
+	[Fact]
+	public void DefenseRoomEntryChecksPowerAndKey()
+	{
+		ChrStatResponsePacket status = null;
+		using (new Session())
+		{
+			Session.Run(CommonApi.GetCharaStatusStart(res => status = res));
+		}
+		Assert.Equal(0, status.Inspection);
+
+		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ItemElement[] saved = items.elements;
+		items.elements = new[] { new ItemElement { itemNo = 77, jpName = "key" } };
+		try
+		{
+			var mission = new DefenseElement { key_item = 77, consume_type = DefenseElement.ConsumeType.CREATOR };
+			var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
+			var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+			var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77, locked = true } };
+			var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77 } };
+			string reason = null;
+
+			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
+			Assert.Equal(string.Empty, reason);
+			// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
+			Assert.DoesNotContain("key", reason);
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
+			Assert.Contains("key", reason);
+
+			mission.consume_type = DefenseElement.ConsumeType.ALL;
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
+			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+			room.combatPowerMin = 1;
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+		}
+		finally
+		{
+			items.elements = saved;
+		}
+	}
+
 	/// <summary>Job 43: the event's score window reads the player's score.</summary>
 	[Fact]
 	public void EventScoreIsRead()
