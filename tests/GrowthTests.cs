@@ -20,8 +20,8 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24: ReincarnationManager's reincarnation, and the bonus-skill change's check, each get
-	/// the server's answer.
+	/// Job 24: ReincarnationManager's reincarnation, and the bonus-skill change's check and list of
+	/// learned bonus skills, each get the server's answer.
 	/// </summary>
 	[Fact]
 	public void ReincarnationAndItsBonusSkillCheckAreAnswered()
@@ -34,6 +34,13 @@ public class GrowthTests
 			Session.Run(CommonApi.ReincarnationBonusSkillChangeCheckStart(res => check = res));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, exec.result);
 			Assert.NotNull(check);
+
+			// The bonus-skill change lists the learned bonus skills (none yet).
+			var learned = new ReincarnationBonusSkillChange.LeaningBonusSkillListAcquisition();
+			bool listed = false;
+			Session.Run(learned.UpdateStart(() => listed = true));
+			Assert.True(listed);
+			Assert.Empty(learned.skill_items);
 		}
 	}
 
