@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The item screens' lists: a ScrollBarPanelInfo reuses a few bars for a long list, and its grid
-/// tells which item row the first bar shows as the list scrolls.
+/// tells which item row the first bar shows as the list scrolls. The bag, equipment, recycling
+/// and storage screens' server calls, through CommonApi on a session with the stand-in server.
 /// </summary>
 [Collection("Engine")]
 public class ItemTests
@@ -94,5 +96,104 @@ public class ItemTests
 
 		Assert.Equal("+" + str + "+5%<br><br>+" + def + "-3%<br><br>", ItemDescription.SetRandomStatusDesc(statuses));
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
+	}
+
+	/// <summary>
+	/// Job 27: the bag lists its items through GetInventoryItemListStart, which waits until no
+	/// bag request is pending and then hands its caller the reply (the server's bag is empty).
+	/// </summary>
+	[Fact]
+	public void BagListingHandsItsCallerTheReply()
+	{
+		using (new Session())
+		{
+			InventoryListResponsePacket.Bag[] bag = null;
+			Session.Run(CommonApi.GetInventoryItemListStart(res => bag = res.inBag));
+			Assert.Empty(bag);
+		}
+	}
+
+	/// <summary>Job 28: an equip set loads and a type enhance is answered.</summary>
+	[Fact]
+	public void EquipSetLoadsAndTypeEnhanceIsAnswered()
+	{
+		using (new Session())
+		{
+			EquipSetLoadResponse set = null;
+			ServerApiResult enhance = ServerApiResult.None;
+			Session.Run(CommonApi.EquipSetLoadStart(res => set = res, 2));
+			Session.Run(CommonApi.ItemTypeEnhances(res => enhance = res, 1001L, 3));
+			Assert.Equal(0L, set.TopsUID);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, enhance);
+		}
+	}
+
+	/// <summary>
+	/// Job 29: the recycle screen sends the chosen items of the bag, then the garage, then the
+	/// avatar storage, each with its count, and the conversion is answered.
+	/// </summary>
+	[Fact]
+	public void RecycleConvertsBagThenGarageThenAvatarItems()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemCount = 2 } };
+		var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 21, itemCount = 1 } };
+		var avatars = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 31, itemCount = 1 }, new InventoryListResponsePacket.Bag { itemUniqueNo = 32, itemCount = 5 } };
+		Recycle.ExchangeItemInfo[] items = RecyclePoint.RecyclePointManager.CreateConvertItemData(ref bag, ref garage, ref avatars);
+		Assert.Equal(new[] { 11L, 21L, 31L, 32L }, Array.ConvertAll(items, item => item.itemUid));
+		Assert.Equal(new byte[] { 2, 1, 1, 5 }, Array.ConvertAll(items, item => item.itemCount));
+
+		using (new Session())
+		{
+			Recycle.RecycleExchageItemForPointResponsePacket converted = null;
+			Session.Run(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
+			Assert.NotNull(converted);
+		}
+	}
+
+	/// <summary>Job 30: the garage takes an item from the bag and the gold warehouse a deposit.</summary>
+	[Fact]
+	public void GarageAndGoldWarehouseMovesAreAnswered()
+	{
+		using (new Session())
+		{
+			ServerApiResult moved = ServerApiResult.None;
+			BankDepositResponse deposit = null;
+			Session.Run(CommonApi.MoveToGarageStart(res => moved = res, 5L, 1));
+			Session.Run(CommonApi.BankDepositStart(res => deposit = res, 1000));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, moved);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
+		}
+	}
+
+	/// <summary>
+	/// Job 27 (valuable-item checks): the sell, trade and recycle screens warn of an item that any
+	/// one rule finds valuable: rarity 3 up, build level 2 up, awakened, elemental, monster-typed or
+	/// with a filled slot; the list keeps its order.
+	/// </summary>
+	[Fact]
+	public void ValuableItemsAreThoseThatAnyRuleFinds()
+	{
+		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ItemElement[] saved = items.elements;
+		items.elements = new[] { new ItemElement { itemNo = 1, rare = 3 }, new ItemElement { itemNo = 2, rare = 2 } };
+		try
+		{
+			FullItemInfo[] bag = {
+				new FullItemInfo { item_uid = 1, item_no = 2, build_lv = 1, element_item_no = 1200, extend_item_noS = new[] { 0, 0 }, arousal_count = 0 },
+				new FullItemInfo { item_uid = 2, item_no = 1 },
+				new FullItemInfo { item_uid = 3, item_no = 2, build_lv = 2 },
+				new FullItemInfo { item_uid = 4, item_no = 2, arousal_count = 1 },
+				new FullItemInfo { item_uid = 5, item_no = 2, element_item_no = 1203 },
+				new FullItemInfo { item_uid = 6, item_no = 2, monster_type = 4 },
+				new FullItemInfo { item_uid = 7, item_no = 2, extend_item_noS = new[] { 0, 501 } },
+				new FullItemInfo { item_uid = 8, item_no = 9 },
+			};
+			ItemFinder finder = new ItemFinderDirector().Create(new ValuableItemFinderBuilder());
+			Assert.Equal(new[] { 2L, 3L, 4L, 5L, 6L, 7L }, Array.ConvertAll(finder.FindItems(bag), item => item.item_uid));
+		}
+		finally
+		{
+			items.elements = saved;
+		}
 	}
 }

@@ -1,7 +1,9 @@
+using System;
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class; and the store stand-in, which answers unpaid.
+// product class; and the store stand-in, which answers unpaid. The NPC shop, gacha, trade and
+// street stall server calls, through CommonApi on a session with the stand-in server.
 [Collection("Engine")]
 public class ShopTests
 {
@@ -29,5 +31,105 @@ public class ShopTests
 
 		// The store stand-in answers unpaid: no purchase leaves a receipt to consume.
 		Assert.False(BillingUtil.ExistUnpaidReceipt());
+	}
+
+	// Job 31: the NPC shop buys an item, and the buyback shop buys back a sold one.
+	[Fact]
+	public void NpcShopBuysAndBuysBack()
+	{
+		using (new Session())
+		{
+			ServerApiResult bought = ServerApiResult.None;
+			ItemSellHistoryBuybackResponsePacket buyback = null;
+			Session.Run(CommonApi.BuyItemStart(res => bought = res, 1201, 3));
+			Session.Run(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, bought);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, buyback.result);
+		}
+	}
+
+	// Job 32: the gacha's random-status product gain is answered for the chosen character.
+	[Fact]
+	public void GachaProductGainIsAnswered()
+	{
+		using (new Session())
+		{
+			ServerApiResult result = ServerApiResult.None;
+			InventoryListResponsePacket.AdditionalStatus_New[] statuses = null;
+			Session.Run(CommonApi.ShopRandomStatusProductGain((res, added) => { result = res; statuses = added; }, NetManager.inst.accinfo, 3401, 1));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
+			Assert.Empty(statuses);
+		}
+	}
+
+	// Job 33: the trade menu lists the trades and the street stall the player's own stock.
+	[Fact]
+	public void TradeAndStallListsAreFetched()
+	{
+		using (new Session())
+		{
+			TradeListResponse.TradeDisplayInfo[] trades = null;
+			AuctionDisplayInfo[] stall = null;
+			Session.Run(CommonApi.TradeListStart((list, max) => trades = list, default(TradeListRequest.ListType), new long[0]));
+			Session.Run(CommonApi.AuctionDisplayListByOwnStart(list => stall = list));
+			Assert.Empty(trades);
+			Assert.Empty(stall);
+		}
+	}
+
+	// Job 32: a gacha's sale status as the shop's web API answers it: the stack tiers dearest
+	// first, the sale ending at the end of its last day, each prize with its stock.
+	[Fact]
+	public void GachaSaleStatusOrdersTheTiersAndEndsAtTheEndOfTheDay()
+	{
+		var status = new PaidShop.GachaSaleStatus();
+		status.SetData(new JSONObject("{\"id\":12,\"purchase_available\":true,\"purchase_end_date\":\"2026-05-10\"," +
+			"\"gacha_set\":[{\"set_id\":1,\"stack\":1,\"price\":300},{\"set_id\":2,\"stack\":10,\"price\":2700}]," +
+			"\"gacha_prize\":[{\"numbers\":5,\"stock\":2},{\"numbers\":1}],\"free_remaining\":1}"));
+		Assert.Equal(12, status.gacha_id);
+		Assert.True(status.is_purchase_available);
+		Assert.Equal(new DateTime(2026, 5, 10, 23, 59, 0), status.purchase_end_date);
+		Assert.Equal(new[] { 2, 1 }, Array.ConvertAll(status.gacha_set, set => set.set_id));
+		Assert.Equal(2700, status.gacha_set[0].price);
+		Assert.Equal(new[] { 5, 1 }, status.gacha_prize);
+		Assert.Equal(new[] { 2, 0 }, status.gacha_prize_stock);
+		Assert.Null(status.acquired_gacha_prize);
+		Assert.Equal(1, status.free_remaining);
+
+		// An unreadable end date sells without end.
+		status.SetData(new JSONObject("{\"purchase_end_date\":\"soon\"}"));
+		Assert.Null(status.purchase_end_date);
+		Assert.Equal(12, status.gacha_id);
+	}
+
+	// Job 33: the trade commission is the rate of the smallest price bracket at or above the
+	// price (the top bracket's above them all), and the trade menu finds no trade of its own on
+	// an empty list.
+	[Fact]
+	public void TradeCommissionFollowsThePriceBracketsAndNoOwnTradeIsFound()
+	{
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		consts.elements = new[] {
+			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "5000", "3" } },
+			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "1000", "5" } },
+		};
+		try
+		{
+			Assert.Equal(0.05, TradeMenuWindow.GetCommissionPer(1000));
+			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(1001));
+			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(99999));
+		}
+		finally
+		{
+			consts.elements = saved;
+		}
+
+		using (new Session())
+		{
+			TradeListResponse.TradeDisplayInfo? own = new TradeListResponse.TradeDisplayInfo();
+			Session.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+			Assert.Null(own);
+		}
 	}
 }

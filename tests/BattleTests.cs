@@ -1,0 +1,197 @@
+using System;
+using PvPRanking;
+using Xunit;
+
+/// <summary>
+/// Battle content: the server calls that the WvW, PvP, siege, dungeon and event screens make,
+/// through CommonApi on a session with the stand-in game server, and the rules their rankings
+/// are ordered by.
+/// </summary>
+[Collection("Engine")]
+public class BattleTests
+{
+	/// <summary>
+	/// Job 39: before WvW preparation the NPC asks for the player's world-over copy; the copy the
+	/// preparation window then makes is answered.
+	/// </summary>
+	[Fact]
+	public void WvwPreparationReadsAndMakesTheWorldOverCopy()
+	{
+		using (new Session())
+		{
+			ServerApiResult info = ServerApiResult.None;
+			ServerApiResult copy = ServerApiResult.None;
+			Session.Run(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
+			Session.Run(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, info);
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, copy);
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (rank): a force's icon carries the player's WvW rank, one below its id; the default
+	/// rank and unknown ranks show the plain icon, and an unknown force none.
+	/// </summary>
+	[Fact]
+	public void WvwForceIconCarriesTheRankAboveTheDefault()
+	{
+		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
+		WvWRankElement[] saved = ranks.elements;
+		ranks.elements = new[] { new WvWRankElement { RankId = 1 }, new WvWRankElement { RankId = 2 }, new WvWRankElement { RankId = 3 } };
+		try
+		{
+			Assert.Equal("Rank02Red", WvWForceInfoControler.GetForceIconName(1, 3));
+			Assert.Equal("ZeroBlue", WvWForceInfoControler.GetForceIconName(2, 1));
+			Assert.Equal("ZeroGreen", WvWForceInfoControler.GetForceIconName(3, 9));
+			Assert.Equal(string.Empty, WvWForceInfoControler.GetForceIconName(7, 3));
+		}
+		finally
+		{
+			ranks.elements = saved;
+		}
+	}
+
+	static PvpTotalRanking Row(int character_no, int pvp_point, int rank, int sort_index)
+	{
+		return new PvpTotalRanking { character_no = character_no, name = "p" + character_no, pvp_point = pvp_point, rankingRank = rank, league_RankingRank = sort_index, sort_index = sort_index };
+	}
+
+	/// <summary>
+	/// Job 40: the PvP room list is fetched; the ranking shows the rows by points (the league
+	/// ranking by the server's order) and finds the player's own row.
+	/// </summary>
+	[Fact]
+	public void PvpRoomsAreListedAndTheRankingOrdersRowsAndFindsThePlayer()
+	{
+		using (new Session())
+		{
+			PvpRoomInfo[] rooms = null;
+			Session.Run(CommonApi.PvpListRoomStart((count, list) => rooms = list));
+			Assert.Empty(rooms);
+		}
+
+		var weekly = new PvPTotalRankingContext(7, 0);
+		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
+		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
+		Assert.Equal(1, weekly.my_ranking.ranking);
+
+		var league = new PvPTotalRankingContext(8, 2);
+		league.GetRankingDatas(new[] { Row(5, 120, 2, 2), Row(7, 300, 1, 1) });
+		Assert.Equal(new[] { 7, 5 }, Array.ConvertAll(league.ranking_list, row => row.id));
+		Assert.Null(league.my_ranking);
+	}
+
+	/// <summary>
+	/// Job 41: the siege menu lists the forts, and a weekly siege (day 1 is Sunday) is in session
+	/// only strictly inside its hours on its day; otherwise the next session is on the coming
+	/// hold day.
+	/// </summary>
+	[Fact]
+	public void SiegeMenuListsTheFortsAndFindsTheNextSession()
+	{
+		using (new Session())
+		{
+			SiegeFortSimpleInfo[] forts = null;
+			Session.Run(CommonApi.FortInfoListingStart(list => forts = list));
+			Assert.Empty(forts);
+		}
+
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		consts.elements = new[] {
+			new ConstElement { const_name = GameConstants.SIEGE_HOLD_WEEKDAY, value = new[] { "3" } },
+			new ConstElement { const_name = GameConstants.SIEGE_HOLD_TIME, value = new[] { "20:00:00", "21:00:00" } },
+		};
+		try
+		{
+			SiegeTimeTableElement session = null;
+			DateTime tuesday = new DateTime(2026, 12, 15, 20, 30, 0);
+			Assert.True(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, tuesday));
+			Assert.Equal(tuesday, session.game_period);
+			Assert.Equal("21:00:00", session.game_end_time);
+
+			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 15, 20, 0, 0)));
+			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 18, 20, 30, 0)));
+			Assert.Equal(tuesday.AddDays(7).Date, session.game_period.Date);
+		}
+		finally
+		{
+			consts.elements = saved;
+		}
+	}
+
+	/// <summary>Job 42: defense mode reads its status and the challenge dungeon its clears.</summary>
+	[Fact]
+	public void DefenseStatusAndChallengeClearsAreFetched()
+	{
+		using (new Session())
+		{
+			DefenseStatusGetResponse defense = null;
+			DungeonClearInfo[] clears = null;
+			Session.Run(CommonApi.DefenseStatusGetStart(res => defense = res));
+			Session.Run(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
+			Assert.NotNull(defense);
+			Assert.Empty(clears);
+		}
+	}
+
+	/// <summary>
+	/// Job 42 (defense mode): joining a room needs the player's combat power within the room's
+	/// range (bounds included), creating one within the mission's; the key item, unlocked, is
+	/// needed by all unless only the creator pays it.
+	/// </summary>
+	[Fact]
+	public void DefenseRoomEntryChecksPowerAndKey()
+	{
+		ChrStatResponsePacket status = null;
+		using (new Session())
+		{
+			Session.Run(CommonApi.GetCharaStatusStart(res => status = res));
+		}
+		Assert.Equal(0, status.Inspection);
+
+		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ItemElement[] saved = items.elements;
+		items.elements = new[] { new ItemElement { itemNo = 77, jpName = "key" } };
+		try
+		{
+			var mission = new DefenseElement { key_item = 77, consume_type = DefenseElement.ConsumeType.CREATOR };
+			var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
+			var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+			var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77, locked = true } };
+			var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77 } };
+			string reason = null;
+
+			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
+			Assert.Equal(string.Empty, reason);
+			// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
+			Assert.DoesNotContain("key", reason);
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
+			Assert.Contains("key", reason);
+
+			mission.consume_type = DefenseElement.ConsumeType.ALL;
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
+			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+			room.combatPowerMin = 1;
+			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+		}
+		finally
+		{
+			items.elements = saved;
+		}
+	}
+
+	/// <summary>Job 43: the event's score window reads the player's score.</summary>
+	[Fact]
+	public void EventScoreIsRead()
+	{
+		using (new Session())
+		{
+			Event201509GetScoreResponse score = null;
+			Session.Run(CommonApi.Event201509GetScoreStart(res => score = res));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
+			Assert.Equal(0, score.info.rank);
+		}
+	}
+}
