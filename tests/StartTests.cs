@@ -48,9 +48,9 @@ public class StartTests : IDisposable
 	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
-	// start waits for the player's account.
+	// account given signs in with the stand-in's account and auth services and fills AccountInfo.
 	[Fact]
-	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndToSignIn()
+	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
 		string data = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(data, "002_MyRoom", "data"))) data = Path.GetDirectoryName(data);
@@ -62,6 +62,8 @@ public class StartTests : IDisposable
 			Environment.SetEnvironmentVariable("GAMESERVER_HOST", "127.0.0.1");
 			Environment.SetEnvironmentVariable("GAMESERVER_PORT", server.Port.ToString());
 			Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", server.HttpPort.ToString());
+			Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
+			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
 			try
@@ -72,13 +74,17 @@ public class StartTests : IDisposable
 				UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
+				var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
+				auth.XYAuthLogin("13800000000", "secret-pass", true);
+				Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
+				Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
 			}
 			finally
 			{
 				GameConstants.WebAPIHttpHost = savedHost;
 				GameConstants.WebResURL = savedRes;
 				ServerInfo.currentServerInfo = savedServer;
-				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT" }) Environment.SetEnvironmentVariable(name, null);
+				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST" }) Environment.SetEnvironmentVariable(name, null);
 				EngineLoop.Reset();
 			}
 		}

@@ -1,7 +1,8 @@
 // Stand-in for the game server and its web API. Listens on the loopback address only: game frames
 // (as GameConnection.MakeFullPacket writes them) on Port, HTTP on HttpPort. Every request frame is
 // answered with the frames from Replies (its reply, of the same packet type); HTTP serves the
-// files under the www folders, and GET /push/{type} sends a frame of that type to every session.
+// files under the www folders, answers the sign-in requests (SignIn), and GET /push/{type} sends a
+// frame of that type to every session.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -219,14 +220,20 @@ namespace GameServer
 					string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
 					string line;
 					int contentLength = 0;
+					var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 					while (!string.IsNullOrEmpty(line = reader.ReadLine()))
 					{
+						int colon = line.IndexOf(':');
+						if (colon > 0)
+						{
+							headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+						}
 						if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
 						{
 							contentLength = int.Parse(line.Substring("Content-Length:".Length).Trim());
 						}
 					}
-					// The request body (form parameters) is read and not needed.
+					// The request body is read; only the sign-in requests need it.
 					var posted = new char[contentLength];
 					for (int read = 0; read < contentLength;)
 					{
@@ -240,7 +247,13 @@ namespace GameServer
 					string path = requestLine.Length > 1 ? Uri.UnescapeDataString(requestLine[1].Split('?')[0]) : "/";
 					int status = 404;
 					byte[] content = new byte[0];
-					if (path.StartsWith("/push/"))
+					string signIn = SignIn.Answer(path, headers, new string(posted));
+					if (signIn != null)
+					{
+						content = Encoding.UTF8.GetBytes(signIn);
+						status = 200;
+					}
+					else if (path.StartsWith("/push/"))
 					{
 						Push((PacketType)int.Parse(path.Substring("/push/".Length)), Replies.Default);
 						status = 200;

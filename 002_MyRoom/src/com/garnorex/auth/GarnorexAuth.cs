@@ -360,7 +360,7 @@ namespace com.garnorex.auth
         public class Norvelin : GarnorexAuth
         {
             //-------------norvelin 认证相关-----------------
-            private const string URL_NORVELIN_AUTH_SERVER = "https://account.gameservice.example:4000/game/";
+            private static string URL_NORVELIN_AUTH_SERVER => System.Environment.GetEnvironmentVariable("GAME_ACCOUNT_HOST") ?? "https://account.gameservice.example:4000/game/";
             private const string PARAM_USER_ID = "userid";			// 用户ID
             private const string PARAM_USER_PASSWORD = "userpwd";	// 用户密码
             private const string PARAM_TOKEN = "token";				// token
@@ -394,7 +394,7 @@ namespace com.garnorex.auth
             string m_WechatNickname;
             XYAuthUI m_XYAuthUI = null;
             //-------------XY auth认证相关-----------------
-            private const string URL_GARNOREX_AUTH_SERVER = "http://auth.gameservice.example/";
+            private static string URL_GARNOREX_AUTH_SERVER => System.Environment.GetEnvironmentVariable("GAME_AUTH_HOST") ?? "http://auth.gameservice.example/";
             private const string URI_PLATFORM_ID = "gid";
             private const string URI_HASH_DATA = "hash";
             private const string URI_GARNOREX_TOKEN = "at";
