@@ -308,9 +308,8 @@ public class UIManager : MonoBehaviour
 
         inst = this;
         uiDeleteIgnoreList = new HashSet<string>();
-        // CollectBookMenuManager.Inst must already exist here, because its name is read without a
-        // null check.
-        uiDeleteIgnoreList.Add(CollectBookMenuManager.Inst.gameObject.name);
+        // The collect book menu wakes only after this (its Awake hides the main UI through inst).
+        if (CollectBookMenuManager.Inst != null) uiDeleteIgnoreList.Add(CollectBookMenuManager.Inst.gameObject.name);
         uiDeleteIgnoreList.Add(TouchManager.PrefabName);
         // The anchors and the tap effect are created after inst is set, so their setup code may
         // reach back through UIManager.inst.

@@ -2,6 +2,7 @@
 // (as GameConnection.MakeFullPacket writes them) on Port, HTTP on HttpPort. Every request frame is
 // answered with the frames from Replies (its reply, of the same packet type); HTTP serves the
 // files under the www folders, and GET /push/{type} sends a frame of that type to every session.
+// A caller may set the reply body of a request type itself (Answer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,30 @@ namespace GameServer
 			HttpPort = ((IPEndPoint)httpListener.LocalEndpoint).Port;
 			new Thread(AcceptGame) { IsBackground = true }.Start();
 			new Thread(AcceptHttp) { IsBackground = true }.Start();
+		}
+
+		private readonly Dictionary<PacketType, Action<BinaryOutputStream>> answers = new Dictionary<PacketType, Action<BinaryOutputStream>>();
+
+		/// <summary>Answers every later request of this type with this body (data the caller made) instead of Replies'.</summary>
+		public void Answer(PacketType type, Action<BinaryOutputStream> body)
+		{
+			lock (answers)
+			{
+				answers[type] = body;
+			}
+		}
+
+		private List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> Frames(PacketType type, byte[] body)
+		{
+			lock (answers)
+			{
+				Action<BinaryOutputStream> given;
+				if (answers.TryGetValue(type, out given))
+				{
+					return new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, given) };
+				}
+			}
+			return Replies.Answer(type, body, Account);
 		}
 
 		/// <summary>Sends a frame of this type to every connected session.</summary>
@@ -138,7 +163,7 @@ namespace GameServer
 						int offset = rest[0] == 1 ? 3 : 1;
 						var body = new byte[length - offset];
 						Array.Copy(rest, offset, body, 0, body.Length);
-						foreach (var frame in Replies.Answer(type, body, server.Account))
+						foreach (var frame in server.Frames(type, body))
 						{
 							Send(frame.Key, frame.Value);
 						}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections;
+using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A NetManager signed in to the in-process stand-in game server through its own auth path
+/// (StartAuthInternalNoDialog), as the menus find it in the field; each exchange a coroutine
+/// stepped by the engine stand-in's frame loop.
+/// </summary>
+internal sealed class StandInSession : IDisposable
+{
+	public readonly GameServer.Server Server = new GameServer.Server(0, 0, null);
+	public readonly NetManager Net;
+
+	/// <param name="withGameSystem">
+	/// Start the GameSystem of the first scene first (menu icons, UI manager, login bonus); its
+	/// SceneManager makes the NetManager that signs in.
+	/// </param>
+	public StandInSession(bool withGameSystem = false)
+	{
+		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "token-1" };
+		if (withGameSystem)
+		{
+			StartGameSystem();
+			Net = NetManager.inst;
+		}
+		else
+		{
+			Net = new GameObject("NetManager").AddComponent<NetManager>();
+		}
+		int result = 0;
+		Run(Net.StartAuthInternalNoDialog((code, gm) => result = code, new[] { new HostAndPort("localhost", Server.Port) }));
+		Assert.Equal(16, result);
+	}
+
+	/// <summary>A table of the shipped SystemDat.zip, by its entry name.</summary>
+	public static byte[] Shipped(string name)
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data"))) {
+			dir = Path.GetDirectoryName(dir);
+		}
+		using (ZipFile zip = new ZipFile(Path.Combine(dir, "002_MyRoom", "data", "SystemDat.zip")))
+		using (Stream stream = zip.GetInputStream(zip.GetEntry(name)))
+		using (MemoryStream copy = new MemoryStream()) {
+			stream.CopyTo(copy);
+			return copy.ToArray();
+		}
+	}
+
+	// The GameSystem with what its Awake reads: the sound manager, the UI root and the constant
+	// table. With no field loaded its field managers log errors, as the engine does, and the rest
+	// runs on.
+	private void StartGameSystem()
+	{
+		byte[] constants = Shipped("CConstDatabin");
+		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
+		sound = new GameObject("SoundManager");
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundManager>();
+		uiRoot = new GameObject("UIRoot");
+		new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(uiRoot.transform, false);
+		gameSystem = new GameObject("GameSystem");
+		gameSystem.AddComponent<GameSystem>();
+	}
+
+	private GameObject sound, uiRoot, gameSystem;
+
+	public static void Run(IEnumerator routine)
+	{
+		Assert.True(EngineLoop.RunCoroutine(routine, 2000, 5));
+	}
+
+	public static void Wait(Coroutine coroutine)
+	{
+		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(coroutine), 2000, 5));
+	}
+
+	public void Dispose()
+	{
+		if (gameSystem != null)
+		{
+			UnityEngine.Object.DestroyImmediate(gameSystem);
+			UnityEngine.Object.DestroyImmediate(uiRoot);
+			UnityEngine.Object.DestroyImmediate(sound);
+			GameSystemBase.uiRoot = null;
+			GlobalResources.GLOBAL_RESOURCES.constData.dispose();
+		}
+		else
+		{
+			UnityEngine.Object.DestroyImmediate(Net.gameObject);
+		}
+		NetManager.inst = null;
+		Server.Dispose();
+		ServerInfo.currentServerInfo = null;
+	}
+}
