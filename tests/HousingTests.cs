@@ -6,6 +6,7 @@ using Xunit;
 /// Housing: my room, guild room and farm rules read from their master data, the way the housing
 /// screens look them up.
 /// </summary>
+[Collection("Engine")]
 public class HousingTests
 {
 	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
@@ -130,5 +131,101 @@ public class HousingTests
 		Assert.Equal(new[] { 1, 5 }, seeds.FindAll(1, 2, now));
 		Assert.Equal(6, seeds.GetMineSeedID());
 		Assert.Equal(0, seeds.GetTreeSeedID());
+	}
+
+	static Action<BinaryOutputStream> Result(ServerApiResult result)
+	{
+		return (output) => output.WriteInt((int)result);
+	}
+
+	/// <summary>
+	/// Job 34 (publish settings): the number of visitors shown from the profile changes only
+	/// when the server takes the new number.
+	/// </summary>
+	[Fact]
+	public void ProfileVisitorLimitChangesOnlyWhenTheServerTakesIt()
+	{
+		using (var session = new StandInSession())
+		{
+			var publish = new MyRoom.PublishSettingManager();
+			ServerApiResult answered = ServerApiResult.GAMEAPIRESULT_OK;
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
+			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, answered);
+			Assert.Equal(0, publish.maxPerson);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
+			Assert.Equal(5, publish.maxPerson);
+		}
+	}
+
+	/// <summary>
+	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
+	/// from its room type (the edit field of the type) before the map change.
+	/// </summary>
+	[Fact]
+	public void RoomEnterSetsUpTheRoomOfItsTypeOnlyWhenTheServerOpensIt()
+	{
+		using (var session = new StandInSession())
+		{
+			MyRoomTypeElement type = new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9101, edit_field_id = 9102 };
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = new[] { type };
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 1;
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(type.myroom_type_id);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteInt(50);
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			var enter = new MyRoomEnter.RoomEnterManager { character_id = 42 };
+			var results = new System.Collections.Generic.List<ServerApiResult>();
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
+			StandInSession.Run(enter.EnterRoomTask(results.Add));
+			Assert.False(room.IsMyRoom(type.edit_field_id));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			StandInSession.Run(enter.EnterRoomTask(results.Add));
+			Assert.Equal(new[] { ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, ServerApiResult.GAMEAPIRESULT_OK }, results);
+			Assert.True(room.IsMyRoom(type.edit_field_id));
+			room.Clear();
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 0;
+		}
+	}
+
+	/// <summary>
+	/// The room's base info (housing level and experience, which the craft and shop lists are
+	/// opened by) is kept as the reply gives it.
+	/// </summary>
+	[Fact]
+	public void RoomBaseInfoKeepsLevelAndExperienceAsRead()
+	{
+		var bytes = new System.Collections.Generic.List<byte>();
+		foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 3, 1200, 7, 80 })
+		{
+			byte[] b = BitConverter.GetBytes(value);
+			Array.Reverse(b);
+			bytes.AddRange(b);
+		}
+		bytes.Add(1);
+		var reply = new MyRoomGetBaseInfoResponsePacket();
+		reply.ReadResponse(new BinaryInputStream(new ByteArrayInputStream(bytes.ToArray(), bytes.Count)));
+
+		Assert.Equal(3, reply.Info.MyRoomType);
+		Assert.Equal(1200, reply.Info.HousingExp);
+		Assert.Equal(7, reply.Info.HousingLevel);
+		Assert.Equal(80, reply.Info.MaxObjCount);
+		Assert.True(reply.Info.FriendEnterRoomFlg);
+		Assert.Equal(0, reply.Info.Capacity);
 	}
 }

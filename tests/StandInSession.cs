@@ -23,6 +23,8 @@ internal sealed class StandInSession : IDisposable
 	{
 		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "token-1" };
+		byte[] constants = Shipped("CConstDatabin");
+		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
 		if (withGameSystem)
 		{
 			StartGameSystem();
@@ -52,13 +54,11 @@ internal sealed class StandInSession : IDisposable
 		}
 	}
 
-	// The GameSystem with what its Awake reads: the sound manager, the UI root and the constant
-	// table. With no field loaded its field managers log errors, as the engine does, and the rest
+	// The GameSystem with what its Awake reads: the sound manager and the UI root (and the
+	// constant table). With no field loaded its field managers log errors, as the engine does, and the rest
 	// runs on.
 	private void StartGameSystem()
 	{
-		byte[] constants = Shipped("CConstDatabin");
-		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
 		sound = new GameObject("SoundManager");
 		sound.AddComponent<AudioSource>();
 		sound.AddComponent<SoundManager>();
@@ -88,7 +88,6 @@ internal sealed class StandInSession : IDisposable
 			UnityEngine.Object.DestroyImmediate(uiRoot);
 			UnityEngine.Object.DestroyImmediate(sound);
 			GameSystemBase.uiRoot = null;
-			GlobalResources.GLOBAL_RESOURCES.constData.dispose();
 		}
 		else
 		{
@@ -97,5 +96,6 @@ internal sealed class StandInSession : IDisposable
 		NetManager.inst = null;
 		Server.Dispose();
 		ServerInfo.currentServerInfo = null;
+		GlobalResources.GLOBAL_RESOURCES.constData.dispose();
 	}
 }

@@ -36,7 +36,7 @@ public class MyRoomGetBaseInfoResponsePacket : ResponsePacket
 			bool friend_enter_room_flg = response.ReadBool();
 			// Capacity may be absent and then defaults to 0.
 			int capacity = (!response.EndOfStream()) ? response.ReadInt() : 0;
-			this.info = new MyRoomBaseInfo(myroom_type, housing_level, housing_exp, max_obj_count, friend_enter_room_flg, capacity);
+			this.info = new MyRoomBaseInfo(myroom_type, housing_exp, housing_level, max_obj_count, friend_enter_room_flg, capacity);
 		}
 		else
 		{
