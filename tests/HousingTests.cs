@@ -228,4 +228,88 @@ public class HousingTests
 		Assert.True(reply.Info.FriendEnterRoomFlg);
 		Assert.Equal(0, reply.Info.Capacity);
 	}
+
+	/// <summary>
+	/// Job 38 (farm): a seed the server plants is read back into its plot (seed and ripening
+	/// time); a refused one leaves the plot as it was.
+	/// </summary>
+	[Fact]
+	public void PlantedSeedIsReadBackIntoItsPlotAndARefusedOneIsNot()
+	{
+		using (var session = new StandInSession())
+		{
+			var frame = new GuildRoomField.FrameSelectManager { situation = new GuildRoomField.FrameSituation { id = 3 } };
+			var plant = new GuildRoomField.PlantManager(session.Net)
+			{
+				item_id = 5001,
+				item_uid = 77L,
+				select_frame_manager = frame,
+				status_manager = new GuildRoomField.StatusManager { facility_id = 1, kind = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteInt(3600);
+				output.WriteInt(0);
+				output.WriteInt(1);
+			});
+			ServerApiResult planted = ServerApiResult.None;
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID));
+			StandInSession.Wait(plant.Plant((result) => planted = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID, planted);
+			Assert.Equal(0, frame.situation.seed_id);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			DateTime before = DateTime.Now;
+			StandInSession.Wait(plant.Plant((result) => planted = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, planted);
+			Assert.Equal(5001, frame.situation.seed_id);
+			Assert.InRange(frame.situation.finish_time, before.AddHours(1), DateTime.Now.AddHours(1));
+		}
+	}
+
+	/// <summary>
+	/// Job 37 (guild housing shorten): the items are spent one request each, bag first and then
+	/// storage, and the first one the server refuses ends the shortening with its result.
+	/// </summary>
+	[Fact]
+	public void ShortenSpendsOneItemARequestAndStopsAtTheFirstRefusal()
+	{
+		using (var session = new StandInSession())
+		{
+			var shorten = new GuildRoom.ShortenManager(session.Net)
+			{
+				use_item_uid_bag = 11L,
+				use_item_uid_garage = 12L,
+				amount_bag = 2,
+				amount_garage = 1,
+				use_amount = 3,
+				select_frame_manager = new GuildRoom.SelectProductionSituationManager { situation = new GuildRoom.ProductionSituation { frame_index = 4 } },
+			};
+			ServerApiResult shortened = ServerApiResult.None;
+			Assert.Equal(0, shorten.shortage_amount);
+			// The server counts a request once its reply is out.
+			Func<int, int> requestsSince = (start) =>
+			{
+				EngineLoop.StepUntil(() => session.Server.RequestCount > start, 200, 5);
+				return session.Server.RequestCount - start;
+			};
+
+			int before = session.Server.RequestCount;
+			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, shortened);
+			Assert.Equal(3, requestsSince(before));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY));
+			before = session.Server.RequestCount;
+			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY, shortened);
+			Assert.Equal(1, requestsSince(before));
+		}
+	}
 }

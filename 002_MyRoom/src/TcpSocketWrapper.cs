@@ -45,8 +45,8 @@ public class TcpSocketWrapper : SocketWrapper
 		{
 			return socket.Receive(buffer, offset, Math.Min(count, socket.Available), SocketFlags.None);
 		}
-		// 読み込み可能なのにデータがないのは相手が閉じたとき
-		if (socket.Poll(0, SelectMode.SelectRead))
+		// 読み込み可能なのにデータがないのは相手が閉じたとき (Available is read again: data may arrive after the first check)
+		if (socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0)
 		{
 			return -1;
 		}
