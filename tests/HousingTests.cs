@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// Housing: my room, guild room and farm rules read from their master data, the way the housing
-/// screens look them up.
+/// screens look them up, and the housing managers' exchanges with the stand-in server.
 /// </summary>
 [Collection("Engine")]
 public class HousingTests
