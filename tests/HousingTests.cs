@@ -4,8 +4,9 @@ using Xunit;
 
 /// <summary>
 /// Housing: my room, guild room and farm rules read from their master data, the way the housing
-/// screens look them up.
+/// screens look them up, and the housing managers' exchanges with the stand-in server.
 /// </summary>
+[Collection("Engine")]
 public class HousingTests
 {
 	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
@@ -130,5 +131,185 @@ public class HousingTests
 		Assert.Equal(new[] { 1, 5 }, seeds.FindAll(1, 2, now));
 		Assert.Equal(6, seeds.GetMineSeedID());
 		Assert.Equal(0, seeds.GetTreeSeedID());
+	}
+
+	static Action<BinaryOutputStream> Result(ServerApiResult result)
+	{
+		return (output) => output.WriteInt((int)result);
+	}
+
+	/// <summary>
+	/// Job 34 (publish settings): the number of visitors shown from the profile changes only
+	/// when the server takes the new number.
+	/// </summary>
+	[Fact]
+	public void ProfileVisitorLimitChangesOnlyWhenTheServerTakesIt()
+	{
+		using (var session = new StandInSession())
+		{
+			var publish = new MyRoom.PublishSettingManager();
+			ServerApiResult answered = ServerApiResult.GAMEAPIRESULT_OK;
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
+			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, answered);
+			Assert.Equal(0, publish.maxPerson);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
+			Assert.Equal(5, publish.maxPerson);
+		}
+	}
+
+	/// <summary>
+	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
+	/// from its room type (the edit field of the type) before the map change.
+	/// </summary>
+	[Fact]
+	public void RoomEnterSetsUpTheRoomOfItsTypeOnlyWhenTheServerOpensIt()
+	{
+		using (var session = new StandInSession())
+		{
+			MyRoomTypeElement type = new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9101, edit_field_id = 9102 };
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = new[] { type };
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 1;
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(type.myroom_type_id);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteInt(50);
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			var enter = new MyRoomEnter.RoomEnterManager { character_id = 42 };
+			var results = new System.Collections.Generic.List<ServerApiResult>();
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
+			StandInSession.Run(enter.EnterRoomTask(results.Add));
+			Assert.False(room.IsMyRoom(type.edit_field_id));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			StandInSession.Run(enter.EnterRoomTask(results.Add));
+			Assert.Equal(new[] { ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, ServerApiResult.GAMEAPIRESULT_OK }, results);
+			Assert.True(room.IsMyRoom(type.edit_field_id));
+			room.Clear();
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 0;
+		}
+	}
+
+	/// <summary>
+	/// The room's base info (housing level and experience, which the craft and shop lists are
+	/// opened by) is kept as the reply gives it.
+	/// </summary>
+	[Fact]
+	public void RoomBaseInfoKeepsLevelAndExperienceAsRead()
+	{
+		var bytes = new System.Collections.Generic.List<byte>();
+		foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 3, 1200, 7, 80 })
+		{
+			byte[] b = BitConverter.GetBytes(value);
+			Array.Reverse(b);
+			bytes.AddRange(b);
+		}
+		bytes.Add(1);
+		var reply = new MyRoomGetBaseInfoResponsePacket();
+		reply.ReadResponse(new BinaryInputStream(new ByteArrayInputStream(bytes.ToArray(), bytes.Count)));
+
+		Assert.Equal(3, reply.Info.MyRoomType);
+		Assert.Equal(1200, reply.Info.HousingExp);
+		Assert.Equal(7, reply.Info.HousingLevel);
+		Assert.Equal(80, reply.Info.MaxObjCount);
+		Assert.True(reply.Info.FriendEnterRoomFlg);
+		Assert.Equal(0, reply.Info.Capacity);
+	}
+
+	/// <summary>
+	/// Job 38 (farm): a seed the server plants is read back into its plot (seed and ripening
+	/// time); a refused one leaves the plot as it was.
+	/// </summary>
+	[Fact]
+	public void PlantedSeedIsReadBackIntoItsPlotAndARefusedOneIsNot()
+	{
+		using (var session = new StandInSession())
+		{
+			var frame = new GuildRoomField.FrameSelectManager { situation = new GuildRoomField.FrameSituation { id = 3 } };
+			var plant = new GuildRoomField.PlantManager(session.Net)
+			{
+				item_id = 5001,
+				item_uid = 77L,
+				select_frame_manager = frame,
+				status_manager = new GuildRoomField.StatusManager { facility_id = 1, kind = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteInt(3600);
+				output.WriteInt(0);
+				output.WriteInt(1);
+			});
+			ServerApiResult planted = ServerApiResult.None;
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID));
+			StandInSession.Wait(plant.Plant((result) => planted = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID, planted);
+			Assert.Equal(0, frame.situation.seed_id);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			DateTime before = DateTime.Now;
+			StandInSession.Wait(plant.Plant((result) => planted = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, planted);
+			Assert.Equal(5001, frame.situation.seed_id);
+			Assert.InRange(frame.situation.finish_time, before.AddHours(1), DateTime.Now.AddHours(1));
+		}
+	}
+
+	/// <summary>
+	/// Job 37 (guild housing shorten): the items are spent one request each, bag first and then
+	/// storage, and the first one the server refuses ends the shortening with its result.
+	/// </summary>
+	[Fact]
+	public void ShortenSpendsOneItemARequestAndStopsAtTheFirstRefusal()
+	{
+		using (var session = new StandInSession())
+		{
+			var shorten = new GuildRoom.ShortenManager(session.Net)
+			{
+				use_item_uid_bag = 11L,
+				use_item_uid_garage = 12L,
+				amount_bag = 2,
+				amount_garage = 1,
+				use_amount = 3,
+				select_frame_manager = new GuildRoom.SelectProductionSituationManager { situation = new GuildRoom.ProductionSituation { frame_index = 4 } },
+			};
+			ServerApiResult shortened = ServerApiResult.None;
+			Assert.Equal(0, shorten.shortage_amount);
+			// The server counts a request once its reply is out.
+			Func<int, int> requestsSince = (start) =>
+			{
+				EngineLoop.StepUntil(() => session.Server.RequestCount > start, 200, 5);
+				return session.Server.RequestCount - start;
+			};
+
+			int before = session.Server.RequestCount;
+			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, shortened);
+			Assert.Equal(3, requestsSince(before));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY));
+			before = session.Server.RequestCount;
+			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY, shortened);
+			Assert.Equal(1, requestsSince(before));
+		}
 	}
 }
