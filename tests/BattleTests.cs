@@ -17,12 +17,12 @@ public class BattleTests
 	[Fact]
 	public void WvwPreparationReadsAndMakesTheWorldOverCopy()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult info = ServerApiResult.None;
 			ServerApiResult copy = ServerApiResult.None;
-			Session.Run(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
-			Session.Run(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
+			StandInSession.Wait(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
+			StandInSession.Wait(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, info);
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, copy);
 		}
@@ -63,10 +63,10 @@ public class BattleTests
 	[Fact]
 	public void PvpRoomsAreListedAndTheRankingOrdersRowsAndFindsThePlayer()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			PvpRoomInfo[] rooms = null;
-			Session.Run(CommonApi.PvpListRoomStart((count, list) => rooms = list));
+			StandInSession.Wait(CommonApi.PvpListRoomStart((count, list) => rooms = list));
 			Assert.Empty(rooms);
 		}
 
@@ -89,10 +89,10 @@ public class BattleTests
 	[Fact]
 	public void SiegeMenuListsTheFortsAndFindsTheNextSession()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			SiegeFortSimpleInfo[] forts = null;
-			Session.Run(CommonApi.FortInfoListingStart(list => forts = list));
+			StandInSession.Wait(CommonApi.FortInfoListingStart(list => forts = list));
 			Assert.Empty(forts);
 		}
 
@@ -124,12 +124,12 @@ public class BattleTests
 	[Fact]
 	public void DefenseStatusAndChallengeClearsAreFetched()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			DefenseStatusGetResponse defense = null;
 			DungeonClearInfo[] clears = null;
-			Session.Run(CommonApi.DefenseStatusGetStart(res => defense = res));
-			Session.Run(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
+			StandInSession.Wait(CommonApi.DefenseStatusGetStart(res => defense = res));
+			StandInSession.Wait(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
 			Assert.NotNull(defense);
 			Assert.Empty(clears);
 		}
@@ -144,9 +144,9 @@ public class BattleTests
 	public void DefenseRoomEntryChecksPowerAndKey()
 	{
 		ChrStatResponsePacket status = null;
-		using (new Session())
+		using (new StandInSession())
 		{
-			Session.Run(CommonApi.GetCharaStatusStart(res => status = res));
+			StandInSession.Wait(CommonApi.GetCharaStatusStart(res => status = res));
 		}
 		Assert.Equal(0, status.Inspection);
 
@@ -186,10 +186,10 @@ public class BattleTests
 	[Fact]
 	public void EventScoreIsRead()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			Event201509GetScoreResponse score = null;
-			Session.Run(CommonApi.Event201509GetScoreStart(res => score = res));
+			StandInSession.Wait(CommonApi.Event201509GetScoreStart(res => score = res));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
 			Assert.Equal(0, score.info.rank);
 		}

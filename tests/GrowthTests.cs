@@ -11,10 +11,10 @@ public class GrowthTests
 	[Fact]
 	public void SkillWindowLoadsTheLearnedSkills()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			int[] learned = null;
-			Session.Run(CommonApi.LerningSkillLoadListStart(list => learned = list));
+			StandInSession.Wait(CommonApi.LerningSkillLoadListStart(list => learned = list));
 			Assert.Empty(learned);
 		}
 	}
@@ -26,19 +26,19 @@ public class GrowthTests
 	[Fact]
 	public void ReincarnationAndItsBonusSkillCheckAreAnswered()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ReinCarnationExecResponsePacket exec = null;
 			ReinCarnationChangeCheckBonusSkillResponsePacket check = null;
-			Session.Run(CommonApi.ReincarnationExecStart(res => exec = res));
-			Session.Run(CommonApi.ReincarnationBonusSkillChangeCheckStart(res => check = res));
+			StandInSession.Wait(CommonApi.ReincarnationExecStart(res => exec = res));
+			StandInSession.Wait(CommonApi.ReincarnationBonusSkillChangeCheckStart(res => check = res));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, exec.result);
 			Assert.NotNull(check);
 
 			// The bonus-skill change lists the learned bonus skills (none yet).
 			var learned = new ReincarnationBonusSkillChange.LeaningBonusSkillListAcquisition();
 			bool listed = false;
-			Session.Run(learned.UpdateStart(() => listed = true));
+			StandInSession.Wait(learned.UpdateStart(() => listed = true));
 			Assert.True(listed);
 			Assert.Empty(learned.skill_items);
 		}
@@ -48,11 +48,11 @@ public class GrowthTests
 	[Fact]
 	public void PetSaleReportsItsResultAndPrice()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult result = ServerApiResult.None;
 			int price = -1;
-			Session.Run(CommonApi.PetSellStart((res, sum) => { result = res; price = sum; }, new[] { 7L, 8L }));
+			StandInSession.Wait(CommonApi.PetSellStart((res, sum) => { result = res; price = sum; }, new[] { 7L, 8L }));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
 			Assert.Equal(0, price);
 		}
@@ -62,10 +62,10 @@ public class GrowthTests
 	[Fact]
 	public void HairSalonChangeIsAnswered()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult result = ServerApiResult.None;
-			Session.Run(CommonApi.HairSalonModify(res => result = res, 3, 2, 1, 4, false));
+			StandInSession.Wait(CommonApi.HairSalonModify(res => result = res, 3, 2, 1, 4, false));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
 		}
 	}

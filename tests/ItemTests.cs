@@ -105,10 +105,10 @@ public class ItemTests
 	[Fact]
 	public void BagListingHandsItsCallerTheReply()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			InventoryListResponsePacket.Bag[] bag = null;
-			Session.Run(CommonApi.GetInventoryItemListStart(res => bag = res.inBag));
+			StandInSession.Wait(CommonApi.GetInventoryItemListStart(res => bag = res.inBag));
 			Assert.Empty(bag);
 		}
 	}
@@ -117,12 +117,12 @@ public class ItemTests
 	[Fact]
 	public void EquipSetLoadsAndTypeEnhanceIsAnswered()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			EquipSetLoadResponse set = null;
 			ServerApiResult enhance = ServerApiResult.None;
-			Session.Run(CommonApi.EquipSetLoadStart(res => set = res, 2));
-			Session.Run(CommonApi.ItemTypeEnhances(res => enhance = res, 1001L, 3));
+			StandInSession.Wait(CommonApi.EquipSetLoadStart(res => set = res, 2));
+			StandInSession.Wait(CommonApi.ItemTypeEnhances(res => enhance = res, 1001L, 3));
 			Assert.Equal(0L, set.TopsUID);
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, enhance);
 		}
@@ -142,10 +142,10 @@ public class ItemTests
 		Assert.Equal(new[] { 11L, 21L, 31L, 32L }, Array.ConvertAll(items, item => item.itemUid));
 		Assert.Equal(new byte[] { 2, 1, 1, 5 }, Array.ConvertAll(items, item => item.itemCount));
 
-		using (new Session())
+		using (new StandInSession())
 		{
 			Recycle.RecycleExchageItemForPointResponsePacket converted = null;
-			Session.Run(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
+			StandInSession.Wait(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
 			Assert.NotNull(converted);
 		}
 	}
@@ -154,12 +154,12 @@ public class ItemTests
 	[Fact]
 	public void GarageAndGoldWarehouseMovesAreAnswered()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult moved = ServerApiResult.None;
 			BankDepositResponse deposit = null;
-			Session.Run(CommonApi.MoveToGarageStart(res => moved = res, 5L, 1));
-			Session.Run(CommonApi.BankDepositStart(res => deposit = res, 1000));
+			StandInSession.Wait(CommonApi.MoveToGarageStart(res => moved = res, 5L, 1));
+			StandInSession.Wait(CommonApi.BankDepositStart(res => deposit = res, 1000));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, moved);
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
 		}

@@ -37,12 +37,12 @@ public class ShopTests
 	[Fact]
 	public void NpcShopBuysAndBuysBack()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult bought = ServerApiResult.None;
 			ItemSellHistoryBuybackResponsePacket buyback = null;
-			Session.Run(CommonApi.BuyItemStart(res => bought = res, 1201, 3));
-			Session.Run(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
+			StandInSession.Wait(CommonApi.BuyItemStart(res => bought = res, 1201, 3));
+			StandInSession.Wait(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, bought);
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, buyback.result);
 		}
@@ -52,11 +52,11 @@ public class ShopTests
 	[Fact]
 	public void GachaProductGainIsAnswered()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			ServerApiResult result = ServerApiResult.None;
 			InventoryListResponsePacket.AdditionalStatus_New[] statuses = null;
-			Session.Run(CommonApi.ShopRandomStatusProductGain((res, added) => { result = res; statuses = added; }, NetManager.inst.accinfo, 3401, 1));
+			StandInSession.Wait(CommonApi.ShopRandomStatusProductGain((res, added) => { result = res; statuses = added; }, NetManager.inst.accinfo, 3401, 1));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
 			Assert.Empty(statuses);
 		}
@@ -66,12 +66,12 @@ public class ShopTests
 	[Fact]
 	public void TradeAndStallListsAreFetched()
 	{
-		using (new Session())
+		using (new StandInSession())
 		{
 			TradeListResponse.TradeDisplayInfo[] trades = null;
 			AuctionDisplayInfo[] stall = null;
-			Session.Run(CommonApi.TradeListStart((list, max) => trades = list, default(TradeListRequest.ListType), new long[0]));
-			Session.Run(CommonApi.AuctionDisplayListByOwnStart(list => stall = list));
+			StandInSession.Wait(CommonApi.TradeListStart((list, max) => trades = list, default(TradeListRequest.ListType), new long[0]));
+			StandInSession.Wait(CommonApi.AuctionDisplayListByOwnStart(list => stall = list));
 			Assert.Empty(trades);
 			Assert.Empty(stall);
 		}
@@ -125,10 +125,10 @@ public class ShopTests
 			consts.elements = saved;
 		}
 
-		using (new Session())
+		using (new StandInSession())
 		{
 			TradeListResponse.TradeDisplayInfo? own = new TradeListResponse.TradeDisplayInfo();
-			Session.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+			StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
 			Assert.Null(own);
 		}
 	}

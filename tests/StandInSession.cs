@@ -75,9 +75,15 @@ internal sealed class StandInSession : IDisposable
 		Assert.True(EngineLoop.RunCoroutine(routine, 2000, 5));
 	}
 
-	public static void Wait(Coroutine coroutine)
+	/// <summary>Steps frames until the coroutine (or the exchange a CommonApi call started) ends.</summary>
+	public static void Wait(YieldInstruction started)
 	{
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(coroutine), 2000, 5));
+		Run(Await(started));
+	}
+
+	private static IEnumerator Await(YieldInstruction started)
+	{
+		yield return started;
 	}
 
 	public void Dispose()
