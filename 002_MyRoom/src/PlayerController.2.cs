@@ -43,4 +43,15 @@ public partial class PlayerController : FieldPlayerController
         SceneManager.soundManager.audioListenerTransform = this.transform;
 
     }
+
+    // The base Start is cancelled; setup waits until the game reports its init has finished, as
+    // ShortCutManager's does, and runs once.
+    void Update()
+    {
+        if (!b_init && GameSystemBase.isInitFinished)
+        {
+            b_init = true;
+            SequentialAwake();
+        }
+    }
 }

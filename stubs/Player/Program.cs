@@ -1,6 +1,12 @@
 // Stands in for the Unity player: loads the game's scripts, creates what the first scene holds
-// (the main camera and the object carrying GameLogoScene, which starts the start sequence) and
-// steps frames until the game quits, the process is stopped, or the limit given is reached.
+// and steps frames until the game quits, the process is stopped, or the limit given is reached.
+// Of the first scene it creates only the objects that the code finds or waits for: the main
+// camera, the UI root's 2DCamera (GameSystem finds /UIRoot/2DCamera), the SoundManager with its
+// AudioSource, the player object under the name that NetManager, OPCManager, SceneTitle and
+// FieldPlayerManager find (FieldPlayer, PlayerController; InitGameSystem waits for
+// PlayerController.inst), GameSystem (its Awake makes the SceneManager that the start uses), the
+// AtlasResourcesLoader that InitGameSystem finds, and the object carrying GameLogoScene, which
+// starts the start sequence.
 // Debug.Log output goes to the console.
 //
 // Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N]
@@ -43,10 +49,23 @@ static class Program
 
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.BeforeSceneLoad);
 
-		// The first scene: a main camera and the logo scene's object.
+		// The first scene: a main camera, the UI root, the sound manager, the player, the game
+		// system and the logo scene's object.
 		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		var listener = camera.AddComponent<AudioListener>();
+		var uiRoot = new GameObject("UIRoot");
+		var uiCamera = new GameObject("2DCamera");
+		uiCamera.transform.SetParent(uiRoot.transform, false);
+		uiCamera.AddComponent<UIRoot>();
+		var sound = new GameObject("SoundManager");
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundManager>();
+		var player = new GameObject(Module.gxl<string>(1603565623u));
+		player.AddComponent<FieldPlayer>();
+		player.AddComponent<PlayerController>();
+		new GameObject("GameSystem").AddComponent<GameSystem>();
+		new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
 		var logo = new GameObject("GameLogoScene");
 		logo.SetActive(false);
 		var script = logo.AddComponent(logoType);
