@@ -48,7 +48,8 @@ public class StartTests : IDisposable
 	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
-	// account given signs in with the stand-in's account and auth services and fills AccountInfo.
+	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
+	// the start then runs on to the system data's revision date.
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
@@ -66,6 +67,7 @@ public class StartTests : IDisposable
 			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
+			GlobalResources.XlsDatDateInfo = null;
 			try
 			{
 				// The first scene, as stubs/Player creates it: the objects the code finds or waits for.
@@ -88,6 +90,10 @@ public class StartTests : IDisposable
 				auth.XYAuthLogin("13800000000", "secret-pass", true);
 				Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 				Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
+				// The start runs on through the version check, master data, maintenance and server time
+				// (the first scene's SceneManager) to the system data's revision date.
+				string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
+				Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
 			}
 			finally
 			{

@@ -208,7 +208,7 @@ public partial class InitGameSystem : MonoBehaviour
             string strWWWResponse = null;
             String WWWerror = null;
 
-            yield return WWWUtil.LoadWWW(delegate (string text, string error)
+            yield return WWWUtil.LoadWWW(delegate (string error, string text)
             {
                 strWWWResponse = text;
                 WWWerror = error;
