@@ -41,16 +41,13 @@ public class AssetTests
 	[Fact]
 	public void WebApiRequestReturnsTheServedAnswerAndTheStatusOfAMissingOne()
 	{
-		string data = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(data, "002_MyRoom", "data"))) {
-			data = Path.GetDirectoryName(data);
-		}
-		using (var server = new GameServer.Server(0, 0, Path.Combine(data, "002_MyRoom", "data"))) {
+		string data = MasterDataTests.DataDir();
+		using (var server = new GameServer.Server(0, 0, data)) {
 			Caller caller = new GameObject("caller").AddComponent<Caller>();
 			string host = "localhost:" + server.HttpPort + "/";
 			string text = null, error = null, status = null;
 			Assert.True(EngineLoop.RunCoroutine(WWWUtil.WebAPIRequestTask((t, e, s) => { text = t; error = e; status = s; }, host, "api/maintenance", null, caller, 0, 5f, false, true), 2000, 5));
-			Assert.Equal(File.ReadAllText(Path.Combine(data, "002_MyRoom", "data", "api", "maintenance")), text);
+			Assert.Equal(File.ReadAllText(Path.Combine(data, "api", "maintenance")), text);
 			Assert.Null(error);
 			Assert.Equal("200", status);
 

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Reflection;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
@@ -16,27 +14,10 @@ sealed class FieldSession : IDisposable
 	public readonly TcpSocketWrapper Socket = new TcpSocketWrapper();
 	public readonly GameObject Player;
 
-	// A table file of the shipped master data, as GlobalResourceLoader finds it.
-	public static byte[] Shipped(string name)
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data")))
-		{
-			dir = Path.GetDirectoryName(dir);
-		}
-		using (ZipFile zip = new ZipFile(Path.Combine(dir, "002_MyRoom", "data", "SystemDat.zip")))
-		using (Stream stream = zip.GetInputStream(zip.GetEntry(name)))
-		using (MemoryStream copy = new MemoryStream())
-		{
-			stream.CopyTo(copy);
-			return copy.ToArray();
-		}
-	}
-
 	public FieldSession()
 	{
 		EngineLoop.Reset();
-		byte[] consts = Shipped("CConstDatabin");
+		byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
 		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
 		// The shipped data holds no weapon category table; a character starts on the first one.
 		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };

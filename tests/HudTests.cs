@@ -41,7 +41,7 @@ public class HudTests : IDisposable
 		try
 		{
 			// The bar's size comes from ShortCutManager as it wakes, after the master data loaded.
-			byte[] consts = FieldSession.Shipped("CConstDatabin");
+			byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
 			Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
 			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
 			var bar = new EmotionShortcut();

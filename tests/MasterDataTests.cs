@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class MasterDataTests
 {
-	static string DataDir()
+	internal static string DataDir()
 	{
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data"))) {
@@ -22,7 +22,7 @@ public class MasterDataTests
 	/// A file of a shipped archive, found the way GlobalResourceLoader.BundleResourceLoadBin finds
 	/// it: the file name with "bin" after it.
 	/// </summary>
-	static byte[] Entry(string archive, string path)
+	internal static byte[] Entry(string archive, string path)
 	{
 		using (ZipFile zip = new ZipFile(Path.Combine(DataDir(), archive))) {
 			ZipEntry entry = zip.GetEntry(Path.GetFileName(path) + "bin");

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
@@ -23,7 +21,7 @@ internal sealed class StandInSession : IDisposable
 	{
 		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "token-1" };
-		byte[] constants = Shipped("CConstDatabin");
+		byte[] constants = MasterDataTests.Entry("SystemDat.zip", "CConstData");
 		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
 		if (withGameSystem)
 		{
@@ -37,21 +35,6 @@ internal sealed class StandInSession : IDisposable
 		int result = 0;
 		Run(Net.StartAuthInternalNoDialog((code, gm) => result = code, new[] { new HostAndPort("localhost", Server.Port) }));
 		Assert.Equal(16, result);
-	}
-
-	/// <summary>A table of the shipped SystemDat.zip, by its entry name.</summary>
-	public static byte[] Shipped(string name)
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(dir, "002_MyRoom", "data"))) {
-			dir = Path.GetDirectoryName(dir);
-		}
-		using (ZipFile zip = new ZipFile(Path.Combine(dir, "002_MyRoom", "data", "SystemDat.zip")))
-		using (Stream stream = zip.GetInputStream(zip.GetEntry(name)))
-		using (MemoryStream copy = new MemoryStream()) {
-			stream.CopyTo(copy);
-			return copy.ToArray();
-		}
 	}
 
 	// The GameSystem with what its Awake reads: the sound manager and the UI root (and the

@@ -53,9 +53,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
-		string data = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(data, "002_MyRoom", "data"))) data = Path.GetDirectoryName(data);
-		data = Path.Combine(data, "002_MyRoom", "data");
+		string data = MasterDataTests.DataDir();
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 		var savedServer = ServerInfo.currentServerInfo;
 		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language")))
