@@ -68,17 +68,7 @@ public class StartTests : IDisposable
 			GlobalResources.XlsDatDateInfo = null;
 			try
 			{
-				// The first scene, as stubs/Player creates it: the objects the code finds or waits for.
-				new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(new GameObject("UIRoot").transform, false);
-				var sound = new GameObject("SoundManager");
-				sound.AddComponent<AudioSource>();
-				sound.AddComponent<SoundManager>();
-				var player = new GameObject(Module.gxl<string>(1603565623u));
-				player.AddComponent<FieldPlayer>();
-				player.AddComponent<PlayerController>();
-				new GameObject("GameSystem").AddComponent<GameSystem>();
-				new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
-				new GameObject("GameLogoScene").AddComponent<GameLogoScene>();
+				Program.CreateFirstScene();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
 				Assert.NotNull(TorrelixSetting.Instance);
 				UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();

@@ -625,7 +625,8 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 	/// </summary>
 	private static string CreateResourceUrl(ServerInfo server, string resourcePath)
 	{
-		return server.ResourceServerDataUrl + resourcePath;
+		// AssetBundleManager hands in a whole URL (its base or streaming assets + path), the others a path under the data folder.
+		return resourcePath.Contains("://") ? resourcePath : server.ResourceServerDataUrl + resourcePath;
 	}
 
 }

@@ -215,6 +215,13 @@ public class GameSystem : GameSystemBase
 		friendDatas = new FriendDatas();
 	}
 
+	// Every object of the scene has woken by the time Start runs: the scene's init has finished
+	// (InitGameSystem, PlayerController and ShortCutManager wait for this).
+	void Start()
+	{
+		isInitFinished = true;
+	}
+
 	void Update()
 	{
 		remark_window.Update();

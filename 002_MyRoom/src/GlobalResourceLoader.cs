@@ -444,6 +444,8 @@ public partial class GlobalResourceLoader
 		GlobalResources.SetCharaCreateEquipList(CharaCreateEquipList);
 
 		LoadMasterTables(zip, datBundle);
+		// A frame with the tables loaded, as after each step above.
+		yield return null;
         
 	dst(1.000f);
     }

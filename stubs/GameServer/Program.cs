@@ -12,7 +12,7 @@ namespace GameServer
 			int port = int.Parse(Option(args, "--port", "GAMESERVER_PORT", "0"));
 			int httpPort = int.Parse(Option(args, "--http-port", "GAMESERVER_HTTP_PORT", "0"));
 			string www = Option(args, "--www", "GAMESERVER_WWW", null);
-			using (var server = new Server(port, httpPort, www))
+			using (var server = new Server(port, httpPort, www) { LogTo = Console.Out })
 			{
 				Console.WriteLine("game " + server.Port + " http " + server.HttpPort);
 				while (Console.In.ReadLine() != null)

@@ -68,6 +68,20 @@ namespace GameServer
 			return Replies.Answer(type, body, Account);
 		}
 
+		/// <summary>Where each request answered is written (the start command's log); none by default.</summary>
+		public TextWriter LogTo;
+
+		private void Log(string line)
+		{
+			if (LogTo != null)
+			{
+				lock (LogTo)
+				{
+					LogTo.WriteLine("[server] " + line);
+				}
+			}
+		}
+
 		/// <summary>Sends a frame of this type to every connected session.</summary>
 		public void Push(PacketType type, Action<BinaryOutputStream> body)
 		{
@@ -163,6 +177,7 @@ namespace GameServer
 						int offset = rest[0] == 1 ? 3 : 1;
 						var body = new byte[length - offset];
 						Array.Copy(rest, offset, body, 0, body.Length);
+						server.Log("game " + type);
 						foreach (var frame in server.Frames(type, body))
 						{
 							Send(frame.Key, frame.Value);
@@ -302,6 +317,7 @@ namespace GameServer
 							}
 						}
 					}
+					Log(requestLine[0] + " " + path + " " + status);
 					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n" +
 						"Content-Type: application/octet-stream\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
 					byte[] headBytes = Encoding.ASCII.GetBytes(head);

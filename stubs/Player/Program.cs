@@ -1,30 +1,31 @@
 // Stands in for the Unity player: loads the game's scripts, creates what the first scene holds
 // and steps frames until the game quits, the process is stopped, or the limit given is reached.
-// Of the first scene it creates only the objects that the code finds or waits for: the main
-// camera, the UI root's 2DCamera (GameSystem finds /UIRoot/2DCamera), the SoundManager with its
-// AudioSource, the player object under the name that NetManager, OPCManager, SceneTitle and
-// FieldPlayerManager find (FieldPlayer, PlayerController; InitGameSystem waits for
-// PlayerController.inst), GameSystem (its Awake makes the SceneManager that the start uses), the
-// AtlasResourcesLoader that InitGameSystem finds, and the object carrying GameLogoScene, which
-// starts the start sequence.
+// Of the first scene it creates only the objects that the code finds or waits for (see
+// CreateFirstScene), and the scene with the game system once the master data is loaded (see
+// LoadInitScene).
 // Debug.Log output goes to the console.
 //
-// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N]
+// The screen's taps stand in as --call Type.Method[:arg,arg...] (the prefabs' button wiring is not
+// there): each is called, in the order given, on the first live object of that type once one exists.
+//
+// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--call Type.Method[:args]]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
 // UNITY_PLATFORM (a RuntimePlatform name).
 using System;
+using System.Collections;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static int Main(string[] args)
 	{
 		int maxFrames = int.MaxValue, fps = 0;
 		double maxSeconds = double.PositiveInfinity;
+		var calls = new System.Collections.Generic.Queue<string>();
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
@@ -32,45 +33,19 @@ static class Program
 				case "--frames": maxFrames = int.Parse(args[i + 1]); break;
 				case "--seconds": maxSeconds = double.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
 				case "--fps": fps = Math.Max(1, int.Parse(args[i + 1])); break;
+				case "--call": calls.Enqueue(args[i + 1]); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
 
-		var game = Assembly.Load("Assembly-CSharp");
-		var logoType = game.GetType("GameLogoScene");
-		if (logoType == null)
-		{
-			Console.Error.WriteLine("GameLogoScene is not in the build yet (see the Compile Remove list in Assembly-CSharp.csproj).");
-			return 1;
-		}
+		var game = typeof(GameLogoScene).Assembly;
 
 		bool stop = false;
 		Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop = true; };
 
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.BeforeSceneLoad);
 
-		// The first scene: a main camera, the UI root, the sound manager, the player, the game
-		// system and the logo scene's object.
-		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-		camera.AddComponent<Camera>();
-		var listener = camera.AddComponent<AudioListener>();
-		var uiRoot = new GameObject("UIRoot");
-		var uiCamera = new GameObject("2DCamera");
-		uiCamera.transform.SetParent(uiRoot.transform, false);
-		uiCamera.AddComponent<UIRoot>();
-		var sound = new GameObject("SoundManager");
-		sound.AddComponent<AudioSource>();
-		sound.AddComponent<SoundManager>();
-		var player = new GameObject(Module.gxl<string>(1603565623u));
-		player.AddComponent<FieldPlayer>();
-		player.AddComponent<PlayerController>();
-		new GameObject("GameSystem").AddComponent<GameSystem>();
-		new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
-		var logo = new GameObject("GameLogoScene");
-		logo.SetActive(false);
-		var script = logo.AddComponent(logoType);
-		logoType.GetField("audioListener", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.SetValue(script, listener);
-		logo.SetActive(true);
+		CreateFirstScene();
 
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.AfterSceneLoad);
 
@@ -81,12 +56,74 @@ static class Program
 			double frameTime = 1.0 / (fps > 0 ? fps : Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 			double start = clock.Elapsed.TotalSeconds;
 			EngineLoop.Step();
+			if (calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);
 			if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 		}
 		EngineLoop.Quit();
 		Console.Out.Flush();
 		return Application.isQuitting ? EngineLoop.ExitCode : 0;
+	}
+
+	// The first scene: a main camera, the UI root, the sound manager, the atlas loader, the objects
+	// the start's dialogs hang on (Capsule, Command, RestartGame) and, last, the logo scene's object
+	// (tests/StartTests runs the start from here too).
+	public static void CreateFirstScene()
+	{
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		var listener = camera.AddComponent<AudioListener>();
+		var uiRoot = new GameObject("UIRoot");
+		var uiCamera = new GameObject("2DCamera");
+		uiCamera.transform.SetParent(uiRoot.transform, false);
+		uiCamera.AddComponent<UIRoot>();
+		var sound = new GameObject("SoundManager");
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundManager>();
+		new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+		EngineLoop.StartCoroutine(LoadInitScene());
+		new GameObject("Capsule").AddComponent<SceneScript>();
+		new GameObject("Command");
+		new GameObject("RestartGame");
+		var logo = new GameObject("GameLogoScene");
+		logo.SetActive(false);
+		var script = logo.AddComponent<GameLogoScene>();
+		typeof(GameLogoScene).GetField("audioListener", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, listener);
+		logo.SetActive(true);
+	}
+
+	// The scene that holds the game system, the player (under the name that NetManager, OPCManager,
+	// SceneTitle and FieldPlayerManager find) and the shortcuts: their Awake reads the master data,
+	// GameLogoScene waits for GameSystem before it drops its listener and InitGameSystem uses the
+	// SceneManager (which GameSystem makes) from the server time on. Neither the scene nor the call
+	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
+	static IEnumerator LoadInitScene()
+	{
+		yield return new WaitUntil(() => GlobalResources.GLOBAL_RESOURCES.constData != null && GlobalResources.GLOBAL_RESOURCES.constData.elements != null);
+		var player = new GameObject(Module.gxl<string>(1603565623u));
+		player.AddComponent<FieldPlayer>();
+		player.AddComponent<PlayerController>();
+		new GameObject("GameSystem").AddComponent<GameSystem>();
+		new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+	}
+
+	// A script of the first scene that is not in the tree; the start's error dialog runs its
+	// coroutines on the one that Capsule carries.
+	sealed class SceneScript : MonoBehaviour { }
+
+	// Calls Type.Method[:args] on the first live object of the type; false while there is none.
+	static bool Tap(Assembly game, string call)
+	{
+		string[] parts = call.Split(new[] { ':' }, 2);
+		int dot = parts[0].LastIndexOf('.');
+		var type = game.GetType(parts[0].Substring(0, dot), true);
+		var target = UnityEngine.Object.FindObjectOfType(type);
+		if (target == null) return false;
+		string[] values = parts.Length > 1 ? parts[1].Split(',') : new string[0];
+		var method = type.GetMethods().First(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == values.Length);
+		Console.WriteLine("[player] " + call);
+		method.Invoke(target, method.GetParameters().Select((p, i) => Convert.ChangeType(values[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+		return true;
 	}
 
 	// Calls the game's [RuntimeInitializeOnLoadMethod] static methods of the given load time, as the player does.
