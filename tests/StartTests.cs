@@ -49,7 +49,8 @@ public class StartTests : IDisposable
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
 	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
-	// the start then runs on to the system data's revision date.
+	// the start then runs on to the system data's revision date, the game system's scene, the game
+	// server's sign-in and the main UI.
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
@@ -82,6 +83,16 @@ public class StartTests : IDisposable
 				// (the first scene's SceneManager) to the system data's revision date.
 				string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
 				Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
+				// The settings' language pack (Japanese) is not shipped: after its six tries the start
+				// falls back to the default one. The title sound's asset bundle is not there (its path
+				// ends in a hidden string), so the start shows error 34 and waits for the player's OK; then the game system's
+				// scene, the game server's sign-in (StartAuth), the start's web checks and EndAuth
+				// run, and the main UI is created.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
+				Assert.True(GameSystemBase.isInitFinished);
+				UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.MainUI>() != null, 3000, 5));
+				Assert.NotNull(PlayerController.inst);
 			}
 			finally
 			{

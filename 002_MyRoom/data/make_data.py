@@ -106,7 +106,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData", "ItemAvatarSetsData",
+	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
 
@@ -170,6 +170,10 @@ def system_dat():
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
+	# Version 0: no sheath data. The player's weapon starts as the first row's category.
+	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
+	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
+	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 101)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 102)]])
 	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([

@@ -112,6 +112,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSkillItemData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillItemData"));
         LoadSkillTreeNodeListData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillTreeNodeList"));
         LoadSkillData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillData"));
+        LoadWeaponCategoryData(BundleResourceLoadBin(zip, datBundle, 'W' + "WeaponCategoryData"));
         LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
         LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
         LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
