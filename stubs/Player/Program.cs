@@ -93,7 +93,8 @@ public static class Program
 	}
 
 	// The scene that holds the game system, the player (under the name that NetManager, OPCManager,
-	// SceneTitle and FieldPlayerManager find) and the shortcuts: their Awake reads the master data,
+	// SceneTitle and FieldPlayerManager find), the shortcuts and the camera work that the player's
+	// control setting finds: their Awake reads the master data,
 	// GameLogoScene waits for GameSystem before it drops its listener and InitGameSystem uses the
 	// SceneManager (which GameSystem makes) from the server time on. Neither the scene nor the call
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
@@ -105,6 +106,7 @@ public static class Program
 		player.AddComponent<PlayerController>();
 		new GameObject("GameSystem").AddComponent<GameSystem>();
 		new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+		new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
 	}
 
 	// A script of the first scene that is not in the tree; the start's error dialog runs its
