@@ -80,14 +80,14 @@ public class StartTests : IDisposable
 				Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 				Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
 				// The start runs on through the version check, master data, maintenance and server time
-				// (the first scene's SceneManager) to the system data's revision date.
+				// (the SceneManager of the game system's scene) to the system data's revision date.
 				string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
 				Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
 				// The settings' language pack (Japanese) is not shipped: after its six tries the start
 				// falls back to the default one. The title sound's asset bundle is not there (its path
-				// ends in a hidden string), so the start shows error 34 and waits for the player's OK; then the game system's
-				// scene, the game server's sign-in (StartAuth), the start's web checks and EndAuth
-				// run, and the main UI is created.
+				// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
+				// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
+				// and the main UI is created.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
 				Assert.True(GameSystemBase.isInitFinished);
 				UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();

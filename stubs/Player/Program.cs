@@ -94,9 +94,9 @@ public static class Program
 
 	// The scene that holds the game system, the player (under the name that NetManager, OPCManager,
 	// SceneTitle and FieldPlayerManager find), the shortcuts and the camera work that the player's
-	// control setting finds: their Awake reads the master data,
-	// GameLogoScene waits for GameSystem before it drops its listener and InitGameSystem uses the
-	// SceneManager (which GameSystem makes) from the server time on. Neither the scene nor the call
+	// control setting finds. The first three read the master data in Awake, GameLogoScene waits
+	// for GameSystem before it drops its listener and InitGameSystem uses the SceneManager (which
+	// GameSystem makes) from the server time on. Neither the scene nor the call
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
 	static IEnumerator LoadInitScene()
 	{
