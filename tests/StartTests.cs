@@ -50,14 +50,17 @@ public class StartTests : IDisposable
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
 	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
 	// the start then runs on to the system data's revision date, the game system's scene, the game
-	// server's sign-in and the main UI.
+	// server's sign-in, the main UI and the KPI event after it. It stops at ServerVersionCheck: the
+	// client's compatible server version is read from a resource whose path is a hidden string, and
+	// its fallback is a hidden string too, so it never parses as a version.
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
 		string data = MasterDataTests.DataDir();
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 		var savedServer = ServerInfo.currentServerInfo;
-		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language")))
+		var log = new StringWriter();
+		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language")) { LogTo = log })
 		{
 			Environment.SetEnvironmentVariable("GAMESERVER_HOST", "127.0.0.1");
 			Environment.SetEnvironmentVariable("GAMESERVER_PORT", server.Port.ToString());
@@ -87,12 +90,17 @@ public class StartTests : IDisposable
 				// falls back to the default one. The title sound's asset bundle is not there (its path
 				// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
 				// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
-				// and the main UI is created.
+				// and the main UI is created and joined to the game system (the chat menu's fixed-chat
+				// cells numbered through the three lists); the KPI event follows.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
 				Assert.True(GameSystemBase.isInitFinished);
 				UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.MainUI>() != null, 3000, 5));
+				Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_KPIEVENT"); }, 3000, 5));
 				Assert.NotNull(PlayerController.inst);
+				var cells = UnityEngine.Object.FindObjectsOfType<UGUI.FixedChatCell>();
+				Assert.Equal(15, cells.Length);
+				Assert.Contains(cells, cell => cell.message == GameSystem.inst.fixedChatMessageList.data3[4]);
+				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			}
 			finally
 			{

@@ -65,7 +65,9 @@ public static class Program
 		return Application.isQuitting ? EngineLoop.ExitCode : 0;
 	}
 
-	// The first scene: a main camera, the UI root, the sound manager, the atlas loader, the objects
+	// The first scene: a main camera, the UI root, the sound manager, the atlas loader, the asset
+	// bundle manager that it loads through (CommonApi.InitAssetBundleManagerStart reuses it), the
+	// event system that the main UI's focus selects through, the objects
 	// the start's dialogs hang on (Capsule, Command, RestartGame) and, last, the logo scene's object
 	// (tests/StartTests runs the start from here too).
 	public static void CreateFirstScene()
@@ -81,6 +83,8 @@ public static class Program
 		sound.AddComponent<AudioSource>();
 		sound.AddComponent<SoundManager>();
 		new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		EngineLoop.StartCoroutine(LoadInitScene());
 		new GameObject("Capsule").AddComponent<SceneScript>();
 		new GameObject("Command");

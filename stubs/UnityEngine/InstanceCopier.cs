@@ -5,7 +5,8 @@
 // listeners added at run time. The engine's own components (and the other stand-ins) keep all
 // their state, as the engine serializes it natively.
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
-// where those fields are null, and on a blank prefab's object blank objects for its references.
+// where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
+// object blank objects for its references.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,17 +39,62 @@ namespace UnityEngine
 		{
 			if (!(c is MonoBehaviour)) return;
 			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (var f in t.GetFields(Fields))
-				{
-					if (f.IsLiteral || !IsSerialized(f) || f.GetValue(c) != null) continue;
-					var ft = f.FieldType;
-					// the engine's own scripts keep their defaults but for the parts they hang on (content, template...)
-					if (EngineSide(t) && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)) continue;
-					object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
-						: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
-						: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(c.m_GameObject, f.Name, ft) : null;
-					if (v != null) f.SetValue(c, v);
-				}
+				SetSerializedDefaults(c, t, c.m_GameObject, EngineSide(t), 0);
+		}
+
+		// Fills the serialized fields that t declares on o where they are null; a [Serializable]
+		// class or struct gets its own fields filled in turn (the engine never leaves one null).
+		static void SetSerializedDefaults(object o, Type t, GameObject owner, bool engineSide, int depth)
+		{
+			foreach (var f in t.GetFields(Fields))
+			{
+				if (f.IsLiteral || !IsSerialized(f)) continue;
+				var ft = f.FieldType;
+				object v = f.GetValue(o);
+				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
+					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
+				if (v != null && !(nested && ft.IsValueType)) continue;
+				// the engine's own scripts keep their defaults but for the parts they hang on (content, template...)
+				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)) continue;
+				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType())
+					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
+					: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(owner, f.Name, ft)
+					: nested ? Activator.CreateInstance(ft) : null);
+				if (v == null) continue;
+				if (nested)
+					for (var vt = ft; vt != null && vt != typeof(object) && vt != typeof(ValueType); vt = vt.BaseType) SetSerializedDefaults(v, vt, owner, false, depth + 1);
+				f.SetValue(o, v);
+			}
+		}
+
+		// An array is empty, unless the views file (Resources/views.txt) gives its script's field a
+		// length: then a blank prefab's script gets that many blank elements.
+		static Array BlankArray(GameObject owner, Type script, FieldInfo f, Type element)
+		{
+			int length = 0;
+			if (owner != null && owner.m_Placeholder > 0 && (typeof(Component).IsAssignableFrom(element) || element == typeof(GameObject)))
+				Views.TryGetValue(script.FullName + " " + f.Name, out length);
+			var a = Array.CreateInstance(element, length);
+			for (int i = 0; i < length; i++) a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+			return a;
+		}
+
+		static Dictionary<string, int> s_Views;
+		static Dictionary<string, int> Views
+		{
+			get
+			{
+				if (s_Views != null) return s_Views;
+				var views = new Dictionary<string, int>();
+				var file = System.IO.Path.Combine(Application.dataPath, "Resources", "views.txt");
+				if (System.IO.File.Exists(file))
+					foreach (var line in System.IO.File.ReadAllLines(file))
+					{
+						var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						if (parts.Length == 3 && !line.StartsWith("#")) views[parts[0] + " " + parts[1]] = int.Parse(parts[2]);
+					}
+				return s_Views = views;
+			}
 		}
 
 		static bool IsSerialized(FieldInfo f) =>

@@ -45,6 +45,8 @@ namespace UnityEngine
 				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 			gameObject.ActivationChanged(was);
+			// a blank prefab placed in a UI stands for a UI prefab, whose objects have RectTransforms
+			if (m_GameObject.m_Placeholder > 0 && p is RectTransform && !(this is RectTransform)) m_GameObject.AddComponent(typeof(RectTransform));
 		}
 		static float Div(float a, float b) => b == 0 ? a : a / b;
 		internal void SetParentRaw(Transform p)

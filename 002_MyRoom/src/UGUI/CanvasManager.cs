@@ -103,7 +103,7 @@ namespace UGUI
 			{
 				return found;
 			}
-			var obj = new GameObject(name);
+			var obj = new GameObject(name, typeof(RectTransform));
 			obj.transform.SetParent(transform, false);
 			int index = 0;
 			foreach (Transform child in transform)
