@@ -50,9 +50,8 @@ public class StartTests : IDisposable
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
 	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
 	// the start then runs on to the system data's revision date, the game system's scene, the game
-	// server's sign-in, the main UI and the KPI event after it. It stops at ServerVersionCheck: the
-	// client's compatible server version is read from a resource whose path is a hidden string, and
-	// its fallback is a hidden string too, so it never parses as a version.
+	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
+	// service, whose choice dialog waits for the player.
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
@@ -100,6 +99,13 @@ public class StartTests : IDisposable
 				var cells = UnityEngine.Object.FindObjectsOfType<UGUI.FixedChatCell>();
 				Assert.Equal(15, cells.Length);
 				Assert.Contains(cells, cell => cell.message == GameSystem.inst.fixedChatMessageList.data3[4]);
+				// The server's version (the settings' version file) is no older than the client's
+				// compatible one (the client's private module resource); the account has not agreed
+				// to the terms yet, so their pages are fetched and the choice is asked.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>() != null, 3000, 5));
+				Assert.Equal("1.0.0", GameSystemBase.serverVersion);
+				Assert.False(GameSystemBase.isOldVerServer);
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TermManager>());
 				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			}
 			finally

@@ -273,7 +273,7 @@ public partial class CommonApi : CommonUtil
 			{
 				version = text.Trim();
 			}
-		}, GameConstants.WebAPIHttpHost + "setting/ServerVersion.txt", null, null, 30f, 1);
+		}, "http://" + GameConstants.WebAPIHttpHost + "setting/ServerVersion.txt", null, null, 30f, 1);
 		callback(version);
 	}
 
