@@ -316,9 +316,9 @@ namespace Torrelix.Context
             if (state == AuthenticationFrom.SMS)
                 result = "sms";
             else if (state == AuthenticationFrom.GarnorexAccount)
-                result = "garnorex";
+                result = "garnorex_account";
             else if (state == AuthenticationFrom.Mobile)
-                result = "mobile";
+                result = "device";
             return result;
         }
 
