@@ -1,5 +1,6 @@
 // Stand-in for the game server: the one account of this machine and the characters made on it
-// (kept while the server runs), so that a character made in one session is listed in the next.
+// (kept while the server runs), so that a character made in one session is listed in the next;
+// a deleted character is kept apart until it is restored.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -23,6 +24,7 @@ namespace GameServer
 		public const int CharacterSlots = 4;
 
 		private readonly List<Character> characters = new List<Character>();
+		private readonly List<Character> deleted = new List<Character>();
 		private int lastNo;
 
 		/// <summary>Field the characters enter: field 1, where the master data's NPCs stand.</summary>
@@ -52,12 +54,46 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Removes the character with this number; false when there is none.</summary>
+		/// <summary>Moves the character with this number to the deleted ones; false when there is none.</summary>
 		public bool Remove(int no)
 		{
 			lock (characters)
 			{
-				return characters.RemoveAll(character => character.no == no) > 0;
+				Character character = characters.Find(each => each.no == no);
+				if (character == null)
+				{
+					return false;
+				}
+				characters.Remove(character);
+				deleted.Add(character);
+				return true;
+			}
+		}
+
+		/// <summary>Brings the deleted character with this number back; false when there is none or no slot is free.</summary>
+		public bool Restore(int no)
+		{
+			lock (characters)
+			{
+				Character character = deleted.Find(each => each.no == no);
+				if (character == null || characters.Count >= CharacterSlots)
+				{
+					return false;
+				}
+				deleted.Remove(character);
+				characters.Add(character);
+				return true;
+			}
+		}
+
+		public Character[] Deleted
+		{
+			get
+			{
+				lock (characters)
+				{
+					return deleted.ToArray();
+				}
 			}
 		}
 

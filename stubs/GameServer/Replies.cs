@@ -1,6 +1,8 @@
 // Stand-in for the game server: the reply to each request, in the layout that the client's
 // ReadResponse reads. No game rules: a reply reports success and carries empty lists; the
-// character list holds the characters made (and not deleted) on the account, a command is
+// character list holds the characters made (and not deleted) on the account, the deleted list
+// the deleted ones until they are restored, a gender change switches the character in the field
+// between the two genders, a command is
 // answered under its own name, and field entry puts the character on the account's field on
 // channel 1.
 using System;
@@ -193,6 +195,58 @@ namespace GameServer
 			};
 		}
 
+		// DeleteChrListResponse: slots, characters listed, deleted count, each deleted character
+		// (number, name, level 1, feature, reincarnations, sex, face, hair, then zeros for what is
+		// worn with body and hair colour at their places).
+		private static Action<BinaryOutputStream> DeletedList(Account account)
+		{
+			int listed = account.Characters.Length;
+			Account.Character[] deleted = account.Deleted;
+			return (output) =>
+			{
+				output.WriteByte(Account.CharacterSlots);
+				output.WriteByte(listed);
+				output.WriteByte(deleted.Length);
+				foreach (var character in deleted)
+				{
+					output.WriteInt(character.no);
+					output.WriteStdString(character.name, false);
+					output.WriteShort(1);
+					output.WriteByte(0);
+					output.WriteInt(0);
+					output.WriteInt(character.gender);
+					output.WriteInt(character.faceNo);
+					output.WriteInt(character.hairStyle);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(character.skinColor);
+					output.WriteInt(character.hairColor);
+					for (int i = 0; i < 13; i++)
+					{
+						output.WriteInt(0);
+					}
+				}
+			};
+		}
+
+		// ChrGenderChangeRequestPacket: the item. ChrGenderChangeResponse: result, then the gender,
+		// face and hair of the character in the field, its gender switched (FAIL when none is).
+		private static Action<BinaryOutputStream> GenderChange(Account account)
+		{
+			Account.Character character = account.Find(account.LoginNo);
+			if (character != null)
+			{
+				character.gender = (byte)(character.gender == 0 ? 1 : 0);
+			}
+			return (output) =>
+			{
+				output.WriteInt((int)(character != null ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL));
+				output.WriteByte(character != null ? character.gender : 0);
+				output.WriteByte(character != null ? character.faceNo : 0);
+				output.WriteShort(character != null ? character.hairStyle : 0);
+			};
+		}
+
 		// ChrAvatar2ResponsePacket: number, name, sex, face, hair, tops, bottoms, body colour, hair
 		// colour, right and left weapon, head (nothing worn).
 		private static Action<BinaryOutputStream> Avatar(Account.Character character)
@@ -374,6 +428,18 @@ namespace GameServer
 					// such character.
 					bool removed = account.Remove(request.ReadInt());
 					frames.Add(Frame(type, (output) => output.WriteByte(removed ? (int)PacketResult.SUCCESS : 0)));
+					break;
+				case PacketType.PACKET_TYPE_DELETE_CHARACTER_LIST:
+					frames.Add(Frame(type, DeletedList(account)));
+					break;
+				case PacketType.PACKET_TYPE_DELETE_CHARACTER_RESURRECTION:
+					// DeleteChrResurrectionRequest: the number, the item. DeleteChrResurrectionResponse:
+					// GAMEAPIRESULT_OK, or FAIL when there is no such deleted character or no free slot.
+					bool restored = account.Restore(request.ReadInt());
+					frames.Add(Frame(type, (output) => output.WriteInt((int)(restored ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL))));
+					break;
+				case PacketType.PACKET_TYPE_CHANGE_GENDER_BY_ITEM:
+					frames.Add(Frame(type, GenderChange(account)));
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
