@@ -43,11 +43,11 @@ namespace ChangeGender
 			// doChange is settled once this wait ends.
 			yield return new WaitWhile(() => yesNo.gameObject.activeSelf);
 
-			GameObject.Destroy(yesNo);
+			GameObject.Destroy(yesNo.gameObject);
 
 			if (doChange == false)
 			{
-				OnClose(false);
+				Close(false);
 				yield break;
 			}
 

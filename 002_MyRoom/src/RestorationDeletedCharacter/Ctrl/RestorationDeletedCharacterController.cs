@@ -265,7 +265,7 @@ namespace RestorationDeletedCharacter.Ctrl {
 		private System.Collections.IEnumerator StartRestorationProcessInternal() {
 			{ //----ネットワークの接続
 				CommonUtilBase.CreateConnectDialog();
-				// The result starts as Connect, so if the response callback never sets it, the
+				// The result starts as None, so if the response callback never sets it, the
 				// result is not Success and the failure dialog is shown.
 				ServerApiResult result = ServerApiResult.None;
 				yield return NetManager.inst.ExchangePacket<DeleteChrResurrectionResponse>((response) => result = response.Result,
