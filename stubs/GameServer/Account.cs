@@ -54,7 +54,9 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves the character with this number to the deleted ones; false when there is none.</summary>
+		/// <summary>
+		/// Moves the character with this number to the deleted ones; false when there is none.
+		/// </summary>
 		public bool Remove(int no)
 		{
 			lock (characters)
@@ -70,7 +72,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Brings the deleted character with this number back; false when there is none or no slot is free.</summary>
+		/// <summary>
+		/// Brings the deleted character with this number back; false when there is none or no slot
+		/// is free.
+		/// </summary>
 		public bool Restore(int no)
 		{
 			lock (characters)
