@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +14,123 @@ public class AssetTests
 {
 	private class Caller : MonoBehaviour
 	{
+	}
+
+	// The resource server's folder (served by the stand-in server) and the asset bundle manager
+	// that the start makes through CommonApi.InitAssetBundleManagerStart with the server's
+	// resource address. Its revision list is not read: the list's zip path is cut at a hidden
+	// string (Substring(0, -1) throws), so the manager loads with no version table.
+	private sealed class ResourceServer : IDisposable
+	{
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "asset-tests-" + Guid.NewGuid().ToString("N"));
+		public readonly StringWriter Log = new StringWriter();
+		public readonly GameServer.Server Server;
+		private readonly ServerInfo savedServer = ServerInfo.currentServerInfo;
+		private readonly TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		private readonly string savedData = EngineLoop.PersistentDataPath;
+
+		public ResourceServer()
+		{
+			EngineLoop.Reset();
+			Directory.CreateDirectory(Folder);
+			EngineLoop.PersistentDataPath = Path.Combine(Folder, "persistent");
+			PlayerPrefs.DeleteAll();
+			Server = new GameServer.Server(0, 0, Folder) { LogTo = Log };
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, "http://127.0.0.1:" + Server.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			TorrelixSetting.Instance = new TorrelixSetting();
+			CommonApi.InitAssetBundleManagerStart(error => { }, ServerInfo.currentServerInfo.ResourceServerUrl);
+		}
+
+		// An asset bundle (a zip of its assets) at the address the manager asks for: the path and
+		// the bundle suffix (a hidden string).
+		public void Bundle(string path, string entry, byte[] data)
+		{
+			string file = Path.Combine(Folder, path + Module.gxl<string>(1711728121u));
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+			using (Stream stream = zip.CreateEntry(entry).Open()) {
+				stream.Write(data, 0, data.Length);
+			}
+		}
+
+		public int Requests(string path)
+		{
+			lock (Log) {
+				return Log.ToString().Split(path).Length - 1;
+			}
+		}
+
+		public void Dispose()
+		{
+			EngineLoop.Reset();
+			Server.Dispose();
+			ServerInfo.currentServerInfo = savedServer;
+			TorrelixSetting.Instance = savedSetting;
+			PlayerPrefs.DeleteAll();
+			EngineLoop.PersistentDataPath = savedData;
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	// Steps frames until the load that LoadResourceStart started hands back its error and asset.
+	private static UnityEngine.Object Load(string path, out string error)
+	{
+		string loadError = "not called";
+		UnityEngine.Object loaded = null;
+		Coroutine load = AssetBundleManager.LoadResourceStart((e, asset) => { loadError = e; loaded = asset; }, path);
+		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(load), 2000, 5));
+		error = loadError;
+		return loaded;
+	}
+
+	// Job 7: an asset loaded through AssetBundleManager.LoadResourceStart (as the effect, sound and
+	// model loaders ask for one): its bundle is downloaded from the resource server and its main
+	// asset handed back and kept in memory, so the next load of the path makes no request; a path
+	// the server lacks gives the download's error and no asset.
+	[Fact]
+	public void LoadResourceDownloadsTheBundleOnceAndAMissingOneGivesItsError()
+	{
+		using (var resources = new ResourceServer()) {
+			resources.Bundle("Prefabs/Effect/E_HIT", "E_HIT.txt", Encoding.UTF8.GetBytes("hit effect"));
+			string error;
+			UnityEngine.Object hit = Load("Prefabs/Effect/E_HIT", out error);
+			Assert.Null(error);
+			Assert.Equal("hit effect", Assert.IsType<TextAsset>(hit).text);
+			Assert.Same(hit, Load("Prefabs/Effect/E_HIT", out error));
+			Assert.Equal(1, resources.Requests("Prefabs/Effect/E_HIT"));
+
+			Assert.Null(Load("Prefabs/Effect/E_NONE", out error));
+			Assert.StartsWith("404", error);
+		}
+	}
+
+	// Job 7: the first login's asset download that the start begins (InitGameSystem adds
+	// DownloadAssetBundle; the field login waits on it): once the bundle manager is up, the system
+	// motions marked for the first load are downloaded from the resource server into the game's
+	// clips; one the server lacks is named as the failed download, the progress ends at 100 and the
+	// device's first-login mark is set.
+	[Fact]
+	public void FirstLoginDownloadLoadsTheFirstMotionsAndNamesTheMissingOne()
+	{
+		SysmotionData motions = GlobalResources.GLOBAL_RESOURCES.sysMotionData;
+		using (var resources = new ResourceServer()) {
+			resources.Bundle("Motion/M_run", "M_run.anim", new byte[1]);
+			motions.elements = new[] { new SysmotionElement { file_path = "Motion/M_run" }, new SysmotionElement { file_path = "Motion/M_sit" }, new SysmotionElement { file_path = "Motion/M_dance", is_load_first = false } };
+			motions.element_count = motions.elements.Length;
+			try {
+				DownloadAssetBundle download = new GameObject().AddComponent<DownloadAssetBundle>();
+				Assert.True(download.IsFirstLoginLoad);
+				Assert.True(EngineLoop.StepUntil(() => download.IsDoneForLogin, 2000, 5));
+				Assert.IsType<AnimationClip>(GlobalResources.GLOBAL_RESOURCES.motionAnimClip["Motion/M_run"]);
+				Assert.Equal("Motion/M_sit", download.PathDownloadFailed);
+				Assert.Equal(0, resources.Requests("Motion/M_dance"));
+				Assert.Equal(100, download.CurrentProgressForLogin);
+				Assert.False(new GameObject().AddComponent<DownloadAssetBundle>().IsFirstLoginLoad);
+			} finally {
+				motions.dispose();
+				GlobalResources.GLOBAL_RESOURCES.motionAnimClip.Remove("Motion/M_run");
+			}
+		}
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: AssetBundle. A bundle here is a zip archive whose entries are
-// the assets (text and data files become TextAsset, images Texture2D/Sprite); any other data
+// the assets (text and data files become TextAsset, images Texture2D/Sprite, .anim files
+// AnimationClip); any other data
 // gives an empty bundle. An asset the bundle lacks is given as a blank placeholder of the asked
 // type (an empty prefab, a blank texture...), as engine prefabs and art are not available.
 using System;
@@ -101,6 +102,7 @@ namespace UnityEngine
 				tex.LoadImage(data);
 				return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : (Object)tex;
 			}
+			if (ext == ".anim" && (type == typeof(AnimationClip) || type == typeof(Object))) return new AnimationClip { name = n };
 			if (!image && (type == typeof(TextAsset) || type == typeof(Object)) && ext != ".prefab")
 				return new TextAsset(data) { name = n };
 			return null;
