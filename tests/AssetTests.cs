@@ -31,7 +31,6 @@ public class AssetTests
 
 		public ResourceServer()
 		{
-			EngineLoop.Reset();
 			Directory.CreateDirectory(Folder);
 			EngineLoop.PersistentDataPath = Path.Combine(Folder, "persistent");
 			PlayerPrefs.DeleteAll();
@@ -129,6 +128,72 @@ public class AssetTests
 			} finally {
 				motions.dispose();
 				GlobalResources.GLOBAL_RESOURCES.motionAnimClip.Remove("Motion/M_run");
+			}
+		}
+	}
+
+	// Job 7: an effect that the field asks EffectManager for by its id (as the mob manager asks for
+	// a summon's spawn effect): the first request starts downloading its prefab from the resource
+	// server and makes nothing yet; once loaded, a request makes a copy at the asked place, hidden
+	// until the manager shows it on the next frame, and the manager removes it when its time is up.
+	[Fact]
+	public void FieldEffectIsDownloadedThenMadeShownAndRemovedWhenItsTimeIsUp()
+	{
+		EffectData effects = GlobalResources.GLOBAL_RESOURCES.effectData;
+		using (var resources = new ResourceServer()) {
+			resources.Bundle(GameConstants.RESOURCE_PATH_EFFECT + "E_SPAWN", "E_SPAWN.prefab", new byte[1]);
+			effects.elements = new[] { new EffectElement { effect_id = "spawn", effect_path = "E_SPAWN" } };
+			effects.element_count = 1;
+			try {
+				EffectManager manager = new GameObject("SceneManager").AddComponent<EffectManager>();
+				Vector3 place = new Vector3(1f, 2f, 3f);
+				Func<GameObject> make = () => manager.MakeEffect("spawn", place, Quaternion.identity, 0.2f, 0f, 1f, null, AvatarUtilBase.GraphicsQualityType.high);
+				Assert.Null(make());
+				GameObject effect = null;
+				Assert.True(EngineLoop.StepUntil(() => (effect = make()) != null, 2000, 5));
+				Assert.Equal(1, resources.Requests("E_SPAWN"));
+				Assert.Equal(place, effect.transform.position);
+				Assert.False(effect.activeSelf);
+				EngineLoop.Step();
+				Assert.True(effect.activeSelf);
+				Assert.True(EngineLoop.StepUntil(() => effect == null, 2000, 5));
+			} finally {
+				effects.dispose();
+			}
+		}
+	}
+
+	// Job 7: the title's additional download (TitleWindowExec's download button makes a
+	// ResourceDownload): it asks first; on yes it lists the models of the monsters, each once,
+	// checks each against the cache and fetches those the app lacks (the stand-in's Resources holds
+	// a blank prefab for every path, so each counts as shipped and none is fetched), then reports
+	// success; the player's OK ends it.
+	[Fact]
+	public void TitleDownloadAsksThenListsTheMonsterModelsAndReportsSuccess()
+	{
+		MonsterData monsters = GlobalResources.GLOBAL_RESOURCES.monsterData;
+		using (var field = new FieldSession())
+		using (var resources = new ResourceServer()) {
+			monsters.elements = new[] { new Monster { monster_no = 1, msh_name = "m_slime" }, new Monster { monster_no = 2, msh_name = "m_slime" }, new Monster { monster_no = 3, msh_name = "m_wolf" } };
+			monsters.element_count = monsters.elements.Length;
+			try {
+				// The scene's menu layer that the OK dialogs are put under (engine scenes are not written).
+				UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs")).name = "Prefabs";
+				ResourceDownload download = ResourceDownload.Create();
+				var states = new System.Collections.Generic.List<ResourceDownload.State>();
+				download.onStateChanged.AddListener(states.Add);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 100));
+				YesNoWindow ask = UnityEngine.Object.FindObjectOfType<YesNoWindow>();
+				ask.OnChildClick(ask.transform.Find("gameMainUI/musicVolume/Button_OK").gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindow>() != null, 2000, 5));
+				Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
+				Assert.Equal(2, download.downloadCountMax);
+				Assert.Equal(2, download.downloadCountCurrent);
+				UnityEngine.Object.FindObjectOfType<OKWindow>().OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => download == null, 100));
+			} finally {
+				monsters.elements = null;
+				monsters.element_count = 0;
 			}
 		}
 	}

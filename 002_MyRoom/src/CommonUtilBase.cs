@@ -274,9 +274,10 @@ public partial class CommonUtilBase : MonoBehaviour
 		}
 	}
 
-	/// <summary>obj 以下すべてのアニメーション(Animation, Animator)を切り替える.</summary>
+	/// <summary>obj 以下すべてのアニメーション(Animation, Animator)を切り替える. obj が無い(読み込み中の)ときは何もしない.</summary>
 	public static void SetAnimationActive(GameObject obj, bool active)
 	{
+		if (obj == null) return;
 		foreach (var animation in obj.GetComponentsInChildren<Animation>(true))
 		{
 			animation.enabled = active;
