@@ -6,8 +6,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Title, downloads and assets: the colour and grey atlas pairs that AtlasResources hands to the
-/// screens, and the web API requests of WWWUtil against the stand-in server's HTTP port.
+/// Title, downloads and assets: asset bundles that AssetBundleManager loads from the stand-in
+/// server's resource folder for the first login's motions (DownloadAssetBundle), the field's
+/// effects (EffectManager) and the title's additional download (ResourceDownload); the colour and
+/// grey atlas pairs that AtlasResources hands to the screens, and the web API requests of WWWUtil
+/// against the stand-in server's HTTP port.
 /// </summary>
 [Collection("Engine")]
 public class AssetTests
