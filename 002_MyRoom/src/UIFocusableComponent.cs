@@ -60,7 +60,7 @@ public class UIFocusableComponent : MonoBehaviour
 		set { SelectObject(value); }
 	}
 
-	/// <summary>オブジェクトを並べてフォーカスを作り、owner に付けてキー入力を受ける.</summary>
+	/// <summary>オブジェクトを並べてフォーカスを作り、owner の下の自分のオブジェクトでキー入力を受ける.</summary>
 	public static UIFocusableComponent CreateAndSetFocus(IEnumerable<GameObject> parts, OperationMode mode, GameObject owner, bool loop = false)
 	{
 		var component = Create(parts, mode, owner, loop, null, true);
@@ -68,28 +68,28 @@ public class UIFocusableComponent : MonoBehaviour
 		return component;
 	}
 
-	/// <summary>オブジェクトを並べてフォーカスを作る. キー入力は UIFocusManager.RequestFocus で受ける.</summary>
+	/// <summary>
+	/// オブジェクトを並べてフォーカスを作る. 呼ぶごとに owner の下に新しいオブジェクトを作って付ける
+	/// (一つのウインドウに幾つも持て、そのオブジェクトごと消したり隠したりできる). キー入力は UIFocusManager.RequestFocus で受ける.
+	/// </summary>
 	public static UIFocusableComponent Create(IEnumerable<GameObject> parts, OperationMode mode, GameObject owner, bool loop, UIDraggablePanel draggablePanel, bool selectFirst)
 	{
-		var component = owner.GetComponent<UIFocusableComponent>();
-		if (component == null)
-		{
-			component = owner.AddComponent<UIFocusableComponent>();
-		}
+		var component = new GameObject(typeof(UIFocusableComponent).Name).AddComponent<UIFocusableComponent>();
+		component.transform.SetParent(owner.transform, false);
 		component.m_Mode = mode;
 		component.m_Loop = loop;
 		component.SetParts(parts, selectFirst);
 		return component;
 	}
 
-	/// <summary>owner のフォーカスを外して消す.</summary>
+	/// <summary>owner (フォーカスのオブジェクトかその親) のフォーカスを外して消す.</summary>
 	public static new void Destroy(GameObject owner)
 	{
 		if (owner == null)
 		{
 			return;
 		}
-		var component = owner.GetComponent<UIFocusableComponent>();
+		var component = owner.GetComponentInChildren<UIFocusableComponent>(true);
 		if (component != null)
 		{
 			UIFocusManager.RemoveFocus(component);
@@ -268,7 +268,7 @@ public class UIFocusableComponent : MonoBehaviour
 			return;
 		}
 		var redirect = m_Selected.GetComponent<UiComponentControl>();
-		var panel = redirect != null && redirect.panelControll != null ? redirect.panelControll : GetComponent<UiPanelControl>();
+		var panel = redirect != null && redirect.panelControll != null ? redirect.panelControll : GetComponentInParent<UiPanelControl>();
 		if (panel != null)
 		{
 			panel.OnChildSubmit(m_Selected);
@@ -288,7 +288,7 @@ public class UIFocusableComponent : MonoBehaviour
 			SelectObject(m_CancelButton);
 			return;
 		}
-		var panel = GetComponent<UiPanelControl>();
+		var panel = GetComponentInParent<UiPanelControl>();
 		if (panel != null)
 		{
 			panel.OnBackKey();

@@ -22,7 +22,7 @@ public class UiPanelControl : MonoBehaviour
 	protected virtual void LateUpdate()
 	{
 		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
-			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.gameObject != gameObject))
+			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this))
 		{
 			inputEvent();
 		}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UGUI;
+using Xunit;
+
+// The title screen and the terms of service, through the project's own classes against the
+// in-process stand-in server (the game server, and the web host serving 002_MyRoom/data: the
+// settings and the terms' pages).
+[Collection("Engine")]
+public class TitleTests
+{
+	// Runs the body with the stand-in server, the server list and the web host pointed at it, the
+	// settings downloaded from it, and the NetManager of the game system (its SceneManager makes
+	// it) or, without one, of its own object; the game's state is put back after.
+	private static void WithServer(bool withGameSystem, Action<GameServer.Server, NetManager> body)
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var server = new GameServer.Server(0, 0, MasterDataTests.DataDir()))
+		{
+			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, null, null, null, null);
+			info.serverMappingInfoList.Add(new ServerMappingInfo { connect_url = "localhost", connection_port = server.Port, is_title_server = true });
+			ServerInfo.currentServerInfo = info;
+			GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
+			AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "token-1" };
+			try
+			{
+				if (withGameSystem)
+				{
+					byte[] constants = MasterDataTests.Entry("SystemDat.zip", "CConstData");
+					Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
+					new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
+					new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(new GameObject("UIRoot").transform, false);
+					new GameObject("GameSystem").AddComponent<GameSystem>();
+					new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+				}
+				else
+				{
+					new GameObject("NetManager").AddComponent<NetManager>();
+				}
+				// The settings, as the start downloads them.
+				bool downloaded = false;
+				Assert.True(EngineLoop.RunCoroutine(CommonUtil.DownloadTorrelixSettingXml((success, httpError, xmlError) => downloaded = success, NetManager.inst), 3000, 5));
+				Assert.True(downloaded);
+				body(server, NetManager.inst);
+			}
+			finally
+			{
+				GameConstants.WebAPIHttpHost = savedHost;
+				ServerInfo.currentServerInfo = savedServer;
+				TorrelixSetting.Instance = savedSetting;
+				EngineLoop.Reset();
+				NetManager.inst = null;
+				GameSystemBase.uiRoot = null;
+				GlobalResources.GLOBAL_RESOURCES.constData.dispose();
+			}
+		}
+	}
+
+	// Job 2: the terms of service as the start's last step runs them (InitGameSystem's
+	// DisplayTermsOfService) for an account that has not agreed yet: the sign-in tells so, the pages
+	// are downloaded from the web host in the player's language, the player opens them from the
+	// dialog, turns to the second page and closes them, then agrees; the agreement is sent to the
+	// game server, which keeps it, and the session is closed.
+	[Fact]
+	public void TermsPagesAreDownloadedShownAndTheAgreementIsSent()
+	{
+		string pages = Path.Combine(MasterDataTests.DataDir(), "term", StringTable.languageType.ToString());
+		WithServer(false, (server, net) =>
+		{
+			// The start's object, kept inactive so that its own start sequence does not run.
+			var start = new GameObject("InitGameSystem");
+			start.SetActive(false);
+			var terms = (IEnumerator)typeof(InitGameSystem).GetMethod("DisplayTermsOfService", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(start.AddComponent<InitGameSystem>(), null);
+			Coroutine task = EngineLoop.StartCoroutine(terms);
+			YesNoCancelDialog select = null;
+			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 3000, 5));
+			Assert.Equal(string.Empty, net.termAgreeTime);
+			select.Close(YesNoCancelDialog.Result.BUTTON1);
+
+			TermViewWindow view = null;
+			Assert.True(EngineLoop.StepUntil(() => (view = UnityEngine.Object.FindObjectOfType<TermViewWindow>()) != null, 100));
+			Text text = view.transform.Find("m_Msg").GetComponent<Text>();
+			Assert.Equal(File.ReadAllText(Path.Combine(pages, "1.txt")), text.text);
+			view.transform.Find("m_NoButton").GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(File.ReadAllText(Path.Combine(pages, "2.txt")), text.text);
+			view.OnBackKey();
+
+			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 100));
+			Assert.Equal(string.Empty, server.Account.TermsAgreedAt);
+			select.Close(YesNoCancelDialog.Result.BUTTON0);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(task), 3000, 5));
+			Assert.NotEqual(string.Empty, server.Account.TermsAgreedAt);
+			Assert.False(net.isAuthLogin);
+		});
+	}
+
+	// Job 1: the title as its scene holds it (its object a blank prefab's, beside the game system):
+	// it signs in to the game server (its Start then stops at ServerVersionCheck, whose resource path
+	// and fallback version are hidden strings, so its menu's fade-in is not reached); the player's
+	// tap on the start button checks for maintenance with the settings downloaded anew, brings the
+	// account's characters from the game server, closes the session and opens character select.
+	[Fact]
+	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
+	{
+		WithServer(true, (server, net) =>
+		{
+			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			var title = UnityEngine.Object.Instantiate(Resources.Load<TitleWindowExec>("Title"));
+			Assert.True(EngineLoop.StepUntil(() => net.isAuthLogin, 3000, 5));
+			var start = new GameObject("BTN#Start");
+			start.transform.SetParent(title.transform, false);
+			TorrelixSetting setting = TorrelixSetting.Instance;
+			var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+			CharacterSelectWindow.m_ChrListResPacket = null;
+			title.OnChildClick(start);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene() != scene, 3000, 5));
+			Assert.Equal("CharacterSelect", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.NotSame(setting, TorrelixSetting.Instance);
+			Assert.Equal("Aki", CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[0].inCharaName);
+			Assert.False(net.isAuthLogin);
+		});
+	}
+}
