@@ -102,10 +102,9 @@ public class TitleTests
 	}
 
 	// Job 1: the title as its scene holds it (its object a blank prefab's, beside the game system):
-	// it signs in to the game server (its Start then stops at ServerVersionCheck, whose resource path
-	// and fallback version are hidden strings, so its menu's fade-in is not reached); the player's
-	// tap on the start button checks for maintenance with the settings downloaded anew, brings the
-	// account's characters from the game server, closes the session and opens character select.
+	// it signs in to the game server; the player's tap on the start button checks for maintenance
+	// with the settings downloaded anew, fades out, brings the account's characters from the game
+	// server, closes the session and opens the character select scene.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
