@@ -51,7 +51,8 @@ public class StartTests : IDisposable
 	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
 	// the start then runs on to the system data's revision date, the game system's scene, the game
 	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
-	// service, whose choice dialog waits for the player.
+	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
+	// scene moves on to the title scene (the start leaves the character count unknown).
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
@@ -107,6 +108,9 @@ public class StartTests : IDisposable
 				Assert.False(GameSystemBase.isOldVerServer);
 				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TermManager>());
 				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
+				UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+				Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Module._titleScene_PATH, 3000, 5));
 			}
 			finally
 			{

@@ -128,7 +128,8 @@ public static class Program
 		string[] values = parts.Length > 1 ? parts[1].Split(',') : new string[0];
 		var method = type.GetMethods().First(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == values.Length);
 		Console.WriteLine("[player] " + call);
-		method.Invoke(target, method.GetParameters().Select((p, i) => Convert.ChangeType(values[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+		method.Invoke(target, method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, values[i])
+			: Convert.ChangeType(values[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
 		return true;
 	}
 
