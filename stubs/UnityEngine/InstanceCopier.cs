@@ -51,9 +51,10 @@ namespace UnityEngine
 				if (f.IsLiteral || !IsSerialized(f)) continue;
 				var ft = f.FieldType;
 				object v = f.GetValue(o);
+				if (v != null && !ft.IsValueType) continue;
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
-				if (v != null && !(nested && ft.IsValueType)) continue;
+				if (v != null && !nested) continue;
 				// the engine's own scripts keep their defaults but for the parts they hang on (content, template...)
 				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType())
