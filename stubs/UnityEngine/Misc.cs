@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: SystemInfo, Handheld, Cursor, JsonUtility, Caching, immediate
 // mode GUI (never drawn here, so its buttons are never pressed), Android Java bridge (absent off
-// the device: calls fail as they would without the class), and the smaller namespaces
-// (Profiling, Playables, U2D, SocialPlatforms, XR.WSA.Persistence, Assertions).
+// the device: calls fail as they would without the class, but for those a stand-in plays), and
+// the smaller namespaces (Profiling, Playables, U2D, SocialPlatforms, XR.WSA.Persistence, Assertions).
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -311,13 +311,25 @@ namespace UnityEngine
 		public static void EndScrollView() { }
 	}
 
-	// The Java side exists only on an Android device; here a class can't be found, as on other platforms.
+	// The Java side exists only on an Android device; here a class can't be found, as on other platforms,
+	// unless a stand-in plays it (a class of the same full name in stubs/, as stubs/GoogleSignIn): its
+	// methods are then called by name.
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className); }
+		readonly object m_StandIn;
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			Type standIn = typeof(AndroidJavaObject).Assembly.GetType(className);
+			if (standIn == null) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+			m_StandIn = Activator.CreateInstance(standIn, args);
+		}
 		internal AndroidJavaObject() { }
 		public void Dispose() { }
-		public void Call(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
+		public void Call(string methodName, params object[] args)
+		{
+			if (m_StandIn == null) throw new AndroidJavaException("No Java VM");
+			m_StandIn.GetType().GetMethod(methodName).Invoke(m_StandIn, args);
+		}
 		public T Call<T>(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
 		public void CallStatic(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
 		public T CallStatic<T>(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");

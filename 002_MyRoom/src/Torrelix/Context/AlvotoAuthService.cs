@@ -303,7 +303,7 @@ namespace Torrelix.Context
             return result;
         }
 
-        const string smsDomain = "https://common.sample.example/";
+        static string smsDomain => System.Environment.GetEnvironmentVariable("GAME_SMS_HOST") ?? "https://common.sample.example/";
         const string authTitle = "torrelix";
 
         /// <summary>

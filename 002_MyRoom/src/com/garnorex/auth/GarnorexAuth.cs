@@ -656,6 +656,66 @@ namespace com.garnorex.auth
                 StartCoroutine(CoroutinePost_GarnorexAuthGetToken(distributionFullId, OnResponseGarnorexAuthGetToken));
             }
 
+            // A Norvelin account signed in is the game's own account.
+            protected override string GetAuthenticationState()
+            {
+                return string.IsNullOrEmpty(m_NorvelinID) ? String.Empty : "aucount";
+            }
+
+            // The account menu is the sign-in window: it closes once an account has signed in.
+            public override void ShowGarnorexAccountMenu(bool isPortrait = false)
+            {
+                StartCoroutine(XYAuthAccountMenu());
+            }
+
+            IEnumerator XYAuthAccountMenu()
+            {
+                yield return XYAuthLoginWindow((result) => { });
+                yield return new WaitWhile(() => m_XYAuthUI.gameObject.activeSelf);
+                OnCloseMenu();
+            }
+
+            // The Google account's token gets a token and an ID from the auth service as an account
+            // does; no Google account (an empty token) or a failed request is refused ("other").
+            public override void LoginByGoogleSignIn(string param, bool isOverwriteConfirmation = true, bool isDisplayError = true)
+            {
+                if (string.IsNullOrEmpty(param))
+                {
+                    OnAuthFinish("other");
+                    return;
+                }
+                StartCoroutine(CoroutinePost_GarnorexAuthGetToken(param, (result, token) =>
+                {
+                    if (!result)
+                    {
+                        OnAuthFinish("other");
+                        return;
+                    }
+                    _garnorexToken = token;
+                    StartCoroutine(CoroutinePost_GarnoRexAuthGetId(token, (found, id) =>
+                    {
+                        if (!found)
+                        {
+                            OnAuthFinish("other");
+                            return;
+                        }
+                        garnorexPasscord = id;
+                        OnLoginFinish();
+                    }));
+                }));
+            }
+
+            // A new token for the account signed in, from the auth service.
+            public override void RefreshToken()
+            {
+                StartCoroutine(CoroutinePost_GarnorexAuthGetToken(distributionFullId, (result, token) =>
+                {
+                    if (result)
+                        _garnorexToken = token;
+                    OnRefreshToken(result.ToString());
+                }));
+            }
+
 
             public void RegisterAccount(string _userName, string _password, string _verifyCode)
             {
