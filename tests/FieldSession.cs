@@ -14,7 +14,12 @@ sealed class FieldSession : IDisposable
 	public readonly TcpSocketWrapper Socket = new TcpSocketWrapper();
 	public readonly GameObject Player;
 
-	public FieldSession()
+	public FieldSession() : this(null)
+	{
+	}
+
+	/// <param name="scene">Adds to the field scene what a test needs there before the first frame (the player's own parts).</param>
+	public FieldSession(Action<GameObject> scene)
 	{
 		EngineLoop.Reset();
 		byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
@@ -31,6 +36,7 @@ sealed class FieldSession : IDisposable
 		Player = new GameObject(Module.gxl<string>(1603565623u));
 		Player.AddComponent<FieldPlayer>().playerNo = 1;
 		Player.AddComponent<PlayerController>();
+		scene?.Invoke(Player);
 		new GameObject("GameSystem").AddComponent<GameSystem>();
 		Assert.True(Socket.setupSocket("localhost", Server.Port));
 		// Stands for the login that NetManager's own auth finishes (NetManager.14 keeps its socket).

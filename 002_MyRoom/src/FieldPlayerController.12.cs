@@ -3,17 +3,6 @@ using System;
 
 public partial class FieldPlayerController : MonoBehaviour
 {
-	/// <summary>Per-frame work shared by every character; the own player adds its own.</summary>
-	protected virtual void updateCommonTask()
-	{
-	}
-
-	/// <summary>Bends a move so it does not run into others; true when it was changed.</summary>
-	protected virtual bool AdjustVelocity(ref Vector3 vel)
-	{
-		return false;
-	}
-
 	protected virtual bool AdjustVelocity_PC(ref Vector3 vel)
 	{
 		// Returns true as soon as one character blocks the move; HitCheck may change vel through

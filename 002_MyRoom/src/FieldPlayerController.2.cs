@@ -583,6 +583,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	}
 
 	protected virtual void Awake() {
+		this.gr = GlobalResources.GLOBAL_RESOURCES;
 		this.equip_weapon_category = this.rightAvatarWeaponType = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements[0].weaponCategoryNo;
 		// Derived from s = a*t*t/2, so braking over blowedBreakDist takes exactly blowedBreakTime.
 		// Example: distance 2 and time 1 give accel 4. It must be set before any StartBlowed call,

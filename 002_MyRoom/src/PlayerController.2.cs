@@ -45,13 +45,141 @@ public partial class PlayerController : FieldPlayerController
     }
 
     // The base Start is cancelled; setup waits until the game reports its init has finished, as
-    // ShortCutManager's does, and runs once.
-    void Update()
+    // ShortCutManager's does, and runs once: the scene's managers, this object's character
+    // controller and camera, then SequentialAwake. After it, each frame runs the boarded weapon,
+    // or the common work and the move, then the player's input.
+    protected override void Update()
     {
         if (!b_init && GameSystemBase.isInitFinished)
         {
             b_init = true;
+            netManager = SceneManager.netManager;
+            fldPlManager = SceneManager.fieldPlayerManager;
+            effManager = SceneManager.effectManager;
+            portalManager = SceneManager.portalManager;
+            charCtrl = GetComponent<CharacterController>();
+            playerCamera = GetComponent<PlayerCamera>();
             SequentialAwake();
+        }
+        if (!b_init)
+        {
+            return;
+        }
+
+        if (IsBoarding)
+        {
+            BoardingUpdate();
+            return;
+        }
+
+        base.Update();
+        UpdateControl();
+    }
+
+    /// <summary>
+    /// The input of a frame: the auto-guide's while one of its nodes moves or fights, else the
+    /// touch stick and a shortcut button let go this frame (a skill, the attack, a jump, a roll,
+    /// an item or an emotion). A skill chained while another runs starts when that one ends.
+    /// </summary>
+    void UpdateControl()
+    {
+        if (SceneManager.invalidGamePlay || IsDead || GameSystem.inst.portraitMode)
+        {
+            TouchButtonManager.ButtonRefresh();
+            return;
+        }
+
+        bool simulate = autoGuideController.IsRunning && autoGuideController.HasSimulateInput;
+        Vector3 inputDirection = simulate ? autoGuideController.SimulateInputDirection : GetInputDirection();
+        SkillInstance touchSkill = simulate ? autoGuideController.SimulateInputSkill : null;
+        float touchTime = 0f;
+        UGUI.SkillTouchButtonController touched = null;
+        if (!simulate && ShortCutManager.m_inst != null)
+        {
+            for (int i = 0; i < shortcutButtonS.Length; i++)
+            {
+                var button = shortcutButtonS[i];
+                if (TouchButtonManager.Off((TouchButtonManager.ButtonType)(1 + i)) && !button.pressCancel && !button.IsUnavailable && !button.notUseButton)
+                {
+                    touched = button;
+                }
+            }
+        }
+        TouchButtonManager.ButtonRefresh();
+
+        if (touched != null)
+        {
+            switch (touched.kind)
+            {
+                case ShortcutKind.Skill:
+                    touchSkill = touched.skillInstance;
+                    touchTime = touched.TouchedTime;
+                    break;
+                case ShortcutKind.Attack:
+                    touchSkill = defAttackSkill;
+                    break;
+                case ShortcutKind.Item:
+                    ShortCutManager.m_inst.ItemUseArrayAdd(touched.priority);
+                    break;
+                case ShortcutKind.Jump:
+                    if (!skillContoroler.isAttacking() && !isStepping)
+                    {
+                        StartJump(inputDirection);
+                    }
+                    break;
+                case ShortcutKind.Step:
+                    if (!skillContoroler.isAttacking() && !isStepping && Time.time >= StepCoolEndTime)
+                    {
+                        StartRolling(inputDirection);
+                    }
+                    break;
+                case ShortcutKind.Emotion:
+                    if (touched.emotionElement != null && !isAnyActionNotEmotion() && !isJumping)
+                    {
+                        if (isSheathMotion)
+                        {
+                            SheatheCancel();
+                        }
+                        SendMoveObjectPos(touched.emotionElement);
+                        StartEmotion(touched.emotionElement);
+                        SendStartEmotion(touched.emotionElement);
+                    }
+                    break;
+            }
+        }
+
+        if (touchSkill != null && touchSkill.IsReadyInput)
+        {
+            int chargeLv = simulate ? 0 : BookingSkill(touchSkill, touchTime);
+            if (!skillContoroler.isAttacking())
+            {
+                reservedChain = false;
+                StartSkill(touchSkill, chargeLv, null);
+            }
+        }
+        else if (reservedChain && !skillContoroler.isAttacking())
+        {
+            reservedChain = false;
+            StartSkill(reservedChainSkill, reservedChainChargeLv, null);
+        }
+
+        if (skillContoroler.isAttacking() || isStepping || isLandingWaiting || isJumping)
+        {
+            return;
+        }
+
+        if (inputDirection.magnitude > 0.1f)
+        {
+            if (isEmotioning && emotionEle != null)
+            {
+                SendEndEmotion(emotionEle.loopFlag);
+                EndEmotion();
+            }
+            DoWalking(inputDirection);
+        }
+        else if (moveDirection.x != 0f || moveDirection.z != 0f)
+        {
+            DoIdling();
         }
     }
 }
