@@ -108,6 +108,15 @@ public static class StringTable
 		return GetStringTable(key);
 	}
 
+	/// <summary>
+	/// The text of row id of a numbered wording sheet; its key is the sheet name followed by the
+	/// number, e.g. "THIRDJOB1".
+	/// </summary>
+	public static string Get(STRING_CATEGORY category, uint id)
+	{
+		return StringTableGetValue(category.ToString() + id.ToString());
+	}
+
 	public static string GetString(TableData key)
 	{
 		return GetStringTable(key);

@@ -208,7 +208,14 @@ LANGUAGES = {
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
 		"hidden2538074944bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
-			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")]),
+			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm"),
+			# the collection book's guides, formats and reward lines (Consts), the third job change's
+			# job experience and an item's amount (StringTable.Get: sheet and row)
+			("COLLECT_BOOK_GUIDE_LIST", "{0} {1}"), ("COMMON_GUIDE_ACTIVE", "[Action]"), ("COMMON_GUIDE_KETTEI", "[Confirm]"),
+			("COLLECT_BOOK_ANALYZE_CONFIRM_FORMAT", "{0}{1}{2}"), ("COLLECT_BOOK_ANALYZE_CONFIRM_SEPARATOR", "\n"),
+			("ITEM_NUM_SEPARATOR", " x"), ("COLLECT_BOOK_REWARD_LINE_END", "\n"),
+			("COLLECT_BOOK_REWARD_PLACE_START", " ("), ("COLLECT_BOOK_REWARD_PLACE_END", ")"),
+			("THIRDJOB1", "Job EXP {0}"), ("COMMON1", "{0} x{1}")]),
 	},
 }
 

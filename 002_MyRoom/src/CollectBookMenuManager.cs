@@ -89,7 +89,7 @@ public class CollectBookMenuManager : MonoBehaviour
     static CollectBookMenuManager CommonCreate(int charaNo, GameObject preUI, Action<CollectBookMenuManager> initDst)
     {
         // generate window GameObject
-        GameObject obj = Instantiate(Resources.Load(GameConstants.UI_PREFAB_PATH + "CollectBook/CollectBookMenu")) as GameObject;
+        GameObject obj = Instantiate(Resources.Load(Consts.COLLECT_BOOK_UI_PATH)) as GameObject;
 
         // Get CollectBookMenuManager
         CollectBookMenuManager cbmm = obj.GetComponent<CollectBookMenuManager>();
@@ -298,7 +298,7 @@ public class CollectBookMenuManager : MonoBehaviour
             StringTable.GetStringTable(StringTable.TableData.COMMON_WINDOW_MENU_SORT),
             StringTable.GetStringTable(StringTable.TableData.EQUIPMENT_SELECT));
 
-            wnd.MsgText = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST);
+            wnd.MsgText = string.Format(Consts.GetInstance().COLLECT_BOOK_GUIDE_LIST, Consts.GetInstance().COMMON_GUIDE_ACTIVE, StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST));
 
             // Unity's overloaded bool check on the window becomes false once the callback destroys
             // it, which ends the wait.
@@ -318,8 +318,10 @@ public class CollectBookMenuManager : MonoBehaviour
             confirmWnd.SetMsgLabel(
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 string.Format(StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYSIS_UP), 0),
-                string.Concat(
-                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM), "\n", StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
+                string.Format(Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_FORMAT,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM),
+                    Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_SEPARATOR,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
 
             while (confirmWnd)
                 yield return null;
@@ -695,7 +697,7 @@ public class CollectBookMenuManager : MonoBehaviour
             StringTable.GetStringTable(StringTable.TableData.MENU_ARK_YES),
             StringTable.GetStringTable(StringTable.TableData.EQUIPMENT_SELECT));
 
-            wnd.MsgText = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST);
+            wnd.MsgText = string.Format(Consts.GetInstance().COLLECT_BOOK_GUIDE_LIST, Consts.GetInstance().COMMON_GUIDE_KETTEI, StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST));
 
             while (wnd)
             {
@@ -725,8 +727,10 @@ public class CollectBookMenuManager : MonoBehaviour
             confirmWnd.SetMsgLabel(
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 string.Format(StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYSIS_UP), preAnalysis),
-                string.Concat(
-                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM), "\n", StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
+                string.Format(Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_FORMAT,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM),
+                    Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_SEPARATOR,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
 
             while (confirmWnd)
             {
@@ -837,7 +841,7 @@ public class CollectBookMenuManager : MonoBehaviour
             StringTable.GetStringTable(StringTable.TableData.MENU_ARK_YES),
             StringTable.GetStringTable(StringTable.TableData.EQUIPMENT_SELECT));
 
-            wnd.MsgText = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST);
+            wnd.MsgText = string.Format(Consts.GetInstance().COLLECT_BOOK_GUIDE_LIST, Consts.GetInstance().COMMON_GUIDE_ACTIVE, StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST));
 
             // One frame is waited before restoring the selection, so the newly created picker can
             // finish its own setup first.
@@ -871,8 +875,10 @@ public class CollectBookMenuManager : MonoBehaviour
             confirmWnd.SetMsgLabel(
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 string.Format(StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYSIS_UP), preAnalysis),
-                string.Concat(
-                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM), "\n", StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
+                string.Format(Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_FORMAT,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE_CONFIRM),
+                    Consts.GetInstance().COLLECT_BOOK_ANALYZE_CONFIRM_SEPARATOR,
+                    StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REGIST)));
 
             while (confirmWnd)
             {
@@ -982,20 +988,21 @@ public class CollectBookMenuManager : MonoBehaviour
         // text instead.
         if (afterAnalysis < 100)
         {
-            wnd.SetMsg(
+            wnd.SetMsgLabel(
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 string.Format(StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYSIS_UP), preAnalysis),
-                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE) + "\n" +
+                Consts.GetInstance().COMMON_GUIDE_KETTEI,
+                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANADATA_NOUHIN)
                 );
         }
         else
         {
-            wnd.SetMsg(
+            wnd.SetMsgLabel(
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYZE),
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_ANALYSIS_COMPLETE),
-                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_BASIC_BONUS) + "\n" +
-                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_GET) + "\n" +
+                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_BASIC_BONUS),
+                StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_GET),
                 StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_KAITEN_NOUHIN)
                 );
         }
@@ -1007,7 +1014,8 @@ public class CollectBookMenuManager : MonoBehaviour
         {
             // This waits until the player's OK destroys the window. The label change happens after
             // the 2 second pause, so the button text changes only then.
-            while (wnd != null)
+            NullChecker nc = () => wnd != null;
+            while (nc())
                 yield return null;
         }
     }
@@ -1037,18 +1045,18 @@ public class CollectBookMenuManager : MonoBehaviour
 
             ItemElement rewardItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(reward.item_no);
             msg = string.Format(StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_GET),
-                string.Concat(rewardItem.jpName, "×", reward.item_num))
-                + "\n";
+                string.Concat(rewardItem.jpName, Consts.GetInstance().ITEM_NUM_SEPARATOR, reward.item_num))
+                + Consts.GetInstance().COLLECT_BOOK_REWARD_LINE_END;
         }
 
         // 受け取り先
         if (kind == BONUS_GAIN_BAG.BAG)
         {
-            msg = msg + "(" + StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_BAG) + ")";
+            msg = msg + Consts.GetInstance().COLLECT_BOOK_REWARD_PLACE_START + StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_BAG) + Consts.GetInstance().COLLECT_BOOK_REWARD_PLACE_END;
         }
         else
         {
-            msg = msg + "(" + StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_GARAGE) + ")";
+            msg = msg + Consts.GetInstance().COLLECT_BOOK_REWARD_PLACE_START + StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_REWARD_GARAGE) + Consts.GetInstance().COLLECT_BOOK_REWARD_PLACE_END;
         }
 
         wnd.SetMsg(title, name, msg);

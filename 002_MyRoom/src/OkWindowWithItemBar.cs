@@ -104,6 +104,14 @@ public class OKWindowWithItemBar : UiPanelControl {
 	}
 
 	/// <summary>
+	/// The title, the message and three lines in the frame, one under another.
+	/// </summary>
+	public void SetMsgLabel(string title, string msg, string frameMsg1, string frameMsg2, string frameMsg3)
+	{
+		SetMsg(title, msg, frameMsg1 + "\n" + frameMsg2 + "\n" + frameMsg3);
+	}
+
+	/// <summary>
 	/// Shows only icon and name: parameter and count labels are blanked after SetItemInfo fills
 	/// them.
 	/// </summary>

@@ -189,7 +189,6 @@ public class OptionGraphicSettingWindow : UiPanelControl
 	static readonly public string GRA_PET_DISP_PREFS_KEY			= "GraPetDispPrefs";
 	static readonly public string GRA_SUMMON_DISP_PREFS_KEY			= "GraSummonDispPrefs";
 	static readonly public string GRA_SCREEN_SIZE_PREFS_KEY			= "GraScreenSizePrefs";
-	static readonly public string GRA_PREFS_KEY						= "GraQualityPrefs";
 	static readonly public string DISTANCE							= "CharaLODCheckDistaceNum";
 
 	//--------------------------------------------------------------
@@ -692,10 +691,10 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		m_Setting.showLifeBarIconEnable		= true;
 
 		// 品質はゲーム初回起動時のシステム判別した値に
-		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GRA_PREFS_KEY);
+		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GameConstants.GRA_LEVEL_PREFS_KEY);
 		if (m_Setting.gQuality == GraphicsQuality.NONE) {
 			m_Setting.gQuality = GraphicsQuality.HIGH;
-			PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
+			PlayerPrefs.SetInt(GameConstants.GRA_LEVEL_PREFS_KEY, (int)m_Setting.gQuality);
 		}
 		m_Setting.gqCustomElements = SceneManager.inst.GQAccess_Default;
 
@@ -809,32 +808,31 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		m_Setting.shadowNum = (ShadowNum)PlayerPrefs.GetInt("ShadowNum");
 
 		// 品質
-		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GRA_PREFS_KEY);
+		m_Setting.gQuality = (GraphicsQuality)PlayerPrefs.GetInt(GameConstants.GRA_LEVEL_PREFS_KEY);
 		// 0 is NONE, meaning the key was never saved. On load it is replaced with HIGHEST and
 		// written back. DefaultSetting instead falls back to HIGH.
 		if ((int)m_Setting.gQuality == 0) {
 			m_Setting.gQuality = GraphicsQuality.HIGHEST;
-			PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
+			PlayerPrefs.SetInt(GameConstants.GRA_LEVEL_PREFS_KEY, (int)m_Setting.gQuality);
 		}
 
 		m_Setting.gqCustomElements = SceneManager.inst.GQAccess_Custom;
 
-		m_Setting.effect = (EffectDraw)PlayerPrefs.GetInt("VisibleEffect");
+		m_Setting.effect = (EffectDraw)PlayerPrefs.GetInt(GameConstants.GRA_EFFECT_DRAW_PREFS_KEY);
 		if((int)m_Setting.effect == 0)
 		{
 			m_Setting.effect = EffectDraw.ALL;
-			PlayerPrefs.SetInt("VisibleEffect", (int)m_Setting.effect);
+			PlayerPrefs.SetInt(GameConstants.GRA_EFFECT_DRAW_PREFS_KEY, (int)m_Setting.effect);
 		}
 
 		// Read with a default of 1, so a device that never saved this flag starts with damage
-		// effects shown. The save in SaveSetting writes through a different string-table key, so
-		// the two keys are read and written independently.
-		m_Setting.dmgEffFlag	= (PlayerPrefs.GetInt(StringTable.GetStringTable( StringTable.TableData.GE_PLAYERPREFS_KEY_08  ), 1) )== 1 ?  true	: false ;
+		// effects shown.
+		m_Setting.dmgEffFlag	= (PlayerPrefs.GetInt(GameConstants.IS_DRAW_DAMAGEEFFECT_PREFS_KEY, 1) )== 1 ?  true	: false ;
 
-		m_Setting.damage = (DamageDraw)PlayerPrefs.GetInt("VisibleDamageOption");
+		m_Setting.damage = (DamageDraw)PlayerPrefs.GetInt(GameConstants.GRA_DAMAGE_DRAW_PREFS_KEY);
 		if((int)m_Setting.damage == 0) {
 			m_Setting.damage = DamageDraw.ALL;
-			PlayerPrefs.SetInt("VisibleDamageOption", (int)m_Setting.damage);
+			PlayerPrefs.SetInt(GameConstants.GRA_DAMAGE_DRAW_PREFS_KEY, (int)m_Setting.damage);
 		}
 
 		int	win_val;
@@ -881,12 +879,12 @@ public class OptionGraphicSettingWindow : UiPanelControl
 		PlayerPrefs.SetInt(DISTANCE, (int)m_Setting.distance);
 		PlayerPrefs.SetInt("ViewNameNum", (int)m_Setting.name);
 		PlayerPrefs.SetInt("ShadowNum", (int)m_Setting.shadowNum);
-		PlayerPrefs.SetInt("VisibleEffect", (int)m_Setting.effect);
-		PlayerPrefs.SetInt( StringTable.GetStringTable( StringTable.TableData.GE_PLAYERPREFS_KEY_09  ), m_Setting.dmgEffFlag ? 1 : 0 );
-		PlayerPrefs.SetInt("VisibleDamageOption", (int)m_Setting.damage);
+		PlayerPrefs.SetInt(GameConstants.GRA_EFFECT_DRAW_PREFS_KEY, (int)m_Setting.effect);
+		PlayerPrefs.SetInt( GameConstants.IS_DRAW_DAMAGEEFFECT_PREFS_KEY, m_Setting.dmgEffFlag ? 1 : 0 );
+		PlayerPrefs.SetInt(GameConstants.GRA_DAMAGE_DRAW_PREFS_KEY, (int)m_Setting.damage);
 		PlayerPrefs.SetInt(GRA_PVATK_DAMAGE_DISP_PREFS_KEY, (int)m_Setting.PvAtkDamageDisp);
 		PlayerPrefs.SetInt(GRA_SUMMON_DISP_PREFS_KEY, (int)m_Setting.summonDisp);
-		PlayerPrefs.SetInt(GRA_PREFS_KEY, (int)m_Setting.gQuality);
+		PlayerPrefs.SetInt(GameConstants.GRA_LEVEL_PREFS_KEY, (int)m_Setting.gQuality);
 		PlayerPrefs.SetInt(GRA_PET_DISP_PREFS_KEY, (int)m_Setting.petDisp);
 		PlayerPrefs.SetInt(GRA_SCREEN_SIZE_PREFS_KEY, (int)m_Setting.screenSizeType);
 		PlayerPrefs.SetInt(StringTable.GetStringTable( StringTable.TableData.GE_PLAYERPREFS_KEY_39 ), m_Setting.myLifeBarAndNameEnable ? 1 : 0);

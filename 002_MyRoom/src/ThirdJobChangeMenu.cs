@@ -233,12 +233,12 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_OKButton.GetComponent<Collider> ().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
 			m_OKButtonSprite.color = Color.gray;
-			m_MasterHaveJEXPValLabel.text = string.Format ("{0}", ThirdJobChangeMenuManager.Inst.NowJobEXP);
+			m_MasterHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), ThirdJobChangeMenuManager.Inst.NowJobEXP);
 		} else {
 			m_OKButton.GetComponent<Collider> ().enabled = true;
 			m_OKButtonSprite.color = Color.white;
 			m_OKButtonLabel.color = Color.white;
-			m_MasterHaveJEXPValLabel.text = string.Format ("{0}", jobStrage.job_exp);
+			m_MasterHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), jobStrage.job_exp);
 		}
 		// A master skill number of 0 means no skill is recorded, so a fixed placeholder icon and
 		// text are shown instead.
@@ -280,7 +280,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 		}
 		foreach (var unlockitemNo in unlockInfo.unlockItemDict.Keys) {
 			var item = GlobalResources.GLOBAL_RESOURCES.itemData.find (unlockitemNo);
-			var setunlocktext = string.Format("{0} {1}", item.jpName, unlockInfo.unlockItemDict [unlockitemNo]);
+			var setunlocktext = string.Format(StringTable.Get (STRING_CATEGORY.COMMON, (uint)STRING_COMMON.ITEM_AMOUNT), item.jpName, unlockInfo.unlockItemDict [unlockitemNo]);
 			levelText += setunlocktext;
 		}
 		m_LockConditionPanel.DescText = levelText;
@@ -311,12 +311,12 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_OKButton.GetComponent<Collider> ().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
 			m_OKButtonSprite.color = Color.gray;
-			m_UnlockHaveJEXPValLabel.text = string.Format ("{0}", ThirdJobChangeMenuManager.Inst.NowJobEXP);
+			m_UnlockHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), ThirdJobChangeMenuManager.Inst.NowJobEXP);
 		} else {
 			m_OKButton.GetComponent<Collider> ().enabled = true;
 			m_OKButtonSprite.color = Color.white;
 			m_OKButtonLabel.color = Color.white;
-			m_UnlockHaveJEXPValLabel.text = string.Format ("{0}", jobStrage.job_exp);
+			m_UnlockHaveJEXPValLabel.text = string.Format (StringTable.Get (STRING_CATEGORY.THIRDJOB, (uint)STRING_THIRDJOB.MASTER_HAVE_JEXP), jobStrage.job_exp);
 		}
 	}
 

@@ -3,8 +3,8 @@
 // character list holds the characters made (and not deleted) on the account, the deleted list
 // the deleted ones until they are restored, a gender change switches the character in the field
 // between the two genders, a command is
-// answered under its own name, and field entry puts the character on the account's field on
-// channel 1.
+// answered under its own name, field entry puts the character on the account's field on
+// channel 1, and a friend application is accepted.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -391,6 +391,19 @@ namespace GameServer
 			};
 		}
 
+		// FrinedAskRequest: the character asked, the message. FriendAskRespons: GAMEAPIRESULT_OK,
+		// the application accepted (nonzero), the character asked.
+		private static Action<BinaryOutputStream> FriendAsk(BinaryInputStream request)
+		{
+			int asked = request.ReadInt();
+			return (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(1);
+				output.WriteInt(asked);
+			};
+		}
+
 		/// <summary>
 		/// The frames answering one request (its type and body): its reply, if it gets one, and
 		/// what the server sends after it (each listed character's avatar after the list).
@@ -469,6 +482,9 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_CHRSTAT:
 					frames.Add(Frame(type, CharacterStatus(account)));
+					break;
+				case PacketType.PACKET_TYPE_FRIEND_ASK_KBN:
+					frames.Add(Frame(type, FriendAsk(request)));
 					break;
 				default:
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));

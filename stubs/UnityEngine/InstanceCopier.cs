@@ -6,10 +6,12 @@
 // their state, as the engine serializes it natively.
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
-// object blank objects for its references.
+// object blank objects for its references. A blank prefab loaded from Resources carries the scripts
+// that the views file names for its path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -81,21 +83,38 @@ namespace UnityEngine
 		}
 
 		static Dictionary<string, int> s_Views;
+		static Dictionary<string, string[]> s_ViewScripts;
 		static Dictionary<string, int> Views
 		{
 			get
 			{
 				if (s_Views != null) return s_Views;
 				var views = new Dictionary<string, int>();
+				var scripts = new Dictionary<string, string[]>();
 				var file = System.IO.Path.Combine(Application.dataPath, "Resources", "views.txt");
 				if (System.IO.File.Exists(file))
 					foreach (var line in System.IO.File.ReadAllLines(file))
 					{
 						var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-						if (parts.Length == 3 && !line.StartsWith("#")) views[parts[0] + " " + parts[1]] = int.Parse(parts[2]);
+						if (line.StartsWith("#") || parts.Length < 2) continue;
+						// "path: Script..." names the scripts that the prefab at that Resources path carries
+						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
+						else if (parts.Length == 3) views[parts[0] + " " + parts[1]] = int.Parse(parts[2]);
 					}
+				s_ViewScripts = scripts;
 				return s_Views = views;
 			}
+		}
+
+		// A blank prefab loaded from Resources carries the scripts that the views file names for its path.
+		internal static void AddViewScripts(GameObject prefab, string path)
+		{
+			if (Views != null && s_ViewScripts.TryGetValue(path, out var names))
+				foreach (var name in names)
+				{
+					var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+					if (type != null && !prefab.m_Components.Any(type.IsInstanceOfType)) prefab.AddComponent(type);
+				}
 		}
 
 		static bool IsSerialized(FieldInfo f) =>
