@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
@@ -130,6 +131,78 @@ public class ShopTests
 			TradeListResponse.TradeDisplayInfo? own = new TradeListResponse.TradeDisplayInfo();
 			StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
 			Assert.Null(own);
+		}
+	}
+
+	// Opens a main-menu entry as its button does, on the main UI that the start makes.
+	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
+	{
+		if (UIManager.inst.mainUI == null)
+		{
+			// The game system's scene holds the shortcuts that the main UI joins to its buttons.
+			if (ShortCutManager.m_inst == null)
+			{
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+			}
+			// The first scene holds the event system that the main UI's focus uses.
+			if (UnityEngine.EventSystems.EventSystem.current == null)
+			{
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			}
+			UIManager.inst.CreateMainUI();
+		}
+		UIManager.mainMenuActive = true;
+		MainMenuExec.CreateUIManager(kind);
+	}
+
+	// The stand-in's shop web API and settings for a session: the web API host is its HTTP port.
+	internal static void UseShopApi(GameServer.Server server)
+	{
+		GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
+		TorrelixSetting.Instance = new TorrelixSetting();
+		TorrelixSetting.Instance.Standalone.NotUseHttpsOnWebviewLogin = true;
+		TorrelixSetting.Instance.GachaRevisionTextUrl = "http://127.0.0.1:" + server.HttpPort + "/gacha_revision";
+		TorrelixSetting.Instance.GachaImageRevisionTextUrl = "http://127.0.0.1:" + server.HttpPort + "/image_revision";
+	}
+
+	// Job 32: the main menu's shop entry opens the AC shop, which lists the web API's products
+	// and gachas by kind; a gacha spin bought with coins is refused as unpaid.
+	[Fact]
+	public void AcShopListsItsProductsAndGachasAndAPurchaseStaysUnpaid()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession())
+		{
+			UseShopApi(session.Server);
+			try
+			{
+				OpenMenu(MainMenuExec.UIManagerKind.WEB_SHOP);
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null, 3000, 5));
+				AcShopManager shop = AcShopManager.Inst;
+				Assert.Equal(new[] { 21 }, Array.ConvertAll(shop._RecommendProductData, p => p.product_id));
+				Assert.Equal(new[] { 21, 22 }, Array.ConvertAll(shop._ProductData, p => p.product_id));
+				Assert.Equal(new[] { 12 }, shop._GachaInfoDatas.AvatarDetails.ConvertAll(g => g.gacha_id).ToArray());
+				Assert.Equal(new[] { 13 }, shop._GachaInfoDatas.EquipDetails.ConvertAll(g => g.gacha_id).ToArray());
+
+				// The avatar gacha's bar opens its spins; the single spin, paid with coins, finds
+				// none (the store stand-in sells none) and is refused with the coin-buying notice.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AcShopContentWindow>() != null, 2000, 5));
+				shop._AcShopTopWindow.ContentToGacha(shop._GachaInfoDatas.AvatarDetails[0]);
+				AcShopGachaWindow gacha = UnityEngine.Object.FindObjectOfType<AcShopGachaWindow>();
+				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
+				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
+				gacha.OnChildClick(single.gameObject);
+				CharacterTests.Tap<GachaHowToBuyDialog>("Button_MStoneGacha");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
+				Assert.Null(UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>());
+				Assert.Equal(0, shop.NumGem);
+			}
+			finally
+			{
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
 		}
 	}
 }

@@ -471,12 +471,15 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			// One default-constructed CreationBonusInfo is created per result field, and the field
-			// contents are not read. An empty result yields an empty array, not null.
+			// Each result field is one bonus: its recipe number and its rest time in seconds,
+			// joined by a comma. An empty result yields an empty array, not null.
 			CreationBonusInfo[] obj = new CreationBonusInfo[result.Length];
 			for (int i = 0; i < result.Length; i++)
 			{
 				CreationBonusInfo creationBonusInfo = obj[i] = new CreationBonusInfo();
+				string[] field = result[i].Split(',');
+				creationBonusInfo.recipe_no = Convert.ToInt32(field[0]);
+				creationBonusInfo.rest_time = TimeSpan.FromSeconds(Convert.ToInt32(field[1]));
 			}
 			dst(obj);
 		}, CREATION_BONUS_LIST);
@@ -492,6 +495,9 @@ public partial class CommonApi : CommonUtil
 			for (int i = 0; i < result.Length; i++)
 			{
 				CreationBonusInfo creationBonusInfo = obj[i] = new CreationBonusInfo();
+				string[] field = result[i].Split(',');
+				creationBonusInfo.recipe_no = Convert.ToInt32(field[0]);
+				creationBonusInfo.rest_time = TimeSpan.FromSeconds(Convert.ToInt32(field[1]));
 			}
 			dst(obj);
 		}, cancel, CREATION_BONUS_LIST);

@@ -819,6 +819,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadShopItemData(byte[] data) {
+		ShopItemData shopItemData = new ShopItemData();
+		if (!shopItemData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.shopItemData = shopItemData;
+		return true;
+	}
+
 	#endregion
 
 	public static void LoadJobAvatarBin(byte[] data) {

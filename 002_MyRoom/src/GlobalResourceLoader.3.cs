@@ -124,6 +124,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
         LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
         LoadWebShopData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebShopData"));
+        LoadShopItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "ShopItemData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));

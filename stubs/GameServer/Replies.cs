@@ -281,6 +281,10 @@ namespace GameServer
 				case GameCommandConsts.GET_SERVER_TIME_ON_LOCALE:
 					answer = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
 					break;
+				case GameCommandConsts.CREATION_BONUS_LIST:
+					// One field a bonus (recipe number, rest seconds): none for a recipe that exists.
+					answer = "0,0";
+					break;
 				default:
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
 					break;

@@ -292,6 +292,11 @@ namespace GameServer
 						content = Encoding.UTF8.GetBytes(signIn);
 						status = 200;
 					}
+					else if (ShopApi.Answer(path) != null)
+					{
+						content = ShopApi.Answer(path);
+						status = 200;
+					}
 					else if (path.StartsWith("/push/"))
 					{
 						Push((PacketType)int.Parse(path.Substring("/push/".Length)), Replies.Default);

@@ -274,9 +274,15 @@ namespace PaidShop
 
             yield return StartCoroutine(CloseBillingTask());
 
-            // Reasons not listed here leave the message empty.
+            // Maintenance has its own text; every failing step shows the failure text.
             switch (reason)
             {
+                case InitResult.Maintenance:
+                    message = StringTable.GetStringTable(
+                        StringTable.TableData.MNB_WEB_SHOP_MAINTENANCE_WAIT
+                    );
+                    break;
+                default:
                 case InitResult.Fail:
                     message = StringTable.GetStringTable(
                         StringTable.TableData.SHOP_INIT_FAIL

@@ -276,7 +276,8 @@ namespace PaidShop
 				yield break;
 			}
 
-			result(isAvailable, null);
+			// The shop is in maintenance when it is not available.
+			result(!isAvailable, null);
 		}
 
 		/// <summary>
@@ -340,8 +341,8 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "getGachaList", param, monoBehaviour)
 			);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -383,8 +384,8 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "getGachaDetailList", param, monoBehaviour)
 			);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -428,8 +429,8 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "getProduct", param, monoBehaviour);
 
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -480,8 +481,8 @@ namespace PaidShop
 				_wwwError = error;
 			}, GameConstants.WebAPIHttpHost, "getProductDetail", param, monoBehaviour);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -532,8 +533,8 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "getGachaSaleStatus", _param, monoBehaviour)
 			);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -577,8 +578,8 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "getGachaPrizeList", param, monoBehaviour)
 			);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(null, false);
 				yield break;
@@ -658,10 +659,10 @@ namespace PaidShop
 			}, GameConstants.WebAPIHttpHost, "putGachaExecution", url, monoBehaviour, 0, DOWNLOAD_TIME_OUT)
 			);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
-				purchaseInfo.purchase_code = "purchase_success";
+				purchaseInfo.purchase_code = "ErrGachaFail";
 				dst(purchaseInfo);
 				yield break;
 			}
@@ -683,7 +684,7 @@ namespace PaidShop
 		public static IEnumerator PurchaseExec(Action<ProductPurchaseInfo> dst, ProductData data, int num, MonoBehaviour monoBehaviour)
 		{
 			var result = new ProductPurchaseInfo();
-			result.purchase_code = "purchase_success";
+			result.purchase_code = "ErrProductShopFail";
 
 			var param = WWWUtil.GetWebAPIRequestParamBase();
 			param += string.Format("&product_id={0}&purchase_number={1}", data.product_id, num);
@@ -697,8 +698,8 @@ namespace PaidShop
 				_wwwError = error;
 			}, GameConstants.WebAPIHttpHost, "putProductPurchase", param, monoBehaviour, 0, DOWNLOAD_TIME_OUT);
 
-			var gotJSon = _wwwText == null || _wwwError != null;
-			if (gotJSon)
+			var gotJSon = _wwwText != null && _wwwError == null;
+			if (!gotJSon)
 			{
 				dst(result);
 				yield break;
