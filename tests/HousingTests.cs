@@ -164,7 +164,7 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
-	/// from its room type (the edit field of the type) before the map change.
+	/// from its room type (the field of the type) before the map change.
 	/// </summary>
 	[Fact]
 	public void RoomEnterSetsUpTheRoomOfItsTypeOnlyWhenTheServerOpensIt()
@@ -191,12 +191,12 @@ public class HousingTests
 
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
 			StandInSession.Run(enter.EnterRoomTask(results.Add));
-			Assert.False(room.IsMyRoom(type.edit_field_id));
+			Assert.False(room.IsMyRoom(type.field_id));
 
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_OK));
 			StandInSession.Run(enter.EnterRoomTask(results.Add));
 			Assert.Equal(new[] { ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, ServerApiResult.GAMEAPIRESULT_OK }, results);
-			Assert.True(room.IsMyRoom(type.edit_field_id));
+			Assert.True(room.IsMyRoom(type.field_id));
 			room.Clear();
 			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = null;
 			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 0;

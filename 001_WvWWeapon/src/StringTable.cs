@@ -985,7 +985,6 @@ public static class StringTable
 		CancelCraftMessage,
 		CancelMatching,
 		CancelToEdit,
-		Cansel,
 		CaptionGachaAcquisition_Button_Format,
 		CaptionGachaAcquisition_Button_MSTONE_BUY,
 		CaptionGachaAcquisition_Button_MSTONE_COUNT,

@@ -576,7 +576,7 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_FISING:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath );
+			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath ).GetComponent<GuildRoom.UIClient>();
 			break;
 
 		// NPC : コラボムービー

@@ -69,19 +69,20 @@ public partial class NetManager : MonoBehaviour {
 
 		List<string> loadFileList = new List<string>();
 
-		//施設ギルドルーム
+		//施設ギルドルーム: the guild room is the layout-view map (where the editor's GoGuildRoom goes),
+		// its layout editor the exterior map (where the guild room's GoLayoutMap goes).
 		GuildRoom.GuildRoomInTask receptionUIInTask = null;
 		GuildRoomEdit.LayoutMapInTask layoutGuildInTask = null;
 		GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 
-		var receptionFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID);
+		var receptionFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP);
 		if (receptionFieldConst != null && int.Parse(receptionFieldConst.value[0]) == mobfieldin.inFieldNumber) {
 			receptionUIInTask = new GuildRoom.GuildRoomInTask();
 			yield return receptionUIInTask.Init();
 			loadFileList.AddRange(receptionUIInTask.GetLoadResourcePaths());
 		}
 
-		var guildRoomFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP);
+		var guildRoomFieldConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID);
 		if (guildRoomFieldConst != null && int.Parse(guildRoomFieldConst.value[0]) == mobfieldin.inFieldNumber) {
 			layoutGuildInTask = new GuildRoomEdit.LayoutMapInTask();
 			yield return layoutGuildInTask.Init();

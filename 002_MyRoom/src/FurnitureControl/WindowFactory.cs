@@ -55,8 +55,6 @@ namespace FurnitureControl {
                     string message = element != null ?
                         string.Format( StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_RemovalFurniture ), element.name ) : string.Empty;
 
-                    // The No label comes before the Yes label here; keep this order in line with
-                    // the window's parameters.
                     YesNoWindowWithMultiMessage.Create( ( result ) => {
                         if( result ) {
                             // The removal manager is handed the current selection only after Yes,
@@ -71,8 +69,8 @@ namespace FurnitureControl {
                     },
                     StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_CanceledFurniture ),
                     message,
-                    StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_No ),
-                    StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_Yes ) );
+                    StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_Yes ),
+                    StringTable.GetStringTable( StringTable.TableData.kFurnitureEdit_Message_No ) );
                 }
                 break;
 

@@ -31,6 +31,7 @@ namespace GuildRoom
 		/// </summary>
 		public IEnumerator SellTask(System.Action<ServerApiResult> dst)
 		{
+            ServerApiResult result = ServerApiResult.GAMEAPIRESULT_OK;
             ConnectCounter.GetInstance().PlusCount();
 			// Takes a local copy of the array reference so that replacing the property during the
 			// loop does not change what is iterated.
@@ -39,13 +40,17 @@ namespace GuildRoom
 			{
 				Furniture furniture = furnitures[loop_count];
 
-                object response = CommonApi.GuildRoomFirnitureSel(ret => { }, furniture.uid);
+                object response = CommonApi.GuildRoomFirnitureSel(ret => { result = ret; }, furniture.uid);
                 yield return response;
+                // The first item the server refuses ends the sale with its result.
+                if (result != ServerApiResult.GAMEAPIRESULT_OK)
+                {
+                    break;
+                }
 			}
             ConnectCounter.GetInstance().MinusCount();
 
-            // Always reports OK; per-item results are discarded by the empty callbacks.
-            dst(ServerApiResult.GAMEAPIRESULT_OK);
+            dst(result);
 		}
 	}
 }

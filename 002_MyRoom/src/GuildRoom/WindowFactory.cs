@@ -765,7 +765,7 @@ namespace GuildRoom
 				window = GuildRoomField.ACShopDirectPurchaseWindow.Create(
 					delegate(GameConstants.WindowResult result)
 					{
-						if(result != GameConstants.WindowResult.YES)
+						if(result != GameConstants.WindowResult.OK)
 						{
 							CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM);
 							return;

@@ -9,6 +9,8 @@ namespace GuildRoomEdit
 	{
 		private MonoBehaviour m_behaviour;
 
+		private ServerApiResult m_publish_result;
+
 		private IEditManager m_edit_manager;
 
 		private GridWorld m_grid_world;
@@ -31,10 +33,11 @@ namespace GuildRoomEdit
 		/// Fetches the server's layout, then sends the whole edited layout piece by piece: the
 		/// three patterns, each ceiling and wall piece (position1 is its slot), each floor piece
 		/// (its cell and angle), and after each piece its accessories (parent and attach point).
-		/// dst gets OK once everything is sent; the replies of the changes are not read.
+		/// dst gets the first change the server refuses, or OK once every change is taken.
 		/// </summary>
 		private IEnumerator PublishTask(Action<ServerApiResult> dst)
 		{
+			m_publish_result = ServerApiResult.GAMEAPIRESULT_OK;
 			yield return CommonApi.GuildRoomHouseLayoutGet((GuildRoomHouseLayoutGetResponsePacket response) =>
 			{
 				m_layout_infos = response.info;
@@ -62,7 +65,7 @@ namespace GuildRoomEdit
 				yield return LayoutChangePlacementRoom(floor.furniture.uid, floor.placement_x, floor.placement_z, floor.angle, -1, -1);
 				yield return PublishAccessorys(floor.furniture);
 			}
-			dst(ServerApiResult.GAMEAPIRESULT_OK);
+			dst(m_publish_result);
 		}
 
 		private IEnumerator PublishAccessorys(GuildRoom.Furniture furniture)
@@ -89,10 +92,14 @@ namespace GuildRoomEdit
 			{
 				change_type = GuildRoomLayoutChangeType.PUR;
 			}
-			// The result callback ignores the server reply, and the position is always sent as
-			// Vector3.zero with placement given by position1 and position2.
+			// The position is always sent as Vector3.zero with placement given by position1 and
+			// position2.
 			return CommonApi.GuildRoomHouseLayoutChange(delegate(ServerApiResult result)
 			{
+				if (m_publish_result == ServerApiResult.GAMEAPIRESULT_OK)
+				{
+					m_publish_result = result;
+				}
 			}, uid, change_type, Vector3.zero, angle, parent_uid, attach_point, position1, position2);
 		}
 	}

@@ -120,10 +120,7 @@ namespace GuildRoomEdit
                             {
                                 m_client.publish_manager.Publish(
                                     (ServerApiResult publish_result)=>{
-                                        // Only GAMEAPIRESULT_GUILD_ROOM_ALREADY_USE leads to the
-                                        // screen that goes to the guild room (id 8). Every other
-                                        // result opens id 9, which returns to the publish menu.
-                                        if(publish_result == ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_ALREADY_USE){
+                                        if(publish_result == ServerApiResult.GAMEAPIRESULT_OK){
                                             CreateWindow(8);
                                         }
                                         else{

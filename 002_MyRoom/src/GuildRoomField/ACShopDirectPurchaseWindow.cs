@@ -70,9 +70,9 @@ namespace GuildRoomField
 			if (isMaintenance)
 			{
 				CommonUtilBase.DeleteConnectDialog();
-				// During maintenance the caller still receives Ok once the notice closes, and the
-				// dialog destroys itself.
-				OkWindowExec.Create(res => { m_Result(GameConstants.WindowResult.OK); Destroy(this.gameObject); },
+				// During maintenance nothing is bought: the caller receives Cancel once the notice
+				// closes, and the dialog destroys itself.
+				OkWindowExec.Create(res => { m_Result(GameConstants.WindowResult.Cancel); Destroy(this.gameObject); },
 					 StringTable.GetStringTable(StringTable.TableData.ST_MEIGOME_052),
 					 StringTable.GetStringTable(StringTable.TableData.ST_MEIGOME_053),
 					 true, false);
@@ -194,7 +194,7 @@ namespace GuildRoomField
 				{	//パズルコインが足りていないとき
 					// ポップ表示
 					CommonUtilBase.DeleteConnectDialog();
-					OkWindowExec.Create(res => { m_Result(GameConstants.WindowResult.OK); Destroy(this.gameObject); },
+					OkWindowExec.Create(res => { m_Result(GameConstants.WindowResult.Cancel); Destroy(this.gameObject); },
 						StringTable.GetStringTable(StringTable.TableData.ST_MEIGOME_068),
 						StringTable.GetStringTable(StringTable.TableData.ST_MEIGOME_069),
 						true, false);

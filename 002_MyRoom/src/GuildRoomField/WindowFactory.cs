@@ -22,10 +22,10 @@ namespace GuildRoomField
 
 		/// <summary>
 		/// Both window resource paths are used as the prefab path passed to CommonApiBase.CreateUi
-		/// by CreateOKWindow and CreateYesNoWindow.
+		/// by CreateOKWindow and CreateYesNoWindow: the windows' own default prefabs.
 		/// </summary>
-		private static readonly string kOKWindow;
-		private static readonly string kYesNoWindow;
+		private static readonly string kOKWindow = "OKWindowWithMultiMessage";
+		private static readonly string kYesNoWindow = R.ui_yes_no_with_multi_message;
 
 		private UIClient m_client = null;
 

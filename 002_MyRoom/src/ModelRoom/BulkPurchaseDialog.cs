@@ -127,7 +127,7 @@ namespace ModelRoom
 			IndividualWebItemBuyWindow window = IndividualWebItemBuyWindow.Create();
 			window.Init(delegate(GameConstants.WindowResult result)
 			{
-				if (result == GameConstants.WindowResult.YES)
+				if (result == GameConstants.WindowResult.OK)
 				{
 					// After a successful purchase, confirming the message closes this dialog
 					// through the close command.

@@ -245,7 +245,7 @@ namespace MyRoom
 
 				this.shorteningItemBuyMenu = ACShopDirectPurchaseWindow.Create((res) =>
 				{
-					this.ACShopShorteningExec(res == GameConstants.WindowResult.YES);
+					this.ACShopShorteningExec(res == GameConstants.WindowResult.OK);
 				}, IndividualWebItemBuyDialog.ProductSituationCodeType.furniture_create, this.manager.shorteningItemInfo.itemNo, this.shorteningMenu.countNowValue - possessionNum);
 			}
 			else

@@ -63,12 +63,14 @@ namespace MyRoomEdit {
 
 			this.m_label.text = bar.GetComponent<GuildRoomEdit.FurniturePlacementBar>().name_label_text;
 
-			// Categories other than floor and wall leave the return window type unchanged.
+			// Each category opens its own add window.
 			FurnitureData.PlacementCategory category = bar_meta_data.category;
 			if (category == FurnitureData.PlacementCategory.FLOOR) {
 				this.m_placement_button_command.next_window_type = (int)IWindowFactory.Create.FloorFurnitureAddWindow;
 			} else if (category == FurnitureData.PlacementCategory.WALL) {
 				this.m_placement_button_command.next_window_type = (int)IWindowFactory.Create.WallFurnitureAddWindow;
+			} else if (category == FurnitureData.PlacementCategory.CEILING) {
+				this.m_placement_button_command.next_window_type = (int)IWindowFactory.Create.CeilingFurnitureAddWindow;
 			}
 	}
 	}

@@ -59,14 +59,14 @@ namespace MyRoomEdit
 				if (record != null)
 				{
 					m_room_size = record.room_size_id;
-					// Layout rooms and edit rooms use different field ids for the same room type.
+					// The layout room is the type's edit field; a visit is its own field.
 					if (is_layout_room)
 					{
-						m_field_no = record.field_id;
+						m_field_no = record.edit_field_id;
 					}
 					else
 					{
-						m_field_no = record.edit_field_id;
+						m_field_no = record.field_id;
 					}
 				}
 				dst();

@@ -31,12 +31,13 @@ namespace MyRoomEdit
 			var layout_infos = new List<MyRoomLayoutInfo>();
 
 			// Flattens the layout into one list with each placed item followed by its accessories.
-			// Placed items use -1 for parent and attach point.
+			// Placed items use -1 for parent and attach point; a ceiling or wall piece's slot goes in
+			// x, where PlacementFurnitureManager reads it back.
 			var ceilings = m_edit_manager.ceiling_furnitures;
 			for (var i = 0; i < ceilings.Length; i++)
 			{
 				var ceiling = ceilings[i];
-				layout_infos.Add(new MyRoomLayoutInfo(ceiling.furniture.uid, (int)ceiling.placement_no, -1, -1, ceiling.furniture.id, 0, 0));
+				layout_infos.Add(new MyRoomLayoutInfo(ceiling.furniture.uid, 0, -1, -1, ceiling.furniture.id, (int)ceiling.placement_no, 0));
 				foreach (var accessory in ceiling.furniture.accessorys)
 				{
 					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
@@ -47,7 +48,7 @@ namespace MyRoomEdit
 			for (var i = 0; i < walls.Length; i++)
 			{
 				var wall = walls[i];
-				layout_infos.Add(new MyRoomLayoutInfo(wall.furniture.uid, (int)wall.placement_no, -1, -1, wall.furniture.id, 0, 0));
+				layout_infos.Add(new MyRoomLayoutInfo(wall.furniture.uid, 0, -1, -1, wall.furniture.id, (int)wall.placement_no, 0));
 				foreach (var accessory in wall.furniture.accessorys)
 				{
 					layout_infos.Add(new MyRoomLayoutInfo(accessory.furniture.uid, accessory.angle, accessory.parent_uid, accessory.placement_no, accessory.furniture.id, (int)accessory.placement_no, 0));
@@ -68,9 +69,12 @@ namespace MyRoomEdit
 			// Patterns are sent one at a time before the server layout is fetched, so
 			// m_layout_infos still holds the earlier fetch, or is empty, when Add or Replace is
 			// chosen for them.
-			yield return LayoutChangePlacementRoom(m_edit_manager.ceiling_pattern.id, m_edit_manager.ceiling_pattern.uid, 0, 0, 0, 0, 0);
-			yield return LayoutChangePlacementRoom(m_edit_manager.wall_pattern.id, m_edit_manager.wall_pattern.uid, 0, 0, 0, 0, 0);
-			yield return LayoutChangePlacementRoom(m_edit_manager.floor_pattern.id, m_edit_manager.floor_pattern.uid, 0, 0, 0, 0, 0);
+			// The first change the server refuses is the result reported.
+			ServerApiResult publish_result = ServerApiResult.GAMEAPIRESULT_OK;
+			Action<ServerApiResult> keep = (result) => {if (publish_result == ServerApiResult.GAMEAPIRESULT_OK) {publish_result = result;}};
+			yield return LayoutChangePlacementRoom(keep, m_edit_manager.ceiling_pattern.id, m_edit_manager.ceiling_pattern.uid, 0, 0, 0, 0, 0);
+			yield return LayoutChangePlacementRoom(keep, m_edit_manager.wall_pattern.id, m_edit_manager.wall_pattern.uid, 0, 0, 0, 0, 0);
+			yield return LayoutChangePlacementRoom(keep, m_edit_manager.floor_pattern.id, m_edit_manager.floor_pattern.uid, 0, 0, 0, 0, 0);
 			yield return CommonApi.GetMyRoomLayoutInfos((result, infos) => {m_layout_infos = infos;}, 0);
 
 			var change_type = MyRoomLayoutChangeType.Replace;
@@ -88,21 +92,21 @@ namespace MyRoomEdit
 				var index = System.Array.Find(layout_infos.ToArray(), item => item.ItemUniqueId == info.ItemUniqueId);
 				if (index == null)
 				{
-					yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)MyRoomLayoutChangeType.Delete, info);
+					yield return CommonApi.ChangeMyRoomLayout(keep, (int)MyRoomLayoutChangeType.Delete, info);
 				}
 			}
 			foreach (var layout_info in layout_infos)
 			{
-				yield return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_info);
+				yield return CommonApi.ChangeMyRoomLayout(keep, (int)change_type, layout_info);
 			}
-			// Success is reported without checking the individual server results.
-			dst(ServerApiResult.GAMEAPIRESULT_OK);
+			dst(publish_result);
 		}
 
 		/// <summary>
 		/// Chooses Replace when uid is already in the last fetched layout, otherwise Add.
 		/// </summary>
 		Coroutine LayoutChangePlacementRoom(
+			Action<ServerApiResult> dst,
 			int item_no,
 			long uid,
 			int position1,
@@ -119,7 +123,7 @@ namespace MyRoomEdit
 				change_type = MyRoomLayoutChangeType.Add;
 			}
 			var layout_info = new MyRoomLayoutInfo(uid, angle, parent_uid, attach_point, item_no, position1, position2);
-			return CommonApi.ChangeMyRoomLayout((result) => {if (result == ServerApiResult.GAMEAPIRESULT_OK) {} else {}}, (int)change_type, layout_info);
+			return CommonApi.ChangeMyRoomLayout(dst, (int)change_type, layout_info);
 		}
 	}
 }

@@ -236,7 +236,7 @@ namespace MyRoomEnter {
 							// destroys this window.
 							OnChildClick(m_cancel_button.gameObject);
 						}
-					}, message, title);
+					}, title, message);
 
 					// Hidden, not destroyed, while the result dialog is shown, since the OK
 					// callback still needs its fields and buttons.

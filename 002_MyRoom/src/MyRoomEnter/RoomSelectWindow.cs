@@ -55,7 +55,7 @@ namespace MyRoomEnter
 			// The back action is attached later by SetBackButtonCommand; until then the component
 			// has no action.
 			m_back_button.gameObject.AddComponent<ActionCommandComponent>();
-			m_back_button.label_text = StringTable.GetStringTable(StringTable.TableData.Cansel);
+			m_back_button.label_text = StringTable.GetStringTable(StringTable.TableData.Cancel);
 			m_bar_list.SetBarClickAction(ClickCharacterBar);
 			m_bar_list.list_chagne_event = UpdateFocus;
 		}
