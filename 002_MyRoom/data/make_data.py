@@ -109,6 +109,16 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
+# The housing maps: a room visited and the room while its owner edits it (the room type's field_id
+# and edit_field_id, which the map change commands name through the two hidden constants that
+# CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom read), the guild room (layout
+# view) and its layout editor (exterior).
+MY_ROOM_FIELD, MY_ROOM_EDIT_FIELD, GUILD_ROOM_FIELD, GUILD_ROOM_EDIT_FIELD = 9101, 9102, 9201, 9202
+HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538", str(MY_ROOM_EDIT_FIELD)),
+	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
+	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
+	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10")]
+
 
 def system_dat():
 	files = {}
@@ -138,7 +148,7 @@ def system_dat():
 	files["CConstDatabin"] = table([
 		[("readUtf8Len1", "MaxPartyMember"), ("readUtf8Len2", "4"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "QuestRandomAutoAccept"), ("readUtf8Len2", "10"), ("readUtf8Len2", "11"), ("readUtf8Len2", "1")],
-	])
+	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
@@ -192,7 +202,8 @@ def system_dat():
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
 	])
-	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000}])
+	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
+		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
 	return files
 

@@ -391,6 +391,49 @@ namespace GameServer
 			};
 		}
 
+		// Housing. MyRoomGetBaseInfoResponsePacket: GAMEAPIRESULT_OK, the room type of the shipped
+		// data (1), housing experience 0, level 1, no furniture limit, friends may enter, capacity 0.
+		private static Action<BinaryOutputStream> MyRoomBaseInfo()
+		{
+			return (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(1);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteInt(0);
+				output.WriteBool(true);
+				output.WriteInt(0);
+			};
+		}
+
+		// The room map changes (CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom:
+		// one of the map change commands with field, position, angle and the room's owner). As
+		// field entry does, the character is put on the field named; the field change
+		// (MobfieldChangeResponsePacket: this server, the field, the owner) follows the command's
+		// reply. Other commands move nothing.
+		private static IEnumerable<KeyValuePair<PacketType, Action<BinaryOutputStream>>> RoomMapChange(byte[] body, Account account)
+		{
+			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
+			string command = request.ReadStdString(false);
+			string[] args = request.ReadStdString(true).Split(' ');
+			int fieldNo, owner;
+			if (args.Length != 6 || !int.TryParse(args[0], out fieldNo) || !int.TryParse(args[5], out owner) ||
+				(command != Module.gxp<string>(528262789u) && command != Module.gxm<string>(1440401534u) && command != Module.gxo<string>(3495566376u)))
+			{
+				yield break;
+			}
+			account.FieldNo = fieldNo;
+			int port = account.Port;
+			yield return Frame(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(port);
+				output.WriteInt(fieldNo);
+				output.WriteInt(owner);
+			});
+		}
+
 		/// <summary>
 		/// The frames answering one request (its type and body): its reply, if it gets one, and
 		/// what the server sends after it (each listed character's avatar after the list).
@@ -443,6 +486,7 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
+					frames.AddRange(RoomMapChange(body, account));
 					break;
 				case PacketType.PACKET_TYPE_UNIQ_ID_EXISTS:
 					// UniqIdExistsRequest: the signed-in ID. Any ID names this machine's one account.
@@ -469,6 +513,9 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_CHRSTAT:
 					frames.Add(Frame(type, CharacterStatus(account)));
+					break;
+				case PacketType.PACKET_TYPE_MYROOM_BASE_INFO:
+					frames.Add(Frame(type, MyRoomBaseInfo()));
 					break;
 				default:
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));

@@ -55,10 +55,26 @@ namespace GameServer
 			}
 		}
 
+		private readonly Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>> requestAnswers = new Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>>();
+
+		/// <summary>Answers every later request of this type with the body the caller makes from the request read.</summary>
+		public void Answer(PacketType type, Func<BinaryInputStream, Action<BinaryOutputStream>> reply)
+		{
+			lock (answers)
+			{
+				requestAnswers[type] = reply;
+			}
+		}
+
 		private List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> Frames(PacketType type, byte[] body)
 		{
 			lock (answers)
 			{
+				Func<BinaryInputStream, Action<BinaryOutputStream>> reply;
+				if (requestAnswers.TryGetValue(type, out reply))
+				{
+					return new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, reply(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)))) };
+				}
 				Action<BinaryOutputStream> given;
 				if (answers.TryGetValue(type, out given))
 				{
