@@ -11,7 +11,7 @@ public class MyTowerPartyEnterRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_ENTER; }
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ public class MyTowerPartyExpelRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_EXPEL; }
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public class MyTowerPartyGetInfo1RequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_GET_INFO1; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

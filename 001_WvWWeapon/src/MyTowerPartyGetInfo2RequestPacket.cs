@@ -12,7 +12,7 @@ public class MyTowerPartyGetInfo2RequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_GET_INFO2; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

@@ -9,7 +9,7 @@ public class MyTowerPartyGetStateRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_GET_STATE; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

@@ -9,7 +9,7 @@ public class MyTowerPartyLeaveRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_LEAVE; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

@@ -9,7 +9,7 @@ public class MyTowerPartyMemberRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_MEMBER; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

@@ -16,7 +16,7 @@ public class MyTowerPartyReadyRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_READY; }
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class MyTowerPartyRecruitRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_RECRUIT; }
 	}
 
 	/// <summary>

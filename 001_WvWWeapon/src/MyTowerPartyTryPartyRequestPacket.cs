@@ -9,7 +9,7 @@ public class MyTowerPartyTryPartyRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_PARTY_TRY_PARTY; }
 	}
 
 	public void WriteRequestBody(BinaryOutputStream request)

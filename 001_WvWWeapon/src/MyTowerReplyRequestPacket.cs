@@ -14,7 +14,7 @@ public class MyTowerReplyRequestPacket : RequestPacket
 
 	public PacketType packetType
 	{
-		get { return PacketType.PACKET_TYPE_MYTOWER_TRYSOLO; }
+		get { return PacketType.PACKET_TYPE_MYTOWER_REPLY; }
 	}
 
 	/// <summary>

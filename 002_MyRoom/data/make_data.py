@@ -208,7 +208,8 @@ LANGUAGES = {
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
 		"hidden2538074944bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
-			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")]),
+			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm"),
+			("SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL", "Time left {0}:{1}")]),
 	},
 }
 

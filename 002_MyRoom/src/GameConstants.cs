@@ -197,6 +197,8 @@ public static class GameConstants
 	public const string SIEGE_HOLD_WEEKDAY = "SiegeHoldWeekday";
 	public const string SIEGE_HOLD_TIME = "SiegeHoldTime";
 	public const string SIEGE_NON_ENTREE_TIME = "SiegeNonEntreeTime";
+	/// <summary>砦への入場のコマンド. 引数はフィールド番号、続けて位置 x, y, z と向き.</summary>
+	public const string REQUEST_SIEGE_ENTRANCE = "REQUEST_SIEGE_ENTRANCE";
 	public const string TECH_BATTLE_START_WAIT_TIME = "TechBattleStartWaitTime";
 	public const string TOTAL_POINT_RANKING_EVENT_STAMINA_MAX = "TotalPointRankingEventStaminaMax";
 	public const string TOTAL_POINT_RANKING_EVENT_RANKING_TOP = "TotalPointRankingEventRankingTop";

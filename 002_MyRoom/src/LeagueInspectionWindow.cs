@@ -42,7 +42,7 @@ public class LeagueInspectionWindow : UiPanelControl
     public static LeagueInspectionWindow Create(System.Action<bool> result)
     {
         var window =
-            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/League/LeagueInspectionWindow")
+            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Const.LOADPATH_LEAGUEINSPECTIONWINDOW)
                 .GetComponent<LeagueInspectionWindow>();
         window.m_result = result;
         return window;
@@ -154,11 +154,11 @@ public class LeagueInspectionWindow : UiPanelControl
     {
         var name = component.name;
 
-        if (name == "CloseButton")
+        if (name == Const.BTN_CLOSE_BUTTON)
         {
             CloseWindow(false);
         }
-        else if (name == "UpdateButton")
+        else if (name == Const.BTN_UPDATE_BUTTON)
         {
             // Waits for the refresh to finish before this click task ends.
             yield return CommonUtilBase.StartCoroutine(UpdateLeagueRoomInfo());
@@ -193,7 +193,7 @@ public class LeagueInspectionWindow : UiPanelControl
         m_scrollBarPanel.CreateAndSetBar<LeagueInspectionBar>((bar, idx) =>
             {
                 // Bar names start with their index, so each bar object gets a distinct name.
-                bar.gameObject.name = idx.ToString() + "_" + bar.name;
+                bar.gameObject.name = idx.ToString() + Const.INSPECTION_BAR_SUFFIX + bar.name;
             }
             , list => { m_roomBarList = list; }, PAGE_MAX_BAR, LeagueInspectionBar.ResPath, this);
     }

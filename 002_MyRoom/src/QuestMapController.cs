@@ -379,7 +379,7 @@ public class QuestMapController : DungeonControllerSuperClass
     {
         if (_type == PvpNotifyType.PvpNotifyType_Start)
         {
-            // A join notification starts play at once: the play countdown restarts from now, and
+            // The start notification starts play at once: the play countdown restarts from now, and
             // every pending attack collision, for this player, the system and each other player,
             // is cleared.
             this.state = PvController.PvState.Playing;
@@ -401,8 +401,8 @@ public class QuestMapController : DungeonControllerSuperClass
 
         if (_type == PvpNotifyType.PvpNotifyType_Finish)
         {
-            // The start notification ends the quest and begins the exit; a forced close only
-            // begins the exit and leaves the state as it is.
+            // The finish notification ends the quest and begins the exit; a stop only begins the
+            // exit and leaves the state as it is.
             this.state = PvController.PvState.End;
             this.ExitStart();
             return;

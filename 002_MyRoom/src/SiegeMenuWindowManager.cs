@@ -268,7 +268,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
         }
         // Entry index 0 of the chosen field supplies the arrival position and angle.
         FieldEntranceElement fieldEntranceEle = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(fieldNo,0);
-        GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] {
+        GameCommandApi.RequestCommand(GameConstants.REQUEST_SIEGE_ENTRANCE, new object[] {
             fieldEntranceEle.field_no,
             fieldEntranceEle.position_x,
             fieldEntranceEle.position_y,

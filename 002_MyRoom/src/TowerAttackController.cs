@@ -181,7 +181,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 		sec = ((int)time.TotalSeconds % 60);
 		val1 = sec.ToString("00");
 
-		countLabel.text = val100 + ":" + val1;
+		countLabel.text = string.Format(StringTable.GetStringTable(Const.SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL), val100, val1);
 	}
 
 
@@ -405,7 +405,7 @@ public class TowerAttackController : DungeonControllerSuperClass
 				FacilityData data = FacilityListData[count];
 				GuildGuardianFacilityElement e = GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find(data.facility_no);
 				if (e == null) { continue; }
-				if (e.type != 7) { continue; } // 7: ガーディアン復活時必要GP減少施設
+				if (e.type != (int)GuildConstants.Gfaci.Revival) { continue; }
 
 				// gp first holds the discount from the Revival facility. If several Revival
 				// facilities are listed, the last one wins.
@@ -461,8 +461,8 @@ public class TowerAttackController : DungeonControllerSuperClass
 
 		bool res = false;
 
-		//カウントダウンのUI (一つだけ)
-		if (m_CountUI == null)
+		//カウントダウンのUI
+		if (UIManager.inst.outGameUI == null)
 		{
 			m_CountUI = CountDownUI.Create(reviveTime, StringTable.GetStringTable(3485), StringTable.GetStringTable(3486), StringTable.GetStringTable(2), (flag) => {res = flag;});
 

@@ -46,6 +46,11 @@ public class UIManager : MonoBehaviour
     //タッチした時に表示するエフェクト
     public UGUI.TapEffect tapEffect { get; private set; }
 
+    /// <summary>
+    /// ゲーム外のUI (開いている間は砦の復活カウントダウンを出さない). 無ければ null.
+    /// </summary>
+    public GameObject outGameUI;
+
     public static UIAnchor AnchorCenter
     {
         get

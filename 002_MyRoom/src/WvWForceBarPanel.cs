@@ -30,7 +30,7 @@ public class WvWForceBarPanel : MonoBehaviour
     /// </summary>
     public virtual void Init()
     {
-        ForceNameText = "-";
+        ForceNameText = NDefine.UI.WVW.HOUR;
         SetPoint(0);
 
         // The full width is three times the starting red width. For example, a red scale of 100

@@ -26,7 +26,7 @@ public class WvWForceWindow : MonoBehaviour
         m_TotalPanel.ForceNameText = StringTable.GetStringTable(StringTable.TableData.STT_WVW_WINDOW_SCORE_PANEL_TOTAL);
         m_DailyPanel.ForceNameText = StringTable.GetStringTable(StringTable.TableData.STT_WVW_WINDOW_SCORE_PANEL_NOW);
         m_ParticipationLabel.text = StringTable.GetStringTable(StringTable.TableData.STT_WVW_WINDOW_SCORE_PANEL_PEMISSION);
-        m_ParticipationTeamLabel.text = "-";        
+        m_ParticipationTeamLabel.text = NDefine.UI.WVW.HOUR;        
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class WvWForceWindow : MonoBehaviour
         }
         else
         {
-            m_ParticipationTeamLabel.text = "-";
+            m_ParticipationTeamLabel.text = NDefine.UI.WVW.HOUR;
         }
 
         TotalForcePanel.SetPoint(forceInfo.GetForceInfo(myForce).total_score);

@@ -84,11 +84,11 @@ public class WvWInformationWindow : UiPanelControl
         string objectName = component.name;
 
         // The back button runs the ButtonClick action, not the BackKey action.
-        if (objectName == "BackButton")
+        if (objectName == NDefine.UI.COMMON.UI_BACK)
         {
             m_Actions[(int)UIEventType.ButtonClick]();
         }
-        else if (objectName == "HelpBookButton")
+        else if (objectName == NDefine.UI.WVW.UI_WVW_INFOMATION_HELPBOOK_BUTTON_NAME)
         {
             m_Actions[(int)UIEventType.HelpBookButtonClick]();
         }

@@ -113,27 +113,27 @@ public class WvWLeftMenuWindow : UiPanelControl
         string objectName = component.name;
         if (objectName != null)
         {
-            if (objectName == "Button1")
+            if (objectName == NDefine.UI.WVW.UI_WVW_LEFT_MENU_BUTTON1_NAME)
             {
                 m_Actions[(int)UIEventType.Button1Click]();
             }
-            else if (objectName == "Button2")
+            else if (objectName == NDefine.UI.WVW.UI_WVW_LEFT_MENU_BUTTON2_NAME)
             {
                 m_Actions[(int)UIEventType.Button2Click]();
             }
-            else if (objectName == "Button3")
+            else if (objectName == NDefine.UI.WVW.UI_WVW_LEFT_MENU_BUTTON3_NAME)
             {
                 m_Actions[(int)UIEventType.Button3Click]();
             }
-            else if (objectName == "Button4")
+            else if (objectName == NDefine.UI.WVW.UI_WVW_LEFT_MENU_BUTTON4_NAME)
             {
                 m_Actions[(int)UIEventType.Button4Click]();
             }
-            else if (objectName == "CloseButton")
+            else if (objectName == NDefine.UI.WVW.UI_WVW_LEFT_MENU_CLOSE_BUTTON_NAME)
             {
                 m_Actions[(int)UIEventType.CloseButtonClick]();
             }
-            else if (objectName == "HelpBookButton")
+            else if (objectName == NDefine.UI.WVW.UI_WVW_MAIN_HELPBOOK_BUTTON_NAME)
             {
                 m_Actions[(int)UIEventType.HelpBookButtonClick]();
             }

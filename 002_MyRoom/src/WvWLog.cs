@@ -19,7 +19,7 @@ public class WvWLog : MonoBehaviour
         {
             if(m_Instance == null)
             {
-                GameObject instanceGameObject = new GameObject("WvWLog");
+                GameObject instanceGameObject = new GameObject(NDefine.UI.WVW.UI_WVW_LOG_NAME);
                 m_Instance = instanceGameObject.AddComponent<WvWLog>();
                 DontDestroyOnLoad(m_Instance);
             }
