@@ -52,7 +52,7 @@ public class StartTests : IDisposable
 	// the start then runs on to the system data's revision date, the game system's scene, the game
 	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
 	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
-	// scene moves on to the title scene (the start leaves the character count unknown).
+	// scene moves on to character making (the account has no character yet).
 	[Fact]
 	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
 	{
@@ -110,7 +110,9 @@ public class StartTests : IDisposable
 				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 				UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
 				Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Module._titleScene_PATH, 3000, 5));
+				// The new account has no character yet: the logo scene opens character making.
+				Assert.Equal(0, CommonApi.GetInitGameSystemTask().charaCount);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Module._charaMakingScene_PATH, 3000, 5));
 			}
 			finally
 			{

@@ -347,7 +347,8 @@ public class CharacterSelectWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Fetches the list again to get the character's appearance packet, then logs in with it.
+	/// Fetches the list again to get the character's appearance packet, then opens the channel
+	/// select, which logs in with it on the channel chosen.
 	/// </summary>
 	IEnumerator LoginTask(int charaNo)
 	{
@@ -381,7 +382,9 @@ public class CharacterSelectWindow : UiPanelControl
 			yield break;
 		}
 		playerInfo.SetInfo(info);
-		m_Mane.CloseAll();
-		yield return netManager.StartLogin(playerInfo, true, 0, 0);
+		ChannelSelectWindow channelSelect = ChannelSelectWindow.CreateFromTitle();
+		channelSelect.CharaInfo = info;
+		channelSelect.PlayerInfo = playerInfo;
+		m_IsBusy = false;
 	}
 }

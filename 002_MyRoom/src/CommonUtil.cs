@@ -279,7 +279,7 @@ public partial class CommonUtil : CommonApiBase
 		yield return null;
 	}
 
-	static IEnumerator GetWebMaintenanceState(Action<bool> dst, MonoBehaviour parent)
+	public static IEnumerator GetWebMaintenanceState(Action<bool> dst, MonoBehaviour parent)
 	{
 		string wwwText = null;
 		string wwwError = null;

@@ -133,11 +133,11 @@ public partial class InitGameSystem : MonoBehaviour
         {
             bool? isExistGarnorexId = null;
             yield return Torrelix.ServerAPI.UniqIdExists(
-                (UniqIdExistsResponse response) => { isExistGarnorexId = response.isExist; },
+                (UniqIdExistsResponse response) => { if (response != null) { isExistGarnorexId = response.isExist; } },
                 Torrelix.Context.AlvotoAuthService.garnorexID);
 
-            // A null here means the existence callback never set a value; the locally stored
-            // inheritance flag is used instead.
+            // A null here means no answer came (the one-off request calls back with null when it
+            // cannot connect or times out); the locally stored inheritance flag is used instead.
             if (!isExistGarnorexId.HasValue)
             {
                 isExistGarnorexId = Torrelix.Context.PlayerPrefsService.ApplicationConfig.isInherited;
@@ -195,6 +195,9 @@ public partial class InitGameSystem : MonoBehaviour
         Torrelix.Services.appsFlyerService.Start();
 
         var parameters = WWWUtil.GetWebAPIRequestParamBase();
+
+        // The start's web checks below run for a public player (not on a development server).
+        this.isPubPlayer = CommonUtilBase.IsPubPlayer;
 
         // メンテナンス状態チェック
         bool isGameMaintenance = false;
@@ -342,6 +345,9 @@ public partial class InitGameSystem : MonoBehaviour
         {
             yield return MyPageCourseInfo.UpdateCourseInfo(result => { }, this);
         }
+
+        // The account's characters: with none, the logo scene opens character making.
+        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(response => this.charaCount = response.inChrNum, new ChrListRequestPacket());
 
         NetManager.inst.EndAuth();
 

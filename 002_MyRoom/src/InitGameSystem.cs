@@ -150,7 +150,7 @@ public partial class InitGameSystem : MonoBehaviour {
 	}
 
 	private IEnumerator CheckMaintenanceState(Action<bool> result, string webApiRequestParam) {
-		return IsUnderGatchaAnimation(result);
+		return CommonUtil.GetWebMaintenanceState(result, this);
 	}
 
 	private IEnumerator CheckOpenBrowser(string webApiRequestParam) {

@@ -88,7 +88,7 @@ public class MobManager : MonoBehaviour, IEnumerable, IEnumerable<FieldPlayerCon
 	{
 		mobList		= new List<FieldPlayerController>();
 		mobResMap	= new CompactDictionary<string, Object>();
-		player		= GameObject.Find( "PlayerPrefab" );
+		player		= GameObject.Find( Module.gxl<string>(1603565623u) );
 
 		var table = GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.MOB_HIDE_ON_OFF_FLAG );
 		if (table != null)

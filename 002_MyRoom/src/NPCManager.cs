@@ -48,7 +48,7 @@ public class NPCManager : MonoBehaviour
 	{
 		inst = this;
 		npcList = new List<NPCController>();
-		player = GameObject.Find("FieldPlayer");
+		player = GameObject.Find(Module.gxl<string>(1603565623u));
 		this.renderJudgeCount = 0f;
 		
 		// A missing preference reads as 0. If that value is NONE, the setting falls back to SHORT.

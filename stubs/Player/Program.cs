@@ -1,12 +1,14 @@
 // Stands in for the Unity player: loads the game's scripts, creates what the first scene holds
 // and steps frames until the game quits, the process is stopped, or the limit given is reached.
 // Of the first scene it creates only the objects that the code finds or waits for (see
-// CreateFirstScene), and the scene with the game system once the master data is loaded (see
-// LoadInitScene).
+// CreateFirstScene), the scene with the game system once the master data is loaded (see
+// LoadInitScene), and as each later scene loads what the code finds in it (see OnSceneLoaded).
 // Debug.Log output goes to the console.
 //
 // The screen's taps stand in as --call Type.Method[:arg,arg...] (the prefabs' button wiring is not
 // there): each is called, in the order given, on the first live object of that type once one exists.
+// A GameObject argument names the child of that object (a button), and a method that gives an
+// IEnumerator is run as the object's coroutine.
 //
 // Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--call Type.Method[:args]]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
@@ -45,6 +47,7 @@ public static class Program
 
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.BeforeSceneLoad);
 
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 		CreateFirstScene();
 
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.AfterSceneLoad);
@@ -102,15 +105,64 @@ public static class Program
 	// for GameSystem before it drops its listener and InitGameSystem uses the SceneManager (which
 	// GameSystem makes) from the server time on. Neither the scene nor the call
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
+	// The scene's objects other than GameSystem stand under its "ManagerRoot", which the
+	// SceneManager that GameSystem makes takes under its own object, kept across scene loads. The
+	// player carries its camera control (PlayerCamera finds the PlayerController beside it), off
+	// until the login turns it on.
 	static IEnumerator LoadInitScene()
 	{
 		yield return new WaitUntil(() => GlobalResources.GLOBAL_RESOURCES.constData != null && GlobalResources.GLOBAL_RESOURCES.constData.elements != null);
+		var root = new GameObject("ManagerRoot");
 		var player = new GameObject(Module.gxl<string>(1603565623u));
-		player.AddComponent<FieldPlayer>();
-		player.AddComponent<PlayerController>();
+		player.transform.SetParent(root.transform, false);
+		var fieldPlayer = player.AddComponent<FieldPlayer>();
+		player.AddComponent<PlayerController>().fieldPlayer = fieldPlayer;
+		player.AddComponent<PlayerCamera>().enabled = false;
+		var shortCuts = new GameObject("ShortCutManager");
+		shortCuts.transform.SetParent(root.transform, false);
+		shortCuts.AddComponent<ShortCutManager>();
+		var cameraWork = new GameObject("TargetCameraWork");
+		cameraWork.transform.SetParent(root.transform, false);
+		cameraWork.AddComponent<TargetCameraWork>();
 		new GameObject("GameSystem").AddComponent<GameSystem>();
-		new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-		new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
+	}
+
+	// What each later scene holds that the code finds in it (the scenes are engine scenes, not in
+	// the tree): each its main camera with the listener, the UI root and the event system; the
+	// title (loaded under its hidden name, and as "GameStart") its title window object; character
+	// select its window manager; character making ("CharacterCreate", and its hidden name) its
+	// window manager, the touch manager and the camera that the manager moves; a field (any other
+	// name: NetManager's map change loads one) the tutorial manager.
+	public static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+	{
+		if (mode != UnityEngine.SceneManagement.LoadSceneMode.Single) return;
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.AddComponent<AudioListener>();
+		var uiCamera = new GameObject("2DCamera");
+		uiCamera.transform.SetParent(new GameObject("UIRoot").transform, false);
+		uiCamera.AddComponent<UIRoot>();
+		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		Console.WriteLine("[player] scene " + scene.name);
+		if (scene.name == Module._titleScene_PATH || scene.name == "GameStart")
+		{
+			var title = UnityEngine.Object.Instantiate(Resources.Load<TitleWindowExec>("Title"));
+			title.gameObject.AddComponent<SceneTitle>();
+		}
+		else if (scene.name == "CharacterSelect")
+		{
+			new GameObject("CharacterSelectWindowManager").AddComponent<CharacterSelectWindowManager>();
+		}
+		else if (scene.name == "CharacterCreate" || scene.name == Module._charaMakingScene_PATH)
+		{
+			new GameObject("TouchManager").AddComponent<TouchManager>();
+			new GameObject("ChrMarked_A_ST_S");
+			new GameObject("CharacterCreateWindowManager").AddComponent<CharacterCreateWindowManager>();
+		}
+		else
+		{
+			new GameObject("TutorialManager").AddComponent<TutorialManager>();
+		}
 	}
 
 	// A script of the first scene that is not in the tree; the start's error dialog runs its
@@ -122,14 +174,17 @@ public static class Program
 	{
 		string[] parts = call.Split(new[] { ':' }, 2);
 		int dot = parts[0].LastIndexOf('.');
-		var type = game.GetType(parts[0].Substring(0, dot), true);
+		string typeName = parts[0].Substring(0, dot);
+		var type = game.GetType(typeName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null);
 		var target = UnityEngine.Object.FindObjectOfType(type);
 		if (target == null) return false;
 		string[] values = parts.Length > 1 ? parts[1].Split(',') : new string[0];
 		var method = type.GetMethods().First(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == values.Length);
 		Console.WriteLine("[player] " + call);
-		method.Invoke(target, method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, values[i])
+		object result = method.Invoke(target, method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, values[i])
+			: p.ParameterType == typeof(GameObject) ? ((Component)target).transform.Find(values[i]).gameObject
 			: Convert.ChangeType(values[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+		if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
 		return true;
 	}
 
