@@ -79,4 +79,32 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 10: walking into a portal of the field reports the touch with the portal's field, and
+	// the stand-in moves the character there (and pushes the map change that NetManager handles).
+	[Fact]
+	public void WalkingIntoAPortalTakesThePlayerToItsField()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				// A portal answers once five seconds have passed since the last touch.
+				EngineLoop.FixedFrameTime = 0.3f;
+				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+				EngineLoop.FixedFrameTime = 0.02f;
+				SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f));
+				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
+				TouchButtonManager.SetAnalogData(0, Vector2.zero);
+				// The touch carried the portal's field: the server put the character there.
+				Assert.Equal(7, session.Server.Account.FieldNo);
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 }

@@ -84,6 +84,14 @@ public partial class PlayerController : FieldPlayerController
 	IEnumerator StartChangeAvatarSetInternal()
 	{
 		yield return SideSetWeapon( false );
+
+		CharaRenewal();
+	}
+
+	/// <summary>Builds the character's model again from the avatar now worn, once a build in progress ends.</summary>
+	void CharaRenewal()
+	{
+		StartCoroutine( WaitAndAvatarUpdate() );
 	}
 
 	/// <summary>

@@ -206,12 +206,15 @@ public partial class PlayerController : FieldPlayerController
 	}
 	
 	/// <summary>
-	/// The list is loaded from the server first, so an already granted boost starts through the
-	/// boost-state handler. dst runs only after that.
+	/// The list must be loaded before StartSkillBoost so an already granted boost can be applied.
+	/// dst runs only after that.
 	/// </summary>
 	public IEnumerator LoadSkillBoost( Action dst ) {
 		// SkillBoost情報取得
 		yield return LoadSkillBoostList( );
+    	
+    	// すでに付与されていたら、付与
+		skillBoostInfo.StartSkillBoost( );
 		dst( );
 	}
 	
@@ -234,15 +237,13 @@ public partial class PlayerController : FieldPlayerController
 	}
 
 	// ステータスエフェクト関連
-	const string SKILL_BOOST_STATUS_EFFECT = "icon_skillboost";
-
 	void StartSkillBoost( ) {
 		// Add and Delete must use the same key and value, or the icon stays shown.
-		GameSystem.inst.statusEffectData.Add( SKILL_BOOST_STATUS_EFFECT, 999 );
+		GameSystem.inst.statusEffectData.Add( (string)Torrelix.EnumTable.SkillBoostStatusEffect, 999 );
 	}
 
 	void EndSkillBoost( ) {
-		GameSystem.inst.statusEffectData.Delete( SKILL_BOOST_STATUS_EFFECT, 999 );
+		GameSystem.inst.statusEffectData.Delete( (string)Torrelix.EnumTable.SkillBoostStatusEffect, 999 );
 	}
 	
 	public bool isSkillBoost { get { return skillBoostInfo.isSkillBoost; } }

@@ -292,6 +292,44 @@ namespace GameServer
 			};
 		}
 
+		// A map change (the ChangeMap command: field, then place; a portal touch: place, field,
+		// entrance) puts the character on that field, or keeps its field when none is named, and
+		// is followed by the push that moves the client there (MobfieldChangeResponsePacket: this
+		// machine, this server's port, the field, room 0).
+		private static void FieldChange(PacketType type, byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
+		{
+			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
+			int fieldNo;
+			if (type == PacketType.PACKET_TYPE_COMMAND)
+			{
+				if (request.ReadStdString(false) != GameCommandApi.COMMAND_CHANGE_MAP)
+				{
+					return;
+				}
+				string[] args = request.ReadStdString(true).Split(' ');
+				fieldNo = int.Parse(args[0], CultureInfo.InvariantCulture);
+			}
+			else
+			{
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				fieldNo = request.ReadInt();
+			}
+			if (fieldNo != 0)
+			{
+				account.FieldNo = fieldNo;
+			}
+			int port = account.Port;
+			frames.Add(Frame(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(port);
+				output.WriteInt(account.FieldNo);
+				output.WriteInt(0);
+			}));
+		}
+
 		// MobfieldInfoRequest: field. MobfieldInfoRespons: one channel (field, channel 1, load 0).
 		private static Action<BinaryOutputStream> Channels(BinaryInputStream request, Account account)
 		{
@@ -443,6 +481,11 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
+					FieldChange(type, body, account, frames);
+					break;
+				case PacketType.PACKET_TYPE_PORTALTOUCH:
+					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
+					FieldChange(type, body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_UNIQ_ID_EXISTS:
 					// UniqIdExistsRequest: the signed-in ID. Any ID names this machine's one account.

@@ -93,6 +93,15 @@ namespace SkillBoost
 			this.coolTime            = info.CoolTime;
 		}
 
+		/// <summary>A boost already granted (its state read from the server) runs its boost-state handlers.</summary>
+		public void StartSkillBoost()
+		{
+			if (isSkillBoost)
+			{
+				this.changeBoostStateAction();
+			}
+		}
+
 		public void ResetSkillBoostInfo()
 		{
 			this.state = SKILLBOOST_STATE.NONE;
