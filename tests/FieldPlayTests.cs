@@ -10,8 +10,8 @@ using Xunit;
 [Collection("Engine")]
 public class FieldPlayTests
 {
-	// The field's player as the scene holds it: its character controller and camera, and the
-	// target camera work.
+	// The field's player as the scene holds it: its character controller and camera, the target
+	// camera work and the main camera.
 	static FieldSession Field()
 	{
 		return new FieldSession((player) =>
@@ -19,6 +19,9 @@ public class FieldPlayTests
 			player.AddComponent<CharacterController>();
 			player.AddComponent<PlayerCamera>();
 			new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
 		});
 	}
 
@@ -99,6 +102,66 @@ public class FieldPlayTests
 				TouchButtonManager.SetAnalogData(0, Vector2.zero);
 				// The touch carried the portal's field: the server put the character there.
 				Assert.Equal(7, session.Server.Account.FieldNo);
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
+	// with it, its cool time runs and its starting place is sent.
+	[Fact]
+	public void SkillButtonLetGoInvokesItsSkill()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				EngineLoop.Step(2);
+				var skill = new SkillInstance(new SkillElement { skill_no = 301, cool_time = 30f, skill_motion_no_by_weapon = new int[0], hit_group_no = new int[10] }) { skillitem = new SkillItemElement { skill_item_no = 30 } };
+				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[0];
+				button.kind = ShortcutKind.Skill;
+				button.skillInstance = skill;
+
+				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut1);
+				EngineLoop.Step();
+				Assert.True(EngineLoop.StepUntil(() => !skill.IsReadyInput, 20));
+				Assert.True(PlayerController.inst.IsAttacking());
+				Assert.Same(skill, PlayerController.inst.LastSkillInstance);
+				Assert.InRange(skill.RemainCoolTime, 29f, 30f);
+				// The place it starts from goes to the server first.
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 200, 5));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 12: an emotion put on the shortcut bar (from EmotionMenuExec), let go, plays and is sent
+	// to the server for the others to see.
+	[Fact]
+	public void EmotionOnTheBarLetGoIsSentToTheServer()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				EngineLoop.Step(2);
+				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[1];
+				button.kind = ShortcutKind.Emotion;
+				button.emotionElement = new EmotionElement { emotion_no = 4, action_tag_name = string.Empty, motion_type1 = "EMO_WAVE" };
+
+				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut2);
+				EngineLoop.Step();
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_EMOTION_KBN"), 200, 5), Log(log));
 			}
 			finally
 			{

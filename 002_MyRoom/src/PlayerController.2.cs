@@ -45,20 +45,23 @@ public partial class PlayerController : FieldPlayerController
     }
 
     // The base Start is cancelled; setup waits until the game reports its init has finished, as
-    // ShortCutManager's does, and runs once: the scene's managers, this object's character
-    // controller and camera, then SequentialAwake. After it, each frame runs the boarded weapon,
-    // or the common work and the move, then the player's input.
+    // ShortCutManager's does, and runs once: its field player, the scene's managers, this
+    // object's character controller and camera, the skill boost state, then SequentialAwake.
+    // After it, each frame runs the boarded weapon, or the common work and the move, then the
+    // player's input.
     protected override void Update()
     {
         if (!b_init && GameSystemBase.isInitFinished)
         {
             b_init = true;
+            fieldPlayer = FieldPlayer.InitFieldPlayer(gameObject, GameConstants.PlayerType.PLAYER, GameConstants.TeamType.PLAYER);
             netManager = SceneManager.netManager;
             fldPlManager = SceneManager.fieldPlayerManager;
             effManager = SceneManager.effectManager;
             portalManager = SceneManager.portalManager;
             charCtrl = GetComponent<CharacterController>();
             playerCamera = GetComponent<PlayerCamera>();
+            InitSkillBoost();
             SequentialAwake();
         }
         if (!b_init)
