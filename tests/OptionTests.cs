@@ -1,13 +1,55 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The pad config behind the option screen: a pressed button is assigned to a function, the
-/// function that had it takes the old one, and the game then reads the function on that button.
+/// The option screen: graphics settings chosen in it are applied at the next start; the pad config
+/// behind it (a pressed button is assigned to a function, the function that had it takes the old
+/// one, and the game then reads the function on that button); the sound settings kept.
 /// </summary>
 [Collection("Engine")]
 public class OptionTests
 {
+	/// <summary>
+	/// Job 22 (options): the main menu's option entry opens the option windows; the effect and
+	/// damage-effect choices made on the graphics window and kept with its OK button are what the
+	/// next start's SceneManager applies.
+	/// </summary>
+	[Fact]
+	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
+	{
+		string saved = EngineLoop.PersistentDataPath;
+		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "option-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineLoop.PersistentDataPath);
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				var options = session.Open(MainMenuExec.UIManagerKind.CONFIG).GetComponent<OptionWindowManager>();
+				Assert.True(EngineLoop.StepUntil(() => options.m_GraphicCom != null && options.m_GraphicCom.m_Setting.effect != OptionGraphicSettingWindow.EffectDraw.NON, 2000, 5));
+				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ALL, options.m_GraphicCom.m_Setting.effect);
+				Assert.True(options.m_GraphicCom.m_Setting.dmgEffFlag);
+
+				options.m_GraphicCom.OnChildClick(new GameObject("DrawEffectButton"));
+				options.m_GraphicCom.OnChildClick(new GameObject("DrawDmgEffButton"));
+				options.m_SelectCom.OnChildClick(new GameObject("UI_H_OptionButton_OK"));
+				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+			}
+			using (new FieldSession())
+			{
+				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ME, SceneManager.inst.EffectDrawSetting);
+				Assert.False(SceneManager.inst.IsDmgEffDraw);
+			}
+		}
+		finally
+		{
+			PlayerPrefs.DeleteAll();
+			Directory.Delete(EngineLoop.PersistentDataPath, true);
+			EngineLoop.PersistentDataPath = saved;
+		}
+	}
+
 	[Fact]
 	public void AssignedPadButtonSwapsWithItsOwnerAndDrivesTheFunction()
 	{
