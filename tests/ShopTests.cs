@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class; and the store stand-in, which answers unpaid. The NPC shop, gacha, trade and
+// product class; and the store stand-in, which answers unpaid. The AC shop and the paid shop
+// opened as the program opens them, on the stand-in's shop web API. The NPC shop, trade and
 // street stall server calls, through CommonApi on a session with the stand-in server.
 [Collection("Engine")]
 public class ShopTests
@@ -46,20 +47,6 @@ public class ShopTests
 			StandInSession.Wait(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, bought);
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, buyback.result);
-		}
-	}
-
-	// Job 32: the gacha's random-status product gain is answered for the chosen character.
-	[Fact]
-	public void GachaProductGainIsAnswered()
-	{
-		using (new StandInSession())
-		{
-			ServerApiResult result = ServerApiResult.None;
-			InventoryListResponsePacket.AdditionalStatus_New[] statuses = null;
-			StandInSession.Wait(CommonApi.ShopRandomStatusProductGain((res, added) => { result = res; statuses = added; }, NetManager.inst.accinfo, 3401, 1));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
-			Assert.Empty(statuses);
 		}
 	}
 
@@ -204,5 +191,52 @@ public class ShopTests
 				TorrelixSetting.Instance = savedSetting;
 			}
 		}
+	}
+
+	// Job 32: the paid shop that the pickup event jumps to runs its start-up steps against the
+	// shop's web API (maintenance, coins, revisions, gacha and product lists, billing) and opens
+	// its window with the listed gachas.
+	[Fact]
+	public void PaidShopStartsUpToItsWindowWithTheListedGachas()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession())
+		{
+			UseShopApi(session.Server);
+			try
+			{
+				// The start's atlases (their bundles are not served: blank atlases).
+				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://127.0.0.1:" + session.Server.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+				// The start's first-login download of the system motions (none here), which the shop waits for.
+				new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+				StandInSession.Run(new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>().LoadSpriteAtlasTask(error => { }));
+				SceneManager.dlAssetBundle = new GameObject("DownloadAssetBundle").AddComponent<DownloadAssetBundle>();
+				PaidShop.PaidShopManager.Create(null, PaidShop.PaidShopCategory.Pickup, null);
+				// Every category page gets its gachas and products: a page a category, in the
+				// categories' order (the pages' lists are what their icons are made from).
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaDirection.GachaDirection>() != null, 3000, 5));
+				PaidShop.PaidShopPageBase[] pages = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>().GetComponentsInChildren<PaidShop.PaidShopPageBase>();
+				Assert.Equal(7, pages.Length);
+				Assert.Equal(new[] { 31 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.AvatarGacha], "gachaList").ConvertAll(g => g.gacha_id));
+				Assert.Equal(new[] { 32 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.EquipGacha], "gachaList").ConvertAll(g => g.gacha_id));
+				Assert.Equal(new[] { 34 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.Beginner], "gachaList").ConvertAll(g => g.gacha_id));
+				Assert.Equal(new[] { 41 }, PageList<PaidShop.ProductData>(pages[(int)PaidShop.PaidShopCategory.Beginner], "productList").ConvertAll(p => p.product_id));
+				Assert.Equal(new[] { 42 }, PageList<PaidShop.ProductData>(pages[(int)PaidShop.PaidShopCategory.Shop], "productList").ConvertAll(p => p.product_id));
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
+
+	// A page's list as its SetInfo keeps it for the page's icons.
+	static System.Collections.Generic.List<T> PageList<T>(PaidShop.PaidShopPageBase page, string name)
+	{
+		var property = typeof(PaidShop.PaidShopPageBase).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 }
