@@ -27,7 +27,7 @@ public static partial class ItemDescription
             slotInfo = new List<int>();
             exp_per = 0;
             arosalCount = null;
-            raceType = 0;
+            raceType = (byte)CharacterClass.NONE;
         }
 
         /// <summary>
