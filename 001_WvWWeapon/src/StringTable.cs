@@ -108,6 +108,15 @@ public static class StringTable
 		return GetStringTable(key);
 	}
 
+	/// <summary>
+	/// The text of row id of a numbered wording sheet; its key is the sheet name followed by the
+	/// number, e.g. "THIRDJOB1".
+	/// </summary>
+	public static string Get(STRING_CATEGORY category, uint id)
+	{
+		return StringTableGetValue(category.ToString() + id.ToString());
+	}
+
 	public static string GetString(TableData key)
 	{
 		return GetStringTable(key);
@@ -985,7 +994,6 @@ public static class StringTable
 		CancelCraftMessage,
 		CancelMatching,
 		CancelToEdit,
-		Cansel,
 		CaptionGachaAcquisition_Button_Format,
 		CaptionGachaAcquisition_Button_MSTONE_BUY,
 		CaptionGachaAcquisition_Button_MSTONE_COUNT,
@@ -6394,5 +6402,6 @@ public static class StringTable
 		UI_HELP_BOOK_WINDOW_TITLE,
 		UI_HELP_BOOK_WINDOW_CLOSE_BUTTON,
 		UI_HELP_BOOK_WINDOW_EXPLANATION,
+		SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL,
 	}
 }
