@@ -312,4 +312,121 @@ public class HousingTests
 			Assert.Equal(1, requestsSince(before));
 		}
 	}
+
+	/// <summary>Talks to an NPC of this type as the field does, and gives the screen it opened.</summary>
+	static T Talk<T>(NPCType type) where T : Component
+	{
+		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 200, 5));
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
+	/// seed chosen and its harvest listed as the server gives them; the fishing, mining and
+	/// felling NPCs open their facilities, whose harvests the server answers on their own kinds.
+	/// </summary>
+	[Fact]
+	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
+	{
+		using (var session = new FieldSession())
+		{
+			var farm = Talk<GuildRoomField.UIClient>(NPCType.NPC_SUPPORT);
+			farm.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 3 };
+			var plant = (GuildRoomField.PlantManager)farm.plant_manager;
+			plant.item_id = 5001;
+			plant.item_uid = 77L;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteInt(3600);
+				output.WriteInt(0);
+				output.WriteInt(1);
+			});
+			StandInSession.Wait(farm.plant_manager.Plant((result) => { }));
+			Assert.Equal(5001, farm.select_frame_manager.situation.seed_id);
+
+			var kinds = new System.Collections.Generic.List<int>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
+			{
+				request.ReadInt();
+				int kind = request.ReadInt();
+				kinds.Add(kind);
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(1);
+					output.WriteInt(0);
+					output.WriteInt(6000 + kind);
+					output.WriteInt(2);
+					output.WriteInt(0);
+				};
+			});
+			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
+			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
+			UnityEngine.Object.DestroyImmediate(farm.gameObject);
+
+			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
+			fishing.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
+			StandInSession.Wait(fishing.harvest_manager.UpdateAcceptItems((result) => { }));
+			Assert.Equal(new[] { 6002 }, Array.ConvertAll(fishing.harvest_manager.accept_items, item => item.item_no));
+			UnityEngine.Object.DestroyImmediate(fishing.gameObject);
+
+			foreach (GuildRoomMining.UIClient facility in new[] { Talk<GuildRoomMining.UIClient>(NPCType.NPC_SITDOWN2), Talk<GuildRoomFelling.UIClient>(NPCType.NPC_SITDOWN1) })
+			{
+				facility.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
+				StandInSession.Wait(facility.mining_manager.UpdateAcceptItems((result) => { }));
+				Assert.Equal(6000 + facility.status_manager.kind, Assert.Single(facility.mining_manager.accept_items).item_no);
+				UnityEngine.Object.DestroyImmediate(facility.gameObject);
+			}
+			Assert.Equal(new[] { 1, 2, 4, 3 }, kinds);
+		}
+	}
+
+	/// <summary>
+	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
+	/// frame picked for the days chosen, and sells the guild's furniture one piece a request
+	/// until the server refuses one, reporting that refusal.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
+	{
+		using (var session = new FieldSession())
+		{
+			// The player in the field, whose number the guild room's permissions are read for.
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			int[] rented = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
+			{
+				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var rental = (GuildRoom.RentalManager)room.rental_manager;
+			rental.frame_index = 2;
+			rental.id = 5;
+			rental.day = 7;
+			rental.is_new_rental = true;
+			ServerApiResult answered = ServerApiResult.None;
+			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
+			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
+
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
+			{
+				sold.Add(request.ReadLongLong());
+				return Result(sold.Count < 2 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL);
+			});
+			room.furniture_sale_manager.furnitures = new[] { new GuildRoom.Furniture { uid = 31L }, new GuildRoom.Furniture { uid = 32L }, new GuildRoom.Furniture { uid = 33L } };
+			StandInSession.Wait(room.furniture_sale_manager.Sell((result) => answered = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL, answered);
+			Assert.Equal(new[] { 31L, 32L }, sold);
+		}
+	}
 }
