@@ -1,5 +1,6 @@
 using System;
 using PvPRanking;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -192,6 +193,152 @@ public class BattleTests
 			StandInSession.Wait(CommonApi.Event201509GetScoreStart(res => score = res));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
 			Assert.Equal(0, score.info.rank);
+		}
+	}
+
+	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
+	// player on red; finished rooms carry the scores and the winner.
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex)
+	{
+		output.WriteBool(true);
+		output.WriteLongLong(42);
+		output.WriteShort(0);
+		output.WriteInt(0);
+		output.WriteInt(300);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteInt(2);
+		output.WriteInt(7);
+		output.WriteStdString(string.Empty, false);
+		output.WriteStdString(string.Empty, false);
+		output.WriteShort(2);
+		foreach (var team in new[] { Tuple.Create(GameConstants.TeamType.RED, redScore), Tuple.Create(GameConstants.TeamType.BLUE, blueScore) })
+		{
+			output.WriteByte((int)team.Item1);
+			output.WriteInt(team.Item2);
+			output.WriteInt(0);
+			output.WriteInt(team.Item2);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteInt(0);
+		}
+		WritePlayers(output);
+		output.WriteBool(finished);
+		output.WriteInt(winTeamIndex);
+		for (int i = 0; i < 5; i++)
+		{
+			output.WriteInt(0);
+		}
+		output.WriteByte((int)PvpRoomMode.Pvp);
+		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteBool(false);
+		output.WriteStdString("duel", false);
+		output.WriteInt(0);
+		output.WriteLongLong(0);
+		output.WriteLongLong(0);
+		output.WriteLongLong(0);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteInt(0);
+		}
+	}
+
+	// The room's one player (number 1, the field's player) on red: 12 kills, ranking score 150.
+	static void WritePlayers(BinaryOutputStream output)
+	{
+		output.WriteShort(1);
+		output.WriteInt(1);
+		output.WriteByte((int)GameConstants.TeamType.RED);
+		output.WriteInt(10);
+		output.WriteInt(0);
+		output.WriteStdString("Aki", false);
+		output.WriteInt(12);
+		output.WriteInt(3);
+		output.WriteInt(4);
+		output.WriteInt(150);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteInt(0);
+		}
+		output.WriteBool(false);
+		output.WriteBool(false);
+	}
+
+	// Stands for the field login that NetManager's LoginTask finishes: the first scenes'
+	// event system and shortcuts, the main UI made and the session logged in (the room controllers leave a session that is not).
+	static void LogIn()
+	{
+		if (ShortCutManager.m_inst == null)
+		{
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+		}
+		if (UnityEngine.EventSystems.EventSystem.current == null)
+		{
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		}
+		UIManager.inst.CreateMainUI();
+		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+		// The player's start (StartSequential_FPC) joins it to the session.
+		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+	}
+
+	// The window of that kind on screen (the UI's windows are made from their prefabs).
+	static T Shown<T>() where T : Component
+	{
+		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
+	}
+
+	static PvpRoomDetailInfo Room()
+	{
+		return new PvpRoomDetailInfo
+		{
+			room_uid = 42, duration_sec = 300, waitTime_sec = 30, maximum_join = 2, map_no = 7, roomMode = PvpRoomMode.Pvp,
+			teamInfoS = new[] { new PvpRoomTeamInfo { team_type = GameConstants.TeamType.RED }, new PvpRoomTeamInfo { team_type = GameConstants.TeamType.BLUE } },
+			playerInfoS = new[] { new PvpRoomPalyerInfo { character_no = 1, team_type = GameConstants.TeamType.RED, name = "Aki" } },
+			winTeamIndex = -1,
+		};
+	}
+
+	/// <summary>
+	/// Job 40: entering a PvP room's field makes its controller; the server's start notice starts
+	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
+	/// result (red, the player's team, won) opens the result window with the win and the
+	/// player's points; closing it leaves for the PvP reception.
+	/// </summary>
+	[Fact]
+	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
+			StandInSession.Run(PvController.CreatePvController(Room()));
+			PvController controller = PvController.m_inst;
+			Assert.Equal(PvController.PvState.Create, controller.GetPvState());
+			Assert.False(controller.isEvent201502PvP);
+
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+			Assert.False(NetManager.inst.isDamageAnnul);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
+			PvResult result = Shown<PvResult>();
+			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
+				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(controller.teamRanks, rank => rank.rank));
+			Assert.Equal(GameConstants.TeamType.RED, controller.teamRanks[0].teamInfo.team_type);
+			Assert.True(SceneManager.invalidGamePlay);
+
+			result.OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+			Assert.False(SceneManager.invalidGamePlay);
+			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
 }

@@ -1,10 +1,16 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UGUI;
+using UGUI.DungeonController;
 
 /// <summary>
-/// Controller of a PvP room (solo, team or guild): the match state, the room's rule (fixed
-/// avatars and shortcuts per team) and the team ranking at the end.
+/// Controller of a PvP room (solo, team or guild; the sport and league rooms too): the match
+/// state from the room's countdown and the server's notices, the room's rule (fixed avatars and
+/// shortcuts per team), the team ranking at the end and the result window of the room's kind.
 /// </summary>
 public class PvController : DungeonControllerSuperClass
 {
@@ -43,9 +49,25 @@ public class PvController : DungeonControllerSuperClass
 		get { return m_inst != null; }
 	}
 
+	private const string CountPrefabPath = "UGUI/DungeonController/PvpCountPanel";
+	private const string EventCountPrefabPath = "UGUI/DungeonController/PvpCountPanel_Event201502";
+	private const string ResultPrefabPath = "Panels/PvResult_panel";
+
 	private PvRuleElement ruleElement;
 
 	private int myTeam = -1;
+
+	/// <summary>チームの名前 (サーバーが部屋のチームに付けた名前; 無ければ空).</summary>
+	private Dictionary<GameConstants.TeamType, string> teamNames = new Dictionary<GameConstants.TeamType, string>();
+
+	/// <summary>終了時のチーム順位 (順位の順).</summary>
+	public TeamRank[] teamRanks { get; private set; }
+
+	private bool endStateStart;
+
+	protected PvpCountPanel countPanel { get; set; }
+	protected override Text countLabel { get { return countPanel.countLabel; } }
+	protected override GameObject countObj { get { return countPanel ? countPanel.gameObject : null; } }
 
 	public override RoomType roomType { get { return RoomType.PvGv; } }
 	protected override bool isMemberDisp { get { return true; } }
@@ -54,7 +76,21 @@ public class PvController : DungeonControllerSuperClass
 
 	public bool isLeagueMode { get { return myRoomDetailInfo.roomMode == PvpRoomMode.League; } }
 
-	public bool isEvent201502PvP { get { return false; } }
+	/// <summary>チームに名前の付いたイベントの対戦 (チーム名をカウントの横と結果に出す).</summary>
+	public bool isEvent201502PvP
+	{
+		get
+		{
+			foreach (string name in teamNames.Values)
+			{
+				if (!string.IsNullOrEmpty(name))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
 
 	public string RedResultName { get { return GetTeamName(0); } }
 
@@ -126,6 +162,8 @@ public class PvController : DungeonControllerSuperClass
 			controller.state = PvState.End;
 			controller.SetCountTime(Time.unscaledTime, 0);
 		}
+		// The team names decide the count panel, made when the countdown is first shown.
+		yield return controller.GetTeamNames();
 	}
 
 	/// <summary>
@@ -244,6 +282,340 @@ public class PvController : DungeonControllerSuperClass
 		{
 			return string.Empty;
 		}
-		return myRoomDetailInfo.teamInfoS[index].team_type.ToString();
+		string name;
+		return teamNames.TryGetValue(myRoomDetailInfo.teamInfoS[index].team_type, out name) ? name : string.Empty;
+	}
+
+	/// <summary>
+	/// 部屋のチームの名前をサーバーから読む.
+	/// </summary>
+	private IEnumerator GetTeamNames()
+	{
+		if (myRoomDetailInfo.teamInfoS == null)
+		{
+			yield break;
+		}
+		foreach (PvpRoomTeamInfo team in myRoomDetailInfo.teamInfoS)
+		{
+			GameConstants.TeamType teamType = team.team_type;
+			yield return CommonApi.GetRoomTeamNameStart(name => teamNames[teamType] = name, teamType);
+		}
+	}
+
+#region RoomUpdate
+	protected override void RoomInfoUpdate(PvpRoomDetailInfo in_info)
+	{
+		base.RoomInfoUpdate(in_info);
+
+		// A finished room ends the match, as a finish notice does.
+		if (in_info.finished)
+		{
+			if (state != PvState.End && state != PvState.Non && state != PvState.ExitWait)
+			{
+				state = PvState.End;
+			}
+			return;
+		}
+
+		if (state == PvState.Waiting)
+		{
+			SetCountTime(Time.unscaledTime, myRoomDetailInfo.waitTime_sec);
+		}
+		else if (state == PvState.Playing)
+		{
+			SetCountTime(myRoomDetailInfo.waitTime_sec + Time.unscaledTime, myRoomDetailInfo.duration_sec);
+			ResultCountSet();
+		}
+	}
+#endregion
+
+#region StateExec
+	protected override void CreateStateExec()
+	{
+		// The Create state lasts DISP_TIME after dispTime and then moves to Waiting.
+		if (Time.unscaledTime > dispTime + DISP_TIME)
+		{
+			dispTime = 0;
+			state = PvState.Waiting;
+			UIManager.CreateExitButton(OnExitButtonClick, null);
+		}
+	}
+
+	protected override void WaitingStateExec()
+	{
+		// Damage stays off for the whole waiting phase.
+		if (NetManager.inst.isDamageAnnul == false)
+		{
+			NetManager.inst.isDamageAnnul = true;
+		}
+		if (createdExitButton == false && PlayerController.inst.isDead == false)
+		{
+			UIManager.CreateExitButton(OnExitButtonClick, null);
+		}
+		CountUICreate();
+		int count = GetCountTime();
+		if (count > 0)
+		{
+			countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(count, false);
+		}
+		else
+		{
+			// The start notice moves the match on to Playing.
+			CountUIDelete();
+			state = PvState.Stundby;
+		}
+	}
+
+	protected override void StundbyStateExec()
+	{
+		CountUIDelete();
+	}
+
+	protected override void PlayingStateExec()
+	{
+		if (isWatching && createdExitButton == false && PlayerController.inst.isDead == false)
+		{
+			UIManager.CreateExitButton(OnExitButtonClick, null);
+		}
+		CountUICreate();
+		countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(GetCountTime(), false);
+	}
+
+	protected override void EndStateExec()
+	{
+		// The result routine starts once, though this runs every frame until it moves the state on.
+		if (!endStateStart)
+		{
+			endStateStart = true;
+			StartCoroutine(EndState());
+		}
+	}
+
+	/// <summary>
+	/// 対戦の終了: 操作を止め、部屋の最終結果を読み、チーム順位を出して部屋の種類の結果ウィンドウを開く.
+	/// 閉じられたら退室する.
+	/// </summary>
+	private IEnumerator EndState()
+	{
+		CountUIDelete();
+		UIManager.DestroyExitButton();
+		BattleFinishUICreate();
+		UIManager.MainUIVisible = false;
+		SceneManager.invalidGamePlay = true;
+		NetManager.inst.isDamageAnnul = true;
+		PlayerController.inst.DoIdling();
+
+		yield return new WaitForSeconds(RESULTDISP_WAIT_TIME);
+
+		yield return CommonApi.PvpGetRoomDetailStart(detail =>
+		{
+			if (detail.HasValue)
+			{
+				myRoomDetailInfo = detail.Value;
+			}
+		});
+		teamRanks = RankTeams(myRoomDetailInfo.teamInfoS);
+
+		GameObject window = CreateResultWindow();
+		yield return new WaitWhile(() => window);
+
+		NetManager.inst.isDamageAnnul = false;
+		SceneManager.invalidGamePlay = false;
+		UIManager.MainUIVisible = true;
+		state = PvState.ExitWait;
+		ExitExec();
+	}
+
+	/// <summary>
+	/// 部屋の種類の結果ウィンドウ: リーグ戦 (査定中は査定結果), ギルド戦, 三チーム以上のバトルロイヤル,
+	/// それ以外は二チームの勝敗.
+	/// </summary>
+	private GameObject CreateResultWindow()
+	{
+		if (isLeagueMode)
+		{
+			if (myRoomDetailInfo.inspection_ok)
+			{
+				return LeagueBattleInspectResultWindow.Create(teamRanks, myRoomDetailInfo).gameObject;
+			}
+			return LeagueBattleResultDetail.Create(teamRanks, myRoomDetailInfo).gameObject;
+		}
+		if (myRoomDetailInfo.TeamType == PvRuleElement.TeamType.GUILD)
+		{
+			return GvgResultDetail.Create(teamRanks).gameObject;
+		}
+		if (teamRanks.Length > 2)
+		{
+			return PvBtlRoyalResultDetail.Create(teamRanks, myRoomDetailInfo).gameObject;
+		}
+		PvResult result = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResultPrefabPath).GetComponent<PvResult>();
+		result.StartCoroutine(result.SetInfo(myRoomDetailInfo, myTeam));
+		return result.gameObject;
+	}
+
+	/// <summary>
+	/// チームを得点の高い順に並べた順位. 順位は自分より得点の高いチームの数に 1 を足したもので、同点は同じ順位.
+	/// </summary>
+	public static TeamRank[] RankTeams(PvpRoomTeamInfo[] teams)
+	{
+		if (teams == null)
+		{
+			return new TeamRank[0];
+		}
+		List<TeamRank> ranks = new List<TeamRank>();
+		foreach (PvpRoomTeamInfo team in teams)
+		{
+			if (team.team_type == GameConstants.TeamType.Audience)
+			{
+				continue;
+			}
+			int rank = 1;
+			foreach (PvpRoomTeamInfo other in teams)
+			{
+				if (other.team_type != GameConstants.TeamType.Audience && other.score > team.score)
+				{
+					rank++;
+				}
+			}
+			ranks.Add(new TeamRank { teamInfo = team, rank = rank });
+		}
+		// A stable sort keeps the room's order among equal ranks.
+		return ranks.OrderBy(teamRank => teamRank.rank).ToArray();
+	}
+#endregion
+
+#region ServerResponce
+	public override void ResponseNotify(PvpNotifyType in_type)
+	{
+		if (in_type == PvpNotifyType.PvpNotifyType_Start)
+		{
+			// Attack collisions left from the waiting phase are cleared for the player, the system
+			// and every other player before damage is turned back on.
+			PlayerController.inst.attackCollisionManager.Dispose();
+			GameSystem.inst.attackCollisionManager.Dispose();
+			foreach (FieldPlayerController fieldPlayer in OPCManager.inst)
+			{
+				fieldPlayer.attackCollisionManager.Dispose();
+			}
+			NetManager.inst.isDamageAnnul = false;
+			state = PvState.Playing;
+			BattleStartUICreate();
+			CountUICreate();
+			SetCountTime(Time.unscaledTime, myRoomDetailInfo.duration_sec);
+			ResultCountSet();
+		}
+		else if (in_type == PvpNotifyType.PvpNotifyType_Finish)
+		{
+			state = PvState.End;
+		}
+		else if (in_type == PvpNotifyType.PvpNotifyType_Stop)
+		{
+			StartCoroutine(PvCancel(StringTable.TableData.OPC_Cancel_Start));
+		}
+		else if (in_type == PvpNotifyType.PvpNotifyType_CountDownStart)
+		{
+			StartCoroutine(PvCancel(StringTable.TableData.OPC_Foe_Cancel_Start));
+		}
+	}
+
+	/// <summary>
+	/// 対戦が取り消されたことを知らせて退室する.
+	/// </summary>
+	private IEnumerator PvCancel(StringTable.TableData message)
+	{
+		state = PvState.Non;
+		CountUIDelete();
+		UIManager.DestroyExitButton();
+		InformTextWindow.ShowText(StringTable.GetStringTable(message), false);
+		yield return new WaitForSeconds(3f);
+		ExitStart();
+	}
+#endregion
+
+#region ElementCreate
+	/// <summary>
+	/// 右上のカウント (名前の付いたチームのイベントでは名前の欄のあるもの).
+	/// </summary>
+	protected override void CountUICreate()
+	{
+		if (countPanel != null)
+		{
+			return;
+		}
+		if (isEvent201502PvP)
+		{
+			PvpCountPanel_Event201502 eventPanel = UIUtil.CreateUI<PvpCountPanel_Event201502>(EventCountPrefabPath, null);
+			eventPanel.redResultNameLabel.text = RedResultName;
+			eventPanel.blueResultNameLabel.text = BlueResultName;
+			countPanel = eventPanel;
+		}
+		else
+		{
+			countPanel = UIUtil.CreateUI<PvpCountPanel>(CountPrefabPath, null);
+		}
+		UIManager.inst.mainUI.RegistPvpPanel(countPanel.gameObject);
+		ResultCountSet();
+	}
+
+	protected override void CountUIDelete()
+	{
+		if (countObj != null)
+		{
+			Destroy(countObj);
+			countPanel = null;
+		}
+	}
+
+	/// <summary>
+	/// 得点の表示: 二チームはそれぞれの得点、三チーム以上は自分のチームの順位と得点.
+	/// </summary>
+	private void ResultCountSet()
+	{
+		PvpRoomTeamInfo[] teams = myRoomDetailInfo.teamInfoS;
+		if (countPanel == null || teams == null || teams.Length < 2)
+		{
+			return;
+		}
+		string point = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
+		if (teams.Length == 2 || myTeam < 0)
+		{
+			countPanel.redResultCountLabel.text = teams[0].score + point;
+			countPanel.blueResultCountLabel.text = teams[1].score + point;
+			return;
+		}
+		TeamRank mine = Array.Find(RankTeams(teams), teamRank => teamRank.teamInfo.team_type == teams[myTeam].team_type);
+		countPanel.redResultCountLabel.text = mine.rank + StringTable.GetStringTable(StringTable.TableData.P2V_CountText_KI) + teams.Length;
+		countPanel.blueResultCountLabel.text = teams[myTeam].score + point;
+	}
+#endregion
+
+	/// <summary>
+	/// 退室するか尋ねる. カウントが無くなれば尋ねずに閉じる.
+	/// </summary>
+	protected override IEnumerator ExitButtonExec(Action<bool> res)
+	{
+		GameObject yesNoWindow = GuildManager.CreateYesNoWindow(result => res(result),
+			StringTable.GetStringTable(StringTable.TableData.Common_Confirmation_Title),
+			StringTable.GetStringTable(StringTable.TableData.FieldPvp_To_Init),
+			GameConstants.UI_ROOT_PATH);
+		while (yesNoWindow)
+		{
+			if (countObj || state == PvState.Stundby)
+			{
+				yield return null;
+			}
+			else
+			{
+				DestroyImmediate(yesNoWindow);
+			}
+		}
+	}
+
+	/// <summary>
+	/// PvP の受付へ戻る.
+	/// </summary>
+	protected override void ExitExec()
+	{
+		CommonApi.MapchangeRandomPos(FieldSpecialInfo.SystemFieldPvpReception.fieldId, PV_RETURN_CENTER_POS);
 	}
 }

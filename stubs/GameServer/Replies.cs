@@ -269,8 +269,8 @@ namespace GameServer
 		}
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
-		// command: the server times as the date and time of this machine, any other command its
-		// result GAMEAPIRESULT_OK.
+		// command: the server times as the date and time of this machine, a room team's name empty,
+		// any other command its result GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
@@ -280,6 +280,10 @@ namespace GameServer
 				case GameCommandConsts.GET_SERVER_TIME:
 				case GameCommandConsts.GET_SERVER_TIME_ON_LOCALE:
 					answer = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
+					break;
+				// A room's teams carry no names (the names of an event's teams are a test's to give).
+				case GameCommandConsts.GET_ROOM_TEAM_NAME:
+					answer = string.Empty;
 					break;
 				default:
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
