@@ -299,6 +299,10 @@ public partial class InitGameSystem : MonoBehaviour
 
         yield return EffectManager.LoadSystemEffectStart(ret_url => SmartBeatParameterSetting.SystemEffectDownloadWebUrl.Value = ret_url);
 
+        // The avatars' base models (LOD and the unequipped male and female bodies) that every
+        // avatar is built from.
+        yield return avatargen.PrepareLODObjectTask();
+
         this.SubtaskCountUp();
         this.updateProgress();
 

@@ -128,7 +128,8 @@ public static class Program
 	}
 
 	// What each later scene holds that the code finds in it (the scenes are engine scenes, not in
-	// the tree): each its main camera with the listener, the UI root and the event system; the
+	// the tree): each its main camera with the listener, the UI root (with the input blocker that
+	// OKWindow.SetModal finds beside the windows made under it) and the event system; the
 	// title (loaded under its hidden name, and as "GameStart") its title window object; character
 	// select its window manager; character making ("CharacterCreate", and its hidden name) its
 	// window manager, the touch manager and the camera that the manager moves; a field (any other
@@ -142,6 +143,9 @@ public static class Program
 		var uiCamera = new GameObject("2DCamera");
 		uiCamera.transform.SetParent(new GameObject("UIRoot").transform, false);
 		uiCamera.AddComponent<UIRoot>();
+		var block = new GameObject("UiBlockObject");
+		block.transform.SetParent(uiCamera.transform, false);
+		block.AddComponent<BoxCollider>();
 		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		Console.WriteLine("[player] scene " + scene.name);
 		if (scene.name == Module._titleScene_PATH || scene.name == "GameStart")
