@@ -926,6 +926,12 @@ public partial class NetManager : MonoBehaviour
             reloginState = ReloginState.WaitInput;
         }
 
+        CheckPvReserve();
+
+        // This check may set isLoginOk to false. The reserved field change below then waits until
+        // it becomes true again.
+        yield return SiegeFortRoomCheck(result => isLoginOk = result);
+
         if (JobNPCJampManager.IsJump == false)
         {
             StartCoroutine(JobNPCJampManager.CheckJumpNPC(channelFieldNo, playerCtrl.playerStatus));

@@ -30,6 +30,53 @@ public partial class NetManager : MonoBehaviour
     }
 
 	/// <summary>
+	/// 外部状態チェック.
+	/// </summary>
+	private Coroutine CheckPvReserve() {
+		return StartCoroutine( CheckPvReserveInternal());
+	}
+		
+	private IEnumerator CheckPvReserveInternal() {
+		if (AppGameSetting.inst.isSkipPvPolling) {
+			yield break;
+		}
+
+		// PvStadium予約情報
+		PvStadium.PvDataSaveController.AgainReserve();
+
+	}
+
+	/// <summary>
+	/// 要塞戦部屋状況確認.
+	/// </summary>
+	private Coroutine SiegeFortRoomCheck(Action<bool> dest) {
+		return StartCoroutine(SiegeFortRoomCheckInternal(dest));
+	}
+
+	private IEnumerator SiegeFortRoomCheckInternal(Action<bool> dest) {
+		//要塞戦イベント参加状態勘違い時にクライアントだけ参加扱いにし
+		//RE側入場せずVSを継続するのを防ぐため
+		if (GameSystem.inst.asfGuildBattleEventController != null) { //要塞戦中
+			var packet = new SiegeFortRoomStatePacket();
+			SendPacket(packet);
+
+			while (!packet.IsReceived) {
+				yield return null;
+			}
+
+			var responsePacket = packet.releasedData as SiegeFortRoomStateResponsePacket;
+
+			if (responsePacket != null) {
+				dest(responsePacket.state != 0);
+			} else if(dest != null) {
+				dest(false);
+			}
+		} else if (dest != null) {
+			dest(false);
+		}
+	}
+
+	/// <summary>
 	/// 無料ガチャのチェック
 	/// </summary>
 	/// <remarks>
@@ -42,7 +89,7 @@ public partial class NetManager : MonoBehaviour
 		if (GameSystem.inst.freeGachaChecked)
 			return;
 
-		if (TorrelixSetting.Instance.GetDataOnPlatform().IgnoreACShop)
+		if (!PaidShopUtil.IsEnableGacha())
 			return;
 
 		// 無料ガチャの数を取得
@@ -224,7 +271,7 @@ public partial class NetManager : MonoBehaviour
     {
         get 
         {
-            if (!isLogin || reloginState != NetManager.ReloginState.Observe || socketWapper == null)
+            if (!isLogin || AppEvents.isPausedControll || reloginState != NetManager.ReloginState.Observe || socketWapper == null)
                 return false;
 
             return !socketWapper.isConnected;
@@ -264,6 +311,8 @@ public partial class NetManager : MonoBehaviour
         PlayerController.inst.autoGuideController.StopNode();
         VoiceChatManager.Kill();
         reloginState = NetManager.ReloginState.WaitInput;
+
+        LoadingQueue.Clear();
 
         System.Action reloginInput = () =>
         {

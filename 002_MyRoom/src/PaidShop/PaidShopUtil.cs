@@ -245,6 +245,12 @@ namespace PaidShop
 		/// </summary>
 		/// <param name="result"></param>
 		/// <returns></returns>
+		/// <summary>ガチャが使えるか (プラットフォームの設定が AC ショップを外していない).</summary>
+		public static bool IsEnableGacha()
+		{
+			return !TorrelixSetting.Instance.GetDataOnPlatform().IgnoreACShop;
+		}
+
 		public static IEnumerator GetIsACShopMaintenance(Action<bool, string> result, MonoBehaviour mono)
 		{
 			string param = WWWUtil.GetWebAPIRequestParamBase();
