@@ -126,4 +126,51 @@ public class TitleTests
 			Assert.False(net.isAuthLogin);
 		});
 	}
+
+	// Job 3: character select, its scene loaded as the player program loads it (Program.OnSceneLoaded)
+	// with the game system and the player kept from the first scene: the login button fetches the
+	// selected character's looks and opens the channel select with that character, whose own
+	// login takes the channel chosen.
+	[Fact]
+	public void LoginButtonOpensTheChannelSelectWithTheSelectedCharacter()
+	{
+		WithServer(true, (server, net) =>
+		{
+			GameServer.Account.Character aki = server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };
+			var player = new GameObject(Module.gxl<string>(1603565623u));
+			var fieldPlayer = player.AddComponent<FieldPlayer>();
+			player.AddComponent<PlayerController>().fieldPlayer = fieldPlayer;
+			UnityEngine.Object.DontDestroyOnLoad(player);
+			// The list as the title's start button leaves it.
+			EngineLoop.RunCoroutine(ListCharacters(net), 3000, 5);
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
+			try
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelect");
+				CharacterSelectWindow select = null;
+				Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<CharacterSelectWindow>()) != null, 3000, 5));
+				var login = new GameObject("LoginButton");
+				login.transform.SetParent(select.transform, false);
+				select.OnChildClick(login);
+				ChannelSelectWindow channel = null;
+				Assert.True(EngineLoop.StepUntil(() => (channel = UnityEngine.Object.FindObjectOfType<ChannelSelectWindow>()) != null, 3000, 5));
+				Assert.Equal("Aki", channel.CharaInfo.inCharaName);
+				Assert.Equal(aki.no, channel.PlayerInfo.PlayerNo);
+				Assert.False(net.isAuthLogin);
+			}
+			finally
+			{
+				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
+				PlayerController.inst = null;
+			}
+		});
+	}
+
+	private static IEnumerator ListCharacters(NetManager net)
+	{
+		yield return net.StartAuth();
+		yield return net.ExchangePacket<ChrListResponsePacket>(res => CharacterSelectWindow.m_ChrListResPacket = res, new ChrListRequestPacket());
+		net.EndAuth();
+	}
 }
