@@ -170,4 +170,36 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 11: the auto-guide's own move nodes, chained, steer the player by simulated input: it
+	// walks to the first place, then to the second, and the guide ends there.
+	[Fact]
+	public void AutoGuideChainOfMoveNodesWalksThePlayerThroughItsPlaces()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			FieldElement field = SceneManager.currentField;
+			try
+			{
+				SceneManager.currentField = new FieldElement { field_no = 1 };
+				EngineLoop.Step(2);
+				Vector3 start = session.Player.transform.position;
+				var second = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(3f, 0f, 3f) };
+				var first = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(0f, 0f, 3f), NextNode = second };
+				PlayerController.inst.autoGuideController.StartNode(first);
+				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
+
+				Assert.True(EngineLoop.StepUntil(() => first.IsFinish, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, first.TargetPosition.Value) <= first.StopDistance);
+				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, second.TargetPosition.Value) <= second.StopDistance + 0.2f);
+				Assert.Contains("PACKET_TYPE_MOVE_DETAIL", Log(log));
+			}
+			finally
+			{
+				SceneManager.currentField = field;
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 }
