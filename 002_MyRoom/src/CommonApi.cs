@@ -73,6 +73,7 @@ public partial class CommonApi : CommonUtil
                 // sending.
                 text = text.Replace("#name#", CharName);
 				nm.SendPacket(new ChatRequestPacket(CharName, text, (sbyte)type), true);
+				Chat.AddMessage(CharName, text, type, nm.mainPlayer.playerNo);
             }
 		}
     }

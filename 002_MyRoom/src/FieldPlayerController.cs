@@ -681,7 +681,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	Vector3 groundPos;								///< 接地している地面の座標を持っておく
 	public int jumpCount;
 	protected bool cozt;
-	private bool moveToPosFinished;
+	private bool moveToPosFinished = true;	// nothing to walk to until SetMoveTo gives a place
 	private Vector3 moveToPos;
 	protected Vector3 moveEndRot;
 	private const float MOVE_CON_INTERVAL_TIME = 1.0f;

@@ -291,11 +291,13 @@ public partial class ShortCutManager : MonoBehaviour
 	}
 
 	//スキル表示直前のチェックを行う
+	// The same check as at the bar's start (dmx, its iterator, holds these arguments):
+	// GetInitializeData reads the learned skills again and fills the bar from them.
 	public IEnumerator ShortcutSkillLearningCheck(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipResponse,
 		float use_eqlist_time_skillbtn,
 		bool _jobchange)
     {
-        yield return null;
+        yield return GetInitializeData(_jobchange, equipResponse, bags, use_eqlist_time_skillbtn);
     }
 
     public void SetNormalMode()
