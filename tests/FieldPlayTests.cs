@@ -202,4 +202,41 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 9: a tap on an NPC of the field (a click on the HUD's touch screen, which MainUI hands
+	// to PlayerController.TapPanel) opens that NPC's service: a plain NPC shows its words.
+	[Fact]
+	public void TapOnAnNpcOpensItsService()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			try
+			{
+				EngineLoop.Step(2);
+				Vector3 place = session.Player.transform.position + new Vector3(0f, 0f, 3f);
+				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = string.Empty, message1 = "Welcome", isPermitLocale = true, position = place };
+				NPCController npc = null;
+				SceneManager.npcManager.AddNewNPCStart((added) => npc = (NPCController)added, element);
+				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
+				Camera.main.transform.position = session.Player.transform.position + new Vector3(0f, 2f, -5f);
+				// The HUD whose touch screen takes the tap.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				UIManager.MainUIVisible = true;
+				EngineLoop.Step(2);
+
+				Vector3 onScreen = Camera.main.WorldToScreenPoint(place + Vector3.up);
+				var touchScreen = UnityEngine.Object.FindObjectOfType<UGUI.TouchScreen>();
+				touchScreen.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(onScreen.x, onScreen.y) });
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
+				Assert.True(SceneManager.invalidGamePlay);
+			}
+			finally
+			{
+				UGUI.PagedMessageWindow.DestroyWindow();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 }

@@ -8,6 +8,8 @@ public partial class FieldPlayerController : MonoBehaviour
 	/// </summary>
 	protected virtual void Update()
 	{
+		// The hit areas follow where the character is this frame.
+		damage_area_updated = true;
 		updateCommonTask();
 
 		if (charCtrl != null)

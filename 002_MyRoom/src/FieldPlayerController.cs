@@ -720,7 +720,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	public float hitRadius;						/// <summary>攻撃を受けるための当たり判定の半径</summary>
 	public float hitHeight;						/// <summary>攻撃を受けるための当たり判定の高さ</summary>
 	protected Cylinder[] damage_area_dataS;		/// <summary>攻撃を受けるための当たり判定群</summary>
-	bool damage_area_updated = false;			/// <summary>データ更新のチェック用</summary>
+	protected bool damage_area_updated = false;			/// <summary>データ更新のチェック用</summary>
 	internal byte equip_weapon_category;
 	internal byte left_weapon_type;
 	internal byte dual_weapon_type;

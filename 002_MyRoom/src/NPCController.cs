@@ -186,6 +186,9 @@ public partial class NPCController : FieldPlayerController
 		isObjNPC = (npcEle.objType == 2);
 		transform.position = npcEle.position;
 		transform.rotation = Quaternion.Euler(new Vector3(0, npcEle.directionY, 0));
+		// One body-sized area where the NPC stands, which a tap on it hits.
+		damage_area_dataS = new Cylinder[1];
+		damage_area_updated = true;
 		talkCount = 0;
 		talkCountStartTime = 0;
 		// Only named NPCs get an overhead panel. SetName creates the panel later if needed, but it
