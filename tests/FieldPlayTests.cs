@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -237,6 +238,30 @@ public class FieldPlayTests
 				UGUI.PagedMessageWindow.DestroyWindow();
 				EngineLoop.FixedFrameTime = 0f;
 			}
+		}
+	}
+	// Job 15: a line said in the chat (the remark window's send, after its keyboard) goes to the
+	// server and, as the server sends it to everyone but its sender, is filed in the own chat log.
+	[Fact]
+	public void OwnChatLineIsSentAndShownInTheChatLog()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			// As the field's login leaves NetManager: logged in.
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			// The start-up's asset loader, from which the send sound comes.
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			EngineLoop.Step(2);
+			GameSystem.inst.chatDatas.remarkType = ChatType.SAY;
+
+			GameSystem.inst.remark_window.ChatMessageSend("hello all");
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("hello all", line.message);
+			Assert.Equal(1, line.character_id);
+			Assert.Equal(ChatType.SAY, line.chat_type.type);
+			Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_CHAT"), 200, 5));
+			EngineLoop.FixedFrameTime = 0f;
 		}
 	}
 }
