@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -168,6 +169,99 @@ public class FieldPlayTests
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}
+		}
+	}
+	// Job 11: the auto-guide's own move nodes, chained, steer the player by simulated input: it
+	// walks to the first place, then to the second, and the guide ends there.
+	[Fact]
+	public void AutoGuideChainOfMoveNodesWalksThePlayerThroughItsPlaces()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			FieldElement field = SceneManager.currentField;
+			try
+			{
+				SceneManager.currentField = new FieldElement { field_no = 1 };
+				EngineLoop.Step(2);
+				Vector3 start = session.Player.transform.position;
+				var second = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(3f, 0f, 3f) };
+				var first = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(0f, 0f, 3f), NextNode = second };
+				PlayerController.inst.autoGuideController.StartNode(first);
+				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
+
+				Assert.True(EngineLoop.StepUntil(() => first.IsFinish, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, first.TargetPosition.Value) <= first.StopDistance);
+				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, second.TargetPosition.Value) <= second.StopDistance + 0.2f);
+				Assert.Contains("PACKET_TYPE_MOVE_DETAIL", Log(log));
+			}
+			finally
+			{
+				SceneManager.currentField = field;
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 9: a tap on an NPC of the field (a click on the HUD's touch screen, which MainUI hands
+	// to PlayerController.TapPanel) opens that NPC's service: a plain NPC shows its words.
+	[Fact]
+	public void TapOnAnNpcOpensItsService()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			try
+			{
+				EngineLoop.Step(2);
+				Vector3 place = session.Player.transform.position + new Vector3(0f, 0f, 3f);
+				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = string.Empty, message1 = "Welcome", isPermitLocale = true, position = place };
+				NPCController npc = null;
+				SceneManager.npcManager.AddNewNPCStart((added) => npc = (NPCController)added, element);
+				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
+				Camera.main.transform.position = session.Player.transform.position + new Vector3(0f, 2f, -5f);
+				// The HUD whose touch screen takes the tap.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				UIManager.MainUIVisible = true;
+				EngineLoop.Step(2);
+
+				Vector3 onScreen = Camera.main.WorldToScreenPoint(place + Vector3.up);
+				var touchScreen = UnityEngine.Object.FindObjectOfType<UGUI.TouchScreen>();
+				touchScreen.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(onScreen.x, onScreen.y) });
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
+				Assert.True(SceneManager.invalidGamePlay);
+			}
+			finally
+			{
+				UGUI.PagedMessageWindow.DestroyWindow();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 15: a line said in the chat (the remark window's send, after its keyboard) goes to the
+	// server and, as the server sends it to everyone but its sender, is filed in the own chat log.
+	[Fact]
+	public void OwnChatLineIsSentAndShownInTheChatLog()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			// As the field's login leaves NetManager: logged in.
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			// The start-up's asset loader, from which the send sound comes.
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			EngineLoop.Step(2);
+			GameSystem.inst.chatDatas.remarkType = ChatType.SAY;
+
+			GameSystem.inst.remark_window.ChatMessageSend("hello all");
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("hello all", line.message);
+			Assert.Equal(1, line.character_id);
+			Assert.Equal(ChatType.SAY, line.chat_type.type);
+			Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_CHAT"), 200, 5));
+			EngineLoop.FixedFrameTime = 0f;
 		}
 	}
 }

@@ -681,7 +681,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	Vector3 groundPos;								///< 接地している地面の座標を持っておく
 	public int jumpCount;
 	protected bool cozt;
-	private bool moveToPosFinished;
+	private bool moveToPosFinished = true;	// nothing to walk to until SetMoveTo gives a place
 	private Vector3 moveToPos;
 	protected Vector3 moveEndRot;
 	private const float MOVE_CON_INTERVAL_TIME = 1.0f;
@@ -720,7 +720,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	public float hitRadius;						/// <summary>攻撃を受けるための当たり判定の半径</summary>
 	public float hitHeight;						/// <summary>攻撃を受けるための当たり判定の高さ</summary>
 	protected Cylinder[] damage_area_dataS;		/// <summary>攻撃を受けるための当たり判定群</summary>
-	bool damage_area_updated = false;			/// <summary>データ更新のチェック用</summary>
+	protected bool damage_area_updated = false;			/// <summary>データ更新のチェック用</summary>
 	internal byte equip_weapon_category;
 	internal byte left_weapon_type;
 	internal byte dual_weapon_type;
