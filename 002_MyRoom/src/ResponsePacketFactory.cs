@@ -50,6 +50,7 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_DUNGEON_ENEMY_COUNT_NOTIFY_3, typeof(DungeonEnemyRest) },
 		{ PacketType.PACKET_TYPE_AUTO_HUNT_STATUS_NOTICE, typeof(AutoHuntStatusNotice) },
 		{ PacketType.PACKET_TYPE_FORCE_CLIENT_SHOW_SESSION, typeof(ForceShowSessionResponse) },
+		{ PacketType.PACKET_TYPE_FRIEND_ASK_KBN, typeof(FriendAskRespons) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
