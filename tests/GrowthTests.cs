@@ -1,21 +1,57 @@
+using System;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Character growth: the server calls that the status, skill, job, pet and hair salon screens
-/// make, through CommonApi on a signed-in session with the stand-in game server.
+/// Character growth: the skill, job, pet and hair salon screens opened as the menu or their NPC
+/// opens them, on a session with the stand-in game server.
 /// </summary>
 [Collection("Engine")]
 public class GrowthTests
 {
-	/// <summary>Job 23: SkillWindowManager lists the learned skills (none yet on a new character).</summary>
+	/// <summary>
+	/// Job 23 (skills): the menu's skill entry opens the skill window, which lists the skills the
+	/// server says the player has learned, the one recharging with its state, and the skills
+	/// learned through a slot after them.
+	/// </summary>
 	[Fact]
-	public void SkillWindowLoadsTheLearnedSkills()
+	public void SkillEntryListsTheLearnedSkills()
 	{
-		using (new StandInSession())
+		JobData jobs = GlobalResources.GLOBAL_RESOURCES.jobData;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(jobs.create(jobTable, jobTable.Length));
+		try
 		{
-			int[] learned = null;
-			StandInSession.Wait(CommonApi.LerningSkillLoadListStart(list => learned = list));
-			Assert.Empty(learned);
+			using (var session = new MenuSession())
+			{
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort(2);
+					output.WriteInt(101);
+					output.WriteBool(false);
+					output.WriteInt(102);
+					output.WriteBool(true);
+					output.WriteBool(true);
+					output.WriteInt(3000);
+					output.WriteShort(1);
+					output.WriteInt(201);
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.AnswerStatus(1);
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				Assert.True(EngineLoop.StepUntil(() => SkillWindowManager.m_inst != null && SkillWindowManager.m_inst.LearnSkills.Length == 3, 2000, 5));
+
+				Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
+				Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
+				Assert.False(UIManager.MainUIVisible);
+			}
+		}
+		finally
+		{
+			jobs.elements = null;
+			jobs.element_count = 0;
 		}
 	}
 

@@ -47,6 +47,41 @@ sealed class MenuSession : IDisposable
 		return GameSystem.inst.nowWindowManager;
 	}
 
+	/// <summary>
+	/// The player's status as the server gives it (ChrStatResponsePacket): 100 HP and SP, the job,
+	/// level 1, zeros for the rest.
+	/// </summary>
+	public void AnswerStatus(int jobNo)
+	{
+		Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (output) =>
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				output.WriteInt(100);
+			}
+			output.WriteByte(0);
+			output.WriteByte(jobNo);
+			output.WriteInt(0);
+			for (int i = 0; i < 20; i++)
+			{
+				output.WriteShort(0);
+			}
+			for (int i = 0; i < 3; i++)
+			{
+				output.WriteByte(0);
+			}
+			output.WriteStdString(string.Empty, false);
+			output.WriteShort(1);
+			output.WriteShort(1);
+			for (int i = 0; i < 6; i++)
+			{
+				output.WriteInt(0);
+			}
+			output.WriteByte(0);
+			output.WriteInt(0);
+		});
+	}
+
 	public void Dispose()
 	{
 		foreach (GameObject o in made)

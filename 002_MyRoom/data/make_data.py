@@ -138,6 +138,9 @@ def system_dat():
 	files["CConstDatabin"] = table([
 		[("readUtf8Len1", "MaxPartyMember"), ("readUtf8Len2", "4"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "QuestRandomAutoAccept"), ("readUtf8Len2", "10"), ("readUtf8Len2", "11"), ("readUtf8Len2", "1")],
+		# the skill window's recharging skill: its rest time and charge time limits (seconds)
+		[("readUtf8Len1", "RefreshSkillRestTimeMax"), ("readUtf8Len2", "300"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "RefreshSkillChargeTimeMax"), ("readUtf8Len2", "600"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
