@@ -52,6 +52,7 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_FORCE_CLIENT_SHOW_SESSION, typeof(ForceShowSessionResponse) },
 		{ PacketType.PACKET_TYPE_PVP_NOTIFY, typeof(PvpNotifyResponsePacket) },
 		{ PacketType.PACKET_TYPE_SIEGE_FORT_ROOM_STATE, typeof(SiegeFortRoomStateResponsePacket) },
+		{ PacketType.PACKET_TYPE_FRIEND_ASK_KBN, typeof(FriendAskRespons) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
