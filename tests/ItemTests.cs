@@ -98,19 +98,87 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
+	// The item that the detail window shows.
+	static InventoryListResponsePacket.Bag Detailed(ItemDetailWindow detail)
+	{
+		return (InventoryListResponsePacket.Bag)typeof(ItemDetailWindow).GetField("bagInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail);
+	}
+
+	// The server's bag as the inventory list reply carries it: frame count, then each item's
+	// unique number, item number and count.
+	internal static Action<BinaryOutputStream> BagReply(List<InventoryListResponsePacket.Bag> bag)
+	{
+		return (output) =>
+		{
+			output.WriteInt(50);
+			output.WriteInt(bag.Count);
+			foreach (InventoryListResponsePacket.Bag item in bag)
+			{
+				output.WriteLongLong(item.itemUniqueNo);
+				output.WriteInt(item.itemNo);
+				output.WriteInt(item.itemCount);
+			}
+		};
+	}
+
 	/// <summary>
-	/// Job 27: the bag lists its items through GetInventoryItemListStart, which waits until no
-	/// bag request is pending and then hands its caller the reply (the server's bag is empty).
+	/// Job 27: the main menu's bag entry lists the server's bag and details the first item; the
+	/// category button filters it to the usable items; the detail's destroy button, confirmed,
+	/// sends the dump of all the herbs.
 	/// </summary>
 	[Fact]
-	public void BagListingHandsItsCallerTheReply()
+	public void BagListsFiltersDetailsAndDestroysItsItems()
 	{
-		using (new StandInSession())
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
 		{
-			InventoryListResponsePacket.Bag[] bag = null;
-			StandInSession.Wait(CommonApi.GetInventoryItemListStart(res => bag = res.inBag));
-			Assert.Empty(bag);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+			};
+			long dumped = 0;
+			int dumpedCount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
+			{
+				dumped = request.ReadLongLong();
+				dumpedCount = request.ReadInt();
+				bag.RemoveAll(item => item.itemUniqueNo == dumped);
+				long uid = dumped;
+				return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(uid); };
+			});
+
+			// The player's avatar as the field entry sets it (the description checks its sex).
+			PlayerController player = session.Player.GetComponent<PlayerController>();
+			player.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			player.fieldPlayer.Init(player);
+			player.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
+			ShopTests.LoadAtlases(session.Server);
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 2, 2000, 5));
+			ItemBagWindow window = UnityEngine.Object.FindObjectOfType<ItemBagWindow>();
+			Assert.Equal(new[] { 101L, 102L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
+			Assert.Equal(101L, Detailed(detail).itemUniqueNo);
+			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 500, 5));
+
+			// The next category (usable items) lists the potions alone, and details them.
+			window.OnChildClick(window.transform.Find("CategoryButton").gameObject);
+			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
+			Assert.Equal(102L, Detailed(detail).itemUniqueNo);
+
+			detail.OnChildClick(detail.transform.Find("DestroyButton").gameObject);
+			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
+			Assert.Equal(102L, dumped);
+			Assert.Equal(5, dumpedCount);
+			ServerInfo.currentServerInfo = null;
 		}
+		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>Job 28: an equip set loads and a type enhance is answered.</summary>

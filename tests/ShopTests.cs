@@ -137,9 +137,21 @@ public class ShopTests
 				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			}
 			UIManager.inst.CreateMainUI();
+			// The main UI's shortcuts read the bag; a bag request made meanwhile would wait on it
+			// and hear nothing.
+			Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
 		}
 		UIManager.mainMenuActive = true;
 		MainMenuExec.CreateUIManager(kind);
+	}
+
+	// The start's asset bundle manager and sprite atlases (their bundles are not served: blank
+	// atlases), which the item icons draw from. The caller clears the server info.
+	internal static void LoadAtlases(GameServer.Server server)
+	{
+		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", server.Port, "http://127.0.0.1:" + server.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+		StandInSession.Run(new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>().LoadSpriteAtlasTask(error => { }));
 	}
 
 	// The stand-in's shop web API and settings for a session: the web API host is its HTTP port.
@@ -206,11 +218,8 @@ public class ShopTests
 			UseShopApi(session.Server);
 			try
 			{
-				// The start's atlases (their bundles are not served: blank atlases).
-				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://127.0.0.1:" + session.Server.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+				LoadAtlases(session.Server);
 				// The start's first-login download of the system motions (none here), which the shop waits for.
-				new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-				StandInSession.Run(new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>().LoadSpriteAtlasTask(error => { }));
 				SceneManager.dlAssetBundle = new GameObject("DownloadAssetBundle").AddComponent<DownloadAssetBundle>();
 				PaidShop.PaidShopManager.Create(null, PaidShop.PaidShopCategory.Pickup, null);
 				// Every category page gets its gachas and products: a page a category, in the

@@ -156,6 +156,11 @@ def system_dat():
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0},
 		{"itemNo": 3001, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
+		# Items numbered from 6000 are neither weapons nor armour (ItemDescription.SetDescription).
+		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0},
+		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
 	])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
 		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash"},

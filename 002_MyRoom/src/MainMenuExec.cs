@@ -229,6 +229,13 @@ public static class MainMenuExec
 	    }
 	case UIManagerKind.MYPAGE:
 	    {
+		// My page opens only in a development build (CreateMyPageWindow gives null otherwise);
+		// its shop button opens the AC shop (ACShopWindowManager).
+		MyPageWindow myPage = MyPageWindow.CreateMyPageWindow(MyPageWindow.eCalledKind.GAME_MENU);
+		if (myPage != null)
+		{
+		    GameSystem.inst.nowWindowManager = myPage.gameObject;
+		}
 		break;
 	    }
 	case UIManagerKind.CASE_SELECT:

@@ -120,6 +120,39 @@ public partial class NPCController : FieldPlayerController
 			yield return Torrelix.DialogUtil.ApplicationCloseDialog();
 			break;
 
+		// NPC : 装備強化 (進化・強化・覚醒・属性・タイプ強化の選択).
+		case NPCType.NPC_EQUIP_UPGRADE:
+			{
+				GameObject upgradeMenu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "UpgradeUISelectMenu" );
+				while( upgradeMenu )
+				{
+					yield return null;
+				}
+			}
+			break;
+
+		// NPC : 露店.
+		case NPCType.NPC_STREET_STALL:
+			{
+				GameObject stall = StreetStallManager.Create().gameObject;
+				while( stall )
+				{
+					yield return null;
+				}
+			}
+			break;
+
+		// NPC : アバターリサイクル.
+		case NPCType.NPC_AVATAR_RECYCLE:
+			{
+				GameObject recycle = AvatarRecycleSelectWindow.Create( delegate( GameConstants.WindowResult res ) { } ).gameObject;
+				while( recycle )
+				{
+					yield return null;
+				}
+			}
+			break;
+
 		// NPC : 倉庫.
 		case NPCType.NPC_WAREHOUSE:
 			{

@@ -537,6 +537,18 @@ namespace GameServer
 				case PacketType.PACKET_TYPE_MYROOM_BASE_INFO:
 					frames.Add(Frame(type, MyRoomBaseInfo()));
 					break;
+				case PacketType.PACKET_TYPE_ITEM_STATUSUP_INFO:
+					// GetItemStatusRequest: the item. GetItemStatusResponse: that item (the client
+					// waits for its own), no owner, not awakened, no status ups.
+					long statusItem = request.ReadLongLong();
+					frames.Add(Frame(type, (output) =>
+					{
+						output.WriteLongLong(statusItem);
+						output.WriteInt(0);
+						output.WriteShort(0);
+						output.WriteShort(0);
+					}));
+					break;
 				default:
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
 					break;
