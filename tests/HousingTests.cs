@@ -429,4 +429,46 @@ public class HousingTests
 			Assert.Equal(new[] { 31L, 32L }, sold);
 		}
 	}
+
+	/// <summary>The shipped master table of this name, read into its table.</summary>
+	static void Ship(string name, Func<byte[], int, bool> create)
+	{
+		byte[] bytes = MasterDataTests.Entry("SystemDat.zip", name);
+		Assert.True(create(bytes, bytes.Length));
+	}
+
+	/// <summary>
+	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
+	/// own room asks whether it may be entered, sets the session up from the room type of the
+	/// shipped data and moves the character to that type's field, which the server then changes to.
+	/// </summary>
+	[Fact]
+	public void RoomNpcEntersTheOwnRoomOnTheFieldOfItsType()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
+			{
+				asked = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
+			menu.ClickRoomEnterDialogYesButton();
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 200, 5));
+
+			Assert.Equal(1, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.False(room.is_layout_room);
+			Assert.Equal(1, room.owner);
+			Assert.Equal(type.room_size_id, room.room_size);
+			room.Clear();
+		}
+	}
 }

@@ -182,7 +182,7 @@ public static class MenuIconExec
             // Room editing idles the player, hides the main UI and sets
             // SceneManager.invalidGamePlay. None of these are undone in this method, so closing
             // the edit UI has to restore them.
-            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GuildRoomEdit.UIClient.kResourcePath, false);
+            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GuildRoomEdit.UIClient.kResourcePath, false).GetComponent<GuildRoomEdit.UIClient>();
             PlayerController.inst.DoIdling();
             UIManager.MainUIVisible = false;
             SceneManager.invalidGamePlay = true;
@@ -275,7 +275,7 @@ public static class MenuIconExec
 
         //ギルドの広場編集
         case MenuIconDatas.IconKind.MyRoomEdit:
-            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, MyRoomEdit.UIClient.kResourcePath, false);
+            CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, MyRoomEdit.UIClient.kResourcePath, false).GetComponent<MyRoomEdit.UIClient>();
             PlayerController.inst.DoIdling();
             UIManager.MainUIVisible = false;
             SceneManager.invalidGamePlay = true;
