@@ -471,4 +471,144 @@ public class HousingTests
 			room.Clear();
 		}
 	}
+
+	/// <summary>
+	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
+	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
+	/// published piece by piece and read back by the room each in its slot, the floor piece on
+	/// its cell and angle.
+	/// </summary>
+	[Fact]
+	public void LayoutEditIconPublishesThePiecesPlacedAndTheRoomReadsThemBackInTheirSlots()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
+				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
+				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
+				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
+			};
+			// The room size's slots: two on the ceiling, five on the walls.
+			var slots = new System.Collections.Generic.List<MyRoomFurniturePlacementElement>();
+			for (int no = 1; no <= 5; no++)
+			{
+				slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.WALL, placement_no = no });
+				if (no <= 2)
+				{
+					slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.CEILING, placement_no = no });
+				}
+			}
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = slots.ToArray();
+			// The server's layout: each change stored by the piece's uid, the furniture it is
+			// known to be.
+			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
+			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				request.ReadInt();
+				int direction = request.ReadInt();
+				request.ReadLongLong();
+				request.ReadInt();
+				int x = request.ReadInt();
+				int y = request.ReadInt();
+				if (known.ContainsKey(uid))
+				{
+					layout[uid] = new[] { direction, known[uid], x, y };
+				}
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(layout.Count);
+				foreach (var row in layout)
+				{
+					output.WriteLongLong(row.Key);
+					output.WriteInt(row.Value[0]);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(row.Value[1]);
+					output.WriteInt(row.Value[2]);
+					output.WriteInt(row.Value[3]);
+				}
+			});
+			// The first scene's atlas loader and event system, which the room's icon and the
+			// editor's focus use.
+			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+			// The asset bundle manager that the furniture models load through, from a web host
+			// that serves a bundle for each piece's model.
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
+			foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+			{
+				string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+				System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+			}
+			var web = new GameServer.Server(0, 0, models);
+			// The settings the start reads (unencrypted bundles).
+			TorrelixSetting settings = TorrelixSetting.Instance;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			UIManager.inst.CreateMainUI();
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 200, 5));
+			Assert.True(room.is_layout_room);
+			// The field change closed the session; the login on the layout room's field (which
+			// NetManager's own auth finishes) gives it a new one.
+			var socket = new TcpSocketWrapper();
+			Assert.True(socket.setupSocket("localhost", session.Server.Port));
+			typeof(NetManager).GetProperty("socketWapper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, socket);
+			// The layout room's managers as the map's layout task (MyRoomEdit.LayoutMapInTask) leaves
+			// them; the task itself also puts the room icon on the main menu, which needs the
+			// atlases that only the start loads.
+			var edit = MyRoomEdit.EditManager.Create();
+			edit.SetRoomSize(room.room_size);
+			room.edit_manager = edit;
+			room.warehouse_manager = new MyRoomEdit.FurnitureWarehouseManager();
+			room.move_manager = new MyRoomEdit.FurnitureMoveManager(room.room_size);
+			room.move_manager.edit_manager = edit;
+			room.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new MyRoomEdit.FurnitureControlUIClientBuilder(room));
+			room.converter = room.move_manager.converter;
+			edit.converter = room.converter;
+
+			// The player as the field leaves it: its moves go through the session's NetManager
+			// (the icon idles the player, which sends its position).
+			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
+			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
+			Assert.NotNull(editor);
+			int placed = 0;
+			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
+			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
+			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
+			Assert.True(EngineLoop.StepUntil(() => placed == 3, 200, 5));
+			ServerApiResult published = ServerApiResult.None;
+			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, published);
+
+			Assert.Equal(3, layout.Count);
+			GuildRoomEdit.PlacementData read = null;
+			StandInSession.Wait(new MyRoomEdit.PlacementFurnitureManager(new MyRoomEdit.DefaultPatternManager(), room.owner).GetPlacementFurniture((data) => read = data));
+			Assert.Equal(new[] { 2 }, Array.ConvertAll(read.ceilings, piece => piece.placement_no));
+			Assert.Equal(new[] { 5 }, Array.ConvertAll(read.walls, piece => piece.placement_no));
+			GuildRoomEdit.FloorPlaceInfo sofa = Assert.Single(read.floors);
+			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+			room.Clear();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+			ServerInfo.currentServerInfo = null;
+			TorrelixSetting.Instance = settings;
+			web.Dispose();
+			System.IO.Directory.Delete(models, true);
+		}
+	}
 }
