@@ -119,6 +119,26 @@ public partial class CommonApi : CommonUtil
 		}, new PvpListRequest(false, serch_organize_type, PvpRoomMode.Pvp, search_teamType, is_count_mode));
 	}
 	/// <summary>
+	/// 部屋の一覧の絞り込み.
+	/// </summary>
+	public enum GET_ROOM_LIST_FLAG
+	{
+		/// <summary>ルールで絞り込まない.</summary>
+		NonRuule,
+	}
+	/// <summary>
+	/// Room list acquisition, not narrowed by rule: on a sport server the sport rooms
+	/// (SportApi.ListRoomStart), elsewhere the PvP rooms.
+	/// </summary>
+	public static Coroutine PvpGetRoomList(GET_ROOM_LIST_FLAG flag, Action<long, PvpRoomInfo[]> dst)
+	{
+		if (GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo))
+		{
+			return SportApi.ListRoomStart(dst);
+		}
+		return PvpListRoomStart(dst);
+	}
+	/// <summary>
 	/// Room list acquisition
 	/// </summary>
 	public static Coroutine PvpListRoomStart(Action<long, PvpRoomInfo[]> dst)

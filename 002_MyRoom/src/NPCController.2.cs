@@ -240,6 +240,17 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
+		// NPC : 対戦ランキング (個人戦・ギルド戦)
+		case NPCType.NPC_PV_RANKING:
+			{
+				GameObject menu = PvRankingMenu.Create().gameObject;
+				while( menu )
+				{
+					yield return null;
+				}
+			}
+			break;
+
 		case NPCType.NPC_TRANSPORTER:
 			{
 				TransporterNpcMenu menu = TransporterNpcMenu.Create( delegate( bool res )
@@ -547,6 +558,18 @@ public partial class NPCController : FieldPlayerController
 			{
 				GameObject ranking = InspectionRanking.InspectionRankingWindow.Create().gameObject;
 				while( ranking )
+				{
+					yield return null;
+				}
+			}
+			break;
+
+		// NPC : 総合ポイントランキング
+		case NPCType.NPC_TOTAL_POINT_RANKING:
+			{
+				TotalPointRankingManager totalPoint = new GameObject( "TotalPointRankingManager" ).AddComponent<TotalPointRankingManager>();
+				totalPoint.NPCNo = npcElement.npcNo;
+				while( totalPoint )
 				{
 					yield return null;
 				}

@@ -91,4 +91,8 @@ public enum NPCType
 	TimeCard,
 	WEAPON_SHOP,
 	home_portal,
+	// Opens TotalPointRankingManager (no first-commit member names its NPC).
+	NPC_TOTAL_POINT_RANKING,
+	// Opens PvRankingMenu, the personal and guild battle rankings (no first-commit member names its NPC).
+	NPC_PV_RANKING,
 }

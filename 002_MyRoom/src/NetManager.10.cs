@@ -159,6 +159,15 @@ public partial class NetManager : MonoBehaviour
         portalManager.AddNewMyTowerPortal(new Vector3(responsePacket.inX, responsePacket.inY, responsePacket.inZ));
     }
 
+    // The tower's map and floor that the player plays on: the manager that offers the next floor
+    // at the tower's portal.
+    void ExcuteSystemPacketEvent_PACKET_TYPE_MYTOWER_INFO(PacketType packetType, ResponsePacket packet)
+    {
+        MyTowerInfoResponsePacket responsePacket = (MyTowerInfoResponsePacket)packet;
+
+        MyTowerPlayingManager.CreateMyTowerPlayingManager(responsePacket.inMapName, responsePacket.inFloorNo);
+    }
+
     private void ExcuteSystemPacketEvent_PACKET_TYPE_MOBDROP_ITEM(PacketType packetType, ResponsePacket packet)
     {
         MobdropResponsePacket rp = (MobdropResponsePacket)packet;

@@ -85,11 +85,12 @@ public partial class NetManager : MonoBehaviour
 	/// <summary> WvWサーバーにいる場合にメニューアイコンとWvW勢力オブジェクトを設定する </summary>
 	public IEnumerator instanceInFieldReset()
 	{
-		// Outside the WvW world, only the two WvW icons are removed and nothing else is set up.
+		// Outside the WvW world, only the WvW icons are removed and nothing else is set up.
 		if (!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
 		{
 			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.WvWReturn);
 			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.WvWFixedChat);
 			yield break;
 		}
 
@@ -117,6 +118,7 @@ public partial class NetManager : MonoBehaviour
 				MenuIconExec.AddIcon(MenuIconDatas.IconKind.WvWReturn);
 			}
 			MenuIconExec.AddIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			MenuIconExec.AddIcon(MenuIconDatas.IconKind.WvWFixedChat);
 		}
 
 		//フレンドの申請情報と通知情報を削除

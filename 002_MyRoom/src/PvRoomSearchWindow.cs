@@ -715,7 +715,7 @@ public class PvRoomSearchWindow : UiPanelControl
 
         if (GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo))
         {
-            yield return CommonApi.PvpListRoomStart(new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
+            yield return CommonApi.PvpGetRoomList(CommonApi.GET_ROOM_LIST_FLAG.NonRuule, new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
             {
                 int iter = (int)room_infos.Length;
                 for (int i = 0; i < iter; i++)
@@ -745,7 +745,7 @@ public class PvRoomSearchWindow : UiPanelControl
         }
         else
         {
-            yield return CommonApi.PvpListRoomStart(new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
+            yield return CommonApi.PvpGetRoomList(CommonApi.GET_ROOM_LIST_FLAG.NonRuule, new System.Action<long, PvpRoomInfo[]>((long reserved_room_uid, PvpRoomInfo[] room_infos) =>
             {
                 int iter = (int)room_infos.Length;
 

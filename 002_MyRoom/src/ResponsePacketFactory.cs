@@ -51,6 +51,7 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_AUTO_HUNT_STATUS_NOTICE, typeof(AutoHuntStatusNotice) },
 		{ PacketType.PACKET_TYPE_FORCE_CLIENT_SHOW_SESSION, typeof(ForceShowSessionResponse) },
 		{ PacketType.PACKET_TYPE_PVP_NOTIFY, typeof(PvpNotifyResponsePacket) },
+		{ PacketType.PACKET_TYPE_MYTOWER_INFO, typeof(MyTowerInfoResponsePacket) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>

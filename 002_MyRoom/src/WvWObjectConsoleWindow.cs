@@ -82,7 +82,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 	/// </summary>
 	public static WvWObjectConsoleWindow Create(int id)
 	{
-		var prefab = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "WorldWide/WvWObject/ConsoleWvWWindow");
+		var prefab = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UIPrefabPath.WVW_OBJECT_CONSOLE_WINDOW);
 		var ret = prefab.GetComponent<WvWObjectConsoleWindow>();
 		ret.m_Id = id;
 		return ret;
