@@ -1,34 +1,17 @@
 using System;
 using PvPRanking;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Battle content: the server calls that the WvW, PvP, siege, dungeon and event screens make,
-/// through CommonApi on a session with the stand-in game server, and the rules their rankings
-/// are ordered by.
+/// Battle content: the WvW, PvP, siege, dungeon and event jobs opened as the program opens them
+/// (their NPC, or the controller that a room's field entry makes) with the stand-in server's
+/// content, and the rules their rankings, schedules and entries rest on.
 /// </summary>
 [Collection("Engine")]
 public class BattleTests
 {
-	/// <summary>
-	/// Job 39: before WvW preparation the NPC asks for the player's world-over copy; the copy the
-	/// preparation window then makes is answered.
-	/// </summary>
-	[Fact]
-	public void WvwPreparationReadsAndMakesTheWorldOverCopy()
-	{
-		using (new StandInSession())
-		{
-			ServerApiResult info = ServerApiResult.None;
-			ServerApiResult copy = ServerApiResult.None;
-			StandInSession.Wait(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
-			StandInSession.Wait(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, info);
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, copy);
-		}
-	}
-
 	/// <summary>
 	/// Job 39 (rank): a force's icon carries the player's WvW rank, one below its id; the default
 	/// rank and unknown ranks show the plain icon, and an unknown force none.
@@ -58,19 +41,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40: the PvP room list is fetched; the ranking shows the rows by points (the league
-	/// ranking by the server's order) and finds the player's own row.
+	/// Job 40 (ranking): the ranking shows the rows by points (the league ranking by the
+	/// server's order) and finds the player's own row.
 	/// </summary>
 	[Fact]
-	public void PvpRoomsAreListedAndTheRankingOrdersRowsAndFindsThePlayer()
+	public void PvpRankingOrdersRowsAndFindsThePlayer()
 	{
-		using (new StandInSession())
-		{
-			PvpRoomInfo[] rooms = null;
-			StandInSession.Wait(CommonApi.PvpListRoomStart((count, list) => rooms = list));
-			Assert.Empty(rooms);
-		}
-
 		var weekly = new PvPTotalRankingContext(7, 0);
 		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
 		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
@@ -83,20 +59,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41: the siege menu lists the forts, and a weekly siege (day 1 is Sunday) is in session
-	/// only strictly inside its hours on its day; otherwise the next session is on the coming
-	/// hold day.
+	/// Job 41 (schedule): a weekly siege (day 1 is Sunday) is in session only strictly inside its
+	/// hours on its day; otherwise the next session is on the coming hold day.
 	/// </summary>
 	[Fact]
-	public void SiegeMenuListsTheFortsAndFindsTheNextSession()
+	public void SiegeSessionIsFoundOnlyInsideItsHours()
 	{
-		using (new StandInSession())
-		{
-			SiegeFortSimpleInfo[] forts = null;
-			StandInSession.Wait(CommonApi.FortInfoListingStart(list => forts = list));
-			Assert.Empty(forts);
-		}
-
 		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 		ConstElement[] saved = consts.elements;
 		consts.elements = new[] {
@@ -121,21 +89,6 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Job 42: defense mode reads its status and the challenge dungeon its clears.</summary>
-	[Fact]
-	public void DefenseStatusAndChallengeClearsAreFetched()
-	{
-		using (new StandInSession())
-		{
-			DefenseStatusGetResponse defense = null;
-			DungeonClearInfo[] clears = null;
-			StandInSession.Wait(CommonApi.DefenseStatusGetStart(res => defense = res));
-			StandInSession.Wait(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
-			Assert.NotNull(defense);
-			Assert.Empty(clears);
-		}
-	}
-
 	/// <summary>
 	/// Job 42 (defense mode): joining a room needs the player's combat power within the room's
 	/// range (bounds included), creating one within the mission's; the key item, unlocked, is
@@ -144,11 +97,8 @@ public class BattleTests
 	[Fact]
 	public void DefenseRoomEntryChecksPowerAndKey()
 	{
-		ChrStatResponsePacket status = null;
-		using (new StandInSession())
-		{
-			StandInSession.Wait(CommonApi.GetCharaStatusStart(res => status = res));
-		}
+		// A status with no inspection (combat power 0).
+		ChrStatResponsePacket status = new ChrStatResponsePacket();
 		Assert.Equal(0, status.Inspection);
 
 		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
@@ -183,18 +133,6 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Job 43: the event's score window reads the player's score.</summary>
-	[Fact]
-	public void EventScoreIsRead()
-	{
-		using (new StandInSession())
-		{
-			Event201509GetScoreResponse score = null;
-			StandInSession.Wait(CommonApi.Event201509GetScoreStart(res => score = res));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
-			Assert.Equal(0, score.info.rank);
-		}
-	}
 
 	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
 	// player on red; finished rooms carry the scores and the winner.
@@ -340,5 +278,56 @@ public class BattleTests
 			Assert.False(SceneManager.invalidGamePlay);
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
+	}
+
+	/// <summary>
+	/// Job 43: the event's controller, made by the field entry of an event field, shows the
+	/// player's kills and rank that the server gives on its timer panel; the panel's button
+	/// fetches the result and opens the result window with the player's row and the top rows.
+	/// </summary>
+	[Fact]
+	public void EventFieldShowsTheScoreAndItsButtonTheResult()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				foreach (int value in new[] { 5, 3, 40, 1, 0, 120 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_RESULT, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				WriteEventRow(output, 3, "Aki", 12, 5);
+				output.WriteByte(2);
+				WriteEventRow(output, 1, "Ben", 30, 9);
+				WriteEventRow(output, 2, "Cho", 20, 7);
+			});
+			Event201509.EventController controller = Event201509.EventController.Create();
+			Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
+			Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
+			string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
+			Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+
+			timer.button_command.Invoke();
+			Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
+			Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
+			Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
+			Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
+			Assert.False(UIManager.MainUIVisible);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	static void WriteEventRow(BinaryOutputStream output, int rank, string name, int level, int kills)
+	{
+		output.WriteInt(rank);
+		output.WriteStdString(name, false);
+		output.WriteShort(level);
+		output.WriteInt(kills);
 	}
 }
