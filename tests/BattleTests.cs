@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PvPRanking;
 using UnityEngine;
 using UnityEngine.UI;
@@ -329,5 +330,81 @@ public class BattleTests
 		output.WriteStdString(name, false);
 		output.WriteShort(level);
 		output.WriteInt(kills);
+	}
+
+	/// <summary>
+	/// Job 41: entering a fort's field makes the siege's controller (as the field entry does on a
+	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
+	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
+	/// left down with the string table's countdown text.
+	/// </summary>
+	[Fact]
+	public void SiegeFieldCountsDownTheFortsBattle()
+	{
+		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
+		SiegeFortsElement[] saved = forts.elements;
+		int savedCount = forts.element_count;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				NetManager.inst.channelFieldNo = 41;
+				forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
+				forts.element_count = 2;
+				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
+				{
+					output.WriteByte(2);
+					WriteFort(output, 2, "Others", 600);
+					WriteFort(output, 3, "Owners", 125);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(2);
+					output.WriteInt(4);
+					output.WriteStdString("Mine", false);
+					output.WriteInt(1);
+					output.WriteByte(0);
+					output.WriteByte(0);
+					output.WriteLongLong(0);
+				});
+				TowerAttackController controller = null;
+				StandInSession.Run(TowerAttackController.Create(created => controller = created));
+				Assert.Equal(3, controller.FortNo);
+				Assert.True(controller.IsAttackGuild);
+
+				Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
+				EngineLoop.Step(2);
+				Assert.Equal("Owners", panel.redResultCountLabel.text);
+				string format = StringTable.GetStringTable(Const.SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL);
+				Assert.Contains(panel.countLabel.text, new[] { "05", "04", "03" }.Select(seconds => string.Format(format, "02", seconds)));
+				UnityEngine.Object.Destroy(controller.gameObject);
+				TowerAttackController.m_inst = null;
+			}
+		}
+		finally
+		{
+			forts.elements = saved;
+			forts.element_count = savedCount;
+		}
+	}
+
+	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
+	// seconds with the given seconds left.
+	static void WriteFort(BinaryOutputStream output, int fortNo, string ownerGuild, int restSeconds)
+	{
+		output.WriteInt(5);
+		output.WriteInt(9);
+		output.WriteStdString(ownerGuild, false);
+		output.WriteInt(fortNo);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteBool(true);
+		output.WriteInt(10);
+		output.WriteInt(restSeconds);
+		output.WriteLongLong(0);
 	}
 }
