@@ -217,8 +217,9 @@ public class BattleTests
 		}
 		UIManager.inst.CreateMainUI();
 		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
-		// The player's start (StartSequential_FPC) joins it to the session.
+		// The player's start (StartSequential_FPC) joins it to the session and its field player.
 		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
 	}
 
 	// The window of that kind on screen (the UI's windows are made from their prefabs).
@@ -250,7 +251,6 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
@@ -406,5 +406,57 @@ public class BattleTests
 		output.WriteInt(10);
 		output.WriteInt(restSeconds);
 		output.WriteLongLong(0);
+	}
+
+	/// <summary>
+	/// Job 42: entering a challenge dungeon's first floor makes its controller (as the field
+	/// entry does for a challenge room); the server's start notice starts the floor's countdown,
+	/// and its finish notice clears the dungeon: the controller ends and offers the way out.
+	/// </summary>
+	[Fact]
+	public void ChallengeDungeonIsEnteredAndCleared()
+	{
+		ChallengeDungeonData dungeons = GlobalResources.GLOBAL_RESOURCES.challeDungeonData;
+		ChallengeDungeonElement[] saved = dungeons.elements;
+		int savedCount = dungeons.element_count;
+		FixedCameraSettingsData cameras = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
+		FixedCameraSettingsElement[] savedCameras = cameras.elements;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 5, start_floor_no = 1 } };
+				dungeons.element_count = 1;
+				// The floor's map has a fixed camera, which shows no map name plate.
+				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 7 } };
+				PvpRoomDetailInfo room = Room();
+				room.roomMode = PvpRoomMode.Challenge;
+				room.any_master_id = 5;
+				room.floor_id = 1;
+				room.waitTime_sec = 0;
+				room.duration_sec = 600;
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+				StandInSession.Run(CDgnController.Create(room));
+				CDgnController controller = CDgnController.m_inst;
+				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(599) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(600), 2000, 5));
+
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
+		}
+		finally
+		{
+			dungeons.elements = saved;
+			dungeons.element_count = savedCount;
+			cameras.elements = savedCameras;
+		}
 	}
 }
