@@ -459,4 +459,53 @@ public class BattleTests
 			cameras.elements = savedCameras;
 		}
 	}
+
+	/// <summary>
+	/// Job 39 (rank): the guild-war NPC opens the WvW rank window, which lists the ranks above
+	/// the default one and marks the one after the player's rank that the server gives as the
+	/// next to get; closing it gives play back.
+	/// </summary>
+	[Fact]
+	public void WvwNpcShowsTheRanksAndMarksTheNextOne()
+	{
+		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
+		WvWRankElement[] saved = ranks.elements;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				ranks.elements = new[] {
+					new WvWRankElement { RankId = 1, Name = "Recruit" },
+					new WvWRankElement { RankId = 2, Name = "Soldier", RankCondition = 1 },
+					new WvWRankElement { RankId = 3, Name = "Captain", RankCondition = 2 },
+				};
+				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_GUILD_WAR_PLAYROOM };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
+				BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
+				Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
+				WvWRank.RankBar.BarMetaData[] shown = Array.ConvertAll(list.meta_datas, data => (WvWRank.RankBar.BarMetaData)data);
+				Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
+				Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
+				Assert.False(EngineLoop.IsDone(talk));
+
+				Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				Assert.Null(Shown<WvWRank.RankGetWindow>());
+			}
+		}
+		finally
+		{
+			ranks.elements = saved;
+		}
+	}
 }
