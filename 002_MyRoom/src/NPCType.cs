@@ -96,4 +96,8 @@ public enum NPCType
 	NPC_EQUIP_UPGRADE,
 	NPC_STREET_STALL,
 	NPC_AVATAR_RECYCLE,
+	// Opens TotalPointRankingManager (no first-commit member names its NPC).
+	NPC_TOTAL_POINT_RANKING,
+	// Opens PvRankingMenu, the personal and guild battle rankings (no first-commit member names its NPC).
+	NPC_PV_RANKING,
 }
