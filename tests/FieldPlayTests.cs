@@ -83,8 +83,8 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 10: walking into a portal of the field reports the touch with the portal's field, and
-	// the stand-in moves the character there (and pushes the map change that NetManager handles).
+	// Job 10: walking into a portal of the field reports the touch with the portal's field; the
+	// stand-in moves the character there and pushes the map change, which NetManager follows.
 	[Fact]
 	public void WalkingIntoAPortalTakesThePlayerToItsField()
 	{
@@ -101,8 +101,10 @@ public class FieldPlayTests
 				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
 				TouchButtonManager.SetAnalogData(0, Vector2.zero);
-				// The touch carried the portal's field: the server put the character there.
+				// The touch carried the portal's field: the server put the character there, and its
+				// map change push makes NetManager leave this field's session to log in to that map.
 				Assert.Equal(7, session.Server.Account.FieldNo);
+				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.isAuthLogin, 200, 5));
 			}
 			finally
 			{
