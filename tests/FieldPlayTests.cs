@@ -266,4 +266,46 @@ public class FieldPlayTests
 			EngineLoop.FixedFrameTime = 0f;
 		}
 	}
+	// Job 8: another player's jump that the server reports (a NetManager push for its seat) is
+	// played by that player's own per-frame control: it leaves the ground and lands again.
+	[Fact]
+	public void OtherPlayersReportedJumpIsPlayed()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			try
+			{
+				// The party the other player might be in decides the quality of its model.
+				new GameObject("PartyManager").AddComponent<PartyManager>();
+				EngineLoop.Step(2);
+				SeatNo seat = (SeatNo)5;
+				Vector3 place = session.Player.transform.position + new Vector3(2f, 0f, 0f);
+				int playerNo = 2;
+				string name = "Aki";
+				int alliance = 0;
+				FieldPlayerController other = SceneManager.opcManager.AddNewOPC(ref seat, GameConstants.PlayerType.OtherPlayer, ref place, ref playerNo, ref name, 0, ref alliance);
+				EngineLoop.Step(3);
+				float ground = other.transform.position.y;
+
+				session.Server.Push(PacketType.PACKET_TYPE_JUMP, (output) =>
+				{
+					output.WriteByte(5);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(other.transform.position.x);
+					output.WriteJavaFloat(other.transform.position.y);
+					output.WriteJavaFloat(other.transform.position.z);
+				});
+				Assert.True(EngineLoop.StepUntil(() => other.isJumping, 200, 5));
+				Assert.True(EngineLoop.StepUntil(() => other.transform.position.y > ground, 20));
+				Assert.True(EngineLoop.StepUntil(() => !other.isJumping, 100));
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 }

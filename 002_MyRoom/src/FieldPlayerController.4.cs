@@ -3,14 +3,19 @@ using UnityEngine;
 public partial class FieldPlayerController : MonoBehaviour
 {
 	/// <summary>
-	/// Every frame: the work every character shares, a walk toward the place the server last gave
-	/// (others), the move itself and a queued avatar build.
+	/// Every frame: the work every character shares, the next action the server reported and a
+	/// walk toward the place it last gave (others), the move itself and a queued avatar build.
 	/// </summary>
 	protected virtual void Update()
 	{
 		// The hit areas follow where the character is this frame.
 		damage_area_updated = true;
 		updateCommonTask();
+
+		if (!isOwnPC)
+		{
+			UpdateActionInput();
+		}
 
 		if (charCtrl != null)
 		{
@@ -92,5 +97,57 @@ public partial class FieldPlayerController : MonoBehaviour
 
 		UpdateShadowPosition(transform.position.y);
 		UpdateWaterEffect(transform.position.y);
+	}
+	/// <summary>
+	/// Another character's actions as the server reported them, one a frame in the order they came:
+	/// a jump or a roll from where it began, a skill at the stage sent (approach, cast or invoke),
+	/// an emotion's start or end.
+	/// </summary>
+	void UpdateActionInput()
+	{
+		ActionInputType inType = DequeueInputType();
+		switch (inType)
+		{
+			case ActionInputType.JumpFrom:
+				TransformWarp(jumpFromPos);
+				StartJump(new Vector3(jumpDirectionX, 0f, jumpDirectionZ));
+				break;
+			case ActionInputType.Rolling:
+				TransformWarp(rollingFromPos);
+				StartRolling(Quaternion.Euler(rollingRotation));
+				break;
+			case ActionInputType.AdjustMove:
+				StartReserveSkill(inType, SkillState.AutoApproach);
+				break;
+			case ActionInputType.CastSpell:
+				StartReserveSkill(inType, SkillState.Casting);
+				break;
+			case ActionInputType.InvokeSkill:
+				StartReserveSkill(inType, SkillState.Appears);
+				break;
+			case ActionInputType.EmotionStart:
+				StartEmotion(gr.emotionData.find(emotionID, false));
+				break;
+			case ActionInputType.EmotionEnd:
+				EndEmotion();
+				break;
+		}
+	}
+
+	/// <summary>The reserved skill of this kind, run from the stage the server sent.</summary>
+	void StartReserveSkill(ActionInputType inType, SkillState state)
+	{
+		ReserveSkillInfo? info = GetReserveSkillInfo(inType);
+		if (!info.HasValue)
+		{
+			return;
+		}
+		SkillElement skill = gr.skillData.find(info.Value.skillID, equip_weapon_category, left_weapon_type);
+		if (skill == null)
+		{
+			return;
+		}
+		TransformWarp(info.Value.position);
+		skillContoroler.StartSkillState(skill, state, info.Value.target, info.Value.skill_adjust, info.Value.tgtPosSelected, info.Value.CameraDirection);
 	}
 }
