@@ -83,8 +83,8 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 10: walking into a portal of the field reports the touch with the portal's field, and
-	// the stand-in moves the character there (and pushes the map change that NetManager handles).
+	// Job 10: walking into a portal of the field reports the touch with the portal's field; the
+	// stand-in moves the character there and pushes the map change, which NetManager follows.
 	[Fact]
 	public void WalkingIntoAPortalTakesThePlayerToItsField()
 	{
@@ -101,8 +101,10 @@ public class FieldPlayTests
 				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
 				TouchButtonManager.SetAnalogData(0, Vector2.zero);
-				// The touch carried the portal's field: the server put the character there.
+				// The touch carried the portal's field: the server put the character there, and its
+				// map change push makes NetManager leave this field's session to log in to that map.
 				Assert.Equal(7, session.Server.Account.FieldNo);
+				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.isAuthLogin, 200, 5));
 			}
 			finally
 			{
@@ -262,6 +264,48 @@ public class FieldPlayTests
 			Assert.Equal(ChatType.SAY, line.chat_type.type);
 			Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_CHAT"), 200, 5));
 			EngineLoop.FixedFrameTime = 0f;
+		}
+	}
+	// Job 8: another player's jump that the server reports (a NetManager push for its seat) is
+	// played by that player's own per-frame control: it leaves the ground and lands again.
+	[Fact]
+	public void OtherPlayersReportedJumpIsPlayed()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			try
+			{
+				// The party the other player might be in decides the quality of its model.
+				new GameObject("PartyManager").AddComponent<PartyManager>();
+				EngineLoop.Step(2);
+				SeatNo seat = (SeatNo)5;
+				Vector3 place = session.Player.transform.position + new Vector3(2f, 0f, 0f);
+				int playerNo = 2;
+				string name = "Aki";
+				int alliance = 0;
+				FieldPlayerController other = SceneManager.opcManager.AddNewOPC(ref seat, GameConstants.PlayerType.OtherPlayer, ref place, ref playerNo, ref name, 0, ref alliance);
+				EngineLoop.Step(3);
+				float ground = other.transform.position.y;
+
+				session.Server.Push(PacketType.PACKET_TYPE_JUMP, (output) =>
+				{
+					output.WriteByte(5);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(other.transform.position.x);
+					output.WriteJavaFloat(other.transform.position.y);
+					output.WriteJavaFloat(other.transform.position.z);
+				});
+				Assert.True(EngineLoop.StepUntil(() => other.isJumping, 200, 5));
+				Assert.True(EngineLoop.StepUntil(() => other.transform.position.y > ground, 20));
+				Assert.True(EngineLoop.StepUntil(() => !other.isJumping, 100));
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
 		}
 	}
 }
