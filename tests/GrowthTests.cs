@@ -80,17 +80,30 @@ public class GrowthTests
 		}
 	}
 
-	/// <summary>Job 25: the pet window's sale reports the result and the price paid.</summary>
+	/// <summary>
+	/// Job 25 (pets): the pet sale's OK button sends the chosen pets to the server, and the sale it
+	/// reports is shown as sold.
+	/// </summary>
 	[Fact]
-	public void PetSaleReportsItsResultAndPrice()
+	public void PetSaleConfirmedWithOkIsSentAndShownAsSold()
 	{
-		using (new StandInSession())
+		using (var session = new MenuSession())
 		{
-			ServerApiResult result = ServerApiResult.None;
-			int price = -1;
-			StandInSession.Wait(CommonApi.PetSellStart((res, sum) => { result = res; price = sum; }, new[] { 7L, 8L }));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
-			Assert.Equal(0, price);
+			var log = new System.IO.StringWriter();
+			session.Server.LogTo = log;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_SELL, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(150);
+			});
+			var sold = new System.Collections.Generic.List<PetData> { new PetData { pet_uid = 7L }, new PetData { pet_uid = 8L } };
+			PetSellConfirmMenu confirm = PetSellConfirmMenu.Create((result) => { }, sold);
+
+			confirm.OnChildClick(new GameObject("Button_OK"));
+			OkWindowExec shown = null;
+			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			Assert.Contains("game " + PacketType.PACKET_TYPE_PET_SELL, log.ToString());
 		}
 	}
 
