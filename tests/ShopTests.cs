@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -35,33 +36,127 @@ public class ShopTests
 		Assert.False(BillingUtil.ExistUnpaidReceipt());
 	}
 
-	// Job 31: the NPC shop buys an item, and the buyback shop buys back a sold one.
+	// Job 31: the merchant NPC opens the shop on its shop number, which lists the items of the
+	// shipped shop table (the sword and the potion).
 	[Fact]
-	public void NpcShopBuysAndBuysBack()
+	public void MerchantOpensTheShopOnItsShopTable()
 	{
-		using (new StandInSession())
+		using (var session = new FieldSession())
 		{
-			ServerApiResult bought = ServerApiResult.None;
-			ItemSellHistoryBuybackResponsePacket buyback = null;
-			StandInSession.Wait(CommonApi.BuyItemStart(res => bought = res, 1201, 3));
-			StandInSession.Wait(CommonApi.ItemSellHistoryBuyback(res => buyback = res, 0, 9001L, 1201));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, bought);
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, buyback.result);
+			ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+			ShopItemData savedShop = GlobalResources.GLOBAL_RESOURCES.shopItemData;
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			Assert.True(GlobalResourceLoader.LoadShopItemData(MasterDataTests.Entry("SystemDat.zip", "CShopItemData")));
+			try
+			{
+				MakeMainUI();
+				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() != null, 2000, 5));
+				ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
+				Assert.Equal(new[] { 1001, 3001 }, shop.m_AllBuyItemList.ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GlobalResources.GLOBAL_RESOURCES.shopItemData = savedShop;
+			}
 		}
 	}
 
-	// Job 33: the trade menu lists the trades and the street stall the player's own stock.
+	// Job 33: the street stall NPC opens the stall on the player's own listing, and its trade
+	// button the trade menu, which lists the player's own trades (the one being applied for).
 	[Fact]
-	public void TradeAndStallListsAreFetched()
+	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
-		using (new StandInSession())
+		using (var session = new FieldSession())
 		{
-			TradeListResponse.TradeDisplayInfo[] trades = null;
-			AuctionDisplayInfo[] stall = null;
-			StandInSession.Wait(CommonApi.TradeListStart((list, max) => trades = list, default(TradeListRequest.ListType), new long[0]));
-			StandInSession.Wait(CommonApi.AuctionDisplayListByOwnStart(list => stall = list));
-			Assert.Empty(trades);
-			Assert.Empty(stall);
+			ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+			string savedHost = GameConstants.WebAPIHttpHost;
+			TorrelixSetting savedSetting = TorrelixSetting.Instance;
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			int ownListings = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
+			{
+				ownListings++;
+				return (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteLongLong(301L);
+					output.WriteInt(1);
+					output.WriteInt(6001);
+					output.WriteLongLong(101L);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(3);
+					output.WriteInt(3);
+					output.WriteInt(50);
+					output.WriteInt(24);
+					output.WriteBool(false);
+					output.WriteBool(false);
+					output.WriteBool(false);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+				};
+			});
+			// The player's own trades: one, of two wolf fangs for 100; no other list holds any.
+			var lists = new List<TradeListRequest.ListType>();
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
+			{
+				var type = (TradeListRequest.ListType)request.ReadByte();
+				lists.Add(type);
+				bool forMe = type == TradeListRequest.ListType.OWN;
+				return (output) =>
+				{
+					output.WriteByte(forMe ? 1 : 0);
+					if (forMe)
+					{
+						output.WriteLongLong(501L);
+						output.WriteLongLong(0L);
+						output.WriteLongLong(0L);
+						output.WriteInt(7);
+						output.WriteInt(1);
+						output.WriteInt(100);
+						output.WriteInt(5);
+						output.WriteByte(1);
+						output.WriteLongLong(701L);
+						output.WriteInt(6001);
+						output.WriteShort(2);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteBool(false);
+					}
+					output.WriteBool(false);
+				};
+			});
+			try
+			{
+				UseShopApi(session.Server);
+				LoadAtlases(session.Server);
+				MakeMainUI();
+				// Stalls open at level 1 (the session's character's level).
+				ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+				consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_STREET_STALL, name = "Stall" }, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
+				Assert.Equal(1, ownListings);
+				Assert.False(EngineLoop.IsDone(talk));
+
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
+				Assert.True(EngineLoop.StepUntil(() => lists.Contains(TradeListRequest.ListType.OWN), 2000, 5));
+				TradeListResponse.TradeDisplayInfo? own = null;
+				StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+				Assert.Equal(501L, own.Value.display_no);
+				Assert.Equal(6001, own.Value.itemS[0].item_no);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
 	}
 
@@ -124,6 +219,14 @@ public class ShopTests
 	// Opens a main-menu entry as its button does, on the main UI that the start makes.
 	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
 	{
+		MakeMainUI();
+		UIManager.mainMenuActive = true;
+		MainMenuExec.CreateUIManager(kind);
+	}
+
+	// The main UI as the start makes it (the windows hide and show it).
+	internal static void MakeMainUI()
+	{
 		if (UIManager.inst.mainUI == null)
 		{
 			// The game system's scene holds the shortcuts that the main UI joins to its buttons.
@@ -141,8 +244,6 @@ public class ShopTests
 			// and hear nothing.
 			Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
 		}
-		UIManager.mainMenuActive = true;
-		MainMenuExec.CreateUIManager(kind);
 	}
 
 	// The start's asset bundle manager and sprite atlases (their bundles are not served: blank
