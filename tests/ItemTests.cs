@@ -181,19 +181,61 @@ public class ItemTests
 		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
-	/// <summary>Job 28: an equip set loads and a type enhance is answered.</summary>
+	/// <summary>
+	/// Job 28: the equipment upgrade NPC opens the upgrade menu; its type enhance button opens the
+	/// type enhance screen, which reads the equipment worn from the server.
+	/// </summary>
 	[Fact]
-	public void EquipSetLoadsAndTypeEnhanceIsAnswered()
+	public void UpgradeMenuOpensTheTypeEnhanceOnTheEquipmentWorn()
 	{
-		using (new StandInSession())
+		using (var session = new FieldSession())
 		{
-			EquipSetLoadResponse set = null;
-			ServerApiResult enhance = ServerApiResult.None;
-			StandInSession.Wait(CommonApi.EquipSetLoadStart(res => set = res, 2));
-			StandInSession.Wait(CommonApi.ItemTypeEnhances(res => enhance = res, 1001L, 3));
-			Assert.Equal(0L, set.TopsUID);
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, enhance);
+			int equipLists = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) =>
+			{
+				equipLists++;
+				return GameServer.Replies.Default;
+			});
+			ShopTests.MakeMainUI();
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
+			Assert.True(SceneManager.invalidGamePlay);
+
+			CharacterTests.Tap<UpgradeUISelectMenu>("TypeEnhanceButton");
+			Assert.True(EngineLoop.StepUntil(() => EquipTypeEnhanceManager.inst != null && EquipTypeEnhanceManager.inst.EquipItemList != null, 2000, 5));
+			Assert.True(equipLists > 0);
+			Assert.True(EngineLoop.IsDone(talk));
 		}
+	}
+
+	/// <summary>
+	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
+	/// for the recipes' materials.
+	/// </summary>
+	[Fact]
+	public void CraftingWindowReadsTheMaterialsOfTheBagAndGarage()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			ShopTests.LoadAtlases(session.Server);
+			ShopTests.MakeMainUI();
+
+			var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
+				&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
+			Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
+			Assert.Equal(8, CreateWindowManager.Shop_no);
+			Assert.False(EngineLoop.IsDone(talk));
+			ServerInfo.currentServerInfo = null;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>
@@ -218,19 +260,48 @@ public class ItemTests
 		}
 	}
 
-	/// <summary>Job 30: the garage takes an item from the bag and the gold warehouse a deposit.</summary>
+	/// <summary>
+	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag; depositing
+	/// two of the herbs sends them from the bag to the garage.
+	/// </summary>
 	[Fact]
-	public void GarageAndGoldWarehouseMovesAreAnswered()
+	public void WarehouseListsTheBagAndDepositsIntoTheGarage()
 	{
-		using (new StandInSession())
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
 		{
-			ServerApiResult moved = ServerApiResult.None;
-			BankDepositResponse deposit = null;
-			StandInSession.Wait(CommonApi.MoveToGarageStart(res => moved = res, 5L, 1));
-			StandInSession.Wait(CommonApi.BankDepositStart(res => deposit = res, 1000));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, moved);
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, deposit.result);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+			};
+			long moved = 0;
+			int movedCount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
+			{
+				moved = request.ReadLongLong();
+				movedCount = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			ShopTests.LoadAtlases(session.Server);
+			ShopTests.MakeMainUI();
+
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_WAREHOUSE, name = "Keeper" }, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
+				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
+			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
+			Assert.Equal(new[] { 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
+
+			// The deposit count window's OK: two of the five herbs into the garage.
+			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
+			EngineLoop.StartCoroutine(warehouse.DepositTask(deposit.BagItemList[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6002), 2));
+			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
+			Assert.Equal(102L, moved);
+			Assert.Equal(-2, movedCount);
+			Assert.False(EngineLoop.IsDone(talk));
+			ServerInfo.currentServerInfo = null;
 		}
+		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>

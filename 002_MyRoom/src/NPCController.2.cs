@@ -142,17 +142,6 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
-		// NPC : アバターリサイクル.
-		case NPCType.NPC_AVATAR_RECYCLE:
-			{
-				GameObject recycle = AvatarRecycleSelectWindow.Create( delegate( GameConstants.WindowResult res ) { } ).gameObject;
-				while( recycle )
-				{
-					yield return null;
-				}
-			}
-			break;
-
 		// NPC : 倉庫.
 		case NPCType.NPC_WAREHOUSE:
 			{

@@ -91,9 +91,8 @@ public enum NPCType
 	TimeCard,
 	WEAPON_SHOP,
 	home_portal,
-	// Services whose opener no NPC data of the code names: the equipment upgrade menu, the
-	// street stall (and the trade menu it opens) and the avatar recycling.
+	// Services whose opener no NPC data of the code names: the equipment upgrade menu and the
+	// street stall (and the trade menu it opens).
 	NPC_EQUIP_UPGRADE,
 	NPC_STREET_STALL,
-	NPC_AVATAR_RECYCLE,
 }
