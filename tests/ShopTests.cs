@@ -349,4 +349,43 @@ public class ShopTests
 		var property = typeof(PaidShop.PaidShopPageBase).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
+
+	// Job 32 (copper-coin gacha): the pet window's gacha button makes the copper coin gacha's
+	// manager, whose prefab carries the gacha window (views.txt); the window lists the coin
+	// gachas of the master data and asks the server for the first one's line-up.
+	[Fact]
+	public void CopperCoinGachaListsItsGachasAndAsksTheLineup()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		GameGachasData gachas = GlobalResources.GLOBAL_RESOURCES.gameGachasData;
+		GameGachasElement[] savedGachas = gachas.elements;
+		gachas.elements = new[] { new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } };
+		using (var session = new FieldSession())
+		{
+			int lineup = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_LIST_LINEUP, (BinaryInputStream request) =>
+			{
+				lineup = request.ReadInt();
+				return GameServer.Replies.Default;
+			});
+			try
+			{
+				UseShopApi(session.Server);
+				LoadAtlases(session.Server);
+				MakeMainUI();
+				CopperCoinGashaManager manager = CopperCoinGashaManager.Create(res => { });
+				Assert.NotNull(manager.GetComponentInChildren<CopperCoinGashaWindow>());
+				Assert.True(EngineLoop.StepUntil(() => lineup != 0, 2000, 5));
+				Assert.Equal(41, lineup);
+			}
+			finally
+			{
+				gachas.elements = savedGachas;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
 }

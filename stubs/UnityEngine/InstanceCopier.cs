@@ -106,14 +106,24 @@ namespace UnityEngine
 			}
 		}
 
-		// A blank prefab loaded from Resources carries the scripts that the views file names for its path.
+		// A blank prefab loaded from Resources carries the scripts that the views file names for its path
+		// ("child/Script": on the child of that name, which an earlier script's field made).
 		internal static void AddViewScripts(GameObject prefab, string path)
 		{
 			if (Views != null && s_ViewScripts.TryGetValue(path, out var names))
 				foreach (var name in names)
 				{
-					var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-					if (type != null && !prefab.m_Components.Any(type.IsInstanceOfType)) prefab.AddComponent(type);
+					var holder = prefab;
+					var script = name;
+					int slash = name.LastIndexOf('/');
+					if (slash > 0)
+					{
+						holder = prefab.transform.Find(name.Substring(0, slash))?.gameObject;
+						script = name.Substring(slash + 1);
+						if (holder == null) continue;
+					}
+					var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
+					if (type != null && !holder.m_Components.Any(type.IsInstanceOfType)) holder.AddComponent(type);
 				}
 		}
 
