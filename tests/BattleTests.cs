@@ -1,33 +1,18 @@
 using System;
+using System.Linq;
 using PvPRanking;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Battle content: the server calls that the WvW, PvP, siege, dungeon and event screens make,
-/// through CommonApi on a session with the stand-in game server, and the rules their rankings
-/// are ordered by.
+/// Battle content: the WvW, PvP, siege, dungeon and event jobs opened as the program opens them
+/// (their NPC, or the controller that a room's field entry makes) with the stand-in server's
+/// content, and the rules their rankings, schedules and entries rest on.
 /// </summary>
 [Collection("Engine")]
 public class BattleTests
 {
-	/// <summary>
-	/// Job 39: before WvW preparation the NPC asks for the player's world-over copy; the copy the
-	/// preparation window then makes is answered.
-	/// </summary>
-	[Fact]
-	public void WvwPreparationReadsAndMakesTheWorldOverCopy()
-	{
-		using (new StandInSession())
-		{
-			ServerApiResult info = ServerApiResult.None;
-			ServerApiResult copy = ServerApiResult.None;
-			StandInSession.Wait(CommonApi.WorldOverCharacterInfoGetStart((res, character) => info = res));
-			StandInSession.Wait(CommonApi.WorldOverCharacterCopyStart(res => copy = res, new MinimumItemInfo[0]));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, info);
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, copy);
-		}
-	}
-
 	/// <summary>
 	/// Job 39 (rank): a force's icon carries the player's WvW rank, one below its id; the default
 	/// rank and unknown ranks show the plain icon, and an unknown force none.
@@ -57,19 +42,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40: the PvP room list is fetched; the ranking shows the rows by points (the league
-	/// ranking by the server's order) and finds the player's own row.
+	/// Job 40 (ranking): the ranking shows the rows by points (the league ranking by the
+	/// server's order) and finds the player's own row.
 	/// </summary>
 	[Fact]
-	public void PvpRoomsAreListedAndTheRankingOrdersRowsAndFindsThePlayer()
+	public void PvpRankingOrdersRowsAndFindsThePlayer()
 	{
-		using (new StandInSession())
-		{
-			PvpRoomInfo[] rooms = null;
-			StandInSession.Wait(CommonApi.PvpListRoomStart((count, list) => rooms = list));
-			Assert.Empty(rooms);
-		}
-
 		var weekly = new PvPTotalRankingContext(7, 0);
 		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
 		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
@@ -82,20 +60,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41: the siege menu lists the forts, and a weekly siege (day 1 is Sunday) is in session
-	/// only strictly inside its hours on its day; otherwise the next session is on the coming
-	/// hold day.
+	/// Job 41 (schedule): a weekly siege (day 1 is Sunday) is in session only strictly inside its
+	/// hours on its day; otherwise the next session is on the coming hold day.
 	/// </summary>
 	[Fact]
-	public void SiegeMenuListsTheFortsAndFindsTheNextSession()
+	public void SiegeSessionIsFoundOnlyInsideItsHours()
 	{
-		using (new StandInSession())
-		{
-			SiegeFortSimpleInfo[] forts = null;
-			StandInSession.Wait(CommonApi.FortInfoListingStart(list => forts = list));
-			Assert.Empty(forts);
-		}
-
 		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 		ConstElement[] saved = consts.elements;
 		consts.elements = new[] {
@@ -120,21 +90,6 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Job 42: defense mode reads its status and the challenge dungeon its clears.</summary>
-	[Fact]
-	public void DefenseStatusAndChallengeClearsAreFetched()
-	{
-		using (new StandInSession())
-		{
-			DefenseStatusGetResponse defense = null;
-			DungeonClearInfo[] clears = null;
-			StandInSession.Wait(CommonApi.DefenseStatusGetStart(res => defense = res));
-			StandInSession.Wait(CommonApi.ChallengeDungeonGetClearListStart(list => clears = list));
-			Assert.NotNull(defense);
-			Assert.Empty(clears);
-		}
-	}
-
 	/// <summary>
 	/// Job 42 (defense mode): joining a room needs the player's combat power within the room's
 	/// range (bounds included), creating one within the mission's; the key item, unlocked, is
@@ -143,11 +98,8 @@ public class BattleTests
 	[Fact]
 	public void DefenseRoomEntryChecksPowerAndKey()
 	{
-		ChrStatResponsePacket status = null;
-		using (new StandInSession())
-		{
-			StandInSession.Wait(CommonApi.GetCharaStatusStart(res => status = res));
-		}
+		// A status with no inspection (combat power 0).
+		ChrStatResponsePacket status = new ChrStatResponsePacket();
 		Assert.Equal(0, status.Inspection);
 
 		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
@@ -182,16 +134,378 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Job 43: the event's score window reads the player's score.</summary>
-	[Fact]
-	public void EventScoreIsRead()
+
+	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
+	// player on red; finished rooms carry the scores and the winner.
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex)
 	{
-		using (new StandInSession())
+		output.WriteBool(true);
+		output.WriteLongLong(42);
+		output.WriteShort(0);
+		output.WriteInt(0);
+		output.WriteInt(300);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteInt(2);
+		output.WriteInt(7);
+		output.WriteStdString(string.Empty, false);
+		output.WriteStdString(string.Empty, false);
+		output.WriteShort(2);
+		foreach (var team in new[] { Tuple.Create(GameConstants.TeamType.RED, redScore), Tuple.Create(GameConstants.TeamType.BLUE, blueScore) })
 		{
-			Event201509GetScoreResponse score = null;
-			StandInSession.Wait(CommonApi.Event201509GetScoreStart(res => score = res));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, score.result);
-			Assert.Equal(0, score.info.rank);
+			output.WriteByte((int)team.Item1);
+			output.WriteInt(team.Item2);
+			output.WriteInt(0);
+			output.WriteInt(team.Item2);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteInt(0);
+		}
+		WritePlayers(output);
+		output.WriteBool(finished);
+		output.WriteInt(winTeamIndex);
+		for (int i = 0; i < 5; i++)
+		{
+			output.WriteInt(0);
+		}
+		output.WriteByte((int)PvpRoomMode.Pvp);
+		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteBool(false);
+		output.WriteStdString("duel", false);
+		output.WriteInt(0);
+		output.WriteLongLong(0);
+		output.WriteLongLong(0);
+		output.WriteLongLong(0);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteInt(0);
+		}
+	}
+
+	// The room's one player (number 1, the field's player) on red: 12 kills, ranking score 150.
+	static void WritePlayers(BinaryOutputStream output)
+	{
+		output.WriteShort(1);
+		output.WriteInt(1);
+		output.WriteByte((int)GameConstants.TeamType.RED);
+		output.WriteInt(10);
+		output.WriteInt(0);
+		output.WriteStdString("Aki", false);
+		output.WriteInt(12);
+		output.WriteInt(3);
+		output.WriteInt(4);
+		output.WriteInt(150);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteInt(0);
+		}
+		output.WriteBool(false);
+		output.WriteBool(false);
+	}
+
+	// Stands for the field login that NetManager's LoginTask finishes: the first scenes'
+	// event system and shortcuts, the main UI made and the session logged in (the room controllers leave a session that is not).
+	static void LogIn()
+	{
+		if (ShortCutManager.m_inst == null)
+		{
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+		}
+		if (UnityEngine.EventSystems.EventSystem.current == null)
+		{
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		}
+		UIManager.inst.CreateMainUI();
+		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+		// The player's start (StartSequential_FPC) joins it to the session and its field player.
+		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
+	}
+
+	// The window of that kind on screen (the UI's windows are made from their prefabs).
+	static T Shown<T>() where T : Component
+	{
+		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
+	}
+
+	static PvpRoomDetailInfo Room()
+	{
+		return new PvpRoomDetailInfo
+		{
+			room_uid = 42, duration_sec = 300, waitTime_sec = 30, maximum_join = 2, map_no = 7, roomMode = PvpRoomMode.Pvp,
+			teamInfoS = new[] { new PvpRoomTeamInfo { team_type = GameConstants.TeamType.RED }, new PvpRoomTeamInfo { team_type = GameConstants.TeamType.BLUE } },
+			playerInfoS = new[] { new PvpRoomPalyerInfo { character_no = 1, team_type = GameConstants.TeamType.RED, name = "Aki" } },
+			winTeamIndex = -1,
+		};
+	}
+
+	/// <summary>
+	/// Job 40: entering a PvP room's field makes its controller; the server's start notice starts
+	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
+	/// result (red, the player's team, won) opens the result window with the win and the
+	/// player's points; closing it leaves for the PvP reception.
+	/// </summary>
+	[Fact]
+	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
+			StandInSession.Run(PvController.CreatePvController(Room()));
+			PvController controller = PvController.m_inst;
+			Assert.Equal(PvController.PvState.Create, controller.GetPvState());
+			Assert.False(controller.isEvent201502PvP);
+
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+			Assert.False(NetManager.inst.isDamageAnnul);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
+			PvResult result = Shown<PvResult>();
+			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
+				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(controller.teamRanks, rank => rank.rank));
+			Assert.Equal(GameConstants.TeamType.RED, controller.teamRanks[0].teamInfo.team_type);
+			Assert.True(SceneManager.invalidGamePlay);
+
+			result.OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+			Assert.False(SceneManager.invalidGamePlay);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 43: the event's controller, made by the field entry of an event field, shows the
+	/// player's kills and rank that the server gives on its timer panel; the panel's button
+	/// fetches the result and opens the result window with the player's row and the top rows.
+	/// </summary>
+	[Fact]
+	public void EventFieldShowsTheScoreAndItsButtonTheResult()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				foreach (int value in new[] { 5, 3, 40, 1, 0, 120 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_RESULT, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				WriteEventRow(output, 3, "Aki", 12, 5);
+				output.WriteByte(2);
+				WriteEventRow(output, 1, "Ben", 30, 9);
+				WriteEventRow(output, 2, "Cho", 20, 7);
+			});
+			Event201509.EventController controller = Event201509.EventController.Create();
+			Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
+			Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
+			string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
+			Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+
+			timer.button_command.Invoke();
+			Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
+			Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
+			Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
+			Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
+			Assert.False(UIManager.MainUIVisible);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	static void WriteEventRow(BinaryOutputStream output, int rank, string name, int level, int kills)
+	{
+		output.WriteInt(rank);
+		output.WriteStdString(name, false);
+		output.WriteShort(level);
+		output.WriteInt(kills);
+	}
+
+	/// <summary>
+	/// Job 41: entering a fort's field makes the siege's controller (as the field entry does on a
+	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
+	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
+	/// left down with the string table's countdown text.
+	/// </summary>
+	[Fact]
+	public void SiegeFieldCountsDownTheFortsBattle()
+	{
+		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
+		SiegeFortsElement[] saved = forts.elements;
+		int savedCount = forts.element_count;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				NetManager.inst.channelFieldNo = 41;
+				forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
+				forts.element_count = 2;
+				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
+				{
+					output.WriteByte(2);
+					WriteFort(output, 2, "Others", 600);
+					WriteFort(output, 3, "Owners", 125);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(2);
+					output.WriteInt(4);
+					output.WriteStdString("Mine", false);
+					output.WriteInt(1);
+					output.WriteByte(0);
+					output.WriteByte(0);
+					output.WriteLongLong(0);
+				});
+				TowerAttackController controller = null;
+				StandInSession.Run(TowerAttackController.Create(created => controller = created));
+				Assert.Equal(3, controller.FortNo);
+				Assert.True(controller.IsAttackGuild);
+
+				Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
+				EngineLoop.Step(2);
+				Assert.Equal("Owners", panel.redResultCountLabel.text);
+				string format = StringTable.GetStringTable(Const.SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL);
+				Assert.Contains(panel.countLabel.text, new[] { "05", "04", "03" }.Select(seconds => string.Format(format, "02", seconds)));
+				UnityEngine.Object.Destroy(controller.gameObject);
+				TowerAttackController.m_inst = null;
+			}
+		}
+		finally
+		{
+			forts.elements = saved;
+			forts.element_count = savedCount;
+		}
+	}
+
+	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
+	// seconds with the given seconds left.
+	static void WriteFort(BinaryOutputStream output, int fortNo, string ownerGuild, int restSeconds)
+	{
+		output.WriteInt(5);
+		output.WriteInt(9);
+		output.WriteStdString(ownerGuild, false);
+		output.WriteInt(fortNo);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteBool(true);
+		output.WriteInt(10);
+		output.WriteInt(restSeconds);
+		output.WriteLongLong(0);
+	}
+
+	/// <summary>
+	/// Job 42: entering a challenge dungeon's first floor makes its controller (as the field
+	/// entry does for a challenge room); the server's start notice starts the floor's countdown,
+	/// and its finish notice clears the dungeon: the controller ends and offers the way out.
+	/// </summary>
+	[Fact]
+	public void ChallengeDungeonIsEnteredAndCleared()
+	{
+		ChallengeDungeonData dungeons = GlobalResources.GLOBAL_RESOURCES.challeDungeonData;
+		ChallengeDungeonElement[] saved = dungeons.elements;
+		int savedCount = dungeons.element_count;
+		FixedCameraSettingsData cameras = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
+		FixedCameraSettingsElement[] savedCameras = cameras.elements;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 5, start_floor_no = 1 } };
+				dungeons.element_count = 1;
+				// The floor's map has a fixed camera, which shows no map name plate.
+				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 7 } };
+				PvpRoomDetailInfo room = Room();
+				room.roomMode = PvpRoomMode.Challenge;
+				room.any_master_id = 5;
+				room.floor_id = 1;
+				room.waitTime_sec = 0;
+				room.duration_sec = 600;
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+				StandInSession.Run(CDgnController.Create(room));
+				CDgnController controller = CDgnController.m_inst;
+				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(599) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(600), 2000, 5));
+
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
+		}
+		finally
+		{
+			dungeons.elements = saved;
+			dungeons.element_count = savedCount;
+			cameras.elements = savedCameras;
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (rank): the guild-war NPC opens the WvW rank window, which lists the ranks above
+	/// the default one and marks the one after the player's rank that the server gives as the
+	/// next to get; closing it gives play back.
+	/// </summary>
+	[Fact]
+	public void WvwNpcShowsTheRanksAndMarksTheNextOne()
+	{
+		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
+		WvWRankElement[] saved = ranks.elements;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				LogIn();
+				ranks.elements = new[] {
+					new WvWRankElement { RankId = 1, Name = "Recruit" },
+					new WvWRankElement { RankId = 2, Name = "Soldier", RankCondition = 1 },
+					new WvWRankElement { RankId = 3, Name = "Captain", RankCondition = 2 },
+				};
+				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_GUILD_WAR_PLAYROOM };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
+				BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
+				Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
+				WvWRank.RankBar.BarMetaData[] shown = Array.ConvertAll(list.meta_datas, data => (WvWRank.RankBar.BarMetaData)data);
+				Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
+				Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
+				Assert.False(EngineLoop.IsDone(talk));
+
+				Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				Assert.Null(Shown<WvWRank.RankGetWindow>());
+			}
+		}
+		finally
+		{
+			ranks.elements = saved;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +11,8 @@ using Xunit;
 [Collection("Engine")]
 public class FieldPlayTests
 {
-	// The field's player as the scene holds it: its character controller and camera, and the
-	// target camera work.
+	// The field's player as the scene holds it: its character controller and camera, the target
+	// camera work and the main camera.
 	static FieldSession Field()
 	{
 		return new FieldSession((player) =>
@@ -19,6 +20,9 @@ public class FieldPlayTests
 			player.AddComponent<CharacterController>();
 			player.AddComponent<PlayerCamera>();
 			new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
 		});
 	}
 
@@ -77,6 +81,187 @@ public class FieldPlayTests
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}
+		}
+	}
+	// Job 10: walking into a portal of the field reports the touch with the portal's field, and
+	// the stand-in moves the character there (and pushes the map change that NetManager handles).
+	[Fact]
+	public void WalkingIntoAPortalTakesThePlayerToItsField()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				// A portal answers once five seconds have passed since the last touch.
+				EngineLoop.FixedFrameTime = 0.3f;
+				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+				EngineLoop.FixedFrameTime = 0.02f;
+				SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f));
+				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
+				TouchButtonManager.SetAnalogData(0, Vector2.zero);
+				// The touch carried the portal's field: the server put the character there.
+				Assert.Equal(7, session.Server.Account.FieldNo);
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
+	// with it, its cool time runs and its starting place is sent.
+	[Fact]
+	public void SkillButtonLetGoInvokesItsSkill()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				EngineLoop.Step(2);
+				var skill = new SkillInstance(new SkillElement { skill_no = 301, cool_time = 30f, skill_motion_no_by_weapon = new int[0], hit_group_no = new int[10] }) { skillitem = new SkillItemElement { skill_item_no = 30 } };
+				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[0];
+				button.kind = ShortcutKind.Skill;
+				button.skillInstance = skill;
+
+				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut1);
+				EngineLoop.Step();
+				Assert.True(EngineLoop.StepUntil(() => !skill.IsReadyInput, 20));
+				Assert.True(PlayerController.inst.IsAttacking());
+				Assert.Same(skill, PlayerController.inst.LastSkillInstance);
+				Assert.InRange(skill.RemainCoolTime, 29f, 30f);
+				// The place it starts from goes to the server first.
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 200, 5));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 12: an emotion put on the shortcut bar (from EmotionMenuExec), let go, plays and is sent
+	// to the server for the others to see.
+	[Fact]
+	public void EmotionOnTheBarLetGoIsSentToTheServer()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				EngineLoop.Step(2);
+				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[1];
+				button.kind = ShortcutKind.Emotion;
+				button.emotionElement = new EmotionElement { emotion_no = 4, action_tag_name = string.Empty, motion_type1 = "EMO_WAVE" };
+
+				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut2);
+				EngineLoop.Step();
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_EMOTION_KBN"), 200, 5), Log(log));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 11: the auto-guide's own move nodes, chained, steer the player by simulated input: it
+	// walks to the first place, then to the second, and the guide ends there.
+	[Fact]
+	public void AutoGuideChainOfMoveNodesWalksThePlayerThroughItsPlaces()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			FieldElement field = SceneManager.currentField;
+			try
+			{
+				SceneManager.currentField = new FieldElement { field_no = 1 };
+				EngineLoop.Step(2);
+				Vector3 start = session.Player.transform.position;
+				var second = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(3f, 0f, 3f) };
+				var first = new Torrelix.AutoGuide.ActionNode.MoveActionNode { TargetPosition = start + new Vector3(0f, 0f, 3f), NextNode = second };
+				PlayerController.inst.autoGuideController.StartNode(first);
+				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
+
+				Assert.True(EngineLoop.StepUntil(() => first.IsFinish, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, first.TargetPosition.Value) <= first.StopDistance);
+				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 300));
+				Assert.True(Vector3.Distance(session.Player.transform.position, second.TargetPosition.Value) <= second.StopDistance + 0.2f);
+				Assert.Contains("PACKET_TYPE_MOVE_DETAIL", Log(log));
+			}
+			finally
+			{
+				SceneManager.currentField = field;
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 9: a tap on an NPC of the field (a click on the HUD's touch screen, which MainUI hands
+	// to PlayerController.TapPanel) opens that NPC's service: a plain NPC shows its words.
+	[Fact]
+	public void TapOnAnNpcOpensItsService()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			try
+			{
+				EngineLoop.Step(2);
+				Vector3 place = session.Player.transform.position + new Vector3(0f, 0f, 3f);
+				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = string.Empty, message1 = "Welcome", isPermitLocale = true, position = place };
+				NPCController npc = null;
+				SceneManager.npcManager.AddNewNPCStart((added) => npc = (NPCController)added, element);
+				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
+				Camera.main.transform.position = session.Player.transform.position + new Vector3(0f, 2f, -5f);
+				// The HUD whose touch screen takes the tap.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				UIManager.MainUIVisible = true;
+				EngineLoop.Step(2);
+
+				Vector3 onScreen = Camera.main.WorldToScreenPoint(place + Vector3.up);
+				var touchScreen = UnityEngine.Object.FindObjectOfType<UGUI.TouchScreen>();
+				touchScreen.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(onScreen.x, onScreen.y) });
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
+				Assert.True(SceneManager.invalidGamePlay);
+			}
+			finally
+			{
+				UGUI.PagedMessageWindow.DestroyWindow();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+	// Job 15: a line said in the chat (the remark window's send, after its keyboard) goes to the
+	// server and, as the server sends it to everyone but its sender, is filed in the own chat log.
+	[Fact]
+	public void OwnChatLineIsSentAndShownInTheChatLog()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			// As the field's login leaves NetManager: logged in.
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			// The start-up's asset loader, from which the send sound comes.
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			EngineLoop.Step(2);
+			GameSystem.inst.chatDatas.remarkType = ChatType.SAY;
+
+			GameSystem.inst.remark_window.ChatMessageSend("hello all");
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("hello all", line.message);
+			Assert.Equal(1, line.character_id);
+			Assert.Equal(ChatType.SAY, line.chat_type.type);
+			Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_CHAT"), 200, 5));
+			EngineLoop.FixedFrameTime = 0f;
 		}
 	}
 }

@@ -312,4 +312,303 @@ public class HousingTests
 			Assert.Equal(1, requestsSince(before));
 		}
 	}
+
+	/// <summary>Talks to an NPC of this type as the field does, and gives the screen it opened.</summary>
+	static T Talk<T>(NPCType type) where T : Component
+	{
+		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 200, 5));
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
+	/// seed chosen and its harvest listed as the server gives them; the fishing, mining and
+	/// felling NPCs open their facilities, whose harvests the server answers on their own kinds.
+	/// </summary>
+	[Fact]
+	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
+	{
+		using (var session = new FieldSession())
+		{
+			var farm = Talk<GuildRoomField.UIClient>(NPCType.NPC_SUPPORT);
+			farm.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 3 };
+			var plant = (GuildRoomField.PlantManager)farm.plant_manager;
+			plant.item_id = 5001;
+			plant.item_uid = 77L;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteInt(3600);
+				output.WriteInt(0);
+				output.WriteInt(1);
+			});
+			StandInSession.Wait(farm.plant_manager.Plant((result) => { }));
+			Assert.Equal(5001, farm.select_frame_manager.situation.seed_id);
+
+			var kinds = new System.Collections.Generic.List<int>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
+			{
+				request.ReadInt();
+				int kind = request.ReadInt();
+				kinds.Add(kind);
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(1);
+					output.WriteInt(0);
+					output.WriteInt(6000 + kind);
+					output.WriteInt(2);
+					output.WriteInt(0);
+				};
+			});
+			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
+			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
+			UnityEngine.Object.DestroyImmediate(farm.gameObject);
+
+			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
+			fishing.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
+			StandInSession.Wait(fishing.harvest_manager.UpdateAcceptItems((result) => { }));
+			Assert.Equal(new[] { 6002 }, Array.ConvertAll(fishing.harvest_manager.accept_items, item => item.item_no));
+			UnityEngine.Object.DestroyImmediate(fishing.gameObject);
+
+			foreach (GuildRoomMining.UIClient facility in new[] { Talk<GuildRoomMining.UIClient>(NPCType.NPC_SITDOWN2), Talk<GuildRoomFelling.UIClient>(NPCType.NPC_SITDOWN1) })
+			{
+				facility.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
+				StandInSession.Wait(facility.mining_manager.UpdateAcceptItems((result) => { }));
+				Assert.Equal(6000 + facility.status_manager.kind, Assert.Single(facility.mining_manager.accept_items).item_no);
+				UnityEngine.Object.DestroyImmediate(facility.gameObject);
+			}
+			Assert.Equal(new[] { 1, 2, 4, 3 }, kinds);
+		}
+	}
+
+	/// <summary>
+	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
+	/// frame picked for the days chosen, and sells the guild's furniture one piece a request
+	/// until the server refuses one, reporting that refusal.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
+	{
+		using (var session = new FieldSession())
+		{
+			// The player in the field, whose number the guild room's permissions are read for.
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			int[] rented = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
+			{
+				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var rental = (GuildRoom.RentalManager)room.rental_manager;
+			rental.frame_index = 2;
+			rental.id = 5;
+			rental.day = 7;
+			rental.is_new_rental = true;
+			ServerApiResult answered = ServerApiResult.None;
+			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
+			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
+
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
+			{
+				sold.Add(request.ReadLongLong());
+				return Result(sold.Count < 2 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL);
+			});
+			room.furniture_sale_manager.furnitures = new[] { new GuildRoom.Furniture { uid = 31L }, new GuildRoom.Furniture { uid = 32L }, new GuildRoom.Furniture { uid = 33L } };
+			StandInSession.Wait(room.furniture_sale_manager.Sell((result) => answered = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL, answered);
+			Assert.Equal(new[] { 31L, 32L }, sold);
+		}
+	}
+
+	/// <summary>The shipped master table of this name, read into its table.</summary>
+	static void Ship(string name, Func<byte[], int, bool> create)
+	{
+		byte[] bytes = MasterDataTests.Entry("SystemDat.zip", name);
+		Assert.True(create(bytes, bytes.Length));
+	}
+
+	/// <summary>
+	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
+	/// own room asks whether it may be entered, sets the session up from the room type of the
+	/// shipped data and moves the character to that type's field, which the server then changes to.
+	/// </summary>
+	[Fact]
+	public void RoomNpcEntersTheOwnRoomOnTheFieldOfItsType()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
+			{
+				asked = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
+			menu.ClickRoomEnterDialogYesButton();
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 200, 5));
+
+			Assert.Equal(1, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.False(room.is_layout_room);
+			Assert.Equal(1, room.owner);
+			Assert.Equal(type.room_size_id, room.room_size);
+			room.Clear();
+		}
+	}
+
+	/// <summary>
+	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
+	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
+	/// published piece by piece and read back by the room each in its slot, the floor piece on
+	/// its cell and angle.
+	/// </summary>
+	[Fact]
+	public void LayoutEditIconPublishesThePiecesPlacedAndTheRoomReadsThemBackInTheirSlots()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
+				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
+				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
+				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
+			};
+			// The room size's slots: two on the ceiling, five on the walls.
+			var slots = new System.Collections.Generic.List<MyRoomFurniturePlacementElement>();
+			for (int no = 1; no <= 5; no++)
+			{
+				slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.WALL, placement_no = no });
+				if (no <= 2)
+				{
+					slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.CEILING, placement_no = no });
+				}
+			}
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = slots.ToArray();
+			// The server's layout: each change stored by the piece's uid, the furniture it is
+			// known to be.
+			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
+			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				request.ReadInt();
+				int direction = request.ReadInt();
+				request.ReadLongLong();
+				request.ReadInt();
+				int x = request.ReadInt();
+				int y = request.ReadInt();
+				if (known.ContainsKey(uid))
+				{
+					layout[uid] = new[] { direction, known[uid], x, y };
+				}
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(layout.Count);
+				foreach (var row in layout)
+				{
+					output.WriteLongLong(row.Key);
+					output.WriteInt(row.Value[0]);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(row.Value[1]);
+					output.WriteInt(row.Value[2]);
+					output.WriteInt(row.Value[3]);
+				}
+			});
+			// The first scene's atlas loader and event system, which the room's icon and the
+			// editor's focus use.
+			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+			// The asset bundle manager that the furniture models load through, from a web host
+			// that serves a bundle for each piece's model.
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
+			foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+			{
+				string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+				System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+			}
+			var web = new GameServer.Server(0, 0, models);
+			// The settings the start reads (unencrypted bundles).
+			TorrelixSetting settings = TorrelixSetting.Instance;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			UIManager.inst.CreateMainUI();
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 200, 5));
+			Assert.True(room.is_layout_room);
+			// The field change closed the session; the login on the layout room's field (which
+			// NetManager's own auth finishes) gives it a new one.
+			var socket = new TcpSocketWrapper();
+			Assert.True(socket.setupSocket("localhost", session.Server.Port));
+			typeof(NetManager).GetProperty("socketWapper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, socket);
+			// The layout room's managers as the map's layout task (MyRoomEdit.LayoutMapInTask) leaves
+			// them; the task itself also puts the room icon on the main menu, which needs the
+			// atlases that only the start loads.
+			var edit = MyRoomEdit.EditManager.Create();
+			edit.SetRoomSize(room.room_size);
+			room.edit_manager = edit;
+			room.warehouse_manager = new MyRoomEdit.FurnitureWarehouseManager();
+			room.move_manager = new MyRoomEdit.FurnitureMoveManager(room.room_size);
+			room.move_manager.edit_manager = edit;
+			room.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new MyRoomEdit.FurnitureControlUIClientBuilder(room));
+			room.converter = room.move_manager.converter;
+			edit.converter = room.converter;
+
+			// The player as the field leaves it: its moves go through the session's NetManager
+			// (the icon idles the player, which sends its position).
+			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
+			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
+			Assert.NotNull(editor);
+			int placed = 0;
+			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
+			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
+			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
+			Assert.True(EngineLoop.StepUntil(() => placed == 3, 200, 5));
+			ServerApiResult published = ServerApiResult.None;
+			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, published);
+
+			Assert.Equal(3, layout.Count);
+			GuildRoomEdit.PlacementData read = null;
+			StandInSession.Wait(new MyRoomEdit.PlacementFurnitureManager(new MyRoomEdit.DefaultPatternManager(), room.owner).GetPlacementFurniture((data) => read = data));
+			Assert.Equal(new[] { 2 }, Array.ConvertAll(read.ceilings, piece => piece.placement_no));
+			Assert.Equal(new[] { 5 }, Array.ConvertAll(read.walls, piece => piece.placement_no));
+			GuildRoomEdit.FloorPlaceInfo sofa = Assert.Single(read.floors);
+			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+			room.Clear();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+			ServerInfo.currentServerInfo = null;
+			TorrelixSetting.Instance = settings;
+			web.Dispose();
+			System.IO.Directory.Delete(models, true);
+		}
+	}
 }

@@ -95,4 +95,8 @@ public enum NPCType
 	// street stall (and the trade menu it opens).
 	NPC_EQUIP_UPGRADE,
 	NPC_STREET_STALL,
+	// Opens TotalPointRankingManager (no first-commit member names its NPC).
+	NPC_TOTAL_POINT_RANKING,
+	// Opens PvRankingMenu, the personal and guild battle rankings (no first-commit member names its NPC).
+	NPC_PV_RANKING,
 }

@@ -269,8 +269,8 @@ namespace GameServer
 		}
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
-		// command: the server times as the date and time of this machine, any other command its
-		// result GAMEAPIRESULT_OK.
+		// command: the server times as the date and time of this machine, a room team's name empty,
+		// any other command its result GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
@@ -285,6 +285,10 @@ namespace GameServer
 					// One field a bonus (recipe number, rest seconds): none for a recipe that exists.
 					answer = "0,0";
 					break;
+				// A room's teams carry no names (the names of an event's teams are a test's to give).
+				case GameCommandConsts.GET_ROOM_TEAM_NAME:
+					answer = string.Empty;
+					break;
 				default:
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
 					break;
@@ -294,6 +298,44 @@ namespace GameServer
 				output.WriteStdString(command, false);
 				output.WriteStdString(answer, true);
 			};
+		}
+
+		// A map change (the ChangeMap command: field, then place; a portal touch: place, field,
+		// entrance) puts the character on that field, or keeps its field when none is named, and
+		// is followed by the push that moves the client there (MobfieldChangeResponsePacket: this
+		// machine, this server's port, the field, room 0).
+		private static void FieldChange(PacketType type, byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
+		{
+			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
+			int fieldNo;
+			if (type == PacketType.PACKET_TYPE_COMMAND)
+			{
+				if (request.ReadStdString(false) != GameCommandApi.COMMAND_CHANGE_MAP)
+				{
+					return;
+				}
+				string[] args = request.ReadStdString(true).Split(' ');
+				fieldNo = int.Parse(args[0], CultureInfo.InvariantCulture);
+			}
+			else
+			{
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				fieldNo = request.ReadInt();
+			}
+			if (fieldNo != 0)
+			{
+				account.FieldNo = fieldNo;
+			}
+			int port = account.Port;
+			frames.Add(Frame(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(port);
+				output.WriteInt(account.FieldNo);
+				output.WriteInt(0);
+			}));
 		}
 
 		// MobfieldInfoRequest: field. MobfieldInfoRespons: one channel (field, channel 1, load 0).
@@ -504,6 +546,11 @@ namespace GameServer
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
 					frames.AddRange(RoomMapChange(body, account));
+					FieldChange(type, body, account, frames);
+					break;
+				case PacketType.PACKET_TYPE_PORTALTOUCH:
+					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
+					FieldChange(type, body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_UNIQ_ID_EXISTS:
 					// UniqIdExistsRequest: the signed-in ID. Any ID names this machine's one account.
