@@ -611,4 +611,63 @@ public class HousingTests
 			System.IO.Directory.Delete(models, true);
 		}
 	}
+
+	/// <summary>The player's tap on a button a window holds in the field of this name.</summary>
+	static void Tap(UiPanelControl window, string button)
+	{
+		var field = window.GetType().GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		window.OnChildClick(((Component)field.GetValue(window)).gameObject);
+	}
+
+	/// <summary>
+	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
+	/// the shop, where the product picked is bought once the player says yes; its sale button
+	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
+	/// confirmed; each result is told in its window.
+	/// </summary>
+	[Fact]
+	public void HousingNpcHubBuysTheProductPickedAndSellsThePiecesChosen()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			int[] bought = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_PURCHASE_FURNITURE, (BinaryInputStream request) =>
+			{
+				bought = new[] { request.ReadInt(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			Tap(menu, "m_furniture_buy_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 200, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 200, 5));
+			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
+			// The product the player picks from the shop's list (its bar hands the id on).
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
+			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(new[] { 9, 1 }, bought);
+			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
+			{
+				sold.Add(request.ReadLongLong());
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			Tap(hub, "m_furniture_sale_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 200, 5));
+			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
+			// The pieces the player picks from the list (the list's selection hands them on).
+			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
+			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(new[] { 21L, 22L }, sold);
+		}
+	}
 }
