@@ -491,17 +491,7 @@ public class HousingTests
 				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
 				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
 			};
-			// The room size's slots: two on the ceiling, five on the walls.
-			var slots = new System.Collections.Generic.List<MyRoomFurniturePlacementElement>();
-			for (int no = 1; no <= 5; no++)
-			{
-				slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.WALL, placement_no = no });
-				if (no <= 2)
-				{
-					slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.CEILING, placement_no = no });
-				}
-			}
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = slots.ToArray();
+			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
 			// The server's layout: each change stored by the piece's uid, the furniture it is
 			// known to be.
 			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };

@@ -205,6 +205,10 @@ def system_dat():
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
 		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
+	# The slots of the room size: two on the ceiling (type 1), five on the walls (type 2).
+	files["MMyRoomFurniturePlacementDatabin"] = rows_of("MyRoomFurniturePlacementData.cs",
+		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
+		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
 	return files
 
 

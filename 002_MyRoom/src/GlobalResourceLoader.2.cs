@@ -809,6 +809,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadMyRoomFurniturePlacementData(byte[] data) {
+		MyRoomFurniturePlacementData myRoomFurniturePlacementData = new MyRoomFurniturePlacementData();
+		if (!myRoomFurniturePlacementData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData = myRoomFurniturePlacementData;
+		return true;
+	}
+
 	public static bool LoadWebShopData(byte[] data) {
 		WebShopData webShopData = new WebShopData();
 		if (!webShopData.create(data, data.Length))

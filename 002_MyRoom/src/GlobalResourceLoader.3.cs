@@ -123,6 +123,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadFieldSpecialInfoList(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldSpecials"));
         LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
         LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
+        LoadMyRoomFurniturePlacementData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomFurniturePlacementData"));
         LoadWebShopData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebShopData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
