@@ -611,12 +611,13 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
-	/// the shop, where the product picked is bought once the player says yes; its sale button
+	/// the shop, where the product picked is bought once the player says yes; its craft button
+	/// opens the craft menu, where a finished piece is taken with a tap; its sale button
 	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
 	/// confirmed; each result is told in its window.
 	/// </summary>
 	[Fact]
-	public void HousingNpcHubBuysTheProductPickedAndSellsThePiecesChosen()
+	public void HousingNpcHubBuysTakesACraftedPieceAndSells()
 	{
 		using (var session = new FieldSession())
 		{
@@ -639,6 +640,30 @@ public class HousingTests
 			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
+			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+
+			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
+			// takes it.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			int taken = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
+			{
+				taken = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			crafts.BarClick(0);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(2, taken);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
 			var sold = new System.Collections.Generic.List<long>();
