@@ -390,11 +390,11 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
-	/// frame picked for the days chosen, and sells the guild's furniture one piece a request
+	/// frame picked for the days chosen, enters it (the farm gets the server's plots), and sells the guild's furniture one piece a request
 	/// until the server refuses one, reporting that refusal.
 	/// </summary>
 	[Fact]
-	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
+	public void GuildRoomNpcRentsAndEntersTheFacilityPickedAndSellsUntilARefusal()
 	{
 		using (var session = new FieldSession())
 		{
@@ -416,6 +416,41 @@ public class HousingTests
 			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
 			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
+
+			// Entering the farm rented there (the facility window's bar picks it): the server's
+			// plots go to the farm that the farm screens read.
+			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = new[] { new GuildRoomFacilityElement { id = 5, type = 1 } };
+			int entered = -1;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (BinaryInputStream request) =>
+			{
+				entered = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteLongLong(700L);
+					output.WriteInt(1);
+					foreach (int value in new[] { 1, 0, 5001, 0 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteBool(false);
+					output.WriteInt(60);
+					foreach (int value in new[] { 1, 0, 0, 0 })
+					{
+						output.WriteInt(value);
+					}
+				};
+			});
+			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
+			room.select_facility_manager.frame_index = 2;
+			room.go_facility_manager.GoFacility();
+			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 200, 5));
+			Assert.Equal(2, entered);
+			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
+			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
+			Assert.Contains(GuildRoomFarmController.instance.GetSituations(1), plot => plot.seed_id == 5001);
+			UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = null;
 
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
