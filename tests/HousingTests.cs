@@ -390,11 +390,11 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
-	/// frame picked for the days chosen, and sells the guild's furniture one piece a request
+	/// frame picked for the days chosen, enters it (the farm gets the server's plots), and sells the guild's furniture one piece a request
 	/// until the server refuses one, reporting that refusal.
 	/// </summary>
 	[Fact]
-	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
+	public void GuildRoomNpcRentsAndEntersTheFacilityPickedAndSellsUntilARefusal()
 	{
 		using (var session = new FieldSession())
 		{
@@ -416,6 +416,41 @@ public class HousingTests
 			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
 			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
+
+			// Entering the farm rented there (the facility window's bar picks it): the server's
+			// plots go to the farm that the farm screens read.
+			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = new[] { new GuildRoomFacilityElement { id = 5, type = 1 } };
+			int entered = -1;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (BinaryInputStream request) =>
+			{
+				entered = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteLongLong(700L);
+					output.WriteInt(1);
+					foreach (int value in new[] { 1, 0, 5001, 0 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteBool(false);
+					output.WriteInt(60);
+					foreach (int value in new[] { 1, 0, 0, 0 })
+					{
+						output.WriteInt(value);
+					}
+				};
+			});
+			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
+			room.select_facility_manager.frame_index = 2;
+			room.go_facility_manager.GoFacility();
+			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 200, 5));
+			Assert.Equal(2, entered);
+			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
+			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
+			Assert.Contains(GuildRoomFarmController.instance.GetSituations(1), plot => plot.seed_id == 5001);
+			UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = null;
 
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
@@ -491,17 +526,7 @@ public class HousingTests
 				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
 				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
 			};
-			// The room size's slots: two on the ceiling, five on the walls.
-			var slots = new System.Collections.Generic.List<MyRoomFurniturePlacementElement>();
-			for (int no = 1; no <= 5; no++)
-			{
-				slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.WALL, placement_no = no });
-				if (no <= 2)
-				{
-					slots.Add(new MyRoomFurniturePlacementElement { room_size_id = 1, type = (byte)MyRoom.FurnitureType.CEILING, placement_no = no });
-				}
-			}
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = slots.ToArray();
+			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
 			// The server's layout: each change stored by the piece's uid, the furniture it is
 			// known to be.
 			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
@@ -609,6 +634,90 @@ public class HousingTests
 			TorrelixSetting.Instance = settings;
 			web.Dispose();
 			System.IO.Directory.Delete(models, true);
+		}
+	}
+
+	/// <summary>The player's tap on a button a window holds in the field of this name.</summary>
+	static void Tap(UiPanelControl window, string button)
+	{
+		var field = window.GetType().GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		window.OnChildClick(((Component)field.GetValue(window)).gameObject);
+	}
+
+	/// <summary>
+	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
+	/// the shop, where the product picked is bought once the player says yes; its craft button
+	/// opens the craft menu, where a finished piece is taken with a tap; its sale button
+	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
+	/// confirmed; each result is told in its window.
+	/// </summary>
+	[Fact]
+	public void HousingNpcHubBuysTakesACraftedPieceAndSells()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			int[] bought = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_PURCHASE_FURNITURE, (BinaryInputStream request) =>
+			{
+				bought = new[] { request.ReadInt(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			Tap(menu, "m_furniture_buy_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 200, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 200, 5));
+			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
+			// The product the player picks from the shop's list (its bar hands the id on).
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
+			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(new[] { 9, 1 }, bought);
+			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+
+			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
+			// takes it.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			int taken = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
+			{
+				taken = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			crafts.BarClick(0);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(2, taken);
+			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
+			{
+				sold.Add(request.ReadLongLong());
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			Tap(hub, "m_furniture_sale_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 200, 5));
+			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
+			// The pieces the player picks from the list (the list's selection hands them on).
+			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
+			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
 }
