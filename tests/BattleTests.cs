@@ -42,17 +42,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (ranking): the ranking shows the rows by points (the league ranking by the
-	/// server's order) and finds the player's own row.
+	/// Job 40 (league ranking): the league ranking keeps the server's order, not the points,
+	/// and a player not in it has no row of their own.
 	/// </summary>
 	[Fact]
-	public void PvpRankingOrdersRowsAndFindsThePlayer()
+	public void LeagueRankingKeepsTheServersOrder()
 	{
-		var weekly = new PvPTotalRankingContext(7, 0);
-		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
-		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
-		Assert.Equal(1, weekly.my_ranking.ranking);
-
 		var league = new PvPTotalRankingContext(8, 2);
 		league.GetRankingDatas(new[] { Row(5, 120, 2, 2), Row(7, 300, 1, 1) });
 		Assert.Equal(new[] { 7, 5 }, Array.ConvertAll(league.ranking_list, row => row.id));
@@ -507,5 +502,50 @@ public class BattleTests
 		{
 			ranks.elements = saved;
 		}
+	}
+
+	/// <summary>
+	/// Job 40 (rankings): the PvP ranking NPC opens the ranking menu; its PvP button lists the
+	/// week's ranking that the server gives, by points, with the player's own row.
+	/// </summary>
+	[Fact]
+	public void PvpRankingNpcListsTheWeeksRanking()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(3);
+				WriteRankingRow(output, 5, "Ben", 120, 2);
+				WriteRankingRow(output, 1, "Aki", 300, 1);
+				WriteRankingRow(output, 9, "Cho", 50, 3);
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PVP_RANKING };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
+			Shown<RankingMenuWindow>().transform.Find("m_pvp_ranking_button").GetComponent<ActionCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
+			BarListManager list = Shown<RankingWindow>().transform.Find("m_ranking_list").GetComponent<BarListManager>();
+			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 3, 2000, 5));
+			RankingBar.BarMetaData[] rows = Array.ConvertAll(list.meta_datas, data => (RankingBar.BarMetaData)data);
+			Assert.Equal(new[] { "Aki", "Ben", "Cho" }, Array.ConvertAll(rows, row => row.name));
+			Assert.Equal(new[] { 300, 120, 50 }, Array.ConvertAll(rows, row => row.score));
+			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
+			Assert.Equal(1, mine.ranking);
+			Assert.Equal("Aki", mine.name);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job 1, level 10).
+	static void WriteRankingRow(BinaryOutputStream output, int characterNo, string name, int points, int rank)
+	{
+		output.WriteInt(characterNo);
+		output.WriteByte(1);
+		output.WriteShort(10);
+		output.WriteInt(points);
+		output.WriteStdString(name, false);
+		output.WriteInt(rank);
 	}
 }
