@@ -159,7 +159,8 @@ public class BattleTests
 		WritePlayers(output);
 		output.WriteBool(finished);
 		output.WriteInt(winTeamIndex);
-		for (int i = 0; i < 5; i++)
+		output.WriteBool(false);
+		for (int i = 0; i < 4; i++)
 		{
 			output.WriteInt(0);
 		}
@@ -547,5 +548,79 @@ public class BattleTests
 		output.WriteInt(points);
 		output.WriteStdString(name, false);
 		output.WriteInt(rank);
+	}
+
+	/// <summary>
+	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
+	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule).
+	/// </summary>
+	[Fact]
+	public void PvpRoomNpcListsTheServersRooms()
+	{
+		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
+		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = elements.GetValue(costs);
+		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
+		PvRuleElement[] savedRules = rules.elements;
+		int savedRuleCount = rules.element_count;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			// The room windows read the level cap (the reincarnation cost table) and the server's group.
+			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
+			// Each listed room's detail names its rule, which must allow this machine's language.
+			rules.elements = new[] { new PvRuleElement { id = 0 } };
+			rules.element_count = 1;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(2);
+				WriteRoomRow(output, 42, "duel");
+				WriteRoomRow(output, 43, "brawl");
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			var pages = (System.Collections.Generic.List<System.Collections.Generic.List<PvpRoomInfo>>)typeof(PvRoomSearchWindow)
+				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
+			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			elements.SetValue(costs, saved);
+			rules.elements = savedRules;
+			rules.element_count = savedRuleCount;
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	// A room of the list as PvpListRoomResponsePacket reads it: a free room for two on map 7.
+	static void WriteRoomRow(BinaryOutputStream output, long uid, string name)
+	{
+		output.WriteLongLong(uid);
+		output.WriteShort(0);
+		output.WriteInt(0);
+		output.WriteInt(300);
+		output.WriteInt(1);
+		output.WriteInt(30);
+		output.WriteInt(2);
+		output.WriteInt(7);
+		output.WriteStdString(string.Empty, false);
+		output.WriteBool(false);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteInt(30);
+		output.WriteInt(2);
+		output.WriteInt(1);
+		output.WriteBool(false);
+		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteBool(false);
+		output.WriteStdString(name, false);
+		output.WriteInt(0);
 	}
 }
