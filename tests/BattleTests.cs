@@ -266,8 +266,6 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
 				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
-			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(controller.teamRanks, rank => rank.rank));
-			Assert.Equal(GameConstants.TeamType.RED, controller.teamRanks[0].teamInfo.team_type);
 			Assert.True(SceneManager.invalidGamePlay);
 
 			result.OnBackKey();

@@ -61,7 +61,7 @@ public class PvController : DungeonControllerSuperClass
 	private Dictionary<GameConstants.TeamType, string> teamNames = new Dictionary<GameConstants.TeamType, string>();
 
 	/// <summary>終了時のチーム順位 (順位の順).</summary>
-	public TeamRank[] teamRanks { get; private set; }
+	private TeamRank[] teamRanks;
 
 	private bool endStateStart;
 
@@ -126,6 +126,8 @@ public class PvController : DungeonControllerSuperClass
 		{
 			m_inst = null;
 		}
+		// The match's damage lock does not outlive the room.
+		NetManager.inst.isDamageAnnul = false;
 	}
 
 	/// <summary>
@@ -154,6 +156,8 @@ public class PvController : DungeonControllerSuperClass
 		}
 		else if (in_roomDetailInfo.waitTime_sec + in_roomDetailInfo.duration_sec > 0)
 		{
+			// Joining mid-match skips Waiting, where damage is turned off.
+			NetManager.inst.isDamageAnnul = false;
 			controller.state = PvState.Playing;
 			controller.SetCountTime(Time.unscaledTime, in_roomDetailInfo.duration_sec + in_roomDetailInfo.waitTime_sec);
 		}
@@ -456,7 +460,7 @@ public class PvController : DungeonControllerSuperClass
 	/// <summary>
 	/// チームを得点の高い順に並べた順位. 順位は自分より得点の高いチームの数に 1 を足したもので、同点は同じ順位.
 	/// </summary>
-	public static TeamRank[] RankTeams(PvpRoomTeamInfo[] teams)
+	private static TeamRank[] RankTeams(PvpRoomTeamInfo[] teams)
 	{
 		if (teams == null)
 		{
