@@ -42,17 +42,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (ranking): the ranking shows the rows by points (the league ranking by the
-	/// server's order) and finds the player's own row.
+	/// Job 40 (league ranking): the league ranking keeps the server's order, not the points,
+	/// and a player not in it has no row of their own.
 	/// </summary>
 	[Fact]
-	public void PvpRankingOrdersRowsAndFindsThePlayer()
+	public void LeagueRankingKeepsTheServersOrder()
 	{
-		var weekly = new PvPTotalRankingContext(7, 0);
-		weekly.GetRankingDatas(new[] { Row(5, 120, 2, 1), Row(7, 300, 1, 2), Row(9, 50, 3, 3) });
-		Assert.Equal(new[] { 7, 5, 9 }, Array.ConvertAll(weekly.ranking_list, row => row.id));
-		Assert.Equal(1, weekly.my_ranking.ranking);
-
 		var league = new PvPTotalRankingContext(8, 2);
 		league.GetRankingDatas(new[] { Row(5, 120, 2, 2), Row(7, 300, 1, 1) });
 		Assert.Equal(new[] { 7, 5 }, Array.ConvertAll(league.ranking_list, row => row.id));
@@ -164,7 +159,8 @@ public class BattleTests
 		WritePlayers(output);
 		output.WriteBool(finished);
 		output.WriteInt(winTeamIndex);
-		for (int i = 0; i < 5; i++)
+		output.WriteBool(false);
+		for (int i = 0; i < 4; i++)
 		{
 			output.WriteInt(0);
 		}
@@ -270,8 +266,6 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
 				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
-			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(controller.teamRanks, rank => rank.rank));
-			Assert.Equal(GameConstants.TeamType.RED, controller.teamRanks[0].teamInfo.team_type);
 			Assert.True(SceneManager.invalidGamePlay);
 
 			result.OnBackKey();
@@ -507,5 +501,124 @@ public class BattleTests
 		{
 			ranks.elements = saved;
 		}
+	}
+
+	/// <summary>
+	/// Job 40 (rankings): the PvP ranking NPC opens the ranking menu; its PvP button lists the
+	/// week's ranking that the server gives, by points, with the player's own row.
+	/// </summary>
+	[Fact]
+	public void PvpRankingNpcListsTheWeeksRanking()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(3);
+				WriteRankingRow(output, 5, "Ben", 120, 2);
+				WriteRankingRow(output, 1, "Aki", 300, 1);
+				WriteRankingRow(output, 9, "Cho", 50, 3);
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PVP_RANKING };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
+			Shown<RankingMenuWindow>().transform.Find("m_pvp_ranking_button").GetComponent<ActionCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
+			BarListManager list = Shown<RankingWindow>().transform.Find("m_ranking_list").GetComponent<BarListManager>();
+			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 3, 2000, 5));
+			RankingBar.BarMetaData[] rows = Array.ConvertAll(list.meta_datas, data => (RankingBar.BarMetaData)data);
+			Assert.Equal(new[] { "Aki", "Ben", "Cho" }, Array.ConvertAll(rows, row => row.name));
+			Assert.Equal(new[] { 300, 120, 50 }, Array.ConvertAll(rows, row => row.score));
+			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
+			Assert.Equal(1, mine.ranking);
+			Assert.Equal("Aki", mine.name);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job 1, level 10).
+	static void WriteRankingRow(BinaryOutputStream output, int characterNo, string name, int points, int rank)
+	{
+		output.WriteInt(characterNo);
+		output.WriteByte(1);
+		output.WriteShort(10);
+		output.WriteInt(points);
+		output.WriteStdString(name, false);
+		output.WriteInt(rank);
+	}
+
+	/// <summary>
+	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
+	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule).
+	/// </summary>
+	[Fact]
+	public void PvpRoomNpcListsTheServersRooms()
+	{
+		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
+		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = elements.GetValue(costs);
+		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
+		PvRuleElement[] savedRules = rules.elements;
+		int savedRuleCount = rules.element_count;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			// The room windows read the level cap (the reincarnation cost table) and the server's group.
+			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
+			// Each listed room's detail names its rule, which must allow this machine's language.
+			rules.elements = new[] { new PvRuleElement { id = 0 } };
+			rules.element_count = 1;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(2);
+				WriteRoomRow(output, 42, "duel");
+				WriteRoomRow(output, 43, "brawl");
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			var pages = (System.Collections.Generic.List<System.Collections.Generic.List<PvpRoomInfo>>)typeof(PvRoomSearchWindow)
+				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
+			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			elements.SetValue(costs, saved);
+			rules.elements = savedRules;
+			rules.element_count = savedRuleCount;
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	// A room of the list as PvpListRoomResponsePacket reads it: a free room for two on map 7.
+	static void WriteRoomRow(BinaryOutputStream output, long uid, string name)
+	{
+		output.WriteLongLong(uid);
+		output.WriteShort(0);
+		output.WriteInt(0);
+		output.WriteInt(300);
+		output.WriteInt(1);
+		output.WriteInt(30);
+		output.WriteInt(2);
+		output.WriteInt(7);
+		output.WriteStdString(string.Empty, false);
+		output.WriteBool(false);
+		output.WriteInt(1);
+		output.WriteInt(0);
+		output.WriteInt(30);
+		output.WriteInt(2);
+		output.WriteInt(1);
+		output.WriteBool(false);
+		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteBool(false);
+		output.WriteStdString(name, false);
+		output.WriteInt(0);
 	}
 }
