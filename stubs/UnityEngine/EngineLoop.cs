@@ -109,7 +109,9 @@ namespace UnityEngine
 		}
 		static void ResetLocked()
 		{
-			foreach (var go in GameObject.All()) if (go.m_Transform.m_Parent == null) go.DestroyNow();
+			// A loaded asset outlives the scenes (a script may keep it); the next load makes a fresh one.
+			foreach (var go in GameObject.All()) if (go.m_Transform.m_Parent == null && !go.m_IsAsset) go.DestroyNow();
+			Resources.Forget();
 			s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_DelayedDestroy.Clear(); s_Invokes.Clear();
 			lock (s_Posted) s_Posted.Clear();
 			s_Host = null;

@@ -55,6 +55,7 @@ namespace UnityEngine
 		{
 			lock (s_Loaded) foreach (var k in s_Loaded.Where(kv => kv.Value == assetToUnload).Select(kv => kv.Key).ToList()) s_Loaded.Remove(k);
 		}
+		internal static void Forget() { lock (s_Loaded) s_Loaded.Clear(); }
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			var op = new AsyncOperation();
