@@ -247,6 +247,24 @@ namespace GameServer
 			};
 		}
 
+		// ChangeNameByItemRequest: the item, the new name, which the character in the field keeps
+		// (the next list shows it). ChangeNameByItemResponse: result, seconds to wait (none).
+		private static Action<BinaryOutputStream> NameChange(BinaryInputStream request, Account account)
+		{
+			request.ReadLongLong();
+			string name = request.ReadStdString(true);
+			Account.Character character = account.Find(account.LoginNo);
+			if (character != null)
+			{
+				character.name = name;
+			}
+			return (output) =>
+			{
+				output.WriteInt((int)(character != null ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL));
+				output.WriteInt(0);
+			};
+		}
+
 		// ChrAvatar2ResponsePacket: number, name, sex, face, hair, tops, bottoms, body colour, hair
 		// colour, right and left weapon, head (nothing worn).
 		private static Action<BinaryOutputStream> Avatar(Account.Character character)
@@ -440,6 +458,9 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_CHANGE_GENDER_BY_ITEM:
 					frames.Add(Frame(type, GenderChange(account)));
+					break;
+				case PacketType.PACKET_TYPE_CHANGE_NAME_BY_ITEM:
+					frames.Add(Frame(type, NameChange(request, account)));
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));

@@ -1,0 +1,64 @@
+using UnityEngine;
+using Xunit;
+
+// The name change item in the field, through the project's own classes over a field session on
+// the stand-in game server.
+[Collection("Engine")]
+public class NameChangeTests
+{
+	// Job 4: the name change item renames the character in the field. The item's use
+	// (ItemDetailWindow) starts CharacterNameChange: the server says a change is allowed, the
+	// player types the new name, applies it on the confirmation and closes the notice; the server
+	// keeps the name, the player in the field and the held list take it, and the next list shows it.
+	[Fact]
+	public void NameChangeItemRenamesTheCharacterAndTheNextListShowsIt()
+	{
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		using (var field = new FieldSession())
+		try
+		{
+			GameServer.Account.Character aki = field.Server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			StandInSession.Wait(NetManager.inst.ExchangePacket<MobfieldInResponse>(res => { }, new MobfieldInRequest(true, true, 1, aki.no, 0)));
+			StandInSession.Wait(NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => CharacterSelectWindow.m_ChrListResPacket = res, new ChrListRequestPacket()));
+			// The scene's player, its FieldPlayer its own, as the login leaves it named, with the
+			// overhead panel that the main UI's creation gives it; the UI root's input blocker.
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", field.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			var controller = field.Player.GetComponent<PlayerController>();
+			controller.fieldPlayer = field.Player.GetComponent<FieldPlayer>();
+			controller.fieldPlayer.Init(controller);
+			controller.fieldPlayer.playerNo = aki.no;
+			controller.fieldPlayer.playerName = "Aki";
+			OverheadPanel.OverheadPanelRoot.Create();
+			new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+
+			bool? changed = null;
+			var ticket = new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemElement = new ItemElement { jpName = "Name ticket" } };
+			CharacterNameChange.CharacterNameChangeTask((res, name) => changed = res, ticket);
+			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
+			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
+			Tap<OKWindow>("ComfirmationButton", window => { });
+			Assert.True(EngineLoop.StepUntil(() => changed != null, 2000, 5));
+			Assert.True(changed);
+			Assert.Equal("Ren", field.Server.Account.Find(aki.no).name);
+			Assert.Equal("Ren", controller.fieldPlayer.playerName);
+			Assert.Equal("Ren", CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[0].inCharaName);
+			ChrListResponsePacket list = null;
+			StandInSession.Wait(NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => list = res, new ChrListRequestPacket()));
+			Assert.Equal("Ren", Assert.Single(list.inCharaInfo).inCharaName);
+		}
+		finally
+		{
+			ServerInfo.currentServerInfo = savedServer;
+		}
+	}
+
+	// The player's tap on a button of the window of this kind once it is shown, after what the
+	// player does in it first.
+	private static void Tap<T>(string button, System.Action<T> before) where T : UiPanelControl
+	{
+		T window = null;
+		Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null, 2000, 5));
+		before(window);
+		window.OnChildClick(window.transform.Find(button).gameObject);
+	}
+}
