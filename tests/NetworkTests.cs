@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -169,6 +170,33 @@ public class NetworkTests : IDisposable
 		{
 			UnityEngine.Object.DestroyImmediate(net.gameObject);
 			ServerInfo.currentServerInfo = saved;
+		}
+	}
+
+	// Job 3: while the game system's session is connected, NetManager pings the server every ten
+	// seconds (its Update's SendPing), and not in between.
+	[Fact]
+	public void ConnectedSessionPingsTheServerEveryTenSeconds()
+	{
+		using (var field = new FieldSession())
+		{
+			var log = new StringWriter();
+			field.Server.LogTo = log;
+			Func<int> pings = () => { lock (log) return System.Text.RegularExpressions.Regex.Matches(log.ToString(), "PACKET_TYPE_PING").Count; };
+			// Frames of the longest step the engine takes (a third of a second).
+			EngineLoop.FixedFrameTime = 1f;
+			try
+			{
+				Assert.True(EngineLoop.StepUntil(() => pings() == 1, 60, 20));
+				EngineLoop.Step(15);
+				Thread.Sleep(200);
+				Assert.Equal(1, pings());
+				Assert.True(EngineLoop.StepUntil(() => pings() == 2, 40, 20));
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
 		}
 	}
 }
