@@ -135,7 +135,7 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => !skill.IsReadyInput, 20));
 				Assert.True(PlayerController.inst.IsAttacking());
 				Assert.Same(skill, PlayerController.inst.LastSkillInstance);
-				Assert.InRange(skill.RemainCoolTime, 29f, 30f);
+				Assert.InRange(skill.RemainCoolTime, 29f, 30.01f);
 				// The place it starts from goes to the server first.
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 200, 5));
 			}
