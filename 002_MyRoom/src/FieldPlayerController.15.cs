@@ -260,6 +260,9 @@ public partial class FieldPlayerController : MonoBehaviour
      */
     private void SetupMotionParameter( SysmotionElement ele, float? fadeTime )
     {
+        // フィールドモーションにモーション
+        SetupFieldMotion( ele );
+
         if (String.IsNullOrEmpty(ele.motion_name))
         {
             // フィールドモーションのモーション名が未設定なら処理を終える
@@ -296,5 +299,16 @@ public partial class FieldPlayerController : MonoBehaviour
                 charAnim.CrossFade( motionName );
             }
         });
+    }
+    /// <summary>
+    /// A field motion about to play: the own player voices it, as AnimPlayWrapper does for a
+    /// motion it plays.
+    /// </summary>
+    private void SetupFieldMotion( SysmotionElement ele )
+    {
+        if (isOwnPC && !String.IsNullOrEmpty(ele.voiceType) && this.fixedAvatarType == FixedAvatarType.None)
+        {
+            StartCoroutine(this.PlayMotionVoice(ele));
+        }
     }
 }
