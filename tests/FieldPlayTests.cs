@@ -116,7 +116,7 @@ public class FieldPlayTests
 	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
 	// with it, its cool time runs and its starting place is sent.
 	[Fact]
-	public void SkillButtonLetGoInvokesItsSkill()
+	public void SkillButtonLetGoStartsItsSkill()
 	{
 		using (var session = Field())
 		{
