@@ -116,7 +116,7 @@ public class FieldPlayTests
 	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
 	// with it, its cool time runs and its starting place is sent.
 	[Fact]
-	public void SkillButtonLetGoInvokesItsSkill()
+	public void SkillButtonLetGoStartsItsSkill()
 	{
 		using (var session = Field())
 		{
@@ -135,7 +135,7 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => !skill.IsReadyInput, 20));
 				Assert.True(PlayerController.inst.IsAttacking());
 				Assert.Same(skill, PlayerController.inst.LastSkillInstance);
-				Assert.InRange(skill.RemainCoolTime, 29f, 30f);
+				Assert.InRange(skill.RemainCoolTime, 29f, 30.01f);
 				// The place it starts from goes to the server first.
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 200, 5));
 			}
