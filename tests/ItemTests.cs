@@ -305,6 +305,40 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 30 (bank): the gold warehouse NPC's withdrawal takes the amount typed, within what the
+	/// bank holds, and sends it once confirmed.
+	/// </summary>
+	[Fact]
+	public void GoldWarehouseWithdrawsTheAmountTyped()
+	{
+		using (var session = new FieldSession())
+		{
+			int withdrawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (BinaryInputStream request) => (output) => output.WriteLongLong(1000L));
+			session.Server.Answer(PacketType.PACKET_TYPE_BANK_WITHDRAW, (BinaryInputStream request) =>
+			{
+				withdrawn = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			ShopTests.MakeMainUI();
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
+			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("TwoButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>() != null, 2000, 5));
+			var input = UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>();
+			// The amount typed; the field hands it to its window as the prefab wires it.
+			UIInput field = input.GetComponentInChildren<UIInput>(true);
+			field.eventReceiver = input.gameObject;
+			field.text = "400";
+			field.Submit();
+			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseInputWindow>("EnterButton");
+			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseConfirmWindow>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => withdrawn != 0, 2000, 5));
+			Assert.Equal(400, withdrawn);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
 	/// Job 27 (valuable-item checks): the sell, trade and recycle screens warn of an item that any
 	/// one rule finds valuable: rarity 3 up, build level 2 up, awakened, elemental, monster-typed or
 	/// with a filled slot; the list keeps its order.
