@@ -37,7 +37,7 @@ public class ShopTests
 	}
 
 	// Job 31: the merchant NPC opens the shop on its shop number, which lists the items of the
-	// shipped shop table (the sword and the potion).
+	// shipped shop table (the sword and the herb).
 	[Fact]
 	public void MerchantOpensTheShopOnItsShopTable()
 	{
@@ -49,18 +49,20 @@ public class ShopTests
 			Assert.True(GlobalResourceLoader.LoadShopItemData(MasterDataTests.Entry("SystemDat.zip", "CShopItemData")));
 			try
 			{
+				LoadAtlases(session.Server);
 				MakeMainUI();
 				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() != null, 2000, 5));
 				ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
-				Assert.Equal(new[] { 1001, 3001 }, shop.m_AllBuyItemList.ToArray());
+				Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 				Assert.False(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
 				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 				GlobalResources.GLOBAL_RESOURCES.shopItemData = savedShop;
+				ServerInfo.currentServerInfo = null;
 			}
 		}
 	}

@@ -205,8 +205,8 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
-	# The merchant's shop (NPC 11, shop 5) sells the sword and the potion: shop, item.
-	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 3001)]])
+	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
+	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
 	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
