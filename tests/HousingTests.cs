@@ -511,7 +511,7 @@ public class HousingTests
 	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
 	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
 	/// published piece by piece and read back by the room each in its slot, the floor piece on
-	/// its cell and angle.
+	/// its cell and angle; a change the server refuses is what the publish reports.
 	/// </summary>
 	[Fact]
 	public void LayoutEditIconPublishesThePiecesPlacedAndTheRoomReadsThemBackInTheirSlots()
@@ -531,6 +531,7 @@ public class HousingTests
 			// known to be.
 			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
 			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
+			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
 			{
 				long uid = request.ReadLongLong();
@@ -540,6 +541,10 @@ public class HousingTests
 				request.ReadInt();
 				int x = request.ReadInt();
 				int y = request.ReadInt();
+				if (refuse)
+				{
+					return Result(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE);
+				}
 				if (known.ContainsKey(uid))
 				{
 					layout[uid] = new[] { direction, known[uid], x, y };
@@ -627,6 +632,11 @@ public class HousingTests
 			Assert.Equal(new[] { 5 }, Array.ConvertAll(read.walls, piece => piece.placement_no));
 			GuildRoomEdit.FloorPlaceInfo sofa = Assert.Single(read.floors);
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+
+			// A change the server refuses is the publish's result.
+			refuse = true;
+			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
+			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = null;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
