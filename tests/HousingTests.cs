@@ -657,12 +657,13 @@ public class HousingTests
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, where the product picked is bought once the player says yes; its craft button
-	/// opens the craft menu, where a finished piece is taken with a tap; its sale button
+	/// opens the craft menu, where a finished piece is taken with a tap and one still being made
+	/// is shortened with the items the bag holds; its sale button
 	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
 	/// confirmed; each result is told in its window.
 	/// </summary>
 	[Fact]
-	public void HousingNpcHubBuysTakesACraftedPieceAndSells()
+	public void HousingNpcHubBuysCraftsShortensAndSells()
 	{
 		using (var session = new FieldSession())
 		{
@@ -710,6 +711,41 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
 			Assert.Equal(2, taken);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+
+			// The shortening: a piece on slot 2 with an hour left takes two of the shortening
+			// items (50 minutes each) that the bag holds, used with the menu's use button.
+			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(77L);
+				output.WriteInt(3001);
+				output.WriteInt(2);
+			});
+			long[] shortened = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
+			{
+				shortened = new[] { request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			crafts.BarClick(0);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 200, 5));
+			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => shortened != null, 200, 5));
+			Assert.Equal(new[] { 2L, 3001L, 2L }, shortened);
 
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>

@@ -117,7 +117,10 @@ MY_ROOM_FIELD, MY_ROOM_EDIT_FIELD, GUILD_ROOM_FIELD, GUILD_ROOM_EDIT_FIELD = 910
 HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538", str(MY_ROOM_EDIT_FIELD)),
 	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
 	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
-	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10")]
+	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
+	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
+	# minutes (its generalValue1) each.
+	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001")]
 
 
 def system_dat():
