@@ -621,4 +621,56 @@ public class BattleTests
 		output.WriteStdString(name, false);
 		output.WriteInt(0);
 	}
+
+	/// <summary>
+	/// Job 40 (league): the league NPC opens the league menu, which shows the player's standing
+	/// that the server gives: the rank points, the total ranking's place and the ranked matches'
+	/// record with its win rate.
+	/// </summary>
+	[Fact]
+	public void LeagueNpcShowsThePlayersStanding()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_INIT, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (output) =>
+			{
+				// Stamina 3, recovery 90 s, month points, rank 2, week points, no rewards received,
+				// rank points 1500, total place 12, class place 4, no tickets used.
+				foreach (int value in new[] { 3, 90, 0, 2, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteShort(0);
+				foreach (int value in new[] { 1500, 12, 4, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_RESULT, (output) =>
+			{
+				output.WriteInt(0);
+				output.WriteShort(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				// Ranked matches: 3 played, 2 won, 1 lost; this season the same.
+				foreach (int value in new[] { 3, 2, 1, 0, 3, 2, 1, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_LEAGUE };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
+			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
+			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
+			string shown = string.Format(StringTable.GetStringTable((StringTable.TableData)4960), 1500);
+			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == shown, 2000, 5));
+			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
+			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
 }
