@@ -199,8 +199,9 @@ public class BattleTests
 		output.WriteBool(false);
 	}
 
-	// Stands for the field login that NetManager's LoginTask finishes: the first scenes'
-	// event system and shortcuts, the main UI made and the session logged in (the room controllers leave a session that is not).
+	// Stands for the field login that NetManager's LoginTask finishes: the first scenes' event
+	// system and shortcuts, the main UI made and the session logged in (the room controllers
+	// leave a session that is not).
 	static void LogIn()
 	{
 		if (ShortCutManager.m_inst == null)
@@ -258,6 +259,10 @@ public class BattleTests
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
 			Assert.False(NetManager.inst.isDamageAnnul);
+			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+			string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
+			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
+			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
 
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
