@@ -199,8 +199,9 @@ public class BattleTests
 		output.WriteBool(false);
 	}
 
-	// Stands for the field login that NetManager's LoginTask finishes: the first scenes'
-	// event system and shortcuts, the main UI made and the session logged in (the room controllers leave a session that is not).
+	// Stands for the field login that NetManager's LoginTask finishes: the first scenes' event
+	// system and shortcuts, the main UI made and the session logged in (the room controllers
+	// leave a session that is not).
 	static void LogIn()
 	{
 		if (ShortCutManager.m_inst == null)
@@ -258,6 +259,10 @@ public class BattleTests
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
 			Assert.False(NetManager.inst.isDamageAnnul);
+			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+			string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
+			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
+			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
 
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
@@ -620,5 +625,57 @@ public class BattleTests
 		output.WriteBool(false);
 		output.WriteStdString(name, false);
 		output.WriteInt(0);
+	}
+
+	/// <summary>
+	/// Job 40 (league): the league NPC opens the league menu, which shows the player's standing
+	/// that the server gives: the rank points, the total ranking's place and the ranked matches'
+	/// record with its win rate.
+	/// </summary>
+	[Fact]
+	public void LeagueNpcShowsThePlayersStanding()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_INIT, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (output) =>
+			{
+				// Stamina 3, recovery 90 s, month points, rank 2, week points, no rewards received,
+				// rank points 1500, total place 12, class place 4, no tickets used.
+				foreach (int value in new[] { 3, 90, 0, 2, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteShort(0);
+				foreach (int value in new[] { 1500, 12, 4, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_RESULT, (output) =>
+			{
+				output.WriteInt(0);
+				output.WriteShort(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				// Ranked matches: 3 played, 2 won, 1 lost; this season the same.
+				foreach (int value in new[] { 3, 2, 1, 0, 3, 2, 1, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_LEAGUE };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
+			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
+			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
+			string shown = string.Format(StringTable.GetStringTable((StringTable.TableData)4960), 1500);
+			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == shown, 2000, 5));
+			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
+			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
 	}
 }
