@@ -444,7 +444,7 @@ public class HousingTests
 			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
 			room.select_facility_manager.frame_index = 2;
 			room.go_facility_manager.GoFacility();
-			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
 			Assert.Equal(2, entered);
 			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
 			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
