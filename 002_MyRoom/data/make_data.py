@@ -228,3 +228,11 @@ if __name__ == "__main__":
 	write(os.path.join(HERE, "SystemDat"), system_dat())
 	for language, files in LANGUAGES.items():
 		write(os.path.join(HERE, "Language", language), files)
+	# The asset bundles' revision list (its header line, no bundle listed), in the zip that
+	# AssetBundleManager downloads beside it; their hidden names are the ones Module gives.
+	with zipfile.ZipFile(os.path.join(HERE, "AssetBundleshidden2622575007"), "w", zipfile.ZIP_DEFLATED) as z:
+		z.writestr(zipfile.ZipInfo("AssetBundleshidden951405725revisionlist.txt", date_time=(2026, 1, 1, 0, 0, 0)), "path,version\n")
+	# The bundles shipped inside the app (none): the same list in the player's resource that the
+	# manager reads next, a zip under the hidden names too.
+	with zipfile.ZipFile(os.path.join(HERE, "..", "Resources", "hidden1133932224.bytes"), "w", zipfile.ZIP_DEFLATED) as z:
+		z.writestr(zipfile.ZipInfo("hidden3498193889", date_time=(2026, 1, 1, 0, 0, 0)), "path,version\n")

@@ -16,8 +16,11 @@ public class AssetBundleManager : MonoBehaviour
 
 	const string ready_asset_path = "data/ready";
 
-	/// <summary>アセットバンドルの管理ファイル(版の一覧)の、リソースサーバーでのパス.</summary>
-	public const string ASSET_BUNDLE_CACHE_ROOT = "AssetBundles/revisionlist.txt";
+	/// <summary>
+	/// アセットバンドルの管理ファイル(版の一覧)の、リソースサーバーでのパス. Its folder ends at the
+	/// separator that initTask cuts it at (a hidden string, whose placeholder it carries).
+	/// </summary>
+	public static readonly string ASSET_BUNDLE_CACHE_ROOT = "AssetBundles" + Module.gxm<string>(951405725u) + "revisionlist.txt";
 
 	const int assetCacheCount = 30;
 
