@@ -18,7 +18,7 @@ public partial class NetManager : MonoBehaviour
             returnHomeDialog = null;
         }
         CloseSocket();
-        yield return StartLogin(null, true, in_ChannelNo, 0);
+        yield return StartLogin(null, in_RetryLogin: true, in_ChannelNo);
     }
 
     public IEnumerator SetHomeWhenLogin(Action result)

@@ -224,6 +224,16 @@ public partial class NetManager : MonoBehaviour
 		return StartCoroutine( StartLoginInternal(info, isLogin, channel, mapNo, false));
 	}
 
+	/// <summary>
+	/// 指定チャンネルへ入り直す. The channel becomes the session's own, which a login in the game
+	/// asks the field entry for.
+	/// </summary>
+	public Coroutine StartLogin(PlayerInfo? info, bool in_RetryLogin, int channel)
+	{
+		channelNo = channel;
+		return StartLogin(info, in_RetryLogin, channel, 0);
+	}
+
 	private IEnumerator StartLoginInternal(PlayerInfo? info, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, int character_room_no = 0)
 	{
 		return StartLoginInternal(info, isLogin, requestChannel, mapNo, isAvaUpdate, false, character_room_no);
