@@ -475,7 +475,9 @@ public class HousingTests
 	/// <summary>
 	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
 	/// own room asks whether it may be entered, sets the session up from the room type of the
-	/// shipped data and moves the character to that type's field, which the server then changes to.
+	/// shipped data and moves the character to that type's field, which the server then changes to;
+	/// the map change to that field sets the room up with the owner's layout, each piece where it
+	/// was placed.
 	/// </summary>
 	[Fact]
 	public void RoomNpcEntersTheOwnRoomOnTheFieldOfItsType()
@@ -503,7 +505,68 @@ public class HousingTests
 			Assert.False(room.is_layout_room);
 			Assert.Equal(1, room.owner);
 			Assert.Equal(type.room_size_id, room.room_size);
+
+			// The map change to the room's field (after the login there, which NetManager's own
+			// auth finishes) sets the room up from the owner's layout.
+			var socket = new TcpSocketWrapper();
+			Assert.True(socket.setupSocket("localhost", session.Server.Port));
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
+			// The furniture of the layout, whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
+			var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+			fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = type.field_id, landscape = "Map/room" }, new object[] { type.field_id });
+			int owner = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
+			{
+				owner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(1);
+					output.WriteLongLong(13L);
+					output.WriteInt(90);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(703);
+					output.WriteInt(3);
+					output.WriteInt(4);
+				};
+			});
+			SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
+			// The first scene's asset bundle manager, with no load of an earlier start pending.
+			foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
+			{
+				UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+			}
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-room-" + Guid.NewGuid().ToString("N"));
+			string file = System.IO.Path.Combine(models, "Furniture/sofa" + Module.gxl<string>(1711728121u));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+			var web = new GameServer.Server(0, 0, models);
+			TorrelixSetting settings = TorrelixSetting.Instance;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = type.field_id, inFieldGeometryNumber = type.field_id }, "room", null, 0 });
+			EngineLoop.StartCoroutine(mapChange);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 400, 5));
+			Assert.Equal(1, owner);
+			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
+			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+
 			room.Clear();
+			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { type.field_id });
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+			ServerInfo.currentServerInfo = null;
+			TorrelixSetting.Instance = settings;
+			web.Dispose();
+			System.IO.Directory.Delete(models, true);
 		}
 	}
 
@@ -521,6 +584,9 @@ public class HousingTests
 			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			// The furniture placed, whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
 				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
 				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
@@ -638,7 +704,7 @@ public class HousingTests
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 			ServerInfo.currentServerInfo = null;
 			TorrelixSetting.Instance = settings;
