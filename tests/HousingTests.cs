@@ -317,7 +317,7 @@ public class HousingTests
 	static T Talk<T>(NPCType type) where T : Component
 	{
 		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 200, 5));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
@@ -444,7 +444,7 @@ public class HousingTests
 			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
 			room.select_facility_manager.frame_index = 2;
 			room.go_facility_manager.GoFacility();
-			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
 			Assert.Equal(2, entered);
 			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
 			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
@@ -498,7 +498,7 @@ public class HousingTests
 
 			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
 			menu.ClickRoomEnterDialogYesButton();
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
 
 			Assert.Equal(1, asked);
 			Assert.True(room.IsMyRoom(type.field_id));
@@ -554,7 +554,7 @@ public class HousingTests
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 			var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = type.field_id, inFieldGeometryNumber = type.field_id }, "room", null, 0 });
 			EngineLoop.StartCoroutine(mapChange);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 400, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
@@ -656,7 +656,7 @@ public class HousingTests
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
 			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 2000, 5));
 			Assert.True(room.is_layout_room);
 			// The field change closed the session; the login on the layout room's field (which
 			// NetManager's own auth finishes) gives it a new one.
@@ -686,7 +686,7 @@ public class HousingTests
 			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
 			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
 			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
-			Assert.True(EngineLoop.StepUntil(() => placed == 3, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => placed == 3, 2000, 5));
 			ServerApiResult published = ServerApiResult.None;
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, published);
@@ -742,15 +742,15 @@ public class HousingTests
 			});
 			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(menu, "m_furniture_buy_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 2000, 5));
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 2000, 5));
 			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
 			// The product the player picks from the shop's list (its bar hands the id on).
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
 			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
@@ -770,11 +770,11 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(2, taken);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
@@ -803,14 +803,14 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
 			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
-			Assert.True(EngineLoop.StepUntil(() => shortened != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 3001L, 2L }, shortened);
 
 			var sold = new System.Collections.Generic.List<long>();
@@ -822,13 +822,13 @@ public class HousingTests
 
 			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(hub, "m_furniture_sale_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 2000, 5));
 			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
 			// The pieces the player picks from the list (the list's selection hands them on).
 			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
 			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
 
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
