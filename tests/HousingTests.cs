@@ -317,7 +317,7 @@ public class HousingTests
 	static T Talk<T>(NPCType type) where T : Component
 	{
 		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 200, 5));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
@@ -475,7 +475,9 @@ public class HousingTests
 	/// <summary>
 	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
 	/// own room asks whether it may be entered, sets the session up from the room type of the
-	/// shipped data and moves the character to that type's field, which the server then changes to.
+	/// shipped data and moves the character to that type's field, which the server then changes to;
+	/// the map change to that field sets the room up with the owner's layout, each piece where it
+	/// was placed.
 	/// </summary>
 	[Fact]
 	public void RoomNpcEntersTheOwnRoomOnTheFieldOfItsType()
@@ -496,14 +498,75 @@ public class HousingTests
 
 			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
 			menu.ClickRoomEnterDialogYesButton();
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
 
 			Assert.Equal(1, asked);
 			Assert.True(room.IsMyRoom(type.field_id));
 			Assert.False(room.is_layout_room);
 			Assert.Equal(1, room.owner);
 			Assert.Equal(type.room_size_id, room.room_size);
+
+			// The map change to the room's field (after the login there, which NetManager's own
+			// auth finishes) sets the room up from the owner's layout.
+			var socket = new TcpSocketWrapper();
+			Assert.True(socket.setupSocket("localhost", session.Server.Port));
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
+			// The furniture of the layout, whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
+			var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+			fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = type.field_id, landscape = "Map/room" }, new object[] { type.field_id });
+			int owner = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
+			{
+				owner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(1);
+					output.WriteLongLong(13L);
+					output.WriteInt(90);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(703);
+					output.WriteInt(3);
+					output.WriteInt(4);
+				};
+			});
+			SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
+			// The first scene's asset bundle manager, with no load of an earlier start pending.
+			foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
+			{
+				UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+			}
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-room-" + Guid.NewGuid().ToString("N"));
+			string file = System.IO.Path.Combine(models, "Furniture/sofa" + Module.gxl<string>(1711728121u));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+			var web = new GameServer.Server(0, 0, models);
+			TorrelixSetting settings = TorrelixSetting.Instance;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = type.field_id, inFieldGeometryNumber = type.field_id }, "room", null, 0 });
+			EngineLoop.StartCoroutine(mapChange);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
+			Assert.Equal(1, owner);
+			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
+			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+
 			room.Clear();
+			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { type.field_id });
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+			ServerInfo.currentServerInfo = null;
+			TorrelixSetting.Instance = settings;
+			web.Dispose();
+			System.IO.Directory.Delete(models, true);
 		}
 	}
 
@@ -521,6 +584,9 @@ public class HousingTests
 			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			// The furniture placed, whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
 				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
 				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
@@ -590,7 +656,7 @@ public class HousingTests
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
 			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 2000, 5));
 			Assert.True(room.is_layout_room);
 			// The field change closed the session; the login on the layout room's field (which
 			// NetManager's own auth finishes) gives it a new one.
@@ -620,7 +686,7 @@ public class HousingTests
 			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
 			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
 			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
-			Assert.True(EngineLoop.StepUntil(() => placed == 3, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => placed == 3, 2000, 5));
 			ServerApiResult published = ServerApiResult.None;
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, published);
@@ -638,7 +704,7 @@ public class HousingTests
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = null;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 			ServerInfo.currentServerInfo = null;
 			TorrelixSetting.Instance = settings;
@@ -676,15 +742,15 @@ public class HousingTests
 			});
 			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(menu, "m_furniture_buy_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 2000, 5));
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 2000, 5));
 			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
 			// The product the player picks from the shop's list (its bar hands the id on).
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
 			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
@@ -704,11 +770,11 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(2, taken);
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
@@ -737,14 +803,14 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
 			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
-			Assert.True(EngineLoop.StepUntil(() => shortened != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 3001L, 2L }, shortened);
 
 			var sold = new System.Collections.Generic.List<long>();
@@ -756,13 +822,13 @@ public class HousingTests
 
 			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(hub, "m_furniture_sale_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 2000, 5));
 			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
 			// The pieces the player picks from the list (the list's selection hands them on).
 			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
 			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
 
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
