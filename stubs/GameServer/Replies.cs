@@ -318,22 +318,25 @@ namespace GameServer
 			};
 		}
 
-		// A map change (the ChangeMap command: field, then place; a portal touch: place, field,
+		// A map change (the ChangeMap command: field, then place; a room map change,
+		// CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of the map change
+		// commands with field, place, angle and the room's owner; a portal touch: place, field,
 		// entrance) puts the character on that field, or keeps its field when none is named, and
 		// is followed by the push that moves the client there (MobfieldChangeResponsePacket: this
-		// machine, this server's port, the field, room 0).
+		// machine, this server's port, the field, the room's owner or 0). Other commands move nothing.
 		private static void FieldChange(PacketType type, byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
 		{
 			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
-			int fieldNo;
+			int fieldNo, owner = 0;
 			if (type == PacketType.PACKET_TYPE_COMMAND)
 			{
-				if (request.ReadStdString(false) != GameCommandApi.COMMAND_CHANGE_MAP)
+				string command = request.ReadStdString(false);
+				string[] args = request.ReadStdString(true).Split(' ');
+				bool room = args.Length == 6 && (command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u));
+				if ((command != GameCommandApi.COMMAND_CHANGE_MAP && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
 				{
 					return;
 				}
-				string[] args = request.ReadStdString(true).Split(' ');
-				fieldNo = int.Parse(args[0], CultureInfo.InvariantCulture);
 			}
 			else
 			{
@@ -352,7 +355,7 @@ namespace GameServer
 				output.WriteStdString("localhost", false);
 				output.WriteInt(port);
 				output.WriteInt(account.FieldNo);
-				output.WriteInt(0);
+				output.WriteInt(owner);
 			}));
 		}
 
@@ -484,33 +487,6 @@ namespace GameServer
 			};
 		}
 
-		// The room map changes (CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom:
-		// one of the map change commands with field, position, angle and the room's owner). As
-		// field entry does, the character is put on the field named; the field change
-		// (MobfieldChangeResponsePacket: this server, the field, the owner) follows the command's
-		// reply. Other commands move nothing.
-		private static IEnumerable<KeyValuePair<PacketType, Action<BinaryOutputStream>>> RoomMapChange(byte[] body, Account account)
-		{
-			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
-			string command = request.ReadStdString(false);
-			string[] args = request.ReadStdString(true).Split(' ');
-			int fieldNo, owner;
-			if (args.Length != 6 || !int.TryParse(args[0], out fieldNo) || !int.TryParse(args[5], out owner) ||
-				(command != Module.gxp<string>(528262789u) && command != Module.gxm<string>(1440401534u) && command != Module.gxo<string>(3495566376u)))
-			{
-				yield break;
-			}
-			account.FieldNo = fieldNo;
-			int port = account.Port;
-			yield return Frame(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-			{
-				output.WriteStdString("localhost", false);
-				output.WriteInt(port);
-				output.WriteInt(fieldNo);
-				output.WriteInt(owner);
-			});
-		}
-
 		/// <summary>
 		/// The frames answering one request (its type and body): its reply, if it gets one, and
 		/// what the server sends after it (each listed character's avatar after the list).
@@ -566,7 +542,6 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
-					frames.AddRange(RoomMapChange(body, account));
 					FieldChange(type, body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_PORTALTOUCH:
