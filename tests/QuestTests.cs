@@ -2,13 +2,58 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Quests: the quest manager's caches as the server's lists fill them, through NetManager and the
-/// stand-in game server.
+/// Quests: the quest shop NPC's quest menu as the server's lists fill it, and the quest manager's
+/// caches, through NetManager and the stand-in game server.
 /// </summary>
 [Collection("Engine")]
 public class QuestTests
 {
-	// Job 13: the full refresh asks the server for the accepted, cleared and achievement lists;
+	// Job 13: talking to a quest shop NPC opens its quest menu, which lists the quests of that
+	// NPC's shop that the player may take: one whose trigger quest the server reports cleared is
+	// listed; the cleared one, one whose trigger quest is not cleared and one of another shop are not.
+	[Fact]
+	public void QuestShopNpcListsTheQuestsItsPlayerMayTake()
+	{
+		QuestData quests = GlobalResources.GLOBAL_RESOURCES.questData;
+		QuestElement[] shipped = quests.elements;
+		int shippedCount = quests.element_count;
+		quests.elements = new[] { Quest(1, 3, 0), Quest(2, 3, 1), Quest(3, 3, 4), Quest(4, 5, 0) };
+		quests.element_count = quests.elements.Length;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				session.Server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteShort(1);
+					output.WriteInt(1);
+				});
+				ShopTests.MakeMainUI();
+				var npc = new NPCElement { npcNo = 20, npcType = (int)NPCType.NPC_QUEST_SHOP, name = "Herald", shopNo = 3 };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
+				// The menu opens on the quests not yet taken, one genre bar holding them.
+				QuestBar genre = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
+				Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
+				Assert.Equal(new[] { 2 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+		}
+		finally
+		{
+			quests.elements = shipped;
+			quests.element_count = shippedCount;
+		}
+	}
+
+	// A quest row of a shop, shown and open for taking, that needs its trigger quest cleared.
+	static QuestElement Quest(int id, int shop, int trigger)
+	{
+		return new QuestElement { quest_id = id, shop_no = shop, trig_quest_id1 = trigger, genre = "story", quest_name = "Quest " + id, disp_flg = true, isTimeLimitSet = true, feature_nos = new byte[0], level_upper_limit = 99 };
+	}
+
+	// The quest manager's full refresh asks the server for the accepted, cleared and achievement lists;
 	// the server's lists replace what the client held, and a single cleared-quest check waiting in
 	// the queue is answered by the full list without a call of its own.
 	[Fact]
