@@ -1,7 +1,9 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Tutorial: which field logins start the tutorial flow, as NetManager's map login asks it.
+/// Tutorial: the tutorial NPC's step as the player's saved progress picks it, and which field
+/// logins start the tutorial flow, as NetManager's map login asks it.
 /// </summary>
 [Collection("Engine")]
 public class TutorialTests
@@ -13,7 +15,32 @@ public class TutorialTests
 		return row;
 	}
 
-	// Job 14: the login to a field starts the tutorial flow only where the constant table names
+	// Job 14: talking to the tutorial NPC plays the step the player's saved progress is at (the
+	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas,
+	// and the talk waits on it until it is closed.
+	[Fact]
+	public void TutorialNpcShowsTheStepOfThePlayersProgress()
+	{
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession((player) => new GameObject("TutorialManager").AddComponent<TutorialManager>()))
+		{
+			ShopTests.MakeMainUI();
+			EngineLoop.Step(2);
+			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			GameObject canvas = null;
+			Assert.True(EngineLoop.StepUntil(() => (canvas = GameObject.Find("TutorialCanvas(Clone)")) != null, 100));
+			Assert.Equal(TutorialManager.TutorialProgress.FIELD_IN, TutorialManager.inst.m_Progress);
+			EngineLoop.Step(3);
+			Assert.False(EngineLoop.IsDone(talk));
+
+			Object.Destroy(canvas);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+		}
+		PlayerPrefs.DeleteAll();
+	}
+
+	// The login to a field starts the tutorial flow only where the constant table names
 	// that field as one of the tutorial's; a row that is not a number matches no field.
 	[Fact]
 	public void TutorialFlowStartsOnlyOnTheFieldsTheConstantTableNames()
