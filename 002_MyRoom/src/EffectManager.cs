@@ -981,6 +981,41 @@ public class EffectManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Preloads the effects that an additional link names (effect ids shown on a player beside its
+	/// skills' own, as the skill boost's burst), at the owner's effect quality. Like
+	/// LoadEffectsBySkillItem, the cache fills as each load finishes; an id the effect table lacks
+	/// is passed over.
+	/// </summary>
+	public void LoadEffectsByAddtionalLink( FieldPlayerController owner, string[] effectIds )
+	{
+		for( int i=0; i < effectIds.Length; ++i )
+		{
+			EffectElement item = GlobalResources.GLOBAL_RESOURCES.effectData.find( effectIds[i] );
+			if( item == null )
+			{
+				continue;
+			}
+
+			string effect_path = item.effect_path;
+			switch( SceneManager.inst.GetEffectQualityType( owner.fieldPlayer.playerNo ) )
+			{
+				case AvatarUtilBase.GraphicsQualityType.low:
+					//	低画質エフェクトが未セットなら通常のエフェクトを使う
+					if ( item.low_effect_path != string.Empty )
+					{
+						effect_path = item.low_effect_path;
+					}
+					break;
+				case AvatarUtilBase.GraphicsQualityType.middle:
+					effect_path = item.effect_path + "?#?#gjjiace";
+					break;
+			}
+
+			LoadEffectPrehabTry( GameConstants.RESOURCE_PATH_EFFECT + effect_path );
+		}
+	}
+
 	public void LoadEffectsByWepCateDefSkill( int wepCateNo, int dualType, int left_weapon_type )
 	{
 		// Passes wepCateNo as the right weapon type when expanding derived skills.

@@ -212,6 +212,8 @@ public partial class PlayerController : FieldPlayerController
 	public IEnumerator LoadSkillBoost( Action dst ) {
 		// SkillBoost情報取得
 		yield return LoadSkillBoostList( );
+		// バースト時に演出して欲しいのでバースト時のエフェクトを回しておく
+    	EffectManager.inst.LoadEffectsByAddtionalLink( this, HumanResourceLoader.SkillBurstAdditional );
     	
     	// すでに付与されていたら、付与
 		skillBoostInfo.StartSkillBoost( );
