@@ -132,7 +132,7 @@ public class BattleTests
 
 	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
 	// player on red; finished rooms carry the scores and the winner.
-	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex)
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
@@ -142,7 +142,7 @@ public class BattleTests
 		output.WriteInt(1);
 		output.WriteInt(0);
 		output.WriteInt(2);
-		output.WriteInt(7);
+		output.WriteInt(mapNo);
 		output.WriteStdString(string.Empty, false);
 		output.WriteStdString(string.Empty, false);
 		output.WriteShort(2);
@@ -166,7 +166,7 @@ public class BattleTests
 		}
 		output.WriteByte((int)PvpRoomMode.Pvp);
 		output.WriteByte((int)PvRuleElement.TeamType.FREE);
-		output.WriteBool(false);
+		output.WriteBool(watchable);
 		output.WriteStdString("duel", false);
 		output.WriteInt(0);
 		output.WriteLongLong(0);
@@ -598,6 +598,148 @@ public class BattleTests
 			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	// The field table's rows (the shipped data has no field table): an arena field, 77.
+	static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
+	{
+		return (System.Collections.Generic.Dictionary<int, FieldElement>)typeof(Torrelix.DataDicAbstract<int, FieldElement>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+	}
+
+	/// <summary>
+	/// Job 40 (room made): the room window's create button opens the create window, whose create
+	/// button makes a room of the rule's map; the server lists the room made as the player's, and
+	/// the start timer counts down its wait.
+	/// </summary>
+	[Fact]
+	public void PvpRoomCreateWindowMakesTheRoomAndTimesItsStart()
+	{
+		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
+		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = elements.GetValue(costs);
+		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
+		PvRuleElement[] savedRules = rules.elements;
+		int savedRuleCount = rules.element_count;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			int map = 77;
+			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
+			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
+			// The event room NPC's rooms are of its shop's rules.
+			rules.elements = new[] { new PvRuleElement { id = 0, shopNo = 5, mapList = new System.Collections.Generic.List<int> { map } } };
+			rules.element_count = 1;
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			int madeOn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
+			{
+				madeOn = request.ReadInt();
+				// From now on the list gives the player's room (its uid first) and the room's row.
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+				{
+					output.WriteLongLong(42);
+					output.WriteShort(1);
+					WriteRoomRow(output, 42, "duel");
+				});
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteByte((int)MapApiResult.Success);
+				};
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new[] { 5, 0 } };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
+			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
+			// The create button, named after its art.
+			search.OnChildClick(search.transform.Find("2020_0913new_bt_siagari00(_waku)").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
+			PvRoomCreateWindow create = Shown<PvRoomCreateWindow>();
+			// The settings' controls take their first choices as they start.
+			EngineLoop.Step(2);
+			create.OnChildClick(create.transform.Find("CreateRoomButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
+			Assert.Equal(map, madeOn);
+			var timer = typeof(PvStartTimer);
+			Assert.Equal(42L, timer.GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
+			Assert.Equal(30f, timer.GetField("m_Time", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
+		}
+		finally
+		{
+			elements.SetValue(costs, saved);
+			rules.elements = savedRules;
+			rules.element_count = savedRuleCount;
+			Fields().Remove(77);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
+	/// window, whose join button reserves a place in that room; the start timer counts down its
+	/// wait and the player is sent into the room.
+	/// </summary>
+	[Fact]
+	public void PvpRoomDetailWindowJoinsTheRoomTapped()
+	{
+		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
+		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = elements.GetValue(costs);
+		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
+		PvRuleElement[] savedRules = rules.elements;
+		int savedRuleCount = rules.element_count;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
+			rules.elements = new[] { new PvRuleElement { id = 0 } };
+			rules.element_count = 1;
+			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			Fields()[77] = new FieldElement { field_no = 77, field_jname = "Arena" };
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				WriteRoomRow(output, 42, "duel");
+			});
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42), 2000, 5));
+			// The room's bar, named as its prefab's copy is.
+			PvRoomBar room = Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42);
+			room.name = "RoomBarBase(_gvg)(Clone)";
+			search.OnChildClick(room.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() != null, 2000, 5));
+			PvRoomDetailWindow detail = Shown<PvRoomDetailWindow>();
+			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
+			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
+
+			detail.OnChildClick(detail.transform.Find("JoinButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
+			Assert.Equal(42L, reserved);
+			Assert.Equal(42L, typeof(PvStartTimer).GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
+		}
+		finally
+		{
+			elements.SetValue(costs, saved);
+			rules.elements = savedRules;
+			rules.element_count = savedRuleCount;
+			Fields().Remove(77);
 			ServerInfo.currentServerInfo = null;
 		}
 	}

@@ -57,8 +57,10 @@ namespace UnityEngine
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
 				if (v != null && !nested) continue;
-				// the engine's own scripts keep their defaults but for the parts they hang on (content, template...)
-				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)) continue;
+				// the engine's own scripts keep their defaults but for the parts they hang on (content, template,
+				// NGUI's scroll bars and the widgets its controls drive...)
+				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)
+					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType())
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
 					: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(owner, f.Name, ft)
