@@ -56,27 +56,56 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24: ReincarnationManager's reincarnation, and the bonus-skill change's check and list of
-	/// learned bonus skills, each get the server's answer.
+	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
+	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
+	/// takes from the server's status after the change.
 	/// </summary>
 	[Fact]
-	public void ReincarnationAndItsBonusSkillCheckAreAnswered()
+	public void SecondJobChangeNpcChangesTheJob()
 	{
-		using (new StandInSession())
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
+		try
 		{
-			ReinCarnationExecResponsePacket exec = null;
-			ReinCarnationChangeCheckBonusSkillResponsePacket check = null;
-			StandInSession.Wait(CommonApi.ReincarnationExecStart(res => exec = res));
-			StandInSession.Wait(CommonApi.ReincarnationBonusSkillChangeCheckStart(res => check = res));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, exec.result);
-			Assert.NotNull(check);
+			using (var session = new MenuSession())
+			{
+				var log = new System.IO.StringWriter();
+				session.Server.LogTo = log;
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				});
+				session.AnswerStatus(11);
+				// The scene's input blocker under the UI root, which a modal result window covers.
+				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_SECOND_JOB_CHANGE, name = "Guide" };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				// The bonus skills learned on opening (none) are shown first.
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				SecondJobChangeMenu menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
+				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
-			// The bonus-skill change lists the learned bonus skills (none yet).
-			var learned = new ReincarnationBonusSkillChange.LeaningBonusSkillListAcquisition();
-			bool listed = false;
-			StandInSession.Wait(learned.UpdateStart(() => listed = true));
-			Assert.True(listed);
-			Assert.Empty(learned.skill_items);
+				session.AnswerStatus(1);
+				menu.OnChildClick(new GameObject("OKBtn"));
+				CharacterTests.Tap<OKWindow>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
+
+				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
+				Assert.Contains("game " + PacketType.PACKET_TYPE_JOB_CHANGE_KBN, log.ToString());
+				SecondJobChangeMenuManager.Inst.Close();
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.npcData = new NPCData();
 		}
 	}
 

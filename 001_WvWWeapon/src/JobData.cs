@@ -105,9 +105,15 @@ public class JobData
 		return FindAll(element => element.jobRank == 1 && (withSkillIncomplete || element.is_skill_complete));
 	}
 
+	/// <summary>
+	/// The first job of a job's line (the job itself, or the one it came from) and the second jobs
+	/// that come from it, as the second job change lists them.
+	/// </summary>
 	public JobElement[] GetSecondJobElements(int jobId)
 	{
-		return FindAll(element => element.jobRank == 2 && element.formerJobId == jobId);
+		JobElement job = FindByJobID(jobId);
+		int firstJobId = job != null && job.jobRank == 2 ? job.formerJobId : jobId;
+		return FindAll(element => element.id == firstJobId || (element.jobRank == 2 && element.formerJobId == firstJobId));
 	}
 
 	public JobElement[] GetThirdJobElements(int jobId)

@@ -154,6 +154,10 @@ def system_dat():
 		# the skill window's recharging skill: its rest time and charge time limits (seconds)
 		[("readUtf8Len1", "RefreshSkillRestTimeMax"), ("readUtf8Len2", "300"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "RefreshSkillChargeTimeMax"), ("readUtf8Len2", "600"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the second job change: the level and job exp that open it, the item that unlocks a job
+		[("readUtf8Len1", "SecondJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SecondJobchangeNeedJexp"), ("readUtf8Len2", "100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SecondJobchangeUnlockItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
