@@ -72,12 +72,15 @@ public class GrowthTests
 		{
 			using (var session = new MenuSession())
 			{
-				var log = new System.IO.StringWriter();
-				session.Server.LogTo = log;
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (output) =>
+				int asked = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(0);
+					asked = request.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(0);
+					};
 				});
 				session.AnswerStatus(11);
 				// The scene's input blocker under the UI root, which a modal result window covers.
@@ -96,7 +99,7 @@ public class GrowthTests
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
 				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
-				Assert.Contains("game " + PacketType.PACKET_TYPE_JOB_CHANGE_KBN, log.ToString());
+				Assert.Equal(1, asked);
 				SecondJobChangeMenuManager.Inst.Close();
 				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
 			}
