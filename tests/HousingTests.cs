@@ -832,4 +832,83 @@ public class HousingTests
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
+	/// <summary>
+	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
+	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
+	/// the published notice (window 8) when the server takes every change, the refusal notice
+	/// (window 9) when it refuses one.
+	/// </summary>
+	[Fact]
+	public void GuildLayoutEditIconPublishesThePiecesPlacedAndTellsTheServersAnswer()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+			// Furniture whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new FurnitureElement[0] };
+			// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
+			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+			UIManager.inst.CreateMainUI();
+			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
+			// leaves them, with two floor pieces placed.
+			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			manager.edit_manager = GuildRoomEdit.EditManager.Create();
+			manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
+			manager.move_manager.edit_manager = manager.edit_manager;
+			manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
+			manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
+			manager.converter = manager.move_manager.converter;
+			manager.edit_manager.converter = manager.converter;
+			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, new GameObject("sofa"));
+			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 704, uid = 42L }, placement_x = 6, placement_z = 1, angle = 0 }, new GameObject("table"));
+			var sent = new System.Collections.Generic.List<long[]>();
+			bool refuse = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_CHANGE, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				request.ReadInt();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				int angle = request.ReadInt();
+				request.ReadLongLong();
+				request.ReadInt();
+				sent.Add(new[] { uid, request.ReadInt(), request.ReadInt(), angle });
+				return Result(refuse && uid == 42L ? ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL : ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
+			var factory = UnityEngine.Object.FindObjectOfType<GuildRoomEdit.UIClient>().GetComponent<GuildRoomEdit.WindowFactory>();
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<string> publish = () =>
+			{
+				sent.Clear();
+				// The publish window, which the publish menu's publish button opens (the stand-in's
+				// blank menu hangs all its buttons on one object).
+				factory.CreateWindow((int)IWindowFactory.Create.PublishWindow);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				var told = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>();
+				string title = ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", flags).GetValue(told)).text;
+				UnityEngine.Object.DestroyImmediate(told.gameObject);
+				return title;
+			};
+
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
+			var floors = sent.FindAll(piece => piece[0] != 0L);
+			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
+
+			refuse = true;
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
+			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+		}
+	}
 }
