@@ -911,4 +911,53 @@ public class HousingTests
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}
+	/// <summary>
+	/// Job 37 (guild housing create): from the guild room NPC, the create confirmation's yes
+	/// starts a piece of the category chosen on the slot picked, paying the guild points and the
+	/// key item from the bag; the slot is taken from the server's slot list (the slots at work),
+	/// and the started notice follows the server's OK.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcCreatesThePieceChosenOnTheSlotPicked()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
+			{
+				output.WriteInt(2);
+				foreach (int value in new[] { 2, 50, 3600, 3, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteInt((int)GuildRoomHouseSloteState.Working);
+				output.WriteInt((int)GuildRoomHouseSloteState.HOUSNG_SLOT_STATE_INVALID);
+			});
+			object[] created = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_CREATE, (BinaryInputStream request) =>
+			{
+				created = new object[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// The slot, category and costs the player chose on the create screens; the key item
+			// is in the bag.
+			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2 };
+			var create = (GuildRoom.FurnitureCreateManager)room.furniture_create_manager;
+			create.furniture_category = 3;
+			create.cost_gp = 300;
+			create.cost_key_id = 3001;
+			room.material_item_manager.material_info.bag_items = new[] { new GuildRoom.Key { item_id = 3001, amount = 1 } };
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
+			Assert.Equal(new object[] { 2, 3, 300, 3001, true }, created);
+			Assert.Equal(new[] { 2 }, Array.ConvertAll(room.production_situation_manager.situations, slot => slot.frame_index));
+			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
+		}
+	}
 }
