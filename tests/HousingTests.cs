@@ -960,4 +960,52 @@ public class HousingTests
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
+	/// <summary>
+	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
+	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
+	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
+	/// back.
+	/// </summary>
+	[Fact]
+	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			ShopTests.UseShopApi(session.Server);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
+			try
+			{
+				var dialog = Talk<ModelRoom.BulkPurchaseDialog>(NPCType.NPC_MODEL_ROOM);
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
+				var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
+				Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
+				Assert.Equal("Potion Pack", buy.product_name);
+				Assert.False(dialog.gameObject.activeSelf);
+
+				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+				// The buy, with none of the shop's coins (which only billing sells, unpaid here),
+				// asks whether to buy coins; the player says no and closes the product.
+				CharacterTests.Tap<YesNoExec>("Button_No");
+				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
+				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+				buy.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
+				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
 }
