@@ -832,4 +832,180 @@ public class HousingTests
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
+	/// <summary>
+	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
+	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
+	/// the published notice (window 8) when the server takes every change, the refusal notice
+	/// (window 9) when it refuses one.
+	/// </summary>
+	[Fact]
+	public void GuildLayoutEditIconPublishesThePiecesPlacedAndTellsTheServersAnswer()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+			// Furniture whose footprints need no grid texture.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new FurnitureElement[0] };
+			// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
+			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+			UIManager.inst.CreateMainUI();
+			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
+			// leaves them, with two floor pieces placed.
+			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			manager.edit_manager = GuildRoomEdit.EditManager.Create();
+			manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
+			manager.move_manager.edit_manager = manager.edit_manager;
+			manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
+			manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
+			manager.converter = manager.move_manager.converter;
+			manager.edit_manager.converter = manager.converter;
+			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, new GameObject("sofa"));
+			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 704, uid = 42L }, placement_x = 6, placement_z = 1, angle = 0 }, new GameObject("table"));
+			var sent = new System.Collections.Generic.List<long[]>();
+			bool refuse = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_CHANGE, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				request.ReadInt();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				request.ReadJavaFloat();
+				int angle = request.ReadInt();
+				request.ReadLongLong();
+				request.ReadInt();
+				sent.Add(new[] { uid, request.ReadInt(), request.ReadInt(), angle });
+				return Result(refuse && uid == 42L ? ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL : ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
+			var factory = UnityEngine.Object.FindObjectOfType<GuildRoomEdit.UIClient>().GetComponent<GuildRoomEdit.WindowFactory>();
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<string> publish = () =>
+			{
+				sent.Clear();
+				// The publish window, which the publish menu's publish button opens (the stand-in's
+				// blank menu hangs all its buttons on one object).
+				factory.CreateWindow((int)IWindowFactory.Create.PublishWindow);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				var told = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>();
+				string title = ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", flags).GetValue(told)).text;
+				UnityEngine.Object.DestroyImmediate(told.gameObject);
+				return title;
+			};
+
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
+			var floors = sent.FindAll(piece => piece[0] != 0L);
+			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
+
+			refuse = true;
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
+			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+		}
+	}
+	/// <summary>
+	/// Job 37 (guild housing create): from the guild room NPC, the create confirmation's yes
+	/// starts a piece of the category chosen on the slot picked, paying the guild points and the
+	/// key item from the bag; the slot is taken from the server's slot list (the slots at work),
+	/// and the started notice follows the server's OK.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcCreatesThePieceChosenOnTheSlotPicked()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
+			{
+				output.WriteInt(2);
+				foreach (int value in new[] { 2, 50, 3600, 3, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteInt((int)GuildRoomHouseSloteState.Working);
+				output.WriteInt((int)GuildRoomHouseSloteState.HOUSNG_SLOT_STATE_INVALID);
+			});
+			object[] created = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_CREATE, (BinaryInputStream request) =>
+			{
+				created = new object[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// The slot, category and costs the player chose on the create screens; the key item
+			// is in the bag.
+			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2 };
+			var create = (GuildRoom.FurnitureCreateManager)room.furniture_create_manager;
+			create.furniture_category = 3;
+			create.cost_gp = 300;
+			create.cost_key_id = 3001;
+			room.material_item_manager.material_info.bag_items = new[] { new GuildRoom.Key { item_id = 3001, amount = 1 } };
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
+			Assert.Equal(new object[] { 2, 3, 300, 3001, true }, created);
+			Assert.Equal(new[] { 2 }, Array.ConvertAll(room.production_situation_manager.situations, slot => slot.frame_index));
+			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
+		}
+	}
+	/// <summary>
+	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
+	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
+	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
+	/// back.
+	/// </summary>
+	[Fact]
+	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			ShopTests.UseShopApi(session.Server);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
+			try
+			{
+				var dialog = Talk<ModelRoom.BulkPurchaseDialog>(NPCType.NPC_MODEL_ROOM);
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
+				var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
+				Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
+				Assert.Equal("Potion Pack", buy.product_name);
+				Assert.False(dialog.gameObject.activeSelf);
+
+				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+				// The buy, with none of the shop's coins (which only billing sells, unpaid here),
+				// asks whether to buy coins; the player says no and closes the product.
+				CharacterTests.Tap<YesNoExec>("Button_No");
+				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
+				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+				buy.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
+				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
 }
