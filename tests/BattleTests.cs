@@ -509,6 +509,106 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (weapon): on a WvW server the weapon that the player summoned, announced by the
+	/// server's mob notice, stands in the field as an installation weapon; its boarding NPC asks,
+	/// and on yes sends the object's attribute, and the player boards the weapon the server
+	/// seats it on: the player, the weapon and the camera take the weapon the server names, and the
+	/// main menu gives way to the boarding shortcuts.
+	/// </summary>
+	[Fact]
+	public void WvwWeaponIsBoardedOnTheSeatTheServerGives()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
+		Monster[] savedMonsters = data.monsterData.elements;
+		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
+		EmotionElement[] savedEmotions = data.emotionData.elements;
+		int savedEmotionCount = data.emotionData.element_count;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		try
+		{
+			using (var session = new FieldSession((player) =>
+			{
+				player.AddComponent<CharacterController>();
+				player.AddComponent<PlayerCamera>();
+				new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
+				var camera = new GameObject("Main Camera");
+				camera.tag = "MainCamera";
+				camera.AddComponent<Camera>();
+			}))
+			{
+				LogIn();
+				GameConstants.SetCustomWvWServerNo(39);
+				ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+				PlayerController.inst.seatId = (SeatNo)3;
+				PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+				data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
+				data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
+				data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
+				data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
+				data.emotionData.element_count = 1;
+				// The weapon's model as its asset holds it: the bones the weapon aims, seats and fires from.
+				var model = new GameObject("m_cannon");
+				foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
+				{
+					new GameObject(bone).transform.SetParent(model.transform, false);
+				}
+				model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
+				SceneManager.mobManager.readyResource("m_cannon", model);
+
+				session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+				{
+					output.WriteByte(20);
+					output.WriteInt(900);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(1f);
+					output.WriteByte((int)GameConstants.TeamType.RED);
+					output.WriteByte(100);
+					output.WriteShort(1);
+					output.WriteByte(0);
+					output.WriteInt(900);
+					output.WriteShort(3);
+				});
+				InstallationWeapon.InstallationWeaponController weapon = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
+
+				int sent = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
+				{
+					sent = input.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteShort(20);
+						output.WriteInt(31);
+						output.WriteInt(60);
+					};
+				});
+				weapon.siegeObjectID = 900;
+				var npc = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, weapon));
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				Assert.Equal(5, sent);
+				Assert.Same(weapon, PlayerController.inst.boardingWeapon);
+				Assert.Equal(31, weapon.weaponInfo.id);
+				Assert.Equal(6f, PlayerCamera.inst.Distance);
+				Assert.False(UIManager.mainMenuActive);
+			}
+		}
+		finally
+		{
+			data.wvwObjectData.elements = savedObjects;
+			data.monsterData.elements = savedMonsters;
+			data.wvwWeaponData.elements = savedWeapons;
+			data.emotionData.elements = savedEmotions;
+			data.emotionData.element_count = savedEmotionCount;
+			ServerInfo.currentServerInfo = savedServer;
+		}
+	}
+
+	/// <summary>
 	/// Job 40 (rankings): the PvP ranking NPC opens the ranking menu; its PvP button lists the
 	/// week's ranking that the server gives, by points, with the player's own row.
 	/// </summary>

@@ -261,8 +261,8 @@ public partial class NetManager : MonoBehaviour {
 		mob.ResetAliveTime();
 		mobManager.loadResouceExtra(mobData.msh_name);
 
-		// A true result from InitMob means the mob is discarded instead of being added.
-		if (mob.InitMob(response, mobData, mobManager) == true)
+		// A false result from InitMob (its model not loaded or not set up) means the mob is discarded instead of being added.
+		if (mob.InitMob(response, mobData, mobManager) == false)
 		{
 			Destroy(mob.gameObject);
 			return;
