@@ -36,10 +36,13 @@ public class ShopTests
 		Assert.False(BillingUtil.ExistUnpaidReceipt());
 	}
 
-	// Job 31: the merchant NPC opens the shop on its shop number, which lists the items of the
-	// shipped shop table (the sword and the herb).
+	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
+	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
+	// category, the herb's bar, one more, OK, confirmed): the buy request carries the herb and
+	// the count of two. The
+	// buyback NPC lists the sell history and buys the sold sword back.
 	[Fact]
-	public void MerchantOpensTheShopOnItsShopTable()
+	public void MerchantShopBuysAndTheBuybackNpcBuysBack()
 	{
 		using (var session = new FieldSession())
 		{
@@ -47,16 +50,105 @@ public class ShopTests
 			ShopItemData savedShop = GlobalResources.GLOBAL_RESOURCES.shopItemData;
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			Assert.True(GlobalResourceLoader.LoadShopItemData(MasterDataTests.Entry("SystemDat.zip", "CShopItemData")));
+			int bought = 0, boughtCount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_BUY_ITEM, (BinaryInputStream request) =>
+			{
+				bought = request.ReadInt();
+				boughtCount = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// The sell history: the sword sold for 300, history entry 4 (the page reader's fifth layout).
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_SELL_HISTORY_BY_PAGE, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(5);
+				output.WriteInt(20);
+				output.WriteInt(1);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteInt(1);
+				output.WriteLongLong(201L);
+				output.WriteInt(1001);
+				output.WriteInt(1);
+				output.WriteShort(0);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteShort(0);
+				output.WriteInt(0);
+				for (int i = 0; i < 9; i++) output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteBool(true);
+				output.WriteBool(true);
+				output.WriteInt(4);
+				output.WriteInt(300);
+				output.WriteLongLong(0L);
+			});
+			int history = -1;
+			long backUid = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_SELL_HISTORY_BUYBACK, (BinaryInputStream request) =>
+			{
+				history = request.ReadInt();
+				backUid = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			try
 			{
+				// The player's avatar as the field entry sets it (the count window checks its sex).
+				PlayerController player = session.Player.GetComponent<PlayerController>();
+				player.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				player.fieldPlayer.Init(player);
+				player.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
 				LoadAtlases(session.Server);
 				MakeMainUI();
 				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() != null, 2000, 5));
+				CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
+				// The usable items' category (the herb's) is chosen once the window has made its bars.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
+				ShopCategoryBar usable = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.USE);
+				usable.GetComponent<UiComponentControl>().panelControll.OnChildClick(usable.gameObject);
+				CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002), 2000, 5));
+				ShopItemBar herb = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002);
+				ShopMainBuyWindow main = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
+				main.OnChildClick(herb.gameObject);
 				ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 				Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
+				Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
+				CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
+				CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
+				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
+				Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
+				Assert.Equal(6002, bought);
+				Assert.Equal(2, boughtCount);
 				Assert.False(EngineLoop.IsDone(talk));
+
+				// The buyback NPC: its one category lists the sold sword, whose buyback, confirmed,
+				// names the history entry and the sword.
+				Coroutine back = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_MASTER, name = "Broker" }, 0, null));
+				CharacterTests.Tap<BuybackSelectWindow>("SellButton");
+				BuybackMainWindow list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>();
+				// The preview and detail captions sit on their buttons, as the prefab places them.
+				foreach (UILabel caption in new[] { list.previewButtonLabel, list.detailButtonLabel })
+				{
+					var button = new GameObject(caption.name + "Button");
+					button.transform.SetParent(list.transform, false);
+					caption.transform.SetParent(button.transform, false);
+				}
+				ShopItemBar sword = list.GetComponentInChildren<ShopItemBar>();
+				Assert.Equal(201L, sword.m_ItemStack.Value.itemUniqueNo);
+				sword.GetComponent<UiComponentControl>().panelControll.OnChildClick(sword.gameObject);
+				CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
+				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
+				Assert.True(EngineLoop.StepUntil(() => backUid != 0, 2000, 5));
+				Assert.Equal(4, history);
+				Assert.Equal(201L, backUid);
+				Assert.False(EngineLoop.IsDone(back));
 			}
 			finally
 			{
@@ -66,6 +158,7 @@ public class ShopTests
 			}
 		}
 	}
+
 
 	// Job 33: the street stall NPC opens the stall on the player's own listing, and its trade
 	// button the trade menu, which lists the player's own trades (the one being applied for).
