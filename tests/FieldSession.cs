@@ -32,6 +32,8 @@ sealed class FieldSession : IDisposable
 		camera.transform.SetParent(root.transform, false);
 		camera.AddComponent<UIRoot>();
 		new GameObject("SoundManager").AddComponent<SoundManager>();
+		// The first scene's bundle manager, through which the players load their system motions.
+		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 		// The field scene's own player object, which NetManager finds by its name.
 		Player = new GameObject(Module.gxl<string>(1603565623u));
 		Player.AddComponent<FieldPlayer>().playerNo = 1;

@@ -195,6 +195,11 @@ def system_dat():
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
 	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 101)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 102)]])
+	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
+	# motion name is the path's part after '@'.
+	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m)]
+		for sex in (0, 1) for m in ("sys_idle", "sys_idle_sheathe", "sys_walk", "sys_walk_sheathe", "sys_run", "sys_run_sheathe",
+			"sys_jump_a", "sys_jump_b", "sys_jump_c", "sys_jump_c_sheathe", "sys_jump_step", "sys_dead_b", "sys_dead_d", "sys_damage")])
 	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([

@@ -113,6 +113,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSkillTreeNodeListData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillTreeNodeList"));
         LoadSkillData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillData"));
         LoadWeaponCategoryData(BundleResourceLoadBin(zip, datBundle, 'W' + "WeaponCategoryData"));
+        LoadSysmotionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SysmotionData"));
         LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
         LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
         LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
