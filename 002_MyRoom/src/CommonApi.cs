@@ -97,13 +97,13 @@ public partial class CommonApi : CommonUtil
 	}
     public static Coroutine MakePlayerStart(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo, int setNo) {
 		// Starts the creation task as a coroutine and returns it so the caller can wait on it.
-		return CommonUtilBase.StartCoroutine(MakePlayerTask (act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, setNo));
+		return CoroutineTaskAsset (MakePlayerTask (act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, setNo));
 	}
 
     public static Coroutine MakePlayerStart(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo)
     {
         // This overload always sends set number 0.
-        return CommonUtilBase.StartCoroutine(MakePlayerTask(act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, 0));
+        return CoroutineTaskAsset(MakePlayerTask(act, name, sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo, 0));
     }
 
                 private static IEnumerator MakePlayerTask(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo, int setNo) {
@@ -122,7 +122,7 @@ public partial class CommonApi : CommonUtil
     }
 
 	public static Coroutine DeletePlayerStart(Action<PacketResult> act, int playerNo) {
-		return CommonUtilBase.StartCoroutine(DeletePlayerTask (act, playerNo));
+		return CoroutineTaskAsset (DeletePlayerTask (act, playerNo));
 	}
 
 	private static IEnumerator DeletePlayerTask(Action<PacketResult> act, int playerNo) {
