@@ -86,7 +86,7 @@ public partial class NetManager : MonoBehaviour
         SoundManager.inst.BgmFadeOut(1.5f);
 
         DateTime fadeStartTime = DateTime.Now;
-        UGUI.FadeView.instance.FadeIn(fadeTime);
+        UGUI.FadeView.instance.FadeOut(fadeTime);
         // Waits until the screen is fully covered before any loading or network work starts.
         yield return new WaitUntil(() => UGUI.FadeView.instance.isFadeOut);
 
