@@ -139,15 +139,98 @@ public class GrowthTests
 		}
 	}
 
-	/// <summary>Job 26: the hair salon's change of hair, colours and face is answered.</summary>
+	/// <summary>
+	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; a hair type
+	/// chosen and confirmed with OK is sent to the server, and after its reply the character has
+	/// that hair.
+	/// </summary>
 	[Fact]
-	public void HairSalonChangeIsAnswered()
+	public void HairSalonNpcChangesTheHair()
 	{
-		using (new StandInSession())
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		Assert.True(GlobalResourceLoader.LoadHairSalonTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonTypeData")));
+		Assert.True(GlobalResourceLoader.LoadHairSalonColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonColorData")));
+		Assert.True(GlobalResourceLoader.LoadHairSalonFaceTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonFaceTypeData")));
+		Assert.True(GlobalResourceLoader.LoadHairSalonSkinColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonSkinColorData")));
+		// The looks a character can take (the character making's parts and colours): two of each.
+		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
+		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
+		resources.charaHairTypeList = resources.charaFaceTypeList = parts;
+		resources.charaHairColorList = resources.charaSkinColorList = colors;
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		byte[] skills = MasterDataTests.Entry("SystemDat.zip", "SSkillItemData");
+		TorrelixSetting.Instance = new TorrelixSetting();
+		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(resources.fieldData);
+		int town = 0;
+		try
 		{
-			ServerApiResult result = ServerApiResult.None;
-			StandInSession.Wait(CommonApi.HairSalonModify(res => result = res, 3, 2, 1, 4, false));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, result);
+			using (var session = new MenuSession())
+			{
+				// The field scene's listener on the player, its main camera and its light probes.
+				session.Field.Player.AddComponent<AudioListener>();
+				GameObject.Find("Main Camera").tag = "MainCamera";
+				LightmapSettings.lightProbes = new LightProbes();
+				// The player's weapon, whose default skill the new looks set again, the shipped Slash.
+				Assert.True(resources.skillItemData.create(skills, skills.Length));
+				resources.weaponCategoryData.elements[0].defaultSkillItemNo = 101;
+				town = NetManager.inst.channelFieldNo;
+				fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = town, landscape = "Map/town" }, new object[] { town });
+				int asked = 0, face = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
+				{
+					request.ReadByte();
+					request.ReadByte();
+					request.ReadByte();
+					face = request.ReadShort();
+					request.ReadBool();
+					asked = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				session.AnswerStatus(1);
+				// Not the first visit, which a notice would open.
+				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
+				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_HAIR_SALON, name = "Stylist" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				HairSalonBar other = null;
+				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
+				HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
+				EngineLoop.Step(5);
+				// The bar's tap as its click relay makes it, under the name the menu's click table
+				// gives a choice bar (the stand-in names a made bar after its path).
+				other.name = Module.gxn<string>(2116395620u);
+				other.SendMessage("OnClick");
+				EngineLoop.Step(5);
+				var ok = new GameObject(Module.gxo<string>(3289292817u), typeof(BoxCollider));
+				menu.OnChildClick(ok);
+				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				// After the reply the salon asks whether to go on.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
+
+				Assert.Equal(1, asked);
+				Assert.Equal(-1, face);
+
+				Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+				Assert.Equal(11, PlayerController.inst.GetAvatar.hair_id);
+				// Leaving closes the salon.
+				CharacterTests.Tap<YesNoWindow>("Button_NG");
+				Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
+			}
+		}
+		finally
+		{
+			TorrelixSetting.Instance = settings;
+			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { town });
+			resources.skillItemData = new SkillItemData();
+			LightmapSettings.lightProbes = null;
+			resources.hairSalonTypeData = new HairSalonTypeListData();
+			resources.hairSalonColorData = new HairSalonColorListData();
+			resources.hairSalonFaceTypeData = new HairSalonFaceListData();
+			resources.hairSalonSkinColorData = new HairSalonSkinColorListData();
+			resources.charaHairTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
+			resources.charaFaceTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
+			resources.charaHairColorList = new System.Collections.Generic.List<CharactorColorInfo>();
+			resources.charaSkinColorList = new System.Collections.Generic.List<CharactorColorInfo>();
 		}
 	}
 }

@@ -215,6 +215,12 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
+	# quest and no money.
+	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])
+	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
+	files["HHairSalonFaceTypeDatabin"] = rows_of("HairSalonFaceListData.cs", [{"id": 1, "face_type_id": 0}, {"id": 2, "face_type_id": 1}])
+	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
 	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])

@@ -364,6 +364,46 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadHairSalonTypeData(byte[] data) {
+		HairSalonTypeListData hairSalonTypeData = new HairSalonTypeListData();
+		if (!hairSalonTypeData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.hairSalonTypeData = hairSalonTypeData;
+		return true;
+	}
+
+	public static bool LoadHairSalonColorData(byte[] data) {
+		HairSalonColorListData hairSalonColorData = new HairSalonColorListData();
+		if (!hairSalonColorData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.hairSalonColorData = hairSalonColorData;
+		return true;
+	}
+
+	public static bool LoadHairSalonFaceTypeData(byte[] data) {
+		HairSalonFaceListData hairSalonFaceTypeData = new HairSalonFaceListData();
+		if (!hairSalonFaceTypeData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.hairSalonFaceTypeData = hairSalonFaceTypeData;
+		return true;
+	}
+
+	public static bool LoadHairSalonSkinColorData(byte[] data) {
+		HairSalonSkinColorListData hairSalonSkinColorData = new HairSalonSkinColorListData();
+		if (!hairSalonSkinColorData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.hairSalonSkinColorData = hairSalonSkinColorData;
+		return true;
+	}
+
 	public static bool LoadPvRuleData(byte[] data) {
 		PvRuleData pvRuleData = new PvRuleData();
 		if (!pvRuleData.create(data, data.Length))

@@ -155,5 +155,9 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadFieldPortalData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldPortalData"));
         LoadAchievementData(BundleResourceLoadBin(zip, datBundle, 'A' + "AchievementData"));
         LoadWvWTimeTableData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWTimeTableData"));
+        LoadHairSalonTypeData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonTypeData"));
+        LoadHairSalonColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonColorData"));
+        LoadHairSalonFaceTypeData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonFaceTypeData"));
+        LoadHairSalonSkinColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonSkinColorData"));
     }
 }
