@@ -53,33 +53,7 @@ sealed class MenuSession : IDisposable
 	/// </summary>
 	public void AnswerStatus(int jobNo)
 	{
-		Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (output) =>
-		{
-			for (int i = 0; i < 4; i++)
-			{
-				output.WriteInt(100);
-			}
-			output.WriteByte(0);
-			output.WriteByte(jobNo);
-			output.WriteInt(0);
-			for (int i = 0; i < 20; i++)
-			{
-				output.WriteShort(0);
-			}
-			for (int i = 0; i < 3; i++)
-			{
-				output.WriteByte(0);
-			}
-			output.WriteStdString(string.Empty, false);
-			output.WriteShort(1);
-			output.WriteShort(1);
-			for (int i = 0; i < 6; i++)
-			{
-				output.WriteInt(0);
-			}
-			output.WriteByte(0);
-			output.WriteInt(0);
-		});
+		Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(jobNo));
 	}
 
 	public void Dispose()

@@ -429,6 +429,12 @@ namespace GameServer
 		private static Action<BinaryOutputStream> CharacterStatus(Account account)
 		{
 			Account.Character character = account.Find(account.LoginNo);
+			return Status(character != null ? character.jobNo : 0);
+		}
+
+		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it.</summary>
+		public static Action<BinaryOutputStream> Status(int jobNo)
+		{
 			return (output) =>
 			{
 				for (int i = 0; i < 4; i++)
@@ -436,7 +442,7 @@ namespace GameServer
 					output.WriteInt(100);
 				}
 				output.WriteByte(0);
-				output.WriteByte(character != null ? character.jobNo : 0);
+				output.WriteByte(jobNo);
 				output.WriteInt(0);
 				for (int i = 0; i < 20; i++)
 				{
