@@ -175,6 +175,9 @@ public class AssetTests
 	public void TitleDownloadAsksThenListsTheMonsterModelsAndReportsSuccess()
 	{
 		MonsterData monsters = GlobalResources.GLOBAL_RESOURCES.monsterData;
+		// No field's map to list (the start's field table is left from an earlier test).
+		FieldData fields = GlobalResources.GLOBAL_RESOURCES.fieldData;
+		GlobalResources.GLOBAL_RESOURCES.fieldData = new FieldData();
 		using (var field = new FieldSession())
 		using (var resources = new ResourceServer()) {
 			monsters.elements = new[] { new Monster { monster_no = 1, msh_name = "m_slime" }, new Monster { monster_no = 2, msh_name = "m_slime" }, new Monster { monster_no = 3, msh_name = "m_wolf" } };
@@ -197,6 +200,7 @@ public class AssetTests
 			} finally {
 				monsters.elements = null;
 				monsters.element_count = 0;
+				GlobalResources.GLOBAL_RESOURCES.fieldData = fields;
 			}
 		}
 	}

@@ -161,6 +161,8 @@ def system_dat():
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
 		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild base's field, whose channel the map shows no number for
+		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
@@ -240,6 +242,13 @@ def system_dat():
 	files["MMyRoomFurniturePlacementDatabin"] = rows_of("MyRoomFurniturePlacementData.cs",
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
 		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
+	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
+	# a plain field. Columns: number, three skipped names, name, two skipped names, map, music, rule,
+	# type, capacity, height map, added attribute, two floors, raid start, mini-map hidden (no music).
+	files["FFieldDatabin"] = table([[("readInt", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", "Meadow"), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
+		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)]])
 	return files
 
 
@@ -286,6 +295,12 @@ if __name__ == "__main__":
 	# AssetBundleManager downloads beside it; their hidden names are the ones Module gives.
 	with zipfile.ZipFile(os.path.join(HERE, "AssetBundleshidden2622575007"), "w", zipfile.ZIP_DEFLATED) as z:
 		z.writestr(zipfile.ZipInfo("AssetBundleshidden951405725revisionlist.txt", date_time=(2026, 1, 1, 0, 0, 0)), "path,version\n")
+	# Field 1's map bundle (an empty bundle: the map's model is not shipped, so the map is a blank
+	# placeholder), under the name AssetBundleManager asks for: the map, the low quality suffix and
+	# the bundles' hidden extension.
+	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
+		pass
 	# The bundles shipped inside the app (none): the same list in the player's resource that the
 	# manager reads next, a zip under the hidden names too.
 	with zipfile.ZipFile(os.path.join(HERE, "..", "Resources", "hidden1133932224.bytes"), "w", zipfile.ZIP_DEFLATED) as z:

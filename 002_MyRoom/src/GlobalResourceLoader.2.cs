@@ -829,6 +829,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadFieldData(byte[] data) {
+		FieldData fieldData = new FieldData();
+		if (!fieldData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.fieldData = fieldData;
+		return true;
+	}
+
 	public static bool LoadMyRoomTypeData(byte[] data) {
 		MyRoomTypeData myRoomTypeData = new MyRoomTypeData();
 		if (!myRoomTypeData.create(data, data.Length))

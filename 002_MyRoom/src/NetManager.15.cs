@@ -524,7 +524,7 @@ public partial class NetManager : MonoBehaviour
                 playerCtrl.playerStatus.charaNo = info.Value.PlayerNo;
             }
 
-            fldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
+            fldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(mobfieldin.inFieldNumber);
             asyncProcessOrderQueue.Enqueue(SceneManager.fieldObjectManager.ResetFieldObjects(channelFieldNo));
             // The port that worked is kept for the next login, which then tries that host first.
             last_connect_port = hostAndPort.port;

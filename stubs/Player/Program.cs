@@ -107,7 +107,7 @@ public static class Program
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
 	// The scene's objects other than GameSystem stand under its "ManagerRoot", which the
 	// SceneManager that GameSystem makes takes under its own object, kept across scene loads. The
-	// player carries its camera control (PlayerCamera finds the PlayerController beside it), off
+	// player holds its body and carries its camera control (PlayerCamera finds the PlayerController beside it), off
 	// until the login turns it on.
 	static IEnumerator LoadInitScene()
 	{
@@ -116,7 +116,13 @@ public static class Program
 		var player = new GameObject(Module.gxl<string>(1603565623u));
 		player.transform.SetParent(root.transform, false);
 		var fieldPlayer = player.AddComponent<FieldPlayer>();
-		player.AddComponent<PlayerController>().fieldPlayer = fieldPlayer;
+		var controller = player.AddComponent<PlayerController>();
+		controller.fieldPlayer = fieldPlayer;
+		// The body the scene's player holds until the login dresses it: its Animation is the
+		// controller's charAnim (the login's InitPC resets its motions before the avatar is made).
+		var body = new GameObject("Body");
+		body.transform.SetParent(player.transform, false);
+		controller.charAnim = body.AddComponent<Animation>();
 		player.AddComponent<PlayerCamera>().enabled = false;
 		var shortCuts = new GameObject("ShortCutManager");
 		shortCuts.transform.SetParent(root.transform, false);

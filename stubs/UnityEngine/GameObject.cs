@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: GameObject, holding its components and its place in the hierarchy.
 // An object of a blank prefab (where the prefab is missing) has what the code asks of it: a
-// component it lacks is added when asked for, a child it lacks is made when looked up.
+// component it lacks is added when asked for (an engine kind named in general: its first concrete
+// one), a child it lacks is made when looked up.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,8 +49,14 @@ namespace UnityEngine
 			go.m_Transform.SetParentRaw(m_Transform);
 			return go;
 		}
-		Component AddMissing(Type type) =>
-			m_Placeholder > 0 && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters ? AddComponent(type) : null;
+		// An engine kind named only in general (a layout group, a renderer...) is the engine's first
+		// concrete one, as a blank prefab's fields get.
+		Component AddMissing(Type type)
+		{
+			if (m_Placeholder == 0 || m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters) return null;
+			type = Assets.Concrete(type);
+			return type.IsAbstract ? null : AddComponent(type);
+		}
 
 		public Transform transform => m_Transform;
 		public GameObject gameObject => this;

@@ -101,14 +101,18 @@ namespace UnityEngine
 			if (type == typeof(GameObject)) return owner.PlaceholderChild(name);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				// an engine kind named only in general (Graphic, Renderer...) gets the engine's first concrete one
-				if (type.IsAbstract && type.Assembly == typeof(Object).Assembly)
-					type = type.Assembly.GetTypes().Where(t => t.IsPublic && !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault() ?? type;
+				type = Concrete(type);
 				return type.IsAbstract ? null : owner.PlaceholderChild(name).GetComponent(type);
 			}
 			if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)) return null;
 			return Placeholder(name, type);
 		}
+
+		// An engine kind named only in general (Graphic, Renderer...): the engine's first concrete one.
+		internal static Type Concrete(Type type) =>
+			type.IsAbstract && type.Assembly == typeof(Object).Assembly
+				? type.Assembly.GetTypes().Where(t => t.IsPublic && !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault() ?? type
+				: type;
 
 		internal static Object Placeholder(string name, Type type)
 		{
