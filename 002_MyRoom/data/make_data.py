@@ -163,6 +163,8 @@ def system_dat():
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild base's field, whose channel the map shows no number for
 		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the seconds an inspection message stays up
+		[("readUtf8Len1", "InspectionMessageDispTime"), ("readUtf8Len2", "3"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
@@ -249,6 +251,10 @@ def system_dat():
 		("readUtf8Len1", "Meadow"), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
 		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)]])
+	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
+	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for.
+	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
+		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]])
 	return files
 
 

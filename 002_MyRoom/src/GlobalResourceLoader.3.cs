@@ -161,5 +161,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadHairSalonFaceTypeData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonFaceTypeData"));
         LoadHairSalonSkinColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonSkinColorData"));
         LoadFieldData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldData"));
+        LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
     }
 }
