@@ -703,7 +703,7 @@ public class BattleTests
 	}
 
 	// The field table's rows (the shipped data has no field table): an arena field, 77.
-	static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
+	internal static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
 	{
 		return (System.Collections.Generic.Dictionary<int, FieldElement>)typeof(Torrelix.DataDicAbstract<int, FieldElement>)
 			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);

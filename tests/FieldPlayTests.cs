@@ -35,6 +35,10 @@ public class FieldPlayTests
 		new GameObject("VIEW_MODEL_BONE").transform.SetParent(model.transform, false);
 		session.Player.GetComponent<PlayerController>().SetAvatar(model, new AvatarDisplay());
 		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		// The server list's title server and the account signed in, through which a new map's login signs in again.
+		ServerInfo.currentServerInfo.serverMappingInfoList.Add(new ServerMappingInfo { serverGroupNo = 1, connect_url = "localhost", connection_port = session.Server.Port, is_title_server = true });
+		AccountInfo.inst.unique_id = "player-1";
+		AccountInfo.inst.token = "token-1";
 		var log = new StringWriter();
 		session.Server.LogTo = log;
 		EngineLoop.FixedFrameTime = 0.02f;
@@ -84,15 +88,41 @@ public class FieldPlayTests
 		}
 	}
 	// Job 10: walking into a portal of the field reports the touch with the portal's field; the
-	// stand-in moves the character there and pushes the map change, which NetManager follows.
+	// stand-in moves the character there and pushes the map change, on which NetManager logs in
+	// to that map and loads it.
 	[Fact]
 	public void WalkingIntoAPortalTakesThePlayerToItsField()
 	{
 		using (var session = Field())
 		{
+			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
+			TorrelixSetting setting = TorrelixSetting.Instance;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			// The system data the start loads.
+			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
+			{
+				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
+			}
+			// The field the player stands on and the portal's field, whose map the web host serves
+			// (the shipped data has no field table).
+			var fields = BattleTests.Fields();
+			fields[1] = new FieldElement { field_no = 1, field_jname = "Town" };
+			fields[7] = new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" };
+			NetManager.inst.channelFieldNo = 1;
+			string maps = Path.Combine(Path.GetTempPath(), "portal-map-" + Guid.NewGuid().ToString("N"));
+			string map = Path.Combine(maps, "Map/harbour" + SceneManager.inst.LowSuffix_Map + Module.gxl<string>(1711728121u));
+			Directory.CreateDirectory(Path.GetDirectoryName(map));
+			File.WriteAllBytes(map, new byte[] { 0 });
+			var web = new GameServer.Server(0, 0, maps);
+			ServerInfo.currentServerInfo.resUrl = "http://127.0.0.1:" + web.HttpPort + "/";
+			// The new map's scene gets what the player program makes in a field scene.
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 			try
 			{
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
 				// A portal answers once five seconds have passed since the last touch.
 				EngineLoop.FixedFrameTime = 0.3f;
 				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
@@ -101,13 +131,22 @@ public class FieldPlayTests
 				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
 				TouchButtonManager.SetAnalogData(0, Vector2.zero);
-				// The touch carried the portal's field: the server put the character there, and its
-				// map change push makes NetManager leave this field's session to log in to that map.
+				// The touch carried the portal's field: the server put the character there, and
+				// the login its push started entered that field and loaded its map.
 				Assert.Equal(7, session.Server.Account.FieldNo);
-				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.isAuthLogin, 200, 5));
+				Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5), Log(log));
+				Assert.Same(fields[7], SceneManager.currentField);
+				Assert.Equal(7, NetManager.inst.channelFieldNo);
 			}
 			finally
 			{
+				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
+				fields.Remove(1);
+				fields.Remove(7);
+				TorrelixSetting.Instance = setting;
+				ServerInfo.currentServerInfo = null;
+				web.Dispose();
+				Directory.Delete(maps, true);
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}

@@ -31,7 +31,7 @@ sealed class FieldSession : IDisposable
 		var camera = new GameObject("2DCamera");
 		camera.transform.SetParent(root.transform, false);
 		camera.AddComponent<UIRoot>();
-		new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
 		// The first scene's bundle manager, through which the players load their system motions.
 		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 		// The field scene's own player object, which NetManager finds by its name.

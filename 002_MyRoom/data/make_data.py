@@ -161,6 +161,8 @@ def system_dat():
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
 		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild base's field, whose channel every map change leaves unshown: the guild room
+		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
