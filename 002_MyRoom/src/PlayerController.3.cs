@@ -403,18 +403,10 @@ public partial class PlayerController : FieldPlayerController
         }
     }
 
-    /// <summary>Registers the clip of a motion prefab loaded asynchronously and adds it to the animation.</summary>
+    /// <summary>Registers the clip of a motion prefab loaded asynchronously and adds it to the animation (MotionClipLoader).</summary>
     private static void CompletedLoadCR(UnityEngine.Object res, Animation charAnim, MotionElement element)
     {
-        GameObject go = res as GameObject;
-        if (go == null || charAnim == null) return;
-
-        var gr = GlobalResources.GLOBAL_RESOURCES;
-        if (!gr.motionAnimClip.ContainsKey(element.mot_anim_name))
-        {
-            gr.motionAnimClip.Add(element.mot_anim_name, go.GetComponent<Animation>().GetClip(System.IO.Path.GetFileName(element.prefab_path_anim_name)));
-        }
-        charAnim.AddClip(gr.motionAnimClip[element.mot_anim_name], element.mot_anim_name);
+        new MotionClipLoader { gr = GlobalResources.GLOBAL_RESOURCES, scope = new MotionClipScope { element = element, charAnim = charAnim } }.OnLoaded(res);
     }
 
 

@@ -133,6 +133,7 @@ public partial class PlayerController : FieldPlayerController
 					}
 
 					portalTouchStartTime = Time.time;
+					IGClearner();
 
 					StartCoroutine(QuestUtil.GraidNextQuestPortalExec((result) => { }, portalCtrl.NextQuestID));
 					break;
@@ -149,7 +150,8 @@ public partial class PlayerController : FieldPlayerController
 					UserRaidUtil.SaveReceptionBackInfo();
 					portalTouchStartTime = Time.time;
 
-					StartCoroutine(UserRaidUtil.UserRaidPortalExec((result) => { }, portalCtrl.UserRaidUID));
+					// The raid's answer gives play back (a refused or declined raid may be touched again sooner).
+					StartCoroutine(UserRaidUtil.UserRaidPortalExec(new PortalTouchHandler { portalCtrl = portalCtrl, owner = this }.OnorlaVikTouchResult, portalCtrl.UserRaidUID));
 					break;
 
 				case PortalController.PortalType.ETC:
@@ -204,6 +206,13 @@ public partial class PlayerController : FieldPlayerController
 		// Runs after the position send, so movement still reaches the server while portal checks
 		// are skipped.
 		CheckPortal();
+	}
+
+	// The input lock a portal set while its move is asked for is let go again, as the quest map
+	// and ETC portals do after their command.
+	private void IGClearner()
+	{
+		SceneManager.invalidGamePlay = false;
 	}
 
 	//チュートリアルでのポータル移動
