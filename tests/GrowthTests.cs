@@ -94,12 +94,19 @@ public class GrowthTests
 				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(1);
+				var log = new System.IO.StringWriter();
+				session.Server.LogTo = log;
 				menu.OnChildClick(new GameObject("OKBtn"));
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
 				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
 				Assert.Equal(1, asked);
+				// The shortcut bar's skill check after the change read the learned skills again.
+				lock (log)
+				{
+					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
+				}
 				SecondJobChangeMenuManager.Inst.Close();
 				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
 			}

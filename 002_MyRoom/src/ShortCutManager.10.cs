@@ -458,7 +458,7 @@ private sealed class dmw : System.Collections.Generic.IEnumerator<object>, Syste
         }
     }
 
-private sealed partial class dmx
+private sealed partial class dmx : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
     {
         internal bool _jobchange;
         internal EquipListResponsePacket equipResponse;
@@ -474,6 +474,54 @@ private sealed partial class dmx
         [System.Diagnostics.DebuggerHiddenAttribute]
         public dmx() 
         {
+        }
+        /// <summary>
+        /// The skill check before the bar shows: yields the bar's own start check (GetInitializeData,
+        /// which reads the learned skills again) with the arguments held, then ends on the next step.
+        /// </summary>
+        public bool MoveNext() {
+            int currentState = this.bmka;
+            this.bmka = -1;
+
+            if (currentState == 0)
+            {
+                this.bmjy = this.bmjx.GetInitializeData(this._jobchange, this.equipResponse, this.bags, this.use_eqlist_time_skillbtn);
+
+                if (!this.bmjz)
+                {
+                    this.bmka = 1;
+                }
+
+                return true;
+            }
+
+            return false;
+        }
+
+        object System.Collections.Generic.IEnumerator<object>.Current
+        {
+            [System.Diagnostics.DebuggerHiddenAttribute]
+            get {
+                return this.bmjy;
+            }
+        }
+        object System.Collections.IEnumerator.Current
+        {
+            [System.Diagnostics.DebuggerHiddenAttribute]
+            get {
+                return this.bmjy;
+            }
+        }
+        [System.Diagnostics.DebuggerHiddenAttribute]
+        public void Dispose() {
+            this.bmjz = true;
+            this.bmka = -1;
+        }
+
+        [System.Diagnostics.DebuggerHiddenAttribute]
+        public void Reset() 
+        {
+            throw ShortCutManager.dmw.CreateNotSupported();
         }
     }
 }

@@ -291,13 +291,19 @@ public partial class ShortCutManager : MonoBehaviour
 	}
 
 	//スキル表示直前のチェックを行う
-	// The same check as at the bar's start (dmx, its iterator, holds these arguments):
-	// GetInitializeData reads the learned skills again and fills the bar from them.
+	// The same check as at the bar's start, run by its iterator dmx: GetInitializeData reads the
+	// learned skills again and fills the bar from them.
 	public IEnumerator ShortcutSkillLearningCheck(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipResponse,
 		float use_eqlist_time_skillbtn,
 		bool _jobchange)
     {
-        yield return GetInitializeData(_jobchange, equipResponse, bags, use_eqlist_time_skillbtn);
+        dmx task = new dmx();
+        task.bmjx = this;
+        task.bags = bags;
+        task.equipResponse = equipResponse;
+        task.use_eqlist_time_skillbtn = use_eqlist_time_skillbtn;
+        task._jobchange = _jobchange;
+        return task;
     }
 
     public void SetNormalMode()
