@@ -12,10 +12,6 @@ public class NoticeMailMenuWindow : UiPanelControl
 {
 	private const int MAX_BAR_COUNT = 10;
 
-	private const int DivideReceiveCount = 50;
-
-	private const int ReceiveCountMax = 100;
-
 	[SerializeField]
 	private UILabel m_TitleLabel;
 
@@ -79,17 +75,16 @@ public class NoticeMailMenuWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// Reloads the notices, at most ReceiveCountMax, in chunks of DivideReceiveCount.
+	/// Reloads the notices with the mail box's one-request load (the paged load serves only the
+	/// friend and guild boxes).
 	/// </summary>
 	private IEnumerator MailUpdate(bool is_ScrollReset)
 	{
 		CommonUtilBase.CreateConnectDialog();
-		List<MailInfo> mailList = new List<MailInfo>();
-		yield return CommonApi.MailLoadListStart_Division(delegate(List<MailInfo> dest)
+		yield return MailMenuWindow.GetMailList(delegate(MailInfo[] dest, MailGroup group)
 		{
-			mailList.AddRange(dest);
-		}, MailGroup.Notice, DivideReceiveCount, ReceiveCountMax);
-		m_MailList = mailList.ToArray();
+			m_MailList = dest;
+		}, MailGroup.Notice);
 		m_BarPageCtrl.CalcMaxPage(m_MailList.Length, MAX_BAR_COUNT);
 		UpdateBar(m_BarPageCtrl.NowPage, is_ScrollReset);
 		CommonUtilBase.DeleteConnectDialog();
@@ -134,7 +129,7 @@ public class NoticeMailMenuWindow : UiPanelControl
 		}
 		MailInfo mailInfo = bar.MailInfo;
 		gameObject.SetActive(false);
-		if (mailInfo.src_append_item_no > 0)
+		if (mailInfo.appended_item_no > 0)
 		{
 			NoticeAttachMailWindow.AttachCreate(ResultExec, mailInfo);
 		}
