@@ -56,6 +56,76 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skills): in the skill window the fighter's tree lists Slash; learning it from its
+	/// detail, confirmed, sends its number, and the window then holds it as learned from the
+	/// server's reloaded list.
+	/// </summary>
+	[Fact]
+	public void SkillDetailLearnsTheChosenSkill()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
+		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				{
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// The learned skills: none until the server has taught one.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort((short)(learned == 0 ? 0 : 1));
+					if (learned != 0)
+					{
+						output.WriteInt(learned);
+						output.WriteBool(false);
+					}
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.AnswerStatus(1);
+				// The atlases the start loads, which the skill's icon is drawn from.
+				ShopTests.LoadAtlases(session.Server);
+				// What the field entry loads: the player's shortcuts (none set), which the bars mark, and
+				// the boosted skills, which the detail checks.
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
+				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
+				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar slash = null;
+				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
+				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+
+				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				// A skill not marked active takes no shortcut, which the window says once it is learned.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
+
+				Assert.Equal(101, learned);
+				Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.skillItemData = new SkillItemData();
+			resources.skillTreeNodeList = new SkillTreeNodeList();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.

@@ -77,6 +77,11 @@ def rows_of(cs_file, values):
 				v = "%s%d" % (field, n)
 			else:
 				v = 0
+			if isinstance(v, list):
+				# a list read as its count and ints, given its ints
+				row.append((kind, len(v)))
+				row.extend(("readInt", x) for x in v)
+				continue
 			row.append((kind, v))
 		rows.append(row)
 	return table(rows)
@@ -176,8 +181,9 @@ def system_dat():
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
 	])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
-		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash"},
-		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal"},
+		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
+		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
