@@ -226,6 +226,8 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The monster book's entries: the slime (of the race table's one race, 0).
+	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money.
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])

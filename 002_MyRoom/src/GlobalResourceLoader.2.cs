@@ -443,6 +443,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadMonsterCollectsData(byte[] data) {
+		MonsterCollectsData monsterCollectsData = new MonsterCollectsData();
+		if (!monsterCollectsData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.monsterCollectsData = monsterCollectsData;
+		return true;
+	}
+
 	public static bool LoadItemTypeEnhanceData(byte[] data) {
 		ItemTypeEnhanceData itemTypeEnhanceData = new ItemTypeEnhanceData();
 		if (!itemTypeEnhanceData.create(data, data.Length))

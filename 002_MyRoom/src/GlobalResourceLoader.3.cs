@@ -148,6 +148,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSiegeTimeTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeTimeTableData"));
         LoadStatusUpDefsData(BundleResourceLoadBin(zip, datBundle, 'S' + "StatusUpDefsData"));
         LoadMonsterRaceData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterRaceData"));
+        LoadMonsterCollectsData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterCollectsData"));
         LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
         LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
         LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
