@@ -1,5 +1,6 @@
 /// <summary>
-/// Reply to HairSalonStartRequest: the salon's lineup.
+/// Reply to HairSalonStartRequest: the salon's lineup. CommonApi.HairSalonStart names its Lineup
+/// and asks for nothing; the salon (HairSalonMenu) takes its choices from the master tables.
 /// </summary>
 public class HairSalonStartResponse : ResponsePacket
 {

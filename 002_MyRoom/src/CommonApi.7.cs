@@ -470,10 +470,7 @@ public partial class CommonApi : CommonUtil
 
 	public static Coroutine HairSalonStart(Action<HairSalonStartResponse.Lineup> dst)
 	{
-		return NetManager.inst.ExchangePacket<HairSalonStartResponse>(res =>
-		{
-			dst(res.lineup);
-		}, new HairSalonStartRequest());
+		return null;
 	}
 
 	/// <summary>
