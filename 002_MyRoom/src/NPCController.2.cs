@@ -945,6 +945,17 @@ public partial class NPCController : FieldPlayerController
 			SceneManager.questProgressManager.ReservationAchieveQuestProgressCheck( 0.0f );
 			break;
 
+		// NPC : ギルド倉庫 (its panels close it through GuildGarageManager.AllDelete).
+		case NPCType.NPC_GUILD_GARAGE:
+			{
+				GameObject garage = new GameObject( "GuildGarageManager", typeof( GuildGarageManager ) );
+				while( garage )
+				{
+					yield return null;
+				}
+			}
+			break;
+
 		default:
 			{
 				// そのまま通常メッセージ表示.

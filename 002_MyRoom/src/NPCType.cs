@@ -99,4 +99,6 @@ public enum NPCType
 	NPC_TOTAL_POINT_RANKING,
 	// Opens PvRankingMenu, the personal and guild battle rankings (no first-commit member names its NPC).
 	NPC_PV_RANKING,
+	// Opens GuildGarageManager, the guild's garage (no first-commit member names its opener).
+	NPC_GUILD_GARAGE,
 }
