@@ -183,29 +183,95 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pets): the pet sale's OK button sends the chosen pets to the server, and the sale it
-	/// reports is shown as sold.
+	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
+	/// the pets that may be sold, and the two chosen, confirmed with OK, are sent and shown as sold.
 	/// </summary>
 	[Fact]
-	public void PetSaleConfirmedWithOkIsSentAndShownAsSold()
+	public void PetCounterSellsTheChosenPets()
 	{
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
 		using (var session = new MenuSession())
 		{
-			var log = new System.IO.StringWriter();
-			session.Server.LogTo = log;
-			session.Server.Answer(PacketType.PACKET_TYPE_PET_SELL, (output) =>
+			// The player has had a pet (the first-pet achievement, 1012, is cleared).
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(150);
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
 			});
-			var sold = new System.Collections.Generic.List<PetData> { new PetData { pet_uid = 7L }, new PetData { pet_uid = 8L } };
-			PetSellConfirmMenu confirm = PetSellConfirmMenu.Create((result) => { }, sold);
-
-			confirm.OnChildClick(new GameObject("Button_OK"));
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+			{
+				output.WriteShort(3);
+				foreach (var pet in new[] { (7L, false), (8L, false), (9L, true) })
+				{
+					output.WriteLongLong(pet.Item1);
+					output.WriteInt(1);
+					output.WriteBool(pet.Item2);
+					output.WriteShort(1);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				}
+			});
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_SELL, (request) =>
+			{
+				int count = request.ReadByte();
+				for (int i = 0; i < count; i++)
+				{
+					sold.Add(request.ReadLongLong());
+				}
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(150);
+				};
+			});
+			// The sale list's art that its OK button's state is drawn on (OK/100), which the blank
+			// prefab lacks.
+			var ok = new GameObject("OK");
+			ok.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
+			new GameObject("100", typeof(UISprite)).transform.SetParent(ok.transform, false);
+			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			PetManageWindow pets = null;
+			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+			// The sale button, tapped until the window and its status manager have loaded (taps are
+			// ignored before).
+			PetChooseMenu choose = null;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				pets.OnChildClick(pets.transform.Find("SellButton").gameObject);
+				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
+			}, 2000, 5));
+			// The locked pet is not offered.
+			PetBar[] offered = Array.FindAll(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid != 0L);
+			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
+			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
+			// to the sale.
+			choose.transform.Find("m_DetailCheck").SendMessage("OnClick");
+			foreach (PetBar bar in offered)
+			{
+				bar.SendMessage("OnClick");
+				EngineLoop.Step(2);
+			}
+			// The OK label's button.
+			choose.OnChildClick(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			EngineLoop.Step(2);
+			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+
+			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
-			Assert.Contains("game " + PacketType.PACKET_TYPE_PET_SELL, log.ToString());
+		}
+		}
+		finally
+		{
+			TorrelixSetting.Instance = settings;
 		}
 	}
 

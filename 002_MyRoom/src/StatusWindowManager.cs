@@ -168,8 +168,8 @@ public class StatusWindowManager : MonoBehaviour
         // Set before the main screen is shown, so the screen sees isInitialize as true.
         _isInitialize = true;
 
-        // チュートリアルの状態に応じて表示を切り替え
-        if (TutorialFlowManager.instance.IsViewStatusUp == false)
+        // チュートリアルの状態に応じて表示を切り替え (no tutorial manager outside the tutorial's fields)
+        if (!TutorialFlowManager.instance || TutorialFlowManager.instance.IsViewStatusUp == false)
         {
             ChangeMain();
         }
