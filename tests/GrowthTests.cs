@@ -56,6 +56,76 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skills): in the skill window the fighter's tree lists Slash; learning it from its
+	/// detail, confirmed, sends its number, and the window then holds it as learned from the
+	/// server's reloaded list.
+	/// </summary>
+	[Fact]
+	public void SkillDetailLearnsTheChosenSkill()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
+		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				{
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// The learned skills: none until the server has taught one.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort((short)(learned == 0 ? 0 : 1));
+					if (learned != 0)
+					{
+						output.WriteInt(learned);
+						output.WriteBool(false);
+					}
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.AnswerStatus(1);
+				// The atlases the start loads, which the skill's icon is drawn from.
+				ShopTests.LoadAtlases(session.Server);
+				// What the field entry loads: the player's shortcuts (none set), which the bars mark, and
+				// the boosted skills, which the detail checks.
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
+				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
+				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar slash = null;
+				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
+				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+
+				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				// A skill not marked active takes no shortcut, which the window says once it is learned.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
+
+				Assert.Equal(101, learned);
+				Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.skillItemData = new SkillItemData();
+			resources.skillTreeNodeList = new SkillTreeNodeList();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.
@@ -120,29 +190,95 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pets): the pet sale's OK button sends the chosen pets to the server, and the sale it
-	/// reports is shown as sold.
+	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
+	/// the pets that may be sold, and the two chosen, confirmed with OK, are sent and shown as sold.
 	/// </summary>
 	[Fact]
-	public void PetSaleConfirmedWithOkIsSentAndShownAsSold()
+	public void PetCounterSellsTheChosenPets()
 	{
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
 		using (var session = new MenuSession())
 		{
-			var log = new System.IO.StringWriter();
-			session.Server.LogTo = log;
-			session.Server.Answer(PacketType.PACKET_TYPE_PET_SELL, (output) =>
+			// The player has had a pet (the first-pet achievement, 1012, is cleared).
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(150);
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
 			});
-			var sold = new System.Collections.Generic.List<PetData> { new PetData { pet_uid = 7L }, new PetData { pet_uid = 8L } };
-			PetSellConfirmMenu confirm = PetSellConfirmMenu.Create((result) => { }, sold);
-
-			confirm.OnChildClick(new GameObject("Button_OK"));
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+			{
+				output.WriteShort(3);
+				foreach (var pet in new[] { (7L, false), (8L, false), (9L, true) })
+				{
+					output.WriteLongLong(pet.Item1);
+					output.WriteInt(1);
+					output.WriteBool(pet.Item2);
+					output.WriteShort(1);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				}
+			});
+			var sold = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_SELL, (request) =>
+			{
+				int count = request.ReadByte();
+				for (int i = 0; i < count; i++)
+				{
+					sold.Add(request.ReadLongLong());
+				}
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(150);
+				};
+			});
+			// The sale list's art that its OK button's state is drawn on (OK/100), which the blank
+			// prefab lacks.
+			var ok = new GameObject("OK");
+			ok.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
+			new GameObject("100", typeof(UISprite)).transform.SetParent(ok.transform, false);
+			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			PetManageWindow pets = null;
+			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+			// The sale button, tapped until the window and its status manager have loaded (taps are
+			// ignored before).
+			PetChooseMenu choose = null;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				pets.OnChildClick(pets.transform.Find("SellButton").gameObject);
+				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
+			}, 2000, 5));
+			// The locked pet is not offered.
+			PetBar[] offered = Array.FindAll(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid != 0L);
+			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
+			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
+			// to the sale.
+			choose.transform.Find("m_DetailCheck").SendMessage("OnClick");
+			foreach (PetBar bar in offered)
+			{
+				bar.SendMessage("OnClick");
+				EngineLoop.Step(2);
+			}
+			// The OK label's button.
+			choose.OnChildClick(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			EngineLoop.Step(2);
+			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+
+			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
-			Assert.Contains("game " + PacketType.PACKET_TYPE_PET_SELL, log.ToString());
+		}
+		}
+		finally
+		{
+			TorrelixSetting.Instance = settings;
 		}
 	}
 

@@ -77,6 +77,11 @@ def rows_of(cs_file, values):
 				v = "%s%d" % (field, n)
 			else:
 				v = 0
+			if isinstance(v, list):
+				# a list read as its count and ints, given its ints
+				row.append((kind, len(v)))
+				row.extend(("readInt", x) for x in v)
+				continue
 			row.append((kind, v))
 		rows.append(row)
 	return table(rows)
@@ -180,8 +185,9 @@ def system_dat():
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
 	])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
-		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash"},
-		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal"},
+		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
+		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
@@ -224,6 +230,8 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The monster book's entries: the slime (of the race table's one race, 0).
+	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money.
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])
