@@ -183,28 +183,73 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28: the equipment upgrade NPC opens the upgrade menu; its type enhance button opens the
-	/// type enhance screen, which reads the equipment worn from the server.
+	/// type enhance screen on the equipment worn (the shirt on the top), whose type chosen and
+	/// confirmed sends the shirt's type enhance.
 	/// </summary>
 	[Fact]
-	public void UpgradeMenuOpensTheTypeEnhanceOnTheEquipmentWorn()
+	public void UpgradeMenuEnhancesTheTypeOfTheEquipmentWorn()
 	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		MonsterRaceData races = GlobalResources.GLOBAL_RESOURCES.monsterRaceData;
+		ItemTypeEnhanceData types = GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData;
+		ItemTypeEnhanceElement[] savedTypes = types.elements;
 		using (var session = new FieldSession())
 		{
-			int equipLists = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) =>
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			byte[] raceTable = MasterDataTests.Entry("SystemDat.zip", "MMonsterRaceData");
+			Assert.True(races.create(raceTable, raceTable.Length));
+			// One type enhance, to the shipped race, that costs no material.
+			types.elements = new[] { new ItemTypeEnhanceElement { id = 7, type = races.elements[0].id } };
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The shirt worn on the top, the other six slots empty.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				equipLists++;
-				return GameServer.Replies.Default;
+				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
 			});
-			ShopTests.MakeMainUI();
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
-			Assert.True(SceneManager.invalidGamePlay);
+			long enhanced = 0;
+			int enhanceType = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_TYPE_ENHANCES, (BinaryInputStream request) =>
+			{
+				enhanced = request.ReadLongLong();
+				enhanceType = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
+				Assert.True(SceneManager.invalidGamePlay);
 
-			CharacterTests.Tap<UpgradeUISelectMenu>("TypeEnhanceButton");
-			Assert.True(EngineLoop.StepUntil(() => EquipTypeEnhanceManager.inst != null && EquipTypeEnhanceManager.inst.EquipItemList != null, 2000, 5));
-			Assert.True(equipLists > 0);
-			Assert.True(EngineLoop.IsDone(talk));
+				CharacterTests.Tap<UpgradeUISelectMenu>("TypeEnhanceButton");
+				EquipTypeEnhanceItemSelectBar shirt = null;
+				Assert.True(EngineLoop.StepUntil(() => (shirt = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectBar>()) != null, 2000, 5));
+				Assert.Equal(EquipListResponsePacket.EquipParts.TOP, shirt.EquipParts);
+				UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>().OnChildClick(shirt.gameObject);
+				// The type list selects its first type, the race's; OK asks for confirmation.
+				EquipTypeEnhanceTypeSelectMenu typeMenu = null;
+				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
+					&& typeof(EquipTypeEnhanceTypeSelectMenu).GetField("m_selectTypeEnhanceEle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeMenu) != null, 2000, 5));
+				// The OK button, a plain button as the prefab has it (no bar).
+				typeMenu.OnChildClick(Child(typeMenu.gameObject, "E_SellButtonBack"));
+				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
+				Assert.Equal(201L, enhanced);
+				Assert.Equal(7, enhanceType);
+				Assert.True(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				types.elements = savedTypes;
+				races.elements = null;
+				races.element_count = 0;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
 	}
 
