@@ -255,32 +255,73 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
-	/// for the recipes' materials.
+	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
+	/// made and confirmed, sends the recipe with the fangs of the bag.
 	/// </summary>
 	[Fact]
-	public void CraftingWindowReadsTheMaterialsOfTheBagAndGarage()
+	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ClientRecipesData recipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
+		ClientRecipesElement[] savedRecipes = recipes.elements;
 		using (var session = new FieldSession())
 		{
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			// The shop's one recipe: a healing herb from two wolf fangs, at no cost.
+			recipes.elements = new[] { new ClientRecipesElement {
+				recipe_no = 40, recipe_name = "Herb Brew", category_name = "Brews", shop_no = 8, isPermitLocale = true, hide = 2,
+				recipeType = ClientRecipesElement.RecipeType.NPC, releas_level_max = 99, endDateTime = DateTime.MaxValue,
+				createMaterialInfos = new[] { new ClientRecipesElement.CreateMaterialInfo { item_no = 6001, need_count = 2 } },
+				createProductInfos = new[] { new ClientRecipesElement.CreateProductInfo { item_no = 6002, num = 1, min_num = 1, max_num = 1, probability = 100 } },
+			} };
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			ShopTests.LoadAtlases(session.Server);
-			ShopTests.MakeMainUI();
+			int recipe = 0;
+			var used = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+			{
+				recipe = request.ReadInt();
+				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(40);
+					output.WriteInt(6002);
+					output.WriteShort(1);
+					output.WriteBool(false);
+				};
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
+					&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
+				Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
+				Assert.Equal(8, CreateWindowManager.Shop_no);
 
-			var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
-			Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
-				&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
-			Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
-			Assert.Equal(8, CreateWindowManager.Shop_no);
-			Assert.False(EngineLoop.IsDone(talk));
-			ServerInfo.currentServerInfo = null;
+				CreateCategoryWindow categories = null;
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
+					&& ((System.Collections.IList)typeof(CreateCategoryWindow).GetField("categoryNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(categories)).Count == 1, 2000, 5));
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
+				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
+				Assert.Equal(40, recipe);
+				Assert.Equal(new[] { 101L }, used.ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				recipes.elements = savedRecipes;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
-		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>
