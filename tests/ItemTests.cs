@@ -325,24 +325,50 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 29: the recycle screen sends the chosen items of the bag, then the garage, then the
-	/// avatar storage, each with its count, and the conversion is answered.
+	/// Job 29: the gear resource NPC opens the recycling menu on the bag, garage and avatar
+	/// storage; its convert menu lists the bag, and the fangs chosen there, converted and
+	/// confirmed, are sent with their count.
 	/// </summary>
 	[Fact]
-	public void RecycleConvertsBagThenGarageThenAvatarItems()
+	public void RecycleConvertsTheItemsChosenFromTheBag()
 	{
-		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemCount = 2 } };
-		var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 21, itemCount = 1 } };
-		var avatars = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 31, itemCount = 1 }, new InventoryListResponsePacket.Bag { itemUniqueNo = 32, itemCount = 5 } };
-		Recycle.ExchangeItemInfo[] items = RecyclePoint.RecyclePointManager.CreateConvertItemData(ref bag, ref garage, ref avatars);
-		Assert.Equal(new[] { 11L, 21L, 31L, 32L }, Array.ConvertAll(items, item => item.itemUid));
-		Assert.Equal(new byte[] { 2, 1, 1, 5 }, Array.ConvertAll(items, item => item.itemCount));
-
-		using (new StandInSession())
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		RecycleShopData savedShop = GlobalResources.GLOBAL_RESOURCES.recycleShopData;
+		using (var session = new FieldSession())
 		{
-			Recycle.RecycleExchageItemForPointResponsePacket converted = null;
-			StandInSession.Wait(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
-			Assert.NotNull(converted);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			Assert.True(GlobalResourceLoader.LoadRecycleShopData(MasterDataTests.Entry("SystemDat.zip", "RRecycleShopData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			var converted = new List<KeyValuePair<long, byte>>();
+			session.Server.Answer(PacketType.PACKET_TYPE_EXCHANGE_ITEM_FOR_POINT, (BinaryInputStream request) =>
+			{
+				for (int i = request.ReadByte(); i > 0; i--) converted.Add(new KeyValuePair<long, byte>(request.ReadLongLong(), request.ReadByte()));
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 18, npcType = (int)NPCType.NPC_GEAR_RESOURCE_SWITCH, name = "Recycler" }, 0, null));
+				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
+				RecyclePoint.RecyclePointBar fangs = null;
+				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
+				fangs.GetComponent<UiComponentControl>().panelControll.OnChildClick(fangs.gameObject);
+				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
+				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
+				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
+				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GlobalResources.GLOBAL_RESOURCES.recycleShopData = savedShop;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
 	}
 

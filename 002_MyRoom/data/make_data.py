@@ -122,6 +122,9 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	# minutes (its generalValue1) each.
 	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001")]
 
+# The recycle point NPC: the points a player may hold, and the items one conversion may take.
+RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
+
 
 def system_dat():
 	files = {}
@@ -161,7 +164,8 @@ def system_dat():
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
 		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
+	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
@@ -226,6 +230,8 @@ def system_dat():
 	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
 	files["HHairSalonFaceTypeDatabin"] = rows_of("HairSalonFaceListData.cs", [{"id": 1, "face_type_id": 0}, {"id": 2, "face_type_id": 1}])
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
+	# The recycle point shop: product 1, the healing herb for 5 points, on sale with no start or end.
+	files["RRecycleShopDatabin"] = table([[("readInt", 1), ("readInt", 6002), ("readInt", 5), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
 	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])

@@ -404,6 +404,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	/// <summary>
+	/// The recycle point shop: its rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadRecycleShopData(byte[] data) {
+		RecycleShopData recycleShopData = new RecycleShopData();
+		recycleShopData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.recycleShopData = recycleShopData;
+		return true;
+	}
+
 	public static bool LoadPvRuleData(byte[] data) {
 		PvRuleData pvRuleData = new PvRuleData();
 		if (!pvRuleData.create(data, data.Length))

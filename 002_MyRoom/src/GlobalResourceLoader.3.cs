@@ -160,5 +160,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadHairSalonColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonColorData"));
         LoadHairSalonFaceTypeData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonFaceTypeData"));
         LoadHairSalonSkinColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonSkinColorData"));
+        LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
     }
 }
