@@ -160,8 +160,9 @@ public class ShopTests
 	}
 
 
-	// Job 33: the street stall NPC opens the stall on the player's own listing, and its trade
-	// button the trade menu, which lists the player's own trades (the one being applied for).
+	// Job 33: the street stall NPC opens the stall, whose returns list shows the player's own
+	// listing, and its trade button the trade menu, which lists the player's own trades (the one
+	// being applied for).
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
@@ -171,10 +172,8 @@ public class ShopTests
 			string savedHost = GameConstants.WebAPIHttpHost;
 			TorrelixSetting savedSetting = TorrelixSetting.Instance;
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-			int ownListings = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
-				ownListings++;
 				return (output) =>
 				{
 					output.WriteInt(1);
@@ -235,9 +234,19 @@ public class ShopTests
 				consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_STREET_STALL, name = "Stall" }, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
-				Assert.Equal(1, ownListings);
 				Assert.False(EngineLoop.IsDone(talk));
 
+				// Its returns list: the fang listed (listing 301).
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+				var listed = new List<AuctionDisplayInfo>();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null
+					&& (listed = (List<AuctionDisplayInfo>)typeof(StStallSellCheckWindow).GetField("m_MyAuctionItemAry", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>())).Count > 0, 2000, 5));
+				Assert.Equal(new[] { 301L }, listed.ConvertAll(item => (long)item.display_no).ToArray());
+				Assert.Equal(6001, listed[0].item_no);
+
+				// The trade button opens the trade menu, which asks for the player's own trades: the one
+				// being applied for is the fangs' (its send window's lookup).
+				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
 				Assert.True(EngineLoop.StepUntil(() => lists.Contains(TradeListRequest.ListType.OWN), 2000, 5));
 				TradeListResponse.TradeDisplayInfo? own = null;
