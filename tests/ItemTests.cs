@@ -373,11 +373,12 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag; depositing
-	/// two of the herbs sends them from the bag to the garage.
+	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag and drawer
+	/// window the garage; depositing two of the herbs sends them from the bag to the garage, and
+	/// withdrawing a fang sends it from the garage to the bag.
 	/// </summary>
 	[Fact]
-	public void WarehouseListsTheBagAndDepositsIntoTheGarage()
+	public void WarehouseDepositsIntoAndWithdrawsFromTheGarage()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
@@ -386,9 +387,13 @@ public class ItemTests
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
 			};
+			var garage = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 4 },
+			};
 			long moved = 0;
 			int movedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
 			{
 				moved = request.ReadLongLong();
@@ -410,6 +415,18 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
 			Assert.Equal(102L, moved);
 			Assert.Equal(-2, movedCount);
+
+			// The drawer window lists the garage; the withdrawal count window's OK: one fang out.
+			WarehouseDrawerWindow drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>();
+			List<InventoryListResponsePacket.Bag> garageListed = null;
+			Assert.True(EngineLoop.StepUntil(() => drawer.IsInit && (garageListed = ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
+				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL]).Count > 0, 2000, 5));
+			Assert.Equal(new[] { 301L }, garageListed.ConvertAll(item => item.itemUniqueNo).ToArray());
+			moved = 0;
+			EngineLoop.StartCoroutine(warehouse.DrawerTask(garageListed[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6001), 1));
+			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
+			Assert.Equal(301L, moved);
+			Assert.Equal(1, movedCount);
 			Assert.False(EngineLoop.IsDone(talk));
 			ServerInfo.currentServerInfo = null;
 		}

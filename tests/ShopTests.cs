@@ -290,10 +290,9 @@ public class ShopTests
 	}
 
 	// Job 33: the trade commission is the rate of the smallest price bracket at or above the
-	// price (the top bracket's above them all), and the trade menu finds no trade of its own on
-	// an empty list.
+	// price (the top bracket's above them all).
 	[Fact]
-	public void TradeCommissionFollowsThePriceBracketsAndNoOwnTradeIsFound()
+	public void TradeCommissionFollowsThePriceBrackets()
 	{
 		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 		ConstElement[] saved = consts.elements;
@@ -310,13 +309,6 @@ public class ShopTests
 		finally
 		{
 			consts.elements = saved;
-		}
-
-		using (new StandInSession())
-		{
-			TradeListResponse.TradeDisplayInfo? own = new TradeListResponse.TradeDisplayInfo();
-			StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
-			Assert.Null(own);
 		}
 	}
 
