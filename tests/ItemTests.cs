@@ -373,9 +373,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag and drawer
-	/// window the garage; depositing two of the herbs sends them from the bag to the garage, and
-	/// withdrawing a fang sends it from the garage to the bag.
+	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag (sorted by
+	/// name when chosen, job 27) and drawer window the garage; depositing two of the herbs sends
+	/// them from the bag to the garage, and withdrawing a fang sends it from the garage to the bag.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsIntoAndWithdrawsFromTheGarage()
@@ -385,6 +385,7 @@ public class ItemTests
 		{
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
 			};
 			var garage = new List<InventoryListResponsePacket.Bag> {
@@ -407,10 +408,16 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
 			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
-			Assert.Equal(new[] { 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
+			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
+
+			// The sort list's name order puts the healing herb before the wolf fang.
+			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
+			var sorts = (PullDownListButton)typeof(WarehouseDepositWindow).GetField("m_SortPullDownButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(deposit);
+			sorts.SelectBar(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
+			sorts.ExecuteCallBack();
+			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// The deposit count window's OK: two of the five herbs into the garage.
-			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			EngineLoop.StartCoroutine(warehouse.DepositTask(deposit.BagItemList[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6002), 2));
 			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
 			Assert.Equal(102L, moved);
