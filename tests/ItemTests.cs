@@ -254,6 +254,56 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28: the upgrade menu's upgrade button opens the upgrade screen on the choice of the
+	/// equipment worn, a bar for each part; the part with the shirt picked, the shirt is the one
+	/// upgraded and its materials are chosen next.
+	/// </summary>
+	[Fact]
+	public void UpgradeMenuUpgradesTheEquipmentPicked()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The shirt worn on the top, the other six slots empty.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
+				// The choice of the part, the screen's window.
+				EQUpgradeSelectWindow select = null;
+				EQUpgradePartsBar[] parts = null;
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null
+					&& (select = EQUpgradeWindowManager.inst.GetComponentInChildren<EQUpgradeSelectWindow>()) != null
+					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
+				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
+
+				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
+				select.OnChildClick(top.gameObject);
+				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
+				Assert.True(EQUpgradeWindowManager.inst.ItemSelectWindow.gameObject.activeInHierarchy);
+				Assert.False(select.gameObject.activeInHierarchy);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
 	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
 	/// made and confirmed, sends the recipe with the fangs of the bag.

@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// 装備強化画面の管理.
-/// 強化する装備(upgradeTargetItem)にバッグ・倉庫から選んだ素材を合成する画面で、素材選択・個数・確認・結果の
-/// ウインドウを切り替え、それらが読む所持品・装備・固有情報・所持金と、強化の経験値と料金の計算を持つ.
+/// 強化する装備(upgradeTargetItem)にバッグ・倉庫から選んだ素材を合成する画面で、強化する装備の選択・素材選択・
+/// 個数・確認・結果のウインドウを切り替え、それらが読む所持品・装備・固有情報・所持金と、強化の経験値と料金の計算を持つ.
+/// 強化メニューの強化ボタンが開き (強化する装備は選択ウインドウで選ぶ)、選択ウインドウを閉じると強化メニューへ戻る.
 /// </summary>
 public class EQUpgradeWindowManager : MonoBehaviour
 {
@@ -118,6 +119,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	//定数定義
 	//==========================================================
 	const string PREFAB_ROOT = "EQUpgrade/";
+	const string SELECT_WINDOW_PATH = PREFAB_ROOT + "EQUpgradeSelectWindow";
 	const string ITEM_SELECT_WINDOW_PATH = PREFAB_ROOT + "EQUpgradeItemSelectWindow";
 	const string CHECK_WINDOW_PATH = PREFAB_ROOT + "EQUpgradeCheckWindow";
 	const string COUNT_WINDOW_PATH = PREFAB_ROOT + "EQUpgradeCountWindow";
@@ -131,6 +133,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	//==========================================================
 	//Inspecter設定項目
 	//==========================================================
+	[SerializeField] EQUpgradeSelectWindow m_SelectWindow;
 	[SerializeField] EQUpgradeItemSelectWindow m_ItemSelectWindow;
 	[SerializeField] EQUpgradeCheckWindow m_CheckWindow;
 	[SerializeField] EQUpgradeCountWindow m_CountWindow;
@@ -217,6 +220,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	void OnDestroy()
 	{
 		// The windows are separate UI objects, so they go with the manager.
+		DestroyWindow(m_SelectWindow);
 		DestroyWindow(m_ItemSelectWindow);
 		DestroyWindow(m_CheckWindow);
 		DestroyWindow(m_CountWindow);
@@ -237,11 +241,27 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 所持品を読み込んで素材選択を開く.
+	/// 所持品を読み込んで素材選択を開く. 強化する装備がまだ無ければ装備の選択を開く.
 	/// </summary>
 	IEnumerator Init()
 	{
 		yield return LoadItemData();
+		if (upgradeTargetItem.itemUniqueNo == 0)
+		{
+			ChangeUpgradeSelectWindow(false, false);
+			yield break;
+		}
+		ChangeItemSelectWindow(false);
+		m_ItemSelectWindow.Init();
+	}
+
+	/// <summary>
+	/// 選択ウインドウで選んだ装備を強化する装備にして素材選択を開く.
+	/// </summary>
+	public void SelectUpgradeTarget(InventoryListResponsePacket.Bag target)
+	{
+		upgradeTargetItem = target;
+		isTargetInCase = false;
 		ChangeItemSelectWindow(false);
 		m_ItemSelectWindow.Init();
 	}
@@ -263,6 +283,9 @@ public class EQUpgradeWindowManager : MonoBehaviour
 
 		bagList = new List<InventoryListResponsePacket.Bag>(bags);
 		warehouseList = new List<InventoryListResponsePacket.Bag>(garage);
+		// 素材選択・強化の計算はアイテムのマスタ情報を所持品から読む
+		SetItemElements(bagList);
+		SetItemElements(warehouseList);
 
 		// 強化対象は最新の所持品の値にする (強化後は経験値・強化値が変わる)
 		int targetIndex = bagList.FindIndex((it) => { return it.itemUniqueNo == upgradeTargetItem.itemUniqueNo; });
@@ -312,6 +335,16 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		CommonUtilBase.DeleteConnectDialog();
 	}
 
+	static void SetItemElements(List<InventoryListResponsePacket.Bag> items)
+	{
+		for (int i = 0; i < items.Count; i++)
+		{
+			InventoryListResponsePacket.Bag item = items[i];
+			item.itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+			items[i] = item;
+		}
+	}
+
 	/// <summary>
 	/// 素材選択ウインドウに切り替える.
 	/// </summary>
@@ -327,7 +360,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 素材選択から出る. isItemSelect なら素材選択へ戻り、そうでなければ強化メニューへ戻る.
+	/// 素材選択から出る. isItemSelect なら素材選択へ戻り、そうでなければ強化する装備の選択へ戻る.
 	/// </summary>
 	/// <param name="isItemSelect">素材選択へ戻るか.</param>
 	/// <param name="isKeepMaterial">選んだ素材をそのまま残すか (偽なら所持品を読み直して素材を選び直す).</param>
@@ -335,10 +368,11 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	{
 		if (!isItemSelect)
 		{
-			// 強化メニューへ戻る
+			// 強化する装備の選択へ戻る
 			isBulkUpgrade = false;
-			CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PREFAB_UPGRADE_MENU);
-			Destroy(gameObject);
+			HideWindows();
+			GetWindow(ref m_SelectWindow, SELECT_WINDOW_PATH).gameObject.SetActive(true);
+			m_SelectWindow.Init();
 			return;
 		}
 
@@ -351,6 +385,15 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		// 強化の後: 所持品・経験値・所持金が変わっているので読み直す
 		HideWindows();
 		StartCoroutine(Init());
+	}
+
+	/// <summary>
+	/// 強化メニューへ戻る (強化画面を閉じる).
+	/// </summary>
+	public void ChangeUpgradeMenu()
+	{
+		CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PREFAB_UPGRADE_MENU);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -403,7 +446,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 
 	void HideWindows()
 	{
-		Component[] windows = { m_ItemSelectWindow, m_CheckWindow, m_CountWindow, m_CountOnlyWindow, m_ResultWindow };
+		Component[] windows = { m_SelectWindow, m_ItemSelectWindow, m_CheckWindow, m_CountWindow, m_CountOnlyWindow, m_ResultWindow };
 		foreach (Component window in windows)
 		{
 			if (window != null)
