@@ -183,37 +183,83 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28: the equipment upgrade NPC opens the upgrade menu; its type enhance button opens the
-	/// type enhance screen, which reads the equipment worn from the server.
+	/// type enhance screen on the equipment worn (the shirt on the top), whose type chosen and
+	/// confirmed sends the shirt's type enhance.
 	/// </summary>
 	[Fact]
-	public void UpgradeMenuOpensTheTypeEnhanceOnTheEquipmentWorn()
+	public void UpgradeMenuEnhancesTheTypeOfTheEquipmentWorn()
 	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		MonsterRaceData races = GlobalResources.GLOBAL_RESOURCES.monsterRaceData;
+		ItemTypeEnhanceData types = GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData;
+		ItemTypeEnhanceElement[] savedTypes = types.elements;
 		using (var session = new FieldSession())
 		{
-			int equipLists = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) =>
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			byte[] raceTable = MasterDataTests.Entry("SystemDat.zip", "MMonsterRaceData");
+			Assert.True(races.create(raceTable, raceTable.Length));
+			// One type enhance, to the shipped race, that costs no material.
+			types.elements = new[] { new ItemTypeEnhanceElement { id = 7, type = races.elements[0].id } };
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The shirt worn on the top, the other six slots empty.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				equipLists++;
-				return GameServer.Replies.Default;
+				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
 			});
-			ShopTests.MakeMainUI();
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
-			Assert.True(SceneManager.invalidGamePlay);
+			long enhanced = 0;
+			int enhanceType = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_TYPE_ENHANCES, (BinaryInputStream request) =>
+			{
+				enhanced = request.ReadLongLong();
+				enhanceType = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
+				Assert.True(SceneManager.invalidGamePlay);
 
-			CharacterTests.Tap<UpgradeUISelectMenu>("TypeEnhanceButton");
-			Assert.True(EngineLoop.StepUntil(() => EquipTypeEnhanceManager.inst != null && EquipTypeEnhanceManager.inst.EquipItemList != null, 2000, 5));
-			Assert.True(equipLists > 0);
-			Assert.True(EngineLoop.IsDone(talk));
+				CharacterTests.Tap<UpgradeUISelectMenu>("TypeEnhanceButton");
+				EquipTypeEnhanceItemSelectBar shirt = null;
+				Assert.True(EngineLoop.StepUntil(() => (shirt = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectBar>()) != null, 2000, 5));
+				Assert.Equal(EquipListResponsePacket.EquipParts.TOP, shirt.EquipParts);
+				UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>().OnChildClick(shirt.gameObject);
+				// The type list selects its first type, the race's; OK asks for confirmation.
+				EquipTypeEnhanceTypeSelectMenu typeMenu = null;
+				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
+					&& typeof(EquipTypeEnhanceTypeSelectMenu).GetField("m_selectTypeEnhanceEle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeMenu) != null, 2000, 5));
+				// The OK button, a plain button as the prefab has it (no bar).
+				typeMenu.OnChildClick(Child(typeMenu.gameObject, "E_SellButtonBack"));
+				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
+				Assert.Equal(201L, enhanced);
+				Assert.Equal(7, enhanceType);
+				Assert.True(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				types.elements = savedTypes;
+				races.elements = null;
+				races.element_count = 0;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
 	}
 
 	/// <summary>
-	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
-	/// for the recipes' materials.
+	/// Job 28: the upgrade menu's upgrade button opens the upgrade screen on the choice of the
+	/// equipment worn, a bar for each part; the part with the shirt picked, the shirt is the one
+	/// upgraded and its materials are chosen next.
 	/// </summary>
 	[Fact]
-	public void CraftingWindowReadsTheMaterialsOfTheBagAndGarage()
+	public void UpgradeMenuUpgradesTheEquipmentPicked()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
@@ -221,62 +267,184 @@ public class ItemTests
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			ShopTests.LoadAtlases(session.Server);
-			ShopTests.MakeMainUI();
+			// The shirt worn on the top, the other six slots empty.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
+				// The choice of the part, the screen's window.
+				EQUpgradeSelectWindow select = null;
+				EQUpgradePartsBar[] parts = null;
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null
+					&& (select = EQUpgradeWindowManager.inst.GetComponentInChildren<EQUpgradeSelectWindow>()) != null
+					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
+				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
 
-			var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
-			Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
-				&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
-			Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
-			Assert.Equal(8, CreateWindowManager.Shop_no);
-			Assert.False(EngineLoop.IsDone(talk));
-			ServerInfo.currentServerInfo = null;
+				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
+				select.OnChildClick(top.gameObject);
+				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
+				Assert.True(EQUpgradeWindowManager.inst.ItemSelectWindow.gameObject.activeInHierarchy);
+				Assert.False(select.gameObject.activeInHierarchy);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
-		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>
-	/// Job 29: the recycle screen sends the chosen items of the bag, then the garage, then the
-	/// avatar storage, each with its count, and the conversion is answered.
+	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
+	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
+	/// made and confirmed, sends the recipe with the fangs of the bag.
 	/// </summary>
 	[Fact]
-	public void RecycleConvertsBagThenGarageThenAvatarItems()
+	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
-		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemCount = 2 } };
-		var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 21, itemCount = 1 } };
-		var avatars = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 31, itemCount = 1 }, new InventoryListResponsePacket.Bag { itemUniqueNo = 32, itemCount = 5 } };
-		Recycle.ExchangeItemInfo[] items = RecyclePoint.RecyclePointManager.CreateConvertItemData(ref bag, ref garage, ref avatars);
-		Assert.Equal(new[] { 11L, 21L, 31L, 32L }, Array.ConvertAll(items, item => item.itemUid));
-		Assert.Equal(new byte[] { 2, 1, 1, 5 }, Array.ConvertAll(items, item => item.itemCount));
-
-		using (new StandInSession())
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ClientRecipesData recipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
+		ClientRecipesElement[] savedRecipes = recipes.elements;
+		using (var session = new FieldSession())
 		{
-			Recycle.RecycleExchageItemForPointResponsePacket converted = null;
-			StandInSession.Wait(CommonApi.RecyclePointConvertPoint(res => converted = res, items));
-			Assert.NotNull(converted);
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			// The shop's one recipe: a healing herb from two wolf fangs, at no cost.
+			recipes.elements = new[] { new ClientRecipesElement {
+				recipe_no = 40, recipe_name = "Herb Brew", category_name = "Brews", shop_no = 8, isPermitLocale = true, hide = 2,
+				recipeType = ClientRecipesElement.RecipeType.NPC, releas_level_max = 99, endDateTime = DateTime.MaxValue,
+				createMaterialInfos = new[] { new ClientRecipesElement.CreateMaterialInfo { item_no = 6001, need_count = 2 } },
+				createProductInfos = new[] { new ClientRecipesElement.CreateProductInfo { item_no = 6002, num = 1, min_num = 1, max_num = 1, probability = 100 } },
+			} };
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			int recipe = 0;
+			var used = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+			{
+				recipe = request.ReadInt();
+				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(40);
+					output.WriteInt(6002);
+					output.WriteShort(1);
+					output.WriteBool(false);
+				};
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
+				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
+					&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
+				Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
+				Assert.Equal(8, CreateWindowManager.Shop_no);
+
+				CreateCategoryWindow categories = null;
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
+					&& ((System.Collections.IList)typeof(CreateCategoryWindow).GetField("categoryNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(categories)).Count == 1, 2000, 5));
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
+				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
+				Assert.Equal(40, recipe);
+				Assert.Equal(new[] { 101L }, used.ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				recipes.elements = savedRecipes;
+				ServerInfo.currentServerInfo = null;
+			}
 		}
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag; depositing
-	/// two of the herbs sends them from the bag to the garage.
+	/// Job 29: the gear resource NPC opens the recycling menu on the bag, garage and avatar
+	/// storage; its convert menu lists the bag, and the fangs chosen there, converted and
+	/// confirmed, are sent with their count.
 	/// </summary>
 	[Fact]
-	public void WarehouseListsTheBagAndDepositsIntoTheGarage()
+	public void RecycleConvertsTheItemsChosenFromTheBag()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		RecycleShopData savedShop = GlobalResources.GLOBAL_RESOURCES.recycleShopData;
+		using (var session = new FieldSession())
+		{
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			Assert.True(GlobalResourceLoader.LoadRecycleShopData(MasterDataTests.Entry("SystemDat.zip", "RRecycleShopData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			var converted = new List<KeyValuePair<long, byte>>();
+			session.Server.Answer(PacketType.PACKET_TYPE_EXCHANGE_ITEM_FOR_POINT, (BinaryInputStream request) =>
+			{
+				for (int i = request.ReadByte(); i > 0; i--) converted.Add(new KeyValuePair<long, byte>(request.ReadLongLong(), request.ReadByte()));
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 18, npcType = (int)NPCType.NPC_GEAR_RESOURCE_SWITCH, name = "Recycler" }, 0, null));
+				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
+				RecyclePoint.RecyclePointBar fangs = null;
+				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
+				fangs.GetComponent<UiComponentControl>().panelControll.OnChildClick(fangs.gameObject);
+				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
+				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
+				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
+				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
+				Assert.False(EngineLoop.IsDone(talk));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GlobalResources.GLOBAL_RESOURCES.recycleShopData = savedShop;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag (sorted by
+	/// name when chosen, job 27) and drawer window the garage; depositing two of the herbs sends
+	/// them from the bag to the garage, and withdrawing a fang sends it from the garage to the bag.
+	/// </summary>
+	[Fact]
+	public void WarehouseDepositsIntoAndWithdrawsFromTheGarage()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+			};
+			var garage = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 4 },
 			};
 			long moved = 0;
 			int movedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
 			{
 				moved = request.ReadLongLong();
@@ -290,14 +458,32 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
 			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
-			Assert.Equal(new[] { 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
+			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
+
+			// The sort list's name order puts the healing herb before the wolf fang.
+			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
+			var sorts = (PullDownListButton)typeof(WarehouseDepositWindow).GetField("m_SortPullDownButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(deposit);
+			sorts.SelectBar(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
+			sorts.ExecuteCallBack();
+			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// The deposit count window's OK: two of the five herbs into the garage.
-			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			EngineLoop.StartCoroutine(warehouse.DepositTask(deposit.BagItemList[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6002), 2));
 			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
 			Assert.Equal(102L, moved);
 			Assert.Equal(-2, movedCount);
+
+			// The drawer window lists the garage; the withdrawal count window's OK: one fang out.
+			WarehouseDrawerWindow drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>();
+			List<InventoryListResponsePacket.Bag> garageListed = null;
+			Assert.True(EngineLoop.StepUntil(() => drawer.IsInit && (garageListed = ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
+				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL]).Count > 0, 2000, 5));
+			Assert.Equal(new[] { 301L }, garageListed.ConvertAll(item => item.itemUniqueNo).ToArray());
+			moved = 0;
+			EngineLoop.StartCoroutine(warehouse.DrawerTask(garageListed[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6001), 1));
+			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
+			Assert.Equal(301L, moved);
+			Assert.Equal(1, movedCount);
 			Assert.False(EngineLoop.IsDone(talk));
 			ServerInfo.currentServerInfo = null;
 		}

@@ -163,5 +163,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadHairSalonSkinColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonSkinColorData"));
         LoadFieldData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldData"));
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
+        LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
     }
 }
