@@ -571,6 +571,40 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 35 (room session): a visitor in a friend's room, whose owner publishes a new layout,
+	/// is told by the server's notice and taken into the owner's room again.
+	/// </summary>
+	[Fact]
+	public void LayoutChangeNoticeTakesTheVisitorIntoTheOwnersRoomAgain()
+	{
+		using (var session = new FieldSession())
+		{
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			// The visit to character 42's room, as the room menu's enter leaves it.
+			StandInSession.Wait(room.SetRoomInfo(() => { }, 42, false));
+			string[] moved = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				moved = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+
+			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, (output) => { });
+			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
+			Assert.Equal("42", moved[5]);
+			room.Clear();
+		}
+	}
+
+	/// <summary>
 	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
 	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
 	/// published piece by piece and read back by the room each in its slot, the floor piece on

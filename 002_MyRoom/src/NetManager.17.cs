@@ -304,4 +304,20 @@ public partial class NetManager : MonoBehaviour {
 			UIManager.MainUIVisible = true;
 		}
 	}
+
+	/// <summary>
+	/// マイルーム退室通知: the room's owner sent the visitor out; the server's notice is shown
+	/// and the player goes home.
+	/// </summary>
+	private void ExcuteSystemPacketEvent_PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY(PacketType packetType, ResponsePacket packet) {
+		new MyRoomEdit.MyRoomKickedOutTask().Execute(((MyRoomKickedOutNotifyResponsePacket)packet).message);
+	}
+
+	/// <summary>
+	/// マイルーム配置更新通知: the owner of the room being visited published a new layout; the
+	/// room is loaded again.
+	/// </summary>
+	private void ExcuteSystemPacketEvent_PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY(PacketType packetType, ResponsePacket packet) {
+		new MyRoomEdit.MyRoomLayoutChangeTask().Execute();
+	}
 }

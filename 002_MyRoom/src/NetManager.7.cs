@@ -117,6 +117,8 @@ public partial class NetManager : MonoBehaviour
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_COMMAND] = new NetManager.SystemPacketMeta(true, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_COMMAND));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_PORTAL_SPAWN] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_PORTAL_SPAWN));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_MYTOWER_INFO] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_MYTOWER_INFO));
+		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY));
+		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_MOVE_LIGHT] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_MOVE_LIGHT));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_SYSMSG] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_SYSMSG));
 		this.systemPacketMetaDictionary[PacketType.PACKET_TYPE_ADJUSTMOVE] = new NetManager.SystemPacketMeta(false, new Action<PacketType, ResponsePacket>(this.ExcuteSystemPacketEvent_PACKET_TYPE_ADJUSTMOVE));

@@ -54,6 +54,8 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_SIEGE_FORT_ROOM_STATE, typeof(SiegeFortRoomStateResponsePacket) },
 		{ PacketType.PACKET_TYPE_FRIEND_ASK_KBN, typeof(FriendAskRespons) },
 		{ PacketType.PACKET_TYPE_MYTOWER_INFO, typeof(MyTowerInfoResponsePacket) },
+		{ PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, typeof(MyRoomKickedOutNotifyResponsePacket) },
+		{ PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, typeof(MyRoomLayoutChangeNotifyResponsePacket) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
