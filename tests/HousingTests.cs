@@ -867,6 +867,73 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 34 (shorten, the items bought): with no shortening items held, the hub's shortening
+	/// opens the shop's direct purchase of the items it needs; the purchase, unpaid (no coins,
+	/// which only billing sells), is backed out of and the shortening menu is back with nothing
+	/// shortened.
+	/// </summary>
+	[Fact]
+	public void HubShorteningWithoutItemsOffersThemAndAnUnpaidPurchaseShortensNothing()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				ShopTests.UseShopApi(session.Server);
+				Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+				// A piece on slot 2 with an hour left; the bag and storage hold no shortening item.
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				bool shortened = false;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
+				{
+					shortened = true;
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+				Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
+				crafts.BarClick(0);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
+				var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+				shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
+				var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
+				var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", flags);
+				Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
+				Assert.Equal("Potion Pack", buy.product_name);
+				Assert.False(shortening.gameObject.activeSelf);
+				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+				CharacterTests.Tap<YesNoExec>("Button_No");
+				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
+				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+				buy.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => shortening.gameObject.activeSelf, 2000, 5));
+				Assert.False(shortened);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
 	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
 	/// the published notice (window 8) when the server takes every change, the refusal notice
