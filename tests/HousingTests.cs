@@ -867,6 +867,75 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
+	/// categories open at the room's housing level, and the recipe picked in the category chosen
+	/// is started, once the player says yes, on the first slot the server gives as empty.
+	/// </summary>
+	[Fact]
+	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
+	{
+		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
+		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// A gold category and its recipe made with gold only, both open at level 1 (the
+				// stand-in's housing level).
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
+					new MyRoomRecipeCategoryElement { id = 7, category = MyRoomRecipeCategoryElement.CATEGORY.CURRENCY, level = 1 },
+					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
+				} };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] {
+					new MyRoomRecipeElement { id = 31, category = 7, level = 1, create_item = 703, create_item_name = "Sofa" },
+				} };
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				int[] started = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
+				{
+					started = new[] { request.ReadInt(), request.ReadInt() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
+				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+				bars.BarClick(0);
+				var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
+				select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
+				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+				recipeBars.BarClick(0);
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Equal(new[] { 31, 3 }, started);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 34 (shorten, the items bought): with no shortening items held, the hub's shortening
 	/// opens the shop's direct purchase of the items it needs; the purchase, unpaid (no coins,
 	/// which only billing sells), is backed out of and the shortening menu is back with nothing

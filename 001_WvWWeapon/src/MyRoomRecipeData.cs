@@ -65,9 +65,9 @@ public class MyRoomRecipeData
 	}
 
 	/// <summary>
-	/// The recipes of a category open at housing_level that the player can work on: one of
-	/// their materials is among items, or materials were already delivered to them (their id is
-	/// in delivered_recipe_ids).
+	/// The recipes of a category open at housing_level that the player can work on: made with
+	/// gold only (no materials), one of their materials is among items, or materials were already
+	/// delivered to them (their id is in delivered_recipe_ids).
 	/// </summary>
 	public MyRoomRecipeElement[] FindAll(int category, int housing_level, MyRoomRecipeElement.MaterialInfo[] items, int[] delivered_recipe_ids)
 	{
@@ -76,7 +76,7 @@ public class MyRoomRecipeData
 			return new MyRoomRecipeElement[0];
 		}
 		return Array.FindAll(elements, element => element.category == category && element.level <= housing_level
-			&& (Array.IndexOf(delivered_recipe_ids, element.id) >= 0
+			&& (element.material_item_count == 0 || Array.IndexOf(delivered_recipe_ids, element.id) >= 0
 				|| Array.Exists(element.material_items, material => Array.Exists(items, item => item.item_id == material.item_id && item.item_amount > 0))));
 	}
 
