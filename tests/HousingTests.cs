@@ -323,8 +323,9 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
-	/// seed chosen and its harvest listed as the server gives them; the fishing, mining and
-	/// felling NPCs open their facilities, whose harvests the server answers on their own kinds.
+	/// seed chosen and its harvest listed as the server gives them and taken into the bag; the
+	/// fishing, mining and felling NPCs open their facilities, whose harvests the server answers
+	/// on their own kinds.
 	/// </summary>
 	[Fact]
 	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
@@ -369,6 +370,17 @@ public class HousingTests
 			});
 			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
 			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
+			// The harvest taken: the item listed is taken whole into the bag, and leaves the list.
+			int[] gained = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST_GAIN, (BinaryInputStream request) =>
+			{
+				request.ReadInt();
+				gained = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			StandInSession.Wait(farm.harvest_manager.AcceptAll((taken, amounts) => { }));
+			Assert.Equal(new[] { 1, 3, 0, 1, 1, 2 }, gained);
+			Assert.Empty(farm.harvest_manager.accept_items);
 			UnityEngine.Object.DestroyImmediate(farm.gameObject);
 
 			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
