@@ -1094,6 +1094,75 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 36 (one-piece control): in the guild room editor, the piece the player stands by and
+	/// taps opens its control, whose removal, once the player says yes, takes the piece off the
+	/// floor and tells it.
+	/// </summary>
+	[Fact]
+	public void TappedPieceControlRemovesThePieceOnceThePlayerSaysYes()
+	{
+		FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+		bool visible = UIManager.MainUIVisible;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+				GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, collider_size = Vector3.one } } };
+				// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
+				new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				UIManager.MainUIVisible = true;
+				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
+				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+				manager.edit_manager = GuildRoomEdit.EditManager.Create();
+				manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
+				manager.move_manager.edit_manager = manager.edit_manager;
+				manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
+				manager.converter = manager.move_manager.converter;
+				manager.edit_manager.converter = manager.converter;
+				// The sofa as the placement leaves it: the piece with its collider.
+				var sofa = new GameObject("sofa");
+				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 703, uid = 41L };
+				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
+				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
+				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
+				// The player beside the sofa, the camera looking at it, and the player's tap on it
+				// (a touch begun and ended there).
+				PlayerController.inst.transform.position = sofa.transform.position + new Vector3(1f, 0f, 0f);
+				var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+				camera.transform.position = sofa.transform.position + new Vector3(0f, 0f, -10f);
+				Vector2 tap = camera.WorldToScreenPoint(sofa.transform.position);
+				EngineLoop.Step(5);
+				InputState.Touches.Add(new Touch { fingerId = 1, position = tap, phase = TouchPhase.Began });
+				EngineLoop.Step();
+				InputState.Touches[0] = new Touch { fingerId = 1, position = tap, phase = TouchPhase.Ended };
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<FurnitureControl.FurnitureEditWindow>() != null, 2000, 5));
+
+				// The control's removal button (the stand-in's blank window hangs all its buttons on
+				// one object).
+				UnityEngine.Object.FindObjectOfType<FurnitureControl.UIClient>().GetComponent<FurnitureControl.WindowFactory>().CreateWindow(2);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.kFurnitureEdit_Message_Yes), ask.YesButtonLabel.text);
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Empty(manager.edit_manager.floor_furnitures);
+			}
+			finally
+			{
+				InputState.Touches.Clear();
+				UIManager.MainUIVisible = visible;
+				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+				GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 37 (guild housing create): from the guild room NPC, the create confirmation's yes
 	/// starts a piece of the category chosen on the slot picked, paying the guild points and the
 	/// key item from the bag; the slot is taken from the server's slot list (the slots at work),
