@@ -948,6 +948,19 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// The player's buy in a shop window without the shop's coins (which only billing sells,
+	/// unpaid here): it asks whether to buy coins, the player says no and closes the product.
+	/// </summary>
+	static void BuyWithoutCoinsAndBack(IndividualWebItemBuyDialog buy)
+	{
+		buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+		CharacterTests.Tap<YesNoExec>("Button_No");
+		var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+		buy.OnBackKey();
+	}
+
+	/// <summary>
 	/// Job 34 (shorten, the items bought): with no shortening items held, the hub's shortening
 	/// opens the shop's direct purchase of the items it needs; the purchase, unpaid (no coins,
 	/// which only billing sells), is backed out of and the shortening menu is back with nothing
@@ -996,11 +1009,7 @@ public class HousingTests
 				Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
 				Assert.Equal("Potion Pack", buy.product_name);
 				Assert.False(shortening.gameObject.activeSelf);
-				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
-				CharacterTests.Tap<YesNoExec>("Button_No");
-				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
-				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
-				buy.OnBackKey();
+				BuyWithoutCoinsAndBack(buy);
 				Assert.True(EngineLoop.StepUntil(() => shortening.gameObject.activeSelf, 2000, 5));
 				Assert.False(shortened);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
@@ -1240,13 +1249,7 @@ public class HousingTests
 				Assert.Equal("Potion Pack", buy.product_name);
 				Assert.False(dialog.gameObject.activeSelf);
 
-				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
-				// The buy, with none of the shop's coins (which only billing sells, unpaid here),
-				// asks whether to buy coins; the player says no and closes the product.
-				CharacterTests.Tap<YesNoExec>("Button_No");
-				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
-				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
-				buy.OnBackKey();
+				BuyWithoutCoinsAndBack(buy);
 				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
 			}
