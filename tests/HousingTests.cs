@@ -1221,6 +1221,56 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 37 (guild housing shorten, the items bought): with fewer shortening items held than
+	/// the player chose, the guild room offers the rest from the shop; the purchase, unpaid,
+	/// is backed out of and the shortening item window is back with nothing shortened.
+	/// </summary>
+	[Fact]
+	public void GuildRoomShorteningItemsShortAndUnpaidGiveTheItemWindowBack()
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				ShopTests.UseShopApi(session.Server);
+				Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+				bool shortened = false;
+				session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
+				{
+					shortened = true;
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+				// The piece being made and the two shortening items chosen, none of them held.
+				room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
+				room.shorten_manager.select_shortening_item = 3001;
+				room.shorten_manager.use_amount = 2;
+				room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
+
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
+				var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
+				var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
+				BuyWithoutCoinsAndBack(buy);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));
+				Assert.False(shortened);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
 	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
