@@ -518,19 +518,12 @@ public class HousingTests
 			Assert.Equal(1, room.owner);
 			Assert.Equal(type.room_size_id, room.room_size);
 
-			// The map change to the room's field (after the login there, which NetManager's own
-			// auth finishes) sets the room up from the owner's layout.
-			var socket = new TcpSocketWrapper();
-			Assert.True(socket.setupSocket("localhost", session.Server.Port));
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+			// The map change to the room's field sets the room up from the owner's layout.
 			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
 			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
 			// The furniture of the layout, whose footprints need no grid texture.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
-			var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
-			fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = type.field_id, landscape = "Map/room" }, new object[] { type.field_id });
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -548,37 +541,117 @@ public class HousingTests
 					output.WriteInt(4);
 				};
 			});
-			SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
-			// The first scene's asset bundle manager, with no load of an earlier start pending.
-			foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
-			{
-				UnityEngine.Object.DestroyImmediate(earlier.gameObject);
-			}
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-room-" + Guid.NewGuid().ToString("N"));
-			string file = System.IO.Path.Combine(models, "Furniture/sofa" + Module.gxl<string>(1711728121u));
-			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
-			var web = new GameServer.Server(0, 0, models);
-			TorrelixSetting settings = TorrelixSetting.Instance;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = type.field_id, inFieldGeometryNumber = type.field_id }, "room", null, 0 });
-			EngineLoop.StartCoroutine(mapChange);
+			Action served = ChangeMap(session, type.field_id);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
 
 			room.Clear();
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { type.field_id });
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+		}
+	}
+
+	/// <summary>
+	/// Starts NetManager's map change to this field as the server's field change does (after the
+	/// login there, which NetManager's own auth finishes), the models of the furniture table
+	/// served as asset bundles by a web host of their own; gives what ends the serving.
+	/// </summary>
+	static Action ChangeMap(FieldSession session, int field_no)
+	{
+		var socket = new TcpSocketWrapper();
+		Assert.True(socket.setupSocket("localhost", session.Server.Port));
+		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+		fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = field_no, landscape = "Map/room" }, new object[] { field_no });
+		SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		Action served = ServeModels(session);
+		var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = field_no, inFieldGeometryNumber = field_no }, "room", null, 0 });
+		EngineLoop.StartCoroutine(mapChange);
+		return () =>
+		{
+			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { field_no });
+			served();
+		};
+	}
+
+	/// <summary>
+	/// The asset bundle manager that the furniture models load through (the first scene's, with
+	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
+	/// each model of the furniture table; gives what ends the serving.
+	/// </summary>
+	static Action ServeModels(FieldSession session)
+	{
+		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
+		{
+			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+		}
+		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+		string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
+		foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+		{
+			string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+		}
+		var web = new GameServer.Server(0, 0, models);
+		// The settings the start reads (unencrypted bundles).
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		return () =>
+		{
 			ServerInfo.currentServerInfo = null;
 			TorrelixSetting.Instance = settings;
 			web.Dispose();
 			System.IO.Directory.Delete(models, true);
+		};
+	}
+
+	/// <summary>
+	/// Job 35 (guild room on map load): the map change to the guild room's field sets the room up
+	/// with the guild's layout, each floor piece on the cell and at the angle the server keeps.
+	/// </summary>
+	[Fact]
+	public void MapChangeToTheGuildRoomSetsItUpWithTheGuildsLayout()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			// The guild's sofa, an item that is the furniture of its number.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
+			GlobalResources.GLOBAL_RESOURCES.itemData = new ItemData { elements = new[] { new ItemElement { itemNo = 703, generalValue1 = 703 } } };
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteLongLong(51L);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteInt(90);
+				output.WriteLongLong(-1L);
+				output.WriteInt(-1);
+				output.WriteInt(703);
+				output.WriteInt(3);
+				output.WriteInt(4);
+			});
+			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
+			Action served = ChangeMap(session, field);
+			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
+			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
+			Assert.Equal(new[] { 51L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+
+			room.Clear();
+			served();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			GlobalResources.GLOBAL_RESOURCES.itemData = items;
 		}
 	}
 
@@ -683,21 +756,7 @@ public class HousingTests
 			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			// The asset bundle manager that the furniture models load through, from a web host
-			// that serves a bundle for each piece's model.
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
-			foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
-			{
-				string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
-				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-				System.IO.File.WriteAllBytes(file, new byte[] { 0 });
-			}
-			var web = new GameServer.Server(0, 0, models);
-			// The settings the start reads (unencrypted bundles).
-			TorrelixSetting settings = TorrelixSetting.Instance;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			Action served = ServeModels(session);
 			UIManager.inst.CreateMainUI();
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -750,12 +809,9 @@ public class HousingTests
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
-			ServerInfo.currentServerInfo = null;
-			TorrelixSetting.Instance = settings;
-			web.Dispose();
-			System.IO.Directory.Delete(models, true);
 		}
 	}
 
@@ -948,6 +1004,43 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
+	/// is the shipped one, both put back after.
+	/// </summary>
+	static void InShopSession(Action<FieldSession> test)
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				ShopTests.UseShopApi(session.Server);
+				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+				test(session);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
+
+	/// <summary>The shop's direct purchase window once opened, with its product read from the shop.</summary>
+	static GuildRoomField.ACShopDirectPurchaseWindow DirectPurchase()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
+		var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
+		var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
+		return buy;
+	}
+
+	/// <summary>
 	/// The player's buy in a shop window without the shop's coins (which only billing sells,
 	/// unpaid here): it asks whether to buy coins, the player says no and closes the product.
 	/// </summary>
@@ -969,58 +1062,40 @@ public class HousingTests
 	[Fact]
 	public void HubShorteningWithoutItemsOffersThemAndAnUnpaidPurchaseShortensNothing()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		using (var session = new FieldSession())
+		InShopSession((session) =>
 		{
-			try
+			// A piece on slot 2 with an hour left; the bag and storage hold no shortening item.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-				ShopTests.UseShopApi(session.Server);
-				Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
-				// A piece on slot 2 with an hour left; the bag and storage hold no shortening item.
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
-					{
-						output.WriteInt(value);
-					}
-				});
-				bool shortened = false;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
-				{
-					shortened = true;
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-				Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
-				crafts.BarClick(0);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
-				var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
-				shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+					output.WriteInt(value);
+				}
+			});
+			bool shortened = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
+			{
+				shortened = true;
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
+			crafts.BarClick(0);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
+			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
 
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
-				var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
-				var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", flags);
-				Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
-				Assert.Equal("Potion Pack", buy.product_name);
-				Assert.False(shortening.gameObject.activeSelf);
-				BuyWithoutCoinsAndBack(buy);
-				Assert.True(EngineLoop.StepUntil(() => shortening.gameObject.activeSelf, 2000, 5));
-				Assert.False(shortened);
-				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-			}
-		}
+			var buy = DirectPurchase();
+			Assert.Equal("Potion Pack", buy.product_name);
+			Assert.False(shortening.gameObject.activeSelf);
+			BuyWithoutCoinsAndBack(buy);
+			Assert.True(EngineLoop.StepUntil(() => shortening.gameObject.activeSelf, 2000, 5));
+			Assert.False(shortened);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+		});
 	}
 
 	/// <summary>
@@ -1228,46 +1303,27 @@ public class HousingTests
 	[Fact]
 	public void GuildRoomShorteningItemsShortAndUnpaidGiveTheItemWindowBack()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		using (var session = new FieldSession())
+		InShopSession((session) =>
 		{
-			try
+			bool shortened = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-				ShopTests.UseShopApi(session.Server);
-				Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
-				bool shortened = false;
-				session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
-				{
-					shortened = true;
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
-				// The piece being made and the two shortening items chosen, none of them held.
-				room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
-				room.shorten_manager.select_shortening_item = 3001;
-				room.shorten_manager.use_amount = 2;
-				room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
+				shortened = true;
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+			// The piece being made and the two shortening items chosen, none of them held.
+			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
+			room.shorten_manager.select_shortening_item = 3001;
+			room.shorten_manager.use_amount = 2;
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
 
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
-				var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
-				var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
-				BuyWithoutCoinsAndBack(buy);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));
-				Assert.False(shortened);
-				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-			}
-		}
+			BuyWithoutCoinsAndBack(DirectPurchase());
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));
+			Assert.False(shortened);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+		});
 	}
 
 	/// <summary>
@@ -1279,14 +1335,8 @@ public class HousingTests
 	[Fact]
 	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		using (var session = new FieldSession())
+		InShopSession((session) =>
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			ShopTests.UseShopApi(session.Server);
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
 			try
 			{
@@ -1306,10 +1356,7 @@ public class HousingTests
 			finally
 			{
 				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
 			}
-		}
+		});
 	}
 }
