@@ -323,8 +323,9 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
-	/// seed chosen and its harvest listed as the server gives them; the fishing, mining and
-	/// felling NPCs open their facilities, whose harvests the server answers on their own kinds.
+	/// seed chosen and its harvest listed as the server gives them and taken into the bag; the
+	/// fishing, mining and felling NPCs open their facilities, whose harvests the server answers
+	/// on their own kinds.
 	/// </summary>
 	[Fact]
 	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
@@ -369,6 +370,17 @@ public class HousingTests
 			});
 			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
 			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
+			// The harvest taken: the item listed is taken whole into the bag, and leaves the list.
+			int[] gained = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST_GAIN, (BinaryInputStream request) =>
+			{
+				request.ReadInt();
+				gained = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			StandInSession.Wait(farm.harvest_manager.AcceptAll((taken, amounts) => { }));
+			Assert.Equal(new[] { 1, 3, 0, 1, 1, 2 }, gained);
+			Assert.Empty(farm.harvest_manager.accept_items);
 			UnityEngine.Object.DestroyImmediate(farm.gameObject);
 
 			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
@@ -506,19 +518,12 @@ public class HousingTests
 			Assert.Equal(1, room.owner);
 			Assert.Equal(type.room_size_id, room.room_size);
 
-			// The map change to the room's field (after the login there, which NetManager's own
-			// auth finishes) sets the room up from the owner's layout.
-			var socket = new TcpSocketWrapper();
-			Assert.True(socket.setupSocket("localhost", session.Server.Port));
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+			// The map change to the room's field sets the room up from the owner's layout.
 			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
 			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
 			// The furniture of the layout, whose footprints need no grid texture.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
-			var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
-			fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = type.field_id, landscape = "Map/room" }, new object[] { type.field_id });
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -536,37 +541,151 @@ public class HousingTests
 					output.WriteInt(4);
 				};
 			});
-			SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
-			// The first scene's asset bundle manager, with no load of an earlier start pending.
-			foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
-			{
-				UnityEngine.Object.DestroyImmediate(earlier.gameObject);
-			}
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-room-" + Guid.NewGuid().ToString("N"));
-			string file = System.IO.Path.Combine(models, "Furniture/sofa" + Module.gxl<string>(1711728121u));
-			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
-			var web = new GameServer.Server(0, 0, models);
-			TorrelixSetting settings = TorrelixSetting.Instance;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = type.field_id, inFieldGeometryNumber = type.field_id }, "room", null, 0 });
-			EngineLoop.StartCoroutine(mapChange);
+			Action served = ChangeMap(session, type.field_id);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
 
 			room.Clear();
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { type.field_id });
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+		}
+	}
+
+	/// <summary>
+	/// Starts NetManager's map change to this field as the server's field change does (after the
+	/// login there, which NetManager's own auth finishes), the models of the furniture table
+	/// served as asset bundles by a web host of their own; gives what ends the serving.
+	/// </summary>
+	static Action ChangeMap(FieldSession session, int field_no)
+	{
+		var socket = new TcpSocketWrapper();
+		Assert.True(socket.setupSocket("localhost", session.Server.Port));
+		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
+		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+		fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = field_no, landscape = "Map/room" }, new object[] { field_no });
+		SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		Action served = ServeModels(session);
+		var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = field_no, inFieldGeometryNumber = field_no }, "room", null, 0 });
+		EngineLoop.StartCoroutine(mapChange);
+		return () =>
+		{
+			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { field_no });
+			served();
+		};
+	}
+
+	/// <summary>
+	/// The asset bundle manager that the furniture models load through (the first scene's, with
+	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
+	/// each model of the furniture table; gives what ends the serving.
+	/// </summary>
+	static Action ServeModels(FieldSession session)
+	{
+		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
+		{
+			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+		}
+		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+		string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
+		foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+		{
+			string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
+		}
+		var web = new GameServer.Server(0, 0, models);
+		// The settings the start reads (unencrypted bundles).
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		return () =>
+		{
 			ServerInfo.currentServerInfo = null;
 			TorrelixSetting.Instance = settings;
 			web.Dispose();
 			System.IO.Directory.Delete(models, true);
+		};
+	}
+
+	/// <summary>
+	/// Job 35 (guild room on map load): the map change to the guild room's field sets the room up
+	/// with the guild's layout, each floor piece on the cell and at the angle the server keeps.
+	/// </summary>
+	[Fact]
+	public void MapChangeToTheGuildRoomSetsItUpWithTheGuildsLayout()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			// The guild's sofa, an item that is the furniture of its number.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
+			GlobalResources.GLOBAL_RESOURCES.itemData = new ItemData { elements = new[] { new ItemElement { itemNo = 703, generalValue1 = 703 } } };
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteLongLong(51L);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteInt(90);
+				output.WriteLongLong(-1L);
+				output.WriteInt(-1);
+				output.WriteInt(703);
+				output.WriteInt(3);
+				output.WriteInt(4);
+			});
+			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
+			Action served = ChangeMap(session, field);
+			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
+			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
+			Assert.Equal(new[] { 51L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+
+			room.Clear();
+			served();
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			GlobalResources.GLOBAL_RESOURCES.itemData = items;
+		}
+	}
+
+	/// <summary>
+	/// Job 35 (room session): a visitor in a friend's room, whose owner publishes a new layout,
+	/// is told by the server's notice and taken into the owner's room again.
+	/// </summary>
+	[Fact]
+	public void LayoutChangeNoticeTakesTheVisitorIntoTheOwnersRoomAgain()
+	{
+		using (var session = new FieldSession())
+		{
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			// The visit to character 42's room, as the room menu's enter leaves it.
+			StandInSession.Wait(room.SetRoomInfo(() => { }, 42, false));
+			string[] moved = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				moved = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+
+			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, (output) => { });
+			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
+			Assert.Equal("42", moved[5]);
+			room.Clear();
 		}
 	}
 
@@ -637,21 +756,7 @@ public class HousingTests
 			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			// The asset bundle manager that the furniture models load through, from a web host
-			// that serves a bundle for each piece's model.
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
-			foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
-			{
-				string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
-				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-				System.IO.File.WriteAllBytes(file, new byte[] { 0 });
-			}
-			var web = new GameServer.Server(0, 0, models);
-			// The settings the start reads (unencrypted bundles).
-			TorrelixSetting settings = TorrelixSetting.Instance;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			Action served = ServeModels(session);
 			UIManager.inst.CreateMainUI();
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -704,12 +809,9 @@ public class HousingTests
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
-			ServerInfo.currentServerInfo = null;
-			TorrelixSetting.Instance = settings;
-			web.Dispose();
-			System.IO.Directory.Delete(models, true);
 		}
 	}
 
@@ -833,6 +935,170 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
+	/// categories open at the room's housing level, and the recipe picked in the category chosen
+	/// is started, once the player says yes, on the first slot the server gives as empty.
+	/// </summary>
+	[Fact]
+	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
+	{
+		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
+		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// A gold category and its recipe made with gold only, both open at level 1 (the
+				// stand-in's housing level).
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
+					new MyRoomRecipeCategoryElement { id = 7, category = MyRoomRecipeCategoryElement.CATEGORY.CURRENCY, level = 1 },
+					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
+				} };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] {
+					new MyRoomRecipeElement { id = 31, category = 7, level = 1, create_item = 703, create_item_name = "Sofa" },
+				} };
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				int[] started = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
+				{
+					started = new[] { request.ReadInt(), request.ReadInt() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
+				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+				bars.BarClick(0);
+				var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
+				select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
+				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+				recipeBars.BarClick(0);
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Equal(new[] { 31, 3 }, started);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
+	/// is the shipped one, both put back after.
+	/// </summary>
+	static void InShopSession(Action<FieldSession> test)
+	{
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				ShopTests.UseShopApi(session.Server);
+				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+				test(session);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+			}
+		}
+	}
+
+	/// <summary>The shop's direct purchase window once opened, with its product read from the shop.</summary>
+	static GuildRoomField.ACShopDirectPurchaseWindow DirectPurchase()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
+		var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
+		var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
+		return buy;
+	}
+
+	/// <summary>
+	/// The player's buy in a shop window without the shop's coins (which only billing sells,
+	/// unpaid here): it asks whether to buy coins, the player says no and closes the product.
+	/// </summary>
+	static void BuyWithoutCoinsAndBack(IndividualWebItemBuyDialog buy)
+	{
+		buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+		CharacterTests.Tap<YesNoExec>("Button_No");
+		var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+		buy.OnBackKey();
+	}
+
+	/// <summary>
+	/// Job 34 (shorten, the items bought): with no shortening items held, the hub's shortening
+	/// opens the shop's direct purchase of the items it needs; the purchase, unpaid (no coins,
+	/// which only billing sells), is backed out of and the shortening menu is back with nothing
+	/// shortened.
+	/// </summary>
+	[Fact]
+	public void HubShorteningWithoutItemsOffersThemAndAnUnpaidPurchaseShortensNothing()
+	{
+		InShopSession((session) =>
+		{
+			// A piece on slot 2 with an hour left; the bag and storage hold no shortening item.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			bool shortened = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
+			{
+				shortened = true;
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
+			crafts.BarClick(0);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
+			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+
+			var buy = DirectPurchase();
+			Assert.Equal("Potion Pack", buy.product_name);
+			Assert.False(shortening.gameObject.activeSelf);
+			BuyWithoutCoinsAndBack(buy);
+			Assert.True(EngineLoop.StepUntil(() => shortening.gameObject.activeSelf, 2000, 5));
+			Assert.False(shortened);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+		});
+	}
+
+	/// <summary>
 	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
 	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
 	/// the published notice (window 8) when the server takes every change, the refusal notice
@@ -912,6 +1178,75 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 36 (one-piece control): in the guild room editor, the piece the player stands by and
+	/// taps opens its control, whose removal, once the player says yes, takes the piece off the
+	/// floor and tells it.
+	/// </summary>
+	[Fact]
+	public void TappedPieceControlRemovesThePieceOnceThePlayerSaysYes()
+	{
+		FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+		bool visible = UIManager.MainUIVisible;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
+				GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, collider_size = Vector3.one } } };
+				// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
+				new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				UIManager.MainUIVisible = true;
+				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
+				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+				manager.edit_manager = GuildRoomEdit.EditManager.Create();
+				manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
+				manager.move_manager.edit_manager = manager.edit_manager;
+				manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
+				manager.converter = manager.move_manager.converter;
+				manager.edit_manager.converter = manager.converter;
+				// The sofa as the placement leaves it: the piece with its collider.
+				var sofa = new GameObject("sofa");
+				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 703, uid = 41L };
+				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
+				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
+				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
+				// The player beside the sofa, the camera looking at it, and the player's tap on it
+				// (a touch begun and ended there).
+				PlayerController.inst.transform.position = sofa.transform.position + new Vector3(1f, 0f, 0f);
+				var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+				camera.transform.position = sofa.transform.position + new Vector3(0f, 0f, -10f);
+				Vector2 tap = camera.WorldToScreenPoint(sofa.transform.position);
+				EngineLoop.Step(5);
+				InputState.Touches.Add(new Touch { fingerId = 1, position = tap, phase = TouchPhase.Began });
+				EngineLoop.Step();
+				InputState.Touches[0] = new Touch { fingerId = 1, position = tap, phase = TouchPhase.Ended };
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<FurnitureControl.FurnitureEditWindow>() != null, 2000, 5));
+
+				// The control's removal button (the stand-in's blank window hangs all its buttons on
+				// one object).
+				UnityEngine.Object.FindObjectOfType<FurnitureControl.UIClient>().GetComponent<FurnitureControl.WindowFactory>().CreateWindow(2);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.kFurnitureEdit_Message_Yes), ask.YesButtonLabel.text);
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Empty(manager.edit_manager.floor_furnitures);
+			}
+			finally
+			{
+				InputState.Touches.Clear();
+				UIManager.MainUIVisible = visible;
+				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+				GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 37 (guild housing create): from the guild room NPC, the create confirmation's yes
 	/// starts a piece of the category chosen on the slot picked, paying the guild points and the
 	/// key item from the bag; the slot is taken from the server's slot list (the slots at work),
@@ -961,6 +1296,37 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 37 (guild housing shorten, the items bought): with fewer shortening items held than
+	/// the player chose, the guild room offers the rest from the shop; the purchase, unpaid,
+	/// is backed out of and the shortening item window is back with nothing shortened.
+	/// </summary>
+	[Fact]
+	public void GuildRoomShorteningItemsShortAndUnpaidGiveTheItemWindowBack()
+	{
+		InShopSession((session) =>
+		{
+			bool shortened = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
+			{
+				shortened = true;
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+			// The piece being made and the two shortening items chosen, none of them held.
+			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
+			room.shorten_manager.select_shortening_item = 3001;
+			room.shorten_manager.use_amount = 2;
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
+
+			BuyWithoutCoinsAndBack(DirectPurchase());
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));
+			Assert.False(shortened);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemBuyResultWindow>());
+		});
+	}
+
+	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
 	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
@@ -969,14 +1335,8 @@ public class HousingTests
 	[Fact]
 	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		using (var session = new FieldSession())
+		InShopSession((session) =>
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			ShopTests.UseShopApi(session.Server);
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
 			try
 			{
@@ -989,23 +1349,14 @@ public class HousingTests
 				Assert.Equal("Potion Pack", buy.product_name);
 				Assert.False(dialog.gameObject.activeSelf);
 
-				buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
-				// The buy, with none of the shop's coins (which only billing sells, unpaid here),
-				// asks whether to buy coins; the player says no and closes the product.
-				CharacterTests.Tap<YesNoExec>("Button_No");
-				var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", flags);
-				Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
-				buy.OnBackKey();
+				BuyWithoutCoinsAndBack(buy);
 				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
 			}
 			finally
 			{
 				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
 			}
-		}
+		});
 	}
 }
