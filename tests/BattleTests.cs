@@ -348,28 +348,7 @@ public class BattleTests
 			using (var session = new FieldSession())
 			{
 				LogIn();
-				NetManager.inst.channelFieldNo = 41;
-				forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
-				forts.element_count = 2;
-				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
-				{
-					output.WriteByte(2);
-					WriteFort(output, 2, "Others", 600);
-					WriteFort(output, 3, "Owners", 125);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(2);
-					output.WriteInt(4);
-					output.WriteStdString("Mine", false);
-					output.WriteInt(1);
-					output.WriteByte(0);
-					output.WriteByte(0);
-					output.WriteLongLong(0);
-				});
-				TowerAttackController controller = null;
-				StandInSession.Run(TowerAttackController.Create(created => controller = created));
+				TowerAttackController controller = EnterFort(session);
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -389,6 +368,37 @@ public class BattleTests
 			forts.elements = saved;
 			forts.element_count = savedCount;
 		}
+	}
+
+	// Enters fort 3's field (41) as a siege field's entry does (TowerAttackController.Create): the
+	// server gives the forts' battles (fort 3 owned by the guild "Owners", 125 seconds left) and the
+	// player's alliance (2), not the owner (5). The caller restores the forts table.
+	static TowerAttackController EnterFort(FieldSession session)
+	{
+		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
+		NetManager.inst.channelFieldNo = 41;
+		forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
+		forts.element_count = 2;
+		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
+		{
+			output.WriteByte(2);
+			WriteFort(output, 2, "Others", 600);
+			WriteFort(output, 3, "Owners", 125);
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteInt(2);
+			output.WriteInt(4);
+			output.WriteStdString("Mine", false);
+			output.WriteInt(1);
+			output.WriteByte(0);
+			output.WriteByte(0);
+			output.WriteLongLong(0);
+		});
+		TowerAttackController controller = null;
+		StandInSession.Run(TowerAttackController.Create(created => controller = created));
+		return controller;
 	}
 
 	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
@@ -508,6 +518,65 @@ public class BattleTests
 		}
 	}
 
+	// The player (seat 3, red) on a WvW server (39) with the weapon tables: mob 900 (model "m_cannon", loaded with the bones the
+	// weapon aims, seats and fires from) is an installation weapon whose object has attribute 5;
+	// weapon 31 is boarded with emotion 4 at camera distance 6. Gives back what restores them.
+	static Action WeaponTables(FieldSession session)
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
+		Monster[] savedMonsters = data.monsterData.elements;
+		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
+		EmotionElement[] savedEmotions = data.emotionData.elements;
+		int savedEmotionCount = data.emotionData.element_count;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		PlayerController.inst.seatId = (SeatNo)3;
+		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+		GameConstants.SetCustomWvWServerNo(39);
+		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
+		data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
+		data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
+		data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
+		data.emotionData.element_count = 1;
+		var model = new GameObject("m_cannon");
+		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
+		{
+			new GameObject(bone).transform.SetParent(model.transform, false);
+		}
+		model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
+		SceneManager.mobManager.readyResource("m_cannon", model);
+		return () =>
+		{
+			data.wvwObjectData.elements = savedObjects;
+			data.monsterData.elements = savedMonsters;
+			data.wvwWeaponData.elements = savedWeapons;
+			data.emotionData.elements = savedEmotions;
+			data.emotionData.element_count = savedEmotionCount;
+			ServerInfo.currentServerInfo = savedServer;
+		};
+	}
+
+	// The server's mob notice of the weapon (mob 900) on seat 20, on the red team, summoned by the
+	// player (seat 3).
+	static void PushWeapon(FieldSession session)
+	{
+		session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+		{
+			output.WriteByte(20);
+			output.WriteInt(900);
+			output.WriteJavaFloat(1f);
+			output.WriteJavaFloat(1f);
+			output.WriteJavaFloat(1f);
+			output.WriteByte((int)GameConstants.TeamType.RED);
+			output.WriteByte(100);
+			output.WriteShort(1);
+			output.WriteByte(0);
+			output.WriteInt(900);
+			output.WriteShort(3);
+		});
+	}
+
 	/// <summary>
 	/// Job 39 (weapon): on a WvW server the weapon that the player summoned, announced by the
 	/// server's mob notice, stands in the field as an installation weapon; its boarding NPC asks,
@@ -518,58 +587,13 @@ public class BattleTests
 	[Fact]
 	public void WvwWeaponIsBoardedOnTheSeatTheServerGives()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
-		Monster[] savedMonsters = data.monsterData.elements;
-		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
-		EmotionElement[] savedEmotions = data.emotionData.elements;
-		int savedEmotionCount = data.emotionData.element_count;
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
-		try
+		using (var session = FieldPlayTests.Field())
 		{
-			using (var session = new FieldSession((player) =>
+			LogIn();
+			Action restore = WeaponTables(session);
+			try
 			{
-				player.AddComponent<CharacterController>();
-				player.AddComponent<PlayerCamera>();
-				new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
-				var camera = new GameObject("Main Camera");
-				camera.tag = "MainCamera";
-				camera.AddComponent<Camera>();
-			}))
-			{
-				LogIn();
-				GameConstants.SetCustomWvWServerNo(39);
-				ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				PlayerController.inst.seatId = (SeatNo)3;
-				PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-				data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
-				data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
-				data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
-				data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
-				data.emotionData.element_count = 1;
-				// The weapon's model as its asset holds it: the bones the weapon aims, seats and fires from.
-				var model = new GameObject("m_cannon");
-				foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
-				{
-					new GameObject(bone).transform.SetParent(model.transform, false);
-				}
-				model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
-				SceneManager.mobManager.readyResource("m_cannon", model);
-
-				session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
-				{
-					output.WriteByte(20);
-					output.WriteInt(900);
-					output.WriteJavaFloat(1f);
-					output.WriteJavaFloat(1f);
-					output.WriteJavaFloat(1f);
-					output.WriteByte((int)GameConstants.TeamType.RED);
-					output.WriteByte(100);
-					output.WriteShort(1);
-					output.WriteByte(0);
-					output.WriteInt(900);
-					output.WriteShort(3);
-				});
+				PushWeapon(session);
 				InstallationWeapon.InstallationWeaponController weapon = null;
 				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
 
@@ -596,15 +620,95 @@ public class BattleTests
 				Assert.Equal(6f, PlayerCamera.inst.Distance);
 				Assert.False(UIManager.mainMenuActive);
 			}
+			finally
+			{
+				restore();
+			}
 		}
-		finally
+	}
+
+	/// <summary>
+	/// Job 39 (weapon built): in a fort's field that the player's alliance attacks, a siege
+	/// object's NPC opens the build menu on that object's weapons with the crystals held (the
+	/// status's money, as the WvW server keeps them) against the chosen one's cost; its build
+	/// button, confirmed, asks the server for that weapon, and the weapon the server then spawns on
+	/// the seat it named is boarded.
+	/// </summary>
+	[Fact]
+	public void SiegeObjectNpcBuildsTheChosenWeaponAndBoardsIt()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
+		int savedFortCount = data.siegeFortsData.element_count;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = FieldPlayTests.Field())
 		{
-			data.wvwObjectData.elements = savedObjects;
-			data.monsterData.elements = savedMonsters;
-			data.wvwWeaponData.elements = savedWeapons;
-			data.emotionData.elements = savedEmotions;
-			data.emotionData.element_count = savedEmotionCount;
-			ServerInfo.currentServerInfo = savedServer;
+			LogIn();
+			// The start's atlases, which the mini-map's NPC marks and the menu's weapon icons draw from.
+			ShopTests.LoadAtlases(session.Server);
+			Action restore = WeaponTables(session);
+			try
+			{
+				TowerAttackController fort = EnterFort(session);
+				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
+				data.wvwControlObjectMenuData = new WvWControlObjectMenuData();
+				((CompactDictionary<int, System.Collections.Generic.List<WvWControlObjectMenuElement>>)typeof(Torrelix.DataListAbstract<int, WvWControlObjectMenuElement>)
+					.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(data.wvwControlObjectMenuData))[900] =
+					new System.Collections.Generic.List<WvWControlObjectMenuElement> { new WvWControlObjectMenuElement { object_control_id = 900, id = 61, skill_name = "Cannon",
+						type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 } };
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+				int asked = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
+				{
+					asked = request.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteShort(20);
+						output.WriteInt(31);
+						output.WriteInt(60);
+					};
+				});
+				// The server's command places siege object 900's NPC (12) in the fort's field.
+				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = string.Empty, isPermitLocale = true, resident_effect_id = string.Empty };
+				data.npcData.elements = new[] { npc };
+				Rows(data.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = 41 };
+				session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
+				{
+					output.WriteStdString("hidden3543191460", false);
+					output.WriteStdString("900 12", true);
+				});
+				NPCController siegeObject = null;
+				Assert.True(EngineLoop.StepUntil(() => (siegeObject = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == 900)) != null, 2000, 5));
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, siegeObject));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
+				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
+				UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
+				Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
+				Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
+
+				menu.OnChildClick(menu.transform.Find("BuildButton").gameObject);
+				CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => asked == 61 && SceneManager.invalidGamePlay, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				PushWeapon(session);
+				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null, 2000, 5));
+				Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
+				Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
+				Assert.False(SceneManager.invalidGamePlay);
+				UnityEngine.Object.Destroy(fort.gameObject);
+				TowerAttackController.m_inst = null;
+			}
+			finally
+			{
+				restore();
+				data.siegeFortsData.elements = savedForts;
+				data.siegeFortsData.element_count = savedFortCount;
+				data.wvwControlObjectMenuData = savedMenus;
+				data.npcData.elements = savedNpcs;
+				Rows(data.siegeObjectData).Remove(900);
+			}
 		}
 	}
 
@@ -705,8 +809,14 @@ public class BattleTests
 	// The field table's rows (the shipped data has no field table): an arena field, 77.
 	static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
 	{
-		return (System.Collections.Generic.Dictionary<int, FieldElement>)typeof(Torrelix.DataDicAbstract<int, FieldElement>)
-			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+		return Rows(GlobalResources.GLOBAL_RESOURCES.fieldData);
+	}
+
+	// A keyed table's rows.
+	static System.Collections.Generic.Dictionary<int, T> Rows<T>(Torrelix.DataDicAbstract<int, T> table)
+	{
+		return (System.Collections.Generic.Dictionary<int, T>)typeof(Torrelix.DataDicAbstract<int, T>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
 	}
 
 	/// <summary>

@@ -13,7 +13,7 @@ public class FieldPlayTests
 {
 	// The field's player as the scene holds it: its character controller and camera, the target
 	// camera work and the main camera.
-	static FieldSession Field()
+	internal static FieldSession Field()
 	{
 		return new FieldSession((player) =>
 		{

@@ -432,8 +432,9 @@ namespace GameServer
 			return Status(character != null ? character.jobNo : 0);
 		}
 
-		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it.</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo)
+		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
+		/// (a test may give the money held).</summary>
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0)
 		{
 			return (output) =>
 			{
@@ -443,7 +444,7 @@ namespace GameServer
 				}
 				output.WriteByte(0);
 				output.WriteByte(jobNo);
-				output.WriteInt(0);
+				output.WriteInt(money);
 				for (int i = 0; i < 20; i++)
 				{
 					output.WriteShort(0);
