@@ -1030,4 +1030,49 @@ public class BattleTests
 			Assert.False(EngineLoop.IsDone(talk));
 		}
 	}
+
+	/// <summary>
+	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
+	/// the event the server's status names, with its title and the player's rank and total points
+	/// from that status.
+	/// </summary>
+	[Fact]
+	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		var events = typeof(MasterData<TotalPointRankingEventElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = events.GetValue(data.totalPointRankingEventData);
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			events.SetValue(data.totalPointRankingEventData, new[] {
+				new TotalPointRankingEventElement { eventID = 3, eventName = "Spring", startDate = DateTime.Now.AddDays(-9), endDate = DateTime.Now.AddDays(-2) },
+				new TotalPointRankingEventElement { eventID = 4, eventName = "Harvest", startDate = DateTime.Now.AddDays(-1), endDate = DateTime.Now.AddDays(1) },
+			});
+			var npc = new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_TOTAL_POINT_RANKING, name = "Herald" };
+			data.npcData.elements = new[] { npc };
+			// Stamina 3 of 5, event 4, 1200 points, rank 7.
+			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
+			{
+				foreach (int value in new[] { 3, 5, 4, 1200, 7 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
+			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
+			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
+			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			events.SetValue(data.totalPointRankingEventData, saved);
+			data.npcData.elements = savedNpcs;
+		}
+	}
 }
