@@ -1075,4 +1075,47 @@ public class BattleTests
 			data.npcData.elements = savedNpcs;
 		}
 	}
+
+	/// <summary>
+	/// Job 43 (my tower): the server's tower notice makes the tower's play manager on the map and
+	/// floor it names; at the tower's portal, which the server's notice spawns where the player
+	/// stands, the manager asks and on yes asks the server for the next floor.
+	/// </summary>
+	[Fact]
+	public void MyTowerPortalAsksTheServerForTheNextFloor()
+	{
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			session.Server.Push(PacketType.PACKET_TYPE_MYTOWER_INFO, (output) =>
+			{
+				output.WriteStdString("tower_a", false);
+				output.WriteInt(2);
+			});
+			Assert.True(EngineLoop.StepUntil(() => MyTowerPlayingManager.inst != null, 2000, 5));
+			Assert.Equal("tower_a", MyTowerPlayingManager.inst.mapName);
+			Assert.Equal(2, MyTowerPlayingManager.inst.floorNo);
+
+			int reply = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYTOWER_REPLY, (request) =>
+			{
+				reply = request.ReadByte();
+				return (output) => { };
+			});
+			Vector3 at = PlayerController.inst.transform.position;
+			session.Server.Push(PacketType.PACKET_TYPE_PORTAL_SPAWN, (output) =>
+			{
+				output.WriteJavaFloat(at.x);
+				output.WriteJavaFloat(at.y);
+				output.WriteJavaFloat(at.z);
+			});
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reply == (int)MyTowerReplyRequestPacket.ReplyCode.NextMap, 2000, 5));
+		}
+		finally
+		{
+			MyTowerPlayingManager.DestroyMyTowerPlayingManager();
+		}
+	}
 }
