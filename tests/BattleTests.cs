@@ -1118,4 +1118,31 @@ public class BattleTests
 			MyTowerPlayingManager.DestroyMyTowerPlayingManager();
 		}
 	}
+
+	/// <summary>
+	/// Job 40 (guild ranking): the battle ranking NPC opens the ranking menu, whose guild button
+	/// lists the guilds' ranking that the server gives, highest points first.
+	/// </summary>
+	[Fact]
+	public void BattleRankingNpcListsTheGuildsByPoints()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(2);
+				WriteRankingRow(output, 5, "Knights", 300, 2);
+				WriteRankingRow(output, 9, "Wolves", 500, 1);
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PV_RANKING };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
+			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
+			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "500p", "300p" }, Array.ConvertAll(bars, bar => bar.transform.Find("pointLabel").GetComponent<UILabel>().text));
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
 }
