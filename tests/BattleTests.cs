@@ -627,6 +627,36 @@ public class BattleTests
 		}
 	}
 
+	// Object 900's menus (the control object menu table's rows of that object).
+	static void ObjectMenus(params WvWControlObjectMenuElement[] menus)
+	{
+		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = new WvWControlObjectMenuData();
+		Array.ForEach(menus, menu => menu.object_control_id = 900);
+		((CompactDictionary<int, System.Collections.Generic.List<WvWControlObjectMenuElement>>)typeof(Torrelix.DataListAbstract<int, WvWControlObjectMenuElement>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData))[900] =
+			new System.Collections.Generic.List<WvWControlObjectMenuElement>(menus);
+	}
+
+	// The server's command that places object 900's NPC (the only one of the NPC table) in the
+	// player's field, 41; the caller restores the NPC table and the object table's row.
+	static NPCController PlaceObjectNpc(FieldSession session, NPCElement npc)
+	{
+		npc.name = string.Empty;
+		npc.isPermitLocale = true;
+		npc.resident_effect_id = string.Empty;
+		NetManager.inst.channelFieldNo = 41;
+		GlobalResources.GLOBAL_RESOURCES.npcData.elements = new[] { npc };
+		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = 41 };
+		session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
+		{
+			output.WriteStdString("hidden3543191460", false);
+			output.WriteStdString("900 " + npc.npcNo, true);
+		});
+		NPCController placed = null;
+		Assert.True(EngineLoop.StepUntil(() => (placed = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == 900)) != null, 2000, 5));
+		return placed;
+	}
+
 	/// <summary>
 	/// Job 39 (weapon built): in a fort's field that the player's alliance attacks, a siege
 	/// object's NPC opens the build menu on that object's weapons with the crystals held (the
@@ -652,11 +682,8 @@ public class BattleTests
 			{
 				TowerAttackController fort = EnterFort(session);
 				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
-				data.wvwControlObjectMenuData = new WvWControlObjectMenuData();
-				((CompactDictionary<int, System.Collections.Generic.List<WvWControlObjectMenuElement>>)typeof(Torrelix.DataListAbstract<int, WvWControlObjectMenuElement>)
-					.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(data.wvwControlObjectMenuData))[900] =
-					new System.Collections.Generic.List<WvWControlObjectMenuElement> { new WvWControlObjectMenuElement { object_control_id = 900, id = 61, skill_name = "Cannon",
-						type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 } };
+				ObjectMenus(new WvWControlObjectMenuElement { id = 61, skill_name = "Cannon",
+					type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 });
 				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 				int asked = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
@@ -670,17 +697,8 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				// The server's command places siege object 900's NPC (12) in the fort's field.
-				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = string.Empty, isPermitLocale = true, resident_effect_id = string.Empty };
-				data.npcData.elements = new[] { npc };
-				Rows(data.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = 41 };
-				session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
-				{
-					output.WriteStdString("hidden3543191460", false);
-					output.WriteStdString("900 12", true);
-				});
-				NPCController siegeObject = null;
-				Assert.True(EngineLoop.StepUntil(() => (siegeObject = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == 900)) != null, 2000, 5));
+				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT };
+				NPCController siegeObject = PlaceObjectNpc(session, npc);
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, siegeObject));
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
 				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
@@ -1143,6 +1161,68 @@ public class BattleTests
 			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(new[] { "500p", "300p" }, Array.ConvertAll(bars, bar => bar.transform.Find("pointLabel").GetComponent<UILabel>().text));
 			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (console): a WvW object's console NPC opens the console on that object's menus with
+	/// the crystals held; each menu's bar shows its price from the object's state that the server
+	/// gives (the repair the object's life, the summon the stock against its cost).
+	/// </summary>
+	[Fact]
+	public void WvwConsoleNpcListsTheObjectsMenusWithTheirPrices()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			// One force (1, 100 points); life 700 of 1000; summon stocks 5, 6 and 7.
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_OBJECT_MENU_INFO_GET, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(1);
+				output.WriteInt(100);
+				output.WriteInt(0);
+				output.WriteLongLong(0);
+				output.WriteBool(false);
+				foreach (int value in new[] { 1000, 700, 0, 0, 0, 5, 6, 7 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
+			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
+			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
+			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
+			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
+			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 }
