@@ -1164,6 +1164,38 @@ public class BattleTests
 		}
 	}
 
+	// The console's replies: 250 crystals held, WvW rank 2, and object 900's state: the forces
+	// (numbered from 1) with these scores, life 700 of 1000, summon stocks 5, 6 and 7.
+	static void AnswerConsole(FieldSession session, params int[] scores)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+		session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_WVW_OBJECT_MENU_INFO_GET, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteShort(scores.Length);
+			for (int i = 0; i < scores.Length; i++)
+			{
+				output.WriteInt(i + 1);
+				output.WriteInt(scores[i]);
+				output.WriteInt(0);
+			}
+			output.WriteLongLong(0);
+			output.WriteBool(false);
+			foreach (int value in new[] { 1000, 700, 0, 0, 0, 5, 6, 7 })
+			{
+				output.WriteInt(value);
+			}
+		});
+	}
+
 	/// <summary>
 	/// Job 39 (console): a WvW object's console NPC opens the console on that object's menus with
 	/// the crystals held; each menu's bar shows its price from the object's state that the server
@@ -1182,30 +1214,7 @@ public class BattleTests
 			ShopTests.LoadAtlases(session.Server);
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
-			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
-			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
-			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				foreach (int value in new[] { 2, 10, 1, 0, 3600 })
-				{
-					output.WriteInt(value);
-				}
-			});
-			// One force (1, 100 points); life 700 of 1000; summon stocks 5, 6 and 7.
-			session.Server.Answer(PacketType.PACKET_TYPE_WVW_OBJECT_MENU_INFO_GET, (output) =>
-			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteShort(1);
-				output.WriteInt(1);
-				output.WriteInt(100);
-				output.WriteInt(0);
-				output.WriteLongLong(0);
-				output.WriteBool(false);
-				foreach (int value in new[] { 1000, 700, 0, 0, 0, 5, 6, 7 })
-				{
-					output.WriteInt(value);
-				}
-			});
+			AnswerConsole(session, 100);
 			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
 			NPCController console = PlaceObjectNpc(session, npc);
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
@@ -1216,6 +1225,47 @@ public class BattleTests
 			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
 			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
 			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (console): a summon kept for the top force is left out of the console while the
+	/// player's force is second, and offered again once the server gives it the top score.
+	/// </summary>
+	[Fact]
+	public void WvwConsoleOffersTheTopForcesSummonAgainOnceThePlayersForceLeads()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair" }), Tuple.Create(500, new[] { "Repair", "Rally" }) })
+			{
+				// The player's force (1, red) against force 2's 300 points.
+				AnswerConsole(session, round.Item1, 300);
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length > 0, 2000, 5));
+				WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
+				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
+				window.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+			}
 		}
 		finally
 		{

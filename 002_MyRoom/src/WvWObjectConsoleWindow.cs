@@ -159,9 +159,9 @@ public class WvWObjectConsoleWindow : UiPanelControl
 		//メニューリストの取得
 		m_SkillBarScrollPanel.AllBarDestroy();
 		m_SkillBarList.Clear();
-		// The menu list is fetched fresh on every refresh. The two filters below remove entries
-		// from it in place, so a refetch restores anything an earlier pass removed.
-		m_MenuList = GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData.findMenuList(m_Id);
+		// The menu list is copied from the table's rows on every refresh. The two filters below
+		// remove entries from the copy, so a refetch restores anything an earlier pass removed.
+		m_MenuList = new List<WvWControlObjectMenuElement>(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData.findMenuList(m_Id));
 
 		// Both filters and the bar setup read m_NowTime, m_ObjectMenuInfo and the ranks, so they
 		// must run after the packets arrive.
