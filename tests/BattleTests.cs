@@ -348,28 +348,7 @@ public class BattleTests
 			using (var session = new FieldSession())
 			{
 				LogIn();
-				NetManager.inst.channelFieldNo = 41;
-				forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
-				forts.element_count = 2;
-				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
-				{
-					output.WriteByte(2);
-					WriteFort(output, 2, "Others", 600);
-					WriteFort(output, 3, "Owners", 125);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(2);
-					output.WriteInt(4);
-					output.WriteStdString("Mine", false);
-					output.WriteInt(1);
-					output.WriteByte(0);
-					output.WriteByte(0);
-					output.WriteLongLong(0);
-				});
-				TowerAttackController controller = null;
-				StandInSession.Run(TowerAttackController.Create(created => controller = created));
+				TowerAttackController controller = EnterFort(session);
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -389,6 +368,37 @@ public class BattleTests
 			forts.elements = saved;
 			forts.element_count = savedCount;
 		}
+	}
+
+	// Enters fort 3's field (41) as a siege field's entry does (TowerAttackController.Create): the
+	// server gives the forts' battles (fort 3 owned by the guild "Owners", 125 seconds left) and the
+	// player's alliance (2), not the owner (5). The caller restores the forts table.
+	static TowerAttackController EnterFort(FieldSession session)
+	{
+		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
+		NetManager.inst.channelFieldNo = 41;
+		forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
+		forts.element_count = 2;
+		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
+		{
+			output.WriteByte(2);
+			WriteFort(output, 2, "Others", 600);
+			WriteFort(output, 3, "Owners", 125);
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteInt(2);
+			output.WriteInt(4);
+			output.WriteStdString("Mine", false);
+			output.WriteInt(1);
+			output.WriteByte(0);
+			output.WriteByte(0);
+			output.WriteLongLong(0);
+		});
+		TowerAttackController controller = null;
+		StandInSession.Run(TowerAttackController.Create(created => controller = created));
+		return controller;
 	}
 
 	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
@@ -508,6 +518,65 @@ public class BattleTests
 		}
 	}
 
+	// The player (seat 3, red) on a WvW server (39) with the weapon tables: mob 900 (model "m_cannon", loaded with the bones the
+	// weapon aims, seats and fires from) is an installation weapon whose object has attribute 5;
+	// weapon 31 is boarded with emotion 4 at camera distance 6. Gives back what restores them.
+	static Action WeaponTables(FieldSession session)
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
+		Monster[] savedMonsters = data.monsterData.elements;
+		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
+		EmotionElement[] savedEmotions = data.emotionData.elements;
+		int savedEmotionCount = data.emotionData.element_count;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		PlayerController.inst.seatId = (SeatNo)3;
+		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+		GameConstants.SetCustomWvWServerNo(39);
+		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
+		data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
+		data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
+		data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
+		data.emotionData.element_count = 1;
+		var model = new GameObject("m_cannon");
+		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
+		{
+			new GameObject(bone).transform.SetParent(model.transform, false);
+		}
+		model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
+		SceneManager.mobManager.readyResource("m_cannon", model);
+		return () =>
+		{
+			data.wvwObjectData.elements = savedObjects;
+			data.monsterData.elements = savedMonsters;
+			data.wvwWeaponData.elements = savedWeapons;
+			data.emotionData.elements = savedEmotions;
+			data.emotionData.element_count = savedEmotionCount;
+			ServerInfo.currentServerInfo = savedServer;
+		};
+	}
+
+	// The server's mob notice of the weapon (mob 900) on seat 20, on the red team, summoned by the
+	// player (seat 3).
+	static void PushWeapon(FieldSession session)
+	{
+		session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+		{
+			output.WriteByte(20);
+			output.WriteInt(900);
+			output.WriteJavaFloat(1f);
+			output.WriteJavaFloat(1f);
+			output.WriteJavaFloat(1f);
+			output.WriteByte((int)GameConstants.TeamType.RED);
+			output.WriteByte(100);
+			output.WriteShort(1);
+			output.WriteByte(0);
+			output.WriteInt(900);
+			output.WriteShort(3);
+		});
+	}
+
 	/// <summary>
 	/// Job 39 (weapon): on a WvW server the weapon that the player summoned, announced by the
 	/// server's mob notice, stands in the field as an installation weapon; its boarding NPC asks,
@@ -518,58 +587,13 @@ public class BattleTests
 	[Fact]
 	public void WvwWeaponIsBoardedOnTheSeatTheServerGives()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
-		Monster[] savedMonsters = data.monsterData.elements;
-		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
-		EmotionElement[] savedEmotions = data.emotionData.elements;
-		int savedEmotionCount = data.emotionData.element_count;
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
-		try
+		using (var session = FieldPlayTests.Field())
 		{
-			using (var session = new FieldSession((player) =>
+			LogIn();
+			Action restore = WeaponTables(session);
+			try
 			{
-				player.AddComponent<CharacterController>();
-				player.AddComponent<PlayerCamera>();
-				new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
-				var camera = new GameObject("Main Camera");
-				camera.tag = "MainCamera";
-				camera.AddComponent<Camera>();
-			}))
-			{
-				LogIn();
-				GameConstants.SetCustomWvWServerNo(39);
-				ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				PlayerController.inst.seatId = (SeatNo)3;
-				PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-				data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
-				data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
-				data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
-				data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
-				data.emotionData.element_count = 1;
-				// The weapon's model as its asset holds it: the bones the weapon aims, seats and fires from.
-				var model = new GameObject("m_cannon");
-				foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
-				{
-					new GameObject(bone).transform.SetParent(model.transform, false);
-				}
-				model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
-				SceneManager.mobManager.readyResource("m_cannon", model);
-
-				session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
-				{
-					output.WriteByte(20);
-					output.WriteInt(900);
-					output.WriteJavaFloat(1f);
-					output.WriteJavaFloat(1f);
-					output.WriteJavaFloat(1f);
-					output.WriteByte((int)GameConstants.TeamType.RED);
-					output.WriteByte(100);
-					output.WriteShort(1);
-					output.WriteByte(0);
-					output.WriteInt(900);
-					output.WriteShort(3);
-				});
+				PushWeapon(session);
 				InstallationWeapon.InstallationWeaponController weapon = null;
 				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
 
@@ -596,15 +620,113 @@ public class BattleTests
 				Assert.Equal(6f, PlayerCamera.inst.Distance);
 				Assert.False(UIManager.mainMenuActive);
 			}
+			finally
+			{
+				restore();
+			}
 		}
-		finally
+	}
+
+	// Object 900's menus (the control object menu table's rows of that object).
+	static void ObjectMenus(params WvWControlObjectMenuElement[] menus)
+	{
+		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = new WvWControlObjectMenuData();
+		Array.ForEach(menus, menu => menu.object_control_id = 900);
+		((CompactDictionary<int, System.Collections.Generic.List<WvWControlObjectMenuElement>>)typeof(Torrelix.DataListAbstract<int, WvWControlObjectMenuElement>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData))[900] =
+			new System.Collections.Generic.List<WvWControlObjectMenuElement>(menus);
+	}
+
+	// The server's command that places object 900's NPC (the only one of the NPC table) in the
+	// player's field, 41; the caller restores the NPC table and the object table's row.
+	static NPCController PlaceObjectNpc(FieldSession session, NPCElement npc)
+	{
+		npc.name = string.Empty;
+		npc.isPermitLocale = true;
+		npc.resident_effect_id = string.Empty;
+		NetManager.inst.channelFieldNo = 41;
+		GlobalResources.GLOBAL_RESOURCES.npcData.elements = new[] { npc };
+		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = 41 };
+		session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
 		{
-			data.wvwObjectData.elements = savedObjects;
-			data.monsterData.elements = savedMonsters;
-			data.wvwWeaponData.elements = savedWeapons;
-			data.emotionData.elements = savedEmotions;
-			data.emotionData.element_count = savedEmotionCount;
-			ServerInfo.currentServerInfo = savedServer;
+			output.WriteStdString("hidden3543191460", false);
+			output.WriteStdString("900 " + npc.npcNo, true);
+		});
+		NPCController placed = null;
+		Assert.True(EngineLoop.StepUntil(() => (placed = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == 900)) != null, 2000, 5));
+		return placed;
+	}
+
+	/// <summary>
+	/// Job 39 (weapon built): in a fort's field that the player's alliance attacks, a siege
+	/// object's NPC opens the build menu on that object's weapons with the crystals held (the
+	/// status's money, as the WvW server keeps them) against the chosen one's cost; its build
+	/// button, confirmed, asks the server for that weapon, and the weapon the server then spawns on
+	/// the seat it named is boarded.
+	/// </summary>
+	[Fact]
+	public void SiegeObjectNpcBuildsTheChosenWeaponAndBoardsIt()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
+		int savedFortCount = data.siegeFortsData.element_count;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = FieldPlayTests.Field())
+		{
+			LogIn();
+			// The start's atlases, which the mini-map's NPC marks and the menu's weapon icons draw from.
+			ShopTests.LoadAtlases(session.Server);
+			Action restore = WeaponTables(session);
+			try
+			{
+				TowerAttackController fort = EnterFort(session);
+				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
+				ObjectMenus(new WvWControlObjectMenuElement { id = 61, skill_name = "Cannon",
+					type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 });
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+				int asked = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
+				{
+					asked = request.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteShort(20);
+						output.WriteInt(31);
+						output.WriteInt(60);
+					};
+				});
+				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT };
+				NPCController siegeObject = PlaceObjectNpc(session, npc);
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, siegeObject));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
+				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
+				UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
+				Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
+				Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
+
+				menu.OnChildClick(menu.transform.Find("BuildButton").gameObject);
+				CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => asked == 61 && SceneManager.invalidGamePlay, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				PushWeapon(session);
+				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null, 2000, 5));
+				Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
+				Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
+				Assert.False(SceneManager.invalidGamePlay);
+				UnityEngine.Object.Destroy(fort.gameObject);
+				TowerAttackController.m_inst = null;
+			}
+			finally
+			{
+				restore();
+				data.siegeFortsData.elements = savedForts;
+				data.siegeFortsData.element_count = savedFortCount;
+				data.wvwControlObjectMenuData = savedMenus;
+				data.npcData.elements = savedNpcs;
+				Rows(data.siegeObjectData).Remove(900);
+			}
 		}
 	}
 
@@ -705,8 +827,14 @@ public class BattleTests
 	// The field table's rows (the shipped data has no field table): an arena field, 77.
 	internal static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
 	{
-		return (System.Collections.Generic.Dictionary<int, FieldElement>)typeof(Torrelix.DataDicAbstract<int, FieldElement>)
-			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
+		return Rows(GlobalResources.GLOBAL_RESOURCES.fieldData);
+	}
+
+	// A keyed table's rows.
+	static System.Collections.Generic.Dictionary<int, T> Rows<T>(Torrelix.DataDicAbstract<int, T> table)
+	{
+		return (System.Collections.Generic.Dictionary<int, T>)typeof(Torrelix.DataDicAbstract<int, T>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
 	}
 
 	/// <summary>
@@ -918,6 +1046,233 @@ public class BattleTests
 			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
 			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
 			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
+	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
+	/// the event the server's status names, with its title and the player's rank and total points
+	/// from that status.
+	/// </summary>
+	[Fact]
+	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		var events = typeof(MasterData<TotalPointRankingEventElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object saved = events.GetValue(data.totalPointRankingEventData);
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			events.SetValue(data.totalPointRankingEventData, new[] {
+				new TotalPointRankingEventElement { eventID = 3, eventName = "Spring", startDate = DateTime.Now.AddDays(-9), endDate = DateTime.Now.AddDays(-2) },
+				new TotalPointRankingEventElement { eventID = 4, eventName = "Harvest", startDate = DateTime.Now.AddDays(-1), endDate = DateTime.Now.AddDays(1) },
+			});
+			var npc = new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_TOTAL_POINT_RANKING, name = "Herald" };
+			data.npcData.elements = new[] { npc };
+			// Stamina 3 of 5, event 4, 1200 points, rank 7.
+			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
+			{
+				foreach (int value in new[] { 3, 5, 4, 1200, 7 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
+			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
+			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
+			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			events.SetValue(data.totalPointRankingEventData, saved);
+			data.npcData.elements = savedNpcs;
+		}
+	}
+
+	/// <summary>
+	/// Job 43 (my tower): the server's tower notice makes the tower's play manager on the map and
+	/// floor it names; at the tower's portal, which the server's notice spawns where the player
+	/// stands, the manager asks and on yes asks the server for the next floor.
+	/// </summary>
+	[Fact]
+	public void MyTowerPortalAsksTheServerForTheNextFloor()
+	{
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			session.Server.Push(PacketType.PACKET_TYPE_MYTOWER_INFO, (output) =>
+			{
+				output.WriteStdString("tower_a", false);
+				output.WriteInt(2);
+			});
+			Assert.True(EngineLoop.StepUntil(() => MyTowerPlayingManager.inst != null, 2000, 5));
+			Assert.Equal("tower_a", MyTowerPlayingManager.inst.mapName);
+			Assert.Equal(2, MyTowerPlayingManager.inst.floorNo);
+
+			int reply = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYTOWER_REPLY, (request) =>
+			{
+				reply = request.ReadByte();
+				return (output) => { };
+			});
+			Vector3 at = PlayerController.inst.transform.position;
+			session.Server.Push(PacketType.PACKET_TYPE_PORTAL_SPAWN, (output) =>
+			{
+				output.WriteJavaFloat(at.x);
+				output.WriteJavaFloat(at.y);
+				output.WriteJavaFloat(at.z);
+			});
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reply == (int)MyTowerReplyRequestPacket.ReplyCode.NextMap, 2000, 5));
+		}
+		finally
+		{
+			MyTowerPlayingManager.DestroyMyTowerPlayingManager();
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (guild ranking): the battle ranking NPC opens the ranking menu, whose guild button
+	/// lists the guilds' ranking that the server gives, highest points first.
+	/// </summary>
+	[Fact]
+	public void BattleRankingNpcListsTheGuildsByPoints()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(2);
+				WriteRankingRow(output, 5, "Knights", 300, 2);
+				WriteRankingRow(output, 9, "Wolves", 500, 1);
+			});
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PV_RANKING };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
+			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
+			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "500p", "300p" }, Array.ConvertAll(bars, bar => bar.transform.Find("pointLabel").GetComponent<UILabel>().text));
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	// The console's replies: 250 crystals held, WvW rank 2, and object 900's state: the forces
+	// (numbered from 1) with these scores, life 700 of 1000, summon stocks 5, 6 and 7.
+	static void AnswerConsole(FieldSession session, params int[] scores)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+		session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_WVW_OBJECT_MENU_INFO_GET, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteShort(scores.Length);
+			for (int i = 0; i < scores.Length; i++)
+			{
+				output.WriteInt(i + 1);
+				output.WriteInt(scores[i]);
+				output.WriteInt(0);
+			}
+			output.WriteLongLong(0);
+			output.WriteBool(false);
+			foreach (int value in new[] { 1000, 700, 0, 0, 0, 5, 6, 7 })
+			{
+				output.WriteInt(value);
+			}
+		});
+	}
+
+	/// <summary>
+	/// Job 39 (console): a WvW object's console NPC opens the console on that object's menus with
+	/// the crystals held; each menu's bar shows its price from the object's state that the server
+	/// gives (the repair the object's life, the summon the stock against its cost).
+	/// </summary>
+	[Fact]
+	public void WvwConsoleNpcListsTheObjectsMenusWithTheirPrices()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
+			AnswerConsole(session, 100);
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
+			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
+			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
+			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
+			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
+			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (console): a summon kept for the top force is left out of the console while the
+	/// player's force is second, and offered again once the server gives it the top score.
+	/// </summary>
+	[Fact]
+	public void WvwConsoleOffersTheTopForcesSummonAgainOnceThePlayersForceLeads()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair" }), Tuple.Create(500, new[] { "Repair", "Rally" }) })
+			{
+				// The player's force (1, red) against force 2's 300 points.
+				AnswerConsole(session, round.Item1, 300);
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length > 0, 2000, 5));
+				WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
+				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
+				window.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+			}
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 }

@@ -56,6 +56,8 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_MYTOWER_INFO, typeof(MyTowerInfoResponsePacket) },
 		{ PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, typeof(MyRoomKickedOutNotifyResponsePacket) },
 		{ PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, typeof(MyRoomLayoutChangeNotifyResponsePacket) },
+		{ PacketType.PACKET_TYPE_COMMAND, typeof(CommandPacket) },
+		{ PacketType.PACKET_TYPE_COMMAND_INFO, typeof(CommandPacket) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
