@@ -22,6 +22,8 @@ sealed class FieldSession : IDisposable
 	public FieldSession(Action<GameObject> scene)
 	{
 		EngineLoop.Reset();
+		// A field taken over from an earlier test's open menu starts in play.
+		SceneManager.invalidGamePlay = false;
 		byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
 		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
 		// The shipped data holds no weapon category table; a character starts on the first one.

@@ -92,6 +92,8 @@ public class GrowthTests
 					output.WriteShort(0);
 				});
 				session.AnswerStatus(1);
+				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
+				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 				// The atlases the start loads, which the skill's icon is drawn from.
 				ShopTests.LoadAtlases(session.Server);
 				// What the field entry loads: the player's shortcuts (none set), which the bars mark, and

@@ -228,7 +228,7 @@ public class AchievementCategory : UiPanelControl
 			m_RewardButtonObj.SetActive(false);
 		}
 		else if (ServerInfo.currentServerInfo != null
-			&& (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo) || GameConstants.IsSportServer(ServerInfo.currentServerInfo.worldNo)))
+			&& (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) || GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo)))
 		{
 			//受け取れないサーバ
 			m_RewardButtonObj.SetActive(false);

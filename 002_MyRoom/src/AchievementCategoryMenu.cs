@@ -124,8 +124,8 @@ public class AchievementCategoryMenu : UiPanelControl
         // server disables it.
         if (ServerInfo.currentServerInfo != null)
         {
-            if (!GameConstants.IsSportServer(ServerInfo.currentServerInfo.worldNo)
-             && !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+            if (!GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo)
+             && !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
             {
                 string[] names = GlobalResources.GLOBAL_RESOURCES.achievementData.AllCategoryNames;
                 foreach (var name in names)

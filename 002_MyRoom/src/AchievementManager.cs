@@ -156,7 +156,7 @@ public class AchievementManager : MonoBehaviour {
             //CDgnの情報見るだけ
             yield break;
         }
-        if (ServerInfo.currentServerInfo != null && (GameConstants.IsSportServer(ServerInfo.currentServerInfo.worldNo) || GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)))
+        if (ServerInfo.currentServerInfo != null && (GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo) || GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)))
         {
             //ランキングマッチの情報見るだけ
             yield break;

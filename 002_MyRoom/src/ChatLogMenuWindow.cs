@@ -107,7 +107,7 @@ public class ChatLogMenuWindow : UiPanelControl
 		m_TitleLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.STRTBL_SYSTEM_CHAT_MENU_TITU), playerName);
 
 		//WCの場合はブラックリストを伏せる(リストは出すけどボタンはグレーアウトし、詳細には飛ばない)
-		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) || GameConstants.IsSportServer(ServerInfo.currentServerInfo.worldNo))
+		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) || GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo))
 		{
 			//灰色に塗ってRayCast切る
 			Transform blackListButton = m_BlackListButtonLabel.transform.parent.Find("UISlicedSprite_ヨコ_UI_ライン_灰");

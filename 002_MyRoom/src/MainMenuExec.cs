@@ -339,7 +339,7 @@ public static class MainMenuExec
 				{
 					result = false;
 				}
-				else if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo) && GlobalResources.GLOBAL_RESOURCES.wvwFieldData.IsLobbyField(NetManager.inst.channelFieldNo))
+				else if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && GlobalResources.GLOBAL_RESOURCES.wvwFieldData.IsLobbyField(NetManager.inst.channelFieldNo))
 				{
 					result = false;
 				}

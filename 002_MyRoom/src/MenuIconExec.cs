@@ -421,7 +421,7 @@ public static class MenuIconExec
         }
 
         // WvWサーバでは何もしない
-        if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+        if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
         {
             return;
         }

@@ -201,7 +201,7 @@ public partial class NetManager : MonoBehaviour {
 
 		// A world change needs all three conditions: a world was picked in the channel window, the
 		// target map exists in fieldData, and the current server is not already a WvW server.
-		if(ChannelSelectWindow.isWorldSelect && nextMap != null && !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+		if(ChannelSelectWindow.isWorldSelect && nextMap != null && !GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 			return true;
 
 		return false;
@@ -236,7 +236,7 @@ public partial class NetManager : MonoBehaviour {
 		}
 		yield return inst.postMappingInfoRegister();
 		
-		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.worldNo);	
+		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.serverGroupNo);	
 	}
 
 	/// <summary>

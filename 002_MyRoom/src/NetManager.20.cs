@@ -86,7 +86,7 @@ public partial class NetManager : MonoBehaviour
 	public IEnumerator instanceInFieldReset()
 	{
 		// Outside the WvW world, only the WvW icons are removed and nothing else is set up.
-		if (!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+		if (!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 		{
 			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.WvWReturn);
 			MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.WvWCircumstances);

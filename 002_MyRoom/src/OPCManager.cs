@@ -665,7 +665,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         }
 
         // チーム戦サーバーか.
-        if(GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo) == true)
+        if(GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) == true)
         {
             // PvPのみ.
             NetManager.inst.opcDispMaxCount = MAX_PVP_PERSON_NUM;

@@ -23,7 +23,7 @@ public class PickupEventListExec : MonoBehaviour
     /// </summary>
     public static bool IsCreateField()
     {
-        if (ServerInfo.currentServerInfo != null && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+        if (ServerInfo.currentServerInfo != null && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
         {
             return false;
         }

@@ -148,7 +148,7 @@ public partial class PlayerController : FieldPlayerController
 	IEnumerator ChecktSkillBoostInfoList(System.Action dst)
 	{
 		// Boost info is never fetched on WvW servers, but dst is called either way.
-		if(!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+		if(!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 		{
 			yield return SkillBoost.SkillBoostExec.TransfergetSkillBoostInfoList((res) => {
 				skillBoostInfo.SetSkillBoostInfo(res);

@@ -644,7 +644,7 @@ public class SceneManager : MonoBehaviour
             return;
         }
 
-        if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+        if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
         {
             m_isChannelDisp = false;
             return;

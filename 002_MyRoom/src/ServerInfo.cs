@@ -15,7 +15,6 @@ public class ServerInfo
 	public bool isDevelopServer;
 	public bool semiDevelopServer;
 	public int serverGroupNo;
-	public int worldNo;
 	public string name;
 	public string host;
 	public int port;

@@ -355,14 +355,14 @@ public class ShopBuyCountInputWindow : UiPanelControl
     {
         m_NowPrice = m_NowCount * m_Price;
         string empty = string.Empty;
-        empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
+        empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
         m_PriceLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(m_NowPrice, true) + empty;
     }
 
     public void SetMoneyLabel(int _money)
     {
         string empty = string.Empty;
-        empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
+        empty = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
         m_MoneyLabel.GetComponent<UILabel>().text = CommonUtil.GetTextOfMoneyAmount(_money, true) + empty;
         m_MyMoney = _money;
     }
@@ -446,7 +446,7 @@ public class ShopBuyCountInputWindow : UiPanelControl
         m_IsBuyWait = true;
         // A WvW world uses a different currency suffix, the same choice made in UpdatePriceLabel
         // and SetMoneyLabel.
-        string dialogKeyWord = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
+        string dialogKeyWord = ((!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo)) ? StringTable.SystemUI2 : StringTable.SystemUI1);
         StStallBuyConfirmWindow windowCom = StStallBuyConfirmWindow.Create();
         windowCom.Init(delegate (bool arg1)
         {

@@ -254,7 +254,7 @@ public class ShopItemBar : MonoBehaviour
             string money_name = StringTable.GetStringTable(StringTable.TableData.WORD_ZENY);
             // On servers that IsWvWServer reports for the current world, the price is shown as a
             // bare number.
-            if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+            if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
             {
                 money_name = "";
             }

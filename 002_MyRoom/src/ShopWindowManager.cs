@@ -599,7 +599,7 @@ public partial class ShopWindowManager : MonoBehaviour
 		case eState.SelectBuySell_Init:
 			{
 				// WvWサーバーの消耗アイテム屋は直接購入へ
-				if (IsUseItemShop && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+				if (IsUseItemShop && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 				{
 					m_State = eState.Buy_Init;
 				}
@@ -751,7 +751,7 @@ public partial class ShopWindowManager : MonoBehaviour
 					// 終了
 					if (select == ShopMainBuyWindow.eSelect.Close)
 					{
-						if (IsUseItemShop && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
+						if (IsUseItemShop && GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
 						{
 							m_State = eState.Close;
 						}

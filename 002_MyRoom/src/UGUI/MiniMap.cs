@@ -579,7 +579,7 @@ namespace UGUI
                 var element = raderElements[index];
                 // On WvW servers, monster teams and the local player's own seat are kept.
                 // Elsewhere they are skipped, as are seats at or above startMobSeatNo.
-                if (GameConstants.IsWvWServer(global::ServerInfo.currentServerInfo.worldNo))
+                if (GameConstants.IsWvWServer(global::ServerInfo.currentServerInfo.serverGroupNo))
                 {
                     if (element.teamType == GameConstants.TeamType.NONE)
                     {
