@@ -115,7 +115,7 @@ namespace GameServer
 			{
 				var packet = (ResponsePacket)Activator.CreateInstance(reply);
 				packet.ReadResponse(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)));
-				FieldInfo result = reply.GetField("result");
+				FieldInfo result = reply.GetField("result", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				return result != null && Convert.ToInt32(result.GetValue(packet)) == (int)ServerApiResult.GAMEAPIRESULT_OK;
 			}
 			catch (Exception)
