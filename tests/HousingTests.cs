@@ -935,6 +935,74 @@ public class HousingTests
 		}
 	}
 	/// <summary>
+	/// Job 34 (room type): the hub's room change lists the room types the server offers, the one
+	/// in use marked; the type picked is changed to once the player says yes, and after the notice
+	/// the player enters the room, whose session is now on that type's field.
+	/// </summary>
+	[Fact]
+	public void HubRoomChangeChangesToTheTypePickedAndEntersItsRoom()
+	{
+		MyRoomTypeData types = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = new MyRoomTypeData { elements = new[] {
+					new MyRoomTypeElement { myroom_type_id = 1, room_size_id = 1, field_id = 9101, edit_field_id = 9102 },
+					new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9111, edit_field_id = 9112 },
+				} };
+				// The server's room: type 1 until a change, either type on offer.
+				int room_type = 1;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, room_type, 0, 1, 50 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteBool(true);
+					output.WriteInt(3);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_TYPE, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 2, 1, 2 })
+					{
+						output.WriteInt(value);
+					}
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_TYPE, (BinaryInputStream request) =>
+				{
+					room_type = request.ReadInt();
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				((Component)typeof(MyRoom.MenuUI).GetField("m_room_change_button", flags).GetValue(menu)).GetComponent<ButtonCommandComponent>().Execute();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>() != null, 2000, 5));
+				var rooms = (BarListManager)typeof(MyRoom.RoomChangeMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>());
+				Assert.True(EngineLoop.StepUntil(() => rooms.bar_list.Count == 2, 2000, 5));
+				Assert.Equal(new[] { true, false }, rooms.bar_list.ConvertAll(bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
+				rooms.BarClick(1);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeWindow>() != null, 2000, 5));
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeWindow>(), "m_change_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Equal(2, room_type);
+				UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(9111), 2000, 5));
+			}
+			finally
+			{
+				MyRoomEdit.MyRoomEditManager.GetInstance().Clear();
+				GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = types;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
 	/// categories open at the room's housing level, and the recipe picked in the category chosen
 	/// is started, once the player says yes, on the first slot the server gives as empty.
