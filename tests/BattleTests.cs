@@ -200,8 +200,8 @@ public class BattleTests
 	}
 
 	// Stands for the field login that NetManager's LoginTask finishes: the first scenes' event
-	// system and shortcuts, the main UI made and the session logged in (the room controllers
-	// leave a session that is not).
+	// system and shortcuts, the main UI made, the session logged in (the room controllers
+	// leave a session that is not) and play allowed.
 	static void LogIn()
 	{
 		if (ShortCutManager.m_inst == null)
@@ -213,6 +213,7 @@ public class BattleTests
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		}
 		UIManager.inst.CreateMainUI();
+		SceneManager.invalidGamePlay = false;
 		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 		// The player's start (StartSequential_FPC) joins it to the session and its field player.
 		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
