@@ -134,6 +134,12 @@ public class BattleTests
 	// player on red; finished rooms carry the scores and the winner.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false)
 	{
+		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, WritePlayers, redScore, blueScore);
+	}
+
+	// The room with these players and a team of each score (red, blue, gamma...).
+	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, Action<BinaryOutputStream> players, params int[] scores)
+	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
 		output.WriteShort(0);
@@ -145,18 +151,18 @@ public class BattleTests
 		output.WriteInt(mapNo);
 		output.WriteStdString(string.Empty, false);
 		output.WriteStdString(string.Empty, false);
-		output.WriteShort(2);
-		foreach (var team in new[] { Tuple.Create(GameConstants.TeamType.RED, redScore), Tuple.Create(GameConstants.TeamType.BLUE, blueScore) })
+		output.WriteShort(scores.Length);
+		for (int team = 0; team < scores.Length; team++)
 		{
-			output.WriteByte((int)team.Item1);
-			output.WriteInt(team.Item2);
+			output.WriteByte((int)GameConstants.TeamType.RED + team);
+			output.WriteInt(scores[team]);
 			output.WriteInt(0);
-			output.WriteInt(team.Item2);
+			output.WriteInt(scores[team]);
 			output.WriteInt(0);
 			output.WriteInt(0);
 			output.WriteInt(0);
 		}
-		WritePlayers(output);
+		players(output);
 		output.WriteBool(finished);
 		output.WriteInt(winTeamIndex);
 		output.WriteBool(false);
@@ -182,11 +188,17 @@ public class BattleTests
 	static void WritePlayers(BinaryOutputStream output)
 	{
 		output.WriteShort(1);
-		output.WriteInt(1);
-		output.WriteByte((int)GameConstants.TeamType.RED);
+		WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
+	}
+
+	// A player of the room: 12 kills, 3 deaths, score 4, ranking score 150.
+	static void WritePlayer(BinaryOutputStream output, int characterNo, GameConstants.TeamType team, string name)
+	{
+		output.WriteInt(characterNo);
+		output.WriteByte((int)team);
 		output.WriteInt(10);
 		output.WriteInt(0);
-		output.WriteStdString("Aki", false);
+		output.WriteStdString(name, false);
 		output.WriteInt(12);
 		output.WriteInt(3);
 		output.WriteInt(4);
@@ -1274,6 +1286,43 @@ public class BattleTests
 			data.npcData.elements = savedNpcs;
 			Rows(data.siegeObjectData).Remove(900);
 			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (battle royal): a match of three teams ends in the battle royal's result window,
+	/// which ranks the teams by the room's final scores, each under its player's name, and marks
+	/// the player's team (second) as lost.
+	/// </summary>
+	[Fact]
+	public void BattleRoyalEndsInTheTeamsRankedByScore()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			Action<BinaryOutputStream> players = (output) =>
+			{
+				output.WriteShort(3);
+				WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
+				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
+				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, players, 0, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
+			StandInSession.Run(PvController.CreatePvController(Room()));
+			PvController controller = PvController.m_inst;
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, players, 3, 5, 1));
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
+			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
+			Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+			Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
 }
