@@ -388,8 +388,18 @@ public class BattleTests
 	// player's alliance (2), not the owner (5). The caller restores the forts table.
 	static TowerAttackController EnterFort(FieldSession session)
 	{
-		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
+		AnswerForts(session);
 		NetManager.inst.channelFieldNo = 41;
+		TowerAttackController controller = null;
+		StandInSession.Run(TowerAttackController.Create(created => controller = created));
+		return controller;
+	}
+
+	// Forts 2 (field 21) and 3 (fields 40 and 41), the server's answers on their battles and on
+	// the player's alliance, as EnterFort tells.
+	static void AnswerForts(FieldSession session)
+	{
+		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
 		forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
 		forts.element_count = 2;
 		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
@@ -409,9 +419,6 @@ public class BattleTests
 			output.WriteByte(0);
 			output.WriteLongLong(0);
 		});
-		TowerAttackController controller = null;
-		StandInSession.Run(TowerAttackController.Create(created => controller = created));
-		return controller;
 	}
 
 	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
@@ -645,9 +652,14 @@ public class BattleTests
 	{
 		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = new WvWControlObjectMenuData();
 		Array.ForEach(menus, menu => menu.object_control_id = 900);
-		((CompactDictionary<int, System.Collections.Generic.List<WvWControlObjectMenuElement>>)typeof(Torrelix.DataListAbstract<int, WvWControlObjectMenuElement>)
-			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData))[900] =
-			new System.Collections.Generic.List<WvWControlObjectMenuElement>(menus);
+		ListRows(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData)[900] = new System.Collections.Generic.List<WvWControlObjectMenuElement>(menus);
+	}
+
+	// A table's rows of each key.
+	static CompactDictionary<int, System.Collections.Generic.List<T>> ListRows<T>(Torrelix.DataListAbstract<int, T> table)
+	{
+		return (CompactDictionary<int, System.Collections.Generic.List<T>>)typeof(Torrelix.DataListAbstract<int, T>)
+			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
 	}
 
 	// The server's command that places object 900's NPC (the only one of the NPC table) in the
@@ -1323,6 +1335,86 @@ public class BattleTests
 			Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 			Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
 			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 41 (siege entered): during the siege's hours the siege reception NPC's menu lists the
+	/// forts; the fort tapped, its entry confirmed, the player (not of the owner's alliance) is sent
+	/// into the fort's first field at that field's entrance.
+	/// </summary>
+	[Fact]
+	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
+		int savedFortCount = data.siegeFortsData.element_count;
+		ConstElement[] savedConsts = data.constData.elements;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			AnswerForts(session);
+			// The siege is held today (day 1 is Sunday), all day.
+			data.constData.elements = new[] {
+				new ConstElement { const_name = GameConstants.SIEGE_HOLD_WEEKDAY, value = new[] { ((int)DateTime.Now.DayOfWeek + 1).ToString() } },
+				new ConstElement { const_name = GameConstants.SIEGE_HOLD_TIME, value = new[] { "00:00:00", "23:59:59" } },
+			};
+			ListRows(data.fieldEntranceData)[40] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 40, position_x = 12f, position_y = 0f, position_z = 34f } };
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+			{
+				output.WriteBool(true);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteShort(3);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteStdString("Welcome", true);
+				output.WriteByte(1);
+				output.WriteInt(1);
+				output.WriteStdString("Aki", false);
+				output.WriteShort(10);
+				output.WriteByte(1);
+				output.WriteShort(1);
+				output.WriteBool(false);
+				output.WriteByte(0);
+			});
+			// The commands: the server's time, and the entrance asked for.
+			string entrance = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameConstants.REQUEST_SIEGE_ENTRANCE)
+				{
+					entrance = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+				};
+			});
+			var npc = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_SIEGE_RECEPTION, name = "Herald" };
+			data.npcData.elements = new[] { npc };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			CharacterTests.Tap<SiegeMenuWindow>("btn_room_move");
+			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
+			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
+			Shown<SiegeMenuWindow>().transform.Find("m_FortScrollBarPanel").GetComponent<ScrollBarPanel_lambda>().OnChildClick(fort.gameObject);
+			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
+			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
+			Assert.Equal(new[] { "40", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
+		}
+		finally
+		{
+			data.siegeFortsData.elements = savedForts;
+			data.siegeFortsData.element_count = savedFortCount;
+			data.constData.elements = savedConsts;
+			data.npcData.elements = savedNpcs;
+			ListRows(data.fieldEntranceData).Remove(40);
+			SiegeMenuWindowManager.inst = null;
 		}
 	}
 }
