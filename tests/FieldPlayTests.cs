@@ -152,6 +152,48 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
+	// into, asks whether to join the raid; the raid's "no" gives play back.
+	[Fact]
+	public void DecliningTheRaidOfAUserRaidPortalGivesPlayBack()
+	{
+		using (var session = Field())
+		{
+			ShopTests.LoadAtlases(session.Server);
+			Play(session);
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			try
+			{
+				// The HUD, whose overhead panels name the portal.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
+				// A portal answers once five seconds have passed since the last touch.
+				EngineLoop.FixedFrameTime = 0.3f;
+				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+				EngineLoop.FixedFrameTime = 0.02f;
+				session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
+				{
+					output.WriteStdString(Module.gxl<string>(3940445249u), false);
+					output.WriteStdString("0 0 3 1 5 1", true);
+				});
+				Assert.True(EngineLoop.StepUntil(() => SceneManager.portalManager.Portal.Exists((portal) => portal != null && portal.UserRaidUID == 5), 2000, 5));
+				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+				YesNoWindowWithFrame ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithFrame>()) != null, 2000, 5));
+				TouchButtonManager.SetAnalogData(0, Vector2.zero);
+				Assert.True(SceneManager.invalidGamePlay);
+
+				ask.OnChildClick(new GameObject("BtnNo"));
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
 	// with it, its cool time runs and its starting place is sent.
 	[Fact]
@@ -312,10 +354,15 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
+			ShopTests.LoadAtlases(session.Server);
 			Play(session);
 			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			try
 			{
+				// The HUD, whose overhead panels name the portal.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+				UIManager.inst.CreateMainUI();
 				// The party the other player might be in decides the quality of its model.
 				new GameObject("PartyManager").AddComponent<PartyManager>();
 				EngineLoop.Step(2);

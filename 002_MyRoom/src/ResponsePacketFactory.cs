@@ -54,6 +54,7 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_SIEGE_FORT_ROOM_STATE, typeof(SiegeFortRoomStateResponsePacket) },
 		{ PacketType.PACKET_TYPE_FRIEND_ASK_KBN, typeof(FriendAskRespons) },
 		{ PacketType.PACKET_TYPE_MYTOWER_INFO, typeof(MyTowerInfoResponsePacket) },
+		{ PacketType.PACKET_TYPE_COMMAND, typeof(CommandPacket) },
 	};
 
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
