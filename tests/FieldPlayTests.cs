@@ -13,7 +13,7 @@ public class FieldPlayTests
 {
 	// The field's player as the scene holds it: its character controller and camera, the target
 	// camera work and the main camera.
-	static FieldSession Field()
+	internal static FieldSession Field()
 	{
 		return new FieldSession((player) =>
 		{
@@ -28,7 +28,7 @@ public class FieldPlayTests
 
 	// The player's model as its asset holds it (the bone the body is measured from), the server
 	// that it plays on, and the server's log, which lists each request it answered.
-	static StringWriter Play(FieldSession session)
+	internal static StringWriter Play(FieldSession session)
 	{
 		var model = new GameObject("model");
 		model.AddComponent<Animation>();
@@ -87,6 +87,65 @@ public class FieldPlayTests
 			}
 		}
 	}
+	/// <summary>
+	/// What a login to another map needs, as the start and the field leave it: the start's system
+	/// data and settings, the player standing on field 1, the map of the field given (the shipped
+	/// data has no field table) served by a web host of its own, the field scene that the player
+	/// program makes as the map loads, and the HUD. Dispose puts back what it changed.
+	/// </summary>
+	internal sealed class MapLogin : IDisposable
+	{
+		readonly TorrelixSetting setting = TorrelixSetting.Instance;
+		readonly System.Collections.Generic.Dictionary<int, FieldElement> fields;
+		readonly string maps = Path.Combine(Path.GetTempPath(), "field-map-" + Guid.NewGuid().ToString("N"));
+		readonly GameServer.Server web;
+		readonly int fieldNo;
+
+		public MapLogin(FieldElement field)
+		{
+			fieldNo = field.field_no;
+			TorrelixSetting.Instance = new TorrelixSetting();
+			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
+			{
+				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
+			}
+			fields = BattleTests.Fields();
+			fields[1] = new FieldElement { field_no = 1, field_jname = "Town" };
+			fields[fieldNo] = field;
+			NetManager.inst.channelFieldNo = 1;
+			// The player and the shortcuts, kept across scene loads as the player program's game
+			// system scene keeps them.
+			UnityEngine.Object.DontDestroyOnLoad(PlayerController.inst.gameObject);
+			string map = Path.Combine(maps, field.landscape + SceneManager.inst.LowSuffix_Map + Module.gxl<string>(1711728121u));
+			Directory.CreateDirectory(Path.GetDirectoryName(map));
+			File.WriteAllBytes(map, new byte[] { 0 });
+			web = new GameServer.Server(0, 0, maps);
+			ServerInfo.currentServerInfo.resUrl = "http://127.0.0.1:" + web.HttpPort + "/";
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("ShortCutManager", typeof(ShortCutManager)));
+			UIManager.inst.CreateMainUI();
+		}
+
+		/// <summary>True once the login has entered the field and loaded its map.</summary>
+		public bool Entered()
+		{
+			return EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5)
+				&& SceneManager.currentField == fields[fieldNo] && NetManager.inst.channelFieldNo == fieldNo;
+		}
+
+		public void Dispose()
+		{
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
+			fields.Remove(1);
+			fields.Remove(fieldNo);
+			TorrelixSetting.Instance = setting;
+			ServerInfo.currentServerInfo = null;
+			web.Dispose();
+			Directory.Delete(maps, true);
+		}
+	}
+
 	// Job 10: walking into a portal of the field reports the touch with the portal's field; the
 	// stand-in moves the character there and pushes the map change, on which NetManager logs in
 	// to that map and loads it.
@@ -97,56 +156,26 @@ public class FieldPlayTests
 		{
 			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
-			TorrelixSetting setting = TorrelixSetting.Instance;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			// The system data the start loads.
-			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
-			{
-				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
-			}
-			// The field the player stands on and the portal's field, whose map the web host serves
-			// (the shipped data has no field table).
-			var fields = BattleTests.Fields();
-			fields[1] = new FieldElement { field_no = 1, field_jname = "Town" };
-			fields[7] = new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" };
-			NetManager.inst.channelFieldNo = 1;
-			string maps = Path.Combine(Path.GetTempPath(), "portal-map-" + Guid.NewGuid().ToString("N"));
-			string map = Path.Combine(maps, "Map/harbour" + SceneManager.inst.LowSuffix_Map + Module.gxl<string>(1711728121u));
-			Directory.CreateDirectory(Path.GetDirectoryName(map));
-			File.WriteAllBytes(map, new byte[] { 0 });
-			var web = new GameServer.Server(0, 0, maps);
-			ServerInfo.currentServerInfo.resUrl = "http://127.0.0.1:" + web.HttpPort + "/";
-			// The new map's scene gets what the player program makes in a field scene.
-			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 			try
 			{
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-				UIManager.inst.CreateMainUI();
-				// A portal answers once five seconds have passed since the last touch.
-				EngineLoop.FixedFrameTime = 0.3f;
-				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
-				EngineLoop.FixedFrameTime = 0.02f;
-				SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f));
-				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
-				TouchButtonManager.SetAnalogData(0, Vector2.zero);
-				// The touch carried the portal's field: the server put the character there, and
-				// the login its push started entered that field and loaded its map.
-				Assert.Equal(7, session.Server.Account.FieldNo);
-				Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5), Log(log));
-				Assert.Same(fields[7], SceneManager.currentField);
-				Assert.Equal(7, NetManager.inst.channelFieldNo);
+				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
+				{
+					// A portal answers once five seconds have passed since the last touch.
+					EngineLoop.FixedFrameTime = 0.3f;
+					Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+					EngineLoop.FixedFrameTime = 0.02f;
+					SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f));
+					TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
+					TouchButtonManager.SetAnalogData(0, Vector2.zero);
+					// The touch carried the portal's field: the server put the character there, and
+					// the login its push started entered that field and loaded its map.
+					Assert.Equal(7, session.Server.Account.FieldNo);
+					Assert.True(login.Entered(), Log(log));
+				}
 			}
 			finally
 			{
-				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
-				fields.Remove(1);
-				fields.Remove(7);
-				TorrelixSetting.Instance = setting;
-				ServerInfo.currentServerInfo = null;
-				web.Dispose();
-				Directory.Delete(maps, true);
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}

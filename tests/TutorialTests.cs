@@ -40,6 +40,37 @@ public class TutorialTests
 		PlayerPrefs.DeleteAll();
 	}
 
+	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
+	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
+	// the mine is recorded as played, and its message holds play.
+	[Fact]
+	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
+	{
+		PlayerPrefs.DeleteAll();
+		using (var session = FieldPlayTests.Field())
+		{
+			ShopTests.LoadAtlases(session.Server);
+			FieldPlayTests.Play(session);
+			using (var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" }))
+			{
+				session.Server.Account.FieldNo = 20002;
+				session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+				{
+					output.WriteStdString("localhost", false);
+					output.WriteInt(session.Server.Port);
+					output.WriteInt(20002);
+					output.WriteInt(0);
+				});
+				Assert.True(login.Entered());
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+				Assert.NotNull(TutorialFlowManager.instance);
+				Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone11" + PlayerController.inst.fieldPlayer.playerNo));
+				Assert.True(SceneManager.invalidGamePlay);
+			}
+		}
+		PlayerPrefs.DeleteAll();
+	}
+
 	// The login to a field starts the tutorial flow only where the constant table names
 	// that field as one of the tutorial's; a row that is not a number matches no field.
 	[Fact]

@@ -163,6 +163,11 @@ def system_dat():
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild base's field, whose channel every map change leaves unshown: the guild room
 		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the tutorial's fields, whose login starts the tutorial flow (the numbers the flow takes when
+		# none is given)
+		[("readUtf8Len1", "tutorial_FieldNo_Grassland"), ("readUtf8Len2", "20100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "tutorial_FieldNo_Mine"), ("readUtf8Len2", "20002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "tutorial_FieldNo_Revere"), ("readUtf8Len2", "10002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
@@ -264,7 +269,9 @@ LANGUAGES = {
 			("ITEM_NUM_SEPARATOR", " x"), ("COLLECT_BOOK_REWARD_LINE_END", "\n"),
 			("COLLECT_BOOK_REWARD_PLACE_START", " ("), ("COLLECT_BOOK_REWARD_PLACE_END", ")"),
 			("THIRDJOB1", "Job EXP {0}"), ("COMMON1", "{0} x{1}"),
-			("SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL", "Time left {0}:{1}")]),
+			("SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL", "Time left {0}:{1}"),
+			# the tutorial flow's message on first coming into the mine field
+			("UIIngame10782", "This is the mine. Take the quests on the board to go on.")]),
 	},
 }
 
