@@ -42,7 +42,7 @@ public class TutorialTests
 
 	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
-	// the mine is recorded as played, and its message holds play.
+	// the mine is recorded as played, and its message holds play until it is read.
 	[Fact]
 	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
 	{
@@ -66,6 +66,10 @@ public class TutorialTests
 				Assert.NotNull(TutorialFlowManager.instance);
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone11" + PlayerController.inst.fieldPlayer.playerNo));
 				Assert.True(SceneManager.invalidGamePlay);
+
+				// The message read gives play back.
+				UGUI.PagedMessageWindow.DestroyWindow();
+				Assert.False(SceneManager.invalidGamePlay);
 			}
 		}
 		PlayerPrefs.DeleteAll();
