@@ -183,6 +183,77 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 24 (reincarnation): the reincarnation NPC's window checks the
+	/// shipped first reincarnation's conditions (level, the herb quest cleared as the server
+	/// says, no cost at level 1); its OK asks the server to reincarnate and, after its OK, tells
+	/// the player the reincarnation is done.
+	/// </summary>
+	[Fact]
+	public void ReincarnationNpcReincarnatesThePlayer()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		ItemData savedItems = resources.itemData;
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		Assert.True(GlobalResourceLoader.LoadReincarnationTriggerData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationTriggerData")));
+		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
+				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+				// the stand-in's OK.
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+				{
+					string command = request.ReadStdString(false);
+					string args = request.ReadStdString(true);
+					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+					return (output) =>
+					{
+						output.WriteStdString(command, false);
+						output.WriteStdString(answer, true);
+					};
+				});
+				int asked = -1;
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+				{
+					asked = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				session.AnswerStatus(1);
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				// The scene's input blocker under the UI root, which a modal notice covers.
+				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				// Not the first visit, which a notice would open.
+				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+				var npc = new NPCElement { npcNo = 50, npcType = (int)NPCType.NPC_REINCARNATION, name = "Sage" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+				ReincarnationConfirmationWindow confirm = null;
+				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+				// Every condition met: none is marked NG.
+				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
+				confirm.OnChildClick(new GameObject("BaseButtonToGameOver"));
+				OKWindow done = null;
+				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+
+				Assert.Equal(0, asked);
+				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+			}
+		}
+		finally
+		{
+			resources.itemData = savedItems;
+			resources.reincarnationTriggerData = new ReincarnationTriggerData();
+			resources.reincarnationLevelCostData = new ReincarnationLevelCostData();
+			TorrelixSetting.Instance = settings;
+		}
+	}
+
+	/// <summary>
 	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
 	/// the pets that may be sold, and the two chosen, confirmed with OK, are sent and shown as sold.
 	/// </summary>

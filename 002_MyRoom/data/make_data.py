@@ -166,6 +166,8 @@ def system_dat():
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
 		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the reincarnation's cost item (the potion)
+		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
@@ -228,6 +230,10 @@ def system_dat():
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
+	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
+	# at level 1 it costs no money and no item (level, money, items; version 1 reads the items).
+	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
+	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]], version=1)
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money.
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])

@@ -443,6 +443,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadReincarnationTriggerData(byte[] data) {
+		GlobalResources.GLOBAL_RESOURCES.reincarnationTriggerData = new ReincarnationTriggerData { bytes = data };
+		return true;
+	}
+
+	public static bool LoadReincarnationLevelCostData(byte[] data) {
+		GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData = new ReincarnationLevelCostData { bytes = data };
+		return true;
+	}
+
 	public static bool LoadMonsterCollectsData(byte[] data) {
 		MonsterCollectsData monsterCollectsData = new MonsterCollectsData();
 		if (!monsterCollectsData.create(data, data.Length))

@@ -149,6 +149,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadStatusUpDefsData(BundleResourceLoadBin(zip, datBundle, 'S' + "StatusUpDefsData"));
         LoadMonsterRaceData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterRaceData"));
         LoadMonsterCollectsData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterCollectsData"));
+        LoadReincarnationTriggerData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationTriggerData"));
+        LoadReincarnationLevelCostData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationLevelCostData"));
         LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
         LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
         LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
