@@ -94,16 +94,19 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// The atlases the start loads, which the skill's icon is drawn from.
 				ShopTests.LoadAtlases(session.Server);
-				// What the field entry loads: the player's shortcuts (none set), which the bars mark, and
-				// the boosted skills, which the detail checks.
+				// The player's shortcuts as the field entry loads them (none set), which the bars mark.
 				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
-				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar slash = null;
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+				// The boosted skills, which the detail checks, as the field entry loads them once the
+				// player is set up (on a world other than the WvW one, which loads none; a title login
+				// on the stand-in marks world 0 as WvW).
+				ServerInfo.currentServerInfo.worldNo = 1;
+				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
 				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));

@@ -673,10 +673,12 @@ public partial class CommonApi : CommonUtil
     // request was reused, result0 stays false and dst is never called.
     if (result0)
     {
-      // The packet passed to dst is a new instance that holds only the bag and its frame count.
+      // The packet passed to dst is a new instance that holds the bag, its item count (as the
+      // reply's reader sets it) and its frame count.
       dst(new InventoryListResponsePacket()
       {
         inBag = bag,
+        inBagItemCount = bag.Length,
         inBagFrameCount = capacity
       });
     }

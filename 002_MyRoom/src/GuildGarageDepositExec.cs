@@ -388,7 +388,8 @@ public class GuildGarageDepositExec : MonoBehaviour
     /// <returns></returns>
     private ItemInfo EquipFind(long in_uniqueID)
     {
-        return null;
+        // The worn item as the bag lists it (list 0 holds every item).
+        return m_itemList[0].Find(item => item.m_itemUniqueID == in_uniqueID);
     }
 
     /// <summary>
