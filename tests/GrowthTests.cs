@@ -182,6 +182,81 @@ public class GrowthTests
 			resources.jobData.elements = null;
 			resources.jobData.element_count = 0;
 			resources.npcData = new NPCData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (third job change): the third job change NPC, past its gatekeeper's message, lists
+	/// the knight's third job, the paladin, opened (the shipped setting, from level 1) and held in
+	/// the player's job storage; its OK changes the job to the paladin and says so.
+	/// </summary>
+	[Fact]
+	public void ThirdJobChangeNpcChangesTheJob()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSecondFeatureSettingData(MasterDataTests.Entry("SystemDat.zip", "SSecondFeatureSettingData")));
+		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
+		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
+				// The knight and the paladin in the player's job storage.
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
+				{
+					output.WriteShort(2);
+					foreach (int job in new[] { 11, 21 })
+					{
+						output.WriteByte(job);
+						output.WriteInt(0);
+						output.WriteInt(0);
+					}
+				});
+				int asked = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+				{
+					asked = request.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(0);
+					};
+				});
+				session.AnswerStatus(11);
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				// The start's bundles, which the gatekeeper's message window comes from.
+				ShopTests.LoadAtlases(session.Server);
+				// The third job already opened for this player (its release notice seen).
+				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
+				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_THIRD_JOB_CHANGE, name = "Guide" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
+				// bonus skills learned on opening (none) are shown.
+				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				ThirdJobChangeMenu menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
+				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+
+				session.AnswerStatus(21);
+				menu.OnChildClick(new GameObject("OKButton"));
+				CharacterTests.Tap<OKWindow>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
+				Assert.Equal(21, asked);
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.secondFeatureSettingData = new SecondFeatureSettingData();
+			resources.npcData = new NPCData();
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 

@@ -166,6 +166,8 @@ def system_dat():
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
 		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the third job change's opening level
+		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
 		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS])
@@ -193,6 +195,7 @@ def system_dat():
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 11, "name": "Knight", "shortname": "KNT", "jobRank": 2, "formerJobId": 1},
+		{"id": 21, "name": "Paladin", "shortname": "PAL", "jobRank": 3, "formerJobId": 11},
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
@@ -234,6 +237,8 @@ def system_dat():
 	# at level 1 it costs no money and no item (level, money, items; version 1 reads the items).
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
 	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]], version=1)
+	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
+	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money.
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])

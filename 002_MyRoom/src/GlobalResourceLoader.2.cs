@@ -443,6 +443,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadSecondFeatureSettingData(byte[] data) {
+		SecondFeatureSettingData secondFeatureSettingData = new SecondFeatureSettingData();
+		if (!secondFeatureSettingData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.secondFeatureSettingData = secondFeatureSettingData;
+		return true;
+	}
+
 	public static bool LoadReincarnationTriggerData(byte[] data) {
 		GlobalResources.GLOBAL_RESOURCES.reincarnationTriggerData = new ReincarnationTriggerData { bytes = data };
 		return true;

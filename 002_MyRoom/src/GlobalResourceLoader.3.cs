@@ -151,6 +151,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadMonsterCollectsData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterCollectsData"));
         LoadReincarnationTriggerData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationTriggerData"));
         LoadReincarnationLevelCostData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationLevelCostData"));
+        LoadSecondFeatureSettingData(BundleResourceLoadBin(zip, datBundle, 'S' + "SecondFeatureSettingData"));
         LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
         LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
         LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
