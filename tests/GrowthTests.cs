@@ -261,10 +261,9 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (reincarnation): the reincarnation NPC's window checks the
-	/// shipped first reincarnation's conditions (level, the herb quest cleared as the server
-	/// says, no cost at level 1); its OK asks the server to reincarnate and, after its OK, tells
-	/// the player the reincarnation is done.
+	/// Job 24 (reincarnation): the reincarnation NPC's window checks the shipped first
+	/// reincarnation's conditions (level, the herb quest cleared as the server says, no cost at
+	/// level 1); its OK asks the server to reincarnate and then tells the player it is done.
 	/// </summary>
 	[Fact]
 	public void ReincarnationNpcReincarnatesThePlayer()
