@@ -96,16 +96,19 @@ public class GrowthTests
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 				// The atlases the start loads, which the skill's icon is drawn from.
 				ShopTests.LoadAtlases(session.Server);
-				// What the field entry loads: the player's shortcuts (none set), which the bars mark, and
-				// the boosted skills, which the detail checks.
+				// The player's shortcuts as the field entry loads them (none set), which the bars mark.
 				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
-				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar slash = null;
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+				// The boosted skills, which the detail checks, as the field entry loads them once the
+				// player is set up (on a world other than the WvW one, which loads none; a title login
+				// on the stand-in marks world 0 as WvW).
+				ServerInfo.currentServerInfo.worldNo = 1;
+				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
 				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
@@ -188,6 +191,151 @@ public class GrowthTests
 			resources.jobData.elements = null;
 			resources.jobData.element_count = 0;
 			resources.npcData = new NPCData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (third job change): the third job change NPC, past its gatekeeper's message, lists
+	/// the knight's third job, the paladin, opened (the shipped setting, from level 1) and held in
+	/// the player's job storage; its OK changes the job to the paladin and says so.
+	/// </summary>
+	[Fact]
+	public void ThirdJobChangeNpcChangesTheJob()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSecondFeatureSettingData(MasterDataTests.Entry("SystemDat.zip", "SSecondFeatureSettingData")));
+		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
+		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
+				// The knight and the paladin in the player's job storage.
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
+				{
+					output.WriteShort(2);
+					foreach (int job in new[] { 11, 21 })
+					{
+						output.WriteByte(job);
+						output.WriteInt(0);
+						output.WriteInt(0);
+					}
+				});
+				int asked = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+				{
+					asked = request.ReadInt();
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(0);
+					};
+				});
+				session.AnswerStatus(11);
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				// The start's bundles, which the gatekeeper's message window comes from.
+				ShopTests.LoadAtlases(session.Server);
+				// The third job already opened for this player (its release notice seen).
+				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
+				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_THIRD_JOB_CHANGE, name = "Guide" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
+				// bonus skills learned on opening (none) are shown.
+				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				ThirdJobChangeMenu menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
+				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+
+				session.AnswerStatus(21);
+				menu.OnChildClick(new GameObject("OKButton"));
+				CharacterTests.Tap<OKWindow>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
+				Assert.Equal(21, asked);
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.secondFeatureSettingData = new SecondFeatureSettingData();
+			resources.npcData = new NPCData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (reincarnation): the reincarnation NPC's window checks the shipped first
+	/// reincarnation's conditions (level, the herb quest cleared as the server says, no cost at
+	/// level 1); its OK asks the server to reincarnate and then tells the player it is done.
+	/// </summary>
+	[Fact]
+	public void ReincarnationNpcReincarnatesThePlayer()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		ItemData savedItems = resources.itemData;
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		Assert.True(GlobalResourceLoader.LoadReincarnationTriggerData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationTriggerData")));
+		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
+				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+				// the stand-in's OK.
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+				{
+					string command = request.ReadStdString(false);
+					string args = request.ReadStdString(true);
+					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+					return (output) =>
+					{
+						output.WriteStdString(command, false);
+						output.WriteStdString(answer, true);
+					};
+				});
+				int asked = -1;
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+				{
+					asked = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				session.AnswerStatus(1);
+				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+				// The scene's input blocker under the UI root, which a modal notice covers.
+				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+				// Not the first visit, which a notice would open.
+				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+				var npc = new NPCElement { npcNo = 50, npcType = (int)NPCType.NPC_REINCARNATION, name = "Sage" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+				ReincarnationConfirmationWindow confirm = null;
+				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+				// Every condition met: none is marked NG.
+				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
+				confirm.OnChildClick(new GameObject("BaseButtonToGameOver"));
+				OKWindow done = null;
+				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+
+				Assert.Equal(0, asked);
+				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+			}
+		}
+		finally
+		{
+			resources.itemData = savedItems;
+			resources.reincarnationTriggerData = new ReincarnationTriggerData();
+			resources.reincarnationLevelCostData = new ReincarnationLevelCostData();
+			TorrelixSetting.Instance = settings;
 		}
 	}
 
