@@ -105,9 +105,7 @@ public class GrowthTests
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
 				// The boosted skills, which the detail checks, as the field entry loads them once the
-				// player is set up (on a world other than the WvW one, which loads none; a title login
-				// on the stand-in marks world 0 as WvW).
-				ServerInfo.currentServerInfo.worldNo = 1;
+				// player is set up.
 				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
