@@ -181,6 +181,33 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 10: a guild raid's next-quest portal holds play only while its touch is asked for: the
+	// player walking into it with the stick held walks on past it.
+	[Fact]
+	public void GuildRaidNextQuestPortalGivesPlayBackAfterItsTouch()
+	{
+		using (var session = Field())
+		{
+			Play(session);
+			try
+			{
+				// A portal answers once five seconds have passed since the last touch.
+				EngineLoop.FixedFrameTime = 0.3f;
+				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+				EngineLoop.FixedFrameTime = 0.02f;
+				Vector3 start = session.Player.transform.position;
+				SceneManager.portalManager.AddNewGraidQuestNextPortal(start + new Vector3(0f, 0f, 2f), 7, 0, 42);
+				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+				Assert.True(EngineLoop.StepUntil(() => session.Player.transform.position.z > start.z + 4f, 200));
+				Assert.False(SceneManager.invalidGamePlay);
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
 	// into, asks whether to join the raid; the raid's "no" gives play back.
 	[Fact]
