@@ -182,6 +182,8 @@ def system_dat():
 		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
 		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the monster book's fields: the transports of this shop (MMainTowerTransportData)
+		[("readUtf8Len1", "global_post_ac_shop_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
@@ -285,6 +287,14 @@ def system_dat():
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]])
+	# The monsters of each field (FieldMonsterData's reader): field 1 holds the slime. Columns:
+	# field, monster, 2, 4 and 2 skipped bytes, the spawn area's two corners (x, y, z each).
+	files["FFieldMonsterDatabin"] = table([[("readInt", 1), ("readInt", 500), ("readShort", 0), ("readInt", 0),
+		("readShort", 0)] + [("readFloat", v) for v in (0, 0, 0, 10, 0, 10)]])
+	# The transports (MainTowerTransportData's reader, version 2): transport 1 to field 1, free,
+	# no unlock quests, of shop 1 (the monster book's fields).
+	files["MMainTowerTransportDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 0), ("readInt", 0),
+		("readInt", 0), ("readInt", 1)]], version=2)
 	return files
 
 

@@ -879,6 +879,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadFieldMonsterData(byte[] data) {
+		FieldMonsterData fieldMonsterData = new FieldMonsterData();
+		if (!fieldMonsterData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.fieldMonsterData = fieldMonsterData;
+		return true;
+	}
+
 	public static bool LoadMyRoomTypeData(byte[] data) {
 		MyRoomTypeData myRoomTypeData = new MyRoomTypeData();
 		if (!myRoomTypeData.create(data, data.Length))

@@ -165,6 +165,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadHairSalonFaceTypeData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonFaceTypeData"));
         LoadHairSalonSkinColorData(BundleResourceLoadBin(zip, datBundle, 'H' + "HairSalonSkinColorData"));
         LoadFieldData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldData"));
+        LoadFieldMonsterData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldMonsterData"));
+        LoadMainTowerTransportData(BundleResourceLoadBin(zip, datBundle, 'M' + "MainTowerTransportData"));
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
     }
