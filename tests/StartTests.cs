@@ -45,16 +45,10 @@ public class StartTests : IDisposable
 		Assert.Equal(string.Empty, new AccountData().NorvelinPassword);
 	}
 
-	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
-	// against the stand-in server, downloads the settings and, on a device with no account yet,
-	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
-	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
-	// the start then runs on to the system data's revision date, the game system's scene, the game
-	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
-	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
-	// scene moves on to character making (the account has no character yet).
-	[Fact]
-	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
+	// Runs the body on the first scene as the player program makes it (scenes loaded later get their
+	// objects as the program gives them), against the stand-in server (the game server and the web
+	// host serving 002_MyRoom/data), whose log the body reads; the settings are put back after.
+	private static void WithStart(Action<GameServer.Server, StringWriter> body)
 	{
 		string data = MasterDataTests.DataDir();
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
@@ -70,52 +64,17 @@ public class StartTests : IDisposable
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
 			GlobalResources.XlsDatDateInfo = null;
+			// A new program holds no character list yet.
+			CharacterSelectWindow.m_ChrListResPacket = null;
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 			try
 			{
 				Program.CreateFirstScene();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
-				Assert.NotNull(TorrelixSetting.Instance);
-				UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
-				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
-				var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
-				auth.XYAuthLogin("13800000000", "secret-pass", true);
-				Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
-				Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
-				// The start runs on through the version check, master data, maintenance and server time
-				// (the SceneManager of the game system's scene) to the system data's revision date.
-				string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
-				Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
-				// The settings' language pack (Japanese) is not shipped: after its six tries the start
-				// falls back to the default one. The title sound's asset bundle is not there (its path
-				// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
-				// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
-				// and the main UI is created and joined to the game system (the chat menu's fixed-chat
-				// cells numbered through the three lists); the KPI event follows.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
-				Assert.True(GameSystemBase.isInitFinished);
-				UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();
-				Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_KPIEVENT"); }, 3000, 5));
-				Assert.NotNull(PlayerController.inst);
-				var cells = UnityEngine.Object.FindObjectsOfType<UGUI.FixedChatCell>();
-				Assert.Equal(15, cells.Length);
-				Assert.Contains(cells, cell => cell.message == GameSystem.inst.fixedChatMessageList.data3[4]);
-				// The server's version (the settings' version file) is no older than the client's
-				// compatible one (the client's private module resource); the account has not agreed
-				// to the terms yet, so their pages are fetched and the choice is asked.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>() != null, 3000, 5));
-				Assert.Equal("1.0.0", GameSystemBase.serverVersion);
-				Assert.False(GameSystemBase.isOldVerServer);
-				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TermManager>());
-				Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
-				UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
-				Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
-				// The new account has no character yet: the logo scene opens character making.
-				Assert.Equal(0, CommonApi.GetInitGameSystemTask().charaCount);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Module._charaMakingScene_PATH, 3000, 5));
+				body(server, log);
 			}
 			finally
 			{
+				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
 				GameConstants.WebAPIHttpHost = savedHost;
 				GameConstants.WebResURL = savedRes;
 				ServerInfo.currentServerInfo = savedServer;
@@ -123,5 +82,117 @@ public class StartTests : IDisposable
 				EngineLoop.Reset();
 			}
 		}
+	}
+
+	// The first window of the type once it is shown.
+	private static T Shown<T>() where T : UnityEngine.Object
+	{
+		T shown = null;
+		Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<T>()) != null, 10000, 5));
+		return shown;
+	}
+
+	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
+	// against the stand-in server, downloads the settings and, on a device with no account yet,
+	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
+	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
+	// the start then runs on to the system data's revision date, the game system's scene, the game
+	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
+	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
+	// scene moves on to character making (the account has no character yet).
+	[Fact]
+	public void StartDownloadsTheSettingsThenANewDeviceIsAskedToCarryAnAccountOverAndSignsIn()
+	{
+		string data = MasterDataTests.DataDir();
+		WithStart((server, log) =>
+		{
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
+			Assert.NotNull(TorrelixSetting.Instance);
+			UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
+			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
+			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
+			auth.XYAuthLogin("13800000000", "secret-pass", true);
+			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
+			Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
+			// The start runs on through the version check, master data, maintenance and server time
+			// (the SceneManager of the game system's scene) to the system data's revision date.
+			string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
+			Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
+			// The settings' language pack (Japanese) is not shipped: after its six tries the start
+			// falls back to the default one. The title sound's asset bundle is not there (its path
+			// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
+			// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
+			// and the main UI is created and joined to the game system (the chat menu's fixed-chat
+			// cells numbered through the three lists); the KPI event follows.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
+			Assert.True(GameSystemBase.isInitFinished);
+			UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_KPIEVENT"); }, 3000, 5));
+			Assert.NotNull(PlayerController.inst);
+			var cells = UnityEngine.Object.FindObjectsOfType<UGUI.FixedChatCell>();
+			Assert.Equal(15, cells.Length);
+			Assert.Contains(cells, cell => cell.message == GameSystem.inst.fixedChatMessageList.data3[4]);
+			// The server's version (the settings' version file) is no older than the client's
+			// compatible one (the client's private module resource); the account has not agreed
+			// to the terms yet, so their pages are fetched and the choice is asked.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>() != null, 3000, 5));
+			Assert.Equal("1.0.0", GameSystemBase.serverVersion);
+			Assert.False(GameSystemBase.isOldVerServer);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<TermManager>());
+			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
+			UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
+			// The new account has no character yet: the logo scene opens character making.
+			Assert.Equal(0, CommonApi.GetInitGameSystemTask().charaCount);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Module._charaMakingScene_PATH, 3000, 5));
+		});
+	}
+
+	// Jobs 1, 3, 4 and 8: from the start to the field as the player goes (the README's run): past the
+	// start (the sign-in, error 34's OK, the terms agreed) the new account goes to character making,
+	// whose make button, the name typed and its confirmation make the first character and log in
+	// with it: the character is chosen, the field entered and its scene loaded, with the player on
+	// it in the character's name and looks.
+	[Fact]
+	public void NewAccountMakesItsFirstCharacterAndEntersTheFieldWithIt()
+	{
+		WithStart((server, log) =>
+		{
+			MakeTheFirstCharacterAndEnterTheField();
+			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal(1, SceneManager.currentField.field_no);
+			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
+			Assert.Equal(server.Account.Find(1).no, PlayerController.inst.playerStatus.charaNo);
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.GetAvatar != null, 2000, 5));
+			lock (log) Assert.Contains("game PACKET_TYPE_CHRCHANGE", log.ToString());
+		});
+	}
+
+	// The start's taps (start afresh, the account, error 34's OK, the terms), then character
+	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
+	// field entry of the character made.
+	private static void MakeTheFirstCharacterAndEnterTheField()
+	{
+		Shown<InheritingMainWindow>().OnFirstButton();
+		Shown<com.garnorex.auth.XYAuthUI>();
+		Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+		Shown<OkWindowExec>().OnBackKey();
+		Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+		OKWindow notice = Shown<OKWindow>();
+		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
+		// The make button answers once the preview is dressed and the camera in place.
+		Assert.True(EngineLoop.StepUntil(() =>
+		{
+			var making = UnityEngine.Object.FindObjectOfType<CharacterCreateMainWindow>();
+			making?.OnChildClick(making.transform.Find("CommonButtonDecide").gameObject);
+			return UnityEngine.Object.FindObjectOfType<NameInputWindow>() != null;
+		}, 3000, 5));
+		NameInputWindow name = Shown<NameInputWindow>();
+		name.GetComponentInChildren<UIInput>(true).text = "Aki";
+		name.OnChildClick(name.transform.Find("OkButton").gameObject);
+		YesNoWindow confirm = Shown<YesNoWindow>();
+		confirm.OnChildClick(confirm.transform.Find("Button_OK").gameObject);
+		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 	}
 }

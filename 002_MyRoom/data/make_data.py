@@ -307,6 +307,10 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
 		pass
+	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
+	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:
+		pass
 	# The bundles shipped inside the app (none): the same list in the player's resource that the
 	# manager reads next, a zip under the hidden names too.
 	with zipfile.ZipFile(os.path.join(HERE, "..", "Resources", "hidden1133932224.bytes"), "w", zipfile.ZIP_DEFLATED) as z:
