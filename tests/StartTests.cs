@@ -169,6 +169,29 @@ public class StartTests : IDisposable
 		});
 	}
 
+	// Job 3: a relogin in the field (NetManager.ReloginStart, as a lost connection starts it) closes
+	// the session, signs in again and re-enters the field on the same channel with the same
+	// character.
+	[Fact]
+	public void ReloginSignsInAgainAndReentersTheField()
+	{
+		WithStart((server, log) =>
+		{
+			MakeTheFirstCharacterAndEnterTheField();
+			int channel = NetManager.inst.channelNo;
+			// The server's log from here on.
+			lock (log) log.GetStringBuilder().Clear();
+			NetManager.inst.ReloginStart();
+			Assert.False(NetManager.inst.isLogin);
+			// Signed in again, the login enters the field anew and ends logged in.
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 10000, 5));
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+			Assert.Equal(1, NetManager.inst.channelFieldNo);
+			Assert.Equal(channel, NetManager.inst.channelNo);
+			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
+		});
+	}
+
 	// The start's taps (start afresh, the account, error 34's OK, the terms), then character
 	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
 	// field entry of the character made.
