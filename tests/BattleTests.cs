@@ -134,11 +134,11 @@ public class BattleTests
 	// player on red; finished rooms carry the scores and the winner.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false)
 	{
-		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, WritePlayers, redScore, blueScore);
+		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
-	// The room with these players and a team of each score (red, blue, gamma...).
-	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, Action<BinaryOutputStream> players, params int[] scores)
+	// The room of this team rule with these players and a team of each score (red, blue, gamma...).
+	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
@@ -171,7 +171,7 @@ public class BattleTests
 			output.WriteInt(0);
 		}
 		output.WriteByte((int)PvpRoomMode.Pvp);
-		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteByte((int)rule);
 		output.WriteBool(watchable);
 		output.WriteStdString("duel", false);
 		output.WriteInt(0);
@@ -1320,20 +1320,51 @@ public class BattleTests
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
 			};
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, players, 0, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvRuleElement.TeamType.FREE, players, 0, 0, 0));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
 			StandInSession.Run(PvController.CreatePvController(Room()));
 			PvController controller = PvController.m_inst;
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
 
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, players, 3, 5, 1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvRuleElement.TeamType.FREE, players, 3, 5, 1));
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
 			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
 			Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 			Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (guild battle): a match under the guild rule ends in the guild battle's result
+	/// window, which shows the player's own row and ranks the teams by the room's final scores,
+	/// each bar with its kills and deaths.
+	/// </summary>
+	[Fact]
+	public void GuildBattleEndsInTheGuildResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvRuleElement.TeamType.GUILD, WritePlayers, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
+			StandInSession.Run(PvController.CreatePvController(Room()));
+			PvController controller = PvController.m_inst;
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5));
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+			GvgResultDetail window = Shown<GvgResultDetail>();
+			Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
+			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
