@@ -1370,6 +1370,34 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
+	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
+	/// map's WvW channel by its number.
+	/// </summary>
+	[Fact]
+	public void WvWFixedChatIconSaysTheChosenPhrase()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			StringTable.StringTableLoad(MasterDataTests.Entry("Language/English.zip", Module.gxn<string>(2538074944u)), 0);
+			// The list's one-time hint has been shown.
+			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWFixedChat);
+			WvWFixedChatSelectBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Resources.FindObjectsOfTypeAll<WvWFixedChatSelectBar>(), bar => bar.gameObject.activeInHierarchy)).Length == 5, 2000, 5));
+			Assert.Equal(new[] { "Gather here!", "Enemy approaching!", "Follow me!", "Hold this position!", "Well done!" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
+
+			CharacterTests.Tap<WvWFixedChatSelectWindow>("OK_button");
+			CharacterTests.Tap<WvWFixedChatConfirmWindow>("btn_n_02");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("1", line.message);
+			Assert.Equal(ChatType.WVWFIXED_AREA, line.chat_type.type);
+		}
+	}
+
+	/// <summary>
 	/// Job 41 (siege entered): during the siege's hours the siege reception NPC's menu lists the
 	/// forts; the fort tapped, its entry confirmed, the player (not of the owner's alliance) is sent
 	/// into the fort's first field at that field's entrance.

@@ -6403,5 +6403,15 @@ public static class StringTable
 		UI_HELP_BOOK_WINDOW_CLOSE_BUTTON,
 		UI_HELP_BOOK_WINDOW_EXPLANATION,
 		SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL,
+		wvw_fixed_world_1,
+		wvw_fixed_world_2,
+		wvw_fixed_world_3,
+		wvw_fixed_world_4,
+		wvw_fixed_world_5,
+		wvw_fixed_map_1,
+		wvw_fixed_map_2,
+		wvw_fixed_map_3,
+		wvw_fixed_map_4,
+		wvw_fixed_map_5,
 	}
 }

@@ -308,6 +308,11 @@ LANGUAGES = {
 			("COLLECT_BOOK_REWARD_PLACE_START", " ("), ("COLLECT_BOOK_REWARD_PLACE_END", ")"),
 			("THIRDJOB1", "Job EXP {0}"), ("COMMON1", "{0} x{1}"),
 			("SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL", "Time left {0}:{1}"),
+			# the WvW fixed chat's phrases, to the whole world and to the map (WvWFixedChatSelectWindow)
+			("wvw_fixed_world_1", "Attack!"), ("wvw_fixed_world_2", "Defend our base!"), ("wvw_fixed_world_3", "Retreat!"),
+			("wvw_fixed_world_4", "Need help!"), ("wvw_fixed_world_5", "Thank you!"),
+			("wvw_fixed_map_1", "Gather here!"), ("wvw_fixed_map_2", "Enemy approaching!"), ("wvw_fixed_map_3", "Follow me!"),
+			("wvw_fixed_map_4", "Hold this position!"), ("wvw_fixed_map_5", "Well done!"),
 			# the tutorial flow's message on first coming into the mine field
 			("UIIngame10782", "This is the mine. Take the quests on the board to go on.")]),
 	},
