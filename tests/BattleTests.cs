@@ -134,11 +134,11 @@ public class BattleTests
 	// player on red; finished rooms carry the scores and the winner.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false)
 	{
-		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
-	// The room of this team rule with these players and a team of each score (red, blue, gamma...).
-	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
+	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
@@ -170,7 +170,7 @@ public class BattleTests
 		{
 			output.WriteInt(0);
 		}
-		output.WriteByte((int)PvpRoomMode.Pvp);
+		output.WriteByte((int)mode);
 		output.WriteByte((int)rule);
 		output.WriteBool(watchable);
 		output.WriteStdString("duel", false);
@@ -1320,14 +1320,14 @@ public class BattleTests
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
 			};
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvRuleElement.TeamType.FREE, players, 0, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 0, 0, 0));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
 			StandInSession.Run(PvController.CreatePvController(Room()));
 			PvController controller = PvController.m_inst;
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
 
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvRuleElement.TeamType.FREE, players, 3, 5, 1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 3, 5, 1));
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
 			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
@@ -1350,14 +1350,14 @@ public class BattleTests
 		{
 			LogIn();
 			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvRuleElement.TeamType.GUILD, WritePlayers, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 0, 0));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
 			StandInSession.Run(PvController.CreatePvController(Room()));
 			PvController controller = PvController.m_inst;
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
 
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5));
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
 			GvgResultDetail window = Shown<GvgResultDetail>();
@@ -1365,6 +1365,37 @@ public class BattleTests
 			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
 			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 			Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (league): a league match ends in the league's result window, which ranks the teams
+	/// by the room's final scores, names the player's team after its player and shows the
+	/// player's own row.
+	/// </summary>
+	[Fact]
+	public void LeagueMatchEndsInTheLeagueResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
+			StandInSession.Run(PvController.CreatePvController(Room()));
+			PvController controller = PvController.m_inst;
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 3, 5));
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+			LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
+			Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
+			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+			Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
