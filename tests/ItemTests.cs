@@ -255,8 +255,8 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28: the upgrade menu's upgrade button opens the upgrade screen on the choice of the
-	/// equipment worn, a bar for each part; the part with the shirt picked, the shirt is the one
-	/// upgraded and its materials are chosen next.
+	/// equipment worn, a bar for each part; the part with the shirt picked, the bag's wolf fangs
+	/// chosen as its material and confirmed send the shirt's upgrade with the fangs.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuUpgradesTheEquipmentPicked()
@@ -275,8 +275,23 @@ public class ItemTests
 			{
 				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
 			});
+			// Money for the fangs' 30 exp at the default rate of 1.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			long upgraded = 0;
+			long[] upgradeMaterials = null;
+			int[] upgradeCounts = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_BUILDUP2, (BinaryInputStream request) =>
+			{
+				upgraded = request.ReadLongLong();
+				upgradeMaterials = new long[request.ReadInt()];
+				upgradeCounts = new int[upgradeMaterials.Length];
+				for (int i = 0; i < upgradeMaterials.Length; i++) upgradeMaterials[i] = request.ReadLongLong();
+				for (int i = 0; i < upgradeCounts.Length; i++) upgradeCounts[i] = request.ReadShort();
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
+			});
 			try
 			{
+				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
 				ShopTests.LoadAtlases(session.Server);
 				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
@@ -292,8 +307,27 @@ public class ItemTests
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
 				select.OnChildClick(top.gameObject);
 				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
-				Assert.True(EQUpgradeWindowManager.inst.ItemSelectWindow.gameObject.activeInHierarchy);
 				Assert.False(select.gameObject.activeInHierarchy);
+
+				// The bag's wolf fangs, the one material, all three taken (the count window of the
+				// screen, not of its blank prefab); OK and its yes send the upgrade.
+				EQUpgradeItemSelectWindow materials = EQUpgradeWindowManager.inst.ItemSelectWindow;
+				EQUpgradeItemBar fang = null;
+				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy
+					&& (fang = Array.Find(materials.GetComponentsInChildren<EQUpgradeItemBar>(), bar => bar.Item.itemUniqueNo == 101)) != null, 2000, 5));
+				fang.SendMessage("OnClick");
+				EQUpgradeCountWindow count = null;
+				Assert.True(EngineLoop.StepUntil(() => (count = Array.Find(UnityEngine.Object.FindObjectsOfType<EQUpgradeCountWindow>(), w => w.ItemBar == fang)) != null, 2000, 5));
+				// Its OK, a plain button as the prefab has it.
+				count.OnChildClick(Child(count.gameObject, "Compound_button"));
+				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
+				materials.OnChildClick(Child(materials.gameObject, "OKButton"));
+				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => upgraded != 0, 2000, 5));
+				Assert.Equal(201L, upgraded);
+				Assert.Equal(new[] { 101L }, upgradeMaterials);
+				Assert.Equal(new[] { 3 }, upgradeCounts);
 			}
 			finally
 			{

@@ -182,18 +182,22 @@ def system_dat():
 		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
 		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the equipment upgrade: the materials one upgrade may take, their most exp, the most money
+		[("readUtf8Len1", "EquipUpgradeSelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EquipUpgradeMaterialMaxExp"), ("readUtf8Len2", "1000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EquipUpgradeMaxMoney"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
 		{"itemNo": 2001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
-			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0},
+			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5},
 		{"itemNo": 3001, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
 		# Items numbered from 6000 are neither weapons nor armour (ItemDescription.SetDescription).
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0},
+			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
 	])
@@ -262,6 +266,10 @@ def system_dat():
 	files["RRecycleShopDatabin"] = table([[("readInt", 1), ("readInt", 6002), ("readInt", 5), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
+	# The equipment levels (id, the exp a level starts at, the exp to the next): from level 0 (the
+	# bag list's reply carries no upgrade count, so an item read from it is at 0) to 5, the shirt's
+	# upgMaxLv; a wolf fang gives 10 exp (its upgExp).
+	files["IItemLevelDatabin"] = rows_of("ItemLevelData.cs", [{"id": n, "exp": n * 100, "needExp": 100} for n in range(0, 6)])
 	files["WWebShopDatabin"] = table([[("readUtf8Len1", "/webshop/mypage"), ("readUtf8Len1", "/webshop/login")]])
 	files["SSportDatabin"] = table([
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),

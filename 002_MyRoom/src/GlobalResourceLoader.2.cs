@@ -493,6 +493,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadItemLevelData(byte[] data) {
+		ItemLevelData itemLevelData = new ItemLevelData();
+		if (!itemLevelData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemLevelData = itemLevelData;
+		return true;
+	}
+
 	public static bool LoadGuildRoomFacilityData(byte[] data) {
 		GuildRoomFacilityData guildRoomFacilityData = new GuildRoomFacilityData();
 		if (!guildRoomFacilityData.create(data, data.Length))

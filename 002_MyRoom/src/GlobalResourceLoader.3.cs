@@ -153,6 +153,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadReincarnationLevelCostData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationLevelCostData"));
         LoadSecondFeatureSettingData(BundleResourceLoadBin(zip, datBundle, 'S' + "SecondFeatureSettingData"));
         LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
+        LoadItemLevelData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemLevelData"));
         LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
         LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
         LoadAISkillSetData(BundleResourceLoadBin(zip, datBundle, 'A' + "AISkillSetData"));
