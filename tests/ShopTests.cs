@@ -446,9 +446,9 @@ public class ShopTests
 		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 
-	// Job 32 (copper-coin gacha): the pet window's gacha button makes the copper coin gacha's
-	// manager, whose prefab carries the gacha window (views.txt); the window lists the coin
-	// gachas of the master data and asks the server for the first one's line-up.
+	// Job 32 (copper-coin gacha): the pet counter NPC's pet window's gacha button makes the copper
+	// coin gacha's manager, whose prefab carries the gacha window (views.txt); the window lists the
+	// coin gachas of the master data and asks the server for the first one's line-up.
 	[Fact]
 	public void CopperCoinGachaListsItsGachasAndAsksTheLineup()
 	{
@@ -459,6 +459,14 @@ public class ShopTests
 		gachas.elements = new[] { new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } };
 		using (var session = new FieldSession())
 		{
+			// The player has had a first pet (the achievement the pet counter checks), so the counter
+			// opens the pet window.
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
+			});
 			int lineup = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_LIST_LINEUP, (BinaryInputStream request) =>
 			{
@@ -470,10 +478,20 @@ public class ShopTests
 				UseShopApi(session.Server);
 				LoadAtlases(session.Server);
 				MakeMainUI();
-				CopperCoinGashaManager manager = CopperCoinGashaManager.Create(res => { });
-				Assert.NotNull(manager.GetComponentInChildren<CopperCoinGashaWindow>());
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 19, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Pets" }, 0, null));
+				// The pet window takes taps once it and its status window have read the pets.
+				PetManageWindow pets = null;
+				var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
+					&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
+					&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
+				// The first open (as on a new device) shows its hint before the gacha window.
+				PlayerPrefs.DeleteKey("CopperCoinGashaManager/FirstInstance");
+				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
 				Assert.True(EngineLoop.StepUntil(() => lineup != 0, 2000, 5));
 				Assert.Equal(41, lineup);
+				Assert.False(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
