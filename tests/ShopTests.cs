@@ -195,11 +195,9 @@ public class ShopTests
 				};
 			});
 			// The player's own trades: one, of two wolf fangs for 100; no other list holds any.
-			var lists = new List<TradeListRequest.ListType>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
 				var type = (TradeListRequest.ListType)request.ReadByte();
-				lists.Add(type);
 				bool forMe = type == TradeListRequest.ListType.OWN;
 				return (output) =>
 				{
@@ -224,6 +222,22 @@ public class ShopTests
 					output.WriteBool(false);
 				};
 			});
+			// The trade's partner, whose name the trade menu shows.
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+			{
+				int partner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt(partner);
+					output.WriteStdString("Rook", false);
+					output.WriteByte(1);
+					output.WriteShort(20);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, true);
+				};
+			});
 			try
 			{
 				UseShopApi(session.Server);
@@ -245,13 +259,18 @@ public class ShopTests
 				Assert.Equal(6001, listed[0].item_no);
 
 				// The trade button opens the trade menu, which asks for the player's own trades: the one
-				// being applied for is the fangs' (its send window's lookup).
+				// being applied for is the fangs'.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
-				Assert.True(EngineLoop.StepUntil(() => lists.Contains(TradeListRequest.ListType.OWN), 2000, 5));
-				TradeListResponse.TradeDisplayInfo? own = null;
-				StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+				// Its send side shows the trade applied for, at its first step, with its partner's name.
+				var applying = typeof(TradeSendStateWindow).GetField("applyingTradeInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				var stateLabel = typeof(TradeSendStateWindow).GetField("StateLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				string step1 = string.Format(StringTable.GetStringTable((StringTable.TableData)3058), 1);
+				TradeSendStateWindow send = null;
+				Assert.True(EngineLoop.StepUntil(() => (send = Array.Find(UnityEngine.Object.FindObjectsOfType<TradeSendStateWindow>(), w => stateLabel.GetValue(w) != null && ((UILabel)stateLabel.GetValue(w)).text == step1)) != null, 2000, 5));
+				TradeListResponse.TradeDisplayInfo? own = (TradeListResponse.TradeDisplayInfo?)applying.GetValue(send);
 				Assert.Equal(501L, own.Value.display_no);
+				Assert.Equal("Rook", ((UILabel)typeof(TradeSendStateWindow).GetField("NameLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(send)).text);
 				Assert.Equal(6001, own.Value.itemS[0].item_no);
 			}
 			finally
