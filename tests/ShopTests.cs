@@ -195,11 +195,9 @@ public class ShopTests
 				};
 			});
 			// The player's own trades: one, of two wolf fangs for 100; no other list holds any.
-			var lists = new List<TradeListRequest.ListType>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
 				var type = (TradeListRequest.ListType)request.ReadByte();
-				lists.Add(type);
 				bool forMe = type == TradeListRequest.ListType.OWN;
 				return (output) =>
 				{
@@ -224,6 +222,22 @@ public class ShopTests
 					output.WriteBool(false);
 				};
 			});
+			// The trade's partner, whose name the trade menu shows.
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+			{
+				int partner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt(partner);
+					output.WriteStdString("Rook", false);
+					output.WriteByte(1);
+					output.WriteShort(20);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, true);
+				};
+			});
 			try
 			{
 				UseShopApi(session.Server);
@@ -245,13 +259,18 @@ public class ShopTests
 				Assert.Equal(6001, listed[0].item_no);
 
 				// The trade button opens the trade menu, which asks for the player's own trades: the one
-				// being applied for is the fangs' (its send window's lookup).
+				// being applied for is the fangs'.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
-				Assert.True(EngineLoop.StepUntil(() => lists.Contains(TradeListRequest.ListType.OWN), 2000, 5));
-				TradeListResponse.TradeDisplayInfo? own = null;
-				StandInSession.Run(TradeMenuWindow.GetApplyingTradeInfo(info => own = info));
+				// Its send side shows the trade applied for, at its first step, with its partner's name.
+				var applying = typeof(TradeSendStateWindow).GetField("applyingTradeInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				var stateLabel = typeof(TradeSendStateWindow).GetField("StateLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				string step1 = string.Format(StringTable.GetStringTable((StringTable.TableData)3058), 1);
+				TradeSendStateWindow send = null;
+				Assert.True(EngineLoop.StepUntil(() => (send = Array.Find(UnityEngine.Object.FindObjectsOfType<TradeSendStateWindow>(), w => stateLabel.GetValue(w) != null && ((UILabel)stateLabel.GetValue(w)).text == step1)) != null, 2000, 5));
+				TradeListResponse.TradeDisplayInfo? own = (TradeListResponse.TradeDisplayInfo?)applying.GetValue(send);
 				Assert.Equal(501L, own.Value.display_no);
+				Assert.Equal("Rook", ((UILabel)typeof(TradeSendStateWindow).GetField("NameLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(send)).text);
 				Assert.Equal(6001, own.Value.itemS[0].item_no);
 			}
 			finally
@@ -446,9 +465,9 @@ public class ShopTests
 		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 
-	// Job 32 (copper-coin gacha): the pet window's gacha button makes the copper coin gacha's
-	// manager, whose prefab carries the gacha window (views.txt); the window lists the coin
-	// gachas of the master data and asks the server for the first one's line-up.
+	// Job 32 (copper-coin gacha): the pet counter NPC's pet window's gacha button makes the copper
+	// coin gacha's manager, whose prefab carries the gacha window (views.txt); the window lists the
+	// coin gachas of the master data and asks the server for the first one's line-up.
 	[Fact]
 	public void CopperCoinGachaListsItsGachasAndAsksTheLineup()
 	{
@@ -459,6 +478,14 @@ public class ShopTests
 		gachas.elements = new[] { new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } };
 		using (var session = new FieldSession())
 		{
+			// The player has had a first pet (the achievement the pet counter checks), so the counter
+			// opens the pet window.
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
+			});
 			int lineup = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_LIST_LINEUP, (BinaryInputStream request) =>
 			{
@@ -470,10 +497,20 @@ public class ShopTests
 				UseShopApi(session.Server);
 				LoadAtlases(session.Server);
 				MakeMainUI();
-				CopperCoinGashaManager manager = CopperCoinGashaManager.Create(res => { });
-				Assert.NotNull(manager.GetComponentInChildren<CopperCoinGashaWindow>());
+				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 19, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Pets" }, 0, null));
+				// The pet window takes taps once it and its status window have read the pets.
+				PetManageWindow pets = null;
+				var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
+					&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
+					&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
+				// The first open (as on a new device) shows its hint before the gacha window.
+				PlayerPrefs.DeleteKey("CopperCoinGashaManager/FirstInstance");
+				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
 				Assert.True(EngineLoop.StepUntil(() => lineup != 0, 2000, 5));
 				Assert.Equal(41, lineup);
+				Assert.False(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
