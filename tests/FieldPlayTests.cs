@@ -208,6 +208,14 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// The HUD: the main UI, with the event system and the shortcut bar that it joins.
+	static void Hud()
+	{
+		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
+		UIManager.inst.CreateMainUI();
+	}
+
 	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
 	// into, asks whether to join the raid; the raid's "no" gives play back.
 	[Fact]
@@ -221,9 +229,7 @@ public class FieldPlayTests
 			try
 			{
 				// The HUD, whose overhead panels name the portal.
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-				UIManager.inst.CreateMainUI();
+				Hud();
 				// A portal answers once five seconds have passed since the last touch.
 				EngineLoop.FixedFrameTime = 0.3f;
 				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
@@ -360,9 +366,7 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
 				Camera.main.transform.position = session.Player.transform.position + new Vector3(0f, 2f, -5f);
 				// The HUD whose touch screen takes the tap.
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-				UIManager.inst.CreateMainUI();
+				Hud();
 				UIManager.MainUIVisible = true;
 				EngineLoop.Step(2);
 
@@ -415,10 +419,8 @@ public class FieldPlayTests
 			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			try
 			{
-				// The HUD, whose overhead panels name the portal.
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-				UIManager.inst.CreateMainUI();
+				// The HUD, whose overhead panels name the players.
+				Hud();
 				// The party the other player might be in decides the quality of its model.
 				new GameObject("PartyManager").AddComponent<PartyManager>();
 				EngineLoop.Step(2);
