@@ -139,26 +139,84 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (publish settings): the number of visitors shown from the profile changes only
-	/// when the server takes the new number.
+	/// Job 34 (permissions and publish settings): the hub's permission button lists the characters
+	/// the server has let in; its publish settings show the room's settings as the server keeps
+	/// them, and the decision sends the absence entry switched and the visitor limit chosen; the limit
+	/// kept is the one the server took, a refused one leaving it as it was.
 	/// </summary>
 	[Fact]
-	public void ProfileVisitorLimitChangesOnlyWhenTheServerTakesIt()
+	public void HubPermissionsListTheLetInAndPublishSettingsSendTheChange()
 	{
-		using (var session = new StandInSession())
+		using (var session = new FieldSession())
 		{
-			var publish = new MyRoom.PublishSettingManager();
-			ServerApiResult answered = ServerApiResult.GAMEAPIRESULT_OK;
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(2);
+				foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true) })
+				{
+					output.WriteInt(no);
+					output.WriteStdString(name, false);
+					output.WriteInt(10);
+					output.WriteInt(1);
+					output.WriteBool(candidate);
+					output.WriteBool(false);
+					output.WriteInt(0);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			bool? open = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_FRIEND_OPEN, (BinaryInputStream request) =>
+			{
+				open = request.ReadBool();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var limits = new System.Collections.Generic.List<int>();
+			ServerApiResult taken = ServerApiResult.GAMEAPIRESULT_OK;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, (BinaryInputStream request) =>
+			{
+				limits.Add(request.ReadInt());
+				return Result(taken);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+			var permissions = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>();
+			var let_in = (BarListManager)typeof(MyRoom.PermissionMenuWindow).GetField("m_bar_list", flags).GetValue(permissions);
+			Assert.True(EngineLoop.StepUntil(() => let_in.bar_list.Count == 1, 2000, 5));
+			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)let_in.bar_list[0].MetaData).friend_info.inCharaName);
 
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
-			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, answered);
-			Assert.Equal(0, publish.maxPerson);
-
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
-			Assert.Equal(5, publish.maxPerson);
+			// The publish settings: absence entry switched off, the limit of 3 sent again.
+			Tap(permissions, "m_publish_setting_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>() != null, 2000, 5));
+			var publish = UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>();
+			var manager = (MyRoom.IPublishSettingManager)typeof(MyRoom.PublishSettingWindow).GetField("m_publish_setting_manager", flags).GetValue(publish);
+			Assert.True(EngineLoop.StepUntil(() => manager.maxPerson == 3, 2000, 5));
+			Tap(publish, "m_permission_button");
+			// Profile entry switched off and on again: a limit of 1, which the server refuses first.
+			Tap(publish, "m_profile_permission_button");
+			Tap(publish, "m_profile_permission_button");
+			taken = ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED;
+			Tap(publish, "m_decision_button");
+			// Both answers are in once the connecting dialog is gone.
+			Assert.True(EngineLoop.StepUntil(() => limits.Count == 1 && ConnectingDialogBase.Inst == null, 2000, 5));
+			Assert.False(open);
+			Assert.Equal(3, manager.maxPerson);
+			taken = ServerApiResult.GAMEAPIRESULT_OK;
+			Tap(publish, "m_decision_button");
+			Assert.True(EngineLoop.StepUntil(() => limits.Count == 2 && ConnectingDialogBase.Inst == null, 2000, 5));
+			Assert.Equal(new[] { 1, 1 }, limits);
+			Assert.Equal(1, manager.maxPerson);
 		}
 	}
 
