@@ -748,6 +748,36 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 35 (room session): a visitor the owner sends out is shown the server's message and
+	/// taken to the home field.
+	/// </summary>
+	[Fact]
+	public void KickedOutNoticeShowsTheMessageAndTakesThePlayerHome()
+	{
+		using (var session = new FieldSession())
+		{
+			typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			NetManager.inst.homeFieldNo = 1204;
+			string[] moved = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				moved = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+
+			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, (output) => output.WriteStdString("The owner closed the room", true));
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.text == "The owner closed the room"), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
+			Assert.Equal("1204", moved[0]);
+		}
+	}
+
+	/// <summary>
 	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
 	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
 	/// published piece by piece and read back by the room each in its slot, the floor piece on
