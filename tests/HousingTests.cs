@@ -1451,6 +1451,69 @@ public class HousingTests
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
+	/// <summary>Taps the button that holds this label of the window.</summary>
+	static void Press(Component window, string label)
+	{
+		var field = window.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		((Component)field.GetValue(window)).transform.parent.GetComponent<ButtonCommandComponent>().Execute();
+	}
+
+	/// <summary>
+	/// Job 37 (guild housing take): for the guild's leader, tapping the finished piece among the
+	/// housing's production slots takes it from its slot, and the window that tells of it opens.
+	/// </summary>
+	[Fact]
+	public void GuildRoomLeaderTakesTheFinishedPieceOfTheSlotTapped()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			// The player (1) leads the guild; slot 2 holds a finished piece of recipe 50.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+			{
+				output.WriteBool(true);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteShort(3);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteStdString("Welcome", true);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 50, 0, (int)GuildRoomHouseSloteState.Complete })
+				{
+					output.WriteInt(value);
+				}
+			});
+			string[] taken = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				taken = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			// The facility menu's housing button, then the housing window's create button, which
+			// opens the production slots.
+			Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>(), "m_housing_button_label");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.HousingWindow>() != null, 2000, 5));
+			Press(UnityEngine.Object.FindObjectOfType<GuildRoom.HousingWindow>(), "m_create_button_label");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
+			UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().Execute();
+
+			Assert.True(EngineLoop.StepUntil(() => taken != null && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
+			Assert.Equal("2", taken[0]);
+			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
+		}
+	}
+
 	/// <summary>
 	/// Job 37 (guild housing shorten, the items bought): with fewer shortening items held than
 	/// the player chose, the guild room offers the rest from the shop; the purchase, unpaid,

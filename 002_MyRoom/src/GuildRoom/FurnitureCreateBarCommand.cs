@@ -62,17 +62,17 @@ namespace GuildRoom
 				// 作成中.
 				else if ( meta_data.situation.finish_time > System.DateTime.Now )
 				{
-					window_id = 26 ;
+					window_id = (int)IWindowFactory.WindowType.SHORTENING_ITEM ;
 				}
 				// 完了済み.
 				else if ( m_authority )
 				{
-					window_id = 31 ;
+					window_id = (int)IWindowFactory.WindowType.FURNITURE_GET ;
 				}
 			}
 			else if ( m_authority )
 			{
-				window_id = 32 ;
+				window_id = (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_CONFIRMATION ;
 			}
 
 			if ( window_id != 0 )
