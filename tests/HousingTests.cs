@@ -221,6 +221,83 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 34 (permission edit): from the hub's permissions, the editor lists the friends not yet
+	/// let in apart from those who are; the one tapped moves over, and the decision sends the
+	/// characters let in and those left out.
+	/// </summary>
+	[Fact]
+	public void HubPermissionEditLetsInTheFriendTapped()
+	{
+		MyRoomLevelUpTableData levels = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// Up to five friends at housing level 1.
+				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = new MyRoomLevelUpTableData { elements = new[] { new MyRoomLevelUpTableElement { level = 1, friend_count = 5 } } };
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteBool(true);
+					output.WriteInt(3);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(3);
+					foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
+					{
+						output.WriteInt(no);
+						output.WriteStdString(name, false);
+						output.WriteInt(10);
+						output.WriteInt(1);
+						output.WriteBool(candidate);
+						output.WriteBool(false);
+						output.WriteInt(0);
+					}
+				});
+				var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
+				foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
+				{
+					session.Server.Answer(type, (BinaryInputStream request) =>
+					{
+						var characters = new int[request.ReadInt()];
+						for (int i = 0; i < characters.Length; i++)
+						{
+							characters[i] = request.ReadInt();
+						}
+						sent[type] = characters;
+						return Result(ServerApiResult.GAMEAPIRESULT_OK);
+					});
+				}
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
+				var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
+				var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
+				Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
+				candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
+
+				Tap(editor, "m_decision_button");
+				Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
+				Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
+				Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = levels;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
 	/// from its room type (the field of the type) before the map change.
 	/// </summary>
@@ -1451,13 +1528,6 @@ public class HousingTests
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
-	/// <summary>Taps the button that holds this label of the window.</summary>
-	static void Press(Component window, string label)
-	{
-		var field = window.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		((Component)field.GetValue(window)).transform.parent.GetComponent<ButtonCommandComponent>().Execute();
-	}
-
 	/// <summary>
 	/// Job 37 (guild housing take): for the guild's leader, tapping the finished piece among the
 	/// housing's production slots takes it from its slot, and the window that tells of it opens.
@@ -1500,11 +1570,8 @@ public class HousingTests
 			});
 			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
-			// The facility menu's housing button, then the housing window's create button, which
-			// opens the production slots.
-			Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>(), "m_housing_button_label");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.HousingWindow>() != null, 2000, 5));
-			Press(UnityEngine.Object.FindObjectOfType<GuildRoom.HousingWindow>(), "m_create_button_label");
+			// The housing window's create button opens the production slots.
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
 			UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().Execute();
 

@@ -92,7 +92,7 @@ public class PullDownListButton : UiPanelControl
 	/// <summary>選択中の項目の文字.</summary>
 	public string GetSelection()
 	{
-		return now_select_idx >= 0 ? m_Items[now_select_idx].labelText : null;
+		return now_select_idx >= 0 && now_select_idx < m_Items.Count ? m_Items[now_select_idx].labelText : null;
 	}
 
 	/// <summary>選択中の項目のデータ.</summary>
