@@ -139,26 +139,161 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (publish settings): the number of visitors shown from the profile changes only
-	/// when the server takes the new number.
+	/// Job 34 (permissions and publish settings): the hub's permission button lists the characters
+	/// the server has let in; its publish settings show the room's settings as the server keeps
+	/// them, and the decision sends the absence entry switched and the visitor limit chosen; the limit
+	/// kept is the one the server took, a refused one leaving it as it was.
 	/// </summary>
 	[Fact]
-	public void ProfileVisitorLimitChangesOnlyWhenTheServerTakesIt()
+	public void HubPermissionsListTheLetInAndPublishSettingsSendTheChange()
 	{
-		using (var session = new StandInSession())
+		using (var session = new FieldSession())
 		{
-			var publish = new MyRoom.PublishSettingManager();
-			ServerApiResult answered = ServerApiResult.GAMEAPIRESULT_OK;
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(2);
+				foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true) })
+				{
+					output.WriteInt(no);
+					output.WriteStdString(name, false);
+					output.WriteInt(10);
+					output.WriteInt(1);
+					output.WriteBool(candidate);
+					output.WriteBool(false);
+					output.WriteInt(0);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			bool? open = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_FRIEND_OPEN, (BinaryInputStream request) =>
+			{
+				open = request.ReadBool();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var limits = new System.Collections.Generic.List<int>();
+			ServerApiResult taken = ServerApiResult.GAMEAPIRESULT_OK;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, (BinaryInputStream request) =>
+			{
+				limits.Add(request.ReadInt());
+				return Result(taken);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+			var permissions = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>();
+			var let_in = (BarListManager)typeof(MyRoom.PermissionMenuWindow).GetField("m_bar_list", flags).GetValue(permissions);
+			Assert.True(EngineLoop.StepUntil(() => let_in.bar_list.Count == 1, 2000, 5));
+			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)let_in.bar_list[0].MetaData).friend_info.inCharaName);
 
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
-			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, answered);
-			Assert.Equal(0, publish.maxPerson);
+			// The publish settings: absence entry switched off, the limit of 3 sent again.
+			Tap(permissions, "m_publish_setting_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>() != null, 2000, 5));
+			var publish = UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>();
+			var manager = (MyRoom.IPublishSettingManager)typeof(MyRoom.PublishSettingWindow).GetField("m_publish_setting_manager", flags).GetValue(publish);
+			Assert.True(EngineLoop.StepUntil(() => manager.maxPerson == 3, 2000, 5));
+			Tap(publish, "m_permission_button");
+			// Profile entry switched off and on again: a limit of 1, which the server refuses first.
+			Tap(publish, "m_profile_permission_button");
+			Tap(publish, "m_profile_permission_button");
+			taken = ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED;
+			Tap(publish, "m_decision_button");
+			// Both answers are in once the connecting dialog is gone.
+			Assert.True(EngineLoop.StepUntil(() => limits.Count == 1 && ConnectingDialogBase.Inst == null, 2000, 5));
+			Assert.False(open);
+			Assert.Equal(3, manager.maxPerson);
+			taken = ServerApiResult.GAMEAPIRESULT_OK;
+			Tap(publish, "m_decision_button");
+			Assert.True(EngineLoop.StepUntil(() => limits.Count == 2 && ConnectingDialogBase.Inst == null, 2000, 5));
+			Assert.Equal(new[] { 1, 1 }, limits);
+			Assert.Equal(1, manager.maxPerson);
+		}
+	}
 
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			StandInSession.Wait(publish.ReflectionProfileStart((result) => answered = result, 5));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
-			Assert.Equal(5, publish.maxPerson);
+	/// <summary>
+	/// Job 34 (permission edit): from the hub's permissions, the editor lists the friends not yet
+	/// let in apart from those who are; the one tapped moves over, and the decision sends the
+	/// characters let in and those left out.
+	/// </summary>
+	[Fact]
+	public void HubPermissionEditLetsInTheFriendTapped()
+	{
+		MyRoomLevelUpTableData levels = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// Up to five friends at housing level 1.
+				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = new MyRoomLevelUpTableData { elements = new[] { new MyRoomLevelUpTableElement { level = 1, friend_count = 5 } } };
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				{
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteBool(true);
+					output.WriteInt(3);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(3);
+					foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
+					{
+						output.WriteInt(no);
+						output.WriteStdString(name, false);
+						output.WriteInt(10);
+						output.WriteInt(1);
+						output.WriteBool(candidate);
+						output.WriteBool(false);
+						output.WriteInt(0);
+					}
+				});
+				var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
+				foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
+				{
+					session.Server.Answer(type, (BinaryInputStream request) =>
+					{
+						var characters = new int[request.ReadInt()];
+						for (int i = 0; i < characters.Length; i++)
+						{
+							characters[i] = request.ReadInt();
+						}
+						sent[type] = characters;
+						return Result(ServerApiResult.GAMEAPIRESULT_OK);
+					});
+				}
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
+				var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
+				var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
+				Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
+				candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
+
+				Tap(editor, "m_decision_button");
+				Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
+				Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
+				Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = levels;
+			}
 		}
 	}
 
@@ -686,6 +821,36 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
 			Assert.Equal("42", moved[5]);
 			room.Clear();
+		}
+	}
+
+	/// <summary>
+	/// Job 35 (room session): a visitor the owner sends out is shown the server's message and
+	/// taken to the home field.
+	/// </summary>
+	[Fact]
+	public void KickedOutNoticeShowsTheMessageAndTakesThePlayerHome()
+	{
+		using (var session = new FieldSession())
+		{
+			typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			NetManager.inst.homeFieldNo = 1204;
+			string[] moved = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				moved = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+
+			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, (output) => output.WriteStdString("The owner closed the room", true));
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.text == "The owner closed the room"), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
+			Assert.Equal("1204", moved[0]);
 		}
 	}
 
@@ -1363,6 +1528,59 @@ public class HousingTests
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
+	/// <summary>
+	/// Job 37 (guild housing take): for the guild's leader, tapping the finished piece among the
+	/// housing's production slots takes it from its slot, and the window that tells of it opens.
+	/// </summary>
+	[Fact]
+	public void GuildRoomLeaderTakesTheFinishedPieceOfTheSlotTapped()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			// The player (1) leads the guild; slot 2 holds a finished piece of recipe 50.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+			{
+				output.WriteBool(true);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteShort(3);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteStdString("Welcome", true);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 50, 0, (int)GuildRoomHouseSloteState.Complete })
+				{
+					output.WriteInt(value);
+				}
+			});
+			string[] taken = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+			{
+				string command = request.ReadStdString(false);
+				taken = request.ReadStdString(true).Split(' ');
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			// The housing window's create button opens the production slots.
+			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
+			UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().Execute();
+
+			Assert.True(EngineLoop.StepUntil(() => taken != null && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
+			Assert.Equal("2", taken[0]);
+			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
+		}
+	}
+
 	/// <summary>
 	/// Job 37 (guild housing shorten, the items bought): with fewer shortening items held than
 	/// the player chose, the guild room offers the rest from the shop; the purchase, unpaid,
