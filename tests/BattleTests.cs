@@ -1301,6 +1301,25 @@ public class BattleTests
 		}
 	}
 
+	// A match of the room's mode and team rule played by the logged-in player (red team) from the
+	// start notice, once it is fighting, to the finish notice, the room's final detail giving each
+	// team's score, with team index 1 the winner.
+	static PvController PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	{
+		LogIn();
+		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, mode, rule, players, new int[scores.Length]));
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
+		StandInSession.Run(PvController.CreatePvController(Room()));
+		PvController controller = PvController.m_inst;
+		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+		Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, mode, rule, players, scores));
+		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+		return controller;
+	}
+
 	/// <summary>
 	/// Job 40 (battle royal): a match of three teams ends in the battle royal's result window,
 	/// which ranks the teams by the room's final scores, each under its player's name, and marks
@@ -1311,8 +1330,6 @@ public class BattleTests
 	{
 		using (var session = new FieldSession())
 		{
-			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 			Action<BinaryOutputStream> players = (output) =>
 			{
 				output.WriteShort(3);
@@ -1320,15 +1337,7 @@ public class BattleTests
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
 			};
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 0, 0, 0));
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
-			StandInSession.Run(PvController.CreatePvController(Room()));
-			PvController controller = PvController.m_inst;
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 3, 5, 1));
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 3, 5, 1);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
 			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
 			Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
@@ -1348,17 +1357,7 @@ public class BattleTests
 	{
 		using (var session = new FieldSession())
 		{
-			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 0, 0));
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			StandInSession.Run(PvController.CreatePvController(Room()));
-			PvController controller = PvController.m_inst;
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5));
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5);
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
 			GvgResultDetail window = Shown<GvgResultDetail>();
 			Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
@@ -1379,17 +1378,7 @@ public class BattleTests
 	{
 		using (var session = new FieldSession())
 		{
-			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0));
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			StandInSession.Run(PvController.CreatePvController(Room()));
-			PvController controller = PvController.m_inst;
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 3, 5));
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 3, 5);
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
 			LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
 			Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
