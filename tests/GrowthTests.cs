@@ -386,9 +386,11 @@ public class GrowthTests
 				};
 			});
 			// The sale list's art that its OK button's state is drawn on (OK/100), which the blank
-			// prefab lacks.
+			// prefab lacks: on the OK label's button (the blank label's holder).
 			var ok = new GameObject("OK");
-			ok.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
+			var button = new GameObject("m_OKButtonLabelHolder", typeof(BoxCollider));
+			button.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
+			ok.transform.SetParent(button.transform, false);
 			new GameObject("100", typeof(UISprite)).transform.SetParent(ok.transform, false);
 			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));

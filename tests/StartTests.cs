@@ -169,6 +169,36 @@ public class StartTests : IDisposable
 		});
 	}
 
+	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
+	// start button opens character select; its login button opens the channel select with the
+	// character chosen, whose channel list comes from the server, and its login button enters the
+	// field with the player on it (the channel select then closes).
+	[Fact]
+	public void TitleCharacterSelectAndChannelSelectEnterTheFieldWithTheCharacter()
+	{
+		WithStart((server, log) =>
+		{
+			GameServer.Account.Character aki = server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			SignIn();
+			TitleWindowExec title = Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			// A button of its own (a blank child would be given the bar the window asks it for).
+			var login = new GameObject("LoginButton");
+			login.transform.SetParent(select.transform, false);
+			select.OnChildClick(login);
+			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
+			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal(1, SceneManager.currentField.field_no);
+			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
+			Assert.Equal(aki.no, PlayerController.inst.playerStatus.charaNo);
+			Assert.False(channel);
+		});
+	}
+
 	// Job 3: a relogin in the field (NetManager.ReloginStart, as a lost connection starts it) closes
 	// the session, signs in again and re-enters the field on the same channel with the same
 	// character.
@@ -192,16 +222,55 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// The start's taps (start afresh, the account, error 34's OK, the terms), then character
-	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
-	// field entry of the character made.
-	private static void MakeTheFirstCharacterAndEnterTheField()
+	// Job 3: a channel change in the field, opened as the main menu's channel entry opens it (the
+	// channel select in the game): the server lists channels 1 and 2; the player taps channel 2 and
+	// the login button, and the session enters the field again on channel 2.
+	[Fact]
+	public void ChannelSelectFromTheMenuEntersTheChannelTapped()
+	{
+		WithStart((server, log) =>
+		{
+			MakeTheFirstCharacterAndEnterTheField();
+			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
+			{
+				output.WriteShort(2);
+				for (int no = 1; no <= 2; no++)
+				{
+					output.WriteInt(1);
+					output.WriteInt(no);
+					output.WriteInt(0);
+				}
+			});
+			MainMenuExec.CreateUIManager(MainMenuExec.UIManagerKind.CHANNEL);
+			ChannelSelectBar second = null;
+			Assert.True(EngineLoop.StepUntil(() => (second = Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2)) != null, 2000, 5));
+			second.SendMessage("OnClick");
+			lock (log) log.GetStringBuilder().Clear();
+			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
+			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+			Assert.Equal(2, server.Account.Channel);
+			Assert.Equal(2, NetManager.inst.channelNo);
+		});
+	}
+
+	// The start's taps: start afresh, the account, error 34's OK, the terms.
+	private static void SignIn()
 	{
 		Shown<InheritingMainWindow>().OnFirstButton();
 		Shown<com.garnorex.auth.XYAuthUI>();
 		Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
 		Shown<OkWindowExec>().OnBackKey();
 		Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+	}
+
+	// The start's taps (SignIn), then character
+	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
+	// field entry of the character made.
+	private static void MakeTheFirstCharacterAndEnterTheField()
+	{
+		SignIn();
 		OKWindow notice = Shown<OKWindow>();
 		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
 		// The make button answers once the preview is dressed and the camera in place.

@@ -36,6 +36,9 @@ namespace GameServer
 		/// <summary>Number of the character that entered the field last (0 before any).</summary>
 		public int LoginNo;
 
+		/// <summary>Channel that the last field entry asked for (0: any).</summary>
+		public int Channel;
+
 		/// <summary>When the terms of service were agreed to; empty until then.</summary>
 		public string TermsAgreedAt = string.Empty;
 

@@ -567,7 +567,7 @@ namespace GameServer
 					// MobfieldInRequest: with detail, login, channel, character number, room.
 					request.ReadBool();
 					request.ReadBool();
-					request.ReadInt();
+					account.Channel = request.ReadInt();
 					int playerNo = request.ReadInt();
 					if (playerNo != 0)
 					{

@@ -95,6 +95,10 @@ namespace UnityEngine
 
 		// What a blank prefab's script holds in a reference field: a child named after the field
 		// for an object or a component (itself blank, filled in turn down to a small depth), blank art.
+		// A component's child hangs, as in a real prefab, on a blank object of its own (a label on its
+		// button: its parent is not the script's object), named after it with Holder after the name
+		// (one the prefab already holds, or a new one).
+		internal const string Holder = "Holder";
 		internal static Object PlaceholderFor(GameObject owner, string name, Type type)
 		{
 			if (owner == null || owner.m_Placeholder == 0 || owner.m_Placeholder > PlaceholderDepth) return null;
@@ -102,7 +106,11 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				type = Concrete(type);
-				return type.IsAbstract ? null : owner.PlaceholderChild(name).GetComponent(type);
+				if (type.IsAbstract) return null;
+				if (typeof(Transform).IsAssignableFrom(type)) return owner.PlaceholderChild(name).GetComponent(type);
+				var go = owner.m_Transform.Find(name + Holder).gameObject.PlaceholderChild(name);
+				go.m_Placeholder = owner.m_Placeholder + 1;
+				return go.GetComponent(type);
 			}
 			if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type)) return null;
 			return Placeholder(name, type);

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: Transform and RectTransform, a real parent/child hierarchy with
-// local and world position, rotation and scale. Find on a blank prefab's object makes the child it lacks.
+// local and world position, rotation and scale. Find on a blank prefab's object makes the child it lacks
+// (a component's child of a script's field is found on its holder).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,6 +75,7 @@ namespace UnityEngine
 			{
 				if (part.Length == 0) continue;
 				t = part == ".." ? t.m_Parent : t.m_Children.FirstOrDefault(c => c.gameObject.name == part)
+					?? t.m_Children.FirstOrDefault(c => c.gameObject.name == part + Assets.Holder)?.m_Children.FirstOrDefault(c => c.gameObject.name == part)
 					?? (t.m_GameObject.m_Placeholder > 0 ? t.m_GameObject.PlaceholderChild(part).m_Transform : null);
 				if (t == null) return null;
 			}
