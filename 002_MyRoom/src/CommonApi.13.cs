@@ -281,18 +281,29 @@ public partial class CommonApi : CommonUtil {
 	public static YesNoExec CreateLogoutDialog(Action<bool> dst)
     {
         string text = string.Empty;
-		// A WvW server shows a single message. All the others join two messages with a line
+		// One server group shows a single message. All the others join two messages with a line
 		// break.
-		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
+		if (CommonIsVerba(ServerInfo.currentServerInfo))
 		{
-			text = StringTable.GetStringTable(4115);
+			text = CommonLocalizedText(4115);
 		}
 		else
 		{
-			text = string.Concat(StringTable.GetStringTable(1089), Environment.NewLine, StringTable.GetStringTable(1090));
+			text = string.Concat(CommonLocalizedText(1089), Environment.NewLine, CommonLocalizedText(1090));
 		}
 		// The dialog's choice is passed straight to dst.
-		return YesNoExec.Create(r => dst(r), StringTable.GetStringTable(1088), text);
+		return YesNoExec.Create(r => dst(r), CommonLocalizedText(1088), text);
+	}
+
+	// The server group that shows the single logout message: the WvW group.
+	static bool CommonIsVerba(ServerInfo info)
+	{
+		return GameConstants.IsWvWServer(info.serverGroupNo);
+	}
+
+	static string CommonLocalizedText(int no)
+	{
+		return StringTable.GetStringTable(no);
 	}
 
 	public static string StringLengthCheck(string in_text, int textMax)
