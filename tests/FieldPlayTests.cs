@@ -146,9 +146,41 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 10: walking into a portal of the field reports the touch with the portal's field; the
-	// stand-in moves the character there and pushes the map change, on which NetManager logs in
-	// to that map and loads it.
+	// The server's answer to a portal touch, which names no destination: the test reads the touch
+	// and moves the character to the field it gives (the push on which NetManager logs in to that
+	// map and loads it).
+	static void MoveOnTouch(FieldSession session, int fieldNo, Action<BinaryInputStream> read)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_PORTALTOUCH, (request) =>
+		{
+			read(request);
+			session.Server.Account.FieldNo = fieldNo;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(fieldNo);
+				output.WriteInt(0);
+			});
+			return GameServer.Replies.Default;
+		});
+	}
+
+	// Walks the player into a portal put ahead of it, once five seconds have passed since the
+	// last touch (a portal answers no sooner), until the touch reaches the server.
+	static void WalkIntoPortal(StringWriter log, Action addPortal)
+	{
+		EngineLoop.FixedFrameTime = 0.3f;
+		Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
+		EngineLoop.FixedFrameTime = 0.02f;
+		addPortal();
+		TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+		Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
+		TouchButtonManager.SetAnalogData(0, Vector2.zero);
+	}
+
+	// Job 10: walking into a portal of the field asks the server for the warp with where the
+	// portal stands; the server's move ends in the login to its map.
 	[Fact]
 	public void WalkingIntoAPortalTakesThePlayerToItsField()
 	{
@@ -160,24 +192,59 @@ public class FieldPlayTests
 			{
 				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
 				{
-					// A portal answers once five seconds have passed since the last touch.
-					EngineLoop.FixedFrameTime = 0.3f;
-					Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
-					EngineLoop.FixedFrameTime = 0.02f;
-					SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f));
-					TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
-					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
-					TouchButtonManager.SetAnalogData(0, Vector2.zero);
-					// The touch carried the portal's field: the server put the character there, and
-					// the login its push started entered that field and loaded its map.
-					Assert.Equal(7, session.Server.Account.FieldNo);
+					float portalZ = -1f;
+					MoveOnTouch(session, 7, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); portalZ = request.ReadJavaFloat(); });
+					WalkIntoPortal(log, () => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)));
 					Assert.True(login.Entered(), Log(log));
+					Assert.Equal(2f, portalZ);
 				}
 			}
 			finally
 			{
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
+	// Job 10: the quest dungeon's transfer NPC, answered yes, keeps its number and the field the
+	// player came from; the portal from the dungeon's reception back to the lobby sends both with
+	// its warp, and the server's move takes the player to the lobby.
+	[Fact]
+	public void LeavingTheQuestDungeonReceptionSendsWhatItsTransferKept()
+	{
+		PlayerPrefs.DeleteAll();
+		using (var session = Field())
+		{
+			ShopTests.LoadAtlases(session.Server);
+			StringWriter log = Play(session);
+			try
+			{
+				using (var login = new MapLogin(new FieldElement { field_no = 1, field_jname = "Lobby", landscape = "Map/lobby" }))
+				{
+					GlobalResources.GLOBAL_RESOURCES.fieldSpecialInfoList.Add(new FieldSpecialInfo { type = FieldSpecialInfo.FieldSpecialType.SystemFieldQueDunReception, fieldId = 30 });
+					NetManager.inst.channelFieldNo = 5;
+					var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_QUEST_DUNGEON_TRANSFER };
+					npc.value[0] = 77;
+					Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+					CharacterTests.Tap<YesNoExec>("Button_Yes");
+					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+
+					// In the reception, the portal to the lobby.
+					NetManager.inst.channelFieldNo = 30;
+					int raid = -1, before = -1;
+					MoveOnTouch(session, 1, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); request.ReadJavaFloat(); raid = request.ReadInt(); before = request.ReadInt(); });
+					WalkIntoPortal(log, () => SceneManager.portalManager.AddNewPortal(1, 0, new Vector3(0f, 0f, 2f)));
+					Assert.True(login.Entered(), Log(log));
+					Assert.Equal(77, raid);
+					Assert.Equal(5, before);
+				}
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+				PlayerPrefs.DeleteAll();
 			}
 		}
 	}

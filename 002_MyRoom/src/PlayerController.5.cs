@@ -75,11 +75,24 @@ public partial class PlayerController : FieldPlayerController
 						break;
 					}
 
-					// The touch is reported with the portal's own position and its destination,
-					// and the server resolves the warp from them.
+					int userRaidUidCashData = 0;
+					int beforeFieldCashData = 0;
+
+					// Leaving the queue dungeon reception for the lobby sends the saved raid UID
+					// and previous field index, kept per player number; in every other case both
+					// go as 0.
+					if (NetManager.inst.channelFieldNo == FieldSpecialInfo.SystemFieldQueDunReception.fieldId
+						&& portalCtrl.toFieldNo == FieldSpecialInfo.SystemFieldLoby.fieldId)
+					{
+						userRaidUidCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_USER_RAID_UID + NetManager.inst.mainPlayer.playerNo);
+						beforeFieldCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_GR_BEFORE_FIELD_INDEX + NetManager.inst.mainPlayer.playerNo);
+					}
+
+					// The warp is requested with the portal's own position, so the server resolves
+					// the destination from where the portal stands.
 					netManager.SendPacket
 					(
-						new PortalTouchRequestPacket(portalPos.x, portalPos.y, portalPos.z, portalCtrl.toFieldNo, portalCtrl.toEntransNo),
+						NetworkDefine.MsgReqPlayerWorldWarpPacket.CreateForm(portalPos.x, portalPos.y, portalPos.z, userRaidUidCashData, beforeFieldCashData),
 						true
 					);
 					break;

@@ -320,30 +320,20 @@ namespace GameServer
 
 		// A map change (the ChangeMap command: field, then place; a room map change,
 		// CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of the map change
-		// commands with field, place, angle and the room's owner; a portal touch: place, field,
-		// entrance) puts the character on that field, or keeps its field when none is named, and
-		// is followed by the push that moves the client there (MobfieldChangeResponsePacket: this
-		// machine, this server's port, the field, the room's owner or 0). Other commands move nothing.
-		private static void FieldChange(PacketType type, byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
+		// commands with field, place, angle and the room's owner) puts the character on that field,
+		// or keeps its field when none is named, and is followed by the push that moves the client
+		// there (MobfieldChangeResponsePacket: this machine, this server's port, the field, the
+		// room's owner or 0). Other commands move nothing.
+		private static void FieldChange(byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
 		{
 			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
 			int fieldNo, owner = 0;
-			if (type == PacketType.PACKET_TYPE_COMMAND)
+			string command = request.ReadStdString(false);
+			string[] args = request.ReadStdString(true).Split(' ');
+			bool room = args.Length == 6 && (command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u));
+			if ((command != GameCommandApi.COMMAND_CHANGE_MAP && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
 			{
-				string command = request.ReadStdString(false);
-				string[] args = request.ReadStdString(true).Split(' ');
-				bool room = args.Length == 6 && (command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u));
-				if ((command != GameCommandApi.COMMAND_CHANGE_MAP && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
-				{
-					return;
-				}
-			}
-			else
-			{
-				request.ReadJavaFloat();
-				request.ReadJavaFloat();
-				request.ReadJavaFloat();
-				fieldNo = request.ReadInt();
+				return;
 			}
 			if (fieldNo != 0)
 			{
@@ -549,11 +539,12 @@ namespace GameServer
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
 					frames.Add(Frame(type, Command(request)));
-					FieldChange(type, body, account, frames);
+					FieldChange(body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_PORTALTOUCH:
+					// A portal touch (its place, a raid UID and a field) names no destination: the
+					// server's portals decide it, so only the result is answered (a test gives the move).
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
-					FieldChange(type, body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_UNIQ_ID_EXISTS:
 					// UniqIdExistsRequest: the signed-in ID. Any ID names this machine's one account.
