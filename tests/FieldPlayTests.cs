@@ -167,15 +167,15 @@ public class FieldPlayTests
 	}
 
 	// Walks the player into a portal put ahead of it, once five seconds have passed since the
-	// last touch (a portal answers no sooner), until the touch reaches the server.
-	static void WalkIntoPortal(StringWriter log, Action addPortal)
+	// last touch (a portal answers no sooner), until the touch has done what is waited for.
+	static void WalkIntoPortal(Action addPortal, Func<bool> touched)
 	{
 		EngineLoop.FixedFrameTime = 0.3f;
 		Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 		EngineLoop.FixedFrameTime = 0.02f;
 		addPortal();
 		TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
-		Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"), 200, 5));
+		Assert.True(EngineLoop.StepUntil(touched, 200, 5));
 		TouchButtonManager.SetAnalogData(0, Vector2.zero);
 	}
 
@@ -194,7 +194,7 @@ public class FieldPlayTests
 				{
 					float portalZ = -1f;
 					MoveOnTouch(session, 7, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); portalZ = request.ReadJavaFloat(); });
-					WalkIntoPortal(log, () => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)));
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
 					Assert.True(login.Entered(), Log(log));
 					Assert.Equal(2f, portalZ);
 				}
@@ -234,7 +234,7 @@ public class FieldPlayTests
 					NetManager.inst.channelFieldNo = 30;
 					int raid = -1, before = -1;
 					MoveOnTouch(session, 1, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); request.ReadJavaFloat(); raid = request.ReadInt(); before = request.ReadInt(); });
-					WalkIntoPortal(log, () => SceneManager.portalManager.AddNewPortal(1, 0, new Vector3(0f, 0f, 2f)));
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(1, 0, new Vector3(0f, 0f, 2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
 					Assert.True(login.Entered(), Log(log));
 					Assert.Equal(77, raid);
 					Assert.Equal(5, before);
@@ -245,6 +245,35 @@ public class FieldPlayTests
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 				PlayerPrefs.DeleteAll();
+			}
+		}
+	}
+	// Job 10: in the tutorial (the field scene holds its manager), a portal walked into holds play
+	// and asks; yes takes the player to the portal's field, and play comes back.
+	[Fact]
+	public void TutorialPortalAsksAndYesTakesThePlayerToItsField()
+	{
+		using (var session = Field())
+		{
+			ShopTests.LoadAtlases(session.Server);
+			StringWriter log = Play(session);
+			try
+			{
+				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
+				{
+					new GameObject("TutorialManager").AddComponent<TutorialManager>();
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)), () => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
+					Assert.True(SceneManager.invalidGamePlay);
+
+					CharacterTests.Tap<YesNoWindow>("Button_OK");
+					Assert.True(login.Entered(), Log(log));
+					Assert.False(SceneManager.invalidGamePlay);
+				}
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
 			}
 		}
 	}

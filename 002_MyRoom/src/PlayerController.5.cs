@@ -148,7 +148,8 @@ public partial class PlayerController : FieldPlayerController
 					portalTouchStartTime = Time.time;
 					IGClearner();
 
-					StartCoroutine(QuestUtil.GraidNextQuestPortalExec((result) => { }, portalCtrl.NextQuestID));
+					// The check's answer gives play back and restarts the wait for the next touch.
+					StartCoroutine(QuestUtil.GraidNextQuestPortalExec(new PortalTouchHandler { portalCtrl = portalCtrl, owner = this }.OnorlaVikTouchDone, portalCtrl.NextQuestID));
 					break;
 
 				case PortalController.PortalType.USER_RAID:
@@ -231,6 +232,7 @@ public partial class PlayerController : FieldPlayerController
 	//チュートリアルでのポータル移動
 	private IEnumerator TutorialPortalTask()
 	{
+		yield return new PortalTouchRoutine { portalCtrl = portalManager.GetCollidedPortal(transform.position), owner = this };
 		yield break;
 	}
 

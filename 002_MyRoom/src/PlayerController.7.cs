@@ -270,7 +270,11 @@ public partial class PlayerController : FieldPlayerController
 		}
 	}
 
-	private sealed partial class PortalTouchRoutine
+	/// <summary>
+	/// A portal touched in the tutorial: play is held and a yes/no window asks; yes goes through the
+	/// portal, and play and the main UI come back on either answer (PortalTouchHandler.OnConfirm).
+	/// </summary>
+	private sealed partial class PortalTouchRoutine : System.Collections.Generic.IEnumerator<object>, System.IDisposable, System.Collections.IEnumerator
 	{
 		internal PortalController portalCtrl;
 		
@@ -291,6 +295,57 @@ public partial class PlayerController : FieldPlayerController
 		[System.Diagnostics.DebuggerHiddenAttribute]
 		public PortalTouchRoutine()
 		{
+		}
+
+		public bool MoveNext()
+		{
+			switch (this.state)
+			{
+			case 0:
+				SceneManager.invalidGamePlay = true;
+				this.owner.DoIdling();
+				UIManager.MainUIVisible = false;
+				this.yesNoWindow = YesNoWindow.Create();
+				this.windowObject = this.yesNoWindow.gameObject;
+				this.state = 1;
+				break;
+			case 1:
+				// The window hides itself when answered; its answer is read after that.
+				if (!this.windowObject.activeSelf)
+				{
+					this.answer = this.yesNoWindow.m_result;
+					Object.Destroy(this.windowObject);
+					new PortalTouchHandler { portalCtrl = this.portalCtrl, owner = this.owner }.OnConfirm(this.answer);
+					this.state = -1;
+					return false;
+				}
+				break;
+			default:
+				return false;
+			}
+			this.current = null;
+			return true;
+		}
+
+		object System.Collections.Generic.IEnumerator<object>.Current
+		{
+			get { return this.current; }
+		}
+
+		object System.Collections.IEnumerator.Current
+		{
+			get { return this.current; }
+		}
+
+		public void Dispose()
+		{
+			this.disposing = true;
+			this.state = -1;
+		}
+
+		public void Reset()
+		{
+			throw new System.NotSupportedException();
 		}
 	}
 }
