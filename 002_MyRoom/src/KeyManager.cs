@@ -1,7 +1,7 @@
 /// <summary>
 /// PlayerPrefs keys (followed by the player number) that the quest dungeon's transfer NPC
 /// (QueDunTransfer) writes on the way to the reception, and that the portal back to the lobby reads
-/// for its warp: the NPC's number and the field the player came from.
+/// for its warp: the NPC's first value (QueDunTransfer.ShopNo) and the field the player came from.
 /// </summary>
 public static class KeyManager
 {
