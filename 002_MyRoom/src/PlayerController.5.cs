@@ -71,7 +71,7 @@ public partial class PlayerController : FieldPlayerController
 					{
 						var v = portalCtrl.sendPosition.Value;
 
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_POSITION, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
 						break;
 					}
 
@@ -124,13 +124,13 @@ public partial class PlayerController : FieldPlayerController
 					var ele = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele != null)
 					{
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
 					}
 					else
 					{
 						// With no matching entrance, the quest map portal falls back to the
 						// backflip command with only the field number.
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GRCommand.BACKFLIP_BACKFROM_QUEST, new object[] { portalCtrl.toFieldNo });
 					}
 					// Input is unlocked again right after the command is requested, so the lock
 					// covers only this call.
@@ -182,13 +182,13 @@ public partial class PlayerController : FieldPlayerController
 					var ele2 = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele2 != null)
 					{
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
 					}
 					else
 					{
 						// With no matching entrance, the ETC portal goes to the field's default
 						// position.
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_FIELD, new object[] { portalCtrl.toFieldNo });
 					}
 					SceneManager.invalidGamePlay = false;
 					break;

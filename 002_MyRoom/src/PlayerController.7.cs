@@ -226,7 +226,7 @@ public partial class PlayerController : FieldPlayerController
 				if (fieldEntranceElement != null)
 				{
 					NetManager.inst.isDumpSubbag = true;
-					GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[]
+					GameCommandApi.RequestCommand(CommandType.REQGAMESTART, new object[]
 					{
 						fieldEntranceElement.field_no,
 						fieldEntranceElement.position_x,
@@ -237,7 +237,7 @@ public partial class PlayerController : FieldPlayerController
 				}
 				else
 				{
-					GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[]
+					GameCommandApi.RequestCommand(CommandType.REQBEFORE_GAMESTART, new object[]
 					{
 						this.portalCtrl.toFieldNo
 					});

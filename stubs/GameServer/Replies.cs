@@ -318,7 +318,14 @@ namespace GameServer
 			};
 		}
 
-		// A map change (the ChangeMap command: field, then place; a room map change,
+		private static readonly string[] MapChangeCommands =
+		{
+			GameCommandApi.COMMAND_CHANGE_MAP, GRCommand.FIELD_GOTO_POSITION, GRCommand.FIELD_GOTO_ENTRANCE, GRCommand.FIELD_GOTO_FIELD,
+			GRCommand.BACKFLIP_BACKFROM_QUEST, CommandType.REQGAMESTART, CommandType.REQBEFORE_GAMESTART,
+		};
+
+		// A map change (the ChangeMap command and the field and portal move commands: field, then
+		// place; a room map change,
 		// CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of the map change
 		// commands with field, place, angle and the room's owner) puts the character on that field,
 		// or keeps its field when none is named, and is followed by the push that moves the client
@@ -331,7 +338,7 @@ namespace GameServer
 			string command = request.ReadStdString(false);
 			string[] args = request.ReadStdString(true).Split(' ');
 			bool room = args.Length == 6 && (command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u));
-			if ((command != GameCommandApi.COMMAND_CHANGE_MAP && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
+			if ((Array.IndexOf(MapChangeCommands, command) < 0 && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
 			{
 				return;
 			}
