@@ -194,7 +194,7 @@ public class StartTests : IDisposable
 
 	// The start's taps (start afresh, the account, error 34's OK, the terms), then character
 	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
-	// field entry of the character made.
+	// field entry of the character made; the making scene runs with no exception.
 	private static void MakeTheFirstCharacterAndEnterTheField()
 	{
 		Shown<InheritingMainWindow>().OnFirstButton();
@@ -203,6 +203,14 @@ public class StartTests : IDisposable
 		Shown<OkWindowExec>().OnBackKey();
 		Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
 		OKWindow notice = Shown<OKWindow>();
+		// While the notice waits, the making scene runs frame after frame with its preview dressed
+		// (its field player the own avatar's) and logs no exception.
+		var exceptions = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += onLog;
+		EngineLoop.Step(30);
+		Application.logMessageReceived -= onLog;
+		Assert.Empty(exceptions);
 		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
 		// The make button answers once the preview is dressed and the camera in place.
 		Assert.True(EngineLoop.StepUntil(() =>

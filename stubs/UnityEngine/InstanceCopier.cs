@@ -6,8 +6,8 @@
 // their state, as the engine serializes it natively.
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
-// object blank objects for its references. A blank prefab loaded from Resources carries the scripts
-// that the views file names for its path.
+// object blank objects for its references and the values that the views file gives its enum fields.
+// A blank prefab loaded from Resources carries the scripts that the views file names for its path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,6 +54,12 @@ namespace UnityEngine
 				var ft = f.FieldType;
 				object v = f.GetValue(o);
 				if (v != null && !ft.IsValueType) continue;
+				// a plain field of a blank prefab's script holds the value that the views file gives it
+				if (ft.IsEnum && owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var given))
+				{
+					f.SetValue(o, Enum.Parse(ft, given));
+					continue;
+				}
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
 				if (v != null && !nested) continue;
@@ -86,6 +92,7 @@ namespace UnityEngine
 
 		static Dictionary<string, int> s_Views;
 		static Dictionary<string, string[]> s_ViewScripts;
+		static Dictionary<string, string> s_ViewValues;
 		static Dictionary<string, int> Views
 		{
 			get
@@ -93,6 +100,7 @@ namespace UnityEngine
 				if (s_Views != null) return s_Views;
 				var views = new Dictionary<string, int>();
 				var scripts = new Dictionary<string, string[]>();
+				var values = new Dictionary<string, string>();
 				var file = System.IO.Path.Combine(Application.dataPath, "Resources", "views.txt");
 				if (System.IO.File.Exists(file))
 					foreach (var line in System.IO.File.ReadAllLines(file))
@@ -101,9 +109,11 @@ namespace UnityEngine
 						if (line.StartsWith("#") || parts.Length < 2) continue;
 						// "path: Script..." names the scripts that the prefab at that Resources path carries
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
-						else if (parts.Length == 3) views[parts[0] + " " + parts[1]] = int.Parse(parts[2]);
+						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
+						else if (parts.Length == 3) values[parts[0] + " " + parts[1]] = parts[2];
 					}
 				s_ViewScripts = scripts;
+				s_ViewValues = values;
 				return s_Views = views;
 			}
 		}
