@@ -94,10 +94,12 @@ namespace UnityEngine
 		const int PlaceholderDepth = 3;
 
 		// What a blank prefab's script holds in a reference field: a child named after the field
-		// for an object or a component (itself blank, filled in turn down to a small depth), blank art.
+		// for an object or a component (itself blank, filled in turn down to a small depth, and
+		// a level deeper for the objects and engine components that a script there hangs on), blank art.
 		internal static Object PlaceholderFor(GameObject owner, string name, Type type)
 		{
-			if (owner == null || owner.m_Placeholder == 0 || owner.m_Placeholder > PlaceholderDepth) return null;
+			if (owner == null || owner.m_Placeholder == 0 || owner.m_Placeholder > PlaceholderDepth + 1) return null;
+			if (owner.m_Placeholder > PlaceholderDepth && type != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Object).Assembly)) return null;
 			if (type == typeof(GameObject)) return owner.PlaceholderChild(name);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
