@@ -16,6 +16,7 @@ public class AppMovieSystem : MonoBehaviour
     /// was shown or dismissed. Being a struct, a list entry must be copied, changed and written
     /// back.
     /// </summary>
+    [Serializable]
     public struct MovieInfo
     {
         public int id;

@@ -286,7 +286,9 @@ public partial class FieldPlayerController : MonoBehaviour
             isChanged = true;
         }
 
-        if (isChanged)
+        // A player with no avatar display yet (the login's first model still being built at this
+        // quality) has no model to build again.
+        if (isChanged && UsingAvatarDisplay != null)
         {
             ReserveSetAvatarTask(UsingAvatarDisplay, equip_weapon_category, gQuality);
         }

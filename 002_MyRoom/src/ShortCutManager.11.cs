@@ -77,6 +77,13 @@ public partial class ShortCutManager : MonoBehaviour
 		SkillItemElement skillItemElement;	// スキルマスター
 		bool isOwned;
 
+		// No character's shortcuts are loaded yet (the manager wakes with the game system, before a
+		// character is chosen): there is nothing to check.
+		if (myCharaShortcut == null)
+		{
+			yield break;
+		}
+
 		// A shortcut survives if its skill is learned, slotted or a reinforcement bonus; any other
 		// filled slot is reset.
 		for (int i = 0; i < SHORTCUT_MAX_COUNT; ++i)

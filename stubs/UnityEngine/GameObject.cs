@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: GameObject, holding its components and its place in the hierarchy.
 // An object of a blank prefab (where the prefab is missing) has what the code asks of it: a
 // component it lacks is added when asked for (an engine kind named in general: its first concrete
-// one), a child it lacks is made when looked up.
+// one; a skinned renderer with a blank mesh), a child it lacks is made when looked up.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,12 +50,14 @@ namespace UnityEngine
 			return go;
 		}
 		// An engine kind named only in general (a layout group, a renderer...) is the engine's first
-		// concrete one, as a blank prefab's fields get.
+		// concrete one, as a blank prefab's fields get; a skinned renderer holds a blank mesh.
 		Component AddMissing(Type type)
 		{
 			if (m_Placeholder == 0 || m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters) return null;
 			type = Assets.Concrete(type);
-			return type.IsAbstract ? null : AddComponent(type);
+			var added = type.IsAbstract ? null : AddComponent(type);
+			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh();
+			return added;
 		}
 
 		public Transform transform => m_Transform;
