@@ -1390,6 +1390,54 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 40 (league inspection): a league match whose final detail says it was inspected ends in
+	/// the inspection result window, which lists each team's players with the rank points the
+	/// server gives for each, and marks the winner (blue) and the loser (red).
+	/// </summary>
+	[Fact]
+	public void InspectedLeagueMatchEndsInTheInspectionResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			Action<BinaryOutputStream> players = (output) =>
+			{
+				output.WriteShort(2);
+				WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
+				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
+			};
+			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5);
+			// The final detail: the match was inspected (the flag after the team rule).
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
+			// Each player's rank points: 1000 and their character number.
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
+			{
+				int characterNo = request.ReadInt();
+				return (output) =>
+				{
+					foreach (int value in new[] { 3, 90, 0, 2, 0 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteShort(0);
+					output.WriteInt(1000 + characterNo);
+				};
+			});
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
+			LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
+			string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
+			foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
+			{
+				PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
+				Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+			}
+			Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
+			Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
 	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
 	/// map's WvW channel by its number.
