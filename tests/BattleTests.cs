@@ -1438,6 +1438,43 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (leaving WvW): on a WvW server the main menu's logout opens the WvW logout dialog
+	/// with the WvW logout message; its extra button leaves WvW: after the notice damage traffic
+	/// stops and the session is pointed at the player's original server.
+	/// </summary>
+	[Fact]
+	public void WvwLogoutsExtraButtonTakesThePlayerBackToTheOriginalServer()
+	{
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		int savedOrigin = NetManager.originServerGroupNo;
+		using (var session = new MenuSession())
+		try
+		{
+			var home = new ServerInfo(false, 1, "home", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			var wvw = new ServerInfo(false, 39, "wvw", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			TorrelixSetting.Instance = new TorrelixSetting();
+			TorrelixSetting.Instance.ServerInfoList.AddRange(new[] { home, wvw });
+			NetManager.originServerGroupNo = 1;
+			GameConstants.SetCustomWvWServerNo(39);
+			ServerInfo.currentServerInfo = wvw;
+			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
+			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
+			CharacterTests.Tap<WvWLogoutWindow>("Button01");
+			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == home, 2000, 5));
+			Assert.True(NetManager.inst.isDamageAnnul);
+		}
+		finally
+		{
+			NetManager.inst.isDamageAnnul = false;
+			SceneManager.invalidGamePlay = false;
+			TorrelixSetting.Instance = savedSetting;
+			ServerInfo.currentServerInfo = savedServer;
+			NetManager.originServerGroupNo = savedOrigin;
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
 	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
 	/// map's WvW channel by its number.

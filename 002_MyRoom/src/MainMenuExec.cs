@@ -180,6 +180,25 @@ public static class MainMenuExec
 		// The main UI is hidden before the dialog opens. It is restored only when the player
 		// cancels (result false).
 		UIManager.MainUIVisible = false;
+		// On a WvW server the WvW logout dialog opens in its place: its extra button leaves WvW
+		// for the original server without logging out (WvWLogoutWindow.EndWvWTask).
+		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
+		{
+		    GameSystem.inst.nowWindowManager = WvWLogoutWindow.Create((WvWLogoutWindow.eAction action) =>
+		    {
+			if (action == WvWLogoutWindow.eAction.No)
+			{
+			    UIManager.MainUIVisible = true;
+			}
+			else if (action == WvWLogoutWindow.eAction.Button1)
+			{
+			    CommonUtilBase.StartCoroutine(WvWLogoutWindow.EndWvWTask());
+			}
+		    }, StringTable.GetStringTable(1088), StringTable.GetStringTable(4115),
+			StringTable.GetStringTable(StringTable.TableData.YESNO_BUTTONLABEL_YES), StringTable.GetStringTable(StringTable.TableData.YESNO_BUTTONLABEL_NO),
+			string.Empty, StringTable.GetStringTable(StringTable.TableData.TEXT_WvWEndServerChange), true).gameObject;
+		    break;
+		}
 		GameSystem.inst.nowWindowManager = (CommonApi.CreateLogoutDialog((bool result) =>
 		{
 		    if (!result)

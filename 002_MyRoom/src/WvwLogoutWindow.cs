@@ -53,7 +53,7 @@ public class WvWLogoutWindow : UiPanelControl
 	/// </summary>
 	public static WvWLogoutWindow Create( Action<eAction> buttonAction , string titleText, string msg, string yesBtnText , string noBtnText, string msgAddText, string btn01Text, bool isModal)
     {
-        var wItem = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "WvW/WvWExitDialog").GetComponent<WvWLogoutWindow>();
+        var wItem = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ABResourceManager.hub.wvw_exit_dialog_component).GetComponent<WvWLogoutWindow>();
         wItem.m_ButtonAction = buttonAction;
         wItem.m_TitleLabel.text = titleText;
         wItem.m_Msg.text = msg;
