@@ -1261,6 +1261,42 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (console without the rank): the WvW object console NPC opens the base console on
+	/// that object's menus with the crystals held.
+	/// </summary>
+	[Fact]
+	public void WvwObjectConsoleNpcListsTheObjectsMenus()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
+			AnswerConsole(session, 100);
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_OBJECT_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWObjectConsoleWindow>() != null && Shown<WvWObjectConsoleWindow>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
+			WvWObjectConsoleWindow window = Shown<WvWObjectConsoleWindow>();
+			Assert.IsNotType<WvWConsole.MainWindow2>(window);
+			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
+			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (console): a summon kept for the top force is left out of the console while the
 	/// player's force is second, and offered again once the server gives it the top score.
 	/// </summary>

@@ -504,6 +504,17 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
+		case NPCType.NPC_WVW_OBJECT_CONSOLE:
+			{
+				SceneManager.invalidGamePlay = false;
+				WvWObjectConsoleWindow console = WvWObjectConsoleWindow.Create( fieldPlayerController.siegeObjectID );
+				while( console != null )
+				{
+					yield return null;
+				}
+			}
+			break;
+
 		case NPCType.NPC_WVW_RECEPTION:
 			{
 				bool isChange = false;
