@@ -802,11 +802,15 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
-	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule).
+	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
+	/// (the constant SportServerNo) it asks for the sport rooms (SportApi.ListRoomStart).
 	/// </summary>
-	[Fact]
-	public void PvpRoomNpcListsTheServersRooms()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void PvpRoomNpcListsTheServersRooms(bool sportServer)
 	{
+		ConstElement[] savedConsts = GlobalResources.GLOBAL_RESOURCES.constData.elements;
 		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
 		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		object saved = elements.GetValue(costs);
@@ -824,12 +828,22 @@ public class BattleTests
 			rules.element_count = 1;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			if (sportServer)
 			{
-				output.WriteLongLong(0);
-				output.WriteShort(2);
-				WriteRoomRow(output, 42, "duel");
-				WriteRoomRow(output, 43, "brawl");
+				GlobalResources.GLOBAL_RESOURCES.constData.elements = new[] { new ConstElement { const_name = GameConstants.SPORT_SERVER_NO, value = new[] { "1" } } };
+			}
+			PvpRoomMode asked = PvpRoomMode.Pvp;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
+			{
+				request.ReadByte();
+				asked = (PvpRoomMode)request.ReadByte();
+				return (output) =>
+				{
+					output.WriteLongLong(0);
+					output.WriteShort(2);
+					WriteRoomRow(output, 42, "duel");
+					WriteRoomRow(output, 43, "brawl");
+				};
 			});
 			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
@@ -838,10 +852,12 @@ public class BattleTests
 				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
 			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
 			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
 			Assert.False(EngineLoop.IsDone(talk));
 		}
 		finally
 		{
+			GlobalResources.GLOBAL_RESOURCES.constData.elements = savedConsts;
 			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
