@@ -278,21 +278,37 @@ public partial class CommonApi : CommonUtil {
 	}
 	//--- 
 
+	/// <summary>
+	/// The server is a WvW (world battle) server.
+	/// </summary>
+	static bool CommonIsVerba(ServerInfo info)
+	{
+		return GameConstants.IsWvWServer(info.serverGroupNo);
+	}
+
+	/// <summary>
+	/// The text of a wording given by its number.
+	/// </summary>
+	static string CommonLocalizedText(int id)
+	{
+		return StringTable.GetStringTable(id);
+	}
+
 	public static YesNoExec CreateLogoutDialog(Action<bool> dst)
     {
         string text = string.Empty;
 		// A WvW server shows a single message. All the others join two messages with a line
 		// break.
-		if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo))
+		if (CommonIsVerba(ServerInfo.currentServerInfo))
 		{
-			text = StringTable.GetStringTable(4115);
+			text = CommonLocalizedText(4115);
 		}
 		else
 		{
-			text = string.Concat(StringTable.GetStringTable(1089), Environment.NewLine, StringTable.GetStringTable(1090));
+			text = string.Concat(CommonLocalizedText(1089), Environment.NewLine, CommonLocalizedText(1090));
 		}
 		// The dialog's choice is passed straight to dst.
-		return YesNoExec.Create(r => dst(r), StringTable.GetStringTable(1088), text);
+		return YesNoExec.Create(r => dst(r), CommonLocalizedText(1088), text);
 	}
 
 	public static string StringLengthCheck(string in_text, int textMax)
