@@ -1510,6 +1510,8 @@ public class BattleTests
 			NetManager.originServerGroupNo = 1;
 			GameConstants.SetCustomWvWServerNo(39);
 			ServerInfo.currentServerInfo = wvw;
+			// The player's body plays its motions (the leaving idles the player).
+			PlayerController.inst.SetAvatar(new GameObject("Avatar", typeof(Animation)), new AvatarDisplay());
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
 			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
