@@ -325,7 +325,7 @@ public class JobMenuWindow : UiPanelControl
 	{
 		// EXCLUSIVE focus is set in Awake, before Start sets the labels, so the focusable objects
 		// are the button objects themselves and not their text.
-		var focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
+		var focus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSIVE, gameObject);
 	}
 
 	/// <summary>

@@ -260,7 +260,7 @@ public class LeagueBattleInspectResultWindow : UiPanelControl
     {
         // EXCLUSIVE focus is set in this order: red bars first, then blue bars, then the back
         // button.
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSIVE, this.gameObject);
     }
 
     public List<GameObject> GetFocusObjList()

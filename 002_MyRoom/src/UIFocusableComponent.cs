@@ -19,6 +19,10 @@ public class UIFocusableComponent : MonoBehaviour
 		HORIZONTAL,
 		/// <summary>既定の移動なし. AddItemLinkElem の指定だけで動く.</summary>
 		NONE,
+		/// <summary>このウインドウだけのフォーカス. 移動は NORMAL と同じ.</summary>
+		EXCLUSIVE,
+		/// <summary>選んだものを OnCursorMoveAction へ伝える. 移動は NORMAL と同じ.</summary>
+		SELECT_CALLBACK,
 	}
 
 	public enum PadInputDir
@@ -244,6 +248,8 @@ public class UIFocusableComponent : MonoBehaviour
 				}
 				break;
 			case OperationMode.NORMAL:
+			case OperationMode.EXCLUSIVE:
+			case OperationMode.SELECT_CALLBACK:
 				next = Nearest(dir);
 				break;
 		}

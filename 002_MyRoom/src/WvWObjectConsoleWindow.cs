@@ -1188,7 +1188,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 
 		m_FocusCom =
 			UIFocusableComponent.CreateAndSetFocus(objList.ToArray(),
-				UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
+				UIFocusableComponent.OperationMode.SELECT_CALLBACK, this.gameObject);
 	}
 
 	/// <summary>

@@ -516,7 +516,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSIVE, gameObject);
 		// Left and right moves are driven only by the explicit links set in UpdateLinks.
 		m_FocusCom.disableDefaultLRMove = true;
         m_FocusCom.SetCancelButtonChange(m_CloseLabel.transform.parent.gameObject);
