@@ -802,11 +802,15 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
-	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule).
+	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
+	/// (the constant SportServerNo) it asks for the sport rooms (SportApi.ListRoomStart).
 	/// </summary>
-	[Fact]
-	public void PvpRoomNpcListsTheServersRooms()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void PvpRoomNpcListsTheServersRooms(bool sportServer)
 	{
+		ConstElement[] savedConsts = GlobalResources.GLOBAL_RESOURCES.constData.elements;
 		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
 		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		object saved = elements.GetValue(costs);
@@ -824,12 +828,22 @@ public class BattleTests
 			rules.element_count = 1;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			if (sportServer)
 			{
-				output.WriteLongLong(0);
-				output.WriteShort(2);
-				WriteRoomRow(output, 42, "duel");
-				WriteRoomRow(output, 43, "brawl");
+				GlobalResources.GLOBAL_RESOURCES.constData.elements = new[] { new ConstElement { const_name = GameConstants.SPORT_SERVER_NO, value = new[] { "1" } } };
+			}
+			PvpRoomMode asked = PvpRoomMode.Pvp;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
+			{
+				request.ReadByte();
+				asked = (PvpRoomMode)request.ReadByte();
+				return (output) =>
+				{
+					output.WriteLongLong(0);
+					output.WriteShort(2);
+					WriteRoomRow(output, 42, "duel");
+					WriteRoomRow(output, 43, "brawl");
+				};
 			});
 			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
@@ -838,10 +852,12 @@ public class BattleTests
 				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
 			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
 			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
 			Assert.False(EngineLoop.IsDone(talk));
 		}
 		finally
 		{
+			GlobalResources.GLOBAL_RESOURCES.constData.elements = savedConsts;
 			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
@@ -1261,6 +1277,42 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (console without the rank): the WvW object console NPC opens the base console on
+	/// that object's menus with the crystals held.
+	/// </summary>
+	[Fact]
+	public void WvwObjectConsoleNpcListsTheObjectsMenus()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			ShopTests.LoadAtlases(session.Server);
+			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
+				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
+			AnswerConsole(session, 100);
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_OBJECT_CONSOLE };
+			NPCController console = PlaceObjectNpc(session, npc);
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWObjectConsoleWindow>() != null && Shown<WvWObjectConsoleWindow>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
+			WvWObjectConsoleWindow window = Shown<WvWObjectConsoleWindow>();
+			Assert.IsNotType<WvWConsole.MainWindow2>(window);
+			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
+			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			data.wvwControlObjectMenuData = savedMenus;
+			data.npcData.elements = savedNpcs;
+			Rows(data.siegeObjectData).Remove(900);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (console): a summon kept for the top force is left out of the console while the
 	/// player's force is second, and offered again once the server gives it the top score.
 	/// </summary>
@@ -1386,6 +1438,93 @@ public class BattleTests
 			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 			Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
 			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (league inspection): a league match whose final detail says it was inspected ends in
+	/// the inspection result window, which lists each team's players with the rank points the
+	/// server gives for each, and marks the winner (blue) and the loser (red).
+	/// </summary>
+	[Fact]
+	public void InspectedLeagueMatchEndsInTheInspectionResultWindow()
+	{
+		using (var session = new FieldSession())
+		{
+			Action<BinaryOutputStream> players = (output) =>
+			{
+				output.WriteShort(2);
+				WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
+				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
+			};
+			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5);
+			// The final detail: the match was inspected (the flag after the team rule).
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
+			// Each player's rank points: 1000 and their character number.
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
+			{
+				int characterNo = request.ReadInt();
+				return (output) =>
+				{
+					foreach (int value in new[] { 3, 90, 0, 2, 0 })
+					{
+						output.WriteInt(value);
+					}
+					output.WriteShort(0);
+					output.WriteInt(1000 + characterNo);
+				};
+			});
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
+			LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
+			string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
+			foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
+			{
+				PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
+				Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+			}
+			Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
+			Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (leaving WvW): on a WvW server the main menu's logout opens the WvW logout dialog
+	/// with the WvW logout message; its extra button leaves WvW: after the notice damage traffic
+	/// stops and the session is pointed at the player's original server.
+	/// </summary>
+	[Fact]
+	public void WvwLogoutsExtraButtonTakesThePlayerBackToTheOriginalServer()
+	{
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		int savedOrigin = NetManager.originServerGroupNo;
+		using (var session = new MenuSession())
+		try
+		{
+			var home = new ServerInfo(false, 1, "home", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			var wvw = new ServerInfo(false, 39, "wvw", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			TorrelixSetting.Instance = new TorrelixSetting();
+			TorrelixSetting.Instance.ServerInfoList.AddRange(new[] { home, wvw });
+			NetManager.originServerGroupNo = 1;
+			GameConstants.SetCustomWvWServerNo(39);
+			ServerInfo.currentServerInfo = wvw;
+			// The player's body plays its motions (the leaving idles the player).
+			PlayerController.inst.SetAvatar(new GameObject("Avatar", typeof(Animation)), new AvatarDisplay());
+			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
+			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
+			CharacterTests.Tap<WvWLogoutWindow>("Button01");
+			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == home, 2000, 5));
+			Assert.True(NetManager.inst.isDamageAnnul);
+		}
+		finally
+		{
+			NetManager.inst.isDamageAnnul = false;
+			SceneManager.invalidGamePlay = false;
+			TorrelixSetting.Instance = savedSetting;
+			ServerInfo.currentServerInfo = savedServer;
+			NetManager.originServerGroupNo = savedOrigin;
 		}
 	}
 
