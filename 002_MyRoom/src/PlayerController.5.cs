@@ -71,15 +71,28 @@ public partial class PlayerController : FieldPlayerController
 					{
 						var v = portalCtrl.sendPosition.Value;
 
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_POSITION, new object[] { portalCtrl.toFieldNo, v.x, v.y, v.z, 0 });
 						break;
 					}
 
-					// The touch is reported with the portal's own position and its destination,
-					// and the server resolves the warp from them.
+					int userRaidUidCashData = 0;
+					int beforeFieldCashData = 0;
+
+					// Leaving the queue dungeon reception for the lobby sends the saved raid UID
+					// and previous field index, kept per player number; in every other case both
+					// go as 0.
+					if (NetManager.inst.channelFieldNo == FieldSpecialInfo.SystemFieldQueDunReception.fieldId
+						&& portalCtrl.toFieldNo == FieldSpecialInfo.SystemFieldLoby.fieldId)
+					{
+						userRaidUidCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_USER_RAID_UID + NetManager.inst.mainPlayer.playerNo);
+						beforeFieldCashData = PlayerPrefs.GetInt(KeyManager.KEYDATA_GR_BEFORE_FIELD_INDEX + NetManager.inst.mainPlayer.playerNo);
+					}
+
+					// The warp is requested with the portal's own position, so the server resolves
+					// the destination from where the portal stands.
 					netManager.SendPacket
 					(
-						new PortalTouchRequestPacket(portalPos.x, portalPos.y, portalPos.z, portalCtrl.toFieldNo, portalCtrl.toEntransNo),
+						NetworkDefine.MsgReqPlayerWorldWarpPacket.CreateForm(portalPos.x, portalPos.y, portalPos.z, userRaidUidCashData, beforeFieldCashData),
 						true
 					);
 					break;
@@ -111,13 +124,13 @@ public partial class PlayerController : FieldPlayerController
 					var ele = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele != null)
 					{
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele.field_no, ele.position_x, ele.position_y, ele.position_z, ele.angle });
 					}
 					else
 					{
 						// With no matching entrance, the quest map portal falls back to the
 						// backflip command with only the field number.
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GRCommand.BACKFLIP_BACKFROM_QUEST, new object[] { portalCtrl.toFieldNo });
 					}
 					// Input is unlocked again right after the command is requested, so the lock
 					// covers only this call.
@@ -135,7 +148,8 @@ public partial class PlayerController : FieldPlayerController
 					portalTouchStartTime = Time.time;
 					IGClearner();
 
-					StartCoroutine(QuestUtil.GraidNextQuestPortalExec((result) => { }, portalCtrl.NextQuestID));
+					// The check's answer gives play back and restarts the wait for the next touch.
+					StartCoroutine(QuestUtil.GraidNextQuestPortalExec(new PortalTouchHandler { portalCtrl = portalCtrl, owner = this }.OnorlaVikTouchDone, portalCtrl.NextQuestID));
 					break;
 
 				case PortalController.PortalType.USER_RAID:
@@ -168,13 +182,13 @@ public partial class PlayerController : FieldPlayerController
 					var ele2 = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portalCtrl.toFieldNo, (byte)portalCtrl.toEntransNo);
 					if (ele2 != null)
 					{
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_ENTRANCE, new object[] { ele2.field_no, ele2.position_x, ele2.position_y, ele2.position_z, ele2.angle });
 					}
 					else
 					{
 						// With no matching entrance, the ETC portal goes to the field's default
 						// position.
-						GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, new object[] { portalCtrl.toFieldNo });
+						GameCommandApi.RequestCommand(GRCommand.FIELD_GOTO_FIELD, new object[] { portalCtrl.toFieldNo });
 					}
 					SceneManager.invalidGamePlay = false;
 					break;
@@ -218,6 +232,7 @@ public partial class PlayerController : FieldPlayerController
 	//チュートリアルでのポータル移動
 	private IEnumerator TutorialPortalTask()
 	{
+		yield return new PortalTouchRoutine { portalCtrl = portalManager.GetCollidedPortal(transform.position), owner = this };
 		yield break;
 	}
 
