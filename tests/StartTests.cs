@@ -183,6 +183,7 @@ public class StartTests : IDisposable
 			TitleWindowExec title = Shown<TitleWindowExec>();
 			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			Listed(1);
 			// A button of its own (a blank child would be given the bar the window asks it for).
 			var login = new GameObject("LoginButton");
 			login.transform.SetParent(select.transform, false);
@@ -220,6 +221,37 @@ public class StartTests : IDisposable
 			Assert.Equal(channel, NetManager.inst.channelNo);
 			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
 		});
+	}
+
+	// Job 4: a second character made from character select: its empty bar opens character making,
+	// whose make button, the name typed and its confirmation make the character, and character
+	// select, opened again, lists it after the first with the looks chosen.
+	[Fact]
+	public void CharacterSelectsEmptyBarMakesACharacterThatTheSelectThenLists()
+	{
+		WithStart((server, log) =>
+		{
+			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			SignIn();
+			TitleWindowExec title = Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			CharacterSelectBar empty = Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty);
+			Shown<CharacterSelectWindow>().OnChildClick(empty.gameObject);
+			Shown<CharacterCreateWindowManager>();
+			MakeCharacter("Ren");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect", 3000, 5));
+			CharacterSelectBar[] players = Array.FindAll(Listed(2), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player);
+			Assert.Equal(new[] { "Aki", "Ren" }, Array.ConvertAll(players, bar => bar.transform.Find("m_nameLabel").GetComponent<UILabel>().text));
+			Assert.Equal(server.Account.Characters[1].no, players[1].PlayerNo);
+		});
+	}
+
+	// Character select's bars once it lists this many characters (the empty slots' bars after them).
+	private static CharacterSelectBar[] Listed(int characters)
+	{
+		CharacterSelectBar[] bars = null;
+		Assert.True(EngineLoop.StepUntil(() => Array.FindAll(bars = UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player).Length == characters, 2000, 5));
+		return bars;
 	}
 
 	// Job 3: a channel change in the field, opened as the main menu's channel entry opens it (the
@@ -281,6 +313,13 @@ public class StartTests : IDisposable
 		Application.logMessageReceived -= onLog;
 		Assert.Empty(exceptions);
 		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
+		MakeCharacter("Aki");
+		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+	}
+
+	// Character making's make button, the name typed and its confirmation.
+	private static void MakeCharacter(string named)
+	{
 		// The make button answers once the preview is dressed and the camera in place.
 		Assert.True(EngineLoop.StepUntil(() =>
 		{
@@ -289,10 +328,9 @@ public class StartTests : IDisposable
 			return UnityEngine.Object.FindObjectOfType<NameInputWindow>() != null;
 		}, 3000, 5));
 		NameInputWindow name = Shown<NameInputWindow>();
-		name.GetComponentInChildren<UIInput>(true).text = "Aki";
+		name.GetComponentInChildren<UIInput>(true).text = named;
 		name.OnChildClick(name.transform.Find("OkButton").gameObject);
 		YesNoWindow confirm = Shown<YesNoWindow>();
 		confirm.OnChildClick(confirm.transform.Find("Button_OK").gameObject);
-		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 	}
 }

@@ -97,7 +97,21 @@ public class CharacterSelectWindow : UiPanelControl
 	{
 		m_Mane = in_Mane;
 		SetLabel();
+		StartCoroutine(ListTask());
+	}
+
+	/// <summary>
+	/// Lists the characters as the server holds them when the screen opens, so that one made in
+	/// character making since the title's list is shown.
+	/// </summary>
+	IEnumerator ListTask()
+	{
+		m_IsBusy = true;
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => m_ChrListResPacket = res, new ChrListRequestPacket());
+		NetManager.inst.EndAuth();
 		CreateBars();
+		m_IsBusy = false;
 	}
 
 	void SetLabel()

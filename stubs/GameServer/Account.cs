@@ -124,17 +124,5 @@ namespace GameServer
 				}
 			}
 		}
-
-		/// <summary>Number of the character made last, 0 when there is none.</summary>
-		public int LastNo
-		{
-			get
-			{
-				lock (characters)
-				{
-					return characters.Count == 0 ? 0 : characters[characters.Count - 1].no;
-				}
-			}
-		}
 	}
 }

@@ -187,7 +187,7 @@ namespace GameServer
 					output.WriteByte(0);
 					output.WriteShort(1);
 				}
-				output.WriteInt(account.LastNo);
+				output.WriteInt(account.LoginNo);
 				foreach (var character in characters)
 				{
 					output.WriteInt(account.FieldNo);
