@@ -224,8 +224,8 @@ public class StartTests : IDisposable
 	}
 
 	// Job 4: a second character made from character select: its empty bar opens character making,
-	// whose make button, the name typed and its confirmation make the character, and character
-	// select, opened again, lists it after the first with the looks chosen.
+	// whose female button, make button, the name typed and its confirmation make the character, and
+	// character select, opened again, lists it after the first, female.
 	[Fact]
 	public void CharacterSelectsEmptyBarMakesACharacterThatTheSelectThenLists()
 	{
@@ -237,12 +237,21 @@ public class StartTests : IDisposable
 			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
 			CharacterSelectBar empty = Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty);
 			Shown<CharacterSelectWindow>().OnChildClick(empty.gameObject);
-			Shown<CharacterCreateWindowManager>();
+			CharacterCreateWindowManager making = Shown<CharacterCreateWindowManager>();
+			// The female button, tapped once making answers (the preview dressed).
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				var main = UnityEngine.Object.FindObjectOfType<CharacterCreateMainWindow>();
+				main?.OnChildClick(main.transform.Find("FemaleButton").gameObject);
+				return making.m_CharaSetting.curGender == 1;
+			}, 3000, 5));
 			MakeCharacter("Ren");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect", 3000, 5));
 			CharacterSelectBar[] players = Array.FindAll(Listed(2), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player);
 			Assert.Equal(new[] { "Aki", "Ren" }, Array.ConvertAll(players, bar => bar.transform.Find("m_nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(server.Account.Characters[1].no, players[1].PlayerNo);
+			ChrListResponsePacket.LoginCharacterInfo ren = CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[1];
+			Assert.Equal(new[] { 1, 1 }, new[] { (int)ren.inGender, ren.inJobNo });
 		});
 	}
 
