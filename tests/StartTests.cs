@@ -172,7 +172,7 @@ public class StartTests : IDisposable
 	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
 	// character chosen, whose channel list comes from the server, and its login button enters the
-	// field with the player on it (the channel select then closes).
+	// field on the channel chosen (the first) with the player on it; the channel select closes.
 	[Fact]
 	public void TitleCharacterSelectAndChannelSelectEnterTheFieldWithTheCharacter()
 	{
@@ -196,6 +196,7 @@ public class StartTests : IDisposable
 			Assert.Equal(1, SceneManager.currentField.field_no);
 			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
 			Assert.Equal(aki.no, PlayerController.inst.playerStatus.charaNo);
+			Assert.Equal(1, server.Account.Channel);
 			Assert.False(channel);
 		});
 	}

@@ -219,18 +219,21 @@ public partial class NetManager : MonoBehaviour
         CloseSocket();
     }
 
+	/// <summary>
+	/// The channel becomes the session's own, which the login asks the field entry for (the title's
+	/// channel chosen; 0 lets the server choose).
+	/// </summary>
     public Coroutine StartLogin(PlayerInfo? info, bool isLogin, int channel, int mapNo)
     {
+		channelNo = channel;
 		return StartCoroutine( StartLoginInternal(info, isLogin, channel, mapNo, false));
 	}
 
 	/// <summary>
-	/// 指定チャンネルへ入り直す. The channel becomes the session's own, which a login in the game
-	/// asks the field entry for.
+	/// 指定チャンネルへ入り直す.
 	/// </summary>
 	public Coroutine StartLogin(PlayerInfo? info, bool in_RetryLogin, int channel)
 	{
-		channelNo = channel;
 		return StartLogin(info, in_RetryLogin, channel, 0);
 	}
 
