@@ -359,7 +359,7 @@ public class ACShopMainWindow : UiPanelControl {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost , 
-			"/app_api_maintenance/get_is_acshop_maintenance" , 
+			GameConstants.WebAPIShopMaintenance , 
 			param , 
 			this);
 		
@@ -463,7 +463,7 @@ public class ACShopMainWindow : UiPanelControl {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost ,
-			"/app_api_acshop/get_m_product_num" ,
+			GameConstants.WebAPIProductNum ,
 			param ,
 			this ) ;
 
@@ -503,7 +503,7 @@ public class ACShopMainWindow : UiPanelControl {
 			_wwwText = text ;
 			_wwwError = error ;
 		} , GameConstants.WebAPIHttpHost ,
-			"/app_api_acshop/get_m_product" ,
+			GameConstants.WebAPIProductList ,
 			param ,
 			this ) ;
 
@@ -1421,7 +1421,7 @@ public class ACShopMainWindow : UiPanelControl {
 
 		// This window stays hidden while the web shop object exists. The balance is then fetched
 		// again, since coins may have been bought.
-		WebViewShopWindow shop = WebViewShopWindow.LoginWebShop( "shop/coin" , -500f ) ;
+		WebViewShopWindow shop = WebViewShopWindow.LoginWebShop( GameConstants.WebAPICoinBuy , -500f ) ;
 		this.gameObject.SetActive( false ) ;
 
 		while( shop ) {

@@ -120,7 +120,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 		{
 			if( !isEvoDunBlockLang && res == GameConstants.WindowResult.OK )
 			{
-				GameObject obj = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH , "UI/DungeonSelectMenu" );
+				GameObject obj = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH , GameConstants.DUNGEON_SELECT_MENU_PATH );
 				DungeonSelectMenu menu = obj.GetComponent<DungeonSelectMenu>( );
 	
 				menu.npcElement = npcElement;

@@ -174,7 +174,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		component.Player = player;
 		StartCoroutine(component.Init(delegate(global::UnityEngine.GameObject window)
 		{
-			((global::UnityEngine.GameObject)Object.Instantiate(Resources.Load("System/SystemMailReport"))).GetComponent<global::BlackListManager>().OpenReport(m_MailInfo.player_no, reportMessage, m_MailInfo.player_name, window);
+			((global::UnityEngine.GameObject)Object.Instantiate(Resources.Load(GameConstants.SYSTEM_RESOURCES_PATH + "SystemMailReport"))).GetComponent<global::BlackListManager>().OpenReport(m_MailInfo.player_no, reportMessage, m_MailInfo.player_name, window);
 		}, delegate(global::UnityEngine.GameObject window)
 		{
 			// The closing callback shows this window again and releases the click lock, undoing

@@ -129,6 +129,21 @@ public static class GameConstants
 	/// <summary>常駐 UI のルート.</summary>
 	public const string STATIC_UI_ROOT_PATH = "/StaticUIRoot";
 
+	/// <summary>ウインドウのプレハブのパス.</summary>
+	public const string DUNGEON_SELECT_MENU_PATH = "UI/DungeonSelectMenu";
+	public const string MAIN_WINDOW_RESOURCE = "FriendPushNotifications/MainWindow";
+	/// <summary>システムのプレハブのフォルダ (後ろにプレハブ名).</summary>
+	public const string SYSTEM_RESOURCES_PATH = "System/";
+	/// <summary>はい・いいえのボタンのオブジェクト名.</summary>
+	public const string YES = "Button_Yes";
+	public const string NO = "Button_No";
+
+	/// <summary>ゴールド倉庫のプレハブのパス.</summary>
+	public static class GoldWarehouse
+	{
+		public const string UI_CONFIRM = "GoldWarehouse/GoldWarehouseConfirmWindow";
+	}
+
 	/// <summary>リソースのパス.</summary>
 	public const string RESOURCE_PATH_SLASH = "/";
 	public const string RESOURCE_PATH_EFFECT = "Effect/";
@@ -616,6 +631,11 @@ public static class GameConstants
 	public const string ACSHOP_IMG_CACHE_BASE_PATH = "/ACShopImg_";
 	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
 	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
+	/// <summary>AC ショップの Web API のパス (ホストは WebAPIHttpHost), コイン購入の Web ショップの頁.</summary>
+	public const string WebAPIShopMaintenance = "/app_api_maintenance/get_is_acshop_maintenance";
+	public const string WebAPIProductNum = "/app_api_acshop/get_m_product_num";
+	public const string WebAPIProductList = "/app_api_acshop/get_m_product";
+	public const string WebAPICoinBuy = "shop/coin";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";

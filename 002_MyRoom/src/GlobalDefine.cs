@@ -9,4 +9,6 @@ public static class GlobalDefine
 	public const string KEY_PREFS_ENGLISH_DATA_VERSION = "EnglishDataVersion";
 	/// <summary>Written after a percentage.</summary>
 	public const string PERCENT_SIGN = "%";
+	/// <summary>The inspection ranking window's prefab.</summary>
+	public const string inspectionRankingWindowName = "InspectionRankingWindow";
 }

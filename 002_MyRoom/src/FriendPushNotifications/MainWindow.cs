@@ -98,7 +98,7 @@ namespace FriendPushNotifications
 
         public static MainWindow Create()
         {
-            return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "FriendPushNotifications/MainWindow", false).GetComponent<MainWindow>();
+            return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.MAIN_WINDOW_RESOURCE, false).GetComponent<MainWindow>();
         }
 
         // UnityEditor内で読み込みをするため

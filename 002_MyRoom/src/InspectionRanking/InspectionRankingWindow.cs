@@ -27,7 +27,7 @@ namespace InspectionRanking {
         private HelpBookElement m_helpBookElement;              // HelpBookのデータ
 
         public static InspectionRankingWindow Create() {
-            return CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, "InspectionRankingWindow", true).GetComponent<InspectionRankingWindow>();
+            return CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, GlobalDefine.inspectionRankingWindowName, true).GetComponent<InspectionRankingWindow>();
         }
 
         protected override void Awake() {

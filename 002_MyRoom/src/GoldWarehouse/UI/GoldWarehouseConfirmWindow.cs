@@ -51,7 +51,7 @@ namespace GoldWarehouse.UI
 
         public static GoldWarehouseConfirmWindow Create()
         {
-            var confirmWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GoldWarehouse/GoldWarehouseConfirmWindow", true);
+            var confirmWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.GoldWarehouse.UI_CONFIRM, true);
             return confirmWindow.GetComponent<GoldWarehouseConfirmWindow>();
         }
 
@@ -73,11 +73,11 @@ namespace GoldWarehouse.UI
 
             // Buttons are identified only by their GameObject name, so renaming a button in the
             // prefab silently stops it from reporting a choice.
-            if (objectName == "Button_Yes")
+            if (objectName == GameConstants.YES)
             {
                 onYesOrNoButtonClick(true);
             }
-            else if (objectName == "Button_No")
+            else if (objectName == GameConstants.NO)
             {
                 onYesOrNoButtonClick(false);
             }
