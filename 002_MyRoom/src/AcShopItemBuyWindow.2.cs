@@ -163,7 +163,7 @@ public class AcShopItemBuyWindow : UiPanelControl {
 		JSONObject json;
 		Dictionary<string,string> data;
 
-        str += string.Format( "&thread_number=1&products_selectcnt_1={0}-{1}",m_AcShopLineupWindow.SelectProductData.product_id,m_CountInput.NowCnt);
+        str += string.Format( WebAPI.PurchaseProduct,m_AcShopLineupWindow.SelectProductData.product_id,m_CountInput.NowCnt);
 
         string result_text = null;
 		string result_error = null;
@@ -172,7 +172,7 @@ public class AcShopItemBuyWindow : UiPanelControl {
 		yield return WWWUtil.WebAPIRequestTask((string _wwwText, string _error, string _status) => {
 			result_text = _wwwText;
 			result_error = _error;
-		}, api, "/buyitemcomplete", str, this);
+		}, api, Protocol.NHttp, str, this);
 
 		//接続中ダイアログ消し
 		CommonUtilBase.DeleteConnectDialog ();
@@ -192,7 +192,7 @@ public class AcShopItemBuyWindow : UiPanelControl {
 			data = json.ToDictionary();
 
 
-			string result_message = data["message"];
+			string result_message = data[WebAPIConstants.kMessage];
 			string error_message = string.Empty;
 
 			switch (result_message) {

@@ -184,7 +184,7 @@ public class AvatarUtil : AvatarUtilBase
 	public static System.Collections.IEnumerator SetAvatarTask(FieldPlayerController targetPlayer,AvatarDisplay ava, byte equip_weapon_category, byte dual_weapon_type, AvatarUtilBase.GraphicsQualityType gQuality)
 	{
 		GameObject obj = null;
-		bool isOPCAssist = targetPlayer.EventstaffType != 0;
+		bool isOPCAssist = targetPlayer.EventstaffType != EventStaffType.NONE;
 		AssetBundleManager.LOAD_PRIORITY priority = AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (targetPlayer.isOPC && !isOPCAssist)
 		{
@@ -297,7 +297,7 @@ public class AvatarUtil : AvatarUtilBase
 		// モデルはPrefabから
 		GameObject obj = null;
 
-		bool isOPCAssist = targetPlayer.EventstaffType != 0;
+		bool isOPCAssist = targetPlayer.EventstaffType != EventStaffType.NONE;
 		AssetBundleManager.LOAD_PRIORITY priority = AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (targetPlayer.isOPC && !isOPCAssist)
 		{

@@ -44,12 +44,12 @@ public class CopperCoinGashaGashaBar : MonoBehaviour {
 	{
 		if (is_select == true)
 		{
-			// Selected uses the select bar sprite with a translucent green tint;
-			// unselected uses the plain bar sprite with opaque white.
-			m_back_sprite.spriteName = "UiMat2_bar_select";
+			// Selected uses the last entry of UiMat2_Sprite with a translucent green tint;
+			// unselected uses the first entry with opaque white.
+			m_back_sprite.spriteName = GameData.UiMat2_Sprite[GameData.UiMat2_Sprite.Length - 1];
 			m_back_sprite.color = new Color32(84, 255, 0, 80);
 		} else {
-			m_back_sprite.spriteName = "UiMat2_bar";
+			m_back_sprite.spriteName = GameData.UiMat2_Sprite[0];
 			m_back_sprite.color = new Color32(255, 255, 255, 255);
 		}
 	}

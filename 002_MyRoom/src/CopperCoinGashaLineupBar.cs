@@ -150,10 +150,10 @@ public class CopperCoinGashaLineupBar : MonoBehaviour
 		if (is_select == true)
 		{
 			// Kept identical to the gasha bar colours so both lists look the same when selected.
-			m_back_sprite.spriteName = "UiMat2_bar_select";
+			m_back_sprite.spriteName = GameData.UiMat2_Sprite[GameData.UiMat2_Sprite.Length - 1];
 			m_back_sprite.color = new Color32(84, 255, 0, 80);
 		} else {
-			m_back_sprite.spriteName = "UiMat2_bar";
+			m_back_sprite.spriteName = GameData.UiMat2_Sprite[0];
 			m_back_sprite.color = new Color32(255, 255, 255, 255);
 		}
 	}

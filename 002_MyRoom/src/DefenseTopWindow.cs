@@ -165,7 +165,7 @@ public class DefenseTopWindow : UiPanelControl
     
     private void CreateBar()
     {
-        GameObject barObj = (GameObject)Resources.Load("Prefab/GUI/Waiting/DefenseRoomBar");
+        GameObject barObj = (GameObject)Resources.Load(Bundles.UI.DefenseRoomBar.PrefabPath);
         roomBars = new DefenseRoomBar[MaxBarCount];
         for (int i = 0; i < MaxBarCount; i++)
         {

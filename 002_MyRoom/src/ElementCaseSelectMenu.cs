@@ -469,7 +469,7 @@ public class ElementCaseSelectMenu : UiPanelControl
         m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(
             ( ItemBarBase bar, int idx ) => {
                 bar.NameLabel.text
-                    = "+ " + StringTable.GetStringTable( StringTable.TableData.element_20 );
+                    = ElementCaseUtil.GetButtonKeyCode() + StringTable.GetStringTable( StringTable.TableData.element_20 );
                 bar.NameLabel.transform.localPosition
                     = new Vector3( -111f, 12f, -1f );
                 bar.KeySprite.transform.localPosition

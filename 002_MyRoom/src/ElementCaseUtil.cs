@@ -19,6 +19,14 @@ public sealed class ElementCaseUtil
     }
 
     /// <summary>
+    /// ボタンのキー表示 (バーの名前の前に付ける)
+    /// </summary>
+    public static string GetButtonKeyCode()
+    {
+        return "+ ";
+    }
+
+    /// <summary>
     /// 出現倍率拡張上限
     /// </summary>
     public static int GetElementCaseLimitExtend()

@@ -250,19 +250,19 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         switch ( clickObjName )
         {
-            case "BonusMissionBar":
+            case ButtonEventName.BonusMissionBarName:
                 {
                     ClickBar();
                     break;
                 }
-            case "MapBackButton":
+            case ButtonEventName.MapBackButtonName:
                 {
                     // 戻るボタンクリック
                     ClickBackButtonTask();
 
                     break;
                 }
-            case "OkButton":
+            case ButtonEventName.OkButtonName:
                 {
                     ClickOKButton();
 
@@ -304,7 +304,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
 
         // transform.Find returns null when the child is missing, so the .gameObject access throws
         // in Awake.
-        RetFocusList.Add( transform.Find( "BonusMissionBar" ).gameObject );
+        RetFocusList.Add( transform.Find( ButtonEventName.BonusMissionBarName ).gameObject );
 
         RetFocusList.Add( m_RepairButtonLabel.transform.parent.gameObject );
 

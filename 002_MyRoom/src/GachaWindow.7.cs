@@ -158,7 +158,7 @@ public partial class GachaWindow : UiPanelControl
 		{
 			_wwwText = _text;
 			_wwwError = _error;
-		}, GameConstants.WebAPIHttpHost, "getProductDetail", url, this);
+		}, GameConstants.WebAPIHttpHost, WebAPIHttpPort.Shop, url, this);
 
 		// A missing body counts as an error even when no error text came back.
 		bool isError = (_wwwText == null) || (_wwwError != null);
@@ -190,7 +190,7 @@ public partial class GachaWindow : UiPanelControl
 		{
 			_wwwText = _text;
 			_wwwError = _error;
-		}, GameConstants.WebAPIHttpHost, "getProductDetail", url, this);
+		}, GameConstants.WebAPIHttpHost, WebAPIHttpPort.Shop, url, this);
 
 		bool isError = (_wwwText == null) || (_wwwError != null);
 

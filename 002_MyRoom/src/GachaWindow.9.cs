@@ -55,7 +55,7 @@ public partial class GachaWindow : UiPanelControl
 
         string curLanguage = ACShopWindowManager.LanguageEndCode;
 
-        string dir = Application.temporaryCachePath + IMG_CHACHE_PATH + curLanguage + "/temp";
+        string dir = Application.temporaryCachePath + IMG_CHACHE_PATH + curLanguage + "/" + GachaImgManager.IMG_CHACHE_TEMP_PATH;
 
         GachaImage[] webImgs = this.GetGachaImageClass(gacha_img_id, false);
         GachaImage[] localImgs = this.GetGachaImageClass(gacha_img_id, true);
@@ -75,7 +75,7 @@ public partial class GachaWindow : UiPanelControl
                     if (webImgs[i].path != string.Empty)
                     {
                         //サーバーのデータを最新バージョンにする
-                        var currentUrl = string.Format("{0}/gacha/{1}/{2}", GameConstants.WebResURL, curLanguage, webImgs[i].path);
+                        var currentUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, webImgs[i].path);
 
                         var wwwError2 = default(string);
                         Texture2D tex = null;
@@ -119,7 +119,7 @@ public partial class GachaWindow : UiPanelControl
                     else
                     {
                         string path = localImg.path;
-                        var targetImgUrl = string.Format("{0}/gacha/{1}/{2}", GameConstants.WebResURL, curLanguage, path);
+                        var targetImgUrl = string.Format(GachaImgManager.REMOTE_IMG_PATH, GameConstants.WebResURL, curLanguage, path);
 
                         var wwwError2 = default(string);
                         yield return WWWUtil.LoadWWW((error, texture) =>

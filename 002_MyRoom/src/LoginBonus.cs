@@ -122,8 +122,8 @@ public class LoginBonus : UiPanelControl
 		{
 			m_helpBookButton.SetActive(false);
 		}
-		m_BarPrefab = (GameObject)Resources.Load("CommonUI/Bonus/ScrollBar");
-		m_ChipPrefab = (GameObject)Resources.Load("CommonUI/Bonus/LoginBonusTotalChip");
+		m_BarPrefab = (GameObject)Resources.Load(Def.CommonUI_Bonus_ScrollBar);
+		m_ChipPrefab = (GameObject)Resources.Load(Def.GAMEOBJECT_LOGIN_BONUS_TOTAL_CHIP_PREFAB);
 	}
 
 	/// <summary>

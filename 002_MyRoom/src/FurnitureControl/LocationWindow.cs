@@ -107,8 +107,8 @@ namespace FurnitureControl
 
             // These components are added here and fetched again in SetWindowFactory and
             // SetRotateAccessoryManager, so Awake must run before those calls.
-            m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, 0);
-            m_placement_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, 5);
+            m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)ReturnOfWindowFactory.WindowIndex.kGuildRoomFurniture);
+            m_placement_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)ReturnOfWindowFactory.WindowIndex.kGuildRoomFurniturePlacement);
             m_rotation_button_label.transform.parent.gameObject.AddComponent<ActionCommandComponent>();
 
             m_bar_command = new LocationBarCommand();
