@@ -103,6 +103,22 @@ public static class StringTable
 		return StringTableGetValue(sheet.ToString() + id.ToString());
 	}
 
+	/// <summary>
+	/// The text of a wording given by its number.
+	/// </summary>
+	public static string GetStringTable(uint id)
+	{
+		return StringTableGetValue(id.ToString());
+	}
+
+	/// <summary>
+	/// The text of row id of a wording sheet (see GetStringTable(TableData, int)).
+	/// </summary>
+	public static string GetStringTable(TableData sheet, uint id)
+	{
+		return StringTableGetValue(sheet.ToString() + id.ToString());
+	}
+
 	public static string Get(TableData key)
 	{
 		return GetStringTable(key);
@@ -6413,5 +6429,11 @@ public static class StringTable
 		wvw_fixed_map_3,
 		wvw_fixed_map_4,
 		wvw_fixed_map_5,
+		キャラクター輸送,
+		やめる,
+		王国へ輸送,
+		輸送先がない,
+		王国へ輸送できないアイテム,
+		ゼニーが足りない,
 	}
 }

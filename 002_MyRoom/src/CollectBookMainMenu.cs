@@ -94,17 +94,17 @@ public class CollectBookMainMenu : UiPanelControl
 
 	void SetText()
 	{
-		m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)3672);
-		m_RegistButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3667);
-		m_BookMarkButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3666);
-		m_SearchButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)1886);
-		m_CloseButtonLabel.text = StringTable.SystemUI0;
+		m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3672);
+		m_RegistButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3667);
+		m_BookMarkButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3666);
+		m_SearchButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 1886);
+		m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_SYSTEM, 0);
 
-		m_CatLabel.text = StringTable.GetStringTable((StringTable.TableData)199);
-		m_OpenSettingLabel.text = StringTable.GetStringTable((StringTable.TableData)3673);
-		m_TotalRegistLabel.text = StringTable.GetStringTable((StringTable.TableData)3671);
+		m_CatLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_MENU, 199);
+		m_OpenSettingLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3673);
+		m_TotalRegistLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3671);
 
-		m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
+		m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
 	}
 
 	public IEnumerator Init()
@@ -223,13 +223,13 @@ public class CollectBookMainMenu : UiPanelControl
 			// 公開設定
 			switch (open) {
 				case CollectOpenSetting.OPEN:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
 					break;
 				case CollectOpenSetting.FRIEND:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
 					break;
 				case CollectOpenSetting.HIDE:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
 					break;
 			}
 
@@ -256,13 +256,13 @@ public class CollectBookMainMenu : UiPanelControl
 			// 公開設定
 			switch (open) {
 				case CollectOpenSetting.OPEN:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
 					break;
 				case CollectOpenSetting.FRIEND:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
 					break;
 				case CollectOpenSetting.HIDE:
-					m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
+					m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
 					break;
 			}
 
@@ -342,15 +342,15 @@ public class CollectBookMainMenu : UiPanelControl
 		//ボタンラベルテキストの変更
 		switch (m_OpenSetting) {
 			case CollectOpenSetting.OPEN:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3668);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3668);
 				break;
 
 			case CollectOpenSetting.FRIEND:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3669);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3669);
 				break;
 
 			case CollectOpenSetting.HIDE:
-				m_OpenSettingButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3670);
+				m_OpenSettingButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_COMMON_DATA, 3670);
 				break;
 		}
 	}

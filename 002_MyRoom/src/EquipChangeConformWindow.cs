@@ -72,23 +72,23 @@ public class EquipChangeConformWindow : UiPanelControl
 
     private void SetText()
     {
-        this.m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)1355);
-        this.m_CancelLabel.text = StringTable.GetStringTable((StringTable.TableData)1372);
-        this.m_LvUnLimitLabel.text = StringTable.GetStringTable((StringTable.TableData)1373);
+        this.m_TitleLabel.text = StringTable.GetStringTable(1355u);
+        this.m_CancelLabel.text = StringTable.GetStringTable(1372u);
+        this.m_LvUnLimitLabel.text = StringTable.GetStringTable(1373u);
         this.wordingsDic = new CompactDictionary<int, string>();
-        this.wordingsDic[0] = StringTable.GetStringTable((StringTable.TableData)1370);
-        this.wordingsDic[1] = StringTable.GetStringTable((StringTable.TableData)1371);
-        this.wordingsDic[2] = StringTable.GetStringTable((StringTable.TableData)10);
-        this.wordingsDic[3] = StringTable.GetStringTable((StringTable.TableData)1355);
-        this.wordingsDic[4] = StringTable.GetStringTable((StringTable.TableData)1356);
-        this.wordingsDic[5] = StringTable.GetStringTable((StringTable.TableData)1357);
-        this.wordingsDic[6] = StringTable.GetStringTable((StringTable.TableData)1359);
-        this.wordingsDic[7] = StringTable.GetStringTable((StringTable.TableData)1358);
-        this.wordingsDic[8] = StringTable.GetStringTable((StringTable.TableData)1360);
-        this.wordingsDic[9] = StringTable.GetStringTable((StringTable.TableData)1361);
-        this.wordingsDic[10] = StringTable.GetStringTable((StringTable.TableData)1362);
-        this.wordingsDic[11] = StringTable.GetStringTable((StringTable.TableData)1633);
-        this.wordingsDic[12] = StringTable.GetStringTable((StringTable.TableData)1634);
+        this.wordingsDic[0] = StringTable.GetStringTable(1370u);
+        this.wordingsDic[1] = StringTable.GetStringTable(1371u);
+        this.wordingsDic[2] = StringTable.GetStringTable(10u);
+        this.wordingsDic[3] = StringTable.GetStringTable(1355u);
+        this.wordingsDic[4] = StringTable.GetStringTable(1356u);
+        this.wordingsDic[5] = StringTable.GetStringTable(1357u);
+        this.wordingsDic[6] = StringTable.GetStringTable(1359u);
+        this.wordingsDic[7] = StringTable.GetStringTable(1358u);
+        this.wordingsDic[8] = StringTable.GetStringTable(1360u);
+        this.wordingsDic[9] = StringTable.GetStringTable(1361u);
+        this.wordingsDic[10] = StringTable.GetStringTable(1362u);
+        this.wordingsDic[11] = StringTable.GetStringTable(1633u);
+        this.wordingsDic[12] = StringTable.GetStringTable(1634u);
         // This loop runs after keys 0 to 12 are already set. Whether it changes those entries
         // depends on how GenericDictionaryExtention.Add treats a key that already exists.
         int num = Enum.GetNames(typeof(TEXT_KEY)).Length;
@@ -189,7 +189,7 @@ public class EquipChangeConformWindow : UiPanelControl
                 this.stringBuilder.Remove(0, this.stringBuilder.Length);
             }
             TimeSpan t = TimeSpan.FromSeconds(this.elapsedTime);
-            this.stringBuilder.Append(StringTable.GetStringTable((StringTable.TableData)2883)).Append(t.Hours).Append(":").Append(t.Minutes).Append(":").Append(t.Seconds).Append("\n");
+            this.stringBuilder.Append(StringTable.GetStringTable(2883u)).Append(t.Hours).Append(":").Append(t.Minutes).Append(":").Append(t.Seconds).Append("\n");
             return this.stringBuilder.ToString();
         }
         return string.Empty;
@@ -233,8 +233,8 @@ public class EquipChangeConformWindow : UiPanelControl
         if (num == -1)
         {
             OKWindow newWin = OKWindow.Create();
-            newWin.SetText(StringTable.GetStringTable((StringTable.TableData)251), StringTable.GetStringTable((StringTable.TableData)1363));
-            newWin.SetButtonText(StringTable.GetStringTable((StringTable.TableData)10));
+            newWin.SetText(StringTable.GetStringTable(251u), StringTable.GetStringTable(1363u));
+            newWin.SetButtonText(StringTable.GetStringTable(10u));
             newWin.SetModal();
             while (newWin.gameObject.activeSelf)
             {
@@ -460,8 +460,8 @@ public class EquipChangeConformWindow : UiPanelControl
     {
         bool flag = false;
         YesNoWindow decisionWin = YesNoWindow.Create();
-        decisionWin.SetText(StringTable.GetStringTable((StringTable.TableData)1369), StringTable.GetStringTable((StringTable.TableData)1381));
-        decisionWin.SetButtonText(StringTable.GetStringTable((StringTable.TableData)11), StringTable.GetStringTable((StringTable.TableData)12));
+        decisionWin.SetText(StringTable.GetStringTable(1369u), StringTable.GetStringTable(1381u));
+        decisionWin.SetButtonText(StringTable.GetStringTable(11u), StringTable.GetStringTable(12u));
         decisionWin.SetModal();
         while (decisionWin.gameObject.activeSelf)
         {
@@ -586,7 +586,7 @@ public class EquipChangeConformWindow : UiPanelControl
         string message = string.Empty;
         if (itemElement.fixing_owner_flg && item.released_character_no != PlayerController.inst.fieldPlayer.playerNo)
         {
-            message = message + StringTable.GetStringTable((StringTable.TableData)1366) + "\n";
+            message = message + StringTable.GetStringTable(1366u) + "\n";
             this.m_ErrorMsg = message;
             yield break;
         }

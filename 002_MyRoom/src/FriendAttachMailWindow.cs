@@ -53,7 +53,7 @@ public class FriendAttachMailWindow : FriendMailWindow
 		m_Element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_MailInfo.appended_item_no);
 		if (m_Element != null)
 		{
-			m_AttachItemNameLabel.text = m_Element.jpName + StringTable.GetStringTable(StringTable.TableData.WEIGHT) + m_MailInfo.appended_item_count;
+			m_AttachItemNameLabel.text = m_Element.jpName + StringTable.GetStringTable(StringTable.TableData.WEIGHT, 24u) + m_MailInfo.appended_item_count;
 			AtlasResources.inst.SetItemSpriteAtlas(m_AttachItemTexture, m_Element.iconPath);
 			m_AttachFrameTexture.atlas = m_AttachItemTexture.atlas;
 			if (m_Element.itemKind == 6 || m_Element.itemKind == 7)

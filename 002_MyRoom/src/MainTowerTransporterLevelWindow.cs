@@ -134,8 +134,8 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 		{
 			OkWindowExec wnd = OkWindowExec.Create(
 				res => { },
-				StringTable.StringTableGetValue("王国へ輸送"),
-				StringTable.StringTableGetValue("輸送先がない")
+				StringTable.GetStringTable(StringTable.TableData.王国へ輸送),
+				StringTable.GetStringTable(StringTable.TableData.輸送先がない)
 			);
 			// This waits until the notice object is destroyed, because a destroyed Unity object
 			// compares as false.
@@ -184,8 +184,8 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 							WindowON();
 						}
 					},
-					StringTable.StringTableGetValue("王国へ輸送"),
-					StringTable.StringTableGetValue("王国へ輸送できないアイテム")
+					StringTable.GetStringTable(StringTable.TableData.王国へ輸送),
+					StringTable.GetStringTable(StringTable.TableData.王国へ輸送できないアイテム)
 					);
 				}
 				else if (apiResult == ServerApiResult.GAMEAPIRESULT_TOO_LOW_MONEY)
@@ -203,8 +203,8 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 							WindowON();
 						}
 					},
-				StringTable.StringTableGetValue("王国へ輸送"),
-					StringTable.StringTableGetValue("ゼニーが足りない")
+				StringTable.GetStringTable(StringTable.TableData.王国へ輸送),
+					StringTable.GetStringTable(StringTable.TableData.ゼニーが足りない)
 				);
 				}
                 else
@@ -218,8 +218,8 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 	protected override void Awake()
 	{
 		base.Awake();
-		m_TitleLabel.text = StringTable.StringTableGetValue("キャラクター輸送");
-		m_CancelButtonLabel.text = StringTable.StringTableGetValue("やめる");
+		m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.キャラクター輸送);
+		m_CancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.やめる);
 		m_transportIndices = new List<int>();
 		StartCoroutine(Init());
 	}
