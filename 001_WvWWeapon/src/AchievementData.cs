@@ -41,7 +41,7 @@ public class AchievementData
 				element.value[j] = dis.readInt();
 			}
 			element.hide = dis.readByte();
-			element.google_achieve_id = dis.readInt();
+			element.google_achieve_id = dis.readUtf8Len1();
 			element.name = dis.readUtf8Len1();
 			element.description = dis.readUtf8Len1();
 			element.achieveComplete = dis.readInt();

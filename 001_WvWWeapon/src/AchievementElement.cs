@@ -27,7 +27,7 @@ public class AchievementElement
 	public int[] value = new int[0];
 	/// <summary>0 shown, 1 hidden once its reward is taken, 2 never shown.</summary>
 	public byte hide;
-	public int google_achieve_id;
+	public string google_achieve_id;
 	public string name;
 	public string description;
 	public int achieveComplete;

@@ -1814,6 +1814,12 @@ public class AssetBundleManager : MonoBehaviour
 		return curWWWS.Count;
 	}
 
+	// ロード中のパスがあるか
+	public static bool IsLoading()
+	{
+		return inst.countOfLoading() > 0;
+	}
+
 	void LateUpdate()
 	{
 		ResetFewSecondsBundle();

@@ -228,6 +228,14 @@ public partial class CommonApi : CommonUtil
 	}
 
 	/// <summary>
+	/// The result code of a game command's reply (its first field).
+	/// </summary>
+	private static ServerApiResult GetServerApiResult(string[] result)
+	{
+		return (ServerApiResult)int.Parse(result[0]);
+	}
+
+	/// <summary>
 	/// This overload sends CHARA_HEAL_ITEM. The overload with ignore_lock sends the separate
 	/// CHARA_HEAL_ITEM_USE command, with the flag encoded as 1 or 0.
 	/// </summary>
@@ -235,7 +243,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst((ServerApiResult)int.Parse(result[0]));
+			dst(GetServerApiResult(result));
 		}, CHARA_HEAL_ITEM, cost_item_no, cost_item_amount);
 	}
 
@@ -243,7 +251,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst((ServerApiResult)int.Parse(result[0]));
+			dst(GetServerApiResult(result));
 		}, CHARA_HEAL_ITEM_USE, cost_item_no, cost_item_amount, ignore_lock ? 1 : 0);
 	}
 
@@ -346,7 +354,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst((ServerApiResult)int.Parse(result[0]));
+			dst(GetServerApiResult(result));
 		}, JOB_LIBERATION_JOB, job_no);
 	}
 
@@ -354,7 +362,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst((ServerApiResult)int.Parse(result[0]));
+			dst(GetServerApiResult(result));
 		}, JOB_LIBERATION_JOB_STONE, job_no);
 	}
 
@@ -362,7 +370,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate (string[] result)
 		{
-			dst((ServerApiResult)int.Parse(result[0]));
+			dst(GetServerApiResult(result));
 		}, CHARA_CHANGE_NAME_SELF, player_no, new_name);
 	}
 

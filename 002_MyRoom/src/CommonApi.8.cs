@@ -64,7 +64,7 @@ public partial class CommonApi : CommonUtil
         foreach (var path in addResourcePaths)
         {
             LoadResource(resourceDefine, path);
-            while (AssetBundleManager.inst.countOfLoading() > 0)
+            while (AssetBundleManager.IsLoading())
             {
                 yield return null;
             }

@@ -286,7 +286,7 @@ public class GooglePlayGameServicesUtil
 	
 	public static IEnumerator SetStepIncrementalAchievement(Action<bool> dst, AchievementElement achieveEle, int currentStep, bool ignoreGameLoginCheck)
 	{
-		AchieveInfoGoogleAndGame info = GooglePlayGameServicesUtil.GetAchievementInfo(achieveEle.google_achieve_id.ToString());
+		AchieveInfoGoogleAndGame info = GooglePlayGameServicesUtil.GetAchievementInfo(achieveEle.google_achieve_id);
 		if (info == null)
 		{
 			yield break;
@@ -333,7 +333,7 @@ public class GooglePlayGameServicesUtil
 	}
 	public static void UnlockAchievement(AchievementElement achieveEle)
 	{
-		AchieveInfoGoogleAndGame achievementInfo = GooglePlayGameServicesUtil.GetAchievementInfo(achieveEle.google_achieve_id.ToString());
+		AchieveInfoGoogleAndGame achievementInfo = GooglePlayGameServicesUtil.GetAchievementInfo(achieveEle.google_achieve_id);
 		if (achievementInfo == null)
 		{
 			return;
@@ -481,9 +481,9 @@ public class GooglePlayGameServicesUtil
 			AchievementElement achievementElement = array[i];
 			// Only elements with a service id take part. The lookup maps each service id to its
 			// game element.
-			if (achievementElement != null && achievementElement.google_achieve_id != 0)
+			if (achievementElement != null && !string.IsNullOrEmpty(achievementElement.google_achieve_id))
 			{
-				compactDictionary.Add(achievementElement.google_achieve_id.ToString(), achievementElement);
+				compactDictionary.Add(achievementElement.google_achieve_id, achievementElement);
 			}
 		}
 		List<AchieveInfoGoogleAndGame> list = new List<AchieveInfoGoogleAndGame>();

@@ -31,9 +31,11 @@ public partial class GuildGuardianFacilitiesWindow : UiPanelControl
 
 	#endregion
 	
+	public static string ResPath => "Prefab/UI/Window/GuildCamp/GuildGuardianFacilitiesWindow";
+
 	public static GuildGuardianFacilitiesWindow Create()
 	{
-		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Prefab/UI/Window/GuildCamp/GuildGuardianFacilitiesWindow").GetComponent<GuildGuardianFacilitiesWindow>();
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResPath).GetComponent<GuildGuardianFacilitiesWindow>();
 		
 		return window;
 	}
