@@ -59,7 +59,7 @@ public partial class CommonApi : CommonUtil
     public static void ChatSay(ChatType type,string text)
     {
         // 自分にはサーバーからのチャットは来ないので、表示予約
-        string CharName = StringTable.StringTableGetValue("Chat_You");
+        string CharName = Locale.Get("Chat_You");
 		// Falls back to a scene search when the static instance is not set yet.
 		NetManager nm = NetManager.inst ?? CommonUtilBase.FindUnityComponent<NetManager>();
 		// Nothing is sent and no sound plays unless logged in.

@@ -86,7 +86,9 @@ public partial class GachaWindow : UiPanelControl
                         },
                         currentUrl,
                         new byte[1],
-                        new Dictionary<string, string>(),
+                        new Dictionary<string, string>(){
+                            {GameConstants.NOSTRIP_KEY, GameConstants.NOSTRIP_VALUE}
+                        },
                         30f,
                         6
                         );
@@ -129,7 +131,7 @@ public partial class GachaWindow : UiPanelControl
                         },
                                                         targetImgUrl,
                                                         new byte[1],
-                                                        new Dictionary<string, string>(),
+                                                        new Dictionary<string, string>(){ {GameConstants.NOSTRIP_KEY, GameConstants.NOSTRIP_VALUE} },
                                                         30f,
                                                         6
                                                        );

@@ -661,6 +661,9 @@ public static class GameConstants
 
 	/// <summary>ショップ商品の詳細を取る Web API の引数 (後ろに商品番号).</summary>
 	public const string WebAPIGetShopItemDetail = "&product_id=";
+	/// <summary>Web の画像を取るときに付けるヘッダ (画像をそのまま返させる).</summary>
+	public const string NOSTRIP_KEY = "nostrip";
+	public const string NOSTRIP_VALUE = "1";
 	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
 	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
 

@@ -83,7 +83,7 @@ public class ItemBarBase : ScrollBarBase
 
 	public static string ResPath
 	{
-		get { return "prefab/atlas/" + "ui_parts_itemlist/Prefab/" + "ItemBar_00"; }
+		get { return CommonResoucePath.RESOURCE_PATH + "/prefab/atlas/" + "ui_parts_itemlist/Prefab/" + "ItemBar_00"; }
 	}
 
 	public UISprite KeySprite
