@@ -61,7 +61,7 @@ public static partial class ItemDescription
                         paramName = StringTable.GetStringTable((StringTable.TableData)1286) + paramName;
                         break;
                     case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_HP:
-                        paramName = StringTable.GetStringTable((StringTable.TableData)1307) + paramName;
+                        paramName = Utility.getStringData(StringTable.TableData.ITEM_DESC_HP) + paramName;
                         break;
                     case InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_SP:
                         paramName = StringTable.GetStringTable((StringTable.TableData)1308) + paramName;
