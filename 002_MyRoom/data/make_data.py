@@ -332,7 +332,12 @@ LANGUAGES = {
 			("wvw_fixed_map_1", "Gather here!"), ("wvw_fixed_map_2", "Enemy approaching!"), ("wvw_fixed_map_3", "Follow me!"),
 			("wvw_fixed_map_4", "Hold this position!"), ("wvw_fixed_map_5", "Well done!"),
 			# the tutorial flow's message on first coming into the mine field
-			("UIIngame10782", "This is the mine. Take the quests on the board to go on.")]),
+			("UIIngame10782", "This is the mine. Take the quests on the board to go on."),
+			# the main tower transporter's window (its TableData keys are its Japanese texts)
+			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
+			("輸送先がない", "There is nowhere to transport to."),
+			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
+			("ゼニーが足りない", "Not enough money.")]),
 	},
 }
 
