@@ -129,6 +129,21 @@ public static class GameConstants
 	/// <summary>常駐 UI のルート.</summary>
 	public const string STATIC_UI_ROOT_PATH = "/StaticUIRoot";
 
+	/// <summary>ウインドウのプレハブのパス.</summary>
+	public const string DUNGEON_SELECT_MENU_PATH = "UI/DungeonSelectMenu";
+	public const string MAIN_WINDOW_RESOURCE = "FriendPushNotifications/MainWindow";
+	/// <summary>システムのプレハブのフォルダ (後ろにプレハブ名).</summary>
+	public const string SYSTEM_RESOURCES_PATH = "System/";
+	/// <summary>はい・いいえのボタンのオブジェクト名.</summary>
+	public const string YES = "Button_Yes";
+	public const string NO = "Button_No";
+
+	/// <summary>ゴールド倉庫のプレハブのパス.</summary>
+	public static class GoldWarehouse
+	{
+		public const string UI_CONFIRM = "GoldWarehouse/GoldWarehouseConfirmWindow";
+	}
+
 	/// <summary>リソースのパス.</summary>
 	public const string RESOURCE_PATH_SLASH = "/";
 	public const string RESOURCE_PATH_EFFECT = "Effect/";
@@ -616,6 +631,11 @@ public static class GameConstants
 	public const string ACSHOP_IMG_CACHE_BASE_PATH = "/ACShopImg_";
 	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
 	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
+	/// <summary>AC ショップの Web API のパス (ホストは WebAPIHttpHost), コイン購入の Web ショップの頁.</summary>
+	public const string WebAPIShopMaintenance = "/app_api_maintenance/get_is_acshop_maintenance";
+	public const string WebAPIProductNum = "/app_api_acshop/get_m_product_num";
+	public const string WebAPIProductList = "/app_api_acshop/get_m_product";
+	public const string WebAPICoinBuy = "shop/coin";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";
@@ -641,6 +661,9 @@ public static class GameConstants
 
 	/// <summary>ショップ商品の詳細を取る Web API の引数 (後ろに商品番号).</summary>
 	public const string WebAPIGetShopItemDetail = "&product_id=";
+	/// <summary>Web の画像を取るときに付けるヘッダ (画像をそのまま返させる).</summary>
+	public const string NOSTRIP_KEY = "nostrip";
+	public const string NOSTRIP_VALUE = "1";
 	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
 	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
 
