@@ -153,7 +153,7 @@ public class StartTests : IDisposable
 	// start (the sign-in, error 34's OK, the terms agreed) the new account goes to character making,
 	// whose make button, the name typed and its confirmation make the first character and log in
 	// with it: the character is chosen, the field entered and its scene loaded, with the player on
-	// it in the character's name and looks.
+	// it in the character's name and looks and its shortcut bar loaded.
 	[Fact]
 	public void NewAccountMakesItsFirstCharacterAndEntersTheFieldWithIt()
 	{
@@ -166,6 +166,11 @@ public class StartTests : IDisposable
 			Assert.Equal(server.Account.Find(1).no, PlayerController.inst.playerStatus.charaNo);
 			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.GetAvatar != null, 2000, 5));
 			lock (log) Assert.Contains("game PACKET_TYPE_CHRCHANGE", log.ToString());
+			// The entry loaded the character's shortcut bar, a first login's default (the wave
+			// emotion first, the attack fourth), and the skill boost the server reports.
+			Assert.Equal(ShortcutKind.Emotion, ShortCutManager.m_inst.shortcutControllers[0].kind);
+			Assert.Equal(ShortcutKind.Attack, ShortCutManager.m_inst.shortcutControllers[3].kind);
+			lock (log) Assert.Contains("game PACKET_TYPE_SKILLBOOST_INFO", log.ToString());
 		});
 	}
 

@@ -207,6 +207,11 @@ def system_dat():
 		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
 		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
+		# the shortcut bar's default attack, jump and step (SkillItemElement.SkillTrigger 7, 8, 9), which
+		# a character's first login puts on its bar
+		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 8, "japanese_name": "Jump", "skill_level": 1, "icon_texture_name": "skill_jump", "trigger": 8, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 9, "japanese_name": "Step", "skill_level": 1, "icon_texture_name": "skill_step", "trigger": 9, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
@@ -295,6 +300,14 @@ def system_dat():
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]])
+	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
+	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
+	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
+	# action tag, a skipped flag, quest, effect, item, number.
+	files["EEmotionDatabin"] = table([[("readByte", 0), ("readByte", 0), ("readUtf8Len1", "Wave"), ("readUtf8Len1", "EMO_WAVE"),
+		("readUtf8Len1", "EMO_WAVE"), ("readUtf8Len1", ""), ("readFloat", 1.0), ("readUtf8Len2", "Waves a hand."),
+		("readUtf8Len1", "emo_wave"), ("readByte", 0), ("readByte", 0), ("readFloat", 0.2), ("readFloat", 0.0),
+		("readUtf8Len1", ""), ("readBool", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 1)]])
 	# The monsters of each field (FieldMonsterData's reader): field 1 holds the slime. Columns:
 	# field, monster, 2, 4 and 2 skipped bytes, the spawn area's two corners (x, y, z each).
 	files["FFieldMonsterDatabin"] = table([[("readInt", 1), ("readInt", 500), ("readShort", 0), ("readInt", 0),

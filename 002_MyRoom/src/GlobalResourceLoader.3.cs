@@ -170,5 +170,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadMainTowerTransportData(BundleResourceLoadBin(zip, datBundle, 'M' + "MainTowerTransportData"));
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
+        LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
     }
 }

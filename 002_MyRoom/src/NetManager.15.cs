@@ -541,6 +541,8 @@ public partial class NetManager : MonoBehaviour
             //読み込み完了を待つタスク
             var waitCoroutines = new List<Coroutine>();
             waitCoroutines.Add(StartCoroutine(SettingShortCut(playerInfo.inPlayerNo)));
+            // The character's shortcut bar and skill boost, which the bar is told of.
+            waitCoroutines.Add(StartCoroutine(LoadShortCutAndSkillBoost(playerInfo.inPlayerNo)));
 
             BlackListManager.BlackListSeatNos.Clear();
             if (BlackListManager.IsAlreadyGet == false)
