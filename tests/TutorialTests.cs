@@ -40,6 +40,39 @@ public class TutorialTests
 		PlayerPrefs.DeleteAll();
 	}
 
+	// Job 14: talking to the tutorial NPC at the tutorial's end (the player's saved progress) shows
+	// the tutorial's closing message from its text table (the start's data) in the tutorial's
+	// message window; once it is read, the talk ends with the lobby's notice in the chat log.
+	[Fact]
+	public void TutorialNpcAtTheEndShowsTheClosingMessage()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt(1 + "__TUTORIAL_PROGRESS", (int)TutorialManager.TutorialProgress.TUTORIAL_END);
+		using (var session = new FieldSession((player) => new GameObject("TutorialManager").AddComponent<TutorialManager>()))
+		{
+			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(System.IO.Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
+			{
+				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
+			}
+			ShopTests.MakeMainUI();
+			// As the field's login leaves NetManager: logged in.
+			typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			EngineLoop.Step(2);
+			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+			Assert.Equal("That is all I can teach you. Go on to the town.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
+			Assert.False(EngineLoop.IsDone(talk));
+
+			TutorialPagedMessageWindow.WindowDestroy();
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+			ChatElement notice = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal(ChatType.SYSTEM, notice.chat_type.type);
+			Assert.Contains(FieldSpecialInfo.SystemFieldLoby.fieldId.ToString(), notice.message);
+		}
+		PlayerPrefs.DeleteAll();
+	}
+
 	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
 	// the mine is recorded as played, and its message holds play until it is read.

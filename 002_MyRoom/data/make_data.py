@@ -308,6 +308,12 @@ def system_dat():
 		("readUtf8Len1", "EMO_WAVE"), ("readUtf8Len1", ""), ("readFloat", 1.0), ("readUtf8Len2", "Waves a hand."),
 		("readUtf8Len1", "emo_wave"), ("readByte", 0), ("readByte", 0), ("readFloat", 0.2), ("readFloat", 0.0),
 		("readUtf8Len1", ""), ("readBool", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 1)]])
+	# The tutorial's texts (TutorialTextData's reader: number, name, text), those the tutorial
+	# manager shows by name: the battle lesson's start and its refusal, and the tutorial's end.
+	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
+		(1, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
+		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
+		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."))])
 	# The monsters of each field (FieldMonsterData's reader): field 1 holds the slime. Columns:
 	# field, monster, 2, 4 and 2 skipped bytes, the spawn area's two corners (x, y, z each).
 	files["FFieldMonsterDatabin"] = table([[("readInt", 1), ("readInt", 500), ("readShort", 0), ("readInt", 0),

@@ -702,6 +702,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.tutorialMovieData = tutorialMovieData;
 		return true;
 	}
+	public static bool LoadTutorialTextData(byte[] data) {
+		TutorialTextData tutorialTextData = new TutorialTextData();
+		if (!tutorialTextData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.tutorialTextData = tutorialTextData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))

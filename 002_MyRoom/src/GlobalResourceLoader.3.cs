@@ -171,5 +171,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
+        LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
     }
 }
