@@ -208,6 +208,48 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 10: the player killed on a VS field (the server's hit that leaves no HP) gets that field's
+	// death panel (ReturnHomePointDialogControl); its return button asks the server to return the
+	// player to the field's entrance.
+	[Fact]
+	public void PlayerKilledOnAVsFieldReturnsFromItsDeathPanel()
+	{
+		using (var session = Field())
+		{
+			ShopTests.LoadAtlases(session.Server);
+			StringWriter log = Play(session);
+			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
+			System.Collections.Generic.Dictionary<int, FieldElement> fields = BattleTests.Fields();
+			fields[5] = new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS };
+			int channelField = NetManager.inst.channelFieldNo;
+			NetManager.inst.channelFieldNo = 5;
+			try
+			{
+				Hud();
+				EngineLoop.Step(2);
+				session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+				{
+					output.WriteByte((byte)PlayerController.inst.seatId);
+					output.WriteInt(0);
+					output.WriteInt(100);
+					output.WriteByte(0);
+				});
+				ReturnHomePointDialogControl panel = null;
+				Assert.True(EngineLoop.StepUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ReturnHomePointDialogControl>()) != null, 2000, 5));
+				Assert.True(PlayerController.inst.IsDead);
+
+				panel.OnChildClick(new GameObject("ReturnButton"));
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOBFIELD_DEADRETURN"), 2000, 5), Log(log));
+			}
+			finally
+			{
+				fields.Remove(5);
+				NetManager.inst.channelFieldNo = channelField;
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
 	// The HUD: the main UI, with the event system and the shortcut bar that it joins.
 	static void Hud()
 	{

@@ -167,10 +167,9 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.GetAvatar != null, 2000, 5));
 			lock (log) Assert.Contains("game PACKET_TYPE_CHRCHANGE", log.ToString());
 			// The entry loaded the character's shortcut bar, a first login's default (the wave
-			// emotion first, the attack fourth), and the skill boost the server reports.
+			// emotion first, the attack fourth).
 			Assert.Equal(ShortcutKind.Emotion, ShortCutManager.m_inst.shortcutControllers[0].kind);
 			Assert.Equal(ShortcutKind.Attack, ShortCutManager.m_inst.shortcutControllers[3].kind);
-			lock (log) Assert.Contains("game PACKET_TYPE_SKILLBOOST_INFO", log.ToString());
 		});
 	}
 

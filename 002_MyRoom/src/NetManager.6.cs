@@ -395,9 +395,22 @@ public partial class NetManager : MonoBehaviour
 	private IEnumerator ShowReturnHomeOrRevivalDialogInternal( Action<ReturnType?>dest , InventoryListResponsePacket.Bag[] revivalItems , InventoryListResponsePacket.Bag? defaultSelectBag )
 	{
 		ReturnType? result = null;
+		FieldElement field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
 		if (revivalItems != null && revivalItems.Length > 0)
 		{
 			returnHomeDialog = RevivalItemUseDialog.Create(type => result = type, revivalItems, defaultSelectBag ?? revivalItems[0]);
+		}
+		else if (field != null && (field.field_rule == FieldVsRule.SINGLE || field.field_rule == FieldVsRule.VS))
+		{
+			// The single and VS fields' death panel, which tells their returns apart. It stays
+			// until the player lives again, so the choice is handed on as soon as it is made.
+			ReturnHomePointDialogControl control = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "ReturnHomePointDialogControl").AddComponent<ReturnHomePointDialogControl>();
+			control.isModal = true;
+			control.action = type => result = type;
+			while (control && result == null)
+			{
+				yield return null;
+			}
 		}
 		else
 		{

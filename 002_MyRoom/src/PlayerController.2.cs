@@ -42,9 +42,6 @@ public partial class PlayerController : FieldPlayerController
 
         SceneManager.soundManager.audioListenerTransform = this.transform;
 
-        // The player's FieldPlayer (the scene's reference) takes this controller as its own.
-        fieldPlayer.Init(this);
-
     }
 
     // The base Start is cancelled; setup waits until the game reports its init has finished, as
