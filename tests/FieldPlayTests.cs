@@ -358,6 +358,38 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 12: the skill boost put on the shortcut bar, let go, offers the boost of the saved
+	// setting, and confirmed asks the server to boost the skills.
+	[Fact]
+	public void SkillBoostOnTheBarLetGoUsesTheBoost()
+	{
+		SkillBoostTableData boosts = GlobalResources.GLOBAL_RESOURCES.skillBoostTableData;
+		SkillBoostTableElement[] saved = boosts.elements;
+		boosts.elements = new[] { new SkillBoostTableElement { id = 1, needJobExp = 500, effectTime = 60, coolTime = 600 } };
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				Hud();
+				EngineLoop.Step(2);
+				ShortCutManager.m_inst.shortcutControllers[2].kind = ShortcutKind.SkillBoost;
+
+				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut3);
+				EngineLoop.Step();
+				SkillBoost.SkillBoostConfirmUseMenu menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SkillBoost.SkillBoostConfirmUseMenu>()) != null, 2000, 5));
+				menu.OnChildClick(new GameObject("CommandBtn"));
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_BOOST_ALL_SKILL"), 2000, 5), Log(log));
+			}
+			finally
+			{
+				boosts.elements = saved;
+				TouchButtonManager.Reset();
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 	// Job 11: the HUD's auto-guide button, tapped, begins the guide-and-quest run: its preset (the
 	// shipped presets are encrypted assets, so here a chain of the auto-guide's own move nodes as
 	// the converter reads a preset) steers the player by simulated input through its places, and

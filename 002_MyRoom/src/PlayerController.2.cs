@@ -82,7 +82,7 @@ public partial class PlayerController : FieldPlayerController
     /// <summary>
     /// The input of a frame: the auto-guide's while one of its nodes moves or fights, else the
     /// touch stick and a shortcut button let go this frame (a skill, the attack, a jump, a roll,
-    /// an item or an emotion). A skill chained while another runs starts when that one ends.
+    /// an item, the skill boost or an emotion). A skill chained while another runs starts when that one ends.
     /// </summary>
     void UpdateControl()
     {
@@ -135,6 +135,10 @@ public partial class PlayerController : FieldPlayerController
                     {
                         StartRolling(inputDirection);
                     }
+                    break;
+                case ShortcutKind.SkillBoost:
+                    // The bar's boost button uses the boost of the saved setting, as the skill window's does.
+                    StartCoroutine(SkillBoost.SkillBoostExec.UseSkillBoostExec(null, null, true));
                     break;
                 case ShortcutKind.Emotion:
                     if (touched.emotionElement != null && !isAnyActionNotEmotion() && !isJumping)
