@@ -483,9 +483,6 @@ public static class GameConstants
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD01 = "NoviceChangeJobVectorWorld01";
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD02 = "NoviceChangeJobVectorWorld02";
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD03 = "NoviceChangeJobVectorWorld03";
-	/// <summary>定数マスタのクリスタル交換の交換レートと、買えるクリスタル数の一覧の名前.</summary>
-	public const string CRYSTAL_CHANGE_EXCHANGE_RATE = "CrystalChangeExchangeRate";
-	public const string CRYSTAL_CHANGE_BUY_WHITELIST = "CrystalChangeBuyWhitelist";
 	/// <summary>定数マスタの WvW 陣営変更までの経過日数と、救援コマンドの番号の名前.</summary>
 	public const string WVW_GROUP_CHANGE_ELAPSED_DAYS = "WvwGroupChangeElapsedDays";
 	public const string WVW_RESCUE_COMMAND_NO = "WvwRescueCommandNo";
@@ -733,4 +730,13 @@ public static class GameConstants
 			return 0;
 		}
 	}
+
+	/// <summary>PvP 部屋作成のバーと入力欄のプレハブ、戻る・部屋作成ボタンの名前.</summary>
+	public const string UI_WINDOW_PVROOMBAR = "PvRoomBar";
+	public const string UI_WINDOW_PVREATE_INPUT = "Window/PvRoom/PvRoomCreateInput";
+	public const string UI_OBJECT_BACK = "BackButton";
+	public const string UI_OBJECT_CREATE_ROOM = "CreateRoomButton";
+	/// <summary>ウィンドウの戻るボタンとサブボタンの名前.</summary>
+	public const string WINDOW_COMPONENT_BACK_BUTTON = "BackButton";
+	public const string WINDOW_COMPONENT_SUB_BUTTON = "SubButton";
 }

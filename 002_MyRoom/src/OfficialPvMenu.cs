@@ -35,7 +35,7 @@ public class OfficialPvMenu : UiPanelControl {
 
     public static OfficialPvMenu Create(OfficialPvpTeamdata? teamData, OfficialPvElement ele ,Action<GameConstants.WindowResult> res)
     {
-        OfficialPvMenu ui = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "officialPvMenu").GetComponent<OfficialPvMenu>();
+        OfficialPvMenu ui = CommonApiBase.CreateUi(ResourcePath.UiPath, "officialPvMenu").GetComponent<OfficialPvMenu>();
         ui.Init(teamData, ele, res);
         return ui;
     }

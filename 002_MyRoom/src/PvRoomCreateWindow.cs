@@ -178,12 +178,12 @@ public class PvRoomCreateWindow : UiPanelControl
 
 	IEnumerator ClickTask(GameObject component)
 	{
-		if(component.name == "BackButton"){
+		if(component.name == GameConstants.UI_OBJECT_BACK){
 			PvRoomWindowManager.inst.OpenSearchWindow();
 			yield break;
 		}
 
-		if(component.name == "CreateRoomButton"){
+		if(component.name == GameConstants.UI_OBJECT_CREATE_ROOM){
 			yield return ClickCreate();
 		}
 	}
@@ -239,7 +239,7 @@ public class PvRoomCreateWindow : UiPanelControl
 			// ショップ指定のルールは、NPC召喚に該当したショップ以外は除外
 			if(ruleData.elements[i].shopNo != 0 && npcShopNo != ruleData.elements[i].shopNo) continue;
 
-			barObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PvRoomBar", true);
+			barObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMBAR, true);
 			bar = barObj.GetComponent<PvRoomBar>();
 			bar.Label.text = ruleData.elements[i].jpName;
 			bar.BarNo = ruleData.elements[i].id;
@@ -413,7 +413,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateInputObject()
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateInput", true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVREATE_INPUT, true);
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,
 		                                          obj.transform.localPosition.y,

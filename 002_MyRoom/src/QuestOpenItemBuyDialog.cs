@@ -9,7 +9,7 @@ public class QuestOpenItemBuyDialog : IndividualWebItemBuyDialog
 
 	public static QuestOpenItemBuyDialog Create(System.Action<GameConstants.WindowResult> res,QuestElement _questElement)
 	{
-		var dialog = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Dialog/QuestOpenItemBuyDialog").GetComponent<QuestOpenItemBuyDialog>();
+		var dialog = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameResourcePath.QUEST_OPEN_ITEM_BUY_DIALOG).GetComponent<QuestOpenItemBuyDialog>();
 		dialog.Init(res, _questElement);
 		return dialog;
 	}

@@ -163,7 +163,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 	/// here.
 	/// </summary>
 	public static TechBattleRoomCreateSettingMenu Create(System.Action<GameConstants.WindowResult> dst, TechnicalBattleElement selectElement ) { 
-		TechBattleRoomCreateSettingMenu menu = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "Menu/TechBattle/TechBattleRoomCreateSettingMenu").GetComponent<TechBattleRoomCreateSettingMenu>();
+		TechBattleRoomCreateSettingMenu menu = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, PrefabPath.uiTechBattleRoomCreateSettingMenu).GetComponent<TechBattleRoomCreateSettingMenu>();
 		menu.selectTechBattleInfo = selectElement;
 		menu.campaignElement = RoutineCampaignUtil.FindActiveCampaign(selectElement);
 
@@ -341,12 +341,12 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 
 	public override void OnChildClick( GameObject component ) {
 		switch ( component.name ) {		//ボタン表示中だったら
-			case "BackButton":
+			case GameConstants.WINDOW_COMPONENT_BACK_BUTTON:
 				if ( clickBackButtonFnc != null ) {
 					clickBackButtonFnc();
 				}
 				break;
-			case "SubButton":
+			case GameConstants.WINDOW_COMPONENT_SUB_BUTTON:
 				if ( clickCreateButtonFnc != null ) {
 					clickCreateButtonFnc();
 				}
@@ -357,7 +357,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 
 	public override void OnChildSubmit( GameObject component ) {
 		switch ( component.name ) {
-			case "SubButton":
+			case GameConstants.WINDOW_COMPONENT_SUB_BUTTON:
 				// Both range fields share one submit handler; the button-name constant picks which
 				// input was submitted. The min is parsed within combatPowerMinLimit and the
 				// player's own combat power, then capped at the current max so the range never
@@ -366,7 +366,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 				combatPowerMin = Mathf.Min (combatPowerMin, combatPowerMax);
 				combatPowerMinInput.text = combatPowerMin.ToString ();
 				break;
-			case "BackButton":
+			case GameConstants.WINDOW_COMPONENT_BACK_BUTTON:
 				// The max is parsed between the min limit and the max limit, then raised to at
 				// least the current min. For example, with min 5000 and a typed max of 4000, the
 				// max becomes 5000.

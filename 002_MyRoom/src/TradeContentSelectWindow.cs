@@ -84,7 +84,7 @@ public class TradeContentSelectWindow : UiPanelControl
     /// <returns></returns>
     public static TradeContentSelectWindow Create(System.Action<GameConstants.WindowResult> res)
     {
-        TradeContentSelectWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "TradeContentSelectWindow").GetComponent<TradeContentSelectWindow>();
+        TradeContentSelectWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, DataName.TradeContentSelectCommon).GetComponent<TradeContentSelectWindow>();
         window.Init(res);
         return window;
     }

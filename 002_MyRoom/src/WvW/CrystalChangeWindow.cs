@@ -37,7 +37,7 @@ namespace WvW
 
 		public static CrystalChangeWindow Create()
 		{
-			return (CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "WvW/CrystalChangeWindow")).GetComponent<CrystalChangeWindow>();
+			return (CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ConstValue.CRYSTAL_CHANGE_WINDOW_OBJECT_NAME)).GetComponent<CrystalChangeWindow>();
 		}
 
 		protected override void Awake()
@@ -45,7 +45,7 @@ namespace WvW
 			base.Awake();
 			// The config rate read here is overwritten a few lines below by the buy manager's
 			// rate, which therefore decides prices.
-			var value = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CRYSTAL_CHANGE_EXCHANGE_RATE);
+			var value = GlobalResources.GLOBAL_RESOURCES.constData.Find(ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME);
 			if (value != null)
 			{
 				float.TryParse( value.value[0], out m_exchange_crystal_rate );
@@ -82,7 +82,7 @@ namespace WvW
 
 		void Start()
 		{
-			var datas = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.CRYSTAL_CHANGE_BUY_WHITELIST).ToArray();
+			var datas = GlobalResources.GLOBAL_RESOURCES.constData.FindList(ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME).ToArray();
 
 			int max;
 			// One bar per whitelist entry; an entry that does not parse as an int becomes a bundle

@@ -22,7 +22,7 @@ public class RacentLogWindow : UiPanelControl {
 
 	public static RacentLogWindow Create ()
 	{
-		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "WvWMenu/RacentLogWindow").GetComponent<RacentLogWindow> ();
+		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, PrefabPath.PREFAB_WINDOW_RACENT_LOGS_UI).GetComponent<RacentLogWindow> ();
 	}
 
 	protected override void Awake ()

@@ -7,7 +7,7 @@ public class RankInfoWindow : WvWRank.RankGetWindow {
 
 	public static RankInfoWindow Create ()
 	{
-		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "WvWMenu/RankInfoWindow").GetComponent<RankInfoWindow> ();
+		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, PrefabPath.PREFAB_WINDOW_RANK_INFO_UI).GetComponent<RankInfoWindow> ();
 	}
 
 	protected override void Awake ()

@@ -41,7 +41,7 @@ public class SimpleCommandWindow : UiPanelControl {
 
 	public static SimpleCommandWindow Create ()
 	{
-		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "WvWMenu/SimpleCommandWindow").GetComponent<SimpleCommandWindow> ();
+		return CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, PrefabPath.PREFAB_WINDOW_SIMPLE_COMMAND_UI).GetComponent<SimpleCommandWindow> ();
 	}
 
 	protected override void Awake ()
@@ -206,7 +206,7 @@ public class SimpleCommandWindow : UiPanelControl {
 			if (game_object) {
 				game_object.SetActive (true);
 			}
-		}, "WvWMenu/YesNoWithMultiMessageWindow", GameObject.Find (GameConstants.UI_ROOT_PATH), StringTable.GetStringTable (StringTable.TableData.Command_Remark), new string[] { m_select_command_name, m_dialog_message }, StringTable.GetStringTable (StringTable.TableData.Simple_Command_Remark), StringTable.GetStringTable (StringTable.TableData.Button_Text_Cancel));
+		}, PrefabPath.PREFAB_WINDOW_YESNO_WITH_MULTI_MESSAGE_UI, GameObject.Find (GameConstants.UI_ROOT_PATH), StringTable.GetStringTable (StringTable.TableData.Command_Remark), new string[] { m_select_command_name, m_dialog_message }, StringTable.GetStringTable (StringTable.TableData.Simple_Command_Remark), StringTable.GetStringTable (StringTable.TableData.Button_Text_Cancel));
 	}
 
 	private void ClickCommandDialogYesButton ()

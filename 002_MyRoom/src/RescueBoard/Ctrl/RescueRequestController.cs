@@ -37,7 +37,7 @@ namespace RescueBoard.Ctrl {
 		}
 
 		public static RescueRequestController Create(long room_uid) {
-			var ui = UIUtil.CreateUI<RescueRequestController>("RescueBoard/RescueRequestWindow", PlayerController.inst.overheadPanel.rectTransform);
+			var ui = UIUtil.CreateUI<RescueRequestController>(DescriptionUIPath.RESCUE_REQUEST_PATH, PlayerController.inst.overheadPanel.rectTransform);
 			ui.roomUid = room_uid;
 			return ui;
 		}
