@@ -12,6 +12,8 @@ public partial class CommonUtilBase : MonoBehaviour
 {
 	/// <summary>通信中ダイアログのプレハブ.</summary>
 	public const string CONNECT_DIALOG_PATH = "UI/ConnectDialog";
+	/// <summary>公式 PvP の予選の日付の書式 (後ろに開始・終了時刻が続く).</summary>
+	public const string TIME_CALENDAR_FORMAT_OFFICIALPV = "yyyy/MM/dd ";
 
 	private static CommonUtilBase s_Runner;
 

@@ -12,4 +12,7 @@ public static class Const
 	public const string BTN_UPDATE_BUTTON = "UpdateButton";
 	/// <summary>査定のバーの名前: 番号、これ、元の名前.</summary>
 	public const string INSPECTION_BAR_SUFFIX = "_";
+	/// <summary>文言の後ろの空白と、赤の色タグ (閉じは "[-]").</summary>
+	public const string SPACE = " ";
+	public const string RED = "[FF0000]";
 }

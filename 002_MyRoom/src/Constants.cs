@@ -68,4 +68,11 @@ public static partial class Constants
 		/// <summary>公式サイトの版の問い合わせが通信できなかった.</summary>
 		NET_ERROR = 10,
 	}
+
+	/// <summary>エリアの買い物画面の文字列 (カテゴリ名を囲む括弧).</summary>
+	public static class AreaBuyStringDefine
+	{
+		public const string STRING_DEFINE_1001 = "「";
+		public const string STRING_DEFINE_1002 = "」";
+	}
 }

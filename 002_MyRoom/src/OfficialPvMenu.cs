@@ -236,18 +236,19 @@ public class OfficialPvMenu : UiPanelControl {
     }
 
 	/// <summary>
-	/// Buttons are told apart by GameObject name.
+	/// Buttons are told apart by GameObject name, which must match the
+	/// SwitchSpriteChange.ObjectName enum text exactly.
 	/// </summary>
 	public override void OnChildClick(GameObject component)
 	{
         string name = component.name;
 
-        if (name == "Closebutton")
+        if (name == SwitchSpriteChange.ObjectName.Closebutton.ToString())
 		{
             result.Invoke(GameConstants.WindowResult.Push);
             Destroy(this.gameObject);
         }
-        else if (name == "Ruleinfobutton")
+        else if (name == SwitchSpriteChange.ObjectName.Ruleinfobutton.ToString())
         {
             this.gameObject.SetActive(false);
             OfficialPvScheduleWindow.Create(r =>
@@ -255,7 +256,7 @@ public class OfficialPvMenu : UiPanelControl {
                 this.gameObject.SetActive(true);
             }, PvInSessionEle, OfficialPvMenuManager.GetOfficialPvState(PvInSessionEle, myTeamData != null));
         }
-        else if (name == "Watchingbutton")
+        else if (name == SwitchSpriteChange.ObjectName.Watchingbutton.ToString())
         {
             // Watching always asks for the state as if entered, so it does not depend on the
             // player's entry.
@@ -287,8 +288,8 @@ public class OfficialPvMenu : UiPanelControl {
             {
                 // Each time string is the date, formatted with the calendar format, followed by
                 // the rule's time text.
-                string startTime = PvInSessionEle.qualifying_start_date.ToString("yyyy/MM/dd ") + PvInSessionRule.game_start_time;
-                string endTime = PvInSessionEle.qualifying_end_date.ToString("yyyy/MM/dd ") + PvInSessionRule.game_end_time;
+                string startTime = PvInSessionEle.qualifying_start_date.ToString(CommonUtilBase.TIME_CALENDAR_FORMAT_OFFICIALPV) + PvInSessionRule.game_start_time;
+                string endTime = PvInSessionEle.qualifying_end_date.ToString(CommonUtilBase.TIME_CALENDAR_FORMAT_OFFICIALPV) + PvInSessionRule.game_end_time;
                 OkWindowExec.Create(res =>
                 {
                     this.gameObject.SetActive(true);
@@ -297,7 +298,7 @@ public class OfficialPvMenu : UiPanelControl {
                 string.Format(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_018), startTime, endTime));
             }
         }
-        else if (name == "Entrybutton")
+        else if (name == SwitchSpriteChange.ObjectName.Entrybutton.ToString())
         {
             if (myTeamData == null)
             {

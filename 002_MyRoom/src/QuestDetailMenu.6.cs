@@ -11,14 +11,13 @@ public partial class QuestDetailMenu : UiPanelControl
             _roomInfoS = _infoS;
         }, 0);
         m_questDetailLabel.text = QuestUtil.ConvertQuestDetailString(m_questElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_roomInfo, campaignElement);
-        // One line per world boss room (uid, quest, joined / capacity) above the quest detail.
-        string detailString = "\n";
+        string detailString = Pvp.roundString;
         // The list callback must fill _roomInfoS before this loop runs.
         foreach (PvpRoomInfo info in _roomInfoS)
         {
-            detailString += string.Format("{0} {1} {2}/{3}\n", info.room_uid, info.mission_no, info.current_join, info.maximum_join);
+            detailString += string.Format(Pvp.roomString, info.room_uid, info.mission_no, info.current_join, info.maximum_join);
         }
-        detailString += "\n";
+        detailString += Pvp.senteString;
         // The room list goes in front of the normal quest detail text, which is rebuilt first so
         // the text is not added twice.
         m_questDetailLabel.text = detailString + m_questDetailLabel.text;

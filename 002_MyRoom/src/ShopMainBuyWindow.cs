@@ -107,12 +107,12 @@ public class ShopMainBuyWindow : UiPanelControl
         m_BagFrameMax = m_Mane.BagFrameMax;
 
         if( m_BagFrameInput != null )
-            m_BagFrameInput.text = m_BagFrameUse + "/" + m_BagFrameMax;
+            m_BagFrameInput.text = m_BagFrameUse + SHOP_STRING.BagFrameString + m_BagFrameMax;
 
         m_BagWeight = m_Mane.BagWeight;
         m_BagWeightMax = m_Mane.BagWeightMax;
         if( m_WeightLabel != null )
-            m_WeightLabel.text = m_BagWeight + "/" + m_BagWeightMax;
+            m_WeightLabel.text = m_BagWeight + SHOP_STRING.BagWeightString + m_BagWeightMax;
     }
 
     private void ItemBarCreate(int in_ShopNo)
@@ -343,10 +343,10 @@ public class ShopMainBuyWindow : UiPanelControl
         // m_Mane is read on this line before the null check on the next line, so a null manager
         // fails here.
         string _strTemp = m_Mane.m_TextDict[1 ];
-        // For a category that is not NORMAL, the category name is added to the title in
-        // brackets.
+        // For a category that is not NORMAL, the category name is wrapped in the two define
+        // strings and added to the title.
         if( m_Mane != null && m_Mane.m_NowSelectCategory.subKind != ItemElementBase.NewItemSubKind.NORMAL)
-              _strTemp = _strTemp+"「"+m_Mane.m_SelectCategoryName+"」";
+              _strTemp = _strTemp+Constants.AreaBuyStringDefine.STRING_DEFINE_1001+m_Mane.m_SelectCategoryName+Constants.AreaBuyStringDefine.STRING_DEFINE_1002;
 
         m_TitleLabel.text = _strTemp;
         FocusReq();

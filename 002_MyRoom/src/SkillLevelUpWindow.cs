@@ -112,9 +112,9 @@ public class SkillLevelUpWindow : UiPanelControl
         m_LearnButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_0000147);//習得
         m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_0000001);//戻る
         m_NeedJexpTextLabel.text
-            = StringTable.GetStringTable(StringTable.TableData.ST_0000126) + " ";
+            = StringTable.GetStringTable(StringTable.TableData.ST_0000126) + Const.SPACE;
         m_PossessionJexpTextLabel.text
-            = StringTable.GetStringTable(StringTable.TableData.ST_0000142) + " ";
+            = StringTable.GetStringTable(StringTable.TableData.ST_0000142) + Const.SPACE;
         //フォーカスセット
         SetFocus();
     }
@@ -197,14 +197,14 @@ public class SkillLevelUpWindow : UiPanelControl
         // uncoloured, while 301 against 300 turns both labels red.
         if (nextEle.costPoint <= point)
         {
-            m_PossessionJexpTextLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_0000142) + " ";
+            m_PossessionJexpTextLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_0000142) + Const.SPACE;
         }
         else
         {
-            // "[FF0000]" opens an NGUI colour tag and "[-]" closes it. The number label gets no
+            // Const.RED opens an NGUI colour tag and "[-]" closes it. The number label gets no
             // closing tag because its colour runs to the end of its text.
-            m_PossessionJexpTextLabel.text = "[FF0000]" + StringTable.GetStringTable(StringTable.TableData.ST_0000142) + "[-]";
-            m_PossessionJexpLabel.text = "[FF0000]" + point.ToString();
+            m_PossessionJexpTextLabel.text = Const.RED + StringTable.GetStringTable(StringTable.TableData.ST_0000142) + "[-]";
+            m_PossessionJexpLabel.text = Const.RED + point.ToString();
         }
 
     }

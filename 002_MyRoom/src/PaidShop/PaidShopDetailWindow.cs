@@ -159,9 +159,9 @@ namespace PaidShop
 		public void SetGachaInfo(PaidShopImageManager imageManager, GachaDetailInfo info)
 		{
 			gachaDetailInfo = info;
-			// Lottery names get their line marks turned into line feeds; product names instead have
-			// line feeds turned into spaces.
-			titleText.text = PaidShopUtil.EnterReplace(info.name);
+			// In lottery names, ContextedLogger.Beginning is replaced with Ending; product names
+			// instead have line feeds turned into spaces.
+			titleText.text = info.name.Replace(ContextedLogger.Beginning, ContextedLogger.Ending);
 			descriptionText.text = info.explain1;
 
 			listButton.gameObject.SetActive(true);
@@ -189,7 +189,7 @@ namespace PaidShop
 			productData = info;
 			var itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 
-			titleText.text = info.name.Replace("\n", " ");
+			titleText.text = info.name.Replace(ContextedLogger.LineFeed, " ");
 			descriptionText.text = string.Empty;
 
 			ItemElement elem = itemData.find(info.game_id);
