@@ -103,7 +103,7 @@ public partial class NetManager : MonoBehaviour
             {
                 if(HelpBookManager.m_inst != null)
                 {
-                    HelpBookManager.m_inst.HelpUpdateMessage(3);
+                    HelpBookManager.m_inst.HelpUpdateMessage(HelpElement.HelpType.Open);
                 }
             }
         }

@@ -560,7 +560,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
                 FieldPlayerController opc = opcList[i];
                 bool isPartyMember = (PartyManager.inst != null) && (PartyManager.inst.IsPartyMemberBySeatId(opc.seatId) == true);
 
-                if ((isPartyMember == true) || (opc.EventstaffType != 0))
+                if ((isPartyMember == true) || (opc.EventstaffType != EventstaffManager.StaffType.None))
                 {
                     CommonUtilBase.RenderChange(opc.gameObject, true);
                     opc.isRendering = true;
@@ -592,7 +592,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
             dist = m_playerTrans.position - opc.transform.position;
 
             // 代理人は常に描画する.
-            bool isDraw = (opc.EventstaffType != 0);
+            bool isDraw = (opc.EventstaffType != EventstaffManager.StaffType.None);
             // drawCnt grows for every drawn player, event staff included, so staff use up slots
             // and the nearest players under maxPersonNum are drawn only while slots remain.
             // Blacklisted players are skipped unless they are staff.

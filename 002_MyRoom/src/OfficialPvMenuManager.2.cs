@@ -129,7 +129,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         // or state check is done here.
         if (tournaments.Length > 1)
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 1);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.SELECT);
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);
             while (window != null) yield return null;
@@ -138,7 +138,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         }
         else if (tournaments.Length > 0)
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 1);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.SELECT);
             //① 開催中の公式PvPがあるときは出てくるダイアログ
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);
@@ -225,7 +225,7 @@ public partial class OfficialPvMenuManager : MonoBehaviour
         }
         else
         {
-            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, 2);
+            string EvntMsg = GlobalResources.GLOBAL_RESOURCES.npcTextData.GetText(npc_no, DIRECTING_TYPES.FINISH);
             //② 開催中の公式PvPがないとき
             var window = UGUI.PagedMessageWindow.Create();
             window.SetMessageInfo(EvntMsg, member_name);
