@@ -48,6 +48,14 @@ public class MonsterRaceData
 		return Array.Find(elements, element => element.id == id);
 	}
 
+	/// <summary>
+	/// The races that the monster book lists (every row, in table order; none before the table is read).
+	/// </summary>
+	public MonsterRaceElement[] GetDisplayMobBookElements()
+	{
+		return elements ?? new MonsterRaceElement[0];
+	}
+
 	public MonsterRaceElement Find(Predicate<MonsterRaceElement> match)
 	{
 		return elements == null ? null : Array.Find(elements, match);

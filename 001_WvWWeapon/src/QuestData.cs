@@ -51,7 +51,7 @@ public class QuestData
 			element.transferMap = dis.readInt();
 			element.quest_name = dis.readUtf8Len1();
 			element.genre = dis.readUtf8Len1();
-			element.recommend_Level = dis.readInt();
+			element.recommend_Level = dis.readUtf8Len1();
 			element.campaignId = dis.readUtf8Len1();
 			element.isGuerrillaRaidQuest = dis.readBool();
 			element.accept_npc = dis.readInt();

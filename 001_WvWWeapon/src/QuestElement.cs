@@ -46,7 +46,7 @@ public class QuestElement
 	}
 
 	public string genre;
-	public int recommend_Level;
+	public string recommend_Level;
 
 	/// <summary>
 	/// Whether a job may take the quest: every job when no job is listed.

@@ -19,6 +19,12 @@ public struct Cylinder
 		PartsID = partsId;
 	}
 
+	/// <summary>Half the height: from the centre to the top or the bottom.</summary>
+	public float HalfHeight
+	{
+		get { return Height * 0.5f; }
+	}
+
 	/// <summary>
 	/// Whether another upright cylinder centred at pos touches this one: their circles overlap on
 	/// the ground plane and their heights overlap about the centres.

@@ -20,6 +20,10 @@ public partial class PartyMenuWindow : UiPanelControl
     private readonly int DOT_MAX = 4;
     private readonly float DOT_INTERVAL = 0.7f;
     private readonly char DOT_CHAR = '・';
+    // 人数入力の入力欄と、増やす・減らす矢印のオブジェクト名 (フォーカスの対象).
+    private const string COUNT_INPUT_HEDER_FIELD = "Input";
+    private const string COUNT_INPUT_PLUS = "UpArrow";
+    private const string COUNT_INPUT_MINUS = "DownArrow";
 
     [SerializeField]
     private UILabel m_TitleLabel;
@@ -513,9 +517,9 @@ public partial class PartyMenuWindow : UiPanelControl
 
         objs.AddRange(m_BarPageCtrl.GetFocusObjList());
         objs.Add(m_CommentInput.gameObject);
-        objs.Add(m_CountInput.InputObj);
-        objs.Add(m_CountInput.transform.Find("UpArrow").gameObject);
-        objs.Add(m_CountInput.transform.Find("DownArrow").gameObject);
+        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_HEDER_FIELD).gameObject);
+        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_PLUS).gameObject);
+        objs.Add(m_CountInput.transform.Find(COUNT_INPUT_MINUS).gameObject);
         objs.Add(m_minInspectionInput.gameObject);
         objs.Add(m_maxInspectionInput.gameObject);
         objs.Add(m_PasswordInput.gameObject);

@@ -171,11 +171,11 @@ public class QuestBar : MonoBehaviour
 	{
 		if(isDisp)
 		{
-			if(this.ListMenuItem.QuestElement.recommend_Level > 0)
+			if(!string.IsNullOrEmpty(this.ListMenuItem.QuestElement.recommend_Level))
 			{
 				this.m_RecommendLevelLabel.enabled  = true;
 				this.m_RecommendLevelTextLabel.enabled = true;
-				this.m_RecommendLevelLabel.text = this.ListMenuItem.QuestElement.recommend_Level.ToString();
+				this.m_RecommendLevelLabel.text = this.ListMenuItem.QuestElement.recommend_Level;
 				this.m_RecommendLevelTextLabel.text = StringTable.GetStringTable((StringTable.TableData)2767);
 				return;
 			}

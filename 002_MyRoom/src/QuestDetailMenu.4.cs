@@ -254,9 +254,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
     private void OnClickOpenQuest()
     {
-        // Opening only proceeds when the quest's open item is one the shop sells (listed in the
-        // constant table); otherwise the click does nothing.
-        if (QuestUtil.GetQuestOpenItemID(m_questElement) == 0)
+        // Opening only proceeds when the quest's open item is in stock; otherwise the click does
+        // nothing.
+        if (!QuestUtil.IsStockOpenQuestItem(m_questElement))
         {
             return;
         }

@@ -320,6 +320,12 @@ public sealed partial class QuestUtil : QuestUtilBase
 		return retVal;
 	}
 
+	// クエストの開放アイテムが売られているか (ダンジョン開放アイテム一覧にある)
+	public static bool IsStockOpenQuestItem(QuestElement _questElement)
+	{
+		return GetQuestOpenItemID(_questElement) != 0;
+	}
+
 	// ロックされておらず装備中でもないアイテムかの判断
 	public static bool isFinishItemEnable(InventoryListResponsePacket.Bag _bagItem, EquipListResponsePacket _eqinfo)
 	{

@@ -30,6 +30,9 @@ public class QuestUtilBase
 	/// </summary>
 	public static string GetQuestSortName(QuestElement _questElement, int[] _shopNo)
 	{
-		return string.Format("{0}{1:D6}{2:D10}", isEqualShopNo(_questElement, _shopNo) ? 0 : 1, System.Math.Max(0, _questElement.recommend_Level), _questElement.quest_id);
+		// The recommended level is a text; one that is empty or no number sorts as 0.
+		int recommendLevel;
+		int.TryParse(_questElement.recommend_Level, out recommendLevel);
+		return string.Format("{0}{1:D6}{2:D10}", isEqualShopNo(_questElement, _shopNo) ? 0 : 1, System.Math.Max(0, recommendLevel), _questElement.quest_id);
 	}
 }

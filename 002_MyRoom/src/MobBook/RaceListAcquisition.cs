@@ -17,7 +17,7 @@ namespace MobBook
 
 		public void Update()
 		{
-			MonsterRaceElement[] elements = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.elements ?? new MonsterRaceElement[0];
+			MonsterRaceElement[] elements = GlobalResources.GLOBAL_RESOURCES.monsterRaceData.GetDisplayMobBookElements();
 			int num = elements.Length;
 			// The array is rebuilt on every call, so an empty element set gives an empty list.
 			this.m_races = new RaceBar.BarMetaData[num];

@@ -456,7 +456,7 @@ namespace Torrelix.AutoGuide.ActionNode
             pos = targetEnemyController.transform.position;
 
             //높이 구하기
-            halfHeight = targetEnemyController.damage_areaS[0].Height * 0.5f;
+            halfHeight = targetEnemyController.damage_areaS[0].HalfHeight;
             radius     = targetEnemyController.damage_areaS[0].Radius;
 
             SkillInstance skillInstance = getCandidateSkill();
