@@ -34,7 +34,26 @@ public class MenuIconDatas
         PortraitChat,
 		LoginBonus,
         QuestReport,
-        All
+        All,
+        Achievement,
+        SkillDevelopment,
+        Ranking,
+        ClearTimeAttackRanking,
+        VoodooCardGacha,
+        Collection,
+        Missions,
+        MonthlyMissions,
+        NekomataStore,
+        Loot,
+        ElunasHoroscopes_Background,
+        ElunasHoroscopes_CharacterCoatColors,
+        LoginBonus_Time,
+        LoginBonus_Day,
+        Shop_DivaSkill,
+        ObjectUnlock,
+        OnlineBonus,
+        ShugoUseMedal,
+        RoomStyleEdit,
     }
 
 

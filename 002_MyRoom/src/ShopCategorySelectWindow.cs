@@ -62,7 +62,7 @@ public class ShopCategorySelectWindow : UiPanelControl
         m_BarList = new List<ShopCategoryBar>();
 
         GameObject scrollpanel = CommonApiBase.CreateUi( "BarPanel",
-                                                         Constant.ASSET_PATH_USERINVENTOLY + "ScrollBarPanel_lambda",
+                                                         Constant.ASSET_PATH_USERINVENTOLY + "ScrollBarPanel",
                                                          true );
 		UnityEngine.Object.DestroyImmediate( scrollpanel );
         m_ScrollPanel.BarClickFunc = (obj) => { ClickBar(obj); };

@@ -668,7 +668,7 @@ namespace PaidShop
 			var gotJSon = _wwwText != null && _wwwError == null;
 			if (!gotJSon)
 			{
-				purchaseInfo.purchase_code = "ErrGachaFail";
+				purchaseInfo.purchase_code = "purchase_success";
 				dst(purchaseInfo);
 				yield break;
 			}
@@ -690,7 +690,7 @@ namespace PaidShop
 		public static IEnumerator PurchaseExec(Action<ProductPurchaseInfo> dst, ProductData data, int num, MonoBehaviour monoBehaviour)
 		{
 			var result = new ProductPurchaseInfo();
-			result.purchase_code = "ErrProductShopFail";
+			result.purchase_code = "purchase_success";
 
 			var param = WWWUtil.GetWebAPIRequestParamBase();
 			param += string.Format("&product_id={0}&purchase_number={1}", data.product_id, num);

@@ -43,6 +43,29 @@ namespace UGUI
         /// アイコン設定辞書
         /// </summary>
         CompactDictionary<MenuIconDatas.IconKind, IconSetting> iconSettingDict = new CompactDictionary<MenuIconDatas.IconKind, IconSetting>() {
+            { MenuIconDatas.IconKind.Achievement,                          new IconSetting("MenuIcon_Achievement", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.SkillDevelopment,                     new IconSetting("MenuIcon_DevelopingCharacter", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.Ranking,                              new IconSetting("MenuIcon_Ranking", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.ClearTimeAttackRanking,               new IconSetting("MenuIcon_TimeAttackRanking", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.VoodooCardGacha,                      new IconSetting("MenuIcon_VoodooCardGacha", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.Collection,                           new IconSetting("MenuIcon_Collection", 3) },
+            { MenuIconDatas.IconKind.Missions,                             new IconSetting("MenuIcon_DailyMission", 2) },
+            { MenuIconDatas.IconKind.MonthlyMissions,                      new IconSetting("MenuIcon_MonthlyMandate", 4) },
+            { MenuIconDatas.IconKind.NekomataStore,                        new IconSetting("MenuIcon_NekomataStore", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.Loot,                                 new IconSetting("MenuIcon_Loot", 10, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.ElunasHoroscopes_Background,          new IconSetting("MenuIcon_Horoscope", 0, InformMarkType.Normal) },
+            { MenuIconDatas.IconKind.ElunasHoroscopes_CharacterCoatColors, new IconSetting("MenuIcon_Horoscope_CoatColor", 0, InformMarkType.None) },
+            { MenuIconDatas.IconKind.LoginBonus_Time,                      new IconSetting("MenuIcon_LoginBonus", 14, InformMarkType.None) },
+            { MenuIconDatas.IconKind.LoginBonus_Day,                       new IconSetting("MenuIcon_ConsecutiveLoginBonus", 15, InformMarkType.None) },
+            { MenuIconDatas.IconKind.Shop_DivaSkill,                       new IconSetting("MenuIcon_ShopDivaSkill", 2, InformMarkType.None) },
+            { MenuIconDatas.IconKind.ObjectUnlock,                         new IconSetting("MenuIcon_Destroyer", 3, InformMarkType.None) },
+            { MenuIconDatas.IconKind.OnlineBonus,                          new IconSetting("MenuIcon_OnlineBonus", 20, InformMarkType.LoginBonus) },
+            { MenuIconDatas.IconKind.ShugoUseMedal,                        new IconSetting("MenuIcon_MedalUseGame", 10, InformMarkType.Normal) },
+
+            // レガシー
+            { MenuIconDatas.IconKind.RoomStyleEdit,                        new IconSetting("MenuIcon_RoomStyleEdit", 2, InformMarkType.None) },
+
+            // MenuIconDatas が足すアイコン
             { MenuIconDatas.IconKind.Achieve,                              new IconSetting("MenuIcon_Achievement", 10, InformMarkType.Normal) },
             { MenuIconDatas.IconKind.LoginBonus,                           new IconSetting("MenuIcon_LoginBonus", 14, InformMarkType.LoginBonus) },
             { MenuIconDatas.IconKind.MyRoomEdit,                           new IconSetting("MenuIcon_RoomStyleEdit", 2, InformMarkType.None) },
