@@ -103,6 +103,21 @@ public static class StringTable
 		return StringTableGetValue(sheet.ToString() + id.ToString());
 	}
 
+	/// <summary>
+	/// The wording sheets that GetDataByID names (system messages, screen texts).
+	/// </summary>
+	public const string System = "System";
+	public const string UIText = "UIText";
+
+	/// <summary>
+	/// The text of a wording given by its number; the sheet only says where the number belongs,
+	/// the numbers being one series over all sheets.
+	/// </summary>
+	public static string GetDataByID(string sheet, int id)
+	{
+		return GetStringTable(id);
+	}
+
 	public static string Get(TableData key)
 	{
 		return GetStringTable(key);

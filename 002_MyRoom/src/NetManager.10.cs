@@ -197,7 +197,7 @@ public partial class NetManager : MonoBehaviour
                 // below.
                 if(EvolutionDungeonController.m_inst != null && EvolutionDungeonController.m_inst.GetState() == PvController.PvState.Playing)
                 {
-                    UGUI.InformTextWindow.ShowText(StringTable.GetStringTable(2976), true);
+                    UGUI.InformTextWindow.ShowText(StringTable.GetDataByID(StringTable.System, 2976), true);
                     if (RewardBoxIcon.inst != null)
                     {
                         RewardBoxIcon.inst.ShakeStart();
@@ -439,7 +439,7 @@ public partial class NetManager : MonoBehaviour
                 return;
             }
             AchievementManager.m_inst.AchieveBuffCreate(achievementData);
-            string headMessage = StringTable.GetStringTable(1078) + achievementData.name;
+            string headMessage = StringTable.GetDataByID(StringTable.UIText, 1078) + achievementData.name;
             TweenMessageManager.Instance.AddAchieveQueue(new AchieveMessage.Info(headMessage, achievementData.achive_no));
             // newCategoryList is kept free of duplicates, so a category is added once however many
             // of its achievements unlock.
@@ -452,4 +452,13 @@ public partial class NetManager : MonoBehaviour
             GooglePlayGameServicesUtil.UnlockAchievement(achievementData);
         }
 	}
+
+    /// <summary>
+    /// Moves the player to another field: the map change command, sent without waiting for a
+    /// reply (the server's map change push does the rest).
+    /// </summary>
+    public void MoveField(int fieldNo)
+    {
+        GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, fieldNo);
+    }
 }

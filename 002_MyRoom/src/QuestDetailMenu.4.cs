@@ -25,9 +25,9 @@ public partial class QuestDetailMenu : UiPanelControl
         // move is requested.
         if (destinationMapId == NetManager.inst.channelFieldNo)
         {
-            string okTitle = StringTable.StringTableGetValue("quest.transfer");
-            string okMessage = StringTable.StringTableGetValue("quest.transfer_board");
-            string okButton = StringTable.StringTableGetValue("dialog.dialog_close");
+            string okTitle = StringValueAssetLoader.Instance["quest.transfer"];
+            string okMessage = StringValueAssetLoader.Instance["quest.transfer_board"];
+            string okButton = StringValueAssetLoader.Instance["dialog.dialog_close"];
             // Closing the notice only hides this panel again; the quest list is not reopened on
             // this path.
             OpenOkDialog(okTitle, okMessage, okButton, delegate 
@@ -37,10 +37,10 @@ public partial class QuestDetailMenu : UiPanelControl
         }
         else
         {
-            string yesNoTitle = StringTable.StringTableGetValue("quest.transfer");
-            string yesNoMessage = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
-            string yesButton = StringTable.StringTableGetValue("button.next");
-            string noButton = StringTable.StringTableGetValue("button.return");
+            string yesNoTitle = StringValueAssetLoader.Instance["quest.transfer"];
+            string yesNoMessage = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
+            string yesButton = StringValueAssetLoader.Instance["button.next"];
+            string noButton = StringValueAssetLoader.Instance["button.return"];
             // Yes hides both menus and moves to the destination; No reopens this panel and the
             // quest list.
             OpenYesNoDialog(yesNoTitle, yesNoMessage, yesButton, noButton, delegate (bool isYes)
@@ -49,7 +49,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 {
                     WindowOFF();
                     QuestListMenu.instance.WindowOFF();
-                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);
+                    NetManager.inst.MoveField(destinationMapId);
                 }
                 else
                 {
@@ -66,26 +66,26 @@ public partial class QuestDetailMenu : UiPanelControl
         QuestListMenu.instance.WindowOFF();
         int destinationMapId = m_questElement.returnMap;
         FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(destinationMapId);
-        string title = StringTable.StringTableGetValue("quest.transfer");
+        string title = StringValueAssetLoader.Instance["quest.transfer"];
         if (fieldElement == null)
         {
             return;
         }
-        string message = string.Format(StringTable.StringTableGetValue("quest.transfer_board_to"), fieldElement.field_jname);
-        string yesButton = StringTable.StringTableGetValue("button.next");
-        string noButton = StringTable.StringTableGetValue("button.return");
+        string message = string.Format(StringValueAssetLoader.Instance["quest.transfer_board_to"], fieldElement.field_jname);
+        string yesButton = StringValueAssetLoader.Instance["button.next"];
+        string noButton = StringValueAssetLoader.Instance["button.return"];
         // Return takes two confirmations: after Yes, a second OK dialog opens, and the move is
         // sent only when that dialog closes.
         OpenYesNoDialog(title, message, yesButton, noButton, (bool isYes) =>
         {
             if (isYes)
             {
-                var okTitle = StringTable.StringTableGetValue("quest.transfer");
-                var okMessage = StringTable.StringTableGetValue("quest.go_back_board");
-                var okButton = StringTable.StringTableGetValue("name.okmessage17");
+                var okTitle = StringValueAssetLoader.Instance["quest.transfer"];
+                var okMessage = StringValueAssetLoader.Instance["quest.go_back_board"];
+                var okButton = StringValueAssetLoader.Instance["name.okmessage17"];
                 OpenOkDialog(okTitle, okMessage, okButton, () =>
                 {
-                    GameCommandApi.RequestCommand(GameCommandApi.COMMAND_CHANGE_MAP, destinationMapId);                    
+                    NetManager.inst.MoveField(destinationMapId);                    
                 });
             }
             else
@@ -106,8 +106,8 @@ public partial class QuestDetailMenu : UiPanelControl
         }
 
         QuestListMenu.instance.WindowOFF();
-        string okTitle = StringTable.StringTableGetValue("quest.participate");
-        string okMessage = StringTable.StringTableGetValue("quest.participate_board");
+        string okTitle = StringValueAssetLoader.Instance["quest.participate"];
+        string okMessage = StringValueAssetLoader.Instance["quest.participate_board"];
         OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
         {
             if (isYes)
@@ -142,10 +142,10 @@ public partial class QuestDetailMenu : UiPanelControl
         gameObject.SetActive(false);
         QuestListMenu.instance.gameObject.SetActive(false);
 
-        var okTitle = StringTable.StringTableGetValue("quest.report_transfer");
-        var okMessage = StringTable.StringTableGetValue("quest.report_transfer_board");
-        var yesText = StringTable.StringTableGetValue("button.next");
-        var noText = StringTable.StringTableGetValue("button.return");
+        var okTitle = StringValueAssetLoader.Instance["quest.report_transfer"];
+        var okMessage = StringValueAssetLoader.Instance["quest.report_transfer_board"];
+        var yesText = StringValueAssetLoader.Instance["button.next"];
+        var noText = StringValueAssetLoader.Instance["button.return"];
 
         OpenYesNoDialog(okTitle, okMessage, yesText, noText, (bool isYes) =>
         {
@@ -164,8 +164,8 @@ public partial class QuestDetailMenu : UiPanelControl
         {
             WindowOFF();
             QuestListMenu.instance.WindowOFF();
-            var okTitle = StringTable.StringTableGetValue("quest.long_purchase");
-            var okMessage = StringTable.StringTableGetValue("quest.long_purchase_long");
+            var okTitle = StringValueAssetLoader.Instance["quest.long_purchase"];
+            var okMessage = StringValueAssetLoader.Instance["quest.long_purchase_long"];
             OpenOkDialog(okTitle, okMessage, () => 
             {
                 // If either shop ignore setting is on, closing the dialog does nothing more, and
@@ -184,7 +184,7 @@ public partial class QuestDetailMenu : UiPanelControl
                         {
                             ReturnRecoverWindow();
                         }
-                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.StringTableGetValue("quest.long_purchase"));
+                    }, TorrelixSetting.Instance.ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringValueAssetLoader.Instance["quest.long_purchase"]);
                 }
             });
         }
@@ -225,8 +225,8 @@ public partial class QuestDetailMenu : UiPanelControl
                 return;
             }
 
-            string okTitle = StringTable.StringTableGetValue("quest.valliant");
-            string okMessage = StringTable.StringTableGetValue("quest.valliant_board");
+            string okTitle = StringValueAssetLoader.Instance["quest.valliant"];
+            string okMessage = StringValueAssetLoader.Instance["quest.valliant_board"];
             OpenYesNoDialog(okTitle, okMessage, (bool isYes) =>
             {
                 if (isYes)
@@ -281,7 +281,7 @@ public partial class QuestDetailMenu : UiPanelControl
                 WindowON();
                 QuestListMenu.instance.WindowON();
             }
-        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringTable.StringTableGetValue("QuestDetailMenu.open_play") );
+        }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringValueAssetLoader.Instance["QuestDetailMenu.open_play"] );
     }
 
     public override void OnBackKey()
@@ -365,15 +365,15 @@ public partial class QuestDetailMenu : UiPanelControl
             if (info.Value.playerInfoS.Length < info.Value.maximum_join)
             {
                 OpenOkDialog(
-                    StringTable.StringTableGetValue("pvp.recruitment"),
-                    StringTable.StringTableGetValue("pvp.recruit_board"),
+                    StringValueAssetLoader.Instance["pvp.recruitment"],
+                    StringValueAssetLoader.Instance["pvp.recruit_board"],
                     () =>
                     {
                         res(true);
 
                         WindowOFF();
                         // This panel is reactivated after WindowOFF.
-                        gameObject.SetActive(true);
+                        Util.SetActive(this, true);
                     });
             }
             else
@@ -414,9 +414,17 @@ public partial class QuestDetailMenu : UiPanelControl
         return exec;
     }
 
+    /// <summary>
+    /// A window under the UI root, made from its prefab.
+    /// </summary>
+    GameObject CreateInstance(string rootPath, string prefabPath)
+    {
+        return CommonApiBase.CreateUi(rootPath, prefabPath);
+    }
+
     QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
     {
-        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestConfirmMenu");
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_CONFIRM);
         QuestConfirmMenu questConfirmMenu = gameObject.GetComponent<QuestConfirmMenu>();
         questConfirmMenu.InitInfo(confirmType, m_questElement, campaignElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_titleLabel.text, achieve, m_questClearInfo);
         return questConfirmMenu;
@@ -424,14 +432,14 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestFinishMenu OpenQuestFinishDialog()
     {
-        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.QUEST_FINISH_DIALOG_PATH);
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_FIELD_QUEST_FINISH);
         QuestFinishMenu questFinishMenu = gameObject.GetComponent<QuestFinishMenu>();
         return questFinishMenu;
     }
 
     QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
     {
-        GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestTargetItemSelectMenu");
+        GameObject gameObject = CreateInstance(GameConstants.UI_ROOT_PATH, PrefabPath.WORK_QUEST_TARGET_ITEM_SELECT);
         QuestTargetItemSelectMenu questTargetItemSelectMenu = gameObject.GetComponent<QuestTargetItemSelectMenu>();
         questTargetItemSelectMenu.InitStart(m_questElement, Bag, Garage, EqInfo, m_acceptQuestInfo);
         return questTargetItemSelectMenu;
@@ -439,10 +447,10 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestGraidLimitMapMatchDialog OpenQuestGraidLimitMapMatchDialog()
     {
-        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant_reach_count");
-        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_reach_count_board");
-        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_reach_count");
-        string matchDialogConfirmButton = StringTable.StringTableGetValue("quest.valliant_reach_count_result");
+        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant_reach_count"];
+        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_reach_count_board"];
+        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_reach_count"];
+        string matchDialogConfirmButton = StringValueAssetLoader.Instance["quest.valliant_reach_count_result"];
 
         // Closing the dialog needs nothing here: MatchingWaitGraidBossMap polls the dialog and
         // reads MatchSuccess.
@@ -451,9 +459,9 @@ public partial class QuestDetailMenu : UiPanelControl
 
     QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
     {
-        string matchDialogTitle =  StringTable.StringTableGetValue("quest.valliant");
-        string matchDialogText =   StringTable.StringTableGetValue("quest.valliant_board");
-        string matchDialogButton = StringTable.StringTableGetValue("quest.valliant_enter");
+        string matchDialogTitle =  StringValueAssetLoader.Instance["quest.valliant"];
+        string matchDialogText =   StringValueAssetLoader.Instance["quest.valliant_board"];
+        string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_enter"];
         return QuestGraidLimitMapEnterDialog.Create(onCloseCallback, matchDialogTitle, matchDialogText, matchDialogButton);
     }
 

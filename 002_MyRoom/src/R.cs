@@ -5,8 +5,6 @@ public static class R
 {
 	public const string ui_yes_no_with_multi_message = "ui/ui_yes_no_with_multi_message";
 	public const string ui_continuously_create_window = "ui/ui_continuously_create_window";
-	/// <summary>マップに入ったときに出すマップ名の札.</summary>
-	public const string ui_map_name_plate = "ui/ui_map_name_plate";
 
 	/// <summary>CreateUi で読み込む画面.</summary>
 	public static class LoadUi

@@ -523,7 +523,7 @@ public class SceneManager : MonoBehaviour
             in_mapName = in_mapName + StringTable.GetStringTable(StringTable.TableData.CONVERT_0066) + NetManager.inst.channelNo; // 現在のチャンネル番号をつける。
         }
 
-        var go = UGUI.UIUtil.CreateUI(R.ui_map_name_plate, UGUI.CanvasManager.Layer.LAYER_1_SHIELD);
+        var go = UGUI.UIUtil.CreateUI(GUIPath.MAPNAME_PLATE, UGUI.CanvasManager.Layer.LAYER_1_SHIELD);
         go.GetComponentInChildren<UnityEngine.UI.Text>().text = UGUI.UIUtil.GetModifiedMessage(in_mapName);
         var tween = go.GetComponent<uTools.Tweener>();
         tween.PlayForward();

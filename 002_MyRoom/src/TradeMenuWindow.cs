@@ -242,7 +242,7 @@ public class TradeMenuWindow : UiPanelControl
             m_effect_value1 = _effect_value1;
             m_effect_value2 = _effect_value2;
         }
-        , 2);
+        , MyPageCoordinateSetWindow.GuildStyleCheckDetailType_Type.Merchant);
 
         CommonUtilBase.DeleteConnectDialog();
     }
