@@ -284,6 +284,10 @@ public partial class QuestDetailMenu : UiPanelControl
         }, QuestUtil.GetQuestOpenItemID(m_questElement), IndividualWebItemBuyDialog.ProductSituationCodeType.quest_open, StringValueAssetLoader.Instance["QuestDetailMenu.open_play"] );
     }
 
+    private IEnumerator OnClickViewProgress()
+    {
+        yield return null;
+    }
     public override void OnBackKey()
     {
         // Back closes the panel only when back handling is not suppressed and no yes/no selection
@@ -452,9 +456,23 @@ public partial class QuestDetailMenu : UiPanelControl
         string matchDialogButton = StringValueAssetLoader.Instance["quest.valliant_reach_count"];
         string matchDialogConfirmButton = StringValueAssetLoader.Instance["quest.valliant_reach_count_result"];
 
-        // Closing the dialog needs nothing here: MatchingWaitGraidBossMap polls the dialog and
-        // reads MatchSuccess.
-        return QuestGraidLimitMapMatchDialog.Create((bool _isOk) => { }, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
+        // The callback delegate is created once and cached, so every match dialog gets the same
+        // instance.
+        if (this.matchDialogCallback == null) {
+            this.matchDialogCallback = this.OnCloseMatchDialog;
+        }
+
+        return QuestGraidLimitMapMatchDialog.Create(this.matchDialogCallback, this.m_questElement, matchDialogTitle, matchDialogText, matchDialogButton, matchDialogConfirmButton);
+    }
+
+    System.Action<bool> matchDialogCallback;
+
+    /// <summary>
+    /// Closing the match dialog needs nothing here: MatchingWaitGraidBossMap polls the dialog and
+    /// reads MatchSuccess.
+    /// </summary>
+    void OnCloseMatchDialog(bool isOk)
+    {
     }
 
     QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(System.Action<bool> onCloseCallback)
