@@ -125,7 +125,9 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
 	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
 	# minutes (its generalValue1) each.
-	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001")]
+	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001"),
+	# The guild room's own time-shortening items, listed under the name its UIClient gives.
+	("Prefabs/UI/ShorteningItem", "3001")]
 
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]

@@ -10,7 +10,7 @@ namespace GuildRoom {
     /// </summary>
     public class UIClient : MonoBehaviour {
         #region Variable
-        public static readonly string kResourcePath = "window/whole_screen/guild_room";
+        public static readonly string kResourcePath = "Prefabs/UI";
         
         private IGuildDataManager               m_guild_data_manager;
         private IFacilityFrameManager           m_facility_frame_manager;
@@ -109,7 +109,7 @@ namespace GuildRoom {
             // because their references are passed in here.
             m_furniture_create_manager = new FurnitureCreateManager(m_material_item_manager, this, m_production_situation_manager);
             m_furniture_sale_manager = new FurnitureSaleManager(this);
-            m_shortening_item_manager = new GuildRoomField.ShorteningItemManager(GameConstants.GUILD_ROOM_FARM_SHORTENING_ITEM, this);
+            m_shortening_item_manager = new GuildRoomField.ShorteningItemManager("Prefabs/UI/ShorteningItem", this);
             m_go_layout_map_manager = new GoLayoutMapManager();
             // These are set after construction, not passed in. Any code that needs
             // select_frame_manager must run after Awake finishes.
