@@ -734,6 +734,13 @@ public static class GameConstants
 	/// <summary>PvP 部屋作成のバーと入力欄のプレハブ、戻る・部屋作成ボタンの名前.</summary>
 	public const string UI_WINDOW_PVROOMBAR = "PvRoomBar";
 	public const string UI_WINDOW_PVREATE_INPUT = "Window/PvRoom/PvRoomCreateInput";
+	/// <summary>PvP 部屋作成の合言葉、レベル制限、切り替えスイッチ、選択欄のプレハブと、退室の Yes/No・ギルドなしの OK ウィンドウ.</summary>
+	public const string UI_WINDOW_PVRECREATE_PASSWORD = "Window/PvRoom/PvRoomCreatePassword";
+	public const string UI_WINDOW_PVROOMCREATESWITCH = "Window/PvRoom/PvRoomCreateSwitch";
+	public const string UI_WINDOW_PVRECREATE_LIMIT_LEVEL = "Window/PvRoom/PvRoomCreateLimitLevel";
+	public const string UI_WINDOW_PVROOMCREATE_POPUP_SET = "Window/PvRoom/PvRoomCreatePopupSet";
+	public const string UI_WINDOW_YESNOROOMLEAVE_MODA = "YesNoWindow_Middle";
+	public const string UI_WINDOW_PVPCREATENOGUILD_OK = "OKWindow";
 	public const string UI_OBJECT_BACK = "BackButton";
 	public const string UI_OBJECT_CREATE_ROOM = "CreateRoomButton";
 	/// <summary>ウィンドウの戻るボタンとサブボタンの名前.</summary>

@@ -427,7 +427,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreatePassword()
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreatePassword", true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVRECREATE_PASSWORD, true);
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,
 		                                          obj.transform.localPosition.y,
@@ -439,7 +439,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateLvLimit(bool disableUI)
 	{
 		GameObject itemObj = null;
-		itemObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateLimitLevel", true);
+		itemObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVRECREATE_LIMIT_LEVEL, true);
 		itemObj.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		itemObj.transform.localPosition = new Vector3(itemObj.transform.localPosition.x,
 		                                              itemObj.transform.localPosition.y,
@@ -460,7 +460,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private void CreateToggleButton(string obj_name, string name, string label_on, string label_off, bool default_flag, bool isRankingRule)
 	{
 		GameObject obj = null;
-		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreateSwitch", true);
+		obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMCREATESWITCH, true);
 		if(obj == null) return;
 
 		obj.transform.parent = m_RightScrollPanel.BarRoot.transform;
@@ -480,7 +480,7 @@ public class PvRoomCreateWindow : UiPanelControl
 	private GameObject CreatePopupSet(string name, List<string> items)
 	{
 		GameObject parent = null;
-		parent = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/PvRoom/PvRoomCreatePopupSet", true);
+		parent = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVROOMCREATE_POPUP_SET, true);
 		parent.transform.parent = m_RightScrollPanel.BarRoot.transform;
 		parent.transform.localPosition = new Vector3(parent.transform.localPosition.x,
 		                                             parent.transform.localPosition.y,
@@ -742,7 +742,7 @@ public class PvRoomCreateWindow : UiPanelControl
 				);
 
 			PvRoomWindowManager.inst.TimeManagerCreate(waitTime, room);
-			GameObject winNode = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YesNoWindow_Middle");
+			GameObject winNode = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_YESNOROOMLEAVE_MODA);
 			YesNoWindow yesNoRoom = winNode.AddComponent<YesNoWindow>();
 			yesNoRoom.SetModal();
 			yesNoRoom.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
@@ -774,7 +774,7 @@ public class PvRoomCreateWindow : UiPanelControl
 		}
 		else
 		{
-			var objOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
+			var objOk = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UI_WINDOW_PVPCREATENOGUILD_OK);
 			var okWindow = objOk.AddComponent<OKWindow>();
 			okWindow.SetText(inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE],
 			                 inst.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_GUILD_FAIL_MSG]);
