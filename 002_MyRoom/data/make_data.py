@@ -125,7 +125,9 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
 	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
 	# minutes (its generalValue1) each.
-	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001")]
+	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001"),
+	# The guild room's own time-shortening items, listed under the name its UIClient gives.
+	("Prefabs/UI/ShorteningItem", "3001")]
 
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
@@ -223,7 +225,7 @@ def system_dat():
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": 3},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},

@@ -191,7 +191,7 @@ public class TradeMenuWindow : UiPanelControl
 
     public static TradeMenuWindow Create(System.Action<bool> res)
     {
-        TradeMenuWindow tradeMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "TradeMenuWindow").GetComponent<TradeMenuWindow>();
+        TradeMenuWindow tradeMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, ResourcePath.UiPrefab.m + ResourcePath.UiPrefab.TradeMenuWindow).GetComponent<TradeMenuWindow>();
         tradeMenu.result = res;
         return tradeMenu;
     }
@@ -242,7 +242,7 @@ public class TradeMenuWindow : UiPanelControl
             m_effect_value1 = _effect_value1;
             m_effect_value2 = _effect_value2;
         }
-        , 2);
+        , MyPageCoordinateSetWindow.GuildStyleCheckDetailType_Type.Merchant);
 
         CommonUtilBase.DeleteConnectDialog();
     }
