@@ -313,7 +313,17 @@ def system_dat():
 	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
 		(1, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
 		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
-		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."))])
+		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."),
+		# the menu tutorial's topics, its end, the battle lesson's start and refusal, and its skip
+		# confirm (TutorialReControlManager, by their names in Consts)
+		(4, "tut_move", "Touch the ground to walk there, or drag the pad to move."),
+		(5, "tut_attack", "Press the attack button to strike the monster in front of you."),
+		(6, "tut_use_mes", "Put skills and items on the shortcut bar, and press them to use them."),
+		(7, "tut_table", "That is all about the menu. Here are some potions for the way."),
+		(8, "tut_battle", "A monster appears. Beat it with what you have learnt."),
+		(9, "tut_skip", "The battle lesson is skipped. Go on to the town."),
+		(10, "tut_SkipConfirmTitle", "Battle Lesson"),
+		(11, "tut_SkipConfirmMsg", "Do you want to try a battle?"))])
 	# The monsters of each field (FieldMonsterData's reader): field 1 holds the slime. Columns:
 	# field, monster, 2, 4 and 2 skipped bytes, the spawn area's two corners (x, y, z each).
 	files["FFieldMonsterDatabin"] = table([[("readInt", 1), ("readInt", 500), ("readShort", 0), ("readInt", 0),

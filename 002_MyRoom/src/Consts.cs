@@ -32,4 +32,40 @@ public class Consts
 	public string COLLECT_BOOK_REWARD_PLACE_START { get { return StringTable.StringTableGetValue("COLLECT_BOOK_REWARD_PLACE_START"); } }
 
 	public string COLLECT_BOOK_REWARD_PLACE_END { get { return StringTable.StringTableGetValue("COLLECT_BOOK_REWARD_PLACE_END"); } }
+
+	/// <summary>The parent and prefabs of the tutorial's select and yes/no windows.</summary>
+	public const string UI = "UI";
+
+	public const string MessageWindow = "MessageWindow";
+
+	public const string PrefabTutorialSelectWindow = "TutorialSelectWindow";
+
+	public const string PrefabWindowYesNo = "TutorialYesNoWindow";
+
+	/// <summary>The names of the tutorial select window's buttons.</summary>
+	public const string buttonMove = "ButtonMove";
+
+	public const string buttonAttack = "ButtonAttack";
+
+	public const string buttonShortcut = "ButtonShortcut";
+
+	public const string buttonNext = "ButtonNext";
+
+	/// <summary>The tutorial texts' names in the tutorial text table.</summary>
+	public const string tut_move = "tut_move";
+
+	public const string tut_attack = "tut_attack";
+
+	public const string tut_use_mes = "tut_use_mes";
+
+	public const string tut_table = "tut_table";
+
+	public const string tut_battle = "tut_battle";
+
+	public const string tut_skip = "tut_skip";
+
+	/// <summary>The tutorial's skip confirm, read from the tutorial text table.</summary>
+	public static string tut_SkipConfirmTitle { get { return GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmTitle").text; } }
+
+	public static string tut_SkipConfirmMsg { get { return GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmMsg").text; } }
 }

@@ -39,12 +39,12 @@ public class TutorialReControlManager : MonoBehaviour
     /// </summary>
     void GetTextList()
     {
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("move_msg1").text);
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("attack_msg1").text);
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("shortcut_msg1").text);
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_table").text);
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_battle").text);
-        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_skip").text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_move).text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_attack).text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_use_mes).text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_table).text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_battle).text);
+        m_TextList.Add(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find(Consts.tut_skip).text);
     }
 
     IEnumerator StartTask()
@@ -65,7 +65,7 @@ public class TutorialReControlManager : MonoBehaviour
 
         while (isLoop)
         {
-            buttonWindow = CommonApiBase.CreateUi("TutorialSelectWindow", "TutorialSelectWindow");
+            buttonWindow = CommonApiBase.CreateUi($"{Consts.UI}/{Consts.MessageWindow}", Consts.PrefabTutorialSelectWindow);
 
             // The select window deactivates itself on any click, so becoming inactive is the
             // signal that a choice was made.
@@ -140,9 +140,9 @@ public class TutorialReControlManager : MonoBehaviour
 
         // 説明開始
 
-        yesNoWindow = CommonApiBase.CreateUi("TutorialYesNoWindow", "TutorialYesNoWindow");
+        yesNoWindow = CommonApiBase.CreateUi($"{Consts.UI}/{Consts.MessageWindow}", Consts.PrefabWindowYesNo);
         m_YesNo = yesNoWindow.AddComponent<YesNoWindow>();
-        m_YesNo.SetText(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmTitle").text, GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmMsg").text);
+        m_YesNo.SetText(Consts.tut_SkipConfirmTitle, Consts.tut_SkipConfirmMsg);
 
         // Blocks until the yes/no window hides itself after an answer.
         while (yesNoWindow.activeSelf)

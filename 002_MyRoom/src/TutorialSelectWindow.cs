@@ -31,19 +31,19 @@ public class TutorialSelectWindow : UiPanelControl
         // Buttons are matched by GameObject name, so renaming one in the prefab breaks the match.
         var name = component.name;
 
-        if (name == "ButtonMove")
+        if (name == Consts.buttonMove)
         {
             m_ButtoKind = ButtonKind.MOVE;
         }
-        else if (name == "ButtonAttack")
+        else if (name == Consts.buttonAttack)
         {
             m_ButtoKind = ButtonKind.ATTACK;
         }
-        else if (name == "ButtonShortcut")
+        else if (name == Consts.buttonShortcut)
         {
             m_ButtoKind = ButtonKind.SHORTCUT;
         }
-        else if (name == "ButtonNext")
+        else if (name == Consts.buttonNext)
         {
             m_ButtoKind = ButtonKind.NEXT;
         }
