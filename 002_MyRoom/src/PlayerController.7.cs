@@ -83,7 +83,19 @@ public partial class PlayerController : FieldPlayerController
 	}
 	IEnumerator StartChangeAvatarSetInternal()
 	{
-		yield return SideSetWeapon( false );
+		yield return (CoroutineTask)SideSetWeapon();
+
+		while(true ){
+			if(PvController.m_inst != null )
+			{
+				if(PvController.m_inst.IsUseFixedAvatar(fieldPlayer.teamType ))break;
+			}
+			if(UIManager.GetScene() != UIManager.SceneType.UI_LOBBY)break;
+
+			// The loop body always breaks on its first pass, so CharaRenewal runs whether or not
+			// the fixed-avatar and lobby checks match.
+			break;
+		}
 
 		CharaRenewal();
 	}
@@ -92,6 +104,12 @@ public partial class PlayerController : FieldPlayerController
 	void CharaRenewal()
 	{
 		StartCoroutine( WaitAndAvatarUpdate() );
+	}
+
+	/// <summary>Equips the next saved set of the avatar side.</summary>
+	CoroutineTask SideSetWeapon()
+	{
+		return new CoroutineTask( SideSetWeapon( false ) );
 	}
 
 	/// <summary>

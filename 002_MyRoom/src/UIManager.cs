@@ -18,6 +18,20 @@ public class UIManager : MonoBehaviour
     //单例
     public static UIManager inst;
 
+    /// <summary>The kind of place the UI is on: a town (lobby field) or any other field.</summary>
+    public enum SceneType
+    {
+        UI_FIELD,
+        UI_LOBBY,
+    }
+
+    /// <summary>UI_LOBBY while the character is on a field of the lobby kind.</summary>
+    public static SceneType GetScene()
+    {
+        FieldElement field = NetManager.inst != null ? GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo) : null;
+        return field != null && field.field_type == FieldType.Lobby ? SceneType.UI_LOBBY : SceneType.UI_FIELD;
+    }
+
 
     /// <summary>
     /// 用于禁止删除UI的object名(只能删除un_***系统UI)
