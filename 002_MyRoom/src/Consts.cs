@@ -68,4 +68,6 @@ public class Consts
 	public static string tut_SkipConfirmTitle { get { return GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmTitle").text; } }
 
 	public static string tut_SkipConfirmMsg { get { return GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_SkipConfirmMsg").text; } }
+
+	public static string tut_ReturnCenterMessage { get { return GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_ReturnCenterMessage").text; } }
 }

@@ -14,7 +14,7 @@ public class TutorialReturnCenter : MonoBehaviour
     {
         yield return new WaitForSeconds(5.0f);
         // The message is a format string; 40000 fills its first placeholder.
-        CommonApi.ChatSay(ChatType.SYSTEM, string.Format(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("tut_ReturnCenterMessage").text, 40000));
+        CommonApi.ChatSay(ChatType.SYSTEM, string.Format(Consts.tut_ReturnCenterMessage, 40000));
     }
 
     // Update is called once per frame
