@@ -125,7 +125,9 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
 	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
 	# minutes (its generalValue1) each.
-	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001")]
+	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001"),
+	# The guild room's own time-shortening items, listed under the name its UIClient gives.
+	("Prefabs/UI/ShorteningItem", "3001")]
 
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
@@ -207,6 +209,11 @@ def system_dat():
 		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
 		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
+		# the shortcut bar's default attack, jump and step (SkillItemElement.SkillTrigger 7, 8, 9), which
+		# a character's first login puts on its bar
+		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 8, "japanese_name": "Jump", "skill_level": 1, "icon_texture_name": "skill_jump", "trigger": 8, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 9, "japanese_name": "Step", "skill_level": 1, "icon_texture_name": "skill_step", "trigger": 9, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
@@ -218,7 +225,7 @@ def system_dat():
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": 3},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
@@ -295,6 +302,30 @@ def system_dat():
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]])
+	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
+	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
+	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
+	# action tag, a skipped flag, quest, effect, item, number.
+	files["EEmotionDatabin"] = table([[("readByte", 0), ("readByte", 0), ("readUtf8Len1", "Wave"), ("readUtf8Len1", "EMO_WAVE"),
+		("readUtf8Len1", "EMO_WAVE"), ("readUtf8Len1", ""), ("readFloat", 1.0), ("readUtf8Len2", "Waves a hand."),
+		("readUtf8Len1", "emo_wave"), ("readByte", 0), ("readByte", 0), ("readFloat", 0.2), ("readFloat", 0.0),
+		("readUtf8Len1", ""), ("readBool", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 1)]])
+	# The tutorial's texts (TutorialTextData's reader: number, name, text), those the tutorial
+	# manager shows by name: the battle lesson's start and its refusal, and the tutorial's end.
+	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
+		(1, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
+		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
+		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."),
+		# the menu tutorial's topics, its end, the battle lesson's start and refusal, and its skip
+		# confirm (TutorialReControlManager, by their names in Consts)
+		(4, "tut_move", "Touch the ground to walk there, or drag the pad to move."),
+		(5, "tut_attack", "Press the attack button to strike the monster in front of you."),
+		(6, "tut_use_mes", "Put skills and items on the shortcut bar, and press them to use them."),
+		(7, "tut_table", "That is all about the menu. Here are some potions for the way."),
+		(8, "tut_battle", "A monster appears. Beat it with what you have learnt."),
+		(9, "tut_skip", "The battle lesson is skipped. Go on to the town."),
+		(10, "tut_SkipConfirmTitle", "Battle Lesson"),
+		(11, "tut_SkipConfirmMsg", "Do you want to try a battle?"))])
 	# The monsters of each field (FieldMonsterData's reader): field 1 holds the slime. Columns:
 	# field, monster, 2, 4 and 2 skipped bytes, the spawn area's two corners (x, y, z each).
 	files["FFieldMonsterDatabin"] = table([[("readInt", 1), ("readInt", 500), ("readShort", 0), ("readInt", 0),
@@ -332,7 +363,12 @@ LANGUAGES = {
 			("wvw_fixed_map_1", "Gather here!"), ("wvw_fixed_map_2", "Enemy approaching!"), ("wvw_fixed_map_3", "Follow me!"),
 			("wvw_fixed_map_4", "Hold this position!"), ("wvw_fixed_map_5", "Well done!"),
 			# the tutorial flow's message on first coming into the mine field
-			("UIIngame10782", "This is the mine. Take the quests on the board to go on.")]),
+			("UIIngame10782", "This is the mine. Take the quests on the board to go on."),
+			# the main tower transporter's window (its TableData keys are its Japanese texts)
+			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
+			("輸送先がない", "There is nowhere to transport to."),
+			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
+			("ゼニーが足りない", "Not enough money.")]),
 	},
 }
 

@@ -129,6 +129,21 @@ public static class GameConstants
 	/// <summary>常駐 UI のルート.</summary>
 	public const string STATIC_UI_ROOT_PATH = "/StaticUIRoot";
 
+	/// <summary>ウインドウのプレハブのパス.</summary>
+	public const string DUNGEON_SELECT_MENU_PATH = "UI/DungeonSelectMenu";
+	public const string MAIN_WINDOW_RESOURCE = "FriendPushNotifications/MainWindow";
+	/// <summary>システムのプレハブのフォルダ (後ろにプレハブ名).</summary>
+	public const string SYSTEM_RESOURCES_PATH = "System/";
+	/// <summary>はい・いいえのボタンのオブジェクト名.</summary>
+	public const string YES = "Button_Yes";
+	public const string NO = "Button_No";
+
+	/// <summary>ゴールド倉庫のプレハブのパス.</summary>
+	public static class GoldWarehouse
+	{
+		public const string UI_CONFIRM = "GoldWarehouse/GoldWarehouseConfirmWindow";
+	}
+
 	/// <summary>リソースのパス.</summary>
 	public const string RESOURCE_PATH_SLASH = "/";
 	public const string RESOURCE_PATH_EFFECT = "Effect/";
@@ -483,9 +498,6 @@ public static class GameConstants
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD01 = "NoviceChangeJobVectorWorld01";
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD02 = "NoviceChangeJobVectorWorld02";
 	public const string NOVICE_CHANGE_JOB_VECTOR_WORLD03 = "NoviceChangeJobVectorWorld03";
-	/// <summary>定数マスタのクリスタル交換の交換レートと、買えるクリスタル数の一覧の名前.</summary>
-	public const string CRYSTAL_CHANGE_EXCHANGE_RATE = "CrystalChangeExchangeRate";
-	public const string CRYSTAL_CHANGE_BUY_WHITELIST = "CrystalChangeBuyWhitelist";
 	/// <summary>定数マスタの WvW 陣営変更までの経過日数と、救援コマンドの番号の名前.</summary>
 	public const string WVW_GROUP_CHANGE_ELAPSED_DAYS = "WvwGroupChangeElapsedDays";
 	public const string WVW_RESCUE_COMMAND_NO = "WvwRescueCommandNo";
@@ -616,6 +628,11 @@ public static class GameConstants
 	public const string ACSHOP_IMG_CACHE_BASE_PATH = "/ACShopImg_";
 	/// <summary>AC ショップの画像設定ファイルの拡張子 (設定のファイル名 + 言語の末尾英字 の後ろ).</summary>
 	public const string ACSHOP_IMG_SET_FILE_NAME3_EXT = "3.xml";
+	/// <summary>AC ショップの Web API のパス (ホストは WebAPIHttpHost), コイン購入の Web ショップの頁.</summary>
+	public const string WebAPIShopMaintenance = "/app_api_maintenance/get_is_acshop_maintenance";
+	public const string WebAPIProductNum = "/app_api_acshop/get_m_product_num";
+	public const string WebAPIProductList = "/app_api_acshop/get_m_product";
+	public const string WebAPICoinBuy = "shop/coin";
 
 	/// <summary>起動時に呼ぶ Web API のパス (ホストは WebAPIHttpHost).</summary>
 	public const string WebAPIPathApi = "api/";
@@ -641,6 +658,9 @@ public static class GameConstants
 
 	/// <summary>ショップ商品の詳細を取る Web API の引数 (後ろに商品番号).</summary>
 	public const string WebAPIGetShopItemDetail = "&product_id=";
+	/// <summary>Web の画像を取るときに付けるヘッダ (画像をそのまま返させる).</summary>
+	public const string NOSTRIP_KEY = "nostrip";
+	public const string NOSTRIP_VALUE = "1";
 	/// <summary>審査中の Web ショップのホスト. 設定(環境変数 GAME_WEBAPI_REVIEW_HOST)から読み、無ければ https のホスト.</summary>
 	public static string WebAPIHttpsUnderReviewHost = System.Environment.GetEnvironmentVariable("GAME_WEBAPI_REVIEW_HOST") ?? WebAPIHttpsHost;
 
@@ -733,4 +753,20 @@ public static class GameConstants
 			return 0;
 		}
 	}
+
+	/// <summary>PvP 部屋作成のバーと入力欄のプレハブ、戻る・部屋作成ボタンの名前.</summary>
+	public const string UI_WINDOW_PVROOMBAR = "PvRoomBar";
+	public const string UI_WINDOW_PVREATE_INPUT = "Window/PvRoom/PvRoomCreateInput";
+	/// <summary>PvP 部屋作成の合言葉、レベル制限、切り替えスイッチ、選択欄のプレハブと、退室の Yes/No・ギルドなしの OK ウィンドウ.</summary>
+	public const string UI_WINDOW_PVRECREATE_PASSWORD = "Window/PvRoom/PvRoomCreatePassword";
+	public const string UI_WINDOW_PVROOMCREATESWITCH = "Window/PvRoom/PvRoomCreateSwitch";
+	public const string UI_WINDOW_PVRECREATE_LIMIT_LEVEL = "Window/PvRoom/PvRoomCreateLimitLevel";
+	public const string UI_WINDOW_PVROOMCREATE_POPUP_SET = "Window/PvRoom/PvRoomCreatePopupSet";
+	public const string UI_WINDOW_YESNOROOMLEAVE_MODA = "YesNoWindow_Middle";
+	public const string UI_WINDOW_PVPCREATENOGUILD_OK = "OKWindow";
+	public const string UI_OBJECT_BACK = "BackButton";
+	public const string UI_OBJECT_CREATE_ROOM = "CreateRoomButton";
+	/// <summary>ウィンドウの戻るボタンとサブボタンの名前.</summary>
+	public const string WINDOW_COMPONENT_BACK_BUTTON = "BackButton";
+	public const string WINDOW_COMPONENT_SUB_BUTTON = "SubButton";
 }
