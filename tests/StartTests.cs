@@ -311,9 +311,9 @@ public class StartTests : IDisposable
 		Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
 	}
 
-	// The start's taps (SignIn), then character
-	// making's (the first-visit notice, the make button, the name, its confirmation), up to the
-	// field entry of the character made; the making scene runs with no exception.
+	// The start's taps (SignIn), then character making's (the first-visit notice, the make button,
+	// the name, its confirmation), up to the field entry of the character made; the making scene
+	// runs with no exception.
 	private static void MakeTheFirstCharacterAndEnterTheField()
 	{
 		SignIn();
