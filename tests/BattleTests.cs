@@ -232,6 +232,52 @@ public class BattleTests
 		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
 	}
 
+	// Enters field fieldNo as the program does (as the portal tests do): the server moves the
+	// player's character there, the push on which NetManager logs in to that map (LoginTask),
+	// whose room detail (when the room is given) makes the room's controller. Disposing the login given back
+	// puts back the field table and the settings.
+	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null)
+	{
+		ShopTests.LoadAtlases(session.Server);
+		FieldPlayTests.Play(session);
+		EngineLoop.FixedFrameTime = 0f;
+		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena" });
+		if (room != null)
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
+		}
+		// The player's character (ChrInfoResponsePacket): number 1, Aki, on the red team.
+		session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+		{
+			int seat = request.ReadByte();
+			return (output) =>
+			{
+				output.WriteByte(seat);
+				output.WriteStdString("Aki", false);
+				for (int i = 0; i < 5; i++)
+				{
+					output.WriteByte(0);
+				}
+				output.WriteInt(1);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteStdString(string.Empty, false);
+				output.WriteByte((int)GameConstants.TeamType.RED);
+				output.WriteJavaFloat(1f);
+			};
+		});
+		session.Server.Account.FieldNo = fieldNo;
+		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+		{
+			output.WriteStdString("localhost", false);
+			output.WriteInt(session.Server.Port);
+			output.WriteInt(fieldNo);
+			output.WriteInt(0);
+		});
+		Assert.True(login.Entered());
+		return login;
+	}
+
 	// The window of that kind on screen (the UI's windows are made from their prefabs).
 	static T Shown<T>() where T : Component
 	{
@@ -258,38 +304,36 @@ public class BattleTests
 	[Fact]
 	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			StandInSession.Run(PvController.CreatePvController(Room()));
-			PvController controller = PvController.m_inst;
-			Assert.Equal(PvController.PvState.Create, controller.GetPvState());
-			Assert.False(controller.isEvent201502PvP);
+			using (EnterField(session, 77, (output) => WriteRoom(output, false, 0, 0, -1)))
+			{
+				PvController controller = PvController.m_inst;
+				Assert.False(controller.isEvent201502PvP);
 
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
-			Assert.False(NetManager.inst.isDamageAnnul);
-			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
-			string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
-			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
-			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+				Assert.False(NetManager.inst.isDamageAnnul);
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+				string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
+				Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
+				Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
 
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-			Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
-			PvResult result = Shown<PvResult>();
-			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
-				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
-			Assert.True(SceneManager.invalidGamePlay);
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
+				PvResult result = Shown<PvResult>();
+				Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
+				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
+					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
+				Assert.True(SceneManager.invalidGamePlay);
 
-			result.OnBackKey();
-			Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
-			Assert.False(SceneManager.invalidGamePlay);
-			UnityEngine.Object.Destroy(controller.gameObject);
+				result.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+				Assert.False(SceneManager.invalidGamePlay);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -301,9 +345,10 @@ public class BattleTests
 	[Fact]
 	public void EventFieldShowsTheScoreAndItsButtonTheResult()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			LogIn();
+			// The event field's field-in reply says the event is held there.
+			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
@@ -320,20 +365,45 @@ public class BattleTests
 				WriteEventRow(output, 1, "Ben", 30, 9);
 				WriteEventRow(output, 2, "Cho", 20, 7);
 			});
-			Event201509.EventController controller = Event201509.EventController.Create();
-			Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
-			Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
-			string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
-			Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+			using (EnterField(session, 78))
+			{
+				Event201509.EventController controller = UnityEngine.Object.FindObjectOfType<Event201509.EventController>();
+				Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
+				Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
+				string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
+				Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
 
-			timer.button_command.Invoke();
-			Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
-			Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
-			Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
-			Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
-			Assert.False(UIManager.MainUIVisible);
-			UnityEngine.Object.Destroy(controller.gameObject);
+				timer.button_command.Invoke();
+				Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
+				Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
+				Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
+				Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
+				Assert.False(UIManager.MainUIVisible);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
+	}
+
+	// The field-in reply (MobfieldInResponse) on field fieldNo, as the stand-in gives it, saying
+	// whether the 2015-09 event is held there.
+	static void WriteFieldIn(BinaryOutputStream output, int port, int fieldNo, bool event201509)
+	{
+		output.WriteByte((int)MapApiResult.Success);
+		output.WriteInt(port);
+		output.WriteBool(false);
+		output.WriteInt(fieldNo);
+		output.WriteInt(fieldNo);
+		output.WriteShort(1);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteJavaFloat(0f);
+		}
+		output.WriteBool(false);
+		output.WriteByte(0);
+		output.WriteBool(false);
+		output.WriteBool(false);
+		output.WriteBool(event201509);
+		output.WriteBool(false);
 	}
 
 	static void WriteEventRow(BinaryOutputStream output, int rank, string name, int level, int kills)
@@ -1356,20 +1426,17 @@ public class BattleTests
 	// A match of the room's mode and team rule played by the logged-in player (red team) from the
 	// start notice, once it is fighting, to the finish notice, the room's final detail giving each
 	// team's score, with team index 1 the winner.
-	static PvController PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	static FieldPlayTests.MapLogin PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, out PvController controller, params int[] scores)
 	{
-		LogIn();
-		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, mode, rule, players, new int[scores.Length]));
 		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
-		StandInSession.Run(PvController.CreatePvController(Room()));
-		PvController controller = PvController.m_inst;
+		FieldPlayTests.MapLogin login = EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, mode, rule, players, new int[scores.Length]));
+		PvController match = controller = PvController.m_inst;
 		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-		Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+		Assert.True(EngineLoop.StepUntil(() => match.IsGameFighting(), 2000, 5));
 
-		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, mode, rule, players, scores));
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 77, false, mode, rule, players, scores));
 		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-		return controller;
+		return login;
 	}
 
 	/// <summary>
@@ -1380,7 +1447,7 @@ public class BattleTests
 	[Fact]
 	public void BattleRoyalEndsInTheTeamsRankedByScore()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
 			Action<BinaryOutputStream> players = (output) =>
 			{
@@ -1389,13 +1456,15 @@ public class BattleTests
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
 			};
-			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 3, 5, 1);
-			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
-			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
-			Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, out PvController controller, 3, 5, 1))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
+				GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
+				Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1407,16 +1476,18 @@ public class BattleTests
 	[Fact]
 	public void GuildBattleEndsInTheGuildResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5);
-			Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
-			GvgResultDetail window = Shown<GvgResultDetail>();
-			Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
-			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, out PvController controller, 3, 5))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+				GvgResultDetail window = Shown<GvgResultDetail>();
+				Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
+				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1428,16 +1499,18 @@ public class BattleTests
 	[Fact]
 	public void LeagueMatchEndsInTheLeagueResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 3, 5);
-			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
-			LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
-			Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
-			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, out PvController controller, 3, 5))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+				LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
+				Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
+				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1449,7 +1522,7 @@ public class BattleTests
 	[Fact]
 	public void InspectedLeagueMatchEndsInTheInspectionResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
 			Action<BinaryOutputStream> players = (output) =>
 			{
@@ -1457,35 +1530,37 @@ public class BattleTests
 				WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 			};
-			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5);
-			// The final detail: the match was inspected (the flag after the team rule).
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
-			// Each player's rank points: 1000 and their character number.
-			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
+			using (PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, out PvController controller, 3, 5))
 			{
-				int characterNo = request.ReadInt();
-				return (output) =>
+				// The final detail: the match was inspected (the flag after the team rule).
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
+				// Each player's rank points: 1000 and their character number.
+				session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
 				{
-					foreach (int value in new[] { 3, 90, 0, 2, 0 })
+					int characterNo = request.ReadInt();
+					return (output) =>
 					{
-						output.WriteInt(value);
-					}
-					output.WriteShort(0);
-					output.WriteInt(1000 + characterNo);
-				};
-			});
-			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
-			LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
-			string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
-			foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
-			{
-				PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
-				Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
-				Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+						foreach (int value in new[] { 3, 90, 0, 2, 0 })
+						{
+							output.WriteInt(value);
+						}
+						output.WriteShort(0);
+						output.WriteInt(1000 + characterNo);
+					};
+				});
+				Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
+				LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
+				string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
+				foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
+				{
+					PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
+					Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+					Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+				}
+				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
+				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+				UnityEngine.Object.Destroy(controller.gameObject);
 			}
-			Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
-			Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
-			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
 

@@ -582,6 +582,9 @@ public partial class NetManager : MonoBehaviour
                 yield return waitCoroutines[i];
             }
 
+            // The room's panels are hidden before the room's controller, made next, shows them.
+            UIManager.pvpPanelActive = false;
+
             //ルーム毎のコントローラー生成
             if (roomDetailInfo.HasValue)
             {
@@ -909,7 +912,6 @@ public partial class NetManager : MonoBehaviour
         DestroyLoadingWindowNow();
 
         SceneManager.invalidGamePlay = false;
-        UIManager.pvpPanelActive = false;
         UIManager.chatActive = true;
 
         if (ConnectingDialogBase.Inst != null)
