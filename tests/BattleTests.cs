@@ -232,11 +232,13 @@ public class BattleTests
 		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
 	}
 
-	// Enters field fieldNo as the program does (as the portal tests do): the server moves the
+	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
+	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
 	// whose room detail (when the room is given) makes the room's controller. Disposing the login given back
-	// puts back the field table and the settings.
-	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null)
+	// puts back the field table and the settings. What the login asks of the player is answered
+	// by entering.
+	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
@@ -274,6 +276,7 @@ public class BattleTests
 			output.WriteInt(fieldNo);
 			output.WriteInt(0);
 		});
+		entering?.Invoke();
 		Assert.True(login.Entered());
 		return login;
 	}
@@ -428,10 +431,9 @@ public class BattleTests
 		int savedCount = forts.element_count;
 		try
 		{
-			using (var session = new FieldSession())
+			using (var session = FieldPlayTests.Field())
+			using (EnterFort(session, out TowerAttackController controller))
 			{
-				LogIn();
-				TowerAttackController controller = EnterFort(session);
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -453,16 +455,16 @@ public class BattleTests
 		}
 	}
 
-	// Enters fort 3's field (41) as a siege field's entry does (TowerAttackController.Create): the
-	// server gives the forts' battles (fort 3 owned by the guild "Owners", 125 seconds left) and the
-	// player's alliance (2), not the owner (5). The caller restores the forts table.
-	static TowerAttackController EnterFort(FieldSession session)
+	// Enters fort 3's field (41) as the program does: the login to a siege field makes the siege's
+	// controller, the server giving the forts' battles (fort 3 owned by the guild "Owners", 125
+	// seconds left) and the player's alliance (2), not the owner (5); the login's notice that the
+	// player is away from the original server is confirmed. The caller restores the forts table.
+	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
-		NetManager.inst.channelFieldNo = 41;
-		TowerAttackController controller = null;
-		StandInSession.Run(TowerAttackController.Create(created => controller = created));
-		return controller;
+		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => CharacterTests.Tap<OkWindowExec>("ComfirmationButton"));
+		controller = TowerAttackController.m_inst;
+		return login;
 	}
 
 	// Forts 2 (field 21) and 3 (fields 40 and 41), the server's answers on their battles and on
@@ -522,33 +524,29 @@ public class BattleTests
 		FixedCameraSettingsElement[] savedCameras = cameras.elements;
 		try
 		{
-			using (var session = new FieldSession())
+			using (var session = FieldPlayTests.Field())
 			{
-				LogIn();
-				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 5, start_floor_no = 1 } };
+				// The room's dungeon and floor (the room detail's master id and floor, 0), entered on
+				// its first floor.
+				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 0, start_floor_no = 0 } };
 				dungeons.element_count = 1;
 				// The floor's map has a fixed camera, which shows no map name plate.
-				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 7 } };
-				PvpRoomDetailInfo room = Room();
-				room.roomMode = PvpRoomMode.Challenge;
-				room.any_master_id = 5;
-				room.floor_id = 1;
-				room.waitTime_sec = 0;
-				room.duration_sec = 600;
-				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
-				StandInSession.Run(CDgnController.Create(room));
-				CDgnController controller = CDgnController.m_inst;
-				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
+				using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+				{
+					CDgnController controller = CDgnController.m_inst;
+					Assert.Equal(PvController.PvState.Playing, controller.GetState());
 
-				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(599) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(600), 2000, 5));
+					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
 
-				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
-				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-				UnityEngine.Object.Destroy(controller.gameObject);
+					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+					UnityEngine.Object.Destroy(controller.gameObject);
+				}
 			}
 		}
 		finally
@@ -768,14 +766,11 @@ public class BattleTests
 		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
 		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = FieldPlayTests.Field())
+		using (EnterFort(session, out TowerAttackController fort))
 		{
-			LogIn();
-			// The start's atlases, which the mini-map's NPC marks and the menu's weapon icons draw from.
-			ShopTests.LoadAtlases(session.Server);
 			Action restore = WeaponTables(session);
 			try
 			{
-				TowerAttackController fort = EnterFort(session);
 				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
 				ObjectMenus(new WvWControlObjectMenuElement { id = 61, skill_name = "Cannon",
 					type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 });

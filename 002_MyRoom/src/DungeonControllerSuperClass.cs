@@ -81,6 +81,9 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 
     protected DateTime prevInfoTime = DateTime.FromFileTime(0);
 
+    // Whether the controller has seen the login finished (before that, the login that makes it runs).
+    private bool loginFinished;
+
     // ■カウント時間
     protected float countStartTime = 0.0f;
     private float countEndTime = 0.0f;
@@ -243,12 +246,17 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
     protected virtual void Update()
     {
         // Losing the login tears the controller down at once and skips all state handling for this
-        // frame.
+        // frame. A controller that a field's login makes waits for that login to finish.
         if (!NetManager.inst.isLogin)
         {
+            if (NetManager.inst.isLoginWorking && !this.loginFinished)
+            {
+                return;
+            }
             this.Delete();
             return;
         }
+        this.loginFinished = true;
 
         // １０秒に１回はルーム情報を取りに行く
         if (this.state != default(PvController.PvState) && this.state != PvController.PvState.End)

@@ -139,14 +139,8 @@ public class PvController : DungeonControllerSuperClass
 		{
 			yield break;
 		}
-		// The team names decide the count panel, made when the countdown is first shown. They are
-		// read before the controller is made: its Update tears it down while the field's login,
-		// which makes it, is unfinished.
-		Dictionary<GameConstants.TeamType, string> teamNames = new Dictionary<GameConstants.TeamType, string>();
-		yield return GetTeamNames(teamNames, in_roomDetailInfo);
 		GameObject obj = new GameObject("PvController");
 		PvController controller = obj.AddComponent<PvController>();
-		controller.teamNames = teamNames;
 		controller.myRoomDetailInfo = in_roomDetailInfo;
 		controller.beforeRoomPlayerInfoS = in_roomDetailInfo.playerInfoS;
 		controller.ruleElement = GlobalResources.GLOBAL_RESOURCES.pvRuleData.findMapNo(in_roomDetailInfo.map_no, (byte)in_roomDetailInfo.TeamType);
@@ -172,6 +166,8 @@ public class PvController : DungeonControllerSuperClass
 			controller.state = PvState.End;
 			controller.SetCountTime(Time.unscaledTime, 0);
 		}
+		// The team names decide the count panel, made when the countdown is first shown.
+		yield return controller.GetTeamNames();
 	}
 
 	/// <summary>
@@ -297,13 +293,13 @@ public class PvController : DungeonControllerSuperClass
 	/// <summary>
 	/// 部屋のチームの名前をサーバーから読む.
 	/// </summary>
-	private static IEnumerator GetTeamNames(Dictionary<GameConstants.TeamType, string> teamNames, PvpRoomDetailInfo room)
+	private IEnumerator GetTeamNames()
 	{
-		if (room.teamInfoS == null)
+		if (myRoomDetailInfo.teamInfoS == null)
 		{
 			yield break;
 		}
-		foreach (PvpRoomTeamInfo team in room.teamInfoS)
+		foreach (PvpRoomTeamInfo team in myRoomDetailInfo.teamInfoS)
 		{
 			GameConstants.TeamType teamType = team.team_type;
 			yield return CommonApi.GetRoomTeamNameStart(name => teamNames[teamType] = name, teamType);
