@@ -235,9 +235,9 @@ public class BattleTests
 	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
 	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
-	// whose room detail (when the room is given) makes the room's controller. Disposing the login given back
-	// puts back the field table and the settings. What the login asks of the player is answered
-	// by entering.
+	// whose room detail (when the room is given) makes the room's controller; entering answers
+	// what the login asks of the player. Disposing the login given back puts back the field table
+	// and the settings.
 	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		ShopTests.LoadAtlases(session.Server);
@@ -285,17 +285,6 @@ public class BattleTests
 	static T Shown<T>() where T : Component
 	{
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
-	}
-
-	static PvpRoomDetailInfo Room()
-	{
-		return new PvpRoomDetailInfo
-		{
-			room_uid = 42, duration_sec = 300, waitTime_sec = 30, maximum_join = 2, map_no = 7, roomMode = PvpRoomMode.Pvp,
-			teamInfoS = new[] { new PvpRoomTeamInfo { team_type = GameConstants.TeamType.RED }, new PvpRoomTeamInfo { team_type = GameConstants.TeamType.BLUE } },
-			playerInfoS = new[] { new PvpRoomPalyerInfo { character_no = 1, team_type = GameConstants.TeamType.RED, name = "Aki" } },
-			winTeamIndex = -1,
-		};
 	}
 
 	/// <summary>
@@ -418,7 +407,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41: entering a fort's field makes the siege's controller (as the field entry does on a
+	/// Job 41: the server's move into a fort's field makes the siege's controller (the login to a
 	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
 	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
 	/// left down with the string table's countdown text.
@@ -510,8 +499,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42: entering a challenge dungeon's first floor makes its controller (as the field
-	/// entry does for a challenge room); the server's start notice starts the floor's countdown,
+	/// Job 42: the server's move into a challenge dungeon's first floor makes its controller (the
+	/// login's room detail is a challenge room); the server's start notice starts the floor's countdown,
 	/// and its finish notice clears the dungeon: the controller ends and offers the way out.
 	/// </summary>
 	[Fact]
@@ -1418,8 +1407,8 @@ public class BattleTests
 		}
 	}
 
-	// A match of the room's mode and team rule played by the logged-in player (red team) from the
-	// start notice, once it is fighting, to the finish notice, the room's final detail giving each
+	// A match of the room's mode and team rule, whose field the player (red team) enters, played
+	// from the start notice, once it is fighting, to the finish notice, the room's final detail giving each
 	// team's score, with team index 1 the winner.
 	static FieldPlayTests.MapLogin PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, out PvController controller, params int[] scores)
 	{
