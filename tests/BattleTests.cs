@@ -232,21 +232,59 @@ public class BattleTests
 		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
 	}
 
+	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
+	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
+	// player's character there, the push on which NetManager logs in to that map (LoginTask),
+	// whose room detail (when the room is given) makes the room's controller; entering answers
+	// what the login asks of the player. Disposing the login given back puts back the field table
+	// and the settings.
+	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
+	{
+		ShopTests.LoadAtlases(session.Server);
+		FieldPlayTests.Play(session);
+		EngineLoop.FixedFrameTime = 0f;
+		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena" });
+		if (room != null)
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
+		}
+		// The player's character (ChrInfoResponsePacket): number 1, Aki, on the red team.
+		session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+		{
+			int seat = request.ReadByte();
+			return (output) =>
+			{
+				output.WriteByte(seat);
+				output.WriteStdString("Aki", false);
+				for (int i = 0; i < 5; i++)
+				{
+					output.WriteByte(0);
+				}
+				output.WriteInt(1);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteStdString(string.Empty, false);
+				output.WriteByte((int)GameConstants.TeamType.RED);
+				output.WriteJavaFloat(1f);
+			};
+		});
+		session.Server.Account.FieldNo = fieldNo;
+		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+		{
+			output.WriteStdString("localhost", false);
+			output.WriteInt(session.Server.Port);
+			output.WriteInt(fieldNo);
+			output.WriteInt(0);
+		});
+		entering?.Invoke();
+		Assert.True(login.Entered());
+		return login;
+	}
+
 	// The window of that kind on screen (the UI's windows are made from their prefabs).
 	static T Shown<T>() where T : Component
 	{
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
-	}
-
-	static PvpRoomDetailInfo Room()
-	{
-		return new PvpRoomDetailInfo
-		{
-			room_uid = 42, duration_sec = 300, waitTime_sec = 30, maximum_join = 2, map_no = 7, roomMode = PvpRoomMode.Pvp,
-			teamInfoS = new[] { new PvpRoomTeamInfo { team_type = GameConstants.TeamType.RED }, new PvpRoomTeamInfo { team_type = GameConstants.TeamType.BLUE } },
-			playerInfoS = new[] { new PvpRoomPalyerInfo { character_no = 1, team_type = GameConstants.TeamType.RED, name = "Aki" } },
-			winTeamIndex = -1,
-		};
 	}
 
 	/// <summary>
@@ -258,38 +296,36 @@ public class BattleTests
 	[Fact]
 	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			StandInSession.Run(PvController.CreatePvController(Room()));
-			PvController controller = PvController.m_inst;
-			Assert.Equal(PvController.PvState.Create, controller.GetPvState());
-			Assert.False(controller.isEvent201502PvP);
+			using (EnterField(session, 77, (output) => WriteRoom(output, false, 0, 0, -1)))
+			{
+				PvController controller = PvController.m_inst;
+				Assert.False(controller.isEvent201502PvP);
 
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-			Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
-			Assert.False(NetManager.inst.isDamageAnnul);
-			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
-			string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
-			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
-			Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+				Assert.False(NetManager.inst.isDamageAnnul);
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+				string points = StringTable.GetStringTable(StringTable.TableData.P2V_CountText_TEN);
+				Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().redResultCountLabel.text);
+				Assert.Equal("0" + points, Shown<UGUI.DungeonController.PvpCountPanel>().blueResultCountLabel.text);
 
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-			Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
-			PvResult result = Shown<PvResult>();
-			Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
-				result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
-			Assert.True(SceneManager.invalidGamePlay);
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 3, 1, 0));
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResult>() != null, 8000, 5));
+				PvResult result = Shown<PvResult>();
+				Assert.True(EngineLoop.StepUntil(() => result.transform.Find("getPointLabel").GetComponent<UILabel>().text == "150pt", 2000, 5));
+				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_KNIGHT) + StringTable.GetStringTable(StringTable.TableData.PARTY_RESULT_WIN),
+					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
+				Assert.True(SceneManager.invalidGamePlay);
 
-			result.OnBackKey();
-			Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
-			Assert.False(SceneManager.invalidGamePlay);
-			UnityEngine.Object.Destroy(controller.gameObject);
+				result.OnBackKey();
+				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+				Assert.False(SceneManager.invalidGamePlay);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -301,9 +337,10 @@ public class BattleTests
 	[Fact]
 	public void EventFieldShowsTheScoreAndItsButtonTheResult()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			LogIn();
+			// The event field's field-in reply says the event is held there.
+			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
@@ -320,20 +357,45 @@ public class BattleTests
 				WriteEventRow(output, 1, "Ben", 30, 9);
 				WriteEventRow(output, 2, "Cho", 20, 7);
 			});
-			Event201509.EventController controller = Event201509.EventController.Create();
-			Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
-			Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
-			string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
-			Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+			using (EnterField(session, 78))
+			{
+				Event201509.EventController controller = UnityEngine.Object.FindObjectOfType<Event201509.EventController>();
+				Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
+				Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
+				string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
+				Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
 
-			timer.button_command.Invoke();
-			Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
-			Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
-			Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
-			Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
-			Assert.False(UIManager.MainUIVisible);
-			UnityEngine.Object.Destroy(controller.gameObject);
+				timer.button_command.Invoke();
+				Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
+				Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
+				Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
+				Assert.Equal("Aki", result.transform.Find("m_name_label").GetComponent<UILabel>().text);
+				Assert.False(UIManager.MainUIVisible);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
+	}
+
+	// The field-in reply (MobfieldInResponse) on field fieldNo, as the stand-in gives it, saying
+	// whether the 2015-09 event is held there.
+	static void WriteFieldIn(BinaryOutputStream output, int port, int fieldNo, bool event201509)
+	{
+		output.WriteByte((int)MapApiResult.Success);
+		output.WriteInt(port);
+		output.WriteBool(false);
+		output.WriteInt(fieldNo);
+		output.WriteInt(fieldNo);
+		output.WriteShort(1);
+		for (int i = 0; i < 6; i++)
+		{
+			output.WriteJavaFloat(0f);
+		}
+		output.WriteBool(false);
+		output.WriteByte(0);
+		output.WriteBool(false);
+		output.WriteBool(false);
+		output.WriteBool(event201509);
+		output.WriteBool(false);
 	}
 
 	static void WriteEventRow(BinaryOutputStream output, int rank, string name, int level, int kills)
@@ -345,7 +407,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41: entering a fort's field makes the siege's controller (as the field entry does on a
+	/// Job 41: the server's move into a fort's field makes the siege's controller (the login to a
 	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
 	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
 	/// left down with the string table's countdown text.
@@ -358,10 +420,9 @@ public class BattleTests
 		int savedCount = forts.element_count;
 		try
 		{
-			using (var session = new FieldSession())
+			using (var session = FieldPlayTests.Field())
+			using (EnterFort(session, out TowerAttackController controller))
 			{
-				LogIn();
-				TowerAttackController controller = EnterFort(session);
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -383,16 +444,16 @@ public class BattleTests
 		}
 	}
 
-	// Enters fort 3's field (41) as a siege field's entry does (TowerAttackController.Create): the
-	// server gives the forts' battles (fort 3 owned by the guild "Owners", 125 seconds left) and the
-	// player's alliance (2), not the owner (5). The caller restores the forts table.
-	static TowerAttackController EnterFort(FieldSession session)
+	// Enters fort 3's field (41) as the program does: the login to a siege field makes the siege's
+	// controller, the server giving the forts' battles (fort 3 owned by the guild "Owners", 125
+	// seconds left) and the player's alliance (2), not the owner (5); the login's notice that the
+	// player is away from the original server is confirmed. The caller restores the forts table.
+	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
-		NetManager.inst.channelFieldNo = 41;
-		TowerAttackController controller = null;
-		StandInSession.Run(TowerAttackController.Create(created => controller = created));
-		return controller;
+		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => CharacterTests.Tap<OkWindowExec>("ComfirmationButton"));
+		controller = TowerAttackController.m_inst;
+		return login;
 	}
 
 	// Forts 2 (field 21) and 3 (fields 40 and 41), the server's answers on their battles and on
@@ -438,8 +499,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42: entering a challenge dungeon's first floor makes its controller (as the field
-	/// entry does for a challenge room); the server's start notice starts the floor's countdown,
+	/// Job 42: the server's move into a challenge dungeon's first floor makes its controller (the
+	/// login's room detail is a challenge room); the server's start notice starts the floor's countdown,
 	/// and its finish notice clears the dungeon: the controller ends and offers the way out.
 	/// </summary>
 	[Fact]
@@ -452,33 +513,29 @@ public class BattleTests
 		FixedCameraSettingsElement[] savedCameras = cameras.elements;
 		try
 		{
-			using (var session = new FieldSession())
+			using (var session = FieldPlayTests.Field())
 			{
-				LogIn();
-				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 5, start_floor_no = 1 } };
+				// The room's dungeon and floor (the room detail's master id and floor, 0), entered on
+				// its first floor.
+				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 0, start_floor_no = 0 } };
 				dungeons.element_count = 1;
 				// The floor's map has a fixed camera, which shows no map name plate.
-				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 7 } };
-				PvpRoomDetailInfo room = Room();
-				room.roomMode = PvpRoomMode.Challenge;
-				room.any_master_id = 5;
-				room.floor_id = 1;
-				room.waitTime_sec = 0;
-				room.duration_sec = 600;
-				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
-				StandInSession.Run(CDgnController.Create(room));
-				CDgnController controller = CDgnController.m_inst;
-				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
+				using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+				{
+					CDgnController controller = CDgnController.m_inst;
+					Assert.Equal(PvController.PvState.Playing, controller.GetState());
 
-				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(599) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(600), 2000, 5));
+					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
 
-				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
-				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-				UnityEngine.Object.Destroy(controller.gameObject);
+					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+					UnityEngine.Object.Destroy(controller.gameObject);
+				}
 			}
 		}
 		finally
@@ -698,14 +755,11 @@ public class BattleTests
 		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
 		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = FieldPlayTests.Field())
+		using (EnterFort(session, out TowerAttackController fort))
 		{
-			LogIn();
-			// The start's atlases, which the mini-map's NPC marks and the menu's weapon icons draw from.
-			ShopTests.LoadAtlases(session.Server);
 			Action restore = WeaponTables(session);
 			try
 			{
-				TowerAttackController fort = EnterFort(session);
 				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
 				ObjectMenus(new WvWControlObjectMenuElement { id = 61, skill_name = "Cannon",
 					type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 });
@@ -1353,23 +1407,20 @@ public class BattleTests
 		}
 	}
 
-	// A match of the room's mode and team rule played by the logged-in player (red team) from the
-	// start notice, once it is fighting, to the finish notice, the room's final detail giving each
+	// A match of the room's mode and team rule, whose field the player (red team) enters, played
+	// from the start notice, once it is fighting, to the finish notice, the room's final detail giving each
 	// team's score, with team index 1 the winner.
-	static PvController PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	static FieldPlayTests.MapLogin PlayMatch(FieldSession session, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, out PvController controller, params int[] scores)
 	{
-		LogIn();
-		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
-		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 7, false, mode, rule, players, new int[scores.Length]));
 		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, players);
-		StandInSession.Run(PvController.CreatePvController(Room()));
-		PvController controller = PvController.m_inst;
+		FieldPlayTests.MapLogin login = EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, mode, rule, players, new int[scores.Length]));
+		PvController match = controller = PvController.m_inst;
 		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-		Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
+		Assert.True(EngineLoop.StepUntil(() => match.IsGameFighting(), 2000, 5));
 
-		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, false, mode, rule, players, scores));
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 77, false, mode, rule, players, scores));
 		session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-		return controller;
+		return login;
 	}
 
 	/// <summary>
@@ -1380,7 +1431,7 @@ public class BattleTests
 	[Fact]
 	public void BattleRoyalEndsInTheTeamsRankedByScore()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
 			Action<BinaryOutputStream> players = (output) =>
 			{
@@ -1389,13 +1440,15 @@ public class BattleTests
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 				WritePlayer(output, 3, GameConstants.TeamType.gamma, "Cho");
 			};
-			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, 3, 5, 1);
-			Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
-			GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
-			Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, players, out PvController controller, 3, 5, 1))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() != null && Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 3, 8000, 5));
+				GvgResultBar[] bars = Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
+				Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1407,16 +1460,18 @@ public class BattleTests
 	[Fact]
 	public void GuildBattleEndsInTheGuildResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			PvController controller = PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, 3, 5);
-			Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
-			GvgResultDetail window = Shown<GvgResultDetail>();
-			Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
-			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, WritePlayers, out PvController controller, 3, 5))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<GvgResultDetail>() != null && Shown<GvgResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+				GvgResultDetail window = Shown<GvgResultDetail>();
+				Assert.Equal("Aki", window.transform.Find("PlayerNameLabel").GetComponent<UILabel>().text);
+				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1428,16 +1483,18 @@ public class BattleTests
 	[Fact]
 	public void LeagueMatchEndsInTheLeagueResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
-			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, 3, 5);
-			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
-			LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
-			Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
-			GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
-			Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
-			Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
-			UnityEngine.Object.Destroy(controller.gameObject);
+			using (PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, WritePlayers, out PvController controller, 3, 5))
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleResultDetail>() != null && Shown<LeagueBattleResultDetail>().GetComponentsInChildren<GvgResultBar>().Length == 2, 8000, 5));
+				LeagueBattleResultDetail window = Shown<LeagueBattleResultDetail>();
+				Assert.True(EngineLoop.StepUntil(() => window.transform.Find("m_playerNameLabel").GetComponent<UILabel>().text == "Aki", 2000, 5));
+				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
+				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
+				Assert.Equal("Aki", bars[1].transform.Find("nameLabel").GetComponent<UILabel>().text);
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -1449,7 +1506,7 @@ public class BattleTests
 	[Fact]
 	public void InspectedLeagueMatchEndsInTheInspectionResultWindow()
 	{
-		using (var session = new FieldSession())
+		using (var session = FieldPlayTests.Field())
 		{
 			Action<BinaryOutputStream> players = (output) =>
 			{
@@ -1457,35 +1514,37 @@ public class BattleTests
 				WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
 				WritePlayer(output, 2, GameConstants.TeamType.BLUE, "Ben");
 			};
-			PvController controller = PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5);
-			// The final detail: the match was inspected (the flag after the team rule).
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
-			// Each player's rank points: 1000 and their character number.
-			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
+			using (PlayMatch(session, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, out PvController controller, 3, 5))
 			{
-				int characterNo = request.ReadInt();
-				return (output) =>
+				// The final detail: the match was inspected (the flag after the team rule).
+				session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, true, 1, 7, true, PvpRoomMode.League, PvRuleElement.TeamType.FREE, players, 3, 5));
+				// Each player's rank points: 1000 and their character number.
+				session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_GET_STATUS, (request) =>
 				{
-					foreach (int value in new[] { 3, 90, 0, 2, 0 })
+					int characterNo = request.ReadInt();
+					return (output) =>
 					{
-						output.WriteInt(value);
-					}
-					output.WriteShort(0);
-					output.WriteInt(1000 + characterNo);
-				};
-			});
-			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
-			LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
-			string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
-			foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
-			{
-				PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
-				Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
-				Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+						foreach (int value in new[] { 3, 90, 0, 2, 0 })
+						{
+							output.WriteInt(value);
+						}
+						output.WriteShort(0);
+						output.WriteInt(1000 + characterNo);
+					};
+				});
+				Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
+				LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
+				string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
+				foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
+				{
+					PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
+					Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+					Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+				}
+				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
+				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+				UnityEngine.Object.Destroy(controller.gameObject);
 			}
-			Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
-			Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
-			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
 
