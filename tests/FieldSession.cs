@@ -43,6 +43,8 @@ sealed class FieldSession : IDisposable
 		scene?.Invoke(Player);
 		new GameObject("GameSystem").AddComponent<GameSystem>();
 		Assert.True(Socket.setupSocket("localhost", Server.Port));
+		// The server that the title's server list chose (group 1), which the field's checks read.
+		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		// Stands for the login that NetManager's own auth finishes (NetManager.14 keeps its socket).
 		typeof(NetManager).GetProperty("socketWapper", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, Socket);
 		// One exchange makes sure the server holds the session before a test's push.
@@ -53,6 +55,7 @@ sealed class FieldSession : IDisposable
 	{
 		Socket.closeSocket();
 		Server.Dispose();
+		ServerInfo.currentServerInfo = null;
 		EngineLoop.Reset();
 	}
 }
