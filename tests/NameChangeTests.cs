@@ -6,14 +6,15 @@ using Xunit;
 [Collection("Engine")]
 public class NameChangeTests
 {
-	// Job 4: the name change item renames the character in the field. The item's use
-	// (ItemDetailWindow) starts CharacterNameChange: the server says a change is allowed, the
+	// Job 4: the name change item renames the character in the field. The item's use button in the
+	// bag's detail (ItemDetailWindow) starts CharacterNameChange: the server says a change is allowed, the
 	// player types the new name, applies it on the confirmation and closes the notice; the server
 	// keeps the name, the player in the field and the held list take it, and the next list shows it.
 	[Fact]
 	public void NameChangeItemRenamesTheCharacterAndTheNextListShowsIt()
 	{
 		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var field = new FieldSession())
 		try
 		{
@@ -31,15 +32,24 @@ public class NameChangeTests
 			OverheadPanel.OverheadPanelRoot.Create();
 			new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 
-			bool? changed = null;
-			var ticket = new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemElement = new ItemElement { jpName = "Name ticket" } };
-			CharacterNameChange.CharacterNameChangeTask((res, name) => changed = res, ticket);
+			// The bag holds one name ticket (the shipped item 6002 marked as one), which the bag's
+			// usable items list and detail; its use button starts the change.
+			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			GlobalResources.GLOBAL_RESOURCES.itemData.find(6002).isNameChangeItem = true;
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6002, itemCount = 1 } };
+			field.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			controller.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
+			ShopTests.LoadAtlases(field.Server);
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<ItemBagWindow>() != null && Object.FindObjectOfType<ItemBagWindow>().IsUseClick
+				&& Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+			ItemDetailWindow detail = Object.FindObjectOfType<ItemDetailWindow>();
+			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+			detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
 			Tap<OKWindow>("ComfirmationButton", window => { });
-			Assert.True(EngineLoop.StepUntil(() => changed != null, 2000, 5));
-			Assert.True(changed);
-			Assert.Equal("Ren", field.Server.Account.Find(aki.no).name);
+			Assert.True(EngineLoop.StepUntil(() => field.Server.Account.Find(aki.no).name == "Ren", 2000, 5));
 			Assert.Equal("Ren", controller.fieldPlayer.playerName);
 			Assert.Equal("Ren", CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[0].inCharaName);
 			ChrListResponsePacket list = null;
@@ -49,6 +59,7 @@ public class NameChangeTests
 		finally
 		{
 			ServerInfo.currentServerInfo = savedServer;
+			GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 		}
 	}
 

@@ -167,6 +167,8 @@ public class ItemDetailWindow : UiPanelControl
 
 		//アイテムナンバーから登録情報検索
 		itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bagInfo.itemNo);
+		// The item's use hands the bag entry on (the name change reads its element's name).
+		bagInfo.itemElement = itemElement;
 
 		//アイテムの種類取得
 		selectItemCategory = (ItemElementBase.NewItemKind)itemElement.itemKind;
