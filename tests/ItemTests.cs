@@ -104,6 +104,24 @@ public class ItemTests
 		return (InventoryListResponsePacket.Bag)typeof(ItemDetailWindow).GetField("bagInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail);
 	}
 
+	// The player's use of an item from the bag (jobs 4 and 27): the server's bag holds one of the
+	// shipped item itemNo, marked by mark as the kind of item used; the main menu's bag lists and
+	// details it, and its use button is tapped. The caller restores the item table.
+	internal static void UseFromBag(FieldSession session, int itemNo, Action<ItemElement> mark)
+	{
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		mark(GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo));
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = itemNo, itemCount = 1 } };
+		session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+		ShopTests.LoadAtlases(session.Server);
+		ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null && UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
+			&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+		ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
+		Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+		detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
+	}
+
 	// The server's bag as the inventory list reply carries it: frame count, then each item's
 	// unique number, item number and count.
 	internal static Action<BinaryOutputStream> BagReply(List<InventoryListResponsePacket.Bag> bag)

@@ -32,20 +32,9 @@ public class NameChangeTests
 			OverheadPanel.OverheadPanelRoot.Create();
 			new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 
-			// The bag holds one name ticket (the shipped item 6002 marked as one), which the bag's
-			// usable items list and detail; its use button starts the change.
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-			GlobalResources.GLOBAL_RESOURCES.itemData.find(6002).isNameChangeItem = true;
-			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6002, itemCount = 1 } };
-			field.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			// The bag's name ticket (the shipped item 6002 marked as one), used.
 			controller.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-			ShopTests.LoadAtlases(field.Server);
-			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
-			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<ItemBagWindow>() != null && Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-				&& Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
-			ItemDetailWindow detail = Object.FindObjectOfType<ItemDetailWindow>();
-			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
-			detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
+			ItemTests.UseFromBag(field, 6002, item => item.isNameChangeItem = true);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
 			Tap<OKWindow>("ComfirmationButton", window => { });
