@@ -166,9 +166,10 @@ public class BattleTests
 		output.WriteBool(finished);
 		output.WriteInt(winTeamIndex);
 		output.WriteBool(false);
-		for (int i = 0; i < 4; i++)
+		// No mission, no time score, open to levels 1 to 200.
+		foreach (int value in new[] { 0, 0, 1, 200 })
 		{
-			output.WriteInt(0);
+			output.WriteInt(value);
 		}
 		output.WriteByte((int)mode);
 		output.WriteByte((int)rule);
@@ -1229,6 +1230,59 @@ public class BattleTests
 		finally
 		{
 			MyTowerPlayingManager.DestroyMyTowerPlayingManager();
+		}
+	}
+
+	/// <summary>
+	/// Job 43 (technical battle): the technical battle NPC opens the room select menu, which lists
+	/// the technical battle rooms the server gives whose course is a multi one (the table's) and
+	/// whose limits fit the player.
+	/// </summary>
+	[Fact]
+	public void TechBattleNpcListsTheServersRooms()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		ConstElement[] savedConsts = data.constData.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			// The party the player might be in (the first scene's managers hold it).
+			new GameObject("PartyManager").AddComponent<PartyManager>();
+			data.constData.elements = new[] {
+				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
+				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
+			};
+			Rows(data.technicalBattleData)[0] = new TechnicalBattleElement { id = 0, course = (byte)TechnicalBattleElement.Course.Multi };
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
+			{
+				request.ReadByte();
+				bool technical = (PvpRoomMode)request.ReadByte() == PvpRoomMode.TechnicalBattle;
+				return (output) =>
+				{
+					output.WriteLongLong(0);
+					output.WriteShort(technical ? 2 : 0);
+					if (technical)
+					{
+						WriteRoomRow(output, 42, "rush");
+						WriteRoomRow(output, 43, "boss");
+					}
+				};
+			});
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_TECHNIQUE_GAME };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
+			var rooms = (System.Collections.Generic.List<PvpRoomInfo>)typeof(TechBattleRoomSelectMenu)
+				.GetField("m_RoomList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<TechBattleRoomSelectMenu>());
+			Assert.True(EngineLoop.StepUntil(() => rooms.Count == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, rooms.ConvertAll(room => room.room_uid).ToArray());
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			data.constData.elements = savedConsts;
+			Rows(data.technicalBattleData).Remove(0);
 		}
 	}
 
