@@ -1287,6 +1287,54 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 43 (technical battle room made): the room select menu's create button lists the
+	/// course's battles; the chosen one's setting menu makes the room and, on OK, enters it, and
+	/// then closes, which shows the list again.
+	/// </summary>
+	[Fact]
+	public void TechBattleSettingMenuClosesOnceTheRoomIsMade()
+	{
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		ConstElement[] savedConsts = data.constData.elements;
+		var costs = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object savedCosts = costs.GetValue(data.reincarnationLevelCostData);
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			new GameObject("PartyManager").AddComponent<PartyManager>();
+			// The level cap the room's limits reach (the reincarnation cost table).
+			costs.SetValue(data.reincarnationLevelCostData, new[] { new ReincarnationLevelCostElement { level = 150 } });
+			data.constData.elements = new[] {
+				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
+				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
+			};
+			// A single-player rush on map 7, held from yesterday to tomorrow.
+			Rows(data.technicalBattleData)[5] = new TechnicalBattleElement { id = 5, name = "Trial", course = (byte)TechnicalBattleElement.Course.Single, type = (byte)TechnicalBattleElement.Type.Rush, disp_dungeon_id = 1, map_no = 7, start_date = DateTime.Now.AddDays(-1), end_date = DateTime.Now.AddDays(1) };
+			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_TECHNIQUE_GAME };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Shown<TechBattleRoomSelectMenu>().OnChildClick(new GameObject("Return"));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			TechBattleRoomCreateMenu list = Shown<TechBattleRoomCreateMenu>();
+			list.GetComponentInChildren<ScrollBarPanel_lambda>().OnChildClick(Shown<TechBattleRoomCreateBar>().gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
+			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
+			settings.OnChildClick(new GameObject(GameConstants.WINDOW_COMPONENT_SUB_BUTTON));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
+			Assert.True(list.gameObject.activeSelf);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+		finally
+		{
+			data.constData.elements = savedConsts;
+			Rows(data.technicalBattleData).Remove(5);
+			costs.SetValue(data.reincarnationLevelCostData, savedCosts);
+		}
+	}
+
+	/// <summary>
 	/// Job 40 (guild ranking): the battle ranking NPC opens the ranking menu, whose guild button
 	/// lists the guilds' ranking that the server gives, highest points first.
 	/// </summary>

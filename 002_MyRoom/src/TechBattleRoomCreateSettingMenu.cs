@@ -400,7 +400,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl {
 		// response can show it again and re-register the buttons. The coroutine runs on
 		// TechBattleManager because coroutines stop on an inactive object.
 		TechBattleManager.Inst.StartCoroutine ( TechBattleManager.CheckCreateRoom ( (response) => {
-			if (response == GameConstants.WindowResult.COMPLETE) {
+			if (response == GameConstants.WindowResult.Battle) {
 				result ( GameConstants.WindowResult.COMPLETE );
 
 				Destroy(gameObject);
