@@ -1335,6 +1335,50 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 43 (inspection ranking): the inspection ranking NPC opens the ranking window, which
+	/// lists the ranked players the server gives (up to the first one with no rank) and the
+	/// player's own place and inspection.
+	/// </summary>
+	[Fact]
+	public void InspectionRankingNpcListsTheRankedPlayers()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_INSPECTION_RANKING_BOARD_ORDER, (output) =>
+			{
+				output.WriteLongLong(3);
+				foreach (var (no, rank, name, inspection) in new[] { (5, 1, "Mira", 9000), (9, 2, "Oren", 7000), (11, 0, "Nobody", 100) })
+				{
+					output.WriteInt(no);
+					output.WriteInt(rank);
+					output.WriteStdString(name, false);
+					output.WriteInt(inspection);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_INSPECTION_RANKING_BOARD_MY_RANK, (output) =>
+			{
+				output.WriteInt(4);
+				output.WriteStdString("Aki", false);
+				output.WriteInt(3000);
+			});
+			var npc = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_INSPECTION_RANKING };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<InspectionRanking.InspectionRankingWindow>() != null, 2000, 5));
+			InspectionRanking.InspectionRankingWindow window = Shown<InspectionRanking.InspectionRankingWindow>();
+			Transform mine = window.transform.Find("m_my_ranking_bar");
+			// The list's bars (BarListManager's) carry the rows the window made of the server's.
+			BarListManager list = window.GetComponentInChildren<BarListManager>();
+			Assert.True(EngineLoop.StepUntil(() => list.bar_list.Count > 0 && mine.Find("m_inspection_label").GetComponent<UILabel>().text == "3000", 2000, 5));
+			var rows = list.bar_list.ConvertAll(bar => (InspectionRanking.InspectionRankingBar.InspectionBarMetaData)bar.MetaData);
+			Assert.Equal(new[] { "Mira", "Oren" }, rows.ConvertAll(row => row.name).ToArray());
+			Assert.Equal(new[] { 9000, 7000 }, rows.ConvertAll(row => row.inspection).ToArray());
+			Assert.Equal("4", mine.Find("m_ranking_label").GetComponent<UILabel>().text);
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
 	/// Job 40 (guild ranking): the battle ranking NPC opens the ranking menu, whose guild button
 	/// lists the guilds' ranking that the server gives, highest points first.
 	/// </summary>
