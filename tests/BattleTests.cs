@@ -378,8 +378,8 @@ public class BattleTests
 	}
 
 	// The field-in reply (MobfieldInResponse) on field fieldNo, as the stand-in gives it, saying
-	// whether the 2015-09 event is held there.
-	static void WriteFieldIn(BinaryOutputStream output, int port, int fieldNo, bool event201509)
+	// whether the 2015-09 event (or the ASF guild battle) is held there.
+	static void WriteFieldIn(BinaryOutputStream output, int port, int fieldNo, bool event201509, bool asfGuildBattle = false)
 	{
 		output.WriteByte((int)MapApiResult.Success);
 		output.WriteInt(port);
@@ -394,7 +394,7 @@ public class BattleTests
 		output.WriteBool(false);
 		output.WriteByte(0);
 		output.WriteBool(false);
-		output.WriteBool(false);
+		output.WriteBool(asfGuildBattle);
 		output.WriteBool(event201509);
 		output.WriteBool(false);
 	}
@@ -1375,6 +1375,51 @@ public class BattleTests
 			Assert.Equal(new[] { 9000, 7000 }, rows.ConvertAll(row => row.inspection).ToArray());
 			Assert.Equal("4", mine.Find("m_ranking_label").GetComponent<UILabel>().text);
 			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
+	/// Job 43 (ASF guild battle): the field-in reply of a field where the guild battle is held
+	/// makes its controller, whose timer's button opens the result window: the alliances the
+	/// server ranks, the first one's guilds open.
+	/// </summary>
+	[Fact]
+	public void AsfGuildBattleFieldShowsTheResult()
+	{
+		using (var session = FieldPlayTests.Field())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, false, true));
+			// The player's alliance (led by Wolves) ranks 2nd; Knights' alliance, with Hawks, 1st.
+			session.Server.Answer(PacketType.PACKET_TYPE_ASF_GUILD_BATTLE_GET_RESULT, (output) =>
+			{
+				output.WriteInt(2);
+				output.WriteInt(4);
+				output.WriteInt(9);
+				output.WriteStdString("Wolves", false);
+				output.WriteShort(2);
+				foreach (var (rank, no, leader, kills, guild) in new[] { (1, 5, "Knights", 7, "Hawks"), (2, 9, "Wolves", 4, "Wolves") })
+				{
+					output.WriteInt(rank);
+					output.WriteInt(no);
+					output.WriteStdString(leader, false);
+					output.WriteInt(kills);
+					output.WriteByte(1);
+					output.WriteInt(no + 1);
+					output.WriteStdString(guild, false);
+					output.WriteInt(kills);
+				}
+			});
+			using (EnterField(session, 78))
+			{
+				AsfGuildBattle.EventController controller = UnityEngine.Object.FindObjectOfType<AsfGuildBattle.EventController>();
+				Shown<AsfGuildBattle.TimerUI>().button_command.Invoke();
+				Assert.True(EngineLoop.StepUntil(() => Shown<AsfGuildBattle.ResultWindow>() != null, 2000, 5));
+				AsfGuildBattle.ResultWindow result = Shown<AsfGuildBattle.ResultWindow>();
+				Assert.True(EngineLoop.StepUntil(() => result.transform.Find("_rightTitleLabel").GetComponent<UILabel>().text == "Hawks", 2000, 5));
+				BarListManager ranking = result.transform.Find("_rankingBarListManager").GetComponent<BarListManager>();
+				Assert.Equal(new[] { "Knights", "Wolves" }, ranking.bar_list.ConvertAll(bar => ((AsfGuildBattle.ResultBar.BarMetaData)bar.MetaData).name).ToArray());
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
