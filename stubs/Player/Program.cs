@@ -7,10 +7,12 @@
 //
 // The screen's taps stand in as --call Type.Method[:arg,arg...] (the prefabs' button wiring is not
 // there): each is called, in the order given, on the first live object of that type once one exists.
-// A GameObject argument names the child of that object (a button), and a method that gives an
-// IEnumerator is run as the object's coroutine.
+// A GameObject argument names the child of that object (a button: the one it holds, else a plain
+// one of that name), and a method that gives an IEnumerator is run as the object's coroutine.
+// --wait S holds the next tap S seconds (while a screen fetches what it shows, as the player waits
+// for it).
 //
-// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--call Type.Method[:args]]...
+// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--call Type.Method[:args]] [--wait S]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
 // UNITY_PLATFORM (a RuntimePlatform name).
 using System;
@@ -36,6 +38,7 @@ public static class Program
 				case "--seconds": maxSeconds = double.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
 				case "--fps": fps = Math.Max(1, int.Parse(args[i + 1])); break;
 				case "--call": calls.Enqueue(args[i + 1]); break;
+				case "--wait": calls.Enqueue("=" + args[i + 1]); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -53,13 +56,19 @@ public static class Program
 		RunInitializeOnLoad(game, RuntimeInitializeLoadType.AfterSceneLoad);
 
 		var clock = Stopwatch.StartNew();
+		double held = -1; // when the wait at the head of the taps ends
 		for (int frame = 0; frame < maxFrames && !stop && !Application.isQuitting && clock.Elapsed.TotalSeconds < maxSeconds; frame++)
 		{
 			// the frame rate given on the command line, else the game's Application.targetFrameRate, else 30
 			double frameTime = 1.0 / (fps > 0 ? fps : Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 			double start = clock.Elapsed.TotalSeconds;
 			EngineLoop.Step();
-			if (calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
+			if (calls.Count > 0 && calls.Peek()[0] == '=')
+			{
+				if (held < 0) held = clock.Elapsed.TotalSeconds + double.Parse(calls.Peek().Substring(1), System.Globalization.CultureInfo.InvariantCulture);
+				if (clock.Elapsed.TotalSeconds >= held) { calls.Dequeue(); held = -1; }
+			}
+			else if (calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);
 			if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 		}
@@ -192,10 +201,22 @@ public static class Program
 		var method = type.GetMethods().First(m => m.Name == parts[0].Substring(dot + 1) && m.GetParameters().Length == values.Length);
 		Console.WriteLine("[player] " + call);
 		object result = method.Invoke(target, method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, values[i])
-			: p.ParameterType == typeof(GameObject) ? ((Component)target).transform.Find(values[i]).gameObject
+			: p.ParameterType == typeof(GameObject) ? Button(((Component)target).transform, values[i])
 			: Convert.ChangeType(values[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
 		if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
 		return true;
+	}
+
+	// The button of that name under the object tapped: the one it holds, else a plain one (a blank
+	// child made on looking it up would take on what the window asks of it, such as character
+	// select's bar, where a button holds none).
+	static GameObject Button(Transform window, string name)
+	{
+		foreach (Transform child in window)
+			if (child.name == name) return child.gameObject;
+		var button = new GameObject(name);
+		button.transform.SetParent(window, false);
+		return button;
 	}
 
 	// Calls the game's [RuntimeInitializeOnLoadMethod] static methods of the given load time, as the player does.
