@@ -26,13 +26,12 @@ public class FieldPlayTests
 		});
 	}
 
-	// The player's model as its asset holds it (the bone the body is measured from), the server
-	// that it plays on, and the server's log, which lists each request it answered.
+	// The player's model as the avatar's generator gives it with no parts (its base model, whose
+	// bone tree holds the bone the body is measured from), the server that it plays on, and the
+	// server's log, which lists each request it answered.
 	internal static StringWriter Play(FieldSession session)
 	{
-		var model = new GameObject("model");
-		model.AddComponent<Animation>();
-		new GameObject("VIEW_MODEL_BONE").transform.SetParent(model.transform, false);
+		var model = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/AvatarModel"));
 		session.Player.GetComponent<PlayerController>().SetAvatar(model, new AvatarDisplay());
 		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		// The server list's title server and the account signed in, through which a new map's login signs in again.
