@@ -1694,4 +1694,30 @@ public class BattleTests
 			SiegeMenuWindowManager.inst = null;
 		}
 	}
+
+	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
+	// crystals, and the defense mode, each from its opener.
+
+	/// <summary>
+	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
+	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
+	/// at once and counts the room's time down; the finish notice ends it.
+	/// </summary>
+	[Fact]
+	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
+			Assert.Equal(PvController.PvState.Playing, controller.GetState());
+			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+			Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
 }

@@ -89,6 +89,15 @@ public class EvolutionDungeonController : DungeonControllerSuperClass
 		}
 	}
 
+	// 対戦中は残り時間を表示する
+	protected override void PlayingStateExec()
+	{
+		if (countLabel != null)
+		{
+			countLabel.text = GetCountTimeMinutesText(GetCountTime());
+		}
+	}
+
 	/// <summary>
 	/// 最後にいたフィールドのダンジョン入口へ戻る. 入口が無ければフィールド番号だけ送る.
 	/// </summary>
