@@ -1720,4 +1720,50 @@ public class BattleTests
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
+
+	/// <summary>
+	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
+	/// open for entry, opens the tournament's menu for the player's team
+	/// that the server gives (the entry button then offers the team's entry details).
+	/// </summary>
+	[Fact]
+	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
+	{
+		// The NPC has no greeting text, so its message window closes at once.
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		DateTime today = DateTime.Now.Date;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			Rows(data.officialPvData)[5] = new OfficialPvElement { tournament_no = 5, shopNo = 3, tournament_type = OfficialPvElement.TournamentType.Pvp,
+				tournament_start_date = today.AddDays(-1), tournament_end_date = today.AddDays(10), qualifying_start_date = today.AddDays(1),
+				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
+			{
+				output.WriteInt(4);
+				output.WriteStdString("Reds", false);
+				output.WriteInt(1);
+				output.WriteStdString("Aki", false);
+				for (int i = 0; i < 4; i++)
+				{
+					output.WriteInt(0);
+				}
+			});
+			var npc = new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_OFFICIAL_PVP_MATCHING, name = "Judge", shopNo = 3 };
+			data.npcData.elements = new[] { npc };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
+			string[] labels = Array.ConvertAll(Shown<OfficialPvMenu>().GetComponentsInChildren<UILabel>(), label => label.text);
+			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_000), labels);
+			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_003), labels);
+		}
+		finally
+		{
+			Rows(data.officialPvData).Remove(5);
+			data.npcData.elements = savedNpcs;
+			OfficialPvMenuManager.Delete();
+		}
+	}
 }
