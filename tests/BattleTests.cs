@@ -1766,4 +1766,20 @@ public class BattleTests
 			OfficialPvMenuManager.Delete();
 		}
 	}
+
+	/// <summary>
+	/// Job 42 (defense mode entered): the server's move into a defense room's field makes the
+	/// defense controller (the login's room detail is a defense room with no wait), which plays.
+	/// </summary>
+	[Fact]
+	public void DefenseRoomIsEnteredFromItsField()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			DefenseController controller = DefenseController.instance;
+			Assert.Equal(PvController.PvState.Playing, controller.GetState());
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
 }
