@@ -1782,4 +1782,65 @@ public class BattleTests
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
+
+	/// <summary>
+	/// Job 39 (preparation and crystals): the WvW preparation NPC opens the preparation window;
+	/// past its first three steps (its OK button) the crystal exchange buys the bundle of 5 chosen
+	/// with the money the server gives (at the constant's rate of 10 each) and, on its way back,
+	/// the window shows the 5 crystals to take along.
+	/// </summary>
+	[Fact]
+	public void WvwPrepareNpcBuysCrystalsWithTheMoneyHeld()
+	{
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			consts.elements = new[] {
+				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME, value = new[] { "10" } },
+				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
+				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			// An empty bag (the items to take along are read from it).
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.
+			var shortcutBag = typeof(ShortCutManager).GetField("m_ItemList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.True(EngineLoop.StepUntil(() => shortcutBag.GetValue(ShortCutManager.m_inst) != null, 2000, 5));
+			var npc = new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_WVW_COPY_PREPARE };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
+			WvW.PrepareWindow2 window = Shown<WvW.PrepareWindow2>();
+			UILabel crystals = window.transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => crystals.text == "000", 2000, 5));
+			// The buttons as the window's prefab names them (its OK button's name is hidden).
+			foreach (string button in new[] { Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), "ChangeTeamButton" })
+			{
+				EngineLoop.Step(2);
+				window.OnChildClick(new GameObject(button));
+			}
+			// The exchange's bar list holds its bundle bar, as the window's prefab does.
+			typeof(BarListManager).GetField("m_bar_prefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(Shown<WvW.CrystalChangeWindow>().GetComponentInChildren<BarListManager>(), Resources.Load<GameObject>("WvW/CrystalChangeBar").GetComponent<WvW.CrystalChangeBar>());
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.CrystalChangeBar>() != null, 2000, 5));
+			// The player counts one bundle up (the bar's counter hands its value on).
+			Shown<WvW.CrystalChangeBar>().CounterValueChanged(1);
+			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
+			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
+			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
+		}
+		finally
+		{
+			consts.elements = saved;
+			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
+		}
+	}
 }

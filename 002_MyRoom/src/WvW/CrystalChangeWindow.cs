@@ -43,8 +43,8 @@ namespace WvW
 		protected override void Awake()
 		{
 			base.Awake();
-			// The config rate read here is overwritten a few lines below by the buy manager's
-			// rate, which therefore decides prices.
+			// The buy manager reads the same constant row; its rate (1 without the row) is the
+			// one kept below.
 			var value = GlobalResources.GLOBAL_RESOURCES.constData.Find(ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME);
 			if (value != null)
 			{
