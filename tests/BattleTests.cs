@@ -1769,7 +1769,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 42 (defense mode entered): the server's move into a defense room's field makes the
-	/// defense controller (the login's room detail is a defense room with no wait), which plays.
+	/// defense controller (the login's room detail is a defense room with no wait), which plays
+	/// and offers the way out.
 	/// </summary>
 	[Fact]
 	public void DefenseRoomIsEnteredFromItsField()
@@ -1779,6 +1780,7 @@ public class BattleTests
 		{
 			DefenseController controller = DefenseController.instance;
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
+			Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
