@@ -1885,4 +1885,155 @@ public class BattleTests
 			SiegeMenuWindowManager.inst = null;
 		}
 	}
+
+	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
+	// crystals, and the defense mode, each from its opener.
+
+	/// <summary>
+	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
+	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
+	/// at once and counts the room's time down; the finish notice ends it.
+	/// </summary>
+	[Fact]
+	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
+			Assert.Equal(PvController.PvState.Playing, controller.GetState());
+			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+			Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
+	/// open for entry, opens the tournament's menu for the player's team
+	/// that the server gives (the entry button then offers the team's entry details).
+	/// </summary>
+	[Fact]
+	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
+	{
+		// The NPC has no greeting text, so its message window closes at once.
+		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
+		NPCElement[] savedNpcs = data.npcData.elements;
+		DateTime today = DateTime.Now.Date;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			Rows(data.officialPvData)[5] = new OfficialPvElement { tournament_no = 5, shopNo = 3, tournament_type = OfficialPvElement.TournamentType.Pvp,
+				tournament_start_date = today.AddDays(-1), tournament_end_date = today.AddDays(10), qualifying_start_date = today.AddDays(1),
+				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
+			{
+				output.WriteInt(4);
+				output.WriteStdString("Reds", false);
+				output.WriteInt(1);
+				output.WriteStdString("Aki", false);
+				for (int i = 0; i < 4; i++)
+				{
+					output.WriteInt(0);
+				}
+			});
+			var npc = new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_OFFICIAL_PVP_MATCHING, name = "Judge", shopNo = 3 };
+			data.npcData.elements = new[] { npc };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
+			string[] labels = Array.ConvertAll(Shown<OfficialPvMenu>().GetComponentsInChildren<UILabel>(), label => label.text);
+			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_000), labels);
+			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_003), labels);
+		}
+		finally
+		{
+			Rows(data.officialPvData).Remove(5);
+			data.npcData.elements = savedNpcs;
+			OfficialPvMenuManager.Delete();
+		}
+	}
+
+	/// <summary>
+	/// Job 42 (defense mode entered): the server's move into a defense room's field makes the
+	/// defense controller (the login's room detail is a defense room with no wait), which plays
+	/// and offers the way out.
+	/// </summary>
+	[Fact]
+	public void DefenseRoomIsEnteredFromItsField()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			DefenseController controller = DefenseController.instance;
+			Assert.Equal(PvController.PvState.Playing, controller.GetState());
+			Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Job 39 (preparation and crystals): the WvW preparation NPC opens the preparation window;
+	/// past its first three steps (its OK button) the crystal exchange buys the bundle of 5 chosen
+	/// with the money the server gives (at the constant's rate of 10 each) and, on its way back,
+	/// the window shows the 5 crystals to take along.
+	/// </summary>
+	[Fact]
+	public void WvwPrepareNpcBuysCrystalsWithTheMoneyHeld()
+	{
+		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+		ConstElement[] saved = consts.elements;
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			consts.elements = new[] {
+				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME, value = new[] { "10" } },
+				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
+				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			// An empty bag (the items to take along are read from it).
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.
+			var shortcutBag = typeof(ShortCutManager).GetField("m_ItemList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.True(EngineLoop.StepUntil(() => shortcutBag.GetValue(ShortCutManager.m_inst) != null, 2000, 5));
+			var npc = new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_WVW_COPY_PREPARE };
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
+			WvW.PrepareWindow2 window = Shown<WvW.PrepareWindow2>();
+			UILabel crystals = window.transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => crystals.text == "000", 2000, 5));
+			// The buttons as the window's prefab names them (its OK button's name is hidden).
+			foreach (string button in new[] { Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), "ChangeTeamButton" })
+			{
+				EngineLoop.Step(2);
+				window.OnChildClick(new GameObject(button));
+			}
+			// The exchange's bar list holds its bundle bar, as the window's prefab does.
+			typeof(BarListManager).GetField("m_bar_prefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(Shown<WvW.CrystalChangeWindow>().GetComponentInChildren<BarListManager>(), Resources.Load<GameObject>("WvW/CrystalChangeBar").GetComponent<WvW.CrystalChangeBar>());
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.CrystalChangeBar>() != null, 2000, 5));
+			// The player counts one bundle up (the bar's counter hands its value on).
+			Shown<WvW.CrystalChangeBar>().CounterValueChanged(1);
+			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
+			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
+			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
+		}
+		finally
+		{
+			consts.elements = saved;
+			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
+		}
+	}
 }
