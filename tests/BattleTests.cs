@@ -269,7 +269,14 @@ public class BattleTests
 				output.WriteJavaFloat(1f);
 			};
 		});
-		FieldPlayTests.Move(session, fieldNo);
+		session.Server.Account.FieldNo = fieldNo;
+		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+		{
+			output.WriteStdString("localhost", false);
+			output.WriteInt(session.Server.Port);
+			output.WriteInt(fieldNo);
+			output.WriteInt(0);
+		});
 		entering?.Invoke();
 		Assert.True(login.Entered());
 		return login;

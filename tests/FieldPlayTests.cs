@@ -153,22 +153,15 @@ public class FieldPlayTests
 		session.Server.Answer(PacketType.PACKET_TYPE_PORTALTOUCH, (request) =>
 		{
 			read(request);
-			Move(session, fieldNo);
+			session.Server.Account.FieldNo = fieldNo;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(fieldNo);
+				output.WriteInt(0);
+			});
 			return GameServer.Replies.Default;
-		});
-	}
-
-	// The server moves the character to the field given: the push on which NetManager logs in to
-	// that map and loads it.
-	internal static void Move(FieldSession session, int fieldNo)
-	{
-		session.Server.Account.FieldNo = fieldNo;
-		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-		{
-			output.WriteStdString("localhost", false);
-			output.WriteInt(session.Server.Port);
-			output.WriteInt(fieldNo);
-			output.WriteInt(0);
 		});
 	}
 

@@ -86,7 +86,14 @@ public class TutorialTests
 			FieldPlayTests.Play(session);
 			using (var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" }))
 			{
-				FieldPlayTests.Move(session, 20002);
+				session.Server.Account.FieldNo = 20002;
+				session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+				{
+					output.WriteStdString("localhost", false);
+					output.WriteInt(session.Server.Port);
+					output.WriteInt(20002);
+					output.WriteInt(0);
+				});
 				Assert.True(login.Entered());
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
 				Assert.NotNull(TutorialFlowManager.instance);
