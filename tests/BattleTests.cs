@@ -1509,44 +1509,8 @@ public class BattleTests
 			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
 			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
 			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
-			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
+			Assert.Equal("250" + StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
 			Assert.False(EngineLoop.IsDone(talk));
-		}
-		finally
-		{
-			data.wvwControlObjectMenuData = savedMenus;
-			data.npcData.elements = savedNpcs;
-			Rows(data.siegeObjectData).Remove(900);
-			ServerInfo.currentServerInfo = null;
-		}
-	}
-
-	/// <summary>
-	/// Job 39 (console without the rank): the WvW object console NPC opens the base console on
-	/// that object's menus with the crystals held.
-	/// </summary>
-	[Fact]
-	public void WvwObjectConsoleNpcListsTheObjectsMenus()
-	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
-		NPCElement[] savedNpcs = data.npcData.elements;
-		using (var session = new FieldSession())
-		try
-		{
-			LogIn();
-			ShopTests.LoadAtlases(session.Server);
-			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
-				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
-			AnswerConsole(session, 100);
-			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_OBJECT_CONSOLE };
-			NPCController console = PlaceObjectNpc(session, npc);
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
-			Assert.True(EngineLoop.StepUntil(() => Shown<WvWObjectConsoleWindow>() != null && Shown<WvWObjectConsoleWindow>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
-			WvWObjectConsoleWindow window = Shown<WvWObjectConsoleWindow>();
-			Assert.IsNotType<WvWConsole.MainWindow2>(window);
-			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
-			Assert.Equal("250" + StringTable.GetStringTable(StringTable.TableData.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
 		}
 		finally
 		{

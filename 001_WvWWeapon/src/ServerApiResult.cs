@@ -252,6 +252,12 @@ public enum ServerApiResult
     GAMEAPIRESULT_WVW_INVALID_TYPE = 0x328,
     GAMEAPIRESULT_WVW_DUPLICATION = 0x329,
     /// <summary>
+    /// A WvW weapon's build refused: the place is outside the play area, or the weapons built
+    /// are at their limit (0x32A and 0x32B, the numbers the 0x330 entry skips).
+    /// </summary>
+    WVW_BUILD_WVW_OUT_PLAY_AREA_ERROR = 0x32A,
+    WVW_BUILD_WVW_LIMIT_OVER_ERROR = 0x32B,
+    /// <summary>
     /// This is 0x330, the next hex value after 0x329, not 0x32A.
     /// </summary>
     GAMEAPIRESULT_WVW_ALREADY_DEATH = 0x330,

@@ -163,11 +163,19 @@ public class CDgnController : DungeonControllerSuperClass
         CDgnController dgnComp;
 
         // 生成
-        var gameObj = new GameObject( "CDgnController" );
+        var gameObj = new GameObject( GetObjectName() );
         dgnComp = gameObj.AddComponent<CDgnController>();
 
         // 必要なモジュールの初期化
         dgnComp.Init( in_roomDetailInfo );
+    }
+
+    /// <summary>
+    /// 生成するオブジェクトの名前 (クラス名)
+    /// </summary>
+    private static string GetObjectName()
+    {
+        return typeof( CDgnController ).Name;
     }
 
     /// <summary>

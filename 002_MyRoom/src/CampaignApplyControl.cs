@@ -69,6 +69,16 @@ public class CampaignApplyControl : MonoBehaviour {
   /// </summary>
   void OnDestroy() {
     DestroyWindow();
+    isFinish = true;
+  }
+
+  private bool isFinish = false;
+
+  /// <summary>
+  /// The dialog has been closed (the control destroyed).
+  /// </summary>
+  public bool IsFinish() {
+    return isFinish;
   }
 
   /// <summary>

@@ -982,7 +982,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 	private void SetFocus()
 	{
 		//まず一番上のボタンを選択したものにする
-		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.NORMAL, gameObject );
+		m_focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.BUTTON, gameObject );
 
 		//KeyDown時の動作
 		m_focusCom.onSubmitKeyAction = (obj)=>

@@ -33,6 +33,19 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		return _instance;
 	}
 
+	private bool isFinish = false;
+
+	/// <summary>The mode has ended (its object destroyed, whichever screen closed it).</summary>
+	public bool IsFinish()
+	{
+		return isFinish;
+	}
+
+	private void OnDestroy()
+	{
+		isFinish = true;
+	}
+
 	private void Awake()
 	{
 		// Registered so the UI object is deleted together with other UI objects.

@@ -504,17 +504,6 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
-		case NPCType.NPC_WVW_OBJECT_CONSOLE:
-			{
-				SceneManager.invalidGamePlay = false;
-				WvWObjectConsoleWindow console = WvWObjectConsoleWindow.Create( fieldPlayerController.siegeObjectID );
-				while( console != null )
-				{
-					yield return null;
-				}
-			}
-			break;
-
 		case NPCType.NPC_WVW_RECEPTION:
 			{
 				bool isChange = false;
@@ -887,7 +876,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_DEFENSE_ACCEPTANCE:
 			{
 				DefenseAcceptanceMode tmp = DefenseAcceptanceMode.Create( npcElement );
-				yield return new WaitUntil( delegate() { return tmp == null; } );
+				yield return new WaitUntil( delegate() { return tmp.IsFinish(); } );
 			}
 			break;
 
@@ -896,14 +885,14 @@ public partial class NPCController : FieldPlayerController
 			{
 				CampaignApplyControl campaign = new GameObject( "CampaignApplyControl" ).AddComponent<CampaignApplyControl>();
 				campaign.Init( npcElement );
-				yield return new WaitUntil( delegate() { return campaign == null; } );
+				yield return new WaitUntil( delegate() { return campaign.IsFinish(); } );
 			}
 			break;
 
 		case NPCType.NPC_SYVODEX:
 			{
 				SyvoDexUIManager syvoDex = new GameObject( "SyvoDexUIManager" ).AddComponent<SyvoDexUIManager>();
-				yield return new WaitUntil( delegate() { return syvoDex == null; } );
+				yield return new WaitUntil( delegate() { return syvoDex.IsFinish(); } );
 			}
 			break;
 
@@ -911,7 +900,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_UNITCAMPAIGN:
 			{
 				UnitCampaignControl cont = UnitCampaignControl.Create( npcElement );
-				yield return new WaitUntil( delegate() { return cont == null; } );
+				yield return new WaitUntil( delegate() { return cont.IsFinish(); } );
 			}
 			break;
 

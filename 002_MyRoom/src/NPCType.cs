@@ -101,7 +101,4 @@ public enum NPCType
 	NPC_PV_RANKING,
 	// Opens GuildGarageManager, the guild's garage (no first-commit member names its opener).
 	NPC_GUILD_GARAGE,
-	// Opens the WvW object console without the rank (WvWObjectConsoleWindow, the base of the
-	// console NPC's MainWindow2; no first-commit member names its opener).
-	NPC_WVW_OBJECT_CONSOLE,
 }

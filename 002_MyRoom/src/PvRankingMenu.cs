@@ -84,7 +84,7 @@ public class PvRankingMenu : UiPanelControl
 
 		// Focus moves through the buttons in list order: normal ranking, guild ranking, then
 		// close.
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.ButtonOnly, this.gameObject );
 
 	}
 

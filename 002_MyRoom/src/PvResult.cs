@@ -217,6 +217,6 @@ public class PvResult : UiPanelControl
 		List<GameObject> list = new List<GameObject>();
 		list.Add(this.transform.Find("CloseButton").gameObject);
 		list.Add(this.transform.Find("BattleListButton").gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.ButtonOnly, this.gameObject);
 	}
 }

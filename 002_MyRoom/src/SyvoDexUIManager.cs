@@ -425,4 +425,19 @@ public class SyvoDexUIManager : MonoBehaviour
 		// Destroys the object in the same frame rather than at the end of the frame.
 		DestroyImmediate(this.gameObject);
 	}
+
+	private bool isFinish = false;
+
+	/// <summary>
+	/// The SyvoDex has been closed (its object destroyed).
+	/// </summary>
+	public bool IsFinish()
+	{
+		return isFinish;
+	}
+
+	private void OnDestroy()
+	{
+		isFinish = true;
+	}
 }

@@ -23,6 +23,10 @@ public class UIFocusableComponent : MonoBehaviour
 		EXCLUSIVE,
 		/// <summary>選んだものを OnCursorMoveAction へ伝える. 移動は NORMAL と同じ.</summary>
 		SELECT_CALLBACK,
+		/// <summary>ボタンを並べたもの. 移動は NORMAL と同じ.</summary>
+		BUTTON,
+		/// <summary>ボタンだけを並べたウインドウ (閉じる・一覧など). 移動は NORMAL と同じ.</summary>
+		ButtonOnly,
 	}
 
 	public enum PadInputDir
@@ -250,6 +254,8 @@ public class UIFocusableComponent : MonoBehaviour
 			case OperationMode.NORMAL:
 			case OperationMode.EXCLUSIVE:
 			case OperationMode.SELECT_CALLBACK:
+			case OperationMode.BUTTON:
+			case OperationMode.ButtonOnly:
 				next = Nearest(dir);
 				break;
 		}

@@ -95,6 +95,15 @@ public class UnitCampaignControl : MonoBehaviour {
 	protected virtual void OnDestroy()
 	{
 		DestroyMainWindow();
+		isFinish = true;
+	}
+
+	private bool isFinish = false;
+
+	// The campaign window has been closed (the control destroyed).
+	public bool IsFinish()
+	{
+		return isFinish;
 	}
 
 

@@ -134,12 +134,12 @@ public class WvWObjectConsoleWindow : UiPanelControl
 	private IEnumerator Start()
 	{
 		yield return UpdateInfomation();
-		m_LeftTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.SKILL_BAR_TITLE);
-		m_RightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.SKILL_DESC_TITLE);
-		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.OK);
+		m_LeftTitleLabel.text = StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.SKILL_BAR_TITLE);
+		m_RightTitleLabel.text = StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.SKILL_DESC_TITLE);
+		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.OK);
 		m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.BACK);
 		// The "?" is appended to the string-table text as it stands.
-		m_HaveCristalNameLabel.text = StringTable.GetStringTable(StringTable.TableData.LEFT_CRISYAL_COUNT) + "?";
+		m_HaveCristalNameLabel.text = StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.LEFT_CRISYAL_COUNT) + "?";
 
 		UiComponentControl backButton = m_BackButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>();
 		backButton.panelControll = this;
@@ -259,7 +259,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 			m_ScoreInfoList.Add(new ScoreInfo(forceInfos[i], rank));
 		}
 
-		m_HaveCristalNumLabel.text = m_MyCristal + StringTable.GetStringTable(StringTable.TableData.COUNT);
+		m_HaveCristalNumLabel.text = m_MyCristal + StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT);
 
 		CommonUtilBase.DeleteConnectDialog();
 	}
@@ -508,7 +508,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									string.Format(StringTable.GetStringTable(StringTable.TableData.ACTION_SUCCESS_MSG),
+									string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.ACTION_SUCCESS_MSG),
 										m_SelectSkillBar.NameLabel.text)
 									, true);
 							}
@@ -516,7 +516,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							case ServerApiResult.GAMEAPIRESULT_WVW_HEAL_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(
-									StringTable.GetStringTable(StringTable.TableData.HP_FULL_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.HP_FULL_MSG), true);
 							}
 								break;
 							default:
@@ -558,7 +558,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									string.Format(StringTable.GetStringTable(StringTable.TableData.ACTION_SUCCESS_MSG),
+									string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.ACTION_SUCCESS_MSG),
 										m_SelectSkillBar.NameLabel.text)
 									, true);
 							}
@@ -567,14 +567,14 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									StringTable.GetStringTable(StringTable.TableData.LIMIT_OVER_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.LIMIT_OVER_MSG), true);
 							}
 								break;
 							case ServerApiResult.GAMEAPIRESULT_WVW_SUMMON_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									StringTable.GetStringTable(StringTable.TableData.STOCK_FULL_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.STOCK_FULL_MSG), true);
 							}
 								break;
 							default:
@@ -596,9 +596,9 @@ public class WvWObjectConsoleWindow : UiPanelControl
 					{
 						yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 							m_SelectSkillBar.NameLabel.text,
-							string.Format(StringTable.GetStringTable(StringTable.TableData.CHARGE_SUCCESS_MSG),
+							string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.CHARGE_SUCCESS_MSG),
 								m_SelectSkillBar.NameLabel.text,
-								res.get_crystal + StringTable.GetStringTable(StringTable.TableData.COUNT))
+								res.get_crystal + StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT))
 							, true);
 					}
 					else
@@ -657,7 +657,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									string.Format(StringTable.GetStringTable(StringTable.TableData.ACTION_SUCCESS_MSG),
+									string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.ACTION_SUCCESS_MSG),
 										m_SelectSkillBar.NameLabel.text)
 									, true);
 							}
@@ -666,14 +666,14 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									StringTable.GetStringTable(StringTable.TableData.LIMIT_OVER_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.LIMIT_OVER_MSG), true);
 							}
 								break;
 							case ServerApiResult.GAMEAPIRESULT_WVW_SUMMON_ALREADY_MAX:
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									StringTable.GetStringTable(StringTable.TableData.STOCK_FULL_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.STOCK_FULL_MSG), true);
 							}
 								break;
 							default:
@@ -729,17 +729,17 @@ public class WvWObjectConsoleWindow : UiPanelControl
 						var yesOrNoWindow = YesNoWindowWithFrame.Create((answer) => { yesNoAnswer = answer; });
 
 						yesOrNoWindow.SetMsgLabel(
-							StringTable.GetStringTable(StringTable.TableData.MOVE_MSG_CONFIRM),
-							string.Format(StringTable.GetStringTable(StringTable.TableData.DEST_NAME), field.field_jname),
-							StringTable.GetStringTable(StringTable.TableData.BUY_CRYSTAL_COUNT) + transElem.cost +
-							StringTable.GetStringTable(StringTable.TableData.COUNT), string.Empty);
+							StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.MOVE_MSG_CONFIRM),
+							string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.DEST_NAME), field.field_jname),
+							StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.BUY_CRYSTAL_COUNT) + transElem.cost +
+							StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT), string.Empty);
 
 						// When the move costs more crystals than the player holds, different
 						// button labels are set on the confirmation dialog.
 						if (transElem.cost > m_MyCristal)
 						{
 							yesOrNoWindow.SetButtonLabel(
-								StringTable.GetStringTable(StringTable.TableData.MOVE),
+								StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.MOVE),
 								StringTable.GetStringTable(StringTable.TableData.WVW_CONFIRM_MSG_RETURN));
 						}
 
@@ -769,7 +769,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 									if (transElem.cost > m_MyCristal)
 									{
 										yield return CommonApiBase.MessageBoxStart(
-											StringTable.GetStringTable(StringTable.TableData.NOT_ENOUGH_CRYSTAL_MSG), true);
+											StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.NOT_ENOUGH_CRYSTAL_MSG), true);
 									}
 									else
 									{
@@ -830,7 +830,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 								//成功時のダイアログ
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									string.Format(StringTable.GetStringTable(StringTable.TableData.ACTION_SUCCESS_MSG),
+									string.Format(StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.ACTION_SUCCESS_MSG),
 										m_SelectSkillBar.NameLabel.text)
 									, true);
 							}
@@ -839,7 +839,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 							{
 								yield return CommonApiBase.MessageBoxStart(new Action(() => { }),
 									m_SelectSkillBar.NameLabel.text,
-									StringTable.GetStringTable(StringTable.TableData.STOCK_FULL_MSG), true);
+									StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.STOCK_FULL_MSG), true);
 							}
 								break;
 							default:
@@ -953,7 +953,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
 				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.MOVE_LV1:
 				{
 					m_OKButtonLabel.text =
-						StringTable.GetStringTable(StringTable.TableData.MOVE_MENU);
+						StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.MOVE_MENU);
 				}
 					break;
 				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV1:
@@ -961,13 +961,13 @@ public class WvWObjectConsoleWindow : UiPanelControl
 				case WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV3:
 				{
 					m_OKButtonLabel.text =
-						StringTable.GetStringTable(StringTable.TableData.SUMMON_MENU);
+						StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.SUMMON_MENU);
 				}
 					break;
 				default:
 				{
 					m_OKButtonLabel.text =
-						StringTable.GetStringTable(StringTable.TableData.OK);
+						StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.OK);
 				}
 					break;
 			}

@@ -202,11 +202,11 @@ namespace WvWBuildWeapon
             // without a message.
             switch (result)
             {
-                case ServerApiResult.GAMEAPIRESULT_WVW_NOT_OBJECT:
+                case ServerApiResult.WVW_BUILD_WVW_OUT_PLAY_AREA_ERROR:
                     text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
                     text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;
-                case ServerApiResult.GAMEAPIRESULT_WVW_ALREADY_CREATE:
+                case ServerApiResult.WVW_BUILD_WVW_LIMIT_OVER_ERROR:
                     text1 = StringTable.GetStringTable(StringTable.TableData.STR1003522);
                     text2 = StringTable.GetStringTable(StringTable.TableData.STR1003523);
                     break;

@@ -678,7 +678,7 @@ namespace WvWBuildWeapon {
 		private void SetFocus() {
 			focus = UIFocusableComponent.CreateAndSetFocus (
 				GetFocusObjList ().ToArray (),
-				UIFocusableComponent.OperationMode.NORMAL,
+				UIFocusableComponent.OperationMode.BUTTON,
 				gameObject
 			);
 		}
