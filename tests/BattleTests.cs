@@ -1743,6 +1743,54 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (occupation): the WvW status icon opens the forces' status, whose occupation button
+	/// opens the map: each field's icon shows the flag of the force that the server says holds it
+	/// (none where nobody does) and the battle mark where 50 players or more are.
+	/// </summary>
+	[Fact]
+	public void WvwOccupationMapShowsTheForceHoldingEachField()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			// Field 801 holds 60 players, 802 holds 10.
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_FIELD_INFO, (output) =>
+			{
+				output.WriteInt(2);
+				foreach (int[] field in new[] { new[] { 801, 60 }, new[] { 802, 10 } })
+				{
+					output.WriteInt(field[0]);
+					output.WriteInt(field[1]);
+					output.WriteInt(0);
+				}
+				output.WriteInt(0);
+			});
+			// Red (1) holds 801, green (3) holds 802, nobody 803.
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_AREA_INFO, (output) =>
+			{
+				output.WriteShort(3);
+				foreach (int[] area in new[] { new[] { 801, 1 }, new[] { 802, 3 }, new[] { 803, 0 } })
+				{
+					output.WriteInt(area[0]);
+					output.WriteInt(area[1]);
+					output.WriteInt(0);
+				}
+			});
+			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWCircumstances);
+			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
+			WvWMenu.MapIcon[] icons = Shown<WvWMenu.OccupationWindow>().GetComponentsInChildren<WvWMenu.MapIcon>(true);
+			Assert.Equal(new[] { 801, 802, 803, 804 }, Array.ConvertAll(icons, icon => icon.field_no));
+			Assert.Equal(new[] { "wvw_flag_red", "wvw_flag_green", null, null }, Array.ConvertAll(icons, icon =>
+			{
+				UISprite flag = icon.transform.Find("m_force_icon").GetComponent<UISprite>();
+				return flag.gameObject.activeSelf ? flag.spriteName : null;
+			}));
+			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
 	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
 	/// map's WvW channel by its number.
