@@ -1791,6 +1791,29 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 40 (presets): the PvP preset NPC, the server holding no copy of the player to go on
+	/// with, opens the preset screen, which lists the shipped presets by name.
+	/// </summary>
+	[Fact]
+	public void PvpPresetNpcListsTheShippedPresets()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(System.IO.Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
+			{
+				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
+			}
+			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PRESETPVP };
+			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Assert.True(EngineLoop.StepUntil(() => Shown<PresetSelectBar>() != null, 2000, 5));
+			PresetSelectBar[] bars = Array.FindAll(Shown<PresetSelectPanel>().GetComponentsInChildren<PresetSelectBar>(), bar => bar.gameObject.activeSelf);
+			Assert.Equal(new[] { "Fighter Duel", "Healer Support" }, Array.ConvertAll(bars, bar => bar.transform.Find("m_NameLabel").GetComponent<UILabel>().text));
+			Assert.False(EngineLoop.IsDone(talk));
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
 	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
 	/// map's WvW channel by its number.

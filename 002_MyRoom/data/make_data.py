@@ -334,6 +334,10 @@ def system_dat():
 	# no unlock quests, of shop 1 (the monster book's fields).
 	files["MMainTowerTransportDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 0), ("readInt", 0),
 		("readInt", 0), ("readInt", 1)]], version=2)
+	# The PvP presets (PresetPvPData's reader: number, name, job, the skills opened as a list of
+	# numbers), which the preset NPC's screen lists: one of each first job.
+	files["PPresetPvPDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readInt", job), ("readUtf8Len1", skills)]
+		for n, name, job, skills in ((1, "Fighter Duel", 1, "101"), (2, "Healer Support", 2, "102"))])
 	return files
 
 

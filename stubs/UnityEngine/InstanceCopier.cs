@@ -6,8 +6,8 @@
 // their state, as the engine serializes it natively.
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
-// object blank objects for its references and the values that the views file gives its enum fields
-// (and its number fields, one value for each blank part of an array).
+// object blank objects for its references and the values that the views file gives its enum and
+// number fields.
 // A blank prefab loaded from Resources carries the scripts that the views file names for its path.
 using System;
 using System.Collections;
@@ -55,19 +55,18 @@ namespace UnityEngine
 				var ft = f.FieldType;
 				object v = f.GetValue(o);
 				if (v != null && !ft.IsValueType) continue;
-				// a plain field of a blank prefab's script holds the value that the views file gives it; of a
-				// list of values, the blank part made for element i of an array (named after the array's
-				// field and i) holds value i
+				// a plain field of a blank prefab's script holds the value that the views file gives it
+				// (a list "A,B,C": the value in the place of the number that ends the blank part's name,
+				// the part of a views' array that holds the script)
 				if ((ft.IsEnum || ft == typeof(int)) && owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var given))
 				{
-					var values = given.Split(' ');
-					if (values.Length > 1)
+					string[] list = given.Split(',');
+					string digits = new string(owner.name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
+					if (list.Length == 1 || digits.Length > 0 && int.Parse(digits) < list.Length)
 					{
-						int digits = owner.name.Length - owner.name.TrimEnd("0123456789".ToCharArray()).Length;
-						if (digits == 0 || !int.TryParse(owner.name.Substring(owner.name.Length - digits), out int index) || index >= values.Length) continue;
-						given = values[index];
+						string value = list.Length == 1 ? given : list[int.Parse(digits)];
+						f.SetValue(o, ft.IsEnum ? Enum.Parse(ft, value) : int.Parse(value));
 					}
-					f.SetValue(o, ft.IsEnum ? Enum.Parse(ft, given) : int.Parse(given));
 					continue;
 				}
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
@@ -120,7 +119,7 @@ namespace UnityEngine
 						// "path: Script..." names the scripts that the prefab at that Resources path carries
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
 						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
-						else if (parts.Length >= 3) values[parts[0] + " " + parts[1]] = string.Join(" ", parts[2..]);
+						else if (parts.Length == 3) values[parts[0] + " " + parts[1]] = parts[2];
 					}
 				s_ViewScripts = scripts;
 				s_ViewValues = values;
