@@ -140,6 +140,12 @@ public class BattleTests
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
 	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
+		WriteRoom(output, 0, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+	}
+
+	// The room on a dungeon's floor.
+	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
 		output.WriteShort(0);
@@ -175,11 +181,12 @@ public class BattleTests
 		output.WriteByte((int)rule);
 		output.WriteBool(watchable);
 		output.WriteStdString("duel", false);
-		output.WriteInt(0);
+		output.WriteInt(dungeon);
 		output.WriteLongLong(0);
 		output.WriteLongLong(0);
 		output.WriteLongLong(0);
-		for (int i = 0; i < 6; i++)
+		output.WriteInt(floor);
+		for (int i = 0; i < 5; i++)
 		{
 			output.WriteInt(0);
 		}
@@ -501,28 +508,22 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 42: the server's move into a challenge dungeon's first floor makes its controller (the
-	/// login's room detail is a challenge room); the server's start notice starts the floor's countdown,
-	/// and its finish notice clears the dungeon: the controller ends and offers the way out.
+	/// login's room detail is a room of the shipped dungeon 1 on its floor 1); the server's start
+	/// notice starts the floor's countdown, and its finish notice clears the dungeon: the
+	/// controller ends and offers the way out.
 	/// </summary>
 	[Fact]
 	public void ChallengeDungeonIsEnteredAndCleared()
 	{
-		ChallengeDungeonData dungeons = GlobalResources.GLOBAL_RESOURCES.challeDungeonData;
-		ChallengeDungeonElement[] saved = dungeons.elements;
-		int savedCount = dungeons.element_count;
 		FixedCameraSettingsData cameras = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
 		FixedCameraSettingsElement[] savedCameras = cameras.elements;
 		try
 		{
 			using (var session = FieldPlayTests.Field())
 			{
-				// The room's dungeon and floor (the room detail's master id and floor, 0), entered on
-				// its first floor.
-				dungeons.elements = new[] { new ChallengeDungeonElement { dungeon_id = 0, start_floor_no = 0 } };
-				dungeons.element_count = 1;
 				// The floor's map has a fixed camera, which shows no map name plate.
 				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
-				using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+				using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 				{
 					CDgnController controller = CDgnController.m_inst;
 					Assert.Equal(PvController.PvState.Playing, controller.GetState());
@@ -541,9 +542,46 @@ public class BattleTests
 		}
 		finally
 		{
-			dungeons.elements = saved;
-			dungeons.element_count = savedCount;
 			cameras.elements = savedCameras;
+		}
+	}
+
+	/// <summary>
+	/// Job 42 (the result): the server's move into a challenge dungeon's reward room (floor 999 of
+	/// the shipped dungeon 1) places a reward box for each floor cleared that the server lists;
+	/// the box touched shows that floor's rewards.
+	/// </summary>
+	[Fact]
+	public void ChallengeDungeonRewardRoomShowsTheClearedFloorsRewards()
+	{
+		using (var session = FieldPlayTests.Field())
+		{
+			// Floor 1's box, judged: four potions.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHALLENGEITEM_LIST_v2, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1);
+				output.WriteShort(0);
+				output.WriteByte(1);
+				output.WriteShort(1);
+				output.WriteInt(3001);
+				output.WriteShort(4);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteByte(0);
+			});
+			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			{
+				NPCController box = null;
+				Assert.True(EngineLoop.StepUntil(() => (box = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.npcNo == 637 && npc.GeneralValue == 1)) != null, 2000, 5));
+				Coroutine touch = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(box.NpcElement, 0, box));
+				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
+				string reward = Shown<ChallengeDungeonRewardItemBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text;
+				Assert.StartsWith("Potion", reward);
+				Assert.EndsWith("4", reward);
+				Assert.False(EngineLoop.IsDone(touch));
+			}
 		}
 	}
 

@@ -230,6 +230,9 @@ def system_dat():
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
 		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": ""},
+		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
+		# reward room for each floor cleared; touched, it shows the floor's rewards
+		{"npcNo": 637, "name": "Reward Box", "npcType": 2, "isPermitLocale": 1, "resident_effect_id": ""},
 	])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
@@ -338,6 +341,13 @@ def system_dat():
 	# numbers), which the preset NPC's screen lists: one of each first job.
 	files["PPresetPvPDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readInt", job), ("readUtf8Len1", skills)]
 		for n, name, job, skills in ((1, "Fighter Duel", 1, "101"), (2, "Healer Support", 2, "102"))])
+	# The challenge dungeon 1 (ChallengeDungeonData's reader), entered on its floor 1 (field 77), and
+	# its reward room, floor 999 (field 78), where the cleared floors' reward boxes stand.
+	files["CChallengeDungeonDatabin"] = rows_of("ChallengeDungeonData.cs", [{"dungeon_id": 1, "start_floor_no": 1, "dungeon_name": "Trial Tower",
+		"isPermitLocale": 1, "show": 1, "portal_effect_release": "", "portal_effect_not_release": ""}])
+	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
+		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
+		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
 	return files
 
 

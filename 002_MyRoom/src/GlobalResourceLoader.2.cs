@@ -711,6 +711,24 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.tutorialTextData = tutorialTextData;
 		return true;
 	}
+	public static bool LoadChallengeDungeonData(byte[] data) {
+		ChallengeDungeonData challeDungeonData = new ChallengeDungeonData();
+		if (!challeDungeonData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.challeDungeonData = challeDungeonData;
+		return true;
+	}
+	public static bool LoadChallengeDungeonFloorData(byte[] data) {
+		ChallengeDungeonFloorData challeDungeonFloorData = new ChallengeDungeonFloorData();
+		if (!challeDungeonFloorData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData = challeDungeonFloorData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))

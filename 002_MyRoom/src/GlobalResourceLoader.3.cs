@@ -173,5 +173,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
         LoadPresetPvPData(BundleResourceLoadBin(zip, datBundle, 'P' + "PresetPvPData"));
+        LoadChallengeDungeonData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonData"));
+        LoadChallengeDungeonFloorData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonFloorData"));
     }
 }
