@@ -1987,8 +1987,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
-	/// open for entry, opens the tournament's menu for the player's team
-	/// that the server gives (the entry button then offers the team's entry details).
+	/// open for entry, opens the tournament's menu for the player's team that the server gives; its
+	/// entry button shows that team: its leader and points.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
@@ -2006,22 +2006,25 @@ public class BattleTests
 				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
 			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
 			{
+				// Team 4, Reds, led by Mio (2): 120 points, 3 members, not recruiting.
 				output.WriteInt(4);
 				output.WriteStdString("Reds", false);
-				output.WriteInt(1);
-				output.WriteStdString("Aki", false);
-				for (int i = 0; i < 4; i++)
+				output.WriteInt(2);
+				output.WriteStdString("Mio", false);
+				foreach (int value in new[] { 120, 0, 3, 0 })
 				{
-					output.WriteInt(0);
+					output.WriteInt(value);
 				}
 			});
 			var npc = new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_OFFICIAL_PVP_MATCHING, name = "Judge", shopNo = 3 };
 			data.npcData.elements = new[] { npc };
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
-			string[] labels = Array.ConvertAll(Shown<OfficialPvMenu>().GetComponentsInChildren<UILabel>(), label => label.text);
-			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_000), labels);
-			Assert.Contains(StringTable.GetStringTable(StringTable.TableData.IDS_QUESTION_2009_003), labels);
+			CharacterTests.Tap<OfficialPvMenu>(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
+			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => team.Find("LeaderLabel").GetComponent<UILabel>().text == "Mio", 2000, 5));
+			Assert.StartsWith("120", team.Find("PointLabel").GetComponent<UILabel>().text);
 		}
 		finally
 		{
