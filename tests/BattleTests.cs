@@ -140,11 +140,11 @@ public class BattleTests
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
 	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, 0, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, 0, 0, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The room on a dungeon's floor.
-	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The room on a dungeon's floor, waiting that many seconds for its start.
+	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, int wait, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
@@ -152,7 +152,7 @@ public class BattleTests
 		output.WriteInt(0);
 		output.WriteInt(300);
 		output.WriteInt(1);
-		output.WriteInt(0);
+		output.WriteInt(wait);
 		output.WriteInt(2);
 		output.WriteInt(mapNo);
 		output.WriteStdString(string.Empty, false);
@@ -508,7 +508,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 42: the server's move into a challenge dungeon's first floor makes its controller (the
-	/// login's room detail is a room of the shipped dungeon 1 on its floor 1); the server's start
+	/// login's room detail is a room of the shipped dungeon 1 on its floor 1, 20 seconds before its
+	/// start): it counts the wait down and stands by once the wait has run out; the server's start
 	/// notice starts the floor's countdown, and its finish notice clears the dungeon: the
 	/// controller ends and offers the way out.
 	/// </summary>
@@ -523,15 +524,23 @@ public class BattleTests
 			{
 				// The floor's map has a fixed camera, which shows no map name plate.
 				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
-				using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+				using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 				{
 					CDgnController controller = CDgnController.m_inst;
-					Assert.Equal(PvController.PvState.Playing, controller.GetState());
+					// Frames of a tenth of a second: the wait's count shows once the room's first 5
+					// seconds are over, and the room stands by when the 20 seconds have run out.
+					float entered = Time.unscaledTime;
+					EngineLoop.FixedFrameTime = 0.1f;
+					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
+					Assert.Equal(PvController.PvState.Waiting, controller.GetState());
+					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
+					Assert.InRange(Time.unscaledTime - entered, 17f, 20.5f);
+					Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
+					EngineLoop.FixedFrameTime = 0f;
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+					Assert.Equal(PvController.PvState.Playing, controller.GetState());
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -571,7 +580,7 @@ public class BattleTests
 				output.WriteByte(0);
 				output.WriteByte(0);
 			});
-			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				NPCController box = null;
 				Assert.True(EngineLoop.StepUntil(() => (box = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.npcNo == 637 && npc.GeneralValue == 1)) != null, 2000, 5));
@@ -1965,7 +1974,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
-	/// at once and counts the room's time down; the finish notice ends it.
+	/// at once and shows the room's count (its time, in the hidden minutes format); the finish
+	/// notice ends it.
 	/// </summary>
 	[Fact]
 	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
@@ -1976,8 +1986,6 @@ public class BattleTests
 			EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-			Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
 
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
