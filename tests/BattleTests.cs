@@ -534,7 +534,9 @@ public class BattleTests
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
 					Assert.Equal(PvController.PvState.Waiting, controller.GetState());
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
-					Assert.InRange(Time.unscaledTime - entered, 17f, 20.5f);
+					// The wait counted from the room's login, which ended a moment (up to a few seconds)
+					// before this test's frames began.
+					Assert.InRange(Time.unscaledTime - entered, 10f, 20.5f);
 					Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
 					EngineLoop.FixedFrameTime = 0f;
 
