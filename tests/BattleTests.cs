@@ -340,6 +340,7 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
+			MasterDataTests.LoadLanguagePack();
 			// The event field's field-in reply says the event is held there.
 			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
@@ -363,8 +364,7 @@ public class BattleTests
 				Event201509.EventController controller = UnityEngine.Object.FindObjectOfType<Event201509.EventController>();
 				Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
 				Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
-				string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
-				Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => ranking.text == "Kills 5  Rank 3", 2000, 5));
 
 				timer.button_command.Invoke();
 				Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
@@ -424,6 +424,7 @@ public class BattleTests
 			using (var session = FieldPlayTests.Field())
 			using (EnterFort(session, out TowerAttackController controller))
 			{
+				MasterDataTests.LoadLanguagePack();
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -432,8 +433,7 @@ public class BattleTests
 				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
 				EngineLoop.Step(2);
 				Assert.Equal("Owners", panel.redResultCountLabel.text);
-				string format = StringTable.GetStringTable(Const.SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL);
-				Assert.Contains(panel.countLabel.text, new[] { "05", "04", "03" }.Select(seconds => string.Format(format, "02", seconds)));
+				Assert.Contains(panel.countLabel.text, new[] { "Time left 02:05", "Time left 02:04", "Time left 02:03" });
 				UnityEngine.Object.Destroy(controller.gameObject);
 				TowerAttackController.m_inst = null;
 			}
@@ -530,7 +530,7 @@ public class BattleTests
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -1789,7 +1789,7 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			StringTable.StringTableLoad(MasterDataTests.Entry("Language/English.zip", Module.gxn<string>(2538074944u)), 0);
+			MasterDataTests.LoadLanguagePack();
 			// The list's one-time hint has been shown.
 			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWFixedChat);
@@ -1889,6 +1889,20 @@ public class BattleTests
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
+	// The time a dungeon's controller counts down, in seconds. Its count label's format is a hidden
+	// string, whose placeholder shows no number, so the time is read from the controller.
+	static int TimeLeft(DungeonControllerSuperClass controller)
+	{
+		return (int)typeof(DungeonControllerSuperClass).GetMethod("GetCountTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
+	}
+
+	// Whether the controller counts down from the room's time (seconds), started a moment ago.
+	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds)
+	{
+		int left = TimeLeft(controller);
+		return left <= seconds && left >= seconds - 2;
+	}
+
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
@@ -1904,7 +1918,7 @@ public class BattleTests
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-			Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));

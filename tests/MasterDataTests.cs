@@ -19,6 +19,19 @@ public class MasterDataTests
 	}
 
 	/// <summary>
+	/// Loads the language pack as the start does (InitGameSystem's LoadMultilingual): the archive
+	/// named after the language, the stand-in device's, read by GlobalResourceLoader.LoadLanguagePack.
+	/// </summary>
+	internal static void LoadLanguagePack()
+	{
+		var host = new UnityEngine.GameObject("LanguagePackLoad").AddComponent<UnityEngine.MonoBehaviour>();
+		using (ZipFile zip = new ZipFile(new MemoryStream(File.ReadAllBytes(Path.Combine(DataDir(), "Language", StringTable.GetLanguageZipName()))))) {
+			Assert.True(UnityEngine.EngineLoop.RunCoroutine(GlobalResourceLoader.LoadLanguagePack(zip, null, host, null), 100));
+		}
+		UnityEngine.Object.DestroyImmediate(host.gameObject);
+	}
+
+	/// <summary>
 	/// A file of a shipped archive, found the way GlobalResourceLoader.BundleResourceLoadBin finds
 	/// it: the file name with "bin" after it.
 	/// </summary>
@@ -170,12 +183,16 @@ public class MasterDataTests
 		Assert.Equal("a ******* here", words.changeString("a badword here"));
 	}
 
+	// Job 6: the pack the start loads gives a key's text, and a numbered lookup its own row, never
+	// a name's; a key the pack lacks gives its own name.
 	[Fact]
 	public void StringTableGivesTheLoadedWordingAndNamesWhatItLacks()
 	{
-		StringTable.StringTableLoad(Entry("Language/English.zip", Module.gxn<string>(2538074944u)), 0);
+		LoadLanguagePack();
 
 		Assert.Equal("Confirm", StringTable.GetStringTable(StringTable.TableData.CONFIRM));
+		Assert.Equal("Room name: {0}", StringTable.GetStringTable((StringTable.TableData)2042));
+		Assert.Equal("Confirm", StringTable.GetStringTable((int)StringTable.TableData.CONFIRM));
 		Assert.Equal("Could not connect.", StringTable.SystemUI12);
 		Assert.Equal(StringTable.TableData.CONFIRM, StringTable.GetDefined("CONFIRM"));
 		Assert.Equal(StringTable.TableData.ERROR_DATA, StringTable.GetDefined("NO_SUCH_WORDING"));

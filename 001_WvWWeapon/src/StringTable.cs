@@ -10,9 +10,10 @@ using System.Collections.Generic;
 public static class StringTable
 {
 	/// <summary>
-	/// Language of the loaded wording; the master tables' own text is Japanese.
+	/// Language of the loaded wording, at first the device's (the start fetches its pack); the
+	/// master tables' own text is Japanese.
 	/// </summary>
-	public static LanguageType languageType = LanguageType.Japanese;
+	public static LanguageType languageType = CommonUtilBase.GetTerminalLocale();
 
 	/// <summary>
 	/// Translated master table texts, filled from the language pack.
@@ -87,11 +88,16 @@ public static class StringTable
 	}
 
 	/// <summary>
-	/// The text of a wording given by its number.
+	/// The first number that a TableData name takes; the wording's numbered rows lie below it.
+	/// </summary>
+	public const int NAMED_FIRST = 100000;
+
+	/// <summary>
+	/// The text of a wording given by its number: row id, or the key named by (int)TableData.X.
 	/// </summary>
 	public static string GetStringTable(int id)
 	{
-		return StringTableGetValue(id.ToString());
+		return GetStringTable((TableData)id);
 	}
 
 	/// <summary>
@@ -104,11 +110,11 @@ public static class StringTable
 	}
 
 	/// <summary>
-	/// The text of a wording given by its number.
+	/// The text of a wording given by its number (see GetStringTable(int)).
 	/// </summary>
 	public static string GetStringTable(uint id)
 	{
-		return StringTableGetValue(id.ToString());
+		return GetStringTable((TableData)id);
 	}
 
 	/// <summary>
@@ -298,10 +304,16 @@ public static class StringTable
 
 	public static string SystemUI9 { get { return StringTableGetValue("SystemUI9"); } }
 
+	/// <summary>
+	/// The wording's keys. A text row is keyed by its name, or by its number where the code looks
+	/// it up as (TableData)N: such a value names no member and stands for row "N" (ToString gives
+	/// the number). The names are numbered from NAMED_FIRST up, past every row number, so that a
+	/// row's number never lands on a name.
+	/// </summary>
 	public enum TableData
 	{
 		ERROR_DATA = -1,
-		A14_TradeHistory_Item,
+		A14_TradeHistory_Item = NAMED_FIRST,
 		A14_TradeHistory_Zeny,
 		A16_TradeList_Commission,
 		A16_TradeList_ReadyButton,

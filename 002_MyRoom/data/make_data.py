@@ -341,6 +341,125 @@ def wording(pairs):
 	return table([[("readUtf8Len1", k), ("readUtf8Len2", v)] for k, v in pairs])
 
 
+# The texts that the start, the character screens and the jobs' screens show or format their
+# values into, keyed as their code looks them up: a TableData name, or the row number of a
+# (TableData)N lookup (the numbered rows), or a StringTable property's name.
+JOB_TEXTS = [
+	# the generic buttons (rows 0, 2, 10 to 12)
+	("0", "OK"), ("2", "Cancel"), ("10", "OK"), ("11", "Yes"), ("12", "No"),
+	# the start's dialogs (InitGameSystem) and its sign-in screens
+	("SystemUI4", "Communication error"), ("SystemUI5", "Please try again later."),
+	("SystemUI24", "A new version is available. Please update the app."),
+	("SystemUI25", "The server is under maintenance."), ("SystemUI32", "Retry"),
+	("SystemUI37", "The game is being updated. Please wait a moment."), ("SystemUI39", "Error code: "),
+	("SystemUI51", "Return to the title"), ("RetryUI1", "Retry"),
+	("LoginUI1", "Account"), ("LoginUI2", "Start a new game, or carry over the account you played with before?"),
+	("LoginUI3", "Start afresh"), ("LoginUI4", "Carry over an account"),
+	("LoginUI5", "Carry over"), ("LoginUI6", "Sign in with the game's account."), ("LoginUI7", "Game account"),
+	("LoginUI8", "Sign in with Google."), ("LoginUI9", "Google sign-in"),
+	("LoginUI10", "The account you sign in with is the one you carry over."),
+	("LoginUI11", "Sign in with your phone number."), ("LoginUI12", "SMS"),
+	("LoginUI13", "SMS sign-in"), ("LoginUI14", "A code is sent to your phone by SMS."),
+	("LoginUI15", "FAQ"), ("LoginUI16", "Call"), ("LoginUI17", "Register"),
+	# the terms of service
+	("TERM_ALART_TITLE", "Terms of Service"), ("TERM_ALART_TEXT", "Please read and agree to the terms of service."),
+	("TERM_READ", "Read"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Back"), ("TERM_AGREE2", "Agree"),
+	("TERM_NOT_AGREE_TEXT", "You cannot play without agreeing to the terms of service."),
+	("CM_BTN_DECISION", "Decide"), ("CM_BTN_OK", "OK"),
+	# the title
+	("UI_0001_MENU", "Menu"), ("UI_0001_OK", "OK"), ("UI_0011_YES", "Yes"), ("UI_0012_NO", "No"),
+	("UI_0014_DETAIL", "Details"), ("UI_0017_GAMEEND_MESSAGE1", "Quit the game?"), ("UI_0018_GAMEEND_MESSAGE2", "Your progress is saved."),
+	("UI_0026_LOGIN_CONFIRM", "Log in"), ("UI_0027_AVATARS_LOGIN_CONFIRM", "Log in with this account?"),
+	("UI_0029_TOUCH_SCREEN", "Touch the screen"), ("UI_1232_GOOGLE_PLUS_LOGIN_WARNINGU", "Log in with your Google account?"),
+	("UI_1419_CACHE_DELETE_CONFIRM", "Delete the downloaded data?"), ("UI_2662_SHOP", "Shop"),
+	("UI_4923_LOGIN_CONFIRM", "Log in?"), ("UI_4924_GOOGLE_PLUS_LOGIN_WARNING", "You are not signed in with Google."),
+	("UI_4925_LOGIN", "Log in"), ("UI_4926_DONT_LOGIN", "Not now"),
+	("MENU_TITLE_OPERATION_GUIDE", "How to play"), ("BTN_RELEASE_BUY_KARATS", "Purchase history"),
+	("BTN_INFORMATION", "News"), ("BTN_TERMSOFUSE", "Terms of use"), ("BTN_TRANSITION_ID", "Carry-over ID"),
+	("BTN_COUPON_SETTING", "Coupons"), ("BTN_URLCHECKBONUS", "Bonus"), ("BTN_REWARDS_HISTORY", "Rewards history"),
+	("BTN_ACHIEVEMENT_RANKING", "Achievement ranking"), ("BTN_RANKING", "Ranking"), ("WORLD_BOSS_TITLE", "World boss"),
+	("LINK_TWITTER", "Official news"), ("BTN_TRADE", "Trade"),
+	# character select (its bars, deletion and the way back to the title)
+	("CHR_FIRST_SELECT_TITLE", "Welcome"), ("CHR_FIRST_SELECT_MSG", "Make your first character."),
+	("CHR_FIRST_SELECT_NAME", "New character"), ("CHR_SELECT_TITLE", "Character Select"),
+	("CHR_DELETE_BUTTON", "Delete"), ("CHR_DELETE_TITLE", "Delete Character"), ("CHR_DELETE_CANCEL_BUTTON", "Cancel deletion"),
+	("CHR_DELETE_CON_P", "Delete {0}?"), ("CHR_DELETE_CONFIRM_A", "A deleted character can be restored for a while."),
+	("CHR_DELETE_CONFIRM_B", "Its items and money "), ("CHR_DELETE_CONFIRM_C", "are deleted with it."),
+	("CHR_DELETE_CONFIRM_D", "Type the character's name to delete it."), ("CHR_DELETE_CONFIRM_E", "Deleted."),
+	("CHR_TITLE_RETURN_BUTTON", "Title"), ("CHR_TITLE_RETURN", "Back to the Title"), ("CHR_TITLE_RETURN_MSG", "Go back to the title screen?"),
+	("CHR_LOGIN_BUTTON", "Login"), ("SYS_YES", "Yes"), ("SYS_NO", "No"), ("SYS_OK", "OK"),
+	("BarletText", "Character {0}"),
+	("STRING_TABLE_GLOBAL_005238", "Lv.{0}"), ("STRING_TABLE_GLOBAL_005239", "Online (Ch.{0})"),
+	("STRING_TABLE_GLOBAL_005240", "Offline"), ("STRING_TABLE_GLOBAL_005241", "ID {0}"),
+	# character making
+	("ST_CHARACTERCREATEMAINWINDOW_TITLE", "Character Making"), ("ST_WINDOW_DECIDE", "Decide"), ("ST_WINDOW_CANCEL", "Cancel"),
+	("ST_WINDOW_BACK", "Back"), ("ST_WINDOW_YES", "Yes"), ("ST_WINDOW_NO", "No"),
+	("ST_CHARACTERCREATEMAINWINDOW_MALE", "Male"), ("ST_CHARACTERCREATEMAINWINDOW_FEMALE", "Female"),
+	("ST_CHARACTERCREATEMAINWINDOW_NOWNAMESETTING", "Setting the name..."),
+	("ST_CHARACTERCREATEMAINWINDOW_INPUTTITLE", "Enter a name"), ("ST_CHARACTERCREATEMAINWINDOW_INPUT_SAMPLE", "Name"),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_TITLE", "Notice"), ("ST_CHARACTERCREATEMAINWINDOW_ALERT_NONAME", "Please enter a name."),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_CHANGE_NAME_TITLE", "Confirm the name"),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_CHANGE_NAME_COMMENT", 'Make the character "{0}"?'),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_OVERLAPNAME", "That name is already taken."),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_NOTUSENAME", "That name cannot be used."),
+	("ST_CHARACTERCREATEMAINWINDOW_RETURN_TITLE", "Stop making"), ("ST_CHARACTERCREATEMAINWINDOW_RETURN_COMMENT", "Stop making the character?"),
+	("UI_WINDOW_CHARACURI", "Character Making"), ("UI_WINDOW_CHARACURI_MASSAGE", "Choose your looks, then decide."),
+	("BTN_RE_CONFIRM", "OK"),
+	# the channel select
+	("1233", "Channel Select"), ("1234", "Choose a channel."), ("1235", "Back"), ("1236", "Login"),
+	("1237", "Normal"), ("1238", "Comfortable"), ("1239", "Busy"), ("1240", "Crowded"),
+	("1241", "The channel is full. Choose another one."), ("1242", "Channel full"), ("1243", "Channel change"),
+	("3895", "World"), ("3896", "International server"), ("3897", "Original server"),
+	("3898", "You return to the {0}: {1}, Ch.{2}."), ("3901", "Return to the original server"),
+	# guild making and the officers' push message
+	("M38_1071", "Enter the guild's name"), ("M38_1076", 'The guild "{0}" was made.'),
+	("M38_1077", "Not enough money to make a guild."), ("M38_1078", " Invite your friends to it."),
+	("GUILD_PUSH_NOTIFICATIONS_SENDED_FROM_OFFICER", "From {0}: {1}"),
+	# housing: a sale's value
+	("5105", "{0} GP"),
+	# PvP: the room list (the room's name on its bar, the rules' names), a room's default name, the result
+	("2042", "Room name: {0}"), ("2003", "All"), ("2082", "Party"), ("2083", "Guild"), ("2029", "Free battle"),
+	("2018", "Party elimination"), ("2019", "Party annihilation ranking"), ("2030", "Party team death match"),
+	("DEFAULT_ROOM_NAME", "{0}'s room"),
+	("PARTY_RESULT_WINTEXT", "Winner"), ("PARTY_RESULT_SECOND", "Second"), ("PARTY_RESULT_BATTLELIST", "Battles"),
+	("PARTY_RESULT_RANKING", "Ranking"), ("PARTY_RESULT_KNIGHT", "Knights "), ("PARTY_RESULT_POUCH", "Pouches "),
+	("PARTY_RESULT_WIN", "win!"), ("PARTY_RESULT_LOSE", "lose..."), ("PARTY_RESULT_DRAW", "Draw"),
+	# WvW's forces and the 2015-09 event's timer and result
+	("WVW_DailyPoint", "{0} pt"), ("Event201509Ranking", "Kills {0}  Rank {1}"), ("Event201509Time", "{0:00}:{1:00}"),
+	("Event201509Remaining", "{0} left"), ("Event201509RemainingOver", "{0} or more left"),
+	("BATLLE_ROAYALE_TEXT_0012", "Result"), ("BATLLE_ROAYALE_TEXT_0013", "Lv.{0}"), ("BATLLE_ROAYALE_TEXT_0014", "{0} kills"),
+	# the ASF guild battle's timer
+	("5035", "{0:00}:{1:00}"), ("5965", "Kills {0}  Rank {1}"), ("5967", "Leading guild: {0}"),
+	# the defense mode's dialogs and room settings
+	("5653", "The defense mode could not be opened."), ("5683", "Room made"), ("5684", "Could not make the room"),
+	("5686", "Room not found"), ("5690", "The room was made. Entering it."), ("5691", "The room could not be made."),
+	("5692", "The room is no longer there."), ("5672", "Members"), ("5673", "You lack the key item:"),
+	("5677", "Password"), ("5717", "Set"), ("5718", "None"), ("5696", "{0} to {1}"), ("5697", "Up to {0}"),
+	("5738", "Your combat power is outside this mission's range."), ("5739", "Combat power"),
+	("5685", "Mission: "), ("5704", "Must: "),
+	# the gold warehouse: deposit (numbered rows) and withdrawal (named keys)
+	("1965", "You can deposit {0} more."), ("1966", "Deposited"), ("1967", "Money held"), ("1968", "Deposit"),
+	("1969", "Saving mode"), ("1970", "The first deposit costs a fee of {0}%."), ("1971", "Deposit money"),
+	("1972", "Amount"), ("1973", "Enter an amount"), ("1974", "Fee: {0}%. "), ("1975", "Confirm the deposit"),
+	("1976", "Amount to deposit"), ("1977", "A fee of {0} is charged. Deposit?"), ("1978", "Deposited"),
+	("1979", "Your money is kept without interest."), ("1980", "Could not deposit"),
+	("1981", "The bank cannot hold that much."), ("1982", "The deposit failed."), ("1983", "Deposit this amount?"),
+	("1995", "{0} G"),
+	("WAREHOUSE_MONEY_FORMAT", "{0} G"), ("WAREHOUSE_DRAWER_TITLE", "Withdraw money"), ("WAREHOUSE_DRAWER_BUTTON", "Withdraw"),
+	("WAREHOUSE_DRAWER_INPUT_TITLE", "Amount"), ("WAREHOUSE_DRAWER_INPUT_DEFAULT", "Enter an amount"),
+	("WAREHOUSE_DEPOSIT_TITLE", "Deposited"), ("WAREHOUSE_HAVE_MONEY_TITLE", "Money held"),
+	("WAREHOUSE_STORED_MAX_MESSAGE", "You can withdraw up to {0}."),
+	("WAREHOUSE_DRAWER_CONFIRM_TITLE", "Confirm the withdrawal"), ("WAREHOUSE_DRAWER_CONFIRM_MESSAGE", "Withdraw this amount?"),
+	("WAREHOUSE_DRAWER_CONFIRM_MONEY_TITLE", "Amount to withdraw"), ("WAREHOUSE_DRAWER_RESULT_TITLE", "Withdrawn"),
+	("WAREHOUSE_DRAWER_RESULT_MESSAGE", "The money was withdrawn."), ("WAREHOUSE_DRAWER_ERROR_TITLE", "Could not withdraw"),
+	("WAREHOUSE_DRAWER_ERROR_MESSAGE", "The withdrawal failed."), ("WAREHOUSE_DRAWER_ERROR_OTHER", "An error occurred."),
+	("COMMON_CANCEL", "Cancel"), ("COMMON_DECIDE", "Decide"), ("COMMON_OK", "OK"),
+	# mail: an attached item received
+	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
+	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+]
+
+
 # The pack file names are hidden strings; Module gives them as "hidden" + their number.
 LANGUAGES = {
 	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
@@ -368,7 +487,8 @@ LANGUAGES = {
 			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
 			("輸送先がない", "There is nowhere to transport to."),
 			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
-			("ゼニーが足りない", "Not enough money.")]),
+			("ゼニーが足りない", "Not enough money.")]
+			+ JOB_TEXTS),
 	},
 }
 

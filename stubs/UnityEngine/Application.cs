@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Application, Screen and the platform enums. Paths and platform
 // come from settings: the environment variables UNITY_PERSISTENT_DATA_PATH, UNITY_DATA_PATH,
-// UNITY_STREAMING_ASSETS_PATH and UNITY_PLATFORM, or EngineLoop's settable properties.
+// UNITY_STREAMING_ASSETS_PATH, UNITY_PLATFORM and UNITY_SYSTEM_LANGUAGE (the device's language,
+// English unless it says otherwise), or EngineLoop's settable properties.
 using System;
 using System.IO;
 
@@ -70,7 +71,7 @@ namespace UnityEngine
 		public static string productName => Setting("UNITY_PRODUCT_NAME", "Game");
 		public static string companyName => Setting("UNITY_COMPANY_NAME", "Company");
 		public static string cloudProjectId => "";
-		public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
+		public static SystemLanguage systemLanguage => Enum.TryParse<SystemLanguage>(Environment.GetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE"), out var l) ? l : SystemLanguage.English;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
