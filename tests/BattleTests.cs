@@ -857,7 +857,7 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
-	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
+	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
 	/// (the constant SportServerNo) it asks for the sport rooms (SportApi.ListRoomStart).
 	/// </summary>
 	[Theory]
@@ -876,6 +876,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
+			MasterDataTests.LoadLanguagePack();
 			// The room windows read the level cap (the reincarnation cost table) and the server's group.
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			// Each listed room's detail names its rule, which must allow this machine's language.
@@ -903,10 +904,13 @@ public class BattleTests
 			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
-			var pages = (System.Collections.Generic.List<System.Collections.Generic.List<PvpRoomInfo>>)typeof(PvRoomSearchWindow)
-				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
-			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
-			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
+			PvRoomBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0)).Length == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomID));
+			// Each bar shows its room's name in the pack's text.
+			Assert.Contains("Room name: duel", bars[0].Label.text);
+			Assert.Contains("Room name: brawl", bars[1].Label.text);
 			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
 			Assert.False(EngineLoop.IsDone(talk));
 		}

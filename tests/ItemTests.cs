@@ -577,6 +577,33 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 30 (bank): the gold warehouse NPC's deposit shows what the bank holds and the player's
+	/// money, as the server gives them, in the pack's money text, with the fee and what may still
+	/// be deposited.
+	/// </summary>
+	[Fact]
+	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
+	{
+		using (var session = new FieldSession())
+		{
+			MasterDataTests.LoadLanguagePack();
+			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (output) => output.WriteLongLong(1000L));
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
+			ShopTests.MakeMainUI();
+			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
+			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
+			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;
+			Func<string, string> shown = (label) => input.transform.Find(label).GetComponent<UILabel>().text;
+			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>()) != null && !string.IsNullOrEmpty(shown("haveMoneyLabel")), 2000, 5));
+			Assert.Equal("Deposited", shown("titleDepostLabel"));
+			Assert.Equal("1000 G", shown("depositLabel"));
+			Assert.Equal("Money held", shown("titleHaveMoneyLabel"));
+			Assert.Equal("2500 G", shown("haveMoneyLabel"));
+			Assert.Equal("Fee: 5%. You can deposit 50000000000 G more.", shown("messageLabel"));
+		}
+	}
+
+	/// <summary>
 	/// Job 27 (valuable-item checks): the sell, trade and recycle screens warn of an item that any
 	/// one rule finds valuable: rarity 3 up, build level 2 up, awakened, elemental, monster-typed or
 	/// with a filled slot; the list keeps its order.

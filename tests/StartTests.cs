@@ -119,8 +119,7 @@ public class StartTests : IDisposable
 			// (the SceneManager of the game system's scene) to the system data's revision date.
 			string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
 			Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
-			// The settings' language pack (Japanese) is not shipped: after its six tries the start
-			// falls back to the default one. The title sound's asset bundle is not there (its path
+			// The language pack is the device's (English). The title sound's asset bundle is not there (its path
 			// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
 			// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
 			// and the main UI is created and joined to the game system (the chat menu's fixed-chat
@@ -175,7 +174,8 @@ public class StartTests : IDisposable
 
 	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
-	// character chosen, whose channel list comes from the server, and its login button enters the
+	// character chosen, whose channel list comes from the server (its title in the start's
+	// language pack), and its login button enters the
 	// field on the channel chosen (the first) with the player on it; the channel select closes.
 	[Fact]
 	public void TitleCharacterSelectAndChannelSelectEnterTheFieldWithTheCharacter()
@@ -194,6 +194,8 @@ public class StartTests : IDisposable
 			select.OnChildClick(login);
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
+			// Its title in the language pack that the start loaded (the device's, English).
+			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
 			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -23,7 +23,8 @@ public class TitleTests
 		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var server = new GameServer.Server(0, 0, MasterDataTests.DataDir()))
 		{
-			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, null, null, null, null);
+			// The server's resources are the stand-in's web files, as the settings point them.
+			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, "http://127.0.0.1:" + server.HttpPort + "/", string.Empty, null, null);
 			info.serverMappingInfoList.Add(new ServerMappingInfo { connect_url = "localhost", connection_port = server.Port, is_title_server = true });
 			ServerInfo.currentServerInfo = info;
 			GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
@@ -37,7 +38,9 @@ public class TitleTests
 					new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
 					new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(new GameObject("UIRoot").transform, false);
 					new GameObject("GameSystem").AddComponent<GameSystem>();
-					new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+					// The start's asset bundle set-up (InitGameSystem), whose bundles the title loads
+					// (its backdrop).
+					StandInSession.Wait(CommonApi.InitAssetBundleManagerStart(null, info.ResourceServerUrl));
 				}
 				else
 				{
