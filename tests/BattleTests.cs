@@ -955,6 +955,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
+			MasterDataTests.LoadLanguagePack();
 			int map = 77;
 			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
@@ -963,9 +964,25 @@ public class BattleTests
 			rules.element_count = 1;
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 			int madeOn = 0;
+			string roomName = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
 			{
 				madeOn = request.ReadInt();
+				// The room's name follows its counts, comment, password, rule, mode, mission and limits.
+				for (int i = 0; i < 3; i++)
+				{
+					request.ReadInt();
+				}
+				request.ReadStdString(true);
+				request.ReadStdString();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadByte();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadInt();
+				roomName = request.ReadStdString(true);
 				// From now on the list gives the player's room (its uid first) and the room's row.
 				session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 				{
@@ -993,6 +1010,8 @@ public class BattleTests
 			create.OnChildClick(create.transform.Find("CreateRoomButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(map, madeOn);
+			// No name typed: the room takes the pack's default name with the player's.
+			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
 			var timer = typeof(PvStartTimer);
 			Assert.Equal(42L, timer.GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
 			Assert.Equal(30f, timer.GetField("m_Time", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
