@@ -27,6 +27,10 @@ public class ItemElementBase
 		ALL_STATUS_UP = 15,
 		/// <summary>Parts that customise a weapon recipe (value a guess: the next free one).</summary>
 		WEAPON_PART = 16,
+		/// <summary>Disguise coats, a category of the pet food menu (value a guess: the next free one).</summary>
+		DISGUISECOAT = 17,
+		/// <summary>Disguise clothes (a change of looks), a category of the pet food menu (value a guess: the next free one).</summary>
+		DISGUISECHANGECLOTHES = 18,
 		ALL = 99,
 	}
 

@@ -214,8 +214,19 @@ def system_dat():
 		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 8, "japanese_name": "Jump", "skill_level": 1, "icon_texture_name": "skill_jump", "trigger": 8, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 9, "japanese_name": "Step", "skill_level": 1, "icon_texture_name": "skill_step", "trigger": 9, "precondition_skill_item_no": [0]},
+		# the fighter's Guard and its next level (the number after it, with Guard as its first
+		# prerequisite), which costs 50 job exp
+		{"skill_item_no": 111, "japanese_name": "Guard", "skill_level": 1, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 112, "japanese_name": "Guard", "skill_level": 2, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [111], "costPoint": 50},
 	])
-	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
+	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
+	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
+	files["SSkillBoostTableDatabin"] = rows_of("SkillBoostTableData.cs", [
+		{"id": 1, "needJobExp": 10, "effectTime": 30, "coolTime": 300},
+		{"id": 2, "needJobExp": 20, "effectTime": 60, "coolTime": 600},
+		{"id": 3, "needJobExp": 30, "effectTime": 90, "coolTime": 900}])
+	# The quests whose rooms may ask for a rescue: the first quest.
+	files["RRescueableQuestDatabin"] = table([[("readInt", 1)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
@@ -260,9 +271,11 @@ def system_dat():
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
-	# at level 1 it costs no money and no item (level, money, items; version 1 reads the items).
+	# its cost by the level it is made at (level, money, items; version 1 reads the items): none at
+	# level 1, 1000 money a level and a potion from level 2 up to the top level, 99.
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
-	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]], version=1)
+	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]]
+		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no

@@ -334,7 +334,7 @@ public partial class CommonApi : CommonUtil
 	public static Coroutine ListingFriend(Action<FriendInfo[]> dst, bool request_login)
 	{
 		return NetManager.inst.ExchangePacket<FriendInfoResponsePacket>((r_packet) => 
-                                                            { dst(r_packet.infoS); }, new FriendInfoRequestPacket(request_login));
+                                                            { GameSystem.inst.friendDatas.SetFriendList(r_packet.infoS); dst(r_packet.infoS); }, new FriendInfoRequestPacket(request_login));
 	}
 	public static void ObserveFriendPromptStart(Action<FriendPromptRespons> dst)
 	{

@@ -414,6 +414,26 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	/// <summary>
+	/// The quests whose rooms may be rescued: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadRescueableQuestData(byte[] data) {
+		RescueableQuestData rescueableQuestData = new RescueableQuestData();
+		rescueableQuestData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.rescueableQuestData = rescueableQuestData;
+		return true;
+	}
+
+	public static bool LoadSkillBoostTableData(byte[] data) {
+		SkillBoostTableData skillBoostTableData = new SkillBoostTableData();
+		if (!skillBoostTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.skillBoostTableData = skillBoostTableData;
+		return true;
+	}
+
 	public static bool LoadPvRuleData(byte[] data) {
 		PvRuleData pvRuleData = new PvRuleData();
 		if (!pvRuleData.create(data, data.Length))

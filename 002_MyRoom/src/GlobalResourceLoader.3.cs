@@ -172,5 +172,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
+        LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
+        LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
     }
 }

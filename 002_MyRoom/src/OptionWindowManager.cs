@@ -854,10 +854,10 @@ public class OptionWindowManager : MonoBehaviour
 	//-----------------------------------
 	private IEnumerator LoadSetting()
 	{
-		// IsMuteUI doubles as a marker that settings were ever saved. When it reads 0 (also when
-		// the key is missing), every panel keeps the defaults written just above, and the refresh
-		// at the end of this method is skipped.
-		int savedFlag = (byte)PlayerPrefs.GetInt("IsMuteUI");
+		// The notification key that only this window's SaveSetting writes marks that the settings
+		// were ever saved. Until then every panel keeps the defaults written just above, and the
+		// refresh at the end of this method is skipped.
+		int savedFlag = PlayerPrefs.HasKey("QuestPopWindow") ? 1 : 0;
 
 		// Defaults are written first so every field has a value even when a stored one is absent.
 		// The pre* snapshots taken next are the baseline that CloseAllTask compares against.

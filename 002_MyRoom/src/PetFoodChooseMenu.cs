@@ -140,7 +140,7 @@ public class PetFoodChooseMenu
 				m_CatNameDic.Add(kindAll, StringTable.GetStringTable(StringTable.TableData.PANEL));
 			}
 			{
-				ItemElementBase.NewItemKind kindDisguiseCoat = ItemElementBase.NewItemKind.AVA_ARMOR;
+				ItemElementBase.NewItemKind kindDisguiseCoat = ItemElementBase.NewItemKind.DISGUISECOAT;
 				m_CatNameDic.Add(kindDisguiseCoat, StringTable.GetStringTable(StringTable.TableData.DETAIL_CATEGORY_005));
 			}
 			{
@@ -155,7 +155,7 @@ public class PetFoodChooseMenu
 			}
 			{
 				// 外見変更
-				ItemElementBase.NewItemKind kindChangeClothes = ItemElementBase.NewItemKind.AVA_ARMOR;
+				ItemElementBase.NewItemKind kindChangeClothes = ItemElementBase.NewItemKind.DISGUISECHANGECLOTHES;
 				m_CatNameDic.Add(kindChangeClothes, StringTable.GetStringTable(StringTable.TableData.DETAIL_CATEGORY_006));
 			}
 			{

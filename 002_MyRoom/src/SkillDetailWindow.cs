@@ -279,6 +279,7 @@ public class SkillDetailWindow : UiPanelControl {
                 m_ProgressBarSprite.enabled = false;
 
                 if (m_IsLearnFlag) { //取得している場合
+                    CheckSKillLevelUp(setSkillItem.skill_item_no);
                     bool isActiveFromSlot = SkillWindowManager.m_inst.IsSkillFromSlot(m_SelectSkill.skill_item_no);
                     m_ShortCutButton.SetActive(isActiveFromSlot);
                     // The level-up button is hidden for unique skills. It is also hidden for a
@@ -300,6 +301,7 @@ public class SkillDetailWindow : UiPanelControl {
                 m_SkillSpLabel.enabled = false;
 
                 if (m_IsLearnFlag) {
+                    CheckSKillLevelUp(setSkillItem.skill_item_no);
                     bool isPassiveFromSlot = SkillWindowManager.m_inst.IsSkillFromSlot(m_SelectSkill.skill_item_no);
                     m_LevelUpButton.SetActive((!isPassiveFromSlot || !m_SkillMenuWindow.IsJobNovice) && !setSkillItem.unique_flg);
                 }

@@ -183,7 +183,11 @@ public class StatusWindowManager : MonoBehaviour
         if (isNoWindowMode == false)
         {
             UIManager.MainUIVisible = false;
-            TutorialFlowManager.instance.Call(null, (int)TutorialFlowManager.TUTORIAL_REPRODUCED.TEAM_MARK);
+            // no tutorial manager outside the tutorial's fields
+            if (TutorialFlowManager.instance)
+            {
+                TutorialFlowManager.instance.Call(TutorialFlowManager.TUTORIAL_REPRODUCED.TEAM_MARK);
+            }
         }
 
     }

@@ -423,6 +423,14 @@ public class TutorialFlowManager : MonoBehaviour
         StartCoroutine(CallTask(callBack, tutorialNo));
     }
 
+    /// <summary>
+    /// 再生チュートリアルを再生する (終了の通知なし)
+    /// </summary>
+    public void Call(TUTORIAL_REPRODUCED tutorial)
+    {
+        Call(null, (int)tutorial);
+    }
+
     public IEnumerator CallTask(System.Action callBack, int tutorialNo)
     {
         IEnumerator wait;

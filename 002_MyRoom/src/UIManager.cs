@@ -327,6 +327,7 @@ public class UIManager : MonoBehaviour
 
         inst = this;
         uiDeleteIgnoreList = new HashSet<string>();
+        uiDeleteIgnoreList.Add(BackGroundVisionLoader.PrefabName);
         // The collect book menu wakes only after this (its Awake hides the main UI through inst).
         if (CollectBookMenuManager.Inst != null) uiDeleteIgnoreList.Add(CollectBookMenuManager.Inst.gameObject.name);
         uiDeleteIgnoreList.Add(TouchManager.PrefabName);

@@ -431,7 +431,7 @@ namespace GameServer
 
 		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
 		/// (a test may give the money held).</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0)
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0)
 		{
 			return (output) =>
 			{
@@ -453,9 +453,10 @@ namespace GameServer
 				output.WriteStdString(string.Empty, false);
 				output.WriteShort(1);
 				output.WriteShort(1);
+				// the exp needed and held (two old pairs: the level's, the job's), the weights
 				for (int i = 0; i < 6; i++)
 				{
-					output.WriteInt(0);
+					output.WriteInt(i == 3 ? jobExp : 0);
 				}
 				output.WriteByte(0);
 				output.WriteInt(0);

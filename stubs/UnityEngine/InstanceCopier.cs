@@ -8,6 +8,10 @@
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
 // object blank objects for its references and the values that the views file gives its enum fields.
 // A blank prefab loaded from Resources carries the scripts that the views file names for its path.
+// A field holding an object or one of the project's scripts that the script's own code fills with
+// a window it makes itself (field = CreateUi(...), or its GetComponent<T>()) stays empty on a blank
+// prefab, as the prefab leaves it to that code: the window is made once. A views file's "Script field.member
+// otherField" wires a part's member to another part of the script, as the prefab does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +46,29 @@ namespace UnityEngine
 			if (!(c is MonoBehaviour)) return;
 			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				SetSerializedDefaults(c, t, c.m_GameObject, EngineSide(t), 0);
+			if (c.m_GameObject.m_Placeholder > 0 && Views != null) Wire(c);
+		}
+
+		// A part of a blank prefab's script that the prefab wires to another of its parts ("Script
+		// field.member otherField" in the views file: the member of the part in field holds the part in
+		// otherField, as an input's label is the label its window reads).
+		static void Wire(Component c)
+		{
+			string script = c.GetType().FullName + " ";
+			foreach (var given in s_ViewValues)
+			{
+				int dot = given.Key.StartsWith(script) ? given.Key.IndexOf('.', script.Length) : -1;
+				if (dot < 0) continue;
+				object holder = FieldOf(c.GetType(), given.Key.Substring(script.Length, dot - script.Length))?.GetValue(c);
+				object part = FieldOf(c.GetType(), given.Value)?.GetValue(c);
+				if (holder != null && part != null) FieldOf(holder.GetType(), given.Key.Substring(dot + 1))?.SetValue(holder, part);
+			}
+		}
+		static FieldInfo FieldOf(Type t, string name)
+		{
+			for (; t != null; t = t.BaseType)
+				if (t.GetField(name, Fields) is FieldInfo f) return f;
+			return null;
 		}
 
 		// Fills the serialized fields that t declares on o where they are null; a [Serializable]
@@ -60,6 +87,7 @@ namespace UnityEngine
 					f.SetValue(o, Enum.Parse(ft, given));
 					continue;
 				}
+				if (owner != null && owner.m_Placeholder > 0 && !engineSide && (typeof(Component).IsAssignableFrom(ft) && !EngineSide(ft) || ft == typeof(GameObject)) && SetByOwnCode(t, f)) continue;
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
 				if (v != null && !nested) continue;
@@ -76,6 +104,93 @@ namespace UnityEngine
 					for (var vt = ft; vt != null && vt != typeof(object) && vt != typeof(ValueType); vt = vt.BaseType) SetSerializedDefaults(v, vt, owner, false, depth + 1);
 				f.SetValue(o, v);
 			}
+		}
+
+		// Whether the code of t (its methods, and the iterators and lambdas nested in it) makes a
+		// window and keeps it or its script in f: f = Maker(...), f = Maker(...).GetComponent<T>() or
+		// f = g.GetComponent<T>() after g = Maker(...), where Maker is a static method giving the
+		// object made (CreateUi, Instantiate...).
+		static readonly Dictionary<FieldInfo, bool> s_SetByOwnCode = new Dictionary<FieldInfo, bool>();
+		static readonly Dictionary<short, System.Reflection.Emit.OpCode> s_OpCodes = typeof(System.Reflection.Emit.OpCodes)
+			.GetFields(BindingFlags.Public | BindingFlags.Static).Select(o => (System.Reflection.Emit.OpCode)o.GetValue(null)).ToDictionary(o => o.Value);
+		static bool SetByOwnCode(Type t, FieldInfo f)
+		{
+			lock (s_SetByOwnCode)
+			{
+				if (!s_SetByOwnCode.TryGetValue(f, out bool set)) s_SetByOwnCode[f] = set = Stores(t, f);
+				return set;
+			}
+		}
+		static bool Stores(Type t, FieldInfo f)
+		{
+			foreach (var m in t.GetMethods(Fields | BindingFlags.Static))
+				if (StoresIn(m, f)) return true;
+			foreach (var n in t.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public))
+				if (n.IsDefined(typeof(CompilerGeneratedAttribute), false) && Stores(n, f)) return true;
+			return false;
+		}
+		static bool StoresIn(MethodBase m, FieldInfo f)
+		{
+			byte[] il;
+			try { il = m.GetMethodBody()?.GetILAsByteArray(); }
+			catch (Exception) { return false; }
+			if (il == null) return false;
+			// the last three instructions read (their opcode and token), and the fields given an object made
+			var last = new (short op, int token)[3];
+			var made = new HashSet<FieldInfo>();
+			for (int i = 0; i < il.Length;)
+			{
+				short value = il[i] == 0xFE && i + 1 < il.Length ? (short)(0xFE00 | il[i + 1]) : il[i];
+				if (!s_OpCodes.TryGetValue(value, out var op)) return false;
+				i += op.Size;
+				int token = i + 4 <= il.Length ? BitConverter.ToInt32(il, i) : 0;
+				if (op.Value == System.Reflection.Emit.OpCodes.Stfld.Value && ResolveField(m, token) is FieldInfo stored)
+				{
+					if (Made(m, last[0], last[1]))
+					{
+						if (stored == f) return true;
+						made.Add(stored);
+					}
+					else if (stored == f && Method(m, last[0]) is MethodInfo get && get.Name == "GetComponent"
+						&& (Made(m, last[1], last[2]) || last[1].op == System.Reflection.Emit.OpCodes.Ldfld.Value && ResolveField(m, last[1].token) is FieldInfo holder && made.Contains(holder)))
+						return true;
+				}
+				switch (op.OperandType)
+				{
+					case System.Reflection.Emit.OperandType.InlineNone: break;
+					case System.Reflection.Emit.OperandType.ShortInlineBrTarget:
+					case System.Reflection.Emit.OperandType.ShortInlineI:
+					case System.Reflection.Emit.OperandType.ShortInlineVar: i += 1; break;
+					case System.Reflection.Emit.OperandType.InlineVar: i += 2; break;
+					case System.Reflection.Emit.OperandType.InlineI8:
+					case System.Reflection.Emit.OperandType.InlineR: i += 8; break;
+					case System.Reflection.Emit.OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+					default: i += 4; break;
+				}
+				last[2] = last[1];
+				last[1] = last[0];
+				last[0] = (op.Value, token);
+			}
+			return false;
+		}
+		// Whether the instruction (after the one before it) gives an object that a static method made
+		// (CreateUi, Instantiate, cast or not).
+		static bool Made(MethodBase m, (short op, int token) call, (short op, int token) before)
+		{
+			if (call.op == System.Reflection.Emit.OpCodes.Castclass.Value) call = before;
+			return Method(m, call) is MethodInfo maker && maker.IsStatic && typeof(Object).IsAssignableFrom(maker.ReturnType);
+		}
+		static FieldInfo ResolveField(MethodBase m, int token)
+		{
+			try { return m.Module.ResolveField(token); }
+			catch (Exception) { return null; }
+		}
+		// The method a call instruction names, or null.
+		static MethodBase Method(MethodBase m, (short op, int token) call)
+		{
+			if (call.op != System.Reflection.Emit.OpCodes.Call.Value && call.op != System.Reflection.Emit.OpCodes.Callvirt.Value) return null;
+			try { return m.Module.ResolveMethod(call.token); }
+			catch (Exception) { return null; }
 		}
 
 		// An array is empty, unless the views file (Resources/views.txt) gives its script's field a
