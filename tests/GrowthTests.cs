@@ -129,6 +129,76 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skill level-up): the detail of a learned skill (Guard) offers its next level; the
+	/// level-up window's learn button, confirmed, sends that level when the player's job exp (the
+	/// server's status) covers its cost, and sends nothing when it falls one short.
+	/// </summary>
+	[Fact]
+	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
+		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
+		Assert.True(GlobalResourceLoader.LoadSkillBoostTableData(MasterDataTests.Entry("SystemDat.zip", "SSkillBoostTableData")));
+		try
+		{
+			foreach (int jobExp in new[] { 50, 49 })
+			{
+				using (var session = new MenuSession())
+				{
+					int learned = 0;
+					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+					{
+						learned = request.ReadInt();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					// Guard is learned.
+					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+					{
+						output.WriteInt(1);
+						output.WriteShort(1);
+						output.WriteInt(111);
+						output.WriteBool(false);
+						output.WriteShort(0);
+						output.WriteShort(0);
+					});
+					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
+					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+					ShopTests.LoadAtlases(session.Server);
+					ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+					// The skill boost's state and skills as the field entry loads them.
+					StandInSession.Run(PlayerController.inst.LoadSkillBoost(() => { }));
+					StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
+					session.Open(MainMenuExec.UIManagerKind.SKILL);
+					SkillItemBar guard = null;
+					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
+
+					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+					CharacterTests.Tap<YesNoExec>("Button_Yes");
+					EngineLoop.Step(20);
+
+					Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
+				}
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.skillItemData = new SkillItemData();
+			resources.skillTreeNodeList = new SkillTreeNodeList();
+			resources.skillBoostTableData = new SkillBoostTableData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.

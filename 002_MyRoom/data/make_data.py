@@ -173,6 +173,9 @@ def system_dat():
 		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild base's field, whose channel the map shows no number for
 		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# a guild's making: its cost and the level it needs
+		[("readUtf8Len1", "GuildCreateCostMoney"), ("readUtf8Len2", "5000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "GuildCreateNeedLv"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the seconds an inspection message stays up
 		[("readUtf8Len1", "InspectionMessageDispTime"), ("readUtf8Len2", "3"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the tutorial's fields, whose login starts the tutorial flow (the numbers the flow takes when
