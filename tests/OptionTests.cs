@@ -84,30 +84,67 @@ public class OptionTests
 		}
 	}
 
+	/// <summary>
+	/// Job 22 (options): the BGM muted on the sound window and the number of players drawn changed
+	/// on the graphics window, kept with OK, are what the option window shows when it is opened
+	/// again, and its next OK keeps them.
+	/// </summary>
 	[Fact]
-	public void SoundSettingsSavedOnOneStartAreReadOnTheNext()
+	public void OptionsKeptWithOkAreShownAgainOnReopening()
 	{
-		var saved = new SoundConfig();
-		saved.Load();
-		saved.isMuteBgm = true;
-		saved.bgmVolume = 0.8f;
-		saved.seVolume = 0.357f;
-		saved.Save();
+		string saved = EngineLoop.PersistentDataPath;
+		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "option-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineLoop.PersistentDataPath);
 		try
 		{
-			var next = new SoundConfig();
-			next.Load();
-			Assert.True(next.isMuteBgm);
-			Assert.False(next.isMuteSe);
-			Assert.Equal(0.8f, next.bgmVolume, 3);
-			// Volumes are kept as whole percent, so 0.357 comes back as 0.35.
-			Assert.Equal(0.35f, next.seVolume, 3);
+			using (var session = new MenuSession())
+			{
+				OptionWindowManager options = Opened(session);
+				OptionGraphicSettingWindow.PersonNum chosen = options.m_GraphicCom.m_Setting.personNum == OptionGraphicSettingWindow.PersonNum.LOW
+					? OptionGraphicSettingWindow.PersonNum.MIDDLE : OptionGraphicSettingWindow.PersonNum.LOW;
+				Assert.False(GameSystem.inst.soundConfig.isMuteBgm);
+				while (options.m_GraphicCom.m_Setting.personNum != chosen)
+				{
+					CharacterTests.Tap<OptionGraphicSettingWindow>("DrawPersonNumButton");
+				}
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Sound");
+				CharacterTests.Tap<OptionSoundSettingWindow>("BGM OnOff Button");
+				EngineLoop.Step(2);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
+				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+
+				for (int open = 0; open < 2; open++)
+				{
+					options = Opened(session);
+					Assert.Equal(chosen, options.m_GraphicCom.m_Setting.personNum);
+					Assert.Equal(options.m_TextDict[chosen == OptionGraphicSettingWindow.PersonNum.LOW ? 18 : 17], Label(options.m_GraphicCom, "m_DrawPersonNumButtonLabel"));
+					Assert.True(GameSystem.inst.soundConfig.isMuteBgm);
+					Assert.Equal(options.m_TextDict[48], Label(options.m_SoundCom, "m_bgmOnOffButtonLabel"));
+					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
+					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				}
+			}
 		}
 		finally
 		{
-			saved.SetDefault();
-			saved.Save();
+			PlayerPrefs.DeleteAll();
+			Directory.Delete(EngineLoop.PersistentDataPath, true);
+			EngineLoop.PersistentDataPath = saved;
 		}
+	}
+
+	// The option window as the main menu's option entry opens it, once its settings are loaded.
+	static OptionWindowManager Opened(MenuSession session)
+	{
+		var options = session.Open(MainMenuExec.UIManagerKind.CONFIG).GetComponent<OptionWindowManager>();
+		Assert.True(EngineLoop.StepUntil(() => options.m_GraphicCom != null && options.m_GraphicCom.m_Setting.effect != OptionGraphicSettingWindow.EffectDraw.NON, 2000, 5));
+		return options;
+	}
+
+	// The text a window's label of that name shows.
+	static string Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
 	}
 
 	/// <summary>
