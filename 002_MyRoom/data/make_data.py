@@ -228,6 +228,15 @@ def system_dat():
 		{"id": 1, "needJobExp": 10, "effectTime": 30, "coolTime": 300},
 		{"id": 2, "needJobExp": 20, "effectTime": 60, "coolTime": 600},
 		{"id": 3, "needJobExp": 30, "effectTime": 90, "coolTime": 900}])
+	# The pets (PetsData's reader, version 0): pet 1, a puppy up to level 10. Columns: number, name,
+	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
+	# model, five evolution items (item, count), icon, evolution cost, preview setting.
+	files["PPetsDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Puppy"), ("readUtf8Len1", "A small dog."),
+		("readInt", 1), ("readByte", 1), ("readByte", 1), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
+		("readUtf8Len1", ""), ("readUtf8Len1", "Pet/puppy")] + [("readInt", 0), ("readShort", 0)] * 5
+		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 0)]])
+	# The pets' food (item, pet, exp): the potion feeds the puppy 20 exp.
+	files["PPetFoodItemDatabin"] = table([[("readInt", 3001), ("readInt", 1), ("readInt", 20)]])
 	# The quests whose rooms may ask for a rescue: the first quest.
 	files["RRescueableQuestDatabin"] = table([[("readInt", 1)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])

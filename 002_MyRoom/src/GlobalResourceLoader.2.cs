@@ -424,6 +424,26 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadPetsData(byte[] data) {
+		PetsData petsData = new PetsData();
+		if (!petsData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petsData = petsData;
+		return true;
+	}
+
+	public static bool LoadPetFoodItemData(byte[] data) {
+		PetFoodItemData petFoodItemData = new PetFoodItemData();
+		if (!petFoodItemData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petFoodItemData = petFoodItemData;
+		return true;
+	}
+
 	public static bool LoadSkillBoostTableData(byte[] data) {
 		SkillBoostTableData skillBoostTableData = new SkillBoostTableData();
 		if (!skillBoostTableData.create(data, data.Length))

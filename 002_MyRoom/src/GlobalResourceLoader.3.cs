@@ -174,5 +174,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
         LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
+        LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
+        LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
     }
 }
