@@ -10,29 +10,46 @@ using Xunit;
 public class MenuTests
 {
 	/// <summary>
-	/// Job 16 (main menu): an entry opens its window with the script its prefab carries and keeps
-	/// it as the open window; another entry opens nothing while it is open.
+	/// Job 16 (main menu): the status entry opens the status window, which shows the player's
+	/// level and job exp as the server gives them, and keeps it as the open window; another entry
+	/// opens nothing while it is open.
 	/// </summary>
 	[Fact]
 	public void MenuEntryOpensItsWindowAndNoOtherOverIt()
 	{
 		using (var session = new MenuSession())
 		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, 30));
 			GameObject status = session.Open(MainMenuExec.UIManagerKind.STATUS);
-			Assert.NotNull(status.GetComponent<StatusWindowManager>());
+			StatusMainWindow main = null;
+			Assert.True(EngineLoop.StepUntil(() => (main = UnityEngine.Object.FindObjectOfType<StatusMainWindow>()) != null && Shown(main, "m_JobLvExpLabel") == "30", 2000, 5));
+			Assert.Equal("1", Shown(main, "m_BaseLvLabel"));
+			Assert.False(UIManager.MainUIVisible);
 
 			Assert.Same(status, session.Open(MainMenuExec.UIManagerKind.SKILL));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<SkillWindowManager>());
 		}
 	}
 
+	// The text of the window's label of that name.
+	static string Shown(Component window, string name)
+	{
+		UILabel label = Array.Find(window.GetComponentsInChildren<UILabel>(true), (each) => each.name == name);
+		return label != null ? label.text : null;
+	}
+
 	/// <summary>
-	/// Job 20 (party): with no party the menu's party entry opens the party menu, whose search
-	/// button lists every channel's recruitments from the server, the player's own channel first.
+	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
+	/// itself and lists every channel's recruitments from the server, the player's own channel
+	/// first.
 	/// </summary>
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
 	{
+		// The level costs the start loads, whose top level the menu's level limit takes.
+		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
+		try
+		{
 		using (var session = new MenuSession())
 		{
 			int own = NetManager.inst.channelNo;
@@ -59,12 +76,18 @@ public class MenuTests
 				output.WriteInt(own);
 			});
 
-			PartyMenuWindow menu = session.Open(MainMenuExec.UIManagerKind.PARTY).GetComponent<PartyWindowManager>().PartyMenu;
-			menu.OnChildClick(new GameObject("PartySearch_Button"));
-			Assert.True(EngineLoop.StepUntil(() => PartyManager.inst.acceptInfoS.Length == 2, 2000, 5));
+			session.Open(MainMenuExec.UIManagerKind.PARTY);
+			// The menu's own search, answered once its connect dialog is gone.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyMenuWindow>() != null && !NetManager.inst.FindPacketTask(typeof(PartyListAcceptAllChannelResponse)) && PartyManager.inst.acceptInfoS.Length == 2, 2000, 5));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<PartyMenuWindow>());
 			Assert.Equal("Pawn", PartyManager.inst.acceptInfoS[0].leader_name);
 			Assert.Equal(own, PartyManager.inst.acceptInfoS[0].channel_no);
 			Assert.Equal("Rook", PartyManager.inst.acceptInfoS[1].leader_name);
+		}
+		}
+		finally
+		{
+			GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData = new ReincarnationLevelCostData();
 		}
 	}
 }
