@@ -186,7 +186,7 @@ public class BattleTests
 	}
 
 	// The room's one player (number 1, the field's player) on red: 12 kills, ranking score 150.
-	static void WritePlayers(BinaryOutputStream output)
+	internal static void WritePlayers(BinaryOutputStream output)
 	{
 		output.WriteShort(1);
 		WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
@@ -239,12 +239,13 @@ public class BattleTests
 	// whose room detail (when the room is given) makes the room's controller; entering answers
 	// what the login asks of the player. Disposing the login given back puts back the field table
 	// and the settings.
-	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
+	internal static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
-		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena" });
+		// The bars over the players shown, as the field table's reader gives by default.
+		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena", disp_bar_info = true });
 		if (room != null)
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
