@@ -564,7 +564,11 @@ public class GrowthTests
 				other.name = Module.gxn<string>(2116395620u);
 				other.SendMessage("OnClick");
 				EngineLoop.Step(5);
-				var ok = new GameObject(Module.gxo<string>(3289292817u), typeof(BoxCollider));
+				// The menu's OK button (its sprite's holder on the blank prefab, under the name the
+				// menu's click table gives it), which the choice made has switched on.
+				GameObject ok = menu.transform.Find("m_OKButtonSpriteHolder").gameObject;
+				ok.name = Module.gxo<string>(3289292817u);
+				Assert.True(ok.GetComponent<Collider>().enabled);
 				menu.OnChildClick(ok);
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
 				// After the reply the salon asks whether to go on.
