@@ -455,13 +455,6 @@ public class GrowthTests
 					output.WriteInt(150);
 				};
 			});
-			// The sale list's art that its OK button's state is drawn on (OK/100), which the blank
-			// prefab lacks: on the OK label's button (the blank label's holder).
-			var ok = new GameObject("OK");
-			var button = new GameObject("m_OKButtonLabelHolder", typeof(BoxCollider));
-			button.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
-			ok.transform.SetParent(button.transform, false);
-			new GameObject("100", typeof(UISprite)).transform.SetParent(ok.transform, false);
 			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			PetManageWindow pets = null;

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: GameObject, holding its components and its place in the hierarchy.
 // An object of a blank prefab (where the prefab is missing) has what the code asks of it: a
-// component it lacks is added when asked for (an engine kind named in general: its first concrete
+// component it lacks is added when asked for, by type or by name (an engine kind named in general: its first concrete
 // one; a skinned renderer with a blank mesh), a child it lacks is made when looked up.
 using System;
 using System.Collections.Generic;
@@ -161,7 +161,8 @@ namespace UnityEngine
 		IEnumerable<Component> Live => m_Components.Where(c => !c.m_Destroyed);
 		public T GetComponent<T>() { foreach (var c in Live) if (c is T t) return t; return AddMissing(typeof(T)) is T a ? a : default; }
 		public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType) ?? AddMissing(type);
-		public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
+		public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type)
+			?? (m_Placeholder > 0 && EngineLoop.FindType(type) is Type named ? AddMissing(named) : null);
 		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live.OfType<T>()); }
