@@ -414,6 +414,8 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
+		// The pets the start loads (their names and ranks on the bars).
+		Assert.True(GlobalResourceLoader.LoadPetsData(MasterDataTests.Entry("SystemDat.zip", "PPetsData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
@@ -491,6 +493,7 @@ public class GrowthTests
 		}
 		finally
 		{
+			GlobalResources.GLOBAL_RESOURCES.petsData = new PetsData();
 			TorrelixSetting.Instance = settings;
 		}
 	}
