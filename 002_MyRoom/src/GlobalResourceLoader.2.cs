@@ -414,6 +414,46 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	/// <summary>
+	/// The quests whose rooms may be rescued: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadRescueableQuestData(byte[] data) {
+		RescueableQuestData rescueableQuestData = new RescueableQuestData();
+		rescueableQuestData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.rescueableQuestData = rescueableQuestData;
+		return true;
+	}
+
+	public static bool LoadPetsData(byte[] data) {
+		PetsData petsData = new PetsData();
+		if (!petsData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petsData = petsData;
+		return true;
+	}
+
+	public static bool LoadPetFoodItemData(byte[] data) {
+		PetFoodItemData petFoodItemData = new PetFoodItemData();
+		if (!petFoodItemData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petFoodItemData = petFoodItemData;
+		return true;
+	}
+
+	public static bool LoadSkillBoostTableData(byte[] data) {
+		SkillBoostTableData skillBoostTableData = new SkillBoostTableData();
+		if (!skillBoostTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.skillBoostTableData = skillBoostTableData;
+		return true;
+	}
+
 	public static bool LoadPvRuleData(byte[] data) {
 		PvRuleData pvRuleData = new PvRuleData();
 		if (!pvRuleData.create(data, data.Length))
