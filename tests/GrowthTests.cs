@@ -129,6 +129,76 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skill level-up): the detail of a learned skill (Guard) offers its next level; the
+	/// level-up window's learn button, confirmed, sends that level when the player's job exp (the
+	/// server's status) covers its cost, and sends nothing when it falls one short.
+	/// </summary>
+	[Fact]
+	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
+	{
+		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
+		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
+		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
+		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
+		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
+		Assert.True(GlobalResourceLoader.LoadSkillBoostTableData(MasterDataTests.Entry("SystemDat.zip", "SSkillBoostTableData")));
+		try
+		{
+			foreach (int jobExp in new[] { 50, 49 })
+			{
+				using (var session = new MenuSession())
+				{
+					int learned = 0;
+					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+					{
+						learned = request.ReadInt();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					// Guard is learned.
+					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+					{
+						output.WriteInt(1);
+						output.WriteShort(1);
+						output.WriteInt(111);
+						output.WriteBool(false);
+						output.WriteShort(0);
+						output.WriteShort(0);
+					});
+					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
+					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+					ShopTests.LoadAtlases(session.Server);
+					ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+					// The skill boost's state and skills as the field entry loads them.
+					StandInSession.Run(PlayerController.inst.LoadSkillBoost(() => { }));
+					StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
+					session.Open(MainMenuExec.UIManagerKind.SKILL);
+					SkillItemBar guard = null;
+					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
+
+					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+					CharacterTests.Tap<YesNoExec>("Button_Yes");
+					EngineLoop.Step(20);
+
+					Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
+				}
+			}
+		}
+		finally
+		{
+			resources.jobData.elements = null;
+			resources.jobData.element_count = 0;
+			resources.skillItemData = new SkillItemData();
+			resources.skillTreeNodeList = new SkillTreeNodeList();
+			resources.skillBoostTableData = new SkillBoostTableData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.
@@ -344,6 +414,8 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
+		// The pets the start loads (their names and ranks on the bars).
+		Assert.True(GlobalResourceLoader.LoadPetsData(MasterDataTests.Entry("SystemDat.zip", "PPetsData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
@@ -385,13 +457,6 @@ public class GrowthTests
 					output.WriteInt(150);
 				};
 			});
-			// The sale list's art that its OK button's state is drawn on (OK/100), which the blank
-			// prefab lacks: on the OK label's button (the blank label's holder).
-			var ok = new GameObject("OK");
-			var button = new GameObject("m_OKButtonLabelHolder", typeof(BoxCollider));
-			button.transform.SetParent(Resources.Load<GameObject>("PetChoose").transform, false);
-			ok.transform.SetParent(button.transform, false);
-			new GameObject("100", typeof(UISprite)).transform.SetParent(ok.transform, false);
 			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			PetManageWindow pets = null;
@@ -428,6 +493,7 @@ public class GrowthTests
 		}
 		finally
 		{
+			GlobalResources.GLOBAL_RESOURCES.petsData = new PetsData();
 			TorrelixSetting.Instance = settings;
 		}
 	}
@@ -494,7 +560,11 @@ public class GrowthTests
 				other.name = Module.gxn<string>(2116395620u);
 				other.SendMessage("OnClick");
 				EngineLoop.Step(5);
-				var ok = new GameObject(Module.gxo<string>(3289292817u), typeof(BoxCollider));
+				// The menu's OK button (its sprite's holder on the blank prefab, under the name the
+				// menu's click table gives it), which the choice made has switched on.
+				GameObject ok = menu.transform.Find("m_OKButtonSpriteHolder").gameObject;
+				ok.name = Module.gxo<string>(3289292817u);
+				Assert.True(ok.GetComponent<Collider>().enabled);
 				menu.OnChildClick(ok);
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
 				// After the reply the salon asks whether to go on.

@@ -172,6 +172,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
+        LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
+        LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
+        LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
+        LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
         LoadPresetPvPData(BundleResourceLoadBin(zip, datBundle, 'P' + "PresetPvPData"));
         LoadChallengeDungeonData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonData"));
         LoadChallengeDungeonFloorData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonFloorData"));
