@@ -9,6 +9,15 @@ public class FieldData : DataDicAbstract<int, FieldElement>
         return GlobalResources.GLOBAL_RESOURCES.fieldData;
     }
 
+    /// <summary>
+    /// フィールド番号とフィールドの組を順に返す (全行を読んでから)
+    /// </summary>
+    public System.Collections.Generic.Dictionary<int, FieldElement>.Enumerator GetEnumerator()
+    {
+        ReadAllElement();
+        return elementDictionary.GetEnumerator();
+    }
+
     public override bool Create(byte[] bytes)
     {
         return Create(bytes,

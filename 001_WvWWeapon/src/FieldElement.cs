@@ -44,6 +44,21 @@ public class FieldElement
     public bool is_death_Penalty;
     public bool is_revive;
     public bool auto_hunt_available;        // [書込未設定]自動ハント可能フラグ
+    //マップ本体のバンドルのパス (端末の画質の接尾辞つき); 地形のないフィールドは空
+    public string ImagePath
+    {
+        get { return string.IsNullOrEmpty(landscape) ? string.Empty : landscape + SceneManager.inst.LowSuffix_Map; }
+    }
+    //敵配置のバンドルのパス: 敵はサーバが配置し、フィールドに敵配置のバンドルはないので空
+    public string EnemyImagePath
+    {
+        get { return string.Empty; }
+    }
+    //マップ名 (地形のパスのファイル名): マップコライダーのファイル名
+    public string mapName
+    {
+        get { return System.IO.Path.GetFileName(landscape ?? string.Empty); }
+    }
     //コンストラクタ
     public FieldElement()
     {

@@ -36,4 +36,14 @@ public class Monster
 	public bool is_reincarnation_mob;
 	/// <summary>Style of its overhead life bar: 1 is the boss bar, others the normal one.</summary>
 	public int hp_bar_type;
+	/// <summary>Name of its model (its folder and file name among the monster bundles).</summary>
+	public string Id
+	{
+		get { return msh_name; }
+	}
+	/// <summary>The model's grade on this device's graphics quality: the low model's suffix, or none.</summary>
+	public string Rank
+	{
+		get { return SceneManager.inst.LowSuffix_Mob; }
+	}
 }

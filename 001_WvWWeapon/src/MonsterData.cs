@@ -75,6 +75,19 @@ public class MonsterData
 		return true;
 	}
 
+	/// <summary>The monsters in table order, each under its monster_no.</summary>
+	public IEnumerator<KeyValuePair<int, Monster>> GetEnumerator()
+	{
+		if (elements == null)
+		{
+			yield break;
+		}
+		foreach (Monster element in elements)
+		{
+			yield return new KeyValuePair<int, Monster>(element.monster_no, element);
+		}
+	}
+
 	public int elementCount
 	{
 		get { return element_count; }

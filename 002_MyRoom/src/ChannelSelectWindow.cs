@@ -580,6 +580,7 @@ public class ChannelSelectWindow : UiPanelControl
 				ChannelSelectWindow.SaveLastSelectWorldAndChannel(m_NowServerGroupNo, m_NowSelectBar.ChannelNo);
 			}
 			UserRaidUtil.UserRaidNotifyClear(m_Info.PlayerNo);
+			QuestUtilBase.GuerrillaAcceptNotifyClear(m_Info.PlayerNo);
 			yield return NetManager.inst.StartLogin(m_Info, true, m_NowSelectBar.ChannelNo, m_Info.mapNo);
 			ButtonOnOff(true);
 			if (NetManager.inst.isLogin)
@@ -914,6 +915,11 @@ public class ChannelSelectWindow : UiPanelControl
 		get
 		{
 			return PlannerSetting.instance.enableInternationalServer;
+		}
+		set
+		{
+			// ワールド移動を終えたら国際サーバの選択を閉じる (NetManager.ChangeWorld).
+			PlannerSetting.instance.enableInternationalServer = value;
 		}
 	}
 

@@ -212,9 +212,13 @@ public partial class NetManager : MonoBehaviour {
 	/// ワールド移動処理
 	/// </summary>
 	private IEnumerator ChangeWorld(Action<bool> callBack, int mapNo) {
-		CreateLoadingWindow(false);
+		PlayerController.inst.StopMoving();
+		LoadingWindow.OpenInstance(LoadingWindow.InitialFrameText.WorldChange, false, null, LoadingWindow.LoadingState.NotCharacterSelect);
 
-		SetWvWChannelIndex(channelNo, ServerInfo.currentServerInfo, mapNo, true);
+		// The channel index must be set before the world-select flag is cleared, because it reads
+		// ChannelSelectWindow.selectedChannelIndex from the current selection.
+		SetWvWChannelIndex(ChannelSelectWindow.selectedChannelIndex, ServerInfo.currentServerInfo, mapNo, true);
+		ChannelSelectWindow.isWorldSelect = false;
 
 		// The callback is always reported as success. The coroutine finishes in the same frame it
 		// starts.

@@ -35,4 +35,13 @@ public class QuestUtilBase
 		int.TryParse(_questElement.recommend_Level, out recommendLevel);
 		return string.Format("{0}{1:D6}{2:D10}", isEqualShopNo(_questElement, _shopNo) ? 0 : 1, System.Math.Max(0, recommendLevel), _questElement.quest_id);
 	}
+
+	/// <summary>
+	/// Clears what the player was told of the guerrilla raids he accepted, as the login of a
+	/// character does (beside UserRaidUtil.UserRaidNotifyClear). Nothing in this build records a
+	/// guerrilla raid's acceptance notice, so there is nothing to clear.
+	/// </summary>
+	public static void GuerrillaAcceptNotifyClear(int _player_no)
+	{
+	}
 }

@@ -311,21 +311,58 @@ public class ResourceDownload : MonoBehaviour
         {
             sw.Start();
 
-            foreach (FieldElement tmp in fieldData.values)
+            foreach (var kv in fieldData)
             {
                 // This yields before every element, so the check takes at least one frame per
                 // element whatever the cost of each element.
                 yield return null;
 
-                // マップ本体: many fields share one map model, which is added once.
-                string loadPath = tmp.landscape + SceneManager.inst.LowSuffix_Map;
-                if (!string.IsNullOrEmpty(tmp.landscape) && !list.Contains(loadPath))
+                FieldElement tmp = kv.Value;
+                string loadPath = tmp.ImagePath;
+                // マップ本体
+                if (!string.IsNullOrEmpty(loadPath))
                 {
                     list.Add(loadPath);
                 }
+
+                // 敵配置
+                loadPath = tmp.EnemyImagePath;
+                if (!string.IsNullOrEmpty(loadPath))
+                {
+                    list.Add(loadPath);
+                }
+
+                string fileName;
+
+                // map collider
+                fileName = $"MapCollider/{tmp.mapName}";
+                loadPath = $"{Def.BundleRootPath}/{fileName}.{assetExtension}";
+                // The path is built from constants and an extension, so it is never empty here.
+                // Only the duplicate check filters anything.
+                if (!string.IsNullOrEmpty(loadPath))
+                {
+                    // Map collider and background paths are checked for duplicates before adding,
+                    // so many maps sharing one background add it once. ImagePath and
+                    // EnemyImagePath are added without that check.
+                    if (!list.Contains(loadPath))
+                    {
+                        list.Add(loadPath);
+                    }
+                }
+
+                // 背景色
+                fileName = $"Background/{Def.TextureSphereStandard}";
+                loadPath = $"{Def.BundleRootPath}/{fileName}.{assetExtension}";
+                if (!string.IsNullOrEmpty(loadPath))
+                {
+                    if (!list.Contains(loadPath))
+                    {
+                        list.Add(loadPath);
+                    }
+                }
             }
             sw.Stop();
-            UnityEngine.Debug.Log($"{header}ファイルパス確認処理完了! 経過時間:{sw.ElapsedMilliseconds}");
+            D.debug($"{header}ファイルパス確認処理完了! 経過時間:{sw.ElapsedMilliseconds}");
         }
         finally
         {
@@ -351,23 +388,50 @@ public class ResourceDownload : MonoBehaviour
         {
             sw.Start();
 
-            foreach (Monster tmp in monsterData.elements)
+            foreach (var kv in monsterData)
             {
                 yield return null;
 
-                // モデル: the same path that the mob manager loads the monster from.
-                string loadPath = GameConstants.RESOURCE_PATH_MOB + tmp.msh_name + GameConstants.RESOURCE_PATH_SLASH + tmp.msh_name + SceneManager.inst.LowSuffix_Mob;
-                if (string.IsNullOrEmpty(tmp.msh_name))
+                Monster tmp = kv.Value;
+                string loadPath = "";
+
+                // 本体
+                string fileName = $"{Def.BundleRootPath}/Monster/{tmp.Id}/{tmp.Id}{tmp.Rank}";
+                string modelAssetName = $"{fileName}.{assetExtension}";
+                string materialAssetName = $"{fileName}.asset";
+
+                // モデル
+                loadPath = modelAssetName;
+                // The interpolated path always contains the root and extension, so this error
+                // branch is not reached by an empty Id.
+                if (string.IsNullOrEmpty(loadPath))
                 {
-                    UnityEngine.Debug.LogError($"{header}{tmp.monster_no}のパスが不正です");
+                    D.error($"{header}{tmp.Id}{tmp.Rank}のパスが不正です");
                 }
-                else if (!list.Contains(loadPath))
+                else
                 {
-                    list.Add(loadPath);
+                    if (!list.Contains(loadPath))
+                    {
+                        list.Add(loadPath);
+                    }
+                }
+
+                // マテリアル
+                loadPath = materialAssetName;
+                if (string.IsNullOrEmpty(loadPath))
+                {
+                    D.error($"{header}{tmp.Id}{tmp.Rank}のパスが不正です");
+                }
+                else
+                {
+                    if (!list.Contains(loadPath))
+                    {
+                        list.Add(loadPath);
+                    }
                 }
             }
             sw.Stop();
-            UnityEngine.Debug.Log($"{header}ファイルパス確認処理完了! 経過時間:{sw.ElapsedMilliseconds}");
+            D.debug($"{header}ファイルパス確認処理完了! 経過時間:{sw.ElapsedMilliseconds}");
         }
         finally
         {

@@ -15,6 +15,20 @@ public class LoadingWindow : UIPanel
   /// </summary>
   private static readonly Vector3 MAIN_PROGRESS_TIPS_POS = new Vector3( 0f, 72 );//通常のバトル中
   private static readonly Vector3 SUB_PROGRESS_TIPS_POS   = new Vector3( 0f, 18 );//通常のバトル中
+  /// <summary>The text the window opens with.</summary>
+  public enum InitialFrameText
+  {
+    None,
+    WorldChange,
+  }
+
+  /// <summary>Where the loading is shown from: character select, or elsewhere (the field).</summary>
+  public enum LoadingState
+  {
+    CharacterSelect,
+    NotCharacterSelect,
+  }
+
   #region = Field ==========================================================================
 
   [SerializeField] private Image backGroundImage;
@@ -37,6 +51,20 @@ public class LoadingWindow : UIPanel
     // otherwise it goes on SYSTEM_ERROR, presumably so it still draws above whatever is showing.
     var layer = ( FadeView.instance.isFadeOut || FadeView.instance.isFadeWait ) ? CanvasManager.Layer.LOAD : CanvasManager.Layer.SYSTEM_ERROR;
     return UIUtil.CreatePanelUI<LoadingWindow>( UI_PATH, layer );
+  }
+
+  /*-------------------------------------------------------------------------------------*/
+  /// <summary>
+  /// Opens the session's loading window (NetManager's, which the login it covers closes), with
+  /// its tips when isMsg; onOpen, when given, is told once it is open.
+  /// </summary>
+  public static LoadingWindow OpenInstance( InitialFrameText text, bool isMsg, System.Action onOpen, LoadingState state )
+  {
+    NetManager.inst.CreateLoadingWindow( isMsg );
+    if( onOpen != null ) {
+      onOpen();
+    }
+    return NetManager.inst.loadingWindow.GetComponent<LoadingWindow>();
   }
 
   /*-------------------------------------------------------------------------------------*/
