@@ -105,12 +105,10 @@ public class ItemTests
 	}
 
 	// The player's use of an item from the bag (jobs 4 and 27): the server's bag holds one of the
-	// shipped item itemNo, marked by mark as the kind of item used; the main menu's bag lists and
-	// details it, and its use button is tapped. The caller restores the item table.
-	internal static void UseFromBag(FieldSession session, int itemNo, Action<ItemElement> mark)
+	// shipped item itemNo; the main menu's bag lists and details it, and its use button is tapped.
+	internal static void UseFromBag(FieldSession session, int itemNo)
 	{
 		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-		mark(GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo));
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = itemNo, itemCount = 1 } };
 		session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 		ShopTests.LoadAtlases(session.Server);

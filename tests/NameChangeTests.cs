@@ -32,9 +32,9 @@ public class NameChangeTests
 			OverheadPanel.OverheadPanelRoot.Create();
 			new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 
-			// The bag's name ticket (the shipped item 6002 marked as one), used.
+			// The bag's name ticket, used.
 			controller.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-			ItemTests.UseFromBag(field, 6002, item => item.isNameChangeItem = true);
+			ItemTests.UseFromBag(field, 6003);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
 			Tap<OKWindow>("ComfirmationButton", window => { });

@@ -204,7 +204,18 @@ def system_dat():
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
+		# the character items used from the bag: the name change, the deleted character's restoration
+		# and the gender change (ItemDetailWindow's use button)
+		{"itemNo": 6003, "jpName": "Name Ticket", "hurigana": "nameticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isNameChangeItem": 1},
+		{"itemNo": 6004, "jpName": "Restoration Scroll", "hurigana": "restorationscroll", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
+		{"itemNo": 6005, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
 	])
+	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
+	# button; the title's pages and information are under web/, the boss information under gameapi/.
+	files["WWebViewUrlDatabin"] = table([[("readUtf8Len1", "web/"), ("readByteAsBool", 1)], [("readUtf8Len1", "gameapi/"), ("readByteAsBool", 0)]])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
 		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
 		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},

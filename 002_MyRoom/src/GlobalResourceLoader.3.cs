@@ -172,5 +172,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
+        LoadWebViewUrlData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebViewUrlData"));
     }
 }
