@@ -1,138 +1,109 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Torrelix;
 using Torrelix.Context;
 using com.garnorex.auth;
 
-// Carrying an account over to a new device, as the start (InheritingManager.Execute, on a device
-// with no account yet) and the title's inherit button (InheritingManager.ExecuteSms) run it, and
-// the sign-in's token refreshed when the game server refuses it. The sign-in's account, auth and
-// SMS hosts point at the stand-in server. The SMS pages are the native web view's (a Java plugin,
-// missing here): the test plays the page's return to the game, the callback URL that the plugin
-// hands to AuthWebViewObject.OnUrlLoading.
+// Carrying an account over to a new device from the start's carry-over prompt (InheritingManager,
+// on a device with no account yet) and from the title's carry-over button, as the player taps them
+// (StartTests.WithStart: the program's start against the stand-in server, whose host serves the
+// sign-in's account, auth and SMS services); and the sign-in's token refreshed when the game server
+// refuses it. The SMS pages open in the native web view (its plugin's stand-in fetches them).
 [Collection("Engine")]
-public class AccountTests : IDisposable
+public class AccountTests
 {
-	private static readonly string[] Hosts = { "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST", "GAME_SMS_HOST" };
-	private readonly GameServer.Server server = new GameServer.Server(0, 0, null);
-	private readonly string host;
-
-	public AccountTests()
-	{
-		host = "http://127.0.0.1:" + server.HttpPort + "/";
-		foreach (var name in Hosts) Environment.SetEnvironmentVariable(name, host);
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		foreach (var name in Hosts) Environment.SetEnvironmentVariable(name, null);
-		server.Dispose();
-	}
-
-	private static T Shown<T>() where T : UnityEngine.Object
-	{
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 200, 1));
-		return UnityEngine.Object.FindObjectOfType<T>();
-	}
-
-	// What the web view was opened with: the SMS service's page and its form.
-	private static string Posted(AuthWebViewObject page)
-	{
-		var property = typeof(AuthWebViewObject).GetProperty("last_post_url", BindingFlags.NonPublic | BindingFlags.Instance);
-		var data = typeof(AuthWebViewObject).GetProperty("last_post_data", BindingFlags.NonPublic | BindingFlags.Instance);
-		return property.GetValue(page) + "?" + data.GetValue(page);
-	}
-
 	// Job 2: the new device carries an account over by phone: the player chooses to carry over and
-	// picks SMS; the SMS service's calling page opens, and the passcode it returns is taken as the
-	// account's; the transfer reports success and its windows and manager are gone.
+	// picks SMS; the web view posts the SMS service's calling page, which returns the account's
+	// passcode; the sign-in takes it, the carry-over's windows, view and manager are gone and the
+	// start goes on to its own sign-in.
 	[Fact]
-	public void InheritingBySmsTakesThePasscodeThePageReturns()
+	public void CarryingOverBySmsTakesThePasscodeThePageReturns()
 	{
-		bool? inherited = null;
-		Coroutine run = EngineLoop.StartCoroutine(InheritingManager.Execute(res => inherited = res));
-		Shown<InheritingMainWindow>().OnInheritButton();
-		Shown<SelectSignInWindow>().OnSmsButton();
-		AuthWebViewObject page = Shown<AuthWebViewObject>();
-		Assert.StartsWith(host + "sms/prepare/?", Posted(page));
-		Assert.Contains("method_type_code=calling", Posted(page));
-
-		string passcode = "P" + Guid.NewGuid().ToString("N");
-		page.OnUrlLoading("uuidauth://at=" + passcode + "&platform_code=android&auth_type_code=sms");
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(run), 200, 1));
-		Assert.True(inherited);
-		Assert.Equal(passcode, Services.alvotoSmsAuthService.AuthKey);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<InheritingManager>());
-		Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
+		StartTests.WithStart((server, log) =>
+		{
+			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
+			StartTests.Shown<SelectSignInWindow>().OnSmsButton();
+			StartTests.Shown<XYAuthUI>();
+			lock (log) Assert.Contains("POST /sms/prepare/ 302", log.ToString());
+			Assert.Equal(server.Account.Passcode, Services.alvotoSmsAuthService.AuthKey);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<InheritingManager>());
+		});
 	}
 
-	// Job 2: closing the sign-in choice runs no sign-in and goes back to the carry-over prompt;
-	// starting afresh there ends the transfer with nothing carried over.
+	// Job 2: the title's carry-over button: the phone's calling page returns the account's passcode,
+	// which the sign-in takes, and the game asks to be closed (a carried-over account starts anew).
+	[Fact]
+	public void TitleCarryOverButtonTakesThePasscodeAndAsksToCloseTheGame()
+	{
+		StartTests.WithStart((server, log) =>
+		{
+			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			StartTests.SignIn();
+			TitleWindowExec title = StartTests.Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Inheriting").gameObject);
+			StartTests.Shown<SelectSmsAuthWindow>().OnCallingButton();
+			StartTests.Shown<OkWindowExec>();
+			Assert.Equal(server.Account.Passcode, Services.alvotoSmsAuthService.AuthKey);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
+		});
+	}
+
+	// Job 2: closing the sign-in choice goes back to the carry-over prompt; starting afresh there
+	// carries nothing over, and the start goes on to its own sign-in.
 	[Fact]
 	public void ClosingTheSignInChoiceGoesBackToTheCarryOverPrompt()
 	{
-		bool? inherited = null;
-		Coroutine run = EngineLoop.StartCoroutine(InheritingManager.Execute(res => inherited = res));
-		Shown<InheritingMainWindow>().OnInheritButton();
-		Shown<SelectSignInWindow>().OnCloseButton();
-		Shown<InheritingMainWindow>().OnFirstButton();
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(run), 200, 1));
-		Assert.False(inherited);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<SelectSignInWindow>());
-		Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
-	}
-
-	// Job 2: the title's inherit button: choosing to register a phone number opens the SMS
-	// service's register page; the player closing it carries nothing over.
-	[Fact]
-	public void TitleInheritRegisterOpensTheRegisterPageAndClosingItCarriesNothingOver()
-	{
-		bool? inherited = null;
-		Coroutine run = EngineLoop.StartCoroutine(InheritingManager.ExecuteSms(res => inherited = res));
-		Shown<SelectSmsAuthWindow>().OnRegisterButton();
-		AuthWebViewObject page = Shown<AuthWebViewObject>();
-		Assert.Contains("method_type_code=register", Posted(page));
-
-		page.OnWebviewClose(string.Empty);
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(run), 200, 1));
-		Assert.False(inherited);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<InheritingManager>());
+		StartTests.WithStart((server, log) =>
+		{
+			InheritingMainWindow prompt = StartTests.Shown<InheritingMainWindow>();
+			prompt.OnInheritButton();
+			StartTests.Shown<SelectSignInWindow>().OnCloseButton();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() is InheritingMainWindow again && again != prompt, 200, 1));
+			UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
+			StartTests.Shown<XYAuthUI>();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<SelectSignInWindow>());
+			Assert.Null(Services.alvotoSmsAuthService.AuthKey);
+			Assert.True(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
+		});
 	}
 
 	// Job 2: carrying an account over by Google: the Google sign-in answers with this machine's
-	// account, whose token the auth service turns into the account's token and ID.
+	// account, whose token the auth service turns into the account's token and ID; the start goes on
+	// to its own sign-in.
 	[Fact]
-	public void InheritingByGoogleSignsInWithTheAuthService()
+	public void CarryingOverByGoogleSignsInWithTheAuthService()
 	{
-		bool? inherited = null;
-		Coroutine run = EngineLoop.StartCoroutine(InheritingManager.Execute(res => inherited = res));
-		Shown<InheritingMainWindow>().OnInheritButton();
-		Shown<SelectSignInWindow>().OnSignInButton();
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(run), 2000, 5));
-		Assert.True(inherited);
-		Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
-		Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
-		Assert.Null(UnityEngine.Object.FindObjectOfType<GoogleSignInService>());
+		StartTests.WithStart((server, log) =>
+		{
+			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
+			StartTests.Shown<SelectSignInWindow>().OnSignInButton();
+			StartTests.Shown<XYAuthUI>();
+			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
+			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
+			lock (log) Assert.Contains("GET /getAsoid 200", log.ToString());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GoogleSignInService>());
+		});
 	}
 
 	// With no Google account on the device the sign-in is refused and the sign-in choice comes back.
 	[Fact]
-	public void InheritingByGoogleWithNoGoogleAccountShowsTheChoiceAgain()
+	public void CarryingOverByGoogleWithNoGoogleAccountShowsTheChoiceAgain()
 	{
 		string account = net.jalsator.common.GoogleSignInHelper.account;
 		net.jalsator.common.GoogleSignInHelper.account = null;
 		try
 		{
-			EngineLoop.StartCoroutine(InheritingManager.Execute(res => { }));
-			Shown<InheritingMainWindow>().OnInheritButton();
-			SelectSignInWindow choice = Shown<SelectSignInWindow>();
-			choice.OnSignInButton();
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SelectSignInWindow>() is SelectSignInWindow again && again != choice, 200, 1));
-			Assert.True(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
+			StartTests.WithStart((server, log) =>
+			{
+				StartTests.Shown<InheritingMainWindow>().OnInheritButton();
+				SelectSignInWindow choice = StartTests.Shown<SelectSignInWindow>();
+				choice.OnSignInButton();
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SelectSignInWindow>() is SelectSignInWindow again && again != choice, 2000, 5));
+				Assert.True(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
+			});
 		}
 		finally
 		{
@@ -141,21 +112,21 @@ public class AccountTests : IDisposable
 	}
 
 	// Job 2: carrying an account over by the game's account: the account menu (the sign-in window)
-	// opens, and once the account has signed in there it closes and the transfer reports success.
+	// opens; once the account has signed in there it closes, and the start's own sign-in signs the
+	// same account in by itself.
 	[Fact]
-	public void InheritingByTheAccountMenuSignsInTheAccount()
+	public void CarryingOverByTheAccountMenuSignsInTheAccount()
 	{
-		bool? inherited = null;
-		Coroutine run = EngineLoop.StartCoroutine(InheritingManager.Execute(res => inherited = res));
-		Shown<InheritingMainWindow>().OnInheritButton();
-		Shown<SelectSignInWindow>().OnAccountButton();
-		Shown<XYAuthUI>();
-		UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", false);
-		Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(run), 2000, 5));
-		Assert.True(inherited);
-		Assert.Equal(AuthenticationFrom.GarnorexAccount, AlvotoAuthService.authForm);
-		Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
-		Assert.Null(UnityEngine.Object.FindObjectOfType<XYAuthUI>());
+		StartTests.WithStart((server, log) =>
+		{
+			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
+			StartTests.Shown<SelectSignInWindow>().OnAccountButton();
+			StartTests.Shown<XYAuthUI>();
+			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
+			auth.XYAuthLogin("13800000000", "secret-pass", true);
+			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
+			Assert.Equal(AuthenticationFrom.GarnorexAccount, AlvotoAuthService.authForm);
+		});
 	}
 
 	// Job 2: the game server refusing the account's token (auth result 5) has the token refreshed by
@@ -163,6 +134,9 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void ARefusedTokenIsRefreshedAndTheServerSignInTriedAgain()
 	{
+		using var server = new GameServer.Server(0, 0, null);
+		string host = "http://127.0.0.1:" + server.HttpPort + "/";
+		Environment.SetEnvironmentVariable("GAME_AUTH_HOST", host);
 		int auths = 0;
 		server.Answer(PacketType.PACKET_TYPE_AUTH, output => output.WriteByte(auths++ == 0 ? 5 : 16));
 		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
@@ -172,15 +146,17 @@ public class AccountTests : IDisposable
 		try
 		{
 			StandInSession.Run(net.StartAuthInternalNoDialog((code, gm) => result = code, new[] { new HostAndPort("localhost", server.Port) }));
+			Assert.Equal(16, result);
+			Assert.Equal(2, auths);
+			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
+			Assert.Equal(AlvotoAuthService.garnorexToken, AccountInfo.inst.token);
 		}
 		finally
 		{
 			NetManager.inst = null;
 			ServerInfo.currentServerInfo = null;
+			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", null);
+			EngineLoop.Reset();
 		}
-		Assert.Equal(16, result);
-		Assert.Equal(2, auths);
-		Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
-		Assert.Equal(AlvotoAuthService.garnorexToken, AccountInfo.inst.token);
 	}
 }

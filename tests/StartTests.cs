@@ -46,10 +46,16 @@ public class StartTests : IDisposable
 	}
 
 	// Runs the body on the first scene as the player program makes it (scenes loaded later get their
-	// objects as the program gives them), against the stand-in server (the game server and the web
-	// host serving 002_MyRoom/data), whose log the body reads; the settings are put back after.
-	private static void WithStart(Action<GameServer.Server, StringWriter> body)
+	// objects as the program gives them) on a new device (its saved data a folder of its own),
+	// against the stand-in server (the game server, the web host serving 002_MyRoom/data and the
+	// sign-in's account, auth and SMS hosts), whose log the body reads; the settings are put back after.
+	internal static void WithStart(Action<GameServer.Server, StringWriter> body)
 	{
+		string savedData = EngineLoop.PersistentDataPath;
+		string device = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(device);
+		EngineLoop.PersistentDataPath = device;
+		PlayerPrefs.DeleteAll();
 		string data = MasterDataTests.DataDir();
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 		var savedServer = ServerInfo.currentServerInfo;
@@ -61,6 +67,7 @@ public class StartTests : IDisposable
 			Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", server.HttpPort.ToString());
 			Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
+			Environment.SetEnvironmentVariable("GAME_SMS_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
 			GlobalResources.XlsDatDateInfo = null;
@@ -78,14 +85,17 @@ public class StartTests : IDisposable
 				GameConstants.WebAPIHttpHost = savedHost;
 				GameConstants.WebResURL = savedRes;
 				ServerInfo.currentServerInfo = savedServer;
-				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST" }) Environment.SetEnvironmentVariable(name, null);
+				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST", "GAME_SMS_HOST" }) Environment.SetEnvironmentVariable(name, null);
 				EngineLoop.Reset();
+				PlayerPrefs.DeleteAll();
+				EngineLoop.PersistentDataPath = savedData;
+				Directory.Delete(device, true);
 			}
 		}
 	}
 
 	// The first window of the type once it is shown.
-	private static T Shown<T>() where T : UnityEngine.Object
+	internal static T Shown<T>() where T : UnityEngine.Object
 	{
 		T shown = null;
 		Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<T>()) != null, 10000, 5));
@@ -302,7 +312,7 @@ public class StartTests : IDisposable
 	}
 
 	// The start's taps: start afresh, the account, error 34's OK, the terms.
-	private static void SignIn()
+	internal static void SignIn()
 	{
 		Shown<InheritingMainWindow>().OnFirstButton();
 		Shown<com.garnorex.auth.XYAuthUI>();

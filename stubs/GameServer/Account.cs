@@ -39,6 +39,9 @@ namespace GameServer
 		/// <summary>Channel that the last field entry asked for (0: any).</summary>
 		public int Channel;
 
+		/// <summary>The account's passcode, which the SMS carry-over hands to a new device.</summary>
+		public string Passcode = "P" + System.Guid.NewGuid().ToString("N");
+
 		/// <summary>When the terms of service were agreed to; empty until then.</summary>
 		public string TermsAgreedAt = string.Empty;
 

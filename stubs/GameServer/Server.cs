@@ -303,9 +303,22 @@ namespace GameServer
 					int status = 404;
 					byte[] content = new byte[0];
 					string signIn = SignIn.Answer(path, headers, new string(posted));
+					bool smsPage;
+					string smsReturn = SmsAuth.Answer(path, new string(posted), Account, out smsPage);
+					string location = null;
 					if (signIn != null)
 					{
 						content = Encoding.UTF8.GetBytes(signIn);
+						status = 200;
+					}
+					else if (smsReturn != null)
+					{
+						location = smsReturn;
+						status = 302;
+					}
+					else if (smsPage)
+					{
+						content = Encoding.UTF8.GetBytes("phone number:");
 						status = 200;
 					}
 					else if (ShopApi.Answer(path) != null)
@@ -339,7 +352,8 @@ namespace GameServer
 						}
 					}
 					Log(requestLine[0] + " " + path + " " + status);
-					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n" +
+					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : status == 302 ? " Found" : " Not Found") + "\r\n" +
+						(location != null ? "Location: " + location + "\r\n" : string.Empty) +
 						"Content-Type: application/octet-stream\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
 					byte[] headBytes = Encoding.ASCII.GetBytes(head);
 					stream.Write(headBytes, 0, headBytes.Length);

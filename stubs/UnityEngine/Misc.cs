@@ -330,7 +330,11 @@ namespace UnityEngine
 			if (m_StandIn == null) throw new AndroidJavaException("No Java VM");
 			m_StandIn.GetType().GetMethod(methodName).Invoke(m_StandIn, args);
 		}
-		public T Call<T>(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
+		public T Call<T>(string methodName, params object[] args)
+		{
+			if (m_StandIn == null) throw new AndroidJavaException("No Java VM");
+			return (T)m_StandIn.GetType().GetMethod(methodName).Invoke(m_StandIn, args);
+		}
 		public void CallStatic(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
 		public T CallStatic<T>(string methodName, params object[] args) => throw new AndroidJavaException("No Java VM");
 		public T Get<T>(string fieldName) => throw new AndroidJavaException("No Java VM");
