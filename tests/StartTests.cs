@@ -215,11 +215,11 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Job 3: a relogin in the field (NetManager.ReloginStart, as a lost connection starts it) closes
-	// the session, signs in again and re-enters the field on the same channel with the same
-	// character.
+	// Job 3: the connection lost in the field (the server closes it): the session finds it lost and
+	// asks the player to connect again; the player's OK signs in again and re-enters the field on
+	// the same channel with the same character.
 	[Fact]
-	public void ReloginSignsInAgainAndReentersTheField()
+	public void ALostConnectionIsFoundAndTheReloginReentersTheField()
 	{
 		WithStart((server, log) =>
 		{
@@ -227,11 +227,12 @@ public class StartTests : IDisposable
 			int channel = NetManager.inst.channelNo;
 			// The server's log from here on.
 			lock (log) log.GetStringBuilder().Clear();
-			NetManager.inst.ReloginStart();
-			Assert.False(NetManager.inst.isLogin);
+			server.Drop();
+			Shown<OkWindowExec>().OnBackKey();
 			// Signed in again, the login enters the field anew and ends logged in.
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 10000, 5));
-			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 10000, 5));
+			lock (log) Assert.Contains("game PACKET_TYPE_AUTH", log.ToString());
 			Assert.Equal(1, NetManager.inst.channelFieldNo);
 			Assert.Equal(channel, NetManager.inst.channelNo);
 			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);

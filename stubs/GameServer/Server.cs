@@ -365,6 +365,19 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Closes every game connection, as a lost network does; the server goes on
+		/// listening.</summary>
+		public void Drop()
+		{
+			lock (sessions)
+			{
+				foreach (var session in sessions.ToArray())
+				{
+					session.Close();
+				}
+			}
+		}
+
 		public void Dispose()
 		{
 			stopped = true;
