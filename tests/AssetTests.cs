@@ -166,43 +166,32 @@ public class AssetTests
 		}
 	}
 
-	// Job 7: the title's additional download (TitleWindowExec's download button makes a
-	// ResourceDownload): it asks first; on yes it lists the models of the monsters, each once,
-	// checks each against the cache and fetches those the app lacks (the stand-in's Resources holds
-	// a blank prefab for every path, so each counts as shipped and none is fetched), then reports
-	// success; the player's OK ends it.
+	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
+	// on yes it lists the shipped field's map, its collider and the background, and the slime's
+	// model and material, checks each against the cache and fetches those the app lacks (the
+	// stand-in's Resources holds a blank prefab for every path, so each counts as shipped and none
+	// is fetched), then reports success; the player's OK ends it.
 	[Fact]
-	public void TitleDownloadAsksThenListsTheMonsterModelsAndReportsSuccess()
+	public void TitleDownloadAsksThenListsTheMapsAndMonstersAndReportsSuccess()
 	{
-		MonsterData monsters = GlobalResources.GLOBAL_RESOURCES.monsterData;
-		// No field's map to list (the start's field table is left from an earlier test).
-		FieldData fields = GlobalResources.GLOBAL_RESOURCES.fieldData;
-		GlobalResources.GLOBAL_RESOURCES.fieldData = new FieldData();
-		using (var field = new FieldSession())
-		using (var resources = new ResourceServer()) {
-			monsters.elements = new[] { new Monster { monster_no = 1, msh_name = "m_slime" }, new Monster { monster_no = 2, msh_name = "m_slime" }, new Monster { monster_no = 3, msh_name = "m_wolf" } };
-			monsters.element_count = monsters.elements.Length;
-			try {
-				// The scene's menu layer that the OK dialogs are put under (engine scenes are not written).
-				UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs")).name = "Prefabs";
-				ResourceDownload download = ResourceDownload.Create();
-				var states = new System.Collections.Generic.List<ResourceDownload.State>();
-				download.onStateChanged.AddListener(states.Add);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 100));
-				YesNoWindow ask = UnityEngine.Object.FindObjectOfType<YesNoWindow>();
-				ask.OnChildClick(ask.transform.Find("gameMainUI/musicVolume/Button_OK").gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindow>() != null, 2000, 5));
-				Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
-				Assert.Equal(2, download.downloadCountMax);
-				Assert.Equal(2, download.downloadCountCurrent);
-				UnityEngine.Object.FindObjectOfType<OKWindow>().OnBackKey();
-				Assert.True(EngineLoop.StepUntil(() => download == null, 100));
-			} finally {
-				monsters.elements = null;
-				monsters.element_count = 0;
-				GlobalResources.GLOBAL_RESOURCES.fieldData = fields;
-			}
-		}
+		StartTests.WithStart((server, log) =>
+		{
+			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			StartTests.SignIn();
+			TitleWindowExec title = StartTests.Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#ResourceDownload").gameObject);
+			ResourceDownload download = StartTests.Shown<ResourceDownload>();
+			var states = new System.Collections.Generic.List<ResourceDownload.State>();
+			download.onStateChanged.AddListener(states.Add);
+			YesNoWindow ask = StartTests.Shown<YesNoWindow>();
+			ask.OnChildClick(ask.transform.Find("gameMainUI/musicVolume/Button_OK").gameObject);
+			OKWindow done = StartTests.Shown<OKWindow>();
+			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
+			Assert.Equal(5, download.downloadCountMax);
+			Assert.Equal(5, download.downloadCountCurrent);
+			done.OnBackKey();
+			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
+		});
 	}
 
 	[Fact]

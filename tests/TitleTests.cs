@@ -127,55 +127,34 @@ public class TitleTests
 		});
 	}
 
-	// Job 4: character select deletes the character selected: Ren's bar tapped, the delete
-	// button's question answered yes, the countdown run out and the name typed back send the
-	// deletion, and the list fetched after the server's answer shows only Aki.
+	// Job 4: character select, opened from the title's start button, deletes the character selected:
+	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
+	// typed back send the deletion, and the list fetched after the server's answer shows only Aki.
 	[Fact]
 	public void DeleteButtonDeletesTheSelectedCharacterOnceItsNameIsTypedBack()
 	{
-		WithServer(true, (server, net) =>
+		StartTests.WithStart((server, log) =>
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			GameServer.Account.Character ren = server.Account.Add(new GameServer.Account.Character { name = "Ren", jobNo = 1 });
-			InCharacterSelect((select) =>
-			{
-				CharacterSelectBar renBar = null;
-				Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
-				select.OnChildClick(renBar.gameObject);
-				Press(select, "DeleteButton");
-				YesNoWindow yes = Shown<YesNoWindow>();
-				yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
-				InputWindowExec name = Shown<InputWindowExec>();
-				name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
-				name.OnChildClick(name.transform.Find("LeftButton").gameObject);
-				CharacterSelectBar[] listed = null;
-				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
-				Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
-				Assert.Equal(ren.no, Assert.Single(server.Account.Deleted).no);
-			});
+			StartTests.SignIn();
+			TitleWindowExec title = Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			CharacterSelectBar renBar = null;
+			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
+			select.OnChildClick(renBar.gameObject);
+			Press(select, "DeleteButton");
+			YesNoWindow yes = Shown<YesNoWindow>();
+			yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
+			InputWindowExec name = Shown<InputWindowExec>();
+			name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
+			name.OnChildClick(name.transform.Find("LeftButton").gameObject);
+			CharacterSelectBar[] listed = null;
+			Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
+			Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
+			Assert.Equal(ren.no, Assert.Single(server.Account.Deleted).no);
 		});
-	}
-
-	// Runs the body on character select, its scene loaded as the player program loads it with the
-	// game system and the player kept from the first scene.
-	private static void InCharacterSelect(Action<CharacterSelectWindow> body)
-	{
-		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };
-		var player = new GameObject(Module.gxl<string>(1603565623u));
-		var fieldPlayer = player.AddComponent<FieldPlayer>();
-		player.AddComponent<PlayerController>().fieldPlayer = fieldPlayer;
-		UnityEngine.Object.DontDestroyOnLoad(player);
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
-		try
-		{
-			UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelect");
-			body(Shown<CharacterSelectWindow>());
-		}
-		finally
-		{
-			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
-			PlayerController.inst = null;
-		}
 	}
 
 	// The first window of the type once it is shown.
