@@ -923,6 +923,12 @@ public class ChannelSelectWindow : UiPanelControl
 		}
 	}
 
+	/// <summary>WvW サーバへの移動中 (NetManager.SettingWvW が立てる).</summary>
+	static public bool isWvsWChange;
+
+	/// <summary>WvW サーバへの移動でマッピング登録を終えてチャンネルを変える段 (NetManager.SettingWvW が立てる).</summary>
+	static public bool isWvsWChannelChange;
+
 	/// <summary>ワールド選択で最後に選んで保存したチャンネル (SaveLastSelectWorldAndChannel).</summary>
 	static public int selectedChannelIndex
 	{

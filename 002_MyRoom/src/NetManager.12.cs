@@ -233,12 +233,17 @@ public partial class NetManager : MonoBehaviour {
 	/// </summary>
 	/// <returns></returns>
 	private IEnumerator SettingWvW() {
+		// The change flag is raised first so the login and mapping steps below can see that a WvW
+		// change is in progress.
+		ChannelSelectWindow.isWvsWChange = true;
 		if(!this.isLogin) {
 			// Logs in with player number 1 and skips the app version check. LoginWvsWStart passes
 			// the real player number and does check the version.
 			yield return StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
 		}
 		yield return inst.postMappingInfoRegister();
+		// Channel-change is flagged only after mapping registration has finished.
+		ChannelSelectWindow.isWvsWChannelChange = true;
 		
 		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.serverGroupNo);	
 	}
