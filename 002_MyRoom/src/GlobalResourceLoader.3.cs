@@ -176,5 +176,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
         LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
         LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
+        LoadWebViewUrlData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebViewUrlData"));
     }
 }
