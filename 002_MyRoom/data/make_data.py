@@ -14,6 +14,7 @@ import os, re, struct, zipfile
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 SRC = os.path.join(HERE, "..", "..", "001_WvWWeapon", "src")
+SRC2 = os.path.join(HERE, "..", "..", "002_MyRoom", "src")
 
 
 def cell(kind, value):
@@ -133,6 +134,60 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
 
+def enum_values(cs_path):
+	"""The members of a C# enum and their numbers, as the compiler gives them."""
+	text = open(cs_path, encoding="utf-8").read()
+	body = text[text.index("{", text.index("enum ")) + 1:text.rindex("}")]
+	values, n = {}, 0
+	for line in body.splitlines():
+		line = line.split("//")[0].strip().rstrip(",")
+		if not line:
+			continue
+		name, _, given = line.partition("=")
+		if given.strip():
+			n = int(given)
+		values[name.strip()] = n
+		n += 1
+	return values
+
+
+# The services a job opens through an NPC (NPCController.ExecNPCFunctionTask by its type), one NPC
+# each on field 1: (type, name, columns of its own). NPCs that the server places itself (a siege
+# object, a WvW console, a weapon, a raid's reward) and the tutorial's are not among them, nor the
+# challenge dungeon's (its name plate reads the challenge dungeon table, which no loader fills).
+FIELD_ONE_SERVICES = [
+	("NPC_MASTER", "Buyback Dealer", {}), ("NPC_NIRVANA_EXCHANGE", "Exchange Dealer", {}),
+	("NPC_UNITCAMPAIGN", "Campaign Clerk", {}), ("NPC_COLLABO_GATCHA", "Event Gacha Clerk", {}),
+	("NPC_STREET_STALL", "Stall Keeper", {}), ("NPC_TRADEPOST", "Trade Clerk", {}),
+	("NPC_EQUIP_UPGRADE", "Smith", {}), ("NPC_BROKER", "Evolution Broker", {}),
+	("NPC_GEAR_RESOURCE_SWITCH", "Gear Converter", {}), ("NPC_ARMOR_SHOP", "Crafter", {"value[0]": 1}),
+	("NPC_WAREHOUSE", "Warehouse Keeper", {}), ("NPC_RECIEVE", "Stock Clerk", {}),
+	("NPC_ENHANCE_MATERIAL_SALE_MENU", "Avatar Warehouse Keeper", {}), ("NPC_GOLD_WAREHOUSE", "Banker", {}),
+	("NPC_SYVODEX", "SyvoDex Clerk", {}), ("NPC_JOB_LEVEL_UP", "Job Master", {}),
+	("NPC_SECOND_JOB_CHANGE", "Second Job Master", {}), ("NPC_THIRD_JOB_CHANGE", "Third Job Master", {}),
+	("NPC_REINCARNATION", "Reincarnation Priest", {}), ("NPC_PET_COUNTER", "Pet Keeper", {}),
+	("NPC_HAIR_SALON", "Hairdresser", {}), ("NPC_QUEST_SHOP", "Quest Board", {"shopNo": 5}),
+	("NPC_TRANSPORTER", "Transporter", {"value[0]": 1}), ("NPC_QUEST_DUNGEON_TRANSFER", "Dungeon Transfer Clerk", {}),
+	("NPC_GUILDTEAMIN", "Guild Recruiter", {}), ("NPC_GUILDTEAMPLAN", "Guild Board", {}),
+	("NPC_BOSS_CHALLENGE", "Guild Guardian Keeper", {}), ("NPC_GUILD_GARAGE", "Guild Garage Keeper", {}),
+	("NPC_GUILD_DEDICATED_ROOM", "Guild Map Guide", {}), ("NPC_RESCUE_BOARD", "Rescue Board", {}),
+	("NPC_MYROOM_ENTER", "Room Keeper", {}), ("NPC_MODEL_ROOM", "Model Room Guide", {}),
+	("NPC_FISING", "Guild Room Clerk", {}), ("NPC_SUPPORT", "Farmer", {}),
+	("NPC_NIRVANA_FISING", "Fisher", {}), ("NPC_SITDOWN2", "Miner", {}), ("NPC_SITDOWN1", "Lumberjack", {}),
+	("NPC_WVW_RECEPTION", "WvW Receptionist", {}), ("NPC_WVW_COPY_PREPARE", "WvW Preparer", {}),
+	("NPC_EVENT_PVROOM", "PvP Receptionist", {}), ("NPC_PVP_RANKING", "PvP Ranking Clerk", {}),
+	("NPC_PV_RANKING", "Battle Ranking Clerk", {}), ("NPC_LEAGUE", "League Clerk", {}),
+	("NPC_OFFICIAL_PVP_MATCHING", "Tournament Clerk", {}), ("NPC_PRESETPVP", "Preset PvP Clerk", {}),
+	("NPC_SIEGE_ENTRY", "Siege Entry Clerk", {}), ("NPC_SIEGE_RECEPTION", "Siege Receptionist", {}),
+	("NPC_OCCUPIED_TOWER_ITEM_BOX", "Tower Item Box", {}), ("NPC_GUILD_WAR_PLAYROOM", "Guild War Clerk", {}),
+	("NPC_DUNGEON_SELECT", "Dungeon Guide", {}),
+	("NPC_DEFENSE_ACCEPTANCE", "Defense Receptionist", {}), ("NPC_NOBUNAGA_CHALLENGE", "Raid Challenge Clerk", {}),
+	("NPC_TECHNIQUE_GAME", "Technical Battle Clerk", {}), ("NPC_TOTAL_POINT_RANKING", "Point Ranking Clerk", {}),
+	("NPC_INSPECTION_RANKING", "Inspection Ranking Clerk", {}), ("NPC_RANKING", "Guild Corps Ranking Clerk", {}),
+	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
+]
+
+
 def system_dat():
 	files = {}
 	files["MMotionMoveData_Cross.cdsbin"] = table([
@@ -211,12 +266,14 @@ def system_dat():
 		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 		# the shortcut bar's default attack, jump and step (SkillItemElement.SkillTrigger 7, 8, 9), which
 		# a character's first login puts on its bar
-		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "precondition_skill_item_no": [0]},
+		# (the attack is every weapon category's default attack: its skill is skill 7)
+		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "charge0_normal_skill_id": 7, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 8, "japanese_name": "Jump", "skill_level": 1, "icon_texture_name": "skill_jump", "trigger": 8, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 9, "japanese_name": "Step", "skill_level": 1, "icon_texture_name": "skill_step", "trigger": 9, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
-	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
+	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""},
+		{"skill_no": 7, "mot_anim_name": "attack01", "script": "", "weapon_type": 255}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
@@ -227,10 +284,18 @@ def system_dat():
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
 		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
 	])
+	# Field 1's NPCs, shown in this locale, near where the field entry puts the player: the guide,
+	# who says a word, and the merchant, whose shop sells shop 5's goods; behind them one NPC for
+	# each service that a job opens through an NPC (FIELD_ONE_SERVICES), in rows.
+	npc_types = enum_values(os.path.join(SRC2, "NPCType.cs"))
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
-		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": ""},
-	])
+		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": "", "isPermitLocale": 1,
+			"position.0": 2, "position.1": 0, "position.2": 4, "message1": "Welcome to the meadow."},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": "",
+			"npcType": npc_types["NPC_SHOP"], "isPermitLocale": 1, "position.0": -2, "position.1": 0, "position.2": 4},
+	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
+			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
+		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)])
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
@@ -238,7 +303,8 @@ def system_dat():
 	# Version 0: no sheath data. The player's weapon starts as the first row's category.
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
-	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 101)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 102)]])
+	# The weapon categories (number, name, default attack skill item): both attack with the attack (7).
+	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 7)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 7)]])
 	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
 	# motion name is the path's part after '@'.
 	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m)]
@@ -368,9 +434,97 @@ LANGUAGES = {
 			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
 			("輸送先がない", "There is nowhere to transport to."),
 			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
-			("ゼニーが足りない", "Not enough money.")]),
+			("ゼニーが足りない", "Not enough money."),
+			# the name an own chat line is filed under, and the chat log's title (the player's name)
+			("Chat_You", "You"), ("STRTBL_SYSTEM_CHAT_MENU_TITU", "{0}'s Chat")]),
 	},
 }
+
+
+# The auto-guide's presets (AutoGuideNodePresets loads Resources/AutoGuide/Preset/<PresetType>), each
+# in its plainest working form: the nodes as ActionNodeConverter.Import reads them (id, node type,
+# parameters; "[ap:Name]" takes a GlobalParameter), written as ActionNodeConverter.Encrypt writes
+# them (AES-128-CBC, PKCS7, the converter's key as key and vector, base64).
+AUTO_GUIDE_PRESETS = {
+	# the guide-and-quest run: a node that makes the guide's next nodes from the guideline and quest
+	"AutoGuideAndQuest": [(1, "CreateAutoGuideActionNode", {})],
+	# hunting: the nearest monster is attacked, then the next; with none, a second's wait
+	"AutoHunt": [(1, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [2], "TrueNode": 2, "FalseNode": 3}),
+		(2, "AttackTargetActionNode", {"NextNode": 1}), (3, "WaitForSecondsActionNode", {"Duration": 1, "NextNode": 1})],
+	"CheckQuestAccept": [(1, "AcceptQuestConditionActionNode", {"TargetQuestId": "[ap:QuestId]"})],
+	"CheckQuestNotAccept": [(1, "AcceptQuestConditionActionNode", {"TargetQuestId": "[ap:QuestId]"})],
+	"AutoPotion": [(1, "ConsumeItemActionNode", {"TargetItemIdList": [3001]})],
+	"ReturnAndPortal": [(1, "ReturnHomeActionNode", {})],
+	"MoveToField": [(1, "MoveActionNode", {"TargetFieldNo": "[ap:DestinationFieldNo]"})],
+	"MoveAndTapToNPC": [(1, "MoveToNPCActionNode", {"TargetFindType": "NPCNo", "TargetNPCNo": "[ap:DestinationNPCNo]",
+		"DeliverTargetNodes": [2], "NextNode": 2}), (2, "ClickNPCActionNode", {})],
+	"MoveToPortal": [(1, "MoveToPortalActionNode", {"TargetPortalId": "[ap:DestinationorlaVikId]"})],
+	"DefeatAndCollectQuest": [(1, "CheckDefeatQuestActionNode", {"DeliverTargetNodes": [2], "NextNode": 2}),
+		(2, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [3], "TrueNode": 3}), (3, "AttackTargetActionNode", {"NextNode": 1})],
+	"SpecialDefeat": [(1, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [2], "TrueNode": 2}),
+		(2, "AttackTargetActionNode", {"NextNode": 1})],
+	"SelfTargetSkill": [(1, "SelfTargetSkillActionNode", {})],
+	"PlayerTargetSkill": [(1, "PlayerTargetSkillActionNode", {})],
+}
+
+
+def aes128_cbc_encrypt(key, data):
+	"""AES-128 in CBC mode with PKCS7 padding, the key as the vector (FIPS-197)."""
+	sbox = [0] * 256
+	p = q = 1
+	while True:
+		p = p ^ ((p << 1) & 0xff) ^ (0x1b if p & 0x80 else 0)
+		q ^= q << 1
+		q ^= q << 2
+		q ^= q << 4
+		q &= 0xff
+		if q & 0x80:
+			q ^= 0x09
+		sbox[p] = q ^ ((q << 1 | q >> 7) & 0xff) ^ ((q << 2 | q >> 6) & 0xff) ^ ((q << 3 | q >> 5) & 0xff) ^ ((q << 4 | q >> 4) & 0xff) ^ 0x63
+		if p == 1:
+			break
+	sbox[0] = 0x63
+	xt = lambda a: ((a << 1) ^ 0x1b) & 0xff if a & 0x80 else a << 1
+	words = [list(key[i:i + 4]) for i in range(0, 16, 4)]
+	rcon = 1
+	for i in range(4, 44):
+		w = list(words[i - 1])
+		if i % 4 == 0:
+			w = [sbox[b] for b in w[1:] + w[:1]]
+			w[0] ^= rcon
+			rcon = xt(rcon)
+		words.append([a ^ b for a, b in zip(words[i - 4], w)])
+	keys = [sum(words[r * 4:r * 4 + 4], []) for r in range(11)]
+
+	def block(state):
+		state = [a ^ b for a, b in zip(state, keys[0])]
+		for r in range(1, 11):
+			state = [sbox[b] for b in state]
+			state = [state[(i + 4 * (i % 4)) % 16] for i in range(16)]
+			if r < 10:
+				mixed = []
+				for c in range(4):
+					a = state[c * 4:c * 4 + 4]
+					t = a[0] ^ a[1] ^ a[2] ^ a[3]
+					mixed += [a[i] ^ t ^ xt(a[i] ^ a[(i + 1) % 4]) for i in range(4)]
+				state = mixed
+			state = [a ^ b for a, b in zip(state, keys[r])]
+		return state
+
+	pad = 16 - len(data) % 16
+	data = data + bytes([pad]) * pad
+	out, prev = b"", list(key)
+	for i in range(0, len(data), 16):
+		prev = block([a ^ b for a, b in zip(data[i:i + 16], prev)])
+		out += bytes(prev)
+	return out
+
+
+def preset_text(nodes):
+	import base64, json
+	preset = {"list": [{"id": n, "node_type": kind, "pos_x": 0, "pos_y": 0, "parameter": parameter} for n, kind, parameter in nodes],
+		"first_node": nodes[0][0], "last_node": nodes[-1][0]}
+	return base64.b64encode(aes128_cbc_encrypt(b"ENCRYPT_KEY_HERE", json.dumps(preset).encode("utf-8"))).decode("ascii")
 
 
 def write(folder, files):
@@ -406,3 +560,8 @@ if __name__ == "__main__":
 	# manager reads next, a zip under the hidden names too.
 	with zipfile.ZipFile(os.path.join(HERE, "..", "Resources", "hidden1133932224.bytes"), "w", zipfile.ZIP_DEFLATED) as z:
 		z.writestr(zipfile.ZipInfo("hidden3498193889", date_time=(2026, 1, 1, 0, 0, 0)), "path,version\n")
+	presets = os.path.join(HERE, "..", "Resources", "AutoGuide", "Preset")
+	os.makedirs(presets, exist_ok=True)
+	for name, nodes in AUTO_GUIDE_PRESETS.items():
+		with open(os.path.join(presets, name + ".txt"), "w") as f:
+			f.write(preset_text(nodes))

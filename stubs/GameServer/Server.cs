@@ -57,7 +57,8 @@ namespace GameServer
 
 		private readonly Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>> requestAnswers = new Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>>();
 
-		/// <summary>Answers every later request of this type with the body the caller makes from the request read.</summary>
+		/// <summary>Answers every later request of this type with the body the caller makes from the request read (none when it makes
+		/// none: the caller pushed its answer).</summary>
 		public void Answer(PacketType type, Func<BinaryInputStream, Action<BinaryOutputStream>> reply)
 		{
 			lock (answers)
@@ -73,7 +74,9 @@ namespace GameServer
 				Func<BinaryInputStream, Action<BinaryOutputStream>> reply;
 				if (requestAnswers.TryGetValue(type, out reply))
 				{
-					return new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, reply(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)))) };
+					// No body: the caller answered with pushes of other kinds only.
+					Action<BinaryOutputStream> made = reply(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)));
+					return made == null ? new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>>() : new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, made) };
 				}
 				Action<BinaryOutputStream> given;
 				if (answers.TryGetValue(type, out given))

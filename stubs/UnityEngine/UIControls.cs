@@ -54,7 +54,8 @@ namespace UnityEngine.UI
 		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 		public SpriteState spriteState { get; set; }
 		public AnimationTriggers animationTriggers { get; set; } = new AnimationTriggers();
-		public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; } }
+		// The graphic on its object, as Awake takes it, where asked for before its Awake (a script on a parent of a copied prefab).
+		public Graphic targetGraphic { get => m_TargetGraphic != null ? m_TargetGraphic : (m_TargetGraphic = GetComponent<Graphic>()); set { m_TargetGraphic = value; } }
 		public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); OnSetProperty(); } } }
 		public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 		public Animator animator => GetComponent<Animator>();

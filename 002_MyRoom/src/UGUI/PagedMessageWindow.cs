@@ -58,6 +58,25 @@ namespace UGUI
     private bool isInit;
     private UISoundConfig _soundConfig;
 
+    /// <summary>
+    /// The tags are hidden strings: placeholders made from their names, as Module gives named ones.
+    /// </summary>
+    static PagedMessageWindow()
+    {
+      PagedMessageWindow.NEXT_TAG = "hidden:" + nameof(PagedMessageWindow.NEXT_TAG);
+      PagedMessageWindow.EMPTY_TAG = "hidden:" + nameof(PagedMessageWindow.EMPTY_TAG);
+      PagedMessageWindow.PLAYER_NAME_TAG = "hidden:" + nameof(PagedMessageWindow.PLAYER_NAME_TAG);
+      PagedMessageWindow.TAG_HEAD = "hidden:" + nameof(PagedMessageWindow.TAG_HEAD);
+      PagedMessageWindow.TAG_BOTTOM = "hidden:" + nameof(PagedMessageWindow.TAG_BOTTOM);
+      PagedMessageWindow.MALE_TAG_DIST = "hidden:" + nameof(PagedMessageWindow.MALE_TAG_DIST);
+      PagedMessageWindow.FEMALE_TAG_DIST = "hidden:" + nameof(PagedMessageWindow.FEMALE_TAG_DIST);
+      PagedMessageWindow.IMAGE_TAG_DIST = "hidden:" + nameof(PagedMessageWindow.IMAGE_TAG_DIST);
+      PagedMessageWindow.SOUND_TAG_DIST = "hidden:" + nameof(PagedMessageWindow.SOUND_TAG_DIST);
+      PagedMessageWindow.NPC_NAME_TAG_DIST = "hidden:" + nameof(PagedMessageWindow.NPC_NAME_TAG_DIST);
+      PagedMessageWindow.REGEX_PATTERN_MALE = "hidden:" + nameof(PagedMessageWindow.REGEX_PATTERN_MALE);
+      PagedMessageWindow.REGEX_PATTERN_FEMALE = "hidden:" + nameof(PagedMessageWindow.REGEX_PATTERN_FEMALE);
+    }
+
     private UISoundConfig soundConfig
     {
       get
