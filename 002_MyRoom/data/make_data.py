@@ -245,6 +245,10 @@ def system_dat():
 		[("readUtf8Len1", "EquipUpgradeSelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaterialMaxExp"), ("readUtf8Len2", "1000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaxMoney"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the quest detail: the quests a player may hold, and a raid's DP most and minutes to regain one
+		[("readUtf8Len1", "QuestAcceptMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "DpMax"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "DpRepairTime"), ("readUtf8Len2", "30"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
