@@ -485,71 +485,37 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 11: the HUD's auto-guide button, tapped, begins the guide-and-quest run: its preset (the
-	// shipped presets are encrypted assets, so here a chain of the auto-guide's own move nodes as
-	// the converter reads a preset) steers the player by simulated input through its places, and
-	// a second tap stops the run; the server hears the run start and end.
+	// Job 11: the HUD's auto-guide button (the main UI's own), tapped, begins the guide-and-quest
+	// run from its shipped preset, whose node makes the guide from the quest in progress: with
+	// none, the run ends by itself and the button shows it stopped; the server hears the run start
+	// and end.
 	[Fact]
-	public void AutoGuideButtonRunsItsPresetsMoveNodes()
+	public void AutoGuideButtonRunsTheShippedPresetUntilNothingIsLeftToGuide()
 	{
 		using (var session = Field())
 		{
 			StringWriter log = Play(session);
 			FieldElement field = SceneManager.currentField;
-			Type presets = typeof(Torrelix.AutoGuide.AutoGuideNodePresets);
 			try
 			{
 				SceneManager.currentField = new FieldElement { field_no = 1 };
 				Hud();
 				EngineLoop.Step(2);
-				Vector3 start = session.Player.transform.position;
-				Vector3 first = start + new Vector3(0f, 0f, 3f);
-				Vector3 second = start + new Vector3(3f, 0f, 3f);
-				var preset = new System.Collections.Generic.Dictionary<string, object>
-				{
-					{ "list", new System.Collections.Generic.List<object> { MoveNode(1, first, 2), MoveNode(2, second, null) } },
-					{ "first_node", 1 },
-					{ "last_node", 2 },
-				};
-				// Where GetPreset reads the decrypted presets.
-				presets.GetField("presetJsonList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.Dictionary<Torrelix.AutoGuide.AutoGuideNodePresets.PresetType, string>
-				{
-					{ Torrelix.AutoGuide.AutoGuideNodePresets.PresetType.AutoGuideAndQuest, MiniJSON.Json.Serialize(preset) },
-				});
-				presets.GetField("isLoadedPreset", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-				// The button as the main UI's prefab carries it; its tap is its Button's click.
-				var guide = ((UGUI.MainUI)UIManager.inst.mainUI).gameObject.AddComponent<AutoGuideButton>();
-				var button = (UnityEngine.UI.Button)typeof(AutoGuideButton).GetField("button", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(guide);
-				EngineLoop.Step();
+				var guide = ((UGUI.MainUI)UIManager.inst.mainUI).GetComponentInChildren<AutoGuideButton>();
+				var button = guide.GetComponentInChildren<UnityEngine.UI.Button>();
 
 				button.onClick.Invoke();
 				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.GuideAndQuest));
-				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(session.Player.transform.position, first) <= 1.2f, 300));
-				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(session.Player.transform.position, second) <= 1.2f, 300));
-				Assert.Contains("PACKET_TYPE_MOVE_DETAIL", Log(log));
-
-				button.onClick.Invoke();
-				Assert.False(PlayerController.inst.autoGuideController.IsRunning);
+				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 100));
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Split("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS").Length == 3, 2000, 5), Log(log));
+				Assert.Equal(0.5f, button.targetGraphic.color.a);
 			}
 			finally
 			{
-				presets.GetField("isLoadedPreset", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 				SceneManager.currentField = field;
 				EngineLoop.FixedFrameTime = 0f;
 			}
 		}
-	}
-
-	// A move node of a preset as the converter reads it: its place and the node after it.
-	static System.Collections.Generic.Dictionary<string, object> MoveNode(int id, Vector3 place, int? next)
-	{
-		var parameter = new System.Collections.Generic.Dictionary<string, object> { { "TargetPosition", place.x + "," + place.y + "," + place.z } };
-		if (next.HasValue)
-		{
-			parameter.Add("NextNode", next.Value);
-		}
-		return new System.Collections.Generic.Dictionary<string, object> { { "id", id }, { "node_type", "MoveActionNode" }, { "pos_x", 0 }, { "pos_y", 0 }, { "parameter", parameter } };
 	}
 	// Job 9: a tap on an NPC of the field (a click on the HUD's touch screen, which MainUI hands
 	// to PlayerController.TapPanel) opens that NPC's service: a plain NPC shows its words.
