@@ -556,6 +556,12 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
 		pass
+	# Field 1's slime, under the name MobManager asks for (the model, the low quality suffix and the
+	# bundles' hidden extension): its bundle holds the model's prefab, blank (the views file gives
+	# its bone tree).
+	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

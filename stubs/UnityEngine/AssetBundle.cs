@@ -87,6 +87,8 @@ namespace UnityEngine
 			var entry = Entry(name);
 			o = entry != null ? FromEntry(entry, type) : null;
 			o ??= Assets.Placeholder(Path.GetFileNameWithoutExtension(name ?? ""), type);
+			// a blank prefab carries the scripts that the views file names for its path in the bundle
+			if (o is GameObject prefab && prefab.m_Placeholder > 0 && entry != null) InstanceCopier.AddViewScripts(prefab, Path.ChangeExtension(entry, null));
 			if (o != null) m_Assets[key] = o;
 			return o;
 		}
