@@ -142,8 +142,8 @@ public class MasterDataTests
 		Assert.True(filter.create(bytes, bytes.Length));
 
 		Assert.True(filter.IsDisplay(10, 0, 0, 1));
-		Assert.True(filter.IsDisplay(11, 0, 0, 10));
-		Assert.False(filter.IsDisplay(11, 0, 0, 9));
+		Assert.True(filter.IsDisplay(11, 0, 0, 1));
+		Assert.False(filter.IsDisplay(11, 0, 0, 0));
 	}
 
 	[Fact]

@@ -300,7 +300,8 @@ def system_dat():
 	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
 			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
 		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)])
-	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
+	# The merchant is shown from level 1 (npc, world rank, reincarnation and level ranges).
+	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 1), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
