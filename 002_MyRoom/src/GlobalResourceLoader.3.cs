@@ -176,6 +176,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
         LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
         LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
+        LoadWebViewUrlData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebViewUrlData"));
         LoadPresetPvPData(BundleResourceLoadBin(zip, datBundle, 'P' + "PresetPvPData"));
         LoadChallengeDungeonData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonData"));
         LoadChallengeDungeonFloorData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonFloorData"));
