@@ -1060,7 +1060,7 @@ public class HousingTests
 				output.WriteInt(50);
 				output.WriteInt(1);
 				output.WriteLongLong(77L);
-				output.WriteInt(3001);
+				output.WriteInt(6003);
 				output.WriteInt(2);
 			});
 			long[] shortened = null;
@@ -1078,7 +1078,7 @@ public class HousingTests
 			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
-			Assert.Equal(new[] { 2L, 3001L, 2L }, shortened);
+			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
 
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
@@ -1515,15 +1515,15 @@ public class HousingTests
 			var create = (GuildRoom.FurnitureCreateManager)room.furniture_create_manager;
 			create.furniture_category = 3;
 			create.cost_gp = 300;
-			create.cost_key_id = 3001;
-			room.material_item_manager.material_info.bag_items = new[] { new GuildRoom.Key { item_id = 3001, amount = 1 } };
+			create.cost_key_id = 6003;
+			room.material_item_manager.material_info.bag_items = new[] { new GuildRoom.Key { item_id = 6003, amount = 1 } };
 			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
-			Assert.Equal(new object[] { 2, 3, 300, 3001, true }, created);
+			Assert.Equal(new object[] { 2, 3, 300, 6003, true }, created);
 			Assert.Equal(new[] { 2 }, Array.ConvertAll(room.production_situation_manager.situations, slot => slot.frame_index));
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
@@ -1601,7 +1601,7 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			// The piece being made and the two shortening items chosen, none of them held.
 			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
-			room.shorten_manager.select_shortening_item = 3001;
+			room.shorten_manager.select_shortening_item = 6003;
 			room.shorten_manager.use_amount = 2;
 			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
 

@@ -139,8 +139,48 @@ public class ItemTests
 		};
 	}
 
+	// The shipped items and the weapon types, which the start reads from the constants.
+	internal static void LoadItems()
+	{
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		Assert.True(GlobalResourceLoader.LoadWeaponTypeData(null));
+	}
+
+	// The server's answers to a weapon's or an armour's detail request (ItemInfoRequestPacket and
+	// AuctionItemDetailRequest: the item's unique number): the weapon's attack (10 to 20) or the
+	// armour's defence (5), level 0, no element, no slot filled of its two or one.
+	internal static void AnswerItemDetails(GameServer.Server server, long weapon)
+	{
+		Func<BinaryInputStream, Action<BinaryOutputStream>> reply = (BinaryInputStream request) =>
+		{
+			long uid = request.ReadLongLong();
+			return (output) =>
+			{
+				output.WriteLongLong(uid);
+				output.WriteInt(0);
+				foreach (int value in uid == weapon ? new[] { 10, 20, 0, 0 } : new[] { 5, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteInt(uid == weapon ? 2 : 1);
+				output.WriteInt(0);
+				if (uid == weapon)
+				{
+					output.WriteByte(0);
+				}
+				output.WriteInt(0);
+			};
+		};
+		server.Answer(PacketType.PACKET_TYPE_ITEMINFO, reply);
+		server.Answer(PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, reply);
+	}
+
 	/// <summary>
-	/// Job 27: the main menu's bag entry lists the server's bag and details the first item; the
+	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
+	/// bar named by its item, and details the first item; the sword's bar details the sword; the
 	/// category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of all the herbs.
 	/// </summary>
@@ -150,14 +190,17 @@ public class ItemTests
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			LoadItems();
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 			};
 			long dumped = 0;
 			int dumpedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
 			{
 				dumped = request.ReadLongLong();
@@ -176,12 +219,23 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 2, 2000, 5));
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 4, 2000, 5));
 			ItemBagWindow window = UnityEngine.Object.FindObjectOfType<ItemBagWindow>();
-			Assert.Equal(new[] { 101L, 102L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			Assert.Equal(new[] { 101L, 102L, 103L, 104L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			ItemInfoBar[] bars = window.GetComponentsInChildren<ItemInfoBar>();
+			string[] names = Array.ConvertAll(bars, bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+			Assert.StartsWith("Bronze Sword", names[2]);
+			Assert.StartsWith("Cloth Shirt", names[3]);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 			Assert.Equal(101L, Detailed(detail).itemUniqueNo);
 			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 500, 5));
+
+			// The sword's bar details the sword.
+			bars[2].SendMessage("OnClick");
+			Assert.Equal(103L, Detailed(detail).itemUniqueNo);
+			// Its attack, 10 to 20, on the parameter line.
+			UILabel param = detail.transform.Find("m_DispItemBar/m_ParamLabel").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => System.Text.RegularExpressions.Regex.IsMatch(param.text, "10.*20"), 500, 5));
 
 			// The next category (usable items) lists the potions alone, and details them.
 			window.OnChildClick(window.transform.Find("CategoryButton").gameObject);
@@ -219,7 +273,7 @@ public class ItemTests
 			// One type enhance, to the shipped race, that costs no material.
 			types.elements = new[] { new ItemTypeEnhanceElement { id = 7, type = races.elements[0].id } };
 			var bag = new List<InventoryListResponsePacket.Bag> {
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			// The shirt worn on the top, the other six slots empty.
@@ -285,7 +339,7 @@ public class ItemTests
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			// The shirt worn on the top, the other six slots empty.

@@ -47,8 +47,8 @@ public class MasterDataTests
 		Assert.Equal("icon_sword01", sword.iconPath);
 		Assert.True(sword.isWeapon);
 		Assert.False(sword.isArmor);
-		Assert.Equal(ItemElementBase.NewItemKind.ARMOR, (ItemElementBase.NewItemKind)items.find(2001).itemKind);
-		Assert.Equal(50, items.find(3001).generalValue1);
+		Assert.Equal(ItemElementBase.NewItemKind.ARMOR, (ItemElementBase.NewItemKind)items.find(5001).itemKind);
+		Assert.Equal(50, items.find(6003).generalValue1);
 		Assert.Null(items.find(9999));
 	}
 
@@ -124,7 +124,7 @@ public class MasterDataTests
 		QuestElement quest = quests.find(2);
 		Assert.Equal("Herb Gathering", quest.quest_name);
 		Assert.Equal(QuestElement.QUEST_KIND.COLLECT, (QuestElement.QUEST_KIND)quest.quest_kind);
-		Assert.Equal(3001, quest.targetItem1.id);
+		Assert.Equal(6003, quest.targetItem1.id);
 		Assert.Equal(5, quest.targetItem1.num);
 		Assert.Equal(500, quests.find(1).targetMob1.id);
 		NPCElement giver = npcs.find(quest.accept_npc);

@@ -111,7 +111,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData",
+	"StatusUpDefsData", "MonsterRaceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
@@ -123,11 +123,11 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
 	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
-	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
+	# The time-shortening item of room crafting and of the farms: the shipped item 6003, worth 50
 	# minutes (its generalValue1) each.
-	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001"),
+	("MyRoomShorteningItem", "6003"), ("GuildRoomFarmShorteningItem", "6003"),
 	# The guild room's own time-shortening items, listed under the name its UIClient gives.
-	("Prefabs/UI/ShorteningItem", "3001")]
+	("Prefabs/UI/ShorteningItem", "6003")]
 
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
@@ -157,7 +157,7 @@ def system_dat():
 	for pack in MOTION_PACKS:
 		files["M%sbin" % pack] = motion_pack(["%s_idle" % pack, "attack01"])
 	files["MMotionIds_commonbin"] = table([[("readByte", 1)], [("readByte", 2)]])
-	files["CChara_CreateListbin"] = plain_ints([1001, 2001])
+	files["CChara_CreateListbin"] = plain_ints([1001, 5001])
 	files["CConstDatabin"] = table([
 		[("readUtf8Len1", "MaxPartyMember"), ("readUtf8Len2", "4"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "QuestRandomAutoAccept"), ("readUtf8Len2", "10"), ("readUtf8Len2", "11"), ("readUtf8Len2", "1")],
@@ -167,10 +167,10 @@ def system_dat():
 		# the second job change: the level and job exp that open it, the item that unlocks a job
 		[("readUtf8Len1", "SecondJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "SecondJobchangeNeedJexp"), ("readUtf8Len2", "100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		[("readUtf8Len1", "SecondJobchangeUnlockItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SecondJobchangeUnlockItemNo"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
-		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild base's field, whose channel the map shows no number for
 		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the seconds an inspection message stays up
@@ -183,27 +183,45 @@ def system_dat():
 		# the third job change's opening level
 		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
-		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the monster book's fields: the transports of this shop (MMainTowerTransportData)
 		[("readUtf8Len1", "global_post_ac_shop_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment upgrade: the materials one upgrade may take, their most exp, the most money
 		[("readUtf8Len1", "EquipUpgradeSelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaterialMaxExp"), ("readUtf8Len2", "1000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaxMoney"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the weapon types (WeaponTypeData: type, then the ATK and MATK range adjustments "min,max" in
+		# percent of the item's range): balanced, weak (the shop's WEAK_TYPE, 1), large and narrow
+		[("readUtf8Len1", "WEP_TYPE_BALANCE"), ("readUtf8Len2", "0"), ("readUtf8Len2", "0,0"), ("readUtf8Len2", "0,0")],
+		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
+		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
+		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
+		# the equipment evolution's level-keeping item (the wolf fang), the most money one sale may
+		# bring, and the garage's sort and filter window
+		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "MoneySaleMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
+	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
+	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
-			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
-		{"itemNo": 2001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
-			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5},
-		{"itemNo": 3001, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
-			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
-		# Items numbered from 6000 are neither weapons nor armour (ItemDescription.SetDescription).
+			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
+			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
+		# what the bronze sword evolves into
+		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
+			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
+			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300},
+		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
+			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
+			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
+		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
 	])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
 		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
@@ -225,7 +243,7 @@ def system_dat():
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 6003, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
 	])
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
 		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
@@ -273,6 +291,21 @@ def system_dat():
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
 	# The recycle point shop: product 1, the healing herb for 5 points, on sale with no start or end.
 	files["RRecycleShopDatabin"] = table([[("readInt", 1), ("readInt", 6002), ("readInt", 5), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)]])
+	# The type enhance (ItemTypeEnhanceData: id, the monster race, three cost items and counts):
+	# enhance 7, to the race table's one race (0), at no cost.
+	files["IItemTypeEnhanceDatabin"] = table([[("readInt", 7), ("readInt", 0)] + [("readInt", 0)] * 6])
+	# The recipes (ClientRecipesData's reader): recipe 50, the bronze sword's evolution into the iron
+	# sword (its first material is the equipment evolved; no other material), for 100 money, from
+	# upgrade level 0. Columns: number, materials (item, level, count), products (item, count,
+	# least, most, chance), cost, name, key material (item, level, count), failure effect, shop,
+	# success effect, permitted, hidden, type (2: evolve), levels, name, accessory, top level,
+	# category, skill, start and end, origin check.
+	files["CClientRecipesDatabin"] = table([[("readInt", 50), ("readByte", 1), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
+		("readByte", 1), ("readInt", 1002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
+		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
+		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
+		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
 	# The equipment levels (id, the exp a level starts at, the exp to the next): from level 0 (the

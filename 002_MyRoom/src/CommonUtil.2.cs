@@ -60,6 +60,16 @@ public partial class CommonUtil : CommonApiBase
 	}
 
 	/// <summary>
+	/// 武器種別を取得する
+	/// </summary>
+	/// <param name="data">武器種別マスタ</param>
+	/// <param name="type">武器種別番号</param>
+	public static WeaponTypeElement GetWeaponTypeElement(WeaponTypeData data, int type)
+	{
+		return data.find(type);
+	}
+
+	/// <summary>
 	/// 武器の情報を取得する
 	/// </summary>
 	/// <param name="uniqueNo">Uniqu e no.</param>
@@ -83,7 +93,7 @@ public partial class CommonUtil : CommonApiBase
 		/// <summary>
 		/// 欠けた値段分を表示
 		/// </summary>
-		var unevenCost = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(bag.uneven_reduce);
+		var unevenCost = GetWeaponTypeElement(GlobalResources.GLOBAL_RESOURCES.wepTypeData, bag.uneven_reduce);
 		string unevenCostStr = "";
 		// The weapon-type name found from uneven_reduce is appended to both name and orgName, so
 		// it shows with and without the level suffix.

@@ -14,6 +14,32 @@ public partial class CommonUtil : CommonApiBase
 	private static int[] rate_min_delta100S;
 	private static int[] rate_max_delta100S;
 
+	/// <summary>
+	/// 武器種別ごとの攻撃幅補正率(最小・最大、幅に対する%)を武器種別マスタから設定する
+	/// </summary>
+	/// <param name="data">武器種別マスタ</param>
+	public static void SetWeaponTypeRates(WeaponTypeData data)
+	{
+		int count = 0;
+		for (int i = 0; i < data.element_count; ++i)
+		{
+			if (data.elements[i] != null)
+			{
+				count = Math.Max(count, data.elements[i].type + 1);
+			}
+		}
+		rate_min_delta100S = new int[count];
+		rate_max_delta100S = new int[count];
+		for (int i = 0; i < data.element_count; ++i)
+		{
+			if (data.elements[i] != null)
+			{
+				rate_min_delta100S[data.elements[i].type] = data.elements[i].minATKAdj;
+				rate_max_delta100S[data.elements[i].type] = data.elements[i].maxATKAdj;
+			}
+		}
+	}
+
 	private static bool IsPathInsideFolder(string folder, string filepath)
 	{
 		string root = Path.GetFullPath(folder);

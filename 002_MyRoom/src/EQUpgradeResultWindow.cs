@@ -302,12 +302,12 @@ public class EQUpgradeResultWindow : UiPanelControl
 		// 防具かアクセサリの場合
 		else if (item.itemElement.isArmor || item.itemElement.isAccessory)
 		{
-			yield return CommonUtil.GetClothUniqueInfo(item, ret_r =>
+			yield return CommonUtil.GetClothUniqueInfo(item.itemUniqueNo, (uid, packet) => CommonUtil.GetClothUniqueInfo(item, packet, ret_r =>
 			{
 				cloth = ret_r.clothPacket;
 				info.name = ret_r.nameWithType;
 				info.elementIconPath = ret_r.ElementIconPath;
-			});
+			}));
 		}
 
 		info.itemNo = item.itemNo;

@@ -207,6 +207,7 @@ public partial class GlobalResourceLoader {
 			return false;
 		}
 		GlobalResources.GLOBAL_RESOURCES.wepTypeData = weaponTypeData;
+		CommonUtil.SetWeaponTypeRates(weaponTypeData);
 		return true;
 	}
 
@@ -490,6 +491,16 @@ public partial class GlobalResourceLoader {
 			return false;
 		}
 		GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData = itemTypeEnhanceData;
+		return true;
+	}
+
+	public static bool LoadClientRecipesData(byte[] data) {
+		ClientRecipesData clientRecipesData = new ClientRecipesData();
+		if (!clientRecipesData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.clientRecipesData = clientRecipesData;
 		return true;
 	}
 

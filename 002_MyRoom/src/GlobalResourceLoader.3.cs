@@ -108,6 +108,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
     static void LoadMasterTables(ZipFile zip, AssetBundle datBundle)
     {
         LoadConstData(BundleResourceLoadBin(zip, datBundle, 'C' + "ConstData"));
+        // The weapon types are read from the constants (WEP_TYPE_*), not from a file of their own.
+        LoadWeaponTypeData(null);
         LoadItemData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemData"));
         LoadSkillItemData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillItemData"));
         LoadSkillTreeNodeListData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillTreeNodeList"));
@@ -154,6 +156,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSecondFeatureSettingData(BundleResourceLoadBin(zip, datBundle, 'S' + "SecondFeatureSettingData"));
         LoadItemTypeEnhanceData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemTypeEnhanceData"));
         LoadItemLevelData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemLevelData"));
+        LoadClientRecipesData(BundleResourceLoadBin(zip, datBundle, 'C' + "ClientRecipesData"));
         LoadBuffExData(BundleResourceLoadBin(zip, datBundle, 'B' + "BuffExData"));
         LoadItemAvatarSetsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemAvatarSetsData"));
         LoadAISkillSetData(BundleResourceLoadBin(zip, datBundle, 'A' + "AISkillSetData"));

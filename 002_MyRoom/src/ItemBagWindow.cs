@@ -360,7 +360,7 @@ public class ItemBagWindow : UiPanelControl
 			else if (element.itemKind == (int)ItemElementBase.NewItemKind.ARMOR && !m_ClothUniqueInfoList.ContainsKey(bag.itemUniqueNo))
 			{
 				waiting++;
-				StartCoroutine(CommonUtil.GetClothUniqueInfo(bag, cloth => { m_ClothUniqueInfoList[cloth.BagItem.itemUniqueNo] = cloth; waiting--; }));
+				StartCoroutine(CommonUtil.GetClothUniqueInfo(bag.itemUniqueNo, (uid, packet) => CommonUtil.GetClothUniqueInfo(bag, packet, cloth => { m_ClothUniqueInfoList[cloth.BagItem.itemUniqueNo] = cloth; waiting--; })));
 			}
 		}
 		while (waiting > 0)

@@ -60,6 +60,23 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_COMMAND_INFO, typeof(CommandPacket) },
 	};
 
+	/// <summary>
+	/// 応答を待たずに送り、受信イベントで聞く要求の応答 (武器・防具の個体情報): 聞く側が型と固有番号で
+	/// 選ぶので、読める型ごとに届ける。
+	/// </summary>
+	private static readonly Dictionary<PacketType, Type[]> heardReplyTypes = new Dictionary<PacketType, Type[]>
+	{
+		{ PacketType.PACKET_TYPE_ITEMINFO, new[] { typeof(ItemInfoWeaponResponsePacket), typeof(ItemInfoClothingResponsePacket) } },
+		{ PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, new[] { typeof(ItemInfoWeaponResponsePacket), typeof(ItemInfoClothingResponsePacket) } },
+	};
+
+	/// <summary> 受信イベントで聞かれる応答の型。それ以外のタイプは空。 </summary>
+	public static Type[] GetHeardReplyTypes(PacketType type)
+	{
+		Type[] result;
+		return heardReplyTypes.TryGetValue(type, out result) ? result : Type.EmptyTypes;
+	}
+
 	/// <summary> 一方的に届くパケットの型。知らないタイプは null。 </summary>
 	public static Type GetResponseType(PacketType type)
 	{

@@ -211,7 +211,19 @@ public class SocketWrapper : IDisposable
 		{
 			Type pushType = ResponsePacketFactory.GetResponseType(type);
 			packet = pushType != null ? Decode(pushType, body) : null;
+			if (pushType == null)
+			{
+				foreach (Type heardType in ResponsePacketFactory.GetHeardReplyTypes(type))
+				{
+					Deliver(type, Decode(heardType, body));
+				}
+			}
 		}
+		Deliver(type, packet);
+	}
+
+	private void Deliver(PacketType type, ResponsePacket packet)
+	{
 		if (packet == null)
 		{
 			return;
