@@ -38,9 +38,8 @@ public class ShopTests
 
 	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
-	// category, the herb's bar, one more, OK, confirmed): the buy request carries the herb and
-	// the count of two. The
-	// buyback NPC lists the sell history and buys the sold sword back.
+	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword. The
+	// buyback NPC lists the sell history, the sold sword and shirt, and buys the shirt back.
 	[Fact]
 	public void MerchantShopBuysAndTheBuybackNpcBuysBack()
 	{
@@ -48,8 +47,10 @@ public class ShopTests
 		{
 			ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 			ShopItemData savedShop = GlobalResources.GLOBAL_RESOURCES.shopItemData;
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			ItemTests.LoadItems();
 			Assert.True(GlobalResourceLoader.LoadShopItemData(MasterDataTests.Entry("SystemDat.zip", "CShopItemData")));
+			// Money for the sword (600).
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
 			int bought = 0, boughtCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_BUY_ITEM, (BinaryInputStream request) =>
 			{
@@ -57,7 +58,8 @@ public class ShopTests
 				boughtCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// The sell history: the sword sold for 300, history entry 4 (the page reader's fifth layout).
+			// The sell history: the sword sold for 300 (history entry 4) and the shirt for 100 (entry 5),
+			// in the page reader's fifth layout.
 			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_SELL_HISTORY_BY_PAGE, (BinaryInputStream request) => (output) =>
 			{
 				output.WriteShort(5);
@@ -65,28 +67,31 @@ public class ShopTests
 				output.WriteInt(1);
 				output.WriteInt(0);
 				output.WriteInt(1);
-				output.WriteInt(1);
-				output.WriteLongLong(201L);
-				output.WriteInt(1001);
-				output.WriteInt(1);
-				output.WriteShort(0);
-				output.WriteInt(0);
-				output.WriteByte(0);
-				output.WriteByte(0);
-				output.WriteInt(0);
-				output.WriteInt(0);
-				output.WriteShort(0);
-				output.WriteInt(0);
-				for (int i = 0; i < 9; i++) output.WriteInt(0);
-				output.WriteByte(0);
-				output.WriteInt(0);
-				output.WriteInt(0);
-				output.WriteInt(0);
-				output.WriteBool(true);
-				output.WriteBool(true);
-				output.WriteInt(4);
-				output.WriteInt(300);
-				output.WriteLongLong(0L);
+				output.WriteInt(2);
+				foreach (var sold in new[] { (201L, 1001, 4, 300), (202L, 5001, 5, 100) })
+				{
+					output.WriteLongLong(sold.Item1);
+					output.WriteInt(sold.Item2);
+					output.WriteInt(1);
+					output.WriteShort(0);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteShort(0);
+					output.WriteInt(0);
+					for (int i = 0; i < 9; i++) output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteBool(true);
+					output.WriteBool(true);
+					output.WriteInt(sold.Item3);
+					output.WriteInt(sold.Item4);
+					output.WriteLongLong(0L);
+				}
 			});
 			int history = -1;
 			long backUid = 0;
@@ -108,24 +113,23 @@ public class ShopTests
 				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
 				CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
-				// The usable items' category (the herb's) is chosen once the window has made its bars.
+				// The weapons' category (the sword's) is chosen once the window has made its bars.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
-				ShopCategoryBar usable = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.USE);
-				usable.GetComponent<UiComponentControl>().panelControll.OnChildClick(usable.gameObject);
+				ShopCategoryBar weapons = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.WEAPON);
+				weapons.GetComponent<UiComponentControl>().panelControll.OnChildClick(weapons.gameObject);
 				CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
-				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002), 2000, 5));
-				ShopItemBar herb = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002);
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001), 2000, 5));
+				ShopItemBar sword = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001);
 				ShopMainBuyWindow main = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
-				main.OnChildClick(herb.gameObject);
+				main.OnChildClick(sword.gameObject);
 				ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 				Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 				Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
-				CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
 				CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
 				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
 				Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
-				Assert.Equal(6002, bought);
-				Assert.Equal(2, boughtCount);
+				Assert.Equal(1001, bought);
+				Assert.Equal(1, boughtCount);
 				Assert.False(EngineLoop.IsDone(talk));
 
 				// The buyback NPC: its one category lists the sold sword, whose buyback, confirmed,
@@ -140,14 +144,14 @@ public class ShopTests
 					button.transform.SetParent(list.transform, false);
 					caption.transform.SetParent(button.transform, false);
 				}
-				ShopItemBar sword = list.GetComponentInChildren<ShopItemBar>();
-				Assert.Equal(201L, sword.m_ItemStack.Value.itemUniqueNo);
-				sword.GetComponent<UiComponentControl>().panelControll.OnChildClick(sword.gameObject);
+				ShopItemBar[] sold = list.GetComponentsInChildren<ShopItemBar>();
+				Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(sold, bar => bar.m_ItemStack.Value.itemUniqueNo));
+				sold[1].GetComponent<UiComponentControl>().panelControll.OnChildClick(sold[1].gameObject);
 				CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
 				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
 				Assert.True(EngineLoop.StepUntil(() => backUid != 0, 2000, 5));
-				Assert.Equal(4, history);
-				Assert.Equal(201L, backUid);
+				Assert.Equal(5, history);
+				Assert.Equal(202L, backUid);
 				Assert.False(EngineLoop.IsDone(back));
 			}
 			finally
