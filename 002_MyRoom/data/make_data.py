@@ -196,10 +196,11 @@ def system_dat():
 		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
 		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
 		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
-		# the equipment evolution's level-keeping item (the wolf fang), the most money one sale may
-		# bring, and the garage's sort and filter window
+		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
+		# items one sale may take, and the garage's sort and filter window
 		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "MoneySaleMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
