@@ -410,6 +410,57 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
+	/// window on the equipment worn (the sword and the shirt); its close button saves each set, the
+	/// first with the sword and the shirt.
+	/// </summary>
+	[Fact]
+	public void EquipSetWindowOpensOnTheEquipmentWornAndSavesItsSets()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new MenuSession())
+		{
+			LoadItems();
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			// The sword in the first weapon slot, the shirt on the top.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			var saved = new List<long[]>();
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIP_SET_SAVE, (BinaryInputStream request) =>
+			{
+				saved.Add(new long[] { request.ReadInt(), request.ReadLongLong(), request.ReadLongLong(), request.ReadLongLong(), request.ReadLongLong() });
+				return GameServer.Replies.Default;
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				session.Open(MainMenuExec.UIManagerKind.EQUIP);
+				EquipSetWindow window = null;
+				// The window takes taps once its controller has shown the set's part bars.
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
+				// The close button, a plain button as the prefab has it.
+				window.OnChildClick(new GameObject("close_button"));
+				Assert.True(EngineLoop.StepUntil(() => saved.Count == 3, 2000, 5));
+				// Set 1: tops, bottoms, caps, first weapon.
+				Assert.Equal(new long[] { 1, 104, 0, 0, 103 }, saved[0]);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
 	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
 	/// made and confirmed, sends the recipe with the fangs of the bag.

@@ -7,9 +7,16 @@ using System.Collections.Generic;
 /// </summary>
 public static class GenericDictionaryExtention
 {
+	/// <summary>
+	/// Adds the pair where the key is missing; a key already held keeps its value (the equipment
+	/// change window fills its unset texts with empty ones after setting the others).
+	/// </summary>
 	public static void Add<TKey, TValue>(IDictionary<TKey, TValue> dic, TKey key, TValue value)
 	{
-		dic.Add(key, value);
+		if (!dic.ContainsKey(key))
+		{
+			dic.Add(key, value);
+		}
 	}
 
 	public static void Clear<TKey, TValue>(IDictionary<TKey, TValue> dic)
