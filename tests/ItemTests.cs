@@ -410,6 +410,53 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (evolution): the equipment upgrade NPC's evolution button opens the evolution menu,
+	/// which offers the bag's equipment that a shipped recipe evolves (the sword, not the shirt).
+	/// </summary>
+	[Fact]
+	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ClientRecipesData savedRecipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession())
+		{
+			// The start's settings (the menu reads whether the AC shop is offered).
+			ShopTests.UseShopApi(session.Server);
+			LoadItems();
+			Assert.True(GlobalResourceLoader.LoadClientRecipesData(MasterDataTests.Entry("SystemDat.zip", "CClientRecipesData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				EquipEvolutionEquipSelectWindow select = null;
+				object[] offered = null;
+				var manager = typeof(EquipEvolutionEquipSelectWindow).GetField("m_bar_manager", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
+					&& (offered = ((BarListManager)manager.GetValue(select)).meta_datas).Length > 0, 2000, 5));
+				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, data => ((EquipEvolutionEquipSelectBar.BarMetaData)data).item_info.itemUniqueNo));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GlobalResources.GLOBAL_RESOURCES.clientRecipesData = savedRecipes;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
 	/// window on the equipment worn (the sword and the shirt); its close button saves each set, the
 	/// first with the sword and the shirt.
