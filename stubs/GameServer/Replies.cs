@@ -288,7 +288,7 @@ namespace GameServer
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
 		// command: the server times as the date and time of this machine, a room team's name empty,
-		// the pet box empty, any other command its result GAMEAPIRESULT_OK.
+		// the pet box empty, no trade of the day, any other command its result GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
@@ -306,6 +306,11 @@ namespace GameServer
 				// A room's teams carry no names (the names of an event's teams are a test's to give).
 				case GameCommandConsts.GET_ROOM_TEAM_NAME:
 					answer = string.Empty;
+					break;
+				// The trades of the day (CommonApi.TradeGetDailyUpCountStart reads two words): none sent,
+				// none asked for.
+				case GameCommandConsts.TRADE_COUNT_TODAY:
+					answer = "0 0";
 					break;
 				// The pet box (CommonApi.PetGetBoxAmountStart reads the third and fourth words): the
 				// result, a word not read, no pet in the box, room for 10.
