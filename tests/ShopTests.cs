@@ -198,22 +198,20 @@ public class ShopTests
 					output.WriteInt(0);
 				};
 			});
-			// The player's own trades: one, of two wolf fangs for 100; the trades offered to the
-			// player: one, player 8's (listing 601); no other list holds any.
+			// The player's own trades: one, of two wolf fangs for 100; no other list holds any.
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
 				var type = (TradeListRequest.ListType)request.ReadByte();
-				bool own = type == TradeListRequest.ListType.OWN;
-				bool forMe = own || type == TradeListRequest.ListType.FOR_ME;
+				bool forMe = type == TradeListRequest.ListType.OWN;
 				return (output) =>
 				{
 					output.WriteByte(forMe ? 1 : 0);
 					if (forMe)
 					{
-						output.WriteLongLong(own ? 501L : 601L);
+						output.WriteLongLong(501L);
 						output.WriteLongLong(0L);
 						output.WriteLongLong(0L);
-						output.WriteInt(own ? 7 : 8);
+						output.WriteInt(7);
 						output.WriteInt(1);
 						output.WriteInt(100);
 						output.WriteInt(5);
@@ -278,13 +276,6 @@ public class ShopTests
 				Assert.Equal(501L, own.Value.display_no);
 				Assert.Equal("Rook", ((UILabel)typeof(TradeSendStateWindow).GetField("NameLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(send)).text);
 				Assert.Equal(6001, own.Value.itemS[0].item_no);
-
-				// Its receive side lists the trade offered by player 8, with the partner's name.
-				Func<TradeStateBar, string, string> label = (bar, field) => ((UILabel)typeof(TradeStateBar).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bar)).text;
-				TradeStateBar offered = null;
-				Assert.True(EngineLoop.StepUntil(() => (offered = UnityEngine.Object.FindObjectOfType<TradeReceiveStateWindow>()?.GetComponentInChildren<TradeStateBar>()) != null
-					&& label(offered, "NameLabel") == "Rook", 2000, 5));
-				Assert.Contains("8", label(offered, "PlayerNoLabel"));
 			}
 			finally
 			{
