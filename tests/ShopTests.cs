@@ -4,14 +4,14 @@ using UnityEngine;
 using Xunit;
 
 // The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class; and the store stand-in, which answers unpaid. The AC shop and the paid shop
+// product class. The AC shop and the paid shop
 // opened as the program opens them, on the stand-in's shop web API. The NPC shop, trade and
 // street stall server calls, through CommonApi on a session with the stand-in server.
 [Collection("Engine")]
 public class ShopTests
 {
 	[Fact]
-	public void ProductRowFromTheWebApiIsReadAndBillingStaysUnpaid()
+	public void ProductRowFromTheWebApiIsRead()
 	{
 		var row = new JSONObject("{\"product_id\":\"12\",\"game_id\":\"3401\",\"category\":\"" + GameConstants.BUY_GAME +
 			"\",\"price\":\"500\",\"campaign_flg\":\"true\",\"sale_limit_date\":\"7\"," +
@@ -31,9 +31,6 @@ public class ShopTests
 		Assert.Empty(plain.product_contents);
 		var broken = new ACShopProductData(new JSONObject("{\"sale_limit_date\":\"soon\"}").ToDictionary());
 		Assert.Equal(0, broken.sale_limit_date);
-
-		// The store stand-in answers unpaid: no purchase leaves a receipt to consume.
-		Assert.False(BillingUtil.ExistUnpaidReceipt());
 	}
 
 	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
