@@ -347,6 +347,7 @@ public class ItemTests
 			{
 				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
 			});
+			AnswerItemDetails(session.Server, 0);
 			// Money for the fangs' 30 exp at the default rate of 1.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			long upgraded = 0;
@@ -400,6 +401,11 @@ public class ItemTests
 				Assert.Equal(201L, upgraded);
 				Assert.Equal(new[] { 101L }, upgradeMaterials);
 				Assert.Equal(new[] { 3 }, upgradeCounts);
+
+				// The result window shows the shirt after the upgrade, as the server details it.
+				var afterName = typeof(EQUpgradeResultWindow).GetField("m_AfterNameLabel", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EQUpgradeResultWindow>(),
+					w => ((UILabel)afterName.GetValue(w)).text.StartsWith("Cloth Shirt")), 2000, 5));
 			}
 			finally
 			{
