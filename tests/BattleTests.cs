@@ -578,7 +578,7 @@ public class BattleTests
 				output.WriteShort(0);
 				output.WriteByte(1);
 				output.WriteShort(1);
-				output.WriteInt(3001);
+				output.WriteInt(6003);
 				output.WriteShort(4);
 				output.WriteInt(0);
 				output.WriteByte(0);

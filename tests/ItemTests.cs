@@ -137,8 +137,48 @@ public class ItemTests
 		};
 	}
 
+	// The shipped items and the weapon types, which the start reads from the constants.
+	internal static void LoadItems()
+	{
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		Assert.True(GlobalResourceLoader.LoadWeaponTypeData(null));
+	}
+
+	// The server's answers to a weapon's or an armour's detail request (ItemInfoRequestPacket and
+	// AuctionItemDetailRequest: the item's unique number): the weapon's attack (10 to 20) or the
+	// armour's defence (5), level 0, no element, no slot filled of its two or one.
+	internal static void AnswerItemDetails(GameServer.Server server, long weapon)
+	{
+		Func<BinaryInputStream, Action<BinaryOutputStream>> reply = (BinaryInputStream request) =>
+		{
+			long uid = request.ReadLongLong();
+			return (output) =>
+			{
+				output.WriteLongLong(uid);
+				output.WriteInt(0);
+				foreach (int value in uid == weapon ? new[] { 10, 20, 0, 0 } : new[] { 5, 0 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteInt(uid == weapon ? 2 : 1);
+				output.WriteInt(0);
+				if (uid == weapon)
+				{
+					output.WriteByte(0);
+				}
+				output.WriteInt(0);
+			};
+		};
+		server.Answer(PacketType.PACKET_TYPE_ITEMINFO, reply);
+		server.Answer(PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, reply);
+	}
+
 	/// <summary>
-	/// Job 27: the main menu's bag entry lists the server's bag and details the first item; the
+	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
+	/// bar named by its item, and details the first item; the sword's bar details the sword; the
 	/// category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of all the herbs.
 	/// </summary>
@@ -148,14 +188,17 @@ public class ItemTests
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+			LoadItems();
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 			};
 			long dumped = 0;
 			int dumpedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
 			{
 				dumped = request.ReadLongLong();
@@ -174,12 +217,23 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 2, 2000, 5));
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 4, 2000, 5));
 			ItemBagWindow window = UnityEngine.Object.FindObjectOfType<ItemBagWindow>();
-			Assert.Equal(new[] { 101L, 102L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			Assert.Equal(new[] { 101L, 102L, 103L, 104L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			ItemInfoBar[] bars = window.GetComponentsInChildren<ItemInfoBar>();
+			string[] names = Array.ConvertAll(bars, bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+			Assert.StartsWith("Bronze Sword", names[2]);
+			Assert.StartsWith("Cloth Shirt", names[3]);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 			Assert.Equal(101L, Detailed(detail).itemUniqueNo);
 			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 500, 5));
+
+			// The sword's bar details the sword.
+			bars[2].SendMessage("OnClick");
+			Assert.Equal(103L, Detailed(detail).itemUniqueNo);
+			// Its attack, 10 to 20, on the parameter line.
+			UILabel param = detail.transform.Find("m_DispItemBar/m_ParamLabel").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => System.Text.RegularExpressions.Regex.IsMatch(param.text, "10.*20"), 500, 5));
 
 			// The next category (usable items) lists the potions alone, and details them.
 			window.OnChildClick(window.transform.Find("CategoryButton").gameObject);
@@ -217,7 +271,7 @@ public class ItemTests
 			// One type enhance, to the shipped race, that costs no material.
 			types.elements = new[] { new ItemTypeEnhanceElement { id = 7, type = races.elements[0].id } };
 			var bag = new List<InventoryListResponsePacket.Bag> {
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			// The shirt worn on the top, the other six slots empty.
@@ -283,7 +337,7 @@ public class ItemTests
 			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 2001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			// The shirt worn on the top, the other six slots empty.
@@ -291,6 +345,7 @@ public class ItemTests
 			{
 				for (int i = 0; i < 7; i++) output.WriteLongLong(i == (int)EquipListResponsePacket.EquipParts.TOP ? 201L : 0L);
 			});
+			AnswerItemDetails(session.Server, 0);
 			// Money for the fangs' 30 exp at the default rate of 1.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			long upgraded = 0;
@@ -344,6 +399,109 @@ public class ItemTests
 				Assert.Equal(201L, upgraded);
 				Assert.Equal(new[] { 101L }, upgradeMaterials);
 				Assert.Equal(new[] { 3 }, upgradeCounts);
+
+				// The result window shows the shirt after the upgrade, as the server details it.
+				var afterName = typeof(EQUpgradeResultWindow).GetField("m_AfterNameLabel", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EQUpgradeResultWindow>(),
+					w => ((UILabel)afterName.GetValue(w)).text.StartsWith("Cloth Shirt")), 2000, 5));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (evolution): the equipment upgrade NPC's evolution button opens the evolution menu,
+	/// which offers the bag's equipment that a shipped recipe evolves (the sword, not the shirt).
+	/// </summary>
+	[Fact]
+	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		ClientRecipesData savedRecipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession())
+		{
+			// The start's settings (the menu reads whether the AC shop is offered).
+			ShopTests.UseShopApi(session.Server);
+			LoadItems();
+			Assert.True(GlobalResourceLoader.LoadClientRecipesData(MasterDataTests.Entry("SystemDat.zip", "CClientRecipesData")));
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				ShopTests.MakeMainUI();
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				EquipEvolutionEquipSelectWindow select = null;
+				object[] offered = null;
+				var manager = typeof(EquipEvolutionEquipSelectWindow).GetField("m_bar_manager", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
+					&& (offered = ((BarListManager)manager.GetValue(select)).meta_datas).Length > 0, 2000, 5));
+				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, data => ((EquipEvolutionEquipSelectBar.BarMetaData)data).item_info.itemUniqueNo));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GlobalResources.GLOBAL_RESOURCES.clientRecipesData = savedRecipes;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
+	/// window on the equipment worn (the sword and the shirt); its close button saves each set, the
+	/// first with the sword and the shirt.
+	/// </summary>
+	[Fact]
+	public void EquipSetWindowOpensOnTheEquipmentWornAndSavesItsSets()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		using (var session = new MenuSession())
+		{
+			LoadItems();
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			// The sword in the first weapon slot, the shirt on the top.
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			var saved = new List<long[]>();
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIP_SET_SAVE, (BinaryInputStream request) =>
+			{
+				saved.Add(new long[] { request.ReadInt(), request.ReadLongLong(), request.ReadLongLong(), request.ReadLongLong(), request.ReadLongLong() });
+				return GameServer.Replies.Default;
+			});
+			try
+			{
+				ShopTests.LoadAtlases(session.Server);
+				session.Open(MainMenuExec.UIManagerKind.EQUIP);
+				EquipSetWindow window = null;
+				// The window takes taps once its controller has shown the set's part bars.
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
+				// The close button, a plain button as the prefab has it.
+				window.OnChildClick(new GameObject("close_button"));
+				Assert.True(EngineLoop.StepUntil(() => saved.Count == 3, 2000, 5));
+				// Set 1: tops, bottoms, caps, first weapon.
+				Assert.Equal(new long[] { 1, 104, 0, 0, 103 }, saved[0]);
 			}
 			finally
 			{
