@@ -30,6 +30,10 @@ public interface IWindowFactory
 		FURNITURE_CREATE_MATERIAL_SELECT,
 		FURNITURE_CREATE_CONFIRMATION,
 		FURNITURE_CREATE_ERROR,
+		/// <summary>家具制作開始 (作成の確認が自ら開く: 工場に case なし).</summary>
+		FURNITURE_CREATE_START,
+		/// <summary>家具制作完了 (家具の受け取りが自ら開く: 工場に case なし).</summary>
+		FURNITURE_CREATE_COMPLITE,
 		SHORTENING_ITEM,
 		SHORTENING_ITEM_PURCHASE,
 		SHORTENING,

@@ -48,6 +48,13 @@ public static class Module
 	public const string f09cb1af3f73421a9bfd4c135d79fb26 = "hidden:f09cb1af3f73421a9bfd4c135d79fb26";
 	public const string f76e699bd9b141f799307b335de65663 = "hidden:f76e699bd9b141f799307b335de65663";
 
+	// Named hidden strings of the client's constants (the window prefabs' folder): placeholders
+	// made from their names.
+	public static class Constants
+	{
+		public static readonly string WINDOW_RESOURCE_PATH_PREFIX = "hidden:" + nameof(WINDOW_RESOURCE_PATH_PREFIX);
+	}
+
 	private static T Placeholder<T>(uint id)
 	{
 		return (T)(object)("hidden" + id);

@@ -632,7 +632,7 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_FISING:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath ).GetComponent<GuildRoom.UIClient>();
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, GuildRoom.UIClient.kResourcePath );
 			break;
 
 		// NPC : コラボムービー
@@ -677,29 +677,29 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_SUPPORT:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_field", false ).GetComponent<GuildRoomField.UIClient>();
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_field", false ).GetComponent<GuildRoomField.UIClient>();
 			break;
 
 		case NPCType.NPC_NIRVANA_FISING:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoomFishing.UIClient.kResourcePath, false ).GetComponent<GuildRoomFishing.UIClient>();
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, GuildRoomFishing.UIClient.kResourcePath, false ).GetComponent<GuildRoomFishing.UIClient>();
 			break;
 
 		// GUILD_ROOM いす
 		case NPCType.NPC_SITDOWN2:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_mining", false ).GetComponent<GuildRoomMining.UIClient>();
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_mining", false ).GetComponent<GuildRoomMining.UIClient>();
 			break;
 
 		// GUILD_ROOM いす
 		case NPCType.NPC_SITDOWN1:
 			// Play stays disabled when this branch leaves. yield break skips the normal restore,
 			// so the opened UI is responsible for turning play back on.
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room_felling", false ).GetComponent<GuildRoomFelling.UIClient>();
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room_felling", false ).GetComponent<GuildRoomFelling.UIClient>();
 			SceneManager.invalidGamePlay = true;
 			yield break;
 
 		// NPC : 占術
 		case NPCType.NPC_SITDOWN3:
-			CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/whole_screen/guild_room", false );
+			UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "whole_screen/guild_room", false );
 			break;
 
 		case NPCType.NPC_BOSS_CHALLENGE: // ボスチャレンジ

@@ -62,17 +62,17 @@ namespace GuildRoom
 				// 作成中.
 				else if ( meta_data.situation.finish_time > System.DateTime.Now )
 				{
-					window_id = (int)IWindowFactory.WindowType.SHORTENING_ITEM ;
+					window_id = 26 ;
 				}
 				// 完了済み.
 				else if ( m_authority )
 				{
-					window_id = (int)IWindowFactory.WindowType.FURNITURE_GET ;
+					window_id = 31 ;
 				}
 			}
 			else if ( m_authority )
 			{
-				window_id = (int)IWindowFactory.WindowType.FURNITURE_CREATE_FRAME_EXTENSION_CONFIRMATION ;
+				window_id = 32 ;
 			}
 
 			if ( window_id != 0 )

@@ -30,7 +30,7 @@ namespace GuildRoomField
 			// The plant button's parent gets the ChangeWindowComponent that SetWindowFactory and
 			// SetPlantManager read, so both must be called after Awake.
 			base.Awake();
-			(m_plant_button_label.transform.parent).gameObject.AddComponent<ChangeWindowComponent>().Set(this.transform.parent.gameObject, (int)WindowFactory.WindowType.seed_select);
+			(m_plant_button_label.transform.parent).gameObject.AddComponent<ChangeWindowComponent>().Set(this.transform.parent.gameObject, (int)WindowFactory.WindowType.RECOIL_WINDOW);
 		}
 
 		/// <summary>

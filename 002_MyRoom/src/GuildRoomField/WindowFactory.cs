@@ -14,10 +14,12 @@ namespace GuildRoomField
 		{
 			/// <summary>メインウィンドウ.</summary>
 			root = 0,
+			/// <summary>回収アイテム選択ウィンドウ.</summary>
+			seed_select = 1,
 			/// <summary>時間短縮アイテム選択ウィンドウ.</summary>
 			shortening_item = 2,
 			/// <summary>種購入ウィンドウ.</summary>
-			seed_select = 10,
+			RECOIL_WINDOW = 10,
 		}
 
 		/// <summary>

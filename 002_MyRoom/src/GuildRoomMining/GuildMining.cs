@@ -15,6 +15,8 @@ namespace GuildRoomMining
 		{
 			/// <summary>採掘一覧ウィンドウ.</summary>
 			root = 0,
+			/// <summary>回収アイテム選択ウィンドウ.</summary>
+			seed_select = 1,
 		}
 
 		private UIClient m_client;

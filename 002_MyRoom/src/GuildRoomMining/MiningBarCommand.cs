@@ -71,8 +71,8 @@ public class MiningBarCommand : IBarCommand
 				// call's result is not checked.
 				m_mining_manager.AcceptGuildRoomMaterial(() => {
 					// ｳｲﾝﾄﾞｩ再描画
-					m_factory.CreateWindow((int)WindowFactory.WindowType.root);
-					// The overview is requested before this window object is destroyed,
+					m_factory.CreateWindow((int)WindowFactory.WindowType.seed_select);
+					// The seed-select window is requested before this window object is destroyed,
 					// so the factory still works while this object exists.
 					UnityEngine.Object.DestroyImmediate(m_window_object);
 				});

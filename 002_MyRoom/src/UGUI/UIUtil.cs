@@ -27,6 +27,12 @@ namespace UGUI
 			return Resources.Load<GameObject>(path);
 		}
 
+		/// <summary>プレハブ(path)をシーンの parentPath の下に作る (NGUI の画面).</summary>
+		public static GameObject LoadUI(string parentPath, string path, bool isOrderNeed = false)
+		{
+			return CommonApiBase.CreateUi(parentPath, path, isOrderNeed);
+		}
+
 		/// <summary>origin の複製を parent の下に作る.</summary>
 		public static GameObject CreateUI(GameObject origin, Transform parent)
 		{
