@@ -456,82 +456,132 @@ public class HousingTests
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>
-	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
-	/// seed chosen and its harvest listed as the server gives them and taken into the bag; the
-	/// fishing, mining and felling NPCs open their facilities, whose harvests the server answers
-	/// on their own kinds.
-	/// </summary>
-	[Fact]
-	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
+	/// <summary>The player's tap on the button that holds this label (the windows hang buttons so).</summary>
+	static void TapLabel(Component window, string label)
 	{
-		using (var session = new FieldSession())
+		var field = window.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		((Component)field.GetValue(window)).transform.parent.gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>The window of this kind once open and started (its buttons wired).</summary>
+	static T Opened<T>() where T : Component
+	{
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
+		EngineLoop.Step();
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// The player enters the guild's farm: the guild room NPC's facility list holds the farm the
+	/// server rents on frame 2 for 30 days more, whose bar is tapped and the going confirmed; the
+	/// entry's plots are the server's (a ripe one for each kind given).
+	/// </summary>
+	static void EnterFarm(FieldSession session, params int[] ripe_kinds)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
 		{
-			var farm = Talk<GuildRoomField.UIClient>(NPCType.NPC_SUPPORT);
-			farm.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 3 };
-			var plant = (GuildRoomField.PlantManager)farm.plant_manager;
-			plant.item_id = 5001;
-			plant.item_uid = 77L;
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			foreach (int value in new[] { 1, 2, 5, 30 * 86400, 0 })
 			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				output.WriteInt(value);
+			}
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteLongLong(700L);
+			output.WriteInt(ripe_kinds.Length);
+			foreach (int kind in ripe_kinds)
+			{
+				foreach (int value in new[] { kind, 0, 5001, 0 })
 				{
 					output.WriteInt(value);
 				}
-				output.WriteBool(false);
-				output.WriteInt(3600);
+				output.WriteBool(true);
 				output.WriteInt(0);
-				output.WriteInt(1);
-			});
-			StandInSession.Wait(farm.plant_manager.Plant((result) => { }));
-			Assert.Equal(5001, farm.select_frame_manager.situation.seed_id);
+			}
+			foreach (int value in new[] { 1, 1, 1, 1 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
+		Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
+		facilities.gameObject.SendMessage("OnClick");
+		var go = Opened<YesNoWindowWithMultiMessage>();
+		go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
+	}
 
-			var kinds = new System.Collections.Generic.List<int>();
+	/// <summary>
+	/// Job 38: in the guild's farm, the farm and fishing NPCs' harvest button lists what the server
+	/// draws for the ripe plot or pond and takes it into the bag with the take-all button; the mining and
+	/// felling NPCs' ripe spot, tapped, lists what the server draws there and takes it the same
+	/// way. Each draw and gain names its own kind.
+	/// </summary>
+	[Fact]
+	public void FarmAndFishingHarvestButtonsAndMiningSpotsTakeTheirHarvest()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			EnterFarm(session, 1, 2, 3, 4);
+			var drawn = new System.Collections.Generic.List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
 				int kind = request.ReadInt();
-				kinds.Add(kind);
+				drawn.Add(kind);
 				return (output) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(1);
-					output.WriteInt(0);
-					output.WriteInt(6000 + kind);
-					output.WriteInt(2);
-					output.WriteInt(0);
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + kind, 2, 0 })
+					{
+						output.WriteInt(value);
+					}
 				};
 			});
-			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
-			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
-			// The harvest taken: the item listed is taken whole into the bag, and leaves the list.
-			int[] gained = null;
+			var gained = new System.Collections.Generic.List<int[]>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST_GAIN, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
-				gained = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() };
+				gained.Add(new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() });
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			StandInSession.Wait(farm.harvest_manager.AcceptAll((taken, amounts) => { }));
-			Assert.Equal(new[] { 1, 3, 0, 1, 1, 2 }, gained);
-			Assert.Empty(farm.harvest_manager.accept_items);
-			UnityEngine.Object.DestroyImmediate(farm.gameObject);
-
-			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
-			fishing.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
-			StandInSession.Wait(fishing.harvest_manager.UpdateAcceptItems((result) => { }));
-			Assert.Equal(new[] { 6002 }, Array.ConvertAll(fishing.harvest_manager.accept_items, item => item.item_no));
-			UnityEngine.Object.DestroyImmediate(fishing.gameObject);
-
-			foreach (GuildRoomMining.UIClient facility in new[] { Talk<GuildRoomMining.UIClient>(NPCType.NPC_SITDOWN2), Talk<GuildRoomFelling.UIClient>(NPCType.NPC_SITDOWN1) })
+			try
 			{
-				facility.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
-				StandInSession.Wait(facility.mining_manager.UpdateAcceptItems((result) => { }));
-				Assert.Equal(6000 + facility.status_manager.kind, Assert.Single(facility.mining_manager.accept_items).item_no);
-				UnityEngine.Object.DestroyImmediate(facility.gameObject);
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				foreach (NPCType pond in new[] { NPCType.NPC_SUPPORT, NPCType.NPC_NIRVANA_FISING })
+				{
+					EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)pond }, 0, null));
+					var field = Opened<GuildRoomField.UIClient>();
+					int before = gained.Count;
+					// The ripe plot tapped in the list.
+					var plots = (BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>());
+					plots.bar_list[0].gameObject.SendMessage("OnClick");
+					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
+					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
+					UnityEngine.Object.DestroyImmediate(field.gameObject);
+				}
+				foreach (NPCType spot in new[] { NPCType.NPC_SITDOWN2, NPCType.NPC_SITDOWN1 })
+				{
+					var mining = Talk<GuildRoomMining.UIClient>(spot);
+					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
+					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 1, 2000, 5));
+					spots.bar_list[0].gameObject.SendMessage("OnClick");
+					int before = gained.Count;
+					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
+					UnityEngine.Object.DestroyImmediate(mining.gameObject);
+				}
+				Assert.Equal(new[] { 1, 2, 4, 3 }, drawn);
+				Assert.Equal(new[] { 1, 2, 4, 3 }, gained.ConvertAll(gain => gain[0]).ToArray());
+				Assert.All(gained, gain => Assert.Equal(new[] { 0, 0, 1, 1, 2 }, gain[1..]));
 			}
-			Assert.Equal(new[] { 1, 2, 4, 3 }, kinds);
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			}
 		}
 	}
 

@@ -257,6 +257,8 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
+	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "min_rental_day": 1, "max_rental_day": 30}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);

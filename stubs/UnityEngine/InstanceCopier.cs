@@ -7,7 +7,8 @@
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
 // object blank objects for its references and the values that the views file gives its enum fields.
-// A blank prefab loaded from Resources carries the scripts that the views file names for its path.
+// A blank prefab loaded from Resources carries the scripts that the views file names for its path
+// (one named for a part that a field made of its base kind stands in that part's place).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,7 +136,17 @@ namespace UnityEngine
 						if (holder == null) continue;
 					}
 					var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
-					if (type != null && !holder.m_Components.Any(type.IsInstanceOfType)) holder.AddComponent(type);
+					if (type == null || holder.m_Components.Any(type.IsInstanceOfType)) continue;
+					var added = holder.AddComponent(type);
+					// a blank part that a field made of the script's base kind (a list's plain bar) is that
+					// script: what named the plain one names it
+					var plain = holder.m_Components.FirstOrDefault(c => c != added && c is MonoBehaviour && c.GetType().IsAssignableFrom(type));
+					if (plain == null) continue;
+					foreach (var c in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+						for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+							foreach (var f in t.GetFields(Fields))
+								if (!f.IsLiteral && ReferenceEquals(f.GetValue(c), plain)) f.SetValue(c, added);
+					Object.DestroyImmediate(plain);
 				}
 		}
 
