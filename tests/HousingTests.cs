@@ -1287,6 +1287,79 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 34 (craft, delivery): the hub's craft menu leads by its material button through the
+	/// category to the recipe picked, whose delivery lists the recipe's material with what the bag
+	/// holds of it; the count raised on the material's bar is delivered from the bag's stack.
+	/// </summary>
+	[Fact]
+	public void HubDeliversTheMaterialCountedOnItsBar()
+	{
+		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
+		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// A material category and its recipe of three planks (500), open at level 1.
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
+					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
+				} };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] { Recipe(32, 8, 1, 500) } };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData.elements[0].material_items[0] = new MyRoomRecipeElement.MaterialInfo(500, 3);
+				// The bag holds two planks.
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
+				{
+					output.WriteInt(50);
+					output.WriteInt(1);
+					output.WriteLongLong(77L);
+					output.WriteInt(500);
+					output.WriteInt(2);
+				});
+				long[] delivered = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
+				{
+					delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
+				Opened<MyRoom.CreateCategorySelectWindow>();
+				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+				bars.bar_list[0].gameObject.SendMessage("OnClick");
+				UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+				Opened<MyRoom.RecipeSelectWindow>();
+				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+				recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
+
+				var deliver = Opened<MyRoom.DeliverWindow>();
+				var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
+				Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
+				var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
+				// The up arrow tapped three times: the count stops at the two held.
+				for (int i = 0; i < 3; i++)
+				{
+					counter.OnChildClick(new GameObject("UpArrow"));
+				}
+				Tap(deliver, "m_deliver_button");
+				Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
+				Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
 	/// is the shipped one, both put back after.
 	/// </summary>
