@@ -298,47 +298,6 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
-	/// from its room type (the field of the type) before the map change.
-	/// </summary>
-	[Fact]
-	public void RoomEnterSetsUpTheRoomOfItsTypeOnlyWhenTheServerOpensIt()
-	{
-		using (var session = new StandInSession())
-		{
-			MyRoomTypeElement type = new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9101, edit_field_id = 9102 };
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = new[] { type };
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 1;
-			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
-			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(type.myroom_type_id);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteInt(50);
-				output.WriteBool(true);
-				output.WriteInt(3);
-			});
-			var enter = new MyRoomEnter.RoomEnterManager { character_id = 42 };
-			var results = new System.Collections.Generic.List<ServerApiResult>();
-
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
-			StandInSession.Run(enter.EnterRoomTask(results.Add));
-			Assert.False(room.IsMyRoom(type.field_id));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			StandInSession.Run(enter.EnterRoomTask(results.Add));
-			Assert.Equal(new[] { ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, ServerApiResult.GAMEAPIRESULT_OK }, results);
-			Assert.True(room.IsMyRoom(type.field_id));
-			room.Clear();
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = null;
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 0;
-		}
-	}
-
-	/// <summary>
 	/// The room's base info (housing level and experience, which the craft and shop lists are
 	/// opened by) is kept as the reply gives it.
 	/// </summary>
@@ -693,8 +652,9 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
-			menu.ClickRoomEnterDialogYesButton();
+			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_my_room_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
 
 			Assert.Equal(1, asked);
@@ -736,6 +696,91 @@ public class HousingTests
 			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 35 (another player's room): the room NPC's other-room button lists the rooms the server
+	/// opens to the player; the first one's entry, confirmed, is refused for the player's level
+	/// with its reasons shown, and once the server lets the player in, the session is set up for
+	/// that owner's room and the character is moved to the room's field.
+	/// </summary>
+	[Fact]
+	public void RoomNpcEntersAnotherPlayersRoomOnceTheServerLetsThePlayerIn()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_ENABLE_ROOMS, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(1);
+				output.WriteInt(42);
+				output.WriteStdString("Ren", false);
+				foreach (int value in new[] { 10, 1 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(true);
+				output.WriteBool(false);
+				output.WriteInt(0);
+			});
+			var asked = new System.Collections.Generic.List<int>();
+			ServerApiResult answer = ServerApiResult.GAMEAPIRESULT_TOO_LOW_LV;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
+			{
+				asked.Add(request.ReadInt());
+				return Result(answer);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Action enter = () =>
+			{
+				var select = Opened<MyRoomEnter.RoomSelectWindow>();
+				var rooms = (BarListManager)typeof(MyRoomEnter.RoomSelectWindow).GetField("m_bar_list", flags).GetValue(select);
+				Assert.True(EngineLoop.StepUntil(() => rooms.bar_list.Count == 1, 2000, 5));
+				Tap(select, "m_enter_button");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			};
+
+			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_other_room_button");
+			enter();
+			var refused = Opened<OKWindowWithMultiMessage>();
+			var reasons = (UILabel[])typeof(OKWindowWithMultiMessage).GetField("m_message_labels", flags).GetValue(refused);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_19), reasons[0].text);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), reasons[1].text);
+			Assert.False(room.IsMyRoom(type.field_id));
+
+			answer = ServerApiResult.GAMEAPIRESULT_OK;
+			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
+			enter();
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
+			Assert.Equal(new[] { 42, 42 }, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.Equal(42, room.owner);
+
+			// The server's move to the room's field: the room is set up with its owner's layout.
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			Ship("FFurnitureData", GlobalResources.GLOBAL_RESOURCES.furnitureData.create);
+			int owner = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
+			{
+				owner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			Action served = ChangeMap(session, type.field_id);
+			Assert.True(EngineLoop.StepUntil(() => owner != 0, 2000, 5));
+			Assert.Equal(42, owner);
+			room.Clear();
+			served();
 		}
 	}
 

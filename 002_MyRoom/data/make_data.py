@@ -373,7 +373,10 @@ LANGUAGES = {
 			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
 			("輸送先がない", "There is nowhere to transport to."),
 			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
-			("ゼニーが足りない", "Not enough money.")]),
+			("ゼニーが足りない", "Not enough money."),
+			# a room refused for the visitor's level (MyRoomEnter.RoomSelectWindow)
+			("ERROR_MESSAGE_37", "You cannot enter this room."), ("DETAIL_ERROR_MESSAGE_19", "Your level is too low."),
+			("DETAIL_ERROR_MESSAGE_21", "Raise your level and visit again.")]),
 	},
 }
 
