@@ -814,7 +814,7 @@ public class HousingTests
 	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
 	/// each model of the furniture table; gives what ends the serving.
 	/// </summary>
-	static Action ServeModels(FieldSession session)
+	static Action ServeModels(FieldSession session, params string[] effects)
 	{
 		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
 		{
@@ -822,9 +822,9 @@ public class HousingTests
 		}
 		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 		string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
-		foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+		foreach (string path in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(GlobalResources.GLOBAL_RESOURCES.furnitureData.elements, piece => piece.resource_path), effects))
 		{
-			string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+			string file = System.IO.Path.Combine(models, path + Module.gxl<string>(1711728121u));
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
 			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
 		}
@@ -1549,9 +1549,18 @@ public class HousingTests
 			});
 
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
 			var factory = UnityEngine.Object.FindObjectOfType<GuildRoomEdit.UIClient>().GetComponent<GuildRoomEdit.WindowFactory>();
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			// The deploy menu's floor button opens the floor window (13), which picks the first piece
+			// placed and marks it on the floor with the finder effect.
+			Ship("EEffectData", GlobalResources.GLOBAL_RESOURCES.effectData.create);
+			Action served = ServeModels(session, GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find("prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01").effect_path);
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
+			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);
+			var picked = typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_furniture_bar_command", flags).GetValue(floor);
+			Assert.True(EngineLoop.StepUntil(() => finder.GetValue(picked) != null, 2000, 5));
+			Assert.Equal(41L, floor.select_place_info.furniture.uid);
 			Func<string> publish = () =>
 			{
 				sent.Clear();
@@ -1575,6 +1584,7 @@ public class HousingTests
 			refuse = true;
 			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
 			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}
