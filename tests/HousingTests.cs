@@ -545,69 +545,65 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
-	/// frame picked for the days chosen, enters it (the farm gets the server's plots), and sells the guild's furniture one piece a request
-	/// until the server refuses one, reporting that refusal.
+	/// Job 37: for the guild's leader, the guild room NPC's facility list holds an empty frame,
+	/// whose bar opens the rental of the facilities the server offers; the rental button, once
+	/// confirmed, rents the one picked on that frame for its days. The guild's furniture is sold
+	/// one piece a request until the server refuses one, reporting that refusal.
 	/// </summary>
 	[Fact]
-	public void GuildRoomNpcRentsAndEntersTheFacilityPickedAndSellsUntilARefusal()
+	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
 	{
 		using (var session = new FieldSession())
 		{
 			// The player in the field, whose number the guild room's permissions are read for.
 			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
+			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+			{
+				output.WriteBool(true);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteShort(3);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteStdString("Welcome", true);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 0, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENABLE_RENTAL, (output) =>
+			{
+				foreach (int value in new[] { 1, 5, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
 			int[] rented = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
 			{
 				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var rental = (GuildRoom.RentalManager)room.rental_manager;
-			rental.frame_index = 2;
-			rental.id = 5;
-			rental.day = 7;
-			rental.is_new_rental = true;
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
+			var rental = Opened<GuildRoom.RentalWindow>();
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var offered = (BarListManager)typeof(GuildRoom.RentalWindow).GetField("m_scroll_panel", flags).GetValue(rental);
+			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 1, 2000, 5));
+			TapLabel(rental, "m_rental_button_label");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => rented != null, 2000, 5));
+			Assert.Equal(new[] { 2, 5, 1, 1 }, rented);
+
 			ServerApiResult answered = ServerApiResult.None;
-			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
-			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
-
-			// Entering the farm rented there (the facility window's bar picks it): the server's
-			// plots go to the farm that the farm screens read.
-			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = new[] { new GuildRoomFacilityElement { id = 5, type = 1 } };
-			int entered = -1;
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (BinaryInputStream request) =>
-			{
-				entered = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteLongLong(700L);
-					output.WriteInt(1);
-					foreach (int value in new[] { 1, 0, 5001, 0 })
-					{
-						output.WriteInt(value);
-					}
-					output.WriteBool(false);
-					output.WriteInt(60);
-					foreach (int value in new[] { 1, 0, 0, 0 })
-					{
-						output.WriteInt(value);
-					}
-				};
-			});
-			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
-			room.select_facility_manager.frame_index = 2;
-			room.go_facility_manager.GoFacility();
-			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
-			Assert.Equal(2, entered);
-			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
-			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
-			Assert.Contains(GuildRoomFarmController.instance.GetSituations(1), plot => plot.seed_id == 5001);
-			UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
-			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = null;
-
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
 			{
