@@ -415,11 +415,26 @@ public class HousingTests
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>The player's tap on the button that holds this label (the windows hang buttons so).</summary>
-	static void TapLabel(Component window, string label)
+	/// <summary>
+	/// The player's tap on the button that holds this label (the windows hang buttons so): through
+	/// the click relay the window's code gave it, else as the prefab's own relay hands it to the
+	/// window.
+	/// </summary>
+	static void TapLabel(UiPanelControl window, string label)
 	{
-		var field = window.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		((Component)field.GetValue(window)).transform.parent.gameObject.SendMessage("OnClick");
+		var type = window.GetType();
+		while (type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
+		{
+			type = type.BaseType;
+		}
+		var button = ((Component)type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window)).transform.parent.gameObject;
+		// (GetComponent would add the relay to a blank prefab's button.)
+		if (Array.Exists(button.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
+		{
+			button.SendMessage("OnClick");
+			return;
+		}
+		window.OnChildClick(button);
 	}
 
 	/// <summary>The window of this kind once open and started (its buttons wired).</summary>
@@ -1178,15 +1193,44 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
+			// The garage holds a lamp and a sofa, floor furniture both; each is picked from the
+			// floor list (previewed and chosen) and the sale is confirmed.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] {
+				new FurnitureElement { id = 701, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
+				new FurnitureElement { id = 703, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
+			} };
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(2);
+				foreach (var (uid, id) in new[] { (21L, 701), (22L, 703) })
+				{
+					output.WriteLongLong(uid);
+					output.WriteInt(id);
+					output.WriteInt(1);
+				}
+			});
 			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(hub, "m_furniture_sale_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 2000, 5));
-			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
-			// The pieces the player picks from the list (the list's selection hands them on).
-			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
-			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
-
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			var sale = Opened<MyRoom.FurnitureSaleWindow>();
+			var owned = (BarListManager)typeof(GuildRoom.FurnitureSaleWindow).GetField("m_possession_list", flags).GetValue(sale);
+			Assert.True(EngineLoop.StepUntil(() => owned.bar_list.Count == 2, 2000, 5));
+			for (int picked = 0; picked < 2; picked++)
+			{
+				owned.bar_list[0].gameObject.SendMessage("OnClick");
+				EngineLoop.Step();
+				var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
+				if (preview != null)
+				{
+					TapLabel(preview, "m_yes_button_label");
+					EngineLoop.Step();
+				}
+			}
+			TapLabel(sale, "m_sale_button_label");
+			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
+			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
