@@ -1095,11 +1095,12 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
-	/// the shop, where the product picked is bought once the player says yes; its craft button
+	/// the shop, whose buy button is open only for a product the player's money covers; the one
+	/// picked is bought once the player says yes; its craft button
 	/// opens the craft menu, where a finished piece is taken with a tap and one still being made
 	/// is shortened with the items the bag holds; its sale button
-	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
-	/// confirmed; each result is told in its window.
+	/// opens the sale list of the garage's pieces, and the pieces tapped there are sold one a
+	/// request once the sale is confirmed; each result is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysCraftsShortensAndSells()
@@ -1113,18 +1114,34 @@ public class HousingTests
 				bought = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			// The shop's products (a table the start does not load): a sword rack at 500 and one
+			// at 900; the player holds 600.
+			MyRoomShopItemData products = GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData;
+			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = new MyRoomShopItemData { elements = new[] {
+				new MyRoomShopItemElement { id = 9, item_id = 1001, purchase_price = 500 },
+				new MyRoomShopItemElement { id = 10, item_id = 1001, purchase_price = 900 },
+			} };
+			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(menu, "m_furniture_buy_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 2000, 5));
-			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 2000, 5));
-			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
-			// The product the player picks from the shop's list (its bar hands the id on).
+			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
+			var shop = Opened<MyRoom.FurnitureBuyWindow>();
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
-			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
+			var offered = (BarListManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_bar_list", flags).GetValue(shop);
+			var buy = (UITextButton)typeof(MyRoom.FurnitureBuyWindow).GetField("m_buy_button", flags).GetValue(shop);
+			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 2, 2000, 5));
+			EngineLoop.Step(5);
+			offered.bar_list[1].gameObject.SendMessage("OnClick");
+			Assert.False(buy.is_enabled);
+			offered.bar_list[0].gameObject.SendMessage("OnClick");
+			Assert.True(buy.is_enabled);
+			Tap(shop, "m_buy_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
+			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = products;
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
 			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
