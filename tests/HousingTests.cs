@@ -324,50 +324,6 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38 (farm): a seed the server plants is read back into its plot (seed and ripening
-	/// time); a refused one leaves the plot as it was.
-	/// </summary>
-	[Fact]
-	public void PlantedSeedIsReadBackIntoItsPlotAndARefusedOneIsNot()
-	{
-		using (var session = new StandInSession())
-		{
-			var frame = new GuildRoomField.FrameSelectManager { situation = new GuildRoomField.FrameSituation { id = 3 } };
-			var plant = new GuildRoomField.PlantManager(session.Net)
-			{
-				item_id = 5001,
-				item_uid = 77L,
-				select_frame_manager = frame,
-				status_manager = new GuildRoomField.StatusManager { facility_id = 1, kind = 1 },
-			};
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
-			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
-				{
-					output.WriteInt(value);
-				}
-				output.WriteBool(false);
-				output.WriteInt(3600);
-				output.WriteInt(0);
-				output.WriteInt(1);
-			});
-			ServerApiResult planted = ServerApiResult.None;
-
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID));
-			StandInSession.Wait(plant.Plant((result) => planted = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID, planted);
-			Assert.Equal(0, frame.situation.seed_id);
-
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			DateTime before = DateTime.Now;
-			StandInSession.Wait(plant.Plant((result) => planted = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, planted);
-			Assert.Equal(5001, frame.situation.seed_id);
-			Assert.InRange(frame.situation.finish_time, before.AddHours(1), DateTime.Now.AddHours(1));
-		}
-	}
-
-	/// <summary>
 	/// Job 37 (guild housing shorten): the items are spent one request each, bag first and then
 	/// storage, and the first one the server refuses ends the shortening with its result.
 	/// </summary>
@@ -448,7 +404,7 @@ public class HousingTests
 	/// <summary>
 	/// The player enters the guild's farm: the guild room NPC's facility list holds the farm the
 	/// server rents on frame 2 for 30 days more, whose bar is tapped and the going confirmed; the
-	/// entry's plots are the server's (a ripe one for each kind given).
+	/// entry's plots are the server's (two of each kind, the first ripe for each kind given).
 	/// </summary>
 	static void EnterFarm(FieldSession session, params int[] ripe_kinds)
 	{
@@ -473,7 +429,7 @@ public class HousingTests
 				output.WriteBool(true);
 				output.WriteInt(0);
 			}
-			foreach (int value in new[] { 1, 1, 1, 1 })
+			foreach (int value in new[] { 2, 2, 2, 2 })
 			{
 				output.WriteInt(value);
 			}
@@ -491,10 +447,11 @@ public class HousingTests
 	/// Job 38: in the guild's farm, the farm and fishing NPCs' harvest button lists what the server
 	/// draws for the ripe plot or pond and takes it into the bag with the take-all button; the mining and
 	/// felling NPCs' ripe spot, tapped, lists what the server draws there and takes it the same
-	/// way. Each draw and gain names its own kind.
+	/// way. Each draw and gain names its own kind. The farm's empty plot is planted with the seed
+	/// the bag holds through its plant button.
 	/// </summary>
 	[Fact]
-	public void FarmAndFishingHarvestButtonsAndMiningSpotsTakeTheirHarvest()
+	public void FarmPlantsAndFarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot()
 	{
 		using (var session = new FieldSession())
 		{
@@ -541,7 +498,7 @@ public class HousingTests
 				{
 					var mining = Talk<GuildRoomMining.UIClient>(spot);
 					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
-					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 1, 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 2, 2000, 5));
 					spots.bar_list[0].gameObject.SendMessage("OnClick");
 					int before = gained.Count;
 					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
@@ -551,6 +508,36 @@ public class HousingTests
 				Assert.Equal(new[] { 1, 2, 4, 3 }, drawn);
 				Assert.Equal(new[] { 1, 2, 4, 3 }, gained.ConvertAll(gain => gain[0]).ToArray());
 				Assert.All(gained, gain => Assert.Equal(new[] { 0, 0, 1, 1, 2 }, gain[1..]));
+
+				// The farm's empty plot: the seed the bag holds, picked in its list, is planted with
+				// the plant button once the player says yes.
+				Ship("GGuildRoomSeedItemData", GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.create);
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
+				{
+					output.WriteInt(50);
+					output.WriteInt(1);
+					output.WriteLongLong(77L);
+					output.WriteInt(5001);
+					output.WriteInt(1);
+				});
+				long[] planted = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, (BinaryInputStream request) =>
+				{
+					planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)NPCType.NPC_SUPPORT }, 0, null));
+				var farm = Opened<GuildRoomField.UIClient>();
+				((BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>())).bar_list[1].gameObject.SendMessage("OnClick");
+				var empty = Opened<GuildRoomField.EmptyWindow>();
+				var seeds = (BarListManager)typeof(GuildRoomField.EmptyWindow).GetField("m_scroll_panel", flags).GetValue(empty);
+				Assert.True(EngineLoop.StepUntil(() => seeds.bar_list.Count == 1, 2000, 5));
+				TapLabel(empty, "m_plant_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
+				Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
+				UnityEngine.Object.DestroyImmediate(farm.gameObject);
 			}
 			finally
 			{

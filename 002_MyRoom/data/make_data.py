@@ -257,6 +257,8 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The farm's seed (kind 1), on sale from level 1.
+	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
 	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "min_rental_day": 1, "max_rental_day": 30}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
