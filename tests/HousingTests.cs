@@ -1544,10 +1544,11 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
-	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
-	/// the published notice (window 8) when the server takes every change, the refusal notice
-	/// (window 9) when it refuses one.
+	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor, whose floor
+	/// button opens the floor window (13) marking the first piece placed; the publish menu's
+	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
+	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
+	/// the published notice (window 8) when it takes every change.
 	/// </summary>
 	[Fact]
 	public void GuildLayoutEditIconPublishesThePiecesPlacedAndTellsTheServersAnswer()
@@ -1593,7 +1594,6 @@ public class HousingTests
 			});
 
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
-			var factory = UnityEngine.Object.FindObjectOfType<GuildRoomEdit.UIClient>().GetComponent<GuildRoomEdit.WindowFactory>();
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
@@ -1605,28 +1605,36 @@ public class HousingTests
 			var picked = typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_furniture_bar_command", flags).GetValue(floor);
 			Assert.True(EngineLoop.StepUntil(() => finder.GetValue(picked) != null, 2000, 5));
 			Assert.Equal(41L, floor.select_place_info.furniture.uid);
+			TapLabel(floor, "m_close_button_label");
 			Func<string> publish = () =>
 			{
 				sent.Clear();
-				// The publish window, which the publish menu's publish button opens (the stand-in's
-				// blank menu hangs all its buttons on one object).
-				factory.CreateWindow((int)IWindowFactory.Create.PublishWindow);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				// The publish menu (from the deploy menu, or open again after a publish) and its
+				// publish button.
+				if (UnityEngine.Object.FindObjectOfType<GuildRoomEdit.PublishMenuWindow>() == null)
+				{
+					TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
+				}
+				TapLabel(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-				var told = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>();
+				var told = Opened<OKWindowWithMultiMessage>();
 				string title = ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", flags).GetValue(told)).text;
-				UnityEngine.Object.DestroyImmediate(told.gameObject);
+				// A refusal's OK gives the publish menu back (a publish's OK leaves the editor).
+				if (refuse)
+				{
+					TapLabel(told, "m_ok_button_label");
+					EngineLoop.Step(2);
+				}
 				return title;
 			};
 
+			refuse = true;
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
+			refuse = false;
 			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
 			var floors = sent.FindAll(piece => piece[0] != 0L);
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
-
-			refuse = true;
-			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
 			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
