@@ -186,7 +186,7 @@ public class BattleTests
 	}
 
 	// The room's one player (number 1, the field's player) on red: 12 kills, ranking score 150.
-	static void WritePlayers(BinaryOutputStream output)
+	internal static void WritePlayers(BinaryOutputStream output)
 	{
 		output.WriteShort(1);
 		WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
@@ -239,12 +239,13 @@ public class BattleTests
 	// whose room detail (when the room is given) makes the room's controller; entering answers
 	// what the login asks of the player. Disposing the login given back puts back the field table
 	// and the settings.
-	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
+	internal static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
-		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena" });
+		// The bars over the players shown, as the field table's reader gives by default.
+		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena", disp_bar_info = true });
 		if (room != null)
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
@@ -340,6 +341,7 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
+			MasterDataTests.LoadLanguagePack();
 			// The event field's field-in reply says the event is held there.
 			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
@@ -363,8 +365,7 @@ public class BattleTests
 				Event201509.EventController controller = UnityEngine.Object.FindObjectOfType<Event201509.EventController>();
 				Event201509.TimerUI timer = Shown<Event201509.TimerUI>();
 				Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
-				string shown = string.Format(StringTable.GetStringTable(StringTable.TableData.Event201509Ranking), 5, "3");
-				Assert.True(EngineLoop.StepUntil(() => ranking.text == shown, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => ranking.text == "Kills 5  Rank 3", 2000, 5));
 
 				timer.button_command.Invoke();
 				Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
@@ -424,6 +425,7 @@ public class BattleTests
 			using (var session = FieldPlayTests.Field())
 			using (EnterFort(session, out TowerAttackController controller))
 			{
+				MasterDataTests.LoadLanguagePack();
 				Assert.Equal(3, controller.FortNo);
 				Assert.True(controller.IsAttackGuild);
 
@@ -432,8 +434,7 @@ public class BattleTests
 				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
 				EngineLoop.Step(2);
 				Assert.Equal("Owners", panel.redResultCountLabel.text);
-				string format = StringTable.GetStringTable(Const.SIEGE_REST_TIME_COUNTDOWN_FRONT_LABEL);
-				Assert.Contains(panel.countLabel.text, new[] { "05", "04", "03" }.Select(seconds => string.Format(format, "02", seconds)));
+				Assert.Contains(panel.countLabel.text, new[] { "Time left 02:05", "Time left 02:04", "Time left 02:03" });
 				UnityEngine.Object.Destroy(controller.gameObject);
 				TowerAttackController.m_inst = null;
 			}
@@ -530,7 +531,7 @@ public class BattleTests
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -857,7 +858,7 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
-	/// server gives (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
+	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
 	/// (the constant SportServerNo) it asks for the sport rooms (SportApi.ListRoomStart).
 	/// </summary>
 	[Theory]
@@ -876,6 +877,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
+			MasterDataTests.LoadLanguagePack();
 			// The room windows read the level cap (the reincarnation cost table) and the server's group.
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			// Each listed room's detail names its rule, which must allow this machine's language.
@@ -903,10 +905,13 @@ public class BattleTests
 			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
-			var pages = (System.Collections.Generic.List<System.Collections.Generic.List<PvpRoomInfo>>)typeof(PvRoomSearchWindow)
-				.GetField("m_RoomInfoList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<PvRoomSearchWindow>());
-			Assert.True(EngineLoop.StepUntil(() => pages.Count > 0 && pages[0].Count == 2, 2000, 5));
-			Assert.Equal(new long[] { 42, 43 }, pages[0].ConvertAll(room => room.room_uid).ToArray());
+			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
+			PvRoomBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0)).Length == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomID));
+			// Each bar shows its room's name in the pack's text.
+			Assert.Contains("Room name: duel", bars[0].Label.text);
+			Assert.Contains("Room name: brawl", bars[1].Label.text);
 			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
 			Assert.False(EngineLoop.IsDone(talk));
 		}
@@ -951,6 +956,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
+			MasterDataTests.LoadLanguagePack();
 			int map = 77;
 			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
@@ -959,9 +965,25 @@ public class BattleTests
 			rules.element_count = 1;
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 			int madeOn = 0;
+			string roomName = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
 			{
 				madeOn = request.ReadInt();
+				// The room's name follows its counts, comment, password, rule, mode, mission and limits.
+				for (int i = 0; i < 3; i++)
+				{
+					request.ReadInt();
+				}
+				request.ReadStdString(true);
+				request.ReadStdString();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadByte();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadInt();
+				request.ReadInt();
+				roomName = request.ReadStdString(true);
 				// From now on the list gives the player's room (its uid first) and the room's row.
 				session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 				{
@@ -989,6 +1011,8 @@ public class BattleTests
 			create.OnChildClick(create.transform.Find("CreateRoomButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(map, madeOn);
+			// No name typed: the room takes the pack's default name with the player's.
+			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
 			var timer = typeof(PvStartTimer);
 			Assert.Equal(42L, timer.GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
 			Assert.Equal(30f, timer.GetField("m_Time", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
@@ -1789,7 +1813,7 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			StringTable.StringTableLoad(MasterDataTests.Entry("Language/English.zip", Module.gxn<string>(2538074944u)), 0);
+			MasterDataTests.LoadLanguagePack();
 			// The list's one-time hint has been shown.
 			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWFixedChat);
@@ -1889,6 +1913,20 @@ public class BattleTests
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
+	// The time a dungeon's controller counts down, in seconds. Its count label's format is a hidden
+	// string, whose placeholder shows no number, so the time is read from the controller.
+	static int TimeLeft(DungeonControllerSuperClass controller)
+	{
+		return (int)typeof(DungeonControllerSuperClass).GetMethod("GetCountTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
+	}
+
+	// Whether the controller counts down from the room's time (seconds), started a moment ago.
+	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds)
+	{
+		int left = TimeLeft(controller);
+		return left <= seconds && left >= seconds - 2;
+	}
+
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
@@ -1904,7 +1942,7 @@ public class BattleTests
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-			Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(299) || count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
 			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
