@@ -580,6 +580,7 @@ public class ChannelSelectWindow : UiPanelControl
 				ChannelSelectWindow.SaveLastSelectWorldAndChannel(m_NowServerGroupNo, m_NowSelectBar.ChannelNo);
 			}
 			UserRaidUtil.UserRaidNotifyClear(m_Info.PlayerNo);
+			QuestUtilBase.GuerrillaAcceptNotifyClear(m_Info.PlayerNo);
 			yield return NetManager.inst.StartLogin(m_Info, true, m_NowSelectBar.ChannelNo, m_Info.mapNo);
 			ButtonOnOff(true);
 			if (NetManager.inst.isLogin)
@@ -915,7 +916,18 @@ public class ChannelSelectWindow : UiPanelControl
 		{
 			return PlannerSetting.instance.enableInternationalServer;
 		}
+		set
+		{
+			// ワールド移動を終えたら国際サーバの選択を閉じる (NetManager.ChangeWorld).
+			PlannerSetting.instance.enableInternationalServer = value;
+		}
 	}
+
+	/// <summary>WvW サーバへの移動中 (NetManager.SettingWvW が立てる).</summary>
+	static public bool isWvsWChange;
+
+	/// <summary>WvW サーバへの移動でマッピング登録を終えてチャンネルを変える段 (NetManager.SettingWvW が立てる).</summary>
+	static public bool isWvsWChannelChange;
 
 	/// <summary>ワールド選択で最後に選んで保存したチャンネル (SaveLastSelectWorldAndChannel).</summary>
 	static public int selectedChannelIndex
