@@ -34,7 +34,7 @@ public class NameChangeTests
 
 			// The bag's name ticket, used.
 			controller.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-			ItemTests.UseFromBag(field, 6003);
+			ItemTests.UseFromBag(field, 6004);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
 			Tap<OKWindow>("ComfirmationButton", window => { });
