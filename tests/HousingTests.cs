@@ -298,47 +298,6 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (enter a room): a room the server refuses is not entered; an open one is set up
-	/// from its room type (the field of the type) before the map change.
-	/// </summary>
-	[Fact]
-	public void RoomEnterSetsUpTheRoomOfItsTypeOnlyWhenTheServerOpensIt()
-	{
-		using (var session = new StandInSession())
-		{
-			MyRoomTypeElement type = new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9101, edit_field_id = 9102 };
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = new[] { type };
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 1;
-			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
-			{
-				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(type.myroom_type_id);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteInt(50);
-				output.WriteBool(true);
-				output.WriteInt(3);
-			});
-			var enter = new MyRoomEnter.RoomEnterManager { character_id = 42 };
-			var results = new System.Collections.Generic.List<ServerApiResult>();
-
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED));
-			StandInSession.Run(enter.EnterRoomTask(results.Add));
-			Assert.False(room.IsMyRoom(type.field_id));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			StandInSession.Run(enter.EnterRoomTask(results.Add));
-			Assert.Equal(new[] { ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED, ServerApiResult.GAMEAPIRESULT_OK }, results);
-			Assert.True(room.IsMyRoom(type.field_id));
-			room.Clear();
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.elements = null;
-			GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.element_count = 0;
-		}
-	}
-
-	/// <summary>
 	/// The room's base info (housing level and experience, which the craft and shop lists are
 	/// opened by) is kept as the reply gives it.
 	/// </summary>
@@ -362,50 +321,6 @@ public class HousingTests
 		Assert.Equal(80, reply.Info.MaxObjCount);
 		Assert.True(reply.Info.FriendEnterRoomFlg);
 		Assert.Equal(0, reply.Info.Capacity);
-	}
-
-	/// <summary>
-	/// Job 38 (farm): a seed the server plants is read back into its plot (seed and ripening
-	/// time); a refused one leaves the plot as it was.
-	/// </summary>
-	[Fact]
-	public void PlantedSeedIsReadBackIntoItsPlotAndARefusedOneIsNot()
-	{
-		using (var session = new StandInSession())
-		{
-			var frame = new GuildRoomField.FrameSelectManager { situation = new GuildRoomField.FrameSituation { id = 3 } };
-			var plant = new GuildRoomField.PlantManager(session.Net)
-			{
-				item_id = 5001,
-				item_uid = 77L,
-				select_frame_manager = frame,
-				status_manager = new GuildRoomField.StatusManager { facility_id = 1, kind = 1 },
-			};
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
-			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
-				{
-					output.WriteInt(value);
-				}
-				output.WriteBool(false);
-				output.WriteInt(3600);
-				output.WriteInt(0);
-				output.WriteInt(1);
-			});
-			ServerApiResult planted = ServerApiResult.None;
-
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID));
-			StandInSession.Wait(plant.Plant((result) => planted = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_INVALID_TYPE_ID, planted);
-			Assert.Equal(0, frame.situation.seed_id);
-
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			DateTime before = DateTime.Now;
-			StandInSession.Wait(plant.Plant((result) => planted = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, planted);
-			Assert.Equal(5001, frame.situation.seed_id);
-			Assert.InRange(frame.situation.finish_time, before.AddHours(1), DateTime.Now.AddHours(1));
-		}
 	}
 
 	/// <summary>
@@ -457,148 +372,240 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38: the farm NPC opens the farm, where the plot the player picked is planted with the
-	/// seed chosen and its harvest listed as the server gives them and taken into the bag; the
-	/// fishing, mining and felling NPCs open their facilities, whose harvests the server answers
-	/// on their own kinds.
+	/// The player's tap on the button that holds this label (the windows hang buttons so): through
+	/// the click relay the window's code gave it, else as the prefab's own relay hands it to the
+	/// window.
 	/// </summary>
-	[Fact]
-	public void FarmNpcPlantsAndHarvestsAPlotAndEachFacilityNpcGetsItsHarvest()
+	static void TapLabel(UiPanelControl window, string label)
 	{
-		using (var session = new FieldSession())
+		var type = window.GetType();
+		while (type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
 		{
-			var farm = Talk<GuildRoomField.UIClient>(NPCType.NPC_SUPPORT);
-			farm.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 3 };
-			var plant = (GuildRoomField.PlantManager)farm.plant_manager;
-			plant.item_id = 5001;
-			plant.item_uid = 77L;
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, Result(ServerApiResult.GAMEAPIRESULT_OK));
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_SINGLE_GET, (output) =>
+			type = type.BaseType;
+		}
+		var button = ((Component)type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window)).transform.parent.gameObject;
+		// (GetComponent would add the relay to a blank prefab's button.)
+		if (Array.Exists(button.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
+		{
+			button.SendMessage("OnClick");
+			return;
+		}
+		window.OnChildClick(button);
+	}
+
+	/// <summary>The window of this kind once open and started (its buttons wired).</summary>
+	static T Opened<T>() where T : Component
+	{
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
+		EngineLoop.Step();
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// The player enters the guild's farm: the guild room NPC's facility list holds the farm the
+	/// server rents on frame 2 for 30 days more, whose bar is tapped and the going confirmed; the
+	/// entry's plots are the server's (two of each kind, the first ripe for each kind given).
+	/// </summary>
+	static void EnterFarm(FieldSession session, params int[] ripe_kinds)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+		{
+			foreach (int value in new[] { 1, 2, 5, 30 * 86400, 0 })
 			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 3, 5001, 0 })
+				output.WriteInt(value);
+			}
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteLongLong(700L);
+			output.WriteInt(ripe_kinds.Length);
+			foreach (int kind in ripe_kinds)
+			{
+				foreach (int value in new[] { kind, 0, 5001, 0 })
 				{
 					output.WriteInt(value);
 				}
-				output.WriteBool(false);
-				output.WriteInt(3600);
+				output.WriteBool(true);
 				output.WriteInt(0);
-				output.WriteInt(1);
-			});
-			StandInSession.Wait(farm.plant_manager.Plant((result) => { }));
-			Assert.Equal(5001, farm.select_frame_manager.situation.seed_id);
+			}
+			foreach (int value in new[] { 2, 2, 2, 2 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
+		Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
+		facilities.gameObject.SendMessage("OnClick");
+		var go = Opened<YesNoWindowWithMultiMessage>();
+		go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
+	}
 
-			var kinds = new System.Collections.Generic.List<int>();
+	/// <summary>
+	/// Job 38: in the guild's farm, the farm and fishing NPCs' harvest button lists what the server
+	/// draws for the ripe plot or pond and takes it into the bag with the take-all button; the mining and
+	/// felling NPCs' ripe spot, tapped, lists what the server draws there and takes it the same
+	/// way. Each draw and gain names its own kind. The farm's empty plot is planted with the seed
+	/// the bag holds through its plant button.
+	/// </summary>
+	[Fact]
+	public void FarmPlantsAndFarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			EnterFarm(session, 1, 2, 3, 4);
+			var drawn = new System.Collections.Generic.List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
 				int kind = request.ReadInt();
-				kinds.Add(kind);
+				drawn.Add(kind);
 				return (output) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(1);
-					output.WriteInt(0);
-					output.WriteInt(6000 + kind);
-					output.WriteInt(2);
-					output.WriteInt(0);
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + kind, 2, 0 })
+					{
+						output.WriteInt(value);
+					}
 				};
 			});
-			StandInSession.Wait(farm.harvest_manager.UpdateAcceptItems((result) => { }));
-			Assert.Equal(new[] { 6001 }, Array.ConvertAll(farm.harvest_manager.accept_items, item => item.item_no));
-			// The harvest taken: the item listed is taken whole into the bag, and leaves the list.
-			int[] gained = null;
+			var gained = new System.Collections.Generic.List<int[]>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST_GAIN, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
-				gained = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() };
+				gained.Add(new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() });
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			StandInSession.Wait(farm.harvest_manager.AcceptAll((taken, amounts) => { }));
-			Assert.Equal(new[] { 1, 3, 0, 1, 1, 2 }, gained);
-			Assert.Empty(farm.harvest_manager.accept_items);
-			UnityEngine.Object.DestroyImmediate(farm.gameObject);
-
-			var fishing = Talk<GuildRoomFishing.UIClient>(NPCType.NPC_NIRVANA_FISING);
-			fishing.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
-			StandInSession.Wait(fishing.harvest_manager.UpdateAcceptItems((result) => { }));
-			Assert.Equal(new[] { 6002 }, Array.ConvertAll(fishing.harvest_manager.accept_items, item => item.item_no));
-			UnityEngine.Object.DestroyImmediate(fishing.gameObject);
-
-			foreach (GuildRoomMining.UIClient facility in new[] { Talk<GuildRoomMining.UIClient>(NPCType.NPC_SITDOWN2), Talk<GuildRoomFelling.UIClient>(NPCType.NPC_SITDOWN1) })
+			try
 			{
-				facility.select_frame_manager.situation = new GuildRoomField.FrameSituation { id = 1 };
-				StandInSession.Wait(facility.mining_manager.UpdateAcceptItems((result) => { }));
-				Assert.Equal(6000 + facility.status_manager.kind, Assert.Single(facility.mining_manager.accept_items).item_no);
-				UnityEngine.Object.DestroyImmediate(facility.gameObject);
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				foreach (NPCType pond in new[] { NPCType.NPC_SUPPORT, NPCType.NPC_NIRVANA_FISING })
+				{
+					EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)pond }, 0, null));
+					var field = Opened<GuildRoomField.UIClient>();
+					int before = gained.Count;
+					// The ripe plot tapped in the list.
+					var plots = (BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>());
+					plots.bar_list[0].gameObject.SendMessage("OnClick");
+					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
+					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
+					UnityEngine.Object.DestroyImmediate(field.gameObject);
+				}
+				foreach (NPCType spot in new[] { NPCType.NPC_SITDOWN2, NPCType.NPC_SITDOWN1 })
+				{
+					var mining = Talk<GuildRoomMining.UIClient>(spot);
+					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
+					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 2, 2000, 5));
+					spots.bar_list[0].gameObject.SendMessage("OnClick");
+					int before = gained.Count;
+					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
+					UnityEngine.Object.DestroyImmediate(mining.gameObject);
+				}
+				Assert.Equal(new[] { 1, 2, 4, 3 }, drawn);
+				Assert.Equal(new[] { 1, 2, 4, 3 }, gained.ConvertAll(gain => gain[0]).ToArray());
+				Assert.All(gained, gain => Assert.Equal(new[] { 0, 0, 1, 1, 2 }, gain[1..]));
+
+				// The farm's empty plot: the seed the bag holds, picked in its list, is planted with
+				// the plant button once the player says yes.
+				Ship("GGuildRoomSeedItemData", GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.create);
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
+				{
+					output.WriteInt(50);
+					output.WriteInt(1);
+					output.WriteLongLong(77L);
+					output.WriteInt(5001);
+					output.WriteInt(1);
+				});
+				long[] planted = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, (BinaryInputStream request) =>
+				{
+					planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)NPCType.NPC_SUPPORT }, 0, null));
+				var farm = Opened<GuildRoomField.UIClient>();
+				((BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>())).bar_list[1].gameObject.SendMessage("OnClick");
+				var empty = Opened<GuildRoomField.EmptyWindow>();
+				var seeds = (BarListManager)typeof(GuildRoomField.EmptyWindow).GetField("m_scroll_panel", flags).GetValue(empty);
+				Assert.True(EngineLoop.StepUntil(() => seeds.bar_list.Count == 1, 2000, 5));
+				TapLabel(empty, "m_plant_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
+				Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
+				UnityEngine.Object.DestroyImmediate(farm.gameObject);
 			}
-			Assert.Equal(new[] { 1, 2, 4, 3 }, kinds);
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			}
 		}
 	}
 
 	/// <summary>
-	/// Job 37: the guild room NPC wakes the guild room, which rents the facility picked on the
-	/// frame picked for the days chosen, enters it (the farm gets the server's plots), and sells the guild's furniture one piece a request
-	/// until the server refuses one, reporting that refusal.
+	/// Job 37: for the guild's leader, the guild room NPC's facility list holds an empty frame,
+	/// whose bar opens the rental of the facilities the server offers; the rental button, once
+	/// confirmed, rents the one picked on that frame for its days. The guild's furniture is sold
+	/// one piece a request until the server refuses one, reporting that refusal.
 	/// </summary>
 	[Fact]
-	public void GuildRoomNpcRentsAndEntersTheFacilityPickedAndSellsUntilARefusal()
+	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
 	{
 		using (var session = new FieldSession())
 		{
 			// The player in the field, whose number the guild room's permissions are read for.
 			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
+			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+			{
+				output.WriteBool(true);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteShort(3);
+				output.WriteInt(0);
+				output.WriteInt(1);
+				output.WriteStdString("Welcome", true);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 0, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENABLE_RENTAL, (output) =>
+			{
+				foreach (int value in new[] { 1, 5, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
 			int[] rented = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
 			{
 				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var rental = (GuildRoom.RentalManager)room.rental_manager;
-			rental.frame_index = 2;
-			rental.id = 5;
-			rental.day = 7;
-			rental.is_new_rental = true;
+			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
+			var rental = Opened<GuildRoom.RentalWindow>();
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var offered = (BarListManager)typeof(GuildRoom.RentalWindow).GetField("m_scroll_panel", flags).GetValue(rental);
+			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 1, 2000, 5));
+			TapLabel(rental, "m_rental_button_label");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => rented != null, 2000, 5));
+			Assert.Equal(new[] { 2, 5, 1, 1 }, rented);
+
 			ServerApiResult answered = ServerApiResult.None;
-			StandInSession.Wait(room.rental_manager.Rental((result) => answered = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, answered);
-			Assert.Equal(new[] { 2, 5, 7, 1 }, rented);
-
-			// Entering the farm rented there (the facility window's bar picks it): the server's
-			// plots go to the farm that the farm screens read.
-			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = new[] { new GuildRoomFacilityElement { id = 5, type = 1 } };
-			int entered = -1;
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENTRY, (BinaryInputStream request) =>
-			{
-				entered = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteLongLong(700L);
-					output.WriteInt(1);
-					foreach (int value in new[] { 1, 0, 5001, 0 })
-					{
-						output.WriteInt(value);
-					}
-					output.WriteBool(false);
-					output.WriteInt(60);
-					foreach (int value in new[] { 1, 0, 0, 0 })
-					{
-						output.WriteInt(value);
-					}
-				};
-			});
-			room.select_facility_manager.select_facility = new GuildRoom.Facility { id = 5 };
-			room.select_facility_manager.frame_index = 2;
-			room.go_facility_manager.GoFacility();
-			Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
-			Assert.Equal(2, entered);
-			Assert.Equal(5, GuildRoomFarmController.instance.facility_id);
-			Assert.Equal(700L, GuildRoomFarmController.instance.room_uid);
-			Assert.Contains(GuildRoomFarmController.instance.GetSituations(1), plot => plot.seed_id == 5001);
-			UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
-			GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.elements = null;
-
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
 			{
@@ -643,8 +650,9 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			var menu = Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER);
-			menu.ClickRoomEnterDialogYesButton();
+			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_my_room_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
 
 			Assert.Equal(1, asked);
@@ -690,6 +698,91 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 35 (another player's room): the room NPC's other-room button lists the rooms the server
+	/// opens to the player; the first one's entry, confirmed, is refused for the player's level
+	/// with its reasons shown, and once the server lets the player in, the session is set up for
+	/// that owner's room and the character is moved to the room's field.
+	/// </summary>
+	[Fact]
+	public void RoomNpcEntersAnotherPlayersRoomOnceTheServerLetsThePlayerIn()
+	{
+		using (var session = new FieldSession())
+		{
+			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
+			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
+			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+			room.Clear();
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_ENABLE_ROOMS, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(1);
+				output.WriteInt(42);
+				output.WriteStdString("Ren", false);
+				foreach (int value in new[] { 10, 1 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(true);
+				output.WriteBool(false);
+				output.WriteInt(0);
+			});
+			var asked = new System.Collections.Generic.List<int>();
+			ServerApiResult answer = ServerApiResult.GAMEAPIRESULT_TOO_LOW_LV;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
+			{
+				asked.Add(request.ReadInt());
+				return Result(answer);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Action enter = () =>
+			{
+				var select = Opened<MyRoomEnter.RoomSelectWindow>();
+				var rooms = (BarListManager)typeof(MyRoomEnter.RoomSelectWindow).GetField("m_bar_list", flags).GetValue(select);
+				Assert.True(EngineLoop.StepUntil(() => rooms.bar_list.Count == 1, 2000, 5));
+				Tap(select, "m_enter_button");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			};
+
+			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_other_room_button");
+			enter();
+			var refused = Opened<OKWindowWithMultiMessage>();
+			var reasons = (UILabel[])typeof(OKWindowWithMultiMessage).GetField("m_message_labels", flags).GetValue(refused);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_19), reasons[0].text);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), reasons[1].text);
+			Assert.False(room.IsMyRoom(type.field_id));
+
+			answer = ServerApiResult.GAMEAPIRESULT_OK;
+			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
+			enter();
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
+			Assert.Equal(new[] { 42, 42 }, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.Equal(42, room.owner);
+
+			// The server's move to the room's field: the room is set up with its owner's layout.
+			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
+			Ship("FFurnitureData", GlobalResources.GLOBAL_RESOURCES.furnitureData.create);
+			int owner = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
+			{
+				owner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			Action served = ChangeMap(session, type.field_id);
+			Assert.True(EngineLoop.StepUntil(() => owner != 0, 2000, 5));
+			Assert.Equal(42, owner);
+			room.Clear();
+			served();
+		}
+	}
+
+	/// <summary>
 	/// Starts NetManager's map change to this field as the server's field change does (after the
 	/// login there, which NetManager's own auth finishes), the models of the furniture table
 	/// served as asset bundles by a web host of their own; gives what ends the serving.
@@ -719,7 +812,7 @@ public class HousingTests
 	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
 	/// each model of the furniture table; gives what ends the serving.
 	/// </summary>
-	static Action ServeModels(FieldSession session)
+	static Action ServeModels(FieldSession session, params string[] effects)
 	{
 		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
 		{
@@ -727,9 +820,9 @@ public class HousingTests
 		}
 		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 		string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
-		foreach (FurnitureElement piece in GlobalResources.GLOBAL_RESOURCES.furnitureData.elements)
+		foreach (string path in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(GlobalResources.GLOBAL_RESOURCES.furnitureData.elements, piece => piece.resource_path), effects))
 		{
-			string file = System.IO.Path.Combine(models, piece.resource_path + Module.gxl<string>(1711728121u));
+			string file = System.IO.Path.Combine(models, path + Module.gxl<string>(1711728121u));
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
 			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
 		}
@@ -989,11 +1082,12 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
-	/// the shop, where the product picked is bought once the player says yes; its craft button
+	/// the shop, whose buy button is open only for a product the player's money covers; the one
+	/// picked is bought once the player says yes; its craft button
 	/// opens the craft menu, where a finished piece is taken with a tap and one still being made
 	/// is shortened with the items the bag holds; its sale button
-	/// opens the sale list, and the pieces chosen there are sold one a request once the sale is
-	/// confirmed; each result is told in its window.
+	/// opens the sale list of the garage's pieces, and the pieces tapped there are sold one a
+	/// request once the sale is confirmed; each result is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysCraftsShortensAndSells()
@@ -1007,18 +1101,34 @@ public class HousingTests
 				bought = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			// The shop's products (a table the start does not load): a sword rack at 500 and one
+			// at 900; the player holds 600.
+			MyRoomShopItemData products = GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData;
+			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = new MyRoomShopItemData { elements = new[] {
+				new MyRoomShopItemElement { id = 9, item_id = 1001, purchase_price = 500 },
+				new MyRoomShopItemElement { id = 10, item_id = 1001, purchase_price = 900 },
+			} };
+			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(menu, "m_furniture_buy_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>() != null, 2000, 5));
-			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>() != null, 2000, 5));
-			var shop = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuyWindow>();
-			// The product the player picks from the shop's list (its bar hands the id on).
+			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
+			var shop = Opened<MyRoom.FurnitureBuyWindow>();
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			((MyRoom.IFurnitureBuyManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_furniture_buy_manager", flags).GetValue(shop)).id = 9;
-			typeof(MyRoom.FurnitureBuyWindow).GetMethod("ClickFurnitureBuyYesButton", flags).Invoke(shop, new object[] { "Sofa" });
+			var offered = (BarListManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_bar_list", flags).GetValue(shop);
+			var buy = (UITextButton)typeof(MyRoom.FurnitureBuyWindow).GetField("m_buy_button", flags).GetValue(shop);
+			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 2, 2000, 5));
+			EngineLoop.Step(5);
+			offered.bar_list[1].gameObject.SendMessage("OnClick");
+			Assert.False(buy.is_enabled);
+			offered.bar_list[0].gameObject.SendMessage("OnClick");
+			Assert.True(buy.is_enabled);
+			Tap(shop, "m_buy_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
+			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = products;
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
 
 			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
@@ -1087,15 +1197,44 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
+			// The garage holds a lamp and a sofa, floor furniture both; each is picked from the
+			// floor list (previewed and chosen) and the sale is confirmed.
+			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] {
+				new FurnitureElement { id = 701, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
+				new FurnitureElement { id = 703, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
+			} };
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(2);
+				foreach (var (uid, id) in new[] { (21L, 701), (22L, 703) })
+				{
+					output.WriteLongLong(uid);
+					output.WriteInt(id);
+					output.WriteInt(1);
+				}
+			});
 			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
 			Tap(hub, "m_furniture_sale_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>() != null, 2000, 5));
-			var sale = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureSaleWindow>();
-			// The pieces the player picks from the list (the list's selection hands them on).
-			sale.sale_manager.furnitures = new[] { new GuildRoom.Furniture { id = 701, uid = 21L }, new GuildRoom.Furniture { id = 703, uid = 22L } };
-			typeof(GuildRoom.FurnitureSaleWindow).GetMethod("OnConfirmationWindowClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sale, new object[] { true });
-
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			var sale = Opened<MyRoom.FurnitureSaleWindow>();
+			var owned = (BarListManager)typeof(GuildRoom.FurnitureSaleWindow).GetField("m_possession_list", flags).GetValue(sale);
+			Assert.True(EngineLoop.StepUntil(() => owned.bar_list.Count == 2, 2000, 5));
+			for (int picked = 0; picked < 2; picked++)
+			{
+				owned.bar_list[0].gameObject.SendMessage("OnClick");
+				EngineLoop.Step();
+				var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
+				if (preview != null)
+				{
+					TapLabel(preview, "m_yes_button_label");
+					EngineLoop.Step();
+				}
+			}
+			TapLabel(sale, "m_sale_button_label");
+			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
+			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
+			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
@@ -1237,6 +1376,79 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 34 (craft, delivery): the hub's craft menu leads by its material button through the
+	/// category to the recipe picked, whose delivery lists the recipe's material with what the bag
+	/// holds of it; the count raised on the material's bar is delivered from the bag's stack.
+	/// </summary>
+	[Fact]
+	public void HubDeliversTheMaterialCountedOnItsBar()
+	{
+		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
+		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
+		using (var session = new FieldSession())
+		{
+			try
+			{
+				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
+				// A material category and its recipe of three planks (500), open at level 1.
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
+					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
+				} };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] { Recipe(32, 8, 1, 500) } };
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData.elements[0].material_items[0] = new MyRoomRecipeElement.MaterialInfo(500, 3);
+				// The bag holds two planks.
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
+				{
+					output.WriteInt(50);
+					output.WriteInt(1);
+					output.WriteLongLong(77L);
+					output.WriteInt(500);
+					output.WriteInt(2);
+				});
+				long[] delivered = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
+				{
+					delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
+				Opened<MyRoom.CreateCategorySelectWindow>();
+				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+				bars.bar_list[0].gameObject.SendMessage("OnClick");
+				UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+				Opened<MyRoom.RecipeSelectWindow>();
+				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+				recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
+				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
+
+				var deliver = Opened<MyRoom.DeliverWindow>();
+				var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
+				Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
+				var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
+				// The up arrow tapped three times: the count stops at the two held.
+				for (int i = 0; i < 3; i++)
+				{
+					counter.OnChildClick(new GameObject("UpArrow"));
+				}
+				Tap(deliver, "m_deliver_button");
+				Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
+				Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
+				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
 	/// is the shipped one, both put back after.
 	/// </summary>
@@ -1332,10 +1544,11 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor; its publish
-	/// button, once the player says yes, sends each piece placed (its cell and angle) and shows
-	/// the published notice (window 8) when the server takes every change, the refusal notice
-	/// (window 9) when it refuses one.
+	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor, whose floor
+	/// button opens the floor window (13) marking the first piece placed; the publish menu's
+	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
+	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
+	/// the published notice (window 8) when it takes every change.
 	/// </summary>
 	[Fact]
 	public void GuildLayoutEditIconPublishesThePiecesPlacedAndTellsTheServersAnswer()
@@ -1381,32 +1594,49 @@ public class HousingTests
 			});
 
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
-			var factory = UnityEngine.Object.FindObjectOfType<GuildRoomEdit.UIClient>().GetComponent<GuildRoomEdit.WindowFactory>();
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			// The deploy menu's floor button opens the floor window (13), which picks the first piece
+			// placed and marks it on the floor with the finder effect.
+			Ship("EEffectData", GlobalResources.GLOBAL_RESOURCES.effectData.create);
+			Action served = ServeModels(session, GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find("prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01").effect_path);
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
+			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);
+			var picked = typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_furniture_bar_command", flags).GetValue(floor);
+			Assert.True(EngineLoop.StepUntil(() => finder.GetValue(picked) != null, 2000, 5));
+			Assert.Equal(41L, floor.select_place_info.furniture.uid);
+			TapLabel(floor, "m_close_button_label");
 			Func<string> publish = () =>
 			{
 				sent.Clear();
-				// The publish window, which the publish menu's publish button opens (the stand-in's
-				// blank menu hangs all its buttons on one object).
-				factory.CreateWindow((int)IWindowFactory.Create.PublishWindow);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				// The publish menu (from the deploy menu, or open again after a publish) and its
+				// publish button.
+				if (UnityEngine.Object.FindObjectOfType<GuildRoomEdit.PublishMenuWindow>() == null)
+				{
+					TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
+				}
+				TapLabel(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-				var told = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>();
+				var told = Opened<OKWindowWithMultiMessage>();
 				string title = ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", flags).GetValue(told)).text;
-				UnityEngine.Object.DestroyImmediate(told.gameObject);
+				// A refusal's OK gives the publish menu back (a publish's OK leaves the editor).
+				if (refuse)
+				{
+					TapLabel(told, "m_ok_button_label");
+					EngineLoop.Step(2);
+				}
 				return title;
 			};
 
+			refuse = true;
+			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
+			refuse = false;
 			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
 			var floors = sent.FindAll(piece => piece[0] != 0L);
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
-
-			refuse = true;
-			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
 			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}

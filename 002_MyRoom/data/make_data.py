@@ -384,6 +384,10 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The farm's seed (kind 1), on sale from level 1.
+	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
+	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
+	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "min_rental_day": 1, "max_rental_day": 30}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -443,9 +447,12 @@ def system_dat():
 		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)]])
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
-	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for.
+	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
+	# and the layout editor's finder, which marks the floor piece chosen in the floor window.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
-		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]])
+		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
+		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
+		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
@@ -644,7 +651,10 @@ LANGUAGES = {
 			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
 			("ゼニーが足りない", "Not enough money."),
 			# the name an own chat line is filed under, and the chat log's title (the player's name)
-			("Chat_You", "You"), ("STRTBL_SYSTEM_CHAT_MENU_TITU", "{0}'s Chat")]
+			("Chat_You", "You"), ("STRTBL_SYSTEM_CHAT_MENU_TITU", "{0}'s Chat"),
+			# a room refused for the visitor's level (MyRoomEnter.RoomSelectWindow)
+			("ERROR_MESSAGE_37", "You cannot enter this room."), ("DETAIL_ERROR_MESSAGE_19", "Your level is too low."),
+			("DETAIL_ERROR_MESSAGE_21", "Raise your level and visit again.")]
 			+ JOB_TEXTS),
 	},
 }
