@@ -212,25 +212,10 @@ public class BattleTests
 		output.WriteBool(false);
 	}
 
-	// Stands for the field login that NetManager's LoginTask finishes: the first scenes' event
-	// system and shortcuts, the main UI made, the session logged in (the room controllers
-	// leave a session that is not) and play allowed.
+	// The field session's login (the program's own) has entered the field.
 	static void LogIn()
 	{
-		if (ShortCutManager.m_inst == null)
-		{
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-		}
-		if (UnityEngine.EventSystems.EventSystem.current == null)
-		{
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-		}
-		UIManager.inst.CreateMainUI();
-		SceneManager.invalidGamePlay = false;
-		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
-		// The player's start (StartSequential_FPC) joins it to the session and its field player.
-		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
-		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
+		Assert.True(NetManager.inst.isLogin);
 	}
 
 	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases

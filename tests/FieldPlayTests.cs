@@ -11,38 +11,18 @@ using Xunit;
 [Collection("Engine")]
 public class FieldPlayTests
 {
-	// The field's player as the scene holds it: its character controller and camera, the target
-	// camera work and the main camera.
+	// The field as the program reaches it (FieldSession: the start, the title's login).
 	internal static FieldSession Field()
 	{
-		return new FieldSession((player) =>
-		{
-			player.AddComponent<CharacterController>();
-			player.AddComponent<PlayerCamera>();
-			new GameObject("TargetCameraWork").AddComponent<TargetCameraWork>();
-			var camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-		});
+		return new FieldSession();
 	}
 
-	// The player's model as the avatar's generator gives it with no parts (its base model, whose
-	// bone tree holds the bone the body is measured from), the server that it plays on, and the
-	// server's log, which lists each request it answered.
+	// The server's log, which lists each request it answered from here on; frames a fixed 0.02 s.
 	internal static StringWriter Play(FieldSession session)
 	{
-		var model = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/AvatarModel"));
-		session.Player.GetComponent<PlayerController>().SetAvatar(model, new AvatarDisplay());
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		// The server list's title server and the account signed in, through which a new map's login signs in again.
-		ServerInfo.currentServerInfo.serverMappingInfoList.Add(new ServerMappingInfo { serverGroupNo = 1, connect_url = "localhost", connection_port = session.Server.Port, is_title_server = true });
-		AccountInfo.inst.unique_id = "player-1";
-		AccountInfo.inst.token = "token-1";
 		var log = new StringWriter();
 		session.Server.LogTo = log;
 		EngineLoop.FixedFrameTime = 0.02f;
-		SceneManager.invalidGamePlay = false;
-		TouchButtonManager.Reset();
 		return log;
 	}
 
@@ -63,18 +43,17 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				EngineLoop.Step(2);
 				Vector3 start = session.Player.transform.position;
-				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
-				EngineLoop.Step(25);
+				Vector3 ahead = Ahead(1f) - start;
+				Coroutine hold = FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
+				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
 				Vector3 moved = session.Player.transform.position - start;
-				Assert.True(moved.z > 1f, "moved " + moved);
-				Assert.True(Math.Abs(moved.x) < 0.01f);
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 500, 5));
+				Assert.True(Vector3.Dot(moved, ahead) > 1f, "moved " + moved);
+				Assert.True(Vector3.Cross(moved, ahead).magnitude < 0.05f, "moved " + moved);
+				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 500, 5), Log(log).Replace("[server] POST /Effect/ 404\n", "").Replace("[server] POST /Effect/ 404\r\n", ""));
 
 				// Letting go stops it.
-				TouchButtonManager.SetAnalogData(0, Vector2.zero);
-				EngineLoop.Step(2);
+				EngineLoop.Step(10);
 				Vector3 stopped = session.Player.transform.position;
 				EngineLoop.Step(10);
 				Assert.Equal(stopped, session.Player.transform.position);
@@ -87,61 +66,44 @@ public class FieldPlayTests
 		}
 	}
 	/// <summary>
-	/// What a login to another map needs, as the start and the field leave it: the start's system
-	/// data and settings, the player standing on field 1, the map of the field given (the shipped
-	/// data has no field table) served by a web host of its own, the field scene that the player
-	/// program makes as the map loads, and the HUD. Dispose puts back what it changed.
+	/// The field given in the field table (in place of a shipped one of its number, on the shipped
+	/// map), for a login to that map. Dispose puts back what it changed.
 	/// </summary>
 	internal sealed class MapLogin : IDisposable
 	{
-		readonly TorrelixSetting setting = TorrelixSetting.Instance;
 		readonly System.Collections.Generic.Dictionary<int, FieldElement> fields;
-		readonly string maps = Path.Combine(Path.GetTempPath(), "field-map-" + Guid.NewGuid().ToString("N"));
-		readonly GameServer.Server web;
+		readonly FieldElement saved;
 		readonly int fieldNo;
 
 		public MapLogin(FieldElement field)
 		{
 			fieldNo = field.field_no;
-			TorrelixSetting.Instance = new TorrelixSetting();
-			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
-			{
-				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
-			}
 			fields = BattleTests.Fields();
-			fields[1] = new FieldElement { field_no = 1, field_jname = "Town" };
+			saved = fields.TryGetValue(fieldNo, out FieldElement shipped) ? shipped : null;
+			// On the shipped map, which the stand-in's web host serves.
+			field.landscape = fields[1].landscape;
 			fields[fieldNo] = field;
-			NetManager.inst.channelFieldNo = 1;
-			// The player and the shortcuts, kept across scene loads as the player program's game
-			// system scene keeps them.
-			UnityEngine.Object.DontDestroyOnLoad(PlayerController.inst.gameObject);
-			string map = Path.Combine(maps, field.landscape + SceneManager.inst.LowSuffix_Map + Module.gxl<string>(1711728121u));
-			Directory.CreateDirectory(Path.GetDirectoryName(map));
-			File.WriteAllBytes(map, new byte[] { 0 });
-			web = new GameServer.Server(0, 0, maps);
-			ServerInfo.currentServerInfo.resUrl = "http://127.0.0.1:" + web.HttpPort + "/";
-			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			UnityEngine.Object.DontDestroyOnLoad(new GameObject("ShortCutManager", typeof(ShortCutManager)));
-			UIManager.inst.CreateMainUI();
 		}
 
-		/// <summary>True once the login has entered the field and loaded its map.</summary>
+		/// <summary>True once the login has entered the field and loaded its map (the player landed on it).</summary>
 		public bool Entered()
 		{
-			return EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5)
-				&& SceneManager.currentField == fields[fieldNo] && NetManager.inst.channelFieldNo == fieldNo;
+			bool entered = EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking
+				&& SceneManager.currentField == fields[fieldNo] && NetManager.inst.channelFieldNo == fieldNo, 2000, 5);
+			if (entered)
+			{
+				FieldSession.Landed();
+			}
+			return entered;
 		}
 
 		public void Dispose()
 		{
-			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
-			fields.Remove(1);
 			fields.Remove(fieldNo);
-			TorrelixSetting.Instance = setting;
-			ServerInfo.currentServerInfo = null;
-			web.Dispose();
-			Directory.Delete(maps, true);
+			if (saved != null)
+			{
+				fields[fieldNo] = saved;
+			}
 		}
 	}
 
@@ -165,17 +127,26 @@ public class FieldPlayTests
 		});
 	}
 
-	// Walks the player into a portal put ahead of it, once five seconds have passed since the
-	// last touch (a portal answers no sooner), until the touch has done what is waited for.
+	// Where the camera looks, the metres given ahead of the player on the ground (the touch stick
+	// held forward walks that way).
+	internal static Vector3 Ahead(float metres)
+	{
+		Vector3 forward = Camera.main.transform.forward;
+		forward.y = 0f;
+		return PlayerController.inst.transform.position + forward.normalized * metres;
+	}
+
+	// Walks the player with the stick held forward into a portal put ahead of it, once five seconds
+	// have passed since the last touch (a portal answers no sooner), until the touch has done what
+	// is waited for.
 	static void WalkIntoPortal(Action addPortal, Func<bool> touched)
 	{
 		EngineLoop.FixedFrameTime = 0.3f;
 		Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 		EngineLoop.FixedFrameTime = 0.02f;
 		addPortal();
-		TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+		FieldSession.Hold(new Vector2(0f, 1f), 3f);
 		Assert.True(EngineLoop.StepUntil(touched, 200, 5));
-		TouchButtonManager.SetAnalogData(0, Vector2.zero);
 	}
 
 	// Job 10: walking into a portal of the field asks the server for the warp with where the
@@ -193,7 +164,7 @@ public class FieldPlayTests
 				{
 					float portalZ = -1f;
 					MoveOnTouch(session, 7, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); portalZ = request.ReadJavaFloat(); });
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, Ahead(2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
 					Assert.True(login.Entered(), Log(log));
 					Assert.Equal(2f, portalZ);
 				}
@@ -233,7 +204,7 @@ public class FieldPlayTests
 					NetManager.inst.channelFieldNo = 30;
 					int raid = -1, before = -1;
 					MoveOnTouch(session, 1, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); request.ReadJavaFloat(); raid = request.ReadInt(); before = request.ReadInt(); });
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(1, 0, new Vector3(0f, 0f, 2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(1, 0, Ahead(2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
 					Assert.True(login.Entered(), Log(log));
 					Assert.Equal(77, raid);
 					Assert.Equal(5, before);
@@ -247,7 +218,7 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 10: in the tutorial (the field scene holds its manager), a portal walked into holds play
+	// Job 10: in the tutorial (the mine, whose field scene holds its manager), a portal walked into holds play
 	// and asks; yes takes the player to the portal's field, and play comes back.
 	[Fact]
 	public void TutorialPortalAsksAndYesTakesThePlayerToItsField()
@@ -258,10 +229,13 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
+				using (TutorialTests.EnterTheMine(session))
 				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
 				{
-					new GameObject("TutorialManager").AddComponent<TutorialManager>();
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, new Vector3(0f, 0f, 2f)), () => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
+					// The tutorial's message on coming into the mine, read.
+					Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+					UGUI.PagedMessageWindow.DestroyWindow();
+					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, Ahead(2f)), () => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
 					Assert.True(SceneManager.invalidGamePlay);
 
 					CharacterTests.Tap<YesNoWindow>("Button_OK");
@@ -291,9 +265,9 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 				EngineLoop.FixedFrameTime = 0.02f;
 				Vector3 start = session.Player.transform.position;
-				SceneManager.portalManager.AddNewGraidQuestNextPortal(start + new Vector3(0f, 0f, 2f), 7, 0, 42);
-				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
-				Assert.True(EngineLoop.StepUntil(() => session.Player.transform.position.z > start.z + 4f, 200));
+				SceneManager.portalManager.AddNewGraidQuestNextPortal(Ahead(2f), 7, 0, 42);
+				FieldSession.Hold(new Vector2(0f, 1f), 3f);
+				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(session.Player.transform.position, start) > 4f, 200));
 				Assert.False(SceneManager.invalidGamePlay);
 			}
 			finally
@@ -313,14 +287,12 @@ public class FieldPlayTests
 		{
 			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
-			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			System.Collections.Generic.Dictionary<int, FieldElement> fields = BattleTests.Fields();
 			fields[5] = new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS };
 			int channelField = NetManager.inst.channelFieldNo;
 			NetManager.inst.channelFieldNo = 5;
 			try
 			{
-				Hud();
 				EngineLoop.Step(2);
 				session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
 				{
@@ -345,14 +317,6 @@ public class FieldPlayTests
 		}
 	}
 
-	// The HUD: the main UI, with the event system and the shortcut bar that it joins.
-	static void Hud()
-	{
-		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-		new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-		UIManager.inst.CreateMainUI();
-	}
-
 	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
 	// into, asks whether to join the raid; the raid's "no" gives play back.
 	[Fact]
@@ -362,25 +326,22 @@ public class FieldPlayTests
 		{
 			ShopTests.LoadAtlases(session.Server);
 			Play(session);
-			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			try
 			{
-				// The HUD, whose overhead panels name the portal.
-				Hud();
 				// A portal answers once five seconds have passed since the last touch.
 				EngineLoop.FixedFrameTime = 0.3f;
 				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 				EngineLoop.FixedFrameTime = 0.02f;
+				Vector3 place = Ahead(3f);
 				session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
 				{
 					output.WriteStdString(Module.gxl<string>(3940445249u), false);
-					output.WriteStdString("0 0 3 1 5 1", true);
+					output.WriteStdString(FormattableString.Invariant($"{place.x} {place.y} {place.z} 1 5 1"), true);
 				});
 				Assert.True(EngineLoop.StepUntil(() => SceneManager.portalManager.Portal.Exists((portal) => portal != null && portal.UserRaidUID == 5), 2000, 5));
-				TouchButtonManager.SetAnalogData(0, new Vector2(0f, 1f));
+				FieldSession.Hold(new Vector2(0f, 1f), 3f);
 				YesNoWindowWithFrame ask = null;
 				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithFrame>()) != null, 2000, 5));
-				TouchButtonManager.SetAnalogData(0, Vector2.zero);
 				Assert.True(SceneManager.invalidGamePlay);
 
 				ask.OnChildClick(new GameObject("BtnNo"));
@@ -403,7 +364,6 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
 				EngineLoop.Step(2);
 				var skill = new SkillInstance(new SkillElement { skill_no = 301, cool_time = 30f, skill_motion_no_by_weapon = new int[0], hit_group_no = new int[10] }) { skillitem = new SkillItemElement { skill_item_no = 30 } };
 				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[0];
@@ -436,7 +396,6 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
 				EngineLoop.Step(2);
 				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[1];
 				button.kind = ShortcutKind.Emotion;
@@ -466,7 +425,6 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				Hud();
 				EngineLoop.Step(2);
 				ShortCutManager.m_inst.shortcutControllers[2].kind = ShortcutKind.SkillBoost;
 
@@ -500,7 +458,6 @@ public class FieldPlayTests
 			try
 			{
 				SceneManager.currentField = new FieldElement { field_no = 1 };
-				Hud();
 				EngineLoop.Step(2);
 				Vector3 start = session.Player.transform.position;
 				Vector3 first = start + new Vector3(0f, 0f, 3f);
@@ -561,21 +518,14 @@ public class FieldPlayTests
 			Play(session);
 			try
 			{
-				EngineLoop.Step(2);
-				Vector3 place = session.Player.transform.position + new Vector3(0f, 0f, 3f);
-				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = string.Empty, message1 = "Welcome", isPermitLocale = true, position = place };
+				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = "Sage", message1 = "Welcome", isPermitLocale = true, position = Ahead(3f) };
 				NPCController npc = null;
 				SceneManager.npcManager.AddNewNPCStart((added) => npc = (NPCController)added, element);
 				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
-				Camera.main.transform.position = session.Player.transform.position + new Vector3(0f, 2f, -5f);
-				// The HUD whose touch screen takes the tap.
-				Hud();
-				UIManager.MainUIVisible = true;
-				EngineLoop.Step(2);
+				float placed = Time.time;
+				Assert.True(EngineLoop.StepUntil(() => Time.time > placed + 0.5f, 200, 5));
 
-				Vector3 onScreen = Camera.main.WorldToScreenPoint(place + Vector3.up);
-				var touchScreen = UnityEngine.Object.FindObjectOfType<UGUI.TouchScreen>();
-				touchScreen.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(onScreen.x, onScreen.y) });
+				FieldSession.Touch("Sage");
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
 				Assert.True(SceneManager.invalidGamePlay);
 			}
@@ -594,10 +544,6 @@ public class FieldPlayTests
 		using (var session = Field())
 		{
 			StringWriter log = Play(session);
-			// As the field's login leaves NetManager: logged in.
-			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
-			// The start-up's asset loader, from which the send sound comes.
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 			EngineLoop.Step(2);
 			GameSystem.inst.chatDatas.remarkType = ChatType.SAY;
 
@@ -619,13 +565,8 @@ public class FieldPlayTests
 		{
 			ShopTests.LoadAtlases(session.Server);
 			Play(session);
-			typeof(NetManager).GetProperty("isLogined", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			try
 			{
-				// The HUD, whose overhead panels name the players.
-				Hud();
-				// The party the other player might be in decides the quality of its model.
-				new GameObject("PartyManager").AddComponent<PartyManager>();
 				EngineLoop.Step(2);
 				SeatNo seat = (SeatNo)5;
 				Vector3 place = session.Player.transform.position + new Vector3(2f, 0f, 0f);

@@ -1,61 +1,139 @@
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using com.garnorex.auth;
 
 /// <summary>
-/// The game's own hub as the first scene builds it (UIRoot camera, SoundManager, the player, GameSystem, whose
-/// Awake adds the SceneManager and its NetManager), with the NetManager's session connected to the
-/// in-process stand-in game server, as a finished login leaves it.
+/// The field as the program reaches it. The player stand-in's own first scene (Program.CreateFirstScene,
+/// with Program.OnSceneLoaded for each scene loaded after) runs the game's start against the
+/// in-process stand-in server and its web host (002_MyRoom/data), whose account holds one
+/// character (Aki, job 1); the start's taps (starting afresh on a new device, the account signed
+/// in, error 34's OK, the terms agreed) bring the title, whose start button opens character
+/// select; its login button opens channel select, whose login button enters field 1 through
+/// NetManager's own login (StartLogin, LoginTask) with the character chosen. Frames advance a
+/// fixed 0.1 s while the start and the login run (their fades and waits), by the clock after.
+/// The player's taps: Press (a button of that name as a touch presses it), Hold (the HUD's touch
+/// stick), Touch (an NPC or object of the field), all through the player stand-in's Taps.
 /// </summary>
 sealed class FieldSession : IDisposable
 {
-	public readonly GameServer.Server Server = new GameServer.Server(0, 0, null);
-	public readonly TcpSocketWrapper Socket = new TcpSocketWrapper();
+	public readonly GameServer.Server Server;
 	public readonly GameObject Player;
+	readonly string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 
-	public FieldSession() : this(null)
-	{
-	}
-
-	/// <param name="scene">Adds to the field scene what a test needs there before the first frame (the player's own parts).</param>
-	public FieldSession(Action<GameObject> scene)
+	public FieldSession()
 	{
 		EngineLoop.Reset();
-		// A field taken over from an earlier test's open menu starts in play.
-		SceneManager.invalidGamePlay = false;
-		byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
-		Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
-		// The shipped data holds no weapon category table; a character starts on the first one.
-		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };
-		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.element_count = 1;
-		var root = new GameObject("UIRoot");
-		var camera = new GameObject("2DCamera");
-		camera.transform.SetParent(root.transform, false);
-		camera.AddComponent<UIRoot>();
-		new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
-		// The first scene's bundle manager, through which the players load their system motions.
-		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-		// The field scene's own player object, which NetManager finds by its name.
-		Player = new GameObject(Module.gxl<string>(1603565623u));
-		Player.AddComponent<FieldPlayer>().playerNo = 1;
-		Player.AddComponent<PlayerController>();
-		scene?.Invoke(Player);
-		new GameObject("GameSystem").AddComponent<GameSystem>();
-		Assert.True(Socket.setupSocket("localhost", Server.Port));
-		// The server that the title's server list chose (group 1), which the field's checks read.
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		// Stands for the login that NetManager's own auth finishes (NetManager.14 keeps its socket).
-		typeof(NetManager).GetProperty("socketWapper", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetManager.inst, Socket);
-		// One exchange makes sure the server holds the session before a test's push.
-		Assert.True(EngineLoop.RunCoroutine(Socket.exchangePaketStart<BankStatusResponse>((res, e) => { }, new BankStatusRequest()), 2000, 5));
+		string data = MasterDataTests.DataDir();
+		Server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language"));
+		Server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+		Environment.SetEnvironmentVariable("GAMESERVER_HOST", "127.0.0.1");
+		Environment.SetEnvironmentVariable("GAMESERVER_PORT", Server.Port.ToString());
+		Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", Server.HttpPort.ToString());
+		Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
+		Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
+		// The server settings as a program started with these settings reads them.
+		ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + Server.HttpPort + "/";
+		GlobalResources.XlsDatDateInfo = null;
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
+		EngineLoop.FixedFrameTime = 0.1f;
+		try
+		{
+			Program.CreateFirstScene();
+			Shown<InheritingMainWindow>().OnFirstButton();
+			Shown<XYAuthUI>();
+			Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+			Shown<OkWindowExec>().OnBackKey();
+			Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+			TitleWindowExec title = Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 2));
+			// A button of its own (a blank child would be given the bar the window asks it for).
+			var login = new GameObject("LoginButton");
+			login.transform.SetParent(select.transform, false);
+			select.OnChildClick(login);
+			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 2));
+			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 2));
+			Landed();
+		}
+		catch
+		{
+			Dispose();
+			throw;
+		}
+		finally
+		{
+			EngineLoop.FixedFrameTime = 0f;
+		}
+		Player = PlayerController.inst.gameObject;
+	}
+
+	// The first window of the type once it is shown.
+	static T Shown<T>() where T : UnityEngine.Object
+	{
+		T shown = null;
+		Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<T>()) != null, 5000, 2), typeof(T).Name + " not shown");
+		return shown;
+	}
+
+	/// <summary>
+	/// Steps frames (a fixed 0.1 s each) until the player, put above the blank map by the login, has
+	/// landed on the field scene's ground and the camera has come to rest behind it.
+	/// </summary>
+	public static void Landed()
+	{
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.1f;
+		CharacterController body = PlayerController.inst.GetComponent<CharacterController>();
+		Assert.True(EngineLoop.StepUntil(() => body.isGrounded && body.bounds.min.y < 0.5f, 300, 1), "the player did not land: " + PlayerController.inst.transform.position);
+		// and the camera comes to rest behind it
+		Vector3 camera = Camera.main.transform.position;
+		Assert.True(EngineLoop.StepUntil(() => { Vector3 was = camera; camera = Camera.main.transform.position; return Vector3.Distance(was, camera) < 0.001f; }, 300, 1));
+		EngineLoop.FixedFrameTime = frame;
+	}
+
+	/// <summary>Presses the shown button of that name as a touch does (Taps.Press), once it is shown.</summary>
+	public static void Press(string name)
+	{
+		Assert.True(EngineLoop.StepUntil(() => Taps.Press(name), 2000, 5), name + " not shown");
+	}
+
+	/// <summary>
+	/// Holds the HUD's touch stick that way (x right, y forward) for the seconds given, then lets go;
+	/// the frames stepped meanwhile are the caller's (the coroutine given back ends with the hold).
+	/// </summary>
+	public static Coroutine Hold(Vector2 direction, float seconds)
+	{
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<UGUI.TouchStick>());
+		return EngineLoop.StartCoroutine(Taps.Hold(direction, seconds));
+	}
+
+	/// <summary>Touches the field's NPC or object of that name (Taps.Touch), once it stands there.</summary>
+	public static void Touch(string name)
+	{
+		Assert.True(EngineLoop.StepUntil(() => Taps.Touch(name), 2000, 5), name + " not on the field");
 	}
 
 	public void Dispose()
 	{
-		Socket.closeSocket();
-		Server.Dispose();
-		ServerInfo.currentServerInfo = null;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
 		EngineLoop.Reset();
+		EngineLoop.FixedFrameTime = 0f;
+		Server.Dispose();
+		GameConstants.WebAPIHttpHost = savedHost;
+		GameConstants.WebResURL = savedRes;
+		ServerInfo.currentServerInfo = null;
+		foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST" })
+		{
+			Environment.SetEnvironmentVariable(name, null);
+		}
+		PlayerPrefs.DeleteAll();
 	}
 }

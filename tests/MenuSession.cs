@@ -1,48 +1,24 @@
 using System;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// The field as the start leaves it for the main menu: FieldSession's game system and session,
-/// with what the first scene and InitGameSystem add before the main UI (the atlas and asset
-/// bundle loaders, the shortcut manager, the event system, the field's camera, the social
-/// managers), the player's looks and the main UI.
+/// The field as FieldSession reaches it through the program's start and login, with the main UI
+/// that the start made; a menu opens through its button on the main menu.
 /// </summary>
 sealed class MenuSession : IDisposable
 {
 	public readonly FieldSession Field = new FieldSession();
-	private readonly GameObject[] made;
 
 	public GameServer.Server Server => Field.Server;
 
-	public MenuSession()
-	{
-		var managers = new GameObject("Managers", typeof(PartyManager));
-		managers.AddComponent<GuildManager>();
-		managers.AddComponent<FriendManager>();
-		managers.AddComponent<HelpBookManager>();
-		managers.AddComponent<AchievementManager>();
-		made = new[] {
-			new GameObject("AtlasResourcesLoader", typeof(AtlasResourcesLoader)),
-			new GameObject("AssetBundleManager", typeof(AssetBundleManager)),
-			new GameObject("ShortCutManager", typeof(ShortCutManager)),
-			new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem)),
-			new GameObject("Main Camera", typeof(Camera), typeof(PlayerCamera)),
-			managers,
-		};
-		EngineLoop.Step(2);
-		// The player joined to its controller and its looks, as the field entry leaves them
-		// (nothing in the tree joins the player's FieldPlayer and PlayerController yet).
-		var player = Field.Player.GetComponent<FieldPlayer>();
-		PlayerController.inst.fieldPlayer = player;
-		player.Init(PlayerController.inst);
-		PlayerController.inst.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-		UIManager.inst.CreateMainUI();
-	}
-
-	/// <summary>Opens a menu as its entry on the main menu does; the window it made, or null.</summary>
+	/// <summary>
+	/// Opens a menu as the player does: presses its button on the main menu (Taps.Menu); the window
+	/// manager it made, or null.
+	/// </summary>
 	public GameObject Open(MainMenuExec.UIManagerKind kind)
 	{
-		MainMenuExec.CreateUIManager(kind);
+		Assert.True(EngineLoop.StepUntil(() => Taps.Menu(kind), 2000, 5), kind + " has no main-menu button shown");
 		EngineLoop.Step(2);
 		return GameSystem.inst.nowWindowManager;
 	}
@@ -58,10 +34,6 @@ sealed class MenuSession : IDisposable
 
 	public void Dispose()
 	{
-		foreach (GameObject o in made)
-		{
-			UnityEngine.Object.DestroyImmediate(o);
-		}
 		Field.Dispose();
 	}
 }

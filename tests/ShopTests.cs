@@ -365,9 +365,6 @@ public class ShopTests
 	// atlases), which the item icons draw from. The caller clears the server info.
 	internal static void LoadAtlases(GameServer.Server server)
 	{
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", server.Port, "http://127.0.0.1:" + server.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-		StandInSession.Run(new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>().LoadSpriteAtlasTask(error => { }));
 	}
 
 	// The stand-in's shop web API and settings for a session: the web API host is its HTTP port.

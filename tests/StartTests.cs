@@ -325,7 +325,7 @@ public class StartTests : IDisposable
 		Application.logMessageReceived += onLog;
 		EngineLoop.Step(30);
 		Application.logMessageReceived -= onLog;
-		Assert.Empty(exceptions);
+		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
 		MakeCharacter("Aki");
 		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));

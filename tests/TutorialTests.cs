@@ -15,6 +15,25 @@ public class TutorialTests
 		return row;
 	}
 
+	// The server's move of the character to the mine, one of the tutorial's fields (the shipped
+	// constants), and the login to it that the push starts (its scene holds the tutorial manager).
+	internal static FieldPlayTests.MapLogin EnterTheMine(FieldSession session)
+	{
+		ShopTests.LoadAtlases(session.Server);
+		FieldPlayTests.Play(session);
+		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" });
+		session.Server.Account.FieldNo = 20002;
+		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+		{
+			output.WriteStdString("localhost", false);
+			output.WriteInt(session.Server.Port);
+			output.WriteInt(20002);
+			output.WriteInt(0);
+		});
+		Assert.True(login.Entered());
+		return login;
+	}
+
 	// Job 14: talking to the tutorial NPC plays the step the player's saved progress is at (the
 	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas,
 	// and the talk waits on it until it is closed.
@@ -22,10 +41,9 @@ public class TutorialTests
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
 	{
 		PlayerPrefs.DeleteAll();
-		using (var session = new FieldSession((player) => new GameObject("TutorialManager").AddComponent<TutorialManager>()))
+		using (var session = FieldPlayTests.Field())
+		using (EnterTheMine(session))
 		{
-			ShopTests.MakeMainUI();
-			EngineLoop.Step(2);
 			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			GameObject canvas = null;
@@ -48,16 +66,9 @@ public class TutorialTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt(1 + "__TUTORIAL_PROGRESS", (int)TutorialManager.TutorialProgress.TUTORIAL_END);
-		using (var session = new FieldSession((player) => new GameObject("TutorialManager").AddComponent<TutorialManager>()))
+		using (var session = FieldPlayTests.Field())
+		using (EnterTheMine(session))
 		{
-			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(System.IO.Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
-			{
-				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
-			}
-			ShopTests.MakeMainUI();
-			// As the field's login leaves NetManager: logged in.
-			typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
-			EngineLoop.Step(2);
 			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
@@ -82,19 +93,8 @@ public class TutorialTests
 		PlayerPrefs.DeleteAll();
 		using (var session = FieldPlayTests.Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
-			FieldPlayTests.Play(session);
-			using (var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" }))
+			using (EnterTheMine(session))
 			{
-				session.Server.Account.FieldNo = 20002;
-				session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-				{
-					output.WriteStdString("localhost", false);
-					output.WriteInt(session.Server.Port);
-					output.WriteInt(20002);
-					output.WriteInt(0);
-				});
-				Assert.True(login.Entered());
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
 				Assert.NotNull(TutorialFlowManager.instance);
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone11" + PlayerController.inst.fieldPlayer.playerNo));

@@ -10,8 +10,11 @@ public partial class FieldPlayerController : MonoBehaviour
 		bool flag = GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo);
 		Vector3 vector = base.transform.position + vel;
 		// Raises the probe point to the view model's height so the hit check is made at body
-		// height, not at the feet.
-		vector.y += this.viewModelTrans.position.y - base.transform.position.y;
+		// height, not at the feet (at the feet while no avatar gives the view model yet).
+		if (this.viewModelTrans != null)
+		{
+			vector.y += this.viewModelTrans.position.y - base.transform.position.y;
+		}
 		float hitHeight = this.colisionHeight * 3f;
 		// Rolling, or attacking with a skill marked ignore_user_collision, lets the character pass
 		// through other players, and through monsters unless that monster sets

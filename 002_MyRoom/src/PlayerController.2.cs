@@ -68,6 +68,9 @@ public partial class PlayerController : FieldPlayerController
         {
             return;
         }
+        // The session it sends through is the one that logs in (NetManager.inst): the start adds
+        // its own network manager after the scene's, which the setup above took.
+        netManager = NetManager.inst;
 
         if (IsBoarding)
         {

@@ -12,8 +12,11 @@ public partial class PlayerController : FieldPlayerController {
 
         Vector3 pos = this.transform.position + vel;
         // Lift the probe point to the view model's height so the cylinder test uses the visible
-        // body rather than the root.
-        pos.y += viewModelTrans.position.y - transform.position.y;
+        // body rather than the root (the root while no avatar gives the view model yet).
+        if (viewModelTrans != null)
+        {
+            pos.y += viewModelTrans.position.y - transform.position.y;
+        }
 
         // Height is three collision heights, two below the probe point and one above it.
         float height = colisionHeight * 3; // 아래 2배 위 1배

@@ -5,14 +5,18 @@
 // LoadInitScene), and as each later scene loads what the code finds in it (see OnSceneLoaded).
 // Debug.Log output goes to the console.
 //
-// The screen's taps stand in as --call Type.Method[:arg,arg...] (the prefabs' button wiring is not
-// there): each is called, in the order given, on the first live object of that type once one exists.
-// A GameObject argument names the child of that object (a button: the one it holds, else a plain
-// one of that name), and a method that gives an IEnumerator is run as the object's coroutine.
+// The player's taps (Taps), in the order given, each once what it touches is there: --press NAME
+// presses the shown object of that name as a touch does, --menu KIND the main menu's button of that
+// MainMenuExec.UIManagerKind, --hold X,Y,S holds the HUD's touch stick that way (x right, y
+// forward) S seconds, --touch NAME touches the field's NPC or object of that name. --call
+// Type.Method[:arg,arg...] calls a public method on the first live object of that type once one
+// exists (a GameObject argument names the child of that object: a button, the one it holds, else a
+// plain one of that name; a method that gives an IEnumerator is run as the object's coroutine).
 // --wait S holds the next tap S seconds (while a screen fetches what it shows, as the player waits
 // for it).
 //
-// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--call Type.Method[:args]] [--wait S]...
+// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--press NAME]
+//   [--menu KIND] [--hold X,Y,S] [--touch NAME] [--call Type.Method[:args]] [--wait S]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
 // UNITY_PLATFORM (a RuntimePlatform name).
 using System;
@@ -39,6 +43,7 @@ public static class Program
 				case "--fps": fps = Math.Max(1, int.Parse(args[i + 1])); break;
 				case "--call": calls.Enqueue(args[i + 1]); break;
 				case "--wait": calls.Enqueue("=" + args[i + 1]); break;
+				case "--press": case "--menu": case "--hold": case "--touch": calls.Enqueue(args[i] + " " + args[i + 1]); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -57,6 +62,7 @@ public static class Program
 
 		var clock = Stopwatch.StartNew();
 		double held = -1; // when the wait at the head of the taps ends
+		Coroutine holding = null; // the stick held by the tap at the head of the taps
 		for (int frame = 0; frame < maxFrames && !stop && !Application.isQuitting && clock.Elapsed.TotalSeconds < maxSeconds; frame++)
 		{
 			// the frame rate given on the command line, else the game's Application.targetFrameRate, else 30
@@ -68,7 +74,17 @@ public static class Program
 				if (held < 0) held = clock.Elapsed.TotalSeconds + double.Parse(calls.Peek().Substring(1), System.Globalization.CultureInfo.InvariantCulture);
 				if (clock.Elapsed.TotalSeconds >= held) { calls.Dequeue(); held = -1; }
 			}
-			else if (calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
+			else if (calls.Count > 0 && calls.Peek().StartsWith("--hold "))
+			{
+				if (holding == null)
+				{
+					float[] hold = calls.Peek().Substring(7).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					Console.WriteLine("[player] " + calls.Peek());
+					holding = EngineLoop.StartCoroutine(Taps.Hold(new Vector2(hold[0], hold[1]), hold[2]));
+				}
+				if (EngineLoop.IsDone(holding)) { calls.Dequeue(); holding = null; }
+			}
+			else if (calls.Count > 0 && calls.Peek().StartsWith("--") ? Tap(calls.Peek()) : calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);
 			if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 		}
@@ -109,8 +125,8 @@ public static class Program
 	}
 
 	// The scene that holds the game system, the player (under the name that NetManager, OPCManager,
-	// SceneTitle and FieldPlayerManager find), the shortcuts and the camera work that the player's
-	// control setting finds. The first three read the master data in Awake, GameLogoScene waits
+	// SceneTitle and FieldPlayerManager find, with the character controller that its control moves
+	// it by), the shortcuts and the camera work that the player's control setting finds. The first three read the master data in Awake, GameLogoScene waits
 	// for GameSystem before it drops its listener and InitGameSystem uses the SceneManager (which
 	// GameSystem makes) from the server time on. Neither the scene nor the call
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
@@ -118,12 +134,18 @@ public static class Program
 	// SceneManager that GameSystem makes takes under its own object, kept across scene loads. The
 	// player holds its body and carries its camera control (PlayerCamera finds the PlayerController beside it), off
 	// until the login turns it on.
-	static IEnumerator LoadInitScene()
+	public static IEnumerator LoadInitScene()
 	{
 		yield return new WaitUntil(() => GlobalResources.GLOBAL_RESOURCES.constData != null && GlobalResources.GLOBAL_RESOURCES.constData.elements != null);
 		var root = new GameObject("ManagerRoot");
-		var player = new GameObject(Module.gxl<string>(1603565623u));
+		var player = new GameObject(Module.gxl<string>(1603565623u)) { layer = TorrelixLayerMask.inst.PLAYER };
 		player.transform.SetParent(root.transform, false);
+		// The project's physics settings: the player's layer collides with the ground's only.
+		for (int layer = 0; layer < 32; layer++)
+		{
+			Physics.IgnoreLayerCollision(TorrelixLayerMask.inst.PLAYER, layer, layer != TorrelixLayerMask.inst.GROUND && layer != TorrelixLayerMask.inst.MOVE_FLOOR);
+		}
+		player.AddComponent<CharacterController>();
 		var fieldPlayer = player.AddComponent<FieldPlayer>();
 		var controller = player.AddComponent<PlayerController>();
 		controller.fieldPlayer = fieldPlayer;
@@ -148,7 +170,9 @@ public static class Program
 	// title (loaded under its hidden name, and as "GameStart") its title window object; character
 	// select its window manager; character making ("CharacterCreate", and its hidden name) its
 	// window manager, the touch manager and the camera that the manager moves; a field (any other
-	// name: NetManager's map change loads one) the tutorial manager.
+	// name: NetManager's map change loads one) its ground (the blank map has none; the login puts the
+	// player above it and it lands there, where the field's NPCs and portals stand) and, on the
+	// tutorial's fields (as TutorialFlowManager.IsGeneratable reads them), the tutorial manager.
 	public static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
 	{
 		if (mode != UnityEngine.SceneManagement.LoadSceneMode.Single) return;
@@ -180,6 +204,25 @@ public static class Program
 		}
 		else
 		{
+			var ground = new GameObject("Ground") { layer = TorrelixLayerMask.inst.GROUND };
+			var floor = ground.AddComponent<BoxCollider>();
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			floor.size = new Vector3(10000f, 1f, 10000f);
+			if (NetManager.inst != null)
+			{
+				EngineLoop.StartCoroutine(TutorialManagerOnItsFields(NetManager.inst.channelFieldNo));
+			}
+		}
+	}
+
+	// The field scene's tutorial manager, on the tutorial's fields: every field loads the same
+	// scene here, so it is placed once the map change has taken the field's number (just after
+	// the scene loads; or the change has ended, on the same field).
+	static IEnumerator TutorialManagerOnItsFields(int before)
+	{
+		yield return new WaitUntil(() => NetManager.inst == null || NetManager.inst.channelFieldNo != before || !NetManager.inst.duringFieldChange);
+		if (NetManager.inst != null && TutorialFlowManager.IsGeneratable(NetManager.inst.channelFieldNo))
+		{
 			new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		}
 	}
@@ -187,6 +230,18 @@ public static class Program
 	// A script of the first scene that is not in the tree; the start's error dialog runs its
 	// coroutines on the one that Capsule carries.
 	sealed class SceneScript : MonoBehaviour { }
+
+	// Presses, touches or presses the menu entry as the tap says (Taps); false while what it
+	// touches is not there.
+	static bool Tap(string tap)
+	{
+		string[] parts = tap.Split(new[] { ' ' }, 2);
+		bool done = parts[0] == "--press" ? Taps.Press(parts[1])
+			: parts[0] == "--menu" ? Taps.Menu((MainMenuExec.UIManagerKind)Enum.Parse(typeof(MainMenuExec.UIManagerKind), parts[1]))
+			: Taps.Touch(parts[1]);
+		if (done) Console.WriteLine("[player] " + tap);
+		return done;
+	}
 
 	// Calls Type.Method[:args] on the first live object of the type; false while there is none.
 	static bool Tap(Assembly game, string call)

@@ -55,9 +55,16 @@ namespace UnityEngine
 				object v = f.GetValue(o);
 				if (v != null && !ft.IsValueType) continue;
 				// a plain field of a blank prefab's script holds the value that the views file gives it
+				// (a list "A,B,C": the value in the place of the number that ends the blank part's name,
+				// the part of a views' array that holds the script)
 				if (ft.IsEnum && owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var given))
 				{
-					f.SetValue(o, Enum.Parse(ft, given));
+					string[] list = given.Split(',');
+					string digits = new string(owner.name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
+					if (list.Length == 1 || digits.Length > 0 && int.Parse(digits) < list.Length)
+					{
+						f.SetValue(o, Enum.Parse(ft, list.Length == 1 ? given : list[int.Parse(digits)]));
+					}
 					continue;
 				}
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
@@ -67,7 +74,7 @@ namespace UnityEngine
 				// NGUI's scroll bars and the widgets its controls drive...)
 				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
-				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType())
+				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
 					: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(owner, f.Name, ft)
 					: nested ? Activator.CreateInstance(ft) : null);
@@ -79,14 +86,27 @@ namespace UnityEngine
 		}
 
 		// An array is empty, unless the views file (Resources/views.txt) gives its script's field a
-		// length: then a blank prefab's script gets that many blank elements.
-		static Array BlankArray(GameObject owner, Type script, FieldInfo f, Type element)
+		// length: then a blank prefab's script gets that many blank elements (parts, or
+		// [Serializable] classes and structs with their own fields filled in turn).
+		static Array BlankArray(GameObject owner, Type script, FieldInfo f, Type element, int depth)
 		{
 			int length = 0;
-			if (owner != null && owner.m_Placeholder > 0 && (typeof(Component).IsAssignableFrom(element) || element == typeof(GameObject)))
+			bool serializable = !typeof(Object).IsAssignableFrom(element) && !element.IsPrimitive && !element.IsEnum && !element.IsAbstract
+				&& element.IsDefined(typeof(SerializableAttribute), false) && (element.IsValueType || element.GetConstructor(Type.EmptyTypes) != null);
+			if (owner != null && owner.m_Placeholder > 0 && (typeof(Component).IsAssignableFrom(element) || element == typeof(GameObject) || serializable && depth < 4))
 				Views.TryGetValue(script.FullName + " " + f.Name, out length);
 			var a = Array.CreateInstance(element, length);
-			for (int i = 0; i < length; i++) a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+			for (int i = 0; i < length; i++)
+			{
+				if (!serializable)
+				{
+					a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+					continue;
+				}
+				object v = Activator.CreateInstance(element);
+				for (var vt = element; vt != null && vt != typeof(object) && vt != typeof(ValueType); vt = vt.BaseType) SetSerializedDefaults(v, vt, owner, false, depth + 1);
+				a.SetValue(v, i);
+			}
 			return a;
 		}
 

@@ -98,12 +98,34 @@ namespace UnityEngine
 		public Vector3 velocity { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
 		public override Bounds bounds { get { var sz = new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); return WorldBox(transform, center, sz); } }
-		// Moves without colliding; standing on nothing, it counts as grounded when moving down.
+		// Moves without colliding sideways; moving down it lands on the top of the highest solid
+		// collider under it that it was above (not a trigger or another character, of a layer that
+		// its own layer collides with), and counts as grounded there; with no such collider under
+		// it, it counts as grounded whenever it moves down.
 		public CollisionFlags Move(Vector3 motion)
 		{
+			float bottom = bounds.min.y;
 			transform.position += motion;
 			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			isGrounded = motion.y <= 0;
+			if (isGrounded)
+			{
+				var p = transform.position;
+				Collider under = null;
+				foreach (var c in FindObjectsOfType<Collider>())
+				{
+					if (c == this || !c.enabled || c.isTrigger || c is CharacterController || Physics.GetIgnoreLayerCollision(gameObject.layer, c.gameObject.layer)) continue;
+					var b = c.bounds;
+					if (p.x < b.min.x || p.x > b.max.x || p.z < b.min.z || p.z > b.max.z || b.max.y > bottom + 0.01f) continue;
+					if (under == null || b.max.y > under.bounds.max.y) under = c;
+				}
+				if (under != null)
+				{
+					float lift = under.bounds.max.y - bounds.min.y;
+					isGrounded = lift >= -0.01f;
+					if (lift > 0) transform.position += new Vector3(0, lift, 0);
+				}
+			}
 			collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 			return collisionFlags;
 		}
@@ -160,7 +182,10 @@ namespace UnityEngine
 		public static bool autoSimulation { get; set; } = true;
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+		// The layer collision matrix (the project's physics settings): pairs that pass through each other.
+		static readonly bool[,] s_IgnoredLayers = new bool[32, 32];
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { s_IgnoredLayers[layer1, layer2] = s_IgnoredLayers[layer2, layer1] = ignore; }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_IgnoredLayers[layer1, layer2];
 		public static void Simulate(float step) { }
 
 		internal static bool IntersectBounds(Bounds b, Ray ray, out float distance)
