@@ -226,7 +226,6 @@ public class BattleTests
 	// and the settings.
 	static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
-		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
 		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena" });
@@ -1232,8 +1231,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			// The party the player might be in (the first scene's managers hold it).
-			new GameObject("PartyManager").AddComponent<PartyManager>();
 			data.constData.elements = new[] {
 				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
 				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
@@ -1287,7 +1284,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			new GameObject("PartyManager").AddComponent<PartyManager>();
 			// The level cap the room's limits reach (the reincarnation cost table).
 			costs.SetValue(data.reincarnationLevelCostData, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			data.constData.elements = new[] {
@@ -1482,7 +1478,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			ShopTests.LoadAtlases(session.Server);
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
 			AnswerConsole(session, 100);
@@ -1520,7 +1515,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			ShopTests.LoadAtlases(session.Server);
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
 			AnswerConsole(session, 100);
@@ -1556,7 +1550,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			ShopTests.LoadAtlases(session.Server);
 			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });

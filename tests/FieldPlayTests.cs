@@ -156,7 +156,6 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
 			try
 			{
@@ -186,7 +185,6 @@ public class FieldPlayTests
 		PlayerPrefs.DeleteAll();
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
 			try
 			{
@@ -225,7 +223,6 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
 			try
 			{
@@ -285,7 +282,6 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			StringWriter log = Play(session);
 			System.Collections.Generic.Dictionary<int, FieldElement> fields = BattleTests.Fields();
 			fields[5] = new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS };
@@ -324,7 +320,6 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			Play(session);
 			try
 			{
@@ -563,7 +558,6 @@ public class FieldPlayTests
 	{
 		using (var session = Field())
 		{
-			ShopTests.LoadAtlases(session.Server);
 			Play(session);
 			try
 			{

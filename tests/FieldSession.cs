@@ -9,8 +9,8 @@ using com.garnorex.auth;
 /// The field as the program reaches it. The player stand-in's own first scene (Program.CreateFirstScene,
 /// with Program.OnSceneLoaded for each scene loaded after) runs the game's start against the
 /// in-process stand-in server and its web host (002_MyRoom/data), whose account holds one
-/// character (Aki, job 1); the start's taps (starting afresh on a new device, the account signed
-/// in, error 34's OK, the terms agreed) bring the title, whose start button opens character
+/// character (Aki, job 1); the start's taps (on a device that kept no account: starting afresh,
+/// the account signed in; then error 34's OK, the terms agreed) bring the title, whose start button opens character
 /// select; its login button opens channel select, whose login button enters field 1 through
 /// NetManager's own login (StartLogin, LoginTask) with the character chosen. Frames advance a
 /// fixed 0.1 s while the start and the login run (their fades and waits), by the clock after.
@@ -22,8 +22,13 @@ sealed class FieldSession : IDisposable
 	public readonly GameServer.Server Server;
 	public readonly GameObject Player;
 	readonly string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
+	readonly LanguageType savedLanguage = StringTable.languageType;
 
-	public FieldSession()
+	/// <param name="content">
+	/// What the server holds before the login (its characters, its answers that the login reads:
+	/// the quests...), given on the title once the start has loaded the master data.
+	/// </param>
+	public FieldSession(Action<GameServer.Server> content = null)
 	{
 		EngineLoop.Reset();
 		string data = MasterDataTests.DataDir();
@@ -44,12 +49,18 @@ sealed class FieldSession : IDisposable
 		try
 		{
 			Program.CreateFirstScene();
-			Shown<InheritingMainWindow>().OnFirstButton();
-			Shown<XYAuthUI>();
-			Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+			// A device that kept no account starts afresh and signs in; one that kept it signs in by itself.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null || UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 5000, 2));
+			if (UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null)
+			{
+				Shown<InheritingMainWindow>().OnFirstButton();
+				Shown<XYAuthUI>();
+				Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+			}
 			Shown<OkWindowExec>().OnBackKey();
 			Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
 			TitleWindowExec title = Shown<TitleWindowExec>();
+			content?.Invoke(Server);
 			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 2));
@@ -129,11 +140,11 @@ sealed class FieldSession : IDisposable
 		Server.Dispose();
 		GameConstants.WebAPIHttpHost = savedHost;
 		GameConstants.WebResURL = savedRes;
+		StringTable.languageType = savedLanguage;
 		ServerInfo.currentServerInfo = null;
 		foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST" })
 		{
 			Environment.SetEnvironmentVariable(name, null);
 		}
-		PlayerPrefs.DeleteAll();
 	}
 }

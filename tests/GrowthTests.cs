@@ -95,7 +95,6 @@ public class GrowthTests
 				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 				// The atlases the start loads, which the skill's icon is drawn from.
-				ShopTests.LoadAtlases(session.Server);
 				// The player's shortcuts as the field entry loads them (none set), which the bars mark.
 				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
@@ -237,7 +236,6 @@ public class GrowthTests
 				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				// The start's bundles, which the gatekeeper's message window comes from.
-				ShopTests.LoadAtlases(session.Server);
 				// The third job already opened for this player (its release notice seen).
 				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
 				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_THIRD_JOB_CHANGE, name = "Guide" };
@@ -448,8 +446,6 @@ public class GrowthTests
 		// The looks a character can take (the character making's parts and colours): two of each.
 		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
 		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
-		resources.charaHairTypeList = resources.charaFaceTypeList = parts;
-		resources.charaHairColorList = resources.charaSkinColorList = colors;
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		byte[] skills = MasterDataTests.Entry("SystemDat.zip", "SSkillItemData");
 		TorrelixSetting.Instance = new TorrelixSetting();
@@ -458,7 +454,11 @@ public class GrowthTests
 		int town = 0;
 		try
 		{
-			using (var session = new MenuSession())
+			using (var session = new MenuSession((server) =>
+			{
+				resources.charaHairTypeList = resources.charaFaceTypeList = parts;
+				resources.charaHairColorList = resources.charaSkinColorList = colors;
+			}))
 			{
 				// The field scene's listener on the player, its main camera and its light probes.
 				session.Field.Player.AddComponent<AudioListener>();

@@ -149,7 +149,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
@@ -233,7 +232,6 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 				// Up to five friends at housing level 1.
 				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = new MyRoomLevelUpTableData { elements = new[] { new MyRoomLevelUpTableElement { level = 1, friend_count = 5 } } };
 				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
@@ -546,7 +544,6 @@ public class HousingTests
 		using (var session = new FieldSession())
 		{
 			// The player in the field, whose number the guild room's permissions are read for.
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
 			int[] rented = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
@@ -631,7 +628,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
@@ -756,7 +752,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			// The guild's sofa, an item that is the furniture of its number.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
@@ -833,7 +828,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
 			NetManager.inst.homeFieldNo = 1204;
 			string[] moved = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
@@ -865,7 +859,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
 			// The furniture placed, whose footprints need no grid texture.
@@ -916,13 +909,7 @@ public class HousingTests
 					output.WriteInt(row.Value[3]);
 				}
 			});
-			// The first scene's atlas loader and event system, which the room's icon and the
-			// editor's focus use.
-			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
 			Action served = ServeModels(session);
-			UIManager.inst.CreateMainUI();
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
 			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
@@ -946,9 +933,6 @@ public class HousingTests
 			room.converter = room.move_manager.converter;
 			edit.converter = room.converter;
 
-			// The player as the field leaves it: its moves go through the session's NetManager
-			// (the icon idles the player, which sends its position).
-			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
 			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
 			Assert.NotNull(editor);
@@ -1000,7 +984,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			int[] bought = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_PURCHASE_FURNITURE, (BinaryInputStream request) =>
 			{
@@ -1112,7 +1095,6 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 				GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = new MyRoomTypeData { elements = new[] {
 					new MyRoomTypeElement { myroom_type_id = 1, room_size_id = 1, field_id = 9101, edit_field_id = 9102 },
 					new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9111, edit_field_id = 9112 },
@@ -1181,7 +1163,6 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 				// A gold category and its recipe made with gold only, both open at level 1 (the
 				// stand-in's housing level).
 				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
@@ -1249,7 +1230,6 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 				ShopTests.UseShopApi(session.Server);
 				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 				test(session);
@@ -1342,16 +1322,9 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
 			// Furniture whose footprints need no grid texture.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new FurnitureElement[0] };
-			// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
-			new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			UIManager.inst.CreateMainUI();
 			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
 			// leaves them, with two floor pieces placed.
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1424,14 +1397,7 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-				typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
 				GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, collider_size = Vector3.one } } };
-				// The first scene's atlas loader, event system and shortcuts, which the main menu uses.
-				new GameObject("AtlasResourcesLoader").AddComponent<AtlasResourcesLoader>();
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-				UIManager.inst.CreateMainUI();
 				UIManager.MainUIVisible = true;
 				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
 				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1447,13 +1413,11 @@ public class HousingTests
 				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
 				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
 				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
-				// The player beside the sofa, the camera looking at it, and the player's tap on it
-				// (a touch begun and ended there).
+				// The player beside the sofa, the field's camera come to rest behind it, and the
+				// player's tap on the sofa (a touch begun and ended there).
 				PlayerController.inst.transform.position = sofa.transform.position + new Vector3(1f, 0f, 0f);
-				var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-				camera.transform.position = sofa.transform.position + new Vector3(0f, 0f, -10f);
-				Vector2 tap = camera.WorldToScreenPoint(sofa.transform.position);
-				EngineLoop.Step(5);
+				FieldSession.Landed();
+				Vector2 tap = Camera.main.WorldToScreenPoint(sofa.transform.position);
 				InputState.Touches.Add(new Touch { fingerId = 1, position = tap, phase = TouchPhase.Began });
 				EngineLoop.Step();
 				InputState.Touches[0] = new Touch { fingerId = 1, position = tap, phase = TouchPhase.Ended };
@@ -1490,7 +1454,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
@@ -1537,7 +1500,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			// The player (1) leads the guild; slot 2 holds a finished piece of recipe 50.
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{

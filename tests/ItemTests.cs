@@ -113,7 +113,6 @@ public class ItemTests
 		mark(GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo));
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = itemNo, itemCount = 1 } };
 		session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-		ShopTests.LoadAtlases(session.Server);
 		ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null && UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
 			&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
@@ -167,12 +166,6 @@ public class ItemTests
 				return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(uid); };
 			});
 
-			// The player's avatar as the field entry sets it (the description checks its sex).
-			PlayerController player = session.Player.GetComponent<PlayerController>();
-			player.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			player.fieldPlayer.Init(player);
-			player.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-			ShopTests.LoadAtlases(session.Server);
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
@@ -237,8 +230,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
 				Assert.True(SceneManager.invalidGamePlay);
@@ -310,8 +301,6 @@ public class ItemTests
 			try
 			{
 				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
 				// The choice of the part, the screen's window.
@@ -397,8 +386,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
@@ -452,8 +439,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 18, npcType = (int)NPCType.NPC_GEAR_RESOURCE_SWITCH, name = "Recycler" }, 0, null));
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
@@ -503,8 +488,6 @@ public class ItemTests
 				movedCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			ShopTests.LoadAtlases(session.Server);
-			ShopTests.MakeMainUI();
 
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_WAREHOUSE, name = "Keeper" }, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
@@ -558,7 +541,6 @@ public class ItemTests
 				withdrawn = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			ShopTests.MakeMainUI();
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("TwoButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>() != null, 2000, 5));

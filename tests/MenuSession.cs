@@ -8,17 +8,24 @@ using Xunit;
 /// </summary>
 sealed class MenuSession : IDisposable
 {
-	public readonly FieldSession Field = new FieldSession();
+	public readonly FieldSession Field;
 
 	public GameServer.Server Server => Field.Server;
 
+	/// <param name="content">What the server holds before the login (FieldSession's).</param>
+	public MenuSession(Action<GameServer.Server> content = null)
+	{
+		Field = new FieldSession(content);
+	}
+
 	/// <summary>
 	/// Opens a menu as the player does: presses its button on the main menu (Taps.Menu); the window
-	/// manager it made, or null.
+	/// manager open once it is made (or the one open before), or null.
 	/// </summary>
 	public GameObject Open(MainMenuExec.UIManagerKind kind)
 	{
 		Assert.True(EngineLoop.StepUntil(() => Taps.Menu(kind), 2000, 5), kind + " has no main-menu button shown");
+		EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager != null, 100, 5);
 		EngineLoop.Step(2);
 		return GameSystem.inst.nowWindowManager;
 	}

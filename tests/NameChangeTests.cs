@@ -13,27 +13,15 @@ public class NameChangeTests
 	[Fact]
 	public void NameChangeItemRenamesTheCharacterAndTheNextListShowsIt()
 	{
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var field = new FieldSession())
 		try
 		{
-			GameServer.Account.Character aki = field.Server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
-			StandInSession.Wait(NetManager.inst.ExchangePacket<MobfieldInResponse>(res => { }, new MobfieldInRequest(true, true, 1, aki.no, 0)));
-			StandInSession.Wait(NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => CharacterSelectWindow.m_ChrListResPacket = res, new ChrListRequestPacket()));
-			// The scene's player, its FieldPlayer its own, as the login leaves it named, with the
-			// overhead panel that the main UI's creation gives it; the UI root's input blocker.
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", field.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			var controller = field.Player.GetComponent<PlayerController>();
-			controller.fieldPlayer = field.Player.GetComponent<FieldPlayer>();
-			controller.fieldPlayer.Init(controller);
-			controller.fieldPlayer.playerNo = aki.no;
-			controller.fieldPlayer.playerName = "Aki";
-			OverheadPanel.OverheadPanelRoot.Create();
-			new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
+			// The account's character, which the field session logged in with.
+			GameServer.Account.Character aki = field.Server.Account.Characters[0];
+			var controller = PlayerController.inst;
 
 			// The bag's name ticket (the shipped item 6002 marked as one), used.
-			controller.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
 			ItemTests.UseFromBag(field, 6002, item => item.isNameChangeItem = true);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
@@ -47,7 +35,6 @@ public class NameChangeTests
 		}
 		finally
 		{
-			ServerInfo.currentServerInfo = savedServer;
 			GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 		}
 	}

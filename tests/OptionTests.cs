@@ -125,7 +125,6 @@ public class OptionTests
 			{
 				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 				// The atlases the start loads, which the menu icons are drawn from.
-				ShopTests.LoadAtlases(session.Server);
 				session.Server.Answer(PacketType.PACKET_TYPE_LOGIN_BONUS_GET, (output) =>
 				{
 					output.WriteBool(true);

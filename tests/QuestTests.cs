@@ -17,19 +17,21 @@ public class QuestTests
 		QuestData quests = GlobalResources.GLOBAL_RESOURCES.questData;
 		QuestElement[] shipped = quests.elements;
 		int shippedCount = quests.element_count;
-		quests.elements = new[] { Quest(1, 3, 0), Quest(2, 3, 1), Quest(3, 3, 4), Quest(4, 5, 0) };
-		quests.element_count = quests.elements.Length;
 		try
 		{
-			using (var session = new FieldSession())
+			// The quests, and those the player has cleared, which the login asks for.
+			using (var session = new FieldSession((server) =>
 			{
-				session.Server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
+				quests.elements = new[] { Quest(1, 3, 0), Quest(2, 3, 1), Quest(3, 3, 4), Quest(4, 5, 0) };
+				quests.element_count = quests.elements.Length;
+				server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
 				{
 					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 					output.WriteShort(1);
 					output.WriteInt(1);
 				});
-				ShopTests.MakeMainUI();
+			}))
+			{
 				var npc = new NPCElement { npcNo = 20, npcType = (int)NPCType.NPC_QUEST_SHOP, name = "Herald", shopNo = 3 };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));

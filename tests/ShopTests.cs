@@ -98,13 +98,6 @@ public class ShopTests
 			});
 			try
 			{
-				// The player's avatar as the field entry sets it (the count window checks its sex).
-				PlayerController player = session.Player.GetComponent<PlayerController>();
-				player.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-				player.fieldPlayer.Init(player);
-				player.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-				LoadAtlases(session.Server);
-				MakeMainUI();
 				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
 				CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
@@ -241,8 +234,6 @@ public class ShopTests
 			try
 			{
 				UseShopApi(session.Server);
-				LoadAtlases(session.Server);
-				MakeMainUI();
 				// Stalls open at level 1 (the session's character's level).
 				ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 				consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
@@ -331,40 +322,10 @@ public class ShopTests
 		}
 	}
 
-	// Opens a main-menu entry as its button does, on the main UI that the start makes.
+	// Opens a main-menu entry as the player does: presses its button on the main menu.
 	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
 	{
-		MakeMainUI();
-		UIManager.mainMenuActive = true;
-		MainMenuExec.CreateUIManager(kind);
-	}
-
-	// The main UI as the start makes it (the windows hide and show it).
-	internal static void MakeMainUI()
-	{
-		if (UIManager.inst.mainUI == null)
-		{
-			// The game system's scene holds the shortcuts that the main UI joins to its buttons.
-			if (ShortCutManager.m_inst == null)
-			{
-				new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			}
-			// The first scene holds the event system that the main UI's focus uses.
-			if (UnityEngine.EventSystems.EventSystem.current == null)
-			{
-				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			}
-			UIManager.inst.CreateMainUI();
-			// The main UI's shortcuts read the bag; a bag request made meanwhile would wait on it
-			// and hear nothing.
-			Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
-		}
-	}
-
-	// The start's asset bundle manager and sprite atlases (their bundles are not served: blank
-	// atlases), which the item icons draw from. The caller clears the server info.
-	internal static void LoadAtlases(GameServer.Server server)
-	{
+		Assert.True(EngineLoop.StepUntil(() => Taps.Menu(kind), 2000, 5), kind + " has no main-menu button shown");
 	}
 
 	// The stand-in's shop web API and settings for a session: the web API host is its HTTP port.
@@ -431,7 +392,6 @@ public class ShopTests
 			UseShopApi(session.Server);
 			try
 			{
-				LoadAtlases(session.Server);
 				// The start's first-login download of the system motions (none here), which the shop waits for.
 				SceneManager.dlAssetBundle = new GameObject("DownloadAssetBundle").AddComponent<DownloadAssetBundle>();
 				PaidShop.PaidShopManager.Create(null, PaidShop.PaidShopCategory.Pickup, null);
@@ -492,8 +452,6 @@ public class ShopTests
 			try
 			{
 				UseShopApi(session.Server);
-				LoadAtlases(session.Server);
-				MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 19, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Pets" }, 0, null));
 				// The pet window takes taps once it and its status window have read the pets.
 				PetManageWindow pets = null;

@@ -19,7 +19,6 @@ public class TutorialTests
 	// constants), and the login to it that the push starts (its scene holds the tutorial manager).
 	internal static FieldPlayTests.MapLogin EnterTheMine(FieldSession session)
 	{
-		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
 		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" });
 		session.Server.Account.FieldNo = 20002;

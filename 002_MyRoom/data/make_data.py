@@ -244,7 +244,9 @@ def system_dat():
 	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m)]
 		for sex in (0, 1) for m in ("sys_idle", "sys_idle_sheathe", "sys_walk", "sys_walk_sheathe", "sys_run", "sys_run_sheathe",
 			"sys_jump_a", "sys_jump_b", "sys_jump_c", "sys_jump_c_sheathe", "sys_jump_step", "sys_dead_b", "sys_dead_d", "sys_damage")])
-	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving"}])
+	# The help book's pages: one released (new and unlocked), one locked.
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving", "released": 1},
+		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],

@@ -576,6 +576,16 @@ namespace GameServer
 				case PacketType.PACKET_TYPE_CHRINFO:
 					frames.Add(Frame(type, CharacterInfo(request, account)));
 					break;
+				case PacketType.PACKET_TYPE_WVW_GET_SERVER_INFO:
+					// WvWGetServerInfoResponsePacket: the WvW server is a group of its own (39), not
+					// this server's (0, the settings' server), whose menus a WvW group would shut.
+					frames.Add(Frame(type, (output) =>
+					{
+						output.WriteInt(39);
+						output.WriteStdString(string.Empty, true);
+						output.WriteInt(0);
+					}));
+					break;
 				case PacketType.PACKET_TYPE_CHRSTAT:
 					frames.Add(Frame(type, CharacterStatus(account)));
 					break;

@@ -52,7 +52,8 @@ public static class Taps
 	/// </summary>
 	public static bool Menu(MainMenuExec.UIManagerKind kind)
 	{
-		UGUI.MainMenuButton button = Object.FindObjectsOfType<UGUI.MainMenuButton>().LastOrDefault(each => each.menuType == kind && each.gameObject.activeInHierarchy);
+		UGUI.MainMenuButton button = Object.FindObjectsOfType<UGUI.MainMenuButton>().LastOrDefault(each => each.menuType == kind && each.gameObject.activeInHierarchy
+			&& each.GetComponentInParent<UGUI.MainMenuPanel>() != null);
 		if (button == null) return false;
 		Press(button.button.gameObject);
 		return true;
