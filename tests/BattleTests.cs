@@ -1965,7 +1965,8 @@ public class BattleTests
 	{
 		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 		ConstElement[] saved = consts.elements;
-		using (var session = new FieldSession())
+		// The money the player holds (the status the login asks for).
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250))))
 		try
 		{
 			LogIn();
@@ -1974,7 +1975,6 @@ public class BattleTests
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
 				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
 			};
-			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			// An empty bag (the items to take along are read from it).
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
 			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.
