@@ -21,8 +21,8 @@ public class NameChangeTests
 			GameServer.Account.Character aki = field.Server.Account.Characters[0];
 			var controller = PlayerController.inst;
 
-			// The bag's name ticket (the shipped item 6002 marked as one), used.
-			ItemTests.UseFromBag(field, 6002, item => item.isNameChangeItem = true);
+			// The bag's name ticket, used.
+			ItemTests.UseFromBag(field, 6004);
 			Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
 			Tap<NameChangeConfirmWindow>("Button_OK", window => { });
 			Tap<OKWindow>("ComfirmationButton", window => { });

@@ -46,10 +46,16 @@ public class StartTests : IDisposable
 	}
 
 	// Runs the body on the first scene as the player program makes it (scenes loaded later get their
-	// objects as the program gives them), against the stand-in server (the game server and the web
-	// host serving 002_MyRoom/data), whose log the body reads; the settings are put back after.
-	private static void WithStart(Action<GameServer.Server, StringWriter> body)
+	// objects as the program gives them) on a new device (its saved data a folder of its own),
+	// against the stand-in server (the game server, the web host serving 002_MyRoom/data and the
+	// sign-in's account, auth and SMS hosts), whose log the body reads; the settings are put back after.
+	internal static void WithStart(Action<GameServer.Server, StringWriter> body)
 	{
+		string savedData = EngineLoop.PersistentDataPath;
+		string device = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(device);
+		EngineLoop.PersistentDataPath = device;
+		PlayerPrefs.DeleteAll();
 		string data = MasterDataTests.DataDir();
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 		var savedServer = ServerInfo.currentServerInfo;
@@ -61,6 +67,7 @@ public class StartTests : IDisposable
 			Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", server.HttpPort.ToString());
 			Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
+			Environment.SetEnvironmentVariable("GAME_SMS_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
 			GlobalResources.XlsDatDateInfo = null;
@@ -78,14 +85,17 @@ public class StartTests : IDisposable
 				GameConstants.WebAPIHttpHost = savedHost;
 				GameConstants.WebResURL = savedRes;
 				ServerInfo.currentServerInfo = savedServer;
-				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST" }) Environment.SetEnvironmentVariable(name, null);
+				foreach (var name in new[] { "GAMESERVER_HOST", "GAMESERVER_PORT", "GAMESERVER_HTTP_PORT", "GAME_ACCOUNT_HOST", "GAME_AUTH_HOST", "GAME_SMS_HOST" }) Environment.SetEnvironmentVariable(name, null);
 				EngineLoop.Reset();
+				PlayerPrefs.DeleteAll();
+				EngineLoop.PersistentDataPath = savedData;
+				Directory.Delete(device, true);
 			}
 		}
 	}
 
 	// The first window of the type once it is shown.
-	private static T Shown<T>() where T : UnityEngine.Object
+	internal static T Shown<T>() where T : UnityEngine.Object
 	{
 		T shown = null;
 		Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<T>()) != null, 10000, 5));
@@ -119,8 +129,7 @@ public class StartTests : IDisposable
 			// (the SceneManager of the game system's scene) to the system data's revision date.
 			string revision = File.ReadAllLines(Path.Combine(data, "index.txt"))[0];
 			Assert.True(EngineLoop.StepUntil(() => GlobalResources.XlsDatDateInfo == revision, 3000, 5));
-			// The settings' language pack (Japanese) is not shipped: after its six tries the start
-			// falls back to the default one. The title sound's asset bundle is not there (its path
+			// The language pack is the device's (English). The title sound's asset bundle is not there (its path
 			// ends in a hidden string), so the start shows error 34 and waits for the player's OK;
 			// then the game server's sign-in (StartAuth), the start's web checks and EndAuth run,
 			// and the main UI is created and joined to the game system (the chat menu's fixed-chat
@@ -175,7 +184,8 @@ public class StartTests : IDisposable
 
 	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
-	// character chosen, whose channel list comes from the server, and its login button enters the
+	// character chosen, whose channel list comes from the server (its title in the start's
+	// language pack), and its login button enters the
 	// field on the channel chosen (the first) with the player on it; the channel select closes.
 	[Fact]
 	public void TitleCharacterSelectAndChannelSelectEnterTheFieldWithTheCharacter()
@@ -194,6 +204,8 @@ public class StartTests : IDisposable
 			select.OnChildClick(login);
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
+			// Its title in the language pack that the start loaded (the device's, English).
+			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
 			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -205,11 +217,11 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Job 3: a relogin in the field (NetManager.ReloginStart, as a lost connection starts it) closes
-	// the session, signs in again and re-enters the field on the same channel with the same
-	// character.
+	// Job 3: the connection lost in the field (the server closes it): the session finds it lost and
+	// asks the player to connect again; the player's OK signs in again and re-enters the field on
+	// the same channel with the same character.
 	[Fact]
-	public void ReloginSignsInAgainAndReentersTheField()
+	public void ALostConnectionIsFoundAndTheReloginReentersTheField()
 	{
 		WithStart((server, log) =>
 		{
@@ -217,11 +229,12 @@ public class StartTests : IDisposable
 			int channel = NetManager.inst.channelNo;
 			// The server's log from here on.
 			lock (log) log.GetStringBuilder().Clear();
-			NetManager.inst.ReloginStart();
-			Assert.False(NetManager.inst.isLogin);
+			server.Drop();
+			Shown<OkWindowExec>().OnBackKey();
 			// Signed in again, the login enters the field anew and ends logged in.
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 10000, 5));
-			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 10000, 5));
+			lock (log) Assert.Contains("game PACKET_TYPE_AUTH", log.ToString());
 			Assert.Equal(1, NetManager.inst.channelFieldNo);
 			Assert.Equal(channel, NetManager.inst.channelNo);
 			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
@@ -302,7 +315,7 @@ public class StartTests : IDisposable
 	}
 
 	// The start's taps: start afresh, the account, error 34's OK, the terms.
-	private static void SignIn()
+	internal static void SignIn()
 	{
 		Shown<InheritingMainWindow>().OnFirstButton();
 		Shown<com.garnorex.auth.XYAuthUI>();

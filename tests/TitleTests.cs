@@ -23,7 +23,8 @@ public class TitleTests
 		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var server = new GameServer.Server(0, 0, MasterDataTests.DataDir()))
 		{
-			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, null, null, null, null);
+			// The server's resources are the stand-in's web files, as the settings point them.
+			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, "http://127.0.0.1:" + server.HttpPort + "/", string.Empty, null, null);
 			info.serverMappingInfoList.Add(new ServerMappingInfo { connect_url = "localhost", connection_port = server.Port, is_title_server = true });
 			ServerInfo.currentServerInfo = info;
 			GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
@@ -37,7 +38,9 @@ public class TitleTests
 					new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
 					new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(new GameObject("UIRoot").transform, false);
 					new GameObject("GameSystem").AddComponent<GameSystem>();
-					new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+					// The start's asset bundle set-up (InitGameSystem), whose bundles the title loads
+					// (its backdrop).
+					StandInSession.Wait(CommonApi.InitAssetBundleManagerStart(null, info.ResourceServerUrl));
 				}
 				else
 				{
@@ -127,55 +130,34 @@ public class TitleTests
 		});
 	}
 
-	// Job 4: character select deletes the character selected: Ren's bar tapped, the delete
-	// button's question answered yes, the countdown run out and the name typed back send the
-	// deletion, and the list fetched after the server's answer shows only Aki.
+	// Job 4: character select, opened from the title's start button, deletes the character selected:
+	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
+	// typed back send the deletion, and the list fetched after the server's answer shows only Aki.
 	[Fact]
 	public void DeleteButtonDeletesTheSelectedCharacterOnceItsNameIsTypedBack()
 	{
-		WithServer(true, (server, net) =>
+		StartTests.WithStart((server, log) =>
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			GameServer.Account.Character ren = server.Account.Add(new GameServer.Account.Character { name = "Ren", jobNo = 1 });
-			InCharacterSelect((select) =>
-			{
-				CharacterSelectBar renBar = null;
-				Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
-				select.OnChildClick(renBar.gameObject);
-				Press(select, "DeleteButton");
-				YesNoWindow yes = Shown<YesNoWindow>();
-				yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
-				InputWindowExec name = Shown<InputWindowExec>();
-				name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
-				name.OnChildClick(name.transform.Find("LeftButton").gameObject);
-				CharacterSelectBar[] listed = null;
-				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
-				Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
-				Assert.Equal(ren.no, Assert.Single(server.Account.Deleted).no);
-			});
+			StartTests.SignIn();
+			TitleWindowExec title = Shown<TitleWindowExec>();
+			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			CharacterSelectBar renBar = null;
+			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
+			select.OnChildClick(renBar.gameObject);
+			Press(select, "DeleteButton");
+			YesNoWindow yes = Shown<YesNoWindow>();
+			yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
+			InputWindowExec name = Shown<InputWindowExec>();
+			name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
+			name.OnChildClick(name.transform.Find("LeftButton").gameObject);
+			CharacterSelectBar[] listed = null;
+			Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
+			Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
+			Assert.Equal(ren.no, Assert.Single(server.Account.Deleted).no);
 		});
-	}
-
-	// Runs the body on character select, its scene loaded as the player program loads it with the
-	// game system and the player kept from the first scene.
-	private static void InCharacterSelect(Action<CharacterSelectWindow> body)
-	{
-		GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.elements = new[] { new WeaponCategoryElement { weaponCategoryNo = 1 } };
-		var player = new GameObject(Module.gxl<string>(1603565623u));
-		var fieldPlayer = player.AddComponent<FieldPlayer>();
-		player.AddComponent<PlayerController>().fieldPlayer = fieldPlayer;
-		UnityEngine.Object.DontDestroyOnLoad(player);
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
-		try
-		{
-			UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelect");
-			body(Shown<CharacterSelectWindow>());
-		}
-		finally
-		{
-			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
-			PlayerController.inst = null;
-		}
 	}
 
 	// The first window of the type once it is shown.

@@ -14,6 +14,7 @@ import os, re, struct, zipfile
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 SRC = os.path.join(HERE, "..", "..", "001_WvWWeapon", "src")
+SRC2 = os.path.join(HERE, "..", "..", "002_MyRoom", "src")
 
 
 def cell(kind, value):
@@ -111,7 +112,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"StatusUpDefsData", "MonsterRaceData", "ItemTypeEnhanceData",
+	"StatusUpDefsData", "MonsterRaceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
 
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
@@ -123,14 +124,68 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
 	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
-	# The time-shortening item of room crafting and of the farms: the shipped item 3001, worth 50
+	# The time-shortening item of room crafting and of the farms: the shipped item 6003, worth 50
 	# minutes (its generalValue1) each.
-	("MyRoomShorteningItem", "3001"), ("GuildRoomFarmShorteningItem", "3001"),
+	("MyRoomShorteningItem", "6003"), ("GuildRoomFarmShorteningItem", "6003"),
 	# The guild room's own time-shortening items, listed under the name its UIClient gives.
-	("Prefabs/UI/ShorteningItem", "3001")]
+	("Prefabs/UI/ShorteningItem", "6003")]
 
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
+
+
+def enum_values(cs_path):
+	"""The members of a C# enum and their numbers, as the compiler gives them."""
+	text = open(cs_path, encoding="utf-8").read()
+	body = text[text.index("{", text.index("enum ")) + 1:text.rindex("}")]
+	values, n = {}, 0
+	for line in body.splitlines():
+		line = line.split("//")[0].strip().rstrip(",")
+		if not line:
+			continue
+		name, _, given = line.partition("=")
+		if given.strip():
+			n = int(given)
+		values[name.strip()] = n
+		n += 1
+	return values
+
+
+# The services a job opens through an NPC (NPCController.ExecNPCFunctionTask by its type), one NPC
+# each on field 1: (type, name, columns of its own). NPCs that the server places itself (a siege
+# object, a WvW console, a weapon, a raid's reward) and the tutorial's are not among them, nor the
+# challenge dungeon's (its name plate reads the challenge dungeon table, which no loader fills).
+FIELD_ONE_SERVICES = [
+	("NPC_MASTER", "Buyback Dealer", {}), ("NPC_NIRVANA_EXCHANGE", "Exchange Dealer", {}),
+	("NPC_UNITCAMPAIGN", "Campaign Clerk", {}), ("NPC_COLLABO_GATCHA", "Event Gacha Clerk", {}),
+	("NPC_STREET_STALL", "Stall Keeper", {}), ("NPC_TRADEPOST", "Trade Clerk", {}),
+	("NPC_EQUIP_UPGRADE", "Smith", {}), ("NPC_BROKER", "Evolution Broker", {}),
+	("NPC_GEAR_RESOURCE_SWITCH", "Gear Converter", {}), ("NPC_ARMOR_SHOP", "Crafter", {"value[0]": 1}),
+	("NPC_WAREHOUSE", "Warehouse Keeper", {}), ("NPC_RECIEVE", "Stock Clerk", {}),
+	("NPC_ENHANCE_MATERIAL_SALE_MENU", "Avatar Warehouse Keeper", {}), ("NPC_GOLD_WAREHOUSE", "Banker", {}),
+	("NPC_SYVODEX", "SyvoDex Clerk", {}), ("NPC_JOB_LEVEL_UP", "Job Master", {}),
+	("NPC_SECOND_JOB_CHANGE", "Second Job Master", {}), ("NPC_THIRD_JOB_CHANGE", "Third Job Master", {}),
+	("NPC_REINCARNATION", "Reincarnation Priest", {}), ("NPC_PET_COUNTER", "Pet Keeper", {}),
+	("NPC_HAIR_SALON", "Hairdresser", {}), ("NPC_QUEST_SHOP", "Quest Board", {"shopNo": 5}),
+	("NPC_TRANSPORTER", "Transporter", {"value[0]": 1}), ("NPC_QUEST_DUNGEON_TRANSFER", "Dungeon Transfer Clerk", {}),
+	("NPC_GUILDTEAMIN", "Guild Recruiter", {}), ("NPC_GUILDTEAMPLAN", "Guild Board", {}),
+	("NPC_BOSS_CHALLENGE", "Guild Guardian Keeper", {}), ("NPC_GUILD_GARAGE", "Guild Garage Keeper", {}),
+	("NPC_GUILD_DEDICATED_ROOM", "Guild Map Guide", {}), ("NPC_RESCUE_BOARD", "Rescue Board", {}),
+	("NPC_MYROOM_ENTER", "Room Keeper", {}), ("NPC_MODEL_ROOM", "Model Room Guide", {}),
+	("NPC_FISING", "Guild Room Clerk", {}), ("NPC_SUPPORT", "Farmer", {}),
+	("NPC_NIRVANA_FISING", "Fisher", {}), ("NPC_SITDOWN2", "Miner", {}), ("NPC_SITDOWN1", "Lumberjack", {}),
+	("NPC_WVW_RECEPTION", "WvW Receptionist", {}), ("NPC_WVW_COPY_PREPARE", "WvW Preparer", {}),
+	("NPC_EVENT_PVROOM", "PvP Receptionist", {}), ("NPC_PVP_RANKING", "PvP Ranking Clerk", {}),
+	("NPC_PV_RANKING", "Battle Ranking Clerk", {}), ("NPC_LEAGUE", "League Clerk", {}),
+	("NPC_OFFICIAL_PVP_MATCHING", "Tournament Clerk", {}), ("NPC_PRESETPVP", "Preset PvP Clerk", {}),
+	("NPC_SIEGE_ENTRY", "Siege Entry Clerk", {}), ("NPC_SIEGE_RECEPTION", "Siege Receptionist", {}),
+	("NPC_OCCUPIED_TOWER_ITEM_BOX", "Tower Item Box", {}), ("NPC_GUILD_WAR_PLAYROOM", "Guild War Clerk", {}),
+	("NPC_DUNGEON_SELECT", "Dungeon Guide", {}),
+	("NPC_DEFENSE_ACCEPTANCE", "Defense Receptionist", {}), ("NPC_NOBUNAGA_CHALLENGE", "Raid Challenge Clerk", {}),
+	("NPC_TECHNIQUE_GAME", "Technical Battle Clerk", {}), ("NPC_TOTAL_POINT_RANKING", "Point Ranking Clerk", {}),
+	("NPC_INSPECTION_RANKING", "Inspection Ranking Clerk", {}), ("NPC_RANKING", "Guild Corps Ranking Clerk", {}),
+	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
+]
 
 
 def system_dat():
@@ -157,7 +212,7 @@ def system_dat():
 	for pack in MOTION_PACKS:
 		files["M%sbin" % pack] = motion_pack(["%s_idle" % pack, "attack01"])
 	files["MMotionIds_commonbin"] = table([[("readByte", 1)], [("readByte", 2)]])
-	files["CChara_CreateListbin"] = plain_ints([1001, 2001])
+	files["CChara_CreateListbin"] = plain_ints([1001, 5001])
 	files["CConstDatabin"] = table([
 		[("readUtf8Len1", "MaxPartyMember"), ("readUtf8Len2", "4"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "QuestRandomAutoAccept"), ("readUtf8Len2", "10"), ("readUtf8Len2", "11"), ("readUtf8Len2", "1")],
@@ -167,12 +222,15 @@ def system_dat():
 		# the second job change: the level and job exp that open it, the item that unlocks a job
 		[("readUtf8Len1", "SecondJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "SecondJobchangeNeedJexp"), ("readUtf8Len2", "100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		[("readUtf8Len1", "SecondJobchangeUnlockItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SecondJobchangeUnlockItemNo"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the daily login bonus: the item of each day of the week (days 1 and 2: the potion)
-		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EverydayLoginBonus1"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "EverydayLoginBonus2"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild base's field, whose channel the map shows no number for
 		[("readUtf8Len1", "GUILD_ROOM_FIELD_NO"), ("readUtf8Len2", str(GUILD_ROOM_FIELD)), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# a guild's making: its cost and the level it needs
+		[("readUtf8Len1", "GuildCreateCostMoney"), ("readUtf8Len2", "5000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "GuildCreateNeedLv"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the seconds an inspection message stays up
 		[("readUtf8Len1", "InspectionMessageDispTime"), ("readUtf8Len2", "3"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the tutorial's fields, whose login starts the tutorial flow (the numbers the flow takes when
@@ -183,40 +241,96 @@ def system_dat():
 		# the third job change's opening level
 		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
-		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "3001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "ReincarnationCostItemNo"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the monster book's fields: the transports of this shop (MMainTowerTransportData)
 		[("readUtf8Len1", "global_post_ac_shop_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment upgrade: the materials one upgrade may take, their most exp, the most money
 		[("readUtf8Len1", "EquipUpgradeSelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaterialMaxExp"), ("readUtf8Len2", "1000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "EquipUpgradeMaxMoney"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the quest detail: the quests a player may hold, and a raid's DP most and minutes to regain one
+		[("readUtf8Len1", "QuestAcceptMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "DpMax"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "DpRepairTime"), ("readUtf8Len2", "30"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the weapon types (WeaponTypeData: type, then the ATK and MATK range adjustments "min,max" in
+		# percent of the item's range): balanced, weak (the shop's WEAK_TYPE, 1), large and narrow
+		[("readUtf8Len1", "WEP_TYPE_BALANCE"), ("readUtf8Len2", "0"), ("readUtf8Len2", "0,0"), ("readUtf8Len2", "0,0")],
+		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
+		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
+		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
+		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
+		# items one sale may take, and the garage's sort and filter window
+		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "MoneySaleMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "SelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
+	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
+	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
-			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0},
-		{"itemNo": 2001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
-			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5},
-		{"itemNo": 3001, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
-			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
-		# Items numbered from 6000 are neither weapons nor armour (ItemDescription.SetDescription).
+			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
+			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
+		# what the bronze sword evolves into
+		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
+			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
+			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300},
+		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
+			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
+			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
+		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
+		# the character items used from the bag: the name change, the deleted character's restoration
+		# and the gender change (ItemDetailWindow's use button)
+		{"itemNo": 6004, "jpName": "Name Ticket", "hurigana": "nameticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isNameChangeItem": 1},
+		{"itemNo": 6005, "jpName": "Restoration Scroll", "hurigana": "restorationscroll", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
+		{"itemNo": 6006, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
 	])
+	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
+	# button; the title's pages and information are under web/, the boss information under gameapi/.
+	files["WWebViewUrlDatabin"] = table([[("readUtf8Len1", "web/"), ("readByteAsBool", 1)], [("readUtf8Len1", "gameapi/"), ("readByteAsBool", 0)]])
 	files["SSkillItemDatabin"] = rows_of("SkillItemData.cs", [
 		# a skill with no prerequisite has one empty prerequisite slot (SkillDescription reads the first)
 		{"skill_item_no": 101, "japanese_name": "Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 102, "japanese_name": "Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 		# the shortcut bar's default attack, jump and step (SkillItemElement.SkillTrigger 7, 8, 9), which
 		# a character's first login puts on its bar
-		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "precondition_skill_item_no": [0]},
+		# (the attack is every weapon category's default attack: its skill is skill 7)
+		{"skill_item_no": 7, "japanese_name": "Attack", "skill_level": 1, "icon_texture_name": "skill_attack", "trigger": 7, "charge0_normal_skill_id": 7, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 8, "japanese_name": "Jump", "skill_level": 1, "icon_texture_name": "skill_jump", "trigger": 8, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 9, "japanese_name": "Step", "skill_level": 1, "icon_texture_name": "skill_step", "trigger": 9, "precondition_skill_item_no": [0]},
+		# the fighter's Guard and its next level (the number after it, with Guard as its first
+		# prerequisite), which costs 50 job exp
+		{"skill_item_no": 111, "japanese_name": "Guard", "skill_level": 1, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 112, "japanese_name": "Guard", "skill_level": 2, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [111], "costPoint": 50},
 	])
-	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)]])
-	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""}])
+	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
+	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
+	files["SSkillBoostTableDatabin"] = rows_of("SkillBoostTableData.cs", [
+		{"id": 1, "needJobExp": 10, "effectTime": 30, "coolTime": 300},
+		{"id": 2, "needJobExp": 20, "effectTime": 60, "coolTime": 600},
+		{"id": 3, "needJobExp": 30, "effectTime": 90, "coolTime": 900}])
+	# The pets (PetsData's reader, version 0): pet 1, a puppy up to level 10. Columns: number, name,
+	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
+	# model, five evolution items (item, count), icon, evolution cost, preview setting.
+	files["PPetsDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Puppy"), ("readUtf8Len1", "A small dog."),
+		("readInt", 1), ("readByte", 1), ("readByte", 1), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
+		("readUtf8Len1", ""), ("readUtf8Len1", "Pet/puppy")] + [("readInt", 0), ("readShort", 0)] * 5
+		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 0)]])
+	# The pets' food (item, pet, exp): the potion feeds the puppy 20 exp.
+	files["PPetFoodItemDatabin"] = table([[("readInt", 6003), ("readInt", 1), ("readInt", 20)]])
+	# The quests whose rooms may ask for a rescue: the first quest.
+	files["RRescueableQuestDatabin"] = table([[("readInt", 1)]])
+	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""},
+		{"skill_no": 7, "mot_anim_name": "attack01", "script": "", "weapon_type": 255}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
@@ -225,20 +339,30 @@ def system_dat():
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 3001, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 6003, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
 	])
+	# Field 1's NPCs, shown in this locale, near where the field entry puts the player: the guide,
+	# who says a word, and the merchant, whose shop sells shop 5's goods; behind them one NPC for
+	# each service that a job opens through an NPC (FIELD_ONE_SERVICES), in rows.
+	npc_types = enum_values(os.path.join(SRC2, "NPCType.cs"))
 	files["NNPCDatabin"] = rows_of("NPCData.cs", [
-		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": ""},
-		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": ""},
-	])
-	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 10), ("readInt", 99)]])
+		{"npcNo": 10, "name": "Guide", "fieldNo": 1, "shopNo": 0, "resident_effect_id": "", "isPermitLocale": 1,
+			"position.0": 2, "position.1": 0, "position.2": 4, "message1": "Welcome to the meadow."},
+		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": "",
+			"npcType": npc_types["NPC_SHOP"], "isPermitLocale": 1, "position.0": -2, "position.1": 0, "position.2": 4},
+	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
+			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
+		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)])
+	# The merchant is shown from level 1 (npc, world rank, reincarnation and level ranges).
+	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 1), ("readInt", 99)]])
 	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
 		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
 	])
 	# Version 0: no sheath data. The player's weapon starts as the first row's category.
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
-	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 101)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 102)]])
+	# The weapon categories (number, name, default attack skill item): both attack with the attack (7).
+	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 7)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 7)]])
 	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
 	# motion name is the path's part after '@'.
 	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m)]
@@ -262,9 +386,11 @@ def system_dat():
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
-	# at level 1 it costs no money and no item (level, money, items; version 1 reads the items).
+	# its cost by the level it is made at (level, money, items; version 1 reads the items): none at
+	# level 1, 1000 money a level and a potion from level 2 up to the top level, 99.
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
-	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]], version=1)
+	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]]
+		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
@@ -275,6 +401,21 @@ def system_dat():
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
 	# The recycle point shop: product 1, the healing herb for 5 points, on sale with no start or end.
 	files["RRecycleShopDatabin"] = table([[("readInt", 1), ("readInt", 6002), ("readInt", 5), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)]])
+	# The type enhance (ItemTypeEnhanceData: id, the monster race, three cost items and counts):
+	# enhance 7, to the race table's one race (0), at no cost.
+	files["IItemTypeEnhanceDatabin"] = table([[("readInt", 7), ("readInt", 0)] + [("readInt", 0)] * 6])
+	# The recipes (ClientRecipesData's reader): recipe 50, the bronze sword's evolution into the iron
+	# sword (its first material is the equipment evolved; no other material), for 100 money, from
+	# upgrade level 0. Columns: number, materials (item, level, count), products (item, count,
+	# least, most, chance), cost, name, key material (item, level, count), failure effect, shop,
+	# success effect, permitted, hidden, type (2: evolve), levels, name, accessory, top level,
+	# category, skill, start and end, origin check.
+	files["CClientRecipesDatabin"] = table([[("readInt", 50), ("readByte", 1), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
+		("readByte", 1), ("readInt", 1002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
+		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
+		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
+		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
 	# The equipment levels (id, the exp a level starts at, the exp to the next): from level 0 (the
@@ -343,6 +484,125 @@ def wording(pairs):
 	return table([[("readUtf8Len1", k), ("readUtf8Len2", v)] for k, v in pairs])
 
 
+# The texts that the start, the character screens and the jobs' screens show or format their
+# values into, keyed as their code looks them up: a TableData name, or the row number of a
+# (TableData)N lookup (the numbered rows), or a StringTable property's name.
+JOB_TEXTS = [
+	# the generic buttons (rows 0, 2, 10 to 12)
+	("0", "OK"), ("2", "Cancel"), ("10", "OK"), ("11", "Yes"), ("12", "No"),
+	# the start's dialogs (InitGameSystem) and its sign-in screens
+	("SystemUI4", "Communication error"), ("SystemUI5", "Please try again later."),
+	("SystemUI24", "A new version is available. Please update the app."),
+	("SystemUI25", "The server is under maintenance."), ("SystemUI32", "Retry"),
+	("SystemUI37", "The game is being updated. Please wait a moment."), ("SystemUI39", "Error code: "),
+	("SystemUI51", "Return to the title"), ("RetryUI1", "Retry"),
+	("LoginUI1", "Account"), ("LoginUI2", "Start a new game, or carry over the account you played with before?"),
+	("LoginUI3", "Start afresh"), ("LoginUI4", "Carry over an account"),
+	("LoginUI5", "Carry over"), ("LoginUI6", "Sign in with the game's account."), ("LoginUI7", "Game account"),
+	("LoginUI8", "Sign in with Google."), ("LoginUI9", "Google sign-in"),
+	("LoginUI10", "The account you sign in with is the one you carry over."),
+	("LoginUI11", "Sign in with your phone number."), ("LoginUI12", "SMS"),
+	("LoginUI13", "SMS sign-in"), ("LoginUI14", "A code is sent to your phone by SMS."),
+	("LoginUI15", "FAQ"), ("LoginUI16", "Call"), ("LoginUI17", "Register"),
+	# the terms of service
+	("TERM_ALART_TITLE", "Terms of Service"), ("TERM_ALART_TEXT", "Please read and agree to the terms of service."),
+	("TERM_READ", "Read"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Back"), ("TERM_AGREE2", "Agree"),
+	("TERM_NOT_AGREE_TEXT", "You cannot play without agreeing to the terms of service."),
+	("CM_BTN_DECISION", "Decide"), ("CM_BTN_OK", "OK"),
+	# the title
+	("UI_0001_MENU", "Menu"), ("UI_0001_OK", "OK"), ("UI_0011_YES", "Yes"), ("UI_0012_NO", "No"),
+	("UI_0014_DETAIL", "Details"), ("UI_0017_GAMEEND_MESSAGE1", "Quit the game?"), ("UI_0018_GAMEEND_MESSAGE2", "Your progress is saved."),
+	("UI_0026_LOGIN_CONFIRM", "Log in"), ("UI_0027_AVATARS_LOGIN_CONFIRM", "Log in with this account?"),
+	("UI_0029_TOUCH_SCREEN", "Touch the screen"), ("UI_1232_GOOGLE_PLUS_LOGIN_WARNINGU", "Log in with your Google account?"),
+	("UI_1419_CACHE_DELETE_CONFIRM", "Delete the downloaded data?"), ("UI_2662_SHOP", "Shop"),
+	("UI_4923_LOGIN_CONFIRM", "Log in?"), ("UI_4924_GOOGLE_PLUS_LOGIN_WARNING", "You are not signed in with Google."),
+	("UI_4925_LOGIN", "Log in"), ("UI_4926_DONT_LOGIN", "Not now"),
+	("MENU_TITLE_OPERATION_GUIDE", "How to play"), ("BTN_RELEASE_BUY_KARATS", "Purchase history"),
+	("BTN_INFORMATION", "News"), ("BTN_TERMSOFUSE", "Terms of use"), ("BTN_TRANSITION_ID", "Carry-over ID"),
+	("BTN_COUPON_SETTING", "Coupons"), ("BTN_URLCHECKBONUS", "Bonus"), ("BTN_REWARDS_HISTORY", "Rewards history"),
+	("BTN_ACHIEVEMENT_RANKING", "Achievement ranking"), ("BTN_RANKING", "Ranking"), ("WORLD_BOSS_TITLE", "World boss"),
+	("LINK_TWITTER", "Official news"), ("BTN_TRADE", "Trade"),
+	# character select (its bars, deletion and the way back to the title)
+	("CHR_FIRST_SELECT_TITLE", "Welcome"), ("CHR_FIRST_SELECT_MSG", "Make your first character."),
+	("CHR_FIRST_SELECT_NAME", "New character"), ("CHR_SELECT_TITLE", "Character Select"),
+	("CHR_DELETE_BUTTON", "Delete"), ("CHR_DELETE_TITLE", "Delete Character"), ("CHR_DELETE_CANCEL_BUTTON", "Cancel deletion"),
+	("CHR_DELETE_CON_P", "Delete {0}?"), ("CHR_DELETE_CONFIRM_A", "A deleted character can be restored for a while."),
+	("CHR_DELETE_CONFIRM_B", "Its items and money "), ("CHR_DELETE_CONFIRM_C", "are deleted with it."),
+	("CHR_DELETE_CONFIRM_D", "Type the character's name to delete it."), ("CHR_DELETE_CONFIRM_E", "Deleted."),
+	("CHR_TITLE_RETURN_BUTTON", "Title"), ("CHR_TITLE_RETURN", "Back to the Title"), ("CHR_TITLE_RETURN_MSG", "Go back to the title screen?"),
+	("CHR_LOGIN_BUTTON", "Login"), ("SYS_YES", "Yes"), ("SYS_NO", "No"), ("SYS_OK", "OK"),
+	("BarletText", "Character {0}"),
+	("STRING_TABLE_GLOBAL_005238", "Lv.{0}"), ("STRING_TABLE_GLOBAL_005239", "Online (Ch.{0})"),
+	("STRING_TABLE_GLOBAL_005240", "Offline"), ("STRING_TABLE_GLOBAL_005241", "ID {0}"),
+	# character making
+	("ST_CHARACTERCREATEMAINWINDOW_TITLE", "Character Making"), ("ST_WINDOW_DECIDE", "Decide"), ("ST_WINDOW_CANCEL", "Cancel"),
+	("ST_WINDOW_BACK", "Back"), ("ST_WINDOW_YES", "Yes"), ("ST_WINDOW_NO", "No"),
+	("ST_CHARACTERCREATEMAINWINDOW_MALE", "Male"), ("ST_CHARACTERCREATEMAINWINDOW_FEMALE", "Female"),
+	("ST_CHARACTERCREATEMAINWINDOW_NOWNAMESETTING", "Setting the name..."),
+	("ST_CHARACTERCREATEMAINWINDOW_INPUTTITLE", "Enter a name"), ("ST_CHARACTERCREATEMAINWINDOW_INPUT_SAMPLE", "Name"),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_TITLE", "Notice"), ("ST_CHARACTERCREATEMAINWINDOW_ALERT_NONAME", "Please enter a name."),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_CHANGE_NAME_TITLE", "Confirm the name"),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_CHANGE_NAME_COMMENT", 'Make the character "{0}"?'),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_OVERLAPNAME", "That name is already taken."),
+	("ST_CHARACTERCREATEMAINWINDOW_ALERT_NOTUSENAME", "That name cannot be used."),
+	("ST_CHARACTERCREATEMAINWINDOW_RETURN_TITLE", "Stop making"), ("ST_CHARACTERCREATEMAINWINDOW_RETURN_COMMENT", "Stop making the character?"),
+	("UI_WINDOW_CHARACURI", "Character Making"), ("UI_WINDOW_CHARACURI_MASSAGE", "Choose your looks, then decide."),
+	("BTN_RE_CONFIRM", "OK"),
+	# the channel select
+	("1233", "Channel Select"), ("1234", "Choose a channel."), ("1235", "Back"), ("1236", "Login"),
+	("1237", "Normal"), ("1238", "Comfortable"), ("1239", "Busy"), ("1240", "Crowded"),
+	("1241", "The channel is full. Choose another one."), ("1242", "Channel full"), ("1243", "Channel change"),
+	("3895", "World"), ("3896", "International server"), ("3897", "Original server"),
+	("3898", "You return to the {0}: {1}, Ch.{2}."), ("3901", "Return to the original server"),
+	# guild making and the officers' push message
+	("M38_1071", "Enter the guild's name"), ("M38_1076", 'The guild "{0}" was made.'),
+	("M38_1077", "Not enough money to make a guild."), ("M38_1078", " Invite your friends to it."),
+	("GUILD_PUSH_NOTIFICATIONS_SENDED_FROM_OFFICER", "From {0}: {1}"),
+	# housing: a sale's value
+	("5105", "{0} GP"),
+	# PvP: the room list (the room's name on its bar, the rules' names), a room's default name, the result
+	("2042", "Room name: {0}"), ("2003", "All"), ("2082", "Party"), ("2083", "Guild"), ("2029", "Free battle"),
+	("2018", "Party elimination"), ("2019", "Party annihilation ranking"), ("2030", "Party team death match"),
+	("DEFAULT_ROOM_NAME", "{0}'s room"),
+	("PARTY_RESULT_WINTEXT", "Winner"), ("PARTY_RESULT_SECOND", "Second"), ("PARTY_RESULT_BATTLELIST", "Battles"),
+	("PARTY_RESULT_RANKING", "Ranking"), ("PARTY_RESULT_KNIGHT", "Knights "), ("PARTY_RESULT_POUCH", "Pouches "),
+	("PARTY_RESULT_WIN", "win!"), ("PARTY_RESULT_LOSE", "lose..."), ("PARTY_RESULT_DRAW", "Draw"),
+	# WvW's forces and the 2015-09 event's timer and result
+	("WVW_DailyPoint", "{0} pt"), ("Event201509Ranking", "Kills {0}  Rank {1}"), ("Event201509Time", "{0:00}:{1:00}"),
+	("Event201509Remaining", "{0} left"), ("Event201509RemainingOver", "{0} or more left"),
+	("BATLLE_ROAYALE_TEXT_0012", "Result"), ("BATLLE_ROAYALE_TEXT_0013", "Lv.{0}"), ("BATLLE_ROAYALE_TEXT_0014", "{0} kills"),
+	# the ASF guild battle's timer
+	("5035", "{0:00}:{1:00}"), ("5965", "Kills {0}  Rank {1}"), ("5967", "Leading guild: {0}"),
+	# the defense mode's dialogs and room settings
+	("5653", "The defense mode could not be opened."), ("5683", "Room made"), ("5684", "Could not make the room"),
+	("5686", "Room not found"), ("5690", "The room was made. Entering it."), ("5691", "The room could not be made."),
+	("5692", "The room is no longer there."), ("5672", "Members"), ("5673", "You lack the key item:"),
+	("5677", "Password"), ("5717", "Set"), ("5718", "None"), ("5696", "{0} to {1}"), ("5697", "Up to {0}"),
+	("5738", "Your combat power is outside this mission's range."), ("5739", "Combat power"),
+	("5685", "Mission: "), ("5704", "Must: "),
+	# the gold warehouse: deposit (numbered rows) and withdrawal (named keys)
+	("1965", "You can deposit {0} more."), ("1966", "Deposited"), ("1967", "Money held"), ("1968", "Deposit"),
+	("1969", "Saving mode"), ("1970", "The first deposit costs a fee of {0}%."), ("1971", "Deposit money"),
+	("1972", "Amount"), ("1973", "Enter an amount"), ("1974", "Fee: {0}%. "), ("1975", "Confirm the deposit"),
+	("1976", "Amount to deposit"), ("1977", "A fee of {0} is charged. Deposit?"), ("1978", "Deposited"),
+	("1979", "Your money is kept without interest."), ("1980", "Could not deposit"),
+	("1981", "The bank cannot hold that much."), ("1982", "The deposit failed."), ("1983", "Deposit this amount?"),
+	("1995", "{0} G"),
+	("WAREHOUSE_MONEY_FORMAT", "{0} G"), ("WAREHOUSE_DRAWER_TITLE", "Withdraw money"), ("WAREHOUSE_DRAWER_BUTTON", "Withdraw"),
+	("WAREHOUSE_DRAWER_INPUT_TITLE", "Amount"), ("WAREHOUSE_DRAWER_INPUT_DEFAULT", "Enter an amount"),
+	("WAREHOUSE_DEPOSIT_TITLE", "Deposited"), ("WAREHOUSE_HAVE_MONEY_TITLE", "Money held"),
+	("WAREHOUSE_STORED_MAX_MESSAGE", "You can withdraw up to {0}."),
+	("WAREHOUSE_DRAWER_CONFIRM_TITLE", "Confirm the withdrawal"), ("WAREHOUSE_DRAWER_CONFIRM_MESSAGE", "Withdraw this amount?"),
+	("WAREHOUSE_DRAWER_CONFIRM_MONEY_TITLE", "Amount to withdraw"), ("WAREHOUSE_DRAWER_RESULT_TITLE", "Withdrawn"),
+	("WAREHOUSE_DRAWER_RESULT_MESSAGE", "The money was withdrawn."), ("WAREHOUSE_DRAWER_ERROR_TITLE", "Could not withdraw"),
+	("WAREHOUSE_DRAWER_ERROR_MESSAGE", "The withdrawal failed."), ("WAREHOUSE_DRAWER_ERROR_OTHER", "An error occurred."),
+	("COMMON_CANCEL", "Cancel"), ("COMMON_DECIDE", "Decide"), ("COMMON_OK", "OK"),
+	# mail: an attached item received
+	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
+	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+]
+
+
 # The pack file names are hidden strings; Module gives them as "hidden" + their number.
 LANGUAGES = {
 	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
@@ -370,9 +630,98 @@ LANGUAGES = {
 			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
 			("輸送先がない", "There is nowhere to transport to."),
 			("王国へ輸送できないアイテム", "You hold items that cannot be transported to the kingdom."),
-			("ゼニーが足りない", "Not enough money.")]),
+			("ゼニーが足りない", "Not enough money."),
+			# the name an own chat line is filed under, and the chat log's title (the player's name)
+			("Chat_You", "You"), ("STRTBL_SYSTEM_CHAT_MENU_TITU", "{0}'s Chat")]
+			+ JOB_TEXTS),
 	},
 }
+
+
+# The auto-guide's presets (AutoGuideNodePresets loads Resources/AutoGuide/Preset/<PresetType>), each
+# in its plainest working form: the nodes as ActionNodeConverter.Import reads them (id, node type,
+# parameters; "[ap:Name]" takes a GlobalParameter), written as ActionNodeConverter.Encrypt writes
+# them (AES-128-CBC, PKCS7, the converter's key as key and vector, base64).
+AUTO_GUIDE_PRESETS = {
+	# the guide-and-quest run: a node that makes the guide's next nodes from the guideline and quest
+	"AutoGuideAndQuest": [(1, "CreateAutoGuideActionNode", {})],
+	# hunting: the nearest monster is attacked, then the next; with none, a second's wait
+	"AutoHunt": [(1, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [2], "TrueNode": 2, "FalseNode": 3}),
+		(2, "AttackTargetActionNode", {"NextNode": 1}), (3, "WaitForSecondsActionNode", {"Duration": 1, "NextNode": 1})],
+	"CheckQuestAccept": [(1, "AcceptQuestConditionActionNode", {"TargetQuestId": "[ap:QuestId]"})],
+	"CheckQuestNotAccept": [(1, "AcceptQuestConditionActionNode", {"TargetQuestId": "[ap:QuestId]"})],
+	"AutoPotion": [(1, "ConsumeItemActionNode", {"TargetItemIdList": [3001]})],
+	"ReturnAndPortal": [(1, "ReturnHomeActionNode", {})],
+	"MoveToField": [(1, "MoveActionNode", {"TargetFieldNo": "[ap:DestinationFieldNo]"})],
+	"MoveAndTapToNPC": [(1, "MoveToNPCActionNode", {"TargetFindType": "NPCNo", "TargetNPCNo": "[ap:DestinationNPCNo]",
+		"DeliverTargetNodes": [2], "NextNode": 2}), (2, "ClickNPCActionNode", {})],
+	"MoveToPortal": [(1, "MoveToPortalActionNode", {"TargetPortalId": "[ap:DestinationorlaVikId]"})],
+	"DefeatAndCollectQuest": [(1, "CheckDefeatQuestActionNode", {"DeliverTargetNodes": [2], "NextNode": 2}),
+		(2, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [3], "TrueNode": 3}), (3, "AttackTargetActionNode", {"NextNode": 1})],
+	"SpecialDefeat": [(1, "FindNearestMonsterActionNode", {"DeliverTargetNodes": [2], "TrueNode": 2}),
+		(2, "AttackTargetActionNode", {"NextNode": 1})],
+	"SelfTargetSkill": [(1, "SelfTargetSkillActionNode", {})],
+	"PlayerTargetSkill": [(1, "PlayerTargetSkillActionNode", {})],
+}
+
+
+def aes128_cbc_encrypt(key, data):
+	"""AES-128 in CBC mode with PKCS7 padding, the key as the vector (FIPS-197)."""
+	sbox = [0] * 256
+	p = q = 1
+	while True:
+		p = p ^ ((p << 1) & 0xff) ^ (0x1b if p & 0x80 else 0)
+		q ^= q << 1
+		q ^= q << 2
+		q ^= q << 4
+		q &= 0xff
+		if q & 0x80:
+			q ^= 0x09
+		sbox[p] = q ^ ((q << 1 | q >> 7) & 0xff) ^ ((q << 2 | q >> 6) & 0xff) ^ ((q << 3 | q >> 5) & 0xff) ^ ((q << 4 | q >> 4) & 0xff) ^ 0x63
+		if p == 1:
+			break
+	sbox[0] = 0x63
+	xt = lambda a: ((a << 1) ^ 0x1b) & 0xff if a & 0x80 else a << 1
+	words = [list(key[i:i + 4]) for i in range(0, 16, 4)]
+	rcon = 1
+	for i in range(4, 44):
+		w = list(words[i - 1])
+		if i % 4 == 0:
+			w = [sbox[b] for b in w[1:] + w[:1]]
+			w[0] ^= rcon
+			rcon = xt(rcon)
+		words.append([a ^ b for a, b in zip(words[i - 4], w)])
+	keys = [sum(words[r * 4:r * 4 + 4], []) for r in range(11)]
+
+	def block(state):
+		state = [a ^ b for a, b in zip(state, keys[0])]
+		for r in range(1, 11):
+			state = [sbox[b] for b in state]
+			state = [state[(i + 4 * (i % 4)) % 16] for i in range(16)]
+			if r < 10:
+				mixed = []
+				for c in range(4):
+					a = state[c * 4:c * 4 + 4]
+					t = a[0] ^ a[1] ^ a[2] ^ a[3]
+					mixed += [a[i] ^ t ^ xt(a[i] ^ a[(i + 1) % 4]) for i in range(4)]
+				state = mixed
+			state = [a ^ b for a, b in zip(state, keys[r])]
+		return state
+
+	pad = 16 - len(data) % 16
+	data = data + bytes([pad]) * pad
+	out, prev = b"", list(key)
+	for i in range(0, len(data), 16):
+		prev = block([a ^ b for a, b in zip(data[i:i + 16], prev)])
+		out += bytes(prev)
+	return out
+
+
+def preset_text(nodes):
+	import base64, json
+	preset = {"list": [{"id": n, "node_type": kind, "pos_x": 0, "pos_y": 0, "parameter": parameter} for n, kind, parameter in nodes],
+		"first_node": nodes[0][0], "last_node": nodes[-1][0]}
+	return base64.b64encode(aes128_cbc_encrypt(b"ENCRYPT_KEY_HERE", json.dumps(preset).encode("utf-8"))).decode("ascii")
 
 
 def write(folder, files):
@@ -400,6 +749,12 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
 		pass
+	# Field 1's slime, under the name MobManager asks for (the model, the low quality suffix and the
+	# bundles' hidden extension): its bundle holds the model's prefab, blank (the views file gives
+	# its bone tree).
+	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:
@@ -408,3 +763,8 @@ if __name__ == "__main__":
 	# manager reads next, a zip under the hidden names too.
 	with zipfile.ZipFile(os.path.join(HERE, "..", "Resources", "hidden1133932224.bytes"), "w", zipfile.ZIP_DEFLATED) as z:
 		z.writestr(zipfile.ZipInfo("hidden3498193889", date_time=(2026, 1, 1, 0, 0, 0)), "path,version\n")
+	presets = os.path.join(HERE, "..", "Resources", "AutoGuide", "Preset")
+	os.makedirs(presets, exist_ok=True)
+	for name, nodes in AUTO_GUIDE_PRESETS.items():
+		with open(os.path.join(presets, name + ".txt"), "w") as f:
+			f.write(preset_text(nodes))

@@ -288,7 +288,7 @@ namespace GameServer
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
 		// command: the server times as the date and time of this machine, a room team's name empty,
-		// any other command its result GAMEAPIRESULT_OK.
+		// the pet box empty, no trade of the day, any other command its result GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
@@ -306,6 +306,16 @@ namespace GameServer
 				// A room's teams carry no names (the names of an event's teams are a test's to give).
 				case GameCommandConsts.GET_ROOM_TEAM_NAME:
 					answer = string.Empty;
+					break;
+				// The trades of the day (CommonApi.TradeGetDailyUpCountStart reads two words): none sent,
+				// none asked for.
+				case GameCommandConsts.TRADE_COUNT_TODAY:
+					answer = "0 0";
+					break;
+				// The pet box (CommonApi.PetGetBoxAmountStart reads the third and fourth words): the
+				// result, a word not read, no pet in the box, room for 10.
+				case "getPetBoxAmount":
+					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture) + " 0 0 10";
 					break;
 				default:
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
@@ -431,7 +441,7 @@ namespace GameServer
 
 		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
 		/// (a test may give the money held).</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0)
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0)
 		{
 			return (output) =>
 			{
@@ -453,9 +463,10 @@ namespace GameServer
 				output.WriteStdString(string.Empty, false);
 				output.WriteShort(1);
 				output.WriteShort(1);
+				// the exp needed and held (two old pairs: the level's, the job's), the weights
 				for (int i = 0; i < 6; i++)
 				{
-					output.WriteInt(0);
+					output.WriteInt(i == 3 ? jobExp : 0);
 				}
 				output.WriteByte(0);
 				output.WriteInt(0);

@@ -57,7 +57,8 @@ namespace GameServer
 
 		private readonly Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>> requestAnswers = new Dictionary<PacketType, Func<BinaryInputStream, Action<BinaryOutputStream>>>();
 
-		/// <summary>Answers every later request of this type with the body the caller makes from the request read.</summary>
+		/// <summary>Answers every later request of this type with the body the caller makes from the request read (none when it makes
+		/// none: the caller pushed its answer).</summary>
 		public void Answer(PacketType type, Func<BinaryInputStream, Action<BinaryOutputStream>> reply)
 		{
 			lock (answers)
@@ -73,7 +74,9 @@ namespace GameServer
 				Func<BinaryInputStream, Action<BinaryOutputStream>> reply;
 				if (requestAnswers.TryGetValue(type, out reply))
 				{
-					return new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, reply(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)))) };
+					// No body: the caller answered with pushes of other kinds only.
+					Action<BinaryOutputStream> made = reply(new BinaryInputStream(new ByteArrayInputStream(body, body.Length)));
+					return made == null ? new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>>() : new List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> { new KeyValuePair<PacketType, Action<BinaryOutputStream>>(type, made) };
 				}
 				Action<BinaryOutputStream> given;
 				if (answers.TryGetValue(type, out given))
@@ -303,9 +306,22 @@ namespace GameServer
 					int status = 404;
 					byte[] content = new byte[0];
 					string signIn = SignIn.Answer(path, headers, new string(posted));
+					bool smsPage;
+					string smsReturn = SmsAuth.Answer(path, new string(posted), Account, out smsPage);
+					string location = null;
 					if (signIn != null)
 					{
 						content = Encoding.UTF8.GetBytes(signIn);
+						status = 200;
+					}
+					else if (smsReturn != null)
+					{
+						location = smsReturn;
+						status = 302;
+					}
+					else if (smsPage)
+					{
+						content = Encoding.UTF8.GetBytes("phone number:");
 						status = 200;
 					}
 					else if (ShopApi.Answer(path) != null)
@@ -339,7 +355,8 @@ namespace GameServer
 						}
 					}
 					Log(requestLine[0] + " " + path + " " + status);
-					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\n" +
+					string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : status == 302 ? " Found" : " Not Found") + "\r\n" +
+						(location != null ? "Location: " + location + "\r\n" : string.Empty) +
 						"Content-Type: application/octet-stream\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
 					byte[] headBytes = Encoding.ASCII.GetBytes(head);
 					stream.Write(headBytes, 0, headBytes.Length);
@@ -347,6 +364,19 @@ namespace GameServer
 				}
 				catch (Exception)
 				{
+				}
+			}
+		}
+
+		/// <summary>Closes every game connection, as a lost network does; the server goes on
+		/// listening.</summary>
+		public void Drop()
+		{
+			lock (sessions)
+			{
+				foreach (var session in sessions.ToArray())
+				{
+					session.Close();
 				}
 			}
 		}
