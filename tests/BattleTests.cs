@@ -219,25 +219,10 @@ public class BattleTests
 		output.WriteBool(false);
 	}
 
-	// Stands for the field login that NetManager's LoginTask finishes: the first scenes' event
-	// system and shortcuts, the main UI made, the session logged in (the room controllers
-	// leave a session that is not) and play allowed.
+	// The field session's login (the program's own) has entered the field.
 	static void LogIn()
 	{
-		if (ShortCutManager.m_inst == null)
-		{
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-		}
-		if (UnityEngine.EventSystems.EventSystem.current == null)
-		{
-			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-		}
-		UIManager.inst.CreateMainUI();
-		SceneManager.invalidGamePlay = false;
-		typeof(NetManager).GetProperty("isLogined", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, true);
-		// The player's start (StartSequential_FPC) joins it to the session and its field player.
-		typeof(FieldPlayerController).GetField("netManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(PlayerController.inst, NetManager.inst);
-		PlayerController.inst.fieldPlayer = PlayerController.inst.GetComponent<FieldPlayer>();
+		Assert.True(NetManager.inst.isLogin);
 	}
 
 	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
@@ -248,7 +233,6 @@ public class BattleTests
 	// and the settings.
 	internal static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
-		ShopTests.LoadAtlases(session.Server);
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
 		// The bars over the players shown, as the field table's reader gives by default.
@@ -1322,8 +1306,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			// The party the player might be in (the first scene's managers hold it).
-			new GameObject("PartyManager").AddComponent<PartyManager>();
 			data.constData.elements = new[] {
 				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
 				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
@@ -1377,7 +1359,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			new GameObject("PartyManager").AddComponent<PartyManager>();
 			// The level cap the room's limits reach (the reincarnation cost table).
 			costs.SetValue(data.reincarnationLevelCostData, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			data.constData.elements = new[] {
@@ -1572,7 +1553,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			ShopTests.LoadAtlases(session.Server);
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
 			AnswerConsole(session, 100);
@@ -1610,7 +1590,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			ShopTests.LoadAtlases(session.Server);
 			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
@@ -2114,7 +2093,8 @@ public class BattleTests
 	{
 		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
 		ConstElement[] saved = consts.elements;
-		using (var session = new FieldSession())
+		// The money the player holds (the status the login asks for).
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250))))
 		try
 		{
 			LogIn();
@@ -2123,7 +2103,6 @@ public class BattleTests
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
 				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
 			};
-			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			// An empty bag (the items to take along are read from it).
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
 			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.

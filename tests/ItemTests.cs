@@ -111,7 +111,6 @@ public class ItemTests
 		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = itemNo, itemCount = 1 } };
 		session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-		ShopTests.LoadAtlases(session.Server);
 		ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null && UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
 			&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
@@ -208,12 +207,6 @@ public class ItemTests
 				return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(uid); };
 			});
 
-			// The player's avatar as the field entry sets it (the description checks its sex).
-			PlayerController player = session.Player.GetComponent<PlayerController>();
-			player.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
-			player.fieldPlayer.Init(player);
-			player.SetAvatar(new GameObject("Avatar"), new AvatarDisplay());
-			ShopTests.LoadAtlases(session.Server);
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
@@ -289,8 +282,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
 				Assert.True(SceneManager.invalidGamePlay);
@@ -363,8 +354,6 @@ public class ItemTests
 			try
 			{
 				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
 				// The choice of the part, the screen's window.
@@ -438,8 +427,6 @@ public class ItemTests
 			AnswerItemDetails(session.Server, 103);
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
 				EquipEvolutionEquipSelectWindow select = null;
@@ -491,7 +478,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
 				session.Open(MainMenuExec.UIManagerKind.EQUIP);
 				EquipSetWindow window = null;
 				// The window takes taps once its controller has shown the set's part bars.
@@ -553,8 +539,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
 				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
@@ -608,8 +592,6 @@ public class ItemTests
 			});
 			try
 			{
-				ShopTests.LoadAtlases(session.Server);
-				ShopTests.MakeMainUI();
 				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 18, npcType = (int)NPCType.NPC_GEAR_RESOURCE_SWITCH, name = "Recycler" }, 0, null));
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
@@ -659,8 +641,6 @@ public class ItemTests
 				movedCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			ShopTests.LoadAtlases(session.Server);
-			ShopTests.MakeMainUI();
 
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_WAREHOUSE, name = "Keeper" }, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
@@ -714,7 +694,6 @@ public class ItemTests
 				withdrawn = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			ShopTests.MakeMainUI();
 			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("TwoButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>() != null, 2000, 5));
@@ -745,7 +724,6 @@ public class ItemTests
 			MasterDataTests.LoadLanguagePack();
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (output) => output.WriteLongLong(1000L));
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
-			ShopTests.MakeMainUI();
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
 			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;

@@ -105,7 +105,7 @@ namespace UnityEngine
 				// NGUI's scroll bars and the widgets its controls drive...)
 				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
-				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType())
+				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
 					: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(owner, f.Name, ft)
 					: nested ? Activator.CreateInstance(ft) : null);
@@ -204,14 +204,27 @@ namespace UnityEngine
 		}
 
 		// An array is empty, unless the views file (Resources/views.txt) gives its script's field a
-		// length: then a blank prefab's script gets that many blank elements.
-		static Array BlankArray(GameObject owner, Type script, FieldInfo f, Type element)
+		// length: then a blank prefab's script gets that many blank elements (parts, or
+		// [Serializable] classes and structs with their own fields filled in turn).
+		static Array BlankArray(GameObject owner, Type script, FieldInfo f, Type element, int depth)
 		{
 			int length = 0;
-			if (owner != null && owner.m_Placeholder > 0 && (typeof(Component).IsAssignableFrom(element) || element == typeof(GameObject)))
+			bool serializable = !typeof(Object).IsAssignableFrom(element) && !element.IsPrimitive && !element.IsEnum && !element.IsAbstract
+				&& element.IsDefined(typeof(SerializableAttribute), false) && (element.IsValueType || element.GetConstructor(Type.EmptyTypes) != null);
+			if (owner != null && owner.m_Placeholder > 0 && (typeof(Component).IsAssignableFrom(element) || element == typeof(GameObject) || serializable && depth < 4))
 				Views.TryGetValue(script.FullName + " " + f.Name, out length);
 			var a = Array.CreateInstance(element, length);
-			for (int i = 0; i < length; i++) a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+			for (int i = 0; i < length; i++)
+			{
+				if (!serializable)
+				{
+					a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+					continue;
+				}
+				object v = Activator.CreateInstance(element);
+				for (var vt = element; vt != null && vt != typeof(object) && vt != typeof(ValueType); vt = vt.BaseType) SetSerializedDefaults(v, vt, owner, false, depth + 1);
+				a.SetValue(v, i);
+			}
 			return a;
 		}
 
