@@ -453,7 +453,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			EnterFarm(session, 1, 2, 3, 4);
 			var drawn = new System.Collections.Generic.List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
@@ -704,7 +703,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
@@ -1370,7 +1368,6 @@ public class HousingTests
 		{
 			try
 			{
-				PlayerController.inst.fieldPlayer = session.Player.GetComponent<FieldPlayer>();
 				// A material category and its recipe of three planks (500), open at level 1.
 				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
 					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
