@@ -414,20 +414,29 @@ public class BattleTests
 		try
 		{
 			using (var session = FieldPlayTests.Field())
-			using (EnterFort(session, out TowerAttackController controller))
 			{
-				MasterDataTests.LoadLanguagePack();
-				Assert.Equal(3, controller.FortNo);
-				Assert.True(controller.IsAttackGuild);
+				float entered = Time.time;
+				using (EnterFort(session, out TowerAttackController controller))
+				{
+					MasterDataTests.LoadLanguagePack();
+					Assert.Equal(3, controller.FortNo);
+					Assert.True(controller.IsAttackGuild);
 
-				Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
-				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
-				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
-				EngineLoop.Step(2);
-				Assert.Equal("Owners", panel.redResultCountLabel.text);
-				Assert.Contains(panel.countLabel.text, new[] { "Time left 02:05", "Time left 02:04", "Time left 02:03" });
-				UnityEngine.Object.Destroy(controller.gameObject);
-				TowerAttackController.m_inst = null;
+					Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+					UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
+					EngineLoop.Step(2);
+					Assert.Equal("Owners", panel.redResultCountLabel.text);
+					// The battle's 125 seconds, less no more than the frames since the server moved the player.
+					var texts = new System.Collections.Generic.List<string>();
+					for (int left = 125; left >= 125 - (int)(Time.time - entered) - 1; left--)
+					{
+						texts.Add(string.Format("Time left {0:00}:{1:00}", left / 60, left % 60));
+					}
+					Assert.Contains(panel.countLabel.text, texts);
+					UnityEngine.Object.Destroy(controller.gameObject);
+					TowerAttackController.m_inst = null;
+				}
 			}
 		}
 		finally
@@ -529,7 +538,7 @@ public class BattleTests
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 					Assert.Equal(PvController.PvState.Playing, controller.GetState());
 					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -1778,8 +1787,6 @@ public class BattleTests
 			NetManager.originServerGroupNo = 1;
 			GameConstants.SetCustomWvWServerNo(39);
 			ServerInfo.currentServerInfo = wvw;
-			// The player's body plays its motions (the leaving idles the player).
-			PlayerController.inst.SetAvatar(new GameObject("Avatar", typeof(Animation)), new AvatarDisplay());
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
 			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
@@ -1985,11 +1992,13 @@ public class BattleTests
 		return (int)typeof(DungeonControllerSuperClass).GetMethod("GetCountTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
 	}
 
-	// Whether the controller counts down from the room's time (seconds), started a moment ago.
-	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds)
+	// Whether the controller counts down from the room's time (seconds), started no earlier than
+	// the clock (unscaled) given: the time left is no more than the room's, and no less than what
+	// the frames since then leave of it.
+	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds, float since)
 	{
 		int left = TimeLeft(controller);
-		return left <= seconds && left >= seconds - 2;
+		return left <= seconds && left >= seconds - (int)(Time.unscaledTime - since) - 1;
 	}
 
 	/// <summary>
@@ -2001,17 +2010,20 @@ public class BattleTests
 	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
 	{
 		using (var session = FieldPlayTests.Field())
-		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 		{
-			EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
-			Assert.Equal(PvController.PvState.Playing, controller.GetState());
-			Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-			Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-			Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+			float entered = Time.unscaledTime;
+			using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			{
+				EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
+				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+				Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
 
-			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-			Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
-			UnityEngine.Object.Destroy(controller.gameObject);
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -2091,20 +2103,26 @@ public class BattleTests
 	[Fact]
 	public void WvwPrepareNpcBuysCrystalsWithTheMoneyHeld()
 	{
-		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-		ConstElement[] saved = consts.elements;
-		// The money the player holds (the status the login asks for).
-		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250))))
-		try
+		ConstData consts = null;
+		ConstElement[] saved = null;
+		using (var session = new FieldSession((server) =>
 		{
-			LogIn();
+			// The crystals' constants, in those the start has loaded.
+			consts = GlobalResources.GLOBAL_RESOURCES.constData;
+			saved = consts.elements;
 			consts.elements = new[] {
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME, value = new[] { "10" } },
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
 				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
 			};
-			// An empty bag (the items to take along are read from it).
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+			// The money the player holds (the status the login asks for).
+			server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			// An empty bag (the items to take along are read from it; the login's shortcut bar asks for it).
+			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+		}))
+		try
+		{
+			LogIn();
 			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.
 			var shortcutBag = typeof(ShortCutManager).GetField("m_ItemList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			Assert.True(EngineLoop.StepUntil(() => shortcutBag.GetValue(ShortCutManager.m_inst) != null, 2000, 5));

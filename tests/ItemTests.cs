@@ -506,22 +506,25 @@ public class ItemTests
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ClientRecipesData recipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
-		ClientRecipesElement[] savedRecipes = recipes.elements;
-		using (var session = new FieldSession())
+		ClientRecipesData recipes = null;
+		ClientRecipesElement[] savedRecipes = null;
+		var bag = new List<InventoryListResponsePacket.Bag> {
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+		};
+		using (var session = new FieldSession((server) =>
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-			// The shop's one recipe: a healing herb from two wolf fangs, at no cost.
+			// The shop's one recipe (in the recipes the start has loaded): a healing herb from two wolf fangs, at no cost.
+			recipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
+			savedRecipes = recipes.elements;
 			recipes.elements = new[] { new ClientRecipesElement {
 				recipe_no = 40, recipe_name = "Herb Brew", category_name = "Brews", shop_no = 8, isPermitLocale = true, hide = 2,
 				recipeType = ClientRecipesElement.RecipeType.NPC, releas_level_max = 99, endDateTime = DateTime.MaxValue,
 				createMaterialInfos = new[] { new ClientRecipesElement.CreateMaterialInfo { item_no = 6001, need_count = 2 } },
 				createProductInfos = new[] { new ClientRecipesElement.CreateProductInfo { item_no = 6002, num = 1, min_num = 1, max_num = 1, probability = 100 } },
 			} };
-			var bag = new List<InventoryListResponsePacket.Bag> {
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
-			};
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+		}))
+		{
 			int recipe = 0;
 			var used = new List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
