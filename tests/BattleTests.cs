@@ -2105,27 +2105,36 @@ public class BattleTests
 	{
 		ConstData consts = null;
 		ConstElement[] saved = null;
+		var log = new System.IO.StringWriter();
 		using (var session = new FieldSession((server) =>
 		{
-			// The crystals' constants, in those the start has loaded.
+			// The crystals' constants, before those the start has loaded (which the login reads).
 			consts = GlobalResources.GLOBAL_RESOURCES.constData;
 			saved = consts.elements;
-			consts.elements = new[] {
+			var crystals = new System.Collections.Generic.List<ConstElement> {
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME, value = new[] { "10" } },
 				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
 				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
 			};
+			crystals.AddRange(saved);
+			consts.elements = crystals.ToArray();
 			// The money the player holds (the status the login asks for).
 			server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			// An empty bag (the items to take along are read from it; the login's shortcut bar asks for it).
 			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+			server.LogTo = log;
 		}))
 		try
 		{
 			LogIn();
-			// The shortcuts' bag, which the login's shortcut bar asks for, is in before the player talks.
-			var shortcutBag = typeof(ShortCutManager).GetField("m_ItemList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Assert.True(EngineLoop.StepUntil(() => shortcutBag.GetValue(ShortCutManager.m_inst) != null, 2000, 5));
+			// The bag the login's shortcut bar asks for after its equipment is answered before the
+			// player talks (the bar keeps no bag after its check).
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				string asked = log.ToString();
+				int equip = asked.IndexOf("EQUIPLIST");
+				return equip >= 0 && asked.IndexOf("INVENTRYLIST", equip) > 0 && !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket));
+			}, 2000, 5));
 			var npc = new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_WVW_COPY_PREPARE };
 			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
