@@ -24,7 +24,8 @@ public class MenuTests
 			StatusMainWindow main = null;
 			Assert.True(EngineLoop.StepUntil(() => (main = UnityEngine.Object.FindObjectOfType<StatusMainWindow>()) != null && Shown(main, "m_JobLvExpLabel") == "30", 2000, 5));
 			Assert.Equal("1", Shown(main, "m_BaseLvLabel"));
-			Assert.False(UIManager.MainUIVisible);
+			// the HUD hidden once the window has its bag and pets from the server
+			Assert.True(EngineLoop.StepUntil(() => !UIManager.MainUIVisible, 2000, 5));
 
 			Assert.Same(status, session.Open(MainMenuExec.UIManagerKind.SKILL));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<SkillWindowManager>());

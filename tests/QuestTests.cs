@@ -14,14 +14,18 @@ public class QuestTests
 	[Fact]
 	public void QuestShopNpcListsTheQuestsItsPlayerMayTake()
 	{
-		QuestData quests = GlobalResources.GLOBAL_RESOURCES.questData;
-		QuestElement[] shipped = quests.elements;
-		int shippedCount = quests.element_count;
+		QuestData quests = null;
+		QuestElement[] shipped = null;
+		int shippedCount = 0;
 		try
 		{
-			// The quests, and those the player has cleared, which the login asks for.
+			// The quests (in the master data that the start has loaded), and those the player has
+			// cleared, which the login asks for.
 			using (var session = new FieldSession((server) =>
 			{
+				quests = GlobalResources.GLOBAL_RESOURCES.questData;
+				shipped = quests.elements;
+				shippedCount = quests.element_count;
 				quests.elements = new[] { Quest(1, 3, 0), Quest(2, 3, 1), Quest(3, 3, 4), Quest(4, 5, 0) };
 				quests.element_count = quests.elements.Length;
 				server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
@@ -44,8 +48,11 @@ public class QuestTests
 		}
 		finally
 		{
-			quests.elements = shipped;
-			quests.element_count = shippedCount;
+			if (quests != null)
+			{
+				quests.elements = shipped;
+				quests.element_count = shippedCount;
+			}
 		}
 	}
 
