@@ -197,6 +197,61 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skill boost): a skill's detail in the skill window shows the boost's shipped
+	/// settings on its bar; the last one chosen there, its boost button confirmed, is the setting
+	/// the server is asked to boost with, and the window says the boost has begun.
+	/// </summary>
+	[Fact]
+	public void SkillDetailBoostsWithTheSettingChosenOnItsBar()
+	{
+		using (var session = new MenuSession())
+		{
+			int boosted = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_BOOST_ALL_SKILL, (request) =>
+			{
+				boosted = request.ReadByte();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteShort(1);
+				output.WriteInt(111);
+				output.WriteBool(false);
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, 100));
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			SkillItemBar guard = null;
+			Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+			guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+			SkillDetailWindow detail = null;
+			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<SkillDetailWindow>()) != null, 2000, 5));
+			// The setting bar moved to its end: the third setting, 90 seconds.
+			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
+			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
+			detail.OnChildClick(new GameObject("SkillDetailWindow_SkillBoostButton"));
+			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
+			OkWindowExec begun = null;
+			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+
+			Assert.Equal(3, boosted);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.BOOST_SKILL_START), begun.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+		}
+	}
+
+	// The text a window's label of that name shows.
+	static string Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
+	}
+
+	/// <summary>
 	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.
@@ -491,6 +546,88 @@ public class GrowthTests
 		finally
 		{
 			GlobalResources.GLOBAL_RESOURCES.petsData = new PetsData();
+			TorrelixSetting.Instance = settings;
+		}
+	}
+
+	/// <summary>
+	/// Job 25 (pet food): the pet counter NPC opens the pet window on the pet the player has taken
+	/// along; its food button lists the bag's food for that pet (the potion), and one potion
+	/// chosen on its bar and decided, confirmed with OK, is fed to that pet.
+	/// </summary>
+	[Fact]
+	public void PetCounterFeedsTheTakenPetTheFoodChosen()
+	{
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				int owner = PlayerController.inst.fieldPlayer.playerNo;
+				session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteInt(1012);
+					output.WriteBool(true);
+				});
+				// Pet 7, the puppy, taken along by the player.
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteLongLong(7L);
+					output.WriteInt(1);
+					output.WriteBool(false);
+					output.WriteShort(1);
+					output.WriteInt(0);
+					output.WriteByte(1);
+					output.WriteInt(owner);
+				});
+				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+				long fed = 0L, food = 0L;
+				int amount = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
+				{
+					fed = request.ReadLongLong();
+					request.ReadShort();
+					food = request.ReadLongLong();
+					amount = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
+				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				PetManageWindow pets = null;
+				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+				// The food button, tapped until the window and its status manager have loaded and taken
+				// it (taps are ignored before, and blocked while a connect dialog is shown).
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
+					{
+						pets.OnChildClick(pets.transform.Find("FoodButton").gameObject);
+						EngineLoop.Step(20);
+					}
+					return !pets.gameObject.activeSelf;
+				}, 200, 5));
+				PetFoodChooseMenu choose = null;
+				PetFoodBar potion = null;
+				Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
+					&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
+				// The bar tapped opens the potion's detail with its count (one), decided.
+				potion.SendMessage("OnClick");
+				CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
+				CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
+				CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
+				Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
+
+				Assert.Equal(7L, fed);
+				Assert.Equal(99L, food);
+				Assert.Equal(1, amount);
+			}
+		}
+		finally
+		{
 			TorrelixSetting.Instance = settings;
 		}
 	}

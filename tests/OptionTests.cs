@@ -149,46 +149,33 @@ public class OptionTests
 
 	/// <summary>
 	/// Job 22 (login bonus): the field entry's login bonus request puts the login bonus icon on the
-	/// menu when the server gives the day's bonus; its tap shows the week's daily rewards, the
-	/// days up to the server's count marked gained.
+	/// HUD's menu icons when the server gives the day's bonus; the icon tapped shows the week's
+	/// daily rewards, the days up to the server's count marked gained.
 	/// </summary>
 	[Fact]
 	public void LoginBonusIconShowsTheDailyRewards()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		try
+		using (var session = new MenuSession((server) => server.Answer(PacketType.PACKET_TYPE_LOGIN_BONUS_GET, (output) =>
 		{
-			using (var session = new MenuSession())
-			{
-				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-				// The atlases the start loads, which the menu icons are drawn from.
-				session.Server.Answer(PacketType.PACKET_TYPE_LOGIN_BONUS_GET, (output) =>
-				{
-					output.WriteBool(true);
-					output.WriteInt(1);
-					output.WriteBool(false);
-					output.WriteBool(false);
-					output.WriteInt(0);
-					output.WriteBool(false);
-				});
-				GameSystem.inst.loginBonusReceive.StartLoginBonusRequest(false);
-				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 2000, 5));
-
-				MenuIconExec.IconClickAction(MenuIconDatas.IconKind.LoginBonus);
-				// The come-back check's message comes first.
-				UGUI.OkDialog comeBack = null;
-				Assert.True(EngineLoop.StepUntil(() => (comeBack = UnityEngine.Object.FindObjectOfType<UGUI.OkDialog>()) != null, 2000, 5));
-				comeBack.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
-				LoginRewardBar[] bars = null;
-				Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<LoginRewardBar>()).Length == 2, 2000, 5));
-				Assert.All(bars, (bar) => Assert.Equal("Potion×1", bar.transform.Find("rewardLabel").GetComponent<UILabel>().text));
-				Assert.Single(bars, (bar) => bar.Icon.enabled);
-			}
-		}
-		finally
+			output.WriteBool(true);
+			output.WriteInt(1);
+			output.WriteBool(false);
+			output.WriteBool(false);
+			output.WriteInt(0);
+			output.WriteBool(false);
+		})))
 		{
-			GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-			ServerInfo.currentServerInfo = null;
+			UGUI.MenuIcon icon = null;
+			Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.LoginBonus && each.gameObject.activeInHierarchy)) != null, 2000, 5));
+			Taps.Press(icon.gameObject);
+			// The come-back check's message comes first.
+			UGUI.OkDialog comeBack = null;
+			Assert.True(EngineLoop.StepUntil(() => (comeBack = UnityEngine.Object.FindObjectOfType<UGUI.OkDialog>()) != null, 2000, 5));
+			Taps.Press(comeBack.GetComponentInChildren<UnityEngine.UI.Button>().gameObject);
+			LoginRewardBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<LoginRewardBar>()).Length == 2, 2000, 5));
+			Assert.All(bars, (bar) => Assert.Equal("Potion×1", bar.transform.Find("rewardLabel").GetComponent<UILabel>().text));
+			Assert.Single(bars, (bar) => bar.Icon.enabled);
 		}
 	}
 }

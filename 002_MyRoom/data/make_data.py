@@ -320,11 +320,19 @@ def system_dat():
 		{"id": 3, "needJobExp": 30, "effectTime": 90, "coolTime": 900}])
 	# The pets (PetsData's reader, version 0): pet 1, a puppy up to level 10. Columns: number, name,
 	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
-	# model, five evolution items (item, count), icon, evolution cost, preview setting.
+	# model (its folder and name under Pet/), five evolution items (item, count), icon, evolution
+	# cost, preview setting.
 	files["PPetsDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Puppy"), ("readUtf8Len1", "A small dog."),
 		("readInt", 1), ("readByte", 1), ("readByte", 1), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
-		("readUtf8Len1", ""), ("readUtf8Len1", "Pet/puppy")] + [("readInt", 0), ("readShort", 0)] * 5
-		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 0)]])
+		("readUtf8Len1", ""), ("readUtf8Len1", "puppy")] + [("readInt", 0), ("readShort", 0)] * 5
+		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 1)]])
+	# The pets' levels (level, total exp, point, exp table): the puppy's table 1, 100 exp a level
+	# up to its top level, 10.
+	files["PPetLevelsDatabin"] = table([[("readShort", lv), ("readInt", 100 * (lv - 1)), ("readInt", 0), ("readInt", 1)] for lv in range(1, 11)])
+	# The model previews' camera settings (id, orthographic, view size in percent, camera position,
+	# camera rotation): the puppy's preview, 1.
+	files["PPreviewSettingDatabin"] = table([[("readInt", 1), ("readBool", 0), ("readFloat", 160.0)]
+		+ [("readFloat", v) for v in (0.0, 0.5, -3.0, 0.0, 0.0, 0.0)]])
 	# The pets' food (item, pet, exp): the potion feeds the puppy 20 exp.
 	files["PPetFoodItemDatabin"] = table([[("readInt", 6003), ("readInt", 1), ("readInt", 20)]])
 	# The quests whose rooms may ask for a rescue: the first quest.
@@ -779,6 +787,13 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# The puppy's model, under the names PetViewer asks for (the model's folder and name, at the
+	# highest quality and with the low quality suffix, and the bundles' hidden extension): each
+	# bundle holds the model's prefab, blank.
+	os.makedirs(os.path.join(HERE, "Pet", "puppy"), exist_ok=True)
+	for model in ("puppy", "puppy_low"):
+		with zipfile.ZipFile(os.path.join(HERE, "Pet", "puppy", model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo("Pet/puppy/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

@@ -435,6 +435,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadPetLevelsData(byte[] data) {
+		PetLevelsData petLevelsData = new PetLevelsData();
+		if (!petLevelsData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petLevelsData = petLevelsData;
+		return true;
+	}
+
 	public static bool LoadPetFoodItemData(byte[] data) {
 		PetFoodItemData petFoodItemData = new PetFoodItemData();
 		if (!petFoodItemData.Create(data))

@@ -178,7 +178,9 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
         LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
+        LoadPetLevelsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetLevelsData"));
         LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
+        LoadPreviewSettingData(BundleResourceLoadBin(zip, datBundle, 'P' + "PreviewSettingData"));
         LoadWebViewUrlData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebViewUrlData"));
         LoadPresetPvPData(BundleResourceLoadBin(zip, datBundle, 'P' + "PresetPvPData"));
         LoadChallengeDungeonData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonData"));

@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: GameObject, holding its components and its place in the hierarchy.
 // An object of a blank prefab (where the prefab is missing) has what the code asks of it: a
 // component it lacks is added when asked for, by type or by name (an engine kind named in general: its first concrete
-// one; a skinned renderer with a blank mesh), a child it lacks is made when looked up.
+// one; a skinned renderer with a blank mesh, a renderer with a blank material), a child it lacks is made when looked up.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,13 +50,15 @@ namespace UnityEngine
 			return go;
 		}
 		// An engine kind named only in general (a layout group, a renderer...) is the engine's first
-		// concrete one, as a blank prefab's fields get; a skinned renderer holds a blank mesh.
+		// concrete one, as a blank prefab's fields get; a skinned renderer holds a blank mesh, a
+		// renderer a blank material.
 		Component AddMissing(Type type)
 		{
 			if (m_Placeholder == 0 || m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters) return null;
 			type = Assets.Concrete(type);
 			var added = type.IsAbstract ? null : AddComponent(type);
 			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh();
+			if (added is Renderer renderer) renderer.sharedMaterial = new Material(Shader.Find("Standard"));
 			return added;
 		}
 
