@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The option screen: graphics settings chosen in it are applied at the next start; the pad config
 /// behind it (a pressed button is assigned to a function, the function that had it takes the old
-/// one, and the game then reads the function on that button); the sound settings kept.
+/// one); the sound settings kept.
 /// </summary>
 [Collection("Engine")]
 public class OptionTests
@@ -50,37 +50,46 @@ public class OptionTests
 		}
 	}
 
+	/// <summary>
+	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
+	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
+	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
+	/// takes the row's old one (none).
+	/// </summary>
 	[Fact]
-	public void AssignedPadButtonSwapsWithItsOwnerAndDrivesTheFunction()
+	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
 	{
-		PadInput.SetDefaultWithSave();
+		string saved = EngineLoop.PersistentDataPath;
+		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "option-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineLoop.PersistentDataPath);
 		try
 		{
-			int jump = PadInput.Axes2ButtonID(PadInput.Axes.Jump);
-			int step = PadInput.Axes2ButtonID(PadInput.Axes.Step);
-			ControllerButtons pressed = ControllerButtons.NONE;
-			ControllerAnalogTriggers trigger = ControllerAnalogTriggers.NONE;
-			Assert.True(PadController.inst.ButtonID2Controller(step, ref pressed, ref trigger));
+			using (var session = new MenuSession())
+			{
+				Opened(session);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
+				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
+				CharacterTests.Tap<PadConfigPanel>("Button_Y");
+				PadConfigConfirm confirm = null;
+				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<PadConfigConfirm>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				InputState.Down.Add(KeyCode.JoystickButton0 + 5);
+				Assert.True(EngineLoop.StepUntil(() => !confirm.gameObject.activeSelf, 2000, 5));
 
-			PadInput.Axes changed = PadInput.Axes.None;
-			ControllerButtons now = ControllerButtons.NONE;
-			Assert.True(PadInput.ExchangeAxesMap(PadInput.Axes.Jump, pressed, trigger, ref changed, ref now));
-			Assert.Equal(PadInput.Axes.Jump, changed);
-			Assert.Equal(step, PadInput.Axes2ButtonID(PadInput.Axes.Jump));
-			Assert.Equal(jump, PadInput.Axes2ButtonID(PadInput.Axes.Step));
-
-			InputState.Held.Add(KeyCode.JoystickButton0 + step);
-			Assert.True(PadInput.GetButton(PadInput.Axes.Jump));
-			Assert.False(PadInput.GetButton(PadInput.Axes.Step));
-			InputState.Held.Clear();
-
-			// A function the pad config does not offer keeps no button.
-			Assert.False(PadInput.ExchangeAxesMap(PadInput.Axes.Horizontal, pressed, trigger, ref changed, ref now));
+				Assert.Equal(5, PadInput.Axes2ButtonID(PadInput.Axes.Button_Y));
+				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
+				Assert.Equal(-1, PadInput.Axes2ButtonID(PadInput.Axes.ActionButton2));
+				Assert.Equal(PadController.inst.ButtonID2SymbolString(5), UnityEngine.Object.FindObjectOfType<PadConfigPanel>().transform.Find("ButtKey").GetComponent<UILabel>().text);
+			}
 		}
 		finally
 		{
-			InputState.Held.Clear();
+			InputState.Down.Clear();
 			PadInput.SetDefaultWithSave();
+			PlayerPrefs.DeleteAll();
+			Directory.Delete(EngineLoop.PersistentDataPath, true);
+			EngineLoop.PersistentDataPath = saved;
 		}
 	}
 

@@ -95,7 +95,9 @@ public static class PadInput
 	const string PAD_CONFIG_KEY = "PadConfig_";
 
 	/// <summary>
-	/// Pad button ids (see PadController) of the functions a player can assign in the pad config.
+	/// Pad button ids (see PadController) of the functions a player can assign in the pad config;
+	/// the pad config panel's own functions (PadConfigPanel, named after its rows) start with no
+	/// button (-1).
 	/// </summary>
 	static readonly Dictionary<Axes, int> s_DefaultButtonMap = new Dictionary<Axes, int>
 	{
@@ -103,6 +105,9 @@ public static class PadInput
 		{ Axes.ActionButton1, 4 }, { Axes.ActionButton2, 5 }, { Axes.LockOn, 6 }, { Axes.SelectLockOn, 7 },
 		{ Axes.Record, 8 }, { Axes.Pause, 9 },
 		{ Axes.ActionButton3, PadController.TRIGGER_L2_ID }, { Axes.ActionButton4, PadController.TRIGGER_R2_ID },
+		{ Axes.LStick_Down, -1 }, { Axes.LStick_Up, -1 }, { Axes.LStick_Right, -1 }, { Axes.Button_X, -1 },
+		{ Axes.Button_Y, -1 }, { Axes.RStick_Down, -1 }, { Axes.RStick_Up, -1 }, { Axes.RStick_Right, -1 },
+		{ Axes.RStick_Left, -1 }, { Axes.Button_LStick, -1 },
 	};
 
 	static Dictionary<Axes, int> s_ButtonMap;
