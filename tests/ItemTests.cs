@@ -105,17 +105,23 @@ public class ItemTests
 	}
 
 	// The player's use of an item from the bag (jobs 4 and 27): the server's bag holds one of the
-	// shipped item itemNo; the main menu's bag lists and details it, and its use button is tapped.
+	// shipped item itemNo; the main menu's bag button opens the bag, which lists it; its bar tapped
+	// shows it in the detail, whose use button is tapped.
 	internal static void UseFromBag(FieldSession session, int itemNo)
 	{
-		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = itemNo, itemCount = 1 } };
 		session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+		// The login's own bag request (the shortcut bar's) answered first: a bag request made while
+		// another is pending gets no answer of its own.
+		Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
 		ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null && UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-			&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+		ItemInfoBar bar = null;
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window && window.IsUseClick
+			&& (bar = Array.Find(window.GetComponentsInChildren<ItemInfoBar>(), each => each.Bag.itemNo == itemNo)) != null, 2000, 5));
+		Taps.Press(bar.gameObject);
 		ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 		Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+		// The use button as the detail's prefab hands it on (its button wiring is not there).
 		detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
 	}
 
