@@ -366,7 +366,7 @@ public partial class EQUpgradeCheckWindow : UiPanelControl
 
 		if (GameSystemBase.EnableDebugLog)
 		{
-			Debug.Log("Result:" + result.ToString());
+			DebugUtil.Log("Result:" + result.ToString().Replace(",", "\n"));
 		}
 		yield return null;
 

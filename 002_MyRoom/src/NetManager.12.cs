@@ -179,20 +179,20 @@ public partial class NetManager : MonoBehaviour {
 		SendPacket(new InvokeSkillWithDirectionRequestPacket(skillNo, targetX, targetY, targetZ, x, y, z, tgtPosSelected, skillDirection.x, skillDirection.y, skillDirection.z), true);
 	}
 
-	/// <summary>自動放置の状態 (送る値).</summary>
-	public enum E_AUTO_STATE : byte
+	/// <summary>自動放置の状態 (SendAutoState で送る値).</summary>
+	public static class E_AUTO_STATE
 	{
-		END = 0,
-		START = 1,
-		GOTO_NEXT_MAP = 2,
+		public const byte END = 0;
+		public const byte START = 1;
+		public const byte GOTO_NEXT_MAP = 2;
 	}
 
 	/// <summary>
 	/// 自動放置状態の送信
 	/// </summary>
 	/// <param name="state">自動放置の状態</param>
-	public void SendAutoState(E_AUTO_STATE state) {
-		SendPacket(new AutoHuntChangeStatusRequest((byte)state), true);
+	public void SendAutoState(byte state) {
+		SendPacket(new AutoHuntChangeStatusRequest(state), true);
 	}
 	
 	#region WvWチャンネル移動
@@ -239,13 +239,13 @@ public partial class NetManager : MonoBehaviour {
 		if(!this.isLogin) {
 			// Logs in with player number 1 and skips the app version check. LoginWvsWStart passes
 			// the real player number and does check the version.
-			yield return StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
+			yield return CommonUtilBase.StartCoroutine(LoginWvsWTask(1, true, 0, 0, false, false));
 		}
 		yield return inst.postMappingInfoRegister();
 		// Channel-change is flagged only after mapping registration has finished.
 		ChannelSelectWindow.isWvsWChannelChange = true;
 		
-		Debug.Log("変更する channel number = " + ServerInfo.currentServerInfo.serverGroupNo);	
+		DebugUtil.Log("変更する channel number = " + ServerInfo.currentServerInfo.serverGroupNo);	
 	}
 
 	/// <summary>
@@ -273,8 +273,15 @@ public partial class NetManager : MonoBehaviour {
 	/// <returns></returns>
 	private IEnumerator LoginWvsWTask(int playerNo, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion) {
 		
-		// The WvW login enters on the chosen character's own map, so mapNo is not passed on.
-		yield return StartCoroutine(StartAndEnterAuthAndlogin(playerNo, isLogin, requestChannel, isAvaUpdate, isCheckAppVersion));
+		yield return CommonUtilBase.StartCoroutine(postReLoginMessage(ServerTime.UtcNow, playerNo, isLogin, requestChannel, mapNo, isAvaUpdate, isCheckAppVersion));
+	}
+
+	/// <summary>
+	/// 再ログイン (WvW への移動): 認証からやり直してキャラクターを入場させる. requestTime は要求した時刻.
+	/// WvW のログインは選んだキャラクターのマップへ入るので、mapNo は先へ渡さない.
+	/// </summary>
+	private IEnumerator postReLoginMessage(DateTime requestTime, int playerNo, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion) {
+		yield return StartAndEnterAuthAndlogin(playerNo, isLogin, requestChannel, isAvaUpdate, isCheckAppVersion);
 	}
 
 	/// <summary>
@@ -291,7 +298,7 @@ public partial class NetManager : MonoBehaviour {
 	private IEnumerator ChangeWvsWToOriginalServerTask() {
 		// -1 with a null server info selects the original login channel instead of a WvW channel.
 		SetWvWChannelIndex(-1, null, 0, true);
-		Debug.Log("-1 ToOriginalChannelNumber");	
+		DebugWindow.LogWindow("-1 ToOriginalChannelNumber");	
 		yield return null;
 	}
 
