@@ -129,34 +129,40 @@ public class AccountTests
 		});
 	}
 
-	// Job 2: the game server refusing the account's token (auth result 5) has the token refreshed by
-	// the auth service, and the sign-in tried again with it.
+	// Job 2: the game server refusing the account's token at the start's sign-in (auth result 5):
+	// the auth service refreshes the token and the sign-in is tried again with it; the start goes on.
 	[Fact]
-	public void ARefusedTokenIsRefreshedAndTheServerSignInTriedAgain()
+	public void ARefusedTokenIsRefreshedAndTheStartsServerSignInTriedAgain()
 	{
-		using var server = new GameServer.Server(0, 0, null);
-		string host = "http://127.0.0.1:" + server.HttpPort + "/";
-		Environment.SetEnvironmentVariable("GAME_AUTH_HOST", host);
-		int auths = 0;
-		server.Answer(PacketType.PACKET_TYPE_AUTH, output => output.WriteByte(auths++ == 0 ? 5 : 16));
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "refused" };
-		var net = new GameObject("NetManager").AddComponent<NetManager>();
-		int result = 0;
-		try
+		StartTests.WithStart((server, log) =>
 		{
-			StandInSession.Run(net.StartAuthInternalNoDialog((code, gm) => result = code, new[] { new HostAndPort("localhost", server.Port) }));
-			Assert.Equal(16, result);
-			Assert.Equal(2, auths);
+			int auths = 0;
+			// AuthResponsePacket as the server gives it: the result (the first refused), no GM flag, no
+			// ban, the terms' agreement time and no creation time.
+			server.Answer(PacketType.PACKET_TYPE_AUTH, (output) =>
+			{
+				output.WriteByte(auths++ == 0 ? (byte)5 : (byte)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteBool(false);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteLongLong(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteBool(false);
+				output.WriteBool(false);
+				output.WriteStdString(server.Account.TermsAgreedAt, false);
+				output.WriteStdString(string.Empty, false);
+			});
+			StartTests.SignIn();
+			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
+			string[] lines;
+			lock (log) lines = log.ToString().Split('\n');
+			int refused = Array.FindIndex(lines, line => line.Contains("game PACKET_TYPE_AUTH"));
+			int again = Array.FindIndex(lines, refused + 1, line => line.Contains("game PACKET_TYPE_AUTH"));
+			Assert.True(refused >= 0 && again > refused);
+			Assert.Contains(lines[refused..again], line => line.Contains("GET /getAuth 200"));
 			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
 			Assert.Equal(AlvotoAuthService.garnorexToken, AccountInfo.inst.token);
-		}
-		finally
-		{
-			NetManager.inst = null;
-			ServerInfo.currentServerInfo = null;
-			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", null);
-			EngineLoop.Reset();
-		}
+		});
 	}
 }
