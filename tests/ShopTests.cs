@@ -154,6 +154,87 @@ public class ShopTests
 	}
 
 
+	// Job 31: the merchant's sell window lists the bag's sellable herbs; their bar, the window's sell
+	// button and the confirmation sell them: the request names the herbs and their count, and the
+	// window shows the money the sale brought.
+	[Fact]
+	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 3 } };
+		int money = 1000;
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (BinaryInputStream request) => GameServer.Replies.Status(1, money));
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			long sold = 0;
+			int soldItems = 0, soldCount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_SEL_SOME_ITEMS, (BinaryInputStream request) =>
+			{
+				soldItems = request.ReadInt();
+				sold = request.ReadLongLong();
+				soldCount = request.ReadInt();
+				money += 10 * soldCount;
+				bag.Clear();
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
+			});
+			FieldSession.Touch("Merchant");
+			CharacterTests.Tap<ShopBuySellSelectWindow>("Sell");
+			ShopSellSelectWindow window = null;
+			ShopItemBar herbs = null;
+			Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<ShopSellSelectWindow>()) != null && window.gameObject.activeInHierarchy
+				&& (herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_UniqueNo == 102)) != null, 2000, 5));
+			// (the window takes taps from its first frame on)
+			EngineLoop.Step(2);
+			Click(herbs.gameObject);
+			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
+			EngineLoop.Step(5);
+			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => sold != 0, 2000, 5));
+			Assert.Equal(1, soldItems);
+			Assert.Equal(102L, sold);
+			Assert.Equal(3, soldCount);
+			UILabel shown = (UILabel)typeof(ShopSellSelectWindow).GetField("m_MyMoneyLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith(CommonUtil.GetTextOfMoneyAmount(1030, false)), 2000, 5), shown.text);
+		}
+	}
+
+	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
+	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
+	// send the exchange, and the result names the potion received.
+	[Fact]
+	public void TicketExchangerExchangesFangsForAPotion()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 } };
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int exchanged = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_EXCHANGE_EXEC, (BinaryInputStream request) =>
+			{
+				exchanged = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Touch("Ticket Exchanger");
+			ItemExchange.LineupBar potion = null;
+			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemExchange.LineupBar>(), bar => bar.gameObject.activeInHierarchy
+				&& bar.MetaData != null && ((ItemExchange.LineupBar.BarMetaData)bar.MetaData).itemNo == 6003)) != null, 2000, 5));
+			Assert.Equal(3, ((ItemExchange.LineupBar.BarMetaData)potion.MetaData).costItemPossessionCount);
+			Click(potion.gameObject);
+			ItemExchange.StatusPreviewWindow preview = null;
+			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null, 2000, 5));
+			// Its exchange button (the blank prefab's button carries no control of the window's).
+			preview.OnChildClick(Array.Find(preview.GetComponentsInChildren<UITextButton>(), button => button.name == "m_ok_button").gameObject);
+			YesNoWindowWithMultiMessage confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
+			EngineLoop.Step(2);
+			Click(Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_yes_button_label").transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => exchanged != 0, 2000, 5));
+			Assert.Equal(1, exchanged);
+			string received = string.Format(StringTable.GetStringTable(StringTable.TableData.ItemExchange_ItemResult), "Potion", 1);
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindowWithMultiMessage>(), ok => Array.Exists(ok.GetComponentsInChildren<UILabel>(), label => label.text == received)), 2000, 5));
+		}
+	}
+
 	// Job 33: the street stall NPC opens the stall, whose returns list shows the player's own
 	// listing, and its trade button the trade menu, which lists the player's own trades (the one
 	// being applied for).
@@ -321,6 +402,15 @@ public class ShopTests
 		{
 			consts.elements = saved;
 		}
+	}
+
+	// A tap on an NGUI bar or button as NGUI's camera delivers it (its OnPress and OnClick), which the
+	// control hands on to its window.
+	static void Click(GameObject control)
+	{
+		control.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		control.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		control.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Opens a main-menu entry as the player does: presses its button on the main menu.

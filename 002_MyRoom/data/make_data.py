@@ -185,6 +185,8 @@ FIELD_ONE_SERVICES = [
 	("NPC_TECHNIQUE_GAME", "Technical Battle Clerk", {}), ("NPC_TOTAL_POINT_RANKING", "Point Ranking Clerk", {}),
 	("NPC_INSPECTION_RANKING", "Inspection Ranking Clerk", {}), ("NPC_RANKING", "Guild Corps Ranking Clerk", {}),
 	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
+	# the ticket exchanger (its item exchange shop 7) stands beside the guide
+	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
 ]
 
 
@@ -282,7 +284,7 @@ def system_dat():
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
-			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
+			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
 		# the character items used from the bag: the name change, the deleted character's restoration
@@ -425,6 +427,10 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
+	# The ticket exchanger's item exchange (its NPC's shop 7): category 1, whose line-up (item, cost
+	# count, id, cost item, category) gives a potion for two wolf fangs (exchange 1).
+	files["IItemExchangeCategoryDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Fang Exchange"), ("readUtf8Len1", "Potions"), ("readInt", 7)]])
+	files["IItemExchangeLineupDatabin"] = table([[("readInt", 6003), ("readInt", 2), ("readInt", 1), ("readInt", 6001), ("readInt", 1)]])
 	# The equipment levels (id, the exp a level starts at, the exp to the next): from level 0 (the
 	# bag list's reply carries no upgrade count, so an item read from it is at 0) to 5, the shirt's
 	# upgMaxLv; a wolf fang gives 10 exp (its upgExp).

@@ -617,6 +617,24 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.furnitureData = furnitureData;
 		return true;
 	}
+	public static bool LoadItemExchangeCategoryData(byte[] data) {
+		ItemExchangeCategoryData itemExchangeCategoryData = new ItemExchangeCategoryData();
+		if (!itemExchangeCategoryData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemExchangeCategoryData = itemExchangeCategoryData;
+		return true;
+	}
+	public static bool LoadItemExchangeLineupData(byte[] data) {
+		ItemExchangeLineupData itemExchangeLineupData = new ItemExchangeLineupData();
+		if (!itemExchangeLineupData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemExchangeLineupData = itemExchangeLineupData;
+		return true;
+	}
 	public static bool LoadPickupEventData(byte[] data) {
 		PickupEventData pickupEventData = new PickupEventData();
 		if (!pickupEventData.create(data, data.Length))

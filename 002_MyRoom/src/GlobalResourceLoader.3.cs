@@ -183,5 +183,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadPresetPvPData(BundleResourceLoadBin(zip, datBundle, 'P' + "PresetPvPData"));
         LoadChallengeDungeonData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonData"));
         LoadChallengeDungeonFloorData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonFloorData"));
+        LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
+        LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
     }
 }

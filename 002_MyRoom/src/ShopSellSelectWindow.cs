@@ -620,6 +620,9 @@ public class ShopSellSelectWindow : UiPanelControl
 		m_Exec = eExec.Main;
 		UIFocusManager.RequestFocus( m_MainFocusCom );
 
+		// The window is ended on creation, before its Start makes the bag's bars, which the list
+		// below fills.
+		this.CreateItemBar();
 		SellItemList_Clear();
 		ItemList_Create( CATEGORY.ALL , 1 );
 		UpdateMyMoney();

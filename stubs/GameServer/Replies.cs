@@ -288,7 +288,7 @@ namespace GameServer
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
 		// command: the server times as the date and time of this machine, a room team's name empty,
-		// the pet box empty, no trade of the day, any other command its result GAMEAPIRESULT_OK.
+		// the pet box empty, no guild style in use, no trade of the day, any other command its result GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
@@ -316,6 +316,11 @@ namespace GameServer
 				// result, a word not read, no pet in the box, room for 10.
 				case "getPetBoxAmount":
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture) + " 0 0 10";
+					break;
+				// A guild style's effect (CommonApi.GuildStyleUseCheckStart reads four words: the result,
+				// the style and two effect values): the character uses none.
+				case GameCommandConsts.GSCC_STYLE_USE_CHECK:
+					answer = ((int)ServerApiResult.GAMEAPIRESULT_FAIL).ToString(CultureInfo.InvariantCulture) + " 0 0 0";
 					break;
 				default:
 					answer = ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(CultureInfo.InvariantCulture);
