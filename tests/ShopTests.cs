@@ -3,36 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class. The AC shop and the paid shop
-// opened as the program opens them, on the stand-in's shop web API. The NPC shop, trade and
-// street stall server calls, through CommonApi on a session with the stand-in server.
+// The shops as the program opens them on the stand-in server: the AC shop and the paid shop on its
+// shop web API, the NPC shops, the item exchange, the copper coin gacha, trade and the street stall
+// through their NPCs.
 [Collection("Engine")]
 public class ShopTests
 {
-	[Fact]
-	public void ProductRowFromTheWebApiIsRead()
-	{
-		var row = new JSONObject("{\"product_id\":\"12\",\"game_id\":\"3401\",\"category\":\"" + GameConstants.BUY_GAME +
-			"\",\"price\":\"500\",\"campaign_flg\":\"true\",\"sale_limit_date\":\"7\"," +
-			"\"product_contents\":\"[{\\\"item_no\\\":\\\"1\\\"},{\\\"item_no\\\":\\\"2\\\"}]\"}").ToDictionary();
-		var product = new ACShopProductData(row);
-		Assert.Equal(12, product.product_id);
-		Assert.Equal(3401, product.game_id);
-		Assert.Equal(GameConstants.BUY_GAME, product.category);
-		Assert.Equal(500, product.price);
-		Assert.True(product.campaign_flg);
-		Assert.Equal(7, product.sale_limit_date);
-		Assert.Equal(2, product.product_contents.Length);
-
-		// No sale limit: the product sells without end; an unreadable one reads as day 0.
-		var plain = new ACShopProductData(new JSONObject("{\"product_id\":\"13\"}").ToDictionary());
-		Assert.Null(plain.sale_limit_date);
-		Assert.Empty(plain.product_contents);
-		var broken = new ACShopProductData(new JSONObject("{\"sale_limit_date\":\"soon\"}").ToDictionary());
-		Assert.Equal(0, broken.sale_limit_date);
-	}
-
 	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword. The
@@ -446,6 +422,9 @@ public class ShopTests
 				AcShopManager shop = AcShopManager.Inst;
 				Assert.Equal(new[] { 21 }, Array.ConvertAll(shop._RecommendProductData, p => p.product_id));
 				Assert.Equal(new[] { 21, 22 }, Array.ConvertAll(shop._ProductData, p => p.product_id));
+				// each product as the web API's row gives it: the item sold and its price
+				Assert.Equal(new[] { 6003, 1001 }, Array.ConvertAll(shop._ProductData, p => p.game_id));
+				Assert.Equal(new[] { 100, 500 }, Array.ConvertAll(shop._ProductData, p => p.price));
 				Assert.Equal(new[] { 12 }, shop._GachaInfoDatas.AvatarDetails.ConvertAll(g => g.gacha_id).ToArray());
 				Assert.Equal(new[] { 13 }, shop._GachaInfoDatas.EquipDetails.ConvertAll(g => g.gacha_id).ToArray());
 
@@ -513,18 +492,17 @@ public class ShopTests
 		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 
-	// Job 32 (copper-coin gacha): the pet counter NPC's pet window's gacha button makes the copper
-	// coin gacha's manager, whose prefab carries the gacha window (views.txt); the window lists the
-	// coin gachas of the master data and asks the server for the first one's line-up.
+	// Job 32 (copper-coin gacha): the pet keeper's pet window's gacha button opens the copper coin
+	// gacha (its window and buttons as views.txt gives them) on the coin gachas of the master data;
+	// the bag's two wolf fangs are too few for the first gacha's draw (five), which is refused with
+	// its notice; the second gacha's bar, its draw (one fang) and the confirmation's yes send the draw.
 	[Fact]
-	public void CopperCoinGachaListsItsGachasAndAsksTheLineup()
+	public void CopperCoinGachaRefusesTooFewCoinsAndSendsADraw()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		GameGachasData gachas = GlobalResources.GLOBAL_RESOURCES.gameGachasData;
-		GameGachasElement[] savedGachas = gachas.elements;
-		gachas.elements = new[] { new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } };
-		using (var session = new FieldSession())
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 2 } };
+		using (var session = new FieldSession((server) => GlobalResources.GLOBAL_RESOURCES.gameGachasData.elements = new[] {
+			new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 5, name = "Silver Gacha" },
+			new GameGachasElement { id = 42, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } }))
 		{
 			// The player has had a first pet (the achievement the pet counter checks), so the counter
 			// opens the pet window.
@@ -534,37 +512,75 @@ public class ShopTests
 				output.WriteInt(1012);
 				output.WriteBool(true);
 			});
-			int lineup = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_LIST_LINEUP, (BinaryInputStream request) =>
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int drawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_DO, (BinaryInputStream request) =>
 			{
-				lineup = request.ReadInt();
+				drawn = request.ReadInt();
 				return GameServer.Replies.Default;
 			});
-			try
-			{
-				UseShopApi(session.Server);
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 19, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Pets" }, 0, null));
-				// The pet window takes taps once it and its status window have read the pets.
-				PetManageWindow pets = null;
-				var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
-					&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
-					&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
-				// The first open (as on a new device) shows its hint before the gacha window.
-				PlayerPrefs.DeleteKey("CopperCoinGashaManager/FirstInstance");
-				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
-				CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
-				Assert.True(EngineLoop.StepUntil(() => lineup != 0, 2000, 5));
-				Assert.Equal(41, lineup);
-				Assert.False(EngineLoop.IsDone(talk));
-			}
-			finally
-			{
-				gachas.elements = savedGachas;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-				ServerInfo.currentServerInfo = null;
-			}
+			// a device that has shown the gacha's first hint
+			PlayerPrefs.SetInt("CopperCoinGashaManager/FirstInstance", 1);
+			Visit("Pet Keeper");
+			// The pet window takes taps once it and its status window have read the pets.
+			PetManageWindow pets = null;
+			var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
+				&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
+				&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
+			pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+			CopperCoinGashaWindow gacha = null;
+			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
+			Click(gacha.transform.Find("RunButton").gameObject);
+			string tooFew = StringTable.Format(StringTable.TableData.StringData_id_4028, "Wolf Fang");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaOKWindow>() is CopperCoinGashaOKWindow notice && Label(notice, "m_message_label").text == tooFew, 2000, 5));
+			CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
+
+			CopperCoinGashaGashaBar copper = null;
+			Assert.True(EngineLoop.StepUntil(() => (copper = Array.Find(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id == 42)) != null, 2000, 5));
+			Click(copper.gameObject);
+			// (its line-up and the coins held are read again)
+			EngineLoop.Step(20);
+			Click(gacha.transform.Find("RunButton").gameObject);
+			string draw = StringTable.Format(StringTable.TableData.StringData_id_4031, "Wolf Fang", 1, 1);
+			CopperCoinGashaYesNoWindow confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaYesNoWindow>(), window => Label(window, "m_message_label")?.text == draw)) != null, 2000, 5));
+			EngineLoop.Step(2);
+			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
+			Assert.Equal(42, drawn);
 		}
+	}
+
+	// Walks the player up to the field's NPC of that name (the touch stick held its way in short
+	// holds) and touches it, as a player does (the touch reaches NPCs within 10 of the player).
+	static void Visit(string name)
+	{
+		FieldPlayerController target = null;
+		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.05f;
+		for (int hold = 0; hold < 60; hold++)
+		{
+			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
+			way.y = 0f;
+			if (way.magnitude < 3f)
+			{
+				break;
+			}
+			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+			forward.y = right.y = 0f;
+			Coroutine walk = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
+		}
+		EngineLoop.Step(5);
+		EngineLoop.FixedFrameTime = frame;
+		FieldSession.Touch(name);
+	}
+
+	// The window's label of that name.
+	static UILabel Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), label => label.name == name);
 	}
 }

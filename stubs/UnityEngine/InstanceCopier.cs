@@ -7,7 +7,7 @@
 // A script added to an object gets what the serializer gives it: empty strings, arrays and lists
 // where those fields are null, instances of its [Serializable] classes, and on a blank prefab's
 // object blank objects for its references and the values that the views file gives its enum and
-// number fields.
+// number fields, and its parts hung where the views file places them.
 // A blank prefab loaded from Resources carries the scripts that the views file names for its path
 // (one named for a part that a field made of its base kind stands in that part's place).
 // A field holding an object or one of the project's scripts that the script's own code fills with
@@ -107,13 +107,24 @@ namespace UnityEngine
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
-					: typeof(Object).IsAssignableFrom(ft) ? Assets.PlaceholderFor(owner, f.Name, ft)
+					: typeof(Object).IsAssignableFrom(ft) ? PlacedPart(owner, t, f, ft)
 					: nested ? Activator.CreateInstance(ft) : null);
 				if (v == null) continue;
 				if (nested)
 					for (var vt = ft; vt != null && vt != typeof(object) && vt != typeof(ValueType); vt = vt.BaseType) SetSerializedDefaults(v, vt, owner, false, depth + 1);
 				f.SetValue(o, v);
 			}
+		}
+
+		// A blank prefab's part: hung where the views file places it ("Script field path": on that part
+		// of the script's object, as a button's label on its button, where the code climbs from the
+		// label to the button), else as Assets.PlaceholderFor hangs it.
+		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
+		{
+			if (owner == null || owner.m_Placeholder == 0 || Views == null || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
+				|| !s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var place) || !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
+				return Assets.PlaceholderFor(owner, f.Name, ft);
+			return holder.PlaceholderChild(f.Name).GetComponent(Assets.Concrete(ft));
 		}
 
 		// Whether the code of t (its methods, and the iterators and lambdas nested in it) makes a
@@ -247,9 +258,11 @@ namespace UnityEngine
 						if (line.StartsWith("#") || parts.Length < 2) continue;
 						// "path: Script..." names the scripts that the prefab at that Resources path carries
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
+						// a number is an array's length, or a number field's value
 						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
 						else if (parts.Length == 3) values[parts[0] + " " + parts[1]] = parts[2];
 					}
+				foreach (var length in views) values[length.Key] = length.Value.ToString();
 				s_ViewScripts = scripts;
 				s_ViewValues = values;
 				return s_Views = views;
