@@ -288,7 +288,8 @@ namespace GameServer
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
 		// command: the server times as the date and time of this machine, a room team's name empty,
-		// the pet box empty, no guild style in use, no trade of the day, any other command its result GAMEAPIRESULT_OK.
+		// the pet box empty, no guild style in use, no trade of the day, any other command its result
+		// GAMEAPIRESULT_OK.
 		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
 		{
 			string command = request.ReadStdString(false);
