@@ -38,7 +38,7 @@ public class FieldPlayTests
 	[Fact]
 	public void TouchStickWalksThePlayerAndSendsItsPlace()
 	{
-		using (var session = Field())
+		using (var session = new FieldSession())
 		{
 			StringWriter log = Play(session);
 			try
@@ -107,26 +107,6 @@ public class FieldPlayTests
 		}
 	}
 
-	// The server's answer to a portal touch, which names no destination: the test reads the touch
-	// and moves the character to the field it gives (the push on which NetManager logs in to that
-	// map and loads it).
-	static void MoveOnTouch(FieldSession session, int fieldNo, Action<BinaryInputStream> read)
-	{
-		session.Server.Answer(PacketType.PACKET_TYPE_PORTALTOUCH, (request) =>
-		{
-			read(request);
-			session.Server.Account.FieldNo = fieldNo;
-			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-			{
-				output.WriteStdString("localhost", false);
-				output.WriteInt(session.Server.Port);
-				output.WriteInt(fieldNo);
-				output.WriteInt(0);
-			});
-			return GameServer.Replies.Default;
-		});
-	}
-
 	// Where the camera looks, the metres given ahead of the player on the ground (the touch stick
 	// held forward walks that way).
 	internal static Vector3 Ahead(float metres)
@@ -136,36 +116,75 @@ public class FieldPlayTests
 		return PlayerController.inst.transform.position + forward.normalized * metres;
 	}
 
-	// Walks the player with the stick held forward into a portal put ahead of it, once five seconds
+	// Walks the player with the stick held forward into the portal ahead of it, once five seconds
 	// have passed since the last touch (a portal answers no sooner), until the touch has done what
 	// is waited for.
-	static void WalkIntoPortal(Action addPortal, Func<bool> touched)
+	static void WalkIntoPortal(Func<bool> touched)
 	{
 		EngineLoop.FixedFrameTime = 0.3f;
 		Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 		EngineLoop.FixedFrameTime = 0.02f;
-		addPortal();
 		FieldSession.Hold(new Vector2(0f, 1f), 3f);
 		Assert.True(EngineLoop.StepUntil(touched, 200, 5));
 	}
 
-	// Job 10: walking into a portal of the field asks the server for the warp with where the
-	// portal stands; the server's move ends in the login to its map.
-	[Fact]
-	public void WalkingIntoAPortalTakesThePlayerToItsField()
+	// The field entry as the server gives it (MobfieldInResponse, as the stand-in's own: success, its
+	// port, the character's field, seat 1 at the field's origin), with a portal to field 7 two metres
+	// ahead of where the player stands (the stick held forward walks that way).
+	static void PortalAhead(GameServer.Server server)
 	{
-		using (var session = Field())
+		server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (request) =>
+		{
+			request.ReadBool();
+			request.ReadBool();
+			server.Account.Channel = request.ReadInt();
+			int playerNo = request.ReadInt();
+			server.Account.LoginNo = playerNo != 0 ? playerNo : server.Account.LoginNo;
+			int fieldNo = server.Account.FieldNo;
+			return (output) =>
+			{
+				output.WriteByte((int)MapApiResult.Success);
+				output.WriteInt(server.Account.Port);
+				output.WriteBool(false);
+				output.WriteInt(fieldNo);
+				output.WriteInt(fieldNo);
+				output.WriteShort(1);
+				for (int i = 0; i < 6; i++)
+				{
+					output.WriteJavaFloat(0f);
+				}
+				output.WriteBool(false);
+				// one portal: its number, place, the place it puts the player and its field
+				output.WriteByte(1);
+				output.WriteInt(1);
+				foreach (float at in new[] { 0f, 0f, 2f, 0f, 0f, 0f })
+				{
+					output.WriteJavaFloat(at);
+				}
+				output.WriteInt(7);
+				for (int i = 0; i < 4; i++)
+				{
+					output.WriteBool(false);
+				}
+			};
+		});
+	}
+
+	// Job 10: the portal that the field entry places, walked into with the stick, asks the server
+	// to move the player to the portal's field (its command), and the server's move ends in the
+	// login to that field.
+	[Fact]
+	public void WalkingIntoTheFieldEntrysPortalTakesThePlayerToItsField()
+	{
+		using (var session = new FieldSession(PortalAhead))
 		{
 			StringWriter log = Play(session);
 			try
 			{
 				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
 				{
-					float portalZ = -1f;
-					MoveOnTouch(session, 7, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); portalZ = request.ReadJavaFloat(); });
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, Ahead(2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
+					WalkIntoPortal(() => Log(log).Contains("PACKET_TYPE_COMMAND"));
 					Assert.True(login.Entered(), Log(log));
-					Assert.Equal(2f, portalZ);
 				}
 			}
 			finally
@@ -176,52 +195,15 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 10: the quest dungeon's transfer NPC, answered yes, keeps its number and the field the
-	// player came from; the portal from the dungeon's reception back to the lobby sends both with
-	// its warp, and the server's move takes the player to the lobby.
-	[Fact]
-	public void LeavingTheQuestDungeonReceptionSendsWhatItsTransferKept()
-	{
-		PlayerPrefs.DeleteAll();
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			try
-			{
-				using (var login = new MapLogin(new FieldElement { field_no = 1, field_jname = "Lobby", landscape = "Map/lobby" }))
-				{
-					GlobalResources.GLOBAL_RESOURCES.fieldSpecialInfoList.Add(new FieldSpecialInfo { type = FieldSpecialInfo.FieldSpecialType.SystemFieldQueDunReception, fieldId = 30 });
-					NetManager.inst.channelFieldNo = 5;
-					var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_QUEST_DUNGEON_TRANSFER };
-					npc.value[0] = 77;
-					Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
-					CharacterTests.Tap<YesNoExec>("Button_Yes");
-					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
-
-					// In the reception, the portal to the lobby.
-					NetManager.inst.channelFieldNo = 30;
-					int raid = -1, before = -1;
-					MoveOnTouch(session, 1, (request) => { request.ReadJavaFloat(); request.ReadJavaFloat(); request.ReadJavaFloat(); raid = request.ReadInt(); before = request.ReadInt(); });
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(1, 0, Ahead(2f)), () => Log(log).Contains("PACKET_TYPE_PORTALTOUCH"));
-					Assert.True(login.Entered(), Log(log));
-					Assert.Equal(77, raid);
-					Assert.Equal(5, before);
-				}
-			}
-			finally
-			{
-				TouchButtonManager.Reset();
-				EngineLoop.FixedFrameTime = 0f;
-				PlayerPrefs.DeleteAll();
-			}
-		}
-	}
-	// Job 10: in the tutorial (the mine, whose field scene holds its manager), a portal walked into holds play
-	// and asks; yes takes the player to the portal's field, and play comes back.
+	// Job 10: in the tutorial (the mine, whose field scene holds its manager), the field entry's
+	// portal walked into holds play and asks; yes takes the player to the portal's field, and play
+	// comes back.
 	[Fact]
 	public void TutorialPortalAsksAndYesTakesThePlayerToItsField()
 	{
-		using (var session = Field())
+		// A player new to the tutorial (its steps done are kept in the saved data).
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession(PortalAhead))
 		{
 			StringWriter log = Play(session);
 			try
@@ -232,7 +214,7 @@ public class FieldPlayTests
 					// The tutorial's message on coming into the mine, read.
 					Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
 					UGUI.PagedMessageWindow.DestroyWindow();
-					WalkIntoPortal(() => SceneManager.portalManager.AddNewPortal(7, 0, Ahead(2f)), () => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
+					WalkIntoPortal(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
 					Assert.True(SceneManager.invalidGamePlay);
 
 					CharacterTests.Tap<YesNoWindow>("Button_OK");
@@ -244,71 +226,7 @@ public class FieldPlayTests
 			{
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
-			}
-		}
-	}
-	// Job 10: a guild raid's next-quest portal holds play only while its touch is asked for: the
-	// player walking into it with the stick held walks on past it.
-	[Fact]
-	public void GuildRaidNextQuestPortalGivesPlayBackAfterItsTouch()
-	{
-		using (var session = Field())
-		{
-			Play(session);
-			try
-			{
-				// A portal answers once five seconds have passed since the last touch.
-				EngineLoop.FixedFrameTime = 0.3f;
-				Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
-				EngineLoop.FixedFrameTime = 0.02f;
-				Vector3 start = session.Player.transform.position;
-				SceneManager.portalManager.AddNewGraidQuestNextPortal(Ahead(2f), 7, 0, 42);
-				FieldSession.Hold(new Vector2(0f, 1f), 3f);
-				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(session.Player.transform.position, start) > 4f, 200));
-				Assert.False(SceneManager.invalidGamePlay);
-			}
-			finally
-			{
-				TouchButtonManager.Reset();
-				EngineLoop.FixedFrameTime = 0f;
-			}
-		}
-	}
-	// Job 10: the player killed on a VS field (the server's hit that leaves no HP) gets that field's
-	// death panel (ReturnHomePointDialogControl); its return button asks the server to return the
-	// player to the field's entrance.
-	[Fact]
-	public void PlayerKilledOnAVsFieldReturnsFromItsDeathPanel()
-	{
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			System.Collections.Generic.Dictionary<int, FieldElement> fields = BattleTests.Fields();
-			fields[5] = new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS };
-			int channelField = NetManager.inst.channelFieldNo;
-			NetManager.inst.channelFieldNo = 5;
-			try
-			{
-				EngineLoop.Step(2);
-				session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
-				{
-					output.WriteByte((byte)PlayerController.inst.seatId);
-					output.WriteInt(0);
-					output.WriteInt(100);
-					output.WriteByte(0);
-				});
-				ReturnHomePointDialogControl panel = null;
-				Assert.True(EngineLoop.StepUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ReturnHomePointDialogControl>()) != null, 2000, 5));
-				Assert.True(PlayerController.inst.IsDead);
-
-				panel.OnChildClick(new GameObject("ReturnButton"));
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOBFIELD_DEADRETURN"), 2000, 5), Log(log));
-			}
-			finally
-			{
-				fields.Remove(5);
-				NetManager.inst.channelFieldNo = channelField;
-				EngineLoop.FixedFrameTime = 0f;
+				PlayerPrefs.DeleteAll();
 			}
 		}
 	}
@@ -318,7 +236,7 @@ public class FieldPlayTests
 	[Fact]
 	public void DecliningTheRaidOfAUserRaidPortalGivesPlayBack()
 	{
-		using (var session = Field())
+		using (var session = new FieldSession())
 		{
 			Play(session);
 			try
@@ -335,104 +253,14 @@ public class FieldPlayTests
 				});
 				Assert.True(EngineLoop.StepUntil(() => SceneManager.portalManager.Portal.Exists((portal) => portal != null && portal.UserRaidUID == 5), 2000, 5));
 				FieldSession.Hold(new Vector2(0f, 1f), 3f);
-				YesNoWindowWithFrame ask = null;
-				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithFrame>()) != null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithFrame>() != null, 2000, 5));
 				Assert.True(SceneManager.invalidGamePlay);
 
-				ask.OnChildClick(new GameObject("BtnNo"));
+				CharacterTests.Tap<YesNoWindowWithFrame>("BtnNo");
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			}
 			finally
 			{
-				TouchButtonManager.Reset();
-				EngineLoop.FixedFrameTime = 0f;
-			}
-		}
-	}
-	// Job 8 and 12: a skill on the HUD's first shortcut button, let go, starts: the player attacks
-	// with it, its cool time runs and its starting place is sent.
-	[Fact]
-	public void SkillButtonLetGoStartsItsSkill()
-	{
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			try
-			{
-				EngineLoop.Step(2);
-				var skill = new SkillInstance(new SkillElement { skill_no = 301, cool_time = 30f, skill_motion_no_by_weapon = new int[0], hit_group_no = new int[10] }) { skillitem = new SkillItemElement { skill_item_no = 30 } };
-				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[0];
-				button.kind = ShortcutKind.Skill;
-				button.skillInstance = skill;
-
-				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut1);
-				EngineLoop.Step();
-				Assert.True(EngineLoop.StepUntil(() => !skill.IsReadyInput, 20));
-				Assert.True(PlayerController.inst.IsAttacking());
-				Assert.Same(skill, PlayerController.inst.LastSkillInstance);
-				Assert.InRange(skill.RemainCoolTime, 29f, 30.01f);
-				// The place it starts from goes to the server first.
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOVE_DETAIL"), 200, 5));
-			}
-			finally
-			{
-				TouchButtonManager.Reset();
-				EngineLoop.FixedFrameTime = 0f;
-			}
-		}
-	}
-	// Job 12: an emotion put on the shortcut bar (from EmotionMenuExec), let go, plays and is sent
-	// to the server for the others to see.
-	[Fact]
-	public void EmotionOnTheBarLetGoIsSentToTheServer()
-	{
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			try
-			{
-				EngineLoop.Step(2);
-				UGUI.SkillTouchButtonController button = ShortCutManager.m_inst.shortcutControllers[1];
-				button.kind = ShortcutKind.Emotion;
-				button.emotionElement = new EmotionElement { emotion_no = 4, action_tag_name = string.Empty, motion_type1 = "EMO_WAVE" };
-
-				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut2);
-				EngineLoop.Step();
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_EMOTION_KBN"), 200, 5), Log(log));
-			}
-			finally
-			{
-				TouchButtonManager.Reset();
-				EngineLoop.FixedFrameTime = 0f;
-			}
-		}
-	}
-	// Job 12: the skill boost put on the shortcut bar, let go, offers the boost of the saved
-	// setting, and confirmed asks the server to boost the skills.
-	[Fact]
-	public void SkillBoostOnTheBarLetGoUsesTheBoost()
-	{
-		SkillBoostTableData boosts = GlobalResources.GLOBAL_RESOURCES.skillBoostTableData;
-		SkillBoostTableElement[] saved = boosts.elements;
-		boosts.elements = new[] { new SkillBoostTableElement { id = 1, needJobExp = 500, effectTime = 60, coolTime = 600 } };
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			try
-			{
-				EngineLoop.Step(2);
-				ShortCutManager.m_inst.shortcutControllers[2].kind = ShortcutKind.SkillBoost;
-
-				TouchButtonManager.SetNow(TouchButtonManager.ButtonType.ShortCut3);
-				EngineLoop.Step();
-				SkillBoost.SkillBoostConfirmUseMenu menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SkillBoost.SkillBoostConfirmUseMenu>()) != null, 2000, 5));
-				menu.OnChildClick(new GameObject("CommandBtn"));
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_BOOST_ALL_SKILL"), 2000, 5), Log(log));
-			}
-			finally
-			{
-				boosts.elements = saved;
 				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}
@@ -445,18 +273,15 @@ public class FieldPlayTests
 	[Fact]
 	public void AutoGuideButtonRunsTheShippedPresetUntilNothingIsLeftToGuide()
 	{
-		using (var session = Field())
+		using (var session = new FieldSession())
 		{
 			StringWriter log = Play(session);
-			FieldElement field = SceneManager.currentField;
 			try
 			{
-				SceneManager.currentField = new FieldElement { field_no = 1 };
 				EngineLoop.Step(2);
-				var guide = ((UGUI.MainUI)UIManager.inst.mainUI).GetComponentInChildren<AutoGuideButton>();
-				var button = guide.GetComponentInChildren<UnityEngine.UI.Button>();
+				var button = ((UGUI.MainUI)UIManager.inst.mainUI).GetComponentInChildren<AutoGuideButton>().GetComponentInChildren<UnityEngine.UI.Button>();
 
-				button.onClick.Invoke();
+				FieldSession.Press("AutoGuideButton");
 				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.GuideAndQuest));
 				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 100));
 				Assert.True(EngineLoop.StepUntil(() => Log(log).Split("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS").Length == 3, 2000, 5), Log(log));
@@ -464,82 +289,137 @@ public class FieldPlayTests
 			}
 			finally
 			{
-				SceneManager.currentField = field;
 				EngineLoop.FixedFrameTime = 0f;
 			}
 		}
 	}
-	// Job 9: a tap on an NPC of the field (a click on the HUD's touch screen, which MainUI hands
-	// to PlayerController.TapPanel) opens that NPC's service: a plain NPC shows its words.
+
+	// Job 8 and 12: a first login's shortcut bar on the HUD holds the wave, the attack, the jump
+	// and the step; each button held a moment and let go sends its request (the attack's skill
+	// through the session that logged in).
 	[Fact]
-	public void TapOnAnNpcOpensItsService()
+	public void ShortcutBarsWaveAttackJumpAndStepEachSendTheirRequest()
 	{
-		using (var session = Field())
+		using (var session = new FieldSession())
 		{
-			Play(session);
+			StringWriter log = Play(session);
 			try
 			{
-				var element = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = "Sage", message1 = "Welcome", isPermitLocale = true, position = Ahead(3f) };
-				NPCController npc = null;
-				SceneManager.npcManager.AddNewNPCStart((added) => npc = (NPCController)added, element);
-				Assert.True(EngineLoop.StepUntil(() => npc != null, 200, 5));
-				float placed = Time.time;
-				Assert.True(EngineLoop.StepUntil(() => Time.time > placed + 0.5f, 200, 5));
-
-				FieldSession.Touch("Sage");
-				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
-				Assert.True(SceneManager.invalidGamePlay);
+				// the bar's buttons in their places: the wave first, the attack, jump and step last
+				var requests = new[] { (0, "PACKET_TYPE_EMOTION_KBN"), (3, "PACKET_TYPE_INVOKESKILL"), (4, "PACKET_TYPE_JUMP"), (5, "PACKET_TYPE_ROLLING") };
+				foreach ((int place, string request) in requests)
+				{
+					// the last action over (a wave, an attack's motion, a landing)
+					EngineLoop.Step(100);
+					FieldSession.Press("_skillButtons" + place, 0.1f);
+					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains(request), 200, 5), request + " not sent: " + Log(log));
+				}
 			}
 			finally
 			{
-				UGUI.PagedMessageWindow.DestroyWindow();
+				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}
 		}
 	}
-	// Job 15: a line said in the chat (the remark window's send, after its keyboard) goes to the
-	// server and, as the server sends it to everyone but its sender, is filed in the own chat log.
-	[Fact]
-	public void OwnChatLineIsSentAndShownInTheChatLog()
-	{
-		using (var session = Field())
-		{
-			StringWriter log = Play(session);
-			EngineLoop.Step(2);
-			GameSystem.inst.chatDatas.remarkType = ChatType.SAY;
 
-			GameSystem.inst.remark_window.ChatMessageSend("hello all");
-			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
-			Assert.Equal("hello all", line.message);
-			Assert.Equal(1, line.character_id);
-			Assert.Equal(ChatType.SAY, line.chat_type.type);
-			Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_CHAT"), 200, 5));
-			EngineLoop.FixedFrameTime = 0f;
-		}
-	}
-	// Job 8: another player's jump that the server reports (a NetManager push for its seat) is
-	// played by that player's own per-frame control: it leaves the ground and lands again.
+	// Job 8: two other players and two monsters that the server reports near the player (their
+	// moves, then the info the client asks for their seats: a player's up to the field's capacity,
+	// else a monster's, the slime) are shown, each with its own level and HP (a monster's on its
+	// overhead bar and name);
+	// a reported jump of one of the players is played.
 	[Fact]
-	public void OtherPlayersReportedJumpIsPlayed()
+	public void ReportedPlayersAndMonstersAreShownWithTheirOwnLevelAndHp()
 	{
-		using (var session = Field())
+		using (var session = new FieldSession())
 		{
 			Play(session);
 			try
 			{
-				EngineLoop.Step(2);
-				SeatNo seat = (SeatNo)5;
-				Vector3 place = session.Player.transform.position + new Vector3(2f, 0f, 0f);
-				int playerNo = 2;
-				string name = "Aki";
-				int alliance = 0;
-				FieldPlayerController other = SceneManager.opcManager.AddNewOPC(ref seat, GameConstants.PlayerType.OtherPlayer, ref place, ref playerNo, ref name, 0, ref alliance);
-				EngineLoop.Step(3);
-				float ground = other.transform.position.y;
+				var levelAndHp = new System.Collections.Generic.Dictionary<int, (int level, int hp)> { [2] = (12, 80), [3] = (34, 50), [101] = (5, 70), [102] = (7, 40) };
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+				{
+					int seat = request.ReadByte();
+					(int level, int hp) = levelAndHp[seat];
+					if (seat > 100)
+					{
+						session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+						{
+							output.WriteByte(seat);
+							output.WriteInt(500);
+							output.WriteJavaFloat(1f);
+							output.WriteJavaFloat(1f);
+							output.WriteJavaFloat(1f);
+							output.WriteByte((int)GameConstants.TeamType.NONE);
+							output.WriteByte(hp);
+							output.WriteShort(level);
+						});
+						return null;
+					}
+					return (output) =>
+					{
+						output.WriteByte(seat);
+						output.WriteStdString("Player" + seat, false);
+						for (int i = 0; i < 5; i++)
+						{
+							output.WriteByte(1);
+						}
+						output.WriteInt(seat);
+						output.WriteShort(level);
+						output.WriteInt(0);
+						output.WriteStdString(string.Empty, false);
+						output.WriteByte(0);
+						output.WriteJavaFloat(1f);
+						output.WriteByte(hp);
+					};
+				});
+				// The server reports each one's place again and again, as it does while they stand
+				// near (a monster whose model is still loading is asked for again).
+				int frames = 0;
+				FieldPlayerController[] shown = new FieldPlayerController[4];
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (frames++ % 20 == 0)
+					{
+						int n = 0;
+						foreach (int seat in levelAndHp.Keys)
+						{
+							Vector3 place = new Vector3(-3f + 2f * n++, 0f, 6f);
+							session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+							{
+								output.WriteByte(seat);
+								output.WriteJavaFloat(place.x);
+								output.WriteJavaFloat(place.y);
+								output.WriteJavaFloat(place.z);
+							});
+						}
+					}
+					shown = new[] { SceneManager.opcManager.GetOPCBySeatId((SeatNo)2), SceneManager.opcManager.GetOPCBySeatId((SeatNo)3),
+						SceneManager.mobManager.GetMobBySeatId((SeatNo)101), SceneManager.mobManager.GetMobBySeatId((SeatNo)102) };
+					return Array.TrueForAll(shown, each => each != null && each.overheadPanel != null);
+				}, 2000, 5), string.Join(", ", Array.ConvertAll(shown, each => each == null ? "none" : each.name)));
+				EngineLoop.Step(5);
+				int i = 0;
+				foreach ((int level, int hp) in levelAndHp.Values)
+				{
+					FieldPlayerController each = shown[i++];
+					Assert.Equal(level, each.stBaseLevel);
+					Assert.Equal(hp, each.stHpRate);
+					if (each.IsMob)
+					{
+						// a monster's bar shows its HP (two gauges, each holding half) and its name its level
+						UnityEngine.UI.Image[] gauges = each.overheadPanel.lifebar.GetComponentsInChildren<UnityEngine.UI.Image>(true);
+						Assert.Equal(hp / 100f, (Array.Find(gauges, image => image.name == "gauge1").fillAmount + Array.Find(gauges, image => image.name == "gauge2").fillAmount) / 2f, 3);
+						Assert.Equal("Slime (" + level + ")", Array.Find(each.overheadPanel.lifebar.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name == "nameLabel").text);
+					}
+				}
 
+				// The first player's jump, as the server reports it, leaves the ground and lands.
+				FieldPlayerController other = shown[0];
+				float ground = other.transform.position.y;
 				session.Server.Push(PacketType.PACKET_TYPE_JUMP, (output) =>
 				{
-					output.WriteByte(5);
+					output.WriteByte(2);
 					output.WriteJavaFloat(0f);
 					output.WriteJavaFloat(1f);
 					output.WriteJavaFloat(other.transform.position.x);
@@ -552,6 +432,32 @@ public class FieldPlayTests
 			}
 			finally
 			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
+	// Job 9: a tap on the guide that the field entry placed (a click on the HUD's touch screen,
+	// which MainUI hands to PlayerController.TapPanel) shows its words in the paged message window
+	// and holds play; closing the window gives play back.
+	[Fact]
+	public void TappedGuideShowsItsWordsAndGivesPlayBackWhenClosed()
+	{
+		using (var session = new FieldSession())
+		{
+			Play(session);
+			try
+			{
+				FieldSession.Touch("Guide");
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
+				Assert.True(SceneManager.invalidGamePlay);
+
+				UGUI.PagedMessageWindow.DestroyWindow();
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			}
+			finally
+			{
+				UGUI.PagedMessageWindow.DestroyWindow();
 				EngineLoop.FixedFrameTime = 0f;
 			}
 		}

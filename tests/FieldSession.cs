@@ -117,6 +117,17 @@ sealed class FieldSession : IDisposable
 	}
 
 	/// <summary>
+	/// Presses the shown button of that name and holds it the seconds given before letting go
+	/// (Taps.Press), as a finger does on the HUD's shortcut buttons; the frames stepped meanwhile are
+	/// the caller's (the coroutine given back ends with the touch).
+	/// </summary>
+	public static Coroutine Press(string name, float seconds)
+	{
+		Assert.True(EngineLoop.StepUntil(() => GameObject.Find(name) != null, 2000, 5), name + " not shown");
+		return EngineLoop.StartCoroutine(Taps.Press(name, seconds));
+	}
+
+	/// <summary>
 	/// Holds the HUD's touch stick that way (x right, y forward) for the seconds given, then lets go;
 	/// the frames stepped meanwhile are the caller's (the coroutine given back ends with the hold).
 	/// </summary>

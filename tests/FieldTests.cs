@@ -110,27 +110,6 @@ public class FieldTests
 		Assert.Equal(0f, shortPacket.info.longest_restrict_skill_rest_time);
 	}
 
-	// Job 9: talking to a plain NPC runs NPCController's dispatcher, which shows the NPC's words in
-	// the paged message window and, once the player closes it, gives play back.
-	[Fact]
-	public void PlainNpcShowsItsWordsAndGivesPlayBackWhenClosed()
-	{
-		using (new FieldSession())
-		{
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.Normal, name = "Guide", message1 = "Welcome" };
-			SceneManager.invalidGamePlay = true;
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
-			Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
-			EngineLoop.Step(3);
-			Assert.False(EngineLoop.IsDone(talk));
-			Assert.True(SceneManager.invalidGamePlay);
-
-			UGUI.PagedMessageWindow.DestroyWindow();
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
-			Assert.False(SceneManager.invalidGamePlay);
-		}
-	}
-
 	// Job 10: a portal the server spawns (the player's tower entrance) is added by NetManager's
 	// dispatch to the portal manager, which finds it for a player standing within its reach only.
 	[Fact]

@@ -295,6 +295,10 @@ public class SkillControler
 		if (this.UsingSkillElement == null) {
 			return;
 		}
+		// The session a skill is sent through is the one that logs in (NetManager.inst), as the
+		// player's own control takes it each frame: the player and its skills wake before the start
+		// adds that network manager.
+		this.netManager = NetManager.inst;
 		if (this.CheckSkillState (SkillState.SkillReady)) {
 			return;
 		}

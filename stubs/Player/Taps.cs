@@ -29,10 +29,7 @@ public static class Taps
 	/// </summary>
 	public static void Press(GameObject button)
 	{
-		if (button.GetComponent<IPointerClickHandler>() == null && button.GetComponentInChildren<UnityEngine.UI.Button>() != null)
-		{
-			button = button.GetComponentInChildren<UnityEngine.UI.Button>().gameObject;
-		}
+		button = Touched(button);
 		if (button.GetComponent<IPointerClickHandler>() != null || button.GetComponent<IPointerDownHandler>() != null)
 		{
 			var pointer = new PointerEventData(EventSystem.current) { pointerPress = button };
@@ -44,6 +41,41 @@ public static class Taps
 		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// Presses the live, shown object of that name as a finger held on it for the seconds given: its
+	/// uGUI pointer down, the frames it is held (a touch button, such as the HUD's shortcut buttons,
+	/// counts as pressed in each), then its pointer up and click; a coroutine of those frames.
+	/// Nothing while there is none.
+	/// </summary>
+	public static IEnumerator Press(string name, float seconds)
+	{
+		GameObject button = Shown(name);
+		if (button == null) yield break;
+		button = Touched(button);
+		var pointer = new PointerEventData(EventSystem.current) { pointerPress = button };
+		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerDownHandler);
+		float end = Time.time + seconds;
+		do
+		{
+			yield return null;
+		}
+		while (Time.time < end);
+		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerUpHandler);
+		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerClickHandler);
+		yield return null;
+	}
+
+	// What a touch on the object reaches: the object, or where it holds no click handler, the
+	// Button under it.
+	static GameObject Touched(GameObject button)
+	{
+		if (button.GetComponent<IPointerClickHandler>() == null && button.GetComponentInChildren<UnityEngine.UI.Button>() != null)
+		{
+			return button.GetComponentInChildren<UnityEngine.UI.Button>().gameObject;
+		}
+		return button;
 	}
 
 	/// <summary>
