@@ -137,6 +137,31 @@ sealed class FieldSession : IDisposable
 		return EngineLoop.StartCoroutine(Taps.Hold(direction, seconds));
 	}
 
+	/// <summary>
+	/// Walks the player with the touch stick towards the field's NPC of that name (its element's
+	/// name), half a second at a time, until it stands within the metres given (a tap reaches an
+	/// NPC up to ten metres away).
+	/// </summary>
+	public static void WalkTo(string name, float metres = 6f)
+	{
+		NPCController npc = null;
+		Assert.True(EngineLoop.StepUntil(() => (npc = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		Transform player = PlayerController.inst.transform;
+		for (int tries = 0; tries < 40 && Vector3.Distance(Flat(npc.transform.position), Flat(player.position)) > metres; tries++)
+		{
+			Vector3 way = Flat(npc.transform.position) - Flat(player.position);
+			Vector3 forward = Flat(Camera.main.transform.forward).normalized, right = Flat(Camera.main.transform.right).normalized;
+			Coroutine hold = Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), 0.5f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 2000, 1));
+		}
+		Assert.True(Vector3.Distance(Flat(npc.transform.position), Flat(player.position)) <= metres, "the player did not reach " + name + ": " + player.position);
+	}
+
+	static Vector3 Flat(Vector3 v)
+	{
+		return new Vector3(v.x, 0f, v.z);
+	}
+
 	/// <summary>Touches the field's NPC or object of that name (Taps.Touch), once it stands there.</summary>
 	public static void Touch(string name)
 	{

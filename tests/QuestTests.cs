@@ -8,9 +8,10 @@ using Xunit;
 [Collection("Engine")]
 public class QuestTests
 {
-	// Job 13: talking to a quest shop NPC opens its quest menu, which lists the quests of that
-	// NPC's shop that the player may take: one whose trigger quest the server reports cleared is
-	// listed; the cleared one, one whose trigger quest is not cleared and one of another shop are not.
+	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
+	// its quest menu, which lists the quests of that NPC's shop that the player may take: one whose
+	// trigger quest the server reports cleared is listed; the cleared one, one whose trigger quest
+	// is not cleared and one of another shop are not.
 	[Fact]
 	public void QuestShopNpcListsTheQuestsItsPlayerMayTake()
 	{
@@ -26,7 +27,7 @@ public class QuestTests
 				quests = GlobalResources.GLOBAL_RESOURCES.questData;
 				shipped = quests.elements;
 				shippedCount = quests.element_count;
-				quests.elements = new[] { Quest(1, 3, 0), Quest(2, 3, 1), Quest(3, 3, 4), Quest(4, 5, 0) };
+				quests.elements = new[] { Quest(1, 5, 0), Quest(2, 5, 1), Quest(3, 5, 4), Quest(4, 3, 0) };
 				quests.element_count = quests.elements.Length;
 				server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
 				{
@@ -36,14 +37,15 @@ public class QuestTests
 				});
 			}))
 			{
-				var npc = new NPCElement { npcNo = 20, npcType = (int)NPCType.NPC_QUEST_SHOP, name = "Herald", shopNo = 3 };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldPlayTests.Play(session);
+				FieldSession.WalkTo("Quest Board");
+				FieldSession.Touch("Quest Board");
 				Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
 				// The menu opens on the quests not yet taken, one genre bar holding them.
 				QuestBar genre = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
 				Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 				Assert.Equal(new[] { 2 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
-				Assert.False(EngineLoop.IsDone(talk));
+				Assert.True(SceneManager.invalidGamePlay);
 			}
 		}
 		finally
