@@ -49,6 +49,29 @@ public class ChatTests
 		}
 	}
 
+	// Job 15: a line said through the HUD (the chat menu's say button, the line typed on the
+	// device's keyboard) goes to the server and, as the server sends it to everyone but its
+	// sender, is filed in the own chat log under the player's number.
+	[Fact]
+	public void LineSaidThroughTheChatMenuIsSentAndFiledInTheChatLog()
+	{
+		using (var session = new FieldSession())
+		{
+			System.IO.StringWriter log = FieldPlayTests.Play(session);
+			TouchScreenKeyboard before = TouchScreenKeyboard.shown;
+			FieldSession.Press("_sayButton");
+			Assert.True(EngineLoop.StepUntil(() => TouchScreenKeyboard.shown != before, 200, 5));
+			TouchScreenKeyboard.shown.text = "hello all";
+			TouchScreenKeyboard.shown.status = TouchScreenKeyboard.Status.Done;
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 200, 5));
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("hello all", line.message);
+			Assert.Equal(NetManager.inst.mainPlayer.playerNo, line.character_id);
+			Assert.Equal(ChatType.SAY, line.chat_type.type);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) { return log.ToString().Contains("PACKET_TYPE_CHAT"); } }, 200, 5));
+		}
+	}
+
 	// The log keeps the latest 100 chat lines and, apart from them, the system lines; hiding a
 	// kind takes it out of the shown lines only (system lines start hidden).
 	[Fact]

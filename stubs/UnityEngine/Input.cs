@@ -139,6 +139,9 @@ namespace UnityEngine
 		public int characterLimit { get; set; }
 		public RangeInt selection { get; set; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "", int characterLimit = 0)
-			=> new TouchScreenKeyboard { text = text ?? "", active = true, characterLimit = characterLimit };
+			=> shown = new TouchScreenKeyboard { text = text ?? "", active = true, characterLimit = characterLimit };
+		// Not the engine's: the keyboard opened last, on which the player's typing (a test's) sets the
+		// text and then its status (done or cancelled), as the device's keyboard does.
+		public static TouchScreenKeyboard shown { get; private set; }
 	}
 }
