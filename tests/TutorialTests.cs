@@ -33,49 +33,57 @@ public class TutorialTests
 		return login;
 	}
 
-	// Job 14: talking to the tutorial NPC plays the step the player's saved progress is at (the
+	// The mine's trainer (the shipped NPC 30), touched once the tutorial's message on coming in is
+	// read (it holds play).
+	static void TouchTheTrainer()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+		UGUI.PagedMessageWindow.DestroyWindow();
+		FieldSession.Touch("Trainer");
+	}
+
+	// Job 14: the mine's trainer, touched, plays the step the player's saved progress is at (the
 	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas,
-	// and the talk waits on it until it is closed.
+	// which holds play until it is closed.
 	[Fact]
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
 	{
 		PlayerPrefs.DeleteAll();
-		using (var session = FieldPlayTests.Field())
+		using (var session = new FieldSession())
 		using (EnterTheMine(session))
 		{
-			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			TouchTheTrainer();
 			GameObject canvas = null;
 			Assert.True(EngineLoop.StepUntil(() => (canvas = GameObject.Find("TutorialCanvas(Clone)")) != null, 100));
 			Assert.Equal(TutorialManager.TutorialProgress.FIELD_IN, TutorialManager.inst.m_Progress);
 			EngineLoop.Step(3);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 
 			Object.Destroy(canvas);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 		}
 		PlayerPrefs.DeleteAll();
 	}
 
-	// Job 14: talking to the tutorial NPC at the tutorial's end (the player's saved progress) shows
+	// Job 14: the mine's trainer touched at the tutorial's end (the player's saved progress) shows
 	// the tutorial's closing message from its text table (the start's data) in the tutorial's
-	// message window; once it is read, the talk ends with the lobby's notice in the chat log.
+	// message window, holding play; once it is read, play comes back with the lobby's notice in the
+	// chat log.
 	[Fact]
 	public void TutorialNpcAtTheEndShowsTheClosingMessage()
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt(1 + "__TUTORIAL_PROGRESS", (int)TutorialManager.TutorialProgress.TUTORIAL_END);
-		using (var session = FieldPlayTests.Field())
+		using (var session = new FieldSession())
 		using (EnterTheMine(session))
 		{
-			var npc = new NPCElement { npcNo = 30, npcType = (int)NPCType.NPC_TUTORIAL, name = "Trainer" };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			TouchTheTrainer();
 			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
 			Assert.Equal("That is all I can teach you. Go on to the town.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 
 			TutorialPagedMessageWindow.WindowDestroy();
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			ChatElement notice = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
 			Assert.Equal(ChatType.SYSTEM, notice.chat_type.type);
 			Assert.Contains(FieldSpecialInfo.SystemFieldLoby.fieldId.ToString(), notice.message);

@@ -153,8 +153,9 @@ def enum_values(cs_path):
 
 # The services a job opens through an NPC (NPCController.ExecNPCFunctionTask by its type), one NPC
 # each on field 1: (type, name, columns of its own). NPCs that the server places itself (a siege
-# object, a WvW console, a weapon, a raid's reward) and the tutorial's are not among them, nor the
-# challenge dungeon's (its name plate reads the challenge dungeon table, which no loader fills).
+# object, a WvW console, a weapon, a raid's reward) and the tutorial's (its trainer stands in the
+# mine) are not among them, nor the challenge dungeon's (its name plate reads the challenge dungeon
+# table, which no loader fills).
 FIELD_ONE_SERVICES = [
 	("NPC_MASTER", "Buyback Dealer", {}), ("NPC_NIRVANA_EXCHANGE", "Exchange Dealer", {}),
 	("NPC_UNITCAMPAIGN", "Campaign Clerk", {}), ("NPC_COLLABO_GATCHA", "Event Gacha Clerk", {}),
@@ -350,6 +351,10 @@ def system_dat():
 			"position.0": 2, "position.1": 0, "position.2": 4, "message1": "Welcome to the meadow."},
 		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": "",
 			"npcType": npc_types["NPC_SHOP"], "isPermitLocale": 1, "position.0": -2, "position.1": 0, "position.2": 4},
+		# the tutorial's trainer, in the mine (one of the tutorial's fields, 20002), ahead of where the
+		# field entry puts the player; touched, it plays the step of the player's tutorial progress
+		{"npcNo": 30, "name": "Trainer", "fieldNo": 20002, "npcType": npc_types["NPC_TUTORIAL"], "resident_effect_id": "",
+			"isPermitLocale": 1, "position.0": 0, "position.1": 0, "position.2": 4},
 		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
 		# reward room for each floor cleared; touched, it shows the floor's rewards
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
