@@ -231,6 +231,47 @@ public class FieldPlayTests
 		}
 	}
 
+	// Job 10: on a VS field that the server moves the player to, the server's hit that leaves no HP
+	// kills the player and shows that field's death panel (ReturnHomePointDialogControl); its
+	// return button asks the server to return the player to the field's entrance.
+	[Fact]
+	public void PlayerKilledOnAVsFieldReturnsFromItsDeathPanel()
+	{
+		using (var session = Field())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				using (var login = new MapLogin(new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS }))
+				{
+					session.Server.Account.FieldNo = 5;
+					session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+					{
+						output.WriteStdString("localhost", false);
+						output.WriteInt(session.Server.Port);
+						output.WriteInt(5);
+						output.WriteInt(0);
+					});
+					Assert.True(login.Entered(), Log(log));
+					session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+					{
+						output.WriteByte((byte)PlayerController.inst.seatId);
+						output.WriteInt(0);
+						output.WriteInt(100);
+						output.WriteByte(0);
+					});
+					CharacterTests.Tap<ReturnHomePointDialogControl>("ReturnButton");
+					Assert.True(PlayerController.inst.IsDead);
+					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOBFIELD_DEADRETURN"), 2000, 5), Log(log));
+				}
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
 	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
 	// into, asks whether to join the raid; the raid's "no" gives play back.
 	[Fact]
