@@ -98,6 +98,30 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
+	/// <summary>
+	/// Walks the player up to the field's NPC of that name (the HUD's touch stick held its way, as
+	/// seen from the camera) until it is within reach of a tap, then touches it.
+	/// </summary>
+	internal static void TalkTo(string name)
+	{
+		NPCController npc = null;
+		Assert.True(EngineLoop.StepUntil(() => (npc = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		Transform player = PlayerController.inst.transform;
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.02f;
+		for (int i = 0; i < 40 && Vector3.Distance(player.position, npc.transform.position) > 6f; i++)
+		{
+			Vector3 way = npc.transform.position - player.position;
+			Transform camera = Camera.main.transform;
+			Vector3 forward = Vector3.ProjectOnPlane(camera.forward, Vector3.up).normalized, right = Vector3.ProjectOnPlane(camera.right, Vector3.up).normalized;
+			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), 0.2f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
+		}
+		EngineLoop.FixedFrameTime = frame;
+		Assert.True(Vector3.Distance(player.position, npc.transform.position) <= 6f, name + " not reached from " + player.position);
+		FieldSession.Touch(name);
+	}
+
 	// The item that the detail window shows.
 	static InventoryListResponsePacket.Bag Detailed(ItemDetailWindow detail)
 	{
@@ -315,8 +339,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28: the upgrade menu's upgrade button opens the upgrade screen on the choice of the
-	/// equipment worn, a bar for each part; the part with the shirt picked, the bag's wolf fangs
+	/// Job 28: the smith touched on the field opens the upgrade menu, whose upgrade button opens the
+	/// upgrade screen, which shows none of its windows while it loads, then the choice of the
+	/// equipment worn alone, a bar for each part; the part with the shirt picked, the bag's wolf fangs
 	/// chosen as its material and confirmed send the shirt's upgrade with the fangs.
 	/// </summary>
 	[Fact]
@@ -354,20 +379,26 @@ public class ItemTests
 			try
 			{
 				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				TalkTo("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
-				// The choice of the part, the screen's window.
+				// While the screen loads the player's items it shows none of its windows; then the
+				// choice of the part alone.
+				Func<UiPanelControl[]> shown = () => Array.FindAll(UnityEngine.Object.FindObjectsOfType<UiPanelControl>(), w => w.name.EndsWith("Window") && w.transform.IsChildOf(EQUpgradeWindowManager.inst.transform));
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null, 2000, 1));
+				EngineLoop.Step();
+				Assert.Empty(shown());
 				EQUpgradeSelectWindow select = null;
 				EQUpgradePartsBar[] parts = null;
-				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null
-					&& (select = EQUpgradeWindowManager.inst.GetComponentInChildren<EQUpgradeSelectWindow>()) != null
+				Assert.True(EngineLoop.StepUntil(() => (select = Array.Find(shown(), w => w is EQUpgradeSelectWindow) as EQUpgradeSelectWindow) != null
 					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
+				Assert.Equal(new UiPanelControl[] { select }, shown());
 				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
 
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
 				select.OnChildClick(top.gameObject);
 				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
 				Assert.False(select.gameObject.activeInHierarchy);
+				EngineLoop.Step();
 
 				// The bag's wolf fangs, the one material, all three taken (the count window of the
 				// screen, not of its blank prefab); OK and its yes send the upgrade.

@@ -214,6 +214,8 @@ public class EQUpgradeWindowManager : MonoBehaviour
 
 	void Start()
 	{
+		// 所持品を読み込む間は何も見せない (開いたウインドウは Init が切り替える)
+		HideWindows();
 		StartCoroutine(Init());
 	}
 
