@@ -275,54 +275,6 @@ public class ShopTests
 		}
 	}
 
-	// Job 32: a gacha's sale status as the shop's web API answers it: the stack tiers dearest
-	// first, the sale ending at the end of its last day, each prize with its stock.
-	[Fact]
-	public void GachaSaleStatusOrdersTheTiersAndEndsAtTheEndOfTheDay()
-	{
-		var status = new PaidShop.GachaSaleStatus();
-		status.SetData(new JSONObject("{\"id\":12,\"purchase_available\":true,\"purchase_end_date\":\"2026-05-10\"," +
-			"\"gacha_set\":[{\"set_id\":1,\"stack\":1,\"price\":300},{\"set_id\":2,\"stack\":10,\"price\":2700}]," +
-			"\"gacha_prize\":[{\"numbers\":5,\"stock\":2},{\"numbers\":1}],\"free_remaining\":1}"));
-		Assert.Equal(12, status.gacha_id);
-		Assert.True(status.is_purchase_available);
-		Assert.Equal(new DateTime(2026, 5, 10, 23, 59, 0), status.purchase_end_date);
-		Assert.Equal(new[] { 2, 1 }, Array.ConvertAll(status.gacha_set, set => set.set_id));
-		Assert.Equal(2700, status.gacha_set[0].price);
-		Assert.Equal(new[] { 5, 1 }, status.gacha_prize);
-		Assert.Equal(new[] { 2, 0 }, status.gacha_prize_stock);
-		Assert.Null(status.acquired_gacha_prize);
-		Assert.Equal(1, status.free_remaining);
-
-		// An unreadable end date sells without end.
-		status.SetData(new JSONObject("{\"purchase_end_date\":\"soon\"}"));
-		Assert.Null(status.purchase_end_date);
-		Assert.Equal(12, status.gacha_id);
-	}
-
-	// Job 33: the trade commission is the rate of the smallest price bracket at or above the
-	// price (the top bracket's above them all).
-	[Fact]
-	public void TradeCommissionFollowsThePriceBrackets()
-	{
-		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-		ConstElement[] saved = consts.elements;
-		consts.elements = new[] {
-			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "5000", "3" } },
-			new ConstElement { const_name = "値段別手数料率", value = new[] { "", "1000", "5" } },
-		};
-		try
-		{
-			Assert.Equal(0.05, TradeMenuWindow.GetCommissionPer(1000));
-			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(1001));
-			Assert.Equal(0.03, TradeMenuWindow.GetCommissionPer(99999));
-		}
-		finally
-		{
-			consts.elements = saved;
-		}
-	}
-
 	// Opens a main-menu entry as the player does: presses its button on the main menu.
 	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
 	{

@@ -29,7 +29,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
 
     private List<TradeListResponse.TradeDisplayInfo> receiveTradeInfos = new List<TradeListResponse.TradeDisplayInfo>();
 
-    private readonly string SELECT_METHOD_NAME = "Select";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private bool m_isTradeBarUpdating;
 
     public bool IsTradeBarUpdating { get { return m_isTradeBarUpdating; } }

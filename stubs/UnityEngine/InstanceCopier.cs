@@ -12,7 +12,9 @@
 // (one named for a part that a field made of its base kind stands in that part's place).
 // A field holding an object or one of the project's scripts that the script's own code fills with
 // a window it makes itself (field = CreateUi(...), or its GetComponent<T>()) stays empty on a blank
-// prefab, as the prefab leaves it to that code: the window is made once. A views file's "Script field.member
+// prefab, as the prefab leaves it to that code: the window is made once; one holding a script of the
+// kind of one above it in the prefab (a window's child view pointing back at its window) holds that
+// one. A views file's "Script field.member
 // otherField" wires a part's member to another part of the script, as the prefab does.
 using System;
 using System.Collections;
@@ -66,6 +68,14 @@ namespace UnityEngine
 				if (holder != null && part != null) FieldOf(holder.GetType(), given.Key.Substring(dot + 1))?.SetValue(holder, part);
 			}
 		}
+		// The script of that kind on an object above the part in the same blank prefab, or null.
+		static Component Above(GameObject part, Type kind)
+		{
+			for (var t = part.m_Transform.m_Parent; t != null && t.m_GameObject.m_Placeholder > 0; t = t.m_Parent)
+				foreach (var c in t.m_GameObject.m_Components)
+					if (kind.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+			return null;
+		}
 		static FieldInfo FieldOf(Type t, string name)
 		{
 			for (; t != null; t = t.BaseType)
@@ -98,6 +108,13 @@ namespace UnityEngine
 					continue;
 				}
 				if (owner != null && owner.m_Placeholder > 0 && !engineSide && (typeof(Component).IsAssignableFrom(ft) && !EngineSide(ft) || ft == typeof(GameObject)) && SetByOwnCode(t, f)) continue;
+				// a part's reference to the script of the prefab that holds it (a window's child view
+				// pointing back at its window) is that script, not a blank one of its own
+				if (owner != null && owner.m_Placeholder > 0 && !engineSide && typeof(Component).IsAssignableFrom(ft) && !EngineSide(ft) && Above(owner, ft) is Component above)
+				{
+					f.SetValue(o, above);
+					continue;
+				}
 				bool nested = depth < 4 && !engineSide && !ft.IsPrimitive && !ft.IsEnum && !EngineSide(ft) && !typeof(Object).IsAssignableFrom(ft)
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
 				if (v != null && !nested) continue;
