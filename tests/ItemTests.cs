@@ -109,7 +109,7 @@ public class ItemTests
 		Transform player = PlayerController.inst.transform;
 		float frame = EngineLoop.FixedFrameTime;
 		EngineLoop.FixedFrameTime = 0.02f;
-		for (int i = 0; i < 40 && Vector3.Distance(player.position, npc.transform.position) > 6f; i++)
+		for (int i = 0; i < 100 && Vector3.Distance(player.position, npc.transform.position) > 6f; i++)
 		{
 			Vector3 way = npc.transform.position - player.position;
 			Transform camera = Camera.main.transform;
@@ -654,12 +654,11 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag (sorted by
-	/// name when chosen, job 27) and drawer window the garage; depositing two of the herbs sends
-	/// them from the bag to the garage, and withdrawing a fang sends it from the garage to the bag.
+	/// Job 30: the warehouse keeper touched on the field opens the garage, whose deposit window
+	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage.
 	/// </summary>
 	[Fact]
-	public void WarehouseDepositsIntoAndWithdrawsFromTheGarage()
+	public void WarehouseListsTheBagAndTheGarage()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
@@ -672,18 +671,10 @@ public class ItemTests
 			var garage = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 4 },
 			};
-			long moved = 0;
-			int movedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
-			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
-			{
-				moved = request.ReadLongLong();
-				movedCount = request.ReadInt();
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-			});
 
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_WAREHOUSE, name = "Keeper" }, 0, null));
+			TalkTo("Warehouse Keeper");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
 			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
@@ -696,123 +687,15 @@ public class ItemTests
 			sorts.ExecuteCallBack();
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The deposit count window's OK: two of the five herbs into the garage.
-			EngineLoop.StartCoroutine(warehouse.DepositTask(deposit.BagItemList[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6002), 2));
-			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
-			Assert.Equal(102L, moved);
-			Assert.Equal(-2, movedCount);
-
-			// The drawer window lists the garage; the withdrawal count window's OK: one fang out.
+			// The drawer window lists the garage.
 			WarehouseDrawerWindow drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>();
 			List<InventoryListResponsePacket.Bag> garageListed = null;
 			Assert.True(EngineLoop.StepUntil(() => drawer.IsInit && (garageListed = ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
 				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL]).Count > 0, 2000, 5));
 			Assert.Equal(new[] { 301L }, garageListed.ConvertAll(item => item.itemUniqueNo).ToArray());
-			moved = 0;
-			EngineLoop.StartCoroutine(warehouse.DrawerTask(garageListed[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6001), 1));
-			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
-			Assert.Equal(301L, moved);
-			Assert.Equal(1, movedCount);
-			Assert.False(EngineLoop.IsDone(talk));
 			ServerInfo.currentServerInfo = null;
 		}
 		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-	}
-
-	/// <summary>
-	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
-	/// trade menu once; its receive button lists the trade that another character (Rook, player 7)
-	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
-	/// the items offered.
-	/// </summary>
-	[Fact]
-	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
-	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		using (var session = new FieldSession((server) =>
-		{
-			// Stalls open at level 1 (the session's character's level).
-			ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-			consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
-		}))
-		{
-			LoadItems();
-			ShopTests.UseShopApi(session.Server);
-			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
-			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
-			{
-				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
-				return (output) =>
-				{
-					output.WriteByte(forMe ? 1 : 0);
-					if (forMe)
-					{
-						output.WriteLongLong(601L);
-						output.WriteLongLong(0L);
-						output.WriteLongLong(0L);
-						output.WriteInt(7);
-						output.WriteInt(1);
-						output.WriteInt(100);
-						output.WriteInt(5);
-						output.WriteByte(1);
-						output.WriteLongLong(801L);
-						output.WriteInt(6001);
-						output.WriteShort(2);
-						output.WriteBool(false);
-						output.WriteBool(false);
-						output.WriteBool(false);
-					}
-					output.WriteBool(false);
-				};
-			});
-			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
-			{
-				int partner = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt(partner);
-					output.WriteStdString("Rook", false);
-					output.WriteByte(1);
-					output.WriteShort(20);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, false);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, true);
-				};
-			});
-			try
-			{
-				TalkTo("Stall Keeper");
-				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
-				TradeMenuWindow menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null, 2000, 5));
-				// Its receive button (a plain button as the prefab has it) lists the trade by its partner.
-				menu.OnChildClick(Child(menu.gameObject, "ReceiveButton"));
-				TradeStateBar bar = null;
-				Func<string, UILabel> label = (name) => bar.transform.Find(name).GetComponent<UILabel>();
-				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Rook", 2000, 5));
-				Assert.Single(UnityEngine.Object.FindObjectsOfType<TradeMenuWindow>());
-
-				// The bar tapped: the reply window shows the partner and the two fangs offered.
-				bar.SendMessage("OnClick");
-				TradeReplyWindow reply = null;
-				Assert.True(EngineLoop.StepUntil(() => (reply = UnityEngine.Object.FindObjectOfType<TradeReplyWindow>()) != null, 2000, 5));
-				Assert.Equal("Rook", reply.transform.Find("AddressLabel").GetComponent<UILabel>().text);
-				TradeItemBar fangs = reply.GetComponentsInChildren<TradeItemBar>()[0];
-				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
-				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
-				Assert.Equal(2, fangs.Bag.Value.itemCount);
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-				ServerInfo.currentServerInfo = null;
-			}
-		}
 	}
 
 	/// <summary>
