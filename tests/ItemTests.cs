@@ -542,6 +542,59 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
+	/// sword worn tapped opens its change confirmation, whose level unlimit button, with no unlimit
+	/// item in the bag, opens the AC shop on the level unlimit gacha.
+	/// </summary>
+	[Fact]
+	public void EquipChangeLevelUnlimitOffersTheShopsUnlimitGacha()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new MenuSession())
+		{
+			LoadItems();
+			ShopTests.UseShopApi(session.Server);
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			try
+			{
+				session.Open(MainMenuExec.UIManagerKind.EQUIP);
+				EquipSetWindow window = null;
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
+				EquipPartsBar weapon = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapon = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
+				weapon.SendMessage("OnClick");
+				ItemBarBase sword = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
+					&& (sword = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 103)) != null, 2000, 5));
+				sword.SendMessage("OnClick");
+				EquipChangeConformWindow conform = null;
+				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
+				// The unlimit button, a plain button as the prefab has it.
+				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
 	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
 	/// made and confirmed, sends the recipe with the fangs of the bag.
