@@ -153,8 +153,9 @@ def enum_values(cs_path):
 
 # The services a job opens through an NPC (NPCController.ExecNPCFunctionTask by its type), one NPC
 # each on field 1: (type, name, columns of its own). NPCs that the server places itself (a siege
-# object, a WvW console, a weapon, a raid's reward) and the tutorial's are not among them, nor the
-# challenge dungeon's (its name plate reads the challenge dungeon table, which no loader fills).
+# object, a WvW console, a weapon, a raid's reward) and the tutorial's (its trainer stands in the
+# mine) are not among them, nor the challenge dungeon's (its name plate reads the challenge dungeon
+# table, which no loader fills).
 FIELD_ONE_SERVICES = [
 	("NPC_MASTER", "Buyback Dealer", {}), ("NPC_NIRVANA_EXCHANGE", "Exchange Dealer", {}),
 	("NPC_UNITCAMPAIGN", "Campaign Clerk", {}), ("NPC_COLLABO_GATCHA", "Event Gacha Clerk", {}),
@@ -185,6 +186,8 @@ FIELD_ONE_SERVICES = [
 	("NPC_TECHNIQUE_GAME", "Technical Battle Clerk", {}), ("NPC_TOTAL_POINT_RANKING", "Point Ranking Clerk", {}),
 	("NPC_INSPECTION_RANKING", "Inspection Ranking Clerk", {}), ("NPC_RANKING", "Guild Corps Ranking Clerk", {}),
 	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
+	# the ticket exchanger (its item exchange shop 7) stands beside the guide
+	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
 ]
 
 
@@ -282,7 +285,7 @@ def system_dat():
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
-			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20},
+			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
 		# the character items used from the bag: the name change, the deleted character's restoration
@@ -350,6 +353,10 @@ def system_dat():
 			"position.0": 2, "position.1": 0, "position.2": 4, "message1": "Welcome to the meadow."},
 		{"npcNo": 11, "name": "Merchant", "fieldNo": 1, "shopNo": 5, "value[0]": 5, "value[1]": 6, "resident_effect_id": "",
 			"npcType": npc_types["NPC_SHOP"], "isPermitLocale": 1, "position.0": -2, "position.1": 0, "position.2": 4},
+		# the tutorial's trainer, in the mine (one of the tutorial's fields, 20002), ahead of where the
+		# field entry puts the player; touched, it plays the step of the player's tutorial progress
+		{"npcNo": 30, "name": "Trainer", "fieldNo": 20002, "npcType": npc_types["NPC_TUTORIAL"], "resident_effect_id": "",
+			"isPermitLocale": 1, "position.0": 0, "position.1": 0, "position.2": 4},
 		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
 		# reward room for each floor cleared; touched, it shows the floor's rewards
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
@@ -425,6 +432,10 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
+	# The ticket exchanger's item exchange (its NPC's shop 7): category 1, whose line-up (item, cost
+	# count, id, cost item, category) gives a potion for two wolf fangs (exchange 1).
+	files["IItemExchangeCategoryDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Fang Exchange"), ("readUtf8Len1", "Potions"), ("readInt", 7)]])
+	files["IItemExchangeLineupDatabin"] = table([[("readInt", 6003), ("readInt", 2), ("readInt", 1), ("readInt", 6001), ("readInt", 1)]])
 	# The equipment levels (id, the exp a level starts at, the exp to the next): from level 0 (the
 	# bag list's reply carries no upgrade count, so an item read from it is at 0) to 5, the shirt's
 	# upgMaxLv; a wolf fang gives 10 exp (its upgExp).
