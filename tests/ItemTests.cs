@@ -758,6 +758,103 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
+	/// trade menu once; its receive button lists the trade that another character (Rook, player 7)
+	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
+	/// the items offered.
+	/// </summary>
+	[Fact]
+	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession((server) =>
+		{
+			// Stalls open at level 1 (the session's character's level).
+			ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+			consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
+		}))
+		{
+			LoadItems();
+			ShopTests.UseShopApi(session.Server);
+			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
+			{
+				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
+				return (output) =>
+				{
+					output.WriteByte(forMe ? 1 : 0);
+					if (forMe)
+					{
+						output.WriteLongLong(601L);
+						output.WriteLongLong(0L);
+						output.WriteLongLong(0L);
+						output.WriteInt(7);
+						output.WriteInt(1);
+						output.WriteInt(100);
+						output.WriteInt(5);
+						output.WriteByte(1);
+						output.WriteLongLong(801L);
+						output.WriteInt(6001);
+						output.WriteShort(2);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteBool(false);
+					}
+					output.WriteBool(false);
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+			{
+				int partner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt(partner);
+					output.WriteStdString("Rook", false);
+					output.WriteByte(1);
+					output.WriteShort(20);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, true);
+				};
+			});
+			try
+			{
+				TalkTo("Stall Keeper");
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
+				TradeMenuWindow menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null, 2000, 5));
+				// Its receive button (a plain button as the prefab has it) lists the trade by its partner.
+				menu.OnChildClick(Child(menu.gameObject, "ReceiveButton"));
+				TradeStateBar bar = null;
+				Func<string, UILabel> label = (name) => bar.transform.Find(name).GetComponent<UILabel>();
+				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Rook", 2000, 5));
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<TradeMenuWindow>());
+
+				// The bar tapped: the reply window shows the partner and the two fangs offered.
+				bar.SendMessage("OnClick");
+				TradeReplyWindow reply = null;
+				Assert.True(EngineLoop.StepUntil(() => (reply = UnityEngine.Object.FindObjectOfType<TradeReplyWindow>()) != null, 2000, 5));
+				Assert.False(menu.gameObject.activeSelf);
+				Assert.Equal("Rook", reply.transform.Find("AddressLabel").GetComponent<UILabel>().text);
+				TradeItemBar fangs = reply.GetComponentsInChildren<TradeItemBar>()[0];
+				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
+				Assert.Equal(2, fangs.Bag.Value.itemCount);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 30 (bank): the gold warehouse NPC's withdrawal takes the amount typed, within what the
 	/// bank holds, and sends it once confirmed.
 	/// </summary>
