@@ -468,8 +468,9 @@ public class FieldPlayTests
 					output.WriteJavaFloat(other.transform.position.z);
 				});
 				Assert.True(EngineLoop.StepUntil(() => other.isJumping, 200, 5));
-				Assert.True(EngineLoop.StepUntil(() => other.transform.position.y > ground, 20));
-				Assert.True(EngineLoop.StepUntil(() => !other.isJumping, 100));
+				float top = ground;
+				Assert.True(EngineLoop.StepUntil(() => { top = Math.Max(top, other.transform.position.y); return !other.isJumping; }, 200));
+				Assert.True(top > ground);
 			}
 			finally
 			{
