@@ -187,7 +187,7 @@ public class HousingTests
 				return Result(taken);
 			});
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
 			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
 			var permissions = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>();
@@ -273,7 +273,7 @@ public class HousingTests
 					});
 				}
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
 				menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
 				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
@@ -361,11 +361,34 @@ public class HousingTests
 		}
 	}
 
-	/// <summary>Talks to an NPC of this type as the field does, and gives the screen it opened.</summary>
-	static T Talk<T>(NPCType type) where T : Component
+	/// <summary>
+	/// The player walks up to field 1's NPC of this name (the touch stick held towards it, as the
+	/// camera shows the way) and touches it; gives the screen its service opened.
+	/// </summary>
+	static T Talk<T>(string npc) where T : Component
 	{
-		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
+		NPCController target = null;
+		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == npc)) != null, 2000, 5), npc + " not on the field");
+		Func<Vector3, Vector3> flat = (way) => new Vector3(way.x, 0f, way.z);
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.05f;
+		// Near it, with the camera showing it ahead.
+		Func<bool> near = () =>
+		{
+			Vector3 seen = Camera.main.WorldToViewportPoint(target.transform.position);
+			return flat(target.transform.position - PlayerController.inst.transform.position).magnitude < 4f && seen.z > 0f && seen.x > 0.2f && seen.x < 0.8f;
+		};
+		for (int walk = 0; walk < 60 && !near(); walk++)
+		{
+			Vector3 way = flat(target.transform.position - PlayerController.inst.transform.position);
+			Transform eye = Camera.main.transform;
+			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, flat(eye.right).normalized), Vector3.Dot(way, flat(eye.forward).normalized)), 0.2f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
+		}
+		FieldSession.Landed();
+		EngineLoop.FixedFrameTime = frame;
+		FieldSession.Touch(npc);
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5), npc + " opened no " + typeof(T).Name);
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
@@ -433,7 +456,7 @@ public class HousingTests
 			}
 		});
 		Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
-		Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		facilities.gameObject.SendMessage("OnClick");
 		var go = Opened<YesNoWindowWithMultiMessage>();
@@ -442,14 +465,17 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38: in the guild's farm, the farm and fishing NPCs' harvest button lists what the server
-	/// draws for the ripe plot or pond and takes it into the bag with the take-all button; the mining and
-	/// felling NPCs' ripe spot, tapped, lists what the server draws there and takes it the same
-	/// way. Each draw and gain names its own kind. The farm's empty plot is planted with the seed
-	/// the bag holds through its plant button.
+	/// Job 38: in the guild's farm, the farm (kind 1) and fishing (2) NPCs' harvest button lists what
+	/// the server draws for the ripe plot or pond and takes it into the bag with the take-all button;
+	/// the mining (4) and felling (3) NPCs' ripe spot, tapped, lists what the server draws there and
+	/// takes it the same way. Each draw and gain names its own kind.
 	/// </summary>
-	[Fact]
-	public void FarmPlantsAndFarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot()
+	[Theory]
+	[InlineData("Farmer", 1)]
+	[InlineData("Fisher", 2)]
+	[InlineData("Miner", 4)]
+	[InlineData("Lumberjack", 3)]
+	public void FarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot(string npc, int kind)
 	{
 		using (var session = new FieldSession())
 		{
@@ -458,11 +484,11 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
-				int kind = request.ReadInt();
-				drawn.Add(kind);
+				int drawn_kind = request.ReadInt();
+				drawn.Add(drawn_kind);
 				return (output) =>
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + kind, 2, 0 })
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + drawn_kind, 2, 0 })
 					{
 						output.WriteInt(value);
 					}
@@ -478,36 +504,47 @@ public class HousingTests
 			try
 			{
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				foreach (NPCType pond in new[] { NPCType.NPC_SUPPORT, NPCType.NPC_NIRVANA_FISING })
+				if (kind <= 2)
 				{
-					EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)pond }, 0, null));
-					var field = Opened<GuildRoomField.UIClient>();
-					int before = gained.Count;
-					// The ripe plot tapped in the list.
+					// The ripe plot tapped in the list, then its harvest button.
+					Talk<GuildRoomField.UIClient>(npc);
 					var plots = (BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>());
 					plots.bar_list[0].gameObject.SendMessage("OnClick");
 					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
-					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
-					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
-					UnityEngine.Object.DestroyImmediate(field.gameObject);
 				}
-				foreach (NPCType spot in new[] { NPCType.NPC_SITDOWN2, NPCType.NPC_SITDOWN1 })
+				else
 				{
-					var mining = Talk<GuildRoomMining.UIClient>(spot);
+					// The ripe spot tapped in the list.
+					Talk<GuildRoomMining.UIClient>(npc);
 					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
 					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 2, 2000, 5));
 					spots.bar_list[0].gameObject.SendMessage("OnClick");
-					int before = gained.Count;
-					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
-					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
-					UnityEngine.Object.DestroyImmediate(mining.gameObject);
 				}
-				Assert.Equal(new[] { 1, 2, 4, 3 }, drawn);
-				Assert.Equal(new[] { 1, 2, 4, 3 }, gained.ConvertAll(gain => gain[0]).ToArray());
-				Assert.All(gained, gain => Assert.Equal(new[] { 0, 0, 1, 1, 2 }, gain[1..]));
+				Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+				Assert.Equal(new[] { kind }, drawn);
+				Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			}
+		}
+	}
 
-				// The farm's empty plot: the seed the bag holds, picked in its list, is planted with
-				// the plant button once the player says yes.
+	/// <summary>
+	/// Job 38 (farm): the farm NPC's empty plot is planted with the seed the bag holds, picked in its
+	/// list, through its plant button once the player says yes.
+	/// </summary>
+	[Fact]
+	public void FarmPlantsTheSeedPickedOnTheEmptyPlot()
+	{
+		using (var session = new FieldSession())
+		{
+			EnterFarm(session, 1);
+			try
+			{
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				Ship("GGuildRoomSeedItemData", GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.create);
 				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 				{
@@ -523,8 +560,7 @@ public class HousingTests
 					planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)NPCType.NPC_SUPPORT }, 0, null));
-				var farm = Opened<GuildRoomField.UIClient>();
+				Talk<GuildRoomField.UIClient>("Farmer");
 				((BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>())).bar_list[1].gameObject.SendMessage("OnClick");
 				var empty = Opened<GuildRoomField.EmptyWindow>();
 				var seeds = (BarListManager)typeof(GuildRoomField.EmptyWindow).GetField("m_scroll_panel", flags).GetValue(empty);
@@ -534,7 +570,6 @@ public class HousingTests
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
 				Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
-				UnityEngine.Object.DestroyImmediate(farm.gameObject);
 			}
 			finally
 			{
@@ -588,7 +623,7 @@ public class HousingTests
 				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
 			var rental = Opened<GuildRoom.RentalWindow>();
@@ -645,7 +680,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_my_room_button");
+			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
@@ -739,7 +774,7 @@ public class HousingTests
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			};
 
-			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_other_room_button");
+			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_other_room_button");
 			enter();
 			var refused = Opened<OKWindowWithMultiMessage>();
 			var reasons = (UILabel[])typeof(OKWindowWithMultiMessage).GetField("m_message_labels", flags).GetValue(refused);
@@ -1065,14 +1100,10 @@ public class HousingTests
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, whose buy button is open only for a product the player's money covers; the one
-	/// picked is bought once the player says yes; its craft button
-	/// opens the craft menu, where a finished piece is taken with a tap and one still being made
-	/// is shortened with the items the bag holds; its sale button
-	/// opens the sale list of the garage's pieces, and the pieces tapped there are sold one a
-	/// request once the sale is confirmed; each result is told in its window.
+	/// picked is bought once the player says yes, and the purchase is told in its window.
 	/// </summary>
 	[Fact]
-	public void HousingNpcHubBuysCraftsShortensAndSells()
+	public void HousingNpcHubBuysTheProductTheMoneyCovers()
 	{
 		using (var session = new FieldSession())
 		{
@@ -1091,7 +1122,7 @@ public class HousingTests
 			} };
 			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
-			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			var menu = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(menu, "m_furniture_buy_button");
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
 			var shop = Opened<MyRoom.FurnitureBuyWindow>();
@@ -1110,38 +1141,27 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = products;
-			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+		}
+	}
 
-			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
-			// takes it.
+	/// <summary>
+	/// Job 34 (craft): the hub's craft button opens the craft menu, where a finished piece is taken
+	/// with a tap and one still being made is shortened with the items the bag holds (each on a
+	/// visit of its own).
+	/// </summary>
+	[Theory]
+	[InlineData(0)]
+	[InlineData(3600)]
+	public void HubCraftMenuTakesTheFinishedPieceAndShortensTheOneBeingMade(int left)
+	{
+		using (var session = new FieldSession())
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			// A piece made on slot 2: finished, or with an hour left, which takes two of the
+			// shortening items (50 minutes each) that the bag holds, used with the menu's use button.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
 			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 0, 0 })
-				{
-					output.WriteInt(value);
-				}
-			});
-			int taken = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
-			{
-				taken = request.ReadInt();
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
-			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
-			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-			Assert.Equal(2, taken);
-			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
-
-			// The shortening: a piece on slot 2 with an hour left takes two of the shortening
-			// items (50 minutes each) that the bag holds, used with the menu's use button.
-			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
-			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, left, 0 })
 				{
 					output.WriteInt(value);
 				}
@@ -1154,23 +1174,46 @@ public class HousingTests
 				output.WriteInt(6003);
 				output.WriteInt(2);
 			});
+			int taken = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
+			{
+				taken = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			long[] shortened = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
 			{
 				shortened = new[] { request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(Opened<MyRoom.FurnitureCreateMenuWindow>());
 			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
-			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			if (left == 0)
+			{
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Equal(2, taken);
+				return;
+			}
+			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
+			Assert.Equal(0, taken);
+		}
+	}
 
+	/// <summary>
+	/// Job 34 (sale): the hub's sale button opens the sale list of the garage's pieces, and the
+	/// pieces tapped there are sold one a request once the sale is confirmed.
+	/// </summary>
+	[Fact]
+	public void HubSellsThePiecesTappedInTheGarageList()
+	{
+		using (var session = new FieldSession())
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
 			{
@@ -1196,7 +1239,7 @@ public class HousingTests
 					output.WriteInt(1);
 				}
 			});
-			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
 			var owned = (BarListManager)typeof(GuildRoom.FurnitureSaleWindow).GetField("m_possession_list", flags).GetValue(sale);
@@ -1260,7 +1303,7 @@ public class HousingTests
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
 				((Component)typeof(MyRoom.MenuUI).GetField("m_room_change_button", flags).GetValue(menu)).GetComponent<ButtonCommandComponent>().Execute();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>() != null, 2000, 5));
 				var rooms = (BarListManager)typeof(MyRoom.RoomChangeMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>());
@@ -1325,7 +1368,7 @@ public class HousingTests
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
 
-				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
@@ -1392,7 +1435,7 @@ public class HousingTests
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
 
-				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+				Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 				Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
 				Opened<MyRoom.CreateCategorySelectWindow>();
 				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
@@ -1500,7 +1543,7 @@ public class HousingTests
 				shortened = true;
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
@@ -1681,7 +1724,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
@@ -1757,7 +1800,7 @@ public class HousingTests
 					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
 				};
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			// The housing window's create button opens the production slots.
 			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
@@ -1786,7 +1829,7 @@ public class HousingTests
 				shortened = true;
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			// The piece being made and the two shortening items chosen, none of them held.
 			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
@@ -1815,7 +1858,7 @@ public class HousingTests
 			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
 			try
 			{
-				var dialog = Talk<ModelRoom.BulkPurchaseDialog>(NPCType.NPC_MODEL_ROOM);
+				var dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));

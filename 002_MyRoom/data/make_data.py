@@ -442,12 +442,14 @@ def system_dat():
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
 		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
 	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
-	# a plain field. Columns: number, three skipped names, name, two skipped names, map, music, rule,
-	# type, capacity, height map, added attribute, two floors, raid start, mini-map hidden (no music).
-	files["FFieldDatabin"] = table([[("readInt", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
-		("readUtf8Len1", "Meadow"), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
+	# a plain field, and the housing maps on its map. Columns: number, three skipped names, name, two
+	# skipped names, map, music, rule, type, capacity, height map, added attribute, two floors, raid
+	# start, mini-map hidden (no music).
+	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
 		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)]])
+		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name in ((1, "Meadow"),
+		(MY_ROOM_FIELD, "My Room"), (MY_ROOM_EDIT_FIELD, "My Room (edit)"), (GUILD_ROOM_FIELD, "Guild Room"), (GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)"))])
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
 	# and the layout editor's finder, which marks the floor piece chosen in the floor window.
