@@ -680,20 +680,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
-			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
-
-			Assert.Equal(1, asked);
-			Assert.True(room.IsMyRoom(type.field_id));
-			Assert.False(room.is_layout_room);
-			Assert.Equal(1, room.owner);
-			Assert.Equal(type.room_size_id, room.room_size);
-
-			// The map change to the room's field sets the room up from the owner's layout.
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
-			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
+			// The owner's layout, which the map change to the room's field sets the room up from.
 			// The furniture of the layout, whose footprints need no grid texture.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
@@ -714,7 +701,17 @@ public class HousingTests
 					output.WriteInt(4);
 				};
 			});
-			Action served = ChangeMap(session, type.field_id);
+			Action served = ServeModels(session);
+
+			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(Entered(type.field_id));
+			Assert.Equal(1, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.False(room.is_layout_room);
+			Assert.Equal(1, room.owner);
+			Assert.Equal(type.room_size_id, room.room_size);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
@@ -723,7 +720,6 @@ public class HousingTests
 			room.Clear();
 			served();
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 		}
 	}
 
@@ -782,17 +778,9 @@ public class HousingTests
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), reasons[1].text);
 			Assert.False(room.IsMyRoom(type.field_id));
 
+			// Let in: the server's move to the room's field, where the room is set up with its
+			// owner's layout.
 			answer = ServerApiResult.GAMEAPIRESULT_OK;
-			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
-			enter();
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
-			Assert.Equal(new[] { 42, 42 }, asked);
-			Assert.True(room.IsMyRoom(type.field_id));
-			Assert.Equal(42, room.owner);
-
-			// The server's move to the room's field: the room is set up with its owner's layout.
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
-			Ship("FFurnitureData", GlobalResources.GLOBAL_RESOURCES.furnitureData.create);
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -803,8 +791,13 @@ public class HousingTests
 					output.WriteInt(0);
 				};
 			});
-			Action served = ChangeMap(session, type.field_id);
-			Assert.True(EngineLoop.StepUntil(() => owner != 0, 2000, 5));
+			Action served = ServeModels(session);
+			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
+			enter();
+			Assert.True(Entered(type.field_id));
+			Assert.Equal(new[] { 42, 42 }, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.Equal(42, room.owner);
 			Assert.Equal(42, owner);
 			room.Clear();
 			served();
@@ -812,28 +805,12 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Starts NetManager's map change to this field as the server's field change does (after the
-	/// login there, which NetManager's own auth finishes), the models of the furniture table
-	/// served as asset bundles by a web host of their own; gives what ends the serving.
+	/// True once the server's move (its map change push) has logged the player in to that field
+	/// and the field's map is loaded.
 	/// </summary>
-	static Action ChangeMap(FieldSession session, int field_no)
+	static bool Entered(int field_no)
 	{
-		var socket = new TcpSocketWrapper();
-		Assert.True(socket.setupSocket("localhost", session.Server.Port));
-		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
-		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
-		fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = field_no, landscape = "Map/room" }, new object[] { field_no });
-		SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-		Action served = ServeModels(session);
-		var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = field_no, inFieldGeometryNumber = field_no }, "room", null, 0 });
-		EngineLoop.StartCoroutine(mapChange);
-		return () =>
-		{
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { field_no });
-			served();
-		};
+		return EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking && NetManager.inst.channelFieldNo == field_no && SceneManager.currentField != null && SceneManager.currentField.field_no == field_no, 2000, 5);
 	}
 
 	/// <summary>
@@ -855,14 +832,16 @@ public class HousingTests
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
 			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
 		}
-		var web = new GameServer.Server(0, 0, models);
+		var web = new GameServer.Server(0, 0, models + System.IO.Path.PathSeparator + MasterDataTests.DataDir());
 		// The settings the start reads (unencrypted bundles).
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		ServerInfo server = ServerInfo.currentServerInfo;
+		string resources = server.resUrl;
+		server.resUrl = "http://localhost:" + web.HttpPort + "/";
 		return () =>
 		{
-			ServerInfo.currentServerInfo = null;
+			server.resUrl = resources;
 			TorrelixSetting.Instance = settings;
 			web.Dispose();
 			System.IO.Directory.Delete(models, true);
@@ -897,8 +876,18 @@ public class HousingTests
 				output.WriteInt(3);
 				output.WriteInt(4);
 			});
+			// The server's move to the guild room's field.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
-			Action served = ChangeMap(session, field);
+			Action served = ServeModels(session);
+			session.Server.Account.FieldNo = field;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(field);
+				output.WriteInt(0);
+			});
+			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
 			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
