@@ -816,10 +816,13 @@ public class HousingTests
 	/// <summary>
 	/// The asset bundle manager that the furniture models load through (the first scene's, with
 	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
-	/// each model of the furniture table; gives what ends the serving.
+	/// each model of the furniture table and for the layout editor's effects, and the shipped
+	/// files; gives what ends the serving.
 	/// </summary>
-	static Action ServeModels(FieldSession session, params string[] effects)
+	static Action ServeModels(FieldSession session)
 	{
+		// The layout editor's effects: the floor window's finder and the pieces' marker.
+		string[] effects = Array.ConvertAll(new[] { "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01", KnownEffectName.HIRATO }, effect => GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find(effect).effect_path);
 		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
 		{
 			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
@@ -974,8 +977,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
 			// The furniture placed, whose footprints need no grid texture.
 			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData();
@@ -1027,26 +1028,14 @@ public class HousingTests
 			Action served = ServeModels(session);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
-			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 2000, 5));
+			// The hub's change-layout button, once the player says yes, moves to the layout room,
+			// whose map task makes the editor's managers.
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_change_layout_button");
+			var go = Opened<YesNoWindowWithMultiMessage>();
+			go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(Entered(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id));
 			Assert.True(room.is_layout_room);
-			// The field change closed the session; the login on the layout room's field (which
-			// NetManager's own auth finishes) gives it a new one.
-			var socket = new TcpSocketWrapper();
-			Assert.True(socket.setupSocket("localhost", session.Server.Port));
-			typeof(NetManager).GetProperty("socketWapper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, socket);
-			// The layout room's managers as the map's layout task (MyRoomEdit.LayoutMapInTask) leaves
-			// them; the task itself also puts the room icon on the main menu, which needs the
-			// atlases that only the start loads.
-			var edit = MyRoomEdit.EditManager.Create();
-			edit.SetRoomSize(room.room_size);
-			room.edit_manager = edit;
-			room.warehouse_manager = new MyRoomEdit.FurnitureWarehouseManager();
-			room.move_manager = new MyRoomEdit.FurnitureMoveManager(room.room_size);
-			room.move_manager.edit_manager = edit;
-			room.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new MyRoomEdit.FurnitureControlUIClientBuilder(room));
-			room.converter = room.move_manager.converter;
-			edit.converter = room.converter;
+			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null, 2000, 5));
 
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
 			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
@@ -1599,8 +1588,7 @@ public class HousingTests
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
-			Ship("EEffectData", GlobalResources.GLOBAL_RESOURCES.effectData.create);
-			Action served = ServeModels(session, GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find("prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01").effect_path);
+			Action served = ServeModels(session);
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);

@@ -452,11 +452,14 @@ def system_dat():
 		(MY_ROOM_FIELD, "My Room"), (MY_ROOM_EDIT_FIELD, "My Room (edit)"), (GUILD_ROOM_FIELD, "Guild Room"), (GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)"))])
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
-	# and the layout editor's finder, which marks the floor piece chosen in the floor window.
+	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
+	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
 		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
-		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
+		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
+		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
