@@ -227,71 +227,61 @@ public class HousingTests
 	[Fact]
 	public void HubPermissionEditLetsInTheFriendTapped()
 	{
-		MyRoomLevelUpTableData levels = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData;
 		using (var session = new FieldSession())
 		{
-			try
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
 			{
-				// Up to five friends at housing level 1.
-				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = new MyRoomLevelUpTableData { elements = new[] { new MyRoomLevelUpTableElement { level = 1, friend_count = 5 } } };
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
-					{
-						output.WriteInt(value);
-					}
-					output.WriteBool(true);
-					output.WriteInt(3);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(3);
-					foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
-					{
-						output.WriteInt(no);
-						output.WriteStdString(name, false);
-						output.WriteInt(10);
-						output.WriteInt(1);
-						output.WriteBool(candidate);
-						output.WriteBool(false);
-						output.WriteInt(0);
-					}
-				});
-				var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
-				foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
-				{
-					session.Server.Answer(type, (BinaryInputStream request) =>
-					{
-						var characters = new int[request.ReadInt()];
-						for (int i = 0; i < characters.Length; i++)
-						{
-							characters[i] = request.ReadInt();
-						}
-						sent[type] = characters;
-						return Result(ServerApiResult.GAMEAPIRESULT_OK);
-					});
+					output.WriteInt(value);
 				}
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
-				menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
-				var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
-				var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
-				Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
-				candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
-
-				Tap(editor, "m_decision_button");
-				Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
-				Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
-				Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
-			}
-			finally
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = levels;
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(3);
+				foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
+				{
+					output.WriteInt(no);
+					output.WriteStdString(name, false);
+					output.WriteInt(10);
+					output.WriteInt(1);
+					output.WriteBool(candidate);
+					output.WriteBool(false);
+					output.WriteInt(0);
+				}
+			});
+			var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
+			foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
+			{
+				session.Server.Answer(type, (BinaryInputStream request) =>
+				{
+					var characters = new int[request.ReadInt()];
+					for (int i = 0; i < characters.Length; i++)
+					{
+						characters[i] = request.ReadInt();
+					}
+					sent[type] = characters;
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
 			}
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
+			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
+			var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
+			var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
+			Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
+			candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
+
+			Tap(editor, "m_decision_button");
+			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
+			Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
+			Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
 		}
 	}
 
@@ -455,7 +445,6 @@ public class HousingTests
 				output.WriteInt(value);
 			}
 		});
-		Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
 		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		facilities.gameObject.SendMessage("OnClick");
@@ -545,7 +534,6 @@ public class HousingTests
 			try
 			{
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				Ship("GGuildRoomSeedItemData", GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.create);
 				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 				{
 					output.WriteInt(50);
@@ -590,7 +578,6 @@ public class HousingTests
 		using (var session = new FieldSession())
 		{
 			// The player in the field, whose number the guild room's permissions are read for.
-			Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
 			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{
@@ -650,13 +637,6 @@ public class HousingTests
 		}
 	}
 
-	/// <summary>The shipped master table of this name, read into its table.</summary>
-	static void Ship(string name, Func<byte[], int, bool> create)
-	{
-		byte[] bytes = MasterDataTests.Entry("SystemDat.zip", name);
-		Assert.True(create(bytes, bytes.Length));
-	}
-
 	/// <summary>
 	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
 	/// own room asks whether it may be entered, sets the session up from the room type of the
@@ -669,7 +649,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -681,9 +660,6 @@ public class HousingTests
 			});
 
 			// The owner's layout, which the map change to the room's field sets the room up from.
-			// The furniture of the layout, whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -719,7 +695,6 @@ public class HousingTests
 
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}
 
@@ -734,7 +709,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -860,11 +834,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The guild's sofa, an item that is the furniture of its number.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
-			GlobalResources.GLOBAL_RESOURCES.itemData = new ItemData { elements = new[] { new ItemElement { itemNo = 703, generalValue1 = 703 } } };
+			// The guild's sofa (the shipped item 7003, which is the furniture 703).
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
 			{
 				output.WriteInt(1);
@@ -875,7 +845,7 @@ public class HousingTests
 				output.WriteInt(90);
 				output.WriteLongLong(-1L);
 				output.WriteInt(-1);
-				output.WriteInt(703);
+				output.WriteInt(7003);
 				output.WriteInt(3);
 				output.WriteInt(4);
 			});
@@ -898,8 +868,6 @@ public class HousingTests
 
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.itemData = items;
 		}
 	}
 
@@ -912,7 +880,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -977,16 +944,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The furniture placed, whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
-				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
-				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
-				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
-			};
-			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
-			// The server's layout: each change stored by the piece's uid, the furniture it is
+			// The server's layout (of the shipped lamp, picture and sofa): each change stored by the piece's uid, the furniture it is
 			// known to be.
 			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
 			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
@@ -1063,8 +1021,6 @@ public class HousingTests
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 		}
 	}
 
@@ -1091,14 +1047,7 @@ public class HousingTests
 				bought = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// The shop's products (a table the start does not load): a sword rack at 500 and one
-			// at 900; the player holds 600.
-			MyRoomShopItemData products = GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData;
-			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = new MyRoomShopItemData { elements = new[] {
-				new MyRoomShopItemElement { id = 9, item_id = 1001, purchase_price = 500 },
-				new MyRoomShopItemElement { id = 10, item_id = 1001, purchase_price = 900 },
-			} };
-			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+			// The shipped shop's products: a sword rack at 500 and one at 900; the player holds 600.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			var menu = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(menu, "m_furniture_buy_button");
@@ -1118,7 +1067,6 @@ public class HousingTests
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
-			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = products;
 		}
 	}
 
@@ -1199,18 +1147,13 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			// The garage holds a lamp and a sofa, floor furniture both; each is picked from the
+			// The garage holds a sofa and a table, floor furniture both; each is picked from the
 			// floor list (previewed and chosen) and the sale is confirmed.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] {
-				new FurnitureElement { id = 701, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
-				new FurnitureElement { id = 703, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
-			} };
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
 			{
 				output.WriteInt(50);
 				output.WriteInt(2);
-				foreach (var (uid, id) in new[] { (21L, 701), (22L, 703) })
+				foreach (var (uid, id) in new[] { (21L, 703), (22L, 704) })
 				{
 					output.WriteLongLong(uid);
 					output.WriteInt(id);
@@ -1236,7 +1179,6 @@ public class HousingTests
 			TapLabel(sale, "m_sale_button_label");
 			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
@@ -1315,63 +1257,46 @@ public class HousingTests
 	[Fact]
 	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
 	{
-		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
-		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
 		using (var session = new FieldSession())
 		{
-			try
+			// The shipped gold category (7) and its sofa (31), made with gold only, open at level
+			// 1 (the stand-in's housing level); slots 2, 3 and 4 are given, 3 the first empty one.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
 			{
-				// A gold category and its recipe made with gold only, both open at level 1 (the
-				// stand-in's housing level).
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
-					new MyRoomRecipeCategoryElement { id = 7, category = MyRoomRecipeCategoryElement.CATEGORY.CURRENCY, level = 1 },
-					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
-				} };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] {
-					new MyRoomRecipeElement { id = 31, category = 7, level = 1, create_item = 703, create_item_name = "Sofa" },
-				} };
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
-					{
-						output.WriteInt(value);
-					}
-				});
-				int[] started = null;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
-				{
-					started = new[] { request.ReadInt(), request.ReadInt() };
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
-				Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
-				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-				bars.BarClick(0);
-				var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
-				select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
-				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-				recipeBars.BarClick(0);
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-				Assert.Equal(new[] { 31, 3 }, started);
-			}
-			finally
+					output.WriteInt(value);
+				}
+			});
+			int[] started = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
-			}
+				started = new[] { request.ReadInt(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
+			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+			bars.BarClick(0);
+			var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
+			select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
+			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+			recipeBars.BarClick(0);
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal(new[] { 31, 3 }, started);
 		}
 	}
 
@@ -1383,90 +1308,71 @@ public class HousingTests
 	[Fact]
 	public void HubDeliversTheMaterialCountedOnItsBar()
 	{
-		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
-		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
 		using (var session = new FieldSession())
 		{
-			try
+			// The shipped material category (8) and its table (32) of three wolf fangs; the bag
+			// holds two.
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 			{
-				// A material category and its recipe of three planks (500), open at level 1.
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
-					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
-				} };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] { Recipe(32, 8, 1, 500) } };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData.elements[0].material_items[0] = new MyRoomRecipeElement.MaterialInfo(500, 3);
-				// The bag holds two planks.
-				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-				{
-					output.WriteInt(50);
-					output.WriteInt(1);
-					output.WriteLongLong(77L);
-					output.WriteInt(500);
-					output.WriteInt(2);
-				});
-				long[] delivered = null;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
-				{
-					delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
-				Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-				Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
-				Opened<MyRoom.CreateCategorySelectWindow>();
-				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-				bars.bar_list[0].gameObject.SendMessage("OnClick");
-				UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-				Opened<MyRoom.RecipeSelectWindow>();
-				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-				recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
-
-				var deliver = Opened<MyRoom.DeliverWindow>();
-				var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
-				Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
-				var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
-				// The up arrow tapped three times: the count stops at the two held.
-				for (int i = 0; i < 3; i++)
-				{
-					counter.OnChildClick(new GameObject("UpArrow"));
-				}
-				Tap(deliver, "m_deliver_button");
-				Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
-				Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
-			}
-			finally
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(77L);
+				output.WriteInt(6001);
+				output.WriteInt(2);
+			});
+			long[] delivered = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+				delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
+			Opened<MyRoom.CreateCategorySelectWindow>();
+			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+			bars.bar_list[0].gameObject.SendMessage("OnClick");
+			UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+			Opened<MyRoom.RecipeSelectWindow>();
+			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+			recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
+
+			var deliver = Opened<MyRoom.DeliverWindow>();
+			var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
+			Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
+			var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
+			// The up arrow tapped three times: the count stops at the two held.
+			for (int i = 0; i < 3; i++)
+			{
+				counter.OnChildClick(new GameObject("UpArrow"));
 			}
+			Tap(deliver, "m_deliver_button");
+			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
+			Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
 		}
 	}
 
 	/// <summary>
-	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
-	/// is the shipped one, both put back after.
+	/// Runs the test in a field session whose shop web API is the stand-in's, put back after.
 	/// </summary>
 	static void InShopSession(Action<FieldSession> test)
 	{
 		string savedHost = GameConstants.WebAPIHttpHost;
 		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
 			try
 			{
 				ShopTests.UseShopApi(session.Server);
-				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 				test(session);
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 				GameConstants.WebAPIHttpHost = savedHost;
 				TorrelixSetting.Instance = savedSetting;
 			}
@@ -1553,9 +1459,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// Furniture whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new FurnitureElement[0] };
 			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
 			// leaves them, with two floor pieces placed.
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1627,7 +1530,6 @@ public class HousingTests
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
 			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}
 	/// <summary>
@@ -1638,13 +1540,11 @@ public class HousingTests
 	[Fact]
 	public void TappedPieceControlRemovesThePieceOnceThePlayerSaysYes()
 	{
-		FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 		bool visible = UIManager.MainUIVisible;
 		using (var session = new FieldSession())
 		{
 			try
 			{
-				GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, collider_size = Vector3.one } } };
 				UIManager.MainUIVisible = true;
 				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
 				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1685,7 +1585,6 @@ public class HousingTests
 				InputState.Touches.Clear();
 				UIManager.MainUIVisible = visible;
 				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
-				GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			}
 		}
 	}
@@ -1832,26 +1731,19 @@ public class HousingTests
 	{
 		InShopSession((session) =>
 		{
-			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
-			try
-			{
-				var dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
-				var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
-				Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
-				Assert.Equal("Potion Pack", buy.product_name);
-				Assert.False(dialog.gameObject.activeSelf);
+			// The shipped model room of field 1 sells the shop's product 21.
+			var dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
+			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
+			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
+			Assert.Equal("Potion Pack", buy.product_name);
+			Assert.False(dialog.gameObject.activeSelf);
 
-				BuyWithoutCoinsAndBack(buy);
-				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
-				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
-			}
+			BuyWithoutCoinsAndBack(buy);
+			Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
 		});
 	}
 }

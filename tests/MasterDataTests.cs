@@ -87,7 +87,7 @@ public class MasterDataTests
 	/// </summary>
 	[Theory]
 	[InlineData("GuildRoomFacilityData")]
-	[InlineData("FurnitureData")]
+	[InlineData("FurniturePlacementData")]
 	[InlineData("GuildRoomHouseRecipeData")]
 	[InlineData("SwitchActionData")]
 	[InlineData("FieldObjectData")]

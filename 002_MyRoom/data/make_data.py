@@ -108,7 +108,7 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 
 # Tables loaded at start-up whose rows need no particular values; each ships one row.
 GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
-	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData", "FurnitureData",
+	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
@@ -293,6 +293,11 @@ def system_dat():
 			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
 		{"itemNo": 6006, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
+		# the furniture pieces as items (generalValue1: the furniture), which rooms' layouts name
+		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 703},
+		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 704},
 	])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -386,6 +391,13 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
+	# a lamp, a picture, a sofa and a table, the last two a cell's collider.
+	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
+		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "description": "", "icon_name": ""}, **extra)
+		for no, name, place, extra in ((701, "Lamp", 1, {}), (702, "Picture", 2, {}),
+			(703, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
+			(704, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
@@ -437,6 +449,23 @@ def system_dat():
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
 		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
+	# Room crafting: a gold category (7, CURRENCY) whose sofa (31) takes gold only, and a material
+	# category (8) whose table (32) takes three wolf fangs; both open at housing level 1. Recipe:
+	# id, name, category, item made, minutes, cost, level, materials (count, then item and amount).
+	files["MMyRoomRecipeCategoryDatabin"] = rows_of("MyRoomRecipeCategoryData.cs", [
+		{"id": 7, "name": "Gold Furniture", "category": 1, "level": 1, "start_date": "", "end_date": ""},
+		{"id": 8, "name": "Material Furniture", "category": 0, "level": 1, "start_date": "", "end_date": ""}])
+	files["MMyRoomRecipeDatabin"] = table([
+		[("readInt", 31), ("readUtf8Len1", "Sofa"), ("readInt", 7), ("readInt", 7003), ("readInt", 60), ("readInt", 100), ("readInt", 1), ("readByte", 0)],
+		[("readInt", 32), ("readUtf8Len1", "Table"), ("readInt", 8), ("readInt", 7004), ("readInt", 60), ("readInt", 0), ("readInt", 1), ("readByte", 1),
+			("readInt", 6001), ("readInt", 3)]])
+	# The furniture shop's products: a sword rack at 500 and one at 900 (id, category, item, price).
+	files["MMyRoomShopItemDatabin"] = table([[("readInt", 9), ("readInt", 0), ("readInt", 1001), ("readInt", 500)],
+		[("readInt", 10), ("readInt", 0), ("readInt", 1001), ("readInt", 900)]])
+	# Up to five friends let in at housing level 1 (id, level, friends).
+	files["MMyRoomLevelUpTableDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 5)]])
+	# The model room of field 1, whose set is the shop's product 21 (id, field, product, dates).
+	files["MMyRoomModelRoomDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 21), ("readUtf8Len1", ""), ("readUtf8Len1", "")]])
 	# The slots of the room size: two on the ceiling (type 1), five on the walls (type 2).
 	files["MMyRoomFurniturePlacementDatabin"] = rows_of("MyRoomFurniturePlacementData.cs",
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +

@@ -1007,6 +1007,56 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadMyRoomRecipeCategoryData(byte[] data) {
+		MyRoomRecipeCategoryData myRoomRecipeCategoryData = new MyRoomRecipeCategoryData();
+		if (!myRoomRecipeCategoryData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = myRoomRecipeCategoryData;
+		return true;
+	}
+
+	public static bool LoadMyRoomRecipeData(byte[] data) {
+		MyRoomRecipeData myRoomRecipeData = new MyRoomRecipeData();
+		if (!myRoomRecipeData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = myRoomRecipeData;
+		return true;
+	}
+
+	public static bool LoadMyRoomShopItemData(byte[] data) {
+		MyRoomShopItemData myRoomShopItemData = new MyRoomShopItemData();
+		if (!myRoomShopItemData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = myRoomShopItemData;
+		return true;
+	}
+
+	public static bool LoadMyRoomLevelUpTableData(byte[] data) {
+		MyRoomLevelUpTableData myRoomLevelUpTableData = new MyRoomLevelUpTableData();
+		if (!myRoomLevelUpTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = myRoomLevelUpTableData;
+		return true;
+	}
+
+	public static bool LoadMyRoomModelRoomData(byte[] data) {
+		MyRoomModelRoomData myRoomModelRoomData = new MyRoomModelRoomData();
+		if (!myRoomModelRoomData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData = myRoomModelRoomData;
+		return true;
+	}
+
 	public static bool LoadWebShopData(byte[] data) {
 		WebShopData webShopData = new WebShopData();
 		if (!webShopData.create(data, data.Length))

@@ -127,6 +127,11 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadMyRoomTypeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomTypeData"));
         LoadMyRoomSizeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomSizeData"));
         LoadMyRoomFurniturePlacementData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomFurniturePlacementData"));
+        LoadMyRoomRecipeCategoryData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomRecipeCategoryData"));
+        LoadMyRoomRecipeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomRecipeData"));
+        LoadMyRoomShopItemData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomShopItemData"));
+        LoadMyRoomLevelUpTableData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomLevelUpTableData"));
+        LoadMyRoomModelRoomData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomModelRoomData"));
         LoadWebShopData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebShopData"));
         LoadShopItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "ShopItemData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
