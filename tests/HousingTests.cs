@@ -7,8 +7,19 @@ using Xunit;
 /// screens look them up, and the housing managers' exchanges with the stand-in server.
 /// </summary>
 [Collection("Engine")]
-public class HousingTests
+public class HousingTests : IDisposable
 {
+	// The play and HUD flags as the test found them: an NPC's service touched and left open keeps
+	// them off, which the next start in this process would inherit (the HUD's flag is put back
+	// as it is kept, the main UI being gone with the session).
+	readonly bool visible = UIManager.MainUIVisible, invalid = SceneManager.invalidGamePlay;
+
+	public void Dispose()
+	{
+		typeof(UIManager).GetField("_mainUIVisible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, visible);
+		SceneManager.invalidGamePlay = invalid;
+	}
+
 	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
 	{
 		MyRoomRecipeElement recipe = new MyRoomRecipeElement { id = id, category = category, level = level };
@@ -672,7 +683,7 @@ public class HousingTests
 					output.WriteInt(90);
 					output.WriteLongLong(-1L);
 					output.WriteInt(-1);
-					output.WriteInt(703);
+					output.WriteInt(7003);
 					output.WriteInt(3);
 					output.WriteInt(4);
 				};
@@ -834,7 +845,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The guild's sofa (the shipped item 7003, which is the furniture 703).
+			// The guild's sofa (the shipped furniture and item 7003).
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
 			{
 				output.WriteInt(1);
@@ -946,7 +957,7 @@ public class HousingTests
 		{
 			// The server's layout (of the shipped lamp, picture and sofa): each change stored by the piece's uid, the furniture it is
 			// known to be.
-			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
+			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 7001 }, { 12L, 7002 }, { 13L, 7003 } };
 			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
@@ -999,9 +1010,9 @@ public class HousingTests
 			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
 			Assert.NotNull(editor);
 			int placed = 0;
-			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
-			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
-			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
+			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 7001, uid = 11L });
+			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 7002, uid = 12L });
+			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
 			Assert.True(EngineLoop.StepUntil(() => placed == 3, 2000, 5));
 			ServerApiResult published = ServerApiResult.None;
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
@@ -1153,7 +1164,7 @@ public class HousingTests
 			{
 				output.WriteInt(50);
 				output.WriteInt(2);
-				foreach (var (uid, id) in new[] { (21L, 703), (22L, 704) })
+				foreach (var (uid, id) in new[] { (21L, 7003), (22L, 7004) })
 				{
 					output.WriteLongLong(uid);
 					output.WriteInt(id);
@@ -1448,8 +1459,9 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor, whose floor
-	/// button opens the floor window (13) marking the first piece placed; the publish menu's
+	/// Job 36: in the guild room's layout map (the server's move there sets it up with the guild's
+	/// layout), the layout-edit icon opens the guild room editor, whose floor button opens the floor
+	/// window (13) marking the first piece placed; the publish menu's
 	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
 	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
 	/// the published notice (window 8) when it takes every change.
@@ -1459,18 +1471,29 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
-			// leaves them, with two floor pieces placed.
-			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
-			manager.edit_manager = GuildRoomEdit.EditManager.Create();
-			manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
-			manager.move_manager.edit_manager = manager.edit_manager;
-			manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
-			manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
-			manager.converter = manager.move_manager.converter;
-			manager.edit_manager.converter = manager.converter;
-			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, new GameObject("sofa"));
-			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 704, uid = 42L }, placement_x = 6, placement_z = 1, angle = 0 }, new GameObject("table"));
+			// The guild's layout: the sofa (item 7003) on cell 3, 4 at 90 degrees and the table
+			// (7004) on cell 6, 1 (the pieces, then their cells).
+			var pieces = new[] { (41L, 90, 7003, 3, 4), (42L, 0, 7004, 6, 1) };
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
+			{
+				output.WriteInt(pieces.Length);
+				foreach (var (uid, angle, item, x, z) in pieces)
+				{
+					output.WriteLongLong(uid);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(0f);
+					output.WriteInt(angle);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(item);
+				}
+				foreach (var (uid, angle, item, x, z) in pieces)
+				{
+					output.WriteInt(x);
+					output.WriteInt(z);
+				}
+			});
 			var sent = new System.Collections.Generic.List<long[]>();
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_CHANGE, (BinaryInputStream request) =>
@@ -1487,11 +1510,25 @@ public class HousingTests
 				return Result(refuse && uid == 42L ? ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL : ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
+			// The server's move to the layout map.
+			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
+			Action served = ServeModels(session);
+			session.Server.Account.FieldNo = field;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(field);
+				output.WriteInt(0);
+			});
+			Assert.True(Entered(field));
+			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
+
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
-			Action served = ServeModels(session);
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);
@@ -1556,9 +1593,9 @@ public class HousingTests
 				manager.edit_manager.converter = manager.converter;
 				// The sofa as the placement leaves it: the piece with its collider.
 				var sofa = new GameObject("sofa");
-				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 703, uid = 41L };
+				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 7003, uid = 41L };
 				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
-				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
+				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
 				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
 				// The player beside the sofa, the field's camera come to rest behind it, and the
 				// player's tap on the sofa (a touch begun and ended there).

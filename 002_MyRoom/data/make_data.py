@@ -293,11 +293,12 @@ def system_dat():
 			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
 		{"itemNo": 6006, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
-		# the furniture pieces as items (generalValue1: the furniture), which rooms' layouts name
+		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
+		# the guild room's layout names
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 703},
+			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 704},
+			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
 	])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -392,12 +393,13 @@ def system_dat():
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
-	# a lamp, a picture, a sofa and a table, the last two a cell's collider.
+	# a lamp, a picture, a sofa and a table, the last two a cell's collider. A piece is the item
+	# of its number (GuildRoom.Furniture reads both by one id).
 	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
 		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "description": "", "icon_name": ""}, **extra)
-		for no, name, place, extra in ((701, "Lamp", 1, {}), (702, "Picture", 2, {}),
-			(703, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
-			(704, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
+		for no, name, place, extra in ((7001, "Lamp", 1, {}), (7002, "Picture", 2, {}),
+			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
+			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
@@ -482,13 +484,17 @@ def system_dat():
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
 	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
-	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show.
+	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show, and
+	# the characters' shadow (EffectManager's shadow id, a system effect the start loads), which a
+	# player that turns camera (the layout editor's piece move) hides.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
 		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
 		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
 		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
+		[("readUtf8Len1", "?#?#gjjiaai"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "shadow"), ("readByte", 0), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
@@ -813,6 +819,11 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# The characters' shadow (a system effect the start loads: the effect folder, the effect's path,
+	# the low quality suffix and the bundles' hidden extension), its prefab blank.
+	os.makedirs(os.path.join(HERE, "Effect", "Effect"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "shadow_lnhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:
