@@ -424,6 +424,24 @@ public class HousingTests : IDisposable
 	}
 
 	/// <summary>
+	/// The server's guild info: the player (character 1) leads the guild Knights (9).
+	/// </summary>
+	static void LeadTheGuild(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+		{
+			output.WriteBool(true);
+			output.WriteInt(9);
+			output.WriteStdString("Knights", false);
+			output.WriteShort(3);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteStdString("Welcome", true);
+			output.WriteByte(0);
+		});
+	}
+
+	/// <summary>
 	/// The player enters the guild's farm: the guild room NPC's facility list holds the farm the
 	/// server rents on frame 2 for 30 days more, whose bar is tapped and the going confirmed; the
 	/// entry's plots are the server's (two of each kind, the first ripe for each kind given).
@@ -588,19 +606,8 @@ public class HousingTests : IDisposable
 	{
 		using (var session = new FieldSession())
 		{
-			// The player in the field, whose number the guild room's permissions are read for.
 			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(0);
-			});
+			LeadTheGuild(session);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
 			{
 				foreach (int value in new[] { 1, 2, 0, 0, 0 })
@@ -1684,17 +1691,7 @@ public class HousingTests : IDisposable
 		using (var session = new FieldSession())
 		{
 			// The player (1) leads the guild; slot 2 holds a finished piece of recipe 50.
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(0);
-			});
+			LeadTheGuild(session);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
 				foreach (int value in new[] { 1, 2, 50, 0, (int)GuildRoomHouseSloteState.Complete })
