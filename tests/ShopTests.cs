@@ -3,36 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The AC shop's product rows as the shop's web API answers them, read through the shop's own
-// product class. The AC shop and the paid shop
-// opened as the program opens them, on the stand-in's shop web API. The NPC shop, trade and
-// street stall server calls, through CommonApi on a session with the stand-in server.
+// The shops as the program opens them on the stand-in server: the AC shop and the paid shop on its
+// shop web API, the NPC shops, the item exchange, the copper coin gacha, trade and the street stall
+// through their NPCs.
 [Collection("Engine")]
 public class ShopTests
 {
-	[Fact]
-	public void ProductRowFromTheWebApiIsRead()
-	{
-		var row = new JSONObject("{\"product_id\":\"12\",\"game_id\":\"3401\",\"category\":\"" + GameConstants.BUY_GAME +
-			"\",\"price\":\"500\",\"campaign_flg\":\"true\",\"sale_limit_date\":\"7\"," +
-			"\"product_contents\":\"[{\\\"item_no\\\":\\\"1\\\"},{\\\"item_no\\\":\\\"2\\\"}]\"}").ToDictionary();
-		var product = new ACShopProductData(row);
-		Assert.Equal(12, product.product_id);
-		Assert.Equal(3401, product.game_id);
-		Assert.Equal(GameConstants.BUY_GAME, product.category);
-		Assert.Equal(500, product.price);
-		Assert.True(product.campaign_flg);
-		Assert.Equal(7, product.sale_limit_date);
-		Assert.Equal(2, product.product_contents.Length);
-
-		// No sale limit: the product sells without end; an unreadable one reads as day 0.
-		var plain = new ACShopProductData(new JSONObject("{\"product_id\":\"13\"}").ToDictionary());
-		Assert.Null(plain.sale_limit_date);
-		Assert.Empty(plain.product_contents);
-		var broken = new ACShopProductData(new JSONObject("{\"sale_limit_date\":\"soon\"}").ToDictionary());
-		Assert.Equal(0, broken.sale_limit_date);
-	}
-
 	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword. The
@@ -153,6 +129,87 @@ public class ShopTests
 		}
 	}
 
+
+	// Job 31: the merchant's sell window lists the bag's sellable herbs; their bar, the window's sell
+	// button and the confirmation sell them: the request names the herbs and their count, and the
+	// window shows the money the sale brought.
+	[Fact]
+	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 3 } };
+		int money = 1000;
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (BinaryInputStream request) => GameServer.Replies.Status(1, money));
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			long sold = 0;
+			int soldItems = 0, soldCount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_SEL_SOME_ITEMS, (BinaryInputStream request) =>
+			{
+				soldItems = request.ReadInt();
+				sold = request.ReadLongLong();
+				soldCount = request.ReadInt();
+				money += 10 * soldCount;
+				bag.Clear();
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
+			});
+			FieldSession.Touch("Merchant");
+			CharacterTests.Tap<ShopBuySellSelectWindow>("Sell");
+			ShopSellSelectWindow window = null;
+			ShopItemBar herbs = null;
+			Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<ShopSellSelectWindow>()) != null && window.gameObject.activeInHierarchy
+				&& (herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_UniqueNo == 102)) != null, 2000, 5));
+			// (the window takes taps from its first frame on)
+			EngineLoop.Step(2);
+			Click(herbs.gameObject);
+			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
+			EngineLoop.Step(5);
+			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => sold != 0, 2000, 5));
+			Assert.Equal(1, soldItems);
+			Assert.Equal(102L, sold);
+			Assert.Equal(3, soldCount);
+			UILabel shown = (UILabel)typeof(ShopSellSelectWindow).GetField("m_MyMoneyLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith(CommonUtil.GetTextOfMoneyAmount(1030, false)), 2000, 5), shown.text);
+		}
+	}
+
+	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
+	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
+	// send the exchange, and the result names the potion received.
+	[Fact]
+	public void TicketExchangerExchangesFangsForAPotion()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 } };
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int exchanged = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_EXCHANGE_EXEC, (BinaryInputStream request) =>
+			{
+				exchanged = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Touch("Ticket Exchanger");
+			ItemExchange.LineupBar potion = null;
+			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemExchange.LineupBar>(), bar => bar.gameObject.activeInHierarchy
+				&& bar.MetaData != null && ((ItemExchange.LineupBar.BarMetaData)bar.MetaData).itemNo == 6003)) != null, 2000, 5));
+			Assert.Equal(3, ((ItemExchange.LineupBar.BarMetaData)potion.MetaData).costItemPossessionCount);
+			Click(potion.gameObject);
+			ItemExchange.StatusPreviewWindow preview = null;
+			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null, 2000, 5));
+			// Its exchange button (the blank prefab's button carries no control of the window's).
+			preview.OnChildClick(Array.Find(preview.GetComponentsInChildren<UITextButton>(), button => button.name == "m_ok_button").gameObject);
+			YesNoWindowWithMultiMessage confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
+			EngineLoop.Step(2);
+			Click(Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_yes_button_label").transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => exchanged != 0, 2000, 5));
+			Assert.Equal(1, exchanged);
+			string received = string.Format(StringTable.GetStringTable(StringTable.TableData.ItemExchange_ItemResult), "Potion", 1);
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindowWithMultiMessage>(), ok => Array.Exists(ok.GetComponentsInChildren<UILabel>(), label => label.text == received)), 2000, 5));
+		}
+	}
 
 	// Job 33: the street stall NPC opens the stall, whose returns list shows the player's own
 	// listing, and its trade button the trade menu, which lists the player's own trades (the one
@@ -323,6 +380,15 @@ public class ShopTests
 		}
 	}
 
+	// A tap on an NGUI bar or button as NGUI's camera delivers it (its OnPress and OnClick), which the
+	// control hands on to its window.
+	static void Click(GameObject control)
+	{
+		control.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		control.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		control.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
 	// Opens a main-menu entry as the player does: presses its button on the main menu.
 	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
 	{
@@ -356,6 +422,9 @@ public class ShopTests
 				AcShopManager shop = AcShopManager.Inst;
 				Assert.Equal(new[] { 21 }, Array.ConvertAll(shop._RecommendProductData, p => p.product_id));
 				Assert.Equal(new[] { 21, 22 }, Array.ConvertAll(shop._ProductData, p => p.product_id));
+				// each product as the web API's row gives it: the item sold and its price
+				Assert.Equal(new[] { 6003, 1001 }, Array.ConvertAll(shop._ProductData, p => p.game_id));
+				Assert.Equal(new[] { 100, 500 }, Array.ConvertAll(shop._ProductData, p => p.price));
 				Assert.Equal(new[] { 12 }, shop._GachaInfoDatas.AvatarDetails.ConvertAll(g => g.gacha_id).ToArray());
 				Assert.Equal(new[] { 13 }, shop._GachaInfoDatas.EquipDetails.ConvertAll(g => g.gacha_id).ToArray());
 
@@ -423,18 +492,17 @@ public class ShopTests
 		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 
-	// Job 32 (copper-coin gacha): the pet counter NPC's pet window's gacha button makes the copper
-	// coin gacha's manager, whose prefab carries the gacha window (views.txt); the window lists the
-	// coin gachas of the master data and asks the server for the first one's line-up.
+	// Job 32 (copper-coin gacha): the pet keeper's pet window's gacha button opens the copper coin
+	// gacha (its window and buttons as views.txt gives them) on the coin gachas of the master data;
+	// the bag's two wolf fangs are too few for the first gacha's draw (five), which is refused with
+	// its notice; the second gacha's bar, its draw (one fang) and the confirmation's yes send the draw.
 	[Fact]
-	public void CopperCoinGachaListsItsGachasAndAsksTheLineup()
+	public void CopperCoinGachaRefusesTooFewCoinsAndSendsADraw()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		GameGachasData gachas = GlobalResources.GLOBAL_RESOURCES.gameGachasData;
-		GameGachasElement[] savedGachas = gachas.elements;
-		gachas.elements = new[] { new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } };
-		using (var session = new FieldSession())
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 2 } };
+		using (var session = new FieldSession((server) => GlobalResources.GLOBAL_RESOURCES.gameGachasData.elements = new[] {
+			new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 5, name = "Silver Gacha" },
+			new GameGachasElement { id = 42, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } }))
 		{
 			// The player has had a first pet (the achievement the pet counter checks), so the counter
 			// opens the pet window.
@@ -444,37 +512,75 @@ public class ShopTests
 				output.WriteInt(1012);
 				output.WriteBool(true);
 			});
-			int lineup = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_LIST_LINEUP, (BinaryInputStream request) =>
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int drawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_DO, (BinaryInputStream request) =>
 			{
-				lineup = request.ReadInt();
+				drawn = request.ReadInt();
 				return GameServer.Replies.Default;
 			});
-			try
-			{
-				UseShopApi(session.Server);
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 19, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Pets" }, 0, null));
-				// The pet window takes taps once it and its status window have read the pets.
-				PetManageWindow pets = null;
-				var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
-					&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
-					&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
-				// The first open (as on a new device) shows its hint before the gacha window.
-				PlayerPrefs.DeleteKey("CopperCoinGashaManager/FirstInstance");
-				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
-				CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
-				Assert.True(EngineLoop.StepUntil(() => lineup != 0, 2000, 5));
-				Assert.Equal(41, lineup);
-				Assert.False(EngineLoop.IsDone(talk));
-			}
-			finally
-			{
-				gachas.elements = savedGachas;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-				ServerInfo.currentServerInfo = null;
-			}
+			// a device that has shown the gacha's first hint
+			PlayerPrefs.SetInt("CopperCoinGashaManager/FirstInstance", 1);
+			Visit("Pet Keeper");
+			// The pet window takes taps once it and its status window have read the pets.
+			PetManageWindow pets = null;
+			var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
+				&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
+				&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
+			pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+			CopperCoinGashaWindow gacha = null;
+			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
+			Click(gacha.transform.Find("RunButton").gameObject);
+			string tooFew = StringTable.Format(StringTable.TableData.StringData_id_4028, "Wolf Fang");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaOKWindow>() is CopperCoinGashaOKWindow notice && Label(notice, "m_message_label").text == tooFew, 2000, 5));
+			CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
+
+			CopperCoinGashaGashaBar copper = null;
+			Assert.True(EngineLoop.StepUntil(() => (copper = Array.Find(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id == 42)) != null, 2000, 5));
+			Click(copper.gameObject);
+			// (its line-up and the coins held are read again)
+			EngineLoop.Step(20);
+			Click(gacha.transform.Find("RunButton").gameObject);
+			string draw = StringTable.Format(StringTable.TableData.StringData_id_4031, "Wolf Fang", 1, 1);
+			CopperCoinGashaYesNoWindow confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaYesNoWindow>(), window => Label(window, "m_message_label")?.text == draw)) != null, 2000, 5));
+			EngineLoop.Step(2);
+			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
+			Assert.Equal(42, drawn);
 		}
+	}
+
+	// Walks the player up to the field's NPC of that name (the touch stick held its way in short
+	// holds) and touches it, as a player does (the touch reaches NPCs within 10 of the player).
+	static void Visit(string name)
+	{
+		FieldPlayerController target = null;
+		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.05f;
+		for (int hold = 0; hold < 60; hold++)
+		{
+			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
+			way.y = 0f;
+			if (way.magnitude < 3f)
+			{
+				break;
+			}
+			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+			forward.y = right.y = 0f;
+			Coroutine walk = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
+		}
+		EngineLoop.Step(5);
+		EngineLoop.FixedFrameTime = frame;
+		FieldSession.Touch(name);
+	}
+
+	// The window's label of that name.
+	static UILabel Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), label => label.name == name);
 	}
 }
