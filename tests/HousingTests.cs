@@ -363,31 +363,13 @@ public class HousingTests : IDisposable
 	}
 
 	/// <summary>
-	/// The player walks up to field 1's NPC of this name (the touch stick held towards it, as the
-	/// camera shows the way) and touches it; gives the screen its service opened.
+	/// The player walks up to field 1's NPC of this name (FieldSession.WalkTo) and touches it once the
+	/// camera has come to rest; gives the screen its service opened.
 	/// </summary>
 	static T Talk<T>(string npc) where T : Component
 	{
-		NPCController target = null;
-		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == npc)) != null, 2000, 5), npc + " not on the field");
-		Func<Vector3, Vector3> flat = (way) => new Vector3(way.x, 0f, way.z);
-		float frame = EngineLoop.FixedFrameTime;
-		EngineLoop.FixedFrameTime = 0.05f;
-		// Near it, with the camera showing it ahead.
-		Func<bool> near = () =>
-		{
-			Vector3 seen = Camera.main.WorldToViewportPoint(target.transform.position);
-			return flat(target.transform.position - PlayerController.inst.transform.position).magnitude < 4f && seen.z > 0f && seen.x > 0.2f && seen.x < 0.8f;
-		};
-		for (int walk = 0; walk < 60 && !near(); walk++)
-		{
-			Vector3 way = flat(target.transform.position - PlayerController.inst.transform.position);
-			Transform eye = Camera.main.transform;
-			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, flat(eye.right).normalized), Vector3.Dot(way, flat(eye.forward).normalized)), 0.2f);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
-		}
+		FieldSession.WalkTo(npc, 4f);
 		FieldSession.Landed();
-		EngineLoop.FixedFrameTime = frame;
 		FieldSession.Touch(npc);
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5), npc + " opened no " + typeof(T).Name);
 		return UnityEngine.Object.FindObjectOfType<T>();
