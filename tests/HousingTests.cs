@@ -7,8 +7,19 @@ using Xunit;
 /// screens look them up, and the housing managers' exchanges with the stand-in server.
 /// </summary>
 [Collection("Engine")]
-public class HousingTests
+public class HousingTests : IDisposable
 {
+	// The play and HUD flags as the test found them: an NPC's service touched and left open keeps
+	// them off, which the next start in this process would inherit (the HUD's flag is put back
+	// as it is kept, the main UI being gone with the session).
+	readonly bool visible = UIManager.MainUIVisible, invalid = SceneManager.invalidGamePlay;
+
+	public void Dispose()
+	{
+		typeof(UIManager).GetField("_mainUIVisible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, visible);
+		SceneManager.invalidGamePlay = invalid;
+	}
+
 	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
 	{
 		MyRoomRecipeElement recipe = new MyRoomRecipeElement { id = id, category = category, level = level };
@@ -187,7 +198,7 @@ public class HousingTests
 				return Result(taken);
 			});
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
 			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
 			var permissions = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>();
@@ -227,71 +238,61 @@ public class HousingTests
 	[Fact]
 	public void HubPermissionEditLetsInTheFriendTapped()
 	{
-		MyRoomLevelUpTableData levels = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData;
 		using (var session = new FieldSession())
 		{
-			try
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
 			{
-				// Up to five friends at housing level 1.
-				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = new MyRoomLevelUpTableData { elements = new[] { new MyRoomLevelUpTableElement { level = 1, friend_count = 5 } } };
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 50 })
-					{
-						output.WriteInt(value);
-					}
-					output.WriteBool(true);
-					output.WriteInt(3);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(3);
-					foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
-					{
-						output.WriteInt(no);
-						output.WriteStdString(name, false);
-						output.WriteInt(10);
-						output.WriteInt(1);
-						output.WriteBool(candidate);
-						output.WriteBool(false);
-						output.WriteInt(0);
-					}
-				});
-				var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
-				foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
-				{
-					session.Server.Answer(type, (BinaryInputStream request) =>
-					{
-						var characters = new int[request.ReadInt()];
-						for (int i = 0; i < characters.Length; i++)
-						{
-							characters[i] = request.ReadInt();
-						}
-						sent[type] = characters;
-						return Result(ServerApiResult.GAMEAPIRESULT_OK);
-					});
+					output.WriteInt(value);
 				}
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
-				menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
-				var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
-				var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
-				Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
-				candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
-
-				Tap(editor, "m_decision_button");
-				Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
-				Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
-				Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
-			}
-			finally
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData = levels;
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(3);
+				foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
+				{
+					output.WriteInt(no);
+					output.WriteStdString(name, false);
+					output.WriteInt(10);
+					output.WriteInt(1);
+					output.WriteBool(candidate);
+					output.WriteBool(false);
+					output.WriteInt(0);
+				}
+			});
+			var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
+			foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
+			{
+				session.Server.Answer(type, (BinaryInputStream request) =>
+				{
+					var characters = new int[request.ReadInt()];
+					for (int i = 0; i < characters.Length; i++)
+					{
+						characters[i] = request.ReadInt();
+					}
+					sent[type] = characters;
+					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+				});
 			}
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
+			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
+			var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
+			var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
+			Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
+			candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
+
+			Tap(editor, "m_decision_button");
+			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
+			Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
+			Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
 		}
 	}
 
@@ -361,11 +362,16 @@ public class HousingTests
 		}
 	}
 
-	/// <summary>Talks to an NPC of this type as the field does, and gives the screen it opened.</summary>
-	static T Talk<T>(NPCType type) where T : Component
+	/// <summary>
+	/// The player walks up to field 1's NPC of this name (FieldSession.WalkTo) and touches it once the
+	/// camera has come to rest; gives the screen its service opened.
+	/// </summary>
+	static T Talk<T>(string npc) where T : Component
 	{
-		EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)type }, 0, null));
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
+		FieldSession.WalkTo(npc, 4f);
+		FieldSession.Landed();
+		FieldSession.Touch(npc);
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5), npc + " opened no " + typeof(T).Name);
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
@@ -397,6 +403,24 @@ public class HousingTests
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null, 2000, 5));
 		EngineLoop.Step();
 		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>
+	/// The server's guild info: the player (character 1) leads the guild Knights (9).
+	/// </summary>
+	static void LeadTheGuild(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+		{
+			output.WriteBool(true);
+			output.WriteInt(9);
+			output.WriteStdString("Knights", false);
+			output.WriteShort(3);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteStdString("Welcome", true);
+			output.WriteByte(0);
+		});
 	}
 
 	/// <summary>
@@ -432,8 +456,7 @@ public class HousingTests
 				output.WriteInt(value);
 			}
 		});
-		Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
-		Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		facilities.gameObject.SendMessage("OnClick");
 		var go = Opened<YesNoWindowWithMultiMessage>();
@@ -442,14 +465,17 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38: in the guild's farm, the farm and fishing NPCs' harvest button lists what the server
-	/// draws for the ripe plot or pond and takes it into the bag with the take-all button; the mining and
-	/// felling NPCs' ripe spot, tapped, lists what the server draws there and takes it the same
-	/// way. Each draw and gain names its own kind. The farm's empty plot is planted with the seed
-	/// the bag holds through its plant button.
+	/// Job 38: in the guild's farm, the farm (kind 1) and fishing (2) NPCs' harvest button lists what
+	/// the server draws for the ripe plot or pond and takes it into the bag with the take-all button;
+	/// the mining (4) and felling (3) NPCs' ripe spot, tapped, lists what the server draws there and
+	/// takes it the same way. Each draw and gain names its own kind.
 	/// </summary>
-	[Fact]
-	public void FarmPlantsAndFarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot()
+	[Theory]
+	[InlineData("Farmer", 1)]
+	[InlineData("Fisher", 2)]
+	[InlineData("Miner", 4)]
+	[InlineData("Lumberjack", 3)]
+	public void FarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot(string npc, int kind)
 	{
 		using (var session = new FieldSession())
 		{
@@ -458,11 +484,11 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_HARVEST, (BinaryInputStream request) =>
 			{
 				request.ReadInt();
-				int kind = request.ReadInt();
-				drawn.Add(kind);
+				int drawn_kind = request.ReadInt();
+				drawn.Add(drawn_kind);
 				return (output) =>
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + kind, 2, 0 })
+					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 6000 + drawn_kind, 2, 0 })
 					{
 						output.WriteInt(value);
 					}
@@ -478,37 +504,47 @@ public class HousingTests
 			try
 			{
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				foreach (NPCType pond in new[] { NPCType.NPC_SUPPORT, NPCType.NPC_NIRVANA_FISING })
+				if (kind <= 2)
 				{
-					EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)pond }, 0, null));
-					var field = Opened<GuildRoomField.UIClient>();
-					int before = gained.Count;
-					// The ripe plot tapped in the list.
+					// The ripe plot tapped in the list, then its harvest button.
+					Talk<GuildRoomField.UIClient>(npc);
 					var plots = (BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>());
 					plots.bar_list[0].gameObject.SendMessage("OnClick");
 					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
-					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
-					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
-					UnityEngine.Object.DestroyImmediate(field.gameObject);
 				}
-				foreach (NPCType spot in new[] { NPCType.NPC_SITDOWN2, NPCType.NPC_SITDOWN1 })
+				else
 				{
-					var mining = Talk<GuildRoomMining.UIClient>(spot);
+					// The ripe spot tapped in the list.
+					Talk<GuildRoomMining.UIClient>(npc);
 					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
 					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 2, 2000, 5));
 					spots.bar_list[0].gameObject.SendMessage("OnClick");
-					int before = gained.Count;
-					Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
-					Assert.True(EngineLoop.StepUntil(() => gained.Count == before + 1, 2000, 5));
-					UnityEngine.Object.DestroyImmediate(mining.gameObject);
 				}
-				Assert.Equal(new[] { 1, 2, 4, 3 }, drawn);
-				Assert.Equal(new[] { 1, 2, 4, 3 }, gained.ConvertAll(gain => gain[0]).ToArray());
-				Assert.All(gained, gain => Assert.Equal(new[] { 0, 0, 1, 1, 2 }, gain[1..]));
+				Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
+				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+				Assert.Equal(new[] { kind }, drawn);
+				Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+			}
+		}
+	}
 
-				// The farm's empty plot: the seed the bag holds, picked in its list, is planted with
-				// the plant button once the player says yes.
-				Ship("GGuildRoomSeedItemData", GlobalResources.GLOBAL_RESOURCES.guildRoomSeedItemData.create);
+	/// <summary>
+	/// Job 38 (farm): the farm NPC's empty plot is planted with the seed the bag holds, picked in its
+	/// list, through its plant button once the player says yes.
+	/// </summary>
+	[Fact]
+	public void FarmPlantsTheSeedPickedOnTheEmptyPlot()
+	{
+		using (var session = new FieldSession())
+		{
+			EnterFarm(session, 1);
+			try
+			{
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 				{
 					output.WriteInt(50);
@@ -523,8 +559,7 @@ public class HousingTests
 					planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = (int)NPCType.NPC_SUPPORT }, 0, null));
-				var farm = Opened<GuildRoomField.UIClient>();
+				Talk<GuildRoomField.UIClient>("Farmer");
 				((BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>())).bar_list[1].gameObject.SendMessage("OnClick");
 				var empty = Opened<GuildRoomField.EmptyWindow>();
 				var seeds = (BarListManager)typeof(GuildRoomField.EmptyWindow).GetField("m_scroll_panel", flags).GetValue(empty);
@@ -534,7 +569,6 @@ public class HousingTests
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
 				Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
-				UnityEngine.Object.DestroyImmediate(farm.gameObject);
 			}
 			finally
 			{
@@ -554,20 +588,8 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The player in the field, whose number the guild room's permissions are read for.
-			Ship("GGuildRoomFacilityData", GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData.create);
 			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(0);
-			});
+			LeadTheGuild(session);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
 			{
 				foreach (int value in new[] { 1, 2, 0, 0, 0 })
@@ -588,7 +610,7 @@ public class HousingTests
 				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
 			var rental = Opened<GuildRoom.RentalWindow>();
@@ -615,13 +637,6 @@ public class HousingTests
 		}
 	}
 
-	/// <summary>The shipped master table of this name, read into its table.</summary>
-	static void Ship(string name, Func<byte[], int, bool> create)
-	{
-		byte[] bytes = MasterDataTests.Entry("SystemDat.zip", name);
-		Assert.True(create(bytes, bytes.Length));
-	}
-
 	/// <summary>
 	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
 	/// own room asks whether it may be entered, sets the session up from the room type of the
@@ -634,7 +649,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -645,23 +659,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_my_room_button");
-			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
-
-			Assert.Equal(1, asked);
-			Assert.True(room.IsMyRoom(type.field_id));
-			Assert.False(room.is_layout_room);
-			Assert.Equal(1, room.owner);
-			Assert.Equal(type.room_size_id, room.room_size);
-
-			// The map change to the room's field sets the room up from the owner's layout.
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
-			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
-			// The furniture of the layout, whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
+			// The owner's layout, which the map change to the room's field sets the room up from.
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -674,12 +672,22 @@ public class HousingTests
 					output.WriteInt(90);
 					output.WriteLongLong(-1L);
 					output.WriteInt(-1);
-					output.WriteInt(703);
+					output.WriteInt(7003);
 					output.WriteInt(3);
 					output.WriteInt(4);
 				};
 			});
-			Action served = ChangeMap(session, type.field_id);
+			Action served = ServeModels(session);
+
+			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(Entered(type.field_id));
+			Assert.Equal(1, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.False(room.is_layout_room);
+			Assert.Equal(1, room.owner);
+			Assert.Equal(type.room_size_id, room.room_size);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>() != null && UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures.Length == 1, 2000, 5));
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
@@ -687,8 +695,6 @@ public class HousingTests
 
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 		}
 	}
 
@@ -703,7 +709,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -739,7 +744,7 @@ public class HousingTests
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			};
 
-			Tap(Talk<MyRoomEnter.MenuWindow>(NPCType.NPC_MYROOM_ENTER), "m_go_other_room_button");
+			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_other_room_button");
 			enter();
 			var refused = Opened<OKWindowWithMultiMessage>();
 			var reasons = (UILabel[])typeof(OKWindowWithMultiMessage).GetField("m_message_labels", flags).GetValue(refused);
@@ -747,17 +752,9 @@ public class HousingTests
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), reasons[1].text);
 			Assert.False(room.IsMyRoom(type.field_id));
 
+			// Let in: the server's move to the room's field, where the room is set up with its
+			// owner's layout.
 			answer = ServerApiResult.GAMEAPIRESULT_OK;
-			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
-			enter();
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == type.field_id, 2000, 5));
-			Assert.Equal(new[] { 42, 42 }, asked);
-			Assert.True(room.IsMyRoom(type.field_id));
-			Assert.Equal(42, room.owner);
-
-			// The server's move to the room's field: the room is set up with its owner's layout.
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
-			Ship("FFurnitureData", GlobalResources.GLOBAL_RESOURCES.furnitureData.create);
 			int owner = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_RAYOUT_INFO, (BinaryInputStream request) =>
 			{
@@ -768,8 +765,13 @@ public class HousingTests
 					output.WriteInt(0);
 				};
 			});
-			Action served = ChangeMap(session, type.field_id);
-			Assert.True(EngineLoop.StepUntil(() => owner != 0, 2000, 5));
+			Action served = ServeModels(session);
+			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
+			enter();
+			Assert.True(Entered(type.field_id));
+			Assert.Equal(new[] { 42, 42 }, asked);
+			Assert.True(room.IsMyRoom(type.field_id));
+			Assert.Equal(42, room.owner);
 			Assert.Equal(42, owner);
 			room.Clear();
 			served();
@@ -777,37 +779,24 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Starts NetManager's map change to this field as the server's field change does (after the
-	/// login there, which NetManager's own auth finishes), the models of the furniture table
-	/// served as asset bundles by a web host of their own; gives what ends the serving.
+	/// True once the server's move (its map change push) has logged the player in to that field
+	/// and the field's map is loaded.
 	/// </summary>
-	static Action ChangeMap(FieldSession session, int field_no)
+	static bool Entered(int field_no)
 	{
-		var socket = new TcpSocketWrapper();
-		Assert.True(socket.setupSocket("localhost", session.Server.Port));
-		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		typeof(NetManager).GetProperty("socketWapper", flags).SetValue(NetManager.inst, socket);
-		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(GlobalResources.GLOBAL_RESOURCES.fieldData);
-		fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = field_no, landscape = "Map/room" }, new object[] { field_no });
-		SoundManager.inst.BgmAudioSource = SoundManager.inst.gameObject.AddComponent<AudioSource>();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-		Action served = ServeModels(session);
-		var mapChange = (System.Collections.IEnumerator)typeof(NetManager).GetMethod("MapChange", flags).Invoke(NetManager.inst, new object[] { new MobfieldInResponse { inFieldNumber = field_no, inFieldGeometryNumber = field_no }, "room", null, 0 });
-		EngineLoop.StartCoroutine(mapChange);
-		return () =>
-		{
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { field_no });
-			served();
-		};
+		return EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking && NetManager.inst.channelFieldNo == field_no && SceneManager.currentField != null && SceneManager.currentField.field_no == field_no, 2000, 5);
 	}
 
 	/// <summary>
 	/// The asset bundle manager that the furniture models load through (the first scene's, with
 	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
-	/// each model of the furniture table; gives what ends the serving.
+	/// each model of the furniture table and for the layout editor's effects, and the shipped
+	/// files; gives what ends the serving.
 	/// </summary>
-	static Action ServeModels(FieldSession session, params string[] effects)
+	static Action ServeModels(FieldSession session)
 	{
+		// The layout editor's effects: the floor window's finder and the pieces' marker.
+		string[] effects = Array.ConvertAll(new[] { "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01", KnownEffectName.HIRATO }, effect => GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find(effect).effect_path);
 		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
 		{
 			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
@@ -820,14 +809,16 @@ public class HousingTests
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
 			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
 		}
-		var web = new GameServer.Server(0, 0, models);
+		var web = new GameServer.Server(0, 0, models + System.IO.Path.PathSeparator + MasterDataTests.DataDir());
 		// The settings the start reads (unencrypted bundles).
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
-		ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, "http://localhost:" + web.HttpPort + "/", string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		ServerInfo server = ServerInfo.currentServerInfo;
+		string resources = server.resUrl;
+		server.resUrl = "http://localhost:" + web.HttpPort + "/";
 		return () =>
 		{
-			ServerInfo.currentServerInfo = null;
+			server.resUrl = resources;
 			TorrelixSetting.Instance = settings;
 			web.Dispose();
 			System.IO.Directory.Delete(models, true);
@@ -843,11 +834,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The guild's sofa, an item that is the furniture of its number.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" } } };
-			GlobalResources.GLOBAL_RESOURCES.itemData = new ItemData { elements = new[] { new ItemElement { itemNo = 703, generalValue1 = 703 } } };
+			// The guild's sofa (the shipped furniture and item 7003).
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
 			{
 				output.WriteInt(1);
@@ -858,12 +845,22 @@ public class HousingTests
 				output.WriteInt(90);
 				output.WriteLongLong(-1L);
 				output.WriteInt(-1);
-				output.WriteInt(703);
+				output.WriteInt(7003);
 				output.WriteInt(3);
 				output.WriteInt(4);
 			});
+			// The server's move to the guild room's field.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
-			Action served = ChangeMap(session, field);
+			Action served = ServeModels(session);
+			session.Server.Account.FieldNo = field;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(field);
+				output.WriteInt(0);
+			});
+			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
 			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
@@ -871,8 +868,6 @@ public class HousingTests
 
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.itemData = items;
 		}
 	}
 
@@ -885,7 +880,6 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
@@ -950,20 +944,9 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			Ship("MMyRoomTypeData", GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.create);
-			Ship("MMyRoomSizeData", GlobalResources.GLOBAL_RESOURCES.myRoomSizeData.create);
-			// The furniture placed, whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData.elements = new[] {
-				new FurnitureElement { id = 701, placement_category = 1, resource_path = "Furniture/lamp" },
-				new FurnitureElement { id = 702, placement_category = 2, resource_path = "Furniture/picture" },
-				new FurnitureElement { id = 703, placement_category = 4, resource_path = "Furniture/sofa" },
-			};
-			Ship("MMyRoomFurniturePlacementData", GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.create);
-			// The server's layout: each change stored by the piece's uid, the furniture it is
+			// The server's layout (of the shipped lamp, picture and sofa): each change stored by the piece's uid, the furniture it is
 			// known to be.
-			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 701 }, { 12L, 702 }, { 13L, 703 } };
+			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 7001 }, { 12L, 7002 }, { 13L, 7003 } };
 			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
@@ -1003,34 +986,22 @@ public class HousingTests
 			Action served = ServeModels(session);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
-			new MyRoom.GoLayoutMapManager().GoLayoutMap((result) => { });
-			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.FieldNo == GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id, 2000, 5));
+			// The hub's change-layout button, once the player says yes, moves to the layout room,
+			// whose map task makes the editor's managers.
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_change_layout_button");
+			var go = Opened<YesNoWindowWithMultiMessage>();
+			go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(Entered(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id));
 			Assert.True(room.is_layout_room);
-			// The field change closed the session; the login on the layout room's field (which
-			// NetManager's own auth finishes) gives it a new one.
-			var socket = new TcpSocketWrapper();
-			Assert.True(socket.setupSocket("localhost", session.Server.Port));
-			typeof(NetManager).GetProperty("socketWapper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(NetManager.inst, socket);
-			// The layout room's managers as the map's layout task (MyRoomEdit.LayoutMapInTask) leaves
-			// them; the task itself also puts the room icon on the main menu, which needs the
-			// atlases that only the start loads.
-			var edit = MyRoomEdit.EditManager.Create();
-			edit.SetRoomSize(room.room_size);
-			room.edit_manager = edit;
-			room.warehouse_manager = new MyRoomEdit.FurnitureWarehouseManager();
-			room.move_manager = new MyRoomEdit.FurnitureMoveManager(room.room_size);
-			room.move_manager.edit_manager = edit;
-			room.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new MyRoomEdit.FurnitureControlUIClientBuilder(room));
-			room.converter = room.move_manager.converter;
-			edit.converter = room.converter;
+			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null, 2000, 5));
 
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
 			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
 			Assert.NotNull(editor);
 			int placed = 0;
-			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 701, uid = 11L });
-			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 702, uid = 12L });
-			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
+			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 7001, uid = 11L });
+			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 7002, uid = 12L });
+			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
 			Assert.True(EngineLoop.StepUntil(() => placed == 3, 2000, 5));
 			ServerApiResult published = ServerApiResult.None;
 			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
@@ -1050,8 +1021,6 @@ public class HousingTests
 			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
 			room.Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
-			GlobalResources.GLOBAL_RESOURCES.myRoomFurniturePlacementData.elements = null;
 		}
 	}
 
@@ -1065,14 +1034,10 @@ public class HousingTests
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, whose buy button is open only for a product the player's money covers; the one
-	/// picked is bought once the player says yes; its craft button
-	/// opens the craft menu, where a finished piece is taken with a tap and one still being made
-	/// is shortened with the items the bag holds; its sale button
-	/// opens the sale list of the garage's pieces, and the pieces tapped there are sold one a
-	/// request once the sale is confirmed; each result is told in its window.
+	/// picked is bought once the player says yes, and the purchase is told in its window.
 	/// </summary>
 	[Fact]
-	public void HousingNpcHubBuysCraftsShortensAndSells()
+	public void HousingNpcHubBuysTheProductTheMoneyCovers()
 	{
 		using (var session = new FieldSession())
 		{
@@ -1082,16 +1047,9 @@ public class HousingTests
 				bought = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// The shop's products (a table the start does not load): a sword rack at 500 and one
-			// at 900; the player holds 600.
-			MyRoomShopItemData products = GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData;
-			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = new MyRoomShopItemData { elements = new[] {
-				new MyRoomShopItemElement { id = 9, item_id = 1001, purchase_price = 500 },
-				new MyRoomShopItemElement { id = 10, item_id = 1001, purchase_price = 900 },
-			} };
-			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
+			// The shipped shop's products: a sword rack at 500 and one at 900; the player holds 600.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
-			var menu = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			var menu = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(menu, "m_furniture_buy_button");
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
 			var shop = Opened<MyRoom.FurnitureBuyWindow>();
@@ -1109,39 +1067,27 @@ public class HousingTests
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
-			GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData = products;
-			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
+		}
+	}
 
-			// The craft: a piece made on slot 2 is finished, and tapping it in the craft menu
-			// takes it.
+	/// <summary>
+	/// Job 34 (craft): the hub's craft button opens the craft menu, where a finished piece is taken
+	/// with a tap and one still being made is shortened with the items the bag holds (each on a
+	/// visit of its own).
+	/// </summary>
+	[Theory]
+	[InlineData(0)]
+	[InlineData(3600)]
+	public void HubCraftMenuTakesTheFinishedPieceAndShortensTheOneBeingMade(int left)
+	{
+		using (var session = new FieldSession())
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			// A piece made on slot 2: finished, or with an hour left, which takes two of the
+			// shortening items (50 minutes each) that the bag holds, used with the menu's use button.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
 			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 0, 0 })
-				{
-					output.WriteInt(value);
-				}
-			});
-			int taken = 0;
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
-			{
-				taken = request.ReadInt();
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
-			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
-			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-			Assert.Equal(2, taken);
-			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().gameObject);
-
-			// The shortening: a piece on slot 2 with an hour left takes two of the shortening
-			// items (50 minutes each) that the bag holds, used with the menu's use button.
-			Ship("IItemData", GlobalResources.GLOBAL_RESOURCES.itemData.create);
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
-			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, 3600, 0 })
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 2, 40, left, 0 })
 				{
 					output.WriteInt(value);
 				}
@@ -1154,23 +1100,46 @@ public class HousingTests
 				output.WriteInt(6003);
 				output.WriteInt(2);
 			});
+			int taken = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
+			{
+				taken = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			long[] shortened = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REDUCE_TIME, (BinaryInputStream request) =>
 			{
 				shortened = new[] { request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(Opened<MyRoom.FurnitureCreateMenuWindow>());
 			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
 			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
-			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			if (left == 0)
+			{
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+				Assert.Equal(2, taken);
+				return;
+			}
+			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
+			Assert.Equal(0, taken);
+		}
+	}
 
+	/// <summary>
+	/// Job 34 (sale): the hub's sale button opens the sale list of the garage's pieces, and the
+	/// pieces tapped there are sold one a request once the sale is confirmed.
+	/// </summary>
+	[Fact]
+	public void HubSellsThePiecesTappedInTheGarageList()
+	{
+		using (var session = new FieldSession())
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
 			{
@@ -1178,25 +1147,20 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			// The garage holds a lamp and a sofa, floor furniture both; each is picked from the
+			// The garage holds a sofa and a table, floor furniture both; each is picked from the
 			// floor list (previewed and chosen) and the sale is confirmed.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] {
-				new FurnitureElement { id = 701, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
-				new FurnitureElement { id = 703, placement_category = (int)FurnitureData.PlacementCategory.FLOOR },
-			} };
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
 			{
 				output.WriteInt(50);
 				output.WriteInt(2);
-				foreach (var (uid, id) in new[] { (21L, 701), (22L, 703) })
+				foreach (var (uid, id) in new[] { (21L, 7003), (22L, 7004) })
 				{
 					output.WriteLongLong(uid);
 					output.WriteInt(id);
 					output.WriteInt(1);
 				}
 			});
-			var hub = Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE);
+			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
 			var owned = (BarListManager)typeof(GuildRoom.FurnitureSaleWindow).GetField("m_possession_list", flags).GetValue(sale);
@@ -1215,7 +1179,6 @@ public class HousingTests
 			TapLabel(sale, "m_sale_button_label");
 			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
 	}
@@ -1260,7 +1223,7 @@ public class HousingTests
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE));
+				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
 				((Component)typeof(MyRoom.MenuUI).GetField("m_room_change_button", flags).GetValue(menu)).GetComponent<ButtonCommandComponent>().Execute();
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>() != null, 2000, 5));
 				var rooms = (BarListManager)typeof(MyRoom.RoomChangeMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>());
@@ -1294,63 +1257,46 @@ public class HousingTests
 	[Fact]
 	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
 	{
-		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
-		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
 		using (var session = new FieldSession())
 		{
-			try
+			// The shipped gold category (7) and its sofa (31), made with gold only, open at level
+			// 1 (the stand-in's housing level); slots 2, 3 and 4 are given, 3 the first empty one.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
 			{
-				// A gold category and its recipe made with gold only, both open at level 1 (the
-				// stand-in's housing level).
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
-					new MyRoomRecipeCategoryElement { id = 7, category = MyRoomRecipeCategoryElement.CATEGORY.CURRENCY, level = 1 },
-					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
-				} };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] {
-					new MyRoomRecipeElement { id = 31, category = 7, level = 1, create_item = 703, create_item_name = "Sofa" },
-				} };
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 0, 2, 3, 4 })
-					{
-						output.WriteInt(value);
-					}
-				});
-				int[] started = null;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
-				{
-					started = new[] { request.ReadInt(), request.ReadInt() };
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
-				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
-				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-				bars.BarClick(0);
-				var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
-				select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
-				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-				recipeBars.BarClick(0);
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-				Assert.Equal(new[] { 31, 3 }, started);
-			}
-			finally
+					output.WriteInt(value);
+				}
+			});
+			int[] started = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_START_CREATE, (BinaryInputStream request) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
-			}
+				started = new[] { request.ReadInt(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
+			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+			bars.BarClick(0);
+			var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
+			select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
+			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+			recipeBars.BarClick(0);
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal(new[] { 31, 3 }, started);
 		}
 	}
 
@@ -1362,90 +1308,71 @@ public class HousingTests
 	[Fact]
 	public void HubDeliversTheMaterialCountedOnItsBar()
 	{
-		MyRoomRecipeCategoryData categories = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData;
-		MyRoomRecipeData recipes = GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData;
 		using (var session = new FieldSession())
 		{
-			try
+			// The shipped material category (8) and its table (32) of three wolf fangs; the bag
+			// holds two.
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 			{
-				// A material category and its recipe of three planks (500), open at level 1.
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = new MyRoomRecipeCategoryData { elements = new[] {
-					new MyRoomRecipeCategoryElement { id = 8, category = MyRoomRecipeCategoryElement.CATEGORY.MATERIAL, level = 1 },
-				} };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = new MyRoomRecipeData { elements = new[] { Recipe(32, 8, 1, 500) } };
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData.elements[0].material_items[0] = new MyRoomRecipeElement.MaterialInfo(500, 3);
-				// The bag holds two planks.
-				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-				{
-					output.WriteInt(50);
-					output.WriteInt(1);
-					output.WriteLongLong(77L);
-					output.WriteInt(500);
-					output.WriteInt(2);
-				});
-				long[] delivered = null;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
-				{
-					delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
-				Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
-				Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
-				Opened<MyRoom.CreateCategorySelectWindow>();
-				var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-				Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-				bars.bar_list[0].gameObject.SendMessage("OnClick");
-				UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-				Opened<MyRoom.RecipeSelectWindow>();
-				var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-				Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-				recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
-
-				var deliver = Opened<MyRoom.DeliverWindow>();
-				var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
-				Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
-				var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
-				// The up arrow tapped three times: the count stops at the two held.
-				for (int i = 0; i < 3; i++)
-				{
-					counter.OnChildClick(new GameObject("UpArrow"));
-				}
-				Tap(deliver, "m_deliver_button");
-				Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
-				Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
-			}
-			finally
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(77L);
+				output.WriteInt(6001);
+				output.WriteInt(2);
+			});
+			long[] delivered = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeCategoryData = categories;
-				GlobalResources.GLOBAL_RESOURCES.myRoomRecipeData = recipes;
+				delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
+
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
+			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
+			Opened<MyRoom.CreateCategorySelectWindow>();
+			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
+			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
+			bars.bar_list[0].gameObject.SendMessage("OnClick");
+			UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
+			Opened<MyRoom.RecipeSelectWindow>();
+			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
+			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
+			recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
+			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
+
+			var deliver = Opened<MyRoom.DeliverWindow>();
+			var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
+			Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
+			var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
+			// The up arrow tapped three times: the count stops at the two held.
+			for (int i = 0; i < 3; i++)
+			{
+				counter.OnChildClick(new GameObject("UpArrow"));
 			}
+			Tap(deliver, "m_deliver_button");
+			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
+			Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
 		}
 	}
 
 	/// <summary>
-	/// Runs the test in a field session whose shop web API is the stand-in's and whose item table
-	/// is the shipped one, both put back after.
+	/// Runs the test in a field session whose shop web API is the stand-in's, put back after.
 	/// </summary>
 	static void InShopSession(Action<FieldSession> test)
 	{
 		string savedHost = GameConstants.WebAPIHttpHost;
 		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
 			try
 			{
 				ShopTests.UseShopApi(session.Server);
-				Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 				test(session);
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 				GameConstants.WebAPIHttpHost = savedHost;
 				TorrelixSetting.Instance = savedSetting;
 			}
@@ -1500,7 +1427,7 @@ public class HousingTests
 				shortened = true;
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>(NPCType.NPC_NIRVANA_EXCHANGE), "m_furniture_create_button");
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
@@ -1521,8 +1448,9 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the guild room, the layout-edit icon opens the guild room editor, whose floor
-	/// button opens the floor window (13) marking the first piece placed; the publish menu's
+	/// Job 36: in the guild room's layout map (the server's move there sets it up with the guild's
+	/// layout), the layout-edit icon opens the guild room editor, whose floor button opens the floor
+	/// window (13) marking the first piece placed; the publish menu's
 	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
 	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
 	/// the published notice (window 8) when it takes every change.
@@ -1532,21 +1460,29 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// Furniture whose footprints need no grid texture.
-			FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new FurnitureElement[0] };
-			// The guild room editor's managers as the map's layout task (GuildRoomEdit.LayoutMapInTask)
-			// leaves them, with two floor pieces placed.
-			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
-			manager.edit_manager = GuildRoomEdit.EditManager.Create();
-			manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
-			manager.move_manager.edit_manager = manager.edit_manager;
-			manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
-			manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
-			manager.converter = manager.move_manager.converter;
-			manager.edit_manager.converter = manager.converter;
-			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, new GameObject("sofa"));
-			manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 704, uid = 42L }, placement_x = 6, placement_z = 1, angle = 0 }, new GameObject("table"));
+			// The guild's layout: the sofa (item 7003) on cell 3, 4 at 90 degrees and the table
+			// (7004) on cell 6, 1 (the pieces, then their cells).
+			var pieces = new[] { (41L, 90, 7003, 3, 4), (42L, 0, 7004, 6, 1) };
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
+			{
+				output.WriteInt(pieces.Length);
+				foreach (var (uid, angle, item, x, z) in pieces)
+				{
+					output.WriteLongLong(uid);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(0f);
+					output.WriteJavaFloat(0f);
+					output.WriteInt(angle);
+					output.WriteLongLong(-1L);
+					output.WriteInt(-1);
+					output.WriteInt(item);
+				}
+				foreach (var (uid, angle, item, x, z) in pieces)
+				{
+					output.WriteInt(x);
+					output.WriteInt(z);
+				}
+			});
 			var sent = new System.Collections.Generic.List<long[]>();
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_CHANGE, (BinaryInputStream request) =>
@@ -1563,12 +1499,25 @@ public class HousingTests
 				return Result(refuse && uid == 42L ? ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL : ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
+			// The server's move to the layout map.
+			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
+			Action served = ServeModels(session);
+			session.Server.Account.FieldNo = field;
+			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+			{
+				output.WriteStdString("localhost", false);
+				output.WriteInt(session.Server.Port);
+				output.WriteInt(field);
+				output.WriteInt(0);
+			});
+			Assert.True(Entered(field));
+			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
+			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
+
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
-			Ship("EEffectData", GlobalResources.GLOBAL_RESOURCES.effectData.create);
-			Action served = ServeModels(session, GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find("prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01").effect_path);
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);
@@ -1607,7 +1556,6 @@ public class HousingTests
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
 			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 			served();
-			GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 		}
 	}
 	/// <summary>
@@ -1618,13 +1566,11 @@ public class HousingTests
 	[Fact]
 	public void TappedPieceControlRemovesThePieceOnceThePlayerSaysYes()
 	{
-		FurnitureData furniture = GlobalResources.GLOBAL_RESOURCES.furnitureData;
 		bool visible = UIManager.MainUIVisible;
 		using (var session = new FieldSession())
 		{
 			try
 			{
-				GlobalResources.GLOBAL_RESOURCES.furnitureData = new FurnitureData { elements = new[] { new FurnitureElement { id = 703, collider_size = Vector3.one } } };
 				UIManager.MainUIVisible = true;
 				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
 				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1636,9 +1582,9 @@ public class HousingTests
 				manager.edit_manager.converter = manager.converter;
 				// The sofa as the placement leaves it: the piece with its collider.
 				var sofa = new GameObject("sofa");
-				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 703, uid = 41L };
+				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 7003, uid = 41L };
 				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
-				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 703, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
+				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
 				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
 				// The player beside the sofa, the field's camera come to rest behind it, and the
 				// player's tap on the sofa (a touch begun and ended there).
@@ -1665,7 +1611,6 @@ public class HousingTests
 				InputState.Touches.Clear();
 				UIManager.MainUIVisible = visible;
 				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
-				GlobalResources.GLOBAL_RESOURCES.furnitureData = furniture;
 			}
 		}
 	}
@@ -1681,7 +1626,7 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
@@ -1728,17 +1673,7 @@ public class HousingTests
 		using (var session = new FieldSession())
 		{
 			// The player (1) leads the guild; slot 2 holds a finished piece of recipe 50.
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(0);
-			});
+			LeadTheGuild(session);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
 				foreach (int value in new[] { 1, 2, 50, 0, (int)GuildRoomHouseSloteState.Complete })
@@ -1757,7 +1692,7 @@ public class HousingTests
 					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
 				};
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			// The housing window's create button opens the production slots.
 			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
@@ -1786,7 +1721,7 @@ public class HousingTests
 				shortened = true;
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>(NPCType.NPC_FISING);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
 			// The piece being made and the two shortening items chosen, none of them held.
 			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
@@ -1812,26 +1747,19 @@ public class HousingTests
 	{
 		InShopSession((session) =>
 		{
-			GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = new[] { new MyRoomModelRoomElement { field_no = NetManager.inst.channelFieldNo, ac_shop_product_id = 21 } };
-			try
-			{
-				var dialog = Talk<ModelRoom.BulkPurchaseDialog>(NPCType.NPC_MODEL_ROOM);
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
-				var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
-				Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
-				Assert.Equal("Potion Pack", buy.product_name);
-				Assert.False(dialog.gameObject.activeSelf);
+			// The shipped model room of field 1 sells the shop's product 21.
+			var dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
+			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
+			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
+			Assert.Equal("Potion Pack", buy.product_name);
+			Assert.False(dialog.gameObject.activeSelf);
 
-				BuyWithoutCoinsAndBack(buy);
-				Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
-				Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomModelRoomData.elements = null;
-			}
+			BuyWithoutCoinsAndBack(buy);
+			Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
 		});
 	}
 }

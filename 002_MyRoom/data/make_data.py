@@ -108,7 +108,7 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 
 # Tables loaded at start-up whose rows need no particular values; each ships one row.
 GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
-	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData", "FurnitureData",
+	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
@@ -296,6 +296,12 @@ def system_dat():
 			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
 		{"itemNo": 6006, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
+		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
+		# the guild room's layout names
+		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003},
+		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
 	])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -401,6 +407,14 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
+	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
+	# a lamp, a picture, a sofa and a table, the last two a cell's collider. A piece is the item
+	# of its number (GuildRoom.Furniture reads both by one id).
+	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
+		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "description": "", "icon_name": ""}, **extra)
+		for no, name, place, extra in ((7001, "Lamp", 1, {}), (7002, "Picture", 2, {}),
+			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
+			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
@@ -456,24 +470,46 @@ def system_dat():
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
 		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
+	# Room crafting: a gold category (7, CURRENCY) whose sofa (31) takes gold only, and a material
+	# category (8) whose table (32) takes three wolf fangs; both open at housing level 1. Recipe:
+	# id, name, category, item made, minutes, cost, level, materials (count, then item and amount).
+	files["MMyRoomRecipeCategoryDatabin"] = rows_of("MyRoomRecipeCategoryData.cs", [
+		{"id": 7, "name": "Gold Furniture", "category": 1, "level": 1, "start_date": "", "end_date": ""},
+		{"id": 8, "name": "Material Furniture", "category": 0, "level": 1, "start_date": "", "end_date": ""}])
+	files["MMyRoomRecipeDatabin"] = table([
+		[("readInt", 31), ("readUtf8Len1", "Sofa"), ("readInt", 7), ("readInt", 7003), ("readInt", 60), ("readInt", 100), ("readInt", 1), ("readByte", 0)],
+		[("readInt", 32), ("readUtf8Len1", "Table"), ("readInt", 8), ("readInt", 7004), ("readInt", 60), ("readInt", 0), ("readInt", 1), ("readByte", 1),
+			("readInt", 6001), ("readInt", 3)]])
+	# The furniture shop's products: a sword rack at 500 and one at 900 (id, category, item, price).
+	files["MMyRoomShopItemDatabin"] = table([[("readInt", 9), ("readInt", 0), ("readInt", 1001), ("readInt", 500)],
+		[("readInt", 10), ("readInt", 0), ("readInt", 1001), ("readInt", 900)]])
+	# Up to five friends let in at housing level 1 (id, level, friends).
+	files["MMyRoomLevelUpTableDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 5)]])
+	# The model room of field 1, whose set is the shop's product 21 (id, field, product, dates).
+	files["MMyRoomModelRoomDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 21), ("readUtf8Len1", ""), ("readUtf8Len1", "")]])
 	# The slots of the room size: two on the ceiling (type 1), five on the walls (type 2).
 	files["MMyRoomFurniturePlacementDatabin"] = rows_of("MyRoomFurniturePlacementData.cs",
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
 		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
 	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
-	# a plain field. Columns: number, three skipped names, name, two skipped names, map, music, rule,
-	# type, capacity, height map, added attribute, two floors, raid start, mini-map hidden (no music).
-	files["FFieldDatabin"] = table([[("readInt", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
-		("readUtf8Len1", "Meadow"), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
+	# a plain field, and the housing maps on its map. Columns: number, three skipped names, name, two
+	# skipped names, map, music, rule, type, capacity, height map, added attribute, two floors, raid
+	# start, mini-map hidden (no music).
+	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
 		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)]])
+		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name in ((1, "Meadow"),
+		(MY_ROOM_FIELD, "My Room"), (MY_ROOM_EDIT_FIELD, "My Room (edit)"), (GUILD_ROOM_FIELD, "Guild Room"), (GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)"))])
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
-	# and the layout editor's finder, which marks the floor piece chosen in the floor window.
+	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
+	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
 		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
-		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
+		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
+		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
