@@ -225,6 +225,35 @@ public class BattleTests
 		Assert.True(NetManager.inst.isLogin);
 	}
 
+	/// <summary>
+	/// Walks the player up to the field's NPC or object of that name (the touch stick held its
+	/// way in short holds, frames of 0.05 s) and touches it (FieldSession.Touch), as a player does.
+	/// </summary>
+	internal static void Visit(string name)
+	{
+		FieldPlayerController target = null;
+		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), each => each.name == name
+			|| each is NPCController npc && npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.05f;
+		for (int hold = 0; hold < 60; hold++)
+		{
+			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
+			way.y = 0f;
+			if (way.magnitude < 3f)
+			{
+				break;
+			}
+			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+			forward.y = right.y = 0f;
+			Coroutine walk = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
+		}
+		EngineLoop.Step(5);
+		EngineLoop.FixedFrameTime = frame;
+		FieldSession.Touch(name);
+	}
+
 	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
 	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
@@ -872,8 +901,7 @@ public class BattleTests
 				WriteRankingRow(output, 1, "Aki", 300, 1);
 				WriteRankingRow(output, 9, "Cho", 50, 3);
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PVP_RANKING };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("PvP Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
 			Shown<RankingMenuWindow>().transform.Find("m_pvp_ranking_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
@@ -885,7 +913,7 @@ public class BattleTests
 			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
 			Assert.Equal(1, mine.ranking);
 			Assert.Equal("Aki", mine.name);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
