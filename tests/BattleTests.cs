@@ -361,7 +361,6 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			MasterDataTests.LoadLanguagePack();
 			// The event field's field-in reply says the event is held there.
 			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_IN, (output) => WriteFieldIn(output, session.Server.Port, 78, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_EVENT201509_GET_SCORE, (output) =>
@@ -447,8 +446,7 @@ public class BattleTests
 				float entered = Time.time;
 				using (EnterFort(session, out TowerAttackController controller))
 				{
-					MasterDataTests.LoadLanguagePack();
-					Assert.Equal(3, controller.FortNo);
+							Assert.Equal(3, controller.FortNo);
 					Assert.True(controller.IsAttackGuild);
 
 					Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
@@ -609,14 +607,12 @@ public class BattleTests
 			});
 			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
-				NPCController box = null;
-				Assert.True(EngineLoop.StepUntil(() => (box = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.npcNo == 637 && npc.GeneralValue == 1)) != null, 2000, 5));
-				Coroutine touch = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(box.NpcElement, 0, box));
+				Visit("Reward Box");
 				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
 				string reward = Shown<ChallengeDungeonRewardItemBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text;
 				Assert.StartsWith("Potion", reward);
 				Assert.EndsWith("4", reward);
-				Assert.False(EngineLoop.IsDone(touch));
+				Assert.True(SceneManager.invalidGamePlay);
 			}
 		}
 	}
@@ -649,18 +645,17 @@ public class BattleTests
 						output.WriteInt(value);
 					}
 				});
-				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_GUILD_WAR_PLAYROOM };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				Visit("Guild War Clerk");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
 				BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
 				Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
 				WvWRank.RankBar.BarMetaData[] shown = Array.ConvertAll(list.meta_datas, data => (WvWRank.RankBar.BarMetaData)data);
 				Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
 				Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
-				Assert.False(EngineLoop.IsDone(talk));
+				Assert.True(SceneManager.invalidGamePlay);
 
 				Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
 				Assert.Null(Shown<WvWRank.RankGetWindow>());
 			}
 		}
@@ -739,6 +734,7 @@ public class BattleTests
 	[Fact]
 	public void WvwWeaponIsBoardedOnTheSeatTheServerGives()
 	{
+		NPCElement[] savedNpcs = GlobalResources.GLOBAL_RESOURCES.npcData.elements;
 		using (var session = FieldPlayTests.Field())
 		{
 			LogIn();
@@ -761,11 +757,12 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				weapon.siegeObjectID = 900;
-				var npc = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, weapon));
+				// The weapon's seat, the object's NPC that the server places there.
+				PlaceObjectNpc(session, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
+				Visit("Cannon Seat");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				// The service ends once the player has boarded: it gives the main UI back.
+				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
 				Assert.Equal(5, sent);
 				Assert.Same(weapon, PlayerController.inst.boardingWeapon);
 				Assert.Equal(31, weapon.weaponInfo.id);
@@ -775,6 +772,8 @@ public class BattleTests
 			finally
 			{
 				restore();
+				GlobalResources.GLOBAL_RESOURCES.npcData.elements = savedNpcs;
+				Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData).Remove(900);
 			}
 		}
 	}
@@ -795,15 +794,14 @@ public class BattleTests
 	}
 
 	// The server's command that places object 900's NPC (the only one of the NPC table) in the
-	// player's field, 41; the caller restores the NPC table and the object table's row.
+	// player's field, a few metres ahead of the player; the caller restores the NPC table and the
+	// object table's row.
 	static NPCController PlaceObjectNpc(FieldSession session, NPCElement npc)
 	{
-		npc.name = string.Empty;
 		npc.isPermitLocale = true;
 		npc.resident_effect_id = string.Empty;
-		NetManager.inst.channelFieldNo = 41;
 		GlobalResources.GLOBAL_RESOURCES.npcData.elements = new[] { npc };
-		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = 41 };
+		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = NetManager.inst.channelFieldNo, pos = FieldPlayTests.Ahead(4f) };
 		session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
 		{
 			output.WriteStdString("hidden3543191460", false);
@@ -851,9 +849,8 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT };
-				NPCController siegeObject = PlaceObjectNpc(session, npc);
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, siegeObject));
+				PlaceObjectNpc(session, new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = "Cannon Site" });
+				Visit("Cannon Site");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
 				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
 				UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
@@ -863,7 +860,8 @@ public class BattleTests
 				menu.OnChildClick(menu.transform.Find("BuildButton").gameObject);
 				CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => asked == 61 && SceneManager.invalidGamePlay, 2000, 5));
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				// The service ends: it gives play and the main UI back.
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
 				PushWeapon(session);
 				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null, 2000, 5));
 				Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
@@ -949,7 +947,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			MasterDataTests.LoadLanguagePack();
 			// The room windows read the level cap (the reincarnation cost table) and the server's group.
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			// Each listed room's detail names its rule, which must allow this machine's language.
@@ -974,8 +971,7 @@ public class BattleTests
 					WriteRoomRow(output, 43, "brawl");
 				};
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			PvRoomBar[] bars = null;
@@ -985,7 +981,7 @@ public class BattleTests
 			Assert.Contains("Room name: duel", bars[0].Label.text);
 			Assert.Contains("Room name: brawl", bars[1].Label.text);
 			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 		finally
 		{
@@ -1028,11 +1024,10 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			MasterDataTests.LoadLanguagePack();
 			int map = 77;
 			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
 			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
-			// The event room NPC's rooms are of its shop's rules.
+			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5).
 			rules.elements = new[] { new PvRuleElement { id = 0, shopNo = 5, mapList = new System.Collections.Generic.List<int> { map } } };
 			rules.element_count = 1;
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
@@ -1069,8 +1064,7 @@ public class BattleTests
 					output.WriteByte((int)MapApiResult.Success);
 				};
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new[] { 5, 0 } };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
@@ -1135,8 +1129,7 @@ public class BattleTests
 				reserved = request.ReadLongLong();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_EVENT_PVROOM, value = new int[2] };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42), 2000, 5));
@@ -1228,8 +1221,7 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_LEAGUE };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("League Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
 			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
 			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
@@ -1237,7 +1229,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == shown, 2000, 5));
 			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
 			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
@@ -1252,7 +1244,6 @@ public class BattleTests
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
 		var events = typeof(MasterData<TotalPointRankingEventElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		object saved = events.GetValue(data.totalPointRankingEventData);
-		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
@@ -1261,8 +1252,6 @@ public class BattleTests
 				new TotalPointRankingEventElement { eventID = 3, eventName = "Spring", startDate = DateTime.Now.AddDays(-9), endDate = DateTime.Now.AddDays(-2) },
 				new TotalPointRankingEventElement { eventID = 4, eventName = "Harvest", startDate = DateTime.Now.AddDays(-1), endDate = DateTime.Now.AddDays(1) },
 			});
-			var npc = new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_TOTAL_POINT_RANKING, name = "Herald" };
-			data.npcData.elements = new[] { npc };
 			// Stamina 3 of 5, event 4, 1200 points, rank 7.
 			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
 			{
@@ -1271,18 +1260,17 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Point Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
 			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 		finally
 		{
 			events.SetValue(data.totalPointRankingEventData, saved);
-			data.npcData.elements = savedNpcs;
 		}
 	}
 
@@ -1364,14 +1352,13 @@ public class BattleTests
 					}
 				};
 			});
-			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_TECHNIQUE_GAME };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
 			var rooms = (System.Collections.Generic.List<PvpRoomInfo>)typeof(TechBattleRoomSelectMenu)
 				.GetField("m_RoomList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<TechBattleRoomSelectMenu>());
 			Assert.True(EngineLoop.StepUntil(() => rooms.Count == 2, 2000, 5));
 			Assert.Equal(new long[] { 42, 43 }, rooms.ConvertAll(room => room.room_uid).ToArray());
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 		finally
 		{
@@ -1404,8 +1391,7 @@ public class BattleTests
 			};
 			// A single-player rush on map 7, held from yesterday to tomorrow.
 			Rows(data.technicalBattleData)[5] = new TechnicalBattleElement { id = 5, name = "Trial", course = (byte)TechnicalBattleElement.Course.Single, type = (byte)TechnicalBattleElement.Type.Rush, disp_dungeon_id = 1, map_no = 7, start_date = DateTime.Now.AddDays(-1), end_date = DateTime.Now.AddDays(1) };
-			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_TECHNIQUE_GAME };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			Shown<TechBattleRoomSelectMenu>().OnChildClick(new GameObject("Return"));
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -1417,7 +1403,7 @@ public class BattleTests
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 		finally
 		{
@@ -1455,8 +1441,7 @@ public class BattleTests
 				output.WriteStdString("Aki", false);
 				output.WriteInt(3000);
 			});
-			var npc = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_INSPECTION_RANKING };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Inspection Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<InspectionRanking.InspectionRankingWindow>() != null, 2000, 5));
 			InspectionRanking.InspectionRankingWindow window = Shown<InspectionRanking.InspectionRankingWindow>();
 			Transform mine = window.transform.Find("m_my_ranking_bar");
@@ -1467,7 +1452,7 @@ public class BattleTests
 			Assert.Equal(new[] { "Mira", "Oren" }, rows.ConvertAll(row => row.name).ToArray());
 			Assert.Equal(new[] { 9000, 7000 }, rows.ConvertAll(row => row.inspection).ToArray());
 			Assert.Equal("4", mine.Find("m_ranking_label").GetComponent<UILabel>().text);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
@@ -1532,14 +1517,13 @@ public class BattleTests
 				WriteRankingRow(output, 5, "Knights", 300, 2);
 				WriteRankingRow(output, 9, "Wolves", 500, 1);
 			});
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PV_RANKING };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Battle Ranking Clerk");
 			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
 			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(new[] { "500p", "300p" }, Array.ConvertAll(bars, bar => bar.transform.Find("pointLabel").GetComponent<UILabel>().text));
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
@@ -1593,16 +1577,15 @@ public class BattleTests
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
 			AnswerConsole(session, 100);
-			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
-			NPCController console = PlaceObjectNpc(session, npc);
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
+			Visit("Console");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
 			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
 			Assert.Equal(new[] { "Repair", "Call" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
 			Assert.Equal(new[] { "700/1000", "6/40[-]" }, Array.ConvertAll(bars, bar => bar.PriceLabel.text));
 			Assert.Equal("250" + StringTable.GetStringTable(StringTable.WVW_OBJECT_CONSOLE_WINDOW.COUNT), window.transform.Find("m_HaveCristalNumLabel").GetComponent<UILabel>().text);
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.False(UIManager.MainUIVisible);
 		}
 		finally
 		{
@@ -1630,18 +1613,18 @@ public class BattleTests
 			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
-			var npc = new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE };
-			NPCController console = PlaceObjectNpc(session, npc);
+			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
 			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair" }), Tuple.Create(500, new[] { "Repair", "Rally" }) })
 			{
 				// The player's force (1, red) against force 2's 300 points.
 				AnswerConsole(session, round.Item1, 300);
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, console));
+				Visit("Console");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length > 0, 2000, 5));
 				WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
 				window.OnBackKey();
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 2000, 5));
+				// The service ends: it gives the main UI back.
+				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			}
 		}
 		finally
@@ -1893,12 +1876,11 @@ public class BattleTests
 			{
 				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
 			}
-			var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_PRESETPVP };
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Preset PvP Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PresetSelectBar>() != null, 2000, 5));
 			PresetSelectBar[] bars = Array.FindAll(Shown<PresetSelectPanel>().GetComponentsInChildren<PresetSelectBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Fighter Duel", "Healer Support" }, Array.ConvertAll(bars, bar => bar.transform.Find("m_NameLabel").GetComponent<UILabel>().text));
-			Assert.False(EngineLoop.IsDone(talk));
+			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
@@ -1913,7 +1895,6 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			MasterDataTests.LoadLanguagePack();
 			// The list's one-time hint has been shown.
 			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
 			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWFixedChat);
@@ -1942,7 +1923,6 @@ public class BattleTests
 		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
 		int savedFortCount = data.siegeFortsData.element_count;
 		ConstElement[] savedConsts = data.constData.elements;
-		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
@@ -1988,9 +1968,7 @@ public class BattleTests
 					output.WriteStdString(DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
-			var npc = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_SIEGE_RECEPTION, name = "Herald" };
-			data.npcData.elements = new[] { npc };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Siege Receptionist");
 			CharacterTests.Tap<SiegeMenuWindow>("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
@@ -2004,7 +1982,6 @@ public class BattleTests
 			data.siegeFortsData.elements = savedForts;
 			data.siegeFortsData.element_count = savedFortCount;
 			data.constData.elements = savedConsts;
-			data.npcData.elements = savedNpcs;
 			ListRows(data.fieldEntranceData).Remove(40);
 			SiegeMenuWindowManager.inst = null;
 		}
@@ -2058,22 +2035,30 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
 	/// open for entry, opens the tournament's menu for the player's team that the server gives; its
-	/// entry button shows that team: its leader and points.
+	/// entry button shows that team: its leader, points and members against the qualifying rule's
+	/// team size.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
 	{
 		// The NPC has no greeting text, so its message window closes at once.
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		NPCElement[] savedNpcs = data.npcData.elements;
 		DateTime today = DateTime.Now.Date;
-		using (var session = new FieldSession())
+		var rules = typeof(MasterData<OfficialPvRulesElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		object savedRules = rules.GetValue(data.officialPvRuleData);
+		// The tournament tables, which the start loads from no file (nor has a loader for, so they
+		// are set here as the other unshipped tables are): tournament 5 of the clerk's
+		// shop (3), held from yesterday, qualifying from tomorrow under rule 1, teams of 4.
+		using (var session = new FieldSession((server) =>
+		{
+			Rows(data.officialPvData)[5] = new OfficialPvElement { tournament_no = 5, shopNo = 3, tournament_type = OfficialPvElement.TournamentType.Pvp, qualifying_rule_no = 1,
+				tournament_start_date = today.AddDays(-1), tournament_end_date = today.AddDays(10), qualifying_start_date = today.AddDays(1),
+				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
+			rules.SetValue(data.officialPvRuleData, new[] { new OfficialPvRulesElement { rule_no = 1, team_max_num = 4 } });
+		}))
 		try
 		{
 			LogIn();
-			Rows(data.officialPvData)[5] = new OfficialPvElement { tournament_no = 5, shopNo = 3, tournament_type = OfficialPvElement.TournamentType.Pvp,
-				tournament_start_date = today.AddDays(-1), tournament_end_date = today.AddDays(10), qualifying_start_date = today.AddDays(1),
-				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
 			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
 			{
 				// Team 4, Reds, led by Mio (2): 120 points, 3 members, not recruiting.
@@ -2086,20 +2071,23 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			var npc = new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_OFFICIAL_PVP_MATCHING, name = "Judge", shopNo = 3 };
-			data.npcData.elements = new[] { npc };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
 			CharacterTests.Tap<OfficialPvMenu>(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
-			Assert.True(EngineLoop.StepUntil(() => team.Find("LeaderLabel").GetComponent<UILabel>().text == "Mio", 2000, 5));
+			UILabel members = team.Find("MemberLabel").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(members.text), 2000, 5));
+			Assert.Equal("Mio", team.Find("LeaderLabel").GetComponent<UILabel>().text);
 			Assert.StartsWith("120", team.Find("PointLabel").GetComponent<UILabel>().text);
+			// The members (3) of the rule's 4, about the separator the window's hidden text gives.
+			Assert.StartsWith("3", members.text);
+			Assert.EndsWith("4", members.text);
 		}
 		finally
 		{
 			Rows(data.officialPvData).Remove(5);
-			data.npcData.elements = savedNpcs;
+			rules.SetValue(data.officialPvRuleData, savedRules);
 			OfficialPvMenuManager.Delete();
 		}
 	}
@@ -2163,8 +2151,7 @@ public class BattleTests
 				int equip = asked.IndexOf("EQUIPLIST");
 				return equip >= 0 && asked.IndexOf("INVENTRYLIST", equip) > 0 && !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket));
 			}, 2000, 5));
-			var npc = new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_WVW_COPY_PREPARE };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			Visit("WvW Preparer");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
 			WvW.PrepareWindow2 window = Shown<WvW.PrepareWindow2>();
 			UILabel crystals = window.transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();
