@@ -937,9 +937,6 @@ public class BattleTests
 	public void PvpRoomNpcListsTheServersRooms(bool sportServer)
 	{
 		ConstElement[] savedConsts = GlobalResources.GLOBAL_RESOURCES.constData.elements;
-		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
-		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object saved = elements.GetValue(costs);
 		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
 		PvRuleElement[] savedRules = rules.elements;
 		int savedRuleCount = rules.element_count;
@@ -947,8 +944,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			// The room windows read the level cap (the reincarnation cost table) and the server's group.
-			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			// Each listed room's detail names its rule, which must allow this machine's language.
 			rules.elements = new[] { new PvRuleElement { id = 0 } };
 			rules.element_count = 1;
@@ -986,7 +981,6 @@ public class BattleTests
 		finally
 		{
 			GlobalResources.GLOBAL_RESOURCES.constData.elements = savedConsts;
-			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
 			ServerInfo.currentServerInfo = null;
@@ -1014,9 +1008,6 @@ public class BattleTests
 	[Fact]
 	public void PvpRoomCreateWindowMakesTheRoomAndTimesItsStart()
 	{
-		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
-		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object saved = elements.GetValue(costs);
 		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
 		PvRuleElement[] savedRules = rules.elements;
 		int savedRuleCount = rules.element_count;
@@ -1026,7 +1017,6 @@ public class BattleTests
 			LogIn();
 			int map = 77;
 			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
-			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5).
 			rules.elements = new[] { new PvRuleElement { id = 0, shopNo = 5, mapList = new System.Collections.Generic.List<int> { map } } };
 			rules.element_count = 1;
@@ -1085,7 +1075,6 @@ public class BattleTests
 		}
 		finally
 		{
-			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
 			Fields().Remove(77);
@@ -1101,9 +1090,6 @@ public class BattleTests
 	[Fact]
 	public void PvpRoomDetailWindowJoinsTheRoomTapped()
 	{
-		ReincarnationLevelCostData costs = GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData;
-		var elements = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object saved = elements.GetValue(costs);
 		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
 		PvRuleElement[] savedRules = rules.elements;
 		int savedRuleCount = rules.element_count;
@@ -1111,7 +1097,6 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			elements.SetValue(costs, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			rules.elements = new[] { new PvRuleElement { id = 0 } };
 			rules.element_count = 1;
 			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
@@ -1149,7 +1134,6 @@ public class BattleTests
 		}
 		finally
 		{
-			elements.SetValue(costs, saved);
 			rules.elements = savedRules;
 			rules.element_count = savedRuleCount;
 			Fields().Remove(77);
@@ -1354,10 +1338,9 @@ public class BattleTests
 			});
 			Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
-			var rooms = (System.Collections.Generic.List<PvpRoomInfo>)typeof(TechBattleRoomSelectMenu)
-				.GetField("m_RoomList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Shown<TechBattleRoomSelectMenu>());
-			Assert.True(EngineLoop.StepUntil(() => rooms.Count == 2, 2000, 5));
-			Assert.Equal(new long[] { 42, 43 }, rooms.ConvertAll(room => room.room_uid).ToArray());
+			TechBattleRoomBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo.HasValue)).Length == 2, 2000, 5));
+			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 		finally
@@ -1377,14 +1360,10 @@ public class BattleTests
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
 		ConstElement[] savedConsts = data.constData.elements;
-		var costs = typeof(MasterData<ReincarnationLevelCostElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object savedCosts = costs.GetValue(data.reincarnationLevelCostData);
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
-			// The level cap the room's limits reach (the reincarnation cost table).
-			costs.SetValue(data.reincarnationLevelCostData, new[] { new ReincarnationLevelCostElement { level = 150 } });
 			data.constData.elements = new[] {
 				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
 				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
@@ -1409,7 +1388,6 @@ public class BattleTests
 		{
 			data.constData.elements = savedConsts;
 			Rows(data.technicalBattleData).Remove(5);
-			costs.SetValue(data.reincarnationLevelCostData, savedCosts);
 		}
 	}
 
@@ -1872,10 +1850,6 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(System.IO.Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
-			{
-				Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, p => { }), 200));
-			}
 			Visit("Preset PvP Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PresetSelectBar>() != null, 2000, 5));
 			PresetSelectBar[] bars = Array.FindAll(Shown<PresetSelectPanel>().GetComponentsInChildren<PresetSelectBar>(), bar => bar.gameObject.activeSelf);
