@@ -665,7 +665,7 @@ public class BattleTests
 		}
 	}
 
-	// The player (seat 3, red) on a WvW server (39) with the weapon tables: mob 900 (model "m_cannon", loaded with the bones the
+	// The player (seat 3, put on the red team by the server) on a WvW server (39) with the weapon tables: mob 900 (model "m_cannon", loaded with the bones the
 	// weapon aims, seats and fires from) is an installation weapon whose object has attribute 5;
 	// weapon 31 is boarded with emotion 4 at camera distance 6. Gives back what restores them.
 	static Action WeaponTables(FieldSession session)
@@ -677,8 +677,10 @@ public class BattleTests
 		EmotionElement[] savedEmotions = data.emotionData.elements;
 		int savedEmotionCount = data.emotionData.element_count;
 		ServerInfo savedServer = ServerInfo.currentServerInfo;
+		JoinRed(session);
+		// The seat the weapon's summoner is given (on the login's own seat the summoned weapon
+		// is gone again before the boarding's answer seats the player on it).
 		PlayerController.inst.seatId = (SeatNo)3;
-		PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
 		GameConstants.SetCustomWvWServerNo(39);
 		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
@@ -722,6 +724,18 @@ public class BattleTests
 			output.WriteInt(900);
 			output.WriteShort(3);
 		});
+	}
+
+	// The server's notice that puts the player (on the seat that the login gave it) on the red team.
+	static void JoinRed(FieldSession session)
+	{
+		SeatNo seat = PlayerController.inst.seatId;
+		session.Server.Push(PacketType.PACKET_TYPE_TEAM_TYPE_CHANGE_NOTIFY, (output) =>
+		{
+			output.WriteShort((int)seat);
+			output.WriteInt((int)GameConstants.TeamType.RED);
+		});
+		Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.fieldPlayer.teamType == GameConstants.TeamType.RED, 2000, 5));
 	}
 
 	/// <summary>
@@ -1069,9 +1083,7 @@ public class BattleTests
 			Assert.Equal(map, madeOn);
 			// No name typed: the room takes the pack's default name with the player's.
 			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
-			var timer = typeof(PvStartTimer);
-			Assert.Equal(42L, timer.GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
-			Assert.Equal(30f, timer.GetField("m_Time", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
+			TimesTheRoom(session);
 		}
 		finally
 		{
@@ -1130,7 +1142,7 @@ public class BattleTests
 			detail.OnChildClick(detail.transform.Find("JoinButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(42L, reserved);
-			Assert.Equal(42L, typeof(PvStartTimer).GetField("m_RoomID", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PvStartTimer.inst));
+			TimesTheRoom(session);
 		}
 		finally
 		{
@@ -1138,6 +1150,32 @@ public class BattleTests
 			rules.element_count = savedRuleCount;
 			Fields().Remove(77);
 			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	// The start timer of the room made or joined (42, whose wait the list gives as 30 seconds):
+	// its warning that 30 seconds or less are left shows at once, and within its 10-second
+	// adjustment it asks the server for that room's wait.
+	static void TimesTheRoom(FieldSession session)
+	{
+		var asked = new System.Collections.Generic.List<long>();
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (request) =>
+		{
+			lock (asked)
+			{
+				asked.Add(request.ReadLongLong());
+			}
+			return (output) => WriteRoom(output, false, 0, 0, -1, 77, true);
+		});
+		string warning = StringTable.GetStringTable(StringTable.TableData.WK_PVP_NWB_TITLE_MSG_01);
+		Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Text>(), text => text.text == warning), 200, 5));
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.1f;
+		Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Count > 0; }, 150, 1));
+		EngineLoop.FixedFrameTime = frame;
+		lock (asked)
+		{
+			Assert.All(asked, room => Assert.Equal(42L, room));
 		}
 	}
 
@@ -1588,7 +1626,7 @@ public class BattleTests
 		try
 		{
 			LogIn();
-			PlayerController.inst.fieldPlayer.teamType = GameConstants.TeamType.RED;
+			JoinRed(session);
 			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
 				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
 			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
@@ -2136,13 +2174,11 @@ public class BattleTests
 				EngineLoop.Step(2);
 				window.OnChildClick(new GameObject(button));
 			}
-			// The exchange's bar list holds its bundle bar, as the window's prefab does.
-			typeof(BarListManager).GetField("m_bar_prefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.SetValue(Shown<WvW.CrystalChangeWindow>().GetComponentInChildren<BarListManager>(), Resources.Load<GameObject>("WvW/CrystalChangeBar").GetComponent<WvW.CrystalChangeBar>());
-			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.CrystalChangeBar>() != null, 2000, 5));
-			// The player counts one bundle up (the bar's counter hands its value on).
-			Shown<WvW.CrystalChangeBar>().CounterValueChanged(1);
 			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
+			BarListManager bundles = exchange.GetComponentInChildren<BarListManager>();
+			Assert.True(EngineLoop.StepUntil(() => bundles.bar_list.Count > 0, 2000, 5));
+			// The player counts one bundle up (the bar's counter hands its value on).
+			((WvW.CrystalChangeBar)bundles.bar_list[0]).CounterValueChanged(1);
 			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
 			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
