@@ -752,6 +752,10 @@ public class BattleTests
 		using (var session = FieldPlayTests.Field())
 		{
 			LogIn();
+			// Frames of a fixed 0.02 s: the weapon, which the server refreshes no more, stays for
+			// its 30 seconds of game time however slowly the machine steps (gone, it would give the
+			// main menu back).
+			FieldPlayTests.Play(session);
 			Action restore = WeaponTables(session);
 			try
 			{
