@@ -752,17 +752,11 @@ public class BattleTests
 		using (var session = FieldPlayTests.Field())
 		{
 			LogIn();
-			// Frames of a fixed 0.02 s: the weapon, which the server refreshes no more, stays for
-			// its 30 seconds of game time however slowly the machine steps (gone, it would give the
-			// main menu back).
+			// Frames of a fixed 0.02 s.
 			FieldPlayTests.Play(session);
 			Action restore = WeaponTables(session);
 			try
 			{
-				PushWeapon(session);
-				InstallationWeapon.InstallationWeaponController weapon = null;
-				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
-
 				int sent = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
 				{
@@ -778,6 +772,12 @@ public class BattleTests
 				// The weapon's seat, the object's NPC that the server places there.
 				PlaceObjectNpc(session, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
 				Visit("Cannon Seat");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
+				// The weapon, which the server refreshes no more, stays 30 seconds of game time from
+				// its notice (gone, it would give the main menu back).
+				PushWeapon(session);
+				InstallationWeapon.InstallationWeaponController weapon = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				// The service ends once the player has boarded: it gives the main UI back.
 				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
