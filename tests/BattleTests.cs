@@ -229,7 +229,7 @@ public class BattleTests
 	/// Walks the player up to the field's NPC or object of that name (the touch stick held its
 	/// way in short holds, frames of 0.05 s) and touches it (FieldSession.Touch), as a player does.
 	/// </summary>
-	internal static void Visit(string name)
+	static void Visit(string name)
 	{
 		FieldPlayerController target = null;
 		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), each => each.name == name
