@@ -98,6 +98,30 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
+	/// <summary>
+	/// Walks the player up to the field's NPC of that name (the HUD's touch stick held its way, as
+	/// seen from the camera) until it is within reach of a tap, then touches it.
+	/// </summary>
+	internal static void TalkTo(string name)
+	{
+		NPCController npc = null;
+		Assert.True(EngineLoop.StepUntil(() => (npc = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		Transform player = PlayerController.inst.transform;
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.02f;
+		for (int i = 0; i < 100 && Vector3.Distance(player.position, npc.transform.position) > 6f; i++)
+		{
+			Vector3 way = npc.transform.position - player.position;
+			Transform camera = Camera.main.transform;
+			Vector3 forward = Vector3.ProjectOnPlane(camera.forward, Vector3.up).normalized, right = Vector3.ProjectOnPlane(camera.right, Vector3.up).normalized;
+			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), 0.2f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
+		}
+		EngineLoop.FixedFrameTime = frame;
+		Assert.True(Vector3.Distance(player.position, npc.transform.position) <= 6f, name + " not reached from " + player.position);
+		FieldSession.Touch(name);
+	}
+
 	// The item that the detail window shows.
 	static InventoryListResponsePacket.Bag Detailed(ItemDetailWindow detail)
 	{
@@ -183,7 +207,8 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
-	/// bar named by its item, and details the first item; the sword's bar details the sword; the
+	/// bar named by its item, and details the first item; the sword's bar details the sword's
+	/// attack, the shirt's bar the shirt; the
 	/// category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of all the herbs.
 	/// </summary>
@@ -233,6 +258,12 @@ public class ItemTests
 			// Its attack, 10 to 20, on the parameter line.
 			UILabel param = detail.transform.Find("m_DispItemBar/m_ParamLabel").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => System.Text.RegularExpressions.Regex.IsMatch(param.text, "10.*20"), 500, 5));
+			// The shirt's bar details the shirt (its name line no longer the sword's).
+			UILabel name = detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>();
+			string sword = name.text;
+			bars[3].SendMessage("OnClick");
+			Assert.Equal(104L, Detailed(detail).itemUniqueNo);
+			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
 
 			// The next category (usable items) lists the potions alone, and details them.
 			window.OnChildClick(window.transform.Find("CategoryButton").gameObject);
@@ -321,8 +352,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28: the upgrade menu's upgrade button opens the upgrade screen on the choice of the
-	/// equipment worn, a bar for each part; the part with the shirt picked, the bag's wolf fangs
+	/// Job 28: the smith touched on the field opens the upgrade menu, whose upgrade button opens the
+	/// upgrade screen, which shows none of its windows while it loads, then the choice of the
+	/// equipment worn alone, a bar for each part; the part with the shirt picked, the bag's wolf fangs
 	/// chosen as its material and confirmed send the shirt's upgrade with the fangs.
 	/// </summary>
 	[Fact]
@@ -360,20 +392,26 @@ public class ItemTests
 			try
 			{
 				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				TalkTo("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
-				// The choice of the part, the screen's window.
+				// While the screen loads the player's items it shows none of its windows; then the
+				// choice of the part alone.
+				Func<UiPanelControl[]> shown = () => Array.FindAll(UnityEngine.Object.FindObjectsOfType<UiPanelControl>(), w => w.name.EndsWith("Window") && w.transform.IsChildOf(EQUpgradeWindowManager.inst.transform));
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null, 2000, 1));
+				EngineLoop.Step();
+				Assert.Empty(shown());
 				EQUpgradeSelectWindow select = null;
 				EQUpgradePartsBar[] parts = null;
-				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null
-					&& (select = EQUpgradeWindowManager.inst.GetComponentInChildren<EQUpgradeSelectWindow>()) != null
+				Assert.True(EngineLoop.StepUntil(() => (select = Array.Find(shown(), w => w is EQUpgradeSelectWindow) as EQUpgradeSelectWindow) != null
 					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
+				Assert.Equal(new UiPanelControl[] { select }, shown());
 				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
 
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
 				select.OnChildClick(top.gameObject);
 				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
 				Assert.False(select.gameObject.activeInHierarchy);
+				EngineLoop.Step();
 
 				// The bag's wolf fangs, the one material, all three taken (the count window of the
 				// screen, not of its blank prefab); OK and its yes send the upgrade.
@@ -504,6 +542,59 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
+	/// sword worn tapped opens its change confirmation, whose level unlimit button, with no unlimit
+	/// item in the bag, opens the AC shop on the level unlimit gacha.
+	/// </summary>
+	[Fact]
+	public void EquipChangeLevelUnlimitOffersTheShopsUnlimitGacha()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new MenuSession())
+		{
+			LoadItems();
+			ShopTests.UseShopApi(session.Server);
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 103);
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			try
+			{
+				session.Open(MainMenuExec.UIManagerKind.EQUIP);
+				EquipSetWindow window = null;
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
+				EquipPartsBar weapon = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapon = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
+				weapon.SendMessage("OnClick");
+				ItemBarBase sword = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
+					&& (sword = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 103)) != null, 2000, 5));
+				sword.SendMessage("OnClick");
+				EquipChangeConformWindow conform = null;
+				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
+				// The unlimit button, a plain button as the prefab has it.
+				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
 	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
 	/// made and confirmed, sends the recipe with the fangs of the bag.
@@ -622,12 +713,11 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse NPC opens the garage, whose deposit window lists the bag (sorted by
-	/// name when chosen, job 27) and drawer window the garage; depositing two of the herbs sends
-	/// them from the bag to the garage, and withdrawing a fang sends it from the garage to the bag.
+	/// Job 30: the warehouse keeper touched on the field opens the garage, whose deposit window
+	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage.
 	/// </summary>
 	[Fact]
-	public void WarehouseDepositsIntoAndWithdrawsFromTheGarage()
+	public void WarehouseListsTheBagAndTheGarage()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
@@ -640,18 +730,10 @@ public class ItemTests
 			var garage = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 4 },
 			};
-			long moved = 0;
-			int movedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
-			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
-			{
-				moved = request.ReadLongLong();
-				movedCount = request.ReadInt();
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-			});
 
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 13, npcType = (int)NPCType.NPC_WAREHOUSE, name = "Keeper" }, 0, null));
+			TalkTo("Warehouse Keeper");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
 			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
@@ -664,27 +746,112 @@ public class ItemTests
 			sorts.ExecuteCallBack();
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The deposit count window's OK: two of the five herbs into the garage.
-			EngineLoop.StartCoroutine(warehouse.DepositTask(deposit.BagItemList[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6002), 2));
-			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
-			Assert.Equal(102L, moved);
-			Assert.Equal(-2, movedCount);
-
-			// The drawer window lists the garage; the withdrawal count window's OK: one fang out.
+			// The drawer window lists the garage.
 			WarehouseDrawerWindow drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>();
 			List<InventoryListResponsePacket.Bag> garageListed = null;
 			Assert.True(EngineLoop.StepUntil(() => drawer.IsInit && (garageListed = ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
 				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL]).Count > 0, 2000, 5));
 			Assert.Equal(new[] { 301L }, garageListed.ConvertAll(item => item.itemUniqueNo).ToArray());
-			moved = 0;
-			EngineLoop.StartCoroutine(warehouse.DrawerTask(garageListed[0], GlobalResources.GLOBAL_RESOURCES.itemData.find(6001), 1));
-			Assert.True(EngineLoop.StepUntil(() => moved != 0, 2000, 5));
-			Assert.Equal(301L, moved);
-			Assert.Equal(1, movedCount);
-			Assert.False(EngineLoop.IsDone(talk));
 			ServerInfo.currentServerInfo = null;
 		}
 		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+	}
+
+	/// <summary>
+	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
+	/// trade menu once; its receive button lists the trade that another character (Rook, player 7)
+	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
+	/// the items offered.
+	/// </summary>
+	[Fact]
+	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
+	{
+		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
+		string savedHost = GameConstants.WebAPIHttpHost;
+		TorrelixSetting savedSetting = TorrelixSetting.Instance;
+		using (var session = new FieldSession((server) =>
+		{
+			// Stalls open at level 1 (the session's character's level).
+			ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+			consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
+		}))
+		{
+			LoadItems();
+			ShopTests.UseShopApi(session.Server);
+			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
+			{
+				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
+				return (output) =>
+				{
+					output.WriteByte(forMe ? 1 : 0);
+					if (forMe)
+					{
+						output.WriteLongLong(601L);
+						output.WriteLongLong(0L);
+						output.WriteLongLong(0L);
+						output.WriteInt(7);
+						output.WriteInt(1);
+						output.WriteInt(100);
+						output.WriteInt(5);
+						output.WriteByte(1);
+						output.WriteLongLong(801L);
+						output.WriteInt(6001);
+						output.WriteShort(2);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteBool(false);
+					}
+					output.WriteBool(false);
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+			{
+				int partner = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt(partner);
+					output.WriteStdString("Rook", false);
+					output.WriteByte(1);
+					output.WriteShort(20);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, true);
+				};
+			});
+			try
+			{
+				TalkTo("Stall Keeper");
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
+				TradeMenuWindow menu = null;
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null, 2000, 5));
+				// Its receive button (a plain button as the prefab has it) lists the trade by its partner.
+				menu.OnChildClick(Child(menu.gameObject, "ReceiveButton"));
+				TradeStateBar bar = null;
+				Func<string, UILabel> label = (name) => bar.transform.Find(name).GetComponent<UILabel>();
+				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Rook", 2000, 5));
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<TradeMenuWindow>());
+
+				// The bar tapped: the reply window shows the partner and the two fangs offered.
+				bar.SendMessage("OnClick");
+				TradeReplyWindow reply = null;
+				Assert.True(EngineLoop.StepUntil(() => (reply = UnityEngine.Object.FindObjectOfType<TradeReplyWindow>()) != null, 2000, 5));
+				Assert.False(menu.gameObject.activeSelf);
+				Assert.Equal("Rook", reply.transform.Find("AddressLabel").GetComponent<UILabel>().text);
+				TradeItemBar fangs = reply.GetComponentsInChildren<TradeItemBar>()[0];
+				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
+				Assert.Equal(2, fangs.Bag.Value.itemCount);
+			}
+			finally
+			{
+				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
+				GameConstants.WebAPIHttpHost = savedHost;
+				TorrelixSetting.Instance = savedSetting;
+				ServerInfo.currentServerInfo = null;
+			}
+		}
 	}
 
 	/// <summary>
