@@ -225,35 +225,6 @@ public class BattleTests
 		Assert.True(NetManager.inst.isLogin);
 	}
 
-	/// <summary>
-	/// Walks the player up to the field's NPC or object of that name (the touch stick held its
-	/// way in short holds, frames of 0.05 s) and touches it (FieldSession.Touch), as a player does.
-	/// </summary>
-	static void Visit(string name)
-	{
-		FieldPlayerController target = null;
-		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), each => each.name == name
-			|| each is NPCController npc && npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
-		float frame = EngineLoop.FixedFrameTime;
-		EngineLoop.FixedFrameTime = 0.05f;
-		for (int hold = 0; hold < 60; hold++)
-		{
-			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
-			way.y = 0f;
-			if (way.magnitude < 3f)
-			{
-				break;
-			}
-			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
-			forward.y = right.y = 0f;
-			Coroutine walk = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
-		}
-		EngineLoop.Step(5);
-		EngineLoop.FixedFrameTime = frame;
-		FieldSession.Touch(name);
-	}
-
 	// Enters field fieldNo as the program does (as the portal tests do), with the start's atlases
 	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
@@ -607,7 +578,7 @@ public class BattleTests
 			});
 			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
-				Visit("Reward Box");
+				FieldSession.Visit("Reward Box");
 				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
 				string reward = Shown<ChallengeDungeonRewardItemBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text;
 				Assert.StartsWith("Potion", reward);
@@ -645,7 +616,7 @@ public class BattleTests
 						output.WriteInt(value);
 					}
 				});
-				Visit("Guild War Clerk");
+				FieldSession.Visit("Guild War Clerk");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
 				BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
 				Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
@@ -771,7 +742,7 @@ public class BattleTests
 				});
 				// The weapon's seat, the object's NPC that the server places there.
 				PlaceObjectNpc(session, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
-				Visit("Cannon Seat");
+				FieldSession.Visit("Cannon Seat");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
 				// The weapon, which the server refreshes no more, stays 30 seconds of game time from
 				// its notice (gone, it would give the main menu back).
@@ -868,7 +839,7 @@ public class BattleTests
 					};
 				});
 				PlaceObjectNpc(session, new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = "Cannon Site" });
-				Visit("Cannon Site");
+				FieldSession.Visit("Cannon Site");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
 				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
 				UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
@@ -917,7 +888,7 @@ public class BattleTests
 				WriteRankingRow(output, 1, "Aki", 300, 1);
 				WriteRankingRow(output, 9, "Cho", 50, 3);
 			});
-			Visit("PvP Ranking Clerk");
+			FieldSession.Visit("PvP Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
 			Shown<RankingMenuWindow>().transform.Find("m_pvp_ranking_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
@@ -984,7 +955,7 @@ public class BattleTests
 					WriteRoomRow(output, 43, "brawl");
 				};
 			});
-			Visit("PvP Receptionist");
+			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			PvRoomBar[] bars = null;
@@ -1072,7 +1043,7 @@ public class BattleTests
 					output.WriteByte((int)MapApiResult.Success);
 				};
 			});
-			Visit("PvP Receptionist");
+			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
@@ -1130,7 +1101,7 @@ public class BattleTests
 				reserved = request.ReadLongLong();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Visit("PvP Receptionist");
+			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42), 2000, 5));
@@ -1247,7 +1218,7 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			Visit("League Clerk");
+			FieldSession.Visit("League Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
 			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
 			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
@@ -1286,7 +1257,7 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			Visit("Point Ranking Clerk");
+			FieldSession.Visit("Point Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
 			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
@@ -1378,7 +1349,7 @@ public class BattleTests
 					}
 				};
 			});
-			Visit("Technical Battle Clerk");
+			FieldSession.Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
 			TechBattleRoomBar[] bars = null;
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo.HasValue)).Length == 2, 2000, 5));
@@ -1412,7 +1383,7 @@ public class BattleTests
 			};
 			// A single-player rush on map 7, held from yesterday to tomorrow.
 			Rows(data.technicalBattleData)[5] = new TechnicalBattleElement { id = 5, name = "Trial", course = (byte)TechnicalBattleElement.Course.Single, type = (byte)TechnicalBattleElement.Type.Rush, disp_dungeon_id = 1, map_no = 7, start_date = DateTime.Now.AddDays(-1), end_date = DateTime.Now.AddDays(1) };
-			Visit("Technical Battle Clerk");
+			FieldSession.Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			Shown<TechBattleRoomSelectMenu>().OnChildClick(new GameObject("Return"));
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -1461,7 +1432,7 @@ public class BattleTests
 				output.WriteStdString("Aki", false);
 				output.WriteInt(3000);
 			});
-			Visit("Inspection Ranking Clerk");
+			FieldSession.Visit("Inspection Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<InspectionRanking.InspectionRankingWindow>() != null, 2000, 5));
 			InspectionRanking.InspectionRankingWindow window = Shown<InspectionRanking.InspectionRankingWindow>();
 			Transform mine = window.transform.Find("m_my_ranking_bar");
@@ -1537,7 +1508,7 @@ public class BattleTests
 				WriteRankingRow(output, 5, "Knights", 300, 2);
 				WriteRankingRow(output, 9, "Wolves", 500, 1);
 			});
-			Visit("Battle Ranking Clerk");
+			FieldSession.Visit("Battle Ranking Clerk");
 			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
 			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
@@ -1598,7 +1569,7 @@ public class BattleTests
 				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
 			AnswerConsole(session, 100);
 			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
-			Visit("Console");
+			FieldSession.Visit("Console");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
 			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 			WvWObjectConsoleBar[] bars = window.GetComponentsInChildren<WvWObjectConsoleBar>();
@@ -1638,7 +1609,7 @@ public class BattleTests
 			{
 				// The player's force (1, red) against force 2's 300 points.
 				AnswerConsole(session, round.Item1, 300);
-				Visit("Console");
+				FieldSession.Visit("Console");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length > 0, 2000, 5));
 				WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
@@ -1892,7 +1863,7 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			Visit("Preset PvP Clerk");
+			FieldSession.Visit("Preset PvP Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PresetSelectBar>() != null, 2000, 5));
 			PresetSelectBar[] bars = Array.FindAll(Shown<PresetSelectPanel>().GetComponentsInChildren<PresetSelectBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Fighter Duel", "Healer Support" }, Array.ConvertAll(bars, bar => bar.transform.Find("m_NameLabel").GetComponent<UILabel>().text));
@@ -1984,7 +1955,7 @@ public class BattleTests
 					output.WriteStdString(DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
-			Visit("Siege Receptionist");
+			FieldSession.Visit("Siege Receptionist");
 			CharacterTests.Tap<SiegeMenuWindow>("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
@@ -2087,7 +2058,7 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
-			Visit("Tournament Clerk");
+			FieldSession.Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
 			CharacterTests.Tap<OfficialPvMenu>(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
@@ -2167,7 +2138,7 @@ public class BattleTests
 				int equip = asked.IndexOf("EQUIPLIST");
 				return equip >= 0 && asked.IndexOf("INVENTRYLIST", equip) > 0 && !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket));
 			}, 2000, 5));
-			Visit("WvW Preparer");
+			FieldSession.Visit("WvW Preparer");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
 			WvW.PrepareWindow2 window = Shown<WvW.PrepareWindow2>();
 			UILabel crystals = window.transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();

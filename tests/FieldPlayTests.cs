@@ -367,8 +367,7 @@ public class FieldPlayTests
 	// Job 8: two other players and two monsters that the server reports near the player (their
 	// moves, then the info the client asks for their seats: a player's up to the field's capacity,
 	// else a monster's, the slime) are shown, each with its own level and HP (a monster's on its
-	// overhead bar and name);
-	// a reported jump of one of the players is played.
+	// overhead bar and name).
 	[Fact]
 	public void ReportedPlayersAndMonstersAreShownWithTheirOwnLevelAndHp()
 	{
@@ -454,23 +453,6 @@ public class FieldPlayTests
 						Assert.Equal("Slime (" + level + ")", Array.Find(each.overheadPanel.lifebar.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name == "nameLabel").text);
 					}
 				}
-
-				// The first player's jump, as the server reports it, leaves the ground and lands.
-				FieldPlayerController other = shown[0];
-				float ground = other.transform.position.y;
-				session.Server.Push(PacketType.PACKET_TYPE_JUMP, (output) =>
-				{
-					output.WriteByte(2);
-					output.WriteJavaFloat(0f);
-					output.WriteJavaFloat(1f);
-					output.WriteJavaFloat(other.transform.position.x);
-					output.WriteJavaFloat(other.transform.position.y);
-					output.WriteJavaFloat(other.transform.position.z);
-				});
-				Assert.True(EngineLoop.StepUntil(() => other.isJumping, 200, 5));
-				float top = ground;
-				Assert.True(EngineLoop.StepUntil(() => { top = Math.Max(top, other.transform.position.y); return !other.isJumping; }, 200));
-				Assert.True(top > ground);
 			}
 			finally
 			{

@@ -138,6 +138,35 @@ sealed class FieldSession : IDisposable
 	}
 
 	/// <summary>
+	/// Walks the player up to the field's NPC or object of that name (the touch stick held its
+	/// way in short holds, frames of 0.05 s) and touches it (Touch), as a player does.
+	/// </summary>
+	public static void Visit(string name)
+	{
+		FieldPlayerController target = null;
+		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), each => each.name == name
+			|| each is NPCController npc && npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.05f;
+		for (int hold = 0; hold < 60; hold++)
+		{
+			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
+			way.y = 0f;
+			if (way.magnitude < 3f)
+			{
+				break;
+			}
+			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+			forward.y = right.y = 0f;
+			Coroutine walk = Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
+		}
+		EngineLoop.Step(5);
+		EngineLoop.FixedFrameTime = frame;
+		Touch(name);
+	}
+
+	/// <summary>
 	/// Walks the player with the touch stick towards the field's NPC of that name (its element's
 	/// name), half a second at a time, until it stands within the metres given (a tap reaches an
 	/// NPC up to ten metres away).

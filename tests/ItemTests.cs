@@ -98,30 +98,6 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
-	/// <summary>
-	/// Walks the player up to the field's NPC of that name (the HUD's touch stick held its way, as
-	/// seen from the camera) until it is within reach of a tap, then touches it.
-	/// </summary>
-	internal static void TalkTo(string name)
-	{
-		NPCController npc = null;
-		Assert.True(EngineLoop.StepUntil(() => (npc = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
-		Transform player = PlayerController.inst.transform;
-		float frame = EngineLoop.FixedFrameTime;
-		EngineLoop.FixedFrameTime = 0.02f;
-		for (int i = 0; i < 100 && Vector3.Distance(player.position, npc.transform.position) > 6f; i++)
-		{
-			Vector3 way = npc.transform.position - player.position;
-			Transform camera = Camera.main.transform;
-			Vector3 forward = Vector3.ProjectOnPlane(camera.forward, Vector3.up).normalized, right = Vector3.ProjectOnPlane(camera.right, Vector3.up).normalized;
-			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), 0.2f);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
-		}
-		EngineLoop.FixedFrameTime = frame;
-		Assert.True(Vector3.Distance(player.position, npc.transform.position) <= 6f, name + " not reached from " + player.position);
-		FieldSession.Touch(name);
-	}
-
 	// The item that the detail window shows.
 	static InventoryListResponsePacket.Bag Detailed(ItemDetailWindow detail)
 	{
@@ -392,7 +368,7 @@ public class ItemTests
 			try
 			{
 				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
-				TalkTo("Smith");
+				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
 				// While the screen loads the player's items it shows none of its windows; then the
 				// choice of the part alone.
@@ -733,7 +709,7 @@ public class ItemTests
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
 
-			TalkTo("Warehouse Keeper");
+			FieldSession.Visit("Warehouse Keeper");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
 			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
@@ -822,7 +798,7 @@ public class ItemTests
 			});
 			try
 			{
-				TalkTo("Stall Keeper");
+				FieldSession.Visit("Stall Keeper");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
 				TradeMenuWindow menu = null;
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null, 2000, 5));

@@ -473,7 +473,7 @@ public class ShopTests
 			});
 			// a device that has shown the gacha's first hint
 			PlayerPrefs.SetInt("CopperCoinGashaManager/FirstInstance", 1);
-			Visit("Pet Keeper");
+			FieldSession.Visit("Pet Keeper");
 			// The pet window takes taps once it and its status window have read the pets.
 			PetManageWindow pets = null;
 			var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
@@ -502,32 +502,6 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
 		}
-	}
-
-	// Walks the player up to the field's NPC of that name (the touch stick held its way in short
-	// holds) and touches it, as a player does (the touch reaches NPCs within 10 of the player).
-	static void Visit(string name)
-	{
-		FieldPlayerController target = null;
-		Assert.True(EngineLoop.StepUntil(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), npc => npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
-		float frame = EngineLoop.FixedFrameTime;
-		EngineLoop.FixedFrameTime = 0.05f;
-		for (int hold = 0; hold < 60; hold++)
-		{
-			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
-			way.y = 0f;
-			if (way.magnitude < 3f)
-			{
-				break;
-			}
-			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
-			forward.y = right.y = 0f;
-			Coroutine walk = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
-		}
-		EngineLoop.Step(5);
-		EngineLoop.FixedFrameTime = frame;
-		FieldSession.Touch(name);
 	}
 
 	// The window's label of that name.
