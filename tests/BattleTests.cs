@@ -261,14 +261,7 @@ public class BattleTests
 				output.WriteJavaFloat(1f);
 			};
 		});
-		session.Server.Account.FieldNo = fieldNo;
-		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-		{
-			output.WriteStdString("localhost", false);
-			output.WriteInt(session.Server.Port);
-			output.WriteInt(fieldNo);
-			output.WriteInt(0);
-		});
+		session.MoveTo(fieldNo);
 		entering?.Invoke();
 		Assert.True(login.Entered());
 		return login;

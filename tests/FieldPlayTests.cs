@@ -244,14 +244,7 @@ public class FieldPlayTests
 			{
 				using (var login = new MapLogin(new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS }))
 				{
-					session.Server.Account.FieldNo = 5;
-					session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-					{
-						output.WriteStdString("localhost", false);
-						output.WriteInt(session.Server.Port);
-						output.WriteInt(5);
-						output.WriteInt(0);
-					});
+					session.MoveTo(5);
 					Assert.True(login.Entered(), Log(log));
 					session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
 					{

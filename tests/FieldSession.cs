@@ -95,6 +95,22 @@ sealed class FieldSession : IDisposable
 	}
 
 	/// <summary>
+	/// The server's move of the player's character to that field: the field kept on the account and
+	/// the push (MOBFIELDCHANGE) on which NetManager logs in to that field's map.
+	/// </summary>
+	public void MoveTo(int fieldNo)
+	{
+		Server.Account.FieldNo = fieldNo;
+		Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
+		{
+			output.WriteStdString("localhost", false);
+			output.WriteInt(Server.Port);
+			output.WriteInt(fieldNo);
+			output.WriteInt(0);
+		});
+	}
+
+	/// <summary>
 	/// Steps frames (a fixed 0.1 s each) until the player, put above the blank map by the login, has
 	/// landed on the field scene's ground and the camera has come to rest behind it.
 	/// </summary>

@@ -852,14 +852,7 @@ public class HousingTests : IDisposable
 			// The server's move to the guild room's field.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
 			Action served = ServeModels(session);
-			session.Server.Account.FieldNo = field;
-			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-			{
-				output.WriteStdString("localhost", false);
-				output.WriteInt(session.Server.Port);
-				output.WriteInt(field);
-				output.WriteInt(0);
-			});
+			session.MoveTo(field);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
@@ -1502,14 +1495,7 @@ public class HousingTests : IDisposable
 			// The server's move to the layout map.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
 			Action served = ServeModels(session);
-			session.Server.Account.FieldNo = field;
-			session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-			{
-				output.WriteStdString("localhost", false);
-				output.WriteInt(session.Server.Port);
-				output.WriteInt(field);
-				output.WriteInt(0);
-			});
+			session.MoveTo(field);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));

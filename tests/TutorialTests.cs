@@ -21,14 +21,7 @@ public class TutorialTests
 	{
 		FieldPlayTests.Play(session);
 		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" });
-		session.Server.Account.FieldNo = 20002;
-		session.Server.Push(PacketType.PACKET_TYPE_MOBFIELDCHANGE, (output) =>
-		{
-			output.WriteStdString("localhost", false);
-			output.WriteInt(session.Server.Port);
-			output.WriteInt(20002);
-			output.WriteInt(0);
-		});
+		session.MoveTo(20002);
 		Assert.True(login.Entered());
 		return login;
 	}
