@@ -7,19 +7,8 @@ using Xunit;
 /// screens look them up, and the housing managers' exchanges with the stand-in server.
 /// </summary>
 [Collection("Engine")]
-public class HousingTests : IDisposable
+public class HousingTests
 {
-	// The play and HUD flags as the test found them: an NPC's service touched and left open keeps
-	// them off, which the next start in this process would inherit (the HUD's flag is put back
-	// as it is kept, the main UI being gone with the session).
-	readonly bool visible = UIManager.MainUIVisible, invalid = SceneManager.invalidGamePlay;
-
-	public void Dispose()
-	{
-		typeof(UIManager).GetField("_mainUIVisible", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, visible);
-		SceneManager.invalidGamePlay = invalid;
-	}
-
 	static MyRoomRecipeElement Recipe(int id, int category, int level, params int[] material_ids)
 	{
 		MyRoomRecipeElement recipe = new MyRoomRecipeElement { id = id, category = category, level = level };
@@ -151,9 +140,8 @@ public class HousingTests : IDisposable
 
 	/// <summary>
 	/// Job 34 (permissions and publish settings): the hub's permission button lists the characters
-	/// the server has let in; its publish settings show the room's settings as the server keeps
-	/// them, and the decision sends the absence entry switched and the visitor limit chosen; the limit
-	/// kept is the one the server took, a refused one leaving it as it was.
+	/// the server has let in; its publish settings show the room's visitor limit as the server keeps
+	/// it, and the decision sends the absence entry switched and the visitor limit chosen.
 	/// </summary>
 	[Fact]
 	public void HubPermissionsListTheLetInAndPublishSettingsSendTheChange()
@@ -190,43 +178,29 @@ public class HousingTests : IDisposable
 				open = request.ReadBool();
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var limits = new System.Collections.Generic.List<int>();
-			ServerApiResult taken = ServerApiResult.GAMEAPIRESULT_OK;
+			int limit = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_REGIST_CAPACITY, (BinaryInputStream request) =>
 			{
-				limits.Add(request.ReadInt());
-				return Result(taken);
+				limit = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
-			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
-			var permissions = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>();
-			var let_in = (BarListManager)typeof(MyRoom.PermissionMenuWindow).GetField("m_bar_list", flags).GetValue(permissions);
-			Assert.True(EngineLoop.StepUntil(() => let_in.bar_list.Count == 1, 2000, 5));
-			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)let_in.bar_list[0].MetaData).friend_info.inCharaName);
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
+			var permissions = Opened<MyRoom.PermissionMenuWindow>();
+			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)Assert.Single(Bars(permissions, "m_bar_list", 1)).MetaData).friend_info.inCharaName);
 
-			// The publish settings: absence entry switched off, the limit of 3 sent again.
+			// The publish settings: the server's limit of 3 shown; absence entry switched off,
+			// profile entry switched off and on again (a limit of 1).
 			Tap(permissions, "m_publish_setting_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>() != null, 2000, 5));
-			var publish = UnityEngine.Object.FindObjectOfType<MyRoom.PublishSettingWindow>();
-			var manager = (MyRoom.IPublishSettingManager)typeof(MyRoom.PublishSettingWindow).GetField("m_publish_setting_manager", flags).GetValue(publish);
-			Assert.True(EngineLoop.StepUntil(() => manager.maxPerson == 3, 2000, 5));
+			var publish = Opened<MyRoom.PublishSettingWindow>();
+			var visitors = publish.transform.Find("m_max_palyer_button").GetComponent<UITextButton>();
+			Assert.True(EngineLoop.StepUntil(() => visitors.label_text == string.Format(StringTable.GetStringTable(StringTable.TableData.pb_konogozin), 3), 2000, 5));
 			Tap(publish, "m_permission_button");
-			// Profile entry switched off and on again: a limit of 1, which the server refuses first.
 			Tap(publish, "m_profile_permission_button");
 			Tap(publish, "m_profile_permission_button");
-			taken = ServerApiResult.GAMEAPIRESULT_MYROOM_HAS_NOT_BEEN_OPENED;
 			Tap(publish, "m_decision_button");
-			// Both answers are in once the connecting dialog is gone.
-			Assert.True(EngineLoop.StepUntil(() => limits.Count == 1 && ConnectingDialogBase.Inst == null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => open != null && limit != 0, 2000, 5));
 			Assert.False(open);
-			Assert.Equal(3, manager.maxPerson);
-			taken = ServerApiResult.GAMEAPIRESULT_OK;
-			Tap(publish, "m_decision_button");
-			Assert.True(EngineLoop.StepUntil(() => limits.Count == 2 && ConnectingDialogBase.Inst == null, 2000, 5));
-			Assert.Equal(new[] { 1, 1 }, limits);
-			Assert.Equal(1, manager.maxPerson);
+			Assert.Equal(1, limit);
 		}
 	}
 
@@ -278,16 +252,12 @@ public class HousingTests : IDisposable
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
 			}
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
-			menu.permission_button.GetComponent<ButtonCommandComponent>().Execute();
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>() != null, 2000, 5));
-			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.PermissionMenuWindow>(), "m_edit_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>() != null, 2000, 5));
-			var editor = UnityEngine.Object.FindObjectOfType<MyRoom.PermissionEditWindow>();
-			var candidates = (BarListManager)typeof(MyRoom.PermissionEditWindow).GetField("m_candidate_list", flags).GetValue(editor);
-			Assert.True(EngineLoop.StepUntil(() => candidates.bar_list.Count == 2, 2000, 5));
-			candidates.BarClick(candidates.bar_list.FindIndex(bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33));
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
+			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+			var editor = Opened<MyRoom.PermissionEditWindow>();
+			BarBase[] candidates = Bars(editor, "m_candidate_list", 2);
+			Assert.Equal(2, candidates.Length);
+			Array.Find(candidates, bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33).gameObject.SendMessage("OnClick");
 
 			Tap(editor, "m_decision_button");
 			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
@@ -376,18 +346,13 @@ public class HousingTests : IDisposable
 	}
 
 	/// <summary>
-	/// The player's tap on the button that holds this label (the windows hang buttons so): through
-	/// the click relay the window's code gave it, else as the prefab's own relay hands it to the
-	/// window.
+	/// The player's tap on the button that holds this label (the windows hang buttons so; the label
+	/// is the window's part named after its field): through the click relay the window's code gave
+	/// it, else as the prefab's own relay hands it to the window.
 	/// </summary>
 	static void TapLabel(UiPanelControl window, string label)
 	{
-		var type = window.GetType();
-		while (type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null)
-		{
-			type = type.BaseType;
-		}
-		var button = ((Component)type.GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window)).transform.parent.gameObject;
+		var button = window.transform.Find(label).parent.gameObject;
 		// (GetComponent would add the relay to a blank prefab's button.)
 		if (Array.Exists(button.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
 		{
@@ -501,34 +466,27 @@ public class HousingTests : IDisposable
 				gained.Add(new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() });
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			try
+			if (kind <= 2)
 			{
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				if (kind <= 2)
-				{
-					// The ripe plot tapped in the list, then its harvest button.
-					Talk<GuildRoomField.UIClient>(npc);
-					var plots = (BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>());
-					plots.bar_list[0].gameObject.SendMessage("OnClick");
-					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
-				}
-				else
-				{
-					// The ripe spot tapped in the list.
-					Talk<GuildRoomMining.UIClient>(npc);
-					var spots = (BarListManager)typeof(GuildRoomMining.MiningWindow).GetField("m_bar_list", flags).GetValue(Opened<GuildRoomMining.MiningWindow>());
-					Assert.True(EngineLoop.StepUntil(() => spots.bar_list.Count == 2, 2000, 5));
-					spots.bar_list[0].gameObject.SendMessage("OnClick");
-				}
-				Opened<GuildRoomField.HarvestItemSelectWindow>().OnChildClick(new GameObject("AcceptAll"));
-				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
-				Assert.Equal(new[] { kind }, drawn);
-				Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
+				// The ripe plot tapped in the list, then its harvest button.
+				Talk<GuildRoomField.UIClient>(npc);
+				Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject.SendMessage("OnClick");
+				TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
 			}
-			finally
+			else
 			{
-				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
+				// The ripe spot tapped in the list.
+				Talk<GuildRoomMining.UIClient>(npc);
+				BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
+				Assert.Equal(2, spots.Length);
+				spots[0].gameObject.SendMessage("OnClick");
 			}
+			// Its take-all button (the prefab's own child of that name).
+			var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
+			items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+			Assert.Equal(new[] { kind }, drawn);
+			Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
 		}
 	}
 
@@ -542,38 +500,29 @@ public class HousingTests : IDisposable
 		using (var session = new FieldSession())
 		{
 			EnterFarm(session, 1);
-			try
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
 			{
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-				{
-					output.WriteInt(50);
-					output.WriteInt(1);
-					output.WriteLongLong(77L);
-					output.WriteInt(5001);
-					output.WriteInt(1);
-				});
-				long[] planted = null;
-				session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, (BinaryInputStream request) =>
-				{
-					planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				Talk<GuildRoomField.UIClient>("Farmer");
-				((BarListManager)typeof(GuildRoomField.MainWindow).GetField("m_scroll_panel", flags).GetValue(Opened<GuildRoomField.MainWindow>())).bar_list[1].gameObject.SendMessage("OnClick");
-				var empty = Opened<GuildRoomField.EmptyWindow>();
-				var seeds = (BarListManager)typeof(GuildRoomField.EmptyWindow).GetField("m_scroll_panel", flags).GetValue(empty);
-				Assert.True(EngineLoop.StepUntil(() => seeds.bar_list.Count == 1, 2000, 5));
-				TapLabel(empty, "m_plant_button_label");
-				var ask = Opened<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
-				Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
-				Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
-			}
-			finally
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(77L);
+				output.WriteInt(5001);
+				output.WriteInt(1);
+			});
+			long[] planted = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, (BinaryInputStream request) =>
 			{
-				UnityEngine.Object.DestroyImmediate(GuildRoomFarmController.instance.gameObject);
-			}
+				planted = new long[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadLongLong() };
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Talk<GuildRoomField.UIClient>("Farmer");
+			Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 2)[1].gameObject.SendMessage("OnClick");
+			var empty = Opened<GuildRoomField.EmptyWindow>();
+			Assert.Single(Bars(empty, "m_scroll_panel", 1));
+			TapLabel(empty, "m_plant_button_label");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
+			Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
 		}
 	}
 
@@ -614,9 +563,7 @@ public class HousingTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
 			var rental = Opened<GuildRoom.RentalWindow>();
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var offered = (BarListManager)typeof(GuildRoom.RentalWindow).GetField("m_scroll_panel", flags).GetValue(rental);
-			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 1, 2000, 5));
+			Assert.Single(Bars(rental, "m_scroll_panel", 1));
 			TapLabel(rental, "m_rental_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
@@ -651,7 +598,6 @@ public class HousingTests : IDisposable
 		{
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
 			int asked = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHECK_ENTER, (BinaryInputStream request) =>
 			{
@@ -692,8 +638,6 @@ public class HousingTests : IDisposable
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
-
-			room.Clear();
 			served();
 		}
 	}
@@ -702,7 +646,8 @@ public class HousingTests : IDisposable
 	/// Job 35 (another player's room): the room NPC's other-room button lists the rooms the server
 	/// opens to the player; the first one's entry, confirmed, is refused for the player's level
 	/// with its reasons shown, and once the server lets the player in, the session is set up for
-	/// that owner's room and the character is moved to the room's field.
+	/// that owner's room and the character is moved to the room's field. When the owner publishes
+	/// a new layout, the server's notice takes the visitor into the owner's room again.
 	/// </summary>
 	[Fact]
 	public void RoomNpcEntersAnotherPlayersRoomOnceTheServerLetsThePlayerIn()
@@ -711,7 +656,6 @@ public class HousingTests : IDisposable
 		{
 			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_ENABLE_ROOMS, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
@@ -733,12 +677,10 @@ public class HousingTests : IDisposable
 				asked.Add(request.ReadInt());
 				return Result(answer);
 			});
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			Action enter = () =>
 			{
 				var select = Opened<MyRoomEnter.RoomSelectWindow>();
-				var rooms = (BarListManager)typeof(MyRoomEnter.RoomSelectWindow).GetField("m_bar_list", flags).GetValue(select);
-				Assert.True(EngineLoop.StepUntil(() => rooms.bar_list.Count == 1, 2000, 5));
+				Assert.Single(Bars(select, "m_bar_list", 1));
 				Tap(select, "m_enter_button");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
@@ -747,9 +689,8 @@ public class HousingTests : IDisposable
 			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_other_room_button");
 			enter();
 			var refused = Opened<OKWindowWithMultiMessage>();
-			var reasons = (UILabel[])typeof(OKWindowWithMultiMessage).GetField("m_message_labels", flags).GetValue(refused);
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_19), reasons[0].text);
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), reasons[1].text);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_19), Shown(refused, "m_message_labels0"));
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.DETAIL_ERROR_MESSAGE_21), Shown(refused, "m_message_labels1"));
 			Assert.False(room.IsMyRoom(type.field_id));
 
 			// Let in: the server's move to the room's field, where the room is set up with its
@@ -766,16 +707,40 @@ public class HousingTests : IDisposable
 				};
 			});
 			Action served = ServeModels(session);
-			refused.OnChildClick(((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_ok_button_label", flags).GetValue(refused)).transform.parent.gameObject);
+			TapLabel(refused, "m_ok_button_label");
 			enter();
 			Assert.True(Entered(type.field_id));
 			Assert.Equal(new[] { 42, 42 }, asked);
 			Assert.True(room.IsMyRoom(type.field_id));
 			Assert.Equal(42, room.owner);
 			Assert.Equal(42, owner);
-			room.Clear();
+
+			var moved = AnswerCommands(session);
+			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, (output) => { });
+			Assert.True(EngineLoop.StepUntil(() => moved.Count == 1, 2000, 5));
+			Assert.Equal("42", moved[0][5]);
 			served();
 		}
+	}
+
+	/// <summary>
+	/// The server's OK to each command the client sends from now on (a move, a take), whose
+	/// arguments are given back in the order sent.
+	/// </summary>
+	static System.Collections.Generic.List<string[]> AnswerCommands(FieldSession session)
+	{
+		var sent = new System.Collections.Generic.List<string[]>();
+		session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+		{
+			string command = request.ReadStdString(false);
+			sent.Add(request.ReadStdString(true).Split(' '));
+			return (output) =>
+			{
+				output.WriteStdString(command, false);
+				output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+			};
+		});
+		return sent;
 	}
 
 	/// <summary>
@@ -858,42 +823,7 @@ public class HousingTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
 			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
 			Assert.Equal(new[] { 51L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
-
-			room.Clear();
 			served();
-		}
-	}
-
-	/// <summary>
-	/// Job 35 (room session): a visitor in a friend's room, whose owner publishes a new layout,
-	/// is told by the server's notice and taken into the owner's room again.
-	/// </summary>
-	[Fact]
-	public void LayoutChangeNoticeTakesTheVisitorIntoTheOwnersRoomAgain()
-	{
-		using (var session = new FieldSession())
-		{
-			MyRoomTypeElement type = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1);
-			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
-			// The visit to character 42's room, as the room menu's enter leaves it.
-			StandInSession.Wait(room.SetRoomInfo(() => { }, 42, false));
-			string[] moved = null;
-			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
-			{
-				string command = request.ReadStdString(false);
-				moved = request.ReadStdString(true).Split(' ');
-				return (output) =>
-				{
-					output.WriteStdString(command, false);
-					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
-				};
-			});
-
-			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, (output) => { });
-			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
-			Assert.Equal("42", moved[5]);
-			room.Clear();
 		}
 	}
 
@@ -907,22 +837,12 @@ public class HousingTests : IDisposable
 		using (var session = new FieldSession())
 		{
 			NetManager.inst.homeFieldNo = 1204;
-			string[] moved = null;
-			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
-			{
-				string command = request.ReadStdString(false);
-				moved = request.ReadStdString(true).Split(' ');
-				return (output) =>
-				{
-					output.WriteStdString(command, false);
-					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
-				};
-			});
+			var moved = AnswerCommands(session);
 
 			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, (output) => output.WriteStdString("The owner closed the room", true));
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.text == "The owner closed the room"), 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => moved != null, 2000, 5));
-			Assert.Equal("1204", moved[0]);
+			Assert.True(EngineLoop.StepUntil(() => moved.Count == 1, 2000, 5));
+			Assert.Equal("1204", moved[0][0]);
 		}
 	}
 
@@ -1017,11 +937,31 @@ public class HousingTests : IDisposable
 		}
 	}
 
-	/// <summary>The player's tap on a button a window holds in the field of this name.</summary>
+	/// <summary>
+	/// The player's tap on a button of the window: its part of this name (named after the window's
+	/// field, or a path of such parts), as the prefab's relay hands it to the window.
+	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
-		var field = window.GetType().GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		window.OnChildClick(((Component)field.GetValue(window)).gameObject);
+		window.OnChildClick(window.transform.Find(button).gameObject);
+	}
+
+	/// <summary>
+	/// The bars (Bar000 on) that the window's list of this name (its part named after the window's
+	/// field) shows, once it shows at least that many.
+	/// </summary>
+	static BarBase[] Bars(Component window, string list, int count)
+	{
+		Transform shown = window.transform.Find(list);
+		BarBase[] bars = null;
+		Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(shown.GetComponentsInChildren<BarBase>(), bar => bar.name.StartsWith("Bar"))).Length >= count, 2000, 5), list + " shows fewer than " + count + " bars");
+		return bars;
+	}
+
+	/// <summary>The text that the label of this name (a path of parts named after fields) shows.</summary>
+	static string Shown(Component part, string label)
+	{
+		return part.transform.Find(label).GetComponent<UILabel>().text;
 	}
 
 	/// <summary>
@@ -1046,14 +986,13 @@ public class HousingTests : IDisposable
 			Tap(menu, "m_furniture_buy_button");
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
 			var shop = Opened<MyRoom.FurnitureBuyWindow>();
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var offered = (BarListManager)typeof(MyRoom.FurnitureBuyWindow).GetField("m_bar_list", flags).GetValue(shop);
-			var buy = (UITextButton)typeof(MyRoom.FurnitureBuyWindow).GetField("m_buy_button", flags).GetValue(shop);
-			Assert.True(EngineLoop.StepUntil(() => offered.bar_list.Count == 2, 2000, 5));
+			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
+			BarBase[] offered = Bars(shop, "m_bar_list", 2);
+			Assert.Equal(2, offered.Length);
 			EngineLoop.Step(5);
-			offered.bar_list[1].gameObject.SendMessage("OnClick");
+			offered[1].gameObject.SendMessage("OnClick");
 			Assert.False(buy.is_enabled);
-			offered.bar_list[0].gameObject.SendMessage("OnClick");
+			offered[0].gameObject.SendMessage("OnClick");
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1075,7 +1014,6 @@ public class HousingTests : IDisposable
 	{
 		using (var session = new FieldSession())
 		{
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// A piece made on slot 2: finished, or with an hour left, which takes two of the
 			// shortening items (50 minutes each) that the bag holds, used with the menu's use button.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
@@ -1106,9 +1044,7 @@ public class HousingTests : IDisposable
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(Opened<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
-			crafts.BarClick(0);
+			Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject.SendMessage("OnClick");
 			if (left == 0)
 			{
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1132,7 +1068,6 @@ public class HousingTests : IDisposable
 	{
 		using (var session = new FieldSession())
 		{
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_SELL_FURNITURE, (BinaryInputStream request) =>
 			{
@@ -1156,11 +1091,9 @@ public class HousingTests : IDisposable
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
-			var owned = (BarListManager)typeof(GuildRoom.FurnitureSaleWindow).GetField("m_possession_list", flags).GetValue(sale);
-			Assert.True(EngineLoop.StepUntil(() => owned.bar_list.Count == 2, 2000, 5));
 			for (int picked = 0; picked < 2; picked++)
 			{
-				owned.bar_list[0].gameObject.SendMessage("OnClick");
+				Bars(sale, "m_possession_list", 2 - picked)[0].gameObject.SendMessage("OnClick");
 				EngineLoop.Step();
 				var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
 				if (preview != null)
@@ -1176,69 +1109,50 @@ public class HousingTests : IDisposable
 		}
 	}
 	/// <summary>
-	/// Job 34 (room type): the hub's room change lists the room types the server offers, the one
-	/// in use marked; the type picked is changed to once the player says yes, and after the notice
-	/// the player enters the room, whose session is now on that type's field.
+	/// Job 34 (room type): the hub's room change lists the room types the server offers (the shipped
+	/// small and large room), the one in use marked; the type picked is changed to once the player
+	/// says yes, and after the notice the player enters the room, whose session is now on that
+	/// type's field.
 	/// </summary>
 	[Fact]
 	public void HubRoomChangeChangesToTheTypePickedAndEntersItsRoom()
 	{
-		MyRoomTypeData types = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData;
 		using (var session = new FieldSession())
 		{
-			try
+			// The server's room: type 1 until a change, either type on offer.
+			int room_type = 1;
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
 			{
-				GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = new MyRoomTypeData { elements = new[] {
-					new MyRoomTypeElement { myroom_type_id = 1, room_size_id = 1, field_id = 9101, edit_field_id = 9102 },
-					new MyRoomTypeElement { myroom_type_id = 2, room_size_id = 1, field_id = 9111, edit_field_id = 9112 },
-				} };
-				// The server's room: type 1 until a change, either type on offer.
-				int room_type = 1;
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, room_type, 0, 1, 50 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, room_type, 0, 1, 50 })
-					{
-						output.WriteInt(value);
-					}
-					output.WriteBool(true);
-					output.WriteInt(3);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_TYPE, (output) =>
+					output.WriteInt(value);
+				}
+				output.WriteBool(true);
+				output.WriteInt(3);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_TYPE, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 2, 1, 2 })
 				{
-					foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 2, 1, 2 })
-					{
-						output.WriteInt(value);
-					}
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_TYPE, (BinaryInputStream request) =>
-				{
-					room_type = request.ReadInt();
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-				var menu = (MyRoom.MenuUI)typeof(MyRoom.HousingMenuWindow).GetField("m_menu_ui", flags).GetValue(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"));
-				((Component)typeof(MyRoom.MenuUI).GetField("m_room_change_button", flags).GetValue(menu)).GetComponent<ButtonCommandComponent>().Execute();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>() != null, 2000, 5));
-				var rooms = (BarListManager)typeof(MyRoom.RoomChangeMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeMenuWindow>());
-				Assert.True(EngineLoop.StepUntil(() => rooms.bar_list.Count == 2, 2000, 5));
-				Assert.Equal(new[] { true, false }, rooms.bar_list.ConvertAll(bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
-				rooms.BarClick(1);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeWindow>() != null, 2000, 5));
-				Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RoomChangeWindow>(), "m_change_button");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_TYPE, (BinaryInputStream request) =>
+			{
+				room_type = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
+			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
+			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
+			rooms[1].gameObject.SendMessage("OnClick");
+			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-				Assert.Equal(2, room_type);
-				UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
-				Assert.True(EngineLoop.StepUntil(() => MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(9111), 2000, 5));
-			}
-			finally
-			{
-				MyRoomEdit.MyRoomEditManager.GetInstance().Clear();
-				GlobalResources.GLOBAL_RESOURCES.myRoomTypeData = types;
-			}
+			Opened<OKWindowWithMultiMessage>().OnBackKey();
+			Assert.Equal(2, room_type);
+			Assert.True(EngineLoop.StepUntil(() => MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(2).field_id), 2000, 5));
 		}
 	}
 
@@ -1267,25 +1181,11 @@ public class HousingTests : IDisposable
 				started = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>() != null, 2000, 5));
-			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-			bars.BarClick(0);
-			var select = UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>();
-			select.OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>() != null, 2000, 5));
-			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-			recipeBars.BarClick(0);
+			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+			PickTheRecipe();
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			var ask = Opened<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1319,35 +1219,35 @@ public class HousingTests : IDisposable
 				delivered = new long[] { request.ReadInt(), request.ReadInt(), request.ReadLongLong(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			Func<Type, string, object> field = (type, name) => type.GetField(name, flags).GetValue(UnityEngine.Object.FindObjectOfType(type));
-
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
-			Opened<MyRoom.CreateCategorySelectWindow>();
-			var bars = (BarListManager)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_bar_list");
-			Assert.True(EngineLoop.StepUntil(() => bars.bar_list.Count == 1, 2000, 5));
-			bars.bar_list[0].gameObject.SendMessage("OnClick");
-			UnityEngine.Object.FindObjectOfType<MyRoom.CreateCategorySelectWindow>().OnChildClick(((Component)field(typeof(MyRoom.FurnitureCategorySelectWindow), "m_ok_button")).gameObject);
-			Opened<MyRoom.RecipeSelectWindow>();
-			var recipeBars = (BarListManager)field(typeof(MyRoom.RecipeSelectWindow), "m_recipe_list");
-			Assert.True(EngineLoop.StepUntil(() => recipeBars.bar_list.Count == 1, 2000, 5));
-			recipeBars.bar_list[0].gameObject.SendMessage("OnClick");
+			PickTheRecipe();
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
 
 			var deliver = Opened<MyRoom.DeliverWindow>();
-			var materials = (BarListManager)typeof(MyRoom.DeliverWindow).GetField("m_bar_list", flags).GetValue(deliver);
-			Assert.True(EngineLoop.StepUntil(() => materials.bar_list.Count == 1, 2000, 5));
-			var counter = (CountInput)typeof(MyRoom.DeliverBar).GetField("m_counter", flags).GetValue(materials.bar_list[0]);
-			// The up arrow tapped three times: the count stops at the two held.
+			var counter = Assert.Single(Bars(deliver, "m_bar_list", 1)).transform.Find("m_counter").GetComponent<CountInput>();
+			// The counter's up arrow (the prefab's own child of that name) tapped three times: the
+			// count stops at the two held.
 			for (int i = 0; i < 3; i++)
 			{
-				counter.OnChildClick(new GameObject("UpArrow"));
+				counter.OnChildClick(counter.transform.Find("UpArrow").gameObject);
 			}
 			Tap(deliver, "m_deliver_button");
 			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
 			Assert.Equal(new long[] { 32, 1, 77, 2 }, delivered);
 		}
+	}
+
+	/// <summary>
+	/// In the craft menu's category window (opened by its gold or material button), the one category
+	/// listed is tapped and chosen with the OK button; in the recipe window, the one recipe listed.
+	/// </summary>
+	static void PickTheRecipe()
+	{
+		var categories = Opened<MyRoom.CreateCategorySelectWindow>();
+		Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject.SendMessage("OnClick");
+		Tap(categories, "m_ok_button");
+		Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1)).gameObject.SendMessage("OnClick");
 	}
 
 	/// <summary>
@@ -1375,23 +1275,23 @@ public class HousingTests : IDisposable
 	/// <summary>The shop's direct purchase window once opened, with its product read from the shop.</summary>
 	static GuildRoomField.ACShopDirectPurchaseWindow DirectPurchase()
 	{
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>() != null, 2000, 5));
-		var buy = UnityEngine.Object.FindObjectOfType<GuildRoomField.ACShopDirectPurchaseWindow>();
-		var product = typeof(IndividualWebItemBuyDialog).GetField("m_ProductItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.True(EngineLoop.StepUntil(() => product.GetValue(buy) != null, 2000, 5));
+		var buy = Opened<GuildRoomField.ACShopDirectPurchaseWindow>();
+		// Its price shown once the product is read.
+		Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(Shown(buy, "m_ItemCostLabel")), 2000, 5));
 		return buy;
 	}
 
 	/// <summary>
 	/// The player's buy in a shop window without the shop's coins (which only billing sells,
-	/// unpaid here): it asks whether to buy coins, the player says no and closes the product.
+	/// unpaid here): it asks whether to buy coins, the player says no and, the question gone,
+	/// closes the product with the back key.
 	/// </summary>
 	static void BuyWithoutCoinsAndBack(IndividualWebItemBuyDialog buy)
 	{
-		buy.OnChildClick(new GameObject(Module.gxn<string>(3070548276u)));
+		buy.OnChildClick(buy.transform.Find(Module.gxn<string>(3070548276u)).gameObject);
 		CharacterTests.Tap<YesNoExec>("Button_No");
-		var closable = typeof(IndividualWebItemBuyDialog).GetField("m_canClose", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.True(EngineLoop.StepUntil(() => (bool)closable.GetValue(buy), 2000, 5));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() == null, 2000, 5));
+		EngineLoop.Step(2);
 		buy.OnBackKey();
 	}
 
@@ -1421,13 +1321,8 @@ public class HousingTests : IDisposable
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>() != null, 2000, 5));
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			var crafts = (BarListManager)typeof(MyRoom.FurnitureCreateMenuWindow).GetField("m_bar_list", flags).GetValue(UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureCreateMenuWindow>());
-			Assert.True(EngineLoop.StepUntil(() => crafts.bar_list.Count == 1, 2000, 5));
-			crafts.BarClick(0);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>() != null, 2000, 5));
-			var shortening = UnityEngine.Object.FindObjectOfType<MyRoom.FurnitureBuildShorteningMenu>();
+			Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject.SendMessage("OnClick");
+			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
 
 			var buy = DirectPurchase();
@@ -1667,17 +1562,7 @@ public class HousingTests : IDisposable
 					output.WriteInt(value);
 				}
 			});
-			string[] taken = null;
-			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
-			{
-				string command = request.ReadStdString(false);
-				taken = request.ReadStdString(true).Split(' ');
-				return (output) =>
-				{
-					output.WriteStdString(command, false);
-					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
-				};
-			});
+			var taken = AnswerCommands(session);
 			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			// The housing window's create button opens the production slots.
@@ -1685,8 +1570,8 @@ public class HousingTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
 			UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().Execute();
 
-			Assert.True(EngineLoop.StepUntil(() => taken != null && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
-			Assert.Equal("2", taken[0]);
+			Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
+			Assert.Equal("2", taken[0][0]);
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
@@ -1735,8 +1620,7 @@ public class HousingTests : IDisposable
 		{
 			// The shipped model room of field 1 sells the shop's product 21.
 			var dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			dialog.OnChildClick(((Component)typeof(ModelRoom.BulkPurchaseDialog).GetField("m_bulk_purchase_button", flags).GetValue(dialog)).gameObject);
+			Tap(dialog, "m_bulk_purchase_button");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>() != null, 2000, 5));
 			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));

@@ -467,8 +467,12 @@ def system_dat():
 		[("readInt", 7), ("readByte", 1), ("readUtf8Len1", "Spring Cup"), ("readByte", 3), ("readByte", 7),
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
 	])
+	# The room types: the small room on the housing maps, and a large room (its own room and edit
+	# fields, 9111 and 9112, which no field row ships), which the hub's room change offers.
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
-		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD}])
+		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD},
+		{"myroom_type_id": 2, "type_name": "Large Room", "cost_level": 1, "cost_money": 3000,
+		"room_size_id": 1, "field_id": 9111, "edit_field_id": 9112}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
 	# Room crafting: a gold category (7, CURRENCY) whose sofa (31) takes gold only, and a material
 	# category (8) whose table (32) takes three wolf fangs; both open at housing level 1. Recipe:
