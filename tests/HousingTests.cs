@@ -529,11 +529,10 @@ public class HousingTests
 	/// <summary>
 	/// Job 37: for the guild's leader, the guild room NPC's facility list holds an empty frame,
 	/// whose bar opens the rental of the facilities the server offers; the rental button, once
-	/// confirmed, rents the one picked on that frame for its days. The guild's furniture is sold
-	/// one piece a request until the server refuses one, reporting that refusal.
+	/// confirmed, rents the one picked on that frame for its days.
 	/// </summary>
 	[Fact]
-	public void GuildRoomNpcRentsTheFacilityPickedAndSellsUntilARefusal()
+	public void GuildRoomNpcRentsTheFacilityPicked()
 	{
 		using (var session = new FieldSession())
 		{
@@ -569,18 +568,69 @@ public class HousingTests
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => rented != null, 2000, 5));
 			Assert.Equal(new[] { 2, 5, 1, 1 }, rented);
+		}
+	}
 
-			ServerApiResult answered = ServerApiResult.None;
+	/// <summary>
+	/// Job 37 (guild housing sale): for the guild's leader, the guild room NPC's housing button
+	/// leads to the sale list of the guild's stored pieces; those tapped are sold one a request,
+	/// once the sale is confirmed, until the server refuses one, whose refusal is told.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcSellsThePiecesTappedUntilARefusal()
+	{
+		using (var session = new FieldSession())
+		{
+			// The guild's store holds the sofa, the table and a second sofa; the second sale is
+			// refused.
+			LeadTheGuild(session);
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_GARAGE_GET, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(3);
+				foreach (var (uid, id) in new[] { (31L, 7003), (32L, 7004), (33L, 7003) })
+				{
+					output.WriteLongLong(uid);
+					output.WriteInt(id);
+					output.WriteInt(1);
+				}
+			});
 			var sold = new System.Collections.Generic.List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FURNITURE_SEL, (BinaryInputStream request) =>
 			{
 				sold.Add(request.ReadLongLong());
-				return Result(sold.Count < 2 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL);
+				return Result(sold.Count < 2 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_INVAILD_STATE);
 			});
-			room.furniture_sale_manager.furnitures = new[] { new GuildRoom.Furniture { uid = 31L }, new GuildRoom.Furniture { uid = 32L }, new GuildRoom.Furniture { uid = 33L } };
-			StandInSession.Wait(room.furniture_sale_manager.Sell((result) => answered = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL, answered);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
+			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
+			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
+			PickForSale(sale, 3);
+			TapLabel(sale, "m_sale_button_label");
+			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
+			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2 && UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 31L, 32L }, sold);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.FURNITURE_SALE_FAILED_TITLE), Shown(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
+		}
+	}
+
+	/// <summary>
+	/// The pieces of a sale window's list of the stored ones picked, the first listed each time
+	/// (previewed and chosen).
+	/// </summary>
+	static void PickForSale(GuildRoom.FurnitureSaleWindow sale, int count)
+	{
+		for (int picked = 0; picked < count; picked++)
+		{
+			Bars(sale, "m_possession_list", count - picked)[0].gameObject.SendMessage("OnClick");
+			EngineLoop.Step();
+			var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
+			if (preview != null)
+			{
+				TapLabel(preview, "m_yes_button_label");
+				EngineLoop.Step();
+			}
 		}
 	}
 
@@ -1091,17 +1141,7 @@ public class HousingTests
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
-			for (int picked = 0; picked < 2; picked++)
-			{
-				Bars(sale, "m_possession_list", 2 - picked)[0].gameObject.SendMessage("OnClick");
-				EngineLoop.Step();
-				var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
-				if (preview != null)
-				{
-					TapLabel(preview, "m_yes_button_label");
-					EngineLoop.Step();
-				}
-			}
+			PickForSale(sale, 2);
 			TapLabel(sale, "m_sale_button_label");
 			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
