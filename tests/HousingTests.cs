@@ -1605,10 +1605,13 @@ public class HousingTests
 			var taken = AnswerCommands(session);
 			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
-			// The housing window's create button opens the production slots.
-			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE);
+			// The facility window's housing button, then the housing window's create button, opens
+			// the production slots, whose slot is tapped.
+			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
+			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
+			var slots = Opened<GuildRoom.FurnitureCreateWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
-			UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().Execute();
+			slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
 			Assert.Equal("2", taken[0][0]);
