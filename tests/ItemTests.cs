@@ -690,10 +690,13 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 30: the warehouse keeper touched on the field opens the garage, whose deposit window
-	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage.
+	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
+	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
+	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
+	/// one, withdraws one fang. Both windows list what the server holds after each move.
 	/// </summary>
 	[Fact]
-	public void WarehouseListsTheBagAndTheGarage()
+	public void WarehouseDepositsAndWithdrawsTheCountChosen()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
@@ -708,11 +711,32 @@ public class ItemTests
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
+			// A move: the item, the count (less than 0 into the garage), the garage and the bag; the
+			// server's lists follow it.
+			var moves = new List<KeyValuePair<long, int>>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_MOVE_TOBAG_KBN, (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				int amount = request.ReadInt();
+				moves.Add(new KeyValuePair<long, int>(uid, amount));
+				if (uid == 102)
+				{
+					bag[1] = new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 1 };
+					garage.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 302, itemNo = 6002, itemCount = 4 });
+				}
+				else
+				{
+					bag[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 4 };
+					garage[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 3 };
+				}
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 
 			FieldSession.Visit("Warehouse Keeper");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null
-				&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit, 2000, 5));
-			WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
+			WarehouseDepositWindow deposit = null;
+			WarehouseDrawerWindow drawer = null;
+			Assert.True(EngineLoop.StepUntil(() => (deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>()) != null && deposit.IsInit
+				&& (drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>()) != null && drawer.IsInit, 2000, 5));
 			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// The sort list's name order puts the healing herb before the wolf fang.
@@ -722,12 +746,40 @@ public class ItemTests
 			sorts.ExecuteCallBack();
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The drawer window lists the garage.
-			WarehouseDrawerWindow drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>();
-			List<InventoryListResponsePacket.Bag> garageListed = null;
-			Assert.True(EngineLoop.StepUntil(() => drawer.IsInit && (garageListed = ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
-				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL]).Count > 0, 2000, 5));
-			Assert.Equal(new[] { 301L }, garageListed.ConvertAll(item => item.itemUniqueNo).ToArray());
+			// What each window lists (the drawer's: the garage) and the bar of an item in it.
+			Func<List<InventoryListResponsePacket.Bag>> garageListed = () => ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
+				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL];
+			Func<List<InventoryListResponsePacket.Bag>, string> listed = (list) => string.Join(" ", list.ConvertAll(item => item.itemUniqueNo + "x" + item.itemCount));
+			Func<UiPanelControl, long, GameObject> bar = (window, uid) => Array.Find(window.GetComponentsInChildren<ItemBarBase>(), each => each.ItemInfo.itemUniqueNo == uid)?.gameObject;
+			Assert.Equal("301x4", listed(garageListed()));
+
+			// The count choice ticked; the herbs' bar tapped: the count window offers all five.
+			// (Its NGUI click, as the engine's UICamera sends it.)
+			Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_countCheckBox").SendMessage("OnClick");
+			Assert.True(drawer.IsSelectCount);
+			bar(deposit, 102).SendMessage("OnClick");
+			WarehouseCountOnlyWindow count = null;
+			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<WarehouseCountOnlyWindow>()) != null && count.gameObject.activeInHierarchy, 2000, 5));
+			UIInput counted = count.transform.Find("m_coutInputLabel").GetComponent<UIInput>();
+			Assert.Equal("5", counted.text);
+			CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
+			Assert.Equal("4", counted.text);
+			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
+			Assert.True(EngineLoop.StepUntil(() => moves.Count == 1 && deposit.IsInit && drawer.IsInit && garageListed().Count == 2, 2000, 5));
+			Assert.Equal(new KeyValuePair<long, int>(102L, -4), moves[0]);
+			Assert.Equal("101x3 102x1", listed(deposit.BagItemList));
+			Assert.Equal("301x4 302x4", listed(garageListed()));
+
+			// The garage's fangs tapped: four may come out; the count taken down to one withdraws one.
+			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
+			bar(drawer, 301).SendMessage("OnClick");
+			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
+			Assert.Equal("4", counted.text);
+			for (int i = 0; i < 3; i++) CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
+			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
+			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
+			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
+			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
 			ServerInfo.currentServerInfo = null;
 		}
 		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;

@@ -143,6 +143,12 @@ public partial class CommonApiBase : CommonUtilBase
 			obj.transform.SetParent(parent.transform, false);
 			obj.layer = parent.layer;
 		}
+		// A prefab named otherwise than its path keeps the name it is made under (the one its windows know it by).
+		if (prefab != null && !string.IsNullOrEmpty(name) && prefab.name != System.IO.Path.GetFileName(name))
+		{
+			obj.name = prefab.name;
+			return obj;
+		}
 		string baseName = string.IsNullOrEmpty(name) ? obj.name : System.IO.Path.GetFileName(name);
 		obj.name = isOrderNeed && parent != null ? baseName + (parent.transform.childCount - 1).ToString("D4") : baseName;
 		return obj;

@@ -9,7 +9,8 @@
 // object blank objects for its references and the values that the views file gives its enum and
 // number fields, and its parts hung where the views file places them.
 // A blank prefab loaded from Resources carries the scripts that the views file names for its path
-// (one named for a part that a field made of its base kind stands in that part's place).
+// (one named for a part that a field made of its base kind stands in that part's place), and the
+// name that the views file gives it ("path = Name": the name its windows know what is made from it by).
 // A field holding an object or one of the project's scripts that the script's own code fills with
 // a window it makes itself (field = CreateUi(...), or its GetComponent<T>()) stays empty on a blank
 // prefab, as the prefab leaves it to that code: the window is made once; one holding a script of the
@@ -259,6 +260,7 @@ namespace UnityEngine
 		static Dictionary<string, int> s_Views;
 		static Dictionary<string, string[]> s_ViewScripts;
 		static Dictionary<string, string> s_ViewValues;
+		static Dictionary<string, string> s_ViewNames;
 		static Dictionary<string, int> Views
 		{
 			get
@@ -267,6 +269,7 @@ namespace UnityEngine
 				var views = new Dictionary<string, int>();
 				var scripts = new Dictionary<string, string[]>();
 				var values = new Dictionary<string, string>();
+				var names = new Dictionary<string, string>();
 				var file = System.IO.Path.Combine(Application.dataPath, "Resources", "views.txt");
 				if (System.IO.File.Exists(file))
 					foreach (var line in System.IO.File.ReadAllLines(file))
@@ -275,6 +278,8 @@ namespace UnityEngine
 						if (line.StartsWith("#") || parts.Length < 2) continue;
 						// "path: Script..." names the scripts that the prefab at that Resources path carries
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
+						// "path = Name" names the prefab at that Resources path
+						else if (parts.Length == 3 && parts[1] == "=") names[parts[0]] = parts[2];
 						// a number is an array's length, or a number field's value
 						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
 						else if (parts.Length == 3) values[parts[0] + " " + parts[1]] = parts[2];
@@ -282,14 +287,17 @@ namespace UnityEngine
 				foreach (var length in views) values[length.Key] = length.Value.ToString();
 				s_ViewScripts = scripts;
 				s_ViewValues = values;
+				s_ViewNames = names;
 				return s_Views = views;
 			}
 		}
 
 		// A blank prefab loaded from Resources carries the scripts that the views file names for its path
-		// ("child/Script": on the child of that name, which an earlier script's field made).
+		// ("child/Script": on the child of that name, which an earlier script's field made), and the name
+		// that it gives it.
 		internal static void AddViewScripts(GameObject prefab, string path)
 		{
+			if (Views != null && s_ViewNames.TryGetValue(path, out var prefabName)) prefab.name = prefabName;
 			if (Views != null && s_ViewScripts.TryGetValue(path, out var names))
 				foreach (var name in names)
 				{
