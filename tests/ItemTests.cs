@@ -519,11 +519,13 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
-	/// sword worn tapped opens its change confirmation, whose level unlimit button, with no unlimit
-	/// item in the bag, opens the AC shop on the level unlimit gacha.
+	/// sword worn tapped opens its change confirmation, whose level unlimit button, with the unlimit
+	/// stone in the bag, opens the unlimit window; its OK offers the stone, whose OK sends the sword's
+	/// unlimit with the stone. The server takes the stone, and the same button, with no unlimit item
+	/// in the bag, opens the AC shop on the level unlimit gacha.
 	/// </summary>
 	[Fact]
-	public void EquipChangeLevelUnlimitOffersTheShopsUnlimitGacha()
+	public void EquipChangeLevelUnlimitsWithTheStoneOrOffersTheShopsGacha()
 	{
 		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		string savedHost = GameConstants.WebAPIHttpHost;
@@ -534,6 +536,7 @@ public class ItemTests
 			ShopTests.UseShopApi(session.Server);
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 6007, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			AnswerItemDetails(session.Server, 103);
@@ -556,7 +559,33 @@ public class ItemTests
 				sword.SendMessage("OnClick");
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				// The unlimit button, a plain button as the prefab has it.
+				// The unlimit button (and the windows' buttons after it), a plain button as the prefab has it.
+				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
+				// The unlimit command: the sword and the stone; the server takes the stone.
+				string unlimited = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+				{
+					string command = request.ReadStdString(false);
+					string args = request.ReadStdString(true);
+					if (command == "DismantlePowerUpItemStartByItem")
+					{
+						unlimited = args;
+						bag.RemoveAll(item => item.itemNo == 6007);
+					}
+					return (output) =>
+					{
+						output.WriteStdString(command, false);
+						output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+					};
+				});
+				CharacterTests.Tap<EquipLvUnlimitItemSelectWindow>("Ok_Button");
+				Assert.True(EngineLoop.StepUntil(() => unlimited != null, 2000, 5));
+				Assert.Equal("103 6007", unlimited);
+				CharacterTests.Tap<OKWindow>("ComfirmationButton");
+
+				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
+				Assert.Null(AcShopManager.Inst);
 				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
 			}

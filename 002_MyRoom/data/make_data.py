@@ -296,6 +296,10 @@ def system_dat():
 			"iconPath": "icon_scroll01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isRestorationCharaItem": 1},
 		{"itemNo": 6006, "jpName": "Gender Change Potion", "hurigana": "genderchangepotion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isGenderChangeItem": 1},
+		# the level unlimit stone (EquipSetManager's unlimit items: a collect item, itemKind 4, of sub-kind
+		# LVUP_RESTRICTION_OFF, 37), for the equipment whose equipLv is its generalValue1 (the sword's, 0)
+		{"itemNo": 6007, "jpName": "Unlimit Stone", "hurigana": "unlimitstone", "itemKind": 4, "itemsubKind": 37,
+			"iconPath": "icon_stone01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
 		# the guild room's layout names
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
