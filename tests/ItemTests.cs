@@ -816,7 +816,7 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
-	/// trade menu once; its receive button lists the trade that another character (Rook, player 7)
+	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
 	/// the items offered.
 	/// </summary>
@@ -882,7 +882,8 @@ public class ItemTests
 				FieldSession.Visit("Stall Keeper");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
 				TradeMenuWindow menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null, 2000, 5));
+				// Its opening ends with the guild style's check read (the merchant style not in use).
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null && TradeMenuWindow.IsUsingGuildStyleMerchant == false, 2000, 5));
 				// Its receive button (a plain button as the prefab has it) lists the trade by its partner.
 				menu.OnChildClick(Child(menu.gameObject, "ReceiveButton"));
 				TradeStateBar bar = null;
