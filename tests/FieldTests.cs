@@ -131,25 +131,31 @@ public class FieldTests
 		}
 	}
 
+	// Job 9 and 30: on Windows, one of the platforms where the shipped planner setting shows the
+	// SyvoDex clerk (elsewhere the field entry removes it), the clerk that the field entry placed,
+	// walked up to and touched, opens the SyvoDex's choice in place of the HUD; its close button
+	// ends it and gives the HUD back.
 	[Fact]
-	public void NpcOfTheSyvoDexTypeOpensTheSyvoDexManagerAndWaitsWhileItIsOpen()
+	public void TouchedSyvoDexClerkOpensTheSyvoDexUntilItIsClosed()
 	{
-		// NPC type 79 is the SyvoDex NPC (NPCController special-cases it); the data gives the number.
-		ConstElement[] constants = GlobalResources.GLOBAL_RESOURCES.constData.elements;
-		GlobalResources.GLOBAL_RESOURCES.constData.elements = new ConstElement[0];
+		EngineLoop.Platform = RuntimePlatform.WindowsPlayer;
 		try
 		{
-			var talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 1, npcType = 79 }, 0, null));
-			EngineLoop.Step(3);
-			Assert.NotNull(SyvoDexUIManager.inst);
-			Assert.False(EngineLoop.IsDone(talk));
+			using (var session = new FieldSession())
+			{
+				FieldSession.Visit("SyvoDex Clerk");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
+				Assert.NotNull(SyvoDexUIManager.inst);
+				Assert.False(UIManager.MainUIVisible);
 
-			UnityEngine.Object.Destroy(SyvoDexUIManager.inst.gameObject);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 10));
+				CharacterTests.Tap<SyvoDexSelectWindow>("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => SyvoDexUIManager.inst == null && !SceneManager.invalidGamePlay, 100));
+				Assert.True(UIManager.MainUIVisible);
+			}
 		}
 		finally
 		{
-			GlobalResources.GLOBAL_RESOURCES.constData.elements = constants;
+			EngineLoop.Platform = null;
 		}
 	}
 }
