@@ -360,7 +360,7 @@ public class FieldPlayTests
 	// Job 8: two other players and two monsters that the server reports near the player (their
 	// moves, then the info the client asks for their seats: a player's up to the field's capacity,
 	// else a monster's, the slime) are shown, each with its own level and HP (a monster's on its
-	// overhead bar and name).
+	// overhead bar and name); a reported jump of one of the players is played.
 	[Fact]
 	public void ReportedPlayersAndMonstersAreShownWithTheirOwnLevelAndHp()
 	{
@@ -446,6 +446,43 @@ public class FieldPlayTests
 						Assert.Equal("Slime (" + level + ")", Array.Find(each.overheadPanel.lifebar.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name == "nameLabel").text);
 					}
 				}
+
+				// The first player's jump, which the server reports with its place (the reports that
+				// keep a player on the field, which lets go of one unreported for a second), rises and
+				// lands again; the server reports it again and again until a jump is seen.
+				Vector3 ground = shown[0].transform.position;
+				FieldPlayerController jumper = null;
+				float top = 0f;
+				frames = 0;
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (frames++ % 20 == 0)
+					{
+						session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+						{
+							output.WriteByte(2);
+							output.WriteJavaFloat(ground.x);
+							output.WriteJavaFloat(ground.y);
+							output.WriteJavaFloat(ground.z);
+						});
+						session.Server.Push(PacketType.PACKET_TYPE_JUMP, (output) =>
+						{
+							output.WriteByte(2);
+							output.WriteJavaFloat(0f);
+							output.WriteJavaFloat(1f);
+							output.WriteJavaFloat(ground.x);
+							output.WriteJavaFloat(ground.y);
+							output.WriteJavaFloat(ground.z);
+						});
+					}
+					FieldPlayerController other = SceneManager.opcManager.GetOPCBySeatId((SeatNo)2);
+					if (other != null && other.isJumping)
+					{
+						top = other == jumper ? Math.Max(top, other.transform.position.y - ground.y) : 0f;
+						jumper = other;
+					}
+					return other != null && other == jumper && !other.isJumping && top > 0.01f;
+				}, 2000, 5), "top " + top);
 			}
 			finally
 			{
