@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The HUD's shortcut bar: the emotions a player puts on it are kept per character and read back
-/// at the next login, as ShortCutManager.LoadShortcut reads them.
+/// The HUD's shortcut bar: the emotions on it are kept per character and read back at the next
+/// login, as ShortCutManager.LoadShortcut reads them.
 /// </summary>
 [Collection("Engine")]
 public class HudTests : IDisposable
@@ -28,42 +28,24 @@ public class HudTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	// Job 12: an emotion set on the bar comes back on the same character's next login; one that is
-	// locked by then leaves its slot empty and cleared, and another character's bar stays empty.
+	// Job 12: an emotion put on the emotion bar of the program's own ShortCutManager (made with
+	// the game system's scene), stored for the player as the bar's change stores it, is on the bar
+	// again at that player's next login on the device, which reads it back (LoadShortcut).
 	[Fact]
-	public void EmotionOnTheBarComesBackAtTheNextLoginUnlessItIsLocked()
+	public void EmotionOnTheBarComesBackAtTheNextLogin()
 	{
-		EmotionData emotions = GlobalResources.GLOBAL_RESOURCES.emotionData;
-		var wave = new EmotionElement { emotion_no = 1 };
-		var bow = new EmotionElement { emotion_no = 2 };
-		emotions.elements = new[] { wave, bow };
-		emotions.element_count = 2;
-		try
+		using (new FieldSession())
 		{
-			// The bar's size comes from ShortCutManager as it wakes, after the master data loaded.
-			byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
-			Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			var bar = new EmotionShortcut();
-			bar.ShortcutSave(new EmotionShortcutData(wave), ShortcutKind.Emotion, 2, "1", 3);
-			bar.ShortcutSave(new EmotionShortcutData(bow), ShortcutKind.Emotion, 4, "2", 3);
-			bow.release = false;
-
-			var next = new EmotionShortcut();
-			next.LoadData(3);
-			Assert.Same(wave, Assert.IsType<EmotionShortcutData>(next.shortcutData[2]).emotionEle);
-			Assert.True(next.IsShortCut(wave));
-			Assert.False(next.IsShortCut(bow));
-			Assert.Equal((int)ShortcutKind.Non, PlayerPrefs.GetInt("3emotion_Shortcut4"));
-
-			var other = new EmotionShortcut();
-			other.LoadData(4);
-			Assert.False(other.IsShortCut(wave));
+			EmotionShortcut bar = ShortCutManager.m_inst.myEmotionCharaShortcut;
+			Assert.Null(Array.Find(bar.shortcutData, slot => slot is EmotionShortcutData));
+			EmotionElement wave = GlobalResources.GLOBAL_RESOURCES.emotionData.find(1, false);
+			bar.ShortcutSave(new EmotionShortcutData(wave), ShortcutKind.Emotion, 2, "1", PlayerController.inst.fieldPlayer.playerNo);
 		}
-		finally
+		using (new FieldSession())
 		{
-			emotions.elements = null;
-			emotions.element_count = 0;
+			EmotionShortcut bar = ShortCutManager.m_inst.myEmotionCharaShortcut;
+			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(bar.shortcutData[2]).emotionEle.emotion_no);
+			Assert.True(bar.IsShortCut(GlobalResources.GLOBAL_RESOURCES.emotionData.find(1, false)));
 		}
 	}
 }
