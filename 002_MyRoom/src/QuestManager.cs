@@ -128,8 +128,8 @@ public class QuestManager : MonoBehaviour
     public void BeginFullUpdate()
     {
         // While a refresh runs, index 0 is in flight, so the three full refreshes go just behind
-        // it instead of in front of it.
-        var insertBase = isCheckNow ? 1 : 0;
+        // it instead of in front of it (in the frame after its last entry the queue is empty).
+        var insertBase = isCheckNow && reservateUpdateQueue.Count > 0 ? 1 : 0;
 
         // Order matters: achievements, then accepted quests, then cleared quests, so cleared
         // quests load after progress and AddClearedQuest can move a quest out of the progress
