@@ -1605,13 +1605,7 @@ public class HousingTests
 			var taken = AnswerCommands(session);
 			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
-			// The facility window's housing button, then the housing window's create button, opens
-			// the production slots, whose slot is tapped.
-			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
-			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
-			var slots = Opened<GuildRoom.FurnitureCreateWindow>();
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
-			slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+			TapTheSlot();
 
 			Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
 			Assert.Equal("2", taken[0][0]);
@@ -1620,9 +1614,23 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing shorten, the items bought): with fewer shortening items held than
-	/// the player chose, the guild room offers the rest from the shop; the purchase, unpaid,
-	/// is backed out of and the shortening item window is back with nothing shortened.
+	/// The guild room NPC's production slot tapped: the facility window's housing button, then the
+	/// housing window's create button opens the production slots, whose slot is tapped in its window.
+	/// </summary>
+	static void TapTheSlot()
+	{
+		TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
+		TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
+		var slots = Opened<GuildRoom.FurnitureCreateWindow>();
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
+		slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+	}
+
+	/// <summary>
+	/// Job 37 (guild housing shorten, the items bought): the guild room NPC's slot being made opens
+	/// its shortening, whose use button, with fewer shortening items held than chosen, offers the
+	/// rest from the shop; the purchase, unpaid, is backed out of and the shortening item window
+	/// is back with nothing shortened.
 	/// </summary>
 	[Fact]
 	public void GuildRoomShorteningItemsShortAndUnpaidGiveTheItemWindowBack()
@@ -1635,13 +1643,20 @@ public class HousingTests
 				shortened = true;
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
-			// The piece being made and the two shortening items chosen, none of them held.
-			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2, finish_time = DateTime.Now.AddHours(1) };
-			room.shorten_manager.select_shortening_item = 6003;
-			room.shorten_manager.use_amount = 2;
-			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.SHORTENING_ITEM_PURCHASE);
+			// Slot 2 makes a piece of recipe 50 with an hour left; no shortening item is held.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 50, 3600, (int)GuildRoomHouseSloteState.Working })
+				{
+					output.WriteInt(value);
+				}
+			});
+			Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			// The slot tapped opens its shortening; its use button, with none held.
+			TapTheSlot();
+			var items = Opened<GuildRoomField.ShorteningItemWindow>();
+			EngineLoop.Step(5);
+			TapLabel(items, "m_use_button_label");
 
 			BuyWithoutCoinsAndBack(DirectPurchase());
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));
