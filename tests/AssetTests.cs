@@ -167,8 +167,8 @@ public class AssetTests
 	}
 
 	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
-	// on yes it lists each shipped field's map (field 1 and the four housing fields, all on field
-	// 1's map, which the list names for each), the map's collider and the background once, and the
+	// on yes it lists each shipped field's map (field 1, the four housing fields and the paid boss
+	// field, all on field 1's map, which the list names for each), the map's collider and the background once, and the
 	// slime's model and material, checks each against the cache and fetches those the app lacks (the
 	// stand-in's Resources holds a blank prefab for every path, so each counts as shipped and none
 	// is fetched), then reports success; the player's OK ends it.
@@ -188,8 +188,8 @@ public class AssetTests
 			ask.OnChildClick(ask.transform.Find("gameMainUI/musicVolume/Button_OK").gameObject);
 			OKWindow done = StartTests.Shown<OKWindow>();
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
-			Assert.Equal(9, download.downloadCountMax);
-			Assert.Equal(9, download.downloadCountCurrent);
+			Assert.Equal(10, download.downloadCountMax);
+			Assert.Equal(10, download.downloadCountCurrent);
 			done.OnBackKey();
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});

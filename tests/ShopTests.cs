@@ -401,47 +401,56 @@ public class ShopTests
 		}
 	}
 
-	// Job 32: the paid shop that the pickup event jumps to runs its start-up steps against the
-	// shop's web API (maintenance, coins, revisions, gacha and product lists, billing) and opens
-	// its window with the listed gachas.
+	// Job 32: the paid boss field's entry reads the paid shop's gachas (the sale notice) and shows the
+	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
+	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
+	// web API) on the equipment gacha's page. The gacha chosen there, its single spin finds no coins
+	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin.
 	[Fact]
-	public void PaidShopStartsUpToItsWindowWithTheListedGachas()
+	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
 	{
 		string savedHost = GameConstants.WebAPIHttpHost;
 		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new FieldSession())
 		{
 			UseShopApi(session.Server);
+			var log = new System.IO.StringWriter();
+			session.Server.LogTo = log;
 			try
 			{
-				// The start's first-login download of the system motions (none here), which the shop waits for.
-				SceneManager.dlAssetBundle = new GameObject("DownloadAssetBundle").AddComponent<DownloadAssetBundle>();
-				PaidShop.PaidShopManager.Create(null, PaidShop.PaidShopCategory.Pickup, null);
-				// Every category page gets its gachas and products: a page a category, in the
-				// categories' order (the pages' lists are what their icons are made from).
+				// A device that has not shown the pickup list today.
+				PlayerPrefs.DeleteKey(Module.gxo<string>(3128059624u));
+				session.MoveTo(40);
+				PickupEventListBanner banner = null;
+				Assert.True(EngineLoop.StepUntil(() => (banner = UnityEngine.Object.FindObjectOfType<PickupEventListBanner>()) != null, 3000, 5));
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupEventListBanner>());
+				Assert.Equal("Equipment Gacha Pickup", banner.GetComponentInChildren<UILabel>().text);
+				// (the list takes its taps once it has placed its banners)
+				EngineLoop.Step(5);
+				Click(banner.gameObject);
+				PickupEventWindow pickup = null;
+				Assert.True(EngineLoop.StepUntil(() => (pickup = UnityEngine.Object.FindObjectOfType<PickupEventWindow>()) != null, 200, 5));
+				Click(pickup.transform.Find("Button_Ivent_Join").gameObject);
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaDirection.GachaDirection>() != null, 3000, 5));
-				PaidShop.PaidShopPageBase[] pages = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>().GetComponentsInChildren<PaidShop.PaidShopPageBase>();
-				Assert.Equal(7, pages.Length);
-				Assert.Equal(new[] { 31 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.AvatarGacha], "gachaList").ConvertAll(g => g.gacha_id));
-				Assert.Equal(new[] { 32 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.EquipGacha], "gachaList").ConvertAll(g => g.gacha_id));
-				Assert.Equal(new[] { 34 }, PageList<PaidShop.GachaDetailInfo>(pages[(int)PaidShop.PaidShopCategory.Beginner], "gachaList").ConvertAll(g => g.gacha_id));
-				Assert.Equal(new[] { 41 }, PageList<PaidShop.ProductData>(pages[(int)PaidShop.PaidShopCategory.Beginner], "productList").ConvertAll(p => p.product_id));
-				Assert.Equal(new[] { 42 }, PageList<PaidShop.ProductData>(pages[(int)PaidShop.PaidShopCategory.Shop], "productList").ConvertAll(p => p.product_id));
+				PaidShop.PaidShopWindow shop = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>();
+				Assert.Equal(PaidShop.PaidShopCategory.EquipGacha, shop.currentCategory);
+				Assert.Equal(new[] { 32 }, shop.currentPage.iconCells.ConvertAll(icon => icon.productId));
+
+				Taps.Press(shop.GetProductIcon(32).gameObject);
+				PaidShop.PaidShopDetailWindow detail = null;
+				Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopDetailWindow>()) != null && !detail.isBusy, 200, 5));
+				PaidShop.PaidShopGachaButton single = Array.Find(detail.GetComponentsInChildren<PaidShop.PaidShopGachaButton>(), b => b.gachaSet.stack == 1);
+				Taps.Press(single.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));
+				Assert.DoesNotContain("putGachaExecution", log.ToString());
 			}
 			finally
 			{
-				ServerInfo.currentServerInfo = null;
 				GameConstants.WebAPIHttpHost = savedHost;
 				TorrelixSetting.Instance = savedSetting;
 			}
 		}
-	}
-
-	// A page's list as its SetInfo keeps it for the page's icons.
-	static System.Collections.Generic.List<T> PageList<T>(PaidShop.PaidShopPageBase page, string name)
-	{
-		var property = typeof(PaidShop.PaidShopPageBase).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		return (System.Collections.Generic.List<T>)property.GetValue(page);
 	}
 
 	// Job 32 (copper-coin gacha): the pet keeper's pet window's gacha button opens the copper coin

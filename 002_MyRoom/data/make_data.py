@@ -130,6 +130,12 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	# The guild room's own time-shortening items, listed under the name its UIClient gives.
 	("Prefabs/UI/ShorteningItem", "6003")]
 
+# The paid boss field, whose entry reads the paid shop's gachas for the sale notice (NoticeSaleExec).
+PAID_BOSS_FIELD = 40
+# The pickup event list is made on the field entry of every field but those of this hidden constant
+# (PickupEventListExec.IsCreateField): the layout editors'.
+PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_ROOM_EDIT_FIELD))]
+
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
@@ -268,7 +274,8 @@ def system_dat():
 		[("readUtf8Len1", "SelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
-	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS])
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
@@ -492,14 +499,24 @@ def system_dat():
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
 		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
 	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
-	# a plain field, and the housing maps on its map. Columns: number, three skipped names, name, two
-	# skipped names, map, music, rule, type, capacity, height map, added attribute, two floors, raid
-	# start, mini-map hidden (no music).
+	# a plain field, and the housing maps and the paid boss field (FieldType PAID_BOSS) on its map.
+	# Columns: number, three skipped names, name, two skipped names, map, music, rule, type, capacity,
+	# height map, added attribute, two floors, raid start, mini-map hidden (no music).
+	field_types = enum_values(os.path.join(SRC, "FieldType.cs"))
 	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
-		("readUtf8Len1", ""), ("readShort", 0), ("readByte", 0), ("readShort", 100), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name in ((1, "Meadow"),
-		(MY_ROOM_FIELD, "My Room"), (MY_ROOM_EDIT_FIELD, "My Room (edit)"), (GUILD_ROOM_FIELD, "Guild Room"), (GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)"))])
+		("readUtf8Len1", ""), ("readShort", 0), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name, kind in ((1, "Meadow", "Normal"),
+		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
+		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"))])
+	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
+	# every level, which leads to the paid shop's equipment gacha (32). Columns: number, locale,
+	# title, title size, start, end, description, NPC, details page, banner image, shown from and to,
+	# lowest and highest level, gacha.
+	files["PPickupEventDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "en"), ("readUtf8Len1", "Equipment Gacha Pickup"),
+		("readUtf8Len1", ""), ("readUtf8Len1", "2020/01/01 00:00:00"), ("readUtf8Len1", "2099/12/31 23:59:59"),
+		("readUtf8Len2", "New weapons in the equipment gacha."), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 0), ("readShort", 0), ("readInt", 32)]], version=3)
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
 	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its

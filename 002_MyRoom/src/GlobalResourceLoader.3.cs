@@ -192,5 +192,6 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadChallengeDungeonFloorData(BundleResourceLoadBin(zip, datBundle, 'C' + "ChallengeDungeonFloorData"));
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
+        LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
     }
 }

@@ -105,8 +105,10 @@ public class NoticeSaleExec : MonoBehaviour
 		// Only Beginner-category entries feed the icon; allGachaInfoList keeps the full list.
 		manager.beginnerGachaInfoList = gachaList.FindAll(info => PaidShop.PaidShopWindow.GetGachaCategory(info) == PaidShop.PaidShopCategory.Beginner);
 
-		// isExecNow is left true on success, so a created icon blocks further checks.
 		CreateNoticeIconExec();
+
+		// The field entry waits for the check to end (NetManager's LoginTask) before it goes on.
+		isExecNow = false;
 	}
 
 	private IEnumerator GetGachaRivisionInfo(Action<bool, string> dst)

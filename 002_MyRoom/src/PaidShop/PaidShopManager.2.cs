@@ -122,11 +122,8 @@ namespace PaidShop
                 this.window.SelectProduct((int)this.defaultProductId);
             }
 
-            // Waits one frame after SetInfo before events are registered and the first page is
-            // shown.
+            // Waits one frame after SetInfo before the first page is shown.
             yield return null;
-
-            this.RegistEvent();
 
             this.window.SwitchPage(this.defaultCategory, true);
             this.detailWindow = PaidShopDetailWindow.Create(
@@ -151,6 +148,10 @@ namespace PaidShop
             {
                 return this.isBusy;
             });
+
+            // The events are registered once the list, the detail window and the direction exist
+            // (RegistEvent registers only the windows that exist).
+            this.RegistEvent();
             // Resource preload runs in the background, so Init finishes before it does.
             this.StartCoroutine(this.direction.StartPreloadResource());
         }

@@ -15,6 +15,9 @@ namespace UGUI
 
 		private RawImage image;
 
+		/// <summary>A still asked for while the backdrop was hidden, taken once it shows.</summary>
+		private bool isCapturePending;
+
 		public static BlurView Create(Transform parent)
 		{
 			var go = new GameObject("BlurView", typeof(RectTransform));
@@ -34,12 +37,28 @@ namespace UGUI
 		}
 
 		/// <summary>
-		/// Takes the still at the end of the current frame, with this backdrop itself hidden.
+		/// Takes the still at the end of the current frame, with this backdrop itself hidden. A
+		/// backdrop made under a hidden window (which has not woken yet) takes it when the window
+		/// shows.
 		/// </summary>
 		public void Capture()
 		{
+			if (!gameObject.activeInHierarchy)
+			{
+				isCapturePending = true;
+				return;
+			}
 			image.enabled = false;
 			StartCoroutine(CaptureTask());
+		}
+
+		private void OnEnable()
+		{
+			if (isCapturePending)
+			{
+				isCapturePending = false;
+				Capture();
+			}
 		}
 
 		private IEnumerator CaptureTask()
