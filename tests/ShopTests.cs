@@ -404,7 +404,7 @@ public class ShopTests
 	// Job 32: the paid boss field's entry reads the paid shop's gachas (the sale notice) and shows the
 	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
-	// web API) on the equipment gacha's page. The gacha chosen there, its single spin finds no coins
+	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
 	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin.
 	[Fact]
 	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
@@ -436,10 +436,9 @@ public class ShopTests
 				PaidShop.PaidShopWindow shop = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>();
 				Assert.Equal(PaidShop.PaidShopCategory.EquipGacha, shop.currentCategory);
 				Assert.Equal(new[] { 32 }, shop.currentPage.iconCells.ConvertAll(icon => icon.productId));
-
-				Taps.Press(shop.GetProductIcon(32).gameObject);
 				PaidShop.PaidShopDetailWindow detail = null;
 				Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopDetailWindow>()) != null && !detail.isBusy, 200, 5));
+				Assert.Equal(32, detail.gachaDetailInfo.gacha_id);
 				PaidShop.PaidShopGachaButton single = Array.Find(detail.GetComponentsInChildren<PaidShop.PaidShopGachaButton>(), b => b.gachaSet.stack == 1);
 				Taps.Press(single.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));

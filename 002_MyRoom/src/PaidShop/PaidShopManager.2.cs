@@ -115,12 +115,6 @@ namespace PaidShop
                 this.inGameGachaList,
                 this.freeGachaRemainData
             );
-            // 特定商品を指定していたら、表示
-            if (this.defaultProductId != null)
-            {
-                // defaultProductId is nullable; the cast is only reached once it holds a value.
-                this.window.SelectProduct((int)this.defaultProductId);
-            }
 
             // Waits one frame after SetInfo before the first page is shown.
             yield return null;
@@ -152,6 +146,13 @@ namespace PaidShop
             // The events are registered once the list, the detail window and the direction exist
             // (RegistEvent registers only the windows that exist).
             this.RegistEvent();
+            // 特定商品を指定していたら、表示
+            // (once its page is shown and the icons' selection is registered)
+            if (this.defaultProductId != null)
+            {
+                // defaultProductId is nullable; the cast is only reached once it holds a value.
+                this.window.SelectProduct((int)this.defaultProductId);
+            }
             // Resource preload runs in the background, so Init finishes before it does.
             this.StartCoroutine(this.direction.StartPreloadResource());
         }
