@@ -113,10 +113,10 @@ public enum UiWindowNameEnum
     /// </summary>
     WarehouseDepositWindow = 155 + 1,
     UpgradeUISelectMenu,
-    GuildRoomFishing,
+    GuildBaseY,
     JobChangeWindow,
     ReincarnationWindow,
-    GuildRoomField,
+    GuildFarm,
     HairSalonMenu,
     ShopBuySellSelectWindow_Weapon,
     InstallationWeaponExec,

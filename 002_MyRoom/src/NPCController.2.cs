@@ -79,7 +79,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_MARKET_SHOP:
 		case NPCType.NPC_SPECIAL_SHOP:
 			{
-				GameObject shopPrefab = UGUI.UIUtil.GetPrefab( "window/shop_window" );
+				GameObject shopPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "shop_window" );
 				GameObject shopObject = (GameObject)GameObject.Instantiate( shopPrefab );
 				shopObject.name = shopPrefab.name;
 				ShopWindowManager shopWindow = shopObject.GetComponent<ShopWindowManager>();
@@ -160,7 +160,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : 受け取る.
 		case NPCType.NPC_RECIEVE:
 			{
-				GameObject stockPrefab = UGUI.UIUtil.GetPrefab( "window/stock_warehouse_window" );
+				GameObject stockPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "stock_warehouse_window" );
 				GameObject stockObject = (GameObject)GameObject.Instantiate( stockPrefab );
 				while( stockObject )
 				{
@@ -174,7 +174,7 @@ public partial class NPCController : FieldPlayerController
 		// IsEventPvP.
 		case NPCType.NPC_EVENT_PVROOM:
 			{
-				GameObject roomPrefab = UGUI.UIUtil.GetPrefab( "window/warehouse_window" );
+				GameObject roomPrefab = UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "warehouse_window" );
 				GameObject roomObject = (GameObject)GameObject.Instantiate( roomPrefab );
 				PvRoomWindowManager manager = roomObject.GetComponent<PvRoomWindowManager>();
 				manager.NPCShopNo = npcElement.value[ 0 ];
@@ -296,7 +296,7 @@ public partial class NPCController : FieldPlayerController
 		// NPC : バトルアリーナ パーティ選択.
 		case NPCType.NPC_RANKING:
 			{
-				GameObject obj = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/guild_corps_select_window" ) );
+				GameObject obj = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "guild_corps_select_window" ) );
 				while( obj )
 				{
 					yield return null;
@@ -329,7 +329,7 @@ public partial class NPCController : FieldPlayerController
 		//第２職業変更
 		case NPCType.NPC_SECOND_JOB_CHANGE:
 			{
-				GameObject obj2 = (GameObject)GameObject.Instantiate( UIUtil.GetPrefab( "window/class_change/class_change" ) );
+				GameObject obj2 = (GameObject)GameObject.Instantiate( UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "class_change/class_change" ) );
 				obj2.GetComponent<SecondJobChangeMenuManager>().NPCNo = npcElement.npcNo;
 				while( obj2 )
 				{
@@ -434,7 +434,7 @@ public partial class NPCController : FieldPlayerController
 			}
 			else
 			{
-				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/challenge_dungeon_menu" ) ) as GameObject;
+				GameObject menuObject = GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "challenge_dungeon_menu" ) ) as GameObject;
 				ChallengeDungeonMenuManager menu = menuObject.GetComponent<ChallengeDungeonMenuManager>();
 				menu.npcElement = npcElement;
 				while( menuObject )
@@ -446,7 +446,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_DUNGEON_SELECT:
 			{
-				GameObject selectObject = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "window/dungeon_select_menu" );
+				GameObject selectObject = UIUtil.LoadUI( GameConstants.UI_ROOT_PATH, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "dungeon_select_menu" );
 				DungeonSelectMenu menu = selectObject.GetComponent<DungeonSelectMenu>();
 				menu.npcElement = npcElement;
 				while( selectObject )
@@ -458,7 +458,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_QUEST_DUNGEON_TRANSFER:
 			{
-				GameObject transferObject = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( "window/quest_dungeon_transfer" ) );
+				GameObject transferObject = (GameObject)GameObject.Instantiate( UGUI.UIUtil.GetPrefab( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "quest_dungeon_transfer" ) );
 				QueDunTransfer transfer = transferObject.GetComponent<QueDunTransfer>();
 				if( transfer != null )
 				{
@@ -563,7 +563,7 @@ public partial class NPCController : FieldPlayerController
 		case NPCType.NPC_BOSS_SCHEDULE: // ボススケジュール
 			// The boss schedule window is not awaited. Play is restored at once while the window
 			// stays open.
-			WindowManager.Create( delegate( GameConstants.WindowResult result ) { }, "window/boss_schedule" );
+			WindowManager.Create( delegate( GameConstants.WindowResult result ) { }, Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "boss_schedule" );
 			break;
 
 		case NPCType.NPC_NOBUNAGA_CHALLENGE:
@@ -931,7 +931,7 @@ public partial class NPCController : FieldPlayerController
 
 		case NPCType.NPC_EVENT_WINDOW:
 			{
-				GameObject eventObject = GameObject.Instantiate( Resources.Load<GameObject>( "window/li24_a/prefab/li24_a_001" ) );
+				GameObject eventObject = GameObject.Instantiate( Resources.Load<GameObject>( Module.Constants.WINDOW_RESOURCE_PATH_PREFIX + "li24_a/prefab/li24_a_001" ) );
 				while( eventObject )
 				{
 					yield return null;

@@ -75,7 +75,7 @@ namespace GuildRoomField
 							window.SetPossessionSeeds( result );
 						}
 					} );
-					window.SetHelpBookElement( UiWindowNameEnum.GuildRoomField );
+					window.SetHelpBookElement( UiWindowNameEnum.GuildFarm );
 					window.CloseRightWindow();
 				}
 				break;

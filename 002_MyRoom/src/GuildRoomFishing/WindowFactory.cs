@@ -30,7 +30,7 @@ public class WindowFactory : GuildRoomField.WindowFactory
 			window.SetText(base.client.text_manager);
 
 			//ヘルプボタン
-			window.SetHelpBookElement(UiWindowNameEnum.GuildRoomFishing);
+			window.SetHelpBookElement(UiWindowNameEnum.GuildBaseY);
 
 			//右側ウインドが出ていた場合デフォルト表示時には消す
 			window.CloseRightWindow();
