@@ -95,8 +95,6 @@ public class GrowthTests
 				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 				// The atlases the start loads, which the skill's icon is drawn from.
-				// The player's shortcuts as the field entry loads them (none set), which the bars mark.
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
@@ -165,7 +163,6 @@ public class GrowthTests
 					});
 					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
 					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-					ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 					// The skill boost's state and skills as the field entry loads them.
 					StandInSession.Run(PlayerController.inst.LoadSkillBoost(() => { }));
@@ -281,8 +278,7 @@ public class GrowthTests
 				session.AnswerStatus(11);
 				// The scene's input blocker under the UI root, which a modal result window covers.
 				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_SECOND_JOB_CHANGE, name = "Guide" };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Second Job Master");
 				// The bonus skills learned on opening (none) are shown first.
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				SecondJobChangeMenu menu = null;
@@ -304,7 +300,7 @@ public class GrowthTests
 					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 				}
 				SecondJobChangeMenuManager.Inst.Close();
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 			}
 		}
 		finally
@@ -357,13 +353,11 @@ public class GrowthTests
 					};
 				});
 				session.AnswerStatus(11);
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				// The start's bundles, which the gatekeeper's message window comes from.
 				// The third job already opened for this player (its release notice seen).
 				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
-				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_THIRD_JOB_CHANGE, name = "Guide" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Third Job Master");
 				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
 				// bonus skills learned on opening (none) are shown.
 				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
@@ -429,13 +423,11 @@ public class GrowthTests
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				session.AnswerStatus(1);
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				// The scene's input blocker under the UI root, which a modal notice covers.
 				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-				var npc = new NPCElement { npcNo = 50, npcType = (int)NPCType.NPC_REINCARNATION, name = "Sage" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Reincarnation Priest");
 				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
@@ -509,8 +501,7 @@ public class GrowthTests
 					output.WriteInt(150);
 				};
 			});
-			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			FieldSession.Visit("Pet Keeper");
 			PetManageWindow pets = null;
 			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 			// The sale button, tapped until the window and its status manager have loaded (taps are
@@ -595,8 +586,7 @@ public class GrowthTests
 					amount = request.ReadShort();
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Pet Keeper");
 				PetManageWindow pets = null;
 				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 				// The food button, tapped until the window and its status manager have loaded and taken
@@ -685,8 +675,7 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
-				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_HAIR_SALON, name = "Stylist" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Hairdresser");
 				HairSalonBar other = null;
 				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
 				HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
