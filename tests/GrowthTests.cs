@@ -94,16 +94,12 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				// The atlases the start loads, which the skill's icon is drawn from.
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar slash = null;
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
-				// The boosted skills, which the detail checks, as the field entry loads them once the
-				// player is set up.
-				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
 				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
@@ -163,10 +159,8 @@ public class GrowthTests
 					});
 					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
 					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+					// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-					// The skill boost's state and skills as the field entry loads them.
-					StandInSession.Run(PlayerController.inst.LoadSkillBoost(() => { }));
-					StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 					session.Open(MainMenuExec.UIManagerKind.SKILL);
 					SkillItemBar guard = null;
 					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
@@ -276,8 +270,6 @@ public class GrowthTests
 					};
 				});
 				session.AnswerStatus(11);
-				// The scene's input blocker under the UI root, which a modal result window covers.
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				FieldSession.Visit("Second Job Master");
 				// The bonus skills learned on opening (none) are shown first.
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
@@ -353,8 +345,6 @@ public class GrowthTests
 					};
 				});
 				session.AnswerStatus(11);
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-				// The start's bundles, which the gatekeeper's message window comes from.
 				// The third job already opened for this player (its release notice seen).
 				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
 				FieldSession.Visit("Third Job Master");
@@ -423,8 +413,6 @@ public class GrowthTests
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				session.AnswerStatus(1);
-				// The scene's input blocker under the UI root, which a modal notice covers.
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
 				FieldSession.Visit("Reincarnation Priest");
