@@ -532,7 +532,8 @@ public class GrowthTests
 	/// <summary>
 	/// Job 25 (pet food): the pet counter NPC opens the pet window on the pet the player has taken
 	/// along; its food button lists the bag's food for that pet (the potion), and one potion
-	/// chosen on its bar and decided, confirmed with OK, is fed to that pet.
+	/// chosen on its bar and decided, confirmed with OK, is fed to that pet; the result's OK brings
+	/// back the pet window with the pet's level as the server gives it after the feed.
 	/// </summary>
 	[Fact]
 	public void PetCounterFeedsTheTakenPetTheFoodChosen()
@@ -550,21 +551,21 @@ public class GrowthTests
 					output.WriteInt(1012);
 					output.WriteBool(true);
 				});
-				// Pet 7, the puppy, taken along by the player.
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+				long fed = 0L, food = 0L;
+				// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
 				{
 					output.WriteShort(1);
 					output.WriteLongLong(7L);
 					output.WriteInt(1);
 					output.WriteBool(false);
-					output.WriteShort(1);
+					output.WriteShort((short)(fed == 0L ? 1 : 2));
 					output.WriteInt(0);
 					output.WriteByte(1);
 					output.WriteInt(owner);
 				});
 				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
 				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-				long fed = 0L, food = 0L;
 				int amount = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
 				{
@@ -602,6 +603,10 @@ public class GrowthTests
 				Assert.Equal(7L, fed);
 				Assert.Equal(99L, food);
 				Assert.Equal(1, amount);
+				// The result's OK brings back the pet window, which shows the fed pet's new level.
+				CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
+					&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 			}
 		}
 		finally
@@ -627,11 +632,7 @@ public class GrowthTests
 		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
 		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
 		TorrelixSetting settings = TorrelixSetting.Instance;
-		byte[] skills = MasterDataTests.Entry("SystemDat.zip", "SSkillItemData");
 		TorrelixSetting.Instance = new TorrelixSetting();
-		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(resources.fieldData);
-		int town = 0;
 		try
 		{
 			using (var session = new MenuSession((server) =>
@@ -640,15 +641,9 @@ public class GrowthTests
 				resources.charaHairColorList = resources.charaSkinColorList = colors;
 			}))
 			{
-				// The field scene's listener on the player, its main camera and its light probes.
+				// The field scene's listener on the player and its light probes.
 				session.Field.Player.AddComponent<AudioListener>();
-				GameObject.Find("Main Camera").tag = "MainCamera";
 				LightmapSettings.lightProbes = new LightProbes();
-				// The player's weapon, whose default skill the new looks set again, the shipped Slash.
-				Assert.True(resources.skillItemData.create(skills, skills.Length));
-				resources.weaponCategoryData.elements[0].defaultSkillItemNo = 101;
-				town = NetManager.inst.channelFieldNo;
-				fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = town, landscape = "Map/town" }, new object[] { town });
 				int asked = 0, face = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 				{
@@ -696,8 +691,6 @@ public class GrowthTests
 		finally
 		{
 			TorrelixSetting.Instance = settings;
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { town });
-			resources.skillItemData = new SkillItemData();
 			LightmapSettings.lightProbes = null;
 			resources.hairSalonTypeData = new HairSalonTypeListData();
 			resources.hairSalonColorData = new HairSalonColorListData();

@@ -60,7 +60,6 @@ public static class GameConstants
 		Battle,
 		E_RESUME,
 		kScene000,
-		eRes_Other2,
 	}
 
 	/// <summary>表示位置の揃え: 縦横の組, または一方向だけの揃え (Right, Center, Bottom).</summary>

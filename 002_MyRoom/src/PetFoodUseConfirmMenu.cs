@@ -202,9 +202,9 @@ public class PetFoodUseConfirmMenu : UiPanelControl
             // StatusWindowManager.Inst rather than on this object, since a coroutine started on an
             // inactive object's own component would stop.
             gameObject.SetActive(false);
-            // eRes_Other2 tells the caller that feeding succeeded, apart from eRes_Yes on failure
-            // or lock confirm and eRes_No on cancel.
-            PetSynthesisResultWindow.Create((res) => CallBack(GameConstants.WindowResult.eRes_Other2), beforePetData, afterPetData, false);
+            // OK tells the caller that feeding succeeded, apart from YES on failure or lock confirm
+            // and NO on cancel.
+            PetSynthesisResultWindow.Create((res) => CallBack(GameConstants.WindowResult.OK), beforePetData, afterPetData, false);
         }
     }
 

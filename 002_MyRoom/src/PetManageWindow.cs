@@ -351,13 +351,13 @@ public class PetManageWindow : UiPanelControl
                         if (bags != null && bags.Count > 0)
                         {
                             // The menu is kept in a field so its own close callback can destroy
-                            // it. Init reruns only on Success, so a cancel keeps the screen as it
+                            // it. Init reruns only on OK, so a cancel keeps the screen as it
                             // is.
                             petFoodChooseMenu = PetFoodChooseMenu.Create(
                                     new System.Action<GameConstants.WindowResult>((GameConstants.WindowResult res) => {
                                         Destroy(petFoodChooseMenu.gameObject);
                                         gameObject.SetActive(true);
-                                        if (res == GameConstants.WindowResult.Success)
+                                        if (res == GameConstants.WindowResult.OK)
                                         {
                                             StartCoroutine(Init());
                                         }
