@@ -226,7 +226,8 @@ public class GrowthTests
 			// The setting bar moved to its end: the third setting, 90 seconds.
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
-			detail.OnChildClick(new GameObject("SkillDetailWindow_SkillBoostButton"));
+			// The boost button tapped (its click relay).
+			detail.transform.Find("SkillDetailWindow_SkillBoostButton").SendMessage("OnClick");
 			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
@@ -280,7 +281,8 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				var log = new System.IO.StringWriter();
 				session.Server.LogTo = log;
-				menu.OnChildClick(new GameObject("OKBtn"));
+				// The menu's OK button tapped (its click relay).
+				menu.transform.Find("OKBtn").SendMessage("OnClick");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
@@ -357,7 +359,8 @@ public class GrowthTests
 				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(21);
-				menu.OnChildClick(new GameObject("OKButton"));
+				// The menu's OK button tapped (its click relay).
+				menu.transform.Find("OKButton").SendMessage("OnClick");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 				Assert.Equal(21, asked);

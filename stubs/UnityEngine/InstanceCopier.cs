@@ -136,9 +136,13 @@ namespace UnityEngine
 
 		// A blank prefab's part: hung where the views file places it ("Script field path": on that part
 		// of the script's object, as a button's label on its button, where the code climbs from the
-		// label to the button), else as Assets.PlaceholderFor hangs it.
+		// label to the button; an object field is that part itself, as a button named as the window's
+		// clicks name it), else as Assets.PlaceholderFor hangs it.
 		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
 		{
+			if (ft == typeof(GameObject) && owner != null && owner.m_Placeholder > 0 && Views != null
+				&& s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var at) && owner.m_Transform.Find(at)?.gameObject is GameObject part)
+				return part;
 			if (owner == null || owner.m_Placeholder == 0 || Views == null || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
 				|| !s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var place) || !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
 				return Assets.PlaceholderFor(owner, f.Name, ft);
