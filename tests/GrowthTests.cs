@@ -102,7 +102,8 @@ public class GrowthTests
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+				// The detail's learn or level-up button tapped (its click relay).
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				// A skill not marked active takes no shortcut, which the window says once it is learned.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
@@ -167,7 +168,8 @@ public class GrowthTests
 					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 
 					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
-					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+					// The detail's learn or level-up button tapped (its click relay).
+					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
 					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 					CharacterTests.Tap<YesNoExec>("Button_Yes");
 					EngineLoop.Step(20);
@@ -425,7 +427,8 @@ public class GrowthTests
 				// Every condition met: none is marked NG.
 				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
 				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
-				confirm.OnChildClick(new GameObject("BaseButtonToGameOver"));
+				// The confirmation's OK tapped (its click relay).
+				confirm.transform.Find("BaseButtonToGameOver").SendMessage("OnClick");
 				OKWindow done = null;
 				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
 
