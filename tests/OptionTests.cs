@@ -26,14 +26,13 @@ public class OptionTests
 		{
 			using (var session = new MenuSession())
 			{
-				var options = session.Open(MainMenuExec.UIManagerKind.CONFIG).GetComponent<OptionWindowManager>();
-				Assert.True(EngineLoop.StepUntil(() => options.m_GraphicCom != null && options.m_GraphicCom.m_Setting.effect != OptionGraphicSettingWindow.EffectDraw.NON, 2000, 5));
+				OptionWindowManager options = Opened(session);
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ALL, options.m_GraphicCom.m_Setting.effect);
 				Assert.True(options.m_GraphicCom.m_Setting.dmgEffFlag);
 
-				options.m_GraphicCom.OnChildClick(new GameObject("DrawEffectButton"));
-				options.m_GraphicCom.OnChildClick(new GameObject("DrawDmgEffButton"));
-				options.m_SelectCom.OnChildClick(new GameObject("UI_H_OptionButton_OK"));
+				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawEffectButton");
+				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawDmgEffButton");
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 			}
 			using (new FieldSession())
