@@ -94,21 +94,16 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				// The atlases the start loads, which the skill's icon is drawn from.
-				// The player's shortcuts as the field entry loads them (none set), which the bars mark.
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
 				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar slash = null;
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
-				// The boosted skills, which the detail checks, as the field entry loads them once the
-				// player is set up.
-				StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 
 				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+				// The detail's learn or level-up button tapped (its click relay).
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				// A skill not marked active takes no shortcut, which the window says once it is learned.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
@@ -165,18 +160,16 @@ public class GrowthTests
 					});
 					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
 					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-					ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
+					// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
 					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-					// The skill boost's state and skills as the field entry loads them.
-					StandInSession.Run(PlayerController.inst.LoadSkillBoost(() => { }));
-					StandInSession.Run(PlayerController.inst.LoadSkillBoostList());
 					session.Open(MainMenuExec.UIManagerKind.SKILL);
 					SkillItemBar guard = null;
 					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
 					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 
 					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
-					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().OnChildClick(new GameObject("SkillDetailWindow_LevelUpButton"));
+					// The detail's learn or level-up button tapped (its click relay).
+					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
 					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 					CharacterTests.Tap<YesNoExec>("Button_Yes");
 					EngineLoop.Step(20);
@@ -235,7 +228,8 @@ public class GrowthTests
 			// The setting bar moved to its end: the third setting, 90 seconds.
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
-			detail.OnChildClick(new GameObject("SkillDetailWindow_SkillBoostButton"));
+			// The boost button tapped (its click relay).
+			detail.transform.Find("SkillDetailWindow_SkillBoostButton").SendMessage("OnClick");
 			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
@@ -279,10 +273,7 @@ public class GrowthTests
 					};
 				});
 				session.AnswerStatus(11);
-				// The scene's input blocker under the UI root, which a modal result window covers.
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_SECOND_JOB_CHANGE, name = "Guide" };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Second Job Master");
 				// The bonus skills learned on opening (none) are shown first.
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				SecondJobChangeMenu menu = null;
@@ -292,7 +283,8 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				var log = new System.IO.StringWriter();
 				session.Server.LogTo = log;
-				menu.OnChildClick(new GameObject("OKBtn"));
+				// The menu's OK button tapped (its click relay).
+				menu.transform.Find("OKBtn").SendMessage("OnClick");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
@@ -304,7 +296,7 @@ public class GrowthTests
 					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 				}
 				SecondJobChangeMenuManager.Inst.Close();
-				Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(talk), 100));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 			}
 		}
 		finally
@@ -357,13 +349,9 @@ public class GrowthTests
 					};
 				});
 				session.AnswerStatus(11);
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
-				// The start's bundles, which the gatekeeper's message window comes from.
 				// The third job already opened for this player (its release notice seen).
 				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
-				var npc = new NPCElement { npcNo = 10, npcType = (int)NPCType.NPC_THIRD_JOB_CHANGE, name = "Guide" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Third Job Master");
 				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
 				// bonus skills learned on opening (none) are shown.
 				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
@@ -373,7 +361,8 @@ public class GrowthTests
 				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(21);
-				menu.OnChildClick(new GameObject("OKButton"));
+				// The menu's OK button tapped (its click relay).
+				menu.transform.Find("OKButton").SendMessage("OnClick");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 				Assert.Equal(21, asked);
@@ -429,20 +418,17 @@ public class GrowthTests
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				session.AnswerStatus(1);
-				ShortCutManager.m_inst.myCharaShortcut = new Shortcut();
-				// The scene's input blocker under the UI root, which a modal notice covers.
-				new GameObject("UiBlockObject", typeof(BoxCollider)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-				var npc = new NPCElement { npcNo = 50, npcType = (int)NPCType.NPC_REINCARNATION, name = "Sage" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Reincarnation Priest");
 				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				// Every condition met: none is marked NG.
 				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
 				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
-				confirm.OnChildClick(new GameObject("BaseButtonToGameOver"));
+				// The confirmation's OK tapped (its click relay).
+				confirm.transform.Find("BaseButtonToGameOver").SendMessage("OnClick");
 				OKWindow done = null;
 				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
 
@@ -509,8 +495,7 @@ public class GrowthTests
 					output.WriteInt(150);
 				};
 			});
-			var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+			FieldSession.Visit("Pet Keeper");
 			PetManageWindow pets = null;
 			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 			// The sale button, tapped until the window and its status manager have loaded (taps are
@@ -553,7 +538,8 @@ public class GrowthTests
 	/// <summary>
 	/// Job 25 (pet food): the pet counter NPC opens the pet window on the pet the player has taken
 	/// along; its food button lists the bag's food for that pet (the potion), and one potion
-	/// chosen on its bar and decided, confirmed with OK, is fed to that pet.
+	/// chosen on its bar and decided, confirmed with OK, is fed to that pet; the result's OK brings
+	/// back the pet window with the pet's level as the server gives it after the feed.
 	/// </summary>
 	[Fact]
 	public void PetCounterFeedsTheTakenPetTheFoodChosen()
@@ -571,21 +557,21 @@ public class GrowthTests
 					output.WriteInt(1012);
 					output.WriteBool(true);
 				});
-				// Pet 7, the puppy, taken along by the player.
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+				long fed = 0L, food = 0L;
+				// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
 				{
 					output.WriteShort(1);
 					output.WriteLongLong(7L);
 					output.WriteInt(1);
 					output.WriteBool(false);
-					output.WriteShort(1);
+					output.WriteShort((short)(fed == 0L ? 1 : 2));
 					output.WriteInt(0);
 					output.WriteByte(1);
 					output.WriteInt(owner);
 				});
 				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
 				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-				long fed = 0L, food = 0L;
 				int amount = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
 				{
@@ -595,8 +581,7 @@ public class GrowthTests
 					amount = request.ReadShort();
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				var npc = new NPCElement { npcNo = 40, npcType = (int)NPCType.NPC_PET_COUNTER, name = "Breeder" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Pet Keeper");
 				PetManageWindow pets = null;
 				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 				// The food button, tapped until the window and its status manager have loaded and taken
@@ -624,6 +609,10 @@ public class GrowthTests
 				Assert.Equal(7L, fed);
 				Assert.Equal(99L, food);
 				Assert.Equal(1, amount);
+				// The result's OK brings back the pet window, which shows the fed pet's new level.
+				CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
+					&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 			}
 		}
 		finally
@@ -649,11 +638,7 @@ public class GrowthTests
 		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
 		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
 		TorrelixSetting settings = TorrelixSetting.Instance;
-		byte[] skills = MasterDataTests.Entry("SystemDat.zip", "SSkillItemData");
 		TorrelixSetting.Instance = new TorrelixSetting();
-		var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-		var fields = typeof(Torrelix.DataDicAbstract<int, FieldElement>).GetProperty("elementDictionary", flags).GetValue(resources.fieldData);
-		int town = 0;
 		try
 		{
 			using (var session = new MenuSession((server) =>
@@ -662,15 +647,9 @@ public class GrowthTests
 				resources.charaHairColorList = resources.charaSkinColorList = colors;
 			}))
 			{
-				// The field scene's listener on the player, its main camera and its light probes.
+				// The field scene's listener on the player and its light probes.
 				session.Field.Player.AddComponent<AudioListener>();
-				GameObject.Find("Main Camera").tag = "MainCamera";
 				LightmapSettings.lightProbes = new LightProbes();
-				// The player's weapon, whose default skill the new looks set again, the shipped Slash.
-				Assert.True(resources.skillItemData.create(skills, skills.Length));
-				resources.weaponCategoryData.elements[0].defaultSkillItemNo = 101;
-				town = NetManager.inst.channelFieldNo;
-				fields.GetType().GetProperty("Item").SetValue(fields, new FieldElement { field_no = town, landscape = "Map/town" }, new object[] { town });
 				int asked = 0, face = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 				{
@@ -685,8 +664,7 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
-				var npc = new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_HAIR_SALON, name = "Stylist" };
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, null));
+				FieldSession.Visit("Hairdresser");
 				HairSalonBar other = null;
 				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
 				HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
@@ -719,8 +697,6 @@ public class GrowthTests
 		finally
 		{
 			TorrelixSetting.Instance = settings;
-			fields.GetType().GetMethod("Remove", new[] { typeof(int) }).Invoke(fields, new object[] { town });
-			resources.skillItemData = new SkillItemData();
 			LightmapSettings.lightProbes = null;
 			resources.hairSalonTypeData = new HairSalonTypeListData();
 			resources.hairSalonColorData = new HairSalonColorListData();
