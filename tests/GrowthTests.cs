@@ -94,8 +94,6 @@ public class GrowthTests
 				session.AnswerStatus(1);
 				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
 				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
-				new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar slash = null;
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
@@ -160,8 +158,6 @@ public class GrowthTests
 					});
 					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
 					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-					// The UI root's camera (NGUI's UI camera), whose view the skill window's effects take.
-					new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.SetParent(GameSystemBase.UIRoot.transform, false);
 					session.Open(MainMenuExec.UIManagerKind.SKILL);
 					SkillItemBar guard = null;
 					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
@@ -647,9 +643,6 @@ public class GrowthTests
 				resources.charaHairColorList = resources.charaSkinColorList = colors;
 			}))
 			{
-				// The field scene's listener on the player and its light probes.
-				session.Field.Player.AddComponent<AudioListener>();
-				LightmapSettings.lightProbes = new LightProbes();
 				int asked = 0, face = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 				{
@@ -667,19 +660,12 @@ public class GrowthTests
 				FieldSession.Visit("Hairdresser");
 				HairSalonBar other = null;
 				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
-				HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
 				EngineLoop.Step(5);
-				// The bar's tap as its click relay makes it, under the name the menu's click table
-				// gives a choice bar (the stand-in names a made bar after its path).
-				other.name = Module.gxn<string>(2116395620u);
-				other.SendMessage("OnClick");
+				// The other hair's bar tapped.
+				Taps.Press(other.gameObject);
 				EngineLoop.Step(5);
-				// The menu's OK button (its sprite's holder on the blank prefab, under the name the
-				// menu's click table gives it), which the choice made has switched on.
-				GameObject ok = menu.transform.Find("m_OKButtonSpriteHolder").gameObject;
-				ok.name = Module.gxo<string>(3289292817u);
-				Assert.True(ok.GetComponent<Collider>().enabled);
-				menu.OnChildClick(ok);
+				// The menu's OK button, which the choice made has switched on.
+				FieldSession.Press(Module.gxo<string>(3289292817u));
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
 				// After the reply the salon asks whether to go on.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
@@ -697,7 +683,6 @@ public class GrowthTests
 		finally
 		{
 			TorrelixSetting.Instance = settings;
-			LightmapSettings.lightProbes = null;
 			resources.hairSalonTypeData = new HairSalonTypeListData();
 			resources.hairSalonColorData = new HairSalonColorListData();
 			resources.hairSalonFaceTypeData = new HairSalonFaceListData();

@@ -93,7 +93,8 @@ public static class Program
 		return Application.isQuitting ? EngineLoop.ExitCode : 0;
 	}
 
-	// The first scene: a main camera, the UI root, the sound manager, the atlas loader, the asset
+	// The first scene: a main camera, the UI root (its 2DCamera NGUI's orthographic UI camera, whose
+	// view SkillMenuWindow.CameraSetting takes), the sound manager, the atlas loader, the asset
 	// bundle manager that it loads through (CommonApi.InitAssetBundleManagerStart reuses it), the
 	// event system that the main UI's focus selects through, the objects
 	// the start's dialogs hang on (Capsule, Command, RestartGame) and, last, the logo scene's object
@@ -107,6 +108,8 @@ public static class Program
 		var uiCamera = new GameObject("2DCamera");
 		uiCamera.transform.SetParent(uiRoot.transform, false);
 		uiCamera.AddComponent<UIRoot>();
+		uiCamera.AddComponent<Camera>().orthographic = true;
+		uiCamera.AddComponent<UICamera>();
 		var sound = new GameObject("SoundManager");
 		sound.AddComponent<AudioSource>();
 		sound.AddComponent<SoundManager>();
@@ -126,7 +129,10 @@ public static class Program
 
 	// The scene that holds the game system, the player (under the name that NetManager, OPCManager,
 	// SceneTitle and FieldPlayerManager find, with the character controller that its control moves
-	// it by), the shortcuts and the camera work that the player's control setting finds. The first three read the master data in Awake, GameLogoScene waits
+	// it by, and the audio listener that the field's sounds are heard from once the field's map has
+	// dropped the main camera's: PlayerController, SoundManager.MainCameraListenerDelete), the
+	// shortcuts and the camera work that the player's control setting finds. The first three read
+	// the master data in Awake, GameLogoScene waits
 	// for GameSystem before it drops its listener and InitGameSystem uses the SceneManager (which
 	// GameSystem makes) from the server time on. Neither the scene nor the call
 	// that loads it is in the tree; it is loaded here once the start has loaded the master data.
@@ -146,6 +152,7 @@ public static class Program
 			Physics.IgnoreLayerCollision(TorrelixLayerMask.inst.PLAYER, layer, layer != TorrelixLayerMask.inst.GROUND && layer != TorrelixLayerMask.inst.MOVE_FLOOR);
 		}
 		player.AddComponent<CharacterController>();
+		player.AddComponent<AudioListener>();
 		var fieldPlayer = player.AddComponent<FieldPlayer>();
 		var controller = player.AddComponent<PlayerController>();
 		controller.fieldPlayer = fieldPlayer;
@@ -165,8 +172,8 @@ public static class Program
 	}
 
 	// What each later scene holds that the code finds in it (the scenes are engine scenes, not in
-	// the tree): each its main camera with the listener, the UI root (with the input blocker that
-	// OKWindow.SetModal finds beside the windows made under it) and the event system; the
+	// the tree): each its main camera with the listener, the UI root (its 2DCamera the UI camera, as
+	// in the first scene, with the input blocker that OKWindow.SetModal finds beside the windows made under it) and the event system; the
 	// title (loaded under its hidden name, and as "GameStart") its title window object; character
 	// select its window manager; character making ("CharacterCreate", and its hidden name) its
 	// window manager, the touch manager and the camera that the manager moves; a field (any other
@@ -182,6 +189,8 @@ public static class Program
 		var uiCamera = new GameObject("2DCamera");
 		uiCamera.transform.SetParent(new GameObject("UIRoot").transform, false);
 		uiCamera.AddComponent<UIRoot>();
+		uiCamera.AddComponent<Camera>().orthographic = true;
+		uiCamera.AddComponent<UICamera>();
 		var block = new GameObject("UiBlockObject");
 		block.transform.SetParent(uiCamera.transform, false);
 		block.AddComponent<BoxCollider>();

@@ -68,12 +68,14 @@ public static class Taps
 	}
 
 	// What a touch on the object reaches: the object, or where it holds no click handler, the
-	// Button under it.
+	// Button under it (looked for among those it holds: a look-up of one would add a blank Button to
+	// a blank prefab's part, which would take the touch from its NGUI scripts).
 	static GameObject Touched(GameObject button)
 	{
-		if (button.GetComponent<IPointerClickHandler>() == null && button.GetComponentInChildren<UnityEngine.UI.Button>() != null)
+		UnityEngine.UI.Button under = button.GetComponentsInChildren<UnityEngine.UI.Button>().FirstOrDefault();
+		if (button.GetComponent<IPointerClickHandler>() == null && under != null)
 		{
-			return button.GetComponentInChildren<UnityEngine.UI.Button>().gameObject;
+			return under.gameObject;
 		}
 		return button;
 	}

@@ -267,7 +267,8 @@ namespace UnityEngine
 	{
 		public static LightmapData[] lightmaps { get; set; } = Array.Empty<LightmapData>();
 		public static LightmapsMode lightmapsMode { get; set; }
-		public static LightProbes lightProbes { get; set; }
+		// the scene's probes; a scene that bakes none holds an empty set, as the engine gives one
+		public static LightProbes lightProbes { get; set; } = new LightProbes();
 	}
 
 	public static class RenderSettings
