@@ -43,6 +43,10 @@ sealed class FieldSession : IDisposable
 		ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + Server.HttpPort + "/";
 		GlobalResources.XlsDatDateInfo = null;
+		// The system effects (the characters' shadow...) that a process's first start loads and
+		// keeps: an earlier start's copies are gone with its scene, and this start loads them again
+		// as a new process does.
+		((CompactDictionary<string, UnityEngine.Object>)typeof(EffectManager).GetField("sysEffectPrehabTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		CharacterSelectWindow.m_ChrListResPacket = null;
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 		EngineLoop.FixedFrameTime = 0.1f;

@@ -927,20 +927,23 @@ public class HousingTests : IDisposable
 	}
 
 	/// <summary>
-	/// Job 36: in the layout room (which the hub's change-layout step moves to), the layout-edit
-	/// icon opens the editor; a ceiling, a wall and a floor piece placed there are
-	/// published piece by piece and read back by the room each in its slot, the floor piece on
-	/// its cell and angle; a change the server refuses is what the publish reports.
+	/// Job 36: in the layout room (which the hub's change-layout step moves to), the HUD's
+	/// layout-edit icon opens the editor. The floor window's add bar lists the garage's sofa, which
+	/// is placed where the move starts it (the room's middle) and published with the room's lamp
+	/// and picture in their slots; the sofa's bar's move button, the touch stick held one way,
+	/// moves it along the floor and the publish sends the cell it was moved to; a change the server
+	/// refuses sends the player back to the room.
 	/// </summary>
 	[Fact]
-	public void LayoutEditIconPublishesThePiecesPlacedAndTheRoomReadsThemBackInTheirSlots()
+	public void LayoutEditIconPublishesTheFloorPiecePlacedThenMovedWithThePiecesInTheirSlots()
 	{
 		using (var session = new FieldSession())
 		{
-			// The server's layout (of the shipped lamp, picture and sofa): each change stored by the piece's uid, the furniture it is
-			// known to be.
+			// The server's layout (the lamp in ceiling slot 2, the picture in wall slot 5): each
+			// change stored by the piece's uid, the furniture it is known to be; the garage holds
+			// the sofa.
 			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 7001 }, { 12L, 7002 }, { 13L, 7003 } };
-			var layout = new System.Collections.Generic.Dictionary<long, int[]>();
+			var layout = new System.Collections.Generic.Dictionary<long, int[]> { { 11L, new[] { 0, 7001, 2, 0 } }, { 12L, new[] { 0, 7002, 5, 0 } } };
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
 			{
@@ -976,45 +979,113 @@ public class HousingTests : IDisposable
 					output.WriteInt(row.Value[3]);
 				}
 			});
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(13L);
+				output.WriteInt(7003);
+				output.WriteInt(1);
+			});
+			// The room's base info: room type 1, housing level 1, up to 10 floor pieces.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 1, 0, 1, 10 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+			});
 			Action served = ServeModels(session);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 			room.Clear();
 			// The hub's change-layout button, once the player says yes, moves to the layout room,
-			// whose map task makes the editor's managers.
+			// whose map task makes the editor's managers and puts the edit icon on the HUD.
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_change_layout_button");
 			var go = Opened<YesNoWindowWithMultiMessage>();
 			go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(Entered(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id));
 			Assert.True(room.is_layout_room);
-			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null, 2000, 5));
+			PressEditIcon(MenuIconDatas.IconKind.MyRoomEdit);
 
-			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.MyRoomEdit);
-			var editor = UnityEngine.Object.FindObjectOfType<MyRoomEdit.UIClient>();
-			Assert.NotNull(editor);
-			int placed = 0;
-			room.edit_manager.PlacementCeilingFurniture(() => placed++, 2, new GuildRoom.Furniture { id = 7001, uid = 11L });
-			room.edit_manager.PlacementWallFurniture(() => placed++, 5, new GuildRoom.Furniture { id = 7002, uid = 12L });
-			room.edit_manager.PlacementFloorFurniture(() => placed++, new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 13L }, placement_x = 3, placement_z = 4, angle = 90 });
-			Assert.True(EngineLoop.StepUntil(() => placed == 3, 2000, 5));
-			ServerApiResult published = ServerApiResult.None;
-			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, published);
+			// The floor window's add bar, the sofa picked and placed where the move starts it.
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			var floor = Opened<MyRoomEdit.FloorFurniturePlacementWindow>();
+			var bars = (MultiTypeBarListManager)typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_scroll_panel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(floor);
+			floor.OnChildClick(bars.bar_list[1].gameObject);
+			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
+			MoveFloorPiece(Vector3.zero);
+			Func<int[]> publish = () =>
+			{
+				TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_close_button_label");
+				TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
+				TapLabel(Opened<MyRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				// A publish taken gives the deploy menu back.
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() == null && UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
+				return layout.ContainsKey(13L) ? layout[13L] : null;
+			};
+			int[] placed = publish();
+			Assert.NotNull(placed);
+			Assert.Equal(new[] { 0, 7001, 2, 0 }, layout[11L]);
+			Assert.Equal(new[] { 0, 7002, 5, 0 }, layout[12L]);
 
-			Assert.Equal(3, layout.Count);
-			GuildRoomEdit.PlacementData read = null;
-			StandInSession.Wait(new MyRoomEdit.PlacementFurnitureManager(new MyRoomEdit.DefaultPatternManager(), room.owner).GetPlacementFurniture((data) => read = data));
-			Assert.Equal(new[] { 2 }, Array.ConvertAll(read.ceilings, piece => piece.placement_no));
-			Assert.Equal(new[] { 5 }, Array.ConvertAll(read.walls, piece => piece.placement_no));
-			GuildRoomEdit.FloorPlaceInfo sofa = Assert.Single(read.floors);
-			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
+			// The sofa's bar (picked on opening) and the move button; the stick held towards the
+			// room's +x moves it that way.
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
+			MoveFloorPiece(Vector3.right);
+			int[] moved = publish();
+			Assert.Equal(new[] { placed[0], 7003, placed[3] }, new[] { moved[0], moved[1], moved[3] });
+			Assert.True(moved[2] > placed[2], "the sofa was not moved: " + placed[2] + " to " + moved[2]);
 
-			// A change the server refuses is the publish's result.
+			// A change the server refuses: the player is asked back to the room.
 			refuse = true;
-			StandInSession.Wait(editor.publish_manager.Publish((result) => published = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_INVAILD_STATE, published);
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
+			TapLabel(Opened<MyRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
+			var yes = Opened<YesNoWindowWithMultiMessage>();
+			yes.OnChildClick(yes.YesButtonLabel.transform.parent.gameObject);
+			var told = Opened<OKWindowWithMultiMessage>();
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(told)).text);
 			room.Clear();
 			served();
 		}
+	}
+
+	/// <summary>
+	/// Presses the HUD's layout-edit icon of that kind (the room's map task puts it on the main
+	/// UI's event icons) once it is shown.
+	/// </summary>
+	static void PressEditIcon(MenuIconDatas.IconKind kind)
+	{
+		UGUI.RoomEditIcon icon = null;
+		Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.RoomEditIcon>(), each => each.type == kind && each.gameObject.activeInHierarchy)) != null, 2000, 5), kind + " icon not shown");
+		Taps.Press(icon.gameObject);
+	}
+
+	/// <summary>
+	/// The piece move the floor window started: once the camera shows the piece, the touch stick
+	/// held half a second towards that way of the room (none for zero), then the move's place
+	/// button (frames of 0.1 s).
+	/// </summary>
+	static void MoveFloorPiece(Vector3 way)
+	{
+		var move = Opened<GuildRoomEdit.FurnitureMovementUI>();
+		Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.is_camera_man, 2000, 5));
+		float frame = EngineLoop.FixedFrameTime;
+		EngineLoop.FixedFrameTime = 0.1f;
+		EngineLoop.Step(10);
+		if (way != Vector3.zero)
+		{
+			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
+			forward.y = right.y = 0f;
+			Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), 0.5f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 200));
+		}
+		EngineLoop.FixedFrameTime = frame;
+		move.OnChildClick((GameObject)typeof(GuildRoomEdit.FurnitureMovementUI).GetField("m_placement_button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(move));
+		Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.is_camera_man, 2000, 5));
 	}
 
 	/// <summary>The player's tap on a button a window holds in the field of this name.</summary>
@@ -1455,27 +1526,7 @@ public class HousingTests : IDisposable
 		{
 			// The guild's layout: the sofa (item 7003) on cell 3, 4 at 90 degrees and the table
 			// (7004) on cell 6, 1 (the pieces, then their cells).
-			var pieces = new[] { (41L, 90, 7003, 3, 4), (42L, 0, 7004, 6, 1) };
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
-			{
-				output.WriteInt(pieces.Length);
-				foreach (var (uid, angle, item, x, z) in pieces)
-				{
-					output.WriteLongLong(uid);
-					output.WriteJavaFloat(0f);
-					output.WriteJavaFloat(0f);
-					output.WriteJavaFloat(0f);
-					output.WriteInt(angle);
-					output.WriteLongLong(-1L);
-					output.WriteInt(-1);
-					output.WriteInt(item);
-				}
-				foreach (var (uid, angle, item, x, z) in pieces)
-				{
-					output.WriteInt(x);
-					output.WriteInt(z);
-				}
-			});
+			AnswerGuildLayout(session, (41L, 90, 7003, 3, 4), (42L, 0, 7004, 6, 1));
 			var sent = new System.Collections.Generic.List<long[]>();
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_CHANGE, (BinaryInputStream request) =>
@@ -1500,7 +1551,7 @@ public class HousingTests : IDisposable
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
 
-			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.GuildRoomEdit);
+			PressEditIcon(MenuIconDatas.IconKind.GuildRoomEdit);
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
@@ -1545,48 +1596,74 @@ public class HousingTests : IDisposable
 		}
 	}
 	/// <summary>
-	/// Job 36 (one-piece control): in the guild room editor, the piece the player stands by and
-	/// taps opens its control, whose removal, once the player says yes, takes the piece off the
-	/// floor and tells it.
+	/// The server's guild room layout (its reader's order: the pieces, then their cells): each
+	/// piece's uid, angle, item and cell.
+	/// </summary>
+	static void AnswerGuildLayout(FieldSession session, params (long uid, int angle, int item, int x, int z)[] pieces)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_LAYOUT_GET, (output) =>
+		{
+			output.WriteInt(pieces.Length);
+			foreach (var piece in pieces)
+			{
+				output.WriteLongLong(piece.uid);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteJavaFloat(0f);
+				output.WriteInt(piece.angle);
+				output.WriteLongLong(-1L);
+				output.WriteInt(-1);
+				output.WriteInt(piece.item);
+			}
+			foreach (var piece in pieces)
+			{
+				output.WriteInt(piece.x);
+				output.WriteInt(piece.z);
+			}
+		});
+	}
+
+	/// <summary>
+	/// Job 36 (one-piece control): in the guild room's layout map, which the server's move sets up
+	/// with the guild's sofa, the player walks up to the sofa and taps it: its control opens, whose
+	/// removal button, once the player says yes, takes the piece off the floor and tells it.
 	/// </summary>
 	[Fact]
 	public void TappedPieceControlRemovesThePieceOnceThePlayerSaysYes()
 	{
-		bool visible = UIManager.MainUIVisible;
 		using (var session = new FieldSession())
 		{
+			AnswerGuildLayout(session, (41L, 90, 7003, 3, 4));
+			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
+			Action served = ServeModels(session);
 			try
 			{
-				UIManager.MainUIVisible = true;
-				// The guild room editor's managers as the map's layout task leaves them, a sofa placed.
+				session.MoveTo(field);
+				Assert.True(Entered(field));
 				GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
-				manager.edit_manager = GuildRoomEdit.EditManager.Create();
-				manager.move_manager = new GuildRoomEdit.FurnitureMoveManager();
-				manager.move_manager.edit_manager = manager.edit_manager;
-				manager.warehouse_manager = new GuildRoomEdit.FurnitureWarehouseManager();
-				manager.converter = manager.move_manager.converter;
-				manager.edit_manager.converter = manager.converter;
-				// The sofa as the placement leaves it: the piece with its collider.
-				var sofa = new GameObject("sofa");
-				sofa.AddComponent<GuildRoomEdit.FurnitureObject>().furniture = new GuildRoom.Furniture { id = 7003, uid = 41L };
-				sofa.GetComponent<GuildRoomEdit.FurnitureObject>().SetCollider();
-				manager.edit_manager.PlacementFloorFurniture(new GuildRoomEdit.FloorPlaceInfo { furniture = new GuildRoom.Furniture { id = 7003, uid = 41L }, placement_x = 3, placement_z = 4, angle = 90 }, sofa);
-				manager.furniture_sensor = FurnitureControl.FurnitureSensor.Create(new GuildRoomEdit.FurnitureControlUIClientBuilder(manager));
-				// The player beside the sofa, the field's camera come to rest behind it, and the
-				// player's tap on the sofa (a touch begun and ended there).
-				PlayerController.inst.transform.position = sofa.transform.position + new Vector3(1f, 0f, 0f);
+				Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 1, 2000, 5));
+				FieldSession.Landed();
+				// The player walks up to the sofa (the touch stick held its way in half-second holds)
+				// and, the camera come to rest behind it, taps it (a touch begun and ended there).
+				GameObject sofa = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildRoomEdit.FurnitureObject>(), piece => piece.furniture != null && piece.furniture.uid == 41L).gameObject;
+				Transform player = PlayerController.inst.transform;
+				for (int tries = 0; tries < 40 && Vector3.Distance(Flat(sofa.transform.position), Flat(player.position)) > 2f; tries++)
+				{
+					Vector3 way = Flat(sofa.transform.position) - Flat(player.position);
+					Vector3 forward = Flat(Camera.main.transform.forward).normalized, right = Flat(Camera.main.transform.right).normalized;
+					Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), Mathf.Min(0.5f, way.magnitude / 10f));
+					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 2000, 1));
+				}
 				FieldSession.Landed();
 				Vector2 tap = Camera.main.WorldToScreenPoint(sofa.transform.position);
 				InputState.Touches.Add(new Touch { fingerId = 1, position = tap, phase = TouchPhase.Began });
 				EngineLoop.Step();
 				InputState.Touches[0] = new Touch { fingerId = 1, position = tap, phase = TouchPhase.Ended };
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<FurnitureControl.FurnitureEditWindow>() != null, 2000, 5));
+				var control = Opened<FurnitureControl.FurnitureEditWindow>();
+				InputState.Touches.Clear();
 
-				// The control's removal button (the stand-in's blank window hangs all its buttons on
-				// one object).
-				UnityEngine.Object.FindObjectOfType<FurnitureControl.UIClient>().GetComponent<FurnitureControl.WindowFactory>().CreateWindow(2);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-				var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+				TapLabel(control, "m_removal_button_label");
+				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.kFurnitureEdit_Message_Yes), ask.YesButtonLabel.text);
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1595,10 +1672,15 @@ public class HousingTests : IDisposable
 			finally
 			{
 				InputState.Touches.Clear();
-				UIManager.MainUIVisible = visible;
 				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+				served();
 			}
 		}
+	}
+
+	static Vector3 Flat(Vector3 v)
+	{
+		return new Vector3(v.x, 0f, v.z);
 	}
 
 	/// <summary>

@@ -503,13 +503,17 @@ def system_dat():
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
 	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
-	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show.
+	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show, and
+	# the characters' shadow (EffectManager's shadow id, a system effect the start loads), which a
+	# player that turns camera (the layout editor's piece move) hides.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
 		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
 		("readUtf8Len1", "ef_sys_finder01"), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
 		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)]])
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
+		[("readUtf8Len1", "?#?#gjjiaai"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "shadow"), ("readByte", 0), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
@@ -841,6 +845,11 @@ if __name__ == "__main__":
 	for model in ("puppy", "puppy_low"):
 		with zipfile.ZipFile(os.path.join(HERE, "Pet", "puppy", model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo("Pet/puppy/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# The characters' shadow (a system effect the start loads: the effect folder, the effect's path,
+	# the low quality suffix and the bundles' hidden extension), its prefab blank.
+	os.makedirs(os.path.join(HERE, "Effect", "Effect"), exist_ok=True)
+	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "shadow_lnhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

@@ -205,8 +205,9 @@ namespace UnityEngine
 			distance = Math.Max(0, tmin);
 			return true;
 		}
+		// The scene's colliders (not those of a prefab asset's parts, which a blank prefab's fields make).
 		static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction q) =>
-			Object.FindObjectsOfType<Collider>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0 && (!c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers)));
+			Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.gameObject.InScene && ((1 << c.gameObject.layer) & layerMask) != 0 && (!c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers)));
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
