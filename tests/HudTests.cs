@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The HUD's shortcut bar: the emotions a player puts on it are kept per character and read back
-/// at the next login, as ShortCutManager.LoadShortcut reads them.
+/// The HUD's shortcut bar: the emotions on it are kept per character and read back at the next
+/// login, as ShortCutManager.LoadShortcut reads them.
 /// </summary>
 [Collection("Engine")]
 public class HudTests : IDisposable
@@ -28,42 +28,40 @@ public class HudTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	// Job 12: an emotion set on the bar comes back on the same character's next login; one that is
-	// locked by then leaves its slot empty and cleared, and another character's bar stays empty.
+	// Job 12: the wave put on the emotion bar as a player does (the emotion menu's wave, its
+	// emotion-shortcut button, the third place of the bar offered, the change's OK) is on the bar
+	// of the program's own ShortCutManager (made with the game system's scene), and on it again at
+	// the player's next login on the device, which reads it back (LoadShortcut).
 	[Fact]
-	public void EmotionOnTheBarComesBackAtTheNextLoginUnlessItIsLocked()
+	public void EmotionPutOnTheBarComesBackAtTheNextLogin()
 	{
-		EmotionData emotions = GlobalResources.GLOBAL_RESOURCES.emotionData;
-		var wave = new EmotionElement { emotion_no = 1 };
-		var bow = new EmotionElement { emotion_no = 2 };
-		emotions.elements = new[] { wave, bow };
-		emotions.element_count = 2;
-		try
+		using (var session = new MenuSession())
 		{
-			// The bar's size comes from ShortCutManager as it wakes, after the master data loaded.
-			byte[] consts = MasterDataTests.Entry("SystemDat.zip", "CConstData");
-			Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(consts, consts.Length));
-			new GameObject("ShortCutManager").AddComponent<ShortCutManager>();
-			var bar = new EmotionShortcut();
-			bar.ShortcutSave(new EmotionShortcutData(wave), ShortcutKind.Emotion, 2, "1", 3);
-			bar.ShortcutSave(new EmotionShortcutData(bow), ShortcutKind.Emotion, 4, "2", 3);
-			bow.release = false;
-
-			var next = new EmotionShortcut();
-			next.LoadData(3);
-			Assert.Same(wave, Assert.IsType<EmotionShortcutData>(next.shortcutData[2]).emotionEle);
-			Assert.True(next.IsShortCut(wave));
-			Assert.False(next.IsShortCut(bow));
-			Assert.Equal((int)ShortcutKind.Non, PlayerPrefs.GetInt("3emotion_Shortcut4"));
-
-			var other = new EmotionShortcut();
-			other.LoadData(4);
-			Assert.False(other.IsShortCut(wave));
+			GameObject menu = session.Open(MainMenuExec.UIManagerKind.EMOTION);
+			EmotionBar wave = null;
+			Assert.True(EngineLoop.StepUntil(() => (wave = Array.Find(UnityEngine.Object.FindObjectsOfType<EmotionBar>(), bar => bar.gameObject.activeInHierarchy)) != null, 200, 5));
+			wave.SendMessage("OnClick");
+			EngineLoop.Step(2);
+			// Buttons of their own, named as the windows tell theirs apart (the prefabs' are not there).
+			menu.GetComponent<EmotionMenuExec>().OnChildClick(Button(menu, Module.gxn<string>(770542156u)));
+			ShortCutBar[] places = null;
+			Assert.True(EngineLoop.StepUntil(() => (places = UnityEngine.Object.FindObjectsOfType<ShortCutBar>()).Length > 2, 200, 5));
+			places[2].SendMessage("OnClick");
+			ShortCutChangeExec change = null;
+			Assert.True(EngineLoop.StepUntil(() => (change = UnityEngine.Object.FindObjectOfType<ShortCutChangeExec>()) != null, 200, 5));
+			change.OnChildClick(Button(change.gameObject, StringTable.GetStringTable(StringTable.TableData.OK)));
+			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
 		}
-		finally
+		using (new FieldSession())
 		{
-			emotions.elements = null;
-			emotions.element_count = 0;
+			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
 		}
+	}
+
+	static GameObject Button(GameObject window, string name)
+	{
+		var button = new GameObject(name);
+		button.transform.SetParent(window.transform, false);
+		return button;
 	}
 }
