@@ -1597,7 +1597,7 @@ public class HousingTests
 				var control = Opened<FurnitureControl.FurnitureEditWindow>();
 				InputState.Touches.Clear();
 
-				TapLabel(control, "m_removal_button_label");
+				TapLabel(control, "RemovalButton/m_removal_button_label");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.kFurnitureEdit_Message_Yes), ask.YesButtonLabel.text);
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
