@@ -371,9 +371,10 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// The server's guild info: the player (character 1) leads the guild Knights (9).
+	/// The server's guild info: the player (character 1) leads the guild Knights (9), which holds
+	/// these guild points.
 	/// </summary>
-	static void LeadTheGuild(FieldSession session)
+	static void LeadTheGuild(FieldSession session, long points = 0)
 	{
 		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 		{
@@ -385,6 +386,10 @@ public class HousingTests
 			output.WriteInt(1);
 			output.WriteStdString("Welcome", true);
 			output.WriteByte(0);
+			// No login or extended info follows; then the guild points.
+			output.WriteBool(false);
+			output.WriteBool(false);
+			output.WriteLongLong(points);
 		});
 	}
 
@@ -1619,27 +1624,37 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing create): from the guild room NPC, the create confirmation's yes
-	/// starts a piece of the category chosen on the slot picked, paying the guild points and the
-	/// key item from the bag; the slot is taken from the server's slot list (the slots at work),
-	/// and the started notice follows the server's OK.
+	/// Job 37 (guild housing create): for the guild's leader, the guild room NPC's empty slot tapped
+	/// takes the slot's lock and opens the material choice; the category picked from its list sets
+	/// the guild points and key item, and the create button's confirmation starts the piece on that
+	/// slot, paying the key item from the bag; the started notice follows the server's OK.
 	/// </summary>
 	[Fact]
 	public void GuildRoomNpcCreatesThePieceChosenOnTheSlotPicked()
 	{
 		using (var session = new FieldSession())
 		{
-			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FacilityWindow>() != null, 2000, 5));
+			// The guild holds 1000 points; slot 2 is open and empty; the shipped category 3
+			// (recipe 50 for 300 points, key item 6003) is on offer; the key item is in the bag.
+			LeadTheGuild(session, 1000);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
-				output.WriteInt(2);
-				foreach (int value in new[] { 2, 50, 3600, 3, 0, 0 })
+				foreach (int value in new[] { 1, 2, 0, 0, (int)GuildRoomHouseSloteState.Working })
 				{
 					output.WriteInt(value);
 				}
-				output.WriteInt((int)GuildRoomHouseSloteState.Working);
-				output.WriteInt((int)GuildRoomHouseSloteState.HOUSNG_SLOT_STATE_INVALID);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_CREATE_CATEGORY_GET, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteInt(3);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 31, itemNo = 6003, itemCount = 1 } }));
+			var locks = new System.Collections.Generic.List<string>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_LOCK, (BinaryInputStream request) =>
+			{
+				locks.Add(request.ReadInt() + ":" + request.ReadBool());
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			object[] created = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_CREATE, (BinaryInputStream request) =>
@@ -1647,25 +1662,27 @@ public class HousingTests
 				created = new object[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// The slot, category and costs the player chose on the create screens; the key item
-			// is in the bag.
-			room.select_situation_manager.situation = new GuildRoom.ProductionSituation { frame_index = 2 };
-			var create = (GuildRoom.FurnitureCreateManager)room.furniture_create_manager;
-			create.furniture_category = 3;
-			create.cost_gp = 300;
-			create.cost_key_id = 6003;
-			room.material_item_manager.material_info.bag_items = new[] { new GuildRoom.Key { item_id = 6003, amount = 1 } };
-			room.GetComponent<GuildRoom.WindowFactory>().CreateWindow((int)IWindowFactory.WindowType.FURNITURE_CREATE_CONFIRMATION);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
-			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			TapTheSlot();
+
+			// The material choice, once the slot is locked: its category button, the category's bar.
+			var materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
+			Assert.Equal(new[] { "2:True" }, locks);
+			// (The window fills from the server's answers: the points, the pieces held, the categories.)
+			EngineLoop.Step(20);
+			TapLabel(materials, "m_category_button_label");
+			Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject.SendMessage("OnClick");
+			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
+			TapLabel(materials, "m_create_button_label");
+			var ask = Opened<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
 			Assert.Equal(new object[] { 2, 3, 300, 6003, true }, created);
-			Assert.Equal(new[] { 2 }, Array.ConvertAll(room.production_situation_manager.situations, slot => slot.frame_index));
-			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
 	}
+
 	/// <summary>
 	/// Job 37 (guild housing take): for the guild's leader, tapping the finished piece among the
 	/// housing's production slots takes it from its slot, and the window that tells of it opens.

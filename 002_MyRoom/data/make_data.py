@@ -426,6 +426,10 @@ def system_dat():
 		for no, name, place, extra in ((7001, "Lamp", 1, {}), (7002, "Picture", 2, {}),
 			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
 			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
+	# The guild housing's furniture category 3 (Chairs, key item 6003, no stone or wood) and its
+	# recipe 50, a sofa for 300 guild points from level 0.
+	files["GGuildRoomHouseCategoryDatabin"] = rows_of("GuildRoomHouseCategoryData.cs", [{"key_item_id": 6003, "category": 3, "name": "Chairs", "material_stone": 0, "material_wood": 0, "start_date": "", "end_date": ""}])
+	files["GGuildRoomHouseRecipeDatabin"] = rows_of("GuildRoomHouseRecipeData.cs", [{"id": 50, "create_item": 7003, "jpName": "Sofa", "category": 3, "create_time": 3600, "level": 0, "guild_point": 300}])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
