@@ -293,42 +293,41 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing shorten): the items are spent one request each, bag first and then
-	/// storage, and the first one the server refuses ends the shortening with its result.
+	/// Job 37 (guild housing shorten): the guild room NPC's slot being made opens its shortening,
+	/// whose use button spends the items one request each, bag first and then storage, and the
+	/// first one the server refuses ends the shortening with the error notice.
 	/// </summary>
 	[Fact]
 	public void ShortenSpendsOneItemARequestAndStopsAtTheFirstRefusal()
 	{
-		using (var session = new StandInSession())
+		using (var session = new FieldSession())
 		{
-			var shorten = new GuildRoom.ShortenManager(session.Net)
+			// Slot 2 makes a piece of recipe 50 with two hours left, which three shortening items
+			// (item 6003, 50 minutes each) cover: one in the bag, two in storage.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_SLOT_INFO, (output) =>
 			{
-				use_item_uid_bag = 11L,
-				use_item_uid_garage = 12L,
-				amount_bag = 2,
-				amount_garage = 1,
-				use_amount = 3,
-				select_frame_manager = new GuildRoom.SelectProductionSituationManager { situation = new GuildRoom.ProductionSituation { frame_index = 4 } },
-			};
-			ServerApiResult shortened = ServerApiResult.None;
-			Assert.Equal(0, shorten.shortage_amount);
-			// The server counts a request once its reply is out.
-			Func<int, int> requestsSince = (start) =>
+				foreach (int value in new[] { 1, 2, 50, 7200, (int)GuildRoomHouseSloteState.Working })
+				{
+					output.WriteInt(value);
+				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemNo = 6003, itemCount = 1 } }));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 12, itemNo = 6003, itemCount = 2 } }));
+			// The server takes the first item and refuses the second.
+			var spent = new System.Collections.Generic.List<string>();
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
 			{
-				EngineLoop.StepUntil(() => session.Server.RequestCount > start, 200, 5);
-				return session.Server.RequestCount - start;
-			};
+				spent.Add(request.ReadInt() + ":" + request.ReadLongLong());
+				return Result(spent.Count == 1 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY);
+			});
+			Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			TapTheSlot();
+			var items = Opened<GuildRoomField.ShorteningItemWindow>();
+			EngineLoop.Step(5);
+			TapLabel(items, "m_use_button_label");
 
-			int before = session.Server.RequestCount;
-			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_OK, shortened);
-			Assert.Equal(3, requestsSince(before));
-
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, Result(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY));
-			before = session.Server.RequestCount;
-			StandInSession.Wait(shorten.Shorten((result) => shortened = result));
-			Assert.Equal(ServerApiResult.GAMEAPIRESULT_MYROOM_LAYOUT_EMPTY, shortened);
-			Assert.Equal(1, requestsSince(before));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal(new[] { "2:11", "2:12" }, spent);
 		}
 	}
 
@@ -1714,7 +1713,8 @@ public class HousingTests
 
 	/// <summary>
 	/// The guild room NPC's production slot tapped: the facility window's housing button, then the
-	/// housing window's create button opens the production slots, whose slot is tapped in its window.
+	/// housing window's create button opens the production slots, whose slot is tapped in its window
+	/// once the window is filled.
 	/// </summary>
 	static void TapTheSlot()
 	{
@@ -1722,6 +1722,8 @@ public class HousingTests
 		TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
 		var slots = Opened<GuildRoom.FurnitureCreateWindow>();
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
+		// (Once the window has filled from the server's answers: the points, pieces and materials.)
+		EngineLoop.Step(20);
 		slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
 	}
 
