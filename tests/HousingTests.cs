@@ -323,7 +323,7 @@ public class HousingTests
 			Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			TapTheSlot();
 			var items = Opened<GuildRoomField.ShorteningItemWindow>();
-			EngineLoop.Step(5);
+			Loaded();
 			TapLabel(items, "m_use_button_label");
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1668,8 +1668,8 @@ public class HousingTests
 			// The material choice, once the slot is locked: its category button, the category's bar.
 			var materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
 			Assert.Equal(new[] { "2:True" }, locks);
-			// (The window fills from the server's answers: the points, the pieces held, the categories.)
-			EngineLoop.Step(20);
+			// (Once its connecting dialog is gone: the categories are in.)
+			Loaded();
 			TapLabel(materials, "m_category_button_label");
 			Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject.SendMessage("OnClick");
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
@@ -1714,7 +1714,7 @@ public class HousingTests
 	/// <summary>
 	/// The guild room NPC's production slot tapped: the facility window's housing button, then the
 	/// housing window's create button opens the production slots, whose slot is tapped in its window
-	/// once the window is filled.
+	/// once its connecting dialog is gone (the materials are in).
 	/// </summary>
 	static void TapTheSlot()
 	{
@@ -1722,9 +1722,14 @@ public class HousingTests
 		TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
 		var slots = Opened<GuildRoom.FurnitureCreateWindow>();
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
-		// (Once the window has filled from the server's answers: the points, pieces and materials.)
-		EngineLoop.Step(20);
+		Loaded();
 		slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+	}
+
+	/// <summary>The window's requests answered: steps until the connecting dialog they raise is gone.</summary>
+	static void Loaded()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ConnectingDialogBase>() == null, 2000, 5));
 	}
 
 	/// <summary>
@@ -1756,7 +1761,7 @@ public class HousingTests
 			// The slot tapped opens its shortening; its use button, with none held.
 			TapTheSlot();
 			var items = Opened<GuildRoomField.ShorteningItemWindow>();
-			EngineLoop.Step(5);
+			Loaded();
 			TapLabel(items, "m_use_button_label");
 
 			BuyWithoutCoinsAndBack(DirectPurchase());
