@@ -985,8 +985,11 @@ public class HousingTests
 			// The floor window's add bar, the sofa picked and placed where the move starts it.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<MyRoomEdit.FloorFurniturePlacementWindow>();
-			var bars = (MultiTypeBarListManager)typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_scroll_panel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(floor);
-			floor.OnChildClick(bars.bar_list[1].gameObject);
+			// (Its list's bars, the list's own children, bear a hidden name.)
+			Transform list = floor.transform.Find("m_scroll_panel");
+			BarBase[] added = null;
+			Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
+			floor.OnChildClick(added[1].gameObject);
 			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
 			MoveFloorPiece(Vector3.zero);
 			Func<int[]> publish = () =>
@@ -1021,7 +1024,7 @@ public class HousingTests
 			var yes = Opened<YesNoWindowWithMultiMessage>();
 			yes.OnChildClick(yes.YesButtonLabel.transform.parent.gameObject);
 			var told = Opened<OKWindowWithMultiMessage>();
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(told)).text);
+			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), Shown(told, "m_title_label"));
 			room.Clear();
 			served();
 		}
@@ -1058,7 +1061,7 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 200));
 		}
 		EngineLoop.FixedFrameTime = frame;
-		move.OnChildClick((GameObject)typeof(GuildRoomEdit.FurnitureMovementUI).GetField("m_placement_button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(move));
+		Tap(move, "m_placement_button");
 		Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.is_camera_man, 2000, 5));
 	}
 
