@@ -888,9 +888,9 @@ public class HousingTests
 	[Fact]
 	public void KickedOutNoticeShowsTheMessageAndTakesThePlayerHome()
 	{
-		using (var session = new FieldSession())
+		// The home point the character set, which the login reads.
+		using (var session = new FieldSession((server) => server.Account.HomeFieldNo = 1204))
 		{
-			NetManager.inst.homeFieldNo = 1204;
 			var moved = AnswerCommands(session);
 
 			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_KICKED_OUT_NOTIFY, (output) => output.WriteStdString("The owner closed the room", true));
@@ -1494,14 +1494,12 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
 
 			PressEditIcon(MenuIconDatas.IconKind.GuildRoomEdit);
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			// The deploy menu's floor button opens the floor window (13), which picks the first piece
 			// placed and marks it on the floor with the finder effect.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
-			var finder = typeof(GuildRoomEdit.FloorFurniturePlacementBarCommand).GetField("m_target_effect", flags);
-			var picked = typeof(GuildRoomEdit.FloorFurniturePlacementWindow).GetField("m_furniture_bar_command", flags).GetValue(floor);
-			Assert.True(EngineLoop.StepUntil(() => finder.GetValue(picked) != null, 2000, 5));
+			// (The effect is made under the window's preview camera, the one with the viewport.)
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EffectController>(), effect => effect.transform.parent != null && effect.transform.parent.GetComponent<UIViewport>() != null), 2000, 5));
 			Assert.Equal(41L, floor.select_place_info.furniture.uid);
 			TapLabel(floor, "m_close_button_label");
 			Func<string> publish = () =>
@@ -1517,7 +1515,7 @@ public class HousingTests
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 				var told = Opened<OKWindowWithMultiMessage>();
-				string title = ((UILabel)typeof(OKWindowWithMultiMessage).GetField("m_title_label", flags).GetValue(told)).text;
+				string title = Shown(told, "m_title_label");
 				// A refusal's OK gives the publish menu back (a publish's OK leaves the editor).
 				if (refuse)
 				{

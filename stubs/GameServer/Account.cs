@@ -45,6 +45,9 @@ namespace GameServer
 		/// <summary>When the terms of service were agreed to; empty until then.</summary>
 		public string TermsAgreedAt = string.Empty;
 
+		/// <summary>The home point the character set (its field and entrance); 0 while none is set.</summary>
+		public int HomeFieldNo, HomeEntranceNo;
+
 		/// <summary>Adds the character under a new number; null when every slot is taken.</summary>
 		public Character Add(Character character)
 		{

@@ -288,14 +288,23 @@ namespace GameServer
 
 		// CommandRequestPacket: command, arguments (zipped). CommandPacket comes back with the same
 		// command: the server times as the date and time of this machine, a room team's name empty,
-		// the pet box empty, no guild style in use, no trade of the day, any other command its result
-		// GAMEAPIRESULT_OK.
-		private static Action<BinaryOutputStream> Command(BinaryInputStream request)
+		// the pet box empty, no guild style in use, no trade of the day, the account's home point (a
+		// set one kept), any other command its result GAMEAPIRESULT_OK.
+		private static Action<BinaryOutputStream> Command(BinaryInputStream request, Account account)
 		{
 			string command = request.ReadStdString(false);
 			string answer;
 			switch (command)
 			{
+				// The home point (CommonApi.GetHomeInfoStart reads the field and the entrance).
+				case GameCommandConsts.GET_PLAYER_SET_HOME_POINT:
+					answer = account.HomeFieldNo + " " + account.HomeEntranceNo;
+					break;
+				case GameCommandConsts.MAKE_PLAYER_SET_HOME_POINT:
+					string[] home = request.ReadStdString(true).Split(' ');
+					account.HomeFieldNo = int.Parse(home[0], CultureInfo.InvariantCulture);
+					account.HomeEntranceNo = int.Parse(home[1], CultureInfo.InvariantCulture);
+					goto default;
 				case GameCommandConsts.GET_SERVER_TIME:
 				case GameCommandConsts.GET_SERVER_TIME_ON_LOCALE:
 					answer = DateTime.Now.ToString("s", CultureInfo.InvariantCulture);
@@ -562,7 +571,7 @@ namespace GameServer
 					frames.Add(Frame(type, NameChange(request, account)));
 					break;
 				case PacketType.PACKET_TYPE_COMMAND:
-					frames.Add(Frame(type, Command(request)));
+					frames.Add(Frame(type, Command(request, account)));
 					FieldChange(body, account, frames);
 					break;
 				case PacketType.PACKET_TYPE_PORTALTOUCH:
