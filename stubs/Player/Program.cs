@@ -104,12 +104,7 @@ public static class Program
 		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		var listener = camera.AddComponent<AudioListener>();
-		var uiRoot = new GameObject("UIRoot");
-		var uiCamera = new GameObject("2DCamera");
-		uiCamera.transform.SetParent(uiRoot.transform, false);
-		uiCamera.AddComponent<UIRoot>();
-		uiCamera.AddComponent<Camera>().orthographic = true;
-		uiCamera.AddComponent<UICamera>();
+		CreateUiCamera();
 		var sound = new GameObject("SoundManager");
 		sound.AddComponent<AudioSource>();
 		sound.AddComponent<SoundManager>();
@@ -171,6 +166,17 @@ public static class Program
 		new GameObject("GameSystem").AddComponent<GameSystem>();
 	}
 
+	// The UI root and its 2DCamera, which carries NGUI's UIRoot and the orthographic UI camera.
+	static GameObject CreateUiCamera()
+	{
+		var uiCamera = new GameObject("2DCamera");
+		uiCamera.transform.SetParent(new GameObject("UIRoot").transform, false);
+		uiCamera.AddComponent<UIRoot>();
+		uiCamera.AddComponent<Camera>().orthographic = true;
+		uiCamera.AddComponent<UICamera>();
+		return uiCamera;
+	}
+
 	// What each later scene holds that the code finds in it (the scenes are engine scenes, not in
 	// the tree): each its main camera with the listener, the UI root (its 2DCamera the UI camera, as
 	// in the first scene, with the input blocker that OKWindow.SetModal finds beside the windows made under it) and the event system; the
@@ -186,11 +192,7 @@ public static class Program
 		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioListener>();
-		var uiCamera = new GameObject("2DCamera");
-		uiCamera.transform.SetParent(new GameObject("UIRoot").transform, false);
-		uiCamera.AddComponent<UIRoot>();
-		uiCamera.AddComponent<Camera>().orthographic = true;
-		uiCamera.AddComponent<UICamera>();
+		var uiCamera = CreateUiCamera();
 		var block = new GameObject("UiBlockObject");
 		block.transform.SetParent(uiCamera.transform, false);
 		block.AddComponent<BoxCollider>();
