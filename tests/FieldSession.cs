@@ -168,19 +168,7 @@ sealed class FieldSession : IDisposable
 			|| each is NPCController npc && npc.NpcElement != null && npc.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
 		float frame = EngineLoop.FixedFrameTime;
 		EngineLoop.FixedFrameTime = 0.05f;
-		for (int hold = 0; hold < 60; hold++)
-		{
-			Vector3 way = target.transform.position - PlayerController.inst.transform.position;
-			way.y = 0f;
-			if (way.magnitude < 3f)
-			{
-				break;
-			}
-			Vector3 forward = Camera.main.transform.forward, right = Camera.main.transform.right;
-			forward.y = right.y = 0f;
-			Coroutine walk = Hold(new Vector2(Vector3.Dot(way, right.normalized), Vector3.Dot(way, forward.normalized)), Mathf.Min(0.5f, way.magnitude / 10f));
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(walk), 200));
-		}
+		WalkTo(target.transform, 3f);
 		EngineLoop.Step(5);
 		EngineLoop.FixedFrameTime = frame;
 		Touch(name);
@@ -188,22 +176,30 @@ sealed class FieldSession : IDisposable
 
 	/// <summary>
 	/// Walks the player with the touch stick towards the field's NPC of that name (its element's
-	/// name), half a second at a time, until it stands within the metres given (a tap reaches an
-	/// NPC up to ten metres away).
+	/// name) until it stands within the metres given (a tap reaches an NPC up to ten metres away).
 	/// </summary>
 	public static void WalkTo(string name, float metres = 6f)
 	{
 		NPCController npc = null;
 		Assert.True(EngineLoop.StepUntil(() => (npc = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), each => each.NpcElement != null && each.NpcElement.name == name)) != null, 2000, 5), name + " not on the field");
+		WalkTo(npc.transform, metres);
+	}
+
+	/// <summary>
+	/// Walks the player with the touch stick towards the target, in holds of half a second (shorter
+	/// once it is near, so as not to overshoot), until it stands within the metres given.
+	/// </summary>
+	public static void WalkTo(Transform target, float metres)
+	{
 		Transform player = PlayerController.inst.transform;
-		for (int tries = 0; tries < 40 && Vector3.Distance(Flat(npc.transform.position), Flat(player.position)) > metres; tries++)
+		for (int tries = 0; tries < 40 && Vector3.Distance(Flat(target.position), Flat(player.position)) > metres; tries++)
 		{
-			Vector3 way = Flat(npc.transform.position) - Flat(player.position);
+			Vector3 way = Flat(target.position) - Flat(player.position);
 			Vector3 forward = Flat(Camera.main.transform.forward).normalized, right = Flat(Camera.main.transform.right).normalized;
-			Coroutine hold = Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), 0.5f);
+			Coroutine hold = Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), Mathf.Min(0.5f, way.magnitude / 10f));
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 2000, 1));
 		}
-		Assert.True(Vector3.Distance(Flat(npc.transform.position), Flat(player.position)) <= metres, "the player did not reach " + name + ": " + player.position);
+		Assert.True(Vector3.Distance(Flat(target.position), Flat(player.position)) <= metres, "the player did not reach " + target.name + ": " + player.position);
 	}
 
 	static Vector3 Flat(Vector3 v)

@@ -1586,14 +1586,7 @@ public class HousingTests
 				// The player walks up to the sofa (the touch stick held its way in half-second holds)
 				// and, the camera come to rest behind it, taps it (a touch begun and ended there).
 				GameObject sofa = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildRoomEdit.FurnitureObject>(), piece => piece.furniture != null && piece.furniture.uid == 41L).gameObject;
-				Transform player = PlayerController.inst.transform;
-				for (int tries = 0; tries < 40 && Vector3.Distance(Flat(sofa.transform.position), Flat(player.position)) > 2f; tries++)
-				{
-					Vector3 way = Flat(sofa.transform.position) - Flat(player.position);
-					Vector3 forward = Flat(Camera.main.transform.forward).normalized, right = Flat(Camera.main.transform.right).normalized;
-					Coroutine hold = FieldSession.Hold(new Vector2(Vector3.Dot(way, right), Vector3.Dot(way, forward)), Mathf.Min(0.5f, way.magnitude / 10f));
-					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 2000, 1));
-				}
+				FieldSession.WalkTo(sofa.transform, 2f);
 				FieldSession.Landed();
 				Vector2 tap = Camera.main.WorldToScreenPoint(sofa.transform.position);
 				InputState.Touches.Add(new Touch { fingerId = 1, position = tap, phase = TouchPhase.Began });
@@ -1616,11 +1609,6 @@ public class HousingTests
 				served();
 			}
 		}
-	}
-
-	static Vector3 Flat(Vector3 v)
-	{
-		return new Vector3(v.x, 0f, v.z);
 	}
 
 	/// <summary>
