@@ -66,30 +66,38 @@ public class FieldPlayTests
 		}
 	}
 	/// <summary>
-	/// The field given in the field table (in place of a shipped one of its number, on the shipped
-	/// map), for a login to that map. Dispose puts back what it changed.
+	/// The login to a shipped field that the server moves the player to. (A field given as a row is
+	/// put in the field table only where none of its number ships, on the shipped map; Dispose takes
+	/// it out again.)
 	/// </summary>
 	internal sealed class MapLogin : IDisposable
 	{
 		readonly System.Collections.Generic.Dictionary<int, FieldElement> fields;
-		readonly FieldElement saved;
 		readonly int fieldNo;
+		readonly bool given;
 
-		public MapLogin(FieldElement field)
+		public MapLogin(int fieldNo)
 		{
-			fieldNo = field.field_no;
+			this.fieldNo = fieldNo;
 			fields = BattleTests.Fields();
-			saved = fields.TryGetValue(fieldNo, out FieldElement shipped) ? shipped : null;
-			// On the shipped map, which the stand-in's web host serves.
-			field.landscape = fields[1].landscape;
-			fields[fieldNo] = field;
+		}
+
+		public MapLogin(FieldElement field) : this(field.field_no)
+		{
+			if (FieldData.Instance().find(fieldNo) == null)
+			{
+				// On the shipped map, which the stand-in's web host serves.
+				field.landscape = FieldData.Instance().find(1).landscape;
+				fields[fieldNo] = field;
+				given = true;
+			}
 		}
 
 		/// <summary>True once the login has entered the field and loaded its map (the player landed on it).</summary>
 		public bool Entered()
 		{
 			bool entered = EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking
-				&& SceneManager.currentField == fields[fieldNo] && NetManager.inst.channelFieldNo == fieldNo, 2000, 5);
+				&& SceneManager.currentField == FieldData.Instance().find(fieldNo) && NetManager.inst.channelFieldNo == fieldNo, 2000, 5);
 			if (entered)
 			{
 				FieldSession.Landed();
@@ -99,10 +107,9 @@ public class FieldPlayTests
 
 		public void Dispose()
 		{
-			fields.Remove(fieldNo);
-			if (saved != null)
+			if (given)
 			{
-				fields[fieldNo] = saved;
+				fields.Remove(fieldNo);
 			}
 		}
 	}
@@ -129,7 +136,7 @@ public class FieldPlayTests
 	}
 
 	// The field entry as the server gives it (MobfieldInResponse, as the stand-in's own: success, its
-	// port, the character's field, seat 1 at the field's origin), with a portal to field 7 two metres
+	// port, the character's field, seat 1 at the field's origin), with a portal to field 40 two metres
 	// ahead of where the player stands (the stick held forward walks that way).
 	static void PortalAhead(GameServer.Server server)
 	{
@@ -161,7 +168,7 @@ public class FieldPlayTests
 				{
 					output.WriteJavaFloat(at);
 				}
-				output.WriteInt(7);
+				output.WriteInt(40);
 				for (int i = 0; i < 4; i++)
 				{
 					output.WriteBool(false);
@@ -181,7 +188,7 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
+				using (var login = new MapLogin(40))
 				{
 					WalkIntoPortal(() => Log(log).Contains("PACKET_TYPE_COMMAND"));
 					Assert.True(login.Entered(), Log(log));
@@ -209,7 +216,7 @@ public class FieldPlayTests
 			try
 			{
 				using (TutorialTests.EnterTheMine(session))
-				using (var login = new MapLogin(new FieldElement { field_no = 7, field_jname = "Harbour", landscape = "Map/harbour" }))
+				using (var login = new MapLogin(40))
 				{
 					// The tutorial's message on coming into the mine, read.
 					Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
@@ -242,7 +249,7 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				using (var login = new MapLogin(new FieldElement { field_no = 5, field_jname = "Arena", field_rule = FieldVsRule.VS }))
+				using (var login = new MapLogin(5))
 				{
 					session.MoveTo(5);
 					Assert.True(login.Entered(), Log(log));
@@ -300,26 +307,55 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 11: the HUD's auto-guide button (the main UI's own), tapped, begins the guide-and-quest
-	// run from its shipped preset, whose node makes the guide from the quest in progress: with
-	// none, the run ends by itself and the button shows it stopped; the server hears the run start
-	// and end.
+	// Job 11: the HUD's auto-hunt button (the main UI's own, shown on field 1, which allows the
+	// hunt), tapped, begins the hunt from its shipped preset: the player goes for the slime that the
+	// server reports near it and attacks it; the server hears the run start and the attack.
 	[Fact]
-	public void AutoGuideButtonRunsTheShippedPresetUntilNothingIsLeftToGuide()
+	public void AutoHuntButtonAttacksTheMonsterNearThePlayer()
 	{
 		using (var session = new FieldSession())
 		{
 			StringWriter log = Play(session);
 			try
 			{
-				EngineLoop.Step(2);
-				var button = ((UGUI.MainUI)UIManager.inst.mainUI).GetComponentInChildren<AutoGuideButton>().GetComponentInChildren<UnityEngine.UI.Button>();
-
-				FieldSession.Press("AutoGuideButton");
-				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.GuideAndQuest));
-				Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.autoGuideController.IsRunning, 100));
-				Assert.True(EngineLoop.StepUntil(() => Log(log).Split("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS").Length == 3, 2000, 5), Log(log));
-				Assert.Equal(0.5f, button.targetGraphic.color.a);
+				// The slime at seat 101: its info, which the client asks for its seat.
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+				{
+					int seat = request.ReadByte();
+					session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+					{
+						output.WriteByte(seat);
+						output.WriteInt(500);
+						output.WriteJavaFloat(1f);
+						output.WriteJavaFloat(1f);
+						output.WriteJavaFloat(1f);
+						output.WriteByte((int)GameConstants.TeamType.NONE);
+						output.WriteByte(100);
+						output.WriteShort(5);
+					});
+					return null;
+				});
+				FieldSession.Press("AutoHuntButton");
+				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.Hunt));
+				// The server reports the slime's place again and again, as it does while it stands near.
+				Vector3 place = Ahead(4f);
+				int frames = 0;
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (frames++ % 20 == 0)
+					{
+						session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+						{
+							output.WriteByte(101);
+							output.WriteJavaFloat(place.x);
+							output.WriteJavaFloat(place.y);
+							output.WriteJavaFloat(place.z);
+						});
+					}
+					return Log(log).Contains("PACKET_TYPE_INVOKESKILL");
+				}, 3000, 5), Log(log));
+				Assert.Contains("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS", Log(log));
+				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
 			}
 			finally
 			{
@@ -491,9 +527,16 @@ public class FieldPlayTests
 		}
 	}
 
+	// The text that the shown paged message window's part of that name shows.
+	internal static string PagedText(string part)
+	{
+		UGUI.PagedMessageWindow window = UnityEngine.Object.FindObjectOfType<UGUI.PagedMessageWindow>();
+		return Array.Find(window.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name == part).text;
+	}
+
 	// Job 9: a tap on the guide that the field entry placed (a click on the HUD's touch screen,
-	// which MainUI hands to PlayerController.TapPanel) shows its words in the paged message window
-	// and holds play; closing the window gives play back.
+	// which MainUI hands to PlayerController.TapPanel) shows its name and words in the paged message
+	// window, with its skip button, and holds play; closing the window gives play back.
 	[Fact]
 	public void TappedGuideShowsItsWordsAndGivesPlayBackWhenClosed()
 	{
@@ -505,6 +548,9 @@ public class FieldPlayTests
 				FieldSession.Touch("Guide");
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 100));
 				Assert.True(SceneManager.invalidGamePlay);
+				Assert.Equal("Guide", PagedText("npcNameText"));
+				Assert.Equal("Welcome to the meadow.", PagedText("messageText"));
+				Assert.Equal("Skip", PagedText("skipButtonText"));
 
 				UGUI.PagedMessageWindow.DestroyWindow();
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));

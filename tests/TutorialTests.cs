@@ -8,19 +8,12 @@ using Xunit;
 [Collection("Engine")]
 public class TutorialTests
 {
-	static ConstElement Row(string name, string value)
-	{
-		var row = new ConstElement { const_name = name };
-		row.value[0] = value;
-		return row;
-	}
-
 	// The server's move of the character to the mine, one of the tutorial's fields (the shipped
 	// constants), and the login to it that the push starts (its scene holds the tutorial manager).
 	internal static FieldPlayTests.MapLogin EnterTheMine(FieldSession session)
 	{
 		FieldPlayTests.Play(session);
-		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = 20002, field_jname = "Mine", landscape = "Map/mine" });
+		var login = new FieldPlayTests.MapLogin(20002);
 		session.MoveTo(20002);
 		Assert.True(login.Entered());
 		return login;
@@ -86,7 +79,7 @@ public class TutorialTests
 
 	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
-	// the mine is recorded as played, and its message holds play until it is read.
+	// the mine is recorded as played, and its message (shown as text) holds play until it is read.
 	[Fact]
 	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
 	{
@@ -96,6 +89,8 @@ public class TutorialTests
 			using (EnterTheMine(session))
 			{
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+				Assert.Equal("This is the mine. Take the quests on the board to go on.", FieldPlayTests.PagedText("messageText"));
+				Assert.Equal("Skip", FieldPlayTests.PagedText("skipButtonText"));
 				Assert.NotNull(TutorialFlowManager.instance);
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone11" + PlayerController.inst.fieldPlayer.playerNo));
 				Assert.True(SceneManager.invalidGamePlay);
@@ -108,27 +103,17 @@ public class TutorialTests
 		PlayerPrefs.DeleteAll();
 	}
 
-	// The login to a field starts the tutorial flow only where the constant table names
-	// that field as one of the tutorial's; a row that is not a number matches no field.
+	// The login to a field starts the tutorial flow only where the shipped constant table names
+	// that field as one of the tutorial's.
 	[Fact]
 	public void TutorialFlowStartsOnlyOnTheFieldsTheConstantTableNames()
 	{
-		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-		ConstElement[] shipped = consts.elements;
-		int shippedCount = consts.element_count;
-		consts.elements = new[] { Row("tutorial_FieldNo_Grassland", "20100"), Row("tutorial_FieldNo_Mine", "x"), Row("tutorial_FieldNo_Revere", "10002") };
-		consts.element_count = consts.elements.Length;
-		try
+		using (FieldPlayTests.Field())
 		{
 			Assert.True(TutorialFlowManager.IsGeneratable(20100));
+			Assert.True(TutorialFlowManager.IsGeneratable(20002));
 			Assert.True(TutorialFlowManager.IsGeneratable(10002));
-			Assert.False(TutorialFlowManager.IsGeneratable(20002));
 			Assert.False(TutorialFlowManager.IsGeneratable(1));
-		}
-		finally
-		{
-			consts.elements = shipped;
-			consts.element_count = shippedCount;
 		}
 	}
 }

@@ -369,7 +369,14 @@ def system_dat():
 	])
 	files["QQuestDatabin"] = rows_of("QuestData.cs", [
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
-		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 6003, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3"},
+		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 6003, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3",
+			"disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1},
+		# quests (issue 40): the quest board's (shop 5), shown and open for taking: the herbs above, the
+		# slime hunt, and the mine's, which opens once the slime hunt is cleared
+		{"quest_id": 3, "quest_name": "Slime Hunt", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 11, "shop_no": 5,
+			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1},
+		{"quest_id": 4, "quest_name": "Into the Mine", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 5, "accept_npc": 11, "shop_no": 5,
+			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3},
 	])
 	# Field 1's NPCs, shown in this locale, near where the field entry puts the player: the guide,
 	# who says a word, and the merchant, whose shop sells shop 5's goods; behind them one NPC for
@@ -392,9 +399,11 @@ def system_dat():
 		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)])
 	# The merchant is shown from level 1 (npc, world rank, reincarnation and level ranges).
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 1), ("readInt", 99)]])
-	files["MMonsterDatabin"] = rows_of("MonsterData.cs", [
-		{"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30},
-	])
+	# The slime's damage area (issue 40): one, of half a metre, at its root (no bone named), at which
+	# a player's attack aims (the columns as rows_of gives them, the area's after its count).
+	slime = {"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30, "damage_area": 1}
+	files["MMonsterDatabin"] = table([[c for field, kind in columns("MonsterData.cs") for c in [(kind, slime.get(field, 0))]
+		+ ([("readFloat", 0.5), ("readUtf8Len1", ""), ("readFloat", 0), ("readFloat", 0.5), ("readFloat", 0)] if field == "damage_area" else [])]])
 	# Version 0: no sheath data. The player's weapon starts as the first row's category.
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
@@ -515,14 +524,25 @@ def system_dat():
 	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
 	# a plain field, and the housing maps and the paid boss field (FieldType PAID_BOSS) on its map.
 	# Columns: number, three skipped names, name, two skipped names, map, music, rule, type, capacity,
-	# height map, added attribute, two floors, raid start, mini-map hidden (no music).
+	# height map, added attribute, two floors, raid start, mini-map hidden (no music); from version 7
+	# on: death penalty (0: on), revive, healing items, bars over the players, fixed shortcut, three
+	# skipped columns, the auto-hunt allowed.
 	field_types = enum_values(os.path.join(SRC, "FieldType.cs"))
+	# fields (issue 40, issue 44's dungeons): the tutorial's mine (20002), a VS field (5), the challenge
+	# dungeon's floor 1 and reward room (77, 78); field 1 allows the auto-hunt.
+	vs_rules = enum_values(os.path.join(SRC, "FieldVsRule.cs"))
+	field_rules = {5: "VS"}
+	hunt_fields = (1,)
 	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
-		("readUtf8Len1", ""), ("readShort", 0), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name, kind in ((1, "Meadow", "Normal"),
+		("readUtf8Len1", ""), ("readShort", vs_rules[field_rules.get(no, "NORMAL")]), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0),
+		("readByte", 1), ("readByte", 0), ("readBool", 1), ("readBool", 1), ("readInt", 0), ("readByte", 0), ("readShort", 0),
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", no in hunt_fields)] for no, name, kind in ((1, "Meadow", "Normal"),
 		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
-		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"))])
+		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"),
+		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal"))],
+		version=14)
 	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
 	# every level, which leads to the paid shop's equipment gacha (32). Columns: number, locale,
 	# title, title size, start, end, description, NPC, details page, banner image, shown from and to,
@@ -711,6 +731,22 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
+	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
+	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Report"), ("BtnSuspend", "Later"),
+	("BtnEntrance", "Enter"), ("QuestStartDelivery", "Start delivery"), ("QuestStartOrder", "Take the quest"),
+	("BtnClearSearch", "Progress"), ("QuestDeliveryTransfer", "Transfer"), ("QuestDeliveryReturn", "Return"),
+	("QuestCollectionArea", "To the dispatch office"), ("QuestJoinButton", "Join"), ("CommonCancel01", "Cancel"),
+	("BtnDepRecovery", "Recover DP"),
+	("5058", "This is the mine. Take the quests on the board to go on."), ("TEXT_SKIP", "Skip"), ("TEXT_JOIN_CHARACTER", "{0}"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_1_0", "Hello!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_1_1", "Thank you!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_1_2", "Sorry!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_1_3", "Good job!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_1_4", "See you!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_2_0", "Let's party up!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_2_1", "Please wait a moment."), ("CHAT_FIXEDLIST_DEFAULT_WORD_2_2", "Ready!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_2_3", "Help me!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_2_4", "Let's go!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_3_0", "Heal, please!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_3_1", "Attack!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_3_2", "Retreat!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_3_3", "Over here!"),
+	("CHAT_FIXEDLIST_DEFAULT_WORD_3_4", "Nice!"),
 ]
 
 
@@ -735,8 +771,6 @@ LANGUAGES = {
 			("wvw_fixed_world_4", "Need help!"), ("wvw_fixed_world_5", "Thank you!"),
 			("wvw_fixed_map_1", "Gather here!"), ("wvw_fixed_map_2", "Enemy approaching!"), ("wvw_fixed_map_3", "Follow me!"),
 			("wvw_fixed_map_4", "Hold this position!"), ("wvw_fixed_map_5", "Well done!"),
-			# the tutorial flow's message on first coming into the mine field
-			("UIIngame10782", "This is the mine. Take the quests on the board to go on."),
 			# the main tower transporter's window (its TableData keys are its Japanese texts)
 			("キャラクター輸送", "Character Transport"), ("やめる", "Cancel"), ("王国へ輸送", "Transport to the Kingdom"),
 			("輸送先がない", "There is nowhere to transport to."),
