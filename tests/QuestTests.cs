@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,59 +10,33 @@ using Xunit;
 public class QuestTests
 {
 	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
-	// its quest menu, which lists the quests of that NPC's shop that the player may take: one whose
-	// trigger quest the server reports cleared is listed; the cleared one, one whose trigger quest
-	// is not cleared and one of another shop are not.
+	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
+	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
+	// cleared. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
+	// the server hears the accept, and the quest manager holds the quest as taken.
 	[Fact]
-	public void QuestShopNpcListsTheQuestsItsPlayerMayTake()
+	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
-		QuestData quests = null;
-		QuestElement[] shipped = null;
-		int shippedCount = 0;
-		try
+		using (var session = new FieldSession())
 		{
-			// The quests (in the master data that the start has loaded), and those the player has
-			// cleared, which the login asks for.
-			using (var session = new FieldSession((server) =>
-			{
-				quests = GlobalResources.GLOBAL_RESOURCES.questData;
-				shipped = quests.elements;
-				shippedCount = quests.element_count;
-				quests.elements = new[] { Quest(1, 5, 0), Quest(2, 5, 1), Quest(3, 5, 4), Quest(4, 3, 0) };
-				quests.element_count = quests.elements.Length;
-				server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
-				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteShort(1);
-					output.WriteInt(1);
-				});
-			}))
-			{
-				FieldPlayTests.Play(session);
-				FieldSession.WalkTo("Quest Board");
-				FieldSession.Touch("Quest Board");
-				Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
-				// The menu opens on the quests not yet taken, one genre bar holding them.
-				QuestBar genre = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
-				Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
-				Assert.Equal(new[] { 2 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
-				Assert.True(SceneManager.invalidGamePlay);
-			}
-		}
-		finally
-		{
-			if (quests != null)
-			{
-				quests.elements = shipped;
-				quests.element_count = shippedCount;
-			}
-		}
-	}
+			System.IO.StringWriter log = FieldPlayTests.Play(session);
+			FieldSession.WalkTo("Quest Board");
+			FieldSession.Touch("Quest Board");
+			Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
+			// The menu opens on the quests not yet taken, one genre bar holding them.
+			QuestBar genre = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
+			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
+			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
+			Assert.True(SceneManager.invalidGamePlay);
 
-	// A quest row of a shop, shown and open for taking, that needs its trigger quest cleared.
-	static QuestElement Quest(int id, int shop, int trigger)
-	{
-		return new QuestElement { quest_id = id, shop_no = shop, trig_quest_id1 = trigger, genre = "story", quest_name = "Quest " + id, disp_flg = true, isTimeLimitSet = true, feature_nos = new byte[0], level_upper_limit = 99 };
+			Taps.Press(genre.gameObject);
+			QuestBar hunt = null;
+			Assert.True(EngineLoop.StepUntil(() => (hunt = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 3)) != null, 200, 5));
+			Taps.Press(hunt.gameObject);
+			FieldSession.Press("hidden3289292817");
+			CharacterTests.Tap<QuestConfirmMenu>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(3), 2000, 5), log.ToString());
+		}
 	}
 
 	// The quest manager's full refresh asks the server for the accepted, cleared and achievement lists;

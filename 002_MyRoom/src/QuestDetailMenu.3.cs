@@ -325,13 +325,13 @@ public partial class QuestDetailMenu : UiPanelControl
     }
 
     /// <summary>
-    /// Accepting is only possible from the NPC accept category. When AcceptQuestNum has reached
-    /// QUEST_ACCEPTMAX, an OK dialog is shown instead, and its callback shows both windows again,
-    /// because they were already hidden.
+    /// Accepting is only possible from the not-yet-taken category, whose detail shows the accept
+    /// button. When AcceptQuestNum has reached QUEST_ACCEPTMAX, an OK dialog is shown instead, and
+    /// its callback shows both windows again, because they were already hidden.
     /// </summary>
     private void OnClickAccept()
     {
-        if (m_category != QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER)
+        if (m_category != QuestUtilInfo.OrderCategory.NO_ORDER)
         {
             return;
         }
