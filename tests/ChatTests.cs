@@ -23,17 +23,27 @@ public class ChatTests
 	}
 
 	// Job 15: a chat line pushed by the server is dispatched by NetManager's frame to Chat, which
-	// files it in the game's chat log; a line from a blacklisted character is dropped.
+	// files it in the game's chat log; a line from a character on the blacklist that the server
+	// gives (the blacklist menu's list) is dropped.
 	[Fact]
 	public void PushedChatLineLandsInTheChatLogUnlessItsSenderIsBlacklisted()
 	{
-		using (var session = new FieldSession())
+		using (var session = new MenuSession())
 		{
-			BlackListManager.BlackList = new[] { new BlackListElement { charactor_no = 9 } };
 			try
 			{
-				PushSay(session, "Mob", "spam", 9);
-				PushSay(session, "Aki", "hello", 8);
+				session.Server.Answer(PacketType.PACKET_TYPE_BLACKLIST_LOAD, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteInt(9);
+					output.WriteStdString("Mob", false);
+					output.WriteShort(10);
+					output.WriteByte(1);
+				});
+				session.Open(MainMenuExec.UIManagerKind.BLACK_LIST);
+				Assert.True(EngineLoop.StepUntil(() => System.Array.Exists(Object.FindObjectsOfType<BlackListBar>(), bar => bar.gameObject.activeSelf && bar.PlayerNo == 9), 2000, 5));
+				PushSay(session.Field, "Mob", "spam", 9);
+				PushSay(session.Field, "Aki", "hello", 8);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
 				EngineLoop.Step(5);
 				ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
@@ -46,6 +56,22 @@ public class ChatTests
 			{
 				BlackListManager.BlackList = new BlackListElement[0];
 			}
+		}
+	}
+
+	// Job 15: a fixed line of the HUD's chat menu (its first cell, the shipped first default line),
+	// pressed, is said: it goes to the server and is filed in the own chat log as its text.
+	[Fact]
+	public void FixedLinePressedIsSentAsItsText()
+	{
+		using (var session = new FieldSession())
+		{
+			System.IO.StringWriter log = FieldPlayTests.Play(session);
+			FieldSession.Press("_fixedChatCells0");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 200, 5));
+			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal("Hello!", line.message);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) { return log.ToString().Contains("PACKET_TYPE_CHAT"); } }, 200, 5));
 		}
 	}
 
