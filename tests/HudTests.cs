@@ -37,31 +37,22 @@ public class HudTests : IDisposable
 	{
 		using (var session = new MenuSession())
 		{
-			GameObject menu = session.Open(MainMenuExec.UIManagerKind.EMOTION);
+			session.Open(MainMenuExec.UIManagerKind.EMOTION);
 			EmotionBar wave = null;
 			Assert.True(EngineLoop.StepUntil(() => (wave = Array.Find(UnityEngine.Object.FindObjectsOfType<EmotionBar>(), bar => bar.gameObject.activeInHierarchy)) != null, 200, 5));
-			wave.SendMessage("OnClick");
+			Taps.Press(wave.gameObject);
 			EngineLoop.Step(2);
-			// Buttons of their own, named as the windows tell theirs apart (the prefabs' are not there).
-			menu.GetComponent<EmotionMenuExec>().OnChildClick(Button(menu, Module.gxn<string>(770542156u)));
+			FieldSession.Press(Module.gxn<string>(770542156u));
 			ShortCutBar[] places = null;
 			Assert.True(EngineLoop.StepUntil(() => (places = UnityEngine.Object.FindObjectsOfType<ShortCutBar>()).Length > 2, 200, 5));
-			places[2].SendMessage("OnClick");
-			ShortCutChangeExec change = null;
-			Assert.True(EngineLoop.StepUntil(() => (change = UnityEngine.Object.FindObjectOfType<ShortCutChangeExec>()) != null, 200, 5));
-			change.OnChildClick(Button(change.gameObject, StringTable.GetStringTable(StringTable.TableData.OK)));
+			Taps.Press(places[2].gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShortCutChangeExec>() != null, 200, 5));
+			FieldSession.Press(StringTable.GetStringTable(StringTable.TableData.OK));
 			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
 		}
 		using (new FieldSession())
 		{
 			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
 		}
-	}
-
-	static GameObject Button(GameObject window, string name)
-	{
-		var button = new GameObject(name);
-		button.transform.SetParent(window.transform, false);
-		return button;
 	}
 }
