@@ -521,7 +521,7 @@ def system_dat():
 	files["MMyRoomFurniturePlacementDatabin"] = rows_of("MyRoomFurniturePlacementData.cs",
 		[{"id": n, "room_size_id": 1, "type": 1, "placement_no": n} for n in (1, 2)] +
 		[{"id": 10 + n, "room_size_id": 1, "type": 2, "placement_no": n} for n in range(1, 6)])
-	# The fields (FieldData's reader, version 0): field 1, where the stand-in server puts a character,
+	# The fields (FieldData's reader, version 14): field 1, where the stand-in server puts a character,
 	# a plain field, and the housing maps and the paid boss field (FieldType PAID_BOSS) on its map.
 	# Columns: number, three skipped names, name, two skipped names, map, music, rule, type, capacity,
 	# height map, added attribute, two floors, raid start, mini-map hidden (no music); from version 7
@@ -733,7 +733,7 @@ JOB_TEXTS = [
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
-	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Report"), ("BtnSuspend", "Later"),
+	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
 	("BtnEntrance", "Enter"), ("QuestStartDelivery", "Start delivery"), ("QuestStartOrder", "Take the quest"),
 	("BtnClearSearch", "Progress"), ("QuestDeliveryTransfer", "Transfer"), ("QuestDeliveryReturn", "Return"),
 	("QuestCollectionArea", "To the dispatch office"), ("QuestJoinButton", "Join"), ("CommonCancel01", "Cancel"),
