@@ -312,7 +312,7 @@ public class HousingTests
 				}
 			});
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 11, itemNo = 6003, itemCount = 1 } }));
-			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 12, itemNo = 6003, itemCount = 2 } }));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 12, itemNo = 6003, itemCount = 2 } }));
 			// The server takes the first item and refuses the second.
 			var spent = new System.Collections.Generic.List<string>();
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_TIME_ITEM, (BinaryInputStream request) =>
@@ -504,14 +504,7 @@ public class HousingTests
 		using (var session = new FieldSession())
 		{
 			EnterFarm(session, 1);
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-			{
-				output.WriteInt(50);
-				output.WriteInt(1);
-				output.WriteLongLong(77L);
-				output.WriteInt(5001);
-				output.WriteInt(1);
-			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 77, itemNo = 5001, itemCount = 1 } }));
 			long[] planted = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_PLANT_SEED, (BinaryInputStream request) =>
 			{
@@ -1151,14 +1144,7 @@ public class HousingTests
 					output.WriteInt(value);
 				}
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-			{
-				output.WriteInt(50);
-				output.WriteInt(1);
-				output.WriteLongLong(77L);
-				output.WriteInt(6003);
-				output.WriteInt(2);
-			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 77, itemNo = 6003, itemCount = 2 } }));
 			int taken = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_RECEIVE_CREATE_ITEM, (BinaryInputStream request) =>
 			{
@@ -1323,14 +1309,7 @@ public class HousingTests
 		{
 			// The shipped material category (8) and its table (32) of three wolf fangs; the bag
 			// holds two.
-			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (output) =>
-			{
-				output.WriteInt(50);
-				output.WriteInt(1);
-				output.WriteLongLong(77L);
-				output.WriteInt(6001);
-				output.WriteInt(2);
-			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 77, itemNo = 6001, itemCount = 2 } }));
 			long[] delivered = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_DELIVERY_ITEM, (BinaryInputStream request) =>
 			{

@@ -125,15 +125,63 @@ public class ItemTests
 		detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
 	}
 
-	// The server's bag as the inventory list reply carries it: frame count, then each item's
-	// unique number, item number and count.
+	// The server's bag as the inventory list reply carries it at version 6: the version, frame
+	// count, item count, one page of one, then each item with its unique data, slots and flags.
 	internal static Action<BinaryOutputStream> BagReply(List<InventoryListResponsePacket.Bag> bag)
 	{
 		return (output) =>
 		{
+			output.WriteShort(6);
 			output.WriteInt(50);
 			output.WriteInt(bag.Count);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteInt(bag.Count);
 			foreach (InventoryListResponsePacket.Bag item in bag)
+			{
+				output.WriteLongLong(item.itemUniqueNo);
+				output.WriteInt(item.itemNo);
+				output.WriteInt(item.itemCount);
+				output.WriteShort(item.locked ? 1 : 0);
+				output.WriteInt(item.released_character_no);
+				output.WriteByte((byte)item.uneven_reduce);
+				output.WriteByte(item.arousal_count ?? 0);
+				output.WriteInt(item.monster_type);
+				output.WriteInt(item.type_release_character_no);
+				output.WriteShort(0);
+				output.WriteInt(item.tradeState);
+				foreach (int value in new[] { item.upgrade_count, item.min_atk, item.max_atk, item.min_magatk, item.max_magatk, item.def, item.magdef, item.adjusted_exp, item.element })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteByte(item.weapon_type);
+				output.WriteInt(item.exp);
+				output.WriteInt(item.slot_cap);
+				output.WriteInt(item.slot_cnt);
+				for (int i = 0; i < item.slot_cap; i++)
+				{
+					output.WriteInt(item.slot_item_no[i]);
+				}
+				output.WriteBool(item.enable_mail_attach);
+				output.WriteBool(item.enable_trade);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteLongLong(0L);
+				output.WriteBool(item.enable_syvodex);
+				output.WriteByte(item.cash_type);
+			}
+		};
+	}
+
+	// The server's garage as its list reply carries it: frame count, then each item's unique
+	// number, item number and count.
+	internal static Action<BinaryOutputStream> GarageReply(List<InventoryListResponsePacket.Bag> garage)
+	{
+		return (output) =>
+		{
+			output.WriteInt(50);
+			output.WriteInt(garage.Count);
+			foreach (InventoryListResponsePacket.Bag item in garage)
 			{
 				output.WriteLongLong(item.itemUniqueNo);
 				output.WriteInt(item.itemNo);
@@ -150,27 +198,28 @@ public class ItemTests
 	}
 
 	// The server's answers to a weapon's or an armour's detail request (ItemInfoRequestPacket and
-	// AuctionItemDetailRequest: the item's unique number): the weapon's attack (10 to 20) or the
+	// AuctionItemDetailRequest: the item's unique number): a weapon's attack (10 to 20) or the
 	// armour's defence (5), level 0, no element, no slot filled of its two or one.
-	internal static void AnswerItemDetails(GameServer.Server server, long weapon)
+	internal static void AnswerItemDetails(GameServer.Server server, params long[] weapons)
 	{
 		Func<BinaryInputStream, Action<BinaryOutputStream>> reply = (BinaryInputStream request) =>
 		{
 			long uid = request.ReadLongLong();
+			bool weapon = Array.IndexOf(weapons, uid) >= 0;
 			return (output) =>
 			{
 				output.WriteLongLong(uid);
 				output.WriteInt(0);
-				foreach (int value in uid == weapon ? new[] { 10, 20, 0, 0 } : new[] { 5, 0 })
+				foreach (int value in weapon ? new[] { 10, 20, 0, 0 } : new[] { 5, 0 })
 				{
 					output.WriteInt(value);
 				}
 				output.WriteInt(0);
 				output.WriteInt(0);
 				output.WriteByte(0);
-				output.WriteInt(uid == weapon ? 2 : 1);
+				output.WriteInt(weapon ? 2 : 1);
 				output.WriteInt(0);
-				if (uid == weapon)
+				if (weapon)
 				{
 					output.WriteByte(0);
 				}
@@ -183,18 +232,15 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
-	/// bar named by its item, and details the first item; the sword's bar details the sword's
-	/// attack, the shirt's bar the shirt; the
-	/// category button filters it to the usable items; the detail's destroy button, confirmed,
+	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
+	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of all the herbs.
 	/// </summary>
 	[Fact]
 	public void BagListsFiltersDetailsAndDestroysItsItems()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
-			LoadItems();
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
@@ -222,6 +268,7 @@ public class ItemTests
 			Assert.Equal(new[] { 101L, 102L, 103L, 104L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
 			ItemInfoBar[] bars = window.GetComponentsInChildren<ItemInfoBar>();
 			string[] names = Array.ConvertAll(bars, bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { "Wolf Fang", "Healing Herb" }, new[] { names[0], names[1] });
 			Assert.StartsWith("Bronze Sword", names[2]);
 			Assert.StartsWith("Cloth Shirt", names[3]);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
@@ -254,28 +301,18 @@ public class ItemTests
 			Assert.Equal(5, dumpedCount);
 			ServerInfo.currentServerInfo = null;
 		}
-		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>
-	/// Job 28: the equipment upgrade NPC opens the upgrade menu; its type enhance button opens the
-	/// type enhance screen on the equipment worn (the shirt on the top), whose type chosen and
-	/// confirmed sends the shirt's type enhance.
+	/// Job 28: the smith touched on the field opens the upgrade menu; its type enhance button opens
+	/// the type enhance screen on the equipment worn (the shirt on the top), whose type chosen (the
+	/// shipped enhance 7, to the shipped race, at no cost) and confirmed sends the shirt's type enhance.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuEnhancesTheTypeOfTheEquipmentWorn()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		MonsterRaceData races = GlobalResources.GLOBAL_RESOURCES.monsterRaceData;
-		ItemTypeEnhanceData types = GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData;
-		ItemTypeEnhanceElement[] savedTypes = types.elements;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-			byte[] raceTable = MasterDataTests.Entry("SystemDat.zip", "MMonsterRaceData");
-			Assert.True(races.create(raceTable, raceTable.Length));
-			// One type enhance, to the shipped race, that costs no material.
-			types.elements = new[] { new ItemTypeEnhanceElement { id = 7, type = races.elements[0].id } };
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
 			};
@@ -295,7 +332,7 @@ public class ItemTests
 			});
 			try
 			{
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				FieldSession.Visit("Smith");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
 				Assert.True(SceneManager.invalidGamePlay);
 
@@ -314,14 +351,9 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
 				Assert.Equal(201L, enhanced);
 				Assert.Equal(7, enhanceType);
-				Assert.True(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				types.elements = savedTypes;
-				races.elements = null;
-				races.element_count = 0;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
@@ -336,10 +368,8 @@ public class ItemTests
 	[Fact]
 	public void UpgradeMenuUpgradesTheEquipmentPicked()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 5001, itemCount = 1 },
@@ -367,7 +397,6 @@ public class ItemTests
 			});
 			try
 			{
-				Assert.True(GlobalResourceLoader.LoadItemLevelData(MasterDataTests.Entry("SystemDat.zip", "IItemLevelData")));
 				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
 				// While the screen loads the player's items it shows none of its windows; then the
@@ -416,38 +445,41 @@ public class ItemTests
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Job 28 (evolution): the equipment upgrade NPC's evolution button opens the evolution menu,
-	/// which offers the bag's equipment that a shipped recipe evolves (the sword, not the shirt).
+	/// Job 28 (evolution): the smith's evolution button opens the evolution menu, which offers the
+	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
+	/// details it, whose decide button opens its evolution, whose evolve button and the
+	/// confirmation's send the sword's evolution by recipe 50.
 	/// </summary>
 	[Fact]
 	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ClientRecipesData savedRecipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new FieldSession())
 		{
-			// The start's settings (the menu reads whether the AC shop is offered).
-			ShopTests.UseShopApi(session.Server);
-			LoadItems();
-			Assert.True(GlobalResourceLoader.LoadClientRecipesData(MasterDataTests.Entry("SystemDat.zip", "CClientRecipesData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			AnswerItemDetails(session.Server, 103);
+			// Money for the recipe's 100.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			int recipe = 0;
+			var used = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+			{
+				recipe = request.ReadInt();
+				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			try
 			{
-				EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_EQUIP_UPGRADE, name = "Smith" }, 0, null));
+				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
 				EquipEvolutionEquipSelectWindow select = null;
 				object[] offered = null;
@@ -455,13 +487,24 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
 					&& (offered = ((BarListManager)manager.GetValue(select)).meta_datas).Length > 0, 2000, 5));
 				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, data => ((EquipEvolutionEquipSelectBar.BarMetaData)data).item_info.itemUniqueNo));
+
+				BarBase sword = null;
+				Assert.True(EngineLoop.StepUntil(() => (sword = Array.Find(select.GetComponentsInChildren<BarBase>(),
+					bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo == 103)) != null, 2000, 5));
+				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
+				Taps.Press(sword.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("DecideButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("EvolveButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(evolution.m_ConfirmMenu.transform.Find("EvolutionButton").gameObject);
+				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
+				Assert.Equal(50, recipe);
+				Assert.Equal(103L, used[0]);
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GlobalResources.GLOBAL_RESOURCES.clientRecipesData = savedRecipes;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
@@ -469,26 +512,31 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
-	/// window on the equipment worn (the sword and the shirt); its close button saves each set, the
-	/// first with the sword and the shirt.
+	/// window on the equipment worn (the sword and the shirt); the weapon changed to the iron sword,
+	/// the window's close button saves each set, the first with the iron sword and the shirt.
 	/// </summary>
 	[Fact]
-	public void EquipSetWindowOpensOnTheEquipmentWornAndSavesItsSets()
+	public void EquipSetWindowSavesTheSetChanged()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new MenuSession())
 		{
-			LoadItems();
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 106, itemNo = 1002, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			AnswerItemDetails(session.Server, 103);
-			// The sword in the first weapon slot, the shirt on the top.
+			AnswerItemDetails(session.Server, 103, 106);
+			// The sword in the first weapon slot, the shirt on the top; the server puts on what it is asked to.
+			long weapon = 103L;
 			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				foreach (long uid in new[] { 103L, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+				foreach (long uid in new[] { weapon, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPPUTON, (BinaryInputStream request) =>
+			{
+				weapon = request.ReadLongLong();
+				return (output) => { output.WriteByte(16); output.WriteLongLong(weapon); };
 			});
 			var saved = new List<long[]>();
 			session.Server.Answer(PacketType.PACKET_TYPE_EQUIP_SET_SAVE, (BinaryInputStream request) =>
@@ -503,15 +551,30 @@ public class ItemTests
 				// The window takes taps once its controller has shown the set's part bars.
 				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
 					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
-				// The close button, a plain button as the prefab has it.
-				window.OnChildClick(new GameObject("close_button"));
-				Assert.True(EngineLoop.StepUntil(() => saved.Count == 3, 2000, 5));
-				// Set 1: tops, bottoms, caps, first weapon.
-				Assert.Equal(new long[] { 1, 104, 0, 0, 103 }, saved[0]);
+				// The weapon's bar lists the weapons; the iron sword tapped and its change confirmed (the
+				// confirmation's OK, a plain button as the prefab has it).
+				EquipPartsBar part = null;
+				Assert.True(EngineLoop.StepUntil(() => (part = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
+				part.SendMessage("OnClick");
+				ItemBarBase iron = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
+					&& (iron = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 106)) != null, 2000, 5));
+				iron.SendMessage("OnClick");
+				EquipChangeConformWindow conform = null;
+				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
+				conform.OnChildClick(Child(conform.gameObject, "OKButton"));
+				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				CharacterTests.Tap<OKWindow>("ComfirmationButton");
+				// The change saved as the current set once the equipment is read again.
+				Assert.True(EngineLoop.StepUntil(() => weapon == 106L && saved.Count == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
+
+				FieldSession.Press("close_button");
+				Assert.True(EngineLoop.StepUntil(() => saved.Count >= 3 && UnityEngine.Object.FindObjectOfType<EquipSetWindow>() == null, 2000, 5));
+				// Set 1, each time it is saved: tops, bottoms, caps, first weapon.
+				Assert.All(saved.FindAll(set => set[0] == 1), set => Assert.Equal(new long[] { 1, 104, 0, 0, 106 }, set));
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
@@ -527,13 +590,8 @@ public class ItemTests
 	[Fact]
 	public void EquipChangeLevelUnlimitsWithTheStoneOrOffersTheShopsGacha()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new MenuSession())
 		{
-			LoadItems();
-			ShopTests.UseShopApi(session.Server);
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 6007, itemCount = 1 },
@@ -591,41 +649,23 @@ public class ItemTests
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Job 29: the armour shop NPC opens its crafting window, which reads the bag and the garage
-	/// for the recipes of its shop; the first category's recipe (a herb from two wolf fangs),
-	/// made and confirmed, sends the recipe with the fangs of the bag.
+	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
+	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
+	/// two wolf fangs), made and confirmed, sends the recipe with the fangs of the bag.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ClientRecipesData recipes = null;
-		ClientRecipesElement[] savedRecipes = null;
 		var bag = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 		};
-		using (var session = new FieldSession((server) =>
-		{
-			// The shop's one recipe (in the recipes the start has loaded): a healing herb from two wolf fangs, at no cost.
-			recipes = GlobalResources.GLOBAL_RESOURCES.clientRecipesData;
-			savedRecipes = recipes.elements;
-			recipes.elements = new[] { new ClientRecipesElement {
-				recipe_no = 40, recipe_name = "Herb Brew", category_name = "Brews", shop_no = 8, isPermitLocale = true, hide = 2,
-				recipeType = ClientRecipesElement.RecipeType.NPC, releas_level_max = 99, endDateTime = DateTime.MaxValue,
-				createMaterialInfos = new[] { new ClientRecipesElement.CreateMaterialInfo { item_no = 6001, need_count = 2 } },
-				createProductInfos = new[] { new ClientRecipesElement.CreateProductInfo { item_no = 6002, num = 1, min_num = 1, max_num = 1, probability = 100 } },
-			} };
-			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-		}))
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag))))
 		{
 			int recipe = 0;
 			var used = new List<long>();
@@ -644,12 +684,11 @@ public class ItemTests
 			});
 			try
 			{
-				var smith = new NPCElement { npcNo = 15, npcType = (int)NPCType.NPC_ARMOR_SHOP, name = "Armourer", value = new[] { 8, 0 } };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(smith, 0, null));
+				FieldSession.Visit("Crafter");
 				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.GetBagItems() != null
 					&& CreateWindowManager.m_inst.GetWarehouseItems() != null, 2000, 5));
 				Assert.Equal(new[] { 101L }, Array.ConvertAll(CreateWindowManager.m_inst.GetBagItems(), item => item.itemUniqueNo));
-				Assert.Equal(8, CreateWindowManager.Shop_no);
+				Assert.Equal(1, CreateWindowManager.Shop_no);
 
 				CreateCategoryWindow categories = null;
 				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
@@ -660,31 +699,24 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(40, recipe);
 				Assert.Equal(new[] { 101L }, used.ToArray());
-				Assert.False(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				recipes.elements = savedRecipes;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Job 29: the gear resource NPC opens the recycling menu on the bag, garage and avatar
-	/// storage; its convert menu lists the bag, and the fangs chosen there, converted and
+	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
+	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
 	/// confirmed, are sent with their count.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		RecycleShopData savedShop = GlobalResources.GLOBAL_RESOURCES.recycleShopData;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-			Assert.True(GlobalResourceLoader.LoadRecycleShopData(MasterDataTests.Entry("SystemDat.zip", "RRecycleShopData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 			};
@@ -697,21 +729,18 @@ public class ItemTests
 			});
 			try
 			{
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 18, npcType = (int)NPCType.NPC_GEAR_RESOURCE_SWITCH, name = "Recycler" }, 0, null));
+				FieldSession.Visit("Gear Converter");
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
 				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
-				fangs.GetComponent<UiComponentControl>().panelControll.OnChildClick(fangs.gameObject);
+				Taps.Press(fangs.gameObject);
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
 				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
 				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
-				Assert.False(EngineLoop.IsDone(talk));
 			}
 			finally
 			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GlobalResources.GLOBAL_RESOURCES.recycleShopData = savedShop;
 				ServerInfo.currentServerInfo = null;
 			}
 		}
@@ -727,10 +756,8 @@ public class ItemTests
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
 		using (var session = new FieldSession())
 		{
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
@@ -739,7 +766,7 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 4 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => BagReply(garage));
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => GarageReply(garage));
 			// A move: the item, the count (less than 0 into the garage), the garage and the bag; the
 			// server's lists follow it.
 			var moves = new List<KeyValuePair<long, int>>();
@@ -768,11 +795,11 @@ public class ItemTests
 				&& (drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>()) != null && drawer.IsInit, 2000, 5));
 			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The sort list's name order puts the healing herb before the wolf fang.
+			// The sort list's name order, its bar tapped, puts the healing herb before the wolf fang.
 			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
-			var sorts = (PullDownListButton)typeof(WarehouseDepositWindow).GetField("m_SortPullDownButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(deposit);
-			sorts.SelectBar(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
-			sorts.ExecuteCallBack();
+			PullDownListButton sorts = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SortPullDownButton");
+			int byName = warehouse.GetSortNameList().IndexOf(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
+			Taps.Press(sorts.Grid.transform.Find("Bar" + byName.ToString("D3")).gameObject);
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// What each window lists (the drawer's: the garage) and the bar of an item in it.
@@ -811,7 +838,6 @@ public class ItemTests
 			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
 			ServerInfo.currentServerInfo = null;
 		}
-		GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
 	}
 
 	/// <summary>
@@ -913,7 +939,8 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (bank): the gold warehouse NPC's withdrawal takes the amount typed, within what the
+	/// Job 30 (bank): the banker touched on the field offers the withdrawal, whose note gives the
+	/// most the bank holds (the shipped BankStoredMax); it takes the amount typed, within what the
 	/// bank holds, and sends it once confirmed.
 	/// </summary>
 	[Fact]
@@ -921,6 +948,7 @@ public class ItemTests
 	{
 		using (var session = new FieldSession())
 		{
+			MasterDataTests.LoadLanguagePack();
 			int withdrawn = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (BinaryInputStream request) => (output) => output.WriteLongLong(1000L));
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_WITHDRAW, (BinaryInputStream request) =>
@@ -928,10 +956,11 @@ public class ItemTests
 				withdrawn = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
+			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("TwoButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>() != null, 2000, 5));
 			var input = UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>();
+			Assert.Equal("You can withdraw up to 50000000000 G.", input.transform.Find("messageLabel").GetComponent<UILabel>().text);
 			// The amount typed; the field hands it to its window as the prefab wires it.
 			UIInput field = input.GetComponentInChildren<UIInput>(true);
 			field.eventReceiver = input.gameObject;
@@ -941,7 +970,6 @@ public class ItemTests
 			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseConfirmWindow>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => withdrawn != 0, 2000, 5));
 			Assert.Equal(400, withdrawn);
-			Assert.False(EngineLoop.IsDone(talk));
 		}
 	}
 
@@ -958,7 +986,7 @@ public class ItemTests
 			MasterDataTests.LoadLanguagePack();
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (output) => output.WriteLongLong(1000L));
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
-			EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 16, npcType = (int)NPCType.NPC_GOLD_WAREHOUSE, name = "Banker" }, 0, null));
+			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
 			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;
 			Func<string, string> shown = (label) => input.transform.Find(label).GetComponent<UILabel>().text;
@@ -1000,6 +1028,94 @@ public class ItemTests
 		finally
 		{
 			items.elements = saved;
+		}
+	}
+
+	/// <summary>
+	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
+	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
+	/// sword's bar tapped and the move button send its deposit from the bag.
+	/// </summary>
+	[Fact]
+	public void AvatarWarehouseDepositsTheAvatarPicked()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 401, itemNo = 7101, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The avatar warehouse: room for ten, empty.
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_AVATAR_GARAGE_INFO, (output) => { output.WriteInt(10); output.WriteInt(0); });
+			var deposited = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PUT_AVATAR_GARAGE_ITEM, (BinaryInputStream request) =>
+			{
+				Assert.Equal((int)InventoryType.AVATAR, request.ReadInt());
+				for (int i = request.ReadInt(); i > 0; i--)
+				{
+					deposited.Add(request.ReadLongLong());
+					request.ReadInt();
+				}
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+
+			FieldSession.Visit("Avatar Warehouse Keeper");
+			FieldSession.Press("DepositButton");
+			ItemBarBase[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() is AvatarWareHouse.AvatarWarehouseDepositMenu menu
+				&& (bars = Array.FindAll(menu.GetComponentsInChildren<ItemBarBase>(), bar => bar.ItemInfo.itemNo != 0)).Length > 0, 2000, 5));
+			Assert.Equal(new[] { 401L }, Array.ConvertAll(bars, bar => bar.ItemInfo.itemUniqueNo));
+			Taps.Press(bars[0].gameObject);
+			FieldSession.Press("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => deposited.Count > 0, 2000, 5));
+			Assert.Equal(new[] { 401L }, deposited.ToArray());
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
+	/// field offers the deposit, which lists the bag's items that the server flags for it (the
+	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit.
+	/// </summary>
+	[Fact]
+	public void SyvoDexDepositsAnItemTheServerFlags()
+	{
+		EngineLoop.Platform = RuntimePlatform.WindowsPlayer;
+		try
+		{
+			using (var session = new FieldSession())
+			{
+				var bag = new List<InventoryListResponsePacket.Bag> {
+					new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3, enable_syvodex = true },
+					new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 5 },
+				};
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+				long deposited = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_DEPOSIT, (BinaryInputStream request) =>
+				{
+					deposited = request.ReadLongLong();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+
+				FieldSession.Visit("SyvoDex Clerk");
+				CharacterTests.Tap<SyvoDexSelectWindow>("DepositButton");
+				ItemInfoBar[] bars = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>() is SyvoDexDepositWindow window
+					&& (bars = Array.FindAll(window.GetComponentsInChildren<ItemInfoBar>(), bar => bar.Bag.itemNo != 0)).Length > 0, 2000, 5));
+				Assert.Equal(new[] { 101L }, Array.ConvertAll(bars, bar => bar.Bag.itemUniqueNo));
+				Taps.Press(bars[0].gameObject);
+				FieldSession.Press("GuestWindow_Destroy");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
+				Assert.Equal(101L, deposited);
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+		finally
+		{
+			EngineLoop.Platform = null;
 		}
 	}
 }

@@ -166,12 +166,29 @@ public class InventoryListResponsePacket : ResponsePacket {
 	}
 
 	public override bool ReadResponse(BinaryInputStream response) {
-		bool result = InventoryListResponsePacket.Read(out this.inBagFrameCount, out this.inBag, response);
+		bool result = InventoryListResponsePacket.ReadV2(out this.inBagFrameCount, out this.inBag, out _, out _, response);
 		this.inBagItemCount = this.inBag.Length;
 		return result;
 	}
 
 	/* public Embedded Classes */
+	/// <summary>
+	/// The bag asked for at a version; the reply starts with the version it is written at.
+	/// </summary>
+	public class Request : RequestPacket {
+		public short version;
+
+		public PacketType packetType {
+			get {
+				return PacketType.PACKET_TYPE_INVENTRYLIST;
+			}
+		}
+
+		public void WriteRequestBody(BinaryOutputStream request) {
+			request.WriteShort(version);
+		}
+	}
+
 	public enum RandomStatusType {
 		STATUS_TYPE_MIN_ATK = 0,
 		STATUS_TYPE_MAX_ATK = 1,

@@ -275,12 +275,16 @@ def system_dat():
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the field whose entry reads the character's home point from the server: the lobby, field 1
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the gold warehouse (issue 42): the most the bank holds
+		[("readUtf8Len1", "BankStoredMax"), ("readUtf8Len2", "50000000000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
-	files["IItemDatabin"] = rows_of("ItemData.cs", [
+	# (issue 42) each row's name with colour, what the bag's bars show for items other than weapons
+	# and armour, is its name
+	files["IItemDatabin"] = rows_of("ItemData.cs", [dict(row, JpNameWithColor=row["jpName"]) for row in [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
 			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
@@ -315,7 +319,17 @@ def system_dat():
 			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
-	])
+		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19) and an item
+		# that attaches to a slot (isSlotAttachItem)
+		{"itemNo": 6008, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
+			"iconPath": "icon_ore01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 1},
+		{"itemNo": 6009, "jpName": "Power Gem", "hurigana": "powergem", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_gem01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isSlotAttachItem": 1},
+		# storage (issue 42): an avatar (a one-handed sword avatar, itemKind AVA_WEAPON 6, sub-kind 2), which
+		# the avatar warehouse keeps
+		{"itemNo": 7101, "jpName": "Festival Sword", "hurigana": "festivalsword", "itemKind": 6, "itemsubKind": 2,
+			"iconPath": "icon_avatar01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isAvatar": 1},
+	]])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
 	files["WWebViewUrlDatabin"] = table([[("readUtf8Len1", "web/"), ("readByteAsBool", 1)], [("readUtf8Len1", "gameapi/"), ("readByteAsBool", 0)]])
@@ -468,6 +482,14 @@ def system_dat():
 		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
 		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
 		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)],
+		# crafting (issue 42): the Crafter's (shop 1) recipe 40, a healing herb from two wolf fangs at no
+		# cost, shown (hidden 2) in its category Brews from level 1 to 99
+		[("readInt", 40), ("readByte", 1), ("readInt", 6001), ("readInt", 0), ("readInt", 2),
+		("readByte", 1), ("readInt", 6002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
+		("readInt", 0), ("readUtf8Len1", "Herb Brew"), ("readInt", 0), ("readInt", 0), ("readInt", 0),
+		("readInt", 0), ("readInt", 1), ("readInt", 0), ("readBool", 1), ("readByte", 2), ("readInt", 0), ("readInt", 1), ("readInt", 99),
+		("readUtf8Len1", "Herb Brew"), ("readBool", 0), ("readInt", 0), ("readUtf8Len1", "Brews"), ("readInt", 0),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])

@@ -660,7 +660,7 @@ public partial class CommonApi : CommonUtil
 
         bag = value.inBag;
         capacity = value.inBagFrameCount;
-      }, new InventoryListRequestPacket());
+      }, new InventoryListResponsePacket.Request() { version = 5 });
       break;
     }
 

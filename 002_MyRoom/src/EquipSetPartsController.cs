@@ -122,13 +122,16 @@ public class EquipSetPartsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After an equip or remove: reloads everything and shows the part's list again.
+	/// After an equip or remove: reloads everything, saves it as the current set and shows the
+	/// part's list again.
 	/// </summary>
 	public IEnumerator PartReInitialize(EquipListResponsePacket.EquipParts parts)
 	{
 		isBusy = true;
 		CommonUtilBase.CreateConnectDialog();
 		yield return Init();
+		// The equipment read again is the current set's.
+		yield return Mane.Save();
 		CommonUtilBase.DeleteConnectDialog();
 		currentParts = parts;
 		selectWindow.SetDispEquipKind(parts, equipItemDic[parts]);
