@@ -1001,34 +1001,25 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 27 (valuable-item checks): the sell, trade and recycle screens warn of an item that any
-	/// one rule finds valuable: rarity 3 up, build level 2 up, awakened, elemental, monster-typed or
-	/// with a filled slot; the list keeps its order.
+	/// one rule finds valuable: rarity 3 up (the shipped iron sword, not the bronze one), build level
+	/// 2 up, awakened, elemental, monster-typed or with a filled slot; the list keeps its order.
 	/// </summary>
 	[Fact]
 	public void ValuableItemsAreThoseThatAnyRuleFinds()
 	{
-		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ItemElement[] saved = items.elements;
-		items.elements = new[] { new ItemElement { itemNo = 1, rare = 3 }, new ItemElement { itemNo = 2, rare = 2 } };
-		try
-		{
-			FullItemInfo[] bag = {
-				new FullItemInfo { item_uid = 1, item_no = 2, build_lv = 1, element_item_no = 1200, extend_item_noS = new[] { 0, 0 }, arousal_count = 0 },
-				new FullItemInfo { item_uid = 2, item_no = 1 },
-				new FullItemInfo { item_uid = 3, item_no = 2, build_lv = 2 },
-				new FullItemInfo { item_uid = 4, item_no = 2, arousal_count = 1 },
-				new FullItemInfo { item_uid = 5, item_no = 2, element_item_no = 1203 },
-				new FullItemInfo { item_uid = 6, item_no = 2, monster_type = 4 },
-				new FullItemInfo { item_uid = 7, item_no = 2, extend_item_noS = new[] { 0, 501 } },
-				new FullItemInfo { item_uid = 8, item_no = 9 },
-			};
-			ItemFinder finder = new ItemFinderDirector().Create(new ValuableItemFinderBuilder());
-			Assert.Equal(new[] { 2L, 3L, 4L, 5L, 6L, 7L }, Array.ConvertAll(finder.FindItems(bag), item => item.item_uid));
-		}
-		finally
-		{
-			items.elements = saved;
-		}
+		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
+		FullItemInfo[] bag = {
+			new FullItemInfo { item_uid = 1, item_no = 1001, build_lv = 1, element_item_no = 1200, extend_item_noS = new[] { 0, 0 }, arousal_count = 0 },
+			new FullItemInfo { item_uid = 2, item_no = 1002 },
+			new FullItemInfo { item_uid = 3, item_no = 1001, build_lv = 2 },
+			new FullItemInfo { item_uid = 4, item_no = 1001, arousal_count = 1 },
+			new FullItemInfo { item_uid = 5, item_no = 1001, element_item_no = 1203 },
+			new FullItemInfo { item_uid = 6, item_no = 1001, monster_type = 4 },
+			new FullItemInfo { item_uid = 7, item_no = 1001, extend_item_noS = new[] { 0, 501 } },
+			new FullItemInfo { item_uid = 8, item_no = 9 },
+		};
+		ItemFinder finder = new ItemFinderDirector().Create(new ValuableItemFinderBuilder());
+		Assert.Equal(new[] { 2L, 3L, 4L, 5L, 6L, 7L }, Array.ConvertAll(finder.FindItems(bag), item => item.item_uid));
 	}
 
 	/// <summary>

@@ -288,10 +288,10 @@ def system_dat():
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
 			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
-		# what the bronze sword evolves into
+		# what the bronze sword evolves into, of rarity 3 (valuable, issue 42)
 		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
-			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300},
+			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3},
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
