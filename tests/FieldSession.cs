@@ -48,6 +48,9 @@ sealed class FieldSession : IDisposable
 		// as a new process does.
 		((CompactDictionary<string, UnityEngine.Object>)typeof(EffectManager).GetField("sysEffectPrehabTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		CharacterSelectWindow.m_ChrListResPacket = null;
+		// The room editors' sessions (a room's and the guild room's), which a new process starts without.
+		typeof(MyRoomEdit.MyRoomEditManager).GetField("static_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(GuildRoomEdit.GuildRoomEditManager).GetField("static_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 		EngineLoop.FixedFrameTime = 0.1f;
 		try

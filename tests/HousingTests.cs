@@ -540,39 +540,67 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The player (1) leads the guild; frame 2 is empty; the farm (5) may be rented.
-			LeadTheGuild(session);
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
-			{
-				foreach (int value in new[] { 1, 2, 0, 0, 0 })
-				{
-					output.WriteInt(value);
-				}
-			});
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENABLE_RENTAL, (output) =>
-			{
-				foreach (int value in new[] { 1, 5, 0 })
-				{
-					output.WriteInt(value);
-				}
-			});
+			// The player (1) leads the guild, which holds 1000 guild points.
+			LeadTheGuild(session, 1000);
 			int[] rented = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_RENTAL, (BinaryInputStream request) =>
 			{
 				rented = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadByte() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
-			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
-			Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
-			var rental = Opened<GuildRoom.RentalWindow>();
-			Assert.Single(Bars(rental, "m_scroll_panel", 1));
+			var rental = OpenRental(session);
 			TapLabel(rental, "m_rental_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => rented != null, 2000, 5));
 			Assert.Equal(new[] { 2, 5, 1, 1 }, rented);
 		}
+	}
+
+	/// <summary>
+	/// Job 37 (facility rent refused): for a guild holding fewer guild points than the shipped farm's
+	/// rent (100 a day, less the length discount: 86 for the one day first set), the rental window
+	/// shows the rent and the points held, and its rental button is shut.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcShutsTheRentalTheGuildPointsDoNotCover()
+	{
+		using (var session = new FieldSession())
+		{
+			LeadTheGuild(session, 50);
+			var rental = OpenRental(session);
+			Assert.True(EngineLoop.StepUntil(() => Shown(rental, "m_facility_detail/m_possession_gp_value_label") == "50 GP", 2000, 5));
+			Assert.Equal("86 GP", Shown(rental, "m_facility_detail/m_need_gp_value_label"));
+			Assert.False(rental.transform.Find("m_rental_button_label").parent.GetComponent<UIButton>().isEnabled);
+		}
+	}
+
+	/// <summary>
+	/// The guild room NPC's empty frame (2) tapped, for the guild's leader: the rental window, which
+	/// lists the facility the server offers, the shipped farm (5).
+	/// </summary>
+	static GuildRoom.RentalWindow OpenRental(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+		{
+			foreach (int value in new[] { 1, 2, 0, 0, 0 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FACILITY_ENABLE_RENTAL, (output) =>
+		{
+			foreach (int value in new[] { 1, 5, 0 })
+			{
+				output.WriteInt(value);
+			}
+		});
+		var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+		Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+		Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
+		var rental = Opened<GuildRoom.RentalWindow>();
+		Assert.Single(Bars(rental, "m_scroll_panel", 1));
+		return rental;
 	}
 
 	/// <summary>
@@ -677,7 +705,6 @@ public class HousingTests
 					output.WriteInt(4);
 				};
 			});
-			Action served = ServeModels(session);
 
 			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -692,7 +719,6 @@ public class HousingTests
 			Assert.Equal(1, owner);
 			GuildRoomEdit.FloorPlaceInfo sofa = UnityEngine.Object.FindObjectOfType<MyRoomEdit.EditManager>().floor_furnitures[0];
 			Assert.Equal(new[] { 13L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
-			served();
 		}
 	}
 
@@ -760,7 +786,6 @@ public class HousingTests
 					output.WriteInt(0);
 				};
 			});
-			Action served = ServeModels(session);
 			TapLabel(refused, "m_ok_button_label");
 			enter();
 			Assert.True(Entered(type.field_id));
@@ -773,7 +798,6 @@ public class HousingTests
 			session.Server.Push(PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, (output) => { });
 			Assert.True(EngineLoop.StepUntil(() => moved.Count == 1, 2000, 5));
 			Assert.Equal("42", moved[0][5]);
-			served();
 		}
 	}
 
@@ -807,44 +831,6 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// The asset bundle manager that the furniture models load through (the first scene's, with
-	/// no load of an earlier start pending), from a web host of their own that serves a bundle for
-	/// each model of the furniture table and for the layout editor's effects, and the shipped
-	/// files; gives what ends the serving.
-	/// </summary>
-	static Action ServeModels(FieldSession session)
-	{
-		// The layout editor's effects: the floor window's finder and the pieces' marker.
-		string[] effects = Array.ConvertAll(new[] { "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01", KnownEffectName.HIRATO }, effect => GameConstants.RESOURCE_PATH_EFFECT + GlobalResources.GLOBAL_RESOURCES.effectData.find(effect).effect_path);
-		foreach (AssetBundleManager earlier in UnityEngine.Object.FindObjectsOfType<AssetBundleManager>())
-		{
-			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
-		}
-		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-		string models = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "housing-models-" + Guid.NewGuid().ToString("N"));
-		foreach (string path in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(GlobalResources.GLOBAL_RESOURCES.furnitureData.elements, piece => piece.resource_path), effects))
-		{
-			string file = System.IO.Path.Combine(models, path + Module.gxl<string>(1711728121u));
-			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-			System.IO.File.WriteAllBytes(file, new byte[] { 0 });
-		}
-		var web = new GameServer.Server(0, 0, models + System.IO.Path.PathSeparator + MasterDataTests.DataDir());
-		// The settings the start reads (unencrypted bundles).
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		ServerInfo server = ServerInfo.currentServerInfo;
-		string resources = server.resUrl;
-		server.resUrl = "http://localhost:" + web.HttpPort + "/";
-		return () =>
-		{
-			server.resUrl = resources;
-			TorrelixSetting.Instance = settings;
-			web.Dispose();
-			System.IO.Directory.Delete(models, true);
-		};
-	}
-
-	/// <summary>
 	/// Job 35 (guild room on map load): the map change to the guild room's field sets the room up
 	/// with the guild's layout, each floor piece on the cell and at the angle the server keeps.
 	/// </summary>
@@ -870,14 +856,12 @@ public class HousingTests
 			});
 			// The server's move to the guild room's field.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0]);
-			Action served = ServeModels(session);
 			session.MoveTo(field);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager room = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => room.edit_manager != null && room.edit_manager.floor_furnitures.Length == 1, 2000, 5));
 			GuildRoomEdit.FloorPlaceInfo sofa = room.edit_manager.floor_furnitures[0];
 			Assert.Equal(new[] { 51L, 3, 4, 90 }, new[] { sofa.furniture.uid, (long)sofa.placement_x, (long)sofa.placement_z, (long)sofa.angle });
-			served();
 		}
 	}
 
@@ -970,9 +954,7 @@ public class HousingTests
 				}
 				output.WriteBool(false);
 			});
-			Action served = ServeModels(session);
 			MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
-			room.Clear();
 			// The hub's change-layout button, once the player says yes, moves to the layout room,
 			// whose map task makes the editor's managers and puts the edit icon on the HUD.
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_change_layout_button");
@@ -1025,8 +1007,6 @@ public class HousingTests
 			yes.OnChildClick(yes.YesButtonLabel.transform.parent.gameObject);
 			var told = Opened<OKWindowWithMultiMessage>();
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), Shown(told, "m_title_label"));
-			room.Clear();
-			served();
 		}
 	}
 
@@ -1067,11 +1047,19 @@ public class HousingTests
 
 	/// <summary>
 	/// The player's tap on a button of the window: its part of this name (named after the window's
-	/// field, or a path of such parts), as the prefab's relay hands it to the window.
+	/// field, or a path of such parts), pressed where the window's code gave it its click relay,
+	/// else as the prefab's relay hands it to the window.
 	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
-		window.OnChildClick(window.transform.Find(button).gameObject);
+		GameObject pressed = window.transform.Find(button).gameObject;
+		// (GetComponent would add the relay to a blank prefab's button.)
+		if (Array.Exists(pressed.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
+		{
+			Taps.Press(pressed);
+			return;
+		}
+		window.OnChildClick(pressed);
 	}
 
 	/// <summary>
@@ -1229,36 +1217,21 @@ public class HousingTests
 	/// <summary>
 	/// Job 34 (room type): the hub's room change lists the room types the server offers (the shipped
 	/// small and large room), the one in use marked; the type picked is changed to once the player
-	/// says yes, and after the notice the player enters the room, whose session is now on that
-	/// type's field.
+	/// says yes, and after the notice the player arrives in the room, on that type's field, which
+	/// the session is set for.
 	/// </summary>
 	[Fact]
 	public void HubRoomChangeChangesToTheTypePickedAndEntersItsRoom()
 	{
 		using (var session = new FieldSession())
 		{
-			// The server's room: type 1 until a change, either type on offer.
-			int room_type = 1;
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_BASE_INFO, (output) =>
-			{
-				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, room_type, 0, 1, 50 })
-				{
-					output.WriteInt(value);
-				}
-				output.WriteBool(true);
-				output.WriteInt(3);
-			});
+			// The server's room (the stand-in keeps its type: 1 until a change); either type on offer.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_TYPE, (output) =>
 			{
 				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 2, 1, 2 })
 				{
 					output.WriteInt(value);
 				}
-			});
-			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_TYPE, (BinaryInputStream request) =>
-			{
-				room_type = request.ReadInt();
-				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
@@ -1269,8 +1242,10 @@ public class HousingTests
 			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Opened<OKWindowWithMultiMessage>().OnBackKey();
-			Assert.Equal(2, room_type);
-			Assert.True(EngineLoop.StepUntil(() => MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(2).field_id), 2000, 5));
+			int large = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(2).field_id;
+			Assert.True(Entered(large));
+			Assert.Equal(2, session.Server.Account.RoomType(1));
+			Assert.True(MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(large));
 		}
 	}
 
@@ -1369,24 +1344,14 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Runs the test in a field session whose shop web API is the stand-in's, put back after.
+	/// Runs the test in a field session whose shop web API is the stand-in's.
 	/// </summary>
 	static void InShopSession(Action<FieldSession> test)
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new FieldSession())
 		{
-			try
-			{
-				ShopTests.UseShopApi(session.Server);
-				test(session);
-			}
-			finally
-			{
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-			}
+			ShopTests.UseShopApi(session.Server);
+			test(session);
 		}
 	}
 
@@ -1487,7 +1452,6 @@ public class HousingTests
 
 			// The server's move to the layout map.
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
-			Action served = ServeModels(session);
 			session.MoveTo(field);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -1531,8 +1495,6 @@ public class HousingTests
 			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
 			var floors = sent.FindAll(piece => piece[0] != 0L);
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
-			GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
-			served();
 		}
 	}
 	/// <summary>
@@ -1575,7 +1537,6 @@ public class HousingTests
 		{
 			AnswerGuildLayout(session, (41L, 90, 7003, 3, 4));
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
-			Action served = ServeModels(session);
 			try
 			{
 				session.MoveTo(field);
@@ -1605,8 +1566,6 @@ public class HousingTests
 			finally
 			{
 				InputState.Touches.Clear();
-				GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
-				served();
 			}
 		}
 	}

@@ -130,6 +130,16 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	# The guild room's own time-shortening items, listed under the name its UIClient gives.
 	("Prefabs/UI/ShorteningItem", "6003")]
 
+# housing (issue 43): the room's default ceiling, wall and floor patterns (MyRoomEdit's
+# DefaultPatternManager reads MYROOM_DEFAULT_*, GuildRoomEdit's the three hidden constants), the
+# shipped pattern furniture 100011, 200011 and 300011; and the large room's own room and edit fields.
+HOUSING_PATTERNS = ((100011, "Ceiling", 1), (200011, "Wall", 2), (300011, "Floor", 4))
+HOUSING_PATTERN_CONSTANTS = [(key, str(no)) for key, (no, name, place) in zip(("MYROOM_DEFAULT_CEILING",
+	"MYROOM_DEFAULT_WALL", "MYROOM_DEFAULT_FLOOR"), HOUSING_PATTERNS)] + [(key, str(no)) for key, (no, name, place) in
+	zip(("hidden2785769197", "hidden1099326339", "hidden2000685934"), HOUSING_PATTERNS)]
+LARGE_ROOM_FIELD, LARGE_ROOM_EDIT_FIELD = 9111, 9112
+LARGE_ROOM_FIELDS = ((LARGE_ROOM_FIELD, "Large Room", "Normal"), (LARGE_ROOM_EDIT_FIELD, "Large Room (edit)", "Normal"))
+
 # The paid boss field, whose entry reads the paid shop's gachas for the sale notice (NoticeSaleExec).
 PAID_BOSS_FIELD = 40
 # The pickup event list is made on the field entry of every field but those of this hidden constant
@@ -277,7 +287,8 @@ def system_dat():
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
-	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_PATTERN_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
@@ -421,21 +432,24 @@ def system_dat():
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
-	# a lamp, a picture, a sofa and a table, the last two a cell's collider. A piece is the item
-	# of its number (GuildRoom.Furniture reads both by one id).
+	# a lamp, a picture, a sofa and a table, the last two a cell's collider, each with the guild
+	# points a sale gives (sale_gp). A piece is the item of its number (GuildRoom.Furniture reads
+	# both by one id). Then the default patterns (issue 43), sold for nothing.
 	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
 		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "description": "", "icon_name": ""}, **extra)
-		for no, name, place, extra in ((7001, "Lamp", 1, {}), (7002, "Picture", 2, {}),
-			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}),
-			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0}))])
+		for no, name, place, extra in ((7001, "Lamp", 1, {"sale_gp": 40}), (7002, "Picture", 2, {"sale_gp": 60}),
+			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 150}),
+			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 100}))]
+		+ [{"id": no, "name": name, "placement_category": place, "resource_path": "Furniture/" + name.lower(), "grid_path": "",
+			"description": "", "icon_name": "", "is_pattern": 1} for no, name, place in HOUSING_PATTERNS])
 	# The guild housing's furniture category 3 (Chairs, key item 6003, no stone or wood) and its
 	# recipe 50, a sofa for 300 guild points from level 0.
 	files["GGuildRoomHouseCategoryDatabin"] = rows_of("GuildRoomHouseCategoryData.cs", [{"key_item_id": 6003, "category": 3, "name": "Chairs", "material_stone": 0, "material_wood": 0, "start_date": "", "end_date": ""}])
 	files["GGuildRoomHouseRecipeDatabin"] = rows_of("GuildRoomHouseRecipeData.cs", [{"id": 50, "create_item": 7003, "jpName": "Sofa", "category": 3, "create_time": 3600, "level": 0, "guild_point": 300}])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
-	# The guild room's facility: a farm (type 1), rented for 1 to 30 days.
-	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "min_rental_day": 1, "max_rental_day": 30}])
+	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day.
+	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "cost": 100, "min_rental_day": 1, "max_rental_day": 30}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -485,11 +499,11 @@ def system_dat():
 			("readUtf8Len1", "20260410"), ("readShort", 2), ("readUtf8Len1", "20260420"), ("readShort", 1), ("readInt", 1)],
 	])
 	# The room types: the small room on the housing maps, and a large room (its own room and edit
-	# fields, 9111 and 9112, which no field row ships), which the hub's room change offers.
+	# fields, 9111 and 9112), which the hub's room change offers.
 	files["MMyRoomTypeDatabin"] = rows_of("MyRoomTypeData.cs", [{"myroom_type_id": 1, "type_name": "Small Room", "cost_level": 1, "cost_money": 1000,
 		"room_size_id": 1, "field_id": MY_ROOM_FIELD, "edit_field_id": MY_ROOM_EDIT_FIELD},
 		{"myroom_type_id": 2, "type_name": "Large Room", "cost_level": 1, "cost_money": 3000,
-		"room_size_id": 1, "field_id": 9111, "edit_field_id": 9112}])
+		"room_size_id": 1, "field_id": LARGE_ROOM_FIELD, "edit_field_id": LARGE_ROOM_EDIT_FIELD}])
 	files["MMyRoomSizeDatabin"] = rows_of("MyRoomSizeData.cs", [{"id": 1, "grid_count_x": 8, "grid_count_y": 8, "grid_size": 1, "pattern_suffix": ""}])
 	# Room crafting: a gold category (7, CURRENCY) whose sofa (31) takes gold only, and a material
 	# category (8) whose table (32) takes three wolf fangs; both open at housing level 1. Recipe:
@@ -522,7 +536,7 @@ def system_dat():
 		("readUtf8Len1", ""), ("readShort", 0), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0)] for no, name, kind in ((1, "Meadow", "Normal"),
 		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
-		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"))])
+		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS")) + LARGE_ROOM_FIELDS])
 	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
 	# every level, which leads to the paid shop's equipment gacha (32). Columns: number, locale,
 	# title, title size, start, end, description, NPC, details page, banner image, shown from and to,
@@ -711,6 +725,26 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# housing (issue 43): those carrying a value first (the rest times of CommonApi's time text, the
+	# room's housing level, a recipe's material and count, the visitors let in, a cost in guild
+	# points), then the hub's menu buttons, the permission window, the furniture list and sale and
+	# a room refused for want of friends
+	("4637", "{0} days left"), ("4768", "{0} hours left"), ("4778", "{0} minutes left"),
+	("pb_jutakurankou", "Housing Lv {0}"), ("pb_yoho", "{0} x{1}"), ("pb_konogozin", "Up to {0} visitors"),
+	("ONE_STRING_FORMAT_GP_TEXT", "{0} GP"),
+	("window_button_room_menu_1", "Housing"), ("window_button_room_menu_2", "Permissions"),
+	("window_button_room_menu_3", "Furniture Shop"), ("window_button_room_menu_4", "Model Rooms"),
+	("window_button_room_menu_6", "Change Room"),
+	("pb_saisein", "Purchased"), ("pb_motochousetteiwindow", "Room Settings"), ("pb_mymenu", "My Room"),
+	("pb_nyuroppokyotsuki", "Friends may enter while you are away"), ("pb_nyuroppoingokyotuki", "Visitors may enter from your profile"),
+	("pb_musei", "Allowed"), ("pb_yuugou", "Not allowed"), ("pb_nyuuroom_description_button", "About entry"),
+	("pb_nyuuroom_ninnsuu_gennsoku_description", "Entry from the profile"),
+	("pb_nyuuroom_ninnsuu_gennsoku_description_content", "Players who see your profile may visit your room, up to the number you set."),
+	("pb_howmanyending", "Set the number"), ("pb_ninnsuu_setting_description", "How many visitors may be in your room at once?"),
+	("pb_limit", "Visitors"), ("pb_kettei", "Decide"), ("pb_back", "Back"), ("pb_ok", "OK"),
+	("pb_settei", "Settings saved"), ("pb_setumeindo", "The room's settings were changed."),
+	("5100", "Furniture"), ("5107", "Sale total"),
+	("DETAIL_ERROR_MESSAGE_20", "Only the owner's friends may enter this room."),
 ]
 
 
@@ -881,6 +915,14 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Effect", "Effect"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "shadow_lnhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# housing (issue 43): the furniture's models (the rows' resource paths: the room size adds no
+	# suffix to a pattern's) and the layout editor's finder and marker effects (the effect folder and
+	# the row's path), each a bundle under the bundles' hidden extension holding its blank prefab.
+	for model in ["Furniture/" + name for name in ("lamp", "picture", "sofa", "table", "ceiling", "wall", "floor")] + [
+			"Effect/ef_battle_field/pref/ef_sys_finder01", "Effect/Effect/hirato"]:
+		os.makedirs(os.path.join(HERE, os.path.dirname(model)), exist_ok=True)
+		with zipfile.ZipFile(os.path.join(HERE, model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo(model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

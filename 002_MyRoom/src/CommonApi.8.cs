@@ -83,24 +83,24 @@ public partial class CommonApi : CommonUtil
     {
         AssetBundleManager.LoadResourceStart
                 (
-                    (filename, resource) => {
+                    (error, resource) => {
                         // A missing file is only logged. The coroutine still goes on, and dst
                         // receives a dictionary without that entry.
                         if (resource == null)
                             {
-                                Debug.LogError("ファイルが見つからなかったよ :" + filename);
+                                Debug.LogError("ファイルが見つからなかったよ :" + path);
                             }
                             else
                             {
                                 // The dictionary is keyed by the requested path, which callers
                                 // look the resource up by, so a second load of the same path
                                 // returns here before Add. The first one loaded wins.
-                                if (list.ContainsKey(filename))
+                                if (list.ContainsKey(path))
                                 {
                                     return;
                                 }
-                                Debug.Log("LoadResourceした :" + filename);
-                                list.Add(filename, resource);
+                                Debug.Log("LoadResourceした :" + path);
+                                list.Add(path, resource);
                             }
                         }, path
                 );

@@ -48,6 +48,27 @@ namespace GameServer
 		/// <summary>The home point the character set (its field and entrance); 0 while none is set.</summary>
 		public int HomeFieldNo, HomeEntranceNo;
 
+		/// <summary>
+		/// The type of each character's room (by its number; type 1 where none is kept), which the
+		/// room change sets and the room's base info gives.
+		/// </summary>
+		public readonly Dictionary<int, int> RoomTypes = new Dictionary<int, int>();
+
+		/// <summary>
+		/// The shipped room types (MyRoomTypeData of the data folder), whose fields a room move goes
+		/// to; null where the folder holds none.
+		/// </summary>
+		public MyRoomTypeData RoomTypeData;
+
+		/// <summary>The type of this character's room.</summary>
+		public int RoomType(int no)
+		{
+			lock (RoomTypes)
+			{
+				return RoomTypes.TryGetValue(no, out int type) ? type : 1;
+			}
+		}
+
 		/// <summary>Adds the character under a new number; null when every slot is taken.</summary>
 		public Character Add(Character character)
 		{

@@ -367,6 +367,14 @@ namespace GameServer
 			{
 				return;
 			}
+			// A room move names the fields of the first room type (the town constants); the owner's
+			// room is on those of its own type (the shipped MyRoomTypeData's field_id, edit_field_id).
+			MyRoomTypeElement named = room && account.RoomTypeData != null ? Array.Find(account.RoomTypeData.elements, (element) => element.field_id == fieldNo || element.edit_field_id == fieldNo) : null;
+			MyRoomTypeElement own = named != null ? account.RoomTypeData.Find(account.RoomType(owner)) : null;
+			if (own != null)
+			{
+				fieldNo = fieldNo == named.field_id ? own.field_id : own.edit_field_id;
+			}
 			if (fieldNo != 0)
 			{
 				account.FieldNo = fieldNo;
@@ -501,14 +509,14 @@ namespace GameServer
 			};
 		}
 
-		// Housing. MyRoomGetBaseInfoResponsePacket: GAMEAPIRESULT_OK, the room type of the shipped
-		// data (1), housing experience 0, level 1, no furniture limit, friends may enter, capacity 0.
-		private static Action<BinaryOutputStream> MyRoomBaseInfo()
+		// Housing. MyRoomGetBaseInfoResponsePacket: GAMEAPIRESULT_OK, the room's type (of the shipped
+		// data), housing experience 0, level 1, no furniture limit, friends may enter, capacity 0.
+		private static Action<BinaryOutputStream> MyRoomBaseInfo(int roomType)
 		{
 			return (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(1);
+				output.WriteInt(roomType);
 				output.WriteInt(0);
 				output.WriteInt(1);
 				output.WriteInt(0);
@@ -619,7 +627,17 @@ namespace GameServer
 					frames.Add(Frame(type, FriendAsk(request)));
 					break;
 				case PacketType.PACKET_TYPE_MYROOM_BASE_INFO:
-					frames.Add(Frame(type, MyRoomBaseInfo()));
+					// MyRoomGetBaseInfoRequestPacket: the room's owner.
+					frames.Add(Frame(type, MyRoomBaseInfo(account.RoomType(request.ReadInt()))));
+					break;
+				case PacketType.PACKET_TYPE_MYROOM_CHANGE_TYPE:
+					// MyRoomChangeTypeRequestPacket: the type the player's room changes to.
+					int roomType = request.ReadInt();
+					lock (account.RoomTypes)
+					{
+						account.RoomTypes[account.LoginNo] = roomType;
+					}
+					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
 					break;
 				case PacketType.PACKET_TYPE_ITEM_STATUSUP_INFO:
 					// GetItemStatusRequest: the item. GetItemStatusResponse: that item (the client

@@ -33,6 +33,14 @@ namespace GameServer
 		public Server(int port, int httpPort, string wwwRoot)
 		{
 			this.wwwRoot = wwwRoot;
+			// The shipped room types (the first www folder's), whose fields a room move goes to.
+			string roomTypes = wwwRoot == null ? null : Path.Combine(wwwRoot.Split(Path.PathSeparator)[0], "SystemDat", "MMyRoomTypeDatabin");
+			if (roomTypes != null && File.Exists(roomTypes))
+			{
+				byte[] bytes = File.ReadAllBytes(roomTypes);
+				Account.RoomTypeData = new MyRoomTypeData();
+				Account.RoomTypeData.create(bytes, bytes.Length);
+			}
 			gameListener = new TcpListener(IPAddress.Loopback, port);
 			gameListener.Start();
 			Port = ((IPEndPoint)gameListener.LocalEndpoint).Port;
