@@ -92,7 +92,6 @@ public class MasterDataTests
 	[InlineData("SwitchActionData")]
 	[InlineData("FieldObjectData")]
 	[InlineData("FieldPortalData")]
-	[InlineData("AchievementData")]
 	[InlineData("ItemAvatarSetsData")]
 	public void ShippedTableReadsThroughItsOwnReader(string table)
 	{

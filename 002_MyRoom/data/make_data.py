@@ -113,7 +113,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildR
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
 	"StatusUpDefsData", "MonsterRaceData",
-	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "AchievementData", "WvWTimeTableData"]
+	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "WvWTimeTableData"]
 
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
 # and edit_field_id, which the map change commands name through the two hidden constants that
@@ -588,6 +588,19 @@ def system_dat():
 	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
 		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
 		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
+	# books (issue 41): the achievements, in three categories: a craft one, two hunt ones (the second
+	# always hidden, hide 2) and an event one whose period has ended; the collection book's entries,
+	# the bronze sword (Weapons, Swords) and the shirt (Armor, Shirts), each its item's number.
+	files["AAchievementDatabin"] = rows_of("AchievementData.cs", [dict({"google_achieve_id": "", "buff": "", "isPermitLocale": 1,
+		"startDate": "", "endDate": ""}, **row) for row in (
+		{"achive_no": 3, "categoryName": "Craft", "value": [1], "name": "First Craft", "description": "Craft an item."},
+		{"achive_no": 1, "categoryName": "Hunt", "value": [10], "name": "Slime Hunter", "description": "Defeat 10 slimes."},
+		{"achive_no": 2, "categoryName": "Hunt", "value": [100], "hide": 2, "name": "Hidden Hunter", "description": "Defeat 100 slimes."},
+		{"achive_no": 4, "categoryName": "Events", "value": [1], "name": "Festival", "description": "Join the festival.",
+			"endDate": "2000/01/01 00:00:00"})])
+	files["CCollectBookItemDatabin"] = rows_of("CollectBookItemData.cs", [
+		{"itemUniqueNo": 1001, "cat1_name": "Weapons", "cat2_name": "Swords", "itemNo": 1001},
+		{"itemUniqueNo": 5001, "cat1_name": "Armor", "cat2_name": "Shirts", "itemNo": 5001}])
 	return files
 
 
@@ -711,6 +724,91 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# guild, rescue and party dialogs (issue 41): the guild's menus, making, joining, info, skills,
+	# points, room and styles; the rescue board and request; the party's menus and dialogs
+	("GUILD_CLEAR_TITLE", "Guild"), ("GUILD_CLEAR_WARNING", "Leave the guild?"), ("GUILD_CLEAR_WARNING_2", "You cannot leave the guild now."),
+	("GUILD_CLOSE", "Close"), ("GUILD_CREATE", "Make a guild"), ("GUILD_CREATE_BUTTON", "Make"),
+	("GUILD_DEDICATED_MAP_LEFT_TITLE", "Guild Map"), ("GUILD_DEDICATED_MAP_MESSAGE", "Repair the guild's DP here."),
+	("GUILD_DEDICATED_MAP_REPAIR_BUTTON", "Repair"), ("GUILD_DEDICATED_MAP_RIGHT_TITLE", "DP"),
+	("GUILD_DETERMINE_STYLE", "Use this style"), ("GUILD_DISSOLUTION", "Dissolve the guild"),
+	("GUILD_GUARDIAN_FACILITY_DELIVER", "Deliver"), ("GUILD_GUARDIAN_FACILITY_DESC", "Facility"),
+	("GUILD_GUARDIAN_FACILITY_DETAIL", "Details"), ("GUILD_GUARDIAN_FACILITY_LIST", "Facilities"),
+	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
+	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
+	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
+	("GUILD_MSG_COMMENT_POST_FAILED", "The comment could not be posted."), ("GUILD_MSG_COMMENT_POST_SUCCESS", "The comment was posted."),
+	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
+	("GUILD_PERMISSION_NOGOOD", "Not allowed"), ("GUILD_PERMISSION_OK", "Allowed"), ("GUILD_POINT", "Guild points"),
+	("GUILD_POINT_GET_COUNT_TEXT", "Count"), ("GUILD_POINT_GET_NG_CONTENT", "The items could not be supplied."),
+	("GUILD_POINT_GET_NG_TITLE", "Supply failed"), ("GUILD_POINT_GET_OK_CONTENT", "The items were supplied."),
+	("GUILD_POINT_GET_OK_TITLE", "Supplied"), ("GUILD_POINT_GET_OK_USE_COMPLIitem", "Used: "),
+	("GUILD_POINT_GET_POINT_TEXT", "Points gained"), ("GUILD_POINT_GET_SUPPLYBUTTON", "Supply"),
+	("GUILD_POINT_GET_YESNO_CONTENT", "Supply {0}?"), ("GUILD_POINT_GET_YESNO_NO", "No"),
+	("GUILD_POINT_GET_YESNO_USE", "The items supplied are used up."), ("GUILD_POINT_GET_YESNO_YES", "Yes"), ("GUILD_POINT_TEXT", "Guild points"),
+	("GUILD_ROOM_1", "Guild Room"), ("GUILD_ROOM_2", "Enter the guild room"),
+	("GUILD_ROOM_CREATE_BUTTON_CANCEL", "Cancel"), ("GUILD_ROOM_CREATE_BUTTON_NO", "No"), ("GUILD_ROOM_CREATE_BUTTON_YES", "Yes"),
+	("GUILD_ROOM_CREATE_CONDITION_LEADER", "The guild master"), ("GUILD_ROOM_CREATE_CONDITION_POINT", "Guild points"),
+	("GUILD_ROOM_CREATE_CONDITION_RANK", "Guild rank"), ("GUILD_ROOM_CREATE_CONTENT", "Make the guild room?"),
+	("GUILD_ROOM_CREATE_EXPLANATION_1", "A guild room is a place for the whole guild."),
+	("GUILD_ROOM_CREATE_EXPLANATION_2", "Only the guild master can make it."), ("GUILD_ROOM_CREATE_EXPLANATION_3", "Making it uses guild points."),
+	("GUILD_ROOM_CREATE_GPINFO_GPNUM", "{0} points"), ("GUILD_ROOM_CREATE_HEADER_TITLE", "Conditions"), ("GUILD_ROOM_CREATE_TITLE", "Make a Guild Room"),
+	("GUILD_SKILL_CONFIRMATION", "Confirm"), ("GUILD_SKILL_COOL", "Cooling down"), ("GUILD_SKILL_COOL_TEXT2", "{0} left"),
+	("GUILD_SKILL_ERROR", "The guild skill could not be used."), ("GUILD_SKILL_ERROR_OVER_3", "No more than three guild skills can be in use."),
+	("GUILD_SKILL_GET_CONDITION2", "Members logged in: {0}/{1}"), ("GUILD_SKILL_LEARN", "Learn"), ("GUILD_SKILL_LEARN_COST", "Cost"),
+	("GUILD_SKILL_LEARN_SUCCESS", "The guild skill was learnt."), ("GUILD_SKILL_LEARN_TEXT", "Learn this guild skill?"),
+	("GUILD_SKILL_LEARN_TEXT2", "Guild points are used."), ("GUILD_SKILL_LEARN_TITLE", "Learn a Guild Skill"),
+	("GUILD_SKILL_MENU_1", "Learn"), ("GUILD_SKILL_MENU_2", "Use"), ("GUILD_SKILL_MENU_3", "Skills in use"), ("GUILD_SKILL_TITLE", "Guild Skills"),
+	("GUILD_SKILL_USE_COST", "Cost: {0} points"), ("GUILD_SKILL_USE_ERROR", "This guild skill cannot be used now."),
+	("GUILD_SKILL_USE_TEXT", "Use this guild skill?"), ("GUILD_SKILL_USE_TEXT2", "Guild points are used."), ("GUILD_SKILL_USE_TITLE", "Use a Guild Skill"),
+	("GUILD_STYLE_CONTENT", "Choose the guild's style."), ("GUILD_STYLE_TABLE", "Styles"), ("GUILD_STYLE_TITLE", "Guild Style"),
+	("GUILD_TEXT_000", "Members"), ("GUILD_TEXT_001", "Skills"), ("GUILD_TEXT_007", "{0} (Lv {1})"), ("GUILD_TEXT_010", "Notifications"),
+	("GUILD_TEXT_011", "Close"), ("GUILD_TEXT_020", "Write the guild's notice"), ("GUILD_TEXT_021", "Strength"), ("GUILD_TEXT_022", "Founded"),
+	("GUILD_TEXT_023", "Notice"), ("GUILD_TEXT_026", "Bulletin Board"),
+	("GUILD_WINDOWS_BULLETIN_BOARD", "Bulletin Board"), ("GUILD_WINDOWS_BULLETIN_BOARD_COMMENT", "Comments"),
+	("Guild_ApplyButton", "Apply"), ("Guild_ApplyCheck", "Apply to join"), ("Guild_ApplyCheckName", "Apply to join {0}?"),
+	("Guild_ApplyCheckName2", "The guild master decides."), ("Guild_ApplyComplete", "Your application was sent."),
+	("Guild_ApplyComplete_Title", "Applied"), ("Guild_CancelApply", "Cancel the application"),
+	("Guild_CancelApplyComplete", "Your application was cancelled."), ("Guild_CancelApplyComplete_Title", "Cancelled"),
+	("Guild_CloseButton", "Close"), ("Guild_Comment", "Comment"), ("Guild_CurrentGuildLevel", "Guild level"),
+	("Guild_Error_Apply", "The application failed."), ("Guild_Error_ApplyPlease", "Leave your guild before applying to another."),
+	("Guild_Error_CancelApply", "The application could not be cancelled."), ("Guild_Error_CancelApply_Title", "Error"),
+	("Guild_GuildInspection", "Guild strength"), ("Guild_GuildMaster", "Guild master"), ("Guild_GuildNameEmpty", "Enter the guild's name."),
+	("Guild_GuildPolicy", "Policy"), ("Guild_InspectionError", "Your strength is too low to apply."), ("Guild_InspectionError_Title", "Cannot apply"),
+	("Guild_MemberInspectionNotes", "Members' strength"), ("Guild_MemberNumber", "Members"), ("Guild_Menu_FellowRecruit", "Recruit members"),
+	("Guild_Menu_RecruitListTitle", "Guilds recruiting"), ("Guild_Menu_Title", "Guild"), ("Guild_Menu_WhatGuild", "What is a guild?"), ("Guild_Rank", "Rank"),
+	("M38_1063", "Make a Guild"), ("M38_1064", "Guild name"), ("M38_1065", "Conditions"), ("M38_1067", "Cost"),
+	("M38_1068", "{0} money"), ("M38_1069", "Level {0} or higher"), ("M38_1070", "Make the guild?"), ("M38_1072", "up to 10 letters"),
+	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
+	("M38_1083", "\nName: {0}"), ("M38_1084", "Your level is enough."), ("M38_1085", "You hold enough money."), ("M38_1086", ""),
+	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
+	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
+	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
+	("qp_error_quest_jump_notproper", "You cannot join this rescue."), ("qp_error_quest_jump_notresource", "The quest's data is not downloaded."),
+	("qp_options_cancel", "Close"), ("qp_rescueboard_Member", "Members"), ("qp_rescueboard_Title", "Rescue Board"),
+	("qp_rescueboard_host", "Asked by"), ("qp_rescueboard_menu1", "Rescue"), ("qp_rescueboard_menu2", "Join {0}'s rescue for {1}?"),
+	("qp_rescueboard_numformat", "{0}/{1}"), ("qp_rescueboard_reload", "Reload"), ("qp_rescueboard_report", "Report"),
+	("qp_rescueboard_roomname", "Quest"), ("qp_rescueboard_yes", "Join"),
+	("PARTY_MEMBER_COUNT", "Members {0}/{1}"), ("Party", "Party: {0}"), ("Party15", "A member joined the party."),
+	("Party16", "A member left the party."), ("Party20", "The party was dissolved."),
+	("SID_FIND_PARTY_AVE_INSPECTION", "Average strength"), ("SID_PLACEHOLDER_PARTY_PASSWORD", "Password"),
+	("SID_PLACEHOLDER_PARTY_RECRUIT", "Recruitment comment"), ("ST_CBil", "They are taken out of the party at once."),
+	("ST_ConstellationMyRoomButton", "My Room"), ("ST_FriendApply0001", "Send {0} a friend request?"),
+	("ST_FriendApplyDefaultMailString", "Let's be friends!"), ("ST_FriendInputExec_CLOSE", "Close"), ("ST_FriendInputExec_YES", "Send"),
+	("ST_GuildSelectWindowClose", "Close"), ("ST_GuildSelectWindowFriendApply", "Friend request"), ("ST_GuildSelectWindowOK", "Remove"),
+	("ST_PARTY_CHECKING", "Checking"), ("ST_PartyDlgDecisionConfirmation", "Confirm"),
+	("ST_PartyDlgDecisionMemberExpel", "Remove {0} from the party?"), ("ST_RoomActorInteractionMessage40", "This player cannot be chosen."),
+	("ST_UPLOADER_PLAYER_ID", "ID: {0}"), ("Tag_CancelRecruit", "Stop recruiting"), ("Tag_CancelRecruitComplete", "Recruiting stopped"),
+	("Tag_CancelRecruitCompleteMes", "The recruitment was taken down."), ("Tag_Close", "Close"),
+	("Tag_DungeonSecede", "You cannot leave the party in a dungeon."), ("Tag_FightingPower", "Strength"),
+	("Tag_GroupSecede", "Leave the party"), ("Tag_GroupSecedeMes1", "Leave the party?"), ("Tag_GroupSecedeMes2", "\nThe party goes on without you."),
+	("Tag_GroupSecedeMes3", ""), ("Tag_Party", "Let's party!"), ("Tag_PartyBonusName", "Party bonus"),
+	("Tag_PartyDissolve", "Dissolve the party"), ("Tag_PartyDissolveMes", "Dissolve the party?"), ("Tag_PartyLeave", "Left the party"),
+	("Tag_PartyLeaveMes", "You left the party."), ("Tag_PartyListTitle", "Parties recruiting"), ("Tag_PartyMember", "Members"),
+	("Tag_PartyRecruit", "Recruit members"), ("Tag_PartyRecruitCancel", "Cancel"), ("Tag_PartyRecruitCommentInputGuide", "Enter a comment"),
+	("Tag_PartyRecruitEnter", "Recruit"), ("Tag_PartyRecruitPasswordInputGuide", "Enter a password"), ("Tag_PartyRecruiting", "Recruiting"),
+	("Tag_PartySecede", "Leave"), ("Tag_PartySecedeMes", "Leave the party?"), ("Tag_Password", "Password"), ("Tag_Recruit", "Recruit"),
+	("Tag_RecruitComment", "Comment"), ("Tag_RecruitMemberCount", "Members wanted"), ("Tag_Secede", "Leave"),
+	("channelChange_t_11", "Empty"), ("common_techLog_t_5", "offline"), ("partyPanel_t_11", "Online"), ("partyPanel_t_8", "Members {0}/{1}"),
 ]
 
 

@@ -222,6 +222,11 @@ public class BlackListManager : MonoBehaviour
 		{
 			m_CallerObject.SetActive(true);
 		}
+		// The main window hid the HUD as it opened (BlackListMainWindow.Awake).
+		if (m_isMainMode)
+		{
+			UIManager.MainUIVisible = true;
+		}
 		if (GameSystem.inst != null && GameSystem.inst.nowWindowManager == gameObject)
 		{
 			GameSystem.inst.nowWindowManager = null;

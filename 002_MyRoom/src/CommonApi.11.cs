@@ -25,7 +25,7 @@ public partial class CommonApi : CommonUtil {
 		}
 		//プレイヤーネーム途中省略処理
 		
-		UIFont font = label.font;	//仮
+		UIFont font = label.trueTypeFont;	//仮
 		// The available width is the label's current printed width. Each piece below is measured
 		// in the label font with its spacing, then scaled by the label's X scale to match it.
 		float max_width = label.printedSize.x;

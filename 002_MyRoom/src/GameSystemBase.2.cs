@@ -6,5 +6,5 @@ using UnityEngine;
 public partial class GameSystemBase
 {
 	/// <summary>UI の既定フォント.</summary>
-	public Font defaultFont;
+	public UIFont defaultFont;
 }

@@ -534,6 +534,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadCollectBookItemData(byte[] data) {
+		CollectBookItemData collectBookItemData = new CollectBookItemData();
+		if (!collectBookItemData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.collectBookItemData = collectBookItemData;
+		return true;
+	}
+
 	public static bool LoadItemTypeEnhanceData(byte[] data) {
 		ItemTypeEnhanceData itemTypeEnhanceData = new ItemTypeEnhanceData();
 		if (!itemTypeEnhanceData.create(data, data.Length))

@@ -193,5 +193,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
+        // Issue 41 (books): the collection book's entries.
+        LoadCollectBookItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "CollectBookItemData"));
     }
 }

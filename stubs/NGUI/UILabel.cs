@@ -11,7 +11,7 @@ public class UILabel : UIWidget
 	}
 
 	[SerializeField] UIFont mFont;
-	[SerializeField] Font mTrueTypeFont;
+	[SerializeField] UIFont mTrueTypeFont;
 	[SerializeField] string mText = string.Empty;
 	[SerializeField] int mWidth = 0;
 	[SerializeField] int mMaxLineCount = 0;
@@ -35,9 +35,15 @@ public class UILabel : UIWidget
 		set { mFont = value; }
 	}
 
-	public Font trueTypeFont
+	/// The font the label prints in, as the code measures its text with it: the one set, else the
+	/// label's font, else a font of the label's own (a blank prefab's label sets none).
+	public UIFont trueTypeFont
 	{
-		get { return mTrueTypeFont; }
+		get
+		{
+			if (mTrueTypeFont == null) mTrueTypeFont = mFont != null ? mFont : gameObject.AddComponent<UIFont>();
+			return mTrueTypeFont;
+		}
 		set { mTrueTypeFont = value; }
 	}
 

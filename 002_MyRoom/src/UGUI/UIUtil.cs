@@ -16,7 +16,7 @@ namespace UGUI
 		public static readonly Color DefaultUnavailableColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
 		/// <summary>CreateTextLabel で作るラベルのフォント. GameSystem が起動時に設定する.</summary>
-		public static Font defaultFont;
+		public static UIFont defaultFont;
 
 		private static readonly Regex s_RichTextTag = new Regex(@"</?(b|i|size|color|material|quad)(=[^>]*)?>");
 		private static readonly Regex s_ColorTag = new Regex(@"\[([0-9a-fA-F]{6})\]");
