@@ -823,18 +823,8 @@ public class ItemTests
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
 	{
-		ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		using (var session = new FieldSession((server) =>
+		using (var session = new FieldSession())
 		{
-			// Stalls open at level 1 (the session's character's level).
-			ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-			consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
-		}))
-		{
-			LoadItems();
-			ShopTests.UseShopApi(session.Server);
 			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
@@ -877,7 +867,7 @@ public class ItemTests
 					output.WriteStdString(string.Empty, true);
 				};
 			});
-			try
+			// (the shipped level allows the session's character its stall)
 			{
 				FieldSession.Visit("Stall Keeper");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
@@ -901,13 +891,6 @@ public class ItemTests
 				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
 				Assert.Equal(2, fangs.Bag.Value.itemCount);
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-				ServerInfo.currentServerInfo = null;
 			}
 		}
 	}

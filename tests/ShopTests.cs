@@ -9,19 +9,14 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-	// Job 31: the merchant opens the shop on its shop number, which lists the items of the
+	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
-	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword. The
-	// buyback NPC lists the sell history, the sold sword and shirt, and buys the shirt back.
+	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword.
 	[Fact]
-	public void MerchantShopBuysAndTheBuybackNpcBuysBack()
+	public void MerchantShopBuys()
 	{
 		using (var session = new FieldSession())
 		{
-			ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-			ShopItemData savedShop = GlobalResources.GLOBAL_RESOURCES.shopItemData;
-			ItemTests.LoadItems();
-			Assert.True(GlobalResourceLoader.LoadShopItemData(MasterDataTests.Entry("SystemDat.zip", "CShopItemData")));
 			// Money for the sword (600).
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
 			int bought = 0, boughtCount = 0;
@@ -31,6 +26,35 @@ public class ShopTests
 				boughtCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			FieldSession.Touch("Merchant");
+			CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
+			// The weapons' category (the sword's) is chosen once the window has made its bars.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
+			ShopCategoryBar weapons = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.WEAPON);
+			weapons.GetComponent<UiComponentControl>().panelControll.OnChildClick(weapons.gameObject);
+			CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001), 2000, 5));
+			ShopItemBar sword = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001);
+			ShopMainBuyWindow main = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
+			main.OnChildClick(sword.gameObject);
+			ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
+			Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
+			Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
+			CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
+			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
+			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
+			Assert.Equal(1001, bought);
+			Assert.Equal(1, boughtCount);
+		}
+	}
+
+	// Job 31: the buyback dealer, walked up to and touched, lists the sell history, the sold sword and
+	// shirt, and buys the shirt back: the request names the history entry and the shirt.
+	[Fact]
+	public void BuybackDealerBuysBack()
+	{
+		using (var session = new FieldSession())
+		{
 			// The sell history: the sword sold for 300 (history entry 4) and the shirt for 100 (entry 5),
 			// in the page reader's fifth layout.
 			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_SELL_HISTORY_BY_PAGE, (BinaryInputStream request) => (output) =>
@@ -74,61 +98,21 @@ public class ShopTests
 				backUid = request.ReadLongLong();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			try
-			{
-				var merchant = new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_SHOP, name = "Merchant", value = new[] { 5, 6 } };
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(merchant, 0, null));
-				CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
-				// The weapons' category (the sword's) is chosen once the window has made its bars.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
-				ShopCategoryBar weapons = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.WEAPON);
-				weapons.GetComponent<UiComponentControl>().panelControll.OnChildClick(weapons.gameObject);
-				CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
-				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001), 2000, 5));
-				ShopItemBar sword = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001);
-				ShopMainBuyWindow main = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
-				main.OnChildClick(sword.gameObject);
-				ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
-				Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
-				Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
-				CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
-				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
-				Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
-				Assert.Equal(1001, bought);
-				Assert.Equal(1, boughtCount);
-				Assert.False(EngineLoop.IsDone(talk));
-
-				// The buyback NPC: its one category lists the sold sword, whose buyback, confirmed,
-				// names the history entry and the sword.
-				Coroutine back = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 17, npcType = (int)NPCType.NPC_MASTER, name = "Broker" }, 0, null));
-				CharacterTests.Tap<BuybackSelectWindow>("SellButton");
-				BuybackMainWindow list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>();
-				// The preview and detail captions sit on their buttons, as the prefab places them.
-				foreach (UILabel caption in new[] { list.previewButtonLabel, list.detailButtonLabel })
-				{
-					var button = new GameObject(caption.name + "Button");
-					button.transform.SetParent(list.transform, false);
-					caption.transform.SetParent(button.transform, false);
-				}
-				ShopItemBar[] sold = list.GetComponentsInChildren<ShopItemBar>();
-				Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(sold, bar => bar.m_ItemStack.Value.itemUniqueNo));
-				sold[1].GetComponent<UiComponentControl>().panelControll.OnChildClick(sold[1].gameObject);
-				CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
-				CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
-				Assert.True(EngineLoop.StepUntil(() => backUid != 0, 2000, 5));
-				Assert.Equal(5, history);
-				Assert.Equal(202L, backUid);
-				Assert.False(EngineLoop.IsDone(back));
-			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GlobalResources.GLOBAL_RESOURCES.shopItemData = savedShop;
-				ServerInfo.currentServerInfo = null;
-			}
+			FieldSession.Visit("Buyback Dealer");
+			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
+			BuybackMainWindow list = null;
+			ShopItemBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>()) != null
+				&& (bars = list.GetComponentsInChildren<ShopItemBar>()).Length == 2, 2000, 5));
+			Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(bars, bar => bar.m_ItemStack.Value.itemUniqueNo));
+			bars[1].GetComponent<UiComponentControl>().panelControll.OnChildClick(bars[1].gameObject);
+			CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
+			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
+			Assert.True(EngineLoop.StepUntil(() => backUid != 0, 2000, 5));
+			Assert.Equal(5, history);
+			Assert.Equal(202L, backUid);
 		}
 	}
-
 
 	// Job 31: the merchant's sell window lists the bag's sellable herbs; their bar, the window's sell
 	// button and the confirmation sell them: the request names the herbs and their count, and the
@@ -169,8 +153,9 @@ public class ShopTests
 			Assert.Equal(1, soldItems);
 			Assert.Equal(102L, sold);
 			Assert.Equal(3, soldCount);
-			UILabel shown = (UILabel)typeof(ShopSellSelectWindow).GetField("m_MyMoneyLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
-			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith(CommonUtil.GetTextOfMoneyAmount(1030, false)), 2000, 5), shown.text);
+			// the money held after the sale, its amount shown
+			UILabel shown = Label(window, "m_MyMoneyLabel");
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1030"), 2000, 5), shown.text);
 		}
 	}
 
@@ -206,23 +191,19 @@ public class ShopTests
 			Click(Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_yes_button_label").transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => exchanged != 0, 2000, 5));
 			Assert.Equal(1, exchanged);
-			string received = string.Format(StringTable.GetStringTable(StringTable.TableData.ItemExchange_ItemResult), "Potion", 1);
+			string received = "Received Potion x1.";
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindowWithMultiMessage>(), ok => Array.Exists(ok.GetComponentsInChildren<UILabel>(), label => label.text == received)), 2000, 5));
 		}
 	}
 
-	// Job 33: the street stall NPC opens the stall, whose returns list shows the player's own
-	// listing, and its trade button the trade menu, which lists the player's own trades (the one
-	// being applied for).
+	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
+	// the session's character), whose returns list shows the player's own listing, and its trade
+	// button the trade menu, which lists the player's own trades (the one being applied for).
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
 		using (var session = new FieldSession())
 		{
-			ItemData savedItems = GlobalResources.GLOBAL_RESOURCES.itemData;
-			string savedHost = GameConstants.WebAPIHttpHost;
-			TorrelixSetting savedSetting = TorrelixSetting.Instance;
-			Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				return (output) =>
@@ -289,15 +270,9 @@ public class ShopTests
 					output.WriteStdString(string.Empty, true);
 				};
 			});
-			try
 			{
-				UseShopApi(session.Server);
-				// Stalls open at level 1 (the session's character's level).
-				ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-				consts.elements = new List<ConstElement>(consts.elements) { new ConstElement { const_name = GameConstants.STALL_ABLE_LEVEL, value = new[] { "1" } } }.ToArray();
-				Coroutine talk = EngineLoop.StartCoroutine(NPCController.ExecNPCFunctionTask(new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_STREET_STALL, name = "Stall" }, 0, null));
+				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
-				Assert.False(EngineLoop.IsDone(talk));
 
 				// Its returns list: the fang listed (listing 301).
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -322,13 +297,6 @@ public class ShopTests
 				Assert.Equal("Rook", ((UILabel)typeof(TradeSendStateWindow).GetField("NameLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(send)).text);
 				Assert.Equal(6001, own.Value.itemS[0].item_no);
 			}
-			finally
-			{
-				GlobalResources.GLOBAL_RESOURCES.itemData = savedItems;
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-				ServerInfo.currentServerInfo = null;
-			}
 		}
 	}
 
@@ -347,27 +315,22 @@ public class ShopTests
 		Assert.True(EngineLoop.StepUntil(() => Taps.Menu(kind), 2000, 5), kind + " has no main-menu button shown");
 	}
 
-	// The stand-in's shop web API and settings for a session: the web API host is its HTTP port.
+	// The stand-in's shop web API for a session: the settings that the start downloaded from the
+	// server point the web API and the gacha revisions at its HTTP port.
 	internal static void UseShopApi(GameServer.Server server)
 	{
-		GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
-		TorrelixSetting.Instance = new TorrelixSetting();
-		TorrelixSetting.Instance.Standalone.NotUseHttpsOnWebviewLogin = true;
-		TorrelixSetting.Instance.GachaRevisionTextUrl = "http://127.0.0.1:" + server.HttpPort + "/gacha_revision";
-		TorrelixSetting.Instance.GachaImageRevisionTextUrl = "http://127.0.0.1:" + server.HttpPort + "/image_revision";
+		Assert.Equal("127.0.0.1:" + server.HttpPort + "/", GameConstants.WebAPIHttpHost);
+		Assert.Equal("http://127.0.0.1:" + server.HttpPort + "/gacha_revision", TorrelixSetting.Instance.GachaRevisionTextUrl);
 	}
 
-	// Job 32: the main menu's shop entry opens the AC shop, which lists the web API's products
-	// and gachas by kind; a gacha spin bought with coins is refused as unpaid.
+	// Job 32: the main menu's shop entry opens the AC shop, which scrolls the web API's notice and
+	// lists its products and gachas by kind; a gacha spin bought with coins is refused as unpaid.
 	[Fact]
 	public void AcShopListsItsProductsAndGachasAndAPurchaseStaysUnpaid()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new FieldSession())
 		{
 			UseShopApi(session.Server);
-			try
 			{
 				OpenMenu(MainMenuExec.UIManagerKind.WEB_SHOP);
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null, 3000, 5));
@@ -379,12 +342,20 @@ public class ShopTests
 				Assert.Equal(new[] { 100, 500 }, Array.ConvertAll(shop._ProductData, p => p.price));
 				Assert.Equal(new[] { 12 }, shop._GachaInfoDatas.AvatarDetails.ConvertAll(g => g.gacha_id).ToArray());
 				Assert.Equal(new[] { 13 }, shop._GachaInfoDatas.EquipDetails.ConvertAll(g => g.gacha_id).ToArray());
+				Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<AcShopScrollText>(), "m_TextLabel").text == "Spring sale: all gachas at their usual price.", 2000, 5));
 
-				// The avatar gacha's bar opens its spins; the single spin, paid with coins, finds
-				// none (the store stand-in sells none) and is refused with the coin-buying notice.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AcShopContentWindow>() != null, 2000, 5));
-				shop._AcShopTopWindow.ContentToGacha(shop._GachaInfoDatas.AvatarDetails[0]);
-				AcShopGachaWindow gacha = UnityEngine.Object.FindObjectOfType<AcShopGachaWindow>();
+				// The avatar gachas' category lists the avatar gacha, whose bar opens its spins; the
+				// single spin, paid with coins, finds none (the store stand-in sells none) and is
+				// refused with the coin-buying notice.
+				AcShopCategoryBar category = null;
+				Assert.True(EngineLoop.StepUntil(() => (category = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopCategoryBar>(), bar => bar.Category == AcShopTopWindow.AcShopCategory.AVA_GACHA_ID)) != null && !shop.IsClick, 2000, 5));
+				Click(category.gameObject);
+				AcShopIconBar avatars = null;
+				Assert.True(EngineLoop.StepUntil(() => (avatars = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopIconBar>(), bar => bar._ProductType == AcShopIconBar.ProductType.Gacha
+					&& bar.ProductID == 12)) != null && !UnityEngine.Object.FindObjectOfType<AcShopContentWindow>().IsBarCreating && !shop.IsClick, 2000, 5));
+				Click(avatars.gameObject);
+				AcShopGachaWindow gacha = null;
+				Assert.True(EngineLoop.StepUntil(() => (gacha = UnityEngine.Object.FindObjectOfType<AcShopGachaWindow>()) != null, 2000, 5));
 				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
 				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
 				gacha.OnChildClick(single.gameObject);
@@ -392,11 +363,6 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>());
 				Assert.Equal(0, shop.NumGem);
-			}
-			finally
-			{
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
 			}
 		}
 	}
@@ -409,14 +375,11 @@ public class ShopTests
 	[Fact]
 	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
 	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
 		using (var session = new FieldSession())
 		{
 			UseShopApi(session.Server);
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
-			try
 			{
 				// A device that has not shown the pickup list today.
 				PlayerPrefs.DeleteKey(Module.gxo<string>(3128059624u));
@@ -444,11 +407,6 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));
 				Assert.DoesNotContain("putGachaExecution", log.ToString());
 			}
-			finally
-			{
-				GameConstants.WebAPIHttpHost = savedHost;
-				TorrelixSetting.Instance = savedSetting;
-			}
 		}
 	}
 
@@ -460,9 +418,7 @@ public class ShopTests
 	public void CopperCoinGachaRefusesTooFewCoinsAndSendsADraw()
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 2 } };
-		using (var session = new FieldSession((server) => GlobalResources.GLOBAL_RESOURCES.gameGachasData.elements = new[] {
-			new GameGachasElement { id = 41, shop_no = 0, cost_item = 6001, cost_amount = 5, name = "Silver Gacha" },
-			new GameGachasElement { id = 42, shop_no = 0, cost_item = 6001, cost_amount = 1, name = "Copper Gacha" } }))
+		using (var session = new FieldSession())
 		{
 			// The player has had a first pet (the achievement the pet counter checks), so the counter
 			// opens the pet window.
@@ -509,6 +465,110 @@ public class ShopTests
 			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
+		}
+	}
+
+	// Job 32 (event gacha): the event gacha clerk, walked up to and touched, opens the event gacha on
+	// the shipped gachas of its shop; the copper gacha's bar, the draw button and the confirmation's
+	// yes send its draw (one of the bag's two wolf fangs).
+	[Fact]
+	public void EventGachaClerkSendsADraw()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 2 } };
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int drawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_DO, (BinaryInputStream request) =>
+			{
+				drawn = request.ReadInt();
+				return GameServer.Replies.Default;
+			});
+			FieldSession.Visit("Event Gacha Clerk");
+			EventCollaboGachaWindow gacha = null;
+			CopperCoinGashaGashaBar copper = null;
+			Assert.True(EngineLoop.StepUntil(() => (gacha = UnityEngine.Object.FindObjectOfType<EventCollaboGachaWindow>()) != null
+				&& (copper = Array.Find(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id == 42)) != null, 2000, 5));
+			Assert.Equal(new[] { 41, 42 }, Array.ConvertAll(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id));
+			// (the coins held are read before the window takes taps; so are the chosen gacha's
+			// line-up and coins)
+			Assert.True(EngineLoop.StepUntil(() => Label(gacha, "m_CostItem_Num_Label").text == "2", 2000, 5));
+			EngineLoop.Step(5);
+			Click(copper.gameObject);
+			EngineLoop.Step(20);
+			Click(gacha.transform.Find("Run_Button").gameObject);
+			CopperCoinGashaYesNoWindow confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>()) != null, 2000, 5));
+			EngineLoop.Step(2);
+			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
+			Assert.Equal(42, drawn);
+		}
+	}
+
+	// Job 31 (campaign apply): the trade clerk, walked up to and touched, lists the campaigns that the
+	// server names for its shop, by the shipped campaigns' names, the applied one marked.
+	[Fact]
+	public void TradeClerkListsTheServersCampaigns()
+	{
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_CAMPAIGN_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(2);
+				output.WriteInt(1);
+				output.WriteBool(false);
+				output.WriteInt(2);
+				output.WriteBool(true);
+			});
+			FieldSession.Visit("Trade Clerk");
+			CampaignApplyBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CampaignApplyBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
+			Assert.Equal(new[] { "Spring Campaign", "Summer Campaign" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
+			Assert.Equal(new[] { false, true }, Array.ConvertAll(bars, bar => bar.data.isApplied));
+		}
+	}
+
+	// Job 31 (virtual currency): the campaign clerk, walked up to and touched, lists the virtual
+	// currency campaigns that the server names, by the shipped campaigns' names.
+	[Fact]
+	public void CampaignClerkListsTheServersCampaigns()
+	{
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_VIRTUAL_CURRENCY_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(2);
+				foreach (int campaign in new[] { 1, 2 })
+				{
+					output.WriteInt(campaign);
+					output.WriteInt(1);
+					output.WriteInt(7);
+					output.WriteInt(campaign - 1);
+					output.WriteStdString("2020/01/01", true);
+					output.WriteStdString("2099/12/31", true);
+				}
+			});
+			// the character that applied, by name
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+			{
+				int character = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt(character);
+					output.WriteStdString("Aki", false);
+					output.WriteByte(1);
+					output.WriteShort(1);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, false);
+					output.WriteInt(0);
+					output.WriteStdString(string.Empty, true);
+				};
+			});
+			UnitCampaignBar[] bars = null;
+			FieldSession.Visit("Campaign Clerk");
+			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnitCampaignBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
+			Assert.Equal(new[] { "Fang Campaign", "Fang Campaign II" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
 		}
 	}
 

@@ -275,6 +275,8 @@ def system_dat():
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the field whose entry reads the character's home point from the server: the lobby, field 1
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the street stall (issue 42): the level from which a character may list and buy (the session's, 1)
+		[("readUtf8Len1", "StallAbleLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
@@ -471,6 +473,24 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
+	# shops, campaigns and gacha (issue 42): the gachas of shop 0, which the copper-coin gacha and the
+	# event gacha list, each drawn with wolf fangs: a silver gacha of five fangs a draw and a copper
+	# gacha of one (GameGachasData's reader: id, cost item, set count, title, cost, set cost, name,
+	# mail, weight, item, pet, bag or garage, shop, time-limited resource).
+	files["GGameGachasDatabin"] = table([[("readInt", no), ("readInt", 6001), ("readInt", 0), ("readUtf8Len1", "Fang Gacha"),
+		("readInt", cost), ("readInt", 0), ("readUtf8Len1", name), ("readBool", 0), ("readInt", 0), ("readInt", 0),
+		("readBool", 0), ("readBool", 0), ("readInt", 0), ("readInt", 0)] for no, cost, name in ((41, 5, "Silver Gacha"), (42, 1, "Copper Gacha"))])
+	# The campaigns that the trade clerk's campaign apply lists by the server's numbers (id, name, two
+	# tutorial dates, page, description, start, end), and the virtual currency campaigns that the
+	# campaign clerk lists (version 1: id, name, description, page, shop, item applied with and its
+	# count, start, end, languages, period): two of each.
+	files["CCampaignDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", "web/"), ("readUtf8Len1", text), ("readUtf8Len1", "2020/01/01"), ("readUtf8Len1", "2099/12/31")]
+		for no, name, text in ((1, "Spring Campaign", "Apply for a spring gift."), (2, "Summer Campaign", "Apply for a summer gift."))])
+	files["UUnitCampaignDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len2", text), ("readUtf8Len1", "web/"),
+		("readInt", 0), ("readInt", 6001), ("readInt", 1), ("readUtf8Len1", "2020/01/01"), ("readUtf8Len1", "2099/12/31"),
+		("readUtf8Len1", ""), ("readUtf8Len2", "2020/01/01 - 2099/12/31")]
+		for no, name, text in ((1, "Fang Campaign", "Apply with wolf fangs."), (2, "Fang Campaign II", "Apply with more wolf fangs."))], version=1)
 	# The ticket exchanger's item exchange (its NPC's shop 7): category 1, whose line-up (item, cost
 	# count, id, cost item, category) gives a potion for two wolf fangs (exchange 1).
 	files["IItemExchangeCategoryDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Fang Exchange"), ("readUtf8Len1", "Potions"), ("readInt", 7)]])
@@ -711,6 +731,9 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# shops and money (issue 42): an amount of money (the callers add the currency's name), and the
+	# item exchange's result
+	("MONEY_AMOUNT_VALUE", "{0}"), ("ItemExchange_ItemResult", "Received {0} x{1}."),
 ]
 
 

@@ -654,6 +654,37 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.pickupEventData = pickupEventData;
 		return true;
 	}
+	/// <summary>
+	/// The gachas (the copper-coin and the event gacha list those of their shop).
+	/// </summary>
+	public static bool LoadGameGachasData(byte[] data) {
+		GameGachasData gameGachasData = new GameGachasData();
+		if (!gameGachasData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.gameGachasData = gameGachasData;
+		return true;
+	}
+	/// <summary>
+	/// The campaigns that the campaign apply lists by the server's campaign numbers.
+	/// </summary>
+	public static bool LoadCampaignData(byte[] data) {
+		CampaignData campaignData = new CampaignData();
+		if (!campaignData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.campaignData = campaignData;
+		return true;
+	}
+	/// <summary>
+	/// The virtual currency campaigns: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadUnitCampaignData(byte[] data) {
+		GlobalResources.GLOBAL_RESOURCES.unitCampaignData = new UnitCampaignData { bytes = data };
+		return true;
+	}
 	public static bool LoadPresetPvPData(byte[] data) {
 		PresetPvPData presetPvPData = new PresetPvPData();
 		if (!presetPvPData.create(data, data.Length))

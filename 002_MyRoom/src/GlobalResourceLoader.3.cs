@@ -193,5 +193,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
+        LoadGameGachasData(BundleResourceLoadBin(zip, datBundle, 'G' + "GameGachasData"));
+        LoadCampaignData(BundleResourceLoadBin(zip, datBundle, 'C' + "CampaignData"));
+        LoadUnitCampaignData(BundleResourceLoadBin(zip, datBundle, 'U' + "UnitCampaignData"));
     }
 }
