@@ -300,6 +300,64 @@ public class ShopTests
 		}
 	}
 
+	// Job 33 (street stall): the stall keeper's buy button, its new arrivals' search and the buy
+	// button of the listing shown (three wolf fangs of another player's, listing 401), confirmed,
+	// buy the listing: the request names it and its count.
+	[Fact]
+	public void StallBuysAListing()
+	{
+		using (var session = new FieldSession())
+		{
+			// The player lists nothing; the new arrivals hold player 7's fangs.
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
+			{
+				request.ReadByte();
+				bool own = request.ReadBool();
+				return (output) =>
+				{
+					output.WriteInt(own ? 0 : 1);
+					if (!own)
+					{
+						output.WriteLongLong(401L);
+						output.WriteInt(7);
+						output.WriteInt(6001);
+						output.WriteLongLong(801L);
+						output.WriteInt(0);
+						output.WriteInt(0);
+						output.WriteInt(3);
+						output.WriteInt(3);
+						output.WriteInt(50);
+						output.WriteInt(24);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteStdString(string.Empty, false);
+					}
+					output.WriteInt(0);
+				};
+			});
+			long bought = 0;
+			int count = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
+			{
+				bought = request.ReadLongLong();
+				count = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Stall Keeper");
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Buy");
+			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_New");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallBuyDetailWindow>() is StStallBuyDetailWindow detail && detail.gameObject.activeInHierarchy
+				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.Item.display_no == (AuctionDisplayNo)401L), 2000, 5));
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallBuyDetailWindow>("BuyButton");
+			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
+			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
+			Assert.Equal(401L, bought);
+			Assert.Equal(3, count);
+		}
+	}
+
 	// A tap on an NGUI bar or button as NGUI's camera delivers it (its OnPress and OnClick), which the
 	// control hands on to its window.
 	static void Click(GameObject control)
