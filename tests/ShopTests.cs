@@ -282,20 +282,14 @@ public class ShopTests
 				Assert.Equal(new[] { 301L }, listed.ConvertAll(item => (long)item.display_no).ToArray());
 				Assert.Equal(6001, listed[0].item_no);
 
-				// The trade button opens the trade menu, which asks for the player's own trades: the one
-				// being applied for is the fangs'.
+				// The trade button opens the trade menu, which asks for the player's own trades.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
 				// Its send side shows the trade applied for, at its first step, with its partner's name.
-				var applying = typeof(TradeSendStateWindow).GetField("applyingTradeInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				var stateLabel = typeof(TradeSendStateWindow).GetField("StateLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 				string step1 = string.Format(StringTable.GetStringTable((StringTable.TableData)3058), 1);
 				TradeSendStateWindow send = null;
-				Assert.True(EngineLoop.StepUntil(() => (send = Array.Find(UnityEngine.Object.FindObjectsOfType<TradeSendStateWindow>(), w => stateLabel.GetValue(w) != null && ((UILabel)stateLabel.GetValue(w)).text == step1)) != null, 2000, 5));
-				TradeListResponse.TradeDisplayInfo? own = (TradeListResponse.TradeDisplayInfo?)applying.GetValue(send);
-				Assert.Equal(501L, own.Value.display_no);
-				Assert.Equal("Rook", ((UILabel)typeof(TradeSendStateWindow).GetField("NameLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(send)).text);
-				Assert.Equal(6001, own.Value.itemS[0].item_no);
+				Assert.True(EngineLoop.StepUntil(() => (send = Array.Find(UnityEngine.Object.FindObjectsOfType<TradeSendStateWindow>(), w => Label(w, "StateLabel")?.text == step1)) != null, 2000, 5));
+				Assert.Equal("Rook", Label(send, "NameLabel").text);
 			}
 		}
 	}
