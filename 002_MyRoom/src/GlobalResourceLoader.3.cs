@@ -195,5 +195,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
         // Issue 41 (books): the collection book's entries.
         LoadCollectBookItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "CollectBookItemData"));
+        LoadGameGachasData(BundleResourceLoadBin(zip, datBundle, 'G' + "GameGachasData"));
+        LoadCampaignData(BundleResourceLoadBin(zip, datBundle, 'C' + "CampaignData"));
+        LoadUnitCampaignData(BundleResourceLoadBin(zip, datBundle, 'U' + "UnitCampaignData"));
     }
 }
