@@ -190,13 +190,6 @@ public class ItemTests
 		};
 	}
 
-	// The shipped items and the weapon types, which the start reads from the constants.
-	internal static void LoadItems()
-	{
-		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-		Assert.True(GlobalResourceLoader.LoadWeaponTypeData(null));
-	}
-
 	// The server's answers to a weapon's or an armour's detail request (ItemInfoRequestPacket and
 	// AuctionItemDetailRequest: the item's unique number): a weapon's attack (10 to 20) or the
 	// armour's defence (5), level 0, no element, no slot filled of its two or one.
