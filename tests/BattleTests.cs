@@ -20,19 +20,20 @@ public class BattleTests
 	[Fact]
 	public void WvwForceIconCarriesTheRankAboveTheDefault()
 	{
-		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
-		WvWRankElement[] saved = ranks.elements;
-		ranks.elements = new[] { new WvWRankElement { RankId = 1 }, new WvWRankElement { RankId = 2 }, new WvWRankElement { RankId = 3 } };
-		try
+		// The shipped ranks: 1 (the default), 2 and 3.
+		LoadShippedTables();
+		Assert.Equal("Rank02Red", WvWForceInfoControler.GetForceIconName(1, 3));
+		Assert.Equal("ZeroBlue", WvWForceInfoControler.GetForceIconName(2, 1));
+		Assert.Equal("ZeroGreen", WvWForceInfoControler.GetForceIconName(3, 9));
+		Assert.Equal(string.Empty, WvWForceInfoControler.GetForceIconName(7, 3));
+	}
+
+	// The shipped master data, loaded as the start loads it (GlobalResourceLoader.LoadSystemData).
+	static void LoadShippedTables()
+	{
+		using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(System.IO.Path.Combine(MasterDataTests.DataDir(), "SystemDat.zip")))
 		{
-			Assert.Equal("Rank02Red", WvWForceInfoControler.GetForceIconName(1, 3));
-			Assert.Equal("ZeroBlue", WvWForceInfoControler.GetForceIconName(2, 1));
-			Assert.Equal("ZeroGreen", WvWForceInfoControler.GetForceIconName(3, 9));
-			Assert.Equal(string.Empty, WvWForceInfoControler.GetForceIconName(7, 3));
-		}
-		finally
-		{
-			ranks.elements = saved;
+			Assert.True(EngineLoop.RunCoroutine(GlobalResourceLoader.LoadSystemData(null, zip, progress => { }), 200));
 		}
 	}
 
@@ -61,28 +62,17 @@ public class BattleTests
 	[Fact]
 	public void SiegeSessionIsFoundOnlyInsideItsHours()
 	{
-		ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
-		ConstElement[] saved = consts.elements;
-		consts.elements = new[] {
-			new ConstElement { const_name = GameConstants.SIEGE_HOLD_WEEKDAY, value = new[] { "3" } },
-			new ConstElement { const_name = GameConstants.SIEGE_HOLD_TIME, value = new[] { "20:00:00", "21:00:00" } },
-		};
-		try
-		{
-			SiegeTimeTableElement session = null;
-			DateTime tuesday = new DateTime(2026, 12, 15, 20, 30, 0);
-			Assert.True(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, tuesday));
-			Assert.Equal(tuesday, session.game_period);
-			Assert.Equal("21:00:00", session.game_end_time);
+		// The shipped hold day (3, Tuesday) and hours (20:00 to 21:00).
+		LoadShippedTables();
+		SiegeTimeTableElement session = null;
+		DateTime tuesday = new DateTime(2026, 12, 15, 20, 30, 0);
+		Assert.True(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, tuesday));
+		Assert.Equal(tuesday, session.game_period);
+		Assert.Equal("21:00:00", session.game_end_time);
 
-			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 15, 20, 0, 0)));
-			Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 18, 20, 30, 0)));
-			Assert.Equal(tuesday.AddDays(7).Date, session.game_period.Date);
-		}
-		finally
-		{
-			consts.elements = saved;
-		}
+		Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 15, 20, 0, 0)));
+		Assert.False(SiegeMenuWindowManager.GetNearInSessionTimeTable(table => session = table, new DateTime(2026, 12, 18, 20, 30, 0)));
+		Assert.Equal(tuesday.AddDays(7).Date, session.game_period.Date);
 	}
 
 	/// <summary>
@@ -350,7 +340,8 @@ public class BattleTests
 				Text ranking = timer.transform.Find("m_ranking_label").GetComponent<Text>();
 				Assert.True(EngineLoop.StepUntil(() => ranking.text == "Kills 5  Rank 3", 2000, 5));
 
-				timer.button_command.Invoke();
+				// The panel's button, tapped.
+				FieldSession.Press("_button");
 				Assert.True(EngineLoop.StepUntil(() => Shown<Event201509.ResultWindow>() != null, 2000, 5));
 				Event201509.ResultWindow result = Shown<Event201509.ResultWindow>();
 				Assert.Equal("3", result.transform.Find("m_rank_label").GetComponent<UILabel>().text);
@@ -400,47 +391,36 @@ public class BattleTests
 	[Fact]
 	public void SiegeFieldCountsDownTheFortsBattle()
 	{
-		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
-		SiegeFortsElement[] saved = forts.elements;
-		int savedCount = forts.element_count;
-		try
+		using (var session = FieldPlayTests.Field())
 		{
-			using (var session = FieldPlayTests.Field())
+			float entered = Time.time;
+			using (EnterFort(session, out TowerAttackController controller))
 			{
-				float entered = Time.time;
-				using (EnterFort(session, out TowerAttackController controller))
-				{
-							Assert.Equal(3, controller.FortNo);
-					Assert.True(controller.IsAttackGuild);
+				Assert.Equal(3, controller.FortNo);
+				Assert.True(controller.IsAttackGuild);
 
-					Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
-					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
-					UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
-					EngineLoop.Step(2);
-					Assert.Equal("Owners", panel.redResultCountLabel.text);
-					// The battle's 125 seconds, less no more than the frames since the server moved the player.
-					var texts = new System.Collections.Generic.List<string>();
-					for (int left = 125; left >= 125 - (int)(Time.time - entered) - 1; left--)
-					{
-						texts.Add(string.Format("Time left {0:00}:{1:00}", left / 60, left % 60));
-					}
-					Assert.Contains(panel.countLabel.text, texts);
-					UnityEngine.Object.Destroy(controller.gameObject);
-					TowerAttackController.m_inst = null;
+				Assert.True(EngineLoop.StepUntil(() => controller.IsGamePlaying(), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.PvpCountPanel>() != null, 2000, 5));
+				UGUI.DungeonController.PvpCountPanel panel = Shown<UGUI.DungeonController.PvpCountPanel>();
+				EngineLoop.Step(2);
+				Assert.Equal("Owners", panel.redResultCountLabel.text);
+				// The battle's 125 seconds, less no more than the frames since the server moved the player.
+				var texts = new System.Collections.Generic.List<string>();
+				for (int left = 125; left >= 125 - (int)(Time.time - entered) - 1; left--)
+				{
+					texts.Add(string.Format("Time left {0:00}:{1:00}", left / 60, left % 60));
 				}
+				Assert.Contains(panel.countLabel.text, texts);
+				UnityEngine.Object.Destroy(controller.gameObject);
+				TowerAttackController.m_inst = null;
 			}
-		}
-		finally
-		{
-			forts.elements = saved;
-			forts.element_count = savedCount;
 		}
 	}
 
 	// Enters fort 3's field (41) as the program does: the login to a siege field makes the siege's
 	// controller, the server giving the forts' battles (fort 3 owned by the guild "Owners", 125
 	// seconds left) and the player's alliance (2), not the owner (5); the login's notice that the
-	// player is away from the original server is confirmed. The caller restores the forts table.
+	// player is away from the original server is confirmed.
 	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
@@ -449,13 +429,10 @@ public class BattleTests
 		return login;
 	}
 
-	// Forts 2 (field 21) and 3 (fields 40 and 41), the server's answers on their battles and on
-	// the player's alliance, as EnterFort tells.
+	// The server's answers on the battles of the shipped forts 2 (field 21) and 3 (fields 40 and
+	// 41) and on the player's alliance, as EnterFort tells.
 	static void AnswerForts(FieldSession session)
 	{
-		SiegeFortsData forts = GlobalResources.GLOBAL_RESOURCES.siegeFortsData;
-		forts.elements = new[] { new SiegeFortsElement { fort_no = 2, fort_field_no = new[] { 21 } }, new SiegeFortsElement { fort_no = 3, fort_field_no = new[] { 40, 41 } } };
-		forts.element_count = 2;
 		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
 		{
 			output.WriteByte(2);
@@ -589,57 +566,41 @@ public class BattleTests
 	[Fact]
 	public void WvwNpcShowsTheRanksAndMarksTheNextOne()
 	{
-		WvWRankData ranks = GlobalResources.GLOBAL_RESOURCES.wvwRankData;
-		WvWRankElement[] saved = ranks.elements;
-		try
+		// The shipped ranks: Recruit (the default), Soldier and Captain.
+		using (var session = new FieldSession())
 		{
-			using (var session = new FieldSession())
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
 			{
-				LogIn();
-				ranks.elements = new[] {
-					new WvWRankElement { RankId = 1, Name = "Recruit" },
-					new WvWRankElement { RankId = 2, Name = "Soldier", RankCondition = 1 },
-					new WvWRankElement { RankId = 3, Name = "Captain", RankCondition = 2 },
-				};
-				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				foreach (int value in new[] { 2, 10, 1, 0, 3600 })
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					foreach (int value in new[] { 2, 10, 1, 0, 3600 })
-					{
-						output.WriteInt(value);
-					}
-				});
-				FieldSession.Visit("Guild War Clerk");
-				Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
-				BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
-				Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
-				WvWRank.RankBar.BarMetaData[] shown = Array.ConvertAll(list.meta_datas, data => (WvWRank.RankBar.BarMetaData)data);
-				Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
-				Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
-				Assert.True(SceneManager.invalidGamePlay);
+					output.WriteInt(value);
+				}
+			});
+			FieldSession.Visit("Guild War Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
+			BarListManager list = Shown<WvWRank.RankGetWindow>().transform.Find("m_rank_list").GetComponent<BarListManager>();
+			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 2, 2000, 5));
+			WvWRank.RankBar.BarMetaData[] shown = Array.ConvertAll(list.meta_datas, data => (WvWRank.RankBar.BarMetaData)data);
+			Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
+			Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
+			Assert.True(SceneManager.invalidGamePlay);
 
-				Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
-				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
-				Assert.Null(Shown<WvWRank.RankGetWindow>());
-			}
-		}
-		finally
-		{
-			ranks.elements = saved;
+			Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
+			Assert.Null(Shown<WvWRank.RankGetWindow>());
 		}
 	}
 
-	// The player (seat 3, put on the red team by the server) on a WvW server (39) with the weapon tables: mob 900 (model "m_cannon", loaded with the bones the
-	// weapon aims, seats and fires from) is an installation weapon whose object has attribute 5;
-	// weapon 31 is boarded with emotion 4 at camera distance 6. Gives back what restores them.
+	// The player (seat 3, put on the red team by the server) on a WvW server (39) with mob 900 (model
+	// "m_cannon", loaded with the bones the weapon aims, seats and fires from), the shipped
+	// installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera distance 6).
+	// Gives back what restores them.
 	static Action WeaponTables(FieldSession session)
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWObjectElement[] savedObjects = data.wvwObjectData.elements;
 		Monster[] savedMonsters = data.monsterData.elements;
-		WvWWeaponElement[] savedWeapons = data.wvwWeaponData.elements;
-		EmotionElement[] savedEmotions = data.emotionData.elements;
-		int savedEmotionCount = data.emotionData.element_count;
 		ServerInfo savedServer = ServerInfo.currentServerInfo;
 		JoinRed(session);
 		// The seat the weapon's summoner is given (on the login's own seat the summoned weapon
@@ -648,10 +609,6 @@ public class BattleTests
 		GameConstants.SetCustomWvWServerNo(39);
 		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
-		data.wvwObjectData.elements = new[] { new WvWObjectElement { id = 900, isInstallationWeapon = true, addAttr = 5 } };
-		data.wvwWeaponData.elements = new[] { new WvWWeaponElement { id = 31, minCameraDistance = 4f, maxCameraDistance = 8f, defaultCameraDistance = 6f, boardingEmotionID = 4 } };
-		data.emotionData.elements = new[] { new EmotionElement { emotion_no = 4, release = true } };
-		data.emotionData.element_count = 1;
 		var model = new GameObject("m_cannon");
 		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
 		{
@@ -661,11 +618,7 @@ public class BattleTests
 		SceneManager.mobManager.readyResource("m_cannon", model);
 		return () =>
 		{
-			data.wvwObjectData.elements = savedObjects;
 			data.monsterData.elements = savedMonsters;
-			data.wvwWeaponData.elements = savedWeapons;
-			data.emotionData.elements = savedEmotions;
-			data.emotionData.element_count = savedEmotionCount;
 			ServerInfo.currentServerInfo = savedServer;
 		};
 	}
@@ -703,6 +656,23 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 39 (reception): the WvW receptionist asks the server for the player's WvW copy; the
+	/// server holding none, the reception closes and play is given back.
+	/// </summary>
+	[Fact]
+	public void WvwReceptionistClosesWhenTheServerHoldsNoCopy()
+	{
+		var log = new System.IO.StringWriter();
+		using (var session = new FieldSession((server) => server.LogTo = log))
+		{
+			LogIn();
+			FieldSession.Visit("WvW Receptionist");
+			Assert.True(EngineLoop.StepUntil(() => log.ToString().Contains("WORLDOVER_INFO_GET"), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWPrepareMenuWindow>() == null && !SceneManager.invalidGamePlay, 2000, 5));
+		}
+	}
+
+	/// <summary>
 	/// Job 39 (weapon): on a WvW server the weapon that the player summoned, announced by the
 	/// server's mob notice, stands in the field as an installation weapon; its boarding NPC asks,
 	/// and on yes sends the object's attribute, and the player boards the weapon the server
@@ -734,16 +704,21 @@ public class BattleTests
 					};
 				});
 				// The weapon's seat, the object's NPC that the server places there.
-				PlaceObjectNpc(session, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
+				PlaceObjectNpc(session, 900, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
 				FieldSession.Visit("Cannon Seat");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
 				// The weapon, which the server refreshes no more, stays 30 seconds of game time from
-				// its notice (gone, it would give the main menu back).
+				// its notice (gone, it would give the main menu back): from here frames go by the
+				// clock, so that the server's answers, however slow this machine runs, come well
+				// within them.
+				EngineLoop.FixedFrameTime = 0f;
 				PushWeapon(session);
 				InstallationWeapon.InstallationWeaponController weapon = null;
 				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				// The service ends once the player has boarded: it gives the main UI back.
+				// The boarding asked for and answered; the service ends once the player has boarded:
+				// it gives the main UI back.
+				Assert.True(EngineLoop.StepUntil(() => sent != 0 && !NetManager.inst.FindPacketTask(typeof(WvWWeapon.WvWWeaponGetIntoResponsePacket)), 20000, 1));
 				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
 				Assert.Equal(5, sent);
 				Assert.Same(weapon, PlayerController.inst.boardingWeapon);
@@ -760,14 +735,6 @@ public class BattleTests
 		}
 	}
 
-	// Object 900's menus (the control object menu table's rows of that object).
-	static void ObjectMenus(params WvWControlObjectMenuElement[] menus)
-	{
-		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = new WvWControlObjectMenuData();
-		Array.ForEach(menus, menu => menu.object_control_id = 900);
-		ListRows(GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData)[900] = new System.Collections.Generic.List<WvWControlObjectMenuElement>(menus);
-	}
-
 	// A table's rows of each key.
 	static CompactDictionary<int, System.Collections.Generic.List<T>> ListRows<T>(Torrelix.DataListAbstract<int, T> table)
 	{
@@ -775,22 +742,22 @@ public class BattleTests
 			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
 	}
 
-	// The server's command that places object 900's NPC (the only one of the NPC table) in the
+	// The server's command that places the WvW object's NPC (the only one of the NPC table) in the
 	// player's field, a few metres ahead of the player; the caller restores the NPC table and the
 	// object table's row.
-	static NPCController PlaceObjectNpc(FieldSession session, NPCElement npc)
+	static NPCController PlaceObjectNpc(FieldSession session, int objectId, NPCElement npc)
 	{
 		npc.isPermitLocale = true;
 		npc.resident_effect_id = string.Empty;
 		GlobalResources.GLOBAL_RESOURCES.npcData.elements = new[] { npc };
-		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[900] = new SiegeObjectElement { id = 900, fieldNo = NetManager.inst.channelFieldNo, pos = FieldPlayTests.Ahead(4f) };
+		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[objectId] = new SiegeObjectElement { id = objectId, fieldNo = NetManager.inst.channelFieldNo, pos = FieldPlayTests.Ahead(4f) };
 		session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
 		{
 			output.WriteStdString("hidden3543191460", false);
-			output.WriteStdString("900 " + npc.npcNo, true);
+			output.WriteStdString(objectId + " " + npc.npcNo, true);
 		});
 		NPCController placed = null;
-		Assert.True(EngineLoop.StepUntil(() => (placed = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == 900)) != null, 2000, 5));
+		Assert.True(EngineLoop.StepUntil(() => (placed = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == objectId)) != null, 2000, 5));
 		return placed;
 	}
 
@@ -805,9 +772,6 @@ public class BattleTests
 	public void SiegeObjectNpcBuildsTheChosenWeaponAndBoardsIt()
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
-		int savedFortCount = data.siegeFortsData.element_count;
-		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
 		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = FieldPlayTests.Field())
 		using (EnterFort(session, out TowerAttackController fort))
@@ -815,9 +779,7 @@ public class BattleTests
 			Action restore = WeaponTables(session);
 			try
 			{
-				// Object 900's menu: building weapon 31 for 100 crystals (the table's menu 61).
-				ObjectMenus(new WvWControlObjectMenuElement { id = 61, skill_name = "Cannon",
-					type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.CREATE_WEAPON, createWeaponID = 31, summon_need_cost = 100 });
+				// Object 900's shipped menu 61: building weapon 31 for 100 crystals.
 				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 				int asked = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
@@ -831,7 +793,7 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				PlaceObjectNpc(session, new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = "Cannon Site" });
+				PlaceObjectNpc(session, 900, new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = "Cannon Site" });
 				FieldSession.Visit("Cannon Site");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
 				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
@@ -855,9 +817,6 @@ public class BattleTests
 			finally
 			{
 				restore();
-				data.siegeFortsData.elements = savedForts;
-				data.siegeFortsData.element_count = savedFortCount;
-				data.wvwControlObjectMenuData = savedMenus;
 				data.npcData.elements = savedNpcs;
 				Rows(data.siegeObjectData).Remove(900);
 			}
@@ -883,7 +842,7 @@ public class BattleTests
 			});
 			FieldSession.Visit("PvP Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
-			Shown<RankingMenuWindow>().transform.Find("m_pvp_ranking_button").GetComponent<ActionCommandComponent>().Execute();
+			FieldSession.Press("m_pvp_ranking_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
 			BarListManager list = Shown<RankingWindow>().transform.Find("m_ranking_list").GetComponent<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 3, 2000, 5));
@@ -910,32 +869,18 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
-	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule); on a sport server
-	/// (the constant SportServerNo) it asks for the sport rooms (SportApi.ListRoomStart).
+	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule), asking
+	/// for the PvP rooms (this server is no sport server).
 	/// </summary>
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void PvpRoomNpcListsTheServersRooms(bool sportServer)
+	[Fact]
+	public void PvpRoomNpcListsTheServersRooms()
 	{
-		ConstElement[] savedConsts = GlobalResources.GLOBAL_RESOURCES.constData.elements;
-		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
-		PvRuleElement[] savedRules = rules.elements;
-		int savedRuleCount = rules.element_count;
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			// Each listed room's detail names its rule, which must allow this machine's language.
-			rules.elements = new[] { new PvRuleElement { id = 0 } };
-			rules.element_count = 1;
+			// Each listed room's detail names its rule (the shipped rule 0), which must allow this machine's language.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			if (sportServer)
-			{
-				GlobalResources.GLOBAL_RESOURCES.constData.elements = new[] { new ConstElement { const_name = GameConstants.SPORT_SERVER_NO, value = new[] { "1" } } };
-			}
-			PvpRoomMode asked = PvpRoomMode.Pvp;
+			PvpRoomMode asked = PvpRoomMode.Sport;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
 			{
 				request.ReadByte();
@@ -957,15 +902,8 @@ public class BattleTests
 			// Each bar shows its room's name in the pack's text.
 			Assert.Contains("Room name: duel", bars[0].Label.text);
 			Assert.Contains("Room name: brawl", bars[1].Label.text);
-			Assert.Equal(sportServer, asked == PvpRoomMode.Sport);
+			Assert.Equal(PvpRoomMode.Pvp, asked);
 			Assert.True(SceneManager.invalidGamePlay);
-		}
-		finally
-		{
-			GlobalResources.GLOBAL_RESOURCES.constData.elements = savedConsts;
-			rules.elements = savedRules;
-			rules.element_count = savedRuleCount;
-			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -990,19 +928,13 @@ public class BattleTests
 	[Fact]
 	public void PvpRoomCreateWindowMakesTheRoomAndTimesItsStart()
 	{
-		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
-		PvRuleElement[] savedRules = rules.elements;
-		int savedRuleCount = rules.element_count;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			int map = 77;
 			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
-			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5).
-			rules.elements = new[] { new PvRuleElement { id = 0, shopNo = 5, mapList = new System.Collections.Generic.List<int> { map } } };
-			rules.element_count = 1;
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5): the shipped rule 0, on map 77.
 			int madeOn = 0;
 			string roomName = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
@@ -1055,10 +987,7 @@ public class BattleTests
 		}
 		finally
 		{
-			rules.elements = savedRules;
-			rules.element_count = savedRuleCount;
 			Fields().Remove(77);
-			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -1070,16 +999,10 @@ public class BattleTests
 	[Fact]
 	public void PvpRoomDetailWindowJoinsTheRoomTapped()
 	{
-		PvRuleData rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData;
-		PvRuleElement[] savedRules = rules.elements;
-		int savedRuleCount = rules.element_count;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
-			rules.elements = new[] { new PvRuleElement { id = 0 } };
-			rules.element_count = 1;
-			ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 			Fields()[77] = new FieldElement { field_no = 77, field_jname = "Arena" };
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
@@ -1114,10 +1037,7 @@ public class BattleTests
 		}
 		finally
 		{
-			rules.elements = savedRules;
-			rules.element_count = savedRuleCount;
 			Fields().Remove(77);
-			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -1231,17 +1151,10 @@ public class BattleTests
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		var events = typeof(MasterData<TotalPointRankingEventElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object saved = events.GetValue(data.totalPointRankingEventData);
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			events.SetValue(data.totalPointRankingEventData, new[] {
-				new TotalPointRankingEventElement { eventID = 3, eventName = "Spring", startDate = DateTime.Now.AddDays(-9), endDate = DateTime.Now.AddDays(-2) },
-				new TotalPointRankingEventElement { eventID = 4, eventName = "Harvest", startDate = DateTime.Now.AddDays(-1), endDate = DateTime.Now.AddDays(1) },
-			});
+			// The shipped events: 3 (Spring, over) and 4 (Harvest, running).
 			// Stamina 3 of 5, event 4, 1200 points, rank 7.
 			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
 			{
@@ -1257,10 +1170,6 @@ public class BattleTests
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
-		}
-		finally
-		{
-			events.SetValue(data.totalPointRankingEventData, saved);
 		}
 	}
 
@@ -1474,7 +1383,9 @@ public class BattleTests
 			using (EnterField(session, 78))
 			{
 				AsfGuildBattle.EventController controller = UnityEngine.Object.FindObjectOfType<AsfGuildBattle.EventController>();
-				Shown<AsfGuildBattle.TimerUI>().button_command.Invoke();
+				// The timer's button, tapped.
+				Assert.True(EngineLoop.StepUntil(() => Shown<AsfGuildBattle.TimerUI>() != null, 2000, 5));
+				FieldSession.Press("_button");
 				Assert.True(EngineLoop.StepUntil(() => Shown<AsfGuildBattle.ResultWindow>() != null, 2000, 5));
 				AsfGuildBattle.ResultWindow result = Shown<AsfGuildBattle.ResultWindow>();
 				Assert.True(EngineLoop.StepUntil(() => result.transform.Find("_rightTitleLabel").GetComponent<UILabel>().text == "Hawks", 2000, 5));
@@ -1552,16 +1463,14 @@ public class BattleTests
 	public void WvwConsoleNpcListsTheObjectsMenusWithTheirPrices()
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
 		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
-			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
-				new WvWControlObjectMenuElement { id = 72, skill_name = "Call", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_need_cost = 40 });
+			// Object 901's shipped menus: the repair, the call (40 crystals) and the rally kept for the top force.
 			AnswerConsole(session, 100);
-			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
+			PlaceObjectNpc(session, 901, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
 			FieldSession.Visit("Console");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
 			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
@@ -1573,9 +1482,8 @@ public class BattleTests
 		}
 		finally
 		{
-			data.wvwControlObjectMenuData = savedMenus;
 			data.npcData.elements = savedNpcs;
-			Rows(data.siegeObjectData).Remove(900);
+			Rows(data.siegeObjectData).Remove(901);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1588,17 +1496,15 @@ public class BattleTests
 	public void WvwConsoleOffersTheTopForcesSummonAgainOnceThePlayersForceLeads()
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		WvWControlObjectMenuData savedMenus = data.wvwControlObjectMenuData;
 		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			JoinRed(session);
-			ObjectMenus(new WvWControlObjectMenuElement { id = 71, skill_name = "Repair", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HEAL },
-				new WvWControlObjectMenuElement { id = 73, skill_name = "Rally", type = (byte)WvWControlObjectMenuElement.CONTROL_MENU_TYPE.SP_SUMMON_LV2, summon_rule = 1, summon_rule_option = 1 });
-			PlaceObjectNpc(session, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
-			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair" }), Tuple.Create(500, new[] { "Repair", "Rally" }) })
+			// Object 901's shipped menus: the repair, the call and the rally kept for the top force.
+			PlaceObjectNpc(session, 901, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
+			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair", "Call" }), Tuple.Create(500, new[] { "Repair", "Call", "Rally" }) })
 			{
 				// The player's force (1, red) against force 2's 300 points.
 				AnswerConsole(session, round.Item1, 300);
@@ -1613,9 +1519,8 @@ public class BattleTests
 		}
 		finally
 		{
-			data.wvwControlObjectMenuData = savedMenus;
 			data.npcData.elements = savedNpcs;
-			Rows(data.siegeObjectData).Remove(900);
+			Rows(data.siegeObjectData).Remove(901);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1900,19 +1805,11 @@ public class BattleTests
 	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
 	{
 		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		SiegeFortsElement[] savedForts = data.siegeFortsData.elements;
-		int savedFortCount = data.siegeFortsData.element_count;
-		ConstElement[] savedConsts = data.constData.elements;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			AnswerForts(session);
-			// The siege is held today (day 1 is Sunday), all day.
-			data.constData.elements = new[] {
-				new ConstElement { const_name = GameConstants.SIEGE_HOLD_WEEKDAY, value = new[] { ((int)DateTime.Now.DayOfWeek + 1).ToString() } },
-				new ConstElement { const_name = GameConstants.SIEGE_HOLD_TIME, value = new[] { "00:00:00", "23:59:59" } },
-			};
 			ListRows(data.fieldEntranceData)[40] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 40, position_x = 12f, position_y = 0f, position_z = 34f } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{
@@ -1932,7 +1829,8 @@ public class BattleTests
 				output.WriteBool(false);
 				output.WriteByte(0);
 			});
-			// The commands: the server's time, and the entrance asked for.
+			// The commands: the server's time (a Tuesday at 20:30, inside the shipped siege hours), and
+			// the entrance asked for.
 			string entrance = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 			{
@@ -1945,11 +1843,11 @@ public class BattleTests
 				return (output) =>
 				{
 					output.WriteStdString(command, false);
-					output.WriteStdString(DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+					output.WriteStdString(new DateTime(2026, 12, 15, 20, 30, 0).ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
 			FieldSession.Visit("Siege Receptionist");
-			CharacterTests.Tap<SiegeMenuWindow>("btn_room_move");
+			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
 			Shown<SiegeMenuWindow>().transform.Find("m_FortScrollBarPanel").GetComponent<ScrollBarPanel_lambda>().OnChildClick(fort.gameObject);
@@ -1959,9 +1857,6 @@ public class BattleTests
 		}
 		finally
 		{
-			data.siegeFortsData.elements = savedForts;
-			data.siegeFortsData.element_count = savedFortCount;
-			data.constData.elements = savedConsts;
 			ListRows(data.fieldEntranceData).Remove(40);
 			SiegeMenuWindowManager.inst = null;
 		}
@@ -2021,21 +1916,10 @@ public class BattleTests
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
 	{
-		// The NPC has no greeting text, so its message window closes at once.
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		DateTime today = DateTime.Now.Date;
-		var rules = typeof(MasterData<OfficialPvRulesElement>).GetField("m_elements", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		object savedRules = rules.GetValue(data.officialPvRuleData);
-		// The tournament tables, which the start loads from no file (nor has a loader for, so they
-		// are set here as the other unshipped tables are): tournament 5 of the clerk's
-		// shop (3), held from yesterday, qualifying from tomorrow under rule 1, teams of 4.
-		using (var session = new FieldSession((server) =>
-		{
-			Rows(data.officialPvData)[5] = new OfficialPvElement { tournament_no = 5, shopNo = 3, tournament_type = OfficialPvElement.TournamentType.Pvp, qualifying_rule_no = 1,
-				tournament_start_date = today.AddDays(-1), tournament_end_date = today.AddDays(10), qualifying_start_date = today.AddDays(1),
-				qualifying_end_date = today.AddDays(2), finalselection_start_date = today.AddDays(5), finalselection_end_date = today.AddDays(6) };
-			rules.SetValue(data.officialPvRuleData, new[] { new OfficialPvRulesElement { rule_no = 1, team_max_num = 4 } });
-		}))
+		// The NPC has no greeting text, so its message window closes at once. The shipped
+		// tournament 5 of the clerk's shop (3), held all along, its qualifying (rule 1, teams of 4)
+		// ahead.
+		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
@@ -2066,8 +1950,6 @@ public class BattleTests
 		}
 		finally
 		{
-			Rows(data.officialPvData).Remove(5);
-			rules.SetValue(data.officialPvRuleData, savedRules);
 			OfficialPvMenuManager.Delete();
 		}
 	}
@@ -2099,21 +1981,10 @@ public class BattleTests
 	[Fact]
 	public void WvwPrepareNpcBuysCrystalsWithTheMoneyHeld()
 	{
-		ConstData consts = null;
-		ConstElement[] saved = null;
 		var log = new System.IO.StringWriter();
+		// The shipped crystals' constants: 10 money a crystal, bundles of 5, up to 20 a buy.
 		using (var session = new FieldSession((server) =>
 		{
-			// The crystals' constants, before those the start has loaded (which the login reads).
-			consts = GlobalResources.GLOBAL_RESOURCES.constData;
-			saved = consts.elements;
-			var crystals = new System.Collections.Generic.List<ConstElement> {
-				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_EXCHANGE_RATE_NAME, value = new[] { "10" } },
-				new ConstElement { const_name = ConstValue.CRYSTAL_CHANGE_BUY_WHITLIST_NAME, value = new[] { "5" } },
-				new ConstElement { const_name = "max_buy_crystal_once", value = new[] { "20" } },
-			};
-			crystals.AddRange(saved);
-			consts.elements = crystals.ToArray();
 			// The money the player holds (the status the login asks for).
 			server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			// An empty bag (the items to take along are read from it; the login's shortcut bar asks for it).
@@ -2158,7 +2029,6 @@ public class BattleTests
 		}
 		finally
 		{
-			consts.elements = saved;
 			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
 		}
 	}

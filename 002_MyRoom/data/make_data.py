@@ -136,6 +136,11 @@ PAID_BOSS_FIELD = 40
 # (PickupEventListExec.IsCreateField): the layout editors'.
 PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_ROOM_EDIT_FIELD))]
 
+# battle (issue 44): the WvW crystals (money a crystal costs, the bundles on sale, the most one buy
+# may take), and the siege's hold day (1 is Sunday: Tuesday) and hours.
+BATTLE_CONSTANTS = [("exchange_crystal_rate", ("10", "", "")), ("CrystalChangeBuyWhitelist", ("5", "", "")),
+	("max_buy_crystal_once", ("20", "", "")), ("SiegeHoldWeekday", ("3", "", "")), ("SiegeHoldTime", ("20:00:00", "21:00:00", ""))]
+
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
@@ -277,7 +282,8 @@ def system_dat():
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
-	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
+	+ [[("readUtf8Len1", k)] + [("readUtf8Len2", v) for v in values] for k, values in BATTLE_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
@@ -588,6 +594,48 @@ def system_dat():
 	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
 		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
 		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
+	# battle (issue 44): the WvW ranks above the default (Recruit), each needing the one before.
+	files["WWvWRankDatabin"] = rows_of("WvWRankData.cs", [{"RankId": 1, "Name": "Recruit"},
+		{"RankId": 2, "Name": "Soldier", "RankCondition": 1}, {"RankId": 3, "Name": "Captain", "RankCondition": 2}])
+	# The WvW objects: 900, an installation weapon (mob 900) whose boarding sends attribute 5;
+	# 901, the console's object. The weapon 31, boarded with the wave (emotion 1) at camera distance 6.
+	files["WWvWObjectDatabin"] = rows_of("WvWObjectData.cs", [{"id": 900, "addAttr": 5, "isInstallationWeapon": 1, "mobNos.0": 900},
+		{"id": 901}])
+	files["WWvWWeaponDatabin"] = rows_of("WvWWeaponData.cs", [{"id": 31, "minCameraDistance": 4.0, "maxCameraDistance": 8.0,
+		"defaultCameraDistance": 6.0, "boardingEmotionID": 1}])
+	# The object menus (type, three flags, six values, three skipped, object, id, name, text, icon):
+	# object 900 builds weapon 31 for 100 crystals (menu 61); object 901's console repairs (71) and
+	# calls (72, 40 crystals) and rallies (73, kept for the top force: rule 1, option 1).
+	menu_types = {"HEAL": 1, "SP_SUMMON_LV2": 8, "CREATE_WEAPON": 13}
+	files["WWvWControlObjectMenuDatabin"] = table([[("readByte", menu_types[kind]), ("readBool", 0), ("readBool", 0), ("readBool", 0)]
+		+ [("readUtf8Len1", v) for v in values + ("",) * (9 - len(values))]
+		+ [("readInt", obj), ("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", "")]
+		for kind, values, obj, no, name in (("CREATE_WEAPON", ("900", "31", "100"), 900, 61, "Cannon"),
+			("HEAL", (), 901, 71, "Repair"), ("SP_SUMMON_LV2", ("40",), 901, 72, "Call"),
+			("SP_SUMMON_LV2", ("0", "1", "1"), 901, 73, "Rally"))])
+	# The PvP rule 0 (PvRuleData's reader, version 4) of the PvP receptionist's shop (5), on map 77.
+	files["PPvRuleDatabin"] = table([[("readInt", 0), ("readInt", 77), ("readUtf8Len1", "Duel"), ("readUtf8Len1", "Duel"),
+		("readUtf8Len2", ""), ("readUtf8Len2", ""), ("readByte", 1)] + [("readByte", n) for n in (2, 4, 6, 8, 10)]
+		+ [("readByte", n) for n in (5, 10, 15, 20, 30)] + [("readInt", n) for n in (180, 300, 600, 900, 1200)]
+		+ [("readByte", 1), ("readInt", 10), ("readInt", 30), ("readInt", 1200), ("readInt", 30), ("readByte", 0), ("readInt", 5)]], version=4)
+	# The siege forts (SiegeFortsData's reader, version 0: number, name, five fields): fort 2 on
+	# field 21, fort 3 on fields 40 and 41.
+	files["SSiegeFortsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name)] + [("readInt", f) for f in fields]
+		for no, name, fields in ((2, "East Fort", (21, 0, 0, 0, 0)), (3, "West Fort", (40, 41, 0, 0, 0)))])
+	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
+	# until its qualifying (rule 1, teams of 4) and final selection far ahead.
+	files["OOfficialPvDatabin"] = table([[("readInt", 5), ("readUtf8Len1", "Open Cup"), ("readUtf8Len1", "20200101"),
+		("readUtf8Len1", "20991231"), ("readUtf8Len2", ""), ("readUtf8Len1", "20990101"), ("readUtf8Len1", "20990102"),
+		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", "20990106"), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
+		+ [("readByte", 0), ("readByte", 0), ("readInt", 0), ("readByte", 0)] * 5 + [("readInt", 0), ("readInt", 0), ("readByte", 0)] * 5
+		+ [("readUtf8Len1", "20990105")] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", 1), ("readUtf8Len1", ""),
+		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]])
+	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
+		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
+	# The total-point ranking events: 3, over, and 4, running all along.
+	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
+		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
+			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
 	return files
 
 
@@ -711,6 +759,16 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# battle (issue 44): the WvW console's crystal count, the rank window's captions, the forces, the
+	# PvP rooms' wait, the match's points, the inspection ranking's level, the siege's refusal
+	("WVW_OBJECT_CONSOLE_WINDOW.COUNT", " C"), ("4202", "WvW Rank"), ("4203", "About ranks"), ("4204", "Rank details"),
+	("4205", "A rank is got with crystals once its conditions are met."), ("4206", "Rank bonus"),
+	("4207", "A higher rank shows on your force's icon."), ("4208", "Other"), ("4209", "Ranks are kept between battles."),
+	("4210", "Conditions"), ("4213", "Cores destroyed"),
+	("4214", "Time in battle"), ("4215", "{0}/{1}"), ("4216", "Crystal cost"), ("4217", "Crystals held"), ("4218", "Get"),
+	("ST_WVW_RED_FORCE", "Red Force"), ("ST_WVW_BLUE_FORCE", "Blue Force"), ("ST_WVW_GREEN_FORCE", "Green Force"),
+	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
+	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 ]
 
 

@@ -808,6 +808,63 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData = challeDungeonFloorData;
 		return true;
 	}
+	public static bool LoadWvWRankData(byte[] data) {
+		WvWRankData wvWRankData = new WvWRankData();
+		if (!wvWRankData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.wvwRankData = wvWRankData;
+		return true;
+	}
+	public static bool LoadWvWObjectData(byte[] data) {
+		WvWObjectData wvWObjectData = new WvWObjectData();
+		if (!wvWObjectData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.wvwObjectData = wvWObjectData;
+		return true;
+	}
+	public static bool LoadWvWWeaponData(byte[] data) {
+		WvWWeaponData wvWWeaponData = new WvWWeaponData();
+		if (!wvWWeaponData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.wvwWeaponData = wvWWeaponData;
+		return true;
+	}
+	public static bool LoadWvWControlObjectMenuData(byte[] data) {
+		WvWControlObjectMenuData wvWControlObjectMenuData = new WvWControlObjectMenuData();
+		if (!wvWControlObjectMenuData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = wvWControlObjectMenuData;
+		return true;
+	}
+	public static bool LoadOfficialPvData(byte[] data) {
+		OfficialPvData officialPvData = new OfficialPvData();
+		if (!officialPvData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.officialPvData = officialPvData;
+		return true;
+	}
+	public static bool LoadOfficialPvRulesData(byte[] data) {
+		OfficialPvRulesData officialPvRulesData = new OfficialPvRulesData();
+		officialPvRulesData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.officialPvRuleData = officialPvRulesData;
+		return true;
+	}
+	public static bool LoadTotalPointRankingEventData(byte[] data) {
+		TotalPointRankingEventData totalPointRankingEventData = new TotalPointRankingEventData();
+		totalPointRankingEventData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventData = totalPointRankingEventData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))

@@ -193,5 +193,16 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
+        // battle (issue 44): the WvW ranks, objects, weapons and object menus, the PvP rules, the siege
+        // forts, the official tournaments and their rules, and the total-point ranking events
+        LoadWvWRankData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWRankData"));
+        LoadWvWObjectData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWObjectData"));
+        LoadWvWWeaponData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWWeaponData"));
+        LoadWvWControlObjectMenuData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWControlObjectMenuData"));
+        LoadPvRuleData(BundleResourceLoadBin(zip, datBundle, 'P' + "PvRuleData"));
+        LoadSiegeFortsData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeFortsData"));
+        LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
+        LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
+        LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
     }
 }

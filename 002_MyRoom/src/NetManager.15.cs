@@ -909,6 +909,8 @@ public partial class NetManager : MonoBehaviour
 
         RewardBoxIcon.IconDelete();
         SceneManager.wvwForceObjectManager.Clear();
+        // The WvW icons and the field's force objects (on other servers the WvW icons go).
+        yield return instanceInFieldReset();
 
         NetManager.inst.InitProgressIndex();
         DestroyLoadingWindowNow();

@@ -615,6 +615,15 @@ namespace GameServer
 				case PacketType.PACKET_TYPE_CHRSTAT:
 					frames.Add(Frame(type, CharacterStatus(account)));
 					break;
+				case PacketType.PACKET_TYPE_WORLDOVER_INFO_GET:
+					// WorldOverInfoGetResponse: the player's copy for WvW, which the server holds none
+					// of (no copy is made): a failure, with no copy.
+					frames.Add(Frame(type, (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+						output.WriteBool(false);
+					}));
+					break;
 				case PacketType.PACKET_TYPE_FRIEND_ASK_KBN:
 					frames.Add(Frame(type, FriendAsk(request)));
 					break;
