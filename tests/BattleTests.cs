@@ -606,7 +606,7 @@ public class BattleTests
 		// The seat the weapon's summoner is given (on the login's own seat the summoned weapon
 		// is gone again before the boarding's answer seats the player on it).
 		PlayerController.inst.seatId = (SeatNo)3;
-		GameConstants.SetCustomWvWServerNo(39);
+		// The WvW server (39, the WvW group that the title's server info names).
 		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
 		var model = new GameObject("m_cannon");
@@ -1704,7 +1704,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (occupation): the WvW status icon opens the forces' status, whose occupation button
+	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
+	/// tapped, opens the forces' status, whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
 	/// (none where nobody does) and the battle mark where 50 players or more are.
 	/// </summary>
@@ -1737,7 +1738,8 @@ public class BattleTests
 					output.WriteInt(0);
 				}
 			});
-			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWCircumstances);
+			EnterWvW(session);
+			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
 			WvWMenu.MapIcon[] icons = Shown<WvWMenu.OccupationWindow>().GetComponentsInChildren<WvWMenu.MapIcon>(true);
@@ -1749,6 +1751,26 @@ public class BattleTests
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
 		}
+	}
+
+	// The player on the WvW server (39, the WvW group that the title's server info names, on the
+	// stand-in's host): the server's move into field 1 there, whose entry
+	// (NetManager.instanceInFieldReset) shows the WvW icons.
+	static void EnterWvW(FieldSession session)
+	{
+		var wvw = new ServerInfo(false, 39, "wvw", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+		wvw.serverMappingInfoList = ServerInfo.currentServerInfo.serverMappingInfoList;
+		ServerInfo.currentServerInfo = wvw;
+		session.MoveTo(1);
+		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5));
+	}
+
+	// Presses the HUD's menu icon of that kind once it is shown.
+	static void PressIcon(MenuIconDatas.IconKind kind)
+	{
+		UGUI.MenuIcon icon = null;
+		Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), each => each.type == kind && each.gameObject.activeInHierarchy)) != null, 2000, 5), kind + " icon not shown");
+		Taps.Press(icon.gameObject);
 	}
 
 	/// <summary>
@@ -2007,11 +2029,12 @@ public class BattleTests
 			WvW.PrepareWindow2 window = Shown<WvW.PrepareWindow2>();
 			UILabel crystals = window.transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => crystals.text == "000", 2000, 5));
-			// The buttons as the window's prefab names them (its OK button's name is hidden).
+			// Its OK button (its name is hidden) pressed past the first three steps, then its team
+			// change button.
 			foreach (string button in new[] { Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), "ChangeTeamButton" })
 			{
 				EngineLoop.Step(2);
-				window.OnChildClick(new GameObject(button));
+				FieldSession.Press(button);
 			}
 			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
 			BarListManager bundles = exchange.GetComponentInChildren<BarListManager>();
