@@ -235,6 +235,44 @@ public class GrowthTests
 		}
 	}
 
+	/// <summary>
+	/// Job 23 (status-up): the status window's status-up button, with the one point the server's
+	/// status gives, opens the status-up window on the shipped cap; STR's plus takes the point and,
+	/// none left, a second plus is refused; OK and the status window's apply send STR + 1.
+	/// </summary>
+	[Fact]
+	public void StatusUpAppliesThePointsAndRefusesOneNotLeft()
+	{
+		using (var session = new MenuSession())
+		{
+			short[] applied = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_STATUSAPPLY, (request) =>
+			{
+				applied = new[] { request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort() };
+				return (output) => output.WriteByte(1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 1));
+			session.Open(MainMenuExec.UIManagerKind.STATUS);
+			FieldSession.Press(Module.gxp<string>(484100802u));
+			StatusUpWindow up = null;
+			Assert.True(EngineLoop.StepUntil(() => (up = UnityEngine.Object.FindObjectOfType<StatusUpWindow>()) != null && up.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(2);
+			Assert.Equal(120, up.STATUS_CAP);
+
+			GameObject plus = up.transform.Find("m_STRBarHolder/m_STRBar/PushButton").gameObject;
+			Taps.Press(plus);
+			Taps.Press(plus);
+			Assert.Equal(0, up.currentStatusPt);
+			EngineLoop.Step(2);
+			Taps.Press(up.transform.Find("OKButton").gameObject);
+			FieldSession.Press(Module.gxo<string>(3809171187u));
+			Assert.True(EngineLoop.StepUntil(() => applied != null, 2000, 5));
+
+			// DEX, STR, INT, MEN, VIT
+			Assert.Equal(new short[] { 0, 1, 0, 0, 0 }, applied);
+		}
+	}
+
 	// The text a window's label of that name shows.
 	static string Label(Component window, string name)
 	{
@@ -249,11 +287,6 @@ public class GrowthTests
 	[Fact]
 	public void SecondJobChangeNpcChangesTheJob()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
 		try
 		{
 			using (var session = new MenuSession())
@@ -270,10 +303,13 @@ public class GrowthTests
 				});
 				session.AnswerStatus(11);
 				FieldSession.Visit("Second Job Master");
-				// The bonus skills learned on opening (none) are shown first.
+				// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
+				// skills learned on opening (none) are shown.
+				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				SecondJobChangeMenu menu = null;
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
 				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(1);
@@ -297,10 +333,39 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.npcData = new NPCData();
 			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (jobs): a fighter short of the job exp that unlocks the second jobs is told by the
+	/// second job change NPC that they are locked and that it lacks the job exp (the NPC's shipped
+	/// texts), and no menu opens.
+	/// </summary>
+	[Fact]
+	public void SecondJobChangeNpcRefusesShortOfJobExp()
+	{
+		using (var session = new MenuSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, jobExp: 99));
+			FieldSession.Visit("Second Job Master");
+			var shown = new System.Collections.Generic.List<string>();
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (UGUI.PagedMessageWindow.IsCreated())
+				{
+					UnityEngine.UI.Text text = Array.Find(UnityEngine.Object.FindObjectOfType<UGUI.PagedMessageWindow>().GetComponentsInChildren<UnityEngine.UI.Text>(true), (each) => each.name == "messageText");
+					if (text != null && !string.IsNullOrEmpty(text.text) && !shown.Contains(text.text))
+					{
+						shown.Add(text.text);
+						UGUI.PagedMessageWindow.DestroyWindow();
+					}
+				}
+				return UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null;
+			}, 2000, 5));
+
+			Assert.Equal(new[] { "The second jobs are still locked to you. Job experience unlocks them.", "You lack the job experience to unlock the second jobs." }, shown.ToArray());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>());
 		}
 	}
 
@@ -376,67 +441,68 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 24 (reincarnation): the reincarnation NPC's window checks the shipped first
-	/// reincarnation's conditions (level, the herb quest cleared as the server says, no cost at
-	/// level 1); its OK asks the server to reincarnate and then tells the player it is done.
+	/// reincarnation's conditions (level, the herb quest cleared as the server says, 45000 money at
+	/// level 1); with the money held its OK asks the server to reincarnate and then tells the player
+	/// it is done; with 40000 the money is marked NG and the OK's tap sends nothing.
 	/// </summary>
 	[Fact]
-	public void ReincarnationNpcReincarnatesThePlayer()
+	public void ReincarnationNpcReincarnatesThePlayerAndRefusesShortOfMoney()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		ItemData savedItems = resources.itemData;
-		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-		Assert.True(GlobalResourceLoader.LoadReincarnationTriggerData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationTriggerData")));
-		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
 		{
-			using (var session = new MenuSession())
+			foreach (int money in new[] { 45000, 40000 })
 			{
-				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
-				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
-				// the stand-in's OK.
-				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+				using (var session = new MenuSession())
 				{
-					string command = request.ReadStdString(false);
-					string args = request.ReadStdString(true);
-					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
-					return (output) =>
+					// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+					// the stand-in's OK.
+					session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 					{
-						output.WriteStdString(command, false);
-						output.WriteStdString(answer, true);
-					};
-				});
-				int asked = -1;
-				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
-				{
-					asked = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				session.AnswerStatus(1);
-				// Not the first visit, which a notice would open.
-				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-				FieldSession.Visit("Reincarnation Priest");
-				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
-				ReincarnationConfirmationWindow confirm = null;
-				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
-				// Every condition met: none is marked NG.
-				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
-				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
-				// The confirmation's OK tapped (its click relay).
-				confirm.transform.Find("BaseButtonToGameOver").SendMessage("OnClick");
-				OKWindow done = null;
-				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+						string command = request.ReadStdString(false);
+						string args = request.ReadStdString(true);
+						string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+						return (output) =>
+						{
+							output.WriteStdString(command, false);
+							output.WriteStdString(answer, true);
+						};
+					});
+					int asked = -1;
+					session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+					{
+						asked = request.ReadShort();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+					// Not the first visit, which a notice would open.
+					PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+					FieldSession.Visit("Reincarnation Priest");
+					CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+					ReincarnationConfirmationWindow confirm = null;
+					Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+					EngineLoop.Step(5);
+					string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+					Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
+					// The confirmation's OK tapped.
+					Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+					if (money < 45000)
+					{
+						EngineLoop.Step(20);
+						Assert.Equal(-1, asked);
+						continue;
+					}
+					OKWindow done = null;
+					Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
 
-				Assert.Equal(0, asked);
-				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+					Assert.Equal(0, asked);
+					Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+				}
 			}
 		}
 		finally
 		{
-			resources.itemData = savedItems;
-			resources.reincarnationTriggerData = new ReincarnationTriggerData();
-			resources.reincarnationLevelCostData = new ReincarnationLevelCostData();
 			TorrelixSetting.Instance = settings;
 		}
 	}

@@ -47,10 +47,6 @@ public class MenuTests
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
 	{
-		// The level costs the start loads, whose top level the menu's level limit takes.
-		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
-		try
-		{
 		using (var session = new MenuSession())
 		{
 			int own = NetManager.inst.channelNo;
@@ -84,11 +80,6 @@ public class MenuTests
 			Assert.Equal("Pawn", PartyManager.inst.acceptInfoS[0].leader_name);
 			Assert.Equal(own, PartyManager.inst.acceptInfoS[0].channel_no);
 			Assert.Equal("Rook", PartyManager.inst.acceptInfoS[1].leader_name);
-		}
-		}
-		finally
-		{
-			GlobalResources.GLOBAL_RESOURCES.reincarnationLevelCostData = new ReincarnationLevelCostData();
 		}
 	}
 }

@@ -139,6 +139,10 @@ PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_RO
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
+# Growth (issue 41): the status-up's cap on a stat for a player not yet reincarnated (the
+# reincarnation bonus table's rows start at the first reincarnation).
+GROWTH_CONSTANTS = [("StatusParamCap", "120")]
+
 
 def enum_values(cs_path):
 	"""The members of a C# enum and their numbers, as the compiler gives them."""
@@ -277,7 +281,8 @@ def system_dat():
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
-	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS])
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in GROWTH_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	files["IItemDatabin"] = rows_of("ItemData.cs", [
@@ -309,6 +314,9 @@ def system_dat():
 		# LVUP_RESTRICTION_OFF, 37), for the equipment whose equipLv is its generalValue1 (the sword's, 0)
 		{"itemNo": 6007, "jpName": "Unlimit Stone", "hurigana": "unlimitstone", "itemKind": 4, "itemsubKind": 37,
 			"iconPath": "icon_stone01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
+		# growth (issue 41): the reincarnation bonus skill change ticket (ItemDetailWindow's use button)
+		{"itemNo": 6008, "jpName": "Bonus Skill Ticket", "hurigana": "bonusskillticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isChangeReincarnationBonusSkill": 1},
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
 		# the guild room's layout names
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
@@ -333,6 +341,13 @@ def system_dat():
 		# prerequisite), which costs 50 job exp
 		{"skill_item_no": 111, "japanese_name": "Guard", "skill_level": 1, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 112, "japanese_name": "Guard", "skill_level": 2, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [111], "costPoint": 50},
+		# growth (issue 41): Heal's level 2 branches in two (both after Heal, the level-1 skill
+		# before them), Great Heal for 30 job exp and Quick Heal for 40; and the reincarnation bonus
+		# skills of Slash and Heal
+		{"skill_item_no": 103, "japanese_name": "Great Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 30},
+		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
+		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
 	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
@@ -344,10 +359,14 @@ def system_dat():
 	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
 	# model (its folder and name under Pet/), five evolution items (item, count), icon, evolution
 	# cost, preview setting.
-	files["PPetsDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Puppy"), ("readUtf8Len1", "A small dog."),
-		("readInt", 1), ("readByte", 1), ("readByte", 1), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
-		("readUtf8Len1", ""), ("readUtf8Len1", "puppy")] + [("readInt", 0), ("readShort", 0)] * 5
-		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 1)]])
+	# Growth (issue 41): the puppy evolves into pet 2, the hound (its line's next rank), for two
+	# wolf fangs and 500 money.
+	files["PPetsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", text),
+		("readInt", 1), ("readByte", 1), ("readByte", rank), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
+		("readUtf8Len1", ""), ("readUtf8Len1", "puppy")] + items + [("readInt", 0), ("readShort", 0)] * (5 - len(items) // 2)
+		+ [("readUtf8Len1", "icon_puppy"), ("readInt", cost), ("readInt", 1)] for no, name, text, rank, items, cost in (
+		(1, "Puppy", "A small dog.", 1, [("readInt", 6001), ("readShort", 2)], 500),
+		(2, "Hound", "A grown dog.", 2, [], 0))])
 	# The pets' levels (level, total exp, point, exp table): the puppy's table 1, 100 exp a level
 	# up to its top level, 10.
 	files["PPetLevelsDatabin"] = table([[("readShort", lv), ("readInt", 100 * (lv - 1)), ("readInt", 0), ("readInt", 1)] for lv in range(1, 11)])
@@ -439,17 +458,19 @@ def system_dat():
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
-	# its cost by the level it is made at (level, money, items; version 1 reads the items): none at
-	# level 1, 1000 money a level and a potion from level 2 up to the top level, 99.
+	# its cost by the level it is made at (level, money, items; version 1 reads the items): 45000
+	# money and no item at level 1 (issue 41: the money refusal's case), 1000 money a level and a
+	# potion from level 2 up to the top level, 99.
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
-	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]]
+	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 45000), ("readInt", 0)]]
 		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
-	# quest and no money.
+	# quest and no money, but the other hair colour, which costs 1000 (issue 41: the salon's money
+	# refusal).
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])
-	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
+	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1, "price": 1000}])
 	files["HHairSalonFaceTypeDatabin"] = rows_of("HairSalonFaceListData.cs", [{"id": 1, "face_type_id": 0}, {"id": 2, "face_type_id": 1}])
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
 	# The recycle point shop: product 1, the healing herb for 5 points, on sale with no start or end.
@@ -588,7 +609,33 @@ def system_dat():
 	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
 		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
 		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
+	growth_tables(files)
 	return files
+
+
+def growth_tables(files):
+	"""Growth (issue 41): the tables that the status-up, the second job change and the bonus skill
+	change read."""
+	# The reincarnation bonuses (ReincarnationBonusData's reader, version 3): from the first
+	# reincarnation a stat may be raised to 200. Columns: reincarnation count, a skipped int, the
+	# stat cap, the bonus cap and threshold, HP and SP, speed, mob attack and defence, the
+	# reincarnated field's cap, critical rate cap, level cap.
+	files["RReincarnationBonusDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 200), ("readInt", 50), ("readInt", 10),
+		("readFloat", 1.1), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 5.0), ("readInt", 99)]], version=3)
+	# The reincarnation bonus skills (source skill, bonus skill, group; version 1): Slash and Heal
+	# give the bonus skills 121 and 122, one group, so either may be changed for the other.
+	files["RReincarnationBonusSkillDatabin"] = table([[("readInt", 101), ("readInt", 121), ("readInt", 1)],
+		[("readInt", 102), ("readInt", 122), ("readInt", 1)]], version=1)
+	# The NPCs' texts (NpcTextData's reader, version 3: number, NPC, level range, text, special
+	# condition, type, reincarnation range): the second job master's (its special conditions are
+	# SecondJobChangeMenuManager's texts: 1 level short, 2 locked, 3 job exp short, 4 open).
+	master = 100 + [kind for kind, name, extra in FIELD_ONE_SERVICES].index("NPC_SECOND_JOB_CHANGE")
+	files["NNpcTextDatabin"] = table([[("readInt", n), ("readInt", master), ("readInt", 0), ("readInt", 999), ("readUtf8Len2", text),
+		("readByte", n), ("readByte", 0), ("readInt", -1), ("readInt", -1)] for n, text in (
+		(1, "Come back when you have grown stronger."),
+		(2, "The second jobs are still locked to you. Job experience unlocks them."),
+		(3, "You lack the job experience to unlock the second jobs."),
+		(4, "Choose the job you want to take."))], version=3)
 
 
 def wording(pairs):

@@ -524,6 +524,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadReincarnationBonusData(byte[] data) {
+		GlobalResources.GLOBAL_RESOURCES.reincarnationBonusData = new ReincarnationBonusData { bytes = data };
+		return true;
+	}
+
+	public static bool LoadReincarnationBonusSkillData(byte[] data) {
+		GlobalResources.GLOBAL_RESOURCES.reincarnationBonusSkillData = new ReincarnationBonusSkillData { bytes = data };
+		return true;
+	}
+
 	public static bool LoadMonsterCollectsData(byte[] data) {
 		MonsterCollectsData monsterCollectsData = new MonsterCollectsData();
 		if (!monsterCollectsData.create(data, data.Length))

@@ -193,5 +193,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
+        // Growth (issue 41): the reincarnation bonuses (the status-up's cap) and bonus skills, and
+        // the NPCs' texts (the second job change's refusals).
+        LoadReincarnationBonusData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusData"));
+        LoadReincarnationBonusSkillData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusSkillData"));
+        LoadNpcTextData(BundleResourceLoadBin(zip, datBundle, 'N' + "NpcTextData"));
     }
 }

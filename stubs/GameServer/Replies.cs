@@ -455,8 +455,8 @@ namespace GameServer
 		}
 
 		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
-		/// (a test may give the money held).</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0)
+		/// (a test may give the money held, the job exp and the status points to spend).</summary>
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0, int statusPoints = 0)
 		{
 			return (output) =>
 			{
@@ -469,7 +469,7 @@ namespace GameServer
 				output.WriteInt(money);
 				for (int i = 0; i < 20; i++)
 				{
-					output.WriteShort(0);
+					output.WriteShort((short)(i == 0 ? statusPoints : 0));
 				}
 				for (int i = 0; i < 3; i++)
 				{

@@ -11,12 +11,12 @@ public static class Taps
 {
 	/// <summary>
 	/// Presses the live, shown object of that name (the one made last) as a touch does; false while
-	/// there is none.
+	/// there is none or its colliders are all off.
 	/// </summary>
 	public static bool Press(string name)
 	{
 		GameObject button = Shown(name);
-		if (button == null) return false;
+		if (button == null || !Takes(button)) return false;
 		Press(button);
 		return true;
 	}
@@ -25,7 +25,8 @@ public static class Taps
 	/// A touch on the object: its uGUI handlers get the pointer's down, up and click (a Button
 	/// clicks, and through it a ButtonControlBase's click; an object holding none presses the
 	/// Button under it), else its NGUI scripts get OnPress and OnClick as the engine stand-in's
-	/// UICamera sends them (a window's child hands them on to the window's OnChildClick).
+	/// UICamera sends them (a window's child hands them on to the window's OnChildClick; an object
+	/// whose colliders are switched off gets none).
 	/// </summary>
 	public static void Press(GameObject button)
 	{
@@ -38,6 +39,7 @@ public static class Taps
 			ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerClickHandler);
 			return;
 		}
+		if (!Takes(button)) return;
 		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -65,6 +67,14 @@ public static class Taps
 		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerUpHandler);
 		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerClickHandler);
 		yield return null;
+	}
+
+	// Whether a touch meets the object: NGUI's camera meets it through its collider, so one whose
+	// colliders are all off takes none.
+	static bool Takes(GameObject button)
+	{
+		Collider[] colliders = button.GetComponents<Collider>();
+		return colliders.Length == 0 || colliders.Any(each => each.enabled);
 	}
 
 	// What a touch on the object reaches: the object, or where it holds no click handler, the

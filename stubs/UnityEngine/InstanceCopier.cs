@@ -137,7 +137,7 @@ namespace UnityEngine
 		// A blank prefab's part: hung where the views file places it ("Script field path": on that part
 		// of the script's object, as a button's label on its button, where the code climbs from the
 		// label to the button; an object field is that part itself, as a button named as the window's
-		// clicks name it), else as Assets.PlaceholderFor hangs it.
+		// clicks name it, and a collider is on it), else as Assets.PlaceholderFor hangs it.
 		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
 		{
 			if (ft == typeof(GameObject) && owner != null && owner.m_Placeholder > 0 && Views != null
@@ -146,6 +146,8 @@ namespace UnityEngine
 			if (owner == null || owner.m_Placeholder == 0 || Views == null || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
 				|| !s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var place) || !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
 				return Assets.PlaceholderFor(owner, f.Name, ft);
+			// a collider is the part's own, as a button's is: a touch meets the button through it
+			if (typeof(Collider).IsAssignableFrom(ft)) return holder.GetComponent(Assets.Concrete(ft));
 			return holder.PlaceholderChild(f.Name).GetComponent(Assets.Concrete(ft));
 		}
 
