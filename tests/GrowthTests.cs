@@ -186,6 +186,61 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 23 (skill branch): the detail of a healer's learned Heal offers its two shipped second
+	/// levels in the branch window; the second one chosen, learned and confirmed, is the one sent.
+	/// </summary>
+	[Fact]
+	public void LearnedSkillBranchesAndLearnsTheChosenBranch()
+	{
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				{
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// Heal is learned.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort(1);
+					output.WriteInt(102);
+					output.WriteBool(false);
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
+				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar heal = null;
+				Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
+				heal.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(heal.gameObject);
+				// The detail's learn or level-up button tapped (its click relay).
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
+				SkillBranchWindow branch = null;
+				SkillItemBar[] offered = null;
+				Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
+					&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
+				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
+
+				offered[1].GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(offered[1].gameObject);
+				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
+
+				Assert.Equal(104, learned);
+			}
+		}
+		finally
+		{
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 23 (skill boost): a skill's detail in the skill window shows the boost's shipped
 	/// settings on its bar; the last one chosen there, its boost button confirmed, is the setting
 	/// the server is asked to boost with, and the window says the boost has begun.
@@ -322,6 +377,7 @@ public class GrowthTests
 
 				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
 				Assert.Equal(1, asked);
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
 				// The shortcut bar's skill check after the change read the learned skills again.
 				lock (log)
 				{

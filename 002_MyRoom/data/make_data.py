@@ -636,6 +636,24 @@ def growth_tables(files):
 		(2, "The second jobs are still locked to you. Job experience unlocks them."),
 		(3, "You lack the job experience to unlock the second jobs."),
 		(4, "Choose the job you want to take."))], version=3)
+	# Issue 41, the first-commit loaders joined: the loading screen's tips (TipsData's reader,
+	# version 2: number, text, level range, image), one for every level and one from level 10.
+	files["TTipsDatabin"] = table([[("readShort", n), ("readUtf8Len2", text), ("readShort", low), ("readShort", high), ("readUtf8Len1", "")]
+		for n, text, low, high in ((1, "Talk to the NPCs in town to find work.", 0, 999), (2, "Raise your skills at the skill window.", 10, 999))], version=2)
+	# The daily login bonus's seven days (LoginBonussData's reader, version 2: day, point, then the
+	# item, its count, shop coins and gacha tickets of the first round and of the second): a potion a
+	# day, three on the seventh.
+	files["LLoginBonussDatabin"] = table([[("readShort", day), ("readInt", 0), ("readInt", 6003), ("readInt", 3 if day == 7 else 1),
+		("readInt", 0), ("readInt", 0), ("readInt", 6003), ("readInt", 3 if day == 7 else 1), ("readInt", 0), ("readInt", 0)]
+		for day in range(1, 8)], version=2)
+	# The technical battle's rewards (TechnicalBattleRewardData's reader, version 1: battle, rank,
+	# the score it takes, four items and counts): battle 1's rank 1 from 100 points (a potion) and
+	# rank 2 from 300 (three).
+	files["TTechnicalBattleRewardDatabin"] = table([[("readInt", 1), ("readByte", rank), ("readInt", judge)]
+		+ [("readInt", 6003), ("readByte", count)] + [("readInt", 0), ("readByte", 0)] * 3
+		for rank, judge, count in ((1, 100, 1), (2, 300, 3))], version=1)
+	# The skills whose cool time the one-handed weapons do not shorten: Heal.
+	files["SSkillCoolTimeReduceExcludeDatabin"] = table([[("readInt", 102)]])
 
 
 def wording(pairs):
