@@ -17,41 +17,30 @@ public class GrowthTests
 	[Fact]
 	public void SkillEntryListsTheLearnedSkills()
 	{
-		JobData jobs = GlobalResources.GLOBAL_RESOURCES.jobData;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(jobs.create(jobTable, jobTable.Length));
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
 			{
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort(2);
-					output.WriteInt(101);
-					output.WriteBool(false);
-					output.WriteInt(102);
-					output.WriteBool(true);
-					output.WriteBool(true);
-					output.WriteInt(3000);
-					output.WriteShort(1);
-					output.WriteInt(201);
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.AnswerStatus(1);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				Assert.True(EngineLoop.StepUntil(() => SkillWindowManager.m_inst != null && SkillWindowManager.m_inst.LearnSkills.Length == 3, 2000, 5));
+				output.WriteInt(1);
+				output.WriteShort(2);
+				output.WriteInt(101);
+				output.WriteBool(false);
+				output.WriteInt(102);
+				output.WriteBool(true);
+				output.WriteBool(true);
+				output.WriteInt(3000);
+				output.WriteShort(1);
+				output.WriteInt(201);
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.AnswerStatus(1);
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			Assert.True(EngineLoop.StepUntil(() => SkillWindowManager.m_inst != null && SkillWindowManager.m_inst.LearnSkills.Length == 3, 2000, 5));
 
-				Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
-				Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
-				Assert.False(UIManager.MainUIVisible);
-			}
-		}
-		finally
-		{
-			jobs.elements = null;
-			jobs.element_count = 0;
+			Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
+			Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
+			Assert.False(UIManager.MainUIVisible);
 		}
 	}
 
@@ -63,11 +52,6 @@ public class GrowthTests
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
-		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
 		try
 		{
 			using (var session = new MenuSession())
@@ -112,10 +96,6 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.skillItemData = new SkillItemData();
-			resources.skillTreeNodeList = new SkillTreeNodeList();
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -128,12 +108,6 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
-		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
-		Assert.True(GlobalResourceLoader.LoadSkillBoostTableData(MasterDataTests.Entry("SystemDat.zip", "SSkillBoostTableData")));
 		try
 		{
 			foreach (int jobExp in new[] { 50, 49 })
@@ -176,11 +150,6 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.skillItemData = new SkillItemData();
-			resources.skillTreeNodeList = new SkillTreeNodeList();
-			resources.skillBoostTableData = new SkillBoostTableData();
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -433,17 +402,10 @@ public class GrowthTests
 	[Fact]
 	public void ThirdJobChangeNpcChangesTheJob()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSecondFeatureSettingData(MasterDataTests.Entry("SystemDat.zip", "SSecondFeatureSettingData")));
-		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
-		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
 		try
 		{
 			using (var session = new MenuSession())
 			{
-				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
 				// The knight and the paladin in the player's job storage.
 				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
 				{
@@ -487,10 +449,6 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.secondFeatureSettingData = new SecondFeatureSettingData();
-			resources.npcData = new NPCData();
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -570,8 +528,6 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
-		// The pets the start loads (their names and ranks on the bars).
-		Assert.True(GlobalResourceLoader.LoadPetsData(MasterDataTests.Entry("SystemDat.zip", "PPetsData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
@@ -648,7 +604,6 @@ public class GrowthTests
 		}
 		finally
 		{
-			GlobalResources.GLOBAL_RESOURCES.petsData = new PetsData();
 			TorrelixSetting.Instance = settings;
 		}
 	}
@@ -748,10 +703,6 @@ public class GrowthTests
 	public void HairSalonNpcChangesTheHair()
 	{
 		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		Assert.True(GlobalResourceLoader.LoadHairSalonTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonTypeData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonColorData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonFaceTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonFaceTypeData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonSkinColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonSkinColorData")));
 		// The looks a character can take (the character making's parts and colours): two of each.
 		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
 		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
@@ -805,10 +756,6 @@ public class GrowthTests
 		finally
 		{
 			TorrelixSetting.Instance = settings;
-			resources.hairSalonTypeData = new HairSalonTypeListData();
-			resources.hairSalonColorData = new HairSalonColorListData();
-			resources.hairSalonFaceTypeData = new HairSalonFaceListData();
-			resources.hairSalonSkinColorData = new HairSalonSkinColorListData();
 			resources.charaHairTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
 			resources.charaFaceTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
 			resources.charaHairColorList = new System.Collections.Generic.List<CharactorColorInfo>();
