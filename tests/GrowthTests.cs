@@ -522,6 +522,47 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 24 (bonus skill change): the shipped bonus skill ticket used from the bag, with the
+	/// server's check passed, lists the player's learned bonus skill that may change (Keen Slash, of
+	/// the shipped bonus skill group); with the check refused it says so and lists nothing.
+	/// </summary>
+	[Fact]
+	public void BonusSkillTicketListsTheChangeableBonusSkillsAndIsRefused()
+	{
+		foreach (bool open in new[] { true, false })
+		{
+			using (var session = new FieldSession())
+			{
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_CHANGE_BONUS_SKILL_CHECK, (output) =>
+					output.WriteInt((int)(open ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_BAD_TIMING)));
+				// The learned skills: none but the reincarnation bonus skill Keen Slash (121).
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(0);
+					output.WriteShort(0);
+					output.WriteShort(0);
+					output.WriteShort(1);
+					output.WriteInt(121);
+				});
+				ItemTests.UseFromBag(session, 6008);
+				if (!open)
+				{
+					OKWindowWithMultiMessage refused = null;
+					Assert.True(EngineLoop.StepUntil(() => (refused = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>()) != null, 2000, 5));
+					Assert.Contains(refused.GetComponentsInChildren<UILabel>(true), (label) => label.text == StringTable.GetStringTable(StringTable.TableData.NOTICE_STRING_58));
+					Assert.Null(UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>());
+					continue;
+				}
+				ReincarnationBonusSkillChange.SkillBar[] listed = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>() is ReincarnationBonusSkillChange.SkillSelectWindow window
+					&& (listed = Array.FindAll(window.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData != null)).Length > 0, 2000, 5));
+
+				Assert.Equal(new[] { 121 }, Array.ConvertAll(listed, (bar) => ((ReincarnationBonusSkillChange.SkillBar.BarMetaData)bar.MetaData).skill_item_id));
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
 	/// the pets that may be sold, and the two chosen, confirmed with OK, are sent and shown as sold.
 	/// </summary>

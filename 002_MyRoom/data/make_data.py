@@ -654,6 +654,10 @@ def growth_tables(files):
 		for rank, judge, count in ((1, 100, 1), (2, 300, 3))], version=1)
 	# The skills whose cool time the one-handed weapons do not shorten: Heal.
 	files["SSkillCoolTimeReduceExcludeDatabin"] = table([[("readInt", 102)]])
+	# The help book's tutorial movies (TutorialMovieData's reader: number, name, path, seconds,
+	# control and play style): moving and fighting.
+	files["TTutorialMovieDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len1", path), ("readInt", 30), ("readInt", 0), ("readInt", 0)]
+		for n, name, path in ((1, "Moving", "movie/tutorial_move.mp4"), (2, "Fighting", "movie/tutorial_battle.mp4"))])
 
 
 def wording(pairs):

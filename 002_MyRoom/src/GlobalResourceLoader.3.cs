@@ -199,11 +199,12 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadReincarnationBonusSkillData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusSkillData"));
         LoadNpcTextData(BundleResourceLoadBin(zip, datBundle, 'N' + "NpcTextData"));
         // Issue 41: first-commit loaders with no caller whose tables a job reads: the loading
-        // screen's tips, the daily login bonus's days, the technical battle's rewards and the skills
-        // whose cool time is not shortened.
+        // screen's tips, the daily login bonus's days, the technical battle's rewards, the skills
+        // whose cool time is not shortened and the help book's tutorial movies.
         LoadTipsData(BundleResourceLoadBin(zip, datBundle, 'T' + "TipsData"));
         LoadLoginBonussData(BundleResourceLoadBin(zip, datBundle, 'L' + "LoginBonussData"));
         LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
+        LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
     }
 }
