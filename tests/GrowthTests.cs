@@ -736,12 +736,13 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; a hair type
-	/// chosen and confirmed with OK is sent to the server, and after its reply the character has
-	/// that hair.
+	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; the other
+	/// hair type (1000 money) chosen and confirmed with OK, the money held, is sent to the server,
+	/// and after its reply the character has that hair; a money short of it leaves the OK off, and
+	/// its tap sends nothing.
 	/// </summary>
 	[Fact]
-	public void HairSalonNpcChangesTheHair()
+	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
 	{
 		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
 		// The looks a character can take (the character making's parts and colours): two of each.
@@ -751,6 +752,7 @@ public class GrowthTests
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
 		{
+			foreach (int money in new[] { 1000, 999 })
 			using (var session = new MenuSession((server) =>
 			{
 				resources.charaHairTypeList = resources.charaFaceTypeList = parts;
@@ -768,7 +770,7 @@ public class GrowthTests
 					asked = request.ReadShort();
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				session.AnswerStatus(1);
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
 				FieldSession.Visit("Hairdresser");
@@ -778,6 +780,15 @@ public class GrowthTests
 				// The other hair's bar tapped.
 				Taps.Press(other.gameObject);
 				EngineLoop.Step(5);
+				if (money < 1000)
+				{
+					// The OK button, left off by the money short, takes no tap.
+					Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
+					EngineLoop.Step(20);
+					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
+					Assert.Equal(0, asked);
+					continue;
+				}
 				// The menu's OK button, which the choice made has switched on.
 				FieldSession.Press(Module.gxo<string>(3289292817u));
 				CharacterTests.Tap<YesNoWindow>("Button_OK");

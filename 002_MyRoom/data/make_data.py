@@ -467,10 +467,10 @@ def system_dat():
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
-	# quest and no money, but the other hair colour, which costs 1000 (issue 41: the salon's money
+	# quest and no money, but the other hair type, which costs 1000 (issue 41: the salon's money
 	# refusal).
-	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])
-	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1, "price": 1000}])
+	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1, "price": 1000}])
+	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
 	files["HHairSalonFaceTypeDatabin"] = rows_of("HairSalonFaceListData.cs", [{"id": 1, "face_type_id": 0}, {"id": 2, "face_type_id": 1}])
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
 	# The recycle point shop: product 1, the healing herb for 5 points, on sale with no start or end.
