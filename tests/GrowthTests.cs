@@ -650,6 +650,85 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 25 (pet evolution): the pet counter NPC's evolution menu lists the puppy at its top
+	/// level, whose shipped next rank is the hound; with the two wolf fangs it takes in the bag its
+	/// evolution is sent, and with one the evolve button stays off and its tap sends nothing.
+	/// </summary>
+	[Fact]
+	public void PetCounterEvolvesThePetAndRefusesShortOfItems()
+	{
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
+			foreach (int fangs in new[] { 2, 1 })
+			{
+				using (var session = new MenuSession())
+				{
+					session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+					{
+						output.WriteShort(1);
+						output.WriteInt(1012);
+						output.WriteBool(true);
+					});
+					// Pet 7, the puppy, at its top level (10).
+					session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+					{
+						output.WriteShort(1);
+						output.WriteLongLong(7L);
+						output.WriteInt(1);
+						output.WriteBool(false);
+						output.WriteShort(10);
+						output.WriteInt(0);
+						output.WriteByte(0);
+						output.WriteInt(0);
+					});
+					var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
+					session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+					long evolved = 0L;
+					session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
+					{
+						evolved = request.ReadLongLong();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					FieldSession.Visit("Pet Keeper");
+					PetManageWindow pets = null;
+					Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+					// The synthesis and evolution button, tapped until the window has loaded (taps are
+					// ignored before).
+					Assert.True(EngineLoop.StepUntil(() =>
+					{
+						pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
+						return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
+					}, 2000, 5));
+					FieldSession.Press("Btn_Evolution");
+					PetBar puppy = null;
+					Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
+					Taps.Press(puppy.gameObject);
+					// The evolve button, once the window has checked the items (switched on or off).
+					GameObject evolve = null;
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
+						&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+					Taps.Press(evolve);
+					if (fangs < 2)
+					{
+						EngineLoop.Step(20);
+						Assert.Equal(0L, evolved);
+						continue;
+					}
+					Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
+
+					Assert.Equal(7L, evolved);
+				}
+			}
+		}
+		finally
+		{
+			TorrelixSetting.Instance = settings;
+		}
+	}
+
+	/// <summary>
 	/// Job 25 (pet food): the pet counter NPC opens the pet window on the pet the player has taken
 	/// along; its food button lists the bag's food for that pet (the potion), and one potion
 	/// chosen on its bar and decided, confirmed with OK, is fed to that pet; the result's OK brings
