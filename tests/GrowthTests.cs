@@ -17,41 +17,30 @@ public class GrowthTests
 	[Fact]
 	public void SkillEntryListsTheLearnedSkills()
 	{
-		JobData jobs = GlobalResources.GLOBAL_RESOURCES.jobData;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(jobs.create(jobTable, jobTable.Length));
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
 			{
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort(2);
-					output.WriteInt(101);
-					output.WriteBool(false);
-					output.WriteInt(102);
-					output.WriteBool(true);
-					output.WriteBool(true);
-					output.WriteInt(3000);
-					output.WriteShort(1);
-					output.WriteInt(201);
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.AnswerStatus(1);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				Assert.True(EngineLoop.StepUntil(() => SkillWindowManager.m_inst != null && SkillWindowManager.m_inst.LearnSkills.Length == 3, 2000, 5));
+				output.WriteInt(1);
+				output.WriteShort(2);
+				output.WriteInt(101);
+				output.WriteBool(false);
+				output.WriteInt(102);
+				output.WriteBool(true);
+				output.WriteBool(true);
+				output.WriteInt(3000);
+				output.WriteShort(1);
+				output.WriteInt(201);
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.AnswerStatus(1);
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			Assert.True(EngineLoop.StepUntil(() => SkillWindowManager.m_inst != null && SkillWindowManager.m_inst.LearnSkills.Length == 3, 2000, 5));
 
-				Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
-				Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
-				Assert.False(UIManager.MainUIVisible);
-			}
-		}
-		finally
-		{
-			jobs.elements = null;
-			jobs.element_count = 0;
+			Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
+			Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
+			Assert.False(UIManager.MainUIVisible);
 		}
 	}
 
@@ -63,11 +52,6 @@ public class GrowthTests
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
-		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
 		try
 		{
 			using (var session = new MenuSession())
@@ -112,10 +96,6 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.skillItemData = new SkillItemData();
-			resources.skillTreeNodeList = new SkillTreeNodeList();
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -128,12 +108,6 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSkillItemData(MasterDataTests.Entry("SystemDat.zip", "SSkillItemData")));
-		Assert.True(GlobalResourceLoader.LoadSkillTreeNodeListData(MasterDataTests.Entry("SystemDat.zip", "SSkillTreeNodeList")));
-		Assert.True(GlobalResourceLoader.LoadSkillBoostTableData(MasterDataTests.Entry("SystemDat.zip", "SSkillBoostTableData")));
 		try
 		{
 			foreach (int jobExp in new[] { 50, 49 })
@@ -176,11 +150,61 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.skillItemData = new SkillItemData();
-			resources.skillTreeNodeList = new SkillTreeNodeList();
-			resources.skillBoostTableData = new SkillBoostTableData();
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 23 (skill branch): the detail of a healer's learned Heal offers its two shipped second
+	/// levels in the branch window; the second one chosen, learned and confirmed, is the one sent.
+	/// </summary>
+	[Fact]
+	public void LearnedSkillBranchesAndLearnsTheChosenBranch()
+	{
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				{
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// Heal is learned.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort(1);
+					output.WriteInt(102);
+					output.WriteBool(false);
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
+				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar heal = null;
+				Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
+				heal.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(heal.gameObject);
+				// The detail's learn or level-up button tapped (its click relay).
+				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
+				SkillBranchWindow branch = null;
+				SkillItemBar[] offered = null;
+				Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
+					&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
+				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
+
+				offered[1].GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(offered[1].gameObject);
+				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
+
+				Assert.Equal(104, learned);
+			}
+		}
+		finally
+		{
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -235,6 +259,44 @@ public class GrowthTests
 		}
 	}
 
+	/// <summary>
+	/// Job 23 (status-up): the status window's status-up button, with the one point the server's
+	/// status gives, opens the status-up window on the shipped cap; STR's plus takes the point and,
+	/// none left, a second plus is refused; OK and the status window's apply send STR + 1.
+	/// </summary>
+	[Fact]
+	public void StatusUpAppliesThePointsAndRefusesOneNotLeft()
+	{
+		using (var session = new MenuSession())
+		{
+			short[] applied = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_STATUSAPPLY, (request) =>
+			{
+				applied = new[] { request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort() };
+				return (output) => output.WriteByte(1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 1));
+			session.Open(MainMenuExec.UIManagerKind.STATUS);
+			FieldSession.Press(Module.gxp<string>(484100802u));
+			StatusUpWindow up = null;
+			Assert.True(EngineLoop.StepUntil(() => (up = UnityEngine.Object.FindObjectOfType<StatusUpWindow>()) != null && up.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(2);
+			Assert.Equal(120, up.STATUS_CAP);
+
+			GameObject plus = up.transform.Find("m_STRBarHolder/m_STRBar/PushButton").gameObject;
+			Taps.Press(plus);
+			Taps.Press(plus);
+			Assert.Equal(0, up.currentStatusPt);
+			EngineLoop.Step(2);
+			Taps.Press(up.transform.Find("OKButton").gameObject);
+			FieldSession.Press(Module.gxo<string>(3809171187u));
+			Assert.True(EngineLoop.StepUntil(() => applied != null, 2000, 5));
+
+			// DEX, STR, INT, MEN, VIT
+			Assert.Equal(new short[] { 0, 1, 0, 0, 0 }, applied);
+		}
+	}
+
 	// The text a window's label of that name shows.
 	static string Label(Component window, string name)
 	{
@@ -249,11 +311,6 @@ public class GrowthTests
 	[Fact]
 	public void SecondJobChangeNpcChangesTheJob()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
 		try
 		{
 			using (var session = new MenuSession())
@@ -270,10 +327,13 @@ public class GrowthTests
 				});
 				session.AnswerStatus(11);
 				FieldSession.Visit("Second Job Master");
-				// The bonus skills learned on opening (none) are shown first.
+				// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
+				// skills learned on opening (none) are shown.
+				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				SecondJobChangeMenu menu = null;
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
 				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(1);
@@ -286,6 +346,7 @@ public class GrowthTests
 
 				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
 				Assert.Equal(1, asked);
+				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
 				// The shortcut bar's skill check after the change read the learned skills again.
 				lock (log)
 				{
@@ -297,10 +358,39 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.npcData = new NPCData();
 			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (jobs): a fighter short of the job exp that unlocks the second jobs is told by the
+	/// second job change NPC that they are locked and that it lacks the job exp (the NPC's shipped
+	/// texts), and no menu opens.
+	/// </summary>
+	[Fact]
+	public void SecondJobChangeNpcRefusesShortOfJobExp()
+	{
+		using (var session = new MenuSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, jobExp: 99));
+			FieldSession.Visit("Second Job Master");
+			var shown = new System.Collections.Generic.List<string>();
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (UGUI.PagedMessageWindow.IsCreated())
+				{
+					UnityEngine.UI.Text text = Array.Find(UnityEngine.Object.FindObjectOfType<UGUI.PagedMessageWindow>().GetComponentsInChildren<UnityEngine.UI.Text>(true), (each) => each.name == "messageText");
+					if (text != null && !string.IsNullOrEmpty(text.text) && !shown.Contains(text.text))
+					{
+						shown.Add(text.text);
+						UGUI.PagedMessageWindow.DestroyWindow();
+					}
+				}
+				return UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null;
+			}, 2000, 5));
+
+			Assert.Equal(new[] { "The second jobs are still locked to you. Job experience unlocks them.", "You lack the job experience to unlock the second jobs." }, shown.ToArray());
+			Assert.Null(UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>());
 		}
 	}
 
@@ -312,17 +402,10 @@ public class GrowthTests
 	[Fact]
 	public void ThirdJobChangeNpcChangesTheJob()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		byte[] jobTable = MasterDataTests.Entry("SystemDat.zip", "JJobData");
-		Assert.True(resources.jobData.create(jobTable, jobTable.Length));
-		Assert.True(GlobalResourceLoader.LoadSecondFeatureSettingData(MasterDataTests.Entry("SystemDat.zip", "SSecondFeatureSettingData")));
-		byte[] npcTable = MasterDataTests.Entry("SystemDat.zip", "NNPCData");
-		Assert.True(resources.npcData.create(npcTable, npcTable.Length));
 		try
 		{
 			using (var session = new MenuSession())
 			{
-				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
 				// The knight and the paladin in the player's job storage.
 				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
 				{
@@ -366,78 +449,116 @@ public class GrowthTests
 		}
 		finally
 		{
-			resources.jobData.elements = null;
-			resources.jobData.element_count = 0;
-			resources.secondFeatureSettingData = new SecondFeatureSettingData();
-			resources.npcData = new NPCData();
 			ServerInfo.currentServerInfo = null;
 		}
 	}
 
 	/// <summary>
 	/// Job 24 (reincarnation): the reincarnation NPC's window checks the shipped first
-	/// reincarnation's conditions (level, the herb quest cleared as the server says, no cost at
-	/// level 1); its OK asks the server to reincarnate and then tells the player it is done.
+	/// reincarnation's conditions (level, the herb quest cleared as the server says, 45000 money at
+	/// level 1); with the money held its OK asks the server to reincarnate and then tells the player
+	/// it is done; with 40000 the money is marked NG and the OK's tap sends nothing.
 	/// </summary>
 	[Fact]
-	public void ReincarnationNpcReincarnatesThePlayer()
+	public void ReincarnationNpcReincarnatesThePlayerAndRefusesShortOfMoney()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		ItemData savedItems = resources.itemData;
-		Assert.True(GlobalResourceLoader.LoadItemData(MasterDataTests.Entry("SystemDat.zip", "IItemData")));
-		Assert.True(GlobalResourceLoader.LoadReincarnationTriggerData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationTriggerData")));
-		Assert.True(GlobalResourceLoader.LoadReincarnationLevelCostData(MasterDataTests.Entry("SystemDat.zip", "RReincarnationLevelCostData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
 		{
-			using (var session = new MenuSession())
+			foreach (int money in new[] { 45000, 40000 })
 			{
-				Assert.True(GlobalResourceLoader.LoadConstData(MasterDataTests.Entry("SystemDat.zip", "CConstData")));
-				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
-				// the stand-in's OK.
-				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+				using (var session = new MenuSession())
 				{
-					string command = request.ReadStdString(false);
-					string args = request.ReadStdString(true);
-					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
-					return (output) =>
+					// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+					// the stand-in's OK.
+					session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 					{
-						output.WriteStdString(command, false);
-						output.WriteStdString(answer, true);
-					};
-				});
-				int asked = -1;
-				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
-				{
-					asked = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				session.AnswerStatus(1);
-				// Not the first visit, which a notice would open.
-				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-				FieldSession.Visit("Reincarnation Priest");
-				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
-				ReincarnationConfirmationWindow confirm = null;
-				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
-				// Every condition met: none is marked NG.
-				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
-				Assert.DoesNotContain(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng);
-				// The confirmation's OK tapped (its click relay).
-				confirm.transform.Find("BaseButtonToGameOver").SendMessage("OnClick");
-				OKWindow done = null;
-				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+						string command = request.ReadStdString(false);
+						string args = request.ReadStdString(true);
+						string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+						return (output) =>
+						{
+							output.WriteStdString(command, false);
+							output.WriteStdString(answer, true);
+						};
+					});
+					int asked = -1;
+					session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+					{
+						asked = request.ReadShort();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+					// Not the first visit, which a notice would open.
+					PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+					FieldSession.Visit("Reincarnation Priest");
+					CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+					ReincarnationConfirmationWindow confirm = null;
+					Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+					EngineLoop.Step(5);
+					string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+					Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
+					// The confirmation's OK tapped.
+					Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+					if (money < 45000)
+					{
+						EngineLoop.Step(20);
+						Assert.Equal(-1, asked);
+						continue;
+					}
+					OKWindow done = null;
+					Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
 
-				Assert.Equal(0, asked);
-				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+					Assert.Equal(0, asked);
+					Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+				}
 			}
 		}
 		finally
 		{
-			resources.itemData = savedItems;
-			resources.reincarnationTriggerData = new ReincarnationTriggerData();
-			resources.reincarnationLevelCostData = new ReincarnationLevelCostData();
 			TorrelixSetting.Instance = settings;
+		}
+	}
+
+	/// <summary>
+	/// Job 24 (bonus skill change): the shipped bonus skill ticket used from the bag, with the
+	/// server's check passed, lists the player's learned bonus skill that may change (Keen Slash, of
+	/// the shipped bonus skill group); with the check refused it says so and lists nothing.
+	/// </summary>
+	[Fact]
+	public void BonusSkillTicketListsTheChangeableBonusSkillsAndIsRefused()
+	{
+		foreach (bool open in new[] { true, false })
+		{
+			using (var session = new FieldSession())
+			{
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_CHANGE_BONUS_SKILL_CHECK, (output) =>
+					output.WriteInt((int)(open ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_BAD_TIMING)));
+				// The learned skills: none but the reincarnation bonus skill Keen Slash (121).
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(0);
+					output.WriteShort(0);
+					output.WriteShort(0);
+					output.WriteShort(1);
+					output.WriteInt(121);
+				});
+				ItemTests.UseFromBag(session, 6008);
+				if (!open)
+				{
+					OKWindowWithMultiMessage refused = null;
+					Assert.True(EngineLoop.StepUntil(() => (refused = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>()) != null, 2000, 5));
+					Assert.Contains(refused.GetComponentsInChildren<UILabel>(true), (label) => label.text == StringTable.GetStringTable(StringTable.TableData.NOTICE_STRING_58));
+					Assert.Null(UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>());
+					continue;
+				}
+				ReincarnationBonusSkillChange.SkillBar[] listed = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>() is ReincarnationBonusSkillChange.SkillSelectWindow window
+					&& (listed = Array.FindAll(window.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData != null)).Length > 0, 2000, 5));
+
+				Assert.Equal(new[] { 121 }, Array.ConvertAll(listed, (bar) => ((ReincarnationBonusSkillChange.SkillBar.BarMetaData)bar.MetaData).skill_item_id));
+			}
 		}
 	}
 
@@ -448,8 +569,6 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
-		// The pets the start loads (their names and ranks on the bars).
-		Assert.True(GlobalResourceLoader.LoadPetsData(MasterDataTests.Entry("SystemDat.zip", "PPetsData")));
 		TorrelixSetting settings = TorrelixSetting.Instance;
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
@@ -526,7 +645,85 @@ public class GrowthTests
 		}
 		finally
 		{
-			GlobalResources.GLOBAL_RESOURCES.petsData = new PetsData();
+			TorrelixSetting.Instance = settings;
+		}
+	}
+
+	/// <summary>
+	/// Job 25 (pet evolution): the pet counter NPC's evolution menu lists the puppy at its top
+	/// level, whose shipped next rank is the hound; with the two wolf fangs it takes in the bag its
+	/// evolution is sent, and with one the evolve button stays off and its tap sends nothing.
+	/// </summary>
+	[Fact]
+	public void PetCounterEvolvesThePetAndRefusesShortOfItems()
+	{
+		TorrelixSetting settings = TorrelixSetting.Instance;
+		TorrelixSetting.Instance = new TorrelixSetting();
+		try
+		{
+			foreach (int fangs in new[] { 2, 1 })
+			{
+				using (var session = new MenuSession())
+				{
+					session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+					{
+						output.WriteShort(1);
+						output.WriteInt(1012);
+						output.WriteBool(true);
+					});
+					// Pet 7, the puppy, at its top level (10).
+					session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+					{
+						output.WriteShort(1);
+						output.WriteLongLong(7L);
+						output.WriteInt(1);
+						output.WriteBool(false);
+						output.WriteShort(10);
+						output.WriteInt(0);
+						output.WriteByte(0);
+						output.WriteInt(0);
+					});
+					var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
+					session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+					long evolved = 0L;
+					session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
+					{
+						evolved = request.ReadLongLong();
+						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					});
+					FieldSession.Visit("Pet Keeper");
+					PetManageWindow pets = null;
+					Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+					// The synthesis and evolution button, tapped until the window has loaded (taps are
+					// ignored before).
+					Assert.True(EngineLoop.StepUntil(() =>
+					{
+						pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
+						return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
+					}, 2000, 5));
+					FieldSession.Press("Btn_Evolution");
+					PetBar puppy = null;
+					Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
+					Taps.Press(puppy.gameObject);
+					// The evolve button, once the window has checked the items (switched on or off).
+					GameObject evolve = null;
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
+						&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+					Taps.Press(evolve);
+					if (fangs < 2)
+					{
+						EngineLoop.Step(20);
+						Assert.Equal(0L, evolved);
+						continue;
+					}
+					Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
+
+					Assert.Equal(7L, evolved);
+				}
+			}
+		}
+		finally
+		{
 			TorrelixSetting.Instance = settings;
 		}
 	}
@@ -618,18 +815,15 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; a hair type
-	/// chosen and confirmed with OK is sent to the server, and after its reply the character has
-	/// that hair.
+	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; the other
+	/// hair type (1000 money) chosen and confirmed with OK, the money held, is sent to the server,
+	/// and after its reply the character has that hair; a money short of it leaves the OK off, and
+	/// its tap sends nothing.
 	/// </summary>
 	[Fact]
-	public void HairSalonNpcChangesTheHair()
+	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
 	{
 		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		Assert.True(GlobalResourceLoader.LoadHairSalonTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonTypeData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonColorData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonFaceTypeData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonFaceTypeData")));
-		Assert.True(GlobalResourceLoader.LoadHairSalonSkinColorData(MasterDataTests.Entry("SystemDat.zip", "HHairSalonSkinColorData")));
 		// The looks a character can take (the character making's parts and colours): two of each.
 		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
 		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
@@ -637,6 +831,7 @@ public class GrowthTests
 		TorrelixSetting.Instance = new TorrelixSetting();
 		try
 		{
+			foreach (int money in new[] { 1000, 999 })
 			using (var session = new MenuSession((server) =>
 			{
 				resources.charaHairTypeList = resources.charaFaceTypeList = parts;
@@ -654,7 +849,7 @@ public class GrowthTests
 					asked = request.ReadShort();
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
-				session.AnswerStatus(1);
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
 				FieldSession.Visit("Hairdresser");
@@ -664,6 +859,15 @@ public class GrowthTests
 				// The other hair's bar tapped.
 				Taps.Press(other.gameObject);
 				EngineLoop.Step(5);
+				if (money < 1000)
+				{
+					// The OK button, left off by the money short, takes no tap.
+					Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
+					EngineLoop.Step(20);
+					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
+					Assert.Equal(0, asked);
+					continue;
+				}
 				// The menu's OK button, which the choice made has switched on.
 				FieldSession.Press(Module.gxo<string>(3289292817u));
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
@@ -683,10 +887,6 @@ public class GrowthTests
 		finally
 		{
 			TorrelixSetting.Instance = settings;
-			resources.hairSalonTypeData = new HairSalonTypeListData();
-			resources.hairSalonColorData = new HairSalonColorListData();
-			resources.hairSalonFaceTypeData = new HairSalonFaceListData();
-			resources.hairSalonSkinColorData = new HairSalonSkinColorListData();
 			resources.charaHairTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
 			resources.charaFaceTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
 			resources.charaHairColorList = new System.Collections.Generic.List<CharactorColorInfo>();

@@ -154,6 +154,10 @@ BATTLE_CONSTANTS = [("exchange_crystal_rate", ("10", "", "")), ("CrystalChangeBu
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
+# Growth (issue 41): the status-up's cap on a stat for a player not yet reincarnated (the
+# reincarnation bonus table's rows start at the first reincarnation).
+GROWTH_CONSTANTS = [("StatusParamCap", "120")]
+
 
 def enum_values(cs_path):
 	"""The members of a C# enum and their numbers, as the compiler gives them."""
@@ -298,7 +302,8 @@ def system_dat():
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_PATTERN_CONSTANTS]
-	+ [[("readUtf8Len1", k)] + [("readUtf8Len2", v) for v in values] for k, values in BATTLE_CONSTANTS])
+	+ [[("readUtf8Len1", k)] + [("readUtf8Len2", v) for v in values] for k, values in BATTLE_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in GROWTH_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	# (issue 42) each row's name with colour, what the bag's bars show for items other than weapons
@@ -332,6 +337,9 @@ def system_dat():
 		# LVUP_RESTRICTION_OFF, 37), for the equipment whose equipLv is its generalValue1 (the sword's, 0)
 		{"itemNo": 6007, "jpName": "Unlimit Stone", "hurigana": "unlimitstone", "itemKind": 4, "itemsubKind": 37,
 			"iconPath": "icon_stone01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
+		# growth (issue 41): the reincarnation bonus skill change ticket (ItemDetailWindow's use button)
+		{"itemNo": 6008, "jpName": "Bonus Skill Ticket", "hurigana": "bonusskillticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isChangeReincarnationBonusSkill": 1},
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
 		# the guild room's layout names
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
@@ -340,9 +348,9 @@ def system_dat():
 			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
 		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19) and an item
 		# that attaches to a slot (isSlotAttachItem)
-		{"itemNo": 6008, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
+		{"itemNo": 6010, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
 			"iconPath": "icon_ore01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 1},
-		{"itemNo": 6009, "jpName": "Power Gem", "hurigana": "powergem", "itemKind": 4, "itemsubKind": 0,
+		{"itemNo": 6011, "jpName": "Power Gem", "hurigana": "powergem", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_gem01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isSlotAttachItem": 1},
 		# storage (issue 42): an avatar (a one-handed sword avatar, itemKind AVA_WEAPON 6, sub-kind 2), which
 		# the avatar warehouse keeps
@@ -366,6 +374,13 @@ def system_dat():
 		# prerequisite), which costs 50 job exp
 		{"skill_item_no": 111, "japanese_name": "Guard", "skill_level": 1, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 112, "japanese_name": "Guard", "skill_level": 2, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [111], "costPoint": 50},
+		# growth (issue 41): Heal's level 2 branches in two (both after Heal, the level-1 skill
+		# before them), Great Heal for 30 job exp and Quick Heal for 40; and the reincarnation bonus
+		# skills of Slash and Heal
+		{"skill_item_no": 103, "japanese_name": "Great Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 30},
+		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
+		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
 	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
@@ -377,10 +392,14 @@ def system_dat():
 	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
 	# model (its folder and name under Pet/), five evolution items (item, count), icon, evolution
 	# cost, preview setting.
-	files["PPetsDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Puppy"), ("readUtf8Len1", "A small dog."),
-		("readInt", 1), ("readByte", 1), ("readByte", 1), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
-		("readUtf8Len1", ""), ("readUtf8Len1", "puppy")] + [("readInt", 0), ("readShort", 0)] * 5
-		+ [("readUtf8Len1", "icon_puppy"), ("readInt", 0), ("readInt", 1)]])
+	# Growth (issue 41): the puppy evolves into pet 2, the hound (its line's next rank), for two
+	# wolf fangs and 500 money.
+	files["PPetsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", text),
+		("readInt", 1), ("readByte", 1), ("readByte", rank), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
+		("readUtf8Len1", ""), ("readUtf8Len1", "puppy")] + items + [("readInt", 0), ("readShort", 0)] * (5 - len(items) // 2)
+		+ [("readUtf8Len1", "icon_puppy"), ("readInt", cost), ("readInt", 1)] for no, name, text, rank, items, cost in (
+		(1, "Puppy", "A small dog.", 1, [("readInt", 6001), ("readShort", 2)], 500),
+		(2, "Hound", "A grown dog.", 2, [], 0))])
 	# The pets' levels (level, total exp, point, exp table): the puppy's table 1, 100 exp a level
 	# up to its top level, 10.
 	files["PPetLevelsDatabin"] = table([[("readShort", lv), ("readInt", 100 * (lv - 1)), ("readInt", 0), ("readInt", 1)] for lv in range(1, 11)])
@@ -484,16 +503,18 @@ def system_dat():
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
-	# its cost by the level it is made at (level, money, items; version 1 reads the items): none at
-	# level 1, 1000 money a level and a potion from level 2 up to the top level, 99.
+	# its cost by the level it is made at (level, money, items; version 1 reads the items): 45000
+	# money and no item at level 1 (issue 41: the money refusal's case), 1000 money a level and a
+	# potion from level 2 up to the top level, 99.
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
-	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 0)]]
+	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 45000), ("readInt", 0)]]
 		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
-	# quest and no money.
-	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1}])
+	# quest and no money, but the other hair type, which costs 1000 (issue 41: the salon's money
+	# refusal).
+	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1, "price": 1000}])
 	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
 	files["HHairSalonFaceTypeDatabin"] = rows_of("HairSalonFaceListData.cs", [{"id": 1, "face_type_id": 0}, {"id": 2, "face_type_id": 1}])
 	files["HHairSalonSkinColorDatabin"] = rows_of("HairSalonSkinColorListData.cs", [{"id": 0}, {"id": 1}])
@@ -725,7 +746,55 @@ def system_dat():
 	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
 			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
+	growth_tables(files)
 	return files
+
+
+def growth_tables(files):
+	"""Growth (issue 41): the tables that the status-up, the second job change and the bonus skill
+	change read."""
+	# The reincarnation bonuses (ReincarnationBonusData's reader, version 3): from the first
+	# reincarnation a stat may be raised to 200. Columns: reincarnation count, a skipped int, the
+	# stat cap, the bonus cap and threshold, HP and SP, speed, mob attack and defence, the
+	# reincarnated field's cap, critical rate cap, level cap.
+	files["RReincarnationBonusDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readInt", 200), ("readInt", 50), ("readInt", 10),
+		("readFloat", 1.1), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 1.0), ("readFloat", 5.0), ("readInt", 99)]], version=3)
+	# The reincarnation bonus skills (source skill, bonus skill, group; version 1): Slash and Heal
+	# give the bonus skills 121 and 122, one group, so either may be changed for the other.
+	files["RReincarnationBonusSkillDatabin"] = table([[("readInt", 101), ("readInt", 121), ("readInt", 1)],
+		[("readInt", 102), ("readInt", 122), ("readInt", 1)]], version=1)
+	# The NPCs' texts (NpcTextData's reader, version 3: number, NPC, level range, text, special
+	# condition, type, reincarnation range): the second job master's (its special conditions are
+	# SecondJobChangeMenuManager's texts: 1 level short, 2 locked, 3 job exp short, 4 open).
+	master = 100 + [kind for kind, name, extra in FIELD_ONE_SERVICES].index("NPC_SECOND_JOB_CHANGE")
+	files["NNpcTextDatabin"] = table([[("readInt", n), ("readInt", master), ("readInt", 0), ("readInt", 999), ("readUtf8Len2", text),
+		("readByte", n), ("readByte", 0), ("readInt", -1), ("readInt", -1)] for n, text in (
+		(1, "Come back when you have grown stronger."),
+		(2, "The second jobs are still locked to you. Job experience unlocks them."),
+		(3, "You lack the job experience to unlock the second jobs."),
+		(4, "Choose the job you want to take."))], version=3)
+	# Issue 41, the first-commit loaders joined: the loading screen's tips (TipsData's reader,
+	# version 2: number, text, level range, image), one for every level and one from level 10.
+	files["TTipsDatabin"] = table([[("readShort", n), ("readUtf8Len2", text), ("readShort", low), ("readShort", high), ("readUtf8Len1", "")]
+		for n, text, low, high in ((1, "Talk to the NPCs in town to find work.", 0, 999), (2, "Raise your skills at the skill window.", 10, 999))], version=2)
+	# The daily login bonus's seven days (LoginBonussData's reader, version 2: day, point, then the
+	# item, its count, shop coins and gacha tickets of the first round and of the second): a potion a
+	# day, three on the seventh.
+	files["LLoginBonussDatabin"] = table([[("readShort", day), ("readInt", 0), ("readInt", 6003), ("readInt", 3 if day == 7 else 1),
+		("readInt", 0), ("readInt", 0), ("readInt", 6003), ("readInt", 3 if day == 7 else 1), ("readInt", 0), ("readInt", 0)]
+		for day in range(1, 8)], version=2)
+	# The technical battle's rewards (TechnicalBattleRewardData's reader, version 1: battle, rank,
+	# the score it takes, four items and counts): battle 1's rank 1 from 100 points (a potion) and
+	# rank 2 from 300 (three).
+	files["TTechnicalBattleRewardDatabin"] = table([[("readInt", 1), ("readByte", rank), ("readInt", judge)]
+		+ [("readInt", 6003), ("readByte", count)] + [("readInt", 0), ("readByte", 0)] * 3
+		for rank, judge, count in ((1, 100, 1), (2, 300, 3))], version=1)
+	# The skills whose cool time the one-handed weapons do not shorten: Heal.
+	files["SSkillCoolTimeReduceExcludeDatabin"] = table([[("readInt", 102)]])
+	# The help book's tutorial movies (TutorialMovieData's reader: number, name, path, seconds,
+	# control and play style): moving and fighting.
+	files["TTutorialMovieDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len1", path), ("readInt", 30), ("readInt", 0), ("readInt", 0)]
+		for n, name, path in ((1, "Moving", "movie/tutorial_move.mp4"), (2, "Fighting", "movie/tutorial_battle.mp4"))])
 
 
 def wording(pairs):

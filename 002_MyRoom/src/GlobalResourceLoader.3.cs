@@ -209,5 +209,18 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
+        // Growth (issue 41): the reincarnation bonuses (the status-up's cap) and bonus skills, and
+        // the NPCs' texts (the second job change's refusals).
+        LoadReincarnationBonusData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusData"));
+        LoadReincarnationBonusSkillData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusSkillData"));
+        LoadNpcTextData(BundleResourceLoadBin(zip, datBundle, 'N' + "NpcTextData"));
+        // Issue 41: first-commit loaders with no caller whose tables a job reads: the loading
+        // screen's tips, the daily login bonus's days, the technical battle's rewards, the skills
+        // whose cool time is not shortened and the help book's tutorial movies.
+        LoadTipsData(BundleResourceLoadBin(zip, datBundle, 'T' + "TipsData"));
+        LoadLoginBonussData(BundleResourceLoadBin(zip, datBundle, 'L' + "LoginBonussData"));
+        LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
+        LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
+        LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
     }
 }
