@@ -16,20 +16,26 @@ public class AccountTests
 {
 	// Job 2: the new device carries an account over by phone: the player chooses to carry over and
 	// picks SMS; the web view posts the SMS service's calling page, which returns the account's
-	// passcode; the sign-in takes it, the carry-over's windows, view and manager are gone and the
-	// start goes on to its own sign-in.
+	// passcode; the sign-in signs in with it, the carry-over's windows, view and manager are gone and
+	// the start goes on signed in with that account, asking for none.
 	[Fact]
-	public void CarryingOverBySmsTakesThePasscodeThePageReturns()
+	public void CarryingOverBySmsSignsInWithThePasscodeThePageReturns()
 	{
 		StartTests.WithStart((server, log) =>
 		{
 			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
 			StartTests.Shown<SelectSignInWindow>().OnSmsButton();
-			StartTests.Shown<XYAuthUI>();
+			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
+			bool asked = false;
+			Assert.True(EngineLoop.StepUntil(() => (asked |= UnityEngine.Object.FindObjectOfType<XYAuthUI>() != null) && false
+				|| AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
+			Assert.False(asked);
 			lock (log) Assert.Contains("POST /sms/prepare/ 302", log.ToString());
 			Assert.Equal(server.Account.Passcode, Services.alvotoSmsAuthService.AuthKey);
+			Assert.Equal("norvelinpf-" + server.Account.Passcode, auth.distributionFullId);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
 			Assert.Null(UnityEngine.Object.FindObjectOfType<InheritingManager>());
+			StartTests.Shown<OkWindowExec>();
 		});
 	}
 
@@ -71,8 +77,8 @@ public class AccountTests
 	}
 
 	// Job 2: carrying an account over by Google: the Google sign-in answers with this machine's
-	// account, whose token the auth service turns into the account's token and ID; the start goes on
-	// to its own sign-in.
+	// account, which signs in (the auth service gives its token and ID); the start goes on signed in
+	// with that account, asking for none.
 	[Fact]
 	public void CarryingOverByGoogleSignsInWithTheAuthService()
 	{
@@ -80,11 +86,19 @@ public class AccountTests
 		{
 			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
 			StartTests.Shown<SelectSignInWindow>().OnSignInButton();
-			StartTests.Shown<XYAuthUI>();
-			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
-			Assert.False(string.IsNullOrEmpty(AlvotoAuthService.garnorexToken));
+			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
+			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(AlvotoAuthService.garnorexID), 3000, 5));
+			string signedIn = AlvotoAuthService.garnorexID;
+			bool asked = false;
+			Assert.True(EngineLoop.StepUntil(() => (asked |= UnityEngine.Object.FindObjectOfType<XYAuthUI>() != null) && false
+				|| AccountInfo.default_garnorex_id == signedIn, 3000, 5));
+			Assert.False(asked);
+			Assert.Equal("norvelinpf-" + net.jalsator.common.GoogleSignInHelper.account, auth.distributionFullId);
+			Assert.Equal(AuthenticationFrom.GarnorexAccount, AlvotoAuthService.authForm);
+			Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
 			lock (log) Assert.Contains("GET /getAsoid 200", log.ToString());
 			Assert.Null(UnityEngine.Object.FindObjectOfType<GoogleSignInService>());
+			StartTests.Shown<OkWindowExec>();
 		});
 	}
 

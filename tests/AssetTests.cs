@@ -135,35 +135,29 @@ public class AssetTests
 		}
 	}
 
-	// Job 7: an effect that the field asks EffectManager for by its id (as the mob manager asks for
-	// a summon's spawn effect): the first request starts downloading its prefab from the resource
-	// server and makes nothing yet; once loaded, a request makes a copy at the asked place, hidden
-	// until the manager shows it on the next frame, and the manager removes it when its time is up.
+	// Job 7: an effect that the field asks the game system's EffectManager for by its id (as the mob
+	// manager asks for a summon's spawn effect, the shipped "spawn"): the first request starts
+	// downloading its prefab from the resource server and makes nothing yet; once loaded, a request
+	// makes a copy at the asked place, hidden until the manager shows it on the next frame, and the
+	// manager removes it when its time is up.
 	[Fact]
 	public void FieldEffectIsDownloadedThenMadeShownAndRemovedWhenItsTimeIsUp()
 	{
-		EffectData effects = GlobalResources.GLOBAL_RESOURCES.effectData;
-		using (var resources = new ResourceServer()) {
-			resources.Bundle(GameConstants.RESOURCE_PATH_EFFECT + "E_SPAWN", "E_SPAWN.prefab", new byte[1]);
-			effects.elements = new[] { new EffectElement { effect_id = "spawn", effect_path = "E_SPAWN" } };
-			effects.element_count = 1;
-			try {
-				EffectManager manager = new GameObject("SceneManager").AddComponent<EffectManager>();
-				Vector3 place = new Vector3(1f, 2f, 3f);
-				Func<GameObject> make = () => manager.MakeEffect("spawn", place, Quaternion.identity, 0.2f, 0f, 1f, null, AvatarUtilBase.GraphicsQualityType.high);
-				Assert.Null(make());
-				GameObject effect = null;
-				Assert.True(EngineLoop.StepUntil(() => (effect = make()) != null, 2000, 5));
-				Assert.Equal(1, resources.Requests("E_SPAWN"));
-				Assert.Equal(place, effect.transform.position);
-				Assert.False(effect.activeSelf);
-				EngineLoop.Step();
-				Assert.True(effect.activeSelf);
-				Assert.True(EngineLoop.StepUntil(() => effect == null, 2000, 5));
-			} finally {
-				effects.dispose();
-			}
-		}
+		using var field = new FieldSession();
+		var log = new StringWriter();
+		field.Server.LogTo = log;
+		EffectManager manager = SceneManager.effectManager;
+		Vector3 place = new Vector3(1f, 2f, 3f);
+		Func<GameObject> make = () => manager.MakeEffect("spawn", place, Quaternion.identity, 0.2f, 0f, 1f, null, AvatarUtilBase.GraphicsQualityType.high);
+		Assert.Null(make());
+		GameObject effect = null;
+		Assert.True(EngineLoop.StepUntil(() => (effect = make()) != null, 2000, 5));
+		lock (log) Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Effect/Effect/E_SPAWN"));
+		Assert.Equal(place, effect.transform.position);
+		Assert.False(effect.activeSelf);
+		EngineLoop.Step();
+		Assert.True(effect.activeSelf);
+		Assert.True(EngineLoop.StepUntil(() => effect == null, 2000, 5));
 	}
 
 	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;

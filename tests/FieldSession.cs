@@ -68,10 +68,7 @@ sealed class FieldSession : IDisposable
 			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 2));
-			// A button of its own (a blank child would be given the bar the window asks it for).
-			var login = new GameObject("LoginButton");
-			login.transform.SetParent(select.transform, false);
-			select.OnChildClick(login);
+			Press("LoginButton");
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 2));
 			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);

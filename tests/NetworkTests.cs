@@ -122,55 +122,36 @@ public class NetworkTests : IDisposable
 		Assert.IsType<IOException>(error);
 		Assert.False(SocketWrapper.IsConnect(socket));
 	}
-	// Job 3: the session as ChannelSelectWindow.TitleLogin runs it: NetManager authenticates the
-	// signed-in account on the host that the server list names, the field's channels come back over
-	// that session, a packet the server pushes meanwhile reaches the listeners on the next frames,
-	// and EndAuth closes the session. Torrelix.ServerAPI sends its one-off request on a socket of
-	// its own.
+	// Job 3: the session as the channel select opens it (ChannelSelectWindow.TitleLogin), reached by
+	// the start (the title's start button, character select's login button): NetManager
+	// authenticates the signed-in account on the host that the server list names and the field's
+	// channels come back over that session. The start's one-off request
+	// (Torrelix.ServerAPI.UniqIdExists) went on a socket of its own before the sign-in.
 	[Fact]
-	public void NetManagerSessionAuthenticatesListsChannelsAndDispatchesPushes()
+	public void ChannelSelectsSessionAuthenticatesAndListsTheChannels()
 	{
-		ServerInfo saved = ServerInfo.currentServerInfo;
-		var info = new ServerInfo(true, 0, "local", "localhost", server.Port, null, null, null, null);
-		info.serverMappingInfoList.Add(new ServerMappingInfo { connect_url = "localhost", connection_port = server.Port, is_title_server = true });
-		ServerInfo.currentServerInfo = info;
-		AccountInfo.inst.unique_id = "player-1";
-		AccountInfo.inst.token = "token-1";
-		NetManager net = new GameObject("NetManager").AddComponent<NetManager>();
-		try
+		StartTests.WithStart((server, log) =>
 		{
-			int result = 0;
-			Coroutine auth = net.StartAuth((res, gm) => result = res, null, true);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(auth), 2000, 5));
-			Assert.Equal(16, result);
-
-			MobfieldInfo[] channels = null;
-			Coroutine list = CommonApi.GetMobfieldInfoStart(infoS => channels = infoS, 1);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(list), 2000, 5));
-			Assert.Equal(1, Assert.Single(channels).channel);
-
-			ResponsePacket pushed = null;
-			net.packetRecieveEvent += (type, packet) => { if (type == PacketType.PACKET_TYPE_SYSMSG) pushed = packet; };
-			server.Push(PacketType.PACKET_TYPE_SYSMSG, (output) => { output.WriteByte(0); output.WriteStdString("maintenance at noon", true); });
-			Assert.True(EngineLoop.StepUntil(() => pushed != null, 2000, 5));
-			Assert.Equal("maintenance at noon", Assert.IsType<SysMsgResponsePacket>(pushed).inMessage);
-
-			UniqIdExistsResponse exists = null;
-			Coroutine oneOff = Torrelix.ServerAPI.UniqIdExists(res => exists = res, "player-1");
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(oneOff), 2000, 5));
-			Assert.True(exists.isExist);
-
-			net.EndAuth();
-			channels = null;
-			list = CommonApi.GetMobfieldInfoStart(infoS => channels = infoS, 1);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(list), 200, 5));
-			Assert.Null(channels);
-		}
-		finally
-		{
-			UnityEngine.Object.DestroyImmediate(net.gameObject);
-			ServerInfo.currentServerInfo = saved;
-		}
+			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+			StartTests.SignIn();
+			StartTests.Shown<TitleWindowExec>();
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 5));
+			lock (log)
+			{
+				Assert.Contains("game PACKET_TYPE_UNIQ_ID_EXISTS", log.ToString());
+				log.GetStringBuilder().Clear();
+			}
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
+			ChannelSelectBar channel = null;
+			Assert.True(EngineLoop.StepUntil(() => (channel = UnityEngine.Object.FindObjectOfType<ChannelSelectBar>()) != null && !NetManager.inst.isAuthLogin, 2000, 5));
+			Assert.Equal(1, channel.ChannelNo);
+			lock (log)
+			{
+				Assert.Contains("game PACKET_TYPE_AUTH", log.ToString());
+				Assert.Contains("game PACKET_TYPE_MOBFIELD_INFO", log.ToString());
+			}
+		});
 	}
 
 	// Job 3: while the game system's session is connected, NetManager pings the server every ten

@@ -194,14 +194,11 @@ public class StartTests : IDisposable
 		{
 			GameServer.Account.Character aki = server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			SignIn();
-			TitleWindowExec title = Shown<TitleWindowExec>();
-			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			Shown<TitleWindowExec>();
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Listed(1);
-			// A button of its own (a blank child would be given the bar the window asks it for).
-			var login = new GameObject("LoginButton");
-			login.transform.SetParent(select.transform, false);
-			select.OnChildClick(login);
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// Its title in the language pack that the start loaded (the device's, English).
@@ -300,7 +297,7 @@ public class StartTests : IDisposable
 					output.WriteInt(0);
 				}
 			});
-			MainMenuExec.CreateUIManager(MainMenuExec.UIManagerKind.CHANNEL);
+			Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.CHANNEL), 2000, 5));
 			ChannelSelectBar second = null;
 			Assert.True(EngineLoop.StepUntil(() => (second = Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2)) != null, 2000, 5));
 			second.SendMessage("OnClick");

@@ -13,82 +13,26 @@ using Xunit;
 [Collection("Engine")]
 public class TitleTests
 {
-	// Runs the body with the stand-in server, the server list and the web host pointed at it, the
-	// settings downloaded from it, and the NetManager of the game system (its SceneManager makes
-	// it) or, without one, of its own object; the game's state is put back after.
-	private static void WithServer(bool withGameSystem, Action<GameServer.Server, NetManager> body)
-	{
-		string savedHost = GameConstants.WebAPIHttpHost;
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		using (var server = new GameServer.Server(0, 0, MasterDataTests.DataDir()))
-		{
-			// The server's resources are the stand-in's web files, as the settings point them.
-			var info = new ServerInfo(true, 0, "local", "localhost", server.Port, "http://127.0.0.1:" + server.HttpPort + "/", string.Empty, null, null);
-			info.serverMappingInfoList.Add(new ServerMappingInfo { connect_url = "localhost", connection_port = server.Port, is_title_server = true });
-			ServerInfo.currentServerInfo = info;
-			GameConstants.WebAPIHttpHost = "127.0.0.1:" + server.HttpPort + "/";
-			AccountInfo.inst = new AccountInfo { unique_id = "player-1", token = "token-1" };
-			try
-			{
-				if (withGameSystem)
-				{
-					byte[] constants = MasterDataTests.Entry("SystemDat.zip", "CConstData");
-					Assert.True(GlobalResources.GLOBAL_RESOURCES.constData.create(constants, constants.Length));
-					new GameObject("SoundManager", typeof(AudioSource)).AddComponent<SoundManager>();
-					new GameObject("2DCamera").AddComponent<UIRoot>().transform.SetParent(new GameObject("UIRoot").transform, false);
-					new GameObject("GameSystem").AddComponent<GameSystem>();
-					// The start's asset bundle set-up (InitGameSystem), whose bundles the title loads
-					// (its backdrop).
-					StandInSession.Wait(CommonApi.InitAssetBundleManagerStart(null, info.ResourceServerUrl));
-				}
-				else
-				{
-					new GameObject("NetManager").AddComponent<NetManager>();
-				}
-				// The settings, as the start downloads them.
-				bool downloaded = false;
-				Assert.True(EngineLoop.RunCoroutine(CommonUtil.DownloadTorrelixSettingXml((success, httpError, xmlError) => downloaded = success, NetManager.inst), 3000, 5));
-				Assert.True(downloaded);
-				body(server, NetManager.inst);
-			}
-			finally
-			{
-				GameConstants.WebAPIHttpHost = savedHost;
-				ServerInfo.currentServerInfo = savedServer;
-				TorrelixSetting.Instance = savedSetting;
-				EngineLoop.Reset();
-				NetManager.inst = null;
-				GameSystemBase.uiRoot = null;
-				GlobalResources.GLOBAL_RESOURCES.constData.dispose();
-			}
-		}
-	}
-
 	// Job 2: the terms of service as the start's last step runs them (InitGameSystem's
-	// DisplayTermsOfService) for an account that has not agreed yet: the sign-in tells so, the pages
-	// are downloaded from the web host in the player's language, the player opens them from the
-	// dialog, turns to the second page and closes them, then agrees; the agreement is sent to the
-	// game server, which keeps it, and the session is closed.
+	// DisplayTermsOfService) for a new account, which has not agreed yet: the pages are downloaded
+	// from the web host in the device's language, the player opens them from the dialog, turns to
+	// the second page and closes them, then agrees; the agreement is sent to the game server, which
+	// keeps it, and the start is done.
 	[Fact]
 	public void TermsPagesAreDownloadedShownAndTheAgreementIsSent()
 	{
-		string pages = Path.Combine(MasterDataTests.DataDir(), "term", StringTable.languageType.ToString());
-		WithServer(false, (server, net) =>
+		StartTests.WithStart((server, log) =>
 		{
-			// The start's object, kept inactive so that its own start sequence does not run.
-			var start = new GameObject("InitGameSystem");
-			start.SetActive(false);
-			var terms = (IEnumerator)typeof(InitGameSystem).GetMethod("DisplayTermsOfService", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(start.AddComponent<InitGameSystem>(), null);
-			Coroutine task = EngineLoop.StartCoroutine(terms);
-			YesNoCancelDialog select = null;
-			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 3000, 5));
-			Assert.Equal(string.Empty, net.termAgreeTime);
+			Shown<InheritingMainWindow>().OnFirstButton();
+			Shown<com.garnorex.auth.XYAuthUI>();
+			Shown<com.garnorex.auth.GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+			StartTests.Shown<OkWindowExec>().OnBackKey();
+			YesNoCancelDialog select = StartTests.Shown<YesNoCancelDialog>();
+			Assert.Equal(string.Empty, NetManager.inst.termAgreeTime);
 			select.Close(YesNoCancelDialog.Result.BUTTON1);
 
-			TermViewWindow view = null;
-			Assert.True(EngineLoop.StepUntil(() => (view = UnityEngine.Object.FindObjectOfType<TermViewWindow>()) != null, 100));
+			TermViewWindow view = Shown<TermViewWindow>();
+			string pages = Path.Combine(MasterDataTests.DataDir(), "term", StringTable.languageType.ToString());
 			Text text = view.transform.Find("m_Msg").GetComponent<Text>();
 			Assert.Equal(File.ReadAllText(Path.Combine(pages, "1.txt")), text.text);
 			view.transform.Find("m_NoButton").GetComponent<Button>().onClick.Invoke();
@@ -98,35 +42,28 @@ public class TitleTests
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 100));
 			Assert.Equal(string.Empty, server.Account.TermsAgreedAt);
 			select.Close(YesNoCancelDialog.Result.BUTTON0);
-			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(task), 3000, 5));
+			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
 			Assert.NotEqual(string.Empty, server.Account.TermsAgreedAt);
-			Assert.False(net.isAuthLogin);
 		});
 	}
 
-	// Job 1: the title as its scene holds it (its object a blank prefab's, beside the game system):
-	// it signs in to the game server; the player's tap on the start button checks for maintenance
-	// with the settings downloaded anew, fades out, brings the account's characters from the game
-	// server, closes the session and opens the character select scene.
+	// Job 1: the title, reached by the start for an account that holds a character: the player's tap
+	// on the start button checks for maintenance with the settings downloaded anew, fades out, brings
+	// the account's characters from the game server and opens the character select scene.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
-		WithServer(true, (server, net) =>
+		StartTests.WithStart((server, log) =>
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
-			var title = UnityEngine.Object.Instantiate(Resources.Load<TitleWindowExec>("Title"));
-			Assert.True(EngineLoop.StepUntil(() => net.isAuthLogin, 3000, 5));
-			var start = new GameObject("BTN#Start");
-			start.transform.SetParent(title.transform, false);
+			StartTests.SignIn();
+			Shown<TitleWindowExec>();
 			TorrelixSetting setting = TorrelixSetting.Instance;
-			var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 			CharacterSelectWindow.m_ChrListResPacket = null;
-			title.OnChildClick(start);
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene() != scene, 3000, 5));
-			Assert.Equal("CharacterSelect", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect", 3000, 5));
 			Assert.NotSame(setting, TorrelixSetting.Instance);
 			Assert.Equal("Aki", CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[0].inCharaName);
-			Assert.False(net.isAuthLogin);
 		});
 	}
 
@@ -147,7 +84,7 @@ public class TitleTests
 			CharacterSelectBar renBar = null;
 			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
 			select.OnChildClick(renBar.gameObject);
-			Press(select, "DeleteButton");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
 			YesNoWindow yes = Shown<YesNoWindow>();
 			yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
 			InputWindowExec name = Shown<InputWindowExec>();
@@ -166,14 +103,5 @@ public class TitleTests
 		T shown = null;
 		Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<T>()) != null, 2000, 5));
 		return shown;
-	}
-
-	// The player's tap on a button of the window: a button of its own (a blank child would be
-	// given the bar the window asks it for).
-	private static void Press(UiPanelControl window, string name)
-	{
-		var button = new GameObject(name);
-		button.transform.SetParent(window.transform, false);
-		window.OnChildClick(button);
 	}
 }

@@ -711,6 +711,37 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
+	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
+	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
+	("SERVERSEARCH_5555", "Change Name"), ("SERVERSEARCH_5556", "Enter the character's new name."),
+	("SERVERSEARCH_5557", "New name"), ("SERVERSEARCH_5558", "Cancel"), ("SERVERSEARCH_5559", "OK"),
+	("SERVERSEARCH_5560", "The name can be changed again in {0} day(s)."),
+	("SERVERSEARCH_5561", "The name could not be changed."),
+	("SERVERSEARCH_5564", "Change the name? The item is used up. (Items held: {0})"),
+	("SERVERSEARCH_5565", "Change"), ("SERVERSEARCH_5566", "Cancel"),
+	("SERVERSEARCH_5567", "Enter a name."), ("SERVERSEARCH_5568", "The name cannot be changed to that name now."),
+	("SERVERSEARCH_5569", "The name was changed."),
+	("CMN_RESTORATIONCHARA_TITLE", "Restore a Character"),
+	("CMN_RESTORATIONCHARA_LIST_DESCRIPTION", "Choose the deleted character to restore."),
+	("CMN_RESTORATIONCHARA_PREVIEW_TITLE", "Character"), ("CMN_RESTORATIONCHARA_OK", "Restore"),
+	("CMN_RESTORATIONCHARA_CAUTION", "Restore the character"),
+	("CMN_RESTORATIONCHARA_CAUTION_MESSAGE", "Restore this character? The item is used up."),
+	("CMN_RESTORATIONCHARA_FAILED", "Could not restore"),
+	("CMN_RESTORATIONCHARA_FAILED_REASON_MAXCNT", "Every character slot is taken."),
+	("CMN_RESTORATIONCHARA_FAILED_REASON_CREATING", "No deleted character can be restored."),
+	("CMN_RESTORATIONCHARA_FAILED_REASON_TIMEOUT", "The time to restore this character is over."),
+	("CHANGE_GENDER_START", "Change Gender"), ("CHANGE_GENDER_START_MSG", "Use {0} to change the character's gender?"),
+	("CHANGE_GENDER_END", "Gender Changed"), ("CHANGE_GENDER_END_MSG", "The character's gender was changed."),
+	("CHANGE_GENDER_FAILED", "Could not change gender"), ("CHANGE_GENDER_FAILED_MSG", "{0} could not be used."),
+	("CMN_YES", "Yes"), ("CMN_NO", "No"), ("CMN_OK", "OK"), ("CMN_OK_BUTTON", "OK"), ("BTN_TOP_BLACK", "Close"),
+	("YESNO_YES", "Yes"), ("YESNO_NO", "No"), ("YESNO_BUTTONLABEL_YES", "Yes"), ("YESNO_BUTTONLABEL_NO", "No"),
+	("YESNO_EXEC_QUEST_MOVE", "Move"), ("YESNO_EXEC_QUEST_MOVE_TEXT", "Move to {0}?"),
+	("YESNO_EXEC_HOME_RETURN", "Return Home"), ("YESNO_EXEC_QUEST_BACK_TEXT", "Return to your home point?"),
+	("YESNO_ROOM_EDITOR", "Leave the Editor"),
+	("NeedAdditionalDL", "Additional Download"), ("AskYouReally", "Download the additional data now?"),
+	("DownloadCompleted", "Download Complete"), ("Completed", "The download is complete."),
+	("SystemUI8", "The connection was lost. Connect again?"),
 ]
 
 
@@ -881,6 +912,10 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Effect", "Effect"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "shadow_lnhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# issue 39: the summon's spawn effect (the effect table's "spawn", at the highest quality), its
+	# prefab blank, which EffectManager downloads when the field first asks for it.
+	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_SPAWNhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Effect/Effect/E_SPAWN.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

@@ -6,7 +6,8 @@
 // Debug.Log output goes to the console.
 //
 // The player's taps (Taps), in the order given, each once what it touches is there: --press NAME
-// presses the shown object of that name as a touch does, --menu KIND the main menu's button of that
+// presses the shown object of that name as a touch does (--press NAME,S holds it S seconds, as the
+// shortcut bar's buttons need), --menu KIND the main menu's button of that
 // MainMenuExec.UIManagerKind, --hold X,Y,S holds the HUD's touch stick that way (x right, y
 // forward) S seconds, --touch NAME touches the field's NPC or object of that name. --call
 // Type.Method[:arg,arg...] calls a public method on the first live object of that type once one
@@ -15,7 +16,7 @@
 // --wait S holds the next tap S seconds (while a screen fetches what it shows, as the player waits
 // for it).
 //
-// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--press NAME]
+// Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--press NAME[,S]]
 //   [--menu KIND] [--hold X,Y,S] [--touch NAME] [--call Type.Method[:args]] [--wait S]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
 // UNITY_PLATFORM (a RuntimePlatform name).
@@ -83,6 +84,17 @@ public static class Program
 					holding = EngineLoop.StartCoroutine(Taps.Hold(new Vector2(hold[0], hold[1]), hold[2]));
 				}
 				if (EngineLoop.IsDone(holding)) { calls.Dequeue(); holding = null; }
+			}
+			else if (calls.Count > 0 && calls.Peek().StartsWith("--press ") && calls.Peek().Contains(','))
+			{
+				// --press NAME,S: the button held S seconds, once it is shown
+				string[] press = calls.Peek().Substring(8).Split(',');
+				if (holding == null && Taps.Shown(press[0]) != null)
+				{
+					Console.WriteLine("[player] " + calls.Peek());
+					holding = EngineLoop.StartCoroutine(Taps.Press(press[0], float.Parse(press[1], System.Globalization.CultureInfo.InvariantCulture)));
+				}
+				if (holding != null && EngineLoop.IsDone(holding)) { calls.Dequeue(); holding = null; }
 			}
 			else if (calls.Count > 0 && calls.Peek().StartsWith("--") ? Tap(calls.Peek()) : calls.Count > 0 && Tap(game, calls.Peek())) calls.Dequeue();
 			double wait = frameTime - (clock.Elapsed.TotalSeconds - start);

@@ -144,8 +144,8 @@ public static class Taps
 		return true;
 	}
 
-	// The live object of that name that is shown, the one made last.
-	static GameObject Shown(string name)
+	/// <summary>The live object of that name that is shown, the one made last; null while there is none.</summary>
+	public static GameObject Shown(string name)
 	{
 		return Object.FindObjectsOfType<Transform>().Where(each => each.name == name && each.gameObject.activeInHierarchy).Select(each => each.gameObject).LastOrDefault();
 	}

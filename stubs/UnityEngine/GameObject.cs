@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
 		internal int m_Placeholder; // a blank prefab's object: 1 at its root, one more each level down; 0 for others
+		internal bool m_Relay; // a blank prefab's button that the views file gives its click relay (UiComponentControl)
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -51,10 +52,12 @@ namespace UnityEngine
 		}
 		// An engine kind named only in general (a layout group, a renderer...) is the engine's first
 		// concrete one, as a blank prefab's fields get; a skinned renderer holds a blank mesh, a
-		// renderer a blank material.
+		// renderer a blank material. A button that the views file gives its click relay (m_Relay) holds
+		// no other script of the game.
 		Component AddMissing(Type type)
 		{
 			if (m_Placeholder == 0 || m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters) return null;
+			if (m_Relay && type.Assembly != typeof(Object).Assembly) return null;
 			type = Assets.Concrete(type);
 			var added = type.IsAbstract ? null : AddComponent(type);
 			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh();
@@ -147,6 +150,7 @@ namespace UnityEngine
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			InstanceCopier.SetSerializedDefaults(c);
+			InstanceCopier.PointPartsAt(c);
 			if (c is Behaviour b && InScene)
 			{
 				b.DoAwake();
@@ -276,6 +280,7 @@ namespace UnityEngine
 			go.layer = layer;
 			go.m_Tag = m_Tag;
 			go.m_Placeholder = m_Placeholder;
+			go.m_Relay = m_Relay;
 			map[this] = go;
 			if (m_Transform is RectTransform) go.m_Transform.MoveTo(new RectTransform());
 			m_Transform.CopyLocalTo(go.m_Transform);

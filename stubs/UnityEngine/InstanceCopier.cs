@@ -69,6 +69,29 @@ namespace UnityEngine
 				if (holder != null && part != null) FieldOf(holder.GetType(), given.Key.Substring(dot + 1))?.SetValue(holder, part);
 			}
 		}
+		// A script that the code adds to a blank prefab's object after it was made (a window's script
+		// added to the object made from its prefab) is what the parts below refer to as the script of
+		// the prefab that holds them, as it is for a script there from the start (Above): a field of
+		// that kind that stands empty, or holds the blank part made for it, is that script (a button's
+		// relay hands its taps on to the window).
+		internal static void PointPartsAt(Component c)
+		{
+			GameObject go = c.m_GameObject;
+			if (go.m_Placeholder == 0 || !(c is MonoBehaviour) || EngineSide(c.GetType()) || go.m_Transform.m_Children.Count == 0) return;
+			var below = new List<Transform>(go.m_Transform.m_Children);
+			for (int i = 0; i < below.Count; i++)
+			{
+				below.AddRange(below[i].m_Children);
+				if (below[i].m_GameObject.m_Placeholder == 0) continue;
+				foreach (var part in below[i].m_GameObject.m_Components)
+					for (var t = part.GetType(); part is MonoBehaviour && t != typeof(MonoBehaviour) && !EngineSide(t); t = t.BaseType)
+						foreach (var f in t.GetFields(Fields))
+							if (!f.IsLiteral && IsSerialized(f) && !EngineSide(f.FieldType) && f.FieldType.IsInstanceOfType(c) && !SetByOwnCode(t, f)
+								&& (f.GetValue(part) is Component was ? was.m_GameObject.m_Placeholder > 0 && was.m_GameObject.name == f.Name : f.GetValue(part) == null))
+								f.SetValue(part, c);
+			}
+		}
+
 		// The script of that kind on an object above the part in the same blank prefab, or null.
 		static Component Above(GameObject part, Type kind)
 		{
@@ -317,6 +340,7 @@ namespace UnityEngine
 					var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
 					if (type == null || holder.m_Components.Any(type.IsInstanceOfType)) continue;
 					var added = holder.AddComponent(type);
+					holder.m_Relay |= type.Name == "UiComponentControl";
 					// a blank part that a field made of the script's base kind (a list's plain bar) is that
 					// script: what named the plain one names it
 					var plain = holder.m_Components.FirstOrDefault(c => c != added && c is MonoBehaviour && c.GetType().IsAssignableFrom(type));

@@ -28,7 +28,8 @@ namespace UnityEngine
 				var key = (path, systemTypeInstance);
 				if (s_Loaded.TryGetValue(key, out var o) && o) return o;
 				o = Assets.LoadOrPlaceholder(Path.Combine(Application.dataPath, "Resources"), path, systemTypeInstance);
-				if (o is GameObject prefab && prefab.m_Placeholder > 0) InstanceCopier.AddViewScripts(prefab, path);
+				// (a script asked for: the prefab that carries it)
+				if ((o is Component script ? script.gameObject : o as GameObject) is GameObject prefab && prefab.m_Placeholder > 0) InstanceCopier.AddViewScripts(prefab, path);
 				if (o != null) s_Loaded[key] = o;
 				return o;
 			}

@@ -592,6 +592,11 @@ namespace com.garnorex.auth
                         // 微信已登录
                         StartCoroutine(XYAuthWechatLoginWindow(true));
                     }
+                    else if (!string.IsNullOrEmpty(m_NorvelinID))
+                    {
+                        // An account signed in already (by Google or the SMS passcode) signs in again by itself.
+                        StartCoroutine(CoroutinePost_GarnorexAuthGetToken(distributionFullId, OnResponseGarnorexAuthGetToken));
+                    }
                     else
                     {
                         StartCoroutine(XYAuthLoginWindow((result) => { }));
@@ -675,8 +680,9 @@ namespace com.garnorex.auth
                 OnCloseMenu();
             }
 
-            // The Google account's token gets a token and an ID from the auth service as an account
-            // does; no Google account (an empty token) or a failed request is refused ("other").
+            // The Google account signs in: it is the account signed in, whose token and ID come from
+            // the auth service as an account's do; no Google account (an empty token) or a failed
+            // request is refused ("other").
             public override void LoginByGoogleSignIn(string param, bool isOverwriteConfirmation = true, bool isDisplayError = true)
             {
                 if (string.IsNullOrEmpty(param))
@@ -684,7 +690,8 @@ namespace com.garnorex.auth
                     OnAuthFinish("other");
                     return;
                 }
-                StartCoroutine(CoroutinePost_GarnorexAuthGetToken(param, (result, token) =>
+                m_NorvelinID = param;
+                StartCoroutine(CoroutinePost_GarnorexAuthGetToken(distributionFullId, (result, token) =>
                 {
                     if (!result)
                     {
@@ -703,6 +710,14 @@ namespace com.garnorex.auth
                         OnLoginFinish();
                     }));
                 }));
+            }
+
+            // The passcode that the SMS carry-over's page returned is the account signed in: it signs
+            // in with it as the other sign-ins do.
+            public override void OverwritePasscode(string passcode, string platform)
+            {
+                m_NorvelinID = passcode;
+                StartCoroutine(CoroutinePost_GarnorexAuthGetToken(distributionFullId, OnResponseGarnorexAuthGetToken));
             }
 
             // A new token for the account signed in, from the auth service.
