@@ -173,14 +173,16 @@ public class AssetTests
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			StartTests.SignIn();
-			TitleWindowExec title = StartTests.Shown<TitleWindowExec>();
-			title.OnChildClick(title.transform.Find("BTN#ResourceDownload").gameObject);
+			StartTests.Shown<TitleWindowExec>();
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#ResourceDownload"), 2000, 5));
 			ResourceDownload download = StartTests.Shown<ResourceDownload>();
 			var states = new System.Collections.Generic.List<ResourceDownload.State>();
 			download.onStateChanged.AddListener(states.Add);
-			YesNoWindow ask = StartTests.Shown<YesNoWindow>();
-			ask.OnChildClick(ask.transform.Find("gameMainUI/musicVolume/Button_OK").gameObject);
+			StartTests.Shown<YesNoWindow>();
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("Button_OK"), 2000, 5));
 			OKWindow done = StartTests.Shown<OKWindow>();
+			// The question's and the end's texts, in the English pack.
+			Assert.Equal("The download is complete.", done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
 			Assert.Equal(10, download.downloadCountMax);
 			Assert.Equal(10, download.downloadCountCurrent);
