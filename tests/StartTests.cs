@@ -354,7 +354,7 @@ public class StartTests : IDisposable
 		NameInputWindow name = Shown<NameInputWindow>();
 		name.GetComponentInChildren<UIInput>(true).text = named;
 		name.OnChildClick(name.transform.Find("OkButton").gameObject);
-		YesNoWindow confirm = Shown<YesNoWindow>();
-		confirm.OnChildClick(confirm.transform.Find("Button_OK").gameObject);
+		Shown<YesNoWindow>();
+		Assert.True(EngineLoop.StepUntil(() => Taps.Press("Button_OK"), 2000, 5));
 	}
 }
