@@ -429,8 +429,8 @@ public class BattleTests
 		return login;
 	}
 
-	// The server's answers on the battles of the shipped forts 2 (field 21) and 3 (fields 40 and
-	// 41) and on the player's alliance, as EnterFort tells.
+	// The server's answers on the battles of the shipped forts 2 (fields 21 to 25) and 3 (fields 41
+	// to 45) and on the player's alliance, as EnterFort tells.
 	static void AnswerForts(FieldSession session)
 	{
 		session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_INFO_LIST, (output) =>
@@ -1832,7 +1832,7 @@ public class BattleTests
 		{
 			LogIn();
 			AnswerForts(session);
-			ListRows(data.fieldEntranceData)[40] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 40, position_x = 12f, position_y = 0f, position_z = 34f } };
+			ListRows(data.fieldEntranceData)[41] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 41, position_x = 12f, position_y = 0f, position_z = 34f } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{
 				output.WriteBool(true);
@@ -1875,11 +1875,11 @@ public class BattleTests
 			Shown<SiegeMenuWindow>().transform.Find("m_FortScrollBarPanel").GetComponent<ScrollBarPanel_lambda>().OnChildClick(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
-			Assert.Equal(new[] { "40", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
+			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
 		}
 		finally
 		{
-			ListRows(data.fieldEntranceData).Remove(40);
+			ListRows(data.fieldEntranceData).Remove(41);
 			SiegeMenuWindowManager.inst = null;
 		}
 	}

@@ -729,9 +729,10 @@ def system_dat():
 		+ [("readByte", n) for n in (5, 10, 15, 20, 30)] + [("readInt", n) for n in (180, 300, 600, 900, 1200)]
 		+ [("readByte", 1), ("readInt", 10), ("readInt", 30), ("readInt", 1200), ("readInt", 30), ("readByte", 0), ("readInt", 5)]], version=4)
 	# The siege forts (SiegeFortsData's reader, version 0: number, name, five fields): fort 2 on
-	# field 21, fort 3 on fields 40 and 41.
+	# fields 21 to 25, fort 3 on 41 to 45 (every field of a fort's row is a siege field, a 0 too,
+	# so each row names five).
 	files["SSiegeFortsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name)] + [("readInt", f) for f in fields]
-		for no, name, fields in ((2, "East Fort", (21, 0, 0, 0, 0)), (3, "West Fort", (40, 41, 0, 0, 0)))])
+		for no, name, fields in ((2, "East Fort", (21, 22, 23, 24, 25)), (3, "West Fort", (41, 42, 43, 44, 45)))])
 	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
 	# until its qualifying (rule 1, teams of 4) and final selection far ahead.
 	files["OOfficialPvDatabin"] = table([[("readInt", 5), ("readUtf8Len1", "Open Cup"), ("readUtf8Len1", "20200101"),
