@@ -593,22 +593,16 @@ public class BattleTests
 		}
 	}
 
-	// The player (seat 3, put on the red team by the server) on a WvW server (39) with mob 900 (model
-	// "m_cannon", loaded with the bones the weapon aims, seats and fires from), the shipped
-	// installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera distance 6).
-	// Gives back what restores them.
+	// The player (put on the red team by the server) on a WvW server (39) with the shipped mob 900
+	// (its model "m_cannon", loaded with the bones the weapon aims, seats and fires from), the
+	// shipped installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera
+	// distance 6). Gives back what restores them.
 	static Action WeaponTables(FieldSession session)
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		Monster[] savedMonsters = data.monsterData.elements;
 		ServerInfo savedServer = ServerInfo.currentServerInfo;
 		JoinRed(session);
-		// The seat the weapon's summoner is given (on the login's own seat the summoned weapon
-		// is gone again before the boarding's answer seats the player on it).
-		PlayerController.inst.seatId = (SeatNo)3;
 		// The WvW server (39, the WvW group that the title's server info names).
 		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		data.monsterData.elements = new[] { new Monster { monster_no = 900, msh_name = "m_cannon" } };
 		var model = new GameObject("m_cannon");
 		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
 		{
@@ -618,7 +612,6 @@ public class BattleTests
 		SceneManager.mobManager.readyResource("m_cannon", model);
 		return () =>
 		{
-			data.monsterData.elements = savedMonsters;
 			ServerInfo.currentServerInfo = savedServer;
 		};
 	}
@@ -682,8 +675,9 @@ public class BattleTests
 	[Fact]
 	public void WvwWeaponIsBoardedOnTheSeatTheServerGives()
 	{
-		NPCElement[] savedNpcs = GlobalResources.GLOBAL_RESOURCES.npcData.elements;
-		using (var session = FieldPlayTests.Field())
+		// The seat the field entry gives the player, which summoned the weapon (on seat 1, the
+		// login's, the summoned weapon is gone again before the boarding's answer seats the player on it).
+		using (var session = new FieldSession((server) => server.Account.Seat = 3))
 		{
 			LogIn();
 			// Frames of a fixed 0.02 s.
@@ -703,8 +697,8 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				// The weapon's seat, the object's NPC that the server places there.
-				PlaceObjectNpc(session, 900, new NPCElement { npcNo = 11, npcType = (int)NPCType.NPC_INSTALLATION_WEAPON, name = "Cannon Seat" });
+				// The weapon's seat, the object's NPC (900) that the server places there.
+				PlaceObjectNpc(session, 900, 900);
 				FieldSession.Visit("Cannon Seat");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
 				// The weapon, which the server refreshes no more, stays 30 seconds of game time from
@@ -729,8 +723,6 @@ public class BattleTests
 			finally
 			{
 				restore();
-				GlobalResources.GLOBAL_RESOURCES.npcData.elements = savedNpcs;
-				Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData).Remove(900);
 			}
 		}
 	}
@@ -742,19 +734,14 @@ public class BattleTests
 			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
 	}
 
-	// The server's command that places the WvW object's NPC (the only one of the NPC table) in the
-	// player's field, a few metres ahead of the player; the caller restores the NPC table and the
-	// object table's row.
-	static NPCController PlaceObjectNpc(FieldSession session, int objectId, NPCElement npc)
+	// The server's command that places the shipped WvW object's NPC on the object (a few metres
+	// ahead of where the field entry puts the player).
+	static NPCController PlaceObjectNpc(FieldSession session, int objectId, int npcNo)
 	{
-		npc.isPermitLocale = true;
-		npc.resident_effect_id = string.Empty;
-		GlobalResources.GLOBAL_RESOURCES.npcData.elements = new[] { npc };
-		Rows(GlobalResources.GLOBAL_RESOURCES.siegeObjectData)[objectId] = new SiegeObjectElement { id = objectId, fieldNo = NetManager.inst.channelFieldNo, pos = FieldPlayTests.Ahead(4f) };
 		session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
 		{
 			output.WriteStdString("hidden3543191460", false);
-			output.WriteStdString(objectId + " " + npc.npcNo, true);
+			output.WriteStdString(objectId + " " + npcNo, true);
 		});
 		NPCController placed = null;
 		Assert.True(EngineLoop.StepUntil(() => (placed = Array.Find(UnityEngine.Object.FindObjectsOfType<NPCController>(), added => added.siegeObjectID == objectId)) != null, 2000, 5));
@@ -771,15 +758,14 @@ public class BattleTests
 	[Fact]
 	public void SiegeObjectNpcBuildsTheChosenWeaponAndBoardsIt()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		NPCElement[] savedNpcs = data.npcData.elements;
-		using (var session = FieldPlayTests.Field())
+		// The player on seat 3, which the weapon's summoner names.
+		using (var session = new FieldSession((server) => server.Account.Seat = 3))
 		using (EnterFort(session, out TowerAttackController fort))
 		{
 			Action restore = WeaponTables(session);
 			try
 			{
-				// Object 900's shipped menu 61: building weapon 31 for 100 crystals.
+				// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
 				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 				int asked = 0;
 				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
@@ -793,7 +779,7 @@ public class BattleTests
 						output.WriteInt(60);
 					};
 				});
-				PlaceObjectNpc(session, 900, new NPCElement { npcNo = 12, npcType = (int)NPCType.NPC_SIEGE_OBJECT, name = "Cannon Site" });
+				PlaceObjectNpc(session, 902, 902);
 				FieldSession.Visit("Cannon Site");
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
 				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
@@ -801,9 +787,9 @@ public class BattleTests
 				Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
 				Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
 
-				menu.OnChildClick(menu.transform.Find("BuildButton").gameObject);
+				FieldSession.Press("BuildButton");
 				CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
-				Assert.True(EngineLoop.StepUntil(() => asked == 61 && SceneManager.invalidGamePlay, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => asked == 62 && SceneManager.invalidGamePlay, 2000, 5));
 				// The service ends: it gives play and the main UI back.
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
 				PushWeapon(session);
@@ -817,8 +803,6 @@ public class BattleTests
 			finally
 			{
 				restore();
-				data.npcData.elements = savedNpcs;
-				Rows(data.siegeObjectData).Remove(900);
 			}
 		}
 	}
@@ -1462,15 +1446,13 @@ public class BattleTests
 	[Fact]
 	public void WvwConsoleNpcListsTheObjectsMenusWithTheirPrices()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			// Object 901's shipped menus: the repair, the call (40 crystals) and the rally kept for the top force.
 			AnswerConsole(session, 100);
-			PlaceObjectNpc(session, 901, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
+			PlaceObjectNpc(session, 901, 901);
 			FieldSession.Visit("Console");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length == 2, 2000, 5));
 			WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
@@ -1482,8 +1464,6 @@ public class BattleTests
 		}
 		finally
 		{
-			data.npcData.elements = savedNpcs;
-			Rows(data.siegeObjectData).Remove(901);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1495,15 +1475,13 @@ public class BattleTests
 	[Fact]
 	public void WvwConsoleOffersTheTopForcesSummonAgainOnceThePlayersForceLeads()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		NPCElement[] savedNpcs = data.npcData.elements;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			JoinRed(session);
 			// Object 901's shipped menus: the repair, the call and the rally kept for the top force.
-			PlaceObjectNpc(session, 901, new NPCElement { npcNo = 14, npcType = (int)NPCType.NPC_WVW_CONSOLE, name = "Console" });
+			PlaceObjectNpc(session, 901, 901);
 			foreach (var round in new[] { Tuple.Create(100, new[] { "Repair", "Call" }), Tuple.Create(500, new[] { "Repair", "Call", "Rally" }) })
 			{
 				// The player's force (1, red) against force 2's 300 points.
@@ -1519,8 +1497,6 @@ public class BattleTests
 		}
 		finally
 		{
-			data.npcData.elements = savedNpcs;
-			Rows(data.siegeObjectData).Remove(901);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1762,7 +1738,8 @@ public class BattleTests
 		wvw.serverMappingInfoList = ServerInfo.currentServerInfo.serverMappingInfoList;
 		ServerInfo.currentServerInfo = wvw;
 		session.MoveTo(1);
-		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5));
+		// The entry done: the WvW icons it adds are there and the player is logged in again.
+		Assert.True(EngineLoop.StepUntil(() => MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5));
 	}
 
 	// Presses the HUD's menu icon of that kind once it is shown.
@@ -1792,9 +1769,9 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (the WvW fixed chat): its menu icon opens the fixed chat's list, which shows the
-	/// map's phrases of the string table; the first phrase chosen and confirmed is said on the
-	/// map's WvW channel by its number.
+	/// Job 39 (the WvW fixed chat): its menu icon, which the WvW server's field entry shows, opens
+	/// the fixed chat's list, which shows the map's phrases of the string table; the first phrase
+	/// chosen and confirmed is said on the map's WvW channel by its number.
 	/// </summary>
 	[Fact]
 	public void WvWFixedChatIconSaysTheChosenPhrase()
@@ -1804,7 +1781,8 @@ public class BattleTests
 			LogIn();
 			// The list's one-time hint has been shown.
 			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
-			MenuIconExec.IconClickAction(MenuIconDatas.IconKind.WvWFixedChat);
+			EnterWvW(session);
+			PressIcon(MenuIconDatas.IconKind.WvWFixedChat);
 			WvWFixedChatSelectBar[] bars = null;
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Resources.FindObjectsOfTypeAll<WvWFixedChatSelectBar>(), bar => bar.gameObject.activeInHierarchy)).Length == 5, 2000, 5));
 			Assert.Equal(new[] { "Gather here!", "Enemy approaching!", "Follow me!", "Hold this position!", "Well done!" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
@@ -2039,8 +2017,9 @@ public class BattleTests
 			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
 			BarListManager bundles = exchange.GetComponentInChildren<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => bundles.bar_list.Count > 0, 2000, 5));
-			// The player counts one bundle up (the bar's counter hands its value on).
-			((WvW.CrystalChangeBar)bundles.bar_list[0]).CounterValueChanged(1);
+			// The player counts one bundle up: the bar's up button held a frame.
+			Coroutine up = FieldSession.Press("m_up_button", 0f);
+			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(up), 2000, 1));
 			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
 			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));

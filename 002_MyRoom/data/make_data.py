@@ -151,6 +151,17 @@ PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_RO
 BATTLE_CONSTANTS = [("exchange_crystal_rate", ("10", "", "")), ("CrystalChangeBuyWhitelist", ("5", "", "")),
 	("max_buy_crystal_once", ("20", "", "")), ("SiegeHoldWeekday", ("3", "", "")), ("SiegeHoldTime", ("20:00:00", "21:00:00", ""))]
 
+# WvW (issue 44): the WvW objects' NPCs, which the server's siege-object command places on their
+# objects (no field of their own): the installation weapon's seat (object 900, field 1), the siege
+# object's build site (object 902, the fort's first field 41) and the console (object 901, field 1);
+# the objects' places (SiegeObjectData's reader: id, its key, name, field, position, direction,
+# portal, mob and two attributes), a few metres ahead of where the field entry puts the player; the
+# installation weapon's mob 900 (its model m_cannon); the site 902's build menu (62: weapon 31 for
+# 100 crystals); the force objects (below: none).
+WVW_NPCS = [("NPC_INSTALLATION_WEAPON", 900, "Cannon Seat"), ("NPC_SIEGE_OBJECT", 902, "Cannon Site"), ("NPC_WVW_CONSOLE", 901, "Console")]
+WVW_SIEGE_OBJECTS = [(900, 1), (901, 1), (902, 41)]
+WVW_MONSTERS = [{"monster_no": 900, "monster_jname": "Cannon", "msh_name": "m_cannon", "scale": 1.0, "status_mhp": 1000}]
+
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
@@ -448,14 +459,16 @@ def system_dat():
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
 	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
 			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
-		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)])
+		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)]
+		+ [{"npcNo": no, "name": name, "npcType": npc_types[kind], "isPermitLocale": 1, "resident_effect_id": ""} for kind, no, name in WVW_NPCS])
 	# The merchant is shown from level 1 (npc, world rank, reincarnation and level ranges).
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 1), ("readInt", 99)]])
 	# The slime's damage area (issue 40): one, of half a metre, at its root (no bone named), at which
 	# a player's attack aims (the columns as rows_of gives them, the area's after its count).
 	slime = {"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30, "damage_area": 1}
-	files["MMonsterDatabin"] = table([[c for field, kind in columns("MonsterData.cs") for c in [(kind, slime.get(field, 0))]
-		+ ([("readFloat", 0.5), ("readUtf8Len1", ""), ("readFloat", 0), ("readFloat", 0.5), ("readFloat", 0)] if field == "damage_area" else [])]])
+	files["MMonsterDatabin"] = table([[c for field, kind in columns("MonsterData.cs") for c in [(kind, mob.get(field, 0))]
+		+ ([("readFloat", 0.5), ("readUtf8Len1", ""), ("readFloat", 0), ("readFloat", 0.5), ("readFloat", 0)] if field == "damage_area" and mob.get(field) else [])]
+		for mob in [slime] + WVW_MONSTERS])
 	# Version 0: no sheath data. The player's weapon starts as the first row's category.
 	# ItemAvatarSetsData reads its columns into locals: item, -, set, slot, -, -, set name, -.
 	files["IItemAvatarSetsDatabin"] = table([[("readInt", 0)] * 6 + [("readUtf8Len1", "setName1"), ("readBool", 0)]])
@@ -722,7 +735,13 @@ def system_dat():
 		+ [("readInt", obj), ("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", "")]
 		for kind, values, obj, no, name in (("CREATE_WEAPON", ("900", "31", "100"), 900, 61, "Cannon"),
 			("HEAL", (), 901, 71, "Repair"), ("SP_SUMMON_LV2", ("40",), 901, 72, "Call"),
-			("SP_SUMMON_LV2", ("0", "1", "1"), 901, 73, "Rally"))])
+			("SP_SUMMON_LV2", ("0", "1", "1"), 901, 73, "Rally"), ("CREATE_WEAPON", ("900", "31", "100"), 902, 62, "Cannon"))])
+	files["SSiegeObjectDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readInt", field), ("readFloat", 0),
+		("readFloat", 0), ("readFloat", 4), ("readFloat", 0), ("readInt", 0), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", "")]
+		for no, field in WVW_SIEGE_OBJECTS])
+	# The WvW force objects (WvWForceObjectData's reader: field, force, resource, position, direction):
+	# none stands on the shipped fields, so a WvW field's entry places none.
+	files["WWvWForceObjectDatabin"] = table([])
 	# The PvP rule 0 (PvRuleData's reader, version 4) of the PvP receptionist's shop (5), on map 77.
 	files["PPvRuleDatabin"] = table([[("readInt", 0), ("readInt", 77), ("readUtf8Len1", "Duel"), ("readUtf8Len1", "Duel"),
 		("readUtf8Len2", ""), ("readUtf8Len2", ""), ("readByte", 1)] + [("readByte", n) for n in (2, 4, 6, 8, 10)]

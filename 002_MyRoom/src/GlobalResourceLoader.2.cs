@@ -895,6 +895,21 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.wvwControlObjectMenuData = wvWControlObjectMenuData;
 		return true;
 	}
+	public static bool LoadWvWForceObjectData(byte[] data) {
+		WvWForceObjectData wvWForceObjectData = new WvWForceObjectData();
+		wvWForceObjectData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.wvwForceObjectData = wvWForceObjectData;
+		return true;
+	}
+	public static bool LoadSiegeObjectData(byte[] data) {
+		SiegeObjectData siegeObjectData = new SiegeObjectData();
+		if (!siegeObjectData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.siegeObjectData = siegeObjectData;
+		return true;
+	}
 	public static bool LoadOfficialPvData(byte[] data) {
 		OfficialPvData officialPvData = new OfficialPvData();
 		if (!officialPvData.Create(data))

@@ -209,6 +209,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
+        // WvW (issue 44): the WvW objects' places, where the server's siege-object command puts their NPCs,
+        // and the force objects that a WvW field's entry places
+        LoadSiegeObjectData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeObjectData"));
+        LoadWvWForceObjectData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWForceObjectData"));
         // Growth (issue 41): the reincarnation bonuses (the status-up's cap) and bonus skills, and
         // the NPCs' texts (the second job change's refusals).
         LoadReincarnationBonusData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusData"));

@@ -39,6 +39,9 @@ namespace GameServer
 		/// <summary>Channel that the last field entry asked for (0: any).</summary>
 		public int Channel;
 
+		/// <summary>Seat the field entry gives the character in its field (1 unless a test's content says another).</summary>
+		public int Seat = 1;
+
 		/// <summary>The account's passcode, which the SMS carry-over hands to a new device.</summary>
 		public string Passcode = "P" + System.Guid.NewGuid().ToString("N");
 

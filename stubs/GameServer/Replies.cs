@@ -403,7 +403,7 @@ namespace GameServer
 		}
 
 		// MobfieldInResponse: Success, this server's port, no world channel, field and its
-		// geometry, seat 1, position and direction zero, no first mob, no portals, no home-return
+		// geometry, the account's seat, position and direction zero, no first mob, no portals, no home-return
 		// icon and no events.
 		private static Action<BinaryOutputStream> FieldIn(Account account)
 		{
@@ -414,7 +414,7 @@ namespace GameServer
 				output.WriteBool(false);
 				output.WriteInt(account.FieldNo);
 				output.WriteInt(account.FieldNo);
-				output.WriteShort(1);
+				output.WriteShort(account.Seat);
 				for (int i = 0; i < 6; i++)
 				{
 					output.WriteJavaFloat(0f);

@@ -47,25 +47,36 @@ public static class Taps
 
 	/// <summary>
 	/// Presses the live, shown object of that name as a finger held on it for the seconds given: its
-	/// uGUI pointer down, the frames it is held (a touch button, such as the HUD's shortcut buttons,
-	/// counts as pressed in each), then its pointer up and click; a coroutine of those frames.
-	/// Nothing while there is none.
+	/// uGUI pointer down (an object with no uGUI handler: NGUI's OnPress), the frames it is held (a
+	/// touch button, such as the HUD's shortcut buttons, or an NGUI counter's button counts as
+	/// pressed in each), then its pointer up and click (NGUI's OnPress released and OnClick); a
+	/// coroutine of those frames. Nothing while there is none.
 	/// </summary>
 	public static IEnumerator Press(string name, float seconds)
 	{
 		GameObject button = Shown(name);
 		if (button == null) yield break;
 		button = Touched(button);
+		bool ngui = button.GetComponent<IEventSystemHandler>() == null;
 		var pointer = new PointerEventData(EventSystem.current) { pointerPress = button };
-		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerDownHandler);
+		if (ngui) button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		else ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerDownHandler);
 		float end = Time.time + seconds;
 		do
 		{
 			yield return null;
 		}
 		while (Time.time < end);
-		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerUpHandler);
-		ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerClickHandler);
+		if (ngui)
+		{
+			button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute(button, pointer, ExecuteEvents.pointerClickHandler);
+		}
 		yield return null;
 	}
 
