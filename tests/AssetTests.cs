@@ -43,18 +43,6 @@ public class AssetTests
 			CommonApi.InitAssetBundleManagerStart(error => { }, ServerInfo.currentServerInfo.ResourceServerUrl);
 		}
 
-		// An asset bundle (a zip of its assets) at the address the manager asks for: the path and
-		// the bundle suffix (a hidden string).
-		public void Bundle(string path, string entry, byte[] data)
-		{
-			string file = Path.Combine(Folder, path + Module.gxl<string>(1711728121u));
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
-			using (Stream stream = zip.CreateEntry(entry).Open()) {
-				stream.Write(data, 0, data.Length);
-			}
-		}
-
 		public int Requests(string path)
 		{
 			lock (Log) {
@@ -71,6 +59,18 @@ public class AssetTests
 			PlayerPrefs.DeleteAll();
 			EngineLoop.PersistentDataPath = savedData;
 			Directory.Delete(Folder, true);
+		}
+	}
+
+	// An asset bundle (a zip of its assets) in a resource server's folder at the address the
+	// manager asks for: the path and the bundle suffix (a hidden string).
+	private static void Bundle(string folder, string path, string entry, byte[] data)
+	{
+		string file = Path.Combine(folder, path + Module.gxl<string>(1711728121u));
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+		using (Stream stream = zip.CreateEntry(entry).Open()) {
+			stream.Write(data, 0, data.Length);
 		}
 	}
 
@@ -93,7 +93,7 @@ public class AssetTests
 	public void LoadResourceDownloadsTheBundleOnceAndAMissingOneGivesItsError()
 	{
 		using (var resources = new ResourceServer()) {
-			resources.Bundle("Prefabs/Effect/E_HIT", "E_HIT.txt", Encoding.UTF8.GetBytes("hit effect"));
+			Bundle(resources.Folder, "Prefabs/Effect/E_HIT", "E_HIT.txt", Encoding.UTF8.GetBytes("hit effect"));
 			string error;
 			UnityEngine.Object hit = Load("Prefabs/Effect/E_HIT", out error);
 			Assert.Null(error);
@@ -107,31 +107,36 @@ public class AssetTests
 	}
 
 	// Job 7: the first login's asset download that the start begins (InitGameSystem adds
-	// DownloadAssetBundle; the field login waits on it): once the bundle manager is up, the system
-	// motions marked for the first load are downloaded from the resource server into the game's
-	// clips; one the server lacks is named as the failed download, the progress ends at 100 and the
-	// device's first-login mark is set.
+	// DownloadAssetBundle; the field login waits on it): once the bundle manager has the resource
+	// server's address, the shipped system motions marked for the first load are downloaded into the
+	// game's clips, each file once; the last one the server lacks is named as the failed download,
+	// one not marked is not asked for, the progress ends at 100 and the device's first-login mark is set.
 	[Fact]
 	public void FirstLoginDownloadLoadsTheFirstMotionsAndNamesTheMissingOne()
 	{
-		SysmotionData motions = GlobalResources.GLOBAL_RESOURCES.sysMotionData;
-		using (var resources = new ResourceServer()) {
-			resources.Bundle("Motion/M_run", "M_run.anim", new byte[1]);
-			motions.elements = new[] { new SysmotionElement { file_path = "Motion/M_run" }, new SysmotionElement { file_path = "Motion/M_sit" }, new SysmotionElement { file_path = "Motion/M_dance", is_load_first = false } };
-			motions.element_count = motions.elements.Length;
-			try {
-				DownloadAssetBundle download = new GameObject().AddComponent<DownloadAssetBundle>();
+		string folder = Path.Combine(Path.GetTempPath(), "motions-" + Guid.NewGuid().ToString("N"));
+		Bundle(folder, "Motion/sys@sys_run", "sys_run.anim", new byte[1]);
+		try {
+			StartTests.WithStart((server, log) =>
+			{
+				server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
+				StartTests.SignIn();
+				StartTests.Shown<TitleWindowExec>();
+				DownloadAssetBundle download = SceneManager.dlAssetBundle;
 				Assert.True(download.IsFirstLoginLoad);
 				Assert.True(EngineLoop.StepUntil(() => download.IsDoneForLogin, 2000, 5));
-				Assert.IsType<AnimationClip>(GlobalResources.GLOBAL_RESOURCES.motionAnimClip["Motion/M_run"]);
-				Assert.Equal("Motion/M_sit", download.PathDownloadFailed);
-				Assert.Equal(0, resources.Requests("Motion/M_dance"));
+				Assert.IsType<AnimationClip>(GlobalResources.GLOBAL_RESOURCES.motionAnimClip["Motion/sys@sys_run"]);
+				Assert.Equal("Motion/sys@sys_damage", download.PathDownloadFailed);
+				lock (log) {
+					Assert.Single(Array.FindAll(log.ToString().Split('\n'), line => line.Contains("/Motion/sys@sys_run" + Module.gxl<string>(1711728121u) + " ")));
+					Assert.DoesNotContain("Motion/sys@sys_dead_d", log.ToString());
+				}
 				Assert.Equal(100, download.CurrentProgressForLogin);
-				Assert.False(new GameObject().AddComponent<DownloadAssetBundle>().IsFirstLoginLoad);
-			} finally {
-				motions.dispose();
-				GlobalResources.GLOBAL_RESOURCES.motionAnimClip.Remove("Motion/M_run");
-			}
+				Assert.Equal(1, PlayerPrefs.GetInt("FirstLoginLoad", 0));
+			}, folder);
+		} finally {
+			GlobalResources.GLOBAL_RESOURCES.motionAnimClip.Remove("Motion/sys@sys_run");
+			Directory.Delete(folder, true);
 		}
 	}
 

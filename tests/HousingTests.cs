@@ -440,11 +440,11 @@ public class HousingTests
 	/// takes it the same way. Each draw and gain names its own kind.
 	/// </summary>
 	[Theory]
-	[InlineData("Farmer", 1)]
-	[InlineData("Fisher", 2)]
-	[InlineData("Miner", 4)]
-	[InlineData("Lumberjack", 3)]
-	public void FarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot(string npc, int kind)
+	[InlineData("Farmer", 1, "Wolf Fang")]
+	[InlineData("Fisher", 2, "Healing Herb")]
+	[InlineData("Miner", 4, "Name Ticket")]
+	[InlineData("Lumberjack", 3, "Potion")]
+	public void FarmFishingMiningAndFellingTakeTheirHarvestFromTheirButtonOrSpot(string npc, int kind, string item)
 	{
 		using (var session = new FieldSession())
 		{
@@ -470,6 +470,9 @@ public class HousingTests
 				gained.Add(new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() });
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); };
+			Application.logMessageReceived += onLog;
 			if (kind <= 2)
 			{
 				// The ripe plot tapped in the list, then its harvest button.
@@ -485,10 +488,13 @@ public class HousingTests
 				Assert.Equal(2, spots.Length);
 				spots[0].gameObject.SendMessage("OnClick");
 			}
-			// Its take-all button (the prefab's own child of that name).
+			// The drawn item listed by its name, then its take-all button (the prefab's own child of that name).
 			var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
 			items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+			Application.logMessageReceived -= onLog;
+			Assert.True(errors.Count == 0, string.Join("\n", errors));
 			Assert.Equal(new[] { kind }, drawn);
 			Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
 		}
@@ -1632,7 +1638,14 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			TapTheSlot();
 
+			// The window plays its shipped effect, with no error.
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); };
+			Application.logMessageReceived += onLog;
 			Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>().GetComponentInChildren<EffectController>() != null, 2000, 5));
+			Application.logMessageReceived -= onLog;
+			Assert.True(errors.Count == 0, string.Join("\n", errors));
 			Assert.Equal("2", taken[0][0]);
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}

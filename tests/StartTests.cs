@@ -48,8 +48,9 @@ public class StartTests : IDisposable
 	// Runs the body on the first scene as the player program makes it (scenes loaded later get their
 	// objects as the program gives them) on a new device (its saved data a folder of its own),
 	// against the stand-in server (the game server, the web host serving 002_MyRoom/data and the
-	// sign-in's account, auth and SMS hosts), whose log the body reads; the settings are put back after.
-	internal static void WithStart(Action<GameServer.Server, StringWriter> body)
+	// sign-in's account, auth and SMS hosts; a resources folder given is served too), whose log the
+	// body reads; the settings are put back after.
+	internal static void WithStart(Action<GameServer.Server, StringWriter> body, string resources = null)
 	{
 		string savedData = EngineLoop.PersistentDataPath;
 		string device = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
@@ -60,7 +61,7 @@ public class StartTests : IDisposable
 		string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 		var savedServer = ServerInfo.currentServerInfo;
 		var log = new StringWriter();
-		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language")) { LogTo = log })
+		using (var server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language") + (resources == null ? "" : Path.PathSeparator + resources)) { LogTo = log })
 		{
 			Environment.SetEnvironmentVariable("GAMESERVER_HOST", "127.0.0.1");
 			Environment.SetEnvironmentVariable("GAMESERVER_PORT", server.Port.ToString());

@@ -462,10 +462,12 @@ def system_dat():
 	# The weapon categories (number, name, default attack skill item): both attack with the attack (7).
 	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 7)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 7)]])
 	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
-	# motion name is the path's part after '@'.
-	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m)]
+	# motion name is the path's part after '@'. Version 2 (no voice): each but the second death is
+	# loaded by the first login's download (issue 39).
+	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m),
+		("readUtf8Len1", ""), ("readFloat", 0), ("readBool", int(m != "sys_dead_d"))]
 		for sex in (0, 1) for m in ("sys_idle", "sys_idle_sheathe", "sys_walk", "sys_walk_sheathe", "sys_run", "sys_run_sheathe",
-			"sys_jump_a", "sys_jump_b", "sys_jump_c", "sys_jump_c_sheathe", "sys_jump_step", "sys_dead_b", "sys_dead_d", "sys_damage")])
+			"sys_jump_a", "sys_jump_b", "sys_jump_c", "sys_jump_c_sheathe", "sys_jump_step", "sys_dead_b", "sys_dead_d", "sys_damage")], 2)
 	# The help book's pages: one released (new and unlocked), one locked.
 	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving", "released": 1},
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
@@ -634,6 +636,10 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", "2020/01/01 00:00:00"), ("readUtf8Len1", "2099/12/31 23:59:59"),
 		("readUtf8Len2", "New weapons in the equipment gacha."), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 0), ("readShort", 0), ("readInt", 32)]], version=3)
+	# guild housing (issue 43): the effect that the window telling of a piece taken plays (its id
+	# the hidden string that GuildRoom.CreateCompliteWindow names), loaded when asked for.
+	GUILD_PIECE_EFFECTS = [[("readUtf8Len1", "hidden3101985320"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_PIECE_TAKEN"),
+		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]]
 	# The effects (EffectData's reader, version 0): id, folder, file, needed in PvP, the low quality
 	# folder and file, system effect, loaded first. A summon's spawn effect, loaded when asked for,
 	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
@@ -647,7 +653,7 @@ def system_dat():
 		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
 		[("readUtf8Len1", "?#?#gjjiaai"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "shadow"), ("readByte", 0), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]])
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]] + GUILD_PIECE_EFFECTS)
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
@@ -1263,6 +1269,9 @@ if __name__ == "__main__":
 	# prefab blank, which EffectManager downloads when the field first asks for it.
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_SPAWNhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/E_SPAWN.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# guild housing (issue 43): the piece taken's effect, its prefab blank.
+	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_PIECE_TAKENhidden1711728121"), "w") as z:
+		z.writestr(zipfile.ZipInfo("Effect/Effect/E_PIECE_TAKEN.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.
 	os.makedirs(os.path.join(HERE, "Menu"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Menu", "txTITLE_ANIMhidden1711728121"), "w") as z:

@@ -26,13 +26,13 @@ public class BarPageControl : UiPanelControl
 	public GameObject RightArrowObject { get { return m_RightArrow; } }
 	public GameObject PageInputObject { get { return m_PageInput; } }
 
-	/// <summary>今のページ(1 始まり).</summary>
+	/// <summary>今のページ(1 始まり). 1 より前は 1 にする.</summary>
 	public int NowPage
 	{
 		get { return m_NowPage; }
 		set
 		{
-			m_NowPage = value;
+			m_NowPage = Math.Max(1, value);
 			UpdateView();
 		}
 	}
@@ -43,13 +43,13 @@ public class BarPageControl : UiPanelControl
 		get { return m_NowPage - 1; }
 	}
 
-	/// <summary>ページ数.</summary>
+	/// <summary>ページ数. 0 件でも 1 ページ.</summary>
 	public int MaxPage
 	{
 		get { return m_MaxPage; }
 		set
 		{
-			m_MaxPage = value;
+			m_MaxPage = Math.Max(1, value);
 			UpdateView();
 		}
 	}

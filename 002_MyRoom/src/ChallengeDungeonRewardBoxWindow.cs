@@ -92,7 +92,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
         }
         m_BarPageCtrl.MaxPage = max_page;
         // Claiming items can shrink the list, so the current page is pulled back to the new last
-        // page. If the list is empty this sets the page to 0.
+        // page. If the list is empty the page control keeps page 1.
         if (m_BarPageCtrl.NowPage > max_page)
         {
             m_BarPageCtrl.NowPage = max_page;

@@ -35,8 +35,10 @@ public class DownloadAssetBundle : MonoBehaviour
     IEnumerator StartDownloadAssetBundle()
     {
         // The system motions that the first login needs are loaded here, each file once; the
-        // progress runs from 0 to 100 over them.
-        yield return new WaitWhile(() => AssetBundleManager.inst == null);
+        // progress runs from 0 to 100 over them. The scene holds the bundle manager from the first
+        // frame (the atlas loader loads through it); it has the resource server's address once
+        // InitGameSystem has set it up, after the master data that names the motions is loaded.
+        yield return new WaitWhile(() => AssetBundleManager.inst == null || AssetBundleManager.inst.getBaseUrl() == null);
         SysmotionElement[] motionElements = GlobalResources.GLOBAL_RESOURCES.sysMotionData.GetFirstLoadMotionElements();
         List<string> motionPaths = new List<string>();
         foreach (SysmotionElement element in motionElements)
