@@ -361,6 +361,23 @@ public class HousingTests
 		window.OnChildClick(button);
 	}
 
+	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
+	static void NoErrors(Action steps)
+	{
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); };
+		Application.logMessageReceived += onLog;
+		try
+		{
+			steps();
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
 	/// <summary>The window of this kind once open and started (its buttons wired).</summary>
 	static T Opened<T>() where T : Component
 	{
@@ -437,7 +454,8 @@ public class HousingTests
 	/// Job 38: in the guild's farm, the farm (kind 1) and fishing (2) NPCs' harvest button lists what
 	/// the server draws for the ripe plot or pond and takes it into the bag with the take-all button;
 	/// the mining (4) and felling (3) NPCs' ripe spot, tapped, lists what the server draws there and
-	/// takes it the same way. Each draw and gain names its own kind.
+	/// takes it the same way. Each draw and gain names its own kind; the drawn item is listed by its
+	/// name, and nothing logs an error (the bag window beside the list shows the empty bag).
 	/// </summary>
 	[Theory]
 	[InlineData("Farmer", 1, "Wolf Fang")]
@@ -470,31 +488,29 @@ public class HousingTests
 				gained.Add(new[] { request.ReadInt(), request.ReadInt(), request.ReadInt(), request.ReadBool() ? 1 : 0, request.ReadBool() ? 1 : 0, request.ReadInt() });
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			var errors = new System.Collections.Generic.List<string>();
-			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); };
-			Application.logMessageReceived += onLog;
-			if (kind <= 2)
+			NoErrors(() =>
 			{
-				// The ripe plot tapped in the list, then its harvest button.
-				Talk<GuildRoomField.UIClient>(npc);
-				Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject.SendMessage("OnClick");
-				TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
-			}
-			else
-			{
-				// The ripe spot tapped in the list.
-				Talk<GuildRoomMining.UIClient>(npc);
-				BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
-				Assert.Equal(2, spots.Length);
-				spots[0].gameObject.SendMessage("OnClick");
-			}
-			// The drawn item listed by its name, then its take-all button (the prefab's own child of that name).
-			var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
-			items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
-			Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
-			Application.logMessageReceived -= onLog;
-			Assert.True(errors.Count == 0, string.Join("\n", errors));
+				if (kind <= 2)
+				{
+					// The ripe plot tapped in the list, then its harvest button.
+					Talk<GuildRoomField.UIClient>(npc);
+					Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject.SendMessage("OnClick");
+					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
+				}
+				else
+				{
+					// The ripe spot tapped in the list.
+					Talk<GuildRoomMining.UIClient>(npc);
+					BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
+					Assert.Equal(2, spots.Length);
+					spots[0].gameObject.SendMessage("OnClick");
+				}
+				// The drawn item listed by its name, then its take-all button (the prefab's own child of that name).
+				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
+				items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
+				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+			});
 			Assert.Equal(new[] { kind }, drawn);
 			Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);
 		}
@@ -1639,13 +1655,11 @@ public class HousingTests
 			TapTheSlot();
 
 			// The window plays its shipped effect, with no error.
-			var errors = new System.Collections.Generic.List<string>();
-			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack); };
-			Application.logMessageReceived += onLog;
-			Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>().GetComponentInChildren<EffectController>() != null, 2000, 5));
-			Application.logMessageReceived -= onLog;
-			Assert.True(errors.Count == 0, string.Join("\n", errors));
+			NoErrors(() =>
+			{
+				Assert.True(EngineLoop.StepUntil(() => taken.Count == 1 && UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>() != null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CreateCompliteWindow>().GetComponentInChildren<EffectController>() != null, 2000, 5));
+			});
 			Assert.Equal("2", taken[0][0]);
 			Assert.Equal(50, room.select_situation_manager.situation.recipe_id);
 		}
