@@ -455,7 +455,8 @@ public class HousingTests
 	/// the server draws for the ripe plot or pond and takes it into the bag with the take-all button;
 	/// the mining (4) and felling (3) NPCs' ripe spot, tapped, lists what the server draws there and
 	/// takes it the same way. Each draw and gain names its own kind; the drawn item is listed by its
-	/// name, and nothing logs an error (the bag window beside the list shows the empty bag).
+	/// name, and nothing logs an error (the bag window beside the list shows the empty bag); once all
+	/// is taken, the result window lists it with its count.
 	/// </summary>
 	[Theory]
 	[InlineData("Farmer", 1, "Wolf Fang")]
@@ -510,6 +511,8 @@ public class HousingTests
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
 				items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
+				// Every item taken: the result window lists it with its count.
+				Assert.Equal(item + " x2\n", Shown(Opened<GuildRoomField.HarvestResultWindow>(), "m_result_label"));
 			});
 			Assert.Equal(new[] { kind }, drawn);
 			Assert.Equal(new[] { kind, 0, 0, 1, 1, 2 }, gained[0]);

@@ -964,6 +964,7 @@ JOB_TEXTS = [
 	# points), then the hub's menu buttons, the permission window, the furniture list and sale and
 	# a room refused for want of friends
 	("4637", "{0} days left"), ("4768", "{0} hours left"), ("4778", "{0} minutes left"),
+	("4771", "{0} x{1}"),
 	("pb_jutakurankou", "Housing Lv {0}"), ("pb_yoho", "{0} x{1}"), ("pb_konogozin", "Up to {0} visitors"),
 	("ONE_STRING_FORMAT_GP_TEXT", "{0} GP"),
 	("window_button_room_menu_1", "Housing"), ("window_button_room_menu_2", "Permissions"),

@@ -204,14 +204,10 @@ namespace GuildRoomField
 
 				yield return coroutine;
 
-				// A failed entry is skipped, and the loop goes on with the rest. dst then receives
-				// only the entries that succeeded.
-				if (accept_result != ServerApiResult.GAMEAPIRESULT_OK) continue;
+				// A failed entry goes to the failed list, and the loop goes on with the rest.
+				if (accept_result != ServerApiResult.GAMEAPIRESULT_OK) { accept_amount.Add(m_accept_request_item); continue; }
 
 				// 結果と情報をセットしておく.
-				accept_amount.Add(m_accept_request_item);
-				// Both arrays hold the same objects, so the two arguments passed to dst carry
-				// identical contents.
 				accept_items.Add (m_accept_request_item);
 
 				SceneManager.questProgressManager.SetTargetItemInfo (info.item_id, m_accept_request_amount);
