@@ -50,28 +50,7 @@ public class MenuTests
 		using (var session = new MenuSession())
 		{
 			int own = NetManager.inst.channelNo;
-			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_LIST_ACCEPT_ALL_CHANNEL, (output) =>
-			{
-				output.WriteByte(2);
-				foreach (int seat in new[] { 5, 6 })
-				{
-					output.WriteByte(seat);
-					output.WriteByte(4);
-					output.WriteByte(10);
-					output.WriteByte(40);
-					output.WriteStdString("hunt", false);
-					output.WriteStdString(string.Empty, false);
-				}
-				output.WriteBool(true);
-				output.WriteInt(51);
-				output.WriteStdString("Rook", false);
-				output.WriteInt(52);
-				output.WriteStdString("Pawn", false);
-				output.WriteByte(0);
-				output.WriteByte(0);
-				output.WriteInt(own + 1);
-				output.WriteInt(own);
-			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_LIST_ACCEPT_ALL_CHANNEL, Recruitments(own));
 
 			session.Open(MainMenuExec.UIManagerKind.PARTY);
 			// The menu's own search, answered once its connect dialog is gone.
@@ -81,5 +60,70 @@ public class MenuTests
 			Assert.Equal(own, PartyManager.inst.acceptInfoS[0].channel_no);
 			Assert.Equal("Rook", PartyManager.inst.acceptInfoS[1].leader_name);
 		}
+	}
+
+	/// <summary>
+	/// Job 20 (party): once the server has given the black list (the black list entry loads it),
+	/// the party menu leaves out the recruitment that a black-listed player leads.
+	/// </summary>
+	[Fact]
+	public void PartyListingLeavesOutABlackListedLeader()
+	{
+		try
+		{
+			using (var session = new MenuSession())
+			{
+				session.Server.Answer(PacketType.PACKET_TYPE_BLACKLIST_LOAD, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteInt(52);
+					output.WriteStdString("Pawn", false);
+					output.WriteShort(30);
+					output.WriteByte(2);
+				});
+				session.Open(MainMenuExec.UIManagerKind.BLACK_LIST);
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<BlackListBar>(), (bar) => bar.gameObject.activeSelf && bar.PlayerNo == 52), 2000, 5));
+				FieldSession.Press(Module.gxp<string>(422951569u));
+				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 200, 5));
+
+				session.Server.Answer(PacketType.PACKET_TYPE_PARTY_LIST_ACCEPT_ALL_CHANNEL, Recruitments(NetManager.inst.channelNo));
+				session.Open(MainMenuExec.UIManagerKind.PARTY);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyMenuWindow>() != null && !NetManager.inst.FindPacketTask(typeof(PartyListAcceptAllChannelResponse)) && PartyManager.inst.acceptInfoS.Length > 0, 2000, 5));
+				Assert.Equal("Rook", Assert.Single(PartyManager.inst.acceptInfoS).leader_name);
+			}
+		}
+		finally
+		{
+			// The list the server gave is kept for the process (the next login does not load it again).
+			BlackListManager.BlackList = new BlackListElement[0];
+		}
+	}
+
+	// The server's recruitments of every channel: Rook's (51) on the next channel, Pawn's (52) on
+	// the player's own.
+	static Action<BinaryOutputStream> Recruitments(int own)
+	{
+		return (output) =>
+		{
+			output.WriteByte(2);
+			foreach (int seat in new[] { 5, 6 })
+			{
+				output.WriteByte(seat);
+				output.WriteByte(4);
+				output.WriteByte(10);
+				output.WriteByte(40);
+				output.WriteStdString("hunt", false);
+				output.WriteStdString(string.Empty, false);
+			}
+			output.WriteBool(true);
+			output.WriteInt(51);
+			output.WriteStdString("Rook", false);
+			output.WriteInt(52);
+			output.WriteStdString("Pawn", false);
+			output.WriteByte(0);
+			output.WriteByte(0);
+			output.WriteInt(own + 1);
+			output.WriteInt(own);
+		};
 	}
 }

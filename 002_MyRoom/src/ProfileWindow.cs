@@ -112,10 +112,9 @@ public class ProfileWindow : UiPanelControl
 		// The main UI is hidden while this window is open and shown again only at the end of
 		// SaveProfile, so every way out of the window has to go through SaveProfile.
 		UIManager.MainUIVisible = false;
-		// Throws if no object named "player_management" exists or it lacks a FieldPlayer
-		// component; the number is used for the ID label, the profile request and the league and
-		// name-change windows.
-		m_MyPlayerNo = GameObject.Find( "player_management" ).GetComponent<FieldPlayer>().playerNo;
+		// The player object, found under its name; the number is used for the ID label, the
+		// profile request and the league and name-change windows.
+		m_MyPlayerNo = GameObject.Find( Module.gxl<string>(1603565623u) ).GetComponent<FieldPlayer>().playerNo;
 
 		List<GameObject> focusList = new List<GameObject>();
 		
