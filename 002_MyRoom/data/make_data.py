@@ -213,6 +213,8 @@ FIELD_ONE_SERVICES = [
 	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
 	# the ticket exchanger (its item exchange shop 7) stands beside the guide
 	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
+	# loaders (issue 41): the event guide, whose web page is the NPC URL table's shop 9
+	("NPC_HOMEPEGE_EVENT", "Event Guide", {"value[0]": 9}),
 ]
 
 
@@ -649,13 +651,13 @@ def system_dat():
 		[("readUtf8Len1", "?#?#gjjiaai"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "shadow"), ("readByte", 0), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]])
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
-	# first login puts on its shortcut bar. Columns: a skipped byte, weapon category, name, three
+	# first login puts on its shortcut bar, with its effect 1 (issue 41). Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
 	# action tag, a skipped flag, quest, effect, item, number.
 	files["EEmotionDatabin"] = table([[("readByte", 0), ("readByte", 0), ("readUtf8Len1", "Wave"), ("readUtf8Len1", "EMO_WAVE"),
 		("readUtf8Len1", "EMO_WAVE"), ("readUtf8Len1", ""), ("readFloat", 1.0), ("readUtf8Len2", "Waves a hand."),
 		("readUtf8Len1", "emo_wave"), ("readByte", 0), ("readByte", 0), ("readFloat", 0.2), ("readFloat", 0.0),
-		("readUtf8Len1", ""), ("readBool", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 1)]])
+		("readUtf8Len1", ""), ("readBool", 0), ("readInt", 0), ("readInt", 1), ("readInt", 0), ("readInt", 1)]])
 	# The tutorial's texts (TutorialTextData's reader: number, name, text), those the tutorial
 	# manager shows by name: the battle lesson's start and its refusal, and the tutorial's end.
 	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
@@ -748,7 +750,41 @@ def system_dat():
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
 			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
 	growth_tables(files)
+	loader_tables(files)
 	return files
+
+
+# loaders (issue 41)
+def loader_tables(files):
+	"""Issue 41 (h41a): the tables of the first-commit loaders joined to the start, each in its
+	reader's layout."""
+	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
+	# profile's opens help book 1, the black list's help book 2.
+	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)]])
+	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
+	# guide's (shop 9), the page the web shop's login sends the player on to.
+	files["NNPCUrlDatabin"] = table([[("readInt", 9), ("readUtf8Len1", "event/index.html")]])
+	# The emotions' effects (EmotionEffectData's reader: emotion effect number, effect, seconds,
+	# chance in percent): the wave's (effect 1) shows the spawn sparkle for a second.
+	files["EEmotionEffectDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "spawn"), ("readFloat", 1.0), ("readFloat", 100.0)]])
+	# Where a sheathed weapon goes (SheatheSettingsData's reader: for the right and the left hand a
+	# weapon category, the bone, position, rotation and the second it goes at): the sword and the
+	# staff on the back, the left hand empty.
+	files["SSheatheSettingsDatabin"] = table([[("readByte", category), ("readUtf8Len1", "Bip01 Spine2"), ("readFloat", 0.0), ("readFloat", 0.1), ("readFloat", -0.2),
+		("readFloat", 0.0), ("readFloat", 0.0), ("readFloat", 45.0), ("readFloat", 0.4)]
+		+ [("readByte", 0), ("readUtf8Len1", "")] + [("readFloat", 0.0)] * 7 for category in (1, 2)])
+	# The crystal case's status rates: by the item's level (CrystalCaseStatusAddData: level, rate),
+	# and for soul gems by the build level (build level, rate), the gem's item level and the
+	# equipment's level (status number, level, rate).
+	files["CCrystalCaseStatusAddDatabin"] = table([[("readInt", lv), ("readFloat", rate)] for lv, rate in ((1, 1.0), (2, 1.1))])
+	files["CCrystalCaseSoulGemBuildLvStatusAddDatabin"] = table([[("readInt", lv), ("readFloat", rate)] for lv, rate in ((0, 1.0), (1, 1.1))])
+	files["CCrystalCaseSoulGemStatusAddDatabin"] = table([[("readInt", 1), ("readInt", lv), ("readFloat", rate)] for lv, rate in ((1, 1.0), (2, 1.1))])
+	files["CCrystalCaseSoulGemEqLvStatusAddDatabin"] = table([[("readInt", 1), ("readInt", lv), ("readFloat", rate)] for lv, rate in ((1, 1.0), (2, 1.1))])
+	# A first login's shortcut bar (DefaultShortcutData's reader, version 1: place, kind, skill or
+	# item, emotion bar's emotion): the wave first (kind 3, emotion 1) and the attack (4), jump (5)
+	# and step (6) in the bar's places and the touch stick's; the emotion bar starts empty.
+	files["DDefaultShortcutDatabin"] = table([[("readByte", 0), ("readByte", 3), ("readInt", 1), ("readInt", 0)]]
+		+ [[("readByte", place + 6 * n), ("readByte", kind), ("readInt", 0), ("readInt", 0)] for n in range(5) for place, kind in ((3, 4), (4, 5), (5, 6))], version=1)
 
 
 def growth_tables(files):

@@ -222,5 +222,17 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
         LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
+        // loaders (issue 41, h41a): the windows' help book buttons, the NPCs' web pages, the emotions'
+        // effects, where sheathed weapons go, the crystal case's status rates and a first login's
+        // shortcut bar.
+        LoadContentInviteData(BundleResourceLoadBin(zip, datBundle, 'C' + "ContentInviteData"));
+        LoadNPCUrlData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCUrlData"));
+        LoadEmotionEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionEffectData"));
+        LoadSheatheSettingsData(BundleResourceLoadBin(zip, datBundle, 'S' + "SheatheSettingsData"));
+        LoadCrystalCaseStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseStatusAddData"));
+        LoadCrystalCaseSoulGemBuildLvStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseSoulGemBuildLvStatusAddData"));
+        LoadCrystalCaseSoulGemStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseSoulGemStatusAddData"));
+        LoadCrystalCaseSoulGemEqLvStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseSoulGemEqLvStatusAddData"));
+        LoadDefaultShortcutData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefaultShortcutData"));
     }
 }
