@@ -413,7 +413,7 @@ def system_dat():
 	files["PPetFoodItemDatabin"] = table([[("readInt", 6003), ("readInt", 1), ("readInt", 20)]])
 	# The quests whose rooms may ask for a rescue: the first quest.
 	files["RRescueableQuestDatabin"] = table([[("readInt", 1)]])
-	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": ""}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""},
+	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": "", "skill_motion_no_by_weapon": [1]}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""},
 		{"skill_no": 7, "mot_anim_name": "attack01", "script": "", "weapon_type": 255}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
@@ -783,6 +783,12 @@ def loader_tables(files):
 	# A first login's shortcut bar (DefaultShortcutData's reader, version 1: place, kind, skill or
 	# item, emotion bar's emotion): the wave first (kind 3, emotion 1) and the attack (4), jump (5)
 	# and step (6) in the bar's places and the touch stick's; the emotion bar starts empty.
+	# The skills' motions by weapon (SkillMotionData's reader: number, the casting, invoking and
+	# adjusting motions, two sounds, then each effect with its seconds shown and its start, the sounds'
+	# starts and the motion's cool time): Slash's (1, for every weapon), no motion of its own, half a
+	# second added to its cool time.
+	files["SSkillMotionDatabin"] = table([[("readInt", 1)] + [("readUtf8Len1", "")] * 6 + [("readFloat", 0.0)] * 2
+		+ [("readUtf8Len1", ""), ("readFloat", 0.0), ("readFloat", 0.0)] * 2 + [("readFloat", 0.0)] * 2 + [("readFloat", 0.5)]])
 	files["DDefaultShortcutDatabin"] = table([[("readByte", 0), ("readByte", 3), ("readInt", 1), ("readInt", 0)]]
 		+ [[("readByte", place + 6 * n), ("readByte", kind), ("readInt", 0), ("readInt", 0)] for n in range(5) for place, kind in ((3, 4), (4, 5), (5, 6))], version=1)
 

@@ -223,8 +223,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
         LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
         // loaders (issue 41, h41a): the windows' help book buttons, the NPCs' web pages, the emotions'
-        // effects, where sheathed weapons go, the crystal case's status rates and a first login's
-        // shortcut bar.
+        // effects, where sheathed weapons go, the crystal case's status rates, a first login's
+        // shortcut bar and the skills' motions.
         LoadContentInviteData(BundleResourceLoadBin(zip, datBundle, 'C' + "ContentInviteData"));
         LoadNPCUrlData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCUrlData"));
         LoadEmotionEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionEffectData"));
@@ -234,5 +234,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadCrystalCaseSoulGemStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseSoulGemStatusAddData"));
         LoadCrystalCaseSoulGemEqLvStatusAddData(BundleResourceLoadBin(zip, datBundle, 'C' + "CrystalCaseSoulGemEqLvStatusAddData"));
         LoadDefaultShortcutData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefaultShortcutData"));
+        // The skills' motions join the motions of the packs loaded before the master tables.
+        LoadSkillMotionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillMotionData"), GlobalResources.GLOBAL_RESOURCES.motionData);
     }
 }
