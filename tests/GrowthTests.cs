@@ -462,62 +462,53 @@ public class GrowthTests
 	[Fact]
 	public void ReincarnationNpcReincarnatesThePlayerAndRefusesShortOfMoney()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int money in new[] { 45000, 40000 })
 		{
-			foreach (int money in new[] { 45000, 40000 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+				// the stand-in's OK.
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 				{
-					// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
-					// the stand-in's OK.
-					session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+					string command = request.ReadStdString(false);
+					string args = request.ReadStdString(true);
+					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+					return (output) =>
 					{
-						string command = request.ReadStdString(false);
-						string args = request.ReadStdString(true);
-						string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
-						return (output) =>
-						{
-							output.WriteStdString(command, false);
-							output.WriteStdString(answer, true);
-						};
-					});
-					int asked = -1;
-					session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
-					{
-						asked = request.ReadShort();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-					// Not the first visit, which a notice would open.
-					PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-					FieldSession.Visit("Reincarnation Priest");
-					CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
-					ReincarnationConfirmationWindow confirm = null;
-					Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
-					EngineLoop.Step(5);
-					string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
-					Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
-					// The confirmation's OK tapped.
-					Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
-					if (money < 45000)
-					{
-						EngineLoop.Step(20);
-						Assert.Equal(-1, asked);
-						continue;
-					}
-					OKWindow done = null;
-					Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
-
-					Assert.Equal(0, asked);
-					Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+						output.WriteStdString(command, false);
+						output.WriteStdString(answer, true);
+					};
+				});
+				int asked = -1;
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+				{
+					asked = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+				// Not the first visit, which a notice would open.
+				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+				FieldSession.Visit("Reincarnation Priest");
+				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+				ReincarnationConfirmationWindow confirm = null;
+				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+				EngineLoop.Step(5);
+				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
+				// The confirmation's OK tapped.
+				Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+				if (money < 45000)
+				{
+					EngineLoop.Step(20);
+					Assert.Equal(-1, asked);
+					continue;
 				}
+				OKWindow done = null;
+				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+
+				Assert.Equal(0, asked);
+				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
 		}
 	}
 
@@ -569,10 +560,6 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
-		{
 		using (var session = new MenuSession())
 		{
 			// The player has had a pet (the first-pet achievement, 1012, is cleared).
@@ -642,11 +629,6 @@ public class GrowthTests
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
 		}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
-		}
 	}
 
 	/// <summary>
@@ -657,74 +639,65 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterEvolvesThePetAndRefusesShortOfItems()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int fangs in new[] { 2, 1 })
 		{
-			foreach (int fangs in new[] { 2, 1 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 				{
-					session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
-					{
-						output.WriteShort(1);
-						output.WriteInt(1012);
-						output.WriteBool(true);
-					});
-					// Pet 7, the puppy, at its top level (10).
-					session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
-					{
-						output.WriteShort(1);
-						output.WriteLongLong(7L);
-						output.WriteInt(1);
-						output.WriteBool(false);
-						output.WriteShort(10);
-						output.WriteInt(0);
-						output.WriteByte(0);
-						output.WriteInt(0);
-					});
-					var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
-					session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-					long evolved = 0L;
-					session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
-					{
-						evolved = request.ReadLongLong();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					FieldSession.Visit("Pet Keeper");
-					PetManageWindow pets = null;
-					Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
-					// The synthesis and evolution button, tapped until the window has loaded (taps are
-					// ignored before).
-					Assert.True(EngineLoop.StepUntil(() =>
-					{
-						pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
-						return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
-					}, 2000, 5));
-					FieldSession.Press("Btn_Evolution");
-					PetBar puppy = null;
-					Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
-					Taps.Press(puppy.gameObject);
-					// The evolve button, once the window has checked the items (switched on or off).
-					GameObject evolve = null;
-					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
-						&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
-					Taps.Press(evolve);
-					if (fangs < 2)
-					{
-						EngineLoop.Step(20);
-						Assert.Equal(0L, evolved);
-						continue;
-					}
-					Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
-
-					Assert.Equal(7L, evolved);
+					output.WriteShort(1);
+					output.WriteInt(1012);
+					output.WriteBool(true);
+				});
+				// Pet 7, the puppy, at its top level (10).
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteLongLong(7L);
+					output.WriteInt(1);
+					output.WriteBool(false);
+					output.WriteShort(10);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				});
+				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+				long evolved = 0L;
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
+				{
+					evolved = request.ReadLongLong();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				FieldSession.Visit("Pet Keeper");
+				PetManageWindow pets = null;
+				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+				// The synthesis and evolution button, tapped until the window has loaded (taps are
+				// ignored before).
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
+					return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
+				}, 2000, 5));
+				FieldSession.Press("Btn_Evolution");
+				PetBar puppy = null;
+				Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
+				Taps.Press(puppy.gameObject);
+				// The evolve button, once the window has checked the items (switched on or off).
+				GameObject evolve = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
+					&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+				Taps.Press(evolve);
+				if (fangs < 2)
+				{
+					EngineLoop.Step(20);
+					Assert.Equal(0L, evolved);
+					continue;
 				}
+				Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
+
+				Assert.Equal(7L, evolved);
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
 		}
 	}
 
@@ -737,80 +710,71 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterFeedsTheTakenPetTheFoodChosen()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int owner = PlayerController.inst.fieldPlayer.playerNo;
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 			{
-				int owner = PlayerController.inst.fieldPlayer.playerNo;
-				session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
+			});
+			long fed = 0L, food = 0L;
+			// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteLongLong(7L);
+				output.WriteInt(1);
+				output.WriteBool(false);
+				output.WriteShort((short)(fed == 0L ? 1 : 2));
+				output.WriteInt(0);
+				output.WriteByte(1);
+				output.WriteInt(owner);
+			});
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+			int amount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
+			{
+				fed = request.ReadLongLong();
+				request.ReadShort();
+				food = request.ReadLongLong();
+				amount = request.ReadShort();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Pet Keeper");
+			PetManageWindow pets = null;
+			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+			// The food button, tapped until the window and its status manager have loaded and taken
+			// it (taps are ignored before, and blocked while a connect dialog is shown).
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
 				{
-					output.WriteShort(1);
-					output.WriteInt(1012);
-					output.WriteBool(true);
-				});
-				long fed = 0L, food = 0L;
-				// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
-				{
-					output.WriteShort(1);
-					output.WriteLongLong(7L);
-					output.WriteInt(1);
-					output.WriteBool(false);
-					output.WriteShort((short)(fed == 0L ? 1 : 2));
-					output.WriteInt(0);
-					output.WriteByte(1);
-					output.WriteInt(owner);
-				});
-				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
-				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-				int amount = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
-				{
-					fed = request.ReadLongLong();
-					request.ReadShort();
-					food = request.ReadLongLong();
-					amount = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				FieldSession.Visit("Pet Keeper");
-				PetManageWindow pets = null;
-				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
-				// The food button, tapped until the window and its status manager have loaded and taken
-				// it (taps are ignored before, and blocked while a connect dialog is shown).
-				Assert.True(EngineLoop.StepUntil(() =>
-				{
-					if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
-					{
-						pets.OnChildClick(pets.transform.Find("FoodButton").gameObject);
-						EngineLoop.Step(20);
-					}
-					return !pets.gameObject.activeSelf;
-				}, 200, 5));
-				PetFoodChooseMenu choose = null;
-				PetFoodBar potion = null;
-				Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
-					&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
-				// The bar tapped opens the potion's detail with its count (one), decided.
-				potion.SendMessage("OnClick");
-				CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
-				CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
-				CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
-				Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
+					pets.OnChildClick(pets.transform.Find("FoodButton").gameObject);
+					EngineLoop.Step(20);
+				}
+				return !pets.gameObject.activeSelf;
+			}, 200, 5));
+			PetFoodChooseMenu choose = null;
+			PetFoodBar potion = null;
+			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
+				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
+			// The bar tapped opens the potion's detail with its count (one), decided.
+			potion.SendMessage("OnClick");
+			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
+			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
+			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
-				Assert.Equal(7L, fed);
-				Assert.Equal(99L, food);
-				Assert.Equal(1, amount);
-				// The result's OK brings back the pet window, which shows the fed pet's new level.
-				CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
-				Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
-					&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
-			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
+			Assert.Equal(7L, fed);
+			Assert.Equal(99L, food);
+			Assert.Equal(1, amount);
+			// The result's OK brings back the pet window, which shows the fed pet's new level.
+			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
+				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 		}
 	}
 
@@ -823,74 +787,54 @@ public class GrowthTests
 	[Fact]
 	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		// The looks a character can take (the character making's parts and colours): two of each.
-		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
-		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int money in new[] { 1000, 999 })
+		using (var session = new MenuSession())
 		{
-			foreach (int money in new[] { 1000, 999 })
-			using (var session = new MenuSession((server) =>
+			int asked = 0, face = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 			{
-				resources.charaHairTypeList = resources.charaFaceTypeList = parts;
-				resources.charaHairColorList = resources.charaSkinColorList = colors;
-			}))
+				request.ReadByte();
+				request.ReadByte();
+				request.ReadByte();
+				face = request.ReadShort();
+				request.ReadBool();
+				asked = request.ReadShort();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+			// Not the first visit, which a notice would open.
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
+			FieldSession.Visit("Hairdresser");
+			HairSalonBar other = null;
+			Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
+			EngineLoop.Step(5);
+			// The other hair's bar tapped.
+			Taps.Press(other.gameObject);
+			EngineLoop.Step(5);
+			if (money < 1000)
 			{
-				int asked = 0, face = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
-				{
-					request.ReadByte();
-					request.ReadByte();
-					request.ReadByte();
-					face = request.ReadShort();
-					request.ReadBool();
-					asked = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-				// Not the first visit, which a notice would open.
-				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
-				FieldSession.Visit("Hairdresser");
-				HairSalonBar other = null;
-				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
-				EngineLoop.Step(5);
-				// The other hair's bar tapped.
-				Taps.Press(other.gameObject);
-				EngineLoop.Step(5);
-				if (money < 1000)
-				{
-					// The OK button, left off by the money short, takes no tap.
-					Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
-					EngineLoop.Step(20);
-					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
-					Assert.Equal(0, asked);
-					continue;
-				}
-				// The menu's OK button, which the choice made has switched on.
-				FieldSession.Press(Module.gxo<string>(3289292817u));
-				CharacterTests.Tap<YesNoWindow>("Button_OK");
-				// After the reply the salon asks whether to go on.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
-
-				Assert.Equal(1, asked);
-				Assert.Equal(-1, face);
-
-				Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
-				Assert.Equal(11, PlayerController.inst.GetAvatar.hair_id);
-				// Leaving closes the salon.
-				CharacterTests.Tap<YesNoWindow>("Button_NG");
-				Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
+				// The OK button, left off by the money short, takes no tap.
+				Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
+				EngineLoop.Step(20);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
+				Assert.Equal(0, asked);
+				continue;
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
-			resources.charaHairTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
-			resources.charaFaceTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
-			resources.charaHairColorList = new System.Collections.Generic.List<CharactorColorInfo>();
-			resources.charaSkinColorList = new System.Collections.Generic.List<CharactorColorInfo>();
+			// The menu's OK button, which the choice made has switched on.
+			FieldSession.Press(Module.gxo<string>(3289292817u));
+			CharacterTests.Tap<YesNoWindow>("Button_OK");
+			// After the reply the salon asks whether to go on.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
+
+			Assert.Equal(1, asked);
+			Assert.Equal(-1, face);
+
+			// Hair type 1 of the shipped character making's parts, whose model is the shipped part1.
+			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
+			// Leaving closes the salon.
+			CharacterTests.Tap<YesNoWindow>("Button_NG");
+			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
 		}
 	}
 }
