@@ -83,9 +83,9 @@ public class GrowthTests
 				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
 				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
 
-				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
+				Taps.Press(slash.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
+				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				// A skill not marked active takes no shortcut, which the window says once it is learned.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
@@ -137,9 +137,9 @@ public class GrowthTests
 					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
 					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 
-					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+					Taps.Press(guard.gameObject);
 					// The detail's learn or level-up button tapped (its click relay).
-					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
+					Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
 					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 					CharacterTests.Tap<YesNoExec>("Button_Yes");
 					EngineLoop.Step(20);
@@ -186,16 +186,16 @@ public class GrowthTests
 				session.Open(MainMenuExec.UIManagerKind.SKILL);
 				SkillItemBar heal = null;
 				Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
-				heal.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(heal.gameObject);
+				Taps.Press(heal.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
+				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
 				SkillBranchWindow branch = null;
 				SkillItemBar[] offered = null;
 				Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
 					&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
 				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
 
-				offered[1].GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(offered[1].gameObject);
+				Taps.Press(offered[1].gameObject);
 				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
@@ -242,14 +242,14 @@ public class GrowthTests
 			session.Open(MainMenuExec.UIManagerKind.SKILL);
 			SkillItemBar guard = null;
 			Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
-			guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+			Taps.Press(guard.gameObject);
 			SkillDetailWindow detail = null;
 			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<SkillDetailWindow>()) != null, 2000, 5));
 			// The setting bar moved to its end: the third setting, 90 seconds.
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
-			detail.transform.Find("SkillDetailWindow_SkillBoostButton").SendMessage("OnClick");
+			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
 			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
@@ -329,30 +329,34 @@ public class GrowthTests
 				FieldSession.Visit("Second Job Master");
 				// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
 				// skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				SecondJobChangeMenu menu = null;
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
-				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
+				// One main menu made, shown or hidden.
+				Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
 				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
 				session.AnswerStatus(1);
 				var log = new System.IO.StringWriter();
 				session.Server.LogTo = log;
 				// The menu's OK button tapped (its click relay).
-				menu.transform.Find("OKBtn").SendMessage("OnClick");
+				Taps.Press(menu.transform.Find("OKBtn").gameObject);
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
 				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
 				Assert.Equal(1, asked);
-				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
+				Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
 				// The shortcut bar's skill check after the change read the learned skills again.
 				lock (log)
 				{
 					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 				}
-				SecondJobChangeMenuManager.Inst.Close();
+				// The menu's close button, a frame after the menu is back (a tap in the frame it
+				// comes back is taken as the OK's), closes it.
+				EngineLoop.Step(1);
+				Taps.Press(menu.transform.Find("CancelBtn").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 			}
 		}
@@ -383,7 +387,7 @@ public class GrowthTests
 					if (text != null && !string.IsNullOrEmpty(text.text) && !shown.Contains(text.text))
 					{
 						shown.Add(text.text);
-						UGUI.PagedMessageWindow.DestroyWindow();
+						Taps.Press("skipButton");
 					}
 				}
 				return UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null;
@@ -433,7 +437,7 @@ public class GrowthTests
 				FieldSession.Visit("Third Job Master");
 				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
 				// bonus skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				ThirdJobChangeMenu menu = null;
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
@@ -441,7 +445,7 @@ public class GrowthTests
 
 				session.AnswerStatus(21);
 				// The menu's OK button tapped (its click relay).
-				menu.transform.Find("OKButton").SendMessage("OnClick");
+				Taps.Press(menu.transform.Find("OKButton").gameObject);
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 				Assert.Equal(21, asked);
@@ -605,7 +609,7 @@ public class GrowthTests
 			PetChooseMenu choose = null;
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				pets.OnChildClick(pets.transform.Find("SellButton").gameObject);
+				Taps.Press(pets.transform.Find("SellButton").gameObject);
 				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
 			}, 2000, 5));
 			// The locked pet is not offered.
@@ -613,14 +617,14 @@ public class GrowthTests
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
 			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
 			// to the sale.
-			choose.transform.Find("m_DetailCheck").SendMessage("OnClick");
+			Taps.Press(choose.transform.Find("m_DetailCheck").gameObject);
 			foreach (PetBar bar in offered)
 			{
-				bar.SendMessage("OnClick");
+				Taps.Press(bar.gameObject);
 				EngineLoop.Step(2);
 			}
 			// The OK label's button.
-			choose.OnChildClick(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
 			EngineLoop.Step(2);
 			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
@@ -676,7 +680,7 @@ public class GrowthTests
 				// ignored before).
 				Assert.True(EngineLoop.StepUntil(() =>
 				{
-					pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
+					Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
 					return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
 				}, 2000, 5));
 				FieldSession.Press("Btn_Evolution");
@@ -752,7 +756,7 @@ public class GrowthTests
 			{
 				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
 				{
-					pets.OnChildClick(pets.transform.Find("FoodButton").gameObject);
+					Taps.Press(pets.transform.Find("FoodButton").gameObject);
 					EngineLoop.Step(20);
 				}
 				return !pets.gameObject.activeSelf;
@@ -762,7 +766,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
 			// The bar tapped opens the potion's detail with its count (one), decided.
-			potion.SendMessage("OnClick");
+			Taps.Press(potion.gameObject);
 			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
 			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
 			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
