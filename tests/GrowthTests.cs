@@ -140,7 +140,7 @@ public class GrowthTests
 					Taps.Press(guard.gameObject);
 					// The detail's learn or level-up button tapped (its click relay).
 					Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+					Press<SkillLevelUpWindow>("LearnButton");
 					CharacterTests.Tap<YesNoExec>("Button_Yes");
 					EngineLoop.Step(20);
 
@@ -196,7 +196,7 @@ public class GrowthTests
 				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
 
 				Taps.Press(offered[1].gameObject);
-				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+				Press<SkillLevelUpWindow>("LearnButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
 
@@ -250,7 +250,7 @@ public class GrowthTests
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
 			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
-			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
+			Press<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
@@ -295,6 +295,16 @@ public class GrowthTests
 			// DEX, STR, INT, MEN, VIT
 			Assert.Equal(new short[] { 0, 1, 0, 0, 0 }, applied);
 		}
+	}
+
+	// Presses the shown button of that name on the shown window of that kind as a touch does (its
+	// click relay hands the tap on to the window).
+	static void Press<T>(string button) where T : Component
+	{
+		GameObject pressed = null;
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() is T window && window.gameObject.activeInHierarchy
+			&& (pressed = Array.Find(window.GetComponentsInChildren<Transform>(), (each) => each.name == button)?.gameObject) != null, 2000, 5), typeof(T).Name + " " + button + " not shown");
+		Taps.Press(pressed);
 	}
 
 	// The text a window's label of that name shows.
@@ -493,7 +503,7 @@ public class GrowthTests
 				// Not the first visit, which a notice would open.
 				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
 				FieldSession.Visit("Reincarnation Priest");
-				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
+				Press<ReincarnationWindow>("BTN__OK_00");
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				EngineLoop.Step(5);
@@ -626,7 +636,7 @@ public class GrowthTests
 			// The OK label's button.
 			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
 			EngineLoop.Step(2);
-			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
+			Press<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
@@ -768,15 +778,15 @@ public class GrowthTests
 			// The bar tapped opens the potion's detail with its count (one), decided.
 			Taps.Press(potion.gameObject);
 			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
-			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
-			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
+			Press<PetFoodChooseMenu>("Decide1");
+			Press<PetFoodUseConfirmMenu>("OKButton");
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
 			Assert.Equal(7L, fed);
 			Assert.Equal(99L, food);
 			Assert.Equal(1, amount);
 			// The result's OK brings back the pet window, which shows the fed pet's new level.
-			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
+			Press<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
 				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 		}
@@ -826,7 +836,7 @@ public class GrowthTests
 			}
 			// The menu's OK button, which the choice made has switched on.
 			FieldSession.Press(Module.gxo<string>(3289292817u));
-			CharacterTests.Tap<YesNoWindow>("Button_OK");
+			Press<YesNoWindow>("Button_OK");
 			// After the reply the salon asks whether to go on.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
 
@@ -837,7 +847,7 @@ public class GrowthTests
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
 			// Leaving closes the salon.
-			CharacterTests.Tap<YesNoWindow>("Button_NG");
+			Press<YesNoWindow>("Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
 		}
 	}
