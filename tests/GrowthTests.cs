@@ -52,51 +52,42 @@ public class GrowthTests
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int learned = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 			{
-				int learned = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				learned = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// The learned skills: none until the server has taught one.
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteShort((short)(learned == 0 ? 0 : 1));
+				if (learned != 0)
 				{
-					learned = request.ReadInt();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				// The learned skills: none until the server has taught one.
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort((short)(learned == 0 ? 0 : 1));
-					if (learned != 0)
-					{
-						output.WriteInt(learned);
-						output.WriteBool(false);
-					}
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.AnswerStatus(1);
-				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
-				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				SkillItemBar slash = null;
-				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
-				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+					output.WriteInt(learned);
+					output.WriteBool(false);
+				}
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.AnswerStatus(1);
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			SkillItemBar slash = null;
+			Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
+			Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
 
-				Taps.Press(slash.gameObject);
-				// The detail's learn or level-up button tapped (its click relay).
-				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				// A skill not marked active takes no shortcut, which the window says once it is learned.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
+			Taps.Press(slash.gameObject);
+			// The detail's learn or level-up button tapped (its click relay).
+			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			// A skill not marked active takes no shortcut, which the window says once it is learned.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
-				Assert.Equal(101, learned);
-				Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			Assert.Equal(101, learned);
+			Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
 		}
 	}
 
@@ -108,49 +99,41 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
 	{
-		try
+		foreach (int jobExp in new[] { 50, 49 })
 		{
-			foreach (int jobExp in new[] { 50, 49 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 				{
-					int learned = 0;
-					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
-					{
-						learned = request.ReadInt();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					// Guard is learned.
-					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-					{
-						output.WriteInt(1);
-						output.WriteShort(1);
-						output.WriteInt(111);
-						output.WriteBool(false);
-						output.WriteShort(0);
-						output.WriteShort(0);
-					});
-					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
-					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-					session.Open(MainMenuExec.UIManagerKind.SKILL);
-					SkillItemBar guard = null;
-					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
-					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// Guard is learned.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort(1);
+					output.WriteInt(111);
+					output.WriteBool(false);
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar guard = null;
+				Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+				Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 
-					Taps.Press(guard.gameObject);
-					// The detail's learn or level-up button tapped (its click relay).
-					Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-					Press<SkillLevelUpWindow>("LearnButton");
-					CharacterTests.Tap<YesNoExec>("Button_Yes");
-					EngineLoop.Step(20);
+				Taps.Press(guard.gameObject);
+				// The detail's learn or level-up button tapped (its click relay).
+				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+				Press<SkillLevelUpWindow>("LearnButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				EngineLoop.Step(20);
 
-					Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
-				}
+				Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
 			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -161,51 +144,43 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillBranchesAndLearnsTheChosenBranch()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int learned = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 			{
-				int learned = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
-				{
-					learned = request.ReadInt();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				// Heal is learned.
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort(1);
-					output.WriteInt(102);
-					output.WriteBool(false);
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
-				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				SkillItemBar heal = null;
-				Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
-				Taps.Press(heal.gameObject);
-				// The detail's learn or level-up button tapped (its click relay).
-				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-				SkillBranchWindow branch = null;
-				SkillItemBar[] offered = null;
-				Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
-					&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
-				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
+				learned = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// Heal is learned.
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteShort(1);
+				output.WriteInt(102);
+				output.WriteBool(false);
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			SkillItemBar heal = null;
+			Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
+			Taps.Press(heal.gameObject);
+			// The detail's learn or level-up button tapped (its click relay).
+			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			SkillBranchWindow branch = null;
+			SkillItemBar[] offered = null;
+			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
+				&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
+			Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
 
-				Taps.Press(offered[1].gameObject);
-				Press<SkillLevelUpWindow>("LearnButton");
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
+			Taps.Press(offered[1].gameObject);
+			Press<SkillLevelUpWindow>("LearnButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
 
-				Assert.Equal(104, learned);
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			Assert.Equal(104, learned);
 		}
 	}
 
@@ -321,58 +296,51 @@ public class GrowthTests
 	[Fact]
 	public void SecondJobChangeNpcChangesTheJob()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
 			{
-				int asked = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+				asked = request.ReadInt();
+				return (output) =>
 				{
-					asked = request.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteInt(0);
-					};
-				});
-				session.AnswerStatus(11);
-				FieldSession.Visit("Second Job Master");
-				// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
-				// skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				SecondJobChangeMenu menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
-				// One main menu made, shown or hidden.
-				Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
-				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			session.AnswerStatus(11);
+			FieldSession.Visit("Second Job Master");
+			// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
+			// skills learned on opening (none) are shown.
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			SecondJobChangeMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
+			// One main menu made, shown or hidden.
+			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
+			Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
-				session.AnswerStatus(1);
-				var log = new System.IO.StringWriter();
-				session.Server.LogTo = log;
-				// The menu's OK button tapped (its click relay).
-				Taps.Press(menu.transform.Find("OKBtn").gameObject);
-				CharacterTests.Tap<OKWindow>("ComfirmationButton");
-				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
+			session.AnswerStatus(1);
+			var log = new System.IO.StringWriter();
+			session.Server.LogTo = log;
+			// The menu's OK button tapped (its click relay).
+			Taps.Press(menu.transform.Find("OKBtn").gameObject);
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
-				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
-				Assert.Equal(1, asked);
-				Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
-				// The shortcut bar's skill check after the change read the learned skills again.
-				lock (log)
-				{
-					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
-				}
-				// The menu's close button, a frame after the menu is back (a tap in the frame it
-				// comes back is taken as the OK's), closes it.
-				EngineLoop.Step(1);
-				Taps.Press(menu.transform.Find("CancelBtn").gameObject);
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
+			Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
+			Assert.Equal(1, asked);
+			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
+			// The shortcut bar's skill check after the change read the learned skills again.
+			lock (log)
+			{
+				Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			// The menu's close button, a frame after the menu is back (a tap in the frame it
+			// comes back is taken as the OK's), closes it.
+			EngineLoop.Step(1);
+			Taps.Press(menu.transform.Find("CancelBtn").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 		}
 	}
 
@@ -416,54 +384,47 @@ public class GrowthTests
 	[Fact]
 	public void ThirdJobChangeNpcChangesTheJob()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			// The knight and the paladin in the player's job storage.
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
 			{
-				// The knight and the paladin in the player's job storage.
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
+				output.WriteShort(2);
+				foreach (int job in new[] { 11, 21 })
 				{
-					output.WriteShort(2);
-					foreach (int job in new[] { 11, 21 })
-					{
-						output.WriteByte(job);
-						output.WriteInt(0);
-						output.WriteInt(0);
-					}
-				});
-				int asked = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+					output.WriteByte(job);
+					output.WriteInt(0);
+					output.WriteInt(0);
+				}
+			});
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+			{
+				asked = request.ReadInt();
+				return (output) =>
 				{
-					asked = request.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteInt(0);
-					};
-				});
-				session.AnswerStatus(11);
-				// The third job already opened for this player (its release notice seen).
-				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
-				FieldSession.Visit("Third Job Master");
-				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
-				// bonus skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				ThirdJobChangeMenu menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
-				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			session.AnswerStatus(11);
+			// The third job already opened for this player (its release notice seen).
+			PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
+			FieldSession.Visit("Third Job Master");
+			// The gatekeeper's message skipped whenever shown (its skip button's close), until the
+			// bonus skills learned on opening (none) are shown.
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			ThirdJobChangeMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
+			Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
-				session.AnswerStatus(21);
-				// The menu's OK button tapped (its click relay).
-				Taps.Press(menu.transform.Find("OKButton").gameObject);
-				CharacterTests.Tap<OKWindow>("ComfirmationButton");
-				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
-				Assert.Equal(21, asked);
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			session.AnswerStatus(21);
+			// The menu's OK button tapped (its click relay).
+			Taps.Press(menu.transform.Find("OKButton").gameObject);
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
+			Assert.Equal(21, asked);
 		}
 	}
 
