@@ -82,7 +82,7 @@ public class GrowthTests
 			Taps.Press(slash.gameObject);
 			// The detail's learn or level-up button tapped (its click relay).
 			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Press<YesNoExec>("Button_Yes");
 			// A skill not marked active takes no shortcut, which the window says once it is learned.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
@@ -129,7 +129,7 @@ public class GrowthTests
 				// The detail's learn or level-up button tapped (its click relay).
 				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
 				Press<SkillLevelUpWindow>("LearnButton");
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Press<YesNoExec>("Button_Yes");
 				EngineLoop.Step(20);
 
 				Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
@@ -177,7 +177,7 @@ public class GrowthTests
 
 			Taps.Press(offered[1].gameObject);
 			Press<SkillLevelUpWindow>("LearnButton");
-			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Press<YesNoExec>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
 
 			Assert.Equal(104, learned);
