@@ -738,7 +738,7 @@ public class GrowthTests
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
 			// The bar tapped opens the potion's detail with its count (one), decided.
 			Taps.Press(potion.gameObject);
-			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
+			Press<ItemDetailPreviewWindow>("Decide1");
 			Press<PetFoodChooseMenu>("Decide1");
 			Press<PetFoodUseConfirmMenu>("OKButton");
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
