@@ -52,51 +52,42 @@ public class GrowthTests
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int learned = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 			{
-				int learned = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
+				learned = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// The learned skills: none until the server has taught one.
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteShort((short)(learned == 0 ? 0 : 1));
+				if (learned != 0)
 				{
-					learned = request.ReadInt();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				// The learned skills: none until the server has taught one.
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (request) => (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort((short)(learned == 0 ? 0 : 1));
-					if (learned != 0)
-					{
-						output.WriteInt(learned);
-						output.WriteBool(false);
-					}
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.AnswerStatus(1);
-				// The server signed in to (not a WvW one), on which the boosted skills are asked for.
-				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				SkillItemBar slash = null;
-				Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
-				Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+					output.WriteInt(learned);
+					output.WriteBool(false);
+				}
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.AnswerStatus(1);
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			SkillItemBar slash = null;
+			Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
+			Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
 
-				slash.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(slash.gameObject);
-				// The detail's learn or level-up button tapped (its click relay).
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				// A skill not marked active takes no shortcut, which the window says once it is learned.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
+			Taps.Press(slash.gameObject);
+			// The detail's learn or level-up button tapped (its click relay).
+			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			Press<YesNoExec>("Button_Yes");
+			// A skill not marked active takes no shortcut, which the window says once it is learned.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
-				Assert.Equal(101, learned);
-				Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			Assert.Equal(101, learned);
+			Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
 		}
 	}
 
@@ -108,49 +99,41 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillLevelsUpAndIsRefusedShortOfJobExp()
 	{
-		try
+		foreach (int jobExp in new[] { 50, 49 })
 		{
-			foreach (int jobExp in new[] { 50, 49 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				int learned = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 				{
-					int learned = 0;
-					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
-					{
-						learned = request.ReadInt();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					// Guard is learned.
-					session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-					{
-						output.WriteInt(1);
-						output.WriteShort(1);
-						output.WriteInt(111);
-						output.WriteBool(false);
-						output.WriteShort(0);
-						output.WriteShort(0);
-					});
-					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
-					ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-					session.Open(MainMenuExec.UIManagerKind.SKILL);
-					SkillItemBar guard = null;
-					Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
-					Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
+					learned = request.ReadInt();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				// Guard is learned.
+				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+				{
+					output.WriteInt(1);
+					output.WriteShort(1);
+					output.WriteInt(111);
+					output.WriteBool(false);
+					output.WriteShort(0);
+					output.WriteShort(0);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 0, jobExp));
+				session.Open(MainMenuExec.UIManagerKind.SKILL);
+				SkillItemBar guard = null;
+				Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+				Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 
-					guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
-					// The detail's learn or level-up button tapped (its click relay).
-					UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
-					CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
-					CharacterTests.Tap<YesNoExec>("Button_Yes");
-					EngineLoop.Step(20);
+				Taps.Press(guard.gameObject);
+				// The detail's learn or level-up button tapped (its click relay).
+				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+				Press<SkillLevelUpWindow>("LearnButton");
+				Press<YesNoExec>("Button_Yes");
+				EngineLoop.Step(20);
 
-					Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
-				}
+				Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
 			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -161,51 +144,43 @@ public class GrowthTests
 	[Fact]
 	public void LearnedSkillBranchesAndLearnsTheChosenBranch()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int learned = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
 			{
-				int learned = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LERN_KBN, (request) =>
-				{
-					learned = request.ReadInt();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				// Heal is learned.
-				session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
-				{
-					output.WriteInt(1);
-					output.WriteShort(1);
-					output.WriteInt(102);
-					output.WriteBool(false);
-					output.WriteShort(0);
-					output.WriteShort(0);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
-				ServerInfo.currentServerInfo = new ServerInfo(false, 1, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-				session.Open(MainMenuExec.UIManagerKind.SKILL);
-				SkillItemBar heal = null;
-				Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
-				heal.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(heal.gameObject);
-				// The detail's learn or level-up button tapped (its click relay).
-				UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").SendMessage("OnClick");
-				SkillBranchWindow branch = null;
-				SkillItemBar[] offered = null;
-				Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
-					&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
-				Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
+				learned = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// Heal is learned.
+			session.Server.Answer(PacketType.PACKET_TYPE_LERNING_SKILL_LOAD_KBN, (output) =>
+			{
+				output.WriteInt(1);
+				output.WriteShort(1);
+				output.WriteInt(102);
+				output.WriteBool(false);
+				output.WriteShort(0);
+				output.WriteShort(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(2, 0, 100));
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			SkillItemBar heal = null;
+			Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
+			Taps.Press(heal.gameObject);
+			// The detail's learn or level-up button tapped (its click relay).
+			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			SkillBranchWindow branch = null;
+			SkillItemBar[] offered = null;
+			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
+				&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
+			Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
 
-				offered[1].GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(offered[1].gameObject);
-				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
+			Taps.Press(offered[1].gameObject);
+			Press<SkillLevelUpWindow>("LearnButton");
+			Press<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
 
-				Assert.Equal(104, learned);
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			Assert.Equal(104, learned);
 		}
 	}
 
@@ -242,15 +217,15 @@ public class GrowthTests
 			session.Open(MainMenuExec.UIManagerKind.SKILL);
 			SkillItemBar guard = null;
 			Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
-			guard.GetComponentInParent<ScrollBarPanel_lambda>().OnChildClick(guard.gameObject);
+			Taps.Press(guard.gameObject);
 			SkillDetailWindow detail = null;
 			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<SkillDetailWindow>()) != null, 2000, 5));
 			// The setting bar moved to its end: the third setting, 90 seconds.
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
-			detail.transform.Find("SkillDetailWindow_SkillBoostButton").SendMessage("OnClick");
-			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
+			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
+			Press<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
@@ -297,6 +272,16 @@ public class GrowthTests
 		}
 	}
 
+	// Presses the shown button of that name on the shown window of that kind as a touch does (its
+	// click relay hands the tap on to the window).
+	static void Press<T>(string button) where T : Component
+	{
+		GameObject pressed = null;
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() is T window && window.gameObject.activeInHierarchy
+			&& (pressed = Array.Find(window.GetComponentsInChildren<Transform>(), (each) => each.name == button)?.gameObject) != null, 2000, 5), typeof(T).Name + " " + button + " not shown");
+		Taps.Press(pressed);
+	}
+
 	// The text a window's label of that name shows.
 	static string Label(Component window, string name)
 	{
@@ -311,54 +296,51 @@ public class GrowthTests
 	[Fact]
 	public void SecondJobChangeNpcChangesTheJob()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
 			{
-				int asked = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+				asked = request.ReadInt();
+				return (output) =>
 				{
-					asked = request.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteInt(0);
-					};
-				});
-				session.AnswerStatus(11);
-				FieldSession.Visit("Second Job Master");
-				// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
-				// skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				SecondJobChangeMenu menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
-				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
-				Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			session.AnswerStatus(11);
+			FieldSession.Visit("Second Job Master");
+			// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
+			// skills learned on opening (none) are shown.
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			SecondJobChangeMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
+			// One main menu made, shown or hidden.
+			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
+			Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
-				session.AnswerStatus(1);
-				var log = new System.IO.StringWriter();
-				session.Server.LogTo = log;
-				// The menu's OK button tapped (its click relay).
-				menu.transform.Find("OKBtn").SendMessage("OnClick");
-				CharacterTests.Tap<OKWindow>("ComfirmationButton");
-				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
+			session.AnswerStatus(1);
+			var log = new System.IO.StringWriter();
+			session.Server.LogTo = log;
+			// The menu's OK button tapped (its click relay).
+			Taps.Press(menu.transform.Find("OKBtn").gameObject);
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
-				Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
-				Assert.Equal(1, asked);
-				Assert.Single(UnityEngine.Object.FindObjectsOfType<SecondJobChangeMenu>());
-				// The shortcut bar's skill check after the change read the learned skills again.
-				lock (log)
-				{
-					Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
-				}
-				SecondJobChangeMenuManager.Inst.Close();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
+			Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
+			Assert.Equal(1, asked);
+			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
+			// The shortcut bar's skill check after the change read the learned skills again.
+			lock (log)
+			{
+				Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			// The menu's close button, a frame after the menu is back (a tap in the frame it
+			// comes back is taken as the OK's), closes it.
+			EngineLoop.Step(1);
+			Taps.Press(menu.transform.Find("CancelBtn").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 		}
 	}
 
@@ -383,7 +365,7 @@ public class GrowthTests
 					if (text != null && !string.IsNullOrEmpty(text.text) && !shown.Contains(text.text))
 					{
 						shown.Add(text.text);
-						UGUI.PagedMessageWindow.DestroyWindow();
+						Taps.Press("skipButton");
 					}
 				}
 				return UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null;
@@ -402,54 +384,47 @@ public class GrowthTests
 	[Fact]
 	public void ThirdJobChangeNpcChangesTheJob()
 	{
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			// The knight and the paladin in the player's job storage.
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
 			{
-				// The knight and the paladin in the player's job storage.
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_STRAGE, (output) =>
+				output.WriteShort(2);
+				foreach (int job in new[] { 11, 21 })
 				{
-					output.WriteShort(2);
-					foreach (int job in new[] { 11, 21 })
-					{
-						output.WriteByte(job);
-						output.WriteInt(0);
-						output.WriteInt(0);
-					}
-				});
-				int asked = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+					output.WriteByte(job);
+					output.WriteInt(0);
+					output.WriteInt(0);
+				}
+			});
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_JOB_CHANGE_KBN, (request) =>
+			{
+				asked = request.ReadInt();
+				return (output) =>
 				{
-					asked = request.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteInt(0);
-					};
-				});
-				session.AnswerStatus(11);
-				// The third job already opened for this player (its release notice seen).
-				PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
-				FieldSession.Visit("Third Job Master");
-				// The gatekeeper's message skipped whenever shown (its skip button's close), until the
-				// bonus skills learned on opening (none) are shown.
-				Assert.True(EngineLoop.StepUntil(() => { UGUI.PagedMessageWindow.DestroyWindow(); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				ThirdJobChangeMenu menu = null;
-				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
-				Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(0);
+				};
+			});
+			session.AnswerStatus(11);
+			// The third job already opened for this player (its release notice seen).
+			PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
+			FieldSession.Visit("Third Job Master");
+			// The gatekeeper's message skipped whenever shown (its skip button's close), until the
+			// bonus skills learned on opening (none) are shown.
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			ThirdJobChangeMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
+			Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
 
-				session.AnswerStatus(21);
-				// The menu's OK button tapped (its click relay).
-				menu.transform.Find("OKButton").SendMessage("OnClick");
-				CharacterTests.Tap<OKWindow>("ComfirmationButton");
-				Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
-				Assert.Equal(21, asked);
-			}
-		}
-		finally
-		{
-			ServerInfo.currentServerInfo = null;
+			session.AnswerStatus(21);
+			// The menu's OK button tapped (its click relay).
+			Taps.Press(menu.transform.Find("OKButton").gameObject);
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
+			Assert.Equal(21, asked);
 		}
 	}
 
@@ -462,62 +437,53 @@ public class GrowthTests
 	[Fact]
 	public void ReincarnationNpcReincarnatesThePlayerAndRefusesShortOfMoney()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int money in new[] { 45000, 40000 })
 		{
-			foreach (int money in new[] { 45000, 40000 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
+				// the stand-in's OK.
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 				{
-					// The herb quest (2) is cleared (QUEST_CLEAR_CHECK answers 16); other commands take
-					// the stand-in's OK.
-					session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+					string command = request.ReadStdString(false);
+					string args = request.ReadStdString(true);
+					string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
+					return (output) =>
 					{
-						string command = request.ReadStdString(false);
-						string args = request.ReadStdString(true);
-						string answer = command == GameCommandConsts.QUEST_CLEAR_CHECK && args == "2" ? "16" : "0";
-						return (output) =>
-						{
-							output.WriteStdString(command, false);
-							output.WriteStdString(answer, true);
-						};
-					});
-					int asked = -1;
-					session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
-					{
-						asked = request.ReadShort();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-					// Not the first visit, which a notice would open.
-					PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
-					FieldSession.Visit("Reincarnation Priest");
-					CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
-					ReincarnationConfirmationWindow confirm = null;
-					Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
-					EngineLoop.Step(5);
-					string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
-					Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
-					// The confirmation's OK tapped.
-					Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
-					if (money < 45000)
-					{
-						EngineLoop.Step(20);
-						Assert.Equal(-1, asked);
-						continue;
-					}
-					OKWindow done = null;
-					Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
-
-					Assert.Equal(0, asked);
-					Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
+						output.WriteStdString(command, false);
+						output.WriteStdString(answer, true);
+					};
+				});
+				int asked = -1;
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_EXEC, (request) =>
+				{
+					asked = request.ReadShort();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+				// Not the first visit, which a notice would open.
+				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
+				FieldSession.Visit("Reincarnation Priest");
+				Press<ReincarnationWindow>("BTN__OK_00");
+				ReincarnationConfirmationWindow confirm = null;
+				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
+				EngineLoop.Step(5);
+				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
+				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
+				// The confirmation's OK tapped.
+				Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+				if (money < 45000)
+				{
+					EngineLoop.Step(20);
+					Assert.Equal(-1, asked);
+					continue;
 				}
+				OKWindow done = null;
+				Assert.True(EngineLoop.StepUntil(() => (done = UnityEngine.Object.FindObjectOfType<OKWindow>()) != null, 2000, 5));
+
+				Assert.Equal(0, asked);
+				Assert.Equal(string.Format(StringTable.GetStringTable((StringTable.TableData)5308), PlayerController.inst.fieldPlayer.playerName), done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
 		}
 	}
 
@@ -569,10 +535,6 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
-		{
 		using (var session = new MenuSession())
 		{
 			// The player has had a pet (the first-pet achievement, 1012, is cleared).
@@ -618,7 +580,7 @@ public class GrowthTests
 			PetChooseMenu choose = null;
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				pets.OnChildClick(pets.transform.Find("SellButton").gameObject);
+				Taps.Press(pets.transform.Find("SellButton").gameObject);
 				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
 			}, 2000, 5));
 			// The locked pet is not offered.
@@ -626,26 +588,21 @@ public class GrowthTests
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
 			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
 			// to the sale.
-			choose.transform.Find("m_DetailCheck").SendMessage("OnClick");
+			Taps.Press(choose.transform.Find("m_DetailCheck").gameObject);
 			foreach (PetBar bar in offered)
 			{
-				bar.SendMessage("OnClick");
+				Taps.Press(bar.gameObject);
 				EngineLoop.Step(2);
 			}
 			// The OK label's button.
-			choose.OnChildClick(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
 			EngineLoop.Step(2);
-			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
+			Press<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
-		}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
 		}
 	}
 
@@ -657,74 +614,65 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterEvolvesThePetAndRefusesShortOfItems()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int fangs in new[] { 2, 1 })
 		{
-			foreach (int fangs in new[] { 2, 1 })
+			using (var session = new MenuSession())
 			{
-				using (var session = new MenuSession())
+				session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 				{
-					session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
-					{
-						output.WriteShort(1);
-						output.WriteInt(1012);
-						output.WriteBool(true);
-					});
-					// Pet 7, the puppy, at its top level (10).
-					session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
-					{
-						output.WriteShort(1);
-						output.WriteLongLong(7L);
-						output.WriteInt(1);
-						output.WriteBool(false);
-						output.WriteShort(10);
-						output.WriteInt(0);
-						output.WriteByte(0);
-						output.WriteInt(0);
-					});
-					var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
-					session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-					long evolved = 0L;
-					session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
-					{
-						evolved = request.ReadLongLong();
-						return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					});
-					FieldSession.Visit("Pet Keeper");
-					PetManageWindow pets = null;
-					Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
-					// The synthesis and evolution button, tapped until the window has loaded (taps are
-					// ignored before).
-					Assert.True(EngineLoop.StepUntil(() =>
-					{
-						pets.OnChildClick(pets.transform.Find("CreEvoButton").gameObject);
-						return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
-					}, 2000, 5));
-					FieldSession.Press("Btn_Evolution");
-					PetBar puppy = null;
-					Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
-					Taps.Press(puppy.gameObject);
-					// The evolve button, once the window has checked the items (switched on or off).
-					GameObject evolve = null;
-					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
-						&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
-					Taps.Press(evolve);
-					if (fangs < 2)
-					{
-						EngineLoop.Step(20);
-						Assert.Equal(0L, evolved);
-						continue;
-					}
-					Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
-
-					Assert.Equal(7L, evolved);
+					output.WriteShort(1);
+					output.WriteInt(1012);
+					output.WriteBool(true);
+				});
+				// Pet 7, the puppy, at its top level (10).
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+				{
+					output.WriteShort(1);
+					output.WriteLongLong(7L);
+					output.WriteInt(1);
+					output.WriteBool(false);
+					output.WriteShort(10);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				});
+				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 50L, itemNo = 6001, itemCount = fangs } };
+				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+				long evolved = 0L;
+				session.Server.Answer(PacketType.PACKET_TYPE_PET_EVOLVE, (request) =>
+				{
+					evolved = request.ReadLongLong();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				FieldSession.Visit("Pet Keeper");
+				PetManageWindow pets = null;
+				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+				// The synthesis and evolution button, tapped until the window has loaded (taps are
+				// ignored before).
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+					return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
+				}, 2000, 5));
+				FieldSession.Press("Btn_Evolution");
+				PetBar puppy = null;
+				Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
+				Taps.Press(puppy.gameObject);
+				// The evolve button, once the window has checked the items (switched on or off).
+				GameObject evolve = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
+					&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+				Taps.Press(evolve);
+				if (fangs < 2)
+				{
+					EngineLoop.Step(20);
+					Assert.Equal(0L, evolved);
+					continue;
 				}
+				Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));
+
+				Assert.Equal(7L, evolved);
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
 		}
 	}
 
@@ -737,80 +685,71 @@ public class GrowthTests
 	[Fact]
 	public void PetCounterFeedsTheTakenPetTheFoodChosen()
 	{
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		using (var session = new MenuSession())
 		{
-			using (var session = new MenuSession())
+			int owner = PlayerController.inst.fieldPlayer.playerNo;
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
 			{
-				int owner = PlayerController.inst.fieldPlayer.playerNo;
-				session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
+			});
+			long fed = 0L, food = 0L;
+			// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteLongLong(7L);
+				output.WriteInt(1);
+				output.WriteBool(false);
+				output.WriteShort((short)(fed == 0L ? 1 : 2));
+				output.WriteInt(0);
+				output.WriteByte(1);
+				output.WriteInt(owner);
+			});
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
+			int amount = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
+			{
+				fed = request.ReadLongLong();
+				request.ReadShort();
+				food = request.ReadLongLong();
+				amount = request.ReadShort();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Pet Keeper");
+			PetManageWindow pets = null;
+			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+			// The food button, tapped until the window and its status manager have loaded and taken
+			// it (taps are ignored before, and blocked while a connect dialog is shown).
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
 				{
-					output.WriteShort(1);
-					output.WriteInt(1012);
-					output.WriteBool(true);
-				});
-				long fed = 0L, food = 0L;
-				// Pet 7, the puppy, taken along by the player: level 1, and 2 once fed.
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
-				{
-					output.WriteShort(1);
-					output.WriteLongLong(7L);
-					output.WriteInt(1);
-					output.WriteBool(false);
-					output.WriteShort((short)(fed == 0L ? 1 : 2));
-					output.WriteInt(0);
-					output.WriteByte(1);
-					output.WriteInt(owner);
-				});
-				var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 3 } };
-				session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, ItemTests.BagReply(bag));
-				int amount = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_PET_FEED_ITEM_UNIQUE, (request) =>
-				{
-					fed = request.ReadLongLong();
-					request.ReadShort();
-					food = request.ReadLongLong();
-					amount = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				FieldSession.Visit("Pet Keeper");
-				PetManageWindow pets = null;
-				Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
-				// The food button, tapped until the window and its status manager have loaded and taken
-				// it (taps are ignored before, and blocked while a connect dialog is shown).
-				Assert.True(EngineLoop.StepUntil(() =>
-				{
-					if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
-					{
-						pets.OnChildClick(pets.transform.Find("FoodButton").gameObject);
-						EngineLoop.Step(20);
-					}
-					return !pets.gameObject.activeSelf;
-				}, 200, 5));
-				PetFoodChooseMenu choose = null;
-				PetFoodBar potion = null;
-				Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
-					&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
-				// The bar tapped opens the potion's detail with its count (one), decided.
-				potion.SendMessage("OnClick");
-				CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
-				CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
-				CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
-				Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
+					Taps.Press(pets.transform.Find("FoodButton").gameObject);
+					EngineLoop.Step(20);
+				}
+				return !pets.gameObject.activeSelf;
+			}, 200, 5));
+			PetFoodChooseMenu choose = null;
+			PetFoodBar potion = null;
+			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
+				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
+			// The bar tapped opens the potion's detail with its count (one), decided.
+			Taps.Press(potion.gameObject);
+			Press<ItemDetailPreviewWindow>("Decide1");
+			Press<PetFoodChooseMenu>("Decide1");
+			Press<PetFoodUseConfirmMenu>("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
-				Assert.Equal(7L, fed);
-				Assert.Equal(99L, food);
-				Assert.Equal(1, amount);
-				// The result's OK brings back the pet window, which shows the fed pet's new level.
-				CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
-				Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
-					&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
-			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
+			Assert.Equal(7L, fed);
+			Assert.Equal(99L, food);
+			Assert.Equal(1, amount);
+			// The result's OK brings back the pet window, which shows the fed pet's new level.
+			Press<PetSynthesisResultWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
+				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 		}
 	}
 
@@ -823,74 +762,54 @@ public class GrowthTests
 	[Fact]
 	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
 	{
-		GlobalResources resources = GlobalResources.GLOBAL_RESOURCES;
-		// The looks a character can take (the character making's parts and colours): two of each.
-		var parts = new System.Collections.Generic.List<CharactorPartsInfo> { new CharactorPartsInfo { id = 0, resourceId = 10 }, new CharactorPartsInfo { id = 1, resourceId = 11 } };
-		var colors = new System.Collections.Generic.List<CharactorColorInfo> { new CharactorColorInfo { id = 0 }, new CharactorColorInfo { id = 1 } };
-		TorrelixSetting settings = TorrelixSetting.Instance;
-		TorrelixSetting.Instance = new TorrelixSetting();
-		try
+		foreach (int money in new[] { 1000, 999 })
+		using (var session = new MenuSession())
 		{
-			foreach (int money in new[] { 1000, 999 })
-			using (var session = new MenuSession((server) =>
+			int asked = 0, face = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 			{
-				resources.charaHairTypeList = resources.charaFaceTypeList = parts;
-				resources.charaHairColorList = resources.charaSkinColorList = colors;
-			}))
+				request.ReadByte();
+				request.ReadByte();
+				request.ReadByte();
+				face = request.ReadShort();
+				request.ReadBool();
+				asked = request.ReadShort();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
+			// Not the first visit, which a notice would open.
+			PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
+			FieldSession.Visit("Hairdresser");
+			HairSalonBar other = null;
+			Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
+			EngineLoop.Step(5);
+			// The other hair's bar tapped.
+			Taps.Press(other.gameObject);
+			EngineLoop.Step(5);
+			if (money < 1000)
 			{
-				int asked = 0, face = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
-				{
-					request.ReadByte();
-					request.ReadByte();
-					request.ReadByte();
-					face = request.ReadShort();
-					request.ReadBool();
-					asked = request.ReadShort();
-					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				});
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-				// Not the first visit, which a notice would open.
-				PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
-				FieldSession.Visit("Hairdresser");
-				HairSalonBar other = null;
-				Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
-				EngineLoop.Step(5);
-				// The other hair's bar tapped.
-				Taps.Press(other.gameObject);
-				EngineLoop.Step(5);
-				if (money < 1000)
-				{
-					// The OK button, left off by the money short, takes no tap.
-					Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
-					EngineLoop.Step(20);
-					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
-					Assert.Equal(0, asked);
-					continue;
-				}
-				// The menu's OK button, which the choice made has switched on.
-				FieldSession.Press(Module.gxo<string>(3289292817u));
-				CharacterTests.Tap<YesNoWindow>("Button_OK");
-				// After the reply the salon asks whether to go on.
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
-
-				Assert.Equal(1, asked);
-				Assert.Equal(-1, face);
-
-				Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
-				Assert.Equal(11, PlayerController.inst.GetAvatar.hair_id);
-				// Leaving closes the salon.
-				CharacterTests.Tap<YesNoWindow>("Button_NG");
-				Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
+				// The OK button, left off by the money short, takes no tap.
+				Taps.Press(GameObject.Find(Module.gxo<string>(3289292817u)));
+				EngineLoop.Step(20);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
+				Assert.Equal(0, asked);
+				continue;
 			}
-		}
-		finally
-		{
-			TorrelixSetting.Instance = settings;
-			resources.charaHairTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
-			resources.charaFaceTypeList = new System.Collections.Generic.List<CharactorPartsInfo>();
-			resources.charaHairColorList = new System.Collections.Generic.List<CharactorColorInfo>();
-			resources.charaSkinColorList = new System.Collections.Generic.List<CharactorColorInfo>();
+			// The menu's OK button, which the choice made has switched on.
+			FieldSession.Press(Module.gxo<string>(3289292817u));
+			Press<YesNoWindow>("Button_OK");
+			// After the reply the salon asks whether to go on.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
+
+			Assert.Equal(1, asked);
+			Assert.Equal(-1, face);
+
+			// Hair type 1 of the shipped character making's parts, whose model is the shipped part1.
+			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
+			// Leaving closes the salon.
+			Press<YesNoWindow>("Button_NG");
+			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
 		}
 	}
 }
