@@ -121,8 +121,7 @@ public class ItemTests
 		Taps.Press(bar.gameObject);
 		ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 		Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
-		// The use button as the detail's prefab hands it on (its button wiring is not there).
-		detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
+		Taps.Press(detail.transform.Find("UseButton").gameObject);
 	}
 
 	// The server's bag as the inventory list reply carries it at version 6: the version, frame
@@ -432,9 +431,8 @@ public class ItemTests
 				Assert.Equal(new[] { 3 }, upgradeCounts);
 
 				// The result window shows the shirt after the upgrade, as the server details it.
-				var afterName = typeof(EQUpgradeResultWindow).GetField("m_AfterNameLabel", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EQUpgradeResultWindow>(),
-					w => ((UILabel)afterName.GetValue(w)).text.StartsWith("Cloth Shirt")), 2000, 5));
+					w => Array.Exists(w.GetComponentsInChildren<UILabel>(true), label => label.name == "m_AfterNameLabel" && label.text.StartsWith("Cloth Shirt"))), 2000, 5));
 			}
 			finally
 			{
@@ -474,16 +472,13 @@ public class ItemTests
 			{
 				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				// The bars shown offer the sword alone.
 				EquipEvolutionEquipSelectWindow select = null;
-				object[] offered = null;
-				var manager = typeof(EquipEvolutionEquipSelectWindow).GetField("m_bar_manager", BindingFlags.Instance | BindingFlags.NonPublic);
+				BarBase[] offered = null;
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
-					&& (offered = ((BarListManager)manager.GetValue(select)).meta_datas).Length > 0, 2000, 5));
-				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, data => ((EquipEvolutionEquipSelectBar.BarMetaData)data).item_info.itemUniqueNo));
-
-				BarBase sword = null;
-				Assert.True(EngineLoop.StepUntil(() => (sword = Array.Find(select.GetComponentsInChildren<BarBase>(),
-					bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo == 103)) != null, 2000, 5));
+					&& (offered = Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData)).Length > 0, 2000, 5));
+				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
+				BarBase sword = offered[0];
 				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
 				Taps.Press(sword.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -545,7 +540,7 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
 					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
 				// The weapon's bar lists the weapons; the iron sword tapped and its change confirmed (the
-				// confirmation's OK, a plain button as the prefab has it).
+				// confirmation's OK on its decide button).
 				EquipPartsBar part = null;
 				Assert.True(EngineLoop.StepUntil(() => (part = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
 				part.SendMessage("OnClick");
@@ -555,7 +550,7 @@ public class ItemTests
 				iron.SendMessage("OnClick");
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				conform.OnChildClick(Child(conform.gameObject, "OKButton"));
+				Taps.Press(conform.transform.Find("YesButton/OKButton").gameObject);
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				// The change saved as the current set once the equipment is read again.
@@ -610,8 +605,7 @@ public class ItemTests
 				sword.SendMessage("OnClick");
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				// The unlimit button (and the windows' buttons after it), a plain button as the prefab has it.
-				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
 				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
 				// The unlimit command: the sword and the stone; the server takes the stone.
 				string unlimited = null;
@@ -637,7 +631,7 @@ public class ItemTests
 
 				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
 				Assert.Null(AcShopManager.Inst);
-				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
 			}
 			finally
@@ -684,8 +678,11 @@ public class ItemTests
 				Assert.Equal(1, CreateWindowManager.Shop_no);
 
 				CreateCategoryWindow categories = null;
+				// Its one category's bar shown by the recipe's category name.
 				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
-					&& ((System.Collections.IList)typeof(CreateCategoryWindow).GetField("categoryNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(categories)).Count == 1, 2000, 5));
+					&& categories.GetComponentsInChildren<CreateItemBar>().Length > 0, 2000, 5));
+				Assert.Equal(new[] { "Brews" }, Array.ConvertAll(categories.GetComponentsInChildren<CreateItemBar>(),
+					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
@@ -795,9 +792,8 @@ public class ItemTests
 			Taps.Press(sorts.Grid.transform.Find("Bar" + byName.ToString("D3")).gameObject);
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// What each window lists (the drawer's: the garage) and the bar of an item in it.
-			Func<List<InventoryListResponsePacket.Bag>> garageListed = () => ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
-				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL];
+			// What each window lists (the drawer's: the garage's items on its bars shown) and the bar of an item in it.
+			Func<List<InventoryListResponsePacket.Bag>> garageListed = () => new List<ItemBarBase>(drawer.GetComponentsInChildren<ItemBarBase>()).FindAll(each => !each.IsNoneBar && each.ItemInfo.itemNo != 0).ConvertAll(each => each.ItemInfo);
 			Func<List<InventoryListResponsePacket.Bag>, string> listed = (list) => string.Join(" ", list.ConvertAll(item => item.itemUniqueNo + "x" + item.itemCount));
 			Func<UiPanelControl, long, GameObject> bar = (window, uid) => Array.Find(window.GetComponentsInChildren<ItemBarBase>(), each => each.ItemInfo.itemUniqueNo == uid)?.gameObject;
 			Assert.Equal("301x4", listed(garageListed()));
