@@ -499,6 +499,62 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (element grant): the smith's element button opens the element grant on the sword worn;
+	/// its ore button offers the bag's fire ore (the shipped ore), whose choice, the grant button and
+	/// the confirmation's grant send the sword's element grant with the ore.
+	/// </summary>
+	[Fact]
+	public void ElementGrantGivesTheSwordTheOresElement()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6010, itemCount = 2 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			AnswerItemDetails(session.Server, 103);
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000));
+			long granted = 0;
+			int ore = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WEAPON_ELEMENT_ADD, (BinaryInputStream request) =>
+			{
+				granted = request.ReadLongLong();
+				ore = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				FieldSession.Visit("Smith");
+				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
+					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
+					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				CharacterTests.Tap<ElementGranrItemSelectWindow>("EnterButton");
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrDialogWindow>() is ElementGranrDialogWindow dialog
+					&& dialog.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				CharacterTests.Tap<ElementGranrDialogWindow>("Granr");
+				Assert.True(EngineLoop.StepUntil(() => granted != 0, 2000, 5));
+				Assert.Equal(103L, granted);
+				Assert.Equal(6010, ore);
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
 	/// window on the equipment worn (the sword and the shirt); the weapon changed to the iron sword,
 	/// the window's close button saves each set, the first with the iron sword and the shirt.

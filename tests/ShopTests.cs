@@ -197,13 +197,15 @@ public class ShopTests
 	}
 
 	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
-	// the session's character), whose returns list shows the player's own listing, and its trade
+	// the session's character), whose returns list shows the player's own listing (the sword, by
+	// its name on the first bar), and its trade
 	// button the trade menu, which lists the player's own trades (the one being applied for).
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
 		using (var session = new FieldSession())
 		{
+			ItemTests.AnswerItemDetails(session.Server, 101);
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				return (output) =>
@@ -211,7 +213,7 @@ public class ShopTests
 					output.WriteInt(1);
 					output.WriteLongLong(301L);
 					output.WriteInt(1);
-					output.WriteInt(6001);
+					output.WriteInt(1001);
 					output.WriteLongLong(101L);
 					output.WriteInt(0);
 					output.WriteInt(0);
@@ -274,13 +276,10 @@ public class ShopTests
 				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
 
-				// Its returns list: the fang listed (listing 301).
+				// Its returns list: the sword listed, by its name on the first bar.
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
-				var listed = new List<AuctionDisplayInfo>();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null
-					&& (listed = (List<AuctionDisplayInfo>)typeof(StStallSellCheckWindow).GetField("m_MyAuctionItemAry", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>())).Count > 0, 2000, 5));
-				Assert.Equal(new[] { 301L }, listed.ConvertAll(item => (long)item.display_no).ToArray());
-				Assert.Equal(6001, listed[0].item_no);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
+					&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text.StartsWith("Bronze Sword")), 2000, 5));
 
 				// The trade button opens the trade menu, which asks for the player's own trades.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");

@@ -21,7 +21,8 @@ public class ItemElementBase
 		WHETESTONE = 9,
 		UPGRADEITEM = 10,
 		ManualBook = 11,
-		GranrTrophy = 12,
+		/// <summary>The element grant's ores, which its ore list finds by this number in their sub-kind: the sub-kind Ore's.</summary>
+		GranrTrophy = 19,
 		STAFF = 13,
 		SPEED_ELEMENT = 14,
 		ALL_STATUS_UP = 15,

@@ -346,10 +346,10 @@ def system_dat():
 			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
-		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19) and an item
+		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19, of fire, 1) and an item
 		# that attaches to a slot (isSlotAttachItem)
 		{"itemNo": 6010, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
-			"iconPath": "icon_ore01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 1},
+			"iconPath": "icon_ore01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 1, "itemElement": 1},
 		{"itemNo": 6011, "jpName": "Power Gem", "hurigana": "powergem", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_gem01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isSlotAttachItem": 1},
 		# storage (issue 42): an avatar (a one-handed sword avatar, itemKind AVA_WEAPON 6, sub-kind 2), which

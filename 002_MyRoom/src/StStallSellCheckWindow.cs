@@ -257,7 +257,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>(createBar, (list) =>
 		{
 			m_BarList = list;
-		}, m_BarNum, "StStallBuyItemBar");
+		}, m_BarNum, "StStallBuyItemBar", this);
 	}
 
 	/// <summary>
@@ -272,7 +272,8 @@ public class StStallSellCheckWindow : UiPanelControl
 		{
 			this.ClickBackButton();
 		}
-		else if (strPartsName == "StStallBuyItemBar")
+		// a bar, named by its place from the top when made
+		else if (strPartsName.StartsWith("ListTable"))
 		{
 			this.ClickItemBar(component);
 		}

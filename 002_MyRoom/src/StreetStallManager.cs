@@ -616,7 +616,8 @@ public class StreetStallManager : MonoBehaviour
 		}
 		else
 		{
-			CommonUtilBase.SetActiveRecursively(m_SellItemCheckObj, false);
+			// hidden as the other windows are, its parts kept shown for ChangeSellCheckItem's SetActive
+			m_SellItemCheckObj.SetActive(false);
 		}
 	}
 
