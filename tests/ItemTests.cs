@@ -555,6 +555,70 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (slot items): the power gem (the shipped slot item) used from the bag turns the bag to
+	/// the equipment it can go into, the sword with two open slots, which it details; the slot use
+	/// button and the check's enter send the gem's installing into the sword.
+	/// </summary>
+	[Fact]
+	public void PowerGemFromTheBagGoesIntoTheSwordsSlot()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 108, itemNo = 6011, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The sword's detail: attack 10 to 20, both of its two slots open and empty.
+			Func<BinaryInputStream, Action<BinaryOutputStream>> sword = (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				return (output) =>
+				{
+					output.WriteLongLong(uid);
+					foreach (int value in new[] { 0, 10, 20, 0, 0, 0, 0 }) output.WriteInt(value);
+					output.WriteByte(2);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(2);
+					output.WriteInt(2);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				};
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEMINFO, sword);
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, sword);
+			long installed = 0;
+			int gem = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WEAPON_SLOT_INSTALLING, (BinaryInputStream request) =>
+			{
+				installed = request.ReadLongLong();
+				gem = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// (the login's own bag request answered first)
+			Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			ItemInfoBar bar = null;
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window && window.IsUseClick
+				&& (bar = Array.Find(window.GetComponentsInChildren<ItemInfoBar>(), each => each.Bag.itemNo == 6011)) != null, 2000, 5));
+			Taps.Press(bar.gameObject);
+			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
+			EngineLoop.Step(5);
+			Taps.Press(detail.transform.Find("UseButton").gameObject);
+			EngineLoop.Step(5);
+			CharacterTests.Tap<ItemDetailWindow>("SlotUseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SlotItemCheckExec>() is SlotItemCheckExec check && check.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(5);
+			CharacterTests.Tap<SlotItemCheckExec>("EnterBtn");
+			Assert.True(EngineLoop.StepUntil(() => installed != 0, 2000, 5));
+			Assert.Equal(103L, installed);
+			Assert.Equal(6011, gem);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
 	/// window on the equipment worn (the sword and the shirt); the weapon changed to the iron sword,
 	/// the window's close button saves each set, the first with the iron sword and the shirt.

@@ -351,6 +351,61 @@ public class ShopTests
 		}
 	}
 
+	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
+	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
+	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
+	// the listing of the four cloths at 120 each.
+	[Fact]
+	public void StallListsAnItemForSale()
+	{
+		using (var session = new FieldSession())
+		{
+			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(garage));
+			bool fromGarage = false;
+			long listed = 0;
+			int amount = 0, price = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_UPLOAD_KBN, (BinaryInputStream request) =>
+			{
+				fromGarage = request.ReadBool();
+				listed = request.ReadLongLong();
+				amount = request.ReadInt();
+				price = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Stall Keeper");
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			StStallBuyItemBar free = null;
+			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(free.gameObject);
+			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
+			StStallSellSelectWindow select = null;
+			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
+			ItemBarBase cloths = null;
+			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
+			Taps.Press(cloths.gameObject);
+			StStallInputWindow input = null;
+			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<StStallInputWindow>()) != null && input.gameObject.activeInHierarchy, 2000, 5));
+			// The price typed; the field hands it to its window as the prefab wires it.
+			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
+			typed.eventReceiver = input.gameObject;
+			typed.functionName = "OnPriceSubmit";
+			typed.text = "120";
+			typed.Submit();
+			// (the window takes taps once it has described the item)
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallInputWindow>("SellOKButton");
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallSellConfirmWindow>("OK");
+			Assert.True(EngineLoop.StepUntil(() => listed != 0, 2000, 5));
+			Assert.True(fromGarage);
+			Assert.Equal(301L, listed);
+			Assert.Equal(4, amount);
+			Assert.Equal(120, price);
+		}
+	}
+
 	// A tap on an NGUI bar or button as NGUI's camera delivers it (its OnPress and OnClick), which the
 	// control hands on to its window.
 	static void Click(GameObject control)

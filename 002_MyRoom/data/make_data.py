@@ -298,6 +298,9 @@ def system_dat():
 		[("readUtf8Len1", "BankStoredMax"), ("readUtf8Len2", "50000000000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the street stall (issue 42): the level from which a character may list and buy (the session's, 1)
 		[("readUtf8Len1", "StallAbleLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
+		# price limit) of 5% at every price
+		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -356,6 +359,10 @@ def system_dat():
 		# the avatar warehouse keeps
 		{"itemNo": 7101, "jpName": "Festival Sword", "hurigana": "festivalsword", "itemKind": 6, "itemsubKind": 2,
 			"iconPath": "icon_avatar01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isAvatar": 1},
+		# street stall (issue 42, h42): an item that may be traded (isTradeMaster), which the stall's
+		# sell window offers for a listing
+		{"itemNo": 6012, "jpName": "Silk Cloth", "hurigana": "silkcloth", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_cloth01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isTradeMaster": 1},
 	]])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
