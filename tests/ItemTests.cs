@@ -333,10 +333,10 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (shirt = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectBar>()) != null, 2000, 5));
 				Assert.Equal(EquipListResponsePacket.EquipParts.TOP, shirt.EquipParts);
 				UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>().OnChildClick(shirt.gameObject);
-				// The type list selects its first type, the race's; OK asks for confirmation.
+				// The type list selects its first type, the race's (its title names it); OK asks for confirmation.
 				EquipTypeEnhanceTypeSelectMenu typeMenu = null;
 				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
-					&& typeof(EquipTypeEnhanceTypeSelectMenu).GetField("m_selectTypeEnhanceEle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeMenu) != null, 2000, 5));
+					&& Array.Exists(typeMenu.GetComponentsInChildren<UILabel>(true), label => label.name == "m_rightTitleLabel" && label.text != string.Empty), 2000, 5));
 				// The OK button, a plain button as the prefab has it (no bar).
 				typeMenu.OnChildClick(Child(typeMenu.gameObject, "E_SellButtonBack"));
 				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");

@@ -544,13 +544,13 @@ public class ShopTests
 			// a device that has shown the gacha's first hint
 			PlayerPrefs.SetInt("CopperCoinGashaManager/FirstInstance", 1);
 			FieldSession.Visit("Pet Keeper");
-			// The pet window takes taps once it and its status window have read the pets.
-			PetManageWindow pets = null;
-			var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
-				&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
-				&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
-			pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+			// The pet window takes taps once it and its status window have read the pets: its gacha
+			// button, tapped till then, gives way to the gacha.
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
+			{
+				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				return !pets.gameObject.activeSelf;
+			}), 2000, 5));
 			CopperCoinGashaWindow gacha = null;
 			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
 			Click(gacha.transform.Find("RunButton").gameObject);
