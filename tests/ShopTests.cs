@@ -546,7 +546,7 @@ public class ShopTests
 			FieldSession.Visit("Pet Keeper");
 			// The pet window takes taps once it and its status window have read the pets: its gacha
 			// button, tapped till then, gives way to the gacha.
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaManager>() != null || Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
 			{
 				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
 				return !pets.gameObject.activeSelf;
