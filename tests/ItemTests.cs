@@ -121,8 +121,7 @@ public class ItemTests
 		Taps.Press(bar.gameObject);
 		ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 		Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
-		// The use button as the detail's prefab hands it on (its button wiring is not there).
-		detail.OnChildClick(detail.transform.Find("UseButton").gameObject);
+		Taps.Press(detail.transform.Find("UseButton").gameObject);
 	}
 
 	// The server's bag as the inventory list reply carries it at version 6: the version, frame
@@ -334,10 +333,10 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (shirt = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectBar>()) != null, 2000, 5));
 				Assert.Equal(EquipListResponsePacket.EquipParts.TOP, shirt.EquipParts);
 				UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>().OnChildClick(shirt.gameObject);
-				// The type list selects its first type, the race's; OK asks for confirmation.
+				// The type list selects its first type, the race's (its title names it); OK asks for confirmation.
 				EquipTypeEnhanceTypeSelectMenu typeMenu = null;
 				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
-					&& typeof(EquipTypeEnhanceTypeSelectMenu).GetField("m_selectTypeEnhanceEle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(typeMenu) != null, 2000, 5));
+					&& Array.Exists(typeMenu.GetComponentsInChildren<UILabel>(true), label => label.name == "m_rightTitleLabel" && label.text != string.Empty), 2000, 5));
 				// The OK button, a plain button as the prefab has it (no bar).
 				typeMenu.OnChildClick(Child(typeMenu.gameObject, "E_SellButtonBack"));
 				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
@@ -432,9 +431,8 @@ public class ItemTests
 				Assert.Equal(new[] { 3 }, upgradeCounts);
 
 				// The result window shows the shirt after the upgrade, as the server details it.
-				var afterName = typeof(EQUpgradeResultWindow).GetField("m_AfterNameLabel", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EQUpgradeResultWindow>(),
-					w => ((UILabel)afterName.GetValue(w)).text.StartsWith("Cloth Shirt")), 2000, 5));
+					w => Array.Exists(w.GetComponentsInChildren<UILabel>(true), label => label.name == "m_AfterNameLabel" && label.text.StartsWith("Cloth Shirt"))), 2000, 5));
 			}
 			finally
 			{
@@ -474,16 +472,13 @@ public class ItemTests
 			{
 				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				// The bars shown offer the sword alone.
 				EquipEvolutionEquipSelectWindow select = null;
-				object[] offered = null;
-				var manager = typeof(EquipEvolutionEquipSelectWindow).GetField("m_bar_manager", BindingFlags.Instance | BindingFlags.NonPublic);
+				BarBase[] offered = null;
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
-					&& (offered = ((BarListManager)manager.GetValue(select)).meta_datas).Length > 0, 2000, 5));
-				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, data => ((EquipEvolutionEquipSelectBar.BarMetaData)data).item_info.itemUniqueNo));
-
-				BarBase sword = null;
-				Assert.True(EngineLoop.StepUntil(() => (sword = Array.Find(select.GetComponentsInChildren<BarBase>(),
-					bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo == 103)) != null, 2000, 5));
+					&& (offered = Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData)).Length > 0, 2000, 5));
+				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
+				BarBase sword = offered[0];
 				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
 				Taps.Press(sword.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -500,6 +495,126 @@ public class ItemTests
 			{
 				ServerInfo.currentServerInfo = null;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (element grant): the smith's element button opens the element grant on the sword worn;
+	/// its ore button offers the bag's fire ore (the shipped ore), whose choice, the grant button and
+	/// the confirmation's grant send the sword's element grant with the ore.
+	/// </summary>
+	[Fact]
+	public void ElementGrantGivesTheSwordTheOresElement()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6010, itemCount = 2 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
+			AnswerItemDetails(session.Server, 103);
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000));
+			long granted = 0;
+			int ore = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WEAPON_ELEMENT_ADD, (BinaryInputStream request) =>
+			{
+				granted = request.ReadLongLong();
+				ore = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			try
+			{
+				FieldSession.Visit("Smith");
+				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
+					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
+					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				CharacterTests.Tap<ElementGranrItemSelectWindow>("EnterButton");
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrDialogWindow>() is ElementGranrDialogWindow dialog
+					&& dialog.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				CharacterTests.Tap<ElementGranrDialogWindow>("Granr");
+				Assert.True(EngineLoop.StepUntil(() => granted != 0, 2000, 5));
+				Assert.Equal(103L, granted);
+				Assert.Equal(6010, ore);
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (slot items): the power gem (the shipped slot item) used from the bag turns the bag to
+	/// the equipment it can go into, the sword with two open slots, which it details; the slot use
+	/// button and the check's enter send the gem's installing into the sword.
+	/// </summary>
+	[Fact]
+	public void PowerGemFromTheBagGoesIntoTheSwordsSlot()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 108, itemNo = 6011, itemCount = 1 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			// The sword's detail: attack 10 to 20, both of its two slots open and empty.
+			Func<BinaryInputStream, Action<BinaryOutputStream>> sword = (BinaryInputStream request) =>
+			{
+				long uid = request.ReadLongLong();
+				return (output) =>
+				{
+					output.WriteLongLong(uid);
+					foreach (int value in new[] { 0, 10, 20, 0, 0, 0, 0 }) output.WriteInt(value);
+					output.WriteByte(2);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(2);
+					output.WriteInt(2);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				};
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_ITEMINFO, sword);
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, sword);
+			long installed = 0;
+			int gem = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WEAPON_SLOT_INSTALLING, (BinaryInputStream request) =>
+			{
+				installed = request.ReadLongLong();
+				gem = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// (the login's own bag request answered first)
+			Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			ItemInfoBar bar = null;
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window && window.IsUseClick
+				&& (bar = Array.Find(window.GetComponentsInChildren<ItemInfoBar>(), each => each.Bag.itemNo == 6011)) != null, 2000, 5));
+			Taps.Press(bar.gameObject);
+			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
+			EngineLoop.Step(5);
+			Taps.Press(detail.transform.Find("UseButton").gameObject);
+			EngineLoop.Step(5);
+			CharacterTests.Tap<ItemDetailWindow>("SlotUseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SlotItemCheckExec>() is SlotItemCheckExec check && check.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(5);
+			CharacterTests.Tap<SlotItemCheckExec>("EnterBtn");
+			Assert.True(EngineLoop.StepUntil(() => installed != 0, 2000, 5));
+			Assert.Equal(103L, installed);
+			Assert.Equal(6011, gem);
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -545,7 +660,7 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EquipSetWindow>()) != null
 					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
 				// The weapon's bar lists the weapons; the iron sword tapped and its change confirmed (the
-				// confirmation's OK, a plain button as the prefab has it).
+				// confirmation's OK on its decide button).
 				EquipPartsBar part = null;
 				Assert.True(EngineLoop.StepUntil(() => (part = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
 				part.SendMessage("OnClick");
@@ -555,7 +670,7 @@ public class ItemTests
 				iron.SendMessage("OnClick");
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				conform.OnChildClick(Child(conform.gameObject, "OKButton"));
+				Taps.Press(conform.transform.Find("YesButton/OKButton").gameObject);
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				// The change saved as the current set once the equipment is read again.
@@ -610,8 +725,7 @@ public class ItemTests
 				sword.SendMessage("OnClick");
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				// The unlimit button (and the windows' buttons after it), a plain button as the prefab has it.
-				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
 				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
 				// The unlimit command: the sword and the stone; the server takes the stone.
 				string unlimited = null;
@@ -637,7 +751,7 @@ public class ItemTests
 
 				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
 				Assert.Null(AcShopManager.Inst);
-				conform.OnChildClick(Child(conform.gameObject, "LvUnlimitButton"));
+				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
 			}
 			finally
@@ -684,8 +798,11 @@ public class ItemTests
 				Assert.Equal(1, CreateWindowManager.Shop_no);
 
 				CreateCategoryWindow categories = null;
+				// Its one category's bar shown by the recipe's category name.
 				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
-					&& ((System.Collections.IList)typeof(CreateCategoryWindow).GetField("categoryNames", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(categories)).Count == 1, 2000, 5));
+					&& categories.GetComponentsInChildren<CreateItemBar>().Length > 0, 2000, 5));
+				Assert.Equal(new[] { "Brews" }, Array.ConvertAll(categories.GetComponentsInChildren<CreateItemBar>(),
+					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<YesNoWindow>("Button_OK");
@@ -795,9 +912,8 @@ public class ItemTests
 			Taps.Press(sorts.Grid.transform.Find("Bar" + byName.ToString("D3")).gameObject);
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// What each window lists (the drawer's: the garage) and the bar of an item in it.
-			Func<List<InventoryListResponsePacket.Bag>> garageListed = () => ((CompactDictionary<WarehouseWindowManager.ItemKind, List<InventoryListResponsePacket.Bag>>)typeof(WarehouseDrawerWindow)
-				.GetField("m_ItemDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drawer))[WarehouseWindowManager.ItemKind.ALL];
+			// What each window lists (the drawer's: the garage's items on its bars shown) and the bar of an item in it.
+			Func<List<InventoryListResponsePacket.Bag>> garageListed = () => new List<ItemBarBase>(drawer.GetComponentsInChildren<ItemBarBase>()).FindAll(each => !each.IsNoneBar && each.ItemInfo.itemNo != 0).ConvertAll(each => each.ItemInfo);
 			Func<List<InventoryListResponsePacket.Bag>, string> listed = (list) => string.Join(" ", list.ConvertAll(item => item.itemUniqueNo + "x" + item.itemCount));
 			Func<UiPanelControl, long, GameObject> bar = (window, uid) => Array.Find(window.GetComponentsInChildren<ItemBarBase>(), each => each.ItemInfo.itemUniqueNo == uid)?.gameObject;
 			Assert.Equal("301x4", listed(garageListed()));

@@ -197,13 +197,15 @@ public class ShopTests
 	}
 
 	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
-	// the session's character), whose returns list shows the player's own listing, and its trade
+	// the session's character), whose returns list shows the player's own listing (the sword, by
+	// its name on the first bar), and its trade
 	// button the trade menu, which lists the player's own trades (the one being applied for).
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
 		using (var session = new FieldSession())
 		{
+			ItemTests.AnswerItemDetails(session.Server, 101);
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				return (output) =>
@@ -211,7 +213,7 @@ public class ShopTests
 					output.WriteInt(1);
 					output.WriteLongLong(301L);
 					output.WriteInt(1);
-					output.WriteInt(6001);
+					output.WriteInt(1001);
 					output.WriteLongLong(101L);
 					output.WriteInt(0);
 					output.WriteInt(0);
@@ -274,13 +276,10 @@ public class ShopTests
 				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
 
-				// Its returns list: the fang listed (listing 301).
+				// Its returns list: the sword listed, by its name on the first bar.
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
-				var listed = new List<AuctionDisplayInfo>();
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null
-					&& (listed = (List<AuctionDisplayInfo>)typeof(StStallSellCheckWindow).GetField("m_MyAuctionItemAry", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>())).Count > 0, 2000, 5));
-				Assert.Equal(new[] { 301L }, listed.ConvertAll(item => (long)item.display_no).ToArray());
-				Assert.Equal(6001, listed[0].item_no);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
+					&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text.StartsWith("Bronze Sword")), 2000, 5));
 
 				// The trade button opens the trade menu, which asks for the player's own trades.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
@@ -349,6 +348,61 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
 			Assert.Equal(401L, bought);
 			Assert.Equal(3, count);
+		}
+	}
+
+	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
+	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
+	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
+	// the listing of the four cloths at 120 each.
+	[Fact]
+	public void StallListsAnItemForSale()
+	{
+		using (var session = new FieldSession())
+		{
+			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(garage));
+			bool fromGarage = false;
+			long listed = 0;
+			int amount = 0, price = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_UPLOAD_KBN, (BinaryInputStream request) =>
+			{
+				fromGarage = request.ReadBool();
+				listed = request.ReadLongLong();
+				amount = request.ReadInt();
+				price = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Stall Keeper");
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			StStallBuyItemBar free = null;
+			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(free.gameObject);
+			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
+			StStallSellSelectWindow select = null;
+			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
+			ItemBarBase cloths = null;
+			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
+			Taps.Press(cloths.gameObject);
+			StStallInputWindow input = null;
+			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<StStallInputWindow>()) != null && input.gameObject.activeInHierarchy, 2000, 5));
+			// The price typed; the field hands it to its window as the prefab wires it.
+			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
+			typed.eventReceiver = input.gameObject;
+			typed.functionName = "OnPriceSubmit";
+			typed.text = "120";
+			typed.Submit();
+			// (the window takes taps once it has described the item)
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallInputWindow>("SellOKButton");
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallSellConfirmWindow>("OK");
+			Assert.True(EngineLoop.StepUntil(() => listed != 0, 2000, 5));
+			Assert.True(fromGarage);
+			Assert.Equal(301L, listed);
+			Assert.Equal(4, amount);
+			Assert.Equal(120, price);
 		}
 	}
 
@@ -490,13 +544,13 @@ public class ShopTests
 			// a device that has shown the gacha's first hint
 			PlayerPrefs.SetInt("CopperCoinGashaManager/FirstInstance", 1);
 			FieldSession.Visit("Pet Keeper");
-			// The pet window takes taps once it and its status window have read the pets.
-			PetManageWindow pets = null;
-			var status = typeof(PetManageWindow).GetProperty("statusWindowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Assert.True(EngineLoop.StepUntil(() => (pets = Array.Find(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), window => status.GetValue(window) != null)) != null
-				&& (bool)typeof(PetManageWindow).GetField("isInitialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pets)
-				&& ((StatusWindowManager)status.GetValue(pets)).isInitialize, 2000, 5));
-			pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+			// The pet window takes taps once it and its status window have read the pets: its gacha
+			// button, tapped till then, gives way to the gacha.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaManager>() != null || Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
+			{
+				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				return !pets.gameObject.activeSelf;
+			}), 2000, 5));
 			CopperCoinGashaWindow gacha = null;
 			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
 			Click(gacha.transform.Find("RunButton").gameObject);
