@@ -162,7 +162,7 @@ public class AssetTests
 
 	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
 	// on yes it lists each shipped field's map (field 1, the six housing fields, the paid boss
-	// field, the VS field, the mine and the dungeon's two, all on field 1's map, which the list names for each), the map's collider and the background once, and the
+	// field, the VS field, the mine, the dungeon's two and the fort's first, all on field 1's map, which the list names for each), the map's collider and the background once, and the
 	// slime's model and material, checks each against the cache and fetches those the app lacks (the
 	// stand-in's Resources holds a blank prefab for every path, so each counts as shipped and none
 	// is fetched), then reports success; the player's OK ends it.
@@ -184,8 +184,8 @@ public class AssetTests
 			// The question's and the end's texts, in the English pack.
 			Assert.Equal("The download is complete.", done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
-			Assert.Equal(16, download.downloadCountMax);
-			Assert.Equal(16, download.downloadCountCurrent);
+			Assert.Equal(17, download.downloadCountMax);
+			Assert.Equal(17, download.downloadCountCurrent);
 			done.OnBackKey();
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});

@@ -219,14 +219,12 @@ public class BattleTests
 	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
 	// whose room detail (when the room is given) makes the room's controller; entering answers
-	// what the login asks of the player. Disposing the login given back puts back the field table
-	// and the settings.
+	// what the login asks of the player.
 	internal static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
-		// The bars over the players shown, as the field table's reader gives by default.
-		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena", disp_bar_info = true });
+		var login = new FieldPlayTests.MapLogin(fieldNo);
 		if (room != null)
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
@@ -907,12 +905,6 @@ public class BattleTests
 		}
 	}
 
-	// The field table's rows (the shipped data has no field table): an arena field, 77.
-	internal static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
-	{
-		return Rows(GlobalResources.GLOBAL_RESOURCES.fieldData);
-	}
-
 	// A keyed table's rows.
 	static System.Collections.Generic.Dictionary<int, T> Rows<T>(Torrelix.DataDicAbstract<int, T> table)
 	{
@@ -929,11 +921,9 @@ public class BattleTests
 	public void PvpRoomCreateWindowMakesTheRoomAndTimesItsStart()
 	{
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
 			int map = 77;
-			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
 			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5): the shipped rule 0, on map 77.
 			int madeOn = 0;
 			string roomName = null;
@@ -971,23 +961,17 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
-			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			// The create button, named after its art.
-			search.OnChildClick(search.transform.Find("2020_0913new_bt_siagari00(_waku)").gameObject);
+			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
-			PvRoomCreateWindow create = Shown<PvRoomCreateWindow>();
 			// The settings' controls take their first choices as they start.
 			EngineLoop.Step(2);
-			create.OnChildClick(create.transform.Find("CreateRoomButton").gameObject);
+			FieldSession.Press("CreateRoomButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(map, madeOn);
 			// No name typed: the room takes the pack's default name with the player's.
 			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
 			TimesTheRoom(session);
-		}
-		finally
-		{
-			Fields().Remove(77);
 		}
 	}
 
@@ -1000,10 +984,8 @@ public class BattleTests
 	public void PvpRoomDetailWindowJoinsTheRoomTapped()
 	{
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			Fields()[77] = new FieldElement { field_no = 77, field_jname = "Arena" };
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
@@ -1021,23 +1003,16 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42), 2000, 5));
-			// The room's bar, named as its prefab's copy is.
-			PvRoomBar room = Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42);
-			room.name = "RoomBarBase(_gvg)(Clone)";
-			search.OnChildClick(room.gameObject);
+			Taps.Press(Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() != null, 2000, 5));
 			PvRoomDetailWindow detail = Shown<PvRoomDetailWindow>();
 			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
 			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
 
-			detail.OnChildClick(detail.transform.Find("JoinButton").gameObject);
+			FieldSession.Press("JoinButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(42L, reserved);
 			TimesTheRoom(session);
-		}
-		finally
-		{
-			Fields().Remove(77);
 		}
 	}
 
@@ -1224,17 +1199,10 @@ public class BattleTests
 	[Fact]
 	public void TechBattleNpcListsTheServersRooms()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		ConstElement[] savedConsts = data.constData.elements;
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			data.constData.elements = new[] {
-				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
-				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
-			};
-			Rows(data.technicalBattleData)[0] = new TechnicalBattleElement { id = 0, course = (byte)TechnicalBattleElement.Course.Multi };
+			// The rooms are of the shipped multi-player rush (0).
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
 			{
@@ -1258,11 +1226,6 @@ public class BattleTests
 			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
 		}
-		finally
-		{
-			data.constData.elements = savedConsts;
-			Rows(data.technicalBattleData).Remove(0);
-		}
 	}
 
 	/// <summary>
@@ -1273,36 +1236,24 @@ public class BattleTests
 	[Fact]
 	public void TechBattleSettingMenuClosesOnceTheRoomIsMade()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		ConstElement[] savedConsts = data.constData.elements;
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			data.constData.elements = new[] {
-				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
-				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
-			};
-			// A single-player rush on map 7, held from yesterday to tomorrow.
-			Rows(data.technicalBattleData)[5] = new TechnicalBattleElement { id = 5, name = "Trial", course = (byte)TechnicalBattleElement.Course.Single, type = (byte)TechnicalBattleElement.Type.Rush, disp_dungeon_id = 1, map_no = 7, start_date = DateTime.Now.AddDays(-1), end_date = DateTime.Now.AddDays(1) };
+			// The shipped single-player rush "Trial" (5), held all along.
 			FieldSession.Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
-			Shown<TechBattleRoomSelectMenu>().OnChildClick(new GameObject("Return"));
+			// The create button (named Return, as its click names it), the battle's bar, the create button.
+			FieldSession.Press("Return");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			TechBattleRoomCreateMenu list = Shown<TechBattleRoomCreateMenu>();
-			list.GetComponentInChildren<ScrollBarPanel_lambda>().OnChildClick(Shown<TechBattleRoomCreateBar>().gameObject);
+			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
-			settings.OnChildClick(new GameObject(GameConstants.WINDOW_COMPONENT_SUB_BUTTON));
+			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
-		}
-		finally
-		{
-			data.constData.elements = savedConsts;
-			Rows(data.technicalBattleData).Remove(5);
 		}
 	}
 
@@ -1826,13 +1777,11 @@ public class BattleTests
 	[Fact]
 	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			AnswerForts(session);
-			ListRows(data.fieldEntranceData)[41] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 41, position_x = 12f, position_y = 0f, position_z = 34f } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{
 				output.WriteBool(true);
@@ -1872,14 +1821,13 @@ public class BattleTests
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
-			Shown<SiegeMenuWindow>().transform.Find("m_FortScrollBarPanel").GetComponent<ScrollBarPanel_lambda>().OnChildClick(fort.gameObject);
+			Taps.Press(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
 			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
 		}
 		finally
 		{
-			ListRows(data.fieldEntranceData).Remove(41);
 			SiegeMenuWindowManager.inst = null;
 		}
 	}
@@ -2045,7 +1993,9 @@ public class BattleTests
 			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			// Its buttons take taps once it has started.
+			EngineLoop.Step(2);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
 			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));

@@ -66,31 +66,15 @@ public class FieldPlayTests
 		}
 	}
 	/// <summary>
-	/// The login to a shipped field that the server moves the player to. (A field given as a row is
-	/// put in the field table only where none of its number ships, on the shipped map; Dispose takes
-	/// it out again.)
+	/// The login to a shipped field that the server moves the player to.
 	/// </summary>
 	internal sealed class MapLogin : IDisposable
 	{
-		readonly System.Collections.Generic.Dictionary<int, FieldElement> fields;
 		readonly int fieldNo;
-		readonly bool given;
 
 		public MapLogin(int fieldNo)
 		{
 			this.fieldNo = fieldNo;
-			fields = BattleTests.Fields();
-		}
-
-		public MapLogin(FieldElement field) : this(field.field_no)
-		{
-			if (FieldData.Instance().find(fieldNo) == null)
-			{
-				// On the shipped map, which the stand-in's web host serves.
-				field.landscape = FieldData.Instance().find(1).landscape;
-				fields[fieldNo] = field;
-				given = true;
-			}
 		}
 
 		/// <summary>True once the login has entered the field and loaded its map (the player landed on it).</summary>
@@ -107,10 +91,6 @@ public class FieldPlayTests
 
 		public void Dispose()
 		{
-			if (given)
-			{
-				fields.Remove(fieldNo);
-			}
 		}
 	}
 

@@ -140,6 +140,10 @@ HOUSING_PATTERN_CONSTANTS = [(key, str(no)) for key, (no, name, place) in zip(("
 LARGE_ROOM_FIELD, LARGE_ROOM_EDIT_FIELD = 9111, 9112
 LARGE_ROOM_FIELDS = ((LARGE_ROOM_FIELD, "Large Room", "Normal"), (LARGE_ROOM_EDIT_FIELD, "Large Room (edit)", "Normal"))
 
+# battle fields (issue 44): the first field of the West Fort (fort 3, fields 41 to 45), which the
+# siege reception sends the player into.
+BATTLE_FIELDS = ((41, "West Fort Gate", "Normal"),)
+
 # The paid boss field, whose entry reads the paid shop's gachas for the sale notice (NoticeSaleExec).
 PAID_BOSS_FIELD = 40
 # The pickup event list is made on the field entry of every field but those of this hidden constant
@@ -624,7 +628,8 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", no in hunt_fields)] for no, name, kind in ((1, "Meadow", "Normal"),
 		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
 		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"),
-		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal")) + LARGE_ROOM_FIELDS],
+		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal")) + LARGE_ROOM_FIELDS
+		+ BATTLE_FIELDS],
 		version=14)
 	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
 	# every level, which leads to the paid shop's equipment gacha (32). Columns: number, locale,
@@ -743,6 +748,23 @@ def system_dat():
 		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]])
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
+	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
+	# angle): the West Fort's first field's entrance 0, where the siege reception sends the player.
+	files["FFieldEntranceDatabin"] = table([[("readInt", 41), ("readByte", 0), ("readFloat", 12.0), ("readFloat", 0.0),
+		("readFloat", 34.0), ("readFloat", 0.0)]])
+	# The technical battles (TechnicalBattleData's reader, version 0): 0, the multi-player rush whose
+	# rooms the clerk lists, and 5, the single-player rush "Trial" on map 77 that a room is made of,
+	# both held all along at no DP. Columns: id, name, course, type, DP, dungeon shown, time limit, map,
+	# reward judge, exp, job exp, money, level limit, death penalty, start and end days, reincarnation
+	# count, languages, key item, consumer, proposed power, exact start and end, shop, players,
+	# description.
+	course = {"Single": 1, "Multi": 2}
+	files["TTechnicalBattleDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readByte", course[kind]), ("readByte", 1),
+		("readShort", 0), ("readInt", 1), ("readInt", 300), ("readInt", 77), ("readInt", 0), ("readInt", 0), ("readInt", 0),
+		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readInt", 0),
+		("readUtf8Len1", ""), ("readInt", 0), ("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", "2020/01/01 00:00:00"),
+		("readUtf8Len1", "2099/12/31 23:59:59"), ("readInt", 0), ("readByte", players), ("readUtf8Len1", "")]
+		for no, name, kind, players in ((0, "Rush Duo", "Multi", 2), (5, "Trial", "Single", 1))])
 	# The total-point ranking events: 3, over, and 4, running all along.
 	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),

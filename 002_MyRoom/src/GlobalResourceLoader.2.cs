@@ -1103,6 +1103,26 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadFieldEntranceData(byte[] data) {
+		FieldEntranceData fieldEntranceData = new FieldEntranceData();
+		if (!fieldEntranceData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.fieldEntranceData = fieldEntranceData;
+		return true;
+	}
+
+	public static bool LoadTechnicalBattleData(byte[] data) {
+		TechnicalBattleData technicalBattleData = new TechnicalBattleData();
+		if (!technicalBattleData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.technicalBattleData = technicalBattleData;
+		return true;
+	}
+
 	public static bool LoadFieldMonsterData(byte[] data) {
 		FieldMonsterData fieldMonsterData = new FieldMonsterData();
 		if (!fieldMonsterData.Create(data))

@@ -209,6 +209,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
+        // battle fields (issue 44): the fields' entrances (a fort's, where the siege reception sends
+        // the player) and the technical battles
+        LoadFieldEntranceData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldEntranceData"));
+        LoadTechnicalBattleData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleData"));
         // Growth (issue 41): the reincarnation bonuses (the status-up's cap) and bonus skills, and
         // the NPCs' texts (the second job change's refusals).
         LoadReincarnationBonusData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusData"));
