@@ -261,6 +261,13 @@ public class BattleTests
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
 	}
 
+	// Presses the button of that name on the window of that kind, once the window is on screen.
+	static void Press<T>(string button) where T : Component
+	{
+		Assert.True(EngineLoop.StepUntil(() => Shown<T>() != null, 2000, 5), typeof(T).Name + " not shown");
+		FieldSession.Press(button);
+	}
+
 	/// <summary>
 	/// Job 40: entering a PvP room's field makes its controller; the server's start notice starts
 	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
@@ -422,7 +429,7 @@ public class BattleTests
 	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
-		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => CharacterTests.Tap<OkWindowExec>("ComfirmationButton"));
+		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => Press<OkWindowExec>("ComfirmationButton"));
 		controller = TowerAttackController.m_inst;
 		return login;
 	}
@@ -1250,7 +1257,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
 			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Press<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
@@ -1822,7 +1829,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
 			Taps.Press(fort.gameObject);
-			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
+			Press<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
 			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
 		}
@@ -1907,7 +1914,7 @@ public class BattleTests
 			});
 			FieldSession.Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
-			CharacterTests.Tap<OfficialPvMenu>(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
 			UILabel members = team.Find("MemberLabel").GetComponent<UILabel>();
