@@ -219,14 +219,12 @@ public class BattleTests
 	// (which the mini-map's NPC marks and the menus' icons draw from): the server moves the
 	// player's character there, the push on which NetManager logs in to that map (LoginTask),
 	// whose room detail (when the room is given) makes the room's controller; entering answers
-	// what the login asks of the player. Disposing the login given back puts back the field table
-	// and the settings.
+	// what the login asks of the player.
 	internal static FieldPlayTests.MapLogin EnterField(FieldSession session, int fieldNo, Action<BinaryOutputStream> room = null, Action entering = null)
 	{
 		FieldPlayTests.Play(session);
 		EngineLoop.FixedFrameTime = 0f;
-		// The bars over the players shown, as the field table's reader gives by default.
-		var login = new FieldPlayTests.MapLogin(new FieldElement { field_no = fieldNo, field_jname = "Arena", landscape = "Map/arena", disp_bar_info = true });
+		var login = new FieldPlayTests.MapLogin(fieldNo);
 		if (room != null)
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, room);
@@ -261,6 +259,13 @@ public class BattleTests
 	static T Shown<T>() where T : Component
 	{
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
+	}
+
+	// Presses the button of that name on the window of that kind, once the window is on screen.
+	static void Press<T>(string button) where T : Component
+	{
+		Assert.True(EngineLoop.StepUntil(() => Shown<T>() != null, 2000, 5), typeof(T).Name + " not shown");
+		FieldSession.Press(button);
 	}
 
 	/// <summary>
@@ -424,7 +429,7 @@ public class BattleTests
 	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
-		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => CharacterTests.Tap<OkWindowExec>("ComfirmationButton"));
+		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => Press<OkWindowExec>("ComfirmationButton"));
 		controller = TowerAttackController.m_inst;
 		return login;
 	}
@@ -727,13 +732,6 @@ public class BattleTests
 		}
 	}
 
-	// A table's rows of each key.
-	static CompactDictionary<int, System.Collections.Generic.List<T>> ListRows<T>(Torrelix.DataListAbstract<int, T> table)
-	{
-		return (CompactDictionary<int, System.Collections.Generic.List<T>>)typeof(Torrelix.DataListAbstract<int, T>)
-			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
-	}
-
 	// The server's command that places the shipped WvW object's NPC on the object (a few metres
 	// ahead of where the field entry puts the player).
 	static NPCController PlaceObjectNpc(FieldSession session, int objectId, int npcNo)
@@ -891,19 +889,6 @@ public class BattleTests
 		}
 	}
 
-	// The field table's rows (the shipped data has no field table): an arena field, 77.
-	internal static System.Collections.Generic.Dictionary<int, FieldElement> Fields()
-	{
-		return Rows(GlobalResources.GLOBAL_RESOURCES.fieldData);
-	}
-
-	// A keyed table's rows.
-	static System.Collections.Generic.Dictionary<int, T> Rows<T>(Torrelix.DataDicAbstract<int, T> table)
-	{
-		return (System.Collections.Generic.Dictionary<int, T>)typeof(Torrelix.DataDicAbstract<int, T>)
-			.GetProperty("elementDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(table);
-	}
-
 	/// <summary>
 	/// Job 40 (room made): the room window's create button opens the create window, whose create
 	/// button makes a room of the rule's map; the server lists the room made as the player's, and
@@ -913,11 +898,9 @@ public class BattleTests
 	public void PvpRoomCreateWindowMakesTheRoomAndTimesItsStart()
 	{
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
 			int map = 77;
-			Fields()[map] = new FieldElement { field_no = map, field_jname = "Arena" };
 			// The event room NPC's rooms are of its shop's rules (the receptionist's, 5): the shipped rule 0, on map 77.
 			int madeOn = 0;
 			string roomName = null;
@@ -955,23 +938,17 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
-			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			// The create button, named after its art.
-			search.OnChildClick(search.transform.Find("2020_0913new_bt_siagari00(_waku)").gameObject);
+			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
-			PvRoomCreateWindow create = Shown<PvRoomCreateWindow>();
 			// The settings' controls take their first choices as they start.
 			EngineLoop.Step(2);
-			create.OnChildClick(create.transform.Find("CreateRoomButton").gameObject);
+			FieldSession.Press("CreateRoomButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(map, madeOn);
 			// No name typed: the room takes the pack's default name with the player's.
 			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
 			TimesTheRoom(session);
-		}
-		finally
-		{
-			Fields().Remove(77);
 		}
 	}
 
@@ -984,10 +961,8 @@ public class BattleTests
 	public void PvpRoomDetailWindowJoinsTheRoomTapped()
 	{
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			Fields()[77] = new FieldElement { field_no = 77, field_jname = "Arena" };
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
@@ -1005,23 +980,16 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42), 2000, 5));
-			// The room's bar, named as its prefab's copy is.
-			PvRoomBar room = Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42);
-			room.name = "RoomBarBase(_gvg)(Clone)";
-			search.OnChildClick(room.gameObject);
+			Taps.Press(Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() != null, 2000, 5));
 			PvRoomDetailWindow detail = Shown<PvRoomDetailWindow>();
 			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
 			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
 
-			detail.OnChildClick(detail.transform.Find("JoinButton").gameObject);
+			FieldSession.Press("JoinButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(42L, reserved);
 			TimesTheRoom(session);
-		}
-		finally
-		{
-			Fields().Remove(77);
 		}
 	}
 
@@ -1208,17 +1176,10 @@ public class BattleTests
 	[Fact]
 	public void TechBattleNpcListsTheServersRooms()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		ConstElement[] savedConsts = data.constData.elements;
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			data.constData.elements = new[] {
-				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
-				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
-			};
-			Rows(data.technicalBattleData)[0] = new TechnicalBattleElement { id = 0, course = (byte)TechnicalBattleElement.Course.Multi };
+			// The rooms are of the shipped multi-player rush (0).
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
 			{
@@ -1242,11 +1203,6 @@ public class BattleTests
 			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
 		}
-		finally
-		{
-			data.constData.elements = savedConsts;
-			Rows(data.technicalBattleData).Remove(0);
-		}
 	}
 
 	/// <summary>
@@ -1257,36 +1213,24 @@ public class BattleTests
 	[Fact]
 	public void TechBattleSettingMenuClosesOnceTheRoomIsMade()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
-		ConstElement[] savedConsts = data.constData.elements;
 		using (var session = new FieldSession())
-		try
 		{
 			LogIn();
-			data.constData.elements = new[] {
-				new ConstElement { const_name = GameConstants.DP_MAX, value = new[] { "5" } },
-				new ConstElement { const_name = GameConstants.DP_REPAIR_TIME, value = new[] { "60" } },
-			};
-			// A single-player rush on map 7, held from yesterday to tomorrow.
-			Rows(data.technicalBattleData)[5] = new TechnicalBattleElement { id = 5, name = "Trial", course = (byte)TechnicalBattleElement.Course.Single, type = (byte)TechnicalBattleElement.Type.Rush, disp_dungeon_id = 1, map_no = 7, start_date = DateTime.Now.AddDays(-1), end_date = DateTime.Now.AddDays(1) };
+			// The shipped single-player rush "Trial" (5), held all along.
 			FieldSession.Visit("Technical Battle Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
-			Shown<TechBattleRoomSelectMenu>().OnChildClick(new GameObject("Return"));
+			// The create button (named Return, as its click names it), the battle's bar, the create button.
+			FieldSession.Press("Return");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			TechBattleRoomCreateMenu list = Shown<TechBattleRoomCreateMenu>();
-			list.GetComponentInChildren<ScrollBarPanel_lambda>().OnChildClick(Shown<TechBattleRoomCreateBar>().gameObject);
+			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
-			settings.OnChildClick(new GameObject(GameConstants.WINDOW_COMPONENT_SUB_BUTTON));
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
+			Press<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
-		}
-		finally
-		{
-			data.constData.elements = savedConsts;
-			Rows(data.technicalBattleData).Remove(5);
 		}
 	}
 
@@ -1804,13 +1748,11 @@ public class BattleTests
 	[Fact]
 	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
 	{
-		GlobalResources data = GlobalResources.GLOBAL_RESOURCES;
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
 			AnswerForts(session);
-			ListRows(data.fieldEntranceData)[41] = new System.Collections.Generic.List<FieldEntranceElement> { new FieldEntranceElement { field_no = 41, position_x = 12f, position_y = 0f, position_z = 34f } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
 			{
 				output.WriteBool(true);
@@ -1850,14 +1792,13 @@ public class BattleTests
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
-			Shown<SiegeMenuWindow>().transform.Find("m_FortScrollBarPanel").GetComponent<ScrollBarPanel_lambda>().OnChildClick(fort.gameObject);
-			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
+			Taps.Press(fort.gameObject);
+			Press<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
 			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
 		}
 		finally
 		{
-			ListRows(data.fieldEntranceData).Remove(41);
 			SiegeMenuWindowManager.inst = null;
 		}
 	}
@@ -1937,7 +1878,7 @@ public class BattleTests
 			});
 			FieldSession.Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
-			CharacterTests.Tap<OfficialPvMenu>(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
 			UILabel members = team.Find("MemberLabel").GetComponent<UILabel>();
@@ -2024,7 +1965,9 @@ public class BattleTests
 			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			// Its buttons take taps once it has started.
+			EngineLoop.Step(2);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
 			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
