@@ -562,4 +562,59 @@ public class FieldPlayTests
 			}
 		}
 	}
+
+	// Job 9 and 17: the Guild Garage Keeper, walked to and touched, opens the guild garage, whose
+	// deposit panel reads the equipment of a player who wears an item in each of the ten slots (the
+	// server's equip list, every block of it, and the bag that holds them): it lists the bag, the
+	// worn items among it under their names, and nothing throws.
+	[Fact]
+	public void GuildGarageKeeperOpensTheGarageOnTheWornItemsWithNoException()
+	{
+		// right hand, left hand, head, top, under, two accessories, the jewel, two more accessories
+		int[] worn = { 1001, 5204, 5201, 5001, 5202, 5203, 5203, 6401, 5203, 5203 };
+		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+		for (int slot = 0; slot < worn.Length; slot++)
+		{
+			bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 301 + slot, itemNo = worn[slot], itemCount = 1 });
+		}
+		var exceptions = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) { lock (exceptions) { exceptions.Add(text + "\n" + stack); } } };
+		using (var session = new FieldSession((server) =>
+		{
+			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			ItemTests.AnswerItemDetails(server, 301);
+			server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (output) =>
+			{
+				// the seven first slots, four avatar slots, the jewel, three avatar slots, both
+				// accessory capacities and the two last slots of each list
+				foreach (long uid in new[] { 301L, 302L, 303L, 304L, 305L, 306L, 307L, 0L, 0L, 0L, 0L, 308L, 0L, 0L, 0L })
+				{
+					output.WriteLongLong(uid);
+				}
+				output.WriteInt(2);
+				output.WriteInt(0);
+				foreach (long uid in new[] { 309L, 310L, 0L, 0L })
+				{
+					output.WriteLongLong(uid);
+				}
+			});
+		}))
+		{
+			Application.logMessageReceived += onLog;
+			try
+			{
+				FieldSession.Visit("Guild Garage Keeper");
+				GuildGarageBar[] listed = null;
+				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<GuildGarageBar>(), (bar) => bar.m_garageKind == GuildGarageInputExec.GarageKind.Deposit)).Length == worn.Length, 2000, 5));
+				EngineLoop.Step(20);
+				Assert.Contains(listed, (bar) => bar.m_itemInfo.m_itemName == "Wooden Shield");
+				Assert.All(GuildGarageManager.m_inst.m_equipElementData, (slot) => Assert.NotNull(slot.itemInfo));
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+		}
+	}
 }

@@ -356,6 +356,18 @@ def system_dat():
 		# the avatar warehouse keeps
 		{"itemNo": 7101, "jpName": "Festival Sword", "hurigana": "festivalsword", "itemKind": 6, "itemsubKind": 2,
 			"iconPath": "icon_avatar01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isAvatar": 1},
+		# the guild garage (issue 40): the rest of a full set worn, one for each equipment slot the
+		# sword and the shirt leave (armour of sub-kind head 1, leg 3, accessory 4, shield 52; a jewel)
+		{"itemNo": 5201, "jpName": "Leather Cap", "hurigana": "leathercap", "itemKind": 3, "itemsubKind": 1,
+			"iconPath": "icon_cap01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 2},
+		{"itemNo": 5202, "jpName": "Cloth Trousers", "hurigana": "clothtrousers", "itemKind": 3, "itemsubKind": 3,
+			"iconPath": "icon_trousers01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 3},
+		{"itemNo": 5203, "jpName": "Copper Ring", "hurigana": "copperring", "itemKind": 3, "itemsubKind": 4,
+			"iconPath": "icon_ring01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "DEF": 1},
+		{"itemNo": 5204, "jpName": "Wooden Shield", "hurigana": "woodenshield", "itemKind": 3, "itemsubKind": 52,
+			"iconPath": "icon_shield01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 4},
+		{"itemNo": 6401, "jpName": "Small Jewel", "hurigana": "smalljewel", "itemKind": 5, "itemsubKind": 0,
+			"iconPath": "icon_jewel01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0},
 	]])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -426,7 +438,9 @@ def system_dat():
 		# quests (issue 40): the quest board's (shop 5), shown and open for taking: the herbs above, the
 		# slime hunt, and the mine's, which opens once the slime hunt is cleared
 		{"quest_id": 3, "quest_name": "Slime Hunt", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 11, "shop_no": 5,
-			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1},
+			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1,
+			# a side quest, which the auto-guide takes to its monsters (issue 40)
+			"category": 2},
 		{"quest_id": 4, "quest_name": "Into the Mine", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 5, "accept_npc": 11, "shop_no": 5,
 			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3},
 	])
@@ -796,6 +810,15 @@ def growth_tables(files):
 	# control and play style): moving and fighting.
 	files["TTutorialMovieDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len1", path), ("readInt", 30), ("readInt", 0), ("readInt", 0)]
 		for n, name, path in ((1, "Moving", "movie/tutorial_move.mp4"), (2, "Fighting", "movie/tutorial_battle.mp4"))])
+	# guide lines (issue 40): the one guide line (GuideLineData's reader: id; target type, id, NPC type
+	# and place; its condition ids as lists; condition type; by transport; mission text; line colour;
+	# skip trigger; the fields it shows on; marker effect; quest kind; three monsters, three items):
+	# the slime hunt (quest 3) to be cleared, which the auto-guide follows to its monsters
+	files["GGuideLineDatabin"] = table([[("readInt", 1), ("readInt", 5), ("readInt", 3), ("readInt", 0),
+		("readFloat", 0), ("readFloat", 0), ("readFloat", 0), ("readByte", 1), ("readByte", 1), ("readInt", 3),
+		("readInt", 3), ("readInt", 0), ("readUtf8Len1", "Defeat three slimes"), ("readByte", 255), ("readByte", 200),
+		("readByte", 0), ("readInt", 0), ("readByte", 1), ("readInt", 1), ("readUtf8Len1", ""), ("readInt", 1),
+		("readInt", 500), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0), ("readInt", 0)]])
 
 
 def wording(pairs):

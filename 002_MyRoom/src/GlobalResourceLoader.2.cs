@@ -554,6 +554,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadGuideLineData(byte[] data) {
+		GuideLineData guideLineData = new GuideLineData();
+		if (!guideLineData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guideLineData = guideLineData;
+		return true;
+	}
+
 	public static bool LoadItemTypeEnhanceData(byte[] data) {
 		ItemTypeEnhanceData itemTypeEnhanceData = new ItemTypeEnhanceData();
 		if (!itemTypeEnhanceData.create(data, data.Length))

@@ -222,5 +222,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
         LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
+        // Issue 40 (field): the guide lines, which the guideline manager queues at the field entry and
+        // the auto-guide follows.
+        LoadGuideLineData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuideLineData"));
     }
 }

@@ -88,7 +88,9 @@ namespace Torrelix.AutoGuide.ActionNode
                     return;
                 }
             }
-            if(!this.targetGuideLineManager.IsUpdating)
+            // Waits while the guide lines are being remade (the next update would otherwise stop
+            // the run, its quest unchanged).
+            if(this.targetGuideLineManager.IsUpdating)
                 return;
             // ガイドライン生成
             GuideLineElement guideLineElement = this.targetGuideLineManager.ProcessingGuideLine;
