@@ -318,23 +318,7 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				// The slime at seat 101: its info, which the client asks for its seat.
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
-				{
-					int seat = request.ReadByte();
-					session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
-					{
-						output.WriteByte(seat);
-						output.WriteInt(500);
-						output.WriteJavaFloat(1f);
-						output.WriteJavaFloat(1f);
-						output.WriteJavaFloat(1f);
-						output.WriteByte((int)GameConstants.TeamType.NONE);
-						output.WriteByte(100);
-						output.WriteShort(5);
-					});
-					return null;
-				});
+				AnswerSlime(session.Server);
 				FieldSession.Press("AutoHuntButton");
 				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.Hunt));
 				// The server reports the slime's place again and again, as it does while it stands near.
@@ -344,18 +328,88 @@ public class FieldPlayTests
 				{
 					if (frames++ % 20 == 0)
 					{
-						session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
-						{
-							output.WriteByte(101);
-							output.WriteJavaFloat(place.x);
-							output.WriteJavaFloat(place.y);
-							output.WriteJavaFloat(place.z);
-						});
+						ReportSlime(session.Server, place);
 					}
 					return Log(log).Contains("PACKET_TYPE_INVOKESKILL");
 				}, 3000, 5), Log(log));
 				Assert.Contains("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS", Log(log));
 				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
+	// The slime at seat 101: its info, which the client asks for its seat.
+	static void AnswerSlime(GameServer.Server server)
+	{
+		server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+		{
+			int seat = request.ReadByte();
+			server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+			{
+				output.WriteByte(seat);
+				output.WriteInt(500);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteByte((int)GameConstants.TeamType.NONE);
+				output.WriteByte(100);
+				output.WriteShort(5);
+			});
+			return null;
+		});
+	}
+
+	// The slime's place, as the server reports it while it stands near.
+	static void ReportSlime(GameServer.Server server, Vector3 place)
+	{
+		server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+		{
+			output.WriteByte(101);
+			output.WriteJavaFloat(place.x);
+			output.WriteJavaFloat(place.y);
+			output.WriteJavaFloat(place.z);
+		});
+	}
+
+	// Job 11 and 13: the slime hunt taken from the quest board (the board then closed by the detail's
+	// cancel and the board's close button), the HUD's auto-guide button follows the shipped guide
+	// line (the hunt to be cleared) to the hunt's monster: the server hears the run start, and the
+	// player walks towards the slime that the server reports near it.
+	[Fact]
+	public void AutoGuideButtonWalksToTheMonsterOfTheQuestTakenFromTheBoard()
+	{
+		using (var session = new FieldSession())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				AnswerSlime(session.Server);
+				QuestTests.Take(session, QuestTests.OpenTheBoard(), 3);
+				// the quest taken is the one in progress once the server has listed it
+				Assert.True(EngineLoop.StepUntil(() => SceneManager.questProgressManager.progressQuestId == 3, 200, 5));
+				// the detail's cancel, once it answers, shows the board again
+				Assert.True(EngineLoop.StepUntil(() => Taps.Press("hidden220890470") && UnityEngine.Object.FindObjectOfType<QuestOrderCategoryMenu>() != null, 200, 5));
+				EngineLoop.Step(10);
+				FieldSession.Press("bt_close_1");
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
+				Vector3 place = Ahead(4f);
+				int frames = 0;
+				Assert.True(EngineLoop.StepUntil(() => { ReportSlime(session.Server, place); return ++frames > 5 && Array.Exists(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), (each) => each.IsMob); }, 100, 20));
+				float start = Vector3.Distance(PlayerController.inst.transform.position, place);
+				FieldSession.Press("AutoGuideButton");
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (frames++ % 20 == 0)
+					{
+						ReportSlime(session.Server, place);
+					}
+					return Vector3.Distance(PlayerController.inst.transform.position, place) < start - 1f;
+				}, 1000, 1), Log(log));
+				Assert.Contains("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS", Log(log));
 			}
 			finally
 			{

@@ -19,24 +19,53 @@ public class QuestTests
 	{
 		using (var session = new FieldSession())
 		{
-			System.IO.StringWriter log = FieldPlayTests.Play(session);
-			FieldSession.WalkTo("Quest Board");
-			FieldSession.Touch("Quest Board");
-			Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
+			FieldPlayTests.Play(session);
 			// The menu opens on the quests not yet taken, one genre bar holding them.
-			QuestBar genre = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
+			QuestBar genre = OpenTheBoard();
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 			Assert.True(SceneManager.invalidGamePlay);
 
-			Taps.Press(genre.gameObject);
-			QuestBar hunt = null;
-			Assert.True(EngineLoop.StepUntil(() => (hunt = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 3)) != null, 200, 5));
-			Taps.Press(hunt.gameObject);
-			FieldSession.Press("hidden3289292817");
-			CharacterTests.Tap<QuestConfirmMenu>("OkButton");
-			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(3), 2000, 5), log.ToString());
+			Take(session, genre, 3);
 		}
+	}
+
+	// The field's quest board, walked to and touched: its menu's one genre bar, once it lists.
+	internal static QuestBar OpenTheBoard()
+	{
+		FieldSession.WalkTo("Quest Board");
+		FieldSession.Touch("Quest Board");
+		Assert.True(EngineLoop.StepUntil(() => QuestListMenu.instance != null && UnityEngine.Object.FindObjectsOfType<QuestBar>().Length > 0 && UnityEngine.Object.FindObjectsOfType<QuestBar>()[0].ListMenuItem.Children != null, 3000, 5));
+		return Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
+	}
+
+	// The quest of the board's genre bar chosen, its detail's accept button and the confirmation's OK
+	// take it; the server holds it as taken from then on (its list of taken quests, not yet advanced).
+	internal static void Take(FieldSession session, QuestBar genre, int questId)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+		{
+			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			output.WriteShort(1);
+			output.WriteInt(questId);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteLongLong(0L);
+			output.WriteBool(false);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteInt(0);
+			output.WriteBool(false);
+			output.WriteBool(false);
+		});
+		Taps.Press(genre.gameObject);
+		QuestBar chosen = null;
+		Assert.True(EngineLoop.StepUntil(() => (chosen = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == questId)) != null, 200, 5));
+		Taps.Press(chosen.gameObject);
+		FieldSession.Press("hidden3289292817");
+		CharacterTests.Tap<QuestConfirmMenu>("OkButton");
+		Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(questId), 2000, 5));
 	}
 
 	// The quest manager's full refresh asks the server for the accepted, cleared and achievement lists;
