@@ -398,14 +398,21 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
 				Vector3 place = Ahead(4f);
 				int frames = 0;
-				Assert.True(EngineLoop.StepUntil(() => { ReportSlime(session.Server, place); return ++frames > 5 && Array.Exists(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), (each) => each.IsMob); }, 100, 20));
+				Assert.True(EngineLoop.StepUntil(() => { ReportSlime(session.Server, place); return ++frames > 20 && Array.Exists(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), (each) => each.IsMob && each.monster != null); }, 400, 5));
 				float start = Vector3.Distance(PlayerController.inst.transform.position, place);
+				// the guide lines remade after the board closed
+				Assert.True(EngineLoop.StepUntil(() => !GameSystem.inst.guideLineManager.IsUpdating, 200, 5));
 				FieldSession.Press("AutoGuideButton");
 				Assert.True(EngineLoop.StepUntil(() =>
 				{
-					if (frames++ % 20 == 0)
+					if (frames++ % 5 == 0)
 					{
 						ReportSlime(session.Server, place);
+					}
+					// a run that finds no monster at its start ends at once: pressed again, as a player does
+					if (frames % 50 == 0 && !PlayerController.inst.autoGuideController.IsRunning)
+					{
+						Taps.Press("AutoGuideButton");
 					}
 					return Vector3.Distance(PlayerController.inst.transform.position, place) < start - 1f;
 				}, 1000, 1), Log(log));

@@ -88,8 +88,8 @@ namespace Torrelix.AutoGuide.ActionNode
                     return;
                 }
             }
-            // Waits while the guide lines are being remade (the next update would otherwise stop
-            // the run, its quest unchanged).
+            // Reads the guide line only when it is not being remade (a run that starts during a
+            // remake ends on its next update, its quest unchanged).
             if(this.targetGuideLineManager.IsUpdating)
                 return;
             // ガイドライン生成
