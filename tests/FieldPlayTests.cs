@@ -298,23 +298,7 @@ public class FieldPlayTests
 			StringWriter log = Play(session);
 			try
 			{
-				// The slime at seat 101: its info, which the client asks for its seat.
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
-				{
-					int seat = request.ReadByte();
-					session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
-					{
-						output.WriteByte(seat);
-						output.WriteInt(500);
-						output.WriteJavaFloat(1f);
-						output.WriteJavaFloat(1f);
-						output.WriteJavaFloat(1f);
-						output.WriteByte((int)GameConstants.TeamType.NONE);
-						output.WriteByte(100);
-						output.WriteShort(5);
-					});
-					return null;
-				});
+				AnswerSlime(session.Server);
 				FieldSession.Press("AutoHuntButton");
 				Assert.True(PlayerController.inst.autoGuideController.CheckIsRunning(Torrelix.AutoGuide.AutoGuidePlayerController.AutoType.Hunt));
 				// The server reports the slime's place again and again, as it does while it stands near.
@@ -324,18 +308,95 @@ public class FieldPlayTests
 				{
 					if (frames++ % 20 == 0)
 					{
-						session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
-						{
-							output.WriteByte(101);
-							output.WriteJavaFloat(place.x);
-							output.WriteJavaFloat(place.y);
-							output.WriteJavaFloat(place.z);
-						});
+						ReportSlime(session.Server, place);
 					}
 					return Log(log).Contains("PACKET_TYPE_INVOKESKILL");
 				}, 3000, 5), Log(log));
 				Assert.Contains("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS", Log(log));
 				Assert.True(PlayerController.inst.autoGuideController.IsRunning);
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
+
+	// The slime at seat 101: its info, which the client asks for its seat.
+	static void AnswerSlime(GameServer.Server server)
+	{
+		server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+		{
+			int seat = request.ReadByte();
+			server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+			{
+				output.WriteByte(seat);
+				output.WriteInt(500);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteByte((int)GameConstants.TeamType.NONE);
+				output.WriteByte(100);
+				output.WriteShort(5);
+			});
+			return null;
+		});
+	}
+
+	// The slime's place, as the server reports it while it stands near.
+	static void ReportSlime(GameServer.Server server, Vector3 place)
+	{
+		server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+		{
+			output.WriteByte(101);
+			output.WriteJavaFloat(place.x);
+			output.WriteJavaFloat(place.y);
+			output.WriteJavaFloat(place.z);
+		});
+	}
+
+	// Job 11 and 13: the slime hunt taken from the quest board (the board then closed by the detail's
+	// cancel and the board's close button), the HUD's auto-guide button follows the shipped guide
+	// line (the hunt to be cleared) to the hunt's monster: the server hears the run start, and the
+	// player walks towards the slime that the server reports near it.
+	[Fact]
+	public void AutoGuideButtonWalksToTheMonsterOfTheQuestTakenFromTheBoard()
+	{
+		using (var session = new FieldSession())
+		{
+			StringWriter log = Play(session);
+			try
+			{
+				AnswerSlime(session.Server);
+				QuestTests.Take(session, QuestTests.OpenTheBoard(), 3);
+				// the quest taken is the one in progress once the server has listed it
+				Assert.True(EngineLoop.StepUntil(() => SceneManager.questProgressManager.progressQuestId == 3, 200, 5));
+				// the detail's cancel, once it answers, shows the board again
+				Assert.True(EngineLoop.StepUntil(() => Taps.Press("hidden220890470") && UnityEngine.Object.FindObjectOfType<QuestOrderCategoryMenu>() != null, 200, 5));
+				EngineLoop.Step(10);
+				FieldSession.Press("bt_close_1");
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
+				Vector3 place = Ahead(4f);
+				int frames = 0;
+				Assert.True(EngineLoop.StepUntil(() => { ReportSlime(session.Server, place); return ++frames > 20 && Array.Exists(UnityEngine.Object.FindObjectsOfType<FieldPlayerController>(), (each) => each.IsMob && each.monster != null); }, 400, 5));
+				float start = Vector3.Distance(PlayerController.inst.transform.position, place);
+				// the guide lines remade after the board closed
+				Assert.True(EngineLoop.StepUntil(() => !GameSystem.inst.guideLineManager.IsUpdating, 200, 5));
+				FieldSession.Press("AutoGuideButton");
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (frames++ % 5 == 0)
+					{
+						ReportSlime(session.Server, place);
+					}
+					// a run that finds no monster at its start ends at once: pressed again, as a player does
+					if (frames % 50 == 0 && !PlayerController.inst.autoGuideController.IsRunning)
+					{
+						Taps.Press("AutoGuideButton");
+					}
+					return Vector3.Distance(PlayerController.inst.transform.position, place) < start - 1f;
+				}, 1000, 1), Log(log));
+				Assert.Contains("PACKET_TYPE_AUTO_HUNT_CHANGE_STATUS", Log(log));
 			}
 			finally
 			{
@@ -540,6 +601,61 @@ public class FieldPlayTests
 				UGUI.PagedMessageWindow.DestroyWindow();
 				EngineLoop.FixedFrameTime = 0f;
 			}
+		}
+	}
+
+	// Job 9 and 17: the Guild Garage Keeper, walked to and touched, opens the guild garage, whose
+	// deposit panel reads the equipment of a player who wears an item in each of the ten slots (the
+	// server's equip list, every block of it, and the bag that holds them): it lists the bag, the
+	// worn items among it under their names, and nothing throws.
+	[Fact]
+	public void GuildGarageKeeperOpensTheGarageOnTheWornItemsWithNoException()
+	{
+		// right hand, left hand, head, top, under, two accessories, the jewel, two more accessories
+		int[] worn = { 1001, 5204, 5201, 5001, 5202, 5203, 5203, 6401, 5203, 5203 };
+		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+		for (int slot = 0; slot < worn.Length; slot++)
+		{
+			bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 301 + slot, itemNo = worn[slot], itemCount = 1 });
+		}
+		var exceptions = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) { lock (exceptions) { exceptions.Add(text + "\n" + stack); } } };
+		using (var session = new FieldSession((server) =>
+		{
+			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			ItemTests.AnswerItemDetails(server, 301);
+			server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (output) =>
+			{
+				// the seven first slots, four avatar slots, the jewel, three avatar slots, both
+				// accessory capacities and the two last slots of each list
+				foreach (long uid in new[] { 301L, 302L, 303L, 304L, 305L, 306L, 307L, 0L, 0L, 0L, 0L, 308L, 0L, 0L, 0L })
+				{
+					output.WriteLongLong(uid);
+				}
+				output.WriteInt(2);
+				output.WriteInt(0);
+				foreach (long uid in new[] { 309L, 310L, 0L, 0L })
+				{
+					output.WriteLongLong(uid);
+				}
+			});
+		}))
+		{
+			Application.logMessageReceived += onLog;
+			try
+			{
+				FieldSession.Visit("Guild Garage Keeper");
+				GuildGarageBar[] listed = null;
+				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<GuildGarageBar>(), (bar) => bar.m_garageKind == GuildGarageInputExec.GarageKind.Deposit)).Length == worn.Length, 2000, 5));
+				EngineLoop.Step(20);
+				Assert.Contains(listed, (bar) => bar.m_itemInfo.m_itemName == "Wooden Shield");
+				Assert.All(GuildGarageManager.m_inst.m_equipElementData, (slot) => Assert.NotNull(slot.itemInfo));
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		}
 	}
 }

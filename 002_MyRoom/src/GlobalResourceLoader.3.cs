@@ -244,5 +244,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadDefaultShortcutData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefaultShortcutData"));
         // The skills' motions join the motions of the packs loaded before the master tables.
         LoadSkillMotionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillMotionData"), GlobalResources.GLOBAL_RESOURCES.motionData);
+        // Issue 40 (field): the guide lines, which the guideline manager queues at the field entry and
+        // the auto-guide follows.
+        LoadGuideLineData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuideLineData"));
     }
 }

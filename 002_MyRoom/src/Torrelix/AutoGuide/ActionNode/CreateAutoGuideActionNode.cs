@@ -88,7 +88,9 @@ namespace Torrelix.AutoGuide.ActionNode
                     return;
                 }
             }
-            if(!this.targetGuideLineManager.IsUpdating)
+            // Reads the guide line only when it is not being remade (a run that starts during a
+            // remake ends on its next update, its quest unchanged).
+            if(this.targetGuideLineManager.IsUpdating)
                 return;
             // ガイドライン生成
             GuideLineElement guideLineElement = this.targetGuideLineManager.ProcessingGuideLine;
