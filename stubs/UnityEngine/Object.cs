@@ -110,7 +110,7 @@ namespace UnityEngine
 			var res = new List<Object>();
 			foreach (var go in GameObject.All())
 			{
-				if (!go.InScene) continue;
+				if (!go.activeInHierarchy || go.m_IsAsset) continue;
 				if (type.IsInstanceOfType(go)) res.Add(go);
 				foreach (var c in go.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) res.Add(c);
