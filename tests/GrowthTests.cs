@@ -313,7 +313,7 @@ public class GrowthTests
 			// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
 			// skills learned on opening (none) are shown.
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Press<OkWindowExec>("ComfirmationButton");
 			SecondJobChangeMenu menu = null;
 			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
 			// One main menu made, shown or hidden.
@@ -325,7 +325,7 @@ public class GrowthTests
 			session.Server.LogTo = log;
 			// The menu's OK button tapped (its click relay).
 			Taps.Press(menu.transform.Find("OKBtn").gameObject);
-			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Press<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
 			Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
@@ -414,7 +414,7 @@ public class GrowthTests
 			// The gatekeeper's message skipped whenever shown (its skip button's close), until the
 			// bonus skills learned on opening (none) are shown.
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Press<OkWindowExec>("ComfirmationButton");
 			ThirdJobChangeMenu menu = null;
 			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
 			Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
@@ -422,7 +422,7 @@ public class GrowthTests
 			session.AnswerStatus(21);
 			// The menu's OK button tapped (its click relay).
 			Taps.Press(menu.transform.Find("OKButton").gameObject);
-			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Press<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 			Assert.Equal(21, asked);
 		}
