@@ -408,12 +408,11 @@ public class GrowthTests
 				};
 			});
 			session.AnswerStatus(11);
-			// The third job already opened for this player (its release notice seen).
-			PlayerPrefs.SetInt("player__" + PlayerController.inst.fieldPlayer.playerNo, 1);
 			FieldSession.Visit("Third Job Master");
-			// The gatekeeper's message skipped whenever shown (its skip button's close), until the
+			// The gatekeeper's message skipped whenever shown (its skip button's close) and, on the
+			// device's first visit, the third job's release notice closed with its OK, until the
 			// bonus skills learned on opening (none) are shown.
-			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); Taps.Press("ButtonOK"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
 			Press<OkWindowExec>("ComfirmationButton");
 			ThirdJobChangeMenu menu = null;
 			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
@@ -461,9 +460,9 @@ public class GrowthTests
 					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				});
 				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-				// Not the first visit, which a notice would open.
-				PlayerPrefs.SetInt(Module.gxo<string>(0xB84E340D), 1);
 				FieldSession.Visit("Reincarnation Priest");
+				// The notice of the device's first visit, closed with its OK.
+				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("ComfirmationButton"); return UnityEngine.Object.FindObjectOfType<ReincarnationWindow>() != null; }, 2000, 5));
 				Press<ReincarnationWindow>("BTN__OK_00");
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
@@ -777,11 +776,10 @@ public class GrowthTests
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, money));
-			// Not the first visit, which a notice would open.
-			PlayerPrefs.SetInt("EXPORT_SHORTCUT_23", 1);
 			FieldSession.Visit("Hairdresser");
 			HairSalonBar other = null;
-			Assert.True(EngineLoop.StepUntil(() => (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null, 2000, 5));
+			// The notice of the device's first visit, closed with its OK.
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("ComfirmationButton"); return (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null; }, 2000, 5));
 			EngineLoop.Step(5);
 			// The other hair's bar tapped.
 			Taps.Press(other.gameObject);
