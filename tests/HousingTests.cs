@@ -446,7 +446,7 @@ public class HousingTests
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		facilities.gameObject.SendMessage("OnClick");
 		var go = Opened<YesNoWindowWithMultiMessage>();
-		go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+		Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
 		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
 	}
 
@@ -542,7 +542,7 @@ public class HousingTests
 			Assert.Single(Bars(empty, "m_scroll_panel", 1));
 			TapLabel(empty, "m_plant_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => planted != null, 2000, 5));
 			Assert.Equal(new long[] { 5, 1, 1, 5001, 77 }, planted);
 		}
@@ -569,7 +569,7 @@ public class HousingTests
 			var rental = OpenRental(session);
 			TapLabel(rental, "m_rental_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => rented != null, 2000, 5));
 			Assert.Equal(new[] { 2, 5, 1, 1 }, rented);
 		}
@@ -726,7 +726,7 @@ public class HousingTests
 
 			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_my_room_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(Entered(type.field_id));
 			Assert.Equal(1, asked);
 			Assert.True(room.IsMyRoom(type.field_id));
@@ -781,7 +781,7 @@ public class HousingTests
 				Assert.Single(Bars(select, "m_bar_list", 1));
 				Tap(select, "m_enter_button");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			};
 
 			Tap(Talk<MyRoomEnter.MenuWindow>("Room Keeper"), "m_go_other_room_button");
@@ -977,7 +977,7 @@ public class HousingTests
 			// whose map task makes the editor's managers and puts the edit icon on the HUD.
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_change_layout_button");
 			var go = Opened<YesNoWindowWithMultiMessage>();
-			go.OnChildClick(go.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(Entered(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).edit_field_id));
 			Assert.True(room.is_layout_room);
 			PressEditIcon(MenuIconDatas.IconKind.MyRoomEdit);
@@ -998,7 +998,7 @@ public class HousingTests
 				TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
 				TapLabel(Opened<MyRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 				// A publish taken gives the deploy menu back.
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() == null && UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5));
 				return layout.ContainsKey(13L) ? layout[13L] : null;
@@ -1022,7 +1022,7 @@ public class HousingTests
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
 			TapLabel(Opened<MyRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
 			var yes = Opened<YesNoWindowWithMultiMessage>();
-			yes.OnChildClick(yes.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(yes.YesButtonLabel.transform.parent.gameObject);
 			var told = Opened<OKWindowWithMultiMessage>();
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), Shown(told, "m_title_label"));
 		}
@@ -1130,7 +1130,7 @@ public class HousingTests
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 		}
@@ -1179,7 +1179,7 @@ public class HousingTests
 				return;
 			}
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(shortening.transform.Find("UseButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
 			Assert.Equal(0, taken);
@@ -1250,7 +1250,7 @@ public class HousingTests
 			rooms[1].gameObject.SendMessage("OnClick");
 			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Opened<OKWindowWithMultiMessage>().OnBackKey();
 			int large = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(2).field_id;
@@ -1290,7 +1290,7 @@ public class HousingTests
 			PickTheRecipe();
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 31, 3 }, started);
@@ -1327,7 +1327,7 @@ public class HousingTests
 			// count stops at the two held.
 			for (int i = 0; i < 3; i++)
 			{
-				counter.OnChildClick(counter.transform.Find("UpArrow").gameObject);
+				Taps.Press(counter.transform.Find("UpArrow").gameObject);
 			}
 			Tap(deliver, "m_deliver_button");
 			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
@@ -1410,7 +1410,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject.SendMessage("OnClick");
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			shortening.OnChildClick(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(shortening.transform.Find("UseButton").gameObject);
 
 			var buy = DirectPurchase();
 			Assert.Equal("Potion Pack", buy.product_name);
@@ -1481,7 +1481,7 @@ public class HousingTests
 				}
 				TapLabel(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 				var told = Opened<OKWindowWithMultiMessage>();
 				string title = Shown(told, "m_title_label");
 				// A refusal's OK gives the publish menu back (a publish's OK leaves the editor).
@@ -1563,7 +1563,7 @@ public class HousingTests
 				TapLabel(control, "RemovalButton/m_removal_button_label");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Assert.Equal(StringTable.GetStringTable(StringTable.TableData.kFurnitureEdit_Message_Yes), ask.YesButtonLabel.text);
-				ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 				Assert.Empty(manager.edit_manager.floor_furnitures);
 			}
@@ -1627,7 +1627,7 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			ask.OnChildClick(ask.YesButtonLabel.transform.parent.gameObject);
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
 			Assert.Equal(new object[] { 2, 3, 300, 6003, true }, created);
@@ -1677,10 +1677,10 @@ public class HousingTests
 	{
 		TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
 		TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
-		var slots = Opened<GuildRoom.FurnitureCreateWindow>();
+		Opened<GuildRoom.FurnitureCreateWindow>();
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
 		Loaded();
-		slots.OnChildClick(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+		Taps.Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
 	}
 
 	/// <summary>The window's requests answered: steps until the connecting dialog they raise is gone.</summary>
