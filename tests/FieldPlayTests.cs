@@ -605,9 +605,9 @@ public class FieldPlayTests
 	}
 
 	// Job 9 and 17: the Guild Garage Keeper, walked to and touched, opens the guild garage, whose
-	// deposit panel reads the equipment of a player who wears an item in each of the ten slots (the
+	// deposit panel reads the equipment of a player who wears an item in nine of the ten slots (the
 	// server's equip list, every block of it, and the bag that holds them): it lists the bag, the
-	// worn items among it under their names, and nothing throws.
+	// worn items among it under their names, the empty slot as none, and nothing throws.
 	[Fact]
 	public void GuildGarageKeeperOpensTheGarageOnTheWornItemsWithNoException()
 	{
@@ -634,7 +634,7 @@ public class FieldPlayTests
 				}
 				output.WriteInt(2);
 				output.WriteInt(0);
-				foreach (long uid in new[] { 309L, 310L, 0L, 0L })
+				foreach (long uid in new[] { 309L, 0L, 0L, 0L })
 				{
 					output.WriteLongLong(uid);
 				}
@@ -649,7 +649,7 @@ public class FieldPlayTests
 				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<GuildGarageBar>(), (bar) => bar.m_garageKind == GuildGarageInputExec.GarageKind.Deposit)).Length == worn.Length, 2000, 5));
 				EngineLoop.Step(20);
 				Assert.Contains(listed, (bar) => bar.m_itemInfo.m_itemName == "Wooden Shield");
-				Assert.All(GuildGarageManager.m_inst.m_equipElementData, (slot) => Assert.NotNull(slot.itemInfo));
+				Assert.All(GuildGarageManager.m_inst.m_equipElementData, (slot) => Assert.Equal(slot.uniqueID > 0, slot.itemInfo != null));
 			}
 			finally
 			{

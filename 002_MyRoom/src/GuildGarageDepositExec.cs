@@ -400,7 +400,7 @@ public class GuildGarageDepositExec : MonoBehaviour
         EquipListResponsePacket equipListResPacket = null;
         yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket obj) => { equipListResPacket = obj; }, new EquipListRequestPacket());
         // One entry per equipped slot. An ID of 0 or less leaves the slot's item info and element
-        // null.
+        // null, and asks no upgrade.
         m_equipElementData = new EquipElementData[equipListResPacket.inEquipItemList.Length];
         for (int i = 0; i < equipListResPacket.inEquipItemList.Length; i++)
         {
@@ -409,13 +409,13 @@ public class GuildGarageDepositExec : MonoBehaviour
             if (equipListResPacket.inEquipItemList[i] > 0)
             {
                 m_equipElementData[i].equipElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_equipElementData[i].itemInfo.m_itemNo);
+                EquipUniqueInfoGet(m_equipElementData[i].itemInfo);
             }
             else
             {
                 m_equipElementData[i].itemInfo = null;
                 m_equipElementData[i].equipElement = null;
             }
-            EquipUniqueInfoGet(m_equipElementData[i].itemInfo);
         }
         GuildGarageManager.m_inst.m_equipElementData = m_equipElementData;
     }
