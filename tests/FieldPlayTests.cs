@@ -204,7 +204,7 @@ public class FieldPlayTests
 					WalkIntoPortal(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
 					Assert.True(SceneManager.invalidGamePlay);
 
-					CharacterTests.Tap<YesNoWindow>("Button_OK");
+					CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 					Assert.True(login.Entered(), Log(log));
 					Assert.False(SceneManager.invalidGamePlay);
 				}

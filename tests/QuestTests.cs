@@ -13,7 +13,9 @@ public class QuestTests
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
 	// cleared. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
-	// the server hears the accept, and the quest manager holds the quest as taken.
+	// the server hears the accept, and the quest manager holds the quest as taken. Once the server
+	// holds it as cleared, the next field entry's full refresh replaces the manager's lists with the
+	// server's: the quest is cleared, no longer taken.
 	[Fact]
 	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
@@ -27,6 +29,22 @@ public class QuestTests
 			Assert.True(SceneManager.invalidGamePlay);
 
 			Take(session, genre, 3);
+
+			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_CLEAR_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(3);
+			});
+			session.MoveTo(session.Server.Account.FieldNo);
+			QuestManager quests = GameSystem.inst.questManager;
+			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(3) && quests.isLoaded, 3000, 5));
+			Assert.False(quests.ContainsAcceptedQuest(3));
 		}
 	}
 
@@ -66,28 +84,5 @@ public class QuestTests
 		FieldSession.Press("hidden3289292817");
 		CharacterTests.Tap<QuestConfirmMenu>("OkButton");
 		Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(questId), 2000, 5));
-	}
-
-	// The quest manager's full refresh asks the server for the accepted, cleared and achievement lists;
-	// the server's lists replace what the client held, and a single cleared-quest check waiting in
-	// the queue is answered by the full list without a call of its own.
-	[Fact]
-	public void FullRefreshReplacesTheCachesAndAnswersAWaitingClearCheck()
-	{
-		using (var session = new FieldSession())
-		{
-			QuestManager quests = GameSystem.inst.questManager;
-			quests.OnAcceptQuest(5);
-			quests.OnProgressQuest(5, 40);
-			Assert.Equal(40, quests.GetQuestProgress(5));
-
-			bool answered = false;
-			quests.BeginFullUpdate();
-			quests.BeginUpdate(QuestManager.UpdateType.ClearedQuest, () => answered = true, 5);
-			Assert.True(EngineLoop.StepUntil(() => answered && !quests.isCheckNow, 2000, 5));
-			Assert.True(quests.isLoaded);
-			Assert.False(quests.ContainsAcceptedQuest(5));
-			Assert.Equal(0, quests.GetQuestProgress(5));
-		}
 	}
 }

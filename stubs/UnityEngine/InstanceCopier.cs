@@ -311,7 +311,8 @@ namespace UnityEngine
 						else if (parts.Length == 3 && parts[1] == "=") names[parts[0]] = parts[2];
 						// a number is an array's length, or a number field's value
 						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
-						else if (parts.Length == 3) values[parts[0] + " " + parts[1]] = parts[2];
+						// else a field's value or place: the rest of the line (a part's name may hold spaces)
+						else if (parts.Length >= 3) values[parts[0] + " " + parts[1]] = string.Join(" ", parts[2..]);
 					}
 				foreach (var length in views) values[length.Key] = length.Value.ToString();
 				s_ViewScripts = scripts;
