@@ -87,36 +87,28 @@ public class BattleTests
 		ChrStatResponsePacket status = new ChrStatResponsePacket();
 		Assert.Equal(0, status.Inspection);
 
-		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ItemElement[] saved = items.elements;
-		items.elements = new[] { new ItemElement { itemNo = 77, jpName = "key" } };
-		try
-		{
-			var mission = new DefenseElement { key_item = 77, consume_type = DefenseElement.ConsumeType.CREATOR };
-			var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
-			var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
-			var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77, locked = true } };
-			var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77 } };
-			string reason = null;
+		// The key: the shipped item 6003 (Potion).
+		LoadShippedTables();
+		var mission = new DefenseElement { key_item = 6003, consume_type = DefenseElement.ConsumeType.CREATOR };
+		var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
+		var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+		var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003, locked = true } };
+		var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003 } };
+		string reason = null;
 
-			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
-			Assert.Equal(string.Empty, reason);
-			// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
-			Assert.DoesNotContain("key", reason);
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
-			Assert.Contains("key", reason);
+		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
+		Assert.Equal(string.Empty, reason);
+		// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
+		Assert.DoesNotContain("Potion", reason);
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
+		Assert.Contains("Potion", reason);
 
-			mission.consume_type = DefenseElement.ConsumeType.ALL;
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
-			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
-			room.combatPowerMin = 1;
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
-		}
-		finally
-		{
-			items.elements = saved;
-		}
+		mission.consume_type = DefenseElement.ConsumeType.ALL;
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
+		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+		room.combatPowerMin = 1;
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
 	}
 
 
@@ -511,7 +503,7 @@ public class BattleTests
 					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 					Assert.Equal(PvController.PvState.Playing, controller.GetState());
 					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -1806,22 +1798,6 @@ public class BattleTests
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
-	// The time a dungeon's controller counts down, in seconds. Its count label's format is a hidden
-	// string, whose placeholder shows no number, so the time is read from the controller.
-	static int TimeLeft(DungeonControllerSuperClass controller)
-	{
-		return (int)typeof(DungeonControllerSuperClass).GetMethod("GetCountTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
-	}
-
-	// Whether the controller counts down from the room's time (seconds), started no earlier than
-	// the clock (unscaled) given: the time left is no more than the room's, and no less than what
-	// the frames since then leave of it.
-	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds, float since)
-	{
-		int left = TimeLeft(controller);
-		return left <= seconds && left >= seconds - (int)(Time.unscaledTime - since) - 1;
-	}
-
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
@@ -1839,7 +1815,8 @@ public class BattleTests
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+				// The count shows the room's time less the time since entry, in the program's own format.
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
