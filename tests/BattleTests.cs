@@ -294,7 +294,7 @@ public class BattleTests
 					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
 				Assert.True(SceneManager.invalidGamePlay);
 
-				result.OnBackKey();
+				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
 				UnityEngine.Object.Destroy(controller.gameObject);
@@ -475,46 +475,35 @@ public class BattleTests
 	[Fact]
 	public void ChallengeDungeonIsEnteredAndCleared()
 	{
-		FixedCameraSettingsData cameras = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
-		FixedCameraSettingsElement[] savedCameras = cameras.elements;
-		try
+		using (var session = FieldPlayTests.Field())
 		{
-			using (var session = FieldPlayTests.Field())
+			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
-				// The floor's map has a fixed camera, which shows no map name plate.
-				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
-				using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
-				{
-					CDgnController controller = CDgnController.m_inst;
-					// Frames of a tenth of a second: the wait's count shows once the room's first 5
-					// seconds are over, and the room stands by when the 20 seconds have run out.
-					float entered = Time.unscaledTime;
-					EngineLoop.FixedFrameTime = 0.1f;
-					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
-					Assert.Equal(PvController.PvState.Waiting, controller.GetState());
-					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
-					// The wait counted from the room's login, which ended a moment (up to a few seconds)
-					// before this test's frames began.
-					Assert.InRange(Time.unscaledTime - entered, 10f, 20.5f);
-					Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
-					EngineLoop.FixedFrameTime = 0f;
+				CDgnController controller = CDgnController.m_inst;
+				// Frames of a tenth of a second: the wait's count shows once the room's first 5
+				// seconds are over, and the room stands by when the 20 seconds have run out.
+				float entered = Time.unscaledTime;
+				EngineLoop.FixedFrameTime = 0.1f;
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
+				Assert.Equal(PvController.PvState.Waiting, controller.GetState());
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
+				// The wait counted from the room's login, which ended a moment (up to a few seconds)
+				// before this test's frames began.
+				Assert.InRange(Time.unscaledTime - entered, 10f, 20.5f);
+				Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
+				EngineLoop.FixedFrameTime = 0f;
 
-					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-					Assert.Equal(PvController.PvState.Playing, controller.GetState());
-					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
-					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
-					Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-					UnityEngine.Object.Destroy(controller.gameObject);
-				}
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				UnityEngine.Object.Destroy(controller.gameObject);
 			}
-		}
-		finally
-		{
-			cameras.elements = savedCameras;
 		}
 	}
 
