@@ -87,36 +87,28 @@ public class BattleTests
 		ChrStatResponsePacket status = new ChrStatResponsePacket();
 		Assert.Equal(0, status.Inspection);
 
-		ItemData items = GlobalResources.GLOBAL_RESOURCES.itemData;
-		ItemElement[] saved = items.elements;
-		items.elements = new[] { new ItemElement { itemNo = 77, jpName = "key" } };
-		try
-		{
-			var mission = new DefenseElement { key_item = 77, consume_type = DefenseElement.ConsumeType.CREATOR };
-			var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
-			var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
-			var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77, locked = true } };
-			var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 77 } };
-			string reason = null;
+		// The key: the shipped item 6003 (Potion).
+		LoadShippedTables();
+		var mission = new DefenseElement { key_item = 6003, consume_type = DefenseElement.ConsumeType.CREATOR };
+		var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
+		var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
+		var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003, locked = true } };
+		var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003 } };
+		string reason = null;
 
-			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
-			Assert.Equal(string.Empty, reason);
-			// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
-			Assert.DoesNotContain("key", reason);
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
-			Assert.Contains("key", reason);
+		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
+		Assert.Equal(string.Empty, reason);
+		// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
+		Assert.DoesNotContain("Potion", reason);
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
+		Assert.Contains("Potion", reason);
 
-			mission.consume_type = DefenseElement.ConsumeType.ALL;
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
-			Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
-			room.combatPowerMin = 1;
-			Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
-		}
-		finally
-		{
-			items.elements = saved;
-		}
+		mission.consume_type = DefenseElement.ConsumeType.ALL;
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
+		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+		room.combatPowerMin = 1;
+		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
 	}
 
 
@@ -302,7 +294,7 @@ public class BattleTests
 					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
 				Assert.True(SceneManager.invalidGamePlay);
 
-				result.OnBackKey();
+				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
 				UnityEngine.Object.Destroy(controller.gameObject);
@@ -483,46 +475,35 @@ public class BattleTests
 	[Fact]
 	public void ChallengeDungeonIsEnteredAndCleared()
 	{
-		FixedCameraSettingsData cameras = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
-		FixedCameraSettingsElement[] savedCameras = cameras.elements;
-		try
+		using (var session = FieldPlayTests.Field())
 		{
-			using (var session = FieldPlayTests.Field())
+			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
-				// The floor's map has a fixed camera, which shows no map name plate.
-				cameras.elements = new[] { new FixedCameraSettingsElement { field_no = 77 } };
-				using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
-				{
-					CDgnController controller = CDgnController.m_inst;
-					// Frames of a tenth of a second: the wait's count shows once the room's first 5
-					// seconds are over, and the room stands by when the 20 seconds have run out.
-					float entered = Time.unscaledTime;
-					EngineLoop.FixedFrameTime = 0.1f;
-					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
-					Assert.Equal(PvController.PvState.Waiting, controller.GetState());
-					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
-					// The wait counted from the room's login, which ended a moment (up to a few seconds)
-					// before this test's frames began.
-					Assert.InRange(Time.unscaledTime - entered, 10f, 20.5f);
-					Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
-					EngineLoop.FixedFrameTime = 0f;
+				CDgnController controller = CDgnController.m_inst;
+				// Frames of a tenth of a second: the wait's count shows once the room's first 5
+				// seconds are over, and the room stands by when the 20 seconds have run out.
+				float entered = Time.unscaledTime;
+				EngineLoop.FixedFrameTime = 0.1f;
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 1000));
+				Assert.Equal(PvController.PvState.Waiting, controller.GetState());
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.Stundby, 1000));
+				// The wait counted from the room's login, which ended a moment (up to a few seconds)
+				// before this test's frames began.
+				Assert.InRange(Time.unscaledTime - entered, 10f, 20.5f);
+				Assert.Null(Shown<UGUI.DungeonController.CountPanel>());
+				EngineLoop.FixedFrameTime = 0f;
 
-					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
-					Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-					Assert.Equal(PvController.PvState.Playing, controller.GetState());
-					Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-					Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
+				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
-					session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
-					Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
-					Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-					UnityEngine.Object.Destroy(controller.gameObject);
-				}
+				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				UnityEngine.Object.Destroy(controller.gameObject);
 			}
-		}
-		finally
-		{
-			cameras.elements = savedCameras;
 		}
 	}
 
@@ -1806,22 +1787,6 @@ public class BattleTests
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
-	// The time a dungeon's controller counts down, in seconds. Its count label's format is a hidden
-	// string, whose placeholder shows no number, so the time is read from the controller.
-	static int TimeLeft(DungeonControllerSuperClass controller)
-	{
-		return (int)typeof(DungeonControllerSuperClass).GetMethod("GetCountTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
-	}
-
-	// Whether the controller counts down from the room's time (seconds), started no earlier than
-	// the clock (unscaled) given: the time left is no more than the room's, and no less than what
-	// the frames since then leave of it.
-	static bool CountsFrom(DungeonControllerSuperClass controller, int seconds, float since)
-	{
-		int left = TimeLeft(controller);
-		return left <= seconds && left >= seconds - (int)(Time.unscaledTime - since) - 1;
-	}
-
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
@@ -1839,7 +1804,8 @@ public class BattleTests
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => CountsFrom(controller, 300, entered) && count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(TimeLeft(controller)), 2000, 5));
+				// The count shows the room's time less the time since entry, in the program's own format.
+				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
