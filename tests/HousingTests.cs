@@ -324,7 +324,7 @@ public class HousingTests
 			TapTheSlot();
 			var items = Opened<GuildRoomField.ShorteningItemWindow>();
 			Loaded();
-			TapLabel(items, "m_use_button_label");
+			Tap(items, "UseButton");
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { "2:11", "2:12" }, spent);
@@ -346,19 +346,11 @@ public class HousingTests
 
 	/// <summary>
 	/// The player's tap on the button that holds this label (the windows hang buttons so; the label
-	/// is the window's part named after its field): through the click relay the window's code gave
-	/// it, else as the prefab's own relay hands it to the window.
+	/// is the window's part named after its field), pressed as a touch does.
 	/// </summary>
 	static void TapLabel(UiPanelControl window, string label)
 	{
-		var button = window.transform.Find(label).parent.gameObject;
-		// (GetComponent would add the relay to a blank prefab's button.)
-		if (Array.Exists(button.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
-		{
-			button.SendMessage("OnClick");
-			return;
-		}
-		window.OnChildClick(button);
+		Taps.Press(window.transform.Find(label).parent.gameObject);
 	}
 
 	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
@@ -506,7 +498,10 @@ public class HousingTests
 					Assert.Equal(2, spots.Length);
 					spots[0].gameObject.SendMessage("OnClick");
 				}
-				// The drawn item listed by its name, then its take-all button (the prefab's own child of that name).
+				// The drawn item listed by its name, then its take-all button (the prefab's own child of that
+				// name). The window's path is "" (HarvestItemSelectWindow.kResourcePath), which many windows
+				// load, so no prefab of its own gives the button its click relay: the click is handed to the
+				// window as that relay would hand it.
 				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
 				items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
@@ -678,7 +673,7 @@ public class HousingTests
 			var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
 			if (preview != null)
 			{
-				TapLabel(preview, "m_yes_button_label");
+				Tap(preview, "YesButton");
 				EngineLoop.Step();
 			}
 		}
@@ -989,7 +984,7 @@ public class HousingTests
 			Transform list = floor.transform.Find("m_scroll_panel");
 			BarBase[] added = null;
 			Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
-			floor.OnChildClick(added[1].gameObject);
+			Decide(added[1].gameObject);
 			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
 			MoveFloorPiece(Vector3.zero);
 			Func<int[]> publish = () =>
@@ -1064,20 +1059,23 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// The player's decide key (Return) on the bar that the window's focus stands on: the focus hands
+	/// it on to the window as the bar's click (the list gives its bars no click relay).
+	/// </summary>
+	static void Decide(GameObject bar)
+	{
+		Assert.True(EngineLoop.StepUntil(() => UIFocusManager.NowFocusComponent != null && UIFocusManager.NowFocusComponent.selectedObject == bar, 2000, 5), bar.name + " not focused");
+		InputState.Down.Add(KeyCode.Return);
+		EngineLoop.Step();
+	}
+
+	/// <summary>
 	/// The player's tap on a button of the window: its part of this name (named after the window's
-	/// field, or a path of such parts), pressed where the window's code gave it its click relay,
-	/// else as the prefab's relay hands it to the window.
+	/// field, or a path of such parts), pressed as a touch does.
 	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
-		GameObject pressed = window.transform.Find(button).gameObject;
-		// (GetComponent would add the relay to a blank prefab's button.)
-		if (Array.Exists(pressed.GetComponents<MonoBehaviour>(), relay => relay is UiComponentControl))
-		{
-			Taps.Press(pressed);
-			return;
-		}
-		window.OnChildClick(pressed);
+		Taps.Press(window.transform.Find(button).gameObject);
 	}
 
 	/// <summary>
@@ -1252,7 +1250,7 @@ public class HousingTests
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
-			Opened<OKWindowWithMultiMessage>().OnBackKey();
+			TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
 			int large = GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(2).field_id;
 			Assert.True(Entered(large));
 			Assert.Equal(2, session.Server.Account.RoomType(1));
@@ -1371,15 +1369,15 @@ public class HousingTests
 	/// <summary>
 	/// The player's buy in a shop window without the shop's coins (which only billing sells,
 	/// unpaid here): it asks whether to buy coins, the player says no and, the question gone,
-	/// closes the product with the back key.
+	/// closes the product with its back button.
 	/// </summary>
 	static void BuyWithoutCoinsAndBack(IndividualWebItemBuyDialog buy)
 	{
-		buy.OnChildClick(buy.transform.Find(Module.gxn<string>(3070548276u)).gameObject);
+		Tap(buy, Module.gxn<string>(3070548276u));
 		CharacterTests.Tap<YesNoExec>("Button_No");
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() == null, 2000, 5));
 		EngineLoop.Step(2);
-		buy.OnBackKey();
+		Tap(buy, Module.gxp<string>(425458979u));
 	}
 
 	/// <summary>
@@ -1719,7 +1717,7 @@ public class HousingTests
 			TapTheSlot();
 			var items = Opened<GuildRoomField.ShorteningItemWindow>();
 			Loaded();
-			TapLabel(items, "m_use_button_label");
+			Tap(items, "UseButton");
 
 			BuyWithoutCoinsAndBack(DirectPurchase());
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomField.ShorteningItemWindow>() != null, 2000, 5));

@@ -199,8 +199,8 @@ namespace GuildRoomEdit
 			// 選択された家具がnullなら
 			if (select_furniture == null)
 			{
-				// Same guard as Start: the button is only disabled here, and nothing in this class
-				// enables it again.
+				// Same guard as Start: disabled while nothing is picked; the first bar picked below
+				// enables it.
 				m_placement_button_label.color = Color.gray;
 				m_placement_button_label.transform.parent.gameObject.GetComponent<UIButton>().isEnabled = false;
 			}
@@ -210,6 +210,13 @@ namespace GuildRoomEdit
 
 			// 先頭を選択
 			m_scroll_panel.FirstBarClick();
+
+			// A piece picked: placing is open again (Start or the guard above disabled it).
+			if (select_furniture != null)
+			{
+				m_placement_button_label.color = Color.white;
+				m_placement_button_label.transform.parent.gameObject.GetComponent<UIButton>().isEnabled = true;
+			}
 		}
 
 		/// <summary>
