@@ -31,12 +31,11 @@ public class ShopTests
 			// The weapons' category (the sword's) is chosen once the window has made its bars.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
 			ShopCategoryBar weapons = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.WEAPON);
-			weapons.GetComponent<UiComponentControl>().panelControll.OnChildClick(weapons.gameObject);
+			Taps.Press(weapons.gameObject);
 			CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001), 2000, 5));
 			ShopItemBar sword = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001);
-			ShopMainBuyWindow main = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
-			main.OnChildClick(sword.gameObject);
+			Taps.Press(sword.gameObject);
 			ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 			Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 			Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
@@ -105,7 +104,7 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>()) != null
 				&& (bars = list.GetComponentsInChildren<ShopItemBar>()).Length == 2, 2000, 5));
 			Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(bars, bar => bar.m_ItemStack.Value.itemUniqueNo));
-			bars[1].GetComponent<UiComponentControl>().panelControll.OnChildClick(bars[1].gameObject);
+			Taps.Press(bars[1].gameObject);
 			CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
 			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
 			Assert.True(EngineLoop.StepUntil(() => backUid != 0, 2000, 5));
