@@ -144,7 +144,7 @@ public class ShopTests
 				&& (herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_UniqueNo == 102)) != null, 2000, 5));
 			// (the window takes taps from its first frame on)
 			EngineLoop.Step(2);
-			Click(herbs.gameObject);
+			Taps.Press(herbs.gameObject);
 			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
 			EngineLoop.Step(5);
 			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
@@ -179,15 +179,15 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemExchange.LineupBar>(), bar => bar.gameObject.activeInHierarchy
 				&& bar.MetaData != null && ((ItemExchange.LineupBar.BarMetaData)bar.MetaData).itemNo == 6003)) != null, 2000, 5));
 			Assert.Equal(3, ((ItemExchange.LineupBar.BarMetaData)potion.MetaData).costItemPossessionCount);
-			Click(potion.gameObject);
+			Taps.Press(potion.gameObject);
 			ItemExchange.StatusPreviewWindow preview = null;
 			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null, 2000, 5));
-			// Its exchange button (the blank prefab's button carries no control of the window's).
-			preview.OnChildClick(Array.Find(preview.GetComponentsInChildren<UITextButton>(), button => button.name == "m_ok_button").gameObject);
+			// Its exchange button.
+			Taps.Press(preview.transform.Find("m_ok_button").gameObject);
 			YesNoWindowWithMultiMessage confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
 			EngineLoop.Step(2);
-			Click(Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_yes_button_label").transform.parent.gameObject);
+			Taps.Press(Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_yes_button_label").transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => exchanged != 0, 2000, 5));
 			Assert.Equal(1, exchanged);
 			string received = "Received Potion x1.";
@@ -405,15 +405,6 @@ public class ShopTests
 		}
 	}
 
-	// A tap on an NGUI bar or button as NGUI's camera delivers it (its OnPress and OnClick), which the
-	// control hands on to its window.
-	static void Click(GameObject control)
-	{
-		control.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		control.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		control.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	// Opens a main-menu entry as the player does: presses its button on the main menu.
 	internal static void OpenMenu(MainMenuExec.UIManagerKind kind)
 	{
@@ -454,16 +445,16 @@ public class ShopTests
 				// refused with the coin-buying notice.
 				AcShopCategoryBar category = null;
 				Assert.True(EngineLoop.StepUntil(() => (category = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopCategoryBar>(), bar => bar.Category == AcShopTopWindow.AcShopCategory.AVA_GACHA_ID)) != null && !shop.IsClick, 2000, 5));
-				Click(category.gameObject);
+				Taps.Press(category.gameObject);
 				AcShopIconBar avatars = null;
 				Assert.True(EngineLoop.StepUntil(() => (avatars = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopIconBar>(), bar => bar._ProductType == AcShopIconBar.ProductType.Gacha
 					&& bar.ProductID == 12)) != null && !UnityEngine.Object.FindObjectOfType<AcShopContentWindow>().IsBarCreating && !shop.IsClick, 2000, 5));
-				Click(avatars.gameObject);
+				Taps.Press(avatars.gameObject);
 				AcShopGachaWindow gacha = null;
 				Assert.True(EngineLoop.StepUntil(() => (gacha = UnityEngine.Object.FindObjectOfType<AcShopGachaWindow>()) != null, 2000, 5));
 				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
 				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
-				gacha.OnChildClick(single.gameObject);
+				Taps.Press(single.gameObject);
 				CharacterTests.Tap<GachaHowToBuyDialog>("Button_MStoneGacha");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>());
@@ -495,10 +486,10 @@ public class ShopTests
 				Assert.Equal("Equipment Gacha Pickup", banner.GetComponentInChildren<UILabel>().text);
 				// (the list takes its taps once it has placed its banners)
 				EngineLoop.Step(5);
-				Click(banner.gameObject);
+				Taps.Press(banner.gameObject);
 				PickupEventWindow pickup = null;
 				Assert.True(EngineLoop.StepUntil(() => (pickup = UnityEngine.Object.FindObjectOfType<PickupEventWindow>()) != null, 200, 5));
-				Click(pickup.transform.Find("Button_Ivent_Join").gameObject);
+				Taps.Press(pickup.transform.Find("Button_Ivent_Join").gameObject);
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaDirection.GachaDirection>() != null, 3000, 5));
 				PaidShop.PaidShopWindow shop = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>();
@@ -533,6 +524,19 @@ public class ShopTests
 				output.WriteInt(1012);
 				output.WriteBool(true);
 			});
+			// and owns one (with none, the pet window's pet actions, its gacha button among them, take
+			// no tap).
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteLongLong(7L);
+				output.WriteInt(1);
+				output.WriteBool(false);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteByte(0);
+				output.WriteInt(0);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
 			int drawn = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_DO, (BinaryInputStream request) =>
@@ -547,27 +551,27 @@ public class ShopTests
 			// button, tapped till then, gives way to the gacha.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaManager>() != null || Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
 			{
-				pets.OnChildClick(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				Taps.Press(pets.transform.Find("CopperCoinGashaButton").gameObject);
 				return !pets.gameObject.activeSelf;
 			}), 2000, 5));
 			CopperCoinGashaWindow gacha = null;
 			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
-			Click(gacha.transform.Find("RunButton").gameObject);
+			Taps.Press(gacha.transform.Find("RunButton").gameObject);
 			string tooFew = StringTable.Format(StringTable.TableData.StringData_id_4028, "Wolf Fang");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaOKWindow>() is CopperCoinGashaOKWindow notice && Label(notice, "m_message_label").text == tooFew, 2000, 5));
 			CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
 
 			CopperCoinGashaGashaBar copper = null;
 			Assert.True(EngineLoop.StepUntil(() => (copper = Array.Find(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id == 42)) != null, 2000, 5));
-			Click(copper.gameObject);
+			Taps.Press(copper.gameObject);
 			// (its line-up and the coins held are read again)
 			EngineLoop.Step(20);
-			Click(gacha.transform.Find("RunButton").gameObject);
+			Taps.Press(gacha.transform.Find("RunButton").gameObject);
 			string draw = StringTable.Format(StringTable.TableData.StringData_id_4031, "Wolf Fang", 1, 1);
 			CopperCoinGashaYesNoWindow confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaYesNoWindow>(), window => Label(window, "m_message_label")?.text == draw)) != null, 2000, 5));
 			EngineLoop.Step(2);
-			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Taps.Press(confirm.transform.Find("ButtonStartNoOn").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
 		}
@@ -599,13 +603,13 @@ public class ShopTests
 			// line-up and coins)
 			Assert.True(EngineLoop.StepUntil(() => Label(gacha, "m_CostItem_Num_Label").text == "2", 2000, 5));
 			EngineLoop.Step(5);
-			Click(copper.gameObject);
+			Taps.Press(copper.gameObject);
 			EngineLoop.Step(20);
-			Click(gacha.transform.Find("Run_Button").gameObject);
+			Taps.Press(gacha.transform.Find("Run_Button").gameObject);
 			CopperCoinGashaYesNoWindow confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>()) != null, 2000, 5));
 			EngineLoop.Step(2);
-			Click(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Taps.Press(confirm.transform.Find("ButtonStartNoOn").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
 		}
