@@ -388,8 +388,6 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<StStallInputWindow>()) != null && input.gameObject.activeInHierarchy, 2000, 5));
 			// The price typed; the field hands it to its window as the prefab wires it.
 			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
-			typed.eventReceiver = input.gameObject;
-			typed.functionName = "OnPriceSubmit";
 			typed.text = "120";
 			typed.Submit();
 			// (the window takes taps once it has described the item)

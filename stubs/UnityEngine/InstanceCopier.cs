@@ -56,7 +56,8 @@ namespace UnityEngine
 
 		// A part of a blank prefab's script that the prefab wires to another of its parts ("Script
 		// field.member otherField" in the views file: the member of the part in field holds the part in
-		// otherField, as an input's label is the label its window reads).
+		// otherField, as an input's label is the label its window reads; "/" the script's own object, and
+		// a text member the text given, as an input's receiver and the function it calls there).
 		static void Wire(Component c)
 		{
 			string script = c.GetType().FullName + " ";
@@ -65,8 +66,10 @@ namespace UnityEngine
 				int dot = given.Key.StartsWith(script) ? given.Key.IndexOf('.', script.Length) : -1;
 				if (dot < 0) continue;
 				object holder = FieldOf(c.GetType(), given.Key.Substring(script.Length, dot - script.Length))?.GetValue(c);
-				object part = FieldOf(c.GetType(), given.Value)?.GetValue(c);
-				if (holder != null && part != null) FieldOf(holder.GetType(), given.Key.Substring(dot + 1))?.SetValue(holder, part);
+				FieldInfo member = holder != null ? FieldOf(holder.GetType(), given.Key.Substring(dot + 1)) : null;
+				// ("/": the script's own object, as an input's receiver is its window; a text member: the text given)
+				object part = given.Value == "/" ? c.m_GameObject : member?.FieldType == typeof(string) ? given.Value : FieldOf(c.GetType(), given.Value)?.GetValue(c);
+				if (member != null && part != null) member.SetValue(holder, part);
 			}
 		}
 		// A script that the code adds to a blank prefab's object after it was made (a window's script
