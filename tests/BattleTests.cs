@@ -598,16 +598,13 @@ public class BattleTests
 		}
 	}
 
-	// The player (put on the red team by the server) on a WvW server (39) with the shipped mob 900
+	// The player (on the WvW server, put on the red team by the server) with the shipped mob 900
 	// (its model "m_cannon", loaded with the bones the weapon aims, seats and fires from), the
 	// shipped installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera
-	// distance 6). Gives back what restores them.
-	static Action WeaponTables(FieldSession session)
+	// distance 6).
+	static void WeaponTables(FieldSession session)
 	{
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
 		JoinRed(session);
-		// The WvW server (39, the WvW group that the title's server info names).
-		ServerInfo.currentServerInfo = new ServerInfo(false, 39, "stand-in", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
 		var model = new GameObject("m_cannon");
 		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
 		{
@@ -615,10 +612,6 @@ public class BattleTests
 		}
 		model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
 		SceneManager.mobManager.readyResource("m_cannon", model);
-		return () =>
-		{
-			ServerInfo.currentServerInfo = savedServer;
-		};
 	}
 
 	// The server's mob notice of the weapon (mob 900) on seat 20, on the red team, summoned by the
@@ -671,8 +664,9 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (weapon): on a WvW server the weapon that the player summoned, announced by the
-	/// server's mob notice, stands in the field as an installation weapon; its boarding NPC asks,
+	/// Job 39 (weapon): on the WvW server (reached through the preparer) the weapon that the
+	/// player summoned, announced by the server's mob notice, stands in the field as an
+	/// installation weapon; its boarding NPC asks,
 	/// and on yes sends the object's attribute, and the player boards the weapon the server
 	/// seats it on: the player, the weapon and the camera take the weapon the server names, and the
 	/// main menu gives way to the boarding shortcuts.
@@ -685,50 +679,44 @@ public class BattleTests
 		using (var session = new FieldSession((server) => server.Account.Seat = 3))
 		{
 			LogIn();
+			EnterWvW();
 			// Frames of a fixed 0.02 s.
 			FieldPlayTests.Play(session);
-			Action restore = WeaponTables(session);
-			try
+			WeaponTables(session);
+			int sent = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
 			{
-				int sent = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
+				sent = input.ReadInt();
+				return (output) =>
 				{
-					sent = input.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteShort(20);
-						output.WriteInt(31);
-						output.WriteInt(60);
-					};
-				});
-				// The weapon's seat, the object's NPC (900) that the server places there.
-				PlaceObjectNpc(session, 900, 900);
-				FieldSession.Visit("Cannon Seat");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
-				// The weapon, which the server refreshes no more, stays 30 seconds of game time from
-				// its notice (gone, it would give the main menu back): from here frames go by the
-				// clock, so that the server's answers, however slow this machine runs, come well
-				// within them.
-				EngineLoop.FixedFrameTime = 0f;
-				PushWeapon(session);
-				InstallationWeapon.InstallationWeaponController weapon = null;
-				Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
-				CharacterTests.Tap<YesNoExec>("Button_Yes");
-				// The boarding asked for and answered; the service ends once the player has boarded:
-				// it gives the main UI back.
-				Assert.True(EngineLoop.StepUntil(() => sent != 0 && !NetManager.inst.FindPacketTask(typeof(WvWWeapon.WvWWeaponGetIntoResponsePacket)), 20000, 1));
-				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
-				Assert.Equal(5, sent);
-				Assert.Same(weapon, PlayerController.inst.boardingWeapon);
-				Assert.Equal(31, weapon.weaponInfo.id);
-				Assert.Equal(6f, PlayerCamera.inst.Distance);
-				Assert.False(UIManager.mainMenuActive);
-			}
-			finally
-			{
-				restore();
-			}
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteShort(20);
+					output.WriteInt(31);
+					output.WriteInt(60);
+				};
+			});
+			// The weapon's seat, the object's NPC (900) that the server places there.
+			PlaceObjectNpc(session, 900, 900);
+			FieldSession.Visit("Cannon Seat");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() != null, 2000, 5));
+			// The weapon, which the server refreshes no more, stays 30 seconds of game time from
+			// its notice (gone, it would give the main menu back): from here frames go by the
+			// clock, so that the server's answers, however slow this machine runs, come well
+			// within them.
+			EngineLoop.FixedFrameTime = 0f;
+			PushWeapon(session);
+			InstallationWeapon.InstallationWeaponController weapon = null;
+			Assert.True(EngineLoop.StepUntil(() => (weapon = SceneManager.mobManager.GetMobBySeatId((SeatNo)20) as InstallationWeapon.InstallationWeaponController) != null, 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			// The boarding asked for and answered; the service ends once the player has boarded:
+			// it gives the main UI back.
+			Assert.True(EngineLoop.StepUntil(() => sent != 0 && !NetManager.inst.FindPacketTask(typeof(WvWWeapon.WvWWeaponGetIntoResponsePacket)), 20000, 1));
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
+			Assert.Equal(5, sent);
+			Assert.Same(weapon, PlayerController.inst.boardingWeapon);
+			Assert.Equal(31, weapon.weaponInfo.id);
+			Assert.Equal(6f, PlayerCamera.inst.Distance);
+			Assert.False(UIManager.mainMenuActive);
 		}
 	}
 
@@ -747,8 +735,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (weapon built): in a fort's field that the player's alliance attacks, a siege
-	/// object's NPC opens the build menu on that object's weapons with the crystals held (the
+	/// Job 39 (weapon built): on the WvW server, in a fort's field that the player's alliance
+	/// attacks, a siege object's NPC opens the build menu on that object's weapons with the crystals held (the
 	/// status's money, as the WvW server keeps them) against the chosen one's cost; its build
 	/// button, confirmed, asks the server for that weapon, and the weapon the server then spawns on
 	/// the seat it named is boarded.
@@ -758,50 +746,44 @@ public class BattleTests
 	{
 		// The player on seat 3, which the weapon's summoner names.
 		using (var session = new FieldSession((server) => server.Account.Seat = 3))
-		using (EnterFort(session, out TowerAttackController fort))
 		{
-			Action restore = WeaponTables(session);
-			try
+			EnterWvW();
+			using FieldPlayTests.MapLogin login = EnterFort(session, out TowerAttackController fort);
+			WeaponTables(session);
+			// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			int asked = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
 			{
-				// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
-				session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
-				int asked = 0;
-				session.Server.Answer(PacketType.PACKET_TYPE_WVW_CREATE_WEAPON, (request) =>
+				asked = request.ReadInt();
+				return (output) =>
 				{
-					asked = request.ReadInt();
-					return (output) =>
-					{
-						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-						output.WriteShort(20);
-						output.WriteInt(31);
-						output.WriteInt(60);
-					};
-				});
-				PlaceObjectNpc(session, 902, 902);
-				FieldSession.Visit("Cannon Site");
-				Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
-				WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
-				UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
-				Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
-				Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteShort(20);
+					output.WriteInt(31);
+					output.WriteInt(60);
+				};
+			});
+			PlaceObjectNpc(session, 902, 902);
+			FieldSession.Visit("Cannon Site");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWBuildWeapon.WvWBuildWeaponMenu>() != null, 2000, 5));
+			WvWBuildWeapon.WvWBuildWeaponMenu menu = Shown<WvWBuildWeapon.WvWBuildWeaponMenu>();
+			UILabel cost = menu.transform.Find("selectedWeaponCostLabel").GetComponent<UILabel>();
+			Assert.True(EngineLoop.StepUntil(() => cost.text == "250/100 C", 2000, 5));
+			Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
 
-				FieldSession.Press("BuildButton");
-				CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
-				Assert.True(EngineLoop.StepUntil(() => asked == 62 && SceneManager.invalidGamePlay, 2000, 5));
-				// The service ends: it gives play and the main UI back.
-				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
-				PushWeapon(session);
-				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null, 2000, 5));
-				Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
-				Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
-				Assert.False(SceneManager.invalidGamePlay);
-				UnityEngine.Object.Destroy(fort.gameObject);
-				TowerAttackController.m_inst = null;
-			}
-			finally
-			{
-				restore();
-			}
+			FieldSession.Press("BuildButton");
+			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
+			Assert.True(EngineLoop.StepUntil(() => asked == 62 && SceneManager.invalidGamePlay, 2000, 5));
+			// The service ends: it gives play and the main UI back.
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
+			PushWeapon(session);
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null, 2000, 5));
+			Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
+			Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
+			Assert.False(SceneManager.invalidGamePlay);
+			UnityEngine.Object.Destroy(fort.gameObject);
+			TowerAttackController.m_inst = null;
 		}
 	}
 
@@ -1587,39 +1569,31 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (leaving WvW): on a WvW server the main menu's logout opens the WvW logout dialog
-	/// with the WvW logout message; its extra button leaves WvW: after the notice damage traffic
-	/// stops and the session is pointed at the player's original server.
+	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the main menu's
+	/// logout opens the WvW logout dialog with the WvW logout message; its extra button leaves WvW:
+	/// after the notice damage traffic stops and the session is pointed at the player's original
+	/// server, the settings' entry of the group the start signed in to.
 	/// </summary>
 	[Fact]
 	public void WvwLogoutsExtraButtonTakesThePlayerBackToTheOriginalServer()
 	{
-		TorrelixSetting savedSetting = TorrelixSetting.Instance;
-		ServerInfo savedServer = ServerInfo.currentServerInfo;
-		int savedOrigin = NetManager.originServerGroupNo;
 		using (var session = new MenuSession())
 		try
 		{
-			var home = new ServerInfo(false, 1, "home", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			var wvw = new ServerInfo(false, 39, "wvw", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-			TorrelixSetting.Instance = new TorrelixSetting();
-			TorrelixSetting.Instance.ServerInfoList.AddRange(new[] { home, wvw });
-			NetManager.originServerGroupNo = 1;
-			GameConstants.SetCustomWvWServerNo(39);
-			ServerInfo.currentServerInfo = wvw;
+			LogIn();
+			EnterWvW();
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
 			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
-			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == home, 2000, 5));
+			ServerInfo origin = TorrelixSetting.Instance.ServerInfoList.Find(info => info.serverGroupNo == NetManager.originServerGroupNo);
+			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == origin, 2000, 5));
+			Assert.False(GameConstants.IsWvWServer(origin.serverGroupNo));
 			Assert.True(NetManager.inst.isDamageAnnul);
 		}
 		finally
 		{
 			NetManager.inst.isDamageAnnul = false;
 			SceneManager.invalidGamePlay = false;
-			TorrelixSetting.Instance = savedSetting;
-			ServerInfo.currentServerInfo = savedServer;
-			NetManager.originServerGroupNo = savedOrigin;
 		}
 	}
 
@@ -1658,7 +1632,7 @@ public class BattleTests
 					output.WriteInt(0);
 				}
 			});
-			EnterWvW(session);
+			EnterWvW();
 			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
@@ -1673,17 +1647,25 @@ public class BattleTests
 		}
 	}
 
-	// The player on the WvW server (39, the WvW group that the title's server info names, on the
-	// stand-in's host): the server's move into field 1 there, whose entry
+	// The player taken to the WvW server as the program takes it: the WvW preparer's window, past
+	// its three steps (its OK button, whose name is hidden) and its confirmations (its confirm
+	// button), copies the character and logs in to the WvW server (39, the WvW group that the
+	// title's server info names) that the settings list; the field entry there
 	// (NetManager.instanceInFieldReset) shows the WvW icons.
-	static void EnterWvW(FieldSession session)
+	static void EnterWvW()
 	{
-		var wvw = new ServerInfo(false, 39, "wvw", "localhost", session.Server.Port, string.Empty, string.Empty, "localhost/", ProxyWebSiteCode.Jp);
-		wvw.serverMappingInfoList = ServerInfo.currentServerInfo.serverMappingInfoList;
-		ServerInfo.currentServerInfo = wvw;
-		session.MoveTo(1);
-		// The entry done: the WvW icons it adds are there and the player is logged in again.
-		Assert.True(EngineLoop.StepUntil(() => MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 2000, 5));
+		FieldSession.Visit("WvW Preparer");
+		Assert.True(EngineLoop.StepUntil(() => Shown<WvW.PrepareWindow2>() != null, 2000, 5));
+		// Its start done: the crystals held shown.
+		UILabel crystals = Shown<WvW.PrepareWindow2>().transform.Find("m_crystal_value_labelHolder/m_crystal_value_label").GetComponent<UILabel>();
+		Assert.True(EngineLoop.StepUntil(() => crystals.text == "000", 2000, 5));
+		foreach (string button in new[] { Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), Module.gxm<string>(3803067795u), "ConfirmButton", "ConfirmButton" })
+		{
+			EngineLoop.Step(2);
+			FieldSession.Press(button);
+		}
+		// The entry done: on the WvW server, the WvW icons it adds are there and the player is logged in again.
+		Assert.True(EngineLoop.StepUntil(() => GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 5));
 	}
 
 	// Presses the HUD's menu icon of that kind once it is shown.
@@ -1725,7 +1707,7 @@ public class BattleTests
 			LogIn();
 			// The list's one-time hint has been shown.
 			PlayerPrefs.SetInt("RvR_chatconfig_selectbar_idx", 1);
-			EnterWvW(session);
+			EnterWvW();
 			PressIcon(MenuIconDatas.IconKind.WvWFixedChat);
 			WvWFixedChatSelectBar[] bars = null;
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Resources.FindObjectsOfTypeAll<WvWFixedChatSelectBar>(), bar => bar.gameObject.activeInHierarchy)).Length == 5, 2000, 5));

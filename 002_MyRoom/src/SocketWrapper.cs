@@ -29,7 +29,31 @@ public class SocketWrapper : IDisposable
 	private Queue<KeyValuePair<PacketType, ResponsePacket>> received = new Queue<KeyValuePair<PacketType, ResponsePacket>>();
 	private bool closed;
 
-	public event PacketRecieveHandler packetRecieveEvent;
+	private PacketRecieveHandler heard;
+
+	/// <summary> 受信の通知先。通知先がいる間は毎フレーム受信を読む (要求の応答の後に届くフレームも通知する)。 </summary>
+	public event PacketRecieveHandler packetRecieveEvent
+	{
+		add
+		{
+			bool first = heard == null;
+			heard += value;
+			if (first)
+			{
+				CommonUtilBase.StartCoroutine(PumpWhileHeard());
+			}
+		}
+		remove { heard -= value; }
+	}
+
+	private IEnumerator PumpWhileHeard()
+	{
+		while (heard != null && isConnected)
+		{
+			yield return null;
+			Pump();
+		}
+	}
 
 	public HostAndPort ConnectToHost { get; protected set; }
 
@@ -229,9 +253,9 @@ public class SocketWrapper : IDisposable
 			return;
 		}
 		received.Enqueue(new KeyValuePair<PacketType, ResponsePacket>(type, packet));
-		if (packetRecieveEvent != null)
+		if (heard != null)
 		{
-			packetRecieveEvent(type, packet);
+			heard(type, packet);
 		}
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the game server and its web API. Listens on the loopback address only: game frames
 // (as GameConnection.MakeFullPacket writes them) on Port, HTTP on HttpPort. Every request frame is
 // answered with the frames from Replies (its reply, of the same packet type); HTTP serves the
-// files under the www folders (settings files with its own address for {HTTP_HOST}), answers the sign-in requests (SignIn), and GET /push/{type} sends a
+// files under the www folders (settings files with its own addresses for {HTTP_HOST} and {GAME_PORT}), answers the sign-in requests (SignIn), and GET /push/{type} sends a
 // frame of that type to every session. A caller may set the reply body of a request type itself (Answer).
 using System;
 using System.Collections.Generic;
@@ -357,10 +357,10 @@ namespace GameServer
 							if (file.StartsWith(root) && File.Exists(file))
 							{
 								content = File.ReadAllBytes(file);
-								// the settings name this server's own HTTP address where they say {HTTP_HOST}
+								// the settings name this server's own HTTP address where they say {HTTP_HOST}, its game port for {GAME_PORT}
 								if (file.EndsWith(".xml"))
 								{
-									content = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(content).Replace("{HTTP_HOST}", "127.0.0.1:" + HttpPort));
+									content = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(content).Replace("{HTTP_HOST}", "127.0.0.1:" + HttpPort).Replace("{GAME_PORT}", Port.ToString()));
 								}
 								status = 200;
 								break;
