@@ -1664,8 +1664,10 @@ public class BattleTests
 			EngineLoop.Step(2);
 			FieldSession.Press(button);
 		}
-		// The entry done: on the WvW server, the WvW icons it adds are there and the player is logged in again.
+		// The entry done: on the WvW server, the WvW icons it adds are there and the player is logged in again,
+		// landed on the field (until then a touch aims at an NPC from the air, off the screen).
 		Assert.True(EngineLoop.StepUntil(() => GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 5));
+		FieldSession.Landed();
 	}
 
 	// Presses the HUD's menu icon of that kind once it is shown.
