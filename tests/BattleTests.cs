@@ -592,7 +592,7 @@ public class BattleTests
 			Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
 			Assert.True(SceneManager.invalidGamePlay);
 
-			Shown<WvWRank.RankGetWindow>().transform.Find("m_close_button").GetComponent<ActionCommandComponent>().Execute();
+			CharacterTests.Tap<WvWRank.RankGetWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
 			Assert.Null(Shown<WvWRank.RankGetWindow>());
 		}
@@ -1416,7 +1416,9 @@ public class BattleTests
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWConsole.MainWindow2>() != null && Shown<WvWConsole.MainWindow2>().GetComponentsInChildren<WvWObjectConsoleBar>().Length > 0, 2000, 5));
 				WvWConsole.MainWindow2 window = Shown<WvWConsole.MainWindow2>();
 				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
-				window.OnBackKey();
+				// Its back button (the one its back label sits on) takes taps once its start is done.
+				EngineLoop.Step(2);
+				Taps.Press(window.transform.Find("m_BackButtonLabel").parent.gameObject);
 				// The service ends: it gives the main UI back.
 				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			}
@@ -1946,14 +1948,16 @@ public class BattleTests
 			Coroutine up = FieldSession.Press("m_up_button", 0f);
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(up), 2000, 1));
 			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
-			exchange.transform.Find("m_buy_buttonHolder/m_buy_button").GetComponent<ActionCommandComponent>().Execute();
+			Taps.Press(exchange.transform.Find("m_buy_buttonHolder/m_buy_button").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
 			// Its buttons take taps once it has started.
 			EngineLoop.Step(2);
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-			UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().OnBackKey();
+			// Its OK button (the one its label sits on) takes taps once it has started.
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().transform.Find("m_ok_button_label").parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
 		}
 		finally
