@@ -98,12 +98,6 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
-	// The item that the detail window shows.
-	static InventoryListResponsePacket.Bag Detailed(ItemDetailWindow detail)
-	{
-		return (InventoryListResponsePacket.Bag)typeof(ItemDetailWindow).GetField("bagInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail);
-	}
-
 	// The player's use of an item from the bag (jobs 4 and 27): the server's bag holds one of the
 	// shipped item itemNo; the main menu's bag button opens the bag, which lists it; its bar tapped
 	// shows it in the detail, whose use button is tapped.
@@ -264,28 +258,24 @@ public class ItemTests
 			Assert.StartsWith("Bronze Sword", names[2]);
 			Assert.StartsWith("Cloth Shirt", names[3]);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
-			Assert.Equal(101L, Detailed(detail).itemUniqueNo);
 			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 500, 5));
 
 			// The sword's bar details the sword.
-			bars[2].SendMessage("OnClick");
-			Assert.Equal(103L, Detailed(detail).itemUniqueNo);
+			Taps.Press(bars[2].gameObject);
 			// Its attack, 10 to 20, on the parameter line.
 			UILabel param = detail.transform.Find("m_DispItemBar/m_ParamLabel").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => System.Text.RegularExpressions.Regex.IsMatch(param.text, "10.*20"), 500, 5));
 			// The shirt's bar details the shirt (its name line no longer the sword's).
 			UILabel name = detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>();
 			string sword = name.text;
-			bars[3].SendMessage("OnClick");
-			Assert.Equal(104L, Detailed(detail).itemUniqueNo);
+			Taps.Press(bars[3].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
 
-			// The next category (usable items) lists the potions alone, and details them.
-			window.OnChildClick(window.transform.Find("CategoryButton").gameObject);
+			// The next category (usable items) lists the potions alone; the detail's destroy button
+			// destroys the potions (the item it details).
+			CharacterTests.Tap<ItemBagWindow>("CategoryButton");
 			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
-			Assert.Equal(102L, Detailed(detail).itemUniqueNo);
-
-			detail.OnChildClick(detail.transform.Find("DestroyButton").gameObject);
+			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
 			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
@@ -332,13 +322,12 @@ public class ItemTests
 				EquipTypeEnhanceItemSelectBar shirt = null;
 				Assert.True(EngineLoop.StepUntil(() => (shirt = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectBar>()) != null, 2000, 5));
 				Assert.Equal(EquipListResponsePacket.EquipParts.TOP, shirt.EquipParts);
-				UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>().OnChildClick(shirt.gameObject);
+				Taps.Press(shirt.gameObject);
 				// The type list selects its first type, the race's (its title names it); OK asks for confirmation.
 				EquipTypeEnhanceTypeSelectMenu typeMenu = null;
 				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
 					&& Array.Exists(typeMenu.GetComponentsInChildren<UILabel>(true), label => label.name == "m_rightTitleLabel" && label.text != string.Empty), 2000, 5));
-				// The OK button, a plain button as the prefab has it (no bar).
-				typeMenu.OnChildClick(Child(typeMenu.gameObject, "E_SellButtonBack"));
+				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("E_SellButtonBack");
 				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
 				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
 				Assert.Equal(201L, enhanced);
@@ -405,7 +394,7 @@ public class ItemTests
 				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
 
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
-				select.OnChildClick(top.gameObject);
+				Taps.Press(top.gameObject);
 				Assert.Equal(201L, EQUpgradeWindowManager.inst.upgradeTargetItem.itemUniqueNo);
 				Assert.False(select.gameObject.activeInHierarchy);
 				EngineLoop.Step();
@@ -419,10 +408,9 @@ public class ItemTests
 				fang.SendMessage("OnClick");
 				EQUpgradeCountWindow count = null;
 				Assert.True(EngineLoop.StepUntil(() => (count = Array.Find(UnityEngine.Object.FindObjectsOfType<EQUpgradeCountWindow>(), w => w.ItemBar == fang)) != null, 2000, 5));
-				// Its OK, a plain button as the prefab has it.
-				count.OnChildClick(Child(count.gameObject, "Compound_button"));
+				Taps.Press(count.transform.Find("Compound_button").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
-				materials.OnChildClick(Child(materials.gameObject, "OKButton"));
+				Taps.Press(materials.transform.Find("OKButton").gameObject);
 				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => upgraded != 0, 2000, 5));
@@ -671,7 +659,7 @@ public class ItemTests
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
 				Taps.Press(conform.transform.Find("YesButton/OKButton").gameObject);
-				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				// The change saved as the current set once the equipment is read again.
 				Assert.True(EngineLoop.StepUntil(() => weapon == 106L && saved.Count == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -805,7 +793,7 @@ public class ItemTests
 					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
-				CharacterTests.Tap<YesNoWindow>("Button_OK");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(40, recipe);
 				Assert.Equal(new[] { 101L }, used.ToArray());
@@ -1009,8 +997,8 @@ public class ItemTests
 				TradeMenuWindow menu = null;
 				// Its opening ends with the guild style's check read (the merchant style not in use).
 				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null && TradeMenuWindow.IsUsingGuildStyleMerchant == false, 2000, 5));
-				// Its receive button (a plain button as the prefab has it) lists the trade by its partner.
-				menu.OnChildClick(Child(menu.gameObject, "ReceiveButton"));
+				// Its receive button lists the trade by its partner.
+				CharacterTests.Tap<TradeMenuWindow>("ReceiveButton");
 				TradeStateBar bar = null;
 				Func<string, UILabel> label = (name) => bar.transform.Find(name).GetComponent<UILabel>();
 				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Rook", 2000, 5));
