@@ -1043,7 +1043,6 @@ public class ItemTests
 			Assert.Equal("You can withdraw up to 50000000000 G.", input.transform.Find("messageLabel").GetComponent<UILabel>().text);
 			// The amount typed; the field hands it to its window as the prefab wires it.
 			UIInput field = input.GetComponentInChildren<UIInput>(true);
-			field.eventReceiver = input.gameObject;
 			field.text = "400";
 			field.Submit();
 			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseInputWindow>("EnterButton");
