@@ -60,21 +60,23 @@ sealed class FieldSession : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null || UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 5000, 2));
 			if (UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null)
 			{
-				Shown<InheritingMainWindow>().OnFirstButton();
+				Press("FirstButton");
 				Shown<XYAuthUI>();
 				Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
 			}
-			Shown<OkWindowExec>().OnBackKey();
-			Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
-			TitleWindowExec title = Shown<TitleWindowExec>();
+			Shown<OkWindowExec>();
+			Press("ComfirmationButton");
+			Shown<UGUI.YesNoCancelDialog>();
+			Press("_buttons0");
+			Shown<TitleWindowExec>();
 			content?.Invoke(Server);
-			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
-			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			Press("BTN#Start");
+			Shown<CharacterSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 2));
 			Press("LoginButton");
-			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
+			Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 2));
-			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Press("LoginButton");
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 2));
 			Landed();
 		}

@@ -20,6 +20,14 @@ namespace UnityEngine.Events
 		internal readonly List<Delegate> m_Calls = new List<Delegate>();
 		internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
 		internal void Remove(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
+		// the calls that the prefab's On Click list names (its target and method, no argument), which
+		// an Instantiate's copy keeps, pointed at the copies; they run before those added at run time
+		internal readonly List<KeyValuePair<Object, string>> m_PersistentCalls = new List<KeyValuePair<Object, string>>();
+		protected void InvokePersistent()
+		{
+			foreach (var call in m_PersistentCalls.ToArray())
+				if (call.Key) GetValidMethodInfo(call.Key, call.Value, Type.EmptyTypes)?.Invoke(call.Key, null);
+		}
 		public void RemoveAllListeners() => m_Calls.Clear();
 		public int GetPersistentEventCount() => 0;
 		public string GetPersistentMethodName(int index) => "";
@@ -36,7 +44,7 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) => Add(call);
 		public void RemoveListener(UnityAction call) => Remove(call);
-		public void Invoke() { foreach (UnityAction c in Calls) c(); }
+		public void Invoke() { InvokePersistent(); foreach (UnityAction c in Calls) c(); }
 	}
 
 	[Serializable]

@@ -10,7 +10,8 @@
 // number fields, and its parts hung where the views file places them.
 // A blank prefab loaded from Resources carries the scripts that the views file names for its path
 // (one named for a part that a field made of its base kind stands in that part's place), and the
-// name that the views file gives it ("path = Name": the name its windows know what is made from it by).
+// name that the views file gives it ("path = Name": the name its windows know what is made from it by),
+// and the uGUI buttons it names ("Child:Method": its On Click list calling the prefab's script).
 // A field holding an object or one of the project's scripts that the script's own code fills with
 // a window it makes itself (field = CreateUi(...), or its GetComponent<T>()) stays empty on a blank
 // prefab, as the prefab leaves it to that code: the window is made once; one holding a script of the
@@ -116,6 +117,10 @@ namespace UnityEngine
 				if (f.IsLiteral || !IsSerialized(f)) continue;
 				var ft = f.FieldType;
 				object v = f.GetValue(o);
+				// an array of nulls that the script's initializer made is the prefab's where the views file
+				// gives its length (the engine's deserializing replaces it)
+				if (v is Array held && held.Length > 0 && held.Cast<object>().All(e => e == null) && owner != null && owner.m_Placeholder > 0 && Views != null
+					&& s_Views.ContainsKey(t.FullName + " " + f.Name)) v = null;
 				if (v != null && !ft.IsValueType) continue;
 				// a plain field of a blank prefab's script holds the value that the views file gives it
 				// (a list "A,B,C": the value in the place of the number that ends the blank part's name,
@@ -330,6 +335,17 @@ namespace UnityEngine
 			if (Views != null && s_ViewScripts.TryGetValue(path, out var names))
 				foreach (var name in names)
 				{
+					// "Child:Method": a uGUI button of that name whose On Click list calls that method of the
+					// prefab's script named before it
+					int colon = name.IndexOf(':');
+					if (colon > 0)
+					{
+						var button = new GameObject(name.Substring(0, colon));
+						button.transform.SetParent(prefab.transform, false);
+						var target = prefab.GetComponents<MonoBehaviour>().LastOrDefault(c => c.GetType().GetMethod(name.Substring(colon + 1), Type.EmptyTypes) != null);
+						button.AddComponent<UnityEngine.UI.Button>().onClick.m_PersistentCalls.Add(new KeyValuePair<Object, string>(target, name.Substring(colon + 1)));
+						continue;
+					}
 					var holder = prefab;
 					var script = name;
 					int slash = name.LastIndexOf('/');
@@ -374,7 +390,12 @@ namespace UnityEngine
 			{
 				case null: return null;
 				case Object o: return map.TryGetValue(o, out var n) ? n : o;
-				case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+				case Events.UnityEventBase e:
+				{
+					var c = (Events.UnityEventBase)Activator.CreateInstance(e.GetType());
+					foreach (var call in e.m_PersistentCalls) c.m_PersistentCalls.Add(new KeyValuePair<Object, string>((Object)Copy(call.Key, map, depth + 1), call.Value));
+					return c;
+				}
 				case string _: return v;
 				case Array a when !a.GetType().GetElementType().IsPrimitive:
 				{
