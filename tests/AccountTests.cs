@@ -23,8 +23,8 @@ public class AccountTests
 	{
 		StartTests.WithStart((server, log) =>
 		{
-			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
-			StartTests.Shown<SelectSignInWindow>().OnSmsButton();
+			FieldSession.Press("InheritButton");
+			FieldSession.Press("SmsButton");
 			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
 			bool asked = false;
 			Assert.True(EngineLoop.StepUntil(() => (asked |= UnityEngine.Object.FindObjectOfType<XYAuthUI>() != null) && false
@@ -48,9 +48,9 @@ public class AccountTests
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			StartTests.SignIn();
-			TitleWindowExec title = StartTests.Shown<TitleWindowExec>();
-			title.OnChildClick(title.transform.Find("BTN#Inheriting").gameObject);
-			StartTests.Shown<SelectSmsAuthWindow>().OnCallingButton();
+			StartTests.Shown<TitleWindowExec>();
+			FieldSession.Press("BTN#Inheriting");
+			FieldSession.Press("CallingButton");
 			StartTests.Shown<OkWindowExec>();
 			Assert.Equal(server.Account.Passcode, Services.alvotoSmsAuthService.AuthKey);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<AuthWebViewObject>());
@@ -65,10 +65,10 @@ public class AccountTests
 		StartTests.WithStart((server, log) =>
 		{
 			InheritingMainWindow prompt = StartTests.Shown<InheritingMainWindow>();
-			prompt.OnInheritButton();
-			StartTests.Shown<SelectSignInWindow>().OnCloseButton();
+			FieldSession.Press("InheritButton");
+			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() is InheritingMainWindow again && again != prompt, 200, 1));
-			UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
+			FieldSession.Press("FirstButton");
 			StartTests.Shown<XYAuthUI>();
 			Assert.Null(UnityEngine.Object.FindObjectOfType<SelectSignInWindow>());
 			Assert.Null(Services.alvotoSmsAuthService.AuthKey);
@@ -84,8 +84,8 @@ public class AccountTests
 	{
 		StartTests.WithStart((server, log) =>
 		{
-			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
-			StartTests.Shown<SelectSignInWindow>().OnSignInButton();
+			FieldSession.Press("InheritButton");
+			FieldSession.Press("SignInButton");
 			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(AlvotoAuthService.garnorexID), 3000, 5));
 			string signedIn = AlvotoAuthService.garnorexID;
@@ -112,9 +112,9 @@ public class AccountTests
 		{
 			StartTests.WithStart((server, log) =>
 			{
-				StartTests.Shown<InheritingMainWindow>().OnInheritButton();
+				FieldSession.Press("InheritButton");
 				SelectSignInWindow choice = StartTests.Shown<SelectSignInWindow>();
-				choice.OnSignInButton();
+				FieldSession.Press("SignInButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SelectSignInWindow>() is SelectSignInWindow again && again != choice, 2000, 5));
 				Assert.True(string.IsNullOrEmpty(AlvotoAuthService.garnorexID));
 			});
@@ -133,8 +133,8 @@ public class AccountTests
 	{
 		StartTests.WithStart((server, log) =>
 		{
-			StartTests.Shown<InheritingMainWindow>().OnInheritButton();
-			StartTests.Shown<SelectSignInWindow>().OnAccountButton();
+			FieldSession.Press("InheritButton");
+			FieldSession.Press("AccountButton");
 			StartTests.Shown<XYAuthUI>();
 			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
 			auth.XYAuthLogin("13800000000", "secret-pass", true);

@@ -119,7 +119,7 @@ public class StartTests : IDisposable
 		{
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null, 3000, 5));
 			Assert.NotNull(TorrelixSetting.Instance);
-			UnityEngine.Object.FindObjectOfType<InheritingMainWindow>().OnFirstButton();
+			Assert.True(Taps.Press("FirstButton"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
@@ -137,7 +137,7 @@ public class StartTests : IDisposable
 			// cells numbered through the three lists); the KPI event follows.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 10000, 5));
 			Assert.True(GameSystemBase.isInitFinished);
-			UnityEngine.Object.FindObjectOfType<OkWindowExec>().OnBackKey();
+			Assert.True(Taps.Press("ComfirmationButton"));
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_KPIEVENT"); }, 3000, 5));
 			Assert.NotNull(PlayerController.inst);
 			var cells = UnityEngine.Object.FindObjectsOfType<UGUI.FixedChatCell>();
@@ -151,7 +151,7 @@ public class StartTests : IDisposable
 			Assert.False(GameSystemBase.isOldVerServer);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<TermManager>());
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
-			UnityEngine.Object.FindObjectOfType<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+			Assert.True(Taps.Press("_buttons0"));
 			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
 			// The new account has no character yet: the logo scene opens character making.
 			Assert.Equal(0, CommonApi.GetInitGameSystemTask().charaCount);
@@ -204,7 +204,7 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// Its title in the language pack that the start loaded (the device's, English).
 			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
-			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Assert.True(Taps.Press("LoginButton"));
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.Equal(1, SceneManager.currentField.field_no);
@@ -228,7 +228,8 @@ public class StartTests : IDisposable
 			// The server's log from here on.
 			lock (log) log.GetStringBuilder().Clear();
 			server.Drop();
-			Shown<OkWindowExec>().OnBackKey();
+			Shown<OkWindowExec>();
+			Assert.True(Taps.Press("ComfirmationButton"));
 			// Signed in again, the login enters the field anew and ends logged in.
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 10000, 5));
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 10000, 5));
@@ -249,16 +250,15 @@ public class StartTests : IDisposable
 		{
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			SignIn();
-			TitleWindowExec title = Shown<TitleWindowExec>();
-			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
+			Shown<TitleWindowExec>();
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
 			CharacterSelectBar empty = Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty);
-			Shown<CharacterSelectWindow>().OnChildClick(empty.gameObject);
+			Taps.Press(empty.gameObject);
 			CharacterCreateWindowManager making = Shown<CharacterCreateWindowManager>();
 			// The female button, tapped once making answers (the preview dressed).
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				var main = UnityEngine.Object.FindObjectOfType<CharacterCreateMainWindow>();
-				main?.OnChildClick(main.transform.Find("FemaleButton").gameObject);
+				Taps.Press("FemaleButton");
 				return making.m_CharaSetting.curGender == 1;
 			}, 3000, 5));
 			MakeCharacter("Ren");
@@ -301,10 +301,10 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.CHANNEL), 2000, 5));
 			ChannelSelectBar second = null;
 			Assert.True(EngineLoop.StepUntil(() => (second = Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2)) != null, 2000, 5));
-			second.SendMessage("OnClick");
+			Taps.Press(second.gameObject);
 			lock (log) log.GetStringBuilder().Clear();
-			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
-			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Shown<ChannelSelectWindow>();
+			FieldSession.Press("LoginButton");
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 			Assert.Equal(2, server.Account.Channel);
@@ -315,11 +315,14 @@ public class StartTests : IDisposable
 	// The start's taps: start afresh, the account, error 34's OK, the terms.
 	internal static void SignIn()
 	{
-		Shown<InheritingMainWindow>().OnFirstButton();
+		Shown<InheritingMainWindow>();
+		Assert.True(Taps.Press("FirstButton"));
 		Shown<com.garnorex.auth.XYAuthUI>();
 		Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
-		Shown<OkWindowExec>().OnBackKey();
-		Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
+		Shown<OkWindowExec>();
+		Assert.True(Taps.Press("ComfirmationButton"));
+		Shown<UGUI.YesNoCancelDialog>();
+		Assert.True(Taps.Press("_buttons0"));
 	}
 
 	// The start's taps (SignIn), then character making's (the first-visit notice, the make button,
@@ -337,7 +340,7 @@ public class StartTests : IDisposable
 		EngineLoop.Step(30);
 		Application.logMessageReceived -= onLog;
 		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
-		notice.OnChildClick(notice.transform.Find("ComfirmationButton").gameObject);
+		Assert.True(Taps.Press("ComfirmationButton"));
 		MakeCharacter("Aki");
 		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 	}
@@ -348,13 +351,12 @@ public class StartTests : IDisposable
 		// The make button answers once the preview is dressed and the camera in place.
 		Assert.True(EngineLoop.StepUntil(() =>
 		{
-			var making = UnityEngine.Object.FindObjectOfType<CharacterCreateMainWindow>();
-			making?.OnChildClick(making.transform.Find("CommonButtonDecide").gameObject);
+			Taps.Press("CommonButtonDecide");
 			return UnityEngine.Object.FindObjectOfType<NameInputWindow>() != null;
 		}, 3000, 5));
 		NameInputWindow name = Shown<NameInputWindow>();
 		name.GetComponentInChildren<UIInput>(true).text = named;
-		name.OnChildClick(name.transform.Find("OkButton").gameObject);
+		Assert.True(Taps.Press("OkButton"));
 		Shown<YesNoWindow>();
 		Assert.True(EngineLoop.StepUntil(() => Taps.Press("Button_OK"), 2000, 5));
 	}

@@ -23,25 +23,27 @@ public class TitleTests
 	{
 		StartTests.WithStart((server, log) =>
 		{
-			Shown<InheritingMainWindow>().OnFirstButton();
+			FieldSession.Press("FirstButton");
 			Shown<com.garnorex.auth.XYAuthUI>();
 			Shown<com.garnorex.auth.GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
-			StartTests.Shown<OkWindowExec>().OnBackKey();
-			YesNoCancelDialog select = StartTests.Shown<YesNoCancelDialog>();
+			StartTests.Shown<OkWindowExec>();
+			FieldSession.Press("ComfirmationButton");
+			StartTests.Shown<YesNoCancelDialog>();
 			Assert.Equal(string.Empty, NetManager.inst.termAgreeTime);
-			select.Close(YesNoCancelDialog.Result.BUTTON1);
+			FieldSession.Press("_buttons1");
 
 			TermViewWindow view = Shown<TermViewWindow>();
 			string pages = Path.Combine(MasterDataTests.DataDir(), "term", StringTable.languageType.ToString());
 			Text text = view.transform.Find("m_Msg").GetComponent<Text>();
 			Assert.Equal(File.ReadAllText(Path.Combine(pages, "1.txt")), text.text);
-			view.transform.Find("m_NoButton").GetComponent<Button>().onClick.Invoke();
+			FieldSession.Press("m_NoButton");
 			Assert.Equal(File.ReadAllText(Path.Combine(pages, "2.txt")), text.text);
-			view.OnBackKey();
+			// the second page's button closes the pages
+			FieldSession.Press("m_NoButton");
 
-			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 100));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>() != null, 100));
 			Assert.Equal(string.Empty, server.Account.TermsAgreedAt);
-			select.Close(YesNoCancelDialog.Result.BUTTON0);
+			FieldSession.Press("_buttons0");
 			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
 			Assert.NotEqual(string.Empty, server.Account.TermsAgreedAt);
 		});
@@ -78,18 +80,18 @@ public class TitleTests
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			GameServer.Account.Character ren = server.Account.Add(new GameServer.Account.Character { name = "Ren", jobNo = 1 });
 			StartTests.SignIn();
-			TitleWindowExec title = Shown<TitleWindowExec>();
-			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
-			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			Shown<TitleWindowExec>();
+			FieldSession.Press("BTN#Start");
+			Shown<CharacterSelectWindow>();
 			CharacterSelectBar renBar = null;
 			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
-			select.OnChildClick(renBar.gameObject);
+			Taps.Press(renBar.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
-			YesNoWindow yes = Shown<YesNoWindow>();
-			yes.OnChildClick(yes.transform.Find("Button_OK").gameObject);
+			Shown<YesNoWindow>();
+			FieldSession.Press("Button_OK");
 			InputWindowExec name = Shown<InputWindowExec>();
 			name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
-			name.OnChildClick(name.transform.Find("LeftButton").gameObject);
+			FieldSession.Press("LeftButton");
 			CharacterSelectBar[] listed = null;
 			Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
 			Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);

@@ -77,6 +77,9 @@ public class UiBaseTests
 			SetField(pager, "m_LeftArrow", left);
 			SetField(pager, "m_RightArrow", right);
 			SetField(pager, "m_PageInput", input.gameObject);
+			// the arrows hand their taps on to the pager, as the prefab's click relays do
+			left.AddComponent<UiComponentControl>().panelControll = pager;
+			right.AddComponent<UiComponentControl>().panelControll = pager;
 
 			pager.CalcMaxPage(0, 10);
 			Assert.Equal(1, pager.MaxPage);
@@ -88,15 +91,15 @@ public class UiBaseTests
 			var turned = new List<int>();
 			pager.UpdateFunc = page => turned.Add(page);
 			pager.NowPage = 1;
-			pager.OnChildClick(left);                 // already on the first page
-			pager.OnChildClick(right);
+			Taps.Press(left);                         // already on the first page
+			Taps.Press(right);
 			Assert.Equal(new[] { 2 }, turned);
 			Assert.Equal("2", input.text);
 
 			input.text = "99";                        // typed past the end: the last page
 			pager.OnChildSubmit(input.gameObject);
 			Assert.Equal(4, pager.NowPage);
-			pager.OnChildClick(right);                // already on the last page
+			Taps.Press(right);                        // already on the last page
 			Assert.Equal(new[] { 2, 4 }, turned);
 			Assert.Equal(3, pager.NowPageAsIdx);
 		}
@@ -291,7 +294,7 @@ public class UiBaseTests
 		Assert.Equal("Close", shown.transform.Find("OkLabel").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(0.5f, shown.transform.Find("Background").GetComponent<CanvasGroup>().alpha);
 
-		shown.transform.Find("OkButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Taps.Press(shown.transform.Find("OkButton").gameObject);
 		EngineLoop.Step();
 		Assert.True(result);
 		Assert.True(shown == null);                      // closed

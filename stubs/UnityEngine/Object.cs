@@ -110,7 +110,8 @@ namespace UnityEngine
 			var res = new List<Object>();
 			foreach (var go in GameObject.All())
 			{
-				if (!go.activeInHierarchy || go.m_IsAsset) continue;
+				// an asset's objects (a prefab's parts too) are in no scene
+				if (!go.InScene) continue;
 				if (type.IsInstanceOfType(go)) res.Add(go);
 				foreach (var c in go.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) res.Add(c);
