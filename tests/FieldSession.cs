@@ -39,7 +39,9 @@ sealed class FieldSession : IDisposable
 		Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", Server.HttpPort.ToString());
 		Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
 		Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
-		// The server settings as a program started with these settings reads them.
+		// The server settings as a program started with these settings reads them: ServerInfo reads
+		// them once, as its process starts (the start's settings XML lists no servers), and each
+		// session is a new start against a server on ports of its own.
 		ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + Server.HttpPort + "/";
 		GlobalResources.XlsDatDateInfo = null;

@@ -69,6 +69,7 @@ public class StartTests : IDisposable
 			Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
 			Environment.SetEnvironmentVariable("GAME_SMS_HOST", "http://127.0.0.1:" + server.HttpPort + "/");
+			// The server settings as a program started with them reads them (once, as its process starts).
 			ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + server.HttpPort + "/";
 			GlobalResources.XlsDatDateInfo = null;
