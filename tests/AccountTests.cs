@@ -137,7 +137,7 @@ public class AccountTests
 			FieldSession.Press("AccountButton");
 			StartTests.Shown<XYAuthUI>();
 			GarnorexAuth.Norvelin auth = StartTests.Shown<GarnorexAuth.Norvelin>();
-			auth.XYAuthLogin("13800000000", "secret-pass", true);
+			StartTests.EnterTheAccount();
 			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 			Assert.Equal(AuthenticationFrom.GarnorexAccount, AlvotoAuthService.authForm);
 		});

@@ -10,8 +10,8 @@ using com.garnorex.auth;
 /// with Program.OnSceneLoaded for each scene loaded after) runs the game's start against the
 /// in-process stand-in server and its web host (002_MyRoom/data), whose account holds one
 /// character (Aki, job 1); the start's taps (on a device that kept no account: starting afresh,
-/// the account signed in; then error 34's OK, the terms agreed) bring the title, whose start button opens character
-/// select; its login button opens channel select, whose login button enters field 1 through
+/// the account typed into the sign-in window or, kept, signing in by itself; then error 34's OK, the
+/// terms agreed) bring the title, whose start button opens character select; its login button opens channel select, whose login button enters field 1 through
 /// NetManager's own login (StartLogin, LoginTask) with the character chosen. Frames advance a
 /// fixed 0.1 s while the start and the login run (their fades and waits), by the clock after.
 /// The player's taps: Press (a button of that name as a touch presses it), Hold (the HUD's touch
@@ -64,7 +64,8 @@ sealed class FieldSession : IDisposable
 			{
 				Press("FirstButton");
 				Shown<XYAuthUI>();
-				Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+				// the account typed in, or, kept on the device, signing in by itself after 3 seconds
+				if (Taps.Shown("AccountLoginButton") != null) StartTests.EnterTheAccount();
 			}
 			Shown<OkWindowExec>();
 			Press("ComfirmationButton");

@@ -124,7 +124,7 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
-			auth.XYAuthLogin("13800000000", "secret-pass", true);
+			EnterTheAccount();
 			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 			Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
 			// The start runs on through the version check, master data, maintenance and server time
@@ -318,12 +318,20 @@ public class StartTests : IDisposable
 	{
 		Shown<InheritingMainWindow>();
 		Assert.True(Taps.Press("FirstButton"));
-		Shown<com.garnorex.auth.XYAuthUI>();
-		Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+		EnterTheAccount();
 		Shown<OkWindowExec>();
 		Assert.True(Taps.Press("ComfirmationButton"));
 		Shown<UGUI.YesNoCancelDialog>();
 		Assert.True(Taps.Press("_buttons0"));
+	}
+
+	// The sign-in window's taps: its account login button, the account and password typed, its OK.
+	internal static void EnterTheAccount()
+	{
+		FieldSession.Press("AccountLoginButton");
+		Taps.Shown("m_nameInput").GetComponent<UnityEngine.UI.InputField>().text = "13800000000";
+		Taps.Shown("m_passInput").GetComponent<UnityEngine.UI.InputField>().text = "secret-pass";
+		FieldSession.Press("m_OKButton");
 	}
 
 	// The start's taps (SignIn), then character making's (the first-visit notice, the make button,

@@ -25,7 +25,7 @@ public class TitleTests
 		{
 			FieldSession.Press("FirstButton");
 			Shown<com.garnorex.auth.XYAuthUI>();
-			Shown<com.garnorex.auth.GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+			StartTests.EnterTheAccount();
 			StartTests.Shown<OkWindowExec>();
 			FieldSession.Press("ComfirmationButton");
 			StartTests.Shown<YesNoCancelDialog>();

@@ -335,14 +335,12 @@ namespace UnityEngine
 			if (Views != null && s_ViewScripts.TryGetValue(path, out var names))
 				foreach (var name in names)
 				{
-					// "Child:Method": a uGUI button of that name (under the part a path before it names) whose
-					// On Click list calls that method of the prefab's script named before it
+					// "child:Method": the part at that path (made when looked up) is a uGUI button whose On Click
+					// list calls that method of the prefab's script named before it
 					int colon = name.IndexOf(':');
 					if (colon > 0)
 					{
-						int at = name.LastIndexOf('/', colon);
-						var button = new GameObject(name.Substring(at + 1, colon - at - 1));
-						button.transform.SetParent(at > 0 ? prefab.transform.Find(name.Substring(0, at)) : prefab.transform, false);
+						var button = prefab.transform.Find(name.Substring(0, colon)).gameObject;
 						var target = prefab.GetComponents<MonoBehaviour>().LastOrDefault(c => c.GetType().GetMethod(name.Substring(colon + 1), Type.EmptyTypes) != null);
 						button.AddComponent<UnityEngine.UI.Button>().onClick.m_PersistentCalls.Add(new KeyValuePair<Object, string>(target, name.Substring(colon + 1)));
 						continue;
