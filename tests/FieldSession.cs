@@ -10,8 +10,8 @@ using com.garnorex.auth;
 /// with Program.OnSceneLoaded for each scene loaded after) runs the game's start against the
 /// in-process stand-in server and its web host (002_MyRoom/data), whose account holds one
 /// character (Aki, job 1); the start's taps (on a device that kept no account: starting afresh,
-/// the account signed in; then error 34's OK, the terms agreed) bring the title, whose start button opens character
-/// select; its login button opens channel select, whose login button enters field 1 through
+/// the account typed into the sign-in window or, kept, signing in by itself; then error 34's OK, the
+/// terms agreed) bring the title, whose start button opens character select; its login button opens channel select, whose login button enters field 1 through
 /// NetManager's own login (StartLogin, LoginTask) with the character chosen. Frames advance a
 /// fixed 0.1 s while the start and the login run (their fades and waits), by the clock after.
 /// The player's taps: Press (a button of that name as a touch presses it), Hold (the HUD's touch
@@ -39,7 +39,9 @@ sealed class FieldSession : IDisposable
 		Environment.SetEnvironmentVariable("GAMESERVER_HTTP_PORT", Server.HttpPort.ToString());
 		Environment.SetEnvironmentVariable("GAME_ACCOUNT_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
 		Environment.SetEnvironmentVariable("GAME_AUTH_HOST", "http://127.0.0.1:" + Server.HttpPort + "/");
-		// The server settings as a program started with these settings reads them.
+		// The server settings as a program started with these settings reads them: ServerInfo reads
+		// them once, as its process starts (the start's settings XML lists no servers), and each
+		// session is a new start against a server on ports of its own.
 		ServerInfo.currentServerInfo = (ServerInfo)typeof(ServerInfo).GetMethod("FromSetting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		GameConstants.WebAPIHttpHost = GameConstants.WebResURL = "127.0.0.1:" + Server.HttpPort + "/";
 		GlobalResources.XlsDatDateInfo = null;
@@ -60,21 +62,24 @@ sealed class FieldSession : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null || UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 5000, 2));
 			if (UnityEngine.Object.FindObjectOfType<InheritingMainWindow>() != null)
 			{
-				Shown<InheritingMainWindow>().OnFirstButton();
+				Press("FirstButton");
 				Shown<XYAuthUI>();
-				Shown<GarnorexAuth.Norvelin>().XYAuthLogin("13800000000", "secret-pass", true);
+				// the account typed in, or, kept on the device, signing in by itself after 3 seconds
+				if (Taps.Shown("AccountLoginButton") != null) StartTests.EnterTheAccount();
 			}
-			Shown<OkWindowExec>().OnBackKey();
-			Shown<UGUI.YesNoCancelDialog>().Close(UGUI.YesNoCancelDialog.Result.BUTTON0);
-			TitleWindowExec title = Shown<TitleWindowExec>();
+			Shown<OkWindowExec>();
+			Press("ComfirmationButton");
+			Shown<UGUI.YesNoCancelDialog>();
+			Press("_buttons0");
+			Shown<TitleWindowExec>();
 			content?.Invoke(Server);
-			title.OnChildClick(title.transform.Find("BTN#Start").gameObject);
-			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
+			Press("BTN#Start");
+			Shown<CharacterSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player), 2000, 2));
 			Press("LoginButton");
-			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
+			Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 2));
-			channel.OnChildClick(channel.transform.Find("LoginButton").gameObject);
+			Press("LoginButton");
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 2));
 			Landed();
 		}
