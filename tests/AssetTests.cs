@@ -191,7 +191,7 @@ public class AssetTests
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
 			Assert.Equal(19, download.downloadCountMax);
 			Assert.Equal(19, download.downloadCountCurrent);
-			done.OnBackKey();
+			Taps.Press(done.transform.Find("ComfirmationButton").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});
 	}
