@@ -260,7 +260,8 @@ namespace UnityEngine
 			var first = path.Split('/')[0];
 			foreach (var go in All())
 			{
-				if (go.m_Destroyed || go.m_IsAsset || !go.activeInHierarchy) continue;
+				// only the scene's objects (a loaded prefab's parts are in no scene)
+				if (go.m_Destroyed || !go.InScene) continue;
 				if (name.StartsWith("/") && go.transform.parent != null) continue;
 				if (!path.Contains('/')) { if (go.name == path) return go; continue; }
 				if (go.name != first) continue;
