@@ -103,12 +103,11 @@ public class FieldPlayTests
 		return PlayerController.inst.transform.position + forward.normalized * metres;
 	}
 
-	// Walks the player with the stick held forward into the portal ahead of it, once it has landed
-	// and five seconds have passed since the last touch (a portal answers no sooner), until the touch
-	// has done what is waited for.
+	// Walks the player with the stick held forward into the portal ahead of it, once five seconds
+	// have passed since the last touch (a portal answers no sooner), until the touch has done what
+	// is waited for.
 	static void WalkIntoPortal(Func<bool> touched)
 	{
-		FieldSession.Landed();
 		EngineLoop.FixedFrameTime = 0.3f;
 		Assert.True(EngineLoop.StepUntil(() => Time.time > 5.5f, 100));
 		EngineLoop.FixedFrameTime = 0.02f;

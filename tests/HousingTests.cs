@@ -498,13 +498,10 @@ public class HousingTests
 					Assert.Equal(2, spots.Length);
 					spots[0].gameObject.SendMessage("OnClick");
 				}
-				// The drawn item listed by its name, then its take-all button (the prefab's own child of that
-				// name). The window's path is "" (HarvestItemSelectWindow.kResourcePath), which many windows
-				// load, so no prefab of its own gives the button its click relay: the click is handed to the
-				// window as that relay would hand it.
+				// The drawn item listed by its name, then its take-all button pressed.
 				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
-				items.OnChildClick(items.transform.Find("AcceptAll").gameObject);
+				Taps.Press(items.transform.Find("AcceptAll").gameObject);
 				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
 				// Every item taken: the result window lists it with its count.
 				Assert.Equal(item + " x2\n", Shown(Opened<GuildRoomField.HarvestResultWindow>(), "m_result_label"));

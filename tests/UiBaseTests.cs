@@ -77,9 +77,11 @@ public class UiBaseTests
 			SetField(pager, "m_LeftArrow", left);
 			SetField(pager, "m_RightArrow", right);
 			SetField(pager, "m_PageInput", input.gameObject);
-			// the arrows hand their taps on to the pager, as the prefab's click relays do
+			// the arrows and the input hand their taps and submits on to the pager, as the prefab's relays do
 			left.AddComponent<UiComponentControl>().panelControll = pager;
 			right.AddComponent<UiComponentControl>().panelControll = pager;
+			input.gameObject.AddComponent<UiComponentControl>().panelControll = pager;
+			input.eventReceiver = input.gameObject;
 
 			pager.CalcMaxPage(0, 10);
 			Assert.Equal(1, pager.MaxPage);
@@ -97,7 +99,7 @@ public class UiBaseTests
 			Assert.Equal("2", input.text);
 
 			input.text = "99";                        // typed past the end: the last page
-			pager.OnChildSubmit(input.gameObject);
+			input.Submit();
 			Assert.Equal(4, pager.NowPage);
 			Taps.Press(right);                        // already on the last page
 			Assert.Equal(new[] { 2, 4 }, turned);
