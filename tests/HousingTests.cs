@@ -257,7 +257,7 @@ public class HousingTests
 			var editor = Opened<MyRoom.PermissionEditWindow>();
 			BarBase[] candidates = Bars(editor, "m_candidate_list", 2);
 			Assert.Equal(2, candidates.Length);
-			Array.Find(candidates, bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33).gameObject.SendMessage("OnClick");
+			Taps.Press(Array.Find(candidates, bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33).gameObject);
 
 			Tap(editor, "m_decision_button");
 			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
@@ -436,7 +436,7 @@ public class HousingTests
 		});
 		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
-		facilities.gameObject.SendMessage("OnClick");
+		Taps.Press(facilities.gameObject);
 		var go = Opened<YesNoWindowWithMultiMessage>();
 		Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
 		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
@@ -487,7 +487,7 @@ public class HousingTests
 				{
 					// The ripe plot tapped in the list, then its harvest button.
 					Talk<GuildRoomField.UIClient>(npc);
-					Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject.SendMessage("OnClick");
+					Taps.Press(Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject);
 					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
 				}
 				else
@@ -496,7 +496,7 @@ public class HousingTests
 					Talk<GuildRoomMining.UIClient>(npc);
 					BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
 					Assert.Equal(2, spots.Length);
-					spots[0].gameObject.SendMessage("OnClick");
+					Taps.Press(spots[0].gameObject);
 				}
 				// The drawn item listed by its name, then its take-all button pressed.
 				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
@@ -529,7 +529,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Talk<GuildRoomField.UIClient>("Farmer");
-			Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 2)[1].gameObject.SendMessage("OnClick");
+			Taps.Press(Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 2)[1].gameObject);
 			var empty = Opened<GuildRoomField.EmptyWindow>();
 			Assert.Single(Bars(empty, "m_scroll_panel", 1));
 			TapLabel(empty, "m_plant_button_label");
@@ -607,7 +607,7 @@ public class HousingTests
 		});
 		var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
-		Opened<GuildRoom.FacilityRentalFrameBar>().gameObject.SendMessage("OnClick");
+		Taps.Press(Opened<GuildRoom.FacilityRentalFrameBar>().gameObject);
 		var rental = Opened<GuildRoom.RentalWindow>();
 		Assert.Single(Bars(rental, "m_scroll_panel", 1));
 		return rental;
@@ -665,7 +665,7 @@ public class HousingTests
 	{
 		for (int picked = 0; picked < count; picked++)
 		{
-			Bars(sale, "m_possession_list", count - picked)[0].gameObject.SendMessage("OnClick");
+			Taps.Press(Bars(sale, "m_possession_list", count - picked)[0].gameObject);
 			EngineLoop.Step();
 			var preview = UnityEngine.Object.FindObjectOfType<StatusPreviewWindow>();
 			if (preview != null)
@@ -1119,9 +1119,9 @@ public class HousingTests
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
 			Assert.Equal(2, offered.Length);
 			EngineLoop.Step(5);
-			offered[1].gameObject.SendMessage("OnClick");
+			Taps.Press(offered[1].gameObject);
 			Assert.False(buy.is_enabled);
-			offered[0].gameObject.SendMessage("OnClick");
+			Taps.Press(offered[0].gameObject);
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1166,7 +1166,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject.SendMessage("OnClick");
+			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
 			if (left == 0)
 			{
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1242,7 +1242,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
-			rooms[1].gameObject.SendMessage("OnClick");
+			Taps.Press(rooms[1].gameObject);
 			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
@@ -1337,9 +1337,9 @@ public class HousingTests
 	static void PickTheRecipe()
 	{
 		var categories = Opened<MyRoom.CreateCategorySelectWindow>();
-		Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject.SendMessage("OnClick");
+		Taps.Press(Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject);
 		Tap(categories, "m_ok_button");
-		Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1)).gameObject.SendMessage("OnClick");
+		Taps.Press(Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1)).gameObject);
 	}
 
 	/// <summary>
@@ -1403,7 +1403,7 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject.SendMessage("OnClick");
+			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			Taps.Press(shortening.transform.Find("UseButton").gameObject);
 
@@ -1618,7 +1618,7 @@ public class HousingTests
 			// (Once its connecting dialog is gone: the categories are in.)
 			Loaded();
 			TapLabel(materials, "m_category_button_label");
-			Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject.SendMessage("OnClick");
+			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();

@@ -405,7 +405,7 @@ public class ItemTests
 				EQUpgradeItemBar fang = null;
 				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy
 					&& (fang = Array.Find(materials.GetComponentsInChildren<EQUpgradeItemBar>(), bar => bar.Item.itemUniqueNo == 101)) != null, 2000, 5));
-				fang.SendMessage("OnClick");
+				Taps.Press(fang.gameObject);
 				EQUpgradeCountWindow count = null;
 				Assert.True(EngineLoop.StepUntil(() => (count = Array.Find(UnityEngine.Object.FindObjectsOfType<EQUpgradeCountWindow>(), w => w.ItemBar == fang)) != null, 2000, 5));
 				Taps.Press(count.transform.Find("Compound_button").gameObject);
@@ -651,11 +651,11 @@ public class ItemTests
 				// confirmation's OK on its decide button).
 				EquipPartsBar part = null;
 				Assert.True(EngineLoop.StepUntil(() => (part = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
-				part.SendMessage("OnClick");
+				Taps.Press(part.gameObject);
 				ItemBarBase iron = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
 					&& (iron = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 106)) != null, 2000, 5));
-				iron.SendMessage("OnClick");
+				Taps.Press(iron.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
 				Taps.Press(conform.transform.Find("YesButton/OKButton").gameObject);
@@ -706,11 +706,11 @@ public class ItemTests
 					&& UnityEngine.Object.FindObjectOfType<EquipSetPartsController>() != null && window.AllowClick, 2000, 5));
 				EquipPartsBar weapon = null;
 				Assert.True(EngineLoop.StepUntil(() => (weapon = Array.Find(UnityEngine.Object.FindObjectsOfType<EquipPartsBar>(), bar => bar.m_PartsName == EquipListResponsePacket.EquipParts.RIGHT)) != null, 2000, 5));
-				weapon.SendMessage("OnClick");
+				Taps.Press(weapon.gameObject);
 				ItemBarBase sword = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>() != null
 					&& (sword = Array.Find(UnityEngine.Object.FindObjectOfType<EquipSelectListWindow>().GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 103)) != null, 2000, 5));
-				sword.SendMessage("OnClick");
+				Taps.Press(sword.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
 				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
@@ -908,9 +908,9 @@ public class ItemTests
 
 			// The count choice ticked; the herbs' bar tapped: the count window offers all five.
 			// (Its NGUI click, as the engine's UICamera sends it.)
-			Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_countCheckBox").SendMessage("OnClick");
+			Taps.Press(Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_countCheckBox").gameObject);
 			Assert.True(drawer.IsSelectCount);
-			bar(deposit, 102).SendMessage("OnClick");
+			Taps.Press(bar(deposit, 102).gameObject);
 			WarehouseCountOnlyWindow count = null;
 			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<WarehouseCountOnlyWindow>()) != null && count.gameObject.activeInHierarchy, 2000, 5));
 			UIInput counted = count.transform.Find("m_coutInputLabel").GetComponent<UIInput>();
@@ -925,7 +925,7 @@ public class ItemTests
 
 			// The garage's fangs tapped: four may come out; the count taken down to one withdraws one.
 			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
-			bar(drawer, 301).SendMessage("OnClick");
+			Taps.Press(bar(drawer, 301).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("4", counted.text);
 			for (int i = 0; i < 3; i++) CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
@@ -1005,7 +1005,7 @@ public class ItemTests
 				Assert.Single(UnityEngine.Object.FindObjectsOfType<TradeMenuWindow>());
 
 				// The bar tapped: the reply window shows the partner and the two fangs offered.
-				bar.SendMessage("OnClick");
+				Taps.Press(bar.gameObject);
 				TradeReplyWindow reply = null;
 				Assert.True(EngineLoop.StepUntil(() => (reply = UnityEngine.Object.FindObjectOfType<TradeReplyWindow>()) != null, 2000, 5));
 				Assert.False(menu.gameObject.activeSelf);
