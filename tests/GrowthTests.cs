@@ -781,9 +781,9 @@ public class GrowthTests
 			// The notice of the device's first visit, closed with its OK.
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("ComfirmationButton"); return (other = Array.Find(UnityEngine.Object.FindObjectsOfType<HairSalonBar>(), (bar) => bar.SalonElement != null && bar.SalonElement.ID == 1)) != null; }, 2000, 5));
 			EngineLoop.Step(5);
-			// The other hair's bar tapped.
+			// The other hair's bar tapped; the model takes the new look while the connecting dialog shows.
 			Taps.Press(other.gameObject);
-			EngineLoop.Step(5);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
 			if (money < 1000)
 			{
 				// The OK button, left off by the money short, takes no tap.
