@@ -253,13 +253,6 @@ public class BattleTests
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
 	}
 
-	// Presses the button of that name on the window of that kind, once the window is on screen.
-	static void Press<T>(string button) where T : Component
-	{
-		Assert.True(EngineLoop.StepUntil(() => Shown<T>() != null, 2000, 5), typeof(T).Name + " not shown");
-		FieldSession.Press(button);
-	}
-
 	/// <summary>
 	/// Job 40: entering a PvP room's field makes its controller; the server's start notice starts
 	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
@@ -421,7 +414,7 @@ public class BattleTests
 	static FieldPlayTests.MapLogin EnterFort(FieldSession session, out TowerAttackController controller)
 	{
 		AnswerForts(session);
-		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => Press<OkWindowExec>("ComfirmationButton"));
+		FieldPlayTests.MapLogin login = EnterField(session, 41, null, () => CharacterTests.Tap<OkWindowExec>("ComfirmationButton"));
 		controller = TowerAttackController.m_inst;
 		return login;
 	}
@@ -1190,7 +1183,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
 			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
-			Press<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
@@ -1760,7 +1753,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
 			Taps.Press(fort.gameObject);
-			Press<YesNoWindowWithFrame>("BtnYes");
+			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
 			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
 		}

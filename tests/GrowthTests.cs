@@ -82,7 +82,7 @@ public class GrowthTests
 			Taps.Press(slash.gameObject);
 			// The detail's learn or level-up button tapped (its click relay).
 			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-			Press<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			// A skill not marked active takes no shortcut, which the window says once it is learned.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
@@ -128,8 +128,8 @@ public class GrowthTests
 				Taps.Press(guard.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
 				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
-				Press<SkillLevelUpWindow>("LearnButton");
-				Press<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				EngineLoop.Step(20);
 
 				Assert.Equal(jobExp >= 50 ? 112 : 0, learned);
@@ -176,8 +176,8 @@ public class GrowthTests
 			Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
 
 			Taps.Press(offered[1].gameObject);
-			Press<SkillLevelUpWindow>("LearnButton");
-			Press<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => learned != 0, 2000, 5));
 
 			Assert.Equal(104, learned);
@@ -225,7 +225,7 @@ public class GrowthTests
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
 			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
-			Press<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
+			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
@@ -272,16 +272,6 @@ public class GrowthTests
 		}
 	}
 
-	// Presses the shown button of that name on the shown window of that kind as a touch does (its
-	// click relay hands the tap on to the window).
-	static void Press<T>(string button) where T : Component
-	{
-		GameObject pressed = null;
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() is T window && window.gameObject.activeInHierarchy
-			&& (pressed = Array.Find(window.GetComponentsInChildren<Transform>(), (each) => each.name == button)?.gameObject) != null, 2000, 5), typeof(T).Name + " " + button + " not shown");
-		Taps.Press(pressed);
-	}
-
 	// The text a window's label of that name shows.
 	static string Label(Component window, string name)
 	{
@@ -313,7 +303,7 @@ public class GrowthTests
 			// The NPC's word that the jobs are open (its shipped text) skipped, then the bonus
 			// skills learned on opening (none) are shown.
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-			Press<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			SecondJobChangeMenu menu = null;
 			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SecondJobChangeMenu>()) != null, 2000, 5));
 			// One main menu made, shown or hidden.
@@ -325,7 +315,7 @@ public class GrowthTests
 			session.Server.LogTo = log;
 			// The menu's OK button tapped (its click relay).
 			Taps.Press(menu.transform.Find("OKBtn").gameObject);
-			Press<OKWindow>("ComfirmationButton");
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
 			Assert.Equal(1, SecondJobChangeMenuManager.Inst.NowJobNo);
@@ -413,7 +403,7 @@ public class GrowthTests
 			// device's first visit, the third job's release notice closed with its OK, until the
 			// bonus skills learned on opening (none) are shown.
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("skipButton"); Taps.Press("ButtonOK"); return UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null; }, 2000, 5));
-			Press<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			ThirdJobChangeMenu menu = null;
 			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<ThirdJobChangeMenu>()) != null && menu.gameObject.activeSelf, 2000, 5));
 			Assert.Equal(new[] { 21 }, ThirdJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
@@ -421,7 +411,7 @@ public class GrowthTests
 			session.AnswerStatus(21);
 			// The menu's OK button tapped (its click relay).
 			Taps.Press(menu.transform.Find("OKButton").gameObject);
-			Press<OKWindow>("ComfirmationButton");
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 			Assert.Equal(21, asked);
 		}
@@ -463,7 +453,7 @@ public class GrowthTests
 				FieldSession.Visit("Reincarnation Priest");
 				// The notice of the device's first visit, closed with its OK.
 				Assert.True(EngineLoop.StepUntil(() => { Taps.Press("ComfirmationButton"); return UnityEngine.Object.FindObjectOfType<ReincarnationWindow>() != null; }, 2000, 5));
-				Press<ReincarnationWindow>("BTN__OK_00");
+				CharacterTests.Tap<ReincarnationWindow>("BTN__OK_00");
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				EngineLoop.Step(5);
@@ -596,7 +586,7 @@ public class GrowthTests
 			// The OK label's button.
 			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
 			EngineLoop.Step(2);
-			Press<PetSellConfirmMenu>("Button_OK");
+			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
@@ -737,16 +727,16 @@ public class GrowthTests
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
 			// The bar tapped opens the potion's detail with its count (one), decided.
 			Taps.Press(potion.gameObject);
-			Press<ItemDetailPreviewWindow>("Decide1");
-			Press<PetFoodChooseMenu>("Decide1");
-			Press<PetFoodUseConfirmMenu>("OKButton");
+			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
+			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
+			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
 			Assert.Equal(7L, fed);
 			Assert.Equal(99L, food);
 			Assert.Equal(1, amount);
 			// The result's OK brings back the pet window, which shows the fed pet's new level.
-			Press<PetSynthesisResultWindow>("OkButton");
+			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
 				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
 		}
@@ -795,7 +785,7 @@ public class GrowthTests
 			}
 			// The menu's OK button, which the choice made has switched on.
 			FieldSession.Press(Module.gxo<string>(3289292817u));
-			Press<YesNoWindow>("Button_OK");
+			CharacterTests.Tap<YesNoWindow>("Button_OK");
 			// After the reply the salon asks whether to go on.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
 
@@ -806,7 +796,7 @@ public class GrowthTests
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
 			// Leaving closes the salon.
-			Press<YesNoWindow>("Button_NG");
+			CharacterTests.Tap<YesNoWindow>("Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
 		}
 	}
