@@ -785,18 +785,16 @@ public class GrowthTests
 			}
 			// The menu's OK button, which the choice made has switched on.
 			FieldSession.Press(Module.gxo<string>(3289292817u));
-			CharacterTests.Tap<YesNoWindow>("Button_OK");
+			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 			// After the reply the salon asks whether to go on.
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
-
-			Assert.Equal(1, asked);
+			Assert.True(EngineLoop.StepUntil(() => asked == 1 && UnityEngine.Object.FindObjectOfType<YesNoWindow>() is YesNoWindow next && next.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal(-1, face);
 
 			// Hair type 1 of the shipped character making's parts, whose model is the shipped part1.
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
 			// Leaving closes the salon.
-			CharacterTests.Tap<YesNoWindow>("Button_NG");
+			CharacterTests.Tap<YesNoWindow>("gameMainUI/soundVolume/Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
 		}
 	}
