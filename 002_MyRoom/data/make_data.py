@@ -380,8 +380,8 @@ def system_dat():
 		# sell window offers for a listing
 		{"itemNo": 6012, "jpName": "Silk Cloth", "hurigana": "silkcloth", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_cloth01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isTradeMaster": 1},
-		# the guild garage (issue 40): the rest of a full set worn, one for each equipment slot the
-		# sword and the shirt leave (armour of sub-kind head 1, leg 3, accessory 4, shield 52; a jewel)
+		# the guild garage (issue 40): equipment worn in the slots the sword and the shirt leave, one
+		# kind a slot (armour of sub-kind head 1, leg 3, accessory 4, shield 52; a jewel)
 		{"itemNo": 5201, "jpName": "Leather Cap", "hurigana": "leathercap", "itemKind": 3, "itemsubKind": 1,
 			"iconPath": "icon_cap01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 2},
 		{"itemNo": 5202, "jpName": "Cloth Trousers", "hurigana": "clothtrousers", "itemKind": 3, "itemsubKind": 3,
