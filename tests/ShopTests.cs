@@ -562,9 +562,10 @@ public class ShopTests
 			CopperCoinGashaGashaBar copper = null;
 			Assert.True(EngineLoop.StepUntil(() => (copper = Array.Find(gacha.GetComponentsInChildren<CopperCoinGashaGashaBar>(), bar => bar.element.id == 42)) != null, 2000, 5));
 			Taps.Press(copper.gameObject);
-			// (its line-up and the coins held are read again)
-			EngineLoop.Step(20);
-			Taps.Press(gacha.transform.Find("RunButton").gameObject);
+			// (its line-up and the coins held are read again: until they are the draw button takes no
+			// tap, and the player taps it again)
+			GameObject run = gacha.transform.Find("RunButton").gameObject;
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press(run); return UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>() != null; }, 2000, 5));
 			string draw = StringTable.Format(StringTable.TableData.StringData_id_4031, "Wolf Fang", 1, 1);
 			CopperCoinGashaYesNoWindow confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaYesNoWindow>(), window => Label(window, "m_message_label")?.text == draw)) != null, 2000, 5));
@@ -602,10 +603,11 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => Label(gacha, "m_CostItem_Num_Label").text == "2", 2000, 5));
 			EngineLoop.Step(5);
 			Taps.Press(copper.gameObject);
-			EngineLoop.Step(20);
-			Taps.Press(gacha.transform.Find("Run_Button").gameObject);
+			// (the draw button takes no tap until the copper gacha's line-up and coins are read again,
+			// and the player taps it again)
+			GameObject run = gacha.transform.Find("Run_Button").gameObject;
 			CopperCoinGashaYesNoWindow confirm = null;
-			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>()) != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press(run); return (confirm = UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>()) != null; }, 2000, 5));
 			EngineLoop.Step(2);
 			Taps.Press(confirm.transform.Find("ButtonStartNoOn").gameObject);
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
