@@ -9,7 +9,8 @@
 // presses the shown object of that name as a touch does (--press NAME,S holds it S seconds, as the
 // shortcut bar's buttons need), --menu KIND the main menu's button of that
 // MainMenuExec.UIManagerKind, --hold X,Y,S holds the HUD's touch stick that way (x right, y
-// forward) S seconds, --touch NAME touches the field's NPC or object of that name. --call
+// forward) S seconds, --touch NAME touches the field's NPC or object of that name, --type NAME,TEXT
+// types the text into the shown input field of that name. --call
 // Type.Method[:arg,arg...] calls a public method on the first live object of that type once one
 // exists (a GameObject argument names the child of that object: a button, the one it holds, else a
 // plain one of that name; a method that gives an IEnumerator is run as the object's coroutine).
@@ -17,7 +18,7 @@
 // for it).
 //
 // Use: dotnet run --project stubs/Player -- [--frames N] [--seconds S] [--fps N] [--press NAME[,S]]
-//   [--menu KIND] [--hold X,Y,S] [--touch NAME] [--call Type.Method[:args]] [--wait S]...
+//   [--menu KIND] [--hold X,Y,S] [--touch NAME] [--type NAME,TEXT] [--call Type.Method[:args]] [--wait S]...
 // Settings: UNITY_PERSISTENT_DATA_PATH (PlayerPrefs and saved data), UNITY_DATA_PATH,
 // UNITY_PLATFORM (a RuntimePlatform name).
 using System;
@@ -44,7 +45,7 @@ public static class Program
 				case "--fps": fps = Math.Max(1, int.Parse(args[i + 1])); break;
 				case "--call": calls.Enqueue(args[i + 1]); break;
 				case "--wait": calls.Enqueue("=" + args[i + 1]); break;
-				case "--press": case "--menu": case "--hold": case "--touch": calls.Enqueue(args[i] + " " + args[i + 1]); break;
+				case "--press": case "--menu": case "--hold": case "--touch": case "--type": calls.Enqueue(args[i] + " " + args[i + 1]); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -261,9 +262,21 @@ public static class Program
 		string[] parts = tap.Split(new[] { ' ' }, 2);
 		bool done = parts[0] == "--press" ? Taps.Press(parts[1])
 			: parts[0] == "--menu" ? Taps.Menu((MainMenuExec.UIManagerKind)Enum.Parse(typeof(MainMenuExec.UIManagerKind), parts[1]))
+			: parts[0] == "--type" ? Type(parts[1])
 			: Taps.Touch(parts[1]);
 		if (done) Console.WriteLine("[player] " + tap);
 		return done;
+	}
+
+	// Types the text into the shown input field of that name ("NAME,TEXT"), as the sign-in window's
+	// fields are typed into; false while there is none.
+	static bool Type(string nameAndText)
+	{
+		int comma = nameAndText.IndexOf(',');
+		GameObject field = Taps.Shown(nameAndText.Substring(0, comma));
+		if (field == null) return false;
+		field.GetComponent<UnityEngine.UI.InputField>().text = nameAndText.Substring(comma + 1);
+		return true;
 	}
 
 	// Calls Type.Method[:args] on the first live object of the type; false while there is none.
