@@ -329,8 +329,8 @@ public class StartTests : IDisposable
 	internal static void EnterTheAccount()
 	{
 		FieldSession.Press("AccountLoginButton");
-		Taps.Shown("m_nameInput").GetComponent<UnityEngine.UI.InputField>().text = "13800000000";
-		Taps.Shown("m_passInput").GetComponent<UnityEngine.UI.InputField>().text = "secret-pass";
+		Assert.True(Taps.Type("m_nameInput", "13800000000"));
+		Assert.True(Taps.Type("m_passInput", "secret-pass"));
 		FieldSession.Press("m_OKButton");
 	}
 

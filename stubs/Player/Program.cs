@@ -262,21 +262,10 @@ public static class Program
 		string[] parts = tap.Split(new[] { ' ' }, 2);
 		bool done = parts[0] == "--press" ? Taps.Press(parts[1])
 			: parts[0] == "--menu" ? Taps.Menu((MainMenuExec.UIManagerKind)Enum.Parse(typeof(MainMenuExec.UIManagerKind), parts[1]))
-			: parts[0] == "--type" ? Type(parts[1])
+			: parts[0] == "--type" ? Taps.Type(parts[1].Substring(0, parts[1].IndexOf(',')), parts[1].Substring(parts[1].IndexOf(',') + 1))
 			: Taps.Touch(parts[1]);
 		if (done) Console.WriteLine("[player] " + tap);
 		return done;
-	}
-
-	// Types the text into the shown input field of that name ("NAME,TEXT"), as the sign-in window's
-	// fields are typed into; false while there is none.
-	static bool Type(string nameAndText)
-	{
-		int comma = nameAndText.IndexOf(',');
-		GameObject field = Taps.Shown(nameAndText.Substring(0, comma));
-		if (field == null) return false;
-		field.GetComponent<UnityEngine.UI.InputField>().text = nameAndText.Substring(comma + 1);
-		return true;
 	}
 
 	// Calls Type.Method[:args] on the first live object of the type; false while there is none.

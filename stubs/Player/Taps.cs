@@ -1,7 +1,8 @@
 // Stands in for the player's finger on the screen (the screen is not there): a named button
 // pressed, a main-menu entry pressed, the HUD's touch stick held, a field's NPC or object touched,
-// each reaching the game as a touch does. Program's --press, --menu, --hold and --touch run them;
-// the tests' harness presses, holds and touches through them too.
+// each reaching the game as a touch does, and text typed into a field. Program's --press, --menu,
+// --hold, --touch and --type run them; the tests' harness presses, holds, touches and types through
+// them too.
 using System.Collections;
 using System.Linq;
 using UnityEngine;
@@ -18,6 +19,18 @@ public static class Taps
 		GameObject button = Shown(name);
 		if (button == null || !Takes(button)) return false;
 		Press(button);
+		return true;
+	}
+
+	/// <summary>
+	/// Types the text into the shown input field of that name, as the sign-in window's fields are
+	/// typed into; false while there is none.
+	/// </summary>
+	public static bool Type(string name, string text)
+	{
+		GameObject field = Shown(name);
+		if (field == null) return false;
+		field.GetComponent<UnityEngine.UI.InputField>().text = text;
 		return true;
 	}
 
