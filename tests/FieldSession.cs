@@ -23,6 +23,9 @@ sealed class FieldSession : IDisposable
 	public readonly GameObject Player;
 	readonly string savedHost = GameConstants.WebAPIHttpHost, savedRes = GameConstants.WebResURL;
 	readonly LanguageType savedLanguage = StringTable.languageType;
+	// What the program logs as an exception while the session runs: the session fails on it as it ends.
+	readonly System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+	readonly Application.LogCallback onLog;
 
 	/// <param name="content">
 	/// What the server holds before the login (its characters, its answers that the login reads:
@@ -30,6 +33,8 @@ sealed class FieldSession : IDisposable
 	/// </param>
 	public FieldSession(Action<GameServer.Server> content = null)
 	{
+		onLog = (text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += onLog;
 		EngineLoop.Reset();
 		string data = MasterDataTests.DataDir();
 		Server = new GameServer.Server(0, 0, data + Path.PathSeparator + Path.Combine(data, "Language"));
@@ -85,7 +90,7 @@ sealed class FieldSession : IDisposable
 		}
 		catch
 		{
-			Dispose();
+			End();
 			throw;
 		}
 		finally
@@ -218,8 +223,16 @@ sealed class FieldSession : IDisposable
 		Assert.True(EngineLoop.StepUntil(() => Taps.Touch(name), 2000, 5), name + " not on the field");
 	}
 
+	/// <summary>Ends the session; it fails where the program logged an exception meanwhile.</summary>
 	public void Dispose()
 	{
+		End();
+		Assert.True(exceptions.Count == 0, "the program logged:\n" + string.Join("\n", exceptions));
+	}
+
+	void End()
+	{
+		Application.logMessageReceived -= onLog;
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
 		EngineLoop.Reset();
 		EngineLoop.FixedFrameTime = 0f;
