@@ -350,6 +350,11 @@ public class StartTests : IDisposable
 		Application.logMessageReceived -= onLog;
 		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		Assert.True(Taps.Press("ComfirmationButton"));
+		// The notice closes on its OK; the making's back key then asks whether to leave it (no stays).
+		Assert.True(EngineLoop.StepUntil(() => notice == null, 2000, 5));
+		InputState.Down.Add(KeyCode.Escape);
+		Shown<YesNoWindow>();
+		Assert.True(Taps.Press("Button_NG"));
 		MakeCharacter("Aki");
 		Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 	}
