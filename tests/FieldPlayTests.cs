@@ -240,7 +240,18 @@ public class FieldPlayTests
 						output.WriteInt(100);
 						output.WriteByte(0);
 					});
-					CharacterTests.Tap<ReturnHomePointDialogControl>("ReturnButton");
+					CharacterTests.Tap<ReturnHomePointDialogControl>("ReturnButton", (panel) =>
+					{
+						// The panel tells of the defeat, its button of the surrender, and its count-down the
+						// seconds left of the VS field's 180.
+						Assert.Equal("You were defeated.", panel.transform.Find("Message").GetComponent<UILabel>().text);
+						Assert.Equal("Surrender", panel.transform.Find("ReturnButton/ReturnButton").GetComponent<UILabel>().text);
+						UILabel count = panel.transform.Find("MessageRemainTime").GetComponent<UILabel>();
+						Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(count.text), 200));
+						System.Text.RegularExpressions.Match seconds = System.Text.RegularExpressions.Regex.Match(count.text, "^Back to the field in ([0-9]+) seconds$");
+						Assert.True(seconds.Success, count.text);
+						Assert.InRange(int.Parse(seconds.Groups[1].Value), 170, 180);
+					});
 					Assert.True(PlayerController.inst.IsDead);
 					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOBFIELD_DEADRETURN"), 2000, 5), Log(log));
 				}

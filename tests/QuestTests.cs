@@ -82,7 +82,13 @@ public class QuestTests
 		Assert.True(EngineLoop.StepUntil(() => (chosen = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == questId)) != null, 200, 5));
 		Taps.Press(chosen.gameObject);
 		FieldSession.Press("hidden3289292817");
-		CharacterTests.Tap<QuestConfirmMenu>("OkButton");
+		CharacterTests.Tap<QuestConfirmMenu>("OkButton", (confirm) =>
+		{
+			// The confirmation asks whether to accept the quest.
+			string[] shown = System.Array.ConvertAll(confirm.GetComponentsInChildren<UILabel>(true), (label) => label.text);
+			Assert.Contains("Accept the Quest", shown);
+			Assert.Contains("Accept this quest?", shown);
+		});
 		Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(questId), 2000, 5));
 	}
 }
