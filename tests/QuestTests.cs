@@ -58,24 +58,38 @@ public class QuestTests
 	}
 
 	// The quest of the board's genre bar chosen, its detail's accept button and the confirmation's OK
-	// take it; the server holds it as taken from then on (its list of taken quests, not yet advanced).
+	// take it: the server hears the accept of that quest (QUEST_ACCEPT) and holds it as taken from then
+	// on (its list of taken quests, not yet advanced); its other commands get the stand-in's answers.
 	internal static void Take(FieldSession session, QuestBar genre, int questId)
 	{
-		session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+		string accepted = null;
+		session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
 		{
-			output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-			output.WriteShort(1);
-			output.WriteInt(questId);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteLongLong(0L);
-			output.WriteBool(false);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteInt(0);
-			output.WriteBool(false);
-			output.WriteBool(false);
+			string command = request.ReadStdString(false);
+			string args = request.ReadStdString(true);
+			if (command == GameCommandConsts.QUEST_ACCEPT)
+			{
+				accepted = args;
+				session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteShort(1);
+					output.WriteInt(questId);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteLongLong(0L);
+					output.WriteBool(false);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteInt(0);
+					output.WriteBool(false);
+					output.WriteBool(false);
+				});
+			}
+			ByteArrayOutputStream body = new ByteArrayOutputStream();
+			new CommandRequestPacket(command, args).WriteRequestBody(new BinaryOutputStream(new DataOutputStream(body)));
+			return GameServer.Replies.Answer(PacketType.PACKET_TYPE_COMMAND, body.toByteArray(), session.Server.Account)[0].Value;
 		});
 		Taps.Press(genre.gameObject);
 		QuestBar chosen = null;
@@ -90,5 +104,6 @@ public class QuestTests
 			Assert.Contains("Accept this quest?", shown);
 		});
 		Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.questManager.ContainsAcceptedQuest(questId), 2000, 5));
+		Assert.Equal(questId.ToString(), accepted?.Split(' ')[0]);
 	}
 }

@@ -71,7 +71,8 @@ public class TitleTests
 
 	// Job 4: character select, opened from the title's start button, deletes the character selected:
 	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
-	// typed back send the deletion, and the list fetched after the server's answer shows only Aki.
+	// typed back send the deletion, and the list fetched after the server's answer shows only Aki; a
+	// wrong name typed back deletes nothing.
 	[Fact]
 	public void DeleteButtonDeletesTheSelectedCharacterOnceItsNameIsTypedBack()
 	{
@@ -86,12 +87,20 @@ public class TitleTests
 			CharacterSelectBar renBar = null;
 			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
 			Taps.Press(renBar.gameObject);
-			Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
-			Shown<YesNoWindow>();
-			FieldSession.Press("Button_OK");
-			InputWindowExec name = Shown<InputWindowExec>();
-			name.transform.Find("input").GetComponent<UIInput>().text = "Ren";
-			FieldSession.Press("LeftButton");
+			void DeleteTypingBack(string typed)
+			{
+				Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
+				Shown<YesNoWindow>();
+				FieldSession.Press("Button_OK");
+				InputWindowExec name = Shown<InputWindowExec>();
+				name.transform.Find("input").GetComponent<UIInput>().text = typed;
+				FieldSession.Press("LeftButton");
+			}
+			// A wrong name typed back closes the window and deletes nothing.
+			DeleteTypingBack("Rem");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() == null, 200));
+			Assert.Empty(server.Account.Deleted);
+			DeleteTypingBack("Ren");
 			CharacterSelectBar[] listed = null;
 			Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
 			Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
