@@ -199,8 +199,7 @@ public class FieldPlayTests
 				using (var login = new MapLogin(40))
 				{
 					// The tutorial's message on coming into the mine, read.
-					Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
-					UGUI.PagedMessageWindow.DestroyWindow();
+					Skip();
 					WalkIntoPortal(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
 					Assert.True(SceneManager.invalidGamePlay);
 
@@ -579,6 +578,14 @@ public class FieldPlayTests
 		}
 	}
 
+	// The shown paged message window, closed by its skip button.
+	internal static void Skip()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+		Assert.True(Taps.Press("skipButton"));
+		Assert.False(UGUI.PagedMessageWindow.IsCreated());
+	}
+
 	// The text that the shown paged message window's part of that name shows.
 	internal static string PagedText(string part)
 	{
@@ -604,7 +611,7 @@ public class FieldPlayTests
 				Assert.Equal("Welcome to the meadow.", PagedText("messageText"));
 				Assert.Equal("Skip", PagedText("skipButtonText"));
 
-				UGUI.PagedMessageWindow.DestroyWindow();
+				Skip();
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			}
 			finally

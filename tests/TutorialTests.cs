@@ -23,14 +23,15 @@ public class TutorialTests
 	// read (it holds play).
 	static void TouchTheTrainer()
 	{
-		Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
-		UGUI.PagedMessageWindow.DestroyWindow();
+		FieldPlayTests.Skip();
 		FieldSession.Touch("Trainer");
 	}
 
 	// Job 14: the mine's trainer, touched, plays the step the player's saved progress is at (the
-	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas,
-	// which holds play until it is closed.
+	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas with
+	// its first step, the trainer's first words in the paged message window, which hold play; the
+	// window's skip button closes them, the step saves the progress at the movement lesson and
+	// closes the canvas, and play comes back.
 	[Fact]
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
 	{
@@ -42,11 +43,13 @@ public class TutorialTests
 			GameObject canvas = null;
 			Assert.True(EngineLoop.StepUntil(() => (canvas = GameObject.Find("TutorialCanvas(Clone)")) != null, 100));
 			Assert.Equal(TutorialManager.TutorialProgress.FIELD_IN, TutorialManager.inst.m_Progress);
-			EngineLoop.Step(3);
+			Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated() && FieldPlayTests.PagedText("messageText") != "", 200));
+			Assert.Equal("Welcome to the mine. I will teach you how to move and fight.", FieldPlayTests.PagedText("messageText"));
 			Assert.True(SceneManager.invalidGamePlay);
 
-			Object.Destroy(canvas);
-			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			FieldPlayTests.Skip();
+			Assert.True(EngineLoop.StepUntil(() => canvas == null && !SceneManager.invalidGamePlay, 100));
+			Assert.Equal((int)TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS"));
 		}
 		PlayerPrefs.DeleteAll();
 	}
@@ -68,8 +71,10 @@ public class TutorialTests
 			Assert.Equal("That is all I can teach you. Go on to the town.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
 			Assert.True(SceneManager.invalidGamePlay);
 
-			TutorialPagedMessageWindow.WindowDestroy();
+			// The window tapped after its last page closes.
+			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			Assert.False(TutorialPagedMessageWindow.IsCreate());
 			ChatElement notice = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
 			Assert.Equal(ChatType.SYSTEM, notice.chat_type.type);
 			Assert.Contains(FieldSpecialInfo.SystemFieldLoby.fieldId.ToString(), notice.message);
@@ -95,8 +100,8 @@ public class TutorialTests
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone11" + PlayerController.inst.fieldPlayer.playerNo));
 				Assert.True(SceneManager.invalidGamePlay);
 
-				// The message read gives play back.
-				UGUI.PagedMessageWindow.DestroyWindow();
+				// The message read (closed by its skip button) gives play back.
+				FieldPlayTests.Skip();
 				Assert.False(SceneManager.invalidGamePlay);
 			}
 		}

@@ -706,7 +706,15 @@ def system_dat():
 	# The tutorial's texts (TutorialTextData's reader: number, name, text), those the tutorial
 	# manager shows by name: the battle lesson's start and its refusal, and the tutorial's end.
 	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
-		(1, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
+		# the trainer's first words (TutorialFirstInMessage, by its number) and the control lessons'
+		# (TutorialControlManager, by their names)
+		(1, "FIELD_IN_1_001", "Welcome to the mine. I will teach you how to move and fight."),
+		(13, "move_msg1", "First, let us learn to move."),
+		(14, "move_msg2", "Touch the ground to walk there, or drag the pad to move."),
+		(15, "attack_msg1", "Press the attack button to strike the monster in front of you."),
+		(16, "shortcut_msg1", "Put skills and items on the shortcut bar."),
+		(17, "shortcut_msg2", "Press them to use them."),
+		(12, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
 		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
 		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."),
 		# the menu tutorial's topics, its end, the battle lesson's start and refusal, and its skip

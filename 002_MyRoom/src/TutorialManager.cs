@@ -58,16 +58,19 @@ public class TutorialManager : MonoBehaviour
         {
             case TutorialProgress.FIELD_IN:
                 m_NowWindow = Instantiate(Resources.Load("Tutorial/CommonParts/TutorialCanvas")) as GameObject;
+                m_NowWindow.AddComponent<TutorialFirstInMessage>();
                 break;
 
             case TutorialProgress.CONTROL_TUTORIAL_MOVE:
             case TutorialProgress.CONTROL_TUTORIAL_ATTACK:
             case TutorialProgress.CONTROL_TUTORIAL_SHORTCUT:
                 m_NowWindow = Instantiate(Resources.Load("Tutorial/CommonParts/TutorialCanvas")) as GameObject;
+                m_NowWindow.AddComponent<TutorialControlManager>();
                 break;
 
             case TutorialProgress.CONTROL_RE_TUTORIAL:
                 m_NowWindow = Instantiate(Resources.Load("Tutorial/CommonParts/TutorialCanvas")) as GameObject;
+                m_NowWindow.AddComponent<TutorialReControlManager>();
                 break;
 
             case TutorialProgress.BATTLE_TUTORIAL:
@@ -79,6 +82,7 @@ public class TutorialManager : MonoBehaviour
 
             case TutorialProgress.BATTLE_RETRY:
                 m_NowWindow = Instantiate(Resources.Load("Tutorial/CommonParts/TutorialCanvas")) as GameObject;
+                m_NowWindow.AddComponent<TutorialBattleRetryManager>();
                 break;
 
             case TutorialProgress.TUTORIAL_END:

@@ -64,6 +64,7 @@ public class TutorialPagedMessageWindow : MonoBehaviour
 
 	private void OnClick()
 	{
+		this.StartCoroutine(this.ClickTask());
 	}
 
 	private IEnumerator ClickTask()
