@@ -50,6 +50,20 @@ public class TutorialTests
 			FieldPlayTests.Skip();
 			Assert.True(EngineLoop.StepUntil(() => canvas == null && !SceneManager.invalidGamePlay, 100));
 			Assert.Equal((int)TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS"));
+
+			// Touched again, the trainer gives the movement lesson: its words, tapped, ask whether to
+			// listen; listened to and tapped, the lesson saves the progress at the attack lesson.
+			FieldSession.Touch("Trainer");
+			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+			Assert.Equal("First, let us learn to move.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
+			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<TutorialSkipWindow>() != null, 100));
+			Assert.True(Taps.Press("Button_OK"));
+			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+			Assert.Equal("Touch the ground to walk there, or drag the pad to move.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
+			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			Assert.Equal((int)TutorialManager.TutorialProgress.CONTROL_TUTORIAL_ATTACK, PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS"));
 		}
 		PlayerPrefs.DeleteAll();
 	}
