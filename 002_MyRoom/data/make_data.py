@@ -1218,17 +1218,25 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
 	# issue 50: the restore's done text and its cancel (RestorationDeletedCharacterController), the
-	# death panel and its count-down's seconds (ReturnHomePointDialogControl), the quest progress
-	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's (QuestConfirmMenu)
+	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
+	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
+	# (QuestConfirmMenu)
 	("CMN_RESTORATION_COMPLETE", "The character was restored."), ("CMN_CANCEL", "Cancel"),
 	("DEAD_MESSAGE", "You were defeated."), ("RETRY", "Retry"), ("BACK_FIELD", "Back to the Field"), ("SURRENDER", "Surrender"),
-	("COUNT_DOWN_RETURN_FIELD", "Back to the field in {0} seconds"),
+	("COUNT_DOWN_RETURN_FIELD", "Back to the field in {0} seconds"), ("COUNT_DOWN_REVIVE", "Revived in {0} seconds"),
 	("TitleQuest", "Quest"), ("TitleMission", "Mission"), ("SystemProgressDetailFinish", "Done! Report to the quest giver."),
 	("SC_MENU_TRANSMIT_TORITOME", "Cancel"), ("SC_QUEST_ORDER_RECEIPT", "Accept"), ("SC_QUEST_ORDER_RECEIPT_CONFIRM", "Accept the Quest"),
 	("SC_QUEST_ORDER_RECEIPT_CONFIRM_INFO", "Accept this quest?"), ("SC_QUEST_ORDER_RECEIPT_ITEM_CONFIRM_INFO", "{0} is used up."),
 	("SC_QUEST_ORDER_RECEIPT_YES", "Complete"), ("SC_QUEST_ORDER_RECEIPT_NO", "Not yet"),
 	("SC_QUEST_ORDER_RECEIPT_COLLECT_CONDITION", "You hold the items the quest asks for. Complete it?"),
 	("SC_QUEST_ORDER_RECEIPT_COLLECT_ITEM", "Items asked for:"),
+	("SC_QUEST_ORDER_ERROR", "The quest could not be accepted."),
+	("SC_QUEST_ORDER_ERROR_ALREADY_ACCEPTED", "You have already accepted this quest."),
+	("SC_QUEST_ORDER_ERROR_ACCEPT_LIMIT", "You cannot accept any more quests."),
+	("SC_QUEST_ORDER_ERROR_ALREADY_CLEARED", "You have already completed this quest."),
+	("SC_QUEST_ORDER_ERROR_CONDITION_NOT_MET", "The quest's conditions are not met."),
+	("SC_QUEST_ORDER_ERROR_ITEM_SHORTAGE", "You do not hold the items the quest needs."),
+	("SC_QUEST_ORDER_ERROR_BAG_FULL", "Your bag is full."), ("SC_QUEST_ORDER_ERROR_EQUIP_FULL", "You carry too much."),
 ]
 
 
