@@ -199,8 +199,7 @@ public class FieldPlayTests
 				using (var login = new MapLogin(40))
 				{
 					// The tutorial's message on coming into the mine, read.
-					Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
-					UGUI.PagedMessageWindow.DestroyWindow();
+					Skip();
 					WalkIntoPortal(() => UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null);
 					Assert.True(SceneManager.invalidGamePlay);
 
@@ -240,7 +239,18 @@ public class FieldPlayTests
 						output.WriteInt(100);
 						output.WriteByte(0);
 					});
-					CharacterTests.Tap<ReturnHomePointDialogControl>("ReturnButton");
+					CharacterTests.Tap<ReturnHomePointDialogControl>("ReturnButton", (panel) =>
+					{
+						// The panel tells of the defeat, its button of the surrender, and its count-down the
+						// seconds left of the VS field's 180.
+						Assert.Equal("You were defeated.", panel.transform.Find("Message").GetComponent<UILabel>().text);
+						Assert.Equal("Surrender", panel.transform.Find("ReturnButton/ReturnButton").GetComponent<UILabel>().text);
+						UILabel count = panel.transform.Find("MessageRemainTime").GetComponent<UILabel>();
+						Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(count.text), 200));
+						System.Text.RegularExpressions.Match seconds = System.Text.RegularExpressions.Regex.Match(count.text, "^Back to the field in ([0-9]+) seconds$");
+						Assert.True(seconds.Success, count.text);
+						Assert.InRange(int.Parse(seconds.Groups[1].Value), 170, 180);
+					});
 					Assert.True(PlayerController.inst.IsDead);
 					Assert.True(EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_MOBFIELD_DEADRETURN"), 2000, 5), Log(log));
 				}
@@ -568,6 +578,14 @@ public class FieldPlayTests
 		}
 	}
 
+	// The shown paged message window, closed by its skip button.
+	internal static void Skip()
+	{
+		Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated(), 200));
+		Assert.True(Taps.Press("skipButton"));
+		Assert.False(UGUI.PagedMessageWindow.IsCreated());
+	}
+
 	// The text that the shown paged message window's part of that name shows.
 	internal static string PagedText(string part)
 	{
@@ -593,7 +611,7 @@ public class FieldPlayTests
 				Assert.Equal("Welcome to the meadow.", PagedText("messageText"));
 				Assert.Equal("Skip", PagedText("skipButtonText"));
 
-				UGUI.PagedMessageWindow.DestroyWindow();
+				Skip();
 				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			}
 			finally

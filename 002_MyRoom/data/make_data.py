@@ -706,7 +706,15 @@ def system_dat():
 	# The tutorial's texts (TutorialTextData's reader: number, name, text), those the tutorial
 	# manager shows by name: the battle lesson's start and its refusal, and the tutorial's end.
 	files["TTutorialTextDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len2", text)] for n, name, text in (
-		(1, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
+		# the trainer's first words (TutorialFirstInMessage, by its number) and the control lessons'
+		# (TutorialControlManager, by their names)
+		(1, "FIELD_IN_1_001", "Welcome to the mine. I will teach you how to move and fight."),
+		(13, "move_msg1", "First, let us learn to move."),
+		(14, "move_msg2", "Touch the ground to walk there, or drag the pad to move."),
+		(15, "attack_msg1", "Press the attack button to strike the monster in front of you."),
+		(16, "shortcut_msg1", "Put skills and items on the shortcut bar."),
+		(17, "shortcut_msg2", "Press them to use them."),
+		(12, "SHORTCUT_2_001", "A monster appears. Beat it with the attack button."),
 		(2, "FIELD_IN_2_002", "Talk to me again when you are ready to fight."),
 		(3, "FIELD_IN_3_001", "That is all I can teach you. Go on to the town."),
 		# the menu tutorial's topics, its end, the battle lesson's start and refusal, and its skip
@@ -1209,6 +1217,26 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
+	# issue 50: the restore's done text and its cancel (RestorationDeletedCharacterController), the
+	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
+	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
+	# (QuestConfirmMenu)
+	("CMN_RESTORATION_COMPLETE", "The character was restored."), ("CMN_CANCEL", "Cancel"),
+	("DEAD_MESSAGE", "You were defeated."), ("RETRY", "Retry"), ("BACK_FIELD", "Back to the Field"), ("SURRENDER", "Surrender"),
+	("COUNT_DOWN_RETURN_FIELD", "Back to the field in {0} seconds"), ("COUNT_DOWN_REVIVE", "Revived in {0} seconds"),
+	("TitleQuest", "Quest"), ("TitleMission", "Mission"), ("SystemProgressDetailFinish", "Done! Report to the quest giver."),
+	("SC_MENU_TRANSMIT_TORITOME", "Cancel"), ("SC_QUEST_ORDER_RECEIPT", "Accept"), ("SC_QUEST_ORDER_RECEIPT_CONFIRM", "Accept the Quest"),
+	("SC_QUEST_ORDER_RECEIPT_CONFIRM_INFO", "Accept this quest?"), ("SC_QUEST_ORDER_RECEIPT_ITEM_CONFIRM_INFO", "{0} is used up."),
+	("SC_QUEST_ORDER_RECEIPT_YES", "Complete"), ("SC_QUEST_ORDER_RECEIPT_NO", "Not yet"),
+	("SC_QUEST_ORDER_RECEIPT_COLLECT_CONDITION", "You hold the items the quest asks for. Complete it?"),
+	("SC_QUEST_ORDER_RECEIPT_COLLECT_ITEM", "Items asked for:"),
+	("SC_QUEST_ORDER_ERROR", "The quest could not be accepted."),
+	("SC_QUEST_ORDER_ERROR_ALREADY_ACCEPTED", "You have already accepted this quest."),
+	("SC_QUEST_ORDER_ERROR_ACCEPT_LIMIT", "You cannot accept any more quests."),
+	("SC_QUEST_ORDER_ERROR_ALREADY_CLEARED", "You have already completed this quest."),
+	("SC_QUEST_ORDER_ERROR_CONDITION_NOT_MET", "The quest's conditions are not met."),
+	("SC_QUEST_ORDER_ERROR_ITEM_SHORTAGE", "You do not hold the items the quest needs."),
+	("SC_QUEST_ORDER_ERROR_BAG_FULL", "Your bag is full."), ("SC_QUEST_ORDER_ERROR_EQUIP_FULL", "You carry too much."),
 ]
 
 
