@@ -11,13 +11,14 @@ public class ShopTests
 {
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
-	// weapons' category, the sword's bar, OK, confirmed): the buy request carries the sword.
+	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
+	// carries three herbs, and the result names them.
 	[Fact]
 	public void MerchantShopBuys()
 	{
 		using (var session = new FieldSession())
 		{
-			// Money for the sword (600).
+			// Money for three herbs (40 each).
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
 			int bought = 0, boughtCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_BUY_ITEM, (BinaryInputStream request) =>
@@ -28,22 +29,27 @@ public class ShopTests
 			});
 			FieldSession.Touch("Merchant");
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
-			// The weapons' category (the sword's) is chosen once the window has made its bars.
+			// The items' category (the herb's) is chosen once the window has made its bars.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
-			ShopCategoryBar weapons = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.WEAPON);
-			Taps.Press(weapons.gameObject);
+			ShopCategoryBar items = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.USE);
+			Taps.Press(items.gameObject);
 			CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001), 2000, 5));
-			ShopItemBar sword = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 1001);
-			Taps.Press(sword.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002), 2000, 5));
+			ShopItemBar herb = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002);
+			Taps.Press(herb.gameObject);
 			ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 			Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 			Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
+			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
+			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
+			// the total shown for three
+			Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<ShopBuyCountInputWindow>(), "m_PriceLabel").text.StartsWith("[ffffff]120"), 2000, 5));
 			CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
 			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
 			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
-			Assert.Equal(1001, bought);
-			Assert.Equal(1, boughtCount);
+			Assert.Equal(6002, bought);
+			Assert.Equal(3, boughtCount);
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindow>(), ok => Label(ok, "Label")?.text.StartsWith("Healing Herb[ffffff] 3[-]") == true), 2000, 5));
 		}
 	}
 
@@ -294,7 +300,7 @@ public class ShopTests
 
 	// Job 33 (street stall): the stall keeper's buy button, its new arrivals' search and the buy
 	// button of the listing shown (three wolf fangs of another player's, listing 401), confirmed,
-	// buy the listing: the request names it and its count.
+	// buy the listing: the request names it and its count, and the result names the fangs bought.
 	[Fact]
 	public void StallBuysAListing()
 	{
@@ -334,7 +340,8 @@ public class ShopTests
 			{
 				bought = request.ReadLongLong();
 				count = request.ReadInt();
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				// the result and the return code
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
 			FieldSession.Visit("Stall Keeper");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Buy");
@@ -347,6 +354,7 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
 			Assert.Equal(401L, bought);
 			Assert.Equal(3, count);
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindow>(), ok => Label(ok, "Label")?.text == "Bought Wolf Fang x3."), 2000, 5));
 		}
 	}
 
@@ -418,7 +426,8 @@ public class ShopTests
 	}
 
 	// Job 32: the main menu's shop entry opens the AC shop, which scrolls the web API's notice and
-	// lists its products and gachas by kind; a gacha spin bought with coins is refused as unpaid.
+	// lists its products and gachas by kind; a gacha lists its prizes, and its spin bought with coins
+	// is refused as unpaid.
 	[Fact]
 	public void AcShopListsItsProductsAndGachasAndAPurchaseStaysUnpaid()
 	{
@@ -450,6 +459,8 @@ public class ShopTests
 				Taps.Press(avatars.gameObject);
 				AcShopGachaWindow gacha = null;
 				Assert.True(EngineLoop.StepUntil(() => (gacha = UnityEngine.Object.FindObjectOfType<AcShopGachaWindow>()) != null, 2000, 5));
+				// its line-up: the prize that the web API's gacha list names for it
+				Assert.True(EngineLoop.StepUntil(() => gacha.IsPrizeLoaded && Array.Exists(gacha.GetComponentsInChildren<AcShopIconBar>(), bar => bar.NameText == "Spring Hat"), 2000, 5));
 				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
 				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
 				Taps.Press(single.gameObject);
@@ -639,12 +650,25 @@ public class ShopTests
 	}
 
 	// Job 31 (virtual currency): the campaign clerk, walked up to and touched, lists the virtual
-	// currency campaigns that the server names, by the shipped campaigns' names.
+	// currency campaigns that the server names, by the shipped campaigns' names; the first one's
+	// apply button, the confirmation's yes, the menu's apply and the count window's apply (the bag's
+	// three wolf fangs, one a set) apply for it with three sets, and the result says so.
 	[Fact]
-	public void CampaignClerkListsTheServersCampaigns()
+	public void CampaignClerkListsTheServersCampaignsAndApplies()
 	{
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 } };
 		using (var session = new FieldSession())
 		{
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			int applied = 0, sets = 0;
+			long fangs = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_VIRTUAL_CURRENCY_APPLY, (BinaryInputStream request) =>
+			{
+				applied = request.ReadInt();
+				fangs = request.ReadLongLong();
+				sets = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_VIRTUAL_CURRENCY_LIST, (BinaryInputStream request) => (output) =>
 			{
 				output.WriteInt(2);
@@ -678,6 +702,14 @@ public class ShopTests
 			FieldSession.Visit("Campaign Clerk");
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnitCampaignBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Fang Campaign", "Fang Campaign II" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
+
+			CharacterTests.Tap<UnitCampaignWindow>("_applyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<UnitCampaignMenu>("Button_Apply");
+			CharacterTests.Tap<UnitCampaignCountWindow>("Button_Apply");
+			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
+			Assert.Equal(new[] { 1L, 101L, 3L }, new[] { applied, fangs, sets });
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Fang Campaign with 3 set(s).", 2000, 5));
 		}
 	}
 

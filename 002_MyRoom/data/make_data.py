@@ -342,7 +342,7 @@ def system_dat():
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
-			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "sellPrice": 10},
+			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "buyPrice": 40, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_potion01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 50},
 		# the character items used from the bag: the name change, the deleted character's restoration
@@ -363,9 +363,9 @@ def system_dat():
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
 		# the guild room's layout names
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003},
+			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003, "sellPrice": 200},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004},
+			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004, "sellPrice": 150},
 		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19, of fire, 1) and an item
 		# that attaches to a slot (isSlotAttachItem)
 		{"itemNo": 6010, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
@@ -1162,6 +1162,10 @@ JOB_TEXTS = [
 	# shops and money (issue 42): an amount of money (the callers add the currency's name), and the
 	# item exchange's result
 	("MONEY_AMOUNT_VALUE", "{0}"), ("ItemExchange_ItemResult", "Received {0} x{1}."),
+	# a virtual currency campaign applied for (issue 52): the campaign and the sets applied with
+	("CAMPAIGN_APPLY_OK", "Applied for {0} with {1} set(s)."),
+	# a street stall listing bought (issue 52): the item and its count
+	("1898", "Bought {0} x{1}."),
 	# battle (issue 44): the WvW console's crystal count, the rank window's captions, the forces, the
 	# PvP rooms' wait, the match's points, the inspection ranking's level, the siege's refusal
 	("WVW_OBJECT_CONSOLE_WINDOW.COUNT", " C"), ("4202", "WvW Rank"), ("4203", "About ranks"), ("4204", "Rank details"),

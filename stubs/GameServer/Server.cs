@@ -332,9 +332,9 @@ namespace GameServer
 						content = Encoding.UTF8.GetBytes("phone number:");
 						status = 200;
 					}
-					else if (ShopApi.Answer(path) != null)
+					else if (ShopApi.Answer(path, new string(posted)) != null)
 					{
-						content = ShopApi.Answer(path);
+						content = ShopApi.Answer(path, new string(posted));
 						status = 200;
 					}
 					else if (path.StartsWith("/push/"))
