@@ -166,7 +166,8 @@ public class ShopTests
 
 	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
 	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
-	// send the exchange, and the result names the potion received.
+	// send the exchange, and the result names the potion received. With the one fang left, the
+	// potion's exchange button is shut.
 	[Fact]
 	public void TicketExchangerExchangesFangsForAPotion()
 	{
@@ -178,6 +179,7 @@ public class ShopTests
 			session.Server.Answer(PacketType.PACKET_TYPE_ITEM_EXCHANGE_EXEC, (BinaryInputStream request) =>
 			{
 				exchanged = request.ReadInt();
+				bag[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 1 };
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Touch("Ticket Exchanger");
@@ -197,7 +199,17 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => exchanged != 0, 2000, 5));
 			Assert.Equal(1, exchanged);
 			string received = "Received Potion x1.";
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindowWithMultiMessage>(), ok => Array.Exists(ok.GetComponentsInChildren<UILabel>(), label => label.text == received)), 2000, 5));
+			OKWindowWithMultiMessage result = null;
+			Assert.True(EngineLoop.StepUntil(() => (result = Array.Find(UnityEngine.Object.FindObjectsOfType<OKWindowWithMultiMessage>(), ok => Array.Exists(ok.GetComponentsInChildren<UILabel>(), label => label.text == received))) != null, 2000, 5));
+
+			// The result closed, the line-up read again: one fang for the potion's two.
+			EngineLoop.Step(2);
+			Taps.Press(Label(result, "m_ok_button_label").transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemExchange.LineupBar>(), bar => bar.gameObject.activeInHierarchy
+				&& bar.MetaData != null && ((ItemExchange.LineupBar.BarMetaData)bar.MetaData).costItemPossessionCount == 1)) != null, 2000, 5));
+			Taps.Press(potion.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
+			Assert.False(preview.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled);
 		}
 	}
 
