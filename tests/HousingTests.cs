@@ -615,8 +615,9 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 37 (guild housing sale): for the guild's leader, the guild room NPC's housing button
-	/// leads to the sale list of the guild's stored pieces; those tapped are sold one a request,
-	/// once the sale is confirmed, until the server refuses one, whose refusal is told.
+	/// leads to the sale list of the guild's stored pieces; those tapped, their points shown, are
+	/// sold one a request, once the sale is confirmed, until the server refuses one, whose refusal
+	/// is told.
 	/// </summary>
 	[Fact]
 	public void GuildRoomNpcSellsThePiecesTappedUntilARefusal()
@@ -649,8 +650,13 @@ public class HousingTests
 			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
 			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
 			PickForSale(sale, 3);
+			// the points the three bring (the sofas' 150, the table's 100), in the list and in the
+			// confirmation
+			Assert.Equal("400", Shown(sale, "m_total_value_label"));
 			TapLabel(sale, "m_sale_button_label");
-			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
+			var confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
+			Assert.Equal("400 GP", Shown(confirmation, "m_total_value_label"));
+			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2 && UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 31L, 32L }, sold);
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.FURNITURE_SALE_FAILED_TITLE), Shown(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
@@ -1095,8 +1101,9 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
-	/// the shop, whose buy button is open only for a product the player's money covers; the one
-	/// picked is bought once the player says yes, and the purchase is told in its window.
+	/// the shop, which shows the money held and the price of the product picked, and whose buy
+	/// button is open only for a product the player's money covers; the one picked is bought once
+	/// the player says yes, and the purchase is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1119,9 +1126,12 @@ public class HousingTests
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
 			Assert.Equal(2, offered.Length);
 			EngineLoop.Step(5);
+			Assert.True(EngineLoop.StepUntil(() => Shown(shop, "m_possession_value_label") == "600 G", 2000, 5));
 			Taps.Press(offered[1].gameObject);
+			Assert.Equal("900 G", Shown(shop, "m_price_value_label"));
 			Assert.False(buy.is_enabled);
 			Taps.Press(offered[0].gameObject);
+			Assert.Equal("500 G", Shown(shop, "m_price_value_label"));
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1183,7 +1193,8 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34 (sale): the hub's sale button opens the sale list of the garage's pieces, and the
-	/// pieces tapped there are sold one a request once the sale is confirmed.
+	/// pieces tapped there, their sale's total shown, are sold one a request once the sale is
+	/// confirmed.
 	/// </summary>
 	[Fact]
 	public void HubSellsThePiecesTappedInTheGarageList()
@@ -1214,8 +1225,13 @@ public class HousingTests
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
 			PickForSale(sale, 2);
+			// the money the two bring (the sofa's 200, the table's 150), in the list and in the
+			// confirmation
+			Assert.Equal("350 GP", Shown(sale, "m_total_value_label"));
 			TapLabel(sale, "m_sale_button_label");
-			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
+			var confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
+			Assert.Equal("350 GP", Shown(confirmation, "m_total_value_label"));
+			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 21L, 22L }, sold);
 		}
@@ -1258,7 +1274,8 @@ public class HousingTests
 	/// <summary>
 	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
 	/// categories open at the room's housing level, and the recipe picked in the category chosen
-	/// is started, once the player says yes, on the first slot the server gives as empty.
+	/// (its time, its cost and the money held shown) is started, once the player says yes, on the
+	/// first slot the server gives as empty.
 	/// </summary>
 	[Fact]
 	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
@@ -1280,10 +1297,15 @@ public class HousingTests
 				started = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			// The player holds 600; the sofa takes an hour and 100.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
 			PickTheRecipe();
-			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+			var recipes = UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => Shown(recipes, "m_possession_g_value_label") == "600 G", 2000, 5));
+			Assert.Equal(new[] { "1h 0m", "100 G" }, new[] { Shown(recipes, "m_time_value_label"), Shown(recipes, "m_cost_value_label") });
+			Tap(recipes, "m_create_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 

@@ -361,7 +361,7 @@ def system_dat():
 		{"itemNo": 6008, "jpName": "Bonus Skill Ticket", "hurigana": "bonusskillticket", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_ticket02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isChangeReincarnationBonusSkill": 1},
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
-		# the guild room's layout names
+		# the guild room's layout names, with the money their sale from the room hub brings
 		{"itemNo": 7003, "jpName": "Sofa", "hurigana": "sofa", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003, "sellPrice": 200},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
@@ -1166,6 +1166,10 @@ JOB_TEXTS = [
 	("CAMPAIGN_APPLY_OK", "Applied for {0} with {1} set(s)."),
 	# a street stall listing bought (issue 52): the item and its count
 	("1898", "Bought {0} x{1}."),
+	# housing (issue 52): the furniture shop's price and money held, the room craft's cost, money held
+	# and time (hours, minutes), the guild sale's totals and its confirmation's
+	("myroom_buy_price_amount", "{0} G"), ("NEED_COST_TITLE", "{0} G"), ("TIME", "{0}h {1}m"),
+	("COMMON_VALUE_FORMAT", "{0}"), ("FURNITURE_SALE_BASE_SALE_GP", "{0} GP"),
 	# battle (issue 44): the WvW console's crystal count, the rank window's captions, the forces, the
 	# PvP rooms' wait, the match's points, the inspection ranking's level, the siege's refusal
 	("WVW_OBJECT_CONSOLE_WINDOW.COUNT", " C"), ("4202", "WvW Rank"), ("4203", "About ranks"), ("4204", "Rank details"),
