@@ -487,9 +487,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (element grant): the smith's element button opens the element grant on the sword worn;
-	/// its ore button offers the bag's fire ore (the shipped ore), whose choice, the grant button and
-	/// the confirmation's grant send the sword's element grant with the ore.
+	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
+	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
+	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -498,12 +498,13 @@ public class ItemTests
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6010, itemCount = 2 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+				foreach (long uid in new[] { 103L, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
 			});
 			AnswerItemDetails(session.Server, 103);
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000));
@@ -521,6 +522,10 @@ public class ItemTests
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				string[] names = Array.ConvertAll(UnityEngine.Object.FindObjectOfType<ElementGranrWindow>().GetComponentsInChildren<ItemInfoBar>(), bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(2, names.Length);
+				Assert.StartsWith("Bronze Sword", names[0]);
+				Assert.StartsWith("Cloth Shirt", names[1]);
 				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
 					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));

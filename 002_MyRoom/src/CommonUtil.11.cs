@@ -81,8 +81,8 @@ public partial class CommonUtil : CommonApiBase
 
         ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( item.itemNo );
 
-        // Only item kind 1 is handled here; for any other kind ret is never called.
-        if ( itemElement.itemKind != 1 )
+        // Only item kind 3 is handled here; for any other kind ret is never called.
+        if ( itemElement.itemKind != 3 )
             yield break;
 
         if( item.itemUniqueNo == 0 )
