@@ -286,6 +286,62 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 27 (valuable-item checks): the bag's iron sword (rarity 3, valuable) destroyed from its
+	/// detail asks again through the valuable item confirmation, which names the sword and its
+	/// count; nothing is sent until its OK, which sends the sword's dump.
+	/// </summary>
+	[Fact]
+	public void ValuableItemIsDestroyedAfterItsConfirmation()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1002, itemCount = 1 },
+			};
+			long dumped = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 105);
+			// The bag's full list (frame and item counts, then each item's unique number, number,
+			// count, build level, lock and reduce; the inventory, owner and weight limit).
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYLIST_FULL, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(50);
+				output.WriteShort(1);
+				output.WriteLongLong(105L);
+				output.WriteInt(1002);
+				output.WriteShort(1);
+				output.WriteByte(0);
+				output.WriteBool(false);
+				output.WriteByte(0);
+				output.WriteByte((byte)InventoryType.BAG);
+				output.WriteInt(0);
+				output.WriteInt(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
+			{
+				dumped = request.ReadLongLong();
+				long uid = dumped;
+				return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(uid); };
+			});
+
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window
+				&& window.IsUseClick && window.GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<NGUIValuableItemConfirmationWindow>("ButtonEnd", confirmation =>
+			{
+				Assert.Equal("Iron Sword x1", confirmation.transform.Find("m_item_name_label").GetComponent<UILabel>().text);
+				Assert.Equal(0L, dumped);
+			});
+			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
+			Assert.Equal(105L, dumped);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 28: the smith touched on the field opens the upgrade menu; its type enhance button opens
 	/// the type enhance screen on the equipment worn (the shirt on the top), whose type chosen (the
 	/// shipped enhance 7, to the shipped race, at no cost) and confirmed sends the shirt's type enhance.

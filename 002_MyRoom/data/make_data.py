@@ -1209,6 +1209,8 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
+	# the valuable item confirmation's line for each item (issue 52): its name and count
+	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
 ]
 
 
