@@ -220,7 +220,7 @@ public class ItemTests
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
 	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
-	/// sends the dump of all the herbs.
+	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it.
 	/// </summary>
 	[Fact]
 	public void BagListsFiltersDetailsAndDestroysItsItems()
@@ -272,15 +272,20 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
 
 			// The next category (usable items) lists the potions alone; the detail's destroy button
-			// destroys the potions (the item it details).
+			// destroys the potions (the item it details), four of the five as the count's arrows set it
+			// (up at the five held is refused; down twice, up once).
 			CharacterTests.Tap<ItemBagWindow>("CategoryButton");
 			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
 			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
 			Assert.Equal(102L, dumped);
-			Assert.Equal(5, dumpedCount);
+			Assert.Equal(4, dumpedCount);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
