@@ -609,6 +609,56 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
+	/// the arousal once, then its arousal button opens the arousal's equipment choice.
+	/// </summary>
+	[Fact]
+	public void UpgradeMenuOpensTheArousal()
+	{
+		// A player not yet told of the arousal (the announcement seen is kept in the saved data).
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 55));
+			FieldSession.Visit("Smith");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<UpgradeUISelectMenu>("ArousaButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
+				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
+	/// case entry opens the case menu, whose crystal case button opens the crystal case, and its close
+	/// button closes both; the raid challenge clerk's case menu's element case button opens the
+	/// element case, after its first-time notice of an empty case.
+	/// </summary>
+	[Fact]
+	public void CaseMenusOpenTheCrystalAndElementCases()
+	{
+		// A player who has not yet opened the cases (the notices seen are kept in the saved data).
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
+		{
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
+			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>() is CrystalCaseSelectMenu crystal
+				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
+
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>() is ElementCaseSelectMenu element
+				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
 	/// Job 28 (slot items): the power gem (the shipped slot item) used from the bag turns the bag to
 	/// the equipment it can go into, the sword with two open slots, which it details; the slot use
 	/// button and the check's enter send the gem's installing into the sword.

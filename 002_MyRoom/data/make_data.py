@@ -484,6 +484,8 @@ def system_dat():
 		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
 		# reward room for each floor cleared; touched, it shows the floor's rewards
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
+		# the crystal case opened from the main menu names NPC 0 (CrystalCaseManager.ReleaseCheck reads its name)
+		{"npcNo": 0, "name": "Crystal Case", "isPermitLocale": 1, "resident_effect_id": ""},
 	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
 			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
 		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)]

@@ -463,8 +463,8 @@ namespace GameServer
 		}
 
 		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
-		/// (a test may give the money held, the job exp and the status points to spend).</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0, int statusPoints = 0)
+		/// (a test may give the money held, the job exp, the status points to spend and the base level).</summary>
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0, int statusPoints = 0, int level = 1)
 		{
 			return (output) =>
 			{
@@ -484,7 +484,7 @@ namespace GameServer
 					output.WriteByte(0);
 				}
 				output.WriteStdString(string.Empty, false);
-				output.WriteShort(1);
+				output.WriteShort((short)level);
 				output.WriteShort(1);
 				// the exp needed and held (two old pairs: the level's, the job's), the weights
 				for (int i = 0; i < 6; i++)
