@@ -922,6 +922,64 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// Job 29 (weapon-type change, avatar recycle): the event crafter (crafting event 1) touched on
+	/// the field lists, beside the shipped recipe's category, the weapon-type change (a weapon part
+	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
+	/// choice on the bag's sword, whose back button returns to the categories; the second opens the
+	/// avatar recycle.
+	/// </summary>
+	[Fact]
+	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> {
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+		};
+		var garage = new List<InventoryListResponsePacket.Bag> {
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
+		};
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag))))
+		{
+			// The garage's part, locked (the list's lock section: one item, the first).
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => (output) =>
+			{
+				GarageReply(garage)(output);
+				output.WriteShort(1);
+				output.WriteShort(0);
+			});
+			try
+			{
+				FieldSession.Visit("Event Crafter");
+				CreateCategoryWindow categories = null;
+				CreateItemBar[] bars = null;
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3 && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal(new[] { "Brews", "Weapon Type Change", "Avatar Recycle" }, Array.ConvertAll(bars,
+					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
+
+				Taps.Press(bars[1].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				CreateWepSelectWindow weapons = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapons = UnityEngine.Object.FindObjectOfType<CreateWepSelectWindow>()) != null
+					&& weapons.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				CreateMaterialBar sword = Assert.Single(weapons.GetComponentsInChildren<CreateMaterialBar>());
+				Assert.StartsWith("Bronze Sword", sword.transform.Find("NameLabel").GetComponent<UILabel>().text);
+				CharacterTests.Tap<CreateWepSelectWindow>("BtnCWSelect_03_tap_12_Back_0");
+
+				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
+				Taps.Press(bars[2].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>() is AvatarRecycleTopWindow recycle
+					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
 	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
 	/// confirmed, are sent with their count.

@@ -230,6 +230,9 @@ FIELD_ONE_SERVICES = [
 	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
 	# loaders (issue 41): the event guide, whose web page is the NPC URL table's shop 9
 	("NPC_HOMEPEGE_EVENT", "Event Guide", {"value[0]": 9}),
+	# crafting (issue 52): the event crafter (shop 1, crafting event 1: the weapon-type change and
+	# the avatar recycle beside the recipes)
+	("NPC_ARMOR_SHOP", "Event Crafter", {"value[0]": 1, "eventNo": 1}),
 ]
 
 
@@ -318,6 +321,8 @@ def system_dat():
 		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
+		# the avatar recycle (issue 52): the item whose holding offers its coin exchange (the potion)
+		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -392,6 +397,10 @@ def system_dat():
 			"iconPath": "icon_shield01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 4},
 		{"itemNo": 6401, "jpName": "Small Jewel", "hurigana": "smalljewel", "itemKind": 5, "itemsubKind": 0,
 			"iconPath": "icon_jewel01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0},
+		# crafting (issue 52): a weapon part (itemKind WEAPON_PART 16), which, kept locked in the garage,
+		# offers the event crafter's weapon-type change
+		{"itemNo": 6402, "jpName": "Blade Part", "hurigana": "bladepart", "itemKind": 16, "itemsubKind": 0,
+			"iconPath": "icon_part01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 	]])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -1213,6 +1222,8 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
 	# the valuable item confirmation's line for each item (issue 52): its name and count
 	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
+	# the event crafter's weapon-type change and avatar recycle bars (issue 52)
+	("MATERIAL_SELECT_SLOT", "Weapon Type Change"), ("MATERIAL_RECIPE_RECYCLE", "Avatar Recycle"),
 ]
 
 

@@ -49,8 +49,10 @@ namespace UnityEngine
 			Time.BeginFrame(FixedFrameTime);
 			RunPosted();
 			var list = s_Behaviours.ToArray();
+			// a script destroyed before its first frame (a tap between frames destroying what the last
+			// frame made) is gone before that frame, as the engine destroys at the end of the frame of the call
 			foreach (var b in list)
-				if (!b.m_Started && b.isActiveAndEnabled && b.gameObject.InScene) b.DoStart();
+				if (!b.m_Started && !b.m_DestroyPending && !b.gameObject.m_DestroyPending && b.isActiveAndEnabled && b.gameObject.InScene) b.DoStart();
 			Call(list, "FixedUpdate");
 			Call(list, "Update");
 			RunInvokes();
