@@ -868,29 +868,46 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made and confirmed, sends the recipe with the fangs of the bag.
+	/// two wolf fangs), made five times (the most the bag's ten fangs make, set by its count window's
+	/// max button) and confirmed, sends the recipe's five crafts, each with the fangs of the bag.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> {
-			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 10 },
 		};
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag))))
 		{
 			int recipe = 0;
-			var used = new List<long>();
-			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+			List<long[]> used = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_LIST_KBN, (BinaryInputStream request) =>
 			{
+				int count = request.ReadInt();
 				recipe = request.ReadInt();
-				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
+				request.ReadByte();
+				var crafts = new List<long[]>();
+				for (int i = 0; i < count; i++)
+				{
+					var materials = new long[request.ReadByte()];
+					for (int j = 0; j < materials.Length; j++) materials[j] = request.ReadLongLong();
+					crafts.Add(materials);
+					request.ReadByte();
+					request.ReadBool();
+					request.ReadInt();
+				}
+				used = crafts;
 				return (output) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(40);
-					output.WriteInt(6002);
-					output.WriteShort(1);
-					output.WriteBool(false);
+					output.WriteShort((short)count);
+					for (int i = 0; i < count; i++)
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(40);
+						output.WriteInt(6002);
+						output.WriteShort(1);
+						output.WriteBool(false);
+					}
 				};
 			});
 			try
@@ -909,10 +926,15 @@ public class ItemTests
 					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
+				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
+				CharacterTests.Tap<CountWindow>("OK", window =>
+					Assert.Equal("5", window.transform.Find("countIntput/m_Input").GetComponent<UIInput>().label.text));
 				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
-				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => used != null, 2000, 5));
 				Assert.Equal(40, recipe);
-				Assert.Equal(new[] { 101L }, used.ToArray());
+				// Five crafts, each from the bag's stack of fangs.
+				Assert.Equal(5, used.Count);
+				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
 			}
 			finally
 			{
