@@ -1249,9 +1249,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (bank): the gold warehouse NPC's deposit shows what the bank holds and the player's
-	/// money, as the server gives them, in the pack's money text, with the fee and what may still
-	/// be deposited.
+	/// Job 30 (bank): the gold warehouse NPC's choice closes by its close button; touched again, its
+	/// deposit shows what the bank holds and the player's money, as the server gives them, in the
+	/// pack's money text, with the fee and what may still be deposited.
 	/// </summary>
 	[Fact]
 	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
@@ -1261,6 +1261,9 @@ public class ItemTests
 			MasterDataTests.LoadLanguagePack();
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (output) => output.WriteLongLong(1000L));
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
+			FieldSession.Visit("Banker");
+			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<Warehouse.UI.WarehouseSelectWindow>() == null, 2000, 5));
 			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
 			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;
