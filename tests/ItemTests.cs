@@ -220,7 +220,7 @@ public class ItemTests
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
 	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
-	/// sends the dump of all the herbs.
+	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it.
 	/// </summary>
 	[Fact]
 	public void BagListsFiltersDetailsAndDestroysItsItems()
@@ -272,15 +272,76 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
 
 			// The next category (usable items) lists the potions alone; the detail's destroy button
-			// destroys the potions (the item it details).
+			// destroys the potions (the item it details), four of the five as the count's arrows set it
+			// (up at the five held is refused; down twice, up once).
 			CharacterTests.Tap<ItemBagWindow>("CategoryButton");
 			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
+			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
 			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
 			Assert.Equal(102L, dumped);
-			Assert.Equal(5, dumpedCount);
+			Assert.Equal(4, dumpedCount);
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 27 (valuable-item checks): the bag's iron sword (rarity 3, valuable) destroyed from its
+	/// detail asks again through the valuable item confirmation, which names the sword and its
+	/// count; nothing is sent until its OK, which sends the sword's dump.
+	/// </summary>
+	[Fact]
+	public void ValuableItemIsDestroyedAfterItsConfirmation()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1002, itemCount = 1 },
+			};
+			long dumped = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			AnswerItemDetails(session.Server, 105);
+			// The bag's full list (frame and item counts, then each item's unique number, number,
+			// count, build level, lock and reduce; the inventory, owner and weight limit).
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYLIST_FULL, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteShort(50);
+				output.WriteShort(1);
+				output.WriteLongLong(105L);
+				output.WriteInt(1002);
+				output.WriteShort(1);
+				output.WriteByte(0);
+				output.WriteBool(false);
+				output.WriteByte(0);
+				output.WriteByte((byte)InventoryType.BAG);
+				output.WriteInt(0);
+				output.WriteInt(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYDUMP, (BinaryInputStream request) =>
+			{
+				dumped = request.ReadLongLong();
+				long uid = dumped;
+				return (output) => { output.WriteByte((byte)InventoryDumpResponsePacket.Result.OK); output.WriteLongLong(uid); };
+			});
+
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window
+				&& window.IsUseClick && window.GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<NGUIValuableItemConfirmationWindow>("ButtonEnd", confirmation =>
+			{
+				Assert.Equal("Iron Sword x1", confirmation.transform.Find("m_item_name_label").GetComponent<UILabel>().text);
+				Assert.Equal(0L, dumped);
+			});
+			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
+			Assert.Equal(105L, dumped);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -487,9 +548,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (element grant): the smith's element button opens the element grant on the sword worn;
-	/// its ore button offers the bag's fire ore (the shipped ore), whose choice, the grant button and
-	/// the confirmation's grant send the sword's element grant with the ore.
+	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
+	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
+	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -498,12 +559,13 @@ public class ItemTests
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6010, itemCount = 2 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+				foreach (long uid in new[] { 103L, 0L, 0L, 104L, 0L, 0L, 0L }) output.WriteLongLong(uid);
 			});
 			AnswerItemDetails(session.Server, 103);
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000));
@@ -521,6 +583,10 @@ public class ItemTests
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				string[] names = Array.ConvertAll(UnityEngine.Object.FindObjectOfType<ElementGranrWindow>().GetComponentsInChildren<ItemInfoBar>(), bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				Assert.Equal(2, names.Length);
+				Assert.StartsWith("Bronze Sword", names[0]);
+				Assert.StartsWith("Cloth Shirt", names[1]);
 				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
 					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -539,6 +605,56 @@ public class ItemTests
 			{
 				ServerInfo.currentServerInfo = null;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
+	/// the arousal once, then its arousal button opens the arousal's equipment choice.
+	/// </summary>
+	[Fact]
+	public void UpgradeMenuOpensTheArousal()
+	{
+		// A player not yet told of the arousal (the announcement seen is kept in the saved data).
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 55));
+			FieldSession.Visit("Smith");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<UpgradeUISelectMenu>("ArousaButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
+				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ServerInfo.currentServerInfo = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
+	/// case entry opens the case menu, whose crystal case button opens the crystal case, and its close
+	/// button closes both; the raid challenge clerk's case menu's element case button opens the
+	/// element case, after its first-time notice of an empty case.
+	/// </summary>
+	[Fact]
+	public void CaseMenusOpenTheCrystalAndElementCases()
+	{
+		// A player who has not yet opened the cases (the notices seen are kept in the saved data).
+		PlayerPrefs.DeleteAll();
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
+		{
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
+			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>() is CrystalCaseSelectMenu crystal
+				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
+
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>() is ElementCaseSelectMenu element
+				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 
@@ -752,29 +868,46 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made and confirmed, sends the recipe with the fangs of the bag.
+	/// two wolf fangs), made five times (the most the bag's ten fangs make, set by its count window's
+	/// max button) and confirmed, sends the recipe's five crafts, each with the fangs of the bag.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> {
-			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 10 },
 		};
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag))))
 		{
 			int recipe = 0;
-			var used = new List<long>();
-			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+			List<long[]> used = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_CREATION_LIST_KBN, (BinaryInputStream request) =>
 			{
+				int count = request.ReadInt();
 				recipe = request.ReadInt();
-				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
+				request.ReadByte();
+				var crafts = new List<long[]>();
+				for (int i = 0; i < count; i++)
+				{
+					var materials = new long[request.ReadByte()];
+					for (int j = 0; j < materials.Length; j++) materials[j] = request.ReadLongLong();
+					crafts.Add(materials);
+					request.ReadByte();
+					request.ReadBool();
+					request.ReadInt();
+				}
+				used = crafts;
 				return (output) =>
 				{
-					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-					output.WriteInt(40);
-					output.WriteInt(6002);
-					output.WriteShort(1);
-					output.WriteBool(false);
+					output.WriteShort((short)count);
+					for (int i = 0; i < count; i++)
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(40);
+						output.WriteInt(6002);
+						output.WriteShort(1);
+						output.WriteBool(false);
+					}
 				};
 			});
 			try
@@ -793,10 +926,73 @@ public class ItemTests
 					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
+				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
+				CharacterTests.Tap<CountWindow>("OK", window =>
+					Assert.Equal("5", window.transform.Find("countIntput/m_Input").GetComponent<UIInput>().label.text));
 				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
-				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => used != null, 2000, 5));
 				Assert.Equal(40, recipe);
-				Assert.Equal(new[] { 101L }, used.ToArray());
+				// Five crafts, each from the bag's stack of fangs.
+				Assert.Equal(5, used.Count);
+				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 29 (weapon-type change, avatar recycle): the event crafter (crafting event 1) touched on
+	/// the field lists, beside the shipped recipe's category, the weapon-type change (a weapon part
+	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
+	/// choice on the bag's sword, whose back button returns to the categories; the second opens the
+	/// avatar recycle.
+	/// </summary>
+	[Fact]
+	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
+	{
+		var bag = new List<InventoryListResponsePacket.Bag> {
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+		};
+		var garage = new List<InventoryListResponsePacket.Bag> {
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
+		};
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag))))
+		{
+			// The garage's part, locked (the list's lock section: one item, the first).
+			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => (output) =>
+			{
+				GarageReply(garage)(output);
+				output.WriteShort(1);
+				output.WriteShort(0);
+			});
+			try
+			{
+				FieldSession.Visit("Event Crafter");
+				CreateCategoryWindow categories = null;
+				CreateItemBar[] bars = null;
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3 && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal(new[] { "Brews", "Weapon Type Change", "Avatar Recycle" }, Array.ConvertAll(bars,
+					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
+
+				Taps.Press(bars[1].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				CreateWepSelectWindow weapons = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapons = UnityEngine.Object.FindObjectOfType<CreateWepSelectWindow>()) != null
+					&& weapons.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				CreateMaterialBar sword = Assert.Single(weapons.GetComponentsInChildren<CreateMaterialBar>());
+				Assert.StartsWith("Bronze Sword", sword.transform.Find("NameLabel").GetComponent<UILabel>().text);
+				CharacterTests.Tap<CreateWepSelectWindow>("BtnCWSelect_03_tap_12_Back_0");
+
+				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
+				Taps.Press(bars[2].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>() is AvatarRecycleTopWindow recycle
+					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			}
 			finally
 			{
@@ -1053,9 +1249,9 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (bank): the gold warehouse NPC's deposit shows what the bank holds and the player's
-	/// money, as the server gives them, in the pack's money text, with the fee and what may still
-	/// be deposited.
+	/// Job 30 (bank): the gold warehouse NPC's choice closes by its close button; touched again, its
+	/// deposit shows what the bank holds and the player's money, as the server gives them, in the
+	/// pack's money text, with the fee and what may still be deposited.
 	/// </summary>
 	[Fact]
 	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
@@ -1065,6 +1261,9 @@ public class ItemTests
 			MasterDataTests.LoadLanguagePack();
 			session.Server.Answer(PacketType.PACKET_TYPE_BANK_GET_STATUS, (output) => output.WriteLongLong(1000L));
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
+			FieldSession.Visit("Banker");
+			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<Warehouse.UI.WarehouseSelectWindow>() == null, 2000, 5));
 			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
 			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;

@@ -230,6 +230,9 @@ FIELD_ONE_SERVICES = [
 	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
 	# loaders (issue 41): the event guide, whose web page is the NPC URL table's shop 9
 	("NPC_HOMEPEGE_EVENT", "Event Guide", {"value[0]": 9}),
+	# crafting: the event crafter (shop 1, crafting event 1: the weapon-type change and
+	# the avatar recycle beside the recipes)
+	("NPC_ARMOR_SHOP", "Event Crafter", {"value[0]": 1, "eventNo": 1}),
 ]
 
 
@@ -318,6 +321,8 @@ def system_dat():
 		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
+		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
+		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -392,6 +397,10 @@ def system_dat():
 			"iconPath": "icon_shield01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 4},
 		{"itemNo": 6401, "jpName": "Small Jewel", "hurigana": "smalljewel", "itemKind": 5, "itemsubKind": 0,
 			"iconPath": "icon_jewel01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0},
+		# crafting: a weapon part (itemKind WEAPON_PART 16), which, kept locked in the garage,
+		# offers the event crafter's weapon-type change
+		{"itemNo": 6402, "jpName": "Blade Part", "hurigana": "bladepart", "itemKind": 16, "itemsubKind": 0,
+			"iconPath": "icon_part01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 	]])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -484,6 +493,8 @@ def system_dat():
 		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
 		# reward room for each floor cleared; touched, it shows the floor's rewards
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
+		# the crystal case opened from the main menu names NPC 0 (CrystalCaseManager.ReleaseCheck reads its name)
+		{"npcNo": 0, "name": "Crystal Case", "isPermitLocale": 1, "resident_effect_id": ""},
 	] + [dict({"npcNo": 100 + n, "name": name, "fieldNo": 1, "npcType": npc_types[kind], "resident_effect_id": "",
 			"isPermitLocale": 1, "position.0": -20 + 4 * (n % 11), "position.1": 0, "position.2": 10 + 4 * (n // 11)}, **extra)
 		for n, (kind, name, extra) in enumerate(FIELD_ONE_SERVICES)]
@@ -1170,11 +1181,11 @@ JOB_TEXTS = [
 	# shops and money (issue 42): an amount of money (the callers add the currency's name), and the
 	# item exchange's result
 	("MONEY_AMOUNT_VALUE", "{0}"), ("ItemExchange_ItemResult", "Received {0} x{1}."),
-	# a virtual currency campaign applied for (issue 52): the campaign and the sets applied with
+	# a virtual currency campaign applied for: the campaign and the sets applied with
 	("CAMPAIGN_APPLY_OK", "Applied for {0} with {1} set(s)."),
-	# a street stall listing bought (issue 52): the item and its count
+	# a street stall listing bought: the item and its count
 	("1898", "Bought {0} x{1}."),
-	# housing (issue 52): the furniture shop's price and money held, the room craft's cost, money held
+	# housing: the furniture shop's price and money held, the room craft's cost, money held
 	# and time (hours, minutes), the guild sale's totals and its confirmation's
 	("myroom_buy_price_amount", "{0} G"), ("NEED_COST_TITLE", "{0} G"), ("TIME", "{0}h {1}m"),
 	("COMMON_VALUE_FORMAT", "{0}"), ("FURNITURE_SALE_BASE_SALE_GP", "{0} GP"),
@@ -1225,7 +1236,7 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
-	# issue 50: the restore's done text and its cancel (RestorationDeletedCharacterController), the
+	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
 	# (QuestConfirmMenu)
@@ -1245,6 +1256,10 @@ JOB_TEXTS = [
 	("SC_QUEST_ORDER_ERROR_CONDITION_NOT_MET", "The quest's conditions are not met."),
 	("SC_QUEST_ORDER_ERROR_ITEM_SHORTAGE", "You do not hold the items the quest needs."),
 	("SC_QUEST_ORDER_ERROR_BAG_FULL", "Your bag is full."), ("SC_QUEST_ORDER_ERROR_EQUIP_FULL", "You carry too much."),
+	# the valuable item confirmation's line for each item: its name and count
+	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
+	# the event crafter's weapon-type change and avatar recycle bars
+	("MATERIAL_SELECT_SLOT", "Weapon Type Change"), ("MATERIAL_RECIPE_RECYCLE", "Avatar Recycle"),
 ]
 
 
