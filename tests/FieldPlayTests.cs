@@ -65,6 +65,57 @@ public class FieldPlayTests
 			}
 		}
 	}
+	// Job 8: a stun that the server pushes on the player (its condition) and a buff that breaks its
+	// weapon (the short buff push) each show their icon over the player's head.
+	[Fact]
+	public void PushedStunAndWeaponBreakShowTheirIconsOverThePlayer()
+	{
+		using (var session = new FieldSession())
+		{
+			Play(session);
+			try
+			{
+				int seat = (int)PlayerController.inst.seatId;
+				Func<int> icons = () => PlayerController.inst.overheadPanel.iconCtrl.GetComponentsInChildren<UGUI.AtlasImage>(true).Length;
+				int before = icons();
+				session.Server.Push(PacketType.PACKET_TYPE_CHRCOND, (output) =>
+				{
+					output.WriteByte(seat);
+					// stun, poison, sleep, sick and silence
+					foreach (float rest in new[] { 30f, 0f, 0f, 0f, 0f })
+					{
+						output.WriteJavaFloat(rest);
+					}
+				});
+				Assert.True(EngineLoop.StepUntil(() => icons() == before + 1, 500, 5), "icons " + icons());
+				session.Server.Push(PacketType.PACKET_TYPE_CHRBUF_MIN, (output) =>
+				{
+					output.WriteByte(seat);
+					// speed, attack and cast speeds, no hiding, charge, range and collision rates
+					for (int i = 0; i < 6; i++)
+					{
+						output.WriteJavaFloat(0f);
+					}
+					output.WriteBool(false);
+					for (int i = 0; i < 6; i++)
+					{
+						output.WriteJavaFloat(0f);
+					}
+					output.WriteByte(0);
+					// the weapon's rate down by half for 30 seconds, the armour's as it is
+					foreach (float value in new[] { 30f, -0.5f, 0f, 0f })
+					{
+						output.WriteJavaFloat(value);
+					}
+				});
+				Assert.True(EngineLoop.StepUntil(() => icons() == before + 2, 500, 5), "icons " + icons());
+			}
+			finally
+			{
+				EngineLoop.FixedFrameTime = 0f;
+			}
+		}
+	}
 	/// <summary>
 	/// The login to a shipped field that the server moves the player to.
 	/// </summary>

@@ -58,6 +58,19 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_MYROOM_LAYOUT_CHANGE_NOTIFY, typeof(MyRoomLayoutChangeNotifyResponsePacket) },
 		{ PacketType.PACKET_TYPE_COMMAND, typeof(CommandPacket) },
 		{ PacketType.PACKET_TYPE_COMMAND_INFO, typeof(CommandPacket) },
+		{ PacketType.PACKET_TYPE_CHRCOND, typeof(CharConditionPacket) },
+		{ PacketType.PACKET_TYPE_CHRBUF, typeof(CharBufPacket) },
+		{ PacketType.PACKET_TYPE_CHRBUF_MIN, typeof(CharBufMinimumPacket) },
+		{ PacketType.PACKET_TYPE_LONGTIMESKILLINFO, typeof(LongTimeSkillInfoPacket) },
+		{ PacketType.PACKET_TYPE_TRAP_KBN, typeof(TrapInfoResponsePacket) },
+		{ PacketType.PACKET_TYPE_SKILL_STATUS_INFO, typeof(SkillAdjustStatusResponse) },
+		{ PacketType.PACKET_TYPE_ACHIEVE_NOTIFY, typeof(AchieveNotifyResponsePacket) },
+		{ PacketType.PACKET_TYPE_EVERYDAYLOGIN_NOTIFY, typeof(EverydayLoginNotifyResponsePacket) },
+		{ PacketType.PACKET_TYPE_MOBFIELDOUT, typeof(MobfieldOutResponse) },
+		{ PacketType.PACKET_TYPE_MOBDROP_ITEM, typeof(MobdropResponsePacket) },
+		{ PacketType.PACKET_TYPE_EMOTION_KBN, typeof(EmotionResponsePacket) },
+		{ PacketType.PACKET_TYPE_CREATION_KBN, typeof(CreationResponsePacket) },
+		{ PacketType.PACKET_TYPE_NICOTEAM_GET_SCORE, typeof(NicoTeamGetTeamScoreResponse) },
 	};
 
 	/// <summary>
