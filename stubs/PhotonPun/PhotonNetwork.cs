@@ -1,7 +1,8 @@
 // Stands in for Photon PUN classic: PhotonNetwork, the client of Photon's cloud. There is no cloud
-// here: connecting, joining and leaving a room happen locally, the room holds only this client, and
-// PUN's callbacks (OnConnectedToMaster, OnJoinedRoom, …) reach every Photon.MonoBehaviour on the
-// next frame, as PUN delivers them from its service loop.
+// here: connecting, joining and leaving a room happen locally (a connect is connected when it
+// returns), the room holds only this client, and PUN's callbacks (OnConnectedToMaster,
+// OnJoinedRoom, …) reach every Photon.MonoBehaviour on the next frame, as PUN delivers them from
+// its service loop.
 using System.Collections.Generic;
 
 public static class PhotonNetwork
@@ -40,13 +41,11 @@ public static class PhotonNetwork
 	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
 	{
 		if (connecting || connected) return false;
-		connecting = true;
+		connected = true;
+		s_Player.ID = 1;
 		PhotonHandler.Post(() =>
 		{
-			if (!connecting) return;
-			connecting = false;
-			connected = true;
-			s_Player.ID = 1;
+			if (!connected) return;
 			PhotonHandler.Send(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
 		});
 		return true;
