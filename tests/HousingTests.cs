@@ -186,7 +186,7 @@ public class HousingTests
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
 			var permissions = Opened<MyRoom.PermissionMenuWindow>();
-			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)Assert.Single(Bars(permissions, "m_bar_list", 1)).MetaData).friend_info.inCharaName);
+			Assert.Equal("Ren", Shown(Assert.Single(Bars(permissions, "m_bar_list", 1)), "m_character_bar/m_character_name_label"));
 
 			// The publish settings: the server's limit of 3 shown; absence entry switched off,
 			// profile entry switched off and on again (a limit of 1).
@@ -770,7 +770,7 @@ public class HousingTests
 			Action enter = () =>
 			{
 				var select = Opened<MyRoomEnter.RoomSelectWindow>();
-				Assert.Single(Bars(select, "m_bar_list", 1));
+				Assert.Equal("Ren", Shown(Assert.Single(Bars(select, "m_bar_list", 1)), "m_character_bar/m_character_name_label"));
 				Tap(select, "m_enter_button");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
@@ -1118,6 +1118,7 @@ public class HousingTests
 			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
 			Assert.Equal(2, offered.Length);
+			Assert.Equal(new[] { "Bronze Sword 500 G", "Bronze Sword 900 G" }, Array.ConvertAll(offered, bar => Shown(bar, "m_name_label") + " " + Shown(bar, "m_price_label")));
 			EngineLoop.Step(5);
 			Taps.Press(offered[1].gameObject);
 			Assert.False(buy.is_enabled);
@@ -1213,6 +1214,7 @@ public class HousingTests
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
+			Assert.Equal(new[] { "Sofa", "Table" }, Array.ConvertAll(Bars(sale, "m_possession_list", 2), bar => Shown(bar, "m_name_label")));
 			PickForSale(sale, 2);
 			TapLabel(sale, "m_sale_button_label");
 			TapLabel(Opened<GuildRoom.FurnitureSaleConfirmationWindow>(), "m_sale_button_label");
@@ -1242,6 +1244,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
+			Assert.Equal(new[] { "Small Room", "Large Room" }, Array.ConvertAll(rooms, bar => Shown(bar, "m_name_label")));
 			Taps.Press(rooms[1].gameObject);
 			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();

@@ -995,8 +995,8 @@ JOB_TEXTS = [
 	("M38_1071", "Enter the guild's name"), ("M38_1076", 'The guild "{0}" was made.'),
 	("M38_1077", "Not enough money to make a guild."), ("M38_1078", " Invite your friends to it."),
 	("GUILD_PUSH_NOTIFICATIONS_SENDED_FROM_OFFICER", "From {0}: {1}"),
-	# housing: a sale's value
-	("5105", "{0} GP"),
+	# housing: a sale's value, a furniture shop product's price on its bar
+	("5105", "{0} GP"), ("TABLE_CALENDAR", "{0} G"),
 	# PvP: the room list (the room's name on its bar, the rules' names), a room's default name, the result
 	("2042", "Room name: {0}"), ("2003", "All"), ("2082", "Party"), ("2083", "Guild"), ("2029", "Free battle"),
 	("2018", "Party elimination"), ("2019", "Party annihilation ranking"), ("2030", "Party team death match"),
