@@ -71,6 +71,12 @@ public static class ResponsePacketFactory
 		{ PacketType.PACKET_TYPE_EMOTION_KBN, typeof(EmotionResponsePacket) },
 		{ PacketType.PACKET_TYPE_CREATION_KBN, typeof(CreationResponsePacket) },
 		{ PacketType.PACKET_TYPE_NICOTEAM_GET_SCORE, typeof(NicoTeamGetTeamScoreResponse) },
+		{ PacketType.PACKET_TYPE_ERROR, typeof(ErrorResponsePacket) },
+		{ PacketType.PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON, typeof(WvWWeapon.WvWWeaponForceGetOutResponsePacket) },
+		{ PacketType.PACKET_TYPE_INVENTORYNOTIFYFULL, typeof(UnknownResponsePacket) },
+		{ PacketType.PACKET_TYPE_INVENTORYNOTIFY_REDUCE, typeof(UnknownResponsePacket) },
+		{ PacketType.PACKET_TYPE_ASF_GUILD_BATTLE_NOTIFY_START, typeof(UnknownResponsePacket) },
+		{ PacketType.PACKET_TYPE_ASF_GUILD_BATTLE_NOTIFY_FINISH, typeof(UnknownResponsePacket) },
 	};
 
 	/// <summary>
