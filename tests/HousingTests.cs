@@ -1285,7 +1285,7 @@ public class HousingTests
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-			PickTheRecipe();
+			PickTheRecipe("Sofa");
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
@@ -1316,7 +1316,7 @@ public class HousingTests
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
-			PickTheRecipe();
+			PickTheRecipe("Table");
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
 
 			var deliver = Opened<MyRoom.DeliverWindow>();
@@ -1335,14 +1335,17 @@ public class HousingTests
 
 	/// <summary>
 	/// In the craft menu's category window (opened by its gold or material button), the one category
-	/// listed is tapped and chosen with the OK button; in the recipe window, the one recipe listed.
+	/// listed is tapped and chosen with the OK button; in the recipe window, the one recipe listed
+	/// (its bar showing the name of the piece it makes).
 	/// </summary>
-	static void PickTheRecipe()
+	static void PickTheRecipe(string piece)
 	{
 		var categories = Opened<MyRoom.CreateCategorySelectWindow>();
 		Taps.Press(Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject);
 		Tap(categories, "m_ok_button");
-		Taps.Press(Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1)).gameObject);
+		BarBase recipe = Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1));
+		Assert.Equal(piece, Shown(recipe, "m_name_label"));
+		Taps.Press(recipe.gameObject);
 	}
 
 	/// <summary>
