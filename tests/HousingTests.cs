@@ -186,7 +186,7 @@ public class HousingTests
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
 			var permissions = Opened<MyRoom.PermissionMenuWindow>();
-			Assert.Equal("Ren", ((MyRoom.PermissionBar.BarMetaData)Assert.Single(Bars(permissions, "m_bar_list", 1)).MetaData).friend_info.inCharaName);
+			Assert.Equal("Ren", Shown(Assert.Single(Bars(permissions, "m_bar_list", 1)), "m_character_bar/m_character_name_label"));
 
 			// The publish settings: the server's limit of 3 shown; absence entry switched off,
 			// profile entry switched off and on again (a limit of 1).
@@ -776,7 +776,7 @@ public class HousingTests
 			Action enter = () =>
 			{
 				var select = Opened<MyRoomEnter.RoomSelectWindow>();
-				Assert.Single(Bars(select, "m_bar_list", 1));
+				Assert.Equal("Ren", Shown(Assert.Single(Bars(select, "m_bar_list", 1)), "m_character_bar/m_character_name_label"));
 				Tap(select, "m_enter_button");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
@@ -1125,6 +1125,7 @@ public class HousingTests
 			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
 			Assert.Equal(2, offered.Length);
+			Assert.Equal(new[] { "Bronze Sword 500 G", "Bronze Sword 900 G" }, Array.ConvertAll(offered, bar => Shown(bar, "m_name_label") + " " + Shown(bar, "m_price_label")));
 			EngineLoop.Step(5);
 			Assert.True(EngineLoop.StepUntil(() => Shown(shop, "m_possession_value_label") == "600 G", 2000, 5));
 			Taps.Press(offered[1].gameObject);
@@ -1224,6 +1225,7 @@ public class HousingTests
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
+			Assert.Equal(new[] { "Sofa", "Table" }, Array.ConvertAll(Bars(sale, "m_possession_list", 2), bar => Shown(bar, "m_name_label")));
 			PickForSale(sale, 2);
 			// the money the two bring (the sofa's 200, the table's 150), in the list and in the
 			// confirmation
@@ -1258,6 +1260,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
+			Assert.Equal(new[] { "Small Room", "Large Room" }, Array.ConvertAll(rooms, bar => Shown(bar, "m_name_label")));
 			Taps.Press(rooms[1].gameObject);
 			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1301,7 +1304,7 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-			PickTheRecipe();
+			PickTheRecipe("Sofa");
 			var recipes = UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Shown(recipes, "m_possession_g_value_label") == "600 G", 2000, 5));
 			Assert.Equal(new[] { "1h 0m", "100 G" }, new[] { Shown(recipes, "m_time_value_label"), Shown(recipes, "m_cost_value_label") });
@@ -1335,7 +1338,7 @@ public class HousingTests
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_mat_button");
-			PickTheRecipe();
+			PickTheRecipe("Table");
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_deliver_button");
 
 			var deliver = Opened<MyRoom.DeliverWindow>();
@@ -1354,14 +1357,17 @@ public class HousingTests
 
 	/// <summary>
 	/// In the craft menu's category window (opened by its gold or material button), the one category
-	/// listed is tapped and chosen with the OK button; in the recipe window, the one recipe listed.
+	/// listed is tapped and chosen with the OK button; in the recipe window, the one recipe listed
+	/// (its bar showing the name of the piece it makes).
 	/// </summary>
-	static void PickTheRecipe()
+	static void PickTheRecipe(string piece)
 	{
 		var categories = Opened<MyRoom.CreateCategorySelectWindow>();
 		Taps.Press(Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject);
 		Tap(categories, "m_ok_button");
-		Taps.Press(Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1)).gameObject);
+		BarBase recipe = Assert.Single(Bars(Opened<MyRoom.RecipeSelectWindow>(), "m_recipe_list", 1));
+		Assert.Equal(piece, Shown(recipe, "m_name_label"));
+		Taps.Press(recipe.gameObject);
 	}
 
 	/// <summary>
