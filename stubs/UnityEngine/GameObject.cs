@@ -53,13 +53,16 @@ namespace UnityEngine
 		// An engine kind named only in general (a layout group, a renderer...) is the engine's first
 		// concrete one, as a blank prefab's fields get; a skinned renderer holds a blank mesh, a
 		// renderer a blank material. A button that the views file gives its click relay (m_Relay) holds
-		// no other script of the game.
+		// no other script of the game. A script of the game asked for brings the parts that the views
+		// file gives it (a window made from a path that other prefabs share).
 		Component AddMissing(Type type)
 		{
 			if (m_Placeholder == 0 || m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.ContainsGenericParameters) return null;
 			if (m_Relay && type.Assembly != typeof(Object).Assembly) return null;
 			type = Assets.Concrete(type);
 			var added = type.IsAbstract ? null : AddComponent(type);
+			// a script of the game asked for carries the parts that the views file gives that script ("script:Name" in place of a path)
+			if (added is MonoBehaviour && type.Assembly != typeof(Object).Assembly) InstanceCopier.AddViewScripts(this, "script:" + type.FullName);
 			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh();
 			if (added is Renderer renderer) renderer.sharedMaterial = new Material(Shader.Find("Standard"));
 			return added;
