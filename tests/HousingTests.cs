@@ -485,10 +485,17 @@ public class HousingTests
 			{
 				if (kind <= 2)
 				{
-					// The ripe plot tapped in the list, then its harvest button.
+					// The ripe plot tapped in the list, then its harvest button, before the server answers the
+					// garage's list of seeds: the plot list closes, and the seeds then read go to no list.
+					bool listed = false;
+					session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => { listed = true; return null; });
 					Talk<GuildRoomField.UIClient>(npc);
 					Taps.Press(Bars(Opened<GuildRoomField.MainWindow>(), "m_scroll_panel", 1)[0].gameObject);
 					TapLabel(Opened<GuildRoomField.HarvestWindow>(), "m_harvest_button_label");
+					Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoomField.MainWindow>());
+					Assert.True(EngineLoop.StepUntil(() => listed, 2000, 5));
+					session.Server.Push(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, ItemTests.GarageReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag>()));
+					Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(GarageListResponsePacket)), 2000, 5));
 				}
 				else
 				{
