@@ -575,9 +575,11 @@ public class GrowthTests
 			// The locked pet is not offered.
 			PetBar[] offered = Array.FindAll(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid != 0L);
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
-			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
-			// to the sale.
+			// With the detail check ticked off once the menu has started (the tap unticks it), each bar
+			// tapped (its click relay), a frame apart, goes to the sale.
+			EngineLoop.Step();
 			Taps.Press(choose.transform.Find("m_DetailCheck").gameObject);
+			Assert.False(choose.transform.Find("m_DetailCheck").GetComponent<UICheckbox>().isChecked);
 			foreach (PetBar bar in offered)
 			{
 				Taps.Press(bar.gameObject);

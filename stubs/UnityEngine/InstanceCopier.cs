@@ -151,8 +151,9 @@ namespace UnityEngine
 					&& !typeof(IEnumerable).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
 				if (v != null && !nested) continue;
 				// the engine's own scripts keep their defaults but for the parts they hang on (content, template,
-				// NGUI's scroll bars and the widgets its controls drive...)
-				if (engineSide && ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft)
+				// NGUI's scroll bars and the widgets its controls drive...); NGUI's objects (a radio group's root,
+				// an event receiver) stay unset, as NGUI leaves them
+				if (engineSide && (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft) || !(t.Namespace ?? "").StartsWith("UnityEngine"))
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
