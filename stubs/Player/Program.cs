@@ -139,7 +139,8 @@ public static class Program
 	// SceneTitle and FieldPlayerManager find, with the character controller that its control moves
 	// it by, and the audio listener that the field's sounds are heard from once the field's map has
 	// dropped the main camera's: PlayerController, SoundManager.MainCameraListenerDelete), the
-	// shortcuts and the camera work that the player's control setting finds. The first three read
+	// shortcuts, the camera work that the player's control setting finds and the canvas of the UI
+	// kept across scenes that UIManager.AllUIDelete clears (CommonUICanvas). The first three read
 	// the master data in Awake, GameLogoScene waits
 	// for GameSystem before it drops its listener and InitGameSystem uses the SceneManager (which
 	// GameSystem makes) from the server time on. Neither the scene nor the call
@@ -176,6 +177,7 @@ public static class Program
 		var cameraWork = new GameObject("TargetCameraWork");
 		cameraWork.transform.SetParent(root.transform, false);
 		cameraWork.AddComponent<TargetCameraWork>();
+		new GameObject("CommonUICanvas").transform.SetParent(root.transform, false);
 		new GameObject("GameSystem").AddComponent<GameSystem>();
 	}
 
