@@ -578,7 +578,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	public bool IsPartyMember { get { return this.isPartyMember; } }
 
 	bool isInitializedPos = false; 		//初期配置が行われたか(バインドプレートのハンディキャップ行動対応)
-	public float aliveTime = 0;					//生存時間
+	public float aliveTime = 30;					//生存時間
 	float remTime;
 	public bool isDead = false;					//死んだか
 	public bool IsDead { get { return this.isDead; } }
