@@ -540,7 +540,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 39 (rank): the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
-	/// next to get; closing it gives play back.
+	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,
+	/// the player now at the top rank, marks none; closing it gives play back.
 	/// </summary>
 	[Fact]
 	public void WvwNpcShowsTheRanksAndMarksTheNextOne()
@@ -549,13 +550,20 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
+			// The player's rank (Soldier, then the one the server registers).
+			int rank = 2;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+				foreach (int value in new[] { rank, 10, 1, 0, 3600 })
 				{
 					output.WriteInt(value);
 				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_REGISTER_RANK_INFO, (input) =>
+			{
+				rank = input.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Visit("Guild War Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
@@ -565,6 +573,20 @@ public class BattleTests
 			Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
 			Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
 			Assert.True(SceneManager.invalidGamePlay);
+
+			Taps.Press(Array.Find(list.bar_list.ToArray(), bar => ((WvWRank.RankBar.BarMetaData)bar.MetaData).id == 3).gameObject);
+			FieldSession.Press("m_get_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal(3, rank);
+			Assert.Contains("You are now a Captain.", Array.ConvertAll(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().GetComponentsInChildren<UILabel>(), label => label.text));
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().transform.Find("m_ok_button_label").parent.gameObject);
+			// The list asked again: at the top rank, no rank is the next.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() == null
+				&& Array.TrueForAll(list.meta_datas, data => !((WvWRank.RankBar.BarMetaData)data).is_next_player_rank), 2000, 5));
 
 			CharacterTests.Tap<WvWRank.RankGetWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
@@ -1043,18 +1065,18 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
 			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
 			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
-			string shown = string.Format(StringTable.GetStringTable((StringTable.TableData)4960), 1500);
-			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == shown, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == "1500 rank points", 2000, 5));
 			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
-			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
+			Assert.StartsWith("Record\n\nRanked matches:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%\n\n\nThis season:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%",
+				league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
 	/// <summary>
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
-	/// the event the server's status names, with its title and the player's rank and total points
-	/// from that status.
+	/// the event the server's status names, with its title and period and the player's rank and
+	/// total points from that status.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1075,8 +1097,9 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
 			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
-			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
-			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Rank 7", menu.Find("m_rankLabel").GetComponent<UILabel>().text);
+			Assert.Equal("1200 pt", menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.Equal("2020年01月01日 to 2099年12月31日", menu.Find("m_dateLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
@@ -1575,7 +1598,7 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
-	/// tapped, opens the forces' status, whose occupation button
+	/// tapped, opens the forces' status (its bars named after the forces), whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
 	/// (none where nobody does) and the battle mark where 50 players or more are.
 	/// </summary>
@@ -1610,6 +1633,9 @@ public class BattleTests
 			});
 			EnterWvW();
 			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			// The status window's bars name the three forces.
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.ForceStatusWindow>() != null && Array.FindAll(Shown<WvWMenu.ForceStatusWindow>().GetComponentsInChildren<UILabel>(),
+				label => label.text == "Red Force" || label.text == "Blue Force" || label.text == "Green Force").Length == 6, 2000, 5));
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
 			WvWMenu.MapIcon[] icons = Shown<WvWMenu.OccupationWindow>().GetComponentsInChildren<WvWMenu.MapIcon>(true);
@@ -1751,11 +1777,11 @@ public class BattleTests
 			FieldSession.Visit("Siege Receptionist");
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
-			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
+			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2);
 			Taps.Press(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
-			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
+			Assert.Equal(new[] { "21", "8", "0", "30", "90" }, entrance.Split(' ').Take(5).ToArray());
 		}
 		finally
 		{

@@ -74,12 +74,12 @@ public class WvWRankData
 	}
 
 	/// <summary>
-	/// The rank after rankId in table order; the last rank (or an unknown id) gives rankId back.
+	/// The rank after rankId in table order; the last rank (or an unknown id) has none: 0, no rank's id.
 	/// </summary>
 	public int GetNextRank(int rankId)
 	{
 		int index = elements == null ? -1 : Array.FindIndex(elements, element => element.RankId == rankId);
-		return (index < 0 || index + 1 >= elements.Length) ? rankId : elements[index + 1].RankId;
+		return (index < 0 || index + 1 >= elements.Length) ? 0 : elements[index + 1].RankId;
 	}
 
 	/// <summary>

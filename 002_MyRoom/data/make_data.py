@@ -140,9 +140,9 @@ HOUSING_PATTERN_CONSTANTS = [(key, str(no)) for key, (no, name, place) in zip(("
 LARGE_ROOM_FIELD, LARGE_ROOM_EDIT_FIELD = 9111, 9112
 LARGE_ROOM_FIELDS = ((LARGE_ROOM_FIELD, "Large Room", "Normal"), (LARGE_ROOM_EDIT_FIELD, "Large Room (edit)", "Normal"))
 
-# battle fields (issue 44): the first field of the West Fort (fort 3, fields 41 to 45), which the
-# siege reception sends the player into.
-BATTLE_FIELDS = ((41, "West Fort Gate", "Normal"),)
+# battle fields (issue 44): the first field of the West Fort (fort 3, fields 41 to 45) and of the
+# East Fort (fort 2, fields 21 to 25, issue 53), which the siege reception sends the player into.
+BATTLE_FIELDS = ((41, "West Fort Gate", "Normal"), (21, "East Fort Gate", "Normal"))
 
 # The paid boss field, whose entry reads the paid shop's gachas for the sale notice (NoticeSaleExec).
 PAID_BOSS_FIELD = 40
@@ -686,7 +686,8 @@ def system_dat():
 	# the layout editor's finder, which marks the floor piece chosen in the floor window, and its
 	# marker (KnownEffectName.HIRATO), which the furniture sensor and the piece's control show, and
 	# the characters' shadow (EffectManager's shadow id, a system effect the start loads), which a
-	# player that turns camera (the layout editor's piece move) hides.
+	# player that turns camera (the layout editor's piece move) hides, and the WvW rank window's
+	# effect for a rank got (RankGetWindow's ClickGetDialogYesButton), loaded when asked for.
 	files["EEffectDatabin"] = table([[("readUtf8Len1", "spawn"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_SPAWN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)],
 		[("readUtf8Len1", "prefab/effect/prefab/ef_battle_field/pref/ef_sys_finder01"), ("readUtf8Len1", "ef_battle_field/pref"),
@@ -694,7 +695,9 @@ def system_dat():
 		[("readUtf8Len1", "hirato"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "hirato"), ("readByte", 0), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 0)],
 		[("readUtf8Len1", "?#?#gjjiaai"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "shadow"), ("readByte", 0), ("readUtf8Len1", ""),
-		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)]] + GUILD_PIECE_EFFECTS)
+		("readUtf8Len1", ""), ("readByte", 1), ("readByte", 1)],
+		[("readUtf8Len1", "Prefab/ui/effect/ui_yatta_ne_coin"), ("readUtf8Len1", "ui/effect"), ("readUtf8Len1", "ui_yatta_ne_coin"),
+		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]] + GUILD_PIECE_EFFECTS)
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
 	# first login puts on its shortcut bar, with its effect 1 (issue 41). Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
@@ -797,9 +800,11 @@ def system_dat():
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
 	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
-	# angle): the West Fort's first field's entrance 0, where the siege reception sends the player.
+	# angle): the West Fort's and the East Fort's first fields' entrance 0, where the siege reception
+	# sends the player.
 	files["FFieldEntranceDatabin"] = table([[("readInt", 41), ("readByte", 0), ("readFloat", 12.0), ("readFloat", 0.0),
-		("readFloat", 34.0), ("readFloat", 0.0)]])
+		("readFloat", 34.0), ("readFloat", 0.0)], [("readInt", 21), ("readByte", 0), ("readFloat", 8.0), ("readFloat", 0.0),
+		("readFloat", 30.0), ("readFloat", 90.0)]])
 	# The technical battles (TechnicalBattleData's reader, version 0): 0, the multi-player rush whose
 	# rooms the clerk lists, and 5, the single-player rush "Trial" on map 77 that a room is made of,
 	# both held all along at no DP. Columns: id, name, course, type, DP, dungeon shown, time limit, map,
@@ -1169,9 +1174,18 @@ JOB_TEXTS = [
 	("4207", "A higher rank shows on your force's icon."), ("4208", "Other"), ("4209", "Ranks are kept between battles."),
 	("4210", "Conditions"), ("4213", "Cores destroyed"),
 	("4214", "Time in battle"), ("4215", "{0}/{1}"), ("4216", "Crystal cost"), ("4217", "Crystals held"), ("4218", "Get"),
+	("4219", "Get a rank"), ("4220", "Get the rank {0}?"), ("4221", "Rank got"), ("4222", "You are now a {0}."),
+	("4223", "Rank not got"), ("4224", "The rank could not be got."), ("4225", "{0}:{1:00}:{2:00}"),
+	# issue 53: the league menu's rank points, stamina and record (LeagueMenuWindow), the total-point
+	# ranking's rank, points and period (TotalPointRankingMainMenu)
+	("4960", "{0} rank points"), ("4961", "Stamina {0}/{1}"), ("4962", "Record"), ("4963", "Ranked matches"),
+	("4964", "Record: "), ("4965", "{0} won, {1} lost, {2} drawn"), ("4966", "This season"), ("2132", "Win rate: "),
+	("TABLE_DETAIL_RANKING_RANK", "Rank {0}"), ("TABLE_DETAIL_TOTAL_POINT", "{0} pt"), ("TABLE_DETAIL_EVENT_PERIOD", "{0} to {1}"),
 	("ST_WVW_RED_FORCE", "Red Force"), ("ST_WVW_BLUE_FORCE", "Blue Force"), ("ST_WVW_GREEN_FORCE", "Green Force"),
+	("WVW_8F012", "Red Force"), ("WVW_8F013", "Blue Force"), ("WVW_8F014", "Green Force"),
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
+	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
@@ -1379,9 +1393,10 @@ if __name__ == "__main__":
 		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# housing (issue 43): the furniture's models (the rows' resource paths: the room size adds no
 	# suffix to a pattern's) and the layout editor's finder and marker effects (the effect folder and
-	# the row's path), each a bundle under the bundles' hidden extension holding its blank prefab.
+	# the row's path), each a bundle under the bundles' hidden extension holding its blank prefab;
+	# the WvW rank window's effect for a rank got (issue 53) too.
 	for model in ["Furniture/" + name for name in ("lamp", "picture", "sofa", "table", "ceiling", "wall", "floor")] + [
-			"Effect/ef_battle_field/pref/ef_sys_finder01", "Effect/Effect/hirato"]:
+			"Effect/ef_battle_field/pref/ef_sys_finder01", "Effect/Effect/hirato", "Effect/ui/effect/ui_yatta_ne_coin"]:
 		os.makedirs(os.path.join(HERE, os.path.dirname(model)), exist_ok=True)
 		with zipfile.ZipFile(os.path.join(HERE, model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo(model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
