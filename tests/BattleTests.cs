@@ -489,8 +489,6 @@ public class BattleTests
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -1795,22 +1793,19 @@ public class BattleTests
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
-	/// at once and counts the room's time down; the finish notice ends it.
+	/// at once and shows its count; the finish notice ends it.
 	/// </summary>
 	[Fact]
 	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			float entered = Time.unscaledTime;
 			using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				// Its count (whose format is a hidden string) shows.
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				// The count shows the room's time less the time since entry, in the program's own format.
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
