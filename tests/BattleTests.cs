@@ -442,6 +442,29 @@ public class BattleTests
 		});
 	}
 
+	// The player's guild (9, Knights, Aki a member), as the guild info reply reads it.
+	static void AnswerGuild(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+		{
+			output.WriteBool(true);
+			output.WriteInt(9);
+			output.WriteStdString("Knights", false);
+			output.WriteShort(3);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteStdString("Welcome", true);
+			output.WriteByte(1);
+			output.WriteInt(1);
+			output.WriteStdString("Aki", false);
+			output.WriteShort(10);
+			output.WriteByte(1);
+			output.WriteShort(1);
+			output.WriteBool(false);
+			output.WriteByte(0);
+		});
+	}
+
 	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
 	// seconds with the given seconds left.
 	static void WriteFort(BinaryOutputStream output, int fortNo, string ownerGuild, int restSeconds)
@@ -1737,24 +1760,7 @@ public class BattleTests
 		{
 			LogIn();
 			AnswerForts(session);
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(1);
-				output.WriteInt(1);
-				output.WriteStdString("Aki", false);
-				output.WriteShort(10);
-				output.WriteByte(1);
-				output.WriteShort(1);
-				output.WriteBool(false);
-				output.WriteByte(0);
-			});
+			AnswerGuild(session);
 			// The commands: the server's time (a Tuesday at 20:30, inside the shipped siege hours), and
 			// the entrance asked for.
 			string entrance = null;
@@ -1780,6 +1786,53 @@ public class BattleTests
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
 			Assert.Equal(new[] { "21", "8", "0", "30", "90" }, entrance.Split(' ').Take(5).ToArray());
+		}
+		finally
+		{
+			SiegeMenuWindowManager.inst = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
+	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
+	/// no entrance is asked.
+	/// </summary>
+	[Fact]
+	public void SiegeReceptionOffItsDayNamesTheFortTapped()
+	{
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			AnswerForts(session);
+			AnswerGuild(session);
+			// The server's time: a Friday, no siege.
+			string entrance = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameConstants.REQUEST_SIEGE_ENTRANCE)
+				{
+					entrance = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(new DateTime(2026, 12, 18, 20, 30, 0).ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+				};
+			});
+			FieldSession.Visit("Siege Receptionist");
+			FieldSession.Press("btn_room_move");
+			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
+			Taps.Press(Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindowWithFrame>() != null, 2000, 5));
+			UILabel[] shown = Shown<OKWindowWithFrame>().GetComponentsInChildren<UILabel>();
+			Assert.Contains("Move", Array.ConvertAll(shown, label => label.text));
+			Assert.Contains("The alliances that may move into East Fort:", Array.ConvertAll(shown, label => label.text));
+			EngineLoop.Step(10);
+			Assert.Null(entrance);
 		}
 		finally
 		{
