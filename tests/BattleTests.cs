@@ -675,7 +675,8 @@ public class BattleTests
 		{
 			LogIn();
 			FieldSession.Visit("WvW Receptionist");
-			Assert.True(EngineLoop.StepUntil(() => log.ToString().Contains("WORLDOVER_INFO_GET"), 2000, 5));
+			// (The server writes its log under the log's lock, from its own thread.)
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("WORLDOVER_INFO_GET"); }, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWPrepareMenuWindow>() == null && !SceneManager.invalidGamePlay, 2000, 5));
 		}
 	}
@@ -1958,7 +1959,8 @@ public class BattleTests
 			// player talks (the bar keeps no bag after its check).
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				string asked = log.ToString();
+				string asked;
+				lock (log) asked = log.ToString();
 				int equip = asked.IndexOf("EQUIPLIST");
 				return equip >= 0 && asked.IndexOf("INVENTRYLIST", equip) > 0 && !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket));
 			}, 2000, 5));
