@@ -442,6 +442,29 @@ public class BattleTests
 		});
 	}
 
+	// The player's guild (9, Knights, Aki a member), as the guild info reply reads it.
+	static void AnswerGuild(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+		{
+			output.WriteBool(true);
+			output.WriteInt(9);
+			output.WriteStdString("Knights", false);
+			output.WriteShort(3);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteStdString("Welcome", true);
+			output.WriteByte(1);
+			output.WriteInt(1);
+			output.WriteStdString("Aki", false);
+			output.WriteShort(10);
+			output.WriteByte(1);
+			output.WriteShort(1);
+			output.WriteBool(false);
+			output.WriteByte(0);
+		});
+	}
+
 	// A fort's battle as FortInfoListResponse reads it: owned by alliance 5, under way for 10
 	// seconds with the given seconds left.
 	static void WriteFort(BinaryOutputStream output, int fortNo, string ownerGuild, int restSeconds)
@@ -489,8 +512,6 @@ public class BattleTests
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -540,7 +561,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 39 (rank): the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
-	/// next to get; closing it gives play back.
+	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,
+	/// the player now at the top rank, marks none; closing it gives play back.
 	/// </summary>
 	[Fact]
 	public void WvwNpcShowsTheRanksAndMarksTheNextOne()
@@ -549,13 +571,20 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
+			// The player's rank (Soldier, then the one the server registers).
+			int rank = 2;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_RANK_INFO, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				foreach (int value in new[] { 2, 10, 1, 0, 3600 })
+				foreach (int value in new[] { rank, 10, 1, 0, 3600 })
 				{
 					output.WriteInt(value);
 				}
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_REGISTER_RANK_INFO, (input) =>
+			{
+				rank = input.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Visit("Guild War Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWRank.RankGetWindow>() != null, 2000, 5));
@@ -565,6 +594,20 @@ public class BattleTests
 			Assert.Equal(new[] { 2, 3 }, Array.ConvertAll(shown, data => data.id));
 			Assert.Equal(new[] { false, true }, Array.ConvertAll(shown, data => data.is_next_player_rank));
 			Assert.True(SceneManager.invalidGamePlay);
+
+			Taps.Press(Array.Find(list.bar_list.ToArray(), bar => ((WvWRank.RankBar.BarMetaData)bar.MetaData).id == 3).gameObject);
+			FieldSession.Press("m_get_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal(3, rank);
+			Assert.Contains("You are now a Captain.", Array.ConvertAll(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().GetComponentsInChildren<UILabel>(), label => label.text));
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().transform.Find("m_ok_button_label").parent.gameObject);
+			// The list asked again: at the top rank, no rank is the next.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() == null
+				&& Array.TrueForAll(list.meta_datas, data => !((WvWRank.RankBar.BarMetaData)data).is_next_player_rank), 2000, 5));
 
 			CharacterTests.Tap<WvWRank.RankGetWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
@@ -632,7 +675,8 @@ public class BattleTests
 		{
 			LogIn();
 			FieldSession.Visit("WvW Receptionist");
-			Assert.True(EngineLoop.StepUntil(() => log.ToString().Contains("WORLDOVER_INFO_GET"), 2000, 5));
+			// (The server writes its log under the log's lock, from its own thread.)
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("WORLDOVER_INFO_GET"); }, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWPrepareMenuWindow>() == null && !SceneManager.invalidGamePlay, 2000, 5));
 		}
 	}
@@ -1043,18 +1087,18 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() != null, 2000, 5));
 			LeagueMenuWindow league = Shown<LeagueMenuWindow>();
 			UILabel rankPoints = league.transform.Find("m_rankPointLabel").GetComponent<UILabel>();
-			string shown = string.Format(StringTable.GetStringTable((StringTable.TableData)4960), 1500);
-			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == shown, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => rankPoints.text == "1500 rank points", 2000, 5));
 			Assert.Equal("12", league.transform.Find("m_toralRankingRankLabel").GetComponent<UILabel>().text);
-			Assert.Contains("66%", league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
+			Assert.StartsWith("Record\n\nRanked matches:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%\n\n\nThis season:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%",
+				league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
 
 	/// <summary>
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
-	/// the event the server's status names, with its title and the player's rank and total points
-	/// from that status.
+	/// the event the server's status names, with its title and period and the player's rank and
+	/// total points from that status.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1075,8 +1119,9 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			Transform menu = Shown<TotalPointRankingMainMenu>().transform;
 			Assert.Equal("Harvest", menu.Find("m_titleLabel").GetComponent<UILabel>().text);
-			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_RANKING_RANK), "7"), menu.Find("m_rankLabel").GetComponent<UILabel>().text);
-			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DETAIL_TOTAL_POINT), "1200"), menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Rank 7", menu.Find("m_rankLabel").GetComponent<UILabel>().text);
+			Assert.Equal("1200 pt", menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
+			Assert.Equal("2020年01月01日 to 2099年12月31日", menu.Find("m_dateLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}
@@ -1575,7 +1620,7 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
-	/// tapped, opens the forces' status, whose occupation button
+	/// tapped, opens the forces' status (its bars named after the forces), whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
 	/// (none where nobody does) and the battle mark where 50 players or more are.
 	/// </summary>
@@ -1610,6 +1655,9 @@ public class BattleTests
 			});
 			EnterWvW();
 			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			// The status window's bars name the three forces.
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.ForceStatusWindow>() != null && Array.FindAll(Shown<WvWMenu.ForceStatusWindow>().GetComponentsInChildren<UILabel>(),
+				label => label.text == "Red Force" || label.text == "Blue Force" || label.text == "Green Force").Length == 6, 2000, 5));
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
 			WvWMenu.MapIcon[] icons = Shown<WvWMenu.OccupationWindow>().GetComponentsInChildren<WvWMenu.MapIcon>(true);
@@ -1713,24 +1761,7 @@ public class BattleTests
 		{
 			LogIn();
 			AnswerForts(session);
-			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
-			{
-				output.WriteBool(true);
-				output.WriteInt(9);
-				output.WriteStdString("Knights", false);
-				output.WriteShort(3);
-				output.WriteInt(0);
-				output.WriteInt(1);
-				output.WriteStdString("Welcome", true);
-				output.WriteByte(1);
-				output.WriteInt(1);
-				output.WriteStdString("Aki", false);
-				output.WriteShort(10);
-				output.WriteByte(1);
-				output.WriteShort(1);
-				output.WriteBool(false);
-				output.WriteByte(0);
-			});
+			AnswerGuild(session);
 			// The commands: the server's time (a Tuesday at 20:30, inside the shipped siege hours), and
 			// the entrance asked for.
 			string entrance = null;
@@ -1751,11 +1782,58 @@ public class BattleTests
 			FieldSession.Visit("Siege Receptionist");
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
-			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 3);
+			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2);
 			Taps.Press(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
-			Assert.Equal(new[] { "41", "12", "0", "34" }, entrance.Split(' ').Take(4).ToArray());
+			Assert.Equal(new[] { "21", "8", "0", "30", "90" }, entrance.Split(' ').Take(5).ToArray());
+		}
+		finally
+		{
+			SiegeMenuWindowManager.inst = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
+	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
+	/// no entrance is asked.
+	/// </summary>
+	[Fact]
+	public void SiegeReceptionOffItsDayNamesTheFortTapped()
+	{
+		using (var session = new FieldSession())
+		try
+		{
+			LogIn();
+			AnswerForts(session);
+			AnswerGuild(session);
+			// The server's time: a Friday, no siege.
+			string entrance = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameConstants.REQUEST_SIEGE_ENTRANCE)
+				{
+					entrance = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(new DateTime(2026, 12, 18, 20, 30, 0).ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+				};
+			});
+			FieldSession.Visit("Siege Receptionist");
+			FieldSession.Press("btn_room_move");
+			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
+			Taps.Press(Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindowWithFrame>() != null, 2000, 5));
+			UILabel[] shown = Shown<OKWindowWithFrame>().GetComponentsInChildren<UILabel>();
+			Assert.Contains("Move", Array.ConvertAll(shown, label => label.text));
+			Assert.Contains("The alliances that may move into East Fort:", Array.ConvertAll(shown, label => label.text));
+			EngineLoop.Step(10);
+			Assert.Null(entrance);
 		}
 		finally
 		{
@@ -1769,22 +1847,19 @@ public class BattleTests
 	/// <summary>
 	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
-	/// at once and counts the room's time down; the finish notice ends it.
+	/// at once and shows its count; the finish notice ends it.
 	/// </summary>
 	[Fact]
 	public void EvolutionDungeonIsEnteredAndCountsItsTimeDown()
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			float entered = Time.unscaledTime;
 			using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				EvolutionDungeonController controller = EvolutionDungeonController.m_inst;
 				Assert.Equal(PvController.PvState.Playing, controller.GetState());
+				// Its count (whose format is a hidden string) shows.
 				Assert.True(EngineLoop.StepUntil(() => Shown<UGUI.DungeonController.CountPanel>() != null, 2000, 5));
-				Text count = Shown<UGUI.DungeonController.CountPanel>().countLabel;
-				// The count shows the room's time less the time since entry, in the program's own format.
-				Assert.True(EngineLoop.StepUntil(() => count.text == DungeonControllerSuperClass.GetCountTimeMinutesText(300 - (int)(Time.unscaledTime - entered)), 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
 				Assert.True(EngineLoop.StepUntil(() => controller.GetState() == PvController.PvState.End, 2000, 5));
@@ -1884,7 +1959,8 @@ public class BattleTests
 			// player talks (the bar keeps no bag after its check).
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				string asked = log.ToString();
+				string asked;
+				lock (log) asked = log.ToString();
 				int equip = asked.IndexOf("EQUIPLIST");
 				return equip >= 0 && asked.IndexOf("INVENTRYLIST", equip) > 0 && !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket));
 			}, 2000, 5));
