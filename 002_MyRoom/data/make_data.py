@@ -1129,7 +1129,7 @@ JOB_TEXTS = [
 	("M38_1063", "Make a Guild"), ("M38_1064", "Guild name"), ("M38_1065", "Conditions"), ("M38_1067", "Cost"),
 	("M38_1068", "{0} money"), ("M38_1069", "Level {0} or higher"), ("M38_1070", "Make the guild?"), ("M38_1072", "up to 10 letters"),
 	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
-	("M38_1083", "\nName: {0}"), ("M38_1084", "Your level is enough."), ("M38_1085", "You hold enough money."), ("M38_1086", ""),
+	("M38_1083", "\nName: {0}"), ("M38_1084", "Met"), ("M38_1085", "Not met"), ("M38_1086", ""),
 	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
 	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
 	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
