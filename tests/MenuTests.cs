@@ -42,7 +42,7 @@ public class MenuTests
 	/// <summary>
 	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
 	/// itself and lists every channel's recruitments from the server, the player's own channel
-	/// first.
+	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason.
 	/// </summary>
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
@@ -59,6 +59,26 @@ public class MenuTests
 			Assert.Equal("Pawn", PartyManager.inst.acceptInfoS[0].leader_name);
 			Assert.Equal(own, PartyManager.inst.acceptInfoS[0].channel_no);
 			Assert.Equal("Rook", PartyManager.inst.acceptInfoS[1].leader_name);
+
+			PartyRecruitingBar pawn = null;
+			Assert.True(EngineLoop.StepUntil(() => (pawn = Array.Find(UnityEngine.Object.FindObjectsOfType<PartyRecruitingBar>(), (bar) => bar.AcceptInfo.leader_name == "Pawn")) != null, 2000, 5));
+			// the members of Pawn's party: Pawn (52), level 20
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_INFO_FROM_PARTY_NO_KBN, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(1);
+				output.WriteInt(52);
+				output.WriteStdString("Pawn", false);
+				output.WriteLongLong(0);
+				output.WriteInt(1);
+				output.WriteInt(20);
+			});
+			Taps.Press(pawn.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyJoinCheckWithMemberWindow>() != null && ConnectingDialogBase.Inst == null, 2000, 5));
+			FieldSession.Press("FateLabel");
+			OkWindowExec refused = null;
+			Assert.True(EngineLoop.StepUntil(() => (refused = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("Your level is outside the party's level range.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
 		}
 	}
 

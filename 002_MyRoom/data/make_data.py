@@ -1138,6 +1138,11 @@ JOB_TEXTS = [
 	("qp_rescueboard_host", "Asked by"), ("qp_rescueboard_menu1", "Rescue"), ("qp_rescueboard_menu2", "Join {0}'s rescue for {1}?"),
 	("qp_rescueboard_numformat", "{0}/{1}"), ("qp_rescueboard_reload", "Reload"), ("qp_rescueboard_report", "Report"),
 	("qp_rescueboard_roomname", "Quest"), ("qp_rescueboard_yes", "Join"),
+	# the party join check's dialogs (its numbered rows): the level refusal, the failed join, the
+	# recruitment posted
+	("567", "Cannot join"), ("568", "Your level is outside the party's level range."),
+	("572", "Could not join"), ("573", "The party could not be joined."),
+	("613", "Party recruitment"), ("616", "The recruitment was posted."),
 	("PARTY_MEMBER_COUNT", "Members {0}/{1}"), ("Party", "Party: {0}"), ("Party15", "A member joined the party."),
 	("Party16", "A member left the party."), ("Party20", "The party was dissolved."),
 	("SID_FIND_PARTY_AVE_INSPECTION", "Average strength"), ("SID_PLACEHOLDER_PARTY_PASSWORD", "Password"),
