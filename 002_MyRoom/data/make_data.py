@@ -1364,12 +1364,13 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
 		pass
-	# Field 1's slime, under the name MobManager asks for (the model, the low quality suffix and the
-	# bundles' hidden extension): its bundle holds the model's prefab, blank (the views file gives
-	# its bone tree).
+	# Field 1's slime, under the names MobManager and the monster book's preview ask for (the model,
+	# with the low quality suffix and without, and the bundles' hidden extension): each bundle holds
+	# the model's prefab, blank (the views file gives its bone tree).
 	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
-	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
-		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	for model in ("mob_slime_lm", "mob_slime"):
+		with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo("Mob/mob_slime/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The puppy's model, under the names PetViewer asks for (the model's folder and name, at the
 	# highest quality and with the low quality suffix, and the bundles' hidden extension): each
 	# bundle holds the model's prefab, blank.
