@@ -457,8 +457,10 @@ public class GrowthTests
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				EngineLoop.Step(5);
-				string ng = StringTable.GetStringTable(StringTable.TableData.INFO_WINDOW_REINCARNATION_NG);
-				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == ng));
+				// the conditions' level and cost shown, the money marked unmet when short
+				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Level 1 or higher");
+				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Pay 45000 G");
+				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not met"));
 				// The confirmation's OK tapped.
 				Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
 				if (money < 45000)
@@ -479,7 +481,8 @@ public class GrowthTests
 	/// <summary>
 	/// Job 24 (bonus skill change): the shipped bonus skill ticket used from the bag, with the
 	/// server's check passed, lists the player's learned bonus skill that may change (Keen Slash, of
-	/// the shipped bonus skill group); with the check refused it says so and lists nothing.
+	/// the shipped bonus skill group); Keen Slash tapped, changed for Keen Heal and confirmed is sent
+	/// and its change told. With the check refused it says so and lists nothing.
 	/// </summary>
 	[Fact]
 	public void BonusSkillTicketListsTheChangeableBonusSkillsAndIsRefused()
@@ -513,6 +516,30 @@ public class GrowthTests
 					&& (listed = Array.FindAll(window.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData != null)).Length > 0, 2000, 5));
 
 				Assert.Equal(new[] { 121 }, Array.ConvertAll(listed, (bar) => ((ReincarnationBonusSkillChange.SkillBar.BarMetaData)bar.MetaData).skill_item_id));
+
+				int[] sent = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_CHANGE_BONUS_SKILL, (request) =>
+				{
+					request.ReadLongLong();
+					sent = new[] { request.ReadInt(), request.ReadInt() };
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				Taps.Press(listed[0].gameObject);
+				FieldSession.Press("m_change_button");
+				ReincarnationBonusSkillChange.SkillBar heal = null;
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillTypeSelectWindow>() is ReincarnationBonusSkillChange.SkillTypeSelectWindow types
+					&& (heal = Array.Find(types.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData is ReincarnationBonusSkillChange.SkillBar.BarMetaData meta && meta.skill_item_id == 122)) != null, 2000, 5));
+				Taps.Press(heal.gameObject);
+				FieldSession.Press("m_change_button");
+				YesNoWindowWithMultiMessage ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
+				// its buttons take taps once it has started
+				EngineLoop.Step(2);
+				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+				OKWindowWithMultiMessage changed = null;
+				Assert.True(EngineLoop.StepUntil(() => (changed = UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>()) != null, 2000, 5));
+				Assert.Contains(changed.GetComponentsInChildren<UILabel>(true), (label) => label.text == "The bonus skill was changed.");
+				Assert.Equal(new[] { 121, 122 }, sent);
 			}
 		}
 	}

@@ -415,8 +415,8 @@ def system_dat():
 		# skills of Slash and Heal
 		{"skill_item_no": 103, "japanese_name": "Great Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 30},
 		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
-		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
-		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "charge0_normal_skill_id": 101, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "charge0_normal_skill_id": 102, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
 	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
@@ -1208,6 +1208,16 @@ JOB_TEXTS = [
 	("NeedAdditionalDL", "Additional Download"), ("AskYouReally", "Download the additional data now?"),
 	("DownloadCompleted", "Download Complete"), ("Completed", "The download is complete."),
 	("SystemUI8", "The connection was lost. Connect again?"),
+	# growth (issue 51): the reincarnation bonus skill change's titles, button, question and replies,
+	# and the reincarnation's conditions (level, quest, money, items) with the money's format
+	("STR_FRIEND_SELECT_0", "Change Bonus Skill"), ("STR_FRIEND_SELECT_1", "Now"), ("STR_FRIEND_SELECT_2", "Change to"),
+	("kSkillChangeText", "Change"), ("STR_MASTER_SKILL_CHANGE", "Change"),
+	("STR_MASTER_SKILL_TYPE_CHANGE_DIALOG_1", "Change the bonus skill?"), ("STR_MASTER_SKILL_TYPE_CHANGE_DIALOG_2", "One {0} is used up."),
+	("STR_MASTER_SKILL_TYPE_CHANGE_REPLY_1", "The bonus skill was changed."),
+	("STR_MASTER_SKILL_TYPE_CHANGE_REPLY_2", "The bonus skill could not be changed."),
+	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
+	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
+	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
 	# the element grant (issue 42): the window's titles and buttons and its refusals
 	("ELEMENT_GRANR_LEFT_TITLE", "Element Grant"), ("ELEMENT_GRANR_BUTTON", "Grant"),
 	("ELEMENT_GRANR_SELECT_USED_ITEM", "Choose an ore"), ("ELEMENT_GRANR_ERROR_TITLE", "Cannot Grant"),
