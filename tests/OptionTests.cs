@@ -93,9 +93,10 @@ public class OptionTests
 	}
 
 	/// <summary>
-	/// Job 22 (options): the BGM muted on the sound window and the number of players drawn changed
-	/// on the graphics window, kept with OK, are what the option window shows when it is opened
-	/// again, and its next OK keeps them.
+	/// Job 22 (options): the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
+	/// moved on by one on the sound window and the number of players drawn changed on the graphics
+	/// window, kept with OK, are what the option window shows when it is opened again, and its next
+	/// OK keeps them.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -116,8 +117,13 @@ public class OptionTests
 					CharacterTests.Tap<OptionGraphicSettingWindow>("DrawPersonNumButton");
 				}
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Sound");
-				CharacterTests.Tap<OptionSoundSettingWindow>("BGM OnOff Button");
-				EngineLoop.Step(2);
+				OptionSoundSettingWindow.VoiceLimitType limit = (OptionSoundSettingWindow.VoiceLimitType)(((int)GameSystem.inst.voiceConfig.voiceLimitType + 1) % Enum.GetValues(typeof(OptionSoundSettingWindow.VoiceLimitType)).Length);
+				OptionSoundSettingWindow.Earshot earshot = (OptionSoundSettingWindow.Earshot)(((int)GameSystem.inst.voiceConfig.earshot + 1) % Enum.GetValues(typeof(OptionSoundSettingWindow.Earshot)).Length);
+				foreach (string button in new[] { "BGM OnOff Button", "SE OnOff Button", "UiSE OnOff Button", "Voice OnOff Button", "Voice Limit Type Button", "Voice Earshot Button" })
+				{
+					CharacterTests.Tap<OptionSoundSettingWindow>(button);
+					EngineLoop.Step(2);
+				}
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 
@@ -126,8 +132,13 @@ public class OptionTests
 					options = Opened(session);
 					Assert.Equal(chosen, options.m_GraphicCom.m_Setting.personNum);
 					Assert.Equal(options.m_TextDict[chosen == OptionGraphicSettingWindow.PersonNum.LOW ? 18 : 17], Label(options.m_GraphicCom, "m_DrawPersonNumButtonLabel"));
-					Assert.True(GameSystem.inst.soundConfig.isMuteBgm);
-					Assert.Equal(options.m_TextDict[48], Label(options.m_SoundCom, "m_bgmOnOffButtonLabel"));
+					Assert.True(GameSystem.inst.soundConfig.isMuteBgm && GameSystem.inst.soundConfig.isMuteSe && GameSystem.inst.uiSoundConfig.isMuteUi && GameSystem.inst.voiceConfig.isMuteVoice);
+					foreach (string muted in new[] { "m_bgmOnOffButtonLabel", "m_seOnOffButtonLabel", "m_uiSeOnOffButtonLabel", "m_voiceOnOffButtonLabel" })
+					{
+						Assert.Equal(options.m_TextDict[48], Label(options.m_SoundCom, muted));
+					}
+					Assert.Equal(limit, GameSystem.inst.voiceConfig.voiceLimitType);
+					Assert.Equal(earshot, GameSystem.inst.voiceConfig.earshot);
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
