@@ -546,7 +546,8 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
-	/// the pets that may be sold, and the two chosen, confirmed with OK, are sent and shown as sold.
+	/// the pets that may be sold, and the two chosen on their status, confirmed with OK,
+	/// are sent and shown as sold.
 	/// </summary>
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
@@ -602,13 +603,13 @@ public class GrowthTests
 			// The locked pet is not offered.
 			PetBar[] offered = Array.FindAll(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid != 0L);
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
-			// With the detail check ticked off, each bar tapped (its click relay), a frame apart, goes
-			// to the sale.
-			Taps.Press(choose.transform.Find("m_DetailCheck").gameObject);
+			// With the detail check ticked, each bar tapped (its click relay) shows its pet's status,
+			// whose OK puts it to the sale.
 			foreach (PetBar bar in offered)
 			{
 				Taps.Press(bar.gameObject);
-				EngineLoop.Step(2);
+				FieldSession.Press("ok");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetStatusWindow>() == null, 2000, 5));
 			}
 			// The OK label's button.
 			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
@@ -619,6 +620,84 @@ public class GrowthTests
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+		}
+	}
+
+	/// <summary>
+	/// Job 25 (pet synthesis): the pet counter NPC's synthesis menu lists the pets below their top
+	/// level; the puppy 7 tapped and its synthesis chosen on its status, pet 8 added as its material
+	/// (on its status) and decided, the confirmation's synthesis sends 7 with 8 as its material and
+	/// the result shows.
+	/// </summary>
+	[Fact]
+	public void PetCounterSynthesisesTwoPets()
+	{
+		using (var session = new MenuSession())
+		{
+			session.Server.Answer(PacketType.PACKET_TYPE_ACHIEVE_CLEAR_LIST, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1012);
+				output.WriteBool(true);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (output) =>
+			{
+				output.WriteShort(2);
+				foreach (long uid in new[] { 7L, 8L })
+				{
+					output.WriteLongLong(uid);
+					output.WriteInt(1);
+					output.WriteBool(false);
+					output.WriteShort(1);
+					output.WriteInt(0);
+					output.WriteByte(0);
+					output.WriteInt(0);
+				}
+			});
+			// The synthesis (and its reckoning beforehand): level 2, 100 exp, no money.
+			var mixed = new System.Collections.Generic.List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_MIX, (request) =>
+			{
+				var sent = new System.Collections.Generic.List<long> { request.ReadLongLong() };
+				for (int count = request.ReadByte(); count > 0; count--)
+				{
+					sent.Add(request.ReadLongLong());
+				}
+				if (!request.ReadBool()) mixed.AddRange(sent);
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteBool(false);
+					output.WriteShort(2);
+					output.WriteInt(100);
+					output.WriteInt(0);
+				};
+			});
+			FieldSession.Visit("Pet Keeper");
+			PetManageWindow pets = null;
+			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+				return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
+			}, 2000, 5));
+			FieldSession.Press("Btn_Synthesis");
+			PetBar puppy = null;
+			Assert.True(EngineLoop.StepUntil(() => (puppy = Array.Find(UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>().GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == 7L)) != null, 2000, 5));
+			Taps.Press(puppy.gameObject);
+			FieldSession.Press("change");
+			MaterialPetBar material = null;
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetSynthesisMenu>() is PetSynthesisMenu menu
+				&& (material = Array.Find(menu.GetComponentsInChildren<MaterialPetBar>(), (bar) => bar.PetData.pet_uid == 8L)) != null, 2000, 5));
+			Taps.Press(material.gameObject);
+			// the material's status's OK adds it, and the menu's OK decides
+			FieldSession.Press("OK");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetStatusWindow>() == null, 2000, 5));
+			FieldSession.Press("OK");
+			FieldSession.Press("SynthesisButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetSynthesisResultWindow>() != null, 2000, 5));
+
+			Assert.Equal(new[] { 7L, 8L }, mixed.ToArray());
 		}
 	}
 
