@@ -96,7 +96,7 @@ public class OptionTests
 	/// Job 22 (options): the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
 	/// moved on by one on the sound window and the number of players drawn changed on the graphics
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
-	/// OK keeps them.
+	/// OK keeps them; its voice pack button opens the voice pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -142,6 +142,17 @@ public class OptionTests
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
+
+				// the voice pack button opens the voice pack choice, which offers no voice (the shipped
+				// pack's voice is not released to the player)
+				options = Opened(session);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Sound");
+				CharacterTests.Tap<OptionSoundSettingWindow>("Voice Pack Name Button");
+				VoiceTypeSelectWindow packs = null;
+				Assert.True(EngineLoop.StepUntil(() => (packs = UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>()) != null, 2000, 5));
+				CategoryBar[] listed = null;
+				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(packs.GetComponentsInChildren<CategoryBar>(), (bar) => bar.gameObject.activeSelf)).Length > 0, 2000, 5));
+				Assert.Equal(new[] { "No voice" }, Array.ConvertAll(listed, (bar) => bar.GetComponentInChildren<UILabel>().text));
 			}
 		}
 		finally

@@ -888,6 +888,14 @@ def growth_tables(files):
 	# version 2: number, text, level range, image), one for every level and one from level 10.
 	files["TTipsDatabin"] = table([[("readShort", n), ("readUtf8Len2", text), ("readShort", low), ("readShort", high), ("readUtf8Len1", "")]
 		for n, text, low, high in ((1, "Talk to the NPCs in town to find work.", 0, 999), (2, "Raise your skills at the skill window.", 10, 999))], version=2)
+	# Issue 51, the voice loaders joined: one voice pack, VOICE_001 (its voices' files start with its
+	# number), of one voice type: the voice (VoiceData's reader, version 2: number, file, item that
+	# releases it, random, resident, pack name) and its type (VoiceSettingsData's reader, version 1:
+	# pack, type, voice, probability, sex).
+	files["VVoiceDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "001_greeting.ogg"), ("readInt", 0), ("readByteAsBool", 0),
+		("readByteAsBool", 0), ("readUtf8Len1", "Bright Voice")]], version=2)
+	files["VVoiceSettingsDatabin"] = table([[("readUtf8Len1", "VOICE_001"), ("readUtf8Len1", "GREETING"), ("readInt", 1), ("readInt", 100),
+		("readByte", 0)]], version=1)
 	# The daily login bonus's seven days (LoginBonussData's reader, version 2: day, point, then the
 	# item, its count, shop coins and gacha tickets of the first round and of the second): a potion a
 	# day, three on the seventh.
@@ -1218,6 +1226,9 @@ JOB_TEXTS = [
 	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
 	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
 	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
+	# options (issue 51): the voice pack choice's title, buttons and its no-voice entry
+	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
+	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
 	# the element grant (issue 42): the window's titles and buttons and its refusals
 	("ELEMENT_GRANR_LEFT_TITLE", "Element Grant"), ("ELEMENT_GRANR_BUTTON", "Grant"),
 	("ELEMENT_GRANR_SELECT_USED_ITEM", "Choose an ore"), ("ELEMENT_GRANR_ERROR_TITLE", "Cannot Grant"),

@@ -230,6 +230,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
         LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
+        // Issue 51: the voice packs' voices and their types, which the option window's voice pack
+        // button and the voice sound manager read.
+        LoadVoiceData(BundleResourceLoadBin(zip, datBundle, 'V' + "VoiceData"));
+        LoadVoiceSettingsData(BundleResourceLoadBin(zip, datBundle, 'V' + "VoiceSettingsData"));
         // loaders (issue 41, h41a): the windows' help book buttons, the NPCs' web pages, the emotions'
         // effects, where sheathed weapons go, the crystal case's status rates, a first login's
         // shortcut bar and the skills' motions.
