@@ -424,8 +424,8 @@ def system_dat():
 		# skills of Slash and Heal
 		{"skill_item_no": 103, "japanese_name": "Great Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 30},
 		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
-		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "precondition_skill_item_no": [0]},
-		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [0]},
+		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "charge0_normal_skill_id": 101, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "charge0_normal_skill_id": 102, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
 	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
@@ -912,6 +912,14 @@ def growth_tables(files):
 	# version 2: number, text, level range, image), one for every level and one from level 10.
 	files["TTipsDatabin"] = table([[("readShort", n), ("readUtf8Len2", text), ("readShort", low), ("readShort", high), ("readUtf8Len1", "")]
 		for n, text, low, high in ((1, "Talk to the NPCs in town to find work.", 0, 999), (2, "Raise your skills at the skill window.", 10, 999))], version=2)
+	# Issue 51, the voice loaders joined: one voice pack, VOICE_001 (its voices' files start with its
+	# number), of one voice type: the voice (VoiceData's reader, version 2: number, file, item that
+	# releases it, random, resident, pack name) and its type (VoiceSettingsData's reader, version 1:
+	# pack, type, voice, probability, sex).
+	files["VVoiceDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "001_greeting.ogg"), ("readInt", 0), ("readByteAsBool", 0),
+		("readByteAsBool", 0), ("readUtf8Len1", "Bright Voice")]], version=2)
+	files["VVoiceSettingsDatabin"] = table([[("readUtf8Len1", "VOICE_001"), ("readUtf8Len1", "GREETING"), ("readInt", 1), ("readInt", 100),
+		("readByte", 0)]], version=1)
 	# The daily login bonus's seven days (LoginBonussData's reader, version 2: day, point, then the
 	# item, its count, shop coins and gacha tickets of the first round and of the second): a potion a
 	# day, three on the seventh.
@@ -1153,7 +1161,7 @@ JOB_TEXTS = [
 	("M38_1063", "Make a Guild"), ("M38_1064", "Guild name"), ("M38_1065", "Conditions"), ("M38_1067", "Cost"),
 	("M38_1068", "{0} money"), ("M38_1069", "Level {0} or higher"), ("M38_1070", "Make the guild?"), ("M38_1072", "up to 10 letters"),
 	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
-	("M38_1083", "\nName: {0}"), ("M38_1084", "Your level is enough."), ("M38_1085", "You hold enough money."), ("M38_1086", ""),
+	("M38_1083", "\nName: {0}"), ("M38_1084", "Met"), ("M38_1085", "Not met"), ("M38_1086", ""),
 	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
 	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
 	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
@@ -1162,6 +1170,11 @@ JOB_TEXTS = [
 	("qp_rescueboard_host", "Asked by"), ("qp_rescueboard_menu1", "Rescue"), ("qp_rescueboard_menu2", "Join {0}'s rescue for {1}?"),
 	("qp_rescueboard_numformat", "{0}/{1}"), ("qp_rescueboard_reload", "Reload"), ("qp_rescueboard_report", "Report"),
 	("qp_rescueboard_roomname", "Quest"), ("qp_rescueboard_yes", "Join"),
+	# the party join check's dialogs (its numbered rows): the level refusal, the failed join, the
+	# recruitment posted
+	("567", "Cannot join"), ("568", "Your level is outside the party's level range."),
+	("572", "Could not join"), ("573", "The party could not be joined."),
+	("613", "Party recruitment"), ("616", "The recruitment was posted."),
 	("PARTY_MEMBER_COUNT", "Members {0}/{1}"), ("Party", "Party: {0}"), ("Party15", "A member joined the party."),
 	("Party16", "A member left the party."), ("Party20", "The party was dissolved."),
 	("SID_FIND_PARTY_AVE_INSPECTION", "Average strength"), ("SID_PLACEHOLDER_PARTY_PASSWORD", "Password"),
@@ -1244,6 +1257,19 @@ JOB_TEXTS = [
 	("NeedAdditionalDL", "Additional Download"), ("AskYouReally", "Download the additional data now?"),
 	("DownloadCompleted", "Download Complete"), ("Completed", "The download is complete."),
 	("SystemUI8", "The connection was lost. Connect again?"),
+	# growth: the reincarnation bonus skill change's titles, button, question and replies,
+	# and the reincarnation's conditions (level, quest, money, items) with the money's format
+	("STR_FRIEND_SELECT_0", "Change Bonus Skill"), ("STR_FRIEND_SELECT_1", "Now"), ("STR_FRIEND_SELECT_2", "Change to"),
+	("kSkillChangeText", "Change"), ("STR_MASTER_SKILL_CHANGE", "Change"),
+	("STR_MASTER_SKILL_TYPE_CHANGE_DIALOG_1", "Change the bonus skill?"), ("STR_MASTER_SKILL_TYPE_CHANGE_DIALOG_2", "One {0} is used up."),
+	("STR_MASTER_SKILL_TYPE_CHANGE_REPLY_1", "The bonus skill was changed."),
+	("STR_MASTER_SKILL_TYPE_CHANGE_REPLY_2", "The bonus skill could not be changed."),
+	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
+	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
+	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
+	# options: the voice pack choice's title, buttons and its no-voice entry
+	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
+	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
 	# the element grant (issue 42): the window's titles and buttons and its refusals
 	("ELEMENT_GRANR_LEFT_TITLE", "Element Grant"), ("ELEMENT_GRANR_BUTTON", "Grant"),
 	("ELEMENT_GRANR_SELECT_USED_ITEM", "Choose an ore"), ("ELEMENT_GRANR_ERROR_TITLE", "Cannot Grant"),
@@ -1424,12 +1450,13 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Map"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Map", "field01_lmahidden1711728121"), "w") as z:
 		pass
-	# Field 1's slime, under the name MobManager asks for (the model, the low quality suffix and the
-	# bundles' hidden extension): its bundle holds the model's prefab, blank (the views file gives
-	# its bone tree).
+	# Field 1's slime, under the names MobManager and the monster book's preview ask for (the model,
+	# with the low quality suffix and without, and the bundles' hidden extension): each bundle holds
+	# the model's prefab, blank (the views file gives its bone tree).
 	os.makedirs(os.path.join(HERE, "Mob", "mob_slime"), exist_ok=True)
-	with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", "mob_slime_lmhidden1711728121"), "w") as z:
-		z.writestr(zipfile.ZipInfo("Mob/mob_slime/mob_slime_lm.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	for model in ("mob_slime_lm", "mob_slime"):
+		with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo("Mob/mob_slime/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The puppy's model, under the names PetViewer asks for (the model's folder and name, at the
 	# highest quality and with the low quality suffix, and the bundles' hidden extension): each
 	# bundle holds the model's prefab, blank.
