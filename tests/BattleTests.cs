@@ -113,20 +113,20 @@ public class BattleTests
 
 
 	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
-	// player on red; finished rooms carry the scores and the winner.
-	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false)
+	// player on red; finished rooms carry the scores and the winner; open from the level given.
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1)
 	{
-		WriteRoom(output, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, 0, 0, 0, lowestLevel, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
 	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, 0, 0, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, 0, 0, 0, 1, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The room on a dungeon's floor, waiting that many seconds for its start.
-	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, int wait, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The room on a dungeon's floor, waiting that many seconds for its start, open from that level.
+	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, int wait, int lowestLevel, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(42);
@@ -154,8 +154,8 @@ public class BattleTests
 		output.WriteBool(finished);
 		output.WriteInt(winTeamIndex);
 		output.WriteBool(false);
-		// No mission, no time score, open to levels 1 to 200.
-		foreach (int value in new[] { 0, 0, 1, 200 })
+		// No mission, no time score, open to levels from the lowest to 200.
+		foreach (int value in new[] { 0, 0, lowestLevel, 200 })
 		{
 			output.WriteInt(value);
 		}
@@ -470,7 +470,7 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, 1, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				CDgnController controller = CDgnController.m_inst;
 				// Frames of a tenth of a second: the wait's count shows once the room's first 5
@@ -525,7 +525,7 @@ public class BattleTests
 				output.WriteByte(0);
 				output.WriteByte(0);
 			});
-			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, 1, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				FieldSession.Visit("Reward Box");
 				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
@@ -911,15 +911,17 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
 	/// window, whose join button reserves a place in that room; the start timer counts down its
-	/// wait and the player is sent into the room.
+	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player.
 	/// </summary>
-	[Fact]
-	public void PvpRoomDetailWindowJoinsTheRoomTapped()
+	[Theory]
+	[InlineData(1)]
+	[InlineData(50)]
+	public void PvpRoomDetailWindowJoinsTheRoomTapped(int lowestLevel)
 	{
-		using (var session = new FieldSession())
+		using (var session = new FieldSession(InPartyAndGuild))
 		{
 			LogIn();
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
 				output.WriteLongLong(0);
@@ -942,11 +944,54 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
 			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
 
+			if (lowestLevel > 1)
+			{
+				Taps.Press("JoinButton");
+				Assert.False(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 200, 5));
+				Assert.Equal(0L, reserved);
+				return;
+			}
 			FieldSession.Press("JoinButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 2000, 5));
 			Assert.Equal(42L, reserved);
 			TimesTheRoom(session);
 		}
+	}
+
+	// The server's player in a party (led by the player, Ren with it) and in the guild Knights (9),
+	// as a room's join asks: the party info and the guild info.
+	static void InPartyAndGuild(GameServer.Server server)
+	{
+		server.Answer(PacketType.PACKET_TYPE_PARTY_INFO, (output) =>
+		{
+			output.WriteInt(1);
+			output.WriteInt(1);
+			output.WriteByte(2);
+			foreach (var member in new[] { (1, "Aki"), (71, "Ren") })
+			{
+				output.WriteInt(member.Item1);
+				output.WriteByte(member.Item1 == 1 ? 0 : 1);
+				output.WriteStdString(member.Item2, false);
+				output.WriteInt(1);
+				output.WriteInt(10);
+				output.WriteByte(100);
+				output.WriteByte(100);
+			}
+		});
+		server.Answer(PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, (output) =>
+		{
+			output.WriteBool(true);
+			output.WriteInt(9);
+			output.WriteStdString("Knights", false);
+			output.WriteShort(3);
+			output.WriteInt(0);
+			output.WriteInt(1);
+			output.WriteStdString("Welcome", true);
+			output.WriteByte(0);
+			output.WriteBool(false);
+			output.WriteBool(false);
+			output.WriteLongLong(0);
+		});
 	}
 
 	// The start timer of the room made or joined (42, whose wait the list gives as 30 seconds):

@@ -370,6 +370,12 @@ public class HousingTests
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
+	/// <summary>A refused tap: no yes/no asks the player for it.</summary>
+	static void NotAsked()
+	{
+		Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 20, 5));
+	}
+
 	/// <summary>The window of this kind once open and started (its buttons wired).</summary>
 	static T Opened<T>() where T : Component
 	{
@@ -1113,7 +1119,10 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
 			var menu = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(menu, "m_furniture_buy_button");
-			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_ok_button");
+			// Its OK opens once the categories show, the first one chosen.
+			var categories = Opened<MyRoom.FurnitureCategorySelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => categories.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled, 2000, 5));
+			Tap(categories, "m_ok_button");
 			var shop = Opened<MyRoom.FurnitureBuyWindow>();
 			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
@@ -1121,6 +1130,8 @@ public class HousingTests
 			EngineLoop.Step(5);
 			Taps.Press(offered[1].gameObject);
 			Assert.False(buy.is_enabled);
+			Tap(shop, "m_buy_button");
+			NotAsked();
 			Taps.Press(offered[0].gameObject);
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
@@ -1242,6 +1253,13 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
+			// The room in use is not changed to; the cancel goes back to the list.
+			Taps.Press(rooms[0].gameObject);
+			var inUse = Opened<MyRoom.RoomChangeWindow>();
+			Tap(inUse, "m_change_button");
+			NotAsked();
+			Tap(inUse, "m_cancel_button");
+			rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Taps.Press(rooms[1].gameObject);
 			Tap(Opened<MyRoom.RoomChangeWindow>(), "m_change_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1258,13 +1276,17 @@ public class HousingTests
 	/// <summary>
 	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
 	/// categories open at the room's housing level, and the recipe picked in the category chosen
-	/// is started, once the player says yes, on the first slot the server gives as empty.
+	/// is started, once the player says yes, on the first slot the server gives as empty; one gold
+	/// short of its cost, it is not.
 	/// </summary>
-	[Fact]
-	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot()
+	[Theory]
+	[InlineData(100)]
+	[InlineData(99)]
+	public void HubCraftStartsTheRecipePickedOnTheFirstEmptySlot(int held)
 	{
 		using (var session = new FieldSession())
 		{
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, held));
 			// The shipped gold category (7) and its sofa (31), made with gold only, open at level
 			// 1 (the stand-in's housing level); slots 2, 3 and 4 are given, 3 the first empty one.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_CREATE_INFO, (output) =>
@@ -1284,6 +1306,12 @@ public class HousingTests
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
 			PickTheRecipe();
 			Tap(UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>(), "m_create_button");
+			if (held < 100)
+			{
+				NotAsked();
+				Assert.Null(started);
+				return;
+			}
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 

@@ -808,7 +808,7 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
 	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
-	/// confirmed, are sent with their count.
+	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
@@ -831,6 +831,8 @@ public class ItemTests
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
 				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
+				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
+				Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConfirmConvertItemMenu>() != null, 20, 5));
 				Taps.Press(fangs.gameObject);
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
@@ -923,12 +925,13 @@ public class ItemTests
 			Assert.Equal("101x3 102x1", listed(deposit.BagItemList));
 			Assert.Equal("301x4 302x4", listed(garageListed()));
 
-			// The garage's fangs tapped: four may come out; the count taken down to one withdraws one.
+			// The garage's fangs tapped: four may come out; the count taken down to one (where the minus
+			// button hides and a fourth tap meets none) withdraws one.
 			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
 			Taps.Press(bar(drawer, 301).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("4", counted.text);
-			for (int i = 0; i < 3; i++) CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
+			for (int i = 0; i < 4; i++) CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
 			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);

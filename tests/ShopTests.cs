@@ -160,11 +160,14 @@ public class ShopTests
 
 	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
 	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
-	// send the exchange, and the result names the potion received.
-	[Fact]
-	public void TicketExchangerExchangesFangsForAPotion()
+	// send the exchange, and the result names the potion received. For one fang the exchange button
+	// takes no tap.
+	[Theory]
+	[InlineData(3)]
+	[InlineData(1)]
+	public void TicketExchangerExchangesFangsForAPotion(int fangs)
 	{
-		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 3 } };
+		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = fangs } };
 		using (var session = new FieldSession())
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
@@ -178,12 +181,17 @@ public class ShopTests
 			ItemExchange.LineupBar potion = null;
 			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<ItemExchange.LineupBar>(), bar => bar.gameObject.activeInHierarchy
 				&& bar.MetaData != null && ((ItemExchange.LineupBar.BarMetaData)bar.MetaData).itemNo == 6003)) != null, 2000, 5));
-			Assert.Equal(3, ((ItemExchange.LineupBar.BarMetaData)potion.MetaData).costItemPossessionCount);
+			Assert.Equal(fangs, ((ItemExchange.LineupBar.BarMetaData)potion.MetaData).costItemPossessionCount);
 			Taps.Press(potion.gameObject);
 			ItemExchange.StatusPreviewWindow preview = null;
 			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null, 2000, 5));
 			// Its exchange button.
 			Taps.Press(preview.transform.Find("m_ok_button").gameObject);
+			if (fangs < 2)
+			{
+				Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 20, 5));
+				return;
+			}
 			YesNoWindowWithMultiMessage confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
 			EngineLoop.Step(2);

@@ -635,7 +635,10 @@ def system_dat():
 		[("readInt", 31), ("readUtf8Len1", "Sofa"), ("readInt", 7), ("readInt", 7003), ("readInt", 60), ("readInt", 100), ("readInt", 1), ("readByte", 0)],
 		[("readInt", 32), ("readUtf8Len1", "Table"), ("readInt", 8), ("readInt", 7004), ("readInt", 60), ("readInt", 0), ("readInt", 1), ("readByte", 1),
 			("readInt", 6001), ("readInt", 3)]])
-	# The furniture shop's products: a sword rack at 500 and one at 900 (id, category, item, price).
+	# The furniture shop's category (0), open at housing level 1, and its products: a sword rack at
+	# 500 and one at 900 (id, category, item, price).
+	files["MMyRoomShopItemCategoryDatabin"] = rows_of("MyRoomShopItemCategoryData.cs", [
+		{"id": 0, "name": "Furniture", "level": 1, "start_date": "", "end_date": ""}])
 	files["MMyRoomShopItemDatabin"] = table([[("readInt", 9), ("readInt", 0), ("readInt", 1001), ("readInt", 500)],
 		[("readInt", 10), ("readInt", 0), ("readInt", 1001), ("readInt", 900)]])
 	# Up to five friends let in at housing level 1 (id, level, friends).

@@ -1208,6 +1208,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadMyRoomShopItemCategoryData(byte[] data) {
+		MyRoomShopItemCategoryData myRoomShopItemCategoryData = new MyRoomShopItemCategoryData();
+		if (!myRoomShopItemCategoryData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.myRoomShopItemCategoryData = myRoomShopItemCategoryData;
+		return true;
+	}
+
 	public static bool LoadMyRoomShopItemData(byte[] data) {
 		MyRoomShopItemData myRoomShopItemData = new MyRoomShopItemData();
 		if (!myRoomShopItemData.create(data, data.Length))

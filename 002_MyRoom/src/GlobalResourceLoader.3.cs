@@ -129,6 +129,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadMyRoomFurniturePlacementData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomFurniturePlacementData"));
         LoadMyRoomRecipeCategoryData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomRecipeCategoryData"));
         LoadMyRoomRecipeData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomRecipeData"));
+        LoadMyRoomShopItemCategoryData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomShopItemCategoryData"));
         LoadMyRoomShopItemData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomShopItemData"));
         LoadMyRoomLevelUpTableData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomLevelUpTableData"));
         LoadMyRoomModelRoomData(BundleResourceLoadBin(zip, datBundle, 'M' + "MyRoomModelRoomData"));

@@ -177,8 +177,9 @@ namespace UnityEngine
 			if (owner == null || owner.m_Placeholder == 0 || Views == null || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
 				|| !s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var place) || !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
 				return Assets.PlaceholderFor(owner, f.Name, ft);
-			// a collider is the part's own, as a button's is: a touch meets the button through it
-			if (typeof(Collider).IsAssignableFrom(ft)) return holder.GetComponent(Assets.Concrete(ft));
+			// a collider is the part's own, as a button's is: a touch meets the button through it (and so
+			// is an NGUI button, which switches that collider off)
+			if (typeof(Collider).IsAssignableFrom(ft) || typeof(UIButton).IsAssignableFrom(ft)) return holder.GetComponent(Assets.Concrete(ft));
 			return holder.PlaceholderChild(f.Name).GetComponent(Assets.Concrete(ft));
 		}
 
