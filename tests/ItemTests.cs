@@ -931,7 +931,7 @@ public class ItemTests
 			Taps.Press(bar(drawer, 301).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("4", counted.text);
-			for (int i = 0; i < 4; i++) CharacterTests.Tap<WarehouseCountOnlyWindow>("MinusButton");
+			for (int i = 0; i < 4; i++) Taps.Press("MinusButton");
 			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
