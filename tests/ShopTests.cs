@@ -167,7 +167,7 @@ public class ShopTests
 	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
 	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
 	// send the exchange, and the result names the potion received. With the one fang left, the
-	// potion's exchange button is shut.
+	// potion's exchange button is shut and takes no tap.
 	[Fact]
 	public void TicketExchangerExchangesFangsForAPotion()
 	{
@@ -210,6 +210,8 @@ public class ShopTests
 			Taps.Press(potion.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
 			Assert.False(preview.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled);
+			Taps.Press(preview.transform.Find("m_ok_button").gameObject);
+			Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 20, 5));
 		}
 	}
 
