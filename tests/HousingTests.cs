@@ -1000,7 +1000,7 @@ public class HousingTests
 			Transform list = floor.transform.Find("m_scroll_panel");
 			BarBase[] added = null;
 			Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
-			Decide(added[1].gameObject);
+			Taps.Press(added[1].gameObject);
 			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
 			MoveFloorPiece(Vector3.zero);
 			Func<int[]> publish = () =>
@@ -1072,17 +1072,6 @@ public class HousingTests
 		EngineLoop.FixedFrameTime = frame;
 		Tap(move, "m_placement_button");
 		Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.is_camera_man, 2000, 5));
-	}
-
-	/// <summary>
-	/// The player's decide key (Return) on the bar that the window's focus stands on: the focus hands
-	/// it on to the window as the bar's click (the list gives its bars no click relay).
-	/// </summary>
-	static void Decide(GameObject bar)
-	{
-		Assert.True(EngineLoop.StepUntil(() => UIFocusManager.NowFocusComponent != null && UIFocusManager.NowFocusComponent.selectedObject == bar, 2000, 5), bar.name + " not focused");
-		InputState.Down.Add(KeyCode.Return);
-		EngineLoop.Step();
 	}
 
 	/// <summary>

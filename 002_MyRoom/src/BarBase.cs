@@ -27,10 +27,16 @@ public class BarBase : UiPanelControl
 
 	/// <summary>
 	/// バーが押された時(NGUI の OnClick). 並べているリストへは UiComponentControl が伝えるので、
-	/// 派生クラスはバー自身の処理だけを足す.
+	/// 派生クラスはバー自身の処理だけを足す. A multi-type list, which gives its bars no relay, is
+	/// handed the click here: it selects the bar and runs its command.
 	/// </summary>
 	protected virtual void OnClick()
 	{
+		MultiTypeBarListManager list = parentScroll != null ? parentScroll.GetComponent<MultiTypeBarListManager>() : null;
+		if (list != null)
+		{
+			list.OnBarClick(this);
+		}
 	}
 
 	/// <summary>バーの大きさを合わせる.</summary>
