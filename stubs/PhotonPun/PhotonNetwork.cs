@@ -40,7 +40,7 @@ public static class PhotonNetwork
 
 	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
 	{
-		if (connecting || connected) return false;
+		if (connected) return false;
 		connected = true;
 		s_Player.ID = 1;
 		PhotonHandler.Post(() =>
@@ -53,9 +53,8 @@ public static class PhotonNetwork
 
 	public static void Disconnect()
 	{
-		if (!connecting && !connected) return;
+		if (!connected) return;
 		bool wasInRoom = inRoom;
-		connecting = false;
 		connected = false;
 		s_RoomName = null;
 		s_Player.ID = -1;
