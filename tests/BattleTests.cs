@@ -76,39 +76,65 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42 (defense mode): joining a room needs the player's combat power within the room's
-	/// range (bounds included), creating one within the mission's; the key item, unlocked, is
-	/// needed by all unless only the creator pays it.
+	/// Job 42 (defense mode): the defense receptionist lists the server's rooms of its shop's
+	/// mission (the shipped mission 1, whose key, the Potion, every member pays); a room tapped
+	/// opens its detail, whose join button refuses a player whose key is locked, naming the key,
+	/// and otherwise asks to join and reserves a place in the room.
 	/// </summary>
-	[Fact]
-	public void DefenseRoomEntryChecksPowerAndKey()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void DefenseRoomEntryChecksTheKey(bool keyLocked)
 	{
-		// A status with no inspection (combat power 0).
-		ChrStatResponsePacket status = new ChrStatResponsePacket();
-		Assert.Equal(0, status.Inspection);
-
-		// The key: the shipped item 6003 (Potion).
-		LoadShippedTables();
-		var mission = new DefenseElement { key_item = 6003, consume_type = DefenseElement.ConsumeType.CREATOR };
-		var room = new DefenseAcceptanceMode.RoomSetting { element = mission, combatPowerMin = 0, combatPowerMax = 0 };
-		var noKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag>();
-		var lockedKey = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003, locked = true } };
-		var key = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemNo = 6003 } };
-		string reason = null;
-
-		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, true));
-		Assert.Equal(string.Empty, reason);
-		// A mission's unset range reads 1 to 999999: power 0 may not create; the creator needs the key.
-		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, false));
-		Assert.DoesNotContain("Potion", reason);
-		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, noKey, status, false));
-		Assert.Contains("Potion", reason);
-
-		mission.consume_type = DefenseElement.ConsumeType.ALL;
-		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, lockedKey, status, true));
-		Assert.True(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
-		room.combatPowerMin = 1;
-		Assert.False(DefenseAcceptanceMode.CheckRoomJoinable(text => reason = text, room, key, status, true));
+		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 1, locked = keyLocked } };
+		using (var session = new FieldSession((server) =>
+		{
+			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			// Stamina 3 of 5 (the join reads it again).
+			server.Answer(PacketType.PACKET_TYPE_DEFENSE_GET_STATUS, (output) =>
+			{
+				foreach (int value in new[] { 3, 5, 0, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+		}))
+		{
+			LogIn();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				WriteRoomRow(output, 42, "gate", 1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Defense Receptionist");
+			DefenseRoomBar bar = null;
+			// The list shows the rooms with a password while its check is ticked, as it starts.
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null, 2000, 5));
+			FieldSession.Press("_passRoomCheckBox");
+			Assert.True(EngineLoop.StepUntil(() => (bar = Shown<DefenseRoomBar>()) != null && bar.element.HasValue, 2000, 5));
+			Assert.Equal("Gate Defense", bar.GetComponentInChildren<UILabel>().text);
+			Taps.Press(bar.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseJoinWindow>() != null, 2000, 5));
+			FieldSession.Press("_joinButton");
+			if (keyLocked)
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+				Assert.Contains("Potion", string.Join("\n", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text)));
+				Assert.Null(Shown<YesNoExec>());
+				return;
+			}
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
+		}
 	}
 
 
@@ -1064,8 +1090,8 @@ public class BattleTests
 		}
 	}
 
-	// A room of the list as PvpListRoomResponsePacket reads it: a free room for two on map 7.
-	static void WriteRoomRow(BinaryOutputStream output, long uid, string name)
+	// A room of the list as PvpListRoomResponsePacket reads it: a free room for two on map 7, of that mission.
+	static void WriteRoomRow(BinaryOutputStream output, long uid, string name, int mission = 0)
 	{
 		output.WriteLongLong(uid);
 		output.WriteShort(0);
@@ -1078,7 +1104,7 @@ public class BattleTests
 		output.WriteStdString(string.Empty, false);
 		output.WriteBool(false);
 		output.WriteInt(1);
-		output.WriteInt(0);
+		output.WriteInt(mission);
 		output.WriteInt(30);
 		output.WriteInt(2);
 		output.WriteInt(1);

@@ -222,7 +222,7 @@ FIELD_ONE_SERVICES = [
 	("NPC_SIEGE_ENTRY", "Siege Entry Clerk", {}), ("NPC_SIEGE_RECEPTION", "Siege Receptionist", {}),
 	("NPC_OCCUPIED_TOWER_ITEM_BOX", "Tower Item Box", {}), ("NPC_GUILD_WAR_PLAYROOM", "Guild War Clerk", {}),
 	("NPC_DUNGEON_SELECT", "Dungeon Guide", {}),
-	("NPC_DEFENSE_ACCEPTANCE", "Defense Receptionist", {}), ("NPC_NOBUNAGA_CHALLENGE", "Raid Challenge Clerk", {}),
+	("NPC_DEFENSE_ACCEPTANCE", "Defense Receptionist", {"value[0]": 8}), ("NPC_NOBUNAGA_CHALLENGE", "Raid Challenge Clerk", {}),
 	("NPC_TECHNIQUE_GAME", "Technical Battle Clerk", {}), ("NPC_TOTAL_POINT_RANKING", "Point Ranking Clerk", {}),
 	("NPC_INSPECTION_RANKING", "Inspection Ranking Clerk", {}), ("NPC_RANKING", "Guild Corps Ranking Clerk", {}),
 	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
@@ -806,6 +806,15 @@ def system_dat():
 		("readUtf8Len2", ""), ("readUtf8Len2", ""), ("readByte", 1)] + [("readByte", n) for n in (2, 4, 6, 8, 10)]
 		+ [("readByte", n) for n in (5, 10, 15, 20, 30)] + [("readInt", n) for n in (180, 300, 600, 900, 1200)]
 		+ [("readByte", 1), ("readInt", 10), ("readInt", 30), ("readInt", 1200), ("readInt", 30), ("readByte", 0), ("readInt", 5)]], version=4)
+	# The defense mission 1 (DefenseData's reader, version 3) of the defense receptionist's shop (8):
+	# small, for 4, 10 minutes on map 77, levels 1 to 99, every member paying its key, the Potion
+	# (6003); held all along in every language, with no music of its own and no power limit.
+	# Columns: id, name, description, category, members, time, field, shop, levels, reincarnations,
+	# key item, consumer, start and end, languages, reach, four music names, power range.
+	files["DDefenseDatabin"] = table([[("readInt", 1), ("readUtf8Len1", "Gate Defense"), ("readUtf8Len2", "Hold the gate."),
+		("readByte", 1), ("readInt", 4), ("readInt", 600), ("readInt", 77), ("readInt", 8), ("readInt", 1), ("readInt", 99),
+		("readInt", 0), ("readInt", 0), ("readInt", 6003), ("readByte", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
+		("readUtf8Len1", ""), ("readInt", 0)] + [("readUtf8Len1", "")] * 4 + [("readInt", 0), ("readInt", 0)]], version=3)
 	# The siege forts (SiegeFortsData's reader, version 0: number, name, five fields): fort 2 on
 	# fields 21 to 25, fort 3 on 41 to 45 (every field of a fort's row is a siege field, a 0 too,
 	# so each row names five).

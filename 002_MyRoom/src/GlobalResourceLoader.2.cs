@@ -1098,6 +1098,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	/// <summary>
+	/// The defense missions: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadDefenseData(byte[] data) {
+		DefenseData defenseData = new DefenseData();
+		defenseData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.defenseData = defenseData;
+		return true;
+	}
+
 	public static bool LoadNPCFilterData(byte[] data) {
 		NPCFilterData npcFilterData = new NPCFilterData();
 		if (!npcFilterData.create(data, data.Length))

@@ -118,6 +118,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadSysmotionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SysmotionData"));
         LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
         LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
+        LoadDefenseData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefenseData"));
         LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
         LoadNPCFilterData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCFilterData"));
         LoadMonsterData(BundleResourceLoadBin(zip, datBundle, 'M' + "MonsterData"));
