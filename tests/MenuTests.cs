@@ -32,6 +32,37 @@ public class MenuTests
 		}
 	}
 
+	/// <summary>
+	/// Job 16 (main menu): the entries no other test opens from the menu each open their window,
+	/// which its own close button closes, and the menu opens the next after it.
+	/// </summary>
+	[Fact]
+	public void MainMenusLeftOpenAndCloseByTheirButtons()
+	{
+		var log = new System.IO.StringWriter();
+		using (var session = new MenuSession((server) => server.LogTo = log))
+		{
+			foreach (var menu in new[] { (MainMenuExec.UIManagerKind.AVATAR, typeof(EquipSetManager), "close_button"), (MainMenuExec.UIManagerKind.QUEST, typeof(QuestOrderCategoryMenu), "bt_close_1"),
+				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, typeof(ShopBoxWindow), "ReceiveAllButton"), (MainMenuExec.UIManagerKind.STATUS_EFFECT, typeof(MyPageStatusEffectWindow), "CloseButton"),
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, typeof(PetCollectionMenu), "CloseButton") })
+			{
+				GameObject window = session.Open(menu.Item1);
+				Assert.NotNull(window);
+				Assert.NotEmpty(window.GetComponents(menu.Item2));
+				EngineLoop.StepUntil(() => ConnectingDialogBase.Inst == null && UnityEngine.Object.FindObjectOfType<EquipSetWindow>()?.AllowClick != false, 2000, 5);
+				EngineLoop.Step(20);
+				FieldSession.Press(menu.Item3);
+				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
+				Assert.True(UIManager.MainUIVisible);
+			}
+			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
+			FieldSession.Press("WindowButton_BackToGame");
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			Assert.NotNull(session.Open(MainMenuExec.UIManagerKind.PROFILE));
+		}
+	}
+
 	// The text of the window's label of that name.
 	static string Shown(Component window, string name)
 	{
