@@ -33,8 +33,9 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// Job 16 (main menu): the entries no other test opens from the menu each open their window,
-	/// which its own close button closes, and the menu opens the next after it.
+	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
+	/// the server's content: the avatar worn, the quest taken, the buff on, the information page's
+	/// login), which its own close button closes; the menu opens the next after it.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -42,19 +43,48 @@ public class MenuTests
 		var log = new System.IO.StringWriter();
 		using (var session = new MenuSession((server) => server.LogTo = log))
 		{
-			foreach (var menu in new[] { (MainMenuExec.UIManagerKind.AVATAR, typeof(EquipSetManager), "close_button"), (MainMenuExec.UIManagerKind.QUEST, typeof(QuestOrderCategoryMenu), "bt_close_1"),
-				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, typeof(ShopBoxWindow), "ReceiveAllButton"), (MainMenuExec.UIManagerKind.STATUS_EFFECT, typeof(MyPageStatusEffectWindow), "CloseButton"),
-				(MainMenuExec.UIManagerKind.PET_COLLECTS, typeof(PetCollectionMenu), "CloseButton") })
+			// The festival sword (the bag's 201) worn as the avatar's weapon; quest 3 taken; a
+			// potion's buff on.
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 7101, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			ItemTests.AnswerItemDetails(session.Server, 201);
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (output) =>
 			{
-				GameObject window = session.Open(menu.Item1);
-				Assert.NotNull(window);
-				Assert.NotEmpty(window.GetComponents(menu.Item2));
-				EngineLoop.StepUntil(() => ConnectingDialogBase.Inst == null && UnityEngine.Object.FindObjectOfType<EquipSetWindow>()?.AllowClick != false, 2000, 5);
-				EngineLoop.Step(20);
+				foreach (long uid in new[] { 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 201L }) output.WriteLongLong(uid);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(3);
+				foreach (int zero in new[] { 0, 0, 0 }) output.WriteInt(zero);
+				output.WriteLongLong(0L);
+				output.WriteBool(false);
+				foreach (int zero in new[] { 0, 0, 0 }) output.WriteInt(zero);
+				output.WriteBool(false);
+				output.WriteBool(false);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIP_BUFF_LIST, (output) =>
+			{
+				output.WriteByte(1);
+				foreach (int value in new[] { 1, 600, 0, 6003, 0, 0, 0 }) output.WriteInt(value);
+				output.WriteLongLong(0L);
+			});
+			Func<string, string, bool> shown = (name, text) => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == name && label.text == text);
+			foreach (var menu in new (MainMenuExec.UIManagerKind, Func<bool>, string)[] {
+				(MainMenuExec.UIManagerKind.AVATAR, () => shown("m_PartsNameLabel", "Festival Sword") && UnityEngine.Object.FindObjectOfType<EquipSetWindow>().AllowClick, "close_button"),
+				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
+				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => UnityEngine.Object.FindObjectOfType<ShopBoxWindow>()?.isUpdatingInfo == false, "ReceiveAllButton"),
+				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => UnityEngine.Object.FindObjectOfType<PetCollectionMenu>() != null, "CloseButton") })
+			{
+				Assert.NotNull(session.Open(menu.Item1));
+				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show");
 				FieldSession.Press(menu.Item3);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
 				Assert.True(UIManager.MainUIVisible);
 			}
+			// The information page opens no window of the menu's: the web view's login to the page.
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
 			FieldSession.Press("WindowButton_BackToGame");
