@@ -34,14 +34,39 @@ public class MenuTests
 
 	/// <summary>
 	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
-	/// the server's content: the avatar worn, the quest taken, the buff on, the information page's
-	/// login), which its own close button closes; the menu opens the next after it.
+	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
+	/// information page's login), which its own close button closes; the menu opens the next after it.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
 	{
 		var log = new System.IO.StringWriter();
-		using (var session = new MenuSession((server) => server.LogTo = log))
+		// Each mail box as the server gives it from the login on (the login asks for the unread):
+		// the system box (the shop box) holding a mail of two potions, the others empty.
+		using (var session = new MenuSession((server) =>
+		{
+			server.LogTo = log;
+			server.Answer(PacketType.PACKET_TYPE_MAIL_LOAD, (BinaryInputStream request) =>
+			{
+				byte box = request.ReadByte();
+				return (output) =>
+				{
+					output.WriteByte(box);
+					output.WriteShort(box == (int)MailGroup.SYSTEM ? 1 : 0);
+					if (box != (int)MailGroup.SYSTEM) return;
+					output.WriteLongLong(900L);
+					output.WriteInt(0);
+					output.WriteStdString("GM", false);
+					output.WriteStdString("Your purchase", true);
+					output.WriteBool(false);
+					output.WriteBool(true);
+					output.WriteInt(6003);
+					output.WriteShort(2);
+					output.WriteStdString("Potions", false);
+					output.WriteBool(false);
+				};
+			});
+		}))
 		{
 			// The festival sword (the bag's 201) worn as the avatar's weapon; quest 3 taken; a
 			// potion's buff on.
@@ -74,12 +99,12 @@ public class MenuTests
 			foreach (var menu in new (MainMenuExec.UIManagerKind, Func<bool>, string)[] {
 				(MainMenuExec.UIManagerKind.AVATAR, () => shown("m_PartsNameLabel", "Festival Sword") && UnityEngine.Object.FindObjectOfType<EquipSetWindow>().AllowClick, "close_button"),
 				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
-				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => UnityEngine.Object.FindObjectOfType<ShopBoxWindow>()?.isUpdatingInfo == false, "ReceiveAllButton"),
+				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => shown("m_ItemNameLabel", "Potion") && shown("m_ItemNumLabel", "2"), "ReceiveAllButton"),
 				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
 				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => UnityEngine.Object.FindObjectOfType<PetCollectionMenu>() != null, "CloseButton") })
 			{
-				Assert.NotNull(session.Open(menu.Item1));
-				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show");
+				Assert.True(session.Open(menu.Item1) != null);
+				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
 				FieldSession.Press(menu.Item3);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
 				Assert.True(UIManager.MainUIVisible);
@@ -89,7 +114,7 @@ public class MenuTests
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
 			FieldSession.Press("WindowButton_BackToGame");
 			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
-			Assert.NotNull(session.Open(MainMenuExec.UIManagerKind.PROFILE));
+			Assert.True(session.Open(MainMenuExec.UIManagerKind.PROFILE) != null);
 		}
 	}
 
