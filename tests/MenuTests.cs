@@ -32,6 +32,92 @@ public class MenuTests
 		}
 	}
 
+	/// <summary>
+	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
+	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
+	/// information page's login), which its own close button closes; the menu opens the next after it.
+	/// </summary>
+	[Fact]
+	public void MainMenusLeftOpenAndCloseByTheirButtons()
+	{
+		var log = new System.IO.StringWriter();
+		// Each mail box as the server gives it from the login on (the login asks for the unread):
+		// the system box (the shop box) holding a mail of two potions, the others empty.
+		using (var session = new MenuSession((server) =>
+		{
+			server.LogTo = log;
+			server.Answer(PacketType.PACKET_TYPE_MAIL_LOAD, (BinaryInputStream request) =>
+			{
+				byte box = request.ReadByte();
+				return (output) =>
+				{
+					output.WriteByte(box);
+					output.WriteShort(box == (int)MailGroup.SYSTEM ? 1 : 0);
+					if (box != (int)MailGroup.SYSTEM) return;
+					output.WriteLongLong(900L);
+					output.WriteInt(0);
+					output.WriteStdString("GM", false);
+					output.WriteStdString("Your purchase", true);
+					output.WriteBool(false);
+					output.WriteBool(true);
+					output.WriteInt(6003);
+					output.WriteShort(2);
+					output.WriteStdString("Potions", false);
+					output.WriteBool(false);
+				};
+			});
+		}))
+		{
+			// The festival sword (the bag's 201) worn as the avatar's weapon; quest 3 taken; a
+			// potion's buff on.
+			var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 7101, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
+			ItemTests.AnswerItemDetails(session.Server, 201);
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (output) =>
+			{
+				foreach (long uid in new[] { 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 201L }) output.WriteLongLong(uid);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(3);
+				foreach (int zero in new[] { 0, 0, 0 }) output.WriteInt(zero);
+				output.WriteLongLong(0L);
+				output.WriteBool(false);
+				foreach (int zero in new[] { 0, 0, 0 }) output.WriteInt(zero);
+				output.WriteBool(false);
+				output.WriteBool(false);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIP_BUFF_LIST, (output) =>
+			{
+				output.WriteByte(1);
+				foreach (int value in new[] { 1, 600, 0, 6003, 0, 0, 0 }) output.WriteInt(value);
+				output.WriteLongLong(0L);
+			});
+			Func<string, string, bool> shown = (name, text) => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == name && label.text == text);
+			foreach (var menu in new (MainMenuExec.UIManagerKind, Func<bool>, string)[] {
+				(MainMenuExec.UIManagerKind.AVATAR, () => shown("m_PartsNameLabel", "Festival Sword") && UnityEngine.Object.FindObjectOfType<EquipSetWindow>().AllowClick, "close_button"),
+				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
+				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => shown("m_ItemNameLabel", "Potion") && shown("m_ItemNumLabel", "2"), "ReceiveAllButton"),
+				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => UnityEngine.Object.FindObjectOfType<PetCollectionMenu>() != null, "CloseButton") })
+			{
+				Assert.True(session.Open(menu.Item1) != null);
+				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
+				FieldSession.Press(menu.Item3);
+				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
+				Assert.True(UIManager.MainUIVisible);
+			}
+			// The information page opens no window of the menu's: the web view's login to the page.
+			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
+			FieldSession.Press("WindowButton_BackToGame");
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			Assert.True(session.Open(MainMenuExec.UIManagerKind.PROFILE) != null);
+		}
+	}
+
 	// The text of the window's label of that name.
 	static string Shown(Component window, string name)
 	{
