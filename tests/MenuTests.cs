@@ -35,7 +35,8 @@ public class MenuTests
 	/// <summary>
 	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
-	/// information page's login), which its own close button closes; the menu opens the next after it.
+	/// pet collected, the information page's login), which its own close button closes; the menu
+	/// opens the next after it.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -95,13 +96,19 @@ public class MenuTests
 				foreach (int value in new[] { 1, 600, 0, 6003, 0, 0, 0 }) output.WriteInt(value);
 				output.WriteLongLong(0L);
 			});
+			// The pets' collection: the puppy collected, the hound not.
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_COLLECTION_LISTING, (output) =>
+			{
+				output.WriteShort(1);
+				output.WriteInt(1);
+			});
 			Func<string, string, bool> shown = (name, text) => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == name && label.text == text);
 			foreach (var menu in new (MainMenuExec.UIManagerKind, Func<bool>, string)[] {
 				(MainMenuExec.UIManagerKind.AVATAR, () => shown("m_PartsNameLabel", "Festival Sword") && UnityEngine.Object.FindObjectOfType<EquipSetWindow>().AllowClick, "close_button"),
 				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
 				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => shown("m_ItemNameLabel", "Potion") && shown("m_ItemNumLabel", "2"), "ReceiveAllButton"),
 				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
-				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => UnityEngine.Object.FindObjectOfType<PetCollectionMenu>() != null, "CloseButton") })
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => shown("m_NameLabel", "Puppy") && !shown("m_NameLabel", "Hound") && UnityEngine.Object.FindObjectsOfType<PetCollectionBar>().Length == 2, "CloseButton") })
 			{
 				Assert.True(session.Open(menu.Item1) != null);
 				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");

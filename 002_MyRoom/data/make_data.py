@@ -445,6 +445,9 @@ def system_dat():
 		+ [("readUtf8Len1", "icon_puppy"), ("readInt", cost), ("readInt", 1)] for no, name, text, rank, items, cost in (
 		(1, "Puppy", "A small dog.", 1, [("readInt", 6001), ("readShort", 2)], 500),
 		(2, "Hound", "A grown dog.", 2, [], 0))])
+	# The pets' collection (PetCollectsData's reader: the pet), the collection book's list: the puppy
+	# and the hound.
+	files["PPetCollectsDatabin"] = table([[("readInt", 1)], [("readInt", 2)]])
 	# The pets' levels (level, total exp, point, exp table): the puppy's table 1, 100 exp a level
 	# up to its top level, 10.
 	files["PPetLevelsDatabin"] = table([[("readShort", lv), ("readInt", 100 * (lv - 1)), ("readInt", 0), ("readInt", 1)] for lv in range(1, 11)])

@@ -435,6 +435,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadPetCollectsData(byte[] data) {
+		PetCollectsData petCollectsData = new PetCollectsData();
+		if (!petCollectsData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.petCollectsData = petCollectsData;
+		return true;
+	}
+
 	public static bool LoadPetLevelsData(byte[] data) {
 		PetLevelsData petLevelsData = new PetLevelsData();
 		if (!petLevelsData.Create(data))

@@ -185,6 +185,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
         LoadPetsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetsData"));
+        LoadPetCollectsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetCollectsData"));
         LoadPetLevelsData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetLevelsData"));
         LoadPetFoodItemData(BundleResourceLoadBin(zip, datBundle, 'P' + "PetFoodItemData"));
         LoadPreviewSettingData(BundleResourceLoadBin(zip, datBundle, 'P' + "PreviewSettingData"));
