@@ -93,12 +93,12 @@ public static class Taps
 		yield return null;
 	}
 
-	// Whether a touch meets the object: NGUI's camera meets it through its collider, so one whose
-	// colliders are all off, or whose NGUI button is switched off, takes none.
+	// Whether a touch meets the object: NGUI's camera meets it through its collider, so one hidden,
+	// whose colliders are all off or whose NGUI button is switched off takes none.
 	static bool Takes(GameObject button)
 	{
 		Collider[] colliders = button.GetComponents<Collider>();
-		return (colliders.Length == 0 || colliders.Any(each => each.enabled)) && button.GetComponents<UIButton>().All(each => each.isEnabled);
+		return button.activeInHierarchy && (colliders.Length == 0 || colliders.Any(each => each.enabled)) && button.GetComponents<UIButton>().All(each => each.isEnabled);
 	}
 
 	// What a touch on the object reaches: the object, or where it holds no click handler, the

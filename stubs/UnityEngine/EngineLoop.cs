@@ -111,8 +111,10 @@ namespace UnityEngine
 		}
 		static void ResetLocked()
 		{
-			// A loaded asset outlives the scenes (a script may keep it); the next load makes a fresh one.
+			// A loaded asset outlives the scenes (a script may keep it); the next load makes a fresh one,
+			// so the old ones leave the list of objects that finds scan.
 			foreach (var go in GameObject.All()) if (go.m_Transform.m_Parent == null && !go.m_IsAsset) go.DestroyNow();
+			lock (GameObject.s_All) GameObject.s_All.RemoveAll(go => go.m_Transform.root.m_GameObject.m_IsAsset);
 			Resources.Forget();
 			s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_DelayedDestroy.Clear(); s_Invokes.Clear();
 			lock (s_Posted) s_Posted.Clear();
