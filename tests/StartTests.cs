@@ -281,36 +281,39 @@ public class StartTests : IDisposable
 	}
 
 	// Job 3: a channel change in the field, opened as the main menu's channel entry opens it (the
-	// channel select in the game): the server lists channels 1 and 2; the player taps channel 2 and
-	// the login button, and the session enters the field again on channel 2.
+	// channel select in the game), in a field entered on channel 1: the server lists channels 1 (the
+	// player's own), 2 (full) and 3; the player's own and the full channel tapped take no login,
+	// channel 3 tapped and the login button enter the field again on channel 3.
 	[Fact]
 	public void ChannelSelectFromTheMenuEntersTheChannelTapped()
 	{
-		WithStart((server, log) =>
+		using (var session = new FieldSession())
 		{
-			MakeTheFirstCharacterAndEnterTheField();
-			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
+			Assert.Equal(1, NetManager.inst.channelNo);
+			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
 			{
-				output.WriteShort(2);
-				for (int no = 1; no <= 2; no++)
+				output.WriteShort(3);
+				for (int no = 1; no <= 3; no++)
 				{
 					output.WriteInt(1);
 					output.WriteInt(no);
-					output.WriteInt(0);
+					output.WriteInt(no == 2 ? 100 : 0);
 				}
 			});
 			Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.CHANNEL), 2000, 5));
-			ChannelSelectBar second = null;
-			Assert.True(EngineLoop.StepUntil(() => (second = Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2)) != null, 2000, 5));
-			Taps.Press(second.gameObject);
-			lock (log) log.GetStringBuilder().Clear();
+			ChannelSelectBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>()).Length == 3, 2000, 5));
 			Shown<ChannelSelectWindow>();
+			foreach (int refused in new[] { 1, 2 })
+			{
+				Taps.Press(Array.Find(bars, bar => bar.ChannelNo == refused).gameObject);
+				Assert.False(Taps.Press("LoginButton"));
+			}
+			Taps.Press(Array.Find(bars, bar => bar.ChannelNo == 3).gameObject);
 			FieldSession.Press("LoginButton");
-			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
-			Assert.Equal(2, server.Account.Channel);
-			Assert.Equal(2, NetManager.inst.channelNo);
-		});
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.Channel == 3 && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 10000, 5));
+			Assert.Equal(3, NetManager.inst.channelNo);
+		}
 	}
 
 	// The start's taps: start afresh, the account, error 34's OK, the terms.
