@@ -65,14 +65,16 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 8: a stun that the server pushes on the player (its condition) and a buff that breaks its
-	// weapon (the short buff push) each show their icon over the player's head.
+	// Job 8: a stun that the server pushes on the player (its condition, 3 seconds) shows its icon
+	// over the player's head, and while it lasts the stick moves the player not and the attack
+	// button sends no attack; its time over, its icon goes and the player walks and attacks again. A
+	// buff that breaks its weapon (the short buff push) shows its icon.
 	[Fact]
 	public void PushedStunAndWeaponBreakShowTheirIconsOverThePlayer()
 	{
 		using (var session = new FieldSession())
 		{
-			Play(session);
+			StringWriter log = Play(session);
 			try
 			{
 				int seat = (int)PlayerController.inst.seatId;
@@ -82,12 +84,25 @@ public class FieldPlayTests
 				{
 					output.WriteByte(seat);
 					// stun, poison, sleep, sick and silence
-					foreach (float rest in new[] { 30f, 0f, 0f, 0f, 0f })
+					foreach (float rest in new[] { 3f, 0f, 0f, 0f, 0f })
 					{
 						output.WriteJavaFloat(rest);
 					}
 				});
 				Assert.True(EngineLoop.StepUntil(() => icons() == before + 1, 500, 5), "icons " + icons());
+				float stunned = Time.time;
+				foreach (bool stun in new[] { true, false })
+				{
+					Vector3 start = session.Player.transform.position;
+					Coroutine hold = FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
+					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
+					Assert.Equal(stun, Vector3.Distance(start, session.Player.transform.position) < 0.01f);
+					lock (log) log.GetStringBuilder().Clear();
+					FieldSession.Press("_skillButtons3", 0.1f);
+					Assert.Equal(!stun, EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_INVOKESKILL"), 50, 5));
+					// the stun's time over, its icon gone
+					Assert.True(!stun || EngineLoop.StepUntil(() => icons() == before, 500, 5) && Time.time - stunned >= 3f, "icons " + icons());
+				}
 				session.Server.Push(PacketType.PACKET_TYPE_CHRBUF_MIN, (output) =>
 				{
 					output.WriteByte(seat);
@@ -108,10 +123,11 @@ public class FieldPlayTests
 						output.WriteJavaFloat(value);
 					}
 				});
-				Assert.True(EngineLoop.StepUntil(() => icons() == before + 2, 500, 5), "icons " + icons());
+				Assert.True(EngineLoop.StepUntil(() => icons() == before + 1, 500, 5), "icons " + icons());
 			}
 			finally
 			{
+				TouchButtonManager.Reset();
 				EngineLoop.FixedFrameTime = 0f;
 			}
 		}

@@ -29,7 +29,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		UpdateSetAvatarTask();
 	}
 
-	/// <summary>Per-frame work shared by every character; the own player adds its own.</summary>
+	/// <summary>Per-frame work shared by every character (its conditions' time counts down); the own player adds its own.</summary>
 	protected virtual void updateCommonTask()
 	{
 		if (!isDead)
@@ -37,6 +37,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			attackCollisionManager.Update();
 		}
 		skillContoroler.Update();
+		m_condition_manager.UpdateCondition(Time.deltaTime);
 
 		// A roll ends after its time, and its cool time counts from then.
 		if (isStepping && Time.time >= stepStartTime + currentStepTime)

@@ -86,11 +86,21 @@ public partial class PlayerController : FieldPlayerController
     /// The input of a frame: the auto-guide's while one of its nodes moves or fights, else the
     /// touch stick and a shortcut button let go this frame (a skill, the attack, a jump, a roll,
     /// an item, the skill boost or an emotion). A skill chained while another runs starts when that one ends.
+    /// A condition that forbids acting (a stun, a sleep) stops the player and takes no input.
     /// </summary>
     void UpdateControl()
     {
         if (SceneManager.invalidGamePlay || IsDead || GameSystem.inst.portraitMode)
         {
+            TouchButtonManager.ButtonRefresh();
+            return;
+        }
+        if (IsNotActionCondition())
+        {
+            if (moveDirection.x != 0f || moveDirection.z != 0f)
+            {
+                DoIdling();
+            }
             TouchButtonManager.ButtonRefresh();
             return;
         }
