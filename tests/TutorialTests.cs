@@ -1,5 +1,7 @@
+using System;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Tutorial: the tutorial NPC's step as the player's saved progress picks it, and which field
@@ -27,11 +29,30 @@ public class TutorialTests
 		FieldSession.Touch("Trainer");
 	}
 
+	// The words of the tutorial's message window once it shows.
+	static string Words()
+	{
+		Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+		return TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text;
+	}
+
+	// The tutorial's message window tapped (read to its end, it closes).
+	static void Read()
+	{
+		Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+		Assert.True(EngineLoop.StepUntil(() => !TutorialPagedMessageWindow.IsCreate(), 100));
+	}
+
 	// Job 14: the mine's trainer, touched, plays the step the player's saved progress is at (the
-	// field scene holds the tutorial manager): a player just come in gets the tutorial's canvas with
-	// its first step, the trainer's first words in the paged message window, which hold play; the
-	// window's skip button closes them, the step saves the progress at the movement lesson and
-	// closes the canvas, and play comes back.
+	// field scene holds the tutorial manager), from a player just come in to the tutorial's end: the
+	// tutorial's canvas with its first step, the trainer's first words in the paged message window,
+	// which hold play; the window's skip button closes them, the step saves the progress at the
+	// movement lesson and closes the canvas, and play comes back. Each touch then gives the next
+	// lesson, each read saving the next step: the movement lesson (not listened to, its question
+	// answered no, it ends unsaved; listened to), the attack and shortcut lessons, the menu lesson
+	// (its menu's attack button and its next button, which saves the battle lesson), whose battle
+	// question answered yes brings a monster; the monster beaten, the trainer's closing words, once
+	// read, give play back with the lobby's notice in the chat log.
 	[Fact]
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
 	{
@@ -49,46 +70,111 @@ public class TutorialTests
 
 			FieldPlayTests.Skip();
 			Assert.True(EngineLoop.StepUntil(() => canvas == null && !SceneManager.invalidGamePlay, 100));
-			Assert.Equal((int)TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS"));
+			Func<TutorialManager.TutorialProgress> saved = () => (TutorialManager.TutorialProgress)PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS");
+			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, saved());
 
 			// Touched again, the trainer gives the movement lesson: its words, tapped, ask whether to
-			// listen; listened to and tapped, the lesson saves the progress at the attack lesson.
+			// listen; not listened to, the question whether to try it answered no, the lesson ends and
+			// play comes back at the same step.
 			FieldSession.Touch("Trainer");
-			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
-			Assert.Equal("First, let us learn to move.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
-			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+			Assert.Equal("First, let us learn to move.", Words());
+			Read();
+			FieldSession.Press("Button_NG");
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+			FieldSession.Press("Button_NG");
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, saved());
+
+			// Listened to and tapped, the lesson saves the progress at the attack lesson.
+			FieldSession.Touch("Trainer");
+			Assert.Equal("First, let us learn to move.", Words());
+			Read();
 			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<TutorialSkipWindow>() != null, 100));
 			Assert.True(Taps.Press("Button_OK"));
-			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
-			Assert.Equal("Touch the ground to walk there, or drag the pad to move.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
-			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+			Assert.Equal("Touch the ground to walk there, or drag the pad to move.", Words());
+			Read();
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
-			Assert.Equal((int)TutorialManager.TutorialProgress.CONTROL_TUTORIAL_ATTACK, PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "__TUTORIAL_PROGRESS"));
-		}
-		PlayerPrefs.DeleteAll();
-	}
+			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_ATTACK, saved());
 
-	// Job 14: the mine's trainer touched at the tutorial's end (the player's saved progress) shows
-	// the tutorial's closing message from its text table (the start's data) in the tutorial's
-	// message window, holding play; once it is read, play comes back with the lobby's notice in the
-	// chat log.
-	[Fact]
-	public void TutorialNpcAtTheEndShowsTheClosingMessage()
-	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt(1 + "__TUTORIAL_PROGRESS", (int)TutorialManager.TutorialProgress.TUTORIAL_END);
-		using (var session = new FieldSession())
-		using (EnterTheMine(session))
-		{
-			TouchTheTrainer();
-			Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
-			Assert.Equal("That is all I can teach you. Go on to the town.", TutorialPagedMessageWindow.inst.GetComponentInChildren<UITextList>(true).textLabel.text);
+			// The attack and shortcut lessons.
+			FieldSession.Touch("Trainer");
+			Assert.Equal("Press the attack button to strike the monster in front of you.", Words());
+			Read();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_SHORTCUT, saved());
+			FieldSession.Touch("Trainer");
+			Assert.StartsWith("Put skills and items on the shortcut bar.", Words());
+			Read();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_RE_TUTORIAL, saved());
+
+			// The menu lesson: its attack button tells of the attack; its next button ends the menu,
+			// saving the battle lesson, and the battle question answered yes brings the monster.
+			FieldSession.Touch("Trainer");
+			FieldSession.Press("ButtonAttack");
+			Assert.Equal("Press the attack button to strike the monster in front of you.", Words());
+			Read();
+			FieldSession.Press("ButtonNext");
+			Assert.Equal("That is all about the menu. Here are some potions for the way.", Words());
+			Read();
+			Assert.Equal(TutorialManager.TutorialProgress.BATTLE_TUTORIAL, saved());
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+			Assert.Equal("Do you want to try a battle?", Object.FindObjectOfType<YesNoWindow>().MessageLabel.text);
+			FieldSession.Press("Button_OK");
+			Assert.Equal("A monster appears. Beat it with what you have learnt.", Words());
+			Read();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+
+			// The monster the server brings (its place, then its info as the client asks it), beaten
+			// by the server's hit, ends the tutorial.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRINFO, (request) =>
+			{
+				int seat = request.ReadByte();
+				session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+				{
+					output.WriteByte(seat);
+					output.WriteInt(500);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(1f);
+					output.WriteJavaFloat(1f);
+					output.WriteByte((int)GameConstants.TeamType.NONE);
+					output.WriteByte(100);
+					output.WriteShort(1);
+				});
+				return null;
+			});
+			int frames = 0;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (frames++ % 20 == 0)
+				{
+					session.Server.Push(PacketType.PACKET_TYPE_MOVE_POS, (output) =>
+					{
+						output.WriteByte(101);
+						foreach (float at in new[] { 0f, 0f, 3f })
+						{
+							output.WriteJavaFloat(at);
+						}
+					});
+				}
+				return SceneManager.mobManager.GetMobBySeatId((SeatNo)101)?.overheadPanel != null;
+			}, 2000, 5));
+			session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+			{
+				output.WriteByte(101);
+				output.WriteInt(0);
+				output.WriteInt(100);
+				output.WriteByte(0);
+			});
+			Assert.True(EngineLoop.StepUntil(() => saved() == TutorialManager.TutorialProgress.TUTORIAL_END, 200, 5));
+
+			// Touched at the end, the trainer's closing words from the tutorial's text table (the start's
+			// data) hold play; read, play comes back with the lobby's notice in the chat log.
+			FieldSession.Touch("Trainer");
+			Assert.Equal("That is all I can teach you. Go on to the town.", Words());
 			Assert.True(SceneManager.invalidGamePlay);
-
-			// The window tapped after its last page closes.
-			Taps.Press(TutorialPagedMessageWindow.inst.gameObject);
+			Read();
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
-			Assert.False(TutorialPagedMessageWindow.IsCreate());
 			ChatElement notice = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
 			Assert.Equal(ChatType.SYSTEM, notice.chat_type.type);
 			Assert.Contains(FieldSpecialInfo.SystemFieldLoby.fieldId.ToString(), notice.message);
