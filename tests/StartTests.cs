@@ -107,7 +107,8 @@ public class StartTests : IDisposable
 	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
-	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
+	// account given (after an empty password, refused, and the sign-in's waiting window cancelled)
+	// signs in with the stand-in's account and auth services and fills AccountInfo;
 	// the start then runs on to the system data's revision date, the game system's scene, the game
 	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
 	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
@@ -124,6 +125,13 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
+			// An empty password is refused (the sign-in's waiting window, which the player cancels).
+			FieldSession.Press("AccountLoginButton");
+			Assert.True(Taps.Type("m_nameInput", "13800000000"));
+			FieldSession.Press("m_OKButton");
+			Assert.Null(Taps.Shown("AccountLoginButton"));
+			FieldSession.Press("CancelButton");
+			Assert.True(string.IsNullOrEmpty(auth.garnorexID));
 			EnterTheAccount();
 			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 			Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
