@@ -250,8 +250,9 @@ public class StartTests : IDisposable
 	}
 
 	// Job 4: a second character made from character select: its empty bar opens character making,
-	// whose female button, make button, the name typed and its confirmation make the character, and
-	// character select, opened again, lists it after the first, female.
+	// whose cancel button, confirmed, goes back to character select; opened again, its female
+	// button, make button, the name typed and its confirmation make the character, and character
+	// select, opened again, lists it after the first, female.
 	[Fact]
 	public void CharacterSelectsEmptyBarMakesACharacterThatTheSelectThenLists()
 	{
@@ -261,6 +262,13 @@ public class StartTests : IDisposable
 			SignIn();
 			Shown<TitleWindowExec>();
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
+			// Making's cancel button, its question answered yes, goes back to character select.
+			Taps.Press(Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty).gameObject);
+			Shown<CharacterCreateWindowManager>();
+			// (tapped once making answers)
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("CommonButtonCancel") && UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 3000, 5));
+			Assert.True(Taps.Press("Button_OK"));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect" && UnityEngine.Object.FindObjectOfType<CharacterCreateWindowManager>() == null, 3000, 5));
 			CharacterSelectBar empty = Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty);
 			Taps.Press(empty.gameObject);
 			CharacterCreateWindowManager making = Shown<CharacterCreateWindowManager>();
