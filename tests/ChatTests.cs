@@ -77,7 +77,8 @@ public class ChatTests
 
 	// Job 15: a line said through the HUD (the chat menu's say button, the line typed on the
 	// device's keyboard) goes to the server and, as the server sends it to everyone but its
-	// sender, is filed in the own chat log under the player's number.
+	// sender, is filed in the own chat log under the player's number. Job 3: the notices that the
+	// server pushes show their values.
 	[Fact]
 	public void LineSaidThroughTheChatMenuIsSentAndFiledInTheChatLog()
 	{
@@ -95,6 +96,24 @@ public class ChatTests
 			Assert.Equal(NetManager.inst.mainPlayer.playerNo, line.character_id);
 			Assert.Equal(ChatType.SAY, line.chat_type.type);
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) { return log.ToString().Contains("PACKET_TYPE_CHAT"); } }, 200, 5));
+			// The notices the server pushes show their values: the field entry's login bonus, a drop
+			// (its line in the chat log names the item), the bag full and the daily login bonus (its
+			// day and item, the shipped day 1's potion).
+			System.Func<string[]> notices = () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(text => text.GetComponentInParent<UGUI.InformTextWindow>() != null).Select(text => text.text).ToArray();
+			Assert.Contains("You received a login bonus.", notices());
+			session.Server.Push(PacketType.PACKET_TYPE_MOBDROP_ITEM, (output) =>
+			{
+				output.WriteInt(6003);
+				output.WriteByte(0);
+			});
+			session.Server.Push(PacketType.PACKET_TYPE_INVENTORYNOTIFYFULL, (output) => { });
+			session.Server.Push(PacketType.PACKET_TYPE_EVERYDAYLOGIN_NOTIFY, (output) => output.WriteInt(1));
+			Assert.True(EngineLoop.StepUntil(() => notices().Length == 3, 200, 5), string.Join(" | ", notices()));
+			Assert.Contains(GameSystem.inst.chatDatas.allLogDatas, (each) => each.message == "You got Potion." && each.chat_type.type == ChatType.SYSTEM);
+			Assert.Equal("The item could not be obtained. Your bag is full.", notices()[1]);
+			Assert.StartsWith("Day 1 login bonus: ", notices()[2]);
+			Assert.Contains("Potion", notices()[2]);
+			Assert.EndsWith(" received.", notices()[2]);
 		}
 	}
 

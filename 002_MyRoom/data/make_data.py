@@ -1315,6 +1315,16 @@ JOB_TEXTS = [
 	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
 	# the event crafter's weapon-type change and avatar recycle bars
 	("MATERIAL_SELECT_SLOT", "Weapon Type Change"), ("MATERIAL_RECIPE_RECYCLE", "Avatar Recycle"),
+	# issue 59: the pushed notices: a drop's line ({0} the item's name, with its count), the bag-full
+	# notice (its two parts, the first also a craft's refusal), the daily login bonus's (the day of the
+	# week's COM_ITEM(day + 2), for the shipped days 1 and 2, then its two parts around the item) and a
+	# field entry's login bonus; the voice chat window's title, headers, volume, on/off and OK
+	("S_1168", "You got {0}."), ("SystemUI13", "The item could not be obtained."), ("SystemUI14", " Your bag is full."),
+	("COM_ITEM3", "Day 1"), ("COM_ITEM4", "Day 2"),
+	("SYS_LOGIN_BONUS_TEXT_PART_1", " login bonus: "), ("SYS_LOGIN_BONUS_TEXT_PART_2", " received."),
+	("ExtraLoginBonusMessage", "You received a login bonus."),
+	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
+	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
 ]
 
 
