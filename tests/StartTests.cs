@@ -107,7 +107,8 @@ public class StartTests : IDisposable
 	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
-	// account given signs in with the stand-in's account and auth services and fills AccountInfo;
+	// account given (after an empty password, refused, and the sign-in's waiting window cancelled)
+	// signs in with the stand-in's account and auth services and fills AccountInfo;
 	// the start then runs on to the system data's revision date, the game system's scene, the game
 	// server's sign-in, the main UI, the KPI event, the server version check and the terms of
 	// service, whose choice dialog waits for the player; agreed to, the start is done and the logo
@@ -124,6 +125,13 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<com.garnorex.auth.XYAuthUI>() != null, 3000, 5));
 			Assert.False(CommonApi.GetInitGameSystemTask().IsDoneInit);
 			var auth = UnityEngine.Object.FindObjectOfType<GarnorexAuth.Norvelin>();
+			// An empty password is refused (the sign-in's waiting window, which the player cancels).
+			FieldSession.Press("AccountLoginButton");
+			Assert.True(Taps.Type("m_nameInput", "13800000000"));
+			FieldSession.Press("m_OKButton");
+			Assert.Null(Taps.Shown("AccountLoginButton"));
+			FieldSession.Press("CancelButton");
+			Assert.True(string.IsNullOrEmpty(auth.garnorexID));
 			EnterTheAccount();
 			Assert.True(EngineLoop.StepUntil(() => AccountInfo.default_garnorex_id != null && AccountInfo.default_garnorex_id == auth.garnorexID, 3000, 5));
 			Assert.False(string.IsNullOrEmpty(AccountInfo.default_garnorex_token));
@@ -242,8 +250,9 @@ public class StartTests : IDisposable
 	}
 
 	// Job 4: a second character made from character select: its empty bar opens character making,
-	// whose female button, make button, the name typed and its confirmation make the character, and
-	// character select, opened again, lists it after the first, female.
+	// whose cancel button, confirmed, goes back to character select; opened again, its female
+	// button, make button, the name typed and its confirmation make the character, and character
+	// select, opened again, lists it after the first, female.
 	[Fact]
 	public void CharacterSelectsEmptyBarMakesACharacterThatTheSelectThenLists()
 	{
@@ -253,6 +262,13 @@ public class StartTests : IDisposable
 			SignIn();
 			Shown<TitleWindowExec>();
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
+			// Making's cancel button, its question answered yes, goes back to character select.
+			Taps.Press(Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty).gameObject);
+			Shown<CharacterCreateWindowManager>();
+			// (tapped once making answers)
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("CommonButtonCancel") && UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 3000, 5));
+			Assert.True(Taps.Press("Button_OK"));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect" && UnityEngine.Object.FindObjectOfType<CharacterCreateWindowManager>() == null, 3000, 5));
 			CharacterSelectBar empty = Array.Find(Listed(1), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Empty);
 			Taps.Press(empty.gameObject);
 			CharacterCreateWindowManager making = Shown<CharacterCreateWindowManager>();
@@ -281,36 +297,39 @@ public class StartTests : IDisposable
 	}
 
 	// Job 3: a channel change in the field, opened as the main menu's channel entry opens it (the
-	// channel select in the game): the server lists channels 1 and 2; the player taps channel 2 and
-	// the login button, and the session enters the field again on channel 2.
+	// channel select in the game), in a field entered on channel 1: the server lists channels 1 (the
+	// player's own), 2 (full) and 3; the player's own and the full channel tapped take no login,
+	// channel 3 tapped and the login button enter the field again on channel 3.
 	[Fact]
 	public void ChannelSelectFromTheMenuEntersTheChannelTapped()
 	{
-		WithStart((server, log) =>
+		using (var session = new FieldSession())
 		{
-			MakeTheFirstCharacterAndEnterTheField();
-			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
+			Assert.Equal(1, NetManager.inst.channelNo);
+			session.Server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
 			{
-				output.WriteShort(2);
-				for (int no = 1; no <= 2; no++)
+				output.WriteShort(3);
+				for (int no = 1; no <= 3; no++)
 				{
 					output.WriteInt(1);
 					output.WriteInt(no);
-					output.WriteInt(0);
+					output.WriteInt(no == 2 ? 100 : 0);
 				}
 			});
 			Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.CHANNEL), 2000, 5));
-			ChannelSelectBar second = null;
-			Assert.True(EngineLoop.StepUntil(() => (second = Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2)) != null, 2000, 5));
-			Taps.Press(second.gameObject);
-			lock (log) log.GetStringBuilder().Clear();
+			ChannelSelectBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>()).Length == 3, 2000, 5));
 			Shown<ChannelSelectWindow>();
+			foreach (int refused in new[] { 1, 2 })
+			{
+				Taps.Press(Array.Find(bars, bar => bar.ChannelNo == refused).gameObject);
+				Assert.False(Taps.Press("LoginButton"));
+			}
+			Taps.Press(Array.Find(bars, bar => bar.ChannelNo == 3).gameObject);
 			FieldSession.Press("LoginButton");
-			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("game PACKET_TYPE_MOBFIELD_IN"); }, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
-			Assert.Equal(2, server.Account.Channel);
-			Assert.Equal(2, NetManager.inst.channelNo);
-		});
+			Assert.True(EngineLoop.StepUntil(() => session.Server.Account.Channel == 3 && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 10000, 5));
+			Assert.Equal(3, NetManager.inst.channelNo);
+		}
 	}
 
 	// The start's taps: start afresh, the account, error 34's OK, the terms.
