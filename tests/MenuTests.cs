@@ -35,8 +35,9 @@ public class MenuTests
 	/// <summary>
 	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
-	/// pet collected, the information page's login), which its own close button closes; the menu
-	/// opens the next after it.
+	/// pet collected, the channel's own number, the information page's login), which its own close
+	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
+	/// achievement windows' too); the menu opens the next after it.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -108,13 +109,22 @@ public class MenuTests
 				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
 				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => shown("m_ItemNameLabel", "Potion") && shown("m_ItemNumLabel", "2"), "ReceiveAllButton"),
 				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
-				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => shown("m_NameLabel", "Puppy") && !shown("m_NameLabel", "Hound") && UnityEngine.Object.FindObjectsOfType<PetCollectionBar>().Length == 2, "CloseButton") })
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => shown("m_NameLabel", "Puppy") && !shown("m_NameLabel", "Hound") && UnityEngine.Object.FindObjectsOfType<PetCollectionBar>().Length == 2, "CloseButton"),
+				(MainMenuExec.UIManagerKind.STATUS, () => UnityEngine.Object.FindObjectOfType<StatusMainWindow>() != null, Module.gxn<string>(2610862332u)),
+				(MainMenuExec.UIManagerKind.MAIL, () => UnityEngine.Object.FindObjectOfType<MailMenuWindow>() != null, "Button_close"),
+				(MainMenuExec.UIManagerKind.PARTY, () => UnityEngine.Object.FindObjectOfType<PartyMenuWindow>() != null, "Close_Button"),
+				(MainMenuExec.UIManagerKind.CHANNEL, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == "m_TitleLabelCom" && label.text.Contains("(Ch." + NetManager.inst.channelNo + ")")), "CancelButton"),
+				(MainMenuExec.UIManagerKind.HELP_BOOK, () => UnityEngine.Object.FindObjectOfType<HelpBookExec>() != null, "Exit"),
+				(MainMenuExec.UIManagerKind.SKILL, () => UnityEngine.Object.FindObjectOfType<SkillMenuWindow>() != null, "CloseButton"),
+				(MainMenuExec.UIManagerKind.EMOTION, () => UnityEngine.Object.FindObjectOfType<EmotionMenuExec>() != null, Module.gxl<string>(823479523u)),
+				(MainMenuExec.UIManagerKind.ITEM_BAG, () => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null, "CloseButton"),
+				(MainMenuExec.UIManagerKind.ACHIEVE, () => UnityEngine.Object.FindObjectOfType<AchievementCategoryMenu>() != null, "Close") })
 			{
 				Assert.True(session.Open(menu.Item1) != null);
 				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
 				FieldSession.Press(menu.Item3);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
-				Assert.True(UIManager.MainUIVisible);
+				Assert.True(UIManager.MainUIVisible, menu.Item1 + " left the HUD hidden");
 			}
 			// The information page opens no window of the menu's: the web view's login to the page.
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
