@@ -145,7 +145,8 @@ public class MenuTests
 	/// <summary>
 	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
 	/// itself and lists every channel's recruitments from the server, the player's own channel
-	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason.
+	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason, and the join
+	/// check's back returns to the menu, whose making panel posts a recruitment of the player's own.
 	/// </summary>
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
@@ -182,6 +183,33 @@ public class MenuTests
 			OkWindowExec refused = null;
 			Assert.True(EngineLoop.StepUntil(() => (refused = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 			Assert.Equal("Your level is outside the party's level range.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+
+			// The refusal's OK shows the join check again, whose back returns to the menu.
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("OtherLabel");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyJoinCheckWithMemberWindow>() == null && ConnectingDialogBase.Inst == null, 2000, 5));
+			// A party made: the making panel's recruitment (five more members, any level), posted by
+			// the recruitment check's OK.
+			(bool, int, int) posted = default;
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHANGE_ACCEPT_ALL_CHANNEL, (BinaryInputStream request) =>
+			{
+				posted = (request.ReadBool(), request.ReadByte(), request.ReadByte());
+				return null;
+			});
+			// (the search button back to the list, on which the recruit button is not shown)
+			FieldSession.Press("Partycreate_Button");
+			FieldSession.Press("PartySearch_Button");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("Recruitment_Button") == null && pawn.gameObject.activeInHierarchy && ConnectingDialogBase.Inst == null, 2000, 5));
+			FieldSession.Press("Partycreate_Button");
+			FieldSession.Press("Recruitment_Button");
+			FieldSession.Press("FateLabel");
+			OkWindowExec made = null;
+			Assert.True(EngineLoop.StepUntil(() => (made = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("The recruitment was posted.", made.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			Assert.Equal((true, 5, 1), posted);
+			Assert.True(PartyManager.inst.recruitFlag);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 
