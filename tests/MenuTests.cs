@@ -37,7 +37,8 @@ public class MenuTests
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
 	/// pet collected, the channel's own number, the information page's login), which its own close
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
-	/// achievement windows' too); the menu opens the next after it.
+	/// achievement windows' too); the menu opens the next after it. With no guild, the guild entry
+	/// says so.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -126,6 +127,13 @@ public class MenuTests
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
 				Assert.True(UIManager.MainUIVisible, menu.Item1 + " left the HUD hidden");
 			}
+			// With no guild (the server's guild has no master) the guild entry says the guild is gone.
+			session.Open(MainMenuExec.UIManagerKind.GUILD);
+			OkWindowExec gone = null;
+			Assert.True(EngineLoop.StepUntil(() => (gone = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("Your guild was dissolved.", gone.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			// The information page opens no window of the menu's: the web view's login to the page.
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());

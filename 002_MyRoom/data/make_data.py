@@ -1315,6 +1315,12 @@ JOB_TEXTS = [
 	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
 	# the event crafter's weapon-type change and avatar recycle bars
 	("MATERIAL_SELECT_SLOT", "Weapon Type Change"), ("MATERIAL_RECIPE_RECYCLE", "Avatar Recycle"),
+	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
+	# the notice of a guild that was dissolved (the guild menu's entry with no guild)
+	("CA_919", "Guild Status"), ("CA_920", "Active Skills"), ("CA_921", "Close"), ("CA_922", "Level Up"),
+	("CA_923", "Guild Lv "), ("CA_924", "Guild Styles"), ("CA_925", "Details"),
+	("GUIDETYLE_AUTODELTET_TITLE", "Guild dissolved"),
+	("GUIDETYLE_AUTODELTET_COMMENT", "Your guild was dissolved."),
 ]
 
 
