@@ -323,6 +323,9 @@ def system_dat():
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
+		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
