@@ -631,6 +631,38 @@ public class GrowthTests
 	}
 
 	/// <summary>
+	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
+	/// the pet counter NPC offers the first pet's gift, the shipped puppy; taken through its status
+	/// and the confirmation, its draw is sent and the pet is received.
+	/// </summary>
+	[Fact]
+	public void PetKeeperGivesTheFirstPet()
+	{
+		using (var session = new MenuSession())
+		{
+			int drawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_DRAW_SPQCIAL_EVENT, (request) =>
+			{
+				drawn = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Pet Keeper");
+			FieldSession.Press("ComfirmationButton");
+			PetGiftWindow gift = null;
+			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null && Array.Exists(gift.GetComponentsInChildren<PetBar>(), (bar) => Label(bar, "m_NameLabel") == "Puppy"), 2000, 5));
+			// The status's OK, then the confirmation's.
+			FieldSession.Press(PetStatusWindow.ACTION_OK);
+			Assert.True(EngineLoop.StepUntil(() => !gift.gameObject.activeSelf, 2000, 5));
+			EngineLoop.Step(2);
+			FieldSession.Press(PetStatusWindow.ACTION_OK);
+			OkWindowExec received = null;
+			Assert.True(EngineLoop.StepUntil(() => (received = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("The pet was received.", Label(received, "m_MessageLbel"));
+			Assert.Equal(1, drawn);
+		}
+	}
+
+	/// <summary>
 	/// Job 25 (pet synthesis): the pet counter NPC's synthesis menu lists the pets below their top
 	/// level; the puppy 7 tapped and its synthesis chosen on its status, pet 8 added as its material
 	/// (on its status) and decided, the confirmation's synthesis sends 7 with 8 as its material and

@@ -326,6 +326,8 @@ def system_dat():
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the first pet's gift (issue 60): the pets offered, the puppy
+		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -1324,6 +1326,9 @@ JOB_TEXTS = [
 	("CA_923", "Guild Lv "), ("CA_924", "Guild Styles"), ("CA_925", "Details"),
 	("GUIDETYLE_AUTODELTET_TITLE", "Guild dissolved"),
 	("GUIDETYLE_AUTODELTET_COMMENT", "Your guild was dissolved."),
+	# the first pet's gift: its window, its status and confirmation, and the pet received
+	("PET_GIFT_TITLE", "Pet Gift"), ("PET_GIFT_TEXT", "Choose your first pet."), ("PET_GIFT_STATUS_TEXT", "Take this pet?"),
+	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
 ]
 
 
