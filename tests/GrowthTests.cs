@@ -457,8 +457,9 @@ public class GrowthTests
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				EngineLoop.Step(5);
-				// the conditions' level and cost shown, the money marked unmet when short
+				// the conditions' level and cost shown, the level marked met, the money marked unmet when short
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Level 1 or higher");
+				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Met");
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Pay 45000 G");
 				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not met"));
 				// The confirmation's OK tapped.

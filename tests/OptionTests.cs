@@ -153,6 +153,25 @@ public class OptionTests
 				CategoryBar[] listed = null;
 				Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(packs.GetComponentsInChildren<CategoryBar>(), (bar) => bar.gameObject.activeSelf)).Length > 0, 2000, 5));
 				Assert.Equal(new[] { "No voice" }, Array.ConvertAll(listed, (bar) => bar.GetComponentInChildren<UILabel>().text));
+				// Its shop button opens the AC shop, whose back returns to it; its close keeps the pack;
+				// opened again, its decide takes the pack chosen, no voice, which the sound window shows.
+				FieldSession.Press("LabelMiddle");
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null && ConnectingDialogBase.Inst == null && !AcShopManager.Inst.IsClick, 3000, 5));
+				FieldSession.Press("BackFlame");
+				FieldSession.Press("ButtonYes");
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null && packs.gameObject.activeSelf, 2000, 5));
+				FieldSession.Press("LabelRight");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>() == null, 2000, 5));
+				string pack = options.m_SoundCom.m_Setting.voicePack;
+				Assert.NotEqual(VoiceSoundManager.NONE_VOICEPACK, pack);
+				FieldSession.Press("Voice Pack Name Button");
+				Assert.True(EngineLoop.StepUntil(() => (packs = UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>()) != null
+					&& (listed = Array.FindAll(packs.GetComponentsInChildren<CategoryBar>(), (bar) => bar.gameObject.activeSelf)).Length > 0 && ConnectingDialogBase.Inst == null, 2000, 5));
+				Taps.Press(listed[0].gameObject);
+				FieldSession.Press("LabelLeft");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>() == null, 2000, 5));
+				Assert.Equal(VoiceSoundManager.NONE_VOICEPACK, options.m_SoundCom.m_Setting.voicePack);
+				Assert.Equal("No voice", Label(options.m_SoundCom, "m_voicePackNameButtonLabel"));
 			}
 		}
 		finally

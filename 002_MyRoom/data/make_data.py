@@ -1329,6 +1329,8 @@ JOB_TEXTS = [
 	# the first pet's gift: its window, its status and confirmation, and the pet received
 	("PET_GIFT_TITLE", "Pet Gift"), ("PET_GIFT_TEXT", "Choose your first pet."), ("PET_GIFT_STATUS_TEXT", "Take this pet?"),
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
+	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
+	("COMMON_NOT", "Met"), ("1475", "No voice"),
 ]
 
 
