@@ -457,8 +457,9 @@ public class GrowthTests
 				ReincarnationConfirmationWindow confirm = null;
 				Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<ReincarnationConfirmationWindow>()) != null && confirm.gameObject.activeSelf, 2000, 5));
 				EngineLoop.Step(5);
-				// the conditions' level and cost shown, the money marked unmet when short
+				// the conditions' level and cost shown, the level marked met, the money marked unmet when short
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Level 1 or higher");
+				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Met");
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Pay 45000 G");
 				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not met"));
 				// The confirmation's OK tapped.
@@ -627,6 +628,38 @@ public class GrowthTests
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+		}
+	}
+
+	/// <summary>
+	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
+	/// the pet counter NPC offers the first pet's gift, the shipped puppy; taken through its status
+	/// and the confirmation, its draw is sent and the pet is received.
+	/// </summary>
+	[Fact]
+	public void PetKeeperGivesTheFirstPet()
+	{
+		using (var session = new MenuSession())
+		{
+			int drawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_DRAW_SPQCIAL_EVENT, (request) =>
+			{
+				drawn = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Pet Keeper");
+			FieldSession.Press("ComfirmationButton");
+			PetGiftWindow gift = null;
+			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null && Array.Exists(gift.GetComponentsInChildren<PetBar>(), (bar) => Label(bar, "m_NameLabel") == "Puppy"), 2000, 5));
+			// The status's OK, then the confirmation's.
+			FieldSession.Press(PetStatusWindow.ACTION_OK);
+			Assert.True(EngineLoop.StepUntil(() => !gift.gameObject.activeSelf, 2000, 5));
+			EngineLoop.Step(2);
+			FieldSession.Press(PetStatusWindow.ACTION_OK);
+			OkWindowExec received = null;
+			Assert.True(EngineLoop.StepUntil(() => (received = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("The pet was received.", Label(received, "m_MessageLbel"));
+			Assert.Equal(1, drawn);
 		}
 	}
 

@@ -35,8 +35,10 @@ public class MenuTests
 	/// <summary>
 	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
-	/// pet collected, the information page's login), which its own close button closes; the menu
-	/// opens the next after it.
+	/// pet collected, the channel's own number, the information page's login), which its own close
+	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
+	/// achievement windows' too); the menu opens the next after it. With no guild, the guild entry
+	/// says so.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -108,14 +110,30 @@ public class MenuTests
 				(MainMenuExec.UIManagerKind.QUEST, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<QuestBar>(), (bar) => bar.ListMenuItem.Children?.Exists((item) => item.QuestElement.quest_id == 3) == true), "bt_close_1"),
 				(MainMenuExec.UIManagerKind.SHOP_MAIL_BOX, () => shown("m_ItemNameLabel", "Potion") && shown("m_ItemNumLabel", "2"), "ReceiveAllButton"),
 				(MainMenuExec.UIManagerKind.STATUS_EFFECT, () => shown("m_EffectLabel", "Potion"), "CloseButton"),
-				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => shown("m_NameLabel", "Puppy") && !shown("m_NameLabel", "Hound") && UnityEngine.Object.FindObjectsOfType<PetCollectionBar>().Length == 2, "CloseButton") })
+				(MainMenuExec.UIManagerKind.PET_COLLECTS, () => shown("m_NameLabel", "Puppy") && !shown("m_NameLabel", "Hound") && UnityEngine.Object.FindObjectsOfType<PetCollectionBar>().Length == 2, "CloseButton"),
+				(MainMenuExec.UIManagerKind.STATUS, () => UnityEngine.Object.FindObjectOfType<StatusMainWindow>() != null, Module.gxn<string>(2610862332u)),
+				(MainMenuExec.UIManagerKind.MAIL, () => UnityEngine.Object.FindObjectOfType<MailMenuWindow>() != null, "Button_close"),
+				(MainMenuExec.UIManagerKind.PARTY, () => UnityEngine.Object.FindObjectOfType<PartyMenuWindow>() != null, "Close_Button"),
+				(MainMenuExec.UIManagerKind.CHANNEL, () => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == "m_TitleLabelCom" && label.text.Contains("(Ch." + NetManager.inst.channelNo + ")")), "CancelButton"),
+				(MainMenuExec.UIManagerKind.HELP_BOOK, () => UnityEngine.Object.FindObjectOfType<HelpBookExec>() != null, "Exit"),
+				(MainMenuExec.UIManagerKind.SKILL, () => UnityEngine.Object.FindObjectOfType<SkillMenuWindow>() != null, "CloseButton"),
+				(MainMenuExec.UIManagerKind.EMOTION, () => UnityEngine.Object.FindObjectOfType<EmotionMenuExec>() != null, Module.gxl<string>(823479523u)),
+				(MainMenuExec.UIManagerKind.ITEM_BAG, () => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null, "CloseButton"),
+				(MainMenuExec.UIManagerKind.ACHIEVE, () => UnityEngine.Object.FindObjectOfType<AchievementCategoryMenu>() != null, "Close") })
 			{
 				Assert.True(session.Open(menu.Item1) != null);
 				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
 				FieldSession.Press(menu.Item3);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
-				Assert.True(UIManager.MainUIVisible);
+				Assert.True(UIManager.MainUIVisible, menu.Item1 + " left the HUD hidden");
 			}
+			// With no guild (the server's guild has no master) the guild entry says the guild is gone.
+			session.Open(MainMenuExec.UIManagerKind.GUILD);
+			OkWindowExec gone = null;
+			Assert.True(EngineLoop.StepUntil(() => (gone = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("Your guild was dissolved.", gone.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			// The information page opens no window of the menu's: the web view's login to the page.
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.INFORMATION) == null);
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
@@ -135,7 +153,8 @@ public class MenuTests
 	/// <summary>
 	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
 	/// itself and lists every channel's recruitments from the server, the player's own channel
-	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason.
+	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason, and the join
+	/// check's back returns to the menu, whose making panel posts a recruitment of the player's own.
 	/// </summary>
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
@@ -172,6 +191,33 @@ public class MenuTests
 			OkWindowExec refused = null;
 			Assert.True(EngineLoop.StepUntil(() => (refused = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 			Assert.Equal("Your level is outside the party's level range.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+
+			// The refusal's OK shows the join check again, whose back returns to the menu.
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("OtherLabel");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyJoinCheckWithMemberWindow>() == null && ConnectingDialogBase.Inst == null, 2000, 5));
+			// A party made: the making panel's recruitment (five more members, any level), posted by
+			// the recruitment check's OK.
+			(bool, int, int) posted = default;
+			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHANGE_ACCEPT_ALL_CHANNEL, (BinaryInputStream request) =>
+			{
+				posted = (request.ReadBool(), request.ReadByte(), request.ReadByte());
+				return null;
+			});
+			// (the search button back to the list, on which the recruit button is not shown)
+			FieldSession.Press("Partycreate_Button");
+			FieldSession.Press("PartySearch_Button");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("Recruitment_Button") == null && pawn.gameObject.activeInHierarchy && ConnectingDialogBase.Inst == null, 2000, 5));
+			FieldSession.Press("Partycreate_Button");
+			FieldSession.Press("Recruitment_Button");
+			FieldSession.Press("FateLabel");
+			OkWindowExec made = null;
+			Assert.True(EngineLoop.StepUntil(() => (made = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("The recruitment was posted.", made.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			Assert.Equal((true, 5, 1), posted);
+			Assert.True(PartyManager.inst.recruitFlag);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 

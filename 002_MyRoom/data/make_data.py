@@ -323,6 +323,11 @@ def system_dat():
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
+		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the first pet's gift (issue 60): the pets offered, the puppy
+		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -1325,6 +1330,17 @@ JOB_TEXTS = [
 	("ExtraLoginBonusMessage", "You received a login bonus."),
 	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
 	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
+	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
+	# the notice of a guild that was dissolved (the guild menu's entry with no guild)
+	("CA_919", "Guild Status"), ("CA_920", "Active Skills"), ("CA_921", "Close"), ("CA_922", "Level Up"),
+	("CA_923", "Guild Lv "), ("CA_924", "Guild Styles"), ("CA_925", "Details"),
+	("GUIDETYLE_AUTODELTET_TITLE", "Guild dissolved"),
+	("GUIDETYLE_AUTODELTET_COMMENT", "Your guild was dissolved."),
+	# the first pet's gift: its window, its status and confirmation, and the pet received
+	("PET_GIFT_TITLE", "Pet Gift"), ("PET_GIFT_TEXT", "Choose your first pet."), ("PET_GIFT_STATUS_TEXT", "Take this pet?"),
+	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
+	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
+	("COMMON_NOT", "Met"), ("1475", "No voice"),
 ]
 
 
