@@ -868,8 +868,9 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made five times (the most the bag's ten fangs make, set by its count window's
-	/// max button) and confirmed, sends the recipe's five crafts, each with the fangs of the bag.
+	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
+	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
+	/// crafts, each with the fangs of the bag.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
@@ -927,13 +928,16 @@ public class ItemTests
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
-				CharacterTests.Tap<CountWindow>("OK", window =>
-					Assert.Equal("5", window.transform.Find("countIntput/m_Input").GetComponent<UIInput>().label.text));
+				UILabel count = UnityEngine.Object.FindObjectOfType<CountWindow>().transform.Find("countIntput/m_Input").GetComponent<UIInput>().label;
+				Assert.Equal("5", count.text);
+				// The min button brings it back to one, the up arrow twice to three, the down arrow to two.
+				foreach (string arrow in new[] { "MinButton", "ButtonUp", "ButtonUp", "ButtonDown" }) FieldSession.Press(arrow);
+				CharacterTests.Tap<CountWindow>("OK", window => Assert.Equal("2", count.text));
 				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => used != null, 2000, 5));
 				Assert.Equal(40, recipe);
-				// Five crafts, each from the bag's stack of fangs.
-				Assert.Equal(5, used.Count);
+				// Two crafts, each from the bag's stack of fangs.
+				Assert.Equal(2, used.Count);
 				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
 			}
 			finally

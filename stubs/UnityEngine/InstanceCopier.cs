@@ -157,7 +157,7 @@ namespace UnityEngine
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
-					: typeof(Object).IsAssignableFrom(ft) ? PlacedPart(owner, t, f, ft)
+					: typeof(Object).IsAssignableFrom(ft) ? PlacedPart(owner, Views != null && s_ViewValues.ContainsKey(o.GetType().FullName + " " + f.Name) ? o.GetType() : t, f, ft)
 					: nested ? Activator.CreateInstance(ft) : null);
 				if (v == null) continue;
 				if (nested)
@@ -169,7 +169,9 @@ namespace UnityEngine
 		// A blank prefab's part: hung where the views file places it ("Script field path": on that part
 		// of the script's object, as a button's label on its button, where the code climbs from the
 		// label to the button; an object field is that part itself, as a button named as the window's
-		// clicks name it, and a collider is on it), else as Assets.PlaceholderFor hangs it.
+		// clicks name it, and a collider is on it), else as Assets.PlaceholderFor hangs it. A script's own
+		// line places a field of its base script where the base's line would not (a count input kind
+		// whose clicks name its arrows otherwise).
 		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
 		{
 			if (ft == typeof(GameObject) && owner != null && owner.m_Placeholder > 0 && Views != null
