@@ -1144,26 +1144,30 @@ public class ItemTests
 	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
 	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
-	/// the items offered.
+	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
+	/// view; a second trade (Mira's) accepted opens its preparation with its partner.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
 	{
 		using (var session = new FieldSession())
 		{
-			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
+			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
+			// then one from player 8; no other list holds any.
+			long refused = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
 				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
 				return (output) =>
 				{
-					output.WriteByte(forMe ? 1 : 0);
-					if (forMe)
+					var offers = forMe ? (refused == 0 ? new[] { (601L, 7) } : new[] { (602L, 8) }) : new (long, int)[0];
+					output.WriteByte((byte)offers.Length);
+					foreach (var (no, owner) in offers)
 					{
-						output.WriteLongLong(601L);
+						output.WriteLongLong(no);
 						output.WriteLongLong(0L);
 						output.WriteLongLong(0L);
-						output.WriteInt(7);
+						output.WriteInt(owner);
 						output.WriteInt(1);
 						output.WriteInt(100);
 						output.WriteInt(5);
@@ -1178,13 +1182,20 @@ public class ItemTests
 					output.WriteBool(false);
 				};
 			});
+			// A refusal names the trade twice.
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_EXCHANGE, (BinaryInputStream request) =>
+			{
+				refused = request.ReadLongLong();
+				Assert.Equal(refused, request.ReadLongLong());
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
 			{
 				int partner = request.ReadInt();
 				return (output) =>
 				{
 					output.WriteInt(partner);
-					output.WriteStdString("Rook", false);
+					output.WriteStdString(partner == 7 ? "Rook" : "Mira", false);
 					output.WriteByte(1);
 					output.WriteShort(20);
 					output.WriteInt(0);
@@ -1217,6 +1228,28 @@ public class ItemTests
 				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
 				Assert.Equal(2, fangs.Bag.Value.itemCount);
+
+				// Refused and confirmed: the refusal names the trade, and its notice closed, the
+				// menu lists the next trade offered.
+				FieldSession.Press("hidden3542977709");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.Equal(601L, refused);
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
+					&& label("NameLabel").text == "Mira", 2000, 5));
+				// The send button shows the send view in place of the receive view, the receive button the list again.
+				FieldSession.Press("TransmissionButton");
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null, 2000, 5));
+				FieldSession.Press("ReceiveButton");
+				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Mira"
+					&& !menu.IsPushButton, 2000, 5));
+				// Accepted and confirmed: the trade's preparation opens with its partner.
+				Taps.Press(bar.gameObject);
+				FieldSession.Press("hidden3225062297");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() != null
+					&& UnityEngine.Object.FindObjectOfType<TradePartnerContentWindow>() is TradePartnerContentWindow partner
+					&& partner.transform.Find("AddressLabel").GetComponent<UILabel>().text == "Mira" && UnityEngine.Object.FindObjectOfType<TradeReplyWindow>() == null, 2000, 5));
 			}
 		}
 	}
