@@ -36,14 +36,16 @@ public class MenuTests
 	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
 	/// pet collected, the information page's login), which its own close button closes; the menu
-	/// opens the next after it.
+	/// opens the next after it. The shop box's item, tapped and received, is asked for and shown
+	/// received by its name and count.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
 	{
 		var log = new System.IO.StringWriter();
 		// Each mail box as the server gives it from the login on (the login asks for the unread):
-		// the system box (the shop box) holding a mail of two potions, the others empty.
+		// the system box (the shop box) holding a mail of two potions until they are received, the others empty.
+		string gained = null;
 		using (var session = new MenuSession((server) =>
 		{
 			server.LogTo = log;
@@ -53,8 +55,8 @@ public class MenuTests
 				return (output) =>
 				{
 					output.WriteByte(box);
-					output.WriteShort(box == (int)MailGroup.SYSTEM ? 1 : 0);
-					if (box != (int)MailGroup.SYSTEM) return;
+					output.WriteShort(box == (int)MailGroup.SYSTEM && gained == null ? 1 : 0);
+					if (box != (int)MailGroup.SYSTEM || gained != null) return;
 					output.WriteLongLong(900L);
 					output.WriteInt(0);
 					output.WriteStdString("GM", false);
@@ -102,6 +104,12 @@ public class MenuTests
 				output.WriteShort(1);
 				output.WriteInt(1);
 			});
+			// A mail's item received: its box, mail and count.
+			session.Server.Answer(PacketType.PACKET_TYPE_MAIL_GAIN_ITEM, (BinaryInputStream request) =>
+			{
+				gained = request.ReadByte() + " " + request.ReadLongLong() + " " + request.ReadShort();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			Func<string, string, bool> shown = (name, text) => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), (label) => label.name == name && label.text == text);
 			foreach (var menu in new (MainMenuExec.UIManagerKind, Func<bool>, string)[] {
 				(MainMenuExec.UIManagerKind.AVATAR, () => shown("m_PartsNameLabel", "Festival Sword") && UnityEngine.Object.FindObjectOfType<EquipSetWindow>().AllowClick, "close_button"),
@@ -112,6 +120,15 @@ public class MenuTests
 			{
 				Assert.True(session.Open(menu.Item1) != null);
 				Assert.True(EngineLoop.StepUntil(() => menu.Item2() && ConnectingDialogBase.Inst == null, 2000, 5), menu.Item1 + " did not show the server's content");
+				if (menu.Item1 == MainMenuExec.UIManagerKind.SHOP_MAIL_BOX)
+				{
+					Taps.Press(UnityEngine.Object.FindObjectOfType<ShopBoxItemBar>().gameObject);
+					FieldSession.Press("ReceiptButton");
+					Assert.True(EngineLoop.StepUntil(() => shown("m_MessageLbel", "Received Potion×2."), 2000, 5));
+					Assert.Equal((int)MailGroup.SYSTEM + " 900 2", gained);
+					FieldSession.Press("ComfirmationButton");
+					Assert.True(EngineLoop.StepUntil(() => !shown("m_ItemNameLabel", "Potion") && ConnectingDialogBase.Inst == null, 2000, 5));
+				}
 				FieldSession.Press(menu.Item3);
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
 				Assert.True(UIManager.MainUIVisible);

@@ -1084,6 +1084,16 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# the shop box (issue 61): its detail's captions, a mail's item received (its name and count, a
+	# voice's, a pet's or a piece of furniture's name) and the refusals
+	("STRING_TABLE_STATUS_MES_4_398", "Receive"), ("STRING_TABLE_MESSAGE_MES_0_19", "Count"),
+	("STRING_TABLE_MESSAGE_MES_0_22", "Your purchase has arrived."), ("STRING_TABLE_MESSAGE_MES_0_34", "A pet has arrived."),
+	("STRING_TABLE_MESSAGE_MES_0_35", "A piece of furniture has arrived."), ("STRING_TABLE_SHOP_2571", "Received"),
+	("STRING_TABLE_MESSAGE_MES_0_71", "Received {0}."), ("STRING_TABLE_SHOP_2586", "The voice {0} was received."),
+	("STRING_TABLE_STATUS_MES_3924", "The pet {0} was received."), ("STRING_TABLE_MESSAGE_MES_0_37", "The furniture {0} was received."),
+	("STRING_TABLE_STATUS_MES_1678", "Could not receive"), ("STRING_TABLE_STATUS_MES_3685", "Your bag is full."),
+	("STRING_TABLE_STATUS_MES_1685", "You cannot hold any more of this item."), ("STRING_TABLE_STATUS_MES_3925", "You cannot hold any more."),
+	("STRING_TABLE_MESSAGE_MES_0_45", "Your furniture storage is full."), ("STRING_TABLE_MESSAGE_MES_0_24", "The item could not be received."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
