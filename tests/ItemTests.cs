@@ -610,7 +610,9 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
-	/// the arousal once, then its arousal button opens the arousal's equipment choice.
+	/// the arousal once, then its arousal button opens the arousal's equipment choice; its arousal
+	/// button on the weapon's place (the bronze sword worn, of no evolution group that the shipped
+	/// recipes begin) is refused, and its close button closes it.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuOpensTheArousal()
@@ -619,12 +621,24 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 55));
 			FieldSession.Visit("Smith");
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-			CharacterTests.Tap<UpgradeUISelectMenu>("ArousaButton");
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("ArousaButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
 				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.NameLabel.text == "Weapon").gameObject);
+			FieldSession.Press("ArousalButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", refused =>
+				Assert.Equal("This equipment cannot be aroused.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

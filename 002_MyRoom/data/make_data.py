@@ -1094,6 +1094,13 @@ JOB_TEXTS = [
 	("STRING_TABLE_STATUS_MES_1678", "Could not receive"), ("STRING_TABLE_STATUS_MES_3685", "Your bag is full."),
 	("STRING_TABLE_STATUS_MES_1685", "You cannot hold any more of this item."), ("STRING_TABLE_STATUS_MES_3925", "You cannot hold any more."),
 	("STRING_TABLE_MESSAGE_MES_0_45", "Your furniture storage is full."), ("STRING_TABLE_MESSAGE_MES_0_24", "The item could not be received."),
+	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
+	# equipment chosen
+	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),
+	("CO_CLOSE", "Close"), ("UI_EQUIP_WEAPON", "Weapon"), ("UI_EQUIP_ACCOMEND", "Accessory"), ("UI_EQUIP_RING1", "Ring 1"),
+	("UI_EQUIP_RING2", "Ring 2"), ("UI_EQUIP_RING3", "Ring 3"), ("UI_EQUIP_EVO7", "Cannot arouse"), ("UI_EQUIP_EVO8", "Nothing is equipped there."),
+	("UI_EQUIP_EVO10", "Upgrade the equipment to its most first."), ("UI_EQUIP_EVO11", "This equipment cannot be aroused."),
+	("UI_EQUIP_EVO_MAX_COUNT", "This equipment is aroused to its most."), ("UI_EQUIP_EVO_ITEM_LV", "The equipment's item level must be {0} or higher."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
