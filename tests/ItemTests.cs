@@ -965,7 +965,8 @@ public class ItemTests
 	/// Job 29 (weapon-type change, avatar recycle): the event crafter (crafting event 1) touched on
 	/// the field lists, beside the shipped recipe's category, the weapon-type change (a weapon part
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
-	/// choice on the bag's sword, whose back button returns to the categories; the second opens the
+	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
+	/// fangs that the shipped change takes), and returns to the categories; the second opens the
 	/// avatar recycle.
 	/// </summary>
 	[Fact]
@@ -973,6 +974,7 @@ public class ItemTests
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 6001, itemCount = 2 },
 		};
 		var garage = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
@@ -1003,7 +1005,30 @@ public class ItemTests
 					&& weapons.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				CreateMaterialBar sword = Assert.Single(weapons.GetComponentsInChildren<CreateMaterialBar>());
 				Assert.StartsWith("Bronze Sword", sword.transform.Find("NameLabel").GetComponent<UILabel>().text);
-				CharacterTests.Tap<CreateWepSelectWindow>("BtnCWSelect_03_tap_12_Back_0");
+				// The sword chosen, its first type offered (large: neither its own, balanced, nor the
+				// weak) confirmed: the change names the sword and the type (the server's time, asked
+				// meanwhile, answered as the server does).
+				string[] changed = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+				{
+					string command = request.ReadStdString(false);
+					if (command == "ChangeUnevenTypeStart") changed = request.ReadStdString(true).Split(' ');
+					return (output) =>
+					{
+						output.WriteStdString(command, false);
+						output.WriteStdString(command == "ChangeUnevenTypeStart" ? ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString()
+							: DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+					};
+				});
+				Taps.Press(sword.gameObject);
+				FieldSession.Press("BtnCWSelect_01_tap_10_Submit_0");
+				FieldSession.Press("OnClickOK");
+				FieldSession.Press("OKBase");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => changed != null, 2000, 5));
+				Assert.Equal(new[] { "103", ((int)UnevenType.Large).ToString() }, changed);
+				// Its result closed, the change returns to the categories.
+				FieldSession.Press("Button");
 
 				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
 					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));

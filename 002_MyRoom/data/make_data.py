@@ -306,6 +306,9 @@ def system_dat():
 		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
 		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
 		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
+		# the weapon-type change (issue 61): the item that it takes (the wolf fang) and how many
+		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM_COST"), ("readUtf8Len2", "2"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
 		# items one sale may take, and the garage's sort and filter window
 		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],

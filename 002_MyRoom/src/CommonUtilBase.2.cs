@@ -4,7 +4,7 @@
 public partial class CommonUtilBase
 {
 	/// <summary>武器の個別情報.</summary>
-	public class WeaponUniqueInfos
+	public struct WeaponUniqueInfos
 	{
 		public string name;
 		public string nameWithType;

@@ -820,8 +820,8 @@ namespace RecyclePoint
             if (setItemInfo.itemElement.isWeapon)
             {
                 var unique = RecyclePointManager.instance.GetWeaponUniqueInfo(setItemInfo.itemUniqueNo);
-                if (unique != null)
-                    settingBar.SetWeaponUniqueInfo(setItemInfo, unique);
+                if (unique.HasValue)
+                    settingBar.SetWeaponUniqueInfo(setItemInfo, unique.Value);
             }
             else
             {

@@ -76,7 +76,7 @@ namespace RecyclePoint {
                 if (selectItem.itemElement.isWeapon) {
                     var weaponUniqueInfos = RecyclePointManager.instance.GetWeaponUniqueInfo(selectItem.itemUniqueNo);
                     if (weaponUniqueInfos != null) {
-                        dispItemBar.SetWeaponUniInfo(selectItem, weaponUniqueInfos.wepPacket);
+                        dispItemBar.SetWeaponUniInfo(selectItem, weaponUniqueInfos.Value.wepPacket);
                     }
                 } else {
                     var uniqueInfos = RecyclePointManager.instance.GetClothUniqueInfo(selectItem.itemUniqueNo);
