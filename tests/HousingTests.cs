@@ -599,6 +599,56 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 37 (facility extend): the guild room NPC's facility list ends with the section that the
+	/// guild may open next (3, 500 guild points shipped); tapped while the guild holds 300 points,
+	/// its opening is shut; with 800, confirmed, the section is opened.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcOpensTheNextSectionOnceTheGuildPointsCoverIt()
+	{
+		using (var session = new FieldSession())
+		{
+			LeadTheGuild(session, 300);
+			// Frame 2 open and empty; one more section (3) that may be opened.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 0, 0, 0, 2, 1, 3 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			int opened = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_RENTAL_SECTION_OPEN, (BinaryInputStream request) =>
+			{
+				opened = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			Func<GuildRoom.FacilityRentalFrameBar> locked = () => Array.Find(UnityEngine.Object.FindObjectsOfType<GuildRoom.FacilityRentalFrameBar>(),
+				bar => !((GuildRoom.FacilityRentalFrameBar.BarMetaData)bar.MetaData).rental_info.is_open);
+			Assert.True(EngineLoop.StepUntil(() => locked() != null, 2000, 5));
+			Taps.Press(locked().gameObject);
+			// Its opening shut (its yes button takes no tap) while the points fall short.
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			Assert.True(EngineLoop.StepUntil(() => !ask.YesButtonLabel.transform.parent.GetComponent<Collider>().enabled, 2000, 5));
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			EngineLoop.Step(5);
+			Assert.Equal(0, opened);
+			Taps.Press(ask.NoButtonLabel.transform.parent.gameObject);
+			// The guild gains points: the section opened once confirmed.
+			LeadTheGuild(session, 800);
+			Assert.True(EngineLoop.StepUntil(() => locked() != null && UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() == null, 2000, 5));
+			Taps.Press(locked().gameObject);
+			ask = Opened<YesNoWindowWithMultiMessage>();
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => opened != 0, 2000, 5));
+			Assert.Equal(3, opened);
+		}
+	}
+
+	/// <summary>
 	/// The guild room NPC's empty frame (2) tapped, for the guild's leader: the rental window, which
 	/// lists the facility the server offers, the shipped farm (5).
 	/// </summary>

@@ -107,7 +107,7 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 
 
 # Tables loaded at start-up whose rows need no particular values; each ships one row.
-GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
+GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
@@ -555,6 +555,10 @@ def system_dat():
 	# recipe 50, a sofa for 300 guild points from level 0.
 	files["GGuildRoomHouseCategoryDatabin"] = rows_of("GuildRoomHouseCategoryData.cs", [{"key_item_id": 6003, "category": 3, "name": "Chairs", "material_stone": 0, "material_wood": 0, "start_date": "", "end_date": ""}])
 	files["GGuildRoomHouseRecipeDatabin"] = rows_of("GuildRoomHouseRecipeData.cs", [{"id": 50, "create_item": 7003, "jpName": "Sofa", "category": 3, "create_time": 3600, "level": 0, "guild_point": 300}])
+	# The guild room's facility sections (issue 61): the first two open from the start, the later
+	# ones opened for the guild points given.
+	files["GGuildRoomRentalSectionDatabin"] = rows_of("GuildRoomRentalSectionData.cs", [{"id": no, "guild_point": gp}
+		for no, gp in ((1, 0), (2, 0), (3, 500), (4, 1000), (5, 2000), (6, 4000))])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day.
