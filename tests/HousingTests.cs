@@ -1200,7 +1200,8 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft): the hub's craft button opens the craft menu, where a finished piece is taken
+	/// Job 34 (craft): the hub's craft button opens the craft menu, whose slot shows its time left
+	/// or its end, where a finished piece is taken
 	/// with a tap and one still being made is shortened with the items the bag holds (each on a
 	/// visit of its own).
 	/// </summary>
@@ -1234,7 +1235,10 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
+			var slot = Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1));
+			// The slot shows its time left (rounded up to the minute), or its end.
+			Assert.True(EngineLoop.StepUntil(() => Shown(slot, "m_state_label") == (left == 0 ? "Done" : "1h 0m left"), 2000, 5));
+			Taps.Press(slot.gameObject);
 			if (left == 0)
 			{
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1715,8 +1719,9 @@ public class HousingTests
 			// The material choice, once the slot is locked: its category button, the category's bar.
 			var materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
 			Assert.Equal(new[] { "2:True" }, locks);
-			// (Once its connecting dialog is gone: the categories are in.)
+			// (Once its connecting dialog is gone: the categories are in.) It shows the guild's points.
 			Loaded();
+			Assert.Equal("1000 GP", Shown(materials, "m_furniture_create/m_gp_value_label"));
 			TapLabel(materials, "m_category_button_label");
 			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
@@ -1825,7 +1830,7 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
-	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
+	/// purchase button opens the set's shop product, with its price and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
 	/// back.
 	/// </summary>
@@ -1841,6 +1846,9 @@ public class HousingTests
 			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
 			Assert.Equal("Potion Pack", buy.product_name);
+			// Its price and the coins held (none: only billing sells them).
+			Assert.Equal("100 coins", Shown(buy, "m_ItemCostLabel"));
+			Assert.Equal("0 coins", Shown(buy, "m_CoinLabel"));
 			Assert.False(dialog.gameObject.activeSelf);
 
 			BuyWithoutCoinsAndBack(buy);

@@ -220,7 +220,8 @@ public class ItemTests
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
 	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
-	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it.
+	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it, and
+	/// its done notice names them and the count.
 	/// </summary>
 	[Fact]
 	public void BagListsFiltersDetailsAndDestroysItsItems()
@@ -286,6 +287,9 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
 			Assert.Equal(102L, dumped);
 			Assert.Equal(4, dumpedCount);
+			// The done notice names the herbs and the count destroyed.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", done =>
+				Assert.Equal("The item was destroyed.\n\n\nHealing Herb\n4個", done.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

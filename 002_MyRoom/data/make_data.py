@@ -1101,6 +1101,16 @@ JOB_TEXTS = [
 	("STRING_TABLE_STATUS_MES_1678", "Could not receive"), ("STRING_TABLE_STATUS_MES_3685", "Your bag is full."),
 	("STRING_TABLE_STATUS_MES_1685", "You cannot hold any more of this item."), ("STRING_TABLE_STATUS_MES_3925", "You cannot hold any more."),
 	("STRING_TABLE_MESSAGE_MES_0_45", "Your furniture storage is full."), ("STRING_TABLE_MESSAGE_MES_0_24", "The item could not be received."),
+	# values shown (issue 61): the destroy's done notice (the name and count destroyed), the
+	# model-room set's and the shortening's purchase (coins held, price, count), a room craft slot's
+	# time left and its end, a guild craft slot's time left, the guild housing's level, pieces and
+	# guild points, and the hub sale's total caption
+	("ST_340", "Destroyed"), ("ST_341", "The item was destroyed.{0}"),
+	("COUNT_COIN", "{0} coins"), ("SHOP_COST", "{0} coins"), ("SHOP_STACK", "x{0}"),
+	("ST_MEIGOME_040", "{0} coins"), ("ST_MEIGOME_008", "{0} coins"), ("ST_MEIGOME_018", "x{0}"),
+	("5116", "{0}h {1}m left"), ("5130", "Done"), ("GUILD_HOUSE_FURNITURE_CREATE_BAR_TIME", "{0}:{1:00}:{2:00} left"),
+	("FurnitureCreate_HoldingLevel", "Housing Lv {0}"), ("FurnitureCreate_HoldingFurnitureNumber", "Pieces {0}/{1}"),
+	("PlayerStatusInfo_My_GP", "{0} GP"), ("FURNITURE_SALE_TOTAL", "Sale total"),
 	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
 	# equipment chosen
 	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),
@@ -1143,7 +1153,7 @@ JOB_TEXTS = [
 	("pb_howmanyending", "Set the number"), ("pb_ninnsuu_setting_description", "How many visitors may be in your room at once?"),
 	("pb_limit", "Visitors"), ("pb_kettei", "Decide"), ("pb_back", "Back"), ("pb_ok", "OK"),
 	("pb_settei", "Settings saved"), ("pb_setumeindo", "The room's settings were changed."),
-	("5100", "Furniture"), ("5107", "Sale total"),
+	("5100", "Furniture"), ("5107", "Money held"),
 	("DETAIL_ERROR_MESSAGE_20", "Only the owner's friends may enter this room."),
 	# guild, rescue and party dialogs (issue 41): the guild's menus, making, joining, info, skills,
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
