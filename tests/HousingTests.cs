@@ -599,6 +599,56 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// Job 37 (facility extend): the guild room NPC's facility list ends with the section that the
+	/// guild may open next (3, 500 guild points shipped); tapped while the guild holds 300 points,
+	/// its opening is shut; with 800, confirmed, the section is opened.
+	/// </summary>
+	[Fact]
+	public void GuildRoomNpcOpensTheNextSectionOnceTheGuildPointsCoverIt()
+	{
+		using (var session = new FieldSession())
+		{
+			LeadTheGuild(session, 300);
+			// Frame 2 open and empty; one more section (3) that may be opened.
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
+			{
+				foreach (int value in new[] { 1, 2, 0, 0, 0, 2, 1, 3 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			int opened = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_RENTAL_SECTION_OPEN, (BinaryInputStream request) =>
+			{
+				opened = request.ReadInt();
+				return Result(ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			Func<GuildRoom.FacilityRentalFrameBar> locked = () => Array.Find(UnityEngine.Object.FindObjectsOfType<GuildRoom.FacilityRentalFrameBar>(),
+				bar => !((GuildRoom.FacilityRentalFrameBar.BarMetaData)bar.MetaData).rental_info.is_open);
+			Assert.True(EngineLoop.StepUntil(() => locked() != null, 2000, 5));
+			Taps.Press(locked().gameObject);
+			// Its opening shut (its yes button takes no tap) while the points fall short.
+			var ask = Opened<YesNoWindowWithMultiMessage>();
+			Assert.True(EngineLoop.StepUntil(() => !ask.YesButtonLabel.transform.parent.GetComponent<Collider>().enabled, 2000, 5));
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			EngineLoop.Step(5);
+			Assert.Equal(0, opened);
+			Taps.Press(ask.NoButtonLabel.transform.parent.gameObject);
+			// The guild gains points: the section opened once confirmed.
+			LeadTheGuild(session, 800);
+			Assert.True(EngineLoop.StepUntil(() => locked() != null && UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() == null, 2000, 5));
+			Taps.Press(locked().gameObject);
+			ask = Opened<YesNoWindowWithMultiMessage>();
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => opened != 0, 2000, 5));
+			Assert.Equal(3, opened);
+		}
+	}
+
+	/// <summary>
 	/// The guild room NPC's empty frame (2) tapped, for the guild's leader: the rental window, which
 	/// lists the facility the server offers, the shipped farm (5).
 	/// </summary>
@@ -1150,7 +1200,8 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft): the hub's craft button opens the craft menu, where a finished piece is taken
+	/// Job 34 (craft): the hub's craft button opens the craft menu, whose slot shows its time left
+	/// or its end, where a finished piece is taken
 	/// with a tap and one still being made is shortened with the items the bag holds (each on a
 	/// visit of its own).
 	/// </summary>
@@ -1184,7 +1235,10 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
-			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
+			var slot = Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1));
+			// The slot shows its time left (rounded up to the minute), or its end.
+			Assert.True(EngineLoop.StepUntil(() => Shown(slot, "m_state_label") == (left == 0 ? "Done" : "1h 0m left"), 2000, 5));
+			Taps.Press(slot.gameObject);
 			if (left == 0)
 			{
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
@@ -1665,8 +1719,9 @@ public class HousingTests
 			// The material choice, once the slot is locked: its category button, the category's bar.
 			var materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
 			Assert.Equal(new[] { "2:True" }, locks);
-			// (Once its connecting dialog is gone: the categories are in.)
+			// (Once its connecting dialog is gone: the categories are in.) It shows the guild's points.
 			Loaded();
+			Assert.Equal("1000 GP", Shown(materials, "m_furniture_create/m_gp_value_label"));
 			TapLabel(materials, "m_category_button_label");
 			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
@@ -1775,7 +1830,7 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
-	/// purchase button opens the set's shop product, and the purchase, which the shop's web API
+	/// purchase button opens the set's shop product, with its price and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
 	/// back.
 	/// </summary>
@@ -1791,6 +1846,9 @@ public class HousingTests
 			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
 			Assert.Equal("Potion Pack", buy.product_name);
+			// Its price and the coins held (none: only billing sells them).
+			Assert.Equal("100 coins", Shown(buy, "m_ItemCostLabel"));
+			Assert.Equal("0 coins", Shown(buy, "m_CoinLabel"));
 			Assert.False(dialog.gameObject.activeSelf);
 
 			BuyWithoutCoinsAndBack(buy);

@@ -220,7 +220,8 @@ public class ItemTests
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
 	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
-	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it.
+	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it, and
+	/// its done notice names them and the count.
 	/// </summary>
 	[Fact]
 	public void BagListsFiltersDetailsAndDestroysItsItems()
@@ -286,6 +287,9 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
 			Assert.Equal(102L, dumped);
 			Assert.Equal(4, dumpedCount);
+			// The done notice names the herbs and the count destroyed.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", done =>
+				Assert.Equal("The item was destroyed.\n\n\nHealing Herb\n4個", done.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -610,7 +614,9 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
-	/// the arousal once, then its arousal button opens the arousal's equipment choice.
+	/// the arousal once, then its arousal button opens the arousal's equipment choice; its arousal
+	/// button on the weapon's place (the bronze sword worn, of no evolution group that the shipped
+	/// recipes begin) is refused, and its close button closes it.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuOpensTheArousal()
@@ -619,12 +625,24 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
+			{
+				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 55));
 			FieldSession.Visit("Smith");
-			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-			CharacterTests.Tap<UpgradeUISelectMenu>("ArousaButton");
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("ArousaButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
 				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.NameLabel.text == "Weapon").gameObject);
+			FieldSession.Press("ArousalButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", refused =>
+				Assert.Equal("This equipment cannot be aroused.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -868,8 +886,9 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made five times (the most the bag's ten fangs make, set by its count window's
-	/// max button) and confirmed, sends the recipe's five crafts, each with the fangs of the bag.
+	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
+	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
+	/// crafts, each with the fangs of the bag.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
@@ -927,13 +946,16 @@ public class ItemTests
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
-				CharacterTests.Tap<CountWindow>("OK", window =>
-					Assert.Equal("5", window.transform.Find("countIntput/m_Input").GetComponent<UIInput>().label.text));
+				UILabel count = UnityEngine.Object.FindObjectOfType<CountWindow>().transform.Find("countIntput/m_Input").GetComponent<UIInput>().label;
+				Assert.Equal("5", count.text);
+				// The min button brings it back to one, the up arrow twice to three, the down arrow to two.
+				foreach (string arrow in new[] { "MinButton", "ButtonUp", "ButtonUp", "ButtonDown" }) FieldSession.Press(arrow);
+				CharacterTests.Tap<CountWindow>("OK", window => Assert.Equal("2", count.text));
 				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => used != null, 2000, 5));
 				Assert.Equal(40, recipe);
-				// Five crafts, each from the bag's stack of fangs.
-				Assert.Equal(5, used.Count);
+				// Two crafts, each from the bag's stack of fangs.
+				Assert.Equal(2, used.Count);
 				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
 			}
 			finally
@@ -947,7 +969,8 @@ public class ItemTests
 	/// Job 29 (weapon-type change, avatar recycle): the event crafter (crafting event 1) touched on
 	/// the field lists, beside the shipped recipe's category, the weapon-type change (a weapon part
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
-	/// choice on the bag's sword, whose back button returns to the categories; the second opens the
+	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
+	/// fangs that the shipped change takes), and returns to the categories; the second opens the
 	/// avatar recycle.
 	/// </summary>
 	[Fact]
@@ -955,6 +978,7 @@ public class ItemTests
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 6001, itemCount = 2 },
 		};
 		var garage = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
@@ -985,7 +1009,30 @@ public class ItemTests
 					&& weapons.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				CreateMaterialBar sword = Assert.Single(weapons.GetComponentsInChildren<CreateMaterialBar>());
 				Assert.StartsWith("Bronze Sword", sword.transform.Find("NameLabel").GetComponent<UILabel>().text);
-				CharacterTests.Tap<CreateWepSelectWindow>("BtnCWSelect_03_tap_12_Back_0");
+				// The sword chosen, its first type offered (large: neither its own, balanced, nor the
+				// weak) confirmed: the change names the sword and the type (the server's time, asked
+				// meanwhile, answered as the server does).
+				string[] changed = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (BinaryInputStream request) =>
+				{
+					string command = request.ReadStdString(false);
+					if (command == "ChangeUnevenTypeStart") changed = request.ReadStdString(true).Split(' ');
+					return (output) =>
+					{
+						output.WriteStdString(command, false);
+						output.WriteStdString(command == "ChangeUnevenTypeStart" ? ((int)ServerApiResult.GAMEAPIRESULT_OK).ToString()
+							: DateTime.Now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+					};
+				});
+				Taps.Press(sword.gameObject);
+				FieldSession.Press("BtnCWSelect_01_tap_10_Submit_0");
+				FieldSession.Press("OnClickOK");
+				FieldSession.Press("OKBase");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => changed != null, 2000, 5));
+				Assert.Equal(new[] { "103", ((int)UnevenType.Large).ToString() }, changed);
+				// Its result closed, the change returns to the categories.
+				FieldSession.Press("Button");
 
 				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
 					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
@@ -1140,26 +1187,30 @@ public class ItemTests
 	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
 	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
-	/// the items offered.
+	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
+	/// view; a second trade (Mira's) accepted opens its preparation with its partner.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
 	{
 		using (var session = new FieldSession())
 		{
-			// The trades offered to the player: one, two wolf fangs for 100 from player 7; no other list holds any.
+			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
+			// then one from player 8; no other list holds any.
+			long refused = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
 				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
 				return (output) =>
 				{
-					output.WriteByte(forMe ? 1 : 0);
-					if (forMe)
+					var offers = forMe ? (refused == 0 ? new[] { (601L, 7) } : new[] { (602L, 8) }) : new (long, int)[0];
+					output.WriteByte((byte)offers.Length);
+					foreach (var (no, owner) in offers)
 					{
-						output.WriteLongLong(601L);
+						output.WriteLongLong(no);
 						output.WriteLongLong(0L);
 						output.WriteLongLong(0L);
-						output.WriteInt(7);
+						output.WriteInt(owner);
 						output.WriteInt(1);
 						output.WriteInt(100);
 						output.WriteInt(5);
@@ -1174,13 +1225,20 @@ public class ItemTests
 					output.WriteBool(false);
 				};
 			});
+			// A refusal names the trade twice.
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_EXCHANGE, (BinaryInputStream request) =>
+			{
+				refused = request.ReadLongLong();
+				Assert.Equal(refused, request.ReadLongLong());
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
 			{
 				int partner = request.ReadInt();
 				return (output) =>
 				{
 					output.WriteInt(partner);
-					output.WriteStdString("Rook", false);
+					output.WriteStdString(partner == 7 ? "Rook" : "Mira", false);
 					output.WriteByte(1);
 					output.WriteShort(20);
 					output.WriteInt(0);
@@ -1213,6 +1271,28 @@ public class ItemTests
 				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
 				Assert.Equal(2, fangs.Bag.Value.itemCount);
+
+				// Refused and confirmed: the refusal names the trade, and its notice closed, the
+				// menu lists the next trade offered.
+				FieldSession.Press("hidden3542977709");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.Equal(601L, refused);
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
+					&& label("NameLabel").text == "Mira", 2000, 5));
+				// The send button shows the send view in place of the receive view, the receive button the list again.
+				FieldSession.Press("TransmissionButton");
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null, 2000, 5));
+				FieldSession.Press("ReceiveButton");
+				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Mira"
+					&& !menu.IsPushButton, 2000, 5));
+				// Accepted and confirmed: the trade's preparation opens with its partner.
+				Taps.Press(bar.gameObject);
+				FieldSession.Press("hidden3225062297");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() != null
+					&& UnityEngine.Object.FindObjectOfType<TradePartnerContentWindow>() is TradePartnerContentWindow partner
+					&& partner.transform.Find("AddressLabel").GetComponent<UILabel>().text == "Mira" && UnityEngine.Object.FindObjectOfType<TradeReplyWindow>() == null, 2000, 5));
 			}
 		}
 	}

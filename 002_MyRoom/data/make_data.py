@@ -107,7 +107,7 @@ MOTION_PACKS = ["MotionData", "Naruhaya_Motion", "Naruhaya_Ride", "Special_Motio
 
 
 # Tables loaded at start-up whose rows need no particular values; each ships one row.
-GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData", "GuildRoomRentalSectionData",
+GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 	"GuildRoomFacilityLevelUpData", "GuildRoomSeedItemData", "GuildRoomSeedLotteryData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
@@ -306,6 +306,9 @@ def system_dat():
 		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
 		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
 		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
+		# the weapon-type change (issue 61): the item that it takes (the wolf fang) and how many
+		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM_COST"), ("readUtf8Len2", "2"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
 		# items one sale may take, and the garage's sort and filter window
 		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
@@ -557,6 +560,10 @@ def system_dat():
 	# recipe 50, a sofa for 300 guild points from level 0.
 	files["GGuildRoomHouseCategoryDatabin"] = rows_of("GuildRoomHouseCategoryData.cs", [{"key_item_id": 6003, "category": 3, "name": "Chairs", "material_stone": 0, "material_wood": 0, "start_date": "", "end_date": ""}])
 	files["GGuildRoomHouseRecipeDatabin"] = rows_of("GuildRoomHouseRecipeData.cs", [{"id": 50, "create_item": 7003, "jpName": "Sofa", "category": 3, "create_time": 3600, "level": 0, "guild_point": 300}])
+	# The guild room's facility sections (issue 61): the first two open from the start, the later
+	# ones opened for the guild points given.
+	files["GGuildRoomRentalSectionDatabin"] = rows_of("GuildRoomRentalSectionData.cs", [{"id": no, "guild_point": gp}
+		for no, gp in ((1, 0), (2, 0), (3, 500), (4, 1000), (5, 2000), (6, 4000))])
 	# The farm's seed (kind 1), on sale from level 1.
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day.
@@ -1089,6 +1096,33 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
+	# the shop box (issue 61): its detail's captions, a mail's item received (its name and count, a
+	# voice's, a pet's or a piece of furniture's name) and the refusals
+	("STRING_TABLE_STATUS_MES_4_398", "Receive"), ("STRING_TABLE_MESSAGE_MES_0_19", "Count"),
+	("STRING_TABLE_MESSAGE_MES_0_22", "Your purchase has arrived."), ("STRING_TABLE_MESSAGE_MES_0_34", "A pet has arrived."),
+	("STRING_TABLE_MESSAGE_MES_0_35", "A piece of furniture has arrived."), ("STRING_TABLE_SHOP_2571", "Received"),
+	("STRING_TABLE_MESSAGE_MES_0_71", "Received {0}."), ("STRING_TABLE_SHOP_2586", "The voice {0} was received."),
+	("STRING_TABLE_STATUS_MES_3924", "The pet {0} was received."), ("STRING_TABLE_MESSAGE_MES_0_37", "The furniture {0} was received."),
+	("STRING_TABLE_STATUS_MES_1678", "Could not receive"), ("STRING_TABLE_STATUS_MES_3685", "Your bag is full."),
+	("STRING_TABLE_STATUS_MES_1685", "You cannot hold any more of this item."), ("STRING_TABLE_STATUS_MES_3925", "You cannot hold any more."),
+	("STRING_TABLE_MESSAGE_MES_0_45", "Your furniture storage is full."), ("STRING_TABLE_MESSAGE_MES_0_24", "The item could not be received."),
+	# values shown (issue 61): the destroy's done notice (the name and count destroyed), the
+	# model-room set's and the shortening's purchase (coins held, price, count), a room craft slot's
+	# time left and its end, a guild craft slot's time left, the guild housing's level, pieces and
+	# guild points, and the hub sale's total caption
+	("ST_340", "Destroyed"), ("ST_341", "The item was destroyed.{0}"),
+	("COUNT_COIN", "{0} coins"), ("SHOP_COST", "{0} coins"), ("SHOP_STACK", "x{0}"),
+	("ST_MEIGOME_040", "{0} coins"), ("ST_MEIGOME_008", "{0} coins"), ("ST_MEIGOME_018", "x{0}"),
+	("5116", "{0}h {1}m left"), ("5130", "Done"), ("GUILD_HOUSE_FURNITURE_CREATE_BAR_TIME", "{0}:{1:00}:{2:00} left"),
+	("FurnitureCreate_HoldingLevel", "Housing Lv {0}"), ("FurnitureCreate_HoldingFurnitureNumber", "Pieces {0}/{1}"),
+	("PlayerStatusInfo_My_GP", "{0} GP"), ("FURNITURE_SALE_TOTAL", "Sale total"),
+	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
+	# equipment chosen
+	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),
+	("CO_CLOSE", "Close"), ("UI_EQUIP_WEAPON", "Weapon"), ("UI_EQUIP_ACCOMEND", "Accessory"), ("UI_EQUIP_RING1", "Ring 1"),
+	("UI_EQUIP_RING2", "Ring 2"), ("UI_EQUIP_RING3", "Ring 3"), ("UI_EQUIP_EVO7", "Cannot arouse"), ("UI_EQUIP_EVO8", "Nothing is equipped there."),
+	("UI_EQUIP_EVO10", "Upgrade the equipment to its most first."), ("UI_EQUIP_EVO11", "This equipment cannot be aroused."),
+	("UI_EQUIP_EVO_MAX_COUNT", "This equipment is aroused to its most."), ("UI_EQUIP_EVO_ITEM_LV", "The equipment's item level must be {0} or higher."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
@@ -1124,7 +1158,7 @@ JOB_TEXTS = [
 	("pb_howmanyending", "Set the number"), ("pb_ninnsuu_setting_description", "How many visitors may be in your room at once?"),
 	("pb_limit", "Visitors"), ("pb_kettei", "Decide"), ("pb_back", "Back"), ("pb_ok", "OK"),
 	("pb_settei", "Settings saved"), ("pb_setumeindo", "The room's settings were changed."),
-	("5100", "Furniture"), ("5107", "Sale total"),
+	("5100", "Furniture"), ("5107", "Money held"),
 	("DETAIL_ERROR_MESSAGE_20", "Only the owner's friends may enter this room."),
 	# guild, rescue and party dialogs (issue 41): the guild's menus, making, joining, info, skills,
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
