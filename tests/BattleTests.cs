@@ -641,40 +641,30 @@ public class BattleTests
 		}
 	}
 
-	// The player (on the WvW server, put on the red team by the server) with the shipped mob 900
-	// (its model "m_cannon", loaded with the bones the weapon aims, seats and fires from), the
-	// shipped installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera
-	// distance 6).
-	static void WeaponTables(FieldSession session)
-	{
-		JoinRed(session);
-		var model = new GameObject("m_cannon");
-		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
-		{
-			new GameObject(bone).transform.SetParent(model.transform, false);
-		}
-		model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
-		SceneManager.mobManager.readyResource("m_cannon", model);
-	}
-
 	// The server's mob notice of the weapon (mob 900) on seat 20, on the red team, summoned by the
-	// player (seat 3).
+	// player (seat 3): the first starts the load of its shipped model (m_cannon, whose bones the
+	// weapon aims, seats and fires from), the client making no mob before it is loaded; the
+	// server's next notice of it makes the mob.
 	static void PushWeapon(FieldSession session)
 	{
-		session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+		for (int notice = 0; notice < 2; notice++)
 		{
-			output.WriteByte(20);
-			output.WriteInt(900);
-			output.WriteJavaFloat(1f);
-			output.WriteJavaFloat(1f);
-			output.WriteJavaFloat(1f);
-			output.WriteByte((int)GameConstants.TeamType.RED);
-			output.WriteByte(100);
-			output.WriteShort(1);
-			output.WriteByte(0);
-			output.WriteInt(900);
-			output.WriteShort(3);
-		});
+			session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+			{
+				output.WriteByte(20);
+				output.WriteInt(900);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteByte((int)GameConstants.TeamType.RED);
+				output.WriteByte(100);
+				output.WriteShort(1);
+				output.WriteByte(0);
+				output.WriteInt(900);
+				output.WriteShort(3);
+			});
+			Assert.True(EngineLoop.StepUntil(() => SceneManager.mobManager.loadResouce("m_cannon") != null, 2000, 5));
+		}
 	}
 
 	// The server's notice that puts the player (on the seat that the login gave it) on the red team.
@@ -726,7 +716,7 @@ public class BattleTests
 			EnterWvW();
 			// Frames of a fixed 0.02 s.
 			FieldPlayTests.Play(session);
-			WeaponTables(session);
+			JoinRed(session);
 			int sent = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
 			{
@@ -793,7 +783,7 @@ public class BattleTests
 		{
 			EnterWvW();
 			using FieldPlayTests.MapLogin login = EnterFort(session, out TowerAttackController fort);
-			WeaponTables(session);
+			JoinRed(session);
 			// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			int asked = 0;

@@ -1472,6 +1472,12 @@ if __name__ == "__main__":
 	for model in ("mob_slime_lm", "mob_slime"):
 		with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo("Mob/mob_slime/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# The WvW installation weapon's model (mob 900), under the names MobManager asks for, as the
+	# slime's: each bundle holds the model's prefab, blank (the views file gives its bones).
+	os.makedirs(os.path.join(HERE, "Mob", "m_cannon"), exist_ok=True)
+	for model in ("m_cannon_lm", "m_cannon"):
+		with zipfile.ZipFile(os.path.join(HERE, "Mob", "m_cannon", model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo("Mob/m_cannon/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The puppy's model, under the names PetViewer asks for (the model's folder and name, at the
 	# highest quality and with the low quality suffix, and the bundles' hidden extension): each
 	# bundle holds the model's prefab, blank.
