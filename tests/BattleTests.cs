@@ -1654,7 +1654,8 @@ public class BattleTests
 	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the main menu's
 	/// logout opens the WvW logout dialog with the WvW logout message; its extra button leaves WvW:
 	/// after the notice damage traffic stops and the session is pointed at the player's original
-	/// server, the settings' entry of the group the start signed in to.
+	/// server, the settings' entry of the group the start signed in to, and the player is logged in
+	/// again there, back on its field.
 	/// </summary>
 	[Fact]
 	public void WvwLogoutsExtraButtonTakesThePlayerBackToTheOriginalServer()
@@ -1671,6 +1672,12 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == origin, 2000, 5));
 			Assert.False(GameConstants.IsWvWServer(origin.serverGroupNo));
 			Assert.True(NetManager.inst.isDamageAnnul);
+			// logged in again there: on the original server's field 1, the WvW icons gone, the main UI and play given back
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 5000, 5));
+			Assert.Same(origin, ServerInfo.currentServerInfo);
+			Assert.Equal(1, SceneManager.currentField.field_no);
+			Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances));
+			Assert.False(NetManager.inst.isDamageAnnul);
 		}
 		finally
 		{

@@ -304,6 +304,7 @@ public partial class NetManager : MonoBehaviour {
 
 	/// <summary>
 	/// 次のログインで入るチャンネルとサーバを決める。null のサーバ情報は元のログインサーバへ戻す。
+	/// isChange ならそのサーバへ入り直す (RestartTitleBuildLogin).
 	/// </summary>
 	private void SetWvWChannelIndex(int channelIndex, ServerInfo serverInfo, int mapNo, bool isChange) {
 		if(serverInfo == null) {
@@ -312,6 +313,9 @@ public partial class NetManager : MonoBehaviour {
 		}
 		ServerInfo.currentServerInfo = serverInfo;
 		channelNo = channelIndex;
+		if(isChange) {
+			StartCoroutine(RestartTitleBuildLogin());
+		}
 	}
 
 	#endregion WvWチャンネル設定処理

@@ -131,7 +131,7 @@ namespace UGUI
 			}
 		}
 
-		/// <summary>すべてのレイヤーの画面を消し、表示を戻す.</summary>
+		/// <summary>すべてのレイヤーの画面を消し、表示を戻す. メイン UI は残す (UIManager.AllUIDelete が使い続ける).</summary>
 		public void Reset()
 		{
 			foreach (Transform layer in transform)
@@ -139,7 +139,10 @@ namespace UGUI
 				layer.gameObject.SetActive(true);
 				foreach (Transform child in layer)
 				{
-					Destroy(child.gameObject);
+					if (child.GetComponent<MainUI>() == null)
+					{
+						Destroy(child.gameObject);
+					}
 				}
 			}
 		}
