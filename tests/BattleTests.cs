@@ -1651,7 +1651,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the main menu's
+	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the return icon's
+	/// window, answered no, closes, and answered yes asks the server for the lobby; the main menu's
 	/// logout opens the WvW logout dialog with the WvW logout message; its extra button leaves WvW:
 	/// after the notice damage traffic stops and the session is pointed at the player's original
 	/// server, the settings' entry of the group the start signed in to, and the player is logged in
@@ -1665,6 +1666,27 @@ public class BattleTests
 		{
 			LogIn();
 			EnterWvW();
+			// First the return icon: its window shows the crystals held (the server's status); no
+			// closes it, and on yes (opened again) the server is asked for the lobby.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			bool asked = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_RETURN_LOBBY, (input) =>
+			{
+				asked = true;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			foreach (string answer in new[] { "Button_NO", "Button_YES" })
+			{
+				PressIcon(MenuIconDatas.IconKind.WvWReturn);
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWReturnLobbyWindow>() != null
+					&& Shown<WvWReturnLobbyWindow>().transform.Find("m_FrameLabel").GetComponent<UILabel>().text == "Crystals held: [FFD700]250[-]", 2000, 5));
+				Assert.Equal(new[] { "Return to the Lobby", "Return to your force's lobby?", "Returning costs crystals.", "Yes", "No" },
+					Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg1Label", "m_Msg2Label", "Button_YES/m_YesButtonLabel", "Button_NO/m_NoButtonLabel" },
+					label => Shown<WvWReturnLobbyWindow>().transform.Find(label).GetComponent<UILabel>().text));
+				FieldSession.Press(answer);
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWReturnLobbyWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+				Assert.Equal(answer == "Button_YES", asked);
+			}
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
 			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");

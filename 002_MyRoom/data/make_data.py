@@ -1241,6 +1241,10 @@ JOB_TEXTS = [
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
+	# battle (issue 62): the WvW return window (its title, messages, crystals held, buttons and count-down)
+	("WvWReturnLobbyTitle", "Return to the Lobby"), ("WvWReturnLobbyMessage1", "Return to your force's lobby?"),
+	("WvWReturnLobbyMessage2", "Returning costs crystals."), ("HaveCristal", "Crystals held: "), ("Yes", "Yes"), ("No", "No"),
+	("Cancel", "Cancel"), ("WvWReturnLobbyCountDown", "Returning to the lobby in {0} seconds."),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
