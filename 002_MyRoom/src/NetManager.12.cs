@@ -304,7 +304,7 @@ public partial class NetManager : MonoBehaviour {
 
 	/// <summary>
 	/// 次のログインで入るチャンネルとサーバを決める。null のサーバ情報は元のログインサーバへ戻す。
-	/// isChange ならそのサーバへ入り直す (RestartTitleBuildLogin).
+	/// isChange ならそのサーバへ入り直す (RestartTitleBuildLogin). ログイン中 (ChangeWorld) はそのログインが続けて入る.
 	/// </summary>
 	private void SetWvWChannelIndex(int channelIndex, ServerInfo serverInfo, int mapNo, bool isChange) {
 		if(serverInfo == null) {
@@ -313,7 +313,7 @@ public partial class NetManager : MonoBehaviour {
 		}
 		ServerInfo.currentServerInfo = serverInfo;
 		channelNo = channelIndex;
-		if(isChange) {
+		if(isChange && !isLoginWorking) {
 			StartCoroutine(RestartTitleBuildLogin());
 		}
 	}
