@@ -142,20 +142,21 @@ public class BattleTests
 	// player on red; finished rooms carry the scores and the winner; open from the level given.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1)
 	{
-		WriteRoom(output, 0, 0, 0, lowestLevel, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
 	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, 0, 0, 0, 1, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, 42, 0, 0, 0, 1, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The room on a dungeon's floor, waiting that many seconds for its start, open from that level.
-	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, int wait, int lowestLevel, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The room (of that number) on a dungeon's floor, waiting that many seconds for its start, open
+	// from that level and up to that power.
+	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
-		output.WriteLongLong(42);
+		output.WriteLongLong(uid);
 		output.WriteShort(0);
 		output.WriteInt(0);
 		output.WriteInt(300);
@@ -194,9 +195,9 @@ public class BattleTests
 		output.WriteLongLong(0);
 		output.WriteLongLong(0);
 		output.WriteInt(floor);
-		for (int i = 0; i < 5; i++)
+		foreach (int value in new[] { 0, 0, 0, 0, power })
 		{
-			output.WriteInt(0);
+			output.WriteInt(value);
 		}
 	}
 
@@ -519,7 +520,7 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, 1, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 1, 20, 1, 0, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				CDgnController controller = CDgnController.m_inst;
 				// Frames of a tenth of a second: the wait's count shows once the room's first 5
@@ -572,7 +573,7 @@ public class BattleTests
 				output.WriteByte(0);
 				output.WriteByte(0);
 			});
-			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, 1, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 78, (output) => WriteRoom(output, 42, 1, 999, 0, 1, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				FieldSession.Visit("Reward Box");
 				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
@@ -1233,7 +1234,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 43 (technical battle): the technical battle NPC opens the room select menu, which lists
 	/// the technical battle rooms the server gives whose course is a multi one (the table's) and
-	/// whose limits fit the player.
+	/// whose limits fit the player; a room's detail refuses the join of a started room and joins a
+	/// waiting one.
 	/// </summary>
 	[Fact]
 	public void TechBattleNpcListsTheServersRooms()
@@ -1264,6 +1266,40 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo.HasValue)).Length == 2, 2000, 5));
 			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
+
+			// A room's detail (43 started, 42 waiting 30 seconds; for powers up to 1000) shows its
+			// power range; its join button asks for the room again: the started one is refused, the
+			// waiting one, confirmed, is reserved.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (request) =>
+			{
+				long uid = request.ReadLongLong();
+				return (output) => WriteRoom(output, uid, 0, 0, uid == 42 ? 30 : 0, 1, 1000, false, -1, 7, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0);
+			});
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			foreach (long room in new long[] { 43, 42 })
+			{
+				Taps.Press(Array.Find(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo?.room_uid == room).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() != null && Array.Exists(Shown<TechBattleRoomDetailMenu>().GetComponentsInChildren<UILabel>(),
+					label => label.name == "recruteConditionLabel" && label.text == "Power 0 to 1000"), 2000, 5));
+				FieldSession.Press("JoinButton");
+				if (room == 43)
+				{
+					Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null
+						&& Array.Exists(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text == "The room could not be entered."), 2000, 5));
+					FieldSession.Press("ComfirmationButton");
+					Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() == null && Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+					Assert.Equal(0L, reserved);
+				}
+			}
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null
+				&& Array.Exists(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text == "Enter this room?"), 2000, 5));
+			FieldSession.Press("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
 		}
 	}
 

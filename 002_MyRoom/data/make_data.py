@@ -1245,6 +1245,10 @@ JOB_TEXTS = [
 	("WvWReturnLobbyTitle", "Return to the Lobby"), ("WvWReturnLobbyMessage1", "Return to your force's lobby?"),
 	("WvWReturnLobbyMessage2", "Returning costs crystals."), ("HaveCristal", "Crystals held: "), ("Yes", "Yes"), ("No", "No"),
 	("Cancel", "Cancel"), ("WvWReturnLobbyCountDown", "Returning to the lobby in {0} seconds."),
+	# the technical battle room detail's power range, players and buttons, its join's question and refusal
+	("CombatPowerOver", "Power {0} to {1}"), ("EntryPlayer", "Players "), ("EntryButton", "Entry"), ("CommonBackButton", "Back"),
+	("BringKeyItem", "Enter the Room"), ("UseKeyItem", "Enter this room?"),
+	("FailedToEnterRoomReturnToPurityDojo", "The room could not be entered."), ("Ok", "OK"),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
