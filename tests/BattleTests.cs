@@ -77,8 +77,9 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 42 (defense mode): the defense receptionist lists the server's rooms of its shop's
-	/// mission (the shipped mission 1, whose key, the Potion, every member pays); a room tapped
-	/// opens its detail, whose join button refuses a player whose key is locked, naming the key,
+	/// mission (the shipped mission 1, whose key, the Potion, every member pays) and the entries
+	/// left; a room tapped opens its detail (the mission's and the room's members, time and power
+	/// ranges), whose join button refuses a player whose key is locked, naming the key,
 	/// and otherwise asks to join and reserves a place in the room.
 	/// </summary>
 	[Theory]
@@ -107,7 +108,8 @@ public class BattleTests
 				output.WriteShort(1);
 				WriteRoomRow(output, 42, "gate", 1);
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			// The room: for 2 (1 recruited), for powers up to 1000.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 0, 1, 1000, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
 			long reserved = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
 			{
@@ -117,12 +119,17 @@ public class BattleTests
 			FieldSession.Visit("Defense Receptionist");
 			DefenseRoomBar bar = null;
 			// The list shows the rooms with a password while its check is ticked, as it starts.
-			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3", 2000, 5));
 			FieldSession.Press("_passRoomCheckBox");
 			Assert.True(EngineLoop.StepUntil(() => (bar = Shown<DefenseRoomBar>()) != null && bar.element.HasValue, 2000, 5));
 			Assert.Equal("Gate Defense", bar.GetComponentInChildren<UILabel>().text);
 			Taps.Press(bar.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseJoinWindow>() != null, 2000, 5));
+			// The mission's members (1 to 4), time (600 s) and power range (none: 1 to 999999), the
+			// room's recruits and power range.
+			Assert.Equal(new[] { "Recruiting 1", "10 min", "1 to 4", "1 to 999999", "0 to 1000" }, Array.ConvertAll(
+				new[] { "_limitMemberValueLabel", "_playTimeValueLabel", "_memberValueLabel", "_inspectionValueLabel", "_limitInspectionValueLabel" },
+				name => Label(Shown<DefenseJoinWindow>(), name)));
 			FieldSession.Press("_joinButton");
 			if (keyLocked)
 			{
@@ -278,6 +285,12 @@ public class BattleTests
 	static T Shown<T>() where T : Component
 	{
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
+	}
+
+	// The text of the window's label of that name (null where it has none).
+	static string Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), label => label.name == name)?.text;
 	}
 
 	/// <summary>
@@ -1284,8 +1297,7 @@ public class BattleTests
 			foreach (long room in new long[] { 43, 42 })
 			{
 				Taps.Press(Array.Find(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo?.room_uid == room).gameObject);
-				Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() != null && Array.Exists(Shown<TechBattleRoomDetailMenu>().GetComponentsInChildren<UILabel>(),
-					label => label.name == "recruteConditionLabel" && label.text == "Power 0 to 1000"), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() != null && Label(Shown<TechBattleRoomDetailMenu>(), "recruteConditionLabel") == "Power 0 to 1000", 2000, 5));
 				FieldSession.Press("JoinButton");
 				if (room == 43)
 				{

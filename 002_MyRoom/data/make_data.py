@@ -1249,6 +1249,10 @@ JOB_TEXTS = [
 	("CombatPowerOver", "Power {0} to {1}"), ("EntryPlayer", "Players "), ("EntryButton", "Entry"), ("CommonBackButton", "Back"),
 	("BringKeyItem", "Enter the Room"), ("UseKeyItem", "Enter this room?"),
 	("FailedToEnterRoomReturnToPurityDojo", "The room could not be entered."), ("Ok", "OK"),
+	# the defense mode's entries left (DefenseTopWindow) and its room detail's recruits, play time and
+	# member and power ranges (DefenseJoinWindow)
+	("DefenseLobbyTimeLeft", "Entries left: {0}"), ("LANG_DEFENCE_DETAIL_RECRUIT_RANGE", "Recruiting {0}"),
+	("LANG_DEFENCE_DETAIL_RECOMMENDARION", "{0} min"), ("LANG_DEFENCE_DETAIL_MEMBER", "{0} to {1}"),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
