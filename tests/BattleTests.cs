@@ -1736,7 +1736,8 @@ public class BattleTests
 				Assert.Equal(answer == "Button_YES", asked);
 			}
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
-			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { "Log Out", "Log out, or leave the World Battle for your own server?", "Leave the World Battle" },
+				Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg", "m_Button01Label" }, name => Label(window, name)));
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
 			ServerInfo origin = TorrelixSetting.Instance.ServerInfoList.Find(info => info.serverGroupNo == NetManager.originServerGroupNo);
 			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == origin, 2000, 5));
@@ -2117,6 +2118,9 @@ public class BattleTests
 			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
 			BarListManager bundles = exchange.GetComponentInChildren<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => bundles.bar_list.Count > 0, 2000, 5));
+			// The limit (20 a buy, none held) and the bundle's size shown.
+			Assert.Equal("Up to 20 crystals can be bought.", Label(exchange, "m_message_label"));
+			Assert.Equal("5 Crystals", Label(bundles.bar_list[0], "m_name_label"));
 			// The player counts one bundle up: the bar's up button held a frame.
 			Coroutine up = FieldSession.Press("m_up_button", 0f);
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(up), 2000, 1));

@@ -1253,6 +1253,14 @@ JOB_TEXTS = [
 	# member and power ranges (DefenseJoinWindow)
 	("DefenseLobbyTimeLeft", "Entries left: {0}"), ("LANG_DEFENCE_DETAIL_RECRUIT_RANGE", "Recruiting {0}"),
 	("LANG_DEFENCE_DETAIL_RECOMMENDARION", "{0} min"), ("LANG_DEFENCE_DETAIL_MEMBER", "{0} to {1}"),
+	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW
+	# logout dialog (its title, message and leave button, the notice its leave shows)
+	("_4080_CRYSTAL_CHANGE_TITLE", "Crystal Exchange"), ("_4083_CRYSTAL_CHANGE_LIMIT_FORMAT", "Up to {0} crystals can be bought."),
+	("_4084_CRYSTAL_CHANGE_BAR_CRYSTAL_FORMAT", "{0} Crystals"), ("_4085_CRYSTAL_CHANGE_BUY_CRYSTAL_NAME", "Crystals"),
+	("_4086_CRYSTAL_CHANGE_COST", "Cost"), ("_4087_CRYSTAL_CHANGE_POSSESSION_MONEY", "Money held"),
+	("_4088_CRYSTAL_CHANGE_BUTTON_NAME", "Exchange"), ("_1_BACK", "Back"),
+	("1088", "Log Out"), ("4115", "Log out, or leave the World Battle for your own server?"),
+	("TEXT_WvWEndServerChange", "Leave the World Battle"),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
