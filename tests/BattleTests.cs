@@ -77,8 +77,9 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 42 (defense mode): the defense receptionist lists the server's rooms of its shop's
-	/// mission (the shipped mission 1, whose key, the Potion, every member pays); a room tapped
-	/// opens its detail, whose join button refuses a player whose key is locked, naming the key,
+	/// mission (the shipped mission 1, whose key, the Potion, every member pays) and the entries
+	/// left; a room tapped opens its detail (the mission's and the room's members, time and power
+	/// ranges), whose join button refuses a player whose key is locked, naming the key,
 	/// and otherwise asks to join and reserves a place in the room.
 	/// </summary>
 	[Theory]
@@ -107,7 +108,8 @@ public class BattleTests
 				output.WriteShort(1);
 				WriteRoomRow(output, 42, "gate", 1);
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			// The room: for 2 (1 recruited), for powers up to 1000.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 0, 1, 1000, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
 			long reserved = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
 			{
@@ -117,12 +119,17 @@ public class BattleTests
 			FieldSession.Visit("Defense Receptionist");
 			DefenseRoomBar bar = null;
 			// The list shows the rooms with a password while its check is ticked, as it starts.
-			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3", 2000, 5));
 			FieldSession.Press("_passRoomCheckBox");
 			Assert.True(EngineLoop.StepUntil(() => (bar = Shown<DefenseRoomBar>()) != null && bar.element.HasValue, 2000, 5));
 			Assert.Equal("Gate Defense", bar.GetComponentInChildren<UILabel>().text);
 			Taps.Press(bar.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseJoinWindow>() != null, 2000, 5));
+			// The mission's members (1 to 4), time (600 s) and power range (none: 1 to 999999), the
+			// room's recruits and power range.
+			Assert.Equal(new[] { "Recruiting 1", "10 min", "1 to 4", "1 to 999999", "0 to 1000" }, Array.ConvertAll(
+				new[] { "_limitMemberValueLabel", "_playTimeValueLabel", "_memberValueLabel", "_inspectionValueLabel", "_limitInspectionValueLabel" },
+				name => Label(Shown<DefenseJoinWindow>(), name)));
 			FieldSession.Press("_joinButton");
 			if (keyLocked)
 			{
@@ -142,20 +149,21 @@ public class BattleTests
 	// player on red; finished rooms carry the scores and the winner; open from the level given.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1)
 	{
-		WriteRoom(output, 0, 0, 0, lowestLevel, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
 	static void WriteRoom(BinaryOutputStream output, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, 0, 0, 0, 1, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, 42, 0, 0, 0, 1, 0, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The room on a dungeon's floor, waiting that many seconds for its start, open from that level.
-	static void WriteRoom(BinaryOutputStream output, int dungeon, int floor, int wait, int lowestLevel, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The room (of that number) on a dungeon's floor, waiting that many seconds for its start, open
+	// from that level and up to that power.
+	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
-		output.WriteLongLong(42);
+		output.WriteLongLong(uid);
 		output.WriteShort(0);
 		output.WriteInt(0);
 		output.WriteInt(300);
@@ -194,9 +202,9 @@ public class BattleTests
 		output.WriteLongLong(0);
 		output.WriteLongLong(0);
 		output.WriteInt(floor);
-		for (int i = 0; i < 5; i++)
+		foreach (int value in new[] { 0, 0, 0, 0, power })
 		{
-			output.WriteInt(0);
+			output.WriteInt(value);
 		}
 	}
 
@@ -277,6 +285,12 @@ public class BattleTests
 	static T Shown<T>() where T : Component
 	{
 		return Array.Find(Resources.FindObjectsOfTypeAll<T>(), window => window.gameObject.activeInHierarchy);
+	}
+
+	// The text of the window's label of that name (null where it has none).
+	static string Label(Component window, string name)
+	{
+		return Array.Find(window.GetComponentsInChildren<UILabel>(true), label => label.name == name)?.text;
 	}
 
 	/// <summary>
@@ -519,7 +533,7 @@ public class BattleTests
 	{
 		using (var session = FieldPlayTests.Field())
 		{
-			using (EnterField(session, 77, (output) => WriteRoom(output, 1, 1, 20, 1, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 1, 20, 1, 0, false, -1, 77, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				CDgnController controller = CDgnController.m_inst;
 				// Frames of a tenth of a second: the wait's count shows once the room's first 5
@@ -572,7 +586,7 @@ public class BattleTests
 				output.WriteByte(0);
 				output.WriteByte(0);
 			});
-			using (EnterField(session, 78, (output) => WriteRoom(output, 1, 999, 0, 1, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+			using (EnterField(session, 78, (output) => WriteRoom(output, 42, 1, 999, 0, 1, 0, true, -1, 78, false, PvpRoomMode.Challenge, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				FieldSession.Visit("Reward Box");
 				Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonRewardItemBar>() != null, 2000, 5));
@@ -641,40 +655,30 @@ public class BattleTests
 		}
 	}
 
-	// The player (on the WvW server, put on the red team by the server) with the shipped mob 900
-	// (its model "m_cannon", loaded with the bones the weapon aims, seats and fires from), the
-	// shipped installation weapon object 900 (attribute 5) and weapon 31 (boarded at camera
-	// distance 6).
-	static void WeaponTables(FieldSession session)
-	{
-		JoinRed(session);
-		var model = new GameObject("m_cannon");
-		foreach (string bone in new[] { "VIEW_MODEL_BONE", "TR_Waepon", "TOS_Rider01", "S_Fire" })
-		{
-			new GameObject(bone).transform.SetParent(model.transform, false);
-		}
-		model.transform.Find("VIEW_MODEL_BONE").gameObject.AddComponent<Animation>();
-		SceneManager.mobManager.readyResource("m_cannon", model);
-	}
-
 	// The server's mob notice of the weapon (mob 900) on seat 20, on the red team, summoned by the
-	// player (seat 3).
+	// player (seat 3): the first starts the load of its shipped model (m_cannon, whose bones the
+	// weapon aims, seats and fires from), the client making no mob before it is loaded; the
+	// server's next notice of it makes the mob.
 	static void PushWeapon(FieldSession session)
 	{
-		session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+		for (int notice = 0; notice < 2; notice++)
 		{
-			output.WriteByte(20);
-			output.WriteInt(900);
-			output.WriteJavaFloat(1f);
-			output.WriteJavaFloat(1f);
-			output.WriteJavaFloat(1f);
-			output.WriteByte((int)GameConstants.TeamType.RED);
-			output.WriteByte(100);
-			output.WriteShort(1);
-			output.WriteByte(0);
-			output.WriteInt(900);
-			output.WriteShort(3);
-		});
+			session.Server.Push(PacketType.PACKET_TYPE_MOBINFO, (output) =>
+			{
+				output.WriteByte(20);
+				output.WriteInt(900);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteJavaFloat(1f);
+				output.WriteByte((int)GameConstants.TeamType.RED);
+				output.WriteByte(100);
+				output.WriteShort(1);
+				output.WriteByte(0);
+				output.WriteInt(900);
+				output.WriteShort(3);
+			});
+			Assert.True(EngineLoop.StepUntil(() => SceneManager.mobManager.loadResouce("m_cannon") != null, 2000, 5));
+		}
 	}
 
 	// The server's notice that puts the player (on the seat that the login gave it) on the red team.
@@ -726,7 +730,7 @@ public class BattleTests
 			EnterWvW();
 			// Frames of a fixed 0.02 s.
 			FieldPlayTests.Play(session);
-			WeaponTables(session);
+			JoinRed(session);
 			int sent = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
 			{
@@ -793,7 +797,7 @@ public class BattleTests
 		{
 			EnterWvW();
 			using FieldPlayTests.MapLogin login = EnterFort(session, out TowerAttackController fort);
-			WeaponTables(session);
+			JoinRed(session);
 			// The site object 902's shipped menu 62: building weapon 31 for 100 crystals.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
 			int asked = 0;
@@ -1243,7 +1247,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 43 (technical battle): the technical battle NPC opens the room select menu, which lists
 	/// the technical battle rooms the server gives whose course is a multi one (the table's) and
-	/// whose limits fit the player.
+	/// whose limits fit the player; a room's detail refuses the join of a started room and joins a
+	/// waiting one.
 	/// </summary>
 	[Fact]
 	public void TechBattleNpcListsTheServersRooms()
@@ -1274,6 +1279,39 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo.HasValue)).Length == 2, 2000, 5));
 			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
+
+			// A room's detail (43 started, 42 waiting 30 seconds; for powers up to 1000) shows its
+			// power range; its join button asks for the room again: the started one is refused, the
+			// waiting one, confirmed, is reserved.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (request) =>
+			{
+				long uid = request.ReadLongLong();
+				return (output) => WriteRoom(output, uid, 0, 0, uid == 42 ? 30 : 0, 1, 1000, false, -1, 7, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0);
+			});
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			foreach (long room in new long[] { 43, 42 })
+			{
+				Taps.Press(Array.Find(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo?.room_uid == room).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() != null && Label(Shown<TechBattleRoomDetailMenu>(), "recruteConditionLabel") == "Power 0 to 1000", 2000, 5));
+				FieldSession.Press("JoinButton");
+				if (room == 43)
+				{
+					Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null
+						&& Array.Exists(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text == "The room could not be entered."), 2000, 5));
+					FieldSession.Press("ComfirmationButton");
+					Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() == null && Shown<TechBattleRoomSelectMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+					Assert.Equal(0L, reserved);
+				}
+			}
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null
+				&& Array.Exists(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text == "Enter this room?"), 2000, 5));
+			FieldSession.Press("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
 		}
 	}
 
@@ -1661,10 +1699,12 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the main menu's
+	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the return icon's
+	/// window, answered no, closes, and answered yes asks the server for the lobby; the main menu's
 	/// logout opens the WvW logout dialog with the WvW logout message; its extra button leaves WvW:
 	/// after the notice damage traffic stops and the session is pointed at the player's original
-	/// server, the settings' entry of the group the start signed in to.
+	/// server, the settings' entry of the group the start signed in to, and the player is logged in
+	/// again there, back on its field.
 	/// </summary>
 	[Fact]
 	public void WvwLogoutsExtraButtonTakesThePlayerBackToTheOriginalServer()
@@ -1674,13 +1714,41 @@ public class BattleTests
 		{
 			LogIn();
 			EnterWvW();
+			// First the return icon: its window shows the crystals held (the server's status); no
+			// closes it, and on yes (opened again) the server is asked for the lobby.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 250));
+			bool asked = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_RETURN_LOBBY, (input) =>
+			{
+				asked = true;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			foreach (string answer in new[] { "Button_NO", "Button_YES" })
+			{
+				PressIcon(MenuIconDatas.IconKind.WvWReturn);
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWReturnLobbyWindow>() != null
+					&& Shown<WvWReturnLobbyWindow>().transform.Find("m_FrameLabel").GetComponent<UILabel>().text == "Crystals held: [FFD700]250[-]", 2000, 5));
+				Assert.Equal(new[] { "Return to the Lobby", "Return to your force's lobby?", "Returning costs crystals.", "Yes", "No" },
+					Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg1Label", "m_Msg2Label", "Button_YES/m_YesButtonLabel", "Button_NO/m_NoButtonLabel" },
+					label => Shown<WvWReturnLobbyWindow>().transform.Find(label).GetComponent<UILabel>().text));
+				FieldSession.Press(answer);
+				Assert.True(EngineLoop.StepUntil(() => Shown<WvWReturnLobbyWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+				Assert.Equal(answer == "Button_YES", asked);
+			}
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
-			Assert.Equal(StringTable.GetStringTable(4115), window.transform.Find("m_Msg").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { "Log Out", "Log out, or leave the World Battle for your own server?", "Leave the World Battle" },
+				Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg", "m_Button01Label" }, name => Label(window, name)));
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
 			ServerInfo origin = TorrelixSetting.Instance.ServerInfoList.Find(info => info.serverGroupNo == NetManager.originServerGroupNo);
 			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == origin, 2000, 5));
 			Assert.False(GameConstants.IsWvWServer(origin.serverGroupNo));
 			Assert.True(NetManager.inst.isDamageAnnul);
+			// logged in again there: on the original server's field 1, the WvW icons gone, the main UI and play given back
+			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 5000, 5));
+			Assert.Same(origin, ServerInfo.currentServerInfo);
+			Assert.Equal(1, SceneManager.currentField.field_no);
+			Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances));
+			Assert.False(NetManager.inst.isDamageAnnul);
 		}
 		finally
 		{
@@ -2050,6 +2118,9 @@ public class BattleTests
 			WvW.CrystalChangeWindow exchange = Shown<WvW.CrystalChangeWindow>();
 			BarListManager bundles = exchange.GetComponentInChildren<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => bundles.bar_list.Count > 0, 2000, 5));
+			// The limit (20 a buy, none held) and the bundle's size shown.
+			Assert.Equal("Up to 20 crystals can be bought.", Label(exchange, "m_message_label"));
+			Assert.Equal("5 Crystals", Label(bundles.bar_list[0], "m_name_label"));
 			// The player counts one bundle up: the bar's up button held a frame.
 			Coroutine up = FieldSession.Press("m_up_button", 0f);
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(up), 2000, 1));

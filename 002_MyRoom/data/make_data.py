@@ -1280,6 +1280,26 @@ JOB_TEXTS = [
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
+	# battle (issue 62): the WvW return window (its title, messages, crystals held, buttons and count-down)
+	("WvWReturnLobbyTitle", "Return to the Lobby"), ("WvWReturnLobbyMessage1", "Return to your force's lobby?"),
+	("WvWReturnLobbyMessage2", "Returning costs crystals."), ("HaveCristal", "Crystals held: "), ("Yes", "Yes"), ("No", "No"),
+	("Cancel", "Cancel"), ("WvWReturnLobbyCountDown", "Returning to the lobby in {0} seconds."),
+	# the technical battle room detail's power range, players and buttons, its join's question and refusal
+	("CombatPowerOver", "Power {0} to {1}"), ("EntryPlayer", "Players "), ("EntryButton", "Entry"), ("CommonBackButton", "Back"),
+	("BringKeyItem", "Enter the Room"), ("UseKeyItem", "Enter this room?"),
+	("FailedToEnterRoomReturnToPurityDojo", "The room could not be entered."), ("Ok", "OK"),
+	# the defense mode's entries left (DefenseTopWindow) and its room detail's recruits, play time and
+	# member and power ranges (DefenseJoinWindow)
+	("DefenseLobbyTimeLeft", "Entries left: {0}"), ("LANG_DEFENCE_DETAIL_RECRUIT_RANGE", "Recruiting {0}"),
+	("LANG_DEFENCE_DETAIL_RECOMMENDARION", "{0} min"), ("LANG_DEFENCE_DETAIL_MEMBER", "{0} to {1}"),
+	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW
+	# logout dialog (its title, message and leave button, the notice its leave shows)
+	("_4080_CRYSTAL_CHANGE_TITLE", "Crystal Exchange"), ("_4083_CRYSTAL_CHANGE_LIMIT_FORMAT", "Up to {0} crystals can be bought."),
+	("_4084_CRYSTAL_CHANGE_BAR_CRYSTAL_FORMAT", "{0} Crystals"), ("_4085_CRYSTAL_CHANGE_BUY_CRYSTAL_NAME", "Crystals"),
+	("_4086_CRYSTAL_CHANGE_COST", "Cost"), ("_4087_CRYSTAL_CHANGE_POSSESSION_MONEY", "Money held"),
+	("_4088_CRYSTAL_CHANGE_BUTTON_NAME", "Exchange"), ("_1_BACK", "Back"),
+	("1088", "Log Out"), ("4115", "Log out, or leave the World Battle for your own server?"),
+	("TEXT_WvWEndServerChange", "Leave the World Battle"),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
@@ -1532,6 +1552,12 @@ if __name__ == "__main__":
 	for model in ("mob_slime_lm", "mob_slime"):
 		with zipfile.ZipFile(os.path.join(HERE, "Mob", "mob_slime", model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo("Mob/mob_slime/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# The WvW installation weapon's model (mob 900), under the names MobManager asks for, as the
+	# slime's: each bundle holds the model's prefab, blank (the views file gives its bones).
+	os.makedirs(os.path.join(HERE, "Mob", "m_cannon"), exist_ok=True)
+	for model in ("m_cannon_lm", "m_cannon"):
+		with zipfile.ZipFile(os.path.join(HERE, "Mob", "m_cannon", model + "hidden1711728121"), "w") as z:
+			z.writestr(zipfile.ZipInfo("Mob/m_cannon/" + model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The puppy's model, under the names PetViewer asks for (the model's folder and name, at the
 	# highest quality and with the low quality suffix, and the bundles' hidden extension): each
 	# bundle holds the model's prefab, blank.
