@@ -882,17 +882,20 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
 	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule), asking
-	/// for the PvP rooms (this server is no sport server).
+	/// for the PvP rooms, or on a sport server (the international world, chosen on the channel
+	/// select) for the sport rooms, its categories the sport ones.
 	/// </summary>
-	[Fact]
-	public void PvpRoomNpcListsTheServersRooms()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void PvpRoomNpcListsTheServersRooms(bool sport)
 	{
-		using (var session = new FieldSession())
+		using (var session = new FieldSession(null, sport ? "International,Button" : null))
 		{
 			LogIn();
 			// Each listed room's detail names its rule (the shipped rule 0), which must allow this machine's language.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
-			PvpRoomMode asked = PvpRoomMode.Sport;
+			PvpRoomMode asked = PvpRoomMode.League;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
 			{
 				request.ReadByte();
@@ -914,7 +917,12 @@ public class BattleTests
 			// Each bar shows its room's name in the pack's text.
 			Assert.Contains("Room name: duel", bars[0].Label.text);
 			Assert.Contains("Room name: brawl", bars[1].Label.text);
-			Assert.Equal(PvpRoomMode.Pvp, asked);
+			Assert.Equal(sport ? PvpRoomMode.Sport : PvpRoomMode.Pvp, asked);
+			Assert.Equal(GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo), sport);
+			if (sport)
+			{
+				Assert.Equal(new[] { "All", "Party", "Guild" }, search.GetComponentInChildren<UIPopupList>(true).items);
+			}
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}

@@ -31,7 +31,8 @@ sealed class FieldSession : IDisposable
 	/// What the server holds before the login (its characters, its answers that the login reads:
 	/// the quests...), given on the title once the start has loaded the master data.
 	/// </param>
-	public FieldSession(Action<GameServer.Server> content = null)
+	/// <param name="world">The channel select's world button pressed before its login (none: the start's server).</param>
+	public FieldSession(Action<GameServer.Server> content = null, string world = null)
 	{
 		onLog = (text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text + "\n" + stack); };
 		Application.logMessageReceived += onLog;
@@ -84,6 +85,12 @@ sealed class FieldSession : IDisposable
 			Press("LoginButton");
 			Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 2));
+			if (world != null)
+			{
+				int group = ServerInfo.currentServerInfo.serverGroupNo;
+				Press(world);
+				Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo.serverGroupNo != group && UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !ConnectingDialogBase.IsExist, 2000, 2));
+			}
 			Press("LoginButton");
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 2));
 			Landed();

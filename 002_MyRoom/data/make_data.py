@@ -153,7 +153,9 @@ PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_RO
 # battle (issue 44): the WvW crystals (money a crystal costs, the bundles on sale, the most one buy
 # may take), and the siege's hold day (1 is Sunday: Tuesday) and hours.
 BATTLE_CONSTANTS = [("exchange_crystal_rate", ("10", "", "")), ("CrystalChangeBuyWhitelist", ("5", "", "")),
-	("max_buy_crystal_once", ("20", "", "")), ("SiegeHoldWeekday", ("3", "", "")), ("SiegeHoldTime", ("20:00:00", "21:00:00", ""))]
+	("max_buy_crystal_once", ("20", "", "")), ("SiegeHoldWeekday", ("3", "", "")), ("SiegeHoldTime", ("20:00:00", "21:00:00", "")),
+	# (issue 62) the sport servers: the settings' group 140 (the international world)
+	("SportServerNo", ("140", "", ""))]
 
 # WvW (issue 44): the WvW objects' NPCs, which the server's siege-object command places on their
 # objects (no field of their own): the installation weapon's seat (object 900, field 1), the siege
