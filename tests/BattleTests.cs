@@ -1743,9 +1743,13 @@ public class BattleTests
 				Assert.True(EngineLoop.StepUntil(() => Shown<WvWReturnLobbyWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
 				Assert.Equal(answer == "Button_YES", asked);
 			}
+			// The logout dialog, its no answered, closes and gives the main UI back.
+			session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
+			FieldSession.Press("ExitNoButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWLogoutWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 			WvWLogoutWindow window = session.Open(MainMenuExec.UIManagerKind.LOG_OUT).GetComponent<WvWLogoutWindow>();
-			Assert.Equal(new[] { "Log Out", "Log out, or leave the World Battle for your own server?", "Leave the World Battle" },
-				Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg", "m_Button01Label" }, name => Label(window, name)));
+			Assert.Equal(new[] { "Log Out", "Log out, or leave the World Battle for your own server?", "Yes", "No", "Leave the World Battle" },
+				Array.ConvertAll(new[] { "m_TitleLabel", "m_Msg", "m_YesButtonLabel", "m_NoButtonLabel", "m_Button01Label" }, name => Label(window, name)));
 			CharacterTests.Tap<WvWLogoutWindow>("Button01");
 			ServerInfo origin = TorrelixSetting.Instance.ServerInfoList.Find(info => info.serverGroupNo == NetManager.originServerGroupNo);
 			Assert.True(EngineLoop.StepUntil(() => ServerInfo.currentServerInfo == origin, 2000, 5));
