@@ -58,6 +58,8 @@ sealed class FieldSession : IDisposable
 		// The room editors' sessions (a room's and the guild room's), which a new process starts without.
 		typeof(MyRoomEdit.MyRoomEditManager).GetField("static_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(GuildRoomEdit.GuildRoomEditManager).GetField("static_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// The damage view that the first damage shown makes and keeps (an earlier start's is gone with its canvas).
+		typeof(UGUI.DamageView).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 		EngineLoop.FixedFrameTime = 0.1f;
 		try
