@@ -96,7 +96,8 @@ public class FieldPlayTests
 					Vector3 start = session.Player.transform.position;
 					Coroutine hold = FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
 					Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(hold), 100));
-					Assert.Equal(stun, Vector3.Distance(start, session.Player.transform.position) < 0.01f);
+					float moved = Vector3.Distance(start, session.Player.transform.position);
+					Assert.True(stun ? moved < 0.01f : moved > 1f, "moved " + moved);
 					lock (log) log.GetStringBuilder().Clear();
 					FieldSession.Press("_skillButtons3", 0.1f);
 					Assert.Equal(!stun, EngineLoop.StepUntil(() => Log(log).Contains("PACKET_TYPE_INVOKESKILL"), 50, 5));
