@@ -235,9 +235,10 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (status-up): the status window's status-up button, with the one point the server's
-	/// status gives, opens the status-up window on the shipped cap; STR's plus takes the point and,
-	/// none left, a second plus is refused; OK and the status window's apply send STR + 1.
+	/// Job 23 (status-up): the status window's status-up button, with the three points the server's
+	/// status gives, opens the status-up window on the shipped cap, its bars shown; STR's plus takes
+	/// two, VIT's one and, none left, a further plus is refused; OK and the status window's apply
+	/// send STR + 2 and VIT + 1.
 	/// </summary>
 	[Fact]
 	public void StatusUpAppliesThePointsAndRefusesOneNotLeft()
@@ -250,25 +251,31 @@ public class GrowthTests
 				applied = new[] { request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort() };
 				return (output) => output.WriteByte(1);
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 1));
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 3));
 			session.Open(MainMenuExec.UIManagerKind.STATUS);
+			// (the window takes taps once it has its bag and pets from the server: the HUD hidden)
+			Assert.True(EngineLoop.StepUntil(() => !UIManager.MainUIVisible, 2000, 5));
 			FieldSession.Press(Module.gxp<string>(484100802u));
 			StatusUpWindow up = null;
 			Assert.True(EngineLoop.StepUntil(() => (up = UnityEngine.Object.FindObjectOfType<StatusUpWindow>()) != null && up.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
 			Assert.Equal(120, up.STATUS_CAP);
 
-			GameObject plus = up.transform.Find("m_STRBarHolder/m_STRBar/PushButton").gameObject;
-			Taps.Press(plus);
-			Taps.Press(plus);
+			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
+			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
+			GameObject str = Array.Find(bars, bar => bar.name == "m_STRBar").PlusButtonObj, vit = Array.Find(bars, bar => bar.name == "m_VITBar").PlusButtonObj;
+			Taps.Press(str);
+			Taps.Press(str);
+			Taps.Press(vit);
+			Taps.Press(str);
 			Assert.Equal(0, up.currentStatusPt);
 			EngineLoop.Step(2);
-			Taps.Press(up.transform.Find("OKButton").gameObject);
+			FieldSession.Press("OKButton");
 			FieldSession.Press(Module.gxo<string>(3809171187u));
 			Assert.True(EngineLoop.StepUntil(() => applied != null, 2000, 5));
 
 			// DEX, STR, INT, MEN, VIT
-			Assert.Equal(new short[] { 0, 1, 0, 0, 0 }, applied);
+			Assert.Equal(new short[] { 0, 2, 0, 0, 1 }, applied);
 		}
 	}
 

@@ -293,6 +293,9 @@ public class StatusWindowManager : MonoBehaviour
         }
         // m_NowWindow must already be set, which CreateWindow does before any switch.
         m_NowWindow.SetActive(false);
+        // CreateWindow hid its parts with it (bars, OK): they show with it again, before its OnEnable
+        // hides the OK and the description.
+        CommonUtilBase.SetChildActiveRecursively(m_StatusUpObj, true);
         m_StatusUpObj.SetActive(true);
         m_NowWindow = m_StatusUpObj;
     }
