@@ -45,9 +45,9 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skills): in the skill window the fighter's tree lists Slash; learning it from its
-	/// detail, confirmed, sends its number, and the window then holds it as learned from the
-	/// server's reloaded list.
+	/// Job 23 (skills): in the skill window the fighter's tree lists Guard; learning it from its
+	/// detail (whose learn button shows for a skill with a next level), confirmed, sends its number,
+	/// and the window then holds it as learned from the server's reloaded list.
 	/// </summary>
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
@@ -75,19 +75,19 @@ public class GrowthTests
 			});
 			session.AnswerStatus(1);
 			session.Open(MainMenuExec.UIManagerKind.SKILL);
-			SkillItemBar slash = null;
-			Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
-			Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+			SkillItemBar guard = null;
+			Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+			Assert.False(SkillWindowManager.m_inst.GetIsLearn(111));
 
-			Taps.Press(slash.gameObject);
-			// The detail's learn or level-up button tapped (its click relay).
-			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			Taps.Press(guard.gameObject);
+			// The detail's learn or level-up button tapped (its click relay), shown for a skill with a next level.
+			FieldSession.Press("SkillDetailWindow_LevelUpButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			// A skill not marked active takes no shortcut, which the window says once it is learned.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
-			Assert.Equal(101, learned);
-			Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
+			Assert.Equal(111, learned);
+			Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 		}
 	}
 
@@ -617,11 +617,11 @@ public class GrowthTests
 			Assert.False(detail.isChecked);
 			Taps.Press(detail.gameObject);
 			Assert.True(detail.isChecked);
-			// With the detail check ticked, each bar tapped (its click relay) shows its pet's status,
-			// whose OK puts it to the sale.
-			foreach (PetBar bar in offered)
+			// With the detail check ticked, each pet's bar tapped (its click relay; the list moves the
+			// pets left on each choice) shows its pet's status, whose OK puts it to the sale.
+			foreach (long uid in new[] { 7L, 8L })
 			{
-				Taps.Press(bar.gameObject);
+				Taps.Press(Array.Find(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == uid).gameObject);
 				FieldSession.Press("ok");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetStatusWindow>() == null, 2000, 5));
 			}
