@@ -1622,8 +1622,9 @@ public class HousingTests
 	/// <summary>
 	/// Job 37 (guild housing create): for the guild's leader, the guild room NPC's empty slot tapped
 	/// takes the slot's lock and opens the material choice; the category picked from its list sets
-	/// the guild points and key item, and the create button's confirmation starts the piece on that
-	/// slot, paying the key item from the bag; the started notice follows the server's OK.
+	/// the guild points and key item, and the create button's confirmation (which shows them) starts
+	/// the piece on that slot, paying the key item from the bag; the started notice follows the
+	/// server's OK.
 	/// </summary>
 	[Fact]
 	public void GuildRoomNpcCreatesThePieceChosenOnTheSlotPicked()
@@ -1672,6 +1673,8 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
+			// The confirmation's lines: the category, its guild points, stone, wood and key item.
+			Assert.Equal(new[] { "Make this furniture?", "Category: Chairs", "Cost: 300 GP", "Stone: 0", "Wood: 0", "Uses one Potion." }, Array.ConvertAll(ask.Message, label => label.text));
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));

@@ -1121,6 +1121,17 @@ JOB_TEXTS = [
 	("pb_settei", "Settings saved"), ("pb_setumeindo", "The room's settings were changed."),
 	("5100", "Furniture"), ("5107", "Sale total"),
 	("DETAIL_ERROR_MESSAGE_20", "Only the owner's friends may enter this room."),
+	# the yes/no confirmations' lines (issue 58): the hub's furniture buy, the guild housing create
+	# (the category, the guild points it costs, the stone, wood and key item it uses) and the guild
+	# room's facility frame extension (the guild points needed and held)
+	("my_room_buy", "Buy Furniture"), ("my_room_buy__1", "Buy this furniture?"), ("yes", "Yes"), ("no", "No"),
+	("WINDOW_F_C_C_TITLE", "Make Furniture"), ("WINDOW_F_C_C_MESSAGE_1", "Make this furniture?"),
+	("WINDOW_F_C_C_CATEGORY", "Category: "), ("WINDOW_F_C_C_MESSAGE_4", "Cost: {0} GP"),
+	("WINDOW_F_C_C_STONE", "Stone: "), ("WINDOW_F_C_C_WOOD", "Wood: "), ("WINDOW_F_C_C_USE_1", "Uses one {0}."),
+	("WINDOW_F_C_C_BUTTON", "Make"), ("COMMON_NO", "No"),
+	("WINDOW_FRAME_EXTENSION_TITLE", "Extend Frames"), ("WINDOW_FRAME_EXTENSION_MESSAGE_1", "Add a facility frame?"),
+	("NOUN_NEED_GP", "Guild points needed"), ("NOUN_HOLD_GP", "Guild points held"), ("COMMON_GP", "{0} GP"),
+	("WINDOW_FRAME_EXTENSION_MESSAGE_2", "The guild points are used."),
 	# guild, rescue and party dialogs (issue 41): the guild's menus, making, joining, info, skills,
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
 	("GUILD_CLEAR_TITLE", "Guild"), ("GUILD_CLEAR_WARNING", "Leave the guild?"), ("GUILD_CLEAR_WARNING_2", "You cannot leave the guild now."),
