@@ -191,7 +191,7 @@ public class AssetTests
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
 			Assert.Equal(20, download.downloadCountMax);
 			Assert.Equal(20, download.downloadCountCurrent);
-			Taps.Press(done.transform.Find("ComfirmationButton").gameObject);
+			Taps.Press(CharacterTests.Part(done, "ComfirmationButton"));
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});
 	}

@@ -630,7 +630,7 @@ public class BattleTests
 			Assert.Equal(3, rank);
 			Assert.Contains("You are now a Captain.", Array.ConvertAll(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().GetComponentsInChildren<UILabel>(), label => label.text));
 			EngineLoop.Step(2);
-			Taps.Press(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().transform.Find("m_ok_button_label").parent.gameObject);
+			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_ok_button_label").transform.parent.gameObject);
 			// The list asked again: at the top rank, no rank is the next.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() == null
 				&& Array.TrueForAll(list.meta_datas, data => !((WvWRank.RankBar.BarMetaData)data).is_next_player_rank), 2000, 5));
@@ -1508,7 +1508,7 @@ public class BattleTests
 				Assert.Equal(round.Item2, Array.ConvertAll(window.GetComponentsInChildren<WvWObjectConsoleBar>(), bar => bar.NameLabel.text));
 				// Its back button (the one its back label sits on) takes taps once its start is done.
 				EngineLoop.Step(2);
-				Taps.Press(window.transform.Find("m_BackButtonLabel").parent.gameObject);
+				Taps.Press(CharacterTests.Part(window, "m_BackButtonLabel").transform.parent.gameObject);
 				// The service ends: it gives the main UI back.
 				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			}
@@ -2054,7 +2054,7 @@ public class BattleTests
 			Coroutine up = FieldSession.Press("m_up_button", 0f);
 			Assert.True(EngineLoop.StepUntil(() => EngineLoop.IsDone(up), 2000, 1));
 			Assert.Equal("50", exchange.transform.Find("m_cost_value_labelHolder/m_cost_value_label").GetComponent<UILabel>().text);
-			Taps.Press(exchange.transform.Find("m_buy_buttonHolder/m_buy_button").gameObject);
+			Taps.Press(CharacterTests.Part(exchange, "m_buy_buttonHolder/m_buy_button"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
 			// Its buttons take taps once it has started.
@@ -2063,7 +2063,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			// Its OK button (the one its label sits on) takes taps once it has started.
 			EngineLoop.Step(2);
-			Taps.Press(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().transform.Find("m_ok_button_label").parent.gameObject);
+			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_ok_button_label").transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => window.gameObject.activeInHierarchy && crystals.text == "005", 2000, 5));
 		}
 		finally

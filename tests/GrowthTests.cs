@@ -127,7 +127,7 @@ public class GrowthTests
 
 				Taps.Press(guard.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
-				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
 				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				EngineLoop.Step(20);
@@ -168,7 +168,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
 			Taps.Press(heal.gameObject);
 			// The detail's learn or level-up button tapped (its click relay).
-			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
 			SkillBranchWindow branch = null;
 			SkillItemBar[] offered = null;
 			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
@@ -224,7 +224,7 @@ public class GrowthTests
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
-			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
+			Taps.Press(CharacterTests.Part(detail, "SkillDetailWindow_SkillBoostButton"));
 			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
@@ -321,7 +321,7 @@ public class GrowthTests
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
 			// The menu's OK button tapped (its click relay).
-			Taps.Press(menu.transform.Find("OKBtn").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "OKBtn"));
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
@@ -336,7 +336,7 @@ public class GrowthTests
 			// The menu's close button, a frame after the menu is back (a tap in the frame it
 			// comes back is taken as the OK's), closes it.
 			EngineLoop.Step(1);
-			Taps.Press(menu.transform.Find("CancelBtn").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "CancelBtn"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 		}
 	}
@@ -417,7 +417,7 @@ public class GrowthTests
 
 			session.AnswerStatus(21);
 			// The menu's OK button tapped (its click relay).
-			Taps.Press(menu.transform.Find("OKButton").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "OKButton"));
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 			Assert.Equal(21, asked);
@@ -469,7 +469,7 @@ public class GrowthTests
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Pay 45000 G");
 				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not met"));
 				// The confirmation's OK tapped.
-				Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+				Taps.Press(CharacterTests.Part(confirm, "BaseButtonToGameOver"));
 				if (money < 45000)
 				{
 					EngineLoop.Step(20);
@@ -604,7 +604,7 @@ public class GrowthTests
 			PetChooseMenu choose = null;
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				Taps.Press(pets.transform.Find("SellButton").gameObject);
+				Taps.Press(CharacterTests.Part(pets, "SellButton"));
 				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
 			}, 2000, 5));
 			// The locked pet is not offered.
@@ -612,7 +612,7 @@ public class GrowthTests
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
 			// The detail check, once the menu has started, is unticked by a tap and ticked again by the next.
 			EngineLoop.Step();
-			UICheckbox detail = choose.transform.Find("m_DetailCheck").GetComponent<UICheckbox>();
+			UICheckbox detail = CharacterTests.Part(choose, "m_DetailCheck").GetComponent<UICheckbox>();
 			Taps.Press(detail.gameObject);
 			Assert.False(detail.isChecked);
 			Taps.Press(detail.gameObject);
@@ -626,7 +626,7 @@ public class GrowthTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetStatusWindow>() == null, 2000, 5));
 			}
 			// The OK label's button.
-			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			Taps.Press(CharacterTests.Part(choose, "m_OKButtonLabel").transform.parent.gameObject);
 			EngineLoop.Step(2);
 			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
@@ -692,7 +692,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+				Taps.Press(CharacterTests.Part(pets, "CreEvoButton"));
 				return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
 			}, 2000, 5));
 			FieldSession.Press("Btn_Synthesis");
@@ -760,7 +760,7 @@ public class GrowthTests
 				// ignored before).
 				Assert.True(EngineLoop.StepUntil(() =>
 				{
-					Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+					Taps.Press(CharacterTests.Part(pets, "CreEvoButton"));
 					return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
 				}, 2000, 5));
 				FieldSession.Press("Btn_Evolution");
@@ -770,7 +770,7 @@ public class GrowthTests
 				// The evolve button, once the window has checked the items (switched on or off).
 				GameObject evolve = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
-					&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+					&& (evolve = CharacterTests.Part(evolution, Module.gxo<string>(2154264422u))).GetComponents<Collider>().Length > 0, 2000, 5));
 				Taps.Press(evolve);
 				if (fangs < 2)
 				{
@@ -836,7 +836,7 @@ public class GrowthTests
 			{
 				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
 				{
-					Taps.Press(pets.transform.Find("FoodButton").gameObject);
+					Taps.Press(CharacterTests.Part(pets, "FoodButton"));
 					EngineLoop.Step(20);
 				}
 				return !pets.gameObject.activeSelf;

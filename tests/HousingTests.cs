@@ -350,7 +350,7 @@ public class HousingTests
 	/// </summary>
 	static void TapLabel(UiPanelControl window, string label)
 	{
-		Taps.Press(window.transform.Find(label).parent.gameObject);
+		Taps.Press(CharacterTests.Part(window, label).transform.parent.gameObject);
 	}
 
 	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
@@ -514,7 +514,7 @@ public class HousingTests
 				// The drawn item listed by its name, then its take-all button pressed.
 				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
-				Taps.Press(items.transform.Find("AcceptAll").gameObject);
+				Taps.Press(CharacterTests.Part(items, "AcceptAll"));
 				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
 				// Every item taken: the result window lists it with its count.
 				Assert.Equal(item + " x2\n", Shown(Opened<GuildRoomField.HarvestResultWindow>(), "m_result_label"));
@@ -1080,7 +1080,7 @@ public class HousingTests
 	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
-		Taps.Press(window.transform.Find(button).gameObject);
+		Taps.Press(CharacterTests.Part(window, button));
 	}
 
 	/// <summary>
@@ -1192,7 +1192,7 @@ public class HousingTests
 				return;
 			}
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			Taps.Press(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
 			Assert.Equal(0, taken);
@@ -1369,7 +1369,7 @@ public class HousingTests
 			// count stops at the two held.
 			for (int i = 0; i < 3; i++)
 			{
-				Taps.Press(counter.transform.Find("UpArrow").gameObject);
+				Taps.Press(CharacterTests.Part(counter, "UpArrow"));
 			}
 			Tap(deliver, "m_deliver_button");
 			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
@@ -1455,7 +1455,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			Taps.Press(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
 
 			var buy = DirectPurchase();
 			Assert.Equal("Potion Pack", buy.product_name);

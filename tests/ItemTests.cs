@@ -115,7 +115,7 @@ public class ItemTests
 		Taps.Press(bar.gameObject);
 		ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 		Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
-		Taps.Press(detail.transform.Find("UseButton").gameObject);
+		Taps.Press(CharacterTests.Part(detail, "UseButton"));
 	}
 
 	// The server's bag as the inventory list reply carries it at version 6: the version, frame
@@ -469,9 +469,9 @@ public class ItemTests
 				Taps.Press(fang.gameObject);
 				EQUpgradeCountWindow count = null;
 				Assert.True(EngineLoop.StepUntil(() => (count = Array.Find(UnityEngine.Object.FindObjectsOfType<EQUpgradeCountWindow>(), w => w.ItemBar == fang)) != null, 2000, 5));
-				Taps.Press(count.transform.Find("Compound_button").gameObject);
+				Taps.Press(CharacterTests.Part(count, "Compound_button"));
 				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
-				Taps.Press(materials.transform.Find("OKButton").gameObject);
+				Taps.Press(CharacterTests.Part(materials, "OKButton"));
 				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => upgraded != 0, 2000, 5));
@@ -535,7 +535,7 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("EvolveButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
-				Taps.Press(evolution.m_ConfirmMenu.transform.Find("EvolutionButton").gameObject);
+				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(50, recipe);
 				Assert.Equal(103L, used[0]);
@@ -709,7 +709,7 @@ public class ItemTests
 			Taps.Press(bar.gameObject);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 			EngineLoop.Step(5);
-			Taps.Press(detail.transform.Find("UseButton").gameObject);
+			Taps.Press(CharacterTests.Part(detail, "UseButton"));
 			EngineLoop.Step(5);
 			CharacterTests.Tap<ItemDetailWindow>("SlotUseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SlotItemCheckExec>() is SlotItemCheckExec check && check.gameObject.activeInHierarchy, 2000, 5));
@@ -774,7 +774,7 @@ public class ItemTests
 				Taps.Press(iron.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				Taps.Press(conform.transform.Find("YesButton/OKButton").gameObject);
+				Taps.Press(CharacterTests.Part(conform, "YesButton/OKButton"));
 				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 				CharacterTests.Tap<OKWindow>("ComfirmationButton");
 				// The change saved as the current set once the equipment is read again.
@@ -829,7 +829,7 @@ public class ItemTests
 				Taps.Press(sword.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
-				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
+				Taps.Press(CharacterTests.Part(conform, "LvUnlimitButton"));
 				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
 				// The unlimit command: the sword and the stone; the server takes the stone.
 				string unlimited = null;
@@ -855,7 +855,7 @@ public class ItemTests
 
 				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
 				Assert.Null(AcShopManager.Inst);
-				Taps.Press(conform.transform.Find("LvUnlimitButton").gameObject);
+				Taps.Press(CharacterTests.Part(conform, "LvUnlimitButton"));
 				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null, 3000, 5));
 			}
 			finally
@@ -1095,7 +1095,7 @@ public class ItemTests
 			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			PullDownListButton sorts = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SortPullDownButton");
 			int byName = warehouse.GetSortNameList().IndexOf(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
-			Taps.Press(sorts.Grid.transform.Find("Bar" + byName.ToString("D3")).gameObject);
+			Taps.Press(CharacterTests.Part(sorts.Grid, "Bar" + byName.ToString("D3")));
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// What each window lists (the drawer's: the garage's items on its bars shown) and the bar of an item in it.

@@ -191,7 +191,7 @@ public class ShopTests
 			ItemExchange.StatusPreviewWindow preview = null;
 			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null, 2000, 5));
 			// Its exchange button.
-			Taps.Press(preview.transform.Find("m_ok_button").gameObject);
+			Taps.Press(CharacterTests.Part(preview, "m_ok_button"));
 			YesNoWindowWithMultiMessage confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>()) != null, 2000, 5));
 			EngineLoop.Step(2);
@@ -210,7 +210,7 @@ public class ShopTests
 			Taps.Press(potion.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ItemExchange.StatusPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
 			Assert.False(preview.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled);
-			Taps.Press(preview.transform.Find("m_ok_button").gameObject);
+			Taps.Press(CharacterTests.Part(preview, "m_ok_button"));
 			Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 20, 5));
 		}
 	}
@@ -512,7 +512,7 @@ public class ShopTests
 				Taps.Press(banner.gameObject);
 				PickupEventWindow pickup = null;
 				Assert.True(EngineLoop.StepUntil(() => (pickup = UnityEngine.Object.FindObjectOfType<PickupEventWindow>()) != null, 200, 5));
-				Taps.Press(pickup.transform.Find("Button_Ivent_Join").gameObject);
+				Taps.Press(CharacterTests.Part(pickup, "Button_Ivent_Join"));
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaDirection.GachaDirection>() != null, 3000, 5));
 				PaidShop.PaidShopWindow shop = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>();
@@ -574,12 +574,12 @@ public class ShopTests
 			// button, tapped till then, gives way to the gacha.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaManager>() != null || Array.Exists(UnityEngine.Object.FindObjectsOfType<PetManageWindow>(), pets =>
 			{
-				Taps.Press(pets.transform.Find("CopperCoinGashaButton").gameObject);
+				Taps.Press(CharacterTests.Part(pets, "CopperCoinGashaButton"));
 				return !pets.gameObject.activeSelf;
 			}), 2000, 5));
 			CopperCoinGashaWindow gacha = null;
 			Assert.True(EngineLoop.StepUntil(() => (gacha = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaWindow>(), window => Label(window, "m_copper_coin_num_label").text == "2")) != null, 2000, 5));
-			Taps.Press(gacha.transform.Find("RunButton").gameObject);
+			Taps.Press(CharacterTests.Part(gacha, "RunButton"));
 			string tooFew = StringTable.Format(StringTable.TableData.StringData_id_4028, "Wolf Fang");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CopperCoinGashaOKWindow>() is CopperCoinGashaOKWindow notice && Label(notice, "m_message_label").text == tooFew, 2000, 5));
 			CharacterTests.Tap<CopperCoinGashaOKWindow>("OKButton");
@@ -589,13 +589,13 @@ public class ShopTests
 			Taps.Press(copper.gameObject);
 			// (its line-up and the coins held are read again: until they are the draw button takes no
 			// tap, and the player taps it again)
-			GameObject run = gacha.transform.Find("RunButton").gameObject;
+			GameObject run = CharacterTests.Part(gacha, "RunButton");
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press(run); return UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>() != null; }, 2000, 5));
 			string draw = StringTable.Format(StringTable.TableData.StringData_id_4031, "Wolf Fang", 1, 1);
 			CopperCoinGashaYesNoWindow confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => (confirm = Array.Find(UnityEngine.Object.FindObjectsOfType<CopperCoinGashaYesNoWindow>(), window => Label(window, "m_message_label")?.text == draw)) != null, 2000, 5));
 			EngineLoop.Step(2);
-			Taps.Press(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Taps.Press(CharacterTests.Part(confirm, "ButtonStartNoOn"));
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
 		}
@@ -630,11 +630,11 @@ public class ShopTests
 			Taps.Press(copper.gameObject);
 			// (the draw button takes no tap until the copper gacha's line-up and coins are read again,
 			// and the player taps it again)
-			GameObject run = gacha.transform.Find("Run_Button").gameObject;
+			GameObject run = CharacterTests.Part(gacha, "Run_Button");
 			CopperCoinGashaYesNoWindow confirm = null;
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press(run); return (confirm = UnityEngine.Object.FindObjectOfType<CopperCoinGashaYesNoWindow>()) != null; }, 2000, 5));
 			EngineLoop.Step(2);
-			Taps.Press(confirm.transform.Find("ButtonStartNoOn").gameObject);
+			Taps.Press(CharacterTests.Part(confirm, "ButtonStartNoOn"));
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
 		}

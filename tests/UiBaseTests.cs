@@ -296,7 +296,7 @@ public class UiBaseTests
 		Assert.Equal("Close", shown.transform.Find("OkLabel").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(0.5f, shown.transform.Find("Background").GetComponent<CanvasGroup>().alpha);
 
-		Taps.Press(shown.transform.Find("OkButton").gameObject);
+		Taps.Press(CharacterTests.Part(shown, "OkButton"));
 		EngineLoop.Step();
 		Assert.True(result);
 		Assert.True(shown == null);                      // closed
