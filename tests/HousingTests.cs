@@ -346,7 +346,7 @@ public class HousingTests
 
 	/// <summary>
 	/// The player's tap on the button that holds this label (the windows hang buttons so; the label
-	/// is the window's part named after its field), pressed as a touch does.
+	/// is the window's shown part named after its field), pressed as a touch does.
 	/// </summary>
 	static void TapLabel(UiPanelControl window, string label)
 	{
@@ -1075,8 +1075,8 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// The player's tap on a button of the window: its part of this name (named after the window's
-	/// field, or a path of such parts), pressed as a touch does.
+	/// The player's tap on a button of the window: its shown part of this name (named after the
+	/// window's field, or a path of such parts), pressed as a touch does.
 	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
