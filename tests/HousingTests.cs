@@ -1105,7 +1105,7 @@ public class HousingTests
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, which shows the money held and the price of the product picked, and whose buy
 	/// button is open only for a product the player's money covers; the one picked is bought once
-	/// the player says yes, and the purchase is told in its window.
+	/// the player says yes to the confirmation naming it, and the purchase is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1143,6 +1143,8 @@ public class HousingTests
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
+			// The confirmation names the product.
+			Assert.Equal(new[] { "Bronze Sword", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
