@@ -45,9 +45,9 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skills): in the skill window the fighter's tree lists Slash; learning it from its
-	/// detail, confirmed, sends its number, and the window then holds it as learned from the
-	/// server's reloaded list.
+	/// Job 23 (skills): in the skill window the fighter's tree lists Guard; learning it from its
+	/// detail (whose learn button shows for a skill with a next level), confirmed, sends its number,
+	/// and the window then holds it as learned from the server's reloaded list.
 	/// </summary>
 	[Fact]
 	public void SkillDetailLearnsTheChosenSkill()
@@ -75,19 +75,19 @@ public class GrowthTests
 			});
 			session.AnswerStatus(1);
 			session.Open(MainMenuExec.UIManagerKind.SKILL);
-			SkillItemBar slash = null;
-			Assert.True(EngineLoop.StepUntil(() => (slash = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 101)) != null, 2000, 5));
-			Assert.False(SkillWindowManager.m_inst.GetIsLearn(101));
+			SkillItemBar guard = null;
+			Assert.True(EngineLoop.StepUntil(() => (guard = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 111)) != null, 2000, 5));
+			Assert.False(SkillWindowManager.m_inst.GetIsLearn(111));
 
-			Taps.Press(slash.gameObject);
-			// The detail's learn or level-up button tapped (its click relay).
-			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			Taps.Press(guard.gameObject);
+			// The detail's learn or level-up button tapped (its click relay), shown for a skill with a next level.
+			FieldSession.Press("SkillDetailWindow_LevelUpButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			// A skill not marked active takes no shortcut, which the window says once it is learned.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 
-			Assert.Equal(101, learned);
-			Assert.True(SkillWindowManager.m_inst.GetIsLearn(101));
+			Assert.Equal(111, learned);
+			Assert.True(SkillWindowManager.m_inst.GetIsLearn(111));
 		}
 	}
 
@@ -127,7 +127,7 @@ public class GrowthTests
 
 				Taps.Press(guard.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
-				Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
 				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				EngineLoop.Step(20);
@@ -168,7 +168,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (heal = Array.Find(UnityEngine.Object.FindObjectsOfType<SkillItemBar>(), (bar) => bar.gameObject.activeSelf && bar.Element != null && bar.Element.skill_item_no == 102)) != null, 2000, 5));
 			Taps.Press(heal.gameObject);
 			// The detail's learn or level-up button tapped (its click relay).
-			Taps.Press(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().transform.Find("SkillDetailWindow_LevelUpButton").gameObject);
+			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
 			SkillBranchWindow branch = null;
 			SkillItemBar[] offered = null;
 			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
@@ -224,7 +224,7 @@ public class GrowthTests
 			detail.GetComponentInChildren<UISlider>(true).sliderValue = 1f;
 			Assert.Equal(string.Format(StringTable.GetStringTable(StringTable.TableData.Value_Casting_unit), 90), Label(detail, "m_SkillBoostEffectTimeLabel"));
 			// The boost button tapped (its click relay).
-			Taps.Press(detail.transform.Find("SkillDetailWindow_SkillBoostButton").gameObject);
+			Taps.Press(CharacterTests.Part(detail, "SkillDetailWindow_SkillBoostButton"));
 			CharacterTests.Tap<SkillBoost.SkillBoostConfirmUseMenu>("CommandBtn");
 			OkWindowExec begun = null;
 			Assert.True(EngineLoop.StepUntil(() => (begun = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
@@ -235,9 +235,10 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (status-up): the status window's status-up button, with the one point the server's
-	/// status gives, opens the status-up window on the shipped cap; STR's plus takes the point and,
-	/// none left, a second plus is refused; OK and the status window's apply send STR + 1.
+	/// Job 23 (status-up): the status window's status-up button, with the three points the server's
+	/// status gives, opens the status-up window on the shipped cap, its bars shown; STR's plus takes
+	/// two, VIT's one and, none left, a further plus is refused; OK and the status window's apply
+	/// send STR + 2 and VIT + 1.
 	/// </summary>
 	[Fact]
 	public void StatusUpAppliesThePointsAndRefusesOneNotLeft()
@@ -250,25 +251,31 @@ public class GrowthTests
 				applied = new[] { request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort(), request.ReadShort() };
 				return (output) => output.WriteByte(1);
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 1));
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, statusPoints: 3));
 			session.Open(MainMenuExec.UIManagerKind.STATUS);
+			// (the window takes taps once it has its bag and pets from the server: the HUD hidden)
+			Assert.True(EngineLoop.StepUntil(() => !UIManager.MainUIVisible, 2000, 5));
 			FieldSession.Press(Module.gxp<string>(484100802u));
 			StatusUpWindow up = null;
 			Assert.True(EngineLoop.StepUntil(() => (up = UnityEngine.Object.FindObjectOfType<StatusUpWindow>()) != null && up.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
 			Assert.Equal(120, up.STATUS_CAP);
 
-			GameObject plus = up.transform.Find("m_STRBarHolder/m_STRBar/PushButton").gameObject;
-			Taps.Press(plus);
-			Taps.Press(plus);
+			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
+			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
+			GameObject str = Array.Find(bars, bar => bar.name == "m_STRBar").PlusButtonObj, vit = Array.Find(bars, bar => bar.name == "m_VITBar").PlusButtonObj;
+			Taps.Press(str);
+			Taps.Press(str);
+			Taps.Press(vit);
+			Taps.Press(str);
 			Assert.Equal(0, up.currentStatusPt);
 			EngineLoop.Step(2);
-			Taps.Press(up.transform.Find("OKButton").gameObject);
+			FieldSession.Press("OKButton");
 			FieldSession.Press(Module.gxo<string>(3809171187u));
 			Assert.True(EngineLoop.StepUntil(() => applied != null, 2000, 5));
 
 			// DEX, STR, INT, MEN, VIT
-			Assert.Equal(new short[] { 0, 1, 0, 0, 0 }, applied);
+			Assert.Equal(new short[] { 0, 2, 0, 0, 1 }, applied);
 		}
 	}
 
@@ -314,7 +321,7 @@ public class GrowthTests
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
 			// The menu's OK button tapped (its click relay).
-			Taps.Press(menu.transform.Find("OKBtn").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "OKBtn"));
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
 
@@ -329,7 +336,7 @@ public class GrowthTests
 			// The menu's close button, a frame after the menu is back (a tap in the frame it
 			// comes back is taken as the OK's), closes it.
 			EngineLoop.Step(1);
-			Taps.Press(menu.transform.Find("CancelBtn").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "CancelBtn"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
 		}
 	}
@@ -410,7 +417,7 @@ public class GrowthTests
 
 			session.AnswerStatus(21);
 			// The menu's OK button tapped (its click relay).
-			Taps.Press(menu.transform.Find("OKButton").gameObject);
+			Taps.Press(CharacterTests.Part(menu, "OKButton"));
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => ThirdJobChangeMenuManager.Inst.NowJobNo == 21, 2000, 5));
 			Assert.Equal(21, asked);
@@ -463,7 +470,7 @@ public class GrowthTests
 				Assert.Contains(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Pay 45000 G");
 				Assert.Equal(money < 45000, Array.Exists(confirm.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not met"));
 				// The confirmation's OK tapped.
-				Taps.Press(confirm.transform.Find("BaseButtonToGameOver").gameObject);
+				Taps.Press(CharacterTests.Part(confirm, "BaseButtonToGameOver"));
 				if (money < 45000)
 				{
 					EngineLoop.Step(20);
@@ -598,7 +605,7 @@ public class GrowthTests
 			PetChooseMenu choose = null;
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				Taps.Press(pets.transform.Find("SellButton").gameObject);
+				Taps.Press(CharacterTests.Part(pets, "SellButton"));
 				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
 			}, 2000, 5));
 			// The locked pet is not offered.
@@ -606,21 +613,21 @@ public class GrowthTests
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));
 			// The detail check, once the menu has started, is unticked by a tap and ticked again by the next.
 			EngineLoop.Step();
-			UICheckbox detail = choose.transform.Find("m_DetailCheck").GetComponent<UICheckbox>();
+			UICheckbox detail = CharacterTests.Part(choose, "m_DetailCheck").GetComponent<UICheckbox>();
 			Taps.Press(detail.gameObject);
 			Assert.False(detail.isChecked);
 			Taps.Press(detail.gameObject);
 			Assert.True(detail.isChecked);
-			// With the detail check ticked, each bar tapped (its click relay) shows its pet's status,
-			// whose OK puts it to the sale.
-			foreach (PetBar bar in offered)
+			// With the detail check ticked, each pet's bar tapped (its click relay; the list moves the
+			// pets left on each choice) shows its pet's status, whose OK puts it to the sale.
+			foreach (long uid in new[] { 7L, 8L })
 			{
-				Taps.Press(bar.gameObject);
+				Taps.Press(Array.Find(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.PetData.pet_uid == uid).gameObject);
 				FieldSession.Press("ok");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetStatusWindow>() == null, 2000, 5));
 			}
 			// The OK label's button.
-			Taps.Press(choose.transform.Find("m_OKButtonLabel").parent.gameObject);
+			Taps.Press(CharacterTests.Part(choose, "m_OKButtonLabel").transform.parent.gameObject);
 			EngineLoop.Step(2);
 			CharacterTests.Tap<PetSellConfirmMenu>("Button_OK");
 			OkWindowExec shown = null;
@@ -718,7 +725,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetManageWindow>()) != null, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() =>
 			{
-				Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+				Taps.Press(CharacterTests.Part(pets, "CreEvoButton"));
 				return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
 			}, 2000, 5));
 			FieldSession.Press("Btn_Synthesis");
@@ -786,7 +793,7 @@ public class GrowthTests
 				// ignored before).
 				Assert.True(EngineLoop.StepUntil(() =>
 				{
-					Taps.Press(pets.transform.Find("CreEvoButton").gameObject);
+					Taps.Press(CharacterTests.Part(pets, "CreEvoButton"));
 					return UnityEngine.Object.FindObjectOfType<PetSynEvoMenuWindow>() != null;
 				}, 2000, 5));
 				FieldSession.Press("Btn_Evolution");
@@ -796,7 +803,7 @@ public class GrowthTests
 				// The evolve button, once the window has checked the items (switched on or off).
 				GameObject evolve = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() is PetEvolutionWindow evolution
-					&& (evolve = evolution.transform.Find(Module.gxo<string>(2154264422u)).gameObject).GetComponents<Collider>().Length > 0, 2000, 5));
+					&& (evolve = CharacterTests.Part(evolution, Module.gxo<string>(2154264422u))).GetComponents<Collider>().Length > 0, 2000, 5));
 				Taps.Press(evolve);
 				if (fangs < 2)
 				{
@@ -862,7 +869,7 @@ public class GrowthTests
 			{
 				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
 				{
-					Taps.Press(pets.transform.Find("FoodButton").gameObject);
+					Taps.Press(CharacterTests.Part(pets, "FoodButton"));
 					EngineLoop.Step(20);
 				}
 				return !pets.gameObject.activeSelf;

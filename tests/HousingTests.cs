@@ -346,11 +346,11 @@ public class HousingTests
 
 	/// <summary>
 	/// The player's tap on the button that holds this label (the windows hang buttons so; the label
-	/// is the window's part named after its field), pressed as a touch does.
+	/// is the window's shown part named after its field), pressed as a touch does.
 	/// </summary>
 	static void TapLabel(UiPanelControl window, string label)
 	{
-		Taps.Press(window.transform.Find(label).parent.gameObject);
+		Taps.Press(CharacterTests.Part(window, label).transform.parent.gameObject);
 	}
 
 	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
@@ -514,7 +514,7 @@ public class HousingTests
 				// The drawn item listed by its name, then its take-all button pressed.
 				var items = Opened<GuildRoomField.HarvestItemSelectWindow>();
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(items.GetComponentsInChildren<ChallengeDungeonRewardBoxItemBar>(), bar => Shown(bar, "m_ItemNameLabel") == item), 2000, 5));
-				Taps.Press(items.transform.Find("AcceptAll").gameObject);
+				Taps.Press(CharacterTests.Part(items, "AcceptAll"));
 				Assert.True(EngineLoop.StepUntil(() => gained.Count == 1, 2000, 5));
 				// Every item taken: the result window lists it with its count.
 				Assert.Equal(item + " x2\n", Shown(Opened<GuildRoomField.HarvestResultWindow>(), "m_result_label"));
@@ -1125,12 +1125,12 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// The player's tap on a button of the window: its part of this name (named after the window's
-	/// field, or a path of such parts), pressed as a touch does.
+	/// The player's tap on a button of the window: its shown part of this name (named after the
+	/// window's field, or a path of such parts), pressed as a touch does.
 	/// </summary>
 	static void Tap(UiPanelControl window, string button)
 	{
-		Taps.Press(window.transform.Find(button).gameObject);
+		Taps.Press(CharacterTests.Part(window, button));
 	}
 
 	/// <summary>
@@ -1155,7 +1155,7 @@ public class HousingTests
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, which shows the money held and the price of the product picked, and whose buy
 	/// button is open only for a product the player's money covers; the one picked is bought once
-	/// the player says yes, and the purchase is told in its window.
+	/// the player says yes to the confirmation naming it, and the purchase is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1193,6 +1193,8 @@ public class HousingTests
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
+			// The confirmation names the product.
+			Assert.Equal(new[] { "Bronze Sword", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
@@ -1246,7 +1248,7 @@ public class HousingTests
 				return;
 			}
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			Taps.Press(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);
 			Assert.Equal(0, taken);
@@ -1423,7 +1425,7 @@ public class HousingTests
 			// count stops at the two held.
 			for (int i = 0; i < 3; i++)
 			{
-				Taps.Press(counter.transform.Find("UpArrow").gameObject);
+				Taps.Press(CharacterTests.Part(counter, "UpArrow"));
 			}
 			Tap(deliver, "m_deliver_button");
 			Assert.True(EngineLoop.StepUntil(() => delivered != null, 2000, 5));
@@ -1509,7 +1511,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
-			Taps.Press(shortening.transform.Find("UseButton").gameObject);
+			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
 
 			var buy = DirectPurchase();
 			Assert.Equal("Potion Pack", buy.product_name);
@@ -1676,8 +1678,9 @@ public class HousingTests
 	/// <summary>
 	/// Job 37 (guild housing create): for the guild's leader, the guild room NPC's empty slot tapped
 	/// takes the slot's lock and opens the material choice; the category picked from its list sets
-	/// the guild points and key item, and the create button's confirmation starts the piece on that
-	/// slot, paying the key item from the bag; the started notice follows the server's OK.
+	/// the guild points and key item, and the create button's confirmation (which shows them) starts
+	/// the piece on that slot, paying the key item from the bag; the started notice follows the
+	/// server's OK.
 	/// </summary>
 	[Fact]
 	public void GuildRoomNpcCreatesThePieceChosenOnTheSlotPicked()
@@ -1727,6 +1730,8 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
+			// The confirmation's lines: the category, its guild points, stone, wood and key item.
+			Assert.Equal(new[] { "Make this furniture?", "Category: Chairs", "Cost: 300 GP", "Stone: 0", "Wood: 0", "Uses one Potion." }, Array.ConvertAll(ask.Message, label => label.text));
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateStartWindow>() != null, 2000, 5));
