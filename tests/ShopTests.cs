@@ -216,8 +216,8 @@ public class ShopTests
 	}
 
 	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
-	// the session's character), whose returns list shows the player's own listing (the sword, by
-	// its name on the first bar), and its trade
+	// the session's character), whose returns list, left while it loads, starts nothing on it, and
+	// shows the player's own listing (the sword, by its name on the first bar), and its trade
 	// button the trade menu, which lists the player's own trades (the one being applied for).
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
@@ -295,6 +295,16 @@ public class ShopTests
 				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
 
+				// Its returns list left by its back button as soon as it shows, while it still loads,
+				// ends its loading with it: nothing is started on the list left.
+				var errors = new List<string>();
+				Application.LogCallback onError = (text, stack, type) => { if (type == LogType.Error) lock (errors) errors.Add(text); };
+				Application.logMessageReceived += onError;
+				FieldSession.Press("Bt_Sell");
+				FieldSession.Press("button_EXIT");
+				EngineLoop.Step(50);
+				Application.logMessageReceived -= onError;
+				Assert.Empty(errors);
 				// Its returns list: the sword listed, by its name on the first bar.
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check

@@ -661,7 +661,9 @@ public class StreetStallManager : MonoBehaviour
 		m_NowWindow.SetActive(false);
 		m_SellItemCheckObj.SetActive(true);
 
-		StartCoroutine(m_SellItemCheckCom.Init());
+		// Run on the sell check itself, so leaving it (its back button) while it still loads ends
+		// the loading with it, rather than starting its later steps on the hidden window.
+		m_SellItemCheckCom.StartCoroutine(m_SellItemCheckCom.Init());
 
 		m_NowWindow = m_SellItemCheckObj;
 	}
