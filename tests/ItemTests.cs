@@ -1188,7 +1188,8 @@ public class ItemTests
 	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
-	/// view; a second trade (Mira's) accepted opens its preparation with its partner.
+	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose back
+	/// button returns to the menu, which its close button closes.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1293,6 +1294,11 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() != null
 					&& UnityEngine.Object.FindObjectOfType<TradePartnerContentWindow>() is TradePartnerContentWindow partner
 					&& partner.transform.Find("AddressLabel").GetComponent<UILabel>().text == "Mira" && UnityEngine.Object.FindObjectOfType<TradeReplyWindow>() == null, 2000, 5));
+				// Its back button returns to the menu, whose close button closes it.
+				FieldSession.Press("ButtonBack");
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() == null, 2000, 5));
+				FieldSession.Press("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 			}
 		}
 	}
