@@ -1188,8 +1188,9 @@ public class ItemTests
 	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
-	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose back
-	/// button returns to the menu, which its close button closes.
+	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
+	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
+	/// close button closes.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1294,7 +1295,11 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() != null
 					&& UnityEngine.Object.FindObjectOfType<TradePartnerContentWindow>() is TradePartnerContentWindow partner
 					&& partner.transform.Find("AddressLabel").GetComponent<UILabel>().text == "Mira" && UnityEngine.Object.FindObjectOfType<TradeReplyWindow>() == null, 2000, 5));
-				// Its back button returns to the menu, whose close button closes it.
+				// Its next button with nothing offered is refused; its back button returns to the menu,
+				// whose close button closes it.
+				FieldSession.Press("ButtonNext");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton", refused =>
+					Assert.Equal("Choose items or money to offer.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
 				FieldSession.Press("ButtonBack");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() == null, 2000, 5));
 				FieldSession.Press("BackButton");

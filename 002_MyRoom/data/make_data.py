@@ -1111,6 +1111,8 @@ JOB_TEXTS = [
 	("5116", "{0}h {1}m left"), ("5130", "Done"), ("GUILD_HOUSE_FURNITURE_CREATE_BAR_TIME", "{0}:{1:00}:{2:00} left"),
 	("FurnitureCreate_HoldingLevel", "Housing Lv {0}"), ("FurnitureCreate_HoldingFurnitureNumber", "Pieces {0}/{1}"),
 	("PlayerStatusInfo_My_GP", "{0} GP"), ("FURNITURE_SALE_TOTAL", "Sale total"),
+	# the trade preparation's refusal of a reply with neither items nor money (issue 61)
+	("A26_TradePreparation_ErrorTitle", "Cannot reply"), ("A26_TradePreparation_CheckItemInputError", "Choose items or money to offer."),
 	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
 	# equipment chosen
 	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),
