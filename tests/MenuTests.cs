@@ -37,8 +37,8 @@ public class MenuTests
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
 	/// pet collected, the channel's own number, the information page's login), which its own close
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
-	/// achievement windows' too); the menu opens the next after it. With no guild, the guild entry
-	/// says so.
+	/// achievement windows' too); the menu opens the next after it. A knight's skill menu shows the
+	/// former job's skills by its job button; with no guild, the guild entry says so.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -127,6 +127,14 @@ public class MenuTests
 				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5), menu.Item1 + " did not close");
 				Assert.True(UIManager.MainUIVisible, menu.Item1 + " left the HUD hidden");
 			}
+			// A knight's skill menu, by its job button, shows the former job's (the fighter's) skills.
+			session.AnswerStatus(11);
+			session.Open(MainMenuExec.UIManagerKind.SKILL);
+			Assert.True(EngineLoop.StepUntil(() => shown("m_JobButtonLabel", "KNT") && ConnectingDialogBase.Inst == null, 2000, 5));
+			FieldSession.Press("NextButton");
+			Assert.True(EngineLoop.StepUntil(() => shown("m_JobButtonLabel", "FTR"), 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null, 2000, 5));
 			// With no guild (the server's guild has no master) the guild entry says the guild is gone.
 			session.Open(MainMenuExec.UIManagerKind.GUILD);
 			OkWindowExec gone = null;
