@@ -1190,7 +1190,7 @@ public class ItemTests
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
 	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
 	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
-	/// close button closes.
+	/// close button closes. Opened again, its send view's state bar opens a new trade's window.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1284,7 +1284,8 @@ public class ItemTests
 					&& label("NameLabel").text == "Mira", 2000, 5));
 				// The send button shows the send view in place of the receive view, the receive button the list again.
 				FieldSession.Press("TransmissionButton");
-				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null
+					&& !menu.IsPushButton, 2000, 5));
 				FieldSession.Press("ReceiveButton");
 				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Mira"
 					&& !menu.IsPushButton, 2000, 5));
@@ -1304,6 +1305,12 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() == null, 2000, 5));
 				FieldSession.Press("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
+				// Opened again from the stall, it shows the send view, whose state bar (no trade sent yet) opens a new trade's window.
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null && TradeMenuWindow.IsUsingGuildStyleMerchant == false, 2000, 5));
+				FieldSession.Press("hidden3041794438");
+				TradeContentSelectWindow content = null;
+				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
 			}
 		}
 	}
