@@ -1190,7 +1190,8 @@ public class ItemTests
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
 	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
 	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
-	/// close button closes. Opened again, its send view's state bar opens a new trade's window.
+	/// close button closes. Opened again, its send view's state bar opens a new trade's window, where
+	/// a friend picked by its address button and a sum typed are sent as a new trade.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1248,6 +1249,27 @@ public class ItemTests
 					output.WriteInt(0);
 					output.WriteStdString(string.Empty, true);
 				};
+			});
+			// The player's friend Ann (player 61) and money; a trade sent names its partner, money and items.
+			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
+			{
+				output.WriteByte(1);
+				output.WriteInt(61);
+				output.WriteStdString("Ann", false);
+				output.WriteShort(12);
+				output.WriteByte(1);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
+			(int, int, int) sent = default;
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_UPLOAD, (BinaryInputStream request) =>
+			{
+				request.ReadLongLong();
+				int partner = request.ReadInt();
+				request.ReadBool();
+				int money = request.ReadInt();
+				sent = (partner, money, request.ReadByte());
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			// (the shipped level allows the session's character its stall)
 			{
@@ -1311,6 +1333,23 @@ public class ItemTests
 				FieldSession.Press("hidden3041794438");
 				TradeContentSelectWindow content = null;
 				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
+				// Its address button lists the friends, the one tapped (Ann) its partner; 300 G typed and
+				// applied for, confirmed: the trade sent offers Ann the 300 G and no item, and its notice
+				// closed, the menu shows again.
+				FieldSession.Press("Label_Button_Address");
+				FriendAddressBar friend = null;
+				Assert.True(EngineLoop.StepUntil(() => (friend = Array.Find(UnityEngine.Object.FindObjectsOfType<FriendAddressBar>(), each => each.gameObject.activeInHierarchy
+					&& each._FriendInfo.inCharaName == "Ann")) != null, 2000, 5));
+				Taps.Press(friend.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("Label_Button_Address") is GameObject address && address.transform.Find("AddressInputLabel").GetComponent<UILabel>().text == "Ann", 2000, 5));
+				UIInput sum = Taps.Shown("SumInput").GetComponent<UIInput>();
+				sum.text = "300";
+				sum.Submit();
+				FieldSession.Press("StreetTradeSelectUi_ApplyButtonLabel");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.Equal((61, 300, 0), sent);
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>() == null, 2000, 5));
 			}
 		}
 	}

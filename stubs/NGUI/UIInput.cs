@@ -81,12 +81,13 @@ public class UIInput : MonoBehaviour
 		if (!empty) label.color = activeColor;
 	}
 
-	/// Hands the text to onSubmit and to the receiver's function, as pressing return does.
+	/// Hands the text to onSubmit and to the receiver's function (the field's own object where none is set), as pressing return does.
 	public void Submit()
 	{
 		Init();
 		current = this;
 		if (onSubmit != null) onSubmit(mText);
+		if (eventReceiver == null) eventReceiver = gameObject;
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 		{
 			eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
