@@ -1191,7 +1191,8 @@ public class ItemTests
 	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
 	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
 	/// close button closes. Opened again, its send view's state bar opens a new trade's window, where
-	/// a friend picked by its address button and a sum typed are sent as a new trade.
+	/// an item picked from the bag by its first item bar, a friend picked by its address button and a
+	/// sum typed are sent as a new trade.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1261,14 +1262,17 @@ public class ItemTests
 				output.WriteByte(0);
 			});
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
-			(int, int, int) sent = default;
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 802L, itemNo = 6012, itemCount = 3, enable_mail_attach = true } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			(int, int, long, int, long) sent = default;
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_UPLOAD, (BinaryInputStream request) =>
 			{
 				request.ReadLongLong();
 				int partner = request.ReadInt();
 				request.ReadBool();
 				int money = request.ReadInt();
-				sent = (partner, money, request.ReadByte());
+				int items = request.ReadByte();
+				sent = (partner, money, items == 1 ? request.ReadLongLong() : 0L, items == 1 ? request.ReadShort() : 0, items == 1 ? request.ReadLongLong() : -1L);
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			// (the shipped level allows the session's character its stall)
@@ -1333,9 +1337,19 @@ public class ItemTests
 				FieldSession.Press("hidden3041794438");
 				TradeContentSelectWindow content = null;
 				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
+				// Its first item bar picks from the bag: the silk cloth tapped, all three held attached.
+				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
+				AttachItemBar held = null;
+				Assert.True(EngineLoop.StepUntil(() => (held = Array.Find(UnityEngine.Object.FindObjectsOfType<AttachItemBar>(), each => each.gameObject.activeInHierarchy
+					&& each.Bag.itemUniqueNo == 802L)) != null, 2000, 5));
+				Taps.Press(held.gameObject);
+				// (its detail takes taps once it has described the item)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AttachItemSelectDetailWindow>().transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && content.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 802L, 2000, 5));
 				// Its address button lists the friends, the one tapped (Ann) its partner; 300 G typed and
-				// applied for, confirmed: the trade sent offers Ann the 300 G and no item, and its notice
-				// closed, the menu shows again.
+				// applied for, confirmed: the trade sent offers Ann the three silk cloths (no premium
+				// ticket) and the 300 G, and its notice closed, the menu shows again.
 				FieldSession.Press("Label_Button_Address");
 				FriendAddressBar friend = null;
 				Assert.True(EngineLoop.StepUntil(() => (friend = Array.Find(UnityEngine.Object.FindObjectsOfType<FriendAddressBar>(), each => each.gameObject.activeInHierarchy
@@ -1348,7 +1362,7 @@ public class ItemTests
 				FieldSession.Press("StreetTradeSelectUi_ApplyButtonLabel");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				Assert.Equal((61, 300, 0), sent);
+				Assert.Equal((61, 300, 802L, 3, 0L), sent);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>() == null, 2000, 5));
 			}
 		}

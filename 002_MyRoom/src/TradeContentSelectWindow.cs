@@ -236,7 +236,7 @@ public class TradeContentSelectWindow : UiPanelControl
         AttachItemSelectBagWindow.Create((GameConstants.WindowResult res, InventoryListResponsePacket.Bag? selectItem, int count) =>
         {
             gameObject.SetActive(true);
-            if (res == GameConstants.WindowResult.BUTTON_1)
+            if (res == GameConstants.WindowResult.OK)
             {
                 if (selectItem == null)
                 {
@@ -336,7 +336,7 @@ public class TradeContentSelectWindow : UiPanelControl
 
             // Each premium bar spends one ticket, taken from the bag first and then from the
             // storage. The same ticket unique number may appear several times, once per ticket
-            // spent. A premium bar with no tickets left adds none.
+            // spent. A premium bar with no tickets left adds 0.
             if(selectItemBar[i].IsPremium)
             {
                 if(pay_premiumBagCount > 0)
@@ -349,6 +349,15 @@ public class TradeContentSelectWindow : UiPanelControl
                     sendItemIdSet.Add(premiumTicket_Garage.Value.itemUniqueNo);
                     pay_premiumGarageCount--;
                 }
+                else
+                {
+                    sendItemIdSet.Add(0);
+                }
+            }
+            else
+            {
+                // A non-premium item still needs a 0 entry to keep both lists aligned by position.
+                sendItemIdSet.Add(0);
             }
         }
 
