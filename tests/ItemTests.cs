@@ -1337,7 +1337,11 @@ public class ItemTests
 				FieldSession.Press("hidden3041794438");
 				TradeContentSelectWindow content = null;
 				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
-				// Its first item bar picks from the bag: the silk cloth tapped, all three held attached.
+				// Its first item bar picks from the bag (the picker closed once and opened again): the silk
+				// cloth tapped, all three held attached.
+				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
+				FieldSession.Press("UN_CLOSE_BUTTON");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<AttachItemSelectBagWindow>() == null, 2000, 5));
 				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
 				AttachItemBar held = null;
 				Assert.True(EngineLoop.StepUntil(() => (held = Array.Find(UnityEngine.Object.FindObjectsOfType<AttachItemBar>(), each => each.gameObject.activeInHierarchy
@@ -1347,9 +1351,12 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AttachItemSelectDetailWindow>().transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
 				FieldSession.Press("Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && content.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 802L, 2000, 5));
-				// Its address button lists the friends, the one tapped (Ann) its partner; 300 G typed and
-				// applied for, confirmed: the trade sent offers Ann the three silk cloths (no premium
-				// ticket) and the 300 G, and its notice closed, the menu shows again.
+				// Its address button lists the friends (closed once and opened again), the one tapped (Ann)
+				// its partner; 300 G typed and applied for, confirmed: the trade sent offers Ann the three
+				// silk cloths (no premium ticket) and the 300 G, and its notice closed, the menu shows again.
+				FieldSession.Press("Label_Button_Address");
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<MailAddressSelectWindow>() == null, 2000, 5));
 				FieldSession.Press("Label_Button_Address");
 				FriendAddressBar friend = null;
 				Assert.True(EngineLoop.StepUntil(() => (friend = Array.Find(UnityEngine.Object.FindObjectsOfType<FriendAddressBar>(), each => each.gameObject.activeInHierarchy
