@@ -1190,7 +1190,9 @@ public class ItemTests
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
 	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
 	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
-	/// close button closes.
+	/// close button closes. Opened again, its send view's state bar opens a new trade's window, where
+	/// an item picked from the bag by its first item bar, a friend picked by its address button and a
+	/// sum typed are sent as a new trade.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1249,6 +1251,30 @@ public class ItemTests
 					output.WriteStdString(string.Empty, true);
 				};
 			});
+			// The player's friend Ann (player 61) and money; a trade sent names its partner, money and items.
+			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
+			{
+				output.WriteByte(1);
+				output.WriteInt(61);
+				output.WriteStdString("Ann", false);
+				output.WriteShort(12);
+				output.WriteByte(1);
+				output.WriteByte(0);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 802L, itemNo = 6012, itemCount = 3, enable_mail_attach = true } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			(int, int, long, int, long) sent = default;
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_UPLOAD, (BinaryInputStream request) =>
+			{
+				request.ReadLongLong();
+				int partner = request.ReadInt();
+				request.ReadBool();
+				int money = request.ReadInt();
+				int items = request.ReadByte();
+				sent = (partner, money, items == 1 ? request.ReadLongLong() : 0L, items == 1 ? request.ReadShort() : 0, items == 1 ? request.ReadLongLong() : -1L);
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			// (the shipped level allows the session's character its stall)
 			{
 				FieldSession.Visit("Stall Keeper");
@@ -1284,7 +1310,8 @@ public class ItemTests
 					&& label("NameLabel").text == "Mira", 2000, 5));
 				// The send button shows the send view in place of the receive view, the receive button the list again.
 				FieldSession.Press("TransmissionButton");
-				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("SendWindowObj") != null && Taps.Shown("ReceiveWindowObj") == null
+					&& !menu.IsPushButton, 2000, 5));
 				FieldSession.Press("ReceiveButton");
 				Assert.True(EngineLoop.StepUntil(() => (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null && label("NameLabel").text == "Mira"
 					&& !menu.IsPushButton, 2000, 5));
@@ -1304,6 +1331,46 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() == null, 2000, 5));
 				FieldSession.Press("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
+				// Opened again from the stall, it shows the send view, whose state bar (no trade sent yet) opens a new trade's window.
+				CharacterTests.Tap<StStallSelectWindow>("Bt_Trade");
+				Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<TradeMenuWindow>()) != null && TradeMenuWindow.IsUsingGuildStyleMerchant == false, 2000, 5));
+				FieldSession.Press("hidden3041794438");
+				TradeContentSelectWindow content = null;
+				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
+				// Its first item bar picks from the bag (the picker closed once and opened again): the silk
+				// cloth tapped, all three held attached.
+				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
+				FieldSession.Press("UN_CLOSE_BUTTON");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<AttachItemSelectBagWindow>() == null, 2000, 5));
+				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
+				AttachItemBar held = null;
+				Assert.True(EngineLoop.StepUntil(() => (held = Array.Find(UnityEngine.Object.FindObjectsOfType<AttachItemBar>(), each => each.gameObject.activeInHierarchy
+					&& each.Bag.itemUniqueNo == 802L)) != null, 2000, 5));
+				Taps.Press(held.gameObject);
+				// (its detail takes taps once it has described the item)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AttachItemSelectDetailWindow>().transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && content.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 802L, 2000, 5));
+				// Its address button lists the friends (closed once and opened again), the one tapped (Ann)
+				// its partner; 300 G typed and applied for, confirmed: the trade sent offers Ann the three
+				// silk cloths (no premium ticket) and the 300 G, and its notice closed, the menu shows again.
+				FieldSession.Press("Label_Button_Address");
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<MailAddressSelectWindow>() == null, 2000, 5));
+				FieldSession.Press("Label_Button_Address");
+				FriendAddressBar friend = null;
+				Assert.True(EngineLoop.StepUntil(() => (friend = Array.Find(UnityEngine.Object.FindObjectsOfType<FriendAddressBar>(), each => each.gameObject.activeInHierarchy
+					&& each._FriendInfo.inCharaName == "Ann")) != null, 2000, 5));
+				Taps.Press(friend.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("Label_Button_Address") is GameObject address && address.transform.Find("AddressInputLabel").GetComponent<UILabel>().text == "Ann", 2000, 5));
+				UIInput sum = Taps.Shown("SumInput").GetComponent<UIInput>();
+				sum.text = "300";
+				sum.Submit();
+				FieldSession.Press("StreetTradeSelectUi_ApplyButtonLabel");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.Equal((61, 300, 802L, 3, 0L), sent);
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>() == null, 2000, 5));
 			}
 		}
 	}
