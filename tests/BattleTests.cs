@@ -1773,7 +1773,8 @@ public class BattleTests
 	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
 	/// tapped, opens the forces' status (its bars named after the forces), whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
-	/// (none where nobody does) and the battle mark where 50 players or more are.
+	/// (none where nobody does) and the battle mark where 50 players or more are. The WvW logout
+	/// dialog's yes tells the server and closes the game.
 	/// </summary>
 	[Fact]
 	public void WvwOccupationMapShowsTheForceHoldingEachField()
@@ -1819,6 +1820,23 @@ public class BattleTests
 				return flag.gameObject.activeSelf ? flag.spriteName : null;
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
+			// The WvW logout dialog's yes tells the server and returns to the title: the game closes.
+			bool loggedOut = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (input) =>
+			{
+				loggedOut = true;
+				return (output) => { };
+			});
+			try
+			{
+				Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.LOG_OUT), 2000, 5));
+				FieldSession.Press("ExitYesButton");
+				Assert.True(EngineLoop.StepUntil(() => loggedOut && !NetManager.inst.isLogin && UnityEngine.Application.isQuitting, 3000, 5));
+			}
+			finally
+			{
+				UnityEngine.Application.CancelQuit();
+			}
 		}
 	}
 

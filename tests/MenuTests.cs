@@ -39,7 +39,7 @@ public class MenuTests
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
 	/// achievement windows' too); the menu opens the next after it. With no guild, the guild entry
 	/// says so. The shop box's item, tapped and received, is asked for and shown received by its
-	/// name and count.
+	/// name and count. The logout's yes tells the server and closes the game.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -157,6 +157,23 @@ public class MenuTests
 			FieldSession.Press("WindowButton_BackToGame");
 			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.PROFILE) != null);
+			// The logout's yes tells the server and returns to the title: the game closes.
+			bool loggedOut = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (BinaryInputStream request) =>
+			{
+				loggedOut = true;
+				return (output) => { };
+			});
+			try
+			{
+				session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
+				FieldSession.Press("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => loggedOut && !NetManager.inst.isLogin && UnityEngine.Application.isQuitting, 3000, 5));
+			}
+			finally
+			{
+				UnityEngine.Application.CancelQuit();
+			}
 		}
 	}
 

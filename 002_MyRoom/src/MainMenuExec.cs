@@ -178,7 +178,8 @@ public static class MainMenuExec
 	case UIManagerKind.LOG_OUT:
 	    {
 		// The main UI is hidden before the dialog opens. It is restored only when the player
-		// cancels (result false).
+		// cancels (result false); yes logs out (the server told) and returns to the title
+		// (CommonUtil.ReturnToTitle: the game closes).
 		UIManager.MainUIVisible = false;
 		// On a WvW server the WvW logout dialog opens in its place: its extra button leaves WvW
 		// for the original server without logging out (WvWLogoutWindow.EndWvWTask).
@@ -194,6 +195,11 @@ public static class MainMenuExec
 			{
 			    CommonUtilBase.StartCoroutine(WvWLogoutWindow.EndWvWTask());
 			}
+			else if (action == WvWLogoutWindow.eAction.Yes)
+			{
+			    NetManager.inst.LogoutStart();
+			    CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
+			}
 		    }, StringTable.GetStringTable(1088), StringTable.GetStringTable(4115),
 			StringTable.GetStringTable(StringTable.TableData.YESNO_BUTTONLABEL_YES), StringTable.GetStringTable(StringTable.TableData.YESNO_BUTTONLABEL_NO),
 			string.Empty, StringTable.GetStringTable(StringTable.TableData.TEXT_WvWEndServerChange), true).gameObject;
@@ -204,6 +210,11 @@ public static class MainMenuExec
 		    if (!result)
 		    {
 			UIManager.MainUIVisible = true;
+		    }
+		    else
+		    {
+			NetManager.inst.LogoutStart();
+			CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
 		    }
 		})).gameObject;
 		break;
