@@ -1031,6 +1031,12 @@ public class BattleTests
 				Taps.Press("JoinButton");
 				Assert.False(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 200, 5));
 				Assert.Equal(0L, reserved);
+				// The room may be watched (its watch button shown); the detail's back returns to the search.
+				Assert.Equal("Watch", detail.transform.Find("FieldInButton/m_FieldInButtonLabel").GetComponent<UILabel>().text);
+				Assert.True(detail.transform.Find("FieldInButton").gameObject.activeSelf);
+				Assert.Equal("Back", detail.transform.Find("CancelButton/m_CancelButtonLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() == null && Shown<PvRoomSearchWindow>() == search, 2000, 5));
 				return;
 			}
 			FieldSession.Press("JoinButton");
