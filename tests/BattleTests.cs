@@ -1920,6 +1920,13 @@ public class BattleTests
 			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
 			Assert.Equal("1", line.message);
 			Assert.Equal(ChatType.WVWFIXED_AREA, line.chat_type.type);
+			// The channel switch lists the world's phrases; the close button closes the list.
+			UILabel channel = UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>().transform.Find("Kettei_button/m_SelectButtonLabel").GetComponent<UILabel>();
+			Assert.Equal("Map", channel.text);
+			FieldSession.Press("Kettei_button");
+			Assert.True(EngineLoop.StepUntil(() => channel.text == "World" && bars[0].NameLabel.text == "Attack!", 2000, 5));
+			FieldSession.Press("Close_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 

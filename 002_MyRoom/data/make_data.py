@@ -1280,6 +1280,7 @@ JOB_TEXTS = [
 	("ST_WVW_RED_FORCE", "Red Force"), ("ST_WVW_BLUE_FORCE", "Blue Force"), ("ST_WVW_GREEN_FORCE", "Green Force"),
 	("WVW_8F012", "Red Force"), ("WVW_8F013", "Blue Force"), ("WVW_8F014", "Green Force"),
 	("PvRoomWatchButton", "Watch"),
+	("ColosseumFixedWindow_ButtonMap", "Map"), ("ColosseumFixedWindow_ButtonWorld", "World"),
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
