@@ -1355,6 +1355,11 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
+			// The list shows its course and rule on their buttons; its back closes it.
+			Func<string, string> label = (name) => list.transform.Find(name).GetComponent<UILabel>().text;
+			Assert.Equal(new[] { "Single", "Rush", "Back" }, new[] { label("CourseChangeButton/m_CourseButtonLabel"), label("RuleChangeButton/m_TypeButtonLabel"), label("BackButton/m_BackButtonLabel") });
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => list == null && Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
 		}
 	}
 
