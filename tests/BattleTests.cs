@@ -2021,6 +2021,14 @@ public class BattleTests
 			Assert.Contains("The alliances that may move into East Fort:", Array.ConvertAll(shown, label => label.text));
 			EngineLoop.Step(10);
 			Assert.Null(entrance);
+			// Its OK answered, the menu shows its rule tab and close button, which closes it.
+			FieldSession.Press("ButtonOK");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindowWithFrame>() == null, 2000, 5));
+			EngineLoop.Step(2);
+			SiegeMenuWindow menu = Shown<SiegeMenuWindow>();
+			Assert.Equal(new[] { "Rules", "Close" }, new[] { menu.transform.Find("btn_Rule/m_RuleButtonLabel").GetComponent<UILabel>().text, menu.transform.Find("btn_AllianceRelease/m_CloseButtonLabel").GetComponent<UILabel>().text });
+			FieldSession.Press("btn_AllianceRelease");
+			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));
 		}
 		finally
 		{

@@ -1284,6 +1284,7 @@ JOB_TEXTS = [
 	("TABLE_1", "Back"), ("_166_SharedStringTable_75", "Single"), ("_945_SharedStringTable_73", "Multi"),
 	("_946_SharedStringTable_74", "Guild"), ("_944_SharedStringTable_72", "Rush"), ("_947_SharedStringTable_77", "Boss Rush"),
 	("_943_SharedStringTable_71", "Free Way"), ("_948_SharedStringTable_78", "Quick"),
+	("Close", "Close"), ("SiegeRuleMenuButton", "Rules"),
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
