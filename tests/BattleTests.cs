@@ -1331,8 +1331,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 43 (technical battle room made): the room select menu's create button lists the
-	/// course's battles; the chosen one's setting menu makes the room and, on OK, enters it, and
-	/// then closes, which shows the list again.
+	/// course's battles; the chosen one's setting menu (its back returns to the list) makes the room
+	/// and, on OK, enters it, and then closes, which shows the list again; the list's back closes it.
 	/// </summary>
 	[Fact]
 	public void TechBattleSettingMenuClosesOnceTheRoomIsMade()
@@ -1347,9 +1347,16 @@ public class BattleTests
 			FieldSession.Press("Return");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			TechBattleRoomCreateMenu list = Shown<TechBattleRoomCreateMenu>();
+			// The setting menu's back returns to the list; the bar tapped again opens it.
 			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
+			Assert.Equal("Back", settings.transform.Find("BackButton/backButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => settings == null && list.gameObject.activeSelf, 2000, 5));
+			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
+			settings = Shown<TechBattleRoomCreateSettingMenu>();
 			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
