@@ -976,7 +976,12 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
-			// The create button, named after its art.
+			// The create button, named after its art (the create window's back returns to the search).
+			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
 			// The settings' controls take their first choices as they start.
