@@ -976,7 +976,12 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
-			// The create button, named after its art.
+			// The create button, named after its art (the create window's back returns to the search).
+			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
 			// The settings' controls take their first choices as they start.
@@ -1031,6 +1036,12 @@ public class BattleTests
 				Taps.Press("JoinButton");
 				Assert.False(EngineLoop.StepUntil(() => Shown<YesNoWindow>() != null, 200, 5));
 				Assert.Equal(0L, reserved);
+				// The room may be watched (its watch button shown); the detail's back returns to the search.
+				Assert.Equal("Watch", detail.transform.Find("FieldInButton/m_FieldInButtonLabel").GetComponent<UILabel>().text);
+				Assert.True(detail.transform.Find("FieldInButton").gameObject.activeSelf);
+				Assert.Equal("Back", detail.transform.Find("CancelButton/m_CancelButtonLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() == null && Shown<PvRoomSearchWindow>() == search, 2000, 5));
 				return;
 			}
 			FieldSession.Press("JoinButton");
@@ -1325,8 +1336,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Job 43 (technical battle room made): the room select menu's create button lists the
-	/// course's battles; the chosen one's setting menu makes the room and, on OK, enters it, and
-	/// then closes, which shows the list again.
+	/// course's battles; the chosen one's setting menu (its back returns to the list) makes the room
+	/// and, on OK, enters it, and then closes, which shows the list again; the list's back closes it.
 	/// </summary>
 	[Fact]
 	public void TechBattleSettingMenuClosesOnceTheRoomIsMade()
@@ -1341,14 +1352,26 @@ public class BattleTests
 			FieldSession.Press("Return");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			TechBattleRoomCreateMenu list = Shown<TechBattleRoomCreateMenu>();
+			// The setting menu's back returns to the list; the bar tapped again opens it.
 			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
 			TechBattleRoomCreateSettingMenu settings = Shown<TechBattleRoomCreateSettingMenu>();
+			Assert.Equal("Back", settings.transform.Find("BackButton/backButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => settings == null && list.gameObject.activeSelf, 2000, 5));
+			Taps.Press(Shown<TechBattleRoomCreateBar>().gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomCreateSettingMenu>() != null, 2000, 5));
+			settings = Shown<TechBattleRoomCreateSettingMenu>();
 			FieldSession.Press(GameConstants.WINDOW_COMPONENT_SUB_BUTTON);
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => settings == null, 2000, 5));
 			Assert.True(list.gameObject.activeSelf);
 			Assert.True(SceneManager.invalidGamePlay);
+			// The list shows its course and rule on their buttons; its back closes it.
+			Func<string, string> label = (name) => list.transform.Find(name).GetComponent<UILabel>().text;
+			Assert.Equal(new[] { "Single", "Rush", "Back" }, new[] { label("CourseChangeButton/m_CourseButtonLabel"), label("RuleChangeButton/m_TypeButtonLabel"), label("BackButton/m_BackButtonLabel") });
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => list == null && Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
 		}
 	}
 
@@ -1773,7 +1796,8 @@ public class BattleTests
 	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
 	/// tapped, opens the forces' status (its bars named after the forces), whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
-	/// (none where nobody does) and the battle mark where 50 players or more are.
+	/// (none where nobody does) and the battle mark where 50 players or more are. The WvW logout
+	/// dialog's yes tells the server and closes the game.
 	/// </summary>
 	[Fact]
 	public void WvwOccupationMapShowsTheForceHoldingEachField()
@@ -1819,6 +1843,23 @@ public class BattleTests
 				return flag.gameObject.activeSelf ? flag.spriteName : null;
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
+			// The WvW logout dialog's yes tells the server and returns to the title: the game closes.
+			bool loggedOut = false;
+			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (input) =>
+			{
+				loggedOut = true;
+				return (output) => { };
+			});
+			try
+			{
+				Assert.True(EngineLoop.StepUntil(() => Taps.Menu(MainMenuExec.UIManagerKind.LOG_OUT), 2000, 5));
+				FieldSession.Press("ExitYesButton");
+				Assert.True(EngineLoop.StepUntil(() => loggedOut && !NetManager.inst.isLogin && UnityEngine.Application.isQuitting, 3000, 5));
+			}
+			finally
+			{
+				UnityEngine.Application.CancelQuit();
+			}
 		}
 	}
 
@@ -1896,6 +1937,13 @@ public class BattleTests
 			ChatElement line = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
 			Assert.Equal("1", line.message);
 			Assert.Equal(ChatType.WVWFIXED_AREA, line.chat_type.type);
+			// The channel switch lists the world's phrases; the close button closes the list.
+			UILabel channel = UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>().transform.Find("Kettei_button/m_SelectButtonLabel").GetComponent<UILabel>();
+			Assert.Equal("Map", channel.text);
+			FieldSession.Press("Kettei_button");
+			Assert.True(EngineLoop.StepUntil(() => channel.text == "World" && bars[0].NameLabel.text == "Attack!", 2000, 5));
+			FieldSession.Press("Close_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 
@@ -1985,6 +2033,14 @@ public class BattleTests
 			Assert.Contains("The alliances that may move into East Fort:", Array.ConvertAll(shown, label => label.text));
 			EngineLoop.Step(10);
 			Assert.Null(entrance);
+			// Its OK answered, the menu shows its rule tab and close button, which closes it.
+			FieldSession.Press("ButtonOK");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindowWithFrame>() == null, 2000, 5));
+			EngineLoop.Step(2);
+			SiegeMenuWindow menu = Shown<SiegeMenuWindow>();
+			Assert.Equal(new[] { "Rules", "Close" }, new[] { menu.transform.Find("btn_Rule/m_RuleButtonLabel").GetComponent<UILabel>().text, menu.transform.Find("btn_AllianceRelease/m_CloseButtonLabel").GetComponent<UILabel>().text });
+			FieldSession.Press("btn_AllianceRelease");
+			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));
 		}
 		finally
 		{
