@@ -331,6 +331,8 @@ def system_dat():
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild guardians (issue 60): the cages a guild holds before its facilities add more
+		[("readUtf8Len1", "GuildGuardianCageCount"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the first pet's gift (issue 60): the pets offered, the puppy
 		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
@@ -570,6 +572,10 @@ def system_dat():
 	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
 	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day.
 	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "cost": 100, "min_rental_day": 1, "max_rental_day": 30}])
+	# The guild guardians (GuildGuardianData's reader: monster, the items it takes as their count and
+	# each item and amount, name, number): guardian 1, the slime, for two wolf fangs (issue 60).
+	files["GGuildGuardianDatabin"] = table([[("readInt", 500), ("readByte", 1), ("readInt", 6001), ("readInt", 2),
+		("readUtf8Len1", "Slime Guardian"), ("readInt", 1)]])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -1184,6 +1190,10 @@ JOB_TEXTS = [
 	("GUILD_DETERMINE_STYLE", "Use this style"), ("GUILD_DISSOLUTION", "Dissolve the guild"),
 	("GUILD_GUARDIAN_FACILITY_DELIVER", "Deliver"), ("GUILD_GUARDIAN_FACILITY_DESC", "Facility"),
 	("GUILD_GUARDIAN_FACILITY_DETAIL", "Details"), ("GUILD_GUARDIAN_FACILITY_LIST", "Facilities"),
+	# the guardian's hire (issue 60): its title and button, the button while items are short, the
+	# hire's message (the monster hired) and its note while no guardian is appointed
+	("GS_llc02_004", "Hire"), ("GS_llc02_014", "Deliver"), ("GS_llc02_015", "{0} was hired."),
+	("GS_llc02_016", "No guardian is appointed yet."), ("GS_llc02_017", "Appoint one from the cage."),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),

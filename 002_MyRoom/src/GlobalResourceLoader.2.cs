@@ -613,6 +613,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildRoomFacilityData = guildRoomFacilityData;
 		return true;
 	}
+	public static bool LoadGuildGuardianData(byte[] data) {
+		GuildGuardianData guildGuardianData = new GuildGuardianData();
+		if (!guildGuardianData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildGuardianData = guildGuardianData;
+		return true;
+	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
 		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
 		if (!guildRoomFarmLevelUpData.create(data, data.Length))

@@ -137,6 +137,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadWebShopData(BundleResourceLoadBin(zip, datBundle, 'W' + "WebShopData"));
         LoadShopItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "ShopItemData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
+        LoadGuildGuardianData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
         LoadGuildRoomFacilityLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityLevelUpData"));
