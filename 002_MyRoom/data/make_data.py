@@ -1194,6 +1194,11 @@ JOB_TEXTS = [
 	# hire's message (the monster hired) and its note while no guardian is appointed
 	("GS_llc02_004", "Hire"), ("GS_llc02_014", "Deliver"), ("GS_llc02_015", "{0} was hired."),
 	("GS_llc02_016", "No guardian is appointed yet."), ("GS_llc02_017", "Appoint one from the cage."),
+	# and the guardian window's title and buttons, and the hire window's list title and notes
+	("SubWindow_GuardianDamage_Hire", "Guild Guardian"), ("GuildGuardian_HireButton", "Hire"), ("GuildGuardian_CageButton", "Cage"),
+	("GuildGuardian_FacilitiesButton", "Facilities"), ("SubWindow_Close", "Close"), ("GuildGuardian_EvolutionButton", "Evolution"),
+	("GuildGuardian_StatusButton", "Status"), ("GS_llc02_011", "Items Needed"), ("GS_llc02_012", "Choose a guardian to hire."),
+	("GS_llc02_013", "Deliver its items, then hire it."),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
