@@ -61,6 +61,8 @@ sealed class FieldSession : IDisposable
 		typeof(GuildRoomEdit.GuildRoomEditManager).GetField("static_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		// The damage view that the first damage shown makes and keeps (an earlier start's is gone with its canvas).
 		typeof(UGUI.DamageView).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// The wording that an earlier start's language pack loaded: a new process has none until its own start loads it.
+		((System.Collections.Generic.Dictionary<string, string>)typeof(StringTable).GetField("wording", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
 		EngineLoop.FixedFrameTime = 0.1f;
 		try

@@ -236,6 +236,8 @@ public partial class InitGameSystem : MonoBehaviour
         this.updateProgress();
 
         yield return this.LoadMultiLanguage();
+        // The fixed chat lines' defaults are the language's wording, which the game system woke without.
+        GameSystem.inst.fixedChatMessageList.LoadAllSettings();
 
         this.SubtaskCountUp();
 
