@@ -12,9 +12,9 @@ using Xunit;
 public class OptionTests
 {
 	/// <summary>
-	/// Job 22 (options): the main menu's option entry opens the option windows; the effect and
-	/// damage-effect choices made on the graphics window and kept with its OK button are what the
-	/// next start's SceneManager applies.
+	/// Job 22 (options): the main menu's option entry opens the option windows; the effect,
+	/// damage-effect, damage, distance, PvP attack damage, pet and summon choices made on the
+	/// graphics window and kept with its OK button are what the next start's SceneManager applies.
 	/// </summary>
 	[Fact]
 	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
@@ -22,6 +22,7 @@ public class OptionTests
 		string saved = EngineLoop.PersistentDataPath;
 		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "option-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineLoop.PersistentDataPath);
+		OptionGraphicSettingWindow.GraphicSetting was;
 		try
 		{
 			using (var session = new MenuSession())
@@ -30,8 +31,13 @@ public class OptionTests
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ALL, options.m_GraphicCom.m_Setting.effect);
 				Assert.True(options.m_GraphicCom.m_Setting.dmgEffFlag);
 
+				was = options.m_GraphicCom.m_Setting;
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawEffectButton");
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawDmgEffButton");
+				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton" })
+				{
+					FieldSession.Press(button);
+				}
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 			}
@@ -39,6 +45,12 @@ public class OptionTests
 			{
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ME, SceneManager.inst.EffectDrawSetting);
 				Assert.False(SceneManager.inst.IsDmgEffDraw);
+				// the damage, distance, PvP attack damage, pet and summon buttons each moved on by one
+				Assert.Equal(was.damage == OptionGraphicSettingWindow.DamageDraw.PARTY ? OptionGraphicSettingWindow.DamageDraw.ALL : was.damage + 1, SceneManager.inst.DamageDrawSetting);
+				Assert.Equal(was.distance == OptionGraphicSettingWindow.DistanceNum.LONG ? OptionGraphicSettingWindow.DistanceNum.SHORT : was.distance + 1, SceneManager.npcManager.opDisNum);
+				Assert.Equal((OptionGraphicSettingWindow.PvAttackDamageDisp)(1 - (int)was.PvAtkDamageDisp), SceneManager.inst.PvDamageDispSetting);
+				Assert.Equal((OptionGraphicSettingWindow.PetDisp)(1 - (int)was.petDisp), SceneManager.inst.PetDispSetting);
+				Assert.Equal((OptionGraphicSettingWindow.SummonDisp)(((int)was.summonDisp + 1) % 4), SceneManager.inst.SummonDispSetting);
 			}
 		}
 		finally
