@@ -65,7 +65,9 @@ public class OptionTests
 	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
-	/// takes the row's old one (none).
+	/// takes the row's old one (none). Before it, the control settings' notify window: its raid,
+	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
+	/// closes it.
 	/// </summary>
 	[Fact]
 	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
@@ -77,8 +79,22 @@ public class OptionTests
 		{
 			using (var session = new MenuSession())
 			{
-				Opened(session);
+				OptionWindowManager options = Opened(session);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				// the notify settings: the raid, guerrilla, siege, drop plate and inspection choices
+				// turned over and kept on closing
+				OptionControlSettingWindow.ControlSetting was = options.m_ControlCom.m_Setting;
+				FieldSession.Press("NotifySettingButton");
+				foreach (string button in new[] { "RaidNotifyButton", "GuerrillaoNotifyButton", "SiegeNotifyButton", "ShowDropButton", "InspectionDispButton", "CloseButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionNotifySettingWindow>() == null, 2000, 5));
+				Assert.Equal(was.raidNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("TowerAttackWindow"));
+				Assert.Equal(was.guerrillaNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("QuestPopWindow"));
+				Assert.Equal(was.siegeNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("GuildWarWindow"));
+				Assert.Equal(was.showDropEnable ? 0 : 1, PlayerPrefs.GetInt("ShowDropLog"));
+				Assert.Equal(was.inspectionDispEnable ? 0 : 1, PlayerPrefs.GetInt("PlayerInspectionWindow"));
 				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
 				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
 				CharacterTests.Tap<PadConfigPanel>("Button_Y");
