@@ -124,7 +124,9 @@ public class OptionTests
 	/// Job 22 (options): the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
 	/// moved on by one on the sound window and the number of players drawn changed on the graphics
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
-	/// OK keeps them; its voice pack button opens the voice pack choice.
+	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
+	/// choices turned over (closed with their close button); its voice pack button opens the voice
+	/// pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -152,8 +154,20 @@ public class OptionTests
 					CharacterTests.Tap<OptionSoundSettingWindow>(button);
 					EngineLoop.Step(2);
 				}
+				// the screenshot settings' name, notification log and shutter sound choices turned over
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				OptionControlSettingWindow.ControlSetting was = options.m_ControlCom.m_Setting;
+				FieldSession.Press("npc_monster_name_button");
+				foreach (string button in new[] { "DispNPCMonsterNameButton", "DispPhotographingNotificationLogButton", "EnableShutterSoundButton", "CloseButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionScreenShotSettingWindow>() == null, 2000, 5));
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				Assert.Equal(was.npc_monster_name_enable ? 0 : 1, PlayerPrefs.GetInt("NPC_Monster_Name_Enable"));
+				Assert.Equal(was.photographing_notification_log_enable ? 0 : 1, PlayerPrefs.GetInt("Photographing_notification_log_enable"));
+				Assert.Equal(was.shutter_sound_enable ? 0 : 1, PlayerPrefs.GetInt("Shutter_sound_enable"));
 
 				for (int open = 0; open < 2; open++)
 				{
