@@ -67,7 +67,7 @@ public class OptionTests
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
 	/// takes the row's old one (none). Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
-	/// closes it.
+	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
 	/// </summary>
 	[Fact]
 	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
@@ -95,6 +95,17 @@ public class OptionTests
 				Assert.Equal(was.siegeNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("GuildWarWindow"));
 				Assert.Equal(was.showDropEnable ? 0 : 1, PlayerPrefs.GetInt("ShowDropLog"));
 				Assert.Equal(was.inspectionDispEnable ? 0 : 1, PlayerPrefs.GetInt("PlayerInspectionWindow"));
+				// the icon settings: the emotion, quest, return and portrait chat icons turned over
+				FieldSession.Press("IconWindowDispSettingButton");
+				foreach (string button in new[] { "DispChangeEmotionIconButton", "DispCheckQuestIconButton", "DispReturnIconButton", "DispPortraitIconButton", "CancelButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionIconWindowDispSettingWindow>() == null, 2000, 5));
+				Assert.Equal(was.showEmoIcon ? 0 : 1, PlayerPrefs.GetInt("ShowEmoIcon"));
+				Assert.Equal(was.showQuestIcon ? 0 : 1, PlayerPrefs.GetInt("ShowQuestIcon"));
+				Assert.Equal(was.showHomeReturnIcon ? 0 : 1, PlayerPrefs.GetInt("ShowHomeReturnIcon"));
+				Assert.Equal(was.showPortraitChatIcon ? 0 : 1, PlayerPrefs.GetInt("ShowPortraitChatIcon"));
 				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
 				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
 				CharacterTests.Tap<PadConfigPanel>("Button_Y");
