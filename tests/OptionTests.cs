@@ -136,7 +136,8 @@ public class OptionTests
 	/// moved on by one on the sound window and the number of players drawn changed on the graphics
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
 	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
-	/// choices turned over (closed with their close button); its voice pack button opens the voice
+	/// choices turned over (closed with their close button) and the control window's camera shake,
+	/// guide line, mission and emotion shortcut page choices; its voice pack button opens the voice
 	/// pack choice.
 	/// </summary>
 	[Fact]
@@ -174,11 +175,17 @@ public class OptionTests
 					FieldSession.Press(button);
 				}
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionScreenShotSettingWindow>() == null, 2000, 5));
+				// the control window's camera shake, guide line, mission and emotion shortcut page choices moved on
+				foreach (string button in new[] { "shakeEnableButton", "guideLineDispButton", "missionDispButtion", "EmoShortcutPageButton" })
+				{
+					FieldSession.Press(button);
+				}
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				Assert.Equal(was.npc_monster_name_enable ? 0 : 1, PlayerPrefs.GetInt("NPC_Monster_Name_Enable"));
 				Assert.Equal(was.photographing_notification_log_enable ? 0 : 1, PlayerPrefs.GetInt("Photographing_notification_log_enable"));
 				Assert.Equal(was.shutter_sound_enable ? 0 : 1, PlayerPrefs.GetInt("Shutter_sound_enable"));
+				int emotionPage = was.emoShortcutPage % options.ShortcutPageMax + 1;
 
 				for (int open = 0; open < 2; open++)
 				{
@@ -192,6 +199,10 @@ public class OptionTests
 					}
 					Assert.Equal(limit, GameSystem.inst.voiceConfig.voiceLimitType);
 					Assert.Equal(earshot, GameSystem.inst.voiceConfig.earshot);
+					Assert.Equal(!was.guideLineDispEnable, options.m_ControlCom.m_Setting.guideLineDispEnable);
+					Assert.Equal(!was.missionDispEnable, options.m_ControlCom.m_Setting.missionDispEnable);
+					Assert.Equal((OptionControlSettingWindow.CameraShakeType)(((int)was.camsSakeType + 1) % 4), options.m_ControlCom.m_Setting.camsSakeType);
+					Assert.Equal(emotionPage, options.m_ControlCom.m_Setting.emoShortcutPage);
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
