@@ -51,7 +51,8 @@ public class TitleTests
 
 	// Job 1: the title, reached by the start for an account that holds a character: the player's tap
 	// on the start button checks for maintenance with the settings downloaded anew, fades out, brings
-	// the account's characters from the game server and opens the character select scene.
+	// the account's characters from the game server and opens the character select scene. Before it,
+	// the cache delete button asks whether to delete the downloaded data, and its No keeps the title.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
@@ -60,6 +61,13 @@ public class TitleTests
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			StartTests.SignIn();
 			Shown<TitleWindowExec>();
+			// the cache delete button asks first; its No keeps the title
+			FieldSession.Press("BTN#CacheDelete");
+			YesNoExec ask = Shown<YesNoExec>();
+			Assert.Contains("Delete the downloaded data?", System.Array.ConvertAll(ask.GetComponentsInChildren<UILabel>(), (label) => label.text));
+			FieldSession.Press("Button_No");
+			Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
+			Assert.False(Application.isQuitting);
 			TorrelixSetting setting = TorrelixSetting.Instance;
 			CharacterSelectWindow.m_ChrListResPacket = null;
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
