@@ -12,7 +12,8 @@ public class QuestTests
 	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
-	// cleared. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
+	// cleared; its taken quests button lists none yet, and its not-taken quests button lists the
+	// two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
 	// the server hears the accept, and the quest manager holds the quest as taken. Once the server
 	// holds it as cleared, the next field entry's full refresh replaces the manager's lists with the
 	// server's: the quest is cleared, no longer taken.
@@ -27,6 +28,17 @@ public class QuestTests
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 			Assert.True(SceneManager.invalidGamePlay);
+			// its taken quests button lists none yet; its not-taken button lists the two again
+			FieldSession.Press("M_OrderButtonBase_caa_confirmation");
+			Assert.True(EngineLoop.StepUntil(() => !genre && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
+			QuestBar taken = Assert.Single(Object.FindObjectsOfType<QuestBar>());
+			Assert.Equal(QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER, taken.OrderCategory);
+			Assert.Null(taken.ListMenuItem.Children);
+			FieldSession.Press("M_OrderButtonBase_caa_close");
+			Assert.True(EngineLoop.StepUntil(() => !taken && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
+			genre = Assert.Single(Object.FindObjectsOfType<QuestBar>());
+			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
+			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 
 			Take(session, genre, 3);
 
