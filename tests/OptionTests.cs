@@ -14,7 +14,8 @@ public class OptionTests
 	/// <summary>
 	/// Job 22 (options): the main menu's option entry opens the option windows; the effect,
 	/// damage-effect, damage, distance, PvP attack damage, pet and summon choices made on the
-	/// graphics window and kept with its OK button are what the next start's SceneManager applies.
+	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
+	/// its cache delete button asks first, and the question's Cancel deletes nothing.
 	/// </summary>
 	[Fact]
 	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
@@ -34,6 +35,14 @@ public class OptionTests
 				was = options.m_GraphicCom.m_Setting;
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawEffectButton");
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawDmgEffButton");
+				// the cache delete button asks first; its Cancel deletes nothing and lets the window's buttons work again
+				FieldSession.Press("ClearCacheButton");
+				YesNoExec ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
+				Assert.Contains("Delete the downloaded data? The game then closes.", Array.ConvertAll(ask.GetComponentsInChildren<UILabel>(), (label) => label.text));
+				FieldSession.Press("Button_No");
+				Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
+				Assert.False(Application.isQuitting);
 				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton" })
 				{
 					FieldSession.Press(button);

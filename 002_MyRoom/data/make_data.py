@@ -1397,6 +1397,11 @@ JOB_TEXTS = [
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
 	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
+	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
+	# confirmation's buttons
+	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
+	("OPTION_WINDOW_QUALITY_CACHE_DELETE_FINISH", "Delete the downloaded data? The game then closes."),
+	("GE_BUTTON_OK", "OK"), ("GE_BUTTON_CANCEL", "Cancel"),
 ]
 
 
