@@ -74,7 +74,7 @@ public class OptionTests
 	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
-	/// takes the row's old one (none). Before it, the control settings' notify window: its raid,
+	/// takes the row's old one (none); its apply plate closes it. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
 	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
 	/// </summary>
@@ -128,6 +128,11 @@ public class OptionTests
 				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
 				Assert.Equal(-1, PadInput.Axes2ButtonID(PadInput.Axes.ActionButton2));
 				Assert.Equal(PadController.inst.ButtonID2SymbolString(5), UnityEngine.Object.FindObjectOfType<PadConfigPanel>().transform.Find("ButtKey").GetComponent<UILabel>().text);
+				// its apply plate closes it, back to the control settings
+				OptionPadConfigWindow padConfig = UnityEngine.Object.FindObjectOfType<OptionPadConfigWindow>();
+				FieldSession.Press(menuPrefabDataStringData.Controlplate2Str);
+				Assert.True(EngineLoop.StepUntil(() => !padConfig.gameObject.activeSelf && options.m_ControlCom.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
 			}
 		}
 		finally
