@@ -74,7 +74,8 @@ public class OptionTests
 	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
-	/// takes the row's old one (none); its apply plate closes it. Before it, the control settings' notify window: its raid,
+	/// takes the row's old one (none); its menu, move, camera and basic plates show their panels, and
+	/// its apply plate closes it. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
 	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
 	/// </summary>
@@ -128,6 +129,13 @@ public class OptionTests
 				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
 				Assert.Equal(-1, PadInput.Axes2ButtonID(PadInput.Axes.ActionButton2));
 				Assert.Equal(PadController.inst.ButtonID2SymbolString(5), UnityEngine.Object.FindObjectOfType<PadConfigPanel>().transform.Find("ButtKey").GetComponent<UILabel>().text);
+				// its menu, move, camera and basic plates each show their panel
+				foreach ((string plate, string panel) in new[] { (menuPrefabDataStringData.Controlplate4Str, menuPrefabDataStringData.KeyConfigShortcutPrefabStr), (menuPrefabDataStringData.Controlplate5Str, menuPrefabDataStringData.KeyConfigMovePrefabStr),
+					(menuPrefabDataStringData.Controlplate6Str, menuPrefabDataStringData.KeyConfigCameraPrefabStr), (menuPrefabDataStringData.Controlplate3Str, menuPrefabDataStringData.KeyConfigBasicPrefabStr) })
+				{
+					FieldSession.Press(plate);
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectsOfType<PadConfigPanel>().Length == 1 && UnityEngine.Object.FindObjectOfType<PadConfigPanel>().name == panel, 2000, 5), plate);
+				}
 				// its apply plate closes it, back to the control settings
 				OptionPadConfigWindow padConfig = UnityEngine.Object.FindObjectOfType<OptionPadConfigWindow>();
 				FieldSession.Press(menuPrefabDataStringData.Controlplate2Str);
