@@ -75,7 +75,8 @@ public class OptionTests
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
 	/// takes the row's old one (none); its menu, move, camera and basic plates show their panels, and
-	/// its apply plate closes it. Before it, the control settings' notify window: its raid,
+	/// its apply plate, and once it is opened again its cancel plate, close it back to the control
+	/// settings. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
 	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
 	/// </summary>
@@ -141,6 +142,11 @@ public class OptionTests
 				FieldSession.Press(menuPrefabDataStringData.Controlplate2Str);
 				Assert.True(EngineLoop.StepUntil(() => !padConfig.gameObject.activeSelf && options.m_ControlCom.gameObject.activeInHierarchy, 2000, 5));
 				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
+				// opened again, its cancel plate closes it back to the control settings too
+				FieldSession.Press("PadConfigButton");
+				Assert.True(EngineLoop.StepUntil(() => padConfig.gameObject.activeSelf, 2000, 5));
+				FieldSession.Press(menuPrefabDataStringData.Controlplate1Str);
+				Assert.True(EngineLoop.StepUntil(() => !padConfig.gameObject.activeSelf && options.m_ControlCom.gameObject.activeInHierarchy, 2000, 5));
 			}
 		}
 		finally

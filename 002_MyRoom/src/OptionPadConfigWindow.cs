@@ -309,6 +309,7 @@ public class OptionPadConfigWindow : UiPanelControl
 		{
 			this.change_panel( Type.HideAll );
 			this.Enable = false;
+			Owner.closePadConfig = true;
 			yield break;
 		}
 		else if( name == menuPrefabDataStringData.Controlplate2Str ) // Apply
