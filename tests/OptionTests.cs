@@ -165,8 +165,8 @@ public class OptionTests
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
 	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
 	/// choices turned over (closed with their close button) and the control window's camera shake,
-	/// guide line, mission and emotion shortcut page choices; its voice pack button opens the voice
-	/// pack choice.
+	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
+	/// the server); its voice pack button opens the voice pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -204,16 +204,24 @@ public class OptionTests
 				}
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionScreenShotSettingWindow>() == null, 2000, 5));
 				// the control window's camera shake, guide line, mission and emotion shortcut page choices moved on
-				foreach (string button in new[] { "shakeEnableButton", "guideLineDispButton", "missionDispButtion", "EmoShortcutPageButton" })
+				foreach (string button in new[] { "shakeEnableButton", "guideLineDispButton", "missionDispButtion", "EmoShortcutPageButton", "ProfileInspectionReleaseButton" })
 				{
 					FieldSession.Press(button);
 				}
+				bool? inspection = null;
+				session.Field.Server.Answer(PacketType.PACKET_TYPE_INSPECTION_DISPLAY, (request) =>
+				{
+					inspection = request.ReadBool();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				Assert.Equal(was.npc_monster_name_enable ? 0 : 1, PlayerPrefs.GetInt("NPC_Monster_Name_Enable"));
 				Assert.Equal(was.photographing_notification_log_enable ? 0 : 1, PlayerPrefs.GetInt("Photographing_notification_log_enable"));
 				Assert.Equal(was.shutter_sound_enable ? 0 : 1, PlayerPrefs.GetInt("Shutter_sound_enable"));
 				int emotionPage = was.emoShortcutPage % options.ShortcutPageMax + 1;
+				// the profile's inspection choice turned over is sent to the server
+				Assert.Equal(!was.profileInspectionReleaseEnable, inspection);
 
 				for (int open = 0; open < 2; open++)
 				{
