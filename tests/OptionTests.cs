@@ -166,7 +166,7 @@ public class OptionTests
 	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
 	/// choices turned over (closed with their close button) and the control window's camera shake,
 	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
-	/// the server); its voice pack button opens the voice pack choice.
+	/// the server; the blacklisted players hidden once its question is answered yes); its voice pack button opens the voice pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -208,6 +208,13 @@ public class OptionTests
 				{
 					FieldSession.Press(button);
 				}
+				// hiding the blacklisted players asks first; its Yes takes it
+				FieldSession.Press("BlackListDispSettingButton");
+				YesNoWindow hide = null;
+				Assert.True(EngineLoop.StepUntil(() => (hide = UnityEngine.Object.FindObjectOfType<YesNoWindow>()) != null, 2000, 5));
+				Assert.Contains("Hide the players on your blacklist?", Array.ConvertAll(hide.GetComponentsInChildren<UILabel>(), (label) => label.text));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => !hide, 2000, 5));
 				bool? inspection = null;
 				session.Field.Server.Answer(PacketType.PACKET_TYPE_INSPECTION_DISPLAY, (request) =>
 				{
@@ -222,6 +229,7 @@ public class OptionTests
 				int emotionPage = was.emoShortcutPage % options.ShortcutPageMax + 1;
 				// the profile's inspection choice turned over is sent to the server
 				Assert.Equal(!was.profileInspectionReleaseEnable, inspection);
+				Assert.True(OPCManager.inst.IsBlackListUnDisp);
 
 				for (int open = 0; open < 2; open++)
 				{

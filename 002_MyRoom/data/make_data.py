@@ -1402,6 +1402,9 @@ JOB_TEXTS = [
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE_FINISH", "Delete the downloaded data? The game then closes."),
 	("GE_BUTTON_OK", "OK"), ("GE_BUTTON_CANCEL", "Cancel"),
+	# issue 59: the control options' blacklist hiding confirmation and its buttons
+	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
+	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
 ]
 
 
