@@ -12,9 +12,10 @@ using Xunit;
 public class OptionTests
 {
 	/// <summary>
-	/// Job 22 (options): the main menu's option entry opens the option windows; the effect and
-	/// damage-effect choices made on the graphics window and kept with its OK button are what the
-	/// next start's SceneManager applies.
+	/// Job 22 (options): the main menu's option entry opens the option windows; the effect,
+	/// damage-effect, damage, distance, PvP attack damage, pet and summon choices made on the
+	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
+	/// its cache delete button asks first, and the question's Cancel deletes nothing.
 	/// </summary>
 	[Fact]
 	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
@@ -22,6 +23,7 @@ public class OptionTests
 		string saved = EngineLoop.PersistentDataPath;
 		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "option-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineLoop.PersistentDataPath);
+		OptionGraphicSettingWindow.GraphicSetting was;
 		try
 		{
 			using (var session = new MenuSession())
@@ -30,8 +32,21 @@ public class OptionTests
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ALL, options.m_GraphicCom.m_Setting.effect);
 				Assert.True(options.m_GraphicCom.m_Setting.dmgEffFlag);
 
+				was = options.m_GraphicCom.m_Setting;
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawEffectButton");
 				CharacterTests.Tap<OptionGraphicSettingWindow>("DrawDmgEffButton");
+				// the cache delete button asks first; its Cancel deletes nothing and lets the window's buttons work again
+				FieldSession.Press("ClearCacheButton");
+				YesNoExec ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
+				Assert.Contains("Delete the downloaded data? The game then closes.", Array.ConvertAll(ask.GetComponentsInChildren<UILabel>(), (label) => label.text));
+				FieldSession.Press("Button_No");
+				Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
+				Assert.False(Application.isQuitting);
+				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton" })
+				{
+					FieldSession.Press(button);
+				}
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 			}
@@ -39,6 +54,12 @@ public class OptionTests
 			{
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ME, SceneManager.inst.EffectDrawSetting);
 				Assert.False(SceneManager.inst.IsDmgEffDraw);
+				// the damage, distance, PvP attack damage, pet and summon buttons each moved on by one
+				Assert.Equal(was.damage == OptionGraphicSettingWindow.DamageDraw.PARTY ? OptionGraphicSettingWindow.DamageDraw.ALL : was.damage + 1, SceneManager.inst.DamageDrawSetting);
+				Assert.Equal(was.distance == OptionGraphicSettingWindow.DistanceNum.LONG ? OptionGraphicSettingWindow.DistanceNum.SHORT : was.distance + 1, SceneManager.npcManager.opDisNum);
+				Assert.Equal((OptionGraphicSettingWindow.PvAttackDamageDisp)(1 - (int)was.PvAtkDamageDisp), SceneManager.inst.PvDamageDispSetting);
+				Assert.Equal((OptionGraphicSettingWindow.PetDisp)(1 - (int)was.petDisp), SceneManager.inst.PetDispSetting);
+				Assert.Equal((OptionGraphicSettingWindow.SummonDisp)(((int)was.summonDisp + 1) % 4), SceneManager.inst.SummonDispSetting);
 			}
 		}
 		finally
@@ -53,7 +74,11 @@ public class OptionTests
 	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
-	/// takes the row's old one (none).
+	/// takes the row's old one (none); its menu, move, camera and basic plates show their panels, and
+	/// its apply plate, and once it is opened again its cancel plate, close it back to the control
+	/// settings. Before it, the control settings' notify window: its raid,
+	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
+	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
 	/// </summary>
 	[Fact]
 	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
@@ -65,8 +90,33 @@ public class OptionTests
 		{
 			using (var session = new MenuSession())
 			{
-				Opened(session);
+				OptionWindowManager options = Opened(session);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				// the notify settings: the raid, guerrilla, siege, drop plate and inspection choices
+				// turned over and kept on closing
+				OptionControlSettingWindow.ControlSetting was = options.m_ControlCom.m_Setting;
+				FieldSession.Press("NotifySettingButton");
+				foreach (string button in new[] { "RaidNotifyButton", "GuerrillaoNotifyButton", "SiegeNotifyButton", "ShowDropButton", "InspectionDispButton", "CloseButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionNotifySettingWindow>() == null, 2000, 5));
+				Assert.Equal(was.raidNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("TowerAttackWindow"));
+				Assert.Equal(was.guerrillaNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("QuestPopWindow"));
+				Assert.Equal(was.siegeNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("GuildWarWindow"));
+				Assert.Equal(was.showDropEnable ? 0 : 1, PlayerPrefs.GetInt("ShowDropLog"));
+				Assert.Equal(was.inspectionDispEnable ? 0 : 1, PlayerPrefs.GetInt("PlayerInspectionWindow"));
+				// the icon settings: the emotion, quest, return and portrait chat icons turned over
+				FieldSession.Press("IconWindowDispSettingButton");
+				foreach (string button in new[] { "DispChangeEmotionIconButton", "DispCheckQuestIconButton", "DispReturnIconButton", "DispPortraitIconButton", "CancelButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionIconWindowDispSettingWindow>() == null, 2000, 5));
+				Assert.Equal(was.showEmoIcon ? 0 : 1, PlayerPrefs.GetInt("ShowEmoIcon"));
+				Assert.Equal(was.showQuestIcon ? 0 : 1, PlayerPrefs.GetInt("ShowQuestIcon"));
+				Assert.Equal(was.showHomeReturnIcon ? 0 : 1, PlayerPrefs.GetInt("ShowHomeReturnIcon"));
+				Assert.Equal(was.showPortraitChatIcon ? 0 : 1, PlayerPrefs.GetInt("ShowPortraitChatIcon"));
 				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
 				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
 				CharacterTests.Tap<PadConfigPanel>("Button_Y");
@@ -80,6 +130,23 @@ public class OptionTests
 				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
 				Assert.Equal(-1, PadInput.Axes2ButtonID(PadInput.Axes.ActionButton2));
 				Assert.Equal(PadController.inst.ButtonID2SymbolString(5), UnityEngine.Object.FindObjectOfType<PadConfigPanel>().transform.Find("ButtKey").GetComponent<UILabel>().text);
+				// its menu, move, camera and basic plates each show their panel
+				foreach ((string plate, string panel) in new[] { (menuPrefabDataStringData.Controlplate4Str, menuPrefabDataStringData.KeyConfigShortcutPrefabStr), (menuPrefabDataStringData.Controlplate5Str, menuPrefabDataStringData.KeyConfigMovePrefabStr),
+					(menuPrefabDataStringData.Controlplate6Str, menuPrefabDataStringData.KeyConfigCameraPrefabStr), (menuPrefabDataStringData.Controlplate3Str, menuPrefabDataStringData.KeyConfigBasicPrefabStr) })
+				{
+					FieldSession.Press(plate);
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectsOfType<PadConfigPanel>().Length == 1 && UnityEngine.Object.FindObjectOfType<PadConfigPanel>().name == panel, 2000, 5), plate);
+				}
+				// its apply plate closes it, back to the control settings
+				OptionPadConfigWindow padConfig = UnityEngine.Object.FindObjectOfType<OptionPadConfigWindow>();
+				FieldSession.Press(menuPrefabDataStringData.Controlplate2Str);
+				Assert.True(EngineLoop.StepUntil(() => !padConfig.gameObject.activeSelf && options.m_ControlCom.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal(5, PlayerPrefs.GetInt("PadConfig_Button_Y"));
+				// opened again, its cancel plate closes it back to the control settings too
+				FieldSession.Press("PadConfigButton");
+				Assert.True(EngineLoop.StepUntil(() => padConfig.gameObject.activeSelf, 2000, 5));
+				FieldSession.Press(menuPrefabDataStringData.Controlplate1Str);
+				Assert.True(EngineLoop.StepUntil(() => !padConfig.gameObject.activeSelf && options.m_ControlCom.gameObject.activeInHierarchy, 2000, 5));
 			}
 		}
 		finally
@@ -96,7 +163,10 @@ public class OptionTests
 	/// Job 22 (options): the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
 	/// moved on by one on the sound window and the number of players drawn changed on the graphics
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
-	/// OK keeps them; its voice pack button opens the voice pack choice.
+	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
+	/// choices turned over (closed with their close button) and the control window's camera shake,
+	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
+	/// the server; the blacklisted players hidden once its question is answered yes); its voice pack button opens the voice pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -124,8 +194,42 @@ public class OptionTests
 					CharacterTests.Tap<OptionSoundSettingWindow>(button);
 					EngineLoop.Step(2);
 				}
+				// the screenshot settings' name, notification log and shutter sound choices turned over
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				OptionControlSettingWindow.ControlSetting was = options.m_ControlCom.m_Setting;
+				FieldSession.Press("npc_monster_name_button");
+				foreach (string button in new[] { "DispNPCMonsterNameButton", "DispPhotographingNotificationLogButton", "EnableShutterSoundButton", "CloseButton" })
+				{
+					FieldSession.Press(button);
+				}
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionScreenShotSettingWindow>() == null, 2000, 5));
+				// the control window's camera shake, guide line, mission and emotion shortcut page choices moved on
+				foreach (string button in new[] { "shakeEnableButton", "guideLineDispButton", "missionDispButtion", "EmoShortcutPageButton", "ProfileInspectionReleaseButton" })
+				{
+					FieldSession.Press(button);
+				}
+				// hiding the blacklisted players asks first; its Yes takes it
+				FieldSession.Press("BlackListDispSettingButton");
+				YesNoWindow hide = null;
+				Assert.True(EngineLoop.StepUntil(() => (hide = UnityEngine.Object.FindObjectOfType<YesNoWindow>()) != null, 2000, 5));
+				Assert.Contains("Hide the players on your blacklist?", Array.ConvertAll(hide.GetComponentsInChildren<UILabel>(), (label) => label.text));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => !hide, 2000, 5));
+				bool? inspection = null;
+				session.Field.Server.Answer(PacketType.PACKET_TYPE_INSPECTION_DISPLAY, (request) =>
+				{
+					inspection = request.ReadBool();
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				Assert.Equal(was.npc_monster_name_enable ? 0 : 1, PlayerPrefs.GetInt("NPC_Monster_Name_Enable"));
+				Assert.Equal(was.photographing_notification_log_enable ? 0 : 1, PlayerPrefs.GetInt("Photographing_notification_log_enable"));
+				Assert.Equal(was.shutter_sound_enable ? 0 : 1, PlayerPrefs.GetInt("Shutter_sound_enable"));
+				int emotionPage = was.emoShortcutPage % options.ShortcutPageMax + 1;
+				// the profile's inspection choice turned over is sent to the server
+				Assert.Equal(!was.profileInspectionReleaseEnable, inspection);
+				Assert.True(OPCManager.inst.IsBlackListUnDisp);
 
 				for (int open = 0; open < 2; open++)
 				{
@@ -139,6 +243,10 @@ public class OptionTests
 					}
 					Assert.Equal(limit, GameSystem.inst.voiceConfig.voiceLimitType);
 					Assert.Equal(earshot, GameSystem.inst.voiceConfig.earshot);
+					Assert.Equal(!was.guideLineDispEnable, options.m_ControlCom.m_Setting.guideLineDispEnable);
+					Assert.Equal(!was.missionDispEnable, options.m_ControlCom.m_Setting.missionDispEnable);
+					Assert.Equal((OptionControlSettingWindow.CameraShakeType)(((int)was.camsSakeType + 1) % 4), options.m_ControlCom.m_Setting.camsSakeType);
+					Assert.Equal(emotionPage, options.m_ControlCom.m_Setting.emoShortcutPage);
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
