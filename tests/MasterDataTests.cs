@@ -195,6 +195,6 @@ public class MasterDataTests
 		Assert.Equal("Could not connect.", StringTable.SystemUI12);
 		Assert.Equal(StringTable.TableData.CONFIRM, StringTable.GetDefined("CONFIRM"));
 		Assert.Equal(StringTable.TableData.ERROR_DATA, StringTable.GetDefined("NO_SUCH_WORDING"));
-		Assert.Equal("BACK", StringTable.GetStringTable(StringTable.TableData.BACK));
+		Assert.Equal("ADV_QUEST_SCENE_KNOWLEDGE", StringTable.GetStringTable(StringTable.TableData.ADV_QUEST_SCENE_KNOWLEDGE));
 	}
 }
