@@ -576,6 +576,11 @@ def system_dat():
 	# each item and amount, name, number): guardian 1, the slime, for two wolf fangs (issue 60).
 	files["GGuildGuardianDatabin"] = table([[("readInt", 500), ("readByte", 1), ("readInt", 6001), ("readInt", 2),
 		("readUtf8Len1", "Slime Guardian"), ("readInt", 1)]])
+	# The guardians' facilities (issue 60): the cage annex (type 6, the type that adds cages), one cage
+	# more once built of 100 experience, from guild level 1, and the wolf fang giving it 10 a piece.
+	files["GGuildGuardianFacilityDatabin"] = rows_of("GuildGuardianFacilityData.cs", [{"no": 1, "type": 6, "exp_long": 100, "value": 1,
+		"name": "Cage Annex", "text": "Adds a cage for one more guardian.", "facility_no": 1, "rank": 1}])
+	files["GGuildGuardianFacilityExpDatabin"] = rows_of("GuildGuardianFacilityExpData.cs", [{"item_no": 6001, "type": 6, "exp": 10}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -1194,6 +1199,8 @@ JOB_TEXTS = [
 	# hire's message (the monster hired) and its note while no guardian is appointed
 	("GS_llc02_004", "Hire"), ("GS_llc02_014", "Deliver"), ("GS_llc02_015", "{0} was hired."),
 	("GS_llc02_016", "No guardian is appointed yet."), ("GS_llc02_017", "Appoint one from the cage."),
+	# a facility's delivery (issue 60): the experience still needed and the delivery's message (the facility)
+	("4320", "{0} exp to go"), ("4290", "Delivered to the {0}."),
 	# and the guardian window's title and buttons, and the hire window's list title and notes
 	("SubWindow_GuardianDamage_Hire", "Guild Guardian"), ("GuildGuardian_HireButton", "Hire"), ("GuildGuardian_CageButton", "Cage"),
 	("GuildGuardian_FacilitiesButton", "Facilities"), ("SubWindow_Close", "Close"), ("GuildGuardian_EvolutionButton", "Evolution"),

@@ -622,6 +622,24 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildGuardianData = guildGuardianData;
 		return true;
 	}
+	public static bool LoadGuildGuardianFacilityData(byte[] data) {
+		GuildGuardianFacilityData guildGuardianFacilityData = new GuildGuardianFacilityData();
+		if (!guildGuardianFacilityData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData = guildGuardianFacilityData;
+		return true;
+	}
+	public static bool LoadGuildGuardianFacilityExpData(byte[] data) {
+		GuildGuardianFacilityExpData guildGuardianFacilityExpData = new GuildGuardianFacilityExpData();
+		if (!guildGuardianFacilityExpData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityExpData = guildGuardianFacilityExpData;
+		return true;
+	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
 		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
 		if (!guildRoomFarmLevelUpData.create(data, data.Length))

@@ -138,6 +138,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadShopItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "ShopItemData"));
         LoadGuildRoomFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityData"));
         LoadGuildGuardianData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianData"));
+        LoadGuildGuardianFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianFacilityData"));
+        LoadGuildGuardianFacilityExpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianFacilityExpData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
         LoadGuildRoomFacilityLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityLevelUpData"));
