@@ -615,8 +615,11 @@ public class ItemTests
 	/// <summary>
 	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
 	/// the arousal once, then its arousal button opens the arousal's equipment choice; its arousal
-	/// button on the weapon's place (the bronze sword worn, of no evolution group that the shipped
-	/// recipes begin) is refused, and its close button closes it.
+	/// button on the weapon's place (the bronze sword worn, of item level 0) is refused, and its close
+	/// button closes it. With the iron sword worn (item level 6, of the bronze sword's evolution group),
+	/// the other iron sword, the arousal stone, the life orb and the arousal core chosen in turn
+	/// (the price shown, 500 of the 10000 held), the confirmation's yes sends the arousal of the sword
+	/// worn with its materials, and its result shows.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuOpensTheArousal()
@@ -625,13 +628,41 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
-			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 1002, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1002, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 106, itemNo = 6013, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6014, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 108, itemNo = 6015, itemCount = 1 },
+			};
+			long worn = 103;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_EQUIPLIST, (BinaryInputStream request) => (output) =>
 			{
-				foreach (long uid in new[] { 103L, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
+				foreach (long uid in new[] { worn, 0L, 0L, 0L, 0L, 0L, 0L }) output.WriteLongLong(uid);
 			});
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 55));
+			AnswerItemDetails(session.Server, 104, 105);
+			var sent = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_AROSAL, (BinaryInputStream request) =>
+			{
+				sent.Add(request.ReadLongLong());
+				sent.Add(request.ReadLongLong());
+				for (int list = 0; list < 3; ++list)
+				{
+					for (int count = request.ReadByte(), i = 0; i < count; ++i)
+					{
+						sent.Add(request.ReadLongLong());
+						sent.Add(request.ReadShort());
+					}
+				}
+				return (output) =>
+				{
+					output.WriteInt(0);
+					output.WriteBool(true);
+				};
+			});
 			FieldSession.Visit("Smith");
 			FieldSession.Press("ComfirmationButton");
 			FieldSession.Press("ArousaButton");
@@ -640,9 +671,41 @@ public class ItemTests
 			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.NameLabel.text == "Weapon").gameObject);
 			FieldSession.Press("ArousalButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", refused =>
-				Assert.Equal("This equipment cannot be aroused.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
+				Assert.Equal("The equipment's item level must be 6 or higher.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() == null, 2000, 5));
+
+			// The iron sword worn: its arousal's choices, each place's item picked by its picker's OK.
+			worn = 104;
+			FieldSession.Visit("Smith");
+			FieldSession.Press("ArousaButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
+				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.NameLabel.text == "Weapon").gameObject);
+			FieldSession.Press("ArousalButton");
+			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("bar", materials =>
+				Assert.Equal("[000000]500[-]", materials.transform.Find("m_PriceValueLabel").GetComponent<UILabel>().text));
+			FieldSession.Press("OKButton");
+			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("OkButton");
+			FieldSession.Press("bar_0");
+			FieldSession.Press("OKButton");
+			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("OkButton");
+			FieldSession.Press("bar_0");
+			FieldSession.Press("OKButton");
+			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("OkButton");
+			FieldSession.Press("OKButton");
+			CharacterTests.Tap<YesNoWindowWithMultiMessage>("YesButton", ask =>
+			{
+				Assert.Equal("A special part is used.", ask.Message[1].text);
+				// its buttons take taps once it has started
+				EngineLoop.Step(2);
+			});
+			Assert.True(EngineLoop.StepUntil(() => sent.Count > 0, 2000, 5));
+			// The sword worn, its material sword, the orb, the stone and the core, one of each.
+			Assert.Equal(new long[] { 104, 105, 107, 1, 106, 1, 108, 1 }, sent);
+			CharacterTests.Tap<OKWindowWithItemBar>("ButtonOK", result =>
+				Assert.Equal("The equipment was aroused.", result.Msg.text));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalManager>() == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

@@ -112,7 +112,7 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"StatusUpDefsData", "MonsterRaceData",
+	"MonsterRaceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "WvWTimeTableData"]
 
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
@@ -174,6 +174,8 @@ RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit",
 # Growth (issue 41): the status-up's cap on a stat for a player not yet reincarnated (the
 # reincarnation bonus table's rows start at the first reincarnation).
 GROWTH_CONSTANTS = [("StatusParamCap", "120")]
+# The arousal's price factor (issue 61): an equipment's cost times 500 times this, a first arousal.
+AROUSAL_CONSTANTS = [("EQUIP_AROUSAL_COST_MULTI", "1")]
 
 
 def enum_values(cs_path):
@@ -340,7 +342,8 @@ def system_dat():
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_PATTERN_CONSTANTS]
 	+ [[("readUtf8Len1", k)] + [("readUtf8Len2", v) for v in values] for k, values in BATTLE_CONSTANTS]
-	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in GROWTH_CONSTANTS])
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in GROWTH_CONSTANTS]
+	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in AROUSAL_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
 	# (issue 42) each row's name with colour, what the bag's bars show for items other than weapons
@@ -349,10 +352,11 @@ def system_dat():
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
 			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
-		# what the bronze sword evolves into, of rarity 3 (valuable, issue 42)
+		# what the bronze sword evolves into, of rarity 3 (valuable, issue 42); of item level 6 and cost 1,
+		# which its arousal asks and prices (issue 61)
 		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
-			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3},
+			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3, "itemLv": 6, "cost": 1},
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
@@ -413,7 +417,20 @@ def system_dat():
 		# offers the event crafter's weapon-type change
 		{"itemNo": 6402, "jpName": "Blade Part", "hurigana": "bladepart", "itemKind": 16, "itemsubKind": 0,
 			"iconPath": "icon_part01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
+		# the arousal (issue 61): a stone (sub-kind AROUSAL 38) for equipment of level 0 up, an orb (its
+		# arousal row below) and a special part (sub-kind SPECIAL 39) for equipment of item level 6 down
+		{"itemNo": 6013, "jpName": "Arousal Stone", "hurigana": "arousalstone", "itemKind": 4, "itemsubKind": 38,
+			"iconPath": "icon_stone02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
+		{"itemNo": 6014, "jpName": "Life Orb", "hurigana": "lifeorb", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_orb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
+		{"itemNo": 6015, "jpName": "Arousal Core", "hurigana": "arousalcore", "itemKind": 4, "itemsubKind": 39,
+			"iconPath": "icon_core01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 6},
 	]])
+	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
+	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
+	files["IItemArousalsDatabin"] = table([[("readInt", 1), ("readInt", 6014), ("readInt", 6), ("readInt", 1)]])
+	# The status-ups (issue 61): 1, HP, which the arousal's orb raises.
+	files["SStatusUpDefsDatabin"] = rows_of("StatusUpDefsData.cs", [{"id": 1, "shortname": "HP", "Hp": 50}])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
 	files["WWebViewUrlDatabin"] = table([[("readUtf8Len1", "web/"), ("readByteAsBool", 1)], [("readUtf8Len1", "gameapi/"), ("readByteAsBool", 0)]])
@@ -604,13 +621,14 @@ def system_dat():
 	# upgrade level 0. Columns: number, materials (item, level, count), products (item, count,
 	# least, most, chance), cost, name, key material (item, level, count), failure effect, shop,
 	# success effect, permitted, hidden, type (2: evolve), levels, name, accessory, top level,
-	# category, skill, start and end, origin check.
+	# category, skill, start and end, origin check (issue 61: the sword's evolution group, which the
+	# arousal reads).
 	files["CClientRecipesDatabin"] = table([[("readInt", 50), ("readByte", 1), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
 		("readByte", 1), ("readInt", 1002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
 		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
 		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
 		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
-		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)],
+		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)],
 		# crafting (issue 42): the Crafter's (shop 1) recipe 40, a healing herb from two wolf fangs at no
 		# cost, shown (hidden 2) in its category Brews from level 1 to 99
 		[("readInt", 40), ("readByte", 1), ("readInt", 6001), ("readInt", 0), ("readInt", 2),
@@ -1133,6 +1151,28 @@ JOB_TEXTS = [
 	("UI_EQUIP_RING2", "Ring 2"), ("UI_EQUIP_RING3", "Ring 3"), ("UI_EQUIP_EVO7", "Cannot arouse"), ("UI_EQUIP_EVO8", "Nothing is equipped there."),
 	("UI_EQUIP_EVO10", "Upgrade the equipment to its most first."), ("UI_EQUIP_EVO11", "This equipment cannot be aroused."),
 	("UI_EQUIP_EVO_MAX_COUNT", "This equipment is aroused to its most."), ("UI_EQUIP_EVO_ITEM_LV", "The equipment's item level must be {0} or higher."),
+	# the arousal's material, stone and orb choices, its special part's choice, its confirmations and
+	# its result (issue 61)
+	("PanelEquipArousalMaterialSelectInfo_OkButtonLabel", "Next"), ("PanelEquipArousalMaterialSelectInfo_OkButton100Label", "Next without a part"),
+	("PanelEquipArousalMaterialSelectInfo_CancelButtonLabel", "Back"), ("PanelEquipArousalMaterialSelectInfo_RightTitleLabel", "Equipment to arouse"),
+	("PanelEquipArousalMaterialSelectInfo_SelectWarning", "Choose the materials."), ("PanelEquipArousalMaterialSelectInfo_SelectWarning_Orb", "Choose the orbs."),
+	("PanelEquipArousalMaterialSelectInfo_PriceLabel", "Price"), ("PanelEquipArousalMaterialSelectInfo_MyMoneyLabel", "Money held"),
+	("PanelEquipArousalMaterialSelectInfo_WarningMessageLabel", "The materials are used up."), ("PanelEquipArousalMaterialSelectInfo_DefaultBar", "Not chosen"),
+	("PanelEquipArousalMaterialSelectInfo_LeftTitleLabel_Equip", "Material equipment"), ("PanelEquipArousalMaterialSelectInfo_MessageLabel_Equip", "Choose equipment of the same line."),
+	("PanelEquipArousalMaterialSelectInfo_LeftTitleLabel_Stone", "Arousal stone"), ("PanelEquipArousalMaterialSelectInfo_MessageLabel_Stone", "Choose an arousal stone."),
+	("PanelEquipArousalMaterialSelectInfo_LeftTitleLabel_Orb", "Arousal orb"), ("PanelEquipArousalMaterialSelectInfo_MessageLabel_Orb", "Choose the status to raise and its orb."),
+	("PanelEquipArousal_UseOrbCount", "Orbs to choose: {0}"), ("PanelEquipArousalMaterialSelectInfo_NoItemTitle", "No materials"),
+	("PanelEquipArousalMaterialSelectInfo_NoItemMessage", "You hold nothing that can be used."), ("PanelEquipArousalMaterialSelectInfo_WindowTitle", "Choose a material"),
+	("PanelEquipArousalMaterialSelectInfo_WindowTitleWarning", "Back"), ("PanelEquipArousalMaterialSelectInfo_SelectWindowTitleWarningMessage", "Choose"),
+	("PanelEquipArousal_NotEnoughMoneyTitle", "Not enough money"), ("Common_NotEnoughMoneyMessage", "You do not have enough money."),
+	("AROUSAL_BOOST_ITEM_TITLE", "Choose a special part"), ("AROUSAL_BOOST_ITEM_DECIDE", "Back"), ("AROUSAL_BOOST_ITEM_MESSAGE", "Choose"),
+	("AROUSAL_OK", "OK"), ("AROUSAL_CANCEL", "Cancel"), ("CANCEL", "Cancel"), ("CLOSE", "Close"),
+	("AROUSAL_COST_WARNING_TITLE", "Aroused material"), ("AROUSAL_COST_WARNING_MESSAGE", "The material equipment is aroused. Use it anyway?"),
+	("AROUSAL_FINAL_CONFIRM_MESSAGE", "Arouse the equipment?"), ("AROUSAL_FINAL_CONFIRM_DETAIL", "The materials chosen are used up."),
+	("AROUSAL_SPECIAL_ITEM_USED", "A special part is used."), ("AROUSAL_SPECIAL_ITEM_NOT_USED", "No special part is used."),
+	("AROUSAL_RESULT_TITLE", "Arousal complete"), ("AROUSAL_RESULT_MESSAGE", "The equipment was aroused."),
+	("AROUSAL_FAILED_TITLE", "Arousal failed"), ("AROUSAL_FAILED_MESSAGE", "The equipment could not be aroused."),
+	("AROUSAL_LIMIT_LEVEL_MESSAGE", "The arousal opens at level {0}."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),

@@ -584,6 +584,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadItemArousalsData(byte[] data) {
+		ItemArousalsData itemArousalData = new ItemArousalsData();
+		if (!itemArousalData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.itemArousalData = itemArousalData;
+		return true;
+	}
+
 	public static bool LoadClientRecipesData(byte[] data) {
 		ClientRecipesData clientRecipesData = new ClientRecipesData();
 		if (!clientRecipesData.create(data, data.Length))

@@ -255,5 +255,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         // Issue 40 (field): the guide lines, which the guideline manager queues at the field entry and
         // the auto-guide follows.
         LoadGuideLineData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuideLineData"));
+        // Issue 61 (arousal): the orbs, which the arousal's orb choice lists.
+        LoadItemArousalsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemArousalsData"));
     }
 }

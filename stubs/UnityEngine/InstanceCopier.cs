@@ -183,6 +183,8 @@ namespace UnityEngine
 			// a collider is the part's own, as a button's is: a touch meets the button through it (and so
 			// is an NGUI button, which switches that collider off)
 			if (typeof(Collider).IsAssignableFrom(ft) || typeof(UIButton).IsAssignableFrom(ft)) return holder.GetComponent(Assets.Concrete(ft));
+			// a path ending in "/" is the part itself, as a bar that its window's click names (a touch meets it)
+			if (place.Length > 1 && place.EndsWith("/")) return holder.GetComponent(Assets.Concrete(ft));
 			return holder.PlaceholderChild(f.Name).GetComponent(Assets.Concrete(ft));
 		}
 
