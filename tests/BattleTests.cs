@@ -1784,6 +1784,11 @@ public class BattleTests
 			Assert.Equal(1, SceneManager.currentField.field_no);
 			Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances));
 			Assert.False(NetManager.inst.isDamageAnnul);
+			// and the main menu answers there: its logout opens the plain logout dialog, whose no closes it
+			session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
+			Assert.Null(Shown<WvWLogoutWindow>());
+			FieldSession.Press("Button_No");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 		}
 		finally
 		{

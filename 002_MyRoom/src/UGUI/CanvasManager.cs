@@ -131,7 +131,7 @@ namespace UGUI
 			}
 		}
 
-		/// <summary>すべてのレイヤーの画面を消し、表示を戻す. メイン UI は残す (UIManager.AllUIDelete が使い続ける).</summary>
+		/// <summary>すべてのレイヤーの画面を消し、表示を戻す. メイン UI と頭上パネルは残す (UIManager.CreateMainUI が一度だけ作り、AllUIDelete の後も使い続ける).</summary>
 		public void Reset()
 		{
 			foreach (Transform layer in transform)
@@ -139,7 +139,7 @@ namespace UGUI
 				layer.gameObject.SetActive(true);
 				foreach (Transform child in layer)
 				{
-					if (child.GetComponent<MainUI>() == null)
+					if (child.GetComponents<MainUI>().Length == 0 && child.GetComponents<OverheadPanel.OverheadPanelRoot>().Length == 0)
 					{
 						Destroy(child.gameObject);
 					}
