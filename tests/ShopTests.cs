@@ -409,6 +409,13 @@ public class ShopTests
 			StStallBuyItemBar free = null;
 			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			Taps.Press(free.gameObject);
+			// The sell type's back button shows the listing behind again.
+			StStallSellTypeSelectWindow type = null;
+			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => !type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().gameObject.activeInHierarchy, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(free.gameObject);
 			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
 			StStallSellSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
