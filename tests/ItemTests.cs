@@ -1507,7 +1507,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
-	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit.
+	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit, and its close
+	/// goes back to the SyvoDex menu.
 	/// </summary>
 	[Fact]
 	public void SyvoDexDepositsAnItemTheServerFlags()
@@ -1540,6 +1541,11 @@ public class ItemTests
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
 				Assert.Equal(101L, deposited);
+				// Its close button ("Cancel") goes back to the SyvoDex menu.
+				Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("Cancel", CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>(), "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("GuestWindow");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>() == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
 				ServerInfo.currentServerInfo = null;
 			}
 		}
