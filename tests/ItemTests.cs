@@ -888,7 +888,7 @@ public class ItemTests
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
 	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
 	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
-	/// crafts, each with the fangs of the bag.
+	/// crafts, each with the fangs of the bag; back on the categories, their close ends the crafting.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
@@ -957,6 +957,12 @@ public class ItemTests
 				// Two crafts, each from the bag's stack of fangs.
 				Assert.Equal(2, used.Count);
 				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
+				// The result's OK and the recipes' back return to the categories, whose close ends the crafting.
+				FieldSession.Press("ComfirmationButton");
+				FieldSession.Press("BackLabel");
+				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("Button_close");
+				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst == null && categories == null, 2000, 5));
 			}
 			finally
 			{
