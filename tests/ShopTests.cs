@@ -494,6 +494,12 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => gacha.IsPrizeLoaded && Array.Exists(gacha.GetComponentsInChildren<AcShopIconBar>(), bar => bar.NameText == "Spring Hat"), 2000, 5));
 				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
 				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
+				// Its preview button shows the preview of its prizes, and hides it again.
+				FieldSession.Press("PreviewButton");
+				AcShopPreviewWindow preview = null;
+				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<AcShopPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
+				FieldSession.Press("PreviewButton");
+				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeInHierarchy && !shop.IsClick, 2000, 5));
 				Taps.Press(single.gameObject);
 				CharacterTests.Tap<GachaHowToBuyDialog>("Button_MStoneGacha");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
