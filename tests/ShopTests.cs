@@ -12,7 +12,7 @@ public class ShopTests
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
-	// carries three herbs, and the result names them.
+	// carries three herbs, and the result names them. Its close, tapped first, ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
 	{
@@ -27,6 +27,12 @@ public class ShopTests
 				boughtCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			FieldSession.Touch("Merchant");
+			// Its close ends the shop; touched again, the merchant opens it anew.
+			CharacterTests.Tap<ShopBuySellSelectWindow>("Close");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() == null && UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() == null, 2000, 5));
+			// (the merchant takes a touch again once its talk has ended)
+			EngineLoop.Step(60);
 			FieldSession.Touch("Merchant");
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
 			// The items' category (the herb's) is chosen once the window has made its bars.
