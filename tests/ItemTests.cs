@@ -297,7 +297,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 27 (valuable-item checks): the bag's iron sword (rarity 3, valuable) destroyed from its
 	/// detail asks again through the valuable item confirmation, which names the sword and its
-	/// count; nothing is sent until its OK, which sends the sword's dump.
+	/// count; nothing is sent until its OK, which sends the sword's dump. The destroy's back, tapped
+	/// first, returns to the detail.
 	/// </summary>
 	[Fact]
 	public void ValuableItemIsDestroyedAfterItsConfirmation()
@@ -336,6 +337,10 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window
 				&& window.IsUseClick && window.GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			// The destroy's back button returns to the sword's detail.
+			CharacterTests.Tap<ItemDestroyWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemDestroyWindow>() == null && UnityEngine.Object.FindObjectOfType<ItemDetailWindow>() != null, 2000, 5));
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
 			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
