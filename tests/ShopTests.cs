@@ -391,7 +391,8 @@ public class ShopTests
 	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
 	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
 	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
-	// the listing of the four cloths at 120 each.
+	// the listing of the four cloths at 120 each. On the way, the sell type's back and the price
+	// input's cancel each return to the step before.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -431,6 +432,13 @@ public class ShopTests
 			Taps.Press(cloths.gameObject);
 			StStallInputWindow input = null;
 			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<StStallInputWindow>()) != null && input.gameObject.activeInHierarchy, 2000, 5));
+			// Its cancel (once the window has described the item) returns to the items, where the cloths are picked again.
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallInputWindow>("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => !input.gameObject.activeInHierarchy && select.gameObject.activeInHierarchy, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
+			Taps.Press(cloths.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy, 2000, 5));
 			// The price typed; the field hands it to its window as the prefab wires it.
 			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
 			typed.text = "120";
