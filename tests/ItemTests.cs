@@ -1475,7 +1475,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
-	/// sword's bar tapped and the move button send its deposit from the bag.
+	/// sword's bar tapped and the move button send its deposit from the bag; its close returns to
+	/// the top menu.
 	/// </summary>
 	[Fact]
 	public void AvatarWarehouseDepositsTheAvatarPicked()
@@ -1511,6 +1512,11 @@ public class ItemTests
 			FieldSession.Press("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => deposited.Count > 0, 2000, 5));
 			Assert.Equal(new[] { 401L }, deposited.ToArray());
+			// Its notice closed, its close goes back to the warehouse's top menu.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<AvatarWareHouse.AvatarWarehouseDepositMenu>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
+				&& UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>() != null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
