@@ -560,6 +560,7 @@ public class ItemTests
 	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
 	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
 	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
+	/// Its close, tapped first, returns to the smith's menu.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -589,6 +590,12 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Smith");
+				// The grant's close returns to the upgrade menu, which opens it again.
+				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
+					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() == null, 2000, 5));
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
