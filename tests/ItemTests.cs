@@ -297,7 +297,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 27 (valuable-item checks): the bag's iron sword (rarity 3, valuable) destroyed from its
 	/// detail asks again through the valuable item confirmation, which names the sword and its
-	/// count; nothing is sent until its OK, which sends the sword's dump.
+	/// count; nothing is sent until its OK, which sends the sword's dump. The destroy's back, tapped
+	/// first, returns to the detail.
 	/// </summary>
 	[Fact]
 	public void ValuableItemIsDestroyedAfterItsConfirmation()
@@ -336,6 +337,10 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() is ItemBagWindow window
 				&& window.IsUseClick && window.GetComponentsInChildren<ItemInfoBar>().Length == 1, 2000, 5));
+			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
+			// The destroy's back button returns to the sword's detail.
+			CharacterTests.Tap<ItemDestroyWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemDestroyWindow>() == null && UnityEngine.Object.FindObjectOfType<ItemDetailWindow>() != null, 2000, 5));
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
 			CharacterTests.Tap<ItemDestroyWindow>("DestroyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
@@ -555,6 +560,7 @@ public class ItemTests
 	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
 	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
 	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
+	/// Its close, tapped first, returns to the smith's menu.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -584,6 +590,12 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Smith");
+				// The grant's close returns to the upgrade menu, which opens it again.
+				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
+					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() == null, 2000, 5));
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -951,7 +963,7 @@ public class ItemTests
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
 	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
 	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
-	/// crafts, each with the fangs of the bag.
+	/// crafts, each with the fangs of the bag; back on the categories, their close ends the crafting.
 	/// </summary>
 	[Fact]
 	public void CraftingWindowCraftsTheRecipeFromTheBag()
@@ -1020,6 +1032,12 @@ public class ItemTests
 				// Two crafts, each from the bag's stack of fangs.
 				Assert.Equal(2, used.Count);
 				Assert.All(used, materials => Assert.Equal(new[] { 101L }, materials));
+				// The result's OK and the recipes' back return to the categories, whose close ends the crafting.
+				FieldSession.Press("ComfirmationButton");
+				FieldSession.Press("BackLabel");
+				Assert.True(EngineLoop.StepUntil(() => categories.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("Button_close");
+				Assert.True(EngineLoop.StepUntil(() => CreateWindowManager.m_inst == null && categories == null, 2000, 5));
 			}
 			finally
 			{
@@ -1527,7 +1545,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
-	/// sword's bar tapped and the move button send its deposit from the bag.
+	/// sword's bar tapped and the move button send its deposit from the bag; its close returns to
+	/// the top menu.
 	/// </summary>
 	[Fact]
 	public void AvatarWarehouseDepositsTheAvatarPicked()
@@ -1563,6 +1582,11 @@ public class ItemTests
 			FieldSession.Press("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => deposited.Count > 0, 2000, 5));
 			Assert.Equal(new[] { 401L }, deposited.ToArray());
+			// Its notice closed, its close goes back to the warehouse's top menu.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			CharacterTests.Tap<AvatarWareHouse.AvatarWarehouseDepositMenu>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
+				&& UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>() != null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1570,7 +1594,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
-	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit.
+	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit, and its close
+	/// goes back to the SyvoDex menu.
 	/// </summary>
 	[Fact]
 	public void SyvoDexDepositsAnItemTheServerFlags()
@@ -1603,6 +1628,11 @@ public class ItemTests
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
 				Assert.Equal(101L, deposited);
+				// Its close button ("Cancel") goes back to the SyvoDex menu.
+				Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("Cancel", CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>(), "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("GuestWindow");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>() == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
 				ServerInfo.currentServerInfo = null;
 			}
 		}

@@ -12,7 +12,7 @@ public class ShopTests
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
-	// carries three herbs, and the result names them.
+	// carries three herbs, and the result names them. Its close, tapped first, ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
 	{
@@ -27,6 +27,12 @@ public class ShopTests
 				boughtCount = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			FieldSession.Touch("Merchant");
+			// Its close ends the shop; touched again, the merchant opens it anew.
+			CharacterTests.Tap<ShopBuySellSelectWindow>("Close");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() == null && UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() == null, 2000, 5));
+			// (the merchant takes a touch again once its talk has ended)
+			EngineLoop.Step(60);
 			FieldSession.Touch("Merchant");
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Buy");
 			// The items' category (the herb's) is chosen once the window has made its bars.
@@ -385,7 +391,8 @@ public class ShopTests
 	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
 	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
 	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
-	// the listing of the four cloths at 120 each.
+	// the listing of the four cloths at 120 each. On the way, the sell type's back and the price
+	// input's cancel each return to the step before.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -409,6 +416,13 @@ public class ShopTests
 			StStallBuyItemBar free = null;
 			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			Taps.Press(free.gameObject);
+			// The sell type's back button shows the listing behind again.
+			StStallSellTypeSelectWindow type = null;
+			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => !type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().gameObject.activeInHierarchy, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(free.gameObject);
 			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
 			StStallSellSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -418,6 +432,13 @@ public class ShopTests
 			Taps.Press(cloths.gameObject);
 			StStallInputWindow input = null;
 			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<StStallInputWindow>()) != null && input.gameObject.activeInHierarchy, 2000, 5));
+			// Its cancel (once the window has described the item) returns to the items, where the cloths are picked again.
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallInputWindow>("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => !input.gameObject.activeInHierarchy && select.gameObject.activeInHierarchy, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
+			Taps.Press(cloths.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy, 2000, 5));
 			// The price typed; the field hands it to its window as the prefab wires it.
 			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
 			typed.text = "120";
@@ -487,6 +508,12 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => gacha.IsPrizeLoaded && Array.Exists(gacha.GetComponentsInChildren<AcShopIconBar>(), bar => bar.NameText == "Spring Hat"), 2000, 5));
 				AcShopGachaTarnButton single = Array.Find(gacha.GetComponentsInChildren<AcShopGachaTarnButton>(), b => b._GachaSet.stack == 1);
 				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
+				// Its preview button shows the preview of its prizes, and hides it again.
+				FieldSession.Press("PreviewButton");
+				AcShopPreviewWindow preview = null;
+				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<AcShopPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
+				FieldSession.Press("PreviewButton");
+				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeInHierarchy && !shop.IsClick, 2000, 5));
 				Taps.Press(single.gameObject);
 				CharacterTests.Tap<GachaHowToBuyDialog>("Button_MStoneGacha");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
