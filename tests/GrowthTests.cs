@@ -261,6 +261,14 @@ public class GrowthTests
 			EngineLoop.Step(2);
 			Assert.Equal(120, up.STATUS_CAP);
 
+			// Its close button (its label "Cancel") goes back to the status window, whose status-up opens it again.
+			Assert.Equal("Cancel", Taps.Shown("CloseButton").GetComponentInChildren<UILabel>().text);
+			FieldSession.Press("CloseButton");
+			Assert.True(!up.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StatusMainWindow>().gameObject.activeInHierarchy);
+			FieldSession.Press(Module.gxp<string>(484100802u));
+			Assert.True(EngineLoop.StepUntil(() => up.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(2);
+
 			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
 			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
 			GameObject str = Array.Find(bars, bar => bar.name == "m_STRBar").PlusButtonObj, vit = Array.Find(bars, bar => bar.name == "m_VITBar").PlusButtonObj;

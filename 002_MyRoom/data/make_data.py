@@ -1431,6 +1431,8 @@ JOB_TEXTS = [
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
 	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
+	# the status-up window's close button
+	("CANCEL", "Cancel"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
