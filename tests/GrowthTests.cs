@@ -643,6 +643,12 @@ public class GrowthTests
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			// The pet window's close button (its label "Close") closes it and gives the HUD back.
+			FieldSession.Press("ComfirmationButton");
+			Assert.Equal("Close", Label(pets, "m_CloseButtonLabel"));
+			// (tapped until the window, reloading its pets after the sale, takes taps)
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("CloseButton"); return pets == null; }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 

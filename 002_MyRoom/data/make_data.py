@@ -1433,6 +1433,8 @@ JOB_TEXTS = [
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
 	# the status-up window's close button
 	("CANCEL", "Cancel"),
+	# the pet window's close button
+	("STD_Close", "Close"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
