@@ -906,6 +906,21 @@ public class GrowthTests
 			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
 				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
+			// The food button again: the choice's cancel (its label "Cancel") brings back the pet window, nothing fed.
+			fed = 0L;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
+				{
+					Taps.Press(CharacterTests.Part(pets, "FoodButton"));
+					EngineLoop.Step(20);
+				}
+				return (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null;
+			}, 200, 5));
+			Assert.Equal("Cancel", Label(choose, "buttonLabelCancel"));
+			FieldSession.Press("Cancel");
+			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && choose == null, 200, 5));
+			Assert.Equal(0L, fed);
 		}
 	}
 

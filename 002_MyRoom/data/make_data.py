@@ -1439,6 +1439,8 @@ JOB_TEXTS = [
 	("ACHIEVEMENT_CATEGORY_GET_ALL", "Receive all"), ("ACHIEVEMENT_GAIN_ALL_TITLE", "Rewards received"), ("ACHIEVEMENT_GAIN_MONEY", "{0} money\n"),
 	# the collection book's close button
 	("ST_SYSTEM0", "Close"),
+	# the pet food choice's cancel button
+	("TEXT_1", "Cancel"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
