@@ -341,6 +341,16 @@ public class GrowthTests
 			{
 				Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 			}
+			// Its skill list button (its label "Skill list") shows the job's skill list, whose back (its label "Back") shows the menu again.
+			EngineLoop.Step(1);
+			Assert.Equal("Skill list", Label(menu, "m_SkillListLabel"));
+			FieldSession.Press("SkillListButton");
+			SecondJobChangeSkillListMenu skills = null;
+			Assert.True(EngineLoop.StepUntil(() => (skills = UnityEngine.Object.FindObjectOfType<SecondJobChangeSkillListMenu>()) != null && !menu.gameObject.activeSelf, 200, 5));
+			Assert.Equal("Back", Label(skills, "m_BackButtonLabel"));
+			EngineLoop.Step(1);
+			FieldSession.Press(Module.f2d6ba0973c447f2bf5bc333b0f93484);
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && !skills.gameObject.activeSelf, 200, 5));
 			// The menu's close button, a frame after the menu is back (a tap in the frame it
 			// comes back is taken as the OK's), closes it.
 			EngineLoop.Step(1);

@@ -1441,6 +1441,8 @@ JOB_TEXTS = [
 	("ST_SYSTEM0", "Close"),
 	# the pet food choice's cancel button
 	("TEXT_1", "Cancel"),
+	# the second job change's skill list button and the skill list's back button
+	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),

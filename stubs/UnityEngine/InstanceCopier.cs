@@ -344,9 +344,10 @@ namespace UnityEngine
 				foreach (var name in names)
 				{
 					// "child:Method": the part at that path (made when looked up) is a uGUI button whose On Click
-					// list calls that method of the prefab's script named before it
+					// list calls that method of the prefab's script named before it (a colon before a slash is a
+					// hidden name's: "hidden:name/Script")
 					int colon = name.IndexOf(':');
-					if (colon > 0)
+					if (colon > 0 && name.IndexOf('/', colon) < 0)
 					{
 						var button = prefab.transform.Find(name.Substring(0, colon)).gameObject;
 						var target = prefab.GetComponents<MonoBehaviour>().LastOrDefault(c => c.GetType().GetMethod(name.Substring(colon + 1), Type.EmptyTypes) != null);
