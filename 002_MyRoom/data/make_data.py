@@ -1443,6 +1443,8 @@ JOB_TEXTS = [
 	("TEXT_1", "Cancel"),
 	# the second job change's skill list button and the skill list's back button
 	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
+	# the mail menu's attached mail button and its compose window's close
+	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
