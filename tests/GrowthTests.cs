@@ -261,6 +261,14 @@ public class GrowthTests
 			EngineLoop.Step(2);
 			Assert.Equal(120, up.STATUS_CAP);
 
+			// Its close button (its label "Cancel") goes back to the status window, whose status-up opens it again.
+			Assert.Equal("Cancel", Taps.Shown("CloseButton").GetComponentInChildren<UILabel>().text);
+			FieldSession.Press("CloseButton");
+			Assert.True(!up.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StatusMainWindow>().gameObject.activeInHierarchy);
+			FieldSession.Press(Module.gxp<string>(484100802u));
+			Assert.True(EngineLoop.StepUntil(() => up.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(2);
+
 			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
 			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
 			GameObject str = Array.Find(bars, bar => bar.name == "m_STRBar").PlusButtonObj, vit = Array.Find(bars, bar => bar.name == "m_VITBar").PlusButtonObj;
@@ -333,6 +341,16 @@ public class GrowthTests
 			{
 				Assert.Contains("PACKET_TYPE_LERNING_SKILL_LOAD_KBN", log.ToString());
 			}
+			// Its skill list button (its label "Skill list") shows the job's skill list, whose back (its label "Back") shows the menu again.
+			EngineLoop.Step(1);
+			Assert.Equal("Skill list", Label(menu, "m_SkillListLabel"));
+			FieldSession.Press("SkillListButton");
+			SecondJobChangeSkillListMenu skills = null;
+			Assert.True(EngineLoop.StepUntil(() => (skills = UnityEngine.Object.FindObjectOfType<SecondJobChangeSkillListMenu>()) != null && !menu.gameObject.activeSelf, 200, 5));
+			Assert.Equal("Back", Label(skills, "m_BackButtonLabel"));
+			EngineLoop.Step(1);
+			FieldSession.Press(Module.f2d6ba0973c447f2bf5bc333b0f93484);
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && !skills.gameObject.activeSelf, 200, 5));
 			// The menu's close button, a frame after the menu is back (a tap in the frame it
 			// comes back is taken as the OK's), closes it.
 			EngineLoop.Step(1);
@@ -635,6 +653,12 @@ public class GrowthTests
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			// The pet window's close button (its label "Close") closes it and gives the HUD back.
+			FieldSession.Press("ComfirmationButton");
+			Assert.Equal("Close", Label(pets, "m_CloseButtonLabel"));
+			// (tapped until the window, reloading its pets after the sale, takes taps)
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("CloseButton"); return pets == null; }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 
@@ -892,6 +916,21 @@ public class GrowthTests
 			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
 				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
+			// The food button again: the choice's cancel (its label "Cancel") brings back the pet window, nothing fed.
+			fed = 0L;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				if (pets.gameObject.activeSelf && !ConnectingDialogBase.IsExist)
+				{
+					Taps.Press(CharacterTests.Part(pets, "FoodButton"));
+					EngineLoop.Step(20);
+				}
+				return (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null;
+			}, 200, 5));
+			Assert.Equal("Cancel", Label(choose, "buttonLabelCancel"));
+			FieldSession.Press("Cancel");
+			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && choose == null, 200, 5));
+			Assert.Equal(0L, fed);
 		}
 	}
 

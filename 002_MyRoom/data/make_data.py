@@ -1478,6 +1478,20 @@ JOB_TEXTS = [
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
 	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
+	# the status-up window's close button
+	("CANCEL", "Cancel"),
+	# the pet window's close button
+	("STD_Close", "Close"),
+	# the achievement menu's receive-all button and its result's title and money received
+	("ACHIEVEMENT_CATEGORY_GET_ALL", "Receive all"), ("ACHIEVEMENT_GAIN_ALL_TITLE", "Rewards received"), ("ACHIEVEMENT_GAIN_MONEY", "{0} money\n"),
+	# the collection book's close button
+	("ST_SYSTEM0", "Close"),
+	# the pet food choice's cancel button
+	("TEXT_1", "Cancel"),
+	# the second job change's skill list button and the skill list's back button
+	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
+	# the mail menu's attached mail button and its compose window's close
+	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
