@@ -1317,21 +1317,7 @@ public class ItemTests
 				Assert.Equal(refused, request.ReadLongLong());
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
-			{
-				int partner = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt(partner);
-					output.WriteStdString(partner == 7 ? "Rook" : "Mira", false);
-					output.WriteByte(1);
-					output.WriteShort(20);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, false);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, true);
-				};
-			});
+			ShopTests.AnswerProfile(session.Server, (character) => character == 7 ? "Rook" : "Mira");
 			// The player's friend Ann (player 61) and money; a trade sent names its partner, money and items.
 			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
 			{

@@ -282,21 +282,7 @@ public class ShopTests
 				};
 			});
 			// The trade's partner, whose name the trade menu shows.
-			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
-			{
-				int partner = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt(partner);
-					output.WriteStdString("Rook", false);
-					output.WriteByte(1);
-					output.WriteShort(20);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, false);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, true);
-				};
-			});
+			AnswerProfile(session.Server, (character) => "Rook");
 			{
 				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
@@ -734,21 +720,7 @@ public class ShopTests
 				}
 			});
 			// the character that applied, by name
-			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
-			{
-				int character = request.ReadInt();
-				return (output) =>
-				{
-					output.WriteInt(character);
-					output.WriteStdString("Aki", false);
-					output.WriteByte(1);
-					output.WriteShort(1);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, false);
-					output.WriteInt(0);
-					output.WriteStdString(string.Empty, true);
-				};
-			});
+			AnswerProfile(session.Server, (character) => "Aki", 1);
 			UnitCampaignBar[] bars = null;
 			FieldSession.Visit("Campaign Clerk");
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnitCampaignBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
@@ -768,5 +740,28 @@ public class ShopTests
 	static UILabel Label(Component window, string name)
 	{
 		return Array.Find(window.GetComponentsInChildren<UILabel>(true), label => label.name == name);
+	}
+
+	/// <summary>
+	/// The server's profile of each character asked for (PARTY_CHARACTER_PROFILE_GET): its number, the
+	/// name given, job 1, the level given, no guild and no message.
+	/// </summary>
+	internal static void AnswerProfile(GameServer.Server server, Func<int, string> name, short level = 20)
+	{
+		server.Answer(PacketType.PACKET_TYPE_PARTY_CHARACTER_PROFILE_GET, (BinaryInputStream request) =>
+		{
+			int character = request.ReadInt();
+			return (output) =>
+			{
+				output.WriteInt(character);
+				output.WriteStdString(name(character), false);
+				output.WriteByte(1);
+				output.WriteShort(level);
+				output.WriteInt(0);
+				output.WriteStdString(string.Empty, false);
+				output.WriteInt(0);
+				output.WriteStdString(string.Empty, true);
+			};
+		});
 	}
 }
