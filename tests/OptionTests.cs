@@ -307,7 +307,8 @@ public class OptionTests
 	/// <summary>
 	/// Job 22 (login bonus): the field entry's login bonus request puts the login bonus icon on the
 	/// HUD's menu icons when the server gives the day's bonus; the icon tapped shows the week's
-	/// daily rewards, the days up to the server's count marked gained.
+	/// daily rewards, the days up to the server's count marked gained; the main menu's login bonus
+	/// window turns to the total login days and back by its total and daily buttons.
 	/// </summary>
 	[Fact]
 	public void LoginBonusIconShowsTheDailyRewards()
@@ -333,6 +334,16 @@ public class OptionTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<LoginRewardBar>()).Length == 2, 2000, 5));
 			Assert.All(bars, (bar) => Assert.Equal("Potion×1", bar.transform.Find("rewardLabel").GetComponent<UILabel>().text));
 			Assert.Single(bars, (bar) => bar.Icon.enabled);
+			// The main menu's login bonus window, once it has its days: its total button ("Total")
+			// turns it to the total login days, its daily button ("Daily") back to the week's days.
+			LoginBonus bonus = session.Open(MainMenuExec.UIManagerKind.BORNUS).GetComponent<LoginBonus>();
+			Assert.True(EngineLoop.StepUntil(() => bonus.GetComponentsInChildren<LoginBonusTotalChip>(true).Length == 30, 2000, 5));
+			Assert.Equal("Total", Label(bonus, "m_LoginTotalButtonLabel"));
+			FieldSession.Press("surface");
+			Assert.True(EngineLoop.StepUntil(() => Label(bonus, "m_RightTitleLabel") == "Total Login Bonus", 2000, 5));
+			Assert.Equal("Daily", Label(bonus, "m_LoginContinueButtonLabel"));
+			FieldSession.Press("reverse");
+			Assert.True(EngineLoop.StepUntil(() => Label(bonus, "m_RightTitleLabel") == "Daily Login Bonus", 2000, 5));
 		}
 	}
 }

@@ -52,7 +52,8 @@ public class TitleTests
 	// Job 1: the title, reached by the start for an account that holds a character: the player's tap
 	// on the start button checks for maintenance with the settings downloaded anew, fades out, brings
 	// the account's characters from the game server and opens the character select scene. Before it,
-	// the cache delete button asks whether to delete the downloaded data, and its No keeps the title.
+	// the first web page's button opens its page in the web view (closed by its back-to-game button),
+	// and the cache delete button asks whether to delete the downloaded data, and its No keeps the title.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
@@ -61,6 +62,13 @@ public class TitleTests
 			server.Account.Add(new GameServer.Account.Character { name = "Aki", jobNo = 1 });
 			StartTests.SignIn();
 			Shown<TitleWindowExec>();
+			// the first web page's button opens the web view through the web shop's login, and its
+			// back-to-game button closes it
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#WebPage1"), 2000, 5));
+			WebViewShopWindow page = Shown<WebViewShopWindow>();
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return page.IsOpenWebView && log.ToString().Contains("POST /login"); }, 2000, 5));
+			FieldSession.Press("WindowButton_BackToGame");
+			Assert.True(EngineLoop.StepUntil(() => !page, 2000, 5));
 			// the cache delete button asks first; its No keeps the title
 			FieldSession.Press("BTN#CacheDelete");
 			YesNoExec ask = Shown<YesNoExec>();
@@ -80,7 +88,8 @@ public class TitleTests
 	// Job 4: character select, opened from the title's start button, deletes the character selected:
 	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
 	// typed back send the deletion, and the list fetched after the server's answer shows only Aki; a
-	// wrong name typed back deletes nothing.
+	// wrong name typed back, or the countdown's cancel, deletes nothing; its title button, answered yes,
+	// goes back to the title.
 	[Fact]
 	public void DeleteButtonDeletesTheSelectedCharacterOnceItsNameIsTypedBack()
 	{
@@ -104,6 +113,13 @@ public class TitleTests
 				name.transform.Find("input").GetComponent<UIInput>().text = typed;
 				FieldSession.Press("LeftButton");
 			}
+			// The countdown's cancel ("Cancel deletion") asks for no name and deletes nothing.
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
+			FieldSession.Press("Button_OK");
+			CharacterDeleteCountWindow count = Shown<CharacterDeleteCountWindow>();
+			Assert.Equal("Cancel deletion", Array.Find(count.GetComponentsInChildren<UILabel>(), (label) => label.name == "m_CancelButtonLabel").text);
+			Assert.True(Taps.Press("LeftPanel"));
+			Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() != null, 20));
 			// A wrong name typed back closes the window and deletes nothing.
 			DeleteTypingBack("Rem");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() == null, 200));
@@ -113,6 +129,12 @@ public class TitleTests
 			Assert.True(EngineLoop.StepUntil(() => (listed = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player)).Length == 1, 2000, 5));
 			Assert.Equal("Aki", listed[0].transform.Find("m_nameLabel").GetComponent<UILabel>().text);
 			Assert.Equal(ren.no, Assert.Single(server.Account.Deleted).no);
+			// Its title button ("Title") asks, and the yes goes back to the title.
+			Assert.Equal("Title", Array.Find(UnityEngine.Object.FindObjectOfType<CharacterSelectWindow>().GetComponentsInChildren<UILabel>(), (label) => label.name == "m_TitleButtonLabel").text);
+			FieldSession.Press("TitleButton");
+			Shown<YesNoWindow>();
+			FieldSession.Press("Button_OK");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameStart" && UnityEngine.Object.FindObjectOfType<TitleWindowExec>() != null, 3000, 5));
 		});
 	}
 

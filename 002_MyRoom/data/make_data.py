@@ -1465,6 +1465,10 @@ JOB_TEXTS = [
 	("COM_ITEM3", "Day 1"), ("COM_ITEM4", "Day 2"),
 	("SYS_LOGIN_BONUS_TEXT_PART_1", " login bonus: "), ("SYS_LOGIN_BONUS_TEXT_PART_2", " received."),
 	("ExtraLoginBonusMessage", "You received a login bonus."),
+	# issue 58: the login bonus window's close, daily and total buttons, and its titles for the daily
+	# and the total login days
+	("COM_BUTTON_CLOSE", "Close"), ("SYS_LOGIN_CONTINUE_BUTTON", "Daily"), ("SYS_LOGIN_TOTAL_BUTTON", "Total"),
+	("SYS_COMMON_WINDOW_TITLE", "Daily Login Bonus"), ("SYS_COMMON_WINDOW_LOGIN_TOTAL_LOGIN", "Total Login Bonus"),
 	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
 	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
 	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
