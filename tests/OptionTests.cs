@@ -15,7 +15,10 @@ public class OptionTests
 	/// Job 22 (options): the main menu's option entry opens the option windows; the effect,
 	/// damage-effect, damage, distance, PvP attack damage, pet and summon choices made on the
 	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
-	/// its cache delete button asks first, and the question's Cancel deletes nothing.
+	/// its cache delete button asks first, and the question's Cancel deletes nothing; its shadow
+	/// choice and the mini-map window's display, scale and alpha are kept, its name button's name
+	/// settings keep the icon choice, and its quality button's choice asks whether to log in again,
+	/// whose No keeps the quality there was.
 	/// </summary>
 	[Fact]
 	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
@@ -43,12 +46,44 @@ public class OptionTests
 				FieldSession.Press("Button_No");
 				Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
 				Assert.False(Application.isQuitting);
-				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton" })
+				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton", "DrawLODButton", "ShadowNumButton" })
 				{
 					FieldSession.Press(button);
 				}
+				Assert.Equal(new[] { "", "Highest", "High", "Middle", "Low", "Custom" }[(int)was.gQuality + 1], Label(options.m_GraphicCom, "m_DrawLODButtonLabel"));
+				// the name button opens the name settings, whose icon choice turned over is kept as
+				// their close button closes them
+				Assert.Equal("Settings", Label(options.m_GraphicCom, "m_DrawNameButtonLabel"));
+				FieldSession.Press("DrawNameButton");
+				OptionNameDispSettingWindow names = null;
+				Assert.True(EngineLoop.StepUntil(() => (names = UnityEngine.Object.FindObjectOfType<OptionNameDispSettingWindow>()) != null, 2000, 5));
+				FieldSession.Press("DispMyIconButton");
+				Assert.Equal(was.showLifeBarIconEnable ? "Hide" : "Show", Label(names, "dispMyIconButtonLabel"));
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => !names && options.m_GraphicCom.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal(!was.showLifeBarIconEnable, options.m_GraphicCom.m_Setting.showLifeBarIconEnable);
+				// the mini-map's display, scale and alpha turned over
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_MiniMap");
+				OptionMiniMapSettingWindow.MiniMapSetting map = options.m_MiniMapCom.m_Setting;
+				foreach (string button in new[] { "MapOnOffLabel", "MapScaleLabel", "DrawAlphaLabel" })
+				{
+					FieldSession.Press(button);
+				}
+				bool mapShown = map.m_isDisp == OptionMiniMapSettingWindow.IsDisp.TRUE;
+				Assert.Equal(mapShown ? "Hide" : "Show", options.m_MiniMapCom.transform.Find("MapOnOffLabel/Label").GetComponent<UILabel>().text);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
+				// the quality changed asks whether to log in again; its No keeps the quality there was
+				YesNoExec relogin = null;
+				Assert.True(EngineLoop.StepUntil(() => (relogin = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
+				Assert.Contains("Log in again to apply the new quality?", Array.ConvertAll(relogin.GetComponentsInChildren<UILabel>(), (label) => label.text));
+				FieldSession.Press("Button_No");
 				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				Assert.Equal((int)was.gQuality, PlayerPrefs.GetInt(GameConstants.GRA_LEVEL_PREFS_KEY));
+				// the shadows moved on by one, kept; so are the mini-map's display, scale and alpha
+				Assert.Equal(((int)was.shadowNum + 1) % 3, PlayerPrefs.GetInt("ShadowNum"));
+				Assert.Equal(mapShown, GameSystem.inst.mainUISetting.minimapDisable);
+				Assert.Equal(map.m_Scale == 1 ? UGUI.MainUISetting.MiniMapScale.Large : UGUI.MainUISetting.MiniMapScale.Normal, GameSystem.inst.mainUISetting.minimapScale);
+				Assert.Equal(map.m_DispAlpha == 1 ? UGUI.MainUISetting.MiniMapAlpha.High : UGUI.MainUISetting.MiniMapAlpha.Low, GameSystem.inst.mainUISetting.minimapAlpha);
 			}
 			using (new FieldSession())
 			{
@@ -106,9 +141,10 @@ public class OptionTests
 				Assert.Equal(was.siegeNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("GuildWarWindow"));
 				Assert.Equal(was.showDropEnable ? 0 : 1, PlayerPrefs.GetInt("ShowDropLog"));
 				Assert.Equal(was.inspectionDispEnable ? 0 : 1, PlayerPrefs.GetInt("PlayerInspectionWindow"));
-				// the icon settings: the emotion, quest, return and portrait chat icons turned over
+				// the icon settings: the emotion, quest, return and portrait chat icons and the quest
+				// progress turned over
 				FieldSession.Press("IconWindowDispSettingButton");
-				foreach (string button in new[] { "DispChangeEmotionIconButton", "DispCheckQuestIconButton", "DispReturnIconButton", "DispPortraitIconButton", "CancelButton" })
+				foreach (string button in new[] { "DispChangeEmotionIconButton", "DispCheckQuestIconButton", "DispReturnIconButton", "DispPortraitIconButton", "DispQuestProgressButton", "CancelButton" })
 				{
 					FieldSession.Press(button);
 				}
@@ -117,6 +153,7 @@ public class OptionTests
 				Assert.Equal(was.showQuestIcon ? 0 : 1, PlayerPrefs.GetInt("ShowQuestIcon"));
 				Assert.Equal(was.showHomeReturnIcon ? 0 : 1, PlayerPrefs.GetInt("ShowHomeReturnIcon"));
 				Assert.Equal(was.showPortraitChatIcon ? 0 : 1, PlayerPrefs.GetInt("ShowPortraitChatIcon"));
+				Assert.Equal(!was.questInfoDispEnable, options.m_ControlCom.m_Setting.questInfoDispEnable);
 				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
 				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
 				CharacterTests.Tap<PadConfigPanel>("Button_Y");

@@ -1501,6 +1501,19 @@ JOB_TEXTS = [
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE_FINISH", "Delete the downloaded data? The game then closes."),
 	("GE_BUTTON_OK", "OK"), ("GE_BUTTON_CANCEL", "Cancel"),
+	# issue 58: the graphics options' quality button's qualities, its shadow button's numbers (small,
+	# middle, large), its name button and the name settings' shown or hidden; the mini-map options'
+	# shown or hidden, scale (normal, large) and alpha (high, low)
+	("OPTION_WINDOW_QUALITY_FIXED_HIGEST", "Highest"), ("OPTION_WINDOW_QUALITY_FIXED_HIGH", "High"),
+	("OPTION_WINDOW_QUALITY_FIXED_MID", "Middle"), ("OPTION_WINDOW_QUALITY_FIXED_LOW", "Low"),
+	("OPTION_WINDOW_QUALITY_FIXED_CUSTOM", "Custom"), ("OPTION_WINDOW_SMALL", "Small"), ("OPTION_WINDOW_MIDDLE", "Middle"),
+	("OPTION_WINDOW_LARGE", "Large"), ("TITLE_HP_IND_DISP_BUT_LABEL", "Settings"), ("GE_PARAM_DRAW", "Show"),
+	("GE_PARAM_UN_DRAW", "Hide"), ("Text_1578", "Show"), ("Text_1579", "Hide"), ("Text_1580", "Normal"),
+	("Text_1581", "Large"), ("Text_1582", "High"), ("Text_1583", "Low"),
+	# issue 58: the graphics options' quality changed: the question whether to log in again, its buttons
+	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TITLE", "Graphics Quality"),
+	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TEXT", "Log in again to apply the new quality?"),
+	("OPTION_WINDOW_YES", "Yes"), ("OPTION_WINDOW_NO", "No"),
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),

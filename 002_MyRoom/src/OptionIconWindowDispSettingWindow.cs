@@ -46,10 +46,10 @@ public class OptionIconWindowDispSettingWindow : UiPanelControl
 		this.dispQuestProgressButtonLabel.text = string.Empty;
 		this.dispCheckQuestIconButtonLabel.text = string.Empty;
 		this.closeButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Text_0);
-		// The quest progress button also gets a UiComponentControl earlier in Awake, so it ends up
-		// with two.
+		// The quest progress button got its UiComponentControl earlier in Awake: it keeps that one,
+		// so that a tap toggles it once.
 		this.dispReturnIconButton.AddComponent<UiComponentControl>().panelControll = this;
-		this.dispQuestProgressButton.AddComponent<UiComponentControl>().panelControll = this;
+		this.dispQuestProgressButton.GetComponent<UiComponentControl>().panelControll = this;
 	}
 
 	private void Start()
