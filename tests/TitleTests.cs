@@ -53,7 +53,9 @@ public class TitleTests
 	// on the start button checks for maintenance with the settings downloaded anew, fades out, brings
 	// the account's characters from the game server and opens the character select scene. Before it,
 	// the first web page's button opens its page in the web view (closed by its back-to-game button),
-	// and the cache delete button asks whether to delete the downloaded data, and its No keeps the title.
+	// the site button opens the game's site in the browser, the shop button the AC shop, whose back
+	// returns to the title, and the cache delete button asks whether to delete the downloaded data,
+	// and its No keeps the title.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
@@ -69,6 +71,25 @@ public class TitleTests
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return page.IsOpenWebView && log.ToString().Contains("POST /login"); }, 2000, 5));
 			FieldSession.Press("WindowButton_BackToGame");
 			Assert.True(EngineLoop.StepUntil(() => !page, 2000, 5));
+			// the site button opens the game's site in the browser
+			var opened = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { lock (opened) opened.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				FieldSession.Press("BTN#ExternalSite");
+				Assert.True(EngineLoop.StepUntil(() => { lock (opened) return opened.Contains("OpenURL: https://site.example/"); }, 200, 5));
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			// the shop button opens the AC shop, whose back returns to the title
+			FieldSession.Press("BTN#ShopMenu");
+			Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null && ConnectingDialogBase.Inst == null && !AcShopManager.Inst.IsClick, 3000, 5));
+			FieldSession.Press("BackFlame");
+			FieldSession.Press("ButtonYes");
+			Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null && Taps.Shown("BTN#CacheDelete") != null, 2000, 5));
 			// the cache delete button asks first; its No keeps the title
 			FieldSession.Press("BTN#CacheDelete");
 			YesNoExec ask = Shown<YesNoExec>();
