@@ -54,8 +54,8 @@ public class TitleTests
 	// the account's characters from the game server and opens the character select scene. Before it,
 	// the first web page's button opens its page in the web view (closed by its back-to-game button),
 	// the site button opens the game's site in the browser, the shop button the AC shop, whose back
-	// returns to the title, and the cache delete button asks whether to delete the downloaded data,
-	// and its No keeps the title.
+	// returns to the title, the download's close button cancels the download once it is started, and
+	// the cache delete button asks whether to delete the downloaded data, and its No keeps the title.
 	[Fact]
 	public void TitleStartButtonListsTheCharactersAndOpensCharacterSelect()
 	{
@@ -90,6 +90,21 @@ public class TitleTests
 			FieldSession.Press("BackFlame");
 			FieldSession.Press("ButtonYes");
 			Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null && Taps.Shown("BTN#CacheDelete") != null, 2000, 5));
+			// the download button asks first; once it is answered yes, the download window's close
+			// button ("Cancel") cancels the download, which reports no success
+			FieldSession.Press("BTN#ResourceDownload");
+			ResourceDownload download = Shown<ResourceDownload>();
+			var states = new System.Collections.Generic.List<ResourceDownload.State>();
+			download.onStateChanged.AddListener(states.Add);
+			Shown<YesNoWindow>();
+			FieldSession.Press("Button_OK");
+			ResourceDownloadWindow progress = Shown<ResourceDownloadWindow>();
+			Assert.Equal("Cancel", Array.Find(progress.GetComponentsInChildren<UILabel>(), (label) => label.name == "_buttonLabel").text);
+			Assert.True(Taps.Press("Button_CloseButton"));
+			Assert.True(EngineLoop.StepUntil(() => !download && !progress, 100));
+			Assert.Equal(ResourceDownload.State.Cancelled, states[states.Count - 1]);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindow>());
+			EngineLoop.Step(2);
 			// the cache delete button asks first; its No keeps the title
 			FieldSession.Press("BTN#CacheDelete");
 			YesNoExec ask = Shown<YesNoExec>();

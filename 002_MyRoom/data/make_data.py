@@ -1413,6 +1413,8 @@ JOB_TEXTS = [
 	("YESNO_ROOM_EDITOR", "Leave the Editor"),
 	("NeedAdditionalDL", "Additional Download"), ("AskYouReally", "Download the additional data now?"),
 	("DownloadCompleted", "Download Complete"), ("Completed", "The download is complete."),
+	# issue 58: the download window's close button, which cancels the download
+	("BUTTON_CANCEL", "Cancel"),
 	("SystemUI8", "The connection was lost. Connect again?"),
 	# growth: the reincarnation bonus skill change's titles, button, question and replies,
 	# and the reincarnation's conditions (level, quest, money, items) with the money's format
