@@ -113,7 +113,8 @@ public class OptionTests
 	/// its apply plate, and once it is opened again its cancel plate, close it back to the control
 	/// settings. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
-	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon choices.
+	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon and quest
+	/// progress choices; the pad size and party bar buttons show their choices turned over.
 	/// </summary>
 	[Fact]
 	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
@@ -130,6 +131,7 @@ public class OptionTests
 				// the notify settings: the raid, guerrilla, siege, drop plate and inspection choices
 				// turned over and kept on closing
 				OptionControlSettingWindow.ControlSetting was = options.m_ControlCom.m_Setting;
+				Assert.Equal("Edit", Label(options.m_ControlCom, "m_NotifySettingButtonLabel"));
 				FieldSession.Press("NotifySettingButton");
 				foreach (string button in new[] { "RaidNotifyButton", "GuerrillaoNotifyButton", "SiegeNotifyButton", "ShowDropButton", "InspectionDispButton", "CloseButton" })
 				{
@@ -154,6 +156,11 @@ public class OptionTests
 				Assert.Equal(was.showHomeReturnIcon ? 0 : 1, PlayerPrefs.GetInt("ShowHomeReturnIcon"));
 				Assert.Equal(was.showPortraitChatIcon ? 0 : 1, PlayerPrefs.GetInt("ShowPortraitChatIcon"));
 				Assert.Equal(!was.questInfoDispEnable, options.m_ControlCom.m_Setting.questInfoDispEnable);
+				// the pad size and party bar buttons turned over
+				FieldSession.Press("PadSizeTypeButton");
+				FieldSession.Press("PartyBarButton");
+				Assert.Equal(was.padSizeType == OptionControlSettingWindow.PadSizeType.ONE ? "Large" : "Standard", Label(options.m_ControlCom, "m_PadSizeTypeButtonLabel"));
+				Assert.Equal(was.partyBarEnable ? "Hide" : "Show", Label(options.m_ControlCom, "m_PartyBarButtonLabel"));
 				CharacterTests.Tap<OptionControlSettingWindow>("PadConfigButton");
 				CharacterTests.Tap<OptionPadConfigWindow>(menuPrefabDataStringData.Controlplate0Str);
 				CharacterTests.Tap<PadConfigPanel>("Button_Y");

@@ -1516,6 +1516,9 @@ JOB_TEXTS = [
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TITLE", "Graphics Quality"),
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TEXT", "Log in again to apply the new quality?"),
 	("OPTION_WINDOW_YES", "Yes"), ("OPTION_WINDOW_NO", "No"),
+	# issue 58: the control options' pad size, party bar and notify buttons
+	("OPTION_PAD_SIZE_STANDARD", "Standard"), ("OPTION_PAD_SIZE_BIG", "Large"), ("OPTION_DISP", "Show"),
+	("OPTION_UNDISP", "Hide"), ("COMMON_EDIT", "Edit"),
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
