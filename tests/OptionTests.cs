@@ -351,7 +351,8 @@ public class OptionTests
 	/// <summary>
 	/// Job 22 (login bonus): the field entry's login bonus request puts the login bonus icon on the
 	/// HUD's menu icons when the server gives the day's bonus; the icon tapped shows the week's
-	/// daily rewards, the days up to the server's count marked gained; the main menu's login bonus
+	/// daily rewards, the days up to the server's count marked gained, and once the day's notice is
+	/// answered its OK button closes it; the main menu's login bonus
 	/// window turns to the total login days and back by its total and daily buttons.
 	/// </summary>
 	[Fact]
@@ -378,6 +379,13 @@ public class OptionTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = UnityEngine.Object.FindObjectsOfType<LoginRewardBar>()).Length == 2, 2000, 5));
 			Assert.All(bars, (bar) => Assert.Equal("Potion×1", bar.transform.Find("rewardLabel").GetComponent<UILabel>().text));
 			Assert.Single(bars, (bar) => bar.Icon.enabled);
+			// The day's notice's OK, then the window's OK ("OK") closes it.
+			NotifyLoginContinueWindow daily = UnityEngine.Object.FindObjectOfType<NotifyLoginContinueWindow>();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowLoginBonusNotify>() != null, 2000, 5), "no notice");
+			FieldSession.Press("ComfirmationButton");
+			Assert.Equal("OK", Label(daily, "m_okButtonLabel"));
+			FieldSession.Press("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => !daily, 2000, 5));
 			// The main menu's login bonus window, once it has its days: its total button ("Total")
 			// turns it to the total login days, its daily button ("Daily") back to the week's days.
 			LoginBonus bonus = session.Open(MainMenuExec.UIManagerKind.BORNUS).GetComponent<LoginBonus>();

@@ -1471,6 +1471,8 @@ JOB_TEXTS = [
 	# and the total login days
 	("COM_BUTTON_CLOSE", "Close"), ("SYS_LOGIN_CONTINUE_BUTTON", "Daily"), ("SYS_LOGIN_TOTAL_BUTTON", "Total"),
 	("SYS_COMMON_WINDOW_TITLE", "Daily Login Bonus"), ("SYS_COMMON_WINDOW_LOGIN_TOTAL_LOGIN", "Total Login Bonus"),
+	# issue 58: the daily login bonus window's skip button
+	("TXT_SKIP", "Skip"),
 	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
 	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
 	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
