@@ -250,9 +250,9 @@ public class StartTests : IDisposable
 	}
 
 	// Job 4: a second character made from character select: its empty bar opens character making,
-	// whose cancel button, confirmed, goes back to character select; opened again, its female
-	// button, make button, the name typed and its confirmation make the character, and character
-	// select, opened again, lists it after the first, female.
+	// whose cancel button, confirmed, goes back to character select; opened again, its female and
+	// then male buttons, make button, the name typed and its confirmation make the character, and
+	// character select, opened again, lists it after the first, male.
 	[Fact]
 	public void CharacterSelectsEmptyBarMakesACharacterThatTheSelectThenLists()
 	{
@@ -278,13 +278,19 @@ public class StartTests : IDisposable
 				Taps.Press("FemaleButton");
 				return making.m_CharaSetting.curGender == 1;
 			}, 3000, 5));
+			// The male button turns it back.
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				Taps.Press("MaleButton");
+				return making.m_CharaSetting.curGender == 0;
+			}, 3000, 5));
 			MakeCharacter("Ren");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "CharacterSelect", 3000, 5));
 			CharacterSelectBar[] players = Array.FindAll(Listed(2), bar => bar.BarType == CharacterSelectWindow.ChrSelectBarType.Player);
 			Assert.Equal(new[] { "Aki", "Ren" }, Array.ConvertAll(players, bar => bar.transform.Find("m_nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(server.Account.Characters[1].no, players[1].PlayerNo);
 			ChrListResponsePacket.LoginCharacterInfo ren = CharacterSelectWindow.m_ChrListResPacket.inCharaInfo[1];
-			Assert.Equal(new[] { 1, 1 }, new[] { (int)ren.inGender, ren.inJobNo });
+			Assert.Equal(new[] { 0, 1 }, new[] { (int)ren.inGender, ren.inJobNo });
 		});
 	}
 

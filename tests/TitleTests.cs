@@ -124,8 +124,8 @@ public class TitleTests
 	// Job 4: character select, opened from the title's start button, deletes the character selected:
 	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
 	// typed back send the deletion, and the list fetched after the server's answer shows only Aki; a
-	// wrong name typed back, or the countdown's cancel, deletes nothing; its title button, answered yes,
-	// goes back to the title.
+	// wrong name typed back, the countdown's cancel or the name input's cancel deletes nothing; its
+	// title button, answered yes, goes back to the title.
 	[Fact]
 	public void DeleteButtonDeletesTheSelectedCharacterOnceItsNameIsTypedBack()
 	{
@@ -140,14 +140,14 @@ public class TitleTests
 			CharacterSelectBar renBar = null;
 			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
 			Taps.Press(renBar.gameObject);
-			void DeleteTypingBack(string typed)
+			void DeleteTypingBack(string typed, string button = "LeftButton")
 			{
 				Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
 				Shown<YesNoWindow>();
 				FieldSession.Press("Button_OK");
 				InputWindowExec name = Shown<InputWindowExec>();
 				name.transform.Find("input").GetComponent<UIInput>().text = typed;
-				FieldSession.Press("LeftButton");
+				FieldSession.Press(button);
 			}
 			// The countdown's cancel ("Cancel deletion") asks for no name and deletes nothing.
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));
@@ -156,8 +156,11 @@ public class TitleTests
 			Assert.Equal("Cancel deletion", Array.Find(count.GetComponentsInChildren<UILabel>(), (label) => label.name == "m_CancelButtonLabel").text);
 			Assert.True(Taps.Press("LeftPanel"));
 			Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() != null, 20));
-			// A wrong name typed back closes the window and deletes nothing.
+			// A wrong name typed back, or the right name and the name input's cancel, closes the
+			// window and deletes nothing.
 			DeleteTypingBack("Rem");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() == null, 200));
+			DeleteTypingBack("Ren", "RightButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<InputWindowExec>() == null, 200));
 			Assert.Empty(server.Account.Deleted);
 			DeleteTypingBack("Ren");
