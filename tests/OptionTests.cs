@@ -17,8 +17,9 @@ public class OptionTests
 	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
 	/// its cache delete button asks first, and the question's Cancel deletes nothing; its shadow
 	/// choice and the mini-map window's display, scale and alpha are kept, its name button's name
-	/// settings keep the icon choice, and its quality button's choice asks whether to log in again,
-	/// whose No keeps the quality there was.
+	/// settings keep the icon choice, its quality button's custom quality shows the quality detail,
+	/// whose choice is kept, and the quality changed asks whether to log in again, whose No keeps the
+	/// quality there was.
 	/// </summary>
 	[Fact]
 	public void GraphicsChoicesKeptWithOkAreAppliedAtTheNextStart()
@@ -46,11 +47,26 @@ public class OptionTests
 				FieldSession.Press("Button_No");
 				Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
 				Assert.False(Application.isQuitting);
-				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton", "DrawLODButton", "ShadowNumButton" })
+				foreach (string button in new[] { "DrawDamageButton", "DrawDistanceButton", "PvAttackDrawDamageButton", "PetDispButton", "SummonDispButton", "ShadowNumButton" })
 				{
 					FieldSession.Press(button);
 				}
-				Assert.Equal(new[] { "", "Highest", "High", "Middle", "Low", "Custom" }[(int)was.gQuality + 1], Label(options.m_GraphicCom, "m_DrawLODButtonLabel"));
+				// the quality button turned on to custom ("Custom") shows the quality detail button,
+				// whose window's player choice turned over is kept as its return button closes it
+				while (options.m_GraphicCom.m_Setting.gQuality != OptionGraphicSettingWindow.GraphicsQuality.CUSTOM)
+				{
+					FieldSession.Press("DrawLODButton");
+				}
+				Assert.Equal("Custom", Label(options.m_GraphicCom, "m_DrawLODButtonLabel"));
+				GraphicsQualityDetailAccess.DETAIL_CATEGORY player = options.m_GraphicCom.m_Setting.gqCustomElements.player;
+				FieldSession.Press("LODDetailButton");
+				OptionGraphicsQualityDetailSettingWindow detail = null;
+				Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<OptionGraphicsQualityDetailSettingWindow>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("m_PlayerButton");
+				FieldSession.Press("m_ReturnButton");
+				Assert.True(EngineLoop.StepUntil(() => !detail && options.m_GraphicCom.gameObject.activeInHierarchy, 2000, 5));
+				Assert.NotEqual(player, options.m_GraphicCom.m_Setting.gqCustomElements.player);
 				// the name button opens the name settings, whose icon choice turned over is kept as
 				// their close button closes them
 				Assert.Equal("Settings", Label(options.m_GraphicCom, "m_DrawNameButtonLabel"));
