@@ -87,6 +87,7 @@ public class OptionTests
 				}
 				bool mapShown = map.m_isDisp == OptionMiniMapSettingWindow.IsDisp.TRUE;
 				Assert.Equal(mapShown ? "Hide" : "Show", options.m_MiniMapCom.transform.Find("MapOnOffLabel/Label").GetComponent<UILabel>().text);
+				Assert.Equal("OK", Label(options.m_SelectCom, "m_DecideLabel"));
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 				// the quality changed asks whether to log in again; its No keeps the quality there was
 				YesNoExec relogin = null;

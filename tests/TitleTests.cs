@@ -140,6 +140,7 @@ public class TitleTests
 			CharacterSelectBar renBar = null;
 			Assert.True(EngineLoop.StepUntil(() => (renBar = Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterSelectBar>(), bar => bar.PlayerNo == ren.no)) != null, 2000, 5));
 			Taps.Press(renBar.gameObject);
+			Assert.Equal("Delete", Array.Find(UnityEngine.Object.FindObjectOfType<CharacterSelectWindow>().GetComponentsInChildren<UILabel>(), (label) => label.name == "m_DeleteButtonLabel").text);
 			void DeleteTypingBack(string typed, string button = "LeftButton")
 			{
 				Assert.True(EngineLoop.StepUntil(() => Taps.Press("DeleteButton"), 2000, 5));

@@ -1518,6 +1518,10 @@ JOB_TEXTS = [
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TITLE", "Graphics Quality"),
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TEXT", "Log in again to apply the new quality?"),
 	("OPTION_WINDOW_YES", "Yes"), ("OPTION_WINDOW_NO", "No"),
+	# issue 58: the option menu's seven buttons
+	("OPTION_WINDOW_TITEL_GRAPHIC", "Graphics"), ("OPTION_WINDOW_TITEL_SOUND", "Sound"), ("OPTION_WINDOW_TITEL_CTRL", "Controls"),
+	("OPTION_WINDOW_TITEL_CHAT", "Chat"), ("OPTION_WINDOW_TITEL_MINIMAP", "Mini-map"), ("OPTION_WINDOW_DEFAULT", "Default"),
+	("OPTION_WINDOW_DECIDE", "OK"),
 	# issue 58: the control options' pad size, party bar and notify buttons
 	("OPTION_PAD_SIZE_STANDARD", "Standard"), ("OPTION_PAD_SIZE_BIG", "Large"), ("OPTION_DISP", "Show"),
 	("OPTION_UNDISP", "Hide"), ("COMMON_EDIT", "Edit"),
