@@ -314,19 +314,32 @@ public class ShopTests
 		}
 	}
 
-	// Job 33 (street stall): the stall keeper's buy button, its new arrivals' search and the buy
-	// button of the listing shown (three wolf fangs of another player's, listing 401), confirmed,
-	// buy the listing: the request names it and its count, and the result names the fangs bought.
+	// Job 33 (street stall): the stall keeper's buy button and its new arrivals' search show another
+	// player's listing (three wolf fangs, listing 401, under a password); back from there, the
+	// category search (the first category, usable items, as it opens) asks for that category's
+	// items, and back twice, the name search asks for the items of the name typed. The buy button of
+	// the listing shown, confirmed and its password typed, buys the listing: the request names it,
+	// its count and the password, and the result names the fangs bought.
 	[Fact]
 	public void StallBuysAListing()
 	{
 		using (var session = new FieldSession())
 		{
-			// The player lists nothing; the new arrivals hold player 7's fangs.
+			// The player lists nothing; every search gives player 7's fangs.
+			int categoryMin = 0, categoryMax = 0;
+			var searched = new List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				request.ReadByte();
 				bool own = request.ReadBool();
+				request.ReadLongLong();
+				request.ReadByte();
+				request.ReadInt();
+				request.ReadInt();
+				int items = request.ReadByte();
+				for (int i = 0; i < items; i++) searched.Add(request.ReadInt());
+				categoryMin = request.ReadShort();
+				categoryMax = request.ReadShort();
 				return (output) =>
 				{
 					output.WriteInt(own ? 0 : 1);
@@ -342,7 +355,7 @@ public class ShopTests
 						output.WriteInt(3);
 						output.WriteInt(50);
 						output.WriteInt(24);
-						output.WriteBool(false);
+						output.WriteBool(true);
 						output.WriteBool(false);
 						output.WriteBool(false);
 						output.WriteStdString(string.Empty, false);
@@ -352,24 +365,57 @@ public class ShopTests
 			});
 			long bought = 0;
 			int count = 0;
+			string password = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
 			{
 				bought = request.ReadLongLong();
 				count = request.ReadInt();
+				request.ReadBool();
+				password = request.ReadStdString();
 				// the result and the return code
 				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
 			FieldSession.Visit("Stall Keeper");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Buy");
 			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_New");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallBuyDetailWindow>() is StStallBuyDetailWindow detail && detail.gameObject.activeInHierarchy
-				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.Item.display_no == (AuctionDisplayNo)401L), 2000, 5));
+			Func<bool> listed = () => UnityEngine.Object.FindObjectOfType<StStallBuyDetailWindow>() is StStallBuyDetailWindow detail && detail.gameObject.activeInHierarchy
+				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.Item.display_no == (AuctionDisplayNo)401L);
+			Assert.True(EngineLoop.StepUntil(listed, 2000, 5));
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
+			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Category");
+			CharacterTests.Tap<StStallCategorySelectWindow>("SearchButton");
+			Assert.True(EngineLoop.StepUntil(() => categoryMin != 0, 2000, 5));
+			Assert.Equal((1000, 1999), (categoryMin, categoryMax));
+			Assert.True(EngineLoop.StepUntil(listed, 2000, 5));
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
+			CharacterTests.Tap<StStallCategorySelectWindow>("BackButton");
+			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Name");
+			StStallNameInputWindow name = null;
+			Assert.True(EngineLoop.StepUntil(() => (name = UnityEngine.Object.FindObjectOfType<StStallNameInputWindow>()) != null && name.gameObject.activeInHierarchy, 2000, 5));
+			UIInput typed = Array.Find(name.GetComponentsInChildren<UIInput>(), field => field.name == "NameInput");
+			typed.text = "Wolf Fang";
+			typed.Submit();
+			searched.Clear();
+			CharacterTests.Tap<StStallNameInputWindow>("SearchButton");
+			Assert.True(EngineLoop.StepUntil(() => searched.Count > 0, 2000, 5));
+			Assert.Contains(6001, searched);
+			Assert.True(EngineLoop.StepUntil(listed, 2000, 5));
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallBuyDetailWindow>("BuyButton");
+			// The listing's password, typed and handed to its window, lets its OK take the tap.
+			StStallPassInputWindow pass = null;
+			Assert.True(EngineLoop.StepUntil(() => (pass = UnityEngine.Object.FindObjectOfType<StStallPassInputWindow>()) != null && pass.gameObject.activeInHierarchy, 2000, 5));
+			UIInput passInput = Array.Find(pass.GetComponentsInChildren<UIInput>(), field => field.name == "PassInput");
+			passInput.text = "4321";
+			passInput.Submit();
+			CharacterTests.Tap<StStallPassInputWindow>("OKButton");
 			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
 			Assert.True(EngineLoop.StepUntil(() => bought != 0, 2000, 5));
 			Assert.Equal(401L, bought);
 			Assert.Equal(3, count);
+			Assert.Equal("4321", password);
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<OKWindow>(), ok => Label(ok, "Label")?.text == "Bought Wolf Fang x3."), 2000, 5));
 		}
 	}
@@ -386,6 +432,20 @@ public class ShopTests
 		{
 			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(garage));
+			// No stall lists anything; the items searched for are kept.
+			var searched = new List<int>();
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
+			{
+				request.ReadByte();
+				request.ReadBool();
+				request.ReadLongLong();
+				request.ReadByte();
+				request.ReadInt();
+				request.ReadInt();
+				int items = request.ReadByte();
+				for (int i = 0; i < items; i++) searched.Add(request.ReadInt());
+				return (output) => { output.WriteInt(0); output.WriteInt(0); };
+			});
 			bool fromGarage = false;
 			long listed = 0;
 			int amount = 0, price = 0;
@@ -425,8 +485,15 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (cloths = Array.Find(select.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemUniqueNo == 301)) != null, 2000, 5));
 			Taps.Press(cloths.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy, 2000, 5));
+			// Its market check searches the stalls for the cloths, and the search's back returns to it.
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallInputWindow>("CheckMarket");
+			Assert.True(EngineLoop.StepUntil(() => searched.Contains(6012) && !input.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => input.gameObject.activeInHierarchy, 2000, 5));
 			// The price typed; the field hands it to its window as the prefab wires it.
-			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "m_PriceKeyInput");
+			UIInput typed = Array.Find(input.GetComponentsInChildren<UIInput>(true), field => field.name == "Diction_Input");
 			typed.text = "120";
 			typed.Submit();
 			// (the window takes taps once it has described the item)

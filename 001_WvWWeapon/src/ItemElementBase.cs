@@ -84,7 +84,9 @@ public class ItemElementBase
 		/// <summary>Collect items that raise an equipment's arousal (stones) and special arousal items.</summary>
 		AROUSAL,
 		SPECIAL,
-		ALL = 99,
+		/// <summary>Every sub-kind of a kind: the street stall's category choice sends its "all" (the
+		/// first of each of its sub-category lists) as 0.</summary>
+		ALL = 0,
 	}
 
 	public int itemNo;

@@ -43,13 +43,13 @@ public class BarPageControl : UiPanelControl
 		get { return m_NowPage - 1; }
 	}
 
-	/// <summary>ページ数. 0 件でも 1 ページ.</summary>
+	/// <summary>ページ数. 0 はまだ数えていない(一覧を読み込み中の)こと.</summary>
 	public int MaxPage
 	{
 		get { return m_MaxPage; }
 		set
 		{
-			m_MaxPage = Math.Max(1, value);
+			m_MaxPage = Math.Max(0, value);
 			UpdateView();
 		}
 	}

@@ -231,8 +231,8 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				// rest == 0 tells the callback that this page is the last one.
-				dst(r.output_display, r.rest == 0);
+				// The callback is told whether more pages follow (rest: the listings left after this page).
+				dst(r.output_display, r.rest != 0);
 			}
 		}, new AuctionDisplayListRequest(recnt_count, recnt_count, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
@@ -243,7 +243,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.output_display, r.rest == 0);
+				dst(r.output_display, r.rest != 0);
 			}
 		}, new AuctionDisplayListRequest(limit, item_noS, order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
@@ -254,7 +254,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.output_display, r.rest == 0);
+				dst(r.output_display, r.rest != 0);
 			}
 		}, new AuctionDisplayListRequest(limit, (ushort)(1000 * (int)category), (ushort)(1000 * ((int)category + 1) - 1), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
@@ -264,7 +264,7 @@ public static Coroutine MoveToGuildGarageStart(Action<ServerApiResult> dst, long
 		{
 			if (dst != null)
 			{
-				dst(r.output_display, r.rest == 0);
+				dst(r.output_display, r.rest != 0);
 			}
 		}, new AuctionDisplayListRequest(limit, (ushort)(1000 * (int)category + (int)subcategory), (ushort)(1000 * (int)category + (int)subcategory), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
