@@ -224,7 +224,8 @@ public class ShopTests
 	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
 	// the session's character), whose returns list, left while it loads, starts nothing on it, and
 	// shows the player's own listing (the sword, by its name on the first bar), and its trade
-	// button the trade menu, which lists the player's own trades (the one being applied for).
+	// button the trade menu, which lists the player's own trades (the one being applied for), whose
+	// bar opens its check: back, and again, its withdrawal confirmed takes the trade back.
 	[Fact]
 	public void StallOpensOnItsListingAndTheTradeMenuListsOwnTrades()
 	{
@@ -283,6 +284,12 @@ public class ShopTests
 			});
 			// The trade's partner, whose name the trade menu shows.
 			AnswerProfile(session.Server, (character) => "Rook");
+			long withdrawn = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DOWNLOAD, (BinaryInputStream request) =>
+			{
+				withdrawn = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			{
 				FieldSession.Visit("Stall Keeper");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null, 2000, 5));
@@ -310,6 +317,18 @@ public class ShopTests
 				TradeSendStateWindow send = null;
 				Assert.True(EngineLoop.StepUntil(() => (send = Array.Find(UnityEngine.Object.FindObjectsOfType<TradeSendStateWindow>(), w => Label(w, "StateLabel")?.text == step1)) != null, 2000, 5));
 				Assert.Equal("Rook", Label(send, "NameLabel").text);
+				// Its bar opens the trade's check, whose back returns to the menu, and whose withdrawal,
+				// confirmed, takes the trade back.
+				FieldSession.Press(Module.gxp<string>(3041794438u));
+				CharacterTests.Tap<TradeApplyingCheckWindow>("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeApplyingCheckWindow>() == null
+					&& UnityEngine.Object.FindObjectOfType<TradeMenuWindow>().gameObject.activeInHierarchy, 2000, 5));
+				EngineLoop.Step(10);
+				FieldSession.Press(Module.gxp<string>(3041794438u));
+				CharacterTests.Tap<TradeApplyingCheckWindow>("InterruptionButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => withdrawn != 0, 2000, 5));
+				Assert.Equal(501L, withdrawn);
 			}
 		}
 	}
