@@ -586,6 +586,14 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<AcShopPreviewWindow>()) != null && preview.gameObject.activeInHierarchy, 2000, 5));
 				FieldSession.Press("PreviewButton");
 				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeInHierarchy && !shop.IsClick, 2000, 5));
+				// Its way to pay closes by its close button; with no tickets held, the ticket is refused.
+				Taps.Press(single.gameObject);
+				CharacterTests.Tap<GachaHowToBuyDialog>("Button_Close");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>() == null && !shop.IsClick, 2000, 5));
+				Taps.Press(single.gameObject);
+				CharacterTests.Tap<GachaHowToBuyDialog>("Button_TicketGacha");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>() == null && !shop.IsClick, 2000, 5));
 				Taps.Press(single.gameObject);
 				CharacterTests.Tap<GachaHowToBuyDialog>("Button_MStoneGacha");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
@@ -712,7 +720,7 @@ public class ShopTests
 
 	// Job 32 (event gacha): the event gacha clerk, walked up to and touched, opens the event gacha on
 	// the shipped gachas of its shop; the copper gacha's bar, the draw button and the confirmation's
-	// yes send its draw (one of the bag's two wolf fangs).
+	// yes send its draw (one of the bag's two wolf fangs), whose result (a potion) closes by its OK.
 	[Fact]
 	public void EventGachaClerkSendsADraw()
 	{
@@ -724,7 +732,8 @@ public class ShopTests
 			session.Server.Answer(PacketType.PACKET_TYPE_GACHA_DO, (BinaryInputStream request) =>
 			{
 				drawn = request.ReadInt();
-				return GameServer.Replies.Default;
+				// a potion drawn
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteShort(0); output.WriteShort(1); output.WriteInt(6003); output.WriteShort(1); };
 			});
 			FieldSession.Visit("Event Gacha Clerk");
 			EventCollaboGachaWindow gacha = null;
@@ -746,6 +755,9 @@ public class ShopTests
 			Taps.Press(CharacterTests.Part(confirm, "ButtonStartNoOn"));
 			Assert.True(EngineLoop.StepUntil(() => drawn != 0, 2000, 5));
 			Assert.Equal(42, drawn);
+			// The draw's result closes by its OK.
+			CharacterTests.Tap<EventCollaboGachaResultWindow>("OK_Button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EventCollaboGachaResultWindow>() == null, 2000, 5));
 		}
 	}
 
