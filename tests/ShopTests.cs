@@ -544,7 +544,7 @@ public class ShopTests
 
 	// Job 32: the main menu's shop entry opens the AC shop, which scrolls the web API's notice and
 	// lists its products and gachas by kind; a gacha lists its prizes, and its spin bought with coins
-	// is refused as unpaid.
+	// is refused as unpaid, as is an item bought.
 	[Fact]
 	public void AcShopListsItsProductsAndGachasAndAPurchaseStaysUnpaid()
 	{
@@ -599,6 +599,22 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null, 2000, 5));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GachaHowToBuyDialog>());
 				Assert.Equal(0, shop.NumGem);
+				// Its notice closed and back at the top, the recommended category lists the items on
+				// sale; the first's bar opens its purchase, whose buy button, confirmed, is refused for
+				// want of coins (the shop holds none: unpaid).
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => !shop.IsClick, 2000, 5));
+				FieldSession.Press("BackFlame");
+				AcShopCategoryBar recommended = null;
+				Assert.True(EngineLoop.StepUntil(() => (recommended = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopCategoryBar>(), bar => bar.Category == AcShopTopWindow.AcShopCategory.RECOMMEND_ID)) != null && !shop.IsClick, 2000, 5));
+				Taps.Press(recommended.gameObject);
+				AcShopIconBar potion = null;
+				Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopIconBar>(), bar => bar._ProductType == AcShopIconBar.ProductType.Item
+					&& bar.ProductID == 21)) != null && !UnityEngine.Object.FindObjectOfType<AcShopContentWindow>().IsBarCreating && !shop.IsClick, 2000, 5));
+				Taps.Press(potion.gameObject);
+				CharacterTests.Tap<AcShopItemBuyWindow>("Buy");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ACShopOKWindow>() != null, 2000, 5));
 			}
 		}
 	}
