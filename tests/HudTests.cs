@@ -43,6 +43,19 @@ public class HudTests : IDisposable
 			Taps.Press(wave.gameObject);
 			EngineLoop.Step(2);
 			FieldSession.Press(Module.gxn<string>(770542156u));
+			// the registration's right page button turns to its second page, its left back to the first;
+			// its close (label Cancel) closes it, back on the emotion menu, which offers it again
+			ShortCutRegistExec regist = null;
+			Assert.True(EngineLoop.StepUntil(() => (regist = UnityEngine.Object.FindObjectOfType<ShortCutRegistExec>()) != null && UIManager.inst.isShortcutRegist, 200, 5));
+			Func<string, string> shown = (name) => Array.Find(regist.GetComponentsInChildren<UILabel>(), (label) => label.name == name).text;
+			FieldSession.Press("pu_sc_right_button");
+			Assert.True(EngineLoop.StepUntil(() => shown("PageNumLabel") == "2", 200, 5));
+			FieldSession.Press("pu_sc_left_button");
+			Assert.True(EngineLoop.StepUntil(() => shown("PageNumLabel") == "1", 200, 5));
+			Assert.Equal("Cancel", shown("CancelButtonLabel"));
+			FieldSession.Press("pu_sc_close_button");
+			Assert.True(EngineLoop.StepUntil(() => regist == null && wave.gameObject.activeInHierarchy, 200, 5));
+			FieldSession.Press(Module.gxn<string>(770542156u));
 			ShortCutBar[] places = null;
 			Assert.True(EngineLoop.StepUntil(() => (places = UnityEngine.Object.FindObjectsOfType<ShortCutBar>()).Length > 2, 200, 5));
 			Taps.Press(places[2].gameObject);

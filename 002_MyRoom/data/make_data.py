@@ -1500,6 +1500,8 @@ JOB_TEXTS = [
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
+	# the shortcut registration's close button
+	("SHORTCUT_11", "Cancel"),
 ]
 
 

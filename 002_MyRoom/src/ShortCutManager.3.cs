@@ -333,6 +333,9 @@ public partial class ShortCutManager : MonoBehaviour
 				sc.ButtonReset();
 			}
 		}
+
+		// Listeners are told after all buttons are refreshed, with the current page index.
+		onUpdateShortCut.Invoke(ShortCutIndex);
 	}
 
 	public void ResetShortcutButton()
