@@ -29,6 +29,8 @@ public class QuestTests
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 			Assert.True(SceneManager.invalidGamePlay);
 			// its taken quests button lists none yet; its not-taken button lists the two again
+			QuestOrderCategoryMenu board = Object.FindObjectOfType<QuestOrderCategoryMenu>();
+			Assert.Equal(new[] { "Close", "Quests", "Taken Quests" }, new[] { "m_closeBtnLabel", "m_npcNoOrderLabel", "m_npcInOrderLabel" }.Select((name) => Shown(board, name)).ToArray());
 			FieldSession.Press("M_OrderButtonBase_caa_confirmation");
 			Assert.True(EngineLoop.StepUntil(() => !genre && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
 			QuestBar taken = Assert.Single(Object.FindObjectsOfType<QuestBar>());
@@ -41,6 +43,21 @@ public class QuestTests
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 
 			Take(session, genre, 3);
+			// the board closed, the player's own board (the menu's quest entry) lists it under its taken
+			// quests button, after its cleared quests button
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("hidden220890470") && Object.FindObjectOfType<QuestOrderCategoryMenu>() != null, 200, 5));
+			EngineLoop.Step(10);
+			FieldSession.Press("bt_close_1");
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && Taps.Menu(MainMenuExec.UIManagerKind.QUEST), 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => (board = Object.FindObjectOfType<QuestOrderCategoryMenu>()) != null && Object.FindObjectsOfType<QuestBar>().Length > 0, 2000, 5));
+			Assert.Equal("Cleared Quests", Shown(board, "m_pcClearOrderLabel"));
+			FieldSession.Press("M_OrderButtonBase_caa_clear");
+			Assert.True(EngineLoop.StepUntil(() => System.Array.TrueForAll(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.CLEAR_ORDER), 200, 5));
+			Assert.Equal("Taken Quests", Shown(board, "m_pcInOrderLabel"));
+			FieldSession.Press("label");
+			QuestBar mine = null;
+			Assert.True(EngineLoop.StepUntil(() => (mine = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)) != null, 200, 5));
+			Assert.Equal(new[] { 3 }, mine.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
 
 			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
 			{
@@ -58,6 +75,12 @@ public class QuestTests
 			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(3) && quests.isLoaded, 3000, 5));
 			Assert.False(quests.ContainsAcceptedQuest(3));
 		}
+	}
+
+	// The text of the board's label of that name.
+	static string Shown(QuestOrderCategoryMenu board, string name)
+	{
+		return System.Array.Find(board.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
 	}
 
 	// The field's quest board, walked to and touched: its menu's one genre bar, once it lists.

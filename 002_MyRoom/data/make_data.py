@@ -1502,6 +1502,9 @@ JOB_TEXTS = [
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
 	# the shortcut registration's close button
 	("SHORTCUT_11", "Cancel"),
+	# the quest boards' buttons: close, the quests to take, the taken, the map quests and the cleared
+	("TBL_QUEST_LIST_CLOSE", "Close"), ("TBL_QUEST_LIST_NPC_NO_ORDER", "Quests"), ("TBL_QUEST_LIST_NPC_IN_ORDER", "Taken Quests"),
+	("TBL_QUEST_LIST_NPC_MAP_QUEST", "Map Quests"), ("TBL_QUEST_LIST_PC_CLEAR_ORDER", "Cleared Quests"),
 ]
 
 
