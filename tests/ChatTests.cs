@@ -77,8 +77,9 @@ public class ChatTests
 
 	// Job 15: a line said through the HUD (the chat menu's say button, the line typed on the
 	// device's keyboard) goes to the server and, as the server sends it to everyone but its
-	// sender, is filed in the own chat log under the player's number. Job 3: the notices that the
-	// server pushes show their values.
+	// sender, is filed in the own chat log under the player's number; in the whisper type it is
+	// whispered to the friend picked in the whisper window. Job 3: the notices that the server
+	// pushes show their values.
 	[Fact]
 	public void LineSaidThroughTheChatMenuIsSentAndFiledInTheChatLog()
 	{
@@ -114,6 +115,41 @@ public class ChatTests
 			Assert.StartsWith("Day 1 login bonus: ", notices()[2]);
 			Assert.Contains("Potion", notices()[2]);
 			Assert.EndsWith(" received.", notices()[2]);
+
+			// In the whisper type (the chat menu's whisper button) the say button opens the whisper
+			// window on the friends that the server gives; the message typed and a friend picked, its
+			// send button whispers the message to that friend and closes it.
+			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
+			{
+				output.WriteByte(1);
+				output.WriteInt(61);
+				output.WriteStdString("Ann", false);
+				output.WriteShort(12);
+				output.WriteByte(1);
+				output.WriteByte(0);
+				// logged in
+				output.WriteBool(true);
+				output.WriteBool(true);
+			});
+			string whispered = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_CHAT, (request) =>
+			{
+				request.ReadStdString(false);
+				string message = request.ReadStdString(true);
+				whispered = (ChatType)request.ReadByte() + " " + request.ReadInt() + " " + message;
+				return null;
+			});
+			FieldSession.Press("_remarkTypeButtons3");
+			FieldSession.Press("_sayButton");
+			WisperChatExec whisper = null;
+			WisperFriendBar ann = null;
+			Assert.True(EngineLoop.StepUntil(() => (whisper = Object.FindObjectOfType<WisperChatExec>()) != null && (ann = Object.FindObjectOfType<WisperFriendBar>()) != null, 200, 5));
+			System.Array.Find(whisper.GetComponentsInChildren<InputCheck>(true), (input) => input.name == "m_Input").text = "see you";
+			Taps.Press(ann.gameObject);
+			Assert.Equal("Send", System.Array.Find(whisper.GetComponentsInChildren<UILabel>(true), (label) => label.name == "SpeechLabel").text);
+			FieldSession.Press("SpeechButton01");
+			Assert.True(EngineLoop.StepUntil(() => whispered != null && whisper == null, 200, 5));
+			Assert.Equal("WHIS 61 see you", whispered);
 		}
 	}
 

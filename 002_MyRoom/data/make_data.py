@@ -1505,6 +1505,8 @@ JOB_TEXTS = [
 	# the quest boards' buttons: close, the quests to take, the taken, the map quests and the cleared
 	("TBL_QUEST_LIST_CLOSE", "Close"), ("TBL_QUEST_LIST_NPC_NO_ORDER", "Quests"), ("TBL_QUEST_LIST_NPC_IN_ORDER", "Taken Quests"),
 	("TBL_QUEST_LIST_NPC_MAP_QUEST", "Map Quests"), ("TBL_QUEST_LIST_PC_CLEAR_ORDER", "Cleared Quests"),
+	# the whisper window's send and close buttons
+	("UIPANEL_WISPERCHATEXEC_SPEECHLABEL", "Send"), ("MWELFAREUI_CANCEL", "Cancel"),
 ]
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 public class WisperChatExec : UiPanelControl
 {
-    private readonly string SELECT_METHOD_NAME = "OnChildClick";
+    private readonly string SELECT_METHOD_NAME = "SelectFriend";
     private readonly int BAR_SIZE = 80;
     private readonly int DISP_BAR_MAX = 3;
     private const int SORT_LAST_LOGIN = 0;
