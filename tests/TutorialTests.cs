@@ -124,6 +124,29 @@ public class TutorialTests
 			Assert.Equal("A monster appears. Beat it with what you have learnt.", Words());
 			Read();
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			// Beaten by the monster (the server's hit on the player), the player is at the retry: revived
+			// (the server's command), the trainer touched shows the retry window, whose retry button
+			// brings the monster again.
+			var log = new System.IO.StringWriter();
+			session.Server.LogTo = log;
+			session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+			{
+				output.WriteByte((byte)PlayerController.inst.seatId);
+				output.WriteInt(0);
+				output.WriteInt(100);
+				output.WriteByte(0);
+			});
+			Assert.True(EngineLoop.StepUntil(() => saved() == TutorialManager.TutorialProgress.BATTLE_RETRY, 200, 5));
+			session.Server.Push(PacketType.PACKET_TYPE_COMMAND, (output) =>
+			{
+				output.WriteStdString(Module.gxm<string>(376832458u), false);
+				output.WriteStdString((byte)PlayerController.inst.seatId + " 0", true);
+			});
+			Assert.True(EngineLoop.StepUntil(() => !PlayerController.inst.isDead && !SceneManager.invalidGamePlay, 200, 5));
+			FieldSession.Touch("Trainer");
+			FieldSession.Press("ButtonRetry");
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("PACKET_TYPE_TUTORIAL_SPECIAL"); }, 200, 5));
+			Assert.Equal(TutorialManager.TutorialProgress.BATTLE, TutorialManager.inst.m_Progress);
 
 			// The monster the server brings (its place, then its info as the client asks it), beaten
 			// by the server's hit, ends the tutorial.
