@@ -14,9 +14,10 @@ public class QuestTests
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
 	// cleared; its taken quests button lists none yet, and its not-taken quests button lists the
 	// two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
-	// the server hears the accept, and the quest manager holds the quest as taken. Once the server
-	// holds it as cleared, the next field entry's full refresh replaces the manager's lists with the
-	// server's: the quest is cleared, no longer taken.
+	// the server hears the accept, and the quest manager holds the quest as taken; the player's own
+	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
+	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
+	// refresh replaces the manager's lists with the server's: the quest is cleared, no longer taken.
 	[Fact]
 	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
@@ -58,6 +59,9 @@ public class QuestTests
 			QuestBar mine = null;
 			Assert.True(EngineLoop.StepUntil(() => (mine = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)) != null, 200, 5));
 			Assert.Equal(new[] { 3 }, mine.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
+			// its AC shop quest button opens the AC shop
+			FieldSession.Press("bt_acshop_quest");
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<AcShopManager>() != null, 2000, 5));
 
 			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
 			{
