@@ -12,8 +12,8 @@ public class QuestTests
 	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
-	// cleared; its taken quests button lists none yet, and its not-taken quests button lists the
-	// two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
+	// cleared; its taken quests button lists none yet, its map quest button the server's map quest
+	// room, and its not-taken quests button lists the two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
 	// the server hears the accept, and the quest manager holds the quest as taken; the player's own
 	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
 	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
@@ -24,6 +24,29 @@ public class QuestTests
 		using (var session = new FieldSession())
 		{
 			FieldPlayTests.Play(session);
+			// the server's one map quest room (a special defeat room of the herbs, whose trigger the player meets)
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				output.WriteLongLong(42);
+				output.WriteShort(0);
+				foreach (int value in new[] { 0, 300, 1, 30, 2, 7 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteStdString(string.Empty, false);
+				output.WriteBool(false);
+				foreach (int value in new[] { 1, 2, 30, 2, 1 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteByte((int)PvRuleElement.TeamType.FREE);
+				output.WriteBool(false);
+				output.WriteStdString("Herb field", false);
+				output.WriteInt(0);
+			});
 			// The menu opens on the quests not yet taken, one genre bar holding them.
 			QuestBar genre = OpenTheBoard();
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
@@ -37,8 +60,12 @@ public class QuestTests
 			QuestBar taken = Assert.Single(Object.FindObjectsOfType<QuestBar>());
 			Assert.Equal(QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER, taken.OrderCategory);
 			Assert.Null(taken.ListMenuItem.Children);
+			// its map quest button (label Map Quests) lists the map quest's room
+			Assert.Equal("Map Quests", Shown(board, "m_npcMapQuestLabel"));
+			FieldSession.Press("M_OrderButtonBase_caa_mapquest");
+			Assert.True(EngineLoop.StepUntil(() => !taken && System.Array.Exists(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN), 200, 5));
 			FieldSession.Press("M_OrderButtonBase_caa_close");
-			Assert.True(EngineLoop.StepUntil(() => !taken && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectsOfType<QuestBar>().Length > 0 && Object.FindObjectsOfType<QuestBar>()[0].OrderCategory == QuestUtilInfo.OrderCategory.NO_ORDER, 200, 5));
 			genre = Assert.Single(Object.FindObjectsOfType<QuestBar>());
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
