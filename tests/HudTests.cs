@@ -31,7 +31,8 @@ public class HudTests : IDisposable
 	// Job 12: the wave put on the emotion bar as a player does (the emotion menu's wave, its
 	// emotion-shortcut button, the third place of the bar offered, the change's OK) is on the bar
 	// of the program's own ShortCutManager (made with the game system's scene), and on it again at
-	// the player's next login on the device, which reads it back (LoadShortcut).
+	// the player's next login on the device, which reads it back (LoadShortcut), and the HUD's
+	// emotion shortcut icon turns the bar to the emotions, where it is waved from its place.
 	[Fact]
 	public void EmotionPutOnTheBarComesBackAtTheNextLogin()
 	{
@@ -63,9 +64,19 @@ public class HudTests : IDisposable
 			FieldSession.Press(StringTable.GetStringTable(StringTable.TableData.OK));
 			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
 		}
-		using (new FieldSession())
+		using (var session = new FieldSession())
 		{
 			Assert.Equal(1, Assert.IsType<EmotionShortcutData>(ShortCutManager.m_inst.myEmotionCharaShortcut.shortcutData[2]).emotionEle.emotion_no);
+			// the HUD's emotion shortcut icon turns the bar to the emotions: the wave in its third place,
+			// pressed, is waved
+			var log = new StringWriter();
+			session.Server.LogTo = log;
+			UGUI.MenuIcon icon = null;
+			Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.EmotionShortCutOff && each.gameObject.activeInHierarchy)) != null, 2000, 5));
+			Taps.Press(icon.gameObject);
+			EngineLoop.Step(10);
+			FieldSession.Press("_skillButtons2", 0.1f);
+			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("PACKET_TYPE_EMOTION_KBN"); }, 200, 5), log.ToString());
 		}
 	}
 }

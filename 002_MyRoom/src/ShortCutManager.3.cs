@@ -291,14 +291,14 @@ public partial class ShortCutManager : MonoBehaviour
 			yield break;
 		}
 
-		// Button i shows slot (page × buttons + i); a slot past the shortcut count or an empty one
-		// leaves its button reset.
+		// Button i shows slot (page × buttons + i) of the mode's list (the emotions' in emotion
+		// mode); a slot past the shortcut count or an empty one leaves its button reset.
 		int baseIndex = ShortCutGetIndex();
 		for (int i = 0; i < shortcutControllers.Length; i++)
 		{
 			UGUI.SkillTouchButtonController sc = shortcutControllers[i];
 			int index = baseIndex + i;
-			ShortcutData data = (index < SHORTCUT_MAX_COUNT) ? myCharaShortcut.shortcutData[index] : null;
+			ShortcutData data = (index < SHORTCUT_MAX_COUNT) ? (m_mode == ShortcutMode.Emotion ? myEmotionCharaShortcut.shortcutData : myCharaShortcut.shortcutData)[index] : null;
 
 			if (data is SkillShortcutData)
 			{
