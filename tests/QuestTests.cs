@@ -12,35 +12,83 @@ public class QuestTests
 	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
-	// cleared; its taken quests button lists none yet, and its not-taken quests button lists the
-	// two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
-	// the server hears the accept, and the quest manager holds the quest as taken. Once the server
-	// holds it as cleared, the next field entry's full refresh replaces the manager's lists with the
-	// server's: the quest is cleared, no longer taken.
+	// cleared; its taken quests button lists none yet, its map quest button the server's map quest
+	// room, and its not-taken quests button lists the two again. The slime hunt chosen, its detail's accept button and the confirmation's OK take it:
+	// the server hears the accept, and the quest manager holds the quest as taken; the player's own
+	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
+	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
+	// refresh replaces the manager's lists with the server's: the quest is cleared, no longer taken.
 	[Fact]
 	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
 		using (var session = new FieldSession())
 		{
 			FieldPlayTests.Play(session);
+			// the server's one map quest room (a special defeat room of the herbs, whose trigger the player meets)
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				output.WriteLongLong(42);
+				output.WriteShort(0);
+				foreach (int value in new[] { 0, 300, 1, 30, 2, 7 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteStdString(string.Empty, false);
+				output.WriteBool(false);
+				foreach (int value in new[] { 1, 2, 30, 2, 1 })
+				{
+					output.WriteInt(value);
+				}
+				output.WriteBool(false);
+				output.WriteByte((int)PvRuleElement.TeamType.FREE);
+				output.WriteBool(false);
+				output.WriteStdString("Herb field", false);
+				output.WriteInt(0);
+			});
 			// The menu opens on the quests not yet taken, one genre bar holding them.
 			QuestBar genre = OpenTheBoard();
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 			Assert.True(SceneManager.invalidGamePlay);
 			// its taken quests button lists none yet; its not-taken button lists the two again
+			QuestOrderCategoryMenu board = Object.FindObjectOfType<QuestOrderCategoryMenu>();
+			Assert.Equal(new[] { "Close", "Quests", "Taken Quests" }, new[] { "m_closeBtnLabel", "m_npcNoOrderLabel", "m_npcInOrderLabel" }.Select((name) => Shown(board, name)).ToArray());
 			FieldSession.Press("M_OrderButtonBase_caa_confirmation");
 			Assert.True(EngineLoop.StepUntil(() => !genre && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
 			QuestBar taken = Assert.Single(Object.FindObjectsOfType<QuestBar>());
 			Assert.Equal(QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER, taken.OrderCategory);
 			Assert.Null(taken.ListMenuItem.Children);
+			// its map quest button (label Map Quests) lists the map quest's room
+			Assert.Equal("Map Quests", Shown(board, "m_npcMapQuestLabel"));
+			FieldSession.Press("M_OrderButtonBase_caa_mapquest");
+			Assert.True(EngineLoop.StepUntil(() => !taken && System.Array.Exists(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.MAP_QUEST_JOIN), 200, 5));
 			FieldSession.Press("M_OrderButtonBase_caa_close");
-			Assert.True(EngineLoop.StepUntil(() => !taken && Object.FindObjectsOfType<QuestBar>().Length > 0, 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectsOfType<QuestBar>().Length > 0 && Object.FindObjectsOfType<QuestBar>()[0].OrderCategory == QuestUtilInfo.OrderCategory.NO_ORDER, 200, 5));
 			genre = Assert.Single(Object.FindObjectsOfType<QuestBar>());
 			Assert.Equal(QuestUtilInfo.OrderCategory.NO_ORDER, genre.OrderCategory);
 			Assert.Equal(new[] { 2, 3 }, genre.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).OrderBy(id => id).ToArray());
 
 			Take(session, genre, 3);
+			// the board closed, the player's own board (the menu's quest entry) lists it under its taken
+			// quests button, after its cleared quests button
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("hidden220890470") && Object.FindObjectOfType<QuestOrderCategoryMenu>() != null, 200, 5));
+			EngineLoop.Step(10);
+			FieldSession.Press("bt_close_1");
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && Taps.Menu(MainMenuExec.UIManagerKind.QUEST), 200, 5));
+			Assert.True(EngineLoop.StepUntil(() => (board = Object.FindObjectOfType<QuestOrderCategoryMenu>()) != null && Object.FindObjectsOfType<QuestBar>().Length > 0, 2000, 5));
+			Assert.Equal("Cleared Quests", Shown(board, "m_pcClearOrderLabel"));
+			FieldSession.Press("M_OrderButtonBase_caa_clear");
+			Assert.True(EngineLoop.StepUntil(() => System.Array.TrueForAll(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.CLEAR_ORDER), 200, 5));
+			Assert.Equal("Taken Quests", Shown(board, "m_pcInOrderLabel"));
+			FieldSession.Press("label");
+			QuestBar mine = null;
+			Assert.True(EngineLoop.StepUntil(() => (mine = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), (bar) => bar.OrderCategory == QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER)) != null, 200, 5));
+			Assert.Equal(new[] { 3 }, mine.ListMenuItem.Children.ConvertAll(item => item.QuestElement.quest_id).ToArray());
+			// its AC shop quest button opens the AC shop
+			FieldSession.Press("bt_acshop_quest");
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<AcShopManager>() != null, 2000, 5));
 
 			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_ACCEPT_LIST, (output) =>
 			{
@@ -58,6 +106,12 @@ public class QuestTests
 			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(3) && quests.isLoaded, 3000, 5));
 			Assert.False(quests.ContainsAcceptedQuest(3));
 		}
+	}
+
+	// The text of the board's label of that name.
+	static string Shown(QuestOrderCategoryMenu board, string name)
+	{
+		return System.Array.Find(board.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
 	}
 
 	// The field's quest board, walked to and touched: its menu's one genre bar, once it lists.
