@@ -268,6 +268,11 @@ public class GrowthTests
 			FieldSession.Press(Module.gxp<string>(484100802u));
 			Assert.True(EngineLoop.StepUntil(() => up.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
+			// Its description icon shows the description in the points' place, and the description tapped closes it.
+			FieldSession.Press("DescIcon");
+			Assert.True(Taps.Shown("Desc") != null && Taps.Shown("StatusPt") == null);
+			FieldSession.Press("Desc");
+			Assert.True(Taps.Shown("Desc") == null && Taps.Shown("StatusPt").GetComponent<UILabel>().text == "3");
 
 			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
 			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
@@ -324,6 +329,14 @@ public class GrowthTests
 			// One main menu made, shown or hidden.
 			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
 			Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+			// The knight's bar (made last) tapped shows the knight, and the fighter's bar the fighter again (one tap a frame).
+			EngineLoop.Step(1);
+			FieldSession.Press("SecondJobChangeBar");
+			Assert.Equal("Knight", Label(menu, "m_RightTitleLabel"));
+			EngineLoop.Step(1);
+			Taps.Press(Array.Find(menu.GetComponentsInChildren<SecondJobChangeMenuBar>(), (bar) => bar.JobInfo.id == 1).gameObject);
+			Assert.Equal("Fighter", Label(menu, "m_RightTitleLabel"));
+			EngineLoop.Step(1);
 
 			session.AnswerStatus(1);
 			var log = new System.IO.StringWriter();

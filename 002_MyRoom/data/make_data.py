@@ -607,8 +607,9 @@ def system_dat():
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
 	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 45000), ("readInt", 0)]]
 		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
-	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
-	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
+	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed), and
+	# the knight's, the second job (issue 58: its bar on the second job change menu, locked).
+	files["SSecondFeatureSettingDatabin"] = table([[("readByte", job), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20 for job in (21, 11)])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money, but the other hair type, which costs 1000 (issue 41: the salon's money
 	# refusal).
@@ -1424,6 +1425,17 @@ JOB_TEXTS = [
 	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
 	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
 	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
+	# issue 58: the buttons of the growth and bag windows: the third job unlock's OK, the reincarnation
+	# confirmation's shop button (the cost item's name), the reincarnation count's title and OK, the pet
+	# window's box (the pets held), shop, preview, status and stroll buttons (a pet taken or none), the pet
+	# viewer's reset, the pet food choice's bag-or-garage and equipment effect buttons, the food
+	# confirmation's cancel, the item preview's tabs and the bag's page
+	("3187", "Unlock"), ("TEXTMESSAGE_REINCARNATION_ITEM_ACSHOP_BUTTON", "Buy {0}"),
+	("ST_PROPERTY_REINCARNATION", "Reincarnations"), ("ST_OK_00", "OK"),
+	("3904", "Pet Box ({0})"), ("3907", "Shop"), ("3908", "Preview"), ("3909", "Status"), ("3910", "Change Pet"),
+	("3913", "Take a Pet"), ("UI_LB_RESET_LABEL", "Reset"),
+	("TEXT_1624", "Bag"), ("TEXT_1625", "Garage"), ("TEXT_1701", "Off"), ("TEXT_1702", "On"), ("eStr_BtnNameCancel", "Cancel"),
+	("TD_PreviewWindow_Detail", "Detail"), ("TD_PreviewWindow_BtnAva", "Avatar"), ("COMMON_PAGE", "Page "),
 	# options: the voice pack choice's title, buttons and its no-voice entry
 	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
 	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
