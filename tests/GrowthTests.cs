@@ -506,6 +506,10 @@ public class GrowthTests
 				{
 					EngineLoop.Step(20);
 					Assert.Equal(-1, asked);
+					// Its cancel (its label "Cancel") goes back to the reincarnation window.
+					Assert.Equal("Cancel", Label(confirm, "m_cancelButtonLabel"));
+					FieldSession.Press("BaseButtonToGameTitle");
+					Assert.True(!confirm.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<ReincarnationWindow>().gameObject.activeSelf);
 					continue;
 				}
 				OKWindow done = null;
