@@ -919,11 +919,22 @@ public class GrowthTests
 			PetFoodBar potion = null;
 			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
-			// The bar tapped opens the potion's detail with its count (one), decided.
+			// Its bag-or-garage button (its label "Bag") lists the garage, which keeps no food, and then the bag again.
+			Assert.Equal("Bag", Label(choose, "buttonLabelBagGarage"));
+			FieldSession.Press("ButtonBagGarage");
+			Assert.Equal("Garage", Label(choose, "buttonLabelBagGarage"));
+			Assert.DoesNotContain(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003);
+			FieldSession.Press("ButtonBagGarage");
+			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003)) != null, 200, 5));
+			// The bar tapped opens the potion's detail with its count (one), on its detail tab (a potion's
+			// avatar tab takes no tap), decided.
 			Taps.Press(potion.gameObject);
+			CharacterTests.Tap<ItemDetailPreviewWindow>("SelectButton_DetailButton", (preview) => Assert.Equal(new[] { "Detail", "Avatar" }, new[] { Label(preview, "m_DetailButtonLabel"), Label(preview, "m_PrevButtonLabel") }));
+			Assert.False(Taps.Press("SelectButton_AvaButton"));
 			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
 			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
-			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
+			// (the confirmation's cancel beside its OK shows its label "Cancel")
+			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
 			Assert.Equal(7L, fed);
@@ -948,6 +959,16 @@ public class GrowthTests
 			FieldSession.Press("Cancel");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && choose == null, 200, 5));
 			Assert.Equal(0L, fed);
+			// Its status button (its label "Status") shows the pet's status in the model's place, and its
+			// preview button the model again; its pet box button (its label counting the pets) opens the box.
+			Assert.Equal("Status", Label(pets, "m_StatusButtonLabel"));
+			FieldSession.Press("StatusButton");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("m_StatusModeObj") != null && Taps.Shown("m_PreviewModeObj") == null, 200, 5));
+			FieldSession.Press("PreviewButton");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("m_PreviewModeObj") != null && Taps.Shown("m_StatusModeObj") == null, 200, 5));
+			Assert.Equal("Pet Box (1)", Label(pets, "m_BoxButtonLabel"));
+			FieldSession.Press("BoxButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetBoxWindow>() != null && !pets.gameObject.activeSelf, 200, 5));
 		}
 	}
 
