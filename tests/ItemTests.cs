@@ -219,7 +219,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
-	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
+	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; its eleven items
+	/// (seven more fangs) take two pages, which its page buttons turn; the category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it, and
 	/// its done notice names them and the count.
 	/// </summary>
@@ -234,6 +235,10 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 			};
+			for (long uid = 111; uid <= 117; uid++)
+			{
+				bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = uid, itemNo = 6001, itemCount = 1 });
+			}
 			long dumped = 0;
 			int dumpedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
@@ -250,9 +255,9 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 4, 2000, 5));
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 10, 2000, 5));
 			ItemBagWindow window = UnityEngine.Object.FindObjectOfType<ItemBagWindow>();
-			Assert.Equal(new[] { 101L, 102L, 103L, 104L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			Assert.Equal(new[] { 101L, 102L, 103L, 104L, 111L, 112L, 113L, 114L, 115L, 116L, 117L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
 			ItemInfoBar[] bars = window.GetComponentsInChildren<ItemInfoBar>();
 			string[] names = Array.ConvertAll(bars, bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { "Wolf Fang", "Healing Herb" }, new[] { names[0], names[1] });
@@ -271,6 +276,15 @@ public class ItemTests
 			string sword = name.text;
 			Taps.Press(bars[3].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
+			// Ten items a page: the next page button shows the second page (the last fang), the back page button the first again.
+			UILabel page = Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_PageLabel");
+			Assert.Equal("Page 1/2", page.text);
+			FieldSession.Press("NextPageButton");
+			Assert.Equal("Page 2/2", page.text);
+			Assert.Equal(117L, Assert.Single(window.GetComponentsInChildren<ItemInfoBar>()).Bag.itemUniqueNo);
+			FieldSession.Press("BackPageButton");
+			Assert.Equal("Page 1/2", page.text);
+			Assert.Equal(10, window.GetComponentsInChildren<ItemInfoBar>().Length);
 
 			// The next category (usable items) lists the potions alone; the detail's destroy button
 			// destroys the potions (the item it details), four of the five as the count's arrows set it
