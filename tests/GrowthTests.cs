@@ -41,6 +41,10 @@ public class GrowthTests
 			Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
 			Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
 			Assert.False(UIManager.MainUIVisible);
+			// Its help button opens the shipped help book in the window's place.
+			SkillMenuWindow window = UnityEngine.Object.FindObjectOfType<SkillMenuWindow>();
+			FieldSession.Press("HelpButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<HelpContentExec>() != null && !window.gameObject.activeSelf, 2000, 5));
 		}
 	}
 

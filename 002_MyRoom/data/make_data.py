@@ -910,8 +910,8 @@ def loader_tables(files):
 	"""Issue 41 (h41a): the tables of the first-commit loaders joined to the start, each in its
 	reader's layout."""
 	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
-	# profile's opens help book 1, the black list's help book 2.
-	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)]])
+	# profile's opens help book 1, the black list's help book 2; the skill window's (16) help book 1 (issue 58).
+	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)], [("readByte", 16), ("readByte", 1)]])
 	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
 	# guide's (shop 9), the page the web shop's login sends the player on to.
 	files["NNPCUrlDatabin"] = table([[("readInt", 9), ("readUtf8Len1", "event/index.html")]])
