@@ -291,6 +291,12 @@ public class ItemTests
 			// (up at the five held is refused; down twice, up once).
 			CharacterTests.Tap<ItemBagWindow>("CategoryButton");
 			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
+			// The detail's use button on the five potions asks the count to use (the multi-use window, its
+			// buttons' labels Use and Back), whose back returns to the bag.
+			CharacterTests.Tap<ItemDetailWindow>("UseButton");
+			CharacterTests.Tap<ItemMultiUseWindow>("BackButton", (multi) => Assert.Equal(new[] { "Use", "Back" },
+				Array.ConvertAll(new[] { "m_UseButtonLabel", "m_BackButtonLabel" }, (label) => Array.Find(multi.GetComponentsInChildren<UILabel>(), (each) => each.name == label).text)));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemMultiUseWindow>() == null && window.gameObject.activeInHierarchy && window.IsUseClick, 2000, 5));
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
 			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
 			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
