@@ -1429,7 +1429,9 @@ JOB_TEXTS = [
 	# confirmation's shop button (the cost item's name), the reincarnation count's title and OK, the pet
 	# window's box (the pets held), shop, preview, status and stroll buttons (a pet taken or none), the pet
 	# viewer's reset, the pet food choice's bag-or-garage and equipment effect buttons, the food
-	# confirmation's cancel, the item preview's tabs, the bag's page and the multi-use window's use and back
+	# confirmation's cancel, the item preview's tabs, the bag's page, the multi-use window's use and back, the
+	# destroy bag detail's destroy, the revival item bag's close and decide and the crafting material detail's
+	# select and back
 	("3187", "Unlock"), ("TEXTMESSAGE_REINCARNATION_ITEM_ACSHOP_BUTTON", "Buy {0}"),
 	("ST_PROPERTY_REINCARNATION", "Reincarnations"), ("ST_OK_00", "OK"),
 	("3904", "Pet Box ({0})"), ("3907", "Shop"), ("3908", "Preview"), ("3909", "Status"), ("3910", "Change Pet"),
@@ -1437,6 +1439,8 @@ JOB_TEXTS = [
 	("TEXT_1624", "Bag"), ("TEXT_1625", "Garage"), ("TEXT_1701", "Off"), ("TEXT_1702", "On"), ("eStr_BtnNameCancel", "Cancel"),
 	("TD_PreviewWindow_Detail", "Detail"), ("TD_PreviewWindow_BtnAva", "Avatar"), ("COMMON_PAGE", "Page "),
 	("UiParts217", "Use"), ("UiParts1", "Back"),
+	("INDIVIDUALITEMDESTROYDETAILWINDOW_003", "Destroy"), ("SRITEM_CLOSE", "Close"), ("SRITEM_DECIDE_BUTTON", "Decide"),
+	("MaterialSelect_Window_Select_Label", "Select"), ("MaterialSelect_Window_Back_Label", "Back"),
 	# options: the voice pack choice's title, buttons and its no-voice entry
 	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
 	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
