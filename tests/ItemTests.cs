@@ -1647,4 +1647,43 @@ public class ItemTests
 			EngineLoop.Platform = null;
 		}
 	}
+
+	/// <summary>
+	/// Job 27 (select): the player killed on the defense field (which allows revival) with two
+	/// revival items in the bag is offered the lower one, the feather; the dialog's item button
+	/// opens the revival bag, where the phoenix feather's bar tapped and decided (its label
+	/// "Decide") becomes the item offered.
+	/// </summary>
+	[Fact]
+	public void RevivalItemIsChosenFromTheBagOnDeath()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 6502, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 202, itemNo = 6501, itemCount = 2 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.MoveTo(79);
+			Assert.True(new FieldPlayTests.MapLogin(79).Entered());
+			session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+			{
+				output.WriteByte((byte)PlayerController.inst.seatId);
+				output.WriteInt(0);
+				output.WriteInt(100);
+				output.WriteByte(0);
+			});
+			RevivalItemUseDialog dialog = null;
+			Assert.True(EngineLoop.StepUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<RevivalItemUseDialog>()) != null, 2000, 5));
+			UnityEngine.UI.Text offered = Array.Find(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.name == "m_SelectItemNameLabel");
+			Assert.Equal("Revival Feather", offered.text);
+			FieldSession.Press("m_SelectItemButton");
+			RevivalItemBar phoenix = null;
+			Assert.True(EngineLoop.StepUntil(() => (phoenix = Array.Find(UnityEngine.Object.FindObjectsOfType<RevivalItemBar>(), (bar) => bar.gameObject.activeInHierarchy
+				&& Array.Exists(bar.GetComponentsInChildren<UILabel>(), (label) => label.text == "Phoenix Feather"))) != null, 2000, 5));
+			Taps.Press(phoenix.gameObject);
+			CharacterTests.Tap<RevivalItemSelectBagWindow>("DecideButton", (window) => Assert.Equal("Decide", Array.Find(window.GetComponentsInChildren<UILabel>(), (label) => label.name == "EnterButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => offered.text == "Phoenix Feather" && dialog.gameObject.activeInHierarchy, 2000, 5));
+		}
+	}
 }

@@ -425,6 +425,11 @@ def system_dat():
 			"iconPath": "icon_orb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 		{"itemNo": 6015, "jpName": "Arousal Core", "hurigana": "arousalcore", "itemKind": 4, "itemsubKind": 39,
 			"iconPath": "icon_core01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 6},
+		# issue 58: two revival items (sub-kind 24), the feather of item level 1 offered first on death
+		{"itemNo": 6501, "jpName": "Revival Feather", "hurigana": "revivalfeather", "itemKind": 1, "itemsubKind": 24,
+			"iconPath": "icon_feather01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 1},
+		{"itemNo": 6502, "jpName": "Phoenix Feather", "hurigana": "phoenixfeather", "itemKind": 1, "itemsubKind": 24,
+			"iconPath": "icon_feather02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 2},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -717,17 +722,19 @@ def system_dat():
 	# fields (issue 40, issue 44's dungeons): the tutorial's mine (20002), a VS field (5), the challenge
 	# dungeon's floor 1 and reward room (77, 78); field 1 allows the auto-hunt.
 	vs_rules = enum_values(os.path.join(SRC, "FieldVsRule.cs"))
-	field_rules = {5: "VS"}
+	# issue 58: a defense field (79), which allows revival (a death there offers the revival items).
+	field_rules = {5: "VS", 79: "Defense"}
+	revive_fields = (79,)
 	hunt_fields = (1,)
 	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
 		("readUtf8Len1", ""), ("readShort", vs_rules[field_rules.get(no, "NORMAL")]), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0),
-		("readByte", 1), ("readByte", 0), ("readBool", 1), ("readBool", 1), ("readInt", 0), ("readByte", 0), ("readShort", 0),
+		("readByte", 1), ("readByte", int(no in revive_fields)), ("readBool", 1), ("readBool", 1), ("readInt", 0), ("readByte", 0), ("readShort", 0),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", no in hunt_fields)] for no, name, kind in ((1, "Meadow", "Normal"),
 		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
 		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"),
-		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal")) + LARGE_ROOM_FIELDS
+		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal"), (79, "Gate Defense Field", "Normal")) + LARGE_ROOM_FIELDS
 		+ BATTLE_FIELDS],
 		version=14)
 	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
