@@ -1652,7 +1652,7 @@ public class ItemTests
 	/// Job 27 (select): the player killed on the defense field (which allows revival) with two
 	/// revival items in the bag is offered the lower one, the feather; the dialog's item button
 	/// opens the revival bag, where the phoenix feather's bar tapped and decided (its label
-	/// "Decide") becomes the item offered.
+	/// "Decide") becomes the item offered, which the dialog's use button uses.
 	/// </summary>
 	[Fact]
 	public void RevivalItemIsChosenFromTheBagOnDeath()
@@ -1684,6 +1684,16 @@ public class ItemTests
 			Taps.Press(phoenix.gameObject);
 			CharacterTests.Tap<RevivalItemSelectBagWindow>("DecideButton", (window) => Assert.Equal("Decide", Array.Find(window.GetComponentsInChildren<UILabel>(), (label) => label.name == "EnterButtonLabel").text));
 			Assert.True(EngineLoop.StepUntil(() => offered.text == "Phoenix Feather" && dialog.gameObject.activeInHierarchy, 2000, 5));
+			// The dialog's use button uses the phoenix feather.
+			long used = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYUSE, (BinaryInputStream request) =>
+			{
+				used = request.ReadLongLong();
+				return (output) => output.WriteByte((byte)InventoryUseResponsePacket.Result.OK);
+			});
+			FieldSession.Press("m_ItemBuyButton");
+			Assert.True(EngineLoop.StepUntil(() => used != 0, 2000, 5));
+			Assert.Equal(201L, used);
 		}
 	}
 }
