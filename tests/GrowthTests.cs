@@ -41,6 +41,10 @@ public class GrowthTests
 			Assert.Equal(new[] { 101, 102, 201 }, Array.ConvertAll(SkillWindowManager.m_inst.LearnSkills, (skill) => skill.skillitem_no));
 			Assert.Equal(102, SkillWindowManager.m_inst.RefreshSkill.Value.skillitem_no);
 			Assert.False(UIManager.MainUIVisible);
+			// Its help button opens the shipped help book in the window's place.
+			SkillMenuWindow window = UnityEngine.Object.FindObjectOfType<SkillMenuWindow>();
+			FieldSession.Press("HelpButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<HelpContentExec>() != null && !window.gameObject.activeSelf, 2000, 5));
 		}
 	}
 
@@ -268,6 +272,11 @@ public class GrowthTests
 			FieldSession.Press(Module.gxp<string>(484100802u));
 			Assert.True(EngineLoop.StepUntil(() => up.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
+			// Its description icon shows the description in the points' place, and the description tapped closes it.
+			FieldSession.Press("DescIcon");
+			Assert.True(Taps.Shown("Desc") != null && Taps.Shown("StatusPt") == null);
+			FieldSession.Press("Desc");
+			Assert.True(Taps.Shown("Desc") == null && Taps.Shown("StatusPt").GetComponent<UILabel>().text == "3");
 
 			// The shown bars' plus buttons: STR's twice, VIT's once, and STR's again with none left.
 			StatusUpBar[] bars = up.GetComponentsInChildren<StatusUpBar>();
@@ -324,6 +333,14 @@ public class GrowthTests
 			// One main menu made, shown or hidden.
 			Assert.Single(menu.transform.parent.GetComponentsInChildren<SecondJobChangeMenu>(true));
 			Assert.Equal(new[] { 1, 11 }, SecondJobChangeMenuManager.Inst.DispJobInfoList.ConvertAll((job) => job.id).ToArray());
+			// The knight's bar (made last) tapped shows the knight, and the fighter's bar the fighter again (one tap a frame).
+			EngineLoop.Step(1);
+			FieldSession.Press("SecondJobChangeBar");
+			Assert.Equal("Knight", Label(menu, "m_RightTitleLabel"));
+			EngineLoop.Step(1);
+			Taps.Press(Array.Find(menu.GetComponentsInChildren<SecondJobChangeMenuBar>(), (bar) => bar.JobInfo.id == 1).gameObject);
+			Assert.Equal("Fighter", Label(menu, "m_RightTitleLabel"));
+			EngineLoop.Step(1);
 
 			session.AnswerStatus(1);
 			var log = new System.IO.StringWriter();
@@ -493,6 +510,10 @@ public class GrowthTests
 				{
 					EngineLoop.Step(20);
 					Assert.Equal(-1, asked);
+					// Its cancel (its label "Cancel") goes back to the reincarnation window.
+					Assert.Equal("Cancel", Label(confirm, "m_cancelButtonLabel"));
+					FieldSession.Press("BaseButtonToGameTitle");
+					Assert.True(!confirm.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<ReincarnationWindow>().gameObject.activeSelf);
 					continue;
 				}
 				OKWindow done = null;
@@ -902,11 +923,22 @@ public class GrowthTests
 			PetFoodBar potion = null;
 			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
-			// The bar tapped opens the potion's detail with its count (one), decided.
+			// Its bag-or-garage button (its label "Bag") lists the garage, which keeps no food, and then the bag again.
+			Assert.Equal("Bag", Label(choose, "buttonLabelBagGarage"));
+			FieldSession.Press("ButtonBagGarage");
+			Assert.Equal("Garage", Label(choose, "buttonLabelBagGarage"));
+			Assert.DoesNotContain(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003);
+			FieldSession.Press("ButtonBagGarage");
+			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003)) != null, 200, 5));
+			// The bar tapped opens the potion's detail with its count (one), on its detail tab (a potion's
+			// avatar tab takes no tap), decided.
 			Taps.Press(potion.gameObject);
+			CharacterTests.Tap<ItemDetailPreviewWindow>("SelectButton_DetailButton", (preview) => Assert.Equal(new[] { "Detail", "Avatar" }, new[] { Label(preview, "m_DetailButtonLabel"), Label(preview, "m_PrevButtonLabel") }));
+			Assert.False(Taps.Press("SelectButton_AvaButton"));
 			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
 			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
-			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton");
+			// (the confirmation's cancel beside its OK shows its label "Cancel")
+			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
 			Assert.Equal(7L, fed);
@@ -931,6 +963,16 @@ public class GrowthTests
 			FieldSession.Press("Cancel");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && choose == null, 200, 5));
 			Assert.Equal(0L, fed);
+			// Its status button (its label "Status") shows the pet's status in the model's place, and its
+			// preview button the model again; its pet box button (its label counting the pets) opens the box.
+			Assert.Equal("Status", Label(pets, "m_StatusButtonLabel"));
+			FieldSession.Press("StatusButton");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("m_StatusModeObj") != null && Taps.Shown("m_PreviewModeObj") == null, 200, 5));
+			FieldSession.Press("PreviewButton");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("m_PreviewModeObj") != null && Taps.Shown("m_StatusModeObj") == null, 200, 5));
+			Assert.Equal("Pet Box (1)", Label(pets, "m_BoxButtonLabel"));
+			FieldSession.Press("BoxButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetBoxWindow>() != null && !pets.gameObject.activeSelf, 200, 5));
 		}
 	}
 

@@ -219,7 +219,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
-	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; the category button filters it to the usable items; the detail's destroy button, confirmed,
+	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; its eleven items
+	/// (seven more fangs) take two pages, which its page buttons turn; the category button filters it to the usable items; the detail's destroy button, confirmed,
 	/// sends the dump of the herbs, four of the five as the destroy window's count arrows set it, and
 	/// its done notice names them and the count.
 	/// </summary>
@@ -234,6 +235,10 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 			};
+			for (long uid = 111; uid <= 117; uid++)
+			{
+				bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = uid, itemNo = 6001, itemCount = 1 });
+			}
 			long dumped = 0;
 			int dumpedCount = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
@@ -250,9 +255,9 @@ public class ItemTests
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.ITEM_BAG);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemBagWindow>() != null
 				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().IsUseClick
-				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 4, 2000, 5));
+				&& UnityEngine.Object.FindObjectOfType<ItemBagWindow>().GetComponentsInChildren<ItemInfoBar>().Length == 10, 2000, 5));
 			ItemBagWindow window = UnityEngine.Object.FindObjectOfType<ItemBagWindow>();
-			Assert.Equal(new[] { 101L, 102L, 103L, 104L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
+			Assert.Equal(new[] { 101L, 102L, 103L, 104L, 111L, 112L, 113L, 114L, 115L, 116L, 117L }, Array.ConvertAll(window.GetItemBagInfos(), item => item.itemUniqueNo));
 			ItemInfoBar[] bars = window.GetComponentsInChildren<ItemInfoBar>();
 			string[] names = Array.ConvertAll(bars, bar => bar.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { "Wolf Fang", "Healing Herb" }, new[] { names[0], names[1] });
@@ -271,12 +276,27 @@ public class ItemTests
 			string sword = name.text;
 			Taps.Press(bars[3].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => name.text != sword && name.text != string.Empty, 500, 5));
+			// Ten items a page: the next page button shows the second page (the last fang), the back page button the first again.
+			UILabel page = Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_PageLabel");
+			Assert.Equal("Page 1/2", page.text);
+			FieldSession.Press("NextPageButton");
+			Assert.Equal("Page 2/2", page.text);
+			Assert.Equal(117L, Assert.Single(window.GetComponentsInChildren<ItemInfoBar>()).Bag.itemUniqueNo);
+			FieldSession.Press("BackPageButton");
+			Assert.Equal("Page 1/2", page.text);
+			Assert.Equal(10, window.GetComponentsInChildren<ItemInfoBar>().Length);
 
 			// The next category (usable items) lists the potions alone; the detail's destroy button
 			// destroys the potions (the item it details), four of the five as the count's arrows set it
 			// (up at the five held is refused; down twice, up once).
 			CharacterTests.Tap<ItemBagWindow>("CategoryButton");
 			Assert.Single(window.GetComponentsInChildren<ItemInfoBar>());
+			// The detail's use button on the five potions asks the count to use (the multi-use window, its
+			// buttons' labels Use and Back), whose back returns to the bag.
+			CharacterTests.Tap<ItemDetailWindow>("UseButton");
+			CharacterTests.Tap<ItemMultiUseWindow>("BackButton", (multi) => Assert.Equal(new[] { "Use", "Back" },
+				Array.ConvertAll(new[] { "m_UseButtonLabel", "m_BackButtonLabel" }, (label) => Array.Find(multi.GetComponentsInChildren<UILabel>(), (each) => each.name == label).text)));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ItemMultiUseWindow>() == null && window.gameObject.activeInHierarchy && window.IsUseClick, 2000, 5));
 			CharacterTests.Tap<ItemDetailWindow>("DestroyButton");
 			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/UpArrow");
 			CharacterTests.Tap<ItemDestroyWindow>("m_CountInput/DownArrow");
@@ -1625,6 +1645,55 @@ public class ItemTests
 		finally
 		{
 			EngineLoop.Platform = null;
+		}
+	}
+
+	/// <summary>
+	/// Job 27 (select): the player killed on the defense field (which allows revival) with two
+	/// revival items in the bag is offered the lower one, the feather; the dialog's item button
+	/// opens the revival bag, where the phoenix feather's bar tapped and decided (its label
+	/// "Decide") becomes the item offered, which the dialog's use button uses.
+	/// </summary>
+	[Fact]
+	public void RevivalItemIsChosenFromTheBagOnDeath()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> {
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 201, itemNo = 6502, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 202, itemNo = 6501, itemCount = 2 },
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.MoveTo(79);
+			Assert.True(new FieldPlayTests.MapLogin(79).Entered());
+			session.Server.Push(PacketType.PACKET_TYPE_HITSKILL, (output) =>
+			{
+				output.WriteByte((byte)PlayerController.inst.seatId);
+				output.WriteInt(0);
+				output.WriteInt(100);
+				output.WriteByte(0);
+			});
+			RevivalItemUseDialog dialog = null;
+			Assert.True(EngineLoop.StepUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<RevivalItemUseDialog>()) != null, 2000, 5));
+			UnityEngine.UI.Text offered = Array.Find(dialog.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.name == "m_SelectItemNameLabel");
+			Assert.Equal("Revival Feather", offered.text);
+			FieldSession.Press("m_SelectItemButton");
+			RevivalItemBar phoenix = null;
+			Assert.True(EngineLoop.StepUntil(() => (phoenix = Array.Find(UnityEngine.Object.FindObjectsOfType<RevivalItemBar>(), (bar) => bar.gameObject.activeInHierarchy
+				&& Array.Exists(bar.GetComponentsInChildren<UILabel>(), (label) => label.text == "Phoenix Feather"))) != null, 2000, 5));
+			Taps.Press(phoenix.gameObject);
+			CharacterTests.Tap<RevivalItemSelectBagWindow>("DecideButton", (window) => Assert.Equal("Decide", Array.Find(window.GetComponentsInChildren<UILabel>(), (label) => label.name == "EnterButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => offered.text == "Phoenix Feather" && dialog.gameObject.activeInHierarchy, 2000, 5));
+			// The dialog's use button uses the phoenix feather.
+			long used = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTORYUSE, (BinaryInputStream request) =>
+			{
+				used = request.ReadLongLong();
+				return (output) => output.WriteByte((byte)InventoryUseResponsePacket.Result.OK);
+			});
+			FieldSession.Press("m_ItemBuyButton");
+			Assert.True(EngineLoop.StepUntil(() => used != 0, 2000, 5));
+			Assert.Equal(201L, used);
 		}
 	}
 }

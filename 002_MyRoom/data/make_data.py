@@ -425,6 +425,11 @@ def system_dat():
 			"iconPath": "icon_orb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 		{"itemNo": 6015, "jpName": "Arousal Core", "hurigana": "arousalcore", "itemKind": 4, "itemsubKind": 39,
 			"iconPath": "icon_core01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 6},
+		# issue 58: two revival items (sub-kind 24), the feather of item level 1 offered first on death
+		{"itemNo": 6501, "jpName": "Revival Feather", "hurigana": "revivalfeather", "itemKind": 1, "itemsubKind": 24,
+			"iconPath": "icon_feather01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 1},
+		{"itemNo": 6502, "jpName": "Phoenix Feather", "hurigana": "phoenixfeather", "itemKind": 1, "itemsubKind": 24,
+			"iconPath": "icon_feather02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 2},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -607,8 +612,9 @@ def system_dat():
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
 	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 45000), ("readInt", 0)]]
 		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
-	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed).
-	files["SSecondFeatureSettingDatabin"] = table([[("readByte", 21), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20])
+	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed), and
+	# the knight's, the second job (issue 58: its bar on the second job change menu, locked).
+	files["SSecondFeatureSettingDatabin"] = table([[("readByte", job), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20 for job in (21, 11)])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
 	# quest and no money, but the other hair type, which costs 1000 (issue 41: the salon's money
 	# refusal).
@@ -716,17 +722,19 @@ def system_dat():
 	# fields (issue 40, issue 44's dungeons): the tutorial's mine (20002), a VS field (5), the challenge
 	# dungeon's floor 1 and reward room (77, 78); field 1 allows the auto-hunt.
 	vs_rules = enum_values(os.path.join(SRC, "FieldVsRule.cs"))
-	field_rules = {5: "VS"}
+	# issue 58: a defense field (79), which allows revival (a death there offers the revival items).
+	field_rules = {5: "VS", 79: "Defense"}
+	revive_fields = (79,)
 	hunt_fields = (1,)
 	files["FFieldDatabin"] = table([[("readInt", no), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", name), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readUtf8Len1", "Map/field01"),
 		("readUtf8Len1", ""), ("readShort", vs_rules[field_rules.get(no, "NORMAL")]), ("readByte", field_types[kind]), ("readShort", 100), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readByte", 0), ("readBool", 0), ("readBool", 0),
-		("readByte", 1), ("readByte", 0), ("readBool", 1), ("readBool", 1), ("readInt", 0), ("readByte", 0), ("readShort", 0),
+		("readByte", 1), ("readByte", int(no in revive_fields)), ("readBool", 1), ("readBool", 1), ("readInt", 0), ("readByte", 0), ("readShort", 0),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", no in hunt_fields)] for no, name, kind in ((1, "Meadow", "Normal"),
 		(MY_ROOM_FIELD, "My Room", "Normal"), (MY_ROOM_EDIT_FIELD, "My Room (edit)", "Normal"), (GUILD_ROOM_FIELD, "Guild Room", "Normal"),
 		(GUILD_ROOM_EDIT_FIELD, "Guild Room (edit)", "Normal"), (PAID_BOSS_FIELD, "Boss Arena", "PAID_BOSS"),
-		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal")) + LARGE_ROOM_FIELDS
+		(5, "Arena", "Normal"), (20002, "Mine", "Normal"), (77, "Trial Tower 1F", "Normal"), (78, "Trial Tower Rewards", "Normal"), (79, "Gate Defense Field", "Normal")) + LARGE_ROOM_FIELDS
 		+ BATTLE_FIELDS],
 		version=14)
 	# The pickup events (PickupEventData's reader, version 3): event 1, in English, shown all along to
@@ -909,8 +917,8 @@ def loader_tables(files):
 	"""Issue 41 (h41a): the tables of the first-commit loaders joined to the start, each in its
 	reader's layout."""
 	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
-	# profile's opens help book 1, the black list's help book 2.
-	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)]])
+	# profile's opens help book 1, the black list's help book 2; the skill window's (16) help book 1 (issue 58).
+	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)], [("readByte", 16), ("readByte", 1)]])
 	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
 	# guide's (shop 9), the page the web shop's login sends the player on to.
 	files["NNPCUrlDatabin"] = table([[("readInt", 9), ("readUtf8Len1", "event/index.html")]])
@@ -1426,6 +1434,22 @@ JOB_TEXTS = [
 	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
 	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
 	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
+	# issue 58: the buttons of the growth and bag windows: the third job unlock's OK, the reincarnation
+	# confirmation's shop button (the cost item's name), the reincarnation count's title and OK, the pet
+	# window's box (the pets held), shop, preview, status and stroll buttons (a pet taken or none), the pet
+	# viewer's reset, the pet food choice's bag-or-garage and equipment effect buttons, the food
+	# confirmation's cancel, the item preview's tabs, the bag's page, the multi-use window's use and back, the
+	# destroy bag detail's destroy, the revival item bag's close and decide and the crafting material detail's
+	# select and back
+	("3187", "Unlock"), ("TEXTMESSAGE_REINCARNATION_ITEM_ACSHOP_BUTTON", "Buy {0}"),
+	("ST_PROPERTY_REINCARNATION", "Reincarnations"), ("ST_OK_00", "OK"),
+	("3904", "Pet Box ({0})"), ("3907", "Shop"), ("3908", "Preview"), ("3909", "Status"), ("3910", "Change Pet"),
+	("3913", "Take a Pet"), ("UI_LB_RESET_LABEL", "Reset"),
+	("TEXT_1624", "Bag"), ("TEXT_1625", "Garage"), ("TEXT_1701", "Off"), ("TEXT_1702", "On"), ("eStr_BtnNameCancel", "Cancel"),
+	("TD_PreviewWindow_Detail", "Detail"), ("TD_PreviewWindow_BtnAva", "Avatar"), ("COMMON_PAGE", "Page "),
+	("UiParts217", "Use"), ("UiParts1", "Back"),
+	("INDIVIDUALITEMDESTROYDETAILWINDOW_003", "Destroy"), ("SRITEM_CLOSE", "Close"), ("SRITEM_DECIDE_BUTTON", "Decide"),
+	("MaterialSelect_Window_Select_Label", "Select"), ("MaterialSelect_Window_Back_Label", "Back"),
 	# options: the voice pack choice's title, buttons and its no-voice entry
 	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
 	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
