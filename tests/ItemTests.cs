@@ -560,7 +560,8 @@ public class ItemTests
 	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
 	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
 	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
-	/// Its close, tapped first, returns to the smith's menu.
+	/// Its close, tapped first, returns to the smith's menu, whose close gives the field back; the ore
+	/// choice's close returns to the grant; its shop button opens the AC shop, whose back returns to it.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -590,12 +591,20 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Smith");
+				// (a touch comes after the menu's first frame, which starts its status check)
+				EngineLoop.Step();
 				// The grant's close returns to the upgrade menu, which opens it again.
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
 				CharacterTests.Tap<ElementGranrWindow>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() == null, 2000, 5));
+				// The menu's close (its label "Close") gives the field back; the smith touched again.
+				CharacterTests.Tap<UpgradeUISelectMenu>("CloseButton", menu =>
+					Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() == null && !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
+				FieldSession.Visit("Smith");
+				EngineLoop.Step();
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -603,6 +612,21 @@ public class ItemTests
 				Assert.Equal(2, names.Length);
 				Assert.StartsWith("Bronze Sword", names[0]);
 				Assert.StartsWith("Cloth Shirt", names[1]);
+				// Its shop button (its label "Shop") opens the AC shop, whose back returns to it.
+				CharacterTests.Tap<ElementGranrWindow>("ShopButton", window =>
+					Assert.Equal("Shop", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_ShopButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null && ConnectingDialogBase.Inst == null && !AcShopManager.Inst.IsClick, 3000, 5));
+				FieldSession.Press("BackFlame");
+				FieldSession.Press("ButtonYes");
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
+					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				// The ore choice's close (its label "Close") returns to the grant, whose ore button opens it again.
+				CharacterTests.Tap<ElementGranrItemSelectWindow>("CloseButton", select =>
+					Assert.Equal("Close", Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() == null, 2000, 5));
 				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
 					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
