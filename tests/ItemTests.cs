@@ -414,7 +414,8 @@ public class ItemTests
 	/// Job 28: the smith touched on the field opens the upgrade menu, whose upgrade button opens the
 	/// upgrade screen, which shows none of its windows while it loads, then the choice of the
 	/// equipment worn alone, a bar for each part; the part with the shirt picked, the bag's wolf fangs
-	/// chosen as its material and confirmed send the shirt's upgrade with the fangs.
+	/// chosen as its material and confirmed send the shirt's upgrade with the fangs. The part choice's
+	/// close returns to the smith's menu; the confirmation's cancel returns to the materials chosen.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuUpgradesTheEquipmentPicked()
@@ -462,6 +463,13 @@ public class ItemTests
 					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
 				Assert.Equal(new UiPanelControl[] { select }, shown());
 				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
+				// Its close returns to the smith's menu, whose upgrade button opens it again.
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst == null && UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
+				EngineLoop.Step();
+				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null && (select = Array.Find(shown(), w => w is EQUpgradeSelectWindow) as EQUpgradeSelectWindow) != null
+					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
 
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
 				Taps.Press(top.gameObject);
@@ -481,7 +489,15 @@ public class ItemTests
 				Taps.Press(CharacterTests.Part(count, "Compound_button"));
 				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
 				Taps.Press(CharacterTests.Part(materials, "OKButton"));
-				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton");
+				// The confirmation's cancel (its label "Cancel") returns to the materials chosen; its
+				// OK (its label "Upgrade") asks.
+				CharacterTests.Tap<EQUpgradeCheckWindow>("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
+				Taps.Press(CharacterTests.Part(materials, "OKButton"));
+				// (a tap comes after the window's first frame, which labels its buttons)
+				EngineLoop.Step();
+				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton", check => Assert.Equal(new[] { "Upgrade", "Cancel" },
+					Array.ConvertAll(new[] { "m_OKButtonLabel", "m_CancelButtonLabel" }, name => Array.Find(check.GetComponentsInChildren<UILabel>(), label => label.name == name).text)));
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => upgraded != 0, 2000, 5));
 				Assert.Equal(201L, upgraded);

@@ -1433,8 +1433,10 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
-	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons
+	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons,
 	("BTN_CLOSE", "Close"), ("COMMON_CLOSE", "Close"), ("INFORMATION_WINDOW_SHOP", "Shop"),
+	# the upgrade's confirmation's OK and cancel buttons
+	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
 	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
