@@ -359,6 +359,7 @@ public class ItemTests
 	/// Job 28: the smith touched on the field opens the upgrade menu; its type enhance button opens
 	/// the type enhance screen on the equipment worn (the shirt on the top), whose type chosen (the
 	/// shipped enhance 7, to the shipped race, at no cost) and confirmed sends the shirt's type enhance.
+	/// The confirmation's and the type list's closes step back, and the equipment choice's ends it.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuEnhancesTheTypeOfTheEquipmentWorn()
@@ -398,10 +399,27 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
 					&& Array.Exists(typeMenu.GetComponentsInChildren<UILabel>(true), label => label.name == "m_rightTitleLabel" && label.text != string.Empty), 2000, 5));
 				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("E_SellButtonBack");
+				// The confirmation's close (its label "Close") returns to the type list, whose close
+				// returns to the equipment; the shirt and the type chosen again (each list fills in its
+				// next frame).
+				EngineLoop.Step();
+				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("PageBackButton", confirm =>
+					Assert.Equal("Close", Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("CloseButton", types =>
+					Assert.Equal("Close", Array.Find(types.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => shirt.gameObject.activeInHierarchy && !typeMenu.gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(shirt.gameObject);
+				EngineLoop.Step(2);
+				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("E_SellButtonBack");
 				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
 				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
 				Assert.Equal(201L, enhanced);
 				Assert.Equal(7, enhanceType);
+				// Its notice's OK returns to the equipment, whose close (its label "Close") ends the type enhance.
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				CharacterTests.Tap<EquipTypeEnhanceItemSelectMenu>("Button", items =>
+					Assert.Equal("Close", Array.Find(items.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceManager>() == null, 2000, 5));
 			}
 			finally
 			{

@@ -1437,6 +1437,8 @@ JOB_TEXTS = [
 	("BTN_CLOSE", "Close"), ("COMMON_CLOSE", "Close"), ("INFORMATION_WINDOW_SHOP", "Shop"),
 	# the upgrade's confirmation's OK and cancel buttons
 	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
+	# the type enhance's equipment choice's, type choice's and confirmation's close buttons
+	("SE_COMMON_CLOSE", "Close"), ("ID_CLOSE", "Close"), ("CLOSE_S", "Close"),
 	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
