@@ -537,7 +537,8 @@ public class ItemTests
 	/// Job 28 (evolution): the smith's evolution button opens the evolution menu, which offers the
 	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
-	/// confirmation's send the sword's evolution by recipe 50.
+	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
+	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists.
 	/// </summary>
 	[Fact]
 	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
@@ -572,16 +573,44 @@ public class ItemTests
 				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
 				BarBase sword = offered[0];
 				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
+				// Its bag-or-garage button (its label "Bag") shows the garage's list, empty, and in turn
+				// the crystal case's, the element case's and the bag's again.
+				Func<string> list = () => Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_buttonLabel_BagOrGrage").text;
+				Func<BarBase[]> items = () => Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo != 0);
+				Assert.Equal("Bag", list());
+				var shown = new List<string>();
+				for (int i = 0; i < 4; i++)
+				{
+					FieldSession.Press("ButtonLabel");
+					EngineLoop.Step();
+					shown.Add(list() + " " + items().Length);
+				}
+				Assert.Equal(new[] { "Garage 0", "Crystal case 0", "Element case 0", "Bag 1" }, shown);
+				sword = items()[0];
 				Taps.Press(sword.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("DecideButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("EvolveButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				// The confirmation's cancel (its label "Cancel") returns to the evolution, which asks again.
+				EngineLoop.Step();
+				Assert.Equal("Cancel", Array.Find(evolution.m_ConfirmMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_CancelButtonLabel").text);
+				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "CancelButton"));
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				FieldSession.Press("EvolveButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
 				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(50, recipe);
 				Assert.Equal(103L, used[0]);
+				// The server made no item: the failure's close (its label "OK") returns to the equipment choice.
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_FailMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("OK", Array.Find(evolution.m_FailMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
+				// (once the bag read again after the evolution has come)
+				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
+				Taps.Press(CharacterTests.Part(evolution.m_FailMenu, "CloseButton"));
+				Assert.True(EngineLoop.StepUntil(() => select.gameObject.activeInHierarchy && !evolution.m_FailMenu.gameObject.activeInHierarchy, 2000, 5));
 			}
 			finally
 			{
@@ -782,8 +811,8 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
-	/// case entry opens the case menu, whose crystal case button opens the crystal case, and its close
-	/// button closes both; the raid challenge clerk's case menu's element case button opens the
+	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
+	/// case, and its close button closes both; the raid challenge clerk's case menu's element case button opens the
 	/// element case, after its first-time notice of an empty case.
 	/// </summary>
 	[Fact]
@@ -793,6 +822,11 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
 		{
+			// Its close (its label "Close") closes it; opened again.
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
+			CharacterTests.Tap<CaseSelectMenu>("CloseButton", menu =>
+				Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>() is CrystalCaseSelectMenu crystal
@@ -945,8 +979,9 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
-	/// sword worn tapped opens its change confirmation, whose level unlimit button, with the unlimit
-	/// stone in the bag, opens the unlimit window; its OK offers the stone, whose OK sends the sword's
+	/// sword worn tapped opens its change confirmation (its cancel returns to the weapons), whose level
+	/// unlimit button, with the unlimit stone in the bag, opens the unlimit window; its OK offers the
+	/// stone (the choice's back returns to it), whose OK sends the sword's
 	/// unlimit with the stone. The server takes the stone, and the same button, with no unlimit item
 	/// in the bag, opens the AC shop on the level unlimit gacha.
 	/// </summary>
@@ -980,7 +1015,19 @@ public class ItemTests
 				Taps.Press(sword.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
+				// Its cancel (its label "Cancel") returns to the weapons; the sword tapped again.
+				Assert.Equal("Cancel", Array.Find(conform.GetComponentsInChildren<UILabel>(), label => label.name == "m_CancelLabel").text);
+				Taps.Press(CharacterTests.Part(conform, "NoButton"));
+				Assert.True(EngineLoop.StepUntil(() => !conform.gameObject.activeInHierarchy && sword.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
+				Taps.Press(sword.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
 				Taps.Press(CharacterTests.Part(conform, "LvUnlimitButton"));
+				// The stone's choice's back (its label "Close") returns to the unlimit window, whose OK offers it again.
+				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
+				EngineLoop.Step();
+				CharacterTests.Tap<EquipLvUnlimitItemSelectWindow>("Back_Button", stones =>
+					Assert.Equal("Close", Array.Find(stones.GetComponentsInChildren<UILabel>(), label => label.name == "m_BackButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipLvUnlimitItemSelectWindow>() == null, 2000, 5));
 				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
 				// The unlimit command: the sword and the stone; the server takes the stone.
 				string unlimited = null;

@@ -1439,6 +1439,16 @@ JOB_TEXTS = [
 	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
 	# the type enhance's equipment choice's, type choice's and confirmation's close buttons
 	("SE_COMMON_CLOSE", "Close"), ("ID_CLOSE", "Close"), ("CLOSE_S", "Close"),
+	# the case menu's close button
+	("MenuWinClose", "Close"),
+	# the evolution's confirmation's cancel, its results' close, its material choice's OK and back, its
+	# equipment choice's bag-or-garage button (the list it shows: bag, element case, garage, crystal case)
+	("Btn_Cancel", "Cancel"), ("TABLE_ID_SYSTEM_NO_3", "OK"), ("T_UI_OK_BUTTON", "OK"), ("T_UI_BACK_BUTTON", "Back"),
+	("BAG", "Bag"), ("MENU_ELEMENT", "Element case"), ("VEHICLE", "Garage"), ("CLOTHING", "Crystal case"),
+	# the equip change confirmation's cancel and the level unlimit item choice's back
+	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
+	# the element case's store and restore choices' decide and bag-or-garage buttons, the crystal case's restore
+	("5461", "Decide"), ("1624", "Switch"), ("4440", "Restore"),
 	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
