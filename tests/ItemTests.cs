@@ -1732,4 +1732,49 @@ public class ItemTests
 			EngineLoop.Platform = null;
 		}
 	}
+
+	/// <summary>
+	/// Job 28 (evolution broker): the broker touched on the field opens its bag on the bag's items,
+	/// twelve unworn (eleven fangs and a sword), ten a page: its next and back page buttons turn the
+	/// pages; its category button opens the categories, whose weapons list the sword alone; its close
+	/// closes it.
+	/// </summary>
+	[Fact]
+	public void EvolutionBrokersBagPagesAndSortsTheBag()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			for (int i = 0; i < 11; i++) bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 110 + i, itemNo = 6001, itemCount = 1 });
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			try
+			{
+				FieldSession.Visit("Evolution Broker");
+				EvolutionBagWindow window = null;
+				Func<int> bars = () => window.GetComponentsInChildren<ItemInfoBar>().Length;
+				Func<string, string> label = (name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name).text;
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EvolutionBagWindow>()) != null && bars() == 10 && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("Page 1/2", label("m_PageLabel"));
+				FieldSession.Press("NextPageButton");
+				Assert.True(EngineLoop.StepUntil(() => bars() == 2, 2000, 5));
+				Assert.Equal("Page 2/2", label("m_PageLabel"));
+				FieldSession.Press("BackPageButton");
+				Assert.True(EngineLoop.StepUntil(() => bars() == 10, 2000, 5));
+				// The category button (its label "All") opens the categories; the weapons chosen.
+				Assert.Equal("All", label("m_CategoryButtonLabel"));
+				FieldSession.Press("CategoryButton");
+				CategoryBar weapons = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapons = Array.Find(window.GetComponentsInChildren<CategoryBar>(), bar => bar.CategoryName == "Weapons")) != null, 2000, 5));
+				Taps.Press(weapons.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => bars() == 1 && label("m_CategoryButtonLabel") == "Weapons", 2000, 5));
+				Assert.StartsWith("Bronze Sword", window.GetComponentInChildren<ItemInfoBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EvolutionBagWindow>() == null, 2000, 5));
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
 }

@@ -1449,6 +1449,9 @@ JOB_TEXTS = [
 	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
 	# the element case's store and restore choices' decide and bag-or-garage buttons, the crystal case's restore
 	("5461", "Decide"), ("1624", "Switch"), ("4440", "Restore"),
+	# the evolution broker's bag's category button (its categories' names) and its page
+	("200", "All"), ("201", "Use"), ("202", "Weapons"), ("203", "Armour"), ("204", "Avatar weapons"),
+	("205", "Avatar armour"), ("206", "Materials"), ("ZSTRING_SYS_PAGE", "Page "),
 	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
