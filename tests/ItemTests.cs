@@ -813,7 +813,10 @@ public class ItemTests
 	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
 	/// case, and its close button closes both; the raid challenge clerk's case menu's element case button opens the
-	/// element case, after its first-time notice of an empty case.
+	/// element case, after its first-time notice of an empty case: its empty place opens the store choice
+	/// (its list button turns to the garage and back), whose decide stores the bag's fangs and whose close
+	/// returns to the case; the fangs' place opens the restore choice, whose close returns and whose
+	/// take-out sends their restore.
 	/// </summary>
 	[Fact]
 	public void CaseMenusOpenTheCrystalAndElementCases()
@@ -834,11 +837,71 @@ public class ItemTests
 			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 
+			// The bag's wolf fangs; the element case (of 50 places) holds what the server stores.
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 110, itemNo = 6001, itemCount = 3 } };
+			var stored = new List<InventoryListResponsePacket.Bag>();
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(stored.Count);
+				foreach (InventoryListResponsePacket.Bag item in stored)
+				{
+					output.WriteLongLong(item.itemUniqueNo);
+					output.WriteInt(item.itemNo);
+					output.WriteInt(item.itemCount);
+				}
+			});
+			long storedUid = 0, restoredUid = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_IN, (BinaryInputStream request) =>
+			{
+				storedUid = request.ReadLongLong();
+				stored.AddRange(bag);
+				bag.Clear();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_OUT, (BinaryInputStream request) =>
+			{
+				restoredUid = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			FieldSession.Visit("Raid Challenge Clerk");
 			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>() is ElementCaseSelectMenu element
-				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ElementCaseSelectMenu element = null;
+			Func<bool, ElementItemInfoBar> place = (empty) => Array.Find(element.GetComponentsInChildren<ElementItemInfoBar>(),
+				bar => bar.Type == ElementItemInfoBar.BarType.ElementItem && (bar.ElementItemInfo.ItemNo == 0) == empty);
+			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null
+				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(true) != null, 2000, 5));
+			// Its empty place opens the store choice on the bag (its list button, "Bag", turns to the
+			// garage and back); its decide stores the fangs, and its close returns to the case.
+			Taps.Press(place(true).gameObject);
+			ElementCaseItemSelectMenu store = null;
+			Func<string, string> storeLabel = (name) => Array.Find(store.GetComponentsInChildren<UILabel>(), label => label.name == name).text;
+			Assert.True(EngineLoop.StepUntil(() => (store = UnityEngine.Object.FindObjectOfType<ElementCaseItemSelectMenu>()) != null && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step();
+			Assert.Equal(new[] { "Cancel", "Bag", "Decide" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_bagOrGarageButtonLabel", "m_okButtonLabel" }, name => storeLabel(name)));
+			FieldSession.Press("changeBagOrGarage");
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Garage" && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("changeBagOrGarage");
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Bag" && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("decide");
+			Assert.True(EngineLoop.StepUntil(() => storedUid != 0, 2000, 5));
+			Assert.Equal(110L, storedUid);
+			Assert.True(EngineLoop.StepUntil(() => store.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("close");
+			// The fangs' place opens the restore choice, whose close returns to the case; opened
+			// again, its restore takes them out.
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(false) != null, 2000, 5));
+			Taps.Press(place(false).gameObject);
+			CharacterTests.Tap<ElementCaseItemRestoreMenu>("AOk");
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(false) != null, 2000, 5));
+			Taps.Press(place(false).gameObject);
+			EngineLoop.Step();
+			CharacterTests.Tap<ElementCaseItemRestoreMenu>("BOk", restore =>
+				Assert.Equal("Take out", Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == "m_okButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => restoredUid != 0, 2000, 5));
+			Assert.Equal(110L, restoredUid);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1775,6 +1838,45 @@ public class ItemTests
 			{
 				ServerInfo.currentServerInfo = null;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (crystal case): the raid challenge clerk's case menu's crystal case lists the sword
+	/// that the case holds, by its name read from its detail, and its place opens the restore choice
+	/// on it, its back and take-out buttons labelled.
+	/// </summary>
+	[Fact]
+	public void CrystalCaseListsTheSwordItHoldsAndOffersItsRestore()
+	{
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
+		{
+			// The case holds the sword; its detail is read for its bar.
+			var crystals = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(crystals.Count);
+				foreach (InventoryListResponsePacket.Bag item in crystals)
+				{
+					output.WriteLongLong(item.itemUniqueNo);
+					output.WriteInt(item.itemNo);
+					output.WriteInt(item.itemCount);
+				}
+			});
+			AnswerItemDetails(session.Server, 103);
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			CrystalCaseSelectMenu crystal = null;
+			CrystalItemInfoBar sword = null;
+			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+				&& (sword = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem && bar.CrystalItemInfo != null && bar.CrystalItemInfo.ItemNo == 1001)) != null, 2000, 5));
+			Assert.StartsWith("Bronze Sword", sword.GetComponent<ItemBarBase>().NameLabel.text);
+			Taps.Press(sword.gameObject);
+			CrystalCaseItemRestoreMenu restore = null;
+			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.Equal(new[] { "Cancel", "Take out" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_okButtonLabel" }, name => Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 }

@@ -1447,8 +1447,8 @@ JOB_TEXTS = [
 	("BAG", "Bag"), ("MENU_ELEMENT", "Element case"), ("VEHICLE", "Garage"), ("CLOTHING", "Crystal case"),
 	# the equip change confirmation's cancel and the level unlimit item choice's back
 	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
-	# the element case's store and restore choices' decide and bag-or-garage buttons, the crystal case's restore
-	("5461", "Decide"), ("1624", "Switch"), ("4440", "Restore"),
+	# the element case's store choice's decide and bag-or-garage buttons, the cases' restore choices' take-out
+	("5461", "Decide"), ("1624", "Bag"), ("1625", "Garage"), ("4441", "Take out"),
 	# the evolution broker's bag's category button (its categories' names) and its page
 	("200", "All"), ("201", "Use"), ("202", "Weapons"), ("203", "Armour"), ("204", "Avatar weapons"),
 	("205", "Avatar armour"), ("206", "Materials"), ("ZSTRING_SYS_PAGE", "Page "),

@@ -254,7 +254,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 			}
 			CrystalCaseManager.CrystalItemInfo loadInfo = m_CrystalItemMetaList[meta_index] as CrystalCaseManager.CrystalItemInfo;
 			// Bag.Value is read only for real items; blank infos may have no Bag.
-			if (loadInfo != null && !loadInfo.isEmptyItemInfo && loadInfo.ItemNo != 0)
+			if (loadInfo != null && loadInfo.ItemNo != 0)
 			{
 				yield return CrystalCaseManager.inst.GetItemUniqueInfo(delegate(bool enable, ItemInfoWeaponResponsePacket wepPacket, ItemInfoClothingResponsePacket clothPacket)
 				{
@@ -317,8 +317,14 @@ public class CrystalCaseSelectMenu : UiPanelControl
 		m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(delegate(ItemBarBase bar, int idx)
 		{
 			bar.SetItem(crystalItemInfo.Bag.Value);
-			bar.SetWeaponUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.WeaponInfo);
-			bar.SetClothUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.ClothInfo);
+			if (crystalItemInfo.WeaponInfo != null)
+			{
+				bar.SetWeaponUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.WeaponInfo);
+			}
+			if (crystalItemInfo.ClothInfo != null)
+			{
+				bar.SetClothUniqueInfo(crystalItemInfo.Bag.Value, crystalItemInfo.ClothInfo);
+			}
 			bar.SetItemIconEnable(isEnable: true);
 			bar.gameObject.name = "CrystalBar" + bar_index + "_" + bar.gameObject.name;
 			bar.gameObject.AddComponent<CrystalItemInfoBar>().CrystalItemInfo = crystalItemInfo;
