@@ -873,18 +873,18 @@ public class ItemTests
 				bar => bar.Type == ElementItemInfoBar.BarType.ElementItem && (bar.ElementItemInfo.ItemNo == 0) == empty);
 			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null
 				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(true) != null, 2000, 5));
-			// Its empty place opens the store choice on the bag (its list button, "Bag", turns to the
-			// garage and back); its decide stores the fangs, and its close returns to the case.
+			// Its empty place opens the store choice on the bag (its list button, "Garage", turns to the
+			// garage and back to the bag); its decide stores the fangs, and its close returns to the case.
 			Taps.Press(place(true).gameObject);
 			ElementCaseItemSelectMenu store = null;
 			Func<string, string> storeLabel = (name) => Array.Find(store.GetComponentsInChildren<UILabel>(), label => label.name == name).text;
 			Assert.True(EngineLoop.StepUntil(() => (store = UnityEngine.Object.FindObjectOfType<ElementCaseItemSelectMenu>()) != null && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
 			EngineLoop.Step();
-			Assert.Equal(new[] { "Cancel", "Bag", "Decide" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_bagOrGarageButtonLabel", "m_okButtonLabel" }, name => storeLabel(name)));
+			Assert.Equal(new[] { "Cancel", "Garage", "Decide" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_bagOrGarageButtonLabel", "m_okButtonLabel" }, name => storeLabel(name)));
 			FieldSession.Press("changeBagOrGarage");
-			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Garage" && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Bag" && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("changeBagOrGarage");
-			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Bag" && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Garage" && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("decide");
 			Assert.True(EngineLoop.StepUntil(() => storedUid != 0, 2000, 5));
 			Assert.Equal(110L, storedUid);

@@ -1433,7 +1433,7 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
-	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons,
+	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons
 	("BTN_CLOSE", "Close"), ("COMMON_CLOSE", "Close"), ("INFORMATION_WINDOW_SHOP", "Shop"),
 	# the upgrade's confirmation's OK and cancel buttons
 	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
@@ -1448,7 +1448,7 @@ JOB_TEXTS = [
 	# the equip change confirmation's cancel and the level unlimit item choice's back
 	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
 	# the element case's store choice's decide and bag-or-garage buttons, the cases' restore choices' take-out
-	("5461", "Decide"), ("1624", "Bag"), ("1625", "Garage"), ("4441", "Take out"),
+	("5461", "Decide"), ("1624", "Garage"), ("1625", "Bag"), ("4441", "Take out"),
 	# the evolution broker's bag's category button (its categories' names) and its page
 	("200", "All"), ("201", "Use"), ("202", "Weapons"), ("203", "Armour"), ("204", "Avatar weapons"),
 	("205", "Avatar armour"), ("206", "Materials"), ("ZSTRING_SYS_PAGE", "Page "),
