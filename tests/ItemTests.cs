@@ -538,7 +538,8 @@ public class ItemTests
 	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
 	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
-	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists.
+	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists;
+	/// evolved again into the iron sword, the success's close ends the evolution.
 	/// </summary>
 	[Fact]
 	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
@@ -559,7 +560,17 @@ public class ItemTests
 			{
 				recipe = request.ReadInt();
 				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				// The first evolution makes no item, the next the iron sword.
+				bool made = used.Count > 1;
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					if (!made) return;
+					output.WriteInt(50);
+					output.WriteInt(1002);
+					output.WriteShort(1);
+					output.WriteBool(false);
+				};
 			});
 			try
 			{
@@ -611,6 +622,20 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
 				Taps.Press(CharacterTests.Part(evolution.m_FailMenu, "CloseButton"));
 				Assert.True(EngineLoop.StepUntil(() => select.gameObject.activeInHierarchy && !evolution.m_FailMenu.gameObject.activeInHierarchy, 2000, 5));
+				// Evolved again, the server makes the iron sword: the success's close (its label "OK")
+				// ends the evolution.
+				Assert.True(EngineLoop.StepUntil(() => items().Length == 1, 2000, 5));
+				Taps.Press(items()[0].gameObject);
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("DecideButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("EvolveButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_SuccessMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("OK", Array.Find(evolution.m_SuccessMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
+				Taps.Press(CharacterTests.Part(evolution.m_SuccessMenu, "CloseButton"));
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && UnityEngine.Object.FindObjectOfType<EquipEvolutionResultSuccessMenu>() == null, 2000, 5));
 			}
 			finally
 			{
