@@ -538,7 +538,8 @@ public class ItemTests
 	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
 	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
-	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists;
+	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists
+	/// and whose close (tapped first) ends the evolution;
 	/// evolved again into the iron sword, the success's close ends the evolution.
 	/// </summary>
 	[Fact]
@@ -597,6 +598,16 @@ public class ItemTests
 					shown.Add(list() + " " + items().Length);
 				}
 				Assert.Equal(new[] { "Garage 0", "Crystal case 0", "Element case 0", "Bag 1" }, shown);
+				// Its close (its label "Close") ends the evolution; the smith's evolution button opens it again.
+				Assert.Equal("Close", Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_close_button_label").text);
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && select == null, 2000, 5));
+				FieldSession.Visit("Smith");
+				EngineLoop.Step();
+				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
+					&& select.gameObject.activeInHierarchy && items().Length == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
+				evolution = EquipEvolutionMenuManager.Inst;
 				sword = items()[0];
 				Taps.Press(sword.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));

@@ -1443,8 +1443,10 @@ JOB_TEXTS = [
 	("MenuWinClose", "Close"),
 	# the evolution's confirmation's cancel, its results' close, its material choice's OK and back, its
 	# equipment choice's bag-or-garage button (the list it shows: bag, element case, garage, crystal case)
+	# and close
 	("Btn_Cancel", "Cancel"), ("TABLE_ID_SYSTEM_NO_3", "OK"), ("T_UI_OK_BUTTON", "OK"), ("T_UI_BACK_BUTTON", "Back"),
 	("BAG", "Bag"), ("MENU_ELEMENT", "Element case"), ("VEHICLE", "Garage"), ("CLOTHING", "Crystal case"),
+	("DETAILWINDOWCLOSE", "Close"),
 	# the equip change confirmation's cancel and the level unlimit item choice's back
 	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
 	# the element case's store choice's decide and bag-or-garage buttons, the cases' restore choices' take-out
