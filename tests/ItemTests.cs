@@ -379,6 +379,7 @@ public class ItemTests
 	/// Job 28: the smith touched on the field opens the upgrade menu; its type enhance button opens
 	/// the type enhance screen on the equipment worn (the shirt on the top), whose type chosen (the
 	/// shipped enhance 7, to the shipped race, at no cost) and confirmed sends the shirt's type enhance.
+	/// The confirmation's and the type list's closes step back, and the equipment choice's ends it.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuEnhancesTheTypeOfTheEquipmentWorn()
@@ -418,10 +419,27 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (typeMenu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceTypeSelectMenu>()) != null
 					&& Array.Exists(typeMenu.GetComponentsInChildren<UILabel>(true), label => label.name == "m_rightTitleLabel" && label.text != string.Empty), 2000, 5));
 				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("E_SellButtonBack");
+				// The confirmation's close (its label "Close") returns to the type list, whose close
+				// returns to the equipment; the shirt and the type chosen again (each list fills in its
+				// next frame).
+				EngineLoop.Step();
+				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("PageBackButton", confirm =>
+					Assert.Equal("Close", Array.Find(confirm.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("CloseButton", types =>
+					Assert.Equal("Close", Array.Find(types.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => shirt.gameObject.activeInHierarchy && !typeMenu.gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(shirt.gameObject);
+				EngineLoop.Step(2);
+				CharacterTests.Tap<EquipTypeEnhanceTypeSelectMenu>("E_SellButtonBack");
 				CharacterTests.Tap<EquipTypeEnhanceConfirmMenu>("OkButton");
 				Assert.True(EngineLoop.StepUntil(() => enhanced != 0, 2000, 5));
 				Assert.Equal(201L, enhanced);
 				Assert.Equal(7, enhanceType);
+				// Its notice's OK returns to the equipment, whose close (its label "Close") ends the type enhance.
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				CharacterTests.Tap<EquipTypeEnhanceItemSelectMenu>("Button", items =>
+					Assert.Equal("Close", Array.Find(items.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceManager>() == null, 2000, 5));
 			}
 			finally
 			{
@@ -434,7 +452,8 @@ public class ItemTests
 	/// Job 28: the smith touched on the field opens the upgrade menu, whose upgrade button opens the
 	/// upgrade screen, which shows none of its windows while it loads, then the choice of the
 	/// equipment worn alone, a bar for each part; the part with the shirt picked, the bag's wolf fangs
-	/// chosen as its material and confirmed send the shirt's upgrade with the fangs.
+	/// chosen as its material and confirmed send the shirt's upgrade with the fangs. The part choice's
+	/// close returns to the smith's menu; the confirmation's cancel returns to the materials chosen.
 	/// </summary>
 	[Fact]
 	public void UpgradeMenuUpgradesTheEquipmentPicked()
@@ -482,6 +501,13 @@ public class ItemTests
 					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
 				Assert.Equal(new UiPanelControl[] { select }, shown());
 				Assert.Equal(new[] { EquipSite.Weapon, EquipSite.Head, EquipSite.Body, EquipSite.Leg }, Array.ConvertAll(parts, bar => bar.EquipSite));
+				// Its close returns to the smith's menu, whose upgrade button opens it again.
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst == null && UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() != null, 2000, 5));
+				EngineLoop.Step();
+				CharacterTests.Tap<UpgradeUISelectMenu>("UpgradeButton");
+				Assert.True(EngineLoop.StepUntil(() => EQUpgradeWindowManager.inst != null && (select = Array.Find(shown(), w => w is EQUpgradeSelectWindow) as EQUpgradeSelectWindow) != null
+					&& (parts = select.GetComponentsInChildren<EQUpgradePartsBar>()).Length == 4, 2000, 5));
 
 				EQUpgradePartsBar top = Array.Find(parts, bar => bar.EquipSite == EquipSite.Body);
 				Taps.Press(top.gameObject);
@@ -501,7 +527,15 @@ public class ItemTests
 				Taps.Press(CharacterTests.Part(count, "Compound_button"));
 				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
 				Taps.Press(CharacterTests.Part(materials, "OKButton"));
-				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton");
+				// The confirmation's cancel (its label "Cancel") returns to the materials chosen; its
+				// OK (its label "Upgrade") asks.
+				CharacterTests.Tap<EQUpgradeCheckWindow>("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => materials.gameObject.activeInHierarchy && materials.MaterialList.Count == 1, 2000, 5));
+				Taps.Press(CharacterTests.Part(materials, "OKButton"));
+				// (a tap comes after the window's first frame, which labels its buttons)
+				EngineLoop.Step();
+				CharacterTests.Tap<EQUpgradeCheckWindow>("OKButton", check => Assert.Equal(new[] { "Upgrade", "Cancel" },
+					Array.ConvertAll(new[] { "m_OKButtonLabel", "m_CancelButtonLabel" }, name => Array.Find(check.GetComponentsInChildren<UILabel>(), label => label.name == name).text)));
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => upgraded != 0, 2000, 5));
 				Assert.Equal(201L, upgraded);
@@ -523,7 +557,10 @@ public class ItemTests
 	/// Job 28 (evolution): the smith's evolution button opens the evolution menu, which offers the
 	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
-	/// confirmation's send the sword's evolution by recipe 50.
+	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
+	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists
+	/// and whose close (tapped first) ends the evolution;
+	/// evolved again into the iron sword, the success's close ends the evolution.
 	/// </summary>
 	[Fact]
 	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
@@ -544,7 +581,17 @@ public class ItemTests
 			{
 				recipe = request.ReadInt();
 				for (int i = request.ReadByte(); i > 0; i--) used.Add(request.ReadLongLong());
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				// The first evolution makes no item, the next the iron sword.
+				bool made = used.Count > 1;
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					if (!made) return;
+					output.WriteInt(50);
+					output.WriteInt(1002);
+					output.WriteShort(1);
+					output.WriteBool(false);
+				};
 			});
 			try
 			{
@@ -558,16 +605,68 @@ public class ItemTests
 				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
 				BarBase sword = offered[0];
 				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
+				// Its bag-or-garage button (its label "Bag") shows the garage's list, empty, and in turn
+				// the crystal case's, the element case's and the bag's again.
+				Func<string> list = () => Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_buttonLabel_BagOrGrage").text;
+				Func<BarBase[]> items = () => Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo != 0);
+				Assert.Equal("Bag", list());
+				var shown = new List<string>();
+				for (int i = 0; i < 4; i++)
+				{
+					FieldSession.Press("ButtonLabel");
+					EngineLoop.Step();
+					shown.Add(list() + " " + items().Length);
+				}
+				Assert.Equal(new[] { "Garage 0", "Crystal case 0", "Element case 0", "Bag 1" }, shown);
+				// Its close (its label "Close") ends the evolution; the smith's evolution button opens it again.
+				Assert.Equal("Close", Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_close_button_label").text);
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && select == null, 2000, 5));
+				FieldSession.Visit("Smith");
+				EngineLoop.Step();
+				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
+					&& select.gameObject.activeInHierarchy && items().Length == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
+				evolution = EquipEvolutionMenuManager.Inst;
+				sword = items()[0];
 				Taps.Press(sword.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("DecideButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("EvolveButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				// The confirmation's cancel (its label "Cancel") returns to the evolution, which asks again.
+				EngineLoop.Step();
+				Assert.Equal("Cancel", Array.Find(evolution.m_ConfirmMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_CancelButtonLabel").text);
+				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "CancelButton"));
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				FieldSession.Press("EvolveButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
 				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(50, recipe);
 				Assert.Equal(103L, used[0]);
+				// The server made no item: the failure's close (its label "OK") returns to the equipment choice.
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_FailMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("OK", Array.Find(evolution.m_FailMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
+				// (once the bag read again after the evolution has come)
+				Assert.True(EngineLoop.StepUntil(() => !NetManager.inst.FindPacketTask(typeof(InventoryListResponsePacket)), 2000, 5));
+				Taps.Press(CharacterTests.Part(evolution.m_FailMenu, "CloseButton"));
+				Assert.True(EngineLoop.StepUntil(() => select.gameObject.activeInHierarchy && !evolution.m_FailMenu.gameObject.activeInHierarchy, 2000, 5));
+				// Evolved again, the server makes the iron sword: the success's close (its label "OK")
+				// ends the evolution.
+				Assert.True(EngineLoop.StepUntil(() => items().Length == 1, 2000, 5));
+				Taps.Press(items()[0].gameObject);
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("DecideButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("EvolveButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_SuccessMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("OK", Array.Find(evolution.m_SuccessMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
+				Taps.Press(CharacterTests.Part(evolution.m_SuccessMenu, "CloseButton"));
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && UnityEngine.Object.FindObjectOfType<EquipEvolutionResultSuccessMenu>() == null, 2000, 5));
 			}
 			finally
 			{
@@ -580,7 +679,8 @@ public class ItemTests
 	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
 	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
 	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
-	/// Its close, tapped first, returns to the smith's menu.
+	/// Its close, tapped first, returns to the smith's menu, whose close gives the field back; the ore
+	/// choice's close returns to the grant; its shop button opens the AC shop, whose back returns to it.
 	/// </summary>
 	[Fact]
 	public void ElementGrantGivesTheSwordTheOresElement()
@@ -610,12 +710,20 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Smith");
+				// (a touch comes after the menu's first frame, which starts its status check)
+				EngineLoop.Step();
 				// The grant's close returns to the upgrade menu, which opens it again.
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
 				CharacterTests.Tap<ElementGranrWindow>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() == null, 2000, 5));
+				// The menu's close (its label "Close") gives the field back; the smith touched again.
+				CharacterTests.Tap<UpgradeUISelectMenu>("CloseButton", menu =>
+					Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeUISelectMenu>() == null && !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
+				FieldSession.Visit("Smith");
+				EngineLoop.Step();
 				CharacterTests.Tap<UpgradeUISelectMenu>("ElementGranrButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrWindow>() is ElementGranrWindow window
 					&& window.GetComponentsInChildren<ItemInfoBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -623,6 +731,21 @@ public class ItemTests
 				Assert.Equal(2, names.Length);
 				Assert.StartsWith("Bronze Sword", names[0]);
 				Assert.StartsWith("Cloth Shirt", names[1]);
+				// Its shop button (its label "Shop") opens the AC shop, whose back returns to it.
+				CharacterTests.Tap<ElementGranrWindow>("ShopButton", window =>
+					Assert.Equal("Shop", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_ShopButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst != null && AcShopManager.Inst._AcShopTopWindow != null && ConnectingDialogBase.Inst == null && !AcShopManager.Inst.IsClick, 3000, 5));
+				FieldSession.Press("BackFlame");
+				FieldSession.Press("ButtonYes");
+				Assert.True(EngineLoop.StepUntil(() => AcShopManager.Inst == null, 2000, 5));
+				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
+					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				// The ore choice's close (its label "Close") returns to the grant, whose ore button opens it again.
+				CharacterTests.Tap<ElementGranrItemSelectWindow>("CloseButton", select =>
+					Assert.Equal("Close", Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() == null, 2000, 5));
 				CharacterTests.Tap<ElementGranrWindow>(GameConstants.ComponentAttribute.ELEMENT_GRANR_USED_ITEM_BUTTON);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementGranrItemSelectWindow>() is ElementGranrItemSelectWindow select
 					&& select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -744,9 +867,12 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
-	/// case entry opens the case menu, whose crystal case button opens the crystal case, and its close
-	/// button closes both; the raid challenge clerk's case menu's element case button opens the
-	/// element case, after its first-time notice of an empty case.
+	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
+	/// case, and its close button closes both; the raid challenge clerk's case menu's element case button opens the
+	/// element case, after its first-time notice of an empty case: its empty place opens the store choice
+	/// (its list button turns to the garage and back), whose decide stores the bag's fangs and whose close
+	/// returns to the case; the fangs' place opens the restore choice, whose close returns and whose
+	/// take-out sends their restore.
 	/// </summary>
 	[Fact]
 	public void CaseMenusOpenTheCrystalAndElementCases()
@@ -755,6 +881,11 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
 		{
+			// Its close (its label "Close") closes it; opened again.
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
+			CharacterTests.Tap<CaseSelectMenu>("CloseButton", menu =>
+				Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>() is CrystalCaseSelectMenu crystal
@@ -762,11 +893,71 @@ public class ItemTests
 			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 
+			// The bag's wolf fangs; the element case (of 50 places) holds what the server stores.
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 110, itemNo = 6001, itemCount = 3 } };
+			var stored = new List<InventoryListResponsePacket.Bag>();
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(stored.Count);
+				foreach (InventoryListResponsePacket.Bag item in stored)
+				{
+					output.WriteLongLong(item.itemUniqueNo);
+					output.WriteInt(item.itemNo);
+					output.WriteInt(item.itemCount);
+				}
+			});
+			long storedUid = 0, restoredUid = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_IN, (BinaryInputStream request) =>
+			{
+				storedUid = request.ReadLongLong();
+				stored.AddRange(bag);
+				bag.Clear();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_OUT, (BinaryInputStream request) =>
+			{
+				restoredUid = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			FieldSession.Visit("Raid Challenge Clerk");
 			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>() is ElementCaseSelectMenu element
-				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			ElementCaseSelectMenu element = null;
+			Func<bool, ElementItemInfoBar> place = (empty) => Array.Find(element.GetComponentsInChildren<ElementItemInfoBar>(),
+				bar => bar.Type == ElementItemInfoBar.BarType.ElementItem && (bar.ElementItemInfo.ItemNo == 0) == empty);
+			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null
+				&& element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(true) != null, 2000, 5));
+			// Its empty place opens the store choice on the bag (its list button, "Garage", turns to the
+			// garage and back to the bag); its decide stores the fangs, and its close returns to the case.
+			Taps.Press(place(true).gameObject);
+			ElementCaseItemSelectMenu store = null;
+			Func<string, string> storeLabel = (name) => Array.Find(store.GetComponentsInChildren<UILabel>(), label => label.name == name).text;
+			Assert.True(EngineLoop.StepUntil(() => (store = UnityEngine.Object.FindObjectOfType<ElementCaseItemSelectMenu>()) != null && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step();
+			Assert.Equal(new[] { "Cancel", "Garage", "Decide" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_bagOrGarageButtonLabel", "m_okButtonLabel" }, name => storeLabel(name)));
+			FieldSession.Press("changeBagOrGarage");
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Bag" && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("changeBagOrGarage");
+			Assert.True(EngineLoop.StepUntil(() => storeLabel("m_bagOrGarageButtonLabel") == "Garage" && store.GetComponentsInChildren<ItemBarBase>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("decide");
+			Assert.True(EngineLoop.StepUntil(() => storedUid != 0, 2000, 5));
+			Assert.Equal(110L, storedUid);
+			Assert.True(EngineLoop.StepUntil(() => store.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("close");
+			// The fangs' place opens the restore choice, whose close returns to the case; opened
+			// again, its restore takes them out.
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(false) != null, 2000, 5));
+			Taps.Press(place(false).gameObject);
+			CharacterTests.Tap<ElementCaseItemRestoreMenu>("AOk");
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(false) != null, 2000, 5));
+			Taps.Press(place(false).gameObject);
+			EngineLoop.Step();
+			CharacterTests.Tap<ElementCaseItemRestoreMenu>("BOk", restore =>
+				Assert.Equal("Take out", Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == "m_okButtonLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => restoredUid != 0, 2000, 5));
+			Assert.Equal(110L, restoredUid);
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -907,8 +1098,9 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
-	/// sword worn tapped opens its change confirmation, whose level unlimit button, with the unlimit
-	/// stone in the bag, opens the unlimit window; its OK offers the stone, whose OK sends the sword's
+	/// sword worn tapped opens its change confirmation (its cancel returns to the weapons), whose level
+	/// unlimit button, with the unlimit stone in the bag, opens the unlimit window; its OK offers the
+	/// stone (the choice's back returns to it), whose OK sends the sword's
 	/// unlimit with the stone. The server takes the stone, and the same button, with no unlimit item
 	/// in the bag, opens the AC shop on the level unlimit gacha.
 	/// </summary>
@@ -942,7 +1134,19 @@ public class ItemTests
 				Taps.Press(sword.gameObject);
 				EquipChangeConformWindow conform = null;
 				Assert.True(EngineLoop.StepUntil(() => (conform = UnityEngine.Object.FindObjectOfType<EquipChangeConformWindow>()) != null && window.AllowClick, 2000, 5));
+				// Its cancel (its label "Cancel") returns to the weapons; the sword tapped again.
+				Assert.Equal("Cancel", Array.Find(conform.GetComponentsInChildren<UILabel>(), label => label.name == "m_CancelLabel").text);
+				Taps.Press(CharacterTests.Part(conform, "NoButton"));
+				Assert.True(EngineLoop.StepUntil(() => !conform.gameObject.activeInHierarchy && sword.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
+				Taps.Press(sword.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => conform.gameObject.activeInHierarchy && window.AllowClick, 2000, 5));
 				Taps.Press(CharacterTests.Part(conform, "LvUnlimitButton"));
+				// The stone's choice's back (its label "Close") returns to the unlimit window, whose OK offers it again.
+				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
+				EngineLoop.Step();
+				CharacterTests.Tap<EquipLvUnlimitItemSelectWindow>("Back_Button", stones =>
+					Assert.Equal("Close", Array.Find(stones.GetComponentsInChildren<UILabel>(), label => label.name == "m_BackButtonLabel").text));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipLvUnlimitItemSelectWindow>() == null, 2000, 5));
 				CharacterTests.Tap<EquipLvUnlimitWindow>("button_ok");
 				// The unlimit command: the sword and the stone; the server takes the stone.
 				string unlimited = null;
@@ -1694,6 +1898,90 @@ public class ItemTests
 			FieldSession.Press("m_ItemBuyButton");
 			Assert.True(EngineLoop.StepUntil(() => used != 0, 2000, 5));
 			Assert.Equal(201L, used);
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (evolution broker): the broker touched on the field opens its bag on the bag's items,
+	/// twelve unworn (eleven fangs and a sword), ten a page: its next and back page buttons turn the
+	/// pages; its category button opens the categories, whose weapons list the sword alone; its close
+	/// closes it.
+	/// </summary>
+	[Fact]
+	public void EvolutionBrokersBagPagesAndSortsTheBag()
+	{
+		using (var session = new FieldSession())
+		{
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			for (int i = 0; i < 11; i++) bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 110 + i, itemNo = 6001, itemCount = 1 });
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
+			try
+			{
+				FieldSession.Visit("Evolution Broker");
+				EvolutionBagWindow window = null;
+				Func<int> bars = () => window.GetComponentsInChildren<ItemInfoBar>().Length;
+				Func<string, string> label = (name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name).text;
+				Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<EvolutionBagWindow>()) != null && bars() == 10 && !ConnectingDialogBase.IsExist, 2000, 5));
+				Assert.Equal("Page 1/2", label("m_PageLabel"));
+				FieldSession.Press("NextPageButton");
+				Assert.True(EngineLoop.StepUntil(() => bars() == 2, 2000, 5));
+				Assert.Equal("Page 2/2", label("m_PageLabel"));
+				FieldSession.Press("BackPageButton");
+				Assert.True(EngineLoop.StepUntil(() => bars() == 10, 2000, 5));
+				// The category button (its label "All") opens the categories; the weapons chosen.
+				Assert.Equal("All", label("m_CategoryButtonLabel"));
+				FieldSession.Press("CategoryButton");
+				CategoryBar weapons = null;
+				Assert.True(EngineLoop.StepUntil(() => (weapons = Array.Find(window.GetComponentsInChildren<CategoryBar>(), bar => bar.CategoryName == "Weapons")) != null, 2000, 5));
+				Taps.Press(weapons.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => bars() == 1 && label("m_CategoryButtonLabel") == "Weapons", 2000, 5));
+				Assert.StartsWith("Bronze Sword", window.GetComponentInChildren<ItemInfoBar>().transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("CloseButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EvolutionBagWindow>() == null, 2000, 5));
+			}
+			finally
+			{
+				ServerInfo.currentServerInfo = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Job 28 (crystal case): the raid challenge clerk's case menu's crystal case lists the sword
+	/// that the case holds, by its name read from its detail, and its place opens the restore choice
+	/// on it, its back and take-out buttons labelled.
+	/// </summary>
+	[Fact]
+	public void CrystalCaseListsTheSwordItHoldsAndOffersItsRestore()
+	{
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
+		{
+			// The case holds the sword; its detail is read for its bar.
+			var crystals = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(crystals.Count);
+				foreach (InventoryListResponsePacket.Bag item in crystals)
+				{
+					output.WriteLongLong(item.itemUniqueNo);
+					output.WriteInt(item.itemNo);
+					output.WriteInt(item.itemCount);
+				}
+			});
+			AnswerItemDetails(session.Server, 103);
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			CrystalCaseSelectMenu crystal = null;
+			CrystalItemInfoBar sword = null;
+			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+				&& (sword = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem && bar.CrystalItemInfo != null && bar.CrystalItemInfo.ItemNo == 1001)) != null, 2000, 5));
+			Assert.StartsWith("Bronze Sword", sword.GetComponent<ItemBarBase>().NameLabel.text);
+			Taps.Press(sword.gameObject);
+			CrystalCaseItemRestoreMenu restore = null;
+			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.Equal(new[] { "Cancel", "Take out" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_okButtonLabel" }, name => Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			ServerInfo.currentServerInfo = null;
 		}
 	}
 }

@@ -1459,6 +1459,27 @@ JOB_TEXTS = [
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
+	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons
+	("BTN_CLOSE", "Close"), ("COMMON_CLOSE", "Close"), ("INFORMATION_WINDOW_SHOP", "Shop"),
+	# the upgrade's confirmation's OK and cancel buttons
+	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
+	# the type enhance's equipment choice's, type choice's and confirmation's close buttons
+	("SE_COMMON_CLOSE", "Close"), ("ID_CLOSE", "Close"), ("CLOSE_S", "Close"),
+	# the case menu's close button
+	("MenuWinClose", "Close"),
+	# the evolution's confirmation's cancel, its results' close, its material choice's OK and back, its
+	# equipment choice's bag-or-garage button (the list it shows: bag, element case, garage, crystal case)
+	# and close
+	("Btn_Cancel", "Cancel"), ("TABLE_ID_SYSTEM_NO_3", "OK"), ("T_UI_OK_BUTTON", "OK"), ("T_UI_BACK_BUTTON", "Back"),
+	("BAG", "Bag"), ("MENU_ELEMENT", "Element case"), ("VEHICLE", "Garage"), ("CLOTHING", "Crystal case"),
+	("DETAILWINDOWCLOSE", "Close"),
+	# the equip change confirmation's cancel and the level unlimit item choice's back
+	("1372", "Cancel"), ("WORD_CLOSE", "Close"),
+	# the element case's store choice's decide and bag-or-garage buttons, the cases' restore choices' take-out
+	("5461", "Decide"), ("1624", "Garage"), ("1625", "Bag"), ("4441", "Take out"),
+	# the evolution broker's bag's category button (its categories' names) and its page
+	("200", "All"), ("201", "Use"), ("202", "Weapons"), ("203", "Armour"), ("204", "Avatar weapons"),
+	("205", "Avatar armour"), ("206", "Materials"), ("ZSTRING_SYS_PAGE", "Page "),
 	# the restore's done text and its cancel (RestorationDeletedCharacterController), the
 	# death panel and its count-downs' seconds (ReturnHomePointDialogControl), the quest progress
 	# panel's titles (UGUI.ProgressPanel) and the quest confirmation's, with its refusals' reasons
