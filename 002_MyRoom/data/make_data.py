@@ -910,7 +910,7 @@ def loader_tables(files):
 	reader's layout."""
 	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
 	# profile's opens help book 1, the black list's help book 2.
-	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)]])
+	files["CContentInviteDatabin"] = table([[("readByte", 15), ("readByte", 1)], [("readByte", 25), ("readByte", 2)]])
 	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
 	# guide's (shop 9), the page the web shop's login sends the player on to.
 	files["NNPCUrlDatabin"] = table([[("readInt", 9), ("readUtf8Len1", "event/index.html")]])
