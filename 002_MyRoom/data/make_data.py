@@ -1492,6 +1492,22 @@ JOB_TEXTS = [
 	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
 	# the mail menu's attached mail button and its compose window's close
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
+	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
+	# windows: the friend menu's close and notification buttons and the search's back; the black list
+	# search's sort and back buttons, its detail's register, report and back buttons and its report's
+	# OK and cancel; the multi-post confirmation's send and cancel; the notice mail's receive, delete
+	# and close; the profile's league result button; the collection book's register, bookmark, search
+	# and setting buttons (the setting's three choices) and its search's back and search buttons
+	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
+	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"),
+	("OPC_BLACK_LIST_DETAIL_REGIST", "Block"), ("OPC_BLACK_LIST_DETAIL_REPORT", "Report"), ("DLG_BACK", "Back"),
+	("ANTIFRIEND_TITLE", "Report"), ("ANTIFRIEND_CANCEL_BUTTON", "Cancel"),
+	("STRING_TABLE_2491", "Send"), ("STRING_TABLE_2", "Cancel"),
+	("MAIL_WINDOW_TEXT_REWARD_BUTTON", "Receive"), ("TABLE_MAIL_WINDOW_DELETE", "Delete"), ("TABLE_MAIL_WINDOW_CLOSE", "Close"),
+	("PROFILE_WINDOW_LEAGUE_RESULT_BUTTON_LABEL", "League results"),
+	("ST_COMMON_DATA3667", "Register"), ("ST_COMMON_DATA3666", "Bookmark"), ("ST_COMMON_DATA1886", "Search"),
+	("ST_COMMON_DATA3668", "Public"), ("ST_COMMON_DATA3669", "Friends only"), ("ST_COMMON_DATA3670", "Private"),
+	("Back", "Back"), ("Search", "Search"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
