@@ -1494,12 +1494,13 @@ JOB_TEXTS = [
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
 	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
 	# windows: the friend menu's close and notification buttons and the search's back; the black list
-	# search's sort and back buttons, its detail's register, report and back buttons and its report's
+	# search's sort and back buttons (and its row when no one is found), its detail's register, report
+	# and back buttons and its report's
 	# OK and cancel; the multi-post confirmation's send and cancel; the notice mail's receive, delete
 	# and close; the profile's league result button; the collection book's register, bookmark, search
 	# and setting buttons (the setting's three choices) and its search's back and search buttons
 	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
-	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"),
+	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"), ("NO_APPLICABLE", "No one found."),
 	("OPC_BLACK_LIST_DETAIL_REGIST", "Block"), ("OPC_BLACK_LIST_DETAIL_REPORT", "Report"), ("DLG_BACK", "Back"),
 	("ANTIFRIEND_TITLE", "Report"), ("ANTIFRIEND_CANCEL_BUTTON", "Cancel"),
 	("STRING_TABLE_2491", "Send"), ("STRING_TABLE_2", "Cancel"),
