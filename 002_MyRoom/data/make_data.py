@@ -1509,6 +1509,9 @@ JOB_TEXTS = [
 	("ST_COMMON_DATA3667", "Register"), ("ST_COMMON_DATA3666", "Bookmark"), ("ST_COMMON_DATA1886", "Search"),
 	("ST_COMMON_DATA3668", "Public"), ("ST_COMMON_DATA3669", "Friends only"), ("ST_COMMON_DATA3670", "Private"),
 	("Back", "Back"), ("Search", "Search"),
+	# the achievement list's filter (all, not reached, reached) and back buttons
+	("INFO_TITLE_ACHIEVEMENT_CATEGORY_ALL", "All"), ("INFO_TITLE_ACHIEVEMENT_CATEGORY_NON", "Not reached"),
+	("INFO_TITLE_ACHIEVEMENT_CATEGORY_LOCK", "Reached"), ("INFO_TITLE_ACHIEVEMENT_BACK", "Back"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),

@@ -248,8 +248,8 @@ public class AchievementCategoryMenu : UiPanelControl
         UpdateActiveGoogleAchieveButton();
 
         // The menu is hidden while the category window is open. OK reloads the list from the
-        // server, CONFIRM_OK rebuilds the bars from the data already held, and CLOSE closes this
-        // menu too.
+        // server, Cancel (its back) rebuilds the bars from the data already held, and Close closes
+        // this menu too.
         this.gameObject.SetActive(false);
         return AchievementResult.Create((GameConstants.WindowResult res) =>
         {
@@ -259,7 +259,7 @@ public class AchievementCategoryMenu : UiPanelControl
                 UpdateActiveGoogleAchieveButton();
                 StartCoroutine(InfoUpdate());
             }
-            else if (res == GameConstants.WindowResult.OK)
+            else if (res == GameConstants.WindowResult.Cancel)
             {
                 this.gameObject.SetActive(true);
                 UpdateActiveGoogleAchieveButton();
