@@ -369,8 +369,8 @@ public class PartyInfoWindow : UiPanelControl
 			if(res)
 			{
 				CommonUtilBase.StartCoroutine(PartyInfoUpdate());
-				gameObject.SetActive(true);
 			}
+			gameObject.SetActive(true);
 			m_Collider.enabled = false;
 		}, select_kind);
 		memberSelectWindow.SetInfo(MemberInfo.playerNo, MemberInfo.name, gameObject);
