@@ -1493,13 +1493,19 @@ JOB_TEXTS = [
 	# the mail menu's attached mail button and its compose window's close
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
 	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
-	# windows: the friend menu's close and notification buttons and the search's back; the black list
-	# search's sort and back buttons (and its row when no one is found), its detail's register, report
-	# and back buttons and its report's
-	# OK and cancel; the multi-post confirmation's send and cancel; the notice mail's receive, delete
-	# and close; the profile's league result button; the collection book's register, bookmark, search
-	# and setting buttons (the setting's three choices) and its search's back and search buttons
+	# windows: the friend menu's close and notification buttons and the search's back; the friend
+	# profile's buttons and its removal's confirmation and notice; the black list search's sort and
+	# back buttons (and its row when no one is found), its detail's register, report and back buttons
+	# and its report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's
+	# receive, delete and close; the profile's league result button; the collection book's register,
+	# bookmark, search and setting buttons (the setting's three choices) and its search's back and
+	# search buttons
 	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
+	("ST_ORG_REQUEST", "Invite to party"), ("ST_FRD_APPLY", "Friend request"), ("ST_FRD_REMOVE", "Remove"),
+	("ST_INVITATION", "Invite"), ("ST_ACHIEVE", "Achievements"), ("ST_LEAGUE_RESULT_WINDOW", "League results"),
+	("ST_BACK", "Back"), ("ST_MYROOM", "My room"),
+	("ST_CONFIRM", "Confirm"), ("ST_FRD_REMOVE_CONFIRM", "Remove {0} from your friends?"),
+	("ST_FRD_REMOVE_MESSAGE", "{0} is no longer your friend."),
 	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"), ("NO_APPLICABLE", "No one found."),
 	("OPC_BLACK_LIST_DETAIL_REGIST", "Block"), ("OPC_BLACK_LIST_DETAIL_REPORT", "Report"), ("DLG_BACK", "Back"),
 	("ANTIFRIEND_TITLE", "Report"), ("ANTIFRIEND_CANCEL_BUTTON", "Cancel"),
