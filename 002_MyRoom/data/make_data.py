@@ -1518,6 +1518,8 @@ JOB_TEXTS = [
 	# the achievement list's filter (all, not reached, reached) and back buttons
 	("INFO_TITLE_ACHIEVEMENT_CATEGORY_ALL", "All"), ("INFO_TITLE_ACHIEVEMENT_CATEGORY_NON", "Not reached"),
 	("INFO_TITLE_ACHIEVEMENT_CATEGORY_LOCK", "Reached"), ("INFO_TITLE_ACHIEVEMENT_BACK", "Back"),
+	# another player's achievements: its title and close button, and a category's list's resume button
+	("title_opsc_main", "Achievements"), ("achieve_detail_close", "Close"), ("DAILOG_RESUME", "Back"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),

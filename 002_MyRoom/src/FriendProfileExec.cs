@@ -798,6 +798,8 @@ public class FriendProfileExec
 		{
 			CommonUtilBase.SetActiveRecursively(this.gameObject, false);
 			AchievementOpcCategoryMenu.Create((res) => {
+				// The achievements menu hid the HUD, which the friend menu (the only kind with this button) leaves shown.
+				UIManager.MainUIVisible = true;
 				CommonUtilBase.SetActiveRecursively(this.gameObject, true);
 				SetWindow();
 			},m_playerNo);
