@@ -1496,7 +1496,7 @@ JOB_TEXTS = [
 	# windows: the friend menu's close and notification buttons and the search's back; the friend
 	# profile's buttons and its removal's confirmation and notice; the black list search's sort and
 	# back buttons (and its row when no one is found), its detail's register, report and back buttons
-	# and its report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's
+	# (the register's question, its buttons and its notice) and its report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's
 	# receive, delete and close; the profile's league result and close buttons; the collection book's
 	# register, bookmark, search and setting buttons (the setting's three choices) and its search's
 	# back and search buttons
@@ -1507,6 +1507,8 @@ JOB_TEXTS = [
 	("ST_CONFIRM", "Confirm"), ("ST_FRD_REMOVE_CONFIRM", "Remove {0} from your friends?"),
 	("ST_FRD_REMOVE_MESSAGE", "{0} is no longer your friend."),
 	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"), ("NO_APPLICABLE", "No one found."),
+	("DIALOG_AGAIN_Q", "Confirm"), ("BLACKLIST_ANNOUNCE_RELEASE", "Add {0} to your blacklist?"), ("BUTTON_YES", "Yes"), ("BUTTON_NO", "No"),
+	("BLACKLIST_REGIST_COMPLETE_TITLE", "Blacklist"), ("BLACKLIST_REGIST_COMPLETE", "{0} is on your blacklist now."),
 	("OPC_BLACK_LIST_DETAIL_REGIST", "Block"), ("OPC_BLACK_LIST_DETAIL_REPORT", "Report"), ("DLG_BACK", "Back"),
 	("ANTIFRIEND_TITLE", "Report"), ("ANTIFRIEND_CANCEL_BUTTON", "Cancel"),
 	("STRING_TABLE_2491", "Send"), ("STRING_TABLE_2", "Cancel"),
