@@ -1497,7 +1497,8 @@ JOB_TEXTS = [
 	# profile's buttons and its removal's confirmation and notice; the black list search's sort and
 	# back buttons (and its row when no one is found), its detail's register, report and back buttons
 	# (the register's question, its buttons and its notice) and its report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's
-	# receive, delete and close; the profile's league result and close buttons; the collection book's
+	# receive, delete and close; the profile's league result and close buttons and its name history's
+	# notice when there is none; the collection book's
 	# register, bookmark, search and setting buttons (the setting's three choices) and its search's
 	# back and search buttons
 	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
@@ -1514,6 +1515,7 @@ JOB_TEXTS = [
 	("STRING_TABLE_2491", "Send"), ("STRING_TABLE_2", "Cancel"),
 	("MAIL_WINDOW_TEXT_REWARD_BUTTON", "Receive"), ("TABLE_MAIL_WINDOW_DELETE", "Delete"), ("TABLE_MAIL_WINDOW_CLOSE", "Close"),
 	("PROFILE_WINDOW_LEAGUE_RESULT_BUTTON_LABEL", "League results"), ("PROFILE_WINDOW_CLOSE", "Close"),
+	("CHANGE_NAME_HISTORY_TITLE", "Name history"), ("CHANGE_NAME_NULL_TEXT", "The name has never been changed."),
 	("ST_COMMON_DATA3667", "Register"), ("ST_COMMON_DATA3666", "Bookmark"), ("ST_COMMON_DATA1886", "Search"),
 	("ST_COMMON_DATA3668", "Public"), ("ST_COMMON_DATA3669", "Friends only"), ("ST_COMMON_DATA3670", "Private"),
 	("Back", "Back"), ("Search", "Search"),
