@@ -1494,19 +1494,20 @@ JOB_TEXTS = [
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
 	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
 	# windows: the friend menu's close and notification buttons and the search's back; the friend
-	# profile's buttons and its removal's confirmation and notice; the black list search's sort and
-	# back buttons (and its row when no one is found), its detail's register, report and back buttons
-	# (the register's question, its buttons and its notice) and its report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's
-	# receive, delete and close; the profile's league result and close buttons and its name history's
-	# notice when there is none; the collection book's
-	# register, bookmark, search and setting buttons (the setting's three choices) and its search's
-	# back and search buttons
+	# profile's buttons and its removal's confirmation and notice; the black list's close and search
+	# buttons, its search's sort and back buttons (and its row when no one is found), its detail's
+	# register, report and back buttons (the register's question, its buttons and its notice) and its
+	# report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's receive,
+	# delete and close; the profile's league result and close buttons and its name history's notice
+	# when there is none; the collection book's register, bookmark, search and setting buttons (the
+	# setting's three choices) and its search's back and search buttons
 	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
 	("ST_ORG_REQUEST", "Invite to party"), ("ST_FRD_APPLY", "Friend request"), ("ST_FRD_REMOVE", "Remove"),
 	("ST_INVITATION", "Invite"), ("ST_ACHIEVE", "Achievements"), ("ST_LEAGUE_RESULT_WINDOW", "League results"),
 	("ST_BACK", "Back"), ("ST_MYROOM", "My room"),
 	("ST_CONFIRM", "Confirm"), ("ST_FRD_REMOVE_CONFIRM", "Remove {0} from your friends?"),
 	("ST_FRD_REMOVE_MESSAGE", "{0} is no longer your friend."),
+	("BlackList_Main_Close", "Close"), ("BlackList_Main_Search_Btn", "Search"),
 	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"), ("NO_APPLICABLE", "No one found."),
 	("DIALOG_AGAIN_Q", "Confirm"), ("BLACKLIST_ANNOUNCE_RELEASE", "Add {0} to your blacklist?"), ("BUTTON_YES", "Yes"), ("BUTTON_NO", "No"),
 	("BLACKLIST_REGIST_COMPLETE_TITLE", "Blacklist"), ("BLACKLIST_REGIST_COMPLETE", "{0} is on your blacklist now."),
