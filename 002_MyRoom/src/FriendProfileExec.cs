@@ -797,9 +797,10 @@ public class FriendProfileExec
 		if (name == AchieveButtonObj.name)
 		{
 			CommonUtilBase.SetActiveRecursively(this.gameObject, false);
+			// The achievements menu hides the HUD; it is put back as it was when the menu closes.
+			bool hud = UIManager.MainUIVisible;
 			AchievementOpcCategoryMenu.Create((res) => {
-				// The achievements menu hid the HUD, which the friend menu (the only kind with this button) leaves shown.
-				UIManager.MainUIVisible = true;
+				UIManager.MainUIVisible = hud;
 				CommonUtilBase.SetActiveRecursively(this.gameObject, true);
 				SetWindow();
 			},m_playerNo);
