@@ -918,7 +918,7 @@ def loader_tables(files):
 	reader's layout."""
 	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
 	# profile's opens help book 1, the black list's help book 2; the skill window's (16) help book 1 (issue 58).
-	files["CContentInviteDatabin"] = table([[("readByte", 14), ("readByte", 1)], [("readByte", 24), ("readByte", 2)], [("readByte", 16), ("readByte", 1)]])
+	files["CContentInviteDatabin"] = table([[("readByte", 15), ("readByte", 1)], [("readByte", 25), ("readByte", 2)], [("readByte", 16), ("readByte", 1)]])
 	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
 	# guide's (shop 9), the page the web shop's login sends the player on to.
 	files["NNPCUrlDatabin"] = table([[("readInt", 9), ("readUtf8Len1", "event/index.html")]])
@@ -1545,6 +1545,39 @@ JOB_TEXTS = [
 	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
 	# the mail menu's attached mail button and its compose window's close
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
+	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
+	# windows: the friend menu's close and notification buttons and the search's back; the friend
+	# profile's buttons and its removal's confirmation and notice; the black list's close and search
+	# buttons, its search's sort and back buttons (and its row when no one is found), its detail's
+	# register, report and back buttons (the register's question, its buttons and its notice) and its
+	# report's OK and cancel; the multi-post confirmation's send and cancel; the notice mail's receive,
+	# delete and close; the profile's league result and close buttons and its name history's notice
+	# when there is none; the collection book's register, bookmark, search and setting buttons (the
+	# setting's three choices) and its search's back and search buttons
+	("ST_FRIEND_CLOSE", "Close"), ("ST_FRIEND_NOTICE", "Notify"), ("UI_BACK_BUTTON", "Back"),
+	("ST_ORG_REQUEST", "Invite to party"), ("ST_FRD_APPLY", "Friend request"), ("ST_FRD_REMOVE", "Remove"),
+	("ST_INVITATION", "Invite"), ("ST_ACHIEVE", "Achievements"), ("ST_LEAGUE_RESULT_WINDOW", "League results"),
+	("ST_BACK", "Back"), ("ST_MYROOM", "My room"),
+	("ST_CONFIRM", "Confirm"), ("ST_FRD_REMOVE_CONFIRM", "Remove {0} from your friends?"),
+	("ST_FRD_REMOVE_MESSAGE", "{0} is no longer your friend."),
+	("BlackList_Main_Close", "Close"), ("BlackList_Main_Search_Btn", "Search"),
+	("SORT_BRANCH_1", "Newest"), ("PREVIOUS_PAGE", "Back"), ("NO_APPLICABLE", "No one found."),
+	("DIALOG_AGAIN_Q", "Confirm"), ("BLACKLIST_ANNOUNCE_RELEASE", "Add {0} to your blacklist?"), ("BUTTON_YES", "Yes"), ("BUTTON_NO", "No"),
+	("BLACKLIST_REGIST_COMPLETE_TITLE", "Blacklist"), ("BLACKLIST_REGIST_COMPLETE", "{0} is on your blacklist now."),
+	("OPC_BLACK_LIST_DETAIL_REGIST", "Block"), ("OPC_BLACK_LIST_DETAIL_REPORT", "Report"), ("DLG_BACK", "Back"),
+	("ANTIFRIEND_TITLE", "Report"), ("ANTIFRIEND_CANCEL_BUTTON", "Cancel"),
+	("STRING_TABLE_2491", "Send"), ("STRING_TABLE_2", "Cancel"),
+	("MAIL_WINDOW_TEXT_REWARD_BUTTON", "Receive"), ("TABLE_MAIL_WINDOW_DELETE", "Delete"), ("TABLE_MAIL_WINDOW_CLOSE", "Close"),
+	("PROFILE_WINDOW_LEAGUE_RESULT_BUTTON_LABEL", "League results"), ("PROFILE_WINDOW_CLOSE", "Close"),
+	("CHANGE_NAME_HISTORY_TITLE", "Name history"), ("CHANGE_NAME_NULL_TEXT", "The name has never been changed."),
+	("ST_COMMON_DATA3667", "Register"), ("ST_COMMON_DATA3666", "Bookmark"), ("ST_COMMON_DATA1886", "Search"),
+	("ST_COMMON_DATA3668", "Public"), ("ST_COMMON_DATA3669", "Friends only"), ("ST_COMMON_DATA3670", "Private"),
+	("Back", "Back"), ("Search", "Search"),
+	# the achievement list's filter (all, not reached, reached) and back buttons
+	("INFO_TITLE_ACHIEVEMENT_CATEGORY_ALL", "All"), ("INFO_TITLE_ACHIEVEMENT_CATEGORY_NON", "Not reached"),
+	("INFO_TITLE_ACHIEVEMENT_CATEGORY_LOCK", "Reached"), ("INFO_TITLE_ACHIEVEMENT_BACK", "Back"),
+	# another player's achievements: its title and close button, and a category's list's resume button
+	("title_opsc_main", "Achievements"), ("achieve_detail_close", "Close"), ("DAILOG_RESUME", "Back"),
 	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),

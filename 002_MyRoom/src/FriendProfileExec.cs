@@ -797,7 +797,10 @@ public class FriendProfileExec
 		if (name == AchieveButtonObj.name)
 		{
 			CommonUtilBase.SetActiveRecursively(this.gameObject, false);
+			// The achievements menu hides the HUD; it is put back as it was when the menu closes.
+			bool hud = UIManager.MainUIVisible;
 			AchievementOpcCategoryMenu.Create((res) => {
+				UIManager.MainUIVisible = hud;
 				CommonUtilBase.SetActiveRecursively(this.gameObject, true);
 				SetWindow();
 			},m_playerNo);
