@@ -1294,6 +1294,7 @@ JOB_TEXTS = [
 	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
 	("M38_1083", "\nName: {0}"), ("M38_1084", "Met"), ("M38_1085", "Not met"), ("M38_1086", ""),
 	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
+	("CategoryAll", "All"), ("CategorySword", "Swords"), ("CategoryArmor", "Armor"), ("CategoryCloak", "Cloaks"),
 	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
 	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
 	("qp_error_quest_jump_notproper", "You cannot join this rescue."), ("qp_error_quest_jump_notresource", "The quest's data is not downloaded."),

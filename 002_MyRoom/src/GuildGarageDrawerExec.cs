@@ -217,6 +217,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
 
         //使い回しをリストから削除する
         DeleteBar();
+        m_equipBarList.Clear();
 
         //作り直し
         startCount = (numPage - 1) * maxBarCount;
@@ -263,8 +264,8 @@ public class GuildGarageDrawerExec : MonoBehaviour
                 //アクティブ化、情報更新
                 bar.InfoUpdate();
 
-                // Keyed by the item's unique ID; the dictionary is cleared before each full reload
-                // and each resort.
+                // Keyed by the item's unique ID; the dictionary is cleared with the bars before each
+                // page is made.
                 m_equipBarList.Add(in_itemInfo.m_itemUniqueID, bar);
 
                 bar.EquipMarkActiveChange(true, false);
