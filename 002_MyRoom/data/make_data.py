@@ -1246,6 +1246,11 @@ JOB_TEXTS = [
 	("GuildGuardian_FacilitiesButton", "Facilities"), ("SubWindow_Close", "Close"), ("GuildGuardian_EvolutionButton", "Evolution"),
 	("GuildGuardian_StatusButton", "Status"), ("GS_llc02_011", "Items Needed"), ("GS_llc02_012", "Choose a guardian to hire."),
 	("GS_llc02_013", "Deliver its items, then hire it."),
+	# the guardian cage's buttons, and its appointment's and discharge's confirmations and results (yes and no on them)
+	("SYSTEM_BASTION01_12", "Status"), ("SYSTEM_BASTION01_11", "Preview"), ("SYSTEM_GUILD_GUARDIAN_10", "Raise"),
+	("SYSTEM_GUILD_GUARDIAN_11", "Appoint"), ("SYSTEM_GUILD_GUARDIAN_12", "Discharge"), ("SYSTEM_GUILD_GUARDIAN_28", "Make {0} the guild's guardian?"),
+	("SYSTEM_GUILD_GUARDIAN_29", "{0} is the guild's guardian now."), ("SYSTEM_GUILD_GUARDIAN_30", "Let {0} go?"),
+	("SYSTEM_GUILD_GUARDIAN_31", "{0} was let go."), ("SHOP_13", "Yes"), ("SHOP_14", "No"),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
