@@ -1251,6 +1251,9 @@ JOB_TEXTS = [
 	("SYSTEM_GUILD_GUARDIAN_11", "Appoint"), ("SYSTEM_GUILD_GUARDIAN_12", "Discharge"), ("SYSTEM_GUILD_GUARDIAN_28", "Make {0} the guild's guardian?"),
 	("SYSTEM_GUILD_GUARDIAN_29", "{0} is the guild's guardian now."), ("SYSTEM_GUILD_GUARDIAN_30", "Let {0} go?"),
 	("SYSTEM_GUILD_GUARDIAN_31", "{0} was let go."), ("SHOP_13", "Yes"), ("SHOP_14", "No"),
+	# the guardian's raise window's and status-up window's buttons
+	("war_general_level_up", "Level Up"), ("war_general_status_up", "Status Up"), ("sc_comment_0000", "Close"),
+	("GUARDIAN_23", "OK"), ("CMD_CLOSE", "Close"),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
