@@ -1258,7 +1258,7 @@ JOB_TEXTS = [
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
 	("GUILD_MSG_COMMENT_POST_FAILED", "The comment could not be posted."), ("GUILD_MSG_COMMENT_POST_SUCCESS", "The comment was posted."),
-	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
+	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("CMN_BTN_CLOSE", "Close"), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
 	("GUILD_PERMISSION_NOGOOD", "Not allowed"), ("GUILD_PERMISSION_OK", "Allowed"), ("GUILD_POINT", "Guild points"),
 	("GUILD_POINT_GET_COUNT_TEXT", "Count"), ("GUILD_POINT_GET_NG_CONTENT", "The items could not be supplied."),
 	("GUILD_POINT_GET_NG_TITLE", "Supply failed"), ("GUILD_POINT_GET_OK_CONTENT", "The items were supplied."),
