@@ -1258,7 +1258,10 @@ JOB_TEXTS = [
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
 	("GUILD_MSG_COMMENT_POST_FAILED", "The comment could not be posted."), ("GUILD_MSG_COMMENT_POST_SUCCESS", "The comment was posted."),
-	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("CMN_BTN_CLOSE", "Close"), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
+	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
+	# the bulletin board's close, and the guild recruitment settings' close and enter buttons (the enter's while not
+	# recruiting, and while recruiting)
+	("CMN_BTN_CLOSE", "Close"), ("ST_883", "Close"), ("ST_GUILD_ASIGN_888", "Start recruiting"), ("ST_GUILD_ASIGN_890", "Stop recruiting"),
 	("GUILD_PERMISSION_NOGOOD", "Not allowed"), ("GUILD_PERMISSION_OK", "Allowed"), ("GUILD_POINT", "Guild points"),
 	("GUILD_POINT_GET_COUNT_TEXT", "Count"), ("GUILD_POINT_GET_NG_CONTENT", "The items could not be supplied."),
 	("GUILD_POINT_GET_NG_TITLE", "Supply failed"), ("GUILD_POINT_GET_OK_CONTENT", "The items were supplied."),
@@ -1302,6 +1305,9 @@ JOB_TEXTS = [
 	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
 	("M38_1083", "\nName: {0}"), ("M38_1084", "Met"), ("M38_1085", "Not met"), ("M38_1086", ""),
 	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
+	# the guild dissolving window's conditions, its confirmation and its results
+	("775", "Met"), ("776", "Members other than you remain."), ("778", "Dissolve the Guild"), ("782", "Dissolve {0}?"),
+	("783", "This cannot be undone."), ("784", "{0} was dissolved."), ("785", "Cannot dissolve"), ("786", "The guild could not be dissolved."),
 	("CategoryAll", "All"), ("CategorySword", "Swords"), ("CategoryArmor", "Armor"), ("CategoryCloak", "Cloaks"),
 	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
 	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
