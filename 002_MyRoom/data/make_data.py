@@ -1232,6 +1232,8 @@ JOB_TEXTS = [
 	("GUILD_CLOSE", "Close"), ("GUILD_CREATE", "Make a guild"), ("GUILD_CREATE_BUTTON", "Make"),
 	("GUILD_DEDICATED_MAP_LEFT_TITLE", "Guild Map"), ("GUILD_DEDICATED_MAP_MESSAGE", "Repair the guild's DP here."),
 	("GUILD_DEDICATED_MAP_REPAIR_BUTTON", "Repair"), ("GUILD_DEDICATED_MAP_RIGHT_TITLE", "DP"),
+	# the guild map guide's close button and its repair warning, for a player holding no repair item
+	("WAVE_AREA_CLOSE", "Close"), ("DP_REPAIR_WARINING_CAPTION", "DP Repair"), ("DP_REPAIR_WARINING_1", "You have no item that repairs DP."),
 	("GUILD_DETERMINE_STYLE", "Use this style"), ("GUILD_DISSOLUTION", "Dissolve the guild"),
 	("GUILD_GUARDIAN_FACILITY_DELIVER", "Deliver"), ("GUILD_GUARDIAN_FACILITY_DESC", "Facility"),
 	("GUILD_GUARDIAN_FACILITY_DETAIL", "Details"), ("GUILD_GUARDIAN_FACILITY_LIST", "Facilities"),
