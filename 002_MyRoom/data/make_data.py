@@ -598,6 +598,12 @@ def system_dat():
 	files["GGuildGuardianFacilityDatabin"] = rows_of("GuildGuardianFacilityData.cs", [{"no": 1, "type": 6, "exp_long": 100, "value": 1,
 		"name": "Cage Annex", "text": "Adds a cage for one more guardian.", "facility_no": 1, "rank": 1}])
 	files["GGuildGuardianFacilityExpDatabin"] = rows_of("GuildGuardianFacilityExpData.cs", [{"item_no": 6001, "type": 6, "exp": 10}])
+	# The guild styles (GuildStyleData's reader: number, first effect, name, second effect, description, the
+	# style and level that unlock it, cost a day, fewest and most days): style 1, Hunters, unlocked from the
+	# start, 100 guild points a day for 1 to 7 days.
+	files["GGuildStyleDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readUtf8Len1", "Hunters"), ("readInt", 0),
+		("readUtf8Len1", "Members gain more experience from hunting."), ("readInt", 0), ("readInt", 0), ("readInt", 100),
+		("readInt", 1), ("readInt", 7)]])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);

@@ -650,6 +650,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityExpData = guildGuardianFacilityExpData;
 		return true;
 	}
+	public static bool LoadGuildStyleData(byte[] data) {
+		GuildStyleData guildStyleData = new GuildStyleData();
+		if (!guildStyleData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildStyleData = guildStyleData;
+		return true;
+	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
 		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
 		if (!guildRoomFarmLevelUpData.create(data, data.Length))
