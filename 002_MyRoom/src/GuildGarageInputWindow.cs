@@ -80,7 +80,7 @@ public class GuildGarageInputWindow : UiPanelControl
             pressFlag = isPressed;
             upDownFlag = true;
         }
-        else if (objName == "btnL")
+        else if (objName == "btnLeft")
         {
             pressFlag = isPressed;
             upDownFlag = false;
