@@ -1236,9 +1236,11 @@ JOB_TEXTS = [
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
 	("GUILD_CLEAR_TITLE", "Guild"), ("GUILD_CLEAR_WARNING", "Leave the guild?"), ("GUILD_CLEAR_WARNING_2", "You cannot leave the guild now."),
 	("GUILD_CLOSE", "Close"), ("GUILD_CREATE", "Make a guild"), ("GUILD_CREATE_BUTTON", "Make"),
-	# the guild style detail's use and stop buttons, and its use's confirmation and result
+	# the guild style detail's use and stop buttons, and its use's and stop's confirmations and results
 	("GuildStyle_DetailUseButton", "Use"), ("GuildStyle_UseStopButtonLabel", "Stop"), ("GuildStyle_UseOkButtonYesNoTitle", "Use a Style"),
 	("GuildStyle_UseOkButtonYesNoDescription", "Use {0}?"), ("GuildStyle_UseOkButtonTitle", "Style in use"), ("GuildStyle_UseOkButtonDescription", "{0} is in use now."),
+	("GuildStyle_UseStopButtonYesNoTitle", "Stop the Style"), ("GuildStyle_UseStopButtonYesNoDescription", "Stop {0}?"),
+	("GuildStyle_UseStopButtonTitle", "Style stopped"), ("GuildStyle_UseStopButton", "{0} was stopped."),
 	("GUILD_DEDICATED_MAP_LEFT_TITLE", "Guild Map"), ("GUILD_DEDICATED_MAP_MESSAGE", "Repair the guild's DP here."),
 	("GUILD_DEDICATED_MAP_REPAIR_BUTTON", "Repair"), ("GUILD_DEDICATED_MAP_RIGHT_TITLE", "DP"),
 	# the guild map guide's close button and its repair warning, for a player holding no repair item
