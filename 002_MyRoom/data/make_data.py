@@ -598,6 +598,11 @@ def system_dat():
 	files["GGuildGuardianFacilityDatabin"] = rows_of("GuildGuardianFacilityData.cs", [{"no": 1, "type": 6, "exp_long": 100, "value": 1,
 		"name": "Cage Annex", "text": "Adds a cage for one more guardian.", "facility_no": 1, "rank": 1}])
 	files["GGuildGuardianFacilityExpDatabin"] = rows_of("GuildGuardianFacilityExpData.cs", [{"item_no": 6001, "type": 6, "exp": 10}])
+	# The guardians' levels (GuardianLevelsData's reader: the experience that a level starts from, as the
+	# guardian windows look it up, level, status points to give, experience): level 1 from none, with three
+	# points, and level 2 from 100, with six.
+	files["GGuardianLevelsDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 3), ("readInt", 0)],
+		[("readInt", 100), ("readInt", 2), ("readInt", 6), ("readInt", 100)]])
 	# The guild styles (GuildStyleData's reader: number, first effect, name, second effect, description, the
 	# style and level that unlock it, cost a day, fewest and most days): style 1, Hunters, unlocked from the
 	# start, 100 guild points a day for 1 to 7 days.
@@ -1264,9 +1269,9 @@ JOB_TEXTS = [
 	("SYSTEM_GUILD_GUARDIAN_11", "Appoint"), ("SYSTEM_GUILD_GUARDIAN_12", "Discharge"), ("SYSTEM_GUILD_GUARDIAN_28", "Make {0} the guild's guardian?"),
 	("SYSTEM_GUILD_GUARDIAN_29", "{0} is the guild's guardian now."), ("SYSTEM_GUILD_GUARDIAN_30", "Let {0} go?"),
 	("SYSTEM_GUILD_GUARDIAN_31", "{0} was let go."), ("SHOP_13", "Yes"), ("SHOP_14", "No"),
-	# the guardian's raise window's and status-up window's buttons
+	# the guardian's raise window's, status-up window's and raise confirmation's buttons, and the raise's result
 	("war_general_level_up", "Level Up"), ("war_general_status_up", "Status Up"), ("sc_comment_0000", "Close"),
-	("GUARDIAN_23", "OK"), ("CMD_CLOSE", "Close"),
+	("GUARDIAN_23", "OK"), ("CMD_CLOSE", "Close"), ("GrntRaise", "Raise"), ("GUARDIAN_27", "The guardian was raised."),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),

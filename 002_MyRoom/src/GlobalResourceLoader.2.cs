@@ -650,6 +650,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityExpData = guildGuardianFacilityExpData;
 		return true;
 	}
+	public static bool LoadGuardianLevelsData(byte[] data) {
+		GuardianLevelsData guardianLevelsData = new GuardianLevelsData();
+		if (!guardianLevelsData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guardianLevelsData = guardianLevelsData;
+		return true;
+	}
 	public static bool LoadGuildStyleData(byte[] data) {
 		GuildStyleData guildStyleData = new GuildStyleData();
 		if (!guildStyleData.create(data, data.Length))

@@ -140,6 +140,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadGuildGuardianData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianData"));
         LoadGuildGuardianFacilityData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianFacilityData"));
         LoadGuildGuardianFacilityExpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianFacilityExpData"));
+        LoadGuardianLevelsData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuardianLevelsData"));
         LoadGuildStyleData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildStyleData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));

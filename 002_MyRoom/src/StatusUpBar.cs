@@ -159,8 +159,8 @@ public class StatusUpBar : UiPanelControl
                 // the pool holds.
                 m_AddNowValue += Mathf.Min(StUpWindow.currentStatusPt, value);
                 StUpWindow.currentStatusPt -= (short)(m_AddNowValue - m_NowValue);
-                StUpWindow.UpdateStatusPt();
                 m_NowValue = (short)m_AddNowValue;
+                StUpWindow.UpdateStatusPt();
                 m_statusPtValue = (short)(m_NowValue - m_OriginValue);
                 m_StatusPtInputLabel.text = string.Format("{0}{1}", m_ValueColor, m_statusPtValue);
                 if (m_NowValue >= StUpWindow.STATUS_CAP)
