@@ -603,6 +603,17 @@ def system_dat():
 	files["GGuildGuardianFacilityDatabin"] = rows_of("GuildGuardianFacilityData.cs", [{"no": 1, "type": 6, "exp_long": 100, "value": 1,
 		"name": "Cage Annex", "text": "Adds a cage for one more guardian.", "facility_no": 1, "rank": 1}])
 	files["GGuildGuardianFacilityExpDatabin"] = rows_of("GuildGuardianFacilityExpData.cs", [{"item_no": 6001, "type": 6, "exp": 10}])
+	# The guardians' levels (GuardianLevelsData's reader: the experience that a level starts from, as the
+	# guardian windows look it up, level, status points to give, experience): level 1 from none, with three
+	# points, and level 2 from 100, with six.
+	files["GGuardianLevelsDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 3), ("readInt", 0)],
+		[("readInt", 100), ("readInt", 2), ("readInt", 6), ("readInt", 100)]])
+	# The guild styles (GuildStyleData's reader: number, first effect, name, second effect, description, the
+	# style and level that unlock it, cost a day, fewest and most days): style 1, Hunters, unlocked from the
+	# start, 100 guild points a day for 1 to 7 days.
+	files["GGuildStyleDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readUtf8Len1", "Hunters"), ("readInt", 0),
+		("readUtf8Len1", "Members gain more experience from hunting."), ("readInt", 0), ("readInt", 0), ("readInt", 100),
+		("readInt", 1), ("readInt", 7)]])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -1238,8 +1249,15 @@ JOB_TEXTS = [
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
 	("GUILD_CLEAR_TITLE", "Guild"), ("GUILD_CLEAR_WARNING", "Leave the guild?"), ("GUILD_CLEAR_WARNING_2", "You cannot leave the guild now."),
 	("GUILD_CLOSE", "Close"), ("GUILD_CREATE", "Make a guild"), ("GUILD_CREATE_BUTTON", "Make"),
+	# the guild style detail's use and stop buttons, and its use's and stop's confirmations and results
+	("GuildStyle_DetailUseButton", "Use"), ("GuildStyle_UseStopButtonLabel", "Stop"), ("GuildStyle_UseOkButtonYesNoTitle", "Use a Style"),
+	("GuildStyle_UseOkButtonYesNoDescription", "Use {0}?"), ("GuildStyle_UseOkButtonTitle", "Style in use"), ("GuildStyle_UseOkButtonDescription", "{0} is in use now."),
+	("GuildStyle_UseStopButtonYesNoTitle", "Stop the Style"), ("GuildStyle_UseStopButtonYesNoDescription", "Stop {0}?"),
+	("GuildStyle_UseStopButtonTitle", "Style stopped"), ("GuildStyle_UseStopButton", "{0} was stopped."),
 	("GUILD_DEDICATED_MAP_LEFT_TITLE", "Guild Map"), ("GUILD_DEDICATED_MAP_MESSAGE", "Repair the guild's DP here."),
 	("GUILD_DEDICATED_MAP_REPAIR_BUTTON", "Repair"), ("GUILD_DEDICATED_MAP_RIGHT_TITLE", "DP"),
+	# the guild map guide's close button and its repair warning, for a player holding no repair item
+	("WAVE_AREA_CLOSE", "Close"), ("DP_REPAIR_WARINING_CAPTION", "DP Repair"), ("DP_REPAIR_WARINING_1", "You have no item that repairs DP."),
 	("GUILD_DETERMINE_STYLE", "Use this style"), ("GUILD_DISSOLUTION", "Dissolve the guild"),
 	("GUILD_GUARDIAN_FACILITY_DELIVER", "Deliver"), ("GUILD_GUARDIAN_FACILITY_DESC", "Facility"),
 	("GUILD_GUARDIAN_FACILITY_DETAIL", "Details"), ("GUILD_GUARDIAN_FACILITY_LIST", "Facilities"),
@@ -1254,11 +1272,22 @@ JOB_TEXTS = [
 	("GuildGuardian_FacilitiesButton", "Facilities"), ("SubWindow_Close", "Close"), ("GuildGuardian_EvolutionButton", "Evolution"),
 	("GuildGuardian_StatusButton", "Status"), ("GS_llc02_011", "Items Needed"), ("GS_llc02_012", "Choose a guardian to hire."),
 	("GS_llc02_013", "Deliver its items, then hire it."),
+	# the guardian cage's buttons, and its appointment's and discharge's confirmations and results (yes and no on them)
+	("SYSTEM_BASTION01_12", "Status"), ("SYSTEM_BASTION01_11", "Preview"), ("SYSTEM_GUILD_GUARDIAN_10", "Raise"),
+	("SYSTEM_GUILD_GUARDIAN_11", "Appoint"), ("SYSTEM_GUILD_GUARDIAN_12", "Discharge"), ("SYSTEM_GUILD_GUARDIAN_28", "Make {0} the guild's guardian?"),
+	("SYSTEM_GUILD_GUARDIAN_29", "{0} is the guild's guardian now."), ("SYSTEM_GUILD_GUARDIAN_30", "Let {0} go?"),
+	("SYSTEM_GUILD_GUARDIAN_31", "{0} was let go."), ("SHOP_13", "Yes"), ("SHOP_14", "No"),
+	# the guardian's raise window's, status-up window's and raise confirmation's buttons, and the raise's result
+	("war_general_level_up", "Level Up"), ("war_general_status_up", "Status Up"), ("sc_comment_0000", "Close"),
+	("GUARDIAN_23", "OK"), ("CMD_CLOSE", "Close"), ("GrntRaise", "Raise"), ("GUARDIAN_27", "The guardian was raised."),
 	("GUILD_INVITE_OFFLINE", "That player is offline."), ("GUILD_MEMBER_AUTO_HUNT", "Auto-hunting"),
 	("GUILD_MEMBER_INFO_LOGINDATE", "Last login"), ("GUILD_MEMBER_INFO_OK", "OK"), ("GUILD_MEMBER_INFO_TITLE", "Member"),
 	("GUILD_MEMBER_INFO_TITLE2", "Member Info"), ("GUILD_MEMBER_INFO_TITLE3", "Members"), ("GUILD_MENU_COUNT2", "Members"),
 	("GUILD_MSG_COMMENT_POST_FAILED", "The comment could not be posted."), ("GUILD_MSG_COMMENT_POST_SUCCESS", "The comment was posted."),
 	("GUILD_MSG_NOW_UPDATING", "Updating..."), ("GUILD_MSG_TEXT", "Write a comment (up to {0} letters)"),
+	# the bulletin board's close, and the guild recruitment settings' close and enter buttons (the enter's while not
+	# recruiting, and while recruiting)
+	("CMN_BTN_CLOSE", "Close"), ("ST_883", "Close"), ("ST_GUILD_ASIGN_888", "Start recruiting"), ("ST_GUILD_ASIGN_890", "Stop recruiting"),
 	("GUILD_PERMISSION_NOGOOD", "Not allowed"), ("GUILD_PERMISSION_OK", "Allowed"), ("GUILD_POINT", "Guild points"),
 	("GUILD_POINT_GET_COUNT_TEXT", "Count"), ("GUILD_POINT_GET_NG_CONTENT", "The items could not be supplied."),
 	("GUILD_POINT_GET_NG_TITLE", "Supply failed"), ("GUILD_POINT_GET_OK_CONTENT", "The items were supplied."),
@@ -1302,6 +1331,10 @@ JOB_TEXTS = [
 	("M38_1074", "Guild name"), ("M38_1075", "Guild made"), ("M38_1080", "Make"), ("M38_1081", "Cancel"),
 	("M38_1083", "\nName: {0}"), ("M38_1084", "Met"), ("M38_1085", "Not met"), ("M38_1086", ""),
 	("M38_1087", "The guild could not be made."), ("M38_1088", "Cannot make the guild"), ("STR_GUILD_MEMBERS", "Members"),
+	# the guild dissolving window's conditions, its confirmation and its results
+	("775", "Met"), ("776", "Members other than you remain."), ("778", "Dissolve the Guild"), ("782", "Dissolve {0}?"),
+	("783", "This cannot be undone."), ("784", "{0} was dissolved."), ("785", "Cannot dissolve"), ("786", "The guild could not be dissolved."),
+	("CategoryAll", "All"), ("CategorySword", "Swords"), ("CategoryArmor", "Armor"), ("CategoryCloak", "Cloaks"),
 	("K_HUD_RESCUE_BUTTON", "Rescue"), ("K_HUD_RESCUE_CONFIRM_CONTENT", "Ask for a rescue for this quest?"),
 	("K_RESCUEBOARD_LIST_NONE", "No rescue is asked for now."), ("qp_common_no", "No"),
 	("qp_error_quest_jump_notproper", "You cannot join this rescue."), ("qp_error_quest_jump_notresource", "The quest's data is not downloaded."),
