@@ -2083,19 +2083,32 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
 	/// open for entry, opens the tournament's menu for the player's team that the server gives; its
-	/// entry button shows that team: its leader, points and members against the qualifying rule's
-	/// team size.
+	/// schedule button shows the tournament's periods, and its entry button that team: its leader,
+	/// points and members against the qualifying rule's team size. On the server's qualifying day
+	/// the NPC opens the qualifying menu instead (its ranking and matching windows), and after the
+	/// tournament the finished tournament's menu, each by its buttons.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
 	{
 		// The NPC has no greeting text, so its message window closes at once. The shipped
-		// tournament 5 of the clerk's shop (3), held all along, its qualifying (rule 1, teams of 4)
-		// ahead.
+		// tournament 5 of the clerk's shop (3), held from 2020, its qualifying (rule 1, teams of 4,
+		// 20:00 to 21:00) on 2099-01-01 and 02.
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
+			// The commands: the server's time, first the qualifying's first day at 20:30.
+			DateTime now = new DateTime(2099, 1, 1, 20, 30, 0);
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+				};
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
 			{
 				// Team 4, Reds, led by Mio (2): 120 points, 3 members, not recruiting.
@@ -2108,8 +2121,68 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
+			// The team's 3 battles left, and the ranking: Blues first, Reds second.
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_AFF_TABLE, (output) =>
+			{
+				output.WriteInt(3);
+				output.WriteInt(1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(2);
+				WriteRankingRow(output, 7, "Blues", 150, 1);
+				WriteRankingRow(output, 4, "Reds", 120, 2);
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			Transform preliminary = Shown<OfficialPvPreliminaryMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => preliminary.Find("RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal("3 battles left", preliminary.Find("RemainingLabel").GetComponent<UILabel>().text);
+			// Its ranking button lists the ranking with the team's own row; its back button returns.
+			FieldSession.Press("RankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null, 2000, 5));
+			Transform ranking = Shown<OfficialPvRankingWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => ranking.Find("myRankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal("Reds", ranking.Find("myNameLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its matching button opens the matching window, whose cancel returns to the menu.
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() != null, 2000, 5));
+			FieldSession.Press("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its close ends the clerk's menus.
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// After the tournament: its menu's final ranking button opens the ranking (no own row),
+			// and its close button ends it.
+			now = new DateTime(2099, 1, 10, 12, 0, 0);
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("FinalRanking");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null && Shown<OfficialPvEndMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("closeBtn");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// While entry is open (the server's 2098-12-30): the menu's schedule button shows the
+			// entry's period, its qualifying button the qualifying's with the days left, and its
+			// close button returns to the menu.
+			now = new DateTime(2098, 12, 30, 12, 0, 0);
 			FieldSession.Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Ruleinfobutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvScheduleWindow>() != null && Shown<OfficialPvMenu>() == null, 2000, 5));
+			Transform schedule = Shown<OfficialPvScheduleWindow>().transform;
+			Assert.Equal("Open Cup", schedule.Find("TournamentNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("2020/1/1 - 2099/1/2", schedule.Find("PeriodLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("QualifyingButton");
+			Assert.Equal("2099/1/1 - 2099/1/2", schedule.Find("PeriodLabel").GetComponent<UILabel>().text);
+			Assert.Equal("3 days left", schedule.Find("PeriodTextLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvScheduleWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
 			FieldSession.Press(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;

@@ -1500,6 +1500,27 @@ JOB_TEXTS = [
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
+	# issue 58 (job 40): the official tournament windows' buttons: the menu's (schedule, watching,
+	# close, entry and the team's after entry), the schedule's tabs and close, the qualifying and
+	# final selection menus', the bracket menu's (numbered), the matching's and participation's, the
+	# finished tournament's, the ranking menu's, the profile's and the result's; the schedule's
+	# periods ({0} to {5}: the first and last day) and days left, and the qualifying's battles left
+	("IDS_QUESTION_2009_001", "Schedule"), ("IDS_QUESTION_2009_123", "Watch"), ("IDS_CLOSE", "Close"),
+	("IDS_QUESTION_2009_002", "Entry"), ("IDS_QUESTION_2009_003", "Team"), ("IDS_QUESTION_2009_013", "Guild team"),
+	("StringPvStageEntry", "Entry"), ("StringQualifying", "Qualifying"), ("StringFinalSelect", "Final"),
+	("StringScheduleReward", "Rewards"), ("StringClose", "Close"),
+	("MATCHING", "Matching"), ("RULE", "Schedule"), ("RANK", "Rank"), ("COMMON_CLOSE", "Close"),
+	("TEAM_DETAIL", "Team"), ("WATCHING_BUTTON", "Watch"),
+	("3372", "Join"), ("3379", "Watch"), ("3257", "Schedule"), ("3356", "Tournament"), ("3399", "Ranking"), ("3346", "Team"),
+	("StartMatching", "Start matching"), ("GlobalCancel", "Cancel"), ("CancelMatching", "Stop matching"),
+	("GlobalOk", "OK"), ("RetryMatching", "Retry"),
+	("OFFICIAL_PV_MENU_3_BUTTON", "Qualifying results"), ("OFFICIAL_PV_MENU_4_BUTTON", "Final results"),
+	("MISC_0001_CLOSE", "Close"),
+	("OFFICIAL_PV_PRELIMINARY_RANKING", "Qualifying ranking"), ("OFFICIAL_PV_FINAL_RANKING", "Final ranking"),
+	("COMMON_BACK", "Back"), ("Base670", "Friend request"), ("Base583", "Remove"), ("Base001", "Back"),
+	("OFFICIAL_PV_RESULT_EXIT", "Exit"),
+	("StringPeriodFormat", "{0}/{1}/{2} - {3}/{4}/{5}"), ("StringDaysPeriodFormat", "{0} days left"),
+	("TOURNAMENT_RESTOCK", "{0} battles left"),
 ]
 
 
