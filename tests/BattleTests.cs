@@ -2144,6 +2144,36 @@ public class BattleTests
 			Transform ranking = Shown<OfficialPvRankingWindow>().transform;
 			Assert.True(EngineLoop.StepUntil(() => ranking.Find("myRankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
 			Assert.Equal("Reds", ranking.Find("myNameLabel").GetComponent<UILabel>().text);
+			// Its bar of Blues (team 7) lists their member Kai (31) that the server gives, and Kai's
+			// bar Kai's profile, whose back button returns to the ranking.
+			int membersOf = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_TEAM_MEMBER, (request) =>
+			{
+				request.ReadInt();
+				membersOf = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteByte(1);
+					output.WriteInt(31);
+					output.WriteStdString("Kai", false);
+					output.WriteShort(12);
+					output.WriteInt(1);
+				};
+			});
+			ShopTests.AnswerProfile(session.Server, (character) => character == 31 ? "Kai" : "?", 12);
+			GvgRankingBar blues = null;
+			Assert.True(EngineLoop.StepUntil(() => (blues = Array.Find(ranking.GetComponentsInChildren<GvgRankingBar>(), bar => bar.RankInfo.name == "Blues")) != null, 2000, 5));
+			Taps.Press(blues.gameObject);
+			TimeAttackJoinPlayerBar kai = null;
+			Assert.True(EngineLoop.StepUntil(() => (kai = Array.Find(Shown<OfficialPvRankingTeamInfoWindow>().GetComponentsInChildren<TimeAttackJoinPlayerBar>(), bar => bar.PlayerNo == 31)) != null, 2000, 5));
+			Assert.Equal(7, membersOf);
+			Taps.Press(kai.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() != null && Shown<OfficialPvRankingWindow>() == null, 2000, 5));
+			Transform profile = Shown<OfficialPvProfileWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => profile.Find("LeftTitleLabel").GetComponent<UILabel>().text == "Kai", 2000, 5));
+			Assert.Equal("12", profile.Find("LevelLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() == null && Shown<OfficialPvRankingWindow>() != null, 2000, 5));
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
 			// Its matching button opens the matching window, whose cancel returns to the menu.
@@ -2154,6 +2184,36 @@ public class BattleTests
 			// Its close ends the clerk's menus.
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// On the final selection's first day (2099-01-05, the team second of the qualifying): the
+			// final selection's menu with the team's final rank, and the first final's notice, whose
+			// OK tells the server; its ranking button opens the ranking menu, whose final ranking
+			// shows the team's row, and each closes back.
+			now = new DateTime(2099, 1, 5, 20, 30, 0);
+			int finalFirst = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_FINAL_FIRST, (request) =>
+			{
+				finalFirst = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvFinalSelectionMenuWindow>() != null, 2000, 5));
+			Transform final = Shown<OfficialPvFinalSelectionMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => final.Find("RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => finalFirst == 5, 2000, 5));
+			FieldSession.Press("Btn_ranking");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() != null && Shown<OfficialPvFinalSelectionMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("FinalRankButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null, 2000, 5));
+			ranking = Shown<OfficialPvRankingWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => ranking.Find("myNameLabel").GetComponent<UILabel>().text == "Reds", 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() == null && Shown<OfficialPvFinalSelectionMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvFinalSelectionMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
 
 			// After the tournament: its menu's final ranking button opens the ranking (no own row),
 			// and its close button ends it.
