@@ -2176,9 +2176,26 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() == null && Shown<OfficialPvRankingWindow>() != null, 2000, 5));
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
-			// Its matching button opens the matching window, whose cancel returns to the menu.
+			// Its matching button opens the matching window; with no room of the tournament open, the
+			// window's matching makes one on the rule's map (77) for its time (300 seconds), and on the
+			// server's refusal offers a retry; its cancel returns to the menu.
+			int[] made = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
+			{
+				made = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt() };
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+					output.WriteByte(0);
+				};
+			});
 			FieldSession.Press("MatchingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() != null, 2000, 5));
+			Transform matching = Shown<OfficialPvMatchingWindow>().transform;
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => made != null && matching.Find("MatchingButton/MatchingButtonLabel").GetComponent<UILabel>().text == "Retry", 2000, 5));
+			Assert.Equal(77, made[0]);
+			Assert.Equal(300, made[2]);
 			FieldSession.Press("CancelButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
 			// Its close ends the clerk's menus.
