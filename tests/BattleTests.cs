@@ -2244,6 +2244,20 @@ public class BattleTests
 			FieldSession.Press("closeBtn");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
 
+			// In the last month of tournament 5, when the shop's tournament 6 is held too: the list of
+			// both, whose bar of tournament 5 opens its finished menu; that menu's close ends them.
+			now = new DateTime(2099, 12, 15, 12, 0, 0);
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvInSessionWindow>() != null, 2000, 5));
+			OfficialPvInSessionBar[] held = null;
+			Assert.True(EngineLoop.StepUntil(() => (held = Shown<OfficialPvInSessionWindow>().GetComponentsInChildren<OfficialPvInSessionBar>()).Length == 2
+				&& held[1].transform.Find("NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+			Assert.Equal(new[] { "Open Cup", "Winter Cup" }, Array.ConvertAll(held, bar => bar.transform.Find("NameLabel").GetComponent<UILabel>().text));
+			Taps.Press(held[0].gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null && Shown<OfficialPvInSessionWindow>() == null, 2000, 5));
+			FieldSession.Press("closeBtn");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
 			// While entry is open (the server's 2098-12-30): the menu's schedule button shows the
 			// entry's period, its qualifying button the qualifying's with the days left, and its
 			// close button returns to the menu.

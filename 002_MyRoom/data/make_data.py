@@ -867,13 +867,17 @@ def system_dat():
 	files["SSiegeFortsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name)] + [("readInt", f) for f in fields]
 		for no, name, fields in ((2, "East Fort", (21, 22, 23, 24, 25)), (3, "West Fort", (41, 42, 43, 44, 45)))])
 	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
-	# until its qualifying (rule 1, teams of 4) and final selection far ahead.
-	files["OOfficialPvDatabin"] = table([[("readInt", 5), ("readUtf8Len1", "Open Cup"), ("readUtf8Len1", "20200101"),
-		("readUtf8Len1", "20991231"), ("readUtf8Len2", ""), ("readUtf8Len1", "20990101"), ("readUtf8Len1", "20990102"),
-		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", "20990106"), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
+	# until its qualifying (rule 1, teams of 4) and final selection far ahead; issue 58: and the
+	# shop's tournament 6, held from the last month of tournament 5 on (the clerk then lists both).
+	files["OOfficialPvDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
+		("readUtf8Len1", end), ("readUtf8Len2", ""), ("readUtf8Len1", qualifying), ("readUtf8Len1", qualifyingEnd),
+		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", finalEnd), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
 		+ [("readByte", 0), ("readByte", 0), ("readInt", 0), ("readByte", 0)] * 5 + [("readInt", 0), ("readInt", 0), ("readByte", 0)] * 5
-		+ [("readUtf8Len1", "20990105")] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", 1), ("readUtf8Len1", ""),
-		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]])
+		+ [("readUtf8Len1", final)] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", 1), ("readUtf8Len1", ""),
+		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]
+		for no, name, start, end, qualifying, qualifyingEnd, final, finalEnd in (
+			(5, "Open Cup", "20200101", "20991231", "20990101", "20990102", "20990105", "20990106"),
+			(6, "Winter Cup", "20991201", "21001231", "21000101", "21000102", "21000105", "21000106"))])
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
 	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
