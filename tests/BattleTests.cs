@@ -2258,6 +2258,51 @@ public class BattleTests
 			FieldSession.Press("closeBtn");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
 
+			// On guild tournament 6's final selection day (2100-01-05, held alone): the guild's team
+			// (4) that the server gives has its next battle against team 9 at 20:00, so the clerk opens
+			// the bracket menu with that battle and the team's final rank; its ranking button opens
+			// the ranking and back, and its close ends it.
+			now = new DateTime(2100, 1, 5, 12, 0, 0);
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_GVG_GUILD_TABLE, (output) =>
+			{
+				output.WriteInt(4);
+				output.WriteStdString("Reds", false);
+				output.WriteInt(2);
+				output.WriteStdString("Mio", false);
+				foreach (int value in new[] { 120, 0, 3, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			int nextOf = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_O_TPVP_GET_NEXT_BATTTLE_INFO, (request) =>
+			{
+				request.ReadInt();
+				nextOf = request.ReadInt();
+				return (output) =>
+				{
+					foreach (int value in new[] { 1, 4, 9, 0, 0 })
+					{
+						output.WriteInt(value);
+					}
+					long start = (long)(new DateTime(2100, 1, 5, 20, 0, 0) - DateTime.UnixEpoch).TotalMilliseconds;
+					output.WriteLongLong(start);
+					output.WriteLongLong(start + 1800000);
+				};
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() != null, 2000, 5));
+			Transform bracket = Shown<OfficialPvTournamentMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => bracket.Find("m_RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal(4, nextOf);
+			Assert.Equal("Next battle: 2100/1/5 08:00", bracket.Find("m_NextBattleTextLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("RankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null && Shown<OfficialPvTournamentMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
 			// While entry is open (the server's 2098-12-30): the menu's schedule button shows the
 			// entry's period, its qualifying button the qualifying's with the days left, and its
 			// close button returns to the menu.

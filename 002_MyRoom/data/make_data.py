@@ -868,16 +868,17 @@ def system_dat():
 		for no, name, fields in ((2, "East Fort", (21, 22, 23, 24, 25)), (3, "West Fort", (41, 42, 43, 44, 45)))])
 	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
 	# until its qualifying (rule 1, teams of 4) and final selection far ahead; issue 58: and the
-	# shop's tournament 6, held from the last month of tournament 5 on (the clerk then lists both).
+	# shop's guild tournament 6, held from the last month of tournament 5 on (the clerk then lists
+	# both).
 	files["OOfficialPvDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len2", ""), ("readUtf8Len1", qualifying), ("readUtf8Len1", qualifyingEnd),
 		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", finalEnd), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
 		+ [("readByte", 0), ("readByte", 0), ("readInt", 0), ("readByte", 0)] * 5 + [("readInt", 0), ("readInt", 0), ("readByte", 0)] * 5
-		+ [("readUtf8Len1", final)] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", 1), ("readUtf8Len1", ""),
+		+ [("readUtf8Len1", final)] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", kind), ("readUtf8Len1", ""),
 		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]
-		for no, name, start, end, qualifying, qualifyingEnd, final, finalEnd in (
-			(5, "Open Cup", "20200101", "20991231", "20990101", "20990102", "20990105", "20990106"),
-			(6, "Winter Cup", "20991201", "21001231", "21000101", "21000102", "21000105", "21000106"))])
+		for no, name, start, end, qualifying, qualifyingEnd, final, finalEnd, kind in (
+			(5, "Open Cup", "20200101", "20991231", "20990101", "20990102", "20990105", "20990106", 1),
+			(6, "Winter Cup", "20991201", "21001231", "21000101", "21000102", "21000105", "21000106", 2))])
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
 	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
@@ -1525,6 +1526,8 @@ JOB_TEXTS = [
 	("OFFICIAL_PV_RESULT_EXIT", "Exit"),
 	("StringPeriodFormat", "{0}/{1}/{2} - {3}/{4}/{5}"), ("StringDaysPeriodFormat", "{0} days left"),
 	("TOURNAMENT_RESTOCK", "{0} battles left"),
+	# the bracket menu's next battle ({0} to {4}: its day and hour)
+	("3357", "Next battle: {0}/{1}/{2} {3}:{4}"),
 ]
 
 
