@@ -2081,19 +2081,21 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
-	/// open for entry, opens the tournament's menu for the player's team that the server gives; its
-	/// schedule button shows the tournament's periods, and its entry button that team: its leader,
-	/// points and members against the qualifying rule's team size. On the server's qualifying day
-	/// the NPC opens the qualifying menu instead (its ranking and matching windows), and after the
-	/// tournament the finished tournament's menu, each by its buttons.
+	/// Job 40 (official tournaments): the tournament NPC opens the menu of its shop's tournament
+	/// held at the server's time, for the player's team that the server gives, and each menu's
+	/// buttons their windows: on the qualifying day the qualifying menu (its ranking, a team's
+	/// member's profile, the matching), on the final selection's the final selection's menu (its
+	/// ranking menu), after the tournament the finished tournament's menu, with two held the list
+	/// of both, on the guild tournament's final day the bracket menu, and while entry is open the
+	/// tournament's menu: its schedule shows the tournament's periods, and its entry button the
+	/// team: its leader, points and members against the qualifying rule's team size.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
 	{
 		// The NPC has no greeting text, so its message window closes at once. The shipped
-		// tournament 5 of the clerk's shop (3), held from 2020, its qualifying (rule 1, teams of 4,
-		// 20:00 to 21:00) on 2099-01-01 and 02.
+		// tournament 5 of the clerk's shop (3), held from 2020 to 2099, its qualifying (rule 1, teams
+		// of 4, 20:00 to 21:00) on 2099-01-01 and 02, its final selection on 05 and 06.
 		using (var session = new FieldSession())
 		try
 		{
