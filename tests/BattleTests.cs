@@ -2198,8 +2198,36 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => made != null && matching.Find("MatchingButton/MatchingButtonLabel").GetComponent<UILabel>().text == "Retry", 2000, 5));
 			Assert.Equal(77, made[0]);
 			Assert.Equal(300, made[2]);
-			FieldSession.Press("CancelButton");
-			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its retry, with the team's room (42) of the tournament listed as joined and an opponent
+			// there, opens the participation window; its join asks the server for a place in the room
+			// (refused: the notice's OK), and its cancel returns to the qualifying menu.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
+			{
+				int organize = request.ReadByte();
+				return (output) =>
+				{
+					output.WriteLongLong(0);
+					output.WriteShort(organize == 3 ? 1 : 0);
+					if (organize == 3)
+					{
+						WriteRoomRow(output, 42, "cup", 5);
+					}
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 60, 1, 0, false, -1, 77, false, PvpRoomMode.Officialpvp, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0));
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+			});
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvParticipationMenuWindow>() != null && Shown<OfficialPvMatchingWindow>() == null, 2000, 5));
+			FieldSession.Press("UI_btn_participation");
+			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("UI_btn_cancel");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvParticipationMenuWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
 			// Its close ends the clerk's menus.
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
