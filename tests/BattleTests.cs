@@ -2367,6 +2367,50 @@ public class BattleTests
 	}
 
 	/// <summary>
+	/// Job 40 (official tournaments): the server's move into a tournament 5 battle's field makes the
+	/// official tournament's controller; the server's notice that ends its battle (the controller
+	/// ends on the start type) shows the battle's result, each team by its leader's name and score,
+	/// and its exit button sends the player back to the PvP reception.
+	/// </summary>
+	[Fact]
+	public void OfficialTournamentBattleShowsItsResultAndLeaves()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, 42, 5, 0, 0, 1, 0, true, 1, 77, false, PvpRoomMode.Officialpvp, PvRuleElement.TeamType.FREE, WritePlayers, 1, 3)))
+		{
+			OfficialPvController controller = OfficialPvController.m_inst;
+			// The teams' leaders are Mio's.
+			ShopTests.AnswerProfile(session.Server, (character) => "Mio");
+			string warp = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameCommandConsts.WARP_COMMUNITY)
+				{
+					warp = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvResultWindow>() != null, 2000, 5));
+			OfficialPvResultBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Shown<OfficialPvResultWindow>().GetComponentsInChildren<OfficialPvResultBar>()).Length == 2
+				&& bars[1].transform.Find("NameLabel").GetComponent<UILabel>().text == "Mio", 2000, 5));
+			// The higher score first.
+			Assert.Equal(new[] { "3", "1" }, Array.ConvertAll(bars, bar => bar.transform.Find("ScoreLabel").GetComponent<UILabel>().text));
+			FieldSession.Press("ExitButton");
+			Assert.True(EngineLoop.StepUntil(() => warp != null && Shown<OfficialPvResultWindow>() == null, 2000, 5));
+			Assert.StartsWith(FieldSpecialInfo.SystemFieldPvpReception.fieldId + " ", warp);
+			UnityEngine.Object.Destroy(controller.gameObject);
+		}
+	}
+
+	/// <summary>
 	/// Job 42 (defense mode entered): the server's move into a defense room's field makes the
 	/// defense controller (the login's room detail is a defense room with no wait), which plays
 	/// and offers the way out.
