@@ -2359,6 +2359,14 @@ public class BattleTests
 			// The members (3) of the rule's 4, about the separator the window's hidden text gives.
 			Assert.StartsWith("3", members.text);
 			Assert.EndsWith("4", members.text);
+			// Its members button (named by a hidden string) lists the team's members that the server
+			// gives (Kai), and its close returns to the menu, whose close ends it.
+			FieldSession.Press("hidden1481259324");
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(Shown<OfficialPvTeamInfoWindow>().GetComponentsInChildren<PlayerInfoBar>(), bar => bar.MemberData.HasValue && bar.MemberData.Value.charName == "Kai"), 2000, 5));
+			FieldSession.Press("hidden880247332");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Closebutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
 		}
 		finally
 		{
