@@ -2084,11 +2084,12 @@ public class BattleTests
 	/// Job 40 (official tournaments): the tournament NPC opens the menu of its shop's tournament
 	/// held at the server's time, for the player's team that the server gives, and each menu's
 	/// buttons their windows: on the qualifying day the qualifying menu (its ranking, a team's
-	/// member's profile, the matching), on the final selection's the final selection's menu (its
-	/// ranking menu), after the tournament the finished tournament's menu, with two held the list
-	/// of both, on the guild tournament's final day the bracket menu, and while entry is open the
-	/// tournament's menu: its schedule shows the tournament's periods, and its entry button the
-	/// team: its leader, points and members against the qualifying rule's team size.
+	/// member's profile, the matching and participation, the watching), on the final selection's
+	/// the final selection's menu (its ranking menu), after the tournament the finished
+	/// tournament's menu, with two held the list of both, on the guild tournament's final day the
+	/// bracket menu, and while entry is open the tournament's menu: its schedule shows the
+	/// tournament's periods, and its entry button the team: its leader, points and members against
+	/// the qualifying rule's team size, and its members.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
@@ -2228,6 +2229,11 @@ public class BattleTests
 			FieldSession.Press("ComfirmationButton");
 			FieldSession.Press("UI_btn_cancel");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvParticipationMenuWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its watching button opens the watching menu, whose close returns to it.
+			FieldSession.Press("WatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvWatchingMenuWindow>() != null && Shown<OfficialPvPreliminaryMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvWatchingMenuWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
 			// Its close ends the clerk's menus.
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
