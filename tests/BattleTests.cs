@@ -2112,13 +2112,15 @@ public class BattleTests
 					output.WriteStdString(now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
+			// Team 4, Reds, led by the player: 120 points, 3 members, not recruiting.
+			int me = PlayerController.inst.fieldPlayer.playerNo;
+			string myName = PlayerController.inst.fieldPlayer.playerName;
 			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
 			{
-				// Team 4, Reds, led by Mio (2): 120 points, 3 members, not recruiting.
 				output.WriteInt(4);
 				output.WriteStdString("Reds", false);
-				output.WriteInt(2);
-				output.WriteStdString("Mio", false);
+				output.WriteInt(me);
+				output.WriteStdString(myName, false);
 				foreach (int value in new[] { 120, 0, 3, 0 })
 				{
 					output.WriteInt(value);
@@ -2360,15 +2362,20 @@ public class BattleTests
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
 			UILabel members = team.Find("MemberLabel").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(members.text), 2000, 5));
-			Assert.Equal("Mio", team.Find("LeaderLabel").GetComponent<UILabel>().text);
+			Assert.Equal(myName, team.Find("LeaderLabel").GetComponent<UILabel>().text);
 			Assert.StartsWith("120", team.Find("PointLabel").GetComponent<UILabel>().text);
 			// The members (3) of the rule's 4, about the separator the window's hidden text gives.
 			Assert.StartsWith("3", members.text);
 			Assert.EndsWith("4", members.text);
 			// Its members button (named by a hidden string) lists the team's members that the server
-			// gives (Kai), and its close returns to the menu, whose close ends it.
+			// gives (Kai alone), so its leader is offered the team search (opened and closed back);
+			// its close returns to the menu, whose close ends it.
 			FieldSession.Press("hidden1481259324");
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(Shown<OfficialPvTeamInfoWindow>().GetComponentsInChildren<PlayerInfoBar>(), bar => bar.MemberData.HasValue && bar.MemberData.Value.charName == "Kai"), 2000, 5));
+			FieldSession.Press("hidden1921000834");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamSearchWindow>() != null && Shown<OfficialPvTeamInfoWindow>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamSearchWindow>() == null && Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			FieldSession.Press("hidden880247332");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
 			FieldSession.Press(SwitchSpriteChange.ObjectName.Closebutton.ToString());

@@ -1508,9 +1508,9 @@ JOB_TEXTS = [
 	# issue 58 (job 40): the official tournament windows' buttons: the menu's (schedule, watching,
 	# close, entry and the team's after entry), the schedule's tabs and close, the qualifying and
 	# final selection menus', the bracket menu's (numbered), the matching's and participation's, the
-	# finished tournament's, the ranking menu's, the profile's, the result's, the team info's and the
-	# watching menu's; the schedule's periods ({0} to {5}: the first and last day) and days left,
-	# and the qualifying's battles left
+	# finished tournament's, the ranking menu's, the profile's, the result's, the team info's, the
+	# watching menu's and the team search's; the schedule's periods ({0} to {5}: the first and last
+	# day) and days left, and the qualifying's battles left
 	("IDS_QUESTION_2009_001", "Schedule"), ("IDS_QUESTION_2009_123", "Watch"), ("IDS_CLOSE", "Close"),
 	("IDS_QUESTION_2009_002", "Entry"), ("IDS_QUESTION_2009_003", "Team"), ("IDS_QUESTION_2009_013", "Guild team"),
 	("StringPvStageEntry", "Entry"), ("StringQualifying", "Qualifying"), ("StringFinalSelect", "Final"),
@@ -1528,6 +1528,9 @@ JOB_TEXTS = [
 	("OPPev_Btn_T_Call", "Recruit"), ("OPPev_Btn_T_Search", "Find a team"), ("OPPev_Btn_T_Taibo", "Leave the team"),
 	("STR_PVP_COMMON_0001", "Schedule"), ("STR_PVP_RIRCUIT_1001", "Ranking"), ("STR_PVP_RIRCUIT_1036", "Bracket"),
 	("STR_PVP_RIRCUIT_1063", "Ranking"), ("STR_COMMON_01_0058", "Update"), ("STR_COMMON_0028", "Close"),
+	("kPVP_River_Reservation_Team_RecruitTeamList", "Recruiting teams"),
+	("kPVP_River_Reservation_Team_MakeRecruitmant", "Friends' teams"), ("kSELECT_CHARACTER_BUTTON_LABEL_UPDATE", "Update"),
+	("kBUTTON_LABEL_CLOSE", "Close"),
 	("StringPeriodFormat", "{0}/{1}/{2} - {3}/{4}/{5}"), ("StringDaysPeriodFormat", "{0} days left"),
 	("TOURNAMENT_RESTOCK", "{0} battles left"),
 	# the bracket menu's next battle ({0} to {4}: its day and hour)
