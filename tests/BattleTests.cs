@@ -2357,6 +2357,13 @@ public class BattleTests
 			Assert.Equal("3 days left", schedule.Find("PeriodTextLabel").GetComponent<UILabel>().text);
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvScheduleWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
+			// Its watching button, with no battle yet, tells when the qualifying's battles can be
+			// watched (its days and the rule's hours); the notice's OK returns to the menu.
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Watchingbutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null && Shown<OfficialPvMenu>() == null, 2000, 5));
+			Assert.Contains("Battles can be watched from 2099/01/01 20:00:00 to 2099/01/02 21:00:00.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
 			FieldSession.Press(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;

@@ -1533,6 +1533,8 @@ JOB_TEXTS = [
 	("kBUTTON_LABEL_CLOSE", "Close"),
 	("StringPeriodFormat", "{0}/{1}/{2} - {3}/{4}/{5}"), ("StringDaysPeriodFormat", "{0} days left"),
 	("TOURNAMENT_RESTOCK", "{0} battles left"),
+	# the tournament menu's watching before the qualifying ({0}, {1}: its first and last hour)
+	("IDS_QUESTION_2009_018", "Battles can be watched from {0} to {1}."),
 	# the bracket menu's next battle ({0} to {4}: its day and hour)
 	("3357", "Next battle: {0}/{1}/{2} {3}:{4}"),
 ]
