@@ -2081,24 +2081,228 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (official tournaments): the tournament NPC, with one tournament of its shop held and
-	/// open for entry, opens the tournament's menu for the player's team that the server gives; its
-	/// entry button shows that team: its leader, points and members against the qualifying rule's
-	/// team size.
+	/// Job 40 (official tournaments): the tournament NPC opens the menu of its shop's tournament
+	/// held at the server's time, for the player's team that the server gives, and each menu's
+	/// buttons their windows: on the qualifying day the qualifying menu (its ranking, a team's
+	/// member's profile, the matching and participation, the watching), on the final selection's
+	/// the final selection's menu (its ranking menu), after the tournament the finished
+	/// tournament's menu, with two held the list of both, on the guild tournament's final day the
+	/// bracket menu, and while entry is open the tournament's menu: its schedule shows the
+	/// tournament's periods, and its entry button the team: its leader, points and members against
+	/// the qualifying rule's team size, and its members.
 	/// </summary>
 	[Fact]
 	public void OfficialTournamentNpcOpensTheMenuOfTheTournamentHeld()
 	{
 		// The NPC has no greeting text, so its message window closes at once. The shipped
-		// tournament 5 of the clerk's shop (3), held all along, its qualifying (rule 1, teams of 4)
-		// ahead.
+		// tournament 5 of the clerk's shop (3), held from 2020 to 2099, its qualifying (rule 1, teams
+		// of 4, 20:00 to 21:00) on 2099-01-01 and 02, its final selection on 05 and 06.
 		using (var session = new FieldSession())
 		try
 		{
 			LogIn();
+			// The commands: the server's time, first the qualifying's first day at 20:30.
+			DateTime now = new DateTime(2099, 1, 1, 20, 30, 0);
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(now.ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
+				};
+			});
+			// Team 4, Reds, led by the player: 120 points, 3 members, not recruiting.
+			int me = PlayerController.inst.fieldPlayer.playerNo;
+			string myName = PlayerController.inst.fieldPlayer.playerName;
 			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_TEAM_INFO, (output) =>
 			{
-				// Team 4, Reds, led by Mio (2): 120 points, 3 members, not recruiting.
+				output.WriteInt(4);
+				output.WriteStdString("Reds", false);
+				output.WriteInt(me);
+				output.WriteStdString(myName, false);
+				foreach (int value in new[] { 120, 0, 3, 0 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			// The team's 3 battles left, and the ranking: Blues first, Reds second.
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_GET_AFF_TABLE, (output) =>
+			{
+				output.WriteInt(3);
+				output.WriteInt(1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			{
+				output.WriteShort(2);
+				WriteRankingRow(output, 7, "Blues", 150, 1);
+				WriteRankingRow(output, 4, "Reds", 120, 2);
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			Transform preliminary = Shown<OfficialPvPreliminaryMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => preliminary.Find("RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal("3 battles left", preliminary.Find("RemainingLabel").GetComponent<UILabel>().text);
+			// Its ranking button lists the ranking with the team's own row; its back button returns.
+			FieldSession.Press("RankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null, 2000, 5));
+			Transform ranking = Shown<OfficialPvRankingWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => ranking.Find("myRankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal("Reds", ranking.Find("myNameLabel").GetComponent<UILabel>().text);
+			// Its bar of Blues (team 7) lists their member Kai (31) that the server gives, and Kai's
+			// bar Kai's profile, whose back button returns to the ranking.
+			int membersOf = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_TEAM_MEMBER, (request) =>
+			{
+				request.ReadInt();
+				membersOf = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteByte(1);
+					output.WriteInt(31);
+					output.WriteStdString("Kai", false);
+					output.WriteShort(12);
+					output.WriteInt(1);
+				};
+			});
+			ShopTests.AnswerProfile(session.Server, (character) => character == 31 ? "Kai" : "?", 12);
+			GvgRankingBar blues = null;
+			Assert.True(EngineLoop.StepUntil(() => (blues = Array.Find(ranking.GetComponentsInChildren<GvgRankingBar>(), bar => bar.RankInfo.name == "Blues")) != null, 2000, 5));
+			Taps.Press(blues.gameObject);
+			TimeAttackJoinPlayerBar kai = null;
+			Assert.True(EngineLoop.StepUntil(() => (kai = Array.Find(Shown<OfficialPvRankingTeamInfoWindow>().GetComponentsInChildren<TimeAttackJoinPlayerBar>(), bar => bar.PlayerNo == 31)) != null, 2000, 5));
+			Assert.Equal(7, membersOf);
+			Taps.Press(kai.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() != null && Shown<OfficialPvRankingWindow>() == null, 2000, 5));
+			Transform profile = Shown<OfficialPvProfileWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => profile.Find("LeftTitleLabel").GetComponent<UILabel>().text == "Kai", 2000, 5));
+			Assert.Equal("12", profile.Find("LevelLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() == null && Shown<OfficialPvRankingWindow>() != null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its matching button opens the matching window; with no room of the tournament open, the
+			// window's matching makes one on the rule's map (77) for its time (300 seconds), and on the
+			// server's refusal offers a retry; its cancel returns to the menu.
+			int[] made = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_MAKE_ROOM, (request) =>
+			{
+				made = new[] { request.ReadInt(), request.ReadInt(), request.ReadInt() };
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+					output.WriteByte(0);
+				};
+			});
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMatchingWindow>() != null, 2000, 5));
+			Transform matching = Shown<OfficialPvMatchingWindow>().transform;
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => made != null && matching.Find("MatchingButton/MatchingButtonLabel").GetComponent<UILabel>().text == "Retry", 2000, 5));
+			Assert.Equal(77, made[0]);
+			Assert.Equal(300, made[2]);
+			// Its retry, with the team's room (42) of the tournament listed as joined and an opponent
+			// there, opens the participation window; its join asks the server for a place in the room
+			// (refused: the notice's OK), and its cancel returns to the qualifying menu.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
+			{
+				int organize = request.ReadByte();
+				return (output) =>
+				{
+					output.WriteLongLong(0);
+					output.WriteShort(organize == 3 ? 1 : 0);
+					if (organize == 3)
+					{
+						WriteRoomRow(output, 42, "cup", 5);
+					}
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 60, 1, 0, false, -1, 77, false, PvpRoomMode.Officialpvp, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0));
+			long reserved = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
+			{
+				reserved = request.ReadLongLong();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL);
+			});
+			FieldSession.Press("MatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvParticipationMenuWindow>() != null && Shown<OfficialPvMatchingWindow>() == null, 2000, 5));
+			FieldSession.Press("UI_btn_participation");
+			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("UI_btn_cancel");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvParticipationMenuWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its watching button opens the watching menu, whose close returns to it.
+			FieldSession.Press("WatchingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvWatchingMenuWindow>() != null && Shown<OfficialPvPreliminaryMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvWatchingMenuWindow>() == null && Shown<OfficialPvPreliminaryMenuWindow>() != null, 2000, 5));
+			// Its close ends the clerk's menus.
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvPreliminaryMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// On the final selection's first day (2099-01-05, the team second of the qualifying): the
+			// final selection's menu with the team's final rank, and the first final's notice, whose
+			// OK tells the server; its ranking button opens the ranking menu, whose final ranking
+			// shows the team's row, and each closes back.
+			now = new DateTime(2099, 1, 5, 20, 30, 0);
+			int finalFirst = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_PVP_FINAL_FIRST, (request) =>
+			{
+				finalFirst = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvFinalSelectionMenuWindow>() != null, 2000, 5));
+			Transform final = Shown<OfficialPvFinalSelectionMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => final.Find("RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => finalFirst == 5, 2000, 5));
+			FieldSession.Press("Btn_ranking");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() != null && Shown<OfficialPvFinalSelectionMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("FinalRankButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null, 2000, 5));
+			ranking = Shown<OfficialPvRankingWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => ranking.Find("myNameLabel").GetComponent<UILabel>().text == "Reds", 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingMenu>() == null && Shown<OfficialPvFinalSelectionMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvFinalSelectionMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// After the tournament: its menu's final ranking button opens the ranking (no own row),
+			// and its close button ends it.
+			now = new DateTime(2099, 1, 10, 12, 0, 0);
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("FinalRanking");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null && Shown<OfficialPvEndMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("closeBtn");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// In the last month of tournament 5, when the shop's tournament 6 is held too: the list of
+			// both, whose bar of tournament 5 opens its finished menu; that menu's close ends them.
+			now = new DateTime(2099, 12, 15, 12, 0, 0);
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvInSessionWindow>() != null, 2000, 5));
+			OfficialPvInSessionBar[] held = null;
+			Assert.True(EngineLoop.StepUntil(() => (held = Shown<OfficialPvInSessionWindow>().GetComponentsInChildren<OfficialPvInSessionBar>()).Length == 2
+				&& held[1].transform.Find("NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+			Assert.Equal(new[] { "Open Cup", "Winter Cup" }, Array.ConvertAll(held, bar => bar.transform.Find("NameLabel").GetComponent<UILabel>().text));
+			Taps.Press(held[0].gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() != null && Shown<OfficialPvInSessionWindow>() == null, 2000, 5));
+			FieldSession.Press("closeBtn");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvEndMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// On guild tournament 6's final selection day (2100-01-05, held alone): the guild's team
+			// (4) that the server gives has its next battle against team 9 at 20:00, so the clerk opens
+			// the bracket menu with that battle and the team's final rank; its ranking button opens
+			// the ranking and back, and its close ends it.
+			now = new DateTime(2100, 1, 5, 12, 0, 0);
+			session.Server.Answer(PacketType.PACKET_TYPE_OFFICIAL_GVG_GUILD_TABLE, (output) =>
+			{
 				output.WriteInt(4);
 				output.WriteStdString("Reds", false);
 				output.WriteInt(2);
@@ -2108,22 +2312,129 @@ public class BattleTests
 					output.WriteInt(value);
 				}
 			});
+			int nextOf = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_O_TPVP_GET_NEXT_BATTTLE_INFO, (request) =>
+			{
+				request.ReadInt();
+				nextOf = request.ReadInt();
+				return (output) =>
+				{
+					foreach (int value in new[] { 1, 4, 9, 0, 0 })
+					{
+						output.WriteInt(value);
+					}
+					long start = (long)(new DateTime(2100, 1, 5, 20, 0, 0) - DateTime.UnixEpoch).TotalMilliseconds;
+					output.WriteLongLong(start);
+					output.WriteLongLong(start + 1800000);
+				};
+			});
+			FieldSession.Visit("Tournament Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() != null, 2000, 5));
+			Transform bracket = Shown<OfficialPvTournamentMenuWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => bracket.Find("m_RankLabel").GetComponent<UILabel>().text == "2", 2000, 5));
+			Assert.Equal(4, nextOf);
+			Assert.Equal("Next battle: 2100/1/5 08:00", bracket.Find("m_NextBattleTextLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("RankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvRankingWindow>() != null && Shown<OfficialPvTournamentMenuWindow>() == null, 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() != null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTournamentMenuWindow>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
+
+			// While entry is open (the server's 2098-12-30): the menu's schedule button shows the
+			// entry's period, its qualifying button the qualifying's with the days left, and its
+			// close button returns to the menu.
+			now = new DateTime(2098, 12, 30, 12, 0, 0);
 			FieldSession.Visit("Tournament Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() != null, 2000, 5));
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Ruleinfobutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvScheduleWindow>() != null && Shown<OfficialPvMenu>() == null, 2000, 5));
+			Transform schedule = Shown<OfficialPvScheduleWindow>().transform;
+			Assert.Equal("Open Cup", schedule.Find("TournamentNameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("2020/1/1 - 2099/1/2", schedule.Find("PeriodLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("QualifyingButton");
+			Assert.Equal("2099/1/1 - 2099/1/2", schedule.Find("PeriodLabel").GetComponent<UILabel>().text);
+			Assert.Equal("3 days left", schedule.Find("PeriodTextLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvScheduleWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
+			// Its watching button, with no battle yet, tells when the qualifying's battles can be
+			// watched (its days and the rule's hours); the notice's OK returns to the menu.
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Watchingbutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null && Shown<OfficialPvMenu>() == null, 2000, 5));
+			Assert.Contains("Battles can be watched from 2099/01/01 20:00:00 to 2099/01/02 21:00:00.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
 			FieldSession.Press(SwitchSpriteChange.ObjectName.Entrybutton.ToString());
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			Transform team = Shown<OfficialPvTeamInfoWindow>().transform;
 			UILabel members = team.Find("MemberLabel").GetComponent<UILabel>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(members.text), 2000, 5));
-			Assert.Equal("Mio", team.Find("LeaderLabel").GetComponent<UILabel>().text);
+			Assert.Equal(myName, team.Find("LeaderLabel").GetComponent<UILabel>().text);
 			Assert.StartsWith("120", team.Find("PointLabel").GetComponent<UILabel>().text);
 			// The members (3) of the rule's 4, about the separator the window's hidden text gives.
 			Assert.StartsWith("3", members.text);
 			Assert.EndsWith("4", members.text);
+			// Its members button (named by a hidden string) lists the team's members that the server
+			// gives (Kai alone), so its leader is offered the team search (opened and closed back);
+			// its close returns to the menu, whose close ends it.
+			FieldSession.Press("hidden1481259324");
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(Shown<OfficialPvTeamInfoWindow>().GetComponentsInChildren<PlayerInfoBar>(), bar => bar.MemberData.HasValue && bar.MemberData.Value.charName == "Kai"), 2000, 5));
+			FieldSession.Press("hidden1921000834");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamSearchWindow>() != null && Shown<OfficialPvTeamInfoWindow>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamSearchWindow>() == null && Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
+			FieldSession.Press("hidden880247332");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamInfoWindow>() == null && Shown<OfficialPvMenu>() != null, 2000, 5));
+			FieldSession.Press(SwitchSpriteChange.ObjectName.Closebutton.ToString());
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvMenu>() == null && OfficialPvMenuManager.inst == null, 2000, 5));
 		}
 		finally
 		{
 			OfficialPvMenuManager.Delete();
+		}
+	}
+
+	/// <summary>
+	/// Job 40 (official tournaments): the server's move into a tournament 5 battle's field makes the
+	/// official tournament's controller; the server's notice that ends its battle (the controller
+	/// ends on the start type) shows the battle's result, each team by its leader's name and score,
+	/// and its exit button sends the player back to the PvP reception.
+	/// </summary>
+	[Fact]
+	public void OfficialTournamentBattleShowsItsResultAndLeaves()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, 42, 5, 0, 0, 1, 0, true, 1, 77, false, PvpRoomMode.Officialpvp, PvRuleElement.TeamType.FREE, WritePlayers, 1, 3)))
+		{
+			OfficialPvController controller = OfficialPvController.m_inst;
+			// The teams' leaders are Mio's.
+			ShopTests.AnswerProfile(session.Server, (character) => "Mio");
+			string warp = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameCommandConsts.WARP_COMMUNITY)
+				{
+					warp = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvResultWindow>() != null, 2000, 5));
+			OfficialPvResultBar[] bars = null;
+			Assert.True(EngineLoop.StepUntil(() => (bars = Shown<OfficialPvResultWindow>().GetComponentsInChildren<OfficialPvResultBar>()).Length == 2
+				&& bars[1].transform.Find("NameLabel").GetComponent<UILabel>().text == "Mio", 2000, 5));
+			// The higher score first.
+			Assert.Equal(new[] { "3", "1" }, Array.ConvertAll(bars, bar => bar.transform.Find("ScoreLabel").GetComponent<UILabel>().text));
+			FieldSession.Press("ExitButton");
+			Assert.True(EngineLoop.StepUntil(() => warp != null && Shown<OfficialPvResultWindow>() == null, 2000, 5));
+			Assert.StartsWith(FieldSpecialInfo.SystemFieldPvpReception.fieldId + " ", warp);
+			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}
 

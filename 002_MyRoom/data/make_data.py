@@ -886,13 +886,18 @@ def system_dat():
 	files["SSiegeFortsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name)] + [("readInt", f) for f in fields]
 		for no, name, fields in ((2, "East Fort", (21, 22, 23, 24, 25)), (3, "West Fort", (41, 42, 43, 44, 45)))])
 	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
-	# until its qualifying (rule 1, teams of 4) and final selection far ahead.
-	files["OOfficialPvDatabin"] = table([[("readInt", 5), ("readUtf8Len1", "Open Cup"), ("readUtf8Len1", "20200101"),
-		("readUtf8Len1", "20991231"), ("readUtf8Len2", ""), ("readUtf8Len1", "20990101"), ("readUtf8Len1", "20990102"),
-		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", "20990106"), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
+	# until its qualifying (rule 1, teams of 4) and final selection far ahead; issue 58: and the
+	# shop's guild tournament 6, held from the last month of tournament 5 on (the clerk then lists
+	# both).
+	files["OOfficialPvDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
+		("readUtf8Len1", end), ("readUtf8Len2", ""), ("readUtf8Len1", qualifying), ("readUtf8Len1", qualifyingEnd),
+		("readInt", 1), ("readUtf8Len2", ""), ("readUtf8Len1", finalEnd), ("readInt", 1), ("readUtf8Len2", ""), ("readShort", 0)]
 		+ [("readByte", 0), ("readByte", 0), ("readInt", 0), ("readByte", 0)] * 5 + [("readInt", 0), ("readInt", 0), ("readByte", 0)] * 5
-		+ [("readUtf8Len1", "20990105")] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", 1), ("readUtf8Len1", ""),
-		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]])
+		+ [("readUtf8Len1", final)] + [("readUtf8Len2", "")] * 4 + [("readUtf8Len1", ""), ("readByte", kind), ("readUtf8Len1", ""),
+		("readInt", 1), ("readInt", 200), ("readInt", 3), ("readUtf8Len1", "")]
+		for no, name, start, end, qualifying, qualifyingEnd, final, finalEnd, kind in (
+			(5, "Open Cup", "20200101", "20991231", "20990101", "20990102", "20990105", "20990106", 1),
+			(6, "Winter Cup", "20991201", "21001231", "21000101", "21000102", "21000105", "21000106", 2))])
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
 	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
@@ -1646,6 +1651,38 @@ JOB_TEXTS = [
 	("TBL_QUEST_LIST_NPC_MAP_QUEST", "Map Quests"), ("TBL_QUEST_LIST_PC_CLEAR_ORDER", "Cleared Quests"),
 	# the whisper window's send and close buttons
 	("UIPANEL_WISPERCHATEXEC_SPEECHLABEL", "Send"), ("MWELFAREUI_CANCEL", "Cancel"),
+	# issue 58 (job 40): the official tournament windows' buttons: the menu's (schedule, watching,
+	# close, entry and the team's after entry), the schedule's tabs and close, the qualifying and
+	# final selection menus', the bracket menu's (numbered), the matching's and participation's, the
+	# finished tournament's, the ranking menu's, the profile's, the result's, the team info's, the
+	# watching menu's and the team search's; the schedule's periods ({0} to {5}: the first and last
+	# day) and days left, and the qualifying's battles left
+	("IDS_QUESTION_2009_001", "Schedule"), ("IDS_QUESTION_2009_123", "Watch"), ("IDS_CLOSE", "Close"),
+	("IDS_QUESTION_2009_002", "Entry"), ("IDS_QUESTION_2009_003", "Team"), ("IDS_QUESTION_2009_013", "Guild team"),
+	("StringPvStageEntry", "Entry"), ("StringQualifying", "Qualifying"), ("StringFinalSelect", "Final"),
+	("StringScheduleReward", "Rewards"), ("StringClose", "Close"),
+	("MATCHING", "Matching"), ("RULE", "Schedule"), ("RANK", "Rank"), ("COMMON_CLOSE", "Close"),
+	("TEAM_DETAIL", "Team"), ("WATCHING_BUTTON", "Watch"),
+	("3372", "Join"), ("3379", "Watch"), ("3257", "Schedule"), ("3356", "Tournament"), ("3399", "Ranking"), ("3346", "Team"),
+	("StartMatching", "Start matching"), ("GlobalCancel", "Cancel"), ("CancelMatching", "Stop matching"),
+	("GlobalOk", "OK"), ("RetryMatching", "Retry"),
+	("OFFICIAL_PV_MENU_3_BUTTON", "Qualifying results"), ("OFFICIAL_PV_MENU_4_BUTTON", "Final results"),
+	("MISC_0001_CLOSE", "Close"),
+	("OFFICIAL_PV_PRELIMINARY_RANKING", "Qualifying ranking"), ("OFFICIAL_PV_FINAL_RANKING", "Final ranking"),
+	("COMMON_BACK", "Back"), ("Base670", "Friend request"), ("Base583", "Remove"), ("Base001", "Back"),
+	("OFFICIAL_PV_RESULT_EXIT", "Exit"), ("OPPev_Btn_T_Status", "Status"), ("OPPev_Btn_T_Member", "Members"),
+	("OPPev_Btn_T_Call", "Recruit"), ("OPPev_Btn_T_Search", "Find a team"), ("OPPev_Btn_T_Taibo", "Leave the team"),
+	("STR_PVP_COMMON_0001", "Schedule"), ("STR_PVP_RIRCUIT_1001", "Ranking"), ("STR_PVP_RIRCUIT_1036", "Bracket"),
+	("STR_PVP_RIRCUIT_1063", "Ranking"), ("STR_COMMON_01_0058", "Update"), ("STR_COMMON_0028", "Close"),
+	("kPVP_River_Reservation_Team_RecruitTeamList", "Recruiting teams"),
+	("kPVP_River_Reservation_Team_MakeRecruitmant", "Friends' teams"), ("kSELECT_CHARACTER_BUTTON_LABEL_UPDATE", "Update"),
+	("kBUTTON_LABEL_CLOSE", "Close"),
+	("StringPeriodFormat", "{0}/{1}/{2} - {3}/{4}/{5}"), ("StringDaysPeriodFormat", "{0} days left"),
+	("TOURNAMENT_RESTOCK", "{0} battles left"),
+	# the tournament menu's watching before the qualifying ({0}, {1}: its first and last hour)
+	("IDS_QUESTION_2009_018", "Battles can be watched from {0} to {1}."),
+	# the bracket menu's next battle ({0} to {4}: its day and hour)
+	("3357", "Next battle: {0}/{1}/{2} {3}:{4}"),
 ]
 
 
