@@ -1500,6 +1500,34 @@ JOB_TEXTS = [
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
+	# issue 58: the buttons' labels of the crafting windows (the categories, the recipes, a recipe's
+	# product detail and its window, the batch count), the avatar recycle and its coin exchange, the
+	# recycle point menus (the convert menu's list button names the list shown), the avatar warehouse's
+	# menus, the SyvoDex menus, the garage's detail count, the shop's buy/sell choice and sell count
+	# and the campaign windows
+	("MATERIAL_SELECT_ENTER", "Select"), ("MATERIAL_SELECT_CLOSE", "Close"), ("COM_BUTTON_BACK", "Back"),
+	("INSTANCE2275", "Product details"), ("STRING_COMMON_ITEM", "Item"), ("STRING_RECIPEPANEL_DETAIL_BUTTONTEXT", "Details"),
+	("STRING_RECIPEPANEL_BACK_BUTTONTEXT", "Back"), ("STR_UI_CREATE", "Craft"), ("STR_404_CANCEL_BTN", "Cancel"),
+	("Text_Exit", "Exit"), ("Avatar_RecycleContrbution", "Recycle avatars"), ("Avatar_RecycleButtonCoin", "Exchange coins"),
+	("STR_CMN_BACK", "Back"), ("STR_OK", "OK"),
+	("RECYCLE_POINT_CONVERT_BUTTON_LABEL", "Convert"), ("RECYCLE_POINT_TRADE_BUTTON_LABEL", "Trade"),
+	("RECYCLE_POINT_CLOSE_BUTTON_LABEL_DEFAULT", "Close"), ("RECYCLE_POINT_CHANGE", "Convert"),
+	("RECYCLE_POINT_CONVERT_BAG", "Bag"), ("RECYCLE_POINT_CONVERT_WH", "Garage"), ("RECYCLE_POINT_CONVERT_AVATAR", "Avatar storage"),
+	("RECYCLE_POINT_CONVERT_FILTERBTN", "Filter"), ("CmnButtonConfirm", "OK"), ("ST_10", "OK"), ("ST_2", "Cancel"),
+	("AvatarWarehouse_DrawerButtonText", "Take out"), ("AvatarWarehouse_DepositButtonText", "Deposit"),
+	("AvatarWarehouse_TransferButtonText", "Transfer"), ("Common_CloseWindowText", "Close"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_FILTER_ON", "Filter again"), ("AVATAR_WAREHOUSE_DRAWER_MENU_FILTER_OFF", "Filter"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_DETALI", "Details"), ("AVATAR_WAREHOUSE_DRAWER_MENU_PREVIEW", "Preview"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_WAREHOUSE", "To the garage"), ("AVATAR_WAREHOUSE_DRAWER_MENU_AVATAR_DRAWER", "To the bag"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_CLOSE", "Close"), ("AVATAR_WAREHOUSE_DRAWER_MENU_DRAWER", "Take out"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_MOVE", "Move"), ("STR_AVATARWAREHOUSE_DEPOSIT_RE_FILTER", "Filter again"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_FILTRATION", "Filter"), ("STR_AVATARWAREHOUSE_DEPOSIT_GO_WARE", "Garage"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_GO_BAG", "Bag"), ("STR_AVATARWAREHOUSE_DEPOSIT_CLOSE_BUTTON", "Close"),
+	("SID_MARKET_DEPOSIT", "Deposit"), ("SID_MARKET_RETRIEVE", "Retrieve"), ("SID_SYSTEM_MENU", "Close"),
+	("STR_COMMON_CLOSE", "Close"), ("STR_MARKET_BONUS_GET_BONUS", "Retrieve"),
+	("5977", "Deposit"), ("1624", "Garage"), ("1625", "Bag"), ("200", "Category"), ("LOCK", "Lock"), ("UNLOCK", "Unlock"),
+	("ST_1712", "Buy"), ("ST_1728", "Sell"), ("ST_1680", "Bulk sale"), ("ST_1669", "Close"), ("ST_1713", "Cancel"),
+	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
 ]
 
 
