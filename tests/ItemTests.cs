@@ -1018,7 +1018,19 @@ public class ItemTests
 					&& categories.GetComponentsInChildren<CreateItemBar>().Length > 0, 2000, 5));
 				Assert.Equal(new[] { "Brews" }, Array.ConvertAll(categories.GetComponentsInChildren<CreateItemBar>(),
 					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
+				Assert.Equal("Select", Array.Find(categories.GetComponentsInChildren<UILabel>(), label => label.name == "EnterLabel").text);
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				// The recipe's product detail button ("Product details") shows its product, the herb; its back returns to the recipe.
+				CreateItemSelectWindow recipes = null;
+				Assert.True(EngineLoop.StepUntil(() => (recipes = UnityEngine.Object.FindObjectOfType<CreateItemSelectWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<CreateItemDetailWindow>() is CreateItemDetailWindow detail
+					&& Array.Exists(detail.GetComponentsInChildren<UILabel>(), label => label.name == "ProductDetailLabel" && label.text == "Product details"), 2000, 5));
+				FieldSession.Press("CreateItemSelect");
+				SkillProductItemDetailWindow product = null;
+				Assert.True(EngineLoop.StepUntil(() => (product = UnityEngine.Object.FindObjectOfType<SkillProductItemDetailWindow>()) != null && !recipes.gameObject.activeSelf, 2000, 5));
+				Assert.Equal("Healing Herb", Array.Find(product.GetComponentsInChildren<UILabel>(true), label => label.name == "ItemNameLabel").text);
+				FieldSession.Press("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => product == null && recipes.gameObject.activeSelf, 2000, 5));
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
 				UILabel count = UnityEngine.Object.FindObjectOfType<CountWindow>().transform.Find("countIntput/m_Input").GetComponent<UIInput>().label;
@@ -1060,6 +1072,7 @@ public class ItemTests
 		var bag = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 6001, itemCount = 2 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 6003, itemCount = 2 },
 		};
 		var garage = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
@@ -1119,8 +1132,16 @@ public class ItemTests
 					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
 				Taps.Press(bars[2].gameObject);
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>() is AvatarRecycleTopWindow recycle
+				AvatarRecycleTopWindow recycle = null;
+				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
 					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				// Its coin exchange button ("Exchange coins", the bag holding the shipped recycle coin,
+				// the potion) opens the coin exchange, whose back ends the crafting.
+				Assert.Equal("Exchange coins", Array.Find(recycle.GetComponentsInChildren<UILabel>(), label => label.name == "m_CoinButtonLabel").text);
+				FieldSession.Press("AvatarRecycleCoinButton");
+				Assert.True(EngineLoop.StepUntil(() => recycle == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() != null, 2000, 5));
+				FieldSession.Press("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() == null && CreateWindowManager.m_inst == null, 2000, 5));
 			}
 			finally
 			{
