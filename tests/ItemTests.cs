@@ -1183,6 +1183,24 @@ public class ItemTests
 				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
 				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
 				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
+				// The result's OK closes it; the list button shows the garage's list, its label then
+				// "Garage"; the close returns to the top menu, whose close ("Close") ends it.
+				RecyclePoint.RecyclePointConvertResultMenu result = null;
+				Assert.True(EngineLoop.StepUntil(() => (result = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertResultMenu>()) != null, 2000, 5));
+				FieldSession.Press("OKButton");
+				RecyclePoint.RecyclePointConvertMenu convert = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertMenu>();
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.True(EngineLoop.StepUntil(() => result == null && Array.Exists(convert.GetComponentsInChildren<Transform>(), part => part.name == "Close"), 2000, 5));
+				// (the menu takes taps again once its conversion has ended)
+				EngineLoop.Step(2);
+				FieldSession.Press("ChangeListButton");
+				Assert.True(EngineLoop.StepUntil(() => label(convert, "changeListButtonText") == "Garage", 2000, 5));
+				FieldSession.Press("Close");
+				RecyclePoint.RecyclePointTopMenu top = null;
+				Assert.True(EngineLoop.StepUntil(() => convert == null && (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && top.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal("Close", label(top, "closeButtonLable"));
+				FieldSession.Press("bt_close");
+				Assert.True(EngineLoop.StepUntil(() => top == null, 2000, 5));
 			}
 			finally
 			{
