@@ -1610,8 +1610,18 @@ public class ItemTests
 			// Its notice closed, its close goes back to the warehouse's top menu.
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			CharacterTests.Tap<AvatarWareHouse.AvatarWarehouseDepositMenu>("CloseButton");
+			AvatarWareHouse.AvatarWarehouseTopMenu top = null;
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
-				&& UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>() != null, 2000, 5));
+				&& (top = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>()) != null && top.gameObject.activeSelf, 2000, 5));
+			// Its take-out button ("Take out") opens the drawer menu, whose close returns to the top menu; the top menu's close ends the warehouse.
+			Assert.Equal("Take out", Array.Find(top.GetComponentsInChildren<UILabel>(), label => label.name == "drawerButtonLabel").text);
+			FieldSession.Press("DrawerButton");
+			AvatarWareHouse.AvatarWarehouseDrawerMenu drawer = null;
+			Assert.True(EngineLoop.StepUntil(() => (drawer = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDrawerMenu>()) != null && !top.gameObject.activeSelf, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => drawer == null && top.gameObject.activeSelf, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => top == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
