@@ -1153,7 +1153,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
 	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
-	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen.
+	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
+	/// closed, its list button lists the garage; its close and the top menu's close end the recycling.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
@@ -1571,7 +1572,8 @@ public class ItemTests
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
 	/// sword's bar tapped and the move button send its deposit from the bag; its close returns to
-	/// the top menu.
+	/// the top menu, whose take-out button opens the drawer menu (closed back to it) and whose close
+	/// ends the warehouse.
 	/// </summary>
 	[Fact]
 	public void AvatarWarehouseDepositsTheAvatarPicked()
@@ -1629,8 +1631,9 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
-	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit, and its close
-	/// goes back to the SyvoDex menu.
+	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit; its
+	/// inventory button lists the garage's instead, and its close goes back to the SyvoDex menu, whose
+	/// retrieve button opens the retrieve window, closed back to the menu.
 	/// </summary>
 	[Fact]
 	public void SyvoDexDepositsAnItemTheServerFlags()
@@ -1663,11 +1666,25 @@ public class ItemTests
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
 				Assert.Equal(101L, deposited);
-				// Its close button ("Cancel") goes back to the SyvoDex menu.
+				// Its inventory button ("Garage") lists the garage's items (none flagged), its label then "Bag".
 				Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
-				Assert.Equal("Cancel", CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>(), "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
+				SyvoDexDepositWindow deposit = UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>();
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.Equal("Garage", label(deposit, "m_InventoryChageButtonLabel"));
+				FieldSession.Press("SyvoDexWindow");
+				Assert.True(EngineLoop.StepUntil(() => label(deposit, "m_InventoryChageButtonLabel") == "Bag" && !ConnectingDialogBase.IsExist
+					&& Array.TrueForAll(deposit.GetComponentsInChildren<ItemInfoBar>(), bar => bar.IsOffMode), 2000, 5));
+				// Its close button ("Cancel") goes back to the SyvoDex menu, whose retrieve button ("Retrieve") opens the retrieve window; its close goes back to the menu.
+				Assert.Equal("Cancel", CharacterTests.Part(deposit, "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("GuestWindow");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>() == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
+				SyvoDexSelectWindow menu = null;
+				Assert.True(EngineLoop.StepUntil(() => deposit == null && (menu = UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>()) != null, 2000, 5));
+				Assert.Equal("Retrieve", label(menu, "retrieveButtonLabel"));
+				FieldSession.Press("RetrieveButton");
+				SyvoDexRetrieveWindow retrieve = null;
+				Assert.True(EngineLoop.StepUntil(() => menu == null && (retrieve = UnityEngine.Object.FindObjectOfType<SyvoDexRetrieveWindow>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => retrieve == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
 				ServerInfo.currentServerInfo = null;
 			}
 		}
