@@ -688,8 +688,9 @@ public class ShopTests
 
 	// Job 31 (virtual currency): the campaign clerk, walked up to and touched, lists the virtual
 	// currency campaigns that the server names, by the shipped campaigns' names; the first one's
-	// apply button, the confirmation's yes, the menu's apply and the count window's apply (the bag's
-	// three wolf fangs, one a set) apply for it with three sets, and the result says so.
+	// apply button and the confirmation's yes open its menu, whose code button registers the code
+	// typed; the menu's apply and the count window's apply (the bag's three wolf fangs, one a set)
+	// apply for it with three sets, the result says so, and the menu's close ends it.
 	[Fact]
 	public void CampaignClerkListsTheServersCampaignsAndApplies()
 	{
@@ -726,13 +727,40 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnitCampaignBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Fang Campaign", "Fang Campaign II" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
 
+			string code = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_VIRTUAL_CURRENCY_ADDRESS, (BinaryInputStream request) =>
+			{
+				code = request.ReadStdString(false);
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			CharacterTests.Tap<UnitCampaignWindow>("_applyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			// The menu's code button ("Register code") opens the code registration, whose register
+			// button sends the code typed; back on the menu, the button reads "Change code".
+			UnitCampaignMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<UnitCampaignMenu>()) != null && Label(menu, "_registButtonLabel").text == "Register code", 2000, 5));
+			FieldSession.Press("Button_Regist");
+			UnitCampaignRegistCode regist = null;
+			Assert.True(EngineLoop.StepUntil(() => (regist = UnityEngine.Object.FindObjectOfType<UnitCampaignRegistCode>()) != null, 2000, 5));
+			UIInput field = regist.GetComponentInChildren<UIInput>(true);
+			field.text = "FANG-2020";
+			field.Submit();
+			CharacterTests.Tap<UnitCampaignRegistCode>("Button_Regist");
+			Assert.True(EngineLoop.StepUntil(() => code != null, 2000, 5));
+			Assert.Equal("FANG-2020", code);
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => regist == null && menu.gameObject.activeSelf && Label(menu, "_registButtonLabel").text == "Change code", 2000, 5));
 			CharacterTests.Tap<UnitCampaignMenu>("Button_Apply");
 			CharacterTests.Tap<UnitCampaignCountWindow>("Button_Apply");
 			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
 			Assert.Equal(new[] { 1L, 101L, 3L }, new[] { applied, fangs, sets });
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Fang Campaign with 3 set(s).", 2000, 5));
+			// The result closed, the menu's close ("Cancel") ends it.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
+			Assert.Equal("Cancel", Label(menu, "_closeButtonLabel").text);
+			FieldSession.Press("Button_Close");
+			Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 		}
 	}
 
