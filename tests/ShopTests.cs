@@ -12,7 +12,8 @@ public class ShopTests
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
-	// carries three herbs, and the result names them. Its close, tapped first, ends the shop.
+	// carries three herbs, and the result names them. Its bulk sale, tapped first with nothing to
+	// sell, says so and comes back; its close then ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
 	{
@@ -28,6 +29,15 @@ public class ShopTests
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Touch("Merchant");
+			// Its bulk sale button ("Bulk sale"), after its notice, finds nothing in the bag to sell, says so and comes back to the choice.
+			ShopBuySellSelectWindow choice = null;
+			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>()) != null && Label(choice, "m_BulkSaleButtonLabel").text == "Bulk sale", 2000, 5));
+			FieldSession.Press("BulkSale");
+			FieldSession.Press("ButtonOK");
+			OkWindowExec nothing = null;
+			Assert.True(EngineLoop.StepUntil(() => (nothing = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("There is nothing in your bag to sell.", Label(nothing, "m_MessageLbel").text);
+			FieldSession.Press("ComfirmationButton");
 			// Its close ends the shop; touched again, the merchant opens it anew.
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Close");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() == null && UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() == null, 2000, 5));

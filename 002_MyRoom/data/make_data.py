@@ -328,6 +328,8 @@ def system_dat():
 		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
+		# the shop's bulk sale (issue 58): the most money that a character may hold after a sale
+		[("readUtf8Len1", "CASH_SELBACK_POINT"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
@@ -1527,6 +1529,9 @@ JOB_TEXTS = [
 	("STR_COMMON_CLOSE", "Close"), ("STR_MARKET_BONUS_GET_BONUS", "Retrieve"),
 	("5977", "Deposit"), ("1624", "Garage"), ("1625", "Bag"), ("200", "Category"), ("LOCK", "Lock"), ("UNLOCK", "Unlock"),
 	("ST_1712", "Buy"), ("ST_1728", "Sell"), ("ST_1680", "Bulk sale"), ("ST_1669", "Close"), ("ST_1713", "Cancel"),
+	# the bulk sale's notice (its title and two lines) and its refusal when nothing may be sold
+	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
+	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
 	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
 ]
 
