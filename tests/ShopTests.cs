@@ -135,14 +135,17 @@ public class ShopTests
 		}
 	}
 
-	// Job 31: the merchant's sell window lists the bag's sellable herbs; their bar, the window's sell
-	// button and the confirmation sell them: the request names the herbs and their count, and the
-	// window shows the money the sale brought.
+	// Job 31: the merchant's sell window lists the bag's sellable herbs; the count choice ticked,
+	// their bar opens the count window, whose down button and OK take two of the three; the window's
+	// sell button and the confirmation sell them: the request names the herbs and their count, and
+	// the window shows the money the sale brought.
 	[Fact]
 	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 3 } };
 		int money = 1000;
+		// A player whose shop choices are the first ones (the choice keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (BinaryInputStream request) => GameServer.Replies.Status(1, money));
@@ -159,6 +162,10 @@ public class ShopTests
 				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
 			FieldSession.Touch("Merchant");
+			// The count choice ticked, the sell ("Sell") asks each item's count.
+			ShopBuySellSelectWindow choice = null;
+			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>()) != null && Label(choice, "m_SellLabel").text == "Sell", 2000, 5));
+			Taps.Press(Array.Find(choice.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_CntCheck").gameObject);
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Sell");
 			ShopSellSelectWindow window = null;
 			ShopItemBar herbs = null;
@@ -167,16 +174,22 @@ public class ShopTests
 			// (the window takes taps from its first frame on)
 			EngineLoop.Step(2);
 			Taps.Press(herbs.gameObject);
+			// Its count window offers the three herbs; its down button and OK ("OK") choose two.
+			ShopSellItemCountWindow count = null;
+			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy
+				&& Label(count, "m_OkButtonLabel").text == "OK", 2000, 5));
+			FieldSession.Press("DownButton");
+			FieldSession.Press("OkButton");
 			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
 			EngineLoop.Step(5);
 			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => sold != 0, 2000, 5));
 			Assert.Equal(1, soldItems);
 			Assert.Equal(102L, sold);
-			Assert.Equal(3, soldCount);
+			Assert.Equal(2, soldCount);
 			// the money held after the sale, its amount shown
 			UILabel shown = Label(window, "m_MyMoneyLabel");
-			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1030"), 2000, 5), shown.text);
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1020"), 2000, 5), shown.text);
 		}
 	}
 
