@@ -1152,13 +1152,16 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
-	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
+	/// and avatar storage; with its count choice ticked, its convert menu lists the bag, and two of the
+	/// three fangs tapped there (taken by the count menu's down arrow and OK), converted and
 	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
 	/// closed, its list button lists the garage; its close and the top menu's close end the recycling.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
 	{
+		// A player whose recycling choices are the first ones (the menu keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
@@ -1174,30 +1177,39 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Gear Converter");
+				// The count choice ticked, the convert button ("Convert") opens the convert menu.
+				RecyclePoint.RecyclePointTopMenu top = null;
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.True(EngineLoop.StepUntil(() => (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && label(top, "convertButtonLabel") == "Convert", 2000, 5));
+				Taps.Press(Array.Find(top.GetComponentsInChildren<UICheckbox>(), box => box.name == "selectNumCheckBox").gameObject);
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
 				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConfirmConvertItemMenu>() != null, 20, 5));
 				Taps.Press(fangs.gameObject);
+				// The fangs' count menu offers the three; its down arrow and OK take two.
+				CharacterTests.Tap<RecyclePoint.RecyclePointSelectItemNumMenu>("countInput/DownArrow");
+				CharacterTests.Tap<RecyclePoint.RecyclePointSelectItemNumMenu>("OKButton");
+				// (the menu takes taps again once the count is taken)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointSelectItemNumMenu>() == null, 2000, 5));
+				EngineLoop.Step(2);
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
 				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
-				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
+				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 2) }, converted.ToArray());
 				// The result's OK closes it; the list button shows the garage's list, its label then
 				// "Garage"; the close returns to the top menu, whose close ("Close") ends it.
 				RecyclePoint.RecyclePointConvertResultMenu result = null;
 				Assert.True(EngineLoop.StepUntil(() => (result = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertResultMenu>()) != null, 2000, 5));
 				FieldSession.Press("OKButton");
 				RecyclePoint.RecyclePointConvertMenu convert = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertMenu>();
-				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
 				Assert.True(EngineLoop.StepUntil(() => result == null && Array.Exists(convert.GetComponentsInChildren<Transform>(), part => part.name == "Close"), 2000, 5));
 				// (the menu takes taps again once its conversion has ended)
 				EngineLoop.Step(2);
 				FieldSession.Press("ChangeListButton");
 				Assert.True(EngineLoop.StepUntil(() => label(convert, "changeListButtonText") == "Garage", 2000, 5));
 				FieldSession.Press("Close");
-				RecyclePoint.RecyclePointTopMenu top = null;
 				Assert.True(EngineLoop.StepUntil(() => convert == null && (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && top.gameObject.activeInHierarchy, 2000, 5));
 				Assert.Equal("Close", label(top, "closeButtonLable"));
 				FieldSession.Press("bt_close");
