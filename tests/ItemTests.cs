@@ -961,7 +961,7 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
+	/// two wolf fangs), its product shown by its detail button and back, made twice (its count window's max button shows the most the bag's ten fangs
 	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
 	/// crafts, each with the fangs of the bag; back on the categories, their close ends the crafting.
 	/// </summary>
@@ -1064,7 +1064,8 @@ public class ItemTests
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
 	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
 	/// fangs that the shipped change takes), and returns to the categories; the second opens the
-	/// avatar recycle.
+	/// avatar recycle, whose coin button (the bag holding its coin) opens the coin exchange, whose
+	/// back ends the crafting.
 	/// </summary>
 	[Fact]
 	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
