@@ -1584,8 +1584,8 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
-	/// sword's bar tapped and the move button send its deposit from the bag; its close returns to
-	/// the top menu, whose take-out button opens the drawer menu (closed back to it) and whose close
+	/// sword's bar tapped and the move button send its deposit from the bag; its list button lists
+	/// the garage's avatars instead, and its close returns to the top menu, whose take-out button opens the drawer menu (closed back to it) and whose close
 	/// ends the warehouse.
 	/// </summary>
 	[Fact]
@@ -1622,8 +1622,16 @@ public class ItemTests
 			FieldSession.Press("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => deposited.Count > 0, 2000, 5));
 			Assert.Equal(new[] { 401L }, deposited.ToArray());
-			// Its notice closed, its close goes back to the warehouse's top menu.
+			// Its notice closed, its list button ("To the garage") lists the garage's avatars (none), its
+			// label then "To the bag"; its close goes back to the warehouse's top menu.
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			AvatarWareHouse.AvatarWarehouseDepositMenu deposit = null;
+			Func<Component, string> listLabel = (menu) => Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "listChangeButtonLabel").text;
+			Assert.True(EngineLoop.StepUntil(() => (deposit = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>()) != null
+				&& deposit.gameObject.activeSelf && listLabel(deposit) == "To the garage", 2000, 5));
+			FieldSession.Press("ListChangeButton");
+			Assert.True(EngineLoop.StepUntil(() => listLabel(deposit) == "To the bag"
+				&& Array.TrueForAll(deposit.GetComponentsInChildren<ItemBarBase>(), bar => bar.IsNoneBar || bar.ItemInfo.itemNo == 0), 2000, 5));
 			CharacterTests.Tap<AvatarWareHouse.AvatarWarehouseDepositMenu>("CloseButton");
 			AvatarWareHouse.AvatarWarehouseTopMenu top = null;
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
