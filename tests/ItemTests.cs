@@ -1065,7 +1065,7 @@ public class ItemTests
 	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
 	/// fangs that the shipped change takes), and returns to the categories; the second opens the
 	/// avatar recycle, whose coin button (the bag holding its coin) opens the coin exchange, whose
-	/// back ends the crafting.
+	/// OK, confirmed, exchanges a coin for the shipped recycle item, the herb, which its result shows.
 	/// </summary>
 	[Fact]
 	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
@@ -1137,12 +1137,38 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
 					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				// Its coin exchange button ("Exchange coins", the bag holding the shipped recycle coin,
-				// the potion) opens the coin exchange, whose back ends the crafting.
+				// the potion) opens the coin exchange.
 				Assert.Equal("Exchange coins", Array.Find(recycle.GetComponentsInChildren<UILabel>(), label => label.name == "m_CoinButtonLabel").text);
 				FieldSession.Press("AvatarRecycleCoinButton");
 				Assert.True(EngineLoop.StepUntil(() => recycle == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() != null, 2000, 5));
-				FieldSession.Press("BackButton");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() == null && CreateWindowManager.m_inst == null, 2000, 5));
+				// Its OK, confirmed, exchanges one coin for the shipped recycle's item (the herb), which
+				// its result shows.
+				long[] spent = null;
+				int gained = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+				{
+					gained = request.ReadInt();
+					for (int i = request.ReadByte(); i > 0; i--) request.ReadLongLong();
+					request.ReadByte();
+					request.ReadByte();
+					spent = new[] { request.ReadLongLong(), request.ReadShort() };
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(0);
+						output.WriteInt(6002);
+						output.WriteShort(1);
+						output.WriteBool(false);
+					};
+				});
+				FieldSession.Press("OK");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => spent != null, 2000, 5));
+				Assert.Equal(new[] { 105L, 1L }, spent);
+				Assert.Equal(6002, gained);
+				CreateSuccessWindow success = null;
+				Assert.True(EngineLoop.StepUntil(() => (success = UnityEngine.Object.FindObjectOfType<CreateSuccessWindow>()) != null, 2000, 5));
+				Assert.Equal("Healing Herb×1", Array.Find(success.GetComponentsInChildren<UILabel>(true), label => label.name == "ItemNameLabel").text);
 			}
 			finally
 			{

@@ -332,6 +332,8 @@ def system_dat():
 		[("readUtf8Len1", "CASH_SELBACK_POINT"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the avatar recycle's coin exchange (issue 58): the item that the coins are exchanged for (the herb)
+		[("readUtf8Len1", "RecycleGainItemNo"), ("readUtf8Len2", "6002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
