@@ -1611,8 +1611,9 @@ public class ItemTests
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
 	/// sword's bar tapped and the move button send its deposit from the bag; its list button lists
-	/// the garage's avatars instead, and its close returns to the top menu, whose take-out button opens the drawer menu (closed back to it) and whose close
-	/// ends the warehouse.
+	/// the garage's avatars instead, and its close returns to the top menu, whose take-out button
+	/// opens the drawer menu on the warehouse's sword, whose bar and take-out button send its
+	/// take-out (the notice naming it); the drawer's close and the top menu's close end the warehouse.
 	/// </summary>
 	[Fact]
 	public void AvatarWarehouseDepositsTheAvatarPicked()
@@ -1624,8 +1625,26 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 401, itemNo = 7101, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			// The avatar warehouse: room for ten, empty.
-			session.Server.Answer(PacketType.PACKET_TYPE_GET_AVATAR_GARAGE_INFO, (output) => { output.WriteInt(10); output.WriteInt(0); });
+			// The avatar warehouse: room for ten, holding a second festival sword.
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_AVATAR_GARAGE_INFO, (output) =>
+			{
+				output.WriteInt(10);
+				output.WriteInt(1);
+				output.WriteLongLong(402);
+				output.WriteInt(7101);
+				output.WriteInt(1);
+			});
+			var taken = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_TAKE_OUT_AVATAR_GARAGE_ITEM, (BinaryInputStream request) =>
+			{
+				Assert.Equal((int)InventoryType.AVATAR, request.ReadInt());
+				for (int i = request.ReadInt(); i > 0; i--)
+				{
+					taken.Add(request.ReadLongLong());
+					request.ReadInt();
+				}
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			var deposited = new List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_PUT_AVATAR_GARAGE_ITEM, (BinaryInputStream request) =>
 			{
@@ -1662,11 +1681,22 @@ public class ItemTests
 			AvatarWareHouse.AvatarWarehouseTopMenu top = null;
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
 				&& (top = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>()) != null && top.gameObject.activeSelf, 2000, 5));
-			// Its take-out button ("Take out") opens the drawer menu, whose close returns to the top menu; the top menu's close ends the warehouse.
+			// Its take-out button ("Take out") opens the drawer menu, which lists the warehouse's sword; its bar and
+			// the menu's take-out button send its take-out; the menu's close returns to the top menu, whose close
+			// ends the warehouse.
 			Assert.Equal("Take out", Array.Find(top.GetComponentsInChildren<UILabel>(), label => label.name == "drawerButtonLabel").text);
 			FieldSession.Press("DrawerButton");
 			AvatarWareHouse.AvatarWarehouseDrawerMenu drawer = null;
-			Assert.True(EngineLoop.StepUntil(() => (drawer = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDrawerMenu>()) != null && !top.gameObject.activeSelf, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => (drawer = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDrawerMenu>()) != null && !top.gameObject.activeSelf
+				&& (bars = Array.FindAll(drawer.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemNo != 0)).Length > 0, 2000, 5));
+			Assert.Equal(new[] { 402L }, Array.ConvertAll(bars, bar => bar.ItemInfo.itemUniqueNo));
+			Taps.Press(bars[0].gameObject);
+			FieldSession.Press("DrawerButton");
+			Assert.True(EngineLoop.StepUntil(() => taken.Count > 0, 2000, 5));
+			Assert.Equal(new[] { 402L }, taken.ToArray());
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec notice
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "Festival Sword was taken out to your bag."), 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => drawer == null && top.gameObject.activeSelf, 2000, 5));
 			FieldSession.Press("CloseButton");

@@ -1535,6 +1535,8 @@ JOB_TEXTS = [
 	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
 	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
 	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
+	# the avatar warehouse's take-out notice (its title, and its line naming the avatar taken out to the bag)
+	("Message_DrawerAvatarTitle", "Take Out"), ("Message_DrawerMochimonoAvatar", "{0} was taken out to your bag."),
 ]
 
 
