@@ -1710,7 +1710,8 @@ public class ItemTests
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
 	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit; its
 	/// inventory button lists the garage's instead, and its close goes back to the SyvoDex menu, whose
-	/// retrieve button opens the retrieve window, closed back to the menu.
+	/// retrieve button opens the retrieve window, where the fangs that the SyvoDex holds, tapped and
+	/// retrieved, send their retrieval; its close goes back to the menu.
 	/// </summary>
 	[Fact]
 	public void SyvoDexDepositsAnItemTheServerFlags()
@@ -1743,7 +1744,8 @@ public class ItemTests
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
 				Assert.Equal(101L, deposited);
-				// Its inventory button ("Garage") lists the garage's items (none flagged), its label then "Bag".
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				// Its notice closed, its inventory button ("Garage") lists the garage's items (none flagged), its label then "Bag".
 				Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
 				SyvoDexDepositWindow deposit = UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>();
 				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
@@ -1756,10 +1758,34 @@ public class ItemTests
 				FieldSession.Press("GuestWindow");
 				SyvoDexSelectWindow menu = null;
 				Assert.True(EngineLoop.StepUntil(() => deposit == null && (menu = UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>()) != null, 2000, 5));
+				// The SyvoDex holds the fangs (serial SX-0001); their bar and the retrieve button send their retrieval.
+				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_ITEM_LIST, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteByte(1);
+					output.WriteStdString("SX-0001", false);
+					output.WriteInt(6001);
+				});
+				string retrieved = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_ITEM_RETRIEVE, (BinaryInputStream request) =>
+				{
+					retrieved = request.ReadStdString(true);
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
 				Assert.Equal("Retrieve", label(menu, "retrieveButtonLabel"));
 				FieldSession.Press("RetrieveButton");
 				SyvoDexRetrieveWindow retrieve = null;
-				Assert.True(EngineLoop.StepUntil(() => menu == null && (retrieve = UnityEngine.Object.FindObjectOfType<SyvoDexRetrieveWindow>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+				SyvoDexInfoBar held = null;
+				Assert.True(EngineLoop.StepUntil(() => menu == null && (retrieve = UnityEngine.Object.FindObjectOfType<SyvoDexRetrieveWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& (held = Array.Find(retrieve.GetComponentsInChildren<SyvoDexInfoBar>(), bar => bar.Bag.itemNo == 6001)) != null, 2000, 5));
+				Taps.Press(held.gameObject);
+				FieldSession.Press("retrieveButton");
+				Assert.True(EngineLoop.StepUntil(() => retrieved != null, 2000, 5));
+				Assert.Equal("SX-0001", retrieved);
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				// (the window takes taps again once the retrieval has ended)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null, 2000, 5));
+				EngineLoop.Step(2);
 				FieldSession.Press("closeButton");
 				Assert.True(EngineLoop.StepUntil(() => retrieve == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
 				ServerInfo.currentServerInfo = null;
