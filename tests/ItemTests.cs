@@ -1064,7 +1064,8 @@ public class ItemTests
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
 	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
 	/// fangs that the shipped change takes), and returns to the categories; the second opens the
-	/// avatar recycle, whose coin button (the bag holding its coin) opens the coin exchange, whose
+	/// avatar recycle, whose contribution button opens the avatar choice (its back ending the
+	/// crafting); touched again, the crafter's avatar recycle's coin button (the bag holding its coin) opens the coin exchange, whose
 	/// OK, confirmed, exchanges a coin for the shipped recycle item, the herb, which its result shows.
 	/// </summary>
 	[Fact]
@@ -1136,9 +1137,30 @@ public class ItemTests
 				AvatarRecycleTopWindow recycle = null;
 				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
 					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				// Its contribution button ("Recycle avatars") opens the avatar choice, whose back ("Back")
+				// ends the crafting; the crafter touched again, its avatar recycle opens anew.
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.Equal("Recycle avatars", label(recycle, "m_AvatarLabel"));
+				FieldSession.Press("AvatarRecycleAvatarBar");
+				AvatarRecycleSelectWindow choice = null;
+				Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<AvatarRecycleSelectWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& label(choice, "m_BackButtonLabel") == "Back", 2000, 5));
+				// (the window takes taps from its first frame on)
+				EngineLoop.Step(2);
+				FieldSession.Press(Module.gxm<string>(555273192u));
+				Assert.True(EngineLoop.StepUntil(() => choice == null && CreateWindowManager.m_inst == null, 2000, 5));
+				// (the crafter takes a touch again once its talk has ended)
+				EngineLoop.Step(60);
+				FieldSession.Visit("Event Crafter");
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
+				Taps.Press(bars[2].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
+					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				// Its coin exchange button ("Exchange coins", the bag holding the shipped recycle coin,
 				// the potion) opens the coin exchange.
-				Assert.Equal("Exchange coins", Array.Find(recycle.GetComponentsInChildren<UILabel>(), label => label.name == "m_CoinButtonLabel").text);
+				Assert.Equal("Exchange coins", label(recycle, "m_CoinButtonLabel"));
 				FieldSession.Press("AvatarRecycleCoinButton");
 				Assert.True(EngineLoop.StepUntil(() => recycle == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() != null, 2000, 5));
 				// Its OK, confirmed, exchanges one coin for the shipped recycle's item (the herb), which
