@@ -1276,11 +1276,14 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one, withdraws one fang. Both windows list what the server holds after each move.
+	/// one, withdraws one fang. Both windows list what the server holds after each move; the deposit
+	/// window's back closes the garage.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
 	{
+		// A player whose garage choices are the first ones (the garage keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
@@ -1361,6 +1364,10 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
 			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
+			// The deposit window's back ("Back") closes the garage.
+			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => warehouse == null && deposit == null && drawer == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

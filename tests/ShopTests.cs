@@ -11,9 +11,9 @@ public class ShopTests
 {
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
-	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
-	// carries three herbs, and the result names them. Its bulk sale, tapped first with nothing to
-	// sell, says so and comes back; its close then ends the shop.
+	// items' category, the herb's bar, the count set to 3 by its up and down buttons, OK,
+	// confirmed): the buy request carries three herbs, and the result names them. Its bulk sale,
+	// tapped first with nothing to sell, says so and comes back; its close then ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
 	{
@@ -56,8 +56,8 @@ public class ShopTests
 			ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 			Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 			Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
-			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
-			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
+			// (up three times, down once)
+			foreach (string arrow in new[] { "Up_Btn", "Up_Btn", "Up_Btn", "Down_Btn" }) CharacterTests.Tap<ShopBuyCountInputWindow>(arrow);
 			// the total shown for three
 			Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<ShopBuyCountInputWindow>(), "m_PriceLabel").text.StartsWith("[ffffff]120"), 2000, 5));
 			CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");

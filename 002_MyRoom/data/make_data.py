@@ -1532,6 +1532,7 @@ JOB_TEXTS = [
 	("STR_COMMON_CLOSE", "Close"), ("STR_MARKET_BONUS_GET_BONUS", "Retrieve"),
 	("5977", "Deposit"), ("1624", "Garage"), ("1625", "Bag"), ("200", "Category"), ("LOCK", "Lock"), ("UNLOCK", "Unlock"),
 	("ST_1712", "Buy"), ("ST_1728", "Sell"), ("ST_1680", "Bulk sale"), ("ST_1669", "Close"), ("ST_1713", "Cancel"),
+	("ST_1686", "Details"), ("ST_1687", "Preview"), ("BT_Cancel", "Cancel"), ("ST_COMMON_BACK", "Back"), ("CMSTR2", "Cancel"),
 	# the bulk sale's notice (its title and two lines) and its refusal when nothing may be sold
 	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
 	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
