@@ -138,7 +138,7 @@ public class ShopTests
 	// Job 31: the merchant's sell window lists the bag's sellable herbs; the count choice ticked,
 	// their bar opens the count window, whose down button and OK take two of the three; the window's
 	// sell button and the confirmation sell them: the request names the herbs and their count, and
-	// the window shows the money the sale brought.
+	// the window shows the money the sale brought; its back returns to the shop's choice.
 	[Fact]
 	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
 	{
@@ -190,6 +190,11 @@ public class ShopTests
 			// the money held after the sale, its amount shown
 			UILabel shown = Label(window, "m_MyMoneyLabel");
 			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1020"), 2000, 5), shown.text);
+			// Its back ("Cancel") returns to the shop's choice.
+			Assert.Equal("Cancel", Label(window, "m_BackButtonLabel").text);
+			FieldSession.Press(Module.gxo<string>(2154264422u));
+			Assert.True(EngineLoop.StepUntil(() => (window == null || !window.gameObject.activeInHierarchy)
+				&& UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() is ShopBuySellSelectWindow again && again.gameObject.activeInHierarchy, 2000, 5));
 		}
 	}
 
