@@ -692,7 +692,9 @@ public class ShopTests
 	}
 
 	// Job 31 (campaign apply): the trade clerk, walked up to and touched, lists the campaigns that the
-	// server names for its shop, by the shipped campaigns' names, the applied one marked.
+	// server names for its shop, by the shipped campaigns' names, the applied one marked; the first,
+	// applied for by the window's apply button and the confirmation, is sent and named in the result,
+	// and the window's close ends it.
 	[Fact]
 	public void TradeClerkListsTheServersCampaigns()
 	{
@@ -711,6 +713,23 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CampaignApplyBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Spring Campaign", "Summer Campaign" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
 			Assert.Equal(new[] { false, true }, Array.ConvertAll(bars, bar => bar.data.isApplied));
+			// The first campaign, chosen, is applied for by the apply button ("Apply") and the confirmation's yes; the result names it, and the close ends the window.
+			int applied = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_APPLY_CAMPAIGN, (BinaryInputStream request) =>
+			{
+				applied = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			CampaignApplyWindow window = UnityEngine.Object.FindObjectOfType<CampaignApplyWindow>();
+			Assert.Equal("Apply", Label(window, "_applyButtonLabel").text);
+			FieldSession.Press("_applyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
+			Assert.Equal(1, applied);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Spring Campaign.", 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
 		}
 	}
 

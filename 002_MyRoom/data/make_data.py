@@ -1537,6 +1537,10 @@ JOB_TEXTS = [
 	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
 	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
 	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
+	# the trade clerk's campaign window's buttons, its apply's confirmation (the campaign's name) and result
+	("Campaign_Apply_List_Condition_Label", "Conditions"), ("Campaign_Apply_Application_Button", "Apply"),
+	("Campaign_Apply_List_Close_Button", "Close"), ("_5752_AppSys00100_Title", "Campaign"), ("_5754_WEB_CAMPAIGNAPPLY_APPLY", "Apply"),
+	("_5755_WEB_CAMPAIGNAPPLY_QUESTIONAPPLY", "Apply for {0}?"), ("_5756_WEB_CAMPAIGNAPPLY_COMPLETE", "Applied for {0}."),
 	# the avatar warehouse's take-out notice (its title, and its line naming the avatar taken out to the bag)
 	("Message_DrawerAvatarTitle", "Take Out"), ("Message_DrawerMochimonoAvatar", "{0} was taken out to your bag."),
 ]
