@@ -737,7 +737,7 @@ public class ShopTests
 	// currency campaigns that the server names, by the shipped campaigns' names; the first one's
 	// apply button and the confirmation's yes open its menu, whose code button registers the code
 	// typed; the menu's apply and the count window's apply (the bag's three wolf fangs, one a set)
-	// apply for it with three sets, the result says so, and the menu's close ends it.
+	// apply for it with three sets, the result says so, and the menu's and the list's closes end them.
 	[Fact]
 	public void CampaignClerkListsTheServersCampaignsAndApplies()
 	{
@@ -808,6 +808,11 @@ public class ShopTests
 			Assert.Equal("Cancel", Label(menu, "_closeButtonLabel").text);
 			FieldSession.Press("Button_Close");
 			Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
+			// The campaign list, shown again, ends by its close ("Close").
+			UnitCampaignWindow list = null;
+			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<UnitCampaignWindow>()) != null && Label(list, "_closeButtonLabel").text == "Close", 2000, 5));
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => list == null, 2000, 5));
 		}
 	}
 

@@ -1537,6 +1537,9 @@ JOB_TEXTS = [
 	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
 	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
 	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
+	# the campaign clerk's window's condition and close buttons, the recycle trade menu's OK, the avatar
+	# recycle confirmation's OK and cancel
+	("URL1", "Conditions"), ("SeiniomodoRu", "Close"), ("5510", "Trade"), ("_3608", "Recycle"), ("_2", "Cancel"),
 	# the trade clerk's campaign window's buttons, its apply's confirmation (the campaign's name) and result
 	("Campaign_Apply_List_Condition_Label", "Conditions"), ("Campaign_Apply_Application_Button", "Apply"),
 	("Campaign_Apply_List_Close_Button", "Close"), ("_5752_AppSys00100_Title", "Campaign"), ("_5754_WEB_CAMPAIGNAPPLY_APPLY", "Apply"),
