@@ -1276,8 +1276,8 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one, withdraws one fang. Both windows list what the server holds after each move; the deposit
-	/// window's back closes the garage.
+	/// one, withdraws one fang. Both windows list what the server holds after each move; the back
+	/// closes the garage.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
@@ -1364,9 +1364,9 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
 			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
-			// The deposit window's back ("Back") closes the garage.
+			// The back (the deposit window's reads "Back") closes the garage.
 			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
-			FieldSession.Press("BackButton");
+			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => warehouse == null && deposit == null && drawer == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
