@@ -1066,7 +1066,8 @@ public class ItemTests
 	/// fangs that the shipped change takes), and returns to the categories; the second opens the
 	/// avatar recycle, whose contribution button opens the avatar choice (its back ending the
 	/// crafting); touched again, the crafter's avatar recycle's coin button (the bag holding its coin) opens the coin exchange, whose
-	/// OK, confirmed, exchanges a coin for the shipped recycle item, the herb, which its result shows.
+	/// OK, confirmed, exchanges a coin for the shipped recycle item, the herb, which its result shows;
+	/// the result's one-more button ends the exchange.
 	/// </summary>
 	[Fact]
 	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
@@ -1191,6 +1192,10 @@ public class ItemTests
 				CreateSuccessWindow success = null;
 				Assert.True(EngineLoop.StepUntil(() => (success = UnityEngine.Object.FindObjectOfType<CreateSuccessWindow>()) != null, 2000, 5));
 				Assert.Equal("Healing Herb×1", Array.Find(success.GetComponentsInChildren<UILabel>(true), label => label.name == "ItemNameLabel").text);
+				// Its one-more button ("Once more") reads the bag again and ends the exchange.
+				Assert.Equal("Once more", label(success, "OneMoreButtonLabel"));
+				FieldSession.Press("WindowButtonOne");
+				Assert.True(EngineLoop.StepUntil(() => success == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() == null, 2000, 5));
 			}
 			finally
 			{

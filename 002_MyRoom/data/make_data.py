@@ -1513,7 +1513,7 @@ JOB_TEXTS = [
 	("INSTANCE2275", "Product details"), ("STRING_COMMON_ITEM", "Item"), ("STRING_RECIPEPANEL_DETAIL_BUTTONTEXT", "Details"),
 	("STRING_RECIPEPANEL_BACK_BUTTONTEXT", "Back"), ("STR_UI_CREATE", "Craft"), ("STR_404_CANCEL_BTN", "Cancel"),
 	("Text_Exit", "Exit"), ("Avatar_RecycleContrbution", "Recycle avatars"), ("Avatar_RecycleButtonCoin", "Exchange coins"),
-	("STR_CMN_BACK", "Back"), ("STR_OK", "OK"), ("eBUTTON_NAME_BACK_TO_MY_PAGE", "Back"), ("eAVATAR_RECYCLE_BUTTON_EXECUTE", "Recycle"),
+	("STR_CMN_BACK", "Back"), ("STR_OK", "OK"), ("STR_CMN_MORE", "Once more"), ("eBUTTON_NAME_BACK_TO_MY_PAGE", "Back"), ("eAVATAR_RECYCLE_BUTTON_EXECUTE", "Recycle"),
 	("eCHANGE_BAG_BUTTON_WAREHOUSE_VIEW", "Garage"), ("eCHANGE_BAG_BUTTON_BAG_VIEW", "Bag"),
 	("RECYCLE_POINT_CONVERT_BUTTON_LABEL", "Convert"), ("RECYCLE_POINT_TRADE_BUTTON_LABEL", "Trade"),
 	("RECYCLE_POINT_CLOSE_BUTTON_LABEL_DEFAULT", "Close"), ("RECYCLE_POINT_CHANGE", "Convert"),
