@@ -1185,7 +1185,7 @@ public class ItemTests
 	/// <summary>
 	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
-	/// two wolf fangs), made twice (its count window's max button shows the most the bag's ten fangs
+	/// two wolf fangs), its product shown by its detail button and back, made twice (its count window's max button shows the most the bag's ten fangs
 	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
 	/// crafts, each with the fangs of the bag; back on the categories, their close ends the crafting.
 	/// </summary>
@@ -1242,7 +1242,19 @@ public class ItemTests
 					&& categories.GetComponentsInChildren<CreateItemBar>().Length > 0, 2000, 5));
 				Assert.Equal(new[] { "Brews" }, Array.ConvertAll(categories.GetComponentsInChildren<CreateItemBar>(),
 					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(true), label => label.name == "Label").text));
+				Assert.Equal("Select", Array.Find(categories.GetComponentsInChildren<UILabel>(), label => label.name == "EnterLabel").text);
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				// The recipe's product detail button ("Product details") shows its product, the herb; its back returns to the recipe.
+				CreateItemSelectWindow recipes = null;
+				Assert.True(EngineLoop.StepUntil(() => (recipes = UnityEngine.Object.FindObjectOfType<CreateItemSelectWindow>()) != null
+					&& UnityEngine.Object.FindObjectOfType<CreateItemDetailWindow>() is CreateItemDetailWindow detail
+					&& Array.Exists(detail.GetComponentsInChildren<UILabel>(), label => label.name == "ProductDetailLabel" && label.text == "Product details"), 2000, 5));
+				FieldSession.Press("CreateItemSelect");
+				SkillProductItemDetailWindow product = null;
+				Assert.True(EngineLoop.StepUntil(() => (product = UnityEngine.Object.FindObjectOfType<SkillProductItemDetailWindow>()) != null && !recipes.gameObject.activeSelf, 2000, 5));
+				Assert.Equal("Healing Herb", Array.Find(product.GetComponentsInChildren<UILabel>(true), label => label.name == "ItemNameLabel").text);
+				FieldSession.Press("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => product == null && recipes.gameObject.activeSelf, 2000, 5));
 				CharacterTests.Tap<CreateItemSelectWindow>("CreateLabel");
 				CharacterTests.Tap<CountWindow>("countIntput/MaxButton");
 				UILabel count = UnityEngine.Object.FindObjectOfType<CountWindow>().transform.Find("countIntput/m_Input").GetComponent<UIInput>().label;
@@ -1276,7 +1288,10 @@ public class ItemTests
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
 	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
 	/// fangs that the shipped change takes), and returns to the categories; the second opens the
-	/// avatar recycle.
+	/// avatar recycle, whose contribution button opens the avatar choice (its back ending the
+	/// crafting); touched again, the crafter's avatar recycle's coin button (the bag holding its coin) opens the coin exchange, whose
+	/// OK, confirmed, exchanges a coin for the shipped recycle item, the herb, which its result shows;
+	/// the result's one-more button ends the exchange.
 	/// </summary>
 	[Fact]
 	public void EventCrafterOpensTheWeaponTypeChangeAndTheAvatarRecycle()
@@ -1284,6 +1299,7 @@ public class ItemTests
 		var bag = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 6001, itemCount = 2 },
+			new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 6003, itemCount = 2 },
 		};
 		var garage = new List<InventoryListResponsePacket.Bag> {
 			new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6402, itemCount = 1 },
@@ -1343,8 +1359,67 @@ public class ItemTests
 					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
 				Taps.Press(bars[2].gameObject);
 				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>() is AvatarRecycleTopWindow recycle
+				AvatarRecycleTopWindow recycle = null;
+				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
 					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				// Its contribution button ("Recycle avatars") opens the avatar choice, whose back ("Back")
+				// ends the crafting; the crafter touched again, its avatar recycle opens anew.
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.Equal("Recycle avatars", label(recycle, "m_AvatarLabel"));
+				FieldSession.Press("AvatarRecycleAvatarBar");
+				AvatarRecycleSelectWindow choice = null;
+				Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<AvatarRecycleSelectWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& label(choice, "m_BackButtonLabel") == "Back", 2000, 5));
+				// (the window takes taps from its first frame on)
+				EngineLoop.Step(2);
+				FieldSession.Press(Module.gxm<string>(555273192u));
+				Assert.True(EngineLoop.StepUntil(() => choice == null && CreateWindowManager.m_inst == null, 2000, 5));
+				// (the crafter takes a touch again once its talk has ended)
+				EngineLoop.Step(60);
+				FieldSession.Visit("Event Crafter");
+				Assert.True(EngineLoop.StepUntil(() => (categories = UnityEngine.Object.FindObjectOfType<CreateCategoryWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& (bars = categories.GetComponentsInChildren<CreateItemBar>()).Length == 3, 2000, 5));
+				Taps.Press(bars[2].gameObject);
+				CharacterTests.Tap<CreateCategoryWindow>("Button_enter");
+				Assert.True(EngineLoop.StepUntil(() => (recycle = UnityEngine.Object.FindObjectOfType<AvatarRecycleTopWindow>()) != null
+					&& recycle.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				// Its coin exchange button ("Exchange coins", the bag holding the shipped recycle coin,
+				// the potion) opens the coin exchange.
+				Assert.Equal("Exchange coins", label(recycle, "m_CoinButtonLabel"));
+				FieldSession.Press("AvatarRecycleCoinButton");
+				Assert.True(EngineLoop.StepUntil(() => recycle == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() != null, 2000, 5));
+				// Its OK, confirmed, exchanges one coin for the shipped recycle's item (the herb), which
+				// its result shows.
+				long[] spent = null;
+				int gained = 0;
+				session.Server.Answer(PacketType.PACKET_TYPE_CREATION_KBN, (BinaryInputStream request) =>
+				{
+					gained = request.ReadInt();
+					for (int i = request.ReadByte(); i > 0; i--) request.ReadLongLong();
+					request.ReadByte();
+					request.ReadByte();
+					spent = new[] { request.ReadLongLong(), request.ReadShort() };
+					return (output) =>
+					{
+						output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+						output.WriteInt(0);
+						output.WriteInt(6002);
+						output.WriteShort(1);
+						output.WriteBool(false);
+					};
+				});
+				FieldSession.Press("OK");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => spent != null, 2000, 5));
+				Assert.Equal(new[] { 105L, 1L }, spent);
+				Assert.Equal(6002, gained);
+				CreateSuccessWindow success = null;
+				Assert.True(EngineLoop.StepUntil(() => (success = UnityEngine.Object.FindObjectOfType<CreateSuccessWindow>()) != null, 2000, 5));
+				Assert.Equal("Healing Herb×1", Array.Find(success.GetComponentsInChildren<UILabel>(true), label => label.name == "ItemNameLabel").text);
+				// Its one-more button ("Once more") reads the bag again and ends the exchange.
+				Assert.Equal("Once more", label(success, "OneMoreButtonLabel"));
+				FieldSession.Press("WindowButtonOne");
+				Assert.True(EngineLoop.StepUntil(() => success == null && UnityEngine.Object.FindObjectOfType<AvatarRecycleCoinWindow>() == null, 2000, 5));
 			}
 			finally
 			{
@@ -1355,12 +1430,16 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
-	/// and avatar storage; its convert menu lists the bag, and the fangs tapped there, converted and
-	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen.
+	/// and avatar storage; with its count choice ticked, its convert menu lists the bag, and two of the
+	/// three fangs tapped there (taken by the count menu's down arrow and OK), converted and
+	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
+	/// closed, its list button lists the garage; its close and the top menu's close end the recycling.
 	/// </summary>
 	[Fact]
 	public void RecycleConvertsTheItemsChosenFromTheBag()
 	{
+		// A player whose recycling choices are the first ones (the menu keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
@@ -1376,16 +1455,43 @@ public class ItemTests
 			try
 			{
 				FieldSession.Visit("Gear Converter");
+				// The count choice ticked, the convert button ("Convert") opens the convert menu.
+				RecyclePoint.RecyclePointTopMenu top = null;
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.True(EngineLoop.StepUntil(() => (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && label(top, "convertButtonLabel") == "Convert", 2000, 5));
+				Taps.Press(Array.Find(top.GetComponentsInChildren<UICheckbox>(), box => box.name == "selectNumCheckBox").gameObject);
 				CharacterTests.Tap<RecyclePoint.RecyclePointTopMenu>("bt_decide_convert");
 				RecyclePoint.RecyclePointBar fangs = null;
 				Assert.True(EngineLoop.StepUntil(() => (fangs = Array.Find(UnityEngine.Object.FindObjectsOfType<RecyclePoint.RecyclePointBar>(), bar => bar.ItemInfo.itemUniqueNo == 101)) != null, 2000, 5));
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConfirmConvertItemMenu>() != null, 20, 5));
 				Taps.Press(fangs.gameObject);
+				// The fangs' count menu offers the three; its down arrow and OK take two.
+				CharacterTests.Tap<RecyclePoint.RecyclePointSelectItemNumMenu>("countInput/DownArrow");
+				CharacterTests.Tap<RecyclePoint.RecyclePointSelectItemNumMenu>("OKButton");
+				// (the menu takes taps again once the count is taken)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointSelectItemNumMenu>() == null, 2000, 5));
+				EngineLoop.Step(2);
 				CharacterTests.Tap<RecyclePoint.RecyclePointConvertMenu>("Button_ok");
 				CharacterTests.Tap<RecyclePoint.RecyclePointConfirmConvertItemMenu>("Btn_ok");
 				Assert.True(EngineLoop.StepUntil(() => converted.Count > 0, 2000, 5));
-				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 3) }, converted.ToArray());
+				Assert.Equal(new[] { new KeyValuePair<long, byte>(101L, 2) }, converted.ToArray());
+				// The result's OK closes it; the list button shows the garage's list, its label then
+				// "Garage"; the close returns to the top menu, whose close ("Close") ends it.
+				RecyclePoint.RecyclePointConvertResultMenu result = null;
+				Assert.True(EngineLoop.StepUntil(() => (result = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertResultMenu>()) != null, 2000, 5));
+				FieldSession.Press("OKButton");
+				RecyclePoint.RecyclePointConvertMenu convert = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointConvertMenu>();
+				Assert.True(EngineLoop.StepUntil(() => result == null && Array.Exists(convert.GetComponentsInChildren<Transform>(), part => part.name == "Close"), 2000, 5));
+				// (the menu takes taps again once its conversion has ended)
+				EngineLoop.Step(2);
+				FieldSession.Press("ChangeListButton");
+				Assert.True(EngineLoop.StepUntil(() => label(convert, "changeListButtonText") == "Garage", 2000, 5));
+				FieldSession.Press("Close");
+				Assert.True(EngineLoop.StepUntil(() => convert == null && (top = UnityEngine.Object.FindObjectOfType<RecyclePoint.RecyclePointTopMenu>()) != null && top.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal("Close", label(top, "closeButtonLable"));
+				FieldSession.Press("bt_close");
+				Assert.True(EngineLoop.StepUntil(() => top == null, 2000, 5));
 			}
 			finally
 			{
@@ -1399,11 +1505,14 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one, withdraws one fang. Both windows list what the server holds after each move.
+	/// one, withdraws one fang. Both windows list what the server holds after each move; the back
+	/// closes the garage.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
 	{
+		// A player whose garage choices are the first ones (the garage keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
@@ -1484,6 +1593,10 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
 			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
+			// The back (the deposit window's reads "Back") closes the garage.
+			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
+			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => warehouse == null && deposit == null && drawer == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1755,8 +1868,10 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
-	/// sword's bar tapped and the move button send its deposit from the bag; its close returns to
-	/// the top menu.
+	/// sword's bar tapped and the move button send its deposit from the bag; its list button lists
+	/// the garage's avatars instead, and its close returns to the top menu, whose take-out button
+	/// opens the drawer menu on the warehouse's sword, whose bar and take-out button send its
+	/// take-out (the notice naming it); the drawer's close and the top menu's close end the warehouse.
 	/// </summary>
 	[Fact]
 	public void AvatarWarehouseDepositsTheAvatarPicked()
@@ -1768,8 +1883,26 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 401, itemNo = 7101, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			// The avatar warehouse: room for ten, empty.
-			session.Server.Answer(PacketType.PACKET_TYPE_GET_AVATAR_GARAGE_INFO, (output) => { output.WriteInt(10); output.WriteInt(0); });
+			// The avatar warehouse: room for ten, holding a second festival sword.
+			session.Server.Answer(PacketType.PACKET_TYPE_GET_AVATAR_GARAGE_INFO, (output) =>
+			{
+				output.WriteInt(10);
+				output.WriteInt(1);
+				output.WriteLongLong(402);
+				output.WriteInt(7101);
+				output.WriteInt(1);
+			});
+			var taken = new List<long>();
+			session.Server.Answer(PacketType.PACKET_TYPE_TAKE_OUT_AVATAR_GARAGE_ITEM, (BinaryInputStream request) =>
+			{
+				Assert.Equal((int)InventoryType.AVATAR, request.ReadInt());
+				for (int i = request.ReadInt(); i > 0; i--)
+				{
+					taken.Add(request.ReadLongLong());
+					request.ReadInt();
+				}
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			var deposited = new List<long>();
 			session.Server.Answer(PacketType.PACKET_TYPE_PUT_AVATAR_GARAGE_ITEM, (BinaryInputStream request) =>
 			{
@@ -1792,11 +1925,40 @@ public class ItemTests
 			FieldSession.Press("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => deposited.Count > 0, 2000, 5));
 			Assert.Equal(new[] { 401L }, deposited.ToArray());
-			// Its notice closed, its close goes back to the warehouse's top menu.
+			// Its notice closed, its list button ("To the garage") lists the garage's avatars (none), its
+			// label then "To the bag"; its close goes back to the warehouse's top menu.
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			AvatarWareHouse.AvatarWarehouseDepositMenu deposit = null;
+			Func<Component, string> listLabel = (menu) => Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "listChangeButtonLabel").text;
+			Assert.True(EngineLoop.StepUntil(() => (deposit = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>()) != null
+				&& deposit.gameObject.activeSelf && listLabel(deposit) == "To the garage", 2000, 5));
+			FieldSession.Press("ListChangeButton");
+			Assert.True(EngineLoop.StepUntil(() => listLabel(deposit) == "To the bag"
+				&& Array.TrueForAll(deposit.GetComponentsInChildren<ItemBarBase>(), bar => bar.IsNoneBar || bar.ItemInfo.itemNo == 0), 2000, 5));
 			CharacterTests.Tap<AvatarWareHouse.AvatarWarehouseDepositMenu>("CloseButton");
+			AvatarWareHouse.AvatarWarehouseTopMenu top = null;
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDepositMenu>() == null
-				&& UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>() != null, 2000, 5));
+				&& (top = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseTopMenu>()) != null && top.gameObject.activeSelf, 2000, 5));
+			// Its take-out button ("Take out") opens the drawer menu, which lists the warehouse's sword; its bar and
+			// the menu's take-out button send its take-out; the menu's close returns to the top menu, whose close
+			// ends the warehouse.
+			Assert.Equal("Take out", Array.Find(top.GetComponentsInChildren<UILabel>(), label => label.name == "drawerButtonLabel").text);
+			FieldSession.Press("DrawerButton");
+			AvatarWareHouse.AvatarWarehouseDrawerMenu drawer = null;
+			Assert.True(EngineLoop.StepUntil(() => (drawer = UnityEngine.Object.FindObjectOfType<AvatarWareHouse.AvatarWarehouseDrawerMenu>()) != null && !top.gameObject.activeSelf
+				&& (bars = Array.FindAll(drawer.GetComponentsInChildren<ItemBarBase>(), bar => !bar.IsNoneBar && bar.ItemInfo.itemNo != 0)).Length > 0, 2000, 5));
+			Assert.Equal(new[] { 402L }, Array.ConvertAll(bars, bar => bar.ItemInfo.itemUniqueNo));
+			Taps.Press(bars[0].gameObject);
+			FieldSession.Press("DrawerButton");
+			Assert.True(EngineLoop.StepUntil(() => taken.Count > 0, 2000, 5));
+			Assert.Equal(new[] { 402L }, taken.ToArray());
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec notice
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "Festival Sword was taken out to your bag."), 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => drawer == null && top.gameObject.activeSelf, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => top == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
@@ -1804,8 +1966,10 @@ public class ItemTests
 	/// <summary>
 	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
-	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit, and its close
-	/// goes back to the SyvoDex menu.
+	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit; its
+	/// inventory button lists the garage's instead, and its close goes back to the SyvoDex menu, whose
+	/// retrieve button opens the retrieve window, where the fangs that the SyvoDex holds, tapped and
+	/// retrieved, send their retrieval; its close goes back to the menu.
 	/// </summary>
 	[Fact]
 	public void SyvoDexDepositsAnItemTheServerFlags()
@@ -1838,11 +2002,50 @@ public class ItemTests
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => deposited != 0, 2000, 5));
 				Assert.Equal(101L, deposited);
-				// Its close button ("Cancel") goes back to the SyvoDex menu.
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				// Its notice closed, its inventory button ("Garage") lists the garage's items (none flagged), its label then "Bag".
 				Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
-				Assert.Equal("Cancel", CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>(), "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
+				SyvoDexDepositWindow deposit = UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>();
+				Func<Component, string, string> label = (window, name) => Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.name == name)?.text;
+				Assert.Equal("Garage", label(deposit, "m_InventoryChageButtonLabel"));
+				FieldSession.Press("SyvoDexWindow");
+				Assert.True(EngineLoop.StepUntil(() => label(deposit, "m_InventoryChageButtonLabel") == "Bag" && !ConnectingDialogBase.IsExist
+					&& Array.TrueForAll(deposit.GetComponentsInChildren<ItemInfoBar>(), bar => bar.IsOffMode), 2000, 5));
+				// Its close button ("Cancel") goes back to the SyvoDex menu, whose retrieve button ("Retrieve") opens the retrieve window; its close goes back to the menu.
+				Assert.Equal("Cancel", CharacterTests.Part(deposit, "GuestWindow/m_CloseButtonLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("GuestWindow");
-				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SyvoDexDepositWindow>() == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
+				SyvoDexSelectWindow menu = null;
+				Assert.True(EngineLoop.StepUntil(() => deposit == null && (menu = UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>()) != null, 2000, 5));
+				// The SyvoDex holds the fangs (serial SX-0001); their bar and the retrieve button send their retrieval.
+				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_ITEM_LIST, (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteByte(1);
+					output.WriteStdString("SX-0001", false);
+					output.WriteInt(6001);
+				});
+				string retrieved = null;
+				session.Server.Answer(PacketType.PACKET_TYPE_SYVODEX_ITEM_RETRIEVE, (BinaryInputStream request) =>
+				{
+					retrieved = request.ReadStdString(true);
+					return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				});
+				Assert.Equal("Retrieve", label(menu, "retrieveButtonLabel"));
+				FieldSession.Press("RetrieveButton");
+				SyvoDexRetrieveWindow retrieve = null;
+				SyvoDexInfoBar held = null;
+				Assert.True(EngineLoop.StepUntil(() => menu == null && (retrieve = UnityEngine.Object.FindObjectOfType<SyvoDexRetrieveWindow>()) != null && !ConnectingDialogBase.IsExist
+					&& (held = Array.Find(retrieve.GetComponentsInChildren<SyvoDexInfoBar>(), bar => bar.Bag.itemNo == 6001)) != null, 2000, 5));
+				Taps.Press(held.gameObject);
+				FieldSession.Press("retrieveButton");
+				Assert.True(EngineLoop.StepUntil(() => retrieved != null, 2000, 5));
+				Assert.Equal("SX-0001", retrieved);
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				// (the window takes taps again once the retrieval has ended)
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => retrieve == null && UnityEngine.Object.FindObjectOfType<SyvoDexSelectWindow>() != null, 2000, 5));
 				ServerInfo.currentServerInfo = null;
 			}
 		}

@@ -11,8 +11,9 @@ public class ShopTests
 {
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
-	// items' category, the herb's bar, the count raised to 3, OK, confirmed): the buy request
-	// carries three herbs, and the result names them. Its close, tapped first, ends the shop.
+	// items' category, the herb's bar, the count set to 3 by its up and down buttons, OK,
+	// confirmed): the buy request carries three herbs, and the result names them. Its bulk sale,
+	// tapped first with nothing to sell, says so and comes back; its close then ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
 	{
@@ -28,6 +29,15 @@ public class ShopTests
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Touch("Merchant");
+			// Its bulk sale button ("Bulk sale"), after its notice, finds nothing in the bag to sell, says so and comes back to the choice.
+			ShopBuySellSelectWindow choice = null;
+			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>()) != null && Label(choice, "m_BulkSaleButtonLabel").text == "Bulk sale", 2000, 5));
+			FieldSession.Press("BulkSale");
+			FieldSession.Press("ButtonOK");
+			OkWindowExec nothing = null;
+			Assert.True(EngineLoop.StepUntil(() => (nothing = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Equal("There is nothing in your bag to sell.", Label(nothing, "m_MessageLbel").text);
+			FieldSession.Press("ComfirmationButton");
 			// Its close ends the shop; touched again, the merchant opens it anew.
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Close");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopWindowManager>() == null && UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() == null, 2000, 5));
@@ -46,8 +56,8 @@ public class ShopTests
 			ShopWindowManager shop = UnityEngine.Object.FindObjectOfType<ShopWindowManager>();
 			Assert.Equal(new[] { 1001, 6002 }, shop.m_AllBuyItemList.ToArray());
 			Assert.True(EngineLoop.StepUntil(() => !shop.isLoadingBuyItemInfo, 2000, 5));
-			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
-			CharacterTests.Tap<ShopBuyCountInputWindow>("Up_Btn");
+			// (up three times, down once)
+			foreach (string arrow in new[] { "Up_Btn", "Up_Btn", "Up_Btn", "Down_Btn" }) CharacterTests.Tap<ShopBuyCountInputWindow>(arrow);
 			// the total shown for three
 			Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<ShopBuyCountInputWindow>(), "m_PriceLabel").text.StartsWith("[ffffff]120"), 2000, 5));
 			CharacterTests.Tap<ShopBuyCountInputWindow>("Ok_Btn");
@@ -125,14 +135,17 @@ public class ShopTests
 		}
 	}
 
-	// Job 31: the merchant's sell window lists the bag's sellable herbs; their bar, the window's sell
-	// button and the confirmation sell them: the request names the herbs and their count, and the
-	// window shows the money the sale brought.
+	// Job 31: the merchant's sell window lists the bag's sellable herbs; the count choice ticked,
+	// their bar opens the count window, whose down button and OK take two of the three; the window's
+	// sell button and the confirmation sell them: the request names the herbs and their count, and
+	// the window shows the money the sale brought; its back returns to the shop's choice.
 	[Fact]
 	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
 	{
 		var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 102, itemNo = 6002, itemCount = 3 } };
 		int money = 1000;
+		// A player whose shop choices are the first ones (the choice keeps them in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, (BinaryInputStream request) => GameServer.Replies.Status(1, money));
@@ -149,6 +162,10 @@ public class ShopTests
 				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
 			FieldSession.Touch("Merchant");
+			// The count choice ticked, the sell ("Sell") asks each item's count.
+			ShopBuySellSelectWindow choice = null;
+			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>()) != null && Label(choice, "m_SellLabel").text == "Sell", 2000, 5));
+			Taps.Press(Array.Find(choice.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_CntCheck").gameObject);
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Sell");
 			ShopSellSelectWindow window = null;
 			ShopItemBar herbs = null;
@@ -157,16 +174,27 @@ public class ShopTests
 			// (the window takes taps from its first frame on)
 			EngineLoop.Step(2);
 			Taps.Press(herbs.gameObject);
+			// Its count window offers the three herbs; its down button and OK ("OK") choose two.
+			ShopSellItemCountWindow count = null;
+			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy
+				&& Label(count, "m_OkButtonLabel").text == "OK", 2000, 5));
+			FieldSession.Press("DownButton");
+			FieldSession.Press("OkButton");
 			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
 			EngineLoop.Step(5);
 			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => sold != 0, 2000, 5));
 			Assert.Equal(1, soldItems);
 			Assert.Equal(102L, sold);
-			Assert.Equal(3, soldCount);
+			Assert.Equal(2, soldCount);
 			// the money held after the sale, its amount shown
 			UILabel shown = Label(window, "m_MyMoneyLabel");
-			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1030"), 2000, 5), shown.text);
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1020"), 2000, 5), shown.text);
+			// Its back ("Cancel") returns to the shop's choice.
+			Assert.Equal("Cancel", Label(window, "m_BackButtonLabel").text);
+			FieldSession.Press(Module.gxo<string>(2154264422u));
+			Assert.True(EngineLoop.StepUntil(() => (window == null || !window.gameObject.activeInHierarchy)
+				&& UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>() is ShopBuySellSelectWindow again && again.gameObject.activeInHierarchy, 2000, 5));
 		}
 	}
 
@@ -778,7 +806,9 @@ public class ShopTests
 	}
 
 	// Job 31 (campaign apply): the trade clerk, walked up to and touched, lists the campaigns that the
-	// server names for its shop, by the shipped campaigns' names, the applied one marked.
+	// server names for its shop, by the shipped campaigns' names, the applied one marked; the first,
+	// applied for by the window's apply button and the confirmation, is sent and named in the result,
+	// and the window's close ends it.
 	[Fact]
 	public void TradeClerkListsTheServersCampaigns()
 	{
@@ -797,13 +827,31 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<CampaignApplyBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Spring Campaign", "Summer Campaign" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
 			Assert.Equal(new[] { false, true }, Array.ConvertAll(bars, bar => bar.data.isApplied));
+			// The first campaign, chosen, is applied for by the apply button ("Apply") and the confirmation's yes; the result names it, and the close ends the window.
+			int applied = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_APPLY_CAMPAIGN, (BinaryInputStream request) =>
+			{
+				applied = request.ReadInt();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			CampaignApplyWindow window = UnityEngine.Object.FindObjectOfType<CampaignApplyWindow>();
+			Assert.Equal("Apply", Label(window, "_applyButtonLabel").text);
+			FieldSession.Press("_applyButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
+			Assert.Equal(1, applied);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Spring Campaign.", 2000, 5));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
 		}
 	}
 
 	// Job 31 (virtual currency): the campaign clerk, walked up to and touched, lists the virtual
 	// currency campaigns that the server names, by the shipped campaigns' names; the first one's
-	// apply button, the confirmation's yes, the menu's apply and the count window's apply (the bag's
-	// three wolf fangs, one a set) apply for it with three sets, and the result says so.
+	// apply button and the confirmation's yes open its menu, whose code button registers the code
+	// typed; the menu's apply and the count window's apply (the bag's three wolf fangs, one a set)
+	// apply for it with three sets, the result says so, and the menu's and the list's closes end them.
 	[Fact]
 	public void CampaignClerkListsTheServersCampaignsAndApplies()
 	{
@@ -840,13 +888,45 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnitCampaignBar>(), bar => bar.gameObject.activeInHierarchy && bar.data != null)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Fang Campaign", "Fang Campaign II" }, Array.ConvertAll(bars, bar => Label(bar, "_nameLabel").text));
 
+			string code = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_VIRTUAL_CURRENCY_ADDRESS, (BinaryInputStream request) =>
+			{
+				code = request.ReadStdString(false);
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
 			CharacterTests.Tap<UnitCampaignWindow>("_applyButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			// The menu's code button ("Register code") opens the code registration, whose register
+			// button sends the code typed; back on the menu, the button reads "Change code".
+			UnitCampaignMenu menu = null;
+			Assert.True(EngineLoop.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<UnitCampaignMenu>()) != null && Label(menu, "_registButtonLabel").text == "Register code", 2000, 5));
+			FieldSession.Press("Button_Regist");
+			UnitCampaignRegistCode regist = null;
+			Assert.True(EngineLoop.StepUntil(() => (regist = UnityEngine.Object.FindObjectOfType<UnitCampaignRegistCode>()) != null, 2000, 5));
+			UIInput field = regist.GetComponentInChildren<UIInput>(true);
+			field.text = "FANG-2020";
+			field.Submit();
+			CharacterTests.Tap<UnitCampaignRegistCode>("Button_Regist");
+			Assert.True(EngineLoop.StepUntil(() => code != null, 2000, 5));
+			Assert.Equal("FANG-2020", code);
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => regist == null && menu.gameObject.activeSelf && Label(menu, "_registButtonLabel").text == "Change code", 2000, 5));
 			CharacterTests.Tap<UnitCampaignMenu>("Button_Apply");
 			CharacterTests.Tap<UnitCampaignCountWindow>("Button_Apply");
 			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
 			Assert.Equal(new[] { 1L, 101L, 3L }, new[] { applied, fangs, sets });
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Fang Campaign with 3 set(s).", 2000, 5));
+			// The result closed, the menu's close ("Cancel") ends it.
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
+			Assert.Equal("Cancel", Label(menu, "_closeButtonLabel").text);
+			FieldSession.Press("Button_Close");
+			Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
+			// The campaign list, shown again, ends by its close ("Close").
+			UnitCampaignWindow list = null;
+			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<UnitCampaignWindow>()) != null && Label(list, "_closeButtonLabel").text == "Close", 2000, 5));
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => list == null, 2000, 5));
 		}
 	}
 

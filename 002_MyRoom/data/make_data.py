@@ -328,8 +328,12 @@ def system_dat():
 		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
+		# the shop's bulk sale (issue 58): the most money that a character may hold after a sale
+		[("readUtf8Len1", "CASH_SELBACK_POINT"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the avatar recycle's coin exchange (issue 58): the item that the coins are exchanged for (the herb)
+		[("readUtf8Len1", "RecycleGainItemNo"), ("readUtf8Len2", "6002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
@@ -1683,6 +1687,48 @@ JOB_TEXTS = [
 	("IDS_QUESTION_2009_018", "Battles can be watched from {0} to {1}."),
 	# the bracket menu's next battle ({0} to {4}: its day and hour)
 	("3357", "Next battle: {0}/{1}/{2} {3}:{4}"),
+	# issue 58: the buttons' labels of the crafting windows (the categories, the recipes, a recipe's
+	# product detail and its window, the batch count), the avatar recycle and its coin exchange, the
+	# recycle point menus (the convert menu's list button names the list shown), the avatar warehouse's
+	# menus, the SyvoDex menus, the garage's detail count, the shop's buy/sell choice and sell count
+	# and the campaign windows
+	("MATERIAL_SELECT_ENTER", "Select"), ("MATERIAL_SELECT_CLOSE", "Close"), ("COM_BUTTON_BACK", "Back"),
+	("INSTANCE2275", "Product details"), ("STRING_COMMON_ITEM", "Item"), ("STRING_RECIPEPANEL_DETAIL_BUTTONTEXT", "Details"),
+	("STRING_RECIPEPANEL_BACK_BUTTONTEXT", "Back"), ("STR_UI_CREATE", "Craft"), ("STR_404_CANCEL_BTN", "Cancel"),
+	("Text_Exit", "Exit"), ("Avatar_RecycleContrbution", "Recycle avatars"), ("Avatar_RecycleButtonCoin", "Exchange coins"),
+	("STR_CMN_BACK", "Back"), ("STR_OK", "OK"), ("STR_CMN_MORE", "Once more"), ("eBUTTON_NAME_BACK_TO_MY_PAGE", "Back"), ("eAVATAR_RECYCLE_BUTTON_EXECUTE", "Recycle"),
+	("eCHANGE_BAG_BUTTON_WAREHOUSE_VIEW", "Garage"), ("eCHANGE_BAG_BUTTON_BAG_VIEW", "Bag"),
+	("RECYCLE_POINT_CONVERT_BUTTON_LABEL", "Convert"), ("RECYCLE_POINT_TRADE_BUTTON_LABEL", "Trade"),
+	("RECYCLE_POINT_CLOSE_BUTTON_LABEL_DEFAULT", "Close"), ("RECYCLE_POINT_CHANGE", "Convert"),
+	("RECYCLE_POINT_CONVERT_BAG", "Bag"), ("RECYCLE_POINT_CONVERT_WH", "Garage"), ("RECYCLE_POINT_CONVERT_AVATAR", "Avatar storage"),
+	("RECYCLE_POINT_CONVERT_FILTERBTN", "Filter"), ("CmnButtonConfirm", "OK"), ("ST_10", "OK"), ("ST_2", "Cancel"),
+	("AvatarWarehouse_DrawerButtonText", "Take out"), ("AvatarWarehouse_DepositButtonText", "Deposit"),
+	("AvatarWarehouse_TransferButtonText", "Transfer"), ("Common_CloseWindowText", "Close"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_FILTER_ON", "Filter again"), ("AVATAR_WAREHOUSE_DRAWER_MENU_FILTER_OFF", "Filter"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_DETALI", "Details"), ("AVATAR_WAREHOUSE_DRAWER_MENU_PREVIEW", "Preview"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_WAREHOUSE", "To the garage"), ("AVATAR_WAREHOUSE_DRAWER_MENU_AVATAR_DRAWER", "To the bag"),
+	("AVATAR_WAREHOUSE_DRAWER_MENU_CLOSE", "Close"), ("AVATAR_WAREHOUSE_DRAWER_MENU_DRAWER", "Take out"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_MOVE", "Move"), ("STR_AVATARWAREHOUSE_DEPOSIT_RE_FILTER", "Filter again"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_FILTRATION", "Filter"), ("STR_AVATARWAREHOUSE_DEPOSIT_GO_WARE", "To the garage"),
+	("STR_AVATARWAREHOUSE_DEPOSIT_GO_BAG", "To the bag"), ("STR_AVATARWAREHOUSE_DEPOSIT_CLOSE_BUTTON", "Close"),
+	("SID_MARKET_DEPOSIT", "Deposit"), ("SID_MARKET_RETRIEVE", "Retrieve"), ("SID_SYSTEM_MENU", "Close"),
+	("STR_COMMON_CLOSE", "Close"), ("STR_MARKET_BONUS_GET_BONUS", "Retrieve"),
+	("5977", "Deposit"), ("1624", "Garage"), ("1625", "Bag"), ("LOCK", "Lock"), ("UNLOCK", "Unlock"),
+	("ST_1712", "Buy"), ("ST_1728", "Sell"), ("ST_1680", "Bulk sale"), ("ST_1669", "Close"), ("ST_1713", "Cancel"),
+	("ST_1686", "Details"), ("ST_1687", "Preview"), ("BT_Cancel", "Cancel"), ("ST_COMMON_BACK", "Back"), ("CMSTR2", "Cancel"),
+	# the bulk sale's notice (its title and two lines) and its refusal when nothing may be sold
+	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
+	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
+	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
+	# the campaign clerk's window's condition and close buttons, the recycle trade menu's OK, the avatar
+	# recycle confirmation's OK and cancel
+	("URL1", "Conditions"), ("SeiniomodoRu", "Close"), ("5510", "Trade"), ("_3608", "Recycle"), ("_2", "Cancel"),
+	# the trade clerk's campaign window's buttons, its apply's confirmation (the campaign's name) and result
+	("Campaign_Apply_List_Condition_Label", "Conditions"), ("Campaign_Apply_Application_Button", "Apply"),
+	("Campaign_Apply_List_Close_Button", "Close"), ("_5752_AppSys00100_Title", "Campaign"), ("_5754_WEB_CAMPAIGNAPPLY_APPLY", "Apply"),
+	("_5755_WEB_CAMPAIGNAPPLY_QUESTIONAPPLY", "Apply for {0}?"), ("_5756_WEB_CAMPAIGNAPPLY_COMPLETE", "Applied for {0}."),
+	# the avatar warehouse's take-out notice (its title, and its line naming the avatar taken out to the bag)
+	("Message_DrawerAvatarTitle", "Take Out"), ("Message_DrawerMochimonoAvatar", "{0} was taken out to your bag."),
 ]
 
 
