@@ -2152,11 +2152,13 @@ public class ItemTests
 	/// <summary>
 	/// Job 28 (crystal case): the raid challenge clerk's case menu's crystal case lists the sword
 	/// that the case holds, by its name read from its detail, and its place opens the restore choice
-	/// on it, its back and take-out buttons labelled.
+	/// on it, its back and take-out buttons labelled; opened the first time (the player not yet told:
+	/// the saved data kept), it first shows its notice, closed by its OK.
 	/// </summary>
 	[Fact]
 	public void CrystalCaseListsTheSwordItHoldsAndOffersItsRestore()
 	{
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
 		{
 			// The case holds the sword; its detail is read for its bar.
@@ -2175,6 +2177,7 @@ public class ItemTests
 			AnswerItemDetails(session.Server, 103);
 			FieldSession.Visit("Raid Challenge Clerk");
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			CrystalCaseSelectMenu crystal = null;
 			CrystalItemInfoBar sword = null;
 			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
