@@ -1628,6 +1628,10 @@ public class BattleTests
 				Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+				// Its exit button closes it and leaves the room.
+				Assert.Equal("Exit", Array.Find(Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				FieldSession.Press("Close_button");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1651,6 +1655,10 @@ public class BattleTests
 				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
 				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
+				// Its exit button closes it and leaves the room.
+				Assert.Equal("Exit", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				FieldSession.Press("BackBt");
+				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1724,6 +1732,10 @@ public class BattleTests
 				}
 				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
 				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+				// Its back button closes it and leaves the room.
+				Assert.Equal("Back", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_exitButtonLabel").text);
+				FieldSession.Press("backButton");
+				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1936,6 +1948,17 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Resources.FindObjectsOfTypeAll<WvWFixedChatSelectBar>(), bar => bar.gameObject.activeInHierarchy)).Length == 5, 2000, 5));
 			Assert.Equal(new[] { "Gather here!", "Enemy approaching!", "Follow me!", "Hold this position!", "Well done!" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
 
+			// The list's OK (its label "OK") asks; the confirmation's no (its label "Cancel") says nothing, its yes the phrase.
+			WvWFixedChatSelectWindow list = UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>();
+			Assert.Equal(new[] { "OK", "Close" }, new[] { "OK_button/m_OKButtonLabel", "Close_button/m_CloseButtonLabel" }.Select(path => list.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+			CharacterTests.Tap<WvWFixedChatSelectWindow>("OK_button");
+			WvWFixedChatConfirmWindow confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<WvWFixedChatConfirmWindow>()) != null, 2000, 5));
+			Assert.Equal(new[] { "OK", "Cancel" }, new[] { "btn_n_02/m_YesButtonLabel", "btn_n_01/m_NoButtonLabel" }.Select(path => confirm.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+			FieldSession.Press("btn_n_01");
+			Assert.True(EngineLoop.StepUntil(() => confirm == null, 2000, 5));
+			EngineLoop.Step(10);
+			Assert.Empty(GameSystem.inst.chatDatas.allLogDatas);
 			CharacterTests.Tap<WvWFixedChatSelectWindow>("OK_button");
 			CharacterTests.Tap<WvWFixedChatConfirmWindow>("btn_n_02");
 			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
@@ -2044,6 +2067,35 @@ public class BattleTests
 			EngineLoop.Step(2);
 			SiegeMenuWindow menu = Shown<SiegeMenuWindow>();
 			Assert.Equal(new[] { "Rules", "Close" }, new[] { menu.transform.Find("btn_Rule/m_RuleButtonLabel").GetComponent<UILabel>().text, menu.transform.Find("btn_AllianceRelease/m_CloseButtonLabel").GetComponent<UILabel>().text });
+			// Its alliance tab (the player the master of the alliance's parent guild, Knights) shows the
+			// recruit switch, off, which turns recruiting on.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(5);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			int switched = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_RECRUIT_ON_OFF, (request) =>
+			{
+				switched++;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			FieldSession.Press("btn_AllianceGuild");
+			// The tab is loaded once it lists the alliance's guilds (none but its own: the recruit bar).
+			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
+			Assert.Contains("Recruiting: Off", Array.ConvertAll(menu.GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("btn_GuildClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			Assert.Contains("The alliance is now recruiting.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			Assert.Equal(1, switched);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
 			FieldSession.Press("btn_AllianceRelease");
 			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));
 		}

@@ -1247,7 +1247,13 @@ public class HousingTests
 				Assert.Equal(2, taken);
 				return;
 			}
+			// The menu's back (its label "Cancel") closes it, the craft menu back; the slot tapped again opens it for the use.
 			var shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
+			Assert.Equal("Cancel", Array.Find(shortening.GetComponentsInChildren<UILabel>(), (label) => label.name == "cancelButtonLabel").text);
+			Taps.Press(CharacterTests.Part(shortening, "BackButton"));
+			Assert.True(EngineLoop.StepUntil(() => shortening == null, 2000, 5));
+			Taps.Press(Assert.Single(Bars(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_bar_list", 1)).gameObject);
+			shortening = Opened<MyRoom.FurnitureBuildShorteningMenu>();
 			Taps.Press(CharacterTests.Part(shortening, "UseButton"));
 			Assert.True(EngineLoop.StepUntil(() => shortened != null, 2000, 5));
 			Assert.Equal(new[] { 2L, 6003L, 2L }, shortened);

@@ -1500,6 +1500,17 @@ JOB_TEXTS = [
 	# issue 59: the control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
+	# issue 58: the room craft's shortening menu's back; the WvW fixed chat's OK and close and its
+	# confirmation's yes and no; the battle royal's, guild battle's and league inspection's result
+	# windows' exits; the siege menu's alliance tab, guardian button, recruit switch (its state), its
+	# notice, and its application check and leave buttons
+	("STRING_TABLE_DEFAULT_CANCEL", "Cancel"), ("ColosseumFixedWindow_Ok", "OK"), ("COMMON_close", "Close"),
+	("COMMON_cancel", "Cancel"), ("1112", "Exit"), ("UI_PVP7_EXIT_SCREEN_01", "Exit"), ("INS_LEAGUE_BATTLE_RESULT_BTN_BACK", "Back"),
+	("SiegeAllianceGuildMenuButton", "Alliance"), ("SiegeGuardianMenuButton", "Guardian"),
+	("SiegeAllianceRcInformationStart", "Recruiting: {0}"), ("GuildRecruitOn", "On"), ("GuildRecruitOff", "Off"),
+	("SiegeAllianceRecruitTitle", "Alliance Recruiting"), ("SiegeAllianceRecrurNowOk", "The alliance is now recruiting."),
+	("SiegeAllianceRecrurNowNg", "The alliance no longer recruits."), ("SiegeAllianceApplyCheckButton", "Applications"),
+	("SiegeAllianceReleaseButton", "Leave the alliance"),
 ]
 
 
