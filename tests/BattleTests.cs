@@ -327,6 +327,15 @@ public class BattleTests
 					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
 				Assert.True(SceneManager.invalidGamePlay);
 
+				// Its battle list opens the detail, which lists the room's player on red with his kills;
+				// the detail's OK gives the result back.
+				CharacterTests.Tap<PvResult>("BattleListButton");
+				PvResultPlayerBar bar = null;
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResultDetail>() != null && (bar = Array.Find(Shown<PvResultDetail>().GetComponentsInChildren<PvResultPlayerBar>(), each => each.transform.parent.name == "BarParent0")) != null, 2000, 5));
+				Assert.Null(Shown<PvResult>());
+				Assert.Equal("Aki", bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+				CharacterTests.Tap<PvResultDetail>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResultDetail>() == null && Shown<PvResult>() == result, 2000, 5));
 				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
@@ -1186,6 +1195,17 @@ public class BattleTests
 			Assert.StartsWith("Record\n\nRanked matches:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%\n\n\nThis season:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%",
 				league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its reward button (its label "Rewards") opens the reward window in its place, whose close gives
+			// the menu back; its close button closes it.
+			Assert.Equal("Rewards", league.transform.Find("RewardButton/m_rewardButtonLabel").GetComponent<UILabel>().text);
+			// (It takes taps once its start is done, a frame after the standing shows.)
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("RewardButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
+			CharacterTests.Tap<LeagueRewardWindow>("close");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
+			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 

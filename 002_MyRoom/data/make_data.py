@@ -1511,6 +1511,14 @@ JOB_TEXTS = [
 	("SiegeAllianceRecruitTitle", "Alliance Recruiting"), ("SiegeAllianceRecrurNowOk", "The alliance is now recruiting."),
 	("SiegeAllianceRecrurNowNg", "The alliance no longer recruits."), ("SiegeAllianceApplyCheckButton", "Applications"),
 	("SiegeAllianceReleaseButton", "Leave the alliance"),
+	# issue 58: the PvP password input's OK and cancel; the league menu's buttons, its reward window's
+	# close, its inspection window's close and update, its guild entry's exit and entry and its
+	# matching's cancel and retry; the tower item box's OK
+	("COMMON_OK_KEY", "OK"), ("PVP_COMMON_CANCEL", "Cancel"),
+	("4958", "Ranked Match"), ("4959", "Practice"), ("2097", "Rules"), ("2075", "Point Check"), ("4930", "Rewards"),
+	("4931", "Recover Stamina"), ("2334", "Ranking"), ("DialogCloseButtonText", "Close"),
+	("BUTTON_OK", "OK"), ("BUTTON_UPDATE", "Update"), ("シュツジョウクチュウシ", "Withdraw"), ("エントリータイマーウンク", "Entry"),
+	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
 ]
 
 
