@@ -1204,6 +1204,32 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
 			CharacterTests.Tap<LeagueRewardWindow>("close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
+			// Its ranked match button enters the ranked match (its rule sent) and shows the matching
+			// dialog, whose cancel (its label "Cancel the entry") withdraws the entry and closes it.
+			int rule = -1;
+			int cancels = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_ENTRY_START, (request) =>
+			{
+				rule = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(60);
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_ENTRY_CANCEL, (request) =>
+			{
+				cancels++;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			CharacterTests.Tap<LeagueMenuWindow>("RankMatchButton");
+			LeagueMatchDialog match = null;
+			Assert.True(EngineLoop.StepUntil(() => (match = Shown<LeagueMatchDialog>()) != null, 2000, 5));
+			Assert.Equal((int)LeagueUtil.EntryRule.RankMatch, rule);
+			Assert.Equal("Cancel the entry", match.transform.Find("m_button/m_ButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<LeagueMatchDialog>("m_button");
+			Assert.True(EngineLoop.StepUntil(() => match == null && cancels == 1, 2000, 5));
+			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
 		}
@@ -2026,6 +2052,13 @@ public class BattleTests
 					output.WriteStdString(new DateTime(2026, 12, 15, 20, 30, 0).ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
+			// The tower's item box, touched, shows its OK (its label "OK"), which closes it.
+			FieldSession.Visit("Tower Item Box");
+			OccupiedTowerItemBox box = null;
+			Assert.True(EngineLoop.StepUntil(() => (box = Shown<OccupiedTowerItemBox>()) != null, 2000, 5));
+			Assert.Equal("OK", box.transform.Find("okButton/m_okButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("okButton");
+			Assert.True(EngineLoop.StepUntil(() => box == null && UIManager.MainUIVisible, 2000, 5));
 			FieldSession.Visit("Siege Receptionist");
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
