@@ -985,6 +985,23 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
+			// The record button shows the player's record (4 played, 3 won: a win rate of 75; 6 kills, 2
+			// deaths); its close (its label "Close") gives the search back.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_COUNT_RESULT, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 4, 1, 3, 6, 2 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			FieldSession.Press(Module.gxo<string>(2339916135u));
+			PvRoomCountResultWindow record = null;
+			Assert.True(EngineLoop.StepUntil(() => (record = Shown<PvRoomCountResultWindow>()) != null && record.transform.Find("m_WinRateLabel").GetComponent<UILabel>().text == "75", 2000, 5));
+			Assert.Equal("6 / 2 (75)", record.transform.Find("m_KDLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Close", record.transform.Find("button/m_CloseButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<PvRoomCountResultWindow>("button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCountResultWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
 			// The create button, named after its art (the create window's back returns to the search).
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
