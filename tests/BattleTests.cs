@@ -146,10 +146,11 @@ public class BattleTests
 
 
 	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
-	// player on red; finished rooms carry the scores and the winner; open from the level given.
-	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1)
+	// player on red; finished rooms carry the scores and the winner; open from the level given, with
+	// that password.
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1, string password = "")
 	{
-		WriteRoom(output, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, password, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
@@ -162,6 +163,12 @@ public class BattleTests
 	// from that level and up to that power.
 	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
+		WriteRoom(output, string.Empty, uid, dungeon, floor, wait, lowestLevel, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+	}
+
+	// The same room, locked with that password.
+	static void WriteRoom(BinaryOutputStream output, string password, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	{
 		output.WriteBool(true);
 		output.WriteLongLong(uid);
 		output.WriteShort(0);
@@ -172,7 +179,7 @@ public class BattleTests
 		output.WriteInt(2);
 		output.WriteInt(mapNo);
 		output.WriteStdString(string.Empty, false);
-		output.WriteStdString(string.Empty, false);
+		output.WriteStdString(password, false);
 		output.WriteShort(scores.Length);
 		for (int team = 0; team < scores.Length; team++)
 		{
@@ -1024,17 +1031,20 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
 	/// window, whose join button reserves a place in that room; the start timer counts down its
-	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player.
+	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player;
+	/// a locked room asks its password, and is not joined when the ask is cancelled or the password
+	/// is wrong.
 	/// </summary>
 	[Theory]
 	[InlineData(1)]
 	[InlineData(50)]
-	public void PvpRoomDetailWindowJoinsTheRoomTapped(int lowestLevel)
+	[InlineData(1, "key")]
+	public void PvpRoomDetailWindowJoinsTheRoomTapped(int lowestLevel, string password = "")
 	{
 		using (var session = new FieldSession(InPartyAndGuild))
 		{
 			LogIn();
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel, password));
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
 				output.WriteLongLong(0);
@@ -1068,6 +1078,26 @@ public class BattleTests
 				Assert.Equal("Back", detail.transform.Find("CancelButton/m_CancelButtonLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("CancelButton");
 				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() == null && Shown<PvRoomSearchWindow>() == search, 2000, 5));
+				return;
+			}
+			if (password != string.Empty)
+			{
+				// The join asks the password (its OK and cancel labelled); cancelled, nothing is reserved;
+				// answered with nothing typed, the wrong password is told and nothing is reserved.
+				FieldSession.Press("JoinButton");
+				PvRoomPassInputWindow ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				Assert.Equal(new[] { "OK", "Cancel" }, new[] { "OKButton/m_OKButtonLabel", "CancelButton/m_CancelButtonLabel" }.Select(path => ask.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+				CharacterTests.Tap<PvRoomPassInputWindow>("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => ask == null && Shown<PvRoomDetailWindow>() == detail, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("JoinButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomPassInputWindow>() != null, 2000, 5));
+				CharacterTests.Tap<PvRoomPassInputWindow>("OKButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() != null, 2000, 5));
+				Assert.Contains("The password is wrong.", Array.ConvertAll(Shown<OKWindow>().GetComponentsInChildren<UILabel>(), label => label.text));
+				Assert.Equal(0L, reserved);
 				return;
 			}
 			FieldSession.Press("JoinButton");

@@ -1519,6 +1519,8 @@ JOB_TEXTS = [
 	("4931", "Recover Stamina"), ("2334", "Ranking"), ("DialogCloseButtonText", "Close"),
 	("BUTTON_OK", "OK"), ("BUTTON_UPDATE", "Update"), ("シュツジョウクチュウシ", "Withdraw"), ("エントリータイマーウンク", "Entry"),
 	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
+	# issue 58: the PvP room's wrong password notice
+	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
 ]
 
 
