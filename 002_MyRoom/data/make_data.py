@@ -1521,6 +1521,8 @@ JOB_TEXTS = [
 	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
 	# issue 58: the PvP room's wrong password notice
 	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
+	# issue 58: the league record's close
+	("BUTTON_CLOSE", "Close"),
 ]
 
 
