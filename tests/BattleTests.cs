@@ -150,7 +150,7 @@ public class BattleTests
 	// that password.
 	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1, string password = "")
 	{
-		WriteRoom(output, password, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, password, FieldVsRule.NORMAL, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
@@ -163,15 +163,15 @@ public class BattleTests
 	// from that level and up to that power.
 	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
-		WriteRoom(output, string.Empty, uid, dungeon, floor, wait, lowestLevel, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+		WriteRoom(output, string.Empty, FieldVsRule.NORMAL, uid, dungeon, floor, wait, lowestLevel, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
 	}
 
-	// The same room, locked with that password.
-	static void WriteRoom(BinaryOutputStream output, string password, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	// The same room, locked with that password, of that battle rule.
+	static void WriteRoom(BinaryOutputStream output, string password, FieldVsRule vsRule, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
 		output.WriteBool(true);
 		output.WriteLongLong(uid);
-		output.WriteShort(0);
+		output.WriteShort((int)vsRule);
 		output.WriteInt(0);
 		output.WriteInt(300);
 		output.WriteInt(1);
@@ -1032,8 +1032,8 @@ public class BattleTests
 	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
 	/// window, whose join button reserves a place in that room; the start timer counts down its
 	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player;
-	/// a locked room asks its password, and is not joined when the ask is cancelled or the password
-	/// is wrong.
+	/// a locked guild battle room of eleven members lists them ten a page, turned by its page buttons,
+	/// asks its password, and is not joined when the ask is cancelled or the password is wrong.
 	/// </summary>
 	[Theory]
 	[InlineData(1)]
@@ -1044,7 +1044,22 @@ public class BattleTests
 		using (var session = new FieldSession(InPartyAndGuild))
 		{
 			LogIn();
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel, password));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) =>
+			{
+				if (password == string.Empty)
+				{
+					WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel);
+					return;
+				}
+				WriteRoom(output, password, FieldVsRule.GvG, 42, 0, 0, 0, lowestLevel, 0, false, -1, 77, true, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, (players) =>
+				{
+					players.WriteShort(11);
+					for (int member = 1; member <= 11; member++)
+					{
+						WritePlayer(players, member, GameConstants.TeamType.RED, member == 1 ? "Aki" : "Member" + member);
+					}
+				}, 0, 0);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
 				output.WriteLongLong(0);
@@ -1064,7 +1079,7 @@ public class BattleTests
 			Taps.Press(Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() != null, 2000, 5));
 			PvRoomDetailWindow detail = Shown<PvRoomDetailWindow>();
-			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == (password == string.Empty ? 1 : 10), 2000, 5));
 			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
 
 			if (lowestLevel > 1)
@@ -1082,6 +1097,11 @@ public class BattleTests
 			}
 			if (password != string.Empty)
 			{
+				// The next page shows the eleventh member, the back page the first ten again.
+				FieldSession.Press("NextButton");
+				Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1 && detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text.StartsWith("Member11"), 2000, 5));
+				FieldSession.Press("BackPageButton");
+				Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 10, 2000, 5));
 				// The join asks the password (its OK and cancel labelled); cancelled, nothing is reserved;
 				// answered with nothing typed, the wrong password is told and nothing is reserved.
 				FieldSession.Press("JoinButton");
