@@ -2091,7 +2091,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 41 (siege entered): during the siege's hours the siege reception NPC's menu lists the
 	/// forts; the fort tapped, its entry confirmed, the player (not of the owner's alliance) is sent
-	/// into the fort's first field at that field's entrance.
+	/// into the fort's first field at that field's entrance (of the owner's alliance, the player is
+	/// asked for the field, and the choice's close sends nothing). The tower's item box closes by its OK.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
@@ -2130,6 +2131,30 @@ public class BattleTests
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2);
+			// Were the player's alliance the fort's owner (alliance 5, as the server now says), the entry
+			// would ask for the fort's field in the field choice, whose close (its label "Close") asks no
+			// entrance and gives the menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(5);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			Taps.Press(fort.gameObject);
+			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
+			TransportSelectWindow fields = null;
+			Assert.True(EngineLoop.StepUntil(() => (fields = Shown<TransportSelectWindow>()) != null, 2000, 5));
+			Assert.Equal("Close", fields.transform.Find("cancel/_cancelButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<TransportSelectWindow>("cancel");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TransportSelectWindow>() == null && Shown<SiegeFortsBar>() != null, 2000, 5));
+			Assert.Null(entrance);
+			// The player's alliance (2) not the owner, the fort tapped is entered.
+			AnswerForts(session);
 			Taps.Press(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
