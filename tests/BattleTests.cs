@@ -2169,7 +2169,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
 	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
-	/// no entrance is asked.
+	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, and its guardian
+	/// button tells that the guild has learned no guardian.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionOffItsDayNamesTheFortTapped()
@@ -2241,6 +2242,15 @@ public class BattleTests
 			Assert.Equal(1, switched);
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+			// Its guardian button (its label "Guardian") tells that the guild has learned no guardian.
+			EngineLoop.Step(2);
+			Assert.Equal("Guardian", menu.transform.Find("btn_AllianceGuildApply/m_GuardianButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("btn_AllianceGuildApply");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			Assert.Contains("Your guild has not learned to call a guardian.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+			EngineLoop.Step(2);
 			FieldSession.Press("btn_AllianceRelease");
 			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));
 		}

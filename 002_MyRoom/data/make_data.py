@@ -1510,7 +1510,8 @@ JOB_TEXTS = [
 	("SiegeAllianceRcInformationStart", "Recruiting: {0}"), ("GuildRecruitOn", "On"), ("GuildRecruitOff", "Off"),
 	("SiegeAllianceRecruitTitle", "Alliance Recruiting"), ("SiegeAllianceRecrurNowOk", "The alliance is now recruiting."),
 	("SiegeAllianceRecrurNowNg", "The alliance no longer recruits."), ("SiegeAllianceApplyCheckButton", "Applications"),
-	("SiegeAllianceReleaseButton", "Leave the alliance"),
+	("SiegeAllianceReleaseButton", "Leave the alliance"), ("GuildGuardianTitle", "Guild Guardian"),
+	("GuildGuardianNotLearned", "Your guild has not learned to call a guardian."),
 	# issue 58: the PvP password input's OK and cancel; the league menu's buttons, its reward window's
 	# close, its inspection window's close and update, its guild entry's exit and entry and its
 	# matching's cancel and retry; the tower item box's OK
