@@ -2169,8 +2169,9 @@ public class BattleTests
 	/// <summary>
 	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
 	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
-	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, and its guardian
-	/// button tells that the guild has learned no guardian.
+	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, its guardian
+	/// button tells that the guild has learned no guardian, and its application check lists the
+	/// guild that applied.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionOffItsDayNamesTheFortTapped()
@@ -2232,6 +2233,19 @@ public class BattleTests
 				switched++;
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
+			// One guild (Rangers) has applied to join the alliance.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_APP_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteInt(12);
+				output.WriteStdString("Rangers", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
 			FieldSession.Press("btn_AllianceGuild");
 			// The tab is loaded once it lists the alliance's guilds (none but its own: the recruit bar).
 			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
@@ -2250,6 +2264,18 @@ public class BattleTests
 			Assert.Contains("Your guild has not learned to call a guardian.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+			// Its application check (its label "Applications") lists the guild that applied in the
+			// applications' window, whose back (its label "Back") gives the menu back, its tab listed again.
+			EngineLoop.Step(2);
+			Assert.Equal("Applications", menu.transform.Find("m_AllianceMenuObj/btn_Help/m_AllianceApplyCheckButtonLabel").GetComponent<UILabel>().text);
+			SiegeAllianceGuildBar listed = menu.GetComponentsInChildren<SiegeAllianceGuildBar>()[0];
+			FieldSession.Press("btn_Help");
+			SiegeAllianceGuildApplyWindow applications = null;
+			Assert.True(EngineLoop.StepUntil(() => (applications = Shown<SiegeAllianceGuildApplyWindow>()) != null && Shown<SiegeMenuWindow>() == null
+				&& Array.Exists(applications.GetComponentsInChildren<UILabel>(), label => label.text == "Rangers"), 2000, 5));
+			Assert.Equal("Back", applications.transform.Find("BackButton/m_BackButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<SiegeAllianceGuildApplyWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => applications == null && Shown<SiegeMenuWindow>() == menu && listed == null && menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
 			EngineLoop.Step(2);
 			FieldSession.Press("btn_AllianceRelease");
 			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));

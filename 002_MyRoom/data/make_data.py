@@ -1512,6 +1512,7 @@ JOB_TEXTS = [
 	("SiegeAllianceRecrurNowNg", "The alliance no longer recruits."), ("SiegeAllianceApplyCheckButton", "Applications"),
 	("SiegeAllianceReleaseButton", "Leave the alliance"), ("GuildGuardianTitle", "Guild Guardian"),
 	("GuildGuardianNotLearned", "Your guild has not learned to call a guardian."),
+	("ST_000_common_0003", "Answer"), ("ST_000_common_0001", "Back"),
 	# issue 58: the PvP password input's OK and cancel; the league menu's buttons, its reward window's
 	# close, its inspection window's close and update, its guild entry's exit and entry and its
 	# matching's cancel and retry; the tower item box's OK
