@@ -1109,12 +1109,14 @@ public class BattleTests
 				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
 				EngineLoop.Step(2);
 				Assert.Equal(new[] { "OK", "Cancel" }, new[] { "OKButton/m_OKButtonLabel", "CancelButton/m_CancelButtonLabel" }.Select(path => ask.transform.Find(path).GetComponent<UILabel>().text).ToArray());
-				CharacterTests.Tap<PvRoomPassInputWindow>("CancelButton");
+				// (The room window keeps a hidden input of its own: the one pressed is the one shown.)
+				Taps.Press(CharacterTests.Part(ask, "CancelButton"));
 				Assert.True(EngineLoop.StepUntil(() => ask == null && Shown<PvRoomDetailWindow>() == detail, 2000, 5));
 				EngineLoop.Step(2);
 				FieldSession.Press("JoinButton");
-				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomPassInputWindow>() != null, 2000, 5));
-				CharacterTests.Tap<PvRoomPassInputWindow>("OKButton");
+				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				Taps.Press(CharacterTests.Part(ask, "OKButton"));
 				Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() != null, 2000, 5));
 				Assert.Contains("The password is wrong.", Array.ConvertAll(Shown<OKWindow>().GetComponentsInChildren<UILabel>(), label => label.text));
 				Assert.Equal(0L, reserved);
