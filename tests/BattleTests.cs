@@ -146,10 +146,11 @@ public class BattleTests
 
 
 	// The room as PvpRoomDetailResponsePacket reads it: red (the player's team) and blue, the
-	// player on red; finished rooms carry the scores and the winner; open from the level given.
-	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1)
+	// player on red; finished rooms carry the scores and the winner; open from the level given, with
+	// that password.
+	static void WriteRoom(BinaryOutputStream output, bool finished, int redScore, int blueScore, int winTeamIndex, int mapNo = 7, bool watchable = false, int lowestLevel = 1, string password = "")
 	{
-		WriteRoom(output, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
+		WriteRoom(output, password, FieldVsRule.NORMAL, 42, 0, 0, 0, lowestLevel, 0, finished, winTeamIndex, mapNo, watchable, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, redScore, blueScore);
 	}
 
 	// The room of this mode and team rule with these players and a team of each score (red, blue, gamma...).
@@ -162,9 +163,15 @@ public class BattleTests
 	// from that level and up to that power.
 	static void WriteRoom(BinaryOutputStream output, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
 	{
+		WriteRoom(output, string.Empty, FieldVsRule.NORMAL, uid, dungeon, floor, wait, lowestLevel, power, finished, winTeamIndex, mapNo, watchable, mode, rule, players, scores);
+	}
+
+	// The same room, locked with that password, of that battle rule.
+	static void WriteRoom(BinaryOutputStream output, string password, FieldVsRule vsRule, long uid, int dungeon, int floor, int wait, int lowestLevel, int power, bool finished, int winTeamIndex, int mapNo, bool watchable, PvpRoomMode mode, PvRuleElement.TeamType rule, Action<BinaryOutputStream> players, params int[] scores)
+	{
 		output.WriteBool(true);
 		output.WriteLongLong(uid);
-		output.WriteShort(0);
+		output.WriteShort((int)vsRule);
 		output.WriteInt(0);
 		output.WriteInt(300);
 		output.WriteInt(1);
@@ -172,7 +179,7 @@ public class BattleTests
 		output.WriteInt(2);
 		output.WriteInt(mapNo);
 		output.WriteStdString(string.Empty, false);
-		output.WriteStdString(string.Empty, false);
+		output.WriteStdString(password, false);
 		output.WriteShort(scores.Length);
 		for (int team = 0; team < scores.Length; team++)
 		{
@@ -327,6 +334,15 @@ public class BattleTests
 					result.transform.Find("resultTextLabel").GetComponent<UILabel>().text);
 				Assert.True(SceneManager.invalidGamePlay);
 
+				// Its battle list opens the detail, which lists the room's player on red with his kills;
+				// the detail's OK gives the result back.
+				CharacterTests.Tap<PvResult>("BattleListButton");
+				PvResultPlayerBar bar = null;
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResultDetail>() != null && (bar = Array.Find(Shown<PvResultDetail>().GetComponentsInChildren<PvResultPlayerBar>(), each => each.transform.parent.name == "BarParent0")) != null, 2000, 5));
+				Assert.Null(Shown<PvResult>());
+				Assert.Equal("Aki", bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
+				CharacterTests.Tap<PvResultDetail>("OkButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvResultDetail>() == null && Shown<PvResult>() == result, 2000, 5));
 				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
@@ -976,6 +992,23 @@ public class BattleTests
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
+			// The record button shows the player's record (4 played, 3 won: a win rate of 75; 6 kills, 2
+			// deaths); its close (its label "Close") gives the search back.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_COUNT_RESULT, (output) =>
+			{
+				foreach (int value in new[] { (int)ServerApiResult.GAMEAPIRESULT_OK, 4, 1, 3, 6, 2 })
+				{
+					output.WriteInt(value);
+				}
+			});
+			FieldSession.Press(Module.gxo<string>(2339916135u));
+			PvRoomCountResultWindow record = null;
+			Assert.True(EngineLoop.StepUntil(() => (record = Shown<PvRoomCountResultWindow>()) != null && record.transform.Find("m_WinRateLabel").GetComponent<UILabel>().text == "75", 2000, 5));
+			Assert.Equal("6 / 2 (75)", record.transform.Find("m_KDLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Close", record.transform.Find("button/m_CloseButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<PvRoomCountResultWindow>("button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCountResultWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
 			// The create button, named after its art (the create window's back returns to the search).
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
@@ -998,17 +1031,35 @@ public class BattleTests
 	/// <summary>
 	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
 	/// window, whose join button reserves a place in that room; the start timer counts down its
-	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player.
+	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player;
+	/// a locked guild battle room of eleven members lists them ten a page, turned by its page buttons,
+	/// asks its password, and is not joined when the ask is cancelled or the password is wrong.
 	/// </summary>
 	[Theory]
 	[InlineData(1)]
 	[InlineData(50)]
-	public void PvpRoomDetailWindowJoinsTheRoomTapped(int lowestLevel)
+	[InlineData(1, "key")]
+	public void PvpRoomDetailWindowJoinsTheRoomTapped(int lowestLevel, string password = "")
 	{
 		using (var session = new FieldSession(InPartyAndGuild))
 		{
 			LogIn();
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) =>
+			{
+				if (password == string.Empty)
+				{
+					WriteRoom(output, false, 0, 0, -1, 77, true, lowestLevel);
+					return;
+				}
+				WriteRoom(output, password, FieldVsRule.GvG, 42, 0, 0, 0, lowestLevel, 0, false, -1, 77, true, PvpRoomMode.Pvp, PvRuleElement.TeamType.GUILD, (players) =>
+				{
+					players.WriteShort(11);
+					for (int member = 1; member <= 11; member++)
+					{
+						WritePlayer(players, member, GameConstants.TeamType.RED, member == 1 ? "Aki" : "Member" + member);
+					}
+				}, 0, 0);
+			});
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
 				output.WriteLongLong(0);
@@ -1028,7 +1079,7 @@ public class BattleTests
 			Taps.Press(Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID == 42).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() != null, 2000, 5));
 			PvRoomDetailWindow detail = Shown<PvRoomDetailWindow>();
-			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == (password == string.Empty ? 1 : 10), 2000, 5));
 			Assert.StartsWith("Aki", detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text);
 
 			if (lowestLevel > 1)
@@ -1042,6 +1093,33 @@ public class BattleTests
 				Assert.Equal("Back", detail.transform.Find("CancelButton/m_CancelButtonLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("CancelButton");
 				Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomDetailWindow>() == null && Shown<PvRoomSearchWindow>() == search, 2000, 5));
+				return;
+			}
+			if (password != string.Empty)
+			{
+				// The next page shows the eleventh member, the back page the first ten again.
+				FieldSession.Press("NextButton");
+				Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 1 && detail.GetComponentsInChildren<PvRoomBar>()[0].Label.text.StartsWith("Member11"), 2000, 5));
+				FieldSession.Press("BackPageButton");
+				Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 10, 2000, 5));
+				// The join asks the password (its OK and cancel labelled); cancelled, nothing is reserved;
+				// answered with nothing typed, the wrong password is told and nothing is reserved.
+				FieldSession.Press("JoinButton");
+				PvRoomPassInputWindow ask = null;
+				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				Assert.Equal(new[] { "OK", "Cancel" }, new[] { "OKButton/m_OKButtonLabel", "CancelButton/m_CancelButtonLabel" }.Select(path => ask.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+				// (The room window keeps a hidden input of its own: the one pressed is the one shown.)
+				Taps.Press(CharacterTests.Part(ask, "CancelButton"));
+				Assert.True(EngineLoop.StepUntil(() => ask == null && Shown<PvRoomDetailWindow>() == detail, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("JoinButton");
+				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
+				EngineLoop.Step(2);
+				Taps.Press(CharacterTests.Part(ask, "OKButton"));
+				Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() != null, 2000, 5));
+				Assert.Contains("The password is wrong.", Array.ConvertAll(Shown<OKWindow>().GetComponentsInChildren<UILabel>(), label => label.text));
+				Assert.Equal(0L, reserved);
 				return;
 			}
 			FieldSession.Press("JoinButton");
@@ -1186,6 +1264,43 @@ public class BattleTests
 			Assert.StartsWith("Record\n\nRanked matches:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%\n\n\nThis season:\n\nRecord: 2 won, 1 lost, 0 drawn\nWin rate: 66%",
 				league.transform.Find("m_resultInfoLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its reward button (its label "Rewards") opens the reward window in its place, whose close gives
+			// the menu back; its close button closes it.
+			Assert.Equal("Rewards", league.transform.Find("RewardButton/m_rewardButtonLabel").GetComponent<UILabel>().text);
+			// (It takes taps once its start is done, a frame after the standing shows.)
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("RewardButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
+			CharacterTests.Tap<LeagueRewardWindow>("close");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
+			// Its ranked match button enters the ranked match (its rule sent) and shows the matching
+			// dialog, whose cancel (its label "Cancel the entry") withdraws the entry and closes it.
+			int rule = -1;
+			int cancels = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_ENTRY_START, (request) =>
+			{
+				rule = request.ReadInt();
+				return (output) =>
+				{
+					output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+					output.WriteInt(60);
+				};
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_LEAGUE_ENTRY_CANCEL, (request) =>
+			{
+				cancels++;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			CharacterTests.Tap<LeagueMenuWindow>("RankMatchButton");
+			LeagueMatchDialog match = null;
+			Assert.True(EngineLoop.StepUntil(() => (match = Shown<LeagueMatchDialog>()) != null, 2000, 5));
+			Assert.Equal((int)LeagueUtil.EntryRule.RankMatch, rule);
+			Assert.Equal("Cancel the entry", match.transform.Find("m_button/m_ButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<LeagueMatchDialog>("m_button");
+			Assert.True(EngineLoop.StepUntil(() => match == null && cancels == 1, 2000, 5));
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 
@@ -1628,6 +1743,10 @@ public class BattleTests
 				Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
+				// Its exit button closes it and leaves the room.
+				Assert.Equal("Exit", Array.Find(Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				FieldSession.Press("Close_button");
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1651,6 +1770,10 @@ public class BattleTests
 				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
 				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
+				// Its exit button closes it and leaves the room.
+				Assert.Equal("Exit", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				FieldSession.Press("BackBt");
+				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1724,6 +1847,10 @@ public class BattleTests
 				}
 				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
 				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
+				// Its back button closes it and leaves the room.
+				Assert.Equal("Back", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_exitButtonLabel").text);
+				FieldSession.Press("backButton");
+				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1936,6 +2063,17 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => (bars = Array.FindAll(Resources.FindObjectsOfTypeAll<WvWFixedChatSelectBar>(), bar => bar.gameObject.activeInHierarchy)).Length == 5, 2000, 5));
 			Assert.Equal(new[] { "Gather here!", "Enemy approaching!", "Follow me!", "Hold this position!", "Well done!" }, Array.ConvertAll(bars, bar => bar.NameLabel.text));
 
+			// The list's OK (its label "OK") asks; the confirmation's no (its label "Cancel") says nothing, its yes the phrase.
+			WvWFixedChatSelectWindow list = UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>();
+			Assert.Equal(new[] { "OK", "Close" }, new[] { "OK_button/m_OKButtonLabel", "Close_button/m_CloseButtonLabel" }.Select(path => list.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+			CharacterTests.Tap<WvWFixedChatSelectWindow>("OK_button");
+			WvWFixedChatConfirmWindow confirm = null;
+			Assert.True(EngineLoop.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<WvWFixedChatConfirmWindow>()) != null, 2000, 5));
+			Assert.Equal(new[] { "OK", "Cancel" }, new[] { "btn_n_02/m_YesButtonLabel", "btn_n_01/m_NoButtonLabel" }.Select(path => confirm.transform.Find(path).GetComponent<UILabel>().text).ToArray());
+			FieldSession.Press("btn_n_01");
+			Assert.True(EngineLoop.StepUntil(() => confirm == null, 2000, 5));
+			EngineLoop.Step(10);
+			Assert.Empty(GameSystem.inst.chatDatas.allLogDatas);
 			CharacterTests.Tap<WvWFixedChatSelectWindow>("OK_button");
 			CharacterTests.Tap<WvWFixedChatConfirmWindow>("btn_n_02");
 			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
@@ -1955,7 +2093,8 @@ public class BattleTests
 	/// <summary>
 	/// Job 41 (siege entered): during the siege's hours the siege reception NPC's menu lists the
 	/// forts; the fort tapped, its entry confirmed, the player (not of the owner's alliance) is sent
-	/// into the fort's first field at that field's entrance.
+	/// into the fort's first field at that field's entrance (of the owner's alliance, the player is
+	/// asked for the field, and the choice's close sends nothing). The tower's item box closes by its OK.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionSendsThePlayerIntoTheFortTapped()
@@ -1983,10 +2122,41 @@ public class BattleTests
 					output.WriteStdString(new DateTime(2026, 12, 15, 20, 30, 0).ToString("s", System.Globalization.CultureInfo.InvariantCulture), true);
 				};
 			});
+			// The tower's item box, touched, shows its OK (its label "OK"), which closes it.
+			FieldSession.Visit("Tower Item Box");
+			OccupiedTowerItemBox box = null;
+			Assert.True(EngineLoop.StepUntil(() => (box = Shown<OccupiedTowerItemBox>()) != null, 2000, 5));
+			Assert.Equal("OK", box.transform.Find("okButton/m_okButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("okButton");
+			Assert.True(EngineLoop.StepUntil(() => box == null && UIManager.MainUIVisible, 2000, 5));
 			FieldSession.Visit("Siege Receptionist");
 			FieldSession.Press("btn_room_move");
 			Assert.True(EngineLoop.StepUntil(() => Shown<SiegeFortsBar>() != null, 2000, 5));
 			SiegeFortsBar fort = Array.Find(Shown<SiegeMenuWindow>().GetComponentsInChildren<SiegeFortsBar>(), bar => bar.FortElement.fort_no == 2);
+			// Were the player's alliance the fort's owner (alliance 5, as the server now says), the entry
+			// would ask for the fort's field in the field choice, whose close (its label "Close") asks no
+			// entrance and gives the menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(5);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			Taps.Press(fort.gameObject);
+			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
+			TransportSelectWindow fields = null;
+			Assert.True(EngineLoop.StepUntil(() => (fields = Shown<TransportSelectWindow>()) != null, 2000, 5));
+			Assert.Equal("Close", fields.transform.Find("cancel/_cancelButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<TransportSelectWindow>("cancel");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TransportSelectWindow>() == null && Shown<SiegeFortsBar>() != null, 2000, 5));
+			Assert.Null(entrance);
+			// The player's alliance (2) not the owner, the fort tapped is entered.
+			AnswerForts(session);
 			Taps.Press(fort.gameObject);
 			CharacterTests.Tap<YesNoWindowWithFrame>("BtnYes");
 			Assert.True(EngineLoop.StepUntil(() => entrance != null, 2000, 5));
@@ -2001,7 +2171,9 @@ public class BattleTests
 	/// <summary>
 	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
 	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
-	/// no entrance is asked.
+	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, its guardian
+	/// button tells that the guild has learned no guardian, and its application check lists the
+	/// guild that applied.
 	/// </summary>
 	[Fact]
 	public void SiegeReceptionOffItsDayNamesTheFortTapped()
@@ -2044,6 +2216,69 @@ public class BattleTests
 			EngineLoop.Step(2);
 			SiegeMenuWindow menu = Shown<SiegeMenuWindow>();
 			Assert.Equal(new[] { "Rules", "Close" }, new[] { menu.transform.Find("btn_Rule/m_RuleButtonLabel").GetComponent<UILabel>().text, menu.transform.Find("btn_AllianceRelease/m_CloseButtonLabel").GetComponent<UILabel>().text });
+			// Its alliance tab (the player the master of the alliance's parent guild, Knights) shows the
+			// recruit switch, off, which turns recruiting on.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_ALLIANCE_INFO, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(5);
+				output.WriteInt(9);
+				output.WriteStdString("Knights", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			int switched = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_RECRUIT_ON_OFF, (request) =>
+			{
+				switched++;
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// One guild (Rangers) has applied to join the alliance.
+			session.Server.Answer(PacketType.PACKET_TYPE_SIEGE_GET_APP_LIST, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteShort(1);
+				output.WriteInt(0);
+				output.WriteInt(12);
+				output.WriteStdString("Rangers", false);
+				output.WriteInt(1);
+				output.WriteByte(0);
+				output.WriteByte(0);
+				output.WriteLongLong(0);
+			});
+			FieldSession.Press("btn_AllianceGuild");
+			// The tab is loaded once it lists the alliance's guilds (none but its own: the recruit bar).
+			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
+			Assert.Contains("Recruiting: Off", Array.ConvertAll(menu.GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("btn_GuildClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			Assert.Contains("The alliance is now recruiting.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			Assert.Equal(1, switched);
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+			// Its guardian button (its label "Guardian") tells that the guild has learned no guardian.
+			EngineLoop.Step(2);
+			Assert.Equal("Guardian", menu.transform.Find("btn_AllianceGuildApply/m_GuardianButtonLabel").GetComponent<UILabel>().text);
+			FieldSession.Press("btn_AllianceGuildApply");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			Assert.Contains("Your guild has not learned to call a guardian.", Array.ConvertAll(Shown<OkWindowExec>().GetComponentsInChildren<UILabel>(), label => label.text));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null, 2000, 5));
+			// Its application check (its label "Applications") lists the guild that applied in the
+			// applications' window, whose back (its label "Back") gives the menu back, its tab listed again.
+			EngineLoop.Step(2);
+			Assert.Equal("Applications", menu.transform.Find("m_AllianceMenuObj/btn_Help/m_AllianceApplyCheckButtonLabel").GetComponent<UILabel>().text);
+			SiegeAllianceGuildBar listed = menu.GetComponentsInChildren<SiegeAllianceGuildBar>()[0];
+			FieldSession.Press("btn_Help");
+			SiegeAllianceGuildApplyWindow applications = null;
+			Assert.True(EngineLoop.StepUntil(() => (applications = Shown<SiegeAllianceGuildApplyWindow>()) != null && Shown<SiegeMenuWindow>() == null
+				&& Array.Exists(applications.GetComponentsInChildren<UILabel>(), label => label.text == "Rangers"), 2000, 5));
+			Assert.Equal("Back", applications.transform.Find("BackButton/m_BackButtonLabel").GetComponent<UILabel>().text);
+			CharacterTests.Tap<SiegeAllianceGuildApplyWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => applications == null && Shown<SiegeMenuWindow>() == menu && listed == null && menu.GetComponentsInChildren<SiegeAllianceGuildBar>().Length == 1, 2000, 5));
+			EngineLoop.Step(2);
 			FieldSession.Press("btn_AllianceRelease");
 			Assert.True(EngineLoop.StepUntil(() => menu == null && UIManager.MainUIVisible, 2000, 5));
 		}

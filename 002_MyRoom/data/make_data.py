@@ -1729,6 +1729,31 @@ JOB_TEXTS = [
 	("_5755_WEB_CAMPAIGNAPPLY_QUESTIONAPPLY", "Apply for {0}?"), ("_5756_WEB_CAMPAIGNAPPLY_COMPLETE", "Applied for {0}."),
 	# the avatar warehouse's take-out notice (its title, and its line naming the avatar taken out to the bag)
 	("Message_DrawerAvatarTitle", "Take Out"), ("Message_DrawerMochimonoAvatar", "{0} was taken out to your bag."),
+	# issue 58: the room craft's shortening menu's back; the WvW fixed chat's OK and close and its
+	# confirmation's yes and no; the battle royal's, guild battle's and league inspection's result
+	# windows' exits; the siege menu's alliance tab, guardian button, recruit switch (its state), its
+	# notice, and its application check and leave buttons
+	("STRING_TABLE_DEFAULT_CANCEL", "Cancel"), ("ColosseumFixedWindow_Ok", "OK"), ("COMMON_close", "Close"),
+	("COMMON_cancel", "Cancel"), ("1112", "Exit"), ("UI_PVP7_EXIT_SCREEN_01", "Exit"), ("INS_LEAGUE_BATTLE_RESULT_BTN_BACK", "Back"),
+	("SiegeAllianceGuildMenuButton", "Alliance"), ("SiegeGuardianMenuButton", "Guardian"),
+	("SiegeAllianceRcInformationStart", "Recruiting: {0}"), ("GuildRecruitOn", "On"), ("GuildRecruitOff", "Off"),
+	("SiegeAllianceRecruitTitle", "Alliance Recruiting"), ("SiegeAllianceRecrurNowOk", "The alliance is now recruiting."),
+	("SiegeAllianceRecrurNowNg", "The alliance no longer recruits."), ("SiegeAllianceApplyCheckButton", "Applications"),
+	("SiegeAllianceReleaseButton", "Leave the alliance"), ("GuildGuardianTitle", "Guild Guardian"),
+	("GuildGuardianNotLearned", "Your guild has not learned to call a guardian."),
+	("ST_000_common_0003", "Answer"), ("ST_000_common_0001", "Back"),
+	# issue 58: the PvP password input's OK and cancel; the league menu's buttons, its reward window's
+	# close, its inspection window's close and update, its guild entry's exit and entry and its
+	# matching's cancel and retry; the tower item box's OK
+	("COMMON_OK_KEY", "OK"), ("PVP_COMMON_CANCEL", "Cancel"),
+	("4958", "Ranked Match"), ("4959", "Practice"), ("2097", "Rules"), ("2075", "Point Check"), ("4930", "Rewards"),
+	("4931", "Recover Stamina"), ("2334", "Ranking"), ("DialogCloseButtonText", "Close"),
+	("BUTTON_OK", "OK"), ("BUTTON_UPDATE", "Update"), ("シュツジョウクチュウシ", "Withdraw"), ("エントリータイマーウンク", "Entry"),
+	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
+	# issue 58: the PvP room's wrong password notice
+	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
+	# issue 58: the league record's close
+	("BUTTON_CLOSE", "Close"),
 ]
 
 
