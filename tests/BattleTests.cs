@@ -2053,6 +2053,56 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Job 42 (the dungeon guide): the guide opens the dungeon select menu, whose challenge button
+	/// opens the challenge dungeon's main menu: its new button lists the categories of the dungeons
+	/// open (the shipped dungeon 1's), a category tapped its dungeons, and its back button the
+	/// categories again; its close button gives play back. The select menu's evolution button opens
+	/// the evolution dungeon's main menu, whose try button shows its spots and whose close button
+	/// goes back to the select menu, whose own close button gives play back.
+	/// </summary>
+	[Fact]
+	public void DungeonGuideOpensEachDungeonsMainMenu()
+	{
+		using (var session = new FieldSession())
+		{
+			LogIn();
+			FieldSession.Visit("Dungeon Guide");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null, 2000, 5));
+			Assert.Equal(new[] { "Adventure Spots", "Evolution Spots", "Challenge Spots", "Back" }, Array.ConvertAll(
+				new[] { "m_TitleLabel", "m_EvoDungeonButtonLebel", "m_ChallengeDungeonButtonLebel", "m_CloseButtonLabel" }, name => Label(Shown<DungeonSelectMenu>(), name)));
+			Assert.False(UIManager.MainUIVisible);
+			FieldSession.Press("BTN-10");
+			ChallengeDungeonMainMenuWindow challenge = null;
+			// The server lists no room recruiting.
+			Assert.True(EngineLoop.StepUntil(() => (challenge = Shown<ChallengeDungeonMainMenuWindow>()) != null && Label(challenge, "m_NameLabel") == "No room is recruiting.", 2000, 5));
+			Assert.Equal("Recruiting", Label(challenge, "m_RightTitleLabel"));
+			Assert.Null(Shown<DungeonSelectMenu>());
+			FieldSession.Press("CreateButton");
+			// The first category's bar (its name the category's, none for the first, and the caption).
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "New" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Dungeons", 2000, 5));
+			Taps.Press(Shown<ChallengeDungeonMenuBar>().gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Trial Tower", 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "New" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Dungeons", 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMainMenuWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+
+			FieldSession.Visit("Dungeon Guide");
+			FieldSession.Press("BTN-00");
+			EvolutionDungeonMainMenu evolution = null;
+			// The server lists no room recruiting.
+			Assert.True(EngineLoop.StepUntil(() => (evolution = Shown<EvolutionDungeonMainMenu>()) != null && Label(evolution, "m_NameLabel") == "None", 2000, 5));
+			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
+			FieldSession.Press("TryButton");
+			Assert.Equal("Spots", Label(evolution, "m_RightTitleLabel"));
+			FieldSession.Press("ButtonClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+		}
+	}
+
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 

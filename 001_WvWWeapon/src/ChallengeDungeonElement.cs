@@ -4,12 +4,11 @@
 public class ChallengeDungeonElement
 {
 	/// <summary>
-	/// Challenge dungeon categories.
+	/// Challenge dungeon categories, numbered from 1; ALL follows them (the menus count up to it).
 	/// </summary>
 	public enum Category
 	{
-		ALL = 0,
-		FREE,
+		FREE = 1,
 		KEY,
 		VERY_EASY,
 		HARD,
@@ -24,6 +23,7 @@ public class ChallengeDungeonElement
 		RESIDENT,
 		SECRET,
 		SUPPLY,
+		ALL,
 	}
 
 	/// <summary>

@@ -805,7 +805,9 @@ def system_dat():
 	# The challenge dungeon 1 (ChallengeDungeonData's reader), entered on its floor 1 (field 77), and
 	# its reward room, floor 999 (field 78), where the cleared floors' reward boxes stand.
 	files["CChallengeDungeonDatabin"] = rows_of("ChallengeDungeonData.cs", [{"dungeon_id": 1, "start_floor_no": 1, "dungeon_name": "Trial Tower",
-		"isPermitLocale": 1, "show": 1, "portal_effect_release": "", "portal_effect_not_release": ""}])
+		"isPermitLocale": 1, "show": 1, "portal_effect_release": "", "portal_effect_not_release": "",
+		# open all along, of the first category (issue 58: the challenge menu lists it)
+		"start_time": "", "start_time_hm": "", "end_time": "", "end_time_hm": "", "category": 1}])
 	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
 		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
 		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
@@ -1375,6 +1377,16 @@ JOB_TEXTS = [
 	# member and power ranges (DefenseJoinWindow)
 	("DefenseLobbyTimeLeft", "Entries left: {0}"), ("LANG_DEFENCE_DETAIL_RECRUIT_RANGE", "Recruiting {0}"),
 	("LANG_DEFENCE_DETAIL_RECOMMENDARION", "{0} min"), ("LANG_DEFENCE_DETAIL_MEMBER", "{0} to {1}"),
+	# issue 58: the dungeon guide's select menu (its title, evolution, challenge and back buttons), the
+	# challenge dungeon's main menu (its titles, buttons and tickets held) and the evolution dungeon's
+	("ST_UI_EVODUNGEONMENU", "Adventure Spots"), ("ST_UI_EVODUNGEONBUTTON", "Evolution Spots"),
+	("STRING_COMMON", "Challenge Spots"), ("STRING_SYSTEM_MENU", "Back"),
+	("3709", "Challenge Tickets"), ("2928", "Recruiting"), ("2935", "Recover"), ("2930", "New"), ("2002", "Refresh"),
+	("1", "Back"), ("3737", "Level"), ("UI_Challenge_Dp", "Tickets: {0}"),
+	("2931", "No room is recruiting."), ("3731", "Dungeons"), ("SITE_TITLE_EVENT_NONE", "None"),
+	("EVO_DUNGEON_MENU_TITLE", "Evolution Spots"), ("EVO_DUNGEON_MENU_RECRUIT", "Recruiting"), ("EVO_DUNGEON_MENU_TRY", "Try"),
+	("EVO_DUNGEON_MENU_TRY_TITLE", "Spots"), ("EVO_DUNGEON_MENU_CLOSE", "Back"), ("EVO_DUNGEON_MENU_DP_REPAIR", "Recover"),
+	("EvoDungeon_TryCnt", "Tickets: {0}"),
 	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW
 	# logout dialog (its title, message and leave button, the notice its leave shows)
 	("_4080_CRYSTAL_CHANGE_TITLE", "Crystal Exchange"), ("_4083_CRYSTAL_CHANGE_LIMIT_FORMAT", "Up to {0} crystals can be bought."),

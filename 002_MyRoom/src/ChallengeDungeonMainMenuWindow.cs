@@ -161,7 +161,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
     //非選択色
     private readonly Color32 NON_SELECT_COLOR = new Color32(255, 255, 255, 255);
 
-    private readonly string SELECT_METHOD_NAME = nameof(UpdateBar);
+    private readonly string SELECT_METHOD_NAME = nameof(SelectExec);
     private readonly string SELECT_CATEGORY_BAR_FUNC = nameof(SelectCategoryBar);
 
     private int m_MyGuildNo = -1;
@@ -484,7 +484,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
             {
                 // The drag component lets dragging on a bar scroll the panel behind it.
                 bar.gameObject.AddComponent<UIDragPanelContents>();
-                // Bars report selection through the UpdateBar method name given here.
+                // Bars report selection through the SelectExec method name given here.
                 bar.SetEventReceiver(this.gameObject, SELECT_METHOD_NAME);
                 // All BAR_MAX bars are created once and hidden; each page reuses them by filling
                 // and showing only the ones needed.

@@ -47,6 +47,14 @@ namespace UnityEngine
 		static void StepLocked()
 		{
 			Time.BeginFrame(FixedFrameTime);
+			// what a tap between frames destroyed is gone before the next frame (no Update of it), as the
+			// engine destroys at the end of the frame of the call
+			while (s_DestroyQueue.Count > 0)
+			{
+				var o = s_DestroyQueue[0];
+				s_DestroyQueue.RemoveAt(0);
+				o.DestroyNow();
+			}
 			RunPosted();
 			var list = s_Behaviours.ToArray();
 			// a script destroyed before its first frame (a tap between frames destroying what the last
