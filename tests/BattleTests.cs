@@ -2064,7 +2064,9 @@ public class BattleTests
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
 	{
-		using (var session = new FieldSession())
+		// A Potion held, the shipped dungeon point recovery item.
+		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 1 } };
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag))))
 		{
 			LogIn();
 			FieldSession.Visit("Dungeon Guide");
@@ -2096,6 +2098,35 @@ public class BattleTests
 			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
 			FieldSession.Press("TryButton");
 			Assert.Equal("Spots", Label(evolution, "m_RightTitleLabel"));
+			// Its recovery button (the Potion held) opens the recovery menu, whose item bar opens the
+			// item choice with the Potion chosen; decided, the recovery uses it.
+			FieldSession.Press("RepairButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() != null, 2000, 5));
+			FieldSession.Press("BonusMissionBar");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonItemSelectMenu>() != null && Label(Shown<EvolutionDungeonItemSelectMenu>(), "m_ItemNameLabel") == "Potion", 2000, 5));
+			FieldSession.Press("DecideButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() != null && Label(Shown<EvolutionDungeonTryFailMenu>(), "m_ItemNameLabel") == "Potion", 2000, 5));
+			string heal = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameCommandConsts.CHARA_HEAL_ITEM_USE)
+				{
+					heal = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			FieldSession.Press("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => heal != null, 2000, 5));
+			Assert.StartsWith("6003", heal);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() == null && Shown<EvolutionDungeonMainMenu>() != null, 2000, 5));
 			FieldSession.Press("ButtonClose");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
 			FieldSession.Press("CloseButton");

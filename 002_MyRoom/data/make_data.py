@@ -304,6 +304,8 @@ def system_dat():
 		[("readUtf8Len1", "QuestAcceptMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "DpMax"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "DpRepairTime"), ("readUtf8Len2", "30"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the dungeon point's recovery item (issue 58: the dungeons' recovery menus), the Potion
+		[("readUtf8Len1", "DungeonPointRepairItem"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the weapon types (WeaponTypeData: type, then the ATK and MATK range adjustments "min,max" in
 		# percent of the item's range): balanced, weak (the shop's WEAK_TYPE, 1), large and narrow
 		[("readUtf8Len1", "WEP_TYPE_BALANCE"), ("readUtf8Len2", "0"), ("readUtf8Len2", "0,0"), ("readUtf8Len2", "0,0")],
