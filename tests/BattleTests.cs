@@ -2134,6 +2134,35 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Job 43 (the technical battle's result): the server's move into a technical battle room's
+	/// field (the shipped battle 0's, scored by kills) makes its controller; its finish notice ends
+	/// the battle and opens the result window with the server's result (12 defeated, the best 30),
+	/// whose OK closes it.
+	/// </summary>
+	[Fact]
+	public void TechBattleRoomFinishShowsTheResultWindow()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			Assert.NotNull(TechBattleRoomController.instance);
+			session.Server.Answer(PacketType.PACKET_TYPE_TECHNICAL_BATTLE_RESULT, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(12);
+				output.WriteLongLong(0);
+				output.WriteInt(30);
+			});
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			TechBattleResultWindow result = null;
+			Assert.True(EngineLoop.StepUntil(() => (result = Shown<TechBattleResultWindow>()) != null && Label(result, "m_ClearValueLabel") == "12 defeated", 2000, 5));
+			Assert.Equal("30 defeated", Label(result, "m_BestValueLabel"));
+			FieldSession.Press("WindowCloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleResultWindow>() == null, 2000, 5));
+		}
+	}
+
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 

@@ -1389,6 +1389,8 @@ JOB_TEXTS = [
 	("EVO_DUNGEON_MENU_TITLE", "Evolution Spots"), ("EVO_DUNGEON_MENU_RECRUIT", "Recruiting"), ("EVO_DUNGEON_MENU_TRY", "Try"),
 	("EVO_DUNGEON_MENU_TRY_TITLE", "Spots"), ("EVO_DUNGEON_MENU_CLOSE", "Back"), ("EVO_DUNGEON_MENU_DP_REPAIR", "Recover"),
 	("EvoDungeon_TryCnt", "Tickets: {0}"),
+	# issue 58: the technical battle result's kills
+	("ENEMY_DEFEAT_KILL", "{0} defeated"),
 	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW
 	# logout dialog (its title, message and leave button, the notice its leave shows)
 	("_4080_CRYSTAL_CHANGE_TITLE", "Crystal Exchange"), ("_4083_CRYSTAL_CHANGE_LIMIT_FORMAT", "Up to {0} crystals can be bought."),
