@@ -2056,10 +2056,12 @@ public class BattleTests
 	/// <summary>
 	/// Job 42 (the dungeon guide): the guide opens the dungeon select menu, whose challenge button
 	/// opens the challenge dungeon's main menu: its new button lists the categories of the dungeons
-	/// open (the shipped dungeon 1's), a category tapped its dungeons, and its back button the
-	/// categories again; its close button gives play back. The select menu's evolution button opens
-	/// the evolution dungeon's main menu, whose try button shows its spots and whose close button
-	/// goes back to the select menu, whose own close button gives play back.
+	/// open (the shipped dungeon 1's), a category tapped its dungeons, its back button the
+	/// categories again and its recruit button the rooms recruiting; its close button gives play
+	/// back. The select menu's evolution button opens the evolution dungeon's main menu, whose try
+	/// button shows its spots, whose recovery uses the Potion held, whose recruit button shows the
+	/// rooms again and whose close button goes back to the select menu, whose own close button
+	/// gives play back.
 	/// </summary>
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
@@ -2087,6 +2089,9 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Trial Tower", 2000, 5));
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "New" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Dungeons", 2000, 5));
+			// Its recruit button shows the recruiting rooms again.
+			FieldSession.Press("PullDownCommonButton");
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "Recruiting" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "No room is recruiting.", 2000, 5));
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMainMenuWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
 
@@ -2127,6 +2132,8 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() == null && Shown<EvolutionDungeonMainMenu>() != null, 2000, 5));
+			FieldSession.Press("RecruitButton");
+			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
 			FieldSession.Press("ButtonClose");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
 			FieldSession.Press("CloseButton");
