@@ -2288,6 +2288,123 @@ public class BattleTests
 		}
 	}
 
+	/// <summary>
+	/// Job 42 (the dungeon guide): the guide opens the dungeon select menu, whose challenge button
+	/// opens the challenge dungeon's main menu: its new button lists the categories of the dungeons
+	/// open (the shipped dungeon 1's), a category tapped its dungeons, its back button the
+	/// categories again and its recruit button the rooms recruiting; its close button gives play
+	/// back. The select menu's evolution button opens the evolution dungeon's main menu, whose try
+	/// button shows its spots, whose recovery uses the Potion held, whose recruit button shows the
+	/// rooms again and whose close button goes back to the select menu, whose own close button
+	/// gives play back.
+	/// </summary>
+	[Fact]
+	public void DungeonGuideOpensEachDungeonsMainMenu()
+	{
+		// A Potion held, the shipped dungeon point recovery item.
+		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 1 } };
+		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag))))
+		{
+			LogIn();
+			FieldSession.Visit("Dungeon Guide");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null, 2000, 5));
+			Assert.Equal(new[] { "Adventure Spots", "Evolution Spots", "Challenge Spots", "Back" }, Array.ConvertAll(
+				new[] { "m_TitleLabel", "m_EvoDungeonButtonLebel", "m_ChallengeDungeonButtonLebel", "m_CloseButtonLabel" }, name => Label(Shown<DungeonSelectMenu>(), name)));
+			Assert.False(UIManager.MainUIVisible);
+			FieldSession.Press("BTN-10");
+			ChallengeDungeonMainMenuWindow challenge = null;
+			// The server lists no room recruiting.
+			Assert.True(EngineLoop.StepUntil(() => (challenge = Shown<ChallengeDungeonMainMenuWindow>()) != null && Label(challenge, "m_NameLabel") == "No room is recruiting.", 2000, 5));
+			Assert.Equal("Recruiting", Label(challenge, "m_RightTitleLabel"));
+			Assert.Null(Shown<DungeonSelectMenu>());
+			FieldSession.Press("CreateButton");
+			// The first category's bar (its name the category's, none for the first, and the caption).
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "New" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Dungeons", 2000, 5));
+			Taps.Press(Shown<ChallengeDungeonMenuBar>().gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Trial Tower", 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "New" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "Dungeons", 2000, 5));
+			// Its recruit button shows the recruiting rooms again.
+			FieldSession.Press("PullDownCommonButton");
+			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "Recruiting" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "No room is recruiting.", 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMainMenuWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+
+			FieldSession.Visit("Dungeon Guide");
+			FieldSession.Press("BTN-00");
+			EvolutionDungeonMainMenu evolution = null;
+			// The server lists no room recruiting.
+			Assert.True(EngineLoop.StepUntil(() => (evolution = Shown<EvolutionDungeonMainMenu>()) != null && Label(evolution, "m_NameLabel") == "None", 2000, 5));
+			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
+			FieldSession.Press("TryButton");
+			Assert.Equal("Spots", Label(evolution, "m_RightTitleLabel"));
+			// Its recovery button (the Potion held) opens the recovery menu, whose item bar opens the
+			// item choice with the Potion chosen; decided, the recovery uses it.
+			FieldSession.Press("RepairButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() != null, 2000, 5));
+			FieldSession.Press("BonusMissionBar");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonItemSelectMenu>() != null && Label(Shown<EvolutionDungeonItemSelectMenu>(), "m_ItemNameLabel") == "Potion", 2000, 5));
+			FieldSession.Press("DecideButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() != null && Label(Shown<EvolutionDungeonTryFailMenu>(), "m_ItemNameLabel") == "Potion", 2000, 5));
+			string heal = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string args = request.ReadStdString(true);
+				if (command == GameCommandConsts.CHARA_HEAL_ITEM_USE)
+				{
+					heal = args;
+				}
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(((int)ServerApiResult.GAMEAPIRESULT_OK).ToString(), true);
+				};
+			});
+			FieldSession.Press("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => heal != null, 2000, 5));
+			Assert.StartsWith("6003", heal);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() == null && Shown<EvolutionDungeonMainMenu>() != null, 2000, 5));
+			FieldSession.Press("RecruitButton");
+			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
+			FieldSession.Press("ButtonClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
+			FieldSession.Press("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+		}
+	}
+
+	/// <summary>
+	/// Job 43 (the technical battle's result): the server's move into a technical battle room's
+	/// field (the shipped battle 0's, scored by kills) makes its controller; its finish notice ends
+	/// the battle and opens the result window with the server's result (12 defeated, the best 30),
+	/// whose OK closes it.
+	/// </summary>
+	[Fact]
+	public void TechBattleRoomFinishShowsTheResultWindow()
+	{
+		using (var session = FieldPlayTests.Field())
+		using (EnterField(session, 77, (output) => WriteRoom(output, false, -1, 77, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
+		{
+			Assert.NotNull(TechBattleRoomController.instance);
+			session.Server.Answer(PacketType.PACKET_TYPE_TECHNICAL_BATTLE_RESULT, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteInt(12);
+				output.WriteLongLong(0);
+				output.WriteInt(30);
+			});
+			session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Finish));
+			TechBattleResultWindow result = null;
+			Assert.True(EngineLoop.StepUntil(() => (result = Shown<TechBattleResultWindow>()) != null && Label(result, "m_ClearValueLabel") == "12 defeated", 2000, 5));
+			Assert.Equal("30 defeated", Label(result, "m_BestValueLabel"));
+			FieldSession.Press("WindowCloseButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleResultWindow>() == null, 2000, 5));
+		}
+	}
+
 	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
