@@ -916,10 +916,10 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => applied != 0, 2000, 5));
 			Assert.Equal(new[] { 1L, 101L, 3L }, new[] { applied, fangs, sets });
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec result && Label(result, "m_MessageLbel").text == "Applied for Fang Campaign with 3 set(s).", 2000, 5));
-			// The result closed, the menu's close ("Cancel") ends it.
+			// The result closed, the menu's close ("Back") ends it.
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf, 2000, 5));
-			Assert.Equal("Cancel", Label(menu, "_closeButtonLabel").text);
+			Assert.Equal("Back", Label(menu, "_closeButtonLabel").text);
 			FieldSession.Press("Button_Close");
 			Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 			// The campaign list, shown again, ends by its close ("Close").

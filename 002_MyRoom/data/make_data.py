@@ -1735,7 +1735,7 @@ JOB_TEXTS = [
 	# the bulk sale's notice (its title and two lines) and its refusal when nothing may be sold
 	("ST_1740", "Bulk Sale"), ("ST_1741", "Sells every item in your bag that may be sold,"),
 	("ST_1742", "except equipped, locked, upgraded and rare items."), ("ST_1743", "There is nothing in your bag to sell."),
-	("1", "Cancel"), ("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
+	("5773", "Apply"), ("5795", "Change code"), ("5796", "Register code"), ("5800", "Register"),
 	# the campaign clerk's window's condition and close buttons, the recycle trade menu's OK, the avatar
 	# recycle confirmation's OK and cancel
 	("URL1", "Conditions"), ("SeiniomodoRu", "Close"), ("5510", "Trade"), ("_3608", "Recycle"), ("_2", "Cancel"),
