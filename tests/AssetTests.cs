@@ -167,7 +167,7 @@ public class AssetTests
 
 	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
 	// on yes it lists each shipped field's map (field 1, the six housing fields, the paid boss
-	// field, the VS field, the mine, the dungeon's two and the two forts', all on field 1's map, which the list names for each), the map's collider and the background once, and the
+	// field, the VS field, the mine, the dungeon's two, the two forts' and the defense field (79), all on field 1's map, which the list names for each), the map's collider and the background once, and the
 	// slime's and the cannon's (mob 900) models and materials, checks each against the cache and fetches those the app lacks (the
 	// stand-in's Resources holds a blank prefab for every path, so each counts as shipped and none
 	// is fetched), then reports success; the player's OK ends it.
@@ -189,8 +189,8 @@ public class AssetTests
 			// The question's and the end's texts, in the English pack.
 			Assert.Equal("The download is complete.", done.transform.Find("ConservationContent/Label").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { ResourceDownload.State.PathCheck, ResourceDownload.State.PrevLoad, ResourceDownload.State.Download, ResourceDownload.State.Success }, states);
-			Assert.Equal(20, download.downloadCountMax);
-			Assert.Equal(20, download.downloadCountCurrent);
+			Assert.Equal(21, download.downloadCountMax);
+			Assert.Equal(21, download.downloadCountCurrent);
 			Taps.Press(CharacterTests.Part(done, "ComfirmationButton"));
 			Assert.True(EngineLoop.StepUntil(() => download == null, 100));
 		});
