@@ -49,12 +49,7 @@ namespace UnityEngine
 			Time.BeginFrame(FixedFrameTime);
 			// what a tap between frames destroyed is gone before the next frame (no Update of it), as the
 			// engine destroys at the end of the frame of the call
-			while (s_DestroyQueue.Count > 0)
-			{
-				var o = s_DestroyQueue[0];
-				s_DestroyQueue.RemoveAt(0);
-				o.DestroyNow();
-			}
+			DestroyQueued();
 			RunPosted();
 			var list = s_Behaviours.ToArray();
 			// a script destroyed before its first frame (a tap between frames destroying what the last
@@ -173,6 +168,11 @@ namespace UnityEngine
 				s_DelayedDestroy.Remove(d);
 				Object.Destroy(d.obj);
 			}
+			DestroyQueued();
+		}
+
+		static void DestroyQueued()
+		{
 			while (s_DestroyQueue.Count > 0)
 			{
 				var o = s_DestroyQueue[0];
