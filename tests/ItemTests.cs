@@ -772,7 +772,7 @@ public class ItemTests
 	/// the arousal once, then its arousal button opens the arousal's equipment choice; its arousal
 	/// button on the weapon's place (the bronze sword worn, of item level 0) is refused, and its close
 	/// button closes it. With the iron sword worn (item level 6, of the bronze sword's evolution group),
-	/// the other iron sword, the arousal stone, the life orb and the arousal core chosen in turn
+	/// the other iron sword, the second of two arousal stones (tapped in its picker), the life orb and the arousal core chosen in turn
 	/// (the price shown, 500 of the 10000 held), the confirmation's yes sends the arousal of the sword
 	/// worn with its materials, and its result shows.
 	/// </summary>
@@ -787,7 +787,8 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 1002, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1002, itemCount = 1 },
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 106, itemNo = 6013, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 2003, itemNo = 6013, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 2004, itemNo = 6013, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 107, itemNo = 6014, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 108, itemNo = 6015, itemCount = 1 },
 			};
@@ -842,7 +843,9 @@ public class ItemTests
 				Assert.Equal("[000000]500[-]", materials.transform.Find("m_PriceValueLabel").GetComponent<UILabel>().text));
 			FieldSession.Press("OKButton");
 			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("OkButton");
+			// of the two stones, the second one tapped in the stone's picker
 			FieldSession.Press("bar_0");
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.gameObject.activeInHierarchy && bar.ItemInfo.itemUniqueNo == 2004).gameObject);
 			FieldSession.Press("OKButton");
 			CharacterTests.Tap<EquipArousalMaterialSelectInfo>("OkButton");
 			FieldSession.Press("bar_0");
@@ -856,8 +859,8 @@ public class ItemTests
 				EngineLoop.Step(2);
 			});
 			Assert.True(EngineLoop.StepUntil(() => sent.Count > 0, 2000, 5));
-			// The sword worn, its material sword, the orb, the stone and the core, one of each.
-			Assert.Equal(new long[] { 104, 105, 107, 1, 106, 1, 108, 1 }, sent);
+			// The sword worn, its material sword, the orb, the stone tapped and the core, one of each.
+			Assert.Equal(new long[] { 104, 105, 107, 1, 2004, 1, 108, 1 }, sent);
 			CharacterTests.Tap<OKWindowWithItemBar>("ButtonOK", result =>
 				Assert.Equal("The equipment was aroused.", result.Msg.text));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalManager>() == null, 2000, 5));

@@ -323,6 +323,8 @@ namespace UnityEngine
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
 						// "path = Name" names the prefab at that Resources path
 						else if (parts.Length == 3 && parts[1] == "=") names[parts[0]] = parts[2];
+						// "Script path = Name" names it so where that script's code makes it
+						else if (parts.Length == 4 && parts[2] == "=") names[parts[0] + " " + parts[1]] = parts[3];
 						// a number is an array's length, or a number field's value
 						else if (parts.Length == 3 && int.TryParse(parts[2], out int length)) views[parts[0] + " " + parts[1]] = length;
 						// else a field's value or place: the rest of the line (a part's name may hold spaces)
@@ -334,6 +336,22 @@ namespace UnityEngine
 				s_ViewNames = names;
 				return s_Views = views;
 			}
+		}
+
+		// A blank prefab that a views line "Script path = Name" names for the script whose code makes it
+		// (the nearest such script in the call) is loaded under that name, as one bar prefab that two
+		// windows' clicks know by two names: else under the name its path gives it.
+		internal static void NameByMaker(GameObject prefab, string path)
+		{
+			if (Views == null || !s_ViewNames.Keys.Any(k => k.EndsWith(" " + path))) return;
+			foreach (var frame in new System.Diagnostics.StackTrace().GetFrames())
+				for (var t = frame.GetMethod()?.DeclaringType; t != null; t = t.DeclaringType)
+					if (s_ViewNames.TryGetValue(t.FullName + " " + path, out var name))
+					{
+						prefab.name = name;
+						return;
+					}
+			if (s_ViewNames.TryGetValue(path, out var plain)) prefab.name = plain;
 		}
 
 		// A blank prefab loaded from Resources carries the scripts that the views file names for its path

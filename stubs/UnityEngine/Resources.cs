@@ -26,10 +26,13 @@ namespace UnityEngine
 			lock (s_Loaded)
 			{
 				var key = (path, systemTypeInstance);
-				if (s_Loaded.TryGetValue(key, out var o) && o) return o;
-				o = Assets.LoadOrPlaceholder(Path.Combine(Application.dataPath, "Resources"), path, systemTypeInstance);
-				// (a script asked for: the prefab that carries it)
-				if ((o is Component script ? script.gameObject : o as GameObject) is GameObject prefab && prefab.m_Placeholder > 0) InstanceCopier.AddViewScripts(prefab, path);
+				if (!(s_Loaded.TryGetValue(key, out var o) && o))
+				{
+					o = Assets.LoadOrPlaceholder(Path.Combine(Application.dataPath, "Resources"), path, systemTypeInstance);
+					// (a script asked for: the prefab that carries it)
+					if ((o is Component script ? script.gameObject : o as GameObject) is GameObject prefab && prefab.m_Placeholder > 0) InstanceCopier.AddViewScripts(prefab, path);
+				}
+				if (o is GameObject made && made.m_Placeholder > 0) InstanceCopier.NameByMaker(made, path);
 				if (o != null) s_Loaded[key] = o;
 				return o;
 			}
