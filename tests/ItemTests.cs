@@ -367,6 +367,7 @@ public class ItemTests
 			CharacterTests.Tap<NGUIValuableItemConfirmationWindow>("ButtonEnd", confirmation =>
 			{
 				Assert.Equal("Iron Sword x1", confirmation.transform.Find("m_item_name_label").GetComponent<UILabel>().text);
+				Assert.Equal("A valuable item is among them.", confirmation.transform.Find("m_white_message_label").GetComponent<UILabel>().text);
 				Assert.Equal(0L, dumped);
 			});
 			Assert.True(EngineLoop.StepUntil(() => dumped != 0, 2000, 5));
@@ -824,6 +825,7 @@ public class ItemTests
 			FieldSession.Press("ArousaButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>() is EquipArousalSelectMenu arousal
 				&& arousal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.Equal("Choose the equipment to arouse.", UnityEngine.Object.FindObjectOfType<EquipArousalSelectMenu>().transform.Find("m_MessageLabel").GetComponent<UILabel>().text);
 			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ItemBarBase>(), bar => bar.NameLabel.text == "Weapon").gameObject);
 			FieldSession.Press("ArousalButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", refused =>
@@ -1265,7 +1267,8 @@ public class ItemTests
 				// The min button brings it back to one, the up arrow twice to three, the down arrow to two.
 				foreach (string arrow in new[] { "MinButton", "ButtonUp", "ButtonUp", "ButtonDown" }) FieldSession.Press(arrow);
 				CharacterTests.Tap<CountWindow>("OK", window => Assert.Equal("2", count.text));
-				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK", ask =>
+					Assert.Equal("Craft Herb Brew 2 times?\nThe materials are used up.", ask.MessageLabel.text));
 				Assert.True(EngineLoop.StepUntil(() => used != null, 2000, 5));
 				Assert.Equal(40, recipe);
 				// Two crafts, each from the bag's stack of fangs.
@@ -1352,7 +1355,8 @@ public class ItemTests
 				FieldSession.Press("BtnCWSelect_01_tap_10_Submit_0");
 				FieldSession.Press("OnClickOK");
 				FieldSession.Press("OKBase");
-				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+				CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK", ask =>
+					Assert.Equal("Change the weapon's type? This cannot be undone.", ask.MessageLabel.text));
 				Assert.True(EngineLoop.StepUntil(() => changed != null, 2000, 5));
 				Assert.Equal(new[] { "103", ((int)UnevenType.Large).ToString() }, changed);
 				// Its result closed, the change returns to the categories.

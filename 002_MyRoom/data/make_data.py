@@ -1210,6 +1210,37 @@ JOB_TEXTS = [
 	("AROUSAL_RESULT_TITLE", "Arousal complete"), ("AROUSAL_RESULT_MESSAGE", "The equipment was aroused."),
 	("AROUSAL_FAILED_TITLE", "Arousal failed"), ("AROUSAL_FAILED_MESSAGE", "The equipment could not be aroused."),
 	("AROUSAL_LIMIT_LEVEL_MESSAGE", "The arousal opens at level {0}."),
+	# issue 68 (jobs 27-29): the valuable-item confirmation (its header, title, messages and buttons)
+	("TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL", "Confirm"), ("ST_4427", "Valuable item"),
+	("ST_4428", "A valuable item is among them."), ("ST_4429", "A destroyed item cannot be restored."),
+	("ST_337", "Destroy"), ("BACK_COMMON_CMD", "Back"),
+	# the weapon-type change: its type choice, the types' names, its confirmation and its notices
+	("2284", "Weapon type change"), ("2283", "Choose the new type."), ("2282", "Change"), ("2252", "Cost"),
+	("2250", "Materials needed"), ("2251", "Held"), ("2298", "Money held"), ("2255", "Materials needed"),
+	("2257", "Not enough materials"), ("WepTypeNameUI1", "Balanced"), ("WepTypeNameUI2", "Wide"), ("WepTypeNameUI3", "Narrow"),
+	("STS_ITEMCHANGE_CHANGECONFIRM_TITLE", "Weapon type change"), ("STS_ITEMCHANGE_MATERIAL", "Materials"),
+	("STS_ITEMCHANGE_CHANGECONFIRM_SENTENCE", "Change the weapon's type? This cannot be undone."),
+	("DESC_ITEMBTN_ITEMCHG", "Change"), ("DESC_ITEMBTN_STALLITEM", "Back"), ("GUI_CHANGE_COST", "Cost"),
+	("GUI_DRIVE_PACKETPRICE_T", "Money held"), ("CMN_MONEY", "G"), ("CMN_NOT_CANCEL_YES", "Yes"), ("CMN_NOT_CANCEL_NO", "No"),
+	("CMN_OKONLY", "OK"), ("STS_NOTICE_TITLE", "Notice"), ("MSG_ITEMCHANGE_CHANGE_MONEY_END", "Not enough money."),
+	("MSG_ITEMCHANGE_CHANGE_NUMBER_END", "Not enough materials."), ("MSG_ITEMCHANGE_CHANGE_RESULT", "Type changed"),
+	("MSG_ITEMCHANGE_CHANGE_FIRST", "The type of {0} was changed."),
+	# the upgrade menu's buttons and the arousal's announcement, the arousal's equipment choice's
+	# captions, and the statuses' names (the orbs', an item's description)
+	("IE_TITLE", "Equipment upgrade"), ("IEBTN_STRENGTHEN", "Upgrade"), ("IEBTN_EVOLUTION", "Evolution"),
+	("IEBTN_AROUSAL", "Arousal"), ("IEBTN_ELEMENTGRANR", "Element"), ("IEBTN_TYPEENHANCE", "Type enhance"),
+	("IEMESSE_RELEASE_SUB", "The arousal is open: equipment upgraded to its most can now be aroused."),
+	("UI_EQUIP_EVO3", "Equipment to arouse"), ("UI_EQUIP_EVO2", "Choose the equipment to arouse."),
+	("UI_EQUIP_EVO6", "Arousal raises equipment beyond its most, using materials of its line."),
+	("UI_EQUIP_EVO9", "Materials needed"), ("UI_EQUIP_EVO13", "{0} of item level {1} or higher"),
+	("UI_EQUIP_EVO12", "Arousal stone Lv {0} x{1}"), ("UI_EQUIP_EVO14", "Orbs for item level {0} x{1}"),
+	("1307", "HP"), ("1308", "SP"), ("1282", "STR"), ("1283", "INT"), ("1284", "VIT"), ("1285", "MEN"), ("1286", "DEX"),
+	# the craft's count window, its confirmations, refusals and result
+	("INSTANCE2254", "Cannot craft"), ("INSTANCE2255", "Not enough materials."), ("INSTANCE2357", "Not enough money."),
+	("INSTANCE2294", "No equipment or avatar can be used as material."), ("INSTANCE2256", "Crafting"),
+	("INSTANCE2306", "Crafting uses:{0}"), ("INSTANCE2307", "pcs"), ("INSTANCE2300", "Craft"), ("INSTANCE1", "Cancel"),
+	("INSTANCE2304", "Craft {0}?"), ("INSTANCE2301", "Craft {0} {1} times?"), ("INSTANCE2302", "The materials are used up."),
+	("INSTANCE2303", "{0} x{1} made."), ("INSTANCE2305", "What could not be held went to the garage."),
 	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
