@@ -685,7 +685,8 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
-	/// the pet counter NPC offers the first pet's gift, the shipped puppy; taken through its status
+	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel, it
+	/// closes to the field; offered again and taken through its status
 	/// and the confirmation, its draw is sent and the pet is received.
 	/// </summary>
 	[Fact]
@@ -702,6 +703,15 @@ public class GrowthTests
 			FieldSession.Visit("Pet Keeper");
 			FieldSession.Press("ComfirmationButton");
 			PetGiftWindow gift = null;
+			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null, 2000, 5));
+			// Its cancel ("No") declines the gift: the window closes and the field comes back.
+			Assert.Equal("No", Label(gift, "m_CancelButtonLabel"));
+			CharacterTests.Tap<PetGiftWindow>(PetStatusWindow.ACTION_CANCEL);
+			Assert.True(EngineLoop.StepUntil(() => gift == null, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			Assert.Equal(0, drawn);
+			FieldSession.Visit("Pet Keeper");
+			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null && Array.Exists(gift.GetComponentsInChildren<PetBar>(), (bar) => Label(bar, "m_NameLabel") == "Puppy"), 2000, 5));
 			// The status's OK, then the confirmation's.
 			FieldSession.Press(PetStatusWindow.ACTION_OK);

@@ -1587,6 +1587,10 @@ JOB_TEXTS = [
 	# the first pet's gift: its window, its status and confirmation, and the pet received
 	("PET_GIFT_TITLE", "Pet Gift"), ("PET_GIFT_TEXT", "Choose your first pet."), ("PET_GIFT_STATUS_TEXT", "Take this pet?"),
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
+	# issue 67: the first pet's notice, the gift's decline and its status's go-on buttons, and the refusal
+	# of a player with no nickname
+	("ID3916", "Your First Pet"), ("ID3917", "You have never had a pet. Choose one as a gift!"),
+	("NO", "No"), ("GO_ON", "Next"), ("NICK_NAME_IS_NOT_EXISTS", "Set your nickname first."),
 	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
 	# the status-up window's close button

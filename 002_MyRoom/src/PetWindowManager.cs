@@ -56,8 +56,8 @@ public class PetWindowManager : MonoBehaviour
             // ペットギフト受け取りにいく
             PetGiftWindow giftWindow = PetGiftWindow.Create((res) =>
                 {
-                    // This manager is destroyed only on OK; any other result leaves it in place.
-                    if (res == WindowResult.OK)
+                    // The gift taken (OK) or declined (Cancel), this manager closes and the field comes back.
+                    if (res == WindowResult.OK || res == WindowResult.Cancel)
                         Destroy(gameObject);
                 }, this);
             while (giftWindow != null)
