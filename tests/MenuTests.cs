@@ -197,7 +197,8 @@ public class MenuTests
 	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
 	/// itself and lists every channel's recruitments from the server, the player's own channel
 	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason, and the join
-	/// check's back returns to the menu, whose making panel posts a recruitment of the player's own.
+	/// check's back returns to the menu, whose making panel posts a recruitment of the player's own
+	/// (with no comment typed, the comment its field starts with).
 	/// </summary>
 	[Fact]
 	public void PartyEntryListsTheRecruitmentsOfEveryChannelOwnChannelFirst()
@@ -242,9 +243,12 @@ public class MenuTests
 			// A party made: the making panel's recruitment (five more members, any level), posted by
 			// the recruitment check's OK.
 			(bool, int, int) posted = default;
+			string comment = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHANGE_ACCEPT_ALL_CHANNEL, (BinaryInputStream request) =>
 			{
 				posted = (request.ReadBool(), request.ReadByte(), request.ReadByte());
+				request.ReadByte();
+				comment = request.ReadStdString(false);
 				return null;
 			});
 			// (the search button back to the list, on which the recruit button is not shown)
@@ -258,6 +262,8 @@ public class MenuTests
 			Assert.True(EngineLoop.StepUntil(() => (made = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 			Assert.Equal("The recruitment was posted.", made.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
 			Assert.Equal((true, 5, 1), posted);
+			// with no comment typed, the comment the field starts with
+			Assert.Equal("Anyone is welcome!", comment);
 			Assert.True(PartyManager.inst.recruitFlag);
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null && UIManager.MainUIVisible, 2000, 5));

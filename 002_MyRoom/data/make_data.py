@@ -1360,6 +1360,16 @@ JOB_TEXTS = [
 	("567", "Cannot join"), ("568", "Your level is outside the party's level range."),
 	("572", "Could not join"), ("573", "The party could not be joined."),
 	("613", "Party recruitment"), ("616", "The recruitment was posted."),
+	# issue 67: the party menu's titles, captions and buttons, its empty list and the comment a
+	# recruitment starts with; the join and recruitment checks' titles, captions and buttons, and the
+	# join's result and refusals (the strength, the password, a party already joined: its leader)
+	("481", "Close"), ("482", "Find a Party"), ("483", "Make a Party"), ("484", "Search"), ("485", "Recruit"),
+	("486", "Choose a party to join."), ("516", "No party is recruiting."), ("537", "Comment"),
+	("538", "Members wanted"), ("540", "Password"), ("543", "Anyone is welcome!"), ("545", "Enter the password"),
+	("549", "Level range"), ("554", "No password"), ("566", "Back"), ("570", "Join the Party"),
+	("571", "You joined the party."), ("575", "Your strength is outside the party's range."),
+	("577", "Password required"), ("579", "Back"), ("580", "Wrong password"), ("581", "The password is not correct."),
+	("614", "Join"), ("615", "Post"), ("1027", "You are already in {0}'s party."),
 	("PARTY_MEMBER_COUNT", "Members {0}/{1}"), ("Party", "Party: {0}"), ("Party15", "A member joined the party."),
 	("Party16", "A member left the party."), ("Party20", "The party was dissolved."),
 	("SID_FIND_PARTY_AVE_INSPECTION", "Average strength"), ("SID_PLACEHOLDER_PARTY_PASSWORD", "Password"),
