@@ -337,6 +337,7 @@ public class OptionTests
 				Assert.True(EngineLoop.StepUntil(() => (packs = UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>()) != null
 					&& (listed = Array.FindAll(packs.GetComponentsInChildren<CategoryBar>(), (bar) => bar.gameObject.activeSelf)).Length > 0 && ConnectingDialogBase.Inst == null, 2000, 5));
 				Taps.Press(listed[0].gameObject);
+				Assert.Equal("Decide", Label(packs, "m_leftButtonLabel"));
 				FieldSession.Press("LabelLeft");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>() == null, 2000, 5));
 				Assert.Equal(VoiceSoundManager.NONE_VOICEPACK, options.m_SoundCom.m_Setting.voicePack);

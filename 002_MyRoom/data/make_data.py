@@ -1519,7 +1519,7 @@ JOB_TEXTS = [
 	("INDIVIDUALITEMDESTROYDETAILWINDOW_003", "Destroy"), ("SRITEM_CLOSE", "Close"), ("SRITEM_DECIDE_BUTTON", "Decide"),
 	("MaterialSelect_Window_Select_Label", "Select"), ("MaterialSelect_Window_Back_Label", "Back"),
 	# options: the voice pack choice's title, buttons and its no-voice entry
-	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Listen"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
+	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Decide"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
 	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
 	# the element grant (issue 42): the window's titles and buttons and its refusals
 	("ELEMENT_GRANR_LEFT_TITLE", "Element Grant"), ("ELEMENT_GRANR_BUTTON", "Grant"),
@@ -1601,6 +1601,67 @@ JOB_TEXTS = [
 	# of a player with no nickname
 	("ID3916", "Your First Pet"), ("ID3917", "You have never had a pet. Choose one as a gift!"),
 	("NO", "No"), ("GO_ON", "Next"), ("NICK_NAME_IS_NOT_EXISTS", "Set your nickname first."),
+	# issue 67: the opened mail's title, captions and buttons, its attachment and date lines (the item's
+	# name), the compose window it replies in (the recipients it chooses), its protection's and deletion's
+	# questions and results
+	("FRIEND_MAIL", "Friend Mail"), ("GUILD_MAIL", "Guild Mail"), ("SEND_MAIL", "Sent Mail"), ("SENT_MAIL", " (Sent)"),
+	("REDEMPTION_MAIL", " (Unsent)"), ("SENDER", "From"), ("DESTINATION", "To"), ("SUBJECT", "Subject"),
+	("REPLY", "Reply"), ("RESEND_MAIL", "Resend"), ("PROTECTION", "Protect"), ("PROTECT_CANCEL", "Unprotect"),
+	("DELETE", "Delete"), ("CLOSE_1", "Close"), ("ATTACHED_ITEM", "Attached: "), ("RECEIVED_ITEM", "{0} was received."),
+	("GREGORIAN_CALENDAR", "Sent"), ("REPLY_DESTINATION_23", "Friends"), ("RETURN_DEST_5", "Guild members"),
+	("PROTECT_6", "Protect this mail? A protected mail cannot be deleted."), ("PROTECT_CANCEL_1", "Stop protecting this mail?"),
+	("PROTECT_COMPLETE", "Protected"), ("PROTECT_7", "The mail was protected."), ("PROTECT_FAILED", "Could not protect"),
+	("PROTECT_FAILED_1", "The mail could not be protected."), ("PROTECT_MAIL_MAX", "No more mail can be protected."),
+	("PROTECT_CANCEL_2", "The mail is no longer protected."), ("PROTECT_CANCEL_FAILED", "Could not unprotect"),
+	("PROTECT_CANCEL_FAILED_1", "The mail's protection could not be removed."), ("DELETE_ANSWER_6", "Delete this mail?"),
+	("SUCCESS", "Success"), ("ERROR_5", "The mail was deleted."), ("ERROR_3", "Could not delete"),
+	("ERROR_4", "The mail could not be deleted."),
+	# the compose windows: the attached mail's (its captions, buttons and placeholders, its refusals,
+	# the attachment's weight limit, its questions and results) and the plain one's (its recipients'
+	# choices: the pull-down's entries)
+	("MAIL_MAKE", "Write Mail"), ("MAIL_SEND", "Send"), ("INQUIRY_RESET", "Clear"), ("MAIL_CONSERVE", "Save"),
+	("MAIL_ADDRESS", "To"), ("MAIL_SUBJECT", "Subject"), ("mail_address_select", "Choose a recipient"),
+	("MAIL_ATTACH", "Attachment"), ("mail_subject_placeholder", "Enter a subject"),
+	("mail_message_placeholder", "Enter a message"), ("MAIL", "Mail"), ("mail_warn5", "Choose a recipient."),
+	("mail_confirm1", "Send this mail?"), ("mail_warn7", "The attachment is too heavy: up to {0} can be sent."),
+	("mail_subject", "(No subject)"), ("MAIL_SEND_COMPLETE", "Mail Sent"), ("mail_sent", "The mail was sent."),
+	("mail_warn6", "The server is under maintenance. The mail was kept as unsent."),
+	("mail_warn1", "The mail could not be sent. It was kept as unsent."), ("mail_confirm3", "Save this mail as a draft?"),
+	("inquiry_warn1", "Clear the message?"), ("equip_many", "No item can be attached."), ("mail_attach", "Attach an item"),
+	("bb_erai_tuusin_seisei", "Write Mail"), ("bb_erai_tuusin_atesaki", "To"), ("bb_erai_soushinn", "Send"),
+	("bb_erai_haki", "Clear"), ("bb_erai_hozonn", "Save"), ("bb_erai_menu_tojiru", "Close"),
+	("bb_erai_tuusin_honnbunn", "Enter a message"), ("bb_erai_tuusin_ittyoumei", "Subject"),
+	("bb_erai_tuusin_atesaki_free", "Choose"), ("bb_erai_tuusin_atesaki_friend", "Friends"),
+	("bb_erai_tuusin_atesaki_guildmenber", "Guild members"), ("bb_erai_tuusin_atesaki_not_selected", "No Recipient"),
+	("bb_ok", "Choose friends or guild members to send to."), ("bb_erai_tuusin_honnbunn_reset", "Clear the message?"),
+	("bb_erai_tuusin_hozonn", "Save this mail as a draft?"),
+	# the status window's captions and buttons (its pet's and, previewing, its apply), its pet's feed
+	# refusals, its inspection (the rank and rate shown), the status-up window's and its
+	# confirmation's, its parameters with their descriptions, and its result
+	("1292", "STR"), ("1293", "INT"), ("1294", "VIT"), ("1295", "MEN"), ("1296", "DEX"), ("1297", "ATK"),
+	("1298", "MATK"), ("1299", "DEF"), ("1300", "MDEF"), ("1301", "HIT"), ("1334", "Job"), ("4005", "Pet"),
+	("1330", "Apply"), ("4006", "Feed"), ("4007", "OK"), ("4018", "The pet is at its top level."),
+	("4019", "You have no pet food."), ("STATUS_PT", "Status points"), ("STATUS_UP", "Status Up"),
+	("INSPECTION", "Inspection"), ("STATUS_MAIN", "Status"), ("STATUS_OK", "Apply this status"),
+	("STATUS_SIMURATE", "Status Preview"), ("ST_UP_CHECK", "Status Up"), ("ST_UP_CHECK_MSG", "Raise the status as shown?"),
+	("RESULT_ST_SUCCESS_TITLE", "Status Up!"), ("RESULT_ST_SUCCESS_TEXT", "The status was raised."),
+	("RESULT_ST_FAILED_TITLE", "Status Up Failed"), ("RESULT_ST_FAILED_TEXT", "Not enough status points: the status was not raised."),
+	("INSPECTION_OPEN", "Open"), ("INSPECTION_CLOSE", "Closed"), ("INSPECTION_ST_RANK", "Rank {0}"),
+	("INSPECTION_ST_RATE", "Top {0}%"), ("PARAM_STR", "STR"), ("PARAM_VIT", "VIT"), ("PARAM_INT", "INT"),
+	("PARAM_MEN", "MEN"), ("PARAM_DEX", "DEX"), ("BATTLE", "In battle: "),
+	("DESC_STR", "raises physical attack."), ("DESC_INT", "raises magic attack."), ("DESC_MEN", "raises magic defense."),
+	("DESC_VIT", "raises HP and defense."), ("DESC_DEX", "raises accuracy."),
+	# the sound options' captions and the voice's limit (everyone, party, only me) and earshot (short,
+	# middle, long) buttons
+	("1458", "SE volume"), ("1459", "BGM volume"), ("1460", "Voice volume"), ("1461", "Voice pack"),
+	("1462", "Voices heard from"), ("1463", "Everyone"), ("1464", "Party"), ("1465", "Only me"),
+	("1466", "Voice range"), ("1467", "Short"), ("1468", "Middle"), ("1469", "Long"), ("1476", "UI SE volume"),
+	# the voice pack choice's button back to its pack list
+	("VOICE_SELECT_PACK_LIST_BUTTON", "Voice Packs"),
+	# the reincarnation bonus skill change: its refusal, its skill bar's SP (the skill's cost), its
+	# back button and its list's title
+	("NOTICE_STRING_12", "Cannot Change"), ("NOTICE_STRING_58", "The bonus skill cannot be changed now."),
+	("kSkillSp", "SP {0}"), ("kBackButton", "Back"), ("kPlasticSkillListTitle", "Bonus Skills"),
 	# the reincarnation's met condition's mark, and the sound options' voice pack when none is chosen
 	("COMMON_NOT", "Met"), ("1475", "No voice"),
 	# the status-up window's close button
