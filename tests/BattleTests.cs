@@ -912,16 +912,19 @@ public class BattleTests
 			// Each listed room's detail names its rule (the shipped rule 0), which must allow this machine's language.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, false, 0, 0, -1));
 			PvpRoomMode asked = PvpRoomMode.League;
+			int lists = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (request) =>
 			{
 				request.ReadByte();
 				asked = (PvpRoomMode)request.ReadByte();
+				lists++;
 				return (output) =>
 				{
 					output.WriteLongLong(0);
 					output.WriteShort(2);
 					WriteRoomRow(output, 42, "duel");
-					WriteRoomRow(output, 43, "brawl");
+					// (a party room on a sport server, whose category the test chooses below)
+					WriteRoomRow(output, 43, "brawl", 0, sport ? PvRuleElement.TeamType.PARTY : PvRuleElement.TeamType.FREE);
 				};
 			});
 			FieldSession.Visit("PvP Receptionist");
@@ -937,7 +940,19 @@ public class BattleTests
 			Assert.Equal(GameConstants.IsSportServer(ServerInfo.currentServerInfo.serverGroupNo), sport);
 			if (sport)
 			{
-				Assert.Equal(new[] { "All", "Party", "Guild" }, search.GetComponentInChildren<UIPopupList>(true).items);
+				UIPopupList category = search.GetComponentInChildren<UIPopupList>(true);
+				Assert.Equal(new[] { "All", "Party", "Guild" }, category.items);
+				// A tap on the category opens its list; a tap on its "Party" line chooses it, and the list
+				// asked for again shows the party room alone.
+				int asks = lists;
+				Taps.Press(category.gameObject);
+				Transform party = Array.Find(search.GetComponentsInChildren<UILabel>(), (label) => label.text == "Party" && label.GetComponent<Collider>() != null)?.transform;
+				Assert.NotNull(party);
+				Taps.Press(party.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Array.FindAll(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).Length == 1, 2000, 5));
+				Assert.Equal(43, Array.Find(search.GetComponentsInChildren<PvRoomBar>(), bar => bar.RoomID != 0).RoomID);
+				Assert.Equal(asks + 1, lists);
+				Assert.Equal("Party", category.textLabel.text);
 			}
 			Assert.True(SceneManager.invalidGamePlay);
 		}
@@ -1191,11 +1206,12 @@ public class BattleTests
 		}
 	}
 
-	// A room of the list as PvpListRoomResponsePacket reads it: a free room for two on map 7, of that mission.
-	static void WriteRoomRow(BinaryOutputStream output, long uid, string name, int mission = 0)
+	// A room of the list as PvpListRoomResponsePacket reads it: a free battle (the PvP search's first
+	// category lists those) for two on map 7, of that mission and team type.
+	static void WriteRoomRow(BinaryOutputStream output, long uid, string name, int mission = 0, PvRuleElement.TeamType team = PvRuleElement.TeamType.FREE)
 	{
 		output.WriteLongLong(uid);
-		output.WriteShort(0);
+		output.WriteShort((short)FieldVsRule.FreeBattle);
 		output.WriteInt(0);
 		output.WriteInt(300);
 		output.WriteInt(1);
@@ -1210,7 +1226,7 @@ public class BattleTests
 		output.WriteInt(2);
 		output.WriteInt(1);
 		output.WriteBool(false);
-		output.WriteByte((int)PvRuleElement.TeamType.FREE);
+		output.WriteByte((int)team);
 		output.WriteBool(false);
 		output.WriteStdString(name, false);
 		output.WriteInt(0);
