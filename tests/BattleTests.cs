@@ -222,13 +222,13 @@ public class BattleTests
 		WritePlayer(output, 1, GameConstants.TeamType.RED, "Aki");
 	}
 
-	// A player of the room: 12 kills, 3 deaths, score 4, ranking score 150.
-	static void WritePlayer(BinaryOutputStream output, int characterNo, GameConstants.TeamType team, string name)
+	// A player of the room (level 10, of that job): 12 kills, 3 deaths, score 4, ranking score 150.
+	static void WritePlayer(BinaryOutputStream output, int characterNo, GameConstants.TeamType team, string name, int job = 0)
 	{
 		output.WriteInt(characterNo);
 		output.WriteByte((int)team);
 		output.WriteInt(10);
-		output.WriteInt(0);
+		output.WriteInt(job);
 		output.WriteStdString(name, false);
 		output.WriteInt(12);
 		output.WriteInt(3);
@@ -1430,13 +1430,17 @@ public class BattleTests
 			Assert.Equal(new long[] { 42, 43 }, Array.ConvertAll(bars, bar => bar.RoomInfo.Value.room_uid));
 			Assert.True(SceneManager.invalidGamePlay);
 
-			// A room's detail (43 started, 42 waiting 30 seconds; for powers up to 1000) shows its
-			// power range; its join button asks for the room again: the started one is refused, the
-			// waiting one, confirmed, is reserved.
+			// A room's detail (43 started, 42 waiting 30 seconds; for powers up to 1000; its member the
+			// Fighter Aki) shows its power range and its member by name, level and job; its join button
+			// asks for the room again: the started one is refused, the waiting one, confirmed, is reserved.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (request) =>
 			{
 				long uid = request.ReadLongLong();
-				return (output) => WriteRoom(output, uid, 0, 0, uid == 42 ? 30 : 0, 1, 1000, false, -1, 7, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0);
+				return (output) => WriteRoom(output, uid, 0, 0, uid == 42 ? 30 : 0, 1, 1000, false, -1, 7, false, PvpRoomMode.TechnicalBattle, PvRuleElement.TeamType.FREE, (players) =>
+				{
+					players.WriteShort(1);
+					WritePlayer(players, 1, GameConstants.TeamType.RED, "Aki", 1);
+				}, 0, 0);
 			});
 			long reserved = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
@@ -1448,6 +1452,7 @@ public class BattleTests
 			{
 				Taps.Press(Array.Find(Shown<TechBattleRoomSelectMenu>().GetComponentsInChildren<TechBattleRoomBar>(), bar => bar.RoomInfo?.room_uid == room).gameObject);
 				Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomDetailMenu>() != null && Label(Shown<TechBattleRoomDetailMenu>(), "recruteConditionLabel") == "Power 0 to 1000", 2000, 5));
+				Assert.Contains(Shown<TechBattleRoomDetailMenu>().GetComponentsInChildren<UILabel>(), label => label.name == "CategoryLabel" && label.text == "Aki Lv.10 FTR");
 				FieldSession.Press("JoinButton");
 				if (room == 43)
 				{
