@@ -1817,6 +1817,20 @@ JOB_TEXTS = [
 	("SrtBestScore", "Best time: "), ("MaxBarrageColon", "Target"), ("BarText_TechRoomDetail", "{0} Lv.{1} {2}"),
 	("_959_SharedStringTable_85", " hits"), ("RoomInfoGetFailed", "Room Detail"), ("BackToList", "The room's detail could not be read. Back to the list."),
 	("FromTechBattleDungeon", "You cannot take on this battle."), ("CommonOk", "OK"),
+	# issue 69: the technical battle's DP and next recovery (its time's format is a hidden string), its
+	# recruit types, rules' descriptions, DP recovery offer, key item's refusal and question, level
+	# refusal, the room made (its recruit chat line) and the room not made
+	("_2926_SharedStringTable_20", "DP {0}"), ("_2927_SharedStringTable_21", "Next recovery "),
+	("_437_SharedStringTable_51", "All"), ("_470_SharedStringTable_52", "Party"), ("_471_SharedStringTable_53", "Guild"),
+	("_950_SharedStringTable_80", "Defeat as many monsters as you can in the time given."),
+	("_949_SharedStringTable_79", "Defeat the bosses one after another."),
+	("_951_SharedStringTable_81", "Reach the goal as fast as you can."), ("_952_SharedStringTable_82", "Clear the battle as fast as you can."),
+	("_2935_SharedStringTable_22", "Recover DP"), ("_2937_SharedStringTable_23", "You have no DP left. Recover it with an item."),
+	("_2952_SharedStringTable_24", "Cannot Enter"), ("_962_SharedStringTable_86", "You need {0} to enter."),
+	("_173_SharedStringTable_30", "Confirm"), ("_963_SharedStringTable_87", "Use {0} to enter?"),
+	("_958_SharedStringTable_84", "Notice"), ("_91_SharedStringTable_88", "Your level is outside this room's limits."),
+	("_953_SharedStringTable_85", "I made a technical battle room. Come and join!"),
+	("_954_SharedStringTable_83", "The room was made. You enter it now."), ("_191_SharedStringTable_92", "The room could not be made."),
 	# issue 69: the total-point ranking menu's buttons and its rank and next bonus lines
 	("TABLE_DETAIL_TRIAL_CLOSE", "Close"), ("TABLE_DETAIL_TOTAL_POINT_RANKING_MAKE_ROOM", "Create Room"),
 	("TABLE_DETAIL_TOTAL_POINT_RANKING_RANKING_BUTTON", "Ranking"), ("TABLE_DETAIL_TOTAL_POINT_RANKING_RANKING_REWARD_BUTTON", "Ranking Rewards"),
