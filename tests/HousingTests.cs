@@ -1133,6 +1133,12 @@ public class HousingTests
 		Taps.Press(CharacterTests.Part(window, button));
 	}
 
+	/// <summary>The player's tap on the yes/no's button that reads this.</summary>
+	static void Say(YesNoWindowWithMultiMessage ask, string reading)
+	{
+		Taps.Press(Assert.Single(new[] { ask.YesButtonLabel, ask.NoButtonLabel }, label => label.text == reading).transform.parent.gameObject);
+	}
+
 	/// <summary>
 	/// The bars (Bar000 on) that the window's list of this name (its part named after the window's
 	/// field) shows, once it shows at least that many.
@@ -1154,8 +1160,8 @@ public class HousingTests
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, which shows the money held and the price of the product picked, and whose buy
-	/// button is open only for a product the player's money covers; the one picked is bought once
-	/// the player says yes to the confirmation naming it, and the purchase is told in its window.
+	/// button is open only for a product the player's money covers; the one picked is kept by the
+	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1193,9 +1199,13 @@ public class HousingTests
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			// The confirmation names the product.
+			// The confirmation names the product; its "No" gives the shop back with nothing bought.
 			Assert.Equal(new[] { "Bronze Sword", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
-			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			Say(ask, "No");
+			Assert.True(EngineLoop.StepUntil(() => shop.gameObject.activeSelf, 2000, 5));
+			Assert.Null(bought);
+			Tap(shop, "m_buy_button");
+			Say(Opened<YesNoWindowWithMultiMessage>(), "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 		}

@@ -279,7 +279,6 @@ namespace MyRoom
             // result dialog.
             this.gameObject.SetActive(false);
 
-            // The answer labels are passed as "no" first and "yes" second.
             YesNoWindowWithMultiMessage.Create(
                 result =>
                 {
@@ -296,8 +295,8 @@ namespace MyRoom
                 GameObject.Find(GameConstants.UI_ROOT_PATH),
                 StringTable.GetStringTable(StringTable.TableData.my_room_buy),
                 new string[]{ item_name, StringTable.GetStringTable(StringTable.TableData.my_room_buy__1) }, 
-                StringTable.GetStringTable(StringTable.TableData.no),
-                StringTable.GetStringTable(StringTable.TableData.yes)
+                StringTable.GetStringTable(StringTable.TableData.yes),
+                StringTable.GetStringTable(StringTable.TableData.no)
             );
         }
 
