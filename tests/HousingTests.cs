@@ -1851,7 +1851,7 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
-	/// purchase button opens the set's shop product, with its price and the coins held, and the purchase, which the shop's web API
+	/// purchase button opens the set's shop product, with its price, its count and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
 	/// back.
 	/// </summary>
@@ -1867,8 +1867,9 @@ public class HousingTests
 			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
 			Assert.Equal("Potion Pack", buy.product_name);
-			// Its price and the coins held (none: only billing sells them).
+			// Its price, the count it gives and the coins held (none: only billing sells them).
 			Assert.Equal("100 coins", Shown(buy, "m_ItemCostLabel"));
+			Assert.Equal("x1", Shown(buy, "m_ItemCountLabel"));
 			Assert.Equal("0 coins", Shown(buy, "m_CoinLabel"));
 			Assert.False(dialog.gameObject.activeSelf);
 
