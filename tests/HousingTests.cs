@@ -712,6 +712,7 @@ public class HousingTests
 			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
 			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
 			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
+			Assert.Equal("GP", Shown(sale, "m_gp_label"));
 			PickForSale(sale, 3);
 			// the points the three bring (the sofas' 150, the table's 100), in the list and in the
 			// confirmation

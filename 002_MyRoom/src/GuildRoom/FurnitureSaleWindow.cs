@@ -139,7 +139,8 @@ namespace GuildRoom
 			m_right_title_label.text = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_RIGHT_TITLE );
 			m_total_label.text = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_TOTAL );
 			m_total_value_label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.COMMON_VALUE_FORMAT ), 0 );
-			m_gp_label.text = StringTable.GetStringTable( StringTable.TableData.COMMON_GP );
+			// COMMON_GP is the "{0} GP" of the GP amounts; the caption shows it without an amount
+			m_gp_label.text = string.Format( StringTable.GetStringTable( StringTable.TableData.COMMON_GP ), string.Empty ).Trim();
 			m_message_label.text = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_MESSAGE );
 			m_sale_button_label.text = StringTable.GetStringTable( StringTable.TableData.FURNITURE_SALE_SALE_BUTTON );
 
