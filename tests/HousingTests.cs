@@ -712,6 +712,7 @@ public class HousingTests
 			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
 			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
 			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
+			Assert.Equal("GP", Shown(sale, "m_gp_label"));
 			PickForSale(sale, 3);
 			// the points the three bring (the sofas' 150, the table's 100), in the list and in the
 			// confirmation
@@ -1133,6 +1134,12 @@ public class HousingTests
 		Taps.Press(CharacterTests.Part(window, button));
 	}
 
+	/// <summary>The player's tap on the yes/no's button that reads this.</summary>
+	static void Say(YesNoWindowWithMultiMessage ask, string reading)
+	{
+		Taps.Press(Assert.Single(new[] { ask.YesButtonLabel, ask.NoButtonLabel }, label => label.text == reading).transform.parent.gameObject);
+	}
+
 	/// <summary>
 	/// The bars (Bar000 on) that the window's list of this name (its part named after the window's
 	/// field) shows, once it shows at least that many.
@@ -1154,8 +1161,8 @@ public class HousingTests
 	/// <summary>
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
 	/// the shop, which shows the money held and the price of the product picked, and whose buy
-	/// button is open only for a product the player's money covers; the one picked is bought once
-	/// the player says yes to the confirmation naming it, and the purchase is told in its window.
+	/// button is open only for a product the player's money covers; the one picked is kept by the
+	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1193,9 +1200,13 @@ public class HousingTests
 			Assert.True(buy.is_enabled);
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
-			// The confirmation names the product.
+			// The confirmation names the product; its "No" gives the shop back with nothing bought.
 			Assert.Equal(new[] { "Bronze Sword", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
-			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+			Say(ask, "No");
+			Assert.True(EngineLoop.StepUntil(() => shop.gameObject.activeSelf, 2000, 5));
+			Assert.Null(bought);
+			Tap(shop, "m_buy_button");
+			Say(Opened<YesNoWindowWithMultiMessage>(), "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
 		}
@@ -1841,7 +1852,7 @@ public class HousingTests
 
 	/// <summary>
 	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
-	/// purchase button opens the set's shop product, with its price and the coins held, and the purchase, which the shop's web API
+	/// purchase button opens the set's shop product, with its price, its count and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
 	/// back.
 	/// </summary>
@@ -1857,8 +1868,9 @@ public class HousingTests
 			var buy = UnityEngine.Object.FindObjectOfType<ModelRoom.IndividualWebItemBuyWindow>();
 			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(buy.product_name), 2000, 5));
 			Assert.Equal("Potion Pack", buy.product_name);
-			// Its price and the coins held (none: only billing sells them).
+			// Its price, the count it gives and the coins held (none: only billing sells them).
 			Assert.Equal("100 coins", Shown(buy, "m_ItemCostLabel"));
+			Assert.Equal("x1", Shown(buy, "m_ItemCountLabel"));
 			Assert.Equal("0 coins", Shown(buy, "m_CoinLabel"));
 			Assert.False(dialog.gameObject.activeSelf);
 
