@@ -745,7 +745,7 @@ public class BattleTests
 			LogIn();
 			EnterWvW();
 			// Frames of a fixed 0.02 s.
-			FieldPlayTests.Play(session);
+			var log = FieldPlayTests.Play(session);
 			JoinRed(session);
 			int sent = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
@@ -781,6 +781,28 @@ public class BattleTests
 			Assert.Equal(31, weapon.weaponInfo.id);
 			Assert.Equal(6f, PlayerCamera.inst.Distance);
 			Assert.False(UIManager.mainMenuActive);
+			// Issue 69: the stick aims it, its bar's fire (the shipped skill 91) fires from its
+			// muzzle, and its leave asks the server to get off, giving the main menu and the walk back.
+			int left = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_OUT_WEAPON, (input) => { left++; return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); });
+			try
+			{
+				Vector3 aim = weapon.rotate;
+				FieldSession.Hold(new Vector2(1f, 0f), 0.3f);
+				Assert.True(EngineLoop.StepUntil(() => weapon.rotate.y > aim.y, 200, 5));
+				FieldSession.Press("_skillButtons0", 0.1f);
+				Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("PACKET_TYPE_INVOKESKILL_WITH_DIRECTION"); }, 200, 5));
+				EngineLoop.Step(100);
+				FieldSession.Press("_skillButtons1", 0.1f);
+				Assert.True(EngineLoop.StepUntil(() => left == 1 && PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
+				Vector3 seat = PlayerController.inst.transform.position;
+				FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
+				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(PlayerController.inst.transform.position, seat) > 0.5f, 200, 5));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+			}
 		}
 	}
 
@@ -846,6 +868,11 @@ public class BattleTests
 			Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
 			Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
 			Assert.False(SceneManager.invalidGamePlay);
+			// Issue 69: the server's forced get-out takes the player off the weapon, which stands on,
+			// giving the main menu back.
+			session.Server.Push(PacketType.PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
+			Assert.NotNull(SceneManager.mobManager.GetMobBySeatId((SeatNo)20));
 			UnityEngine.Object.Destroy(fort.gameObject);
 			TowerAttackController.m_inst = null;
 		}

@@ -466,6 +466,9 @@ def system_dat():
 		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
 		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "charge0_normal_skill_id": 101, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "charge0_normal_skill_id": 102, "precondition_skill_item_no": [0]},
+		# WvW (issue 69): the cannon's fire (its skill 91, any weapon) and its leave (94, a number that ends the boarding)
+		{"skill_item_no": 91, "japanese_name": "Fire", "skill_level": 1, "icon_texture_name": "skill_attack", "charge0_normal_skill_id": 91, "precondition_skill_item_no": [0]},
+		{"skill_item_no": 94, "japanese_name": "Get Off", "skill_level": 1, "icon_texture_name": "skill_step", "charge0_normal_skill_id": 94, "precondition_skill_item_no": [0]},
 	])
 	files["SSkillTreeNodeListbin"] = table([[("readInt", 1), ("readInt", 101)], [("readInt", 2), ("readInt", 102)], [("readInt", 1), ("readInt", 111)]])
 	# The skill boost's settings (id, job exp needed, seconds of effect, seconds of cool-down).
@@ -500,7 +503,8 @@ def system_dat():
 	# The quests whose rooms may ask for a rescue: the first quest.
 	files["RRescueableQuestDatabin"] = table([[("readInt", 1)]])
 	files["SSkillDatabin"] = rows_of("SkillData.cs", [{"skill_no": 101, "mot_anim_name": "attack01", "script": "", "skill_motion_no_by_weapon": [1]}, {"skill_no": 102, "mot_anim_name": "cast01", "script": ""},
-		{"skill_no": 7, "mot_anim_name": "attack01", "script": "", "weapon_type": 255}])
+		{"skill_no": 7, "mot_anim_name": "attack01", "script": "", "weapon_type": 255}, {"skill_no": 91, "mot_anim_name": "attack01", "script": "", "weapon_type": 255},
+		{"skill_no": 94, "mot_anim_name": "", "script": "", "weapon_type": 255}])
 	files["JJobDatabin"] = rows_of("JobData.cs", [
 		{"id": 1, "name": "Fighter", "shortname": "FTR", "jobRank": 1, "is_skill_complete": 1},
 		{"id": 2, "name": "Healer", "shortname": "HLR", "jobRank": 1, "is_skill_complete": 1},
@@ -853,11 +857,15 @@ def system_dat():
 	files["WWvWRankDatabin"] = rows_of("WvWRankData.cs", [{"RankId": 1, "Name": "Recruit"},
 		{"RankId": 2, "Name": "Soldier", "RankCondition": 1}, {"RankId": 3, "Name": "Captain", "RankCondition": 2}])
 	# The WvW objects: 900, an installation weapon (mob 900) whose boarding sends attribute 5;
-	# 901, the console's object. The weapon 31, boarded with the wave (emotion 1) at camera distance 6.
+	# 901, the console's object. The weapon 31, boarded with the wave (emotion 1) at camera distance 6,
+	# aimed (issue 69) 60 degrees either way and 30 up or 10 down, its boarding bar its skill table 1:
+	# the fire (skill 91) and the leave (94), either team.
 	files["WWvWObjectDatabin"] = rows_of("WvWObjectData.cs", [{"id": 900, "addAttr": 5, "isInstallationWeapon": 1, "mobNos.0": 900},
 		{"id": 901}])
 	files["WWvWWeaponDatabin"] = rows_of("WvWWeaponData.cs", [{"id": 31, "minCameraDistance": 4.0, "maxCameraDistance": 8.0,
-		"defaultCameraDistance": 6.0, "boardingEmotionID": 1}])
+		"defaultCameraDistance": 6.0, "rotateXSpeed": 30.0, "rotateXLowerLimit": -30.0, "rotateXUpperLimit": 10.0, "rotateYSpeed": 45.0,
+		"rotateYLowerLimit": -60.0, "rotateYUpperLimit": 60.0, "boardingEmotionID": 1, "weaponSkillTableId": 1}])
+	files["WWvWWeaponSkillTableDatabin"] = rows_of("WvWWeaponSkillTableData.cs", [{"id": 1, "team": 0, "skillIDList": [91, 94]}])
 	# The object menus (type, three flags, six values, three skipped, object, id, name, text, icon):
 	# object 900 builds weapon 31 for 100 crystals (menu 61); object 901's console repairs (71) and
 	# calls (72, 40 crystals) and rallies (73, kept for the top force: rule 1, option 1).
@@ -1449,6 +1457,14 @@ JOB_TEXTS = [
 	("_4088_CRYSTAL_CHANGE_BUTTON_NAME", "Exchange"), ("_1_BACK", "Back"),
 	("1088", "Log Out"), ("4115", "Log out, or leave the World Battle for your own server?"),
 	("TEXT_WvWEndServerChange", "Leave the World Battle"),
+	# issue 69: the crystal purchase's confirmation and its notices, and the plain logout dialog's message
+	("_4089_CRYSTAL_CHANGE_BUY_CONFIRMATION_TITLE", "Buy Crystals"),
+	("_4090_CRYSTAL_CHANGE_BUY_CONFIRMATION_MESSAGE", "Buy {0} crystals?"),
+	("_11_TITLE_YES", "Yes"), ("_12_TITLE_NO", "No"),
+	("_4091_CRYSTAL_CHANGE_SUCCESS_MESSAGE", "You bought {0} crystals."),
+	("_4092_CRYSTAL_CHANGE_SHORTAGE_OF_MONEY", "Not enough money."),
+	("_4093_CRYSTAL_CHANGE_BUY_SUCCESSED_TITLE", "Purchase Complete"),
+	("1089", "Log out?"), ("1090", "You will return to the title screen."),
 	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)

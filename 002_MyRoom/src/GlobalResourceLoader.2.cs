@@ -961,6 +961,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.wvwWeaponData = wvWWeaponData;
 		return true;
 	}
+	public static bool LoadWvWWeaponSkillTableData(byte[] data) {
+		WvWWeaponSkillTableData wvWWeaponSkillTableData = new WvWWeaponSkillTableData();
+		if (!wvWWeaponSkillTableData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.wvwWeaponSkillTableData = wvWWeaponSkillTableData;
+		return true;
+	}
 	public static bool LoadWvWControlObjectMenuData(byte[] data) {
 		WvWControlObjectMenuData wvWControlObjectMenuData = new WvWControlObjectMenuData();
 		if (!wvWControlObjectMenuData.Create(data))

@@ -211,6 +211,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadWvWRankData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWRankData"));
         LoadWvWObjectData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWObjectData"));
         LoadWvWWeaponData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWWeaponData"));
+        // WvW (issue 69): the weapons' boarding skills (a weapon's fire and leave buttons)
+        LoadWvWWeaponSkillTableData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWWeaponSkillTableData"));
         LoadWvWControlObjectMenuData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWControlObjectMenuData"));
         LoadPvRuleData(BundleResourceLoadBin(zip, datBundle, 'P' + "PvRuleData"));
         LoadSiegeFortsData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeFortsData"));

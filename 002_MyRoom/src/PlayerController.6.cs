@@ -101,7 +101,7 @@ public partial class PlayerController : FieldPlayerController
 		SendStartEmotion(boardingEmotion);
 		#endregion
 		
-		cozt = true;
+		IsBoarding = true;
 		isDeplaningNow = false;
 	}
 
@@ -109,7 +109,7 @@ public partial class PlayerController : FieldPlayerController
 	{
 		// Leaving when not boarded does nothing, so calling it twice sends the end emotion only
 		// once.
-		if (!cozt)
+		if (!IsBoarding)
 		{
 			return;
 		}
@@ -126,7 +126,7 @@ public partial class PlayerController : FieldPlayerController
 		}
 		#endregion
 		
-		cozt = false;
+		IsBoarding = false;
 	}
 	
 	private void BoardingUpdate()

@@ -292,8 +292,15 @@ public partial class ShortCutManager : MonoBehaviour
 		}
 
 		// Button i shows slot (page × buttons + i) of the mode's list (the emotions' in emotion
-		// mode); a slot past the shortcut count or an empty one leaves its button reset.
+		// mode, the boarded weapon's skills in boarding mode, as AllShortCutUpdate draws them);
+		// a slot past the shortcut count or an empty one leaves its button reset.
 		int baseIndex = ShortCutGetIndex();
+		if (m_mode == ShortcutMode.Boarding)
+		{
+			UpdateBoardingShortCut(baseIndex);
+			onUpdateShortCut.Invoke(ShortCutIndex);
+			yield break;
+		}
 		for (int i = 0; i < shortcutControllers.Length; i++)
 		{
 			UGUI.SkillTouchButtonController sc = shortcutControllers[i];
