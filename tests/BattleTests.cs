@@ -1941,6 +1941,8 @@ public class BattleTests
 			// and the main menu answers there: its logout opens the plain logout dialog, whose no closes it
 			session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
 			Assert.Null(Shown<WvWLogoutWindow>());
+			// (issue 69) asking in words
+			Assert.Contains("Log out?" + Environment.NewLine + "You will return to the title screen.", Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text));
 			FieldSession.Press("Button_No");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 		}
@@ -2891,10 +2893,14 @@ public class BattleTests
 			Taps.Press(CharacterTests.Part(exchange, "m_buy_buttonHolder/m_buy_button"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			// Issue 69: it asks for the count counted, in words, and the notice tells the count bought.
+			Assert.Equal(new[] { "Buy Crystals", "Buy 5 crystals?", "Yes", "No" }, new[] { Label(ask, "m_title_label"), ask.Message[0].text, ask.YesButtonLabel.text, ask.NoButtonLabel.text });
 			// Its buttons take taps once it has started.
 			EngineLoop.Step(2);
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal("Purchase Complete", Label(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
+			Assert.Contains("You bought 5 crystals.", Array.ConvertAll(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().GetComponentsInChildren<UILabel>(), label => label.text));
 			// Its OK button (the one its label sits on) takes taps once it has started.
 			EngineLoop.Step(2);
 			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_ok_button_label").transform.parent.gameObject);
