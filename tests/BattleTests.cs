@@ -745,7 +745,7 @@ public class BattleTests
 			LogIn();
 			EnterWvW();
 			// Frames of a fixed 0.02 s.
-			FieldPlayTests.Play(session);
+			var log = FieldPlayTests.Play(session);
 			JoinRed(session);
 			int sent = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_INTO_WEAPON, (input) =>
@@ -781,6 +781,28 @@ public class BattleTests
 			Assert.Equal(31, weapon.weaponInfo.id);
 			Assert.Equal(6f, PlayerCamera.inst.Distance);
 			Assert.False(UIManager.mainMenuActive);
+			// Issue 69: the stick aims it, its bar's fire (the shipped skill 91) fires from its
+			// muzzle, and its leave asks the server to get off, giving the main menu and the walk back.
+			int left = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_OUT_WEAPON, (input) => { left++; return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); });
+			try
+			{
+				Vector3 aim = weapon.rotate;
+				FieldSession.Hold(new Vector2(1f, 0f), 0.3f);
+				Assert.True(EngineLoop.StepUntil(() => weapon.rotate.y > aim.y, 200, 5));
+				FieldSession.Press("_skillButtons0", 0.1f);
+				Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("PACKET_TYPE_INVOKESKILL_WITH_DIRECTION"); }, 200, 5));
+				EngineLoop.Step(100);
+				FieldSession.Press("_skillButtons1", 0.1f);
+				Assert.True(EngineLoop.StepUntil(() => left == 1 && PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
+				Vector3 seat = PlayerController.inst.transform.position;
+				FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
+				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(PlayerController.inst.transform.position, seat) > 0.5f, 200, 5));
+			}
+			finally
+			{
+				TouchButtonManager.Reset();
+			}
 		}
 	}
 
@@ -846,6 +868,11 @@ public class BattleTests
 			Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
 			Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
 			Assert.False(SceneManager.invalidGamePlay);
+			// Issue 69: the server's forced get-out takes the player off the weapon, which stands on,
+			// giving the main menu back.
+			session.Server.Push(PacketType.PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
+			Assert.NotNull(SceneManager.mobManager.GetMobBySeatId((SeatNo)20));
 			UnityEngine.Object.Destroy(fort.gameObject);
 			TowerAttackController.m_inst = null;
 		}
@@ -1935,6 +1962,8 @@ public class BattleTests
 			// and the main menu answers there: its logout opens the plain logout dialog, whose no closes it
 			session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
 			Assert.Null(Shown<WvWLogoutWindow>());
+			// (issue 69) asking in words
+			Assert.Contains("Log out?" + Environment.NewLine + "You will return to the title screen.", Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text));
 			FieldSession.Press("Button_No");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 		}
@@ -2885,10 +2914,14 @@ public class BattleTests
 			Taps.Press(CharacterTests.Part(exchange, "m_buy_buttonHolder/m_buy_button"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
+			// Issue 69: it asks for the count counted, in words, and the notice tells the count bought.
+			Assert.Equal(new[] { "Buy Crystals", "Buy 5 crystals?", "Yes", "No" }, new[] { Label(ask, "m_title_label"), ask.Message[0].text, ask.YesButtonLabel.text, ask.NoButtonLabel.text });
 			// Its buttons take taps once it has started.
 			EngineLoop.Step(2);
 			Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
+			Assert.Equal("Purchase Complete", Label(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
+			Assert.Contains("You bought 5 crystals.", Array.ConvertAll(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>().GetComponentsInChildren<UILabel>(), label => label.text));
 			// Its OK button (the one its label sits on) takes taps once it has started.
 			EngineLoop.Step(2);
 			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_ok_button_label").transform.parent.gameObject);
