@@ -51,7 +51,7 @@ public class TutorialTests
 	// lesson, each read saving the next step: the movement lesson (not listened to, its question
 	// answered no, it ends unsaved; listened to), the attack and shortcut lessons, the menu lesson
 	// (its menu's attack button and its next button, which saves the battle lesson), whose battle
-	// question answered yes brings a monster; the monster beaten, the trainer's closing words, once
+	// question declined is asked again by the next touch, and answered yes brings a monster; the monster beaten, the trainer's closing words, once
 	// read, give play back with the lobby's notice in the chat log.
 	[Fact]
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
@@ -120,8 +120,14 @@ public class TutorialTests
 			Assert.Equal(TutorialManager.TutorialProgress.BATTLE_TUTORIAL, saved());
 			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
 			Assert.Equal("Do you want to try a battle?", Object.FindObjectOfType<YesNoWindow>().MessageLabel.text);
+			// Declined, the lesson is skipped; the trainer touched again asks again, and yes brings the monster.
+			FieldSession.Press("Button_NG");
+			Assert.Equal("The battle lesson is skipped. Go on to the town.", Words());
+			Read();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			FieldSession.Touch("Trainer");
 			FieldSession.Press("Button_OK");
-			Assert.Equal("A monster appears. Beat it with what you have learnt.", Words());
+			Assert.Equal("A monster appears. Beat it with the attack button.", Words());
 			Read();
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			// Beaten by the monster (the server's hit on the player), the player is at the retry: revived
