@@ -214,6 +214,7 @@ public class TutorialTests
 	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
 	// the mine is recorded as played, and its message (shown as text) holds play until it is read.
+	// The movement lesson then not listened to, its try moves the player to the lobby's field.
 	[Fact]
 	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
 	{
@@ -232,6 +233,22 @@ public class TutorialTests
 				// The message read (closed by its skip button) gives play back.
 				FieldPlayTests.Skip();
 				Assert.False(SceneManager.invalidGamePlay);
+
+				// The trainer's first words read, the movement lesson not listened to and its try taken:
+				// the trainer's move (FieldMove) lands the player on the lobby's field.
+				FieldSession.Touch("Trainer");
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated() && FieldPlayTests.PagedText("messageText") != "", 200));
+				FieldPlayTests.Skip();
+				Assert.True(EngineLoop.StepUntil(() => TutorialManager.inst.m_Progress == TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE && !SceneManager.invalidGamePlay, 100));
+				FieldSession.Touch("Trainer");
+				Assert.Equal("First, let us learn to move.", Words());
+				Read();
+				FieldSession.Press("Button_NG");
+				Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+				Read();
+				Assert.True(new FieldPlayTests.MapLogin(FieldSpecialInfo.SystemFieldLoby.fieldId).Entered());
 			}
 		}
 		PlayerPrefs.DeleteAll();

@@ -346,11 +346,11 @@ namespace GameServer
 		private static readonly string[] MapChangeCommands =
 		{
 			GameCommandApi.COMMAND_CHANGE_MAP, GRCommand.FIELD_GOTO_POSITION, GRCommand.FIELD_GOTO_ENTRANCE, GRCommand.FIELD_GOTO_FIELD,
-			GRCommand.BACKFLIP_BACKFROM_QUEST, CommandType.REQGAMESTART, CommandType.REQBEFORE_GAMESTART,
+			GRCommand.BACKFLIP_BACKFROM_QUEST, CommandType.REQGAMESTART, CommandType.REQBEFORE_GAMESTART, "FieldMove",
 		};
 
-		// A map change (the ChangeMap command and the field and portal move commands: field, then
-		// place; a room map change,
+		// A map change (the ChangeMap command, the field and portal move commands and the tutorial's
+		// FieldMove: field, then place; a room map change,
 		// CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of the map change
 		// commands with field, place, angle and the room's owner) puts the character on that field,
 		// or keeps its field when none is named, and is followed by the push that moves the client
