@@ -1578,6 +1578,8 @@ JOB_TEXTS = [
 	("TXT_SKIP", "Skip"),
 	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
 	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
+	# issue 66: the voice chat window's speak switched on asks first
+	("VOICECHAT_MICAUTHORIZE_CONFIRM", "Others in the voice chat will hear your microphone. Speak?"),
 	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
 	# the notice of a guild that was dissolved (the guild menu's entry with no guild)
 	("CA_919", "Guild Status"), ("CA_920", "Active Skills"), ("CA_921", "Close"), ("CA_922", "Level Up"),
