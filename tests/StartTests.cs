@@ -195,8 +195,9 @@ public class StartTests : IDisposable
 	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
 	// character chosen, whose channel list comes from the server (its title in the start's
-	// language pack), and its login button enters the
-	// field on the channel chosen (the first) with the player on it; the channel select closes.
+	// language pack; channel 1 full, whose login it hides, while character select's login under it
+	// opens no second one), and its login button enters the
+	// field on the channel chosen (2) with the player on it; the channel select closes.
 	[Fact]
 	public void TitleCharacterSelectAndChannelSelectEnterTheFieldWithTheCharacter()
 	{
@@ -208,18 +209,33 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Listed(1);
+			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
+			{
+				output.WriteShort(2);
+				for (int no = 1; no <= 2; no++)
+				{
+					output.WriteInt(1);
+					output.WriteInt(no);
+					output.WriteInt(no == 1 ? 100 : 0);
+				}
+			});
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
 			ChannelSelectWindow channel = Shown<ChannelSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// Its title in the language pack that the start loaded (the device's, English).
 			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
+			// On the full channel 1, chosen first, it hides its login: character select's login under it
+			// opens no second channel select.
+			Assert.True(Taps.Press("LoginButton"));
+			Assert.False(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelSelectWindow>().Length > 1, 300, 5));
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<ChannelSelectBar>(), bar => bar.ChannelNo == 2).gameObject);
 			Assert.True(Taps.Press("LoginButton"));
 			Assert.True(EngineLoop.StepUntil(() => NetManager.inst.isLogin, 10000, 5));
 			Assert.Equal("LoginTask", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.Equal(1, SceneManager.currentField.field_no);
 			Assert.Equal("Aki", NetManager.inst.mainPlayer.playerName);
 			Assert.Equal(aki.no, PlayerController.inst.playerStatus.charaNo);
-			Assert.Equal(1, server.Account.Channel);
+			Assert.Equal(2, server.Account.Channel);
 			Assert.False(channel);
 		});
 	}

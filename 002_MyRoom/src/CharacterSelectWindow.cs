@@ -399,6 +399,11 @@ public class CharacterSelectWindow : UiPanelControl
 		ChannelSelectWindow channelSelect = ChannelSelectWindow.CreateFromTitle();
 		channelSelect.CharaInfo = info;
 		channelSelect.PlayerInfo = playerInfo;
+		// Only the channel select answers taps while it shows; its cancel gives them back here.
+		while (channelSelect)
+		{
+			yield return null;
+		}
 		m_IsBusy = false;
 	}
 }
