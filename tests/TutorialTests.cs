@@ -29,6 +29,17 @@ public class TutorialTests
 		FieldSession.Touch("Trainer");
 	}
 
+	// The trainer touched gives the movement lesson: its words, tapped, ask whether to listen; not
+	// listened to, the question whether to try it shows.
+	static void NotListenedTo()
+	{
+		FieldSession.Touch("Trainer");
+		Assert.Equal("First, let us learn to move.", Words());
+		Read();
+		FieldSession.Press("Button_NG");
+		Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+	}
+
 	// The words of the tutorial's message window once it shows.
 	static string Words()
 	{
@@ -76,11 +87,7 @@ public class TutorialTests
 			// Touched again, the trainer gives the movement lesson: its words, tapped, ask whether to
 			// listen; not listened to, the question whether to try it answered no, the lesson ends and
 			// play comes back at the same step.
-			FieldSession.Touch("Trainer");
-			Assert.Equal("First, let us learn to move.", Words());
-			Read();
-			FieldSession.Press("Button_NG");
-			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+			NotListenedTo();
 			FieldSession.Press("Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, saved());
@@ -240,11 +247,7 @@ public class TutorialTests
 				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated() && FieldPlayTests.PagedText("messageText") != "", 200));
 				FieldPlayTests.Skip();
 				Assert.True(EngineLoop.StepUntil(() => TutorialManager.inst.m_Progress == TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE && !SceneManager.invalidGamePlay, 100));
-				FieldSession.Touch("Trainer");
-				Assert.Equal("First, let us learn to move.", Words());
-				Read();
-				FieldSession.Press("Button_NG");
-				Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+				NotListenedTo();
 				FieldSession.Press("Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
 				Read();
