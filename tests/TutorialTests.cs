@@ -29,6 +29,17 @@ public class TutorialTests
 		FieldSession.Touch("Trainer");
 	}
 
+	// The trainer touched gives the movement lesson: its words, tapped, ask whether to listen; not
+	// listened to, the question whether to try it shows.
+	static void NotListenedTo()
+	{
+		FieldSession.Touch("Trainer");
+		Assert.Equal("First, let us learn to move.", Words());
+		Read();
+		FieldSession.Press("Button_NG");
+		Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+	}
+
 	// The words of the tutorial's message window once it shows.
 	static string Words()
 	{
@@ -51,7 +62,7 @@ public class TutorialTests
 	// lesson, each read saving the next step: the movement lesson (not listened to, its question
 	// answered no, it ends unsaved; listened to), the attack and shortcut lessons, the menu lesson
 	// (its menu's attack button and its next button, which saves the battle lesson), whose battle
-	// question answered yes brings a monster; the monster beaten, the trainer's closing words, once
+	// question declined is asked again by the next touch, and answered yes brings a monster; the monster beaten, the trainer's closing words, once
 	// read, give play back with the lobby's notice in the chat log.
 	[Fact]
 	public void TutorialNpcShowsTheStepOfThePlayersProgress()
@@ -76,11 +87,7 @@ public class TutorialTests
 			// Touched again, the trainer gives the movement lesson: its words, tapped, ask whether to
 			// listen; not listened to, the question whether to try it answered no, the lesson ends and
 			// play comes back at the same step.
-			FieldSession.Touch("Trainer");
-			Assert.Equal("First, let us learn to move.", Words());
-			Read();
-			FieldSession.Press("Button_NG");
-			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
+			NotListenedTo();
 			FieldSession.Press("Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			Assert.Equal(TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE, saved());
@@ -120,8 +127,14 @@ public class TutorialTests
 			Assert.Equal(TutorialManager.TutorialProgress.BATTLE_TUTORIAL, saved());
 			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<YesNoWindow>() != null, 100));
 			Assert.Equal("Do you want to try a battle?", Object.FindObjectOfType<YesNoWindow>().MessageLabel.text);
+			// Declined, the lesson is skipped; the trainer touched again asks again, and yes brings the monster.
+			FieldSession.Press("Button_NG");
+			Assert.Equal("The battle lesson is skipped. Go on to the town.", Words());
+			Read();
+			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
+			FieldSession.Touch("Trainer");
 			FieldSession.Press("Button_OK");
-			Assert.Equal("A monster appears. Beat it with what you have learnt.", Words());
+			Assert.Equal("A monster appears. Beat it with the attack button.", Words());
 			Read();
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 100));
 			// Beaten by the monster (the server's hit on the player), the player is at the retry: revived
@@ -208,6 +221,7 @@ public class TutorialTests
 	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
 	// the mine is recorded as played, and its message (shown as text) holds play until it is read.
+	// The movement lesson then not listened to, its try moves the player to the lobby's field.
 	[Fact]
 	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
 	{
@@ -226,6 +240,18 @@ public class TutorialTests
 				// The message read (closed by its skip button) gives play back.
 				FieldPlayTests.Skip();
 				Assert.False(SceneManager.invalidGamePlay);
+
+				// The trainer's first words read, the movement lesson not listened to and its try taken:
+				// the trainer's move (FieldMove) lands the player on the lobby's field.
+				FieldSession.Touch("Trainer");
+				Assert.True(EngineLoop.StepUntil(() => UGUI.PagedMessageWindow.IsCreated() && FieldPlayTests.PagedText("messageText") != "", 200));
+				FieldPlayTests.Skip();
+				Assert.True(EngineLoop.StepUntil(() => TutorialManager.inst.m_Progress == TutorialManager.TutorialProgress.CONTROL_TUTORIAL_MOVE && !SceneManager.invalidGamePlay, 100));
+				NotListenedTo();
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
+				Read();
+				Assert.True(new FieldPlayTests.MapLogin(FieldSpecialInfo.SystemFieldLoby.fieldId).Entered());
 			}
 		}
 		PlayerPrefs.DeleteAll();
