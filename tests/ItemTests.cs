@@ -1607,10 +1607,11 @@ public class ItemTests
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
 	/// view; a second trade (Mira's) accepted opens its preparation with its partner, whose next
-	/// button refuses a reply offering nothing and whose back button returns to the menu, which its
-	/// close button closes. Opened again, its send view's state bar opens a new trade's window, where
-	/// an item picked from the bag by its first item bar, a friend picked by its address button and a
-	/// sum typed are sent as a new trade.
+	/// button refuses a reply offering nothing and whose back button returns to the menu; accepted
+	/// again, an item picked by its first item bar and a sum typed are sent as its reply, and the menu
+	/// lists the trade anew, which its close button closes. Opened again, its send view's state bar
+	/// opens a new trade's window, whose cancel closes it; opened again, an item picked from the bag by
+	/// its first item bar, a friend picked by its address button and a sum typed are sent as a new trade.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1620,18 +1621,21 @@ public class ItemTests
 			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
 			// then one from player 8; no other list holds any.
 			long refused = 0;
+			var sent = new List<(long, int, int, long, int, long)>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
-				bool forMe = (TradeListRequest.ListType)request.ReadByte() == TradeListRequest.ListType.FOR_ME;
+				var type = (TradeListRequest.ListType)request.ReadByte();
 				return (output) =>
 				{
-					var offers = forMe ? (refused == 0 ? new[] { (601L, 7) } : new[] { (602L, 8) }) : new (long, int)[0];
+					// (once replied to, the player's reply, 603, answers Mira's trade)
+					var offers = type == TradeListRequest.ListType.FOR_ME ? (refused == 0 ? new[] { (601L, 7, 0L) } : new[] { (602L, 8, 0L) })
+						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 0 ? new[] { (603L, 1, 602L) } : new (long, int, long)[0];
 					output.WriteByte((byte)offers.Length);
-					foreach (var (no, owner) in offers)
+					foreach (var (no, owner, answered) in offers)
 					{
 						output.WriteLongLong(no);
 						output.WriteLongLong(0L);
-						output.WriteLongLong(0L);
+						output.WriteLongLong(answered);
 						output.WriteInt(owner);
 						output.WriteInt(1);
 						output.WriteInt(100);
@@ -1668,15 +1672,14 @@ public class ItemTests
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 1000));
 			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 802L, itemNo = 6012, itemCount = 3, enable_mail_attach = true } };
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
-			(int, int, long, int, long) sent = default;
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_UPLOAD, (BinaryInputStream request) =>
 			{
-				request.ReadLongLong();
+				long answered = request.ReadLongLong();
 				int partner = request.ReadInt();
 				request.ReadBool();
 				int money = request.ReadInt();
 				int items = request.ReadByte();
-				sent = (partner, money, items == 1 ? request.ReadLongLong() : 0L, items == 1 ? request.ReadShort() : 0, items == 1 ? request.ReadLongLong() : -1L);
+				sent.Add((answered, partner, money, items == 1 ? request.ReadLongLong() : 0L, items == 1 ? request.ReadShort() : 0, items == 1 ? request.ReadLongLong() : -1L));
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			// (the shipped level allows the session's character its stall)
@@ -1733,6 +1736,32 @@ public class ItemTests
 					Assert.Equal("Choose items or money to offer.", refused.transform.Find("m_MessageLbel").GetComponent<UILabel>().text));
 				FieldSession.Press("ButtonBack");
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradePreparationWindow>() == null, 2000, 5));
+				// Accepted again, its first item bar offers the three silk cloths picked from the bag and
+				// 200 G typed; its next, confirmed, sends the reply to Mira's trade carrying them, and its
+				// notice closed, the menu lists the trade anew, at its third step.
+				Taps.Press(bar.gameObject);
+				FieldSession.Press("hidden3225062297");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				TradePreparationWindow preparation = null;
+				Assert.True(EngineLoop.StepUntil(() => (preparation = UnityEngine.Object.FindObjectOfType<TradePreparationWindow>()) != null, 2000, 5));
+				EngineLoop.Step(10);
+				Taps.Press(preparation.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
+				AttachItemBar held = null;
+				Assert.True(EngineLoop.StepUntil(() => (held = Array.Find(UnityEngine.Object.FindObjectsOfType<AttachItemBar>(), each => each.gameObject.activeInHierarchy
+					&& each.Bag.itemUniqueNo == 802L)) != null, 2000, 5));
+				Taps.Press(held.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<AttachItemSelectDetailWindow>().transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 2000, 5));
+				FieldSession.Press("Button_OK");
+				Assert.True(EngineLoop.StepUntil(() => preparation.gameObject.activeSelf && preparation.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 802L, 2000, 5));
+				UIInput offered = Taps.Shown("SumInput").GetComponent<UIInput>();
+				offered.text = "200";
+				offered.Submit();
+				FieldSession.Press("ButtonNext");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Assert.Equal((602L, 0, 200, 802L, 3, 0L), sent[0]);
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
+					&& label("StateLabel").text == "Step 3", 2000, 5));
 				FieldSession.Press("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 				// Opened again from the stall, it shows the send view, whose state bar (no trade sent yet) opens a new trade's window.
@@ -1741,13 +1770,19 @@ public class ItemTests
 				FieldSession.Press("hidden3041794438");
 				TradeContentSelectWindow content = null;
 				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
+				// Its cancel ("Cancel") closes it, back to the menu; the state bar opens it again.
+				Assert.Equal("Cancel", Array.Find(content.GetComponentsInChildren<UILabel>(), each => each.name == "CancelButtonLabel").text);
+				FieldSession.Press("Materials");
+				Assert.True(EngineLoop.StepUntil(() => content == null && menu.gameObject.activeSelf, 2000, 5));
+				FieldSession.Press("hidden3041794438");
+				Assert.True(EngineLoop.StepUntil(() => (content = UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>()) != null && !menu.gameObject.activeSelf, 2000, 5));
 				// Its first item bar picks from the bag (the picker closed once and opened again): the silk
 				// cloth tapped, all three held attached.
 				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
 				FieldSession.Press("UN_CLOSE_BUTTON");
 				Assert.True(EngineLoop.StepUntil(() => content.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<AttachItemSelectBagWindow>() == null, 2000, 5));
 				Taps.Press(content.GetComponentsInChildren<TradeItemBar>()[0].gameObject);
-				AttachItemBar held = null;
+				held = null;
 				Assert.True(EngineLoop.StepUntil(() => (held = Array.Find(UnityEngine.Object.FindObjectsOfType<AttachItemBar>(), each => each.gameObject.activeInHierarchy
 					&& each.Bag.itemUniqueNo == 802L)) != null, 2000, 5));
 				Taps.Press(held.gameObject);
@@ -1773,7 +1808,7 @@ public class ItemTests
 				FieldSession.Press("StreetTradeSelectUi_ApplyButtonLabel");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				Assert.Equal((61, 300, 802L, 3, 0L), sent);
+				Assert.Equal((0L, 61, 300, 802L, 3, 0L), sent[1]);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>() == null, 2000, 5));
 			}
 		}

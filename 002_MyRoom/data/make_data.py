@@ -1181,6 +1181,37 @@ JOB_TEXTS = [
 	("PlayerStatusInfo_My_GP", "{0} GP"), ("FURNITURE_SALE_TOTAL", "Sale total"),
 	# the trade preparation's refusal of a reply with neither items nor money (issue 61)
 	("A26_TradePreparation_ErrorTitle", "Cannot reply"), ("A26_TradePreparation_CheckItemInputError", "Choose items or money to offer."),
+	# the trade (issue 68): the preparation of a reply (its captions, buttons, the offer's confirmation
+	# and result, the commission and tickets with their values), the received trade's window and a new
+	# trade's window (its cancel's name, TABLE_INDEX_ADVTRIBUTE_MAT_SELECT_TITLE, one word as the views
+	# name the part), the trade bars' steps and the stall's refusal for too little money
+	("A26_TradePreparation_Title", "Reply to a Trade"), ("A16_TradeList_ReadyButton", "Next"), ("WORD_BUTTON_BACK", "Back"),
+	("A26_TradePreparation_Text", "Choose the items and money to offer in return."), ("A14_TradeHistory_Item", "Items"),
+	("A14_TradeHistory_Zeny", "Money"), ("WORD_OWNED_MONEY", "Money held"), ("A26_TradePreparation_Sum_Input", "Enter an amount"),
+	("WORD_TRADE", "Trade"), ("WORD_ZENY", "G"), ("A26_TradePreparation_PremiumExInfo", "{0} x{1} will be used."),
+	("A26_TradePreparation_SuccessTitle", "Reply sent"), ("A26_TradePreparation_Success", "Your offer was sent to the partner."),
+	("A26_TradePreparation_Error", "The reply could not be sent."), ("A26_TradePreparation_ApplyTradeYesNo", "Send this offer?"),
+	("A26_TradePreparation_ValuableItemText", "A valuable item is in the offer."), ("A16_TradeList_ValuableItemWarning", "Send it anyway?"),
+	("A16_TradeList_Commission", "Commission {0}G"),
+	("3084", "Trade Received"), ("3059", "Player ID"), ("3063", "Items"), ("3064", "Money"), ("1091", "Start"),
+	("3085", "{0} offers you a trade."), ("3083", "Trade"), ("3086", "Accept this trade and choose your offer?"),
+	("3087", "Refuse this trade?"), ("3100", "Trade"), ("3088", "The trade was refused."),
+	("TABLE_INDEX_EVENT_3060", "New Trade"), ("TABLE_INDEX_EVENT_3061", "Apply for the trade"), ("TABLE_INDEX_ADVTRIBUTE_MAT_SELECT_CANCEL", "Cancel"),
+	("TABLE_INDEX_ADVTRIBUTE_MAT_SELECT_TITLE", "Materials"), ("TABLE_INDEX_EVENT_3062", "Partner"), ("TABLE_INDEX_EVENT_3063", "Items"),
+	("TABLE_INDEX_EVENT_3064", "Money"), ("TABLE_INDEX_COMMON_1682", "G"), ("TABLE_INDEX_EVENT_3065", " held"),
+	("TABLE_INDEX_EVENT_3066", "Choose a partner"), ("TABLE_INDEX_EVENT_3068", "Tap to enter an amount"),
+	("TABLE_INDEX_EVENT_3069", "Apply for a trade"), ("TABLE_INDEX_EVENT_3070", "Send this trade?"),
+	("TABLE_INDEX_EVENT_3071", "{0} can receive no more trades today."), ("TABLE_INDEX_EVENT_3072", "Trade"),
+	("TABLE_INDEX_EVENT_3073", "The trade could not be sent."), ("TABLE_INDEX_EVENT_3074", "The trade was sent."),
+	("TABLE_INDEX_EVENT_3075", "Choose a partner to trade with."), ("TABLE_INDEX_EVENT_3095", "Choose items or money to send."),
+	("TABLE_INDEX_EVENT_3116", "{0} x{1} will be used."), ("TABLE_INDEX_EVENT_4430", "A valuable item is in the trade."),
+	("TABLE_INDEX_EVENT_1800", "Commission {0}G"),
+	("TRADE_PLAYER_NO", "Player ID"), ("TRADE_STATE_STEP", "Step {0}"), ("TRADE_STATE_COMPLETE", "Complete"), ("TRADE_STATE_INTERRUPTION", "Ended"),
+	("1916", "Not enough money"), ("1917", "You do not have enough money to buy this."),
+	# the shops (issue 68): the currency after a price, the item list's back, a purchase's result and
+	# its refusal for too little money, the shop box's title and close, and an empty box row's name
+	("SystemUI2", "G"), ("ST_1683", "Back"), ("ST_1715", "Purchase complete."), ("ST_1718", "Not enough money."),
+	("TABLE_77_9", "Item Box"), ("TABLE_77_0016", "Close"), ("eHYPHEN", "-"),
 	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
 	# equipment chosen
 	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),

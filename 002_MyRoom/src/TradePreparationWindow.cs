@@ -28,7 +28,7 @@ public class TradePreparationWindow : UiPanelControl
 
     bool m_IgnorePremiumTrade;
 
-    private readonly string SELECT_METHOD_NAME = "SelectItem";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
 
     private TradeListResponse.TradeDisplayInfo tradeInfo;
     private TradePartnerContentWindow partnerContent;
@@ -75,7 +75,7 @@ public class TradePreparationWindow : UiPanelControl
             selectItemBar[i].Index = i;
             selectItemBar[i].SetEventReceiver(gameObject, SELECT_METHOD_NAME);
 
-            // All bars start empty and non-premium. Index lets SelectItem know which bar was
+            // All bars start empty and non-premium. Index lets SelectExec know which bar was
             // clicked.
             selectItemBar[i].SetBag(null, 0);
         }
@@ -442,7 +442,7 @@ public class TradePreparationWindow : UiPanelControl
     {
         var c_Name = component.name;
 
-        if (c_Name == "InputSum")
+        if (c_Name == "SumInput")
         {
             // The typed amount is parsed with 0 and the owned money as its bounds, so the offered
             // sum is tied to the current balance.

@@ -314,7 +314,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 if(res == GameConstants.WindowResult.YES) {
                     TradePreparationWindow.Create((p_res) => {
                         parent.SetActive(true);
-                        if(p_res == GameConstants.WindowResult.YES) {
+                        if(p_res == GameConstants.WindowResult.Cancel) {
                             StartCoroutine(InfoUpdate());
                         }
                     }, tradeInfo, name, playerNo);
@@ -331,7 +331,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
             parent.SetActive(false);
             TradePreparationWindow.Create((p_res) => {
                 parent.SetActive(true);
-                if(p_res == GameConstants.WindowResult.YES) {
+                if(p_res == GameConstants.WindowResult.Cancel) {
                     StartCoroutine(InfoUpdate());
                 }
             }, tradeInfo, name, playerNo);
