@@ -12,7 +12,8 @@ public class ShopTests
 	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// items' category, the herb's bar, the count set to 3 by its up and down buttons, OK,
-	// confirmed): the buy request carries three herbs, and the result names them. Its bulk sale,
+	// confirmed; the item list closed once by its close and shown again by the category's decide):
+	// the buy request carries three herbs, and the result names them. Its bulk sale,
 	// tapped first with nothing to sell, says so and comes back; its close then ends the shop.
 	[Fact]
 	public void MerchantShopBuys()
@@ -49,6 +50,14 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ShopCategoryBar>() != null, 2000, 5));
 			ShopCategoryBar items = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopCategoryBar>(), bar => bar.Category.mainKind == ItemElementBase.NewItemKind.USE);
 			Taps.Press(items.gameObject);
+			CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002), 2000, 5));
+			// The item list's close ("Back") goes back to the categories, whose decide shows it again.
+			ShopMainBuyWindow list = UnityEngine.Object.FindObjectOfType<ShopMainBuyWindow>();
+			// (it takes taps once the first item's buy info has loaded)
+			Assert.True(EngineLoop.StepUntil(() => !UnityEngine.Object.FindObjectOfType<ShopWindowManager>().isLoadingBuyItemInfo, 2000, 5));
+			CharacterTests.Tap<ShopMainBuyWindow>("WindowAnimation/CloseButton", shown => Assert.Equal("Back", Label(shown, "m_CloseLabel").text));
+			Assert.True(EngineLoop.StepUntil(() => !list.gameObject.activeInHierarchy, 2000, 5));
 			CharacterTests.Tap<ShopCategorySelectWindow>("GetEvaluationButton");
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002), 2000, 5));
 			ShopItemBar herb = Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.GetShopItem().m_ItemNo == 6002);

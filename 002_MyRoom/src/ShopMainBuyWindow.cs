@@ -192,7 +192,7 @@ public class ShopMainBuyWindow : UiPanelControl
             return;
         }
 
-        if (strCom == "WindowAnimation/CloseButton")
+        if (strCom == m_CloseButton.name)
         {//×ボタン。
             // Closing is refused while a purchase is waiting, so the screen cannot end in the
             // middle of a buy.
