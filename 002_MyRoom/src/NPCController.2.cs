@@ -19,7 +19,7 @@ public partial class NPCController : FieldPlayerController
 	{
 		// Coroutine run when the player talks to this NPC. It picks one branch by NPC type, waits
 		// until the opened window or task ends, and on every path that reaches the bottom it
-		// re-enables play and the main UI. The NPC_SITDOWN1 and NPC_BOSS_CHALLENGE branches leave
+		// re-enables play and the main UI. The NPC_SITDOWN1 branch leaves
 		// through yield break with play still disabled.
 		NPCType npcType = (NPCType)npcElement.npcType;
 
@@ -692,11 +692,18 @@ public partial class NPCController : FieldPlayerController
 			break;
 
 		case NPCType.NPC_BOSS_CHALLENGE: // ボスチャレンジ
-			// The same early exit as above. Play stays disabled while the guardian window owns the
-			// screen.
-			GuildGuardianWindow.Create( delegate( bool res ) { } );
-			SceneManager.invalidGamePlay = true;
-			yield break;
+			{
+				// Play stays disabled while the guardian window owns the screen; its close leads to
+				// the restore at the end.
+				bool is_finished = false;
+				GuildGuardianWindow.Create( delegate( bool res ) { is_finished = true; } );
+				SceneManager.invalidGamePlay = true;
+				while( !is_finished )
+				{
+					yield return null;
+				}
+			}
+			break;
 
 		// NPC : コラボガチャ
 		case NPCType.NPC_COLLABO_GATCHA:
