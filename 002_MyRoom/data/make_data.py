@@ -339,6 +339,8 @@ def system_dat():
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild points' bulk supply (issue 67): the most points the guild may hold after it
+		[("readUtf8Len1", "GUILD_POINT_SELBACK_RATIO"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild guardians (issue 60): the cages a guild holds before its facilities add more
 		[("readUtf8Len1", "GuildGuardianCageCount"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the first pet's gift (issue 60): the pets offered, the puppy
@@ -366,8 +368,10 @@ def system_dat():
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
+		# (issue 67) the guild takes it for 30 guild points a piece
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
+			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10,
+			"isGpExcahngeItem": 1, "paymentValue": 30},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "buyPrice": 40, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
@@ -1770,6 +1774,17 @@ JOB_TEXTS = [
 	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
 	# issue 58: the league record's close
 	("BUTTON_CLOSE", "Close"),
+	# issue 67 (job 17): the guild point supply's choice (title, options, bulk button), its sale list
+	# (title, list, points held and gained, confirmation, count window) and its bulk supply's notice,
+	# its refusal when nothing may be supplied and its cap's (the cap follows ST_1709)
+	("743", "Guild Point Supply"), ("752", "Bulk supply"), ("824", "Supply options"),
+	("1732", "Check each item's details"), ("1733", "Choose each item's count"), ("1734", "Leave out upgraded items"),
+	("1739", "Leave out rare items"), ("1735", "Rare items have a rarity or an ore granted."),
+	("ST_4278", "Guild Point Supply"), ("ST_825", "Items to supply"), ("ST_823", "Supply these items to the guild?"),
+	("ST_820", "Guild points"), ("ST_810", "Points gained"), ("ST_812", "Supply"), ("ST_819", "Supply"), ("ST_826", "Supply count"),
+	("ST_752", "Bulk Supply"), ("ST_754", "Supplies every item in your bag that the guild takes,"),
+	("ST_755", "except equipped, locked, upgraded and rare items."), ("ST_753", "There is nothing in your bag to supply in bulk."),
+	("ST_4288", "Bulk Supply"), ("ST_827", "The guild cannot hold that many points."), ("ST_1709", "The most guild points held: "),
 ]
 
 
