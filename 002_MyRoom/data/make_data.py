@@ -624,6 +624,14 @@ def system_dat():
 	files["GGuildStyleDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readUtf8Len1", "Hunters"), ("readInt", 0),
 		("readUtf8Len1", "Members gain more experience from hunting."), ("readInt", 0), ("readInt", 0), ("readInt", 100),
 		("readInt", 1), ("readInt", 7)]])
+	# The guild skills (issue 67): the active Rally Cry (a kind of the learned list, 12) and the passive
+	# Might (the guild's power level, kind 3), two levels each, the second from guild level 3.
+	files["GGuildSkillDatabin"] = rows_of("GuildSkillData.cs", [{"skill_no": no, "skill_name": name, "effect_kind": kind,
+		"use_cost_point": use, "skill_type": kind == 12 and 1 or 0, "effect_value": 5 * lv, "icon_path": icon, "cost_point": 100 * lv,
+		"available_loguin_num": 1, "skill_description": text, "learn_guild_lv": 2 * lv - 1, "effect_level": lv}
+		for no, name, kind, use, icon, text, lv in ((1201, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 5% more damage for an hour.", 1),
+			(1202, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 10% more damage for an hour.", 2),
+			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -1785,6 +1793,30 @@ JOB_TEXTS = [
 	("ST_752", "Bulk Supply"), ("ST_754", "Supplies every item in your bag that the guild takes,"),
 	("ST_755", "except equipped, locked, upgraded and rare items."), ("ST_753", "There is nothing in your bag to supply in bulk."),
 	("ST_4288", "Bulk Supply"), ("ST_827", "The guild cannot hold that many points."), ("ST_1709", "The most guild points held: "),
+	# issue 67 (job 17): the guild skill menu's close, its bars' cost of use, time left and empty bar, the
+	# skill detail's buttons and refusal, the skill level-up's window (its cost line is the first text,
+	# the cost and the second, its confirmation the question, "Raise {0}?", the code's own words and the
+	# third)
+	("APP_BTN_7", "Close"), ("720", "Use: {0} guild points"), ("726", "Usable again in {0} min"), ("728", "No guild skills"),
+	("USE_RANKING_UP_BUTTON_TEXT", "Use"), ("LEARN_RANKING_UP_BUTTON_TEXT", "Learn"), ("GET_SKILL_NO_POINT", "The guild has too few points."),
+	("STRID_GuildSkillLevelUp_TitleLabel", "Raise a Guild Skill"), ("STRID_GuildDessertShopSwearWindow_BackButtonLabel", "Back"),
+	("STRID_GuildSkillLevelUp_LearnButtonLabel", "Raise"), ("STRID_GuildSkillLevelUp_SkillDetailLabel", "Cost to raise"),
+	("STRID_RESULT_GuildSkillLevelUp_SkillDetailLabel", " guild points\n"), ("STRID_GuildSkillLevelUp_FromOkWindowText", "Raise a Guild Skill"),
+	("STRID_GuildSkillLevelUp_Success", "The guild skill was raised."), ("STRID_GuildSkillLevelUp_Faild", "The guild skill could not be raised."),
+	("STRID_GuildSkillLevelUp_Question", "Confirm"), ("STRID_GuildSkillLevelUp_QuestionComment", "Raise {0}?\n"),
+	("STRID_GuildSkillLevelUp_QuestionComment2", "Guild points are used."), ("STRID_GuildSkillLevelUp_NoSkillPointComment", "The guild has too few points."),
+	# issue 67 (job 17): the guild menu's status button, the member list's character number (the number
+	# follows), the level-up information (title, its two captions, the level, the failure), the status's
+	# style slots (days left, a free slot), the guardian hire's close and the guardian delivery's window
+	# (title, description, its experience caption, the hire's and facility's captions, the deliver button)
+	# and its refusals
+	("m_14990", "Status"), ("STRING_TABLE_GUILD_CHARACTOR_NO", "No. "),
+	("930", "Guild Level Up"), ("931", "Raise the guild's level with the experience it has gained."), ("932", "Guild Lv "),
+	("933", "Level-up Info"), ("934", "Close"), ("935", "Level Up"), ("936", "A higher level opens more style slots and skills."),
+	("953", "The guild could not level up."), ("STBL_GUILD_027", "{0} days left"), ("STBL_GUILD_003", "Free slot"),
+	("INVALID_STRING_TABLE_NO", "Close"), ("4278", "Delivery"), ("4279", "Deliver the items the guardians need."),
+	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
+	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
 ]
 
 

@@ -668,6 +668,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildStyleData = guildStyleData;
 		return true;
 	}
+	public static bool LoadGuildSkillData(byte[] data) {
+		GuildSkillData guildSkillData = new GuildSkillData();
+		if (!guildSkillData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildSkillData = guildSkillData;
+		return true;
+	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
 		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
 		if (!guildRoomFarmLevelUpData.create(data, data.Length))

@@ -142,6 +142,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadGuildGuardianFacilityExpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildGuardianFacilityExpData"));
         LoadGuardianLevelsData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuardianLevelsData"));
         LoadGuildStyleData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildStyleData"));
+        LoadGuildSkillData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildSkillData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
         LoadGuildRoomFacilityLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityLevelUpData"));
