@@ -1785,7 +1785,8 @@ JOB_TEXTS = [
 	# issue 67 (job 17): the guild point supply's choice (title, options, bulk button), its sale list
 	# (title, list, points held and gained, confirmation, count window) and its bulk supply's notice,
 	# its refusal when nothing may be supplied and its cap's (the cap follows ST_1709)
-	("743", "Guild Point Supply"), ("752", "Bulk supply"), ("824", "Supply options"),
+	("743", "Guild Point Supply"), ("748", "Supply items to the guild for guild points. "),
+	("749", " The options below are kept for the next supply."), ("752", "Bulk supply"), ("824", "Supply options"),
 	("1732", "Check each item's details"), ("1733", "Choose each item's count"), ("1734", "Leave out upgraded items"),
 	("1739", "Leave out rare items"), ("1735", "Rare items have a rarity or an ore granted."),
 	("ST_4278", "Guild Point Supply"), ("ST_825", "Items to supply"), ("ST_823", "Supply these items to the guild?"),
