@@ -1808,13 +1808,15 @@ JOB_TEXTS = [
 	("STRID_GuildSkillLevelUp_QuestionComment2", "Guild points are used."), ("STRID_GuildSkillLevelUp_NoSkillPointComment", "The guild has too few points."),
 	# issue 67 (job 17): the guild menu's status button, the member list's character number (the number
 	# follows), the level-up information (title, its two captions, the level, the failure), the status's
-	# style slots (days left, a free slot), the guardian hire's close and the guardian delivery's window
+	# style slots (days left, a free slot, the guild level that opens one: STBL_GUILD_003 and the three
+	# after it, as the slots count on, declared in TableData), the guardian hire's close and the guardian delivery's window
 	# (title, description, its experience caption, the hire's and facility's captions, the deliver button)
 	# and its refusals
 	("m_14990", "Status"), ("STRING_TABLE_GUILD_CHARACTOR_NO", "No. "),
 	("930", "Guild Level Up"), ("931", "Raise the guild's level with the experience it has gained."), ("932", "Guild Lv "),
 	("933", "Level-up Info"), ("934", "Close"), ("935", "Level Up"), ("936", "A higher level opens more style slots and skills."),
 	("953", "The guild could not level up."), ("STBL_GUILD_027", "{0} days left"), ("STBL_GUILD_003", "Free slot"),
+	("STBL_GUILD_004", "Opens at guild Lv 2"), ("STBL_GUILD_005", "Opens at guild Lv 3"), ("STBL_GUILD_006", "Opens at guild Lv 4"),
 	("INVALID_STRING_TABLE_NO", "Close"), ("4278", "Delivery"), ("4279", "Deliver the items the guardians need."),
 	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
 	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
