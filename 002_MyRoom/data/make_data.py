@@ -368,10 +368,10 @@ def system_dat():
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
-		# (issue 67) the guild takes it for 30 guild points a piece
+		# (issue 67) the guild takes it for 30 guild points a piece, in bulk too
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10,
-			"isGpExcahngeItem": 1, "paymentValue": 30},
+			"isGpExcahngeItem": 1, "paymentValue": 30, "isSale": 1},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "buyPrice": 40, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
