@@ -339,6 +339,8 @@ def system_dat():
 		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the guild points' bulk supply (issue 67): the most points the guild may hold after it
+		[("readUtf8Len1", "GUILD_POINT_SELBACK_RATIO"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the guild guardians (issue 60): the cages a guild holds before its facilities add more
 		[("readUtf8Len1", "GuildGuardianCageCount"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the first pet's gift (issue 60): the pets offered, the puppy
@@ -366,8 +368,10 @@ def system_dat():
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
+		# (issue 67) the guild takes it for 30 guild points a piece, in bulk too
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
-			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10},
+			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10,
+			"isGpExcahngeItem": 1, "paymentValue": 30, "isSale": 1},
 		{"itemNo": 6002, "jpName": "Healing Herb", "hurigana": "healingherb", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_herb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 20, "isSellItem": 1, "buyPrice": 40, "sellPrice": 10},
 		{"itemNo": 6003, "jpName": "Potion", "hurigana": "potion", "itemKind": 1, "itemsubKind": 0,
@@ -625,6 +629,14 @@ def system_dat():
 	files["GGuildStyleDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readUtf8Len1", "Hunters"), ("readInt", 0),
 		("readUtf8Len1", "Members gain more experience from hunting."), ("readInt", 0), ("readInt", 0), ("readInt", 100),
 		("readInt", 1), ("readInt", 7)]])
+	# The guild skills (issue 67): the active Rally Cry (a kind of the learned list, 12) and the passive
+	# Might (the guild's power level, kind 3), two levels each, the second from guild level 3.
+	files["GGuildSkillDatabin"] = rows_of("GuildSkillData.cs", [{"skill_no": no, "skill_name": name, "effect_kind": kind,
+		"use_cost_point": use, "skill_type": kind == 12 and 1 or 0, "effect_value": 5 * lv, "icon_path": icon, "cost_point": 100 * lv,
+		"available_loguin_num": 1, "skill_description": text, "learn_guild_lv": 2 * lv - 1, "effect_level": lv}
+		for no, name, kind, use, icon, text, lv in ((1201, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 5% more damage for an hour.", 1),
+			(1202, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 10% more damage for an hour.", 2),
+			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -2102,6 +2114,44 @@ JOB_TEXTS = [
 	("SocialReadyQuestion", "Join the Squad"), ("CancelToEdit", "Join this squad?"),
 	("InputPassCheck", "Password"), ("InputPassMessage", "Enter the squad's password."), ("Determine", "OK"),
 	("PassErrorTitle", "Password"), ("PassError", "The password is wrong."),
+	# issue 67 (job 17): the guild point supply's choice (title, options, bulk button), its sale list
+	# (title, list, points held and gained, confirmation, count window) and its bulk supply's notice,
+	# its refusal when nothing may be supplied and its cap's (the cap follows ST_1709)
+	("743", "Guild Point Supply"), ("748", "Supply items to the guild for guild points. "),
+	("749", " The options below are kept for the next supply."), ("752", "Bulk supply"), ("824", "Supply options"),
+	("1732", "Check each item's details"), ("1733", "Choose each item's count"), ("1734", "Leave out upgraded items"),
+	("1739", "Leave out rare items"), ("1735", "Rare items have a rarity or an ore granted."),
+	("ST_4278", "Guild Point Supply"), ("ST_825", "Items to supply"), ("ST_823", "Supply these items to the guild?"),
+	("ST_820", "Guild points"), ("ST_810", "Points gained"), ("ST_812", "Supply"), ("ST_819", "Supply"), ("ST_826", "Supply count"),
+	("ST_752", "Bulk Supply"), ("ST_754", "Supplies every item in your bag that the guild takes,"),
+	("ST_755", "except equipped, locked, upgraded and rare items."), ("ST_753", "There is nothing in your bag to supply in bulk."),
+	("ST_4288", "Bulk Supply"), ("ST_827", "The guild cannot hold that many points."), ("ST_1709", "The most guild points held: "),
+	# issue 67 (job 17): the guild skill menu's close, its bars' cost of use, time left and empty bar, the
+	# skill detail's buttons and refusal, the skill level-up's window (its cost line is the first text,
+	# the cost and the second, its confirmation the question, "Raise {0}?", the code's own words and the
+	# third)
+	("APP_BTN_7", "Close"), ("720", "Use: {0} guild points"), ("726", "Usable again in {0} min"), ("728", "No guild skills"),
+	("USE_RANKING_UP_BUTTON_TEXT", "Use"), ("LEARN_RANKING_UP_BUTTON_TEXT", "Learn"), ("GET_SKILL_NO_POINT", "The guild has too few points."),
+	("STRID_GuildSkillLevelUp_TitleLabel", "Raise a Guild Skill"), ("STRID_GuildDessertShopSwearWindow_BackButtonLabel", "Back"),
+	("STRID_GuildSkillLevelUp_LearnButtonLabel", "Raise"), ("STRID_GuildSkillLevelUp_SkillDetailLabel", "Cost to raise"),
+	("STRID_RESULT_GuildSkillLevelUp_SkillDetailLabel", " guild points\n"), ("STRID_GuildSkillLevelUp_FromOkWindowText", "Raise a Guild Skill"),
+	("STRID_GuildSkillLevelUp_Success", "The guild skill was raised."), ("STRID_GuildSkillLevelUp_Faild", "The guild skill could not be raised."),
+	("STRID_GuildSkillLevelUp_Question", "Confirm"), ("STRID_GuildSkillLevelUp_QuestionComment", "Raise {0}?\n"),
+	("STRID_GuildSkillLevelUp_QuestionComment2", "Guild points are used."), ("STRID_GuildSkillLevelUp_NoSkillPointComment", "The guild has too few points."),
+	# issue 67 (job 17): the guild menu's status button, the member list's character number (the number
+	# follows), the level-up information (title, its two captions, the level, the failure), the status's
+	# style slots (days left, a free slot, the guild level that opens one: STBL_GUILD_003 and the three
+	# after it, as the slots count on, declared in TableData), the guardian hire's close and the guardian delivery's window
+	# (title, description, its experience caption, the hire's and facility's captions, the deliver button)
+	# and its refusals
+	("m_14990", "Status"), ("STRING_TABLE_GUILD_CHARACTOR_NO", "No. "),
+	("930", "Guild Level Up"), ("931", "Raise the guild's level with the experience it has gained."), ("932", "Guild Lv "),
+	("933", "Level-up Info"), ("934", "Close"), ("935", "Level Up"), ("936", "A higher level opens more style slots and skills."),
+	("953", "The guild could not level up."), ("STBL_GUILD_027", "{0} days left"), ("STBL_GUILD_003", "Free slot"),
+	("STBL_GUILD_004", "Opens at guild Lv 2"), ("STBL_GUILD_005", "Opens at guild Lv 3"), ("STBL_GUILD_006", "Opens at guild Lv 4"),
+	("INVALID_STRING_TABLE_NO", "Close"), ("4278", "Delivery"), ("4279", "Deliver the items the guardians need."),
+	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
+	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
 ]
 
 
