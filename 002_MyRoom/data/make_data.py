@@ -2152,6 +2152,14 @@ JOB_TEXTS = [
 	("INVALID_STRING_TABLE_NO", "Close"), ("4278", "Delivery"), ("4279", "Deliver the items the guardians need."),
 	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
 	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
+	# issue 72: the guild skills', level-up result's and guild windows' texts
+	# issue 72: the hair salon's and the pets' texts
+	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
+	# issue 73: the trade established window's and partner panel's texts
+	# issue 73: the trade menu's, readiness, result, item detail and stall texts
+	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
+	# issue 74: the PvP tournament's, rooms' and presets' texts
+	# issue 74: the download window's, WvW's, technical battle's and siege's texts
 ]
 
 
