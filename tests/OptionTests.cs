@@ -300,7 +300,7 @@ public class OptionTests
 					Assert.True(GameSystem.inst.soundConfig.isMuteBgm && GameSystem.inst.soundConfig.isMuteSe && GameSystem.inst.uiSoundConfig.isMuteUi && GameSystem.inst.voiceConfig.isMuteVoice);
 					foreach (string muted in new[] { "m_bgmOnOffButtonLabel", "m_seOnOffButtonLabel", "m_uiSeOnOffButtonLabel", "m_voiceOnOffButtonLabel" })
 					{
-						Assert.Equal(options.m_TextDict[48], Label(options.m_SoundCom, muted));
+						Assert.Equal("Off", Label(options.m_SoundCom, muted));
 					}
 					Assert.Equal(limit, GameSystem.inst.voiceConfig.voiceLimitType);
 					Assert.Equal(earshot, GameSystem.inst.voiceConfig.earshot);

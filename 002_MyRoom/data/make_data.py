@@ -2155,6 +2155,82 @@ JOB_TEXTS = [
 	# issue 72: the guild skills', level-up result's and guild windows' texts
 	# issue 72: the hair salon's and the pets' texts
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
+	# issue 72: the multi-post mail confirmation's title, captions, the guild post's address (all members) and
+	# its sent and failed notices; the notice mail list's title, back and empty row; a notice mail's captions,
+	# its attachment line (the item's name), received time, delete question and its results; the attached
+	# notice's caption, its receive questions (item, pet), their results and refusals
+	("STRING_TABLE_2531", "Send Mail"), ("STRING_TABLE_2495", "To"), ("STRING_TABLE_2496", "Subject"),
+	("STRING_TABLE_2500", "Message"), ("STRING_TABLE_2525", "All guild members"),
+	("STRING_TABLE_2501", "Mail Sent"), ("STRING_TABLE_2502", "Your mail was sent."),
+	("STRING_TABLE_2503", "Mail Not Sent"), ("STRING_TABLE_2504", "The mail could not be sent."),
+	("TABLE_MAIL_WINDOW_TITLE", "Notices"), ("Common_Back", "Back"), ("Mail_NoMail", "No mail."),
+	("TABLE_MAIL_WINDOW_ADDRESS", "From"), ("TABLE_MAIL_WINDOW_SUBJECT", "Subject"),
+	("TABLE_RES_PAGER_WINDOW_WITH_TARGET", "Attached: {0}"), ("TABLE_RES_PAGER_WINDOW_RECVTIME", "Received"),
+	("TABLE_GENERAL_WINDOW_KAKUNIN", "Confirm"), ("TABLE_GENERAL_WINDOW_DELETE_CTL", "Delete this mail?"),
+	("TABLE_DELETE_RES_TITLE", "Deleted"), ("TABLE_DELETE_RES_TEXT", "The mail was deleted."),
+	("TABLE_DELETE_RES_NG_TITLE", "Not Deleted"), ("TABLE_DELETE_RES_NG_TEXT", "The mail could not be deleted."),
+	("MAIL_WINDOW_ATTACH_TEXT", "Attachment"), ("MAIL_WINDOW_TITLE", "Receive Item"),
+	("MAIL_WINDOW_TEXT_REWARD", "Receive the attached item?"), ("MAIL_WINDOW_PET_TITLE", "Receive Pet"),
+	("MAIL_WINDOW_TEXT_PET_REWARD", "Receive the attached pet?"), ("MAIL_WINDOW_PET_REWARD_DONE_TITLE", "Received"),
+	("MAIL_WINDOW_PET_REWARD_DONE", "The attached pet was received."), ("MAIL_ALL_RECEIPT_BUTTON_WINDOW_TITLE", "Not Received"),
+	("MAIL_ALL_RECEIPT_GET_ERROR_HERO_EXEED", "You cannot hold any more pets."),
+	("MAIL_WINDOW_NO_RECEIPT_ITEMS", "The attachment could not be received."),
+	# issue 72: the web shop's coin button and its back question (its yes, the first button, leaves the
+	# shop; its no stays)
+	("CMN_VAL_MONEY", "Buy coins"), ("CMN_TXT_NOW_LOADING", "Leave the Shop"),
+	("CMN_MSG_PROGRESS", "Go back to the game? Purchases in progress are finished first."),
+	("CMN_VAL_CANCEL", "Leave"), ("CMN_VAL_OK", "Stay"),
+	# issue 72: the option windows' texts (OptionWindowManager): the menu's title, each settings window's
+	# title, the graphics' captions (characters, distance, names, quality), the controls' captions, battle
+	# styles with their descriptions and camera type ("Type " and its number), the chat's and mini-map's
+	# captions, the default settings' question, the sound's on and off and the shown-or-hidden choices
+	("OPTION_WINDOW_TITLE", "Options"), ("OPTION_WINDOW_GRAPHIC_SET_TITLE", "Graphics Settings"),
+	("OPTION_WINDOW_SOUND_SET_TITLE", "Sound Settings"), ("OPTION_WINDOW_CTRL_SET_TITLE", "Control Settings"),
+	("OPTION_WINDOW_CHAT_SET_TITLE", "Chat Settings"), ("OPTION_WINDOW_MINIMAP_SET_TITLE", "Mini-map Settings"),
+	("WINDOW_OPT_DISP_PERSON", "Characters shown"), ("WINDOW_OPT_DISP_DISTANCE", "Draw distance"),
+	("WINDOW_OPT_DISP_NAME", "Names"), ("OPTION_WINDOW_QUALITY_ITEM_NAME", "Quality"),
+	("WINDOW_OPT_CONTROL_BATTLE_STYLE", "Battle style"), ("WINDOW_OPT_CONTROL_CAM_ROTATE", "Camera rotation"),
+	("WINDOW_OPT_CONTROL_CAM_TYPE", "Camera type"), ("WINDOW_OPT_CONTROL_PAD_SIZE_TYPE", "Pad size"),
+	("WINDOW_OPT_CONTROL_SIZE_TYPE", "Size"), ("WINDOW_OPT_CONTROL_BATLE_STYLE_SUPPORT", "Assist"),
+	("WINDOW_OPT_CONTROL_SUPPORT_DESC", "Your attacks turn to the nearest enemy."),
+	("WINDOW_OPT_CONTROL_BATLE_STYLE_FREE", "Free"), ("WINDOW_OPT_CONTROL_FREE_DESC", "Your attacks go the way you face."),
+	("WINDOW_OPT_CONTROL_TYPE", "Type "), ("WINDOW_OPT_CHAT_DISP_NUM", "Lines shown"), ("WINDOW_OPT_CHAT_ALPHA", "Transparency"),
+	("WINDOW_OPT_CHAT_CHAT_TYPE", "Chat type"), ("WINDOW_OPT_CHAT_INPUT", "Input"), ("WINDOW_OPT_CHAT_FIXED", "Fixed phrases"),
+	("OPTION_WINDOW_MINIMAP_NON_INDICATION", "Hidden"), ("WINDOW_OPT_MINIMAP_M_DISP", "Mini-map"),
+	("WINDOW_OPT_MINIMAP_M_SCALE", "Scale"), ("WINDOW_OPT_MINIMAP_M_ALPHA", "Transparency"),
+	("WINDOW_OPT_DEFALT_CONFIRM_TITLE", "Default Settings"), ("OPTION_WINDOW_DEFALUT_CONFIRM_MSG", "Return every setting to its default?"),
+	("OPTION_WINDOW_ON", "On"), ("OPTION_WINDOW_OFF", "Off"), ("OPTION_WINDOW_NONE", "None"), ("OPTION_WINDOW_EFFECT", "Effects"),
+	("ALL_DISP", "Show all"), ("NON_DISP", "Hide all"), ("PARTY_ONLY", "Party only"),
+	# issue 72: the collection book's title, category, visibility and total registered captions
+	("ST_COMMON_DATA3672", "Collection Book"), ("ST_MENU199", "Category"), ("ST_COMMON_DATA3673", "Visibility"),
+	("ST_COMMON_DATA3671", "Registered"),
+	# issue 72: the monster book's menu (title, its three filters, close), the field and element choices
+	# (titles, back, an element's bar: its name), the race choice's title, the monster list's captions and
+	# its left title (the element's name), a monster's bar (an unknown monster's name, its element and race)
+	# and its drop list's armour and level marks, and the elements' names (CommonUtil)
+	("UI_BROWSE_TITLE_DEVELOPMENT", "Monster Book"), ("UI_INK_FIELD_BUTTON", "By field"), ("UI_INK_RACE_BUTTON", "By race"),
+	("UI_INK_ELEMENT_BUTTON", "By element"), ("UI_INK_COMMON_CLOSE", "Close"), ("UI_INK_TITLE_FIELD", "Choose a Field"),
+	("UI_INK_TITLE_ELEMENT", "Choose an Element"), ("UI_INK_COMMON_BACK", "Back"), ("UI_INK_ELEMENT", "{0}"),
+	("MOB_RACE_SECET_WINDOW", "Choose a Race"), ("MOB_TEXT_REGISTER_MONSTER_COUNT", "Monsters found"),
+	("MOB_TEXT_DROP_EQUIP_LIST", "Drops"), ("MOB_BOOK_LIST_ELEMENT", "{0} Monsters"), ("ERROR_ID", "???"),
+	("MOB_MOB_ATTRIBUTE_FORMAT", "{0} / {1}"), ("MOB_TEXT_ITEM_ARMOUR", " (armour)"), ("MOB_TEXT_ITEM_LV", " +"),
+	("3451", "Neutral"), ("3452", "Wind"), ("3453", "Dark"), ("3454", "Earth"), ("3455", "Water"), ("3456", "Fire"), ("3457", "Thunder"),
+	# issue 72: the login bonus's title and its daily and total messages
+	("SYS_LOGIN_BONUS_TITLE", "Login Bonus"), ("SYS_LOGIN_MESSAGE", "Log in every day to receive a reward."),
+	("SYS_LOGIN_TOTAL_MESSAGE", "Rewards for the days you have logged in."),
+	("SYS_LOGIN_TOTAL_DETAIL_MESSAGE", "The more days you log in, the more rewards you receive."),
+	# issue 72: the reincarnation confirmation's title, description, conditions' caption and OK
+	("INFO_WINDOW_REINCARNATION_INFO_TITLE", "Reincarnation"),
+	("INFO_WINDOW_REINCARNATION_INFO", "Reincarnate to start again from level 1 with a bonus skill."),
+	("INFO_WINDOW_REINCARNATION_TRIGGER", "Conditions"), ("INFO_WINDOW_REINCARNATION_OK_BUTTON", "Reincarnate"),
+	# issue 72: the skill learn window's title, buttons, job experience captions, its cost (the skill points,
+	# the job experience), its refusals, question (the skill's name and level follow the first line) and results
+	("ST_0000146", "Learn Skill"), ("ST_0000147", "Learn"), ("ST_0000001", "Back"), ("ST_0000126", "Job EXP needed"),
+	("ST_0000142", "Job EXP held"), ("ST_0000118", "SP {0}"), ("ST_0000121", "Job EXP {0}"),
+	("ST_0000133", "The required skill has not been learned."), ("ST_0000134", "Your level is too low."),
+	("ST_0000135", "The required skill's level is too low."), ("ST_0000136", "Learn Skill"),
+	("ST_0000137", "Learn this skill?\n"), ("ST_0000141", "{0} Lv {1}"),
+	("ST_0000140", "The skill could not be learned."), ("ST_0000139", "The skill was learned."),
 	# issue 73: the trade established window's and partner panel's texts
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
