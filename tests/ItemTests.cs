@@ -1619,6 +1619,8 @@ public class ItemTests
 	/// lists the trade anew, which its close button closes. Opened again, its send view's state bar
 	/// opens a new trade's window, whose cancel closes it; opened again, an item picked from the bag by
 	/// its first item bar, a friend picked by its address button and a sum typed are sent as a new trade.
+	/// Answered by its partner, its state bar opens the trade established, which shows each side's
+	/// items; its decide, confirmed, sends the exchange of the two.
 	/// </summary>
 	[Fact]
 	public void TradeMenuShowsATradeReceivedWithItsPartnerAndItems()
@@ -1627,7 +1629,7 @@ public class ItemTests
 		{
 			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
 			// then one from player 8; no other list holds any.
-			long refused = 0;
+			var exchanges = new List<(long, long)>();
 			var sent = new List<(long, int, int, long, int, long)>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
 			{
@@ -1635,22 +1637,27 @@ public class ItemTests
 				return (output) =>
 				{
 					// (once replied to, the player's reply, 603, answers Mira's trade)
-					var offers = type == TradeListRequest.ListType.FOR_ME ? (refused == 0 ? new[] { (601L, 7, 0L) } : new[] { (602L, 8, 0L) })
-						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 0 ? new[] { (603L, 1, 602L) } : new (long, int, long)[0];
+					// (once the trade to Ann is sent, it is the player's own, 650, which Ann's reply, 651, answers)
+					var offers = type == TradeListRequest.ListType.FOR_ME ? (exchanges.Count == 0 ? new[] { (601L, 7, 0L) } : new[] { (602L, 8, 0L) })
+						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 1 ? new[] { (651L, 61, 650L) }
+						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 0 ? new[] { (603L, 1, 602L) }
+						: type == TradeListRequest.ListType.OWN && sent.Count > 1 ? new[] { (650L, 1, 0L) } : new (long, int, long)[0];
 					output.WriteByte((byte)offers.Length);
 					foreach (var (no, owner, answered) in offers)
 					{
+						// (the own trade offers Ann what was sent: three silk cloths and 300 G)
+						bool own = no == 650L;
 						output.WriteLongLong(no);
 						output.WriteLongLong(0L);
 						output.WriteLongLong(answered);
 						output.WriteInt(owner);
-						output.WriteInt(1);
-						output.WriteInt(100);
+						output.WriteInt(own ? 61 : 1);
+						output.WriteInt(own ? 300 : 100);
 						output.WriteInt(5);
 						output.WriteByte(1);
-						output.WriteLongLong(801L);
-						output.WriteInt(6001);
-						output.WriteShort(2);
+						output.WriteLongLong(own ? 802L : 801L);
+						output.WriteInt(own ? 6012 : 6001);
+						output.WriteShort(own ? 3 : 2);
 						output.WriteBool(false);
 						output.WriteBool(false);
 						output.WriteBool(false);
@@ -1658,14 +1665,13 @@ public class ItemTests
 					output.WriteBool(false);
 				};
 			});
-			// A refusal names the trade twice.
+			// An exchange names the player's trade and the one taken (a refusal names the trade twice).
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_EXCHANGE, (BinaryInputStream request) =>
 			{
-				refused = request.ReadLongLong();
-				Assert.Equal(refused, request.ReadLongLong());
+				exchanges.Add((request.ReadLongLong(), request.ReadLongLong()));
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			ShopTests.AnswerProfile(session.Server, (character) => character == 7 ? "Rook" : "Mira");
+			ShopTests.AnswerProfile(session.Server, (character) => character == 7 ? "Rook" : character == 61 ? "Ann" : "Mira");
 			// The player's friend Ann (player 61) and money; a trade sent names its partner, money and items.
 			session.Server.Answer(PacketType.PACKET_TYPE_FRIENDINFO, (output) =>
 			{
@@ -1719,7 +1725,7 @@ public class ItemTests
 				FieldSession.Press("hidden3542977709");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
-				Assert.Equal(601L, refused);
+				Assert.Equal((601L, 601L), exchanges[0]);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
 					&& label("NameLabel").text == "Mira", 2000, 5));
 				// The send button shows the send view in place of the receive view, the receive button the list again.
@@ -1817,6 +1823,25 @@ public class ItemTests
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				Assert.Equal((0L, 61, 300, 802L, 3, 0L), sent[1]);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeContentSelectWindow>() == null, 2000, 5));
+				// Answered by Ann (two wolf fangs and 100 G), the send view's state bar opens the trade established:
+				// the three silk cloths offered and, by Ann's name, her two fangs and 95 G (less commission); its
+				// decide, confirmed, sends the exchange of trade 650 for 651, whose result shows.
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("NameLabel")?.GetComponent<UILabel>().text == "Ann", 2000, 5));
+				FieldSession.Press("hidden3041794438");
+				TradeEstablishedWindow established = null;
+				TradePartnerContentWindow answer = null;
+				Func<MonoBehaviour, TradeItemBar> first = (window) => window.GetComponentsInChildren<TradeItemBar>()[0];
+				Assert.True(EngineLoop.StepUntil(() => (established = UnityEngine.Object.FindObjectOfType<TradeEstablishedWindow>()) != null
+					&& (answer = UnityEngine.Object.FindObjectOfType<TradePartnerContentWindow>()) != null && first(answer).Bag != null, 2000, 5));
+				Assert.Equal((802L, 3), (first(established).Bag.Value.itemUniqueNo, first(established).Bag.Value.itemCount));
+				Assert.Equal("Silk Cloth", first(established).transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
+				Assert.Equal((801L, 2), (first(answer).Bag.Value.itemUniqueNo, first(answer).Bag.Value.itemCount));
+				Assert.Equal("Ann", answer.transform.Find("AddressLabel").GetComponent<UILabel>().text);
+				Assert.Equal("[ffffff]95G", answer.transform.Find("SumLabel").GetComponent<UILabel>().text);
+				FieldSession.Press("hidden425458979");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => exchanges[^1] == (650L, 651L), 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeResultWindow>() != null, 2000, 5));
 			}
 		}
 	}

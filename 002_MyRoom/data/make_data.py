@@ -2156,6 +2156,22 @@ JOB_TEXTS = [
 	# issue 72: the hair salon's and the pets' texts
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts
+	# the trade established (a sent trade answered): its title, withdraw button (also the title of a
+	# received trade's withdrawal), captions, the partner panel's title and the exchange's confirmation,
+	# result (the items received follow) and refusals; the withdrawal's confirmation, result (the items
+	# returned follow) and refusals; the partner panel's player number ("({0}.{1})": this text, then the
+	# number), its items' and money's captions
+	("TradeEstablishedTitle", "Trade Answered"), ("TradeInterruption", "Withdraw"), ("TradeItem", "Items"), ("TradeSum", "Money"),
+	("TradeExchangeTitle", "Exchange"), ("TradeExchangeConfirm", "Exchange your offer for this reply?"),
+	("TradeExchangeSuccessTitle", "Trade Complete"), ("TradeExchangeResult", "You received:"),
+	("TradeExchangeSentToGarage", "Your bag was full, so the items went to storage."),
+	("TradeExchangeErrorTitle", "Exchange Failed"), ("TradeExchangeFailed", "The exchange could not be made."),
+	("TradeGarageFull", "Your bag and storage are full."), ("TradeExpired", "The trade has expired."),
+	("TradeBlockedAccount", "This account cannot trade."), ("TradeInterruptionTitle", "Withdraw Trade"),
+	("TradeInterruptionConfirm", "Withdraw this trade? Your items and money come back to you."),
+	("TradeInterruptionResult", "Returned to you:"), ("TradeInterruptionSentToGarage", "Your bag was full, so the items went to storage."),
+	("TradeInterruptionErrorTitle", "Withdrawal Failed"), ("TradeInterruptionFailed", "The trade could not be withdrawn."),
+	("PLAYER_ID", "No"), ("TITLE_TRADE_GET_ITEM", "Items offered"), ("COIN", "Money"),
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
 	# issue 74: the PvP tournament's, rooms' and presets' texts
