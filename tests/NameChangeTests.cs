@@ -8,7 +8,8 @@ public class NameChangeTests
 {
 	// Job 4: the name change item renames the character in the field. The item's use button in the
 	// bag's detail (ItemDetailWindow) starts CharacterNameChange: the server says a change is allowed, the
-	// player types the new name, applies it on the confirmation and closes the notice; the server
+	// player types the new name, applies it on the confirmation (which tells the days, 30 by default,
+	// before the name can be changed again) and closes the notice; the server
 	// keeps the name sent, and the player in the field and the held character list show it.
 	[Fact]
 	public void NameChangeItemRenamesTheCharacterInTheFieldAndTheList()
@@ -21,7 +22,8 @@ public class NameChangeTests
 		// The bag's name ticket, used.
 		ItemTests.UseFromBag(field, 6004);
 		CharacterTests.Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
-		CharacterTests.Tap<NameChangeConfirmWindow>("Button_OK");
+		CharacterTests.Tap<NameChangeConfirmWindow>("Button_OK", window => Assert.Equal("Change the name? The item is used up, and the name cannot be changed again for 30 days.",
+			window.transform.Find("_infoTextLabel").GetComponent<UILabel>().text));
 		CharacterTests.Tap<OKWindow>("ComfirmationButton");
 		Assert.True(EngineLoop.StepUntil(() => field.Server.Account.Find(aki.no).name == "Ren", 2000, 5));
 		Assert.True(EngineLoop.StepUntil(() => controller.fieldPlayer.playerName == "Ren", 2000, 5));

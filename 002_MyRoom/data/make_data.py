@@ -1650,7 +1650,7 @@ JOB_TEXTS = [
 	("SERVERSEARCH_5557", "New name"), ("SERVERSEARCH_5558", "Cancel"), ("SERVERSEARCH_5559", "OK"),
 	("SERVERSEARCH_5560", "The name can be changed again in {0} day(s)."),
 	("SERVERSEARCH_5561", "The name could not be changed."),
-	("SERVERSEARCH_5564", "Change the name? The item is used up. (Items held: {0})"),
+	("SERVERSEARCH_5564", "Change the name? The item is used up, and the name cannot be changed again for {0} days."),
 	("SERVERSEARCH_5565", "Change"), ("SERVERSEARCH_5566", "Cancel"),
 	("SERVERSEARCH_5567", "Enter a name."), ("SERVERSEARCH_5568", "The name cannot be changed to that name now."),
 	("SERVERSEARCH_5569", "The name was changed."),
@@ -2160,6 +2160,51 @@ JOB_TEXTS = [
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
 	# issue 74: the PvP tournament's, rooms' and presets' texts
 	# issue 74: the download window's, WvW's, technical battle's and siege's texts
+	# the download window's title, caution and steps (ResourceDownloadWindow) and its failure dialog
+	# (ResourceDownload)
+	("TITLE_DOWNLOAD", "Download"), ("TEXT_DOWNLOAD_CAUTION", "Keep the game open until the download ends."),
+	("TEXT_DOWNLOAD_PREV_LOAD", "Getting ready..."), ("TEXT_DOWNLOAD_CHECK_PATH", "Checking the files..."),
+	("TEXT_DOWNLOAD_START", "Downloading..."), ("DownloadAbort", "Download Stopped"),
+	("DownloadInterruption", "The download was interrupted."),
+	# the WvW cannon's build menu (WvWBuildWeaponMenu) and the seat's boarding question (InstallationWeaponExec)
+	("UI_WEAPON_SELECT_CATEGORY", "Weapons"), ("UI_WEAPON_SELECT_CATEGORY_DESCRIPTION", "Weapon Details"),
+	("UI_WEAPON_SELECT_POSSESSION_CRYSTAL", "Crystals held"), ("UI_COMMON_BU_DETAIL", "Details"), ("UI_BU_PREVIEW", "Preview"),
+	("UI_MAIN_GAMEEND_NO", "Close"), ("UI_WEAPON_SELECT_BUTTON", "Build"),
+	("UI_GAME_ATTENTIONS", "Board the Weapon"), ("UI_GAME_BOARDING_CONFIRMED", "Board this weapon?"),
+	# the WvW preparer's window (WvWPrepareWindow: its title, step list and close; PrepareWindow2: its
+	# steps' titles, buttons and descriptions, the crystals held, the confirmation's warning and go button)
+	("UI_WVW_TITLE_LAST", "World Battle"), ("CMNU_FREECHAT_CLOSE", "Close"),
+	("UI_WVW_PREPARE_1_TEAM", "Check the Character"), ("UI_WVW_PREPARE_2_BGCOPY", "Items to Take"), ("UI_WVw_PREPARE_3_COPY", "Force"),
+	("WvwCharaCopyPrepare1Title", "Check the Character"), ("WvwCharaCopyPrepare1ConfirmButton", "Status"),
+	("WvwCharaCopyPrepare1DescText", "Your character goes to the World Battle server as it is now. Check its status and equipment."),
+	("WvwCharaCopyPrepare2Title", "Items to Take"), ("WvwCharaCopyPrepare2DescText", "Choose the items to take to the World Battle server."),
+	("WvwCharaCopyPrepare3Title", "Force"), ("WvwCharaCopyPrepare3DescText1", "Your force in the World Battle is set when you enter."),
+	("WvwCharaCopyPrepare3DescText2", "Fight together with the players of your force."),
+	("WvwCharaCopyPrepare4NewCharacterLabel", "New Character"), ("WvwCharaCopyPrepareIchorAmount", "Crystals"),
+	("WvwCharaCopyPrepare4DescText", "A new character is made on the World Battle server from this one. Crystals can be bought here before you go."),
+	("WvwCharaCopyPrepareConfirmInfoLabel", "Confirm"), ("WvwCharaCopyPrepareConfirmTitle", "Confirm"),
+	("WvwCharaCopyPrepareConfirmMsg1Label", "Your character, the items chosen and your crystals go to the World Battle server."),
+	("WvwCharaCopyPrepareConfirmMsg2Label", "Enter the World Battle?"), ("WvwCharaCopyPrepareConfirmOkButton", "Enter"),
+	("WvwCharaCopyPrepareConfirmDescText", "Enter the World Battle with the choices made."),
+	# the WvW force status (ForceStatusWindow: its title, buttons, and its day's and total points)
+	("WVW_8F000", "Force Status"), ("WVW_8F010", "Force Status"), ("WVW_8F011", "Territory"), ("WVW_8F015", "Commands"),
+	("WVW_8F009", "Today"), ("WVW_8F316", "Total"), ("WVW_8F326", "Recent Log"), ("WVW_8F301", "Rank Info"), ("NO_111_button", "Close"),
+	# the technical battle's room list (TechBattleRoomSelectMenu: title, buttons, stamina and its recovery time)
+	("CONNECT_BATTLE_MENU_MENU_TITLE_RANK", "Technical Battle"), ("CONNECT_BATTLE_MENU_MENU_CREATE_RANK", "Create a Room"),
+	("CONNECT_BATTLE_MENU_MENU_BATTLE_COUNT_RANK", "Ranking"), ("TA_SCENE_TRY_RANK", "Ranking Rewards"),
+	("CONNECT_BATTLE_MENU_MENU_BACK_RANK", "Back"), ("DD_INFO_UPDATE", "Refresh"), ("DD_DUNGEON_DETAIL_004", "Next in "),
+	("DD_DUNGEON_DETAIL_003", "Recover"), ("DD_DUNGEON_LIST_TITLE", "Rooms"),
+	("CONNECT_BATTLE_MENU_VITALITY_POINT", "Stamina "), ("CONNECT_BATTLE_MENU_VITALITY_POINT2", "{0}"),
+	# the siege menu (SiegeMenuWindow: its title, next siege (year, month, day, start, end), rules, fort
+	# choice and fight button) and its move (SiegeMenuWindowManager: the destination list and question)
+	("SiegeMenu", "Siege"), ("SiegeConferenceTime", "Next siege"), ("SiegeConferenceTableOne", "{0}/{1}/{2} {3} to {4}"),
+	("SiegeConferenceNon", "No siege is set."), ("SiegeMyOccupy", "You can choose a fort that your alliance holds."),
+	("SiegeFightStart", "Fight"),
+	("SiegeRuleDescription", "Guilds join in alliances to take the forts. During the siege, choose a fort and fight for it; the alliance that holds it at the end keeps it."),
+	("BATTLE_MEMBER_LIST_TITLE", "Destination"), ("BATTLE_MEMBER_LIST_SELECT_MSG", "Move to {0}?"),
+	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
+	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
+	("DIALOG_CLOSE_SECTION", "Close"),
 ]
 
 
