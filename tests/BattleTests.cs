@@ -2777,10 +2777,18 @@ public class BattleTests
 			Assert.StartsWith("3", members.text);
 			Assert.EndsWith("4", members.text);
 			// Its members button (named by a hidden string) lists the team's members that the server
-			// gives (Kai alone), so its leader is offered the team search (opened and closed back);
-			// its close returns to the menu, whose close ends it.
+			// gives (Kai alone): Kai's bar asks for Kai's profile and shows it, whose back button returns
+			// to the team; its leader is offered the team search (opened and closed back); its close
+			// returns to the menu, whose close ends it.
 			FieldSession.Press("hidden1481259324");
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(Shown<OfficialPvTeamInfoWindow>().GetComponentsInChildren<PlayerInfoBar>(), bar => bar.MemberData.HasValue && bar.MemberData.Value.charName == "Kai"), 2000, 5));
+			PlayerInfoBar member = null;
+			Assert.True(EngineLoop.StepUntil(() => (member = Array.Find(Shown<OfficialPvTeamInfoWindow>().GetComponentsInChildren<PlayerInfoBar>(), bar => bar.MemberData.HasValue && bar.MemberData.Value.charName == "Kai")) != null, 2000, 5));
+			Taps.Press(member.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() != null && Shown<OfficialPvTeamInfoWindow>() == null, 2000, 5));
+			profile = Shown<OfficialPvProfileWindow>().transform;
+			Assert.True(EngineLoop.StepUntil(() => profile.Find("LeftTitleLabel").GetComponent<UILabel>().text == "Kai", 2000, 5));
+			FieldSession.Press("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvProfileWindow>() == null && Shown<OfficialPvTeamInfoWindow>() != null, 2000, 5));
 			FieldSession.Press("hidden1921000834");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OfficialPvTeamSearchWindow>() != null && Shown<OfficialPvTeamInfoWindow>() == null, 2000, 5));
 			FieldSession.Press("CloseButton");

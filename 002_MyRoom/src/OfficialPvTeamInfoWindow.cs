@@ -107,7 +107,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
 
 	private SearchButtonMode selectSearchMode;
 
-	private readonly string SELECT_METHOD_NAME = Module.gxp<string>(4219125010u);
+	private readonly string SELECT_METHOD_NAME = nameof(SelectExec);
 
 	private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(445f, -15f, -1f);
 
