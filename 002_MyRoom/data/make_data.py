@@ -2159,6 +2159,24 @@ JOB_TEXTS = [
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
 	# issue 74: the PvP tournament's, rooms' and presets' texts
+	# the tournament menu's title (OfficialPvMenu); the team window's titles (its members' tab's too)
+	# and captions, and its recruit tab's list of applicants (OfficialPvTeamInfoWindow); a member's
+	# profile's captions and its inspection kept private (OfficialPvProfileWindow)
+	("IDS_QUESTION_2009_000", "Tournament"), ("OPPev_Title_StatusLeft", "Team"), ("OPPev_Title_StatusReft", "Team Status"),
+	("OPPev_Title_2", "Team Members"), ("OPPev_Title_T_0", "Leader"), ("OPPev_Title_T_1", "Points"), ("OPPev_Title_T_2", "Rank"),
+	("OPPev_Ment_App_List", "Players who applied to join"),
+	("Base689", "ID"), ("Base665", "Job"), ("Base666", "Guild"), ("Base667", "Message"), ("Base668", "Profile"),
+	("Base3342", "Inspection"), ("Base3343", "Private"),
+	# the PvP room detail's title ({0}: the room's name), rule ({0}: its name), time left (the hours,
+	# minutes and seconds follow) and level limit (the levels follow) (PvRoomDetailWindow); the room
+	# create's room name, a map's choice ({0}: the field's name), the spectators' switch
+	# (PvRoomCreateWindow) and the level limit (PvRoomCreateLimitLevel)
+	("PvRoomNameFormat", "Room: {0}"), ("PvRoomRuleFormat", "Rule: {0}"), ("PvRoomRemainTime", "Time left"),
+	("PvRoomLevelLimit", "Level limit"), ("ROOM_NAME_COMMENT", "Room name"), ("STR_POINTING_FIELD_MSG", "{0}"),
+	("STR_SPECTATORFLAG_POINT", "Spectators"), ("STR_POINTING_TRUE", "Allowed"), ("STR_POINTING_FALSE", "Not allowed"),
+	("S_2069", "Level limit"),
+	# the PvP preset's question after a preset is chosen (PvPPresetManager)
+	("PVP_PRESET_Want_Title", "Use Preset"), ("PVP_PRESET_Want_Detail", "Go to the battle with the chosen preset?"),
 	# issue 74: the download window's, WvW's, technical battle's and siege's texts
 ]
 
