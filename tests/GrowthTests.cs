@@ -988,9 +988,9 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; the other
-	/// hair type (1000 money) chosen and confirmed with OK, the money held, is sent to the server,
-	/// and after its reply the character has that hair; a money short of it leaves the OK off, and
-	/// its tap sends nothing.
+	/// hair type (1000 money) and, its category chosen by the category list, the other hair colour,
+	/// confirmed with OK, the money held, are sent to the server, and after its reply the character
+	/// has them; a money short of it leaves the OK off, and its tap sends nothing.
 	/// </summary>
 	[Fact]
 	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
@@ -998,11 +998,11 @@ public class GrowthTests
 		foreach (int money in new[] { 1000, 999 })
 		using (var session = new MenuSession())
 		{
-			int asked = 0, face = 0;
+			int asked = 0, face = 0, colour = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 			{
 				request.ReadByte();
-				request.ReadByte();
+				colour = request.ReadByte();
 				request.ReadByte();
 				face = request.ReadShort();
 				request.ReadBool();
@@ -1027,16 +1027,30 @@ public class GrowthTests
 				Assert.Equal(0, asked);
 				continue;
 			}
+			// The category button opens the list (its bars hidden till then), whose hair colour bar shows
+			// that category's bars and closes the list; the other colour's bar tapped.
+			HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
+			Assert.Empty(menu.GetComponentsInChildren<CategoryBar>());
+			FieldSession.Press(Module.gxn<string>(1782629436u));
+			CategoryBar[] bars = menu.GetComponentsInChildren<CategoryBar>();
+			Assert.Equal(new[] { "Hair Type", "Hair Color", "Face", "Skin Color" }, Array.ConvertAll(bars, (bar) => bar.CategoryName));
+			Taps.Press(bars[1].gameObject);
+			Assert.Equal("Hair Color", Label(menu, "m_SalonCategoryButtonLabel"));
+			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<CategoryBar>().Length == 0, 200, 5));
+			Taps.Press(Array.Find(menu.GetComponentsInChildren<HairSalonBar>(), (bar) => bar.SalonElement.ID == 1).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
 			// The menu's OK button, which the choice made has switched on.
 			FieldSession.Press(Module.gxo<string>(3289292817u));
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 			// After the reply the salon asks whether to go on.
 			Assert.True(EngineLoop.StepUntil(() => asked == 1 && UnityEngine.Object.FindObjectOfType<YesNoWindow>() is YesNoWindow next && next.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal(-1, face);
+			Assert.Equal(1, colour);
 
 			// Hair type 1 of the shipped character making's parts, whose model is the shipped part1.
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
+			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_color_id_org);
 			// Leaving closes the salon.
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/soundVolume/Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));

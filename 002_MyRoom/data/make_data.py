@@ -2154,6 +2154,27 @@ JOB_TEXTS = [
 	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
 	# issue 72: the guild skills', level-up result's and guild windows' texts
 	# issue 72: the hair salon's and the pets' texts
+	# issue 72 (job 26): the hair salon's first-visit notice; its menu's message, buttons (the head's
+	# names what its tap does), money captions, category names and the confirmations of its cancel,
+	# reset, change (its title the OK's label), result and stone; the price bars' captions (two texts
+	# joined), unit and empty price; an item needed (held or short: its name and count); the stone
+	# receipt's title, text, count and its notice of nothing to receive
+	("HAIR_SALON", "Hair Salon"), ("HAIR_SALON_MSG", "Change your hair, hair color, face and skin color here."),
+	("HAIR_MENU_MSG_LABEL", "Choose a new look."), ("HAIR_MENU_HEAD_ON_LABEL", "Hide Headgear"), ("HAIR_MENU_HEAD_OFF_LABEL", "Show Headgear"),
+	("HAIR_MENU_RESET_BUTTOM_LABEL", "Reset"), ("HAIR_MENU_OK_BUTTON_LABEL", "Change"), ("HAIR_MENU_MATERIALS_BUY_LABEL", "Use a Makeup Stone"),
+	("HAIR_MENU_HAVE_MONEY_LABEL", "Money held"), ("HAIR_MENU_SUM_MONEY_LABEL", "Total"),
+	("HAIR_MENU_HAIR_TYPE_BUTTON_LABEL", "Hair Type"), ("HAIR_MENU_HAIR_COLOR_BUTTON_LABEL", "Hair Color"),
+	("HAIR_MENU_FACE_TYPE_BUTTON_LABEL", "Face"), ("HAIR_MENU_SKIN_COLOR_BUTTON_LABEL", "Skin Color"),
+	("YES", "Yes"), ("HAIR_MENU_QUESTION_TEXT_LABEL", "Leave without changing your look?"), ("HAIR_SALON_RESET_TEXT", "Undo your choices?"),
+	("HAIR_MENU_BUY_MESSAGE_LABEL", "Change to this look?"), ("HAIR_MENU_CHANGED_MESSAGE_LABEL", "Your look has changed. Go on styling?"),
+	("HAIR_MENU_CONTINUE_BUTTON_LABEL", "Go On"), ("HAIR_MENU_EXIT_BUTTON_LABEL", "Leave"), ("HAIR_SALON_MODIFY_ERROR", "Your look could not be changed."),
+	("HAIR_MENU_BUY_WITHOUT_ITEM_MESSAGE_LABEL", "Change your look with this item instead of money?"),
+	("HAIRSALON_MENU_PRICE", "Price"), ("HAIRSALON_MENU_HAIR", "Hair"), ("HAIRSALON_MENU_TYPE3", " Type"), ("HAIRSALON_MENU_COLOR", " Color"),
+	("HAIRSALON_MENU_NEWSKINCOLOR1", "Skin"), ("HAIRSALON_MENU_NEWSKINCOLOR2", " Color"), ("HAIRSALON_MENU_FACETYPE", "Face"),
+	("HAIRSALON_MENU_TYPE", " Type"), ("HAIRSALON_MENU_PRICEUNIT", " G"), ("HAIRSALON_MENU_PRICE_NA", "-"),
+	("Which_2", "Uses {0}"), ("Which_1", "Not enough {0}"),
+	("1684", "Makeup Stone"), ("3644", "Receive the item bought from your mail."), ("2648", "x{0}"),
+	("1187", "Notice"), ("3645", "There is no item to receive."),
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts

@@ -18,7 +18,7 @@ public class HairSalonMenu : UiPanelControl
 		ENUM_COUNT
 	}
 
-	private readonly string EVENT_METHOD_NAME = Module.gxm<string>(3410763014u);
+	private readonly string EVENT_METHOD_NAME = nameof(CategorySort);
 
 	private readonly string CATEGORY_BAR_RESOURCE = Module.gxn<string>(955893159u);
 
