@@ -685,8 +685,8 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
-	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel, it
-	/// closes to the field; offered again and taken through its status
+	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel or
+	/// by its status's, it closes to the field; offered again and taken through its status
 	/// and the confirmation, its draw is sent and the pet is received.
 	/// </summary>
 	[Fact]
@@ -700,15 +700,19 @@ public class GrowthTests
 				drawn = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			FieldSession.Visit("Pet Keeper");
-			FieldSession.Press("ComfirmationButton");
 			PetGiftWindow gift = null;
-			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null, 2000, 5));
-			// Its cancel ("No") declines the gift: the window closes and the field comes back.
-			Assert.Equal("No", Label(gift, "m_CancelButtonLabel"));
-			CharacterTests.Tap<PetGiftWindow>(PetStatusWindow.ACTION_CANCEL);
-			Assert.True(EngineLoop.StepUntil(() => gift == null, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			// Its cancel ("No"), and its status's own, decline the gift: the window closes and the field
+			// comes back.
+			foreach (string cancel in new[] { PetStatusWindow.ACTION_CANCEL, "m_StatusWindow/" + PetStatusWindow.ACTION_CANCEL })
+			{
+				FieldSession.Visit("Pet Keeper");
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null, 2000, 5));
+				Assert.Equal("No", Label(gift, "m_CancelButtonLabel"));
+				CharacterTests.Tap<PetGiftWindow>(cancel);
+				Assert.True(EngineLoop.StepUntil(() => gift == null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			}
 			Assert.Equal(0, drawn);
 			FieldSession.Visit("Pet Keeper");
 			FieldSession.Press("ComfirmationButton");
