@@ -673,7 +673,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			Assert.Equal("The pets were sold.", shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
 			// The pet window's close button (its label "Close") closes it and gives the HUD back.
 			FieldSession.Press("ComfirmationButton");
 			Assert.Equal("Close", Label(pets, "m_CloseButtonLabel"));
@@ -961,7 +961,7 @@ public class GrowthTests
 			// The result's OK brings back the pet window, which shows the fed pet's new level.
 			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
-				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
+				&& Label(pets, "m_RightTitleLabel").EndsWith(" Lv 2"), 200, 5));
 			// The food button again: the choice's cancel (its label "Cancel") brings back the pet window, nothing fed.
 			fed = 0L;
 			Assert.True(EngineLoop.StepUntil(() =>

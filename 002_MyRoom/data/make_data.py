@@ -2175,6 +2175,46 @@ JOB_TEXTS = [
 	("Which_2", "Uses {0}"), ("Which_1", "Not enough {0}"),
 	("1684", "Makeup Stone"), ("3644", "Receive the item bought from your mail."), ("2648", "x{0}"),
 	("1187", "Notice"), ("3645", "There is no item to receive."),
+	# issue 72 (job 25): the pet status window's mode buttons, the level after a pet's name and its
+	# bonuses' names; the pet sale's confirmation and its results; the synthesis and evolution menu,
+	# the synthesis's material menu (its sort names, the count chosen of the most, the experience
+	# left to the next level, a bar's refusals), its confirmation (a material's level and the line
+	# after it), result and its bars (a level and its progress, the bonuses' names); the evolution
+	# window, its result and failures
+	("STR_PET_PREVIEW", "Preview"), ("STR_PET_STATUS", "Status"), ("STR_LV", " Lv "),
+	("STR_PET_HP", "HP"), ("STR_PET_SP", "SP"), ("STR_PET_STR", "STR"), ("STR_PET_VIT", "VIT"),
+	("STR_PET_MEN", "MEN"), ("STR_PET_DEX", "DEX"), ("STR_PET_INT", "INT"),
+	("IDMSG_SELL", "Sell Pets"), ("ID_SELL_LIST", "Pets to sell"), ("IDSYSTEM_PET_SELL_PRICE", "Sale price"),
+	("ID_SELL_MSG", "Sell these pets?"), ("ID_SELL_ON", "Sell"), ("ID_SELL_CANSEL", "Cancel"),
+	("IDMSG_SUCCESS_TITLE", "Done"), ("ID_SELL_SUCCESS", "The pets were sold."), ("IDMSG_ERR", "Error"),
+	("ID_SELL_FAIL", "A locked pet cannot be sold."), ("IDMSG_GET_FAIL_MESSAGE", "The pets could not be sold."),
+	("ST_PUT_AWAY_SEARCH", "Pets"), ("PET_SYNTHESIS", "Synthesis"), ("PET_EVOLUTION", "Evolution"), ("CM_BACK", "Back"),
+	("ST_MATERIAL_SELECT", "Choose a Base Pet"), ("ST_SELECT_BACK", "Choose the pet that takes in the others."),
+	("ST_Select_or_pet", "Choose a Pet to Evolve"), ("ST_PET_EVOLUTION", "A pet at its top level can evolve."),
+	("CM_CANCEL", "Cancel"), ("ST_BASE_PET", "Make this pet the base?"),
+	("STERA_COMMON_NAME", "Name"), ("STERA_PET_DESC_LEVEL", "Level (high first)"), ("STERA_PET_ASC_LEVEL", "Level (low first)"),
+	("STERA_PET_DESC_RARE", "Rarity (high first)"), ("STERA_PET_ASC_RARE", "Rarity (low first)"),
+	("STERA_PETLIST", "Pets"), ("STERA_COMMON_SORTING", "Sort"), ("STERA_PET_FUSION_TITLE", "Synthesis"),
+	("STERA_PET_FUSION_WINDOW_BASEPET", "Base pet"), ("STERA_PET_FUSION_WINDOW_INSTALLPET", "Materials"),
+	("DISPLAY_SLASH", "{0}/{1}"), ("STERA_PET_FUSION_WINDOW__SCORE", "Experience"), ("STERA_PET_FUSION_WINDOW__COST", "Cost"),
+	("STERA_PET_FUSION_WINDOW__MONEY", "Money held"), ("STERA_PET_FUSION_WINDOW_DECISION", "Decide"), ("STERA_COMMON_CANCEL", "Cancel"),
+	("STERA_PET_FUSION_WINNDOW_STATUSDISPLAY", "Show status"), ("LABEL_ADD", "Add"), ("LABEL_REMOVE", "Remove"),
+	("DISPLAY_NUM", "Full"), ("DISPLAY_MAX", "Top level"), ("STERA_PET_FUSION_WINDOW__NOT_PET", "No pet can be a material."),
+	("STERA_SELECT_TARGET_PET", "Choose materials from your pets."), ("STRERA_PET_REST_NEXT_SCORE", "{0} to the next level"),
+	("PetSynthesisConfirmWindowTitle", "Pet Synthesis"), ("PetSynthesisButton", "Synthesize"), ("PetSynthesisConfirmWindowCostLabel", "Cost"),
+	("PetSynthesisConfirmWindowBaseLabel", "Base pet"), ("PetSynthesisConfirmWindowMaterialLabel", "Materials"),
+	("PetSynthesisConfirmWindowMessage", "Synthesize these pets? The materials are used up."), ("Lv", " Lv "), ("PetListSoufu", "\n"),
+	("PetSynthesisFailedTitle", "Synthesis Failed"), ("PetSynthesisFailedMessage2", "An error occurred."),
+	("PetSynthesisFailedMessage", "The pets could not be synthesized."),
+	("ID4000", "Great Success!"), ("ID3999", "Synthesis Complete"), ("ID10", "OK"), ("ST_3_0_1", "Lv {0} ({1}%)"),
+	("Pet_Study_Result_Hp_01", "HP"), ("Pet_Study_Result_Speed_01", "SP"), ("Pet_Study_Result_Attack_01", "STR"),
+	("Pet_Study_Result_Guard_01", "VIT"), ("Pet_Study_Result_Wisdom_01", "INT"), ("Pet_Study_Result_Mental_01", "MEN"),
+	("Pet_Study_Result_Magic_01", "DEX"),
+	("PET_EVO_02", "Pet Evolution"), ("PET_EVO_05", "Items needed"), ("PET_EVO_04", "Evolves into"), ("PET_EVO_06", "Cost"),
+	("PET_EVO_08", "Money held"), ("PET_EVO_09", "Evolved Pet"), ("PET_EVO_29", "Evolve"), ("PET_EVO_10", "This pet can evolve."),
+	("PET_EVO_11", "Not enough items to evolve."), ("PET_EVO_12", "Raise the pet to its top level to evolve it."),
+	("PET_EVO_31", "Your pet has evolved!"), ("PET_EVO_07", "Evolution Failed"), ("COMMON_NORMAL_ERROR", "An error occurred."),
+	("PET_EVO_28", "The pet could not evolve."),
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
