@@ -673,7 +673,7 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.ID_SELL_SUCCESS), shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
+			Assert.Equal("The pets were sold.", shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
 			// The pet window's close button (its label "Close") closes it and gives the HUD back.
 			FieldSession.Press("ComfirmationButton");
 			Assert.Equal("Close", Label(pets, "m_CloseButtonLabel"));
@@ -685,8 +685,8 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
-	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel, it
-	/// closes to the field; offered again and taken through its status
+	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel or
+	/// by its status's, it closes to the field; offered again and taken through its status
 	/// and the confirmation, its draw is sent and the pet is received.
 	/// </summary>
 	[Fact]
@@ -700,15 +700,19 @@ public class GrowthTests
 				drawn = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			FieldSession.Visit("Pet Keeper");
-			FieldSession.Press("ComfirmationButton");
 			PetGiftWindow gift = null;
-			Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null, 2000, 5));
-			// Its cancel ("No") declines the gift: the window closes and the field comes back.
-			Assert.Equal("No", Label(gift, "m_CancelButtonLabel"));
-			CharacterTests.Tap<PetGiftWindow>(PetStatusWindow.ACTION_CANCEL);
-			Assert.True(EngineLoop.StepUntil(() => gift == null, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			// Its cancel ("No"), and its status's own, decline the gift: the window closes and the field
+			// comes back.
+			foreach (string cancel in new[] { PetStatusWindow.ACTION_CANCEL, "m_StatusWindow/" + PetStatusWindow.ACTION_CANCEL })
+			{
+				FieldSession.Visit("Pet Keeper");
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => (gift = UnityEngine.Object.FindObjectOfType<PetGiftWindow>()) != null, 2000, 5));
+				Assert.Equal("No", Label(gift, "m_CancelButtonLabel"));
+				CharacterTests.Tap<PetGiftWindow>(cancel);
+				Assert.True(EngineLoop.StepUntil(() => gift == null, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			}
 			Assert.Equal(0, drawn);
 			FieldSession.Visit("Pet Keeper");
 			FieldSession.Press("ComfirmationButton");
@@ -957,7 +961,7 @@ public class GrowthTests
 			// The result's OK brings back the pet window, which shows the fed pet's new level.
 			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
-				&& Label(pets, "m_RightTitleLabel").EndsWith(StringTable.GetStringTable(StringTable.TableData.STR_LV) + 2), 200, 5));
+				&& Label(pets, "m_RightTitleLabel").EndsWith(" Lv 2"), 200, 5));
 			// The food button again: the choice's cancel (its label "Cancel") brings back the pet window, nothing fed.
 			fed = 0L;
 			Assert.True(EngineLoop.StepUntil(() =>
@@ -988,9 +992,9 @@ public class GrowthTests
 
 	/// <summary>
 	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; the other
-	/// hair type (1000 money) chosen and confirmed with OK, the money held, is sent to the server,
-	/// and after its reply the character has that hair; a money short of it leaves the OK off, and
-	/// its tap sends nothing.
+	/// hair type (1000 money) and, its category chosen by the category list, the other hair colour,
+	/// confirmed with OK, the money held, are sent to the server, and after its reply the character
+	/// has them; a money short of it leaves the OK off, and its tap sends nothing.
 	/// </summary>
 	[Fact]
 	public void HairSalonNpcChangesTheHairAndRefusesShortOfMoney()
@@ -998,11 +1002,11 @@ public class GrowthTests
 		foreach (int money in new[] { 1000, 999 })
 		using (var session = new MenuSession())
 		{
-			int asked = 0, face = 0;
+			int asked = 0, face = 0, colour = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_HAIR_SALON_MODIFY, (request) =>
 			{
 				request.ReadByte();
-				request.ReadByte();
+				colour = request.ReadByte();
 				request.ReadByte();
 				face = request.ReadShort();
 				request.ReadBool();
@@ -1027,16 +1031,30 @@ public class GrowthTests
 				Assert.Equal(0, asked);
 				continue;
 			}
+			// The category button opens the list (its bars hidden till then), whose hair colour bar shows
+			// that category's bars and closes the list; the other colour's bar tapped.
+			HairSalonMenu menu = UnityEngine.Object.FindObjectOfType<HairSalonMenu>();
+			Assert.Empty(menu.GetComponentsInChildren<CategoryBar>());
+			FieldSession.Press(Module.gxn<string>(1782629436u));
+			CategoryBar[] bars = menu.GetComponentsInChildren<CategoryBar>();
+			Assert.Equal(new[] { "Hair Type", "Hair Color", "Face", "Skin Color" }, Array.ConvertAll(bars, (bar) => bar.CategoryName));
+			Taps.Press(bars[1].gameObject);
+			Assert.Equal("Hair Color", Label(menu, "m_SalonCategoryButtonLabel"));
+			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<CategoryBar>().Length == 0, 200, 5));
+			Taps.Press(Array.Find(menu.GetComponentsInChildren<HairSalonBar>(), (bar) => bar.SalonElement.ID == 1).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist, 2000, 5));
 			// The menu's OK button, which the choice made has switched on.
 			FieldSession.Press(Module.gxo<string>(3289292817u));
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 			// After the reply the salon asks whether to go on.
 			Assert.True(EngineLoop.StepUntil(() => asked == 1 && UnityEngine.Object.FindObjectOfType<YesNoWindow>() is YesNoWindow next && next.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal(-1, face);
+			Assert.Equal(1, colour);
 
 			// Hair type 1 of the shipped character making's parts, whose model is the shipped part1.
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
+			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_color_id_org);
 			// Leaving closes the salon.
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/soundVolume/Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
