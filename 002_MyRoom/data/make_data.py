@@ -2157,6 +2157,31 @@ JOB_TEXTS = [
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
+	# the trade menu (title, send, received, courses and close buttons), its send view (title, the bar with
+	# no trade sent, the trades a day and those left today, a trade's step), the received list's title
+	# and an empty item bar
+	("TABLE_11045", "Trade"), ("TABLE_11046", "Send"), ("TABLE_11047", "Received"), ("TABLE_11048", "Courses"),
+	("TABLE_0", "Close"), ("3048", "Trades Sent"), ("3049", "Start a new trade"), ("3055", "You can send up to {0} trades a day."),
+	("3056", "Trades left today: {0}"), ("3058", "Step {0}"), ("TradeRequestListText", "Trades Received"), ("3067", "No item"),
+	# the readiness of a trade replied to (title, the partner's offer, withdraw, captions, the wait for the
+	# partner, the money's unit, the withdrawal's confirmation and result, the returned items' separator,
+	# the storage's notices) and an offered item's detail (title, detail and preview)
+	("TRADE_TITLE_APPLYING", "Trade in Progress"), ("READYNESS_EXCHANGE_WITH_YOU", "Offered to you"),
+	("READYNESS_INTERRRUPTION_EXCHANGE", "Withdraw"), ("TRADE_ITEM", "Items"), ("TRADE_MONEY", "Money"),
+	("READYNESS_TEXT", "{0} is deciding on your offer."), ("COMMON_MONEY", "G"),
+	("TRADE_INTERRIUPTED_FIRST_TITLE", "Withdraw from the Trade"), ("TRADE_INTERRIUPTED_CONFIRM_MESSAGE", "Withdraw from this trade? Your offer comes back to you."),
+	("TRADE_INTERRIUPTED_FIRST_MESSAGE", "You withdrew from the trade."), ("TRADE_MESSAGE_ITEM_SYMBOL", "\n"),
+	("READYNESS_INTERRUPTED_MESSAGE", "Your bag was full, so your items went to storage."),
+	("READYNESS_INTERRUPTED_ITEM_MESSAGE", "Your storage is full. Make room and try again."),
+	("BACK_DETAIL", "Item Detail"), ("DETAIL", "Detail"), ("RESULT", "Preview"),
+	# the stall: its listing limit's notice, a listing's notice (the item and count), the buy detail
+	# (title, seller, price, buy, cancel, detail, preview, no preview), the purchase's title and its
+	# refusals
+	("1772", "Listing limit"), ("1773", "You cannot list any more items."), ("1804", "Listed"), ("1805", "Listed {0} x{1}."),
+	("1892", "Buy an Item"), ("1893", "Seller"), ("1894", "Price"), ("1895", "Buy"), ("1896", "Cancel"),
+	("1904", "Detail"), ("1905", "Preview"), ("1906", "This item has no preview."), ("1897", "Purchased"),
+	("1899", "Purchase failed"), ("1900", "You do not have enough money."), ("1901", "This listing has ended."),
+	("1902", " Your bag is full."), ("1903", "This item is sold out."),
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
 	# issue 74: the PvP tournament's, rooms' and presets' texts
 	# issue 74: the download window's, WvW's, technical battle's and siege's texts
