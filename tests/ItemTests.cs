@@ -1626,7 +1626,7 @@ public class ItemTests
 		using (var session = new FieldSession())
 		{
 			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
-			// then one from player 8; no other list holds any.
+			// then one from player 8, until withdrawn from; no other list holds any.
 			long refused = 0;
 			var sent = new List<(long, int, int, long, int, long)>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
@@ -1635,7 +1635,7 @@ public class ItemTests
 				return (output) =>
 				{
 					// (once replied to, the player's reply, 603, answers Mira's trade)
-					var offers = type == TradeListRequest.ListType.FOR_ME ? (refused == 0 ? new[] { (601L, 7, 0L) } : new[] { (602L, 8, 0L) })
+					var offers = type == TradeListRequest.ListType.FOR_ME ? (refused == 0 ? new[] { (601L, 7, 0L) } : refused == 601 ? new[] { (602L, 8, 0L) } : new (long, int, long)[0])
 						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 0 ? new[] { (603L, 1, 602L) } : new (long, int, long)[0];
 					output.WriteByte((byte)offers.Length);
 					foreach (var (no, owner, answered) in offers)
@@ -1769,6 +1769,18 @@ public class ItemTests
 				Assert.Equal((602L, 0, 200, 802L, 3, 0L), sent[0]);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
 					&& label("StateLabel").text == "Step 3", 2000, 5));
+				// Tapped, its readiness shows the fangs it answers; withdrawn and confirmed, the trade is
+				// refused, and the result, listing what comes back, closed by its OK, the list is fetched
+				// again without it.
+				Taps.Press(bar.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeReadinessWindow>() is TradeReadinessWindow readiness
+					&& readiness.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 801L, 2000, 5));
+				FieldSession.Press("InterruptionButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("TradeItemLabel")?.GetComponent<UILabel>().text == "Wolf Fang×2\n100G", 2000, 5));
+				Assert.Equal(602L, refused);
+				FieldSession.Press("hidden2237303176");
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradeStateBar>() == null, 2000, 5));
 				FieldSession.Press("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 				// Opened again from the stall, it shows the send view, whose state bar (no trade sent yet) opens a new trade's window.

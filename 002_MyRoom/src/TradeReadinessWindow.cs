@@ -20,7 +20,7 @@ public class TradeReadinessWindow : UiPanelControl
 
 	[SerializeField] private TradeItemBar[] selectItemBar;
 
-	readonly string SELECT_METHOD_NAME = $"{nameof(TradeReadinessWindow)}.{nameof(SelectExec)}";
+	readonly string SELECT_METHOD_NAME = nameof(SelectExec);
 
 	readonly private Color32 OFF_BUTTON_COLOR = new Color32(0x79, 0x79, 0x79, 0xFF);
 	/*================================================================*/

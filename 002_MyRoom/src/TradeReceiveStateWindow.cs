@@ -347,7 +347,7 @@ public class TradeReceiveStateWindow : MonoBehaviour {
                 parent.SetActive(false);
                 TradeReadinessWindow.Create((res) => {
                     parent.SetActive(true);
-                    if(res == GameConstants.WindowResult.YES) {
+                    if(res == GameConstants.WindowResult.OK) {
                         StartCoroutine(InfoUpdate());
                     }
                 }, tradeInfo, exchangeInfo, name, playerNo);
