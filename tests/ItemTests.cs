@@ -1713,6 +1713,12 @@ public class ItemTests
 				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
 				Assert.Equal(2, fangs.Bag.Value.itemCount);
+				// The fangs' bar tapped: their detail describes them (once the server has), and its back brings the reply back.
+				Taps.Press(fangs.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeItemDetailWindow>() is TradeItemDetailWindow detail && !reply.gameObject.activeSelf
+					&& detail.GetComponentInChildren<DispItemBarBase>().NameLabel.text != string.Empty, 2000, 5));
+				FieldSession.Press("BackPanel");
+				Assert.True(EngineLoop.StepUntil(() => reply.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeItemDetailWindow>() == null, 2000, 5));
 
 				// Refused and confirmed: the refusal names the trade, and its notice closed, the
 				// menu lists the next trade offered.

@@ -29,7 +29,7 @@ public class TradeReplyWindow : UiPanelControl
   private TradeListResponse.TradeDisplayInfo tradeInfo;
   private UIFocusableComponent m_FocusCom;
   private System.Action<GameConstants.WindowResult> result;
-  private readonly string SELECT_METHOD_NAME = Module.gxm<string>(3875827315u);
+  private readonly string SELECT_METHOD_NAME = nameof(SelectExec);
   private readonly Color32 OFF_BUTTON_COLOR = new Color32((byte)121, (byte)121, (byte)121, (byte)255);
 
   public static TradeReplyWindow Create(

@@ -660,6 +660,25 @@ namespace GameServer
 						output.WriteShort(0);
 					}));
 					break;
+				case PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN:
+					// AuctionItemDetailRequest: the item, its listing. ItemInfoWeaponResponsePacket, which
+					// the client reads for every item: that item (the client waits for its own), not
+					// upgraded, no attack, exp, element or slots, the balanced weapon type.
+					long detailItem = request.ReadLongLong();
+					frames.Add(Frame(type, (output) =>
+					{
+						output.WriteLongLong(detailItem);
+						for (int i = 0; i < 7; i++)
+						{
+							output.WriteInt(0);
+						}
+						output.WriteByte(0);
+						output.WriteInt(0);
+						output.WriteInt(0);
+						output.WriteByte(0);
+						output.WriteInt(0);
+					}));
+					break;
 				default:
 					frames.Add(Frame(type, resultFirst.GetOrAdd(type, ResultFirst)));
 					break;
