@@ -1769,6 +1769,7 @@ public class ItemTests
 				UIInput offered = Taps.Shown("SumInput").GetComponent<UIInput>();
 				offered.text = "200";
 				offered.Submit();
+				Assert.Equal("Commission [ffffff]10G", Taps.Shown("CommissionLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("ButtonNext");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");

@@ -330,6 +330,8 @@ def system_dat():
 		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
+		# the trade (issue 73): a sum's commission, one tier (prices up to the most money held) of 5%
+		[("readUtf8Len1", "値段別手数料率"), ("readUtf8Len2", "0"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", "5")],
 		# the shop's bulk sale (issue 58): the most money that a character may hold after a sale
 		[("readUtf8Len1", "CASH_SELBACK_POINT"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
