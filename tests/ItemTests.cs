@@ -1628,7 +1628,7 @@ public class ItemTests
 		using (var session = new FieldSession())
 		{
 			// The trades offered to the player: two wolf fangs for 100 from player 7, until refused, and
-			// then one from player 8; no other list holds any.
+			// then one from player 8, until withdrawn from; no other list holds any.
 			var exchanges = new List<(long, long)>();
 			var sent = new List<(long, int, int, long, int, long)>();
 			session.Server.Answer(PacketType.PACKET_TYPE_TRADE_DISPLAY_LIST, (BinaryInputStream request) =>
@@ -1638,7 +1638,7 @@ public class ItemTests
 				{
 					// (once replied to, the player's reply, 603, answers Mira's trade)
 					// (once the trade to Ann is sent, it is the player's own, 650, which Ann's reply, 651, answers)
-					var offers = type == TradeListRequest.ListType.FOR_ME ? (exchanges.Count == 0 ? new[] { (601L, 7, 0L) } : new[] { (602L, 8, 0L) })
+					var offers = type == TradeListRequest.ListType.FOR_ME ? (exchanges.Count == 0 ? new[] { (601L, 7, 0L) } : exchanges.Count == 1 ? new[] { (602L, 8, 0L) } : new (long, int, long)[0])
 						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 1 ? new[] { (651L, 61, 650L) }
 						: type == TradeListRequest.ListType.RESPONS_OF && sent.Count > 0 ? new[] { (603L, 1, 602L) }
 						: type == TradeListRequest.ListType.OWN && sent.Count > 1 ? new[] { (650L, 1, 0L) } : new (long, int, long)[0];
@@ -1719,6 +1719,12 @@ public class ItemTests
 				Assert.Equal("Wolf Fang", fangs.transform.Find("m_ItemNameLabel").GetComponent<UILabel>().text);
 				Assert.Equal(801L, fangs.Bag.Value.itemUniqueNo);
 				Assert.Equal(2, fangs.Bag.Value.itemCount);
+				// The fangs' bar tapped: their detail describes them (once the server has), and its back brings the reply back.
+				Taps.Press(fangs.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeItemDetailWindow>() is TradeItemDetailWindow detail && !reply.gameObject.activeSelf
+					&& detail.GetComponentInChildren<DispItemBarBase>().NameLabel.text != string.Empty, 2000, 5));
+				FieldSession.Press("BackPanel");
+				Assert.True(EngineLoop.StepUntil(() => reply.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<TradeItemDetailWindow>() == null, 2000, 5));
 
 				// Refused and confirmed: the refusal names the trade, and its notice closed, the
 				// menu lists the next trade offered.
@@ -1769,12 +1775,25 @@ public class ItemTests
 				UIInput offered = Taps.Shown("SumInput").GetComponent<UIInput>();
 				offered.text = "200";
 				offered.Submit();
+				Assert.Equal("Commission [ffffff]10G", Taps.Shown("CommissionLabel").GetComponent<UILabel>().text);
 				FieldSession.Press("ButtonNext");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				Assert.Equal((602L, 0, 200, 802L, 3, 0L), sent[0]);
 				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && (bar = UnityEngine.Object.FindObjectOfType<TradeStateBar>()) != null
 					&& label("StateLabel").text == "Step 3", 2000, 5));
+				// Tapped, its readiness shows the fangs it answers; withdrawn and confirmed, the trade is
+				// refused, and the result, listing what comes back, closed by its OK, the list is fetched
+				// again without it.
+				Taps.Press(bar.gameObject);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<TradeReadinessWindow>() is TradeReadinessWindow readiness
+					&& readiness.GetComponentsInChildren<TradeItemBar>()[0].Bag?.itemUniqueNo == 801L, 2000, 5));
+				FieldSession.Press("InterruptionButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => Taps.Shown("TradeItemLabel")?.GetComponent<UILabel>().text == "Wolf Fang×2\n100G", 2000, 5));
+				Assert.Equal((602L, 602L), exchanges[1]);
+				FieldSession.Press("hidden2237303176");
+				Assert.True(EngineLoop.StepUntil(() => menu.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<TradeStateBar>() == null, 2000, 5));
 				FieldSession.Press("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => menu == null, 2000, 5));
 				// Opened again from the stall, it shows the send view, whose state bar (no trade sent yet) opens a new trade's window.
