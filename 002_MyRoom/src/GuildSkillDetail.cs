@@ -254,7 +254,6 @@ public class GuildSkillDetail : UiPanelControl {
 		if (menu.GetGuildPoint () >= element.cost_point) {
 			CommonUtilBase.SetActiveRecursively(menu.gameObject, false);
 			WindowOnOff (false);
-			Disp (false);
 
 			yield return GuildManager.CreateYesNoWindowTask (new Action<bool> (in_flag => {
 				yes_no_flag = in_flag;
@@ -271,6 +270,7 @@ public class GuildSkillDetail : UiPanelControl {
 				// returns.
 				yield return new WaitForSeconds (0.55f);
 				CommonUtilBase.DeleteConnectDialog ();
+				Disp (false);
 
 				string title_msg = GetStringTable (TableData.GUILD_SKILL_LEARN_TITLE);
 				string result_msg;

@@ -5,7 +5,7 @@ using UnityEngine;
 public class GuildSkillMenu : UiPanelControl {
     /// <summary>Name of the button on the guild info screen that opens this screen.</summary>
     public const string SkillEvent = "SkillButton";
-    private readonly string SELECT_METHOD_NAME = Module.gxo<string>(1930614321u);
+    private readonly string SELECT_METHOD_NAME = nameof(SelectExec);
     private readonly UnityEngine.Vector3 DEFAULT_PANEL_POS = new Vector3(-15,-40,0);
     private readonly UnityEngine.Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0,0,500,480);
 	[SerializeField] private UILabel TitleLabel;
