@@ -2153,6 +2153,10 @@ JOB_TEXTS = [
 	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
 	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
 	# issue 72: the guild skills', level-up result's and guild windows' texts
+	# the guild level-up result (GuildLevelUpExec: its title, the new level, its OK, its refusals; row 953
+	# as the level-up info names it by number)
+	("StringTable_949", "Guild Level Up"), ("StringTable_950", "The guild is now Lv {0}!"), ("StringTable_951", "OK"),
+	("StringTable_952", "The guild does not meet the conditions to level up."), ("StringTable_953", "The guild could not level up."),
 	# issue 72: the hair salon's and the pets' texts
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// キー入力を受けるフォーカスの管理. 最後に要求したものがキー入力を受け、外すと一つ前に戻る.
+/// キー入力を受けるフォーカスの管理. 最後に要求したもののうち表示中のものがキー入力を受け、外すと一つ前に戻る.
 /// </summary>
 public static class UIFocusManager
 {
@@ -12,12 +12,16 @@ public static class UIFocusManager
 	{
 		get
 		{
-			// 破棄されたものは飛ばす.
+			// 破棄されたものと、隠れているウインドウのものは飛ばす.
 			for (int i = s_Stack.Count - 1; i >= 0; i--)
 			{
 				if (s_Stack[i] == null)
 				{
 					s_Stack.RemoveAt(i);
+					continue;
+				}
+				if (!s_Stack[i].gameObject.activeInHierarchy)
+				{
 					continue;
 				}
 				return s_Stack[i];
