@@ -2157,6 +2157,30 @@ JOB_TEXTS = [
 	# as the level-up info names it by number)
 	("StringTable_949", "Guild Level Up"), ("StringTable_950", "The guild is now Lv {0}!"), ("StringTable_951", "OK"),
 	("StringTable_952", "The guild does not meet the conditions to level up."), ("StringTable_953", "The guild could not level up."),
+	# the guild push message window (its title and send button, its input's label, its confirmation) and
+	# the message's title
+	("GUILD_PUSH_NOTIFICATIONS_WINDOW", "Notify Guild"), ("GUILD_PUSH_NOTIFICATIONS_GUILD_INPUT_LABEL", "Enter a message for the guild"),
+	("5076", "Send this message to the guild's members?"), ("GUILD_PUSH_NOTIFICATIONS_MESSAGE_TITLE", "Guild message"),
+	# the guild list (GuildListExec: its title, labels, buttons, the policies' first choice, its page, an
+	# applied or no guild's row, its empty list)
+	("834", "Guild Recruitment"), ("835", "Keyword"), ("836", "Search"), ("837", "Reset"), ("838", "Close"),
+	("839", "Applied"), ("840", "No guild"), ("841", "Page "), ("842", "Warriors only"), ("843", "Guild"),
+	("844", "Policy"), ("845", "All policies"), ("846", "No guild was found."),
+	# the shop's sale list with nothing to sell
+	("SELECT_NONE", "Nothing to sell"),
+	# the guild recruiter's bag (GuildPointGetBag) and the item bag: title, categories (ItemCategory's
+	# order), the bag or garage shown, the marks of what is equipped or on a shortcut
+	("ITEM_BAG_TITLE", "Bag"), ("ITEM_BAG_CATEGORY", "Category"), ("ITEM_BAG_BAG_NAME", "Storage"),
+	("ITEM_BAG_BAG_BUTTON0", "Bag"), ("ITEM_BAG_BAG_BUTTON1", "Garage"),
+	("ITEM_BAG_EQUIPPED", "Equipped"), ("ITEM_BAG_SHORTCUTED", "Shortcut"),
+	("ITEM_BAG_CATEGORY_TEXT00", "All"), ("ITEM_BAG_CATEGORY_TEXT01", "Use"), ("ITEM_BAG_CATEGORY_TEXT02", "Weapons"),
+	("ITEM_BAG_CATEGORY_TEXT03", "Armour"), ("ITEM_BAG_CATEGORY_TEXT04", "Avatar weapons"),
+	("ITEM_BAG_CATEGORY_TEXT05", "Avatar armour"), ("ITEM_BAG_CATEGORY_TEXT06", "Materials"),
+	# the guild garage: the weight and count separators, the page, the deposit's categories, an
+	# upgraded item's count after its name
+	("GarageWeightSlash", "/"), ("ItemKosu", "/"), ("TxtFrameNum", "/"), ("GarageBagPage", "Page "),
+	("BagSortAll", "All"), ("WeaponItemSort", "Weapons"), ("ClothEquipSort", "Armour"), ("ItemChipSort", "Items"),
+	("Reinforce", " +"),
 	# issue 72: the hair salon's and the pets' texts
 	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
 	# issue 73: the trade established window's and partner panel's texts
