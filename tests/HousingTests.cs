@@ -1159,8 +1159,8 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category to
-	/// the shop, which shows the money held and the price of the product picked, and whose buy
+	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category (whose
+	/// Cancel gives the hub back) to the shop, which shows the money held and the price of the product picked, and whose buy
 	/// button is open only for a product the player's money covers; the one picked is kept by the
 	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window.
 	/// </summary>
@@ -1177,9 +1177,10 @@ public class HousingTests
 			});
 			// The shipped shop's products: a sword rack at 500 and one at 900; the player holds 600.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
-			var menu = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
-			Tap(menu, "m_furniture_buy_button");
-			// Its OK opens once the categories show, the first one chosen.
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_buy_button");
+			// The categories' Cancel gives the hub back; their OK opens once they show, the first one chosen.
+			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_cancel_button");
+			Tap(Opened<MyRoom.HousingMenuWindow>(), "m_furniture_buy_button");
 			var categories = Opened<MyRoom.FurnitureCategorySelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => categories.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled, 2000, 5));
 			Tap(categories, "m_ok_button");
