@@ -605,10 +605,11 @@ def system_dat():
 	# ones opened for the guild points given.
 	files["GGuildRoomRentalSectionDatabin"] = rows_of("GuildRoomRentalSectionData.cs", [{"id": no, "guild_point": gp}
 		for no, gp in ((1, 0), (2, 0), (3, 500), (4, 1000), (5, 2000), (6, 4000))])
-	# The farm's seed (kind 1), on sale from level 1.
-	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
-	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day.
-	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "type": 1, "cost": 100, "min_rental_day": 1, "max_rental_day": 30}])
+	# The farm's seed (kind 1), on sale from level 1, and its description.
+	files["GGuildRoomSeedItemDatabin"] = rows_of("GuildRoomSeedItemData.cs", [{"id": 5001, "name": "Turnip Seed", "description": "Grows turnips.", "kind": 1, "level": 1, "start_date": "", "end_date": ""}])
+	# The guild room's facility: a farm (type 1), rented for 1 to 30 days at 100 guild points a day; its
+	# description is the line of its question.
+	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "description": "A plot where the guild grows crops.", "type": 1, "cost": 100, "min_rental_day": 1, "max_rental_day": 30}])
 	# The guild guardians (GuildGuardianData's reader: monster, the items it takes as their count and
 	# each item and amount, name, number): guardian 1, the slime, for two wolf fangs (issue 60).
 	files["GGuildGuardianDatabin"] = table([[("readInt", 500), ("readByte", 1), ("readInt", 6001), ("readInt", 2),
@@ -2158,6 +2159,96 @@ JOB_TEXTS = [
 	# issue 73: the trade established window's and partner panel's texts
 	# issue 73: the trade menu's, readiness, result, item detail and stall texts
 	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
+	# the furniture shop (job 34): the category window's title and buttons, the status preview's
+	# tabs and its back
+	("FURNITURE_CATEGORY_SELECTION_WINDOW_TITLE", "Furniture Categories"), ("UI_BUTTON_TEXT_SELECT", "Select"),
+	("UI_BUTTON_TEXT_CANCEL", "Cancel"), ("CMN_STATUS", "Status"), ("ROOM_PREVIEW", "Preview"), ("DIALOG_BACK", "Back"),
+	# the shop's item list (its title, weight, bag slots, the category bars' names: other items, and
+	# weapons and armor, which the bar follows with "_" and the kind), its details toggle, the
+	# purchase's title and its confirmation (title, question, yes, no)
+	("ST_1681", "Items for Sale"), ("ST_1691", "Weight"), ("ST_1692", "Bag slots"), ("ST_1674", "Items"),
+	("ST_1675", "Weapon"), ("ST_1676", "Armor"), ("TABLE_BUY_ITEM_INFO_DISPLAY", "Show details"),
+	("TABLE_BUY_ITEM_INFO_HIDE", "Hide details"), ("ST_1684", "Purchase"),
+	("PANEL_YESNO_TITLE", "Confirm"), ("STABLE_0", "Buy this item?"), ("YES_LABEL", "Yes"), ("NO_LABEL", "No"),
+	# the buyback: its choice's title and button, its sort, price caption, the currency after the
+	# price, its confirmation, its result (the item and count) and refusals
+	("BUYBACK_SELECT_TITLE", "Buyback"), ("ITEM_BUYBACK", "Buy back"), ("BUYBACK_SELL_LIMIT_DAY_SORT", "Days left"),
+	("BUYBACK_PRICE", "Buyback price"), ("UNIT_MONEY", "G"), ("BUYBACK_CONFIRM_TITLE", "Buyback"),
+	("BUYBACK_CONFIRM", "Buy this item back?"), ("BUYBACK_COMPLETE", "Bought back {0} x{1}."),
+	("ERROR_BUYBACK_ITEM_NOT_FOUND", "The item could not be found."),
+	("ERROR_BUYBACK_SELL_HISTORY_LACK", "The item is no longer in your sale history."),
+	("ERROR_BUYBACK_OVER_LIMIT_TIME", "The time to buy it back has run out."),
+	("ERROR_BUYBACK_ITEM_COUNT_OVER", "You cannot hold any more of this item."),
+	("ERROR_BUYBACK_WEIGHT_OVER", "Your bag is too heavy."),
+	# the item exchange: its line-up, the preview's exchange button, the count window (its title, the
+	# cost item and count, the line around it, the count's unit), the confirmation (the cost item and
+	# its count for one, the item received and the count) and the result's titles
+	("ITEM_EXCHANGE_LINEUP_LABEL", "Line-up"), ("ITEM_EXCHANGE_CONFIRM_BUTTON", "Exchange"),
+	("ITEM_EXCHANGE_CONFIRM_TITLE", "Exchange"), ("ITEM_EXCHANGE_COUNT_QUESTION", "{0} x{1}"),
+	("ITEM_EXCHANGE_COUNT_EXP", "Uses {0}."), ("ITEM_EXCHANGE_COUNT_DECISION", "times"),
+	("ITEM_EXCHANGE_CONFIRM_EXPLANATION", "Exchange {0} x{1} each for {2} x{3}?"),
+	("ITEM_EXCHANGE_SUCCESS_TITLE", "Exchange Complete"), ("ITEM_EXCHANGE_FAIL_TITLE", "Exchange Failed"),
+	# the event gacha's shop, close and line-up, its spin buttons (spins, cost item, its count), its
+	# refusal for too few cost items, and the gacha purchase's error title
+	("GACHA_WINDOW_TEXT9", "Shop"), ("NORMAL_GACHA_WINDOW_TEXT14", "Close"), ("GACHA_WINDOW_TEXT8", "Line-up"),
+	("NORMAL_GACHA_WINDOW_TEXT24", "Spin x{0} ({1} x{2})"), ("NORMAL_GACHA_WINDOW_TEXT27", "You do not have enough {0}."),
+	("ERR_TITLE_DEFAULT", "Error"),
+	# the weapon type change: its title, OK, the currency after the money held, and the result's OK;
+	# the item discard's title, line and back
+	("CREATE_SELECT_MATERIAL_01", "Change Weapon Type"), ("CREATE_SELECT_MATERIAL_BUTTON", "Change"),
+	("1065", "G"), ("CM_INFO_01", "OK"),
+	("ST_335", "Discard Item"), ("ST_336", "Choose how many to discard."), ("ST_001", "Back"),
+	# the furniture sale lists' sort and the furniture's places
+	("KGuildMap_Sort", "Sort"), ("KGuildMap_Sort_Order", "Default"), ("KGuildMap_Sort_Name", "Name"),
+	("FurniturePlacementFLOOR", "Floor"), ("FurniturePlacementWALL", "Wall"), ("FurniturePlacementCEILING", "Ceiling"),
+	# the room craft's recipe list and make button, its question, and its result (the piece's name)
+	("OWNED_RECIPE_LIST", "Recipes"), ("CREATE_RECIPE", "Make"), ("MESSAGE_RECIPE_MAKE", "Make Furniture"),
+	("MESSAGE_RECIPE_MAKE_CONFIRM", "Make {0}?"), ("MESSAGE_RECIPE_MAKE_SUCCESS", "Started making {0}."),
+	("MESSAGE_RECIPE_MAKE_SUCCESS_CADET", "Started making {0}."),
+	# the model rooms: the list's title, line and enter button, the question (the room's field) and its
+	# yes and no
+	("lobby_999012", "Model Rooms"), ("lobby_999013", "Choose a model room to visit."), ("lobby_999014", "Enter"),
+	("lobby_999015", "Model Room"), ("lobby_999009", "Go to {0}?"), ("comm_999010", "Yes"), ("comm_999001", "No"),
+	# the room entry: the other room's question (title, line, yes, no) and its refusal's OK, the room
+	# menu's title and own-room button, its question and cancel
+	("IMAGE_ENTRY_OTHER_ROOM_CONFIRM", "Visit a Room"), ("ENTRY_OTHER_ROOM_CONFIRM_MESSAGE", "Visit this player's room?"),
+	("Yes_3", "Yes"), ("No_3", "No"), ("OK_3", "OK"),
+	("GO_MY_ROOM_LABEL", "My Room"), ("GO_MY_ROOM_BUTTON", "Go to My Room"), ("GO_MY_ROOM_CONFIRM", "Go to your room?"),
+	("DIALOG_CANCEL", "Cancel"),
+	# the layout: the piece choice's cancel and place, the publish question's buttons, the layout
+	# change's question (title and two lines), and the accessory's take-away question (title, the
+	# piece), its yes and no, its notice (title, the piece) and the placement limit's notice
+	("ID_STR_CANCEL", "Cancel"), ("ID_STR_PLACE", "Place"), ("SYS_PUBLISH", "Publish"), ("SYS_CANCEL", "Cancel"),
+	("MYROOM_Import_Note2", "Change Layout"), ("MYROOM_Import_Note3", "Move to the layout map to arrange your room."),
+	("MYROOM_Import_Note4", "Go now?"),
+	("kFurnitureEdit_Message_CanceledFurniture", "Put Away"), ("kFurnitureEdit_Message_RemovalFurniture", "Put {0} away?"),
+	("kFurnitureEdit_Message_Yes", "Yes"), ("kFurnitureEdit_Message_No", "No"),
+	("kFurnitureEdit_Message_NotSelectFurniture", "Put Away"), ("kFurnitureEdit_Message_OverwriteAceessory", "{0} was put away."),
+	("kFurnitureEdit_Message_ExceedNumFurniture", "Cannot Place"), ("kFurnitureEdit_Message_CannotExceed", "No more furniture can be placed."),
+	# the guild housing menu (its titles, the housing level, buttons, close, stone and wood held of
+	# the most), the rental's button, the facility detail's captions and decide, the furniture
+	# making's material window, and the shortening item windows (title, held, used, the arrow
+	# between, use, back, the item asked about)
+	("housingmenu_fixedsentence_bule", "Guild Room"), ("housingmenu_fixedsentence_red", "Housing Lv {0}"),
+	("housingmenu_fixedsentence_faciility", "Facilities"), ("housingmenu_fixedsentence_housing", "Housing"),
+	("housingmenu_material", "Materials"), ("housingmenu_furnitureMake", "Make Furniture"),
+	("housingmenu_retail", "Sell Furniture"), ("housingmenu_exchange", "Exchange"), ("soldout_layout_back", "Close"),
+	("housingmenu_stonetext", "Stone {0}/{1}"), ("housingmenu_woodtext", "Wood {0}/{1}"),
+	("GUILDROOM_RENTALWINDOW_BUTTON", "Rent"), ("FACILITY_DETAIL_NEED_GP_LABEL", "Cost"),
+	("FACILITY_DETAIL_POSSESION_GP_LABEL", "Guild points held"), ("COMMON_DECISION", "Decide"),
+	("APPEND_MATERIAL_STONE_10I7I0_MATERIAL_SELECT_WINDOW_TITLE", "Make Furniture"),
+	("APPEND_MATERIAL_STONE_10I7I5_CATEGORY_TITLE", "Category"),
+	("APPEND_MATERIAL_STONE_10I18I0_BUTTON_PLEASE_SELECT_TEXT", "Choose a category"),
+	("APPEND_MATERIAL_STONE_10I7I26_NEEDED_MEDAL", "Guild points"), ("APPEND_MATERIAL_STONE_10I17I12_COST_STONE", "Stone"),
+	("APPEND_MATERIAL_STONE_10I15I39_COST_WOOD", "Wood"), ("APPEND_MATERIAL_STONE_10I7I29_BUTTON_MADE_POSSIBLE_LIST", "Furniture list"),
+	("APPEND_MATERIAL_STONE_10I17I29_BUTTON_EXCEPTIONAL_WORKMANSHIP", "Make"),
+	("STRING_4773", "Shorten"), ("STRING_4888", "Held"), ("STRING_4889", "Use"), ("STRING_4890", "→"),
+	("STRING_4836", "Use"), ("STRING_2", "Back"), ("STRING_4887", "Use {0} to shorten the time."),
+	("STRING_4834", "Use {0}"), ("STRING_4835", "to shorten the making time?"),
+	# the farm's name and its title (the name, the farm's level), its planting question's line (the
+	# seed) and its yes and no
+	("GUILDROOM_FARM_DETAIL_INFO", "{0} Lv {1}"), ("GUILD_ROOM_SETTING_MIGHTINESS", "Farm"),
+	("GUILDROOM_FARM_DETAIL_FINISH", "Plant {0}?"), ("KEY_YES", "Yes"), ("KEY_NO", "No"),
 	# issue 74: the PvP tournament's, rooms' and presets' texts
 	# issue 74: the download window's, WvW's, technical battle's and siege's texts
 ]
