@@ -2209,12 +2209,16 @@ JOB_TEXTS = [
 	# yes and no
 	("lobby_999012", "Model Rooms"), ("lobby_999013", "Choose a model room to visit."), ("lobby_999014", "Enter"),
 	("lobby_999015", "Model Room"), ("lobby_999009", "Go to {0}?"), ("comm_999010", "Yes"), ("comm_999001", "No"),
-	# the room entry: the other room's question (title, line, yes, no) and its refusal's OK, the room
-	# menu's title and own-room button, its question and cancel
+	# the room entry: the room menu's title and buttons, its own room's question and cancel, the room
+	# select's title, line and enter button, the other room's question (title, line, yes, no) and its
+	# refusal's title, its plain detail and OK
+	("GO_MY_ROOM_LABEL", "My Room"), ("GO_MY_ROOM_BUTTON", "Go to My Room"), ("GO_OTHER_ROOM_BUTTON", "Visit a Room"),
+	("DIALOG_CLOSE", "Close"), ("GO_MY_ROOM_CONFIRM", "Go to your room?"), ("DIALOG_CANCEL", "Cancel"),
+	("DLG_ENTRY_ITEM_TITLE", "Visit a Room"), ("DLG_ENTRY_ITEM_MESSAGE", "Choose whose room to visit."),
+	("ENTRY_OTHER_ROOM_OK_BUTTON", "Enter"),
 	("IMAGE_ENTRY_OTHER_ROOM_CONFIRM", "Visit a Room"), ("ENTRY_OTHER_ROOM_CONFIRM_MESSAGE", "Visit this player's room?"),
-	("Yes_3", "Yes"), ("No_3", "No"), ("OK_3", "OK"),
-	("GO_MY_ROOM_LABEL", "My Room"), ("GO_MY_ROOM_BUTTON", "Go to My Room"), ("GO_MY_ROOM_CONFIRM", "Go to your room?"),
-	("DIALOG_CANCEL", "Cancel"),
+	("Yes_3", "Yes"), ("No_3", "No"), ("ERROR_POPUP_HEADER_MESSAGE", "Error"),
+	("DETAIL_ERROR_MESSAGE_18", "Please try again later."), ("OK_3", "OK"),
 	# the layout: the piece choice's cancel and place, the publish question's buttons, the layout
 	# change's question (title and two lines), and the accessory's take-away question (title, the
 	# piece), its yes and no, its notice (title, the piece) and the placement limit's notice
