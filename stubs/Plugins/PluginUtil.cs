@@ -2,6 +2,7 @@
 // through .NET; phone-only queries answer as a machine that is neither iOS nor carries other apps.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.NetworkInformation;
 using UnityEngine;
 
@@ -12,8 +13,8 @@ public static class PluginUtil
 	{
 		get
 		{
-			string path = Path.GetFullPath(Application.persistentDataPath);
-			return new DriveInfo(Path.GetPathRoot(path)).AvailableFreeSpace / 1024L / 1024L;
+			string path = Path.GetFullPath(Application.persistentDataPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			return DriveInfo.GetDrives().Where(d => path.StartsWith(d.Name.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)).MaxBy(d => d.Name.Length).AvailableFreeSpace / 1024L / 1024L;
 		}
 	}
 
