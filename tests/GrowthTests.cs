@@ -1055,9 +1055,25 @@ public class GrowthTests
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_color_id_org);
-			// Leaving closes the salon.
+			// Going on, the other face bought is sent alone (issue 77: not with the first hair and colour
+			// chosen again), and the look keeps both buys.
+			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press(Module.gxn<string>(1782629436u)) && menu.GetComponentsInChildren<CategoryBar>().Length > 0, 2000, 5));
+			Taps.Press(menu.GetComponentsInChildren<CategoryBar>()[2].gameObject);
+			Assert.True(EngineLoop.StepUntil(() => menu.GetComponentsInChildren<CategoryBar>().Length == 0, 200, 5));
+			Taps.Press(Array.Find(menu.GetComponentsInChildren<HairSalonBar>(), (bar) => bar.SalonElement.ID == 1).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press(Module.gxo<string>(3289292817u)) && UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 2000, 5));
+			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
+			Assert.True(EngineLoop.StepUntil(() => face == 1 && UnityEngine.Object.FindObjectOfType<YesNoWindow>() is YesNoWindow again && again.gameObject.activeInHierarchy, 2000, 5));
+			Assert.Equal((-1, 255), (asked, colour));
+			Assert.Equal((1, 1, 1), (PlayerController.inst.GetAvatar.hair_id_org, PlayerController.inst.GetAvatar.hair_color_id_org, PlayerController.inst.GetAvatar.face_id_org));
+			// Leaving closes the salon; opened again on the look worn, its Cancel leaves at once.
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/soundVolume/Button_NG");
 			Assert.True(EngineLoop.StepUntil(() => HairSalonManager.Instance == null, 2000, 5));
+			FieldSession.Visit("Hairdresser");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<HairSalonBar>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => { Taps.Press(Module.gxn<string>(4103887159u)); return HairSalonManager.Instance == null || UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null; }, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
 		}
 	}
 }

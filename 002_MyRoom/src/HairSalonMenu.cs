@@ -558,15 +558,15 @@ public class HairSalonMenu : UiPanelControl
 				yield break;
 			}
 		}
-		// The saved page and bar must be read before SelectCurrentCharaSetting resets the
-		// selections.
-		int beforeCategory = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectPage;
-		int beforeBarNo = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectBarIndex;
 		HairSalonCategory[] array2 = m_SalonCategoryDataArray;
 		foreach (HairSalonCategory hairSalonCategory2 in array2)
 		{
 			hairSalonCategory2.SelectCurrentCharaSetting();
 		}
+		// The saved page and bar are read after SelectCurrentCharaSetting has set them to the worn
+		// look, so the bar tapped below is the worn one.
+		int beforeCategory = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectPage;
+		int beforeBarNo = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectBarIndex;
 		m_BarPageCtrl.NowPage = beforeCategory;
 		UpdateBar();
 		// Clearing the current bar makes ClickBar treat the bar as a new pick, so the preview and
