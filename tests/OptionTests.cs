@@ -402,6 +402,7 @@ public class OptionTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowLoginBonusNotify>() != null, 2000, 5), "no notice");
 			FieldSession.Press("ComfirmationButton");
 			Assert.Equal("OK", Label(daily, "m_okButtonLabel"));
+			Assert.Equal("Daily Login Bonus", Label(daily, "m_titleLabel"));
 			FieldSession.Press("OKButton");
 			Assert.True(EngineLoop.StepUntil(() => !daily, 2000, 5));
 			// The main menu's login bonus window, once it has its days: its total button ("Total")

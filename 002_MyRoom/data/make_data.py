@@ -2526,6 +2526,74 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
+	# p78u: issue 78, texts a player reads as keys (the list's second half)
+	# the reincarnation's dialogs (ReincarnationManager: title, first-time guide, not eligible, its result
+	# (the player's name) and its failure)
+	("5287", "Reincarnation"),
+	("5326", "Reincarnation starts your character over from level 1 and gives a bonus for what it has achieved."),
+	("5295", "You do not meet the conditions for reincarnation."), ("5308", "{0} has been reincarnated!"),
+	("5309", "Reincarnation failed."),
+	# a skill's description (SkillDescription: cost, level and skills needed, no next level, charge time in
+	# minutes, weapons (the one-character separator), details, active or passive, boost effects)
+	("ST_WEAPON_SKILL_COST", "Skill points needed: "), ("ST_WEAPON_SKILL_PRECONDITION", "Level needed: "),
+	("ST_WEAPON_SKILL_PRECONDITION_SKILL", "Skills needed: "), ("ST_WEAPON_SKILL_NEXT", "Next level: none"),
+	("ST_WEAPON_SKILL_TIMECHARGE_CHARGED", "Charged (charges in {0} min)"),
+	("ST_WEAPON_SKILL_TIMECHARGE_UNCHARGED", "Charging (charges in {0} min) "),
+	("ST_WEAPON_SKILL_USED", "Weapons: "), ("ST_WEAPON_SKILL_WEAPON", "/"), ("ST_WEAPON_SKILL_DEPTH", "Details: "),
+	("ST_WEAPON_SKILL_ACTIVESKILL", "(Active) "), ("ST_WEAPON_SKILL_PASSIVESKILL", "(Passive) "),
+	("ST_WEAPON_SKILL_BUFF_PRIFIX", "Boost effects: "),
+	# the skill boost (SkillBoostExec: its start, refusals, release question, button and result)
+	("BOOST_SKILL_TITLE", "Skill Boost"), ("BOOST_SKILL_START", "The skill boost has started."),
+	("BOOST_SKILL_JEXP", "Not Enough Job EXP"), ("BOOST_SKILL_JEXP_NOT_ENOUGH", "You do not have enough job EXP to boost your skills."),
+	("BOOST_SKILL_POTION_ALREADY_STARTED", "A skill boost is already running."),
+	("API_CONNECT_ERROR", "Could not connect to the server. Please try again."),
+	("BOOST_SKILL_RELEASE", "End Skill Boost"), ("BOOST_SKILL_RELEASE_CONFIRM", "End the skill boost?"),
+	("BUTTON_RELEASE", "End"), ("BOOST_SKILL_RELEASE_COMPLETE", "The skill boost has ended."),
+	("BOOST_SKILL_RELEASE_NOT_STARTED", "No skill boost is running."),
+	# the daily login bonus (NotifyLoginContinueWindow: title and its message's two parts)
+	("TXT_DAILY", "Daily Login Bonus"), ("TXT_YASD", "Log in every day to receive a reward. "),
+	("TXT_DADTTL", "The rewards start again after the seventh day."),
+	# the trade's item picker (AttachItemSelectDetailWindow: title, attach button, count)
+	("M_Title2", "Choose an Item"), ("MA_AttachIttome", "Attach"), ("M_Count", "Quantity"),
+	# the stall: its buy detail (money held, the premium ticket needed), the listing's input window (its
+	# title, tap messages, OK, count, price (its unit), passphrase, detail title, message, the market
+	# price button) and its confirmation (list, price, fee (the fee), question, cancel)
+	("HAVE_MONEY", "Money held"), ("PRE_TICKET_ALERT_MSG", "A premium ticket is needed to buy this item."),
+	("1787", "Set the Price"), ("1788", "Tap to enter the price"), ("1789", "OK"), ("1791", "Quantity"),
+	("1792", "Price"), ("CURRENCY_UNIT_009", " (G)"), ("1793", "Passphrase"),
+	("1794", "Tap to enter a passphrase (optional)"), ("1795", "Item Detail"),
+	("1796", "Enter the quantity and the price to list the item at."), ("ST3_UI_0000_0037", "Market Price"),
+	("1798", "List"), ("1799", "Price"), ("1800", "A listing fee of {0} G is charged."),
+	("1801", "List this item?"), ("1802", "Cancel"),
+	# the event gacha (EventCollaboGachaWindow: its notices' title, a full pet box or bag, the spin question
+	# (the gacha; the cost item, its count, the spins) and where the prizes went)
+	("NORMAL_GACHA_WINDOW_TITLE", "Gacha"), ("PET_END_CATEGORY_STORE", "Your pet box is full."),
+	("NORMAL_GACHA_WINDOW_TEXT28", "Your bag and garage are full."), ("NORMAL_GACHA_WINDOW_TEXT29", "{0}"),
+	("NORMAL_GACHA_WINDOW_TEXT30", "Use {0} x{1} to spin {2} time(s)?"),
+	("GACHA_RESULT_TEXT29", "The prizes were sent to your mail."), ("GACHA_RESULT_TEXT31", "The prizes went to your bag."),
+	("GACHA_RESULT_TEXT32", "The prizes went to your garage."), ("GACHA_RESULT_TEXT30", "The prizes went to your bag and garage."),
+	# the paid shop's gacha line-up and rates, its quantity (the count) and an element-fixed equipment's note
+	("DAILYGACHA_ALL", "Line-up"), ("DAILYGACHA_PERCENTAGE", "Rates"), ("PURCHASEDECO_1", "Quantity: {0}"),
+	("PURCHASEDECO_4", "The element of this equipment cannot be changed."),
+	# the item exchange's bar (its colon and the cost item held / needed)
+	("Common", ":"), ("ItemExchange_CostCount", "{0}/{1}"),
+	# the guild room's layout select (its title: the ceiling, wall or floor) and the room's publish question
+	("4754", "Select the {0}"), ("4664", "Ceiling"), ("4665", "Wall"), ("4666", "Floor"),
+	("STR_PUBLISH_CONFIRMATION", "Publish the Room"), ("STR_PUBLISH_MESSAGE", "Publish this room layout?"),
+	# the guild room's rental (facility list title, period, rank (level, EXP, next), days) and furniture
+	# making (list title, its completion: the furniture, title, message, OK)
+	("GUILDROOM_RENTAL_LEFT_TITLE", "Facilities"), ("PERIOD_LABEL", "Rental period"),
+	("RANK_TEXT", "Rank {0} (EXP {1}/{2})"), ("RENTAL_DAY_VALUE_TEXT", "{0} days"),
+	("FurnitureList_Title", "Furniture to Make"), ("UI_MOJI_KENTIKU_05_01", "{0} has been made."),
+	("UI_MOJI_KENTIKU_05_06", "Complete"), ("UI_MOJI_KENTIKU_05_02", "It has been added to your furniture."),
+	("UI_COMMON_HAI", "OK"),
+	# the PvP room search's filter, the team's removal (question: the member; done: the member; failed)
+	("2069", "Filter"), ("Base3338", "Remove from the Team"), ("Base3339", "Remove {0} from the team?"),
+	("Base3340", "{0} has been removed from the team."), ("Base3341", "The member could not be removed."),
+	# the siege's fort entrance (its title and question: the fort)
+	("SIEGE_FORTSWAR_ENTRANCE_TITLE", "{0}"), ("SIEGE_FORTSWAR_ENTRANCE_MSG", "Enter the fort war at {0}?"),
+	# the ASF guild battle's result (its title, a bar's points)
+	("ASF_GUILD_RESULT_WINDOW_TITLE", "Guild Battle Result"), ("COMMON_POINT", "{0} pt"),
 ]
 
 
