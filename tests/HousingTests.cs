@@ -184,7 +184,7 @@ public class HousingTests
 				limit = request.ReadInt();
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_permission_button");
 			var permissions = Opened<MyRoom.PermissionMenuWindow>();
 			Assert.Equal("Ren", Shown(Assert.Single(Bars(permissions, "m_bar_list", 1)), "m_character_bar/m_character_name_label"));
 
@@ -194,7 +194,7 @@ public class HousingTests
 			var publish = Opened<MyRoom.PublishSettingWindow>();
 			var visitors = publish.transform.Find("m_max_palyer_button").GetComponent<UITextButton>();
 			Assert.True(EngineLoop.StepUntil(() => visitors.label_text == string.Format(StringTable.GetStringTable(StringTable.TableData.pb_konogozin), 3), 2000, 5));
-			Tap(publish, "m_permission_button");
+			Tap(publish, "PermissionRow/m_permission_button");
 			Tap(publish, "m_profile_permission_button");
 			Tap(publish, "m_profile_permission_button");
 			Tap(publish, "m_decision_button");
@@ -252,7 +252,7 @@ public class HousingTests
 					return Result(ServerApiResult.GAMEAPIRESULT_OK);
 				});
 			}
-			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_permission_button");
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_permission_button");
 			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
 			var editor = Opened<MyRoom.PermissionEditWindow>();
 			BarBase[] candidates = Bars(editor, "m_candidate_list", 2);
@@ -1162,7 +1162,9 @@ public class HousingTests
 	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category (whose
 	/// Cancel gives the hub back) to the shop, which shows the money held and the price of the product picked, and whose buy
 	/// button is open only for a product the player's money covers; the one picked is kept by the
-	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window.
+	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window. The hub's
+	/// Close closes it whole, and the NPC touched again opens one hub; the piece bought, in storage as
+	/// the server gives it, is listed by its furniture name in the hub's furniture list.
 	/// </summary>
 	[Fact]
 	public void HousingNpcHubBuysTheProductTheMoneyCovers()
@@ -1175,9 +1177,14 @@ public class HousingTests
 				bought = new[] { request.ReadInt(), request.ReadInt() };
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// The shipped shop's products: a sword rack at 500 and one at 900; the player holds 600.
+			// The shipped shop's products: the sofa at 500 and the table at 900; the player holds 600.
 			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 600));
-			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_buy_button");
+			// The hub's Close leaves no hub shown; the NPC touched again opens one.
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_close_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<MyRoom.HousingMenuWindow>() == null, 2000, 5), "the hub stays shown after its Close");
+			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<MyRoom.HousingMenuWindow>());
+			Tap(hub, "m_furniture_buy_button");
 			// The categories' Cancel gives the hub back; their OK opens once they show, the first one chosen.
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_cancel_button");
 			Tap(Opened<MyRoom.HousingMenuWindow>(), "m_furniture_buy_button");
@@ -1188,7 +1195,7 @@ public class HousingTests
 			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
 			BarBase[] offered = Bars(shop, "m_bar_list", 2);
 			Assert.Equal(2, offered.Length);
-			Assert.Equal(new[] { "Bronze Sword 500 G", "Bronze Sword 900 G" }, Array.ConvertAll(offered, bar => Shown(bar, "m_name_label") + " " + Shown(bar, "m_price_label")));
+			Assert.Equal(new[] { "Sofa 500 G", "Table 900 G" }, Array.ConvertAll(offered, bar => Shown(bar, "m_name_label") + " " + Shown(bar, "m_price_label")));
 			EngineLoop.Step(5);
 			Assert.True(EngineLoop.StepUntil(() => Shown(shop, "m_possession_value_label") == "600 G", 2000, 5));
 			Taps.Press(offered[1].gameObject);
@@ -1202,7 +1209,7 @@ public class HousingTests
 			Tap(shop, "m_buy_button");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			// The confirmation names the product; its "No" gives the shop back with nothing bought.
-			Assert.Equal(new[] { "Bronze Sword", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
+			Assert.Equal(new[] { "Sofa", "Buy this furniture?" }, Array.ConvertAll(ask.Message, label => label.text)[..2]);
 			Say(ask, "No");
 			Assert.True(EngineLoop.StepUntil(() => shop.gameObject.activeSelf, 2000, 5));
 			Assert.Null(bought);
@@ -1210,6 +1217,22 @@ public class HousingTests
 			Say(Opened<YesNoWindowWithMultiMessage>(), "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
+			// The server's storage then holds the item of the product bought: the shop closed, the
+			// categories cancelled, the hub's furniture list shows it by its furniture's name.
+			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
+			{
+				output.WriteInt(50);
+				output.WriteInt(1);
+				output.WriteLongLong(31L);
+				output.WriteInt(GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData.Find(bought[0]).item_id);
+				output.WriteInt(1);
+			});
+			TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
+			Tap(shop, "m_back_button");
+			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_cancel_button");
+			Tap(Opened<MyRoom.HousingMenuWindow>(), "m_furniture_list_button");
+			var list = Opened<MyRoom.FurnitureListWindow>();
+			Assert.Equal("Sofa", Shown(Assert.Single(Bars(list, "m_scroll_panel", 1)), "m_name_label"));
 		}
 	}
 
@@ -1338,7 +1361,7 @@ public class HousingTests
 					output.WriteInt(value);
 				}
 			});
-			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_menu_ui/m_room_change_button");
+			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_room_change_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
 			Assert.Equal(new[] { "Small Room", "Large Room" }, Array.ConvertAll(rooms, bar => Shown(bar, "m_name_label")));

@@ -735,12 +735,12 @@ def system_dat():
 		[("readInt", 31), ("readUtf8Len1", "Sofa"), ("readInt", 7), ("readInt", 7003), ("readInt", 60), ("readInt", 100), ("readInt", 1), ("readByte", 0)],
 		[("readInt", 32), ("readUtf8Len1", "Table"), ("readInt", 8), ("readInt", 7004), ("readInt", 60), ("readInt", 0), ("readInt", 1), ("readByte", 1),
 			("readInt", 6001), ("readInt", 3)]])
-	# The furniture shop's category (0), open at housing level 1, and its products: a sword rack at
-	# 500 and one at 900 (id, category, item, price).
+	# The furniture shop's category (0), open at housing level 1, and its products: the sofa at 500
+	# and the table at 900, items of the furniture table (id, category, item, price).
 	files["MMyRoomShopItemCategoryDatabin"] = rows_of("MyRoomShopItemCategoryData.cs", [
 		{"id": 0, "name": "Furniture", "level": 1, "start_date": "", "end_date": ""}])
-	files["MMyRoomShopItemDatabin"] = table([[("readInt", 9), ("readInt", 0), ("readInt", 1001), ("readInt", 500)],
-		[("readInt", 10), ("readInt", 0), ("readInt", 1001), ("readInt", 900)]])
+	files["MMyRoomShopItemDatabin"] = table([[("readInt", 9), ("readInt", 0), ("readInt", 7003), ("readInt", 500)],
+		[("readInt", 10), ("readInt", 0), ("readInt", 7004), ("readInt", 900)]])
 	# Up to five friends let in at housing level 1 (id, level, friends).
 	files["MMyRoomLevelUpTableDatabin"] = table([[("readInt", 1), ("readInt", 1), ("readInt", 5)]])
 	# The model room of field 1, whose set is the shop's product 21 (id, field, product, dates).
@@ -2526,6 +2526,14 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
+	# p77r: the room hub (HousingMenuWindow: its title and buttons; MenuUI: the left menu's title), the
+	# furniture list's category, and the room craft's recipe window (its titles, labels and buttons)
+	("HOUSE_TITLE", "Housing"), ("HOUSE_LIST", "Furniture List"), ("HOUSE_BUY", "Buy Furniture"),
+	("HOUSE_CREATE", "Make Furniture"), ("HOUSE_SALE", "Sell Furniture"), ("HOUSE_CHANGE_LAYOUT", "Change Layout"),
+	("window_left_title_03", "My Room"), ("FURNITURE_CATEGORY_ALL", "All"),
+	("MATERIAL_LIST", "Materials"), ("NECESSARY_MATERIAL", "Needed"), ("CARRY_IN_NUM_TITLE", "Delivered"),
+	("CARRY_IN_RECIPE", "Deliver"), ("MAKE_TIME_TITLE", "Time"), ("MAKE_COST_TITLE", "Cost"),
+	("MY_GOLD", "Gold held"), ("ONLY_MONEY", "Gold only"), ("RETURN", "Back"),
 ]
 
 
