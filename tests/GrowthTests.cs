@@ -647,6 +647,8 @@ public class GrowthTests
 				Taps.Press(CharacterTests.Part(pets, "SellButton"));
 				return (choose = UnityEngine.Object.FindObjectOfType<PetChooseMenu>()) != null;
 			}, 2000, 5));
+			// The sale list's sell button reads its word.
+			Assert.Equal("Sell", Label(choose, "m_OKButtonLabel"));
 			// The locked pet is not offered.
 			PetBar[] offered = Array.FindAll(choose.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid != 0L);
 			Assert.Equal(new[] { 7L, 8L }, Array.ConvertAll(offered, (bar) => bar.PetData.pet_uid));

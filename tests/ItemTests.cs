@@ -265,6 +265,8 @@ public class ItemTests
 			Assert.StartsWith("Cloth Shirt", names[3]);
 			ItemDetailWindow detail = UnityEngine.Object.FindObjectOfType<ItemDetailWindow>();
 			Assert.True(EngineLoop.StepUntil(() => detail.transform.Find("m_DispItemBar/m_NameLabel").GetComponent<UILabel>().text != string.Empty, 500, 5));
+			// The detail's discard button reads its word.
+			Assert.Equal("Discard", Array.Find(detail.GetComponentsInChildren<UILabel>(true), (each) => each.name == "m_DestroyButtonLable").text);
 
 			// The sword's bar details the sword.
 			Taps.Press(bars[2].gameObject);
