@@ -1029,6 +1029,17 @@ public class GrowthTests
 				EngineLoop.Step(20);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
 				Assert.Equal(0, asked);
+				// Issue 78: its stone button opens the shop's product of the shipped makeup stone, with its
+				// price and the coins held (none: only billing sells them, unpaid here), so the coin shortage
+				// is told; its OK gives the salon back, whose buttons answer again (the category list opens).
+				FieldSession.Press(Module.gxm<string>(2767096819u));
+				HairSalonMakeupStoneBuyDialog stone = null;
+				Assert.True(EngineLoop.StepUntil(() => (stone = UnityEngine.Object.FindObjectOfType<HairSalonMakeupStoneBuyDialog>()) != null && Label(stone, "m_ItemCostLabel") != "", 2000, 5));
+				Assert.Equal(new[] { "Makeup Stone", "100 coins", "0" }, Array.ConvertAll(new[] { "m_BuyItemNameLabel", "m_ItemCostLabel", "m_CoinLabel" }, (name) => Label(stone, name)));
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton", (told) => Assert.Contains("You do not hold enough coins.", Array.ConvertAll(told.GetComponentsInChildren<UILabel>(), (label) => label.text)));
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<HairSalonMakeupStoneBuyDialog>() == null, 2000, 5));
+				FieldSession.Press(Module.gxn<string>(1782629436u));
+				Assert.NotEmpty(UnityEngine.Object.FindObjectOfType<HairSalonMenu>().GetComponentsInChildren<CategoryBar>());
 				continue;
 			}
 			// The category button opens the list (its bars hidden till then), whose hair colour bar shows

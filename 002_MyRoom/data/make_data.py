@@ -347,6 +347,8 @@ def system_dat():
 		[("readUtf8Len1", "GuildGuardianCageCount"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the first pet's gift (issue 60): the pets offered, the puppy
 		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the hair salon's makeup stone (issue 78), which its stone button uses or buys from the shop
+		[("readUtf8Len1", "HairSalonMakeupStoneNo"), ("readUtf8Len2", "6601"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -443,6 +445,10 @@ def system_dat():
 			"iconPath": "icon_feather01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 1},
 		{"itemNo": 6502, "jpName": "Phoenix Feather", "hurigana": "phoenixfeather", "itemKind": 1, "itemsubKind": 24,
 			"iconPath": "icon_feather02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 2},
+		# the hair salon's makeup stone (issue 78, HairSalonMakeupStoneNo), which pays a change instead of money
+		{"itemNo": 6601, "jpName": "Makeup Stone", "hurigana": "makeupstone", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_stone03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Pays for a change at the hair salon instead of money."},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -1076,7 +1082,7 @@ JOB_TEXTS = [
 	# the start's dialogs (InitGameSystem) and its sign-in screens
 	("SystemUI4", "Communication error"), ("SystemUI5", "Please try again later."),
 	("SystemUI24", "A new version is available. Please update the app."),
-	("SystemUI25", "The server is under maintenance."), ("SystemUI32", "Retry"),
+	("SystemUI25", "The server is under maintenance."),
 	("SystemUI37", "The game is being updated. Please wait a moment."), ("SystemUI39", "Error code: "),
 	("SystemUI51", "Return to the title"), ("RetryUI1", "Retry"),
 	("LoginUI1", "Account"), ("LoginUI2", "Start a new game, or carry over the account you played with before?"),
@@ -2526,6 +2532,9 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
+	# p78b: the shop's buy dialog (IndividualWebItemBuyDialog) formats the coins held and the count a
+	# product gives into it (it read "Retry")
+	("SystemUI32", "{0}"),
 ]
 
 
