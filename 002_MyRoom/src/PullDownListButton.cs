@@ -172,7 +172,12 @@ public class PullDownListButton : UiPanelControl
 		}
 		else
 		{
-			UIFocusableComponent.Destroy(m_ListRoot);
+			// 閉じたリストのフォーカスをそのオブジェクトごと消す (OnDestroy でフォーカスから外れる).
+			var focus = m_ListRoot.GetComponentInChildren<UIFocusableComponent>(true);
+			if (focus != null)
+			{
+				Destroy(focus.gameObject);
+			}
 		}
 	}
 

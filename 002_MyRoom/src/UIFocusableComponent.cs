@@ -90,21 +90,6 @@ public class UIFocusableComponent : MonoBehaviour
 		return component;
 	}
 
-	/// <summary>owner (フォーカスのオブジェクトかその親) のフォーカスを外して消す.</summary>
-	public static new void Destroy(GameObject owner)
-	{
-		if (owner == null)
-		{
-			return;
-		}
-		var component = owner.GetComponentInChildren<UIFocusableComponent>(true);
-		if (component != null)
-		{
-			UIFocusManager.RemoveFocus(component);
-			UnityEngine.Object.Destroy(component);
-		}
-	}
-
 	/// <summary>並べるオブジェクトを入れ替える.</summary>
 	public void SetParts(IEnumerable<GameObject> parts, bool selectFirst)
 	{
