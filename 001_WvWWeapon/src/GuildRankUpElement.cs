@@ -1,6 +1,6 @@
 /// <summary>
-/// One row of GuildRankUpData: the wording shown when a guild reaches guild_lv and the guild skills
-/// it unlocks there.
+/// One row of GuildRankUpData: the wording shown when a guild is raised from guild_lv (the level-up
+/// result looks it up by the level before the raise) and the guild skills that the raise unlocks.
 /// </summary>
 public class GuildRankUpElement
 {

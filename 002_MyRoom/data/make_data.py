@@ -639,7 +639,14 @@ def system_dat():
 		"available_loguin_num": 1, "skill_description": text, "learn_guild_lv": 2 * lv - 1, "effect_level": lv}
 		for no, name, kind, use, icon, text, lv in ((1201, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 5% more damage for an hour.", 1),
 			(1202, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 10% more damage for an hour.", 2),
-			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))])
+			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))]
+		# (and the passive Guard, the guild's guard level, kind 4, from guild level 4: issue 77)
+		+ [{"skill_no": 401, "skill_name": "Guard", "effect_kind": 4, "effect_value": 5, "icon_path": "icon_guard01", "cost_point": 100,
+			"available_loguin_num": 1, "skill_description": "Members' defence rises by 5.", "learn_guild_lv": 4, "effect_level": 1}])
+	# The guild level-up's unlocked skills (issue 77), by the level raised from, as the level-up result
+	# looks them up: raised to 3, Rally Cry and Might can be raised to level 2; raised to 4, Guard is new.
+	files["GGuildRankUpDatabin"] = rows_of("GuildRankUpData.cs", [{"id": 1, "guild_lv": 2, "wording": "UI_GUILD_LVUP_SKILL_DESC02", "skill_nos": [1202, 302]},
+		{"id": 2, "guild_lv": 3, "wording": "UI_GUILD_LVUP_SKILL_DESC01", "skill_nos": [401]}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -2526,6 +2533,10 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
+	# p77g: the guild level-up result's unlocked skills (GuildLevelUpExec.CreateLevelUpString: new skills
+	# and skills that can be raised, each a list or one line)
+	("UI_GUILD_LVUP_SKILL_DESC01", "New guild skills:\n{0}"), ("UI_GUILD_LVUP_SKILL_DESC02", "Guild skills that can be raised:\n{0}"),
+	("UI_GUILD_LVUP_SKILL_DESC03", "New guild skills: {0}"), ("UI_GUILD_LVUP_SKILL_DESC04", "Guild skills that can be raised: {0}"),
 ]
 
 

@@ -677,6 +677,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.guildSkillData = guildSkillData;
 		return true;
 	}
+	public static bool LoadGuildRankUpData(byte[] data) {
+		GuildRankUpData guildRankUpData = new GuildRankUpData();
+		if (!guildRankUpData.create(data, data.Length))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.guildRankUpData = guildRankUpData;
+		return true;
+	}
 	public static bool LoadGuildRoomFarmLevelUpData(byte[] data) {
 		GuildRoomFarmLevelUpData guildRoomFarmLevelUpData = new GuildRoomFarmLevelUpData();
 		if (!guildRoomFarmLevelUpData.create(data, data.Length))

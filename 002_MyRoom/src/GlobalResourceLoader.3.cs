@@ -143,6 +143,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadGuardianLevelsData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuardianLevelsData"));
         LoadGuildStyleData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildStyleData"));
         LoadGuildSkillData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildSkillData"));
+        LoadGuildRankUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRankUpData"));
         LoadGuildRoomFarmLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFarmLevelUpData"));
         LoadGuildRoomRentalSectionData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomRentalSectionData"));
         LoadGuildRoomFacilityLevelUpData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuildRoomFacilityLevelUpData"));

@@ -174,6 +174,8 @@ namespace UnityEngine
 		// whose clicks name its arrows otherwise).
 		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
 		{
+			// "-": the prefab leaves the field empty (a window that the script's code never fills nor opens)
+			if (owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var none) && none == "-") return null;
 			if (ft == typeof(GameObject) && owner != null && owner.m_Placeholder > 0 && Views != null
 				&& s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var at) && owner.m_Transform.Find(at)?.gameObject is GameObject part)
 				return part;
