@@ -2346,7 +2346,8 @@ public class BattleTests
 	/// back. The select menu's evolution button opens the evolution dungeon's main menu, whose try
 	/// button shows its spots, whose recovery uses the Potion held, whose recruit button shows the
 	/// rooms again and whose close button goes back to the select menu, whose own close button
-	/// gives play back.
+	/// gives play back. With no recovery item left, its recovery button offers the shop's item,
+	/// unpaid for want of coins, and gives the menu back.
 	/// </summary>
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
@@ -2404,6 +2405,8 @@ public class BattleTests
 				if (command == GameCommandConsts.CHARA_HEAL_ITEM_USE)
 				{
 					heal = args;
+					// (the Potion used: the bag holds none)
+					bag.Clear();
 				}
 				return (output) =>
 				{
@@ -2417,6 +2420,22 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonTryFailMenu>() == null && Shown<EvolutionDungeonMainMenu>() != null, 2000, 5));
+			// The Potion used, the bag holds none: the recovery button, its notice closed, offers the
+			// shop's dungeon point item (the settings' ACShopItemIdDungeonPoint) in the shop's buy
+			// dialog with its price; with no coins held (only billing sells them) the dialog tells of
+			// the shortage, and closed, the purchase ends unpaid and the menu is back.
+			FieldSession.Press("RepairButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<EvolutionDungeonMainMenu>() == null
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You hold no item that recovers dungeon points. The shop sells them."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			AcShopItemBuyDialog buy = null;
+			Assert.True(EngineLoop.StepUntil(() => (buy = Shown<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(Label(buy, "m_ItemCostLabel")), 2000, 5));
+			Assert.Equal("Potion", Label(buy, "m_BuyItemNameLabel"));
+			Assert.Equal("100 coins", Label(buy, "m_ItemCostLabel"));
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), label => label.text == "You do not hold enough coins."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => buy == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>());
 			FieldSession.Press("RecruitButton");
 			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
 			FieldSession.Press("ButtonClose");

@@ -2526,6 +2526,10 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
+	# p78a: the evolution dungeon's recovery with no recovery item held (its notice before the shop), and the
+	# shop's buy menu's question for an item held (AcShopItemBuyMenu: the word before the item's name)
+	("EVO_DUNGEON_MENU_NO_REPAIR_ITEM", "You hold no item that recovers dungeon points. The shop sells them."),
+	("CM", "Use the item you hold:"),
 ]
 
 

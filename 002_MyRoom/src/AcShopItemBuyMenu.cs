@@ -171,7 +171,7 @@ public class AcShopItemBuyMenu : MonoBehaviour {
 			case GameConstants.WindowResult.Cancel:
 				WindowClose(false);
 				break;
-			case GameConstants.WindowResult.RESET:
+			case GameConstants.WindowResult.None:
 				WindowClose(false);
 				break;
 			// Any other result leaves the menu open without calling the callback.
