@@ -2723,6 +2723,10 @@ JOB_TEXTS = [
 	# and skills that can be raised, each a list or one line)
 	("UI_GUILD_LVUP_SKILL_DESC01", "New guild skills:\n{0}"), ("UI_GUILD_LVUP_SKILL_DESC02", "Guild skills that can be raised:\n{0}"),
 	("UI_GUILD_LVUP_SKILL_DESC03", "New guild skills: {0}"), ("UI_GUILD_LVUP_SKILL_DESC04", "Guild skills that can be raised: {0}"),
+	# p78a: the evolution dungeon's recovery with no recovery item held (its notice before the shop), and the
+	# shop's buy menu's question for an item held (AcShopItemBuyMenu: the word before the item's name)
+	("EVO_DUNGEON_MENU_NO_REPAIR_ITEM", "You hold no item that recovers dungeon points. The shop sells them."),
+	("CM", "Use the item you hold:"),
 ]
 
 
