@@ -875,8 +875,10 @@ public class ItemTests
 	/// <summary>
 	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
-	/// case, and its close button closes both; the raid challenge clerk's case menu's element case button opens the
-	/// element case, after its first-time notice of an empty case: its empty place opens the store choice
+	/// case, whose extension place offers the shop's extender, unpaid (issue 78), and its close button
+	/// closes both; its element case button opens the element case, after its first-time notice of an
+	/// empty case, whose extension place offers the shop's extender, unpaid; the raid challenge clerk's
+	/// case menu's element case button opens the element case: its empty place opens the store choice
 	/// (its list button turns to the garage and back), whose decide stores the bag's fangs and whose close
 	/// returns to the case; the fangs' place opens the restore choice, whose close returns and whose
 	/// take-out sends their restore.
@@ -895,18 +897,26 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>() is CrystalCaseSelectMenu crystal
+			CrystalCaseSelectMenu crystal = null;
+			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null
 				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its extension place offers the shop's crystal case extender with its price, unpaid for
+			// want of coins; closed, the case is back.
+			CrystalItemInfoBar extension = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.Expand);
+			Assert.Equal("+ Add places", extension.GetComponent<ItemBarBase>().NameLabel.text);
+			ShopBuyEndsUnpaid(extension.gameObject, "Crystal Case Extender");
+			Assert.True(EngineLoop.StepUntil(() => crystal.gameObject.activeInHierarchy, 2000, 5));
 			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
 
-			// The bag's wolf fangs; the element case (of 50 places) holds what the server stores.
+			// The bag's wolf fangs; the element case (of 10 places, fewer than the 50 it may be extended
+			// to) holds what the server stores.
 			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 110, itemNo = 6001, itemCount = 3 } };
 			var stored = new List<InventoryListResponsePacket.Bag>();
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			session.Server.Answer(PacketType.PACKET_TYPE_ELEMENTCASE_LIST, (BinaryInputStream request) => (output) =>
 			{
-				output.WriteInt(50);
+				output.WriteInt(10);
 				output.WriteInt(stored.Count);
 				foreach (InventoryListResponsePacket.Bag item in stored)
 				{
@@ -928,10 +938,23 @@ public class ItemTests
 				restoredUid = request.ReadLongLong();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			FieldSession.Visit("Raid Challenge Clerk");
+			// The main menu's case menu's element case button opens the element case as the player's own
+			// (not the clerk's store), after its first-time notice: its extension place offers the shop's
+			// element case extender, unpaid; the case is back, and the back key closes it.
+			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
 			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			ElementCaseSelectMenu element = null;
+			ElementItemInfoBar expand = null;
+			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null && element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+				&& (expand = Array.Find(element.GetComponentsInChildren<ElementItemInfoBar>(), bar => bar.Type == ElementItemInfoBar.BarType.Expand)) != null, 2000, 5));
+			Assert.Equal("+ Add places", expand.GetComponent<ItemBarBase>().NameLabel.text);
+			ShopBuyEndsUnpaid(expand.gameObject, "Element Case Extender");
+			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("ElementCaseButton");
 			Func<bool, ElementItemInfoBar> place = (empty) => Array.Find(element.GetComponentsInChildren<ElementItemInfoBar>(),
 				bar => bar.Type == ElementItemInfoBar.BarType.ElementItem && (bar.ElementItemInfo.ItemNo == 0) == empty);
 			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null
@@ -967,6 +990,21 @@ public class ItemTests
 			Assert.Equal(110L, restoredUid);
 			ServerInfo.currentServerInfo = null;
 		}
+	}
+
+	// The opener's part tapped, the shop's buy dialog shows the product and its price; with no coins
+	// held (only billing sells them) it tells of the shortage, whose close ends the buy unpaid.
+	internal static void ShopBuyEndsUnpaid(GameObject opener, string product)
+	{
+		Taps.Press(opener);
+		AcShopItemBuyDialog buy = null;
+		Func<string, string> label = (name) => Array.Find(buy.GetComponentsInChildren<UILabel>(true), shown => shown.name == name).text;
+		Assert.True(EngineLoop.StepUntil(() => (buy = UnityEngine.Object.FindObjectOfType<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(label("m_ItemCostLabel")), 2000, 5));
+		Assert.Equal(product, label("m_BuyItemNameLabel"));
+		Assert.Equal("100 coins", label("m_ItemCostLabel"));
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), shown => shown.text == "You do not hold enough coins."), 2000, 5));
+		FieldSession.Press("ComfirmationButton");
+		Assert.True(EngineLoop.StepUntil(() => buy == null && UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>() == null, 2000, 5));
 	}
 
 	/// <summary>

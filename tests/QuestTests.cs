@@ -123,9 +123,10 @@ public class QuestTests
 		return Assert.Single(UnityEngine.Object.FindObjectsOfType<QuestBar>());
 	}
 
-	// The quest of the board's genre bar chosen, its detail's accept button and the confirmation's OK
-	// take it: the server hears the accept of that quest (QUEST_ACCEPT) and holds it as taken from then
-	// on (its list of taken quests, not yet advanced); its other commands get the stand-in's answers.
+	// The quest of the board's genre bar chosen, its detail's accept button (after the confirmation's
+	// open-quest button, which offers the shop's quest key, unpaid) and the confirmation's OK take it:
+	// the server hears the accept of that quest (QUEST_ACCEPT) and holds it as taken from then on (its
+	// list of taken quests, not yet advanced); its other commands get the stand-in's answers.
 	internal static void Take(FieldSession session, QuestBar genre, int questId)
 	{
 		string accepted = null;
@@ -161,6 +162,15 @@ public class QuestTests
 		QuestBar chosen = null;
 		Assert.True(EngineLoop.StepUntil(() => (chosen = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == questId)) != null, 200, 5));
 		Taps.Press(chosen.gameObject);
+		FieldSession.Press("hidden3289292817");
+		// A quest that a key opens (the slime hunt, by the settings' QuestOpenItem): the confirmation's
+		// open-quest button offers the shop's quest key with its price, unpaid; the detail is back, and
+		// its accept asks again.
+		QuestConfirmMenu asked = null;
+		Assert.True(EngineLoop.StepUntil(() => (asked = UnityEngine.Object.FindObjectOfType<QuestConfirmMenu>()) != null && asked.gameObject.activeInHierarchy, 200, 5));
+		Assert.Equal("Open with a Key", CharacterTests.Part(asked, "QuestOpenButton").GetComponentInChildren<UILabel>().text);
+		ItemTests.ShopBuyEndsUnpaid(CharacterTests.Part(asked, "QuestOpenButton"), "Quest Key");
+		Assert.True(EngineLoop.StepUntil(() => asked == null && QuestDetailMenu.instance.gameObject.activeInHierarchy, 200, 5));
 		FieldSession.Press("hidden3289292817");
 		CharacterTests.Tap<QuestConfirmMenu>("OkButton", (confirm) =>
 		{

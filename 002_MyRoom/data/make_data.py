@@ -349,6 +349,11 @@ def system_dat():
 		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the hair salon's makeup stone (issue 78), which its stone button uses or buys from the shop
 		[("readUtf8Len1", "HairSalonMakeupStoneNo"), ("readUtf8Len2", "6601"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# (issue 78, p78c) the quests' opening item (the quest key; one row an item), and the element and
+		# crystal cases' extension items, which their openers use or buy from the shop
+		[("readUtf8Len1", "QuestOpenItem"), ("readUtf8Len2", "6701"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "ElementcaseLimitExtendItem"), ("readUtf8Len2", "6702"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "CrystalcaseLimitExtendItem"), ("readUtf8Len2", "6703"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -449,6 +454,17 @@ def system_dat():
 		{"itemNo": 6601, "jpName": "Makeup Stone", "hurigana": "makeupstone", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_stone03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Pays for a change at the hair salon instead of money."},
+		# (issue 78, p78c) the quest key (QuestOpenItem), which opens a quest that allows it (the slime
+		# hunt), and the cases' extenders (ElementcaseLimitExtendItem, CrystalcaseLimitExtendItem)
+		{"itemNo": 6701, "jpName": "Quest Key", "hurigana": "questkey", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_key01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Opens a quest that allows it, which is then cleared."},
+		{"itemNo": 6702, "jpName": "Element Case Extender", "hurigana": "elementcaseextender", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_ticket03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Adds places to the element case."},
+		{"itemNo": 6703, "jpName": "Crystal Case Extender", "hurigana": "crystalcaseextender", "itemKind": 4, "itemsubKind": 0,
+			"iconPath": "icon_ticket04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Adds places to the crystal case."},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -533,7 +549,9 @@ def system_dat():
 		{"quest_id": 3, "quest_name": "Slime Hunt", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 11, "shop_no": 5,
 			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1,
 			# a side quest, which the auto-guide takes to its monsters (issue 40)
-			"category": 2},
+			"category": 2,
+			# (issue 78) which the quest key opens (QuestOpenItem)
+			"isEnableOpenQuest": 1, "open_item_id": 6701},
 		{"quest_id": 4, "quest_name": "Into the Mine", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 5, "accept_npc": 11, "shop_no": 5,
 			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3},
 	])
@@ -2727,6 +2745,9 @@ JOB_TEXTS = [
 	# shop's buy menu's question for an item held (AcShopItemBuyMenu: the word before the item's name)
 	("EVO_DUNGEON_MENU_NO_REPAIR_ITEM", "You hold no item that recovers dungeon points. The shop sells them."),
 	("CM", "Use the item you hold:"),
+	# p78c: the openers of the shop's buy for a quest's key and the cases' extenders: the quest confirmation's
+	# open-quest button, and the crystal and element cases' extension places (after a "+ ")
+	("SC_QUEST_OPEN", "Open with a Key"), ("CRYSTALCASE_EMPTY", "Add places"), ("element_20", "Add places"),
 ]
 
 
