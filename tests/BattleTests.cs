@@ -119,7 +119,15 @@ public class BattleTests
 			FieldSession.Visit("Defense Receptionist");
 			DefenseRoomBar bar = null;
 			// The list shows the rooms with a password while its check is ticked, as it starts.
-			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3", 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3" && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its stamina button, no stamina item held (the Potion is none), tells so, and closed, offers
+			// the shop's defense stamina item, unpaid, and the window is back.
+			FieldSession.Press("_ticketButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<DefenseTopWindow>() == null
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You hold no item that recovers stamina. The shop sells them."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Defense Stamina Drink");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("_passRoomCheckBox");
 			Assert.True(EngineLoop.StepUntil(() => (bar = Shown<DefenseRoomBar>()) != null && bar.element.HasValue, 2000, 5));
 			Assert.Equal("Gate Defense", bar.GetComponentInChildren<UILabel>().text);
@@ -1341,6 +1349,12 @@ public class BattleTests
 			Assert.Equal("Cancel the entry", match.transform.Find("m_button/m_ButtonLabel").GetComponent<UILabel>().text);
 			CharacterTests.Tap<LeagueMatchDialog>("m_button");
 			Assert.True(EngineLoop.StepUntil(() => match == null && cancels == 1, 2000, 5));
+			// Its stamina recovery button, no ticket used, offers the shop's league stamina item, unpaid,
+			// and the menu is back.
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("StaminaRecoverButton");
+			ShopBuyEndsUnpaid("League Ticket");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() == league, 2000, 5));
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
@@ -1535,6 +1549,15 @@ public class BattleTests
 			Assert.Equal(new[] { "Single", "Rush", "Back" }, new[] { label("CourseChangeButton/m_CourseButtonLabel"), label("RuleChangeButton/m_TypeButtonLabel"), label("BackButton/m_BackButtonLabel") });
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => list == null && Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
+			// Its dungeon point recovery button, with no recovery item held, tells so, and closed, offers
+			// the shop's dungeon point item (the Potion), unpaid, and the menu is back.
+			TechBattleRoomSelectMenu menu = Shown<TechBattleRoomSelectMenu>();
+			FieldSession.Press("DecreDPRepair");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<TechBattleRoomSelectMenu>() == null
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Potion");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() == menu, 2000, 5));
 		}
 	}
 
@@ -2445,6 +2468,20 @@ public class BattleTests
 		}
 	}
 
+	// The shop's buy dialog that an opener shows for an item lacking: the item's product and price;
+	// with no coins held (only billing sells them) it tells of the shortage, and closed, the purchase
+	// ends unpaid (the dialog and its menu gone).
+	static void ShopBuyEndsUnpaid(string item)
+	{
+		AcShopItemBuyDialog buy = null;
+		Assert.True(EngineLoop.StepUntil(() => (buy = Shown<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(Label(buy, "m_ItemCostLabel")), 2000, 5));
+		Assert.Equal(item, Label(buy, "m_BuyItemNameLabel"));
+		Assert.Equal("100 coins", Label(buy, "m_ItemCostLabel"));
+		Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), label => label.text == "You do not hold enough coins."), 2000, 5));
+		FieldSession.Press("ComfirmationButton");
+		Assert.True(EngineLoop.StepUntil(() => buy == null && UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>() == null, 2000, 5));
+	}
+
 	/// <summary>
 	/// Job 43 (the technical battle's result): the server's move into a technical battle room's
 	/// field (the shipped battle 0's, scored by kills) makes its controller; its finish notice ends
@@ -2959,4 +2996,5 @@ public class BattleTests
 			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
 		}
 	}
+
 }

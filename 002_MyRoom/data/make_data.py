@@ -349,6 +349,10 @@ def system_dat():
 		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the hair salon's makeup stone (issue 78), which its stone button uses or buys from the shop
 		[("readUtf8Len1", "HairSalonMakeupStoneNo"), ("readUtf8Len2", "6601"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# p78d: the league's stamina recovery item, and the total-point ranking event's (issue 78: their
+		# stamina buttons use it or buy it from the shop)
+		[("readUtf8Len1", "LeagueStaminaRecoverItem"), ("readUtf8Len2", "6701"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "TotalPointRankingEventRecoverItemNo"), ("readUtf8Len2", "6703"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -449,6 +453,19 @@ def system_dat():
 		{"itemNo": 6601, "jpName": "Makeup Stone", "hurigana": "makeupstone", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_stone03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Pays for a change at the hair salon instead of money."},
+		# p78d (issue 78): the stamina recovery items that the shop sells: the league's
+		# (LeagueStaminaRecoverItem), the defense mode's (a use item of sub-kind 89, the settings'
+		# ACShopItemIdDefenseStamina) and the total-point ranking event's (sub-kind 90,
+		# TotalPointRankingEventRecoverItemNo)
+		{"itemNo": 6701, "jpName": "League Ticket", "hurigana": "leagueticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers league stamina."},
+		{"itemNo": 6702, "jpName": "Defense Stamina Drink", "hurigana": "defensestaminadrink", "itemKind": 1, "itemsubKind": 89,
+			"iconPath": "icon_potion03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers defense mode stamina."},
+		{"itemNo": 6703, "jpName": "Event Stamina Drink", "hurigana": "eventstaminadrink", "itemKind": 1, "itemsubKind": 90,
+			"iconPath": "icon_potion04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers the point ranking event's stamina."},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -2727,6 +2744,12 @@ JOB_TEXTS = [
 	# shop's buy menu's question for an item held (AcShopItemBuyMenu: the word before the item's name)
 	("EVO_DUNGEON_MENU_NO_REPAIR_ITEM", "You hold no item that recovers dungeon points. The shop sells them."),
 	("CM", "Use the item you hold:"),
+	# p78d: the stamina and dungeon point openers' notices before the shop and their buy menus' titles
+	# (the league's, the defense mode's, the challenge dungeon's)
+	("4929", "Recover Stamina"), ("_stamina", "Stamina"),
+	("_Dft_have_item_not", "You hold no item that recovers stamina. The shop sells them."),
+	("UI_Window_Timer_003", "Recover DP"),
+	("UI_Window_Timer_007", "You hold no item that recovers DP. The shop sells them."),
 ]
 
 
