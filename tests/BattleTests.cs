@@ -2371,6 +2371,7 @@ public class BattleTests
 	/// rooms again and whose close button goes back to the select menu, whose own close button
 	/// gives play back. With no recovery item left, its recovery button offers the shop's item,
 	/// unpaid for want of coins, and gives the menu back.
+	/// A recruiting room's join, with no dungeon point left, does the same from its recruit menu.
 	/// </summary>
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
@@ -2461,6 +2462,44 @@ public class BattleTests
 			Assert.Null(UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>());
 			FieldSession.Press("RecruitButton");
 			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
+			FieldSession.Press("ButtonClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
+			// A room recruiting (of the shipped evolution dungeon 1, which takes a dungeon point): its
+			// bar opens the recruit menu, whose join, no dungeon point left (the server's none), tells
+			// so, and closed, offers the shop's dungeon point item, unpaid, and the recruit menu is back;
+			// its cancel gives the main menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				WriteRoomRow(output, 42, "cave", 1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 0, 1, 1000, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			// (the menu's opening commands answered as the server does: its time, and no pet in the box)
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string answer = command == GameCommandConsts.GET_SERVER_TIME ? DateTime.Now.ToString("s") : ((int)ServerApiResult.GAMEAPIRESULT_OK) + " 0 0 10";
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(answer, true);
+				};
+			});
+			FieldSession.Press("BTN-00");
+			EvolutionDungeonMenuBar room = null;
+			Assert.True(EngineLoop.StepUntil(() => (evolution = Shown<EvolutionDungeonMainMenu>()) != null && (room = Shown<EvolutionDungeonMenuBar>()) != null && room.RoomInfo.room_uid == 42, 2000, 5));
+			Taps.Press(room.gameObject);
+			EvolutionDungeonRecruitMenu recruit = null;
+			Assert.True(EngineLoop.StepUntil(() => (recruit = Shown<EvolutionDungeonRecruitMenu>()) != null && Label(recruit, "m_LeftTitleLabel") == "Crystal Cave" && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortDP && Shown<EvolutionDungeonRecruitMenu>() == null
+				&& Array.Exists(shortDP.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Potion");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == recruit, 2000, 5));
+			FieldSession.Press("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
 			FieldSession.Press("ButtonClose");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
 			FieldSession.Press("CloseButton");
@@ -2996,5 +3035,6 @@ public class BattleTests
 			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
 		}
 	}
+
 
 }

@@ -985,6 +985,14 @@ def system_dat():
 	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
 			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
+	# p78d (issue 78): the evolution dungeon 1 (EvolutionDungeonData), the Crystal Cave: 30 minutes, up to 4,
+	# no key item, on no weekday and at no set time, taking 1 dungeon point, of no key dungeon, normal, for
+	# every language, made by its creator, of no shop; a recruiting room of it is joined from its recruit menu
+	files["EEvolutionDungeonDatabin"] = table([[("readInt", 1), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "Crystal Cave"),
+		("readInt", 1800), ("readByte", 4), ("readShort", 1), ("readShort", 4), ("readInt", 0), ("readByte", 0), ("readInt", 0)]
+		+ [("readFloat", 0)] * 7 + [("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 1)] + [("readInt", 0)] * 3
+		+ [("readByte", 0), ("readBool", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readInt", 0),
+		("readUtf8Len1", ""), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "")]])
 	growth_tables(files)
 	loader_tables(files)
 	return files
@@ -2750,6 +2758,12 @@ JOB_TEXTS = [
 	("_Dft_have_item_not", "You hold no item that recovers stamina. The shop sells them."),
 	("UI_Window_Timer_003", "Recover DP"),
 	("UI_Window_Timer_007", "You hold no item that recovers DP. The shop sells them."),
+	# p78d: the evolution dungeon's room bars (a try bar fills only the first two places) and its recruit
+	# menu's titles and buttons, and its notice for want of dungeon points
+	("EVO_MENU_BAR_INFO", "{0}{1}"), ("EVO_MENU_BAR_DP", "DP {0}"),
+	("2948", "Recruiting"), ("2944", "Time limit"), ("2945", "Members"), ("2924", "Suggested power"),
+	("2953", "Cancel"), ("2949", "Join"), ("2920", "Key item"), ("2954", "DP used"), ("2058", "Up to {0}"),
+	("2921", "None"), ("2937", "You have no DP left. Recover it with an item."),
 ]
 
 

@@ -199,6 +199,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadEvolutionDungeonData(byte[] data) {
+		EvolutionDungeonData evolutionDungeonData = new EvolutionDungeonData();
+		if (!evolutionDungeonData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.evoDungeonData = evolutionDungeonData;
+		return true;
+	}
+
 	public static bool LoadWeaponTypeData(byte[] data) {
 		WeaponTypeData weaponTypeData = new WeaponTypeData();
 		// The byte array is not passed on; this table is built without reading data.

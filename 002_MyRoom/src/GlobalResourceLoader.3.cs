@@ -188,6 +188,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
+        LoadEvolutionDungeonData(BundleResourceLoadBin(zip, datBundle, 'E' + "EvolutionDungeonData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
         LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
