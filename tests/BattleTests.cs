@@ -1365,6 +1365,7 @@ public class BattleTests
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
+	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1373,10 +1374,10 @@ public class BattleTests
 		{
 			LogIn();
 			// The shipped events: 3 (Spring, over) and 4 (Harvest, running).
-			// Stamina 3 of 5, event 4, 1200 points, rank 7.
+			// Stamina 0 of 5, event 4, 1200 points, rank 7.
 			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
 			{
-				foreach (int value in new[] { 3, 5, 4, 1200, 7 })
+				foreach (int value in new[] { 0, 5, 4, 1200, 7 })
 				{
 					output.WriteInt(value);
 				}
@@ -1389,6 +1390,26 @@ public class BattleTests
 			Assert.Equal("1200 pt", menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
 			Assert.Equal("2020年01月01日 to 2099年12月31日", menu.Find("m_dateLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its room making button lists the event's rooms (the shipped room of event 4); the room's
+			// making, no stamina left, tells so, and its stamina recovery, no recovery item held, tells
+			// so and offers the shop's event stamina item, unpaid, and the room making window is back.
+			EngineLoop.Step(2);
+			FieldSession.Press("m_makeRoomButton");
+			BarBase room = null;
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingSelectDungeon>() != null && !ConnectingDialogBase.IsExist
+				&& (room = Array.Find(Shown<TotalPointRankingSelectDungeon>().GetComponentsInChildren<BarBase>(), bar => bar.MetaData != null)) != null, 2000, 5));
+			Taps.Press(room.gameObject);
+			TotalPointRankingMakeRoom make = null;
+			Assert.True(EngineLoop.StepUntil(() => (make = Shown<TotalPointRankingMakeRoom>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_createButton");
+			foreach (string notice in new[] { "You have no stamina left.", "You hold no item that recovers the event's stamina. The shop sells them." })
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shown && !ConnectingDialogBase.IsExist
+					&& Array.Exists(shown.GetComponentsInChildren<UILabel>(), label => label.text == notice), 2000, 5));
+				FieldSession.Press("ComfirmationButton");
+			}
+			ShopBuyEndsUnpaid("Event Stamina Drink");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMakeRoom>() == make && !ConnectingDialogBase.IsExist, 2000, 5));
 		}
 	}
 
@@ -3035,6 +3056,7 @@ public class BattleTests
 			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
 		}
 	}
+
 
 
 }

@@ -993,6 +993,11 @@ def system_dat():
 		+ [("readFloat", 0)] * 7 + [("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 1)] + [("readInt", 0)] * 3
 		+ [("readByte", 0), ("readBool", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readInt", 0),
 		("readUtf8Len1", ""), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "")]])
+	# p78d (issue 78): the total-point ranking event 4's room 1 (TotalPointRankingEventRoomData: event, room,
+	# name, time limit and wait in seconds, map, suggested power, rate and defeat points), which its room
+	# making makes
+	files["TTotalPointRankingEventRoomDatabin"] = table([[("readInt", 4), ("readInt", 1), ("readUtf8Len1", "Harvest Field"),
+		("readInt", 600), ("readInt", 60), ("readInt", 7), ("readInt", 0), ("readInt", 1), ("readInt", 1)]])
 	growth_tables(files)
 	loader_tables(files)
 	return files
@@ -2764,6 +2769,14 @@ JOB_TEXTS = [
 	("2948", "Recruiting"), ("2944", "Time limit"), ("2945", "Members"), ("2924", "Suggested power"),
 	("2953", "Cancel"), ("2949", "Join"), ("2920", "Key item"), ("2954", "DP used"), ("2058", "Up to {0}"),
 	("2921", "None"), ("2937", "You have no DP left. Recover it with an item."),
+	# p78d: the total-point ranking's room choice's back, its room making window's labels and buttons, its
+	# notice for want of stamina, and its stamina recovery's title and notice before the shop
+	("GENERAL", "Back"), ("SS_NAME_YOBO_POINT", "Points"), ("GLOBAL_BUTTON_RETURN", "Back"),
+	("PARTY_EVENT_TIME_LIMIT", "Time limit"), ("PARTY_EVENT_SUPINSPECTION", "Suggested power"),
+	("PARTY_EVENT_STAMINA", "Stamina"), ("PARTY_EVENT_KEYITEM", "Key item"), ("PARTY_EVENT_CREATE", "Make a room"),
+	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
+	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
+	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
 ]
 
 

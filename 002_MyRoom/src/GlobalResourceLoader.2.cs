@@ -1043,6 +1043,12 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventData = totalPointRankingEventData;
 		return true;
 	}
+	public static bool LoadTotalPointRankingEventRoomData(byte[] data) {
+		TotalPointRankingEventRoomData totalPointRankingEventRoomData = new TotalPointRankingEventRoomData();
+		totalPointRankingEventRoomData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData = totalPointRankingEventRoomData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))

@@ -222,6 +222,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
+        LoadTotalPointRankingEventRoomData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRoomData"));
         // WvW (issue 44): the WvW objects' places, where the server's siege-object command puts their NPCs,
         // and the force objects that a WvW field's entry places
         LoadSiegeObjectData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeObjectData"));
