@@ -2763,13 +2763,13 @@ JOB_TEXTS = [
 	("_Dft_have_item_not", "You hold no item that recovers stamina. The shop sells them."),
 	("UI_Window_Timer_003", "Recover DP"),
 	("UI_Window_Timer_007", "You hold no item that recovers DP. The shop sells them."),
-	# p78d: the evolution dungeon's room bars (a try bar fills only the first two places) and its recruit
+	# the evolution dungeon's room bars (a try bar fills only the first two places) and its recruit
 	# menu's titles and buttons, and its notice for want of dungeon points
 	("EVO_MENU_BAR_INFO", "{0}{1}"), ("EVO_MENU_BAR_DP", "DP {0}"),
 	("2948", "Recruiting"), ("2944", "Time limit"), ("2945", "Members"), ("2924", "Suggested power"),
 	("2953", "Cancel"), ("2949", "Join"), ("2920", "Key item"), ("2954", "DP used"), ("2058", "Up to {0}"),
 	("2921", "None"), ("2937", "You have no DP left. Recover it with an item."),
-	# p78d: the total-point ranking's room choice's back, its room making window's labels and buttons, its
+	# the total-point ranking's room choice's back, its room making window's labels and buttons, its
 	# notice for want of stamina, and its stamina recovery's title and notice before the shop
 	("GENERAL", "Back"), ("SS_NAME_YOBO_POINT", "Points"), ("GLOBAL_BUTTON_RETURN", "Back"),
 	("PARTY_EVENT_TIME_LIMIT", "Time limit"), ("PARTY_EVENT_SUPINSPECTION", "Suggested power"),
