@@ -119,7 +119,15 @@ public class BattleTests
 			FieldSession.Visit("Defense Receptionist");
 			DefenseRoomBar bar = null;
 			// The list shows the rooms with a password while its check is ticked, as it starts.
-			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3", 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3" && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its stamina button, no stamina item held (the Potion is none), tells so, and closed, offers
+			// the shop's defense stamina item, unpaid, and the window is back.
+			FieldSession.Press("_ticketButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<DefenseTopWindow>() == null
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You hold no item that recovers stamina. The shop sells them."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Defense Stamina Drink");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("_passRoomCheckBox");
 			Assert.True(EngineLoop.StepUntil(() => (bar = Shown<DefenseRoomBar>()) != null && bar.element.HasValue, 2000, 5));
 			Assert.Equal("Gate Defense", bar.GetComponentInChildren<UILabel>().text);
@@ -1341,6 +1349,12 @@ public class BattleTests
 			Assert.Equal("Cancel the entry", match.transform.Find("m_button/m_ButtonLabel").GetComponent<UILabel>().text);
 			CharacterTests.Tap<LeagueMatchDialog>("m_button");
 			Assert.True(EngineLoop.StepUntil(() => match == null && cancels == 1, 2000, 5));
+			// Its stamina recovery button, no ticket used, offers the shop's league stamina item, unpaid,
+			// and the menu is back.
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("StaminaRecoverButton");
+			ShopBuyEndsUnpaid("League Ticket");
+			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueMenuWindow>() == league, 2000, 5));
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => league == null && UIManager.MainUIVisible, 2000, 5));
@@ -1351,6 +1365,7 @@ public class BattleTests
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
+	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1359,10 +1374,10 @@ public class BattleTests
 		{
 			LogIn();
 			// The shipped events: 3 (Spring, over) and 4 (Harvest, running).
-			// Stamina 3 of 5, event 4, 1200 points, rank 7.
+			// Stamina 0 of 5, event 4, 1200 points, rank 7.
 			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (output) =>
 			{
-				foreach (int value in new[] { 3, 5, 4, 1200, 7 })
+				foreach (int value in new[] { 0, 5, 4, 1200, 7 })
 				{
 					output.WriteInt(value);
 				}
@@ -1375,6 +1390,26 @@ public class BattleTests
 			Assert.Equal("1200 pt", menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
 			Assert.Equal("2020年01月01日 to 2099年12月31日", menu.Find("m_dateLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its room making button lists the event's rooms (the shipped room of event 4); the room's
+			// making, no stamina left, tells so, and its stamina recovery, no recovery item held, tells
+			// so and offers the shop's event stamina item, unpaid, and the room making window is back.
+			EngineLoop.Step(2);
+			FieldSession.Press("m_makeRoomButton");
+			BarBase room = null;
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingSelectDungeon>() != null && !ConnectingDialogBase.IsExist
+				&& (room = Array.Find(Shown<TotalPointRankingSelectDungeon>().GetComponentsInChildren<BarBase>(), bar => bar.MetaData != null)) != null, 2000, 5));
+			Taps.Press(room.gameObject);
+			TotalPointRankingMakeRoom make = null;
+			Assert.True(EngineLoop.StepUntil(() => (make = Shown<TotalPointRankingMakeRoom>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_createButton");
+			foreach (string notice in new[] { "You have no stamina left.", "You hold no item that recovers the event's stamina. The shop sells them." })
+			{
+				Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shown && !ConnectingDialogBase.IsExist
+					&& Array.Exists(shown.GetComponentsInChildren<UILabel>(), label => label.text == notice), 2000, 5));
+				FieldSession.Press("ComfirmationButton");
+			}
+			ShopBuyEndsUnpaid("Event Stamina Drink");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMakeRoom>() == make && !ConnectingDialogBase.IsExist, 2000, 5));
 		}
 	}
 
@@ -1535,6 +1570,15 @@ public class BattleTests
 			Assert.Equal(new[] { "Single", "Rush", "Back" }, new[] { label("CourseChangeButton/m_CourseButtonLabel"), label("RuleChangeButton/m_TypeButtonLabel"), label("BackButton/m_BackButtonLabel") });
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => list == null && Shown<TechBattleRoomSelectMenu>() != null, 2000, 5));
+			// Its dungeon point recovery button, with no recovery item held, tells so, and closed, offers
+			// the shop's dungeon point item (the Potion), unpaid, and the menu is back.
+			TechBattleRoomSelectMenu menu = Shown<TechBattleRoomSelectMenu>();
+			FieldSession.Press("DecreDPRepair");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<TechBattleRoomSelectMenu>() == null
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Potion");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() == menu, 2000, 5));
 		}
 	}
 
@@ -2348,6 +2392,7 @@ public class BattleTests
 	/// rooms again and whose close button goes back to the select menu, whose own close button
 	/// gives play back. With no recovery item left, its recovery button offers the shop's item,
 	/// unpaid for want of coins, and gives the menu back.
+	/// A recruiting room's join, with no dungeon point left, does the same from its recruit menu.
 	/// </summary>
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
@@ -2440,9 +2485,61 @@ public class BattleTests
 			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
 			FieldSession.Press("ButtonClose");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
+			// A room recruiting (of the shipped evolution dungeon 1, which takes a dungeon point): its
+			// bar opens the recruit menu, whose join, no dungeon point left (the server's none), tells
+			// so, and closed, offers the shop's dungeon point item, unpaid, and the recruit menu is back;
+			// its cancel gives the main menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
+			{
+				output.WriteLongLong(0);
+				output.WriteShort(1);
+				WriteRoomRow(output, 42, "cave", 1);
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 0, 1, 1000, false, -1, 77, false, PvpRoomMode.EvolutionDungeon, PvRuleElement.TeamType.FREE, WritePlayers, 0));
+			// (the menu's opening commands answered as the server does: its time, and no pet in the box)
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				string command = request.ReadStdString(false);
+				string answer = command == GameCommandConsts.GET_SERVER_TIME ? DateTime.Now.ToString("s") : ((int)ServerApiResult.GAMEAPIRESULT_OK) + " 0 0 10";
+				return (output) =>
+				{
+					output.WriteStdString(command, false);
+					output.WriteStdString(answer, true);
+				};
+			});
+			FieldSession.Press("BTN-00");
+			EvolutionDungeonMenuBar room = null;
+			Assert.True(EngineLoop.StepUntil(() => (evolution = Shown<EvolutionDungeonMainMenu>()) != null && (room = Shown<EvolutionDungeonMenuBar>()) != null && room.RoomInfo.room_uid == 42, 2000, 5));
+			Taps.Press(room.gameObject);
+			EvolutionDungeonRecruitMenu recruit = null;
+			Assert.True(EngineLoop.StepUntil(() => (recruit = Shown<EvolutionDungeonRecruitMenu>()) != null && Label(recruit, "m_LeftTitleLabel") == "Crystal Cave" && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortDP && Shown<EvolutionDungeonRecruitMenu>() == null
+				&& Array.Exists(shortDP.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			ShopBuyEndsUnpaid("Potion");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == recruit, 2000, 5));
+			FieldSession.Press("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
+			FieldSession.Press("ButtonClose");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() != null && Shown<EvolutionDungeonMainMenu>() == null, 2000, 5));
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DungeonSelectMenu>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
 		}
+	}
+
+	// The shop's buy dialog that an opener shows for an item lacking: the item's product and price;
+	// with no coins held (only billing sells them) it tells of the shortage, and closed, the purchase
+	// ends unpaid (the dialog and its menu gone).
+	internal static void ShopBuyEndsUnpaid(string item)
+	{
+		AcShopItemBuyDialog buy = null;
+		Assert.True(EngineLoop.StepUntil(() => (buy = Shown<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(Label(buy, "m_ItemCostLabel")), 2000, 5));
+		Assert.Equal(item, Label(buy, "m_BuyItemNameLabel"));
+		Assert.Equal("100 coins", Label(buy, "m_ItemCostLabel"));
+		Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), label => label.text == "You do not hold enough coins."), 2000, 5));
+		FieldSession.Press("ComfirmationButton");
+		Assert.True(EngineLoop.StepUntil(() => buy == null && UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>() == null, 2000, 5));
 	}
 
 	/// <summary>
@@ -2959,4 +3056,7 @@ public class BattleTests
 			UnityEngine.Object.Destroy(Shown<WvW.PrepareWindow2>()?.gameObject);
 		}
 	}
+
+
+
 }

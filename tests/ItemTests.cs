@@ -904,7 +904,8 @@ public class ItemTests
 			// want of coins; closed, the case is back.
 			CrystalItemInfoBar extension = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.Expand);
 			Assert.Equal("+ Add places", extension.GetComponent<ItemBarBase>().NameLabel.text);
-			ShopBuyEndsUnpaid(extension.gameObject, "Crystal Case Extender");
+			Taps.Press(extension.gameObject);
+			BattleTests.ShopBuyEndsUnpaid("Crystal Case Extender");
 			Assert.True(EngineLoop.StepUntil(() => crystal.gameObject.activeInHierarchy, 2000, 5));
 			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
@@ -949,7 +950,8 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => (element = UnityEngine.Object.FindObjectOfType<ElementCaseSelectMenu>()) != null && element.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
 				&& (expand = Array.Find(element.GetComponentsInChildren<ElementItemInfoBar>(), bar => bar.Type == ElementItemInfoBar.BarType.Expand)) != null, 2000, 5));
 			Assert.Equal("+ Add places", expand.GetComponent<ItemBarBase>().NameLabel.text);
-			ShopBuyEndsUnpaid(expand.gameObject, "Element Case Extender");
+			Taps.Press(expand.gameObject);
+			BattleTests.ShopBuyEndsUnpaid("Element Case Extender");
 			Assert.True(EngineLoop.StepUntil(() => element.gameObject.activeInHierarchy, 2000, 5));
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
@@ -990,21 +992,6 @@ public class ItemTests
 			Assert.Equal(110L, restoredUid);
 			ServerInfo.currentServerInfo = null;
 		}
-	}
-
-	// The opener's part tapped, the shop's buy dialog shows the product and its price; with no coins
-	// held (only billing sells them) it tells of the shortage, whose close ends the buy unpaid.
-	internal static void ShopBuyEndsUnpaid(GameObject opener, string product)
-	{
-		Taps.Press(opener);
-		AcShopItemBuyDialog buy = null;
-		Func<string, string> label = (name) => Array.Find(buy.GetComponentsInChildren<UILabel>(true), shown => shown.name == name).text;
-		Assert.True(EngineLoop.StepUntil(() => (buy = UnityEngine.Object.FindObjectOfType<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(label("m_ItemCostLabel")), 2000, 5));
-		Assert.Equal(product, label("m_BuyItemNameLabel"));
-		Assert.Equal("100 coins", label("m_ItemCostLabel"));
-		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), shown => shown.text == "You do not hold enough coins."), 2000, 5));
-		FieldSession.Press("ComfirmationButton");
-		Assert.True(EngineLoop.StepUntil(() => buy == null && UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>() == null, 2000, 5));
 	}
 
 	/// <summary>

@@ -169,7 +169,8 @@ public class QuestTests
 		QuestConfirmMenu asked = null;
 		Assert.True(EngineLoop.StepUntil(() => (asked = UnityEngine.Object.FindObjectOfType<QuestConfirmMenu>()) != null && asked.gameObject.activeInHierarchy, 200, 5));
 		Assert.Equal("Open with a Key", CharacterTests.Part(asked, "QuestOpenButton").GetComponentInChildren<UILabel>().text);
-		ItemTests.ShopBuyEndsUnpaid(CharacterTests.Part(asked, "QuestOpenButton"), "Quest Key");
+		Taps.Press(CharacterTests.Part(asked, "QuestOpenButton"));
+		BattleTests.ShopBuyEndsUnpaid("Quest Key");
 		Assert.True(EngineLoop.StepUntil(() => asked == null && QuestDetailMenu.instance.gameObject.activeInHierarchy, 200, 5));
 		FieldSession.Press("hidden3289292817");
 		CharacterTests.Tap<QuestConfirmMenu>("OkButton", (confirm) =>

@@ -354,6 +354,10 @@ def system_dat():
 		[("readUtf8Len1", "QuestOpenItem"), ("readUtf8Len2", "6701"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "ElementcaseLimitExtendItem"), ("readUtf8Len2", "6702"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "CrystalcaseLimitExtendItem"), ("readUtf8Len2", "6703"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# p78d: the league's stamina recovery item, and the total-point ranking event's (issue 78: their
+		# stamina buttons use it or buy it from the shop)
+		[("readUtf8Len1", "LeagueStaminaRecoverItem"), ("readUtf8Len2", "6704"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "TotalPointRankingEventRecoverItemNo"), ("readUtf8Len2", "6706"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -465,6 +469,19 @@ def system_dat():
 		{"itemNo": 6703, "jpName": "Crystal Case Extender", "hurigana": "crystalcaseextender", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_ticket04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Adds places to the crystal case."},
+		# p78d (issue 78): the stamina recovery items that the shop sells: the league's
+		# (LeagueStaminaRecoverItem), the defense mode's (a use item of sub-kind 89, the settings'
+		# ACShopItemIdDefenseStamina) and the total-point ranking event's (sub-kind 90,
+		# TotalPointRankingEventRecoverItemNo)
+		{"itemNo": 6704, "jpName": "League Ticket", "hurigana": "leagueticket", "itemKind": 1, "itemsubKind": 0,
+			"iconPath": "icon_ticket03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers league stamina."},
+		{"itemNo": 6705, "jpName": "Defense Stamina Drink", "hurigana": "defensestaminadrink", "itemKind": 1, "itemsubKind": 89,
+			"iconPath": "icon_potion03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers defense mode stamina."},
+		{"itemNo": 6706, "jpName": "Event Stamina Drink", "hurigana": "eventstaminadrink", "itemKind": 1, "itemsubKind": 90,
+			"iconPath": "icon_potion04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
+			"jpDescription": "Recovers the point ranking event's stamina."},
 	]])
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
@@ -986,6 +1003,19 @@ def system_dat():
 	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
 			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
+	# p78d (issue 78): the evolution dungeon 1 (EvolutionDungeonData), the Crystal Cave: 30 minutes, up to 4,
+	# no key item, on no weekday and at no set time, taking 1 dungeon point, of no key dungeon, normal, for
+	# every language, made by its creator, of no shop; a recruiting room of it is joined from its recruit menu
+	files["EEvolutionDungeonDatabin"] = table([[("readInt", 1), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "Crystal Cave"),
+		("readInt", 1800), ("readByte", 4), ("readShort", 1), ("readShort", 4), ("readInt", 0), ("readByte", 0), ("readInt", 0)]
+		+ [("readFloat", 0)] * 7 + [("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 1)] + [("readInt", 0)] * 3
+		+ [("readByte", 0), ("readBool", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readInt", 0),
+		("readUtf8Len1", ""), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "")]])
+	# p78d (issue 78): the total-point ranking event 4's room 1 (TotalPointRankingEventRoomData: event, room,
+	# name, time limit and wait in seconds, map, suggested power, rate and defeat points), which its room
+	# making makes
+	files["TTotalPointRankingEventRoomDatabin"] = table([[("readInt", 4), ("readInt", 1), ("readUtf8Len1", "Harvest Field"),
+		("readInt", 600), ("readInt", 60), ("readInt", 7), ("readInt", 0), ("readInt", 1), ("readInt", 1)]])
 	growth_tables(files)
 	loader_tables(files)
 	return files
@@ -2748,6 +2778,26 @@ JOB_TEXTS = [
 	# p78c: the openers of the shop's buy for a quest's key and the cases' extenders: the quest confirmation's
 	# open-quest button, and the crystal and element cases' extension places (after a "+ ")
 	("SC_QUEST_OPEN", "Open with a Key"), ("CRYSTALCASE_EMPTY", "Add places"), ("element_20", "Add places"),
+	# p78d: the stamina and dungeon point openers' notices before the shop and their buy menus' titles
+	# (the league's, the defense mode's, the challenge dungeon's)
+	("4929", "Recover Stamina"), ("_stamina", "Stamina"),
+	("_Dft_have_item_not", "You hold no item that recovers stamina. The shop sells them."),
+	("UI_Window_Timer_003", "Recover DP"),
+	("UI_Window_Timer_007", "You hold no item that recovers DP. The shop sells them."),
+	# the evolution dungeon's room bars (a try bar fills only the first two places) and its recruit
+	# menu's titles and buttons, and its notice for want of dungeon points
+	("EVO_MENU_BAR_INFO", "{0}{1}"), ("EVO_MENU_BAR_DP", "DP {0}"),
+	("2948", "Recruiting"), ("2944", "Time limit"), ("2945", "Members"), ("2924", "Suggested power"),
+	("2953", "Cancel"), ("2949", "Join"), ("2920", "Key item"), ("2954", "DP used"), ("2058", "Up to {0}"),
+	("2921", "None"), ("2937", "You have no DP left. Recover it with an item."),
+	# the total-point ranking's room choice's back, its room making window's labels and buttons, its
+	# notice for want of stamina, and its stamina recovery's title and notice before the shop
+	("GENERAL", "Back"), ("SS_NAME_YOBO_POINT", "Points"), ("GLOBAL_BUTTON_RETURN", "Back"),
+	("PARTY_EVENT_TIME_LIMIT", "Time limit"), ("PARTY_EVENT_SUPINSPECTION", "Suggested power"),
+	("PARTY_EVENT_STAMINA", "Stamina"), ("PARTY_EVENT_KEYITEM", "Key item"), ("PARTY_EVENT_CREATE", "Make a room"),
+	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
+	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
+	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
 ]
 
 

@@ -199,6 +199,16 @@ public partial class GlobalResourceLoader {
 		return true;
 	}
 
+	public static bool LoadEvolutionDungeonData(byte[] data) {
+		EvolutionDungeonData evolutionDungeonData = new EvolutionDungeonData();
+		if (!evolutionDungeonData.Create(data))
+		{
+			return false;
+		}
+		GlobalResources.GLOBAL_RESOURCES.evoDungeonData = evolutionDungeonData;
+		return true;
+	}
+
 	public static bool LoadWeaponTypeData(byte[] data) {
 		WeaponTypeData weaponTypeData = new WeaponTypeData();
 		// The byte array is not passed on; this table is built without reading data.
@@ -1031,6 +1041,12 @@ public partial class GlobalResourceLoader {
 		TotalPointRankingEventData totalPointRankingEventData = new TotalPointRankingEventData();
 		totalPointRankingEventData.bytes = data;
 		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventData = totalPointRankingEventData;
+		return true;
+	}
+	public static bool LoadTotalPointRankingEventRoomData(byte[] data) {
+		TotalPointRankingEventRoomData totalPointRankingEventRoomData = new TotalPointRankingEventRoomData();
+		totalPointRankingEventRoomData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData = totalPointRankingEventRoomData;
 		return true;
 	}
 	public static bool LoadDefaultShortcutData(byte[] data) {

@@ -188,6 +188,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadEffectData(BundleResourceLoadBin(zip, datBundle, 'E' + "EffectData"));
         LoadRecycleShopData(BundleResourceLoadBin(zip, datBundle, 'R' + "RecycleShopData"));
         LoadEmotionData(BundleResourceLoadBin(zip, datBundle, 'E' + "EmotionData"));
+        LoadEvolutionDungeonData(BundleResourceLoadBin(zip, datBundle, 'E' + "EvolutionDungeonData"));
         LoadTutorialTextData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialTextData"));
         LoadRescueableQuestData(BundleResourceLoadBin(zip, datBundle, 'R' + "RescueableQuestData"));
         LoadSkillBoostTableData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillBoostTableData"));
@@ -221,6 +222,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvData"));
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
+        LoadTotalPointRankingEventRoomData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRoomData"));
         // WvW (issue 44): the WvW objects' places, where the server's siege-object command puts their NPCs,
         // and the force objects that a WvW field's entry places
         LoadSiegeObjectData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeObjectData"));
