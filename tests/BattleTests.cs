@@ -2473,14 +2473,8 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<EvolutionDungeonMainMenu>() == null
 				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You hold no item that recovers dungeon points. The shop sells them."), 2000, 5));
 			FieldSession.Press("ComfirmationButton");
-			AcShopItemBuyDialog buy = null;
-			Assert.True(EngineLoop.StepUntil(() => (buy = Shown<AcShopItemBuyDialog>()) != null && !string.IsNullOrEmpty(Label(buy, "m_ItemCostLabel")), 2000, 5));
-			Assert.Equal("Potion", Label(buy, "m_BuyItemNameLabel"));
-			Assert.Equal("100 coins", Label(buy, "m_ItemCostLabel"));
-			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortage && Array.Exists(shortage.GetComponentsInChildren<UILabel>(), label => label.text == "You do not hold enough coins."), 2000, 5));
-			FieldSession.Press("ComfirmationButton");
-			Assert.True(EngineLoop.StepUntil(() => buy == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
-			Assert.Null(UnityEngine.Object.FindObjectOfType<AcShopItemBuyMenu>());
+			ShopBuyEndsUnpaid("Potion");
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
 			FieldSession.Press("RecruitButton");
 			Assert.Equal("Recruiting", Label(evolution, "m_RightTitleLabel"));
 			FieldSession.Press("ButtonClose");

@@ -174,13 +174,14 @@ namespace UnityEngine
 		// whose clicks name its arrows otherwise).
 		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
 		{
+			string place = null;
+			bool placed = owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out place);
 			// "-": the prefab leaves the field empty (a window that the script's code never fills nor opens)
-			if (owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var none) && none == "-") return null;
-			if (ft == typeof(GameObject) && owner != null && owner.m_Placeholder > 0 && Views != null
-				&& s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var at) && owner.m_Transform.Find(at)?.gameObject is GameObject part)
+			if (placed && place == "-") return null;
+			if (ft == typeof(GameObject) && placed && owner.m_Transform.Find(place)?.gameObject is GameObject part)
 				return part;
-			if (owner == null || owner.m_Placeholder == 0 || Views == null || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
-				|| !s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var place) || !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
+			if (!placed || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
+				|| !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
 				return Assets.PlaceholderFor(owner, f.Name, ft);
 			// a collider is the part's own, as a button's is: a touch meets the button through it (and so
 			// is an NGUI button, which switches that collider off)
