@@ -615,7 +615,8 @@ def system_dat():
 		for sex in (0, 1) for m in ("sys_idle", "sys_idle_sheathe", "sys_walk", "sys_walk_sheathe", "sys_run", "sys_run_sheathe",
 			"sys_jump_a", "sys_jump_b", "sys_jump_c", "sys_jump_c_sheathe", "sys_jump_step", "sys_dead_b", "sys_dead_d", "sys_damage")], 2)
 	# The help book's pages: one released (new and unlocked), one locked.
-	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving", "released": 1},
+	files["HHelpBookDatabin"] = rows_of("HelpBookData.cs", [{"helpNo": 1, "url": "help/1.html", "helpItemName": "Moving",
+		"contentText": "Tap the ground to walk there. Tap an NPC to talk.", "released": 1},
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	files["FFieldSpecialsbin"] = table([
@@ -2798,6 +2799,68 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p8xt (issues 81, 82): the SyvoDex choice's title; the daily login bonus's days (LoginRewardBar: "ch" + day + 2);
+	# the pet food confirmation; the second and third job masters' notices (mastered, unlocked, skills learned);
+	# the skill detail, its notices and learn confirmation; the achievement bar's marks; the stall buy's ticket
+	# notice; the item parameter lines' names (CommonUtil: a value follows each); the item box; the pet status
+	# window; the campaign clerk's windows (list, confirmation, menu, count, code, notices, detail)
+	("SID_MARKET_SELECT", "SyvoDex"),
+	("ch3", "Day 1"), ("ch4", "Day 2"), ("ch5", "Day 3"), ("ch6", "Day 4"), ("ch7", "Day 5"), ("ch8", "Day 6"), ("ch9", "Day 7"),
+	("eStr_ResultConfirmTitle", "Feed Pet"), ("eStr_UseConfirmTitle", "Feed these items to your pet?"),
+	("eStr_GetExp", "EXP gained"), ("eStr_SynthesisExecution", "Feed"), ("eStr_LockConfirmTitle", "Locked Items"),
+	("eStr_UseLockConfirmTitle", "Some chosen items are locked. Feed them anyway?"), ("eStr_BtnNameOk", "OK"),
+	("eStr_ErrorChallenge", "The pet could not be fed."),
+	("id3177", "Job Mastered"), ("id3178", "You have mastered this job."), ("id3179", "It is now registered as mastered."),
+	("id3163", "Unlock Second Jobs"), ("id3164", "Use job exp to unlock the second jobs?"),
+	("id3166", "Second Jobs Unlocked"), ("id3167", "You can now change to a second job."),
+	("id10", "OK"), ("id11", "Yes"), ("id12", "No"), ("id2455", "The jobs could not be unlocked."),
+	("id136", "New Skills"), ("id3181", "You learned these skills:"),
+	("TEXTID_3177", "Job Mastered"), ("TEXTID_3178", "You have mastered this job."), ("TEXTID_3179", "It is now registered as mastered."),
+	("TEXTID_5893", "Third Jobs Unlocked"), ("TEXTID_5894", "You can now change to a third job."),
+	("TEXTID_5895", "Choose one from the Third Job Master's list."),
+	("TEXTID_136", "New Skills"), ("TEXTID_3181", "You learned these skills:"),
+	("MenuText_SkillDetail", "Skill Detail"), ("DisplaySkillText_ShortCut", "Shortcut"), ("DisplaySkillText_LvUp", "Level Up"),
+	("DisplaySkillText_SkillBoostDescription", "Spend job exp to boost this skill for a while."),
+	("DisplaySkillText_BoostEffectTime", "Boost time"), ("DisplaySkillText_CoolTime", "Cooldown"),
+	("DisplaySkillText_JobPower", "Job exp used"), ("DisplaySkillText_UseSkillBoostGuage", "Boost"),
+	("DisplaySkillText_UseSkillBoostGuageStop", "Stop Boost"), ("DisplaySkillText_UseRateSetting", "Boost setting"),
+	("DisplaySkillText_ConsumeSp", "Uses {0} "), ("DisplaySkillText_ConsumeJobExp", " Job exp {0}"),
+	("DisplaySkillText_Refresh", "Use"), ("DisplaySkillText_Refresh_Using", "In use"), ("DisplaySkillText_Learn", "Learn"),
+	("DisplaySkillText_RemainingTime", "{0}:{1:00}"), ("DisplaySkillText_RemainingTime_Cool", "Cooling down"),
+	("DisplaySkillText_RemainingTime_Boost", "Boosting"), ("Value_Casting_unit", "{0} s"), ("Value_Pov_unit", "{0} job exp"),
+	("Value_Sentence_Pov", "Skill"), ("DisplaySkillText_LimitLv", "Your level is too low to learn this skill."),
+	("DisplaySkillText_NeedSkillItemName", "Learn {0} first."),
+	("DisplaySkillText_JobPower_Empty", "You lack the job exp to learn this skill."),
+	("DisplaySkillText_SearchForSkillBook", "Learn this skill?\n"), ("DisplaySkillText_SkillLv", "{0} Lv.{1}"),
+	("DisplaySkillText_LearnFailed", "The skill could not be learned."),
+	("DisplaySkillText_SetShortcutkey_Passive", "Skill learned. A passive skill cannot be set as a shortcut."),
+	("TitleText_Confirmation", "Confirm"), ("DisplaySkillText_SetShortcutkey", "Skill learned. Set it as a shortcut?"),
+	("ACHIEVEMENT_CLEAR_LABEL", "Cleared"), ("ACHIEVEMENT_GAINED_LABEL", "Received"),
+	("STABLE_1", "Your premium ticket applies to this purchase."),
+	("PHYSIC_ATK", "ATK "), ("MAGIC_ATK", "MATK "), ("PHYSIC_DEF", "DEF "), ("MAGIC_DEF", "MDEF "),
+	("SENSO_RC_HP", "HP "), ("SENSO_RC_SP", "SP "), ("SENSO_RC_POWER", "STR "), ("SENSO_RC_INTELLI", "INT "),
+	("SENSO_RC_PHYSICAL", "VIT "), ("SENSO_RC_MIND", "MEN "), ("SENSO_RC_DEX", "DEX "),
+	("TABLE_77_0013", "Category"), ("TABLE_77_0_0001", "All"), ("TABLE_77_0_0002", "Items"), ("TABLE_77_0_0003", "Weapons"),
+	("TABLE_77_0_0004", "Armor"), ("TABLE_77_0_0005", "Materials"), ("TABLE_77_0_0014", "Avatar weapons"),
+	("TABLE_77_0_0015", "Avatar clothes"), ("TABLE_COMMON_SORT_FILTER", "Sort and filter"),
+	("ERROR_0961", "More items are waiting. Take some out to see the rest."),
+	("TD_SHOP_39", "Close"), ("TD_CHAIN_BLOW_ITEM_DETAIL_SET_APPEAR", "Preview"), ("TD_CHAIN_BLOW_ITEM_DETAIL_SET_STATUS", "Status"),
+	("TD_SHOP_51", " Lv."), ("TD_STATUS_HP", "HP "), ("TD_STATUS_SP", "SP "), ("TD_STATUS_STR", "STR "), ("TD_STATUS_INT", "INT "),
+	("TD_STATUS_VITALITY", "VIT "), ("TD_STATUS_MENTAL", "MEN "), ("TD_STATUS_DEX", "DEX "),
+	("SaikyouRyKouryakusyasiori", "Campaigns"), ("Tourokusurular", "Apply"), ("KiradatayousumX", "Unavailable"),
+	("CampaignActiveNow", "Applied"), ("CONFIRM_APPLY", "Apply for {0} as {1}?"),
+	("5772", "Apply"), ("5776", "How many sets will you apply with?"), ("5777", "Sets"),
+	("5794", "Campaign"), ("5797", "Apply"), ("5798", "Register Code"), ("5801", "Enter the code to register."), ("5799", "Code"),
+	("ERROR", "Error"), ("CAMPAIGN_ALREADY_CANCEL", "This campaign has been cancelled."),
+	("CAMPAIGN_REGIST_NG", "The code could not be registered."), ("CAMPAIGN_REGIST_OK", "The code was registered."),
+	("CAMPAIGN_APPLY_NOT_START", "{0} has not started yet."), ("CAMPAIGN_APPLY_NG", "You have already applied for {0}."),
+	("CAMPAIGN_APPLY_FULL", "{0} is full."), ("CAMPAIGN_APPLY_CLOSED", "{0} is closed."),
+	("CAMPAIGN_APPLY_RETIRED", "{0} has been withdrawn."),
+	("CAMPAIGN_REMAINING_COUNT_INSUFFICIENT", "Too few applications remain."),
+	("CAMPAIGN_APPLY_FAIL_ERROR", "The application failed."),
+	("INTRODUCTION", "About"), ("INTRODUCTION_NOTE", "Details may change without notice."),
+	("APPLICATION_PERIOD", "Application period"), ("APPLIED_PLAYER_NAME", "Applied by"),
+	("APPLIED_UNIT_NUM", "Sets applied"), ("APPLIED_UNIT_NUM_FORMAT", "{0}"),
 ]
 
 
