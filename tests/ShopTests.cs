@@ -581,7 +581,8 @@ public class ShopTests
 
 	// Job 32: the main menu's shop entry opens the AC shop, which scrolls the web API's notice and
 	// lists its products and gachas by kind; a gacha lists its prizes, and its spin bought with coins
-	// is refused as unpaid, as is an item bought.
+	// is refused as unpaid, as is an item bought (two, by its count's arrow); the refusal's OK and the
+	// "Buy coins" button open the coin purchase, which ends unpaid.
 	[Fact]
 	public void AcShopListsItsProductsAndGachasAndAPurchaseStaysUnpaid()
 	{
@@ -649,9 +650,25 @@ public class ShopTests
 				Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(UnityEngine.Object.FindObjectsOfType<AcShopIconBar>(), bar => bar._ProductType == AcShopIconBar.ProductType.Item
 					&& bar.ProductID == 21)) != null && !UnityEngine.Object.FindObjectOfType<AcShopContentWindow>().IsBarCreating && !shop.IsClick, 2000, 5));
 				Taps.Press(potion.gameObject);
+				// Its count's up arrow raises the count to 2, and the price with it.
+				CharacterTests.Tap<AcShopItemBuyWindow>("m_CountInput/UpArrow");
+				AcShopItemBuyWindow item = UnityEngine.Object.FindObjectOfType<AcShopItemBuyWindow>();
+				Assert.True(EngineLoop.StepUntil(() => Label(item, "m_NumLabel").text == "Count: 2" && Label(item, "m_BuyButtonLabel").text == "Buy (200 coins)", 2000, 5));
 				CharacterTests.Tap<AcShopItemBuyWindow>("Buy");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ACShopOKWindow>() != null, 2000, 5));
+				// The refusal's OK closes it and opens the coin purchase, as "Buy coins" does: the web
+				// shop, whose back-to-game shows the shop again, still with no coins (unpaid).
+				foreach (string opener in new[] { "ButtonOK", "ButtonShop" })
+				{
+					FieldSession.Press(opener);
+					WebViewShopWindow coins = null;
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ACShopOKWindow>() == null && (coins = UnityEngine.Object.FindObjectOfType<WebViewShopWindow>()) != null
+						&& coins.IsOpenWebView && !shop._AcShopTopWindow.gameObject.activeSelf, 2000, 5), opener);
+					FieldSession.Press("WindowButton_BackToGame");
+					Assert.True(EngineLoop.StepUntil(() => !coins && shop._AcShopTopWindow.gameObject.activeSelf && ConnectingDialogBase.Inst == null && !shop.IsClick, 2000, 5), opener);
+					Assert.Equal(0, shop.NumGem);
+				}
 			}
 		}
 	}

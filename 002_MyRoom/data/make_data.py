@@ -2798,6 +2798,19 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p82a (issue 82): the AC shop buy window's count and price, its confirmation (the item's price and
+	# count) and its refusal for want of coins; the gachas' spin, coin buying and confirmations, the web
+	# shop's back, the copper coin gacha's labels and notices, and the window manager's yes and no
+	("2733", "Count: {0}"), ("2734", "Buy ({0} coins)"), ("2605", "Confirm Purchase"),
+	("2635", " ({0}: {1} {2}, {3}{4})"), ("41", "Price"), ("2647", "coins"), ("2637", " pcs"),
+	("2718", "Purchase Failed"), ("2719", "You do not have enough coins."),
+	("2629", "Spin x{0} ({1} coins)"), ("LG1_1516", "Back"), ("CaptionGachaAcquisition_Button_MSTONE_BUY", "Buy Coins"),
+	("STORY_CONFIRM", "Confirm"), ("STORY_CONFIRM_INFO", "Go to the coin purchase?"),
+	("StringData_id_4022", "Copper Coin Gacha"), ("StringData_id_4024", "Shop"), ("StringData_id_4025", "Line-up"),
+	("StringData_id_4026", "Spin x{0} ({2} {1})"), ("StringData_id_4027", "Notice"),
+	("StringData_id_4028", "You do not have enough {0}."), ("StringData_id_4029", "Your pet box is full."),
+	("StringData_id_4030", "Confirm"), ("StringData_id_4031", "Spin {2} time(s) for {1} {0}?"),
+	("SID_YES", "Yes"), ("SID_NO", "No"),
 ]
 
 
