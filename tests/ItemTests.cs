@@ -875,9 +875,9 @@ public class ItemTests
 	/// <summary>
 	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
-	/// case, whose extension place offers the shop's extender, unpaid (issue 78), and its close button
-	/// closes both; its element case button opens the element case, after its first-time notice of an
-	/// empty case, whose extension place offers the shop's extender, unpaid; the raid challenge clerk's
+	/// case, after its first-time notice, whose sword's detail shows it (issue 82), whose extension place
+	/// offers the shop's extender, unpaid (issue 78), and its close button closes both; its element case
+	/// button opens the element case, after its first-time notice of an empty case, whose extension place offers the shop's extender, unpaid; the raid challenge clerk's
 	/// case menu's element case button opens the element case: its empty place opens the store choice
 	/// (its list button turns to the garage and back), whose decide stores the bag's fangs and whose close
 	/// returns to the case; the fangs' place opens the restore choice, whose close returns and whose
@@ -895,11 +895,24 @@ public class ItemTests
 			CharacterTests.Tap<CaseSelectMenu>("CloseButton", menu =>
 				Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
+			// The crystal case holds a sword (issue 82): tapped, its detail shows it.
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
+			{
+				output.WriteInt(10);
+				output.WriteInt(1);
+				output.WriteLongLong(103);
+				output.WriteInt(1001);
+				output.WriteInt(1);
+			});
+			AnswerItemDetails(session.Server, 103);
 			ShopTests.OpenMenu(MainMenuExec.UIManagerKind.CASE_SELECT);
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			CrystalCaseSelectMenu crystal = null;
 			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null
 				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			Taps.Press(Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem).gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Array.Find(crystal.GetComponentsInChildren<ItemBarBase>(), bar => bar.name == "m_itemBar").NameLabel.text.StartsWith("Bronze Sword"), 2000, 5));
 			// Its extension place offers the shop's crystal case extender with its price, unpaid for
 			// want of coins; closed, the case is back.
 			CrystalItemInfoBar extension = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.Expand);

@@ -561,10 +561,16 @@ public class CrystalCaseSelectMenu : UiPanelControl
 						itemBarBase.SetItem(bag.Value);
 						ItemBarBase itemBarBase2 = m_itemBar;
 						InventoryListResponsePacket.Bag? bag2 = crystalItemInfo.Bag;
-						itemBarBase2.SetWeaponUniqueInfo(bag2.Value, crystalItemInfo.WeaponInfo);
+						if (crystalItemInfo.WeaponInfo != null)
+						{
+							itemBarBase2.SetWeaponUniqueInfo(bag2.Value, crystalItemInfo.WeaponInfo);
+						}
 						ItemBarBase itemBarBase3 = m_itemBar;
 						InventoryListResponsePacket.Bag? bag3 = crystalItemInfo.Bag;
-						itemBarBase3.SetClothUniqueInfo(bag3.Value, crystalItemInfo.ClothInfo);
+						if (crystalItemInfo.ClothInfo != null)
+						{
+							itemBarBase3.SetClothUniqueInfo(bag3.Value, crystalItemInfo.ClothInfo);
+						}
 						ItemDescription.ItemDescInfo itemDescInfo = ItemDescription.CreateDescription(crystalItemInfo.ToFullItem(), CrystalCaseManager.inst.ChrStatPacket, CrystalCaseManager.inst.ItemStatusListPacket, true);
 						m_detailDescPanel.DescText = itemDescInfo.desc + "\n";
 						m_itemBar.NormalMode();
