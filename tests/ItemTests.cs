@@ -877,11 +877,11 @@ public class ItemTests
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
 	/// case, after its first-time notice, whose sword's detail shows it (issue 82), whose extension place
 	/// offers the shop's extender, unpaid (issue 78), and its close button closes both; its element case
-	/// button opens the element case, after its first-time notice of an empty case, whose extension place offers the shop's extender, unpaid; the raid challenge clerk's
-	/// case menu's element case button opens the element case: its empty place opens the store choice
-	/// (its list button turns to the garage and back), whose decide stores the bag's fangs and whose close
-	/// returns to the case; the fangs' place opens the restore choice, whose close returns and whose
-	/// take-out sends their restore.
+	/// button opens the element case, after its first-time notice of an empty case, whose extension place
+	/// offers the shop's extender, unpaid; the raid challenge clerk's case menu's element case button opens
+	/// the element case: its empty place opens the store choice (its list button turns to the garage and
+	/// back), whose decide stores the bag's fangs and whose close returns to the case; the fangs' place
+	/// opens the restore choice, whose close returns and whose take-out sends their restore.
 	/// </summary>
 	[Fact]
 	public void CaseMenusOpenTheCrystalAndElementCases()
