@@ -2798,6 +2798,13 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p82c (issue 82): the case menu's title and its crystal and element case buttons; the crystal and element
+	# cases' titles, their counts of places used (before "{0}/{1}": held, places), and the element case's
+	# extension refusal
+	("TitleCaseMenu", "Cases"), ("SelectCase", "Crystal Case"), ("TitleElementCase", "Element Case"),
+	("CRYSTALCASE_L_TITLE", "Crystal Case"), ("CRYSTALCASE_NUM", "Places used: "), ("CRYSTALCASE_NUM_TX", "{0}/{1}"),
+	("element_14", "Element Case"), ("element_08", "Places used: "), ("element_42", "{0}/{1}"),
+	("error_title", "Error"), ("error_11004", "The case can be extended no further."),
 ]
 
 
