@@ -2874,6 +2874,13 @@ JOB_TEXTS = [
 	("StringData_id_4028", "You do not have enough {0}."), ("StringData_id_4029", "Your pet box is full."),
 	("StringData_id_4030", "Confirm"), ("StringData_id_4031", "Spin {2} time(s) for {1} {0}?"),
 	("SID_YES", "Yes"), ("SID_NO", "No"),
+	# p82c (issue 82): the case menu's title and its crystal and element case buttons; the crystal and element
+	# cases' titles, their counts of places used (before "{0}/{1}": held, places), and the element case's
+	# extension refusal
+	("TitleCaseMenu", "Cases"), ("SelectCase", "Crystal Case"), ("TitleElementCase", "Element Case"),
+	("CRYSTALCASE_L_TITLE", "Crystal Case"), ("CRYSTALCASE_NUM", "Places used: "), ("CRYSTALCASE_NUM_TX", "{0}/{1}"),
+	("element_14", "Element Case"), ("element_08", "Places used: "), ("element_42", "{0}/{1}"),
+	("error_title", "Error"), ("error_11004", "The case can be extended no further."),
 ]
 
 
