@@ -112,7 +112,6 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 	"FurniturePlacementData", "GuildRoomHouseCategoryData", "GuildRoomHouseLevelUpData",
 	"GuildRoomHouseRecipeData", "GuildRoomHouseSlotData", "SwitchActionData", "AppTutorialMovieData",
 	"FixedShortcutSettingsData", "FieldStatusData", "FieldObjectData", "CustomNPCData", "SiegeTimeTableData",
-	"MonsterRaceData",
 	"AISkillSetData", "FixedCameraSettingsData", "FieldPortalData", "WvWTimeTableData"]
 
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
@@ -683,11 +682,16 @@ def system_dat():
 			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))]
 		# (and the passive Guard, the guild's guard level, kind 4, from guild level 4: issue 77)
 		+ [{"skill_no": 401, "skill_name": "Guard", "effect_kind": 4, "effect_value": 5, "icon_path": "icon_guard01", "cost_point": 100,
-			"available_loguin_num": 1, "skill_description": "Members' defence rises by 5.", "learn_guild_lv": 4, "effect_level": 1}])
+			"available_loguin_num": 1, "skill_description": "Members' defence rises by 5.", "learn_guild_lv": 4, "effect_level": 1},
+		# (its level 2, also from guild level 4, which its detail's learn button looks for: issue 81)
+		{"skill_no": 402, "skill_name": "Guard", "effect_kind": 4, "effect_value": 10, "icon_path": "icon_guard01", "cost_point": 200,
+			"available_loguin_num": 1, "skill_description": "Members' defence rises by 10.", "learn_guild_lv": 4, "effect_level": 2}])
 	# The guild level-up's unlocked skills (issue 77), by the level raised from, as the level-up result
 	# looks them up: raised to 3, Rally Cry and Might can be raised to level 2; raised to 4, Guard is new.
 	files["GGuildRankUpDatabin"] = rows_of("GuildRankUpData.cs", [{"id": 1, "guild_lv": 2, "wording": "UI_GUILD_LVUP_SKILL_DESC02", "skill_nos": [1202, 302]},
 		{"id": 2, "guild_lv": 3, "wording": "UI_GUILD_LVUP_SKILL_DESC01", "skill_nos": [401]}])
+	# The monster races: one, 0, named (issue 81: the monster book's race bars show it).
+	files["MMonsterRaceDatabin"] = rows_of("MonsterRaceData.cs", [{"id": 0, "name": "Ooze"}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
@@ -2798,6 +2802,13 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p81g (issue 81): the guild recruiter's title, and the guild level-up info's conditions (by the
+	# server's wording: the skills or the level that each names)
+	("GUILD", "Guild"), ("lvup_umaicheck", "The guild meets the conditions for the next level."),
+	("lvup_umaiup", "Guild skills raised:\n{0}"), ("lvup_umaimax", "Guild skills at their top level:\n{0}"),
+	("lvup_umaimaxup", "Guild skills whose top level rises:\n{0}"), ("lvup_riscup", "Needed: guild Lv {0}"),
+	("lvup_membercount", "Members:\n{0}"), ("lvup_membermax", "Member limit:\n{0}"),
+	("lvup_membermaxup", "Member limit raised:\n{0}"), ("lvup_cr", "Crystals:\n{0}Lv {1}"), ("lvup_hp", "HP:\n{0}Lv {1}"),
 ]
 
 
