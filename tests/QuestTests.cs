@@ -18,6 +18,7 @@ public class QuestTests
 	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
 	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
 	// refresh replaces the manager's lists with the server's: the quest is cleared, no longer taken.
+	// The mine's quest, then open, is opened with a Quest Key held and finished by its finish dialog.
 	[Fact]
 	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
@@ -105,6 +106,35 @@ public class QuestTests
 			QuestManager quests = GameSystem.inst.questManager;
 			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(3) && quests.isLoaded, 3000, 5));
 			Assert.False(quests.ContainsAcceptedQuest(3));
+
+			// Issue 81: the mine's quest (open once the hunt is cleared), a Quest Key held: the confirmation's
+			// cancel shows the detail again; its open-quest button asks to use the key, whose yes takes the
+			// quest, and the finish dialog's OK sends the finish with the key: the quest is cleared.
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 61, itemNo = 6701, itemCount = 1 } }));
+			long[] finish = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_QUEST_FINISH, (BinaryInputStream request) =>
+			{
+				finish = new long[] { request.ReadInt(), request.ReadLongLong() };
+				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteBool(false); };
+			});
+			FieldSession.Landed();
+			genre = OpenTheBoard();
+			Taps.Press(genre.gameObject);
+			QuestBar opened = null;
+			Assert.True(EngineLoop.StepUntil(() => (opened = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 4)) != null, 200, 5));
+			Taps.Press(opened.gameObject);
+			FieldSession.Press("hidden3289292817");
+			CharacterTests.Tap<QuestConfirmMenu>("CancelButton", (confirm) => Assert.Equal("Cancel", CharacterTests.Part(confirm, "CancelButton").GetComponentInChildren<UILabel>().text));
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<QuestConfirmMenu>() == null && QuestDetailMenu.instance.gameObject.activeInHierarchy, 200, 5));
+			FieldSession.Press("hidden3289292817");
+			CharacterTests.Tap<QuestConfirmMenu>("QuestOpenButton");
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			CharacterTests.Tap<QuestFinishMenu>("OkButton", (done) => Assert.Equal("Complete", CharacterTests.Part(done, "OkButton").GetComponentInChildren<UILabel>().text));
+			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(4), 2000, 5));
+			Assert.Equal(new long[] { 4, 61 }, finish);
+			// its OK then closes it and the confirmation, the list back
+			CharacterTests.Tap<QuestFinishMenu>("OkButton", (done) => Assert.Equal("Yes", CharacterTests.Part(done, "OkButton").GetComponentInChildren<UILabel>().text));
+			Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<QuestConfirmMenu>() == null && QuestListMenu.instance.gameObject.activeInHierarchy, 200, 5));
 		}
 	}
 

@@ -570,7 +570,9 @@ def system_dat():
 			# (issue 78) which the quest key opens (QuestOpenItem)
 			"isEnableOpenQuest": 1, "open_item_id": 6701},
 		{"quest_id": 4, "quest_name": "Into the Mine", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 5, "accept_npc": 11, "shop_no": 5,
-			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3},
+			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3,
+			# (issue 81, p81q) which the quest key opens too (QuestOpenItem)
+			"isEnableOpenQuest": 1, "open_item_id": 6701},
 	])
 	# Field 1's NPCs, shown in this locale, near where the field entry puts the player: the guide,
 	# who says a word, and the merchant, whose shop sells shop 5's goods; behind them one NPC for
@@ -2798,6 +2800,16 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p81q (issue 81): the quest list's title (before the list's kind), the quest confirmation's use-the-key
+	# question's title, its abandon texts, its own-map quest's start question and its move question (the
+	# field's name), and the finish dialog's titles and OK (before and after the finish)
+	("QUEST_USER_DATA", "Quests"), ("ST_DIALOG_YES", "Yes"),
+	("SC_QUEST_ORDER_ABORT_CONFIRM", "Abandon the Quest"), ("SC_QUEST_ORDER_ABORT_CONFIRM_INFO", "Abandon this quest?"),
+	("SC_QUEST_ORDER_ABORT", "Abandon"), ("SC_DIALOG_QUEST", "Quest"),
+	("SC_DIALOG_QUEST_INFO", "This quest is played in a map of its own."), ("SC_DIALOG_Q", "Start it now?"),
+	("SC_DIALOG_YES", "Yes"), ("SC_MENU_TRANSMIT_GHOME", "Move"), ("SC_MENU_TRANSMIT_CONFIRM_INFO", "Move to {0} now?"),
+	("SC_MENU_TRANSMIT", "Move"), ("ST_DIALOG_CANCEL", "Cancel"),
+	("QUEST_COMPLETE", "Complete"), ("FILE_QUESTDETAIL_REPORT_TITLE", "Report the Quest"),
 ]
 
 
