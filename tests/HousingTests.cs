@@ -1333,10 +1333,10 @@ public class HousingTests
 			PickForSale(sale, 2);
 			// the money the two bring (the sofa's 200, the table's 150), in the list and in the
 			// confirmation
-			Assert.Equal("350 GP", Shown(sale, "m_total_value_label"));
+			Assert.Equal("350 G", Shown(sale, "m_total_value_label"));
 			TapLabel(sale, "m_sale_button_label");
 			var confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
-			Assert.Equal("350 GP", Shown(confirmation, "m_total_value_label"));
+			Assert.Equal("350 G", Shown(confirmation, "m_total_value_label"));
 			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 21L, 22L }, sold);
@@ -1344,7 +1344,8 @@ public class HousingTests
 	}
 	/// <summary>
 	/// Job 34 (room type): the hub's room change lists the room types the server offers (the shipped
-	/// small and large room), the one in use marked; the type picked is changed to once the player
+	/// small and large room), the one in use marked, and its room shop the price of the room picked and
+	/// the money held; the type picked is changed to once the player
 	/// says yes, and after the notice the player arrives in the room, on that type's field, which
 	/// the session is set for.
 	/// </summary>
@@ -1361,7 +1362,15 @@ public class HousingTests
 					output.WriteInt(value);
 				}
 			});
+			// The list's room shop shows the price of the room picked (the large room's 3000) and the money held.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 2500));
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_room_change_button");
+			Tap(Opened<MyRoom.RoomChangeMenuWindow>(), "m_room_buy_button");
+			var shop = Opened<MyRoom.RoomBuyWindow>();
+			Taps.Press(Bars(shop, "m_bar_list", 2)[1].gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown(shop, "m_possession_money_value_label") == "2500 G", 2000, 5));
+			Assert.Equal("3000 G", Shown(shop, "m_price_value_label"));
+			Tap(shop, "m_cancel_button");
 			BarBase[] rooms = Bars(Opened<MyRoom.RoomChangeMenuWindow>(), "m_bar_list", 2);
 			Assert.Equal(new[] { true, false }, Array.ConvertAll(rooms, bar => ((MyRoom.RoomBar.BarMetaData)bar.MetaData).is_using));
 			Assert.Equal(new[] { "Small Room", "Large Room" }, Array.ConvertAll(rooms, bar => Shown(bar, "m_name_label")));

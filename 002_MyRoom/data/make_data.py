@@ -1203,7 +1203,7 @@ JOB_TEXTS = [
 	("M38_1077", "Not enough money to make a guild."), ("M38_1078", " Invite your friends to it."),
 	("GUILD_PUSH_NOTIFICATIONS_SENDED_FROM_OFFICER", "From {0}: {1}"),
 	# housing: a sale's value, a furniture shop product's price on its bar
-	("5105", "{0} GP"), ("TABLE_CALENDAR", "{0} G"),
+	("5105", "{0} G"), ("TABLE_CALENDAR", "{0} G"),
 	# PvP: the room list (the room's name on its bar, the rules' names), a room's default name, the result
 	("2042", "Room name: {0}"), ("2003", "All"), ("2082", "Party"), ("2083", "Guild"), ("2029", "Free battle"),
 	("2018", "Party elimination"), ("2019", "Party annihilation ranking"), ("2030", "Party team death match"),
@@ -2798,6 +2798,23 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p82h (issue 82): the room buy window's labels, button and its money format (price, money held); the room
+	# change's messages and buy button; the permissions' titles and buttons; the craft menu's title and housing
+	# level; the one-piece control's title, buttons and place bars; the stall's empty bar and register button
+	("ITEM_MONEY_FORMAT", "{0} G"), ("CHANGE_R_BUY_TITLE", "Rooms for Sale"), ("CHANGE_R_SELECTED_PRICE_NAME", "Price"),
+	("CHANGE_R_POSSESSION_MONEY", "Money held"), ("CHANGE_R_BUY_BUTTON", "Buy"),
+	("STRING_TABLE_FILE_5149", "Pick the room to change to."), ("STRING_TABLE_FILE_5150", "Buy a room to add it here."),
+	("STRING_TABLE_FILE_5151", "Buy a Room"),
+	("eMyRoomMenuRightTitle", "Allowed Visitors"), ("eMyRoomMenuLeftTitle", "Permissions"), ("eMyRoomMenuEditButton", "Edit"),
+	("eMyRoomMenuPublishSettingButton", "Publish Settings"),
+	("MyRoomFurnitureButton", "Furniture Making"), ("FurnitureSlot", "Housing Lv {0}"),
+	("TABLE_0000_COMMON_CLOSE", "Close"), ("TABLE_4867_CUSTOMDATA_INDOOR_FURNITURE_INFO_TITLE", "Furniture"),
+	("TABLE_4749_CUSTOMDATA_INDOOR_FURNITURE_CHANGE_DIRECTION", "Move"),
+	("TABLE_4750_CUSTOMDATA_INDOOR_FURNITURE_WITHDRAWAL", "Put Away"),
+	("TABLE_4868_CUSTOMDATA_INDOOR_FURNITURE_ACCUCARY_DIRECTION", "Accessories"),
+	("TABLE_4870_CUSTOMDATA_INDOOR_FURNITURE_POSITION_BAR_NAME", "Place {0}: {1}"),
+	("TABLE_4747_CUSTOMDATA_INDOOR_FURNITURE_NO_CHANGE", "None"),
+	("TABLE_10", "Empty"), ("MESSAGE_REGISTER", "Register"),
 ]
 
 
