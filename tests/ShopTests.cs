@@ -341,10 +341,10 @@ public class ShopTests
 				EngineLoop.Step(50);
 				Application.logMessageReceived -= onError;
 				Assert.Empty(errors);
-				// Its returns list: the sword listed, by its name on the first bar.
+				// Its returns list: the sword listed, by its name and its weapon type (balanced) on the first bar.
 				CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
-					&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text.StartsWith("Bronze Sword")), 2000, 5));
+					&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text.StartsWith("Bronze SwordBalanced")), 2000, 5));
 
 				// The trade button opens the trade menu, which asks for the player's own trades.
 				CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");

@@ -238,6 +238,8 @@ public partial class InitGameSystem : MonoBehaviour
         yield return this.LoadMultiLanguage();
         // The fixed chat lines' defaults are the language's wording, which the game system woke without.
         GameSystem.inst.fixedChatMessageList.LoadAllSettings();
+        // The weapon types' names are the language's wording too, which the master tables were read without.
+        GlobalResourceLoader.LoadWeaponTypeData(null);
 
         this.SubtaskCountUp();
 
