@@ -88,13 +88,14 @@ public class BattleTests
 	public void DefenseRoomEntryChecksTheKey(bool keyLocked)
 	{
 		var bag = new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 99L, itemNo = 6003, itemCount = 1, locked = keyLocked } };
+		int stamina = 3;
 		using (var session = new FieldSession((server) =>
 		{
 			server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(bag));
-			// Stamina 3 of 5 (the join reads it again).
+			// Stamina 3 of 5 (the join reads it again), no drink of 3 used.
 			server.Answer(PacketType.PACKET_TYPE_DEFENSE_GET_STATUS, (output) =>
 			{
-				foreach (int value in new[] { 3, 5, 0, 0 })
+				foreach (int value in new[] { stamina, 5, 0, 3 })
 				{
 					output.WriteInt(value);
 				}
@@ -111,10 +112,18 @@ public class BattleTests
 			// The room: for 2 (1 recruited), for powers up to 1000.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => WriteRoom(output, 42, 0, 0, 0, 1, 1000, false, -1, 77, false, PvpRoomMode.Defense, PvRuleElement.TeamType.FREE, WritePlayers, 0));
 			long reserved = 0;
+			int reserves = 0, used = 0;
+			// (the first reserve refused)
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (request) =>
 			{
 				reserved = request.ReadLongLong();
-				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+				return (output) => output.WriteInt((int)(++reserves > 1 ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL));
+			});
+			session.Server.Answer(PacketType.PACKET_TYPE_DEFENSE_STAMINA_RECOVER_ITEM_USE, (request) =>
+			{
+				used = request.ReadInt();
+				stamina = 3;
+				return (output) => output.WriteByte((byte)InventoryUseResponsePacket.Result.OK);
 			});
 			FieldSession.Visit("Defense Receptionist");
 			DefenseRoomBar bar = null;
@@ -146,9 +155,33 @@ public class BattleTests
 				Assert.Null(Shown<YesNoExec>());
 				return;
 			}
+			// With stamina 0 the join offers the shop's drink, unpaid, and the join window is back and
+			// answers; a drink got while the shop shows (the bag is read again) is chosen and used, and the
+			// stamina it charges retries the join, whose refusal's notice gives the window back, which joins.
+			stamina = 0;
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
-			Assert.True(EngineLoop.StepUntil(() => reserved == 42, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<AcShopItemBuyDialog>() != null, 2000, 5));
+			bag.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = 98L, itemNo = 6705, itemCount = 1 });
+			ShopBuyEndsUnpaid("Defense Stamina Drink");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseJoinWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("_joinButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			FieldSession.Press("_selectButton");
+			FieldSession.Press("DefenceStaminaWindow_OkButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseStaminaChargeWindow>() is DefenseStaminaChargeWindow charge && Label(charge, "_itemNameLabel") == "Defense Stamina Drink", 2000, 5));
+			FieldSession.Press("_chargeButton");
+			Assert.True(EngineLoop.StepUntil(() => used == 6705 && Shown<OkWindowExec>() is OkWindowExec charged
+				&& Array.Exists(charged.GetComponentsInChildren<UILabel>(), label => label.text == "Your stamina has recovered."), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => reserves == 1 && Shown<OkWindowExec>() != null, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			FieldSession.Press("_joinButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => reserves == 2 && reserved == 42, 2000, 5));
 		}
 	}
 
@@ -1575,7 +1608,7 @@ public class BattleTests
 			TechBattleRoomSelectMenu menu = Shown<TechBattleRoomSelectMenu>();
 			FieldSession.Press("DecreDPRepair");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec notice && Shown<TechBattleRoomSelectMenu>() == null
-				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
+				&& Array.Exists(notice.GetComponentsInChildren<UILabel>(), label => label.text == "You hold no item that recovers DP. The shop sells them."), 2000, 5));
 			FieldSession.Press("ComfirmationButton");
 			ShopBuyEndsUnpaid("Potion");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TechBattleRoomSelectMenu>() == menu, 2000, 5));
@@ -2482,7 +2515,7 @@ public class BattleTests
 			// A room recruiting (of the shipped evolution dungeon 1, which takes a dungeon point): its
 			// bar opens the recruit menu, whose join, no dungeon point left (the server's none), tells
 			// so, and closed, offers the shop's dungeon point item, unpaid, and the recruit menu is back;
-			// its cancel gives the main menu back.
+			// its back key gives the main menu back, and opened again, so does its cancel.
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_LIST_ROOM, (output) =>
 			{
 				output.WriteLongLong(0);
@@ -2513,6 +2546,10 @@ public class BattleTests
 			FieldSession.Press("ComfirmationButton");
 			ShopBuyEndsUnpaid("Potion");
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == recruit, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
+			Taps.Press(room.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("CancelButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
 			FieldSession.Press("ButtonClose");

@@ -2150,7 +2150,7 @@ JOB_TEXTS = [
 	("_950_SharedStringTable_80", "Defeat as many monsters as you can in the time given."),
 	("_949_SharedStringTable_79", "Defeat the bosses one after another."),
 	("_951_SharedStringTable_81", "Reach the goal as fast as you can."), ("_952_SharedStringTable_82", "Clear the battle as fast as you can."),
-	("_2935_SharedStringTable_22", "Recover DP"), ("_2937_SharedStringTable_23", "You have no DP left. Recover it with an item."),
+	("_2935_SharedStringTable_22", "Recover DP"), ("_2937_SharedStringTable_23", "You hold no item that recovers DP. The shop sells them."),
 	("_2952_SharedStringTable_24", "Cannot Enter"), ("_962_SharedStringTable_86", "You need {0} to enter."),
 	("_173_SharedStringTable_30", "Confirm"), ("_963_SharedStringTable_87", "Use {0} to enter?"),
 	("_958_SharedStringTable_84", "Notice"), ("_91_SharedStringTable_88", "Your level is outside this room's limits."),
@@ -2798,6 +2798,26 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p81d (issue 81): the league's stamina use limit; the defense mode's stamina notices, its charge
+	# window's labels and stamina left, its item choice's labels, bar count and locked item question;
+	# the evolution recruit menu's notices of a join refused; the total-point ranking's room made
+	# notice and its stamina use limit
+	("4977", "You cannot use any more stamina recovery items."),
+	("_Dgt_item_use_ng_lbl", "Cannot Use Item"), ("_Dft_stamina_full", "Your stamina is already full."),
+	("_Dft_stamina_recover", "Your stamina has recovered."),
+	("_Db_use_num_up_Msg", "You cannot use any more stamina recovery items."),
+	("_Dgt_item_use_ng_Msg1", "The item could not be used."),
+	("RankingDefenseChallengeTitle", "Recover Stamina"), ("RankingDefenseChallengeDesc", "Use an item to recover stamina."),
+	("RankingDefenseChallengeTapToSelect", "Tap to choose an item"), ("RankingDefenseChallengeCharge", "Recover"),
+	("RankingDefenseChallengeRemain", "Stamina left: {0}"), ("CommonBack", "Back"),
+	("TXT_MATERIAL_ITEM_NUM", "x{0}"), ("ResultGain_StarItemMedal_Done", "Choose an Item"),
+	("Ui_General_BackButton", "Back"), ("DefenseStamina_BtLabel_Use", "Use"),
+	("UseItemMessage", "Use Item"), ("DefenceLimitItemUseMessage", "{0} is locked. Use it anyway?"),
+	("特定のキャラが予約済みです", "{1} (character {0}) has already entered a room."),
+	("2952", "Cannot Enter"), ("2103", "You could not join the room."),
+	("PARTY_EVENT_INFO_TITLE", "Information"), ("PARTY_EVENT_NOTKEYITEM", "The room has been made."),
+	("GLOBAL_BUTTON_OK", "OK"), ("TOTAL_POINT_RANKING_STAMINA_TITLE_1", "Stamina Recovery"),
+	("TOTAL_POINT_RANKING_STAMINA_REACH_RECOVER_MAX_TITLE", "You cannot use any more stamina recovery items."),
 ]
 
 

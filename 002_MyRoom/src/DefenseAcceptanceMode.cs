@@ -349,6 +349,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 				yield return null;
 			}
 			joinControl.Continue();
+			StartCoroutine(JoinWindowWaitTask());
 		}
 	}
 

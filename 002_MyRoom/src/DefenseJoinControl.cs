@@ -53,6 +53,7 @@ public class DefenseJoinControl : MonoBehaviour
     public void Continue()
     {
         window.gameObject.SetActive(true);
+        isExecuting = false;
     }
 
     protected virtual void CreateWindow()

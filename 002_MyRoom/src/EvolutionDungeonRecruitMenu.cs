@@ -343,6 +343,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
                                  }
                                  else
                                  {
+                                     m_isBackKey = true;
                                      gameObject.SetActive(true);
                                  }
                              }
