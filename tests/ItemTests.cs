@@ -1539,8 +1539,8 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one, withdraws one fang. Both windows list what the server holds after each move; the back
-	/// closes the garage.
+	/// one and then two typed, withdraws two fangs; in detail mode, one typed in its count window.
+	/// Both windows list what the server holds after each move; the back closes the garage.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
@@ -1573,8 +1573,8 @@ public class ItemTests
 				}
 				else
 				{
-					bag[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = 4 };
-					garage[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = 3 };
+					bag[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 101, itemNo = 6001, itemCount = bag[0].itemCount + amount };
+					garage[0] = new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6001, itemCount = garage[0].itemCount - amount };
 				}
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
@@ -1617,16 +1617,32 @@ public class ItemTests
 			Assert.Equal("301x4 302x4", listed(garageListed()));
 
 			// The garage's fangs tapped: four may come out; the count taken down to one (where the minus
-			// button hides and a fourth tap meets none) withdraws one.
+			// button hides and a fourth tap meets none), then two typed, withdraws two.
 			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
 			Taps.Press(bar(drawer, 301).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("4", counted.text);
 			for (int i = 0; i < 4; i++) Taps.Press("MinusButton");
+			counted.text = "2";
+			counted.Submit();
 			CharacterTests.Tap<WarehouseCountOnlyWindow>("SelectButton");
-			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
-			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[1]);
-			Assert.Equal("101x4 102x1", listed(deposit.BagItemList));
+			Assert.True(EngineLoop.StepUntil(() => moves.Count == 2 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x2 302x4", 2000, 5));
+			Assert.Equal(new KeyValuePair<long, int>(301L, 2), moves[1]);
+			Assert.Equal("101x5 102x1", listed(deposit.BagItemList));
+			// Detail mode (its check unticked): the fangs tapped open the detail count window, its parts
+			// shown; one typed is withdrawn by its OK.
+			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
+			Taps.Press(Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_detailCheckBox").gameObject);
+			Taps.Press(bar(drawer, 301).gameObject);
+			WarehouseDrawerCountWindow detail = null;
+			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<WarehouseDrawerCountWindow>()) != null && detail.gameObject.activeInHierarchy, 2000, 5));
+			UIInput typed = CharacterTests.Part(detail, "m_CountInput/m_Input").GetComponent<UIInput>();
+			typed.text = "1";
+			typed.Submit();
+			CharacterTests.Tap<WarehouseDrawerCountWindow>("Button2");
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => moves.Count == 3 && drawer.IsInit && listed(garageListed()) == "301x1 302x4", 2000, 5));
+			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[2]);
 			// The back (the deposit window's reads "Back") closes the garage.
 			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
 			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");

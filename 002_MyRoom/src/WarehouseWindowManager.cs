@@ -330,8 +330,8 @@ public class WarehouseWindowManager : MonoBehaviour
         m_DrawerCountCom.Manager = this;
 
         // The count windows start hidden and are shown only by ChangeToDeposit or ChangeToDrawer.
-        CommonUtilBase.SetActiveRecursively(m_DrawerCountObj, false);
-        CommonUtilBase.SetActiveRecursively(m_DepositCountObj, false);
+        m_DrawerCountObj.SetActive(false);
+        m_DepositCountObj.SetActive(false);
 
         m_countOnly.gameObject.SetActive(false);
 
