@@ -2798,6 +2798,12 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
+	# p82w (issue 82): the garage's count window (its titles, choice buttons and count label) and its
+	# take-out window (its title, category and sort labels, and the detail and count choices)
+	("MENU_WarehouseMenu_07", "Take out"), ("MENU_WarehouseMenu_09", "Take out"), ("MENU_WarehouseMenu_12", "Deposit"),
+	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
+	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
+	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
 ]
 
 
