@@ -2941,6 +2941,12 @@ JOB_TEXTS = [
 	("PARTY_EVENT_INFO_TITLE", "Information"), ("PARTY_EVENT_NOTKEYITEM", "The room has been made."),
 	("GLOBAL_BUTTON_OK", "OK"), ("TOTAL_POINT_RANKING_STAMINA_TITLE_1", "Stamina Recovery"),
 	("TOTAL_POINT_RANKING_STAMINA_REACH_RECOVER_MAX_TITLE", "You cannot use any more stamina recovery items."),
+	# p82w (issue 82): the garage's count window (its titles, choice buttons and count label) and its
+	# take-out window (its title, category and sort labels, and the detail and count choices)
+	("MENU_WarehouseMenu_07", "Take out"), ("MENU_WarehouseMenu_09", "Take out"), ("MENU_WarehouseMenu_12", "Deposit"),
+	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
+	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
+	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
 ]
 
 
