@@ -2947,6 +2947,10 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85d (issue 86): the evolution recruit menu's time limit (hours, minutes, seconds), dungeon points used
+	# and member bars (name, level, job), and the evolution main menu's repair time's caption
+	("時間(EvolutionDungeon)", "{0:00}:{1:00}:{2:00}"), ("使用DPx(EvolutionDungeon)", "{0} DP"),
+	("ダンジョンメニューのキャラネーム(EvolutionDungeon)", "{0} Lv {1} {2}"), ("EvoDungeon_TryTime", "Next DP in "),
 ]
 
 
