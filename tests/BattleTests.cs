@@ -129,6 +129,16 @@ public class BattleTests
 			DefenseRoomBar bar = null;
 			// The list shows the rooms with a password while its check is ticked, as it starts.
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Label(Shown<DefenseTopWindow>(), "_joinTicketTimeLabel") == "Entries left: 3" && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its close button gives play back; visited again, its create button opens the room making
+			// window, whose back key gives the list back.
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+			FieldSession.Visit("Defense Receptionist");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("_createButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseCreateWindow>() != null && Shown<DefenseTopWindow>() == null, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Shown<DefenseCreateWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
 			// Its stamina button, no stamina item held (the Potion is none), tells so, and closed, offers
 			// the shop's defense stamina item, unpaid, and the window is back.
 			FieldSession.Press("_ticketButton");
@@ -2540,6 +2550,7 @@ public class BattleTests
 			Taps.Press(room.gameObject);
 			EvolutionDungeonRecruitMenu recruit = null;
 			Assert.True(EngineLoop.StepUntil(() => (recruit = Shown<EvolutionDungeonRecruitMenu>()) != null && Label(recruit, "m_LeftTitleLabel") == "Crystal Cave" && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.Equal("1 DP", Label(recruit, "m_UseDPValLabel"));
 			FieldSession.Press("OKButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec shortDP && Shown<EvolutionDungeonRecruitMenu>() == null
 				&& Array.Exists(shortDP.GetComponentsInChildren<UILabel>(), label => label.text == "You have no DP left. Recover it with an item."), 2000, 5));
@@ -2550,6 +2561,18 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
 			Taps.Press(room.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			// With a dungeon point held, a join that the server refuses (another character of the account
+			// entered) tells so in the centred notice, whose OK gives the recruit menu back.
+			session.Server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, dungeonPoints: 1));
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_RESERVE_ROOM, (output) =>
+			{
+				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_USER_DUPLICATE_ENTRY);
+				output.WriteInt(1);
+			});
+			FieldSession.Press("OKButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() != null, 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() == null && Shown<EvolutionDungeonRecruitMenu>() != null, 2000, 5));
 			FieldSession.Press("CancelButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<EvolutionDungeonRecruitMenu>() == null && Shown<EvolutionDungeonMainMenu>() == evolution, 2000, 5));
 			FieldSession.Press("ButtonClose");

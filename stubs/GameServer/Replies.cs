@@ -463,8 +463,9 @@ namespace GameServer
 		}
 
 		/// <summary>The status (ChrStatResponsePacket) of a character of this job, as CharacterStatus gives it
-		/// (a test may give the money held, the job exp, the status points to spend and the base level).</summary>
-		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0, int statusPoints = 0, int level = 1)
+		/// (a test may give the money held, the job exp, the status points to spend, the base level and the
+		/// dungeon points held).</summary>
+		public static Action<BinaryOutputStream> Status(int jobNo, int money = 0, int jobExp = 0, int statusPoints = 0, int level = 1, int dungeonPoints = 0)
 		{
 			return (output) =>
 			{
@@ -491,7 +492,7 @@ namespace GameServer
 				{
 					output.WriteInt(i == 3 ? jobExp : 0);
 				}
-				output.WriteByte(0);
+				output.WriteByte(dungeonPoints);
 				output.WriteInt(0);
 			};
 		}
