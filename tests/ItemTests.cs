@@ -1552,7 +1552,8 @@ public class ItemTests
 	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
-	/// one and then two typed, withdraws two fangs; in detail mode, one typed in its count window.
+	/// one and then two typed, withdraws two fangs; in detail mode, the count window's down arrow
+	/// withdraws one, and three typed in the deposit count window, lowered by its down arrow, deposit two.
 	/// Both windows list what the server holds after each move; the back closes the garage.
 	/// </summary>
 	[Fact]
@@ -1643,19 +1644,33 @@ public class ItemTests
 			Assert.Equal(new KeyValuePair<long, int>(301L, 2), moves[1]);
 			Assert.Equal("101x5 102x1", listed(deposit.BagItemList));
 			// Detail mode (its check unticked): the fangs tapped open the detail count window, its parts
-			// shown; one typed is withdrawn by its OK.
+			// shown; the two offered, lowered to one by its down arrow, are withdrawn by its OK.
 			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && bar(drawer, 301) != null, 2000, 5));
 			Taps.Press(Array.Find(drawer.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_detailCheckBox").gameObject);
 			Taps.Press(bar(drawer, 301).gameObject);
 			WarehouseDrawerCountWindow detail = null;
 			Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<WarehouseDrawerCountWindow>()) != null && detail.gameObject.activeInHierarchy, 2000, 5));
 			UIInput typed = CharacterTests.Part(detail, "m_CountInput/m_Input").GetComponent<UIInput>();
-			typed.text = "1";
-			typed.Submit();
+			Assert.Equal("2", typed.label.text);
+			CharacterTests.Tap<WarehouseDrawerCountWindow>("m_CountInput/DownArrow");
 			CharacterTests.Tap<WarehouseDrawerCountWindow>("Button2");
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 3 && drawer.IsInit && listed(garageListed()) == "301x1 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(301L, 1), moves[2]);
+			// The bag's fangs tapped open the detail deposit count window: three typed, lowered to two by
+			// its down arrow, are deposited by its OK.
+			Assert.True(EngineLoop.StepUntil(() => !warehouse.isClickBarTask && deposit.IsInit && bar(deposit, 101) != null, 2000, 5));
+			Taps.Press(bar(deposit, 101).gameObject);
+			WarehouseDepositCountWindow detailIn = null;
+			Assert.True(EngineLoop.StepUntil(() => (detailIn = UnityEngine.Object.FindObjectOfType<WarehouseDepositCountWindow>()) != null && detailIn.gameObject.activeInHierarchy, 2000, 5));
+			typed = CharacterTests.Part(detailIn, "m_CountInput/m_Input").GetComponent<UIInput>();
+			typed.text = "3";
+			typed.Submit();
+			CharacterTests.Tap<WarehouseDepositCountWindow>("m_CountInput/DownArrow");
+			CharacterTests.Tap<WarehouseDepositCountWindow>("PushOK");
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => moves.Count == 4 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
+			Assert.Equal(new KeyValuePair<long, int>(101L, -2), moves[3]);
 			// The back (the deposit window's reads "Back") closes the garage.
 			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
 			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");
