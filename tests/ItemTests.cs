@@ -913,6 +913,15 @@ public class ItemTests
 				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			Taps.Press(Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Array.Find(crystal.GetComponentsInChildren<ItemBarBase>(), bar => bar.name == "m_itemBar").NameLabel.text.StartsWith("Bronze Sword"), 2000, 5));
+			// Its two help buttons open its help, each closed by its OK; the detail's Exit leaves the detail (issue 85).
+			foreach (string help in new[] { "DescButton", "DescButton2" })
+			{
+				CharacterTests.Tap<CrystalCaseSelectMenu>(help);
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				EngineLoop.Step();
+			}
+			CharacterTests.Tap<CrystalCaseSelectMenu>("m_detailMode/Exit");
+			Assert.True(EngineLoop.StepUntil(() => !Array.Find(crystal.GetComponentsInChildren<Transform>(true), part => part.name == "m_detailMode").gameObject.activeSelf, 2000, 5));
 			// Its extension place offers the shop's crystal case extender with its price, unpaid for
 			// want of coins; closed, the case is back.
 			CrystalItemInfoBar extension = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.Expand);
