@@ -2947,6 +2947,16 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85c (issue 86): the crystal case's titles, buttons, help, its crystals' name mark, its first-open notice
+	# and its bonuses' heading; the element case's title and buttons
+	("CRYSTALCASE_S_OPTION", "Crystal Bonuses"), ("otherwise_ButtonA", "Close"), ("CRYSTALCASE_X_HELP", "Help"),
+	("CRYSTALCASE_X_HELP_TX", "The items you crystallize are kept in the Crystal Case. Each crystal kept raises your status, "
+		"and the case shows the bonuses of all its crystals. A crystal can be restored to its item."),
+	("CRYSTALCASE_Y_S_TITLE3", "Details"), ("CRYSTALCASE_Y_S_TITLE4", "Bonuses"), ("JP_REINCARNATION", " (Crystal)"),
+	("4447", "Crystal Case"), ("4448", "The items you have crystallized are kept in this case, and their bonuses are added to your status."),
+	("4449", "Bonuses from your crystals"),
+	("element_03", "Element Bonuses"), ("element_15", "Help"), ("element_34", "Details"), ("element_35", "Bonuses"),
+	("in_ok", "Close"),
 ]
 
 
