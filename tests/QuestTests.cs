@@ -18,7 +18,8 @@ public class QuestTests
 	// board (the menu's quest entry) lists it under its taken quests button, and its AC shop quest
 	// button opens the AC shop. Once the server holds it as cleared, the next field entry's full
 	// refresh replaces the manager's lists with the server's: the quest is cleared, no longer taken.
-	// The mine's quest, then open, is opened with a Quest Key held and finished by its finish dialog.
+	// The mine's quest, then open, is opened with a Quest Key held and finished by its finish dialog,
+	// after that dialog left by its Cancel and by the back key gave the board back.
 	[Fact]
 	public void QuestBoardListsTheQuestsItsPlayerMayTakeAndOneIsTaken()
 	{
@@ -129,6 +130,30 @@ public class QuestTests
 			FieldSession.Press("hidden3289292817");
 			CharacterTests.Tap<QuestConfirmMenu>("QuestOpenButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			// Issue 85: the quest so taken, its finish dialog left by Cancel, then by the back key, gives the board back,
+			// whose close frees play; the quest opened again each time
+			foreach (bool back in new[] { false, true })
+			{
+				QuestFinishMenu left = null;
+				Assert.True(EngineLoop.StepUntil(() => (left = Object.FindObjectOfType<QuestFinishMenu>()) != null && left.gameObject.activeInHierarchy, 2000, 5));
+				if (back)
+				{
+					InputState.Down.Add(KeyCode.Escape);
+				}
+				else
+				{
+					Taps.Press(CharacterTests.Part(left, "CancelButton"));
+				}
+				Assert.True(EngineLoop.StepUntil(() => Object.FindObjectOfType<QuestConfirmMenu>() == null && !left && QuestListMenu.instance.gameObject.activeInHierarchy && Object.FindObjectOfType<QuestOrderCategoryMenu>().gameObject.activeInHierarchy, 200, 5));
+				FieldSession.Press("bt_close_1");
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 200, 5));
+				Taps.Press(OpenTheBoard().gameObject);
+				Assert.True(EngineLoop.StepUntil(() => (opened = System.Array.Find(Object.FindObjectsOfType<QuestBar>(), bar => bar.ListMenuItem.QuestElement?.quest_id == 4)) != null, 200, 5));
+				Taps.Press(opened.gameObject);
+				FieldSession.Press("hidden3289292817");
+				CharacterTests.Tap<QuestConfirmMenu>("QuestOpenButton");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+			}
 			CharacterTests.Tap<QuestFinishMenu>("OkButton", (done) => Assert.Equal("Complete", CharacterTests.Part(done, "OkButton").GetComponentInChildren<UILabel>().text));
 			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(4), 2000, 5));
 			Assert.Equal(new long[] { 4, 61 }, finish);

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The dialog that finishes (reports) a quest: it shows the quest, sends the finish with the items
-/// the quest takes, then shows what was earned. onFinish runs when the dialog closes after a
-/// finish the server accepted.
+/// the quest takes, then shows what was earned. onFinish runs when the dialog closes, finished or
+/// not, so that its opener gives the board back.
 /// </summary>
 public class QuestFinishMenu : UiPanelControl
 {
@@ -139,6 +139,10 @@ public class QuestFinishMenu : UiPanelControl
 	/// </summary>
 	private void WindowCancelClose()
 	{
+		if (onFinish != null)
+		{
+			onFinish();
+		}
 		if (m_isReport && QuestDetailMenu.instance != null)
 		{
 			QuestDetailMenu.instance.WindowON();
