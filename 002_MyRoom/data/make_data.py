@@ -2947,6 +2947,14 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85q (issue 86): the quest list's title for quests not taken, the help's close, the campaign clerk's
+	# list title, its campaign detail's headings, its applied mark and its apply confirmation's No, the
+	# copper coin gacha's close
+	("QuestOrderNone", "Available Quests"), ("WINDOW_HELPSUPPORT_CLOSE", "Close"),
+	("Campaign_Apply_List_Left_Title_Label", "Campaigns"), ("_5760_WEB_CAMPAIGN_DATE", "[Campaign]"),
+	("_5759_WEB_CAMPAIGN_DETAIL", "See the conditions for details."), ("_5761_WEB_PERIOD", "[Period]"),
+	("_5762_WEB_ENTRY_DATE", "[Who may apply]"), ("REQUEST_COMPLETE", "Applied"), ("_1_OK_TableId", "Cancel"),
+	("StringData_id_0", "Close"),
 ]
 
 
