@@ -724,6 +724,10 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2 && UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 31L, 32L }, sold);
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.FURNITURE_SALE_FAILED_TITLE), Shown(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
+			// the notice's OK leaves no confirmation whose Sell sends the sale again
+			TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() == null, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureSaleConfirmationWindow>());
 		}
 	}
 
@@ -1337,6 +1341,11 @@ public class HousingTests
 			TapLabel(sale, "m_sale_button_label");
 			var confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
 			Assert.Equal("350 G", Shown(confirmation, "m_total_value_label"));
+			// the confirmation's No gives the sale window back, whose Sell asks again
+			TapLabel(confirmation, "m_cancel_button_label");
+			Assert.True(EngineLoop.StepUntil(() => sale.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureSaleConfirmationWindow>() == null, 2000, 5));
+			TapLabel(sale, "m_sale_button_label");
+			confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
 			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 21L, 22L }, sold);

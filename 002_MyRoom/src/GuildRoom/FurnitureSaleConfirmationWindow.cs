@@ -5,7 +5,7 @@ namespace GuildRoom
 
     /// <summary>
     /// Confirmation dialog listing the pieces to sell with their total sale value; the caller gets
-    /// true on sale, false on back key.
+    /// true on sale, false on cancel or back key.
     /// </summary>
     public class FurnitureSaleConfirmationWindow : UiPanelControl
     {
@@ -122,20 +122,21 @@ namespace GuildRoom
 
         public override void OnChildClick( GameObject component )
         {
-            // The sale button only reports true to the callback and leaves this window in place;
-            // closing it is up to the caller.
+            // The sale button reports true to the callback and closes this window, so its sale is
+            // sent once.
             if ( component == m_sale_button_label.transform.parent.gameObject )
             {
                 if ( m_call_back != null )
                 {
                     m_call_back( component == m_sale_button_label.transform.parent.gameObject );
                 }
+                Destroy( this.gameObject );
             }
 
-            // The cancel button destroys the window without calling the callback.
+            // The cancel button reports false and destroys the window, as the back key does.
             if ( component == m_cancel_button_label.transform.parent.gameObject )
             {
-                Destroy( this.gameObject );
+                OnBackKey();
             }
         }
 
