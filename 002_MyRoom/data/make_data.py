@@ -1439,7 +1439,7 @@ JOB_TEXTS = [
 	("FURNITURE_SALE_RESULT_TITLE", "Furniture Sold"), ("FURNITURE_SALE_RESULT_MESSAGE", "The furniture was sold."),
 	("FURNITURE_SALE_FAILED_TITLE", "Sale Failed"), ("FURNITURE_SALE_FAILED_MESSAGE", "Some furniture could not be sold."),
 	("FURNITURE_SALE_SALE_CONFIRMATION_TITLE", "Sell Furniture"), ("FURNITURE_SALE_SALE_FURNITURE_NAME", "Furniture to sell"),
-	("FURNITURE_SALE_TOTAL_STATUS", "Guild points gained"), ("FURNITURE_SALE_CONFIRMATION_MESSAGE", "Sell this furniture?"),
+	("FURNITURE_SALE_TOTAL_STATUS", "Gained from the sale"), ("FURNITURE_SALE_CONFIRMATION_MESSAGE", "Sell this furniture?"),
 	("FURNITURE_SALE_YES", "Sell"), ("DEFAULT_NO", "No"),
 	("STRING_TABLE_FILE_5148", "Change the Room"), ("STRING_TABLE_FILE_5158", "Change"), ("STRING_TABLE_FILE_2", "Cancel"),
 	("STRING_TABLE_FILE_5159", "Room Change"), ("STRING_TABLE_FILE_5160", "Change to this room?"),
@@ -2947,6 +2947,18 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85f (issue 86): the room shop's buy question and its notices (the room's name in {0}; the
+	# one kept with the room's name shows when the money is short), and the furniture making menu's
+	# titles, storage and making counts ({0} of {1}) and buttons
+	("CHANGE_R_BUY_DIALOG_TITLE", "Buy this room?"), ("CHANGE_R_BUY_COMPLETE", "{0} was bought."),
+	("CHANGE_R_BUY_COMPLETE_2", "You can change to it in Room Change."),
+	("CHANGE_R_BUY_RESULT_TITLE", "You do not have enough money to buy {0}."),
+	("CHANGE_R_BUY_CANTBUY_REASON", "You cannot have any more rooms."),
+	("CHANGE_R_BUY_ERROR", "The room could not be bought."),
+	("MyRoomProductionFurniture", "Make Furniture"), ("FurnitureWarehouseStack", "Storage {0}/{1}"),
+	("FurnitureList", "Furniture List"), ("ProductionFurniture", "Being made {0}/{1}"),
+	("CommonClose", "Close"), ("ProductionFurnitureMat", "Make with Materials"),
+	("ProductionFurnitureGold", "Make with Money"),
 ]
 
 
