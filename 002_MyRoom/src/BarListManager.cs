@@ -89,6 +89,11 @@ public class BarListManager : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
+		// バーの元(リストの子)は並べず、作ったバーだけを出す
+		if (m_bar_prefab != null)
+		{
+			m_bar_prefab.gameObject.SetActive(false);
+		}
 		if (m_bar_page_control != null)
 		{
 			m_bar_page_control.UpdateFunc += page =>
@@ -234,6 +239,7 @@ public class BarListManager : UiPanelControl
 			int index = start_index + i;
 			BarBase bar = m_bar_prefab != null ? Instantiate(m_bar_prefab) : new GameObject().AddComponent<BarBase>();
 			bar.name = "Bar" + i.ToString("D3");
+			bar.gameObject.SetActive(true);
 			bar.transform.SetParent(parent, false);
 			bar.parentScroll = gameObject;
 			bar.MetaData = m_meta_datas[index];
