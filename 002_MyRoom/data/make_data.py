@@ -1565,7 +1565,7 @@ JOB_TEXTS = [
 	("GUILD_SKILL_CONFIRMATION", "Confirm"), ("GUILD_SKILL_COOL", "Cooling down"), ("GUILD_SKILL_COOL_TEXT2", "{0} left"),
 	("GUILD_SKILL_ERROR", "The guild skill could not be used."), ("GUILD_SKILL_ERROR_OVER_3", "No more than three guild skills can be in use."),
 	("GUILD_SKILL_GET_CONDITION2", "Members logged in: {0}/{1}"), ("GUILD_SKILL_LEARN", "Learn"), ("GUILD_SKILL_LEARN_COST", "Cost"),
-	("GUILD_SKILL_LEARN_SUCCESS", "The guild skill was learnt."), ("GUILD_SKILL_LEARN_TEXT", "Learn this guild skill?"),
+	("GUILD_SKILL_LEARN_SUCCESS", "The guild skill was learnt."), ("GUILD_SKILL_LEARN_TEXT", "Learn the guild skill {0}?"),
 	("GUILD_SKILL_LEARN_TEXT2", "Guild points are used."), ("GUILD_SKILL_LEARN_TITLE", "Learn a Guild Skill"),
 	("GUILD_SKILL_MENU_1", "Learn"), ("GUILD_SKILL_MENU_2", "Use"), ("GUILD_SKILL_MENU_3", "Skills in use"), ("GUILD_SKILL_TITLE", "Guild Skills"),
 	("GUILD_SKILL_USE_COST", "Cost: {0} points"), ("GUILD_SKILL_USE_ERROR", "This guild skill cannot be used now."),
@@ -2889,11 +2889,11 @@ JOB_TEXTS = [
 	("error_title", "Error"), ("error_11004", "The case can be extended no further."),
 	# p81g (issue 81): the guild recruiter's title, and the guild level-up info's conditions (by the
 	# server's wording: the skills or the level that each names)
-	("GUILD", "Guild"), ("lvup_umaicheck", "The guild meets the conditions for the next level."),
-	("lvup_umaiup", "Guild skills raised:\n{0}"), ("lvup_umaimax", "Guild skills at their top level:\n{0}"),
+	("GUILD", "Guild"), ("lvup_umaicheck", "The level is too low to raise the guild yet."),
+	("lvup_umaiup", "Guild skills to raise:\n{0}"), ("lvup_umaimax", "Guild skills at their top level:\n{0}"),
 	("lvup_umaimaxup", "Guild skills whose top level rises:\n{0}"), ("lvup_riscup", "Needed: guild Lv {0}"),
-	("lvup_membercount", "Members:\n{0}"), ("lvup_membermax", "Member limit:\n{0}"),
-	("lvup_membermaxup", "Member limit raised:\n{0}"), ("lvup_cr", "Crystals:\n{0}Lv {1}"), ("lvup_hp", "HP:\n{0}Lv {1}"),
+	("lvup_membercount", "Guild skills to learn:\n{0}"), ("lvup_membermax", "Guild skills to learn:\n{0}"),
+	("lvup_membermaxup", "Guild skills to learn:\n{0}"), ("lvup_cr", "Guild skills to learn:\n{0}Needed: guild Lv {1}"), ("lvup_hp", "Guild skills to learn:\n{0}Needed: guild Lv {1}"),
 	# p81q (issue 81): the quest list's title (before the list's kind), the quest confirmation's use-the-key
 	# question's title, its abandon texts, its own-map quest's start question and its move question (the
 	# field's name), and the finish dialog's titles and OK (before and after the finish)

@@ -174,7 +174,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		case "lvup_umaiup":
 		case "lvup_umaimax":
 		case "lvup_umaimaxup":
-			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, "FeverUnit_GetDisplayName", "FeverUnit_GetDisplayNumber"));
+			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, HEADER, FOOTER));
 			break;
 		
 		case "lvup_riscup":
@@ -194,7 +194,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
 		case "lvup_membercount":
 		case "lvup_membermax":
 		case "lvup_membermaxup":
-			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, "Crystal_GetDisplayName", "Crystal_GetDisplayNumber"));
+			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, HEADER, FOOTER));
 			break;
 		
 		case "lvup_cr":
@@ -208,12 +208,12 @@ public class GuildLevelUpInfoExec : UiPanelControl
 					lv = info.member_cnt;
 				}
 			}
-			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, "FeverUnit_GetDisplayName", "FeverUnit_GetDisplayNumber"), lv);
+			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, HEADER, FOOTER), lv);
 			break;
 		}
 		
 		default:
-			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, "HpUnit_GetDisplayName", "Crystal_GetDisplayNumber"));
+			info_txt = string.Format(tableTxt, GuildUtil.ConvertGuildSkillString(_infoS[0].skillarray, HEADER, FOOTER));
 			break;
 		}
 		
