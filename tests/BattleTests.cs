@@ -1398,7 +1398,8 @@ public class BattleTests
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
-	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid.
+	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
+	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1441,8 +1442,35 @@ public class BattleTests
 					&& Array.Exists(shown.GetComponentsInChildren<UILabel>(), label => label.text == notice), 2000, 5));
 				FieldSession.Press("ComfirmationButton");
 			}
+			// (The status that the window then reloads gives 1 stamina, as the server's recovery over time.)
+			int reloads = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_GET_STATUS, (request) =>
+			{
+				reloads++;
+				return (output) =>
+				{
+					foreach (int value in new[] { 1, 5, 4, 1200, 7 })
+					{
+						output.WriteInt(value);
+					}
+				};
+			});
 			ShopBuyEndsUnpaid("Event Stamina Drink");
-			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMakeRoom>() == make && !ConnectingDialogBase.IsExist, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMakeRoom>() == make && reloads == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
+			// The back key leaves the room making window, and so does its Back: the room list is back.
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => make == null && Shown<TotalPointRankingSelectDungeon>() != null, 2000, 5));
+			Taps.Press(room.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => (make = Shown<TotalPointRankingMakeRoom>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_returnButton");
+			Assert.True(EngineLoop.StepUntil(() => make == null && Shown<TotalPointRankingSelectDungeon>() != null, 2000, 5));
+			// With stamina, the making tells that the room is made; its OK closes the notice and the window.
+			Taps.Press(room.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => (make = Shown<TotalPointRankingMakeRoom>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_createButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() is OKWindow made && Label(made, "Label") == "The room has been made.", 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() == null && make == null, 2000, 5));
 		}
 	}
 

@@ -188,6 +188,8 @@ public class TotalPointRankingMakeRoom : UiPanelControl
         SetText();
 
         SetButtonCommand();
+
+        m_focus = UIFocusableComponent.CreateAndSetFocus(new GameObject[] { m_returnButton.gameObject, m_createButton.gameObject }, UIFocusableComponent.OperationMode.NORMAL, this.gameObject);
     }
 
     #region テキスト処理
@@ -456,7 +458,7 @@ public class TotalPointRankingMakeRoom : UiPanelControl
     /// </summary>
     private void Return()
     {
-        // The inventory list is cleared and released before the cancel result is reported. After
+        // The inventory list is cleared and released before the close result is reported. After
         // this, only the destroy follows.
         if (m_inventoryList != null)
         {
@@ -464,7 +466,7 @@ public class TotalPointRankingMakeRoom : UiPanelControl
             m_inventoryList = null;
         }
 
-        m_result(GameConstants.WindowResult.Cancel);
+        m_result(GameConstants.WindowResult.Close);
         DestroyImmediate(this.gameObject);
     }
     #endregion
