@@ -2947,6 +2947,9 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85t (issue 85): the total-point room making's notice of a making the server refused
+	("ROOM_DIALOG_TITLE_ITEM_BORROW_FAILED", "Room Not Made"),
+	("ROOM_DIALOG_MESSAGE_ITEM_BORROW_FAILED", "The room could not be made. Please try again."),
 ]
 
 
