@@ -2981,6 +2981,9 @@ JOB_TEXTS = [
 	("FurnitureList", "Furniture List"), ("ProductionFurniture", "Being made {0}/{1}"),
 	("CommonClose", "Close"), ("ProductionFurnitureMat", "Make with Materials"),
 	("ProductionFurnitureGold", "Make with Money"),
+	# p85t (issue 85): the total-point room making's notice of a making the server refused
+	("ROOM_DIALOG_TITLE_ITEM_BORROW_FAILED", "Room Not Made"),
+	("ROOM_DIALOG_MESSAGE_ITEM_BORROW_FAILED", "The room could not be made. Please try again."),
 ]
 
 
