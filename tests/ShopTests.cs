@@ -479,8 +479,9 @@ public class ShopTests
 	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
 	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
 	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
-	// the listing of the four cloths at 120 each. On the way, the sell type's back and the price
-	// input's cancel each return to the step before.
+	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
+	// way, the sell type's back and the price input's cancel each return to the step before (the
+	// list refreshed with its three bars only).
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -488,23 +489,46 @@ public class ShopTests
 		{
 			var garage = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 301, itemNo = 6012, itemCount = 4 } };
 			session.Server.Answer(PacketType.PACKET_TYPE_GARAGE_LIST_KBN, (BinaryInputStream request) => ItemTests.GarageReply(garage));
+			bool fromGarage = false;
+			long listed = 0;
+			int amount = 0, price = 0;
 			// No stall lists anything; the items searched for are kept.
 			var searched = new List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				request.ReadByte();
-				request.ReadBool();
+				bool own = request.ReadBool();
 				request.ReadLongLong();
 				request.ReadByte();
 				request.ReadInt();
 				request.ReadInt();
 				int items = request.ReadByte();
 				for (int i = 0; i < items; i++) searched.Add(request.ReadInt());
+				// once the cloths are listed, the player's own list holds them (listing 302)
+				if (own && listed != 0)
+				{
+					return (output) =>
+					{
+						output.WriteInt(1);
+						output.WriteLongLong(302L);
+						output.WriteInt(1);
+						output.WriteInt(6012);
+						output.WriteLongLong(0L);
+						output.WriteInt(0);
+						output.WriteInt(0);
+						output.WriteInt(4);
+						output.WriteInt(4);
+						output.WriteInt(120);
+						output.WriteInt(24);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteBool(false);
+						output.WriteStdString(string.Empty, false);
+						output.WriteInt(0);
+					};
+				}
 				return (output) => { output.WriteInt(0); output.WriteInt(0); };
 			});
-			bool fromGarage = false;
-			long listed = 0;
-			int amount = 0, price = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_UPLOAD_KBN, (BinaryInputStream request) =>
 			{
 				fromGarage = request.ReadBool();
@@ -523,7 +547,10 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => !type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().gameObject.activeInHierarchy, 2000, 5));
-			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			StStallBuyItemBar shown = free;
+			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar != shown)) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Refreshed, the list holds its three slots' bars, not the last list's bars beside them.
+			Assert.Equal(3, UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().GetComponentsInChildren<StStallBuyItemBar>().Length);
 			Taps.Press(free.gameObject);
 			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
 			StStallSellSelectWindow select = null;
@@ -562,6 +589,11 @@ public class ShopTests
 			Assert.Equal(301L, listed);
 			Assert.Equal(4, amount);
 			Assert.Equal(120, price);
+			// The notice's OK, and the sell button again: the returns list names the cloths listed.
+			FieldSession.Press("ButtonOK");
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
+				&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth"), 2000, 5));
 		}
 	}
 

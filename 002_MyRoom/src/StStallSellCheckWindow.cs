@@ -165,6 +165,7 @@ public class StStallSellCheckWindow : UiPanelControl
 		// 一覧リストの作成
 		// リスト初期化
 		m_BarList.Clear();
+		m_ScrollBarPanel.AllBarDestroy();
 
 		// Runs once per bar; idx is the bar's position, and bars with idx at or beyond the sale
 		// count stay as empty slots.
@@ -245,6 +246,11 @@ public class StStallSellCheckWindow : UiPanelControl
 						}
 
 					}));
+				}
+				else if (listedElement != null)
+				{
+					// any other listing is named by its item
+					bar.NameLabel.text = listedElement.jpName;
 				}
 			}
 
