@@ -2947,6 +2947,9 @@ JOB_TEXTS = [
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
+	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
+	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
+	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
 ]
 
 
