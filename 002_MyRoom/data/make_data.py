@@ -2984,6 +2984,9 @@ JOB_TEXTS = [
 	# p85t (issue 85): the total-point room making's notice of a making the server refused
 	("ROOM_DIALOG_TITLE_ITEM_BORROW_FAILED", "Room Not Made"),
 	("ROOM_DIALOG_MESSAGE_ITEM_BORROW_FAILED", "The room could not be made. Please try again."),
+	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
+	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
+	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
 ]
 
 
