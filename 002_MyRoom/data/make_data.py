@@ -2987,6 +2987,32 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# pfriend (issue 90): the black list's bars (a player's name, level and job; the mark before his
+	# number), its title, heading, empty list's bar, removal question and its buttons, its notices of a
+	# lost connection and a refused removal; the friend menu's title, search, count, headings, empty
+	# list and sort choices, a friend bar's number, auto-hunt and offline marks; the mail menu's title,
+	# friend and guild mail, write, inbox and sent buttons, its notice of mail with items refused, the
+	# mark before each mail's title; the mail's recipient choice's title, back, sort, sort choices and
+	# empty list
+	("819", "{0} Lv.{1} {2}"), ("SYS_UI_MESSAGE_2469", "ID: "),
+	("BlackList_Main_Title", "Blacklist"), ("BlackList_Main_RegistName", "Blocked Players"),
+	("BlackList_Main_Bar_Btn", "No one is on your blacklist."), ("system_notify", "Confirm"),
+	("BlackList_Regist_confirmation", "Remove {0} from your blacklist?"), ("regist", "Remove"), ("cancel", "Cancel"),
+	("LineSceneTransfer_Network_Caption", "Connection Error"),
+	("LineSceneTransfer_Network_Text", "The connection was lost. The list is loaded again."),
+	("BlackList_Error_Caption", "Not Removed"), ("BlackList_Error_Text", "The player could not be removed from your blacklist."),
+	("ST_FRIEND_TEXT", "Friends"), ("ST_FRIEND_SEARCH_MENU", "Search"), ("ST_FRIEND_NOW_COUNT_TEXT", "Friends"),
+	("ST_FRIEND_CHARA_NAME", "Name"), ("ST_FRIEND_LAST_LOGIN", "Last Login"), ("ST_FRIEND_UNREGISTERED", "You have no friends yet."),
+	("ST_SORT_ENTRY", "Date Added"), ("ST_SORT_NICKNAME", "Name"), ("ST_SORT_LV_ASCENDING", "Level (Low to High)"),
+	("ST_SORT_LV_DESCENDING", "Level (High to Low)"), ("ST_SORT_JOB", "Job"),
+	("FRIEND_ID_FORMAT", "ID: {0}"), ("LOGIN_DATE_AUTO_HUNT", "Auto-hunting"), ("SERVER_OFFLINE", "Offline"),
+	("Mail_Window_Windowtitle1", "Mail"), ("Mail_Window_Headline6", "Friend Mail"), ("Mail_Window_Headline4", "Guild Mail"),
+	("Mail_MailComposition_Btn", "Write Mail"), ("Mail_ReceiveBox_Btn", "Inbox"), ("Mail_SendingBox_Btn", "Sent"),
+	("Common_Confirm", "Confirm"), ("Mail_Window_CheckTelsusSendMail", "Mail with items cannot be sent in this region."),
+	("2496", "Subject: "),
+	("60", "Choose a Recipient"), ("2494", "Back"), ("404", "Sort"), ("409", "Date Added"), ("410", "Last Login"),
+	("405", "Name"), ("2437", "Level (Low to High)"), ("2438", "Level (High to Low)"), ("406", "Job"),
+	("98", "You have no friends to send mail to."),
 ]
 
 
@@ -2996,7 +3022,7 @@ LANGUAGES = {
 		("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")])},
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
-		"hidden2538074944bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
+		"hidden2538074944bin": wording([("SystemUI1", "Back"), ("SystemUI12", "Could not connect."),
 			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm"),
 			# the collection book's guides, formats and reward lines (Consts), the third job change's
 			# job experience and an item's amount (StringTable.Get: sheet and row)
