@@ -713,6 +713,10 @@ public class HousingTests
 			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
 			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
 			Assert.Equal("GP", Shown(sale, "m_gp_label"));
+			// with nothing picked, Sell takes no tap: no confirmation
+			TapLabel(sale, "m_sale_button_label");
+			EngineLoop.Step(5);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureSaleConfirmationWindow>());
 			PickForSale(sale, 3);
 			// the points the three bring (the sofas' 150, the table's 100), in the list and in the
 			// confirmation

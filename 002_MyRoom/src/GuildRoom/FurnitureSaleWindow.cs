@@ -326,7 +326,7 @@ namespace GuildRoom
 			m_message_label.gameObject.SetActive( enable );
 
 			this.m_sale_button_label.color = enable ? Color.white : Color.gray;
-			m_sale_button_label.GetComponent<UIButton>().isEnabled = enable;
+			sale_button.GetComponent<UIButton>().isEnabled = enable;
 
 			// フォーカスオブジェクトを再作成
 			UpdateFocusObject();
