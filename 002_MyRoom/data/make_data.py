@@ -2987,6 +2987,23 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# phouse (issue 90): the crystal case's attack and defence totals and category names, its sort
+	# names, its locked notices (the level it opens at in {0}), its soul power heading and bonuses;
+	# the element case's help and its first-open notice; the furniture making's collected notices
+	# (the piece's name in {0})
+	("1287", "ATK"), ("1288", "MATK"), ("1289", "DEF"), ("1290", "MDEF"),
+	("1309", "Min ATK"), ("1310", "Max ATK"), ("1311", "Min MATK"), ("1312", "Max MATK"),
+	("4624", "Oldest first"), ("4625", "By category"), ("4626", "By name"),
+	("4432", "Crystal Case"), ("4445", "Opens at level {0}."), ("4446", "This item can be used once the case is open."),
+	("261", "Locked"), ("4452", "Bonuses from soul power"),
+	("4453", "Weapon critical"), ("4454", "Armour critical"), ("4455", "Gem damage to players"),
+	("4456", "Gem damage to monsters"), ("4457", "Move speed"), ("4458", "Cool time speed"),
+	("4459", "Bag weight limit"), ("4460", "EXP rate"), ("4461", "Job EXP rate"), ("4462", "Drop rate"),
+	("element_17", "The element items you keep in this case add their resistances to your status."),
+	("5463", "Element Case"), ("5464", "Keep element items in this case to add their resistances to your status."),
+	("CreateFurnitureSuccessTitle", "Furniture Made"), ("CreateFurnitureSuccessConfirmationMessage", "{0} was made."),
+	("CreateFurnitureFailedTitle", "Not Collected"), ("CreateFurnitureFailedContent", "The furniture could not be collected."),
+	("CreateFurnitureNotFinishErrorFailedContent", "The furniture is not finished yet."),
 ]
 
 
