@@ -481,7 +481,8 @@ public class ShopTests
 	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
 	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
 	// way, the sell type's back and the price input's cancel each return to the step before (the
-	// list refreshed with its three bars only).
+	// list refreshed with its three bars only). Its listing withdrawn, refused and then taken, each
+	// notice's OK answers, and the stall's Close gives the field back.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -536,6 +537,13 @@ public class ShopTests
 				amount = request.ReadInt();
 				price = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			// A withdrawal is refused twice (the bag, then the garage), then taken.
+			int withdrawals = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
+			{
+				bool taken = ++withdrawals > 2;
+				return (output) => { output.WriteInt((int)(taken ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL)); output.WriteInt(0); };
 			});
 			FieldSession.Visit("Stall Keeper");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -594,6 +602,21 @@ public class ShopTests
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
 				&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth"), 2000, 5));
+			// Its bar's withdrawal, refused (to the bag and to the garage): the refusal's OK gives the
+			// withdrawal back; taken the second time, its notice's OK, the withdrawal's cancel, the list's
+			// back and the stall's Close give the field back.
+			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth").gameObject);
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallSellCancelWindow>("Button_OK1");
+			CharacterTests.Tap<OKWindow>("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindow>() == null, 2000, 5));
+			CharacterTests.Tap<StStallSellCancelWindow>("Button_OK1");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 3, 2000, 5));
+			CharacterTests.Tap<StStallSellCancelWindow>("Button_Cancel");
+			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");
+			Assert.True(EngineLoop.StepUntil(() => StreetStallManager.inst == null && UIManager.MainUIVisible, 2000, 5));
 		}
 	}
 

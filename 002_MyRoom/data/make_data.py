@@ -2987,6 +2987,12 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# pstall (issue 90): the stall's first window's title and buttons, and a withdrawal's notices (the
+	# garage's line added when the bag had no room; the refusal's title and message)
+	("1744", "Street Stall"), ("1745", "Sell"), ("1746", "Buy"), ("TRADE_WINDOW_HEADER", "Trade"), ("1747", "Close"),
+	("1816", "Listing Withdrawn"), ("1817", "The items not yet sold were returned to you."),
+	("1818", "\nYour bag was full, so they were sent to your garage."),
+	("1819", "Withdrawal Failed"), ("1820", "The listing could not be withdrawn."),
 ]
 
 
