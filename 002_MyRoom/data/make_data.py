@@ -3030,6 +3030,12 @@ JOB_TEXTS = [
 	("CreateFurnitureSuccessTitle", "Furniture Made"), ("CreateFurnitureSuccessConfirmationMessage", "{0} was made."),
 	("CreateFurnitureFailedTitle", "Not Collected"), ("CreateFurnitureFailedContent", "The furniture could not be collected."),
 	("CreateFurnitureNotFinishErrorFailedContent", "The furniture is not finished yet."),
+	# pstall (issue 90): the stall's first window's title and buttons, and a withdrawal's notices (the
+	# garage's line added when the bag had no room; the refusal's title and message)
+	("1744", "Street Stall"), ("1745", "Sell"), ("1746", "Buy"), ("TRADE_WINDOW_HEADER", "Trade"), ("1747", "Close"),
+	("1816", "Listing Withdrawn"), ("1817", "The items not yet sold were returned to you."),
+	("1818", "\nYour bag was full, so they were sent to your garage."),
+	("1819", "Withdrawal Failed"), ("1820", "The listing could not be withdrawn."),
 ]
 
 
