@@ -558,11 +558,13 @@ public class GrowthTests
 					Assert.Null(UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>());
 					continue;
 				}
+				// The list's bars (the detail's bar aside) name their skills.
 				ReincarnationBonusSkillChange.SkillBar[] listed = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillSelectWindow>() is ReincarnationBonusSkillChange.SkillSelectWindow window
-					&& (listed = Array.FindAll(window.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData != null)).Length > 0, 2000, 5));
+					&& (listed = Array.FindAll(window.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.name != "m_skill_bar" && bar.MetaData != null)).Length > 0, 2000, 5));
 
 				Assert.Equal(new[] { 121 }, Array.ConvertAll(listed, (bar) => ((ReincarnationBonusSkillChange.SkillBar.BarMetaData)bar.MetaData).skill_item_id));
+				Assert.Equal(new[] { "Keen Slash" }, Array.ConvertAll(listed, (bar) => Array.Find(bar.GetComponentsInChildren<UILabel>(), (label) => label.name == "m_name_label").text));
 
 				int[] sent = null;
 				session.Server.Answer(PacketType.PACKET_TYPE_REINCARNATION_CHANGE_BONUS_SKILL, (request) =>
@@ -575,7 +577,8 @@ public class GrowthTests
 				FieldSession.Press("m_change_button");
 				ReincarnationBonusSkillChange.SkillBar heal = null;
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ReincarnationBonusSkillChange.SkillTypeSelectWindow>() is ReincarnationBonusSkillChange.SkillTypeSelectWindow types
-					&& (heal = Array.Find(types.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.MetaData is ReincarnationBonusSkillChange.SkillBar.BarMetaData meta && meta.skill_item_id == 122)) != null, 2000, 5));
+					&& (heal = Array.Find(types.GetComponentsInChildren<ReincarnationBonusSkillChange.SkillBar>(), (bar) => bar.name != "m_skill_bar" && bar.MetaData is ReincarnationBonusSkillChange.SkillBar.BarMetaData meta && meta.skill_item_id == 122)) != null, 2000, 5));
+				Assert.Equal("Keen Heal", Array.Find(heal.GetComponentsInChildren<UILabel>(), (label) => label.name == "m_name_label").text);
 				Taps.Press(heal.gameObject);
 				FieldSession.Press("m_change_button");
 				YesNoWindowWithMultiMessage ask = null;

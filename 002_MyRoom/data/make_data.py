@@ -2987,6 +2987,20 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# pbon (issue 90): the quest lists' titles (taken, to report, party and cleared quests) and a quest's
+	# progress, party and detail lines (the giver's field and NPC, the reward, the players joined of the
+	# raid's capacity, the taking item); the guild board's close; the guild point supply's count option
+	# between its two lines; the guild list's policy rows after the first
+	("QuestOrderAccept", "Quests in Progress"), ("QuestOrderReport", "Quests to Report"),
+	("QuestOrderMultiJoin", "Party Quests"), ("QuestOrderClear", "Cleared Quests"), ("Point", "Progress "),
+	("MapRaidCount", " (up to {0} players)"), ("JoinMember", "Party: "), ("JoinMemberComment", "\"{0}\""),
+	("NPCLink", "Given by {1} in {0}"), ("JobMasterOnly", "Job masters only"),
+	("ReinJobModeOnly", "Reincarnated jobs only"), ("NecessaryFeature", "Jobs: "),
+	("CompleteConditionLink", "Reward: {0}\n"), ("MapRaidCurrentLink", "Players joined: {0}/{1}"),
+	("CompleteCondition", "To complete: "), ("AcceptCondition", "To take: {0}"),
+	("Common_CloseButton", "Close"),
+	("GP_OP_EACH_SELECT", "Tick \"Choose each item's count\" to choose how many of each to supply."),
+	("848", "Beginners welcome"), ("849", "Casual play"), ("850", "Serious play"), ("851", "Chat and friends"),
 ]
 
 

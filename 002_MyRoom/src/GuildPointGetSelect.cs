@@ -79,7 +79,7 @@ SetFocus();
 private void Start()
 {
 m_TitleLabel.text = StringTable.GetStringTable((StringTable.TableData)743);
-m_GPDescLabel.text = StringTable.GetStringTable((StringTable.TableData)748) + "GP_OP_EACH_SELECT" + StringTable.GetStringTable((StringTable.TableData)749);
+m_GPDescLabel.text = StringTable.GetStringTable((StringTable.TableData)748) + StringTable.StringTableGetValue("GP_OP_EACH_SELECT") + StringTable.GetStringTable((StringTable.TableData)749);
 // The count checkbox starts disabled until the detail toggle enables it.
 m_CntCheck.checkSprite.color = Color.gray;
 m_CntCheck.GetComponent<Collider>().enabled = false;
