@@ -139,6 +139,11 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseCreateWindow>() != null && Shown<DefenseTopWindow>() == null, 2000, 5));
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Shown<DefenseCreateWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Its ranking button opens the ranking, whose close button gives the list back.
+			FieldSession.Press("_rankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingTopWindow>() != null && Shown<DefenseTopWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Shown<DefenseRankingTopWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
 			// Its stamina button, no stamina item held (the Potion is none), tells so, and closed, offers
 			// the shop's defense stamina item, unpaid, and the window is back.
 			FieldSession.Press("_ticketButton");

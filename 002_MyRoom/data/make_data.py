@@ -2987,6 +2987,31 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# pdef (issue 90): the defense squad creation window (its titles, captions, scales, Next and Close,
+	# member and power ranges {0} to {1}, play time in minutes), its detail's titles and buttons, its
+	# refusals and question (after the reasons or the settings), the defense ranking window (its
+	# titles, captions, courses, spans, Close and Details, a mission without data) and its detail's
+	# title and buttons
+	("ST_5661", "Form a Squad"), ("ST_5667", "Mission Detail"), ("ST_5668", "Members"), ("ST_5669", "Play time"),
+	("ST_5738", "Combat power"), ("ST_5662", "Scale"), ("ST_5673", "Required item"), ("ST_5674", "Next"),
+	("ST_1", "Close"), ("ST_5663", "Small Scale"), ("ST_5664", "Medium Scale"), ("ST_5665", "Large Scale"),
+	("ST_5696", "{0} to {1}"), ("ST_5714", "{0} min"),
+	("DEFENSE_CREATE_TITLE", "Squad Settings"), ("DEFENSE_MISSION_TITLE", "Mission"),
+	("DEFENSE_SUBMISSION_TITLE", "Sub-mission"), ("DEFENSE_PASSWORD_TITLE", "Password"),
+	("DEFENSE_MEMBER_TITLE", "Recruits"), ("DEFENSE_INSPECTION_TITLE", "Combat power"),
+	("DEFENSE_CREATE_CREATE", "Create"), ("BTN_CANCEL", "Cancel"),
+	("Defense_CreateOkWindow_title", "Form a Squad"),
+	("Defense_CreateOkWindow_messageNoPassword", "Enter a password, or untick the password box."),
+	("Defense_CreateOkWindow_messageCanNotCreateRoom", "The squad cannot be formed."),
+	("Defense_CreateYesNoWindow_title", "Form a Squad"), ("Defense_CreateYesNoWindow_message", "Form a squad with these settings?"),
+	("DEFENSERANKINGWINDOW_TITLE", "Defense Ranking"), ("DEFENSERANKINGWINDOW_SUBTITLE", "Top Scores by Mission"),
+	("COM00_01_002", "Close"), ("DEFENSERANKINGWINDOW_COURSE", "Course"), ("DEFENSERANKINGWINDOW_SPAN", "Period"),
+	("DEFENSERANKINGWINDOW_CAPTION", "About the ranking"), ("COM00_03_001", "Details"),
+	("DEFENSERANKINGWINDOW_ROOM", "Mission"), ("DEFENSERANKINGWINDOW_POINT", "Top Score"),
+	("DEFENSERANKINGWINDOW_MODE_A", "Small Scale"), ("DEFENSERANKINGWINDOW_MODE_AB", "Medium Scale"),
+	("DEFENSERANKINGWINDOW_MODE_SAME", "Large Scale"), ("DEFENSERANKINGWINDOW_THISWEEK", "This Week"),
+	("DEFENSERANKINGWINDOW_LASTWEEK", "Last Week"), ("Common_NoData", "No data"),
+	("RankingInten_Ranking", "Ranking"), ("PoofWindow_Reward", "Rewards"), ("ContentTextScreen_Close", "Close"),
 ]
 
 
