@@ -2987,6 +2987,26 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# pach (issue 90): an achievement's detail (its headings, buttons, progress, shop coin and gacha
+	# ticket rewards, and the notices of its reward taken or refused), the help book's title, close and
+	# explanation, and the collection book's counts, its path's slash, and its item list's buttons,
+	# description and analysis ({0}: the percent analysed)
+	("SCENE_MENU_TITLE_03", "Conditions"), ("SCENE_MENU_TITLE_01", "Progress"), ("SCENE_MENU_TITLE_02", "Rewards"),
+	("SCENE_MENU_TITLE_06", "Receive"), ("SCENE_MENU_TITLE_07", "Back"),
+	("SCENE_MENU_ACHIEVEMENT_12", "{0} Shop Coins"), ("SCENE_MENU_ACHIEVEMENT_29", "Gacha Tickets x{0}"),
+	("SCENE_MENU_ACHIEVEMENT_03", "Started: "), ("SCENE_MENU_ACHIEVEMENT_07", "Achieved: "),
+	("SCENE_MENU_ACHIEVEMENT_01", "You received the rewards."),
+	("SCENE_MENU_ACHIEVEMENT_04", "The rewards were sent to your present box."),
+	("SCENE_MENU_ACHIEVEMENT_11", "Your bag may not have room for these items:"),
+	("SCENE_MENU_ACHIEVEMENT_09", "Your bag has no room for these items:"),
+	("SCENE_MENU_MENU_TAB_13", "You would carry too much weight."), ("ERROR_CODE_13", "Weight of the rewards: "),
+	("SCENE_MENU_ACHIEVEMENT_15", "The rewards could not be received."),
+	("UI_HELP_BOOK_WINDOW_TITLE", "Help Book"), ("UI_HELP_BOOK_WINDOW_CLOSE_BUTTON", "Close"),
+	("UI_HELP_BOOK_WINDOW_EXPLANATION", "Tap a topic to read about it."),
+	("SHIYURO_NUM_1", " ("), ("SHIYURO_NUM_2", " registered)"), ("HONN", ")"), ("SLASH", " / "),
+	("1686", "Details"), ("1687", "Preview"), ("3666", "Bookmark"),
+	("3683", "Register items to analyse them; an item analysed to 100% completes its entry."),
+	("3698", "Analysed {0}%"),
 ]
 
 

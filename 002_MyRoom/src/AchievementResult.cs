@@ -253,7 +253,7 @@ public class AchievementResult : UiPanelControl
 				this.gameObject.SetActive(true);
 				StartCoroutine(InfoUpdate());
 			}
-			else if (res == GameConstants.WindowResult.Cancel)
+			else if (res == GameConstants.WindowResult.Cancel || res == GameConstants.WindowResult.Close)
 			{
 				this.gameObject.SetActive(true);
 			}
