@@ -165,6 +165,13 @@ public class MenuTests
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("POST /login"); }, 2000, 5), log.ToString());
 			FieldSession.Press("WindowButton_BackToGame");
 			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			// The back key on the bare field asks to log out; its No gives the HUD back.
+			InputState.Down.Add(KeyCode.Escape);
+			YesNoExec question = null;
+			Assert.True(EngineLoop.StepUntil(() => (question = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
+			Assert.Contains(question.GetComponentsInChildren<UILabel>(), (label) => label.text == "Log out?" + Environment.NewLine + "You will return to the title screen.");
+			FieldSession.Press("Button_No");
+			Assert.True(EngineLoop.StepUntil(() => question == null && UIManager.MainUIVisible, 2000, 5));
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.PROFILE) != null);
 			// The logout's yes tells the server and returns to the title: the game closes.
 			bool loggedOut = false;

@@ -372,9 +372,19 @@ public partial class CommonApi : CommonUtil {
     public static void LogoutTask()
     {
         UIManager.MainUIVisible = false;
-        // The callback ignores the answer. Main UI stays hidden whatever the player picks, unless
-        // the dialog itself restores it.
-        CreateLogoutDialog(r => { });
+        // As the menu's logout: No gives the main UI back, yes logs out and returns to the title.
+        CreateLogoutDialog(r =>
+        {
+            if (!r)
+            {
+                UIManager.MainUIVisible = true;
+            }
+            else
+            {
+                NetManager.inst.LogoutStart();
+                CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
+            }
+        });
     }
 
     public static void ExitRoomStart()

@@ -84,6 +84,21 @@ namespace UGUI
 			UpdateCanvasSize();
 		}
 
+		/// <summary>
+		/// 戻るキー. NGUI のウインドウがフォーカスを持たない時 (UIFocusableComponent が受けない時) は、
+		/// 手前に表示中の画面から順に渡し、受け取った (true を返した) ところで止める.
+		/// </summary>
+		private void Update()
+		{
+			if (Input.GetKeyDown(KeyCode.Escape) && UIFocusManager.NowFocusComponent == null)
+			{
+				var panels = GetComponentsInChildren<UIPanel>();
+				for (int i = panels.Length - 1; i >= 0 && !panels[i].OnBackKey(); i--)
+				{
+				}
+			}
+		}
+
 		/// <summary>画面の大きさからキャンバスの大きさを求め直す. 高さを基準に合わせる.</summary>
 		public void UpdateCanvasSize()
 		{
