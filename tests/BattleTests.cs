@@ -1408,6 +1408,7 @@ public class BattleTests
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
+	/// Its ranking, ranking rewards and room list leave by their Back, and it leaves by its Close.
 	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
 	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
 	/// </summary>
@@ -1434,6 +1435,40 @@ public class BattleTests
 			Assert.Equal("1200 pt", menu.Find("m_totaPointLabel").GetComponent<UILabel>().text);
 			Assert.Equal("2020年01月01日 to 2099年12月31日", menu.Find("m_dateLabel").GetComponent<UILabel>().text);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its Ranking opens the event's ranking, which asks the server for the top ranking, its own rank
+			// tab for the player's and its top tab for the top again, and whose Back gives the menu back, as
+			// do the ranking rewards' and the room list's Back; its Close leaves it, play free, and the clerk
+			// opens it again.
+			string asked = "";
+			foreach (PacketType type in new[] { PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_RANKING, PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_MY_RANKING_DATA })
+			{
+				session.Server.Answer(type, (request) =>
+				{
+					asked += type == PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_RANKING ? "top " : "mine ";
+					return (output) => output.WriteInt(0);
+				});
+			}
+			EngineLoop.Step(2);
+			FieldSession.Press("m_rankingButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingWindow>() != null && asked == "top " && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_myRankingButton");
+			Assert.True(EngineLoop.StepUntil(() => asked == "top mine " && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_topRankingButton");
+			Assert.True(EngineLoop.StepUntil(() => asked == "top mine top " && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_returnButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			FieldSession.Press("m_rankingRewardButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() != null, 2000, 5));
+			FieldSession.Press("m_returnButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			FieldSession.Press("m_makeRoomButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingSelectDungeon>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			FieldSession.Press("m_returnButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingSelectDungeon>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			FieldSession.Press("m_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() == null && !SceneManager.invalidGamePlay, 2000, 5));
+			FieldSession.Visit("Point Ranking Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			// Its room making button lists the event's rooms (the shipped room of event 4); the room's
 			// making, no stamina left, tells so, and its stamina recovery, no recovery item held, tells
 			// so and offers the shop's event stamina item, unpaid, and the room making window is back.

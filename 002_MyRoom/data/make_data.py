@@ -357,6 +357,10 @@ def system_dat():
 		# stamina buttons use it or buy it from the shop)
 		[("readUtf8Len1", "LeagueStaminaRecoverItem"), ("readUtf8Len2", "6704"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "TotalPointRankingEventRecoverItemNo"), ("readUtf8Len2", "6706"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# ptp (issue 89): the total-point ranking window's top ranking (the first 100) and the players shown
+		# before and after the player's own rank (5), which the window reads on opening
+		[("readUtf8Len1", "TotalPointRankingEventRankingTop"), ("readUtf8Len2", "100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "TotalPointRankingEventMyRankingRange"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 	] + [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in HOUSING_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in RECYCLE_CONSTANTS]
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in PICKUP_CONSTANTS]
@@ -2987,6 +2991,12 @@ JOB_TEXTS = [
 	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
+	# ptp (issue 90): the total-point ranking window's title, tabs and back button, and the reward
+	# window's titles and back button
+	("TotalPointRankingTitle", "Total Point Ranking"), ("TotalPointRankingTopRanking", "Top {0}"),
+	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
+	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
+	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
 ]
 
 

@@ -223,7 +223,7 @@ public class TotalPointRankingRewardWindow : UiPanelControl
     {
         // The callback runs before the window object is destroyed, and m_result must be non-null
         // here.
-        m_result(GameConstants.WindowResult.END);
+        m_result(GameConstants.WindowResult.Close);
         DestroyImmediate(this.gameObject);
     }
 

@@ -331,7 +331,7 @@ public class TotalPointRankingWindow : UiPanelControl
     {
         // The result is reported before the window is destroyed, so the callback runs while this
         // object still exists.
-        m_result(GameConstants.WindowResult.Back);
+        m_result(GameConstants.WindowResult.Close);
 
         // Destroyed at once, so no further frame runs this window or its coroutines.
         DestroyImmediate(gameObject);
