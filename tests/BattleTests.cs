@@ -1408,7 +1408,7 @@ public class BattleTests
 	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
-	/// Its ranking, ranking rewards and room list leave by their Back, and it leaves by its Close.
+	/// Its ranking, ranking and point rewards and room list leave by their Back, and it leaves by its Close.
 	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
 	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
 	/// </summary>
@@ -1437,8 +1437,8 @@ public class BattleTests
 			Assert.True(SceneManager.invalidGamePlay);
 			// Its Ranking opens the event's ranking, which asks the server for the top ranking, its own rank
 			// tab for the player's and its top tab for the top again, and whose Back gives the menu back, as
-			// do the ranking rewards' and the room list's Back; its Close leaves it, play free, and the clerk
-			// opens it again.
+			// do the ranking and point rewards' and the room list's Back; its Close leaves it, play free, and
+			// the clerk opens it again.
 			string asked = "";
 			foreach (PacketType type in new[] { PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_RANKING, PacketType.PACKET_TYPE_TOTAL_POINT_RANKING_EVENT_MY_RANKING_DATA })
 			{
@@ -1457,10 +1457,13 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => asked == "top mine top " && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("m_returnButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
-			FieldSession.Press("m_rankingRewardButton");
-			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() != null, 2000, 5));
-			FieldSession.Press("m_returnButton");
-			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			foreach (string rewards in new[] { "m_rankingRewardButton", "m_totalPointRewardButton" })
+			{
+				FieldSession.Press(rewards);
+				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() != null, 2000, 5));
+				FieldSession.Press("m_returnButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
+			}
 			FieldSession.Press("m_makeRoomButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingSelectDungeon>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			FieldSession.Press("m_returnButton");
