@@ -372,19 +372,24 @@ public partial class CommonApi : CommonUtil {
     public static void LogoutTask()
     {
         UIManager.MainUIVisible = false;
-        // As the menu's logout: No gives the main UI back, yes logs out and returns to the title.
-        CreateLogoutDialog(r =>
+        CreateLogoutDialog(LogoutAnswer);
+    }
+
+    /// <summary>
+    /// The logout question's answer (the menu's and the back key's): no gives the main UI back, yes
+    /// logs out (the server told) and returns to the title.
+    /// </summary>
+    public static void LogoutAnswer(bool result)
+    {
+        if (!result)
         {
-            if (!r)
-            {
-                UIManager.MainUIVisible = true;
-            }
-            else
-            {
-                NetManager.inst.LogoutStart();
-                CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
-            }
-        });
+            UIManager.MainUIVisible = true;
+        }
+        else
+        {
+            NetManager.inst.LogoutStart();
+            CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
+        }
     }
 
     public static void ExitRoomStart()

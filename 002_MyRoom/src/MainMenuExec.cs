@@ -205,18 +205,7 @@ public static class MainMenuExec
 			string.Empty, StringTable.GetStringTable(StringTable.TableData.TEXT_WvWEndServerChange), true).gameObject;
 		    break;
 		}
-		GameSystem.inst.nowWindowManager = (CommonApi.CreateLogoutDialog((bool result) =>
-		{
-		    if (!result)
-		    {
-			UIManager.MainUIVisible = true;
-		    }
-		    else
-		    {
-			NetManager.inst.LogoutStart();
-			CommonUtilBase.StartCoroutine(CommonUtil.ReturnToTitle());
-		    }
-		})).gameObject;
+		GameSystem.inst.nowWindowManager = CommonApi.CreateLogoutDialog(CommonApi.LogoutAnswer).gameObject;
 		break;
 	    }
 	case UIManagerKind.AVATAR:
