@@ -1193,11 +1193,12 @@ public class HousingTests
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<MyRoom.HousingMenuWindow>());
 			Tap(hub, "m_furniture_buy_button");
-			// The categories' Cancel gives the hub back; their OK opens once they show, the first one chosen.
+			// The categories' Cancel gives the hub back; their OK opens once they show, the first one chosen (its bar named).
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_cancel_button");
 			Tap(Opened<MyRoom.HousingMenuWindow>(), "m_furniture_buy_button");
 			var categories = Opened<MyRoom.FurnitureCategorySelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => categories.transform.Find("m_ok_button").GetComponent<UITextButton>().is_enabled, 2000, 5));
+			Assert.Equal("Furniture", Shown(Assert.Single(Bars(categories, "m_bar_list", 1)), "m_name_label"));
 			Tap(categories, "m_ok_button");
 			var shop = Opened<MyRoom.FurnitureBuyWindow>();
 			var buy = shop.transform.Find("m_buy_button").GetComponent<UITextButton>();
@@ -1439,6 +1440,10 @@ public class HousingTests
 			// The sofa takes an hour and 100.
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
+			// The category window's title and back button, and its bar named as the gold category.
+			var categories = Opened<MyRoom.CreateCategorySelectWindow>();
+			Assert.Equal(new[] { "Furniture Making", "Back" }, new[] { Shown(categories, "m_title_label"), Shown(categories, "m_cancel_button/m_label") });
+			Assert.Equal("Gold Furniture", Shown(Assert.Single(Bars(categories, "m_bar_list", 1)), "m_name_label"));
 			PickTheRecipe("Sofa");
 			var recipes = UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>();
 			Assert.True(EngineLoop.StepUntil(() => Shown(recipes, "m_possession_g_value_label") == held + " G", 2000, 5));
