@@ -17,9 +17,12 @@ public class TitleTests
 	// DisplayTermsOfService) for a new account, which has not agreed yet: the pages are downloaded
 	// from the web host in the device's language, the player opens them from the dialog, turns to
 	// the second page and closes them, then agrees; the agreement is sent to the game server, which
-	// keeps it, and the start is done.
-	[Fact]
-	public void TermsPagesAreDownloadedShownAndTheAgreementIsSent()
+	// keeps it, and the start is done. Refused by the server, the agreement's notice reads the generic
+	// error message and the start quits.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TermsPagesAreDownloadedShownAndTheAgreementIsSent(bool refused)
 	{
 		StartTests.WithStart((server, log) =>
 		{
@@ -36,14 +39,29 @@ public class TitleTests
 			string pages = Path.Combine(MasterDataTests.DataDir(), "term", StringTable.languageType.ToString());
 			Text text = view.transform.Find("m_Msg").GetComponent<Text>();
 			Assert.Equal(File.ReadAllText(Path.Combine(pages, "1.txt")), text.text);
+			// the first page's button turns to the second, whose other button turns back
+			Assert.Equal("Next Page", view.transform.Find("m_NoButtonLabel").GetComponent<Text>().text);
 			FieldSession.Press("m_NoButton");
 			Assert.Equal(File.ReadAllText(Path.Combine(pages, "2.txt")), text.text);
+			Assert.Equal("Previous Page", view.transform.Find("m_YesButtonLabel").GetComponent<Text>().text);
 			// the second page's button closes the pages
 			FieldSession.Press("m_NoButton");
 
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>() != null, 100));
 			Assert.Equal(string.Empty, server.Account.TermsAgreedAt);
+			if (refused)
+			{
+				server.Answer(PacketType.PACKET_TYPE_TOS_AGREE, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL));
+			}
 			FieldSession.Press("_buttons0");
+			if (refused)
+			{
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), label => label.text == "An error occurred. Please try again later."), 3000, 5));
+				FieldSession.Press("ComfirmationButton");
+				Assert.True(EngineLoop.StepUntil(() => Application.isQuitting, 3000, 5));
+				Application.CancelQuit();
+				return;
+			}
 			Assert.True(EngineLoop.StepUntil(() => CommonApi.GetInitGameSystemTask().IsDoneInit, 3000, 5));
 			Assert.NotEqual(string.Empty, server.Account.TermsAgreedAt);
 		});

@@ -1161,7 +1161,7 @@ JOB_TEXTS = [
 	("LoginUI15", "FAQ"), ("LoginUI16", "Call"), ("LoginUI17", "Register"),
 	# the terms of service
 	("TERM_ALART_TITLE", "Terms of Service"), ("TERM_ALART_TEXT", "Please read and agree to the terms of service."),
-	("TERM_READ", "Read"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Back"), ("TERM_AGREE2", "Agree"),
+	("TERM_READ", "Read"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Next Page"), ("TERM_AGREE2", "Previous Page"),
 	("TERM_NOT_AGREE_TEXT", "You cannot play without agreeing to the terms of service."),
 	("CM_BTN_DECISION", "Decide"), ("CM_BTN_OK", "OK"),
 	# the title
@@ -3105,16 +3105,18 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# phouse (issue 96): the furniture making category window's title and back button
+	("STRING_MY_ROOM_CONSTRUCTION", "Furniture Making"), ("STRING_HOUSING_RETURN", "Back"),
 ]
 
 
 # The pack file names are hidden strings; Module gives them as "hidden" + their number.
 LANGUAGES = {
-	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "Retry"), ("SystemUI12", "Could not connect."),
+	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "An error occurred. "), ("SystemUI12", "Could not connect."),
 		("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")])},
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
-		"hidden2538074944bin": wording([("SystemUI1", "Back"), ("SystemUI12", "Could not connect."),
+		"hidden2538074944bin": wording([("SystemUI1", "An error occurred. "), ("SystemUI12", "Could not connect."),
 			("DIALOG_OK", "OK"), ("CONFIRM", "Confirm"),
 			# the collection book's guides, formats and reward lines (Consts), the third job change's
 			# job experience and an item's amount (StringTable.Get: sheet and row)
