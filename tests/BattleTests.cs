@@ -2183,6 +2183,12 @@ public class BattleTests
 				return flag.gameObject.activeSelf ? flag.spriteName : null;
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
+			// (issue 94) Force Status gives the forces' status back; the map opened again, Close ends the menu.
+			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_force_status_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() != null, 2000, 5));
+			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
+			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_close_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 			// The WvW logout dialog's yes tells the server and returns to the title: the game closes.
 			bool loggedOut = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (input) =>
