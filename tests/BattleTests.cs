@@ -142,6 +142,21 @@ public class BattleTests
 			// Its ranking button opens the ranking, whose close button gives the list back.
 			FieldSession.Press("_rankingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingTopWindow>() != null && Shown<DefenseTopWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
+			// (issues 95, 96) Its Details tell of the ranking in words; the mission's bar opens its detail, whose
+			// Rewards list the mission's shipped reward tiers (2), and their Back and Close give the ranking back.
+			FieldSession.Press("_descriptionButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec about && Array.Exists(about.GetComponentsInChildren<UILabel>(), label => label.text == "About the Ranking"), 2000, 5));
+			FieldSession.Press("ComfirmationButton");
+			DefenseRankingKindBar mission = null;
+			Assert.True(EngineLoop.StepUntil(() => (mission = Shown<DefenseRankingKindBar>()) != null && mission.element != null, 2000, 5));
+			Taps.Press(mission.gameObject);
+			FieldSession.Press("_rewardButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingRewardWindow>() != null, 2000, 5));
+			Assert.Equal(2, Shown<DefenseRankingRewardWindow>().GetComponentsInChildren<DefenseRankingRewardBar>().Length);
+			Assert.Equal(new[] { "Ranking Rewards", "OK" }, Array.ConvertAll(new[] { "labelTitle", "labelBackButton" }, name => Label(Shown<DefenseRankingRewardWindow>(), name)));
+			FieldSession.Press("BackButton");
+			FieldSession.Press("_closeButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingTopWindow>() != null && Shown<DefenseRankingDetailWindow>() == null && Shown<DefenseRankingRewardWindow>() == null, 2000, 5));
 			FieldSession.Press("_closeButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseTopWindow>() != null && Shown<DefenseRankingTopWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
 			// Its stamina button, no stamina item held (the Potion is none), tells so, and closed, offers
@@ -1466,6 +1481,11 @@ public class BattleTests
 			{
 				FieldSession.Press(rewards);
 				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() != null, 2000, 5));
+				// (issue 95) listing the event's shipped rewards: two rank tiers; three point rewards, of which
+				// the 500 and 1000 pt ones are got with 1200 pt
+				EngineLoop.Step(2);
+				Assert.Equal(rewards == "m_rankingRewardButton" ? new[] { false, false } : new[] { true, true, false },
+					Array.ConvertAll(Shown<TotalPointRankingRewardWindow>().GetComponentsInChildren<TotalPointRankingRewardBar>(), bar => bar.m_isGet));
 				FieldSession.Press("m_returnButton");
 				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			}

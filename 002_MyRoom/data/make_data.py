@@ -971,6 +971,11 @@ def system_dat():
 		("readByte", 1), ("readInt", 4), ("readInt", 600), ("readInt", 77), ("readInt", 8), ("readInt", 1), ("readInt", 99),
 		("readInt", 0), ("readInt", 0), ("readInt", 6003), ("readByte", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readInt", 0)] + [("readUtf8Len1", "")] * 4 + [("readInt", 0), ("readInt", 0)]], version=3)
+	# pbattle (issue 95): the defense mission 1's ranking rewards (DefenseRankingRewardData's reader:
+	# mission, lowest and highest rank, five item and count pairs), which its ranking detail's Rewards
+	# lists: 5 Potions (6003) for the first, 2 for the second to the tenth.
+	files["DDefenseRankingRewardDatabin"] = table([[("readInt", 1), ("readInt", low), ("readInt", high), ("readInt", 6003), ("readInt", count)]
+		+ [("readInt", 0)] * 8 for low, high, count in ((1, 1, 5), (2, 10, 2))])
 	# The siege forts (SiegeFortsData's reader, version 0: number, name, five fields): fort 2 on
 	# fields 21 to 25, fort 3 on 41 to 45 (every field of a fort's row is a siege field, a 0 too,
 	# so each row names five).
@@ -1027,6 +1032,13 @@ def system_dat():
 	# making makes
 	files["TTotalPointRankingEventRoomDatabin"] = table([[("readInt", 4), ("readInt", 1), ("readUtf8Len1", "Harvest Field"),
 		("readInt", 600), ("readInt", 60), ("readInt", 7), ("readInt", 0), ("readInt", 1), ("readInt", 1)]])
+	# pbattle (issue 95): the event 4's ranking rewards (TotalPointRankingEventRankingRewardData: event, lowest
+	# and highest rank, shop coins, four item and count pairs) and point rewards (TotalPointRankingEventPointRewardData:
+	# event, reward, points, shop coins, four item and count pairs), which its reward windows list
+	files["TTotalPointRankingEventRankingRewardDatabin"] = table([[("readInt", 4), ("readInt", low), ("readInt", high), ("readInt", coins),
+		("readInt", 6003), ("readInt", count)] + [("readInt", 0)] * 6 for low, high, coins, count in ((1, 1, 500, 5), (2, 10, 100, 2))])
+	files["TTotalPointRankingEventPointRewardDatabin"] = table([[("readInt", 4), ("readInt", no), ("readInt", points), ("readInt", 0),
+		("readInt", 6003), ("readInt", count)] + [("readInt", 0)] * 6 for no, points, count in ((1, 500, 1), (2, 1000, 2), (3, 2000, 3))])
 	growth_tables(files)
 	loader_tables(files)
 	return files
@@ -3105,6 +3117,14 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pbattle (issue 96): the defense ranking's explanation (its Details), its detail's own squad bar
+	# (the player's best score), its reward window's title, no-reward note and button, and the
+	# total-point ranking bars' rank
+	("DefenseRankingDetailTitle", "About the Ranking"),
+	("DefenseRankingDetailMessage", "Squads are ranked by their score in each mission, counted weekly. Period shows this week's or last week's ranking; tap a mission to see its squads and rewards."),
+	("FOR_DISASTER_NO_DEFFEND_USER", "Your best score"), ("RAID_BOSS_RANKING_REWARD_INFO", "Ranking Rewards"),
+	("RAID_BOSS_TEXT_NO_REWARD", "No rewards for this mission."), ("CMN_DECISION", "OK"),
+	("MSPLAYER_MIXINFORM_RANK", "Rank {0}"),
 ]
 
 

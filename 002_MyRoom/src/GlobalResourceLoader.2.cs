@@ -1049,6 +1049,18 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData = totalPointRankingEventRoomData;
 		return true;
 	}
+	public static bool LoadTotalPointRankingEventRankingRewardData(byte[] data) {
+		TotalPointRankingEventRankingRewardData totalPointRankingEventRankingRewardData = new TotalPointRankingEventRankingRewardData();
+		totalPointRankingEventRankingRewardData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRankingRewardData = totalPointRankingEventRankingRewardData;
+		return true;
+	}
+	public static bool LoadTotalPointRankingEventPointRewardData(byte[] data) {
+		TotalPointRankingEventPointRewardData totalPointRankingEventPointRewardData = new TotalPointRankingEventPointRewardData();
+		totalPointRankingEventPointRewardData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventPointRewardData = totalPointRankingEventPointRewardData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))
@@ -1213,6 +1225,16 @@ public partial class GlobalResourceLoader {
 		DefenseData defenseData = new DefenseData();
 		defenseData.bytes = data;
 		GlobalResources.GLOBAL_RESOURCES.defenseData = defenseData;
+		return true;
+	}
+
+	/// <summary>
+	/// The defense missions' ranking rewards: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadDefenseRankingRewardData(byte[] data) {
+		DefenseRankingRewardData defenseRankingRewardData = new DefenseRankingRewardData();
+		defenseRankingRewardData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.defenseRankingRewardData = defenseRankingRewardData;
 		return true;
 	}
 
