@@ -174,6 +174,10 @@ public class ShopTests
 			// The count choice ticked, the sell ("Sell") asks each item's count.
 			ShopBuySellSelectWindow choice = null;
 			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<ShopBuySellSelectWindow>()) != null && Label(choice, "m_SellLabel").text == "Sell", 2000, 5));
+			// (the count choice, greyed while the details choice is ticked off, is ticked once that is ticked again)
+			Assert.True(Taps.Press("m_DetCheck"));
+			Assert.False(Taps.Press("m_CntCheck"));
+			Assert.True(Taps.Press("m_DetCheck"));
 			Taps.Press(Array.Find(choice.GetComponentsInChildren<UICheckbox>(), box => box.name == "m_CntCheck").gameObject);
 			CharacterTests.Tap<ShopBuySellSelectWindow>("Sell");
 			ShopSellSelectWindow window = null;

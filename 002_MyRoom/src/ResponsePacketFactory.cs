@@ -80,13 +80,14 @@ public static class ResponsePacketFactory
 	};
 
 	/// <summary>
-	/// 応答を待たずに送り、受信イベントで聞く要求の応答 (武器・防具の個体情報): 聞く側が型と固有番号で
-	/// 選ぶので、読める型ごとに届ける。
+	/// 応答を待たずに送り、受信イベントで聞く要求の応答 (武器・防具の個体情報、冒険団一覧のバーごとの
+	/// 冒険団情報): 聞く側が型と固有番号で選ぶので、読める型ごとに届ける。
 	/// </summary>
 	private static readonly Dictionary<PacketType, Type[]> heardReplyTypes = new Dictionary<PacketType, Type[]>
 	{
 		{ PacketType.PACKET_TYPE_ITEMINFO, new[] { typeof(ItemInfoWeaponResponsePacket), typeof(ItemInfoClothingResponsePacket) } },
 		{ PacketType.PACKET_TYPE_AUCTION_ITEM_DETAIL_KBN, new[] { typeof(ItemInfoWeaponResponsePacket), typeof(ItemInfoClothingResponsePacket) } },
+		{ PacketType.PACKET_TYPE_GUILD_INFO_GET_KBN, new[] { typeof(GuildInfoGetRespons) } },
 	};
 
 	/// <summary> 受信イベントで聞かれる応答の型。それ以外のタイプは空。 </summary>
