@@ -3105,6 +3105,16 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pguild (issue 96): the guild recruitment settings window's captions (master, level, members, strength,
+	# strength asked of applicants, policy, message), its message's placeholder, the guild's level ({0}) and
+	# members ({0} of {1}), and the policies' first (none set); the guild point sale window's bag caption,
+	# category caption, bag button, items picked ({0} of the most, {1}) and its empty list's notice
+	("ST_GUILD_913", "Guild master"), ("ST_GUILD_914", "Guild level"), ("ST_GUILD_916", "Members"),
+	("ST_GUILD_917", "Guild strength"), ("ST_GUILD_ASIGN_886", "Strength required"), ("ST_GUILD_911", "Policy"),
+	("ST_GUILD_ASIGN_887", "Message"), ("ST_GUILD_908", "Write a message to applicants"), ("ST_GUILD_915", "Lv.{0}"),
+	("ST_GUILD_892", "{0}/{1}"), ("847", "None"),
+	("ST_1626", "Bag/Garage"), ("ST_1690", "Category"), ("ST_1624", "Bag"), ("SELL_ITEM_COUNT", "Items: {0}/{1}"),
+	("SALE_ITEM_NONE", "No items to sell."),
 ]
 
 
