@@ -2317,9 +2317,11 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (crystal case): the raid challenge clerk's case menu's crystal case lists the sword
-	/// that the case holds, by its name read from its detail, and its place opens the restore choice
-	/// on it, its back and take-out buttons labelled; opened the first time (the player not yet told:
-	/// the saved data kept), it first shows its notice, closed by its OK.
+	/// that the case holds, by its name read from its detail; its empty place opens the put-in window,
+	/// whose crystallize sends the bag's shirt and whose close returns; the sword's place opens the
+	/// restore choice on it, its back and take-out buttons labelled, whose take-out sends its restore;
+	/// opened the first time (the player not yet told: the saved data kept), it first shows its notice,
+	/// closed by its OK.
 	/// </summary>
 	[Fact]
 	public void CrystalCaseListsTheSwordItHoldsAndOffersItsRestore()
@@ -2327,7 +2329,9 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
 		{
-			// The case holds the sword; its detail is read for its bar.
+			// The case holds the sword, its detail read for its bar; the bag holds the shirt.
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 120, itemNo = 5001, itemCount = 1 } };
+			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			var crystals = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
 			{
@@ -2345,14 +2349,44 @@ public class ItemTests
 			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
 			CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 			CrystalCaseSelectMenu crystal = null;
-			CrystalItemInfoBar sword = null;
+			Func<int, CrystalItemInfoBar> place = (itemNo) => Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem && bar.CrystalItemInfo != null && bar.CrystalItemInfo.ItemNo == itemNo);
 			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
-				&& (sword = Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem && bar.CrystalItemInfo != null && bar.CrystalItemInfo.ItemNo == 1001)) != null, 2000, 5));
-			Assert.StartsWith("Bronze Sword", sword.GetComponent<ItemBarBase>().NameLabel.text);
-			Taps.Press(sword.gameObject);
+				&& place(1001) != null, 2000, 5));
+			Assert.StartsWith("Bronze Sword", place(1001).GetComponent<ItemBarBase>().NameLabel.text);
+			// Its empty place opens the put-in window on the shirt, equipment (issue 95): its
+			// crystallize sends the shirt, and its close returns to the case.
+			long crystallized = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_CRYSTALLIZE, (BinaryInputStream request) =>
+			{
+				crystallized = request.ReadLongLong();
+				crystals.AddRange(bag);
+				bag.Clear();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			Taps.Press(place(0).gameObject);
+			CrystalCaseItemSelectMenu putIn = null;
+			Assert.True(EngineLoop.StepUntil(() => (putIn = UnityEngine.Object.FindObjectOfType<CrystalCaseItemSelectMenu>()) != null && putIn.gameObject.activeInHierarchy
+				&& putIn.GetComponentsInChildren<CrystalItemBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step();
+			Assert.Equal(new[] { "Crystallize", "Stored 1/50" }, Array.ConvertAll(new[] { "m_okButtonLabel", "m_amountLabel" }, name => Array.Find(putIn.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			CharacterTests.Tap<CrystalCaseItemSelectMenu>("Crystallize");
+			Assert.True(EngineLoop.StepUntil(() => crystallized == 120 && putIn.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			CharacterTests.Tap<CrystalCaseItemSelectMenu>("Close");
+			Assert.True(EngineLoop.StepUntil(() => crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(1001) != null, 2000, 5));
+			Taps.Press(place(1001).gameObject);
 			CrystalCaseItemRestoreMenu restore = null;
 			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			Assert.Equal(new[] { "Cancel", "Take out" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_okButtonLabel" }, name => Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			// Its take-out sends the sword's restore, with no exception (issue 95).
+			long restored = 0;
+			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_RESTORE, (BinaryInputStream request) =>
+			{
+				restored = request.ReadLongLong();
+				crystals.RemoveAll(item => item.itemUniqueNo == restored);
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			CharacterTests.Tap<CrystalCaseItemRestoreMenu>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => restored == 103 && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}

@@ -370,20 +370,21 @@ def system_dat():
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in AROUSAL_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
+	# (issue 95, pcase) the swords and the shirt are equipment (isEquipItem), which the crystal case takes
 	# (issue 42) each row's name with colour, what the bag's bars show for items other than weapons
 	# and armour, is its name
 	files["IItemDatabin"] = rows_of("ItemData.cs", [dict(row, JpNameWithColor=row["jpName"]) for row in [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
-			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150},
+			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150, "isEquipItem": 1},
 		# what the bronze sword evolves into, of rarity 3 (valuable, issue 42); of item level 6 and cost 1,
 		# which its arousal asks and prices (issue 61)
 		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
-			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3, "itemLv": 6, "cost": 1},
+			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3, "itemLv": 6, "cost": 1, "isEquipItem": 1},
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
-			"DEF": 5, "buyPrice": 400, "sellPrice": 100},
+			"DEF": 5, "buyPrice": 400, "sellPrice": 100, "isEquipItem": 1},
 		# (issue 67) the guild takes it for 30 guild points a piece, in bulk too
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10,
@@ -3105,6 +3106,28 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pcase (issue 96): the crystal case's empty place; its put-in window's titles, buttons (their words the
+	# names its click compares), captions, count, empty list and no choice; its take-out window's count,
+	# description note, empty list and notices; the element case's empty place, categories, bonus lines
+	# ({0}: the extender's name) and use notices; its put-in window's titles, captions, count, no choice
+	# and notices; the evolution's equipment choice, item detail and success ({0}: the item evolved)
+	("COMMON_PROPERTY_23", "Empty"),
+	("CRYSTAL_SELECTCRYSTALITEM", "Choose equipment to crystallize"), ("CRYSTALCASEITEMSELECTMENU_TITLE_UI", "Crystallize"),
+	("MENU_GENERAL_CLOSE", "Close"), ("CRYTALLIZE_2RDMENU_TEXT12", "Garage"), ("CRYTALLIZE_2RDMENU_TEXT13", "Items from"),
+	("CRYTALLIZE_2RDMENU_TEXT14", "Sort"), ("AC_DLCSHOP_PART", "Part"), ("CRYSTALLIZE_2RDMENU_TEXT7", "Stored "),
+	("CRYTALLIZE_2RDMENU_TEXT6", "No equipment can be crystallized."), ("COMMON_EQUIPMENT_NONE", "None"),
+	("4435", "Stored "), ("4259", "\nTaken out, it goes back to the bag."), ("1699", "Nothing is stored."),
+	("4443", "The item was taken out."), ("2576", "Your bag is full."),
+	("element_22", "Empty"), ("4042", "Fixed element"), ("4618", "Sort and filter"),
+	("5465", "Element case bonuses"), ("5479", "Resistance (case / soul gems)"), ("5466", "Fire"), ("5467", "Water"),
+	("5468", "Wind"), ("5469", "Earth"), ("5470", "Light"), ("5471", "Dark"), ("5480", "The bonuses grow with what the case holds."),
+	("error_11003", "The item could not be used."), ("SHR_0000", "Confirm"), ("element_47", "{0} adds places to the element case."),
+	("1704", "Choose an item to store"), ("1690", "Category"), ("1626", "Items from"), ("214", "Sort"), ("4097", "items"),
+	("344", "None"), ("SUI_5461", "Store"), ("SUI_5462", "The item was stored in the element case."),
+	("SUI_5481", "The item could not be stored."),
+	("SetItem", "Choose Equipment"), ("SetItem_ChecklistLimitCount", "Show locked items"),
+	("PICKUP_EQUIPMENT_WORD_31", "Equipment Details"), ("PICKUP_EQUIPMENT_WORD_3", "Decide"), ("MAP_SELECT_WORD_1", "Back"),
+	("ET_SucessItem_TitleText", "Evolution Succeeded"), ("ET_SucessItem_MsgText", "{0} evolved."),
 ]
 
 

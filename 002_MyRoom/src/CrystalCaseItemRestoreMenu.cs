@@ -329,9 +329,10 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		CrystalItemInfoBar itemInfoBar = selectBar.GetComponent<CrystalItemInfoBar>();
 		if (itemInfoBar != null)
 		{
-			item = itemInfoBar.CrystalItemInfo.CrystalCaseItemInfo;
+			item = itemInfoBar.CrystalItemInfo?.CrystalCaseItemInfo;
 		}
-		// Bars without CrystalItemInfoBar, such as the empty-list placeholder, cannot be selected.
+		// Bars without a crystal item (no CrystalItemInfoBar, or one holding none), such as the
+		// empty-list placeholder, cannot be selected.
 		if (item == null)
 		{
 			return;
