@@ -268,11 +268,11 @@ public class NoticeMailWindow : UiPanelControl
 	protected	void	SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(),UIFocusableComponent.OperationMode.VERTICAL,gameObject);
-		// The cancel key moves focus to the close button instead of closing the window.
+		// The cancel (device back) key leaves the window as its close button does.
 		m_FocusCom.onCancelKeyAction = ()=>
 		{
 			// バック押下通知
-			m_FocusCom.SelectObject(m_CloseButtonLabel.transform.parent.gameObject,false);
+			OnBackKey();
 		};
 	}
 
