@@ -547,6 +547,13 @@ public class MailMakeWindow : UiPanelControl
 		MailAddressSelectWindow.Create(( result, info ) =>
 		{
 			this.gameObject.SetActive( true );
+
+			// 選んだ宛先
+			if( result )
+			{
+				m_SendPlayerNo = info.Value.inCharaNo;
+				m_AddressLabel.text = info.Value.inCharaName;
+			}
 			
 			m_AddressLabel.gameObject.SetActive( false );
 
