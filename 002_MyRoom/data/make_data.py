@@ -3105,6 +3105,12 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pmail (issue 96): the friend profile's headings and captions, its ID (the number in {0}, beside its
+	# caption) and its my room button greyed where the player has no room; a mail bar's sender (before
+	# the sender's name)
+	("ST_BASIC_INFO", "Basic Info"), ("ST_STATUS", "Status"), ("ST_NAME", "Name"), ("ST_CHARACTER_NO", "ID"),
+	("ST_JOB", "Job"), ("SCHD_INFO_STATUS", "Strength"), ("ST_GRUOP", "Guild"), ("ST_MESSAGE", "Message"),
+	("ST_MYROOM_GRAY", "No room"), ("ST_ID", "{0}"), ("2540", "From: "),
 ]
 
 
