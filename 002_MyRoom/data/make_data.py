@@ -3160,6 +3160,12 @@ JOB_TEXTS = [
 	("SetItem", "Choose Equipment"), ("SetItem_ChecklistLimitCount", "Show locked items"),
 	("PICKUP_EQUIPMENT_WORD_31", "Equipment Details"), ("PICKUP_EQUIPMENT_WORD_3", "Decide"), ("MAP_SELECT_WORD_1", "Back"),
 	("ET_SucessItem_TitleText", "Evolution Succeeded"), ("ET_SucessItem_MsgText", "{0} evolved."),
+	# pmail (issue 96): the friend profile's headings and captions, its ID (the number in {0}, beside its
+	# caption) and its my room button greyed where the player has no room; a mail bar's sender (before
+	# the sender's name)
+	("ST_BASIC_INFO", "Basic Info"), ("ST_STATUS", "Status"), ("ST_NAME", "Name"), ("ST_CHARACTER_NO", "ID"),
+	("ST_JOB", "Job"), ("SCHD_INFO_STATUS", "Strength"), ("ST_GRUOP", "Guild"), ("ST_MESSAGE", "Message"),
+	("ST_MYROOM_GRAY", "No room"), ("ST_ID", "{0}"), ("2540", "From: "),
 ]
 
 
