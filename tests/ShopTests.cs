@@ -732,7 +732,9 @@ public class ShopTests
 	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
 	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
-	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin.
+	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin. Its No and the
+	// back button (the detail, then the shop) leave it with the HUD back, and it opens again so; the
+	// device's cache of its list, left empty, reads as none.
 	[Fact]
 	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
 	{
@@ -741,6 +743,8 @@ public class ShopTests
 			UseShopApi(session.Server);
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
+			System.IO.File.WriteAllText(PaidShop.PaidShopUtil.gachaInfoDatasCachePath, string.Empty);
+			for (int opening = 0; opening < 2; opening++)
 			{
 				// A device that has not shown the pickup list today.
 				PlayerPrefs.DeleteKey(Module.gxo<string>(3128059624u));
@@ -767,6 +771,12 @@ public class ShopTests
 				Taps.Press(single.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));
 				Assert.DoesNotContain("putGachaExecution", log.ToString());
+				CharacterTests.Tap<UGUI.YesNoDialog>("_noButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() == null, 200, 5));
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>() == null && UIManager.MainUIVisible, 200, 5));
 			}
 		}
 	}

@@ -314,16 +314,24 @@ public partial class CommonUtilBase : MonoBehaviour
 		return builder.ToString();
 	}
 
-	/// <summary>XML ファイルを読む. 無ければ既定値.</summary>
+	/// <summary>XML ファイルを読む. 無ければ、読めなければ既定値.</summary>
 	public static T LoadFromXml<T>(string path)
 	{
 		if (!File.Exists(path))
 		{
 			return default(T);
 		}
+		var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
 		using (var stream = File.OpenRead(path))
 		{
-			return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(stream);
+			try
+			{
+				return (T)serializer.Deserialize(stream);
+			}
+			catch (InvalidOperationException)
+			{
+				return default(T);
+			}
 		}
 	}
 

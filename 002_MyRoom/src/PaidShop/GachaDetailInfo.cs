@@ -130,6 +130,7 @@ namespace PaidShop
         /// <summary>
         /// ゲーム内で使用するガチャ情報
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public PaidShopGameGachaElementPack inGameGachaElement {
             get;
             private set;
