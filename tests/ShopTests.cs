@@ -773,6 +773,21 @@ public class ShopTests
 				Assert.DoesNotContain("putGachaExecution", log.ToString());
 				CharacterTests.Tap<UGUI.YesNoDialog>("_noButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() == null, 200, 5));
+				// The pickup page's avatar gacha (31) previews its prizes under its title; the
+				// preview's close hides its list again.
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				Taps.Press(Array.Find(shop.GetComponentsInChildren<PaidShop.PaidShopCategoryCell>(), cell => cell.type == PaidShop.PaidShopCategory.Pickup).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => shop.currentCategory == PaidShop.PaidShopCategory.Pickup
+					&& !Array.Exists(shop.GetComponentsInChildren<UGUI.SnapScrollRect>(), scroll => scroll.animationing), 200, 5));
+				Taps.Press(shop.currentPage.iconCells.Find(icon => icon.productId == 31).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => detail.gameObject.activeSelf && !detail.isBusy && detail.gachaDetailInfo.gacha_id == 31, 200, 5));
+				FieldSession.Press("_previewButton");
+				ShopPreview.ShopPreviewCanvas preview = null;
+				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ShopPreview.ShopPreviewCanvas>()) != null && preview.gameObject.activeInHierarchy, 200, 5));
+				Assert.Equal("Avatar Preview", preview.TitleText.text);
+				FieldSession.Press("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeSelf && !detail.isBusy, 200, 5));
 				FieldSession.Press("_backButton");
 				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
 				FieldSession.Press("_backButton");

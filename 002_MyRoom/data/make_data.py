@@ -3105,6 +3105,16 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pshop (issue 96): the NPC shop's sale settings (their title and check boxes), its sale's title and
+	# confirmation, the money, total and can't-equip labels of its count windows; the AC shop's restore
+	# notice, the pickup event's gacha question and the paid shop's avatar preview title
+	("ST_1731", "Sale Settings"), ("ST_1732", "Sell without showing details"), ("ST_1733", "Choose how many to sell"),
+	("ST_1734", "Leave out upgraded items"), ("ST_1735", "Rarity 3 and up"), ("ST_1739", "Leave out rare items"),
+	("ST_1721", "Sell"), ("ST_1738", "Sell these items?"), ("ST_1682", "Money"), ("ST_1711", "Total"),
+	("ST_1688", "You can't equip this."),
+	("PaymentReceiptRestore", "Restoring purchases that were not completed."),
+	("EventJoinWindowTitle_Gacha", "Gacha"), ("EventJoinWindowContents_Gacha", "Go to this event's gacha in the shop?"),
+	("SHOP_AVATAR_TITLE", "Avatar Preview"),
 ]
 
 

@@ -800,7 +800,7 @@ namespace ShopPreview
 
             callBack(avatarPreviewPack);
 
-            yield return StartCoroutine(JointObjActivateTask(false));
+            yield return CommonUtilBase.StartCoroutine(JointObjActivateTask(false));
 
             isCloseTask = false;
 
