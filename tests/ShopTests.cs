@@ -482,7 +482,8 @@ public class ShopTests
 	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
 	// way, the sell type's back and the price input's cancel each return to the step before (the
 	// list refreshed with its three bars only). Its listing withdrawn, refused and then taken, each
-	// notice's OK answers, and the stall's Close gives the field back.
+	// notice's OK answers; its hours run out, the sell button withdraws it, and the stall's Close
+	// gives the field back.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -495,6 +496,7 @@ public class ShopTests
 			int amount = 0, price = 0;
 			// No stall lists anything; the items searched for are kept.
 			var searched = new List<int>();
+			int hours = 24;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				request.ReadByte();
@@ -520,7 +522,7 @@ public class ShopTests
 						output.WriteInt(4);
 						output.WriteInt(4);
 						output.WriteInt(120);
-						output.WriteInt(24);
+						output.WriteInt(hours);
 						output.WriteBool(false);
 						output.WriteBool(false);
 						output.WriteBool(false);
@@ -540,8 +542,10 @@ public class ShopTests
 			});
 			// A withdrawal is refused twice (the bag, then the garage), then taken.
 			int withdrawals = 0;
+			long withdrawn = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
 			{
+				withdrawn = request.ReadLongLong();
 				bool taken = ++withdrawals > 2;
 				return (output) => { output.WriteInt((int)(taken ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL)); output.WriteInt(0); };
 			});
@@ -611,9 +615,17 @@ public class ShopTests
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindow>() == null, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_OK1");
-			CharacterTests.Tap<StStallReturnItemWindow>("Button");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 3, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_Cancel");
+			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			// Its hours run out: the sell button withdraws it, and its notice's OK answers.
+			hours = 0;
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 4 && withdrawn == 302L, 2000, 5));
+			// (the stall takes taps once its withdrawals are done)
+			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");
 			Assert.True(EngineLoop.StepUntil(() => StreetStallManager.inst == null && UIManager.MainUIVisible, 2000, 5));

@@ -135,7 +135,7 @@ public class StStallSelectWindow : UiPanelControl
 		if(gameObjectName == "Bt_Sell")
 		{
 			// 返却ボタンクリック時処理
-			StartCoroutine( ClickSell() );
+			CommonUtilBase.StartCoroutine( ClickSell() );
 		}
 		else if(gameObjectName == "Bt_Buy")
 		{
@@ -247,7 +247,7 @@ public class StStallSelectWindow : UiPanelControl
 			}
 
 			// 期限切れアイテムの返却
-			yield return StartCoroutine( ItemReturn( in_Item ) );
+			yield return CommonUtilBase.StartCoroutine( ItemReturn( in_Item ) );
 		}
 
 		m_isProcessing = false;
