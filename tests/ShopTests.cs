@@ -744,9 +744,10 @@ public class ShopTests
 	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
 	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
-	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin. Its No and the
-	// back button (the detail, then the shop) leave it with the HUD back, and it opens again so; the
-	// device's cache of its list, left empty, reads as none.
+	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin. After its No,
+	// the pickup page's avatar gacha's preview opens and closes; the back button (the detail, then
+	// the shop) leaves it with the HUD back, and it opens again so. The device's cache of its list,
+	// left empty, reads as none.
 	[Fact]
 	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
 	{
@@ -755,6 +756,7 @@ public class ShopTests
 			UseShopApi(session.Server);
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(PaidShop.PaidShopUtil.gachaInfoDatasCachePath));
 			System.IO.File.WriteAllText(PaidShop.PaidShopUtil.gachaInfoDatasCachePath, string.Empty);
 			for (int opening = 0; opening < 2; opening++)
 			{
