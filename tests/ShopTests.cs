@@ -486,7 +486,8 @@ public class ShopTests
 	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
 	// way, the sell type's back and the price input's cancel each return to the step before (the
 	// list refreshed with its three bars only). Its listing withdrawn, refused and then taken, each
-	// notice's OK answers, and the stall's Close gives the field back.
+	// notice's OK answers; its hours run out, the sell button withdraws it, and the stall's Close
+	// gives the field back.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -499,6 +500,7 @@ public class ShopTests
 			int amount = 0, price = 0;
 			// No stall lists anything; the items searched for are kept.
 			var searched = new List<int>();
+			int hours = 24;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
 			{
 				request.ReadByte();
@@ -524,7 +526,7 @@ public class ShopTests
 						output.WriteInt(4);
 						output.WriteInt(4);
 						output.WriteInt(120);
-						output.WriteInt(24);
+						output.WriteInt(hours);
 						output.WriteBool(false);
 						output.WriteBool(false);
 						output.WriteBool(false);
@@ -544,8 +546,10 @@ public class ShopTests
 			});
 			// A withdrawal is refused twice (the bag, then the garage), then taken.
 			int withdrawals = 0;
+			long withdrawn = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
 			{
+				withdrawn = request.ReadLongLong();
 				bool taken = ++withdrawals > 2;
 				return (output) => { output.WriteInt((int)(taken ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL)); output.WriteInt(0); };
 			});
@@ -615,9 +619,17 @@ public class ShopTests
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindow>() == null, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_OK1");
-			CharacterTests.Tap<StStallReturnItemWindow>("Button");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 3, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_Cancel");
+			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			// Its hours run out: the sell button withdraws it, and its notice's OK answers.
+			hours = 0;
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 4 && withdrawn == 302L, 2000, 5));
+			// (the stall takes taps once its withdrawals are done)
+			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");
 			Assert.True(EngineLoop.StepUntil(() => StreetStallManager.inst == null && UIManager.MainUIVisible, 2000, 5));
@@ -736,7 +748,10 @@ public class ShopTests
 	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
 	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
-	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin.
+	// (the shop holds none: unpaid), so the shop offers to buy some and sends no spin. After its No,
+	// the pickup page's avatar gacha's preview opens and closes; the back button (the detail, then
+	// the shop) leaves it with the HUD back, and it opens again so. The device's cache of its list,
+	// left empty, reads as none.
 	[Fact]
 	public void PickupEventOpensThePaidShopOnItsGachaWhoseSpinStaysUnpaid()
 	{
@@ -745,6 +760,9 @@ public class ShopTests
 			UseShopApi(session.Server);
 			var log = new System.IO.StringWriter();
 			session.Server.LogTo = log;
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(PaidShop.PaidShopUtil.gachaInfoDatasCachePath));
+			System.IO.File.WriteAllText(PaidShop.PaidShopUtil.gachaInfoDatasCachePath, string.Empty);
+			for (int opening = 0; opening < 2; opening++)
 			{
 				// A device that has not shown the pickup list today.
 				PlayerPrefs.DeleteKey(Module.gxo<string>(3128059624u));
@@ -771,6 +789,27 @@ public class ShopTests
 				Taps.Press(single.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));
 				Assert.DoesNotContain("putGachaExecution", log.ToString());
+				CharacterTests.Tap<UGUI.YesNoDialog>("_noButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() == null, 200, 5));
+				// The pickup page's avatar gacha (31) previews its prizes under its title; the
+				// preview's close hides its list again.
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				Taps.Press(Array.Find(shop.GetComponentsInChildren<PaidShop.PaidShopCategoryCell>(), cell => cell.type == PaidShop.PaidShopCategory.Pickup).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => shop.currentCategory == PaidShop.PaidShopCategory.Pickup
+					&& !Array.Exists(shop.GetComponentsInChildren<UGUI.SnapScrollRect>(), scroll => scroll.animationing), 200, 5));
+				Taps.Press(shop.currentPage.iconCells.Find(icon => icon.productId == 31).gameObject);
+				Assert.True(EngineLoop.StepUntil(() => detail.gameObject.activeSelf && !detail.isBusy && detail.gachaDetailInfo.gacha_id == 31, 200, 5));
+				FieldSession.Press("_previewButton");
+				ShopPreview.ShopPreviewCanvas preview = null;
+				Assert.True(EngineLoop.StepUntil(() => (preview = UnityEngine.Object.FindObjectOfType<ShopPreview.ShopPreviewCanvas>()) != null && preview.gameObject.activeInHierarchy, 200, 5));
+				Assert.Equal("Avatar Preview", preview.TitleText.text);
+				FieldSession.Press("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				FieldSession.Press("_backButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopWindow>() == null && UIManager.MainUIVisible, 200, 5));
 			}
 		}
 	}
