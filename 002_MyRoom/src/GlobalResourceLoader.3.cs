@@ -119,7 +119,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
         LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
         LoadDefenseData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefenseData"));
-        // pbattle (issue 95): the defense missions' ranking rewards (the ranking detail's Rewards)
+        // Defense ranking (issue 95): the defense missions' ranking rewards (the ranking detail's Rewards)
         LoadDefenseRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefenseRankingRewardData"));
         LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
         LoadNPCFilterData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCFilterData"));
@@ -225,7 +225,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
         LoadTotalPointRankingEventRoomData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRoomData"));
-        // pbattle (issue 95): the total-point ranking events' ranking and point rewards (their reward windows)
+        // Total-point event (issue 95): the total-point ranking events' ranking and point rewards (their reward windows)
         LoadTotalPointRankingEventRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRankingRewardData"));
         LoadTotalPointRankingEventPointRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventPointRewardData"));
         // WvW (issue 44): the WvW objects' places, where the server's siege-object command puts their NPCs,
