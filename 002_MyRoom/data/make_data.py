@@ -3105,6 +3105,38 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# popt (issue 96): the achievement menu's title and close, the help book's new mark; the options'
+	# name display, icon display and notification windows (their titles, captions and choices), the
+	# chat window's phrase button and its fixed phrases' title, explanation, set button and close (its
+	# part named "OK" as the close's click names it, issue 94); the profile's titles and captions (the
+	# player's number in {0}, the DP and its most in {0}/{1}); the name history's back, the original
+	# name and each name changed to ({0}); the pet box's title (its pets and room in {0}/{1}) and
+	# expansion button
+	("ACHIEVEMENT_CATEGORY_TITLE", "Achievements"), ("ACHIEVEMENT_CATEGORY_CLOSE", "Close"), ("HELP_NEW", "New"),
+	("WIDGET_SETTING_DISP_WINDOW_TITLE", "Name Display"), ("WIDGET_SETTING_DISP_DO_HPBAR_USER_NAME", "Names on HP bars"),
+	("WIDGET_SETTING_DISP_DO_MY_ICON", "My icon"), ("WIDGET_SETTING_DISP_DO_OTHER_NAME", "Other players' names"),
+	("WIDGET_SETTING_DISP_DO_OTHER_NAME_NON", "None"), ("WIDGET_SETTING_DISP_DO_OTHER_NAME_ALL", "All"),
+	("WIDGET_SETTING_DISP_DO_OTHER_NAME_PARTY", "Party only"),
+	("Text_1525", "Icon Display"), ("Text_1504", "Emotion icon"), ("Text_1508", "Quest check icon"),
+	("Text_1509", "Return icon"), ("Text_1521", "Quest progress"), ("Text_1531", "Portrait chat icon"),
+	("WIDGET_NOTIFY_SETTING_WINDOW_TITLE", "Notification Settings"),
+	("WIDGET_CONTROL_SETTING_WINDOW_RAID_NOTIFY", "Raid notices"), ("WIDGET_CONTROL_SETTING_WINDOW_GUERRILLA_NOTIFY", "Guerrilla quest notices"),
+	("WIDGET_CONTROL_SETTING_WINDOW_SIEGE_NOTIFY", "Siege notices"), ("WIDGET_CONTROL_SETTING_WINDOW_SHOW_DROP", "Drop plates"),
+	("WIDGET_CONTROL_SETTING_WINDOW_SHOW_DROP_PLATE", "Show"), ("WIDGET_CONTROL_SETTING_WINDOW_NOT_SHOW_DROP_PLATE", "Hide"),
+	("WIDGET_CONTROL_SETTING_WINDOW_PUSH_NOTIFY", "Push notifications"), ("WIDGET_CONTROL_SETTING_WINDOW_DISP_INSPECTION", "Inspection notices"),
+	("WIDGET_CONTROL_SETTING_WINDOW_NOTIFY_SETTING_ON", "On"), ("WIDGET_CONTROL_SETTING_WINDOW_NOTIFY_SETTING_OFF", "Off"),
+	("WIDGET_CONTROL_SETTING_WINDOW_NOTIFY_SETTING_ON_INSPECTION", "Show"), ("WIDGET_CONTROL_SETTING_WINDOW_NOTIFY_SETTING_OFF_INSPECTION", "Hide"),
+	("1548", "Edit Phrases"), ("CHAT_003", "Fixed Phrases"), ("CHAT_004", "Tap a phrase to change it."),
+	("CHAT_005", "Set 1"), ("CHAT_022", "Close"), ("CHAT_001", "OK"),
+	("PROFILE_WINDOW_TITLE", "Profile"), ("PROFILE_WINDOW_NAME", "Name"), ("PROFILE_WINDOW_GUILD_NAME", "Guild"),
+	("PROFILE_WINDOW_JOB_NAME", "Job"), ("PROFILE_WINDOW_NONE_GUILD", "No guild"), ("PROFILE_WINDOW_INSPECTION", "Rating"),
+	("PROFILE_WINDOW_MONEY", "Money"), ("PROFILE_WINDOW_DP", "DP"), ("PROFILE_WINDOW_INTRODUCE", "About Me"),
+	("PROFILE_WINDOW_PLEASE_TAP_MSG", "Tap here to write about yourself."), ("PROFILE_WINDOW_ID", "ID"),
+	("PROFILE_WINDOW_CREATED_DATE", "Created"), ("PROFILE_WINDOW_HOME", "Home"), ("PROFILE_WINDOW_INDIVIDUAL_NO", "No. {0}"),
+	("PROFILE_WINDOW_DP_VALUE", "{0}/{1}"),
+	("CHANGE_NAME_HISTORY_BACK", "Back"), ("CHANGE_NAME_HISTORY_BASE_NAME", "Original name: {0}"),
+	("CHANGE_NAME_HISTORY_CENTRAL_NAME", "Changed to {0}"),
+	("NUM_3928", "Pet Box {0}/{1}"), ("NUM_3929", "Expand"),
 ]
 
 
