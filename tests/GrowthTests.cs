@@ -597,7 +597,7 @@ public class GrowthTests
 	/// <summary>
 	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
 	/// the pets that may be sold, and the two chosen on their status, confirmed with OK,
-	/// are sent and shown as sold.
+	/// are sent and shown as sold; its box and its synthesis and evolution menu are left by their back.
 	/// </summary>
 	[Fact]
 	public void PetCounterSellsTheChosenPets()
@@ -679,8 +679,19 @@ public class GrowthTests
 
 			Assert.Equal(new[] { 7L, 8L }, sold.ToArray());
 			Assert.Equal("The pets were sold.", shown.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
-			// The pet window's close button (its label "Close") closes it and gives the HUD back.
 			FieldSession.Press("ComfirmationButton");
+			// Its box (its title "Pet Box ...") and its synthesis and evolution menu are each left by their back, giving it back.
+			foreach ((string open, string back) in new[] { ("BoxButton", "Button_Back"), ("CreEvoButton", "BackButtonBack") })
+			{
+				Assert.True(EngineLoop.StepUntil(() => { Taps.Press(open); return !pets.gameObject.activeSelf; }, 2000, 5));
+				if (open == "BoxButton")
+				{
+					Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<PetBoxWindow>(), "m_LeftTitleLabel").StartsWith("Pet Box "), 2000, 5));
+				}
+				// (tapped until the box, loading its first pet, takes taps)
+				Assert.True(EngineLoop.StepUntil(() => { Taps.Press(back); return pets.gameObject.activeSelf; }, 2000, 5));
+			}
+			// The pet window's close button (its label "Close") closes it and gives the HUD back.
 			Assert.Equal("Close", Label(pets, "m_CloseButtonLabel"));
 			// (tapped until the window, reloading its pets after the sale, takes taps)
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("CloseButton"); return pets == null; }, 2000, 5));
