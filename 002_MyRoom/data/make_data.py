@@ -79,9 +79,10 @@ def rows_of(cs_file, values):
 			else:
 				v = 0
 			if isinstance(v, list):
-				# a list read as its count and ints, given its ints
+				# a list read as its count and ints, given its ints (an item read as several ints, as a
+				# reward's item and count, given as their tuple)
 				row.append((kind, len(v)))
-				row.extend(("readInt", x) for x in v)
+				row.extend(("readInt", x) for item in v for x in (item if isinstance(item, tuple) else (item,)))
 				continue
 			row.append((kind, v))
 		rows.append(row)
@@ -921,7 +922,9 @@ def system_dat():
 	files["AAchievementDatabin"] = rows_of("AchievementData.cs", [dict({"google_achieve_id": "", "buff": "", "isPermitLocale": 1,
 		"startDate": "", "endDate": ""}, **row) for row in (
 		{"achive_no": 3, "categoryName": "Craft", "value": [1], "name": "First Craft", "description": "Craft an item."},
-		{"achive_no": 1, "categoryName": "Hunt", "value": [10], "name": "Slime Hunter", "description": "Defeat 10 slimes."},
+		# (issue 95) its reward a potion, as the reward's taking reads its first reward item
+		{"achive_no": 1, "categoryName": "Hunt", "value": [10], "name": "Slime Hunter", "description": "Defeat 10 slimes.",
+			"rewardItems": [(6003, 1)]},
 		{"achive_no": 2, "categoryName": "Hunt", "value": [100], "hide": 2, "name": "Hidden Hunter", "description": "Defeat 100 slimes."},
 		{"achive_no": 4, "categoryName": "Events", "value": [1], "name": "Festival", "description": "Join the festival.",
 			"endDate": "2000/01/01 00:00:00"})])
