@@ -228,7 +228,7 @@ public class OptionTests
 	/// choices turned over (closed with their close button) and the control window's camera shake,
 	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
 	/// the server; the blacklisted players hidden once its question is answered yes; the chat window's fixed phrases
-	/// closed by their close); its voice pack button opens the voice pack choice.
+	/// closed by their close and by the back key); its voice pack button opens the voice pack choice.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -277,15 +277,20 @@ public class OptionTests
 				Assert.Contains("Hide the players on your blacklist?", Array.ConvertAll(hide.GetComponentsInChildren<UILabel>(), (label) => label.text));
 				FieldSession.Press("Button_OK");
 				Assert.True(EngineLoop.StepUntil(() => !hide, 2000, 5));
-				// the chat window's phrase button ("Edit Phrases") opens the fixed phrases ("Fixed Phrases"), whose close ("Close") shuts them
+				// the chat window's phrase button ("Edit Phrases") opens the fixed phrases ("Fixed Phrases"), whose close ("Close") shuts them, and so does the back key
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Chat");
 				Assert.Equal("Edit Phrases", options.m_ChatCom.transform.Find("FixedChatEditButton/Label").GetComponent<UILabel>().text);
-				FieldSession.Press("FixedChatEditButton");
-				OptionChatSettingInputWindow phrases = null;
-				Assert.True(EngineLoop.StepUntil(() => (phrases = UnityEngine.Object.FindObjectOfType<OptionChatSettingInputWindow>()) != null, 2000, 5));
-				Assert.Equal(new[] { "Fixed Phrases", "Close" }, new[] { Label(phrases, "m_TitleLabel"), Label(phrases, "m_CloseButtonLabel") });
-				FieldSession.Press(StringTable.GetStringTable(StringTable.TableData.CHAT_001));
-				Assert.True(EngineLoop.StepUntil(() => !phrases, 2000, 5));
+				foreach (bool key in new[] { false, true })
+				{
+					FieldSession.Press("FixedChatEditButton");
+					OptionChatSettingInputWindow phrases = null;
+					Assert.True(EngineLoop.StepUntil(() => (phrases = UnityEngine.Object.FindObjectOfType<OptionChatSettingInputWindow>()) != null, 2000, 5));
+					Assert.Equal(new[] { "Fixed Phrases", "Close" }, new[] { Label(phrases, "m_TitleLabel"), Label(phrases, "m_CloseButtonLabel") });
+					EngineLoop.Step(2);
+					if (key) InputState.Down.Add(KeyCode.Escape);
+					else FieldSession.Press(StringTable.GetStringTable(StringTable.TableData.CHAT_001));
+					Assert.True(EngineLoop.StepUntil(() => !phrases, 2000, 5));
+				}
 				bool? inspection = null;
 				session.Field.Server.Answer(PacketType.PACKET_TYPE_INSPECTION_DISPLAY, (request) =>
 				{

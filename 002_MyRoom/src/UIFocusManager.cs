@@ -12,7 +12,7 @@ public static class UIFocusManager
 	{
 		get
 		{
-			// 破棄されたものと、隠れているウインドウのものは飛ばす.
+			// 破棄されたものと、隠れているウインドウのもの、切られたもの (一つのウインドウが幾つも持ち、キーを受けるものだけ入れる) は飛ばす.
 			for (int i = s_Stack.Count - 1; i >= 0; i--)
 			{
 				if (s_Stack[i] == null)
@@ -20,7 +20,7 @@ public static class UIFocusManager
 					s_Stack.RemoveAt(i);
 					continue;
 				}
-				if (!s_Stack[i].gameObject.activeInHierarchy)
+				if (!s_Stack[i].gameObject.activeInHierarchy || !s_Stack[i].enabled)
 				{
 					continue;
 				}
