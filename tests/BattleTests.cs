@@ -854,6 +854,15 @@ public class BattleTests
 				Vector3 seat = PlayerController.inst.transform.position;
 				FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
 				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(PlayerController.inst.transform.position, seat) > 0.5f, 200, 5));
+				// (issue 93) Boarded again, the back key's press and release leave it, asking nothing.
+				FieldSession.Visit("Cannon Seat");
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
+				InputState.Down.Add(KeyCode.Escape);
+				EngineLoop.Step(1);
+				InputState.Up.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => left == 2 && PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 			}
 			finally
 			{

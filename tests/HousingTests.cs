@@ -1081,6 +1081,13 @@ public class HousingTests
 			// The sofa's bar (picked on opening) and the move button; the stick held towards the
 			// room's +x moves it that way.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			// (issue 93) A move ended by its Cancel (yes to its question) gives the floor window back.
+			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
+			var cancelled = Opened<GuildRoomEdit.FurnitureMovementUI>();
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.is_camera_man, 2000, 5));
+			Tap(cancelled, "m_cancel_button");
+			Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => cancelled == null && !PlayerController.inst.is_camera_man, 2000, 5));
 			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
 			MoveFloorPiece(Vector3.right);
 			int[] moved = publish();

@@ -74,6 +74,15 @@ public class HudTests : IDisposable
 			UGUI.MenuIcon icon = null;
 			Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.EmotionShortCutOff && each.gameObject.activeInHierarchy)) != null, 2000, 5));
 			Taps.Press(icon.gameObject);
+			// (issues 93, 96) the first time, its hint tells what the icon did; the back key closes it, asking nothing
+			UGUI.OkDialog hint = null;
+			Assert.True(EngineLoop.StepUntil(() => (hint = UnityEngine.Object.FindObjectOfType<UGUI.OkDialog>()) != null, 200, 5));
+			string[] texts = Array.ConvertAll(hint.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.text);
+			Assert.Contains("Emotion Shortcuts", texts);
+			Assert.Contains("The shortcut bar now shows your emotions. Tap the button again to go back to your skills.", texts);
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => hint == null && UIManager.MainUIVisible, 200, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 			EngineLoop.Step(10);
 			FieldSession.Press("_skillButtons2", 0.1f);
 			Assert.True(EngineLoop.StepUntil(() => { lock (log) return log.ToString().Contains("PACKET_TYPE_EMOTION_KBN"); }, 200, 5), log.ToString());

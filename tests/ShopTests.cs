@@ -129,6 +129,13 @@ public class ShopTests
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Visit("Buyback Dealer");
+			// (issue 93) The back key closes its window, asking nothing; touched again, it opens.
+			BuybackSelectWindow select = null;
+			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => select == null && UIManager.MainUIVisible, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+			FieldSession.Visit("Buyback Dealer");
 			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
 			BuybackMainWindow list = null;
 			ShopItemBar[] bars = null;
@@ -763,6 +770,15 @@ public class ShopTests
 				PaidShop.PaidShopDetailWindow detail = null;
 				Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopDetailWindow>()) != null && !detail.isBusy, 200, 5));
 				Assert.Equal(32, detail.gachaDetailInfo.gacha_id);
+				// (issue 93) Its line-up, opened by its list button (the shop's receipt notice closed by
+				// its OK), is closed by the back key, the shop still shown.
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
+				Taps.Press(CharacterTests.Part(detail, "_listButton"));
+				ShopLineup.ShopLineupWindow lineup = null;
+				Assert.True(EngineLoop.StepUntil(() => (lineup = UnityEngine.Object.FindObjectOfType<ShopLineup.ShopLineupWindow>()) != null && lineup.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 200, 5));
+				InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => lineup != null && !lineup.gameObject.activeInHierarchy && !detail.isBusy, 200, 5));
+				Assert.False(EngineLoop.StepUntil(() => shop == null, 100, 5));
 				PaidShop.PaidShopGachaButton single = Array.Find(detail.GetComponentsInChildren<PaidShop.PaidShopGachaButton>(), b => b.gachaSet.stack == 1);
 				Taps.Press(single.gameObject);
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.YesNoDialog>() != null, 200, 5));

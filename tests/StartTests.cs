@@ -209,6 +209,12 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Listed(1);
+			// (issue 93) Its back key asks whether to go back to the title; No stays.
+			InputState.Down.Add(KeyCode.Escape);
+			YesNoWindow back = Shown<YesNoWindow>();
+			Assert.Contains(back.GetComponentsInChildren<UILabel>(), label => label.text == "Go back to the title screen?");
+			Assert.True(Taps.Press("Button_NG"));
+			Assert.True(EngineLoop.StepUntil(() => back == null, 2000, 5));
 			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
 			{
 				output.WriteShort(2);

@@ -207,7 +207,7 @@ FIELD_ONE_SERVICES = [
 	("NPC_GEAR_RESOURCE_SWITCH", "Gear Converter", {}), ("NPC_ARMOR_SHOP", "Crafter", {"value[0]": 1}),
 	("NPC_WAREHOUSE", "Warehouse Keeper", {}), ("NPC_RECIEVE", "Stock Clerk", {}),
 	("NPC_ENHANCE_MATERIAL_SALE_MENU", "Avatar Warehouse Keeper", {}), ("NPC_GOLD_WAREHOUSE", "Banker", {}),
-	("NPC_SYVODEX", "SyvoDex Clerk", {}), ("NPC_JOB_LEVEL_UP", "Job Master", {}),
+	("NPC_SYVODEX", "SyvoDex Clerk", {}), ("NPC_JOB_LEVEL_UP", "Job Master", {"message1": "So you wish to choose a job? Pick the one that suits you."}),
 	("NPC_SECOND_JOB_CHANGE", "Second Job Master", {}), ("NPC_THIRD_JOB_CHANGE", "Third Job Master", {}),
 	("NPC_REINCARNATION", "Reincarnation Priest", {}), ("NPC_PET_COUNTER", "Pet Keeper", {}),
 	("NPC_HAIR_SALON", "Hairdresser", {}), ("NPC_QUEST_SHOP", "Quest Board", {"shopNo": 5}),
@@ -3105,6 +3105,9 @@ JOB_TEXTS = [
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
+	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
+	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
+	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
 ]
 
 

@@ -37,6 +37,8 @@ public class BuybackSelectWindow : UiPanelControl
     protected override void Awake()
     {
         base.Awake();
+        // The window holds no focus: the back key reaches it by its inputEvent.
+        inputEvent += BackEvent;
     }
 
     /// <summary>

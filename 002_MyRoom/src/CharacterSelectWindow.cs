@@ -96,6 +96,8 @@ public class CharacterSelectWindow : UiPanelControl
 	public void SetMane(CharacterSelectWindowManager in_Mane)
 	{
 		m_Mane = in_Mane;
+		// The window holds no focus: the back key reaches it by its inputEvent.
+		inputEvent += BackEvent;
 		SetLabel();
 		StartCoroutine(ListTask());
 	}

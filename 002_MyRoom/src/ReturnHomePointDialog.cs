@@ -92,6 +92,12 @@ public class ReturnHomePointDialog : UGUI.UIPanel
 		Exit();
 	}
 
+	/// <summary>The back key stays with the dialog (its choice is made by its buttons), not the HUD behind it.</summary>
+	public override bool OnBackKey()
+	{
+		return true;
+	}
+
 	protected void Exit()
 	{
 		Destroy(gameObject);

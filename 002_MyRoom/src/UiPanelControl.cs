@@ -28,6 +28,12 @@ public class UiPanelControl : MonoBehaviour
 		}
 	}
 
+	/// <summary>戻るキーを inputEvent で受ける表示中のウインドウがあるか (その時 HUD は戻るキーでログアウトを尋ねない).</summary>
+	public static bool isInputEventShown
+	{
+		get { return System.Array.Exists(FindObjectsOfType<UiPanelControl>(), (panel) => panel.inputEvent != null && panel.gameObject.activeInHierarchy); }
+	}
+
 	/// <summary>戻るキーと同じ処理をする.</summary>
 	protected void BackEvent()
 	{

@@ -33,6 +33,8 @@ namespace GuildRoomEdit
 		}
 
 		void Start() {
+			// The panel holds no focus: the back key reaches it by its inputEvent.
+			inputEvent += BackEvent;
 			Vector2 ui_size = new Vector2(GameSystemBase.UIRootWidth, GameSystemBase.UIRootHeight);
 			// Offsets are measured from the bottom-right corner: half the root width right and
 			// half the height down from the centre, with z kept as is.

@@ -43,6 +43,8 @@ namespace GuildRoomMining {
             m_bar_command.window_object = gameObject;
             m_bar_command.mining_window = gameObject.GetComponent<MiningWindow>();
             m_isProcessing = false;
+            // The window holds no focus: the back key reaches it by its inputEvent.
+            inputEvent += BackEvent;
         }
 
         public void SetWindowFactory(IWindowFactory factory) {

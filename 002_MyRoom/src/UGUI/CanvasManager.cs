@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace UGUI
@@ -8,7 +9,7 @@ namespace UGUI
 	/// </summary>
 	public class CanvasManager : MonoBehaviour
 	{
-		/// <summary>レイヤー. 奥から手前の順.</summary>
+		/// <summary>レイヤー. 奥から手前の順 (課金ショップ (SystemMenu) の上にその画面やダイアログが重なる).</summary>
 		[Flags]
 		public enum Layer
 		{
@@ -16,24 +17,24 @@ namespace UGUI
 			UNDER_SCREEN_OVERLAY = 1 << 1,
 			HUD = 1 << 2,
 			LAYER_1_SHIELD = 1 << 3,
-			Content = 1 << 4,
-			UI = 1 << 5,
-			Normal2 = 1 << 6,
-			Window_3 = 1 << 7,
-			Depth2 = 1 << 8,
-			PVP_EFFECT = 1 << 9,
-			PopUp = 1 << 10,
-			PopUpFront = 1 << 11,
-			DialogMin = 1 << 12,
-			Dialog = 1 << 13,
-			PaidShopDialog = 1 << 14,
-			MODAL_2 = 1 << 15,
-			MESSAGE = 1 << 16,
-			Information = 1 << 17,
-			ItemCaption = 1 << 18,
-			OVERLAY_UI = 1 << 19,
-			OVER_BINBAN = 1 << 20,
-			SystemMenu = 1 << 21,
+			SystemMenu = 1 << 4,
+			Content = 1 << 5,
+			UI = 1 << 6,
+			Normal2 = 1 << 7,
+			Window_3 = 1 << 8,
+			Depth2 = 1 << 9,
+			PVP_EFFECT = 1 << 10,
+			PopUp = 1 << 11,
+			PopUpFront = 1 << 12,
+			DialogMin = 1 << 13,
+			Dialog = 1 << 14,
+			PaidShopDialog = 1 << 15,
+			MODAL_2 = 1 << 16,
+			MESSAGE = 1 << 17,
+			Information = 1 << 18,
+			ItemCaption = 1 << 19,
+			OVERLAY_UI = 1 << 20,
+			OVER_BINBAN = 1 << 21,
 			COMMON_SYSTEM = 1 << 22,
 			System = 1 << 23,
 			SYSTEM_ERROR = 1 << 24,
@@ -87,12 +88,13 @@ namespace UGUI
 		/// <summary>
 		/// 戻るキー. NGUI のウインドウがフォーカスを持たない時 (UIFocusableComponent が受けない時) は、
 		/// 手前に表示中の画面から順に渡し、受け取った (true を返した) ところで止める.
+		/// HUD (MainUI、Top レイヤー) は画面が開いていない時のものなので、最後に渡す.
 		/// </summary>
 		private void Update()
 		{
 			if (Input.GetKeyDown(KeyCode.Escape) && UIFocusManager.NowFocusComponent == null)
 			{
-				var panels = GetComponentsInChildren<UIPanel>();
+				var panels = GetComponentsInChildren<UIPanel>().OrderBy((panel) => !(panel is MainUI)).ToArray();
 				for (int i = panels.Length - 1; i >= 0 && !panels[i].OnBackKey(); i--)
 				{
 				}

@@ -255,9 +255,10 @@ namespace UGUI {
                 menuIconPanel.iconDrawer.CloseStart();
             } else if (mainMenuPanel.categoryMenu.isOpenCategory) {
                 mainMenuPanel.categoryMenu.OnClickCancelPanel(Vector2.zero);
-            } else {
+            } else if (!UiPanelControl.isInputEventShown && !(PlayerController.inst != null && PlayerController.inst.IsBoarding)) {
                 // onBackMainUi gets CommonApi.LogoutTask as a listener in RegistEvent, so with
-                // nothing open the back key leads to that task.
+                // nothing open the back key leads to that task; an NGUI window that takes the key
+                // by its inputEvent, or a boarded weapon (left on the key's release), takes it instead.
                 onBackMainUi.Invoke();
             }
             return true;
