@@ -505,6 +505,12 @@ public class HousingTests
 				}
 				else
 				{
+					// (issue 93) Its window is closed by the back key, asking nothing; touched again, it opens.
+					Talk<GuildRoomMining.UIClient>(npc);
+					var mining = Opened<GuildRoomMining.MiningWindow>();
+					InputState.Down.Add(KeyCode.Escape);
+					Assert.True(EngineLoop.StepUntil(() => mining == null, 2000, 5));
+					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 					// The ripe spot tapped in the list.
 					Talk<GuildRoomMining.UIClient>(npc);
 					BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
