@@ -2202,6 +2202,24 @@ public class BattleTests
 			// The status window's bars name the three forces.
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.ForceStatusWindow>() != null && Array.FindAll(Shown<WvWMenu.ForceStatusWindow>().GetComponentsInChildren<UILabel>(),
 				label => label.text == "Red Force" || label.text == "Blue Force" || label.text == "Green Force").Length == 6, 2000, 5));
+			// (issue 100) Its Rank Info opens the ranks, whose back key gives the status back; its Recent Log
+			// and Commands open theirs, whose back key ends the menu; its Close ends it too.
+			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_rank_info_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.RankInfoWindow>() != null && Shown<WvWMenu.ForceStatusWindow>() == null, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.RankInfoWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() != null, 2000, 5));
+			foreach (string button in new[] { "m_recent_log_button", "m_simple_command_button", "m_close_button" })
+			{
+				CharacterTests.Tap<WvWMenu.ForceStatusWindow>(button);
+				Func<bool> opened = () => button == "m_recent_log_button" ? Shown<WvWMenu.RacentLogWindow>() != null : Shown<WvWMenu.SimpleCommandWindow>() != null;
+				if (button != "m_close_button")
+				{
+					Assert.True(EngineLoop.StepUntil(() => opened() && Shown<WvWMenu.ForceStatusWindow>() == null, 2000, 5), button);
+					InputState.Down.Add(KeyCode.Escape);
+				}
+				Assert.True(EngineLoop.StepUntil(() => !opened() && Shown<WvWMenu.ForceStatusWindow>() == null && UIManager.MainUIVisible, 2000, 5), button);
+				PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			}
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() != null && Shown<WvWMenu.MapIcon>().transform.Find("m_force_icon").gameObject.activeSelf, 2000, 5));
 			WvWMenu.MapIcon[] icons = Shown<WvWMenu.OccupationWindow>().GetComponentsInChildren<WvWMenu.MapIcon>(true);
