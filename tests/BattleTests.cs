@@ -153,6 +153,9 @@ public class BattleTests
 			FieldSession.Press("_rewardButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingRewardWindow>() != null, 2000, 5));
 			Assert.Equal(2, Shown<DefenseRankingRewardWindow>().GetComponentsInChildren<DefenseRankingRewardBar>().Length);
+			// (issue 102) each tier reads its ranks and its shipped reward: 5 Potions for the first, 2 for the second to the tenth.
+			Assert.Equal(new[] { "Rank 1: Potion x5", "Ranks 2 to 10: Potion x2" }, Array.ConvertAll(Shown<DefenseRankingRewardWindow>().GetComponentsInChildren<DefenseRankingRewardBar>(),
+				bar => Label(bar, "_rankLabel") + ": " + Label(bar, "_rewardLabel")));
 			Assert.Equal(new[] { "Ranking Rewards", "OK" }, Array.ConvertAll(new[] { "labelTitle", "labelBackButton" }, name => Label(Shown<DefenseRankingRewardWindow>(), name)));
 			FieldSession.Press("BackButton");
 			FieldSession.Press("_closeButton");
@@ -939,7 +942,13 @@ public class BattleTests
 			Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
 
 			FieldSession.Press("BuildButton");
-			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK");
+			// (issue 102) The question and its build, cancel and notice buttons read words.
+			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK", (question) =>
+			{
+				Assert.Equal("Build Weapon", Label(question, "m_TitleLabel"));
+				Assert.Equal(new[] { "Build", "Cancel", "Details" }, Array.ConvertAll(new[] { "Button_OK", "Button_NG", "SelectWindow1" },
+					button => Array.Find(question.GetComponentsInChildren<UILabel>(), label => label.transform.parent.name == button).text));
+			});
 			Assert.True(EngineLoop.StepUntil(() => asked == 62 && SceneManager.invalidGamePlay, 2000, 5));
 			// The service ends: it gives play and the main UI back.
 			Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay && UIManager.MainUIVisible, 2000, 5));
@@ -1495,6 +1504,10 @@ public class BattleTests
 				EngineLoop.Step(2);
 				Assert.Equal(rewards == "m_rankingRewardButton" ? new[] { false, false } : new[] { true, true, false },
 					Array.ConvertAll(Shown<TotalPointRankingRewardWindow>().GetComponentsInChildren<TotalPointRankingRewardBar>(), bar => bar.m_isGet));
+				// (issue 102) each reads its ranks or points and its shipped rewards: coins and Potions
+				Assert.Equal(rewards == "m_rankingRewardButton" ? new[] { "Rank 1: Shop Coins x500 Potion x5", "Ranks 2 to 10: Shop Coins x100 Potion x2" }
+					: new[] { "500 pt: Potion x1", "1000 pt: Potion x2", "2000 pt: Potion x3" },
+					Array.ConvertAll(Shown<TotalPointRankingRewardWindow>().GetComponentsInChildren<TotalPointRankingRewardBar>(), bar => Label(bar, "m_descLabel")));
 				FieldSession.Press("m_returnButton");
 				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() == null && Shown<TotalPointRankingMainMenu>() != null, 2000, 5));
 			}
@@ -2174,17 +2187,22 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			// Field 801 holds 60 players, 802 holds 10.
+			// Field 801 holds 60 players (40 red, 15 blue, 5 green), 802 holds 10; the cannon (object 900,
+			// 1000 HP shipped) on 801 has taken 250.
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_FIELD_INFO, (output) =>
 			{
 				output.WriteInt(2);
-				foreach (int[] field in new[] { new[] { 801, 60 }, new[] { 802, 10 } })
+				foreach (int[] field in new[] { new[] { 801, 60, 3, 1, 40, 2, 15, 3, 5 }, new[] { 802, 10, 0 } })
 				{
-					output.WriteInt(field[0]);
-					output.WriteInt(field[1]);
-					output.WriteInt(0);
+					foreach (int value in field)
+					{
+						output.WriteInt(value);
+					}
 				}
-				output.WriteInt(0);
+				foreach (int value in new[] { 1, 900, 250, 801 })
+				{
+					output.WriteInt(value);
+				}
 			});
 			// Red (1) holds 801, green (3) holds 802, nobody 803.
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_AREA_INFO, (output) =>
@@ -2230,12 +2248,28 @@ public class BattleTests
 				return flag.gameObject.activeSelf ? flag.spriteName : null;
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
+			// (issues 100, 102) Field 801's icon opens its detail: the force holding it, its cannon's HP and each
+			// force's players; its Close gives the map back.
+			Taps.Press(icons[0].gameObject);
+			WvWMenu.OccupationDetailWindow detail = null;
+			Assert.True(EngineLoop.StepUntil(() => (detail = Shown<WvWMenu.OccupationDetailWindow>()) != null, 2000, 5));
+			Assert.Equal(new[] { "Red Force", "Cannon", "HP 750", "Red 40", "Blue 15", "Green 5" }, Array.ConvertAll(new[] { "m_force_name_label", "m_occupation_object_name_label",
+				"m_occupation_object_hp_label", "m_join_red_count_label", "m_join_blue_count_label", "m_join_green_count_label" }, name => Label(detail, name)));
+			CharacterTests.Tap<WvWMenu.OccupationDetailWindow>("m_close_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationDetailWindow>() == null && Shown<WvWMenu.OccupationWindow>() != null, 2000, 5));
 			// (issue 94) Force Status gives the forces' status back; the map opened again, Close ends the menu.
 			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_force_status_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() != null, 2000, 5));
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() == null && UIManager.MainUIVisible, 2000, 5));
+			// (issue 100) The map's Commands opens the commands, whose back key ends the menu.
+			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
+			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_simple_command_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.SimpleCommandWindow>() != null && Shown<WvWMenu.OccupationWindow>() == null, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.SimpleCommandWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 			// The WvW logout dialog's yes tells the server and returns to the title: the game closes.
 			bool loggedOut = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (input) =>

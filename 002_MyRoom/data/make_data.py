@@ -3213,6 +3213,21 @@ JOB_TEXTS = [
 	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
+	# pbattle (issue 102): the defense ranking's reward rows (their rank or ranks, each item and its count); the
+	# total-point ranking's reward rows (their rank, ranks or points, then the shop coins and each item and its
+	# count, one after another); the WvW occupation map's field detail (its holding force, its object's HP and
+	# each force's players); the WvW weapon build's question and its buttons (build, cancel, its notice); the
+	# crystal case's put-in result and its full notice
+	("RANKING_ONE_RANK", "Rank {0}"), ("RANKING_SOME_RANK", "Ranks {0} to {1}"), ("RAID_BOSS_RANKING_REWARD_TEXT", "{0} x{1}"),
+	("RANK_REWARD_RANK", "Rank {0}:"), ("RANK_REWARD_RANK_RANGE", "Ranks {0} to {1}:"), ("POINT_REWAED", "{0} pt:"),
+	("RANK_REWARD_SHOPCOIN", " Shop Coins x"), ("CNT_NAME", " {0} x{1}"),
+	("MENU_TEXT_DETAIL_WINDOW_11", "Red Force"), ("MENU_TEXT_DETAIL_WINDOW_2", "Blue Force"), ("MENU_TEXT_DETAIL_WINDOW_3", "Green Force"),
+	("MENU_TEXT_DETAIL_WINDOW_8", "HP {0}"), ("MENU_TEXT_DETAIL_WINDOW_6", "Red {0}"), ("MENU_TEXT_DETAIL_WINDOW_7", "Blue {0}"),
+	("MENU_TEXT_DETAIL_WINDOW_12", "Green {0}"),
+	("STR1003515", "Build Weapon"), ("STR1003516", "Spend crystals to build this weapon here?"), ("STR1000223", "Build"),
+	("STR1003511", "Cancel"), ("STR1000005", "Details"),
+	("CRYSTALCASEITEMSELECTMENU_SUCCESS_UI", "The equipment was crystallized and stored in the case."),
+	("CRYSTAL_FULLCAPACITY", "The crystal case is full."),
 ]
 
 
