@@ -822,6 +822,17 @@ public class ShopTests
 				Assert.Equal("Avatar Preview", preview.TitleText.text);
 				FieldSession.Press("closeButton");
 				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeSelf && !detail.isBusy, 200, 5));
+				// (issue 101) Opened again, the preview shows the avatar (its camera on) once more, its
+				// window woken before its list and model start on it (no coroutine refused).
+				var refused = new List<string>();
+				Application.LogCallback onError = (text, stack, type) => { if (type == LogType.Error) refused.Add(text); };
+				Application.logMessageReceived += onError;
+				FieldSession.Press("_previewButton");
+				Assert.True(EngineLoop.StepUntil(() => preview.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<UGUI.AvatarViewer>().PreviewCamera.enabled, 200, 5));
+				Application.logMessageReceived -= onError;
+				Assert.Empty(refused);
+				FieldSession.Press("closeButton");
+				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeSelf && !detail.isBusy, 200, 5));
 				FieldSession.Press("_backButton");
 				Assert.True(EngineLoop.StepUntil(() => !detail.gameObject.activeSelf && !detail.isBusy, 200, 5));
 				FieldSession.Press("_backButton");
