@@ -198,6 +198,14 @@ public class ShopTests
 			ShopSellItemCountWindow count = null;
 			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy
 				&& Label(count, "m_OkButtonLabel").text == "OK", 2000, 5));
+			// (issue 101) Cancelled with nothing listed, it closes and the list's bar opens it again,
+			// its count's caption a word (issue 102).
+			FieldSession.Press("CancelButton");
+			Assert.True(EngineLoop.StepUntil(() => !count.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(2);
+			Taps.Press(herbs.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy, 2000, 5));
+			Assert.Equal("Count", Label(count, "m_ItemCountNameLabel").text);
 			FieldSession.Press("DownButton");
 			FieldSession.Press("OkButton");
 			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
@@ -551,14 +559,18 @@ public class ShopTests
 				price = request.ReadInt();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
-			// A withdrawal is refused twice (the bag, then the garage), then taken.
+			// A withdrawal is refused twice (the bag, then the garage), then taken; once the bag is
+			// full, the bag refuses it (its stacks overflow) and the garage takes it.
 			int withdrawals = 0;
 			long withdrawn = 0;
+			bool bagFull = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DOWNLOAD_KBN, (BinaryInputStream request) =>
 			{
 				withdrawn = request.ReadLongLong();
+				request.ReadInt();
+				bool refused = bagFull && !request.ReadBool();
 				bool taken = ++withdrawals > 2;
-				return (output) => { output.WriteInt((int)(taken ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL)); output.WriteInt(0); };
+				return (output) => { output.WriteInt((int)(refused ? ServerApiResult.GAMEAPIRESULT_INVENTRY_STACK_OVERFLOW : taken ? ServerApiResult.GAMEAPIRESULT_OK : ServerApiResult.GAMEAPIRESULT_FAIL)); output.WriteInt(0); };
 			});
 			FieldSession.Visit("Stall Keeper");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -636,6 +648,18 @@ public class ShopTests
 			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 4 && withdrawn == 302L, 2000, 5));
 			// (the stall takes taps once its withdrawals are done)
+			EngineLoop.Step(10);
+			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			// (issue 100) Run out again with the bag full, it goes to the garage: that notice, read, and
+			// its OK give the stall back.
+			bagFull = true;
+			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
+			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice =>
+			{
+				Assert.Equal("Listing Expired", Label(notice, "m_TitleLabelObj").text);
+				Assert.Equal("Your listing's time ran out, and its items were returned.\nYour bag had no room, so they were sent to your garage.\nA pet keeps the status it was listed with.", Label(notice, "m_MessageObj").text);
+			});
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 6, 2000, 5));
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");

@@ -3213,6 +3213,14 @@ JOB_TEXTS = [
 	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
+	# pshop (issue 102): the street stall's notices of an expired listing (its title; the items returned,
+	# and, joined by a line break, the garage's line and a pet's when the bag had no room; its refusal);
+	# the sell count window's count caption
+	("1748", "Listing Expired"), ("1749", "Your listing's time ran out, and its items were returned."),
+	("ENTER", "\n"), ("1751", "Your bag had no room, so they were sent to your garage."),
+	("PET_STATE", "\nA pet keeps the status it was listed with."),
+	("1750", "The expired listing could not be withdrawn."),
+	("ST_1630", "Count"),
 ]
 
 

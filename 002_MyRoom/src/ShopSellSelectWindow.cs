@@ -368,18 +368,23 @@ public class ShopSellSelectWindow : UiPanelControl
 					}
 
 					// 右バーの情報を更新
-					for( int index = 0 ; index < sellItemBarList.list.Count ; index++ )
+					// Sell count window (issue 101): with nothing listed the right list holds only the
+					// "none" bar, which has no item to refresh (as the confirmation's cancel skips it).
+					if( m_NonSellItemBar == null )
 					{
-						sellItemBarList.list[index].SetItemInfo( sellItemBarList.list[index].m_ItemStack , 
-																 sellItemBarList.list[index].m_ItemNo , 
-																 sellItemBarList.list[index].m_UniqueNo , 
-																 sellItemBarList.list[index].m_Count , 
-																 m_Manager.IsUsingGuildStyleMerchant , 
-																 m_Manager.UseGuildStyleEffect1 ,
-																 sellItemBarList.list[index].m_ReleaseCharaNo, 
-																 sellItemBarList.list[index].m_Type );
-						SetItemBarEquipInfo( sellItemBarList.list[index] );
-						sellItemBarList.list[index].SwitchStatusDetail( m_ItemInfoStatusFlag );
+						for( int index = 0 ; index < sellItemBarList.list.Count ; index++ )
+						{
+							sellItemBarList.list[index].SetItemInfo( sellItemBarList.list[index].m_ItemStack , 
+																	 sellItemBarList.list[index].m_ItemNo , 
+																	 sellItemBarList.list[index].m_UniqueNo , 
+																	 sellItemBarList.list[index].m_Count , 
+																	 m_Manager.IsUsingGuildStyleMerchant , 
+																	 m_Manager.UseGuildStyleEffect1 ,
+																	 sellItemBarList.list[index].m_ReleaseCharaNo, 
+																	 sellItemBarList.list[index].m_Type );
+							SetItemBarEquipInfo( sellItemBarList.list[index] );
+							sellItemBarList.list[index].SwitchStatusDetail( m_ItemInfoStatusFlag );
+						}
 					}
 
 					m_SellCountCommonCom.End();
