@@ -3228,6 +3228,14 @@ JOB_TEXTS = [
 	("STR1003511", "Cancel"), ("STR1000005", "Details"),
 	("CRYSTALCASEITEMSELECTMENU_SUCCESS_UI", "The equipment was crystallized and stored in the case."),
 	("CRYSTAL_FULLCAPACITY", "The crystal case is full."),
+	# pshop (issue 102): the street stall's notices of an expired listing (its title; the items returned,
+	# and, joined by a line break, the garage's line and a pet's when the bag had no room; its refusal);
+	# the sell count window's count caption
+	("1748", "Listing Expired"), ("1749", "Your listing's time ran out, and its items were returned."),
+	("ENTER", "\n"), ("1751", "Your bag had no room, so they were sent to your garage."),
+	("PET_STATE", "\nA pet keeps the status it was listed with."),
+	("1750", "The expired listing could not be withdrawn."),
+	("ST_1630", "Count"),
 ]
 
 

@@ -368,7 +368,9 @@ public class ShopSellSelectWindow : UiPanelControl
 					}
 
 					// 右バーの情報を更新
-					for( int index = 0 ; index < sellItemBarList.list.Count ; index++ )
+					// Sell count window (issue 101): with nothing listed the right list holds only the
+					// "none" bar, which has no item to refresh (as the confirmation's cancel skips it).
+					for( int index = 0 ; m_NonSellItemBar == null && index < sellItemBarList.list.Count ; index++ )
 					{
 						sellItemBarList.list[index].SetItemInfo( sellItemBarList.list[index].m_ItemStack , 
 																 sellItemBarList.list[index].m_ItemNo , 
