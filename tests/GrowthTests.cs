@@ -132,6 +132,10 @@ public class GrowthTests
 				Taps.Press(guard.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
 				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
+				// (issue 100) The level-up's back button closes it and gives the detail back, which offers it again.
+				CharacterTests.Tap<SkillLevelUpWindow>("BackButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SkillLevelUpWindow>() == null && UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().gameObject.activeInHierarchy, 2000, 5));
+				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
 				CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				EngineLoop.Step(20);

@@ -22,6 +22,11 @@ public class NameChangeTests
 		// The bag's name ticket, used.
 		ItemTests.UseFromBag(field, 6004);
 		CharacterTests.Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
+		// (issue 100) The confirmation's cancel goes back to the name input: nothing is sent, the ticket is kept.
+		CharacterTests.Tap<NameChangeConfirmWindow>("Btn_cancel");
+		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeConfirmWindow>() == null, 2000, 5));
+		CharacterTests.Tap<NameInputWindow>("OkButton");
+		Assert.Equal("Aki", field.Server.Account.Find(aki.no).name);
 		CharacterTests.Tap<NameChangeConfirmWindow>("Button_OK", window => Assert.Equal("Change the name? The item is used up, and the name cannot be changed again for 30 days.",
 			window.transform.Find("_infoTextLabel").GetComponent<UILabel>().text));
 		CharacterTests.Tap<OKWindow>("ComfirmationButton");

@@ -230,6 +230,12 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// Its title in the language pack that the start loaded (the device's, English).
 			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
+			// (issue 100) Its back button closes it and gives character select back, whose login opens it again.
+			Assert.True(Taps.Press("CancelButton"));
+			Assert.True(EngineLoop.StepUntil(() => !channel, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
+			channel = Shown<ChannelSelectWindow>();
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// On the full channel 1, chosen first, it hides its login: character select's login under it
 			// opens no second channel select.
 			Assert.True(Taps.Press("LoginButton"));
