@@ -287,6 +287,24 @@ public class OptionTests
 					Assert.True(EngineLoop.StepUntil(() => (phrases = UnityEngine.Object.FindObjectOfType<OptionChatSettingInputWindow>()) != null, 2000, 5));
 					Assert.Equal(new[] { "Fixed Phrases", "Close" }, new[] { Label(phrases, "m_TitleLabel"), Label(phrases, "m_CloseButtonLabel") });
 					EngineLoop.Step(2);
+					// (issue 100) a phrase typed in set 1's first bar and, its kind button ("Set 1") turning to set 2, in that set's
+					// first bar (the sixth), kept by the close and shown when the phrases are opened again
+					OptionChatSettingInputBar[] bars = phrases.GetComponentsInChildren<OptionChatSettingInputBar>(true);
+					OptionChatSettingInputBar first = Array.Find(bars, bar => bar.CountLabel == "1"), sixth = Array.Find(bars, bar => bar.CountLabel == "6");
+					if (!key)
+					{
+						first.GetComponents<UIInput>()[0].text = "See you at the gate!";
+						first.GetComponents<UIInput>()[0].Submit();
+						FieldSession.Press("Set 1");
+						Assert.True(sixth.gameObject.activeInHierarchy);
+						Assert.Equal("Set 2", Label(phrases, "m_KindButtonLabel"));
+						sixth.GetComponents<UIInput>()[0].text = "Meet at the portal.";
+						sixth.GetComponents<UIInput>()[0].Submit();
+					}
+					else
+					{
+						Assert.Equal(new[] { "See you at the gate!", "Meet at the portal." }, new[] { first.Label, sixth.Label });
+					}
 					if (key) InputState.Down.Add(KeyCode.Escape);
 					else FieldSession.Press(StringTable.GetStringTable(StringTable.TableData.CHAT_001));
 					Assert.True(EngineLoop.StepUntil(() => !phrases, 2000, 5));

@@ -3213,12 +3213,17 @@ JOB_TEXTS = [
 	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
+	# pstart (issues 100, 102): the game server refusing the sign-in (its notice, as SystemUI1 beside it
+	# in both packs); the fixed phrases' kind button on sets 2 and 3
+	("SystemUI3", "The game server refused the sign-in."),
+	("CHAT_006", "Set 2"), ("CHAT_007", "Set 3"),
 ]
 
 
 # The pack file names are hidden strings; Module gives them as "hidden" + their number.
 LANGUAGES = {
 	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "An error occurred. "), ("SystemUI12", "Could not connect."),
+		("SystemUI3", "The game server refused the sign-in."),
 		("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")])},
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),

@@ -320,7 +320,8 @@ namespace UnityEngine
 				if (System.IO.File.Exists(file))
 					foreach (var line in System.IO.File.ReadAllLines(file))
 					{
-						var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						// (a part whose name holds spaces stands in quotes: "Set 1/UiComponentControl")
+						var parts = System.Text.RegularExpressions.Regex.Matches(line, "\"[^\"]*\"|[^ ]+").Select(m => m.Value.Trim('"')).ToArray();
 						if (line.StartsWith("#") || parts.Length < 2) continue;
 						// "path: Script..." names the scripts that the prefab at that Resources path carries
 						if (parts[0].EndsWith(":")) scripts[parts[0].TrimEnd(':')] = parts[1..];
