@@ -142,7 +142,27 @@ public class NetworkTests : IDisposable
 				Assert.Contains("game PACKET_TYPE_UNIQ_ID_EXISTS", log.ToString());
 				log.GetStringBuilder().Clear();
 			}
+			// (issue 102) The game server refuses the first sign-in (AuthResponsePacket: result 2, no GM flag, no ban,
+			// the terms' agreement time, no creation time): its notice reads what befell, and its Retry signs in again.
+			int auths = 0;
+			server.Answer(PacketType.PACKET_TYPE_AUTH, (output) =>
+			{
+				output.WriteByte(auths++ == 0 ? (byte)2 : (byte)ServerApiResult.GAMEAPIRESULT_OK);
+				output.WriteBool(false);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteLongLong(0);
+				output.WriteInt(0);
+				output.WriteInt(0);
+				output.WriteBool(false);
+				output.WriteBool(false);
+				output.WriteStdString(server.Account.TermsAgreedAt, false);
+				output.WriteStdString(string.Empty, false);
+			});
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
+			OkWindowExec refusal = StartTests.Shown<OkWindowExec>();
+			Assert.Contains("The game server refused the sign-in.", Array.ConvertAll(refusal.GetComponentsInChildren<UILabel>(), label => label.text));
+			Assert.True(Taps.Press("ComfirmationButton"));
 			ChannelSelectBar channel = null;
 			Assert.True(EngineLoop.StepUntil(() => (channel = UnityEngine.Object.FindObjectOfType<ChannelSelectBar>()) != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			Assert.Equal(1, channel.ChannelNo);
