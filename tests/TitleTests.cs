@@ -31,8 +31,11 @@ public class TitleTests
 			StartTests.EnterTheAccount();
 			StartTests.Shown<OkWindowExec>();
 			FieldSession.Press("ComfirmationButton");
-			StartTests.Shown<YesNoCancelDialog>();
+			YesNoCancelDialog choice = StartTests.Shown<YesNoCancelDialog>();
 			Assert.Equal(string.Empty, NetManager.inst.termAgreeTime);
+			// (issue 102) its three buttons read their words: read, the terms, do not agree
+			Text[] words = choice.GetComponentsInChildren<Text>(true);
+			Assert.Equal(new[] { "Read", "Terms of Service", "Do not agree" }, Array.ConvertAll(new[] { 0, 1, 2 }, i => Array.Find(words, text => text.name == "_buttonTexts" + i)?.text));
 			FieldSession.Press("_buttons1");
 
 			TermViewWindow view = Shown<TermViewWindow>();
