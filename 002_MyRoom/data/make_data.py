@@ -3236,12 +3236,17 @@ JOB_TEXTS = [
 	("PET_STATE", "\nA pet keeps the status it was listed with."),
 	("1750", "The expired listing could not be withdrawn."),
 	("ST_1630", "Count"),
+	# pstart (issues 100, 102): the game server refusing the sign-in (its notice, as SystemUI1 beside it
+	# in both packs); the fixed phrases' kind button on sets 2 and 3
+	("SystemUI3", "The game server refused the sign-in."),
+	("CHAT_006", "Set 2"), ("CHAT_007", "Set 3"),
 ]
 
 
 # The pack file names are hidden strings; Module gives them as "hidden" + their number.
 LANGUAGES = {
 	"Turkish": {"hidden3287533976bin": wording([("SystemUI1", "An error occurred. "), ("SystemUI12", "Could not connect."),
+		("SystemUI3", "The game server refused the sign-in."),
 		("DIALOG_OK", "OK"), ("CONFIRM", "Confirm")])},
 	"English": {
 		"hidden1897689952bin": wording([("WeaponCategories1_1", "Sword"), ("Chara_Color1", "Brown")]),
