@@ -1803,12 +1803,31 @@ public class HousingTests
 			// The material choice, once the slot is locked: its category button, the category's bar.
 			var materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
 			Assert.Equal(new[] { "2:True" }, locks);
+			Loaded();
+			NoErrors(() =>
+			{
+				// (issue 101) Its Close releases the slot and gives the slots window back, of which the
+				// Close leaves nothing shown but the housing window.
+				TapClose(materials);
+				Assert.True(EngineLoop.StepUntil(() => materials == null && locks.Count == 2, 2000, 5), "the material window stays shown after its Close");
+				TapClose(Opened<GuildRoom.FurnitureCreateWindow>());
+				var housing = Opened<GuildRoom.HousingWindow>();
+				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateWindow>());
+				TapLabel(housing, "m_create_button_label");
+				EngineLoop.Step(5);
+			});
+			Assert.Equal("2:False", locks[1]);
+			Loaded();
+			Taps.Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+			materials = Opened<GuildRoom.LockReleaseMaterialSelectWindow>();
 			// (Once its connecting dialog is gone: the categories are in.) It shows the guild's points.
 			Loaded();
-			Assert.Equal("1000 GP", Shown(materials, "m_furniture_create/m_gp_value_label"));
+			Assert.Equal("1000 GP", Shown(materials, "m_gp_value_label"));
 			TapLabel(materials, "m_category_button_label");
 			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
+			// (issue 101) The category window is gone once picked.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CategorySelectWindow>() == null, 2000, 5), "the category window stays shown after a pick");
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
 			// The confirmation's lines: the category, its guild points, stone, wood and key item.
@@ -1867,6 +1886,12 @@ public class HousingTests
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
 		Loaded();
 		Taps.Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
+	}
+
+	/// <summary>The Close of the guild room craft's left part, wherever the window holds that part.</summary>
+	static void TapClose(UiPanelControl window)
+	{
+		Taps.Press(Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_close_button_label").transform.parent.gameObject);
 	}
 
 	/// <summary>The window's requests answered: steps until the connecting dialog they raise is gone.</summary>
