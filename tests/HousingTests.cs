@@ -1807,13 +1807,19 @@ public class HousingTests
 			NoErrors(() =>
 			{
 				// (issue 101) Its Close releases the slot and gives the slots window back, of which the
-				// Close leaves nothing shown but the housing window.
+				// Close leaves nothing shown but the housing window, and the back key likewise (issue 99).
 				TapClose(materials);
 				Assert.True(EngineLoop.StepUntil(() => materials == null && locks.Count == 2, 2000, 5), "the material window stays shown after its Close");
 				TapClose(Opened<GuildRoom.FurnitureCreateWindow>());
 				var housing = Opened<GuildRoom.HousingWindow>();
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateWindow>());
 				TapLabel(housing, "m_create_button_label");
+				var slots = Opened<GuildRoom.FurnitureCreateWindow>();
+				Loaded();
+				InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => slots == null, 2000, 5), "the back key leaves the slots window shown");
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+				TapLabel(Opened<GuildRoom.HousingWindow>(), "m_create_button_label");
 				EngineLoop.Step(5);
 			});
 			Assert.Equal("2:False", locks[1]);
