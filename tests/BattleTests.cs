@@ -2330,6 +2330,12 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => channel.text == "World" && bars[0].NameLabel.text == "Attack!", 2000, 5));
 			FieldSession.Press("Close_button");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() == null && UIManager.MainUIVisible, 2000, 5));
+			// (issue 99) Opened again, the back key closes the list, asking nothing.
+			PressIcon(MenuIconDatas.IconKind.WvWFixedChat);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() != null, 2000, 5));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() == null && UIManager.MainUIVisible, 2000, 5));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 		}
 	}
 

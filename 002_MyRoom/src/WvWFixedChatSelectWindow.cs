@@ -95,6 +95,8 @@ public class WvWFixedChatSelectWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
+		// WvW fixed chat (issue 99): the window holds no focus; the back key reaches it by its inputEvent.
+		inputEvent += BackEvent;
 
 		UIManager.MainUIVisible = false;
 
