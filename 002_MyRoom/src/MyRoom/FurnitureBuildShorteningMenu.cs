@@ -87,6 +87,8 @@ namespace MyRoom
 		protected override void Awake()
 		{
 			base.Awake();
+			// Furniture shortening (issue 99): the window holds no focus; the back key reaches it by its inputEvent.
+			inputEvent += BackEvent;
 		}
 
 		/// <summary>

@@ -39,6 +39,8 @@ namespace RescueBoard.UI {
 		/// </summary>
 		protected override void Awake() {
 			base.Awake();
+			// Rescue board (issue 99): its focus is never requested; the back key reaches it by its inputEvent.
+			inputEvent += BackEvent;
 			var listPanel = this.ScrollBarPanel.BarRoot;
 
 			// バーが見つからなかったときに表示する何もないバー
