@@ -1987,6 +1987,8 @@ public class ItemTests
 	[Fact]
 	public void GoldWarehouseDepositShowsTheAmountsWithTheirTexts()
 	{
+		// A player not yet told of the first deposit's fee (the notice seen is kept in the saved data).
+		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession())
 		{
 			MasterDataTests.LoadLanguagePack();
@@ -1997,6 +1999,11 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<Warehouse.UI.WarehouseSelectWindow>() == null, 2000, 5));
 			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
+			// (issue 99) The first deposit's fee notice is left by the back key, which the deposit window then opened doesn't take too.
+			OkWindowExec notice = null;
+			Assert.True(EngineLoop.StepUntil(() => (notice = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step(20);
+			InputState.Down.Add(KeyCode.Escape);
 			GoldWarehouse.UI.GoldWarehouseInputWindow input = null;
 			Func<string, string> shown = (label) => input.transform.Find(label).GetComponent<UILabel>().text;
 			Assert.True(EngineLoop.StepUntil(() => (input = UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseInputWindow>()) != null && !string.IsNullOrEmpty(shown("haveMoneyLabel")), 2000, 5));
@@ -2005,6 +2012,7 @@ public class ItemTests
 			Assert.Equal("Money held", shown("titleHaveMoneyLabel"));
 			Assert.Equal("2500 G", shown("haveMoneyLabel"));
 			Assert.Equal("Fee: 5%. You can deposit 50000000000 G more.", shown("messageLabel"));
+			Assert.True(notice == null);
 		}
 	}
 
