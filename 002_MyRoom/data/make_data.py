@@ -639,10 +639,11 @@ def system_dat():
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
 	# a lamp, a picture, a sofa and a table, the last two a cell's collider, each with the guild
-	# points a sale gives (sale_gp). A piece is the item of its number (GuildRoom.Furniture reads
-	# both by one id). Then the default patterns (issue 43), sold for nothing.
+	# points a sale gives (sale_gp) and grid category 1, so that pieces on one cell overlap (issue
+	# 101). A piece is the item of its number (GuildRoom.Furniture reads both by one id). Then the
+	# default patterns (issue 43), sold for nothing.
 	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
-		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "description": "", "icon_name": ""}, **extra)
+		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "grid_category": 1, "description": "", "icon_name": ""}, **extra)
 		for no, name, place, extra in ((7001, "Lamp", 1, {"sale_gp": 40}), (7002, "Picture", 2, {"sale_gp": 60}),
 			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 150}),
 			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 100}))]
@@ -3213,6 +3214,14 @@ JOB_TEXTS = [
 	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
+	# phouse (issue 102): the layout edit's move cancel question (its title and Yes, its message), the
+	# floor window's title, back, move and removal buttons, and the furniture making category window's
+	# right title, menu title and recipe list's line (a recipe's piece)
+	("4827", "Undo Move"), ("4828", "Stop moving the piece and put it back where it was?"),
+	("kHoustointerSelectionTitle", "Floor Furniture"), ("kHoustointerBack", "Back"),
+	("kGuildhouseObjectButton01", "Move"), ("kGuildhouseObjectButton02", "Remove"),
+	("STRING_CONMENU_TITLE_FACILITY", "Recipes"), ("STRING_CONMENU_FACILITY", "Categories"),
+	("STRING_CONFIRM_RECIPE", "{0}\n"),
 ]
 
 
