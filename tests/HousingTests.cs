@@ -994,7 +994,7 @@ public class HousingTests
 			// The server's layout (the lamp in ceiling slot 2, the picture in wall slot 5): each
 			// change stored by the piece's uid, the furniture it is known to be; the garage holds
 			// the sofa.
-			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 7001 }, { 12L, 7002 }, { 13L, 7003 } };
+			var known = new System.Collections.Generic.Dictionary<long, int> { { 11L, 7001 }, { 12L, 7002 }, { 13L, 7003 }, { 14L, 7004 } };
 			var layout = new System.Collections.Generic.Dictionary<long, int[]> { { 11L, new[] { 0, 7001, 2, 0 } }, { 12L, new[] { 0, 7002, 5, 0 } } };
 			bool refuse = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_CHANGE_LAYOUT, (BinaryInputStream request) =>
@@ -1034,9 +1034,12 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
 			{
 				output.WriteInt(50);
-				output.WriteInt(1);
+				output.WriteInt(2);
 				output.WriteLongLong(13L);
 				output.WriteInt(7003);
+				output.WriteInt(1);
+				output.WriteLongLong(14L);
+				output.WriteInt(7004);
 				output.WriteInt(1);
 			});
 			// The room's base info: room type 1, housing level 1, up to 10 floor pieces.
@@ -1062,10 +1065,16 @@ public class HousingTests
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<MyRoomEdit.FloorFurniturePlacementWindow>();
 			// (Its list's bars, the list's own children, bear a hidden name.)
-			Transform list = floor.transform.Find("m_scroll_panel");
-			BarBase[] added = null;
-			Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
-			Taps.Press(added[1].gameObject);
+			// (issue 102) Its title and buttons read words.
+			Assert.Equal(new[] { "Floor Furniture", "Back", "Move", "Remove" }, Array.ConvertAll(new[] { "m_left_title_label", "m_close_button_label", "m_move_button_label", "m_removal_button_label" }, label => Shown(floor, label)));
+			Func<GameObject> addBar = () =>
+			{
+				Transform list = Opened<MyRoomEdit.FloorFurniturePlacementWindow>().transform.Find("m_scroll_panel");
+				BarBase[] added = null;
+				Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
+				return added[1].gameObject;
+			};
+			Taps.Press(addBar());
 			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
 			MoveFloorPiece(Vector3.zero);
 			Func<int[]> publish = () =>
@@ -1084,6 +1093,19 @@ public class HousingTests
 			Assert.Equal(new[] { 0, 7001, 2, 0 }, layout[11L]);
 			Assert.Equal(new[] { 0, 7002, 5, 0 }, layout[12L]);
 
+			// (issue 101) The table taken from storage, its move undone (the question's Yes): the
+			// move closes, the table kept in storage.
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			Taps.Press(addBar());
+			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
+			var table = Opened<GuildRoomEdit.FurnitureMovementUI>();
+			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.is_camera_man, 2000, 5));
+			Tap(table, "m_cancel_button");
+			Say(Opened<YesNoWindowWithMultiMessage>(), "Undo Move");
+			Assert.True(EngineLoop.StepUntil(() => table == null && !PlayerController.inst.is_camera_man, 2000, 5));
+			Assert.Equal(placed, publish());
+			Assert.False(layout.ContainsKey(14L));
+
 			// The sofa's bar (picked on opening) and the move button; the stick held towards the
 			// room's +x moves it that way.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
@@ -1094,6 +1116,11 @@ public class HousingTests
 			Tap(cancelled, "m_cancel_button");
 			Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => cancelled == null && !PlayerController.inst.is_camera_man, 2000, 5));
+			// (issue 101) The sofa still stands, and is published in its place.
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<GuildRoomEdit.FurnitureObject>(), piece => piece.furniture != null && piece.furniture.uid == 13L);
+			layout.Remove(13L);
+			Assert.Equal(placed, publish());
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
 			MoveFloorPiece(Vector3.right);
 			int[] moved = publish();
@@ -1453,9 +1480,12 @@ public class HousingTests
 			// The sofa takes an hour and 100.
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
-			// The category window's title and back button, and its bar named as the gold category.
+			// The category window's title and back button, and its bar named as the gold category;
+			// (issue 102) its list titles read words, and the bar tapped lists the sofa's recipe.
 			var categories = Opened<MyRoom.CreateCategorySelectWindow>();
 			Assert.Equal(new[] { "Furniture Making", "Back" }, new[] { Shown(categories, "m_title_label"), Shown(categories, "m_cancel_button/m_label") });
+			Taps.Press(Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject);
+			Assert.Equal(new[] { "Recipes", "Categories", "Sofa\n" }, new[] { Shown(categories, "m_right_title_label"), Shown(categories, "m_menu_label"), Shown(categories, "m_recipe_list_label") });
 			Assert.Equal("Gold Furniture", Shown(Assert.Single(Bars(categories, "m_bar_list", 1)), "m_name_label"));
 			PickTheRecipe("Sofa");
 			var recipes = UnityEngine.Object.FindObjectOfType<MyRoom.RecipeSelectWindow>();

@@ -262,10 +262,16 @@ namespace GuildRoomEdit
                 }
             }
 
-            // The display object is destroyed before it is handed to the edit manager. The call
-            // only gets the reference to an object that is being destroyed.
-            Object.Destroy(m_controller.display_object);
-            m_edit_manager.PlacementFloorFurniture(place_info, m_controller.display_object);
+            // Layout edit (issue 101): a placed piece's moving copy stands in its old place; a new
+            // piece's copy goes, the piece staying in storage.
+            if (place_info is null)
+            {
+                Object.Destroy(m_controller.display_object);
+            }
+            else
+            {
+                m_edit_manager.PlacementFloorFurniture(place_info, m_controller.display_object);
+            }
 
             m_controller.grid_visible = false;
         }
