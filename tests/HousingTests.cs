@@ -1093,13 +1093,17 @@ public class HousingTests
 			Assert.Equal(new[] { 0, 7001, 2, 0 }, layout[11L]);
 			Assert.Equal(new[] { 0, 7002, 5, 0 }, layout[12L]);
 
-			// (issue 101) The table taken from storage, its move undone (the question's Yes): the
-			// move closes, the table kept in storage.
+			// (issue 101) The table taken from storage starts on the sofa's cell: its Place is
+			// refused, and its move undone (the question's Yes) closes the move, the table kept in
+			// storage.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			Taps.Press(addBar());
 			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
 			var table = Opened<GuildRoomEdit.FurnitureMovementUI>();
 			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.is_camera_man, 2000, 5));
+			Tap(table, "m_placement_button");
+			EngineLoop.Step(5);
+			Assert.True(table != null && table.transform.Find("m_placement_ng_sprite").gameObject.activeSelf, "the table was placed on the sofa");
 			Tap(table, "m_cancel_button");
 			Say(Opened<YesNoWindowWithMultiMessage>(), "Undo Move");
 			Assert.True(EngineLoop.StepUntil(() => table == null && !PlayerController.inst.is_camera_man, 2000, 5));

@@ -10,7 +10,7 @@ their readers in 001_WvWWeapon/src and 002_MyRoom/src parse:
 A table's columns are the reads of its reader (element.x = dis.readY()), taken from its source,
 so a reader and its file stay in step. Run: python3 002_MyRoom/data/make_data.py (from the repo
 root); the files are written beside this script."""
-import os, re, struct, zipfile
+import os, re, struct, zipfile, zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 SRC = os.path.join(HERE, "..", "..", "001_WvWWeapon", "src")
@@ -139,6 +139,8 @@ HOUSING_PATTERN_CONSTANTS = [(key, str(no)) for key, (no, name, place) in zip(("
 	zip(("hidden2785769197", "hidden1099326339", "hidden2000685934"), HOUSING_PATTERNS)]
 LARGE_ROOM_FIELD, LARGE_ROOM_EDIT_FIELD = 9111, 9112
 LARGE_ROOM_FIELDS = ((LARGE_ROOM_FIELD, "Large Room", "Normal"), (LARGE_ROOM_EDIT_FIELD, "Large Room (edit)", "Normal"))
+# The floor pieces' grid texture (issue 101), under the web host's furniture folder.
+GRID_CELL = "Furniture/grid_cell.png"
 
 # battle fields (issue 44): the first field of the West Fort (fort 3, fields 41 to 45) and of the
 # East Fort (fort 2, fields 21 to 25, issue 53), which the siege reception sends the player into.
@@ -637,16 +639,16 @@ def system_dat():
 		{"id": 2, "effect_type": 5, "effect_value": 10, "effect_time": 60}])
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
-	# The furniture (placement 1 ceiling, 2 wall, 4 floor), whose footprints need no grid texture:
-	# a lamp, a picture, a sofa and a table, the last two a cell's collider, each with the guild
-	# points a sale gives (sale_gp) and grid category 1, so that pieces on one cell overlap (issue
-	# 101). A piece is the item of its number (GuildRoom.Furniture reads both by one id). Then the
-	# default patterns (issue 43), sold for nothing.
+	# The furniture (placement 1 ceiling, 2 wall, 4 floor): a lamp, a picture, a sofa and a table,
+	# the last two a cell's collider and footprint (the grid texture of one cell, issue 101), each
+	# with the guild points a sale gives (sale_gp) and grid category 1, so that pieces on one cell
+	# overlap. A piece is the item of its number (GuildRoom.Furniture reads both by one id). Then
+	# the default patterns (issue 43), sold for nothing.
 	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
 		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "grid_category": 1, "description": "", "icon_name": ""}, **extra)
 		for no, name, place, extra in ((7001, "Lamp", 1, {"sale_gp": 40}), (7002, "Picture", 2, {"sale_gp": 60}),
-			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 150}),
-			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 100}))]
+			(7003, "Sofa", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 150, "grid_path": GRID_CELL}),
+			(7004, "Table", 4, {"collider_size.0": 1.0, "collider_size.1": 1.0, "collider_size.2": 1.0, "sale_gp": 100, "grid_path": GRID_CELL}))]
 		+ [{"id": no, "name": name, "placement_category": place, "resource_path": "Furniture/" + name.lower(), "grid_path": "",
 			"description": "", "icon_name": "", "is_pattern": 1} for no, name, place in HOUSING_PATTERNS])
 	# The guild housing's furniture category 3 (Chairs, key item 6003, no stone or wood) and its
@@ -3406,6 +3408,11 @@ if __name__ == "__main__":
 		os.makedirs(os.path.join(HERE, os.path.dirname(model)), exist_ok=True)
 		with zipfile.ZipFile(os.path.join(HERE, model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo(model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
+	# issue 101: the floor pieces' grid texture (GridLoader downloads it): one cell, an opaque pixel.
+	chunk = lambda kind, body: struct.pack(">I", len(body)) + kind + body + struct.pack(">I", zlib.crc32(kind + body))
+	with open(os.path.join(HERE, GRID_CELL), "wb") as f:
+		f.write(b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", 1, 1, 8, 6, 0, 0, 0))
+			+ chunk(b"IDAT", zlib.compress(b"\x00\xff\xff\xff\xff")) + chunk(b"IEND", b""))
 	# issue 39: the summon's spawn effect (the effect table's "spawn", at the highest quality), its
 	# prefab blank, which EffectManager downloads when the field first asks for it.
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_SPAWNhidden1711728121"), "w") as z:
