@@ -129,45 +129,16 @@ namespace UnityEngine
 			if (data[0] == 0x89) DecodePng(data);
 			return true;
 		}
-		// A PNG's pixels (8-bit grey, grey and alpha, RGB or RGBA, not interlaced), its bottom row
-		// first as Unity gives them; other kinds stay blank.
+		// A PNG's pixels (read by BigGustave), its bottom row first as Unity gives them.
 		void DecodePng(byte[] data)
 		{
-			int channels = data[25] == 6 ? 4 : data[25] == 2 ? 3 : data[25] == 4 ? 2 : data[25] == 0 ? 1 : 0;
-			if (data[24] != 8 || data[28] != 0 || channels == 0) return;
-			var idat = new System.IO.MemoryStream();
-			for (int i = 8; i + 8 <= data.Length; )
-			{
-				int len = (data[i] << 24) | (data[i + 1] << 16) | (data[i + 2] << 8) | data[i + 3];
-				if (Encoding.ASCII.GetString(data, i + 4, 4) == "IDAT") idat.Write(data, i + 8, len);
-				i += 12 + len;
-			}
-			idat.Position = 0;
-			var raw = new System.IO.MemoryStream();
-			using (var z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionMode.Decompress)) z.CopyTo(raw);
-			byte[] r = raw.ToArray();
-			int stride = m_Width * channels;
-			if (r.Length < (stride + 1) * m_Height) return;
-			byte[] prev = new byte[stride], row = new byte[stride];
+			var png = BigGustave.Png.Open(data);
 			for (int y = 0; y < m_Height; y++)
-			{
-				int filter = r[y * (stride + 1)];
-				for (int x = 0; x < stride; x++)
-				{
-					int a = x >= channels ? row[x - channels] : 0, b = prev[x], c = x >= channels ? prev[x - channels] : 0;
-					int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-					int add = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2 : filter == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
-					row[x] = (byte)(r[y * (stride + 1) + 1 + x] + add);
-				}
 				for (int x = 0; x < m_Width; x++)
 				{
-					int o = x * channels;
-					m_Pixels[(m_Height - 1 - y) * m_Width + x] = channels >= 3
-						? new Color32(row[o], row[o + 1], row[o + 2], channels == 4 ? row[o + 3] : (byte)255)
-						: new Color32(row[o], row[o], row[o], channels == 2 ? row[o + 1] : (byte)255);
+					var pixel = png.GetPixel(x, y);
+					m_Pixels[(m_Height - 1 - y) * m_Width + x] = new Color32(pixel.R, pixel.G, pixel.B, pixel.A);
 				}
-				byte[] done = prev; prev = row; row = done;
-			}
 		}
 		public byte[] EncodeToPNG() => m_Encoded ?? Array.Empty<byte>();
 		public byte[] EncodeToJPG() => m_Encoded ?? Array.Empty<byte>();
