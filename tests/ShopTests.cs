@@ -142,6 +142,10 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>()) != null
 				&& (bars = list.GetComponentsInChildren<ShopItemBar>()).Length == 2, 2000, 5));
 			Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(bars, bar => bar.m_ItemStack.Value.itemUniqueNo));
+			// (issue 100) The list's Close gives the buyback choice back, whose button shows the list again.
+			CharacterTests.Tap<BuybackMainWindow>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => !list.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>()?.gameObject.activeInHierarchy == true, 2000, 5));
+			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
 			Taps.Press(bars[1].gameObject);
 			CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
 			CharacterTests.Tap<StStallBuyConfirmWindow>(Module.gxl<string>(2472861490U));
