@@ -511,8 +511,13 @@ public class HousingTests
 					InputState.Down.Add(KeyCode.Escape);
 					Assert.True(EngineLoop.StepUntil(() => mining == null, 2000, 5));
 					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+					// (issue 100) Its Close closes it whole; touched again, one opens.
+					Talk<GuildRoomMining.UIClient>(npc);
+					Taps.Press(CharacterTests.Part(Opened<GuildRoomMining.MiningWindow>(), "CloseButton"));
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomMining.UIClient>() == null, 2000, 5));
 					// The ripe spot tapped in the list.
 					Talk<GuildRoomMining.UIClient>(npc);
+					Assert.Single(UnityEngine.Object.FindObjectsOfType<GuildRoomMining.UIClient>());
 					BarBase[] spots = Bars(Opened<GuildRoomMining.MiningWindow>(), "m_bar_list", 2);
 					Assert.Equal(2, spots.Length);
 					Taps.Press(spots[0].gameObject);

@@ -30,11 +30,13 @@ public partial class CommonApiBase : CommonUtilBase
 	/// <summary>
 	/// プレハブ(resourcePath)を root の中の parentPath の下に作る.
 	/// parentPath が root の中に無ければシーンから探し、それも無ければ root の下.
+	/// シーンの絶対パス ("/" から: UI_ROOT_PATH) は root があれば root の下 (ギルドルームの窓はクライアントの下に作られ、
+	/// 閉じる時に親ごと消える. issue 100).
 	/// </summary>
 	public static GameObject CreateUi(GameObject root, string parentPath, string resourcePath, bool isOrderNeed = false)
 	{
 		GameObject parent = root;
-		if (!string.IsNullOrEmpty(parentPath) && (root == null || root.name != parentPath))
+		if (!string.IsNullOrEmpty(parentPath) && (root == null || root.name != parentPath && !parentPath.StartsWith("/")))
 		{
 			Transform child = root != null ? root.transform.Find(parentPath) : null;
 			GameObject found = child != null ? child.gameObject : GameObject.Find(parentPath);
