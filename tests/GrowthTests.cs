@@ -700,6 +700,8 @@ public class GrowthTests
 			// (tapped until the window, reloading its pets after the sale, takes taps)
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("CloseButton"); return pets == null; }, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
+			// (issue 101) Nothing of it stays shown: not the status window it made.
+			Assert.True(EngineLoop.StepUntil(() => !Array.Exists(UnityEngine.Object.FindObjectsOfType<StatusMainWindow>(), (status) => status.gameObject.activeInHierarchy), 2000, 5));
 		}
 	}
 
