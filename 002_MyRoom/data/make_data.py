@@ -3213,6 +3213,28 @@ JOB_TEXTS = [
 	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
+	# pnpc (issue 102): the buyback windows' labels (the choice's close; the list's titles, weight, money,
+	# bag, filter and sort captions and their choices, buy, close, detail and preview buttons); the mining
+	# and felling windows' titles (the place's word or the equipment and its level in {0} Lv {1}); the
+	# Job Master's word to a second-job player (the last level for a job change in {0}, the next in {1});
+	# the mail's item choice (its title, captions, cancel, categories and sorts) and a recipient bar's
+	# ID (the character's number in {0})
+	("COMMON_BTN_CLOSE", "Close"), ("COMMON_ITEM_LIST", "Item List"), ("LABEL_WEIGHT", "Weight"),
+	("LABEL_HAVE_MONEY", "Money"), ("LABEL_BAG", "Bag"), ("ITEM_CHOICE", "Filter"), ("ITEM_CATEGORY", "Sort"),
+	("ITEM_SORT_CATEGORY", "By category"), ("ITEM_NAME_ALL", "All"), ("ITEM_NAME_USE", "Consumables"),
+	("ITEM_NAME_WEAPON", "Weapons"), ("ITEM_NAME_ARMOR", "Armor"), ("AVATAR_NAME_WEAPON", "Avatar weapons"),
+	("AVATAR_NAME_ARMOR", "Avatar armor"), ("ITEM_NAME_COLLECT", "Materials"), ("USE_ITEM_CATEGORY_BUY", "Buy"),
+	("ITEM_NO_EQUIP", "You can't equip this."), ("COMMON_MENU_BTN_CLOSE", "Close"), ("ITEM_DETAIL", "Details"),
+	("ITEM_PREVIEW", "Preview"),
+	("GUILD_ROOM_MINING_INFO", "{0} Lv {1}"), ("COMMON_MIGHTINESS", "Mine"),
+	("FellMightinessInfo", "Felling: {0} Lv {1}"), ("Equip", "Equipment"),
+	("2186", "Up to level {0} you may change your job again. From level {1} on, you can no longer change it."),
+	("EF_ITEM_08", "Choose an item to attach"), ("EF_ITEM_09", "Category"), ("EF_ITEM_10", "Sort"),
+	("COMMON_CANEL", "Cancel"), ("EF_ITEM_03", "Weight"), ("EF_ITEM_04", "Bag"), ("EF_ITEM_05", "Avatar armor"),
+	("EF_ITEM_11", "All"), ("EF_ITEM_12", "Consumables"), ("EF_ITEM_13", "Weapons"), ("EF_ITEM_14", "Armor"),
+	("EF_ITEM_16", "Materials"), ("FILTER_SORT_12", "Sort and filter"), ("FILTER_SORT_33", "Oldest first"),
+	("FILTER_SORT_34", "Name (A to Z)"), ("FILTER_SORT_35", "By category"),
+	("BACK_PlayerId", "ID: {0}"),
 ]
 
 
