@@ -215,6 +215,13 @@ public class StartTests : IDisposable
 			Assert.Contains(back.GetComponentsInChildren<UILabel>(), label => label.text == "Go back to the title screen?");
 			Assert.True(Taps.Press("Button_NG"));
 			Assert.True(EngineLoop.StepUntil(() => back == null, 2000, 5));
+			// (issue 99) Asked again, the back key leaves the question, which the same press does not ask again.
+			InputState.Down.Add(KeyCode.Escape);
+			back = Shown<YesNoWindow>();
+			EngineLoop.Step(5);
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.False(EngineLoop.StepUntil(() => back == null && UnityEngine.Object.FindObjectOfType<YesNoWindow>() != null, 100, 5));
+			Assert.True(back == null);
 			server.Answer(PacketType.PACKET_TYPE_MOBFIELD_INFO, (output) =>
 			{
 				output.WriteShort(2);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// キー入力を受けるフォーカスの管理. 最後に要求したもののうち表示中のものがキー入力を受け、外すと一つ前に戻る.
@@ -43,5 +44,25 @@ public static class UIFocusManager
 	public static void RemoveFocus(UIFocusableComponent component)
 	{
 		s_Stack.Remove(component);
+	}
+
+	/// <summary>戻るキーを受けたフレーム. 一度の押下は一か所だけが受け、その処理が同じフレームに開いた・表示したウインドウや HUD は受けない.</summary>
+	private static int s_BackKeyTakenFrame = -1;
+
+	/// <summary>このフレームに戻るキーが押され、まだどこも受けていないか.</summary>
+	public static bool isBackKeyDown
+	{
+		get { return Input.GetKeyDown(KeyCode.Escape) && s_BackKeyTakenFrame != Time.frameCount; }
+	}
+
+	/// <summary>戻るキーがまだ受けられていなければ受ける (true). このフレームの残りは誰も受けない.</summary>
+	public static bool TakeBackKey()
+	{
+		if (!isBackKeyDown)
+		{
+			return false;
+		}
+		s_BackKeyTakenFrame = Time.frameCount;
+		return true;
 	}
 }

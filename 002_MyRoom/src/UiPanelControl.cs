@@ -21,8 +21,9 @@ public class UiPanelControl : MonoBehaviour
 
 	protected virtual void LateUpdate()
 	{
-		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
-			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this))
+		if (inputEvent != null && UIFocusManager.isBackKeyDown
+			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this)
+			&& UIFocusManager.TakeBackKey())
 		{
 			inputEvent();
 		}

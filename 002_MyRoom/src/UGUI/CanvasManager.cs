@@ -92,11 +92,18 @@ namespace UGUI
 		/// </summary>
 		private void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Escape) && UIFocusManager.NowFocusComponent == null)
+			if (UIFocusManager.isBackKeyDown && UIFocusManager.NowFocusComponent == null)
 			{
 				var panels = GetComponentsInChildren<UIPanel>().OrderBy((panel) => !(panel is MainUI)).ToArray();
-				for (int i = panels.Length - 1; i >= 0 && !panels[i].OnBackKey(); i--)
+				// HUD は inputEvent で受けるウインドウが表示中の時は何もしないので、押下はそのウインドウに残す.
+				bool leftToInputEvent = UiPanelControl.isInputEventShown;
+				int i = panels.Length - 1;
+				for (; i >= 0 && !panels[i].OnBackKey(); i--)
 				{
+				}
+				if (i >= 0 && !(panels[i] is MainUI && leftToInputEvent))
+				{
+					UIFocusManager.TakeBackKey();
 				}
 			}
 		}
