@@ -136,11 +136,22 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => select == null && UIManager.MainUIVisible, 2000, 5));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 			FieldSession.Visit("Buyback Dealer");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>() != null && !ConnectingDialogBase.IsExist, 2000, 5));
+			EngineLoop.Step(5);
 			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
 			BuybackMainWindow list = null;
 			ShopItemBar[] bars = null;
 			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>()) != null
 				&& (bars = list.GetComponentsInChildren<ShopItemBar>()).Length == 2, 2000, 5));
+			// (issue 99) The list's back key gives the first window back (shown a moment before the list);
+			// the same press doesn't close the shop.
+			EngineLoop.Step(5);
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => !list.gameObject.activeInHierarchy, 2000, 5));
+			EngineLoop.Step(5);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>());
+			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
+			Assert.True(EngineLoop.StepUntil(() => list.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(bars, bar => bar.m_ItemStack.Value.itemUniqueNo));
 			Taps.Press(bars[1].gameObject);
 			CharacterTests.Tap<BuybackMainWindow>("BuybackButton");
