@@ -621,6 +621,18 @@ public class ItemTests
 					shown.Add(list() + " " + items().Length);
 				}
 				Assert.Equal(new[] { "Garage 0", "Crystal case 0", "Element case 0", "Bag 1" }, shown);
+				// (issue 99) The sword's menu's back key gives the choice back, which the same press doesn't
+				// close; no question to log out comes.
+				Taps.Press(items()[0].gameObject);
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				FieldSession.Press("DecideButton");
+				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				EngineLoop.Step(5);
+				InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => select == null || select.gameObject.activeInHierarchy, 2000, 5));
+				EngineLoop.Step(10);
+				Assert.True(EquipEvolutionMenuManager.Inst == evolution && select.gameObject.activeInHierarchy);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
 				// Its close (its label "Close") ends the evolution; the smith's evolution button opens it again.
 				Assert.Equal("Close", Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_close_button_label").text);
 				FieldSession.Press("CloseButton");
