@@ -1137,6 +1137,14 @@ public class BattleTests
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
+			// (issue 99) So does its back key, whose press the search doesn't take too.
+			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
+			EngineLoop.Step(5);
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() == null, 2000, 5));
+			EngineLoop.Step(5);
+			Assert.NotNull(Shown<PvRoomSearchWindow>());
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
 			// The settings' controls take their first choices as they start.
