@@ -46,23 +46,26 @@ public static class UIFocusManager
 		s_Stack.Remove(component);
 	}
 
-	/// <summary>戻るキーを受けたフレーム. 一度の押下は一か所だけが受け、その処理が同じフレームに開いた・表示したウインドウや HUD は受けない.</summary>
+	/// <summary>戻るキーを受けたフレームとウインドウ. 一度の押下は一つのウインドウ (同じオブジェクトの UiPanelControl は一つのウインドウ) だけが受け、
+	/// その処理が同じフレームに開いた・表示したウインドウや HUD は受けない.</summary>
 	private static int s_BackKeyTakenFrame = -1;
+	private static GameObject s_BackKeyTakenWindow;
 
-	/// <summary>このフレームに戻るキーが押され、まだどこも受けていないか.</summary>
-	public static bool isBackKeyDown
+	/// <summary>このフレームに戻るキーが押され、まだ window の他のどこも受けていないか.</summary>
+	public static bool IsBackKeyDown(GameObject window)
 	{
-		get { return Input.GetKeyDown(KeyCode.Escape) && s_BackKeyTakenFrame != Time.frameCount; }
+		return Input.GetKeyDown(KeyCode.Escape) && (s_BackKeyTakenFrame != Time.frameCount || s_BackKeyTakenWindow == window);
 	}
 
-	/// <summary>戻るキーがまだ受けられていなければ受ける (true). このフレームの残りは誰も受けない.</summary>
-	public static bool TakeBackKey()
+	/// <summary>戻るキーを window が受ける (true). このフレームの残りは他のウインドウは受けない.</summary>
+	public static bool TakeBackKey(GameObject window)
 	{
-		if (!isBackKeyDown)
+		if (!IsBackKeyDown(window))
 		{
 			return false;
 		}
 		s_BackKeyTakenFrame = Time.frameCount;
+		s_BackKeyTakenWindow = window;
 		return true;
 	}
 }

@@ -327,7 +327,7 @@ public class UIFocusableComponent : MonoBehaviour
 		else if (Input.GetKeyDown(KeyCode.LeftArrow)) MoveByKey(PadInputDir.LEFT);
 		else if (Input.GetKeyDown(KeyCode.RightArrow)) MoveByKey(PadInputDir.RIGHT);
 		else if (Input.GetKeyDown(KeyCode.Return)) Submit();
-		else if (UIFocusManager.TakeBackKey()) Cancel();
+		else if (UIFocusManager.TakeBackKey(transform.parent.gameObject)) Cancel();
 	}
 
 	private void MoveByKey(PadInputDir dir)

@@ -21,9 +21,9 @@ public class UiPanelControl : MonoBehaviour
 
 	protected virtual void LateUpdate()
 	{
-		if (inputEvent != null && UIFocusManager.isBackKeyDown
+		if (inputEvent != null && UIFocusManager.IsBackKeyDown(gameObject)
 			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this)
-			&& UIFocusManager.TakeBackKey())
+			&& UIFocusManager.TakeBackKey(gameObject))
 		{
 			inputEvent();
 		}

@@ -92,7 +92,7 @@ namespace UGUI
 		/// </summary>
 		private void Update()
 		{
-			if (UIFocusManager.isBackKeyDown && UIFocusManager.NowFocusComponent == null)
+			if (UIFocusManager.IsBackKeyDown(gameObject) && UIFocusManager.NowFocusComponent == null)
 			{
 				var panels = GetComponentsInChildren<UIPanel>().OrderBy((panel) => !(panel is MainUI)).ToArray();
 				// HUD は inputEvent で受けるウインドウが表示中の時は何もしないので、押下はそのウインドウに残す.
@@ -103,7 +103,7 @@ namespace UGUI
 				}
 				if (i >= 0 && !(panels[i] is MainUI && leftToInputEvent))
 				{
-					UIFocusManager.TakeBackKey();
+					UIFocusManager.TakeBackKey(panels[i].gameObject);
 				}
 			}
 		}
