@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// キー入力を受けるフォーカスの管理. 最後に要求したもののうち表示中のものがキー入力を受け、外すと一つ前に戻る.
@@ -43,5 +44,28 @@ public static class UIFocusManager
 	public static void RemoveFocus(UIFocusableComponent component)
 	{
 		s_Stack.Remove(component);
+	}
+
+	/// <summary>戻るキーを受けたフレームとウインドウ. 一度の押下は一つのウインドウ (同じオブジェクトの UiPanelControl は一つのウインドウ) だけが受け、
+	/// その処理が同じフレームに開いた・表示したウインドウや HUD は受けない.</summary>
+	private static int s_BackKeyTakenFrame = -1;
+	private static GameObject s_BackKeyTakenWindow;
+
+	/// <summary>このフレームに戻るキーが押され、まだ window の他のどこも受けていないか.</summary>
+	public static bool IsBackKeyDown(GameObject window)
+	{
+		return Input.GetKeyDown(KeyCode.Escape) && (s_BackKeyTakenFrame != Time.frameCount || s_BackKeyTakenWindow == window);
+	}
+
+	/// <summary>戻るキーを window が受ける (true). このフレームの残りは他のウインドウは受けない.</summary>
+	public static bool TakeBackKey(GameObject window)
+	{
+		if (!IsBackKeyDown(window))
+		{
+			return false;
+		}
+		s_BackKeyTakenFrame = Time.frameCount;
+		s_BackKeyTakenWindow = window;
+		return true;
 	}
 }
