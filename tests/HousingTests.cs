@@ -1847,9 +1847,9 @@ public class HousingTests
 			{
 				// (issue 101) Its Close releases the slot and gives the slots window back, of which the
 				// Close leaves nothing shown but the housing window, and the back key likewise (issue 99).
-				TapClose(materials);
+				TapLabel(materials, "m_close_button_label");
 				Assert.True(EngineLoop.StepUntil(() => materials == null && locks.Count == 2, 2000, 5), "the material window stays shown after its Close");
-				TapClose(Opened<GuildRoom.FurnitureCreateWindow>());
+				TapLabel(Opened<GuildRoom.FurnitureCreateWindow>(), "m_close_button_label");
 				var housing = Opened<GuildRoom.HousingWindow>();
 				Assert.Null(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateWindow>());
 				TapLabel(housing, "m_create_button_label");
@@ -1931,12 +1931,6 @@ public class HousingTests
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>() != null, 2000, 5));
 		Loaded();
 		Taps.Press(UnityEngine.Object.FindObjectOfType<GuildRoom.FurnitureCreateBarCommand>().gameObject);
-	}
-
-	/// <summary>The Close of the guild room craft's left part, wherever the window holds that part.</summary>
-	static void TapClose(UiPanelControl window)
-	{
-		Taps.Press(Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_close_button_label").transform.parent.gameObject);
 	}
 
 	/// <summary>The window's requests answered: steps until the connecting dialog they raise is gone.</summary>

@@ -21,7 +21,7 @@ public class UiPanelControl : MonoBehaviour
 
 	protected virtual void LateUpdate()
 	{
-		if (inputEvent != null && UIFocusManager.IsBackKeyDown(gameObject)
+		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
 			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this)
 			&& UIFocusManager.TakeBackKey(gameObject))
 		{
