@@ -182,6 +182,13 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
 				&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
 			Assert.Equal(new[] { 103, 104 }, Array.ConvertAll(offered, (bar) => bar.Element.skill_item_no));
+			// The branch window's title reads; its back button closes it and gives the detail back, which offers it again.
+			Assert.Equal("Choose a Branch", Label(branch, "m_TitleLabel"));
+			CharacterTests.Tap<SkillBranchWindow>("BackButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SkillBranchWindow>() == null && UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().gameObject.activeInHierarchy, 2000, 5));
+			Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
+			Assert.True(EngineLoop.StepUntil(() => (branch = UnityEngine.Object.FindObjectOfType<SkillBranchWindow>()) != null
+				&& (offered = branch.GetComponentsInChildren<SkillItemBar>()).Length == 2, 2000, 5));
 
 			Taps.Press(offered[1].gameObject);
 			CharacterTests.Tap<SkillLevelUpWindow>("LearnButton");

@@ -3273,6 +3273,10 @@ JOB_TEXTS = [
 	("EF_ITEM_16", "Materials"), ("FILTER_SORT_12", "Sort and filter"), ("FILTER_SORT_33", "Oldest first"),
 	("FILTER_SORT_34", "Name (A to Z)"), ("FILTER_SORT_35", "By category"),
 	("BACK_PlayerId", "ID: {0}"),
+	# the skill branch window's title, its caution, and its bars' type caption (a letter or the branch's
+	# type follows on the next line)
+	("SKILL_BRANCH_TITLE", "Choose a Branch"), ("SKILL_BRANCH_CAUTION", "Once learned, a branch cannot be changed."),
+	("SKILL_BRANCH_TYPE", "Branch"),
 ]
 
 
