@@ -571,8 +571,9 @@ public class ItemTests
 		using (var session = new FieldSession())
 		{
 			var bag = new List<InventoryListResponsePacket.Bag> {
-				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1, upgrade_count = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1001, itemCount = 1, upgrade_count = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			AnswerItemDetails(session.Server, 103);
@@ -600,27 +601,33 @@ public class ItemTests
 			{
 				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
-				// The bars shown offer the sword alone.
+				// The bars shown offer the two upgraded swords alone.
 				EquipEvolutionEquipSelectWindow select = null;
 				BarBase[] offered = null;
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
 					&& (offered = Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData)).Length > 0, 2000, 5));
-				Assert.Equal(new[] { 103L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
+				Assert.Equal(new[] { 103L, 105L }, Array.ConvertAll(offered, bar => ((EquipEvolutionEquipSelectBar.BarMetaData)bar.MetaData).item_info.itemUniqueNo));
 				BarBase sword = offered[0];
 				EquipEvolutionMenuManager evolution = EquipEvolutionMenuManager.Inst;
-				// Its bag-or-garage button (its label "Bag") shows the garage's list, empty, and in turn
-				// the crystal case's, the element case's and the bag's again.
+				// Its bag-or-garage button (its label "Bag", its bars naming each sword) shows the garage's
+				// list, empty (its one bar saying so, whose tap opens no details), and in turn the crystal
+				// case's, the element case's and the bag's again.
 				Func<string> list = () => Array.Find(select.GetComponentsInChildren<UILabel>(), label => label.name == "m_buttonLabel_BagOrGrage").text;
 				Func<BarBase[]> items = () => Array.FindAll(select.GetComponentsInChildren<BarBase>(), bar => bar.MetaData is EquipEvolutionEquipSelectBar.BarMetaData data && data.item_info.itemUniqueNo != 0);
-				Assert.Equal("Bag", list());
+				Func<string> names = () => string.Join(", ", Array.ConvertAll(select.GetComponentsInChildren<EquipEvolutionEquipSelectBar>(),
+					bar => Array.Find(bar.GetComponentsInChildren<UILabel>(), label => label.name == "m_NameLabel")?.text));
+				Assert.Equal("Bag: Bronze Sword, Bronze Sword", list() + ": " + names());
 				var shown = new List<string>();
 				for (int i = 0; i < 4; i++)
 				{
 					FieldSession.Press("ButtonLabel");
 					EngineLoop.Step();
-					shown.Add(list() + " " + items().Length);
+					if (i == 0) Taps.Press(select.GetComponentsInChildren<EquipEvolutionEquipSelectBar>()[0].gameObject);
+					shown.Add(list() + " " + items().Length + ": " + names());
 				}
-				Assert.Equal(new[] { "Garage 0", "Crystal case 0", "Element case 0", "Bag 1" }, shown);
+				Assert.Equal(new[] { "Garage 0: No upgraded equipment", "Crystal case 0: No upgraded equipment", "Element case 0: No upgraded equipment",
+					"Bag 2: Bronze Sword, Bronze Sword" }, shown);
+				Assert.False(evolution.m_ItemDetail.gameObject.activeInHierarchy);
 				// (issue 99) The sword's menu's back key gives the choice back, which the same press doesn't
 				// close; no question to log out comes.
 				Taps.Press(items()[0].gameObject);
@@ -641,7 +648,7 @@ public class ItemTests
 				EngineLoop.Step();
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
-					&& select.gameObject.activeInHierarchy && items().Length == 1 && !ConnectingDialogBase.IsExist, 2000, 5));
+					&& select.gameObject.activeInHierarchy && items().Length == 2 && !ConnectingDialogBase.IsExist, 2000, 5));
 				evolution = EquipEvolutionMenuManager.Inst;
 				sword = items()[0];
 				Taps.Press(sword.gameObject);
@@ -670,7 +677,7 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => select.gameObject.activeInHierarchy && !evolution.m_FailMenu.gameObject.activeInHierarchy, 2000, 5));
 				// Evolved again, the server makes the iron sword: the success's close (its label "OK")
 				// ends the evolution.
-				Assert.True(EngineLoop.StepUntil(() => items().Length == 1, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => items().Length == 2, 2000, 5));
 				Taps.Press(items()[0].gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("DecideButton");

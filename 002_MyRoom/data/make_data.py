@@ -3273,6 +3273,9 @@ JOB_TEXTS = [
 	("EF_ITEM_16", "Materials"), ("FILTER_SORT_12", "Sort and filter"), ("FILTER_SORT_33", "Oldest first"),
 	("FILTER_SORT_34", "Name (A to Z)"), ("FILTER_SORT_35", "By category"),
 	("BACK_PlayerId", "ID: {0}"),
+	# the equipment evolution's equipment choice: the one bar of a list with no equipment to evolve (and
+	# the bar of equipment not upgraded)
+	("SetItem_NoUpgrade", "No upgraded equipment"),
 ]
 
 
