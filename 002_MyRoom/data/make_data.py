@@ -3277,6 +3277,9 @@ JOB_TEXTS = [
 	# type follows on the next line)
 	("SKILL_BRANCH_TITLE", "Choose a Branch"), ("SKILL_BRANCH_CAUTION", "Once learned, a branch cannot be changed."),
 	("SKILL_BRANCH_TYPE", "Branch"),
+	# the equipment evolution's equipment choice: the one bar of a list with no equipment to evolve (and
+	# the bar of equipment not upgraded)
+	("SetItem_NoUpgrade", "No upgraded equipment"),
 ]
 
 
