@@ -2278,6 +2278,27 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.SimpleCommandWindow>() != null && Shown<WvWMenu.OccupationWindow>() == null, 2000, 5));
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.SimpleCommandWindow>() == null && UIManager.MainUIVisible, 2000, 5));
+			// The status's Commands opens the commands, listing the map's phrases; its Range lists the world's,
+			// the second of which, picked and sent by Remark and its question's Send, is said on the world's
+			// WvW channel by its number; its Close ends the menu.
+			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
+			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_simple_command_button");
+			WvWMenu.SimpleCommandWindow commands = null;
+			Assert.True(EngineLoop.StepUntil(() => (commands = Shown<WvWMenu.SimpleCommandWindow>()) != null, 2000, 5));
+			BarListManager phrases = commands.GetComponentsInChildren<BarListManager>()[0];
+			Assert.Equal(new[] { "Commands", "Map", "Attack!" }, new[] { Label(commands, "m_title_label"), Label(CharacterTests.Part(commands, "m_range_button").transform, "m_label"), Label(phrases.bar_list[0], "m_name_label") });
+			CharacterTests.Tap<WvWMenu.SimpleCommandWindow>("m_range_button");
+			Assert.True(EngineLoop.StepUntil(() => phrases.bar_list.Count == 5 && Label(phrases.bar_list[1], "m_name_label") == "All forces, defend our forts!", 2000, 5));
+			Taps.Press(phrases.bar_list[1].gameObject);
+			CharacterTests.Tap<WvWMenu.SimpleCommandWindow>("m_remark_button");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
+			EngineLoop.Step(2);
+			Taps.Press(UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.chatDatas.allLogDatas.Length > 0, 2000, 5));
+			ChatElement said = Assert.Single(GameSystem.inst.chatDatas.allLogDatas);
+			Assert.Equal(new object[] { "2", ChatType.WVWFIXED }, new object[] { said.message, said.chat_type.type });
+			CharacterTests.Tap<WvWMenu.SimpleCommandWindow>("m_close_button");
+			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.SimpleCommandWindow>() == null && UIManager.MainUIVisible, 2000, 5));
 			// The WvW logout dialog's yes tells the server and returns to the title: the game closes.
 			bool loggedOut = false;
 			session.Server.Answer(PacketType.PACKET_TYPE_LOGOUT, (input) =>

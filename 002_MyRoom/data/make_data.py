@@ -3273,6 +3273,18 @@ JOB_TEXTS = [
 	("EF_ITEM_16", "Materials"), ("FILTER_SORT_12", "Sort and filter"), ("FILTER_SORT_33", "Oldest first"),
 	("FILTER_SORT_34", "Name (A to Z)"), ("FILTER_SORT_35", "By category"),
 	("BACK_PlayerId", "ID: {0}"),
+	# WvW commands window: its title and buttons, its two ranges (the map and the world) with the
+	# question each asks before a phrase is sent, that question's title, and the phrases of each range
+	("Simple_Command_Title", "Commands"), ("Button_Text_Force_Status", "Force Status"), ("Button_Text_Ocuupation", "Occupation"),
+	("Button_Text_Simple_Command", "Commands"), ("Simple_Command_Range", "Range"), ("Simple_Command_Remark", "Send"),
+	("Button_Text_Close", "Close"), ("Button_Text_Cancel", "Cancel"), ("Command_Remark", "Send Command"),
+	("WVW_IN_MAP", "Map"), ("WVW_IN_MAP_DIALOG", "Send this to the players on this map?"),
+	("WVW_IN_WORLD", "World"), ("WVW_IN_WORLD_DIALOG", "Send this to your whole force?"),
+	("WvW_Chat_Template_1", "Attack!"), ("WvW_Chat_Template_2", "Defend the fort!"), ("WvW_Chat_Template_3", "Need help!"),
+	("WvW_Chat_Template_4", "Retreat!"), ("WvW_Chat_Template_5", "Follow me!"),
+	("WvW_Chat_Template_Link_1", "All forces, attack!"), ("WvW_Chat_Template_Link_2", "All forces, defend our forts!"),
+	("WvW_Chat_Template_Link_3", "Reinforcements needed!"), ("WvW_Chat_Template_Link_4", "All forces, fall back!"),
+	("WvW_Chat_Template_Link_5", "Well fought, everyone!"),
 ]
 
 
