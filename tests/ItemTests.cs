@@ -1988,6 +1988,9 @@ public class ItemTests
 			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseConfirmWindow>("Button_Yes");
 			Assert.True(EngineLoop.StepUntil(() => withdrawn != 0, 2000, 5));
 			Assert.Equal(400, withdrawn);
+			// The result's OK closes it.
+			CharacterTests.Tap<GoldWarehouse.UI.GoldWarehouseResultWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GoldWarehouse.UI.GoldWarehouseResultWindow>() == null, 2000, 5));
 		}
 	}
 

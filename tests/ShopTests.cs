@@ -218,6 +218,8 @@ public class ShopTests
 			FieldSession.Press("CancelButton");
 			Assert.True(EngineLoop.StepUntil(() => !count.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
+			// The list then shows the herbs' bar alone, no blank bar after it.
+			Assert.Equal(new[] { 102L }, Array.ConvertAll(Array.FindAll(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.transform.parent == herbs.transform.parent), bar => bar.m_UniqueNo));
 			Taps.Press(herbs.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("Count", Label(count, "m_ItemCountNameLabel").text);

@@ -366,6 +366,12 @@ public class ShopSellSelectWindow : UiPanelControl
 							BagItemBar_Update();
 						}
 					}
+					else
+					{
+						// Left by Cancel or the back key, the page is rebuilt as after OK, so that the bars
+						// shown again above are only the items' bars.
+						BagItemBar_Update();
+					}
 
 					// 右バーの情報を更新
 					// Sell count window (issue 101): with nothing listed the right list holds only the
