@@ -295,6 +295,11 @@ public class OptionTests
 					{
 						first.GetComponents<UIInput>()[0].text = "See you at the gate!";
 						first.GetComponents<UIInput>()[0].Submit();
+						// a phrase longer than the bar's 30 letters is cut to them as it is typed, and kept
+						OptionChatSettingInputBar second = Array.Find(bars, bar => bar.CountLabel == "2");
+						second.GetComponents<UIInput>()[0].text = "Wait for me by the north gate, please.";
+						second.GetComponents<UIInput>()[0].Submit();
+						Assert.Equal("Wait for me by the north gate,", second.Label);
 						FieldSession.Press("Set 1");
 						Assert.True(sixth.gameObject.activeInHierarchy);
 						Assert.Equal("Set 2", Label(phrases, "m_KindButtonLabel"));

@@ -33,9 +33,9 @@ public class TitleTests
 			FieldSession.Press("ComfirmationButton");
 			YesNoCancelDialog choice = StartTests.Shown<YesNoCancelDialog>();
 			Assert.Equal(string.Empty, NetManager.inst.termAgreeTime);
-			// (issue 102) its three buttons read their words: read, the terms, do not agree
+			// its three buttons read their words: agree, the terms, do not agree
 			Text[] words = choice.GetComponentsInChildren<Text>(true);
-			Assert.Equal(new[] { "Read", "Terms of Service", "Do not agree" }, Array.ConvertAll(new[] { 0, 1, 2 }, i => Array.Find(words, text => text.name == "_buttonTexts" + i)?.text));
+			Assert.Equal(new[] { "Agree", "Terms of Service", "Do not agree" }, Array.ConvertAll(new[] { 0, 1, 2 }, i => Array.Find(words, text => text.name == "_buttonTexts" + i)?.text));
 			FieldSession.Press("_buttons1");
 
 			TermViewWindow view = Shown<TermViewWindow>();
@@ -50,13 +50,14 @@ public class TitleTests
 			// the second page's button closes the pages
 			FieldSession.Press("m_NoButton");
 
-			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>() != null, 100));
+			Assert.True(EngineLoop.StepUntil(() => (choice = UnityEngine.Object.FindObjectOfType<YesNoCancelDialog>()) != null, 100));
 			Assert.Equal(string.Empty, server.Account.TermsAgreedAt);
 			if (refused)
 			{
 				server.Answer(PacketType.PACKET_TYPE_TOS_AGREE, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_FAIL));
 			}
-			FieldSession.Press("_buttons0");
+			// the button that the word "Agree" stands on agrees
+			Taps.Press(Array.Find(choice.GetComponentsInChildren<Text>(true), text => text.text == "Agree").transform.parent.gameObject);
 			if (refused)
 			{
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<UILabel>(), label => label.text == "An error occurred. Please try again later."), 3000, 5));

@@ -1179,7 +1179,7 @@ JOB_TEXTS = [
 	("LoginUI15", "FAQ"), ("LoginUI16", "Call"), ("LoginUI17", "Register"),
 	# the terms of service
 	("TERM_ALART_TITLE", "Terms of Service"), ("TERM_ALART_TEXT", "Please read and agree to the terms of service."),
-	("TERM_READ", "Read"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Next Page"), ("TERM_AGREE2", "Previous Page"),
+	("TERM_READ", "Agree"), ("TERM_NOT_AGREE", "Do not agree"), ("TERM_UNDER", "Next Page"), ("TERM_AGREE2", "Previous Page"),
 	("TERM_NOT_AGREE_TEXT", "You cannot play without agreeing to the terms of service."),
 	("CM_BTN_DECISION", "Decide"), ("CM_BTN_OK", "OK"),
 	# the title

@@ -43,6 +43,8 @@ public class UIInput : MonoBehaviour
 		{
 			Init();
 			mText = value ?? string.Empty;
+			// typed text stops at maxChars, as the engine's text field takes no more letters
+			if (maxChars > 0 && mText.Length > maxChars) mText = mText.Substring(0, maxChars);
 			UpdateLabel();
 		}
 	}

@@ -157,7 +157,7 @@ namespace UnityEngine
 					&& ft != typeof(UIScrollBar) && !typeof(UIWidget).IsAssignableFrom(ft)) continue;
 				v = v ?? (ft == typeof(string) ? "" : ft.IsArray ? BlankArray(owner, t, f, ft.GetElementType(), depth)
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(ft)
-					: typeof(Object).IsAssignableFrom(ft) ? PlacedPart(owner, Views != null && s_ViewValues.ContainsKey(o.GetType().FullName + " " + f.Name) ? o.GetType() : t, f, ft)
+					: typeof(Object).IsAssignableFrom(ft) ? PlacedPart(owner, Views != null && s_ViewValues.ContainsKey(o.GetType().FullName + " " + f.Name) ? o.GetType() : t, f.Name, ft)
 					: nested ? Activator.CreateInstance(ft) : null);
 				if (v == null) continue;
 				if (nested)
@@ -172,23 +172,23 @@ namespace UnityEngine
 		// clicks name it, and a collider is on it), else as Assets.PlaceholderFor hangs it. A script's own
 		// line places a field of its base script where the base's line would not (a count input kind
 		// whose clicks name its arrows otherwise).
-		static Object PlacedPart(GameObject owner, Type t, FieldInfo f, Type ft)
+		static Object PlacedPart(GameObject owner, Type t, string name, Type ft)
 		{
 			string place = null;
-			bool placed = owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out place);
+			bool placed = owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + name, out place);
 			// "-": the prefab leaves the field empty (a window that the script's code never fills nor opens)
 			if (placed && place == "-") return null;
 			if (ft == typeof(GameObject) && placed && owner.m_Transform.Find(place)?.gameObject is GameObject part)
 				return part;
 			if (!placed || !typeof(Component).IsAssignableFrom(ft) || typeof(Transform).IsAssignableFrom(ft)
 				|| !(owner.m_Transform.Find(place)?.gameObject is GameObject holder))
-				return Assets.PlaceholderFor(owner, f.Name, ft);
+				return Assets.PlaceholderFor(owner, name, ft);
 			// a collider is the part's own, as a button's is: a touch meets the button through it (and so
 			// is an NGUI button, which switches that collider off)
 			if (typeof(Collider).IsAssignableFrom(ft) || typeof(UIButton).IsAssignableFrom(ft)) return holder.GetComponent(Assets.Concrete(ft));
 			// a path ending in "/" is the part itself, as a bar that its window's click names (a touch meets it)
 			if (place.Length > 1 && place.EndsWith("/")) return holder.GetComponent(Assets.Concrete(ft));
-			return holder.PlaceholderChild(f.Name).GetComponent(Assets.Concrete(ft));
+			return holder.PlaceholderChild(name).GetComponent(Assets.Concrete(ft));
 		}
 
 		// Whether the code of t (its methods, and the iterators and lambdas nested in it) makes a
@@ -293,7 +293,8 @@ namespace UnityEngine
 			{
 				if (!serializable)
 				{
-					a.SetValue(Assets.PlaceholderFor(owner, f.Name + i, element), i);
+					// an element is hung where the views file places it ("Script field0 path"), as its field would be
+					a.SetValue(PlacedPart(owner, script, f.Name + i, element), i);
 					continue;
 				}
 				object v = Activator.CreateInstance(element);
