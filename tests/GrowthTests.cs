@@ -837,11 +837,12 @@ public class GrowthTests
 	/// Job 25 (pet evolution): the pet counter NPC's evolution menu lists the puppy at its top
 	/// level, whose shipped next rank is the hound; with the two wolf fangs it takes in the bag its
 	/// evolution is sent, and with one the evolve button stays off and its tap sends nothing.
+	/// Short of fangs, one press of the back key (or with none, the Back button) gives the pet menu back.
 	/// </summary>
 	[Fact]
 	public void PetCounterEvolvesThePetAndRefusesShortOfItems()
 	{
-		foreach (int fangs in new[] { 2, 1 })
+		foreach (int fangs in new[] { 2, 1, 0 })
 		{
 			using (var session = new MenuSession())
 			{
@@ -894,6 +895,9 @@ public class GrowthTests
 				{
 					EngineLoop.Step(20);
 					Assert.Equal(0L, evolved);
+					if (fangs == 1) InputState.Down.Add(KeyCode.Escape);
+					else FieldSession.Press(Module.gxn<string>(2399364235u));
+					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetEvolutionWindow>() == null && pets.gameObject.activeInHierarchy, 2000, 5));
 					continue;
 				}
 				Assert.True(EngineLoop.StepUntil(() => evolved != 0L, 2000, 5));

@@ -21,9 +21,11 @@ public class UiPanelControl : MonoBehaviour
 
 	protected virtual void LateUpdate()
 	{
+		// 前面のフォーカスがこのウインドウの中のウインドウ (その一部) のものなら、その押下はこのウインドウも受ける.
+		UIFocusableComponent focus = UIFocusManager.NowFocusComponent;
 		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
 			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this)
-			&& UIFocusManager.TakeBackKey(gameObject))
+			&& UIFocusManager.TakeBackKey(focus != null && focus.transform.IsChildOf(transform) ? focus.transform.parent.gameObject : gameObject))
 		{
 			inputEvent();
 		}
