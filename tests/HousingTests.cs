@@ -1114,6 +1114,15 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => table == null && !PlayerController.inst.is_camera_man, 2000, 5));
 			Assert.Equal(placed, publish());
 			Assert.False(layout.ContainsKey(14L));
+			// The table placed left of the sofa: the sofa, placed before it, stands where it was placed.
+			Func<Vector3> sofa = () => Assert.Single(UnityEngine.Object.FindObjectsOfType<GuildRoomEdit.FurnitureObject>(), piece => piece.furniture != null && piece.furniture.uid == 13L).transform.position;
+			Vector3 stood = sofa();
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			Taps.Press(addBar());
+			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
+			MoveFloorPiece(Vector3.left);
+			Assert.Equal(stood, sofa());
+			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_close_button_label");
 
 			// The sofa's bar (picked on opening) and the move button; the stick held towards the
 			// room's +x moves it that way.
@@ -1868,6 +1877,10 @@ public class HousingTests
 			// (Once its connecting dialog is gone: the categories are in.) It shows the guild's points.
 			Loaded();
 			Assert.Equal("1000 GP", Shown(materials, "m_gp_value_label"));
+			// The category window's Cancel gives the material choice back.
+			TapLabel(materials, "m_category_button_label");
+			TapLabel(Opened<GuildRoom.CategorySelectWindow>(), "m_cancel_button_label");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CategorySelectWindow>() == null && materials.gameObject.activeSelf, 2000, 5), "the category window stays shown after its Cancel");
 			TapLabel(materials, "m_category_button_label");
 			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));

@@ -3273,6 +3273,12 @@ JOB_TEXTS = [
 	("EF_ITEM_16", "Materials"), ("FILTER_SORT_12", "Sort and filter"), ("FILTER_SORT_33", "Oldest first"),
 	("FILTER_SORT_34", "Name (A to Z)"), ("FILTER_SORT_35", "By category"),
 	("BACK_PlayerId", "ID: {0}"),
+	# Guild room craft: the category window's title and cancel; the craft start notice's title, its
+	# caption and the time until the piece is done (hours, minutes, seconds in {0}:{1}:{2})
+	("UI_COMMON_KAITEN_KIJYUA_TITLE", "Choose a Category"), ("UI_COMMON_IIE", "Cancel"),
+	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
+	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
+	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
 ]
 
 

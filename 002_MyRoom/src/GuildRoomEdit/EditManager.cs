@@ -563,6 +563,10 @@ namespace GuildRoomEdit
 				return;
 			}
 			m_floors.Add(info.furniture.uid, new FloorObject(){ place_info = info, game_object = furniture_object });
+			// A new piece also leaves the move controller for its place in the room.
+			furniture_object.transform.parent = transform;
+			furniture_object.transform.localPosition = info.GetPosition(m_converter);
+			furniture_object.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
 			SceneManager.objectManager.AddObject(furniture_object);
 		}
 
