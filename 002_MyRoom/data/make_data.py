@@ -3292,6 +3292,12 @@ JOB_TEXTS = [
 	("WvW_Chat_Template_Link_1", "All forces, attack!"), ("WvW_Chat_Template_Link_2", "All forces, defend our forts!"),
 	("WvW_Chat_Template_Link_3", "Reinforcements needed!"), ("WvW_Chat_Template_Link_4", "All forces, fall back!"),
 	("WvW_Chat_Template_Link_5", "Well fought, everyone!"),
+	# Guild room craft: the category window's title and cancel; the craft start notice's title, its
+	# caption and the time until the piece is done (hours, minutes, seconds in {0}:{1}:{2})
+	("UI_COMMON_KAITEN_KIJYUA_TITLE", "Choose a Category"), ("UI_COMMON_IIE", "Cancel"),
+	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
+	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
+	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
 ]
 
 
