@@ -130,7 +130,7 @@ HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538
 	# The guild room's own time-shortening items, listed under the name its UIClient gives.
 	("Prefabs/UI/ShorteningItem", "6003")]
 
-# housing (issue 43): the room's default ceiling, wall and floor patterns (MyRoomEdit's
+# housing: the room's default ceiling, wall and floor patterns (MyRoomEdit's
 # DefaultPatternManager reads MYROOM_DEFAULT_*, GuildRoomEdit's the three hidden constants), the
 # shipped pattern furniture 100011, 200011 and 300011; and the large room's own room and edit fields.
 HOUSING_PATTERNS = ((100011, "Ceiling", 1), (200011, "Wall", 2), (300011, "Floor", 4))
@@ -139,11 +139,11 @@ HOUSING_PATTERN_CONSTANTS = [(key, str(no)) for key, (no, name, place) in zip(("
 	zip(("hidden2785769197", "hidden1099326339", "hidden2000685934"), HOUSING_PATTERNS)]
 LARGE_ROOM_FIELD, LARGE_ROOM_EDIT_FIELD = 9111, 9112
 LARGE_ROOM_FIELDS = ((LARGE_ROOM_FIELD, "Large Room", "Normal"), (LARGE_ROOM_EDIT_FIELD, "Large Room (edit)", "Normal"))
-# The floor pieces' grid texture (issue 101), under the web host's furniture folder.
+# The floor pieces' grid texture, under the web host's furniture folder.
 GRID_CELL = "Furniture/grid_cell.png"
 
-# battle fields (issue 44): the first field of the West Fort (fort 3, fields 41 to 45) and of the
-# East Fort (fort 2, fields 21 to 25, issue 53), which the siege reception sends the player into.
+# battle fields: the first field of the West Fort (fort 3, fields 41 to 45) and of the
+# East Fort (fort 2, fields 21 to 25), which the siege reception sends the player into.
 BATTLE_FIELDS = ((41, "West Fort Gate", "Normal"), (21, "East Fort Gate", "Normal"))
 
 # The paid boss field, whose entry reads the paid shop's gachas for the sale notice (NoticeSaleExec).
@@ -152,14 +152,14 @@ PAID_BOSS_FIELD = 40
 # (PickupEventListExec.IsCreateField): the layout editors'.
 PICKUP_CONSTANTS = [("hidden1582016217", "%d,%d" % (MY_ROOM_EDIT_FIELD, GUILD_ROOM_EDIT_FIELD))]
 
-# battle (issue 44): the WvW crystals (money a crystal costs, the bundles on sale, the most one buy
+# battle: the WvW crystals (money a crystal costs, the bundles on sale, the most one buy
 # may take), and the siege's hold day (1 is Sunday: Tuesday) and hours.
 BATTLE_CONSTANTS = [("exchange_crystal_rate", ("10", "", "")), ("CrystalChangeBuyWhitelist", ("5", "", "")),
 	("max_buy_crystal_once", ("20", "", "")), ("SiegeHoldWeekday", ("3", "", "")), ("SiegeHoldTime", ("20:00:00", "21:00:00", "")),
-	# (issue 62) the sport servers: the settings' group 140 (the international world)
+	# the sport servers: the settings' group 140 (the international world)
 	("SportServerNo", ("140", "", ""))]
 
-# WvW (issue 44): the WvW objects' NPCs, which the server's siege-object command places on their
+# WvW: the WvW objects' NPCs, which the server's siege-object command places on their
 # objects (no field of their own): the installation weapon's seat (object 900, field 1), the siege
 # object's build site (object 902, the fort's first field 41) and the console (object 901, field 1);
 # the objects' places (SiegeObjectData's reader: id, its key, name, field, position, direction,
@@ -173,10 +173,10 @@ WVW_MONSTERS = [{"monster_no": 900, "monster_jname": "Cannon", "msh_name": "m_ca
 # The recycle point NPC: the points a player may hold, and the items one conversion may take.
 RECYCLE_CONSTANTS = [("RecyclePointLimit", "1000"), ("RecyclePointConvertLimit", "20")]
 
-# Growth (issue 41): the status-up's cap on a stat for a player not yet reincarnated (the
+# Growth: the status-up's cap on a stat for a player not yet reincarnated (the
 # reincarnation bonus table's rows start at the first reincarnation).
 GROWTH_CONSTANTS = [("StatusParamCap", "120")]
-# The arousal's price factor (issue 61): an equipment's cost times 500 times this, a first arousal.
+# The arousal's price factor: an equipment's cost times 500 times this, a first arousal.
 AROUSAL_CONSTANTS = [("EQUIP_AROUSAL_COST_MULTI", "1")]
 
 
@@ -234,7 +234,7 @@ FIELD_ONE_SERVICES = [
 	("NPC_RAID_RANKING", "Raid Ranking Clerk", {}), ("NPC_QUEST_RANKING", "Quest Ranking Clerk", {}),
 	# the ticket exchanger (its item exchange shop 7) stands beside the guide
 	("NPC_COLLABO_TICKET_EXCHANGE", "Ticket Exchanger", {"value[0]": 7, "position.0": 5, "position.2": 5}),
-	# loaders (issue 41): the event guide, whose web page is the NPC URL table's shop 9
+	# loaders: the event guide, whose web page is the NPC URL table's shop 9
 	("NPC_HOMEPEGE_EVENT", "Event Guide", {"value[0]": 9}),
 	# crafting: the event crafter (shop 1, crafting event 1: the weapon-type change and
 	# the avatar recycle beside the recipes)
@@ -306,7 +306,7 @@ def system_dat():
 		[("readUtf8Len1", "QuestAcceptMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "DpMax"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "DpRepairTime"), ("readUtf8Len2", "30"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the dungeon point's recovery item (issue 58: the dungeons' recovery menus), the Potion
+		# the dungeon point's recovery item (the dungeons' recovery menus), the Potion
 		[("readUtf8Len1", "DungeonPointRepairItem"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the weapon types (WeaponTypeData: type, then the ATK and MATK range adjustments "min,max" in
 		# percent of the item's range): balanced, weak (the shop's WEAK_TYPE, 1), large and narrow
@@ -314,7 +314,7 @@ def system_dat():
 		[("readUtf8Len1", "WEP_TYPE_WEAK"), ("readUtf8Len2", "1"), ("readUtf8Len2", "-20,-20"), ("readUtf8Len2", "-20,-20")],
 		[("readUtf8Len1", "WEP_TYPE_LARGE"), ("readUtf8Len2", "2"), ("readUtf8Len2", "-10,10"), ("readUtf8Len2", "-10,10")],
 		[("readUtf8Len1", "WEP_TYPE_NARROW"), ("readUtf8Len2", "3"), ("readUtf8Len2", "10,-10"), ("readUtf8Len2", "10,-10")],
-		# the weapon-type change (issue 61): the item that it takes (the wolf fang) and how many
+		# the weapon-type change: the item that it takes (the wolf fang) and how many
 		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM_COST"), ("readUtf8Len2", "2"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
@@ -325,42 +325,42 @@ def system_dat():
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the field whose entry reads the character's home point from the server: the lobby, field 1
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the gold warehouse (issue 42): the most the bank holds
+		# the gold warehouse: the most the bank holds
 		[("readUtf8Len1", "BankStoredMax"), ("readUtf8Len2", "50000000000"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the street stall (issue 42): the level from which a character may list and buy (the session's, 1)
+		# the street stall: the level from which a character may list and buy (the session's, 1)
 		[("readUtf8Len1", "StallAbleLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the street stall (issue 42, h42): a listing's commission, one tier (-1: above every other
+		# the street stall: a listing's commission, one tier (-1: above every other
 		# price limit) of 5% at every price
 		[("readUtf8Len1", "AuctionCommission"), ("readUtf8Len2", "0"), ("readUtf8Len2", "-1"), ("readUtf8Len2", "5")],
-		# the trade (issue 73): a sum's commission, one tier (prices up to the most money held) of 5%
+		# the trade: a sum's commission, one tier (prices up to the most money held) of 5%
 		[("readUtf8Len1", "値段別手数料率"), ("readUtf8Len2", "0"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", "5")],
-		# the shop's bulk sale (issue 58): the most money that a character may hold after a sale
+		# the shop's bulk sale: the most money that a character may hold after a sale
 		[("readUtf8Len1", "CASH_SELBACK_POINT"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the avatar recycle: the item whose holding offers its coin exchange (the potion)
 		[("readUtf8Len1", "AvatarrecycleUseItemno"), ("readUtf8Len2", "6003"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the avatar recycle's coin exchange (issue 58): the item that the coins are exchanged for (the herb)
+		# the avatar recycle's coin exchange: the item that the coins are exchanged for (the herb)
 		[("readUtf8Len1", "RecycleGainItemNo"), ("readUtf8Len2", "6002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the guild points (issue 60): the most a guild holds, and the most one supply may bring
+		# the guild the most a guild holds, and the most one supply may bring
 		[("readUtf8Len1", "GuildPointMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "GuildPointSaleMax"), ("readUtf8Len2", "99999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the guild points' bulk supply (issue 67): the most points the guild may hold after it
+		# the guild points' bulk supply: the most points the guild may hold after it
 		[("readUtf8Len1", "GUILD_POINT_SELBACK_RATIO"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the guild guardians (issue 60): the cages a guild holds before its facilities add more
+		# the guild guardians: the cages a guild holds before its facilities add more
 		[("readUtf8Len1", "GuildGuardianCageCount"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the first pet's gift (issue 60): the pets offered, the puppy
+		# the first pet's gift: the pets offered, the puppy
 		[("readUtf8Len1", "FirstGiftPetNo"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# the hair salon's makeup stone (issue 78), which its stone button uses or buys from the shop
+		# the hair salon's makeup stone, which its stone button uses or buys from the shop
 		[("readUtf8Len1", "HairSalonMakeupStoneNo"), ("readUtf8Len2", "6601"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# (issue 78, p78c) the quests' opening item (the quest key; one row an item), and the element and
+		# the quests' opening item (the quest key; one row an item), and the element and
 		# crystal cases' extension items, which their openers use or buy from the shop
 		[("readUtf8Len1", "QuestOpenItem"), ("readUtf8Len2", "6701"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "ElementcaseLimitExtendItem"), ("readUtf8Len2", "6702"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "CrystalcaseLimitExtendItem"), ("readUtf8Len2", "6703"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# p78d: the league's stamina recovery item, and the total-point ranking event's (issue 78: their
+		# The league's stamina recovery item, and the total-point ranking event's (their
 		# stamina buttons use it or buy it from the shop)
 		[("readUtf8Len1", "LeagueStaminaRecoverItem"), ("readUtf8Len2", "6704"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "TotalPointRankingEventRecoverItemNo"), ("readUtf8Len2", "6706"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
-		# ptp (issue 89): the total-point ranking window's top ranking (the first 100) and the players shown
+		# The total-point ranking window's top ranking (the first 100) and the players shown
 		# before and after the player's own rank (5), which the window reads on opening
 		[("readUtf8Len1", "TotalPointRankingEventRankingTop"), ("readUtf8Len2", "100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "TotalPointRankingEventMyRankingRange"), ("readUtf8Len2", "5"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
@@ -373,22 +373,22 @@ def system_dat():
 	+ [[("readUtf8Len1", k), ("readUtf8Len2", v), ("readUtf8Len2", ""), ("readUtf8Len2", "")] for k, v in AROUSAL_CONSTANTS])
 	# Item numbers read as kinds (ItemDescription.SetDescription): below 5000 weapons, 5000 to 5999
 	# armour, from 6000 neither.
-	# (issue 95, pcase) the swords and the shirt are equipment (isEquipItem), which the crystal case takes
-	# (issue 42) each row's name with colour, what the bag's bars show for items other than weapons
+	# the swords and the shirt are equipment (isEquipItem), which the crystal case takes
+	# each row's name with colour, what the bag's bars show for items other than weapons
 	# and armour, is its name
 	files["IItemDatabin"] = rows_of("ItemData.cs", [dict(row, JpNameWithColor=row["jpName"]) for row in [
 		{"itemNo": 1001, "jpName": "Bronze Sword", "hurigana": "bronzesword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword01", "maxStack": 1, "slot_cap": 2, "recyclePoint": 5, "generalValue1": 0,
 			"minATK": 10, "maxATK": 20, "buyPrice": 600, "sellPrice": 150, "isEquipItem": 1},
-		# what the bronze sword evolves into, of rarity 3 (valuable, issue 42); of item level 6 and cost 1,
-		# which its arousal asks and prices (issue 61)
+		# what the bronze sword evolves into, of rarity 3 (valuable); of item level 6 and cost 1,
+		# which its arousal asks and prices
 		{"itemNo": 1002, "jpName": "Iron Sword", "hurigana": "ironsword", "itemKind": 2, "itemsubKind": 1,
 			"iconPath": "icon_sword02", "maxStack": 1, "slot_cap": 2, "recyclePoint": 8, "generalValue1": 0,
 			"minATK": 20, "maxATK": 30, "buyPrice": 1200, "sellPrice": 300, "rare": 3, "itemLv": 6, "cost": 1, "isEquipItem": 1},
 		{"itemNo": 5001, "jpName": "Cloth Shirt", "hurigana": "clothshirt", "itemKind": 3, "itemsubKind": 2,
 			"iconPath": "icon_shirt01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 3, "generalValue1": 0, "upgMaxLv": 5,
 			"DEF": 5, "buyPrice": 400, "sellPrice": 100, "isEquipItem": 1},
-		# (issue 67) the guild takes it for 30 guild points a piece, in bulk too
+		# the guild takes it for 30 guild points a piece, in bulk too
 		{"itemNo": 6001, "jpName": "Wolf Fang", "hurigana": "wolffang", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_fang01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 1, "generalValue1": 0, "upgExp": 10,
 			"isGpExcahngeItem": 1, "paymentValue": 30, "isSale": 1},
@@ -409,7 +409,7 @@ def system_dat():
 		# LVUP_RESTRICTION_OFF, 37), for the equipment whose equipLv is its generalValue1 (the sword's, 0)
 		{"itemNo": 6007, "jpName": "Unlimit Stone", "hurigana": "unlimitstone", "itemKind": 4, "itemsubKind": 37,
 			"iconPath": "icon_stone01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
-		# growth (issue 41): the reincarnation bonus skill change ticket (ItemDetailWindow's use button)
+		# growth: the reincarnation bonus skill change ticket (ItemDetailWindow's use button)
 		{"itemNo": 6008, "jpName": "Bonus Skill Ticket", "hurigana": "bonusskillticket", "itemKind": 1, "itemsubKind": 0,
 			"iconPath": "icon_ticket02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isChangeReincarnationBonusSkill": 1},
 		# the sofa and the table of the furniture table as items (generalValue1: the furniture), which
@@ -418,21 +418,21 @@ def system_dat():
 			"iconPath": "icon_sofa01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7003, "sellPrice": 200},
 		{"itemNo": 7004, "jpName": "Table", "hurigana": "table", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_table01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 7004, "sellPrice": 150},
-		# equipment (issue 42): the element grant's ore (a collect item of sub-kind Ore, 19, of fire, 1) and an item
+		# equipment: the element grant's ore (a collect item of sub-kind Ore, 19, of fire, 1) and an item
 		# that attaches to a slot (isSlotAttachItem)
 		{"itemNo": 6010, "jpName": "Fire Ore", "hurigana": "fireore", "itemKind": 4, "itemsubKind": 19,
 			"iconPath": "icon_ore01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 1, "itemElement": 1},
 		{"itemNo": 6011, "jpName": "Power Gem", "hurigana": "powergem", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_gem01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isSlotAttachItem": 1},
-		# storage (issue 42): an avatar (a one-handed sword avatar, itemKind AVA_WEAPON 6, sub-kind 2), which
+		# storage: an avatar (a one-handed sword avatar, itemKind AVA_WEAPON 6, sub-kind 2), which
 		# the avatar warehouse keeps
 		{"itemNo": 7101, "jpName": "Festival Sword", "hurigana": "festivalsword", "itemKind": 6, "itemsubKind": 2,
 			"iconPath": "icon_avatar01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isAvatar": 1},
-		# street stall (issue 42, h42): an item that may be traded (isTradeMaster), which the stall's
+		# street stall: an item that may be traded (isTradeMaster), which the stall's
 		# sell window offers for a listing
 		{"itemNo": 6012, "jpName": "Silk Cloth", "hurigana": "silkcloth", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_cloth01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "isTradeMaster": 1},
-		# the guild garage (issue 40): equipment worn in the slots the sword and the shirt leave, one
+		# the guild garage: equipment worn in the slots the sword and the shirt leave, one
 		# kind a slot (armour of sub-kind head 1, leg 3, accessory 4, shield 52; a jewel)
 		{"itemNo": 5201, "jpName": "Leather Cap", "hurigana": "leathercap", "itemKind": 3, "itemsubKind": 1,
 			"iconPath": "icon_cap01", "maxStack": 1, "slot_cap": 1, "recyclePoint": 2, "generalValue1": 0, "DEF": 2},
@@ -448,7 +448,7 @@ def system_dat():
 		# offers the event crafter's weapon-type change
 		{"itemNo": 6402, "jpName": "Blade Part", "hurigana": "bladepart", "itemKind": 16, "itemsubKind": 0,
 			"iconPath": "icon_part01", "maxStack": 1, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
-		# the arousal (issue 61): a stone (sub-kind AROUSAL 38) for equipment of level 0 up, an orb (its
+		# the arousal: a stone (sub-kind AROUSAL 38) for equipment of level 0 up, an orb (its
 		# arousal row below) and a special part (sub-kind SPECIAL 39) for equipment of item level 6 down
 		{"itemNo": 6013, "jpName": "Arousal Stone", "hurigana": "arousalstone", "itemKind": 4, "itemsubKind": 38,
 			"iconPath": "icon_stone02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
@@ -456,16 +456,16 @@ def system_dat():
 			"iconPath": "icon_orb01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0},
 		{"itemNo": 6015, "jpName": "Arousal Core", "hurigana": "arousalcore", "itemKind": 4, "itemsubKind": 39,
 			"iconPath": "icon_core01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 6},
-		# issue 58: two revival items (sub-kind 24), the feather of item level 1 offered first on death
+		# Two revival items (sub-kind 24), the feather of item level 1 offered first on death
 		{"itemNo": 6501, "jpName": "Revival Feather", "hurigana": "revivalfeather", "itemKind": 1, "itemsubKind": 24,
 			"iconPath": "icon_feather01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 1},
 		{"itemNo": 6502, "jpName": "Phoenix Feather", "hurigana": "phoenixfeather", "itemKind": 1, "itemsubKind": 24,
 			"iconPath": "icon_feather02", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0, "itemLv": 2},
-		# the hair salon's makeup stone (issue 78, HairSalonMakeupStoneNo), which pays a change instead of money
+		# the hair salon's makeup stone (HairSalonMakeupStoneNo), which pays a change instead of money
 		{"itemNo": 6601, "jpName": "Makeup Stone", "hurigana": "makeupstone", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_stone03", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Pays for a change at the hair salon instead of money."},
-		# (issue 78, p78c) the quest key (QuestOpenItem), which opens a quest that allows it (the slime
+		# the quest key (QuestOpenItem), which opens a quest that allows it (the slime
 		# hunt), and the cases' extenders (ElementcaseLimitExtendItem, CrystalcaseLimitExtendItem)
 		{"itemNo": 6701, "jpName": "Quest Key", "hurigana": "questkey", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_key01", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
@@ -476,7 +476,7 @@ def system_dat():
 		{"itemNo": 6703, "jpName": "Crystal Case Extender", "hurigana": "crystalcaseextender", "itemKind": 4, "itemsubKind": 0,
 			"iconPath": "icon_ticket04", "maxStack": 99, "slot_cap": 0, "recyclePoint": 0, "generalValue1": 0,
 			"jpDescription": "Adds places to the crystal case."},
-		# p78d (issue 78): the stamina recovery items that the shop sells: the league's
+		# The stamina recovery items that the shop sells: the league's
 		# (LeagueStaminaRecoverItem), the defense mode's (a use item of sub-kind 89, the settings'
 		# ACShopItemIdDefenseStamina) and the total-point ranking event's (sub-kind 90,
 		# TotalPointRankingEventRecoverItemNo)
@@ -493,7 +493,7 @@ def system_dat():
 	# The arousal's orbs (ItemArousalsData: id, item, rank, status raised): the life orb, of rank 6
 	# (the least a first arousal takes), raising status-up 1 (HP, the orb choice's first status).
 	files["IItemArousalsDatabin"] = table([[("readInt", 1), ("readInt", 6014), ("readInt", 6), ("readInt", 1)]])
-	# The status-ups (issue 61): 1, HP, which the arousal's orb raises.
+	# The status-ups: 1, HP, which the arousal's orb raises.
 	files["SStatusUpDefsDatabin"] = rows_of("StatusUpDefsData.cs", [{"id": 1, "shortname": "HP", "Hp": 50}])
 	# The web view's pages (WebViewShopWindow): the web API host's folders, each with or without the back
 	# button; the title's pages and information are under web/, the boss information under gameapi/.
@@ -512,14 +512,14 @@ def system_dat():
 		# prerequisite), which costs 50 job exp
 		{"skill_item_no": 111, "japanese_name": "Guard", "skill_level": 1, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [0]},
 		{"skill_item_no": 112, "japanese_name": "Guard", "skill_level": 2, "icon_texture_name": "skill_guard", "precondition_skill_item_no": [111], "costPoint": 50},
-		# growth (issue 41): Heal's level 2 branches in two (both after Heal, the level-1 skill
+		# growth: Heal's level 2 branches in two (both after Heal, the level-1 skill
 		# before them), Great Heal for 30 job exp and Quick Heal for 40; and the reincarnation bonus
 		# skills of Slash and Heal
 		{"skill_item_no": 103, "japanese_name": "Great Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 30},
 		{"skill_item_no": 104, "japanese_name": "Quick Heal", "skill_level": 2, "icon_texture_name": "skill_heal", "precondition_skill_item_no": [102], "costPoint": 40},
 		{"skill_item_no": 121, "japanese_name": "Keen Slash", "skill_level": 1, "icon_texture_name": "skill_slash", "charge0_normal_skill_id": 101, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 122, "japanese_name": "Keen Heal", "skill_level": 1, "icon_texture_name": "skill_heal", "charge0_normal_skill_id": 102, "precondition_skill_item_no": [0]},
-		# WvW (issue 69): the cannon's fire (its skill 91, any weapon) and its leave (94, a number that ends the boarding)
+		# WvW: the cannon's fire (its skill 91, any weapon) and its leave (94, a number that ends the boarding)
 		{"skill_item_no": 91, "japanese_name": "Fire", "skill_level": 1, "icon_texture_name": "skill_attack", "charge0_normal_skill_id": 91, "precondition_skill_item_no": [0]},
 		{"skill_item_no": 94, "japanese_name": "Get Off", "skill_level": 1, "icon_texture_name": "skill_step", "charge0_normal_skill_id": 94, "precondition_skill_item_no": [0]},
 	])
@@ -533,7 +533,7 @@ def system_dat():
 	# description, base pet, rarity, rank, top level, exp table, exp as material, price, script,
 	# model (its folder and name under Pet/), five evolution items (item, count), icon, evolution
 	# cost, preview setting.
-	# Growth (issue 41): the puppy evolves into pet 2, the hound (its line's next rank), for two
+	# Growth: the puppy evolves into pet 2, the hound (its line's next rank), for two
 	# wolf fangs and 500 money.
 	files["PPetsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", text),
 		("readInt", 1), ("readByte", 1), ("readByte", rank), ("readShort", 10), ("readInt", 1), ("readInt", 10), ("readInt", 100),
@@ -568,17 +568,17 @@ def system_dat():
 		{"quest_id": 1, "quest_name": "First Steps", "genre": "Main", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 10},
 		{"quest_id": 2, "quest_name": "Herb Gathering", "genre": "Sub", "quest_kind": 2, "targetItem1.id": 6003, "targetItem1.num": 5, "accept_npc": 11, "shop_no": 5, "recommend_Level": "3",
 			"disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1},
-		# quests (issue 40): the quest board's (shop 5), shown and open for taking: the herbs above, the
+		# quests: the quest board's (shop 5), shown and open for taking: the herbs above, the
 		# slime hunt, and the mine's, which opens once the slime hunt is cleared
 		{"quest_id": 3, "quest_name": "Slime Hunt", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 3, "accept_npc": 11, "shop_no": 5,
 			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1,
-			# a side quest, which the auto-guide takes to its monsters (issue 40)
+			# a side quest, which the auto-guide takes to its monsters
 			"category": 2,
-			# (issue 78) which the quest key opens (QuestOpenItem)
+			# which the quest key opens (QuestOpenItem)
 			"isEnableOpenQuest": 1, "open_item_id": 6701},
 		{"quest_id": 4, "quest_name": "Into the Mine", "genre": "Sub", "quest_kind": 1, "targetMob1.id": 500, "targetMob1.num": 5, "accept_npc": 11, "shop_no": 5,
 			"recommend_Level": "1", "disp_flg": 1, "isTimeLimitSet": 1, "level_upper_limit": 99, "isPermitLocale": 1, "trig_quest_id1": 3,
-			# (issue 81, p81q) which the quest key opens too (QuestOpenItem)
+			# which the quest key opens too (QuestOpenItem)
 			"isEnableOpenQuest": 1, "open_item_id": 6701},
 	])
 	# Field 1's NPCs, shown in this locale, near where the field entry puts the player: the guide,
@@ -605,7 +605,7 @@ def system_dat():
 		+ [{"npcNo": no, "name": name, "npcType": npc_types[kind], "isPermitLocale": 1, "resident_effect_id": ""} for kind, no, name in WVW_NPCS])
 	# The merchant is shown from level 1 (npc, world rank, reincarnation and level ranges).
 	files["NNPCFilterDatabin"] = table([[("readInt", 11), ("readInt", 0), ("readInt", 99), ("readInt", 0), ("readInt", 99), ("readInt", 1), ("readInt", 99)]])
-	# The slime's damage area (issue 40): one, of half a metre, at its root (no bone named), at which
+	# The slime's damage area: one, of half a metre, at its root (no bone named), at which
 	# a player's attack aims (the columns as rows_of gives them, the area's after its count).
 	slime = {"monster_no": 500, "monster_jname": "Slime", "msh_name": "mob_slime", "scale": 1.0, "status_mhp": 30, "damage_area": 1}
 	files["MMonsterDatabin"] = table([[c for field, kind in columns("MonsterData.cs") for c in [(kind, mob.get(field, 0))]
@@ -618,7 +618,7 @@ def system_dat():
 	files["WWeaponCategoryDatabin"] = table([[("readByte", 1), ("readUtf8Len1", "Sword"), ("readInt", 7)], [("readByte", 2), ("readUtf8Len1", "Staff"), ("readInt", 7)]])
 	# The system motions (any weapon, 255) of both sexes: the motion types the players play; the
 	# motion name is the path's part after '@'. Version 2 (no voice): each but the second death is
-	# loaded by the first login's download (issue 39).
+	# loaded by the first login's download.
 	files["SSysmotionDatabin"] = table([[("readByte", sex), ("readByte", 255), ("readUtf8Len1", m), ("readUtf8Len1", "Motion/sys@" + m),
 		("readUtf8Len1", ""), ("readFloat", 0), ("readBool", int(m != "sys_dead_d"))]
 		for sex in (0, 1) for m in ("sys_idle", "sys_idle_sheathe", "sys_walk", "sys_walk_sheathe", "sys_run", "sys_run_sheathe",
@@ -640,10 +640,10 @@ def system_dat():
 	for name in GENERATED_TABLES:
 		files["%s%sbin" % (name[0], name)] = rows_of(name + ".cs", [{}])
 	# The furniture (placement 1 ceiling, 2 wall, 4 floor): a lamp, a picture, a sofa and a table,
-	# the last two a cell's collider and footprint (the grid texture of one cell, issue 101), each
+	# the last two a cell's collider and footprint (the grid texture of one cell), each
 	# with the guild points a sale gives (sale_gp) and grid category 1, so that pieces on one cell
 	# overlap. A piece is the item of its number (GuildRoom.Furniture reads both by one id). Then
-	# the default patterns (issue 43), sold for nothing.
+	# the default patterns, sold for nothing.
 	files["FFurnitureDatabin"] = rows_of("FurnitureData.cs", [dict({"id": no, "name": name, "placement_category": place,
 		"resource_path": "Furniture/" + name.lower(), "grid_path": "", "grid_category": 1, "description": "", "icon_name": ""}, **extra)
 		for no, name, place, extra in ((7001, "Lamp", 1, {"sale_gp": 40}), (7002, "Picture", 2, {"sale_gp": 60}),
@@ -655,7 +655,7 @@ def system_dat():
 	# recipe 50, a sofa for 300 guild points from level 0.
 	files["GGuildRoomHouseCategoryDatabin"] = rows_of("GuildRoomHouseCategoryData.cs", [{"key_item_id": 6003, "category": 3, "name": "Chairs", "material_stone": 0, "material_wood": 0, "start_date": "", "end_date": ""}])
 	files["GGuildRoomHouseRecipeDatabin"] = rows_of("GuildRoomHouseRecipeData.cs", [{"id": 50, "create_item": 7003, "jpName": "Sofa", "category": 3, "create_time": 3600, "level": 0, "guild_point": 300}])
-	# The guild room's facility sections (issue 61): the first two open from the start, the later
+	# The guild room's facility sections: the first two open from the start, the later
 	# ones opened for the guild points given.
 	files["GGuildRoomRentalSectionDatabin"] = rows_of("GuildRoomRentalSectionData.cs", [{"id": no, "guild_point": gp}
 		for no, gp in ((1, 0), (2, 0), (3, 500), (4, 1000), (5, 2000), (6, 4000))])
@@ -665,10 +665,10 @@ def system_dat():
 	# description is the line of its question.
 	files["GGuildRoomFacilityDatabin"] = rows_of("GuildRoomFacilityData.cs", [{"id": 5, "name": "Farm", "description": "A plot where the guild grows crops.", "type": 1, "cost": 100, "min_rental_day": 1, "max_rental_day": 30}])
 	# The guild guardians (GuildGuardianData's reader: monster, the items it takes as their count and
-	# each item and amount, name, number): guardian 1, the slime, for two wolf fangs (issue 60).
+	# each item and amount, name, number): guardian 1, the slime, for two wolf fangs.
 	files["GGuildGuardianDatabin"] = table([[("readInt", 500), ("readByte", 1), ("readInt", 6001), ("readInt", 2),
 		("readUtf8Len1", "Slime Guardian"), ("readInt", 1)]])
-	# The guardians' facilities (issue 60): the cage annex (type 6, the type that adds cages), one cage
+	# The guardians' facilities: the cage annex (type 6, the type that adds cages), one cage
 	# more once built of 100 experience, from guild level 1, and the wolf fang giving it 10 a piece.
 	files["GGuildGuardianFacilityDatabin"] = rows_of("GuildGuardianFacilityData.cs", [{"no": 1, "type": 6, "exp_long": 100, "value": 1,
 		"name": "Cage Annex", "text": "Adds a cage for one more guardian.", "facility_no": 1, "rank": 1}])
@@ -684,7 +684,7 @@ def system_dat():
 	files["GGuildStyleDatabin"] = table([[("readInt", 1), ("readInt", 0), ("readUtf8Len1", "Hunters"), ("readInt", 0),
 		("readUtf8Len1", "Members gain more experience from hunting."), ("readInt", 0), ("readInt", 0), ("readInt", 100),
 		("readInt", 1), ("readInt", 7)]])
-	# The guild skills (issue 67): the active Rally Cry (a kind of the learned list, 12) and the passive
+	# The guild skills: the active Rally Cry (a kind of the learned list, 12) and the passive
 	# Might (the guild's power level, kind 3), two levels each, the second from guild level 3.
 	files["GGuildSkillDatabin"] = rows_of("GuildSkillData.cs", [{"skill_no": no, "skill_name": name, "effect_kind": kind,
 		"use_cost_point": use, "skill_type": kind == 12 and 1 or 0, "effect_value": 5 * lv, "icon_path": icon, "cost_point": 100 * lv,
@@ -692,32 +692,32 @@ def system_dat():
 		for no, name, kind, use, icon, text, lv in ((1201, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 5% more damage for an hour.", 1),
 			(1202, "Rally Cry", 12, 50, "icon_rally01", "Members online deal 10% more damage for an hour.", 2),
 			(301, "Might", 3, 0, "icon_might01", "Members' attack rises by 5.", 1), (302, "Might", 3, 0, "icon_might01", "Members' attack rises by 10.", 2))]
-		# (and the passive Guard, the guild's guard level, kind 4, from guild level 4: issue 77)
+		# (and the passive Guard, the guild's guard level, kind 4, from guild level 4)
 		+ [{"skill_no": 401, "skill_name": "Guard", "effect_kind": 4, "effect_value": 5, "icon_path": "icon_guard01", "cost_point": 100,
 			"available_loguin_num": 1, "skill_description": "Members' defence rises by 5.", "learn_guild_lv": 4, "effect_level": 1},
-		# (its level 2, also from guild level 4, which its detail's learn button looks for: issue 81)
+		# (its level 2, also from guild level 4, which its detail's learn button looks for)
 		{"skill_no": 402, "skill_name": "Guard", "effect_kind": 4, "effect_value": 10, "icon_path": "icon_guard01", "cost_point": 200,
 			"available_loguin_num": 1, "skill_description": "Members' defence rises by 10.", "learn_guild_lv": 4, "effect_level": 2}])
-	# The guild level-up's unlocked skills (issue 77), by the level raised from, as the level-up result
+	# The guild level-up's unlocked skills, by the level raised from, as the level-up result
 	# looks them up: raised to 3, Rally Cry and Might can be raised to level 2; raised to 4, Guard is new.
 	files["GGuildRankUpDatabin"] = rows_of("GuildRankUpData.cs", [{"id": 1, "guild_lv": 2, "wording": "UI_GUILD_LVUP_SKILL_DESC02", "skill_nos": [1202, 302]},
 		{"id": 2, "guild_lv": 3, "wording": "UI_GUILD_LVUP_SKILL_DESC01", "skill_nos": [401]}])
-	# The monster races: one, 0, named (issue 81: the monster book's race bars show it).
+	# The monster races: one, 0, named (the monster book's race bars show it).
 	files["MMonsterRaceDatabin"] = rows_of("MonsterRaceData.cs", [{"id": 0, "name": "Ooze"}])
 	# The monster book's entries: the slime (of the race table's one race, 0).
 	files["MMonsterCollectsDatabin"] = rows_of("MonsterCollectsData.cs", [{"id": 500, "mesh_name": "mob_slime"}])
 	# The first reincarnation: from level 1 once the herb quest (2) is cleared (count, level, quest);
 	# its cost by the level it is made at (level, money, items; version 1 reads the items): 45000
-	# money and no item at level 1 (issue 41: the money refusal's case), 1000 money a level and a
+	# money and no item at level 1 (the money refusal's case), 1000 money a level and a
 	# potion from level 2 up to the top level, 99.
 	files["RReincarnationTriggerDatabin"] = table([[("readInt", 0), ("readInt", 1), ("readInt", 2)]])
 	files["RReincarnationLevelCostDatabin"] = table([[("readInt", 1), ("readInt", 45000), ("readInt", 0)]]
 		+ [[("readInt", lv), ("readInt", lv * 1000), ("readInt", 1)] for lv in range(2, 100)], version=1)
 	# The third job's opening (job, level 1, then no items, skills, story or mastered jobs needed), and
-	# the knight's, the second job (issue 58: its bar on the second job change menu, locked).
+	# the knight's, the second job (its bar on the second job change menu, locked).
 	files["SSecondFeatureSettingDatabin"] = table([[("readByte", job), ("readInt", 1)] + [("readInt", 0)] * 22 + [("readByte", 0)] + [("readInt", 0)] * 20 for job in (21, 11)])
 	# The hair salon's choices: two of each (the look a new character has, 0, and one other), for no
-	# quest and no money, but the other hair type, which costs 1000 (issue 41: the salon's money
+	# quest and no money, but the other hair type, which costs 1000 (the salon's money
 	# refusal).
 	files["HHairSalonTypeDatabin"] = rows_of("HairSalonTypeListData.cs", [{"id": 1, "hair_type_id": 0}, {"id": 2, "hair_type_id": 1, "price": 1000}])
 	files["HHairSalonColorDatabin"] = rows_of("HairSalonColorListData.cs", [{"id": 0}, {"id": 1}])
@@ -733,7 +733,7 @@ def system_dat():
 	# upgrade level 0. Columns: number, materials (item, level, count), products (item, count,
 	# least, most, chance), cost, name, key material (item, level, count), failure effect, shop,
 	# success effect, permitted, hidden, type (2: evolve), levels, name, accessory, top level,
-	# category, skill, start and end, origin check (issue 61: the sword's evolution group, which the
+	# category, skill, start and end, origin check (the sword's evolution group, which the
 	# arousal reads).
 	files["CClientRecipesDatabin"] = table([[("readInt", 50), ("readByte", 1), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
 		("readByte", 1), ("readInt", 1002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
@@ -741,7 +741,7 @@ def system_dat():
 		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
 		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)],
-		# crafting (issue 42): the Crafter's (shop 1) recipe 40, a healing herb from two wolf fangs at no
+		# crafting: the Crafter's (shop 1) recipe 40, a healing herb from two wolf fangs at no
 		# cost, shown (hidden 2) in its category Brews from level 1 to 99
 		[("readInt", 40), ("readByte", 1), ("readInt", 6001), ("readInt", 0), ("readInt", 2),
 		("readByte", 1), ("readInt", 6002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
@@ -751,7 +751,7 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 0)]])
 	# The merchant's shop (NPC 11, shop 5) sells the sword and the healing herb: shop, item.
 	files["CShopItemDatabin"] = table([[("readInt", 5), ("readInt", 1001)], [("readInt", 5), ("readInt", 6002)]])
-	# shops, campaigns and gacha (issue 42): the gachas of shop 0, which the copper-coin gacha and the
+	# shops, campaigns and gacha: the gachas of shop 0, which the copper-coin gacha and the
 	# event gacha list, each drawn with wolf fangs: a silver gacha of five fangs a draw and a copper
 	# gacha of one (GameGachasData's reader: id, cost item, set count, title, cost, set cost, name,
 	# mail, weight, item, pet, bag or garage, shop, time-limited resource).
@@ -820,10 +820,10 @@ def system_dat():
 	# on: death penalty (0: on), revive, healing items, bars over the players, fixed shortcut, three
 	# skipped columns, the auto-hunt allowed.
 	field_types = enum_values(os.path.join(SRC, "FieldType.cs"))
-	# fields (issue 40, issue 44's dungeons): the tutorial's mine (20002), a VS field (5), the challenge
+	# fields (the dungeons): the tutorial's mine (20002), a VS field (5), the challenge
 	# dungeon's floor 1 and reward room (77, 78); field 1 allows the auto-hunt.
 	vs_rules = enum_values(os.path.join(SRC, "FieldVsRule.cs"))
-	# issue 58: a defense field (79), which allows revival (a death there offers the revival items).
+	# A defense field (79), which allows revival (a death there offers the revival items).
 	field_rules = {5: "VS", 79: "Defense"}
 	revive_fields = (79,)
 	hunt_fields = (1,)
@@ -846,7 +846,7 @@ def system_dat():
 		("readUtf8Len1", ""), ("readUtf8Len1", "2020/01/01 00:00:00"), ("readUtf8Len1", "2099/12/31 23:59:59"),
 		("readUtf8Len2", "New weapons in the equipment gacha."), ("readInt", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 0), ("readShort", 0), ("readInt", 32)]], version=3)
-	# guild housing (issue 43): the effect that the window telling of a piece taken plays (its id
+	# guild housing: the effect that the window telling of a piece taken plays (its id
 	# the hidden string that GuildRoom.CreateCompliteWindow names), loaded when asked for.
 	GUILD_PIECE_EFFECTS = [[("readUtf8Len1", "hidden3101985320"), ("readUtf8Len1", "Effect"), ("readUtf8Len1", "E_PIECE_TAKEN"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]]
@@ -868,7 +868,7 @@ def system_dat():
 		[("readUtf8Len1", "Prefab/ui/effect/ui_yatta_ne_coin"), ("readUtf8Len1", "ui/effect"), ("readUtf8Len1", "ui_yatta_ne_coin"),
 		("readByte", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 0), ("readByte", 0)]] + GUILD_PIECE_EFFECTS)
 	# The emotions (EmotionData's reader): emotion 1, a wave needing no item, which a character's
-	# first login puts on its shortcut bar, with its effect 1 (issue 41). Columns: a skipped byte, weapon category, name, three
+	# first login puts on its shortcut bar, with its effect 1. Columns: a skipped byte, weapon category, name, three
 	# motion kinds, play time, description, icon, weapon shown, loop, blend time, third play time,
 	# action tag, a skipped flag, quest, effect, item, number.
 	files["EEmotionDatabin"] = table([[("readByte", 0), ("readByte", 0), ("readUtf8Len1", "Wave"), ("readUtf8Len1", "EMO_WAVE"),
@@ -915,15 +915,15 @@ def system_dat():
 	# its reward room, floor 999 (field 78), where the cleared floors' reward boxes stand.
 	files["CChallengeDungeonDatabin"] = rows_of("ChallengeDungeonData.cs", [{"dungeon_id": 1, "start_floor_no": 1, "dungeon_name": "Trial Tower",
 		"isPermitLocale": 1, "show": 1, "portal_effect_release": "", "portal_effect_not_release": "",
-		# open all along, of the first category (issue 58: the challenge menu lists it)
+		# open all along, of the first category (the challenge menu lists it)
 		"start_time": "", "start_time_hm": "", "end_time": "", "end_time_hm": "", "category": 1}])
 	files["CChallengeDungeonFloorDatabin"] = rows_of("ChallengeDungeonFloorData.cs", [
 		{"dungeon_id": 1, "floor_id": 1, "level": 1, "field_no": 77, "limit_time": 300},
 		{"dungeon_id": 1, "floor_id": 999, "level": 0, "field_no": 78, "limit_time": 0}])
-	# books (issue 41): the achievements, in three categories: a craft one, two hunt ones (the second
+	# books: the achievements, in three categories: a craft one, two hunt ones (the second
 	# always hidden, hide 2) and an event one whose period has ended; the collection book's entries,
 	# the bronze sword (Weapons, Swords) and the shirt (Armor, Shirts), each its item's number. Each
-	# achievement's reward is a potion (issue 95: the reward's taking reads its first reward item).
+	# achievement's reward is a potion (the reward's taking reads its first reward item).
 	files["AAchievementDatabin"] = rows_of("AchievementData.cs", [dict({"google_achieve_id": "", "buff": "", "isPermitLocale": 1,
 		"startDate": "", "endDate": "", "rewardItems": [(6003, 1)]}, **row) for row in (
 		{"achive_no": 3, "categoryName": "Craft", "value": [1], "name": "First Craft", "description": "Craft an item."},
@@ -934,12 +934,12 @@ def system_dat():
 	files["CCollectBookItemDatabin"] = rows_of("CollectBookItemData.cs", [
 		{"itemUniqueNo": 1001, "cat1_name": "Weapons", "cat2_name": "Swords", "itemNo": 1001},
 		{"itemUniqueNo": 5001, "cat1_name": "Armor", "cat2_name": "Shirts", "itemNo": 5001}])
-	# battle (issue 44): the WvW ranks above the default (Recruit), each needing the one before.
+	# battle: the WvW ranks above the default (Recruit), each needing the one before.
 	files["WWvWRankDatabin"] = rows_of("WvWRankData.cs", [{"RankId": 1, "Name": "Recruit"},
 		{"RankId": 2, "Name": "Soldier", "RankCondition": 1}, {"RankId": 3, "Name": "Captain", "RankCondition": 2}])
 	# The WvW objects: 900, an installation weapon (mob 900) whose boarding sends attribute 5;
 	# 901, the console's object. The weapon 31, boarded with the wave (emotion 1) at camera distance 6,
-	# aimed (issue 69) 60 degrees either way and 30 up or 10 down, its boarding bar its skill table 1:
+	# aimed 60 degrees either way and 30 up or 10 down, its boarding bar its skill table 1:
 	# the fire (skill 91) and the leave (94), either team.
 	files["WWvWObjectDatabin"] = rows_of("WvWObjectData.cs", [{"id": 900, "addAttr": 5, "isInstallationWeapon": 1, "mobNos.0": 900},
 		{"id": 901}])
@@ -977,7 +977,7 @@ def system_dat():
 		("readByte", 1), ("readInt", 4), ("readInt", 600), ("readInt", 77), ("readInt", 8), ("readInt", 1), ("readInt", 99),
 		("readInt", 0), ("readInt", 0), ("readInt", 6003), ("readByte", 1), ("readUtf8Len1", ""), ("readUtf8Len1", ""),
 		("readUtf8Len1", ""), ("readInt", 0)] + [("readUtf8Len1", "")] * 4 + [("readInt", 0), ("readInt", 0)]], version=3)
-	# pbattle (issue 95): the defense mission 1's ranking rewards (DefenseRankingRewardData's reader:
+	# The defense mission 1's ranking rewards (DefenseRankingRewardData's reader:
 	# mission, lowest and highest rank, five item and count pairs), which its ranking detail's Rewards
 	# lists: 5 Potions (6003) for the first, 2 for the second to the tenth.
 	files["DDefenseRankingRewardDatabin"] = table([[("readInt", 1), ("readInt", low), ("readInt", high), ("readInt", 6003), ("readInt", count)]
@@ -988,7 +988,7 @@ def system_dat():
 	files["SSiegeFortsDatabin"] = table([[("readInt", no), ("readUtf8Len1", name)] + [("readInt", f) for f in fields]
 		for no, name, fields in ((2, "East Fort", (21, 22, 23, 24, 25)), (3, "West Fort", (41, 42, 43, 44, 45)))])
 	# The official tournament 5 of the tournament clerk's shop (3), held all along, its entry open
-	# until its qualifying (rule 1, teams of 4) and final selection far ahead; issue 58: and the
+	# until its qualifying (rule 1, teams of 4) and final selection far ahead; and the
 	# shop's guild tournament 6, held from the last month of tournament 5 on (the clerk then lists
 	# both).
 	files["OOfficialPvDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
@@ -1002,7 +1002,7 @@ def system_dat():
 			(6, "Winter Cup", "20991201", "21001231", "21000101", "21000102", "21000105", "21000106", 2))])
 	files["OOfficialPvRulesDatabin"] = table([[("readInt", 1), ("readInt", 77), ("readUtf8Len2", ""), ("readInt", 300), ("readByte", 4),
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
-	# battle fields (issue 44): the entrances (FieldEntranceData's reader: field, entrance, place,
+	# battle fields: the entrances (FieldEntranceData's reader: field, entrance, place,
 	# angle): the West Fort's and the East Fort's first fields' entrance 0, where the siege reception
 	# sends the player.
 	files["FFieldEntranceDatabin"] = table([[("readInt", 41), ("readByte", 0), ("readFloat", 12.0), ("readFloat", 0.0),
@@ -1025,7 +1025,7 @@ def system_dat():
 	files["TTotalPointRankingEventDatabin"] = table([[("readInt", no), ("readUtf8Len1", name), ("readUtf8Len1", start),
 		("readUtf8Len1", end), ("readUtf8Len1", "")] for no, name, start, end in ((3, "Spring", "2020/03/01 00:00:00", "2020/03/31 23:59:59"),
 			(4, "Harvest", "2020/01/01 00:00:00", "2099/12/31 23:59:59"))])
-	# p78d (issue 78): the evolution dungeon 1 (EvolutionDungeonData), the Crystal Cave: 30 minutes, up to 4,
+	# The evolution dungeon 1 (EvolutionDungeonData), the Crystal Cave: 30 minutes, up to 4,
 	# no key item, on no weekday and at no set time, taking 1 dungeon point, of no key dungeon, normal, for
 	# every language, made by its creator, of no shop; a recruiting room of it is joined from its recruit menu
 	files["EEvolutionDungeonDatabin"] = table([[("readInt", 1), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "Crystal Cave"),
@@ -1033,12 +1033,12 @@ def system_dat():
 		+ [("readFloat", 0)] * 7 + [("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readShort", 1)] + [("readInt", 0)] * 3
 		+ [("readByte", 0), ("readBool", 0), ("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readByte", 1), ("readInt", 0),
 		("readUtf8Len1", ""), ("readByte", 0), ("readInt", 0), ("readUtf8Len1", "")]])
-	# p78d (issue 78): the total-point ranking event 4's room 1 (TotalPointRankingEventRoomData: event, room,
+	# The total-point ranking event 4's room 1 (TotalPointRankingEventRoomData: event, room,
 	# name, time limit and wait in seconds, map, suggested power, rate and defeat points), which its room
 	# making makes
 	files["TTotalPointRankingEventRoomDatabin"] = table([[("readInt", 4), ("readInt", 1), ("readUtf8Len1", "Harvest Field"),
 		("readInt", 600), ("readInt", 60), ("readInt", 7), ("readInt", 0), ("readInt", 1), ("readInt", 1)]])
-	# pbattle (issue 95): the event 4's ranking rewards (TotalPointRankingEventRankingRewardData: event, lowest
+	# The event 4's ranking rewards (TotalPointRankingEventRankingRewardData: event, lowest
 	# and highest rank, shop coins, four item and count pairs) and point rewards (TotalPointRankingEventPointRewardData:
 	# event, reward, points, shop coins, four item and count pairs), which its reward windows list
 	files["TTotalPointRankingEventRankingRewardDatabin"] = table([[("readInt", 4), ("readInt", low), ("readInt", high), ("readInt", coins),
@@ -1050,12 +1050,12 @@ def system_dat():
 	return files
 
 
-# loaders (issue 41)
+# loaders
 def loader_tables(files):
-	"""Issue 41 (h41a): the tables of the first-commit loaders joined to the start, each in its
+	"""The tables of the first-commit loaders joined to the start, each in its
 	reader's layout."""
 	# The windows' help book buttons (ContentInviteData's reader: window number, help book): the
-	# profile's opens help book 1, the black list's help book 2; the skill window's (16) help book 1 (issue 58).
+	# profile's opens help book 1, the black list's help book 2; the skill window's (16) help book 1.
 	files["CContentInviteDatabin"] = table([[("readByte", 15), ("readByte", 1)], [("readByte", 25), ("readByte", 2)], [("readByte", 16), ("readByte", 1)]])
 	# The NPCs' web pages by their shop number (NPCUrlData's reader: shop number, page): the event
 	# guide's (shop 9), the page the web shop's login sends the player on to.
@@ -1090,7 +1090,7 @@ def loader_tables(files):
 
 
 def growth_tables(files):
-	"""Growth (issue 41): the tables that the status-up, the second job change and the bonus skill
+	"""Growth: the tables that the status-up, the second job change and the bonus skill
 	change read."""
 	# The reincarnation bonuses (ReincarnationBonusData's reader, version 3): from the first
 	# reincarnation a stat may be raised to 200. Columns: reincarnation count, a skipped int, the
@@ -1112,11 +1112,11 @@ def growth_tables(files):
 		(2, "The second jobs are still locked to you. Job experience unlocks them."),
 		(3, "You lack the job experience to unlock the second jobs."),
 		(4, "Choose the job you want to take."))], version=3)
-	# Issue 41, the first-commit loaders joined: the loading screen's tips (TipsData's reader,
+	# The first-commit loaders joined: the loading screen's tips (TipsData's reader,
 	# version 2: number, text, level range, image), one for every level and one from level 10.
 	files["TTipsDatabin"] = table([[("readShort", n), ("readUtf8Len2", text), ("readShort", low), ("readShort", high), ("readUtf8Len1", "")]
 		for n, text, low, high in ((1, "Talk to the NPCs in town to find work.", 0, 999), (2, "Raise your skills at the skill window.", 10, 999))], version=2)
-	# Issue 51, the voice loaders joined: one voice pack, VOICE_001 (its voices' files start with its
+	# The voice loaders joined: one voice pack, VOICE_001 (its voices' files start with its
 	# number), of one voice type: the voice (VoiceData's reader, version 2: number, file, item that
 	# releases it, random, resident, pack name) and its type (VoiceSettingsData's reader, version 1:
 	# pack, type, voice, probability, sex).
@@ -1142,7 +1142,7 @@ def growth_tables(files):
 	# control and play style): moving and fighting.
 	files["TTutorialMovieDatabin"] = table([[("readInt", n), ("readUtf8Len1", name), ("readUtf8Len1", path), ("readInt", 30), ("readInt", 0), ("readInt", 0)]
 		for n, name, path in ((1, "Moving", "movie/tutorial_move.mp4"), (2, "Fighting", "movie/tutorial_battle.mp4"))])
-	# guide lines (issue 40): the one guide line (GuideLineData's reader: id; target type, id, NPC type
+	# guide lines: the one guide line (GuideLineData's reader: id; target type, id, NPC type
 	# and place; its condition ids as lists; condition type; by transport; mission text; line colour;
 	# skip trigger; the fields it shows on; marker effect; quest kind; three monsters, three items):
 	# the slime hunt (quest 3) to be cleared, which the auto-guide follows to its monsters
@@ -1273,7 +1273,7 @@ JOB_TEXTS = [
 	# mail: an attached item received
 	("MAIL_WINDOW_REWARD_DONE_TITLE", "Received"), ("MAIL_ALL_RECEIPT_DONE", "The attached item was received."),
 	("MAIL_ALL_RECEIPT_BUTTON_WINDOW_MESSAGE_TOO_MANY", "Your bag is full."),
-	# the shop box (issue 61): its detail's captions, a mail's item received (its name and count, a
+	# the shop box: its detail's captions, a mail's item received (its name and count, a
 	# voice's, a pet's or a piece of furniture's name) and the refusals
 	("STRING_TABLE_STATUS_MES_4_398", "Receive"), ("STRING_TABLE_MESSAGE_MES_0_19", "Count"),
 	("STRING_TABLE_MESSAGE_MES_0_22", "Your purchase has arrived."), ("STRING_TABLE_MESSAGE_MES_0_34", "A pet has arrived."),
@@ -1283,7 +1283,7 @@ JOB_TEXTS = [
 	("STRING_TABLE_STATUS_MES_1678", "Could not receive"), ("STRING_TABLE_STATUS_MES_3685", "Your bag is full."),
 	("STRING_TABLE_STATUS_MES_1685", "You cannot hold any more of this item."), ("STRING_TABLE_STATUS_MES_3925", "You cannot hold any more."),
 	("STRING_TABLE_MESSAGE_MES_0_45", "Your furniture storage is full."), ("STRING_TABLE_MESSAGE_MES_0_24", "The item could not be received."),
-	# values shown (issue 61): the destroy's done notice (the name and count destroyed), the
+	# values shown: the destroy's done notice (the name and count destroyed), the
 	# model-room set's and the shortening's purchase (coins held, price, count), a room craft slot's
 	# time left and its end, a guild craft slot's time left, the guild housing's level, pieces and
 	# guild points, and the hub sale's total caption
@@ -1293,9 +1293,9 @@ JOB_TEXTS = [
 	("5116", "{0}h {1}m left"), ("5130", "Done"), ("GUILD_HOUSE_FURNITURE_CREATE_BAR_TIME", "{0}:{1:00}:{2:00} left"),
 	("FurnitureCreate_HoldingLevel", "Housing Lv {0}"), ("FurnitureCreate_HoldingFurnitureNumber", "Pieces {0}/{1}"),
 	("PlayerStatusInfo_My_GP", "{0} GP"), ("FURNITURE_SALE_TOTAL", "Sale total"),
-	# the trade preparation's refusal of a reply with neither items nor money (issue 61)
+	# the trade preparation's refusal of a reply with neither items nor money
 	("A26_TradePreparation_ErrorTitle", "Cannot reply"), ("A26_TradePreparation_CheckItemInputError", "Choose items or money to offer."),
-	# the trade (issue 68): the preparation of a reply (its captions, buttons, the offer's confirmation
+	# the trade: the preparation of a reply (its captions, buttons, the offer's confirmation
 	# and result, the commission and tickets with their values), the received trade's window and a new
 	# trade's window (its cancel's name, TABLE_INDEX_ADVTRIBUTE_MAT_SELECT_TITLE, one word as the views
 	# name the part), the trade bars' steps and the stall's refusal for too little money
@@ -1322,11 +1322,11 @@ JOB_TEXTS = [
 	("TABLE_INDEX_EVENT_1800", "Commission {0}G"),
 	("TRADE_PLAYER_NO", "Player ID"), ("TRADE_STATE_STEP", "Step {0}"), ("TRADE_STATE_COMPLETE", "Complete"), ("TRADE_STATE_INTERRUPTION", "Ended"),
 	("1916", "Not enough money"), ("1917", "You do not have enough money to buy this."),
-	# the shops (issue 68): the currency after a price, the item list's back, a purchase's result and
+	# the shops: the currency after a price, the item list's back, a purchase's result and
 	# its refusal for too little money, the shop box's title and close, and an empty box row's name
 	("SystemUI2", "G"), ("ST_1683", "Back"), ("ST_1715", "Purchase complete."), ("ST_1718", "Not enough money."),
 	("TABLE_77_9", "Item Box"), ("TABLE_77_0016", "Close"), ("eHYPHEN", "-"),
-	# the arousal's equipment choice (issue 61): its buttons, its places and the refusals of the
+	# the arousal's equipment choice: its buttons, its places and the refusals of the
 	# equipment chosen
 	("UI_EQUIP_EVO1", "Arousal"), ("UI_EQUIP_EVO4", "Materials"), ("UI_EQUIP_EVO5", "Arouse"), ("UI_ARENA_SHOP", "Shop"),
 	("CO_CLOSE", "Close"), ("UI_EQUIP_WEAPON", "Weapon"), ("UI_EQUIP_ACCOMEND", "Accessory"), ("UI_EQUIP_RING1", "Ring 1"),
@@ -1334,7 +1334,7 @@ JOB_TEXTS = [
 	("UI_EQUIP_EVO10", "Upgrade the equipment to its most first."), ("UI_EQUIP_EVO11", "This equipment cannot be aroused."),
 	("UI_EQUIP_EVO_MAX_COUNT", "This equipment is aroused to its most."), ("UI_EQUIP_EVO_ITEM_LV", "The equipment's item level must be {0} or higher."),
 	# the arousal's material, stone and orb choices, its special part's choice, its confirmations and
-	# its result (issue 61)
+	# its result
 	("PanelEquipArousalMaterialSelectInfo_OkButtonLabel", "Next"), ("PanelEquipArousalMaterialSelectInfo_OkButton100Label", "Next without a part"),
 	("PanelEquipArousalMaterialSelectInfo_CancelButtonLabel", "Back"), ("PanelEquipArousalMaterialSelectInfo_RightTitleLabel", "Equipment to arouse"),
 	("PanelEquipArousalMaterialSelectInfo_SelectWarning", "Choose the materials."), ("PanelEquipArousalMaterialSelectInfo_SelectWarning_Orb", "Choose the orbs."),
@@ -1355,7 +1355,7 @@ JOB_TEXTS = [
 	("AROUSAL_RESULT_TITLE", "Arousal complete"), ("AROUSAL_RESULT_MESSAGE", "The equipment was aroused."),
 	("AROUSAL_FAILED_TITLE", "Arousal failed"), ("AROUSAL_FAILED_MESSAGE", "The equipment could not be aroused."),
 	("AROUSAL_LIMIT_LEVEL_MESSAGE", "The arousal opens at level {0}."),
-	# issue 68 (jobs 27-29): the valuable-item confirmation (its header, title, messages and buttons)
+	# The valuable-item confirmation (its header, title, messages and buttons)
 	("TRANSMISSION_SKILL_LEARN_COMFIRM_TUTORIAL", "Confirm"), ("ST_4427", "Valuable item"),
 	("ST_4428", "A valuable item is among them."), ("ST_4429", "A destroyed item cannot be restored."),
 	("ST_337", "Destroy"), ("BACK_COMMON_CMD", "Back"),
@@ -1386,7 +1386,7 @@ JOB_TEXTS = [
 	("INSTANCE2306", "Crafting uses:{0}"), ("INSTANCE2307", "pcs"), ("INSTANCE2300", "Craft"), ("INSTANCE1", "Cancel"),
 	("INSTANCE2304", "Craft {0}?"), ("INSTANCE2301", "Craft {0} {1} times?"), ("INSTANCE2302", "The materials are used up."),
 	("INSTANCE2303", "{0} x{1} made."), ("INSTANCE2305", "What could not be held went to the garage."),
-	# field (issue 40): the quest detail's buttons; the tutorial flow's mine message (5058) and the
+	# field: the quest detail's buttons; the tutorial flow's mine message (5058) and the
 	# paged message window's skip button and speaker; the chat menu's fifteen fixed lines
 	("BtnCancel", "Cancel"), ("BtnOrder", "Accept"), ("CommonExec", "Complete"), ("BtnSuspend", "Later"),
 	("BtnEntrance", "Enter"), ("QuestStartDelivery", "Start delivery"), ("QuestStartOrder", "Take the quest"),
@@ -1402,7 +1402,7 @@ JOB_TEXTS = [
 	("CHAT_FIXEDLIST_DEFAULT_WORD_3_0", "Heal, please!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_3_1", "Attack!"),
 	("CHAT_FIXEDLIST_DEFAULT_WORD_3_2", "Retreat!"), ("CHAT_FIXEDLIST_DEFAULT_WORD_3_3", "Over here!"),
 	("CHAT_FIXEDLIST_DEFAULT_WORD_3_4", "Nice!"),
-	# housing (issue 43): those carrying a value first (the rest times of CommonApi's time text, the
+	# housing: those carrying a value first (the rest times of CommonApi's time text, the
 	# room's housing level, a recipe's material and count, the visitors let in, a cost in guild
 	# points), then the hub's menu buttons, the permission window, the furniture list and sale and
 	# a room refused for want of friends
@@ -1423,7 +1423,7 @@ JOB_TEXTS = [
 	("pb_settei", "Settings saved"), ("pb_setumeindo", "The room's settings were changed."),
 	("5100", "Furniture"), ("5107", "Money held"),
 	("DETAIL_ERROR_MESSAGE_20", "Only the owner's friends may enter this room."),
-	# the yes/no confirmations' lines (issue 58): the hub's furniture buy, the guild housing create
+	# the yes/no confirmations' lines: the hub's furniture buy, the guild housing create
 	# (the category, the guild points it costs, the stone, wood and key item it uses) and the guild
 	# room's facility frame extension (the guild points needed and held)
 	("my_room_buy", "Buy Furniture"), ("my_room_buy__1", "Buy this furniture?"), ("yes", "Yes"), ("no", "No"),
@@ -1434,7 +1434,7 @@ JOB_TEXTS = [
 	("WINDOW_FRAME_EXTENSION_TITLE", "Extend Frames"), ("WINDOW_FRAME_EXTENSION_MESSAGE_1", "Add a facility frame?"),
 	("NOUN_NEED_GP", "Guild points needed"), ("NOUN_HOLD_GP", "Guild points held"), ("COMMON_GP", "{0} GP"),
 	("WINDOW_FRAME_EXTENSION_MESSAGE_2", "The guild points are used."),
-	# issue 68: the furniture purchase (the hub's shop, its shortening menu and the shop's direct
+	# The furniture purchase (the hub's shop, its shortening menu and the shop's direct
 	# purchase of its items, the model-room set), the sale (guild and room), the room type change
 	("myroom_buy_ui_title", "Furniture Shop"), ("myroom_buy_warehouse", "Storage"),
 	("myroom_buy_warehouse_amount", "{0}/{1}"), ("myroom_buy_price", "Price"), ("my_room_buy_owned", "Money held"),
@@ -1468,7 +1468,7 @@ JOB_TEXTS = [
 	("STRING_TABLE_FILE_5197", "The furniture placed goes back to storage."), ("STRING_TABLE_FILE_10", "OK"),
 	("STRING_TABLE_FILE_11", "Yes"), ("STRING_TABLE_FILE_12", "No"),
 	("STRING_TABLE_FILE_5161", "The room was changed."), ("STRING_TABLE_FILE_5162", "The room could not be changed."),
-	# issue 68: the guild room's facilities, frames, furniture stock, making, shortening, sale and
+	# The guild room's facilities, frames, furniture stock, making, shortening, sale and
 	# layout map dialogs, its making window and slots
 	("WINDOW_FACILITY_GO_MESSAGE", "Go to {0}?"), ("COMMON_GO", "Go"),
 	("WINDOW_FACILITY_DETAIL_CONFIRMATION_TITLE", "Facility"),
@@ -1515,7 +1515,7 @@ JOB_TEXTS = [
 	("FurnitureCreate_Title", "Make Furniture"), ("FurnitureCreate_Craftable_Furniture_List", "Furniture you can make"),
 	("FurnitureCreate_GP", "Guild points"), ("Common_Close", "Close"),
 	("FurnitureCreate_MaterialStone", "Stone {0}/{1}"), ("FurnitureCreate_MaterialWood", "Wood {0}/{1}"),
-	# issue 68: the farm's harvests (the plot's bar, the harvest window and its result)
+	# The farm's harvests (the plot's bar, the harvest window and its result)
 	("4769", "Harvest"), ("4770", "The crop is ready to harvest."), ("4775", "Empty plot"),
 	("4838", "Harvest Result"), ("4777", "You harvested:"), ("4843", "Harvest"),
 	("4841", "Some items could not be received. Make room in your bag."),
@@ -1523,11 +1523,11 @@ JOB_TEXTS = [
 	("SYS_CAUTION_ITEM_SACK_FULL", "Your bag is full."), ("SYS_BUTTON_LITTLE_MORE_GET_REWARD", "Some items are still left to receive."),
 	("SYS_ASK_A_QUESTION_DONT_GET_REWARD", "Close without receiving the items left?"),
 	("DLG_BTN_YES", "Yes"), ("DLG_BTN_NO", "No"),
-	# issue 68: the room sale's preview buttons and the shortening items' direct purchase notices
+	# The room sale's preview buttons and the shortening items' direct purchase notices
 	("4805", "Choose"), ("4806", "Put back"),
 	("ST_MEIGOME_052", "Maintenance"), ("ST_MEIGOME_053", "The shop is under maintenance."),
 	("ST_MEIGOME_068", "Not enough coins"), ("ST_MEIGOME_069", "You do not hold enough coins."),
-	# guild, rescue and party dialogs (issue 41): the guild's menus, making, joining, info, skills,
+	# guild, rescue and party dialogs: the guild's menus, making, joining, info, skills,
 	# points, room and styles; the rescue board and request; the party's menus and dialogs
 	("GUILD_CLEAR_TITLE", "Guild"), ("GUILD_CLEAR_WARNING", "Leave the guild?"), ("GUILD_CLEAR_WARNING_2", "You cannot leave the guild now."),
 	("GUILD_CLOSE", "Close"), ("GUILD_CREATE", "Make a guild"), ("GUILD_CREATE_BUTTON", "Make"),
@@ -1543,11 +1543,11 @@ JOB_TEXTS = [
 	("GUILD_DETERMINE_STYLE", "Use this style"), ("GUILD_DISSOLUTION", "Dissolve the guild"),
 	("GUILD_GUARDIAN_FACILITY_DELIVER", "Deliver"), ("GUILD_GUARDIAN_FACILITY_DESC", "Facility"),
 	("GUILD_GUARDIAN_FACILITY_DETAIL", "Details"), ("GUILD_GUARDIAN_FACILITY_LIST", "Facilities"),
-	# the guardian's hire (issue 60): its title and button, the button while items are short, the
+	# the guardian's hire: its title and button, the button while items are short, the
 	# hire's message (the monster hired) and its note while no guardian is appointed
 	("GS_llc02_004", "Hire"), ("GS_llc02_014", "Deliver"), ("GS_llc02_015", "{0} was hired."),
 	("GS_llc02_016", "No guardian is appointed yet."), ("GS_llc02_017", "Appoint one from the cage."),
-	# a facility's delivery (issue 60): the experience still needed and the delivery's message (the facility)
+	# a facility's delivery: the experience still needed and the delivery's message (the facility)
 	("4320", "{0} exp to go"), ("4290", "Delivered to the {0}."),
 	# and the guardian window's title and buttons, and the hire window's list title and notes
 	("SubWindow_GuardianDamage_Hire", "Guild Guardian"), ("GuildGuardian_HireButton", "Hire"), ("GuildGuardian_CageButton", "Cage"),
@@ -1629,7 +1629,7 @@ JOB_TEXTS = [
 	("567", "Cannot join"), ("568", "Your level is outside the party's level range."),
 	("572", "Could not join"), ("573", "The party could not be joined."),
 	("613", "Party recruitment"), ("616", "The recruitment was posted."),
-	# issue 67: the party menu's titles, captions and buttons, its empty list and the comment a
+	# The party menu's titles, captions and buttons, its empty list and the comment a
 	# recruitment starts with; the join and recruitment checks' titles, captions and buttons, and the
 	# join's result and refusals (the strength, the password, a party already joined: its leader)
 	("481", "Close"), ("482", "Find a Party"), ("483", "Make a Party"), ("484", "Search"), ("485", "Recruit"),
@@ -1660,7 +1660,7 @@ JOB_TEXTS = [
 	("Tag_PartySecede", "Leave"), ("Tag_PartySecedeMes", "Leave the party?"), ("Tag_Password", "Password"), ("Tag_Recruit", "Recruit"),
 	("Tag_RecruitComment", "Comment"), ("Tag_RecruitMemberCount", "Members wanted"), ("Tag_Secede", "Leave"),
 	("channelChange_t_11", "Empty"), ("common_techLog_t_5", "offline"), ("partyPanel_t_11", "Online"), ("partyPanel_t_8", "Members {0}/{1}"),
-	# shops and money (issue 42): an amount of money (the callers add the currency's name), and the
+	# shops and money: an amount of money (the callers add the currency's name), and the
 	# item exchange's result
 	("MONEY_AMOUNT_VALUE", "{0}"), ("ItemExchange_ItemResult", "Received {0} x{1}."),
 	# a virtual currency campaign applied for: the campaign and the sets applied with
@@ -1671,7 +1671,7 @@ JOB_TEXTS = [
 	# and time (hours, minutes), the guild sale's totals and its confirmation's
 	("myroom_buy_price_amount", "{0} G"), ("NEED_COST_TITLE", "{0} G"), ("TIME", "{0}h {1}m"),
 	("COMMON_VALUE_FORMAT", "{0}"), ("FURNITURE_SALE_BASE_SALE_GP", "{0} GP"),
-	# battle (issue 44): the WvW console's crystal count, the rank window's captions, the forces, the
+	# battle: the WvW console's crystal count, the rank window's captions, the forces, the
 	# PvP rooms' wait, the match's points, the inspection ranking's level, the siege's refusal
 	("WVW_OBJECT_CONSOLE_WINDOW.COUNT", " C"), ("4202", "WvW Rank"), ("4203", "About ranks"), ("4204", "Rank details"),
 	("4205", "A rank is got with crystals once its conditions are met."), ("4206", "Rank bonus"),
@@ -1696,7 +1696,7 @@ JOB_TEXTS = [
 	("PVP_SCH_WAIT", "Waiting"), ("P2V_CountText_TEN", " pt"), ("DT0145_UI", "Lv.{0}"),
 	("CANT_OPENING_SIEGE_TITLE", "Siege"), ("CANT_OPENING_SIEGE_MSG", "The siege is not being held now."),
 	("SiegeMoveButton", "Move"), ("SiegeFortsAllianceMove", "The alliances that may move into {0}:"),
-	# battle (issue 62): the WvW return window (its title, messages, crystals held, buttons and count-down)
+	# battle: the WvW return window (its title, messages, crystals held, buttons and count-down)
 	("WvWReturnLobbyTitle", "Return to the Lobby"), ("WvWReturnLobbyMessage1", "Return to your force's lobby?"),
 	("WvWReturnLobbyMessage2", "Returning costs crystals."), ("HaveCristal", "Crystals held: "), ("Yes", "Yes"), ("No", "No"),
 	("Cancel", "Cancel"), ("WvWReturnLobbyCountDown", "Returning to the lobby in {0} seconds."),
@@ -1708,7 +1708,7 @@ JOB_TEXTS = [
 	# member and power ranges (DefenseJoinWindow)
 	("DefenseLobbyTimeLeft", "Entries left: {0}"), ("LANG_DEFENCE_DETAIL_RECRUIT_RANGE", "Recruiting {0}"),
 	("LANG_DEFENCE_DETAIL_RECOMMENDARION", "{0} min"), ("LANG_DEFENCE_DETAIL_MEMBER", "{0} to {1}"),
-	# issue 58: the dungeon guide's select menu (its title, evolution, challenge and back buttons), the
+	# The dungeon guide's select menu (its title, evolution, challenge and back buttons), the
 	# challenge dungeon's main menu (its titles, buttons and tickets held) and the evolution dungeon's
 	("ST_UI_EVODUNGEONMENU", "Adventure Spots"), ("ST_UI_EVODUNGEONBUTTON", "Evolution Spots"),
 	("STRING_COMMON", "Challenge Spots"), ("STRING_SYSTEM_MENU", "Back"),
@@ -1718,7 +1718,7 @@ JOB_TEXTS = [
 	("EVO_DUNGEON_MENU_TITLE", "Evolution Spots"), ("EVO_DUNGEON_MENU_RECRUIT", "Recruiting"), ("EVO_DUNGEON_MENU_TRY", "Try"),
 	("EVO_DUNGEON_MENU_TRY_TITLE", "Spots"), ("EVO_DUNGEON_MENU_CLOSE", "Back"), ("EVO_DUNGEON_MENU_DP_REPAIR", "Recover"),
 	("EvoDungeon_TryCnt", "Tickets: {0}"),
-	# issue 58: the technical battle result's kills
+	# The technical battle result's kills
 	("ENEMY_DEFEAT_KILL", "{0} defeated"),
 	# the WvW crystal exchange (its title, buy limit, bundle bars, captions and buttons) and the WvW
 	# logout dialog (its title, message and leave button, the notice its leave shows)
@@ -1728,7 +1728,7 @@ JOB_TEXTS = [
 	("_4088_CRYSTAL_CHANGE_BUTTON_NAME", "Exchange"), ("_1_BACK", "Back"),
 	("1088", "Log Out"), ("4115", "Log out, or leave the World Battle for your own server?"),
 	("TEXT_WvWEndServerChange", "Leave the World Battle"),
-	# issue 69: the crystal purchase's confirmation and its notices, and the plain logout dialog's message
+	# The crystal purchase's confirmation and its notices, and the plain logout dialog's message
 	("_4089_CRYSTAL_CHANGE_BUY_CONFIRMATION_TITLE", "Buy Crystals"),
 	("_4090_CRYSTAL_CHANGE_BUY_CONFIRMATION_MESSAGE", "Buy {0} crystals?"),
 	("_11_TITLE_YES", "Yes"), ("_12_TITLE_NO", "No"),
@@ -1736,7 +1736,7 @@ JOB_TEXTS = [
 	("_4092_CRYSTAL_CHANGE_SHORTAGE_OF_MONEY", "Not enough money."),
 	("_4093_CRYSTAL_CHANGE_BUY_SUCCESSED_TITLE", "Purchase Complete"),
 	("1089", "Log out?"), ("1090", "You will return to the title screen."),
-	# issue 39: the rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
+	# The rename (CharacterNameChange), the restore (RestorationDeletedCharacterController),
 	# the gender change (ChangeGenderController), the shared dialogs, the title's download question and
 	# its end (ResourceDownload) and the lost connection's dialog (NetManager)
 	("SERVERSEARCH_5555", "Change Name"), ("SERVERSEARCH_5556", "Enter the character's new name."),
@@ -1766,7 +1766,7 @@ JOB_TEXTS = [
 	("YESNO_ROOM_EDITOR", "Leave the Editor"),
 	("NeedAdditionalDL", "Additional Download"), ("AskYouReally", "Download the additional data now?"),
 	("DownloadCompleted", "Download Complete"), ("Completed", "The download is complete."),
-	# issue 58: the download window's close button, which cancels the download
+	# The download window's close button, which cancels the download
 	("BUTTON_CANCEL", "Cancel"),
 	("SystemUI8", "The connection was lost. Connect again?"),
 	# growth: the reincarnation bonus skill change's titles, button, question and replies,
@@ -1779,7 +1779,7 @@ JOB_TEXTS = [
 	("INFO_WINDOW_REINCARNATION_TRIGGERDESC_1", "Level {0} or higher"), ("INFO_WINDOW_REINCARNATION_TRIGGERDESC_2", "Clear the quest {0}"),
 	("INFO_WINDOW_REINCARNATION_PAY_MONEY_PER_REINCARNATE", "Pay {0}"), ("INFO_WINDOW_REINCARNATION_PAY_ITEM_PER_REINCARNATE", "Hand over {0} x{1}"),
 	("COMMON_MONEY_FORMAT", "{0} G"), ("INFO_WINDOW_REINCARNATION_NG", "Not met"),
-	# issue 58: the buttons of the growth and bag windows: the third job unlock's OK, the reincarnation
+	# The buttons of the growth and bag windows: the third job unlock's OK, the reincarnation
 	# confirmation's shop button (the cost item's name), the reincarnation count's title and OK, the pet
 	# window's box (the pets held), shop, preview, status and stroll buttons (a pet taken or none), the pet
 	# viewer's reset, the pet food choice's bag-or-garage and equipment effect buttons, the food
@@ -1798,13 +1798,13 @@ JOB_TEXTS = [
 	# options: the voice pack choice's title, buttons and its no-voice entry
 	("VOICE_SELECT_TITLE", "Voice Pack"), ("VOICE_SELECT_LEFT_BUTTON", "Decide"), ("VOICE_SELECT_SHOP_BUTTON", "Shop"),
 	("VOICE_SELECT_RIGHT_BUTTON", "Close"), ("VOICE_SELECT_NO_CHANGE", "No voice"),
-	# the element grant (issue 42): the window's titles and buttons and its refusals
+	# the element grant: the window's titles and buttons and its refusals
 	("ELEMENT_GRANR_LEFT_TITLE", "Element Grant"), ("ELEMENT_GRANR_BUTTON", "Grant"),
 	("ELEMENT_GRANR_SELECT_USED_ITEM", "Choose an ore"), ("ELEMENT_GRANR_ERROR_TITLE", "Cannot Grant"),
 	("ELEMENT_GRANR_NO_EQUIP_ITEM", "No equipment can take an element."),
 	("ELEMENT_GRANR_NOT_ENOUGH_MONEY", "Not enough money."),
 	("ELEMENT_GRANR_SAME_ELEMENT", "The equipment already has that element."),
-	# issue 58 (job 28): the upgrade menu's, the element grant's and its ore choice's close and shop buttons
+	# The upgrade menu's, the element grant's and its ore choice's close and shop buttons
 	("BTN_CLOSE", "Close"), ("COMMON_CLOSE", "Close"), ("INFORMATION_WINDOW_SHOP", "Shop"),
 	# the upgrade's confirmation's OK and cancel buttons
 	("CONF_UPGRADE", "Upgrade"), ("CONF_CANCEL", "Cancel"),
@@ -1849,7 +1849,7 @@ JOB_TEXTS = [
 	("kValuableItemConfirmationWindowItemOutputFormat", "{0} x{1}"),
 	# the event crafter's weapon-type change and avatar recycle bars
 	("MATERIAL_SELECT_SLOT", "Weapon Type Change"), ("MATERIAL_RECIPE_RECYCLE", "Avatar Recycle"),
-	# issue 59: the pushed notices: a drop's line ({0} the item's name, with its count), the bag-full
+	# The pushed notices: a drop's line ({0} the item's name, with its count), the bag-full
 	# notice (its two parts, the first also a craft's refusal), the daily login bonus's (the day of the
 	# week's COM_ITEM(day + 2), for the shipped days 1 and 2, then its two parts around the item) and a
 	# field entry's login bonus; the voice chat window's title, headers, volume, on/off and OK
@@ -1857,17 +1857,17 @@ JOB_TEXTS = [
 	("COM_ITEM3", "Day 1"), ("COM_ITEM4", "Day 2"),
 	("SYS_LOGIN_BONUS_TEXT_PART_1", " login bonus: "), ("SYS_LOGIN_BONUS_TEXT_PART_2", " received."),
 	("ExtraLoginBonusMessage", "You received a login bonus."),
-	# issue 58: the login bonus window's close, daily and total buttons, and its titles for the daily
+	# The login bonus window's close, daily and total buttons, and its titles for the daily
 	# and the total login days
 	("COM_BUTTON_CLOSE", "Close"), ("SYS_LOGIN_CONTINUE_BUTTON", "Daily"), ("SYS_LOGIN_TOTAL_BUTTON", "Total"),
 	("SYS_COMMON_WINDOW_TITLE", "Daily Login Bonus"), ("SYS_COMMON_WINDOW_LOGIN_TOTAL_LOGIN", "Total Login Bonus"),
-	# issue 58: the daily login bonus window's skip button
+	# The daily login bonus window's skip button
 	("TXT_SKIP", "Skip"),
 	("Voice_Chat_Title", "Voice Chat"), ("Voice_Chat_Receive_Header", "Listen"), ("Voice_Chat_Receive_Volume_Label", "Volume"),
 	("Voice_Chat_Send_Header", "Speak"), ("Voice_Chat_On", "On"), ("Voice_Chat_Off", "Off"), ("BT_Ok", "OK"),
-	# issue 66: the voice chat window's speak switched on asks first
+	# The voice chat window's speak switched on asks first
 	("VOICECHAT_MICAUTHORIZE_CONFIRM", "Others in the voice chat will hear your microphone. Speak?"),
-	# issue 60: the guild status panel's title, captions and buttons (its level after CA_923), and
+	# The guild status panel's title, captions and buttons (its level after CA_923), and
 	# the notice of a guild that was dissolved (the guild menu's entry with no guild)
 	("CA_919", "Guild Status"), ("CA_920", "Active Skills"), ("CA_921", "Close"), ("CA_922", "Level Up"),
 	("CA_923", "Guild Lv "), ("CA_924", "Guild Styles"), ("CA_925", "Details"),
@@ -1876,11 +1876,11 @@ JOB_TEXTS = [
 	# the first pet's gift: its window, its status and confirmation, and the pet received
 	("PET_GIFT_TITLE", "Pet Gift"), ("PET_GIFT_TEXT", "Choose your first pet."), ("PET_GIFT_STATUS_TEXT", "Take this pet?"),
 	("PET_GIFT_CONFIRM_TITLE", "Confirm"), ("PET_GIFT_RESULT_TITLE", "Pet Gift"), ("PET_GIFT_RECEIVED", "The pet was received."),
-	# issue 67: the first pet's notice, the gift's decline and its status's go-on buttons, and the refusal
+	# The first pet's notice, the gift's decline and its status's go-on buttons, and the refusal
 	# of a player with no nickname
 	("ID3916", "Your First Pet"), ("ID3917", "You have never had a pet. Choose one as a gift!"),
 	("NO", "No"), ("GO_ON", "Next"), ("NICK_NAME_IS_NOT_EXISTS", "Set your nickname first."),
-	# issue 67: the opened mail's title, captions and buttons, its attachment and date lines (the item's
+	# The opened mail's title, captions and buttons, its attachment and date lines (the item's
 	# name), the compose window it replies in (the recipients it chooses), its protection's and deletion's
 	# questions and results
 	("FRIEND_MAIL", "Friend Mail"), ("GUILD_MAIL", "Guild Mail"), ("SEND_MAIL", "Sent Mail"), ("SENT_MAIL", " (Sent)"),
@@ -1957,7 +1957,7 @@ JOB_TEXTS = [
 	("ST_STRING_ID_2188", "Skill list"), ("BACK_BUTTON", "Back"),
 	# the mail menu's attached mail button and its compose window's close
 	("Mail_AttachedMailComposition_Btn", "Mail with items"), ("MAIL_CLOSE", "Close"),
-	# issue 58: the buttons' labels of the friends, black list, mail, party, profile and collection book
+	# The buttons' labels of the friends, black list, mail, party, profile and collection book
 	# windows: the friend menu's close and notification buttons and the search's back; the friend
 	# profile's buttons and its removal's confirmation and notice; the black list's close and search
 	# buttons, its search's sort and back buttons (and its row when no one is found), its detail's
@@ -1990,12 +1990,12 @@ JOB_TEXTS = [
 	("INFO_TITLE_ACHIEVEMENT_CATEGORY_LOCK", "Reached"), ("INFO_TITLE_ACHIEVEMENT_BACK", "Back"),
 	# another player's achievements: its title and close button, and a category's list's resume button
 	("title_opsc_main", "Achievements"), ("achieve_detail_close", "Close"), ("DAILOG_RESUME", "Back"),
-	# issue 59: the graphics options' cache delete: its caption and button, its confirmation and the
+	# The graphics options' cache delete: its caption and button, its confirmation and the
 	# confirmation's buttons
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE", "Downloaded data"), ("OPTION_WINDOW_QUALITY_CACHE_DELETE_OK", "Delete"),
 	("OPTION_WINDOW_QUALITY_CACHE_DELETE_FINISH", "Delete the downloaded data? The game then closes."),
 	("GE_BUTTON_OK", "OK"), ("GE_BUTTON_CANCEL", "Cancel"),
-	# issue 58: the graphics options' quality button's qualities, its shadow button's numbers (small,
+	# The graphics options' quality button's qualities, its shadow button's numbers (small,
 	# middle, large), its name button and the name settings' shown or hidden; the mini-map options'
 	# shown or hidden, scale (normal, large) and alpha (high, low)
 	("OPTION_WINDOW_QUALITY_FIXED_HIGEST", "Highest"), ("OPTION_WINDOW_QUALITY_FIXED_HIGH", "High"),
@@ -2004,18 +2004,18 @@ JOB_TEXTS = [
 	("OPTION_WINDOW_LARGE", "Large"), ("TITLE_HP_IND_DISP_BUT_LABEL", "Settings"), ("GE_PARAM_DRAW", "Show"),
 	("GE_PARAM_UN_DRAW", "Hide"), ("Text_1578", "Show"), ("Text_1579", "Hide"), ("Text_1580", "Normal"),
 	("Text_1581", "Large"), ("Text_1582", "High"), ("Text_1583", "Low"),
-	# issue 58: the graphics options' quality changed: the question whether to log in again, its buttons
+	# The graphics options' quality changed: the question whether to log in again, its buttons
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TITLE", "Graphics Quality"),
 	("OPTION_WINDOW_QUALITY_RELOGIN_YESNO_DIALOG_TEXT", "Log in again to apply the new quality?"),
 	("OPTION_WINDOW_YES", "Yes"), ("OPTION_WINDOW_NO", "No"),
-	# issue 58: the option menu's seven buttons
+	# The option menu's seven buttons
 	("OPTION_WINDOW_TITEL_GRAPHIC", "Graphics"), ("OPTION_WINDOW_TITEL_SOUND", "Sound"), ("OPTION_WINDOW_TITEL_CTRL", "Controls"),
 	("OPTION_WINDOW_TITEL_CHAT", "Chat"), ("OPTION_WINDOW_TITEL_MINIMAP", "Mini-map"), ("OPTION_WINDOW_DEFAULT", "Default"),
 	("OPTION_WINDOW_DECIDE", "OK"),
-	# issue 58: the control options' pad size, party bar and notify buttons
+	# The control options' pad size, party bar and notify buttons
 	("OPTION_PAD_SIZE_STANDARD", "Standard"), ("OPTION_PAD_SIZE_BIG", "Large"), ("OPTION_DISP", "Show"),
 	("OPTION_UNDISP", "Hide"), ("COMMON_EDIT", "Edit"),
-	# issue 59: the control options' blacklist hiding confirmation and its buttons
+	# The control options' blacklist hiding confirmation and its buttons
 	("OPTION_BLACKLIST_DISP_CONFIRM_TITLE", "Blacklist"),
 	("OPTION_BLACKLIST_DISP_CONFIRM_MESSAGE", "Hide the players on your blacklist?"), ("COMMON_YES", "Yes"), ("COMMON_NO", "No"),
 	# the shortcut registration's close button
@@ -2025,7 +2025,7 @@ JOB_TEXTS = [
 	("TBL_QUEST_LIST_NPC_MAP_QUEST", "Map Quests"), ("TBL_QUEST_LIST_PC_CLEAR_ORDER", "Cleared Quests"),
 	# the whisper window's send and close buttons
 	("UIPANEL_WISPERCHATEXEC_SPEECHLABEL", "Send"), ("MWELFAREUI_CANCEL", "Cancel"),
-	# issue 58 (job 40): the official tournament windows' buttons: the menu's (schedule, watching,
+	# The official tournament windows' buttons: the menu's (schedule, watching,
 	# close, entry and the team's after entry), the schedule's tabs and close, the qualifying and
 	# final selection menus', the bracket menu's (numbered), the matching's and participation's, the
 	# finished tournament's, the ranking menu's, the profile's, the result's, the team info's, the
@@ -2057,7 +2057,7 @@ JOB_TEXTS = [
 	("IDS_QUESTION_2009_018", "Battles can be watched from {0} to {1}."),
 	# the bracket menu's next battle ({0} to {4}: its day and hour)
 	("3357", "Next battle: {0}/{1}/{2} {3}:{4}"),
-	# issue 58: the buttons' labels of the crafting windows (the categories, the recipes, a recipe's
+	# The buttons' labels of the crafting windows (the categories, the recipes, a recipe's
 	# product detail and its window, the batch count), the avatar recycle and its coin exchange, the
 	# recycle point menus (the convert menu's list button names the list shown), the avatar warehouse's
 	# menus, the SyvoDex menus, the garage's detail count, the shop's buy/sell choice and sell count
@@ -2099,7 +2099,7 @@ JOB_TEXTS = [
 	("_5755_WEB_CAMPAIGNAPPLY_QUESTIONAPPLY", "Apply for {0}?"), ("_5756_WEB_CAMPAIGNAPPLY_COMPLETE", "Applied for {0}."),
 	# the avatar warehouse's take-out notice (its title, and its line naming the avatar taken out to the bag)
 	("Message_DrawerAvatarTitle", "Take Out"), ("Message_DrawerMochimonoAvatar", "{0} was taken out to your bag."),
-	# issue 58: the room craft's shortening menu's back; the WvW fixed chat's OK and close and its
+	# The room craft's shortening menu's back; the WvW fixed chat's OK and close and its
 	# confirmation's yes and no; the battle royal's, guild battle's and league inspection's result
 	# windows' exits; the siege menu's alliance tab, guardian button, recruit switch (its state), its
 	# notice, and its application check and leave buttons
@@ -2112,7 +2112,7 @@ JOB_TEXTS = [
 	("SiegeAllianceReleaseButton", "Leave the alliance"), ("GuildGuardianTitle", "Guild Guardian"),
 	("GuildGuardianNotLearned", "Your guild has not learned to call a guardian."),
 	("ST_000_common_0003", "Answer"), ("ST_000_common_0001", "Back"),
-	# issue 58: the PvP password input's OK and cancel; the league menu's buttons, its reward window's
+	# The PvP password input's OK and cancel; the league menu's buttons, its reward window's
 	# close, its inspection window's close and update, its guild entry's exit and entry and its
 	# matching's cancel and retry; the tower item box's OK
 	("COMMON_OK_KEY", "OK"), ("PVP_COMMON_CANCEL", "Cancel"),
@@ -2120,11 +2120,11 @@ JOB_TEXTS = [
 	("4931", "Recover Stamina"), ("2334", "Ranking"), ("DialogCloseButtonText", "Close"),
 	("BUTTON_OK", "OK"), ("BUTTON_UPDATE", "Update"), ("シュツジョウクチュウシ", "Withdraw"), ("エントリータイマーウンク", "Entry"),
 	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
-	# issue 58: the PvP room's wrong password notice
+	# The PvP room's wrong password notice
 	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
-	# issue 58: the league record's close
+	# The league record's close
 	("BUTTON_CLOSE", "Close"),
-	# issue 69: the PvP room windows (PvRoomWindowManager): the search's titles, buttons, categories,
+	# The PvP room windows (PvRoomWindowManager): the search's titles, buttons, categories,
 	# rule names, states, counted mode and notices; the create window's titles, button, settings and
 	# units; the detail's title, captions, buttons and units
 	("PVP_SCH_LEFT_TITLE", "Rooms"), ("PVP_SCH_LEFT_COUNT_TITLE", "Rooms (counted)"), ("PVP_SCH_RIGHT_TITLE", "Search"),
@@ -2164,14 +2164,14 @@ JOB_TEXTS = [
 	("PVP_CNT_RESULT_DAY_PLAY_TITLE", "Played today"), ("PVP_CNT_RESULT_WIN_RATE_TITLE", "Win rate"),
 	("PVP_CNT_RESULT_KD_TITLE", "Kills / Deaths"), ("PVP_CNT_RESULT_COUNT", "{0} matches"),
 	("PVP_CNT_RESULT_FAIL", "Your record could not be read."), ("COMMON_YES_KEY", "Yes"), ("COMMON_NO_KEY", "No"),
-	# issue 69: the technical battle room detail's captions ("Rule" and the others; their callers add the
+	# The technical battle room detail's captions ("Rule" and the others; their callers add the
 	# colons), its member bar (name, level, job), target score's unit and refusals
 	("RuleColon", "Rule"), ("MyScoreColon", "My record: "), ("teky_DP", "DP cost"), ("RecruteCondition_055", "Required item: "),
 	("WaitTimeUntilStart", "Start in"), ("RecruteCondition", "Conditions"), ("Unnecessary", "None"),
 	("SrtBestScore", "Best time: "), ("MaxBarrageColon", "Target"), ("BarText_TechRoomDetail", "{0} Lv.{1} {2}"),
 	("_959_SharedStringTable_85", " hits"), ("RoomInfoGetFailed", "Room Detail"), ("BackToList", "The room's detail could not be read. Back to the list."),
 	("FromTechBattleDungeon", "You cannot take on this battle."), ("CommonOk", "OK"),
-	# issue 69: the technical battle's DP and next recovery (its time's format is a hidden string), its
+	# The technical battle's DP and next recovery (its time's format is a hidden string), its
 	# recruit types, rules' descriptions, DP recovery offer, key item's refusal and question, level
 	# refusal, the room made (its recruit chat line) and the room not made
 	("_2926_SharedStringTable_20", "DP {0}"), ("_2927_SharedStringTable_21", "Next recovery "),
@@ -2185,13 +2185,13 @@ JOB_TEXTS = [
 	("_958_SharedStringTable_84", "Notice"), ("_91_SharedStringTable_88", "Your level is outside this room's limits."),
 	("_953_SharedStringTable_85", "I made a technical battle room. Come and join!"),
 	("_954_SharedStringTable_83", "The room was made. You enter it now."), ("_191_SharedStringTable_92", "The room could not be made."),
-	# issue 69: the total-point ranking menu's buttons and its rank and next bonus lines
+	# The total-point ranking menu's buttons and its rank and next bonus lines
 	("TABLE_DETAIL_TRIAL_CLOSE", "Close"), ("TABLE_DETAIL_TOTAL_POINT_RANKING_MAKE_ROOM", "Create Room"),
 	("TABLE_DETAIL_TOTAL_POINT_RANKING_RANKING_BUTTON", "Ranking"), ("TABLE_DETAIL_TOTAL_POINT_RANKING_RANKING_REWARD_BUTTON", "Ranking Rewards"),
 	("TABLE_DETAIL_TOTAL_POINT_RANKING_POINT_REWARD_BUTTON", "Point Rewards"), ("TABLE_DETAIL_OUT_OF_RANKING", "Unranked"),
 	("TABLE_DETAIL_RANKING_BORDER_OVER", "Below rank {0}"), ("TABLE_DETAIL_NEXT_REWARD_CONDITION", "Next bonus"),
 	("TABLE_DETAIL_NEXT_REWARD_POINT", "{0} pt"), ("TABLE_DETAIL_NEXT_REWARD_POINT_DIFFERENCE", "{0} pt to go"),
-	# issue 69: the defense mode's join window (DefenseJoinWindow), top window (DefenseTopWindow), its
+	# The defense mode's join window (DefenseJoinWindow), top window (DefenseTopWindow), its
 	# join's refusal (after the reasons), question and password check (DefenseJoinControl)
 	("LANG_DEFENCE_DETAIL_TITLE", "Mission Detail"), ("LANG_CLOSE", "Close"), ("LANG_DEFENCE_DETAIL_JOIN_COMMAND", "Join"),
 	("LANG_DEFENCE_DETAIL_DISPED", "Members"), ("LANG_TMP_DESCRIPTION", "Description"), ("LANG_DEFENCE_DETAIL_MAX_NUM", "Members"),
@@ -2207,7 +2207,7 @@ JOB_TEXTS = [
 	("SocialReadyQuestion", "Join the Squad"), ("CancelToEdit", "Join this squad?"),
 	("InputPassCheck", "Password"), ("InputPassMessage", "Enter the squad's password."), ("Determine", "OK"),
 	("PassErrorTitle", "Password"), ("PassError", "The password is wrong."),
-	# issue 67 (job 17): the guild point supply's choice (title, options, bulk button), its sale list
+	# The guild point supply's choice (title, options, bulk button), its sale list
 	# (title, list, points held and gained, confirmation, count window) and its bulk supply's notice,
 	# its refusal when nothing may be supplied and its cap's (the cap follows ST_1709)
 	("743", "Guild Point Supply"), ("748", "Supply items to the guild for guild points. "),
@@ -2219,7 +2219,7 @@ JOB_TEXTS = [
 	("ST_752", "Bulk Supply"), ("ST_754", "Supplies every item in your bag that the guild takes,"),
 	("ST_755", "except equipped, locked, upgraded and rare items."), ("ST_753", "There is nothing in your bag to supply in bulk."),
 	("ST_4288", "Bulk Supply"), ("ST_827", "The guild cannot hold that many points."), ("ST_1709", "The most guild points held: "),
-	# issue 67 (job 17): the guild skill menu's close, its bars' cost of use, time left and empty bar, the
+	# The guild skill menu's close, its bars' cost of use, time left and empty bar, the
 	# skill detail's buttons and refusal, the skill level-up's window (its cost line is the first text,
 	# the cost and the second, its confirmation the question, "Raise {0}?", the code's own words and the
 	# third)
@@ -2231,7 +2231,7 @@ JOB_TEXTS = [
 	("STRID_GuildSkillLevelUp_Success", "The guild skill was raised."), ("STRID_GuildSkillLevelUp_Faild", "The guild skill could not be raised."),
 	("STRID_GuildSkillLevelUp_Question", "Confirm"), ("STRID_GuildSkillLevelUp_QuestionComment", "Raise {0}?\n"),
 	("STRID_GuildSkillLevelUp_QuestionComment2", "Guild points are used."), ("STRID_GuildSkillLevelUp_NoSkillPointComment", "The guild has too few points."),
-	# issue 67 (job 17): the guild menu's status button, the member list's character number (the number
+	# The guild menu's status button, the member list's character number (the number
 	# follows), the level-up information (title, its two captions, the level, the failure), the status's
 	# style slots (days left, a free slot, the guild level that opens one: STBL_GUILD_003 and the three
 	# after it, as the slots count on, declared in TableData), the guardian hire's close and the guardian delivery's window
@@ -2245,7 +2245,7 @@ JOB_TEXTS = [
 	("INVALID_STRING_TABLE_NO", "Close"), ("4278", "Delivery"), ("4279", "Deliver the items the guardians need."),
 	("4280", "Experience"), ("4281", "Needed"), ("4282", "Deliver"), ("4289", "Delivery failed"),
 	("4291", "The facility is complete."), ("4292", "The items could not be delivered."), ("4319", "Please try again."),
-	# issue 72: the guild skills', level-up result's and guild windows' texts
+	# The guild skills', level-up result's and guild windows' texts
 	# the guild level-up result (GuildLevelUpExec: its title, the new level, its OK, its refusals; row 953
 	# as the level-up info names it by number)
 	("StringTable_949", "Guild Level Up"), ("StringTable_950", "The guild is now Lv {0}!"), ("StringTable_951", "OK"),
@@ -2274,8 +2274,8 @@ JOB_TEXTS = [
 	("GarageWeightSlash", "/"), ("ItemKosu", "/"), ("TxtFrameNum", "/"), ("GarageBagPage", "Page "),
 	("BagSortAll", "All"), ("WeaponItemSort", "Weapons"), ("ClothEquipSort", "Armour"), ("ItemChipSort", "Items"),
 	("Reinforce", " +"),
-	# issue 72: the hair salon's and the pets' texts
-	# issue 72 (job 26): the hair salon's first-visit notice; its menu's message, buttons (the head's
+	# The hair salon's and the pets' texts
+	# The hair salon's first-visit notice; its menu's message, buttons (the head's
 	# names what its tap does), money captions, category names and the confirmations of its cancel,
 	# reset, change (its title the OK's label), result and stone; the price bars' captions (two texts
 	# joined), unit and empty price; an item needed (held or short: its name and count); the stone
@@ -2296,7 +2296,7 @@ JOB_TEXTS = [
 	("Which_2", "Uses {0}"), ("Which_1", "Not enough {0}"),
 	("1684", "Makeup Stone"), ("3644", "Receive the item bought from your mail."), ("2648", "x{0}"),
 	("1187", "Notice"), ("3645", "There is no item to receive."),
-	# issue 72 (job 25): the pet status window's mode buttons, the level after a pet's name and its
+	# The pet status window's mode buttons, the level after a pet's name and its
 	# bonuses' names; the pet sale's confirmation and its results; the synthesis and evolution menu,
 	# the synthesis's material menu (its sort names, the count chosen of the most, the experience
 	# left to the next level, a bar's refusals), its confirmation (a material's level and the line
@@ -2336,8 +2336,8 @@ JOB_TEXTS = [
 	("PET_EVO_11", "Not enough items to evolve."), ("PET_EVO_12", "Raise the pet to its top level to evolve it."),
 	("PET_EVO_31", "Your pet has evolved!"), ("PET_EVO_07", "Evolution Failed"), ("COMMON_NORMAL_ERROR", "An error occurred."),
 	("PET_EVO_28", "The pet could not evolve."),
-	# issue 72: the mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
-	# issue 72: the multi-post mail confirmation's title, captions, the guild post's address (all members) and
+	# The mail, web shop, sound, collection, monster book, login bonus, reincarnation and skill texts
+	# The multi-post mail confirmation's title, captions, the guild post's address (all members) and
 	# its sent and failed notices; the notice mail list's title, back and empty row; a notice mail's captions,
 	# its attachment line (the item's name), received time, delete question and its results; the attached
 	# notice's caption, its receive questions (item, pet), their results and refusals
@@ -2357,12 +2357,12 @@ JOB_TEXTS = [
 	("MAIL_WINDOW_PET_REWARD_DONE", "The attached pet was received."), ("MAIL_ALL_RECEIPT_BUTTON_WINDOW_TITLE", "Not Received"),
 	("MAIL_ALL_RECEIPT_GET_ERROR_HERO_EXEED", "You cannot hold any more pets."),
 	("MAIL_WINDOW_NO_RECEIPT_ITEMS", "The attachment could not be received."),
-	# issue 72: the web shop's coin button and its back question (its yes, the first button, leaves the
+	# The web shop's coin button and its back question (its yes, the first button, leaves the
 	# shop; its no stays)
 	("CMN_VAL_MONEY", "Buy coins"), ("CMN_TXT_NOW_LOADING", "Leave the Shop"),
 	("CMN_MSG_PROGRESS", "Go back to the game? Purchases in progress are finished first."),
 	("CMN_VAL_CANCEL", "Leave"), ("CMN_VAL_OK", "Stay"),
-	# issue 72: the option windows' texts (OptionWindowManager): the menu's title, each settings window's
+	# The option windows' texts (OptionWindowManager): the menu's title, each settings window's
 	# title, the graphics' captions (characters, distance, names, quality), the controls' captions, battle
 	# styles with their descriptions and camera type ("Type " and its number), the chat's and mini-map's
 	# captions, the default settings' question, the sound's on and off and the shown-or-hidden choices
@@ -2383,10 +2383,10 @@ JOB_TEXTS = [
 	("WINDOW_OPT_DEFALT_CONFIRM_TITLE", "Default Settings"), ("OPTION_WINDOW_DEFALUT_CONFIRM_MSG", "Return every setting to its default?"),
 	("OPTION_WINDOW_ON", "On"), ("OPTION_WINDOW_OFF", "Off"), ("OPTION_WINDOW_NONE", "None"), ("OPTION_WINDOW_EFFECT", "Effects"),
 	("ALL_DISP", "Show all"), ("NON_DISP", "Hide all"), ("PARTY_ONLY", "Party only"),
-	# issue 72: the collection book's title, category, visibility and total registered captions
+	# The collection book's title, category, visibility and total registered captions
 	("ST_COMMON_DATA3672", "Collection Book"), ("ST_MENU199", "Category"), ("ST_COMMON_DATA3673", "Visibility"),
 	("ST_COMMON_DATA3671", "Registered"),
-	# issue 72: the monster book's menu (title, its three filters, close), the field and element choices
+	# The monster book's menu (title, its three filters, close), the field and element choices
 	# (titles, back, an element's bar: its name), the race choice's title, the monster list's captions and
 	# its left title (the element's name), a monster's bar (an unknown monster's name, its element and race)
 	# and its drop list's armour and level marks, and the elements' names (CommonUtil)
@@ -2397,15 +2397,15 @@ JOB_TEXTS = [
 	("MOB_TEXT_DROP_EQUIP_LIST", "Drops"), ("MOB_BOOK_LIST_ELEMENT", "{0} Monsters"), ("ERROR_ID", "???"),
 	("MOB_MOB_ATTRIBUTE_FORMAT", "{0} / {1}"), ("MOB_TEXT_ITEM_ARMOUR", " (armour)"), ("MOB_TEXT_ITEM_LV", " +"),
 	("3451", "Neutral"), ("3452", "Wind"), ("3453", "Dark"), ("3454", "Earth"), ("3455", "Water"), ("3456", "Fire"), ("3457", "Thunder"),
-	# issue 72: the login bonus's title and its daily and total messages
+	# The login bonus's title and its daily and total messages
 	("SYS_LOGIN_BONUS_TITLE", "Login Bonus"), ("SYS_LOGIN_MESSAGE", "Log in every day to receive a reward."),
 	("SYS_LOGIN_TOTAL_MESSAGE", "Rewards for the days you have logged in."),
 	("SYS_LOGIN_TOTAL_DETAIL_MESSAGE", "The more days you log in, the more rewards you receive."),
-	# issue 72: the reincarnation confirmation's title, description, conditions' caption and OK
+	# The reincarnation confirmation's title, description, conditions' caption and OK
 	("INFO_WINDOW_REINCARNATION_INFO_TITLE", "Reincarnation"),
 	("INFO_WINDOW_REINCARNATION_INFO", "Reincarnate to start again from level 1 with a bonus skill."),
 	("INFO_WINDOW_REINCARNATION_TRIGGER", "Conditions"), ("INFO_WINDOW_REINCARNATION_OK_BUTTON", "Reincarnate"),
-	# issue 72: the skill learn window's title, buttons, job experience captions, its cost (the skill points,
+	# The skill learn window's title, buttons, job experience captions, its cost (the skill points,
 	# the job experience), its refusals, question (the skill's name and level follow the first line) and results
 	("ST_0000146", "Learn Skill"), ("ST_0000147", "Learn"), ("ST_0000001", "Back"), ("ST_0000126", "Job EXP needed"),
 	("ST_0000142", "Job EXP held"), ("ST_0000118", "SP {0}"), ("ST_0000121", "Job EXP {0}"),
@@ -2413,7 +2413,7 @@ JOB_TEXTS = [
 	("ST_0000135", "The required skill's level is too low."), ("ST_0000136", "Learn Skill"),
 	("ST_0000137", "Learn this skill?\n"), ("ST_0000141", "{0} Lv {1}"),
 	("ST_0000140", "The skill could not be learned."), ("ST_0000139", "The skill was learned."),
-	# issue 73: the trade established window's and partner panel's texts
+	# The trade established window's and partner panel's texts
 	# the trade established (a sent trade answered): its title, withdraw button (also the title of a
 	# received trade's withdrawal), captions, the partner panel's title and the exchange's confirmation,
 	# result (the items received follow) and refusals; the withdrawal's confirmation, result (the items
@@ -2430,7 +2430,7 @@ JOB_TEXTS = [
 	("TradeInterruptionResult", "Returned to you:"), ("TradeInterruptionSentToGarage", "Your bag was full, so the items went to storage."),
 	("TradeInterruptionErrorTitle", "Withdrawal Failed"), ("TradeInterruptionFailed", "The trade could not be withdrawn."),
 	("PLAYER_ID", "No"), ("TITLE_TRADE_GET_ITEM", "Items offered"), ("COIN", "Money"),
-	# issue 73: the trade menu's, readiness, result, item detail and stall texts
+	# The trade menu's, readiness, result, item detail and stall texts
 	# the trade menu (title, send, received, courses and close buttons), its send view (title, the bar with
 	# no trade sent, the trades a day and those left today, a trade's step), the received list's title
 	# and an empty item bar
@@ -2456,8 +2456,8 @@ JOB_TEXTS = [
 	("1904", "Detail"), ("1905", "Preview"), ("1906", "This item has no preview."), ("1897", "Purchased"),
 	("1899", "Purchase failed"), ("1900", "You do not have enough money."), ("1901", "This listing has ended."),
 	("1902", " Your bag is full."), ("1903", "This item is sold out."),
-	# issue 73: the shops', gacha's, equipment's, craft's and housing's texts
-	# the furniture shop (job 34): the category window's title and buttons, the status preview's
+	# The shops', gacha's, equipment's, craft's and housing's texts
+	# the furniture shop: the category window's title and buttons, the status preview's
 	# tabs and its back
 	("FURNITURE_CATEGORY_SELECTION_WINDOW_TITLE", "Furniture Categories"), ("UI_BUTTON_TEXT_SELECT", "Select"),
 	("UI_BUTTON_TEXT_CANCEL", "Cancel"), ("CMN_STATUS", "Status"), ("ROOM_PREVIEW", "Preview"), ("DIALOG_BACK", "Back"),
@@ -2551,7 +2551,7 @@ JOB_TEXTS = [
 	# seed) and its yes and no
 	("GUILDROOM_FARM_DETAIL_INFO", "{0} Lv {1}"), ("GUILD_ROOM_SETTING_MIGHTINESS", "Farm"),
 	("GUILDROOM_FARM_DETAIL_FINISH", "Plant {0}?"), ("KEY_YES", "Yes"), ("KEY_NO", "No"),
-	# issue 74: the PvP tournament's, rooms' and presets' texts
+	# The PvP tournament's, rooms' and presets' texts
 	# the tournament menu's title (OfficialPvMenu); the team window's titles (its members' tab's too)
 	# and captions, and its recruit tab's list of applicants (OfficialPvTeamInfoWindow); a member's
 	# profile's captions and its inspection kept private (OfficialPvProfileWindow)
@@ -2570,7 +2570,7 @@ JOB_TEXTS = [
 	("S_2069", "Level limit"),
 	# the PvP preset's question after a preset is chosen (PvPPresetManager)
 	("PVP_PRESET_Want_Title", "Use Preset"), ("PVP_PRESET_Want_Detail", "Go to the battle with the chosen preset?"),
-	# issue 74: the download window's, WvW's, technical battle's and siege's texts
+	# The download window's, WvW's, technical battle's and siege's texts
 	# the download window's title, caution and steps (ResourceDownloadWindow) and its failure dialog
 	# (ResourceDownload)
 	("TITLE_DOWNLOAD", "Download"), ("TEXT_DOWNLOAD_CAUTION", "Keep the game open until the download ends."),
@@ -2616,7 +2616,7 @@ JOB_TEXTS = [
 	# the inspection ranking's title and its empty list (InspectionRankingWindow), the event battle result's close
 	("Info_Inspection_ranking", "Inspection Ranking"), ("Help_Regular_45", "No one is ranked yet."),
 	("DIALOG_CLOSE_SECTION", "Close"),
-	# p78u: issue 78, texts a player reads as keys (the list's second half)
+	# Texts a player reads as keys (the list's second half)
 	# the reincarnation's dialogs (ReincarnationManager: title, first-time guide, not eligible, its result
 	# (the player's name) and its failure)
 	("5287", "Reincarnation"),
@@ -2684,7 +2684,7 @@ JOB_TEXTS = [
 	("SIEGE_FORTSWAR_ENTRANCE_TITLE", "{0}"), ("SIEGE_FORTSWAR_ENTRANCE_MSG", "Enter the fort war at {0}?"),
 	# the ASF guild battle's result (its title, a bar's points)
 	("ASF_GUILD_RESULT_WINDOW_TITLE", "Guild Battle Result"), ("COMMON_POINT", "{0} pt"),
-	# p77r: the room hub (HousingMenuWindow: its title and buttons; MenuUI: the left menu's title), the
+	# The room hub (HousingMenuWindow: its title and buttons; MenuUI: the left menu's title), the
 	# furniture list's category, and the room craft's recipe window (its titles, labels and buttons)
 	("HOUSE_TITLE", "Housing"), ("HOUSE_LIST", "Furniture List"), ("HOUSE_BUY", "Buy Furniture"),
 	("HOUSE_CREATE", "Make Furniture"), ("HOUSE_SALE", "Sell Furniture"), ("HOUSE_CHANGE_LAYOUT", "Change Layout"),
@@ -2692,7 +2692,7 @@ JOB_TEXTS = [
 	("MATERIAL_LIST", "Materials"), ("NECESSARY_MATERIAL", "Needed"), ("CARRY_IN_NUM_TITLE", "Delivered"),
 	("CARRY_IN_RECIPE", "Deliver"), ("MAKE_TIME_TITLE", "Time"), ("MAKE_COST_TITLE", "Cost"),
 	("MY_GOLD", "Gold held"), ("ONLY_MONEY", "Gold only"), ("RETURN", "Back"),
-	# p78t: texts read as keys (issue 78): the rename's refusals (CharacterNameChange); the chat log's title,
+	# Texts read as keys: the rename's refusals (CharacterNameChange); the chat log's title,
 	# category and close (DetailChatExec) and its player menu and friend request (ChatLogMenuWindow); the
 	# quest board's title; the emotion menu; the pickup list; the guild push confirmation (its title,
 	# question, member IDs, send and back); an empty bag bar; the item detail's title, buttons, questions
@@ -2793,21 +2793,21 @@ JOB_TEXTS = [
 	("3955", "Sale price"), ("3956", "Money held"), ("3957", "A sold pet cannot be got back."), ("3958", "Sell"),
 	("3959", "{0} G"), ("3961", "Choose"), ("3966", "None"), ("3967", "You have no pets to sell."), ("3968", "Show details"),
 	("3979", "{0} G"),
-	# p78b: the shop's buy dialog (IndividualWebItemBuyDialog) formats the coins held and the count a
+	# The shop's buy dialog (IndividualWebItemBuyDialog) formats the coins held and the count a
 	# product gives into it (it read "Retry")
 	("SystemUI32", "{0}"),
-	# p77g: the guild level-up result's unlocked skills (GuildLevelUpExec.CreateLevelUpString: new skills
+	# The guild level-up result's unlocked skills (GuildLevelUpExec.CreateLevelUpString: new skills
 	# and skills that can be raised, each a list or one line)
 	("UI_GUILD_LVUP_SKILL_DESC01", "New guild skills:\n{0}"), ("UI_GUILD_LVUP_SKILL_DESC02", "Guild skills that can be raised:\n{0}"),
 	("UI_GUILD_LVUP_SKILL_DESC03", "New guild skills: {0}"), ("UI_GUILD_LVUP_SKILL_DESC04", "Guild skills that can be raised: {0}"),
-	# p78a: the evolution dungeon's recovery with no recovery item held (its notice before the shop), and the
+	# The evolution dungeon's recovery with no recovery item held (its notice before the shop), and the
 	# shop's buy menu's question for an item held (AcShopItemBuyMenu: the word before the item's name)
 	("EVO_DUNGEON_MENU_NO_REPAIR_ITEM", "You hold no item that recovers dungeon points. The shop sells them."),
 	("CM", "Use the item you hold:"),
-	# p78c: the openers of the shop's buy for a quest's key and the cases' extenders: the quest confirmation's
+	# The openers of the shop's buy for a quest's key and the cases' extenders: the quest confirmation's
 	# open-quest button, and the crystal and element cases' extension places (after a "+ ")
 	("SC_QUEST_OPEN", "Open with a Key"), ("CRYSTALCASE_EMPTY", "Add places"), ("element_20", "Add places"),
-	# p78d: the stamina and dungeon point openers' notices before the shop and their buy menus' titles
+	# The stamina and dungeon point openers' notices before the shop and their buy menus' titles
 	# (the league's, the defense mode's, the challenge dungeon's)
 	("4929", "Recover Stamina"), ("_stamina", "Stamina"),
 	("_Dft_have_item_not", "You hold no item that recovers stamina. The shop sells them."),
@@ -2827,7 +2827,7 @@ JOB_TEXTS = [
 	("PARTY_EVENT_ITEMBONUS", "Item bonus: {0}"), ("PARTY_EVENT_CAUTION_TITLE", "Caution"),
 	("PARTY_EVENT_NOTSTAMINA", "You have no stamina left."), ("TOTAL_POINT_RANKING_STAMINA_BUTTON", "Recover Stamina"),
 	("TOTAL_POINT_RANKING_STAMINA_BUY", "You hold no item that recovers the event's stamina. The shop sells them."),
-	# p8xt (issues 81, 82): the SyvoDex choice's title; the daily login bonus's days (LoginRewardBar: "ch" + day + 2);
+	# The SyvoDex choice's title; the daily login bonus's days (LoginRewardBar: "ch" + day + 2);
 	# the pet food confirmation; the second and third job masters' notices (mastered, unlocked, skills learned);
 	# the skill detail, its notices and learn confirmation; the achievement bar's marks; the stall buy's ticket
 	# notice; the item parameter lines' names (CommonUtil: a value follows each); the item box; the pet status
@@ -2889,7 +2889,7 @@ JOB_TEXTS = [
 	("INTRODUCTION", "About"), ("INTRODUCTION_NOTE", "Details may change without notice."),
 	("APPLICATION_PERIOD", "Application period"), ("APPLIED_PLAYER_NAME", "Applied by"),
 	("APPLIED_UNIT_NUM", "Sets applied"), ("APPLIED_UNIT_NUM_FORMAT", "{0}"),
-	# p82a (issue 82): the AC shop buy window's count and price, its confirmation (the item's price and
+	# The AC shop buy window's count and price, its confirmation (the item's price and
 	# count) and its refusal for want of coins; the gachas' spin, coin buying and confirmations, the web
 	# shop's back, the copper coin gacha's labels and notices, and the window manager's yes and no
 	("2733", "Count: {0}"), ("2734", "Buy ({0} coins)"), ("2605", "Confirm Purchase"),
@@ -2902,21 +2902,21 @@ JOB_TEXTS = [
 	("StringData_id_4028", "You do not have enough {0}."), ("StringData_id_4029", "Your pet box is full."),
 	("StringData_id_4030", "Confirm"), ("StringData_id_4031", "Spin {2} time(s) for {1} {0}?"),
 	("SID_YES", "Yes"), ("SID_NO", "No"),
-	# p82c (issue 82): the case menu's title and its crystal and element case buttons; the crystal and element
+	# The case menu's title and its crystal and element case buttons; the crystal and element
 	# cases' titles, their counts of places used (before "{0}/{1}": held, places), and the element case's
 	# extension refusal
 	("TitleCaseMenu", "Cases"), ("SelectCase", "Crystal Case"), ("TitleElementCase", "Element Case"),
 	("CRYSTALCASE_L_TITLE", "Crystal Case"), ("CRYSTALCASE_NUM", "Places used: "), ("CRYSTALCASE_NUM_TX", "{0}/{1}"),
 	("element_14", "Element Case"), ("element_08", "Places used: "), ("element_42", "{0}/{1}"),
 	("error_title", "Error"), ("error_11004", "The case can be extended no further."),
-	# p81g (issue 81): the guild recruiter's title, and the guild level-up info's conditions (by the
+	# The guild recruiter's title, and the guild level-up info's conditions (by the
 	# server's wording: the skills or the level that each names)
 	("GUILD", "Guild"), ("lvup_umaicheck", "The level is too low to raise the guild yet."),
 	("lvup_umaiup", "Guild skills to raise:\n{0}"), ("lvup_umaimax", "Guild skills at their top level:\n{0}"),
 	("lvup_umaimaxup", "Guild skills whose top level rises:\n{0}"), ("lvup_riscup", "Needed: guild Lv {0}"),
 	("lvup_membercount", "Guild skills to learn:\n{0}"), ("lvup_membermax", "Guild skills to learn:\n{0}"),
 	("lvup_membermaxup", "Guild skills to learn:\n{0}"), ("lvup_cr", "Guild skills to learn:\n{0}Needed: guild Lv {1}"), ("lvup_hp", "Guild skills to learn:\n{0}Needed: guild Lv {1}"),
-	# p81q (issue 81): the quest list's title (before the list's kind), the quest confirmation's use-the-key
+	# The quest list's title (before the list's kind), the quest confirmation's use-the-key
 	# question's title, its abandon texts, its own-map quest's start question and its move question (the
 	# field's name), and the finish dialog's titles and OK (before and after the finish)
 	("QUEST_USER_DATA", "Quests"), ("ST_DIALOG_YES", "Yes"),
@@ -2926,7 +2926,7 @@ JOB_TEXTS = [
 	("SC_DIALOG_YES", "Yes"), ("SC_MENU_TRANSMIT_GHOME", "Move"), ("SC_MENU_TRANSMIT_CONFIRM_INFO", "Move to {0} now?"),
 	("SC_MENU_TRANSMIT", "Move"), ("ST_DIALOG_CANCEL", "Cancel"),
 	("QUEST_COMPLETE", "Complete"), ("FILE_QUESTDETAIL_REPORT_TITLE", "Report the Quest"),
-	# p82h (issue 82): the room buy window's labels, button and its money format (price, money held); the room
+	# The room buy window's labels, button and its money format (price, money held); the room
 	# change's messages and buy button; the permissions' titles and buttons; the craft menu's title and housing
 	# level; the one-piece control's title, buttons and place bars; the stall's empty bar and register button
 	("ITEM_MONEY_FORMAT", "{0} G"), ("CHANGE_R_BUY_TITLE", "Rooms for Sale"), ("CHANGE_R_SELECTED_PRICE_NAME", "Price"),
@@ -2943,7 +2943,7 @@ JOB_TEXTS = [
 	("TABLE_4870_CUSTOMDATA_INDOOR_FURNITURE_POSITION_BAR_NAME", "Place {0}: {1}"),
 	("TABLE_4747_CUSTOMDATA_INDOOR_FURNITURE_NO_CHANGE", "None"),
 	("TABLE_10", "Empty"), ("MESSAGE_REGISTER", "Register"),
-	# p81d (issue 81): the league's stamina use limit; the defense mode's stamina notices, its charge
+	# The league's stamina use limit; the defense mode's stamina notices, its charge
 	# window's labels and stamina left, its item choice's labels, bar count and locked item question;
 	# the evolution recruit menu's notices of a join refused; the total-point ranking's room made
 	# notice and its stamina use limit
@@ -2963,17 +2963,17 @@ JOB_TEXTS = [
 	("PARTY_EVENT_INFO_TITLE", "Information"), ("PARTY_EVENT_NOTKEYITEM", "The room has been made."),
 	("GLOBAL_BUTTON_OK", "OK"), ("TOTAL_POINT_RANKING_STAMINA_TITLE_1", "Stamina Recovery"),
 	("TOTAL_POINT_RANKING_STAMINA_REACH_RECOVER_MAX_TITLE", "You cannot use any more stamina recovery items."),
-	# p82w (issue 82): the garage's count window (its titles, choice buttons and count label) and its
+	# The garage's count window (its titles, choice buttons and count label) and its
 	# take-out window (its title, category and sort labels, and the detail and count choices)
 	("MENU_WarehouseMenu_07", "Take out"), ("MENU_WarehouseMenu_09", "Take out"), ("MENU_WarehouseMenu_12", "Deposit"),
 	("BT_Decide", "OK"), ("MENU_GoldMenu_05", "Count"),
 	("DRAWER", "Take out"), ("CATEGORY", "Category"), ("SORT", "Sort"),
 	("OPEN_DETAIL", "Show details"), ("DUPLICATE_OK", "Choose the count"),
-	# p85d (issue 86): the evolution recruit menu's time limit (hours, minutes, seconds), dungeon points used
+	# The evolution recruit menu's time limit (hours, minutes, seconds), dungeon points used
 	# and member bars (name, level, job), and the evolution main menu's repair time's caption
 	("時間(EvolutionDungeon)", "{0:00}:{1:00}:{2:00}"), ("使用DPx(EvolutionDungeon)", "{0} DP"),
 	("ダンジョンメニューのキャラネーム(EvolutionDungeon)", "{0} Lv {1} {2}"), ("EvoDungeon_TryTime", "Next DP in "),
-	# p85c (issue 86): the crystal case's titles, buttons, help, its crystals' name mark, its first-open notice
+	# The crystal case's titles, buttons, help, its crystals' name mark, its first-open notice
 	# and its bonuses' heading; the element case's title and buttons
 	("CRYSTALCASE_S_OPTION", "Crystal Bonuses"), ("otherwise_ButtonA", "Close"), ("CRYSTALCASE_X_HELP", "Help"),
 	("CRYSTALCASE_X_HELP_TX", "The items you crystallize are kept in the Crystal Case. Each crystal kept raises your status, "
@@ -2983,7 +2983,7 @@ JOB_TEXTS = [
 	("4449", "Bonuses from your crystals"),
 	("element_03", "Element Bonuses"), ("element_15", "Help"), ("element_34", "Details"), ("element_35", "Bonuses"),
 	("in_ok", "Close"),
-	# p85q (issue 86): the quest list's title for quests not taken, the help's close, the campaign clerk's
+	# The quest list's title for quests not taken, the help's close, the campaign clerk's
 	# list title, its campaign detail's headings, its applied mark and its apply confirmation's No, the
 	# copper coin gacha's close
 	("QuestOrderNone", "Available Quests"), ("WINDOW_HELPSUPPORT_CLOSE", "Close"),
@@ -2991,7 +2991,7 @@ JOB_TEXTS = [
 	("_5759_WEB_CAMPAIGN_DETAIL", "See the conditions for details."), ("_5761_WEB_PERIOD", "[Period]"),
 	("_5762_WEB_ENTRY_DATE", "[Who may apply]"), ("REQUEST_COMPLETE", "Applied"), ("_1_OK_TableId", "Cancel"),
 	("StringData_id_0", "Close"),
-	# p85f (issue 86): the room shop's buy question and its notices (the room's name in {0}; the
+	# The room shop's buy question and its notices (the room's name in {0}; the
 	# one kept with the room's name shows when the money is short), and the furniture making menu's
 	# titles, storage and making counts ({0} of {1}) and buttons
 	("CHANGE_R_BUY_DIALOG_TITLE", "Buy this room?"), ("CHANGE_R_BUY_COMPLETE", "{0} was bought."),
@@ -3003,13 +3003,13 @@ JOB_TEXTS = [
 	("FurnitureList", "Furniture List"), ("ProductionFurniture", "Being made {0}/{1}"),
 	("CommonClose", "Close"), ("ProductionFurnitureMat", "Make with Materials"),
 	("ProductionFurnitureGold", "Make with Money"),
-	# p85t (issue 85): the total-point room making's notice of a making the server refused
+	# The total-point room making's notice of a making the server refused
 	("ROOM_DIALOG_TITLE_ITEM_BORROW_FAILED", "Room Not Made"),
 	("ROOM_DIALOG_MESSAGE_ITEM_BORROW_FAILED", "The room could not be made. Please try again."),
-	# p85s (issue 86): the stall withdrawal window's messages and its withdraw button
+	# The stall withdrawal window's messages and its withdraw button
 	("1810", "Withdraw this listing?"), ("1811", "The items not yet sold are returned to you."),
 	("1813", "Withdraw this item from your stall?"), ("1814", "Withdraw"),
-	# pfriend (issue 90): the black list's bars (a player's name, level and job; the mark before his
+	# The black list's bars (a player's name, level and job; the mark before his
 	# number), its title, heading, empty list's bar, removal question and its buttons, its notices of a
 	# lost connection and a refused removal; the friend menu's title, search, count, headings, empty
 	# list and sort choices, a friend bar's number, auto-hunt and offline marks; the mail menu's title,
@@ -3035,7 +3035,7 @@ JOB_TEXTS = [
 	("60", "Choose a Recipient"), ("2494", "Back"), ("404", "Sort"), ("409", "Date Added"), ("410", "Last Login"),
 	("405", "Name"), ("2437", "Level (Low to High)"), ("2438", "Level (High to Low)"), ("406", "Job"),
 	("98", "You have no friends to send mail to."),
-	# phouse (issue 90): the crystal case's attack and defence totals and category names, its sort
+	# The crystal case's attack and defence totals and category names, its sort
 	# names, its locked notices (the level it opens at in {0}), its soul power heading and bonuses;
 	# the element case's help and its first-open notice; the furniture making's collected notices
 	# (the piece's name in {0})
@@ -3052,13 +3052,13 @@ JOB_TEXTS = [
 	("CreateFurnitureSuccessTitle", "Furniture Made"), ("CreateFurnitureSuccessConfirmationMessage", "{0} was made."),
 	("CreateFurnitureFailedTitle", "Not Collected"), ("CreateFurnitureFailedContent", "The furniture could not be collected."),
 	("CreateFurnitureNotFinishErrorFailedContent", "The furniture is not finished yet."),
-	# pstall (issue 90): the stall's first window's title and buttons, and a withdrawal's notices (the
+	# The stall's first window's title and buttons, and a withdrawal's notices (the
 	# garage's line added when the bag had no room; the refusal's title and message)
 	("1744", "Street Stall"), ("1745", "Sell"), ("1746", "Buy"), ("TRADE_WINDOW_HEADER", "Trade"), ("1747", "Close"),
 	("1816", "Listing Withdrawn"), ("1817", "The items not yet sold were returned to you."),
 	("1818", "\nYour bag was full, so they were sent to your garage."),
 	("1819", "Withdrawal Failed"), ("1820", "The listing could not be withdrawn."),
-	# pbon (issue 90): the quest lists' titles (taken, to report, party and cleared quests) and a quest's
+	# The quest lists' titles (taken, to report, party and cleared quests) and a quest's
 	# progress, party and detail lines (the giver's field and NPC, the reward, the players joined of the
 	# raid's capacity, the taking item); the guild board's close; the guild point supply's count option
 	# between its two lines; the guild list's policy rows after the first
@@ -3072,7 +3072,7 @@ JOB_TEXTS = [
 	("Common_CloseButton", "Close"),
 	("GP_OP_EACH_SELECT", "Tick \"Choose each item's count\" to choose how many of each to supply."),
 	("848", "Beginners welcome"), ("849", "Casual play"), ("850", "Serious play"), ("851", "Chat and friends"),
-	# pdef (issue 90): the defense squad creation window (its titles, captions, scales, Next and Close,
+	# The defense squad creation window (its titles, captions, scales, Next and Close,
 	# member and power ranges {0} to {1}, play time in minutes), its detail's titles and buttons, its
 	# refusals and question (after the reasons or the settings), the defense ranking window (its
 	# titles, captions, courses, spans, Close and Details, a mission without data) and its detail's
@@ -3097,7 +3097,7 @@ JOB_TEXTS = [
 	("DEFENSERANKINGWINDOW_MODE_SAME", "Large Scale"), ("DEFENSERANKINGWINDOW_THISWEEK", "This Week"),
 	("DEFENSERANKINGWINDOW_LASTWEEK", "Last Week"), ("Common_NoData", "No data"),
 	("RankingInten_Ranking", "Ranking"), ("PoofWindow_Reward", "Rewards"), ("ContentTextScreen_Close", "Close"),
-	# pach (issue 90): an achievement's detail (its headings, buttons, progress, shop coin and gacha
+	# An achievement's detail (its headings, buttons, progress, shop coin and gacha
 	# ticket rewards, and the notices of its reward taken or refused), the help book's title, close and
 	# explanation, and the collection book's counts, its path's slash, and its item list's buttons,
 	# description and analysis ({0}: the percent analysed)
@@ -3117,15 +3117,15 @@ JOB_TEXTS = [
 	("1686", "Details"), ("1687", "Preview"), ("3666", "Bookmark"),
 	("3683", "Register items to analyse them; an item analysed to 100% completes its entry."),
 	("3698", "Analysed {0}%"),
-	# ptp (issue 90): the total-point ranking window's title, tabs and back button, and the reward
+	# The total-point ranking window's title, tabs and back button, and the reward
 	# window's titles and back button
 	("TotalPointRankingTitle", "Total Point Ranking"), ("TotalPointRankingTopRanking", "Top {0}"),
 	("TotalPointRankingMyRanking", "My Rank"), ("TotalPointRankingCallEffectReturnBattleSelect", "Back"),
 	("TTL_MISSION_RANKREWARD", "Ranking Rewards"), ("TTL_MISSION_POINTREWARD", "Point Rewards"),
 	("RESULTWINDOWTEAM_MISSION_BUTTON_END", "Back"),
-	# phouse (issue 96): the furniture making category window's title and back button
+	# The furniture making category window's title and back button
 	("STRING_MY_ROOM_CONSTRUCTION", "Furniture Making"), ("STRING_HOUSING_RETURN", "Back"),
-	# pbattle (issue 96): the defense ranking's explanation (its Details), its detail's own squad bar
+	# The defense ranking's explanation (its Details), its detail's own squad bar
 	# (the player's best score), its reward window's title, no-reward note and button, and the
 	# total-point ranking bars' rank
 	("DefenseRankingDetailTitle", "About the Ranking"),
@@ -3133,7 +3133,7 @@ JOB_TEXTS = [
 	("FOR_DISASTER_NO_DEFFEND_USER", "Your best score"), ("RAID_BOSS_RANKING_REWARD_INFO", "Ranking Rewards"),
 	("RAID_BOSS_TEXT_NO_REWARD", "No rewards for this mission."), ("CMN_DECISION", "OK"),
 	("MSPLAYER_MIXINFORM_RANK", "Rank {0}"),
-	# pguild (issue 96): the guild recruitment settings window's captions (master, level, members, strength,
+	# The guild recruitment settings window's captions (master, level, members, strength,
 	# strength asked of applicants, policy, message), its message's placeholder, the guild's level ({0}) and
 	# members ({0} of {1}), and the policies' first (none set); the guild point sale window's bag caption,
 	# category caption, bag button, items picked ({0} of the most, {1}) and its empty list's notice
@@ -3143,7 +3143,7 @@ JOB_TEXTS = [
 	("ST_GUILD_892", "{0}/{1}"), ("847", "None"),
 	("ST_1626", "Bag/Garage"), ("ST_1690", "Category"), ("ST_1624", "Bag"), ("SELL_ITEM_COUNT", "Items: {0}/{1}"),
 	("SALE_ITEM_NONE", "No items to sell."),
-	# pcase (issue 96): the crystal case's empty place; its put-in window's titles, buttons (their words the
+	# The crystal case's empty place; its put-in window's titles, buttons (their words the
 	# names its click compares), captions, count, empty list and no choice; its take-out window's count,
 	# description note, empty list and notices; the element case's empty place, categories, bonus lines
 	# ({0}: the extender's name) and use notices; its put-in window's titles, captions, count, no choice
@@ -3165,13 +3165,13 @@ JOB_TEXTS = [
 	("SetItem", "Choose Equipment"), ("SetItem_ChecklistLimitCount", "Show locked items"),
 	("PICKUP_EQUIPMENT_WORD_31", "Equipment Details"), ("PICKUP_EQUIPMENT_WORD_3", "Decide"), ("MAP_SELECT_WORD_1", "Back"),
 	("ET_SucessItem_TitleText", "Evolution Succeeded"), ("ET_SucessItem_MsgText", "{0} evolved."),
-	# pmail (issue 96): the friend profile's headings and captions, its ID (the number in {0}, beside its
+	# The friend profile's headings and captions, its ID (the number in {0}, beside its
 	# caption) and its my room button greyed where the player has no room; a mail bar's sender (before
 	# the sender's name)
 	("ST_BASIC_INFO", "Basic Info"), ("ST_STATUS", "Status"), ("ST_NAME", "Name"), ("ST_CHARACTER_NO", "ID"),
 	("ST_JOB", "Job"), ("SCHD_INFO_STATUS", "Strength"), ("ST_GRUOP", "Guild"), ("ST_MESSAGE", "Message"),
 	("ST_MYROOM_GRAY", "No room"), ("ST_ID", "{0}"), ("2540", "From: "),
-	# pshop (issue 96): the NPC shop's sale settings (their title and check boxes), its sale's title and
+	# The NPC shop's sale settings (their title and check boxes), its sale's title and
 	# confirmation, the money, total and can't-equip labels of its count windows; the AC shop's restore
 	# notice, the pickup event's gacha question and the paid shop's avatar preview title
 	("ST_1731", "Sale Settings"), ("ST_1732", "Sell without showing details"), ("ST_1733", "Choose how many to sell"),
@@ -3181,10 +3181,10 @@ JOB_TEXTS = [
 	("PaymentReceiptRestore", "Restoring purchases that were not completed."),
 	("EventJoinWindowTitle_Gacha", "Gacha"), ("EventJoinWindowContents_Gacha", "Go to this event's gacha in the shop?"),
 	("SHOP_AVATAR_TITLE", "Avatar Preview"),
-	# popt (issue 96): the achievement menu's title and close, the help book's new mark; the options'
+	# The achievement menu's title and close, the help book's new mark; the options'
 	# name display, icon display and notification windows (their titles, captions and choices), the
 	# chat window's phrase button and its fixed phrases' title, explanation, set button and close (its
-	# part named "OK" as the close's click names it, issue 94); the profile's titles and captions (the
+	# part named "OK" as the close's click names it); the profile's titles and captions (the
 	# player's number in {0}, the DP and its most in {0}/{1}); the name history's back, the original
 	# name and each name changed to ({0}); the pet box's title (its pets and room in {0}/{1}) and
 	# expansion button
@@ -3213,10 +3213,10 @@ JOB_TEXTS = [
 	("CHANGE_NAME_HISTORY_BACK", "Back"), ("CHANGE_NAME_HISTORY_BASE_NAME", "Original name: {0}"),
 	("CHANGE_NAME_HISTORY_CENTRAL_NAME", "Changed to {0}"),
 	("NUM_3928", "Pet Box {0}/{1}"), ("NUM_3929", "Expand"),
-	# pback (issue 96): the emotion shortcut's first-time hint (MenuIconExec: its title and message)
+	# The emotion shortcut's first-time hint (MenuIconExec: its title and message)
 	("TUTORIALMOVIE_OK", "Emotion Shortcuts"),
 	("TUTORIALMOVIE_CAPTION", "The shortcut bar now shows your emotions. Tap the button again to go back to your skills."),
-	# pbattle (issue 102): the defense ranking's reward rows (their rank or ranks, each item and its count); the
+	# The defense ranking's reward rows (their rank or ranks, each item and its count); the
 	# total-point ranking's reward rows (their rank, ranks or points, then the shop coins and each item and its
 	# count, one after another); the WvW occupation map's field detail (its holding force, its object's HP and
 	# each force's players); the WvW weapon build's question and its buttons (build, cancel, its notice); the
@@ -3231,7 +3231,7 @@ JOB_TEXTS = [
 	("STR1003511", "Cancel"), ("STR1000005", "Details"),
 	("CRYSTALCASEITEMSELECTMENU_SUCCESS_UI", "The equipment was crystallized and stored in the case."),
 	("CRYSTAL_FULLCAPACITY", "The crystal case is full."),
-	# pshop (issue 102): the street stall's notices of an expired listing (its title; the items returned,
+	# The street stall's notices of an expired listing (its title; the items returned,
 	# and, joined by a line break, the garage's line and a pet's when the bag had no room; its refusal);
 	# the sell count window's count caption
 	("1748", "Listing Expired"), ("1749", "Your listing's time ran out, and its items were returned."),
@@ -3239,11 +3239,11 @@ JOB_TEXTS = [
 	("PET_STATE", "\nA pet keeps the status it was listed with."),
 	("1750", "The expired listing could not be withdrawn."),
 	("ST_1630", "Count"),
-	# pstart (issues 100, 102): the game server refusing the sign-in (its notice, as SystemUI1 beside it
+	# The game server refusing the sign-in (its notice, as SystemUI1 beside it
 	# in both packs); the fixed phrases' kind button on sets 2 and 3
 	("SystemUI3", "The game server refused the sign-in."),
 	("CHAT_006", "Set 2"), ("CHAT_007", "Set 3"),
-	# phouse (issue 102): the layout edit's move cancel question (its title and Yes, its message), the
+	# The layout edit's move cancel question (its title and Yes, its message), the
 	# floor window's title, back, move and removal buttons, and the furniture making category window's
 	# right title, menu title and recipe list's line (a recipe's piece)
 	("4827", "Undo Move"), ("4828", "Stop moving the piece and put it back where it was?"),
@@ -3251,7 +3251,7 @@ JOB_TEXTS = [
 	("kGuildhouseObjectButton01", "Move"), ("kGuildhouseObjectButton02", "Remove"),
 	("STRING_CONMENU_TITLE_FACILITY", "Recipes"), ("STRING_CONMENU_FACILITY", "Categories"),
 	("STRING_CONFIRM_RECIPE", "{0}\n"),
-	# pnpc (issue 102): the buyback windows' labels (the choice's close; the list's titles, weight, money,
+	# The buyback windows' labels (the choice's close; the list's titles, weight, money,
 	# bag, filter and sort captions and their choices, buy, close, detail and preview buttons); the mining
 	# and felling windows' titles (the place's word or the equipment and its level in {0} Lv {1}); the
 	# Job Master's word to a second-job player (the last level for a job change in {0}, the next in {1});
@@ -3449,7 +3449,7 @@ if __name__ == "__main__":
 	os.makedirs(os.path.join(HERE, "Effect", "Effect"), exist_ok=True)
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "shadow_lnhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/shadow_ln.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
-	# housing (issue 43): the furniture's models (the rows' resource paths: the room size adds no
+	# housing: the furniture's models (the rows' resource paths: the room size adds no
 	# suffix to a pattern's) and the layout editor's finder and marker effects (the effect folder and
 	# the row's path), each a bundle under the bundles' hidden extension holding its blank prefab;
 	# the WvW rank window's effect for a rank got too.
@@ -3458,16 +3458,16 @@ if __name__ == "__main__":
 		os.makedirs(os.path.join(HERE, os.path.dirname(model)), exist_ok=True)
 		with zipfile.ZipFile(os.path.join(HERE, model + "hidden1711728121"), "w") as z:
 			z.writestr(zipfile.ZipInfo(model + ".prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
-	# issue 101: the floor pieces' grid texture (GridLoader downloads it): one cell, an opaque pixel.
+	# The floor pieces' grid texture (GridLoader downloads it): one cell, an opaque pixel.
 	chunk = lambda kind, body: struct.pack(">I", len(body)) + kind + body + struct.pack(">I", zlib.crc32(kind + body))
 	with open(os.path.join(HERE, GRID_CELL), "wb") as f:
 		f.write(b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", 1, 1, 8, 6, 0, 0, 0))
 			+ chunk(b"IDAT", zlib.compress(b"\x00\xff\xff\xff\xff")) + chunk(b"IEND", b""))
-	# issue 39: the summon's spawn effect (the effect table's "spawn", at the highest quality), its
+	# The summon's spawn effect (the effect table's "spawn", at the highest quality), its
 	# prefab blank, which EffectManager downloads when the field first asks for it.
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_SPAWNhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/E_SPAWN.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
-	# guild housing (issue 43): the piece taken's effect, its prefab blank.
+	# guild housing: the piece taken's effect, its prefab blank.
 	with zipfile.ZipFile(os.path.join(HERE, "Effect", "Effect", "E_PIECE_TAKENhidden1711728121"), "w") as z:
 		z.writestr(zipfile.ZipInfo("Effect/Effect/E_PIECE_TAKEN.prefab", date_time=(2026, 1, 1, 0, 0, 0)), "")
 	# The title's animated backdrop (an empty bundle too), which the title places before it signs in.

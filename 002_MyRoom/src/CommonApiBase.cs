@@ -30,7 +30,7 @@ public partial class CommonApiBase : CommonUtilBase
 	/// <summary>
 	/// プレハブ(resourcePath)を root の中の parentPath の下に作る.
 	/// parentPath が root の中に無ければシーンから探し、それも無ければ root の下.
-	/// Guild room windows (issue 100): シーンの絶対パス ("/" から: UI_ROOT_PATH) は root があれば root の下
+	/// Guild room windows: シーンの絶対パス ("/" から: UI_ROOT_PATH) は root があれば root の下
 	/// (窓はクライアントの下に作られ、閉じる時に親ごと消える).
 	/// </summary>
 	public static GameObject CreateUi(GameObject root, string parentPath, string resourcePath, bool isOrderNeed = false)

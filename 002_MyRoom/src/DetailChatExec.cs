@@ -416,7 +416,7 @@ public class DetailChatExec : UiPanelControl
 			base.StartCoroutine(this.DispListPopUp());
 		};
 		this.m_CatFocus.disableDefaultLRMove = true;
-		// Chat log (issue 99): the category list starts closed, so its focus takes keys only while DispListOpen has it open.
+		// Chat log: the category list starts closed, so its focus takes keys only while DispListOpen has it open.
 		this.m_CatFocus.enabled = false;
 	}
 

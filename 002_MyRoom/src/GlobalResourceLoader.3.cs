@@ -119,7 +119,7 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadJobData(BundleResourceLoadBin(zip, datBundle, 'J' + "JobData"));
         LoadQuestData(BundleResourceLoadBin(zip, datBundle, 'Q' + "QuestData"));
         LoadDefenseData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefenseData"));
-        // Defense ranking (issue 95): the defense missions' ranking rewards (the ranking detail's Rewards)
+        // Defense ranking: the defense missions' ranking rewards (the ranking detail's Rewards)
         LoadDefenseRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefenseRankingRewardData"));
         LoadNPCData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCData"));
         LoadNPCFilterData(BundleResourceLoadBin(zip, datBundle, 'N' + "NPCFilterData"));
@@ -206,17 +206,17 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadItemExchangeCategoryData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeCategoryData"));
         LoadItemExchangeLineupData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemExchangeLineupData"));
         LoadPickupEventData(BundleResourceLoadBin(zip, datBundle, 'P' + "PickupEventData"));
-        // Issue 41 (books): the collection book's entries.
+        // Books: the collection book's entries.
         LoadCollectBookItemData(BundleResourceLoadBin(zip, datBundle, 'C' + "CollectBookItemData"));
         LoadGameGachasData(BundleResourceLoadBin(zip, datBundle, 'G' + "GameGachasData"));
         LoadCampaignData(BundleResourceLoadBin(zip, datBundle, 'C' + "CampaignData"));
         LoadUnitCampaignData(BundleResourceLoadBin(zip, datBundle, 'U' + "UnitCampaignData"));
-        // battle (issue 44): the WvW ranks, objects, weapons and object menus, the PvP rules, the siege
+        // battle: the WvW ranks, objects, weapons and object menus, the PvP rules, the siege
         // forts, the official tournaments and their rules, and the total-point ranking events
         LoadWvWRankData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWRankData"));
         LoadWvWObjectData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWObjectData"));
         LoadWvWWeaponData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWWeaponData"));
-        // WvW (issue 69): the weapons' boarding skills (a weapon's fire and leave buttons)
+        // WvW: the weapons' boarding skills (a weapon's fire and leave buttons)
         LoadWvWWeaponSkillTableData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWWeaponSkillTableData"));
         LoadWvWControlObjectMenuData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWControlObjectMenuData"));
         LoadPvRuleData(BundleResourceLoadBin(zip, datBundle, 'P' + "PvRuleData"));
@@ -225,23 +225,23 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadOfficialPvRulesData(BundleResourceLoadBin(zip, datBundle, 'O' + "OfficialPvRulesData"));
         LoadTotalPointRankingEventData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventData"));
         LoadTotalPointRankingEventRoomData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRoomData"));
-        // Total-point event (issue 95): the total-point ranking events' ranking and point rewards (their reward windows)
+        // Total-point event: the total-point ranking events' ranking and point rewards (their reward windows)
         LoadTotalPointRankingEventRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRankingRewardData"));
         LoadTotalPointRankingEventPointRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventPointRewardData"));
-        // WvW (issue 44): the WvW objects' places, where the server's siege-object command puts their NPCs,
+        // WvW: the WvW objects' places, where the server's siege-object command puts their NPCs,
         // and the force objects that a WvW field's entry places
         LoadSiegeObjectData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeObjectData"));
         LoadWvWForceObjectData(BundleResourceLoadBin(zip, datBundle, 'W' + "WvWForceObjectData"));
-        // battle fields (issue 44): the fields' entrances (a fort's, where the siege reception sends
+        // battle fields: the fields' entrances (a fort's, where the siege reception sends
         // the player) and the technical battles
         LoadFieldEntranceData(BundleResourceLoadBin(zip, datBundle, 'F' + "FieldEntranceData"));
         LoadTechnicalBattleData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleData"));
-        // Growth (issue 41): the reincarnation bonuses (the status-up's cap) and bonus skills, and
+        // Growth: the reincarnation bonuses (the status-up's cap) and bonus skills, and
         // the NPCs' texts (the second job change's refusals).
         LoadReincarnationBonusData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusData"));
         LoadReincarnationBonusSkillData(BundleResourceLoadBin(zip, datBundle, 'R' + "ReincarnationBonusSkillData"));
         LoadNpcTextData(BundleResourceLoadBin(zip, datBundle, 'N' + "NpcTextData"));
-        // Issue 41: first-commit loaders with no caller whose tables a job reads: the loading
+        // First-commit loaders with no caller whose tables a job reads: the loading
         // screen's tips, the daily login bonus's days, the technical battle's rewards, the skills
         // whose cool time is not shortened and the help book's tutorial movies.
         LoadTipsData(BundleResourceLoadBin(zip, datBundle, 'T' + "TipsData"));
@@ -249,11 +249,11 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadTechnicalBattleRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TechnicalBattleRewardData"));
         LoadSkillCoolTimeReduceExcludeData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillCoolTimeReduceExcludeData"));
         LoadTutorialMovieData(BundleResourceLoadBin(zip, datBundle, 'T' + "TutorialMovieData"));
-        // Issue 51: the voice packs' voices and their types, which the option window's voice pack
+        // The voice packs' voices and their types, which the option window's voice pack
         // button and the voice sound manager read.
         LoadVoiceData(BundleResourceLoadBin(zip, datBundle, 'V' + "VoiceData"));
         LoadVoiceSettingsData(BundleResourceLoadBin(zip, datBundle, 'V' + "VoiceSettingsData"));
-        // loaders (issue 41, h41a): the windows' help book buttons, the NPCs' web pages, the emotions'
+        // loaders: the windows' help book buttons, the NPCs' web pages, the emotions'
         // effects, where sheathed weapons go, the crystal case's status rates, a first login's
         // shortcut bar and the skills' motions.
         LoadContentInviteData(BundleResourceLoadBin(zip, datBundle, 'C' + "ContentInviteData"));
@@ -267,10 +267,10 @@ public partial class GlobalResourceLoader : MonoBehaviour
         LoadDefaultShortcutData(BundleResourceLoadBin(zip, datBundle, 'D' + "DefaultShortcutData"));
         // The skills' motions join the motions of the packs loaded before the master tables.
         LoadSkillMotionData(BundleResourceLoadBin(zip, datBundle, 'S' + "SkillMotionData"), GlobalResources.GLOBAL_RESOURCES.motionData);
-        // Issue 40 (field): the guide lines, which the guideline manager queues at the field entry and
+        // Field: the guide lines, which the guideline manager queues at the field entry and
         // the auto-guide follows.
         LoadGuideLineData(BundleResourceLoadBin(zip, datBundle, 'G' + "GuideLineData"));
-        // Issue 61 (arousal): the orbs, which the arousal's orb choice lists.
+        // Arousal: the orbs, which the arousal's orb choice lists.
         LoadItemArousalsData(BundleResourceLoadBin(zip, datBundle, 'I' + "ItemArousalsData"));
     }
 }

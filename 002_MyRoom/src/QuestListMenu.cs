@@ -556,7 +556,7 @@ public class QuestListMenu : UiPanelControl
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.NORMAL, gameObject);
 	}
 
-	// Quest board (issue 99): the list's focus holds the board's buttons while the board is shown, so its back key is the board's.
+	// Quest board: the list's focus holds the board's buttons while the board is shown, so its back key is the board's.
 	public override void OnBackKey()
 	{
 		if (CategoryMenu != null && CategoryMenu.gameObject.activeInHierarchy)

@@ -368,7 +368,7 @@ public class ShopSellSelectWindow : UiPanelControl
 					}
 
 					// 右バーの情報を更新
-					// Sell count window (issue 101): with nothing listed the right list holds only the
+					// Sell count window: with nothing listed the right list holds only the
 					// "none" bar, which has no item to refresh (as the confirmation's cancel skips it).
 					for( int index = 0 ; m_NonSellItemBar == null && index < sellItemBarList.list.Count ; index++ )
 					{

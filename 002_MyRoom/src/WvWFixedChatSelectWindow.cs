@@ -95,7 +95,7 @@ public class WvWFixedChatSelectWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		// WvW fixed chat (issue 99): the window holds no focus; the back key reaches it by its inputEvent.
+		// WvW fixed chat: the window holds no focus; the back key reaches it by its inputEvent.
 		inputEvent += BackEvent;
 
 		UIManager.MainUIVisible = false;

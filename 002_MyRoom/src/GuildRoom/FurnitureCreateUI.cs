@@ -57,7 +57,7 @@ namespace GuildRoom
 			// which use GetComponent, find them even when called before Start.
 			m_furniture_list_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().window_object = gameObject;
 			m_close_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().window_object = gameObject;
-			// Guild room craft (issue 99): the window's focus is its own, so the back key reaches this part by its inputEvent.
+			// Guild room craft: the window's focus is its own, so the back key reaches this part by its inputEvent.
 			inputEvent += BackEvent;
 		}
 

@@ -80,7 +80,7 @@ public class MaterialSelectWindow : UiPanelControl
                 // 自分を出す
                 this.gameObject.SetActive(true);
 
-                // Guild room craft (issue 101): カテゴリ選択ウィンドウを消す
+                // Guild room craft: カテゴリ選択ウィンドウを消す
                 GameObject.Destroy(select_window.gameObject);
 
                 // 選ばれたカテゴリを参照用に保存する

@@ -262,7 +262,7 @@ namespace GuildRoomEdit
                 }
             }
 
-            // Layout edit (issue 101): a placed piece's moving copy stands in its old place; a new
+            // Layout edit: a placed piece's moving copy stands in its old place; a new
             // piece's copy goes, the piece staying in storage.
             if (place_info is null)
             {

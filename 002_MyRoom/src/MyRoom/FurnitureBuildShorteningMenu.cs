@@ -87,7 +87,7 @@ namespace MyRoom
 		protected override void Awake()
 		{
 			base.Awake();
-			// Furniture shortening (issue 99): the window holds no focus; the back key reaches it by its inputEvent.
+			// Furniture shortening: the window holds no focus; the back key reaches it by its inputEvent.
 			inputEvent += BackEvent;
 		}
 

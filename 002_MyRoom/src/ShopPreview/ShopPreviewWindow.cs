@@ -762,7 +762,7 @@ namespace ShopPreview
                 blur.Capture();
             }
 
-            // Paid shop preview (issue 101): woken first, since a reopened window is inactive and
+            // Paid shop woken first, since a reopened window is inactive and
             // UpdateTask starts its coroutines (the list's fade-in, the first set's model) on it.
             CommonUtilBase.StartCoroutine(UIUtil.Wakeup(gameObject, 0.25f));
 

@@ -88,7 +88,7 @@ namespace GoldWarehouse.Control
 					if (mesg != null) {
 						mesg.SetButtonLabelText (StringTable.GetStringTable ((StringTable.TableData)10));
 					}
-					// Bank first-deposit notice (issue 99): the deposit window, whose focus would take the back key, opens once the notice is closed.
+					// Bank first-deposit notice: the deposit window, whose focus would take the back key, opens once the notice is closed.
 					while (mesg != null) {
 						yield return null;
 					}

@@ -39,7 +39,7 @@ namespace RescueBoard.UI {
 		/// </summary>
 		protected override void Awake() {
 			base.Awake();
-			// Rescue board (issue 99): its focus is never requested; the back key reaches it by its inputEvent.
+			// Rescue board: its focus is never requested; the back key reaches it by its inputEvent.
 			inputEvent += BackEvent;
 			var listPanel = this.ScrollBarPanel.BarRoot;
 
