@@ -24,7 +24,7 @@ public class UiPanelControl : MonoBehaviour
 		// 前面のフォーカスがこのウインドウの中のウインドウ (その一部) のものなら、その押下はこのウインドウも受ける.
 		UIFocusableComponent focus = UIFocusManager.NowFocusComponent;
 		if (inputEvent != null && Input.GetKeyDown(KeyCode.Escape)
-			&& (UIFocusManager.NowFocusComponent == null || UIFocusManager.NowFocusComponent.GetComponentInParent<UiPanelControl>() != this)
+			&& (focus == null || focus.GetComponentInParent<UiPanelControl>() != this)
 			&& UIFocusManager.TakeBackKey(focus != null && focus.transform.IsChildOf(transform) ? focus.transform.parent.gameObject : gameObject))
 		{
 			inputEvent();
