@@ -539,13 +539,14 @@ namespace GuildRoomEdit
 		// 床家具を配置する
 		public void PlacementFloorFurniture(FloorPlaceInfo info, GameObject furniture_object)
 		{
+			// A placed piece, new or moved, stands in the room at its cell, off the move controller.
+			furniture_object.transform.parent = transform;
+			furniture_object.transform.localPosition = info.GetPosition(m_converter);
+			furniture_object.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
 			if(m_floors.ContainsKey(info.furniture.uid))
 			{
 				var old_object = m_floors[info.furniture.uid].game_object;
 				m_floors[info.furniture.uid] = new FloorObject(){ place_info = info, game_object = furniture_object };
-				furniture_object.transform.parent = transform;
-				furniture_object.transform.localPosition = info.GetPosition(m_converter);
-				furniture_object.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
 				var furniture = furniture_object.GetComponent<FurnitureObject>();
 				if(furniture == null)
 				{
@@ -563,10 +564,6 @@ namespace GuildRoomEdit
 				return;
 			}
 			m_floors.Add(info.furniture.uid, new FloorObject(){ place_info = info, game_object = furniture_object });
-			// A new piece also leaves the move controller for its place in the room.
-			furniture_object.transform.parent = transform;
-			furniture_object.transform.localPosition = info.GetPosition(m_converter);
-			furniture_object.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
 			SceneManager.objectManager.AddObject(furniture_object);
 		}
 
