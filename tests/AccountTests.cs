@@ -14,7 +14,7 @@ using com.garnorex.auth;
 [Collection("Engine")]
 public class AccountTests
 {
-	// Job 2: the new device carries an account over by phone: the player chooses to carry over and
+	// The new device carries an account over by phone: the player chooses to carry over and
 	// picks SMS; the web view posts the SMS service's calling page, which returns the account's
 	// passcode; the sign-in signs in with it, the carry-over's windows, view and manager are gone and
 	// the start goes on signed in with that account, asking for none.
@@ -39,7 +39,7 @@ public class AccountTests
 		});
 	}
 
-	// Job 2: the title's carry-over button: the phone's calling page returns the account's passcode,
+	// The title's carry-over button: the phone's calling page returns the account's passcode,
 	// which the sign-in takes, and the game asks to be closed (a carried-over account starts anew).
 	[Fact]
 	public void TitleCarryOverButtonTakesThePasscodeAndAsksToCloseTheGame()
@@ -57,7 +57,7 @@ public class AccountTests
 		});
 	}
 
-	// Job 2: closing the sign-in choice goes back to the carry-over prompt; starting afresh there
+	// Closing the sign-in choice goes back to the carry-over prompt; starting afresh there
 	// carries nothing over, and the start goes on to its own sign-in.
 	[Fact]
 	public void ClosingTheSignInChoiceGoesBackToTheCarryOverPrompt()
@@ -76,7 +76,7 @@ public class AccountTests
 		});
 	}
 
-	// Job 2: carrying an account over by Google: the Google sign-in answers with this machine's
+	// Carrying an account over by Google: the Google sign-in answers with this machine's
 	// account, which signs in (the auth service gives its token and ID); the start goes on signed in
 	// with that account, asking for none.
 	[Fact]
@@ -125,7 +125,7 @@ public class AccountTests
 		}
 	}
 
-	// Job 2: carrying an account over by the game's account: the account menu (the sign-in window)
+	// Carrying an account over by the game's account: the account menu (the sign-in window)
 	// opens; once the account has signed in there it closes, and the start's own sign-in signs the
 	// same account in by itself.
 	[Fact]
@@ -143,7 +143,7 @@ public class AccountTests
 		});
 	}
 
-	// Job 2: the game server refusing the account's token at the start's sign-in (auth result 5):
+	// The game server refusing the account's token at the start's sign-in (auth result 5):
 	// the auth service refreshes the token and the sign-in is tried again with it; the start goes on.
 	[Fact]
 	public void ARefusedTokenIsRefreshedAndTheStartsServerSignInTriedAgain()

@@ -85,7 +85,7 @@ public class AssetTests
 		return loaded;
 	}
 
-	// Job 7: an asset loaded through AssetBundleManager.LoadResourceStart (as the effect, sound and
+	// An asset loaded through AssetBundleManager.LoadResourceStart (as the effect, sound and
 	// model loaders ask for one): its bundle is downloaded from the resource server and its main
 	// asset handed back and kept in memory, so the next load of the path makes no request; a path
 	// the server lacks gives the download's error and no asset.
@@ -106,7 +106,7 @@ public class AssetTests
 		}
 	}
 
-	// Job 7: the first login's asset download that the start begins (InitGameSystem adds
+	// The first login's asset download that the start begins (InitGameSystem adds
 	// DownloadAssetBundle; the field login waits on it): once the bundle manager has the resource
 	// server's address, the shipped system motions marked for the first load are downloaded into the
 	// game's clips, each file once; the last one the server lacks is named as the failed download,
@@ -140,7 +140,7 @@ public class AssetTests
 		}
 	}
 
-	// Job 7: an effect that the field asks the game system's EffectManager for by its id (as the mob
+	// An effect that the field asks the game system's EffectManager for by its id (as the mob
 	// manager asks for a summon's spawn effect, the shipped "spawn"): the first request starts
 	// downloading its prefab from the resource server and makes nothing yet; once loaded, a request
 	// makes a copy at the asked place, hidden until the manager shows it on the next frame, and the
@@ -165,7 +165,7 @@ public class AssetTests
 		Assert.True(EngineLoop.StepUntil(() => effect == null, 2000, 5));
 	}
 
-	// Job 7: the title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
+	// The title's download button (TitleWindowExec makes a ResourceDownload): it asks first;
 	// on yes it lists each shipped field's map (field 1, the six housing fields, the paid boss
 	// field, the VS field, the mine, the dungeon's two, the two forts' and the defense field (79), all on field 1's map, which the list names for each), the map's collider and the background once, and the
 	// slime's and the cannon's (mob 900) models and materials, checks each against the cache and fetches those the app lacks (the
@@ -218,7 +218,7 @@ public class AssetTests
 		Assert.Same(color, sprite.atlas);
 		Assert.Equal("main_a1", sprite.spriteName);
 	}
-	// Job 7: a start-up web API request as InitGameSystem sends it through WWWUtil: the answer's
+	// A start-up web API request as InitGameSystem sends it through WWWUtil: the answer's
 	// text and status come back; a path the server lacks gives its status and no answer text.
 	[Fact]
 	public void WebApiRequestReturnsTheServedAnswerAndTheStatusOfAMissingOne()

@@ -14,7 +14,7 @@ using Xunit;
 public class BattleTests
 {
 	/// <summary>
-	/// Job 39 (rank): a force's icon carries the player's WvW rank, one below its id; the default
+	/// Rank: a force's icon carries the player's WvW rank, one below its id; the default
 	/// rank and unknown ranks show the plain icon, and an unknown force none.
 	/// </summary>
 	[Fact]
@@ -43,7 +43,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (league ranking): the league ranking keeps the server's order, not the points,
+	/// League ranking: the league ranking keeps the server's order, not the points,
 	/// and a player not in it has no row of their own.
 	/// </summary>
 	[Fact]
@@ -56,7 +56,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41 (schedule): a weekly siege (day 1 is Sunday) is in session only strictly inside its
+	/// Schedule: a weekly siege (day 1 is Sunday) is in session only strictly inside its
 	/// hours on its day; otherwise the next session is on the coming hold day.
 	/// </summary>
 	[Fact]
@@ -76,7 +76,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42 (defense mode): the defense receptionist lists the server's rooms of its shop's
+	/// Defense mode: the defense receptionist lists the server's rooms of its shop's
 	/// mission (the shipped mission 1, whose key, the Potion, every member pays) and the entries
 	/// left; a room tapped opens its detail (the mission's and the room's members, time and power
 	/// ranges), whose join button refuses a player whose key is locked, naming the key,
@@ -142,7 +142,7 @@ public class BattleTests
 			// Its ranking button opens the ranking, whose close button gives the list back.
 			FieldSession.Press("_rankingButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingTopWindow>() != null && Shown<DefenseTopWindow>() == null && !ConnectingDialogBase.IsExist, 2000, 5));
-			// (issues 95, 96) Its Details tell of the ranking in words; the mission's bar opens its detail, whose
+			// Its Details tell of the ranking in words; the mission's bar opens its detail, whose
 			// Rewards list the mission's shipped reward tiers (2), and their Back and Close give the ranking back.
 			FieldSession.Press("_descriptionButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OkWindowExec>() is OkWindowExec about && Array.Exists(about.GetComponentsInChildren<UILabel>(), label => label.text == "About the Ranking"), 2000, 5));
@@ -153,7 +153,7 @@ public class BattleTests
 			FieldSession.Press("_rewardButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<DefenseRankingRewardWindow>() != null, 2000, 5));
 			Assert.Equal(2, Shown<DefenseRankingRewardWindow>().GetComponentsInChildren<DefenseRankingRewardBar>().Length);
-			// (issue 102) each tier reads its ranks and its shipped reward: 5 Potions for the first, 2 for the second to the tenth.
+			// each tier reads its ranks and its shipped reward: 5 Potions for the first, 2 for the second to the tenth.
 			Assert.Equal(new[] { "Rank 1: Potion x5", "Ranks 2 to 10: Potion x2" }, Array.ConvertAll(Shown<DefenseRankingRewardWindow>().GetComponentsInChildren<DefenseRankingRewardBar>(),
 				bar => Label(bar, "_rankLabel") + ": " + Label(bar, "_rewardLabel")));
 			Assert.Equal(new[] { "Ranking Rewards", "OK" }, Array.ConvertAll(new[] { "labelTitle", "labelBackButton" }, name => Label(Shown<DefenseRankingRewardWindow>(), name)));
@@ -375,7 +375,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40: entering a PvP room's field makes its controller; the server's start notice starts
+	/// Entering a PvP room's field makes its controller; the server's start notice starts
 	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
 	/// result (red, the player's team, won) opens the result window with the win and the
 	/// player's points; closing it leaves for the PvP reception.
@@ -426,7 +426,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43: the event's controller, made by the field entry of an event field, shows the
+	/// The event's controller, made by the field entry of an event field, shows the
 	/// player's kills and rank that the server gives on its timer panel; the panel's button
 	/// fetches the result and opens the result window with the player's row and the top rows.
 	/// </summary>
@@ -503,7 +503,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41: the server's move into a fort's field makes the siege's controller (the login to a
+	/// The server's move into a fort's field makes the siege's controller (the login to a
 	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
 	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
 	/// left down with the string table's countdown text.
@@ -612,7 +612,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42: the server's move into a challenge dungeon's first floor makes its controller (the
+	/// The server's move into a challenge dungeon's first floor makes its controller (the
 	/// login's room detail is a room of the shipped dungeon 1 on its floor 1, 20 seconds before its
 	/// start): it counts the wait down and stands by once the wait has run out; the server's start
 	/// notice starts the floor's countdown, and its finish notice clears the dungeon: the
@@ -652,7 +652,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42 (the result): the server's move into a challenge dungeon's reward room (floor 999 of
+	/// Challenge dungeon result: the server's move into a challenge dungeon's reward room (floor 999 of
 	/// the shipped dungeon 1) places a reward box for each floor cleared that the server lists;
 	/// the box touched shows that floor's rewards.
 	/// </summary>
@@ -689,7 +689,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (rank): the guild-war NPC opens the WvW rank window, which lists the ranks above
+	/// Rank: the guild-war NPC opens the WvW rank window, which lists the ranks above
 	/// the default one and marks the one after the player's rank that the server gives as the
 	/// next to get; that one got (its bar, the get button, yes), the result names it and the list,
 	/// the player now at the top rank, marks none; closing it gives play back.
@@ -784,7 +784,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (reception): the WvW receptionist asks the server for the player's WvW copy; the
+	/// Reception: the WvW receptionist asks the server for the player's WvW copy; the
 	/// server holding none, the reception closes and play is given back.
 	/// </summary>
 	[Fact]
@@ -802,7 +802,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (weapon): on the WvW server (reached through the preparer) the weapon that the
+	/// Weapon: on the WvW server (reached through the preparer) the weapon that the
 	/// player summoned, announced by the server's mob notice, stands in the field as an
 	/// installation weapon; its boarding NPC asks,
 	/// and on yes sends the object's attribute, and the player boards the weapon the server
@@ -855,7 +855,7 @@ public class BattleTests
 			Assert.Equal(31, weapon.weaponInfo.id);
 			Assert.Equal(6f, PlayerCamera.inst.Distance);
 			Assert.False(UIManager.mainMenuActive);
-			// Issue 69: the stick aims it, its bar's fire (the shipped skill 91) fires from its
+			// The stick aims it, its bar's fire (the shipped skill 91) fires from its
 			// muzzle, and its leave asks the server to get off, giving the main menu and the walk back.
 			int left = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_WVW_GET_OUT_WEAPON, (input) => { left++; return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); });
@@ -872,7 +872,7 @@ public class BattleTests
 				Vector3 seat = PlayerController.inst.transform.position;
 				FieldSession.Hold(new Vector2(0f, 1f), 0.5f);
 				Assert.True(EngineLoop.StepUntil(() => Vector3.Distance(PlayerController.inst.transform.position, seat) > 0.5f, 200, 5));
-				// (issue 93) Boarded again, the back key's press and release leave it, asking nothing.
+				// Boarded again, the back key's press and release leave it, asking nothing.
 				FieldSession.Visit("Cannon Seat");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon != null && UIManager.MainUIVisible, 2000, 5));
@@ -904,7 +904,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (weapon built): on the WvW server, in a fort's field that the player's alliance
+	/// Weapon built: on the WvW server, in a fort's field that the player's alliance
 	/// attacks, a siege object's NPC opens the build menu on that object's weapons with the crystals held (the
 	/// status's money, as the WvW server keeps them) against the chosen one's cost; its build
 	/// button, confirmed, asks the server for that weapon, and the weapon the server then spawns on
@@ -942,7 +942,7 @@ public class BattleTests
 			Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
 
 			FieldSession.Press("BuildButton");
-			// (issue 102) The question and its build, cancel and notice buttons read words.
+			// The question and its build, cancel and notice buttons read words.
 			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK", (question) =>
 			{
 				Assert.Equal("Build Weapon", Label(question, "m_TitleLabel"));
@@ -957,7 +957,7 @@ public class BattleTests
 			Assert.Same(SceneManager.mobManager.GetMobBySeatId((SeatNo)20), PlayerController.inst.boardingWeapon);
 			Assert.Equal(31, PlayerController.inst.boardingWeapon.weaponInfo.id);
 			Assert.False(SceneManager.invalidGamePlay);
-			// Issue 69: the server's forced get-out takes the player off the weapon, which stands on,
+			// The server's forced get-out takes the player off the weapon, which stands on,
 			// giving the main menu back.
 			session.Server.Push(PacketType.PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON, (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK));
 			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.boardingWeapon == null && UIManager.mainMenuActive, 2000, 5));
@@ -968,7 +968,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (rankings): the PvP ranking NPC opens the ranking menu; its PvP button lists the
+	/// Rankings: the PvP ranking NPC opens the ranking menu; its PvP button lists the
 	/// week's ranking that the server gives, by points, with the player's own row.
 	/// </summary>
 	[Fact]
@@ -1012,7 +1012,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (rooms): the PvP room NPC opens the room window, whose search lists the rooms the
+	/// Rooms: the PvP room NPC opens the room window, whose search lists the rooms the
 	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule), asking
 	/// for the PvP rooms, or on a sport server (the international world, chosen on the channel
 	/// select) for the sport rooms, its categories the sport ones.
@@ -1075,7 +1075,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (room made): the room window's create button opens the create window, whose create
+	/// Room made: the room window's create button opens the create window, whose create
 	/// button makes a room of the rule's map; the server lists the room made as the player's, and
 	/// the start timer counts down its wait.
 	/// </summary>
@@ -1146,7 +1146,7 @@ public class BattleTests
 			FieldSession.Press("BackButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() == null && Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
-			// (issue 99) So does its back key, whose press the search doesn't take too.
+			// So does its back key, whose press the search doesn't take too.
 			FieldSession.Press("2020_0913new_bt_siagari00(_waku)");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomCreateWindow>() != null, 2000, 5));
 			EngineLoop.Step(5);
@@ -1168,7 +1168,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (room joined): a room listed by the room window's search opens, tapped, its detail
+	/// Room joined: a room listed by the room window's search opens, tapped, its detail
 	/// window, whose join button reserves a place in that room; the start timer counts down its
 	/// wait and the player is sent into the room. A room from level 50 on refuses the level-1 player;
 	/// a locked guild battle room of eleven members lists them ten a page, turned by its page buttons,
@@ -1357,7 +1357,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (league): the league NPC opens the league menu, which shows the player's standing
+	/// League: the league NPC opens the league menu, which shows the player's standing
 	/// that the server gives: the rank points, the total ranking's place and the ranked matches'
 	/// record with its win rate.
 	/// </summary>
@@ -1451,7 +1451,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (total-point ranking): the total-point ranking NPC opens the event's main menu on
+	/// Total-point ranking: the total-point ranking NPC opens the event's main menu on
 	/// the event the server's status names, with its title and period and the player's rank and
 	/// total points from that status.
 	/// Its ranking, ranking and point rewards and room list leave by their Back, and it leaves by its Close.
@@ -1507,12 +1507,12 @@ public class BattleTests
 			{
 				FieldSession.Press(rewards);
 				Assert.True(EngineLoop.StepUntil(() => Shown<TotalPointRankingRewardWindow>() != null, 2000, 5));
-				// (issue 95) listing the event's shipped rewards: two rank tiers; three point rewards, of which
+				// listing the event's shipped rewards: two rank tiers; three point rewards, of which
 				// the 500 and 1000 pt ones are got with 1200 pt
 				EngineLoop.Step(2);
 				Assert.Equal(rewards == "m_rankingRewardButton" ? new[] { false, false } : new[] { true, true, false },
 					Array.ConvertAll(Shown<TotalPointRankingRewardWindow>().GetComponentsInChildren<TotalPointRankingRewardBar>(), bar => bar.m_isGet));
-				// (issue 102) each reads its ranks or points and its shipped rewards: coins and Potions
+				// each reads its ranks or points and its shipped rewards: coins and Potions
 				Assert.Equal(rewards == "m_rankingRewardButton" ? new[] { "Rank 1: Shop Coins x500 Potion x5", "Ranks 2 to 10: Shop Coins x100 Potion x2" }
 					: new[] { "500 pt: Potion x1", "1000 pt: Potion x2", "2000 pt: Potion x3" },
 					Array.ConvertAll(Shown<TotalPointRankingRewardWindow>().GetComponentsInChildren<TotalPointRankingRewardBar>(), bar => Label(bar, "m_descLabel")));
@@ -1578,7 +1578,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (my tower): the server's tower notice makes the tower's play manager on the map and
+	/// My tower: the server's tower notice makes the tower's play manager on the map and
 	/// floor it names; at the tower's portal, which the server's notice spawns where the player
 	/// stands, the manager asks and on yes asks the server for the next floor.
 	/// </summary>
@@ -1621,7 +1621,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (technical battle): the technical battle NPC opens the room select menu, which lists
+	/// Technical battle: the technical battle NPC opens the room select menu, which lists
 	/// the technical battle rooms the server gives whose course is a multi one (the table's) and
 	/// whose limits fit the player; a room's detail refuses the join of a started room and joins a
 	/// waiting one.
@@ -1697,7 +1697,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (technical battle room made): the room select menu's create button lists the
+	/// Technical battle room made: the room select menu's create button lists the
 	/// course's battles; the chosen one's setting menu (its back returns to the list) makes the room
 	/// and, on OK, enters it, and then closes, which shows the list again; the list's back closes it.
 	/// </summary>
@@ -1747,7 +1747,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (inspection ranking): the inspection ranking NPC opens the ranking window, which
+	/// Inspection ranking: the inspection ranking NPC opens the ranking window, which
 	/// lists the ranked players the server gives (up to the first one with no rank) and the
 	/// player's own place and inspection.
 	/// </summary>
@@ -1790,7 +1790,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (ASF guild battle): the field-in reply of a field where the guild battle is held
+	/// ASF guild battle: the field-in reply of a field where the guild battle is held
 	/// makes its controller, whose timer's button opens the result window: the alliances the
 	/// server ranks, the first one's guilds open.
 	/// </summary>
@@ -1837,7 +1837,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (guild ranking): the battle ranking NPC opens the ranking menu, whose guild button
+	/// Guild ranking: the battle ranking NPC opens the ranking menu, whose guild button
 	/// lists the guilds' ranking that the server gives, highest points first.
 	/// </summary>
 	[Fact]
@@ -1895,7 +1895,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (console): a WvW object's console NPC opens the console on that object's menus with
+	/// Console: a WvW object's console NPC opens the console on that object's menus with
 	/// the crystals held; each menu's bar shows its price from the object's state that the server
 	/// gives (the repair the object's life, the summon the stock against its cost).
 	/// </summary>
@@ -1925,7 +1925,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (console): a summon kept for the top force is left out of the console while the
+	/// Console: a summon kept for the top force is left out of the console while the
 	/// player's force is second, and offered again once the server gives it the top score.
 	/// </summary>
 	[Fact]
@@ -1976,7 +1976,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (battle royal): a match of three teams ends in the battle royal's result window,
+	/// Battle royal: a match of three teams ends in the battle royal's result window,
 	/// which ranks the teams by the room's final scores, each under its player's name, and marks
 	/// the player's team (second) as lost.
 	/// </summary>
@@ -2009,7 +2009,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (guild battle): a match under the guild rule ends in the guild battle's result
+	/// Guild battle: a match under the guild rule ends in the guild battle's result
 	/// window, which shows the player's own row and ranks the teams by the room's final scores,
 	/// each bar with its kills and deaths.
 	/// </summary>
@@ -2036,7 +2036,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (league): a league match ends in the league's result window, which ranks the teams
+	/// League: a league match ends in the league's result window, which ranks the teams
 	/// by the room's final scores, names the player's team after its player and shows the
 	/// player's own row.
 	/// </summary>
@@ -2059,7 +2059,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (league inspection): a league match whose final detail says it was inspected ends in
+	/// League inspection: a league match whose final detail says it was inspected ends in
 	/// the inspection result window, which lists each team's players with the rank points the
 	/// server gives for each, and marks the winner (blue) and the loser (red).
 	/// </summary>
@@ -2113,7 +2113,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (leaving WvW): on the WvW server (reached through the preparer) the return icon's
+	/// Leaving WvW: on the WvW server (reached through the preparer) the return icon's
 	/// window, answered no, closes, and answered yes asks the server for the lobby; the main menu's
 	/// logout opens the WvW logout dialog with the WvW logout message; its extra button leaves WvW:
 	/// after the notice damage traffic stops and the session is pointed at the player's original
@@ -2170,7 +2170,7 @@ public class BattleTests
 			// and the main menu answers there: its logout opens the plain logout dialog, whose no closes it
 			session.Open(MainMenuExec.UIManagerKind.LOG_OUT);
 			Assert.Null(Shown<WvWLogoutWindow>());
-			// (issue 69) asking in words
+			// asking in words
 			Assert.Contains("Log out?" + Environment.NewLine + "You will return to the title screen.", Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text));
 			FieldSession.Press("Button_No");
 			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
@@ -2183,7 +2183,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (occupation): on the WvW server the field entry shows the WvW icons; the status icon,
+	/// Occupation: on the WvW server the field entry shows the WvW icons; the status icon,
 	/// tapped, opens the forces' status (its bars named after the forces), whose occupation button
 	/// opens the map: each field's icon shows the flag of the force that the server says holds it
 	/// (none where nobody does) and the battle mark where 50 players or more are. The WvW logout
@@ -2228,7 +2228,7 @@ public class BattleTests
 			// The status window's bars name the three forces.
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.ForceStatusWindow>() != null && Array.FindAll(Shown<WvWMenu.ForceStatusWindow>().GetComponentsInChildren<UILabel>(),
 				label => label.text == "Red Force" || label.text == "Blue Force" || label.text == "Green Force").Length == 6, 2000, 5));
-			// (issue 100) Its Rank Info opens the ranks, whose back key gives the status back; its Recent Log
+			// Its Rank Info opens the ranks, whose back key gives the status back; its Recent Log
 			// and Commands open theirs, whose back key ends the menu; its Close ends it too.
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_rank_info_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.RankInfoWindow>() != null && Shown<WvWMenu.ForceStatusWindow>() == null, 2000, 5));
@@ -2256,7 +2256,7 @@ public class BattleTests
 				return flag.gameObject.activeSelf ? flag.spriteName : null;
 			}));
 			Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(icons, icon => icon.transform.Find("m_battle_icon").gameObject.activeSelf));
-			// (issues 100, 102) Field 801's icon opens its detail: the force holding it, its cannon's HP and each
+			// Field 801's icon opens its detail: the force holding it, its cannon's HP and each
 			// force's players; its Close gives the map back.
 			Taps.Press(icons[0].gameObject);
 			WvWMenu.OccupationDetailWindow detail = null;
@@ -2265,13 +2265,13 @@ public class BattleTests
 				"m_occupation_object_hp_label", "m_join_red_count_label", "m_join_blue_count_label", "m_join_green_count_label" }, name => Label(detail, name)));
 			CharacterTests.Tap<WvWMenu.OccupationDetailWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationDetailWindow>() == null && Shown<WvWMenu.OccupationWindow>() != null, 2000, 5));
-			// (issue 94) Force Status gives the forces' status back; the map opened again, Close ends the menu.
+			// Force Status gives the forces' status back; the map opened again, Close ends the menu.
 			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_force_status_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() != null, 2000, 5));
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_close_button");
 			Assert.True(EngineLoop.StepUntil(() => Shown<WvWMenu.OccupationWindow>() == null && Shown<WvWMenu.ForceStatusWindow>() == null && UIManager.MainUIVisible, 2000, 5));
-			// (issue 100) The map's Commands opens the commands, whose back key ends the menu.
+			// The map's Commands opens the commands, whose back key ends the menu.
 			PressIcon(MenuIconDatas.IconKind.WvWCircumstances);
 			CharacterTests.Tap<WvWMenu.ForceStatusWindow>("m_occupation_button");
 			CharacterTests.Tap<WvWMenu.OccupationWindow>("m_simple_command_button");
@@ -2351,7 +2351,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (presets): the PvP preset NPC, the server holding no copy of the player to go on
+	/// Presets: the PvP preset NPC, the server holding no copy of the player to go on
 	/// with, opens the preset screen, which lists the shipped presets by name.
 	/// </summary>
 	[Fact]
@@ -2369,7 +2369,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (the WvW fixed chat): its menu icon, which the WvW server's field entry shows, opens
+	/// The WvW fixed chat: its menu icon, which the WvW server's field entry shows, opens
 	/// the fixed chat's list, which shows the map's phrases of the string table; the first phrase
 	/// chosen and confirmed is said on the map's WvW channel by its number.
 	/// </summary>
@@ -2411,7 +2411,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => channel.text == "World" && bars[0].NameLabel.text == "Attack!", 2000, 5));
 			FieldSession.Press("Close_button");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() == null && UIManager.MainUIVisible, 2000, 5));
-			// (issue 99) Opened again, the back key closes the list, asking nothing.
+			// Opened again, the back key closes the list, asking nothing.
 			PressIcon(MenuIconDatas.IconKind.WvWFixedChat);
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<WvWFixedChatSelectWindow>() != null, 2000, 5));
 			InputState.Down.Add(KeyCode.Escape);
@@ -2421,7 +2421,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41 (siege entered): during the siege's hours the siege reception NPC's menu lists the
+	/// Siege entered: during the siege's hours the siege reception NPC's menu lists the
 	/// forts; the fort tapped, its entry confirmed, the player (not of the owner's alliance) is sent
 	/// into the fort's first field at that field's entrance (of the owner's alliance, the player is
 	/// asked for the field, and the choice's close sends nothing). The tower's item box closes by its OK.
@@ -2499,7 +2499,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 41 (siege off its day): off the siege's hold day the siege reception's menu lists the
+	/// Siege off its day: off the siege's hold day the siege reception's menu lists the
 	/// forts, none to enter; the fort tapped is named with the alliances that may move into it, and
 	/// no entrance is asked. Its alliance tab's recruit switch turns recruiting on, its guardian
 	/// button tells that the guild has learned no guardian, and its application check lists the
@@ -2619,7 +2619,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42 (the dungeon guide): the guide opens the dungeon select menu, whose challenge button
+	/// The dungeon guide: the guide opens the dungeon select menu, whose challenge button
 	/// opens the challenge dungeon's main menu: its new button lists the categories of the dungeons
 	/// open (the shipped dungeon 1's), a category tapped its dungeons, its back button the
 	/// categories again and its recruit button the rooms recruiting; its close button gives play
@@ -2790,7 +2790,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 43 (the technical battle's result): the server's move into a technical battle room's
+	/// The technical battle's result: the server's move into a technical battle room's
 	/// field (the shipped battle 0's, scored by kills) makes its controller; its finish notice ends
 	/// the battle and opens the result window with the server's result (12 defeated, the best 30),
 	/// whose OK closes it.
@@ -2818,11 +2818,11 @@ public class BattleTests
 		}
 	}
 
-	// Issue 22 (w-4042): the evolution dungeon, the official tournament, the WvW preparation and
+	// The evolution dungeon, the official tournament, the WvW preparation and
 	// crystals, and the defense mode, each from its opener.
 
 	/// <summary>
-	/// Job 42 (evolution dungeon): the server's move into the room's field makes the evolution
+	/// Evolution dungeon: the server's move into the room's field makes the evolution
 	/// dungeon's controller (the login's room detail is an evolution room with no wait), which plays
 	/// at once and shows its count; the finish notice ends it.
 	/// </summary>
@@ -2846,7 +2846,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (official tournaments): the tournament NPC opens the menu of its shop's tournament
+	/// Official tournaments: the tournament NPC opens the menu of its shop's tournament
 	/// held at the server's time, for the player's team that the server gives, and each menu's
 	/// buttons their windows: on the qualifying day the qualifying menu (its ranking, a team's
 	/// member's profile, the matching and participation, the watching), on the final selection's
@@ -3168,7 +3168,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 40 (official tournaments): the server's move into a tournament 5 battle's field makes the
+	/// Official tournaments: the server's move into a tournament 5 battle's field makes the
 	/// official tournament's controller; the server's notice that ends its battle (the controller
 	/// ends on the start type) shows the battle's result, each team by its leader's name and score,
 	/// and its exit button sends the player back to the PvP reception.
@@ -3212,7 +3212,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 42 (defense mode entered): the server's move into a defense room's field makes the
+	/// Defense mode entered: the server's move into a defense room's field makes the
 	/// defense controller (the login's room detail is a defense room with no wait), which plays
 	/// and offers the way out.
 	/// </summary>
@@ -3230,7 +3230,7 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Job 39 (preparation and crystals): the WvW preparation NPC opens the preparation window;
+	/// Preparation and crystals: the WvW preparation NPC opens the preparation window;
 	/// past its first three steps (its OK button) the crystal exchange buys the bundle of 5 chosen
 	/// with the money the server gives (at the constant's rate of 10 each) and, on its way back,
 	/// the window shows the 5 crystals to take along.
@@ -3285,7 +3285,7 @@ public class BattleTests
 			Taps.Press(CharacterTests.Part(exchange, "m_buy_buttonHolder/m_buy_button"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>() != null, 2000, 5));
 			var ask = UnityEngine.Object.FindObjectOfType<YesNoWindowWithMultiMessage>();
-			// Issue 69: it asks for the count counted, in words, and the notice tells the count bought.
+			// It asks for the count counted, in words, and the notice tells the count bought.
 			Assert.Equal(new[] { "Buy Crystals", "Buy 5 crystals?", "Yes", "No" }, new[] { Label(ask, "m_title_label"), ask.Message[0].text, ask.YesButtonLabel.text, ask.NoButtonLabel.text });
 			// Its buttons take taps once it has started.
 			EngineLoop.Step(2);

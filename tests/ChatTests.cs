@@ -22,7 +22,7 @@ public class ChatTests
 		});
 	}
 
-	// Job 15: a chat line pushed by the server is dispatched by NetManager's frame to Chat, which
+	// A chat line pushed by the server is dispatched by NetManager's frame to Chat, which
 	// files it in the game's chat log; a line from a character on the blacklist that the server
 	// gives (the blacklist menu's list) is dropped.
 	[Fact]
@@ -59,7 +59,7 @@ public class ChatTests
 		}
 	}
 
-	// Job 15: a fixed line of the HUD's chat menu (its first cell, the shipped first default line),
+	// A fixed line of the HUD's chat menu (its first cell, the shipped first default line),
 	// pressed, is said: it goes to the server and is filed in the own chat log as its text.
 	[Fact]
 	public void FixedLinePressedIsSentAsItsText()
@@ -75,10 +75,10 @@ public class ChatTests
 		}
 	}
 
-	// Job 15: a line said through the HUD (the chat menu's say button, the line typed on the
+	// A line said through the HUD (the chat menu's say button, the line typed on the
 	// device's keyboard) goes to the server and, as the server sends it to everyone but its
 	// sender, is filed in the own chat log under the player's number; in the whisper type it is
-	// whispered to the friend picked in the whisper window. Job 3: the notices that the server
+	// whispered to the friend picked in the whisper window. The notices that the server
 	// pushes show their values.
 	[Fact]
 	public void LineSaidThroughTheChatMenuIsSentAndFiledInTheChatLog()

@@ -34,7 +34,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 8: the touch stick held forward walks the player that way and sends where it goes.
+	// The touch stick held forward walks the player that way and sends where it goes.
 	[Fact]
 	public void TouchStickWalksThePlayerAndSendsItsPlace()
 	{
@@ -65,7 +65,7 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 8: a stun that the server pushes on the player (its condition, 3 seconds) shows its icon
+	// A stun that the server pushes on the player (its condition, 3 seconds) shows its icon
 	// over the player's head, and while it lasts the stick moves the player not and the attack
 	// button sends no attack; its time over, its icon goes and the player walks and attacks again. A
 	// buff that breaks its weapon (the short buff push) shows its icon.
@@ -225,7 +225,7 @@ public class FieldPlayTests
 		});
 	}
 
-	// Job 10: the portal that the field entry places, walked into with the stick, asks the server
+	// The portal that the field entry places, walked into with the stick, asks the server
 	// to move the player to the portal's field (its command), and the server's move ends in the
 	// login to that field.
 	[Fact]
@@ -250,7 +250,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 10: in the tutorial (the mine, whose field scene holds its manager), the field entry's
+	// In the tutorial (the mine, whose field scene holds its manager), the field entry's
 	// portal walked into holds play and asks; yes takes the player to the portal's field, and play
 	// comes back.
 	[Fact]
@@ -285,7 +285,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 10: on a VS field that the server moves the player to, the server's hit that leaves no HP
+	// On a VS field that the server moves the player to, the server's hit that leaves no HP
 	// kills the player and shows that field's death panel (ReturnHomePointDialogControl); its
 	// return button asks the server to return the player to the field's entrance.
 	[Fact]
@@ -330,7 +330,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 10: a user raid's portal that the server puts in the field (its command push), walked
+	// A user raid's portal that the server puts in the field (its command push), walked
 	// into, asks whether to join the raid; the raid's "no" gives play back.
 	[Fact]
 	public void DecliningTheRaidOfAUserRaidPortalGivesPlayBack()
@@ -365,7 +365,7 @@ public class FieldPlayTests
 			}
 		}
 	}
-	// Job 11: the HUD's auto-hunt button (the main UI's own, shown on field 1, which allows the
+	// The HUD's auto-hunt button (the main UI's own, shown on field 1, which allows the
 	// hunt), tapped, begins the hunt from its shipped preset: the player goes for the slime that the
 	// server reports near it and attacks it; the server hears the run start and the attack.
 	[Fact]
@@ -433,7 +433,7 @@ public class FieldPlayTests
 		});
 	}
 
-	// Job 11 and 13: the slime hunt taken from the quest board (the board then closed by the detail's
+	// The slime hunt taken from the quest board (the board then closed by the detail's
 	// cancel and the board's close button), the HUD's auto-guide button follows the shipped guide
 	// line (the hunt to be cleared) to the hunt's monster: the server hears the run start, and the
 	// player walks towards the slime that the server reports near it.
@@ -483,7 +483,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 8 and 12: a first login's shortcut bar on the HUD holds the wave, the attack, the jump
+	// A first login's shortcut bar on the HUD holds the wave, the attack, the jump
 	// and the step; each button held a moment and let go sends its request (the attack's skill
 	// through the session that logged in).
 	[Fact]
@@ -512,7 +512,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 8: two other players and two monsters that the server reports near the player (their
+	// Two other players and two monsters that the server reports near the player (their
 	// moves, then the info the client asks for their seats: a player's up to the field's capacity,
 	// else a monster's, the slime) are shown, each with its own level and HP (a monster's on its
 	// overhead bar and name); a reported jump of one of the players is played.
@@ -661,7 +661,7 @@ public class FieldPlayTests
 		return Array.Find(window.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.name == part).text;
 	}
 
-	// Job 9: a tap on the guide that the field entry placed (a click on the HUD's touch screen,
+	// A tap on the guide that the field entry placed (a click on the HUD's touch screen,
 	// which MainUI hands to PlayerController.TapPanel) shows its name and words in the paged message
 	// window, with its skip button, and holds play; closing the window gives play back.
 	[Fact]
@@ -690,7 +690,7 @@ public class FieldPlayTests
 		}
 	}
 
-	// Job 9 and 17: the Guild Garage Keeper, walked to and touched, opens the guild garage, whose
+	// The Guild Garage Keeper, walked to and touched, opens the guild garage, whose
 	// deposit panel reads the equipment of a player who wears an item in nine of the ten slots (the
 	// server's equip list, every block of it, and the bag that holds them): it lists the bag, the
 	// worn items among it under their names, the empty slot as none, and nothing throws.

@@ -110,7 +110,7 @@ public class FieldTests
 		Assert.Equal(0f, shortPacket.info.longest_restrict_skill_rest_time);
 	}
 
-	// Job 10: a portal the server spawns (the player's tower entrance) is added by NetManager's
+	// A portal the server spawns (the player's tower entrance) is added by NetManager's
 	// dispatch to the portal manager, which finds it for a player standing within its reach only.
 	[Fact]
 	public void SpawnedPortalIsFoundOnlyWithinItsReach()
@@ -131,7 +131,7 @@ public class FieldTests
 		}
 	}
 
-	// Job 9 and 30: on Windows, one of the platforms where the shipped planner setting shows the
+	// On Windows, one of the platforms where the shipped planner setting shows the
 	// SyvoDex clerk (elsewhere the field entry removes it), the clerk that the field entry placed,
 	// walked up to and touched, opens the SyvoDex's choice in place of the HUD; its close button
 	// ends it and gives the HUD back.

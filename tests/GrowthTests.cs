@@ -10,7 +10,7 @@ using Xunit;
 public class GrowthTests
 {
 	/// <summary>
-	/// Job 23 (skills): the menu's skill entry opens the skill window, which lists the skills the
+	/// Skills: the menu's skill entry opens the skill window, which lists the skills the
 	/// server says the player has learned, the one recharging with its state, and the skills
 	/// learned through a slot after them.
 	/// </summary>
@@ -49,7 +49,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skills): in the skill window the fighter's tree lists Guard; learning it from its
+	/// Skills: in the skill window the fighter's tree lists Guard; learning it from its
 	/// detail (whose learn button shows for a skill with a next level), confirmed, sends its number,
 	/// and the window then holds it as learned from the server's reloaded list.
 	/// </summary>
@@ -96,7 +96,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skill level-up): the detail of a learned skill (Guard) offers its next level; the
+	/// Skill level-up: the detail of a learned skill (Guard) offers its next level; the
 	/// level-up window's learn button, confirmed, sends that level when the player's job exp (the
 	/// server's status) covers its cost, and sends nothing when it falls one short.
 	/// </summary>
@@ -132,7 +132,7 @@ public class GrowthTests
 				Taps.Press(guard.gameObject);
 				// The detail's learn or level-up button tapped (its click relay).
 				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
-				// (issue 100) The level-up's back button closes it and gives the detail back, which offers it again.
+				// The level-up's back button closes it and gives the detail back, which offers it again.
 				CharacterTests.Tap<SkillLevelUpWindow>("BackButton");
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SkillLevelUpWindow>() == null && UnityEngine.Object.FindObjectOfType<SkillDetailWindow>().gameObject.activeInHierarchy, 2000, 5));
 				Taps.Press(CharacterTests.Part(UnityEngine.Object.FindObjectOfType<SkillDetailWindow>(), "SkillDetailWindow_LevelUpButton"));
@@ -146,7 +146,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skill branch): the detail of a healer's learned Heal offers its two shipped second
+	/// Skill branch: the detail of a healer's learned Heal offers its two shipped second
 	/// levels in the branch window; the second one chosen, learned and confirmed, is the one sent.
 	/// </summary>
 	[Fact]
@@ -200,7 +200,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (skill boost): a skill's detail in the skill window shows the boost's shipped
+	/// Skill boost: a skill's detail in the skill window shows the boost's shipped
 	/// settings on its bar; the last one chosen there, its boost button confirmed, is the setting
 	/// the server is asked to boost with, and the window says the boost has begun.
 	/// </summary>
@@ -250,7 +250,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 23 (status-up): the status window's status-up button, with the three points the server's
+	/// Status-up: the status window's status-up button, with the three points the server's
 	/// status gives, opens the status-up window on the shipped cap, its bars shown; STR's plus takes
 	/// two, VIT's one and, none left, a further plus is refused; OK and the status window's apply
 	/// send STR + 2 and VIT + 1.
@@ -314,7 +314,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (jobs): the second job change NPC opens the menu on the player's line (a knight's
+	/// Job change: the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
 	/// takes from the server's status after the change.
 	/// </summary>
@@ -384,7 +384,7 @@ public class GrowthTests
 			EngineLoop.Step(1);
 			Taps.Press(CharacterTests.Part(menu, "CancelBtn"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
-			// (issue 96) The job master, touched by a player of job 1 (the novice to it), says its shipped word.
+			// The job master, touched by a player of job 1 (the novice to it), says its shipped word.
 			FieldSession.Visit("Job Master");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.PagedMessageWindow>() is UGUI.PagedMessageWindow word
 				&& Array.Exists(word.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.text == "So you wish to choose a job? Pick the one that suits you."), 2000, 5));
@@ -392,7 +392,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (jobs): a fighter short of the job exp that unlocks the second jobs is told by the
+	/// Job change: a fighter short of the job exp that unlocks the second jobs is told by the
 	/// second job change NPC that they are locked and that it lacks the job exp (the NPC's shipped
 	/// texts), and no menu opens.
 	/// </summary>
@@ -424,7 +424,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (third job change): the third job change NPC, past its gatekeeper's message, lists
+	/// Third job change: the third job change NPC, past its gatekeeper's message, lists
 	/// the knight's third job, the paladin, opened (the shipped setting, from level 1) and held in
 	/// the player's job storage; its OK changes the job to the paladin and says so.
 	/// </summary>
@@ -475,7 +475,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (reincarnation): the reincarnation NPC's window checks the shipped first
+	/// Reincarnation: the reincarnation NPC's window checks the shipped first
 	/// reincarnation's conditions (level, the herb quest cleared as the server says, 45000 money at
 	/// level 1); with the money held its OK asks the server to reincarnate and then tells the player
 	/// it is done; with 40000 the money is marked NG and the OK's tap sends nothing.
@@ -541,7 +541,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 24 (bonus skill change): the shipped bonus skill ticket used from the bag, with the
+	/// Bonus skill change: the shipped bonus skill ticket used from the bag, with the
 	/// server's check passed, lists the player's learned bonus skill that may change (Keen Slash, of
 	/// the shipped bonus skill group); Keen Slash tapped, changed for Keen Heal and confirmed is sent
 	/// and its change told. With the check refused it says so and lists nothing.
@@ -610,7 +610,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pets): the pet counter NPC opens the pet window on the server's pets; its sale lists
+	/// Pets: the pet counter NPC opens the pet window on the server's pets; its sale lists
 	/// the pets that may be sold, and the two chosen on their status, confirmed with OK,
 	/// are sent and shown as sold; its box and its synthesis and evolution menu are left by their back.
 	/// </summary>
@@ -711,13 +711,13 @@ public class GrowthTests
 			// (tapped until the window, reloading its pets after the sale, takes taps)
 			Assert.True(EngineLoop.StepUntil(() => { Taps.Press("CloseButton"); return pets == null; }, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => UIManager.MainUIVisible, 2000, 5));
-			// (issue 101) Nothing of it stays shown: not the status window it made.
+			// Nothing of it stays shown: not the status window it made.
 			Assert.True(EngineLoop.StepUntil(() => !Array.Exists(UnityEngine.Object.FindObjectsOfType<StatusMainWindow>(), (status) => status.gameObject.activeInHierarchy), 2000, 5));
 		}
 	}
 
 	/// <summary>
-	/// Job 25 (pet gift): for a player who never had a pet (the first-pet achievement not cleared),
+	/// Pet gift: for a player who never had a pet (the first-pet achievement not cleared),
 	/// the pet counter NPC offers the first pet's gift, the shipped puppy; declined by its cancel or
 	/// by its status's, it closes to the field; offered again and taken through its status
 	/// and the confirmation, its draw is sent and the pet is received.
@@ -763,7 +763,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pet synthesis): the pet counter NPC's synthesis menu lists the pets below their top
+	/// Pet synthesis: the pet counter NPC's synthesis menu lists the pets below their top
 	/// level; the puppy 7 tapped and its synthesis chosen on its status, pet 8 added as its material
 	/// (on its status) and decided, the confirmation's synthesis sends 7 with 8 as its material and
 	/// the result shows.
@@ -841,7 +841,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pet evolution): the pet counter NPC's evolution menu lists the puppy at its top
+	/// Pet evolution: the pet counter NPC's evolution menu lists the puppy at its top
 	/// level, whose shipped next rank is the hound; with the two wolf fangs it takes in the bag its
 	/// evolution is sent, and with one the evolve button stays off and its tap sends nothing.
 	/// Short of fangs, one press of the back key (or with none, the Back button) gives the pet menu back.
@@ -915,7 +915,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 25 (pet food): the pet counter NPC opens the pet window on the pet the player has taken
+	/// Pet food: the pet counter NPC opens the pet window on the pet the player has taken
 	/// along; its food button lists the bag's food for that pet (the potion), and one potion
 	/// chosen on its bar and decided, confirmed with OK, is fed to that pet; the result's OK brings
 	/// back the pet window with the pet's level as the server gives it after the feed.
@@ -1028,7 +1028,7 @@ public class GrowthTests
 	}
 
 	/// <summary>
-	/// Job 26 (hair salon): the hair salon NPC opens the salon on the shipped choices; the other
+	/// Hair salon: the hair salon NPC opens the salon on the shipped choices; the other
 	/// hair type (1000 money) and, its category chosen by the category list, the other hair colour,
 	/// confirmed with OK, the money held, are sent to the server, and after its reply the character
 	/// has them; a money short of it leaves the OK off, and its tap sends nothing.
@@ -1066,7 +1066,7 @@ public class GrowthTests
 				EngineLoop.Step(20);
 				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoWindow>());
 				Assert.Equal(0, asked);
-				// Issue 78: its stone button opens the shop's product of the shipped makeup stone, with its
+				// Its stone button opens the shop's product of the shipped makeup stone, with its
 				// price and the coins held (none: only billing sells them, unpaid here), so the coin shortage
 				// is told; its OK gives the salon back, whose buttons answer again (the category list opens).
 				FieldSession.Press(Module.gxm<string>(2767096819u));
@@ -1103,7 +1103,7 @@ public class GrowthTests
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
 			Assert.Equal(AvatarDisplay.PartIdFromName("part1"), PlayerController.inst.GetAvatar.hair_id);
 			Assert.Equal(1, PlayerController.inst.GetAvatar.hair_color_id_org);
-			// Going on, the other face bought is sent alone (issue 77: not with the first hair and colour
+			// Going on, the other face bought is sent alone (not with the first hair and colour
 			// chosen again), and the look keeps both buys.
 			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK");
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press(Module.gxn<string>(1782629436u)) && menu.GetComponentsInChildren<CategoryBar>().Length > 0, 2000, 5));

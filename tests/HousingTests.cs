@@ -18,7 +18,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft): the recipe list of a category shows the recipes open at the housing level
+	/// Craft: the recipe list of a category shows the recipes open at the housing level
 	/// that the player holds a material of, or has already delivered to.
 	/// </summary>
 	[Fact]
@@ -43,7 +43,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (room on map load): a room's ceiling, wall and floor patterns load the model made
+	/// Room on map load: a room's ceiling, wall and floor patterns load the model made
 	/// for its size; other furniture keeps its own model.
 	/// </summary>
 	[Fact]
@@ -59,7 +59,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36 (layout edit): a grid texture gives every piece naming it its footprint, one cell a
+	/// Layout edit: a grid texture gives every piece naming it its footprint, one cell a
 	/// pixel, and the grids count as loaded only once every texture is read.
 	/// </summary>
 	[Fact]
@@ -85,7 +85,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing create): the guild points a piece of a category may take run from
+	/// Guild housing create: the guild points a piece of a category may take run from
 	/// the cheapest to the dearest recipe open at the housing level.
 	/// </summary>
 	[Fact]
@@ -111,7 +111,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38 (farm): the seeds offered for a section are those of its farm kind open at the
+	/// Farm: the seeds offered for a section are those of its farm kind open at the
 	/// facility level and on sale at the server time.
 	/// </summary>
 	[Fact]
@@ -139,7 +139,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (permissions and publish settings): the hub's permission button lists the characters
+	/// Permissions and publish settings: the hub's permission button lists the characters
 	/// the server has let in; its publish settings show the room's visitor limit as the server keeps
 	/// it, and the decision sends the absence entry switched and the visitor limit chosen.
 	/// </summary>
@@ -205,7 +205,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (permission edit): from the hub's permissions, the editor lists the friends not yet
+	/// Permission edit: from the hub's permissions, the editor lists the friends not yet
 	/// let in apart from those who are; the one tapped moves over, and the decision sends the
 	/// characters let in and those left out.
 	/// </summary>
@@ -293,7 +293,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing shorten): the guild room NPC's slot being made opens its shortening,
+	/// Guild housing shorten: the guild room NPC's slot being made opens its shortening,
 	/// whose use button spends the items one request each, bag first and then storage, and the
 	/// first one the server refuses ends the shortening with the error notice.
 	/// </summary>
@@ -449,7 +449,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38: in the guild's farm, the farm (kind 1) and fishing (2) NPCs' harvest button lists what
+	/// In the guild's farm, the farm (kind 1) and fishing (2) NPCs' harvest button lists what
 	/// the server draws for the ripe plot or pond and takes it into the bag with the take-all button;
 	/// the mining (4) and felling (3) NPCs' ripe spot, tapped, lists what the server draws there and
 	/// takes it the same way. Each draw and gain names its own kind; the drawn item is listed by its
@@ -505,13 +505,13 @@ public class HousingTests
 				}
 				else
 				{
-					// (issue 93) Its window is closed by the back key, asking nothing; touched again, it opens.
+					// Its window is closed by the back key, asking nothing; touched again, it opens.
 					Talk<GuildRoomMining.UIClient>(npc);
 					var mining = Opened<GuildRoomMining.MiningWindow>();
 					InputState.Down.Add(KeyCode.Escape);
 					Assert.True(EngineLoop.StepUntil(() => mining == null, 2000, 5));
 					Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
-					// (issue 100) Its Close closes it whole; touched again, one opens.
+					// Its Close closes it whole; touched again, one opens.
 					Talk<GuildRoomMining.UIClient>(npc);
 					Taps.Press(CharacterTests.Part(Opened<GuildRoomMining.MiningWindow>(), "CloseButton"));
 					Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoomMining.UIClient>() == null, 2000, 5));
@@ -536,7 +536,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 38 (farm): the farm NPC's empty plot is planted with the seed the bag holds, picked in its
+	/// Farm: the farm NPC's empty plot is planted with the seed the bag holds, picked in its
 	/// list, through its plant button once the player says yes.
 	/// </summary>
 	[Fact]
@@ -565,7 +565,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37: for the guild's leader, the guild room NPC's facility list holds an empty frame,
+	/// For the guild's leader, the guild room NPC's facility list holds an empty frame,
 	/// whose bar opens the rental of the facilities the server offers; the rental button, once
 	/// confirmed, rents the one picked on that frame for its days.
 	/// </summary>
@@ -592,7 +592,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (facility rent refused): for a guild holding fewer guild points than the shipped farm's
+	/// Facility rent refused: for a guild holding fewer guild points than the shipped farm's
 	/// rent (100 a day, less the length discount: 86 for the one day first set), the rental window
 	/// shows the rent and the points held, and its rental button is shut.
 	/// </summary>
@@ -610,7 +610,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (facility extend): the guild room NPC's facility list ends with the section that the
+	/// Facility extend: the guild room NPC's facility list ends with the section that the
 	/// guild may open next (3, 500 guild points shipped); tapped while the guild holds 300 points,
 	/// its opening is shut; with 800, confirmed, the section is opened.
 	/// </summary>
@@ -688,7 +688,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing sale): for the guild's leader, the guild room NPC's housing button
+	/// Guild housing sale: for the guild's leader, the guild room NPC's housing button
 	/// leads to the sale list of the guild's stored pieces; those tapped, their points shown, are
 	/// sold one a request, once the sale is confirmed, until the server refuses one, whose refusal
 	/// is told.
@@ -766,7 +766,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35: the room NPC opens the room menu (the server says the room is open); going to one's
+	/// The room NPC opens the room menu (the server says the room is open); going to one's
 	/// own room asks whether it may be entered, sets the session up from the room type of the
 	/// shipped data and moves the character to that type's field, which the server then changes to;
 	/// the map change to that field sets the room up with the owner's layout, each piece where it
@@ -822,7 +822,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (another player's room): the room NPC's other-room button lists the rooms the server
+	/// Another player's room: the room NPC's other-room button lists the rooms the server
 	/// opens to the player; the first one's entry, confirmed, is refused for the player's level
 	/// with its reasons shown, and once the server lets the player in, the session is set up for
 	/// that owner's room and the character is moved to the room's field. When the owner publishes
@@ -930,7 +930,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (guild room on map load): the map change to the guild room's field sets the room up
+	/// Guild room on map load: the map change to the guild room's field sets the room up
 	/// with the guild's layout, each floor piece on the cell and at the angle the server keeps.
 	/// </summary>
 	[Fact]
@@ -965,7 +965,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 35 (room session): a visitor the owner sends out is shown the server's message and
+	/// Room session: a visitor the owner sends out is shown the server's message and
 	/// taken to the home field.
 	/// </summary>
 	[Fact]
@@ -984,7 +984,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the layout room (which the hub's change-layout step moves to), the HUD's
+	/// In the layout room (which the hub's change-layout step moves to), the HUD's
 	/// layout-edit icon opens the editor. The floor window's add bar lists the garage's sofa, which
 	/// is placed where the move starts it (the room's middle) and published with the room's lamp
 	/// and picture in their slots; the sofa's bar's move button, the touch stick held one way,
@@ -1070,7 +1070,7 @@ public class HousingTests
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<MyRoomEdit.FloorFurniturePlacementWindow>();
 			// (Its list's bars, the list's own children, bear a hidden name.)
-			// (issue 102) Its title and buttons read words.
+			// Its title and buttons read words.
 			Assert.Equal(new[] { "Floor Furniture", "Back", "Move", "Remove" }, Array.ConvertAll(new[] { "m_left_title_label", "m_close_button_label", "m_move_button_label", "m_removal_button_label" }, label => Shown(floor, label)));
 			Func<GameObject> addBar = () =>
 			{
@@ -1098,7 +1098,7 @@ public class HousingTests
 			Assert.Equal(new[] { 0, 7001, 2, 0 }, layout[11L]);
 			Assert.Equal(new[] { 0, 7002, 5, 0 }, layout[12L]);
 
-			// (issue 101) The table taken from storage starts on the sofa's cell: its Place is
+			// The table taken from storage starts on the sofa's cell: its Place is
 			// refused, and its move undone (the question's Yes) closes the move, the table kept in
 			// storage.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
@@ -1127,14 +1127,14 @@ public class HousingTests
 			// The sofa's bar (picked on opening) and the move button; the stick held towards the
 			// room's +x moves it that way.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
-			// (issue 93) A move ended by its Cancel (yes to its question) gives the floor window back.
+			// A move ended by its Cancel (yes to its question) gives the floor window back.
 			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
 			var cancelled = Opened<GuildRoomEdit.FurnitureMovementUI>();
 			Assert.True(EngineLoop.StepUntil(() => PlayerController.inst.is_camera_man, 2000, 5));
 			Tap(cancelled, "m_cancel_button");
 			Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
 			Assert.True(EngineLoop.StepUntil(() => cancelled == null && !PlayerController.inst.is_camera_man, 2000, 5));
-			// (issue 101) The sofa still stands, and is published in its place.
+			// The sofa still stands, and is published in its place.
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<GuildRoomEdit.FurnitureObject>(), piece => piece.furniture != null && piece.furniture.uid == 13L);
 			layout.Remove(13L);
 			Assert.Equal(placed, publish());
@@ -1225,7 +1225,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34: the housing NPC opens the room hub. Its buy button leads through the category (whose
+	/// The housing NPC opens the room hub. Its buy button leads through the category (whose
 	/// Cancel gives the hub back) to the shop, which shows the money held and the price of the product picked, and whose buy
 	/// button is open only for a product the player's money covers; the one picked is kept by the
 	/// confirmation's "No" and bought by its "Yes", and the purchase is told in its window. The hub's
@@ -1304,7 +1304,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft): the hub's craft button opens the craft menu, whose slot shows its time left
+	/// Craft: the hub's craft button opens the craft menu, whose slot shows its time left
 	/// or its end, where a finished piece is taken
 	/// with a tap and one still being made is shortened with the items the bag holds (each on a
 	/// visit of its own).
@@ -1364,7 +1364,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (sale): the hub's sale button opens the sale list of the garage's pieces, and the
+	/// Sale: the hub's sale button opens the sale list of the garage's pieces, and the
 	/// pieces tapped there, their sale's total shown, are sold one a request once the sale is
 	/// confirmed.
 	/// </summary>
@@ -1415,7 +1415,7 @@ public class HousingTests
 		}
 	}
 	/// <summary>
-	/// Job 34 (room type): the hub's room change lists the room types the server offers (the shipped
+	/// Room type: the hub's room change lists the room types the server offers (the shipped
 	/// small and large room), the one in use marked, and its room shop the price of the room picked and
 	/// the money held; the type picked is changed to once the player
 	/// says yes, and after the notice the player arrives in the room, on that type's field, which
@@ -1467,7 +1467,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft started): from the hub's craft menu, the gold button lists the gold
+	/// Craft started: from the hub's craft menu, the gold button lists the gold
 	/// categories open at the room's housing level, and the recipe picked in the category chosen
 	/// (its time, its cost and the money held shown) is started, once the player says yes, on the
 	/// first slot the server gives as empty; one gold short of its cost, it is not.
@@ -1499,7 +1499,7 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_furniture_create_button");
 			Tap(Opened<MyRoom.FurnitureCreateMenuWindow>(), "m_furniture_gold_button");
 			// The category window's title and back button, and its bar named as the gold category;
-			// (issue 102) its list titles read words, and the bar tapped lists the sofa's recipe.
+			// its list titles read words, and the bar tapped lists the sofa's recipe.
 			var categories = Opened<MyRoom.CreateCategorySelectWindow>();
 			Assert.Equal(new[] { "Furniture Making", "Back" }, new[] { Shown(categories, "m_title_label"), Shown(categories, "m_cancel_button/m_label") });
 			Taps.Press(Assert.Single(Bars(categories, "m_bar_list", 1)).gameObject);
@@ -1525,7 +1525,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (craft, delivery): the hub's craft menu leads by its material button through the
+	/// Craft, delivery: the hub's craft menu leads by its material button through the
 	/// category to the recipe picked, whose delivery lists the recipe's material with what the bag
 	/// holds of it; the count raised on the material's bar is delivered from the bag's stack.
 	/// </summary>
@@ -1613,7 +1613,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (shorten, the items bought): with no shortening items held, the hub's shortening
+	/// Shorten, the items bought: with no shortening items held, the hub's shortening
 	/// opens the shop's direct purchase of the items it needs; the purchase, unpaid (no coins,
 	/// which only billing sells), is backed out of and the shortening menu is back with nothing
 	/// shortened.
@@ -1653,7 +1653,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36: in the guild room's layout map (the server's move there sets it up with the guild's
+	/// In the guild room's layout map (the server's move there sets it up with the guild's
 	/// layout), the layout-edit icon opens the guild room editor, whose floor button opens the floor
 	/// window (13) marking the first piece placed; the publish menu's
 	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
@@ -1760,7 +1760,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 36 (one-piece control): in the guild room's layout map, which the server's move sets up
+	/// One-piece control: in the guild room's layout map, which the server's move sets up
 	/// with the guild's sofa, the player walks up to the sofa and taps it: its control opens, whose
 	/// removal button, once the player says yes, takes the piece off the floor and tells it.
 	/// </summary>
@@ -1805,7 +1805,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing create): for the guild's leader, the guild room NPC's empty slot tapped
+	/// Guild housing create: for the guild's leader, the guild room NPC's empty slot tapped
 	/// takes the slot's lock and opens the material choice; the category picked from its list sets
 	/// the guild points and key item, and the create button's confirmation (which shows them) starts
 	/// the piece on that slot, paying the key item from the bag; the started notice follows the
@@ -1854,8 +1854,8 @@ public class HousingTests
 			Loaded();
 			NoErrors(() =>
 			{
-				// (issue 101) Its Close releases the slot and gives the slots window back, of which the
-				// Close leaves nothing shown but the housing window, and the back key likewise (issue 99).
+				// Its Close releases the slot and gives the slots window back, of which the
+				// Close leaves nothing shown but the housing window, and the back key likewise.
 				TapLabel(materials, "m_close_button_label");
 				Assert.True(EngineLoop.StepUntil(() => materials == null && locks.Count == 2, 2000, 5), "the material window stays shown after its Close");
 				TapLabel(Opened<GuildRoom.FurnitureCreateWindow>(), "m_close_button_label");
@@ -1884,7 +1884,7 @@ public class HousingTests
 			TapLabel(materials, "m_category_button_label");
 			Taps.Press(Bars(Opened<GuildRoom.CategorySelectWindow>(), "m_bar_list", 1)[0].gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Shown(materials, "m_category_button_label") == "Chairs" && materials.transform.Find("m_create_button_label").parent.GetComponent<UIButton>().isEnabled, 2000, 5));
-			// (issue 101) The category window is gone once picked.
+			// The category window is gone once picked.
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<GuildRoom.CategorySelectWindow>() == null, 2000, 5), "the category window stays shown after a pick");
 			TapLabel(materials, "m_create_button_label");
 			var ask = Opened<YesNoWindowWithMultiMessage>();
@@ -1898,7 +1898,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing take): for the guild's leader, tapping the finished piece among the
+	/// Guild housing take: for the guild's leader, tapping the finished piece among the
 	/// housing's production slots takes it from its slot, and the window that tells of it opens.
 	/// </summary>
 	[Fact]
@@ -1953,7 +1953,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 37 (guild housing shorten, the items bought): the guild room NPC's slot being made opens
+	/// Guild housing shorten, the items bought: the guild room NPC's slot being made opens
 	/// its shortening, whose use button, with fewer shortening items held than chosen, offers the
 	/// rest from the shop; the purchase, unpaid, is backed out of and the shortening item window
 	/// is back with nothing shortened.
@@ -1992,7 +1992,7 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// Job 34 (model-room set): the model room NPC offers the set of the room's field; its
+	/// Model-room set: the model room NPC offers the set of the room's field; its
 	/// purchase button opens the set's shop product, with its price, its count and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
 	/// back.

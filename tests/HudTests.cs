@@ -28,7 +28,7 @@ public class HudTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	// Job 12: the wave put on the emotion bar as a player does (the emotion menu's wave, its
+	// The wave put on the emotion bar as a player does (the emotion menu's wave, its
 	// emotion-shortcut button, the third place of the bar offered, the change's OK) is on the bar
 	// of the program's own ShortCutManager (made with the game system's scene), and on it again at
 	// the player's next login on the device, which reads it back (LoadShortcut), and the HUD's
@@ -74,7 +74,7 @@ public class HudTests : IDisposable
 			UGUI.MenuIcon icon = null;
 			Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.EmotionShortCutOff && each.gameObject.activeInHierarchy)) != null, 2000, 5));
 			Taps.Press(icon.gameObject);
-			// (issues 93, 96) the first time, its hint tells what the icon did; the back key closes it, asking nothing
+			// the first time, its hint tells what the icon did; the back key closes it, asking nothing
 			UGUI.OkDialog hint = null;
 			Assert.True(EngineLoop.StepUntil(() => (hint = UnityEngine.Object.FindObjectOfType<UGUI.OkDialog>()) != null, 200, 5));
 			string[] texts = Array.ConvertAll(hint.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.text);

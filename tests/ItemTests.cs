@@ -98,7 +98,7 @@ public class ItemTests
 		Assert.Equal(string.Empty, ItemDescription.SetRandomStatusDesc(null));
 	}
 
-	// The player's use of an item from the bag (jobs 4 and 27): the server's bag holds one of the
+	// The player's use of an item from the bag: the server's bag holds one of the
 	// shipped item itemNo; the main menu's bag button opens the bag, which lists it; its bar tapped
 	// shows it in the detail, whose use button is tapped.
 	internal static void UseFromBag(FieldSession session, int itemNo)
@@ -217,7 +217,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 27: the main menu's bag entry lists the server's bag, a sword and a shirt among it, each
+	/// The main menu's bag entry lists the server's bag, a sword and a shirt among it, each
 	/// bar named by its item (the fangs and herbs by their names with colour), and details the first
 	/// item; the sword's bar details the sword's attack, the shirt's bar the shirt; its eleven items
 	/// (seven more fangs) take two pages, which its page buttons turn; the category button filters it to the usable items; the detail's destroy button, confirmed,
@@ -317,7 +317,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 27 (valuable-item checks): the bag's iron sword (rarity 3, valuable) destroyed from its
+	/// Valuable-item checks: the bag's iron sword (rarity 3, valuable) destroyed from its
 	/// detail asks again through the valuable item confirmation, which names the sword and its
 	/// count; nothing is sent until its OK, which sends the sword's dump. The destroy's back, tapped
 	/// first, returns to the detail.
@@ -379,7 +379,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28: the smith touched on the field opens the upgrade menu; its type enhance button opens
+	/// The smith touched on the field opens the upgrade menu; its type enhance button opens
 	/// the type enhance screen on the equipment worn (the shirt on the top), whose type chosen (the
 	/// shipped enhance 7, to the shipped race, at no cost) and confirmed sends the shirt's type enhance.
 	/// The confirmation's and the type list's closes step back, and the equipment choice's ends it.
@@ -452,7 +452,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28: the smith touched on the field opens the upgrade menu, whose upgrade button opens the
+	/// The smith touched on the field opens the upgrade menu, whose upgrade button opens the
 	/// upgrade screen, which shows none of its windows while it loads, then the choice of the
 	/// equipment worn alone, a bar for each part; the part with the shirt picked, the bag's wolf fangs
 	/// chosen as its material and confirmed send the shirt's upgrade with the fangs. The part choice's
@@ -557,7 +557,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (evolution): the smith's evolution button opens the evolution menu, which offers the
+	/// Evolution: the smith's evolution button opens the evolution menu, which offers the
 	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
 	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
@@ -628,7 +628,7 @@ public class ItemTests
 				Assert.Equal(new[] { "Garage 0: No upgraded equipment", "Crystal case 0: No upgraded equipment", "Element case 0: No upgraded equipment",
 					"Bag 2: Bronze Sword, Bronze Sword" }, shown);
 				Assert.False(evolution.m_ItemDetail.gameObject.activeInHierarchy);
-				// (issue 99) The sword's menu's back key gives the choice back, which the same press doesn't
+				// The sword's menu's back key gives the choice back, which the same press doesn't
 				// close; no question to log out comes.
 				Taps.Press(items()[0].gameObject);
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -698,7 +698,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (element grant): the smith's element button opens the element grant on the sword and
+	/// Element grant: the smith's element button opens the element grant on the sword and
 	/// the shirt worn, listing both; its ore button offers the bag's fire ore (the shipped ore), whose
 	/// choice, the grant button and the confirmation's grant send the sword's element grant with the ore.
 	/// Its close, tapped first, returns to the smith's menu, whose close gives the field back; the ore
@@ -790,7 +790,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (arousal): for a player at the arousal's level (55), the smith's upgrade menu announces
+	/// Arousal: for a player at the arousal's level (55), the smith's upgrade menu announces
 	/// the arousal once, then its arousal button opens the arousal's equipment choice; its arousal
 	/// button on the weapon's place (the bronze sword worn, of item level 0) is refused, and its close
 	/// button closes it. With the iron sword worn (item level 6, of the bronze sword's evolution group),
@@ -892,10 +892,10 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (crystal and element cases): for a player at the cases' level (20), the main menu's
+	/// Crystal and element cases: for a player at the cases' level (20), the main menu's
 	/// case entry opens the case menu (its close closes it), whose crystal case button opens the crystal
-	/// case, after its first-time notice, whose sword's detail shows it (issue 82), whose extension place
-	/// offers the shop's extender, unpaid (issue 78), and its close button closes both; its element case
+	/// case, after its first-time notice, whose sword's detail shows it, whose extension place
+	/// offers the shop's extender, unpaid, and its close button closes both; its element case
 	/// button opens the element case, after its first-time notice of an empty case, whose extension place
 	/// offers the shop's extender, unpaid; the raid challenge clerk's case menu's element case button opens
 	/// the element case: its empty place opens the store choice (its list button turns to the garage and
@@ -914,7 +914,7 @@ public class ItemTests
 			CharacterTests.Tap<CaseSelectMenu>("CloseButton", menu =>
 				Assert.Equal("Close", Array.Find(menu.GetComponentsInChildren<UILabel>(), label => label.name == "m_closeButtonLabel").text));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
-			// The crystal case holds a sword (issue 82): tapped, its detail shows it.
+			// The crystal case holds a sword: tapped, its detail shows it.
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
 			{
 				output.WriteInt(10);
@@ -932,7 +932,7 @@ public class ItemTests
 				&& crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			Taps.Press(Array.Find(crystal.GetComponentsInChildren<CrystalItemInfoBar>(), bar => bar.Type == CrystalItemInfoBar.BarType.CrystalItem).gameObject);
 			Assert.True(EngineLoop.StepUntil(() => Array.Find(crystal.GetComponentsInChildren<ItemBarBase>(), bar => bar.name == "m_itemBar").NameLabel.text.StartsWith("Bronze Sword"), 2000, 5));
-			// Its two help buttons open its help, each closed by its OK; the detail's Exit leaves the detail (issue 85).
+			// Its two help buttons open its help, each closed by its OK; the detail's Exit leaves the detail.
 			foreach (string help in new[] { "DescButton", "DescButton2" })
 			{
 				CharacterTests.Tap<CrystalCaseSelectMenu>(help);
@@ -1036,7 +1036,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (slot items): the power gem (the shipped slot item) used from the bag turns the bag to
+	/// Slot items: the power gem (the shipped slot item) used from the bag turns the bag to
 	/// the equipment it can go into, the sword with two open slots, which it details; the slot use
 	/// button and the check's enter send the gem's installing into the sword.
 	/// </summary>
@@ -1100,7 +1100,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (equip sets): the main menu's equipment entry loads the sets and opens the equip set
+	/// Equip sets: the main menu's equipment entry loads the sets and opens the equip set
 	/// window on the equipment worn (the sword and the shirt); the weapon changed to the iron sword,
 	/// the window's close button saves each set, the first with the iron sword and the shirt.
 	/// </summary>
@@ -1170,7 +1170,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (level unlimit): in the equip set window the weapon's part bar lists the weapons, the
+	/// Level unlimit: in the equip set window the weapon's part bar lists the weapons, the
 	/// sword worn tapped opens its change confirmation (its cancel returns to the weapons), whose level
 	/// unlimit button, with the unlimit stone in the bag, opens the unlimit window; its OK offers the
 	/// stone (the choice's back returns to it), whose OK sends the sword's
@@ -1256,7 +1256,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 29: the Crafter touched on the field opens the crafting window of its shop (1), which
+	/// The Crafter touched on the field opens the crafting window of its shop (1), which
 	/// reads the bag and the garage and lists the shipped recipe's category; its recipe (a herb from
 	/// two wolf fangs), its product shown by its detail button and back, made twice (its count window's max button shows the most the bag's ten fangs
 	/// make, five; its min button, up and down arrows set two) and confirmed, sends the recipe's two
@@ -1357,7 +1357,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 29 (weapon-type change, avatar recycle): the event crafter (crafting event 1) touched on
+	/// Weapon-type change, avatar recycle: the event crafter (crafting event 1) touched on
 	/// the field lists, beside the shipped recipe's category, the weapon-type change (a weapon part
 	/// being locked in the garage) and the avatar recycle; the first, entered, opens the weapon
 	/// choice on the bag's sword, whose type, chosen and confirmed, is changed (with the two wolf
@@ -1504,7 +1504,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 29: the gear converter touched on the field opens the recycling menu on the bag, garage
+	/// The gear converter touched on the field opens the recycling menu on the bag, garage
 	/// and avatar storage; with its count choice ticked, its convert menu lists the bag, and two of the
 	/// three fangs tapped there (taken by the count menu's down arrow and OK), converted and
 	/// confirmed, are sent with their count. Its OK takes no tap while nothing is chosen. The result
@@ -1576,8 +1576,8 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30: the warehouse keeper touched on the field opens the garage, whose deposit window
-	/// lists the bag (sorted by name when chosen, job 27) and drawer window the garage. With the
+	/// The warehouse keeper touched on the field opens the garage, whose deposit window
+	/// lists the bag (sorted by name when chosen) and drawer window the garage. With the
 	/// count choice ticked, the bag's herb bar tapped opens the count window, whose minus button
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
 	/// one and then two typed, withdraws two fangs; in detail mode, the count window's down arrow
@@ -1708,7 +1708,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 33: the stall keeper touched on the field opens the stall, whose trade button opens the
+	/// The stall keeper touched on the field opens the stall, whose trade button opens the
 	/// trade menu once, its opening ended by the guild style check; its receive button lists the trade that another character (Rook, player 7)
 	/// offers the player, by the partner's name, and the trade's bar tapped shows the partner and
 	/// the items offered. Refused, the trade's refusal is sent; its send button brings back the send
@@ -1965,7 +1965,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (bank): the banker touched on the field offers the withdrawal, whose note gives the
+	/// Bank: the banker touched on the field offers the withdrawal, whose note gives the
 	/// most the bank holds (the shipped BankStoredMax); it takes the amount typed, within what the
 	/// bank holds, and sends it once confirmed.
 	/// </summary>
@@ -2002,7 +2002,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (bank): the gold warehouse NPC's choice closes by its close button; touched again, its
+	/// Bank: the gold warehouse NPC's choice closes by its close button; touched again, its
 	/// deposit shows what the bank holds and the player's money, as the server gives them, in the
 	/// pack's money text, with the fee and what may still be deposited.
 	/// </summary>
@@ -2021,7 +2021,7 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<Warehouse.UI.WarehouseSelectWindow>() == null, 2000, 5));
 			FieldSession.Visit("Banker");
 			CharacterTests.Tap<Warehouse.UI.WarehouseSelectWindow>("OneButton");
-			// (issue 99) The first deposit's fee notice is left by the back key, which the deposit window then opened doesn't take too.
+			// The first deposit's fee notice is left by the back key, which the deposit window then opened doesn't take too.
 			OkWindowExec notice = null;
 			Assert.True(EngineLoop.StepUntil(() => (notice = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			EngineLoop.Step(20);
@@ -2039,7 +2039,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 27 (valuable-item checks): the sell, trade and recycle screens warn of an item that any
+	/// Valuable-item checks: the sell, trade and recycle screens warn of an item that any
 	/// one rule finds valuable: rarity 3 up (the shipped iron sword, not the bronze one), build level
 	/// 2 up, awakened, elemental, monster-typed or with a filled slot; the list keeps its order.
 	/// </summary>
@@ -2062,7 +2062,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (avatar warehouse): the avatar warehouse keeper touched on the field opens its top
+	/// Avatar warehouse: the avatar warehouse keeper touched on the field opens its top
 	/// menu, whose deposit button lists the bag's avatars (the festival sword, not the fangs); the
 	/// sword's bar tapped and the move button send its deposit from the bag; its list button lists
 	/// the garage's avatars instead, and its close returns to the top menu, whose take-out button
@@ -2160,7 +2160,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 30 (SyvoDex): where the SyvoDex is offered (a Windows player), its clerk touched on the
+	/// SyvoDex: where the SyvoDex is offered (a Windows player), its clerk touched on the
 	/// field offers the deposit, which lists the bag's items that the server flags for it (the
 	/// fangs, not the herbs); the fangs' bar tapped, sent and confirmed send their deposit; its
 	/// inventory button lists the garage's instead, and its close goes back to the SyvoDex menu, whose
@@ -2252,7 +2252,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 27 (select): the player killed on the defense field (which allows revival) with two
+	/// Revival item select: the player killed on the defense field (which allows revival) with two
 	/// revival items in the bag is offered the lower one, the feather; the dialog's item button
 	/// opens the revival bag, where the phoenix feather's bar tapped and decided (its label
 	/// "Decide") becomes the item offered, which the dialog's use button uses.
@@ -2301,7 +2301,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (evolution broker): the broker touched on the field opens its bag on the bag's items,
+	/// Evolution broker: the broker touched on the field opens its bag on the bag's items,
 	/// twelve unworn (eleven fangs and a sword), ten a page: its next and back page buttons turn the
 	/// pages; its category button opens the categories, whose weapons list the sword alone; its close
 	/// closes it.
@@ -2346,7 +2346,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Job 28 (crystal case): the raid challenge clerk's case menu's crystal case lists the sword
+	/// Crystal case: the raid challenge clerk's case menu's crystal case lists the sword
 	/// that the case holds, by its name read from its detail; its empty place opens the put-in window,
 	/// whose crystallize sends the bag's shirt and whose close returns; the sword's place opens the
 	/// restore choice on it, its back and take-out buttons labelled, whose take-out sends its restore;
@@ -2383,7 +2383,7 @@ public class ItemTests
 			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
 				&& place(1001) != null, 2000, 5));
 			Assert.StartsWith("Bronze Sword", place(1001).GetComponent<ItemBarBase>().NameLabel.text);
-			// Its empty place opens the put-in window on the shirt, equipment (issue 95): its
+			// Its empty place opens the put-in window on the shirt, equipment: its
 			// crystallize sends the shirt, and its close returns to the case.
 			long crystallized = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_CRYSTALLIZE, (BinaryInputStream request) =>
@@ -2407,7 +2407,7 @@ public class ItemTests
 			CrystalCaseItemRestoreMenu restore = null;
 			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			Assert.Equal(new[] { "Cancel", "Take out" }, Array.ConvertAll(new[] { "m_closeButtonLabel", "m_okButtonLabel" }, name => Array.Find(restore.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
-			// Its take-out sends the sword's restore, with no exception (issue 95).
+			// Its take-out sends the sword's restore, with no exception.
 			long restored = 0;
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_RESTORE, (BinaryInputStream request) =>
 			{

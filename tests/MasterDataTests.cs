@@ -66,7 +66,7 @@ public class MasterDataTests
 	}
 
 	/// <summary>
-	/// Job 6: the start hands the downloaded SystemDat.zip to GlobalResourceLoader.LoadSystemData,
+	/// The start hands the downloaded SystemDat.zip to GlobalResourceLoader.LoadSystemData,
 	/// which leaves every table in GlobalResources for the jobs to look rows up in.
 	/// </summary>
 	[Fact]
@@ -182,7 +182,7 @@ public class MasterDataTests
 		Assert.Equal("a ******* here", words.changeString("a badword here"));
 	}
 
-	// Job 6: the pack the start loads gives a key's text, and a numbered lookup its own row, never
+	// The pack the start loads gives a key's text, and a numbered lookup its own row, never
 	// a name's; a key the pack lacks gives its own name.
 	[Fact]
 	public void StringTableGivesTheLoadedWordingAndNamesWhatItLacks()

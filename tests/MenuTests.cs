@@ -10,7 +10,7 @@ using Xunit;
 public class MenuTests
 {
 	/// <summary>
-	/// Job 16 (main menu): the status entry opens the status window, which shows the player's
+	/// Main menu: the status entry opens the status window, which shows the player's
 	/// level and job exp as the server gives them, and keeps it as the open window; another entry
 	/// opens nothing while it is open.
 	/// </summary>
@@ -33,7 +33,7 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// Job 16 (main menu): the entries no other test opens from the menu each open their window (on
+	/// Main menu: the entries no other test opens from the menu each open their window (on
 	/// the server's content: the avatar worn, the quest taken, the shop box's item, the buff on, the
 	/// pet collected, the channel's own number, the information page's login), which its own close
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
@@ -201,7 +201,7 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// Job 20 (party): with no party the menu's party entry opens the party menu, which searches by
+	/// Party: with no party the menu's party entry opens the party menu, which searches by
 	/// itself and lists every channel's recruitments from the server, the player's own channel
 	/// first; joining Pawn's (levels 10 to 40) at level 1 is refused with the reason, and the join
 	/// check's back returns to the menu, whose making panel posts a recruitment of the player's own
@@ -278,7 +278,7 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// Job 20 (party): once the server has given the black list (the black list entry loads it),
+	/// Party: once the server has given the black list (the black list entry loads it),
 	/// the party menu leaves out the recruitment that a black-listed player leads.
 	/// </summary>
 	[Fact]

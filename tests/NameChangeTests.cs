@@ -6,7 +6,7 @@ using Xunit;
 [Collection("Engine")]
 public class NameChangeTests
 {
-	// Job 4: the name change item renames the character in the field. The item's use button in the
+	// The name change item renames the character in the field. The item's use button in the
 	// bag's detail (ItemDetailWindow) starts CharacterNameChange: the server says a change is allowed, the
 	// player types the new name, applies it on the confirmation (which tells the days, 30 by default,
 	// before the name can be changed again) and closes the notice; the server
@@ -22,7 +22,7 @@ public class NameChangeTests
 		// The bag's name ticket, used.
 		ItemTests.UseFromBag(field, 6004);
 		CharacterTests.Tap<NameInputWindow>("OkButton", window => window.GetComponentInChildren<UIInput>(true).text = "Ren");
-		// (issue 100) The confirmation's cancel goes back to the name input: nothing is sent, the ticket is kept.
+		// The confirmation's cancel goes back to the name input: nothing is sent, the ticket is kept.
 		CharacterTests.Tap<NameChangeConfirmWindow>("Btn_cancel");
 		Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<NameChangeConfirmWindow>() == null, 2000, 5));
 		CharacterTests.Tap<NameInputWindow>("OkButton");

@@ -122,7 +122,7 @@ public class NetworkTests : IDisposable
 		Assert.IsType<IOException>(error);
 		Assert.False(SocketWrapper.IsConnect(socket));
 	}
-	// Job 3: the session as the channel select opens it (ChannelSelectWindow.TitleLogin), reached by
+	// The session as the channel select opens it (ChannelSelectWindow.TitleLogin), reached by
 	// the start (the title's start button, character select's login button): NetManager
 	// authenticates the signed-in account on the host that the server list names and the field's
 	// channels come back over that session. The start's one-off request
@@ -142,7 +142,7 @@ public class NetworkTests : IDisposable
 				Assert.Contains("game PACKET_TYPE_UNIQ_ID_EXISTS", log.ToString());
 				log.GetStringBuilder().Clear();
 			}
-			// (issue 102) The game server refuses the first sign-in (AuthResponsePacket: result 2, no GM flag, no ban,
+			// The game server refuses the first sign-in (AuthResponsePacket: result 2, no GM flag, no ban,
 			// the terms' agreement time, no creation time): its notice reads what befell, and its Retry signs in again.
 			int auths = 0;
 			server.Answer(PacketType.PACKET_TYPE_AUTH, (output) =>
@@ -174,7 +174,7 @@ public class NetworkTests : IDisposable
 		});
 	}
 
-	// Job 3: while the game system's session is connected, NetManager pings the server every ten
+	// While the game system's session is connected, NetManager pings the server every ten
 	// seconds (its Update's SendPing), and not in between.
 	[Fact]
 	public void ConnectedSessionPingsTheServerEveryTenSeconds()

@@ -12,7 +12,7 @@ using Xunit;
 public class OptionTests
 {
 	/// <summary>
-	/// Job 22 (options): the main menu's option entry opens the option windows; the effect,
+	/// Options: the main menu's option entry opens the option windows; the effect,
 	/// damage-effect, damage, distance, PvP attack damage, pet and summon choices made on the
 	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
 	/// its cache delete button asks first, and the question's Cancel deletes nothing; its shadow
@@ -123,7 +123,7 @@ public class OptionTests
 	}
 
 	/// <summary>
-	/// Job 22 (pad config): the option window's control settings open the pad config on its basic
+	/// Pad config: the option window's control settings open the pad config on its basic
 	/// panel, set to the defaults; a function's row tapped asks for a pad button, and the button
 	/// then pressed (R1) is the function's, kept, and shown on the row; the function that had it
 	/// takes the row's old one (none); its menu, move, camera and basic plates show their panels, and
@@ -221,7 +221,7 @@ public class OptionTests
 	}
 
 	/// <summary>
-	/// Job 22 (options): the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
+	/// Options: the BGM, SE, UI SE and voice muted, the voice limit type and earshot each
 	/// moved on by one on the sound window and the number of players drawn changed on the graphics
 	/// window, kept with OK, are what the option window shows when it is opened again, and its next
 	/// OK keeps them, as it keeps the screenshot settings' name, notification log and shutter sound
@@ -287,7 +287,7 @@ public class OptionTests
 					Assert.True(EngineLoop.StepUntil(() => (phrases = UnityEngine.Object.FindObjectOfType<OptionChatSettingInputWindow>()) != null, 2000, 5));
 					Assert.Equal(new[] { "Fixed Phrases", "Close" }, new[] { Label(phrases, "m_TitleLabel"), Label(phrases, "m_CloseButtonLabel") });
 					EngineLoop.Step(2);
-					// (issue 100) a phrase typed in set 1's first bar and, its kind button ("Set 1") turning to set 2, in that set's
+					// a phrase typed in set 1's first bar and, its kind button ("Set 1") turning to set 2, in that set's
 					// first bar (the sixth), kept by the close and shown when the phrases are opened again
 					OptionChatSettingInputBar[] bars = phrases.GetComponentsInChildren<OptionChatSettingInputBar>(true);
 					OptionChatSettingInputBar first = Array.Find(bars, bar => bar.CountLabel == "1"), sixth = Array.Find(bars, bar => bar.CountLabel == "6");
@@ -405,7 +405,7 @@ public class OptionTests
 	}
 
 	/// <summary>
-	/// Job 22 (login bonus): the field entry's login bonus request puts the login bonus icon on the
+	/// Login bonus: the field entry's login bonus request puts the login bonus icon on the
 	/// HUD's menu icons when the server gives the day's bonus; the icon tapped shows the week's
 	/// daily rewards, the days up to the server's count marked gained, and once the day's notice is
 	/// answered its OK button closes it; the main menu's login bonus

@@ -9,7 +9,7 @@ using Xunit;
 [Collection("Engine")]
 public class QuestTests
 {
-	// Job 13: the field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
+	// The field's quest board (a quest shop NPC of shop 5), walked to and touched, opens
 	// its quest menu, which lists the shipped quests of that NPC's shop that the player may take:
 	// the herbs and the slime hunt, not the mine's quest, whose trigger quest (the slime hunt) is not
 	// cleared; its taken quests button lists none yet, its map quest button the server's map quest
@@ -108,7 +108,7 @@ public class QuestTests
 			Assert.True(EngineLoop.StepUntil(() => quests.ContainsClearedQuest(3) && quests.isLoaded, 3000, 5));
 			Assert.False(quests.ContainsAcceptedQuest(3));
 
-			// Issue 81: the mine's quest (open once the hunt is cleared), a Quest Key held: the confirmation's
+			// The mine's quest (open once the hunt is cleared), a Quest Key held: the confirmation's
 			// cancel shows the detail again; its open-quest button asks to use the key, whose yes takes the
 			// quest, and the finish dialog's OK sends the finish with the key: the quest is cleared.
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => ItemTests.BagReply(new System.Collections.Generic.List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 61, itemNo = 6701, itemCount = 1 } }));
@@ -130,7 +130,7 @@ public class QuestTests
 			FieldSession.Press("hidden3289292817");
 			CharacterTests.Tap<QuestConfirmMenu>("QuestOpenButton");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
-			// Issue 85: the quest so taken, its finish dialog left by Cancel, then by the back key, gives the board back,
+			// The quest so taken, its finish dialog left by Cancel, then by the back key, gives the board back,
 			// whose close frees play; the quest opened again each time
 			foreach (bool back in new[] { false, true })
 			{

@@ -9,7 +9,7 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-	// Job 31: the merchant, touched, opens the shop on its shop number, which lists the items of the
+	// The merchant, touched, opens the shop on its shop number, which lists the items of the
 	// shipped shop table (the sword and the herb), and buys through its own screens (buy, the
 	// items' category, the herb's bar, the count set to 3 by its up and down buttons, OK,
 	// confirmed; the item list closed once by its close and shown again by the category's decide):
@@ -78,7 +78,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 31: the buyback dealer, walked up to and touched, lists the sell history, the sold sword and
+	// The buyback dealer, walked up to and touched, lists the sell history, the sold sword and
 	// shirt, and buys the shirt back: the request names the history entry and the shirt.
 	[Fact]
 	public void BuybackDealerBuysBack()
@@ -129,7 +129,7 @@ public class ShopTests
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			FieldSession.Visit("Buyback Dealer");
-			// (issue 93) The back key closes its window, asking nothing; touched again, it opens.
+			// The back key closes its window, asking nothing; touched again, it opens.
 			BuybackSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>()) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			InputState.Down.Add(KeyCode.Escape);
@@ -143,7 +143,7 @@ public class ShopTests
 			ShopItemBar[] bars = null;
 			Assert.True(EngineLoop.StepUntil(() => (list = UnityEngine.Object.FindObjectOfType<BuybackMainWindow>()) != null
 				&& (bars = list.GetComponentsInChildren<ShopItemBar>()).Length == 2, 2000, 5));
-			// (issue 99) The list's back key gives the first window back (shown a moment before the list);
+			// The list's back key gives the first window back (shown a moment before the list);
 			// the same press doesn't close the shop.
 			EngineLoop.Step(5);
 			InputState.Down.Add(KeyCode.Escape);
@@ -153,7 +153,7 @@ public class ShopTests
 			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
 			Assert.True(EngineLoop.StepUntil(() => list.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal(new[] { 201L, 202L }, Array.ConvertAll(bars, bar => bar.m_ItemStack.Value.itemUniqueNo));
-			// (issue 100) The list's Close gives the buyback choice back, whose button shows the list again.
+			// The list's Close gives the buyback choice back, whose button shows the list again.
 			CharacterTests.Tap<BuybackMainWindow>("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => !list.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<BuybackSelectWindow>()?.gameObject.activeInHierarchy == true, 2000, 5));
 			CharacterTests.Tap<BuybackSelectWindow>("SellButton");
@@ -166,7 +166,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 31: the merchant's sell window lists the bag's sellable herbs; the count choice ticked,
+	// The merchant's sell window lists the bag's sellable herbs; the count choice ticked,
 	// their bar opens the count window, whose down button and OK take two of the three; the window's
 	// sell button and the confirmation sell them: the request names the herbs and their count, and
 	// the window shows the money the sale brought; its back returns to the shop's choice.
@@ -213,8 +213,8 @@ public class ShopTests
 			ShopSellItemCountWindow count = null;
 			Assert.True(EngineLoop.StepUntil(() => (count = UnityEngine.Object.FindObjectOfType<ShopSellItemCountWindow>()) != null && count.gameObject.activeInHierarchy
 				&& Label(count, "m_OkButtonLabel").text == "OK", 2000, 5));
-			// (issue 101) Cancelled with nothing listed, it closes and the list's bar opens it again,
-			// its count's caption a word (issue 102).
+			// Cancelled with nothing listed, it closes and the list's bar opens it again,
+			// its count's caption a word.
 			FieldSession.Press("CancelButton");
 			Assert.True(EngineLoop.StepUntil(() => !count.gameObject.activeInHierarchy, 2000, 5));
 			EngineLoop.Step(2);
@@ -243,7 +243,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 31: the ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
+	// The ticket exchanger lists its shop's line-up (a potion for two wolf fangs, of which the
 	// bag holds three); the potion's bar, its preview's exchange button and the confirmation's yes
 	// send the exchange, and the result names the potion received. With the one fang left, the
 	// potion's exchange button is shut and takes no tap.
@@ -294,7 +294,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 33: the stall keeper, walked up to and touched, opens the stall (the shipped level allows
+	// The stall keeper, walked up to and touched, opens the stall (the shipped level allows
 	// the session's character), whose returns list, left while it loads, starts nothing on it, and
 	// shows the player's own listing (the sword, by its name on the first bar), and its trade
 	// button the trade menu, which lists the player's own trades (the one being applied for), whose
@@ -406,7 +406,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 33 (street stall): the stall keeper's buy button and its new arrivals' search show another
+	// Street stall: the stall keeper's buy button and its new arrivals' search show another
 	// player's listing (three wolf fangs, listing 401, under a password); back from there, the
 	// category search (the first category, usable items, as it opens) asks for that category's
 	// items, and back twice, the name search asks for the items of the name typed. The buy button of
@@ -512,7 +512,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 33 (street stall): the stall keeper's sell button shows the player's listings, none; the
+	// Street stall: the stall keeper's sell button shows the player's listings, none; the
 	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
 	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
 	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
@@ -667,7 +667,7 @@ public class ShopTests
 			// (the stall takes taps once its withdrawals are done)
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
-			// (issue 100) Run out again with the bag full, it goes to the garage: that notice, read, and
+			// Run out again with the bag full, it goes to the garage: that notice, read, and
 			// its OK give the stall back.
 			bagFull = true;
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -698,7 +698,7 @@ public class ShopTests
 		Assert.Equal("http://127.0.0.1:" + server.HttpPort + "/gacha_revision", TorrelixSetting.Instance.GachaRevisionTextUrl);
 	}
 
-	// Job 32: the main menu's shop entry opens the AC shop, which scrolls the web API's notice and
+	// The main menu's shop entry opens the AC shop, which scrolls the web API's notice and
 	// lists its products and gachas by kind; a gacha lists its prizes, and its spin bought with coins
 	// is refused as unpaid, as is an item bought (two, by its count's arrow); the refusal's OK and the
 	// "Buy coins" button open the coin purchase, which ends unpaid.
@@ -792,7 +792,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 32: the paid boss field's entry reads the paid shop's gachas (the sale notice) and shows the
+	// The paid boss field's entry reads the paid shop's gachas (the sale notice) and shows the
 	// pickup event list, which lists the shipped event of the equipment gacha (32); its banner opens
 	// the event, whose join button, confirmed, opens the paid shop (its start-up against the shop's
 	// web API) on the equipment gacha's page and its detail. The gacha's single spin finds no coins
@@ -833,7 +833,7 @@ public class ShopTests
 				PaidShop.PaidShopDetailWindow detail = null;
 				Assert.True(EngineLoop.StepUntil(() => (detail = UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopDetailWindow>()) != null && !detail.isBusy, 200, 5));
 				Assert.Equal(32, detail.gachaDetailInfo.gacha_id);
-				// (issue 93) Its line-up, opened by its list button (the shop's receipt notice closed by
+				// Its line-up, opened by its list button (the shop's receipt notice closed by
 				// its OK), is closed by the back key, the shop still shown.
 				CharacterTests.Tap<OkWindowExec>("ComfirmationButton");
 				Taps.Press(CharacterTests.Part(detail, "_listButton"));
@@ -863,7 +863,7 @@ public class ShopTests
 				Assert.Equal("Avatar Preview", preview.TitleText.text);
 				FieldSession.Press("closeButton");
 				Assert.True(EngineLoop.StepUntil(() => !preview.gameObject.activeSelf && !detail.isBusy, 200, 5));
-				// (issue 101) Opened again, the preview shows the avatar (its camera on) once more, its
+				// Opened again, the preview shows the avatar (its camera on) once more, its
 				// window woken before its list and model start on it (no coroutine refused).
 				var refused = new List<string>();
 				Application.LogCallback onError = (text, stack, type) => { if (type == LogType.Error) refused.Add(text); };
@@ -882,7 +882,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 32 (copper-coin gacha): the pet keeper's pet window's gacha button opens the copper coin
+	// Copper-coin gacha: the pet keeper's pet window's gacha button opens the copper coin
 	// gacha (its window and buttons as views.txt gives them) on the coin gachas of the master data;
 	// the bag's two wolf fangs are too few for the first gacha's draw (five), which is refused with
 	// its notice; the second gacha's bar, its draw (one fang) and the confirmation's yes send the draw.
@@ -954,7 +954,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 32 (event gacha): the event gacha clerk, walked up to and touched, opens the event gacha on
+	// Event gacha: the event gacha clerk, walked up to and touched, opens the event gacha on
 	// the shipped gachas of its shop; the copper gacha's bar, the draw button and the confirmation's
 	// yes send its draw (one of the bag's two wolf fangs), whose result (a potion) closes by its OK.
 	[Fact]
@@ -997,7 +997,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 31 (campaign apply): the trade clerk, walked up to and touched, lists the campaigns that the
+	// Campaign apply: the trade clerk, walked up to and touched, lists the campaigns that the
 	// server names for its shop, by the shipped campaigns' names, the applied one marked; the first,
 	// applied for by the window's apply button and the confirmation, is sent and named in the result,
 	// and the window's close ends it.
@@ -1039,7 +1039,7 @@ public class ShopTests
 		}
 	}
 
-	// Job 31 (virtual currency): the campaign clerk, walked up to and touched, lists the virtual
+	// Virtual currency: the campaign clerk, walked up to and touched, lists the virtual
 	// currency campaigns that the server names, by the shipped campaigns' names; the first one's
 	// apply button and the confirmation's yes open its menu, whose code button registers the code
 	// typed; the menu's apply and the count window's apply (the bag's three wolf fangs, one a set)

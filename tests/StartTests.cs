@@ -26,7 +26,7 @@ public class StartTests : IDisposable
 		Directory.Delete(folder, true);
 	}
 
-	// Job 2: the account a sign-in saved is what the next launch's automatic sign-in reads back,
+	// The account a sign-in saved is what the next launch's automatic sign-in reads back,
 	// stored encrypted, and a cancelled automatic sign-in forgets it.
 	[Fact]
 	public void SavedAccountIsReadBackByTheNextLaunchAndForgottenWhenCleaned()
@@ -104,7 +104,7 @@ public class StartTests : IDisposable
 		return shown;
 	}
 
-	// Job 1: the start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
+	// The start, run as the player runs it (the first scene's GameLogoScene, frames stepped)
 	// against the stand-in server, downloads the settings and, on a device with no account yet,
 	// asks whether to carry an account over; starting afresh leads to the sign-in window, where the
 	// account given (after an empty password, refused, and the sign-in's waiting window cancelled)
@@ -168,7 +168,7 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Jobs 1, 3, 4 and 8: from the start to the field as the player goes (the README's run): past the
+	// From the start to the field as the player goes (the README's run): past the
 	// start (the sign-in, error 34's OK, the terms agreed) the new account goes to character making,
 	// whose make button, the name typed and its confirmation make the first character and log in
 	// with it: the character is chosen, the field entered and its scene loaded, with the player on
@@ -192,7 +192,7 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Jobs 1, 3 and 8: an account that holds a character goes from the start to the title, whose
+	// An account that holds a character goes from the start to the title, whose
 	// start button opens character select; its login button opens the channel select with the
 	// character chosen, whose channel list comes from the server (its title in the start's
 	// language pack; channel 1 full, whose login it hides, while character select's login under it
@@ -209,13 +209,13 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));
 			CharacterSelectWindow select = Shown<CharacterSelectWindow>();
 			Listed(1);
-			// (issue 93) Its back key asks whether to go back to the title; No stays.
+			// Its back key asks whether to go back to the title; No stays.
 			InputState.Down.Add(KeyCode.Escape);
 			YesNoWindow back = Shown<YesNoWindow>();
 			Assert.Contains(back.GetComponentsInChildren<UILabel>(), label => label.text == "Go back to the title screen?");
 			Assert.True(Taps.Press("Button_NG"));
 			Assert.True(EngineLoop.StepUntil(() => back == null, 2000, 5));
-			// (issue 99) Asked again, the back key leaves the question, which the same press does not ask again.
+			// Asked again, the back key leaves the question, which the same press does not ask again.
 			InputState.Down.Add(KeyCode.Escape);
 			back = Shown<YesNoWindow>();
 			EngineLoop.Step(5);
@@ -237,7 +237,7 @@ public class StartTests : IDisposable
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<ChannelSelectBar>() != null && !NetManager.inst.isAuthLogin, 2000, 5));
 			// Its title in the language pack that the start loaded (the device's, English).
 			Assert.StartsWith("Channel Select", channel.transform.Find("m_TitleLabelCom").GetComponent<UILabel>().text);
-			// (issue 100) Its back button closes it and gives character select back, whose login opens it again.
+			// Its back button closes it and gives character select back, whose login opens it again.
 			Assert.True(Taps.Press("CancelButton"));
 			Assert.True(EngineLoop.StepUntil(() => !channel, 2000, 5));
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("LoginButton"), 2000, 5));
@@ -259,7 +259,7 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Job 3: the connection lost in the field (the server closes it): the session finds it lost and
+	// The connection lost in the field (the server closes it): the session finds it lost and
 	// asks the player to connect again; the player's OK signs in again and re-enters the field on
 	// the same channel with the same character.
 	[Fact]
@@ -284,7 +284,7 @@ public class StartTests : IDisposable
 		});
 	}
 
-	// Job 4: a second character made from character select: its empty bar opens character making,
+	// A second character made from character select: its empty bar opens character making,
 	// whose cancel button, confirmed, goes back to character select; opened again, its female and
 	// then male buttons, make button, the name typed and its confirmation make the character, and
 	// character select, opened again, lists it after the first, male.
@@ -337,7 +337,7 @@ public class StartTests : IDisposable
 		return bars;
 	}
 
-	// Job 3: a channel change in the field, opened as the main menu's channel entry opens it (the
+	// A channel change in the field, opened as the main menu's channel entry opens it (the
 	// channel select in the game), in a field entered on channel 1: the server lists channels 1 (the
 	// player's own), 2 (full) and 3; the player's own and the full channel tapped take no login,
 	// channel 3 tapped and the login button enter the field again on channel 3.

@@ -13,7 +13,7 @@ using Xunit;
 [Collection("Engine")]
 public class TitleTests
 {
-	// Job 2: the terms of service as the start's last step runs them (InitGameSystem's
+	// The terms of service as the start's last step runs them (InitGameSystem's
 	// DisplayTermsOfService) for a new account, which has not agreed yet: the pages are downloaded
 	// from the web host in the device's language, the player opens them from the dialog, turns to
 	// the second page and closes them, then agrees; the agreement is sent to the game server, which
@@ -71,7 +71,7 @@ public class TitleTests
 		});
 	}
 
-	// Job 1: the title, reached by the start for an account that holds a character: the player's tap
+	// The title, reached by the start for an account that holds a character: the player's tap
 	// on the start button checks for maintenance with the settings downloaded anew, fades out, brings
 	// the account's characters from the game server and opens the character select scene. Before it,
 	// the first web page's button opens its page in the web view (closed by its back-to-game button),
@@ -143,7 +143,7 @@ public class TitleTests
 		});
 	}
 
-	// Job 4: character select, opened from the title's start button, deletes the character selected:
+	// Character select, opened from the title's start button, deletes the character selected:
 	// Ren's bar tapped, the delete button's question answered yes, the countdown run out and the name
 	// typed back send the deletion, and the list fetched after the server's answer shows only Aki; a
 	// wrong name typed back, the countdown's cancel or the name input's cancel deletes nothing; its

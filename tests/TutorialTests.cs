@@ -54,7 +54,7 @@ public class TutorialTests
 		Assert.True(EngineLoop.StepUntil(() => !TutorialPagedMessageWindow.IsCreate(), 100));
 	}
 
-	// Job 14: the mine's trainer, touched, plays the step the player's saved progress is at (the
+	// The mine's trainer, touched, plays the step the player's saved progress is at (the
 	// field scene holds the tutorial manager), from a player just come in to the tutorial's end: the
 	// tutorial's canvas with its first step, the trainer's first words in the paged message window,
 	// which hold play; the window's skip button closes them, the step saves the progress at the
@@ -218,7 +218,7 @@ public class TutorialTests
 		PlayerPrefs.DeleteAll();
 	}
 
-	// Job 14: the map change the server pushes to the mine, one of the tutorial's fields (the
+	// The map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
 	// the mine is recorded as played, and its message (shown as text) holds play until it is read.
 	// The movement lesson then not listened to, its try moves the player to the lobby's field.
