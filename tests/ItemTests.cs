@@ -558,12 +558,14 @@ public class ItemTests
 
 	/// <summary>
 	/// Job 28 (evolution): the smith's evolution button opens the evolution menu, which offers the
-	/// bag's equipment that a shipped recipe evolves (the sword, not the shirt); the sword's bar
+	/// bag's equipment that a shipped recipe evolves (the upgraded swords, not the +0 one or
+	/// the shirt); the sword's bar
 	/// details it, whose decide button opens its evolution, whose evolve button and the
 	/// confirmation's send the sword's evolution by recipe 50 (its cancel, tapped first, returns to the
 	/// evolution); the failure's close returns to the choice, whose bag-or-garage button turns its lists
 	/// and whose close (tapped first) ends the evolution;
-	/// evolved again into the iron sword, the success's close ends the evolution.
+	/// evolved again into the iron sword, the success's close ends the evolution; opened again with
+	/// nothing to evolve, its notice's OK ends it.
 	/// </summary>
 	[Fact]
 	public void EvolutionMenuOffersTheEquipmentARecipeEvolves()
@@ -574,6 +576,7 @@ public class ItemTests
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1, upgrade_count = 3 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 104, itemNo = 5001, itemCount = 1 },
 				new InventoryListResponsePacket.Bag { itemUniqueNo = 105, itemNo = 1001, itemCount = 1, upgrade_count = 1 },
+				new InventoryListResponsePacket.Bag { itemUniqueNo = 106, itemNo = 1001, itemCount = 1 },
 			};
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			AnswerItemDetails(session.Server, 103);
@@ -601,7 +604,7 @@ public class ItemTests
 			{
 				FieldSession.Visit("Smith");
 				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
-				// The bars shown offer the two upgraded swords alone.
+				// The bars shown offer the two upgraded swords alone, not the +0 one.
 				EquipEvolutionEquipSelectWindow select = null;
 				BarBase[] offered = null;
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst != null && (select = EquipEvolutionMenuManager.Inst.m_SelectWindow) != null
@@ -689,6 +692,14 @@ public class ItemTests
 				Assert.Equal("OK", Array.Find(evolution.m_SuccessMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_OKButtonLabel").text);
 				Taps.Press(CharacterTests.Part(evolution.m_SuccessMenu, "CloseButton"));
 				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && UnityEngine.Object.FindObjectOfType<EquipEvolutionResultSuccessMenu>() == null, 2000, 5));
+				// With the +0 sword alone left, the evolution tells there is nothing to evolve; its OK ends it.
+				bag.RemoveAll(item => item.upgrade_count > 0);
+				FieldSession.Visit("Smith");
+				EngineLoop.Step();
+				CharacterTests.Tap<UpgradeUISelectMenu>("EvolutionButton");
+				CharacterTests.Tap<OkWindowExec>("ComfirmationButton", notice => Assert.Equal("Equipment Evolution: You have no upgraded equipment that can evolve.",
+					string.Join(": ", Array.ConvertAll(notice.GetComponentsInChildren<UILabel>(), label => label.text))));
+				Assert.True(EngineLoop.StepUntil(() => EquipEvolutionMenuManager.Inst == null && UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null, 2000, 5));
 			}
 			finally
 			{

@@ -730,14 +730,14 @@ def system_dat():
 	files["IItemTypeEnhanceDatabin"] = table([[("readInt", 7), ("readInt", 0)] + [("readInt", 0)] * 6])
 	# The recipes (ClientRecipesData's reader): recipe 50, the bronze sword's evolution into the iron
 	# sword (its first material is the equipment evolved; no other material), for 100 money, from
-	# upgrade level 0. Columns: number, materials (item, level, count), products (item, count,
+	# upgrade level 1. Columns: number, materials (item, level, count), products (item, count,
 	# least, most, chance), cost, name, key material (item, level, count), failure effect, shop,
 	# success effect, permitted, hidden, type (2: evolve), levels, name, accessory, top level,
 	# category, skill, start and end, origin check (the sword's evolution group, which the
 	# arousal reads).
 	files["CClientRecipesDatabin"] = table([[("readInt", 50), ("readByte", 1), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
 		("readByte", 1), ("readInt", 1002), ("readInt", 1), ("readInt", 1), ("readInt", 1), ("readInt", 100),
-		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 0), ("readInt", 1),
+		("readInt", 100), ("readUtf8Len1", "Iron Sword"), ("readInt", 1001), ("readInt", 1), ("readInt", 1),
 		("readInt", 0), ("readInt", 0), ("readInt", 0), ("readBool", 1), ("readByte", 0), ("readInt", 2), ("readInt", 1), ("readInt", 99),
 		("readUtf8Len1", "Iron Sword"), ("readBool", 0), ("readInt", 5), ("readUtf8Len1", "Evolution"), ("readInt", 0),
 		("readUtf8Len1", ""), ("readUtf8Len1", ""), ("readBool", 1)],
@@ -3298,6 +3298,8 @@ JOB_TEXTS = [
 	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
 	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
 	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
+	# the equipment evolution's notice when no equipment can evolve: its title and its words
+	("CM_3010", "Equipment Evolution"), ("SYSMSG_NOT_ENOUGH_EQUIPMENT_BUILD_UP_ITEM", "You have no upgraded equipment that can evolve."),
 ]
 
 
