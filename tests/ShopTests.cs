@@ -486,6 +486,12 @@ public class ShopTests
 			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Name");
 			StStallNameInputWindow name = null;
 			Assert.True(EngineLoop.StepUntil(() => (name = UnityEngine.Object.FindObjectOfType<StStallNameInputWindow>()) != null && name.gameObject.activeInHierarchy, 2000, 5));
+			// The match choices read their words; the exact one tapped shows on the pull-down, the search
+			// by the whole name finds the fangs, and the result page's title names the name searched.
+			UILabel[] words = null;
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(words = name.GetComponentsInChildren<UILabel>(), label => label.text == "Partial match"), 2000, 5));
+			Taps.Press(Array.Find(words, label => label.text == "Exact match").gameObject);
+			Assert.Equal("Exact match", Label(name, "m_ButtonLabel").text);
 			UIInput typed = Array.Find(name.GetComponentsInChildren<UIInput>(), field => field.name == "NameInput");
 			typed.text = "Wolf Fang";
 			typed.Submit();
@@ -494,6 +500,7 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => searched.Count > 0, 2000, 5));
 			Assert.Contains(6001, searched);
 			Assert.True(EngineLoop.StepUntil(listed, 2000, 5));
+			Assert.Equal("Name: 「Wolf Fang」", Label(UnityEngine.Object.FindObjectOfType<StStallBuySearchPageWindow>(), "m_TitleLabelObj").text);
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallBuyDetailWindow>("BuyButton");
 			// The listing's password, typed and handed to its window, lets its OK take the tap.

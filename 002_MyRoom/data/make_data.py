@@ -3298,6 +3298,11 @@ JOB_TEXTS = [
 	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
 	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
 	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
+	# The stall's name search window and its result page (titles before a category or the name, buttons, sort choices)
+	("1883", "Search by Name"), ("1886", "Search"), ("1887", "Back"), ("1888", "Match"), ("1889", "Partial match"),
+	("1890", "Exact match"), ("1891", "Item name"), ("1845", "Refresh"), ("1846", "Sort"), ("1847", "Newest"),
+	("1848", "Price: low to high"), ("1849", "Price: high to low"), ("1851", "Category: "), ("1852", "Name: "),
+	("CASH_SHOP", "Shop"),
 ]
 
 
