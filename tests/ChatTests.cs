@@ -51,6 +51,17 @@ public class ChatTests
 				Assert.Equal("hello", line.message);
 				Assert.Equal(8, line.character_id);
 				Assert.Equal(ChatType.SAY, line.chat_type.type);
+				// The HUD's say filter button (the list closed) takes the say lines out of the main menu's chat
+				// log; a second tap puts them back.
+				FieldSession.Press(Module.gxp<string>(422951569u));
+				foreach (bool shown in new[] { false, true })
+				{
+					FieldSession.Press("_chatButtons1");
+					GameObject chatLog = session.Open(MainMenuExec.UIManagerKind.CHAT_LOG);
+					Assert.True(EngineLoop.StepUntil(() => System.Array.Exists(chatLog.GetComponentsInChildren<ChatLogBar>(true), bar => bar.Msg == "hello" && bar.gameObject.activeSelf == shown), 200, 5));
+					FieldSession.Press("cancel_button");
+					Assert.True(EngineLoop.StepUntil(() => chatLog == null, 200, 5));
+				}
 			}
 			finally
 			{

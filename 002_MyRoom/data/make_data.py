@@ -3298,6 +3298,9 @@ JOB_TEXTS = [
 	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
 	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
 	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
+	# the HUD's chat filter: its buttons' labels, a chat type each
+	("CHAT_TYPE_SYSTEM", "System"), ("CHAT_TYPE_SAY", "Say"), ("CHAT_TYPE_SHOUT", "Shout"), ("CHAT_TYPE_PARTY", "Party"),
+	("CHAT_TYPE_WHIS", "Whisper"), ("CHAT_TYPE_GUILD", "Guild"), ("CHAT_TYPE_ALLIANCE", "Alliance"),
 ]
 
 
