@@ -3305,6 +3305,9 @@ JOB_TEXTS = [
 	("1890", "Exact match"), ("1891", "Item name"), ("1845", "Refresh"), ("1846", "Sort"), ("1847", "Newest"),
 	("1848", "Price: low to high"), ("1849", "Price: high to low"), ("1851", "Category: "), ("1852", "Name: "),
 	("CASH_SHOP", "Shop"),
+	# the HUD's chat filter: its buttons' labels, a chat type each
+	("CHAT_TYPE_SYSTEM", "System"), ("CHAT_TYPE_SAY", "Say"), ("CHAT_TYPE_SHOUT", "Shout"), ("CHAT_TYPE_PARTY", "Party"),
+	("CHAT_TYPE_WHIS", "Whisper"), ("CHAT_TYPE_GUILD", "Guild"), ("CHAT_TYPE_ALLIANCE", "Alliance"),
 ]
 
 
