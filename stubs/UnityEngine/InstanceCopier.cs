@@ -104,6 +104,18 @@ namespace UnityEngine
 					if (kind.IsInstanceOfType(c) && !c.m_Destroyed) return c;
 			return null;
 		}
+		// A number that the views file gives a member of the part that a script on the same object holds
+		// ("Script field.member number"), where the script's code takes that part from its own object (a
+		// fixed phrase bar's input's length).
+		static bool GivenByHolder(GameObject owner, object part, FieldInfo member, out string given)
+		{
+			given = null;
+			foreach (var c in owner.m_Components)
+				for (var t = c.GetType(); c != part && c is MonoBehaviour && t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (var f in t.GetFields(Fields))
+						if (f.FieldType.IsInstanceOfType(part) && s_ViewValues.TryGetValue(c.GetType().FullName + " " + f.Name + "." + member.Name, out given)) return true;
+			return false;
+		}
 		static FieldInfo FieldOf(Type t, string name)
 		{
 			for (; t != null; t = t.BaseType)
@@ -128,7 +140,8 @@ namespace UnityEngine
 				// a plain field of a blank prefab's script holds the value that the views file gives it
 				// (a list "A,B,C": the value in the place of the number that ends the blank part's name,
 				// the part of a views' array that holds the script)
-				if ((ft.IsEnum || ft == typeof(int)) && owner != null && owner.m_Placeholder > 0 && Views != null && s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var given))
+				if ((ft.IsEnum || ft == typeof(int)) && owner != null && owner.m_Placeholder > 0 && Views != null
+					&& (s_ViewValues.TryGetValue(t.FullName + " " + f.Name, out var given) || GivenByHolder(owner, o, f, out given)))
 				{
 					string[] list = given.Split(',');
 					string digits = new string(owner.name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
