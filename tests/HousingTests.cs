@@ -1139,6 +1139,8 @@ public class HousingTests
 			layout.Remove(13L);
 			Assert.Equal(placed, publish());
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
+			// The sofa's bar, told by the name it shows, picked before the move.
+			Taps.Press(Assert.Single(addBar().transform.parent.GetComponentsInChildren<BarBase>(), bar => bar.transform.Find("m_name_label")?.GetComponent<UILabel>().text == "Sofa").gameObject);
 			TapLabel(Opened<MyRoomEdit.FloorFurniturePlacementWindow>(), "m_move_button_label");
 			MoveFloorPiece(Vector3.right);
 			int[] moved = publish();

@@ -3298,6 +3298,8 @@ JOB_TEXTS = [
 	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
 	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
 	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
+	# The layout edit's floor window bars: the add bar and the pieces left to place ({0}), a placed piece's name ({0})
+	("CMN_0031", "Add Furniture"), ("CMN_0048", "{0} left"), ("CMN_0032", "{0}"),
 ]
 
 
