@@ -3308,6 +3308,8 @@ JOB_TEXTS = [
 	# the HUD's chat filter: its buttons' labels, a chat type each
 	("CHAT_TYPE_SYSTEM", "System"), ("CHAT_TYPE_SAY", "Say"), ("CHAT_TYPE_SHOUT", "Shout"), ("CHAT_TYPE_PARTY", "Party"),
 	("CHAT_TYPE_WHIS", "Whisper"), ("CHAT_TYPE_GUILD", "Guild"), ("CHAT_TYPE_ALLIANCE", "Alliance"),
+	# The layout edit's floor window bars: the add bar and the pieces left to place ({0}), a placed piece's name ({0})
+	("CMN_0031", "Add Furniture"), ("CMN_0048", "{0} left"), ("CMN_0032", "{0}"),
 ]
 
 
