@@ -702,6 +702,8 @@ public class GrowthTests
 				if (open == "BoxButton")
 				{
 					Assert.True(EngineLoop.StepUntil(() => Label(UnityEngine.Object.FindObjectOfType<PetBoxWindow>(), "m_LeftTitleLabel").StartsWith("Pet Box "), 2000, 5));
+					// (its preview and status tabs)
+					Assert.Equal(new[] { "Preview", "Status" }, Array.ConvertAll(new[] { "m_PreviewButtonLabel", "m_StatusButtonLabel" }, name => Label(UnityEngine.Object.FindObjectOfType<PetBoxWindow>(), name)));
 				}
 				// (tapped until the box, loading its first pet, takes taps)
 				Assert.True(EngineLoop.StepUntil(() => { Taps.Press(back); return pets.gameObject.activeSelf; }, 2000, 5));

@@ -280,6 +280,10 @@ public class OptionTests
 				// the chat window's phrase button ("Edit Phrases") opens the fixed phrases ("Fixed Phrases"), whose close ("Close") shuts them, and so does the back key
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Chat");
 				Assert.Equal("Edit Phrases", options.m_ChatCom.transform.Find("FixedChatEditButton/Label").GetComponent<UILabel>().text);
+				// its chat check button turns the check of a said line on ("Off" to "On")
+				Assert.Equal("Off", Label(options.m_ChatCom, "m_ChatCheck_Button_Label"));
+				FieldSession.Press("ChatCheckButton");
+				Assert.True(EngineLoop.StepUntil(() => Label(options.m_ChatCom, "m_ChatCheck_Button_Label") == "On", 2000, 5));
 				foreach (bool key in new[] { false, true })
 				{
 					FieldSession.Press("FixedChatEditButton");
@@ -346,9 +350,29 @@ public class OptionTests
 					Assert.Equal(!was.missionDispEnable, options.m_ControlCom.m_Setting.missionDispEnable);
 					Assert.Equal((OptionControlSettingWindow.CameraShakeType)(((int)was.camsSakeType + 1) % 4), options.m_ControlCom.m_Setting.camsSakeType);
 					Assert.Equal(emotionPage, options.m_ControlCom.m_Setting.emoShortcutPage);
+					Assert.Equal("On", Label(options.m_ChatCom, "m_ChatCheck_Button_Label"));
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
+				// with the chat check on, a line said through the chat menu (typed on the device's keyboard) is
+				// shown first in the chat check window, whose send says it in the type chosen there
+				TouchScreenKeyboard typed = TouchScreenKeyboard.shown;
+				FieldSession.Press("_sayButton");
+				Assert.True(EngineLoop.StepUntil(() => TouchScreenKeyboard.shown != typed, 200, 5));
+				TouchScreenKeyboard.shown.text = "hello all";
+				TouchScreenKeyboard.shown.status = TouchScreenKeyboard.Status.Done;
+				MessageCheckWindow check = null;
+				Assert.True(EngineLoop.StepUntil(() => (check = UnityEngine.Object.FindObjectOfType<MessageCheckWindow>()) != null, 200, 5));
+				Assert.Equal(new[] { "Check Your Message", "Say", "Send", "Close" }, Array.ConvertAll(new[] { "m_Title_Label", "m_ChatType_Label", "m_Speech_Label", "m_Close_Label" }, (name) => Label(check, name)));
+				// (its type button lists the chat types; the shout chosen is the type shown)
+				CategoryBar[] types = null;
+				Assert.True(EngineLoop.StepUntil(() => (types = check.GetComponentsInChildren<CategoryBar>(true)).Length == 5, 200, 5));
+				FieldSession.Press("ChatTypeButton");
+				Assert.Equal(new[] { "Say", "Guild", "Party", "Shout", "Alliance" }, Array.ConvertAll(types, (bar) => bar.GetComponentInChildren<UILabel>().text));
+				Taps.Press(types[3].gameObject);
+				Assert.True(EngineLoop.StepUntil(() => Label(check, "m_ChatType_Label") == "Shout", 200, 5));
+				FieldSession.Press("SpeechButton");
+				Assert.True(EngineLoop.StepUntil(() => Array.Exists(GameSystem.inst.chatDatas.allLogDatas, (line) => line.message == "hello all" && line.chat_type.type == ChatType.SHOUT) && !check, 200, 5));
 
 				// the voice pack button opens the voice pack choice, which offers no voice (the shipped
 				// pack's voice is not released to the player)

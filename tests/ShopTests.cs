@@ -208,6 +208,8 @@ public class ShopTests
 				&& (herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_UniqueNo == 102)) != null, 2000, 5));
 			// (the window takes taps from its first frame on)
 			EngineLoop.Step(2);
+			// (its lists' titles, and its category choice on the first category, all items)
+			Assert.Equal(new[] { "Items in Bag", "Items to Sell", "All" }, Array.ConvertAll(new[] { "m_LeftTitleLabel", "m_RightTitleLabel", "m_ButtonLabel" }, name => Label(window, name).text));
 			Taps.Press(herbs.gameObject);
 			// Its count window offers the three herbs; its down button and OK ("OK") choose two.
 			ShopSellItemCountWindow count = null;

@@ -3298,6 +3298,16 @@ JOB_TEXTS = [
 	("GUID_HOUSE_PRODUCTION_DECISION_MESSAGE", "Furniture Making Started"),
 	("GUID_HOUSE_PRODUCTION_FINISH_MESSAGE", "The piece will be done in"),
 	("GUID_HOUSE_PRODUCTION_FINISH_TIME_MESSAGE", "{0}:{1:00}:{2:00}"),
+	# Guild recruitment's started notice, the sell list, the chat check (its option and window), the pet box's tabs
+	("ST_GUILD_895", "Recruiting Started"), ("ST_GUILD_896", "Your guild is now recruiting members."),
+	("ST_GUILD_897", "Players can find it on the guild board and apply."),
+	("BAG_ITEM_LIST", "Items in Bag"), ("SELL_ITEM_LIST", "Items to Sell"), ("ST_1693", "All"), ("ST_1694", "Consumables"),
+	("ST_221", "Weapons"), ("ST_222", "Armor"), ("ST_1696", "Materials"), ("ST_223", "Avatar weapons"),
+	("ST_224", "Avatar armor"), ("UNIQUE_ITEM", "Unique items"), ("1490", "On"), ("1491", "Off"),
+	("CHAT_INPUT_TITLE", "Check Your Message"), ("CHAT_INPUT_SPEECH", "Send"), ("CHAT_INPUT_CLOSE", "Close"),
+	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
+	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
+	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
 ]
 
 
