@@ -3310,6 +3310,16 @@ JOB_TEXTS = [
 	("CHAT_TYPE_WHIS", "Whisper"), ("CHAT_TYPE_GUILD", "Guild"), ("CHAT_TYPE_ALLIANCE", "Alliance"),
 	# The layout edit's floor window bars: the add bar and the pieces left to place ({0}), a placed piece's name ({0})
 	("CMN_0031", "Add Furniture"), ("CMN_0048", "{0} left"), ("CMN_0032", "{0}"),
+	# Guild recruitment's started notice, the sell list, the chat check (its option and window), the pet box's tabs
+	("ST_GUILD_895", "Recruiting Started"), ("ST_GUILD_896", "Your guild is now recruiting members."),
+	("ST_GUILD_897", "Players can find it on the guild board and apply."),
+	("BAG_ITEM_LIST", "Items in Bag"), ("SELL_ITEM_LIST", "Items to Sell"), ("ST_1693", "All"), ("ST_1694", "Consumables"),
+	("ST_221", "Weapons"), ("ST_222", "Armor"), ("ST_1696", "Materials"), ("ST_223", "Avatar weapons"),
+	("ST_224", "Avatar armor"), ("UNIQUE_ITEM", "Unique items"), ("1490", "On"), ("1491", "Off"),
+	("CHAT_INPUT_TITLE", "Check Your Message"), ("CHAT_INPUT_SPEECH", "Send"), ("CHAT_INPUT_CLOSE", "Close"),
+	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
+	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
+	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
 ]
 
 
