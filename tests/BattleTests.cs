@@ -1000,7 +1000,7 @@ public class BattleTests
 		}
 	}
 
-	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job 1, level 10).
+	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job ID 1, level 10).
 	static void WriteRankingRow(BinaryOutputStream output, int characterNo, string name, int points, int rank)
 	{
 		output.WriteInt(characterNo);

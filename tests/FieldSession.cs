@@ -9,7 +9,7 @@ using com.garnorex.auth;
 /// The field as the program reaches it. The player stand-in's own first scene (Program.CreateFirstScene,
 /// with Program.OnSceneLoaded for each scene loaded after) runs the game's start against the
 /// in-process stand-in server and its web host (002_MyRoom/data), whose account holds one
-/// character (Aki, job 1); the start's taps (on a device that kept no account: starting afresh,
+/// character (Aki, job ID 1); the start's taps (on a device that kept no account: starting afresh,
 /// the account typed into the sign-in window or, kept, signing in by itself; then error 34's OK, the
 /// terms agreed) bring the title, whose start button opens character select; its login button opens channel select, whose login button enters field 1 through
 /// NetManager's own login (StartLogin, LoginTask) with the character chosen. Frames advance a

@@ -384,7 +384,7 @@ public class GrowthTests
 			EngineLoop.Step(1);
 			Taps.Press(CharacterTests.Part(menu, "CancelBtn"));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<SecondJobChangeMenuManager>() == null, 100));
-			// The job master, touched by a player of job 1 (the novice to it), says its shipped word.
+			// The job master, touched by a player of job ID 1 (the novice to it), says its shipped word.
 			FieldSession.Visit("Job Master");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.PagedMessageWindow>() is UGUI.PagedMessageWindow word
 				&& Array.Exists(word.GetComponentsInChildren<UnityEngine.UI.Text>(), (text) => text.text == "So you wish to choose a job? Pick the one that suits you."), 2000, 5));

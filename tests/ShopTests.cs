@@ -1139,7 +1139,7 @@ public class ShopTests
 
 	/// <summary>
 	/// The server's profile of each character asked for (PARTY_CHARACTER_PROFILE_GET): its number, the
-	/// name given, job 1, the level given, no guild and no message.
+	/// name given, job ID 1, the level given, no guild and no message.
 	/// </summary>
 	internal static void AnswerProfile(GameServer.Server server, Func<int, string> name, short level = 20)
 	{
