@@ -247,8 +247,8 @@ public class MenuTests
 			FieldSession.Press("ComfirmationButton");
 			FieldSession.Press("OtherLabel");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PartyJoinCheckWithMemberWindow>() == null && ConnectingDialogBase.Inst == null, 2000, 5));
-			// A party made: the making panel's recruitment (five more members, any level), posted by
-			// the recruitment check's OK.
+			// A party made: the making panel's recruitment (four more members, its count's down arrow
+			// tapped once from the most, five; any level), posted by the recruitment check's OK.
 			(bool, int, int) posted = default;
 			string comment = null;
 			session.Server.Answer(PacketType.PACKET_TYPE_PARTY_CHANGE_ACCEPT_ALL_CHANNEL, (BinaryInputStream request) =>
@@ -263,12 +263,13 @@ public class MenuTests
 			FieldSession.Press("PartySearch_Button");
 			Assert.True(EngineLoop.StepUntil(() => Taps.Shown("Recruitment_Button") == null && pawn.gameObject.activeInHierarchy && ConnectingDialogBase.Inst == null, 2000, 5));
 			FieldSession.Press("Partycreate_Button");
+			CharacterTests.Tap<PartyMenuWindow>("m_CountInput/DownArrow");
 			FieldSession.Press("Recruitment_Button");
 			FieldSession.Press("FateLabel");
 			OkWindowExec made = null;
 			Assert.True(EngineLoop.StepUntil(() => (made = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
 			Assert.Equal("The recruitment was posted.", made.transform.Find("m_MessageLbel").GetComponent<UILabel>().text);
-			Assert.Equal((true, 5, 1), posted);
+			Assert.Equal((true, 4, 1), posted);
 			// with no comment typed, the comment the field starts with
 			Assert.Equal("Anyone is welcome!", comment);
 			Assert.True(PartyManager.inst.recruitFlag);
