@@ -1164,6 +1164,22 @@ public class BattleTests
 			// No name typed: the room takes the pack's default name with the player's.
 			Assert.Equal(string.Format("{0}'s room", PlayerController.inst.fieldPlayer.playerName), roomName);
 			TimesTheRoom(session);
+			// The room-made question's Yes (its label "Yes") enters the room made: the room windows
+			// close and the enter command names room 42.
+			string entered = null;
+			session.Server.Answer(PacketType.PACKET_TYPE_COMMAND, (request) =>
+			{
+				if (request.ReadStdString(false) == Module.gxp<string>(528262789u))
+				{
+					entered = request.ReadStdString(true);
+				}
+				return null;
+			});
+			CharacterTests.Tap<YesNoWindow>("gameMainUI/musicVolume/Button_OK", (question) =>
+				Assert.Equal("Yes", CharacterTests.Part(question, "gameMainUI/musicVolume/Button_OK").GetComponents<UILabel>()[0].text));
+			Assert.True(EngineLoop.StepUntil(() => entered != null, 2000, 5));
+			Assert.Equal("2100000042", entered);
+			Assert.Null(Shown<PvRoomCreateWindow>());
 		}
 	}
 
