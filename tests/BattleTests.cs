@@ -942,6 +942,12 @@ public class BattleTests
 			Assert.Equal("250", menu.transform.Find("possessionCrystalNumLabel").GetComponent<UILabel>().text);
 
 			FieldSession.Press("BuildButton");
+			// The question's notice button (its label "Details") shows the building's details, whose OK
+			// asks again.
+			CharacterTests.Tap<YesNoWindowWithButton>("SelectWindow1", (question) => Assert.Equal("Details",
+				Array.Find(question.GetComponentsInChildren<UILabel>(), label => label.transform.parent.name == "SelectWindow1").text));
+			CharacterTests.Tap<OkWindowExec>("ComfirmationButton", (notice) => Assert.Equal("About Building Weapons: Building a weapon at this site spends crystals."
+				+ " Once it is built you board it, and it lasts only for a limited time.", string.Join(": ", Array.ConvertAll(notice.GetComponentsInChildren<UILabel>(), label => label.text))));
 			// The question and its build, cancel and notice buttons read words.
 			CharacterTests.Tap<YesNoWindowWithButton>("Button_OK", (question) =>
 			{

@@ -658,6 +658,9 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ItemDetail.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 				FieldSession.Press("DecideButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+				// Its state line tells the sword can evolve, and its evolve button reads "Evolve".
+				Assert.Equal("This equipment can evolve.: Evolve", string.Join(": ", Array.ConvertAll(new[] { "m_EvolutionStateLabel", "m_EvolutionButtonLabel" },
+					name => Array.Find(evolution.m_MainMenu.GetComponentsInChildren<UILabel>(), label => label.name == name).text)));
 				FieldSession.Press("EvolveButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
 				// The confirmation's cancel (its label "Cancel") returns to the evolution, which asks again.
@@ -667,6 +670,8 @@ public class ItemTests
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_MainMenu.gameObject.activeInHierarchy && !evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
 				FieldSession.Press("EvolveButton");
 				Assert.True(EngineLoop.StepUntil(() => evolution.m_ConfirmMenu.gameObject.activeInHierarchy, 2000, 5));
+				// Its evolve button (its label "Evolve") sends the evolution.
+				Assert.Equal("Evolve", Array.Find(evolution.m_ConfirmMenu.GetComponentsInChildren<UILabel>(), label => label.name == "m_EvolutionButtonLabel").text);
 				Taps.Press(CharacterTests.Part(evolution.m_ConfirmMenu, "EvolutionButton"));
 				Assert.True(EngineLoop.StepUntil(() => recipe != 0, 2000, 5));
 				Assert.Equal(50, recipe);

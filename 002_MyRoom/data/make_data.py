@@ -3320,6 +3320,17 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# The equipment evolution menu's evolve button and its state line (can evolve, or not for want of
+	# money or materials); its confirmation's title, message, evolve button and its panels' captions
+	# (the equipment to evolve, its materials, the evolution items used)
+	("UI_STRING_TABLE_EQUIP_RESONANCE_YES", "Evolve"), ("UI_STRING_TABLE_EQUIP_RESONANCE_CAN_EVO", "This equipment can evolve."),
+	("UI_STRING_TABLE_EQUIP_RESONANCE_CANT_EVO_2", "You lack the money or materials to evolve this."),
+	("EquipEvoMenu_Title", "Equipment Evolution"), ("EvoConfir_Msg", "Evolve this equipment with these materials?"),
+	("EquipEvoCompSkillMenu_Evolution", "Evolve"), ("WEvoConfirPanel_EvoTitle", "Equipment to Evolve"),
+	("EvoConfir_Panel", "Materials"), ("EvoConfir_EvoMat", "Evolution Items"),
+	# The WvW weapon build question's details notice (its title and its words)
+	("STR1003517", "About Building Weapons"),
+	("STR1003514", "Building a weapon at this site spends crystals. Once it is built you board it, and it lasts only for a limited time."),
 ]
 
 
