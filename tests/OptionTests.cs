@@ -280,7 +280,12 @@ public class OptionTests
 				// the chat window's phrase button ("Edit Phrases") opens the fixed phrases ("Fixed Phrases"), whose close ("Close") shuts them, and so does the back key
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Chat");
 				Assert.Equal("Edit Phrases", options.m_ChatCom.transform.Find("FixedChatEditButton/Label").GetComponent<UILabel>().text);
-				// its chat check button turns the check of a said line on ("Off" to "On")
+				// its chat check button turns the check of a said line on ("Off" to "On"), beside its caption and the
+				// log tap option (off: a chat line tapped opens nothing)
+				string[] captions = null;
+				Assert.True(EngineLoop.StepUntil(() => (captions = new[] { Label(options.m_ChatCom, "m_ChatCheck_Label"), Label(options.m_ChatCom, "m_log_type_label"),
+					options.m_ChatCom.transform.Find("LogTypeButton/Label").GetComponent<UILabel>().text, Label(options.m_ChatCom, "m_log_type_description_label") })[0] != "", 2000, 5));
+				Assert.Equal(new[] { "Check Before Sending", "Chat Log Tap", "Off", "Tapping a chat line does nothing." }, captions);
 				Assert.Equal("Off", Label(options.m_ChatCom, "m_ChatCheck_Button_Label"));
 				FieldSession.Press("ChatCheckButton");
 				Assert.True(EngineLoop.StepUntil(() => Label(options.m_ChatCom, "m_ChatCheck_Button_Label") == "On", 2000, 5));
@@ -364,10 +369,12 @@ public class OptionTests
 				MessageCheckWindow check = null;
 				Assert.True(EngineLoop.StepUntil(() => (check = UnityEngine.Object.FindObjectOfType<MessageCheckWindow>()) != null, 200, 5));
 				Assert.Equal(new[] { "Check Your Message", "Say", "Send", "Close" }, Array.ConvertAll(new[] { "m_Title_Label", "m_ChatType_Label", "m_Speech_Label", "m_Close_Label" }, (name) => Label(check, name)));
-				// (its type button lists the chat types; the shout chosen is the type shown)
+				// (its type button opens the list of the chat types, hidden till then; the shout chosen there is the type shown)
 				CategoryBar[] types = null;
 				Assert.True(EngineLoop.StepUntil(() => (types = check.GetComponentsInChildren<CategoryBar>(true)).Length == 5, 200, 5));
+				Assert.DoesNotContain(types, (bar) => bar.gameObject.activeInHierarchy);
 				FieldSession.Press("ChatTypeButton");
+				Assert.All(types, (bar) => Assert.True(bar.gameObject.activeInHierarchy));
 				Assert.Equal(new[] { "Say", "Guild", "Party", "Shout", "Alliance" }, Array.ConvertAll(types, (bar) => bar.GetComponentInChildren<UILabel>().text));
 				Taps.Press(types[3].gameObject);
 				Assert.True(EngineLoop.StepUntil(() => Label(check, "m_ChatType_Label") == "Shout", 200, 5));

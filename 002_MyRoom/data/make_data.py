@@ -3320,6 +3320,8 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# the chat options' chat check caption and the log tap option (its caption, its off state and what that means)
+	("1573", "Check Before Sending"), ("1568", "Chat Log Tap"), ("1570", "Off"), ("1571", "Tapping a chat line does nothing."),
 ]
 
 
