@@ -3331,6 +3331,8 @@ JOB_TEXTS = [
 	# The WvW weapon build question's details notice (its title and its words)
 	("STR1003517", "About Building Weapons"),
 	("STR1003514", "Building a weapon at this site spends crystals. Once it is built you board it, and it lasts only for a limited time."),
+	# the chat options' chat check caption and the log tap option (its caption, its off state and what that means)
+	("1573", "Check Before Sending"), ("1568", "Chat Log Tap"), ("1570", "Off"), ("1571", "Tapping a chat line does nothing."),
 ]
 
 
