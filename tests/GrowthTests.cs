@@ -1026,6 +1026,29 @@ public class GrowthTests
 			Assert.Equal("Pet Box (1)", Label(pets, "m_BoxButtonLabel"));
 			FieldSession.Press("BoxButton");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetBoxWindow>() != null && !pets.gameObject.activeSelf, 200, 5));
+			// The box's favorite button (its words "Favorite"), tapped until the box has loaded the
+			// puppy, asks to make it a favorite; its Yes sends the puppy's lock.
+			long locked = 0L;
+			int lockFlag = -1;
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_CHANGE_STATE, (request) =>
+			{
+				locked = request.ReadLongLong();
+				lockFlag = request.ReadByte();
+				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
+			});
+			PetBoxWindow box = UnityEngine.Object.FindObjectOfType<PetBoxWindow>();
+			Assert.Equal("Favorite", Label(box, "m_FavoriteButtonLabel"));
+			YesNoExec question = null;
+			Assert.True(EngineLoop.StepUntil(() =>
+			{
+				Taps.Press(CharacterTests.Part(box, "Button_Favorite"));
+				return (question = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null;
+			}, 2000, 5));
+			Assert.Contains("Make Puppy a favorite? A favorite cannot be sold or used in synthesis.", Array.ConvertAll(question.GetComponentsInChildren<UILabel>(), label => label.text));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => locked != 0L, 2000, 5));
+			Assert.Equal(7L, locked);
+			Assert.Equal(1, lockFlag);
 		}
 	}
 

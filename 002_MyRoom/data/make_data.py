@@ -3320,6 +3320,12 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# The pet box's buttons (walk or leave, synthesis or evolution, favorite or not, sell) and its
+	# favorite's questions (a pet made a favorite, or no longer)
+	("NUM_3930", "Take Along"), ("NUM_3938", "Leave Behind"), ("NUM_3931", "Synthesis"), ("NUM_3972", "Evolve"),
+	("NUM_3932", "Favorite"), ("NUM_3950", "Unfavorite"), ("NUM_3933", "Sell"),
+	("NUM_3940", "Add to Favorites"), ("NUM_3941", "Make {0} a favorite? A favorite cannot be sold or used in synthesis."),
+	("NUM_3942", "Remove from Favorites"), ("NUM_3943", "Remove {0} from your favorites?"),
 ]
 
 
