@@ -3333,6 +3333,12 @@ JOB_TEXTS = [
 	("STR1003514", "Building a weapon at this site spends crystals. Once it is built you board it, and it lasts only for a limited time."),
 	# the chat options' chat check caption and the log tap option (its caption, its off state and what that means)
 	("1573", "Check Before Sending"), ("1568", "Chat Log Tap"), ("1570", "Off"), ("1571", "Tapping a chat line does nothing."),
+	# The pet box's buttons (walk or leave, synthesis or evolution, favorite or not, sell) and its
+	# favorite's questions (a pet made a favorite, or no longer)
+	("NUM_3930", "Take Along"), ("NUM_3938", "Leave Behind"), ("NUM_3931", "Synthesis"), ("NUM_3972", "Evolve"),
+	("NUM_3932", "Favorite"), ("NUM_3950", "Unfavorite"), ("NUM_3933", "Sell"),
+	("NUM_3940", "Add to Favorites"), ("NUM_3941", "Make {0} a favorite? A favorite cannot be sold or used in synthesis."),
+	("NUM_3942", "Remove from Favorites"), ("NUM_3943", "Remove {0} from your favorites?"),
 ]
 
 
