@@ -3320,6 +3320,10 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# Guild recruitment's other notices: the start refused (the guild full, or by the server), the stop and its refusal
+	("ST_GUILD_898", "Recruiting Not Started"), ("ST_GUILD_900", "Your guild is full and can take no more members."),
+	("ST_GUILD_899", "Recruiting could not be started."), ("ST_GUILD_891", "Recruiting Stopped"),
+	("ST_GUILD_893", "Recruiting Not Stopped"), ("ST_GUILD_894", "Recruiting could not be stopped."),
 ]
 
 
