@@ -3339,6 +3339,10 @@ JOB_TEXTS = [
 	("NUM_3932", "Favorite"), ("NUM_3950", "Unfavorite"), ("NUM_3933", "Sell"),
 	("NUM_3940", "Add to Favorites"), ("NUM_3941", "Make {0} a favorite? A favorite cannot be sold or used in synthesis."),
 	("NUM_3942", "Remove from Favorites"), ("NUM_3943", "Remove {0} from your favorites?"),
+	# Guild recruitment's other notices: the start refused (the guild full, or by the server), the stop and its refusal
+	("ST_GUILD_898", "Recruiting Not Started"), ("ST_GUILD_900", "Your guild is full and can take no more members."),
+	("ST_GUILD_899", "Recruiting could not be started."), ("ST_GUILD_891", "Recruiting Stopped"),
+	("ST_GUILD_893", "Recruiting Not Stopped"), ("ST_GUILD_894", "Recruiting could not be stopped."),
 ]
 
 
