@@ -1079,8 +1079,14 @@ public class HousingTests
 				Assert.True(EngineLoop.StepUntil(() => (added = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == list)).Length >= 2, 2000, 5));
 				return added[1].gameObject;
 			};
+			// The list's first bar, the room's floor pattern (the shipped default), names it.
+			Transform bars = addBar().transform.parent;
+			Assert.Equal("Floor pattern: Floor", Shown(Array.Find(bars.GetComponentsInChildren<BarBase>(), bar => bar.transform.parent == bars), "m_name_label"));
 			Taps.Press(addBar());
-			TapLabel(Opened<MyRoomEdit.SelectFurnitureWindow>(), "m_placement_button_label");
+			// The choice's bar that names the sofa, then its Place.
+			var choice = Opened<MyRoomEdit.SelectFurnitureWindow>();
+			Taps.Press(Assert.Single(Bars(choice, "m_scroll_panel", 2), bar => bar.transform.Find("m_name_label")?.GetComponent<UILabel>().text == "Sofa").gameObject);
+			TapLabel(choice, "m_placement_button_label");
 			MoveFloorPiece(Vector3.zero);
 			Func<int[]> publish = () =>
 			{
@@ -1694,8 +1700,9 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
 
 			PressEditIcon(MenuIconDatas.IconKind.GuildRoomEdit);
-			// The deploy menu's floor button opens the floor window (13), which picks the first piece
-			// placed and marks it on the floor with the finder effect.
+			// The deploy menu's floor button (read by its words) opens the floor window (13), which picks
+			// the first piece placed and marks it on the floor with the finder effect.
+			Assert.Equal("Floor", Shown(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label"));
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			// (The effect is made under the window's preview camera, the one with the viewport.)
@@ -1711,6 +1718,7 @@ public class HousingTests
 				{
 					TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_publish_menu_button_label");
 				}
+				Assert.Equal("Publish", Shown(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label"));
 				TapLabel(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
 				var ask = Opened<YesNoWindowWithMultiMessage>();
 				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);

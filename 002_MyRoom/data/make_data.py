@@ -3320,6 +3320,16 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# The layout edit's menu (its title, its Place, Reset/Clear and Publish tabs, the ceiling, wall, floor and
+	# furniture list buttons), its publish window (the same tabs, its close, the guild room's and the room's
+	# messages and its Publish), the ceiling and wall windows' Place, and a floor or wall pattern bar's name ({0})
+	("CMN_0027", "Layout Edit"), ("CMN_0028", "Place"), ("CMN_0029", "Reset/Clear"), ("CMN_0030", "Publish"),
+	("CMN_0033", "Ceiling"), ("CMN_0034", "Wall"), ("CMN_0035", "Floor"), ("CMN_0038", "Furniture List"),
+	("_4723", "Layout Edit"), ("_4724", "Place"), ("_4725", "Reset/Clear"), ("_4726", "Publish"), ("_0", "Cancel"),
+	("_4732", "Publish the layout you edited to the guild room."),
+	("EXEC_INFORMATION898", "Publish the layout you edited to your room."),
+	("_4733", "The changes are kept once they are published."), ("BUTTON_PLACEMENT", "Place"),
+	("KCommonSet", "Floor pattern: {0}"), ("KCommonHold", "Wall pattern: {0}"),
 ]
 
 
