@@ -1639,10 +1639,11 @@ public class ItemTests
 				&& (drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>()) != null && drawer.IsInit, 2000, 5));
 			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The sort list's name order, its bar tapped, puts the healing herb before the wolf fang.
+			// The sort list, opened by its button: its name order's bar tapped puts the healing herb before the wolf fang.
 			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			PullDownListButton sorts = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SortPullDownButton");
 			int byName = warehouse.GetSortNameList().IndexOf(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
+			Taps.Press(CharacterTests.Part(sorts, "m_ButtonObj"));
 			Taps.Press(CharacterTests.Part(sorts.Grid, "Bar" + byName.ToString("D3")));
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 

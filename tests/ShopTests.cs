@@ -166,7 +166,8 @@ public class ShopTests
 		}
 	}
 
-	// The merchant's sell window lists the bag's sellable herbs; the count choice ticked,
+	// The merchant's sell window lists the bag's sellable herbs (none under weapons, picked from its
+	// category pull-down, and again under consumables); the count choice ticked,
 	// their bar opens the count window, whose down button and OK take two of the three; the window's
 	// sell button and the confirmation sell them: the request names the herbs and their count, and
 	// the window shows the money the sale brought; its back returns to the shop's choice.
@@ -210,6 +211,21 @@ public class ShopTests
 			EngineLoop.Step(2);
 			// (its lists' titles, and its category choice on the first category, all items)
 			Assert.Equal(new[] { "Items in Bag", "Items to Sell", "All" }, Array.ConvertAll(new[] { "m_LeftTitleLabel", "m_RightTitleLabel", "m_ButtonLabel" }, name => Label(window, name).text));
+			// The category pull-down's button opens its list; a category tapped there closes it, shows on the
+			// button and lists the bag's items of that category: weapons, none; consumables, the herbs.
+			PullDownListButton categories = Array.Find(window.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownButton");
+			foreach (string category in new[] { "Weapons", "Consumables" })
+			{
+				Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
+				GameObject picked = Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == category)?.gameObject;
+				Assert.True(picked != null, category + " not listed");
+				Taps.Press(picked);
+				Assert.False(picked.activeInHierarchy);
+				Assert.Equal(category, Label(categories, "m_ButtonLabel").text);
+				EngineLoop.Step(2);
+				herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_ItemStack?.itemUniqueNo == 102);
+				Assert.Equal(category == "Consumables", herbs != null);
+			}
 			Taps.Press(herbs.gameObject);
 			// Its count window offers the three herbs; its down button and OK ("OK") choose two.
 			ShopSellItemCountWindow count = null;
@@ -411,9 +427,10 @@ public class ShopTests
 	// Street stall: the stall keeper's buy button and its new arrivals' search show another
 	// player's listing (three wolf fangs, listing 401, under a password); back from there, the
 	// category search (the first category, usable items, as it opens) asks for that category's
-	// items, and back twice, the name search asks for the items of the name typed. The buy button of
-	// the listing shown, confirmed and its password typed, buys the listing: the request names it,
-	// its count and the password, and the result names the fangs bought.
+	// items, and back twice, the name search (its match pull-down set to the exact match) asks for the
+	// items of the name typed. The buy button of the listing shown, confirmed and its password typed,
+	// buys the listing: the request names it, its count and the password, and the result names the
+	// fangs bought.
 	[Fact]
 	public void StallBuysAListing()
 	{
@@ -485,14 +502,18 @@ public class ShopTests
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
 			CharacterTests.Tap<StStallCategorySelectWindow>("BackButton");
-			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Name");
+			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Name", select => Assert.True(EngineLoop.StepUntil(() => Label(select, "m_NameButtonLabel").text == "Search by Name", 2000, 5)));
 			StStallNameInputWindow name = null;
 			Assert.True(EngineLoop.StepUntil(() => (name = UnityEngine.Object.FindObjectOfType<StStallNameInputWindow>()) != null && name.gameObject.activeInHierarchy, 2000, 5));
-			// The match choices read their words; the exact one tapped shows on the pull-down, the search
-			// by the whole name finds the fangs, and the result page's title names the name searched.
-			UILabel[] words = null;
-			Assert.True(EngineLoop.StepUntil(() => Array.Exists(words = name.GetComponentsInChildren<UILabel>(), label => label.text == "Partial match"), 2000, 5));
-			Taps.Press(Array.Find(words, label => label.text == "Exact match").gameObject);
+			// The match pull-down reads the partial match; its button opens its choices, the exact one
+			// tapped closes them and shows on the pull-down, the search by the whole name finds the fangs,
+			// and the result page's title names the name searched.
+			Assert.True(EngineLoop.StepUntil(() => Label(name, "m_ButtonLabel").text == "Partial match", 2000, 5));
+			Taps.Press(CharacterTests.Part(Array.Find(name.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SearchTypePullDownListButton"), "m_ButtonObj"));
+			GameObject exact = Array.Find(name.GetComponentsInChildren<UILabel>(), label => label.text == "Exact match")?.gameObject;
+			Assert.True(exact != null, "Exact match not listed");
+			Taps.Press(exact);
+			Assert.False(exact.activeInHierarchy);
 			Assert.Equal("Exact match", Label(name, "m_ButtonLabel").text);
 			UIInput typed = Array.Find(name.GetComponentsInChildren<UIInput>(), field => field.name == "NameInput");
 			typed.text = "Wolf Fang";

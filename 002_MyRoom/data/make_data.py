@@ -3320,6 +3320,13 @@ JOB_TEXTS = [
 	("CHAT_INPUT_PLACEHOLDER", "Enter a message"),
 	("CHAT_INPUT_SAY", "Say"), ("CHAT_INPUT_GUILD", "Guild"), ("CHAT_INPUT_PARTY", "Party"), ("CHAT_INPUT_SHOUT", "Shout"),
 	("CHAT_INPUT_ALLIANCE", "Alliance"), ("NUM_3908", "Preview"), ("NUM_3909", "Status"),
+	# The stall's search choice window: its title, its new arrivals', category and name search buttons,
+	# its two leave-out choices and its options' captions (the lowest and highest price)
+	("1835", "Search Stalls"), ("1836", "New Arrivals"), ("1837", "Search by Category"), ("1838", "Search by Name"),
+	("ST_STBUY_CHECKBOXTEXT_WITHOUT_TICKET", "Leave out items that need a ticket"),
+	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
+	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
+	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
 ]
 
 
