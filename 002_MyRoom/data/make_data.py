@@ -3353,6 +3353,13 @@ JOB_TEXTS = [
 	("EXEC_INFORMATION898", "Publish the layout you edited to your room."),
 	("_4733", "The changes are kept once they are published."), ("BUTTON_PLACEMENT", "Place"),
 	("KCommonSet", "Floor pattern: {0}"), ("KCommonHold", "Wall pattern: {0}"),
+	# The stall's search choice window: its title, its new arrivals', category and name search buttons,
+	# its two leave-out choices and its options' captions (the lowest and highest price)
+	("1835", "Search Stalls"), ("1836", "New Arrivals"), ("1837", "Search by Category"), ("1838", "Search by Name"),
+	("ST_STBUY_CHECKBOXTEXT_WITHOUT_TICKET", "Leave out items that need a ticket"),
+	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
+	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
+	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
 ]
 
 
