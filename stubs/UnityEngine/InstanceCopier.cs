@@ -405,6 +405,8 @@ namespace UnityEngine
 					if (type == null || holder.m_Components.Any(type.IsInstanceOfType)) continue;
 					var added = holder.AddComponent(type);
 					holder.m_Relay |= type.Name == "UiComponentControl";
+					// a script of the game that a path names brings the parts that the views file gives that script, as one asked for does
+					if (type.Assembly != typeof(Object).Assembly) AddViewScripts(holder, "script:" + type.FullName);
 					// a blank part that a field made of the script's base kind (a list's plain bar) is that
 					// script: what named the plain one names it
 					var plain = holder.m_Components.FirstOrDefault(c => c != added && c is MonoBehaviour && c.GetType().IsAssignableFrom(type));
