@@ -228,7 +228,9 @@ public class OptionTests
 	/// choices turned over (closed with their close button) and the control window's camera shake,
 	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
 	/// the server; the blacklisted players hidden once its question is answered yes; the chat window's fixed phrases
-	/// closed by their close and by the back key); its voice pack button opens the voice pack choice.
+	/// closed by their close and by the back key); its voice pack button opens the voice pack choice. The chat
+	/// window's chat check and log tap kept by OK are what it shows at the next start; the chat check window's
+	/// type list closes once a type is picked.
 	/// </summary>
 	[Fact]
 	public void OptionsKeptWithOkAreShownAgainOnReopening()
@@ -356,6 +358,13 @@ public class OptionTests
 					Assert.Equal((OptionControlSettingWindow.CameraShakeType)(((int)was.camsSakeType + 1) % 4), options.m_ControlCom.m_Setting.camsSakeType);
 					Assert.Equal(emotionPage, options.m_ControlCom.m_Setting.emoShortcutPage);
 					Assert.Equal("On", Label(options.m_ChatCom, "m_ChatCheck_Button_Label"));
+					// at the last opening the chat window's log tap is turned on ("On"), kept by that OK
+					if (open == 1)
+					{
+						CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Chat");
+						FieldSession.Press("LogTypeButton");
+						Assert.Equal("On", options.m_ChatCom.transform.Find("LogTypeButton/Label").GetComponent<UILabel>().text);
+					}
 					CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
 					Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
 				}
@@ -369,15 +378,18 @@ public class OptionTests
 				MessageCheckWindow check = null;
 				Assert.True(EngineLoop.StepUntil(() => (check = UnityEngine.Object.FindObjectOfType<MessageCheckWindow>()) != null, 200, 5));
 				Assert.Equal(new[] { "Check Your Message", "Say", "Send", "Close" }, Array.ConvertAll(new[] { "m_Title_Label", "m_ChatType_Label", "m_Speech_Label", "m_Close_Label" }, (name) => Label(check, name)));
-				// (its type button opens the list of the chat types, hidden till then; the shout chosen there is the type shown)
+				// (its type button opens the list of the chat types, hidden till then; the shout chosen there is the type
+				// shown, and the list closes, flat)
+				TweenScale list = check.GetComponentsInChildren<TweenScale>(true)[0];
 				CategoryBar[] types = null;
 				Assert.True(EngineLoop.StepUntil(() => (types = check.GetComponentsInChildren<CategoryBar>(true)).Length == 5, 200, 5));
 				Assert.DoesNotContain(types, (bar) => bar.gameObject.activeInHierarchy);
 				FieldSession.Press("ChatTypeButton");
 				Assert.All(types, (bar) => Assert.True(bar.gameObject.activeInHierarchy));
 				Assert.Equal(new[] { "Say", "Guild", "Party", "Shout", "Alliance" }, Array.ConvertAll(types, (bar) => bar.GetComponentInChildren<UILabel>().text));
+				Assert.True(EngineLoop.StepUntil(() => list.scale.y == 1f && !list.enabled, 2000, 5));
 				Taps.Press(types[3].gameObject);
-				Assert.True(EngineLoop.StepUntil(() => Label(check, "m_ChatType_Label") == "Shout", 200, 5));
+				Assert.True(EngineLoop.StepUntil(() => Label(check, "m_ChatType_Label") == "Shout" && list.scale.y == 0f && !list.enabled, 2000, 5));
 				FieldSession.Press("SpeechButton");
 				Assert.True(EngineLoop.StepUntil(() => Array.Exists(GameSystem.inst.chatDatas.allLogDatas, (line) => line.message == "hello all" && line.chat_type.type == ChatType.SHOUT) && !check, 200, 5));
 
@@ -411,6 +423,12 @@ public class OptionTests
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<VoiceTypeSelectWindow>() == null, 2000, 5));
 				Assert.Equal(VoiceSoundManager.NONE_VOICEPACK, options.m_SoundCom.m_Setting.voicePack);
 				Assert.Equal("No voice", Label(options.m_SoundCom, "m_voicePackNameButtonLabel"));
+			}
+			// the chat check and the log tap kept by OK are on at the next start
+			using (var again = new MenuSession())
+			{
+				OptionWindowManager options = Opened(again);
+				Assert.Equal(new[] { "On", "On" }, new[] { Label(options.m_ChatCom, "m_ChatCheck_Button_Label"), options.m_ChatCom.transform.Find("LogTypeButton/Label").GetComponent<UILabel>().text });
 			}
 		}
 		finally

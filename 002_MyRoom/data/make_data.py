@@ -3360,6 +3360,8 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The chat options' log tap option turned on (its on state and what that means)
+	("1569", "On"), ("1572", "Tapping another player's chat line opens a menu for that player."),
 ]
 
 

@@ -959,11 +959,10 @@ public class OptionWindowManager : MonoBehaviour
 		mainUISetting.minimapDisable = ( this.m_MiniMapCom.m_Setting.m_isDisp == OptionMiniMapSettingWindow.IsDisp.FALSE );
 		mainUISetting.minimapScale = (UGUI.MainUISetting.MiniMapScale)this.m_MiniMapCom.m_Setting.m_Scale;
 		mainUISetting.minimapAlpha = (UGUI.MainUISetting.MiniMapAlpha)this.m_MiniMapCom.m_Setting.m_DispAlpha;
+		this.m_ChatCom.SaveSetting();
 		GameSystem.inst.mainUISetting.Save();
 
 		yield return this.SaveProfileInspectionRelease();
-
-		this.m_ChatCom.SaveSetting();
 	}
 
 	public void SaveSetting_ControlNotify()

@@ -57,8 +57,9 @@ namespace UnityEngine
 
 		// A part of a blank prefab's script that the prefab wires to another of its parts ("Script
 		// field.member otherField" in the views file: the member of the part in field holds the part in
-		// otherField, as an input's label is the label its window reads; "/" the script's own object, and
-		// a text member the text given, as an input's receiver and the function it calls there).
+		// otherField, as an input's label is the label its window reads; "/" the script's own object,
+		// a text member the text given, as an input's receiver and the function it calls there, and a
+		// size member the size given "x,y,z", as a list's scale tween's closed size).
 		static void Wire(Component c)
 		{
 			string script = c.GetType().FullName + " ";
@@ -68,8 +69,10 @@ namespace UnityEngine
 				if (dot < 0) continue;
 				object holder = FieldOf(c.GetType(), given.Key.Substring(script.Length, dot - script.Length))?.GetValue(c);
 				FieldInfo member = holder != null ? FieldOf(holder.GetType(), given.Key.Substring(dot + 1)) : null;
-				// ("/": the script's own object, as an input's receiver is its window; a text member: the text given)
-				object part = given.Value == "/" ? c.m_GameObject : member?.FieldType == typeof(string) ? given.Value : FieldOf(c.GetType(), given.Value)?.GetValue(c);
+				// ("/": the script's own object, as an input's receiver is its window; a text member: the text given;
+				// a size member: the size given)
+				float[] xyz = member?.FieldType == typeof(Vector3) ? given.Value.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+				object part = given.Value == "/" ? c.m_GameObject : member?.FieldType == typeof(string) ? given.Value : xyz != null ? new Vector3(xyz[0], xyz[1], xyz[2]) : FieldOf(c.GetType(), given.Value)?.GetValue(c);
 				if (member != null && part != null) member.SetValue(holder, part);
 			}
 		}
