@@ -253,6 +253,8 @@ public class ShopTests
 			// the money held after the sale, its amount shown
 			UILabel shown = Label(window, "m_MyMoneyLabel");
 			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1020"), 2000, 5), shown.text);
+			// (the window shown again after its confirmation: its category pull-down's choices not shown open)
+			Assert.Empty(categories.Grid.GetComponentsInChildren<UILabel>());
 			// Its back ("Cancel") returns to the shop's choice.
 			Assert.Equal("Cancel", Label(window, "m_BackButtonLabel").text);
 			FieldSession.Press(Module.gxo<string>(2154264422u));

@@ -21,6 +21,8 @@ public class PullDownListButton : UiPanelControl
 	private readonly List<UiListlItemParam> m_Items = new List<UiListlItemParam>();
 	private readonly List<GameObject> m_Bars = new List<GameObject>();
 	private Action<string> m_Callback;
+	// リストを開いているか. 窓ごと子孫を表示し直されても (SetActiveRecursively), リストはこの状態に戻す.
+	private bool m_Open;
 
 	/// <summary>選択中の項目の番号. 未選択は -1.</summary>
 	public int now_select_idx { get; private set; }
@@ -151,9 +153,18 @@ public class PullDownListButton : UiPanelControl
 		SetOpen(false);
 	}
 
+	protected override void LateUpdate()
+	{
+		base.LateUpdate();
+		if (m_ListRoot != null && m_ListRoot.activeSelf != m_Open)
+		{
+			m_ListRoot.SetActive(m_Open);
+		}
+	}
+
 	private bool IsOpen()
 	{
-		return m_ListRoot != null && m_ListRoot.activeSelf;
+		return m_ListRoot != null && m_Open;
 	}
 
 	/// <summary>リストを開閉する. 開いている間は項目の間でキー操作できる.</summary>
@@ -163,6 +174,7 @@ public class PullDownListButton : UiPanelControl
 		{
 			return;
 		}
+		m_Open = open;
 		m_ListRoot.SetActive(open);
 		if (open)
 		{
