@@ -3360,6 +3360,13 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The whisper window's sort choices and the friend search's title, message and sort choices, each choice
+	# named for the order its place in the list sorts the players in
+	("UIPANEL_SOLDIER_SORT_LOGIN_DATE", "Last Login"), ("UIPANEL_SOLDIER_SORT_NAME", "Name"),
+	("COMMON_LV", "Level (Low to High)"), ("UIPANEL_SOLDIER_SORT_JOB", "Level (High to Low)"), ("UIPANEL_SOLDIER_SORT_LEV", "Job"),
+	("UI_REACH_CHARACTER", "Players Nearby"), ("UI_REACH_CHARACTER_MESSAGE", "Players near you. Tap one to see their profile."),
+	("UI_RANGECHAT_NAME_SORT", "Name"), ("UI_RANGECHAT_LEVEL_DESORDER", "Level (Low to High)"),
+	("UI_RANGECHAT_LEVEL_ORDER", "Level (High to Low)"), ("UI_JOB", "Job"),
 ]
 
 

@@ -40,6 +40,7 @@ public class MailMakeWindow2 : UiPanelControl
 
     MailGroup m_selectGroup;
     MailMultiAddressSelectBar.BarMetaData[] m_select_friends = new MailMultiAddressSelectBar.BarMetaData[0];
+    MailMultiAddressSelectWindow m_address_select_window;
     bool m_is_failed;
     public static readonly string kResourcePath = "MailWindow/MakeMailWindow";
 
@@ -127,7 +128,7 @@ public class MailMakeWindow2 : UiPanelControl
     IEnumerator AddressInput()
     {
         // 宛先を選択する
-        MailMultiAddressSelectWindow.CreateInFriends((MailMultiAddressSelectBar.BarMetaData[] result) =>
+        m_address_select_window = MailMultiAddressSelectWindow.CreateInFriends((MailMultiAddressSelectBar.BarMetaData[] result) =>
         {
             m_isClickUpdate = false;
             SelectFriendsCallBack(result, m_address_input_label);
@@ -311,7 +312,7 @@ public class MailMakeWindow2 : UiPanelControl
         if (selected_item == StringTable.GetStringTable(StringTable.TableData.bb_erai_tuusin_atesaki_friend))
         {
             // フレンド内一覧選択画面へ
-            MailMultiAddressSelectWindow.CreateInFriends((MailMultiAddressSelectBar.BarMetaData[] result) =>
+            m_address_select_window = MailMultiAddressSelectWindow.CreateInFriends((MailMultiAddressSelectBar.BarMetaData[] result) =>
             {
                 m_selectGroup = MailGroup.FriendReceive;
                 SelectFriendsCallBack(result, m_pull_down.ButtonLabel);
@@ -334,6 +335,8 @@ public class MailMakeWindow2 : UiPanelControl
     /// </summary>
     void SelectFriendsCallBack(MailMultiAddressSelectBar.BarMetaData[] result, UILabel label)
     {
+        // The picker leaves its closing to this window.
+        Destroy(m_address_select_window.gameObject);
         if (result != null)
         {
             m_select_friends = result;
