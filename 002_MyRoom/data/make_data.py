@@ -3362,6 +3362,13 @@ JOB_TEXTS = [
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
 	# The chat options' log tap option turned on (its on state and what that means)
 	("1569", "On"), ("1572", "Tapping another player's chat line opens a menu for that player."),
+	# The whisper window's sort choices and the friend search's title, message and sort choices, each choice
+	# named for the order its place in the list sorts the players in
+	("UIPANEL_SOLDIER_SORT_LOGIN_DATE", "Last Login"), ("UIPANEL_SOLDIER_SORT_NAME", "Name"),
+	("COMMON_LV", "Level (Low to High)"), ("UIPANEL_SOLDIER_SORT_JOB", "Level (High to Low)"), ("UIPANEL_SOLDIER_SORT_LEV", "Job"),
+	("UI_REACH_CHARACTER", "Players Nearby"), ("UI_REACH_CHARACTER_MESSAGE", "Players near you. Tap one to see their profile."),
+	("UI_RANGECHAT_NAME_SORT", "Name"), ("UI_RANGECHAT_LEVEL_DESORDER", "Level (Low to High)"),
+	("UI_RANGECHAT_LEVEL_ORDER", "Level (High to Low)"), ("UI_JOB", "Job"),
 ]
 
 
