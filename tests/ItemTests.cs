@@ -1598,7 +1598,8 @@ public class ItemTests
 	/// and choice deposit four of the five herbs; the garage's fang bar, its count taken down to
 	/// one and then two typed, withdraws two fangs; in detail mode, the count window's down arrow
 	/// withdraws one, and three typed in the deposit count window, lowered by its down arrow, deposit two.
-	/// Both windows list what the server holds after each move; the back closes the garage.
+	/// Both windows list what the server holds after each move; the bag's sort and filter window, its
+	/// usable items ticked off, leaves the fangs listed; the back closes the garage.
 	/// </summary>
 	[Fact]
 	public void WarehouseDepositsAndWithdrawsTheCountChosen()
@@ -1644,12 +1645,11 @@ public class ItemTests
 				&& (drawer = UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>()) != null && drawer.IsInit, 2000, 5));
 			Assert.Equal(new[] { 101L, 102L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
-			// The sort list, opened by its button: its name order's bar tapped puts the healing herb before the wolf fang.
+			// The sort list, opened by its button: its name order's bar ("A to Z") tapped puts the healing herb before the wolf fang.
 			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			PullDownListButton sorts = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SortPullDownButton");
-			int byName = warehouse.GetSortNameList().IndexOf(warehouse.GetSortName(SortFilterUtil.SortKind.ALPHABET_ASC));
 			Taps.Press(CharacterTests.Part(sorts, "m_ButtonObj"));
-			Taps.Press(CharacterTests.Part(sorts.Grid, "Bar" + byName.ToString("D3")));
+			Taps.Press(Array.Find(sorts.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "A to Z").gameObject);
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// What each window lists (the drawer's: the garage's items on its bars shown) and the bar of an item in it.
@@ -1716,6 +1716,25 @@ public class ItemTests
 			CharacterTests.Tap<OKWindow>("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => moves.Count == 4 && deposit.IsInit && drawer.IsInit && listed(garageListed()) == "301x3 302x4", 2000, 5));
 			Assert.Equal(new KeyValuePair<long, int>(101L, -2), moves[3]);
+			// The bag's category list: its sort and filter choice, picked by its words, opens the sort and
+			// filter window; the usable items ticked off there, its back lists the fangs alone, the
+			// category button reading that it is filtered; ticked on again, both, on all.
+			PullDownListButton categories = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_CategoryPullDownButton");
+			foreach (string shown in new[] { "Filtered", "All" })
+			{
+				Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
+				Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Sort and Filter").gameObject);
+				ItemSortFilterWindow filter = null;
+				Assert.True(EngineLoop.StepUntil(() => (filter = UnityEngine.Object.FindObjectOfType<ItemSortFilterWindow>()) != null && filter.gameObject.activeInHierarchy, 2000, 5));
+				EngineLoop.Step(2);
+				Assert.Equal("Sort and Filter", Array.Find(filter.GetComponentsInChildren<UILabel>(), label => label.name == "m_titleLabel").text);
+				Taps.Press(CharacterTests.Part(filter, "m_useFilterButton"));
+				EngineLoop.Step();
+				InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => filter == null && deposit.gameObject.activeInHierarchy, 2000, 5));
+				Assert.Equal(shown, categories.ButtonLabel.text);
+				Assert.Equal(shown == "All" ? "101x4 102x1" : "101x4", listed(new List<ItemBarBase>(deposit.GetComponentsInChildren<ItemBarBase>()).FindAll(each => !each.IsNoneBar && each.ItemInfo.itemNo != 0).ConvertAll(each => each.ItemInfo)));
+			}
 			// The back (the deposit window's reads "Back") closes the garage.
 			Assert.Equal("Back", Array.Find(deposit.GetComponentsInChildren<UILabel>(), label => label.name == "m_CloseButtonLabel").text);
 			CharacterTests.Tap<WarehouseDrawerWindow>("BackButton");
@@ -2365,7 +2384,8 @@ public class ItemTests
 	/// <summary>
 	/// Crystal case: the raid challenge clerk's case menu's crystal case lists the sword
 	/// that the case holds, by its name read from its detail; its empty place opens the put-in window,
-	/// whose crystallize sends the bag's shirt and whose close returns; the sword's place opens the
+	/// whose crystallize sends the bag's shirt and whose close returns; its category pull-down's DEF
+	/// lists the shirt alone (its bonus DEF); the sword's place opens the
 	/// restore choice on it, its back and take-out buttons labelled, whose take-out sends its restore;
 	/// opened the first time (the player not yet told: the saved data kept), it first shows its notice,
 	/// closed by its OK.
@@ -2376,8 +2396,10 @@ public class ItemTests
 		PlayerPrefs.DeleteAll();
 		using (var session = new FieldSession((server) => server.Answer(PacketType.PACKET_TYPE_CHRSTAT, GameServer.Replies.Status(1, 10000, level: 20))))
 		{
-			// The case holds the sword, its detail read for its bar; the bag holds the shirt.
-			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 120, itemNo = 5001, itemCount = 1 } };
+			// The case holds the sword, its detail read for its bar; the bag holds the shirt, with a
+			// random DEF bonus of 3.
+			var bag = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 120, itemNo = 5001, itemCount = 1,
+				additional_status_array = new[] { new InventoryListResponsePacket.AdditionalStatus_New { status_type = InventoryListResponsePacket.RandomStatusType.STATUS_TYPE_DEF, status_value = 3 } } } };
 			session.Server.Answer(PacketType.PACKET_TYPE_INVENTRYLIST, (BinaryInputStream request) => BagReply(bag));
 			var crystals = new List<InventoryListResponsePacket.Bag> { new InventoryListResponsePacket.Bag { itemUniqueNo = 103, itemNo = 1001, itemCount = 1 } };
 			session.Server.Answer(PacketType.PACKET_TYPE_CRYSTALCASE_LIST, (BinaryInputStream request) => (output) =>
@@ -2390,6 +2412,22 @@ public class ItemTests
 					output.WriteInt(item.itemNo);
 					output.WriteInt(item.itemCount);
 				}
+				// (none locked, released, reduced, aroused or typed; each item's random bonuses by its place)
+				for (int i = 0; i < 5; i++) output.WriteShort(0);
+				List<InventoryListResponsePacket.Bag> bonused = crystals.FindAll(item => item.additional_status_array != null);
+				output.WriteShort((short)bonused.Count);
+				for (int i = 0; i < crystals.Count; i++)
+				{
+					if (crystals[i].additional_status_array == null) continue;
+					output.WriteShort((short)i);
+					output.WriteShort((short)crystals[i].additional_status_array.Length);
+					foreach (InventoryListResponsePacket.AdditionalStatus_New bonus in crystals[i].additional_status_array)
+					{
+						output.WriteInt((int)bonus.status_type);
+						output.WriteInt(bonus.status_value);
+					}
+				}
+				output.WriteShort(0);
 			});
 			AnswerItemDetails(session.Server, 103);
 			FieldSession.Visit("Raid Challenge Clerk");
@@ -2416,10 +2454,23 @@ public class ItemTests
 				&& putIn.GetComponentsInChildren<CrystalItemBar>().Length > 0 && !ConnectingDialogBase.IsExist, 2000, 5));
 			EngineLoop.Step();
 			Assert.Equal(new[] { "Crystallize", "Stored 1/50" }, Array.ConvertAll(new[] { "m_okButtonLabel", "m_amountLabel" }, name => Array.Find(putIn.GetComponentsInChildren<UILabel>(), label => label.name == name).text));
+			// (the shirt listed under its category pull-down's choice of all categories)
+			Assert.Equal("All", Array.Find(putIn.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownListButton").ButtonLabel.text);
 			CharacterTests.Tap<CrystalCaseItemSelectMenu>("Crystallize");
 			Assert.True(EngineLoop.StepUntil(() => crystallized == 120 && putIn.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			CharacterTests.Tap<CrystalCaseItemSelectMenu>("Close");
 			Assert.True(EngineLoop.StepUntil(() => crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist && place(1001) != null, 2000, 5));
+			// Its category pull-down, on All, lists both; DEF picked by its words lists the shirt alone, its
+			// bonus being DEF.
+			PullDownListButton categories = Array.Find(crystal.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownListButton");
+			Assert.Equal("All", categories.ButtonLabel.text);
+			Assert.True(place(5001) != null);
+			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
+			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "DEF").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5001) != null && place(1001) == null, 2000, 5));
+			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
+			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "All").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5001) != null && place(1001) != null, 2000, 5));
 			Taps.Press(place(1001).gameObject);
 			CrystalCaseItemRestoreMenu restore = null;
 			Assert.True(EngineLoop.StepUntil(() => (restore = UnityEngine.Object.FindObjectOfType<CrystalCaseItemRestoreMenu>()) != null && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));

@@ -318,11 +318,12 @@ def system_dat():
 		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "WEPTYPE_CHANGE_ITEM_COST"), ("readUtf8Len2", "2"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the equipment evolution's level-keeping item (the wolf fang), the most money and the most
-		# items one sale may take, and the garage's sort and filter window
+		# items one sale may take, the garage's sort and filter window and the crystal case's pull-downs
 		[("readUtf8Len1", "EvolutionlevelSaveItem"), ("readUtf8Len2", "6001"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "MoneySaleMax"), ("readUtf8Len2", "999999999"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "SelectItemMax"), ("readUtf8Len2", "10"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "UseNewSortFilterGarage"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "UseNewSortFilterCrystalCase"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the field whose entry reads the character's home point from the server: the lobby, field 1
 		[("readUtf8Len1", "home_field_no"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the gold warehouse: the most the bank holds
@@ -3360,6 +3361,15 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The item sort and filter window: its title, filter and sort captions, sort choices (as kept, by name
+	# A to Z and Z to A) and close; its name search's caption, match caption and choices (a part of the
+	# name, the whole name) and the name input's hint; the category button of a list it filtered (every
+	# kind shown, or some); the crystal case's and its put-in window's category pull-downs on all categories
+	("4612", "Sort and Filter"), ("4613", "Filter"), ("4614", "Sort"), ("4615", "None"), ("4616", "Name (A-Z)"),
+	("4617", "Name (Z-A)"), ("4633", "Close"), ("4620", "Search by Name"), ("4621", "Match"),
+	("4622", "Partial match"), ("4623", "Exact match"), ("4627", "Item name"),
+	("ItemCategory_ALL", "All"), ("ItemCategory_PartOfNo", "Filtered"),
+	("COMMON_ALL", "All"), ("CRYTALLIZE_2RDMENU_TEXT1", "All"),
 ]
 
 
