@@ -987,7 +987,8 @@ public class HousingTests
 	/// In the layout room (which the hub's change-layout step moves to), the HUD's
 	/// layout-edit icon opens the editor. The floor window's add bar lists the garage's sofa, which
 	/// is placed where the move starts it (the room's middle) and published with the room's lamp
-	/// and picture in their slots; the sofa's bar's move button, the touch stick held one way,
+	/// and picture in their slots, which the furniture list (by category) and the wall and ceiling windows'
+	/// slot bars show; the sofa's bar's move button, the touch stick held one way,
 	/// moves it along the floor and the publish sends the cell it was moved to; a change the server
 	/// refuses sends the player back to the room.
 	/// </summary>
@@ -1103,6 +1104,34 @@ public class HousingTests
 			Assert.NotNull(placed);
 			Assert.Equal(new[] { 0, 7001, 2, 0 }, layout[11L]);
 			Assert.Equal(new[] { 0, 7002, 5, 0 }, layout[12L]);
+
+			// The menu's Furniture List (its title and Close read words) lists the room's pieces: the wall
+			// category, picked from its opened pull-down, lists the wall's pattern and the picture; the back
+			// key closes it and gives the menu back.
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_furniture_list_button_label");
+			var owned = Opened<MyRoom.FurnitureListWindow>();
+			Assert.Equal(new[] { "Purchased Furniture", "Close" }, Array.ConvertAll(new[] { "m_left_title_label", "m_back_button_label" }, label => Shown(owned, label)));
+			PullDownListButton categories = null;
+			Assert.True(EngineLoop.StepUntil(() => (categories = Array.Find(owned.GetComponentsInChildren<PullDownListButton>(), list => Array.Exists(list.Grid.GetComponentsInChildren<UILabel>(true), label => label.text == "Wall"))) != null, 2000, 5), "no category pull-down lists Wall");
+			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
+			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Wall").gameObject);
+			EngineLoop.Step(2);
+			Assert.Equal(new[] { "Wall pattern: Wall", "Picture" }, Array.ConvertAll(Array.FindAll(owned.GetComponentsInChildren<GuildRoom.FurnitureBar>(), bar => bar.name.StartsWith("Bar")), bar => Shown(bar, "m_name_label")));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => owned == null && UnityEngine.Object.FindObjectOfType<GuildRoomEdit.DeployFurnitureMenuWindow>() != null, 2000, 5), "the Furniture List stays after the back key");
+
+			// The wall window's five slot bars and the ceiling window's two name the piece in each slot
+			// (the picture in wall slot 5, the lamp in ceiling slot 2); their Close gives the menu back.
+			foreach (var (button, slots) in new[] { ("m_wall_button_label", new[] { "Wall 1: Empty", "Wall 2: Empty", "Wall 3: Empty", "Wall 4: Empty", "Wall 5: Picture" }), ("m_ceiling_button_label", new[] { "Ceiling 1: Empty", "Ceiling 2: Lamp" }) })
+			{
+				TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), button);
+				var slotted = Opened<MyRoomEdit.FurniturePlacementWindow>();
+				GuildRoomEdit.FurniturePlacementBar[] shown = null;
+				Assert.True(EngineLoop.StepUntil(() => (shown = slotted.GetComponentsInChildren<GuildRoomEdit.FurniturePlacementBar>()).Length > 0, 2000, 5), button + "'s window shows no slot bar");
+				Assert.Equal(slots, Array.ConvertAll(shown, bar => Shown(bar, "m_name_label")));
+				TapLabel(slotted, "m_close_button_label");
+				Assert.True(EngineLoop.StepUntil(() => slotted == null, 2000, 5));
+			}
 
 			// The table taken from storage starts on the sofa's cell: its Place is
 			// refused, and its move undone (the question's Yes) closes the move, the table kept in

@@ -3360,6 +3360,11 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The layout edit's Furniture List (its title and Close), and its ceiling and wall windows' slot bars
+	# (the slot's number {0} and the piece in it {1}, or the word for an empty slot)
+	("STR_FURNITURE_CATEGORY_PURCHASED", "Purchased Furniture"), ("SYS_CLOSE", "Close"),
+	("GUILDROOM_EDIT_CEILING_005", "Ceiling {0}: {1}"), ("CEILING_WALL_PLACEMENT_NO", "Wall {0}: {1}"),
+	("CEILING_WALL_PLACEMENT_NO_UNSETTING", "Empty"),
 ]
 
 

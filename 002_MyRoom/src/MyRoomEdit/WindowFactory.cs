@@ -44,6 +44,8 @@ namespace MyRoomEdit
                                 CreateWindow(0);
                             });
                         window.back_button_label_text = StringTable.GetStringTable(StringTable.TableData.SYS_CLOSE);
+                        // Must match the factory used by the select window so both previews agree.
+                        window.SetFurnitureStatusPreviewInfoFactory(m_my_room_ui_client.furniture_status_preview_info_factory);
                         // The list is filled asynchronously; the window first shows empty and
                         // receives furnitures when the update finishes.
                         m_my_room_ui_client.all_furniture_manager.UpdateFurniture(
@@ -55,8 +57,6 @@ namespace MyRoomEdit
                                 }
                                 window.SetFurnitures(m_my_room_ui_client.all_furniture_manager.furnitures);
                             });
-                        // Must match the factory used by the select window so both previews agree.
-                        window.SetFurnitureStatusPreviewInfoFactory(m_my_room_ui_client.furniture_status_preview_info_factory);
                         break;
                     }
                 case IWindowFactory.Create.HousingStatusErrorWindow:
