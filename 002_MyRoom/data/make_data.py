@@ -3379,6 +3379,11 @@ JOB_TEXTS = [
 	("4622", "Partial match"), ("4623", "Exact match"), ("4627", "Item name"),
 	("ItemCategory_ALL", "All"), ("ItemCategory_PartOfNo", "Filtered"),
 	("COMMON_ALL", "All"), ("CRYTALLIZE_2RDMENU_TEXT1", "All"),
+	# The layout edit's Furniture List (its title and Close), and its ceiling and wall windows' slot bars
+	# (the slot's number {0} and the piece in it {1}, or the word for an empty slot)
+	("STR_FURNITURE_CATEGORY_PURCHASED", "Purchased Furniture"), ("SYS_CLOSE", "Close"),
+	("GUILDROOM_EDIT_CEILING_005", "Ceiling {0}: {1}"), ("CEILING_WALL_PLACEMENT_NO", "Wall {0}: {1}"),
+	("CEILING_WALL_PLACEMENT_NO_UNSETTING", "Empty"),
 ]
 
 
