@@ -170,7 +170,8 @@ public class ShopTests
 	// category pull-down, and again under consumables); the count choice ticked,
 	// their bar opens the count window, whose down button and OK take two of the three; the window's
 	// sell button and the confirmation sell them: the request names the herbs and their count, and
-	// the window shows the money the sale brought; its back returns to the shop's choice.
+	// the window shows the money the sale brought. The herb left is then listed and sold in the same
+	// visit; its back returns to the shop's choice.
 	[Fact]
 	public void MerchantSellsTheBagsHerbsAndShowsTheMoney()
 	{
@@ -190,7 +191,10 @@ public class ShopTests
 				sold = request.ReadLongLong();
 				soldCount = request.ReadInt();
 				money += 10 * soldCount;
-				bag.Clear();
+				// (the stack keeps what was not sold)
+				var left = bag[0];
+				left.itemCount -= soldCount;
+				bag[0] = left;
 				return (output) => { output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK); output.WriteInt(0); };
 			});
 			FieldSession.Touch("Merchant");
@@ -253,6 +257,21 @@ public class ShopTests
 			// the money held after the sale, its amount shown
 			UILabel shown = Label(window, "m_MyMoneyLabel");
 			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1020"), 2000, 5), shown.text);
+			// The herb left, listed and sold in the same visit: its one herb goes to the sell list at its
+			// tap, its bar alone there, and the sell button and the confirmation send it.
+			sold = 0;
+			Assert.True(EngineLoop.StepUntil(() => (herbs = Array.Find(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.m_ItemStack?.itemUniqueNo == 102 && bar.m_Count == 1)) != null, 2000, 5));
+			Transform bagRoot = herbs.transform.parent;
+			Taps.Press(herbs.gameObject);
+			EngineLoop.Step(2);
+			Assert.Equal(new[] { 102L }, Array.ConvertAll(Array.FindAll(window.GetComponentsInChildren<ShopItemBar>(), bar => bar.transform.parent != bagRoot), bar => bar.m_UniqueNo));
+			CharacterTests.Tap<ShopSellSelectWindow>(Module.gxp<string>(2797785010u));
+			EngineLoop.Step(5);
+			CharacterTests.Tap<ShopSellConfirmWindow>("OkButton");
+			Assert.True(EngineLoop.StepUntil(() => sold != 0, 2000, 5));
+			Assert.Equal(102L, sold);
+			Assert.Equal(1, soldCount);
+			Assert.True(EngineLoop.StepUntil(() => shown.text.StartsWith("1030"), 2000, 5), shown.text);
 			// Its back ("Cancel") returns to the shop's choice.
 			Assert.Equal("Cancel", Label(window, "m_BackButtonLabel").text);
 			FieldSession.Press(Module.gxo<string>(2154264422u));

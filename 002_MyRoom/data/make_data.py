@@ -3360,6 +3360,11 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The stall's sell item choice: its title, its category caption and categories, and its store
+	# button's caption and the two stores it shows (the bag and the garage)
+	("1774", "Choose an Item to Sell"), ("1775", "Category"), ("1778", "All"), ("1779", "Consumables"),
+	("221", "Weapons"), ("222", "Armor"), ("1781", "Materials"), ("1782", "Avatar weapons"), ("1783", "Avatar armor"),
+	("1786", "Storage"), ("1784", "Bag"), ("1785", "Garage"),
 ]
 
 

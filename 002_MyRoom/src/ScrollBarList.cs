@@ -193,9 +193,12 @@ public class ScrollBarList<T> : UiPanelControl where T : MonoBehaviour
             {
                 bar.transform.SetLocalPosZ(0);
                 m_BarList.Add(bar);
-                // This resets the height from the bar count and cellHeight, overwriting what
-                // AddBarSpace just set.
-                m_BarSpace.Height = m_BarList.Count * BarRoot.cellHeight;
+                // This resets the length along the list (the height, or the width when
+                // horizontal) from the bar count and cell size, overwriting what AddBarSpace just set.
+                if (panel.isHorizontal)
+                    m_BarSpace.Width = m_BarList.Count * BarRoot.cellWidth;
+                else
+                    m_BarSpace.Height = m_BarList.Count * BarRoot.cellHeight;
             }
         }
     }
