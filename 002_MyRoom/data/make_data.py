@@ -3384,6 +3384,11 @@ JOB_TEXTS = [
 	("STR_FURNITURE_CATEGORY_PURCHASED", "Purchased Furniture"), ("SYS_CLOSE", "Close"),
 	("GUILDROOM_EDIT_CEILING_005", "Ceiling {0}: {1}"), ("CEILING_WALL_PLACEMENT_NO", "Wall {0}: {1}"),
 	("CEILING_WALL_PLACEMENT_NO_UNSETTING", "Empty"),
+	# The stall's sell item choice: its title, its category caption and categories, and its store
+	# button's caption and the two stores it shows (the bag and the garage)
+	("1774", "Choose an Item to Sell"), ("1775", "Category"), ("1778", "All"), ("1779", "Consumables"),
+	("221", "Weapons"), ("222", "Armor"), ("1781", "Materials"), ("1782", "Avatar weapons"), ("1783", "Avatar armor"),
+	("1786", "Storage"), ("1784", "Bag"), ("1785", "Garage"),
 ]
 
 
