@@ -983,6 +983,11 @@ public class GrowthTests
 			Assert.DoesNotContain(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003);
 			FieldSession.Press("ButtonBagGarage");
 			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003)) != null, 200, 5));
+			// Its decide, nothing chosen yet, takes no tap: no confirmation is asked, the choice stays.
+			Taps.Press(CharacterTests.Part(choose, "Decide1"));
+			EngineLoop.Step(20);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
+			Assert.True(choose.gameObject.activeSelf);
 			// The bar tapped opens the potion's detail with its count (one), on its detail tab (a potion's
 			// avatar tab takes no tap), decided.
 			Taps.Press(potion.gameObject);
@@ -1029,11 +1034,12 @@ public class GrowthTests
 			// The box's favorite button (its words "Favorite"), tapped until the box has loaded the
 			// puppy, asks to make it a favorite; its Yes sends the puppy's lock.
 			long locked = 0L;
-			int lockFlag = -1;
+			int lockFlag = -1, walk = -1;
 			session.Server.Answer(PacketType.PACKET_TYPE_PET_CHANGE_STATE, (request) =>
 			{
 				locked = request.ReadLongLong();
 				lockFlag = request.ReadByte();
+				walk = request.ReadByte();
 				return (output) => output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 			});
 			PetBoxWindow box = UnityEngine.Object.FindObjectOfType<PetBoxWindow>();
@@ -1049,6 +1055,45 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => locked != 0L, 2000, 5));
 			Assert.Equal(7L, locked);
 			Assert.Equal(1, lockFlag);
+			// The box reloaded after the favorite's OK holds the hound too, not taken along. Chosen, its
+			// walk button asks whether to take it along in the puppy's place: its No sends nothing, its
+			// Yes (its words "Change") sends the hound's walk.
+			session.Server.Answer(PacketType.PACKET_TYPE_PET_LISTING, (request) => (output) =>
+			{
+				output.WriteShort(2);
+				foreach ((long uid, int no, int taking) in new[] { (7L, 1, 1), (8L, 2, 0) })
+				{
+					output.WriteLongLong(uid);
+					output.WriteInt(no);
+					output.WriteBool(uid == 7L);
+					output.WriteShort(2);
+					output.WriteInt(0);
+					output.WriteByte(taking);
+					output.WriteInt(taking == 1 ? owner : 0);
+				}
+			});
+			FieldSession.Press("ComfirmationButton");
+			PetBar hound = null;
+			Assert.True(EngineLoop.StepUntil(() => (hound = Array.Find(box.GetComponentsInChildren<PetBar>(), (bar) => bar.gameObject.activeSelf && bar.PetData.pet_uid == 8L)) != null, 2000, 5));
+			locked = 0L;
+			foreach (string answer in new[] { "Button_No", "Button_Yes" })
+			{
+				Assert.True(EngineLoop.StepUntil(() =>
+				{
+					if (!Label(box, "m_RightTitleLabel").StartsWith("Hound")) Taps.Press(hound.gameObject);
+					else Taps.Press(CharacterTests.Part(box, "Button_Stroll"));
+					return (question = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null;
+				}, 2000, 5));
+				Assert.Subset(new System.Collections.Generic.HashSet<string>(Array.ConvertAll(question.GetComponentsInChildren<UILabel>(), label => label.text)),
+					new System.Collections.Generic.HashSet<string> { "Take Along", "Puppy is taken along now. Take Hound along instead?", "Change" });
+				CharacterTests.Tap<YesNoExec>(answer);
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<YesNoExec>() == null, 2000, 5));
+				EngineLoop.Step(20);
+				if (answer == "Button_No") Assert.Equal(0L, locked);
+			}
+			Assert.True(EngineLoop.StepUntil(() => locked != 0L, 2000, 5));
+			Assert.Equal(8L, locked);
+			Assert.Equal(1, walk);
 		}
 	}
 

@@ -3360,6 +3360,13 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The pet food choice's category choices (all, weapons, armor, staffs, items, disguise coats, change
+	# of looks), and the pet box's question on walking a pet while another is walked (its title, its
+	# words: the pet walked and the pet chosen, and its yes button)
+	("PANEL", "All"), ("DETAIL_CATEGORY_001", "Weapons"), ("DETAIL_CATEGORY_002", "Armor"),
+	("DETAIL_CATEGORY_003", "Staffs"), ("DETAIL_CATEGORY_004", "Items"), ("DETAIL_CATEGORY_005", "Disguise Coats"),
+	("DETAIL_CATEGORY_006", "Change of Looks"),
+	("NUM_3934", "Take Along"), ("NUM_3935", "{0} is taken along now. Take {1} along instead?"), ("NUM_3936", "Change"),
 ]
 
 
