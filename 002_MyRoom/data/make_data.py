@@ -3389,6 +3389,13 @@ JOB_TEXTS = [
 	("1774", "Choose an Item to Sell"), ("1775", "Category"), ("1778", "All"), ("1779", "Consumables"),
 	("221", "Weapons"), ("222", "Armor"), ("1781", "Materials"), ("1782", "Avatar weapons"), ("1783", "Avatar armor"),
 	("1786", "Storage"), ("1784", "Bag"), ("1785", "Garage"),
+	# The pet food choice's category choices (all, weapons, armor, staffs, items, disguise coats, change
+	# of looks), and the pet box's question on walking a pet while another is walked (its title, its
+	# words: the pet walked and the pet chosen, and its yes button)
+	("PANEL", "All"), ("DETAIL_CATEGORY_001", "Weapons"), ("DETAIL_CATEGORY_002", "Armor"),
+	("DETAIL_CATEGORY_003", "Staffs"), ("DETAIL_CATEGORY_004", "Items"), ("DETAIL_CATEGORY_005", "Disguise Coats"),
+	("DETAIL_CATEGORY_006", "Change of Looks"),
+	("NUM_3934", "Take Along"), ("NUM_3935", "{0} is taken along now. Take {1} along instead?"), ("NUM_3936", "Change"),
 ]
 
 
