@@ -975,7 +975,8 @@ public class BattleTests
 
 	/// <summary>
 	/// Rankings: the PvP ranking NPC opens the ranking menu; its PvP button lists the
-	/// week's ranking that the server gives, by points, with the player's own row.
+	/// week's ranking that the server gives, by points, with the player's own row; its choices, by
+	/// class and a class, ask for that class's ranking.
 	/// </summary>
 	[Fact]
 	public void PvpRankingNpcListsTheWeeksRanking()
@@ -1003,6 +1004,34 @@ public class BattleTests
 			Assert.Equal(1, mine.ranking);
 			Assert.Equal("Aki", mine.name);
 			Assert.True(SceneManager.invalidGamePlay);
+			// Its search choice's button opens its choices; By Class, picked by its words, shows the class
+			// choice, each class by its name; the Healer's, picked, asks the server for the class ranking of
+			// the Healer (2), which the list's title names.
+			var asked = new System.Collections.Generic.List<(int course, int feature)>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (request) =>
+			{
+				int course = request.ReadByte();
+				request.ReadInt();
+				lock (asked)
+				{
+					asked.Add((course, request.ReadInt()));
+				}
+				return (output) => output.WriteShort(0);
+			});
+			RankingWindow ranking = Shown<RankingWindow>();
+			Func<string, string, GameObject> choice = (button, words) =>
+			{
+				PullDownListButton pullDown = Array.Find(ranking.GetComponentsInChildren<PullDownListButton>(), each => each.name == button);
+				Taps.Press(CharacterTests.Part(pullDown, "m_ButtonObj"));
+				GameObject picked = Array.Find(pullDown.Grid.GetComponentsInChildren<UILabel>(), label => label.text == words)?.gameObject;
+				Assert.True(picked != null, words + " not listed");
+				return picked;
+			};
+			Taps.Press(choice("m_search_type_button", "By Class"));
+			Assert.True(EngineLoop.StepUntil(() => Array.Exists(ranking.GetComponentsInChildren<PullDownListButton>(), each => each.name == "m_job_type_button"), 2000, 5));
+			Taps.Press(choice("m_job_type_button", "Healer Class"));
+			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 2)); }, 2000, 5));
+			Assert.Equal("Healer Class Ranking", Label(ranking, "m_right_title_label"));
 		}
 	}
 
@@ -1264,7 +1293,8 @@ public class BattleTests
 				FieldSession.Press("BackPageButton");
 				Assert.True(EngineLoop.StepUntil(() => detail.GetComponentsInChildren<PvRoomBar>().Length == 10, 2000, 5));
 				// The join asks the password (its OK and cancel labelled); cancelled, nothing is reserved;
-				// answered with nothing typed, the wrong password is told and nothing is reserved.
+				// answered with nothing typed, the wrong password is told (under the room entry's title) and nothing
+				// is reserved.
 				FieldSession.Press("JoinButton");
 				PvRoomPassInputWindow ask = null;
 				Assert.True(EngineLoop.StepUntil(() => (ask = Shown<PvRoomPassInputWindow>()) != null, 2000, 5));
@@ -1279,7 +1309,9 @@ public class BattleTests
 				EngineLoop.Step(2);
 				Taps.Press(CharacterTests.Part(ask, "OKButton"));
 				Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() != null, 2000, 5));
-				Assert.Contains("The password is wrong.", Array.ConvertAll(Shown<OKWindow>().GetComponentsInChildren<UILabel>(), label => label.text));
+				string[] told = Array.ConvertAll(Shown<OKWindow>().GetComponentsInChildren<UILabel>(), label => label.text);
+				Assert.Contains("Room Entry", told);
+				Assert.Contains("The password is wrong.", told);
 				Assert.Equal(0L, reserved);
 				return;
 			}
@@ -1381,7 +1413,7 @@ public class BattleTests
 	/// <summary>
 	/// League: the league NPC opens the league menu, which shows the player's standing
 	/// that the server gives: the rank points, the total ranking's place and the ranked matches'
-	/// record with its win rate.
+	/// record with its win rate; its reward window lists the shipped reward bands of the ranking chosen.
 	/// </summary>
 	[Fact]
 	public void LeagueNpcShowsThePlayersStanding()
@@ -1433,6 +1465,20 @@ public class BattleTests
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("RewardButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
+			// It lists the total ranking's shipped reward bands (5 Potions for the first, 2 for the second to the
+			// tenth); its choice's button opens the choices, and the class ranking's, picked by its words, lists
+			// that ranking's bands (3 Potions for the first, 1 for the second to the tenth).
+			LeagueRewardWindow rewards = Shown<LeagueRewardWindow>();
+			Func<string[]> bands = () => Array.ConvertAll(rewards.GetComponentsInChildren<LeagueRewardBar>(), bar => Label(bar, "m_itemLabel"));
+			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2, 2000, 5));
+			Assert.Equal(new[] { "Potion x5", "Potion x2" }, bands());
+			PullDownListButton choice = rewards.GetComponentsInChildren<PullDownListButton>()[0];
+			Taps.Press(CharacterTests.Part(choice, "m_ButtonObj"));
+			GameObject byClass = Array.Find(choice.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Class Ranking")?.gameObject;
+			Assert.True(byClass != null, "Class Ranking not listed");
+			Taps.Press(byClass);
+			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2 && bands()[0] == "Potion x3", 2000, 5));
+			Assert.Equal(new[] { "Potion x3", "Potion" }, bands());
 			CharacterTests.Tap<LeagueRewardWindow>("close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranked match button enters the ranked match (its rule sent) and shows the matching

@@ -1045,6 +1045,12 @@ def system_dat():
 		("readInt", 6003), ("readInt", count)] + [("readInt", 0)] * 6 for low, high, coins, count in ((1, 1, 500, 5), (2, 10, 100, 2))])
 	files["TTotalPointRankingEventPointRewardDatabin"] = table([[("readInt", 4), ("readInt", no), ("readInt", points), ("readInt", 0),
 		("readInt", 6003), ("readInt", count)] + [("readInt", 0)] * 6 for no, points, count in ((1, 500, 1), (2, 1000, 2), (3, 2000, 3))])
+	# The rank league's ranking rewards (LeagueRankingRewardData: league mode, ranking mode, lowest and
+	# highest rank, three item and count pairs, shop coins, gacha tickets), which the league's reward
+	# window lists by its choice: the total ranking's 5 Potions (6003) for the first, 2 for the second to
+	# the tenth; the per-class ranking's 3 for the first, 1 for the second to the tenth.
+	files["LLeagueRankingRewardDatabin"] = table([[("readByte", 1), ("readByte", mode), ("readInt", low), ("readInt", high),
+		("readInt", 6003), ("readInt", count)] + [("readInt", 0)] * 6 for mode, low, high, count in ((1, 1, 1, 5), (1, 2, 10, 2), (2, 1, 1, 3), (2, 2, 10, 1))])
 	growth_tables(files)
 	loader_tables(files)
 	return files
@@ -2120,8 +2126,8 @@ JOB_TEXTS = [
 	("4931", "Recover Stamina"), ("2334", "Ranking"), ("DialogCloseButtonText", "Close"),
 	("BUTTON_OK", "OK"), ("BUTTON_UPDATE", "Update"), ("シュツジョウクチュウシ", "Withdraw"), ("エントリータイマーウンク", "Entry"),
 	("LEAGUE_MATCH_ENTRY_CANCEL_BUTTON_LABEL", "Cancel the entry"), ("GV_RETURN_BUTTON_LABEL", "Retry"), ("okButton", "OK"),
-	# The PvP room's wrong password notice
-	("PVP_DETD_REDIST_TITLE", "Password"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
+	# The PvP room's entry title (its join question and its notices) and wrong password notice
+	("PVP_DETD_REDIST_TITLE", "Room Entry"), ("PVP_DETD_PASS_FAIL_MSG", "The password is wrong."),
 	# The league record's close
 	("BUTTON_CLOSE", "Close"),
 	# The PvP room windows (PvRoomWindowManager): the search's titles, buttons, categories,
@@ -3360,6 +3366,13 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The PvP ranking window: its title, its choices (overall or by class, a class by its name, this
+	# week or last, the PvP, GvG or league ranking) and its list's title (the overall or a class's
+	# ranking); the league's reward window: its choices (the total or the class ranking's rewards)
+	("1997", "Ranking"), ("1128", "Overall"), ("1129", "By Class"), ("1130", "{0} Class"),
+	("1133", "This Week"), ("1135", "Last Week"), ("1137", "PvP"), ("1138", "GvG"), ("1139", "League"),
+	("RankingFormat", "{0} Ranking"), ("TOTAL_RANKING", "Overall"), ("JOB_RANKING_FORMAT", "{0} Class"),
+	("HPWindow_SUBTITLE_TOTAL", "Total Ranking"), ("HPWindow_SUBTITLE_JOB", "Class Ranking"),
 ]
 
 

@@ -1061,6 +1061,15 @@ public partial class GlobalResourceLoader {
 		GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventPointRewardData = totalPointRankingEventPointRewardData;
 		return true;
 	}
+	/// <summary>
+	/// The league's ranking rewards: their rows are read from the bytes when first asked for.
+	/// </summary>
+	public static bool LoadLeagueRankingRewardData(byte[] data) {
+		LeagueRankingRewardData leagueRankingRewardData = new LeagueRankingRewardData();
+		leagueRankingRewardData.bytes = data;
+		GlobalResources.GLOBAL_RESOURCES.leagueRankingRewardData = leagueRankingRewardData;
+		return true;
+	}
 	public static bool LoadDefaultShortcutData(byte[] data) {
 		DefaultShortcutData defaultShortcutData = new DefaultShortcutData();
 		if (!defaultShortcutData.create(data, data.Length))

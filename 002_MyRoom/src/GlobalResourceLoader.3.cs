@@ -228,6 +228,8 @@ public partial class GlobalResourceLoader : MonoBehaviour
         // Total-point event: the total-point ranking events' ranking and point rewards (their reward windows)
         LoadTotalPointRankingEventRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventRankingRewardData"));
         LoadTotalPointRankingEventPointRewardData(BundleResourceLoadBin(zip, datBundle, 'T' + "TotalPointRankingEventPointRewardData"));
+        // League: the rank league's ranking rewards, total and per class (the reward window's bands)
+        LoadLeagueRankingRewardData(BundleResourceLoadBin(zip, datBundle, 'L' + "LeagueRankingRewardData"));
         // WvW: the WvW objects' places, where the server's siege-object command puts their NPCs,
         // and the force objects that a WvW field's entry places
         LoadSiegeObjectData(BundleResourceLoadBin(zip, datBundle, 'S' + "SiegeObjectData"));
