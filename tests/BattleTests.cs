@@ -1465,20 +1465,20 @@ public class BattleTests
 			EngineLoop.Step(2);
 			CharacterTests.Tap<LeagueMenuWindow>("RewardButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
-			// It lists the total ranking's shipped reward bands (5 Potions for the first, 2 for the second to the
+			// It lists the total ranking's shipped reward bands, each with its ranks (5 Potions for the first, 2 for the second to the
 			// tenth); its choice's button opens the choices, and the class ranking's, picked by its words, lists
 			// that ranking's bands (3 Potions for the first, 1 for the second to the tenth).
 			LeagueRewardWindow rewards = Shown<LeagueRewardWindow>();
-			Func<string[]> bands = () => Array.ConvertAll(rewards.GetComponentsInChildren<LeagueRewardBar>(), bar => Label(bar, "m_itemLabel"));
+			Func<string[]> bands = () => Array.ConvertAll(rewards.GetComponentsInChildren<LeagueRewardBar>(), bar => Label(bar, "m_pointLabel") + ": " + Label(bar, "m_itemLabel"));
 			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2, 2000, 5));
-			Assert.Equal(new[] { "Potion x5", "Potion x2" }, bands());
+			Assert.Equal(new[] { "Rank 1: Potion x5", "Ranks 2 to 10: Potion x2" }, bands());
 			PullDownListButton choice = rewards.GetComponentsInChildren<PullDownListButton>()[0];
 			Taps.Press(CharacterTests.Part(choice, "m_ButtonObj"));
 			GameObject byClass = Array.Find(choice.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Class Ranking")?.gameObject;
 			Assert.True(byClass != null, "Class Ranking not listed");
 			Taps.Press(byClass);
-			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2 && bands()[0] == "Potion x3", 2000, 5));
-			Assert.Equal(new[] { "Potion x3", "Potion" }, bands());
+			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2 && bands()[0] == "Rank 1: Potion x3", 2000, 5));
+			Assert.Equal(new[] { "Rank 1: Potion x3", "Ranks 2 to 10: Potion" }, bands());
 			CharacterTests.Tap<LeagueRewardWindow>("close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranked match button enters the ranked match (its rule sent) and shows the matching

@@ -3409,6 +3409,8 @@ JOB_TEXTS = [
 	("1133", "This Week"), ("1135", "Last Week"), ("1137", "PvP"), ("1138", "GvG"), ("1139", "League"),
 	("RankingFormat", "{0} Ranking"), ("TOTAL_RANKING", "Overall"), ("JOB_RANKING_FORMAT", "{0} Class"),
 	("HPWindow_SUBTITLE_TOTAL", "Total Ranking"), ("HPWindow_SUBTITLE_JOB", "Class Ranking"),
+	# a league reward band's ranks: one rank, or the first and last of a range
+	("LEAGUE_SINGLE_RANKING", "Rank {0}"), ("LEAGUE_RANKING_RANGE", "Ranks {0} to {1}"),
 ]
 
 
