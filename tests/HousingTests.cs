@@ -227,11 +227,11 @@ public class HousingTests
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
 				output.WriteInt(3);
-				foreach (var (no, name, candidate) in new[] { (31, "Ren", false), (32, "Yui", true), (33, "Mio", true) })
+				foreach (var (no, name, level, candidate) in new[] { (31, "Ren", 10, false), (32, "Yui", 12, true), (33, "Mio", 10, true) })
 				{
 					output.WriteInt(no);
 					output.WriteStdString(name, false);
-					output.WriteInt(10);
+					output.WriteInt(level);
 					output.WriteInt(1);
 					output.WriteBool(candidate);
 					output.WriteBool(false);
@@ -257,6 +257,13 @@ public class HousingTests
 			var editor = Opened<MyRoom.PermissionEditWindow>();
 			BarBase[] candidates = Bars(editor, "m_candidate_list", 2);
 			Assert.Equal(2, candidates.Length);
+			// The friends listed by name; its sort's choice of the level, highest first, lists Yui
+			// (level 12) before Mio.
+			Func<string[]> listed = () => Array.ConvertAll(Bars(editor, "m_candidate_list", 2), bar => Shown(bar, "m_character_bar/m_character_name_label"));
+			Assert.Equal(new[] { "Mio", "Yui" }, listed());
+			Pick(editor, "m_sort_button", "Level (High to Low)");
+			Assert.Equal(new[] { "Yui", "Mio" }, listed());
+			candidates = Bars(editor, "m_candidate_list", 2);
 			Taps.Press(Array.Find(candidates, bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33).gameObject);
 
 			Tap(editor, "m_decision_button");
@@ -698,8 +705,8 @@ public class HousingTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The guild's store holds the sofa, the table and a second sofa; the second sale is
-			// refused.
+			// The guild's store holds the sofa, the table and a second sofa, listed by name once that
+			// sort is picked; the second sale is refused.
 			LeadTheGuild(session);
 			session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_HOUSE_GARAGE_GET, (output) =>
 			{
@@ -724,6 +731,10 @@ public class HousingTests
 			TapLabel(Opened<GuildRoom.HousingWindow>(), "m_sale_button_label");
 			var sale = Opened<GuildRoom.FilterSortFurnitureSaleWindow>();
 			Assert.Equal("GP", Shown(sale, "m_gp_label"));
+			Func<string[]> listed = () => Array.ConvertAll(Bars(sale, "m_possession_list", 3), bar => Shown(bar, "m_name_label"));
+			Assert.Equal(new[] { "Sofa", "Table", "Sofa" }, listed());
+			Pick(sale, "m_sort_list_button", "Name");
+			Assert.Equal(new[] { "Sofa", "Sofa", "Table" }, listed());
 			// with nothing picked, Sell takes no tap: no confirmation
 			TapLabel(sale, "m_sale_button_label");
 			EngineLoop.Step(5);
@@ -737,7 +748,7 @@ public class HousingTests
 			Assert.Equal("400 GP", Shown(confirmation, "m_total_value_label"));
 			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2 && UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
-			Assert.Equal(new[] { 31L, 32L }, sold);
+			Assert.Equal(new[] { 31L, 33L }, sold);
 			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.FURNITURE_SALE_FAILED_TITLE), Shown(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>(), "m_title_label"));
 			// the notice's OK leaves no confirmation whose Sell sends the sale again
 			TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
@@ -1215,6 +1226,20 @@ public class HousingTests
 	}
 
 	/// <summary>
+	/// The player's pick from the window's pull-down of this name (its part named after the window's
+	/// field): its button opens its list, and the choice that reads these words, tapped, closes it.
+	/// </summary>
+	static void Pick(Component window, string pull_down, string choice)
+	{
+		Taps.Press(CharacterTests.Part(window, pull_down + "/m_ButtonObj"));
+		PullDownListButton shown = Assert.Single(CharacterTests.Part(window, pull_down).GetComponents<PullDownListButton>());
+		UILabel picked = Array.Find(shown.Grid.GetComponentsInChildren<UILabel>(), label => label.text == choice);
+		Assert.True(picked != null, pull_down + " offers no " + choice);
+		Taps.Press(picked.gameObject);
+		EngineLoop.Step(2);
+	}
+
+	/// <summary>
 	/// The bars (Bar000 on) that the window's list of this name (its part named after the window's
 	/// field) shows, once it shows at least that many.
 	/// </summary>
@@ -1292,11 +1317,15 @@ public class HousingTests
 			Say(Opened<YesNoWindowWithMultiMessage>(), "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>() != null, 2000, 5));
 			Assert.Equal(new[] { 9, 1 }, bought);
-			// The server's storage then holds the item of the product bought: the shop closed, the
-			// categories cancelled, the hub's furniture list shows it by its furniture's name.
+			// The server's storage then holds the item of the product bought after a table: the shop
+			// closed, the categories cancelled, the hub's furniture list shows it by its furniture's
+			// name, after the table and, sorted by name, before it.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
 			{
 				output.WriteInt(50);
+				output.WriteInt(2);
+				output.WriteLongLong(30L);
+				output.WriteInt(7004);
 				output.WriteInt(1);
 				output.WriteLongLong(31L);
 				output.WriteInt(GlobalResources.GLOBAL_RESOURCES.myRoomShopItemData.Find(bought[0]).item_id);
@@ -1307,7 +1336,9 @@ public class HousingTests
 			Tap(Opened<MyRoom.FurnitureCategorySelectWindow>(), "m_cancel_button");
 			Tap(Opened<MyRoom.HousingMenuWindow>(), "m_furniture_list_button");
 			var list = Opened<MyRoom.FurnitureListWindow>();
-			Assert.Equal("Sofa", Shown(Assert.Single(Bars(list, "m_scroll_panel", 1)), "m_name_label"));
+			Assert.Equal(new[] { "Table", "Sofa" }, Array.ConvertAll(Bars(list, "m_scroll_panel", 2), bar => Shown(bar, "m_name_label")));
+			Pick(list, "m_sort_list_button", "Name");
+			Assert.Equal(new[] { "Sofa", "Table" }, Array.ConvertAll(Bars(list, "m_scroll_panel", 2), bar => Shown(bar, "m_name_label")));
 		}
 	}
 
@@ -1388,13 +1419,14 @@ public class HousingTests
 				return Result(ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			// The garage holds a sofa and a table, floor furniture both; each is picked from the
-			// floor list (previewed and chosen) and the sale is confirmed.
+			// The garage holds a table and a sofa, floor furniture both, listed in the order stored and
+			// then by name; each is picked from the floor list (previewed and chosen) and the sale is
+			// confirmed.
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_HOUSE_GARAGE_GET, (output) =>
 			{
 				output.WriteInt(50);
 				output.WriteInt(2);
-				foreach (var (uid, id) in new[] { (21L, 7003), (22L, 7004) })
+				foreach (var (uid, id) in new[] { (21L, 7004), (22L, 7003) })
 				{
 					output.WriteLongLong(uid);
 					output.WriteInt(id);
@@ -1404,6 +1436,8 @@ public class HousingTests
 			var hub = Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
 			Tap(hub, "m_furniture_sale_button");
 			var sale = Opened<MyRoom.FurnitureSaleWindow>();
+			Assert.Equal(new[] { "Table", "Sofa" }, Array.ConvertAll(Bars(sale, "m_possession_list", 2), bar => Shown(bar, "m_name_label")));
+			Pick(sale, "m_sort_list_button", "Name");
 			Assert.Equal(new[] { "Sofa", "Table" }, Array.ConvertAll(Bars(sale, "m_possession_list", 2), bar => Shown(bar, "m_name_label")));
 			PickForSale(sale, 2);
 			// the money the two bring (the sofa's 200, the table's 150), in the list and in the
@@ -1419,7 +1453,7 @@ public class HousingTests
 			confirmation = Opened<GuildRoom.FurnitureSaleConfirmationWindow>();
 			TapLabel(confirmation, "m_sale_button_label");
 			Assert.True(EngineLoop.StepUntil(() => sold.Count == 2, 2000, 5));
-			Assert.Equal(new[] { 21L, 22L }, sold);
+			Assert.Equal(new[] { 22L, 21L }, sold);
 		}
 	}
 	/// <summary>

@@ -3360,6 +3360,14 @@ JOB_TEXTS = [
 	("ST_STBUY_CHECKBOXTEXT_PASSWORD_INPUTTED", "Leave out items with a passphrase"),
 	("ST_STBUY_CAPTION_OPTION", "Options"), ("ST_STBUY_CAPTION_PRICE_MIN", "Lowest price"),
 	("ST_STBUY_CAPTION_PRICE_MAX", "Highest price"),
+	# The room permission edit: its friends' and allowed visitors' list titles, its message, the most
+	# it may let in ({0}), and its sort's caption and choices
+	("MYROOM_UI_SETTEING_LIST_FRIEND_LIST", "Friends"), ("MYROOM_UI_SETTEING_LIST_SECLECT_LIST", "Allowed Visitors"),
+	("MYROOM_UI_SETTEING_LIST_MESSAGE", "Tap a friend to let them in or leave them out."),
+	("MYROOM_PERMISSION_CAN_SET_MAX_COUNT", "Up to {0} friends"),
+	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
+	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
+	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
 ]
 
 
