@@ -1019,17 +1019,10 @@ public class BattleTests
 				return (output) => output.WriteShort(0);
 			});
 			RankingWindow ranking = Shown<RankingWindow>();
-			Func<string, string, GameObject> choice = (button, words) =>
-			{
-				PullDownListButton pullDown = Array.Find(ranking.GetComponentsInChildren<PullDownListButton>(), each => each.name == button);
-				Taps.Press(CharacterTests.Part(pullDown, "m_ButtonObj"));
-				GameObject picked = Array.Find(pullDown.Grid.GetComponentsInChildren<UILabel>(), label => label.text == words)?.gameObject;
-				Assert.True(picked != null, words + " not listed");
-				return picked;
-			};
-			Taps.Press(choice("m_search_type_button", "By Class"));
+			Func<string, PullDownListButton> pullDown = button => Array.Find(ranking.GetComponentsInChildren<PullDownListButton>(), each => each.name == button);
+			CharacterTests.Pick(pullDown("m_search_type_button"), "By Class");
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(ranking.GetComponentsInChildren<PullDownListButton>(), each => each.name == "m_job_type_button"), 2000, 5));
-			Taps.Press(choice("m_job_type_button", "Healer Class"));
+			CharacterTests.Pick(pullDown("m_job_type_button"), "Healer Class");
 			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 2)); }, 2000, 5));
 			Assert.Equal("Healer Class Ranking", Label(ranking, "m_right_title_label"));
 		}
@@ -1472,11 +1465,7 @@ public class BattleTests
 			Func<string[]> bands = () => Array.ConvertAll(rewards.GetComponentsInChildren<LeagueRewardBar>(), bar => Label(bar, "m_pointLabel") + ": " + Label(bar, "m_itemLabel"));
 			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Rank 1: Potion x5", "Ranks 2 to 10: Potion x2" }, bands());
-			PullDownListButton choice = rewards.GetComponentsInChildren<PullDownListButton>()[0];
-			Taps.Press(CharacterTests.Part(choice, "m_ButtonObj"));
-			GameObject byClass = Array.Find(choice.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Class Ranking")?.gameObject;
-			Assert.True(byClass != null, "Class Ranking not listed");
-			Taps.Press(byClass);
+			CharacterTests.Pick(rewards.GetComponentsInChildren<PullDownListButton>()[0], "Class Ranking");
 			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2 && bands()[0] == "Rank 1: Potion x3", 2000, 5));
 			Assert.Equal(new[] { "Rank 1: Potion x3", "Ranks 2 to 10: Potion" }, bands());
 			CharacterTests.Tap<LeagueRewardWindow>("close");

@@ -1124,8 +1124,7 @@ public class HousingTests
 			Assert.Equal(new[] { "Purchased Furniture", "Close" }, Array.ConvertAll(new[] { "m_left_title_label", "m_back_button_label" }, label => Shown(owned, label)));
 			PullDownListButton categories = null;
 			Assert.True(EngineLoop.StepUntil(() => (categories = Array.Find(owned.GetComponentsInChildren<PullDownListButton>(), list => Array.Exists(list.Grid.GetComponentsInChildren<UILabel>(true), label => label.text == "Wall"))) != null, 2000, 5), "no category pull-down lists Wall");
-			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
-			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Wall").gameObject);
+			CharacterTests.Pick(categories, "Wall");
 			EngineLoop.Step(2);
 			Assert.Equal(new[] { "Wall pattern: Wall", "Picture" }, Array.ConvertAll(Array.FindAll(owned.GetComponentsInChildren<GuildRoom.FurnitureBar>(), bar => bar.name.StartsWith("Bar")), bar => Shown(bar, "m_name_label")));
 			InputState.Down.Add(KeyCode.Escape);
@@ -1260,11 +1259,7 @@ public class HousingTests
 	/// </summary>
 	static void Pick(Component window, string pull_down, string choice)
 	{
-		Taps.Press(CharacterTests.Part(window, pull_down + "/m_ButtonObj"));
-		PullDownListButton shown = Assert.Single(CharacterTests.Part(window, pull_down).GetComponents<PullDownListButton>());
-		UILabel picked = Array.Find(shown.Grid.GetComponentsInChildren<UILabel>(), label => label.text == choice);
-		Assert.True(picked != null, pull_down + " offers no " + choice);
-		Taps.Press(picked.gameObject);
+		CharacterTests.Pick(Assert.Single(CharacterTests.Part(window, pull_down).GetComponents<PullDownListButton>()), choice);
 		EngineLoop.Step(2);
 	}
 

@@ -1648,8 +1648,7 @@ public class ItemTests
 			// The sort list, opened by its button: its name order's bar ("A to Z") tapped puts the healing herb before the wolf fang.
 			WarehouseWindowManager warehouse = UnityEngine.Object.FindObjectOfType<WarehouseWindowManager>();
 			PullDownListButton sorts = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SortPullDownButton");
-			Taps.Press(CharacterTests.Part(sorts, "m_ButtonObj"));
-			Taps.Press(Array.Find(sorts.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "A to Z").gameObject);
+			CharacterTests.Pick(sorts, "A to Z");
 			Assert.Equal(new[] { 102L, 101L }, deposit.BagItemList.ConvertAll(item => item.itemUniqueNo).ToArray());
 
 			// What each window lists (the drawer's: the garage's items on its bars shown) and the bar of an item in it.
@@ -1722,8 +1721,7 @@ public class ItemTests
 			PullDownListButton categories = Array.Find(deposit.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_CategoryPullDownButton");
 			foreach (string shown in new[] { "Filtered", "All" })
 			{
-				Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
-				Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "Sort and Filter").gameObject);
+				CharacterTests.Pick(categories, "Sort and Filter");
 				ItemSortFilterWindow filter = null;
 				Assert.True(EngineLoop.StepUntil(() => (filter = UnityEngine.Object.FindObjectOfType<ItemSortFilterWindow>()) != null && filter.gameObject.activeInHierarchy, 2000, 5));
 				EngineLoop.Step(2);
@@ -2465,11 +2463,9 @@ public class ItemTests
 			PullDownListButton categories = Array.Find(crystal.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownListButton");
 			Assert.Equal("All", categories.ButtonLabel.text);
 			Assert.True(place(5001) != null);
-			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
-			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "DEF").gameObject);
+			CharacterTests.Pick(categories, "DEF");
 			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5001) != null && place(1001) == null, 2000, 5));
-			Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
-			Taps.Press(Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == "All").gameObject);
+			CharacterTests.Pick(categories, "All");
 			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5001) != null && place(1001) != null, 2000, 5));
 			Taps.Press(place(1001).gameObject);
 			CrystalCaseItemRestoreMenu restore = null;

@@ -220,10 +220,7 @@ public class ShopTests
 			PullDownListButton categories = Array.Find(window.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_PullDownButton");
 			foreach (string category in new[] { "Weapons", "Consumables" })
 			{
-				Taps.Press(CharacterTests.Part(categories, "m_ButtonObj"));
-				GameObject picked = Array.Find(categories.Grid.GetComponentsInChildren<UILabel>(), label => label.text == category)?.gameObject;
-				Assert.True(picked != null, category + " not listed");
-				Taps.Press(picked);
+				GameObject picked = CharacterTests.Pick(categories, category);
 				Assert.False(picked.activeInHierarchy);
 				Assert.Equal(category, Label(categories, "m_ButtonLabel").text);
 				EngineLoop.Step(2);
@@ -530,10 +527,7 @@ public class ShopTests
 			// tapped closes them and shows on the pull-down, the search by the whole name finds the fangs,
 			// and the result page's title names the name searched.
 			Assert.True(EngineLoop.StepUntil(() => Label(name, "m_ButtonLabel").text == "Partial match", 2000, 5));
-			Taps.Press(CharacterTests.Part(Array.Find(name.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SearchTypePullDownListButton"), "m_ButtonObj"));
-			GameObject exact = Array.Find(name.GetComponentsInChildren<UILabel>(), label => label.text == "Exact match")?.gameObject;
-			Assert.True(exact != null, "Exact match not listed");
-			Taps.Press(exact);
+			GameObject exact = CharacterTests.Pick(Array.Find(name.GetComponentsInChildren<PullDownListButton>(), list => list.name == "m_SearchTypePullDownListButton"), "Exact match");
 			Assert.False(exact.activeInHierarchy);
 			Assert.Equal("Exact match", Label(name, "m_ButtonLabel").text);
 			UIInput typed = Array.Find(name.GetComponentsInChildren<UIInput>(), field => field.name == "NameInput");
