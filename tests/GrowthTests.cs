@@ -313,6 +313,15 @@ public class GrowthTests
 		return Array.Find(window.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
 	}
 
+	// The window's button that holds the label of these words (the window climbs from a button's
+	// label to the button).
+	static GameObject Worded(Component window, string words)
+	{
+		UILabel label = Array.Find(window.GetComponentsInChildren<UILabel>(), (each) => each.text == words);
+		Assert.True(label != null, window.GetType().Name + " shows no " + words);
+		return label.transform.parent.gameObject;
+	}
+
 	/// <summary>
 	/// Job change: the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
@@ -976,15 +985,19 @@ public class GrowthTests
 			PetFoodBar potion = null;
 			Assert.True(EngineLoop.StepUntil(() => (choose = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>()) != null
 				&& (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.gameObject.activeSelf && bar.ItemInfo.itemNo == 6003)) != null, 2000, 5));
-			// Its bag-or-garage button (its label "Bag") lists the garage, which keeps no food, and then the bag again.
+			// Its bag-or-garage button (its label "Bag") lists the garage, which keeps no food (its empty bar
+			// says so), and then the bag again.
 			Assert.Equal("Bag", Label(choose, "buttonLabelBagGarage"));
 			FieldSession.Press("ButtonBagGarage");
 			Assert.Equal("Garage", Label(choose, "buttonLabelBagGarage"));
 			Assert.DoesNotContain(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003);
+			Assert.Contains(choose.GetComponentsInChildren<UILabel>(), (label) => label.text == "No food held.");
 			FieldSession.Press("ButtonBagGarage");
 			Assert.True(EngineLoop.StepUntil(() => (potion = Array.Find(choose.GetComponentsInChildren<PetFoodBar>(), (bar) => bar.ItemInfo.itemNo == 6003)) != null, 200, 5));
-			// Its decide, nothing chosen yet, takes no tap: no confirmation is asked, the choice stays.
-			Taps.Press(CharacterTests.Part(choose, "Decide1"));
+			// Its decide (its words "Decide"), nothing chosen yet (the count chosen 0 of the most, 50), takes
+			// no tap: no confirmation is asked, the choice stays.
+			Assert.Equal("0/50", Label(choose, "valueLabelSelectCount"));
+			Taps.Press(Worded(choose, "Decide"));
 			EngineLoop.Step(20);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
 			Assert.True(choose.gameObject.activeSelf);
@@ -994,7 +1007,10 @@ public class GrowthTests
 			CharacterTests.Tap<ItemDetailPreviewWindow>("SelectButton_DetailButton", (preview) => Assert.Equal(new[] { "Detail", "Avatar" }, new[] { Label(preview, "m_DetailButtonLabel"), Label(preview, "m_PrevButtonLabel") }));
 			Assert.False(Taps.Press("SelectButton_AvaButton"));
 			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
-			CharacterTests.Tap<PetFoodChooseMenu>("Decide1");
+			// The count chosen reads one, and the decide (its words) asks to confirm.
+			Assert.True(EngineLoop.StepUntil(() => choose.gameObject.activeInHierarchy, 2000, 5));
+			Assert.Equal("1/50", Label(choose, "valueLabelSelectCount"));
+			Taps.Press(Worded(choose, "Decide"));
 			// (the confirmation's cancel beside its OK shows its label "Cancel")
 			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
@@ -1094,6 +1110,13 @@ public class GrowthTests
 			Assert.True(EngineLoop.StepUntil(() => locked != 0L, 2000, 5));
 			Assert.Equal(8L, locked);
 			Assert.Equal(1, walk);
+			// Its notice says the hound is taken along now; its OK brings back the box.
+			OkWindowExec walked = null;
+			Assert.True(EngineLoop.StepUntil(() => (walked = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null, 2000, 5));
+			Assert.Subset(new System.Collections.Generic.HashSet<string>(Array.ConvertAll(walked.GetComponentsInChildren<UILabel>(), label => label.text)),
+				new System.Collections.Generic.HashSet<string> { "Take Along", "\nHound is taken along now." });
+			FieldSession.Press("ComfirmationButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OkWindowExec>() == null && box.gameObject.activeSelf, 2000, 5));
 		}
 	}
 

@@ -3419,6 +3419,18 @@ JOB_TEXTS = [
 	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
 	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
 	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
+	# The pet food choice: its food list's title, store and category captions, the pet's panel and the
+	# food chosen with their count ({0} of the most, {1}), the experience gained, its decide, the
+	# equipment effects' caption and the detail check; the count window's title; why a food bar takes
+	# no tap (the most chosen, the pet at its highest level); its empty bars (no food held, none
+	# chosen); and the pet box's notice of the pet taken along ({0}, on a line after its bonuses)
+	("TEXT_4020", "Items Held"), ("TEXT_1626", "Bag/Garage"), ("TEXT_1690", "Category"),
+	("TEXT_4021", "Feed a Pet"), ("TEXT_3995", "Pet to Feed"), ("TEXT_3610", "Food Chosen"), ("TEXT_1703", "{0}/{1}"),
+	("TEXT_3993", "EXP Gained"), ("TEXT_4015", "Decide"), ("TEXT_1700", "Equipment Effects"),
+	("TEXT_3968", "Show details"), ("TEXT_216", "Choose a Count"),
+	("TEXT_343", "No more food can be chosen."), ("TEXT_1643", "The pet is at its highest level."),
+	("TEXT_345", "No food held."), ("TEXT_344", "No food chosen."),
+	("NUM_3937", "\n{0} is taken along now."),
 ]
 
 
