@@ -3419,6 +3419,12 @@ JOB_TEXTS = [
 	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
 	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
 	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
+	# The mail's friend picker: its friends' and recipients' list titles, its message with the most
+	# friends it takes ({0}), its lists' words when empty, and a friend bar's level and ID
+	("MAIL_MULTI_SELECT_LEFT_TITLE", "Friends"), ("MAIL_MULTI_SELECT_RIGHT_TITLE", "Recipients"),
+	("MAIL_MULTI_SELECT_MESSAGE", "Tap the friends to send to, up to {0}."),
+	("MAIL_MULTI_SELECT_EMPTY_RIGHT", "No recipient chosen."), ("NODATA", "No data."),
+	("MAIL_MULTI_SELECT_LEVEL", "Lv.{0}"), ("MAIL_MULTI_SELECT_ID", "ID {0}"),
 ]
 
 
