@@ -3431,6 +3431,12 @@ JOB_TEXTS = [
 	("TEXT_343", "No more food can be chosen."), ("TEXT_1643", "The pet is at its highest level."),
 	("TEXT_345", "No food held."), ("TEXT_344", "No food chosen."),
 	("NUM_3937", "\n{0} is taken along now."),
+	# The mail's friend picker: its friends' and recipients' list titles, its message with the most
+	# friends it takes ({0}), its lists' words when empty, and a friend bar's level and ID
+	("MAIL_MULTI_SELECT_LEFT_TITLE", "Friends"), ("MAIL_MULTI_SELECT_RIGHT_TITLE", "Recipients"),
+	("MAIL_MULTI_SELECT_MESSAGE", "Tap the friends to send to, up to {0}."),
+	("MAIL_MULTI_SELECT_EMPTY_RIGHT", "No recipient chosen."), ("NODATA", "No data."),
+	("MAIL_MULTI_SELECT_LEVEL", "Lv.{0}"), ("MAIL_MULTI_SELECT_ID", "ID {0}"),
 ]
 
 
