@@ -2385,6 +2385,7 @@ public class ItemTests
 	/// whose crystallize sends the bag's shirt and whose close returns; its category pull-down's DEF
 	/// lists the shirt alone (its bonus DEF); the sword's place opens the
 	/// restore choice on it, its back and take-out buttons labelled, whose take-out sends its restore;
+	/// opened again with five crystals and its empty place, its page arrows turn to the fifth and back;
 	/// opened the first time (the player not yet told: the saved data kept), it first shows its notice,
 	/// closed by its OK.
 	/// </summary>
@@ -2481,6 +2482,27 @@ public class ItemTests
 			});
 			CharacterTests.Tap<CrystalCaseItemRestoreMenu>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => restored == 103 && restore.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			// Four more crystals stored: the case, closed and opened again, lists its empty place and
+			// the first four of its five crystals on its first page; its right arrow lists the fifth on
+			// the second, and its left arrow the first page again.
+			long uid = 130;
+			foreach (int itemNo in new[] { 5201, 5202, 5203, 5204 })
+			{
+				crystals.Add(new InventoryListResponsePacket.Bag { itemUniqueNo = uid++, itemNo = itemNo, itemCount = 1 });
+			}
+			CharacterTests.Tap<CrystalCaseItemRestoreMenu>("BackButton");
+			CharacterTests.Tap<CrystalCaseSelectMenu>("CloseButton");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<CaseSelectMenu>() == null, 2000, 5));
+			FieldSession.Visit("Raid Challenge Clerk");
+			CharacterTests.Tap<CaseSelectMenu>("CrystalCaseButton");
+			Assert.True(EngineLoop.StepUntil(() => (crystal = UnityEngine.Object.FindObjectOfType<CrystalCaseSelectMenu>()) != null && crystal.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist
+				&& place(0) != null && place(5001) != null && place(5203) != null, 2000, 5));
+			Assert.Null(place(5204));
+			Taps.Press(CharacterTests.Part(crystal, "m_BarPageCtrl/m_RightArrow"));
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5204) != null && place(5001) == null, 2000, 5));
+			Assert.StartsWith("Wooden Shield", place(5204).GetComponent<ItemBarBase>().NameLabel.text);
+			Taps.Press(CharacterTests.Part(crystal, "m_BarPageCtrl/m_LeftArrow"));
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && place(5001) != null && place(5204) == null, 2000, 5));
 			ServerInfo.currentServerInfo = null;
 		}
 	}
