@@ -134,6 +134,25 @@ public class TitleTests
 			FieldSession.Press("Button_No");
 			Assert.True(EngineLoop.StepUntil(() => !ask, 2000, 5));
 			Assert.False(Application.isQuitting);
+			// once started, the title shows the information page, closed by its back-to-game button;
+			// then the menu button opens the menu lists, which the back key closes, asking nothing in
+			// that press; the next press, with the lists closed, asks to quit the game, and its No keeps
+			// the title
+			WebViewShopWindow information = Shown<WebViewShopWindow>();
+			FieldSession.Press("WindowButton_BackToGame");
+			Assert.True(EngineLoop.StepUntil(() => !information, 2000, 5));
+			EngineLoop.Step(2);
+			Assert.True(Taps.Press("BTN#Menu"));
+			EngineLoop.Step(2);
+			InputState.Down.Add(KeyCode.Escape);
+			EngineLoop.Step(10);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+			InputState.Down.Add(KeyCode.Escape);
+			YesNoExec quit = Shown<YesNoExec>();
+			Assert.Contains("Quit the game?", System.Array.ConvertAll(quit.GetComponentsInChildren<UILabel>(), (label) => label.text));
+			FieldSession.Press("Button_No");
+			Assert.True(EngineLoop.StepUntil(() => !quit, 2000, 5));
+			Assert.False(Application.isQuitting);
 			TorrelixSetting setting = TorrelixSetting.Instance;
 			CharacterSelectWindow.m_ChrListResPacket = null;
 			Assert.True(EngineLoop.StepUntil(() => Taps.Press("BTN#Start"), 2000, 5));

@@ -297,8 +297,7 @@ public class TitleWindowExec : UiPanelControl {
             menuListButtons.Add(button);
         }
         titleMenuListFocusableComponent = UIFocusableComponent.CreateAndSetFocus(menuListButtons.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
-        // Cancel on the side menu list behaves like pressing the Menu button, which passes the
-        // same button to OnMenuCancel.
+        // Cancel on the side menu lists passes the Menu button to OnMenuCancel, which closes them.
         titleMenuListFocusableComponent.onCancelKeyAction = () =>
         {
             GameObject menuButton = null;
@@ -952,6 +951,10 @@ public class TitleWindowExec : UiPanelControl {
     void MenuListToggle()
     {
         MenuListPlay(!m_MenuListPlayFlag, false);
+    }
+    void OnMenuCancel(GameObject menuButton)
+    {
+        MenuListPlay(false, false);
     }
     void MenuListPlay(bool _enable, bool _ignoreAnm)
     {
