@@ -558,13 +558,13 @@ public class ShopTests
 	}
 
 	// Street stall: the stall keeper's sell button shows the player's listings, none; the
-	// first free bar, the normal sale, the garage (the bag button's other store), its four silk
-	// cloths (the shipped tradable item), a price of 120 typed, the sale and its confirmation send
-	// the listing of the four cloths at 120 each, which the sell button's list then names. On the
-	// way, the sell type's back and the price input's cancel each return to the step before (the
-	// list refreshed with its three bars only). Its listing withdrawn, refused and then taken, each
-	// notice's OK answers; its hours run out, the sell button withdraws it, and the stall's Close
-	// gives the field back.
+	// first free bar, the normal sale (the premium one, no ticket held, taking no tap), the garage
+	// (the bag button's other store), its four silk cloths (the shipped tradable item), a price of
+	// 120 typed, the sale and its confirmation send the listing of the four cloths at 120 each,
+	// which the sell button's list then names. On the way, the sell type's back and the price
+	// input's cancel each return to the step before (the list refreshed with its three bars only).
+	// Its listing withdrawn, refused and then taken, each notice's OK answers; its hours run out,
+	// the sell button withdraws it, and the stall's Close gives the field back.
 	[Fact]
 	public void StallListsAnItemForSale()
 	{
@@ -639,17 +639,23 @@ public class ShopTests
 			StStallBuyItemBar free = null;
 			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0")) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			Taps.Press(free.gameObject);
-			// The sell type's back button shows the listing behind again.
+			// The sell type's back button ("Back") shows the listing behind again.
 			StStallSellTypeSelectWindow type = null;
 			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
-			FieldSession.Press("BackButton");
+			TapWords<StStallSellTypeSelectWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => !type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().gameObject.activeInHierarchy, 2000, 5));
 			StStallBuyItemBar shown = free;
 			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar != shown)) != null && !ConnectingDialogBase.IsExist, 2000, 5));
 			// Refreshed, the list holds its three slots' bars, not the last list's bars beside them.
 			Assert.Equal(3, UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().GetComponentsInChildren<StStallBuyItemBar>().Length);
 			Taps.Press(free.gameObject);
-			CharacterTests.Tap<StStallSellTypeSelectWindow>("SellButton");
+			// No premium ticket held, its premium sale ("Premium Sale (No Tickets)") takes no tap; its
+			// normal sale ("Normal Sale") opens the items.
+			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
+			TapWords<StStallSellTypeSelectWindow>("Premium Sale (No Tickets)");
+			EngineLoop.Step(5);
+			Assert.True(type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>() == null);
+			TapWords<StStallSellTypeSelectWindow>("Normal Sale");
 			StStallSellSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
@@ -686,14 +692,15 @@ public class ShopTests
 			Assert.Equal(301L, listed);
 			Assert.Equal(4, amount);
 			Assert.Equal(120, price);
-			// The notice's OK, and the sell button again: the returns list names the cloths listed.
+			// The notice's OK, and the sell button again: the returns list, under its title ("Your
+			// Listings"), names the cloths listed.
 			FieldSession.Press("ButtonOK");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() is StStallSellCheckWindow check
-				&& Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth"), 2000, 5));
+				&& Label(check, "m_TitleLabel").text == "Your Listings" && Array.Exists(check.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth"), 2000, 5));
 			// Its bar's withdrawal, refused (to the bag and to the garage): the refusal's OK gives the
 			// withdrawal back; taken the second time, its notice's OK, the withdrawal's cancel, the list's
-			// back and the stall's Close give the field back.
+			// back ("Back") and the stall's Close give the field back.
 			Taps.Press(Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar.NameLabel.text == "Silk Cloth").gameObject);
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_OK1");
@@ -703,7 +710,7 @@ public class ShopTests
 			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 3, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_Cancel");
-			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			TapWords<StStallSellCheckWindow>("Back");
 			// Its hours run out: the sell button withdraws it, and its notice's OK answers.
 			hours = 0;
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -711,7 +718,7 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 4 && withdrawn == 302L, 2000, 5));
 			// (the stall takes taps once its withdrawals are done)
 			EngineLoop.Step(10);
-			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			TapWords<StStallSellCheckWindow>("Back");
 			// Run out again with the bag full, it goes to the garage: that notice, read, and
 			// its OK give the stall back.
 			bagFull = true;
@@ -723,7 +730,7 @@ public class ShopTests
 			});
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 6, 2000, 5));
 			EngineLoop.Step(10);
-			CharacterTests.Tap<StStallSellCheckWindow>("button_EXIT");
+			TapWords<StStallSellCheckWindow>("Back");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");
 			Assert.True(EngineLoop.StepUntil(() => StreetStallManager.inst == null && UIManager.MainUIVisible, 2000, 5));
 		}
@@ -1165,6 +1172,17 @@ public class ShopTests
 			FieldSession.Press("_closeButton");
 			Assert.True(EngineLoop.StepUntil(() => list == null, 2000, 5));
 		}
+	}
+
+	// The player's tap on the button that reads these words on the window of this kind once it is
+	// shown: the shown label of those words, its button (the part it stands on) pressed.
+	static void TapWords<T>(string words) where T : Component
+	{
+		T window = null;
+		UILabel label = null;
+		Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null && window.gameObject.activeInHierarchy
+			&& (label = Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.text == words)) != null, 2000, 5), typeof(T).Name + " shows no " + words);
+		Taps.Press(label.transform.parent.gameObject);
 	}
 
 	// The window's label of that name.

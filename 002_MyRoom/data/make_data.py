@@ -3419,6 +3419,13 @@ JOB_TEXTS = [
 	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
 	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
 	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
+	# The stall's sale type choice: its normal and premium sale buttons (the premium one's words when
+	# no ticket is held added after it), back and shop buttons, its two titles and the description of
+	# the two sales; the player's listings' title and back button
+	("Street_45", "Normal Sale"), ("Street_46", "Premium Sale"), ("Street_87", " (No Tickets)"),
+	("Street_63", "Back"), ("ACShop_107", "Shop"), ("Street_74", "Sale Type"), ("Street_72", "About Sales"),
+	("Street_73", "A normal sale lists a tradable item. A premium sale uses one premium ticket and lists the item on the premium market."),
+	("1753", "Your Listings"), ("TABLE_1747", "Back"),
 ]
 
 
