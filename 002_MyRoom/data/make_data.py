@@ -3437,6 +3437,13 @@ JOB_TEXTS = [
 	("MAIL_MULTI_SELECT_MESSAGE", "Tap the friends to send to, up to {0}."),
 	("MAIL_MULTI_SELECT_EMPTY_RIGHT", "No recipient chosen."), ("NODATA", "No data."),
 	("MAIL_MULTI_SELECT_LEVEL", "Lv.{0}"), ("MAIL_MULTI_SELECT_ID", "ID {0}"),
+	# The stall's sale type choice: its normal and premium sale buttons (the premium one's words when
+	# no ticket is held added after it), back and shop buttons, its two titles and the description of
+	# the two sales; the player's listings' title and back button
+	("Street_45", "Normal Sale"), ("Street_46", "Premium Sale"), ("Street_87", " (No Tickets)"),
+	("Street_63", "Back"), ("ACShop_107", "Shop"), ("Street_74", "Sale Type"), ("Street_72", "About Sales"),
+	("Street_73", "A normal sale lists a tradable item. A premium sale uses one premium ticket and lists the item on the premium market."),
+	("1753", "Your Listings"), ("TABLE_1747", "Back"),
 ]
 
 
