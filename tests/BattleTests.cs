@@ -976,7 +976,7 @@ public class BattleTests
 	/// <summary>
 	/// Rankings: the PvP ranking NPC opens the ranking menu; its PvP button lists the
 	/// week's ranking that the server gives, by points, with the player's own row; its choices, by
-	/// class and a class, ask for that class's ranking.
+	/// class and a class, ask for that class's ranking; its GvG button lists the guilds' ranking.
 	/// </summary>
 	[Fact]
 	public void PvpRankingNpcListsTheWeeksRanking()
@@ -993,7 +993,8 @@ public class BattleTests
 			});
 			FieldSession.Visit("PvP Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
-			FieldSession.Press("m_pvp_ranking_button");
+			// The menu's PvP button, found by its words, lists the PvP ranking.
+			TapWords(Shown<RankingMenuWindow>(), "PvP");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
 			BarListManager list = Shown<RankingWindow>().transform.Find("m_ranking_list").GetComponent<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 3, 2000, 5));
@@ -1003,6 +1004,9 @@ public class BattleTests
 			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
 			Assert.Equal(1, mine.ranking);
 			Assert.Equal("Aki", mine.name);
+			// The player's own bar shows its place, level and win points.
+			RankingBar own = Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>();
+			Assert.Equal(new[] { "1", "Lv.10", "300 pt" }, new[] { Label(own, "m_ranking_label"), Label(own, "m_level_label"), Label(own, "m_score_label") });
 			Assert.True(SceneManager.invalidGamePlay);
 			// Its search choice's button opens its choices; By Class, picked by its words, shows the class
 			// choice, each class by its name; the Healer's, picked, asks the server for the class ranking of
@@ -1025,7 +1029,31 @@ public class BattleTests
 			CharacterTests.Pick(pullDown("m_job_type_button"), "Healer Class");
 			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 2)); }, 2000, 5));
 			Assert.Equal("Healer Class Ranking", Label(ranking, "m_right_title_label"));
+			// The player, not in the Healer's ranking, has its own bar out of the ranking.
+			Assert.True(EngineLoop.StepUntil(() => Label(own, "m_ranking_label") == "Unranked", 2000, 5));
+			// Its Back gives the menu back, whose GvG button, found by its words, lists the guilds' ranking,
+			// which its title names (the own bar then the guild's); Back, and the menu's Close closes it.
+			TapWords(ranking, "Back");
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null && ranking == null, 2000, 5));
+			TapWords(Shown<RankingMenuWindow>(), "GvG");
+			Assert.True(EngineLoop.StepUntil(() => (ranking = Shown<RankingWindow>()) != null, 2000, 5));
+			RankingBar guild = ranking.transform.Find("m_my_ranking_bar").GetComponent<RankingBar>();
+			Assert.True(EngineLoop.StepUntil(() => guild.MetaData is RankingBar.BarMetaData row && row.ranking_type == 1, 2000, 5));
+			Assert.Equal("GvG Ranking", Label(ranking, "m_right_title_label"));
+			TapWords(ranking, "Back");
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null && ranking == null, 2000, 5));
+			TapWords(Shown<RankingMenuWindow>(), "Close");
+			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() == null, 2000, 5));
 		}
+	}
+
+	// The player's tap on the window's button that reads these words (its label, under the button that
+	// hands its taps on to the window).
+	static void TapWords(Component window, string words)
+	{
+		UILabel label = Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.text == words);
+		Assert.True(label != null, words + " not shown");
+		Taps.Press(label.GetComponentInParent<UiComponentControl>().gameObject);
 	}
 
 	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job ID 1, level 10).
@@ -1406,7 +1434,8 @@ public class BattleTests
 	/// <summary>
 	/// League: the league NPC opens the league menu, which shows the player's standing
 	/// that the server gives: the rank points, the total ranking's place and the ranked matches'
-	/// record with its win rate; its reward window lists the shipped reward bands of the ranking chosen.
+	/// record with its win rate; its reward window lists the shipped reward bands of the ranking chosen,
+	/// and its ranking the league's, with the player's own standing.
 	/// </summary>
 	[Fact]
 	public void LeagueNpcShowsThePlayersStanding()
@@ -1464,12 +1493,27 @@ public class BattleTests
 			LeagueRewardWindow rewards = Shown<LeagueRewardWindow>();
 			Func<string[]> bands = () => Array.ConvertAll(rewards.GetComponentsInChildren<LeagueRewardBar>(), bar => Label(bar, "m_pointLabel") + ": " + Label(bar, "m_itemLabel"));
 			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2, 2000, 5));
+			// Above them, the player's rank points and what the bands are.
+			Assert.Equal(new[] { "1500 rank points", "Rewards by your final ranking" }, new[] { Label(rewards, "m_leagueStatusPointLabel"), Label(rewards, "m_rewardDetailLabel") });
 			Assert.Equal(new[] { "Rank 1: Potion x5", "Ranks 2 to 10: Potion x2" }, bands());
 			CharacterTests.Pick(rewards.GetComponentsInChildren<PullDownListButton>()[0], "Class Ranking");
 			Assert.True(EngineLoop.StepUntil(() => bands().Length == 2 && bands()[0] == "Rank 1: Potion x3", 2000, 5));
 			Assert.Equal(new[] { "Rank 1: Potion x3", "Ranks 2 to 10: Potion" }, bands());
 			CharacterTests.Tap<LeagueRewardWindow>("close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<LeagueRewardWindow>() == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
+			// Its ranking button lists the league's overall ranking in its place, which its title names; the
+			// player, not in the list the server gives, has its own bar of the standing: place 12 and
+			// 1500 rank points. Its Back gives the menu back.
+			EngineLoop.Step(2);
+			CharacterTests.Tap<LeagueMenuWindow>("RankingButton");
+			RankingWindow ranking = null;
+			Assert.True(EngineLoop.StepUntil(() => (ranking = Shown<RankingWindow>()) != null && Shown<LeagueMenuWindow>() == null, 2000, 5));
+			RankingBar own = ranking.transform.Find("m_my_ranking_bar").GetComponent<RankingBar>();
+			Assert.True(EngineLoop.StepUntil(() => own.MetaData is RankingBar.BarMetaData row && row.ranking_type == 2, 2000, 5));
+			Assert.Equal("Overall League Ranking", Label(ranking, "m_right_title_label"));
+			Assert.Equal(new[] { "12", "1500 pt" }, new[] { Label(own, "m_ranking_label"), Label(own, "m_score_label") });
+			TapWords(ranking, "Back");
+			Assert.True(EngineLoop.StepUntil(() => ranking == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranked match button enters the ranked match (its rule sent) and shows the matching
 			// dialog, whose cancel (its label "Cancel the entry") withdraws the entry and closes it.
 			int rule = -1;

@@ -3419,6 +3419,15 @@ JOB_TEXTS = [
 	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
 	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
 	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
+	# The ranking menu's title and buttons (the PvP, GvG and league rankings, Close); a ranking bar's
+	# place out of the ranking, its level ({0}) and its points ({0}: win points, or a league row's rank
+	# points); the GvG list's title and the league list's ({0}: the overall or a class's); the league
+	# reward window's rank points ({0}) and its caption
+	("LABEL_MENU_RANKING", "Ranking"), ("LABEL_PVP", "PvP"), ("LABEL_GVG", "GvG"), ("LABEL_LEAGUE", "League"),
+	("LABEL_BUTTON_CLOSE", "Close"), ("LABEL_RANKING_OUT", "Unranked"), ("LABEL_LV", "Lv.{0}"),
+	("LABEL_WIN_POINT", "{0} pt"), ("LABEL_GUILD_SCORE", "{0} pt"),
+	("ADVENTURE_RANKING_BUTTON5", "GvG Ranking"), ("LEAGUE_RANKING_FORMAT", "{0} League Ranking"),
+	("LobbyStatus_AvailablePoint", "{0} rank points"), ("LeageRewardDetails", "Rewards by your final ranking"),
 ]
 
 
