@@ -3444,6 +3444,15 @@ JOB_TEXTS = [
 	("Street_63", "Back"), ("ACShop_107", "Shop"), ("Street_74", "Sale Type"), ("Street_72", "About Sales"),
 	("Street_73", "A normal sale lists a tradable item. A premium sale uses one premium ticket and lists the item on the premium market."),
 	("1753", "Your Listings"), ("TABLE_1747", "Back"),
+	# The ranking menu's title and buttons (the PvP, GvG and league rankings, Close); a ranking bar's
+	# place out of the ranking, its level ({0}) and its points ({0}: win points, or a league row's rank
+	# points); the GvG list's title and the league list's ({0}: the overall or a class's); the league
+	# reward window's rank points ({0}) and its caption
+	("LABEL_MENU_RANKING", "Ranking"), ("LABEL_PVP", "PvP"), ("LABEL_GVG", "GvG"), ("LABEL_LEAGUE", "League"),
+	("LABEL_BUTTON_CLOSE", "Close"), ("LABEL_RANKING_OUT", "Unranked"), ("LABEL_LV", "Lv.{0}"),
+	("LABEL_WIN_POINT", "{0} pt"), ("LABEL_GUILD_SCORE", "{0} pt"),
+	("ADVENTURE_RANKING_BUTTON5", "GvG Ranking"), ("LEAGUE_RANKING_FORMAT", "{0} League Ranking"),
+	("LobbyStatus_AvailablePoint", "{0} rank points"), ("LeageRewardDetails", "Rewards by your final ranking"),
 ]
 
 
