@@ -206,8 +206,9 @@ public class HousingTests
 
 	/// <summary>
 	/// Permission edit: from the hub's permissions, the editor lists the friends not yet
-	/// let in apart from those who are; the one tapped moves over, and the decision sends the
-	/// characters let in and those left out.
+	/// let in apart from those who are; its Cancel gives the permissions back; the one tapped moves
+	/// over, one past the most (five at housing level 1) is refused with a notice, and the decision
+	/// sends the characters let in and those left out.
 	/// </summary>
 	[Fact]
 	public void HubPermissionEditLetsInTheFriendTapped()
@@ -226,8 +227,8 @@ public class HousingTests
 			session.Server.Answer(PacketType.PACKET_TYPE_MYROOM_GET_FRIEND, (output) =>
 			{
 				output.WriteInt((int)ServerApiResult.GAMEAPIRESULT_OK);
-				output.WriteInt(3);
-				foreach (var (no, name, level, candidate) in new[] { (31, "Ren", 10, false), (32, "Yui", 12, true), (33, "Mio", 10, true) })
+				output.WriteInt(6);
+				foreach (var (no, name, level, candidate) in new[] { (31, "Ren", 10, false), (32, "Yui", 12, true), (33, "Mio", 10, true), (34, "Sho", 11, false), (35, "Aoi", 11, false), (36, "Kei", 11, false) })
 				{
 					output.WriteInt(no);
 					output.WriteStdString(name, false);
@@ -255,6 +256,12 @@ public class HousingTests
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_permission_button");
 			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
 			var editor = Opened<MyRoom.PermissionEditWindow>();
+			// Its Cancel (its words) gives the permissions back, whose Edit opens it again.
+			Action<string> press = (words) => Taps.Press(Assert.Single(editor.GetComponentsInChildren<UITextButton>(), button => button.label_text == words).gameObject);
+			press("Cancel");
+			Assert.True(EngineLoop.StepUntil(() => editor == null, 2000, 5), "the permission edit stays after its Cancel");
+			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+			editor = Opened<MyRoom.PermissionEditWindow>();
 			BarBase[] candidates = Bars(editor, "m_candidate_list", 2);
 			Assert.Equal(2, candidates.Length);
 			// The friends listed by name; its sort's choice of the level, highest first, lists Yui
@@ -264,12 +271,21 @@ public class HousingTests
 			Pick(editor, "m_sort_button", "Level (High to Low)");
 			Assert.Equal(new[] { "Yui", "Mio" }, listed());
 			candidates = Bars(editor, "m_candidate_list", 2);
+			// Mio tapped once the most it may let in shows (five at housing level 1).
+			Assert.True(EngineLoop.StepUntil(() => CharacterTests.Part(editor, "m_max_count_label").GetComponent<UILabel>().text == "Up to 5 friends", 2000, 5));
 			Taps.Press(Array.Find(candidates, bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 33).gameObject);
+			// Yui, tapped with five let in, stays out: the notice says no more can be chosen.
+			Taps.Press(Assert.Single(Bars(editor, "m_candidate_list", 1), bar => ((MyRoom.PermissionBar.BarMetaData)bar.MetaData).friend_info.inCharaNo == 32).gameObject);
+			var most = Opened<OKWindowWithMultiMessage>();
+			Assert.Contains(most.GetComponentsInChildren<UILabel>(), label => label.text == "You cannot choose any more.");
+			TapLabel(most, "m_ok_button_label");
+			Assert.True(EngineLoop.StepUntil(() => most == null, 2000, 5));
 
-			Tap(editor, "m_decision_button");
+			// Its Decide (its words) sends them.
+			press("Decide");
 			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
-			Assert.Equal(new[] { 31, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
+			Assert.Equal(new[] { 31, 34, 35, 36, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
 		}
 	}
 
@@ -358,6 +374,15 @@ public class HousingTests
 	static void TapLabel(UiPanelControl window, string label)
 	{
 		Taps.Press(CharacterTests.Part(window, label).transform.parent.gameObject);
+	}
+
+	/// <summary>
+	/// The player's tap on the window's button that reads these words (the part that holds its label,
+	/// as TapLabel's).
+	/// </summary>
+	static void TapWords(Component window, string words)
+	{
+		Taps.Press(Assert.Single(window.GetComponentsInChildren<UILabel>(), label => label.text == words).transform.parent.gameObject);
 	}
 
 	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
@@ -996,7 +1021,9 @@ public class HousingTests
 
 	/// <summary>
 	/// In the layout room (which the hub's change-layout step moves to), the HUD's
-	/// layout-edit icon opens the editor. The floor window's add bar lists the garage's sofa, which
+	/// layout-edit icon opens the editor. A wall slot's choice of none empties it; the Reset/Clear
+	/// menu's Clear empties the room and its Reset gives back the layout as published. The floor
+	/// window's add bar lists the garage's sofa, which
 	/// is placed where the move starts it (the room's middle) and published with the room's lamp
 	/// and picture in their slots, which the furniture list (by category) and the wall and ceiling windows'
 	/// slot bars show; the sofa's bar's move button, the touch stick held one way,
@@ -1078,6 +1105,46 @@ public class HousingTests
 			Assert.True(room.is_layout_room);
 			PressEditIcon(MenuIconDatas.IconKind.MyRoomEdit);
 
+			// The slot bars that the menu's wall or ceiling button's window shows (the piece in each
+			// slot); its Close gives the menu back.
+			Func<string, string[]> slotted = (button) =>
+			{
+				TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), button);
+				var window = Opened<MyRoomEdit.FurniturePlacementWindow>();
+				GuildRoomEdit.FurniturePlacementBar[] shown = null;
+				Assert.True(EngineLoop.StepUntil(() => (shown = window.GetComponentsInChildren<GuildRoomEdit.FurniturePlacementBar>()).Length > 0, 2000, 5), button + "'s window shows no slot bar");
+				string[] names = Array.ConvertAll(shown, bar => Shown(bar, "m_name_label"));
+				TapLabel(window, "m_close_button_label");
+				Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
+				return names;
+			};
+			// Wall slot 5 tapped, its Place lists the pieces for it after the row for none; that row
+			// (its words) placed empties the slot.
+			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_wall_button_label");
+			var wall = Opened<MyRoomEdit.FurniturePlacementWindow>();
+			GuildRoomEdit.FurniturePlacementBar fifth = null;
+			Assert.True(EngineLoop.StepUntil(() => (fifth = Array.Find(wall.GetComponentsInChildren<GuildRoomEdit.FurniturePlacementBar>(), bar => Shown(bar, "m_name_label") == "Wall 5: Picture")) != null, 2000, 5));
+			Taps.Press(fifth.gameObject);
+			TapLabel(wall, "m_placement_button_label");
+			var pieces = Opened<MyRoomEdit.SelectFurnitureWindow>();
+			Taps.Press(Assert.Single(Bars(pieces, "m_scroll_panel", 1), bar => bar.transform.Find("m_name_label")?.GetComponent<UILabel>().text == "None").gameObject);
+			TapLabel(pieces, "m_placement_button_label");
+			Assert.True(EngineLoop.StepUntil(() => pieces == null, 2000, 5));
+			TapLabel(Opened<MyRoomEdit.FurniturePlacementWindow>(), "m_close_button_label");
+			Assert.Equal("Wall 5: Empty", slotted("m_wall_button_label")[4]);
+			// The menu's Reset/Clear, its Clear (its words) and the question's yes empty the room (the
+			// lamp off the ceiling too); its Reset and the question's yes give back the layout as
+			// published. The notice's OK gives the menu back.
+			foreach (string answer in new[] { "Clear", "Reset" })
+			{
+				TapWords(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "Reset/Clear");
+				TapWords(Opened<GuildRoomEdit.ResetClearMenuWindow>(), answer);
+				Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
+				TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
+				Assert.Equal(answer == "Clear" ? "Ceiling 2: Empty" : "Ceiling 2: Lamp", slotted("m_ceiling_button_label")[1]);
+			}
+			Assert.Equal("Wall 5: Picture", slotted("m_wall_button_label")[4]);
+
 			// The floor window's add bar, the sofa picked and placed where the move starts it.
 			TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "m_floor_button_label");
 			var floor = Opened<MyRoomEdit.FloorFurniturePlacementWindow>();
@@ -1132,16 +1199,8 @@ public class HousingTests
 
 			// The wall window's five slot bars and the ceiling window's two name the piece in each slot
 			// (the picture in wall slot 5, the lamp in ceiling slot 2); their Close gives the menu back.
-			foreach (var (button, slots) in new[] { ("m_wall_button_label", new[] { "Wall 1: Empty", "Wall 2: Empty", "Wall 3: Empty", "Wall 4: Empty", "Wall 5: Picture" }), ("m_ceiling_button_label", new[] { "Ceiling 1: Empty", "Ceiling 2: Lamp" }) })
-			{
-				TapLabel(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), button);
-				var slotted = Opened<MyRoomEdit.FurniturePlacementWindow>();
-				GuildRoomEdit.FurniturePlacementBar[] shown = null;
-				Assert.True(EngineLoop.StepUntil(() => (shown = slotted.GetComponentsInChildren<GuildRoomEdit.FurniturePlacementBar>()).Length > 0, 2000, 5), button + "'s window shows no slot bar");
-				Assert.Equal(slots, Array.ConvertAll(shown, bar => Shown(bar, "m_name_label")));
-				TapLabel(slotted, "m_close_button_label");
-				Assert.True(EngineLoop.StepUntil(() => slotted == null, 2000, 5));
-			}
+			Assert.Equal(new[] { "Wall 1: Empty", "Wall 2: Empty", "Wall 3: Empty", "Wall 4: Empty", "Wall 5: Picture" }, slotted("m_wall_button_label"));
+			Assert.Equal(new[] { "Ceiling 1: Empty", "Ceiling 2: Lamp" }, slotted("m_ceiling_button_label"));
 
 			// The table taken from storage starts on the sofa's cell: its Place is
 			// refused, and its move undone (the question's Yes) closes the move, the table kept in

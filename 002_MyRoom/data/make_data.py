@@ -3419,6 +3419,14 @@ JOB_TEXTS = [
 	("FILTERSORT_BARLIST_SORT_TITLE_SORT", "Sort"), ("FILTERSORT_BARLIST_SORT_NAME", "Name"),
 	("FILTERSORT_BARLIST_SORT_LEVEL", "Level (Low to High)"), ("FILTERSORT_BARLIST_SORT_LEVEL_DESC", "Level (High to Low)"),
 	("FILTERSORT_BARLIST_SORT_JOB", "Job"),
+	# The room permission edit's Decide and Cancel, and its notice when a friend is picked past the most
+	# it may let in; the layout edit's reset and clear choice (each button and what it does) and the
+	# empty row of a slot's piece choice (nothing in the slot)
+	("BUTTON_DECISION", "Decide"), ("OTHER_CANCEL", "Cancel"),
+	("MSG_ERROR_SELECT_MAX", "You cannot choose any more."),
+	("_4728", "Reset"), ("_4729", "Undo your changes and go back to the published layout."),
+	("_4730", "Clear"), ("_4731", "Put every piece in storage and go back to the default patterns."),
+	("KCommonNone", "None"),
 ]
 
 
