@@ -3453,6 +3453,14 @@ JOB_TEXTS = [
 	("LABEL_WIN_POINT", "{0} pt"), ("LABEL_GUILD_SCORE", "{0} pt"),
 	("ADVENTURE_RANKING_BUTTON5", "GvG Ranking"), ("LEAGUE_RANKING_FORMAT", "{0} League Ranking"),
 	("LobbyStatus_AvailablePoint", "{0} rank points"), ("LeageRewardDetails", "Rewards by your final ranking"),
+	# The room permission edit's Decide and Cancel, and its notice when a friend is picked past the most
+	# it may let in; the layout edit's reset and clear choice (each button and what it does) and the
+	# empty row of a slot's piece choice (nothing in the slot)
+	("BUTTON_DECISION", "Decide"), ("OTHER_CANCEL", "Cancel"),
+	("MSG_ERROR_SELECT_MAX", "You cannot choose any more."),
+	("_4728", "Reset"), ("_4729", "Undo your changes and go back to the published layout."),
+	("_4730", "Clear"), ("_4731", "Put every piece in storage and go back to the default patterns."),
+	("KCommonNone", "None"),
 ]
 
 
