@@ -76,13 +76,18 @@ public class StartTests : IDisposable
 			// A new program holds no character list yet.
 			CharacterSelectWindow.m_ChrListResPacket = null;
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += Program.OnSceneLoaded;
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text + "\n" + stack); };
+			Application.logMessageReceived += onLog;
 			try
 			{
 				Program.CreateFirstScene();
 				body(server, log);
+				Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 			}
 			finally
 			{
+				Application.logMessageReceived -= onLog;
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= Program.OnSceneLoaded;
 				GameConstants.WebAPIHttpHost = savedHost;
 				GameConstants.WebResURL = savedRes;
