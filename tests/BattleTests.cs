@@ -994,7 +994,7 @@ public class BattleTests
 			FieldSession.Visit("PvP Ranking Clerk");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null, 2000, 5));
 			// The menu's PvP button, found by its words, lists the PvP ranking.
-			TapWords(Shown<RankingMenuWindow>(), "PvP");
+			CharacterTests.TapWords<RankingMenuWindow>("PvP");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingWindow>() != null, 2000, 5));
 			BarListManager list = Shown<RankingWindow>().transform.Find("m_ranking_list").GetComponent<BarListManager>();
 			Assert.True(EngineLoop.StepUntil(() => list.meta_datas.Length == 3, 2000, 5));
@@ -1033,27 +1033,18 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Label(own, "m_ranking_label") == "Unranked", 2000, 5));
 			// Its Back gives the menu back, whose GvG button, found by its words, lists the guilds' ranking,
 			// which its title names (the own bar then the guild's); Back, and the menu's Close closes it.
-			TapWords(ranking, "Back");
+			CharacterTests.TapWords<RankingWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null && ranking == null, 2000, 5));
-			TapWords(Shown<RankingMenuWindow>(), "GvG");
+			CharacterTests.TapWords<RankingMenuWindow>("GvG");
 			Assert.True(EngineLoop.StepUntil(() => (ranking = Shown<RankingWindow>()) != null, 2000, 5));
 			RankingBar guild = ranking.transform.Find("m_my_ranking_bar").GetComponent<RankingBar>();
 			Assert.True(EngineLoop.StepUntil(() => guild.MetaData is RankingBar.BarMetaData row && row.ranking_type == 1, 2000, 5));
 			Assert.Equal("GvG Ranking", Label(ranking, "m_right_title_label"));
-			TapWords(ranking, "Back");
+			CharacterTests.TapWords<RankingWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() != null && ranking == null, 2000, 5));
-			TapWords(Shown<RankingMenuWindow>(), "Close");
+			CharacterTests.TapWords<RankingMenuWindow>("Close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<RankingMenuWindow>() == null, 2000, 5));
 		}
-	}
-
-	// The player's tap on the window's button that reads these words (its label, under the button that
-	// hands its taps on to the window).
-	static void TapWords(Component window, string words)
-	{
-		UILabel label = Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.text == words);
-		Assert.True(label != null, words + " not shown");
-		Taps.Press(label.GetComponentInParent<UiComponentControl>().gameObject);
 	}
 
 	// A row of the PvP total ranking as PvpTotalRankingResponsePacket reads it (job ID 1, level 10).
@@ -1512,7 +1503,7 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => own.MetaData is RankingBar.BarMetaData row && row.ranking_type == 2, 2000, 5));
 			Assert.Equal("Overall League Ranking", Label(ranking, "m_right_title_label"));
 			Assert.Equal(new[] { "12", "1500 pt" }, new[] { Label(own, "m_ranking_label"), Label(own, "m_score_label") });
-			TapWords(ranking, "Back");
+			CharacterTests.TapWords<RankingWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => ranking == null && Shown<LeagueMenuWindow>() == league, 2000, 5));
 			// Its ranked match button enters the ranked match (its rule sent) and shows the matching
 			// dialog, whose cancel (its label "Cancel the entry") withdraws the entry and closes it.

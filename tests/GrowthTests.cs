@@ -313,15 +313,6 @@ public class GrowthTests
 		return Array.Find(window.GetComponentsInChildren<UILabel>(true), (label) => label.name == name).text;
 	}
 
-	// The window's button that holds the label of these words (the window climbs from a button's
-	// label to the button).
-	static GameObject Worded(Component window, string words)
-	{
-		UILabel label = Array.Find(window.GetComponentsInChildren<UILabel>(), (each) => each.text == words);
-		Assert.True(label != null, window.GetType().Name + " shows no " + words);
-		return label.transform.parent.gameObject;
-	}
-
 	/// <summary>
 	/// Job change: the second job change NPC opens the menu on the player's line (a knight's
 	/// first job, the fighter, selected); its OK changes the job to the fighter, which the menu
@@ -997,7 +988,7 @@ public class GrowthTests
 			// Its decide (its words "Decide"), nothing chosen yet (the count chosen 0 of the most, 50), takes
 			// no tap: no confirmation is asked, the choice stays.
 			Assert.Equal("0/50", Label(choose, "valueLabelSelectCount"));
-			Taps.Press(Worded(choose, "Decide"));
+			CharacterTests.TapWords<PetFoodChooseMenu>("Decide");
 			EngineLoop.Step(20);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
 			Assert.True(choose.gameObject.activeSelf);
@@ -1010,7 +1001,7 @@ public class GrowthTests
 			// The count chosen reads one, and the decide (its words) asks to confirm.
 			Assert.True(EngineLoop.StepUntil(() => choose.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("1/50", Label(choose, "valueLabelSelectCount"));
-			Taps.Press(Worded(choose, "Decide"));
+			CharacterTests.TapWords<PetFoodChooseMenu>("Decide");
 			// (the confirmation's cancel beside its OK shows its label "Cancel")
 			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));

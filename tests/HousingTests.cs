@@ -376,15 +376,6 @@ public class HousingTests
 		Taps.Press(CharacterTests.Part(window, label).transform.parent.gameObject);
 	}
 
-	/// <summary>
-	/// The player's tap on the window's button that reads these words (the part that holds its label,
-	/// as TapLabel's).
-	/// </summary>
-	static void TapWords(Component window, string words)
-	{
-		Taps.Press(Assert.Single(window.GetComponentsInChildren<UILabel>(), label => label.text == words).transform.parent.gameObject);
-	}
-
 	/// <summary>Runs the player's steps and asserts that they logged no error or exception.</summary>
 	static void NoErrors(Action steps)
 	{
@@ -1137,8 +1128,8 @@ public class HousingTests
 			// published. The notice's OK gives the menu back.
 			foreach (string answer in new[] { "Clear", "Reset" })
 			{
-				TapWords(Opened<GuildRoomEdit.DeployFurnitureMenuWindow>(), "Reset/Clear");
-				TapWords(Opened<GuildRoomEdit.ResetClearMenuWindow>(), answer);
+				CharacterTests.TapWords<GuildRoomEdit.DeployFurnitureMenuWindow>("Reset/Clear");
+				CharacterTests.TapWords<GuildRoomEdit.ResetClearMenuWindow>(answer);
 				Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
 				TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
 				Assert.Equal(answer == "Clear" ? "Ceiling 2: Empty" : "Ceiling 2: Lamp", slotted("m_ceiling_button_label")[1]);

@@ -642,7 +642,7 @@ public class ShopTests
 			// The sell type's back button ("Back") shows the listing behind again.
 			StStallSellTypeSelectWindow type = null;
 			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
-			TapWords<StStallSellTypeSelectWindow>("Back");
+			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Back");
 			Assert.True(EngineLoop.StepUntil(() => !type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>().gameObject.activeInHierarchy, 2000, 5));
 			StStallBuyItemBar shown = free;
 			Assert.True(EngineLoop.StepUntil(() => (free = Array.Find(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.name == "ListTable0" && bar != shown)) != null && !ConnectingDialogBase.IsExist, 2000, 5));
@@ -652,10 +652,10 @@ public class ShopTests
 			// No premium ticket held, its premium sale ("Premium Sale (No Tickets)") takes no tap; its
 			// normal sale ("Normal Sale") opens the items.
 			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
-			TapWords<StStallSellTypeSelectWindow>("Premium Sale (No Tickets)");
+			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Premium Sale (No Tickets)");
 			EngineLoop.Step(5);
 			Assert.True(type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>() == null);
-			TapWords<StStallSellTypeSelectWindow>("Normal Sale");
+			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Normal Sale");
 			StStallSellSelectWindow select = null;
 			Assert.True(EngineLoop.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>()) != null && select.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			CharacterTests.Tap<StStallSellSelectWindow>("button_bag");
@@ -710,7 +710,7 @@ public class ShopTests
 			CharacterTests.Tap<StStallReturnItemWindow>("Button", notice => Assert.True(EngineLoop.StepUntil(() => Label(notice, "Label")?.transform.parent.name == "Button", 200, 5)));
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 3, 2000, 5));
 			CharacterTests.Tap<StStallSellCancelWindow>("Button_Cancel");
-			TapWords<StStallSellCheckWindow>("Back");
+			CharacterTests.TapWords<StStallSellCheckWindow>("Back");
 			// Its hours run out: the sell button withdraws it, and its notice's OK answers.
 			hours = 0;
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Sell");
@@ -718,7 +718,7 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 4 && withdrawn == 302L, 2000, 5));
 			// (the stall takes taps once its withdrawals are done)
 			EngineLoop.Step(10);
-			TapWords<StStallSellCheckWindow>("Back");
+			CharacterTests.TapWords<StStallSellCheckWindow>("Back");
 			// Run out again with the bag full, it goes to the garage: that notice, read, and
 			// its OK give the stall back.
 			bagFull = true;
@@ -730,7 +730,7 @@ public class ShopTests
 			});
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>() == null && withdrawals == 6, 2000, 5));
 			EngineLoop.Step(10);
-			TapWords<StStallSellCheckWindow>("Back");
+			CharacterTests.TapWords<StStallSellCheckWindow>("Back");
 			CharacterTests.Tap<StStallSelectWindow>("Bt_Close");
 			Assert.True(EngineLoop.StepUntil(() => StreetStallManager.inst == null && UIManager.MainUIVisible, 2000, 5));
 		}
@@ -1172,17 +1172,6 @@ public class ShopTests
 			FieldSession.Press("_closeButton");
 			Assert.True(EngineLoop.StepUntil(() => list == null, 2000, 5));
 		}
-	}
-
-	// The player's tap on the button that reads these words on the window of this kind once it is
-	// shown: the shown label of those words, its button (the part it stands on) pressed.
-	static void TapWords<T>(string words) where T : Component
-	{
-		T window = null;
-		UILabel label = null;
-		Assert.True(EngineLoop.StepUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null && window.gameObject.activeInHierarchy
-			&& (label = Array.Find(window.GetComponentsInChildren<UILabel>(), each => each.text == words)) != null, 2000, 5), typeof(T).Name + " shows no " + words);
-		Taps.Press(label.transform.parent.gameObject);
 	}
 
 	// The window's label of that name.
