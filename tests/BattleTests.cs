@@ -1384,8 +1384,7 @@ public class BattleTests
 			}
 			return (output) => WriteRoom(output, false, 0, 0, -1, 77, true);
 		});
-		string warning = StringTable.GetStringTable(StringTable.TableData.WK_PVP_NWB_TITLE_MSG_01);
-		Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Text>(), text => text.text == warning), 200, 5));
+		Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Text>(), text => text.text == "The match starts in 30 seconds."), 200, 5));
 		float frame = EngineLoop.FixedFrameTime;
 		EngineLoop.FixedFrameTime = 0.1f;
 		Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Count > 0; }, 150, 1));
@@ -2186,12 +2185,11 @@ public class BattleTests
 				});
 				Assert.True(EngineLoop.StepUntil(() => Shown<LeagueBattleInspectResultWindow>() != null && Shown<LeagueBattleInspectResultWindow>().GetComponentsInChildren<PvResultPlayerBar>().Length == 2, 8000, 5));
 				LeagueBattleInspectResultWindow window = Shown<LeagueBattleInspectResultWindow>();
-				string format = StringTable.GetStringTable(StringTable.TableData.PVP_RANK_POINT_FORMAT);
 				foreach (var team in new[] { Tuple.Create("m_redTeamGrid", "Aki", 1001), Tuple.Create("m_blueTeamGrid", "Ben", 1002) })
 				{
 					PvResultPlayerBar bar = Assert.Single(window.transform.Find(team.Item1).GetComponentsInChildren<PvResultPlayerBar>());
 					Assert.Equal(team.Item2, bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
-					Assert.Equal(string.Format(format, team.Item3), bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
+					Assert.Equal(team.Item3 + " rank points", bar.transform.Find("recordLabel").GetComponent<UILabel>().text);
 				}
 				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
 				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);

@@ -1249,7 +1249,7 @@ public class HousingTests
 			var yes = Opened<YesNoWindowWithMultiMessage>();
 			Taps.Press(yes.YesButtonLabel.transform.parent.gameObject);
 			var told = Opened<OKWindowWithMultiMessage>();
-			Assert.Equal(StringTable.GetStringTable(StringTable.TableData.STR_RETURN_MY_ROOM_CONFIRMATION), Shown(told, "m_title_label"));
+			Assert.Equal("Back to the Room", Shown(told, "m_title_label"));
 		}
 	}
 
@@ -1842,9 +1842,9 @@ public class HousingTests
 			};
 
 			refuse = true;
-			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4821), publish());
+			Assert.Equal("Not Published", publish());
 			refuse = false;
-			Assert.Equal(StringTable.GetStringTable((StringTable.TableData)4819), publish());
+			Assert.Equal("Published", publish());
 			var floors = sent.FindAll(piece => piece[0] != 0L);
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
 		}

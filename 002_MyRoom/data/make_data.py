@@ -3461,6 +3461,14 @@ JOB_TEXTS = [
 	("_4728", "Reset"), ("_4729", "Undo your changes and go back to the published layout."),
 	("_4730", "Clear"), ("_4731", "Put every piece in storage and go back to the default patterns."),
 	("KCommonNone", "None"),
+	# The guild layout's publish results, the room edit's notice that sends the player back to the
+	# room, a league inspection's rank points and the PvP start timer's notices
+	("4819", "Published"), ("4820", "The layout is published."),
+	("4821", "Not Published"), ("4822", "The layout could not be published."),
+	("STR_RETURN_MY_ROOM_CONFIRMATION", "Back to the Room"),
+	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
+	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
+	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
 ]
 
 
