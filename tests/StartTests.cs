@@ -407,13 +407,8 @@ public class StartTests : IDisposable
 		SignIn();
 		OKWindow notice = Shown<OKWindow>();
 		// While the notice waits, the making scene runs frame after frame with its preview dressed
-		// (its field player the own avatar's) and logs no exception.
-		var exceptions = new System.Collections.Generic.List<string>();
-		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
-		Application.logMessageReceived += onLog;
+		// (its field player the own avatar's) and logs no exception (which fails the start's run).
 		EngineLoop.Step(30);
-		Application.logMessageReceived -= onLog;
-		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 		Assert.True(Taps.Press("ComfirmationButton"));
 		// The notice closes on its OK; the making's back key then asks whether to leave it (no stays).
 		Assert.True(EngineLoop.StepUntil(() => notice == null, 2000, 5));
