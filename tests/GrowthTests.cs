@@ -993,14 +993,16 @@ public class GrowthTests
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
 			Assert.True(choose.gameObject.activeSelf);
 			// The bar tapped opens the potion's detail with its count (one), on its detail tab (a potion's
-			// avatar tab takes no tap), decided.
+			// avatar tab takes no tap), decided by its OK.
 			Taps.Press(potion.gameObject);
 			CharacterTests.Tap<ItemDetailPreviewWindow>("SelectButton_DetailButton", (preview) => Assert.Equal(new[] { "Detail", "Avatar" }, new[] { Label(preview, "m_DetailButtonLabel"), Label(preview, "m_PrevButtonLabel") }));
 			Assert.False(Taps.Press("SelectButton_AvaButton"));
-			CharacterTests.Tap<ItemDetailPreviewWindow>("Decide1");
-			// The count chosen reads one, and the decide (its words) asks to confirm.
+			CharacterTests.TapWords<ItemDetailPreviewWindow>("OK");
+			// The count chosen reads one, the experience left to the puppy's next level reads its 100 less
+			// the potion's 20, and the decide (its words) asks to confirm.
 			Assert.True(EngineLoop.StepUntil(() => choose.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("1/50", Label(choose, "valueLabelSelectCount"));
+			Assert.Equal("80 EXP to the next level", Label(choose, "labelRestExp"));
 			CharacterTests.TapWords<PetFoodChooseMenu>("Decide");
 			// (the confirmation's cancel beside its OK shows its label "Cancel")
 			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));

@@ -3469,6 +3469,9 @@ JOB_TEXTS = [
 	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
 	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
 	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
+	# The pet food choice's count window's OK and Cancel, and the experience that its pet lacks for the
+	# next level ({0})
+	("TD_Common_OK", "OK"), ("TD_Common_Cancel", "Cancel"), ("TEXT_4004", "{0} EXP to the next level"),
 ]
 
 
