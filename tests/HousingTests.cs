@@ -240,6 +240,7 @@ public class HousingTests
 				}
 			});
 			var sent = new System.Collections.Generic.Dictionary<PacketType, int[]>();
+			ServerApiResult answer = ServerApiResult.GAMEAPIRESULT_OK;
 			foreach (PacketType type in new[] { PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS, PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS })
 			{
 				session.Server.Answer(type, (BinaryInputStream request) =>
@@ -250,7 +251,7 @@ public class HousingTests
 						characters[i] = request.ReadInt();
 					}
 					sent[type] = characters;
-					return Result(ServerApiResult.GAMEAPIRESULT_OK);
+					return Result(answer);
 				});
 			}
 			Tap(Talk<MyRoom.HousingMenuWindow>("Exchange Dealer"), "m_permission_button");
@@ -286,6 +287,22 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => sent.Count == 2, 2000, 5));
 			Assert.Equal(new[] { 32 }, sent[PacketType.PACKET_TYPE_MYROOM_REMOVE_FRIENDS]);
 			Assert.Equal(new[] { 31, 34, 35, 36, 33 }, sent[PacketType.PACKET_TYPE_MYROOM_ADD_FRIENDS]);
+			// The notice after it reads its title and the server's answer; its OK closes the edit.
+			Action<string> notice = (message) =>
+			{
+				var shown = Opened<OKWindowWithMultiMessage>();
+				Assert.Contains(shown.GetComponentsInChildren<UILabel>(), label => label.text == "Communication");
+				Assert.Contains(shown.GetComponentsInChildren<UILabel>(), label => label.text == message);
+				TapLabel(shown, "m_ok_button_label");
+				Assert.True(EngineLoop.StepUntil(() => shown == null && editor == null, 2000, 5), "the permission edit stays after its notice");
+			};
+			notice("The server has answered your request.");
+			// A Decide the server fails tells the player to try again later.
+			answer = ServerApiResult.GAMEAPIRESULT_FAIL;
+			Tap(Opened<MyRoom.PermissionMenuWindow>(), "m_edit_button");
+			editor = Opened<MyRoom.PermissionEditWindow>();
+			press("Decide");
+			notice("The server did not answer in time. Please try again later.");
 		}
 	}
 

@@ -3469,6 +3469,10 @@ JOB_TEXTS = [
 	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
 	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
 	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
+	# The room permission edit's notice after Decide, shown for every result: its title, its message,
+	# and the message in its place when the server did not answer
+	("MSG_SERVER_TIMEOUT_TITLE", "Communication"), ("MSG_COMMON_SERVER_ERROR", "The server has answered your request."),
+	("MSG_SERVER_TIMEOUT", "The server did not answer in time. Please try again later."),
 ]
 
 
