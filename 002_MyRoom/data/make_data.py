@@ -3472,6 +3472,10 @@ JOB_TEXTS = [
 	# The pet food choice's count window's OK and Cancel, and the experience that its pet lacks for the
 	# next level ({0})
 	("TD_Common_OK", "OK"), ("TD_Common_Cancel", "Cancel"), ("TEXT_4004", "{0} EXP to the next level"),
+	# The room permission edit's notice after Decide, shown for every result: its title, its message,
+	# and the message in its place when the server did not answer
+	("MSG_SERVER_TIMEOUT_TITLE", "Communication"), ("MSG_COMMON_SERVER_ERROR", "The server has answered your request."),
+	("MSG_SERVER_TIMEOUT", "The server did not answer in time. Please try again later."),
 ]
 
 
