@@ -1123,15 +1123,22 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => pieces == null, 2000, 5));
 			TapLabel(Opened<MyRoomEdit.FurniturePlacementWindow>(), "m_close_button_label");
 			Assert.Equal("Wall 5: Empty", slotted("m_wall_button_label")[4]);
-			// The menu's Reset/Clear, its Clear (its words) and the question's yes empty the room (the
-			// lamp off the ceiling too); its Reset and the question's yes give back the layout as
-			// published. The notice's OK gives the menu back.
+			// The menu's Reset/Clear, its Clear (its words) and the question's yes (its words) empty the
+			// room (the lamp off the ceiling too); its Reset and the question's yes give back the layout
+			// as published. The question and the notice read words; the notice's OK gives the menu back.
 			foreach (string answer in new[] { "Clear", "Reset" })
 			{
 				CharacterTests.TapWords<GuildRoomEdit.DeployFurnitureMenuWindow>("Reset/Clear");
 				CharacterTests.TapWords<GuildRoomEdit.ResetClearMenuWindow>(answer);
-				Taps.Press(Opened<YesNoWindowWithMultiMessage>().YesButtonLabel.transform.parent.gameObject);
-				TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
+				string[] words = answer == "Clear"
+					? new[] { "Clear the Layout", "Put every piece in storage and go back to the default patterns?", "Layout Cleared", "Every piece is in storage and the default patterns are back." }
+					: new[] { "Reset the Layout", "Undo your changes and go back to the published layout?", "Layout Reset", "The layout is back as it was published." };
+				var ask = Opened<YesNoWindowWithMultiMessage>();
+				Assert.Equal(new[] { words[0], words[1] }, new[] { Shown(ask, "m_title_label"), Shown(ask, "m_message_labels0") });
+				CharacterTests.TapWords<YesNoWindowWithMultiMessage>(answer);
+				var notice = Opened<OKWindowWithMultiMessage>();
+				Assert.Equal(new[] { words[2], words[3] }, new[] { Shown(notice, "m_title_label"), Shown(notice, "m_message_labels0") });
+				TapLabel(notice, "m_ok_button_label");
 				Assert.Equal(answer == "Clear" ? "Ceiling 2: Empty" : "Ceiling 2: Lamp", slotted("m_ceiling_button_label")[1]);
 			}
 			Assert.Equal("Wall 5: Picture", slotted("m_wall_button_label")[4]);
@@ -1828,8 +1835,10 @@ public class HousingTests
 				}
 				Assert.Equal("Publish", Shown(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label"));
 				TapLabel(Opened<GuildRoomEdit.PublishMenuWindow>(), "m_publish_button_label");
+				// The question reads words and its yes (its words) publishes.
 				var ask = Opened<YesNoWindowWithMultiMessage>();
-				Taps.Press(ask.YesButtonLabel.transform.parent.gameObject);
+				Assert.Equal(new[] { "Publish the Layout", "Publish the layout you edited to the guild room?" }, new[] { Shown(ask, "m_title_label"), Shown(ask, "m_message_labels0") });
+				CharacterTests.TapWords<YesNoWindowWithMultiMessage>("Publish");
 				var told = Opened<OKWindowWithMultiMessage>();
 				string title = Shown(told, "m_title_label");
 				// A refusal's OK gives the publish menu back (a publish's OK leaves the editor).

@@ -3469,6 +3469,13 @@ JOB_TEXTS = [
 	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
 	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
 	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
+	# The layout edit's reset, clear and publish questions (title, message and the yes button) and the
+	# notices once the reset or clear is done
+	("4734", "Reset the Layout"), ("4735", "Undo your changes and go back to the published layout?"), ("4728", "Reset"),
+	("4815", "Layout Reset"), ("4816", "The layout is back as it was published."),
+	("4736", "Clear the Layout"), ("4737", "Put every piece in storage and go back to the default patterns?"), ("4730", "Clear"),
+	("4817", "Layout Cleared"), ("4818", "Every piece is in storage and the default patterns are back."),
+	("4738", "Publish the Layout"), ("4739", "Publish the layout you edited to the guild room?"), ("4726", "Publish"),
 ]
 
 
