@@ -1001,6 +1001,10 @@ public class BattleTests
 			RankingBar.BarMetaData[] rows = Array.ConvertAll(list.meta_datas, data => (RankingBar.BarMetaData)data);
 			Assert.Equal(new[] { "Aki", "Ben", "Cho" }, Array.ConvertAll(rows, row => row.name));
 			Assert.Equal(new[] { 300, 120, 50 }, Array.ConvertAll(rows, row => row.score));
+			// Its first two rows show their names and win points.
+			BarBase[] shown = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.MetaData != null);
+			Assert.Equal(new[] { "Aki", "Ben" }, new[] { Label(shown[0], "m_name_label"), Label(shown[1], "m_name_label") });
+			Assert.Equal(new[] { "300 pt", "120 pt" }, new[] { Label(shown[0], "m_score_label"), Label(shown[1], "m_score_label") });
 			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
 			Assert.Equal(1, mine.ranking);
 			Assert.Equal("Aki", mine.name);
