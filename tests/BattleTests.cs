@@ -1948,7 +1948,18 @@ public class BattleTests
 				WriteRankingRow(output, 9, "Wolves", 500, 1);
 			});
 			FieldSession.Visit("Battle Ranking Clerk");
-			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
+			// The menu's personal ranking button, found by its words, lists the overall ranking, which
+			// its title names, each row with its points; the back key gives the menu back.
+			CharacterTests.TapWords<PvRankingMenu>("Personal Ranking");
+			PlayerRankingBar[] players = null;
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRanking>() != null && Shown<PvRankingMenu>() == null
+				&& (players = Array.FindAll(Shown<PvRanking>().GetComponentsInChildren<PlayerRankingBar>(), bar => bar.gameObject.activeSelf)).Length == 2, 2000, 5));
+			Assert.Equal("Overall Ranking", Label(Shown<PvRanking>(), "TitleLabel"));
+			Assert.Equal(new[] { "500 pt", "300 pt" }, Array.ConvertAll(players, bar => Label(bar, "pointLabel")));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRankingMenu>() != null && Shown<PvRanking>() == null, 2000, 5));
+			// Its guild ranking button, found by its words, lists the guilds' ranking.
+			CharacterTests.TapWords<PvRankingMenu>("Guild Ranking");
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
 			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));

@@ -3469,6 +3469,10 @@ JOB_TEXTS = [
 	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
 	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
 	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
+	# The battle ranking menu's title and buttons; its personal ranking's list title and a row's points unit
+	("PARTY_RANKING", "Battle Ranking"), ("PARTY_RANKING_NORMAL", "Personal Ranking"),
+	("PARTY_RANKING_GUILD", "Guild Ranking"), ("PARTY_RANKING_CLOSE", "Close"),
+	("READ_PV_RANKING_1131", "{0} Ranking"), ("READ_PV_RANKING_1128", "Overall"), ("str_point", " pt"),
 ]
 
 
