@@ -1001,6 +1001,10 @@ public class BattleTests
 			RankingBar.BarMetaData[] rows = Array.ConvertAll(list.meta_datas, data => (RankingBar.BarMetaData)data);
 			Assert.Equal(new[] { "Aki", "Ben", "Cho" }, Array.ConvertAll(rows, row => row.name));
 			Assert.Equal(new[] { 300, 120, 50 }, Array.ConvertAll(rows, row => row.score));
+			// Its first two rows show their names and win points.
+			BarBase[] shown = Array.FindAll(list.GetComponentsInChildren<BarBase>(), bar => bar.MetaData != null);
+			Assert.Equal(new[] { "Aki", "Ben" }, new[] { Label(shown[0], "m_name_label"), Label(shown[1], "m_name_label") });
+			Assert.Equal(new[] { "300 pt", "120 pt" }, new[] { Label(shown[0], "m_score_label"), Label(shown[1], "m_score_label") });
 			var mine = (RankingBar.BarMetaData)Shown<RankingWindow>().transform.Find("m_my_ranking_bar").GetComponent<RankingBar>().MetaData;
 			Assert.Equal(1, mine.ranking);
 			Assert.Equal("Aki", mine.name);
@@ -1944,7 +1948,18 @@ public class BattleTests
 				WriteRankingRow(output, 9, "Wolves", 500, 1);
 			});
 			FieldSession.Visit("Battle Ranking Clerk");
-			CharacterTests.Tap<PvRankingMenu>("GvRankingButton");
+			// The menu's personal ranking button, found by its words, lists the overall ranking, which
+			// its title names, each row with its points; the back key gives the menu back.
+			CharacterTests.TapWords<PvRankingMenu>("Personal Ranking");
+			PlayerRankingBar[] players = null;
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRanking>() != null && Shown<PvRankingMenu>() == null
+				&& (players = Array.FindAll(Shown<PvRanking>().GetComponentsInChildren<PlayerRankingBar>(), bar => bar.gameObject.activeSelf)).Length == 2, 2000, 5));
+			Assert.Equal("Overall Ranking", Label(Shown<PvRanking>(), "TitleLabel"));
+			Assert.Equal(new[] { "500 pt", "300 pt" }, Array.ConvertAll(players, bar => Label(bar, "pointLabel")));
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRankingMenu>() != null && Shown<PvRanking>() == null, 2000, 5));
+			// Its guild ranking button, found by its words, lists the guilds' ranking.
+			CharacterTests.TapWords<PvRankingMenu>("Guild Ranking");
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
 			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));

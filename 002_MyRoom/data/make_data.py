@@ -3483,6 +3483,10 @@ JOB_TEXTS = [
 	("4736", "Clear the Layout"), ("4737", "Put every piece in storage and go back to the default patterns?"), ("4730", "Clear"),
 	("4817", "Layout Cleared"), ("4818", "Every piece is in storage and the default patterns are back."),
 	("4738", "Publish the Layout"), ("4739", "Publish the layout you edited to the guild room?"), ("4726", "Publish"),
+	# The battle ranking menu's title and buttons; its personal ranking's list title and a row's points unit
+	("PARTY_RANKING", "Battle Ranking"), ("PARTY_RANKING_NORMAL", "Personal Ranking"),
+	("PARTY_RANKING_GUILD", "Guild Ranking"), ("PARTY_RANKING_CLOSE", "Close"),
+	("READ_PV_RANKING_1131", "{0} Ranking"), ("READ_PV_RANKING_1128", "Overall"), ("str_point", " pt"),
 ]
 
 
