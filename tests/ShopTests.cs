@@ -443,7 +443,8 @@ public class ShopTests
 	}
 
 	// Street stall: the stall keeper's buy button and its new arrivals' search show another
-	// player's listing (three wolf fangs, listing 401, under a password); back from there, the
+	// player's listing (three wolf fangs, listing 401, under a password), among thirteen whose two
+	// pages its arrows turn, each page showing its own listings alone; back from there, the
 	// category search (the first category, usable items, as it opens) asks for that category's
 	// items, and back twice, the name search (its match pull-down set to the exact match) asks for the
 	// items of the name typed. The buy button of the listing shown, confirmed and its password typed,
@@ -454,7 +455,9 @@ public class ShopTests
 	{
 		using (var session = new FieldSession())
 		{
-			// The player lists nothing; every search gives player 7's fangs.
+			// The player lists nothing; every search gives player 7's fangs (the new arrivals, thirteen
+			// listings of them, each at its own price from 50).
+			int listings = 13;
 			int categoryMin = 0, categoryMax = 0;
 			var searched = new List<int>();
 			session.Server.Answer(PacketType.PACKET_TYPE_AUCTION_DISPLAY_LIST_KBN, (BinaryInputStream request) =>
@@ -471,18 +474,18 @@ public class ShopTests
 				categoryMax = request.ReadShort();
 				return (output) =>
 				{
-					output.WriteInt(own ? 0 : 1);
-					if (!own)
+					output.WriteInt(own ? 0 : listings);
+					for (int n = 0; n < (own ? 0 : listings); n++)
 					{
-						output.WriteLongLong(401L);
+						output.WriteLongLong(401L + n);
 						output.WriteInt(7);
 						output.WriteInt(6001);
-						output.WriteLongLong(801L);
+						output.WriteLongLong(801L + n);
 						output.WriteInt(0);
 						output.WriteInt(0);
 						output.WriteInt(3);
 						output.WriteInt(3);
-						output.WriteInt(50);
+						output.WriteInt(50 + n);
 						output.WriteInt(24);
 						output.WriteBool(true);
 						output.WriteBool(false);
@@ -510,6 +513,18 @@ public class ShopTests
 			Func<bool> listed = () => UnityEngine.Object.FindObjectOfType<StStallBuyDetailWindow>() is StStallBuyDetailWindow detail && detail.gameObject.activeInHierarchy
 				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy && bar.Item.display_no == (AuctionDisplayNo)401L);
 			Assert.True(EngineLoop.StepUntil(listed, 2000, 5));
+			// Its two pages: the right arrow shows the second page's three listings alone (by their
+			// prices), and the left arrow the first page's ten again.
+			StStallBuySearchPageWindow search = UnityEngine.Object.FindObjectOfType<StStallBuySearchPageWindow>();
+			Func<string[]> prices = () => Array.ConvertAll(Array.FindAll(search.GetComponentsInChildren<StStallBuyItemBar>(), bar => bar.gameObject.activeInHierarchy), bar => Label(bar, "m_PriceLabelObj").text);
+			EngineLoop.Step(10);
+			Taps.Press(CharacterTests.Part(search, "m_BarPageCtrl/m_RightArrow"));
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && Array.IndexOf(prices(), "[ffffff]60G") >= 0, 2000, 5));
+			Assert.Equal(new[] { "[ffffff]60G", "[ffffff]61G", "[ffffff]62G" }, prices());
+			Taps.Press(CharacterTests.Part(search, "m_BarPageCtrl/m_LeftArrow"));
+			Assert.True(EngineLoop.StepUntil(() => !ConnectingDialogBase.IsExist && Array.IndexOf(prices(), "[ffffff]50G") >= 0, 2000, 5));
+			Assert.Equal(Array.ConvertAll(new[] { 50, 51, 52, 53, 54, 55, 56, 57, 58, 59 }, price => "[ffffff]" + price + "G"), prices());
+			listings = 1;
 			EngineLoop.Step(10);
 			CharacterTests.Tap<StStallBuySearchPageWindow>("BackButton");
 			CharacterTests.Tap<StStallBuySearchSelectWindow>("FPB_Category");

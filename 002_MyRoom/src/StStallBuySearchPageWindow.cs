@@ -480,6 +480,9 @@ public class StStallBuySearchPageWindow : UiPanelControl
     //バーの作成
     private void CreateBar()
     {
+        // The last page's bars are destroyed, so a page shows its own listings alone.
+        m_ScrollBarPanel.AllBarDestroy();
+
         //各バーのアイテムのDataを設定する
         m_ScrollBarPanel.CreateAndSetBar<StStallBuyItemBar>((bar, idx) =>
         {
