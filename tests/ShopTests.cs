@@ -573,7 +573,8 @@ public class ShopTests
 	}
 
 	// Street stall: the stall keeper's sell button shows the player's listings, none; the
-	// first free bar, the normal sale (the premium one, no ticket held, taking no tap), the garage
+	// first free bar, the normal sale (the premium one, no ticket held, taking no tap; the appointed
+	// premium one, no course held, opening the course page and back), the garage
 	// (the bag button's other store), its four silk cloths (the shipped tradable item), a price of
 	// 120 typed, the sale and its confirmation send the listing of the four cloths at 120 each,
 	// which the sell button's list then names. On the way, the sell type's back and the price
@@ -669,6 +670,15 @@ public class ShopTests
 			Assert.True(EngineLoop.StepUntil(() => (type = UnityEngine.Object.FindObjectOfType<StStallSellTypeSelectWindow>()) != null && type.gameObject.activeInHierarchy && !ConnectingDialogBase.IsExist, 2000, 5));
 			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Premium Sale (No Tickets)");
 			EngineLoop.Step(5);
+			Assert.True(type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>() == null);
+			// No course held, its appointed premium sale ("Appointed Premium Sale (Course Needed)")
+			// opens the course page, whose back-to-game shows the sale types again where they were.
+			Vector3 at = type.transform.position;
+			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Appointed Premium Sale (Course Needed)");
+			WebViewShopWindow course = null;
+			Assert.True(EngineLoop.StepUntil(() => (course = UnityEngine.Object.FindObjectOfType<WebViewShopWindow>()) != null && course.IsOpenWebView, 2000, 5));
+			FieldSession.Press("WindowButton_BackToGame");
+			Assert.True(EngineLoop.StepUntil(() => !course && type.transform.position == at && !ConnectingDialogBase.IsExist, 2000, 5));
 			Assert.True(type.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>() == null);
 			CharacterTests.TapWords<StStallSellTypeSelectWindow>("Normal Sale");
 			StStallSellSelectWindow select = null;

@@ -3469,6 +3469,9 @@ JOB_TEXTS = [
 	("STR_RETURN_MY_ROOM_CONFIRM", "The room's state has changed. You will go back to the room."),
 	("PVP_RANK_POINT_FORMAT", "{0} rank points"),
 	("WK_PVP_NWB_TITLE_MSG_01", "The match starts in 30 seconds."), ("WK_PVP_NWB_TITLE_MSG_02", "The room has closed."),
+	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
+	# opens the course page) and with it
+	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
 ]
 
 
