@@ -3487,6 +3487,9 @@ JOB_TEXTS = [
 	("PARTY_RANKING", "Battle Ranking"), ("PARTY_RANKING_NORMAL", "Personal Ranking"),
 	("PARTY_RANKING_GUILD", "Guild Ranking"), ("PARTY_RANKING_CLOSE", "Close"),
 	("READ_PV_RANKING_1131", "{0} Ranking"), ("READ_PV_RANKING_1128", "Overall"), ("str_point", " pt"),
+	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
+	# opens the course page) and with it
+	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
 ]
 
 
