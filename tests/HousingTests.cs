@@ -1769,12 +1769,14 @@ public class HousingTests
 	}
 
 	/// <summary>
-	/// In the guild room's layout map (the server's move there sets it up with the guild's
-	/// layout), the layout-edit icon opens the guild room editor, whose floor button opens the floor
-	/// window (13) marking the first piece placed; the publish menu's
+	/// In the guild room's layout map (where the guild room clerk's Housing, Exchange and Go take
+	/// the guild's leader; the move there sets it up with the guild's layout), the layout-edit icon
+	/// opens the guild room editor, whose floor button opens the floor window (13) marking the first
+	/// piece placed; the publish menu's
 	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
 	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
-	/// the published notice (window 8) when it takes every change.
+	/// the published notice (window 8) when it takes every change, whose OK returns to the guild
+	/// room's layout view map.
 	/// </summary>
 	[Fact]
 	public void GuildLayoutEditIconPublishesThePiecesPlacedAndTellsTheServersAnswer()
@@ -1800,9 +1802,17 @@ public class HousingTests
 				return Result(refuse && uid == 42L ? ServerApiResult.GAMEAPIRESULT_GUILD_ROOM_NO_RENTAL : ServerApiResult.GAMEAPIRESULT_OK);
 			});
 
-			// The server's move to the layout map.
+			// The guild room clerk's Housing, its Exchange and the Go asked take the guild's leader to
+			// the layout map.
+			LeadTheGuild(session);
+			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
+			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
+			CharacterTests.TapWords<GuildRoom.HousingWindow>("Exchange");
+			var go = Opened<YesNoWindowWithMultiMessage>();
+			Assert.Equal("Go", go.YesButtonLabel.text);
+			Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
-			session.MoveTo(field);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
 			Assert.True(EngineLoop.StepUntil(() => manager.edit_manager != null && manager.edit_manager.floor_furnitures.Length == 2, 2000, 5));
@@ -1847,6 +1857,9 @@ public class HousingTests
 			Assert.Equal("Published", publish());
 			var floors = sent.FindAll(piece => piece[0] != 0L);
 			Assert.Equal(new[] { 41L, 3, 4, 90, 42L, 6, 1, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(floors, piece => piece)));
+			// The published notice's OK leaves the editor for the guild room's layout view map.
+			TapLabel(Opened<OKWindowWithMultiMessage>(), "m_ok_button_label");
+			Assert.True(Entered(int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_HOUSE_LAYOUT_VIEW_MAP).value[0])));
 		}
 	}
 	/// <summary>
@@ -2113,7 +2126,7 @@ public class HousingTests
 	/// Model-room set: the model room NPC offers the set of the room's field; its
 	/// purchase button opens the set's shop product, with its price, its count and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
-	/// back.
+	/// back. The hub's model room list takes the player to the room's field.
 	/// </summary>
 	[Fact]
 	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
@@ -2136,6 +2149,22 @@ public class HousingTests
 			BuyWithoutCoinsAndBack(buy);
 			Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
+
+			// The back key closes the dialog; the hub's model rooms list the room of field 1, whose
+			// Enter asks to go to its field (Meadow) and the Yes loads that field anew.
+			EngineLoop.Step(5);
+			InputState.Down.Add(KeyCode.Escape);
+			Assert.True(EngineLoop.StepUntil(() => dialog == null, 2000, 5));
+			Talk<MyRoom.HousingMenuWindow>("Exchange Dealer");
+			CharacterTests.TapWords<MyRoom.HousingMenuWindow>("Model Rooms");
+			Taps.Press(Bars(Opened<MyRoom.ModelRoomMenuWindow>(), "m_model_room_list", 1)[0].gameObject);
+			CharacterTests.TapWords<MyRoom.ModelRoomMenuWindow>("Enter");
+			var go = Opened<YesNoWindowWithMultiMessage>();
+			Assert.Contains(go.GetComponentsInChildren<UILabel>(), label => label.text == "Go to Meadow?");
+			Assert.Equal("Yes", go.YesButtonLabel.text);
+			Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.LoadingWindow>() != null, 2000, 5));
+			Assert.True(Entered(1));
 		});
 	}
 }

@@ -25,6 +25,9 @@ public partial class NetManager : MonoBehaviour {
 				SocketWrapper socket = socketWapper;
 				if (socket == null)
 				{
+					// With no connection (a map change between its sockets) the exchange still takes
+					// a frame, so a caller that repeats it (GuildRoom.UIClient) does not spin.
+					yield return null;
 					yield break;
 				}
 				var waiter = socket.WaitResponse<T>(requestPaket.packetType, match);

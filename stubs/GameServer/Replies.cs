@@ -349,21 +349,23 @@ namespace GameServer
 			GRCommand.BACKFLIP_BACKFROM_QUEST, CommandType.REQGAMESTART, CommandType.REQBEFORE_GAMESTART, "FieldMove",
 		};
 
-		// A map change (the ChangeMap command, the field and portal move commands and the tutorial's
-		// FieldMove: field, then place; a room map change,
-		// CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of the map change
-		// commands with field, place, angle and the room's owner) puts the character on that field,
+		// A map change (the ChangeMap command, the field and portal move commands, the tutorial's
+		// FieldMove and the three move commands named by hidden strings: field, then place; a room
+		// map change, CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of those
+		// three with field, place, angle and the room's owner) puts the character on that field,
 		// or keeps its field when none is named, and is followed by the push that moves the client
 		// there (MobfieldChangeResponsePacket: this machine, this server's port, the field, the
-		// room's owner or 0). Other commands move nothing.
+		// room's owner or 0). CommonApi.PvpEnterMap's word (2100000000 and the room) names a PvP
+		// room, no field, and other commands move nothing.
 		private static void FieldChange(byte[] body, Account account, List<KeyValuePair<PacketType, Action<BinaryOutputStream>>> frames)
 		{
 			var request = new BinaryInputStream(new ByteArrayInputStream(body, body.Length));
 			int fieldNo, owner = 0;
 			string command = request.ReadStdString(false);
 			string[] args = request.ReadStdString(true).Split(' ');
-			bool room = args.Length == 6 && (command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u));
-			if ((Array.IndexOf(MapChangeCommands, command) < 0 && !room) || !int.TryParse(args[0], out fieldNo) || (room && !int.TryParse(args[5], out owner)))
+			bool move = command == Module.gxp<string>(528262789u) || command == Module.gxm<string>(1440401534u) || command == Module.gxo<string>(3495566376u);
+			bool room = args.Length == 6 && move;
+			if ((Array.IndexOf(MapChangeCommands, command) < 0 && !move) || !int.TryParse(args[0], out fieldNo) || fieldNo >= 2100000000 || (room && !int.TryParse(args[5], out owner)))
 			{
 				return;
 			}
