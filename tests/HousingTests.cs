@@ -1833,9 +1833,7 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
 			TapLabel(Opened<GuildRoom.FacilityWindow>(), "m_housing_button_label");
 			CharacterTests.TapWords<GuildRoom.HousingWindow>("Exchange");
-			var go = Opened<YesNoWindowWithMultiMessage>();
-			Assert.Equal("Go", go.YesButtonLabel.text);
-			Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
+			Say(Opened<YesNoWindowWithMultiMessage>(), "Go");
 			int field = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_ROOM_EXTERIOR_MAP_ID).value[0]);
 			Assert.True(Entered(field));
 			GuildRoomEdit.GuildRoomEditManager manager = GuildRoomEdit.GuildRoomEditManager.GetInstance();
@@ -2187,8 +2185,7 @@ public class HousingTests
 			CharacterTests.TapWords<MyRoom.ModelRoomMenuWindow>("Enter");
 			var go = Opened<YesNoWindowWithMultiMessage>();
 			Assert.Contains(go.GetComponentsInChildren<UILabel>(), label => label.text == "Go to Meadow?");
-			Assert.Equal("Yes", go.YesButtonLabel.text);
-			Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
+			Say(go, "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.LoadingWindow>() != null, 2000, 5));
 			Assert.True(Entered(1));
 		});
