@@ -347,12 +347,14 @@ namespace GameServer
 		{
 			GameCommandApi.COMMAND_CHANGE_MAP, GRCommand.FIELD_GOTO_POSITION, GRCommand.FIELD_GOTO_ENTRANCE, GRCommand.FIELD_GOTO_FIELD,
 			GRCommand.BACKFLIP_BACKFROM_QUEST, CommandType.REQGAMESTART, CommandType.REQBEFORE_GAMESTART, "FieldMove",
+			GameCommandConsts.JOIN_COMMUNITY, GameCommandConsts.WARP_COMMUNITY, Module.gxl<string>(1583885823u), Module.gxn<string>(3697905512u),
 		};
 
 		// A map change (the ChangeMap command, the field and portal move commands, the tutorial's
-		// FieldMove and the three move commands named by hidden strings: field, then place; a room
-		// map change, CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom: one of those
-		// three with field, place, angle and the room's owner) puts the character on that field,
+		// FieldMove, the community joins and warps, and the five move commands named by hidden
+		// strings: field, then place; a room map change, CommonApi.MapChangeCharactorRoom and
+		// MapChangeCharactorEditRoom: one of the first three hidden ones with field, place, angle
+		// and the room's owner) puts the character on that field,
 		// or keeps its field when none is named, and is followed by the push that moves the client
 		// there (MobfieldChangeResponsePacket: this machine, this server's port, the field, the
 		// room's owner or 0). CommonApi.PvpEnterMap's word (2100000000 and the room) names a PvP
