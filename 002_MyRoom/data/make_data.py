@@ -118,10 +118,12 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
 # and edit_field_id, which the map change commands name through the two hidden constants that
 # CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom read), the guild room (layout
-# view) and its layout editor (exterior).
+# view; the guild room's entrance, CommonApi.GuildRoomEntry, names it by its hidden constant) and
+# its layout editor (exterior).
 MY_ROOM_FIELD, MY_ROOM_EDIT_FIELD, GUILD_ROOM_FIELD, GUILD_ROOM_EDIT_FIELD = 9101, 9102, 9201, 9202
 HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538", str(MY_ROOM_EDIT_FIELD)),
-	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
+	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("hidden2467719570", str(GUILD_ROOM_FIELD)),
+	("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
 	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
 	# The time-shortening item of room crafting and of the farms: the shipped item 6003, worth 50
