@@ -651,7 +651,8 @@ public class HousingTests
 
 	/// <summary>
 	/// Facility extend: the guild room NPC's facility list ends with the section that the
-	/// guild may open next (3, 500 guild points shipped); tapped while the guild holds 300 points,
+	/// guild may open next (3, 500 guild points shipped); tapped while the guild holds 300 points (its
+	/// facility window shows them),
 	/// its opening is shut; with 800, confirmed, the section is opened.
 	/// </summary>
 	[Fact]
@@ -676,6 +677,8 @@ public class HousingTests
 			});
 			var room = Talk<GuildRoom.UIClient>("Guild Room Clerk");
 			Assert.True(EngineLoop.StepUntil(() => room.authority_manager.authority, 2000, 5));
+			// The clerk's facility window shows the guild's points.
+			Assert.True(EngineLoop.StepUntil(() => Shown(Opened<GuildRoom.FacilityWindow>(), "m_gp_value_label") == "300 GP", 2000, 5));
 			Func<GuildRoom.FacilityRentalFrameBar> locked = () => Array.Find(UnityEngine.Object.FindObjectsOfType<GuildRoom.FacilityRentalFrameBar>(),
 				bar => !((GuildRoom.FacilityRentalFrameBar.BarMetaData)bar.MetaData).rental_info.is_open);
 			Assert.True(EngineLoop.StepUntil(() => locked() != null, 2000, 5));
@@ -1796,7 +1799,7 @@ public class HousingTests
 	/// In the guild room's layout map (where the guild room clerk's Housing, Exchange and Go take
 	/// the guild's leader; the move there sets it up with the guild's layout), the layout-edit icon
 	/// opens the guild room editor, whose floor button opens the floor window (13) marking the first
-	/// piece placed; the publish menu's
+	/// piece placed, whose removal asks to put that piece away by its name; the publish menu's
 	/// publish button, once the player says yes, sends each piece placed (its cell and angle) and
 	/// shows the refusal notice (window 9, back to the publish menu) when the server refuses one,
 	/// the published notice (window 8) when it takes every change, whose OK returns to the guild
@@ -1848,6 +1851,13 @@ public class HousingTests
 			// (The effect is made under the window's preview camera, the one with the viewport.)
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EffectController>(), effect => effect.transform.parent != null && effect.transform.parent.GetComponent<UIViewport>() != null), 2000, 5));
 			Assert.Equal(41L, floor.select_place_info.furniture.uid);
+			// Its removal button asks whether to put the sofa away (by its name); the "No" gives the
+			// floor window back.
+			TapLabel(floor, "m_removal_button_label");
+			var removal = Opened<YesNoWindowWithMultiMessage>();
+			Assert.Equal(new[] { "Put Away a Piece", "Put Sofa away in storage?", "Put Away" }, new[] { Shown(removal, "m_title_label"), Shown(removal, "m_message_labels0"), removal.YesButtonLabel.text });
+			Taps.Press(removal.NoButtonLabel.transform.parent.gameObject);
+			floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			TapLabel(floor, "m_close_button_label");
 			Func<string> publish = () =>
 			{

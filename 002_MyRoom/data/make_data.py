@@ -3492,6 +3492,13 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The guild layout edit's removal of a piece: its question (title, message with the piece's name,
+	# the yes button) and its notice (title, message with the piece's name); the guild room clerk's
+	# facility window: its titles, buttons, and the guild's points (their caption and value)
+	("4751", "Put Away a Piece"), ("4752", "Put {0} away in storage?"), ("4750", "Put Away"),
+	("4823", "Piece Put Away"), ("4824", "{0} was put away in storage."),
+	("KGuildMap", "Guild Room"), ("KGuildMap_Facility", "Facilities"), ("KGuildMap_Housing", "Housing"),
+	("KCommonClose", "Close"), ("KGuildMap_GpLabel", "Guild Points"), ("KGuildMap_GpValue", "{0} GP"),
 ]
 
 
