@@ -118,10 +118,12 @@ GENERATED_TABLES = ["GuildRoomFacilityData", "GuildRoomFarmLevelUpData",
 # The housing maps: a room visited and the room while its owner edits it (the room type's field_id
 # and edit_field_id, which the map change commands name through the two hidden constants that
 # CommonApi.MapChangeCharactorRoom and MapChangeCharactorEditRoom read), the guild room (layout
-# view) and its layout editor (exterior).
+# view; the guild room's entrance, CommonApi.GuildRoomEntry, names it by its hidden constant) and
+# its layout editor (exterior).
 MY_ROOM_FIELD, MY_ROOM_EDIT_FIELD, GUILD_ROOM_FIELD, GUILD_ROOM_EDIT_FIELD = 9101, 9102, 9201, 9202
 HOUSING_CONSTANTS = [("hidden251950783", str(MY_ROOM_FIELD)), ("hidden2147010538", str(MY_ROOM_EDIT_FIELD)),
-	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
+	("GuildRoomHouseLayoutViewBackGround", str(GUILD_ROOM_FIELD)), ("hidden2467719570", str(GUILD_ROOM_FIELD)),
+	("GuildRoomExteriorMapId", str(GUILD_ROOM_EDIT_FIELD)),
 	("GuildRoomGarageMax", "100"), ("GuildRoomRentalCostBaseValue", "7"), ("GuildRoomCreateRank", "1"),
 	("GuildRoomCreateGp", "1000"), ("MyRoomMaxUserFromProfile", "10"),
 	# The time-shortening item of room crafting and of the farms: the shipped item 6003, worth 50
@@ -3490,6 +3492,13 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The guild layout edit's removal of a piece: its question (title, message with the piece's name,
+	# the yes button) and its notice (title, message with the piece's name); the guild room clerk's
+	# facility window: its titles, buttons, and the guild's points (their caption and value)
+	("4751", "Put Away a Piece"), ("4752", "Put {0} away in storage?"), ("4750", "Put Away"),
+	("4823", "Piece Put Away"), ("4824", "{0} was put away in storage."),
+	("KGuildMap", "Guild Room"), ("KGuildMap_Facility", "Facilities"), ("KGuildMap_Housing", "Housing"),
+	("KCommonClose", "Close"), ("KGuildMap_GpLabel", "Guild Points"), ("KGuildMap_GpValue", "{0} GP"),
 ]
 
 
