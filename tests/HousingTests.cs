@@ -1851,12 +1851,12 @@ public class HousingTests
 			// (The effect is made under the window's preview camera, the one with the viewport.)
 			Assert.True(EngineLoop.StepUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<EffectController>(), effect => effect.transform.parent != null && effect.transform.parent.GetComponent<UIViewport>() != null), 2000, 5));
 			Assert.Equal(41L, floor.select_place_info.furniture.uid);
-			// Its removal button asks whether to put the sofa away (by its name); the "No" gives the
+			// Its removal button asks whether to put the sofa away (by its name); its Cancel gives the
 			// floor window back.
 			TapLabel(floor, "m_removal_button_label");
 			var removal = Opened<YesNoWindowWithMultiMessage>();
 			Assert.Equal(new[] { "Put Away a Piece", "Put Sofa away in storage?", "Put Away" }, new[] { Shown(removal, "m_title_label"), Shown(removal, "m_message_labels0"), removal.YesButtonLabel.text });
-			Taps.Press(removal.NoButtonLabel.transform.parent.gameObject);
+			Say(removal, "Cancel");
 			floor = Opened<GuildRoomEdit.FloorFurniturePlacementWindow>();
 			TapLabel(floor, "m_close_button_label");
 			Func<string> publish = () =>
