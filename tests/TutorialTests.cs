@@ -221,7 +221,8 @@ public class TutorialTests
 	// The map change the server pushes to the mine, one of the tutorial's fields (the
 	// shipped constants), ends in a login that starts the tutorial flow: its step for coming into
 	// the mine is recorded as played, and its message (shown as text) holds play until it is read.
-	// The movement lesson then not listened to, its try moves the player to the lobby's field.
+	// The movement lesson then not listened to, its try moves the player to the lobby's field; back in
+	// the mine, its exit asks to leave the tutorial, and yes takes the player to the town.
 	[Fact]
 	public void LoginToTheMineStartsTheTutorialFlowWithItsMessage()
 	{
@@ -252,6 +253,20 @@ public class TutorialTests
 				Assert.True(EngineLoop.StepUntil(() => TutorialPagedMessageWindow.IsCreate(), 100));
 				Read();
 				Assert.True(new FieldPlayTests.MapLogin(FieldSpecialInfo.SystemFieldLoby.fieldId).Entered());
+
+				// Back in the mine (the server's move), its exit touched asks whether to leave the tutorial;
+				// yes sets the home on the server and takes the player to the town, the lobby's field 1.
+				EnterTheMine(session);
+				var town = new FieldPlayTests.MapLogin(1);
+				FieldSession.Touch("Exit Guide");
+				CharacterTests.Tap<YesNoExec>("Button_Yes", (ask) =>
+				{
+					string[] words = Array.ConvertAll(ask.GetComponentsInChildren<UILabel>(), label => label.text);
+					Assert.Contains("Leave the Tutorial", words);
+					Assert.Contains("Leave the tutorial and go to the town?", words);
+				});
+				Assert.True(town.Entered());
+				Assert.Equal(1, session.Server.Account.HomeFieldNo);
 			}
 		}
 		PlayerPrefs.DeleteAll();

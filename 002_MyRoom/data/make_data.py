@@ -292,6 +292,10 @@ def system_dat():
 		[("readUtf8Len1", "tutorial_FieldNo_Grassland"), ("readUtf8Len2", "20100"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "tutorial_FieldNo_Mine"), ("readUtf8Len2", "20002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		[("readUtf8Len1", "tutorial_FieldNo_Revere"), ("readUtf8Len2", "10002"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
+		# the tutorial's exit: the home it sets and the field it takes the player to, the lobby (field 1)
+		# at its entrance 1
+		[("readUtf8Len1", "TutorialAfterHome"), ("readUtf8Len2", "1"), ("readUtf8Len2", "1"), ("readUtf8Len2", "")],
+		[("readUtf8Len1", "TutorialAfterField"), ("readUtf8Len2", "1"), ("readUtf8Len2", "1"), ("readUtf8Len2", "")],
 		# the third job change's opening level
 		[("readUtf8Len1", "ThirdJobchangeLevel"), ("readUtf8Len2", "1"), ("readUtf8Len2", ""), ("readUtf8Len2", "")],
 		# the reincarnation's cost item (the potion)
@@ -595,6 +599,10 @@ def system_dat():
 		# field entry puts the player; touched, it plays the step of the player's tutorial progress
 		{"npcNo": 30, "name": "Trainer", "fieldNo": 20002, "npcType": npc_types["NPC_TUTORIAL"], "resident_effect_id": "",
 			"isPermitLocale": 1, "position.0": 0, "position.1": 0, "position.2": 4},
+		# the tutorial's exit, in the mine beside the trainer; touched, it asks whether to leave the
+		# tutorial for the town
+		{"npcNo": 31, "name": "Exit Guide", "fieldNo": 20002, "npcType": npc_types["NPC_TUTORIAL_EXIT"], "resident_effect_id": "",
+			"isPermitLocale": 1, "position.0": 4, "position.1": 0, "position.2": 4},
 		# the challenge dungeon's reward box (ChallengeDungeonRewardManager's NPC 637), placed in the
 		# reward room for each floor cleared; touched, it shows the floor's rewards
 		{"npcNo": 637, "name": "Reward Box", "npcType": npc_types["NPC_CHALLENGE_DUNGEON"], "isPermitLocale": 1, "resident_effect_id": ""},
@@ -3490,6 +3498,8 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The tutorial exit's question (its title, also its failure notice's, and its message)
+	("SYSTEM_046", "Leave the Tutorial"), ("SYSTEM_047", "Leave the tutorial and go to the town?"),
 ]
 
 
