@@ -918,8 +918,8 @@ public class GrowthTests
 
 	/// <summary>
 	/// Pet food: the pet counter NPC opens the pet window on the pet the player has taken
-	/// along; its food button lists the bag's food for that pet (the potion), and one potion
-	/// chosen on its bar and decided, confirmed with OK, is fed to that pet; the result's OK brings
+	/// along; its food button lists the bag's food for that pet (the potion), and two potions
+	/// chosen on its bar (its count window's up arrow) and decided, confirmed with Feed, are fed to that pet; the result's OK brings
 	/// back the pet window with the pet's level as the server gives it after the feed.
 	/// </summary>
 	[Fact]
@@ -992,25 +992,34 @@ public class GrowthTests
 			EngineLoop.Step(20);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
 			Assert.True(choose.gameObject.activeSelf);
-			// The bar tapped opens the potion's detail with its count (one), on its detail tab (a potion's
-			// avatar tab takes no tap), decided by its OK.
+			// The bar tapped opens the potion's detail with its count (one); its Cancel brings back the
+			// choice, nothing chosen.
+			Taps.Press(potion.gameObject);
+			CharacterTests.TapWords<ItemDetailPreviewWindow>("Cancel");
+			Assert.True(EngineLoop.StepUntil(() => choose.gameObject.activeInHierarchy && UnityEngine.Object.FindObjectOfType<ItemDetailPreviewWindow>() == null, 2000, 5));
+			Assert.Equal("0/50", Label(choose, "valueLabelSelectCount"));
+			// Tapped again, on its detail tab (a potion's avatar tab takes no tap), its count's up arrow
+			// makes it two, decided by its OK.
 			Taps.Press(potion.gameObject);
 			CharacterTests.Tap<ItemDetailPreviewWindow>("SelectButton_DetailButton", (preview) => Assert.Equal(new[] { "Detail", "Avatar" }, new[] { Label(preview, "m_DetailButtonLabel"), Label(preview, "m_PrevButtonLabel") }));
 			Assert.False(Taps.Press("SelectButton_AvaButton"));
+			CharacterTests.Tap<ItemDetailPreviewWindow>("m_CountInput/UpArrow");
 			CharacterTests.TapWords<ItemDetailPreviewWindow>("OK");
-			// The count chosen reads one, the experience left to the puppy's next level reads its 100 less
-			// the potion's 20, and the decide (its words) asks to confirm.
+			// The foods chosen read one, the experience left to the puppy's next level reads its 100 less
+			// the two potions' 40, and the decide (its words) asks to confirm.
 			Assert.True(EngineLoop.StepUntil(() => choose.gameObject.activeInHierarchy, 2000, 5));
 			Assert.Equal("1/50", Label(choose, "valueLabelSelectCount"));
-			Assert.Equal("80 EXP to the next level", Label(choose, "labelRestExp"));
+			Assert.Equal("60 EXP to the next level", Label(choose, "labelRestExp"));
 			CharacterTests.TapWords<PetFoodChooseMenu>("Decide");
-			// (the confirmation's cancel beside its OK shows its label "Cancel")
-			CharacterTests.Tap<PetFoodUseConfirmMenu>("OKButton", (confirm) => Assert.Equal("Cancel", Label(confirm, "m_CancelButtonLabel")));
+			// The confirmation's OK (its words "Feed", beside its cancel "Cancel") feeds the two.
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>() != null, 2000, 5));
+			Assert.Equal("Cancel", Label(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>(), "m_CancelButtonLabel"));
+			CharacterTests.TapWords<PetFoodUseConfirmMenu>("Feed");
 			Assert.True(EngineLoop.StepUntil(() => fed != 0L, 2000, 5));
 
 			Assert.Equal(7L, fed);
 			Assert.Equal(99L, food);
-			Assert.Equal(1, amount);
+			Assert.Equal(2, amount);
 			// The result's OK brings back the pet window, which shows the fed pet's new level.
 			CharacterTests.Tap<PetSynthesisResultWindow>("OkButton");
 			Assert.True(EngineLoop.StepUntil(() => pets.gameObject.activeSelf && UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() == null
