@@ -2150,7 +2150,8 @@ public class HousingTests
 	/// Model-room set: the model room NPC offers the set of the room's field; its
 	/// purchase button opens the set's shop product, with its price, its count and the coins held, and the purchase, which the shop's web API
 	/// answers unpaid (as billing does), closes with no completion notice and gives the dialog
-	/// back. The hub's model room list takes the player to the room's field.
+	/// back, which its OK closes. The hub's model room list takes the player to the room's field, and
+	/// the dialog's "Go to my room" to the own room.
 	/// </summary>
 	[Fact]
 	public void ModelRoomNpcOffersTheSetOfItsFieldAndAnUnpaidPurchaseCompletesNothing()
@@ -2174,8 +2175,13 @@ public class HousingTests
 			Assert.True(EngineLoop.StepUntil(() => dialog.gameObject.activeSelf, 2000, 5));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<OKWindowWithMultiMessage>());
 
-			// The back key closes the dialog; the hub's model rooms list the room of field 1, whose
-			// Enter asks to go to its field (Meadow) and the Yes loads that field anew.
+			// Its OK closes it, and play is held no longer.
+			CharacterTests.TapWords<ModelRoom.BulkPurchaseDialog>("OK");
+			Assert.True(EngineLoop.StepUntil(() => dialog == null && !SceneManager.invalidGamePlay, 2000, 5));
+
+			// The back key closes the dialog opened again; the hub's model rooms list the room of field 1,
+			// whose Enter asks to go to its field (Meadow) and the Yes loads that field anew.
+			dialog = Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
 			EngineLoop.Step(5);
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.True(EngineLoop.StepUntil(() => dialog == null, 2000, 5));
@@ -2188,6 +2194,12 @@ public class HousingTests
 			Say(go, "Yes");
 			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.LoadingWindow>() != null, 2000, 5));
 			Assert.True(Entered(1));
+
+			// There the guide's "Go to my room" moves the character to the field of the own room's type.
+			Talk<ModelRoom.BulkPurchaseDialog>("Model Room Guide");
+			CharacterTests.TapWords<ModelRoom.BulkPurchaseDialog>("Go to my room");
+			Assert.True(Entered(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).field_id));
+			Assert.True(MyRoomEdit.MyRoomEditManager.GetInstance().IsMyRoom(GlobalResources.GLOBAL_RESOURCES.myRoomTypeData.Find(1).field_id));
 		});
 	}
 }
