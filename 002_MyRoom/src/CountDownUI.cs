@@ -35,6 +35,8 @@ public class CountDownUI : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
+		// The count-down holds no focus: the back key reaches it by its inputEvent.
+		inputEvent += BackEvent;
 		m_NumList = new List<UISprite>();
 		m_NumList.Add(this.m_Num);
 	}
