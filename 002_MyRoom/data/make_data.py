@@ -3490,6 +3490,8 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The menu's return home question's return and not yet buttons
+	("YESNOEXEC_BUTTON_HOME_RETURN", "Return"), ("NOT_YET", "Not Yet"),
 ]
 
 
