@@ -39,8 +39,10 @@ public class MenuTests
 	/// button closes (the status, mail, party, channel, help book, skill, emotion, item bag and
 	/// achievement windows' too); the menu opens the next after it. A knight's skill menu shows the
 	/// former job's skills by its job button; with no guild, the guild entry says so. The shop box's
-	/// item, tapped and received, is asked for and shown received by its name and count. The
-	/// logout's yes tells the server and closes the game.
+	/// item, tapped and received, is asked for and shown received by its name and count. The HUD's
+	/// return home icon asks to go to the home field; the return's count-down stops at its cancel and
+	/// at the back key, and run out it reaches the home field. The logout's yes tells the server and
+	/// closes the game.
 	/// </summary>
 	[Fact]
 	public void MainMenusLeftOpenAndCloseByTheirButtons()
@@ -52,6 +54,8 @@ public class MenuTests
 		using (var session = new MenuSession((server) =>
 		{
 			server.LogTo = log;
+			// The home point the character set: the Trial Tower's first floor, which has no entrance 0.
+			server.Account.HomeFieldNo = 77;
 			server.Answer(PacketType.PACKET_TYPE_MAIL_LOAD, (BinaryInputStream request) =>
 			{
 				byte box = request.ReadByte();
@@ -172,6 +176,44 @@ public class MenuTests
 			Assert.Contains(question.GetComponentsInChildren<UILabel>(), (label) => label.text == "Log out?" + Environment.NewLine + "You will return to the title screen.");
 			FieldSession.Press("Button_No");
 			Assert.True(EngineLoop.StepUntil(() => question == null && UIManager.MainUIVisible, 2000, 5));
+			// The return home icon, shown once the options' return icon choice is turned over and back
+			// (each kept by OK), asks to return to the home field, by its Return and Not Yet buttons;
+			// the return's count-down stops at its cancel button and at the back key, the player
+			// staying on the meadow, and run out it takes the player to the home field.
+			foreach (int turn in new[] { 0, 1 })
+			{
+				session.Open(MainMenuExec.UIManagerKind.CONFIG);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				FieldSession.Press("IconWindowDispSettingButton");
+				FieldSession.Press("DispReturnIconButton");
+				FieldSession.Press("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionIconWindowDispSettingWindow>() == null, 2000, 5));
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
+				Assert.True(EngineLoop.StepUntil(() => GameSystem.inst.nowWindowManager == null && UIManager.MainUIVisible, 2000, 5));
+			}
+			foreach (string stop in new[] { "DecisionButton", "back key", null })
+			{
+				UGUI.MenuIcon icon = null;
+				Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.HomeReturn && each.gameObject.activeInHierarchy)) != null, 2000, 5));
+				Taps.Press(icon.gameObject);
+				YesNoExec home = null;
+				Assert.True(EngineLoop.StepUntil(() => (home = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
+				Assert.Contains(home.GetComponentsInChildren<UILabel>(), (label) => label.text == "Move to Trial Tower 1F?");
+				Assert.Contains(home.GetComponentsInChildren<UILabel>(), (label) => label.text == "Not Yet");
+				CharacterTests.TapWords<YesNoExec>("Return");
+				CountDownUI countDown = null;
+				Assert.True(EngineLoop.StepUntil(() => (countDown = UnityEngine.Object.FindObjectOfType<CountDownUI>()) != null, 2000, 5));
+				if (stop == null)
+				{
+					Assert.True(EngineLoop.StepUntil(() => NetManager.inst.channelFieldNo == 77 && !NetManager.inst.isLoginWorking && UIManager.MainUIVisible, 4000, 5), "the return did not reach the home field");
+					break;
+				}
+				if (stop == "DecisionButton") CharacterTests.Tap<CountDownUI>(stop);
+				else InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => countDown == null && UIManager.MainUIVisible, 200, 5), "the count-down's " + stop + " did not stop it");
+				Assert.Null(UnityEngine.Object.FindObjectOfType<YesNoExec>());
+				Assert.Equal(1, session.Server.Account.FieldNo);
+			}
 			Assert.True(session.Open(MainMenuExec.UIManagerKind.PROFILE) != null);
 			// The logout's yes tells the server and returns to the title: the game closes.
 			bool loggedOut = false;
