@@ -3509,6 +3509,8 @@ JOB_TEXTS = [
 	("KCommonClose", "Close"), ("KGuildMap_GpLabel", "Guild Points"), ("KGuildMap_GpValue", "{0} GP"),
 	# The tutorial exit's question (its title, also its failure notice's, and its message)
 	("SYSTEM_046", "Leave the Tutorial"), ("SYSTEM_047", "Leave the tutorial and go to the town?"),
+	# The menu's return home question's return and not yet buttons
+	("YESNOEXEC_BUTTON_HOME_RETURN", "Return"), ("NOT_YET", "Not Yet"),
 ]
 
 
