@@ -17,7 +17,7 @@ public class OptionTests
 	/// graphics window and kept with its OK button are what the next start's SceneManager applies;
 	/// its cache delete button asks first, and the question's Cancel deletes nothing; its shadow
 	/// choice and the mini-map window's display, scale and alpha are kept, its name button's name
-	/// settings keep the icon choice, its quality button's custom quality shows the quality detail,
+	/// settings keep the icon choice, which the next start's overhead icons follow, its quality button's custom quality shows the quality detail,
 	/// whose choice is kept, and the quality changed asks whether to log in again, whose No keeps the
 	/// quality there was.
 	/// </summary>
@@ -105,6 +105,8 @@ public class OptionTests
 			using (new FieldSession())
 			{
 				Assert.Equal(OptionGraphicSettingWindow.EffectDraw.ME, SceneManager.inst.EffectDrawSetting);
+				// the icon choice of the name settings is what the players' overhead icons follow
+				Assert.Equal(!was.showLifeBarIconEnable, FieldPlayerManager.inst.ownIconDisp);
 				Assert.False(SceneManager.inst.IsDmgEffDraw);
 				// the damage, distance, PvP attack damage, pet and summon buttons each moved on by one
 				Assert.Equal(was.damage == OptionGraphicSettingWindow.DamageDraw.PARTY ? OptionGraphicSettingWindow.DamageDraw.ALL : was.damage + 1, SceneManager.inst.DamageDrawSetting);
@@ -229,7 +231,8 @@ public class OptionTests
 	/// guide line, mission and emotion shortcut page choices (the profile inspection choice, sent to
 	/// the server; the blacklisted players hidden once its question is answered yes; the chat window's fixed phrases
 	/// closed by their close and by the back key); its voice pack button opens the voice pack choice. The chat
-	/// window's chat check and log tap kept by OK are what it shows at the next start; the chat check window's
+	/// window's chat check and log tap kept by OK are what it shows at the next start, and the emotion shortcut
+	/// icon hidden on its icon settings is not on the HUD at the next start; the chat check window's
 	/// type list closes once a type is picked.
 	/// </summary>
 	[Fact]
@@ -267,6 +270,12 @@ public class OptionTests
 					FieldSession.Press(button);
 				}
 				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionScreenShotSettingWindow>() == null, 2000, 5));
+				// the icon settings' emotion shortcut icon, shown, hidden (kept as their close button closes them)
+				Assert.True(was.showEmoIcon && EngineLoop.StepUntil(() => EmotionIconShown(), 2000, 5));
+				FieldSession.Press("IconWindowDispSettingButton");
+				FieldSession.Press("DispChangeEmotionIconButton");
+				FieldSession.Press("CancelButton");
+				Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<OptionIconWindowDispSettingWindow>() == null, 2000, 5));
 				// the control window's camera shake, guide line, mission and emotion shortcut page choices moved on
 				foreach (string button in new[] { "shakeEnableButton", "guideLineDispButton", "missionDispButtion", "EmoShortcutPageButton", "ProfileInspectionReleaseButton" })
 				{
@@ -424,10 +433,12 @@ public class OptionTests
 				Assert.Equal(VoiceSoundManager.NONE_VOICEPACK, options.m_SoundCom.m_Setting.voicePack);
 				Assert.Equal("No voice", Label(options.m_SoundCom, "m_voicePackNameButtonLabel"));
 			}
-			// the chat check and the log tap kept by OK are on at the next start
+			// the chat check and the log tap kept by OK are on at the next start, and the emotion shortcut icon hidden
+			// by OK is not shown on the HUD
 			using (var again = new MenuSession())
 			{
 				OptionWindowManager options = Opened(again);
+				Assert.False(EmotionIconShown());
 				Assert.Equal(new[] { "On", "On" }, new[] { Label(options.m_ChatCom, "m_ChatCheck_Button_Label"), options.m_ChatCom.transform.Find("LogTypeButton/Label").GetComponent<UILabel>().text });
 			}
 		}
@@ -445,6 +456,12 @@ public class OptionTests
 		var options = session.Open(MainMenuExec.UIManagerKind.CONFIG).GetComponent<OptionWindowManager>();
 		Assert.True(EngineLoop.StepUntil(() => options.m_GraphicCom != null && options.m_GraphicCom.m_Setting.effect != OptionGraphicSettingWindow.EffectDraw.NON, 2000, 5));
 		return options;
+	}
+
+	// Whether the HUD shows its emotion shortcut icon.
+	static bool EmotionIconShown()
+	{
+		return Array.Exists(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.EmotionShortCutOff && each.gameObject.activeInHierarchy);
 	}
 
 	// The text a window's label of that name shows.

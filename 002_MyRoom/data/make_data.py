@@ -3490,6 +3490,9 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The graphics option's own and others' life bar settings: the keys they are saved under, the ones
+	# CommonApi.LoadMyLifeBarEnable and LoadLifeBarIconEnable read
+	("GE_PLAYERPREFS_KEY_39", "EXPORT_SHORTCUT_09"), ("GE_PLAYERPREFS_KEY_40", "EXPORT_SHORTCUT_10"),
 ]
 
 

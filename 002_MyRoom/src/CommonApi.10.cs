@@ -72,7 +72,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static bool LoadEmotionShortcutIconEnable()
 	{
-		string key = "EXPORT_SHORTCUT_05";
+		string key = "ShowEmoIcon";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -82,7 +82,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadQuestAcceptIconEnable()
 	{
-		string key = "EXPORT_SHORTCUT_06";
+		string key = "ShowQuestIcon";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -92,7 +92,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadHomeReturnIconEnable()
 	{
-		string key = "EXPORT_SHORTCUT_07";
+		string key = "ShowHomeReturnIcon";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -102,7 +102,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadPortraitChatIconEnable()
 	{
-		string key = "EXPORT_SHORTCUT_08";
+		string key = "ShowPortraitChatIcon";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -159,7 +159,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static bool LoadShowDropEnable()
 	{
-		string key = "EXPORT_SHORTCUT_12";
+		string key = "ShowDropLog";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 0);
@@ -169,7 +169,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadUserRaidNotifyEnable()
 	{
-		string key = "EXPORT_SHORTCUT_13";
+		string key = "TowerAttackWindow";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -179,7 +179,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadGuerrillaQuestNotifyEnable()
 	{
-		string key = "EXPORT_SHORTCUT_14";
+		string key = "QuestPopWindow";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -189,7 +189,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadSiegeNotifyEnable()
 	{
-		string key = "EXPORT_SHORTCUT_15";
+		string key = "GuildWarWindow";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -203,7 +203,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static int LoadUserPushNotifyReceiveType()
 	{
-		string key = "EXPORT_SHORTCUT_16";
+		string key = "userPushNotifyReceiveType";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 3);
@@ -213,7 +213,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadInspectionDispEnable()
 	{
-		string key = "EXPORT_SHORTCUT_17";
+		string key = "PlayerInspectionWindow";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -226,7 +226,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static bool LoadScreenshotNPCMonsterNameEnable()
 	{
-		string key = "EXPORT_SHORTCUT_18";
+		string key = "NPC_Monster_Name_Enable";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 0);
@@ -236,7 +236,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadScreenshotLogEnable()
 	{
-		string key = "EXPORT_SHORTCUT_19";
+		string key = "Photographing_notification_log_enable";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);
@@ -246,7 +246,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadScreenshotShutterSoundEnable()
 	{
-		string key = "EXPORT_SHORTCUT_20";
+		string key = "Shutter_sound_enable";
 		if (!PlayerPrefs.HasKey(key))
 		{
 			PlayerPrefs.SetInt(key, 1);

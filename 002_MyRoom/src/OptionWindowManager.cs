@@ -854,10 +854,11 @@ public class OptionWindowManager : MonoBehaviour
 	//-----------------------------------
 	private IEnumerator LoadSetting()
 	{
-		// The notification key that only this window's SaveSetting writes marks that the settings
-		// were ever saved. Until then every panel keeps the defaults written just above, and the
-		// refresh at the end of this method is skipped.
-		int savedFlag = PlayerPrefs.HasKey("QuestPopWindow") ? 1 : 0;
+		// The quest info key, which only this window's SaveSetting writes (the notification keys
+		// are also stored with their defaults as the game's start reads them), marks that the
+		// settings were ever saved. Until then every panel keeps the defaults written just above,
+		// and the refresh at the end of this method is skipped.
+		int savedFlag = PlayerPrefs.HasKey("QuestInfoWindow") ? 1 : 0;
 
 		// Defaults are written first so every field has a value even when a stored one is absent.
 		// The pre* snapshots taken next are the baseline that CloseAllTask compares against.
