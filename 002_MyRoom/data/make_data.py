@@ -3511,6 +3511,9 @@ JOB_TEXTS = [
 	("SYSTEM_046", "Leave the Tutorial"), ("SYSTEM_047", "Leave the tutorial and go to the town?"),
 	# The menu's return home question's return and not yet buttons
 	("YESNOEXEC_BUTTON_HOME_RETURN", "Return"), ("NOT_YET", "Not Yet"),
+	# The graphics option's own and others' life bar settings: the keys they are saved under, the ones
+	# CommonApi.LoadMyLifeBarEnable and LoadLifeBarIconEnable read
+	("GE_PLAYERPREFS_KEY_39", "EXPORT_SHORTCUT_09"), ("GE_PLAYERPREFS_KEY_40", "EXPORT_SHORTCUT_10"),
 ]
 
 
