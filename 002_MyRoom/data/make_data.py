@@ -3490,6 +3490,9 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The personal ranking's choices, its own row's points unit and its Close; the PvP ranking's empty list
+	("READ_PV_RANKING_1129", "By Class"), ("READ_PV_RANKING_1130", "{0} Class"), ("READ_PV_RANKING_4963", " pt"),
+	("READ_PV_RANKING_1127", "Close"), ("1124", "No one is ranked yet."),
 ]
 
 
