@@ -1033,8 +1033,10 @@ public class BattleTests
 			CharacterTests.Pick(pullDown("m_job_type_button"), "Healer Class");
 			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 2)); }, 2000, 5));
 			Assert.Equal("Healer Class Ranking", Label(ranking, "m_right_title_label"));
-			// The player, not in the Healer's ranking, has its own bar out of the ranking.
+			// The player, not in the Healer's ranking, has its own bar out of the ranking; the empty list says
+			// so in its words.
 			Assert.True(EngineLoop.StepUntil(() => Label(own, "m_ranking_label") == "Unranked", 2000, 5));
+			Assert.Equal("No one is ranked yet.", Array.Find(list.GetComponentsInChildren<UILabel>(), label => label.name == "m_none_bar_label")?.text);
 			// Its Back gives the menu back, whose GvG button, found by its words, lists the guilds' ranking,
 			// which its title names (the own bar then the guild's); Back, and the menu's Close closes it.
 			CharacterTests.TapWords<RankingWindow>("Back");
@@ -1932,7 +1934,8 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Guild ranking: the battle ranking NPC opens the ranking menu, whose guild button
+	/// Guild ranking: the battle ranking NPC opens the ranking menu, whose personal ranking
+	/// lists the overall and a class's ranking picked from its pull-downs, and whose guild button
 	/// lists the guilds' ranking that the server gives, highest points first.
 	/// </summary>
 	[Fact]
@@ -1941,12 +1944,13 @@ public class BattleTests
 		using (var session = new FieldSession())
 		{
 			LogIn();
-			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (output) =>
+			Action<BinaryOutputStream> overall = (output) =>
 			{
 				output.WriteShort(2);
 				WriteRankingRow(output, 5, "Knights", 300, 2);
 				WriteRankingRow(output, 9, "Wolves", 500, 1);
-			});
+			};
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, overall);
 			FieldSession.Visit("Battle Ranking Clerk");
 			// The menu's personal ranking button, found by its words, lists the overall ranking, which
 			// its title names, each row with its points; the back key gives the menu back.
@@ -1956,6 +1960,49 @@ public class BattleTests
 				&& (players = Array.FindAll(Shown<PvRanking>().GetComponentsInChildren<PlayerRankingBar>(), bar => bar.gameObject.activeSelf)).Length == 2, 2000, 5));
 			Assert.Equal("Overall Ranking", Label(Shown<PvRanking>(), "TitleLabel"));
 			Assert.Equal(new[] { "500 pt", "300 pt" }, Array.ConvertAll(players, bar => Label(bar, "pointLabel")));
+			// Once its own row shows its points and its connecting dialog is gone, its category pull-down, tapped,
+			// lists its choices; By Class, tapped, asks for the first class's ranking, whose pull-down, tapped, lists each
+			// class by its words; the Healer's, tapped, asks the server for the Healer's (2) class ranking, whose
+			// rows, title and the player's own row (its points with their unit) it shows; the other rankings
+			// are answered as before.
+			PvRanking personal = Shown<PvRanking>();
+			Assert.True(EngineLoop.StepUntil(() => !string.IsNullOrEmpty(Label(personal, "myPointLabel")) && Shown<ConnectingDialogBase>() == null, 2000, 5));
+			int me = PlayerController.inst.fieldPlayer.playerNo;
+			var asked = new System.Collections.Generic.List<(int course, int feature)>();
+			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, (request) =>
+			{
+				int course = request.ReadByte();
+				request.ReadInt();
+				int feature = request.ReadInt();
+				lock (asked)
+				{
+					asked.Add((course, feature));
+				}
+				return course != (int)PvpTotalRankingCorse.Feature ? overall : (output) =>
+				{
+					output.WriteShort(feature == 2 ? 2 : 1);
+					WriteRankingRow(output, 7, feature == 2 ? "Hana" : "Dan", 410, 1);
+					if (feature == 2)
+					{
+						WriteRankingRow(output, me, "Me", 230, 2);
+					}
+				};
+			});
+			Func<string, PvPopUpList> popup = name => Array.Find(personal.GetComponentsInChildren<PvPopUpList>(), each => each.name == name);
+			Func<PvPopUpList, UILabel[]> choices = list => list.mChild.GetComponentsInChildren<UILabel>();
+			Taps.Press(popup("m_CategoryPopup").gameObject);
+			Assert.Equal(new[] { "Overall", "By Class" }, Array.ConvertAll(choices(popup("m_CategoryPopup")), label => label.text));
+			Taps.Press(Array.Find(choices(popup("m_CategoryPopup")), label => label.text == "By Class").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 1)); }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Label(personal, "TitleLabel") == "Fighter Ranking" && Shown<ConnectingDialogBase>() == null, 2000, 5));
+			Taps.Press(popup("m_FeaturePopup").gameObject);
+			Assert.Equal(new[] { "Fighter", "Healer Class" }, Array.ConvertAll(choices(popup("m_FeaturePopup")), label => label.text));
+			Taps.Press(Array.Find(choices(popup("m_FeaturePopup")), label => label.text == "Healer Class").gameObject);
+			Assert.True(EngineLoop.StepUntil(() => { lock (asked) return asked.Contains(((int)PvpTotalRankingCorse.Feature, 2)); }, 2000, 5));
+			Assert.True(EngineLoop.StepUntil(() => Label(personal, "TitleLabel") == "Healer Class Ranking"
+				&& (players = Array.FindAll(personal.GetComponentsInChildren<PlayerRankingBar>(), bar => bar.gameObject.activeSelf)).Length == 2, 2000, 5));
+			Assert.Equal(new[] { "Hana", "Me" }, Array.ConvertAll(players, bar => Label(bar, "nameLabel")));
+			Assert.Equal(new[] { "2", "230 pt" }, new[] { Label(personal, "myRankLabel"), Label(personal, "myPointLabel") });
 			InputState.Down.Add(KeyCode.Escape);
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRankingMenu>() != null && Shown<PvRanking>() == null, 2000, 5));
 			// Its guild ranking button, found by its words, lists the guilds' ranking.
