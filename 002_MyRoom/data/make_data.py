@@ -3514,6 +3514,9 @@ JOB_TEXTS = [
 	# The graphics option's own and others' life bar settings: the keys they are saved under, the ones
 	# CommonApi.LoadMyLifeBarEnable and LoadLifeBarIconEnable read
 	("GE_PLAYERPREFS_KEY_39", "EXPORT_SHORTCUT_09"), ("GE_PLAYERPREFS_KEY_40", "EXPORT_SHORTCUT_10"),
+	# The personal ranking's choices, its own row's points unit and its Close; the PvP ranking's empty list
+	("READ_PV_RANKING_1129", "By Class"), ("READ_PV_RANKING_1130", "{0} Class"), ("READ_PV_RANKING_4963", " pt"),
+	("READ_PV_RANKING_1127", "Close"), ("1124", "No one is ranked yet."),
 ]
 
 
