@@ -1066,7 +1066,8 @@ public class BattleTests
 	/// Rooms: the PvP room NPC opens the room window, whose search lists the rooms the
 	/// server gives by their names (through CommonApi.PvpGetRoomList, not narrowed by rule), asking
 	/// for the PvP rooms, or on a sport server (the international world, chosen on the channel
-	/// select) for the sport rooms, its categories the sport ones.
+	/// select) for the sport rooms, its categories the sport ones. First the PvP transfer clerk's Go
+	/// takes the player to the PvP reception.
 	/// </summary>
 	[Theory]
 	[InlineData(false)]
@@ -1094,6 +1095,14 @@ public class BattleTests
 					WriteRoomRow(output, 43, "brawl", 0, sport ? PvRuleElement.TeamType.PARTY : PvRuleElement.TeamType.FREE);
 				};
 			});
+			// The PvP transfer clerk tells that the move to the world is not available here, with Go and
+			// Exit; Go moves the player to the PvP reception's entrance (the Meadow's), the field loaded anew.
+			FieldSession.Visit("PvP Transfer Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoWindow>() is YesNoWindow transfer && new[] { "Information", "This is not available on this server.", "Go", "Exit" }
+				.All(words => Array.Exists(transfer.GetComponentsInChildren<UILabel>(), label => label.text == words)), 2000, 5));
+			CharacterTests.TapWords<YesNoWindow>("Go");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.LoadingWindow>() != null, 2000, 5));
+			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 			FieldSession.Visit("PvP Receptionist");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRoomSearchWindow>() != null, 2000, 5));
 			PvRoomSearchWindow search = Shown<PvRoomSearchWindow>();
@@ -2734,6 +2743,7 @@ public class BattleTests
 	/// gives play back. With no recovery item left, its recovery button offers the shop's item,
 	/// unpaid for want of coins, and gives the menu back.
 	/// A recruiting room's join, with no dungeon point left, does the same from its recruit menu.
+	/// Between the two, the dungeon transfer clerk's Yes takes the player to the quest dungeon reception.
 	/// </summary>
 	[Fact]
 	public void DungeonGuideOpensEachDungeonsMainMenu()
@@ -2766,6 +2776,15 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Label(challenge, "m_RightTitleLabel") == "Recruiting" && Label(Shown<ChallengeDungeonMenuBar>(), "m_NameLabel") == "No room is recruiting.", 2000, 5));
 			FieldSession.Press("CloseButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<ChallengeDungeonMainMenuWindow>() == null && UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 2000, 5));
+
+			// The dungeon transfer clerk asks to go to the quest dungeon reception; its Yes moves the player
+			// to the reception's entrance (the Meadow's), the field loaded anew.
+			FieldSession.Visit("Dungeon Transfer Clerk");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() is YesNoExec transfer && new[] { "Transfer", "Go to the quest dungeon reception?" }
+				.All(words => Array.Exists(transfer.GetComponentsInChildren<UILabel>(), label => label.text == words)), 2000, 5));
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(EngineLoop.StepUntil(() => UnityEngine.Object.FindObjectOfType<UGUI.LoadingWindow>() != null, 2000, 5));
+			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 
 			FieldSession.Visit("Dungeon Guide");
 			FieldSession.Press("BTN-00");

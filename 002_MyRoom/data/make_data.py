@@ -239,6 +239,8 @@ FIELD_ONE_SERVICES = [
 	# crafting: the event crafter (shop 1, crafting event 1: the weapon-type change and
 	# the avatar recycle beside the recipes)
 	("NPC_ARMOR_SHOP", "Event Crafter", {"value[0]": 1, "eventNo": 1}),
+	# the PvP transfer clerk, who sends the player to the PvP reception
+	("NPC_PV_TRANSFER", "PvP Transfer Clerk", {}),
 ]
 
 
@@ -629,8 +631,12 @@ def system_dat():
 		"contentText": "Tap the ground to walk there. Tap an NPC to talk.", "released": 1},
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
+	# The special fields (use, field, place): the lobby (0), the PvP reception (3) and the quest dungeon
+	# reception (4), the Meadow where their clerks stand, and the challenge reward room (6).
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
+		[("readInt", 3), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
+		[("readInt", 4), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
 	# Extra buffs: buff 1 has two effects (no cost change and current speed), buff 2 one.
@@ -1005,10 +1011,12 @@ def system_dat():
 		("readByte", 8), ("readUtf8Len1", "20:00:00"), ("readUtf8Len1", "21:00:00")]])
 	# battle fields: the entrances (FieldEntranceData's reader: field, entrance, place,
 	# angle): the West Fort's and the East Fort's first fields' entrance 0, where the siege reception
-	# sends the player.
+	# sends the player, and the Meadow's entrance 0 (where the field entry puts the player), to which
+	# the quest dungeon and PvP transfer clerks send the player (their receptions are the Meadow).
 	files["FFieldEntranceDatabin"] = table([[("readInt", 41), ("readByte", 0), ("readFloat", 12.0), ("readFloat", 0.0),
 		("readFloat", 34.0), ("readFloat", 0.0)], [("readInt", 21), ("readByte", 0), ("readFloat", 8.0), ("readFloat", 0.0),
-		("readFloat", 30.0), ("readFloat", 90.0)]])
+		("readFloat", 30.0), ("readFloat", 90.0)], [("readInt", 1), ("readByte", 0), ("readFloat", 0.0), ("readFloat", 0.0),
+		("readFloat", 0.0), ("readFloat", 0.0)]])
 	# The technical battles (TechnicalBattleData's reader, version 0): 0, the multi-player rush whose
 	# rooms the clerk lists, and 5, the single-player rush "Trial" on map 77 that a room is made of,
 	# both held all along at no DP. Columns: id, name, course, type, DP, dungeon shown, time limit, map,
@@ -3490,6 +3498,11 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The quest dungeon and PvP transfer clerks' questions (titles, messages and the PvP one's buttons)
+	("WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_TITLE", "Transfer"), ("WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go to the quest dungeon reception?"),
+	("DIAG_TITLE_INFO", "Information"), ("WK_PVP_TRANSFER_USER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go back to the world?"),
+	("DIAG_MESSAGE_INFO_UNAVAILABLE", "This is not available on this server."),
+	("DIAG_BUTTON_GO", "Go"), ("DIAG_BUTTON_EXIT", "Exit"),
 ]
 
 

@@ -471,6 +471,16 @@ public partial class NPCController : FieldPlayerController
 			}
 			break;
 
+		case NPCType.NPC_PV_TRANSFER:
+			{
+				GameObject transferObject = new GameObject( "PvTransferManager", typeof( PvTransferManager ) );
+				while( transferObject )
+				{
+					yield return null;
+				}
+			}
+			break;
+
 		case NPCType.NPC_TECHNIQUE_GAME:
 			{
 				GameObject techObject = TechBattleManager.Create( npcElement ).gameObject;

@@ -101,4 +101,6 @@ public enum NPCType
 	NPC_PV_RANKING,
 	// Opens GuildGarageManager, the guild's garage (no first-commit member names its opener).
 	NPC_GUILD_GARAGE,
+	// Opens PvTransferManager, the PvP transfer back to the world (no first-commit member names its NPC).
+	NPC_PV_TRANSFER,
 }
