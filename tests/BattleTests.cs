@@ -3319,7 +3319,7 @@ public class BattleTests
 	/// <summary>
 	/// Defense mode entered: the server's move into a defense room's field makes the
 	/// defense controller (the login's room detail is a defense room with no wait), which plays
-	/// and offers the way out.
+	/// and offers the way out: asked in words, its Yes leads back to the field entered before.
 	/// </summary>
 	[Fact]
 	public void DefenseRoomIsEnteredFromItsField()
@@ -3330,6 +3330,14 @@ public class BattleTests
 			DefenseController controller = DefenseController.instance;
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+			// The way out asks in words; its Yes takes the player back to the field entered last (1).
+			FieldSession.Press("_exitButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+			string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+			Assert.Contains("Leave the Room", asked);
+			Assert.Contains("Leave the defense battle and go back to the field?", asked);
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}

@@ -3490,6 +3490,10 @@ JOB_TEXTS = [
 	# The stall's sale type choice: its appointed premium sale button, without the course (its tap
 	# opens the course page) and with it
 	("Street_85", "Appointed Premium Sale (Course Needed)"), ("Street_86", "Appointed Premium Sale"),
+	# The battle rooms' exit questions: the defense room's, the total point ranking room's and the PvP room's
+	("PvpRoom_ExitBtnDialog_Title", "Leave the Room"), ("PvpRoom_ExitBtnDialog_Text", "Leave the defense battle and go back to the field?"),
+	("3849", "Back to the Top?"), ("5732", "Going back ends your run there."),
+	("Common_Confirmation_Title", "Confirm"), ("FieldPvp_To_Init", "Leave the room and go back to the PvP reception?"),
 ]
 
 
