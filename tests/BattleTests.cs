@@ -378,7 +378,7 @@ public class BattleTests
 	/// Entering a PvP room's field makes its controller; the server's start notice starts
 	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
 	/// result (red, the player's team, won) opens the result window with the win and the
-	/// player's points; closing it leaves for the PvP reception.
+	/// player's points; closing it leaves for the PvP reception. Its way out asks first.
 	/// </summary>
 	[Fact]
 	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
@@ -386,10 +386,21 @@ public class BattleTests
 		using (var session = FieldPlayTests.Field())
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			using (EnterField(session, 77, (output) => WriteRoom(output, false, 0, 0, -1)))
+			// A room 30 seconds before its start.
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 0, 0, 30, 1, 0, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				PvController controller = PvController.m_inst;
 				Assert.False(controller.isEvent201502PvP);
+				// Its way out, shown while the room waits, asks in words; its No keeps the player in the room.
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("_exitButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+				string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+				Assert.Contains("Confirm", asked);
+				Assert.Contains("Leave the room and go back to the PvP reception?", asked);
+				CharacterTests.Tap<YesNoExec>("Button_No");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 				Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
@@ -420,6 +431,8 @@ public class BattleTests
 				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
+				// and the player reaches the PvP reception, field 1, where the PvP Receptionist stands
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}

@@ -629,8 +629,11 @@ def system_dat():
 		"contentText": "Tap the ground to walk there. Tap an NPC to talk.", "released": 1},
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
+	# The special fields (type, field, place): the lobby, field 1; the PvP reception, field 1, where the
+	# PvP Receptionist stands; the challenge reward room, field 900.
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
+		[("readInt", 3), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
 	# Extra buffs: buff 1 has two effects (no cost change and current speed), buff 2 one.
