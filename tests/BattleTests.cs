@@ -1565,6 +1565,7 @@ public class BattleTests
 	/// Its ranking, ranking and point rewards and room list leave by their Back, and it leaves by its Close.
 	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
 	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
+	/// In the room, its way out asks in words and leads back to the field entered before.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1682,6 +1683,22 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() is OKWindow made && Label(made, "Label") == "The room has been made.", 2000, 5));
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() == null && make == null, 2000, 5));
+			// The server moves the player into the room made (the event's room 1, under way): its way out
+			// asks in words, and its Yes leads back to the field entered before (1).
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 0, 0, 1, 0, false, -1, 7, false, PvpRoomMode.TotalPointRanking, PvRuleElement.TeamType.FREE, WritePlayers, 0)))
+			{
+				TotalPointRankingController controller = TotalPointRankingController.Inst;
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("_exitButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+				string[] question = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+				Assert.Contains("Back to the Top?", question);
+				Assert.Contains("Going back ends your run there.", question);
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
