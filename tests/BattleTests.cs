@@ -378,7 +378,7 @@ public class BattleTests
 	/// Entering a PvP room's field makes its controller; the server's start notice starts
 	/// the match and shows both teams' scores, its finish notice ends it, and the room's final
 	/// result (red, the player's team, won) opens the result window with the win and the
-	/// player's points; closing it leaves for the PvP reception.
+	/// player's points; closing it leaves for the PvP reception. Its way out asks first.
 	/// </summary>
 	[Fact]
 	public void PvpMatchRunsFromTheStartNoticeToTheResultWindow()
@@ -386,10 +386,21 @@ public class BattleTests
 		using (var session = FieldPlayTests.Field())
 		{
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_PLAYER_DETAIL, WritePlayers);
-			using (EnterField(session, 77, (output) => WriteRoom(output, false, 0, 0, -1)))
+			// A room 30 seconds before its start.
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 0, 0, 30, 1, 0, false, -1, 7, false, PvpRoomMode.Pvp, PvRuleElement.TeamType.FREE, WritePlayers, 0, 0)))
 			{
 				PvController controller = PvController.m_inst;
 				Assert.False(controller.isEvent201502PvP);
+				// Its way out, shown while the room waits, asks in words; its No keeps the player in the room.
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("_exitButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+				string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+				Assert.Contains("Confirm", asked);
+				Assert.Contains("Leave the room and go back to the PvP reception?", asked);
+				CharacterTests.Tap<YesNoExec>("Button_No");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 
 				session.Server.Push(PacketType.PACKET_TYPE_PVP_NOTIFY, (output) => output.WriteByte((int)PvpNotifyType.PvpNotifyType_Start));
 				Assert.True(EngineLoop.StepUntil(() => controller.IsGameFighting(), 2000, 5));
@@ -420,6 +431,8 @@ public class BattleTests
 				CharacterTests.Tap<PvResult>("CloseButton");
 				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
 				Assert.False(SceneManager.invalidGamePlay);
+				// and the player reaches the PvP reception, field 1, where the PvP Receptionist stands
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1563,6 +1576,7 @@ public class BattleTests
 	/// Its ranking, ranking and point rewards and room list leave by their Back, and it leaves by its Close.
 	/// Its room making, with no stamina left, offers the shop's stamina item, unpaid; the room
 	/// making window leaves by its Back and by the back key, and with stamina tells of the room made.
+	/// In the room, its way out asks in words and leads back to the field entered before.
 	/// </summary>
 	[Fact]
 	public void TotalPointRankingNpcShowsTheEventAndThePlayersPoints()
@@ -1680,6 +1694,22 @@ public class BattleTests
 			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() is OKWindow made && Label(made, "Label") == "The room has been made.", 2000, 5));
 			FieldSession.Press("ComfirmationButton");
 			Assert.True(EngineLoop.StepUntil(() => Shown<OKWindow>() == null && make == null, 2000, 5));
+			// The server moves the player into the room made (the event's room 1, under way): its way out
+			// asks in words, and its Yes leads back to the field entered before (1).
+			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 0, 0, 1, 0, false, -1, 7, false, PvpRoomMode.TotalPointRanking, PvRuleElement.TeamType.FREE, WritePlayers, 0)))
+			{
+				TotalPointRankingController controller = TotalPointRankingController.Inst;
+				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+				EngineLoop.Step(2);
+				FieldSession.Press("_exitButton");
+				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+				string[] question = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+				Assert.Contains("Back to the Top?", question);
+				Assert.Contains("Going back ends your run there.", question);
+				CharacterTests.Tap<YesNoExec>("Button_Yes");
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
+				UnityEngine.Object.Destroy(controller.gameObject);
+			}
 		}
 	}
 
@@ -3385,7 +3415,7 @@ public class BattleTests
 	/// <summary>
 	/// Defense mode entered: the server's move into a defense room's field makes the
 	/// defense controller (the login's room detail is a defense room with no wait), which plays
-	/// and offers the way out.
+	/// and offers the way out: asked in words, its Yes leads back to the field entered before.
 	/// </summary>
 	[Fact]
 	public void DefenseRoomIsEnteredFromItsField()
@@ -3396,6 +3426,14 @@ public class BattleTests
 			DefenseController controller = DefenseController.instance;
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+			// The way out asks in words; its Yes takes the player back to the field entered last (1).
+			FieldSession.Press("_exitButton");
+			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+			string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+			Assert.Contains("Leave the Room", asked);
+			Assert.Contains("Leave the defense battle and go back to the field?", asked);
+			CharacterTests.Tap<YesNoExec>("Button_Yes");
+			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 			UnityEngine.Object.Destroy(controller.gameObject);
 		}
 	}

@@ -642,7 +642,7 @@ def system_dat():
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
 	# The special fields (use, field, place): the lobby (0), the PvP reception (3) and the quest dungeon
-	# reception (4), the Meadow where their clerks stand, and the challenge reward room (6).
+	# reception (4), the Meadow where their clerks and the PvP Receptionist stand, and the challenge reward room (6).
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 3), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
@@ -3530,6 +3530,10 @@ JOB_TEXTS = [
 	("DIAG_TITLE_INFO", "Information"), ("WK_PVP_TRANSFER_USER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go back to the world?"),
 	("DIAG_MESSAGE_INFO_UNAVAILABLE", "This is not available on this server."),
 	("DIAG_BUTTON_GO", "Go"), ("DIAG_BUTTON_EXIT", "Exit"),
+	# The battle rooms' exit questions: the defense room's, the total point ranking room's and the PvP room's
+	("PvpRoom_ExitBtnDialog_Title", "Leave the Room"), ("PvpRoom_ExitBtnDialog_Text", "Leave the defense battle and go back to the field?"),
+	("3849", "Back to the Top?"), ("5732", "Going back ends your run there."),
+	("Common_Confirmation_Title", "Confirm"), ("FieldPvp_To_Init", "Leave the room and go back to the PvP reception?"),
 ]
 
 
