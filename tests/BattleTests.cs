@@ -2534,7 +2534,7 @@ public class BattleTests
 	}
 
 	// Presses the HUD's menu icon of that kind once it is shown.
-	static void PressIcon(MenuIconDatas.IconKind kind)
+	internal static void PressIcon(MenuIconDatas.IconKind kind)
 	{
 		UGUI.MenuIcon icon = null;
 		Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), each => each.type == kind && each.gameObject.activeInHierarchy)) != null, 2000, 5), kind + " icon not shown");

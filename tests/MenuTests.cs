@@ -193,9 +193,7 @@ public class MenuTests
 			}
 			foreach (string stop in new[] { "DecisionButton", "back key", null })
 			{
-				UGUI.MenuIcon icon = null;
-				Assert.True(EngineLoop.StepUntil(() => (icon = Array.Find(UnityEngine.Object.FindObjectsOfType<UGUI.MenuIcon>(), (each) => each.type == MenuIconDatas.IconKind.HomeReturn && each.gameObject.activeInHierarchy)) != null, 2000, 5));
-				Taps.Press(icon.gameObject);
+				BattleTests.PressIcon(MenuIconDatas.IconKind.HomeReturn);
 				YesNoExec home = null;
 				Assert.True(EngineLoop.StepUntil(() => (home = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null, 2000, 5));
 				Assert.Contains(home.GetComponentsInChildren<UILabel>(), (label) => label.text == "Move to Trial Tower 1F?");
