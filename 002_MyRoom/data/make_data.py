@@ -641,12 +641,14 @@ def system_dat():
 		"contentText": "Tap the ground to walk there. Tap an NPC to talk.", "released": 1},
 		{"helpNo": 2, "url": "help/2.html", "helpItemName": "Guilds"}])
 	files["WWordNGChatDatabin"] = table([[("readUtf8Len1", "badword")]])
-	# The special fields (use, field, place): the lobby (0), the PvP reception (3) and the quest dungeon
-	# reception (4), the Meadow where their clerks and the PvP Receptionist stand, and the challenge reward room (6).
+	# The special fields (use, field, place): the lobby (0), the PvP reception (3), the quest dungeon
+	# reception (4) and the siege reception (5), the Meadow where their clerks and receptionists stand, and
+	# the challenge reward room (6).
 	files["FFieldSpecialsbin"] = table([
 		[("readInt", 0), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 3), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 4), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
+		[("readInt", 5), ("readInt", 1), ("readFloat", 0), ("readFloat", 0), ("readFloat", 0)],
 		[("readInt", 6), ("readInt", 900), ("readFloat", 10), ("readFloat", 0), ("readFloat", 5)],
 	])
 	# Extra buffs: buff 1 has two effects (no cost change and current speed), buff 2 one.
