@@ -2222,10 +2222,11 @@ public class BattleTests
 				GvgResultBar[] bars = window.GetComponentsInChildren<GvgResultBar>();
 				Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
-				// Its exit button closes it and leaves the room.
+				// Its exit button closes it and leaves the room for the PvP reception, field 1.
 				Assert.Equal("Exit", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
 				FieldSession.Press("BackBt");
-				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
