@@ -392,13 +392,7 @@ public class BattleTests
 				PvController controller = PvController.m_inst;
 				Assert.False(controller.isEvent201502PvP);
 				// Its way out, shown while the room waits, asks in words; its No keeps the player in the room.
-				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-				EngineLoop.Step(2);
-				FieldSession.Press("_exitButton");
-				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
-				string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
-				Assert.Contains("Confirm", asked);
-				Assert.Contains("Leave the room and go back to the PvP reception?", asked);
+				LeaveAsks("Confirm", "Leave the room and go back to the PvP reception?");
 				CharacterTests.Tap<YesNoExec>("Button_No");
 				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() == null && UIManager.MainUIVisible, 2000, 5));
 
@@ -1703,13 +1697,7 @@ public class BattleTests
 			using (EnterField(session, 77, (output) => WriteRoom(output, 42, 1, 0, 0, 1, 0, false, -1, 7, false, PvpRoomMode.TotalPointRanking, PvRuleElement.TeamType.FREE, WritePlayers, 0)))
 			{
 				TotalPointRankingController controller = TotalPointRankingController.Inst;
-				Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
-				EngineLoop.Step(2);
-				FieldSession.Press("_exitButton");
-				Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
-				string[] question = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
-				Assert.Contains("Back to the Top?", question);
-				Assert.Contains("Going back ends your run there.", question);
+				LeaveAsks("Back to the Top?", "Going back ends your run there.");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
@@ -2536,6 +2524,19 @@ public class BattleTests
 		// landed on the field (until then a touch aims at an NPC from the air, off the screen).
 		Assert.True(EngineLoop.StepUntil(() => GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 5));
 		FieldSession.Landed();
+	}
+
+	// Presses the room's way out on the HUD once it is shown (a frame after it, as the count panel
+	// comes), whose question shows these title and message words.
+	static void LeaveAsks(string title, string message)
+	{
+		Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
+		EngineLoop.Step(2);
+		FieldSession.Press("_exitButton");
+		Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
+		string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
+		Assert.Contains(title, asked);
+		Assert.Contains(message, asked);
 	}
 
 	// Presses the HUD's menu icon of that kind once it is shown.
@@ -3430,13 +3431,8 @@ public class BattleTests
 		{
 			DefenseController controller = DefenseController.instance;
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
-			Assert.True(EngineLoop.StepUntil(() => UIManager.existExitButton, 2000, 5));
 			// The way out asks in words; its Yes takes the player back to the field entered last (1).
-			FieldSession.Press("_exitButton");
-			Assert.True(EngineLoop.StepUntil(() => Shown<YesNoExec>() != null, 2000, 5));
-			string[] asked = Array.ConvertAll(Shown<YesNoExec>().GetComponentsInChildren<UILabel>(), label => label.text);
-			Assert.Contains("Leave the Room", asked);
-			Assert.Contains("Leave the defense battle and go back to the field?", asked);
+			LeaveAsks("Leave the Room", "Leave the defense battle and go back to the field?");
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 			UnityEngine.Object.Destroy(controller.gameObject);
