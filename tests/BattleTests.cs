@@ -422,11 +422,11 @@ public class BattleTests
 				Assert.Equal("Aki", bar.transform.Find("nameLabel").GetComponent<UILabel>().text);
 				CharacterTests.Tap<PvResultDetail>("OkButton");
 				Assert.True(EngineLoop.StepUntil(() => Shown<PvResultDetail>() == null && Shown<PvResult>() == result, 2000, 5));
+				RoomLeft(session);
 				CharacterTests.Tap<PvResult>("CloseButton");
-				Assert.True(EngineLoop.StepUntil(() => controller.GetPvState() == PvController.PvState.Non, 2000, 5));
-				Assert.False(SceneManager.invalidGamePlay);
 				// and the player reaches the PvP reception, field 1, where the PvP Receptionist stands
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
+				Assert.True(EngineLoop.StepUntil(() => !SceneManager.invalidGamePlay, 2000, 5));
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -1698,6 +1698,7 @@ public class BattleTests
 			{
 				TotalPointRankingController controller = TotalPointRankingController.Inst;
 				LeaveAsks("Back to the Top?", "Going back ends your run there.");
+				RoomLeft(session);
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
@@ -2183,10 +2184,12 @@ public class BattleTests
 				Assert.Equal(new[] { "Ben", "Aki", "Cho" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 				Assert.Equal(new[] { "1", "2", "3" }, Array.ConvertAll(bars, bar => bar.transform.Find("rankLabel").GetComponent<UILabel>().text));
 				Assert.Equal("btn_ResultDetail_lose", Shown<PvBtlRoyalResultDetail>().transform.Find("m_resultSprite").GetComponent<UISprite>().spriteName);
-				// Its exit button closes it and leaves the room.
+				// Its exit button closes it and leaves the room for the PvP reception, field 1.
 				Assert.Equal("Exit", Array.Find(Shown<PvBtlRoyalResultDetail>().GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				RoomLeft(session);
 				FieldSession.Press("Close_button");
-				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => Shown<PvBtlRoyalResultDetail>() == null, 2000, 5));
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -2212,6 +2215,7 @@ public class BattleTests
 				Assert.Equal(new[] { "5-0", "3-0" }, Array.ConvertAll(bars, bar => bar.transform.Find("recordLabel").GetComponent<UILabel>().text));
 				// Its exit button closes it and leaves the room for the PvP reception, field 1.
 				Assert.Equal("Exit", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "ExitButtonLabel").text);
+				RoomLeft(session);
 				FieldSession.Press("BackBt");
 				Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
@@ -2287,10 +2291,12 @@ public class BattleTests
 				}
 				Assert.Equal("img_txt_defeat", window.transform.Find("m_redTeamResultSprite").GetComponent<UISprite>().spriteName);
 				Assert.Equal("img_txt_victory", window.transform.Find("m_blueTeamResultSprite").GetComponent<UISprite>().spriteName);
-				// Its back button closes it and leaves the room.
+				// Its back button closes it and leaves the room for the PvP reception, field 1.
 				Assert.Equal("Back", Array.Find(window.GetComponentsInChildren<UILabel>(), label => label.name == "m_exitButtonLabel").text);
+				RoomLeft(session);
 				FieldSession.Press("backButton");
-				Assert.True(EngineLoop.StepUntil(() => window == null && controller.GetPvState() == PvController.PvState.Non, 2000, 5));
+				Assert.True(EngineLoop.StepUntil(() => window == null, 2000, 5));
+				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);
 			}
 		}
@@ -2524,6 +2530,12 @@ public class BattleTests
 		// landed on the field (until then a touch aims at an NPC from the air, off the screen).
 		Assert.True(EngineLoop.StepUntil(() => GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.WvWCircumstances) && NetManager.inst.isLogin && !NetManager.inst.isLoginWorking, 5000, 5));
 		FieldSession.Landed();
+	}
+
+	// The server's room detail once the player has left the room: no room.
+	static void RoomLeft(FieldSession session)
+	{
+		session.Server.Answer(PacketType.PACKET_TYPE_PVP_GET_ROOM_DETAIL, (output) => output.WriteBool(false));
 	}
 
 	// Presses the room's way out on the HUD once it is shown (a frame after it, as the count panel
@@ -3433,6 +3445,7 @@ public class BattleTests
 			Assert.Equal(PvController.PvState.Playing, controller.GetState());
 			// The way out asks in words; its Yes takes the player back to the field entered last (1).
 			LeaveAsks("Leave the Room", "Leave the defense battle and go back to the field?");
+			RoomLeft(session);
 			CharacterTests.Tap<YesNoExec>("Button_Yes");
 			Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 			UnityEngine.Object.Destroy(controller.gameObject);
