@@ -513,7 +513,7 @@ public class BattleTests
 	/// The server's move into a fort's field makes the siege's controller (the login to a
 	/// siege field): it finds the fort of the field, reads the fort's battle from the server, sees
 	/// the player's alliance attacking it, shows the owner guild and counts the battle's time
-	/// left down with the string table's countdown text; its way out leads to the siege reception.
+	/// left down with the string table's countdown text; its way out asks in words and leads to the siege reception.
 	/// </summary>
 	[Fact]
 	public void SiegeFieldCountsDownTheFortsBattle()
@@ -538,8 +538,8 @@ public class BattleTests
 					texts.Add(string.Format("Time left {0:00}:{1:00}", left / 60, left % 60));
 				}
 				Assert.Contains(panel.countLabel.text, texts);
-				// Its way out, said yes to, takes the player to the siege reception, field 1.
-				FieldSession.Press("_exitButton");
+				// Its way out asks in words and, said yes to, takes the player to the siege reception, field 1.
+				LeaveAsks("Leave the Siege", "Leave the siege and go back to the siege reception?");
 				CharacterTests.Tap<YesNoExec>("Button_Yes");
 				Assert.True(new FieldPlayTests.MapLogin(1).Entered());
 				UnityEngine.Object.Destroy(controller.gameObject);

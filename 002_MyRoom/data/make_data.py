@@ -3532,10 +3532,11 @@ JOB_TEXTS = [
 	("DIAG_TITLE_INFO", "Information"), ("WK_PVP_TRANSFER_USER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go back to the world?"),
 	("DIAG_MESSAGE_INFO_UNAVAILABLE", "This is not available on this server."),
 	("DIAG_BUTTON_GO", "Go"), ("DIAG_BUTTON_EXIT", "Exit"),
-	# The battle rooms' exit questions: the defense room's, the total point ranking room's and the PvP room's
+	# The battle rooms' exit questions: the defense room's, the total point ranking room's, the PvP room's and the siege's
 	("PvpRoom_ExitBtnDialog_Title", "Leave the Room"), ("PvpRoom_ExitBtnDialog_Text", "Leave the defense battle and go back to the field?"),
 	("3849", "Back to the Top?"), ("5732", "Going back ends your run there."),
 	("Common_Confirmation_Title", "Confirm"), ("FieldPvp_To_Init", "Leave the room and go back to the PvP reception?"),
+	("3503", "Leave the Siege"), ("3504", "Leave the siege and go back to the siege reception?"),
 ]
 
 
