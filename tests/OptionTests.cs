@@ -132,8 +132,9 @@ public class OptionTests
 	/// its apply plate, and once it is opened again its cancel plate, close it back to the control
 	/// settings. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
-	/// closes it; so are the icon settings' emotion, quest, return and portrait chat icon and quest
-	/// progress choices; the pad size and party bar buttons show their choices turned over.
+	/// closes it, and shown when the options left by the back key are opened again; so are the icon
+	/// settings' emotion, quest, return and portrait chat icon and quest progress choices; the pad
+	/// size and party bar buttons show their choices turned over.
 	/// </summary>
 	[Fact]
 	public void PadButtonPressedForAPadConfigRowIsAssignedToItsFunction()
@@ -162,6 +163,13 @@ public class OptionTests
 				Assert.Equal(was.siegeNotifyEnable ? 0 : 1, PlayerPrefs.GetInt("GuildWarWindow"));
 				Assert.Equal(was.showDropEnable ? 0 : 1, PlayerPrefs.GetInt("ShowDropLog"));
 				Assert.Equal(was.inspectionDispEnable ? 0 : 1, PlayerPrefs.GetInt("PlayerInspectionWindow"));
+				// left by the back key, the options opened again show them
+				InputState.Down.Add(KeyCode.Escape);
+				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				options = Opened(session);
+				OptionControlSettingWindow.ControlSetting shown = options.m_ControlCom.m_Setting;
+				Assert.Equal(new[] { !was.raidNotifyEnable, !was.guerrillaNotifyEnable, !was.siegeNotifyEnable, !was.showDropEnable }, new[] { shown.raidNotifyEnable, shown.guerrillaNotifyEnable, shown.siegeNotifyEnable, shown.showDropEnable });
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
 				// the icon settings: the emotion, quest, return and portrait chat icons and the quest
 				// progress turned over
 				FieldSession.Press("IconWindowDispSettingButton");

@@ -903,7 +903,7 @@ public class OptionControlSettingWindow : UiPanelControl
         // ボタンの活性解除
         CommonUtilBase.SetActiveRecursively(this.m_Mane.m_SelectCom.gameObject, false);
         // This works like the icon window. Both panels must come back in the callback, and values
-        // are saved right away through SaveSetting_ControlNotify.
+        // are saved right away through SaveSetting_ControlNotify and SaveSetting_IconWindow.
         CommonUtilBase.SetActiveRecursively(this.m_Mane.m_ControlCom.gameObject, false);
 
         // アイコンウィンドウ表示設定ウィンドウの生成
@@ -928,6 +928,7 @@ public class OptionControlSettingWindow : UiPanelControl
 
                     // アイコン設定の保存
                     this.m_Mane.SaveSetting_ControlNotify();
+                    this.m_Mane.SaveSetting_IconWindow();
                 }
             },
             this.m_Setting);

@@ -854,7 +854,8 @@ public class OptionWindowManager : MonoBehaviour
 	//-----------------------------------
 	private IEnumerator LoadSetting()
 	{
-		// The quest info key, which only this window's SaveSetting writes (the notification keys
+		// The quest info key, which SaveSetting_IconWindow writes for this window's SaveSetting and for
+		// each sub-window that saves on its close (the notification keys
 		// are also stored with their defaults as the game's start reads them), marks that the
 		// settings were ever saved. Until then every panel keeps the defaults written just above,
 		// and the refresh at the end of this method is skipped.
