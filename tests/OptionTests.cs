@@ -169,6 +169,8 @@ public class OptionTests
 				options = Opened(session);
 				OptionControlSettingWindow.ControlSetting shown = options.m_ControlCom.m_Setting;
 				Assert.Equal(new[] { !was.raidNotifyEnable, !was.guerrillaNotifyEnable, !was.siegeNotifyEnable, !was.showDropEnable }, new[] { shown.raidNotifyEnable, shown.guerrillaNotifyEnable, shown.siegeNotifyEnable, shown.showDropEnable });
+				// (and the camera speed, never saved, its default)
+				Assert.Equal(was.camRotateSpd, shown.camRotateSpd);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
 				// the icon settings: the emotion, quest, return and portrait chat icons and the quest
 				// progress turned over

@@ -1047,8 +1047,8 @@ public class OptionControlSettingWindow : UiPanelControl
         UGUI.MainUISetting mainUISetting = GameSystem.inst.mainUISetting;
         // バトルスタイルを取得
         m_Setting.style = (BattleStyleNum)PlayerPrefs.GetInt(GameLocalSaveData.BATTLE_STYLE, (int)BattleStyleNum.SUPPORT);
-        // There is no default here, so a missing key loads as 0, the slowest speed.
-        m_Setting.camRotateSpd = (byte)PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_MOVE_SPEED);
+        // A missing key loads as 200, the speed the camera itself reads then, as DefaultSetting has it.
+        m_Setting.camRotateSpd = (byte)PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_MOVE_SPEED, 200);
         m_Setting.camType = (CameraType)PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_TYPE_NUM);
         m_Setting.padSizeType = (PadSizeType)mainUISetting.padScaleType;
         m_Setting.shortcutPage = CommonApi.LoadShortcutPage();
