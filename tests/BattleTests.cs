@@ -1968,7 +1968,8 @@ public class BattleTests
 	/// <summary>
 	/// Guild ranking: the battle ranking NPC opens the ranking menu, whose personal ranking
 	/// lists the overall and a class's ranking picked from its pull-downs, and whose guild button
-	/// lists the guilds' ranking that the server gives, highest points first.
+	/// lists the guilds' ranking that the server gives, highest points first; each ranking's Close
+	/// gives the menu back.
 	/// </summary>
 	[Fact]
 	public void BattleRankingNpcListsTheGuildsByPoints()
@@ -1985,7 +1986,7 @@ public class BattleTests
 			session.Server.Answer(PacketType.PACKET_TYPE_PVP_TOTAL_RANKING, overall);
 			FieldSession.Visit("Battle Ranking Clerk");
 			// The menu's personal ranking button, found by its words, lists the overall ranking, which
-			// its title names, each row with its points; the back key gives the menu back.
+			// its title names, each row with its points.
 			CharacterTests.TapWords<PvRankingMenu>("Personal Ranking");
 			PlayerRankingBar[] players = null;
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRanking>() != null && Shown<PvRankingMenu>() == null
@@ -2035,14 +2036,17 @@ public class BattleTests
 				&& (players = Array.FindAll(personal.GetComponentsInChildren<PlayerRankingBar>(), bar => bar.gameObject.activeSelf)).Length == 2, 2000, 5));
 			Assert.Equal(new[] { "Hana", "Me" }, Array.ConvertAll(players, bar => Label(bar, "nameLabel")));
 			Assert.Equal(new[] { "2", "230 pt" }, new[] { Label(personal, "myRankLabel"), Label(personal, "myPointLabel") });
-			InputState.Down.Add(KeyCode.Escape);
+			// Its Close, found by its words, gives the menu back.
+			CharacterTests.TapWords<PvRanking>("Close");
 			Assert.True(EngineLoop.StepUntil(() => Shown<PvRankingMenu>() != null && Shown<PvRanking>() == null, 2000, 5));
-			// Its guild ranking button, found by its words, lists the guilds' ranking.
+			// Its guild ranking button, found by its words, lists the guilds' ranking, whose Close gives the menu back.
 			CharacterTests.TapWords<PvRankingMenu>("Guild Ranking");
 			Assert.True(EngineLoop.StepUntil(() => Shown<GvgRankingBar>() != null, 2000, 5));
 			GvgRankingBar[] bars = Array.FindAll(Shown<GvgRanking>().GetComponentsInChildren<GvgRankingBar>(), bar => bar.gameObject.activeSelf);
 			Assert.Equal(new[] { "Wolves", "Knights" }, Array.ConvertAll(bars, bar => bar.transform.Find("nameLabel").GetComponent<UILabel>().text));
 			Assert.Equal(new[] { "500p", "300p" }, Array.ConvertAll(bars, bar => bar.transform.Find("pointLabel").GetComponent<UILabel>().text));
+			CharacterTests.TapWords<GvgRanking>("Close");
+			Assert.True(EngineLoop.StepUntil(() => Shown<PvRankingMenu>() != null && Shown<GvgRanking>() == null, 2000, 5));
 			Assert.True(SceneManager.invalidGamePlay);
 		}
 	}

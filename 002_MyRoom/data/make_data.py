@@ -3524,9 +3524,10 @@ JOB_TEXTS = [
 	# The graphics option's own and others' life bar settings: the keys they are saved under, the ones
 	# CommonApi.LoadMyLifeBarEnable and LoadLifeBarIconEnable read
 	("GE_PLAYERPREFS_KEY_39", "EXPORT_SHORTCUT_09"), ("GE_PLAYERPREFS_KEY_40", "EXPORT_SHORTCUT_10"),
-	# The personal ranking's choices, its own row's points unit and its Close; the PvP ranking's empty list
+	# The personal ranking's choices, its own row's points unit and its Close; the PvP ranking's empty list;
+	# the guild ranking's Close
 	("READ_PV_RANKING_1129", "By Class"), ("READ_PV_RANKING_1130", "{0} Class"), ("READ_PV_RANKING_4963", " pt"),
-	("READ_PV_RANKING_1127", "Close"), ("1124", "No one is ranked yet."),
+	("READ_PV_RANKING_1127", "Close"), ("1124", "No one is ranked yet."), ("STR_TEXT_CLOSE_BUTTON", "Close"),
 	# The quest dungeon and PvP transfer clerks' questions (titles, messages and the PvP one's buttons)
 	("WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_TITLE", "Transfer"), ("WK_PVP_TRANSFER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go to the quest dungeon reception?"),
 	("DIAG_TITLE_INFO", "Information"), ("WK_PVP_TRANSFER_USER_TO_FIELD_MAIN_DIAG_MESSAGE", "Go back to the world?"),
