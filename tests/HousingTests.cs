@@ -449,14 +449,15 @@ public class HousingTests
 
 	/// <summary>
 	/// The player enters the guild's farm: the guild room NPC's facility list holds the farm the
-	/// server rents on frame 2 for 30 days more, whose bar is tapped and the going confirmed; the
-	/// entry's plots are the server's (two of each kind, the first ripe for each kind given).
+	/// server rents on frame 2 for an hour more, whose bar is tapped, its question (extend rental or
+	/// go there) answered "Go there" and the going confirmed; the entry's plots are the server's
+	/// (two of each kind, the first ripe for each kind given).
 	/// </summary>
 	static void EnterFarm(FieldSession session, params int[] ripe_kinds)
 	{
 		session.Server.Answer(PacketType.PACKET_TYPE_GUILD_ROOM_FARM_RENTAL_INFO, (output) =>
 		{
-			foreach (int value in new[] { 1, 2, 5, 30 * 86400, 0 })
+			foreach (int value in new[] { 1, 2, 5, 3600, 0 })
 			{
 				output.WriteInt(value);
 			}
@@ -483,6 +484,9 @@ public class HousingTests
 		Talk<GuildRoom.UIClient>("Guild Room Clerk");
 		var facilities = Opened<GuildRoom.FacilityRentalFrameBar>();
 		Taps.Press(facilities.gameObject);
+		var ask = Opened<YesNoWindowWithMultiMessage>();
+		Assert.Equal("Extend rental", ask.YesButtonLabel.text);
+		Say(ask, "Go there");
 		var go = Opened<YesNoWindowWithMultiMessage>();
 		Taps.Press(go.YesButtonLabel.transform.parent.gameObject);
 		Assert.True(EngineLoop.StepUntil(() => GuildRoomFarmController.instance != null, 2000, 5));
