@@ -132,7 +132,9 @@ public class OptionTests
 	/// its apply plate, and once it is opened again its cancel plate, close it back to the control
 	/// settings. Before it, the control settings' notify window: its raid,
 	/// guerrilla, siege, drop plate and inspection choices turned over are kept as its close button
-	/// closes it, and shown when the options left by the back key are opened again; so are the icon
+	/// closes it, and shown when the options left by the back key are opened again, whose OK then leaves
+	/// the graphics never saved as the game had them and turns the camera at the speed its slider was
+	/// moved to (a non-number typed in its number put back); so are the icon
 	/// settings' emotion, quest, return and portrait chat icon and quest progress choices; the pad
 	/// size and party bar buttons show their choices turned over.
 	/// </summary>
@@ -171,6 +173,25 @@ public class OptionTests
 				Assert.Equal(new[] { !was.raidNotifyEnable, !was.guerrillaNotifyEnable, !was.siegeNotifyEnable, !was.showDropEnable }, new[] { shown.raidNotifyEnable, shown.guerrillaNotifyEnable, shown.siegeNotifyEnable, shown.showDropEnable });
 				// (and the camera speed, never saved, its default)
 				Assert.Equal(was.camRotateSpd, shown.camRotateSpd);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
+				// the camera speed's slider moved shows its number, a non-number typed is put back
+				UISlider speed = CharacterTests.Part(options.m_ControlCom, "CamRotateSpdSlider").GetComponents<UISlider>()[0];
+				UIInput number = Array.Find(options.m_ControlCom.GetComponentsInChildren<UIInput>(), (input) => input.name == "m_CamRotateSpeedInput");
+				speed.sliderValue = 0.3f;
+				speed.sliderValue = 0.6f;
+				Assert.Equal("60", number.text);
+				number.text = "abc";
+				number.Submit();
+				Assert.Equal("60", number.text);
+				// OK: the camera turns at that speed, and the graphics never saved (read since the
+				// notify settings saved) leave the other players' count, draw distance and names as they were
+				var drawn = (SceneManager.opcManager.opPersonNum, SceneManager.opcManager.opDisNum, SceneManager.npcManager.opDisNum, FieldPlayerManager.inst.nameDispKind);
+				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_OK");
+				Assert.True(EngineLoop.StepUntil(() => !options, 2000, 5));
+				Assert.Equal(drawn, (SceneManager.opcManager.opPersonNum, SceneManager.opcManager.opDisNum, SceneManager.npcManager.opDisNum, FieldPlayerManager.inst.nameDispKind));
+				Assert.Equal(120, PlayerPrefs.GetInt(GameLocalSaveData.CAMERA_MOVE_SPEED));
+				Assert.Equal(316f, PlayerCamera.inst.rotateSpeedH, 3);
+				options = Opened(session);
 				CharacterTests.Tap<OptionSelectWindow>("UI_H_OptionButton_Control");
 				// the icon settings: the emotion, quest, return and portrait chat icons and the quest
 				// progress turned over

@@ -297,6 +297,10 @@ public class OptionControlSettingWindow : UiPanelControl
         base.Awake();
 
         this.m_CamRotateSpdSlider = this.transform.Find("CamRotateSpdSlider").gameObject;
+        // The slider reports its moves by name, as the sound window's sliders do.
+        UISlider camSpdSlider = this.m_CamRotateSpdSlider.GetComponent<UISlider>();
+        camSpdSlider.eventReceiver = this.gameObject;
+        camSpdSlider.functionName = nameof(OnCamSpdSliderChange);
 
         this.m_BattleStyleButton = this.transform.Find("BattleStyleButton").gameObject;
 

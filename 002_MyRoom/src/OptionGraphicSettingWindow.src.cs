@@ -802,9 +802,10 @@ public class OptionGraphicSettingWindow : UiPanelControl
 
 	public void LoadSetting()
 	{
-		m_Setting.personNum = (PersonNum)PlayerPrefs.GetInt("PersonNum");
-		m_Setting.distance = (DistanceNum)PlayerPrefs.GetInt(DISTANCE);
-		m_Setting.name = (NameNum)PlayerPrefs.GetInt("ViewNameNum");
+		// A key never saved loads as the game reads it (OPCManager, NPCManager, FieldPlayerManager).
+		m_Setting.personNum = (PersonNum)PlayerPrefs.GetInt("PersonNum", (int)PersonNum.MIDDLE);
+		m_Setting.distance = (DistanceNum)PlayerPrefs.GetInt(DISTANCE, (int)DistanceNum.SHORT);
+		m_Setting.name = (NameNum)PlayerPrefs.GetInt("ViewNameNum", (int)NameNum.ALL);
 		m_Setting.shadowNum = (ShadowNum)PlayerPrefs.GetInt("ShadowNum");
 
 		// 品質
