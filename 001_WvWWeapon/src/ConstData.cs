@@ -37,10 +37,11 @@ public class ConstData
 				// Drops the previous rows first, so a second create replaces the table instead of
 				// mixing old and new rows.
 				dispose();
+				autoAcceptList = null;
 				FileDataInputStream fdis = new FileDataInputStream(ist);
 				fdis.readHeader();
 				element_count = fdis.readInt();
-				if (element_count > 0)
+				if (element_count >= 0)
 				{
 						elements = new ConstElement[element_count];
 				}
