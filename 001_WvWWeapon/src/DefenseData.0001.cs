@@ -142,9 +142,9 @@ public class DefenseData : MasterData<DefenseElement> {
 	 * 文字列から日付時刻に変換
 	 */
 	private static bool TryParseDateTimeExact(string s, out DateTime result) {
-		// The match is exact (yyyy/MM/dd HH:mm:ss, 24-hour, zero-padded). With a null provider the
-		// current culture supplies the date separator that '/' stands for.
-		return DateTime.TryParseExact(s, "yyyy/MM/dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None,  out result);
+		// The match is exact (yyyy/MM/dd HH:mm:ss, 24-hour, zero-padded). With the invariant
+		// culture '/' and ':' stand for a literal slash and colon.
+		return DateTime.TryParseExact(s, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,  out result);
 	}
 
 	/**
