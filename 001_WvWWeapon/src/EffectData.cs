@@ -181,7 +181,7 @@ public class EffectData
 	{
 		List<EffectElement> necessaryPvPEffects = new List<EffectElement>();
 
-		for (int i = 0; i < this.elements.Length; i++) {
+		for (int i = 0; i < this.element_count; i++) {
 			if(this.elements[i].necessary_pvp == true)
 			{
 				necessaryPvPEffects.Add(this.elements[i]);
