@@ -735,6 +735,7 @@ public class GlobalResources
         if (this.wepTypeData != null)
         {
             this.wepTypeData.dispose();
+            this.wepTypeData = null;
         }
         if (this.guildRankUpData != null)
         {
