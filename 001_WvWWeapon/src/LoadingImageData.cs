@@ -71,12 +71,17 @@ public class LoadingImageData
             if (!File.Exists(m_elements[i].file_path))
             {
                 // load file
-                WWW www = new WWW(image_url_data.ImgUrl);
-                yield return www;
+                using (WWW www = new WWW(image_url_data.ImgUrl))
+                {
+                    yield return www;
 
-                // A file written here did not exist when delete_files was listed, so the cleanup
-                // below never removes it.
-                File.WriteAllBytes(m_elements[i].file_path, www.bytes);
+                    // A file written here did not exist when delete_files was listed, so the cleanup
+                    // below never removes it.
+                    if (string.IsNullOrEmpty(www.error) && www.bytes != null && www.bytes.Length > 0)
+                    {
+                        File.WriteAllBytes(m_elements[i].file_path, www.bytes);
+                    }
+                }
             }
             else
             {
