@@ -103,7 +103,7 @@ public abstract class MasterData<T>
     protected void FindList(System.Action<List<T>> dst, System.Predicate<T> match) {
         T[] array = this.elements;
 		List<T> list = new List<T>();
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; array != null && i < array.Length; i++)
         {
             if (match(array[i]))
             {
