@@ -1,5 +1,6 @@
 using Torrelix;
 using System;
+using System.Globalization;
 
 public class OfficialPvTournamentData : MasterData<OfficialPvTournamentElement>
 {
@@ -20,10 +21,10 @@ public class OfficialPvTournamentData : MasterData<OfficialPvTournamentElement>
 			officialPvTournamentElement.tournament_dates = new OfficialPvTournamentElement.TournamentDates[officialPvTournamentElement.games_num];
 			for (int j = 0; j < officialPvTournamentElement.games_num; j++)
 			{
-				// With a null provider, the slash and colon are matched as the current culture's
+				// With the invariant culture, the slash and colon are matched as literal
 				// separators.
-				officialPvTournamentElement.tournament_dates[j].start_dates = DateTime.ParseExact(dis.readUtf8Len1(), "yyyy/MM/dd-HH:mm", null);
-				officialPvTournamentElement.tournament_dates[j].end_dates = DateTime.ParseExact(dis.readUtf8Len1(), "yyyy/MM/dd-HH:mm", null);
+				officialPvTournamentElement.tournament_dates[j].start_dates = DateTime.ParseExact(dis.readUtf8Len1(), "yyyy/MM/dd-HH:mm", CultureInfo.InvariantCulture);
+				officialPvTournamentElement.tournament_dates[j].end_dates = DateTime.ParseExact(dis.readUtf8Len1(), "yyyy/MM/dd-HH:mm", CultureInfo.InvariantCulture);
 			}
 		}
 	}
