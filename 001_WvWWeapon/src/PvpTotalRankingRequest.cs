@@ -37,7 +37,7 @@ public class PvpTotalRankingRequest : RequestPacket
     public PvpTotalRankingRequest(PvpTotalRankingCorse corse, int touNoW, int featureNoW)
     {
         this.corse = corse;
-        this.touNo = 0;
+        this.touNo = touNoW;
         this.featureNo = featureNoW;
         this.is_last_week = false;
     }
@@ -45,7 +45,7 @@ public class PvpTotalRankingRequest : RequestPacket
     public PvpTotalRankingRequest(PvpTotalRankingCorse corse, int touNoW, int featureNoW,bool is_last_week)
     {
         this.corse = corse;
-        this.touNo = 0;
+        this.touNo = touNoW;
         this.featureNo = featureNoW;
         this.is_last_week = is_last_week;
     }
