@@ -25,9 +25,9 @@ public class RoutineCampaignData : MasterData<RoutineCampaignElement>
 
 			//開始日時.
 			dateStr = dis.readUtf8Len1();
-			// With a null provider, the current culture supplies the '/' and ':' separators used
+			// The invariant culture supplies the '/' and ':' separators used
 			// when matching these strings.
-			if (string.IsNullOrEmpty(dateStr) || !DateTime.TryParseExact(dateStr, dateFormat, null, System.Globalization.DateTimeStyles.None, out s.startDate)) {
+			if (string.IsNullOrEmpty(dateStr) || !DateTime.TryParseExact(dateStr, dateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out s.startDate)) {
 				// A missing or unparsable start becomes the earliest DateTime, so the campaign
 				// counts as already started.
 				s.startDate = new DateTime(1, 1, 1, 0, 0, 0);
@@ -35,7 +35,7 @@ public class RoutineCampaignData : MasterData<RoutineCampaignElement>
 
 			//終了日時.
 			dateStr = dis.readUtf8Len1();
-			if(string.IsNullOrEmpty(dateStr) || !DateTime.TryParseExact(dateStr, dateFormat, null, System.Globalization.DateTimeStyles.None, out s.endDate)) {
+			if(string.IsNullOrEmpty(dateStr) || !DateTime.TryParseExact(dateStr, dateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out s.endDate)) {
 				// A missing or unparsable end becomes the last second of year 9999, which leaves
 				// the campaign open-ended.
 				s.endDate = new DateTime(9999, 12, 31, 23, 59, 59);
