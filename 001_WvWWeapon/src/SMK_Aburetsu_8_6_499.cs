@@ -741,9 +741,10 @@ public class VoiceData
 
     public bool create(InputStream ist)
     {
-        // Any previous elements are cleared first. itemAssemble and voiceRange are not cleared, so
-        // calling create twice appends to them.
+        // Any previous elements, itemAssemble and voiceRange entries are cleared first.
         dispose();
+        itemAssemble.Clear();
+        voiceRange.Clear();
         FileDataInputStream dis = new FileDataInputStream(ist);
         short version;
         dis.readHeader(out version);
@@ -1075,7 +1076,7 @@ public class VoiceData
         int half = 0;
 
         // Binary search over the pack's range, which assumes voice ids ascend within a pack.
-        while (start <= end)
+        while (start < end)
         {
             half = start + ((end - start) / 2);
             if (elements[half].voiceId == voiceid)
@@ -1084,7 +1085,7 @@ public class VoiceData
             }
             else if (elements[half].voiceId > voiceid)
             {
-                end = half - 1;
+                end = half;
             }
             else
             {
