@@ -148,6 +148,9 @@ public class SiegeFortsData
 		if(fieldNo == 0) {
 			return	false;
 		}
+		if(this.elements == null) {
+			return	false;
+		}
 		foreach(var element in this.elements)
 		{
 			foreach(var fort in element.fort_field_no)
