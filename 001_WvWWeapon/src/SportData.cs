@@ -97,7 +97,7 @@ public class SportData
 
     public SportElement Find(int id)
     {
-        foreach (var data in this.elements)
+        foreach (var data in this.elements ?? new SportElement[0])
         {
             if (data.tournament_no == id)
             {
@@ -112,7 +112,7 @@ public class SportData
     {
         List<SportElement> list = new List<SportElement>();
 
-        foreach (var data in this.elements)
+        foreach (var data in this.elements ?? new SportElement[0])
         {
             if (data.tournament_type != tournament_type)
             {
