@@ -52,9 +52,8 @@ public class SportProcessData
 			element.preliminary_waiting_map = _is.readInt();
             element.inspe_map = _is.readInt();
 			element.team_max_limit = _is.readInt();
-			element.battle_map = _is.readInt();
-			// Two int columns are read into battle_map; both reads are needed for alignment, and
-			// the second value remains.
+			element.period_limit = _is.readInt();
+			// The period_limit column is followed by the battle_map column.
 			element.battle_map = _is.readInt();
 			element.battle_time = _is.readInt();
 			element.battle_team_count = _is.readShortAsInt();
