@@ -158,7 +158,7 @@ public class TechnicalBattleData : DataDicAbstract<int, TechnicalBattleElement>
 
     static bool TryParseDateTimeExact(string s, out DateTime result)
     {
-        return DateTime.TryParseExact(s, "yyyy/MM/dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out result);
+        return DateTime.TryParseExact(s, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out result);
     }
 
     /// <summary>
