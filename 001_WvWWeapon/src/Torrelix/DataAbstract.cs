@@ -146,7 +146,7 @@ namespace Torrelix
 										var elementBytes = ReadElementBytes(reader, offsets, i);
 										using (var sub_ist = new BinaryStreamReader(elementBytes))
 										{
-												var key = readKeyAct.Invoke(sub_ist);
+												var key = readKeyAction.Invoke(sub_ist);
 												SaveElementBytes(key, elementBytes);
 										}
 								}
