@@ -41,14 +41,14 @@ public class TotalPointRankingEventData : MasterData<TotalPointRankingEventEleme
 			element.startDate   = new DateTime(1,1,1,0,0,0);
 			string startDateStr = dis.readUtf8Len1();
 			if(startDateStr != string.Empty) {
-				if(!DateTime.TryParseExact(startDateStr, "yyyy/MM/dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out element.startDate )){
+				if(!DateTime.TryParseExact(startDateStr, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.startDate )){
 					element.startDate = new DateTime(1,1,1,0,0,0);
 				}
 			}
 			element.endDate   	= new DateTime(1,1,1,0,0,0);
 			string endDateStr	= dis.readUtf8Len1();
 			if(endDateStr != string.Empty) {
-				if(!DateTime.TryParseExact(endDateStr, "yyyy/MM/dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out element.endDate)){
+				if(!DateTime.TryParseExact(endDateStr, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out element.endDate)){
 					element.endDate = new DateTime(1,1,1,0,0,0);
 				}
 			}	
@@ -78,9 +78,9 @@ public class TotalPointRankingEventData : MasterData<TotalPointRankingEventEleme
 						}
 						// スペース後から収斂
 						float rate = 0.0f;
-						// float.TryParse uses the current culture, so the decimal separator
-						// depends on the device locale.
-						if(!float.TryParse(valueStr[1], out rate))
+						// float.TryParse uses the invariant culture, so the decimal separator
+						// does not depend on the device locale.
+						if(!float.TryParse(valueStr[1], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out rate))
 						{
 							rate = 0.0f;
 						}
