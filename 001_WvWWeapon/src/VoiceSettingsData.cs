@@ -100,9 +100,12 @@ public class VoiceSettingsData
 	//! ストリーム初期化
 	public bool create(InputStream ist)
 	{
-		// dispose clears elements, but voiceId, voiceType and voiceRange are never cleared, so a
-		// second create appends to ranges from the first load.
+		// dispose clears elements; voiceId, voiceType and voiceRange are cleared here so a
+		// second create rebuilds ranges from the new rows only.
 		this.dispose();
+		voiceId.Clear();
+		voiceType.Clear();
+		voiceRange.Clear();
 
 		FileDataInputStream dis = new FileDataInputStream(ist);
 		short version;
