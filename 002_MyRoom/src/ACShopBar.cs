@@ -107,7 +107,7 @@ public class ACShopBar : ScrollBarBase
 
 	public int UseSlot
 	{
-		get{ return m_SlotNum; }
+		get{ return m_UseSlot; }
 		set {
 			m_UseSlot = value;
 
