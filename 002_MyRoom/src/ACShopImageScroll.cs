@@ -136,7 +136,9 @@ public class ACShopImageScroll : UiPanelControl
             m_ScrollImgs[1].enabled = true;
             m_ScrollImgs[2].enabled = true;
 
-            m_NowImageIdx = 0;
+            // Stops any scroll in progress and resets the index and grid position for the new list.
+            Init();
+            m_ScrollSpd = 0.0f;
 
             // シーン切り替え等で画像ロード前に表示する場合ローディング中を表示
 			m_ScrollImgs[1].atlas = m_ACShopImgs[m_NowImageIdx].Atlas;
