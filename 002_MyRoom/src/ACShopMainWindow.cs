@@ -214,7 +214,7 @@ public class ACShopMainWindow : UiPanelControl {
 				GachaWindowManager.CreateAvatarGacha( ( GameConstants.WindowResult res ) => {
 					this.gameObject.SetActive( true ) ;
 					StartCoroutine( GetAC() ) ;
-				} , m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id ) ;
+				} , GetSlotImage( m_ClickBar.ID , arg1 ).product_id ) ;
 				break ;
 			}
 			case EQUIP_GACHA: {
@@ -223,7 +223,7 @@ public class ACShopMainWindow : UiPanelControl {
 				GachaWindowManager.CreateEquipGacha( ( GameConstants.WindowResult res ) => {
 					this.gameObject.SetActive( true ) ;
 					StartCoroutine( GetAC() ) ;
-				} , m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id ) ;
+				} , GetSlotImage( m_ClickBar.ID , arg1 ).product_id ) ;
 				break ;
 			}
 			case ITEM_GACHA: {
@@ -232,12 +232,12 @@ public class ACShopMainWindow : UiPanelControl {
 				GachaWindowManager.CreateItemGacha( ( GameConstants.WindowResult res ) => {
 					this.gameObject.SetActive( true ) ;
 					StartCoroutine( GetAC() ) ;
-				} , m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id ) ;
+				} , GetSlotImage( m_ClickBar.ID , arg1 ).product_id ) ;
 				break ;
 			}
 			case ITEM_SHOP: {
 				// アイテム販売
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.ALL);
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, GetSlotImage( m_ClickBar.ID , arg1 ).product_id, ACShopItemBuyWindow.WINDOW_MODE.ALL);
 				break;
 			}
 			case COURCE_ENTRY: {
@@ -256,7 +256,7 @@ public class ACShopMainWindow : UiPanelControl {
 			}
 			case CAMPAIGN_ITEM_SHOP: {
 				// キャンペーン手貸し
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.CAMPAIGN);
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, GetSlotImage( m_ClickBar.ID , arg1 ).product_id, ACShopItemBuyWindow.WINDOW_MODE.CAMPAIGN);
 				break;
 			}
 			case CAMPAIGN_GACHA: {
@@ -270,7 +270,7 @@ public class ACShopMainWindow : UiPanelControl {
 			}
 			case BEGINNER_ITEM_SHOP: {
 				// 超初心者　アイテム販売
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, m_AdsImagesWeb[m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.BEGINNER);
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(m_ClickBar.Cat, GetSlotImage( m_ClickBar.ID , arg1 ).product_id, ACShopItemBuyWindow.WINDOW_MODE.BEGINNER);
 				break;
 			}
 			default: {
@@ -445,6 +445,9 @@ public class ACShopMainWindow : UiPanelControl {
 			yield return GetProduct( i , o => {
 				obj = o ;
 			} ) ;
+			if( obj == null ) {
+				yield break ;
+			}
 			DecodeProductInfoJSON( obj ) ;
 		}
 	}
@@ -903,7 +906,7 @@ public class ACShopMainWindow : UiPanelControl {
 			list.Sort( ( item1 , item2 ) => CompareAvatarGachaOrder( data , item1 , item2 ) ) ;
 			images = list.ToArray() ;
 			if( m_AdsImagesWeb != null ) {
-				m_AdsImagesWeb[bar_id].images = images ;
+				webAdsImage.images = images ;
 			}
 		}
 
@@ -975,7 +978,7 @@ public class ACShopMainWindow : UiPanelControl {
 			list.Sort( ( item1 , item2 ) => CompareAvatarGachaOrder( data , item1 , item2 ) ) ;
 			images = list.ToArray() ;
 			if( m_AdsImagesWeb != null ) {
-				m_AdsImagesWeb[bar_id].images = images ;
+				webAdsImage.images = images ;
 			}
 		}
 
@@ -1013,15 +1016,40 @@ public class ACShopMainWindow : UiPanelControl {
 		int index1 = data.GetAvatarGachaDetailIndexToIconID( item1.product_id ) ;
 		int index2 = data.GetAvatarGachaDetailIndexToIconID( item2.product_id ) ;
 
-		// When both indexes are negative this returns 1 either way. Missing entries therefore have
-		// no stable order among themselves.
+		// When both indexes are negative the entries compare as equal.
 		if( index1 < 0 ) {
-			return 1 ;
+			return ( index2 < 0 ) ? 0 : 1 ;
 		}
 		if( index2 < 0 ) {
 			return -1 ;
 		}
 		return index1 - index2 ;
+	}
+
+	/// <summary>
+	/// Returns the banner entry shown in the given slot of a bar. Slots count only the entries
+	/// that SetScrollCmp and SetScrollImageWeb keep.
+	/// </summary>
+	private ACShopAdsImagePath GetSlotImage( int bar_id , int slot )
+	{
+		ACShopAdsImages webAdsImage = GetWebAdsImage( bar_id ) ;
+		if( webAdsImage == null || webAdsImage.images == null ) {
+			return null ;
+		}
+		int idx = 0 ;
+		foreach( ACShopAdsImagePath image in webAdsImage.images ) {
+			if( bar_id == AVA_GACHA && GachaWindowManager.inst._GachaDatas.GetAvatarGachaDetailToIconID( image.product_id ) == null ) {
+				continue ;
+			}
+			if( image.path == string.Empty ) {
+				continue ;
+			}
+			if( idx == slot ) {
+				return image ;
+			}
+			idx++ ;
+		}
+		return null ;
 	}
 
 	public UIAtlas GetAtlas( string name )
@@ -1326,6 +1354,9 @@ public class ACShopMainWindow : UiPanelControl {
 	/// </summary>
 	private void ClickOK()
 	{
+		if( m_ClickBar == null ) {
+			return ;
+		}
 		switch( m_ClickBar.ID ) {
 		case AVA_GACHA: {
 			// アバターガチャ
