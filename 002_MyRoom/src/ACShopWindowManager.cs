@@ -560,6 +560,13 @@ public class ACShopWindowManager : MonoBehaviour
 
 		yield return Init(false);
 
+        // Init stops early without setting the flag on a load error, maintenance or a failed gacha
+        // info request; that counts as a failed start, so the callers leave their page unopened.
+        if (!m_MainWindow.StartResultOk.HasValue)
+        {
+            m_MainWindow.StartResultOk = false;
+        }
+
         // StartResultOk is a nullable bool. Init sets it to false before the main window starts
         // initialising and to true after, and callers read .Value, so they must not go on while it
         // is still null.
@@ -607,8 +614,14 @@ public class ACShopWindowManager : MonoBehaviour
 		CommonApi.UpdateShortcutPageMax((int res) => {
 			BillingUtil.CloseBilling();
 			inst = null;
-			DestroyImmediate(m_MainWindow.gameObject);
-			DestroyImmediate(m_ItemBuyWindow.gameObject);
+			if (m_MainWindow != null)
+			{
+				DestroyImmediate(m_MainWindow.gameObject);
+			}
+			if (m_ItemBuyWindow != null)
+			{
+				DestroyImmediate(m_ItemBuyWindow.gameObject);
+			}
             //--
             // 課金ページを閉じるときマイページを再表示
             if (m_MyPageWindow != null)
