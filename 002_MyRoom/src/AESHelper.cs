@@ -26,6 +26,8 @@ public class AESHelper : MonoBehaviour {
         cTransform = rDel.CreateEncryptor();
 
         byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray,0,toEncryptArray.Length);
+        cTransform.Dispose();
+        rDel.Clear();
 
         return Convert.ToBase64String(resultArray, 0, resultArray.Length);
 
@@ -33,6 +35,7 @@ public class AESHelper : MonoBehaviour {
     }
 
     public static string Decrypt(string toDecrypt){
+        // Replies come encrypted with the key's first 16 bytes, not the 32 that Encrypt uses.
         byte[] keyArray = Encoding.UTF8.GetBytes(key.Substring(0,16));
 
         byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
@@ -43,6 +46,8 @@ public class AESHelper : MonoBehaviour {
         ICryptoTransform cTransform = rDel.CreateDecryptor();
 
         byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray,0,toDecryptArray.Length);
+        cTransform.Dispose();
+        rDel.Clear();
 
         return Encoding.UTF8.GetString(resultArray);
 
