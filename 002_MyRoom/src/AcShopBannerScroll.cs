@@ -313,7 +313,7 @@ public class AcShopBannerScroll : UiPanelControl
     //auto scroll
     private void AutoScroll()
     {
-        if (m_isAutoScroll)
+        if (m_isAutoScroll && m_AcShopImgs.Count > 1)
         {
             if (m_ImageScrollState == IMAGE_SCROLL_STATE.END)
             {
