@@ -194,17 +194,17 @@ public class AcShopIconBar : MonoBehaviour {
 
 	public void ChangeColor(bool isSelect)
 	{
-		if(m_ImgSprite != null)
+		if(m_Frame != null)
 		{
 			if(isSelect)
 			{
-				m_ImgSprite.spriteName = "Com_content_select_bottom";
-				m_ImgSprite.color = SELECT_COLOR;
+				m_Frame.spriteName = "Com_content_select_bottom";
+				m_Frame.color = SELECT_COLOR;
 			}
 			else
 			{
-				m_ImgSprite.spriteName = "Com_content_select_bottom";
-				m_ImgSprite.color = NON_SELECT_COLOR;
+				m_Frame.spriteName = "Com_content_select_bottom";
+				m_Frame.color = NON_SELECT_COLOR;
 			}
 		}
 	}	
