@@ -97,6 +97,9 @@ public class AcShopItemBuyWindow : UiPanelControl {
 	}
 
 	private IEnumerator BuyButtonTask(GameObject component){
+		if (m_AcShopLineupWindow.SelectProductData == null) {
+			yield break;
+		}
 		bool result = false;
 		bool dialogWait = true;
 
