@@ -189,8 +189,8 @@ public class AcShopPreviewWindow : UiPanelControl
 
 		AvatarItemSet itemSet = m_AvatarItemSetList[selectNo];
 
-		// The slot values are not cleared between passes, so a set that fails the gender test can
-		// leave slots already filled for the next candidate set.
+		// The slot values are cleared at the start of each pass, so a set that fails the gender test
+		// leaves no slots filled for the next candidate set.
 		int handR = 0, handL = 0, headNo = 0, shirtNo = 0, skirtNo = 0, acce1 = 0, acce2 = 0, acce3 = 0, acce4 = 0;
 
 		int startNo = selectNo;
@@ -202,6 +202,8 @@ public class AcShopPreviewWindow : UiPanelControl
 		while( true )
 		{
 			bool isMatch;
+
+			handR = handL = headNo = shirtNo = skirtNo = acce1 = acce2 = acce3 = acce4 = 0;
 
 			if( itemSet.setData != null )
 			{
