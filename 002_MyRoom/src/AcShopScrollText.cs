@@ -53,9 +53,8 @@ public class AcShopScrollText : MonoBehaviour
 		if ( m_NoticeTexts != null ) 
 		{
 			m_DispTextIdx = 0;
-			// An empty array is not guarded here; indexing element 0 of a zero-length array throws
-			// before IsScrolling can be set false.
-			m_TextLabel.text = m_NoticeTexts [ m_DispTextIdx ];
+			// An empty array leaves the label blank, and IsScrolling is then set false.
+			m_TextLabel.text = ( m_NoticeTexts.Length > 0 ) ? m_NoticeTexts [ m_DispTextIdx ] : string.Empty;
 
 			IsScrolling = ( m_NoticeTexts.Length > 0 );
 
