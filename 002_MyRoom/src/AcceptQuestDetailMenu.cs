@@ -101,14 +101,14 @@ public class AcceptQuestDetailMenu : UiPanelControl
 	private IEnumerator OnClickTask(GameObject component)
 	{
 		string name = component.name;
-		// Clicks are matched by GameObject name, so the cancel button and the report description
+		// Clicks are matched by GameObject name, so the cancel button and the report button
 		// object need names that differ from each other and from every other child that forwards
 		// clicks.
 		if (name == m_cancelLabel.transform.parent.gameObject.name)
 		{
 			WindowClose();
 		}
-		else if (name == reportDescObj.name)
+		else if (name == m_reportButtonObj.name)
 		{
 			// The report action is optional; when none was set, clicking report still closes the
 			// panel.
