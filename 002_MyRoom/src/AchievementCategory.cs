@@ -165,8 +165,8 @@ public class AchievementCategory : UiPanelControl
         //ガチャチケット
         if (m_SelectInfo.element.reward_gacha_ticket > 0)
         {
-            // The ticket line gets its own newline only after shop coins, not after gems or EXP.
-            if (m_SelectInfo.element.reward_shop_coin > 0)
+            // The ticket line gets its own newline whenever earlier rewards were already written.
+            if (!string.IsNullOrEmpty(rewardText))
             {
                 rewardText += "\n";
             }
