@@ -174,9 +174,9 @@ public class AchievementCategoryMenu : UiPanelControl
                 m_ScrollBarPanel.AddBar(rewardBar.gameObject);
                 m_BarList.Add(rewardBar);
 
-                if (this.name == m_SelectCategoryName)
+                if (category_name == m_SelectCategoryName)
                 {
-                    rewardBar.BackColorCheck(this.name);
+                    rewardBar.BackColorCheck(category_name);
                 }
             }
             else
@@ -195,9 +195,9 @@ public class AchievementCategoryMenu : UiPanelControl
             m_ScrollBarPanel.AddBar(bar.gameObject);
             m_BarList.Add(bar);
 
-            if (this.name == m_SelectCategoryName)
+            if (key_list[i] == m_SelectCategoryName)
             {
-                bar.BackColorCheck(this.name);
+                bar.BackColorCheck(key_list[i]);
             }
         }
 
