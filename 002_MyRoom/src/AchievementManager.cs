@@ -372,9 +372,15 @@ public class AchievementManager : MonoBehaviour {
         AchievementElement ele = GlobalResources.GLOBAL_RESOURCES.achievementData.find(achieveNo);
         yield return ListUpdate();
 
-        // Relies on ListUpdate having kept this achievement's category; if it was filtered out,
-        // GetAchievementInfoList returns null and Find throws.
-        AchievementInfo selectInfo = this.GetAchievementInfoList(ele.categoryName).Find(obj => obj.element.achive_no == ele.achive_no);
+        // If ListUpdate filtered this achievement or its category out, the main UI is restored
+        // and no window is opened.
+        List<AchievementInfo> infoList = this.GetAchievementInfoList(ele.categoryName);
+        AchievementInfo selectInfo = infoList == null ? null : infoList.Find(obj => obj.element.achive_no == ele.achive_no);
+        if (selectInfo == null)
+        {
+            UIManager.MainUIVisible = true;
+            yield break;
+        }
 
         AchievementCategoryMenu categoryMenu = AchievementCategoryMenu.Create();
         AchievementResult resultMenu = categoryMenu.SelectExec(ele.categoryName);
