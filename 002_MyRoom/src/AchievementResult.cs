@@ -53,6 +53,9 @@ public class AchievementResult : UiPanelControl
 		m_TitleLabel.text = m_CategoryName;
 
 		m_AchievementInfoList = AchievementManager.m_inst.GetAchievementInfoList(m_CategoryName);
+		if (m_AchievementInfoList == null) {
+			m_AchievementInfoList = new List<AchievementInfo>();
+		}
 		InfoUpdate(m_AchievementInfoList);
 	}
 
@@ -148,7 +151,7 @@ public class AchievementResult : UiPanelControl
 
 		// Pages are ten bars each; for example 23 entries give three pages, the last one showing
 		// three bars.
-		m_BarPageCtrl.CalcMaxPage (list.Count, MAX_BAR_COUNT);
+		m_BarPageCtrl.CalcMaxPage (m_SelectList.Count, MAX_BAR_COUNT);
 
 		m_BarPageCtrl.NowPage = 1;
 		UpdateBar (m_BarPageCtrl.NowPage);
