@@ -64,6 +64,8 @@ public class AppMovieSystem : MonoBehaviour
 
     private bool isAppSystemEnable;
 
+    private bool isMoviePlaying;
+
     /// <summary>
     /// Lazily creates the host object, whose Awake then registers the handlers and starts loading
     /// saved data.
@@ -137,13 +139,13 @@ public class AppMovieSystem : MonoBehaviour
         {
             // On first run every configured movie is recorded as not met and not played, and the
             // file is written at once.
-            appMovieData.movieInfo = new List<MovieInfo>();
             MovieInfo info = new MovieInfo();
 
             CommonUtilBase.CreateConnectDialog();
             int[] achieveList = null;
             yield return CommonApi.AchieveGetClearListStart(arg1 => { achieveList = arg1; });
             CommonUtilBase.DeleteConnectDialog();
+            appMovieData.movieInfo = new List<MovieInfo>();
 
             for (int cnt = 0; cnt < data.element_count; cnt++)
             {
@@ -416,7 +418,12 @@ public class AppMovieSystem : MonoBehaviour
     /// </summary>
     IEnumerator CompulsionMoviePlay()
     {
-        AppTutorialMovieElement element = GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData.find(MovieList[0].id);
+        if (isMoviePlaying)
+            yield break;
+        isMoviePlaying = true;
+
+        PlayList current = MovieList[0];
+        AppTutorialMovieElement element = GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData.find(current.id);
 
         if (element.neglectLevel > PlayerController.inst.playerStatus.level && StringTable.languageType == LanguageType.Japanese)
         {
@@ -434,14 +441,14 @@ public class AppMovieSystem : MonoBehaviour
             WebViewShopWindow webview = null;
             // A path containing "WebView" is treated as a page URL once that marker is removed.
             // Any other path is opened as a movie.
-            if (MovieList[0].path.Contains("WebView"))
+            if (current.path.Contains("WebView"))
             {
-                string url = MovieList[0].path.Replace("WebView", string.Empty);
+                string url = current.path.Replace("WebView", string.Empty);
                 webview = WebViewShopWindow.LoginWebShop(url, -500.0f);
             }
             else
             {
-                webview = WebViewShopWindow.MovieWeb(MovieList[0].path, -500.0f);
+                webview = WebViewShopWindow.MovieWeb(current.path, -500.0f);
             }
 
             NetManager.inst.SendPacket(new HeadIconSetRequestPacket(1), true);
@@ -465,7 +472,7 @@ public class AppMovieSystem : MonoBehaviour
             for (int idx = 0; idx < appMovieData.movieInfo.Count; idx++)
             {
                 MovieInfo info = appMovieData.movieInfo[idx];
-                if (info.id != MovieList[0].id)
+                if (info.id != current.id)
                     continue;
 
                 info.isPlay = true;
@@ -475,7 +482,7 @@ public class AppMovieSystem : MonoBehaviour
             // Progress is saved before the entry is dequeued, so a crash after this point cannot
             // replay the movie.
             CommonUtilBase.Seialize(serializeDataPath, appMovieData);
-            MovieList.RemoveAt(0);
+            MovieList.Remove(current);
 
             SceneManager.invalidGamePlay = false;
             UIManager.MainUIVisible = true;
@@ -495,6 +502,8 @@ public class AppMovieSystem : MonoBehaviour
             CommonUtilBase.Seialize(serializeDataPath, appMovieData);
             MovieList.RemoveAt(0);
         }
+
+        isMoviePlaying = false;
     }
 
     #region 再生設定を保存する用
@@ -623,7 +632,8 @@ public class AppMovieSystem : MonoBehaviour
 
             AddMovieSetting(element);
 
-            StartCoroutine(CompulsionMoviePlay());
+            if (MovieList.Count > 0 && Application.platform != RuntimePlatform.IPhonePlayer && !SceneManager.invalidGamePlay)
+                StartCoroutine(CompulsionMoviePlay());
 
         }, MovieSystem.Phenomenon.NpcTalk, number));
     }
@@ -695,6 +705,10 @@ public class AppMovieSystem : MonoBehaviour
     {
         var data = GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData;
         AppTutorialMovieElement element = null;
+
+        // While the saved data is still loading there is no record to mark, so the event is dropped.
+        if (appMovieData.movieInfo == null)
+            return;
 
         for (int cnt = 0; cnt < phenomenonList[MovieSystem.Phenomenon.BagFull].Count; cnt++)
         {
