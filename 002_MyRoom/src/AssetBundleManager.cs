@@ -605,6 +605,7 @@ public class AssetBundleManager : MonoBehaviour
 		if (checkBundle != null)
 		{
 			string sceneName = null;
+			UnityEngine.Object foundAsset = checkBundle;
 
 			// Scene bundles have no main asset. They are kept as the current scene map and
 			// returned with their scene name instead of an object.
@@ -618,7 +619,6 @@ public class AssetBundleManager : MonoBehaviour
 			{
 				sceneName = string.Empty;
 
-				UnityEngine.Object foundAsset = null;
 				coroutine = AssetBundleExtension.GetMainAssetAsync(checkBundle, path, (res) =>
 				{
 					foundAsset = res;
@@ -628,7 +628,7 @@ public class AssetBundleManager : MonoBehaviour
 				MemoryCacheAdd(path, unloadTiming, checkBundle);
 			}
 
-			dst(null, checkBundle, sceneName);
+			dst(null, foundAsset, sceneName);
 
 			curWWWS.Remove(path);
 			yield break;
@@ -845,7 +845,7 @@ public class AssetBundleManager : MonoBehaviour
 			string filename = CommonApi.ConversionFileName(path2);
 			string save_path = Application.persistentDataPath + CommonApi.ASSET_SAVE_PATH + filename;
 
-			if (TorrelixSetting.Instance.isEncryption)
+			if (TorrelixSetting.Instance.isEncryption && File.Exists(save_path))
 			{
 				byte[] curVersionData = File.ReadAllBytes(save_path);
 				byte[] bytes = CommonUtilBase.DecryptAssetBundle(curVersionData);
@@ -992,6 +992,10 @@ public class AssetBundleManager : MonoBehaviour
 				// cached download was wanted.
 				bundle.Unload(true);
 				dst(null);
+			}
+			else
+			{
+				dst(Module.gxl<string>(2938950663u));
 			}
 		}
 		else
@@ -1370,6 +1374,8 @@ public class AssetBundleManager : MonoBehaviour
 							// timeover
 							break;
 						}
+
+						yield return null;
 					}
 
 					if (current.isDone)
