@@ -58,7 +58,7 @@ public class AtlasPear {
     this.m_color_atlas = null;
     if ( this.monotone_atlas ) {
       GameObject.Destroy( this.monotone_atlas.spriteMaterial );
-      GameObject.Destroy( this.monotone_atlas );
+      GameObject.Destroy( this.monotone_atlas.gameObject );
     }
   }
 }
