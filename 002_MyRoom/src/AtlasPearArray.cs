@@ -193,15 +193,10 @@ public class AtlasPearArray
         if (sprite != null)
         {
             // The atlas is assigned even when no pair holds the name, in which case it becomes
-            // null. The method still returns true.
+            // null. The method still returns true. A null image is left alone and gives false.
             sprite.atlas = GetColorAtlas(sprite_name);
             sprite.spriteName = sprite_name;
             return true;
-        }
-        else
-        {
-            sprite.atlas = default_atlas;
-            sprite.spriteName = default_sprite_name;
         }
         return false;
     }
@@ -216,11 +211,6 @@ public class AtlasPearArray
             sprite.atlas = GetMonotoneAtlas(sprite_name);
             sprite.spriteName = sprite_name;
             return true;
-        }
-        else
-        {
-            sprite.atlas = default_atlas;
-            sprite.spriteName = default_sprite_name;
         }
         return false;
     }
