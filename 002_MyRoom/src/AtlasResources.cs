@@ -287,8 +287,9 @@ public class AtlasResources
 	/// </summary>
 	public void SetRenewalTopUISpriteAtlas(UISprite sprite, string sprite_name)
 	{
-		// Index 0 of the renewal array is the top UI atlas and index 1 is the button atlas. When
-		// the atlas is missing, the sprite is left unchanged.
+		// The renewal array holds one pair, the atlas that SetRenewalButtonAtlas sets; the top UI
+		// and button sprites both come from it. When the atlas is missing, the sprite is left
+		// unchanged.
 		UIAtlas atlas = m_renewal_ui_atlases.GetColorAtlas(0);
 
 		if (atlas)
@@ -302,7 +303,7 @@ public class AtlasResources
 	/// </summary>
 	public void SetRenewalButtonUISpriteAtlas(UISprite sprite, string sprite_name)
 	{
-		UIAtlas atlas = m_renewal_ui_atlases.GetColorAtlas(1);
+		UIAtlas atlas = m_renewal_ui_atlases.GetColorAtlas(0);
 
 		if (atlas)
 		{
@@ -428,8 +429,7 @@ public class AtlasResources
 	/// </summary>
 	public void SetRenewalButtonUISpriteAtlas(UGUI.AtlasImage sprite, string sprite_name)
 	{
-		// The UGUI button setter uses renewal pair 0, whereas the UISprite button setter uses pair
-		// 1.
+		// The UGUI button setter uses renewal pair 0, as the UISprite button setter does.
 		UIAtlas atlas = m_renewal_ui_atlases.GetColorAtlas(0);
 
 		if (atlas)
