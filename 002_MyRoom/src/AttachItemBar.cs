@@ -140,6 +140,7 @@ public class AttachItemBar : MonoBehaviour
     /// </summary>
     public void SetOffMode()
     {
+        m_IsOffMode = true;
         // The empty slot shows the shared "empty" string with no effect text.
         SetLabel(StringTable.GetStringTable(StringTable.TableData.CommonEmpty), string.Empty);
         // The empty-slot icon also turns off the frame and element icon, so nothing from a
@@ -175,9 +176,12 @@ public class AttachItemBar : MonoBehaviour
         if(m_Bag.itemUniqueNo <= 0 || m_Bag.itemNo <= 0)
         {
             SetOffMode();
+            // The empty bag is the "attach nothing" choice: it looks empty but stays selectable.
+            m_IsOffMode = false;
             return;
         }
 
+        m_IsOffMode = false;
         //アイテム情報取ってくる
         m_Element = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Bag.itemNo);
 
