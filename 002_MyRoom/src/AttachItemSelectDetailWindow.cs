@@ -27,6 +27,7 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 	/// clicks until it clears.
 	/// </summary>
 	private bool							m_isTask;		//	重複防止
+	private bool							m_isPending;
 
 	#endregion
 
@@ -84,24 +85,35 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 			m_CountInput.NowCnt	= m_Bag.itemCount;
 		}
 
-		// Counts are updated even while busy, but a second description load is skipped.
+		// Counts are updated even while busy, but a second description load waits until the current one finishes.
 		if( m_isTask )
 		{
+			m_isPending		= true;
 			return;
 		}
 
 		m_isTask			= true;
 		CommonUtilBase.CreateConnectDialog ();
+		var loadBag			= m_Bag;
 
 		// The flag and the connect dialog are cleared only inside this callback, so the window
 		// stays busy until it runs.
-		StartCoroutine ( ItemDescription.SetDescription( m_Bag, 0, ( ItemDescription.ItemDescInfo info )=>
+		StartCoroutine ( ItemDescription.SetDescription( loadBag, 0, ( ItemDescription.ItemDescInfo info )=>
 		{
 			m_ItemDescPanel.DescText	= info.desc;
 			m_DispItemBar.SetItemDescInfo( info, itemElem );
 			m_AttachButton.SetActive( true );
 			CommonUtilBase.DeleteConnectDialog ();
 			m_isTask			= false;
+			// A bag picked while this one loaded is loaded now, unless it is the same bag.
+			if( m_isPending )
+			{
+				m_isPending		= false;
+				if( m_Bag.itemUniqueNo != loadBag.itemUniqueNo || m_Bag.itemNo != loadBag.itemNo )
+				{
+					SetInfo( m_Bag );
+				}
+			}
 		} ));
 	}
 
@@ -109,6 +121,7 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 	{
 		// Empty mode: a blank bag, a zero range and a hidden attach button.
 		m_Bag				= new InventoryListResponsePacket.Bag();
+		m_isPending			= false;
 
 		//	レベルで制限はなしにする
 		m_CountInput.MinCnt	= 0;
