@@ -155,7 +155,7 @@ public class AttackCollisionInstance
         }
 
         // The camera attachment is only built for the locally controlled player's own attack.
-        if (owner_opt != null && owner_opt.FieldPlayerCtrl == PlayerController.inst && instance.dispEff != null)
+        if (owner_opt != null && owner_opt.FieldPlayerCtrl == PlayerController.inst && instance.dispEff != null && instance.effObj != null)
         {
             CameraEffectAttach cameraEffectattach = instance.effObj.gameObject.AddComponent<CameraEffectAttach>();
             float distanceMin = GlobalResources.GLOBAL_RESOURCES.constData.GetValue<float>("Effect.MiddleMin");
@@ -561,7 +561,7 @@ public class AttackCollisionInstance
                 // The rate is distance from the center over the scaled radius, capped at 1; with
                 // radius 2, scale 1 and distance 1 it is 0.5. A zero radius makes it infinite or
                 // NaN before the cap.
-                ret.Add(new AttackHitResult(fldPl.FieldPlayerCtrl, hitPos, Math.Min(1f, Vector3.Distance(this.position, hitPos) / this.atkCol.shape_radius * this.adjustColShape), partsID));
+                ret.Add(new AttackHitResult(fldPl.FieldPlayerCtrl, hitPos, Math.Min(1f, Vector3.Distance(this.position, hitPos) / (this.atkCol.shape_radius * this.adjustColShape)), partsID));
             }
         }
         return ret;
