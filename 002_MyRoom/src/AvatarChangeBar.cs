@@ -62,8 +62,7 @@ public class AvatarChangeBar : MonoBehaviour
 		m_Icon.spriteName = "icon_item_avatar_dummy";
 		m_Label.text = StringTable.GetStringTable(StringTable.TableData.AVATAR_EQUIP);
 		m_EMark.enabled = false;
-		// The register mark is optional here and in SetRegisterMark, but NotExist uses it without
-		// a check.
+		// The register mark is optional here, in SetRegisterMark and in NotExist.
 		if (m_RegisterMark != null)
 		{
 			m_RegisterMark.enabled = false;
@@ -201,6 +200,9 @@ public class AvatarChangeBar : MonoBehaviour
         m_Col.enabled = false ;
         //枠非表示
         m_Waku.enabled = false;
-		m_RegisterMark.enabled = false;
+		if (m_RegisterMark != null)
+		{
+			m_RegisterMark.enabled = false;
+		}
     }
 }
