@@ -61,6 +61,8 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
 	private bool isClickTask;
 
+	private bool m_UpdateSucceeded;
+
 	[SerializeField]
 	private AvatarPreview avatarPreview;
 
@@ -255,12 +257,17 @@ public class AvatarChangeEquipWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		yield return UpdateEquipAvatar();
 		CommonUtilBase.DeleteConnectDialog();
+		if (!m_UpdateSucceeded)
+		{
+			m_isBackKey = true;
+			yield break;
+		}
 		if ((bool)ctrl)
 		{
 			ctrl.DisableWindow();
 		}
-		// The result text picks between the equip and remove messages by mode only; inResult is
-		// not read here, so a failed exchange shows the same text.
+		// The result text picks between the equip and remove messages by mode only; a failed
+		// exchange returns above without showing it.
 		string strErrMsg = ((m_Mode != WindowMode.Equip) ? StringTable.GetStringTable((StringTable.TableData)2226) : StringTable.GetStringTable((StringTable.TableData)2225));
 		OkWindowExec okWindow = OkWindowExec.Create(delegate(bool res)
 		{
@@ -287,6 +294,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 	{
 		EquipPutOnRequestPacket.EquipPoint equipPoint = EquipPutOnRequestPacket.EquipPoint.AUTO;
 		byte inResult = 0;
+		m_UpdateSucceeded = false;
 		EquipListResponsePacket equipList = ctrl.Mane.EquipListRes;
 		long itemUID = 0L;
 		// Zero entries are empty slots and send no take-off request.
@@ -307,6 +315,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 				yield break;
 			}
 		}
+		long[] previousList = (long[])ctrl.Mane.CurrentSelectedAvatarList.Clone();
 		long[] avatarItemList = UpdateItemUniqueId(m_Mode, m_ItemUID, m_SelectItem);
 		itemUID = 0L;
 		for (int j = 0; j < avatarItemList.Length; j++)
@@ -349,10 +358,12 @@ public class AvatarChangeEquipWindow : UiPanelControl
 			}, new EquipPutOnRequestPacket(itemUID, (int)equipPoint, false));
 			if (inResult == 0)
 			{
+				Array.Copy(previousList, avatarItemList, previousList.Length);
 				CommonUtilBase.DeleteConnectDialog();
 				yield break;
 			}
 		}
+		m_UpdateSucceeded = true;
 		if (m_Mode == WindowMode.Equip)
 		{
 			UISoundManager.PlaySound(UISoundManager.SoundType.Equipment);
