@@ -21,12 +21,13 @@ public class AvatarRecycle2AvatarBar : BarBase {
         }
 
         /// <summary>
-        /// Copies references only; the inactive callback is not copied and stays null.
+        /// Copies references only.
         /// </summary>
         public BarMetaData(BarMetaData other_data) {
             item_info = other_data.item_info;
             bar = other_data.bar;
             event_receiver_active = other_data.event_receiver_active;
+            event_receiver_inactive = other_data.event_receiver_inactive;
         }
 
         /// <summary>
