@@ -224,7 +224,6 @@ public class AvatarRecycle2AvatarSelectWindow : UiPanelControl {
     public AvatarRecycle2AvatarBar.BarMetaData GetTopBarData()
     {
         var child_objs = m_list_box.GetScrollBarPanel().GetAllBarArray();
-        m_not_exit_bar = null;
 
         var avatar_bars = m_list_box.GetScrollBarPanel().GetAllBarDataArray<AvatarRecycle2AvatarBar.BarMetaData>();
 
