@@ -389,10 +389,10 @@ public class AvatarRecycleSelectWindow : UiPanelControl
 	private void CreateNoSelectedBar()
 	{
 		m_SelectBarList.AllBarDestroy();
-		// Built under the avatar list's bar root but registered with the selection list.
+		// Built under the selection list's bar root and registered with the selection list.
 		if (m_NotSelectedBar == null)
 		{
-			m_NotSelectedBar = CommonApiBase.CreateUi(m_AvatarBarList.BarRoot.name, Module.gxl<string>(2282863782u), true).GetComponent<ItemInfoBar>();
+			m_NotSelectedBar = CommonApiBase.CreateUi(m_SelectBarList.BarRoot.name, Module.gxl<string>(2282863782u), true).GetComponent<ItemInfoBar>();
 			m_NotSelectedBar.gameObject.name = Module.gxn<string>(3870059932u);
 			m_SelectBarList.AddBar(m_NotSelectedBar);
 		}
