@@ -64,7 +64,7 @@ namespace AvatarWareHouse
 
 		public static AvatarWarehouseDetailMenu Create()
 		{
-			var menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "AvatarWarehouseMenu").GetComponent<AvatarWarehouseDetailMenu>();
+			var menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "AvatarWarehouseDetailMenu").GetComponent<AvatarWarehouseDetailMenu>();
 			return menu;
 		}
 
