@@ -147,6 +147,7 @@ namespace AvatarWareHouse
             sortButton.AddComponent<UiComponentControl>().panelControll = this;
             searchButton.AddComponent<UiComponentControl>().panelControll = this;
             nameInput.AddComponent<UiComponentControl>().panelControll = this;
+            closeButton.AddComponent<UiComponentControl>().panelControll = this;
             SetText();
             SetFilterData();
             SetFocus();
