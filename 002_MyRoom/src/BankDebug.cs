@@ -177,28 +177,31 @@ public class BankDebug : MonoBehaviour
         GUILayout.EndHorizontal();
       }
 
-      // These held buttons sit outside both the Deposit and Withdraw branches, so they are drawn
-      // whenever state is not 0.
-      if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+      // These held buttons complete the rows opened by the Deposit branch, so they are drawn
+      // only when state is 1.
+      if (state == 1)
       {
-        money = Mathf.Clamp(money + 10000, 0, 1000000000);
-      }
-      if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
-      {
-        money = Mathf.Clamp(money - 10000, 0, 1000000000);
-      }
-      GUILayout.EndHorizontal();
+        if (GUILayout.RepeatButton("Add +10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = Mathf.Clamp(money + 10000, 0, 1000000000);
+        }
+        if (GUILayout.RepeatButton("Dec -10000", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = Mathf.Clamp(money - 10000, 0, 1000000000);
+        }
+        GUILayout.EndHorizontal();
 
-      GUILayout.BeginHorizontal();
-      if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
-      {
-        money = 0;
+        GUILayout.BeginHorizontal();
+        if (GUILayout.RepeatButton("Min 0", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = 0;
+        }
+        if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
+        {
+          money = 999999999;
+        }
+        GUILayout.EndHorizontal();
       }
-      if (GUILayout.RepeatButton("Max 999999999", GUILayout.Width(bw), GUILayout.Height(bh)))
-      {
-        money = 999999999;
-      }
-      GUILayout.EndHorizontal();
     }
     GUILayout.EndArea();
   }
