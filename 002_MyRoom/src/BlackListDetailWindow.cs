@@ -163,12 +163,12 @@ public class BlackListDetailWindow : UiPanelControl
             {
                 result = obj;
             }, m_Player.playerNo, true);
-            // Updates the local OPC record as blocked right after the server call, whatever result
-            // the server returned.
-            OPCManager.inst.BlackListRegist(m_Player.playerNo, true);
-
             if (result == ServerApiResult.GAMEAPIRESULT_OK)
             {
+                // The local OPC record is marked blocked only once the server accepted the
+                // registration.
+                OPCManager.inst.BlackListRegist(m_Player.playerNo, true);
+
                 // Each follow-up step runs only while result is still ERROR_NONE, and each
                 // overwrites result, so the first failing call decides which dialog is shown at
                 // the end.
