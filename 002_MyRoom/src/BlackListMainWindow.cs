@@ -300,6 +300,7 @@ public class BlackListMainWindow : UiPanelControl
 
 		// プレイヤーが設定されていないバーは何もしない.
 		if (barComponent.PlayerNo == 0) {
+			m_isBackKey = true;
 			yield break;
 		}
 
@@ -336,9 +337,10 @@ public class BlackListMainWindow : UiPanelControl
 			// 通信が終了するまで待つように.
 			yield return Block;
 
-			// This runs after the request finishes, whatever the result was, including after an
-			// error.
-			OPCManager.inst.BlackListRegist (barComponent.PlayerNo, false);
+			// This runs after the request finishes, only when the server accepted the change.
+			if (result == ServerApiResult.GAMEAPIRESULT_OK) {
+				OPCManager.inst.BlackListRegist (barComponent.PlayerNo, false);
+			}
 
 			// ダイアログを削除.
 			CommonUtilBase.DeleteConnectDialog ();
