@@ -180,7 +180,7 @@ public class BlackListSearchWindow : UiPanelControl
         {
             //ページ数を計算してバーに「何人目のプレイヤー情報か」を記憶させ
             //リスト内のプレイヤー情報を記憶させ表示させる
-            int page = m_PageCtrl.NowPageAsIdx * MAX_BAR_COUNT - 1;
+            int page = m_PageCtrl.NowPageAsIdx * MAX_BAR_COUNT;
             if (page == -1)
             {
                 page = 0;
