@@ -522,7 +522,7 @@ public class BuybackShopController : MonoBehaviour
 			return;
 
 		// All bars are unhighlighted first so that only one stays selected.
-		if (selectedItem.HasValue)
+		if (this.itemBarList.listCount > 0)
 		{
 			this.itemBarList.list.ForEach(bar =>
 			{
@@ -605,7 +605,7 @@ public class BuybackShopController : MonoBehaviour
 	private IEnumerator IsDoBuyback(Action<bool> result)
 	{
 		// ここから購入画面
-		ItemElement itemElement = null;
+		ItemElement itemElement = this.selectedItem.Value.itemElement;
 		var selectedItem = this.selectedItem.Value;
 
 		if (selectedItem.itemElement == null)
