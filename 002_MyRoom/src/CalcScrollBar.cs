@@ -150,6 +150,8 @@ public class CalcScrollBar : UiPanelControl
 		// Inverse of the drag mapping: the list's offset from its start is scaled back to a slider
 		// value. It is only read while the thumb is not held, so dragging and scrolling the list
 		// by other means do not overwrite each other.
-		m_SliderCom.sliderValue = -_BarMoveY / m_SliderCom.fullSize.y * m_ScrollRaito;
+		float _MoveRange = (m_BarNum - m_BarMax) * m_BarScaleY;
+		if (_MoveRange > 0)
+			m_SliderCom.sliderValue = -_BarMoveY / _MoveRange;
 	}
 }
