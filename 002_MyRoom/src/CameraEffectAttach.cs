@@ -27,26 +27,40 @@ public class CameraEffectAttach : MonoBehaviour
 
     /// <summary>
     /// Counts live effects across all instances, so only the first saves the camera distance and
-    /// only the last restores it. Incremented in Awake but decremented in every OnDisable.
+    /// only the last restores it. Incremented once per enable and decremented once per disable.
     /// </summary>
     static int effectAttachCounter = 0;
+    private bool _counted;
     void Awake()
     {
         if (effectAttachCounter == 0)
             PlayerCamera.inst.SaveCurrentDistance();
 
         effectAttachCounter++;
+        _counted = true;
     }
 
     protected void OnEnable()
     {
+        if (!_counted)
+        {
+            if (effectAttachCounter == 0)
+                PlayerCamera.inst.SaveCurrentDistance();
+
+            effectAttachCounter++;
+            _counted = true;
+        }
         PlayerCamera.inst.SetEventTarget(target);
         PlayerCamera.inst.SetFixedCameraData(fixedDistance, fixedRotateXMin, fixedRotateXMax, fixedDistanceMin, fixedDistanceMax);
     }
 
     protected void OnDisable()
     {
-        effectAttachCounter--;
+        if (_counted)
+        {
+            effectAttachCounter--;
+            _counted = false;
+        }
         PlayerCamera.inst.CheckFixedCameraMode(NetManager.inst.channelFieldNo);
 
         // Clamped back to zero so a count that went negative cannot block the next save.
