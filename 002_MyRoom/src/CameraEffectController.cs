@@ -323,7 +323,8 @@ public class CameraEffectController : MonoBehaviour {
 		SceneManager.mobManager.SetRenderQueue (3105);
 		SceneManager.opcManager.SetRenderQueue (3105);
 		SceneManager.npcManager.SetRenderQueue (3105);
-		PlayerController.inst.SetRenderQueue (3105);
+		if (PlayerController.inst != null)
+			PlayerController.inst.SetRenderQueue (3105);
     }
     private void FinalizeFade()
     {
@@ -456,7 +457,7 @@ public class CameraEffectController : MonoBehaviour {
                 if(next != null)
 					CallZoom(next, distance, usePlaybackRate);
 				else if (id != -1)
-                    CallZoom(0f, defaultZoomReturnTime, distance, cameraDistance, -1, false);
+                    CallZoom(0f, zoomReturnTime, distance, cameraDistance, -1, false);
             }
         }
         #endregion
