@@ -169,7 +169,7 @@ public class CaseSelectMenu : UiPanelControl
             // This menu is hidden while the guide is open, and the guide's completion callback
             // shows it again.
             gameObject.SetActive(false);
-            var help = HelpContentExec.Create((res) => { gameObject.SetActive(true); }, helpBookElement);
+            var help = HelpContentExec.Create((res) => { this.m_isClick = false; gameObject.SetActive(true); }, helpBookElement);
         }
     }
     # endregion
