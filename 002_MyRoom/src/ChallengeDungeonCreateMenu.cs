@@ -291,9 +291,9 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
             // Set before entering so the dungeon controller can tell the creator's first entry
             // from later ones.
             CDgnController.m_IsAuthorFirstEnter = true;
-            // Index 1 is the guild-chat option in PopupStrings, yet the message goes to the party
+            // Index 0 is the party-chat option in PopupStrings, and the message goes to the party
             // channel; a guild-only room sends 4 and never reaches this.
-            if (selectIndex == 1)
+            if (selectIndex == 0)
             {
                 CommonApi.ChatSay(ChatType.PARTY, StringTable.GetStringTable(StringTable.TableData.CHALLE_DUN_RECRUIT_CHAT));
             }
