@@ -169,25 +169,25 @@ public class ChallengeDungeonMenuBar : ScrollBarBase
 		var endTime = new System.DateTime();
 		if(!string.IsNullOrEmpty(m_ChalleDunInfo.end_time))
 		{
-			string strEndTimeHm = !string.IsNullOrEmpty(m_ChalleDunInfo.end_time_hm) ? m_ChalleDunInfo.end_time_hm : "";
-			// When end_time_hm is missing the parse input ends with a trailing space and fails
-			// this exact format, so ParseExact throws a FormatException.
-			endTime = System.DateTime.ParseExact(m_ChalleDunInfo.end_time + " " + strEndTimeHm, "yyyy/MM/dd HH:mm", null);
+			// With a date but no time, the period ends at midnight of that date, as the menu
+			// manager's open check reads it.
+			string strEndTimeHm = !string.IsNullOrEmpty(m_ChalleDunInfo.end_time_hm) ? m_ChalleDunInfo.end_time_hm : "00:00";
+			endTime = System.DateTime.ParseExact(m_ChalleDunInfo.end_time + " " + strEndTimeHm, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			if(string.IsNullOrEmpty(m_ChalleDunInfo.end_time_hm))
 				return;
 			
-			// Year, month and day are formatted without zero padding, so a date such as 5 March
-			// gives "2024/3/5", which the two-digit pattern rejects.
-			var strEndTime =string.Format("{0}/{1}/{2} {3}", NowTime.Year, NowTime.Month, NowTime.Day, m_ChalleDunInfo.end_time_hm);
-			endTime = System.DateTime.ParseExact(strEndTime, "yyyy/MM/dd HH:mm", null);
+			// Year, month and day are zero padded so the date matches the two-digit pattern.
+			var strEndTime =string.Format("{0:0000}/{1:00}/{2:00} {3}", NowTime.Year, NowTime.Month, NowTime.Day, m_ChalleDunInfo.end_time_hm);
+			endTime = System.DateTime.ParseExact(strEndTime, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
-		// A past end time gives a negative span, so the branches below show zero or negative
-		// minutes rather than clearing the label.
+		// A past end time gives a negative span, and the label is left cleared.
 		var remainingTime = endTime - NowTime;
+		if(remainingTime < System.TimeSpan.Zero)
+			return;
 		
 		// More than 20 whole days left shows no time at all, as for a dungeon with no closing
 		// time.
