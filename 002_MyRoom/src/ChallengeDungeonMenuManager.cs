@@ -322,14 +322,14 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 		{
 			// With a date but no time, the period starts or ends at midnight of that date.
 			string start_time = ( string.IsNullOrEmpty( ele.start_time_hm ) ) ? "00:00" : ele.start_time_hm;
-			start_datetime = System.DateTime.ParseExact( ele.start_time + " " + start_time, "yyyy-MM-dd HH:mm", null );
+			start_datetime = System.DateTime.ParseExact( ele.start_time + " " + start_time, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture );
 			check_start_hm = false;
 		}
 		//期間指定(終了)
 		if( string.IsNullOrEmpty( ele.end_time ) == false )
 		{
 			string end_time = ( string.IsNullOrEmpty( ele.end_time_hm ) ) ? "00:00" : ele.end_time_hm;
-			end_datetime = System.DateTime.ParseExact( ele.end_time + " " + end_time, "yyyy-MM-dd HH:mm", null );
+			end_datetime = System.DateTime.ParseExact( ele.end_time + " " + end_time, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture );
 			check_end_hm = false;
 			end_exist = true;
 		}
@@ -340,13 +340,13 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 			// With only a time of day, the window is rebuilt each call on m_NowTime's date, so it
 			// repeats daily and an end earlier than the start never opens.
 			string new_starttime = string.Format( "{0}-{1:D2}-{2:D2} {3}", m_NowTime.Year, m_NowTime.Month, m_NowTime.Day, ele.start_time_hm );
-			start_datetime = System.DateTime.ParseExact( new_starttime, "yyyy-MM-dd HH:mm", null );
+			start_datetime = System.DateTime.ParseExact( new_starttime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture );
 		}
 		//終了時刻がある
 		if( check_end_hm == true && string.IsNullOrEmpty( ele.end_time_hm ) == false )
 		{
 			string new_endtime   = string.Format( "{0}-{1:D2}-{2:D2} {3}", m_NowTime.Year, m_NowTime.Month, m_NowTime.Day, ele.end_time_hm );
-			end_datetime = System.DateTime.ParseExact( new_endtime, "yyyy-MM-dd HH:mm", null );
+			end_datetime = System.DateTime.ParseExact( new_endtime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture );
 			end_exist = true;
 		}
 		//まだ始まっていないなら挑戦出来ない
@@ -528,6 +528,8 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 	//使用アイテムからダンジョンポイント回復メニューを作る
 	public void CreateDPRepairWindow_UseItem( GameObject obj, InventoryListResponsePacket.Bag bag )
 	{
+		if( DPRepairMenu != null ) Destroy( DPRepairMenu.gameObject );
+		if( DPRepairItemSelectMenu != null ) Destroy( DPRepairItemSelectMenu.gameObject );
 		obj.SetActive( false );	
 		DPRepairMenu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH , CommonDefine.CHALLENGE_DUNGEON_REPAIR_DP_MENU_PATH ).GetComponent<ChallengeDungeonTryFailMenu>( );
 		DPRepairItemSelectMenu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH , CommonDefine.CHALLENGE_DUNGEON_REPAIR_DP_ITEM_SELECT_WINDOW_PATH ).GetComponent<EvolutionDungeonItemSelectMenu>( );
