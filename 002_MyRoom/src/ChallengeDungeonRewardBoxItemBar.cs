@@ -112,7 +112,7 @@ public class ChallengeDungeonRewardBoxItemBar : MonoBehaviour
     {
         this.m_IsOffMode = true;
         this.SetLabel(StringTable.GetStringTable(StringTable.TableData.EXPLAIN_OFF), string.Empty);
-        // Turning off the collider stops NGUI from delivering clicks to this row; SetItem never
+        // Turning off the collider stops NGUI from delivering clicks to this row; SetItem
         // turns it back on.
         base.gameObject.GetComponent<Collider>().enabled = false;
         this.CommonParts.Reset();
@@ -127,6 +127,7 @@ public class ChallengeDungeonRewardBoxItemBar : MonoBehaviour
     public void SetItem(CatalogItemInfo in_item)
     {
         this.m_IsOffMode = false;
+        base.gameObject.GetComponent<Collider>().enabled = true;
         this.m_RewardItemInfo = in_item;
         this.CommonParts.SetInfoEx(in_item.ToFullItem(), 0);
         this.m_ItemNumLabel.text = in_item.item_amount.ToString();
