@@ -103,7 +103,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 			int		opened_count = 0;
 			// Only the is_opened flag counts toward the fee; unopened entries and an empty list
 			// both leave the count at zero.
-			foreach ( ChallengeItemListResponse.BoxInfo info in temp_info_list )
+			foreach ( ChallengeItemListResponse.BoxInfo info in temp_info_list ?? new ChallengeItemListResponse.BoxInfo[ 0 ] )
 			{
 				// 開封済み
 				if ( info.is_opened == true )
@@ -148,7 +148,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 			m_OpenButtonLabel.color				= OFF_BUTTON_COLOR;
 			// The square-bracket codes are NGUI colour tags that show the fee in red and then
 			// switch back to white for any text that follows.
-			m_OpenFeeLabel.text					= "[ f70008 ]" + m_OpenFee + "cm[ ffffff ]";
+			m_OpenFeeLabel.text					= "[f70008]" + m_OpenFee + "cm[ffffff]";
 			// Turning off the collider stops NGUI clicks and focus presses; greying the sprite and
 			// label alone would still let the button fire.
 			m_OpenButtonObj.GetComponent< Collider >().enabled = false;
