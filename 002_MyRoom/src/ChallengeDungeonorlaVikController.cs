@@ -159,11 +159,11 @@ public class ChallengeDungeonorlaVikController : PortalController
     /// </summary>
     public void SetText()
     {
-        if (null != CDgnController.m_inst)
+        if (null != CDgnController.m_inst && null != CDgnController.m_inst.NowFloorElement)
         {
             var fixedCameraData = GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData;
-            // Fixed-camera maps hide all text. This step reads NowFloorElement without a null
-            // check.
+            // Fixed-camera maps hide all text. This step is skipped when there is no current
+            // floor element.
             if (fixedCameraData.IsFixedCameraMap(CDgnController.m_inst.NowFloorElement.field_no))
             {
                 SetText(string.Empty);
