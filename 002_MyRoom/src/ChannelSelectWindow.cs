@@ -705,7 +705,7 @@ public class ChannelSelectWindow : UiPanelControl
                 string roomName = field == null ? string.Empty : field.field_jname;
 
                 bar.ChannelNo = channel;
-                bar.Label = roomName + "(Ch." + channel + GetTrafficStr(status);
+                bar.Label = roomName + "(Ch." + channel + ")" + GetTrafficStr(status);
                 bar.Traffic = status;
 
                 // The channel the player is already in is marked blue and given Traffic 100, so
@@ -763,18 +763,18 @@ public class ChannelSelectWindow : UiPanelControl
 				}
 					lastChannel = channel;
 			});
+		}
 
-            // With no field, field 0, or an international special map, the channel list is fetched
-            // for the system lobby field instead.
-            if (!m_CharaInfo.inFieldNo.HasValue || m_CharaInfo.inFieldNo == 0 || GlobalResources.GLOBAL_RESOURCES.fieldData.IsInternationalSpecialMap(m_CharaInfo.inFieldNo.Value))
-            {
-                field = FieldSpecialInfo.SystemFieldLoby.fieldId;
-            }
-            else
-            {
-                field = m_CharaInfo.inFieldNo.Value;
-            }
-        }
+		// With no field, field 0, or an international special map, the channel list is fetched
+		// for the system lobby field instead, on the first load and on each refresh.
+		if (!m_CharaInfo.inFieldNo.HasValue || m_CharaInfo.inFieldNo == 0 || GlobalResources.GLOBAL_RESOURCES.fieldData.IsInternationalSpecialMap(m_CharaInfo.inFieldNo.Value))
+		{
+			field = FieldSpecialInfo.SystemFieldLoby.fieldId;
+		}
+		else
+		{
+			field = m_CharaInfo.inFieldNo.Value;
+		}
 
 		if (ChannelSelectWindow.isWorldSelect)
 		{
@@ -812,7 +812,7 @@ public class ChannelSelectWindow : UiPanelControl
 
 			for (int i = 0; i < obj.Length; i++)
 			{
-				if(obj[i].connection_status_percent > CONGESTION_PAR)
+				if(obj[i].connection_status_percent <= CONGESTION_PAR)
 				{
 					check = false;
                     break;
@@ -823,7 +823,7 @@ public class ChannelSelectWindow : UiPanelControl
 		CommonUtil.CreateConnectDialog();
 		yield return NetManager.inst.StartAuth();
 		// check is set only after auth starts, and the callback clears it if any channel reports
-		// more than CONGESTION_PAR (99). If the callback never runs, check stays true.
+		// CONGESTION_PAR (99) or less. If the callback never runs, check stays true.
 		check = true;
 
 		yield return CommonApi.GetMobfieldInfoStart(callback, field);
