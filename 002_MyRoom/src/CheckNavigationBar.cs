@@ -34,7 +34,7 @@ public class CheckNavigationBar : MonoBehaviour {
 
 		yield return null; // 한 프레임 쉼에도 터치 좌표값에 영향을 끼치기에 불가,
 
-		ScreenResolution.SetResolution (ScreenResolution.ScreenSizeType.MID); 
+		ScreenResolution.SetResolution ((ScreenResolution.ScreenSizeType)PlayerPrefs.GetInt (OptionGraphicSettingWindow.GRA_SCREEN_SIZE_PREFS_KEY, (int)ScreenResolution.GetDefaultScreenSizeType ())); 
 	}
 #endif // UNITY_ANDROID
 }
