@@ -172,7 +172,14 @@ public class CollectBookMainMenu : UiPanelControl
 		foreach (var name in m_Mane.AssortItemDic.Keys) {
 			var nameBar = m_BarList[n];
 			nameBar.NameText = name;
-			nameBar.NameText += "（" + m_Mane.GetRegistItemNum(name, string.Empty) + "/" + "\")";
+			// Registered entries against every entry that the master data files under this category.
+			int total = 0;
+			foreach (var element in GlobalResources.GLOBAL_RESOURCES.collectBookItemData.elements) {
+				if (element.cat1_name == name) {
+					total++;
+				}
+			}
+			nameBar.NameText += "（" + m_Mane.GetRegistItemNum(name, string.Empty) + "/" + total + "）";
 			nameBar.ExAttr1 = name;
 			n++;
 		}
