@@ -787,15 +787,15 @@ public class CollectBookMenuManager : MonoBehaviour
             // 検査結果表示
             yield return AnalysisResult(registItem, preAnalysis, afterAnalysis);
 
-            // 所持アイテムを取り直す
+            // 登録済みリストと所持アイテムを取り直す
+            yield return CreateRegistItemList();
             CommonUtilBase.CreateConnectDialog();
             yield return CreateMyBagItemList();
             CommonUtilBase.DeleteConnectDialog();
         }
 
-        // Only the main-menu bar and total label are refreshed. m_AssortItemDic is not rebuilt
-        // here, so the earlier value for the next pick comes from the dictionary as it was on
-        // entry.
+        // The main-menu bars and total label show the registered list rebuilt after each
+        // analysis, so the earlier value for the next pick is the current one too.
         m_MainMenu.UpdateBar();
         m_MainMenu.TotalRegistValLabelText = TotalCompItemNum.ToString();
 
@@ -953,7 +953,8 @@ public class CollectBookMenuManager : MonoBehaviour
         // 検査結果表示
         yield return AnalysisResult(registItem, preAnalysis, afterAnalysis);
 
-        // 所持アイテムを取り直す
+        // 登録済みリストと所持アイテムを取り直す
+        yield return CreateRegistItemList();
         CommonUtilBase.CreateConnectDialog();
         yield return CreateMyBagItemList();
         CommonUtilBase.DeleteConnectDialog();
