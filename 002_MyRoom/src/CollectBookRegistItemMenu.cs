@@ -353,7 +353,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 	}
 
 	/// <summary>
-	/// The analysis request is sent with the registered bag list minus every entry whose item
+	/// The analysis request is sent with every entry of the registered bag list whose item
 	/// number matches the selected item.
 	/// </summary>
 	private void ClickAnalysis()
@@ -362,7 +362,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 		foreach (InventoryListResponsePacket.Bag myBagRegistItem in m_Mane.MyBagRegistItemList)
 		{
 			InventoryListResponsePacket.Bag itemInfo = m_NowSelectBar.ItemInfo;
-			if (itemInfo.itemNo != myBagRegistItem.itemNo)
+			if (itemInfo.itemNo == myBagRegistItem.itemNo)
 			{
 				list.Add(myBagRegistItem);
 			}
