@@ -232,7 +232,7 @@ public partial class CommonApi : CommonUtil {
                     mats[idx2] = new Material(renderer.materials[idx2]);
 
                     //シェーダー変更
-                    Shader changedShader = avatargen.shaders.GetPrevModelShader(renderer.material.shader.name);
+                    Shader changedShader = avatargen.shaders.GetPrevModelShader(mats[idx2].shader.name);
 
                     // When no preview shader is mapped for the name, the copied material keeps its
                     // original shader.
