@@ -704,7 +704,7 @@ public partial class CommonApi : CommonUtil
 		// Only siege fields preload their BGM as a resource.
 		if(field_data.field_rule == FieldVsRule.SIEGE)
 		{
-			resource_paths.Add(field_data.bgm_name);
+			if(!resource_paths.Contains(field_data.bgm_name)) resource_paths.Add(field_data.bgm_name);
 		}
 		// npcに入れたエフェクトの読み込み
 		for(int i=0; i<npc_data.elements.Length; ++i)
@@ -739,12 +739,15 @@ public partial class CommonApi : CommonUtil
 			if(!ai_effect_data.Contains(pvp_effects[i])) ai_effect_data.Add(pvp_effects[i]);
 		}
 
-		// add_resource_paths is appended without the duplicate check used for the field asset
-		// paths, and so is the siege BGM. A duplicate here leaves the key count below
-		// resource_paths.Count when loading waits at the end.
-		resource_paths.AddRange(add_resource_paths);
+		// add_resource_paths is appended with the same duplicate check used for the field asset
+		// paths, as is the siege BGM, so the key count can reach resource_paths.Count when
+		// loading waits at the end.
+		for(int i=0; i<add_resource_paths.Length; i++)
+		{
+			if(!resource_paths.Contains(add_resource_paths[i])) resource_paths.Add(add_resource_paths[i]);
+		}
 		// This is set if any resource path or system effect path is not yet cached. It must be
-		// computed after the final lists are built, which is why it comes after the AddRange.
+		// computed after the final lists are built, which is why it comes after the extra paths are appended.
 		bool needLoadCache = false;
 
 		foreach(string path in resource_paths)
@@ -799,8 +802,8 @@ public partial class CommonApi : CommonUtil
 		}
 
 		// LoadResource fills list asynchronously, so this loop waits until every path has an
-		// entry. It counts keys, not paths. Duplicate paths in resource_paths give fewer keys than
-		// paths, and a path that never produces an entry keeps this loop spinning forever.
+		// entry. It counts keys, not paths; each path is listed once, so the counts can meet, but
+		// a path that never produces an entry keeps this loop spinning forever.
 		while (list.Keys.Count < resource_paths.Count)
 			yield return null;
 
