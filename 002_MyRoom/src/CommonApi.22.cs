@@ -56,7 +56,7 @@ public partial class CommonApi : CommonUtil
     {
         return AuthLogin<RandomCharaListGetResponsePacket>((obj) => 
         {
-            dst(obj.infoS);
+            dst(obj != null ? obj.infoS : null);
         }, accinfo, RandomCharaListGetPacket.RequestPacket);
     }
 
