@@ -218,46 +218,52 @@ public partial class CommonApi : CommonUtil
         // The handler is subscribed before the request is sent so that avatar packets arriving
         // together with, or just ahead of, the list response are not lost.
         NetManager.inst.packetRecieveEvent += handler;
-
-        object corutineRequest = NetManager.inst.ExchangePacket<ChrListResponsePacket>((ChrListResponsePacket obj) =>
+        try
         {
-            chrListPacket = obj;
-        },
-                                                                       new ChrListRequestPacket());
-
-        // Yielding the exchange object suspends this coroutine until the list response has been
-        // handled.
-        yield return corutineRequest;
-
-        // The character count comes from the list packet, so the avatar loop below waits for
-        // exactly this many CHR_AVATAR2 packets. A count of zero yields an empty array and skips
-        // all waiting.
-        int chrNum = chrListPacket.inChrNum;
-        PlayerInfo[] playerInfos = new PlayerInfo[chrNum];
-
-        if (chrNum > 0)
-        {
-            for (int i = 0; i < chrNum; ++i)
+            object corutineRequest = NetManager.inst.ExchangePacket<ChrListResponsePacket>((ChrListResponsePacket obj) =>
             {
-                playerInfos[i].SetInfo(chrListPacket.inCharaInfo[i]);
-            }
-            // Avatar packets can trail the list response, so this polls once per frame until
-            // enough have been collected. If fewer ever arrive, the coroutine keeps waiting and
-            // dst is not called.
-            while (chrAvatar2Packets.Count < chrNum)
+                chrListPacket = obj;
+            },
+                                                                           new ChrListRequestPacket());
+
+            // Yielding the exchange object suspends this coroutine until the list response has been
+            // handled.
+            yield return corutineRequest;
+
+            // The character count comes from the list packet, so the avatar loop below waits for
+            // exactly this many CHR_AVATAR2 packets. A count of zero yields an empty array and skips
+            // all waiting.
+            int chrNum = chrListPacket.inChrNum;
+            PlayerInfo[] playerInfos = new PlayerInfo[chrNum];
+
+            if (chrNum > 0)
             {
-                yield return null;
+                for (int i = 0; i < chrNum; ++i)
+                {
+                    playerInfos[i].SetInfo(chrListPacket.inCharaInfo[i]);
+                }
+                // Avatar packets can trail the list response, so this polls once per frame until
+                // enough have been collected. If fewer ever arrive, the coroutine keeps waiting and
+                // dst is not called.
+                while (chrAvatar2Packets.Count < chrNum)
+                {
+                    yield return null;
+                }
+                for (int i = 0; i < chrNum; ++i)
+                {
+                    playerInfos[i].SetInfo(chrAvatar2Packets[i]);
+                }
             }
-            for (int i = 0; i < chrNum; ++i)
-            {
-                playerInfos[i].SetInfo(chrAvatar2Packets[i]);
-            }
+
+            // The handler is removed here, after the avatars are merged, and dst receives the
+            // finished array last. The finally block also removes it if the coroutine ends early.
+            NetManager.inst.packetRecieveEvent -= handler;
+            dst(playerInfos);
         }
-
-        // The handler is removed only here, after the avatars are merged, and dst receives the
-        // finished array last.
-        NetManager.inst.packetRecieveEvent -= handler;
-        dst(playerInfos);
+        finally
+        {
+            NetManager.inst.packetRecieveEvent -= handler;
+        }
     }
 
     public static object PartyGetMyAcceptPartyInfo(Action<PartyAcceptInfo> dst)
