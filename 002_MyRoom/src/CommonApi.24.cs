@@ -106,6 +106,7 @@ public partial class CommonApi:CommonUtil
 				// Result 4 retries the same host at most five times in a row. After that the final
 				// else ends the loop.
 				waitingCount++;
+				yield return new WaitForSeconds(GameSystemBase.isDevelopServer ? 10 : 1);
 			}
 			else if(authResult.inResult == 5 && retryNumber < 5)
 			{
