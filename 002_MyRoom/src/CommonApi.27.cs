@@ -444,9 +444,9 @@ public partial class CommonApi : CommonUtil
         {
             // Fields without the PvP rule are left through the entrance data. PvP fields send the
             // player to a random spot in the PvP reception field.
-            if (field.field_rule != FieldVsRule.PvpField)
+            if (field?.field_rule != FieldVsRule.PvpField)
             {
-                byte entrance_no = (field.field_rule == FieldVsRule.PvpField) ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
+                byte entrance_no = (field?.field_rule == FieldVsRule.PvpField) ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
 
                 // The lookup is keyed by the last field the player entered, not the current
                 // channel field.
