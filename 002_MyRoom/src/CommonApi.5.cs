@@ -490,9 +490,9 @@ public partial class CommonApi : CommonUtil
             yield return coroutine;
             // 共通部分
             {
-                // The start index steps by 2 on every pass, whatever the page size. Changing this
+                // The start index steps by the requested count on every pass. Changing this
                 // step changes which records the server returns on the next request.
-                requestIndex += 2;
+                requestIndex += requestCount;
                 // データ数が0なら
                 if (receivedCount == 0)
                 {
