@@ -227,20 +227,20 @@ public partial class CommonUtil : CommonApiBase
         int max = tableSkill.listSkillCost.Length;
 
         if( userSkill == tableSkill.listSkillCost[indexStart] )
-           return lv;
+           return indexStart + 1;
 
-        // A value above the last cost gives the highest level, the array length.
-        if( userSkill > tableSkill.listSkillCost[tableSkill.listSkillCost.Length - 1] )
+        // A value at or above the last cost gives the highest level, the array length.
+        if( userSkill >= tableSkill.listSkillCost[tableSkill.listSkillCost.Length - 1] )
            return tableSkill.listSkillCost.Length;
 
         while ( true )
         {
-            // A value reached at lv but not above the next cost gives level lv+1. For example,
+            // A value reached at lv but below the next cost gives level lv+1. For example,
             // with costs {10,20,30,40}, start 0 and value 25, lv starts at 2. Since 25 < 30 and 25
             // >= 20, the result is 2.
             if ( userSkill >= tableSkill.listSkillCost[lv] )
             {
-                if ( userSkill <= tableSkill.listSkillCost[lv + 1] )
+                if ( userSkill < tableSkill.listSkillCost[lv + 1] )
                     return ++lv;
 
                 min = lv;
@@ -251,8 +251,9 @@ public partial class CommonUtil : CommonApiBase
                 if ( userSkill >= tableSkill.listSkillCost[lv - 1] )
                     return lv;
 
+                // The next guess lies between the last reached index and this one.
                 max = lv;
-                lv = ( lv - min + 2 ) / 2;
+                lv = min + ( lv - min ) / 2;
             }
         }
     }
@@ -274,17 +275,17 @@ public partial class CommonUtil : CommonApiBase
         int max = skillCost.Count;
 
         if ( userSkill == skillCost[indexStart] )
-            return lv;
+            return indexStart + 1;
 
-        // A value above the last cost gives the highest level, the list count.
-        if ( userSkill > skillCost[skillCost.Count - 1] )
+        // A value at or above the last cost gives the highest level, the list count.
+        if ( userSkill >= skillCost[skillCost.Count - 1] )
             return skillCost.Count;
 
         while ( true )
         {
             if ( userSkill >= skillCost[lv] )
             {
-                if ( userSkill <= skillCost[lv + 1] )
+                if ( userSkill < skillCost[lv + 1] )
                     return ++lv;
 
                 min = lv;
@@ -295,8 +296,9 @@ public partial class CommonUtil : CommonApiBase
                 if ( userSkill >= skillCost[lv - 1] )
                     return lv;
 
+                // The next guess lies between the last reached index and this one.
                 max = lv;
-                lv = ( lv - min + 2 ) / 2;
+                lv = min + ( lv - min ) / 2;
             }
         }
     }
