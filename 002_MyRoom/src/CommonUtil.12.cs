@@ -93,6 +93,15 @@ public partial class CommonUtil : CommonApiBase
 			}
 			yield return null;
 		}
+		// Once every reply is in, a timeout prompt or cancel window still open is closed.
+		if(yesNo != null)
+		{
+			GameObject.Destroy(yesNo.gameObject);
+		}
+		if(okw != null)
+		{
+			GameObject.Destroy(okw.gameObject);
+		}
 		dst(wepDic,clothDic);
 	}
 
