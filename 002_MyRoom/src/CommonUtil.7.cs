@@ -34,8 +34,9 @@ public partial class CommonUtil : CommonApiBase  {
 			if (!string.IsNullOrEmpty(TorrelixSetting.Instance.EmergencyUrlOnPlatform)) {
 				CommonUtilBase.SpawnBrowser(TorrelixSetting.Instance.EmergencyUrlOnPlatform);
 			}
-			// Quit is requested and not awaited, so the coroutine keeps running past this point.
+			// Quit is requested and not awaited, so the coroutine ends here explicitly.
 			UnityEngine.Application.Quit();
+			yield break;
 		}
 
 		if ( TorrelixSetting.Instance.MentenansExist || isWebMaintenance )
@@ -188,21 +189,26 @@ public partial class CommonUtil : CommonApiBase  {
 			JSONObject loadJsonData = new JSONObject(_wwwText);
 			JSONObject jsonData = loadJsonData.GetField("result");
 
-			// The result may arrive as a string or a number, so both forms are accepted.
-			string itemNoStr = jsonData.str;
-			int item_no = -1;
+			if (jsonData != null) {
+				// The result may arrive as a string or a number, so both forms are accepted.
+				string itemNoStr = jsonData.str;
+				int item_no = -1;
+				bool hasItemNo = true;
 
-			if (itemNoStr != null) {
-				item_no = int.Parse(itemNoStr);
-			}
-			else {
-				item_no = (int)jsonData.n;
-			}
+				if (itemNoStr != null) {
+					hasItemNo = int.TryParse(itemNoStr, out item_no);
+				}
+				else {
+					item_no = (int)jsonData.n;
+				}
 
-			item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);
+				if (hasItemNo) {
+					item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);
+				}
+			}
 		}
 
-		// Receives null on a request error.
+		// Receives null on a request error or an unusable result.
 		obj(item);
 	}
 }
