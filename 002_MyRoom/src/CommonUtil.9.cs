@@ -22,11 +22,12 @@ public partial class CommonUtil : CommonApiBase
 		window.URL = GameConstants.WebAPIHttpHost + "shop";
 		string title = StringTable.GetStringTable (StringTable.TableData.OTHER_SHOP);
 
-        // Only appends the notice while the bonus is already claimed; otherwise the plain shop
-        // title is shown.
+        // Only while the bonus is already claimed does the shop page get the display type as its
+        // query and the title the notice; otherwise the plain shop page and title are shown.
         if (NetManager.inst.isFacebookGain != false)
         {
-            title += "&display_type=pc" + StringTable.GetStringTable (StringTable.TableData.OTHER_SHOP_NOTICE);
+            window.URL += "?display_type=pc";
+            title += StringTable.GetStringTable (StringTable.TableData.OTHER_SHOP_NOTICE);
         }
 
         {
