@@ -171,6 +171,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 		// Guard against overlapping requests; a second call while loading is dropped, not queued.
 		if (m_is_loading_lineup_data) yield break;
 		m_is_loading_lineup_data = true;
+		CopperCoinGashaGashaBar requested_bar = m_select_gasha_bar;
 
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.GameGachaListLineupStart_New((GameGachaListLineupResponse.LineupData[] items) =>
@@ -188,6 +189,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 		SetFocus();
 		CommonUtilBase.DeleteConnectDialog();
 		m_is_loading_lineup_data = false;
+		if (requested_bar != m_select_gasha_bar) StartCoroutine(CreateLineupBar());
 	}
 
 	/// <summary>
@@ -265,6 +267,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 	{
 		if (m_is_checking_cost_item) yield break;
 		m_is_checking_cost_item = true;
+		CopperCoinGashaGashaBar requested_bar = m_select_gasha_bar;
 
 		CommonUtilBase.CreateConnectDialog();
 		// Reset before the two requests, because both callbacks add to this total rather than
@@ -308,6 +311,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 
 		m_is_checking_cost_item = false;
 		CommonUtilBase.DeleteConnectDialog();
+		if (requested_bar != m_select_gasha_bar) StartCoroutine(UpdateCostItem());
 	}
 
 	/// <summary>
@@ -339,13 +343,10 @@ public class CopperCoinGashaWindow : UiPanelControl
 
 		m_titel_label_right.text = m_select_gasha_bar.label.text;
 
-		// If either request is still running, the selection changes but the lineup and coin count
-		// are not refreshed, so they can still belong to the previous draw until it is reselected.
-		if (!m_is_loading_lineup_data && !m_is_checking_cost_item)
-		{
-			StartCoroutine(CreateLineupBar());
-			StartCoroutine(UpdateCostItem());
-		}
+		// A request that is still running drops this call and reloads itself when it finishes if
+		// the selection has changed meanwhile.
+		StartCoroutine(CreateLineupBar());
+		StartCoroutine(UpdateCostItem());
 	}
 
 	/// <summary>
@@ -464,6 +465,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 			{
 				m_isBackKeyEnable = true;
 				StartCoroutine(UpdateCostItem());
+				StartCoroutine(CheckPetBox());
 				StartCoroutine(MailMenuWindow.GetNotYetReadMail());
 			});
 		}, m_select_gasha_bar.element.id, false);
