@@ -20,6 +20,7 @@ public class CopyWrite : MonoBehaviour {
 			m_label.text = StringTable.GetStringTable( StringTable.TableData.CopyWrite );
 			tf.localScale = scale * 0.90f;
 		} else {
+			m_label.text = StringTable.GetStringTable( StringTable.TableData.CopyWrite );
 			transform.localPosition = new Vector3( - GameSystemBase.UIRootWidth * 0.5f , - GameSystemBase.UIRootHeight * 0.5f , 0 );
 		}
 	}
