@@ -144,8 +144,12 @@ public class CountSettingWindow : UiPanelControl
 				}
 				index++;
 			}
-			// An all-digit string too long for int makes int.Parse throw.
-			int count = int.Parse(strValue);
+			// An all-digit string too long for int is treated as maxCount.
+			int count;
+			if (!int.TryParse(strValue, out count))
+			{
+				count = maxCount;
+			}
 			UpdateInputLabel(count);
 		}
 		else
@@ -207,6 +211,10 @@ public class CountSettingWindow : UiPanelControl
 			else if (objName == "ButtonDown")
 			{// 下ボタン押下
 				addCount = -1;
+			}
+			else
+			{
+				isHoldPress = false;
 			}
 		}
 	}
