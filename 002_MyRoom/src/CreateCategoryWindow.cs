@@ -262,7 +262,7 @@ public class CreateCategoryWindow : UiPanelControl {
 				continue;
 			}
 
-			if( element.hide <= 1 )
+			if( element.hide == 1 )
 			{
 				continue;
 			}
