@@ -125,6 +125,8 @@ public class CreateItemDetailWindow : UiPanelControl
 		{
 			NeedMaterialLabel.text = StringTable.GetStringTable(StringTable.TableData.INSTANCE1161);
 			NumMaterialLabel.text = string.Empty;
+			StartCoroutine(WaitLoadAndSetInfo(in_recipeEle));
+			return;
 		}
 		
         m_recipe = in_recipeEle;
@@ -197,6 +199,15 @@ public class CreateItemDetailWindow : UiPanelControl
         // reset before each recalculation.
         createMax = -1;
         CalculateCreateMax();  //作成できる数を計算するよ
+    }
+
+    /// <summary>
+    /// 読み込みが終わるのを待ってから情報を上書きするよ
+    /// </summary>
+    private IEnumerator WaitLoadAndSetInfo(ClientRecipesElement in_recipeEle)
+    {
+        yield return new WaitUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
+        SetInfo(in_recipeEle);
     }
 
     /// <summary>
