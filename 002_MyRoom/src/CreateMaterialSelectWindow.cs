@@ -217,8 +217,8 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 
 	private void SetProductLabels() {				// 制作品名ラベルセット
 
-		// Line count of the product label before any text is added. After each product, the rise
-		// over this count shows how many lines the name wrapped onto.
+		// Line count of the product label before this product's text is added; it moves up after
+		// each product, so the rise over it shows how many lines that one name wrapped onto.
 		int baseProductItemLabelLineNum = Mathf.FloorToInt(ProductItemLabel.relativeSize.y);
 		ClientRecipesElement.CreateProductInfo resInfo = default(ClientRecipesElement.CreateProductInfo);
 
@@ -246,6 +246,7 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 			for( int j = 0; j < addLineNum - 1; ++j ) {
 				ProbabilityLabel.text += "\n";
 			}
+			baseProductItemLabelLineNum = Mathf.FloorToInt(productTextLabelSize.y);
 		}
 		// Turning the collider off and back on lets it refit to the resized labels.
 		ProductDetailWindow.GetComponent<Collider>().enabled = false;
@@ -459,13 +460,13 @@ public class CreateMaterialSelectWindow : UiPanelControl {
 		if (type == MaterialSelectItemBagWindow.SelectType.Weapon) {
 			WeaponItemInfo? info = GetWeaponInfo(WeaponItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
 			if (info != null) {
-				materialBar.SetWeaponInfo(info.Value, materials[materialIndex].materialItemElement, WeaponItemInfoArrays[0].Length);
+				materialBar.SetWeaponInfo(info.Value, materials[materialIndex].materialItemElement, WeaponItemInfoArrays[GetInfoCount(materialIndex, type)].Length);
 			}
 		}
 		else {
 			ArmorItemInfo? info = GetArmorInfo(ArmorItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
 			if (info != null) {
-				materialBar.SetArmorInfo(info.Value, materials[materialIndex].materialItemElement, ArmorItemInfoArrays[0].Length);
+				materialBar.SetArmorInfo(info.Value, materials[materialIndex].materialItemElement, ArmorItemInfoArrays[GetInfoCount(materialIndex, type)].Length);
 			}
 		}
 
