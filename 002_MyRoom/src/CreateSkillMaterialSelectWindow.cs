@@ -438,13 +438,13 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
         {
 			var weaponInfo = GetWeaponInfo(WeaponItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
 			if (weaponInfo.HasValue)
-				bar.SetWeaponInfo(weaponInfo.Value, materials[materialIndex].materialItemElement, this.WeaponItemInfoArrays[0].Length );
+				bar.SetWeaponInfo(weaponInfo.Value, materials[materialIndex].materialItemElement, this.WeaponItemInfoArrays[GetInfoCount(materialIndex, type)].Length );
         }
 		else
         {
 			var armorInfo = GetArmorInfo(ArmorItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
 			if (armorInfo.HasValue)
-				bar.SetArmorInfo(armorInfo.Value, materials[materialIndex].materialItemElement, this.ArmorItemInfoArrays[0].Length );
+				bar.SetArmorInfo(armorInfo.Value, materials[materialIndex].materialItemElement, this.ArmorItemInfoArrays[GetInfoCount(materialIndex, type)].Length );
         }
 		// Reopens the same material so the bag and highlight reflect the new pick.
 		this.SelectExec(materialIndex);
@@ -553,7 +553,8 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	private IEnumerator ItemCreateExec()
     {
 		CreationResponsePacket resPacket = null;
-	    // Built from MaterialItemizeList as it stands before SetRecipeMaterialItemize runs.
+	    // Built from MaterialItemizeList after SetRecipeMaterialItemize writes in the picks.
+	    SetRecipeMaterialItemize();
 	    var uniqueUsages = UsedMaterialID();
 	    yield return (CommonApi.CreationStart((res) =>
             {
@@ -606,7 +607,6 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			yield return this.StartCoroutine(ShortCutManager.m_inst.ItemShortCutUpdate(collectMaterialIDList.ToArray()));
 		}
 		
-        this.isBackKey = false;
     }
 
 	public override void OnChildClick(GameObject component)
@@ -639,6 +639,8 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			// 確認ウィンドウ表示
        		result( GameConstants.WindowResult.kScene000 );
   			Destroy ( this.selectBagWindow.gameObject );
+  			// The craft is done, so this window closes along with its bag window.
+  			Destroy ( this.gameObject );
 	        yield break;
         }
 		
