@@ -396,10 +396,12 @@ public class CreateWepTypeSelectWindow : UiPanelControl
 		{
 			if (obj != null)
 			{
-				if (obj.name != "OnClickOK")
+				CreateMaterialBar submitBar = obj.GetComponent<CreateMaterialBar>();
+				if (submitBar == null)
 				{
 					return;
 				}
+				ClickBar(submitBar.MyNo);
 
 				//OKボタンのフォーカスオブジェクトを有効にする
 				m_RightFocusCom.enabled = true;
