@@ -442,6 +442,7 @@ public class CreateWindowManager : MonoBehaviour
                 if (((ItemInfoWeaponResponsePacket)packet).inUniqueNo == uniqueID)
                 {
                     weaponResPacket = (ItemInfoWeaponResponsePacket)packet;
+                    NetManager.inst.packetRecieveEvent -= recieveHandler;
                 }
             }
         }
@@ -482,6 +483,7 @@ public class CreateWindowManager : MonoBehaviour
                 if (((ItemInfoClothingResponsePacket)packet).inUniqueNo == uniqueID)
                 {
                     clothingResPacket = (ItemInfoClothingResponsePacket)packet;
+                    NetManager.inst.packetRecieveEvent -= recieveHandler;
                 }
             }
         }
