@@ -427,7 +427,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 
 		// Back key and child objects stay disabled during the request; on success the menu is
 		// hidden, on the two handled errors the OK window callback re-enables them. Other results
-		// leave both disabled.
+		// re-enable both at once.
 		m_backEventSkip = true;
 		CommonUtilBase.SetChildActiveRecursively(gameObject, false);
 		CommonUtilBase.CreateConnectDialog();
@@ -472,6 +472,11 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 				m_backEventSkip = false;
 				CommonUtilBase.SetChildActiveRecursively(gameObject, true);
 			}, title, descText);
+		}
+		else
+		{
+			m_backEventSkip = false;
+			CommonUtilBase.SetChildActiveRecursively(gameObject, true);
 		}
 	}
 
