@@ -689,6 +689,11 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
             m_focusCom.selectedObject = selectBar;
         }
 
+        if (selectItemInfo == null)
+        {
+            return;
+        }
+
         // 素材表示部分に選択した物を表示する
         // ノーマル
         m_itemBarBaseObject.NormalMode();
