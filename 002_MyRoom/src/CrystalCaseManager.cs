@@ -134,9 +134,9 @@ public class CrystalCaseManager : MonoBehaviour {
     public static CrystalCaseManager CreateNPC(int npcNo) {   //ゲーム内から呼べる
         //表示中なら作り直す
         if (inst != null) {
-            // Only the component is destroyed here, not its GameObject. Its OnDestroy still clears
-            // inst and tears down the menus before the new UI is created.
-            Destroy(inst);
+            // The whole GameObject is destroyed here. Its OnDestroy tears down its menus and
+            // leaves inst alone, as inst already points at the new UI by then.
+            Destroy(inst.gameObject);
         }
         // UI
         var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "CrystalCase/CrystalCaseManager");
@@ -156,7 +156,7 @@ public class CrystalCaseManager : MonoBehaviour {
     public static CrystalCaseManager CreateMainMenu() {
         //表示中なら作り直す
         if (inst != null) {
-            Destroy(inst);
+            Destroy(inst.gameObject);
         }
         // UI
         var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "CrystalCase/CrystalCaseManager");
@@ -209,7 +209,9 @@ public class CrystalCaseManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        inst = null;
+        if (inst == this) {
+            inst = null;
+        }
         if (this.m_createMode == CreateMode.CretateMain) {
             // The main UI is hidden in Init only for CretateMain, so only that mode restores it.
             UIManager.MainUIVisible = true;
@@ -1031,10 +1033,10 @@ public class CrystalCaseManager : MonoBehaviour {
                         var cost1 = obj1.metaData as CostItemInfo;
                         var cost2 = obj2.metaData as CostItemInfo;
                         if (cost1.Bag.HasValue && cost2.Bag.HasValue) {
-                            // Cost items are ordered by upgrade_count, and crystal items by their
+                            // Cost items and crystal items are both ordered by their
                             // Bag index. When either Bag is missing, the comparer returns 1
                             // regardless of argument order.
-                            return cost1.Bag.Value.upgrade_count - cost2.Bag.Value.upgrade_count;
+                            return cost1.Bag.Value.index - cost2.Bag.Value.index;
                         }
                     } else if (obj1.metaData is CrystalItemInfo) {
                         var crystal1 = obj1.metaData as CrystalItemInfo;
