@@ -503,7 +503,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 				if (delayTimeSpan.TotalSeconds > 0.0)
 				{
 					// This connect dialog stays up through the purchase and is closed in the
-					// buy-menu callback. The ignore-shop branch does not close it.
+					// buy-menu callback, or before the notice when the shop is disabled.
 					CommonUtilBase.CreateConnectDialog();
 					float num = Mathf.Min(3f, (float)delayTimeSpan.TotalSeconds);
 					yield return new WaitForSeconds(num);
@@ -512,8 +512,11 @@ public class CrystalCaseSelectMenu : UiPanelControl
 				// capacity is not changed.
 				if (TorrelixSetting.Instance.GetDataOnPlatform().IgnoreACShop || AcShopManager.ignore_ac_shop)
 				{
+					CommonUtilBase.DeleteConnectDialog();
 					yield return OkWindowExec.Create(delegate
 					{
+						m_backEventSkip = false;
+						gameObject.SetActive(true);
 					}, StringTable.GetStringTable(StringTable.TableData.CRYSTALCASE_L_TITLE), string.Format(StringTable.GetStringTable(StringTable.TableData.CRYSTALCASE_BOX_CHECK), extendItem.jpName));
 				}
 				else
