@@ -72,9 +72,9 @@ public class DPControler {
     /// </summary>
     public string GetRepairTimeString()
     {
-        // The hours argument is prefixed with "time" while minutes are passed as a number, so the
+        // Hours and minutes are passed as numbers, so the
         // table format must place both.
-        return string.Format( StringTable.GetStringTable(StringTable.TableData.DP_NEED_TIME), "time" + m_RepairTime.Hours.ToString() , m_RepairTime.Minutes );
+        return string.Format( StringTable.GetStringTable(StringTable.TableData.DP_NEED_TIME), m_RepairTime.Hours , m_RepairTime.Minutes );
     }
     
     /// <summary>
