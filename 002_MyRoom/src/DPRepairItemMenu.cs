@@ -24,7 +24,7 @@ public class DPRepairItemMenu : UiPanelControl
 	private DPControler			m_DPCtrl;			//デリパルポイント管理クライアント
 
 	//ボタン制御
-	private bool				m_IsBackKey			= false;	//ボタンバックイベントフラグ
+	private bool				m_IsBackKey			= true;		//ボタンバックイベントフラグ
 
 	//データ
 	private int					m_ItemNo			= 0;		//回復アイテム情報
@@ -109,8 +109,8 @@ public class DPRepairItemMenu : UiPanelControl
 	//
 	public override void OnBackKey()
 	{
-		// m_IsBackKey starts false and is set true only at the end of UseItem, so the hardware
-		// back key does nothing until an item has been used.
+		// m_IsBackKey starts true and is cleared while UseItem runs, so the hardware
+		// back key is ignored during item use.
 		if(m_IsBackKey)
 		{
 			ClickBackButton();
@@ -278,12 +278,11 @@ public class DPRepairItemMenu : UiPanelControl
 		{
 			for(int index = 0; index < element_list.Count; ++index)
 			{
-				// Skipped entries still count toward index, so when the first entry is skipped,
-				// the next name gets a leading "、".
+				// Skipped entries add nothing, and the separator goes only after a name already appended.
 				if(element_list[index].value[0] == null) continue;
 				// value[0] must parse as an int, or int.Parse throws.
 				element = item_data.find(int.Parse(element_list[index].value[0]));
-				if(index != 0) sb.Append("、");
+				if(sb.Length > 1) sb.Append("、");
 				sb.Append(element.jpName);
 			}
 		}
@@ -383,6 +382,8 @@ public class DPRepairItemMenu : UiPanelControl
 		// 使用しない場合は終了
 		if(!itemUse)
 		{
+			// The menu stays open, so the back key works again.
+			m_IsBackKey = true;
 			yield break;
 		}
 
