@@ -264,6 +264,10 @@ public class DPRepairItemSelectMenu : UiPanelControl
 	{
 		// Same teardown order as the back button. The selected Item is read before destruction and
 		// passed to m_SelectAction.
+		if (m_NowSelectBar == null)
+		{
+			return;
+		}
 		m_ItemBarList.Clear();
 		m_ScrollBarPannel.AllBarDestroy();
 		m_SelectAction(m_NowSelectBar.Item);
