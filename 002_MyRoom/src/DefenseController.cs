@@ -415,7 +415,7 @@ public class DefenseController : DungeonControllerSuperClass
 		// Room details are fetched again so the win team reflects the finished battle before the
 		// result music is picked.
 		yield return CommonApi.PvpGetRoomDetailStart(delegate (PvpRoomDetailInfo? info) {
-			myRoomDetailInfo = info.Value;
+			if (info.HasValue) myRoomDetailInfo = info.Value;
 		});
 
 		//勝のBGM
