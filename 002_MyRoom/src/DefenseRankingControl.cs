@@ -65,7 +65,7 @@ public class DefenseRankingControl : MonoBehaviour
         //週の設定
         window.SetWeek(currentWeek);
 
-        if (dispElements.Length > 0)
+        if (dispElements != null && dispElements.Length > 0)
         {
             window.CalcMaxPage(dispElements.Length, window.MaxBarCount);
         }
@@ -154,6 +154,8 @@ public class DefenseRankingControl : MonoBehaviour
             // イベント解除
             detailWindow.onClickClose.RemoveListener(OnClickBackButton);
             detailWindow.onClickReward.RemoveListener(OnClickRewardButton);
+            detailWindow.onClickTeamBar.RemoveListener(OnClickTeamBar);
+            detailWindow.onClickMemberBar.RemoveListener(OnClickMemberBar);
 
             // 削除
             Destroy(detailWindow.gameObject);
@@ -552,7 +554,10 @@ public class DefenseRankingControl : MonoBehaviour
         }
 
         // The connect dialog and isExecuting are cleared only after the members are set.
-        detailWindow.SetMemberInfos(detailPacket.dataS);
+        if (detailPacket != null)
+        {
+            detailWindow.SetMemberInfos(detailPacket.dataS);
+        }
 
         // 接続中を解除する
         CommonUtilBase.DeleteConnectDialog();
