@@ -39,7 +39,7 @@ public class DefenseRankingRewardWindow : UiPanelControl
 
 	private void CreateRewardBarList(DefenseRankingRewardElement[] rankingRewards)
 	{
-		GameObject obj = Resources.Load ("ForDisasterRanking/UI/ForDisasterRankingRewardBar.prefab") as GameObject;
+		GameObject obj = Resources.Load ("ForDisasterRanking/UI/ForDisasterRankingRewardBar") as GameObject;
 		rewardBars = new DefenseRankingRewardBar[rankingRewards.Length];
 		float y = 0;
 		// Each bar is placed at the running offset, then the offset moves down by that bar's
