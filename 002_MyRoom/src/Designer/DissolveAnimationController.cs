@@ -43,5 +43,13 @@ namespace Designer
         return;
       }
     }
+    //----------------------------------------
+    private void OnDestroy()
+    {
+      if (DissolveMaterial)
+      {
+        Destroy(DissolveMaterial);
+      }
+    }
   }
 }
