@@ -53,8 +53,12 @@ namespace Designer
 		{
 			for (int i = 0; i < UVAnimationClips.Length; i++)
 			{
-				// A clip with no material or no match leaves a null entry here, which this call
-				// requires to be filled.
+				// A clip with no material or no match leaves a null entry here, which is
+				// skipped.
+				if (instancedMaterials[i] == null)
+				{
+					continue;
+				}
 				instancedMaterials[i].SetTextureOffset(
 					UVAnimationClips[i].TextureProperty,
 					new Vector2(UVAnimationClips[i].FadeCurve_U.Evaluate(elapsedTime),
