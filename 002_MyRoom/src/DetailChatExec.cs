@@ -424,13 +424,13 @@ public class DetailChatExec : UiPanelControl
 	{
 		GameObject gameObject = null;
 		GameObject gameObject2 = null;
-		bool flag = this.m_barList != null && this.m_barList.Count > 0;
+		bool flag = this.barFocusList != null && this.bar_list_count > 0;
 		if (flag)
 		{
-			// The links use the first and last entries of the full list, even when those rows are
-			// filtered out and inactive.
-			gameObject = this.m_barList[0].gameObject;
-			gameObject2 = this.m_barList[this.m_barList.Count - 1].gameObject;
+			// The links use the first and last visible rows, which fill the first bar_list_count
+			// slots of the focus list.
+			gameObject = this.barFocusList[0];
+			gameObject2 = this.barFocusList[this.bar_list_count - 1];
 		}
 		this.m_FocusCom.ResetItemLinkElem();
 		this.m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(this.DispButtonObj, gameObject2, gameObject, this.CloseButtonLabel.transform.parent.gameObject, null));
