@@ -278,7 +278,7 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 
                     // Unity's overloaded null check also covers a button that was already
                     // destroyed, for example by StartButtonDelete.
-                    if (startButton == null)
+                    if (startButton == null || this.myRoomDetailInfo.playerInfoS == null || this.myRoomDetailInfo.playerInfoS.Length == 0)
                         return;
 
                     // The first entry in playerInfoS is treated as the room owner. Any other local
