@@ -89,10 +89,10 @@ public class DynamicLayoutBarListManager : BarListManager
             max_size = meta_datas.Length;
         }
 
-        // Keeps start_index + i within meta_datas; the fallback to the full length only fits when
-        // start_index is 0.
+        // Keeps start_index + i within meta_datas; nothing is shown when start_index is at or
+        // past the end.
         if(max_size + start_index > meta_datas.Length) {
-            max_size = meta_datas.Length;
+            max_size = Mathf.Max( 0, meta_datas.Length - start_index );
         }
 
         DynamicSizeBar create_bar;
