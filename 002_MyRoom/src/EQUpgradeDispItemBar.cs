@@ -161,7 +161,7 @@ public class EQUpgradeDispItemBar : DispItemBarBase {
 				itemLevelCurrent = itemLevel;
 				itemLevel = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find(modCnt);
 
-				if (itemLevel == null || itemData.upgMaxLv < modCnt) {
+				if (itemLevel == null || (itemData != null && itemData.upgMaxLv < modCnt)) {
 					break;
 				}
 			}
@@ -171,9 +171,8 @@ public class EQUpgradeDispItemBar : DispItemBarBase {
 		// the remainder is what spilled past the last reachable level.
 		var afterLv = modCnt - 1;
 
-		// itemData is dereferenced here without the null check used above, so a missing item
-		// reaching this point throws.
-		if (itemData.isAstra) {
+		// A missing item reaching this point is treated as not flagged isAstra.
+		if (itemData != null && itemData.isAstra) {
 			var stockPercent = GlobalResources.GLOBAL_RESOURCES.itemAstraStockExpData.GetStockExpPercent(itemData.itemLv, remainder);
 			upgradeLevelLavel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EQUIP_AFTER_LEVEL2), afterLv, stockPercent);
 			return afterLv;
