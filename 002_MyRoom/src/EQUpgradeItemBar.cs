@@ -101,11 +101,11 @@ public class EQUpgradeItemBar : MonoBehaviour
             m_isEquip = value;
             if (value == true)
             {
-                ChangeNormalBar();
+                ChangeDarkBar();
                 m_EMark.enabled = true;
                 return;
             }
-            ChangeDarkBar();
+            ChangeNormalBar();
             m_EMark.enabled = false;
         }
     }
