@@ -472,7 +472,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		}
 		
 		// 値段オーバー。
-		if( maxMoneyValue < EQUpgradeWindowManager.inst.PriceCalc( nonCorrectionMaterialExp + bar.Item.itemElement.upgExp * bar.Count ) )
+		if( maxMoneyValue < EQUpgradeWindowManager.inst.PriceCalc( nonCorrectionMaterialExp + bar.Item.itemElement.upgExp * count ) )
 		{
 			yield return CreateOKFrameWindow( () => { gameObject.SetActive( true ); }, GetTableText( 1644 ), string.Format( GetTableText( 1645 ), maxMoneyValue ) );
 			
@@ -745,9 +745,9 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		
 		m_MatBarScrollPanel.ScrollReset();
 		
-		// The material placeholder is created under the bag panel's root but added to the material
-		// bar list.
-		m_NotSelectedBar = CommonApiBase.CreateUi( m_BagBarScrollPanel.BarRoot.gameObject, m_BagBarScrollPanel.BarRoot.name, "emptyBar", true ).GetComponent<EQUpgradeItemBar>();
+		// The material placeholder is created under the material panel's root and added to the
+		// material bar list.
+		m_NotSelectedBar = CommonApiBase.CreateUi( m_MatBarScrollPanel.BarRoot.gameObject, m_MatBarScrollPanel.BarRoot.name, "emptyBar", true ).GetComponent<EQUpgradeItemBar>();
 		
 		m_NotSelectedBar.name = "EquToEquMatNone";
 		
@@ -1341,8 +1341,8 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		m_NowCategory = CATEGORY.SORT_FILTER;
 		
 		CreateCurrentItemList();
-		UpdateBagPanel( m_BagBarScrollPanel.BarRoot.topIndex );
 		m_BagBarScrollPanel.ScrollReset();
+		UpdateBagPanel( m_BagBarScrollPanel.BarRoot.topIndex );
 	}
 	
 	// 強化経験値の高い順、同じなら名前順に並べる
@@ -1352,12 +1352,12 @@ public class EQUpgradeItemSelectWindow : UiPanelControl {
 		// list, or the bars will show stale order.
 		m_CurrentItemList.Sort( ( a, b ) =>
 		{
-			// Sorts by upgExp descending; on ties it compares b's name to a's, so equal-exp items
-			// run in reverse name order.
+			// Sorts by upgExp descending; on ties it compares a's name to b's, so equal-exp items
+			// run in name order.
 			int result = b.itemElement.upgExp.CompareTo( a.itemElement.upgExp );
 			if( result == 0 )
 			{
-				result = b.itemElement.jpName.CompareTo( a.itemElement.jpName );
+				result = a.itemElement.jpName.CompareTo( b.itemElement.jpName );
 			}
 			return result;
 		} );
