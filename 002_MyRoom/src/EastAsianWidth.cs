@@ -92,7 +92,7 @@ public class EastAsianWidth
             case (byte)'N':
                 return EastAsianWidthKind.Neutral;
             default:
-                throw new InvalidOperationException();
+                return EastAsianWidthKind.Neutral;
         }
     }
 
@@ -101,9 +101,9 @@ public class EastAsianWidth
         // Ranges are checked before the per-code-point table. SingleOrDefault throws if two ranges
         // cover c, so ranges must not overlap.
         var m = map.SingleOrDefault(m2 => m2.Start <= c && c <= m2.End);
-        // eaw only reaches the highest single code point set in the data; a c beyond it throws
-        // ArgumentOutOfRangeException, and a c with no entry gives 0, which makes GetKind throw.
-        return m != null ? m.Value : eaw[c];
+        // eaw only reaches the highest single code point set in the data; a c beyond it or with
+        // no entry gives 0, which GetKind treats as Neutral.
+        return m != null ? m.Value : (c < eaw.Count ? eaw[c] : (byte)0);
     }
 
     /// <summary>
@@ -181,6 +181,6 @@ public class EastAsianWidth
             }
             cnt++;
         }
-        return value.Substring(startIndex, cnt);
+        return value.Substring(startIndex, Math.Min(cnt, value.Length - startIndex));
     }
 }
