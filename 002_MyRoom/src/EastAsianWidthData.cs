@@ -263,10 +263,8 @@ public class EastAsianWidthData
 + "33CE;A\n"
 + "33D0;A\n"
 + "33D8;A\n"
-+ "3400;W\n"
-+ "4DBF;W\n"
-+ "4E00;W\n"
-+ "9FB5;W\n"
++ "3400..4DBF;W\n"
++ "4E00..9FB5;W\n"
 + "A000..A48C;W\n"
 + "A490..A4C6;W\n"
 + "C7B0;W\n"
@@ -375,8 +373,8 @@ public class EastAsianWidthData
             }
         }
 
-        // Fixed ranges added in code. They are merged into rangesList whether or not the data
-        // lists them, so an overlap with a data range makes GetValue throw for those code points.
+        // Fixed ranges added in code. They are merged into rangesList unless the data lists the
+        // same range; a partial overlap with a data range would make GetValue throw.
         var array2 = new RangeMap<char>[]
         {
             new RangeMap<char>
@@ -465,7 +463,7 @@ public class EastAsianWidthData
 
         // Bounds are written as lowercase hex without leading zeros, for example "3000-303f=W",
         // and sorted by start.
-        rangesList = string.Join(";", ranges.Concat(array2).OrderBy(m => m.Start).Select(m => string.Format("{0:x}-{1:x}={2}", m.Start, m.End, m.Value)).ToArray());
+        rangesList = string.Join(";", ranges.Concat(array2.Where(r => !ranges.Any(m => m.Start == r.Start && m.End == r.End))).OrderBy(m => m.Start).Select(m => string.Format("{0:x}-{1:x}={2}", m.Start, m.End, m.Value)).ToArray());
         return this;
     }
 
