@@ -785,7 +785,7 @@ public class EffectManager : MonoBehaviour
 					// authored orientation offsets still apply.
 					effObj.transform.SetPositionAndRotation(pos, rotation * effObj.transform.rotation);
 					effectController.bind_offset = pos;
-					effectController.bind_rotation = rotation * effectController.gameObject.transform.rotation;
+					effectController.bind_rotation = effObj.transform.rotation;
 					if (target != null)
 					{
 						effectController.bind_target = target;
@@ -1842,7 +1842,7 @@ public class EffectManager : MonoBehaviour
 		{
 			yield return BackgroundLoadSystemEffectStart( delegate( string obj )
 			{
-				err_text = obj;
+				err_text = err_text ?? obj;
 			}, null );
 		}
 
