@@ -695,8 +695,12 @@ public class ElementCaseItemSelectMenu : UiPanelControl
     {
         foreach (ElementItemBar tempBar in barList.list)
         {
-            // The loop reads one itemInfo entry for each bar starting at startIndex, so itemInfo
-            // must have at least topIndex plus the bar count entries.
+            // The loop reads one itemInfo entry for each bar starting at startIndex; bars beyond
+            // the end of itemInfo are left as they are.
+            if (itemInfo.Count <= startIndex)
+            {
+                break;
+            }
             if (itemInfo[startIndex].WeaponInfo != null)
             {
                 if (itemInfo[startIndex].WeaponInfo.inUniqueNo == m_selectUniqueNo)
