@@ -456,10 +456,11 @@ public class ElementCaseManager : MonoBehaviour
 		}
 		else
 		{
-			// When an instance already exists, this destroys only the component, not its
-			// GameObject. OnDestroy runs for it later, so the mode fields written below go onto
-			// that same instance before it is destroyed.
-			Destroy(inst);
+			// When an instance already exists, its whole GameObject is destroyed and a new UI is
+			// created, so the mode fields written below go onto the new instance.
+			Destroy(inst.gameObject);
+			gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxp<string>(3244533178u));
+			inst = gameObject.GetComponent<ElementCaseManager>();
 		}
 		inst.m_createMode = CreateMode.CretateNpc;
 		inst.m_initAfterState = State.NpcMain;
@@ -476,7 +477,9 @@ public class ElementCaseManager : MonoBehaviour
 		}
 		else
 		{
-			Destroy(inst);
+			Destroy(inst.gameObject);
+			GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gxp<string>(3244533178u));
+			inst = gameObject.GetComponent<ElementCaseManager>();
 		}
 		inst.m_createMode = CreateMode.CretateMain;
 		inst.m_initAfterState = State.MainMenuMain;
@@ -506,9 +509,12 @@ public class ElementCaseManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// Clear the static reference first so that CreateNPC and CreateMainMenu build a new UI on
-		// the next call and don't reuse this one.
-		inst = null;
+		// Clear the static reference first, if it still points here, so that CreateNPC and
+		// CreateMainMenu build a new UI on the next call and don't reuse this one.
+		if (inst == this)
+		{
+			inst = null;
+		}
 		if (m_ElementCaseSelectMenu != null)
 		{
 			UnityEngine.Object.Destroy(m_ElementCaseSelectMenu.gameObject);
