@@ -114,6 +114,7 @@ public class ElementGranrItemBar : MonoBehaviour
 		}
 
 		ItemEffectLabel.text		= eff;
+		ItemEffectLabel.enabled		= true;
 
 		CommonParts.SetInfoEx(in_item.Value);
 
@@ -121,11 +122,11 @@ public class ElementGranrItemBar : MonoBehaviour
 		if (eleiconname != string.Empty)
 		{
 			ElementIcon.spriteName = eleiconname;
+			ElementIcon.enabled = true;
 		}
 		else
 		{
-			// ElementIcon is never re-enabled here, so once this row hides it, later calls with an
-			// icon name still leave it hidden.
+			// ElementIcon is hidden here and shown again by a later call that has an icon name.
 			ElementIcon.enabled = false;
 		}
 	}
