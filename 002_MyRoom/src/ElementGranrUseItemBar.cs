@@ -19,12 +19,18 @@ public class ElementGranrUseItemBar : MonoBehaviour {
 
   private ItemIcon itemIcon;
   [SerializeField] private Transform itemIconRoot;
+  private Color m_NameColor;
+  private Color m_NumColor;
+  private Color m_NumTextColor;
 
   /// <summary>
   /// The icon is created once here, so SetInfo must not run before Awake or itemIcon is still null.
   /// </summary>
   private void Awake() {
     itemIcon = ItemIcon.Create(itemIconRoot);
+    m_NameColor = m_ItemNameLabel.color;
+    m_NumColor = m_ItemNumLabel.color;
+    m_NumTextColor = m_ItemNumTextLabel.color;
   }
 
   public InventoryListResponsePacket.Bag? Bag {
@@ -41,8 +47,7 @@ public class ElementGranrUseItemBar : MonoBehaviour {
     m_ItemNameLabel.text = in_Ele.jpName;
     itemIcon.SetItemInfo(in_Ele);
 
-    // Colours are only set on the null path, so a reused row keeps grey text after it is given a
-    // real bag.
+    // The null path greys the row; a real bag restores the colours captured in Awake.
     if (in_Bag == null) {
       m_ItemNameLabel.color = OFF_BUTTON_COLOR;
       m_ItemNumLabel.color = OFF_BUTTON_COLOR;
@@ -50,6 +55,10 @@ public class ElementGranrUseItemBar : MonoBehaviour {
       m_ItemNumTextLabel.color = OFF_BUTTON_COLOR;
       m_ItemNumLabel.text = Constant.Numeric[0];
     } else {
+      m_ItemNameLabel.color = m_NameColor;
+      m_ItemNumLabel.color = m_NumColor;
+      itemIcon.SetColor(Color.white);
+      m_ItemNumTextLabel.color = m_NumTextColor;
       m_ItemNumLabel.text = m_Bag.Value.itemCount.ToString();
     }
   }
