@@ -236,6 +236,9 @@ public class ElementUpgradeWindow : UiPanelControl {
 
     // 属性付与をサーバに要求し、結果を表示する
     private IEnumerator UpgradeTask() {
+        if (!m_SelectItem.HasValue) {
+            yield break;
+        }
         CommonUtilBase.CreateConnectDialog();
 
         ServerApiResult s_res = ServerApiResult.None;
