@@ -63,10 +63,10 @@ public class EquipArousalItemSelectMenu : UiPanelControl
 	{
 		GameObject obj = CreateUi("AssetData/Prefab/Ui/Menu/", "EquipArousalItemBar");
 		m_ScrollBarPanel.AddBar(obj, this);
-		// The table key is the bar's name before the suffix is added. The suffix is the count
-		// after the add, so the first bar named "X" is stored under "X" and renamed "X1".
+		// The table key is the bar's name after the suffix is added. The suffix is the count
+		// after the add, so the first bar named "X" is renamed "X1" and stored under "X1".
+		obj.name = obj.name + (m_ItemBarTable.Count + 1);
 		m_ItemBarTable.Add(obj.name, item);
-		obj.name = obj.name + m_ItemBarTable.Count;
 
 		ItemBarBase itemBar = obj.GetComponent<ItemBarBase>();
 		// Fill the bar's display from the item it is listed with.
