@@ -180,13 +180,13 @@ public class EquipArousalManager : MonoBehaviour
 
     /// <summary>
     /// Replaces any existing instance, then builds a new one from the prefab. Destroy is given the
-    /// component, so only the old component is removed and its game object remains.
+    /// old game object, so its root and child windows are removed with it.
     /// </summary>
     public static EquipArousalManager Create()
     {
         if (m_Instance != null)
         {
-            Destroy(m_Instance);
+            Destroy(m_Instance.gameObject);
         }
 
         var obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "Ex/UIPrefab/ArousalWindow/Parent");
@@ -1052,8 +1052,13 @@ public class EquipArousalManager : MonoBehaviour
                         // more than one special part in the request.
                         m_ArousalData.SpecialItem.Clear();
 
-                        // The picker is created once and reused; later visits only re-activate it,
-                        // so its item list stays the one from the first creation.
+                        // The picker is rebuilt on each visit so its item list matches the
+                        // current target.
+                        if (m_BoostItemSelectWindow != null)
+                        {
+                            Destroy(m_BoostItemSelectWindow.gameObject);
+                            m_BoostItemSelectWindow = null;
+                        }
                         if (m_BoostItemSelectWindow == null)
                         {
                             m_BoostItemSelectWindow = ItemSelectWindow.Create((bool res, InventoryListResponsePacket.Bag item) =>
