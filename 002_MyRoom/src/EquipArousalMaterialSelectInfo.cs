@@ -204,8 +204,9 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
             m_ArousalEquipBar.SetClothUniqueInfo(item.Value, clothPacket);
 
         // Clear all previous selections so that calling this again on the same panel starts with
-        // empty slots.
-        m_StateItems.Clear();
+        // empty slots. The equip mode keeps its fixed bar's entry, which it resets below.
+        if (m_WindowMode != WindowMode.MaterialEquip)
+            m_StateItems.Clear();
 
         foreach (var itemDic in m_StateItemList)
         {
