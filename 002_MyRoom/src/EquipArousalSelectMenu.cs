@@ -102,9 +102,15 @@ public class EquipArousalSelectMenu : UiPanelControl
         m_ScrollBarPanel.ScrollReset(false);
         m_ScrollBarPanel.BarRoot.Reposition();
 
-        // OnChildClick on the first bar selects and highlights the weapon slot. m_BarList is the
-        // list from the most recent CreateAndSetBar callback, and it holds at least one bar.
-        OnChildClick(m_BarList[0].gameObject);
+        // OnChildClick on the weapon bar selects and highlights the weapon slot. The bar is found
+        // by its slot in m_EquipSiteBarTable.
+        foreach (var pair in m_EquipSiteBarTable.GetEnumerable())
+        {
+            if (pair.Value == EquipSite.Weapon)
+            {
+                OnChildClick(pair.Key);
+            }
+        }
         SetFocus();
     }
 
