@@ -642,7 +642,7 @@ public class EquipChangeConformWindow : UiPanelControl
             CommonUtilBase.SetActiveRecursively(this.m_OKButton, true);
             if ((int)this.currentSelectParts != 0)
             {
-                this.m_OKButton.transform.Find("Text").GetComponent<UILabel>().text = this.wordingsDic[1];
+                this.m_OKButton.transform.Find("Text").GetComponent<UILabel>().text = this.wordingsDic[0];
                 this.m_CancelButton.transform.localPosition = new Vector3(this.m_CancelButtonPosX, this.m_CancelButton.transform.localPosition.y, this.m_CancelButton.transform.localPosition.z);
                 return;
             }
@@ -669,8 +669,9 @@ public class EquipChangeConformWindow : UiPanelControl
         }
         else
         {
+            // The OK button reads as equip or remove, after the change kind.
             CommonUtilBase.SetActiveRecursively(this.m_OKButton, true);
-            this.m_OKButton.transform.Find("Text").GetComponent<UILabel>().text = this.wordingsDic[1];
+            this.m_OKButton.transform.Find("Text").GetComponent<UILabel>().text = this.wordingsDic[this.m_ChangeKind == ChangeKind.Equip ? 0 : 1];
             this.m_CancelButton.transform.localPosition = new Vector3(this.m_CancelButtonPosX, this.m_CancelButton.transform.localPosition.y, this.m_CancelButton.transform.localPosition.z);
         }
     }
@@ -741,7 +742,7 @@ public class EquipChangeConformWindow : UiPanelControl
     /// </summary>
     public void SetFocusLink(UIFocusableComponent focus, GameObject left, GameObject right)
     {
-        UIFocusableItemLinkElem item = new UIFocusableItemLinkElem(this.m_OKButton, null, null, this.m_CancelButton, this.m_LvUnLimitLabel.transform.parent.gameObject);
+        UIFocusableItemLinkElem item = new UIFocusableItemLinkElem(this.m_OKButton, null, null, this.m_LvUnLimitLabel.transform.parent.gameObject, this.m_CancelButton);
         focus.AddItemLinkElem(item);
         item = new UIFocusableItemLinkElem(this.m_CancelButton, null, null, this.m_OKButton, right);
         focus.AddItemLinkElem(item);
