@@ -212,6 +212,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 	{
 		m_ScrollBarPanel.AllBarDestroy();
 		m_BarList.Clear();
+		m_NowSelectBar = null;
 		// The per-bar callback fills each bar from m_DispItemList by the same index. The E mark
 		// shows when the manager reports the item as equipped.
 		m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(delegate(ItemBarBase bar, int idx)
@@ -244,11 +245,14 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		{
 			m_BarList = list;
 		}, m_DispItemList.Count, "DisplayScripts/BarScripts/EvolutionSelectItemBar", this);
-		// Bar 0 is selected by default, which assumes at least one bar was created. An empty
-		// m_DispItemList makes this index throw.
-		m_BarList[0].ChangeSelectColor();
-		m_NowSelectBar = m_BarList[0];
-		SetItemInfo();
+		// Bar 0 is selected by default when at least one bar was created. An empty
+		// m_DispItemList leaves no bar selected.
+		if (m_BarList.Count > 0)
+		{
+			m_BarList[0].ChangeSelectColor();
+			m_NowSelectBar = m_BarList[0];
+			SetItemInfo();
+		}
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -283,6 +287,11 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 
 	private void ClickOKButton()
 	{
+		// An empty list has no bar selected, so OK picks nothing.
+		if (m_NowSelectBar == null)
+		{
+			return;
+		}
 		// Record the pick first, so a following Init for the next slot sees it in
 		// selectedItemUniqueId.
 		_manager.AddEquipMaterialItem(m_NowSelectBar.ItemInfo, m_select_index);
@@ -343,10 +352,10 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 	private void ClickItemBar(GameObject selBar)
 	{
 		ItemBarBase component = selBar.GetComponent<ItemBarBase>();
-		component.ChangeSelectColor();
-		// Select the new bar before unhighlighting the old one. Clicking the same bar twice
-		// therefore leaves it in the normal colour.
+		// Unhighlight the old bar before selecting the new one. Clicking the same bar twice
+		// therefore leaves it in the selected colour.
 		m_NowSelectBar.ChangeNormalColor();
+		component.ChangeSelectColor();
 		m_NowSelectBar = component;
 		SetItemInfo();
 	}
