@@ -459,7 +459,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 	}
 
 	/// <summary>
-	/// Only a bar that holds a ClientRecipeContainer refreshes the right window. Otherwise, just
+	/// Only a bar that holds a ClientRecipeContainer for a listed recipe refreshes the right window. Otherwise, just
 	/// the highlight changes.
 	/// </summary>
 	private void ClickItemBar(GameObject component) {
@@ -468,7 +468,7 @@ public class EquipEvolutionMenu : UiPanelControl {
 		m_NowSelectBar = newSelectBar;
 		m_NowSelectBar.ChangeSelectColor();
 		var data = component.GetComponent<ClientRecipeContainer> ();
-		if (data != null) {
+		if (data != null && data.Index < m_recipe_elements.Length) {
 			UpdateRightWindow (m_selected_item, data.recipe_element, data.Index);
 		}
     }
