@@ -647,8 +647,8 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         MinimumItemInfo i = new MinimumItemInfo();
         i.item_amount = 1;
 
-        //バックと、ガレージから検索
-        for (int j = 0; j < 2; j++)
+        //バック、ガレージ、クリスタルケース、エレメントケースから検索
+        for (int j = 0; j < 4; j++)
         {
             for (int p = 0; p < m_BagList[j].Count; p++)
             {
