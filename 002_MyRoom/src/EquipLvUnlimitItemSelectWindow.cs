@@ -184,14 +184,21 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
             bar.gameObject.SetActive(true);
         }
 
+        //リストを一番上に戻す
+        m_ScrollBarPanel.ScrollReset(false);
+
+        //バーが無い場合は選択しない
+        if (m_BarList.Count == 0)
+        {
+            m_SelectBar = null;
+            return;
+        }
+
         //最初の位置設定BarがされるもののみをSelectBarへ格納する
         m_SelectBar = m_BarList[0];
 
         //選択色へ変更
         m_SelectBar.ChangeSelectColor();
-
-        //リストを一番上に戻す
-        m_ScrollBarPanel.ScrollReset(false);
 
         //情報を選択させる
         SetInfo(m_SelectBar.ItemInfo);
@@ -287,6 +294,12 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
     /// <returns>なし</returns>
     private IEnumerator ClickOK()
     {
+        //選択中のバーが無ければ何もしない
+        if (m_SelectBar == null)
+        {
+            yield break;
+        }
+
         //処理中は戻るキーを無効にする
         m_isBackKey = false;
 
