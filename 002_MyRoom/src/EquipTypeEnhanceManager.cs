@@ -68,13 +68,13 @@ public class EquipTypeEnhanceManager : MonoBehaviour {
 	readonly int COST_DIVISION_INDEX = 2;
 
 	/// <summary>
-	/// Only one manager is kept. The previous component is destroyed before the new UI prefab is
+	/// Only one manager is kept. The previous UI object is destroyed before the new UI prefab is
 	/// created.
 	/// </summary>
 	public static EquipTypeEnhanceManager Create()
 	{
 		if( inst != null ) { 
-			Destroy(inst);
+			Destroy(inst.gameObject);
 		}
 		GameObject	obj = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "Prefabs/UIPrefab/EquipUI/EquipTypeEnhanceUI");
 		inst = obj.GetComponent<EquipTypeEnhanceManager>();
@@ -91,7 +91,9 @@ public class EquipTypeEnhanceManager : MonoBehaviour {
 	/// The menus are separate objects, so they are destroyed together with the manager.
 	/// </summary>
 	void OnDestroy() {
-		inst = null;
+		if( inst == this ) {
+			inst = null;
+		}
 		Destroy(m_EnhanceItemSelectMenu.gameObject);
 		Destroy(m_EnhanceTypeSelectMenu.gameObject);
 		Destroy(m_EquipTypeEnhanceConfirmMenu.gameObject);
