@@ -271,6 +271,11 @@ public class EventCameraComponent : MonoBehaviour
     public void EventStart()
     {
         eventStartTime = Time.fixedTime;
+        isZoomSetEnd = false;
+        isZooming = false;
+        isShakeSetEnd = false;
+        isShaking = false;
+        eventCamera.fieldOfView = zoomDefaultValue;
 
         // UI下にならないようにCameraのdepthをずらす.
         float depth = 0;
