@@ -44,7 +44,7 @@ public class EventCollaboGachaManager : MonoBehaviour
     {
         if (m_GachaWnd)
         {
-            Destroy(m_GachaWnd);
+            Destroy(m_GachaWnd.gameObject);
         }
         // Destroys the manager object itself, so nothing on it runs after this frame.
         Destroy(gameObject);
