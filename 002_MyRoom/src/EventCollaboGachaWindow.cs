@@ -189,6 +189,11 @@ public class EventCollaboGachaWindow : UiPanelControl {
 		// ガチャバー：生成
 		CreateGachaBar();
 
+		// ガシャ候補がない場合は以降の処理を行わない
+		if(m_SelectGachaBar == null) {
+			return;
+		}
+
 		// ラインナップバー：生成
 		CommonUtilBase.StartCoroutine(CreateLineupBar());
 
@@ -449,10 +454,10 @@ public class EventCollaboGachaWindow : UiPanelControl {
 
 		// ーーーーーーーーーーーーーーー
 		// フォーカス再更新
-		// コストアイテムチェック中は（決定ボタンが押せないため）登録を行わない
+		// コストアイテムチェック中は（決定ボタンが押せないため）終了を待ってから登録を行う
 		// ーーーーーーーーーーーーーーー
-		if(m_isCheckCostItem == true) {
-			yield break;
+		while(m_isCheckCostItem == true) {
+			yield return null;
 		}
 
 		SetFocus();
