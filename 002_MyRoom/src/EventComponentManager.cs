@@ -89,17 +89,17 @@ public class EventComponentManager : MonoBehaviour {
     IEnumerator Start() {
         if (this.startEventType == EventType.Time) {
             if (NetManager.inst != null) {
-                // Timed starts wait for login; until then eventStartTime stays 0, so FixedUpdate
-                // may fire the start before the delay is ever set.
+                // Timed starts wait for login; until then eventStartTime is held at the maximum so
+                // FixedUpdate does not fire the start before the delay is set.
+                this.eventStartTime = float.MaxValue;
                 while (!NetManager.inst.isLogin) {
                     yield return null;
                 }
             }
             // Example: fixedTime 12.0 and a 3.0 delay give a start at 15.0.
             this.eventStartTime = Time.fixedTime + this.startEventStartTime;
-            // A timed start skips trigger setup below, so a Triger end type gets no trigger when
-            // the start is timed.
-            yield break;
+            // A timed start falls through to the trigger setup below, so a Triger end type still
+            // gets its trigger when the start is timed.
         }
         //-- 開始、終了のトリガー設定 --
         if (this.startEventType == EventType.Triger) {
