@@ -238,6 +238,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 
 	private IEnumerator ClickOKButton()
 	{
+		if (m_NowSelectBar == null) yield break;
 		InventoryListResponsePacket.Bag item = m_NowSelectBar.Item;
 		// Locked items need a yes/no confirmation first; isSelect starts true and only a "no"
 		// answer cancels.
