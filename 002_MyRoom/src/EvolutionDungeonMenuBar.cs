@@ -86,7 +86,7 @@ public class EvolutionDungeonMenuBar : ScrollBarBase
 
             // ParseExact throws FormatException unless the text is exactly "yyyy-MM-dd HH:mm", for
             // example "2000-01-02 07:30".
-            EndTime = DateTime.ParseExact(m_EvoDunInfo.end_time + " " + EndHourMinute, "yyyy-MM-dd HH:mm", null);
+            EndTime = DateTime.ParseExact(m_EvoDunInfo.end_time + " " + EndHourMinute, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
@@ -99,7 +99,7 @@ public class EvolutionDungeonMenuBar : ScrollBarBase
             // earlier than NowTime gives a negative span.
             string Today = string.Format("{0:D4}-{1:D2}-{2:D2} {3}", NowTime.Year, NowTime.Month, NowTime.Day, m_EvoDunInfo.end_time_hm);
 
-            EndTime = DateTime.ParseExact(Today, "yyyy-MM-dd HH:mm", null);
+            EndTime = DateTime.ParseExact(Today, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // Negative once the end has passed, so Days, Hours and Minutes all come out zero or
@@ -198,7 +198,7 @@ public class EvolutionDungeonMenuBar : ScrollBarBase
 
             bool hasTag = SetCategoryTag(value.tag);
 
-            this.NameLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EVO_MENU_BAR_INFO), hasTag ? " " : string.Empty, value.dungeon_name);
+            this.NameLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EVO_MENU_BAR_INFO), hasTag ? " " : string.Empty, value.dungeon_name, string.Empty, string.Empty);
             m_DPLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EVO_MENU_BAR_DP), value.use_dp);
 
             m_TimeLabel.text = string.Empty;
