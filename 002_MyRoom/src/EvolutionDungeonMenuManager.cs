@@ -409,9 +409,9 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 			// Weekly dungeons open only between start_time_hm and end_time_hm on today's date, so
 			// a window that runs past midnight never matches.
 			string arg = string.Format("{0:0000}/{1:00}/{2:00} {3}", this.m_NowTime.Year, this.m_NowTime.Month, this.m_NowTime.Day, ele.start_time_hm);
-			dateTime = DateTime.ParseExact(arg, "yyyy/MM/dd HH:mm", null);
+			dateTime = DateTime.ParseExact(arg, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 			string arg2 = string.Format("{0:0000}/{1:00}/{2:00} {3}", this.m_NowTime.Year, this.m_NowTime.Month, this.m_NowTime.Day, ele.end_time_hm);
-			dateTime2 = DateTime.ParseExact(arg2, "yyyy/MM/dd HH:mm", null);
+			dateTime2 = DateTime.ParseExact(arg2, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 			if (ele.week != week || dateTime > this.m_NowTime || dateTime2 < this.m_NowTime || PlayerController.inst.playerStatus.reincarnationCount < ele.limit_reincarnation_count_min)
 			{
 				return false;
@@ -422,17 +422,17 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 		{
 			bool flag3 = false;
 			DateTime dateTime3 = new DateTime();
-			DateTime dateTime4 = new DateTime();
+			DateTime dateTime4 = DateTime.MaxValue;
 			if (!string.IsNullOrEmpty(ele.start_time))
 			{
 				flag3 = true;
 				if (!string.IsNullOrEmpty(ele.start_time_hm))
 				{
-					dateTime3 = DateTime.ParseExact(ele.start_time + " " + ele.start_time_hm, "yyyy/MM/dd HH:mm", null);
+					dateTime3 = DateTime.ParseExact(ele.start_time + " " + ele.start_time_hm, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					dateTime3 = DateTime.ParseExact(ele.start_time, "yyyy/MM/dd", null);
+					dateTime3 = DateTime.ParseExact(ele.start_time, "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 			if (!string.IsNullOrEmpty(ele.end_time))
@@ -440,16 +440,15 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 				flag3 = true;
 				if (!string.IsNullOrEmpty(ele.end_time_hm))
 				{
-					dateTime4 = DateTime.ParseExact(ele.end_time + " " + ele.end_time_hm, "yyyy/MM/dd HH:mm", null);
+					dateTime4 = DateTime.ParseExact(ele.end_time + " " + ele.end_time_hm, "yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					dateTime4 = DateTime.ParseExact(ele.end_time, "yyyy/MM/dd", null);
+					dateTime4 = DateTime.ParseExact(ele.end_time, "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 			// A dated dungeon needs at least one of start_time and end_time set. A missing bound
-			// stays at DateTime's default, so with only a start date set the end check compares
-			// against default and fails; both bounds must be present for the dungeon to show.
+			// is left open, so only the bounds that are present limit when the dungeon shows.
 			return flag3 && (dateTime3 <= this.m_NowTime && dateTime4 >= this.m_NowTime);
 		}
 	}
