@@ -253,7 +253,7 @@ public class EvolutionItemCountWindow : UiPanelControl
 		yWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.OK), StringTable.GetStringTable(StringTable.TableData.BACK));
 
 		// 決定ウィンドウが閉じるまで待つ
-		while (dialog.activeSelf)
+		while (dialog && dialog.activeSelf)
 		{
 			yield return null;
 		}
