@@ -75,6 +75,7 @@ public class EvolutionRewardItemBar : MonoBehaviour
 			FrameTexture.spriteName = "i_frame_02";
 		}
 
+		ItemNameLabel.text = element.jpName;
 		if(bag.HasValue && (CommonUtil.GetUnlockEquipLvItemCharaName(bag.Value) != string.Empty || CommonUtil.GetItemTypeEnhanced(bag.Value)))
 		{
 			ItemNameLabel.text = "#" + element.jpName + "?";
@@ -83,8 +84,10 @@ public class EvolutionRewardItemBar : MonoBehaviour
 		{
 			ItemNameLabel.text = element.jpName;
 		}
-		ItemNameLabel.text = element.jpName;
 
+		ItemNumLabel.enabled = true;
+		ItemEffectLabel.enabled = true;
+		ItemNumTextLabel.enabled = true;
 		var d = bagData.Value;
 		ItemNumLabel.text = d.itemCount.ToString();
 		ItemEffectLabel.text = ItemBagUIManager.ItemEffectGet(element);
