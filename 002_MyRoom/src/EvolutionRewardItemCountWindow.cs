@@ -472,6 +472,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 			yield return ItemDrawer();
 			break;
 		case "GiveStorageButton":
+		case "SendStorageButton":
 			yield return MoveToGarage();
 			break;
 		case "CancelButton":
