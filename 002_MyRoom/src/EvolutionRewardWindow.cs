@@ -52,6 +52,8 @@ public class EvolutionRewardWindow : UiPanelControl
 	private int m_NumPage = 1;
 	/// <summary>ページ最大数.</summary>
 	private int m_PageMax = 1;
+	/// <summary>まとめて受けとるボタンラベル初期色.</summary>
+	private Color m_AllAcceptButtonLabelColor;
 
 	/// <summary>
 	/// リワードウィンドウ作成
@@ -80,6 +82,7 @@ public class EvolutionRewardWindow : UiPanelControl
 
 		m_TextLabel.text = StringTable.GetStringTable(StringTable.TableData.NOT_ACQUISITION_REWARD_NUM_2979);
 		m_AllAcceptButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ALL_ACQUISITION_NUM_3754);
+		m_AllAcceptButtonLabelColor = m_AllAcceptButtonLabel.color;
 
 		Vector3 panel_pos = transform.localPosition;
 		// Keeps the window at a fixed offset from the horizontal centre of the UI root, whatever
@@ -146,6 +149,7 @@ public class EvolutionRewardWindow : UiPanelControl
 		{
 			m_AllAcceptButtonObj.GetComponent<Collider>().enabled = true;
 			m_AllAcceptButtonBack.color = Color.white;
+			m_AllAcceptButtonLabel.color = m_AllAcceptButtonLabelColor;
 
 			CreateExec();
 
