@@ -79,7 +79,7 @@ public class FieldObjectAppearConditionsController
 			}
 		}
 
-		return	true;
+		return	false;
 	}
 	
 	public	bool	SetNowTime(DateTime now_time)
