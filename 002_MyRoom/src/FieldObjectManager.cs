@@ -184,8 +184,11 @@ public class FieldObjectManager
 		for (int i = mightObjectList.Count - 1;i >= 0;i--)
 		{
 			var	element = mightObjectList[i];
-			// Assumes the hidden asset has loaded; until it does, controller is null and Appear or
-			// Delete would throw.
+			// Until the hidden asset has loaded, controller is null and the entry is skipped.
+			if (element.controller == null)
+			{
+				continue;
+			}
 			if (element.SetNowTime(SceneManager.serverTimeManager.SeverTime))
 			{
 				if (element.is_clear_conditions)
@@ -226,7 +229,10 @@ public class FieldObjectManager
 		{
 			if(mightObjectList[i].SetQuestState(quest_id,is_cleard))
 			{
-				mightObjectList[i].controller.Delete();
+				if (mightObjectList[i].controller != null)
+				{
+					mightObjectList[i].controller.Delete();
+				}
 
 				mightObjectList.RemoveAt(i);
 			}
