@@ -98,13 +98,13 @@ public partial class FieldPlayerController : MonoBehaviour
     {
         get
         {
-            // Priority is generating, then reserved, then current, so callers see the quality the
+            // Priority is reserved, then generating, then current, so callers see the quality the
             // model will end up with.
-            if (generatingAvatarInfo != null)
+            if (reserveAvatarInfo != null)
             {
-                return generatingAvatarInfo.gQuality;
+                return reserveAvatarInfo.gQuality;
             }
-            return reserveAvatarInfo != null ? reserveAvatarInfo.gQuality : currentGraphicQuality;
+            return generatingAvatarInfo != null ? generatingAvatarInfo.gQuality : currentGraphicQuality;
         }
     }
 
@@ -113,11 +113,12 @@ public partial class FieldPlayerController : MonoBehaviour
     {
         get
         {
-            if (generatingAvatarInfo != null)
+            // Reserved first, as for the quality: a rebuild keeps the newest reserved avatar.
+            if (reserveAvatarInfo != null)
             {
-                return generatingAvatarInfo.avaDisp;
+                return reserveAvatarInfo.avaDisp;
             }
-            return reserveAvatarInfo != null ? reserveAvatarInfo.avaDisp : ava;
+            return generatingAvatarInfo != null ? generatingAvatarInfo.avaDisp : ava;
         }
     }
 
