@@ -292,7 +292,7 @@ public partial class FieldPlayerController : MonoBehaviour
             if (leftWeaponTrans != null && leftWeaponTrans.childCount >= 1)
             {
                 leftWeaponObj = leftWeaponTrans.GetChild(0).gameObject;
-                leftWeaponObjRenderer = weaponObj.GetComponent<UnityEngine.Renderer>();
+                leftWeaponObjRenderer = leftWeaponObj.GetComponent<UnityEngine.Renderer>();
             }
         }
     }
