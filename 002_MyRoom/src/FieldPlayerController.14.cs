@@ -44,13 +44,20 @@ public partial class FieldPlayerController : MonoBehaviour
 		AnimCrossFadeWrapper(ele);
 		string motionName = (ele != null) ? ele.motion_name : null;
 
-		// Assumes the clip exists; a null motion name or a missing clip throws here before the
+		// A null motion name or a missing clip ends the sheathe here before the
 		// sheathe timing gets set.
-		sheatheMotionLength = charAnim.GetClip(motionName).length;
+		AnimationClip sheatheClip = (motionName != null) ? charAnim.GetClip(motionName) : null;
+		if (sheatheClip == null)
+		{
+			isSheathMotion = false;
+			return;
+		}
+		sheatheMotionLength = sheatheClip.length;
 		SheatheSettingsElement sheatheSettings = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.Find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
 		// Index 0 holds the right weapon's sheathe data and index 1 the left; SheatheWeapon uses
 		// the same layout.
-		SheatheSettingsElement.SheatheData[] sheatheData = sheatheSettings.sheath_datas;
+		SheatheSettingsElement.SheatheData[] sheatheData = (sheatheSettings != null) ? sheatheSettings.sheath_datas
+			: new SheatheSettingsElement.SheatheData[] { new SheatheSettingsElement.SheatheData(), new SheatheSettingsElement.SheatheData() };
 
 		sheatheRightWeaponHideTime = sheatheData[0].set_start_time;
 		sheatheLeftWeaponHideTime = sheatheData[1].set_start_time;
