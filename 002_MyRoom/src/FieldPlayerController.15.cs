@@ -284,9 +284,8 @@ public partial class FieldPlayerController : MonoBehaviour
                 return;
             }
 
-            // The clip is registered under its own name but played by motionName, so the two must
-            // match for CrossFade to find it.
-            charAnim.AddClip( animation_clip, animation_clip.name );
+            // The clip is registered under motionName, the name CrossFade plays it by.
+            charAnim.AddClip( animation_clip, motionName );
 
             // A null fadeTime uses the Animation component's default crossfade duration.
             if (fadeTime.HasValue)
