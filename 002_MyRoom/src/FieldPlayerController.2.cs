@@ -346,7 +346,7 @@ public partial class FieldPlayerController : MonoBehaviour
 		float slideTime = slideDist / this.blowedMaxVelocitySpeed;
 
 		//	ストップゾーンを通過して、完全に停止するまでにかかる時間
-		float stopTime = (2f * stopDist / this.blowedBreakAccel);
+		float stopTime = Mathf.Sqrt(2f * stopDist / this.blowedBreakAccel);
 		
 		//	現在の速度
 		this.blowedVel = dir * this.blowedMaxVelocitySpeed;
